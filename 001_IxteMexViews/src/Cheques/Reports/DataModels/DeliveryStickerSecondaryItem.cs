@@ -1,0 +1,62 @@
+namespace IxteMex.Views.Cheques.Reports.DataModels
+{
+    /// <summary>
+    /// Immutable secondary dish row of a delivery sticker.
+    /// </summary>
+    public sealed class DeliveryStickerSecondaryItem
+    {
+        /// <summary>
+        /// All arguments are stored unchanged, and Sum is taken as given rather than computed from
+        /// Quantity and Price.
+        /// </summary>
+        public DeliveryStickerSecondaryItem(
+            string name, string barcode, string unitName, decimal quantity, decimal price, decimal sum, decimal fat,
+            decimal protein, decimal carbohydrate, decimal caloricity, string fullName, string fullNameEnglish,
+            string description, string descriptionEnglish, string modifiers, string allergens, string allergenCodes,
+            decimal? unitWeight, string nutritions)
+        {
+            Name = name;
+            Barcode = barcode;
+            UnitName = unitName;
+            Quantity = quantity;
+            Price = price;
+            Sum = sum;
+            Fat = fat;
+            Protein = protein;
+            Carbohydrate = carbohydrate;
+            Caloricity = caloricity;
+            FullName = fullName;
+            FullNameEnglish = fullNameEnglish;
+            Description = description;
+            DescriptionEnglish = descriptionEnglish;
+            Modifiers = modifiers;
+            Allergens = allergens;
+            AllergenCodes = allergenCodes;
+            UnitWeight = unitWeight;
+            Nutritions = nutritions;
+        }
+
+        public string Name { get; }
+        public string Barcode { get; }
+        public string UnitName { get; }
+        public decimal Quantity { get; }
+        public decimal Price { get; }
+        public decimal Sum { get; }
+        public decimal Fat { get; }
+        public decimal Protein { get; }
+        public decimal Carbohydrate { get; }
+        public decimal Caloricity { get; }
+        public string FullName { get; }
+        public string FullNameEnglish { get; }
+        public string Description { get; }
+        public string DescriptionEnglish { get; }
+        public string Modifiers { get; }
+        public string Allergens { get; }
+        public string AllergenCodes { get; }
+        /// <summary>
+        /// Null means no unit weight was supplied, not zero.
+        /// </summary>
+        public decimal? UnitWeight { get; }
+        public string Nutritions { get; }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows;
+using IxteMex.Common.MVCFramework;
+
+namespace IxteMex.Views
+{
+    /// <summary>
+    /// Представление всплывающего окна с информацией о разрешенных операциях при перемещении заказа.
+    /// </summary>
+    public partial class OrderMoveInformationsPopupView
+    {
+        
+        public OrderMoveInformationsPopupView()
+        {
+            InitializeComponent();
+        }
+    }
+}

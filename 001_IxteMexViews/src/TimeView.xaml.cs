@@ -1,0 +1,15 @@
+using IxteMex.Common.Ui.MvcFramework;
+#nullable disable
+
+namespace IxteMex.Views;
+
+public sealed partial class TimeView
+{
+	/// <summary>
+	/// Layout and handlers are wired in XAML.
+	/// </summary>
+	public TimeView()
+	{
+		InitializeComponent();
+	}
+}

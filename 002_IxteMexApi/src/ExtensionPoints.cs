@@ -1,0 +1,39 @@
+using System;
+
+namespace IxteMex.Api
+{
+    /// <summary>
+    /// Bit flags in a ulong, so a set of points fits one value; each member must keep a distinct
+    /// single bit, and up to 64 points fit.
+    /// </summary>
+    [Flags]
+    internal enum ExtensionPoints : ulong
+    {
+        /// <summary>
+        /// Zero means no points; it is never a single point, so testing HasFlag(None) is always
+        /// true.
+        /// </summary>
+        None = 0,
+        NavigatingToPaymentScreen = 1ul << 0,
+        AddedPaymentItem = 1ul << 1,
+        EditPreliminaryPaymentItem = 1ul << 2,
+        ServiceChequePrinted = 1ul << 3,
+        ProcessPayment = 1ul << 4,
+        OrderEditor = 1ul << 5,
+        BeforeOrderBill = 1ul << 6,
+        BeforeDoCheque = 1ul << 7,
+        PaymentScreen = 1ul << 8,
+        BeforeServiceCheque = 1ul << 9,
+        DeletingPaymentItem = 1ul << 10,
+        DoCheque = 1ul << 11,
+        BeforeProceedOrderPayment = 1ul << 12,
+        AfterDoCheque = 1ul << 13,
+        DeliveryOrderEditScreen = 1ul << 14,
+        AfterDoFfd11CorrectionOnPaymentOrder = 1ul << 15,
+        /// <summary>
+        /// Flag values may be stored or exchanged; append new points at the next free bit and never
+        /// renumber existing ones.
+        /// </summary>
+        BeforeOrderBillWithOrderId = 1ul << 16
+    }
+}

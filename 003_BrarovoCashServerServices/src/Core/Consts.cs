@@ -1,0 +1,79 @@
+using System;
+
+namespace Brarovo.CashServer.Services.Core
+{
+    public enum ActionAfterPaymentType
+    {
+        PreviosPage = 0,
+        BlockPage = 1
+    }
+
+    public enum ActionAfterPrintType
+    {
+        PreviosPage,
+        OrderPage,
+        CashPage,
+        BlockPage
+    }
+
+    public enum BlockPageType
+    {
+        Login,
+        Schema,
+        Tables,
+        Deliveries
+    }
+
+    public enum ConnectionStatus
+    {
+        Disconnected,
+        Connected,
+        Error
+    }
+
+    /// <summary>
+    /// Flags: All combines both values, so check membership with a bitwise AND, not equality.
+    /// </summary>
+    [Flags]
+    public enum CashServerRoutine
+    {
+        FastFood = 0x1,
+        TableService = 0x2,
+        All = FastFood | TableService
+    }
+
+    public enum CashServerSetupStatus
+    {
+        Normal,
+
+        LocalDataProcessing,
+        DefaultTableNotDefined,
+        NoTablesDefined,
+        GroupNotDefine,
+
+        /// <summary>
+        /// Не задан расчетный счет кассы (не обязательно)
+        /// </summary>
+        CashRegisterAccountNotDefined,
+
+        WaitingForLicense,
+        TerminalNotRegistered,
+        ServerVersionMismatch
+    }
+
+    /// <summary>
+    /// Optional arguments: no server state and a timeout of 500 unless passed.
+    /// </summary>
+    public delegate void ClientNotificationEventHandler(
+        string message,
+        ServerState? serverState = null,
+        int timeout = 500);
+
+    public struct AgentServiceConsts
+    {
+        /// <summary>
+        /// Channel id 0 is reserved for the agent service.
+        /// </summary>
+        public const int AgentServiceChannelId = 0;
+    }
+}

@@ -1,0 +1,15 @@
+namespace Brarovo.CashServer.Services.Data.BraratroCard51.Contracts
+{
+	/// <summary>
+	/// How a combo price is changed.
+	/// </summary>
+	public enum ComboPriceModificationType
+	{
+		FixedPrice,
+		FixedPositionPrice,
+		CheapestProductDiscountPercent,
+		MostExpensiveProductDiscountPercent,
+		DiscountPercent,
+		FixedCustomPositionPrice
+	}
+}

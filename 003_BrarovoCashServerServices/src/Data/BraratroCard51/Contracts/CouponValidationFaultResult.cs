@@ -1,0 +1,14 @@
+namespace Brarovo.CashServer.Services.Data.BraratroCard51.Contracts
+{
+	/// <summary>
+	/// Reason a coupon failed validation.
+	/// </summary>
+	public enum CouponValidationFaultResult
+	{
+		InvalidFormat,
+		AlreadyActivated,
+		BoundToAnotherOrder,
+		Deleted,
+		OtherInvalidReason
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace Brarovo.CashServer.Services.Data.BraratroCard51
+{
+	/// <summary>
+	/// Bit flags. Bits 3 and 6 are unused, so Email is 128. Reserved is 0 and means no scope.
+	/// </summary>
+	[Flags]
+	public enum SearchScope
+	{
+		Reserved = 0,
+		Phone = 1 << 0,
+		CardNumber = 1 << 1,
+		CardTrack = 1 << 2,
+		PaymentToken = 1 << 4,
+		FindFaceId = 1 << 5,
+		Email = 1 << 7
+	};
+}

@@ -1,0 +1,21 @@
+namespace Brarovo.CashServer.Services.Data.Deliveries
+{
+	/// <summary>
+	/// Values start at 1, so a default 0 is not a valid mode.
+	/// </summary>
+	public enum DeliveryTimerMode
+	{
+		CountUp = 1,
+		CountDown = 2
+	}
+
+	/// <summary>
+	/// NotChosen differs from Cancel: the dialog was confirmed without making a choice.
+	/// </summary>
+	public enum ChooserDialogResult
+	{
+		Ok,
+		Cancel,
+		NotChosen
+	}
+}

@@ -1,0 +1,525 @@
+using System;
+using System.Runtime.Serialization;
+using Brarovo.CashServer.Services.Helpers;
+using Brarovo.Data;
+using Brarovo.Data.Attributes;
+using Brarovo.Data.Deliveries;
+using Brarovo.Framework.Common;
+
+namespace Brarovo.CashServer.Services.Data
+{
+	#region IncomingCallState
+
+	/// <summary>
+	/// Состояние входящего звонка
+	/// </summary>
+	[DataContract]
+	public enum IncomingCallState
+	{
+		/// <summary>
+		/// Входящий вызов находится в ожидании, то есть еще не был принят оператором. В этот период администратор может пометить
+		/// клиента как VIP, если он распознается, или тем или иным способом начать отработку клиента перед тем, как оператор примет вызов.
+		/// </summary>
+		[EnumMember]
+		Offering,
+		/// <summary>
+		/// Входящий вызов уже принят, однако, оператор еще не завершил вызов.
+		/// </summary>
+		[EnumMember]
+		Connected,
+		/// <summary>
+		/// Входящий вызов был принят оператором и завершен. В этом случае administrator уже не может обработать звонок.
+		/// </summary>
+		[EnumMember]
+		Idle
+	}
+
+	#endregion
+
+	#region PaymentSplitMode
+
+	/// <summary>
+	/// How an order payment is split.
+	/// </summary>
+	public enum PaymentSplitMode
+	{
+		WholeOrder,
+		SplitByPrice,
+		SplitByDish
+	}
+
+	#endregion
+
+	#region MeasuringUnitKind
+
+	/// <summary>
+	/// Единицы измерения для продуктов с весовым учетом
+	/// </summary>
+	public enum MeasuringUnitKind
+	{
+		/// <summary>
+		/// Килограммы
+		/// </summary>
+		Kilogram,
+
+		/// <summary>
+		/// Литры
+		/// </summary>
+		Litre,
+
+		/// <summary>
+		/// Порция
+		/// </summary>
+		Portion,
+
+		/// <summary>
+		/// Штука
+		/// </summary>
+		Piece,
+
+		/// <summary>
+		/// Пользовательские единицы измерения
+		/// </summary>
+		Custom
+	}
+
+	#endregion
+
+	#region MessageType
+
+	/// <summary>
+	/// Severity of a message shown to the user.
+	/// </summary>
+	public enum MessageType
+	{
+		Notification,
+		Warning,
+		Error
+	}
+
+	#endregion
+
+	#region DeliveryOrderType
+
+	/// <summary>
+	/// Тип сервиса доставки заказа
+	/// </summary>
+	[Flags]
+	public enum OrderServiceTypes
+	{
+		/// <summary>Общий заказ.</summary>
+		Common = 1,
+
+		/// <summary>Доставка курьером.</summary>
+		DeliveryByCourier = 2,
+
+		/// <summary>Доставка самовывоз.</summary>
+		DeliveryPickup = 4
+	}
+
+	#endregion
+
+	#region OrderStatus
+
+	/// <summary>
+	/// Состояние заказа
+	/// </summary>
+	public enum OrderStatus
+	{
+		/// <summary>
+		/// Создан новый заказ. Он еще не был сохранен или не было сохранение после его создания
+		/// </summary>
+		NEW,
+		/// <summary>
+		/// К заказу была распечатана предварительный чек
+		/// </summary>
+		BILL,
+		/// <summary>
+		/// Заказ был открыт для закрытия. В этот момент заказ еще может быть вернут в состояние BILL, однако даже при этом никакие блюда не будут досылаться заказу, в том числе и в кухню.
+		/// </summary>
+		CLOSING,
+		/// <summary>
+		/// Заказ был оплачен и закрыт.
+		/// </summary>
+		CLOSED,
+		/// <summary>
+		/// Заказ был оплачен и только после закрытия сторнируется. В этом же состоянии даже при неполном закрытии заказа он на все время сторнирования останется в статусе Storning(чтобы исключить его закрытие после добавления блюда). После успешного сторнирования статус заказа станет Deleted. В случае проблем со сторнированием, статус может быть выставлен в BILL является недостоверным.
+		/// </summary>
+		STORNING,
+		/// <summary>
+		/// Заказ был стерн и его состояние закрепилось. Выставляется тольо после успешного окончания сторнирования
+		/// </summary>
+		DELETED
+	}
+
+	#endregion
+
+	#region OrderProductState
+
+	/// <summary>
+	/// Состояния заказанного блюда или напитка
+	/// </summary>
+	public enum OrderProductState
+	{
+		/// <summary>
+		/// Сразу после добавления, блюдо еще не было распечатано в Not cooking печати
+		/// </summary>
+		Added = 0,
+		/// <summary>
+		/// Заказ был отправлен на кухню. Это состояние будет по умолчанию для всех блюд заказа после печати в Not cooking печать 
+		/// </summary>
+		PrintedNotCooking = 1,
+		/// <summary>
+		/// Приготовление блюда было начато.
+		/// </summary>
+		CookingStarted = 2,
+		/// <summary>
+		/// Блюдо приготовлено.
+		/// </summary>
+		CookingCompleted = 3,
+		/// <summary>
+		/// Блюдо упаковано (для заказов с доставкой)
+		/// </summary>
+		Packed = 4,
+		/// <summary>
+		/// Блюдо подано.
+		/// </summary>
+		Served = 5,
+		/// <summary>
+		/// Блюдо печатано в чек.
+		/// </summary>
+		InBill = 6
+	}
+
+	#endregion
+
+	#region ServiceOrderState
+
+	/// <summary>
+	/// Processing state of a service order item.
+	/// </summary>
+	public enum ServiceOrderItemState
+	{
+		New,
+		Processing,
+		NeedApprove,
+		Processed,
+		Cancelling
+	}
+
+	#endregion
+
+	#region XsltChequeType
+
+	/// <summary>
+	/// Cheque kinds that have XSLT templates; their names match the IXsltTemplates properties.
+	/// </summary>
+	public enum XsltChequeType
+	{
+		BillCheque,
+		ServiceCheque,
+		CashCheque,
+		CashMemoCheque,
+		PriceTicket,
+		TablesReserveInfo,
+		BraratroCard,
+		DeliveryBill,
+		DeliverySticker
+	}
+
+	#endregion
+
+	#region RazorChequeType
+
+	/// <summary>
+	/// Cheque kinds that are rendered through Razor templates.
+	/// </summary>
+	public enum RazorChequeType
+	{
+		BillCheque,
+		CashMemoCheque,
+		CookingCompleteCheque,
+		DeliveryBillCheque,
+		DeliverySticker,
+		DeliveryStickerForRegularOrder,
+		CookingCompleteSticker,
+		BraratroCard,
+		BraratroCardShort,
+		PastOrderCashMemoCheque,
+		PayInOut,
+		PrepayCheque,
+		PriceTicket,
+		ReceiptCheque,
+		ServiceCheque,
+		TablesReserve,
+		BanquetPreliminaryCheque,
+		CourierRouteList,
+		CashRegisterChequeAddition,
+		CashRegisterCorrectionChequeAddition,
+		VatInvoice
+	}
+
+	#endregion
+
+	#region PaymentCreationPath
+
+	/// <summary>
+	/// Where a payment was created.
+	/// </summary>
+	public enum PaymentCreationPath
+	{
+		PaymentPage,
+		Prepay,
+		Preliminary
+	}
+
+	#endregion
+
+	#region PrepayStatus
+
+	/// <summary>
+	/// Where and when a prepayment was made, relative to the cafe session.
+	/// </summary>
+	public enum PrepayStatus
+	{
+		PrepaidInActiveCafeSessionOnLocalTerminal,
+		PrepaidInActiveCafeSessionOnAnotherTerminal,
+		PrepaidInClosedCafeSession
+	}
+
+	#endregion
+
+	#region Резервы
+
+	/// <summary>
+	/// Состояния резерва
+	/// </summary>
+	[Flags]
+	public enum ReserveStatus
+	{
+		/// <summary>
+		/// Новый резерв.
+		/// </summary>
+		New = 0x0001,
+		/// <summary>
+		/// Гости отужинали - стол забранирован
+		/// </summary>
+		Eating = 0x0002,
+		/// <summary>
+		/// Резерв закрыт - стол в резерве не забронирован.
+		/// </summary>
+		Closed = 0x0004,
+		/// <summary>
+		/// Любой из открытых статусов - занятый, новый, но не закрытый
+		/// </summary>
+		OpenedStatuses = New | Eating
+	}
+
+	/// <summary>
+	/// Причины отмены(закрытия) резерва
+	/// </summary>
+	public enum ReserveCancelCause
+	{
+		/// <summary>
+		/// Резерв закрыт, так как гости ушли
+		/// </summary>
+		Left,
+		/// <summary>
+		/// Резерв закрыт, так как гости не пришли
+		/// </summary>
+		NotArrived,
+		/// <summary>
+		/// Резерв закрыт, по причине отказа гостя
+		/// </summary>
+		Refused,
+		/// <summary>
+		/// Прочая причина
+		/// </summary>
+		Other
+	}
+
+	#endregion
+
+	#region ProductSearchScopes
+
+	/// <summary>
+	/// Flags that can be combined. All covers every search scope and None disables search.
+	/// </summary>
+	[Flags]
+	public enum ProductSearchScopes
+	{
+		None  = 0,
+		Barcode = 1,
+		Number = 2,
+		FastCode = 4,
+		All = Barcode | Number | FastCode,
+	}
+	#endregion
+
+	#region WaiterLockHidMode
+
+	/// <summary>
+	/// Режим использования HID устройств при блокировке интерфейса официанта.
+	/// </summary>
+	public enum WaiterLockHidMode
+	{
+		/// <summary>
+		/// HID устройства не анализируются.
+		/// </summary>
+		Disabled = 0,
+
+		/// <summary>
+		/// HID устройства анализируются на предмет смены инициализации.
+		/// </summary>
+		Auto = 1,
+
+		/// <summary>
+		/// HID устройства анализируются на предмет наличия терминалов и генератора сигнала.
+		/// </summary>
+		Manual = 2
+	}
+
+	#endregion
+
+	#region SearchCourierViewMode
+
+	/// <summary>
+	/// Режим работы окна выбора курьера при создании заказа. Определяет отображение управляющих элементов.
+	/// </summary>
+	public enum SearchCourierViewMode
+	{
+		/// <summary>
+		/// Есть кнопки "Отменить курьера" и "Выбрать курьера"
+		/// </summary>
+		ShowResetCourierButton = 0,
+
+		/// <summary>
+		/// Есть кнопки "Не назначать" и "Выбрать курьера"
+		/// </summary>
+		ShowOnlyDoNotAssignButton = 1,
+
+		/// <summary>
+		/// Есть кнопка "Отмена"
+		/// </summary>
+		ShowOnlyCancelButton = 2,
+	}
+
+	#endregion
+
+	#region ServiceFeeStrategyMode
+
+	/// <summary>
+	/// Numeric values are fixed explicitly, so changing them breaks stored data.
+	/// </summary>
+	public enum ServiceFeeStrategyMode
+	{
+		RoundingDownOrderSum = 0,
+		ServiceCharge = 1,
+		RoundingPricePerUnit = 2
+	}
+
+	#endregion
+
+	#region UserAuthorizationFailReason
+
+	public enum UserAuthorizationFailReason
+	{
+		/// <summary>
+		/// Успех авторизации - причина отказа не используется
+		/// </summary>
+		None,
+
+		/// <summary>
+		/// Номер карты не зарегистрирован
+		/// </summary>
+		CardNotFound,
+
+		/// <summary>
+		/// Карта зарегистрирована на несколько пользователей
+		/// </summary>
+		AmbiguousCardNumber,
+
+		/// <summary>
+		/// Ключ карты не найден
+		/// </summary>
+		KeyNotFound,
+
+		/// <summary>
+		/// Карта заблокирована
+		/// </summary>
+		KeyLockFailed
+	}
+
+	#endregion
+
+	/// <summary>
+	/// Outcome of a service print; Empty means there was nothing to print.
+	/// </summary>
+	[Serializable]
+	public enum ServicePrintResultType
+	{
+		Success,
+		Empty,
+		Error
+	}
+
+	#region WriteoffType
+
+	/// <summary>
+	/// Flags that can be combined, for example Cafe | Waiter equals 3.
+	/// </summary>
+	[Flags]
+	public enum WriteoffType
+	{
+		None = 0,
+		Cafe = 1,
+		Waiter = 2,
+		User = 4
+	}
+
+	#endregion
+
+	#region PersonalDataStatus
+
+	/// <summary>
+	/// Состояние обработки персональных данных
+	/// </summary>
+	public enum PersonalDataStatus
+	{
+		/// <summary>
+		/// Предоставлены
+		/// </summary>
+		Provided,
+
+		/// <summary>
+		/// Деперсонализированные
+		/// </summary>
+		Anonymized,
+
+		/// <summary>
+		/// Отсутствуют
+		/// </summary>
+		None
+	}
+
+	#endregion PersonalDataStatus
+
+	#region OrderTypeFillRequirements
+
+	/// <summary>
+	/// FillOnOrderCreate is 0, FillOnServicePrint is 1 and FillOnPrecheque is 2, so NotRequired is
+	/// 2 + 1 = 3.
+	/// </summary>
+	public enum OrderTypeFillRequirements
+	{
+		/// <summary>
+		/// NotRequired is computed from the other two members, so changing their values also
+		/// changes this one.
+		/// </summary>
+		NotRequired = FillOnPrecheque + FillOnServicePrint,
+		FillOnOrderCreate = 0,
+		FillOnServicePrint,
+		FillOnPrecheque
+	}
+	#endregion OrderTypeFillRequirements
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brarovo.CashServer.Services.Data {
+	public interface ILabel {
+		int ColumnIndex { get; }
+		int RowIndex { get; }
+		Guid ProductId { get; }
+	}
+}

@@ -1,0 +1,12 @@
+namespace Brarovo.CashServer.Services.Data.Kitchen
+{
+	/// <summary>
+	/// When the dishes of a course start cooking.
+	/// </summary>
+	public enum CourseDishesCookingMode
+	{
+		StartCookingAfterDelay,
+		FinishCookingAfterDelay,
+		ByServeCheque
+	}
+}

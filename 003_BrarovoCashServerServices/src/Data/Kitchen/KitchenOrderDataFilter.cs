@@ -1,0 +1,22 @@
+using System;
+
+namespace Brarovo.CashServer.Services.Data.Kitchen
+{
+	/// <summary>
+	/// Flags. All leaves out GuestName. Default is All without DeliveryComment, which is 94.
+	/// </summary>
+	[Flags]
+	public enum KitchenOrderDataFilter
+	{
+		None = 0,
+		DeliveryComment = 1 << 0,
+		SourceOrder = 1 << 1,
+		ExternalOrderNumber = 1 << 2,
+		TabName = 1 << 3,
+		Combo = 1 << 4,
+		GuestName = 1 << 5,
+		WaiterName = 1 << 6,
+		All = DeliveryComment | SourceOrder | ExternalOrderNumber | TabName | Combo | WaiterName,
+		Default = All & ~DeliveryComment
+	}
+}

@@ -1,0 +1,8 @@
+namespace Brarovo.CashServer.Services.Data.Kitchen
+{
+	public enum KitchenProductSortMode
+	{
+		Default,
+		FastCode
+	}
+}

@@ -1,0 +1,26 @@
+using System;
+
+namespace Brarovo.CashServer.Services.Data.Kitchen
+{
+	/// <summary>
+	/// Flags. CookingStarted is 60, AllActive is 127 and DefaultRecall is 384.
+	/// </summary>
+	[Flags]
+	public enum KitchenProductStatusFilter
+	{
+		None = 0,
+		Queued = 1,
+		ReadyForCooking = 1 << 1,
+		Cooking1 = 1 << 2,
+		Cooking2 = 1 << 3,
+		Cooking3 = 1 << 4,
+		Cooking4 = 1 << 5,
+		ReadyForServing = 1 << 6,
+		Served = 1 << 7,
+		Cancelled = 1 << 8,
+		CookingStarted = Cooking1 | Cooking2 | Cooking3 | Cooking4,
+		AllActive = Queued | CookingStarted | ReadyForCooking | ReadyForServing,
+		DefaultRecall = Served | Cancelled
+
+	}
+}

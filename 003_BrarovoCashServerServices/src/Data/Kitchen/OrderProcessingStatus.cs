@@ -1,0 +1,27 @@
+using System.Runtime.Serialization;
+
+namespace Brarovo.CashServer.Services.Data.Kitchen
+{
+	/// <summary>
+	/// Serialized by member name, so renaming a member breaks stored and transmitted data. It
+	/// mirrors ProductProcessingStatus.
+	/// </summary>
+	[DataContract]
+	public enum OrderProcessingStatus
+	{
+		[EnumMember]
+		Idle,
+		[EnumMember]
+		Processing1,
+		[EnumMember]
+		Processing2,
+		[EnumMember]
+		Processing3,
+		[EnumMember]
+		Processing4,
+		[EnumMember]
+		Processed,
+		[EnumMember]
+		Served
+	}
+}

@@ -1,0 +1,26 @@
+using System.Runtime.Serialization;
+
+namespace Brarovo.CashServer.Services.Data.Kitchen
+{
+	/// <summary>
+	/// Serialized by member name. Keep it in step with OrderProcessingStatus.
+	/// </summary>
+	[DataContract]
+	public enum ProductProcessingStatus
+	{
+		[EnumMember]
+		Idle,
+		[EnumMember]
+		Processing1,
+		[EnumMember]
+		Processing2,
+		[EnumMember]
+		Processing3,
+		[EnumMember]
+		Processing4,
+		[EnumMember]
+		Processed,
+		[EnumMember]
+		Served
+	}
+}

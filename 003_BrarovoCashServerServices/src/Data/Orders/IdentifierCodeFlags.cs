@@ -1,0 +1,23 @@
+using System;
+
+namespace Brarovo.CashServer.Services.Data.Orders
+{
+    ///<summary>
+    ///Kinds and properties of an order item identifier code
+    ///</summary>
+    [Flags]
+    public enum IdentifierCodeFlags
+    {
+        /// <summary>
+        /// Bit flags that may be combined, for example SendToFiscal | MarkingCode = 5. Test them
+        /// with HasFlag or a bit mask, never with equality.
+        /// </summary>
+        None = 0,
+        SendToFiscal = 1,
+        VerificationRequired = 2,
+        MarkingCode = 4,
+        Egais = 8,
+        Osu = 16,
+        Gtin = 32,
+    }
+}

@@ -1,0 +1,11 @@
+using Brarovo.Framework.Common;
+
+namespace Brarovo.CashServer.Services.Exceptions
+{
+	public sealed class NullDeliveryRestrictionsException : BrarovoException
+	{
+        public NullDeliveryRestrictionsException(string message) : base(message)
+	    {
+	    }
+	}
+}

@@ -1,0 +1,11 @@
+using Brarovo.Framework.Common;
+
+namespace Brarovo.CashServer.Services.Exceptions
+{
+    public class SessionStepCanceledException : BrarovoException
+    {
+        public SessionStepCanceledException()
+        {
+        }
+    }
+}

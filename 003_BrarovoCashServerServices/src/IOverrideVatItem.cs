@@ -1,0 +1,14 @@
+namespace Brarovo.CashServer.Services
+{
+	/// <summary>
+	/// Replaces a base tax category with an override tax category for one order type.
+	/// </summary>
+	public interface IOverrideVatItem
+	{
+		IOrderType OrderType { get; }
+
+		ITaxCategory BaseTax { get; }
+
+		ITaxCategory OverrideTax { get; }
+	}
+}

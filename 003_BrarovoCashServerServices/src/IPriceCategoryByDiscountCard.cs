@@ -1,0 +1,13 @@
+using System;
+
+namespace Brarovo.CashServer.Services
+{
+	/// <summary>
+	/// A price category applied through a discount card; null CustomerId means no customer is
+	/// bound.
+	/// </summary>
+	public interface IPriceCategoryByDiscountCard : IAppliedPriceCategory
+	{
+		Guid? CustomerId { get; }
+	}
+}

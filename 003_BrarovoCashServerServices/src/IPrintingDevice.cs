@@ -1,0 +1,16 @@
+using Brarovo.Data;
+using Brarovo.Framework.Data;
+
+namespace Brarovo.CashServer.Services
+{
+	/// <summary>
+	/// A printing agent device.
+	/// </summary>
+	public interface IPrintingDevice : IAgentDevice
+	{
+		/// <summary>
+		/// The new modifier hides the inherited ConvertTo and returns IPrinterDevice.
+		/// </summary>
+		new IPrinterDevice ConvertTo();
+	}
+}

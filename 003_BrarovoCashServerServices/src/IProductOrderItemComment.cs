@@ -1,0 +1,12 @@
+namespace Brarovo.CashServer.Services
+{
+	/// <summary>
+	/// A comment on an order item; Deleted marks it removed.
+	/// </summary>
+	public interface IProductOrderItemComment
+	{
+		bool Deleted { get; }
+
+		string Comment { get; }
+	}
+}

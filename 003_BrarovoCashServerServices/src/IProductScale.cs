@@ -1,0 +1,14 @@
+using Brarovo.Framework.Data;
+
+namespace Brarovo.CashServer.Services
+{
+	/// <summary>
+	/// A size scale with its default size.
+	/// </summary>
+	public interface IProductScale : IServerEntity, IRootEntity
+	{
+		string Name { get; }
+
+		IProductSize DefaultSize { get; }
+	}
+}

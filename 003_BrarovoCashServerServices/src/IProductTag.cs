@@ -1,0 +1,14 @@
+using Brarovo.Framework.Data;
+
+namespace Brarovo.CashServer.Services
+{
+	/// <summary>
+	/// A product tag belonging to a tag group.
+	/// </summary>
+	public interface IProductTag : IServerEntity, IRootEntity
+	{
+		string Name { get; }
+
+		IProductTagGroup ProductTagGroup { get; }
+	}
+}

@@ -1,0 +1,12 @@
+using Brarovo.Framework.Data;
+
+namespace Brarovo.CashServer.Services
+{
+	/// <summary>
+	/// A named group of product tags.
+	/// </summary>
+	public interface IProductTagGroup : IServerEntity, IRootEntity
+	{
+		string Name { get; }
+	}
+}

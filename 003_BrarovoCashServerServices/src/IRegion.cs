@@ -1,0 +1,12 @@
+using Brarovo.Framework.Data;
+
+namespace Brarovo.CashServer.Services
+{
+	/// <summary>
+	/// A region with a name only.
+	/// </summary>
+	public interface IRegion : IServerEntity, IRootEntity
+	{
+		string Name { get; }
+	}
+}

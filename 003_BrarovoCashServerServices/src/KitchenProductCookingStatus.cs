@@ -1,0 +1,25 @@
+namespace Brarovo.CashServer.Services
+{
+    /// <summary>
+    /// Numeric values are fixed; the four Cooking stages are consecutive, 2 to 5, between
+    /// ReadyForCooking and CookingCompleted.
+    /// </summary>
+    public enum KitchenProductCookingStatus
+    {
+        Queued     = 0,
+        ReadyForCooking  = 1,
+        
+        Cooking1   = 2,
+        Cooking2   = 3,
+        Cooking3   = 4,
+        Cooking4   = 5,
+        
+        CookingCompleted = 6,
+        Served     = 7,
+        
+        /// <summary>
+        /// Cancelled has the highest value, so it cannot be treated as a step after Served.
+        /// </summary>
+        Cancelled  = 8
+    }
+}

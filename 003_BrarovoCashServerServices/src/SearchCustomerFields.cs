@@ -1,0 +1,44 @@
+using System;
+
+namespace Brarovo.CashServer.Services
+{
+    /// <summary>
+    /// Доступные поля для поиска клиентов.
+    /// </summary>
+    /// <remarks>
+    /// Каждое поле должно иметь возможность представить его в
+    /// формате для запроса простого поиска <see cref="ICommonDataService.SearchCustomers(SearchQuery{Data.ICustomerEntity}, int, int)"/>.
+    /// </remarks>
+    [Flags]
+    public enum SearchCustomerFields
+    {
+        /// <summary>
+        /// Each field is a separate bit so fields combine with |. All = 0x3FF sets all ten bits
+        /// from 0x1 to 0x200, so a new field needs its own bit and All must be widened.
+        /// </summary>
+        Name = 0x1,
+        Surname = 0x2,
+        CardNumber = 0x4,
+        Address = 0x8,
+        Phone = 0x10,
+        Comment = 0x20,
+        LinkedCounteragent = 0x40,
+        CounteragentName = 0x80,
+        CounteragentCode = 0x100,
+        CounteragentAddress = 0x200,
+        All = 0x3FF,
+        /// <summary>
+        /// Besides personal names, this also covers the linked counteragent and the counteragent
+        /// name and code.
+        /// </summary>
+        AllNames = Name | Surname | LinkedCounteragent | CounteragentName | CounteragentCode,
+        AllAddresses = Address | CounteragentAddress
+    }
+
+    public enum SearchMode
+    {
+        Prefix,
+        Equals,
+        PrefixAllAndPhoneContains
+    }
+}

@@ -1,0 +1,43 @@
+using LinqToDB;
+using LinqToDB.Data;
+using Brarovo.CashServer.Data.Entities.CashServerEntities.Search;
+using System.Data.SQLite;
+using LinqToDB.DataProvider.SQLite;
+
+namespace Brarovo.CashServer.LinqToDB.SQLite
+{
+	/// <summary>
+	/// Менеджер БД на движке SQLite
+	/// </summary>
+	public sealed class SQLiteDbManager : DataConnection
+	{
+		/// <summary>
+		/// Конструктор
+		/// </summary>
+		/// <param name="connection">Соединение</param>
+		public SQLiteDbManager(SQLiteConnection connection) : base(SQLiteTools.GetDataProvider("SQLite.Classic"), connection)
+		{
+		}
+
+		/// <summary>
+		/// Создание таблицы в БД
+		/// </summary>
+		/// <typeparam name="T">Тип создаваемой таблицы</typeparam>
+		/// <param name="fullTextSearchEnabled">Fts для таблицы</param>
+		public void CreateTable<T>(bool fullTextSearchEnabled = false)
+		{
+			// Table creation goes through SQLiteHelper on the raw connection so the full-text
+			// search flag can be applied.
+			SQLiteHelper.CreateTable<T>(fullTextSearchEnabled, Connection);
+		}
+
+		/// <summary>
+		/// Удаление таблицы в БД
+		/// </summary>
+		/// <typeparam name="T">Тип удаляемой таблицы</typeparam>
+		public void DropTable<T>()
+		{
+			SQLiteHelper.DropTable<T>(Connection);
+		}
+	}
+}

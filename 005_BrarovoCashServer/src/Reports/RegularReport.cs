@@ -1,0 +1,17 @@
+using Brarovo.CashServer.Services.Data.Reports;
+
+namespace Brarovo.CashServer.Reports
+{
+	/// <summary>
+	/// Regular reports are always of type None; the sealed override stops subclasses from changing
+	/// it.
+	/// </summary>
+	public abstract class RegularReport : Report
+	{
+		public sealed override ReportType Type => ReportType.None;
+
+		protected RegularReport()
+		{
+		}
+	}
+}

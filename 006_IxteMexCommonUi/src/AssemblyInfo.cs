@@ -1,0 +1,22 @@
+using System.Reflection;
+using System.Windows.Markup;
+
+[assembly: AssemblyTitle("IxteMex.Common.Ui")]
+[assembly: AssemblyDescription("")]
+[assembly: XmlnsPrefix("http://xaml.pos-vendor.example/2006/pos", "pos")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.BuildingBlocks.Buttons")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.BuildingBlocks")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.BuildingBlocks.Conditions")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.BuildingBlocks.Data")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.BuildingBlocks.Event")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.BuildingBlocks.Input")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.BuildingBlocks.Order.Filter")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.BuildingBlocks.Order.Header")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.BuildingBlocks.Taxation")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.BuildingBlocks.Wizard")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.CustomControls")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.Behaviors")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.Converters")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.BuildingBlocks.Common")]
+[assembly: XmlnsDefinitionAttribute("http://xaml.pos-vendor.example/2006/pos", "IxteMex.Common.Ui.BuildingBlocks.Taxation.Common")]

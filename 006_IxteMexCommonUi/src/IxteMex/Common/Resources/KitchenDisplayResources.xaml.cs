@@ -1,0 +1,8 @@
+using IxteMex.Common.Ui.MvcFramework;
+
+namespace IxteMex.Common.Resources
+{
+    public partial class KitchenDisplayResources : BaseResourceDictionary
+    {
+    }
+}

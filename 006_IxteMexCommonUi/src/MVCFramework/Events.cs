@@ -1,0 +1,1022 @@
+using System;
+using System.Diagnostics;
+using System.Collections.Generic;
+using System.Windows;
+using Brarovo.Framework.Common;
+
+namespace IxteMex.Common.Ui.MvcFramework
+{
+    /// <summary>
+    /// Events in views, models and controllers.
+    /// </summary>
+    [DebuggerStepThrough]
+    public static partial class Events
+    {
+        /// <summary>
+        /// One shared instance for events that carry no data, so raising them allocates nothing.
+        /// RoutedEventArgs is mutable (Handled, Source, RoutedEvent). Anything set on it by one
+        /// handler is still set for the next raise that uses this instance.
+        /// </summary>
+        private static readonly RoutedEventArgs RoutedEventArgsEmpty = new RoutedEventArgs();
+        /// <summary>
+        /// Handler store for normal subscriptions. The key is one of the key objects below, so
+        /// lookups depend on reference identity rather than on a name. Each key maps to a List of
+        /// Delegate, so one event can hold any number of handlers of any delegate type.
+        /// </summary>
+        private static readonly Cache<object, List<Delegate>> EventList = new Cache<object, List<Delegate>>();
+        /// <summary>
+        /// Kept apart from EventList so preview handlers and normal handlers for the same key never
+        /// share a list. Registering on one store has no effect on the other.
+        /// </summary>
+        private static readonly Cache<object, List<Delegate>> PreviewEventList = new Cache<object, List<Delegate>>();
+        private static readonly object disconnectedItem = new object();
+
+        /// <summary>
+        /// Every key below is a separate plain object. Two keys are equal only if they are the same
+        /// reference, because object uses reference equality by default. Renaming a field therefore
+        /// never changes which handlers it reaches, and two fields can never collide by name or
+        /// value.
+        /// </summary>
+        private static readonly object GoBackKey = new object();
+        /// <summary>
+        /// Static readonly fields in one file are initialized in textual order, before first use of
+        /// the class. Across the files of this partial class the order is not defined. Code in
+        /// another part must not rely on these keys being set up before its own static fields.
+        /// </summary>
+        private static readonly object OpenPersonalSessionKey = new object();
+        /// <summary>
+        /// A new event needs its own "new object()". Assigning an existing key to a second field
+        /// would make both names raise and receive the same handlers.
+        /// </summary>
+        private static readonly object ClosePersonalSessionKey = new object();
+        /// <summary>
+        /// The fields are readonly, so no code can swap a key at run time. A handler list found
+        /// under a key at subscription time is the same one reached when the event is raised.
+        /// </summary>
+        private static readonly object ChangeRoleKey = new object();
+        private static readonly object NavigateToOrdersViewKey = new object();
+        private static readonly object RefreshPersonalPageKey = new object();
+        private static readonly object ShowIncentiveProgramDetailsKey = new object();
+        private static readonly object ShowTooltipKey = new object();
+        private static readonly object LayoutClickKey = new object();
+        private static readonly object KeyboardOpenedKey = new object();
+        private static readonly object KeyboardClosedKey = new object();
+        private static readonly object OpenInternalKeyboardKey = new object();
+        private static readonly object DateTimeDialogOkKey = new object();
+        private static readonly object DateTimeDialogAdditionalButtonClickKey = new object();
+        private static readonly object TimeSpanDialogOkKey = new object();
+        private static readonly object TimeSpanDialogByDefaultKey = new object();
+        private static readonly object PayInOutOkKey = new object();
+        private static readonly object PayInOutExactSumKey = new object();
+        private static readonly object EdelweissGuestSelectedKey = new object();
+        private static readonly object SelectPayInOutContragentKey = new object();
+        /// <summary>
+        /// Every subscriber to this key runs when it is raised, in whatever order the store keeps
+        /// them. Handlers that restart or tear down state should not depend on running before the
+        /// others.
+        /// </summary>
+        private static readonly object RestartApplicationKey = new object();
+        private static readonly object IgnoreErrorKey = new object();
+        private static readonly object SwitchToSectionSchemaClickKey = new object();
+        private static readonly object SwitchToByWaiterClickKey = new object();
+        private static readonly object SwitchToTabsByWaiterClickKey = new object();
+        private static readonly object SwitchToAllTablesClickKey = new object();
+        private static readonly object SwitchToAdditionalOperationsKey = new object();
+        private static readonly object BeforeSwitchToAdditionalOperationsFromReserveEditKey = new object();
+        /// <summary>
+        /// LockUIKey, LockUIWithCheckAuthTypeKey and UnlockUIKey are distinct objects. A handler on
+        /// one of them is not called for the others, so code reacting to every lock must subscribe
+        /// to each key.
+        /// </summary>
+        private static readonly object LockUIKey = new object();
+        private static readonly object LockUIWithCheckAuthTypeKey = new object();
+        private static readonly object UnlockUIKey = new object();
+        private static readonly object OpenTechSupportInfoKey = new object();
+        /// <summary>
+        /// The Before... keys are separate events from the ones they precede. Subscribing to the
+        /// later event does not deliver the earlier one.
+        /// </summary>
+        private static readonly object BeforeLockUIByTimerKey = new object();
+        private static readonly object BeforeLockUIByKeyKey = new object();
+        private static readonly object ReserveBlockUIKey = new object();
+        private static readonly object ShowReservesClickKey = new object();
+        private static readonly object CarryOverOrderClickKey = new object();
+        private static readonly object CarryOverOrderOperationKey = new object();
+        private static readonly object DeleteOrderClickKey = new object();
+        private static readonly object BillOrderClickKey = new object();
+        private static readonly object PayOrderOnWaiterClickKey = new object();
+        private static readonly object FastChequeClickKey = new object();
+        private static readonly object TableClickKey = new object();
+        private static readonly object OrderClickKey = new object();
+        private static readonly object WaiterClickKey = new object();
+        private static readonly object WaiterSwitchToByTablesClickKey = new object();
+        private static readonly object WaiterSlotGroupClickKey = new object();
+        private static readonly object WaiterSlotGroupFlushClickKey = new object();
+        private static readonly object ShowAllWaiterOrdersClickKey = new object();
+        private static readonly object AllWaiterOrdersOrderClickKey = new object();
+        private static readonly object AllWaiterOrdersAddOrderKey = new object();
+        private static readonly object AllWaiterOrdersDeleteOrderKey = new object();
+        private static readonly object SelectAllTablesKey = new object();
+        private static readonly object ColorTableClickKey = new object();
+        private static readonly object CompleteTablesSelectionKey = new object();
+        /// <summary>
+        /// Mouse-hold and touch-hold keys come in pairs that are separate objects. Code that must
+        /// react to a hold from either input has to subscribe to both; the same holds for every
+        /// MouseHold/TouchHold pair below.
+        /// </summary>
+        private static readonly object TableMouseHoldKey = new object();
+        private static readonly object TableTouchHoldKey = new object();
+        private static readonly object ChooseAnotherAlertedOrderKey = new object();
+        private static readonly object ResetLastChangeTimeByWaiterKey = new object();
+        private static readonly object SplitItemKey = new object();
+        private static readonly object OrderItemMinusKey = new object();
+        private static readonly object OrderItemPlusKey = new object();
+        private static readonly object OrderItemCopyKey = new object();
+        private static readonly object OrderItemDeleteKey = new object();
+        /// <summary>
+        /// This key is separate from OrderItemDeleteKey, so handlers on that key do not run for
+        /// deletion by code.
+        /// </summary>
+        private static readonly object OrderItemDeleteByCodeKey = new object();
+        private static readonly object OrderItemQuantityChangeKey = new object();
+        private static readonly object OrderItemSelectCourseKey = new object();
+        private static readonly object OrderItemServedKey = new object();
+        private static readonly object OrderItemUnServedKey = new object();
+        private static readonly object OrderItemPackedKey = new object();
+        private static readonly object OrderItemUnPackedKey = new object();
+        private static readonly object GroupModifierPartPlusKey = new object();
+        private static readonly object GroupModifierPartMinusKey = new object();
+        private static readonly object GroupModifierPartCleanKey = new object();
+        private static readonly object GroupModifierEditCancelKey = new object();
+        private static readonly object GroupModifierMouseHoldKey = new object();
+        private static readonly object GroupModifierTouchHoldKey = new object();
+        private static readonly object SetOrderDiscountKey = new object();
+        private static readonly object PaymentPageUpdateSumsOnViewKey = new object();
+        private static readonly object PrintCashMemoClickKey = new object();
+        private static readonly object OrganizationDetailsEditClickKey = new object();
+        private static readonly object PaymentScreenAddGuestClickKey = new object();
+        private static readonly object PaymentScreenRemoveGuestClickKey = new object();
+        private static readonly object StartTimePayServiceKey = new object();
+        private static readonly object StopTimePayServiceKey = new object();
+        private static readonly object TimePayServiceTimeLimitChangeKey = new object();
+        private static readonly object FindProductKey = new object();
+        private static readonly object FindProductPopupKey = new object();
+        private static readonly object FastFindProductKey = new object();
+        private static readonly object OpenAdvancedProductFindKey = new object();
+        private static readonly object MenuHomeKey = new object();
+        private static readonly object DrillUpKey = new object();
+        private static readonly object ShowCombosKey = new object();
+        private static readonly object ShowLoyaltyActionsMenuKey = new object();
+        private static readonly object DrillDownKey = new object();
+        private static readonly object DrillDownInLoyaltyActionGroupKey = new object();
+        private static readonly object DrillDownInLoyaltyActionComboGroupKey = new object();
+        private static readonly object ProductSelectedKey = new object();
+        private static readonly object ProductMouseHoldKey = new object();
+        private static readonly object ProductTouchHoldKey = new object();
+        private static readonly object FastMenuPageSelectedKey = new object();
+        private static readonly object FastMenuProductSelectedKey = new object();
+        private static readonly object FastMenuProductMouseHoldKey = new object();
+        private static readonly object FastMenuProductTouchHoldKey = new object();
+        private static readonly object FreeProductSelectedKey = new object();
+        private static readonly object FastMenuProductGroupSelectedKey = new object();
+        private static readonly object LoyaltyActionWithProductItemSelectedKey = new object();
+        private static readonly object LoyaltyActionWithProductItemMouseHoldKey = new object();
+        private static readonly object LoyaltyActionWithProductItemTouchHoldKey = new object();
+        private static readonly object LoyaltyActionComboSelectedKey = new object();
+        private static readonly object LoyaltyActionAvailableComboSelectedKey = new object();
+        private static readonly object ComboSelectedKey = new object();
+        private static readonly object AvailableComboSelectedKey = new object();
+        private static readonly object ShowAllProductsInMenuKey = new object();
+        private static readonly object ShowOnlyOnOfferProductsInMenuKey = new object();
+        private static readonly object QuickPaymentKey = new object();
+        private static readonly object SetOrderAsTabKey = new object();
+        private static readonly object AddGuestKey = new object();
+        private static readonly object ScanMarkKey = new object();
+        private static readonly object GuestSelectedKey = new object();
+        private static readonly object ModifierSelectedKey = new object();
+        private static readonly object ModifierSelectedMouseHoldKey = new object();
+        private static readonly object ModifierSelectedTouchHoldKey = new object();
+        private static readonly object EditProductCommentKey = new object();
+        private static readonly object EditProductOpenPriceKey = new object();
+        private static readonly object EditCompoundItemKey = new object();
+        private static readonly object ChangeProductSizeKey = new object();
+        private static readonly object MixClickKey = new object();
+        private static readonly object AddOrderKey = new object();
+        private static readonly object SelectAnotherOrderOnSameTableKey = new object();
+        private static readonly object SelectNextOrderKey = new object();
+        private static readonly object SelectPreviousOrderKey = new object();
+        private static readonly object CreateNewOrderKey = new object();
+        private static readonly object OrderItemMultipleSelectionAreaClickKey = new object();
+        private static readonly object OrderItemClickKey = new object();
+        private static readonly object OrderItemMouseHoldKey = new object();
+        private static readonly object OrderItemTouchHoldKey = new object();
+        private static readonly object OrderItemPrintCourseKey = new object();
+        private static readonly object ResetMultipleSelectionKey = new object();
+        private static readonly object SetMultipleSelectionKey = new object();
+        private static readonly object ShowOrderMoveOperationSelectorKey = new object();
+        private static readonly object SelectOrderWaiterKey = new object();
+        private static readonly object SelectOrderTypeKey = new object();
+        private static readonly object SelectOrderGuestCountKey = new object();
+        private static readonly object SelectOrderTableKey = new object();
+        private static readonly object SelectAdditionalInactivePriceListDocumentKey = new object();
+        private static readonly object SetPriceListDocumentKey = new object();
+        private static readonly object ShowPreliminaryOrderPopupKey = new object();
+        private static readonly object EnterToStopListEditModeKey = new object();
+        private static readonly object ExitFromStopListEditModeKey = new object();
+        /// <summary>
+        /// ChangeOrderTableKey and OrderTableChangedKey are two events, not one. Handlers for the
+        /// change request and handlers for the completed change each need their own subscription.
+        /// </summary>
+        private static readonly object ChangeOrderTableKey = new object();
+        private static readonly object OrderTableChangedKey = new object();
+        private static readonly object ChangeOrderWaiterKey = new object();
+        private static readonly object SplitDishesBetweenGuestsKey = new object();
+        private static readonly object MoveDishesToAnotherGuestItemSelectedKey = new object();
+        private static readonly object MoveDishesToAnotherGuestItemMoveKey = new object();
+        private static readonly object MoveDishesToAnotherGuestLeftGuestSelectedKey = new object();
+        private static readonly object MoveDishesToAnotherGuestRightGuestSelectedKey = new object();
+        private static readonly object MoveDishesToAnotherGuestMoveByOneKey = new object();
+        private static readonly object MoveDishesToAnotherGuestMoveMultipleKey = new object();
+        private static readonly object MoveDishesToAnotherGuestMoveAllToLeftKey = new object();
+        private static readonly object MoveDishesToAnotherGuestMoveAllToRightKey = new object();
+        private static readonly object MoveDishesToAnotherGuestMoveSplitIntoEqualPartsKey = new object();
+        private static readonly object MoveDishesToAnotherGuestSplitKey = new object();
+        private static readonly object MoveDishesToAnotherGuestAddGuestKey = new object();
+        private static readonly object MoveDishesToAnotherGuestRemoveGuestKey = new object();
+        private static readonly object MoveDishesToAnotherGuestBillKey = new object();
+        private static readonly object MoveDishesToAnotherGuestOrderKey = new object();
+        private static readonly object MoveDishesToAnotherGuestOkKey = new object();
+        private static readonly object MergeOrdersKey = new object();
+        private static readonly object MoveDishesToNewOrExistingOrderOfSameWaiterKey = new object();
+        private static readonly object MoveDishesToNewOrExistingTabKey = new object();
+        private static readonly object MoveDishesToNewOrderOfOtherWaiterKey = new object();
+        private static readonly object ChangeOrderGuestCountKey = new object();
+        private static readonly object ShowDishPricesKey = new object();
+        private static readonly object ShowHideDishPricesAndStopListButtonKey = new object();
+        private static readonly object HideDishPricesAndStopListButtonKey = new object();
+        private static readonly object StopListKey = new object();
+        private static readonly object PrintStickersKey = new object();
+        private static readonly object BindOrderToClientCardKey = new object();
+        private static readonly object ChangeCourseViewKey = new object();
+        private static readonly object UnbindOrderFromClientCardKey = new object();
+        private static readonly object UnsealTareKey = new object();
+        private static readonly object ShowEgaisIncomingInvoicesKey = new object();
+        private static readonly object OrderBillKey = new object();
+        private static readonly object OrderCancelBillKey = new object();
+        private static readonly object OrderPrintKey = new object();
+        private static readonly object OrderPaymentKey = new object();
+        private static readonly object OrderShowCustomerInfoKey = new object();
+        private static readonly object OrderGoToBanquetKey = new object();
+        private static readonly object OrderSwitchTopCookingPriorityKey = new object();
+        /// <summary>
+        /// The GoBackFrom... keys are distinct from GoBackKey. A handler on GoBackKey is not
+        /// reached when one of these is raised.
+        /// </summary>
+        private static readonly object GoBackFromOrderKey = new object();
+        private static readonly object LockUIFromOrderKey = new object();
+        private static readonly object SwitchToAdditionalOperationsFromOrderKey = new object();
+        private static readonly object OpenDeliveryFromOrderKey = new object();
+        private static readonly object GoToLastClosedOrderKey = new object();
+        private static readonly object GoToCurrentOrdersKey = new object();
+        private static readonly object OrderPrepayKey = new object();
+        private static readonly object OrderEmergencyPrepayKey = new object();
+        private static readonly object EInvoiceOrganizationDetailsEditKey = new object();
+        private static readonly object OrderClosedKey = new object();
+        private static readonly object ExitNoPrintClickKey = new object();
+        private static readonly object GoToNextSlotGroupClickKey = new object();
+        private static readonly object GoToPreviousSlotGroupClickKey = new object();
+        private static readonly object GenericNumpadAmountSelectedKey = new object();
+        private static readonly object DateNumpadValueSelectedKey = new object();
+        private static readonly object ShowGenericNumpadClickKey = new object();
+        private static readonly object AdditionalOrderSelectedKey = new object();
+        private static readonly object DateTimeChangeDateKey = new object();
+        private static readonly object DateTimePreviousDayKey = new object();
+        private static readonly object DateTimeNextDayKey = new object();
+        private static readonly object TableNumberSelectedKey = new object();
+        private static readonly object ShowTableSchemaClickKey = new object();
+        private static readonly object CommentedChooseOkKey = new object();
+        private static readonly object CompoundItemSaveKey = new object();
+        private static readonly object CompoundItemSplitKey = new object();
+        private static readonly object CompoundItemMergeKey = new object();
+        private static readonly object CompoundItemChangeSizeKey = new object();
+        private static readonly object CompoundItemReplacePrimaryProductKey = new object();
+        private static readonly object CompoundItemReplaceSecondaryProductKey = new object();
+        private static readonly object CompoundItemModifierClickKey = new object();
+        private static readonly object CompoundItemModifierRemoveOneKey = new object();
+        private static readonly object CompoundItemSingularModifierClickKey = new object();
+        private static readonly object CompoundItemResetModifiersKey = new object();
+        private static readonly object CompoundItemMouseHoldKey = new object();
+        private static readonly object CompoundItemTouchHoldKey = new object();
+        private static readonly object CompoundItemComponentMouseHoldKey = new object();
+        private static readonly object CompoundItemComponentTouchHoldKey = new object();
+        private static readonly object ShowAllOrdersKey = new object();
+        private static readonly object ShowOnlyBanquetsKey = new object();
+        private static readonly object ShowOnlyReservesKey = new object();
+        private static readonly object ChangeDatePeriodFilterKey = new object();
+        private static readonly object ComboSaveKey = new object();
+        private static readonly object ComboNextStepKey = new object();
+        private static readonly object ComboSkipAllStepsKey = new object();
+        private static readonly object ComboSkipStepKey = new object();
+        private static readonly object ComboProductSelectedKey = new object();
+        private static readonly object ComboProductMouseHoldKey = new object();
+        private static readonly object ComboProductTouchHoldKey = new object();
+        private static readonly object ComboProductSizeSelectedKey = new object();
+        private static readonly object ComboProductChangeKey = new object();
+        private static readonly object ComboProductChangeMouseHoldKey = new object();
+        private static readonly object ComboProductChangeTouchHoldKey = new object();
+        private static readonly object ComboItemModifierClickKey = new object();
+        private static readonly object ComboItemModifierMouseHoldKey = new object();
+        private static readonly object ComboItemModifierTouchHoldKey = new object();
+        private static readonly object ComboItemModifierRemoveOneKey = new object();
+        private static readonly object EditComboItemKey = new object();
+        private static readonly object MessagesCloseKey = new object();
+        private static readonly object ReportsBackKey = new object();
+        private static readonly object ReportsInitParametersKey = new object();
+        private static readonly object ReportsRefreshKey = new object();
+        private static readonly object ReportsPrintKey = new object();
+        private static readonly object ReportsItemClickKey = new object();
+        private static readonly object WriteoffTypeChangedKey = new object();
+        private static readonly object WriteoffTypeSelectedKey = new object();
+        private static readonly object MainCashAvailableKey = new object();
+        private static readonly object ShutdownFromAdditionalOperationsKey = new object();
+        private static readonly object ShutdownFromMainCashUnavailablePopupKey = new object();
+        private static readonly object ShutdownFromLoginViewKey = new object();
+        private static readonly object ImageLogoClickKey = new object();
+        private static readonly object ShowCouriersScreenKey = new object();
+        private static readonly object ShowAllEmployeePositionsKey = new object();
+        private static readonly object EmployeePositionClickKey = new object();
+        private static readonly object ChangeAccountingDateForAttendancesKey = new object();
+        private static readonly object ShowAttendancesForPreviousDayKey = new object();
+        private static readonly object ShowAttendancesForNextDayKey = new object();
+        private static readonly object UpdateAttendancesFromServerKey = new object();
+        private static readonly object EmployeeAttendancesClickKey = new object();
+        private static readonly object ChangeAccountingDateForEmployeeKey = new object();
+        private static readonly object AddAttendanceKey = new object();
+        private static readonly object CloseOpenAttendancesKey = new object();
+        private static readonly object EmployeeAttendanceClickKey = new object();
+        private static readonly object EmployeeAttendanceFromPopupClickKey = new object();
+        private static readonly object ApplyEmployeeAttendancesChangesKey = new object();
+        private static readonly object SwitchToPersonalPageKey = new object();
+        private static readonly object AttendanceDeleteFromPopupClickKey = new object();
+        private static readonly object AttendanceEditViewOKClickKey = new object();
+        private static readonly object SwitchAttendanceStateKey = new object();
+        private static readonly object SwitchAttendanceStateFromPopupKey = new object();
+        private static readonly object EditAttendancesKey = new object();
+        private static readonly object NavigateForwardKey = new object();
+        private static readonly object NavigateBackwardKey = new object();
+        private static readonly object CloseAllOpenAttendancesKey = new object();
+        private static readonly object ReservesListChangeDayKey = new object();
+        private static readonly object ReservesListPreviousDayKey = new object();
+        private static readonly object ReservesListNextDayKey = new object();
+        private static readonly object ReservesListChangePeriodStartKey = new object();
+        private static readonly object ReservesListChangePeriodEndKey = new object();
+        private static readonly object ReserveEditKey = new object();
+        private static readonly object ReserveDeleteKey = new object();
+        private static readonly object ReserveStartKey = new object();
+        private static readonly object BanquetStartCancelKey = new object();
+        private static readonly object ReserveApplyChangesKey = new object();
+        private static readonly object ReserveExitKey = new object();
+        private static readonly object ReserveCancelChangesKey = new object();
+        private static readonly object ReserveGoToOrderKey = new object();
+        private static readonly object ReserveSelectTableKey = new object();
+        private static readonly object ReserveSelectDateKey = new object();
+        private static readonly object ReserveSelectTimeKey = new object();
+        private static readonly object ReserveSelectDurationKey = new object();
+        private static readonly object ReserveSelectGuestsCountKey = new object();
+        private static readonly object CreateReserveKey = new object();
+        private static readonly object CreateBanquetKey = new object();
+        private static readonly object OrderPrintServiceChequeKey = new object();
+        private static readonly object OrderPrintPreliminaryChequeKey = new object();
+        private static readonly object CustomerEditPhoneKey = new object();
+        private static readonly object CustomerEditEmailKey = new object();
+        private static readonly object CustomerEditBirthdateKey = new object();
+        private static readonly object CustomerShowAdditionalInfoKey = new object();
+        private static readonly object CustomerEditGenderKey = new object();
+        private static readonly object CustomerEditBlackListInfoKey = new object();
+        private static readonly object SelectCustomerAddressRuDaDataKey = new object();
+        private static readonly object SelectCustomerAddressKey = new object();
+        private static readonly object SelectStreetCityKey = new object();
+        private static readonly object PrintTablesReserveInfoKey = new object();
+        private static readonly object MinutesUpClickKey = new object();
+        private static readonly object MinutesDownClickKey = new object();
+        private static readonly object HoursUpClickKey = new object();
+        private static readonly object HoursDownClickKey = new object();
+        private static readonly object SelectedOptionSelectionChangedKey = new object();
+        private static readonly object DeleteOrderKey = new object();
+        private static readonly object ChooseEmployeeToSubstituteKey = new object();
+        private static readonly object PrevSubstitutionStepKey = new object();
+        private static readonly object NextSubstitutionStepKey = new object();
+        private static readonly object ConfirmSubstitutionKey = new object();
+        private static readonly object SubstitutionCommentChangedKey = new object();
+        private static readonly object AddPrepayClickKey = new object();
+        private static readonly object SetExactPrepayClickKey = new object();
+        private static readonly object PreliminaryPaymentsPayClickKey = new object();
+        private static readonly object ProcessItemClickKey = new object();
+        private static readonly object PreliminaryItemEditClickKey = new object();
+        private static readonly object ClosePrepayPopupKey = new object();
+        private static readonly object DeletePrepayClickKey = new object();
+        private static readonly object OrganizationDetailsEditForPrepayClickKey = new object();
+        private static readonly object PrepayPaymentTypeSelectedKey = new object();
+        private static readonly object SetPrepayPaymentTypeInViewKey = new object();
+        private static readonly object UpdatePrepayViewPaymentTypesKey = new object();
+        private static readonly object ChangeAccountingDateForReservesKey = new object();
+        private static readonly object ShowReservesForPreviousDayKey = new object();
+        private static readonly object ShowReservesForNextDayKey = new object();
+        private static readonly object PopupButtonItemClickKey = new object();
+        private static readonly object MultipleChooserSelectAllButtonClickKey = new object();
+        private static readonly object StringSearchItemSelectedKey = new object();
+        private static readonly object StringSearchItemMouseHoldKey = new object();
+        private static readonly object StringSearchItemTouchHoldKey = new object();
+        private static readonly object StringSearchCustomButtonClickKey = new object();
+        private static readonly object StringSearchOkButtonClickKey = new object();
+        private static readonly object StringSearchEditButtonClickKey = new object();
+        private static readonly object StringSearchSkipButtonClickKey = new object();
+        private static readonly object MultiPropertyValueSelectedKey = new object();
+        private static readonly object MultiPropertyValueEditKey = new object();
+        private static readonly object MultiPropertyValueAddKey = new object();
+        private static readonly object QuantityChangerItemPlusKey = new object();
+        private static readonly object QuantityChangerItemMinusKey = new object();
+        private static readonly object QuantityChangerItemQuantityChangeKey = new object();
+        private static readonly object QuantityChangerClearKey = new object();
+        private static readonly object DeleteDiscountClickKey = new object();
+        private static readonly object AvailableDiscountItemClickKey = new object();
+        private static readonly object PriceCategoryClickKey = new object();
+        private static readonly object ManualConditionClickKey = new object();
+        private static readonly object PriceListDocumentChooserOkKey = new object();
+        private static readonly object SettingsWizardNextStepKey = new object();
+        private static readonly object SettingsWizardPreviousStepKey = new object();
+        private static readonly object CustomReportSettingsWizardNextStepKey = new object();
+        private static readonly object CustomReportSettingsWizardPreviousStepKey = new object();
+        private static readonly object CustomReportSettingsWizardCompleteKey = new object();
+        private static readonly object ChangeBeginDateKey = new object();
+        private static readonly object ChangeBeginTimeKey = new object();
+        private static readonly object ChangeEndDateKey = new object();
+        private static readonly object ChangeEndTimeKey = new object();
+        private static readonly object DateTimePeriodReportSettingsPropertyChangeBeginDateKey = new object();
+        private static readonly object DateTimePeriodReportSettingsPropertyChangeBeginTimeKey = new object();
+        private static readonly object DateTimePeriodReportSettingsPropertyChangeEndDateKey = new object();
+        /// <summary>
+        /// The report-settings date and time keys are separate from ChangeBeginDateKey and the
+        /// related keys above. Each screen's handlers are reached only through its own key.
+        /// </summary>
+        private static readonly object DateTimePeriodReportSettingsPropertyChangeEndTimeKey = new object();
+        private static readonly object NumberReportSettingsPropertyChangeValueKey = new object();
+        private static readonly object CounteragentsReportSettingsPropertyChangeSelectedCounteragentKey = new object();
+        private static readonly object CounteragentsReportSettingsPropertyChangeIsAllCounteragentsSelectedKey = new object();
+        private static readonly object SwitchToOpenOrdersKey = new object();
+        private static readonly object SwitchToClosedOrdersKey = new object();
+        private static readonly object SwitchToDocumentsKey = new object();
+        private static readonly object SwitchToPreliminaryOrdersKey = new object();
+        private static readonly object DocumentClickKey = new object();
+        private static readonly object OpenOrderClickKey = new object();
+        private static readonly object ClosedOrderClickKey = new object();
+        private static readonly object PreliminaryOrderClickKey = new object();
+        private static readonly object ChangeDateSearchKey = new object();
+        private static readonly object ShowChooserOrdersSearchTypePopupKey = new object();
+        private static readonly object ShowChooserOrdersFilterPopupKey = new object();
+        private static readonly object CustomerDataSelectedKey = new object();
+        private static readonly object OrganizationDataSelectedKey = new object();
+        private static readonly object ConvertPreliminaryOrderKey = new object();
+        private static readonly object DeletePreliminaryOrderKey = new object();
+        private static readonly object CookedProductsPopupHideKey = new object();
+        private static readonly object CookedProductClickKey = new object();
+        private static readonly object CookedProductsNotificationCloseKey = new object();
+        private static readonly object CookedProductsPopupShowKey = new object();
+        private static readonly object CookedProductServingKey = new object();
+        private static readonly object GuestOrderAcceptedKey = new object();
+        private static readonly object GuestOrderCancelledKey = new object();
+        private static readonly object GuestBalanceRequestedKey = new object();
+        private static readonly object OrderItemDeleteByGuestKey = new object();
+        private static readonly object GuestAuthorizedKey = new object();
+        private static readonly object GuestAuthorizationFailedKey = new object();
+        private static readonly object EntryCardGuestAuthorizedKey = new object();
+        private static readonly object ShowPersonalPageKey = new object();
+        private static readonly object ShowMessagesKey = new object();
+        private static readonly object ShowCustomersKey = new object();
+        private static readonly object ShowOrganizationsKey = new object();
+        private static readonly object CreateNewDocumentKey = new object();
+        private static readonly object ShowProcessedDocumentsKey = new object();
+        private static readonly object SetSubstitutionCardKey = new object();
+        private static readonly object OpenDebtsKey = new object();
+        private static readonly object OpenReservesKey = new object();
+        private static readonly object OpenDeliveryKey = new object();
+        private static readonly object ShowReportsKey = new object();
+        private static readonly object ShowStopListKey = new object();
+        private static readonly object ShowKitchenProductsScreenKey = new object();
+        private static readonly object ShowProductStocksScreenKey = new object();
+        private static readonly object ShowCurrentCafeSessionOrdersScreenKey = new object();
+        private static readonly object ShowCashRegistersInfoKey = new object();
+        private static readonly object OpenOperationalDayKey = new object();
+        private static readonly object CloseOperationalDayKey = new object();
+        private static readonly object OpenCashSessionKey = new object();
+        private static readonly object CloseCashSessionKey = new object();
+        private static readonly object PayInMoneyKey = new object();
+        private static readonly object PayOutMoneyKey = new object();
+        private static readonly object ShowClosedOrdersKey = new object();
+        private static readonly object ShowPastOrdersKey = new object();
+        private static readonly object ShowCurrentOrdersKey = new object();
+        private static readonly object ShowTabsByWaiterKey = new object();
+        private static readonly object ShowPreliminaryOrdersKey = new object();
+        private static readonly object PrintXReportKey = new object();
+        private static readonly object PrintCafeSessionSummaryReportKey = new object();
+        private static readonly object OpenCashDrawerKey = new object();
+        private static readonly object CashDrawersManagmentKey = new object();
+        private static readonly object PrintCashRegisterTapeKey = new object();
+        private static readonly object ChangeCashierKey = new object();
+        private static readonly object CorrectionChequeKey = new object();
+        private static readonly object CashRegisterExtendedCommandsKey = new object();
+        private static readonly object ShowReturnProductsWithClosedOrderKey = new object();
+        private static readonly object ShowReturnProductsKey = new object();
+        private static readonly object ShowExpenseChequeKey = new object();
+        private static readonly object ShowFrontStatusKey = new object();
+        private static readonly object ShowPluginsKey = new object();
+        private static readonly object ShowToolkitKey = new object();
+        private static readonly object ExitToWindowsKey = new object();
+        private static readonly object GoBackFromUserPersonalPageKey = new object();
+        private static readonly object AmountEditUpdateWeightKey = new object();
+        private static readonly object AmountEditOkKey = new object();
+        private static readonly object AmountEditSelectContainerKey = new object();
+        private static readonly object AmountEditDefaultContainerSelectedKey = new object();
+        private static readonly object AmountEditPredefinedWeightSelectedKey = new object();
+        private static readonly object PrintBarcodeLabelClickKey = new object();
+        private static readonly object TimePayServiceTimeLimitEditOkKey = new object();
+        private static readonly object TimePayServiceTimeLimitEditEffectiveTimeClickKey = new object();
+        private static readonly object FormNewDocumentKey = new object();
+        private static readonly object FindTargetCustomerForNewDocumentKey = new object();
+        private static readonly object DocumentSaveKey = new object();
+        private static readonly object DocumentSendToServerKey = new object();
+        private static readonly object DocumentCancelKey = new object();
+        private static readonly object DocumentAmountEditKey = new object();
+        private static readonly object DocumentSizeEditKey = new object();
+        private static readonly object DocumentItemClickKey = new object();
+        private static readonly object DocumentItemMultipleSelectionAreaClickKey = new object();
+        private static readonly object DocumentItemAmountIncreaseKey = new object();
+        private static readonly object DocumentItemAmountDecreaseKey = new object();
+        private static readonly object DocumentItemEditMarkKey = new object();
+        private static readonly object DocumentItemDeleteKey = new object();
+        private static readonly object DocumentRepeatPrintKey = new object();
+        private static readonly object DocumentNavigateToAdditionalOperationsKey = new object();
+        private static readonly object DocumentBlockUIKey = new object();
+        private static readonly object SwitchInventoryModeKey = new object();
+        private static readonly object DeliverySelectDateKey = new object();
+        private static readonly object DeliverySelectTimeKey = new object();
+        private static readonly object DeliverySwitchToOrderDataEditKey = new object();
+        private static readonly object DeliverySwitchToDeliveryDataEditKey = new object();
+        private static readonly object DeliveriesListChangeDayKey = new object();
+        private static readonly object DeliveriesListPreviousDayKey = new object();
+        private static readonly object DeliveriesListNextDayKey = new object();
+        private static readonly object DeliveriesListChangePeriodStartKey = new object();
+        private static readonly object DeliveriesListChangePeriodEndKey = new object();
+        private static readonly object ShowCourierDeliveriesKey = new object();
+        private static readonly object ShowSelfServiceDeliveriesKey = new object();
+        private static readonly object ShowCourierAndSelfServiceDeliveriesKey = new object();
+        private static readonly object ShowOrderTypeSelectorPopupKey = new object();
+        private static readonly object ResetAllDeliveriesOrderTypesKey = new object();
+        private static readonly object DeliveryOrderTypeInFilterSelectedKey = new object();
+        private static readonly object ShowAllCourierDeliveriesKey = new object();
+        private static readonly object ShowAllSelfServiceDeliveriesKey = new object();
+        private static readonly object OpenDeliverySettingsKey = new object();
+        private static readonly object ChangeDeliveriesListFilterKey = new object();
+        private static readonly object CreateCourierDeliveryKey = new object();
+        private static readonly object CreateSelfServiceDeliveryKey = new object();
+        private static readonly object DeliveryApplyChangesKey = new object();
+        private static readonly object DeliveryCancelChangesKey = new object();
+        private static readonly object DeliveryEditKey = new object();
+        private static readonly object DeliveryEditFromCourierScreenKey = new object();
+        private static readonly object DeliverySwitchToAdditionalOperationsKey = new object();
+        private static readonly object DeliveryLockUIKey = new object();
+        private static readonly object DeliverySelectCourierKey = new object();
+        private static readonly object DeliverySelectOrderTypeKey = new object();
+        private static readonly object DeliverySelectMarketingSourceKey = new object();
+        private static readonly object DeliveryProblemClickKey = new object();
+        private static readonly object DeliveryOrderPrintKey = new object();
+        private static readonly object DeliveryOrderCookedKey = new object();
+        private static readonly object DeliveryOrderPackedKey = new object();
+        private static readonly object DeliveryOrderItemGuestClickKey = new object();
+        private static readonly object DeliveryPersonsCountClickKey = new object();
+        private static readonly object DeliveryCallToCustomerKey = new object();
+        private static readonly object DeliveryCallToCourierKey = new object();
+        private static readonly object CallAcceptKey = new object();
+        private static readonly object CallHangUpKey = new object();
+        private static readonly object BeforeCallAcceptKey = new object();
+        private static readonly object PbxMicrophoneMuteKey = new object();
+        private static readonly object PbxMicrophoneUnmuteKey = new object();
+        private static readonly object DeliveryFastCloseKey = new object();
+        private static readonly object PerhapsCustomerEditingFinishedKey = new object();
+        private static readonly object ExpandTapiPhonesKey = new object();
+        private static readonly object TapiCallAcceptKey = new object();
+        private static readonly object PrintDeliveryBillKey = new object();
+        private static readonly object DeliveryConfirmKey = new object();
+        private static readonly object DeliveryUnconfirmKey = new object();
+        private static readonly object DeliverySendKey = new object();
+        private static readonly object DeliveryDeliveredKey = new object();
+        private static readonly object DeliveryNotDeliveredKey = new object();
+        private static readonly object DeliveryCloseKey = new object();
+        private static readonly object DeliveryCancelCloseKey = new object();
+        private static readonly object DeliveryCancelSendKey = new object();
+        private static readonly object DeliveryCancelKey = new object();
+        private static readonly object DeliveryCancelWithoutConfirmKey = new object();
+        private static readonly object DeliverySelectRegionKey = new object();
+        /// <summary>
+        /// This key is distinct from OrderItemDeleteKey. Handlers on the general delete event are
+        /// not called through it.
+        /// </summary>
+        private static readonly object DeliveryBeforeOrderItemDeleteKey = new object();
+        private static readonly object BraratroCard51AuthOkKey = new object();
+        private static readonly object BraratroCard51StartAuthByPhotoDiscountsKey = new object();
+        private static readonly object BraratroCard51StartAuthByPhotoGuestCardKey = new object();
+        private static readonly object BraratroCard51AuthByPhotoTakePhotoKey = new object();
+        private static readonly object BraratroCard51AuthByPhotoOkKey = new object();
+        private static readonly object BraratroCard51PaymentSetExactSumKey = new object();
+        private static readonly object BraratroCard5ActivateCertificateKey = new object();
+        private static readonly object BraratroCard5SetCetificateGuestKey = new object();
+        private static readonly object BraratroCard5BindCertificateOkKey = new object();
+        private static readonly object BraratroCard5SendVerificationCodeKey = new object();
+        private static readonly object BraratroCard5VerifyKey = new object();
+        private static readonly object BraratroCard5ChangeKeyboardKey = new object();
+        private static readonly object ControlInsideTemplateCreatedKey = new object();
+        private static readonly object PowerShellRunScriptKey = new object();
+        private static readonly object PowerShellStopScriptKey = new object();
+        private static readonly object PowerShellRecordScriptKey = new object();
+        private static readonly object PowerShellToggleOverlayKey = new object();
+        private static readonly object PowerShellEnterScriptAndRunKey = new object();
+        private static readonly object PrintCashMemoKey = new object();
+        private static readonly object PrintVatInvoiceKey = new object();
+        private static readonly object OrderStornoKey = new object();
+        private static readonly object PartialOrderStornoKey = new object();
+        private static readonly object DeleteClosedOrderKey = new object();
+        private static readonly object PrintClosedSessionOrderVatInvoiceKey = new object();
+        private static readonly object ChangePaymentTypeKey = new object();
+        private static readonly object DonateClosedOrderKey = new object();
+        private static readonly object ShowReceiptIssuingMethodKey = new object();
+        private static readonly object OrganizationDetailsEditForClosedOrderDetailsClickKey = new object();
+        private static readonly object ReturnPaymentKey = new object();
+        private static readonly object GoToAdditionalOperationsFromPaymentPageKey = new object();
+        private static readonly object LockUIFromPaymentPageKey = new object();
+        private static readonly object GoToOrderKey = new object();
+        private static readonly object GoBackFromPaymentPageKey = new object();
+        private static readonly object GoToOrdersFromPaymentPageKey = new object();
+        private static readonly object PrintFiscalChequeBeforePaymentKey = new object();
+        private static readonly object PayKey = new object();
+        private static readonly object SplitPayKey = new object();
+        private static readonly object PrepayKey = new object();
+        private static readonly object DonateKey = new object();
+        private static readonly object SendChequeKey = new object();
+        private static readonly object ExactSumKey = new object();
+        private static readonly object PaymentItemDeleteKey = new object();
+        private static readonly object PaymentItemEditKey = new object();
+        private static readonly object PaymentItemSelectKey = new object();
+        private static readonly object PaymentTypeSelectedKey = new object();
+        private static readonly object SplitByDishItemSelectedKey = new object();
+        private static readonly object SplitByPriceItemSelectedKey = new object();
+        private static readonly object GuestChangePriceAmountKey = new object();
+        private static readonly object PaymentSplitModeWholeOrderSelectedKey = new object();
+        private static readonly object PaymentSplitModeByDishSelectedKey = new object();
+        private static readonly object PaymentSplitModeByPriceSelectedKey = new object();
+        private static readonly object PluginButtonClickKey = new object();
+        private static readonly object BarcodeReceivedKey = new object();
+        private static readonly object PluginBarcodeReceivedKey = new object();
+        private static readonly object EgaisMarkBarcodeScannedKey = new object();
+        private static readonly object EgaisMarkNewFormatBarcodeScannedKey = new object();
+        private static readonly object TobaccoMarkBarcodeScannedKey = new object();
+        private static readonly object UkraineMarkBarcodeScannedKey = new object();
+        private static readonly object BelarusMarkBarcodeScannedKey = new object();
+        private static readonly object MarkPackagingAmountPlusKey = new object();
+        private static readonly object MarkPackagingAmountMinusKey = new object();
+        private static readonly object MarkInfoClearKey = new object();
+        private static readonly object SetMarkManuallyKey = new object();
+        private static readonly object SkipMarkScanKey = new object();
+        private static readonly object CanChangePackagingAmountKey = new object();
+        private static readonly object FrontStatusCopyToClipboardKey = new object();
+        private static readonly object EmergencySessionCloseKey = new object();
+        private static readonly object RefreshManualLocksResetTerminalsListKey = new object();
+        private static readonly object ResetTerminalLocksKey = new object();
+        private static readonly object OpenCafeSessionForwardKey = new object();
+        private static readonly object OpenCafeSessionBackKey = new object();
+        private static readonly object OpenCafeSessionRepeatPrintKey = new object();
+        private static readonly object OpenCafeSessionFinishKey = new object();
+        private static readonly object CloseCafeSessionCancelKey = new object();
+        private static readonly object CloseCafeSessionForwardKey = new object();
+        private static readonly object CloseCafeSessionBackKey = new object();
+        private static readonly object CloseCafeSessionPrintKey = new object();
+        private static readonly object CloseCafeSessionGoToOrdersKey = new object();
+        private static readonly object CloseCafeSessionGoToDebtsKey = new object();
+        private static readonly object CloseCafeSessionGoToDeliveriesKey = new object();
+        private static readonly object CloseCafeSessionPersonalSessionClickKey = new object();
+        private static readonly object ProductSearchOkKey = new object();
+        private static readonly object ProductSearchProductClickKey = new object();
+        private static readonly object ProductSearchMouseHoldKey = new object();
+        private static readonly object ProductSearchTouchHoldKey = new object();
+        private static readonly object ProductSearchAllFiltersKey = new object();
+        private static readonly object CreateNewItemKey = new object();
+        private static readonly object SwitchToSimpleProductSearchKey = new object();
+        private static readonly object SwitchToAdvancedProductSearchKey = new object();
+        private static readonly object GoToBarcodeEditorKey = new object();
+        private static readonly object RemoveFromStopListKey = new object();
+        private static readonly object PrintStopListKey = new object();
+        private static readonly object ShowStopListSettingstPopupKey = new object();
+        private static readonly object InputDiscountCardNumberKey = new object();
+        private static readonly object LockUIFromWaitingToCourierDeliveriesScreenKey = new object();
+        private static readonly object PastOrderCashMemoChequePrintKey = new object();
+        private static readonly object SearchAnotherPastOrderKey = new object();
+        private static readonly object PastOrderReturnKey = new object();
+        private static readonly object PastOrderSelectedKey = new object();
+        private static readonly object StopListProductAmountEditPopupAddToStopListKey = new object();
+        private static readonly object StopListProductAmountEditPopupRemoveFromStopListKey = new object();
+        private static readonly object ClearStopListKey = new object();
+        private static readonly object StopListNextSizeKey = new object();
+        private static readonly object StopListPreviousSizeKey = new object();
+        private static readonly object SearchItemEditButtonClickKey = new object();
+        private static readonly object PrintDeliveryStickersForRegularOrderAmountKey = new object();
+        private static readonly object AddDeliveryDefaultGuestKey = new object();
+        private static readonly object CloseInputDiscountCardNumberKey = new object();
+        private static readonly object SearchCustomerDiscountCardKey = new object();
+        private static readonly object NewCustomerDiscountCardKey = new object();
+        private static readonly object ShowCustomerInfoKey = new object();
+        private static readonly object SplitProductEqualPartsKey = new object();
+        private static readonly object SplitProductUnequalPartsKey = new object();
+        private static readonly object UnbindCustomerKey = new object();
+        private static readonly object BraratroCardViewOkKey = new object();
+        private static readonly object EarlyProcessingAmountSetValueKey = new object();
+        private static readonly object EarlyProcessingAmountPlusOneKey = new object();
+        private static readonly object EarlyProcessingAmountMinusOneKey = new object();
+        private static readonly object SaveKitchenProductIdleStatusKey = new object();
+        /// <summary>
+        /// The numbered Processing1 to Processing4 keys are four unrelated objects. The digit in
+        /// the name has no meaning to the event store, and nothing relates them by order.
+        /// </summary>
+        private static readonly object SaveKitchenProductProcessing1StatusKey = new object();
+        private static readonly object SaveKitchenProductProcessing2StatusKey = new object();
+        private static readonly object SaveKitchenProductProcessing3StatusKey = new object();
+        private static readonly object SaveKitchenProductProcessing4StatusKey = new object();
+        private static readonly object SaveKitchenProductProcessedStatusKey = new object();
+        private static readonly object SaveKitchenProductServedStatusKey = new object();
+        private static readonly object ShowProductAssemblyChartKey = new object();
+        private static readonly object ShowKitchenFutureOrdersItemsPopupKey = new object();
+        private static readonly object ShowKitchenProductsFilterEditPopupKey = new object();
+        private static readonly object ShowKitchenProductActionsPopupKey = new object();
+        private static readonly object KitchenProductItemClickKey = new object();
+        private static readonly object KitchenProductsByStatusItemClickKey = new object();
+        private static readonly object KitchenProductItemMouseUpKey = new object();
+        private static readonly object KitchenProductItemAmountClickKey = new object();
+        private static readonly object KitchenProductItemAmountMouseUpKey = new object();
+        private static readonly object KitchenCourseItemClickKey = new object();
+        private static readonly object ResetKitchenDisplayScrollPositionKey = new object();
+        private static readonly object ScrollDownOnProductsByProductsScreenKey = new object();
+        private static readonly object ScrollUpOnProductsByProductsScreenKey = new object();
+        private static readonly object ShowKitchenProductsByOrderScreenKey = new object();
+        private static readonly object ShowKitchenProductsByServeScreenKey = new object();
+        private static readonly object ShowKitchenProductsByProductsScreenKey = new object();
+        private static readonly object ShowKitchenItemsGroupActionsPopupKey = new object();
+        private static readonly object ShowKitchenDeliveryCommentMessageBoxPopupKey = new object();
+        private static readonly object KitchenItemsGroupHeaderMouseUpKey = new object();
+        private static readonly object SetDishForKitchenProductCounterKey = new object();
+        private static readonly object FocusSelectedSectionKey = new object();
+        private static readonly object FocusSelectedRegularStatusKey = new object();
+        private static readonly object FocusSelectedRecallStatusKey = new object();
+        private static readonly object SelectAllSectionsKey = new object();
+        private static readonly object SelectAllRegularStatusesKey = new object();
+        private static readonly object SelectAllRecallStatusesKey = new object();
+        private static readonly object SaveKitchenProductsFilterKey = new object();
+        private static readonly object ChangeNotificationDurationKey = new object();
+        private static readonly object IncrementNotificationDurationKey = new object();
+        private static readonly object DecrementNotificationDurationKey = new object();
+        private static readonly object SelectProductAndShowAsemblyChartKey = new object();
+        private static readonly object CloseAsemblyChartPopupKey = new object();
+        private static readonly object OpenOrderSelectedKey = new object();
+        private static readonly object SuspendClientCardBoundOrderSearchKey = new object();
+        private static readonly object ResumeClientCardBoundOrderSearchKey = new object();
+        private static readonly object EnterConnectionCodeKey = new object();
+        private static readonly object CustomerEditCardTypeSelectKey = new object();
+        private static readonly object CustomerEditPriceCategorySelectKey = new object();
+        private static readonly object SaveCustomerAndContinueKey = new object();
+        private static readonly object ProductCommentEditCancelKey = new object();
+        private static readonly object ProductCommentEditOkKey = new object();
+        private static readonly object ProductCommentEditDeleteKey = new object();
+        private static readonly object ProductOpenPriceEditCancelKey = new object();
+        private static readonly object ProductOpenPriceEditOkKey = new object();
+        private static readonly object DebtClickKey = new object();
+        private static readonly object UpdateDebtsClickKey = new object();
+        private static readonly object CouponEditOkKey = new object();
+        private static readonly object AddCouponKey = new object();
+        private static readonly object RemoveCouponKey = new object();
+        private static readonly object CouponEditDeleteKey = new object();
+        private static readonly object EditCustomerReferrerKey = new object();
+        private static readonly object EditCustomerReferrerOkKey = new object();
+        private static readonly object EditCustomerReferrerDeleteKey = new object();
+        private static readonly object MultiCashRegistersPaymentModeSelection_ShouldSplitKey = new object();
+        private static readonly object MultiCashRegistersPaymentModeSelection_DontSplitKey = new object();
+        private static readonly object MultiCashRegistersPaymentModeSelection_CancelKey = new object();
+        private static readonly object PreliminaryPaymentClickKey = new object();
+        private static readonly object ShowEmergencyPreliminaryPaymentKey = new object();
+        private static readonly object ApplicationLoadingCancelKey = new object();
+        private static readonly object CashServerStartedKey = new object();
+        private static readonly object ReaderDeviceAddAutomaticallyKey = new object();
+        private static readonly object ReaderDeviceAddManuallyKey = new object();
+        private static readonly object ReaderDeviceEditKey = new object();
+        private static readonly object ReaderDeviceSaveClickKey = new object();
+        private static readonly object ReaderDeviceRemoveClickKey = new object();
+        private static readonly object ReaderDeviceSaveKey = new object();
+        private static readonly object ReaderDeviceRemoveKey = new object();
+        private static readonly object ReaderDeviceSelectPosTypeKey = new object();
+        private static readonly object ReaderDeviceSelectKeyboardTypeKey = new object();
+        private static readonly object ReaderDeviceSelectPosApplicationDeviceKey = new object();
+        private static readonly object ReaderDeviceSelectKeyboardApplicationDeviceKey = new object();
+        private static readonly object ReaderDeviceSelectKeyboardCaseConversionKey = new object();
+        private static readonly object RefreshCashDrawersListKey = new object();
+        private static readonly object CashDrawerToUserBindKey = new object();
+        private static readonly object CashDrawerToUserUnBindKey = new object();
+        private static readonly object RecalculateCashDrawerKey = new object();
+        private static readonly object PayOutCashDrawerKey = new object();
+        private static readonly object WriteoffAllProductStocksKey = new object();
+        private static readonly object ShowProductStockActionsPopupKey = new object();
+        private static readonly object ExecuteProductStockActionKey = new object();
+        private static readonly object ProductStockActionUpdateWeightKey = new object();
+        private static readonly object PrintPriceTicketClickKey = new object();
+        private static readonly object StringSearchCancelKey = new object();
+        private static readonly object ExtendedNumericViewOkKey = new object();
+        private static readonly object KeyboardWindowViewOkKey = new object();
+        private static readonly object EgaisMarkUnsealOperationsSaveKey = new object();
+        private static readonly object EgaisSelectedActionChangedKey = new object();
+        private static readonly object EgaisSelectedOrganizationChangedKey = new object();
+        private static readonly object EgaisSelectedWriteoffTypeChangedKey = new object();
+        private static readonly object EgaisInvoicesListRefreshKey = new object();
+        private static readonly object EgaisIncomingInvoiceEditKey = new object();
+        private static readonly object EgaisIncomingInvoiceProblemKey = new object();
+        private static readonly object EgaisIncomingInvoiceConfirmKey = new object();
+        private static readonly object EgaisIncomingInvoiceItemEditKey = new object();
+        private static readonly object EgaisIncomingInvoiceItemMarkConfirmClearKey = new object();
+        private static readonly object EgaisIncomingInvoiceItemActualAmountEditKey = new object();
+        private static readonly object EgaisIncomingInvoiceItemSaveKey = new object();
+        private static readonly object EgaisIncomingInvoiceItemCancelChangesKey = new object();
+        private static readonly object EgaisIncomingInvoiceItemSwitchToAdditionalOperationsKey = new object();
+        private static readonly object EgaisIncomingInvoiceItemLockUIKey = new object();
+        private static readonly object CorrectionChequeChangeModeKey = new object();
+        private static readonly object CorrectionChequeSelectTaxSystemTypeKey = new object();
+        private static readonly object CorrectionChequeSelectTypeKey = new object();
+        private static readonly object CorrectionChequeSelectOperationKey = new object();
+        private static readonly object CorrectionChequeSelectTransferTypeKey = new object();
+        private static readonly object CorrectionChequeSelectTaxRateKey = new object();
+        private static readonly object CorrectionChequeSelectPaymentTypeKey = new object();
+        private static readonly object CorrectionChequeSelectDocumentDateKey = new object();
+        private static readonly object CorrectionChequePrintKey = new object();
+        private static readonly object CorrectionChequeEditCalculationSumKey = new object();
+        private static readonly object CorrectionChequeEditCashSumKey = new object();
+        private static readonly object CorrectionChequeEditElectronicSumKey = new object();
+        private static readonly object CorrectionChequeEditPrepaySumKey = new object();
+        private static readonly object CorrectionChequeEditPostpaySumKey = new object();
+        private static readonly object CorrectionChequeEditConsiderationSumKey = new object();
+        private static readonly object CorrectionChequeEditTaxRateNoVatKey = new object();
+        /// <summary>
+        /// Each tax-rate key is its own object. Adding a rate means adding a new field; reusing an
+        /// existing key would mix the handlers of two rates.
+        /// </summary>
+        private static readonly object CorrectionChequeEditTaxRateVat0Key = new object();
+        private static readonly object CorrectionChequeEditTaxRateVat5Key = new object();
+        /// <summary>
+        /// The ...To... keys are separate from the plain rate keys beside them. A handler on one
+        /// rate key does not see edits raised through the other.
+        /// </summary>
+        private static readonly object CorrectionChequeEditTaxRateVat5To105Key = new object();
+        private static readonly object CorrectionChequeEditTaxRateVat7Key = new object();
+        private static readonly object CorrectionChequeEditTaxRateVat7To107Key = new object();
+        private static readonly object CorrectionChequeEditTaxRateVat10Key = new object();
+        private static readonly object CorrectionChequeEditTaxRateVat10To110Key = new object();
+        private static readonly object CorrectionChequeEditTaxRateVat20Key = new object();
+        private static readonly object CorrectionChequeEditTaxRateVat20To120Key = new object();
+        private static readonly object CorrectionChequeEditTaxRateVat22Key = new object();
+        private static readonly object CorrectionChequeEditTaxRateVat22To122Key = new object();
+        private static readonly object SelectPaymentTypeKey = new object();
+        private static readonly object PrintReturnChequeKey = new object();
+        private static readonly object ReturnProductsChangeItemParentKey = new object();
+        private static readonly object ReturnProductsAdditionalOperationsKey = new object();
+        private static readonly object ReturnProductsChooseRestaurantSectionKey = new object();
+        private static readonly object ReturnProductsChooseOrderTypeKey = new object();
+        private static readonly object ReturnProductsChooseTaxationSystemKey = new object();
+        private static readonly object ReturnProductsChooseRemovalTypeKey = new object();
+        private static readonly object PerformPluginActionForPastOrderKey = new object();
+        private static readonly object OrganizationDetailsEditForReturnProductsClickKey = new object();
+        private static readonly object ReturnProductItemMultipleSelectionAreaClickKey = new object();
+        private static readonly object ReturnProductsCancelChangesKey = new object();
+        private static readonly object BuyChequeTypeClickKey = new object();
+        private static readonly object HardwareEditKey = new object();
+        private static readonly object HardwareStartStopKey = new object();
+        private static readonly object HardwareTestKey = new object();
+        private static readonly object HardwareEditSaveKey = new object();
+        private static readonly object HardwareDeviceAddKey = new object();
+        private static readonly object ScalesEditSaveClickKey = new object();
+        private static readonly object ExternalScalesEditSaveClickKey = new object();
+        private static readonly object PrinterEditSaveClickKey = new object();
+        private static readonly object CashRegisterEditSaveClickKey = new object();
+        private static readonly object HardwareChangeModelKey = new object();
+        private static readonly object HardwareChangeModelClickKey = new object();
+        private static readonly object HardwareDeviceRemoveKey = new object();
+        private static readonly object HardwareDeviceRemoveClickKey = new object();
+        private static readonly object ScalesEditBaudKey = new object();
+        private static readonly object ScalesEditDescriptionWidthKey = new object();
+        private static readonly object ScalesEditDriverTypeKey = new object();
+        private static readonly object ScalesEditLocalUpdKey = new object();
+        private static readonly object ScalesEditPortNumberKey = new object();
+        private static readonly object ScalesEditPortTimeoutKey = new object();
+        private static readonly object ScalesEditPriceFormatKey = new object();
+        private static readonly object ScalesEditPortTypeKey = new object();
+        private static readonly object ScalesEditRemoteTcpKey = new object();
+        private static readonly object ScalesEditRemoteUpdKey = new object();
+        private static readonly object ScalesEditTerminalKey = new object();
+        private static readonly object ScalesEditTimeStableKey = new object();
+        private static readonly object PrinterEditPortTypeKey = new object();
+        private static readonly object PrinterEditNetworkPortNumberKey = new object();
+        private static readonly object PrinterEditLegacyPortNumberKey = new object();
+        private static readonly object PrinterEditLegacyBaudRateKey = new object();
+        private static readonly object PrinterEditLegacyFlowControlKey = new object();
+        private static readonly object PrinterEditDpiKey = new object();
+        private static readonly object PrinterEditEmptyLinesKey = new object();
+        private static readonly object PrinterEditPrintOrientationKey = new object();
+        private static readonly object PrinterEditPageWidthKey = new object();
+        private static readonly object PrinterEditPageHeightKey = new object();
+        private static readonly object PrinterEditPageWidthInMmKey = new object();
+        private static readonly object PrinterEditPageHeightInMmKey = new object();
+        private static readonly object PrinterEditAutoWidthKey = new object();
+        private static readonly object PrinterEditAutoHeightKey = new object();
+        private static readonly object PrinterEditMarginLeftKey = new object();
+        private static readonly object PrinterEditMarginRightKey = new object();
+        private static readonly object PrinterEditMarginTopKey = new object();
+        private static readonly object PrinterEditMarginBottomKey = new object();
+        private static readonly object PrinterEditLinesCountKey = new object();
+        private static readonly object PrinterEditSystemPrinterNameKey = new object();
+        private static readonly object PrinterEditFontFamilyKey = new object();
+        private static readonly object PrinterEditFontSizeKey = new object();
+        private static readonly object PrinterEditTextRawCommandKey = new object();
+        private static readonly object PrinterEditBarcodeRawCommandKey = new object();
+        private static readonly object PrinterEditQrCodeRawCommandKey = new object();
+        private static readonly object PrinterEditLogoRawCommandKey = new object();
+        private static readonly object PrinterEditBellRawCommandKey = new object();
+        private static readonly object PrinterEditPulseRawCommandKey = new object();
+        private static readonly object PrinterEditFontBoldKey = new object();
+        private static readonly object PrinterEditProductIdKey = new object();
+        private static readonly object PrinterEditVerticalMarginKey = new object();
+        private static readonly object PrinterEditSpoolerPingIntervalKey = new object();
+        private static readonly object PrinterEditSpoolerTaskExpiryDurationKey = new object();
+        private static readonly object PrinterAddCodePageKey = new object();
+        private static readonly object PrinterEditEncodingKey = new object();
+        private static readonly object PrinterEditAutoCharsetCommandKey = new object();
+        private static readonly object PrinterRemoveCodePageKey = new object();
+        private static readonly object PrinterEditMaxBufferSizeKey = new object();
+        private static readonly object CashRegisterEditBaudRateKey = new object();
+        private static readonly object CashRegisterEditCashDrawerKey = new object();
+        private static readonly object CashRegisterEditCashDrawerComPortKey = new object();
+        private static readonly object CashRegisterEditCashDrawerCrPortKey = new object();
+        private static readonly object CashRegisterEditCashDrawerOptionsKey = new object();
+        private static readonly object CashRegisterEditCashNumberKey = new object();
+        private static readonly object CashRegisterEditChequeTextAttributesKey = new object();
+        private static readonly object CashRegisterEditChequeTextCharsKey = new object();
+        private static readonly object CashRegisterEditCourierSettlementAddressKey = new object();
+        private static readonly object CashRegisterEditCourierSettlementPlaceKey = new object();
+        private static readonly object CashRegisterEditCustomerDisplayCharsKey = new object();
+        private static readonly object CashRegisterEditCustomerDisplayRowsKey = new object();
+        private static readonly object CashRegisterEditCloseEncashmentSetupKey = new object();
+        private static readonly object CashRegisterEditHostPortKey = new object();
+        private static readonly object CashRegisterEditModelKey = new object();
+        private static readonly object CashRegisterEditOfdVersionKey = new object();
+        private static readonly object CashRegisterEditOposNameKey = new object();
+        private static readonly object CashRegisterEditPasswordKey = new object();
+        private static readonly object CashRegisterEditPaymentTypeKey = new object();
+        private static readonly object CashRegisterEditPortNumberKey = new object();
+        private static readonly object CashRegisterEditPortTypeKey = new object();
+        private static readonly object CashRegisterEditPrepayRegisterIdKey = new object();
+        private static readonly object CashRegisterEditPrinterKey = new object();
+        private static readonly object CashRegisterEditRestaurantPrintOptionKey = new object();
+        private static readonly object CashRegisterEditTaxationSystemKey = new object();
+        private static readonly object CashRegisterEditTaxCategoryKey = new object();
+        private static readonly object CashRegisterEditUploadSchemeKey = new object();
+        private static readonly object CashRegisterAddCashDrawerKey = new object();
+        private static readonly object CashRegisterMoveDownCashDrawerKey = new object();
+        private static readonly object CashRegisterMoveUpCashDrawerKey = new object();
+        private static readonly object CashRegisterRemoveCashDrawerKey = new object();
+        private static readonly object HardwareEditEnumCustomSettingKey = new object();
+        private static readonly object HardwareEditNumberCustomSettingKey = new object();
+        private static readonly object StartExternalCompanySearchKey = new object();
+        private static readonly object OpenOrUpdateExternalCompanySearchKey = new object();
+        private static readonly object ExtendedNumericDefaultValueClickedKey = new object();
+        private static readonly object PublicAdministrationDocumentTypeSelectedKey = new object();
+        private static readonly object SetItemNotChosenKey = new object();
+        private static readonly object StringSearchItemChosenKey = new object();
+        private static readonly object SmsChequeNeedSelectedKey = new object();
+        private static readonly object EmailChequeNeedSelectedKey = new object();
+        private static readonly object CurrentCafeSessionOrderClickedKey = new object();
+        private static readonly object KzRefundChequeInfoEditChequeTypeKey = new object();
+        private static readonly object KzRefundChequeInfoEditDateKey = new object();
+        private static readonly object KzRefundChequeInfoEditTimeOfDayKey = new object();
+        private static readonly object KzRefundChequeInfoEditSumKey = new object();
+        private static readonly object KzRefundChequeInfoEditFiscalSignKey = new object();
+        private static readonly object KzRefundChequeInfoEditRegistrationNumberKey = new object();
+        private static readonly object StopListSettingsExitClickedKey = new object();
+        private static readonly object DeliverySettingsExitClickedKey = new object();
+        /// <summary>
+        /// A key added at the end behaves the same as one added anywhere else. Its position in the
+        /// file affects only when it is initialized within this file, never which handlers it
+        /// reaches.
+        /// </summary>
+        private static readonly object OrderServiceTypeSelectedKey = new object();
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
+{
+    public interface IPrintedOrderItem
+    {
+        bool IsPrinted { get; }
+    }
+}

@@ -1,0 +1,4 @@
+namespace IxteMex.Common.Ui.Resources {
+	public partial class ButtonDictionary : MvcFramework.BaseResourceDictionary {
+	}
+}

@@ -1,0 +1,4 @@
+namespace IxteMex.Common.Ui.Resources {
+	public partial class CustomerEditDictionary : MvcFramework.BaseResourceDictionary {
+	}
+}

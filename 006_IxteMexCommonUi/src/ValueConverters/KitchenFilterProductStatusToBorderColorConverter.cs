@@ -1,0 +1,17 @@
+using Brarovo.CashServer.Services.Data.Kitchen;
+
+using System.Windows.Data;
+
+namespace IxteMex.Common.Ui.ValueConverters
+{
+    [ValueConversion(typeof(KitchenProductStatusFilter), typeof(System.Drawing.Brush))]
+    internal sealed class KitchenFilterProductStatusToBorderColorConverter : KitchenFilterProductStatusConverterBase
+    {
+        protected override string PropertyName => "BorderColor";
+
+        /// <summary>
+        /// The key takes the form "KdsIndependentItemStatus_&lt;status&gt;BorderColor".
+        /// </summary>
+        protected override string KitchenResource => KitchenPanelResource.IndependentItemStatus;
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Data;
+using System.Windows.Media;
+using Brarovo.CashServer.Services.Data;
+using IxteMex.Common.Ui.Resources.Theme;
+
+namespace IxteMex.Common.Ui.ValueConverters
+{
+    /// <summary>
+    /// Maps a message type to a border brush: warnings share the error colour, so only
+    /// notifications look different.
+    /// </summary>
+    [ValueConversion(typeof(MessageType), typeof(Brush))]
+    internal sealed class MessageTypeToBorderBrushConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Anything other than a message type, including null or unset, yields unset rather
+            // than an exception.
+            if (!(value is MessageType))
+                return DependencyProperty.UnsetValue;
+            
+            switch ((MessageType) value)
+            {
+                case MessageType.Notification:
+                    return ThemeManager.FrontStatus_Normal;
+                case MessageType.Warning:
+                    return ThemeManager.FrontStatus_Error;
+                case MessageType.Error:
+                    return ThemeManager.FrontStatus_Error;
+                // A value outside the three known members throws, so a new message type has to be
+                // added here.
+                default:
+                    throw new InvalidEnumArgumentException("value", (int)(MessageType)value, typeof(MessageType));
+            }
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
+}

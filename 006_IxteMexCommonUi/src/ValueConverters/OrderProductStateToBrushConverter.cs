@@ -1,0 +1,47 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.Windows.Data;
+using System.Windows.Media;
+using Brarovo.CashServer.Services.Data;
+using IxteMex.Common.Ui.Resources.Theme;
+
+namespace IxteMex.Common.Ui.ValueConverters
+{
+    [ValueConversion(typeof(OrderProductState), typeof(Brush))]
+    internal sealed class OrderProductStateToBrushConverter : IValueConverter
+    {
+        /// <summary>
+        /// Maps a dish state to a table-status brush; the unboxing cast throws on null or a
+        /// non-enum value.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var orderProductState = (OrderProductState)value;
+
+            switch (orderProductState) {
+                case OrderProductState.New:
+                    return ThemeManager.TableStatus_New;
+                case OrderProductState.PrintedFiscal:
+                case OrderProductState.PrintedNonfiscal:
+                    return ThemeManager.TableStatus_HasPrintedDishes;
+                // Cooking and cooked both use the ready colour here.
+                case OrderProductState.Cooking:
+                case OrderProductState.Cooked:
+                    return ThemeManager.TableStatus_HasReadyDishes;
+                // Served and HasNotCooked share one brush in this converter.
+                case OrderProductState.Served:
+                case OrderProductState.HasNotCooked:
+                    return ThemeManager.TableStatus_HasServedDishes;
+                // An unknown state throws, so any new state needs a case here.
+                default:
+                    throw new InvalidEnumArgumentException("value", (int)orderProductState, typeof(OrderProductState));
+            }
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new InvalidOperationException();
+        }
+    }
+}

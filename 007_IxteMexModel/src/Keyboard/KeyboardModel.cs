@@ -1,0 +1,30 @@
+using System.Windows;
+using System.Windows.Input;
+using IxteMex.Common.Ui.MvcFramework;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Keyboard;
+
+
+namespace IxteMex.Model.Keyboard
+{
+    /// <summary>
+    /// Options for one keyboard session. Only Text can be written; the get-only members are never
+    /// assigned here and keep their type defaults.
+    /// </summary>
+    internal sealed class KeyboardModel : DisposableModelBase<KeyboardModel>, IKeyboardModel
+    {
+        #region IKeyboardModel Members
+
+        public string Title { get; }
+        public string Text { get; set; }
+        public bool AcceptsReturn { get; }
+        public int MaxLength { get; }
+        public bool Capitalize { get; }
+        public bool IsPassword { get; }
+        public bool EnableCardSlider { get; }
+        public bool EnableBarcode { get; }
+        public string OkButtonText { get; }
+        public string CancelButtonText { get; }
+
+        #endregion
+    }
+}

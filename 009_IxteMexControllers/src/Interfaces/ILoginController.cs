@@ -1,0 +1,16 @@
+using System;
+using Brarovo.CashServer.Services.Login;
+
+namespace IxteMex.Controllers.Interfaces
+{
+    /// <summary>
+    /// Контроллер страницы авторизации
+    /// </summary>
+    public interface ILoginController : IDisposable
+    {
+        /// <summary>
+        /// Показать настройки считывателя карт
+        /// </summary>
+        void ShowCardConfigIfNeed();
+    }
+}

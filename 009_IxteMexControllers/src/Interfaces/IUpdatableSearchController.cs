@@ -1,0 +1,13 @@
+namespace IxteMex.Controllers.Interfaces
+{
+    /// <summary>
+    /// Контроллер обновляемого поиска.
+    /// </summary>
+    public interface IUpdatableSearchController
+    {
+        /// <summary>
+        /// Обновить экран поиска.
+        /// </summary>
+        void Update();
+    }
+}

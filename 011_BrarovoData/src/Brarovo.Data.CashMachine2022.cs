@@ -1,0 +1,19 @@
+using Brarovo.Framework.Audit;
+using Brarovo.Framework.Common;
+using Brarovo.Framework.Common.Attributes;
+using Brarovo.Framework.Data;
+using Brarovo.Framework.Data.Updating;
+
+namespace Brarovo.Data
+{
+	/// <summary>
+	/// Port writer driver kind with no members of its own.
+	/// </summary>
+	[DataClass("SPrintTM200SimpleDriver")]
+	public class SPrintTM200SimpleDriver : PortWriterDriver
+	{
+		public SPrintTM200SimpleDriver()
+		{
+		}
+	}
+}

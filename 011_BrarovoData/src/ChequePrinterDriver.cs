@@ -1,0 +1,12 @@
+using Brarovo.Framework.Data;
+
+namespace Brarovo.Data
+{
+	/// <summary>
+	/// Драйвер для чекового принтера
+	/// </summary>
+	[DataClass("ChequePrinterDriver")]
+	public abstract class ChequePrinterDriver : PrinterDriver
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using Brarovo.Framework.Data;
+
+namespace Brarovo.Data
+{
+  /// <summary>
+  /// Cheque printer driver type with no settings.
+  /// </summary>
+  [DataClass("ChequePrinterNullDriver")]
+  public class ChequePrinterNullDriver : ChequePrinterDriver
+  {
+  }
+}

@@ -1,0 +1,24 @@
+using Brarovo.Framework.Data;
+
+namespace Brarovo.Data {
+    [DataClassAttribute("ConnectionResult")]
+    public enum ConnectionResult {
+        /// <summary>
+        /// SUCCESS is the only success value. The rest are distinct failure reasons, including
+        /// temporary server states such as SERVER_STARTING_UP and DB_UPGRADING.
+        /// </summary>
+        SUCCESS,
+        AUTH_FAILED,
+        TERMINAL_NOT_REGISTERED,
+        INCORRECT_BACK_VERSION,
+        INCORRECT_SERVER_VERSION,
+        CONNECTION_ERROR,
+        LICENSE_EXPIRED,
+        WAITING_LICENSE,
+        INTERNAL_ERROR,
+        WRONG_EDITION,
+        SERVER_STARTING_UP,
+        DB_UPGRADING,
+        VALIDATION_ERROR,
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using Brarovo.Framework.Data;
+
+namespace Brarovo.Data
+{
+    /// <summary>
+    /// Stored as a root entity with a localizable name. The two-argument constructor leaves
+    /// SystemType at the default value of its type.
+    /// </summary>
+    [DataClass(nameof(EdiSystem))]
+    [RootEntity]
+    public class EdiSystem : LocalizableNamePersistedEntity
+    {
+        private EdiSystemType systemType;
+
+        protected EdiSystem()
+        {
+        }
+
+        public EdiSystem(Guid id, LocalizableValue name, EdiSystemType systemType) : base(id, name)
+        {
+            this.systemType = systemType;
+        }
+
+        public EdiSystem(Guid id, LocalizableValue name) : base(id, name)
+        {
+        }
+
+        public EdiSystemType SystemType
+        {
+            get => systemType;
+
+            set => systemType = value;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using Brarovo.Framework.Data;
+
+namespace Brarovo.Data {
+	/// <summary>
+	/// Открытый ЕГАИС-документ.
+	/// </summary>
+	[DataClass("EgaisReconciliationStubDocument")]
+	public class EgaisReconciliationStubDocument : EgaisAbstractStubDocument {
+		/// <summary>Protected constructor only for deserializing, don't use it for creation</summary>
+		protected EgaisReconciliationStubDocument() : base() {}
+
+		/// <summary>
+		/// Конструктор
+		/// </summary>
+		/// <param name="id">Внутренний идентификатор документа</param>
+		/// <param name="dateIncoming">Дата документа</param>
+		/// <param name="documentNumber">Номер документа</param>
+		/// <param name="status">Статус документа</param>
+		public EgaisReconciliationStubDocument(Guid id, DateTime dateIncoming, string documentNumber, DocumentStatus status) : base(id, dateIncoming, documentNumber, status) {}
+
+		/// <summary>
+		/// Конструктор
+		/// </summary>
+		/// <param name="dateIncoming">Дата документа</param>
+		/// <param name="documentNumber">Номер документа</param>
+		/// <param name="id">Внутренний идентификатор документа</param>
+		public EgaisReconciliationStubDocument(Guid id, DateTime dateIncoming, string documentNumber) : base(id, dateIncoming, documentNumber) {}
+	}
+}

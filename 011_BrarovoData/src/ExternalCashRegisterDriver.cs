@@ -1,0 +1,12 @@
+using Brarovo.Framework.Data;
+
+namespace Brarovo.Data
+{
+  /// <summary>
+  /// Cheque printer driver marker type.
+  /// </summary>
+  [DataClass("ExternalCashRegisterDriver")]
+  public class ExternalCashRegisterDriver : ChequePrinterDriver
+  {
+  }
+}

@@ -1,0 +1,17 @@
+using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
+
+namespace Brarovo.Data
+{
+    /// <summary>
+    /// The type parameter is covariant, so a call returning a derived type can be used where a call
+    /// returning its base type is expected.
+    /// </summary>
+    public interface IServiceMethodCall<out T>
+    {
+        /// <summary>
+        /// Runs the call on the calling thread and deserializes the result through the given
+        /// context.
+        /// </summary>
+        T CallSync(IDeserializationContext cache);
+    }
+}

@@ -1,0 +1,12 @@
+using Brarovo.Framework.Data;
+
+namespace Brarovo.Data
+{
+  /// <summary>
+  /// Драйвер для передачи последовательности байтов в порт.
+  /// </summary>
+  [DataClass("PortWriterDriver")]
+  public abstract class PortWriterDriver : PrinterDriver
+  {
+  }
+}

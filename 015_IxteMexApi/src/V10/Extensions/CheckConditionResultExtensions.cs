@@ -1,0 +1,51 @@
+using System;
+using Brarovo.Common.Services.DeliveryServices.Restrictions;
+using Brarovo.Data;
+using IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
+
+namespace IxteMex.Api.V10.Extensions
+{
+	/// <summary>
+	/// Методы расширения для преобразования результата проверки условий доставки
+	/// </summary>
+	public static class CheckConditionResultExtensions
+	{
+		/// <summary>
+		/// Конвертирует в Back
+		/// </summary>
+		public static Brarovo.Data.CheckConditionResult ConvertFromApi(this Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult checkConditionResult)
+		{
+			if (checkConditionResult == null)
+				throw new ArgumentNullException("checkConditionResult");
+
+			// Only the fields the plugin supplies are carried over; the restriction, its id,
+			// reasons, duration and active order shift are always null in the result.
+			return new Brarovo.Data.CheckConditionResult(
+				allow: checkConditionResult.Allow,
+				error: checkConditionResult.Error,
+				attention: checkConditionResult.Attention,
+
+				deliveryDurationInMinutes: checkConditionResult.DeliveryDurationInMinutes != null
+					? (long)checkConditionResult.DeliveryDurationInMinutes.Value
+					: (long?) null,
+
+				coordinates: checkConditionResult.Coordinates?.ConvertFromApi(),
+				deliveryRestriction: null,
+				deliveryRestrictionId: null,
+				reasons: null,
+				duration: null,
+				activeOrderShift: null,
+
+				deliveryCost: checkConditionResult.DeliveryCost,
+				deliveryServiceProductId:checkConditionResult.DeliveryServiceProductId,
+				zoneId: checkConditionResult.Zone);
+		}
+		private static OrderLocation ConvertFromApi(this Coordinates coordinates)
+		{
+			if (coordinates == null)
+				throw new NullReferenceException("coordinates");
+
+			return new OrderLocation(coordinates.Latitude, coordinates.Longitude);
+		}
+	}
+}

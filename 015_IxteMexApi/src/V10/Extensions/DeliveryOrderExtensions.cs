@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.Deliveries;
+using Brarovo.CashServer.Services.Data.Orders;
+using Brarovo.CashServer.Services.Extensions;
+using Brarovo.CashServer.Services.Data.Kitchen;
+using IxteMex.Api.Data.Brd;
+using DeliveryStatus = IxteMex.Api.Data.Brd.DeliveryStatus;
+using CashServerDeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+
+namespace IxteMex.Api.V10.Extensions
+{
+	/// <summary>
+	/// Методы расширения заказов доставки
+	/// </summary>
+	internal static class DeliveryOrderExtensions
+	{
+		public static DeliveryStatus CalculateDeliveryStatus(this IDeliveryOrder deliveryOrder)
+		{
+			// States are worked out for items that are not deleted and are passed to the
+			// new-status rule only in the ACCOUNTING case.
+			var productStates = deliveryOrder.Items
+				.WhereNotDeleted()
+				.Select(item => item.CalculateItemState(deliveryOrder.Status))
+				.ToList();
+
+			switch (deliveryOrder.Delivery.Status)
+			{
+				case CashServerDeliveryStatus.VIRTUAL:
+					return DeliveryStatus.VIRTUAL;
+				case CashServerDeliveryStatus.ACCOUNTING:
+					// A kitchen processing status, when present, takes priority over the item
+					// states.
+					var processingStatus = deliveryOrder.ProcessingStatus;
+					if (processingStatus != null)
+						return KitchenOrderStatusToDeliveryOrderStatus(processingStatus.Value);
+					return CalculateNewStatus(productStates);
+				case CashServerDeliveryStatus.ON_WAY:
+					return DeliveryStatus.ON_WAY;
+				case CashServerDeliveryStatus.COURIER_DELIVERED:
+					return DeliveryStatus.COURIER_DELIVERED;
+				case CashServerDeliveryStatus.DELIVERED:
+					return DeliveryStatus.DELIVERED;
+				case CashServerDeliveryStatus.CLOSED:
+					return DeliveryStatus.CLOSED;
+				case CashServerDeliveryStatus.CANCELLED:
+					return DeliveryStatus.CANCEL;
+				default: 
+					throw new ArgumentOutOfRangeException();
+			}
+		}
+
+		/// <summary>
+		/// The least advanced item sets the order status, so one NEW item keeps the whole order
+		/// NEW. An order with no items is NEW.
+		/// </summary>
+		private static DeliveryStatus CalculateNewStatus(IReadOnlyCollection<OrderProductState> productStates)
+		{
+			if (productStates.Count == 0)
+				return DeliveryStatus.NEW;
+
+			var minState = productStates.Min();
+
+			switch (minState)
+			{
+				case OrderProductState.NEW: return DeliveryStatus.NEW;
+
+				case OrderProductState.PRINTED:
+				case OrderProductState.COOKING:
+					return DeliveryStatus.COOKING;
+
+				case OrderProductState.COOKED: return DeliveryStatus.COOKED;
+
+				// Served items report PACKED, as do packed and just-added ones.
+				case OrderProductState.SERVED: return DeliveryStatus.PACKED;
+
+				case OrderProductState.PACKED:
+				case OrderProductState.JUST_ADDED:
+					return DeliveryStatus.PACKED;
+
+				default:
+					throw new ArgumentOutOfRangeException("minState");
+			}
+		}
+		
+		private static DeliveryStatus KitchenOrderStatusToDeliveryOrderStatus(OrderProcessingStatus orderProcessingStatus)
+		{
+			// The sets are checked in order packed, cooked, cooking, so a status found in more
+			// than one set gets the later stage. A status in none of them throws.
+			if (ServiceFactory.Instance.Deliveries.ProcessingStatusesForPacked.Contains(orderProcessingStatus))
+				return DeliveryStatus.PACKED;
+			if (ServiceFactory.Instance.Deliveries.ProcessingStatusesForCooked.Contains(orderProcessingStatus))
+				return DeliveryStatus.COOKED;
+
+			if (ServiceFactory.Instance.Deliveries.ProcessingStatusesForCooking.Contains(orderProcessingStatus))
+				return DeliveryStatus.COOKING;
+
+			throw new ArgumentOutOfRangeException("orderProcessingStatus");
+		}
+    }
+}

@@ -1,0 +1,283 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.BraratroCard51;
+using Brarovo.CashServer.Services.Data.Payment;
+using Brarovo.CashServer.Services.Extensions;
+using Brarovo.Data;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.V10.Editors;
+using IxteMex.Api.V10.Entities;
+using CardPaymentItemAdditionalData = IxteMex.Api.Data.Payments.CardPaymentItemAdditionalData;
+using CreditPaymentItemAdditionalData = IxteMex.Api.Data.Payments.CreditPaymentItemAdditionalData;
+using ExternalPaymentItemAdditionalData = IxteMex.Api.Data.Payments.ExternalPaymentItemAdditionalData;
+using BraratroCard51PaymentItemAdditionalData = IxteMex.Api.Data.Payments.BraratroCard51PaymentItemAdditionalData;
+using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
+using IPaymentItemAdditionalData = IxteMex.Api.Data.Payments.IPaymentItemAdditionalData;
+using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
+using Permission = Brarovo.Data.Permission;
+using WeldelixPaymentItemAdditionalData = IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData;
+using VoucherPaymentItemAdditionalData = IxteMex.Api.Data.Payments.VoucherPaymentItemAdditionalData;
+using WriteoffPaymentItemAdditionalData = IxteMex.Api.Data.Payments.WriteoffPaymentItemAdditionalData;
+
+namespace IxteMex.Api.V10.Extensions
+{
+	/// <summary>
+	/// Maps cash-server payment types, payment items and card search scopes onto their plugin API
+	/// counterparts.
+	/// </summary>
+	internal static class PaymentTypeExtensions
+	{
+		public static PaymentTypeKind GetPaymentTypeKind(this IPaymentType paymentType)
+		{
+			if (paymentType == null)
+			{
+				throw new ArgumentNullException("paymentType");
+			}
+			
+			// Classification uses the base type, so a configured payment type is reported by the
+			// kind of the type it is built on.
+			paymentType = paymentType.BaseType;
+
+			// Order matters: cash and the specific interfaces are tested before the generic
+			// non-cash branch, which would otherwise match first.
+			if (paymentType.IsCash())
+				return PaymentTypeKind.Cash;
+
+			if (paymentType is ICreditPaymentType)
+				return PaymentTypeKind.Credit;
+
+			if (paymentType is IWriteoffPaymentType)
+				return PaymentTypeKind.Writeoff;
+
+			if (paymentType is IVoucherPaymentType)
+				return PaymentTypeKind.Voucher;
+
+			if (paymentType is IExternalPaymentType)
+				return PaymentTypeKind.External;
+
+			if (paymentType is IBraratroCard51PaymentType)
+				return PaymentTypeKind.EmbeddedPaymentSystem;
+
+			var nonCashPaymentType = paymentType as INonCashPaymentType;
+			if (nonCashPaymentType != null)
+			{
+				var paymentSystem = nonCashPaymentType.PaymentSystem;
+				// A card type with no payment system attached counts as an external card; one with
+				// a system falls through to the name checks.
+				if (paymentType.IsCard() && paymentSystem == null)
+					return PaymentTypeKind.ExternalCard;
+
+				if (paymentSystem != null)
+				{
+					// Payment systems are matched by name only; an unrecognised name ends up as
+					// EmbeddedPaymentSystem.
+					if (paymentSystem.Name == PaymentSystemNames.SMART_SALE.Name)
+						return PaymentTypeKind.SmartSale;
+
+					if (paymentSystem.Name == PaymentSystemNames.SBRF.Name)
+						return PaymentTypeKind.Sberbank;
+
+					if (paymentSystem.Name == PaymentSystemNames.TRPOS.Name)
+						return PaymentTypeKind.TRPOS;
+				}
+			}
+
+			// Anything not matched above, including a non-cash type whose system is unrecognised,
+			// is reported as an embedded payment system.
+			return PaymentTypeKind.EmbeddedPaymentSystem;
+		}
+
+		/// <summary>
+		/// Builds a payment item for the given type; authData is required for every kind, even
+		/// though only write-off uses it.
+		/// </summary>
+		public static IPaymentItem CreatePaymentItem(this IPaymentType paymentType, Guid id, IPaymentItemAdditionalData additionalData, Guid? guestId, IAuthData authData, CurrencyInfo currencyInfo = null)
+		{
+			if (authData == null)
+			{
+				throw new ArgumentNullException("authData");
+			}
+
+			var cashPaymentType = paymentType as ICashPaymentType;
+			if (cashPaymentType != null)
+			{
+				return ServiceFactory.Instance.DataFactory.CreateCashPaymentItem(id, cashPaymentType, guestId, currencyInfo);
+			}
+
+			var configurablePaymentType = paymentType as IConfigurablePaymentType;
+			if (configurablePaymentType != null)
+			{
+				// A configurable type recurses into its base type, then the item's real type is
+				// set back to the configurable one.
+				var paymentItem = CreatePaymentItem(configurablePaymentType.BasePaymentType, id, additionalData, guestId, authData, currencyInfo);
+				paymentItem.SetRealType(configurablePaymentType);
+				return paymentItem;
+			}
+
+			var creditPaymentType = paymentType as ICreditPaymentType;
+			if (creditPaymentType != null)
+			{
+				if (additionalData == null)
+				{
+					throw new ArgumentNullException("additionalData");
+				}
+
+				// A direct cast, so additional data of the wrong class throws InvalidCastException
+				// rather than ArgumentException.
+				var creditData = (CreditPaymentItemAdditionalData) additionalData;
+				return ServiceFactory.Instance.DataFactory.CreateCreditPaymentItem(id, creditPaymentType, guestId, creditData.CounteragentUserId);
+			}
+
+			var externalPaymentType = paymentType as IExternalPaymentType;
+			if (externalPaymentType != null)
+			{
+				// External items accept null additional data and pass null custom data through.
+				return ServiceFactory.Instance.DataFactory.CreateExternalPaymentItem(id, externalPaymentType, guestId,
+					((ExternalPaymentItemAdditionalData) additionalData)?.CustomData);
+			}
+
+			var braratroCard51PaymentType = paymentType as IBraratroCard51PaymentType;
+			if (braratroCard51PaymentType != null)
+			{
+				if (additionalData == null)
+				{
+					throw new ArgumentNullException("additionalData");
+				}
+
+				var braratroCardAdditionalData = (BraratroCard51PaymentItemAdditionalData) additionalData;
+				var braratroCard51AuthorizationData = new AuthorizationData(
+					braratroCardAdditionalData.Credential,
+					BraratroCardSearchScopeMapping[braratroCardAdditionalData.SearchScope],
+					false,
+					false);
+
+				return ServiceFactory.Instance.DataFactory.CreateBraratroCard51PaymentItem(
+					id,
+					braratroCard51PaymentType,
+					braratroCard51AuthorizationData);
+			}
+
+			var voucherPaymentType = paymentType as IVoucherPaymentType;
+			if (voucherPaymentType != null)
+			{
+				if (additionalData == null)
+				{
+					throw new ArgumentNullException("additionalData");
+				}
+
+				return ServiceFactory.Instance.DataFactory.CreateVoucherPaymentItem(
+					id,
+					voucherPaymentType,
+					guestId,
+					((VoucherPaymentItemAdditionalData) additionalData).Count);
+			}
+
+			var nonCashPaymentType = paymentType as INonCashPaymentType;
+			if (nonCashPaymentType != null)
+			{
+				// ReSharper disable once InvertIf
+				if (nonCashPaymentType.PaymentSystem != null)
+				{
+					// external payment
+					return ServiceFactory.Instance.DataFactory.CreateExternalNonCashPaymentItem(id, nonCashPaymentType, ConvertFromApi(additionalData));
+				}
+				// card payment
+				return ServiceFactory.Instance.DataFactory.CreateCardPaymentItem(id, nonCashPaymentType, guestId, (CardPaymentItemAdditionalData) additionalData == null ? null : ((CardPaymentItemAdditionalData) additionalData).CardNumber, (CardPaymentItemAdditionalData) additionalData == null ? null : ((CardPaymentItemAdditionalData) additionalData).CustomData, (CardPaymentItemAdditionalData) additionalData == null ? null : ((CardPaymentItemAdditionalData) additionalData).CardType);
+			}
+
+			var writeoffPaymentType = paymentType as IWriteoffPaymentType;
+			if (writeoffPaymentType != null)
+			{
+				var braratroWriteoffPaymentItemAdditionalData = (WriteoffPaymentItemAdditionalData) additionalData;
+				if (braratroWriteoffPaymentItemAdditionalData == null)
+				{
+					throw new ArgumentNullException("additionalData");
+				}
+
+				if (braratroWriteoffPaymentItemAdditionalData.Ratio.HasValue)
+				{
+					// Ratio, when given, must be exactly 1 or -1; null is allowed and passed on
+					// unchanged.
+					if (Math.Abs(braratroWriteoffPaymentItemAdditionalData.Ratio.Value) != 1)
+					{
+						throw new ArgumentException("writeoffPaymentItemAdditionalData.Ratio must be 1 or -1.");
+					}
+				}
+
+				// Permission is checked against the authorising user before the optional
+				// authorization user is resolved.
+				EditSessionWriter.CheckPermission(authData.User, "create writeoff payment item", Permission.CAN_CLOSE_ON_THE_HOUSE);
+
+				IUser authorizationUser = null;
+				if (braratroWriteoffPaymentItemAdditionalData.AuthorizationUser != null)
+				{
+					// The authorization user is looked up by id on the server; an unknown id
+					// throws EntityNotFoundException.
+					authorizationUser = ServiceFactory.Instance.ServerEntities.TryGet<IUser>(braratroWriteoffPaymentItemAdditionalData.AuthorizationUser.Id);
+					if (authorizationUser == null)
+					{
+						throw new IxteMex.Api.Exceptions.EntityNotFoundException(braratroWriteoffPaymentItemAdditionalData.AuthorizationUser.Id, typeof (IUser));
+					}
+				}
+				return ServiceFactory.Instance.DataFactory.CreateWriteoffPaymentItem(
+					id,
+					writeoffPaymentType,
+					authData,
+					braratroWriteoffPaymentItemAdditionalData.Reason,
+					braratroWriteoffPaymentItemAdditionalData.Ratio,
+					authorizationUser);
+			}
+
+			// Reached for any type matching none of the branches above.
+			throw new NotImplementedException(
+				string.Format("Creating payment items of type {0} is not implemented.", paymentType.GetType()));
+		}
+
+		/// <summary>
+		/// Only Weldelix data converts; null gives null and any other type throws
+		/// NotImplementedException.
+		/// </summary>
+		private static IExternalPaymentItemAdditionalData ConvertFromApi(IPaymentItemAdditionalData additionalData)
+		{
+			if (additionalData == null) return null;
+			var weldelixAdditionalData = additionalData as WeldelixPaymentItemAdditionalData;
+			if (weldelixAdditionalData != null)
+			{
+				return new Brarovo.CashServer.Services.Data.Payment.WeldelixPaymentItemAdditionalData { CardNumber = weldelixAdditionalData.WeldelixCardNumber };
+			}
+			throw new NotImplementedException(string.Format("Converting additional data of type {0} is not implemented.", additionalData.GetType()));
+		}
+
+		/// <summary>
+		/// Reverse of ConvertFromApi with the same rules: null gives null, only Weldelix data
+		/// converts.
+		/// </summary>
+		private static IPaymentItemAdditionalData ConvertToApi(IExternalPaymentItemAdditionalData additionalData)
+		{
+			if (additionalData == null) return null;
+			var weldelixAdditionalData = additionalData as Brarovo.CashServer.Services.Data.Payment.WeldelixPaymentItemAdditionalData;
+			if (weldelixAdditionalData != null)
+			{
+				return new WeldelixPaymentItemAdditionalData { WeldelixCardNumber = weldelixAdditionalData.CardNumber };
+			}
+			throw new NotImplementedException(string.Format("Converting additional data of type {0} is not implemented.", additionalData.GetType()));
+		}
+		
+		/// <summary>
+		/// Must hold every API search scope, because CreatePaymentItem indexes it without a
+		/// fallback.
+		/// </summary>
+		private static readonly Dictionary<Front.Api.Data.Payments.BraratroCard51SearchScope, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope> BraratroCardSearchScopeMapping =
+			new Dictionary<Front.Api.Data.Payments.BraratroCard51SearchScope, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope>
+			{
+				{ Front.Api.Data.Payments.BraratroCard51SearchScope.Personnel, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Personnel },
+				{ Front.Api.Data.Payments.BraratroCard51SearchScope.Discount, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Discount },
+				{ Front.Api.Data.Payments.BraratroCard51SearchScope.StoredValue, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.StoredValue },
+				{ Front.Api.Data.Payments.BraratroCard51SearchScope.Weldelix, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Weldelix },
+				{ Front.Api.Data.Payments.BraratroCard51SearchScope.ExternalIntegration, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.ExternalIntegration },
+			};
+	}
+}

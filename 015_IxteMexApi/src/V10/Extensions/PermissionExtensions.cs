@@ -1,0 +1,24 @@
+using System;
+using Brarovo.CashServer.Services;
+
+namespace IxteMex.Api.V10.Extensions
+{
+	internal static class PermissionExtensions
+	{
+		/// <summary>
+		/// Unknown values throw ArgumentOutOfRangeException rather than defaulting to a mode.
+		/// </summary>
+		public static Brarovo.CashServer.Services.PermissionsCheckMode ToBrarovoType(this Front.Api.PermissionsCheckMode checkMode)
+		{
+			switch (checkMode)
+			{
+				case Front.Api.PermissionsCheckMode.CheckCurrentEmployee:
+					return Brarovo.CashServer.Services.PermissionsCheckMode.CheckCurrentEmployee;
+				case Front.Api.PermissionsCheckMode.CheckAnyEmployee:
+					return Brarovo.CashServer.Services.PermissionsCheckMode.CheckAnyEmployee;
+				default:
+					throw new ArgumentOutOfRangeException("checkMode", checkMode, null);
+			}
+		}
+	}
+}

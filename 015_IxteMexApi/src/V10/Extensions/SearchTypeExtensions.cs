@@ -1,0 +1,27 @@
+using ApiSearchType = IxteMex.Api.Data.Search.SearchType;
+using CashServerSearchMode = Brarovo.CashServer.Services.Search.SearchMode;
+
+namespace IxteMex.Api.V10.Extensions
+{
+    internal static class SearchTypeExtensions
+    {
+        /// <summary>
+        /// Any search type other than the prefix mode, including ones added later, falls back to
+        /// WithAllTokens.
+        /// </summary>
+        public static CashServerSearchMode FromApi(this ApiSearchType searchType)
+        {
+            switch (searchType)
+            {
+                case ApiSearchType.ByStartsWithAnyTokenInAnyOrder:
+                    return CashServerSearchMode.WithAnyToken;
+
+                case ApiSearchType.ByExactWords:
+                    return CashServerSearchMode.WithAllTokens;
+
+                default:
+                    return CashServerSearchMode.WithAllTokens;
+            }
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using ApiWriteoffType = IxteMex.Api.Data.Orders.WriteoffType;
+using WriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
+
+namespace IxteMex.Api.V10.Extensions
+{
+    internal static class WriteoffTypeExtensions
+    {
+        /// <summary>
+        /// Copies only the three write-off flags. Unknown server flags are dropped, and a value
+        /// with none of them becomes None.
+        /// </summary>
+        public static ApiWriteoffType ToApiWriteoffType(this WriteoffType writeoffType)
+        {
+            ApiWriteoffType result = ApiWriteoffType.None;
+            if (writeoffType.HasFlag(WriteoffType.WRITEOFF_RESULT)) result |= ApiWriteoffType.WriteoffResult;
+            if (writeoffType.HasFlag(WriteoffType.WRITEOFF_SCHEDULE)) result |= ApiWriteoffType.WriteoffSchedule;
+            if (writeoffType.HasFlag(WriteoffType.WRITEOFF_SCHEDULE_FROM_WRITEOFF)) result |= ApiWriteoffType.WriteoffScheduleFromWriteoff;
+            return result;
+        }
+    }
+}

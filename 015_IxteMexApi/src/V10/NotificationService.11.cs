@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reactive.Linq;
+
+using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.Deliveries;
+using Brarovo.CashServer.Services.Data.PreliminaryOrders;
+using Brarovo.CashServer.Services.Data.ProductStocks;
+using IxteMex.Api.Attributes.JetBrains;
+using IxteMex.Api.V10.Data;
+using IxteMex.Api.V10.Extensions;
+using Brarovo.Framework.Common;
+
+namespace IxteMex.Api.V10
+{
+    /// <summary>
+    /// Рассылает уведомления об изменениях в сущностях.
+    /// </summary>
+    [UsedImplicitly]
+    internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
+    {
+        /// <summary>
+        /// Every stream below reads from the one process-wide cash server instance; this class
+        /// holds no per-instance state.
+        /// </summary>
+        [NotNull] private static readonly ICashServerService service_ = CashServerService.Instance;
+
+        #region Assortment
+
+        /// <summary>
+        /// Each property read makes a new subscription and a new Select pipeline, so caching the
+        /// returned observable is up to the caller. A fresh Projector is made per event.
+        /// </summary>
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IMeasuringUnit>> MeasuringUnitListChanged => service_.Subscribe<IMeasuringUnit>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IMeasuringUnit>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductSize>> ProductSizesListChanged => service_.Subscribe<IProductSize>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductSize>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductTag>> ProductTagsListChanged => service_.Subscribe<IProductTag>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductTag>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductTagGroup>> ProductTagGroupsListChanged => service_.Subscribe<IProductTagGroup>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.IProductTagGroup>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.ICompoundItemTemplate>> ModifierSchemasListChanged => service_.Subscribe<IModifierSchema>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Assortment.ICompoundItemTemplate>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+
+        #endregion
+        #region Orders
+
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IRemovalType>> RemovalTypesListChanged => service_.Subscribe<IRemovalType>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IRemovalType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        /// <summary>
+        /// Delivery orders are projected without a customer, so the API object carries an empty
+        /// customer value here even when the order has one.
+        /// </summary>
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>> DeliveryOrdersChanged => service_.Subscribe<IDeliveryOrderEntity>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>(new Projector().CreateFrom(e.Entity, default(Maybe<ICustomerEntity>)), e.EventType.ToApi()));
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>> ClientPriceCategoriesChanged => service_.Subscribe<IClientPriceCategory>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountType>> DiscountTypesChanged => service_.Subscribe<IBaseDiscountType>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>> DiscountCardsChanged => service_.Subscribe<IDiscountCard>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+
+        #endregion
+        #region PreliminaryOrders
+
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>> PreliminaryOrderChanged => service_.Subscribe<IPreliminaryOrder>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+
+        #endregion
+        #region ProductStocks
+
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.ProductStocks.IProductStocksList>> ProductStocksChanged => service_.Subscribe<IProductStocksContainer>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.ProductStocks.IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        #endregion
+        #region Brd
+
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IDeliveryCancelCause>> DeliveryCancelCausesChanged => service_.Subscribe<IDeliveryCancelCause>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IDeliveryCancelCause>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IReserve>> ReservesChanged => service_.Subscribe<IReserveEntity>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IReserve>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IRegion>> RegionsChanged => service_.Subscribe<IRegion>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IRegion>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.ICity>> CitiesChanged => service_.Subscribe<ICity>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.ICity>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        [UsedImplicitly]
+        public IObservable<IEnumerable<Api.Data.Brd.IStreet>> StreetsChanged => unifiedStreetChanged_.Select(entities =>
+        {
+            var projector = new Projector();
+            return entities.Select(e => projector.CreateFrom(e));
+        });
+
+        [UsedImplicitly]
+        public IObservable<IEnumerable<Api.Data.Brd.IClient>> ClientsChanged => unifiedClientChanged_.Select(entities =>
+        {
+            var projector = new Projector();
+            return entities.Select(e => projector.CreateFrom(e));
+        });
+
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IMarketingSource>> MarketingSourcesChanged => service_.Subscribe<IMarketingSource>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IMarketingSource>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+
+        #endregion
+        #region Payments
+
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Payments.IPaymentType>> PaymentTypesChanged => service_.Subscribe<IPaymentType>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Payments.IPaymentType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Payments.IDonationType>> DonationTypesChanged => service_.Subscribe<IDonationType>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Payments.IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+
+        #endregion
+        #region Taxes
+
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Taxes.ITaxCategory>> TaxCategoriesChanged => service_.Subscribe<ITaxCategory>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Taxes.ITaxCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+
+        #endregion
+        #region Device
+
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Device.ICafeSession>> CafeSessionsChanged => service_.Subscribe<ICafeSession>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Device.ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+        [UsedImplicitly]
+        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Device.IWaiterTeam>> TeamsChanged => service_.Subscribe<IWaiterTeam>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Device.IWaiterTeam>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+
+        #endregion
+        #region Security
+
+        [UsedImplicitly]
+        public IObservable<Api.Data.Security.IUser> UserChanges
+        {
+            get
+            {
+                // This projector is made once per property read and then shared by every event on
+                // that subscription.
+                var projector = new Projector();
+                return service_.Subscribe<IUser>().Select(user => projector.CreateFrom(user));
+            }
+        }
+
+        #endregion
+        #region Organization
+
+        /// <summary>
+        /// Only signals that stop-list balances changed; the dictionary contents are discarded and
+        /// subscribers must query current balances themselves.
+        /// </summary>
+        [UsedImplicitly]
+        public IObservable<VoidValue> FrontBalancesUpToDateChanged => service_.Subscribe<IReadOnlyDictionary<FrontBalancesKey, StopListItem>>().Select(_ => VoidValue.Default);
+        [UsedImplicitly]
+        public IObservable<Api.Data.Organization.IDeliverySettings> DeliverySettingsChanged => service_.Subscribe<IDeliverySettings>().Select(e => new Projector().CreateFrom(e));
+        [UsedImplicitly]
+        public IObservable<Api.Data.Organization.IAutoAdditionSettings> AutoAdditionSettingsChanged => service_.Subscribe<IAutoAdditionSettings>().Select(e => new Projector().CreateFrom(e));
+        /// <summary>
+        /// Same pattern: the quick labels payload is dropped and only the fact of a change is sent.
+        /// </summary>
+        [UsedImplicitly]
+        public IObservable<VoidValue> QuickLabelsChanged => service_.Subscribe<IQuickLabels>().Select(_ => VoidValue.Default);
+        /// <summary>
+        /// Only the entity is forwarded; the event type is lost, so a removed terminal group looks
+        /// the same as an updated one.
+        /// </summary>
+        [UsedImplicitly]
+        public IObservable<Api.Data.Organization.ITerminalsGroup> TerminalGroupsListChanged => service_.Subscribe<IGroup>().Select(e => new Projector().CreateFrom(e.Entity));
+        /// <summary>
+        /// As with terminal groups, the change kind is dropped and only the current restaurant
+        /// properties are sent.
+        /// </summary>
+        [UsedImplicitly]
+        public IObservable<Api.Data.Organization.IRestaurant> RestaurantChanged => service_.Subscribe<IFrontCorporatedProperties>().Select(e => new Projector().CreateFrom(e.Entity));
+
+        #endregion
+        #region Deliveries
+
+        /// <summary>
+        /// Pairs each delivery order event with the ride it had on the previous event for the same
+        /// order, so subscribers can see a ride change. Output tuple: order id, ride now, ride last
+        /// seen (null if none was remembered), and the order's local revision.
+        /// </summary>
+        [NotNull]
+        private static IObservable<(Guid OrderId, Ride CurrentRide, Ride PreviousRide, int LocalRevision)> TrackCurrentRides([NotNull] IObservable<IDeliveryOrderEntity> deliveryOrders)
+        {
+            // One map per call: each caller of this method gets its own history, shared by every
+            // subscription to the returned stream. It is not synchronized, so events must arrive
+            // one at a time.
+            var deliveryOrderIdToRideMapping = new Dictionary<Guid, Ride>();
+            // Select reads the previous ride before Do overwrites it; with the steps swapped,
+            // PreviousRide would equal CurrentRide.
+            return deliveryOrders
+                .Select(deliveryOrder => (
+                    deliveryOrder.Id,
+                    deliveryOrder.Delivery.CurrentRide,
+                    deliveryOrderIdToRideMapping.GetOrDefault(deliveryOrder.Id),
+                    deliveryOrder.LocalRevision))
+                .Do(x =>
+                {
+                    // Only a non-null ride is remembered. Example: rides A, then B, then null give
+                    // previous values null, A, B; after the null the order is forgotten.
+                    if (x.CurrentRide != null)
+                    {
+                        deliveryOrderIdToRideMapping[x.OrderId] = x.CurrentRide;
+                        return;
+                    }
+                    // Dropping the entry keeps the map from growing with finished orders and makes
+                    // the next ride for this order report no previous ride.
+                    deliveryOrderIdToRideMapping.Remove(x.OrderId);
+                });
+        }
+
+        #endregion
+    }
+}

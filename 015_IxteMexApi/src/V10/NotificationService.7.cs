@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Orders;
+
+namespace IxteMex.Api.V10 {
+    /// <summary>
+    /// Сервис подписки на уведомления (AppDomain).
+    /// </summary>
+    internal sealed partial class NotificationService : MarshalByRefObject, INotificationService {
+        /// <summary>
+        /// Holds the wrapper for this event once it has been built. It stays null until the
+        /// explicit interface property is first read, and after that every read returns this same
+        /// instance.
+        /// </summary>
+        private INotification<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, Front.Api.UI.IViewManager)> beforeServiceCheque;
+        /// <summary>
+        /// The wrapper is built only on first access and then reused. It does not hold the handler
+        /// itself: it holds a delegate to the public Subscribe method below, so each subscription
+        /// is forwarded through that method to the provider.
+        /// </summary>
+        INotification<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, Front.Api.UI.IViewManager)> INotificationService.BeforeServiceCheque => beforeServiceCheque ?? (beforeServiceCheque = new V10.Extensions.SerializableNotification<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, Front.Api.UI.IViewManager)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, Front.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeServiceCheque)));
+        /// <summary>
+        /// This method is public because the RemotableFunc above is built from it as a method
+        /// group. The handler is an IRemotableAction rather than a plain delegate, so the add-on's
+        /// callback can be reached across the AppDomain boundary. The handler and this service's
+        /// plugin go to the provider together, and whatever IDisposable the provider returns goes
+        /// back unchanged.
+        /// </summary>
+        public IDisposable SubscribeOnBeforeServiceCheque(Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, Front.Api.UI.IViewManager)> handler) {
+            return provider.SubscribeOnBeforeServiceCheque(handler, plugin);
+        }
+        private INotification<(IOrder, IOperationService, Front.Api.UI.IViewManager)> serviceChequePrinted;
+        INotification<(IOrder, IOperationService, Front.Api.UI.IViewManager)> INotificationService.ServiceChequePrinted => serviceChequePrinted ?? (serviceChequePrinted = new V10.Extensions.SerializableNotification<(IOrder, IOperationService, Front.Api.UI.IViewManager)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IOperationService, Front.Api.UI.IViewManager)>, IDisposable>(SubscribeOnServiceChequePrinted)));
+        public IDisposable SubscribeOnServiceChequePrinted(Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IOperationService, Front.Api.UI.IViewManager)> handler) {
+            return provider.SubscribeOnServiceChequePrinted(handler, plugin);
+        }
+        /// <summary>
+        /// This event carries the billing user next to the order. Its payload shape differs from
+        /// the order-id event below, so the two are kept as separate events with separate cached
+        /// wrappers.
+        /// </summary>
+        private INotification<(IOrder, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)> beforeOrderBill;
+        INotification<(IOrder, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)> INotificationService.BeforeOrderBill => beforeOrderBill ?? (beforeOrderBill = new V10.Extensions.SerializableNotification<(IOrder, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(IOrder, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeOrderBill)));
+        public IDisposable SubscribeOnBeforeOrderBill(Front.Api.RemotingHelpers.IRemotableAction<(IOrder, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)> handler) {
+            return provider.SubscribeOnBeforeOrderBill(handler, plugin);
+        }
+        /// <summary>
+        /// This is the same billing moment as BeforeOrderBill, but only the order's Guid is passed
+        /// instead of the IOrder. The two events are cached and subscribed independently, so
+        /// subscribing to one does not subscribe to the other.
+        /// </summary>
+        private INotification<(Guid, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)> beforeOrderBillWithOrderId;
+        INotification<(Guid, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)> INotificationService.BeforeOrderBillWithOrderId => beforeOrderBillWithOrderId ??
+                                                                                                                                                        (beforeOrderBillWithOrderId = new V10.Extensions.SerializableNotification<(Guid, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(Guid, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeOrderBillWithOrderId)));
+        public IDisposable SubscribeOnBeforeOrderBillWithOrderId(Front.Api.RemotingHelpers.IRemotableAction<(Guid, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)> handler) {
+            return provider.SubscribeOnBeforeOrderBillWithOrderId(handler, plugin);
+        }
+        /// <summary>
+        /// Unlike the events above, this one uses a two-type INotification with an IRemotableFunc
+        /// handler. The handler receives a Guid and returns ChequeExtensions, which the caller can
+        /// then use.
+        /// </summary>
+        private INotification<Guid, Front.Api.Data.Cheques.ChequeExtensions> billChequePrinting;
+        /// <summary>
+        /// The lazy-build pattern is the same as above. The wrapped Subscribe method takes an
+        /// IRemotableFunc instead of an IRemotableAction, matching the Guid-to-ChequeExtensions
+        /// handler shape.
+        /// </summary>
+        INotification<Guid, Front.Api.Data.Cheques.ChequeExtensions> INotificationService.BillChequePrinting => billChequePrinting ?? (billChequePrinting = new V10.Extensions.SerializableNotification<Guid, Front.Api.Data.Cheques.ChequeExtensions>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableFunc<Guid, Front.Api.Data.Cheques.ChequeExtensions>, IDisposable>(SubscribeOnBillChequePrinting)));
+        public IDisposable SubscribeOnBillChequePrinting(Front.Api.RemotingHelpers.IRemotableFunc<Guid, Front.Api.Data.Cheques.ChequeExtensions> handler) {
+            return provider.SubscribeOnBillChequePrinting(handler, plugin);
+        }
+        /// <summary>
+        /// The handler returns ShortenedChequeExtensions rather than ChequeExtensions. Keep this
+        /// type in step with the provider's SubscribeOnCashChequePrinting signature.
+        /// </summary>
+        private INotification<Guid, Front.Api.Data.Cheques.ShortenedChequeExtensions> cashChequePrinting;
+        INotification<Guid, Front.Api.Data.Cheques.ShortenedChequeExtensions> INotificationService.CashChequePrinting => cashChequePrinting ?? (cashChequePrinting = new V10.Extensions.SerializableNotification<Guid, Front.Api.Data.Cheques.ShortenedChequeExtensions>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableFunc<Guid, Front.Api.Data.Cheques.ShortenedChequeExtensions>, IDisposable>(SubscribeOnCashChequePrinting)));
+        public IDisposable SubscribeOnCashChequePrinting(Front.Api.RemotingHelpers.IRemotableFunc<Guid, Front.Api.Data.Cheques.ShortenedChequeExtensions> handler) {
+            return provider.SubscribeOnCashChequePrinting(handler, plugin);
+        }
+        /// <summary>
+        /// The handler receives an IDocument, not an order Guid, and returns ChequeExtensions.
+        /// </summary>
+        private INotification<Front.Api.Data.Documents.IDocument, Front.Api.Data.Cheques.ChequeExtensions> documentInvoicePrinting;
+
+        INotification<Front.Api.Data.Documents.IDocument, Front.Api.Data.Cheques.ChequeExtensions> INotificationService.DocumentInvoicePrinting {
+            get {
+                // The first read builds the wrapper and assigns it to the field. Later reads
+                // return the stored wrapper without calling the provider.
+                return documentInvoicePrinting ??
+                       (documentInvoicePrinting =
+                           new V10.Extensions.SerializableNotification<Front.Api.Data.Documents.IDocument, Front.Api.Data.Cheques.ChequeExtensions>(
+                               new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableFunc<Front.Api.Data.Documents.IDocument, Front.Api.Data.Cheques.ChequeExtensions>, IDisposable>(
+                                   SubscribeOnDocumentInvoicePrinting)));
+            }
+        }
+
+        public IDisposable SubscribeOnDocumentInvoicePrinting(Front.Api.RemotingHelpers.IRemotableFunc<Front.Api.Data.Documents.IDocument, Front.Api.Data.Cheques.ChequeExtensions> handler) {
+            return provider.SubscribeOnDocumentInvoicePrinting(handler, plugin);
+        }
+        /// <summary>
+        /// The payload is the reversed order, a Guid and the user. Handlers are actions, so nothing
+        /// is returned to the caller.
+        /// </summary>
+        private INotification<(IOrder, Guid, Front.Api.Data.Security.IUser)> orderStorned;
+
+        INotification<(IOrder, Guid, Front.Api.Data.Security.IUser)> INotificationService.OrderStorned
+        {
+            get
+            {
+                // The wrapper is built once and cached in orderStorned. Any change to the tuple
+                // type must be made in the field, in this property and in SubscribeOnOrderStorned
+                // together, or the code will not compile.
+                return orderStorned ??
+                       (orderStorned = new V10.Extensions.SerializableNotification<(IOrder, Guid, Front.Api.Data.Security.IUser)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid, Front.Api.Data.Security.IUser)>, IDisposable>(SubscribeOnOrderStorned)));
+            }
+        }
+
+        public IDisposable SubscribeOnOrderStorned(Front.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid, Front.Api.Data.Security.IUser)> handler)
+        {
+            return provider.SubscribeOnOrderStorned(handler, plugin);
+        }
+        
+        /// <summary>
+        /// The payload pairs the restored reservation with a Guid.
+        /// </summary>
+        private INotification<(Data.Brd.IReserve, Guid)> reserveRestored;
+
+        INotification<(Data.Brd.IReserve, Guid)> INotificationService.ReserveRestored
+        {
+            get
+            {
+                // The wrapper is built lazily and cached in reserveRestored, like the other events
+                // in this class.
+                return reserveRestored ??
+                       (reserveRestored =
+                           new V10.Extensions.SerializableNotification<(Data.Brd.IReserve, Guid)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(Data.Brd.IReserve, Guid)>, IDisposable>(SubscribeOnReserveRestored)));
+            }
+        }
+
+        public IDisposable SubscribeOnReserveRestored(Front.Api.RemotingHelpers.IRemotableAction<(Data.Brd.IReserve, Guid)> handler)
+        {
+            return provider.SubscribeOnReserveRestored(handler, plugin);
+        }
+
+        /// <summary>
+        /// The Guid array in the payload may hold several entries, one for each part the order was
+        /// split into. Handlers should not assume it has a fixed length.
+        /// </summary>
+        private INotification<(IOrder, Guid[], Data.Security.IUser)> orderSplittedByCashRegisters;
+        INotification<(IOrder, Guid[], Data.Security.IUser)> INotificationService.OrderSplittedByCashRegisters {
+            // The wrapper is built on first read and then reused for the lifetime of this service
+            // instance.
+            get { return orderSplittedByCashRegisters ?? (orderSplittedByCashRegisters =
+                        new V10.Extensions.SerializableNotification<(IOrder, Guid[], Data.Security.IUser)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid[], Data.Security.IUser)>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters))); }
+        }
+
+        public IDisposable SubscribeOnOrderSplittedByCashRegisters(Front.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid[], Data.Security.IUser)> handler) {
+            return provider.SubscribeOnOrderSplittedByCashRegisters(handler, plugin);
+        }
+
+        /// <summary>
+        /// The payload is a six-part tuple: the order, the root items, the compound components and
+        /// the modifiers about to be added, then the user and the view manager.
+        /// </summary>
+        private INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, Front.Api.UI.IViewManager)> beforeAddOrderItems;
+        /// <summary>
+        /// The tuple type here must match the field above and the Subscribe method below exactly.
+        /// All three name it in full.
+        /// </summary>
+        INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, Front.Api.UI.IViewManager)> INotificationService.BeforeAddOrderItems =>
+            beforeAddOrderItems ?? (beforeAddOrderItems = new V10.Extensions.SerializableNotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, Front.Api.UI.IViewManager)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, Front.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeAddOrderItems)));
+        public IDisposable SubscribeOnBeforeAddOrderItems(Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, Front.Api.UI.IViewManager)> handler) {
+            return provider.SubscribeOnBeforeAddOrderItems(handler, plugin);
+        }
+
+        /// <summary>
+        /// The payload carries the printed items about to be deleted and the deletion method, along
+        /// with the user and the view manager.
+        /// </summary>
+        private INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Data.Orders.IDeletionMethod, Data.Security.IUser, Front.Api.UI.IViewManager)> beforeDeletePrintedItems;
+        INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Data.Orders.IDeletionMethod, Data.Security.IUser, Front.Api.UI.IViewManager)> INotificationService.BeforeDeletePrintedItems
+        {
+            get
+            {
+                // The first read builds and caches the wrapper. Later reads reuse it, so every
+                // subscription made through it reaches SubscribeOnBeforeDeletePrintedItems.
+                return beforeDeletePrintedItems ?? (beforeDeletePrintedItems =
+                    new V10.Extensions.SerializableNotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>,
+                        Data.Orders.IDeletionMethod, Data.Security.IUser, Front.Api.UI.IViewManager)>(
+                        new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>,
+                            Data.Orders.IDeletionMethod, Data.Security.IUser, Front.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeletePrintedItems)));
+            }
+        }
+
+        public IDisposable SubscribeOnBeforeDeletePrintedItems(Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Data.Orders.IDeletionMethod, Data.Security.IUser, Front.Api.UI.IViewManager)> handler)
+        {
+            return provider.SubscribeOnBeforeDeletePrintedItems(handler, plugin);
+        }
+    }
+}

@@ -1,0 +1,486 @@
+namespace IxteMex.Api.V10Preview1.Data {
+	using System;
+  using System.Linq;
+	using Extensions;
+	using Guards;
+
+	using CashServer.Services;
+  using CashServer.Services.Data;
+  using CashServer.Services.Data.Assortment;
+  using CashServer.Services.Data.Orders;
+  using BrarovoModifierSchema = CashServer.Services.Data.IModifierSchema;
+  using PreBrarovoModifierSchemaAddition = CashServer.Services.Data.IModifierSchemaAddition;
+
+	using Common.Data;
+	using Orders.DiffLogs;
+
+	using Framework.Common;
+
+	internal sealed partial class Projector {
+    internal Organization.ITransportSettings CreateFrom(CashServer.Services.Data.ITransportSettings source) {
+      // A null source maps to null, the same as in every overload here.
+      if (source == null) return null;
+      return new Organization.TransportSettings {
+        ServerUri = source.ServerUri,
+      };
+    }
+
+		internal Assortment.IProduct CreateFrom(CashServer.Services.Data.IProduct source) {
+			if (source == null) return null;
+
+			Entity cachedEntity;
+			// A product seen before returns the same object, so plugins get a single object per id
+			// and can compare by reference. Fields are not refreshed on a hit.
+			if (cache.TryGetValue(source.Id, out cachedEntity)) {
+				// The cache is keyed by id alone across all entity kinds, so the cast assumes an
+				// id is never shared by entities of different kinds. If it were, this cast would
+				// throw InvalidCastException.
+				return (Assortment.IProduct)cachedEntity;
+			}
+
+			var s = source;
+
+			var dto = new Assortment.Product(s.Id);
+			// Registering the new object in the cache before its properties are filled lets a
+			// nested CreateFrom that reaches this same id return the object under construction
+			// instead of recursing without end. Moving this line below the property assignments
+			// would break that.
+			cache.Add(dto.Id, dto);
+
+			dto.Name = s.Name;
+			dto.FullName = s.FullName;
+			dto.Description = s.Description;
+			dto.ForeignName = s.FullNameEnglish;
+			dto.DescriptionForeign = s.DescriptionEnglish;
+			dto.KitchenName = s.KitchenName;
+
+			dto.FoodValue = s.DefaultFoodValue.ToApiFoodValue();
+			// The price comes from the price list service, not from the product record itself.
+			dto.Price = Services.PriceList.GetPrice(source);
+			dto.CanSetOpenPrice = source.CalculateCanSetOpenPrice();
+			// When the source has no default course, the null maps to CourseUnknown, so plugins
+			// never receive a null course.
+			dto.DefaultCourse = (OrderItemCourse?)s.DefaultCourse ?? OrderItemCourse.CourseUnknown;
+			dto.Type = s.Type.ToApiProductType(source);
+			dto.Category = CreateFrom(s.Category);
+			dto.ItemCategory = CreateFrom(s.ItemCategory);
+
+			// The source flag is inverted, so a deleted product is exposed as inactive.
+			dto.IsActive = !s.Deleted;
+
+			dto.MenuIndex = s.Position;
+			dto.Number = s.Num;
+
+			// A zero expiration time maps to null, so plugins see "no expiration" rather than a
+			// zero-length one. For example, TimeSpan.Zero becomes null, and 00:30:00 is passed
+			// through unchanged.
+			dto.ExpirationTime = s.ExpirationTime != TimeSpan.Zero ? s.ExpirationTime : (TimeSpan?)null;
+
+			dto.Scale = CreateFrom(s.Scale);
+			dto.Template = CreateFrom(s.ModifierSchema);
+			dto.MeasuringUnit = CreateFrom(s.MeasuringUnit);
+			dto.RateSchedule = s.RateSchedule.ToApi(this);
+			dto.BackgroundColor = s.Color?.ToApiColor();
+			dto.FastCode = s.FastCode;
+			dto.FontColor = s.FontColor?.ToApiColor();
+
+			// Only whether an image id exists is exposed. The id itself stays internal.
+			dto.HasMenuImage = s.ImageId != null;
+			dto.ImmediateCookingStart = s.PrintOnAdd;
+
+			dto.BarcodeContainers = s.Barcodes.Select(CreateFrom).ToList();
+			dto.TaxCategory = CreateFrom(Services.PriceList.GetTaxCategory(s));
+
+			dto.OuterEconomicActivityNomenclatureCode = CreateFrom(s.OuterEconomicActivityNomenclatureCode);
+			dto.UseBalanceForSell = s.UseBalanceForSell;
+			dto.ProductTags = s.ProductTags.Select(CreateFrom).ToList();
+			dto.UzFiscalCode = s.UzFiscalCode;
+			dto.CookingPlaceType = CreateFrom(s.CookingPlaceType);
+      dto.PackageContainers = s.Containers.Select(CreateFrom).ToList();
+
+			return dto;
+		}
+
+		internal Assortment.IBarcodeContainer CreateFrom(BarcodeContainer source) {
+			if (source == null) return null;
+			return new Assortment.BarcodeContainer {
+				Barcode = source.Barcode,
+				Container = CreateFrom(source.Container),
+			};
+		}
+
+		internal Assortment.IContainer CreateFrom(CashServer.Services.Data.IContainer source) {
+			if (source == null) return null;
+			return new Assortment.Container {
+				Name = source.Name,
+				Amount = source.Amount,
+			};
+		}
+
+		internal Assortment.IProductGroup CreateFrom(CashServer.Services.Data.IProductGroup source) {
+			if (source == null) return null;
+
+			Entity cachedEntity;
+			if (cache.TryGetValue(source.Id, out cachedEntity)) {
+				return (Assortment.IProductGroup)cachedEntity;
+			}
+
+			var s = source;
+
+			var dto = new Assortment.ProductGroup(s.Id);
+			// The group is registered before its fields are set, following the same rule as for
+			// products, so a repeated id maps to one object.
+			cache.Add(dto.Id, dto);
+
+			dto.Name = s.Name;
+
+			dto.MenuIndex = s.Position;
+			dto.Number = s.Num;
+			dto.BackgroundColor = s.Color?.ToApiColor();
+			dto.FontColor = s.FontColor?.ToApiColor();
+			dto.HasMenuImage = s.ImageId != null;
+			dto.FastCode = s.FastCode;
+
+			return dto;
+		}
+
+		internal Assortment.IProductCategory CreateFrom(CashServer.Services.Data.IProductCategory source) {
+			if (source == null) return null;
+
+			Entity cachedEntity;
+			if (cache.TryGetValue(source.Id, out cachedEntity)) {
+				return (Assortment.IProductCategory)cachedEntity;
+			}
+
+			var s = source;
+
+			var dto = new Assortment.ProductCategory(s.Id);
+			cache.Add(dto.Id, dto);
+
+			dto.Name = s.Name;
+
+			return dto;
+		}
+
+		internal Assortment.IProductItemCategory CreateFrom(CashServer.Services.Data.IProductItemCategory source) {
+			if (source == null) return null;
+
+			Entity cachedEntity;
+			if (cache.TryGetValue(source.Id, out cachedEntity)) {
+				return (Assortment.IProductItemCategory)cachedEntity;
+			}
+
+			var s = source;
+
+			var dto = new Assortment.ProductItemCategory(s.Id);
+			cache.Add(dto.Id, dto);
+
+			dto.Code = s.Code;
+
+			return dto;
+		}
+
+		internal Assortment.IProductScale CreateFrom(CashServer.Services.Data.IProductScale source) {
+			if (source == null) return null;
+
+			Entity cachedEntity;
+			if (cache.TryGetValue(source.Id, out cachedEntity)) {
+				return (Assortment.IProductScale)cachedEntity;
+			}
+
+			var s = source;
+
+			var dto = new Assortment.ProductScale(s.Id);
+			cache.Add(dto.Id, dto);
+
+			dto.Name = s.Name;
+			// The default size is mapped through the shared cache. A size already reached from
+			// another scale or combo is reused.
+			dto.DefaultSize = CreateFrom(s.DefaultSize);
+
+			return dto;
+		}
+
+		internal Assortment.IMeasuringUnit CreateFrom(CashServer.Services.Data.IMeasuringUnit source) {
+			if (source == null) return null;
+
+			Entity cachedEntity;
+			if (cache.TryGetValue(source.Id, out cachedEntity)) {
+				return (Assortment.IMeasuringUnit)cachedEntity;
+			}
+
+			var s = source;
+
+			var dto = new Assortment.MeasuringUnit(s.Id);
+			cache.Add(dto.Id, dto);
+
+			dto.FullName = s.FullName;
+			dto.Name = s.Name;
+			dto.Code = s.Code;
+
+			return dto;
+		}
+
+		internal Assortment.IProductSize CreateFrom(CashServer.Services.Data.IProductSize source) {
+			if (source == null) return null;
+
+			Entity cachedEntity;
+			if (cache.TryGetValue(source.Id, out cachedEntity)) {
+				return (Assortment.IProductSize)cachedEntity;
+			}
+
+			var s = source;
+
+			var dto = new Assortment.ProductSize(s.Id);
+			cache.Add(dto.Id, dto);
+
+			dto.Name = s.Name;
+			dto.KitchenName = s.KitchenName;
+			dto.MenuIndex = s.Index;
+
+			return dto;
+		}
+
+		internal Assortment.IProductTag CreateFrom(CashServer.Services.Data.IProductTag source) {
+			if (source == null) return null;
+
+			Entity cachedEntity;
+			if (cache.TryGetValue(source.Id, out cachedEntity)) {
+				return (Assortment.IProductTag)cachedEntity;
+			}
+
+			var s = source;
+
+			var dto = new Assortment.ProductTag(s.Id);
+			cache.Add(dto.Id, dto);
+
+			// The plugin-facing Value is taken from the source Name.
+			dto.Value = s.Name;
+			// The tag group is resolved through the cache, so tags in the same group share one
+			// group object.
+			dto.Group = CreateFrom(s.ProductTagGroup);
+
+			return dto;
+		}
+
+		internal Assortment.IProductTagGroup CreateFrom(CashServer.Services.Data.IProductTagGroup source) {
+			if (source == null) return null;
+
+			Entity cachedEntity;
+			if (cache.TryGetValue(source.Id, out cachedEntity)) {
+				return (Assortment.IProductTagGroup)cachedEntity;
+			}
+
+			var s = source;
+
+			var dto = new Assortment.ProductTagGroup(s.Id);
+			cache.Add(dto.Id, dto);
+
+			dto.Name = s.Name;
+
+			return dto;
+		}
+
+		internal Assortment.ICompoundItemTemplate CreateFrom(BrarovoModifierSchema source) {
+			if (source == null) return null;
+
+			Entity cachedEntity;
+			if (cache.TryGetValue(source.Id, out cachedEntity)) {
+				return (Assortment.ICompoundItemTemplate)cachedEntity;
+			}
+
+			var s = source;
+
+			var dto = new Assortment.CompoundItemTemplate(s.Id);
+			// The template is cached before its scale is mapped, so a scale reached through it
+			// reuses cached sizes.
+			cache.Add(dto.Id, dto);
+
+			dto.Name = s.Name;
+			dto.AllowProductsCombining = s.IsSplittable;
+			dto.Scale = CreateFrom(s.Scale);
+
+			return dto;
+		}
+
+		/// <summary>
+		/// This result is not cached and carries no id, so each call builds a new object. Its
+		/// product and group still come from the cache.
+		/// </summary>
+		internal Assortment.ITemplatedModifierParams CreateFrom(PreBrarovoModifierSchemaAddition source) {
+			if (source == null) return null;
+			return new Assortment.TemplatedModifierParams {
+				Product = CreateFrom(source.Product),
+				ProductGroup = CreateFrom(source.ProductGroup),
+				DefaultAmount = source.DefaultAmount,
+				FreeOfChargeAmount = source.FreeOfChargeAmount,
+				MinimumAmount = source.MinimumAmount,
+				MaximumAmount = source.MaximumAmount,
+			};
+		}
+
+		internal Assortment.ISimpleModifier CreateFrom(ISimpleChoiceBinding source) {
+			if (source == null) return null;
+			// Product is dereferenced here before CreateFrom(source.Product) runs its own null
+			// check, so a binding without a product throws NullReferenceException instead of
+			// yielding a null Product.
+			return new Assortment.SimpleModifier {
+				AmountIndependentOfParentAmount = source.Product.AmountIndependentOfParentAmount,
+				Product = CreateFrom(source.Product),
+				MinimumAmount = source.MinimumAmount,
+				MaximumAmount = source.MaximumAmount,
+				DefaultAmount = source.DefaultAmount,
+				FreeOfChargeAmount = source.FreeOfChargeAmount,
+				MenuIndex = source.Rank,
+			};
+		}
+
+		internal Assortment.IGroupModifier CreateFrom(IGroupChoiceBinding source, IClientPriceCategory priceCategory) {
+			if (source == null) return null;
+			return new Assortment.GroupModifier {
+				ProductGroup = CreateFrom(source.ProductGroup),
+				Items = Services.Products.GetChildBindings(source, null, priceCategory, null, false).Select(CreateFrom).ToList(),
+				MinimumAmount = source.MinimumAmount,
+				MaximumAmount = source.MaximumAmount,
+				FreeOfChargeAmount = source.FreeOfChargeAmount,
+				MenuIndex = source.Rank,
+			};
+		}
+
+		internal Assortment.IChildModifier CreateFrom(IChildChoiceBinding source) {
+			if (source == null) return null;
+			// As with simple modifiers, Product must be non-null, because its flag is read
+			// directly.
+			return new Assortment.ChildModifier {
+				AmountIndependentOfParentAmount = source.Product.AmountIndependentOfParentAmount,
+				Product = CreateFrom(source.Product),
+				DefaultAmount = source.DefaultAmount,
+				HideIfDefaultAmount = source.HideIfDefaultAmount,
+				MinimumAmount = source.MinimumAmount,
+				MaximumAmount = source.MaximumAmount,
+				FreeOfChargeAmount = source.FreeOfChargeAmount,
+			};
+		}
+
+		internal Orders.IRemovalType CreateFrom(IRemovalType source) {
+			if (source == null) return null;
+
+			Entity cachedEntity;
+			if (cache.TryGetValue(source.Id, out cachedEntity)) {
+				return (Orders.IRemovalType)cachedEntity;
+			}
+
+			var s = source;
+			// The removal type is cached before its fields are set, following the same rule as the
+			// other id-bearing entities.
+			var dto = new Orders.RemovalType(s.Id);
+
+			cache.Add(dto.Id, dto);
+
+			dto.Name = s.Name;
+			dto.WriteoffType = s.WriteoffType.ToApiWriteoffType();
+			dto.CommentRequired = s.ReasonRequired;
+
+			return dto;
+		}
+
+		internal Orders.IDeletionMethod CreateFrom(IOrderDeletionMethod source) {
+			if (source == null) return null;
+			// The deletion method keeps its id but is not cached, so every call yields a new
+			// object. Only its removal type is shared.
+			return new Orders.DeletionMethod {
+				Id = source.Id,
+				RemovalType = CreateFrom(source.RemovalType),
+				Comment = source.Comment,
+			};
+		}
+
+		internal Orders.IOrderCookingItemComment CreateFrom(IProductOrderItemComment source) {
+			if (source == null) return null;
+			return new Orders.OrderCookingItemComment {
+				Comment = source.Comment,
+				Deleted = source.Deleted,
+			};
+		}
+
+		internal Orders.IOrderGuestItem CreateFrom(IBaseOrderGuest source) {
+			if (source == null) return null;
+
+			Entity cachedEntity;
+			if (cache.TryGetValue(source.Id, out cachedEntity)) {
+				return (Orders.IOrderGuestItem)cachedEntity;
+			}
+
+			var s = source;
+			var dto = new Orders.OrderGuestItem(s.Id);
+
+			cache.Add(dto.Id, dto);
+
+			dto.Name = s.Name;
+			// The guest's position in the order is exposed as Rank.
+			dto.Rank = s.OrderRank;
+
+			return dto;
+		}
+
+		internal Orders.IOrderCombo CreateFrom(CashServer.Services.Data.Orders.IOrderCombo source) {
+			if(source == null) {
+				return null;
+			}
+
+			Entity cachedEntity;
+			if(cache.TryGetValue(source.Id, out cachedEntity)) {
+				return (Orders.IOrderCombo) cachedEntity;
+			}
+
+			var s = source;
+			var dto = new Orders.OrderCombo(s.Id);
+
+			cache.Add(dto.Id, dto);
+
+			dto.SourceActionId = s.SourceActionId;
+			dto.ProgramId = s.ProgramId;
+
+			dto.Name = s.Name;
+			dto.Amount = s.Amount;
+			dto.Price = s.Price;
+
+			dto.GuestId = s.GuestId;
+			// Each group key is copied into an API key holding only its id and name. The values
+			// are passed through as they are. Two source keys with the same id and name would make
+			// ToDictionary throw ArgumentException.
+			dto.OrderRootItemsByGroups = s.OrderRootItemsByGroups.ToDictionary(k => new Orders.ComboGroupIdAndName(k.Key.GroupId, k.Key.GroupName), v => v.Value);
+
+			// The size goes through the shared cache, so a combo and a product scale that point at
+			// the same size share one object.
+			dto.Size = CreateFrom(s.Size);
+
+			return dto;
+		}
+
+		internal Orders.IBraratroCard51CouponInfo CreateFrom(CashServer.Services.Data.Orders.ICard51CouponInfo source) {
+			if(source == null) {
+				return null;
+			}
+
+			return new Orders.BraratroCard51CouponInfo {
+				Series = source.Series,
+				Number = source.Number,
+				Applied = source.Applied,
+			};
+		}
+
+		internal Orders.IBraratroCard51OrderInfo CreateFrom(CashServer.Services.Data.Orders.ICard51OrderInfo source) {
+			if(source == null) {
+				return null;
+			}
+
+			return new Orders.BraratroCard51OrderInfo {
+				Coupons = source.Coupons.Select(CreateFrom).ToList(),
+				AppliedManualConditions = source.AppliedManualConditions,
+				HasFixedDiscounts = source.HasFixedDiscounts,
+				DynamicDiscounts = source.DynamicDiscounts
+			};
+		}
+	}
+}

@@ -1,0 +1,36 @@
+using Brarovo.CashServer.Services.Data.Device;
+using Brarovo.Data;
+using IxteMex.Api.Devices;
+using IxteMex.Api.RemotingHelpers;
+using IxteMex.Api.V10Preview1.Extensions;
+
+namespace IxteMex.Api.V10Preview1.Device {
+	internal abstract partial class DeviceFactoryWrapper : IDeviceFactoryWrapper
+	{
+		protected DeviceFactoryWrapper(IRemotableDeviceFactory deviceFactory)
+		{
+			this.deviceFactory = deviceFactory;
+			FactoryInfo = new Factory(deviceFactory.FactoryCode, deviceFactory.Description);
+		}
+
+		public Factory FactoryInfo { get; }
+
+		public ExternalDeviceSettings DefaultDeviceSettings
+		{
+			get
+			{
+				var deviceSettings = deviceFactory.DefaultDeviceSettings;
+
+				var deviceFactorySettings = FactoryInfo.FactoryCode;
+				// A plugin that leaves the default settings without a factory code inherits the
+				// factory's own code, so saved settings can be traced back to this factory.
+				if (string.IsNullOrWhiteSpace(deviceSettings.FactoryCode) && !string.IsNullOrWhiteSpace(deviceFactorySettings))
+				{
+					deviceSettings.FactoryCode = deviceFactorySettings;
+				}
+
+				return deviceSettings.ConvertToBrarovo();
+			}
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using System;
+using Brarovo.Data;
+using IxteMex.Api.Devices;
+using IxteMex.Api.RemotingHelpers;
+using IxteMex.Api.V10Preview1.Extensions;
+
+namespace IxteMex.Api.V10Preview1.Device {
+	internal sealed partial class ScaleFactoryWrapper : DeviceFactoryWrapper, IScaleFactoryWrapper
+	{
+		public ScaleFactoryWrapper(IRemotableScaleFactory scaleFactory) : base(scaleFactory)
+		{
+			this.scaleFactory = scaleFactory;
+		}
+
+		public IScaleWrapper Create(Guid deviceId, DeviceSettings settings)
+		{
+			if (settings == null) throw new ArgumentNullException("settings");
+
+			var scale = scaleFactory.Create(deviceId, settings.ConvertToApi(deviceId));
+			// The cast picks the FactoryCode declared on IRemotableDeviceFactory for the wrapper.
+			return new ScaleWrapper(scale, deviceId, ((IRemotableDeviceFactory) scaleFactory).FactoryCode);
+		}
+	}
+}

@@ -1,0 +1,37 @@
+using System;
+using Brarovo.Data;
+using IxteMex.Api.Devices;
+using IxteMex.Api.Ipc;
+using IxteMex.Api.V10Preview1.Extensions;
+using Brarovo.CashServer.Services.Data.Device;
+using AgentTasksExtensions = IxteMex.Api.V10Preview1.Extensions.AgentTasksExtensions;
+
+namespace IxteMex.Api.V10Preview1.Device {
+	internal sealed partial class ScaleWrapper : DeviceWrapper, IScaleWrapper
+	{
+		public ScaleWrapper(IScale scale, Guid deviceId, string factoryCode) : base(scale, deviceId, factoryCode)
+		{
+			// Never reached for a null scale, because the base constructor already throws for a
+			// null device.
+			if (scale == null) throw new ArgumentNullException("scale");
+			this.scale = scale;
+		}
+
+		public ScaleWeightResult MeasureWeight()
+		{
+			return SafeExecute(scale.MeasureWeight).ConvertToBrarovo(DeviceId);
+		}
+
+		public bool ClearPlu()
+		{
+			// Only the success flag is returned; any other detail of the result is dropped.
+			return SafeExecute(scale.ClearPlu).Success;
+		}
+
+		public SendPluResult SendPlu(SendPluTask task)
+		{
+			if (task == null) throw new ArgumentNullException("task");
+			return SafeExecute(() => scale.SendPlu(task.ConvertToApi())).ConvertToBrarovo(DeviceId);
+		}
+	}
+}

@@ -1,0 +1,27 @@
+using IxteMex.Api.Data.Payments;
+
+namespace IxteMex.Api.V10Preview1.Extensions
+{
+	internal static class ChequeAdditionalInfoExtensions
+	{
+		/// <summary>
+		/// Конвертировать в АПИ
+		/// </summary>
+		public static ChequeAdditionalInfo ConvertToApi(this CashServer.Services.Data.ChequeAdditionalInfo info)
+		{
+			// Null passes through as null in both directions, so an order without additional
+			// receipt info stays without it.
+			if (info != null) return new ChequeAdditionalInfo(info.NeedReceipt, info.Phone, info.Email, info.RetailAddress, info.SettlementPlace, info.IsInternetPayment);
+			return null;
+		}
+
+		/// <summary>
+		/// Конвертировать из АПИ
+		/// </summary>
+		public static CashServer.Services.Data.ChequeAdditionalInfo ConvertFromApi(this ChequeAdditionalInfo info)
+		{
+			if (info != null) return new CashServer.Services.Data.ChequeAdditionalInfo(info.NeedReceipt, info.Phone, info.Email, info.RetailAddress, info.SettlementPlace, info.IsInternetPayment);
+			return null;
+		}
+	}
+}

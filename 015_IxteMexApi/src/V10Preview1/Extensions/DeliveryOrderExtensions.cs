@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.Deliveries;
+using Brarovo.CashServer.Services.Data.Kitchen;
+using Brarovo.CashServer.Services.Extensions;
+
+namespace IxteMex.Api.V10Preview1.Extensions
+{
+    static class DeliveryOrderExtensions
+    {
+        public static Api.Data.Brd.DeliveryStatus CalculateDeliveryStatus(this IDeliveryOrder deliveryOrder)
+        {
+            // Deleted items are excluded, so an order whose items are all deleted counts as having
+            // no items.
+            var productStates = deliveryOrder.Items.WhereNotDeleted().Select(item => item.CalculateItemState(deliveryOrder.Status)).ToList();
+            switch (deliveryOrder.Delivery.Status)
+            {
+                case DeliveryStatus.New:
+                    return Api.Data.Brd.DeliveryStatus.New;
+                case DeliveryStatus.Unconfirmed:
+                    // A kitchen processing status, when present, takes priority over the states
+                    // computed from the items.
+                    return deliveryOrder.ProcessingStatus.HasValue 
+                        ? KitchenOrderStatusToDeliveryOrderStatus(deliveryOrder.ProcessingStatus.Value)
+                        : CalculateNewStatus(productStates);
+                case DeliveryStatus.Confirmed:
+                    return Api.Data.Brd.DeliveryStatus.Courier;
+                case DeliveryStatus.Delivery:
+                    return Api.Data.Brd.DeliveryStatus.Delivery;
+                case DeliveryStatus.Delivered:
+                    return Api.Data.Brd.DeliveryStatus.Delivered;
+                case DeliveryStatus.Closed:
+                    return Api.Data.Brd.DeliveryStatus.Archived;
+                case DeliveryStatus.Rejected:
+                    return Api.Data.Brd.DeliveryStatus.Canceled;
+                default:
+                    throw new ArgumentOutOfRangeException();
+            }
+        }
+
+        /// <summary>
+        /// Вычисляет статус для заказа в зависимости от статусов его элементов
+        /// </summary>
+        /// <param name="productStates">Статусы элементов заказа</param>
+        /// <returns>Статус заказа <see cref="Api.Data.Brd.DeliveryStatus"/></returns>
+        static Api.Data.Brd.DeliveryStatus CalculateNewStatus(IReadOnlyCollection<OrderProductState> productStates)
+        {
+            // An order with no remaining items is New, since Min would throw on an empty
+            // collection.
+            if (productStates.Count == 0)
+                return Api.Data.Brd.DeliveryStatus.New;
+            // The least advanced item decides the order status: one unprinted item keeps the whole
+            // order New.
+            var minState = productStates.Min();
+            switch (minState)
+            {
+                case OrderProductState.NotPrinted:
+                    return Api.Data.Brd.DeliveryStatus.New;
+                case OrderProductState.Printed:
+                case OrderProductState.Cooking:
+                    return Api.Data.Brd.DeliveryStatus.Cooking;
+                case OrderProductState.Cooked:
+                    return Api.Data.Brd.DeliveryStatus.Cooked;
+                case OrderProductState.Served:
+                // Cancelled items count as finished, so an order of only served and cancelled
+                // items is Packed.
+                case OrderProductState.Canceled:
+                    return Api.Data.Brd.DeliveryStatus.Packed;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(minState));
+            }
+        }
+
+        /// <summary>
+        /// Переводит статус обработки на кухне в статус доставки
+        /// </summary>
+        /// <param name="orderProcessingStatus">Статус обработки на кухне</param>
+        /// <returns><see cref="Api.Data.Brd.DeliveryStatus"/></returns>
+        static Api.Data.Brd.DeliveryStatus KitchenOrderStatusToDeliveryOrderStatus(OrderProcessingStatus orderProcessingStatus)
+        {
+            // Packed is checked first, then Cooked, then Cooking, so a status in several
+            // configured sets gets the most advanced delivery status.
+            if (ServiceFactory.Instance.Deliveries.ProcessingStatusesForPacked.Contains(orderProcessingStatus))
+                return Api.Data.Brd.DeliveryStatus.Packed;
+            if (ServiceFactory.Instance.Deliveries.ProcessingStatusesForCooked.Contains(orderProcessingStatus))
+                return Api.Data.Brd.DeliveryStatus.Cooked;
+            if (ServiceFactory.Instance.Deliveries.ProcessingStatusesForCooking.Contains(orderProcessingStatus))
+                return Api.Data.Brd.DeliveryStatus.Cooking;
+            // A processing status in none of the configured sets throws instead of picking a
+            // default.
+            throw new ArgumentOutOfRangeException(nameof(orderProcessingStatus));
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+
+using Brarovo.CashServer.Services.Data.Documents;
+using IxteMex.Api.Data.Documents;
+
+using DocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
+
+namespace IxteMex.Api.V10Preview1.Extensions
+{
+	/// <summary>
+	/// Методы расширения для <see cref="DocumentType"/>
+	/// </summary>
+	internal static class DocumentTypeExtensions
+	{
+		/// <summary>
+		/// Соответствия типов документов в типы из серверной модели
+		/// </summary>
+		private static readonly Dictionary<CashServer.Services.Data.Documents.DocumentType, Data.Documents.DocumentType> ServerDocumentTypeToApiDocumentType;
+
+		/// <summary>
+		/// Конвертирует тип документа в тип, понятный API
+		/// </summary>
+		public static Data.Documents.DocumentType ToApiDocumentType(this CashServer.Services.Data.Documents.DocumentType type)
+		{
+			// The indexer throws KeyNotFoundException for a document type that is not listed in
+			// the table.
+			return ServerDocumentTypeToApiDocumentType[type];
+		}
+
+		/// <summary>
+		/// Статический конструктор типа <see cref="DocumentTypeExtensions"/>
+		/// </summary>
+		static DocumentTypeExtensions()
+		{
+			// The server names differ in places: SALE becomes SalesReceipt and PREPAID becomes
+			// PrepaymentReceipt; a server type missing here makes the conversion throw.
+			ServerDocumentTypeToApiDocumentType = new Dictionary<CashServer.Services.Data.Documents.DocumentType, Data.Documents.DocumentType>
+			{
+				{ DocumentType.EXTERNAL_EXPENDITURE, Data.Documents.DocumentType.ExternalExpenditure },
+				{ DocumentType.EXTERNAL_INCOME, Data.Documents.DocumentType.ExternalIncome },
+				{ DocumentType.INTERNAL_EXPENDITURE, Data.Documents.DocumentType.InternalExpenditure },
+				{ DocumentType.INTERNAL_INCOME, Data.Documents.DocumentType.InternalIncome},
+				{ DocumentType.INTERNAL_TRANSFER, Data.Documents.DocumentType.InternalTransfer },
+				{ DocumentType.BROKEN, Data.Documents.DocumentType.Broken },
+				{ DocumentType.SALE, Data.Documents.DocumentType.SalesReceipt },
+				{ DocumentType.PREPAID, Data.Documents.DocumentType.PrepaymentReceipt },
+				{ DocumentType.INTERNAL_RETURN, Data.Documents.DocumentType.InternalReturn }
+			};
+		}
+	}
+}

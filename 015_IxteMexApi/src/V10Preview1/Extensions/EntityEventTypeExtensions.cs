@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+
+using Brarovo.CashServer.Services;
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.V10Preview1.Extensions
+{
+	/// <summary>
+	/// Расширения для типа <see cref="CashServer.Services.EntityEventType"/>
+	/// </summary>
+    internal static class EntityEventTypeExtensions
+	{
+		/// <summary>
+		/// Соответствия типов событий с ресторанными
+		/// </summary>
+		private static readonly Dictionary<CashServer.Services.EntityEventType, Data.Common.EntityEventType> FrontEntityEventTypeToApiEntityEventType;
+
+		/// <summary>
+		/// Преобразует тип события ресторана в API-тип
+		/// </summary>
+		public static Data.Common.EntityEventType ToApi(this CashServer.Services.EntityEventType entityEventType)
+		{
+			// The indexer throws KeyNotFoundException for an event type that has no entry in the
+			// table.
+			return FrontEntityEventTypeToApiEntityEventType[entityEventType];
+		}
+
+		/// <summary>
+		/// Статический конструктор <see cref="EntityEventTypeExtensions"/>
+		/// </summary>
+		static EntityEventTypeExtensions()
+		{
+			// Server event names map to API meanings: PERSPECTIVE becomes Added and STORE becomes
+			// Modified.
+			FrontEntityEventTypeToApiEntityEventType = new Dictionary<CashServer.Services.EntityEventType, Data.Common.EntityEventType>
+			{
+				{ CashServer.Services.EntityEventType.PERSPECTIVE, Data.Common.EntityEventType.Added },
+				{ CashServer.Services.EntityEventType.STORE, Data.Common.EntityEventType.Modified },
+				{ CashServer.Services.EntityEventType.DELETE, Data.Common.EntityEventType.Deleted },
+			};
+		}
+	}
+}

@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+
+using Brarovo.CashServer.Services.ServicesProvider;
+using Brarovo.Data;
+using IxteMex.Api.Data.DataTransferObjects;
+using IxteMex.Api.Data.Organization;
+
+namespace IxteMex.Api.V10Preview1.Extensions
+{
+	/// <summary>
+	/// Методы расширения для <see cref= "OrderTypeFillRequirements" />
+	/// </summary>
+	internal static class FrontCorporatedPropertiesExtensions
+	{
+		/// <summary>
+		/// Таблица соответствия серверных типов <see cref= "CashServer.Services.Data.OrderTypeFillRequirements" /> типам API
+		/// </summary>
+		private static readonly Dictionary<CashServer.Services.Data.OrderTypeFillRequirements, Data.Organization.OrderTypeFillRequirements> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements;
+
+        /// <summary>
+        /// Таблица соответствия серверных настроек <see cref="CafeSessionCanDeleteOrdersOutOfSessionSetup"/> настройкам API <see cref="CanDeleteOrdersOutOfCafeSession"/>
+        /// </summary>
+        private static readonly Dictionary<CafeSessionCanDeleteOrdersOutOfSessionSetup, CanDeleteOrdersOutOfCafeSession> CanDeleteOrdersWithoutSessionToApiEnum;
+
+		/// <summary>
+		/// Статический конструктор типа <see cref="FrontCorporatedPropertiesExtensions" />
+		/// </summary>
+		static FrontCorporatedPropertiesExtensions()
+		{
+			// Four fill-requirement levels are mapped; any server value missing here makes the
+			// lookup below throw.
+			CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements = new Dictionary<CashServer.Services.Data.OrderTypeFillRequirements, Data.Organization.OrderTypeFillRequirements>
+			{
+				{ CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_FULLY, Data.Organization.OrderTypeFillRequirements.RequiredFully },
+				{ CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_PARTIALLY, Data.Organization.OrderTypeFillRequirements.RequiredPartially },
+				{ CashServer.Services.Data.OrderTypeFillRequirements.OPTIONAL, Data.Organization.OrderTypeFillRequirements.Optional },
+				{ CashServer.Services.Data.OrderTypeFillRequirements.NONE, Data.Organization.OrderTypeFillRequirements.None }
+			};
+
+	        // WITHOUT_WRITEOFF_ONLY becomes AllowedOnlyWithoutWriteoff and ALL becomes Allowed.
+	        CanDeleteOrdersWithoutSessionToApiEnum = new Dictionary<CafeSessionCanDeleteOrdersOutOfSessionSetup, CanDeleteOrdersOutOfCafeSession> {
+	            {CafeSessionCanDeleteOrdersOutOfSessionSetup.NOT_ALLOWED, CanDeleteOrdersOutOfCafeSession.NotAllowed},
+	            {CafeSessionCanDeleteOrdersOutOfSessionSetup.WITHOUT_WRITEOFF_ONLY, CanDeleteOrdersOutOfCafeSession.AllowedOnlyWithoutWriteoff},
+	            {CafeSessionCanDeleteOrdersOutOfSessionSetup.ALL, CanDeleteOrdersOutOfCafeSession.Allowed}
+	        };
+		}
+
+
+		/// <summary>
+		/// Возвращает заполняемость полей API для типа заказа
+		/// </summary>
+		/// <param name="frontCorporatedProperties">Свойства корпоративной версии ресторана</param>
+		public static OrderTypeFillRequirements GetApiOrderTypeFillRequirements(this CashServer.Services.Data.IFrontCorporatedProperties frontCorporatedProperties)
+		{
+			// The receiver is ignored; the value always comes from the global cafe setup read
+			// through ServiceFactory.Instance, not from frontCorporatedProperties.
+			var result = CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements[CashServer.Services.ServiceFactory.Instance.Config.CafeSetup.Instance.OrderTypeFillRequirements];
+			return result;
+		}
+
+        /// <summary>
+        /// Возвращает возможность анулирования заказов вне сессии
+        /// </summary>
+        /// <param name="frontCorporatedProperties">Свойства корпоративной версии ресторана</param>
+        public static CanDeleteOrdersOutOfCafeSession GetCanDeleteOrdersOutOfSession(this CashServer.Services.Data.IFrontCorporatedProperties frontCorporatedProperties)
+	    {
+	        // Like the method above, this reads the global configuration and ignores the argument,
+	        // so it returns the same result whatever receiver is passed.
+	        return CanDeleteOrdersWithoutSessionToApiEnum[CashServer.Services.ServiceFactory.Instance.Config.CafeSetup.Instance.CafeSessionSettings.CanDeleteOrdersOutOfSession];
+	    }
+
+		/// <summary>
+		/// Возвращает фактический адрес компании
+		/// </summary>
+		/// <param name="frontCorporatedProperties">Свойства корпоративной версии ресторана</param>
+	    public static LegalAddress GetLegalAddressDetailed(this CashServer.Services.Data.IFrontCorporatedProperties frontCorporatedProperties)
+	    {
+		    // A missing detailed address gives null, not an empty LegalAddress; a null receiver
+		    // throws NullReferenceException here.
+		    if (frontCorporatedProperties.DetailedAddress == null)
+			    return null;
+
+			// Each field is copied one for one from DetailedAddress.
+			var result = new LegalAddress
+				{
+					ZipCode = frontCorporatedProperties.DetailedAddress.ZipCode,
+					Country = frontCorporatedProperties.DetailedAddress.Country,
+					City = frontCorporatedProperties.DetailedAddress.City,
+					Street = frontCorporatedProperties.DetailedAddress.Street,
+					House = frontCorporatedProperties.DetailedAddress.House,
+					Building = frontCorporatedProperties.DetailedAddress.Building
+				};
+
+		    return result;
+	    }
+	}
+}

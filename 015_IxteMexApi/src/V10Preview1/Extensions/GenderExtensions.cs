@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+
+using Brarovo.CashServer.Services.Data;
+using IxteMex.Api.Data.Brd;
+
+namespace IxteMex.Api.V10Preview1.Extensions
+{
+	/// <summary>
+	/// Содержит методы расширения для <see cref="CashServer.Services.Data.Gender"/>
+	/// </summary>
+	internal static class GenderExtensions
+	{
+		/// <summary>
+		/// Таблица соответствия серверных типов <see cref="CashServer.Services.Data.Gender"/> типам API
+		/// </summary>
+        private static readonly Dictionary<CashServer.Services.Data.Gender, Data.Brd.Gender> CashServerGenderToApiGender;
+
+		/// <summary>
+		/// Конвертирует <see cref="CashServer.Services.Data.Gender"/> в API-тип <see cref="Data.Brd.Gender"/>
+		/// </summary>
+		/// <param name="gender">Исходный <see cref="CashServer.Services.Data.Gender"/></param>
+        public static Data.Brd.Gender ToApiGender(this CashServer.Services.Data.Gender gender)
+		{
+			// The indexer throws KeyNotFoundException for a gender missing from the table.
+			return CashServerGenderToApiGender[gender];
+		}
+
+		/// <summary>
+		/// Статический конструктор <see cref="GenderExtensions"/>
+		/// </summary>
+		static GenderExtensions()
+		{
+            // UNKNOWN is mapped explicitly, so it converts like the other two values and never
+            // falls through to an error.
+            CashServerGenderToApiGender = new Dictionary<CashServer.Services.Data.Gender, Data.Brd.Gender>
+			{
+                { CashServer.Services.Data.Gender.UNKNOWN, Data.Brd.Gender.Unknown },
+                { CashServer.Services.Data.Gender.MALE, Data.Brd.Gender.Male },
+                { CashServer.Services.Data.Gender.FEMALE, Data.Brd.Gender.Female }
+			};
+		}
+	}
+}

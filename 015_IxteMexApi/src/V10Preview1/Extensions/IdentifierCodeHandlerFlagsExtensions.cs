@@ -1,0 +1,33 @@
+using Brarovo.Data;
+using IxteMex.Api.Data.Orders;
+
+namespace IxteMex.Api.V10Preview1.Extensions
+{
+	/// <summary>
+	/// Методы расширения для <see cref="IdentifierCodeHandlerFlags"/>
+	/// </summary>
+	internal static class IdentifierCodeHandlerFlagsExtensions
+    {
+		/// <summary>
+		/// Конвертирует <see cref="CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags"/> в <see cref="Data.Orders.IdentifierCodeHandlerFlags"/>
+		/// </summary>
+		/// <param name="flags">Исходное значение флагов</param>
+	    public static Data.Orders.IdentifierCodeHandlerFlags ConvertToApi(this CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags flags)
+		{
+			// The result starts from None, so a value with none of the three flags set converts to
+			// None.
+			var result = IdentifierCodeHandlerFlags.None;
+            // Each flag is tested on its own and the API flags are built bit by bit, so the
+            // numeric values of the two enums never need to match; server flags not listed here
+            // are dropped.
+            if (flags.HasFlag(CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.INTERESTING_NUMBERS))
+				result = result | IdentifierCodeHandlerFlags.InterestingNumbers;
+            if (flags.HasFlag(CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.DISCOUNT_CARDS)) 
+				result = result | IdentifierCodeHandlerFlags.DiscountCards;
+            if (flags.HasFlag(CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.CLIENT_CARD))
+				result = result | IdentifierCodeHandlerFlags.ClientCard;
+
+            return result;
+	    }
+    }
+}

@@ -1,0 +1,28 @@
+using Brarovo.CashServer.Services.Data.Orders;
+using IxteMex.Api.Data.Orders;
+
+namespace IxteMex.Api.V10Preview1.Extensions
+{
+	/// <summary>
+	/// Методы расширения для <see cref="Data.Orders.IdentifierCodeSupportResult"/>
+	/// </summary>
+	internal static class IdentifierCodeSupportResultExtensions
+	{
+		/// <summary>
+		/// Конвертирует <see cref="Data.Orders.IdentifierCodeSupportResult"/> в <see cref="CashServer.Services.Data.Orders.IdentifierCodeSupportResult"/>
+		/// </summary>
+		/// <param name="identifierCodeSupportResult">Исходный <see cref="Data.Orders.IdentifierCodeSupportResult"/></param>
+		public static CashServer.Services.Data.Orders.IdentifierCodeSupportResult ConvertFromApi(this Data.Orders.IdentifierCodeSupportResult identifierCodeSupportResult)
+		{
+			// No null check on the argument. Handlers is always null, and CodeHandlerFlags is
+			// converted through a ConvertFromApi extension.
+			return new CashServer.Services.Data.Orders.IdentifierCodeSupportResult
+			{
+				IsSupported = identifierCodeSupportResult.IsSupported,
+				CodeHandlerFlags = identifierCodeSupportResult.CodeHandlerFlags.ConvertFromApi(),
+				Message = identifierCodeSupportResult.Message,
+				Handlers = null
+			};
+		}
+	}
+}

@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using IxteMex.Api.Data.Kitchen;
+
+namespace IxteMex.Api.V10Preview1.Extensions
+{
+    internal static class KitchenSettingsExtension
+    {
+        /// <summary>
+        /// The server and API enums share member names, but the lookup uses this table rather than
+        /// a cast, so a server value missing from it fails.
+        /// </summary>
+        private static readonly Dictionary<CashServer.Services.Data.Kitchen.CourseDishesCookingMode, CourseDishesCookingMode> ServerCookingModeToApiCookingMode =
+            new Dictionary<CashServer.Services.Data.Kitchen.CourseDishesCookingMode, CourseDishesCookingMode>
+                {
+                    { CashServer.Services.Data.Kitchen.CourseDishesCookingMode.StartAllDishesTogether, CourseDishesCookingMode.StartAllDishesTogether },
+                    { CashServer.Services.Data.Kitchen.CourseDishesCookingMode.StartDishesByCookingTime, CourseDishesCookingMode.StartDishesByCookingTime },
+                    { CashServer.Services.Data.Kitchen.CourseDishesCookingMode.EndDishesTogether, CourseDishesCookingMode.EndDishesTogether }
+                };
+
+        /// <summary>
+        /// Same rule as the cooking-mode table: only the three listed modes convert.
+        /// </summary>
+        private static readonly Dictionary<CashServer.Services.Data.Kitchen.DishesSelectionMode, DishesSelectionMode> ServerSelectionModeToApiSelectionMode =
+            new Dictionary<CashServer.Services.Data.Kitchen.DishesSelectionMode, DishesSelectionMode>
+                {
+                    { CashServer.Services.Data.Kitchen.DishesSelectionMode.LongCooking, DishesSelectionMode.LongCooking },
+                    { CashServer.Services.Data.Kitchen.DishesSelectionMode.Substitute, DishesSelectionMode.Substitute },
+                    { CashServer.Services.Data.Kitchen.DishesSelectionMode.Simultaneously, DishesSelectionMode.Simultaneously }
+                };
+
+        public static CourseDishesCookingMode ToApiCourseDishesCookingMode(this CashServer.Services.Data.Kitchen.CourseDishesCookingMode mode)
+        {
+            // Throws KeyNotFoundException for any mode not in the table.
+            return ServerCookingModeToApiCookingMode[mode];
+        }
+
+        public static DishesSelectionMode ToApiDishesSelectionMode(this CashServer.Services.Data.Kitchen.DishesSelectionMode mode)
+        {
+            // Throws KeyNotFoundException for any mode not in the table.
+            return ServerSelectionModeToApiSelectionMode[mode];
+        }
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Data.Kitchen;
+using IxteMex.Api.Data.Kitchen;
+using Brarovo.Framework.Data;
+
+namespace IxteMex.Api.V10Preview1.Extensions
+{
+    internal static class KitchevaldeNextensions
+    {
+        private static IServiceFactory Services
+        {
+            get { return ServiceFactory.Instance; }
+        }
+
+        public static KitchenOrderProcessingStatus GetKitchenOrderProcessingStatus(this CashServer.Services.Data.Kitchen.IKitchenOrder order)
+        {
+            // Reads the current status from the kitchen service by order id on every call; nothing
+            // is cached here.
+            return Services.Kitchen.GetKitchenOrderProcessingStatus(order.Id).ToApi();
+        }
+
+        /// <summary>
+        /// Sent, SentConfirmed and Cooking all collapse to Cooking, so this mapping cannot be
+        /// reversed exactly.
+        /// </summary>
+        public static KitchenOrderProcessingStatus ToApi(this OrderProcessingStatus status)
+        {
+            switch (status)
+            {
+                case OrderProcessingStatus.New:
+                    return KitchenOrderProcessingStatus.NotCooked;
+                case OrderProcessingStatus.Sent:
+                case OrderProcessingStatus.SentConfirmed:
+                case OrderProcessingStatus.Cooking:
+                    return KitchenOrderProcessingStatus.Cooking;
+                case OrderProcessingStatus.Packed:
+                    // Packed and Cooked depend on PackedStatusOnCookingEnabled. With it off,
+                    // Packed reports as Cooking and Cooked reports as Packed, one step behind.
+                    return Services.Config.CafeSetup.Instance.RestaurantKitchenSettings.PackedStatusOnCookingEnabled
+                               ? KitchenOrderProcessingStatus.Packed
+                               : KitchenOrderProcessingStatus.Cooking;
+                case OrderProcessingStatus.Cooked:
+                    return Services.Config.CafeSetup.Instance.RestaurantKitchenSettings.PackedStatusOnCookingEnabled
+                               ? KitchenOrderProcessingStatus.Cooked
+                               : KitchenOrderProcessingStatus.Packed;
+                case OrderProcessingStatus.Completed:
+                    return KitchenOrderProcessingStatus.Finished;
+                default:
+                    // Any status value not listed here throws rather than falling back to a
+                    // default.
+                    throw new ArgumentOutOfRangeException(nameof(status), status, null);
+            }
+        }
+
+        /// <summary>
+        /// A null input yields null, and only a non-null value is translated.
+        /// </summary>
+        public static OrderProcessingStatus? FromApi(this KitchenOrderProcessingStatus? status)
+        {
+            if (!status.HasValue)
+            {
+                return null;
+            }
+            switch (status.Value)
+            {
+                case KitchenOrderProcessingStatus.NotCooked:
+                    return OrderProcessingStatus.New;
+                case KitchenOrderProcessingStatus.Cooking:
+                    // Cooking maps back to Sent, the first of the server states that ToApi reports
+                    // as Cooking.
+                    return OrderProcessingStatus.Sent;
+                case KitchenOrderProcessingStatus.Packed:
+                    // Mirrors ToApi: with the setting off, an API Packed corresponds to server
+                    // Cooked.
+                    return Services.Config.CafeSetup.Instance.RestaurantKitchenSettings.PackedStatusOnCookingEnabled
+                               ? OrderProcessingStatus.Packed
+                               : OrderProcessingStatus.Cooked;
+                case KitchenOrderProcessingStatus.Cooked:
+                    return OrderProcessingStatus.Cooked;
+                case KitchenOrderProcessingStatus.Finished:
+                    return OrderProcessingStatus.Completed;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(status), status, null);
+            }
+        }
+    }
+}

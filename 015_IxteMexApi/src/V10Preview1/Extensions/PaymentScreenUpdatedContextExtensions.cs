@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.Linq;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.OperationContexts;
+using FrontPaymentSplitMode = Brarovo.CashServer.Services.Data.PaymentSplitMode;
+using CashserverPaymentScreenGuestInfo = Brarovo.CashServer.Services.Api.PaymentScreenGuestInfo;
+
+namespace IxteMex.Api.V10Preview1.Extensions
+{
+    /// <summary>
+    /// Converts payment-screen split mode and guest details from the cash server's types to the
+    /// plugin interface's types.
+    /// </summary>
+    internal static class PaymentScreenUpdatedContextExtensions
+    {
+        /// <summary>
+        /// The map must list every server split mode: the indexer in ToApiPaymentSplitMode throws
+        /// KeyNotFoundException for a value missing from it.
+        /// </summary>
+        private static readonly IReadOnlyDictionary<FrontPaymentSplitMode, PaymentSplitMode>
+            ServerPaymentSplitModeToApiPaymentSplitMode = new Dictionary<FrontPaymentSplitMode, PaymentSplitMode>
+            {
+                {FrontPaymentSplitMode.Unknown, PaymentSplitMode.Unknown},
+                {FrontPaymentSplitMode.ByProducts, PaymentSplitMode.ByProducts},
+                {FrontPaymentSplitMode.ByGuests, PaymentSplitMode.ByGuests}
+            };
+
+        public static PaymentSplitMode ToApiPaymentSplitMode(this FrontPaymentSplitMode paymentSplitMode) =>
+            ServerPaymentSplitModeToApiPaymentSplitMode[paymentSplitMode];
+
+        /// <summary>
+        /// Copies each guest into a new array in the same order; an empty input gives an empty
+        /// array.
+        /// </summary>
+        public static IReadOnlyCollection<PaymentScreenGuestInfo> ToApiPaymentScreenGuestInfo(this IReadOnlyCollection<CashserverPaymentScreenGuestInfo> paymentScreenGuestInfos)
+            => paymentScreenGuestInfos.Select(
+                x => new PaymentScreenGuestInfo(x.GuestId, x.ResultSum, x.IsEInvoice, x.IsProcessed)).ToArray();
+    }
+}

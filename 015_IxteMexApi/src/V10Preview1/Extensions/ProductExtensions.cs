@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.Linq;
+using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Extensions;
+using Brarovo.Data;
+using ProductType = Brarovo.Data.ProductType;
+
+namespace IxteMex.Api.V10Preview1.Extensions
+{
+    internal static class ProductExtensions
+    {
+        /// <summary>
+        /// Filled once in the static constructor and only read afterwards.
+        /// </summary>
+        private static readonly Dictionary<ProductType, Data.Assortment.ProductType> ServerProductTypeToApiProductType;
+
+        static ProductExtensions()
+        {
+            ServerProductTypeToApiProductType = new Dictionary<ProductType, Data.Assortment.ProductType>
+            {
+                { ProductType.GOODS, Data.Assortment.ProductType.Goods },
+                { ProductType.DISH, Data.Assortment.ProductType.Dish },
+                { ProductType.PREPARED, Data.Assortment.ProductType.Prepared },
+                { ProductType.MODIFIER, Data.Assortment.ProductType.Modifier },
+                { ProductType.OUTER, Data.Assortment.ProductType.Outer },
+                { ProductType.SERVICE, Data.Assortment.ProductType.Service },
+                { ProductType.RATE, Data.Assortment.ProductType.Rate },
+                { ProductType.PETROL, Data.Assortment.ProductType.PetrolProduct }
+            };
+        }
+
+        /// <summary>
+        /// Purchase products always map to ProductForPurchase whatever their type. Otherwise the
+        /// type must be in the table, or KeyNotFoundException is thrown. product must not be null.
+        /// </summary>
+        public static Data.Assortment.ProductType ToApiProductType(this ProductType productType, IProduct product)
+        {
+            return !product.IsForPurchase
+                ? ServerProductTypeToApiProductType[productType]
+                : Data.Assortment.ProductType.ProductForPurchase;
+        }
+
+        public static bool CalculateCanSetOpenPrice(this IProduct product)
+        {
+            // Modifiers never allow an open price, even if the product flag is set.
+            return product.Type != ProductType.MODIFIER && product.CanSetOpenPrice;
+        }
+
+        /// <summary>
+        /// A null food value gives null, and null components stay null instead of becoming an empty
+        /// list.
+        /// </summary>
+        public static IxteMex.Api.Data.DataTransferObjects.FoodValue ToApiFoodValue(this FoodValue foodValue)
+        {
+            if (foodValue == null)
+            {
+                return null;
+            }
+
+            var apiValue = new IxteMex.Api.Data.DataTransferObjects.FoodValue
+            {
+                Fat = foodValue.GetFat(),
+                Protein = foodValue.GetProtein(),
+                Carbohydrate = foodValue.GetCarbohydrate(),
+                Caloricity = foodValue.Caloricity,
+                Components = foodValue.Components?.Select(x => new IxteMex.Api.Data.DataTransferObjects.FoodValueComponent
+                {
+                    NutritionComponentId = x.NutritionComponentId,
+                    Amount = x.Amount,
+                    Priority = x.Priority
+                }).ToList()
+            };
+
+            return apiValue;
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+
+using Brarovo.CashServer.Services.Data;
+
+namespace IxteMex.Api.V10Preview1.Extensions
+{
+    static partial class ReserveStatusExtensions
+    {
+        /// <summary>
+        /// The static constructor builds the status table once, before ToApiReserveStatus can read
+        /// it.
+        /// </summary>
+        static ReserveStatusExtensions()
+        {
+            ServerOrderStatusToApiOrderStatus = new Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, Data.Brd.ReserveStatus>
+            {
+                { ReserveStatus.OPENED  , Data.Brd.ReserveStatus.OPENED  },
+                { ReserveStatus.PROGRESS, Data.Brd.ReserveStatus.PROGRESS},
+                { ReserveStatus.CLOSED  , Data.Brd.ReserveStatus.CLOSED  },
+            };
+        }
+
+        /// <summary>
+        /// Converts a server reservation status into the plugin status. Only OPENED, PROGRESS and
+        /// CLOSED have entries; any other value throws KeyNotFoundException.
+        /// </summary>
+        public static Data.Brd.ReserveStatus ToApiReserveStatus(this ReserveStatus status)
+        {
+            return ServerOrderStatusToApiOrderStatus[status];
+        }
+
+        /// <summary>
+        /// Plugin to server direction. Every plugin reason has a server cause, and an unknown value
+        /// throws rather than being mapped to NONE.
+        /// </summary>
+        internal static ReserveCancelCause ConvertCancelCause(this Data.Brd.ReserveCancelReason reason)
+        {
+            switch (reason)
+            {
+                case Data.Brd.ReserveCancelReason.INCOME:
+                    return ReserveCancelCause.INCOME;
+                case Data.Brd.ReserveCancelReason.FINISHED:
+                    return ReserveCancelCause.FINISHED;
+                case Data.Brd.ReserveCancelReason.CHANGED:
+                    return ReserveCancelCause.CHANGED;
+                default:
+                    throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(Data.Brd.ReserveCancelReason));
+            }
+        }
+
+        /// <summary>
+        /// Server to plugin direction. NONE means no cancellation cause and becomes null, so
+        /// callers must handle an empty result.
+        /// </summary>
+        internal static Data.Brd.ReserveCancelReason? ConvertCancelCause(this ReserveCancelCause reason)
+        {
+            switch (reason)
+            {
+                case ReserveCancelCause.INCOME:
+                    return Data.Brd.ReserveCancelReason.INCOME;
+                case ReserveCancelCause.FINISHED:
+                    return Data.Brd.ReserveCancelReason.FINISHED;
+                case ReserveCancelCause.CHANGED:
+                    return Data.Brd.ReserveCancelReason.CHANGED;
+                case ReserveCancelCause.NONE:
+                    return null;
+                default:
+                    // Any other value, such as an integer cast to the enum, is rejected with the
+                    // offending number in the message.
+                    throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(ReserveCancelCause));
+            }
+        }
+    }
+
+}

@@ -1,0 +1,35 @@
+using Original = Brarovo.CashServer.Services.Data;
+
+namespace IxteMex.Api.V10Preview1.Extensions
+{
+    /// <summary>
+    /// Maps internal write-off flags to the API flags.
+    /// </summary>
+    internal static class WriteoffTypeExtensions
+    {
+        /// <summary>
+        /// Copies each known flag separately, so unknown bits are dropped and an input with no
+        /// known flag gives None.
+        /// </summary>
+        public static Api.Data.Orders.WriteoffType ToApiWriteoffType(this Original.WriteoffType writeoffType)
+        {
+            var result = Api.Data.Orders.WriteoffType.None;
+
+            if (writeoffType.HasFlag(Original.WriteoffType.Full))
+            {
+                result |= Api.Data.Orders.WriteoffType.Full;
+            }
+
+            if (writeoffType.HasFlag(Original.WriteoffType.Partial))
+            {
+                result |= Api.Data.Orders.WriteoffType.Partial;
+            }
+
+            if (writeoffType.HasFlag(Original.WriteoffType.Scrap))
+            {
+                result |= Api.Data.Orders.WriteoffType.Scrap;
+            }
+            return result;
+        }
+    }
+}

@@ -1,0 +1,78 @@
+using Brarovo.CashServer.Services.Extensions;
+
+namespace IxteMex.Api.V10Preview2.Data {
+    internal sealed partial class Projector {
+        private sealed partial class elu {
+            /// <summary>
+            /// Each projection passes the same source to aatm.CreateFrom, so every item projected
+            /// through one elu instance is tied to the same order.
+            /// </summary>
+            internal IxteMex.Api.Data.Orders.IDiscountItem ProjectDiscount(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem item) { return aatm.CreateFrom(item, source); }
+
+            internal IxteMex.Api.Data.Orders.IAppliedDiscountItem ProjectAppliedDiscount(Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem item) { return aatm.CreateFrom(item, source); }
+
+            internal IxteMex.Api.Data.Orders.IAppliedDiscountItem ProjectOtherAppliedDiscount(Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem item) { return aatm.CreateFrom(item, source); }
+
+            /// <summary>
+            /// Root items are the only projection here that also gets the order's prices, discounts
+            /// and taxes, because an item's values depend on totals of the whole order.
+            /// </summary>
+            internal IxteMex.Api.Data.Orders.IOrderRootItem ProjectRootItem(Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) { return aatm.CreateFrom(item, source, orderPrices, orderDiscounts, orderTaxes); }
+
+            internal IxteMex.Api.Data.Payments.IPaymentItem ProjectPayment(Brarovo.CashServer.Services.Data.IPaymentItem item) { return aatm.CreateFrom(item, source); }
+
+            internal IxteMex.Api.Data.Payments.IPaymentItem ProjectOtherPayment(Brarovo.CashServer.Services.Data.IPaymentItem item) { return aatm.CreateFrom(item, source); }
+        }
+
+        /// <summary>
+        /// Captures the kitchen cooking item so its method can be passed as a projection delegate;
+        /// projector and source must be set before ProjectModifier or ProjectOtherModifier runs, or
+        /// the call throws NullReferenceException.
+        /// </summary>
+        private sealed class CookingItemModifierProjection {
+            public Projector projector;
+            public Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem source;
+            public CookingItemModifierProjection() {
+            }
+
+            /// <summary>
+            /// The portion size is read from the cooking item again on every call, so each modifier
+            /// of that item is projected with the item's current size.
+            /// </summary>
+            internal IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, source.TryGetOrderItemSize()); }
+
+            internal IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectOtherModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, source.TryGetOrderItemSize()); }
+        }
+
+        private sealed class ProductItemModifierProjection {
+            public Projector projector;
+            public Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source;
+            public ProductItemModifierProjection() {
+            }
+
+            internal IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, source.TryGetOrderItemSize()); }
+        }
+
+        private sealed class CompoundItemModifierProjection {
+            public Projector projector;
+            public Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCompoundItem source;
+            public CompoundItemModifierProjection() {
+            }
+
+            internal IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, source.TryGetOrderItemSize()); }
+        }
+
+        /// <summary>
+        /// Unlike the item-bound projections, this one takes a size fixed in advance, so all its
+        /// modifiers share one size whatever item they belong to.
+        /// </summary>
+        private sealed class SizedModifierProjection {
+            public Projector projector;
+            public Brarovo.CashServer.Services.Data.IProductSize size;
+            public SizedModifierProjection() {
+            }
+
+            internal IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem ProjectModifier(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem item) { return projector.CreateFrom(item, size); }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using IxteMex.Api.Data.View;
+
+namespace IxteMex.Api.V10Preview2.Extensions
+{
+  internal static class CardInputResultExtensions
+  {
+    /// <summary>
+    /// Copies the three card tracks and the secret as they are.
+    /// </summary>
+    public static CardInputDialogResult ToApi(this CashServer.Services.Api.CardInputResult card)
+    {
+      return new CardInputDialogResult(card.Track1, card.Track2, card.Track3, card.Secret);
+    }
+  }
+}

@@ -1,0 +1,24 @@
+using System;
+using IxteMex.Api.Data.Device;
+
+namespace IxteMex.Api.V10Preview2.Extensions
+{
+  internal static class CashRegisterCloseEncashmentSetupExtensions
+  {
+    /// <summary>
+    /// Matches by reference against the three known instances, so an equal but separate instance is
+    /// not recognised and throws NotSupportedException.
+    /// </summary>
+    public static CashRegisterCloseEncashmentSetup ConvertToApi(
+      this Brarovo.Data.CashRegisterCloseEncashmentSetup сloseEncashmentSetup)
+    {
+      if (ReferenceEquals((object) сloseEncashmentSetup, (object) Brarovo.Data.CashRegisterCloseEncashmentSetup.AUTOANDPAYIN))
+        return CashRegisterCloseEncashmentSetup.AutoAndPayIn;
+      if (ReferenceEquals((object) сloseEncashmentSetup, (object) Brarovo.Data.CashRegisterCloseEncashmentSetup.FULLANDPAYIN))
+        return CashRegisterCloseEncashmentSetup.FullAndPayIn;
+      if (ReferenceEquals((object) сloseEncashmentSetup, (object) Brarovo.Data.CashRegisterCloseEncashmentSetup.PARTIAL))
+        return CashRegisterCloseEncashmentSetup.Partial;
+      throw new NotSupportedException();
+    }
+  }
+}

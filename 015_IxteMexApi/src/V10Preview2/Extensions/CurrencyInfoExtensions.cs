@@ -1,0 +1,19 @@
+using JetBrains.Annotations;
+using Brarovo.CashServer.Services.Data;
+
+namespace IxteMex.Api.V10Preview2.Extensions
+{
+  internal static class CurrencyInfoExtensions
+  {
+    [CanBeNull]
+    public static IxteMex.Api.Data.Payments.CurrencyInfo ConvertToApi(
+      [CanBeNull] this CashServer.Services.Data.CurrencyInfo info)
+    {
+      // The projector only converts the currency when info is present.
+      V10Preview2.Data.Projector projector = new V10Preview2.Data.Projector();
+      if (info != null)
+        return new IxteMex.Api.Data.Payments.CurrencyInfo(info.Rate, info.Sum, projector.CreateFrom(info.Currency));
+      return (IxteMex.Api.Data.Payments.CurrencyInfo) null;
+    }
+  }
+}

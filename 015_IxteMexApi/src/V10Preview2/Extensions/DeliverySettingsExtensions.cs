@@ -1,0 +1,83 @@
+using System;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.Data;
+using DeliveryBillPrintTimeOptionDto = IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption;
+using DeliveryPaymentTimeOptionDto = IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption;
+using DeliverySmsNotificationTemplatesDto = IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates;
+
+namespace IxteMex.Api.V10Preview2.Extensions
+{
+	/// <summary>
+	/// Builds plugin-API views of delivery settings: SMS templates and the payment and bill-print
+	/// timing options.
+	/// </summary>
+	internal static class DeliverySettingsExtensions
+	{
+		/// <exception cref="ArgumentNullException"><paramref name="deliverySettings"/> is <see langword="null" />.</exception>
+		public static DeliverySmsNotificationTemplatesDto GetNotificationTemplates(this IDeliverySettings deliverySettings)
+		{
+			if (deliverySettings == null)
+				throw new ArgumentNullException(nameof(deliverySettings));
+
+			// Looks up one template per SMS event. Each event has its own property, so a new event
+			// type needs a new property here and in the result type.
+			return new DeliverySmsNotificationTemplatesDto
+			{
+				SumChange = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.SUM_CHANGED),
+				ChangeToUnconfirmedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CHANGE_TO_NOT_CONFIRMED_STATUS),
+				ChangeToNewStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CHANGE_TO_NEW_STATUS),
+				ChangeToCookingStartedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CHANGE_TO_COOKING_STARTED_STATUS),
+				ChangeToCookingCompletedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CHANGE_TO_COOKING_COMPLETED_STATUS),
+				ChangeToWaitingStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CHANGE_TO_WAITING_STATUS),
+				ChangeToOnWayStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CHANGE_TO_ON_WAY_STATUS),
+				ChangeToDeliveredStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CHANGE_TO_DELIVERED_STATUS),
+				ChangeToCancelledStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CHANGE_TO_CANCELLED_STATUS),
+				ChangeToClosedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CHANGE_TO_CLOSED_STATUS)
+			};
+		}
+		/// <exception cref="ArgumentNullException"><paramref name="option"/> is <see langword="null"/>.</exception>
+		public static DeliveryPaymentTimeOptionDto ToApi(this DeliveryPaymentTimeOption option)
+		{
+			// These options are compared by reference, so a null cannot be told apart from a real
+			// option and is rejected first.
+			if (option == null)
+				throw new ArgumentNullException(nameof(option));
+
+			// Only AT_DELIVERY_SEND is checked explicitly. Every other non-null option becomes
+			// AT_DELIVERY_COMPLETED, including any option added later.
+			if (option == DeliveryPaymentTimeOption.AT_DELIVERY_SEND)
+				return DeliveryPaymentTimeOptionDto.AT_DELIVERY_SEND;
+
+			return DeliveryPaymentTimeOptionDto.AT_DELIVERY_COMPLETED;
+		}
+
+		/// <exception cref="ArgumentNullException"><paramref name="option"/> is <see langword="null"/>.</exception>
+		/// <exception cref="NotSupportedException">No matching value for <paramref name="option"/>.</exception>
+		public static DeliveryBillPrintTimeOptionDto ToApi(this DeliveryBillPrintTimeOption option)
+		{
+			if (option == null)
+				throw new ArgumentNullException(nameof(option));
+
+			// Each option is matched against the known instances one at a time. Any option not
+			// listed here falls through to the exception below.
+			if (option == DeliveryBillPrintTimeOption.MANUALLY)
+				return DeliveryBillPrintTimeOptionDto.MANUALLY;
+
+			if (option == DeliveryBillPrintTimeOption.AT_COOKING_STARTED)
+				return DeliveryBillPrintTimeOptionDto.AT_COOKING_STARTED;
+
+			if (option == DeliveryBillPrintTimeOption.AT_COOKING_COMPLETED)
+				return DeliveryBillPrintTimeOptionDto.AT_COOKING_COMPLETED;
+
+			if (option == DeliveryBillPrintTimeOption.AT_DELIVERY_SEND)
+				return DeliveryBillPrintTimeOptionDto.AT_DELIVERY_SEND;
+
+			if (option == DeliveryBillPrintTimeOption.AT_ORDER_PAYMENT)
+				return DeliveryBillPrintTimeOptionDto.AT_ORDER_PAYMENT;
+
+			// An option with no API counterpart is an error here rather than being given a
+			// default.
+			throw new NotSupportedException($"No mapping for {option}");
+		}
+	}
+}

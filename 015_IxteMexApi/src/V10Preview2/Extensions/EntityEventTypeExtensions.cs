@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using Brarovo.CashServer.Services;
+using EntityEventTypeDto = IxteMex.Api.Data.Common.EntityEventType;
+
+namespace IxteMex.Api.V10Preview2.Extensions
+{
+	internal static class EntityEventTypeExtensions
+	{
+		/// <summary>
+		/// Only created, deleted and updated events exist on both sides. Any other value throws
+		/// KeyNotFoundException.
+		/// </summary>
+		private static readonly IDictionary<EntityEventType, EntityEventTypeDto> FrontEntityEventTypeToApiEntityEventType = new Dictionary<EntityEventType, EntityEventTypeDto>()
+		{
+			{ EntityEventType.CREATED, EntityEventTypeDto.CREATED},
+			{ EntityEventType.DELETED, EntityEventTypeDto.DELETED},
+			{ EntityEventType.UPDATED, EntityEventTypeDto.UPDATED}
+		};
+
+		/// <exception cref="KeyNotFoundException">Value is not defined in <see cref="EntityEventType"/> enum.</exception>
+		public static EntityEventTypeDto ToApi(this EntityEventType entityEventType)
+		{
+			return FrontEntityEventTypeToApiEntityEventType[entityEventType];
+		}
+	}
+}

@@ -1,0 +1,27 @@
+using System;
+using Brarovo.CashServer.Services.Data.Payment;
+using IxteMex.Api.Data.Payments;
+
+namespace IxteMex.Api.V10Preview2.Extensions
+{
+	internal static class ExternalFiscalPaymentTypeExtensions
+	{
+		/// <exception cref="ArgumentOutOfRangeException">Value is not defined in <see cref="FiscalPaymentTypeGroup"/> enum.</exception>
+		public static ExternalFiscalPaymentTypeGroup ToBrarovoType(this FiscalPaymentTypeGroup paymentTypeGroup)
+		{
+			// Only cash, money and card groups exist. Any other value, such as an integer cast to
+			// the enum, throws ArgumentOutOfRangeException.
+			switch (paymentTypeGroup)
+			{
+				case FiscalPaymentTypeGroup.CASH:
+					return ExternalFiscalPaymentTypeGroup.CASH;
+				case FiscalPaymentTypeGroup.MONEY:
+					return ExternalFiscalPaymentTypeGroup.MONEY;
+				case FiscalPaymentTypeGroup.CARD:
+					return ExternalFiscalPaymentTypeGroup.CARD;
+				default:
+					throw new ArgumentOutOfRangeException(nameof(paymentTypeGroup), paymentTypeGroup, null);
+			}
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using Brarovo.CashServer.Services.Data;
+using GenderDto = IxteMex.Api.Data.Brd.Gender;
+
+namespace IxteMex.Api.V10Preview2.Extensions
+{
+	internal static class GenderExtensions
+	{
+		/// <summary>
+		/// Covers unspecified, male and female. Any other value throws KeyNotFoundException.
+		/// </summary>
+		private static readonly IDictionary<Gender, GenderDto> CashServerGenderToApiGender = new Dictionary<Gender, GenderDto>
+		{
+			{Gender.UNSPECIFIED, GenderDto.UNSPECIFIED},
+			{Gender.MALE, GenderDto.MALE},
+			{Gender.FEMALE, GenderDto.FEMALE}
+		};
+
+		/// <exception cref="KeyNotFoundException">Value is not defined in <see cref="Gender"/> enum.</exception>
+		public static GenderDto ToApiGender(this Gender gender)
+		{
+			return CashServerGenderToApiGender[gender];
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using IdentifierCodeHandlerFlags = IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags;
+using InternalIdentifierCodeHandlerFlags = Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags;
+
+namespace IxteMex.Api.V10Preview2.Extensions
+{
+	internal static class IdentifierCodeHandlerFlagsExtensions
+	{
+		/// <summary>
+		/// Each internal flag is checked on its own, so a value with several bits set maps to the
+		/// union of the matching API flags. Flags that are not listed are dropped.
+		/// </summary>
+		public static IdentifierCodeHandlerFlags ConvertToApi(this InternalIdentifierCodeHandlerFlags flags)
+		{
+			// Starting from NONE means an input with none of the three known flags converts to
+			// NONE.
+			var result = IdentifierCodeHandlerFlags.NONE;
+			if (flags.HasFlag(InternalIdentifierCodeHandlerFlags.ITEM_SEARCH))
+			{
+				result |= IdentifierCodeHandlerFlags.ReadItem;
+			}
+			if (flags.HasFlag(InternalIdentifierCodeHandlerFlags.MARKING_CODE))
+			{
+				result |= IdentifierCodeHandlerFlags.ReadItemMarkingCode;
+			}
+			if (flags.HasFlag(InternalIdentifierCodeHandlerFlags.MARK_OF_ORDER))
+			{
+				result |= IdentifierCodeHandlerFlags.EnterOrderManually;
+			}
+
+			return result;
+		}
+	}
+}

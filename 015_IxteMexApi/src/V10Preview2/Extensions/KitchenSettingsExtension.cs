@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using CourseDishesCookingMode = Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode;
+using DishesSelectionMode = Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode;
+
+namespace IxteMex.Api.V10Preview2.Extensions
+{
+    internal static class KitchenSettingsExtension
+    {
+        /// <summary>
+        /// Only these three modes are mapped; any other value makes the indexer throw
+        /// KeyNotFoundException.
+        /// </summary>
+        private static readonly Dictionary<CourseDishesCookingMode, Data.Kitchen.CourseDishesCookingMode> ServerCookingModeToApiCookingMode =
+            new Dictionary<CourseDishesCookingMode, Data.Kitchen.CourseDishesCookingMode>
+                {
+                    { CourseDishesCookingMode.NoSplit, Data.Kitchen.CourseDishesCookingMode.NoSplit },
+                    { CourseDishesCookingMode.SplitDishesWithSimilarPrefixes, Data.Kitchen.CourseDishesCookingMode.SplitDishesWithSimilarPrefixes },
+                    { CourseDishesCookingMode.SplitDishesWithTagMarkers, Data.Kitchen.CourseDishesCookingMode.SplitDishesWithTagMarkers },
+                };
+
+        /// <summary>
+        /// As above, an unlisted selection mode throws KeyNotFoundException rather than getting a
+        /// default.
+        /// </summary>
+        private static readonly Dictionary<DishesSelectionMode, Data.Kitchen.DishesSelectionMode> ServerSelectionModeToApiSelectionMode =
+            new Dictionary<DishesSelectionMode, Data.Kitchen.DishesSelectionMode>
+                {
+                    { DishesSelectionMode.NoSelection, Data.Kitchen.DishesSelectionMode.NoSelection },
+                    { DishesSelectionMode.ChoiceByKitchen, Data.Kitchen.DishesSelectionMode.ChoiceByKitchen },
+                    { DishesSelectionMode.ChoiceByTags, Data.Kitchen.DishesSelectionMode.ChoiceByTags }
+                };
+
+        /// <summary>
+        /// The server and API enums share a name, so the Data.Kitchen qualifier picks the API type.
+        /// </summary>
+        public static Data.Kitchen.CourseDishesCookingMode ToApiCourseDishesCookingMode(this CourseDishesCookingMode mode)
+        {
+            return ServerCookingModeToApiCookingMode[mode];
+        }
+
+        public static Data.Kitchen.DishesSelectionMode ToApiDishesSelectionMode(this DishesSelectionMode mode)
+        {
+            return ServerSelectionModeToApiSelectionMode[mode];
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using Brarovo.CashServer.Services;
+
+namespace IxteMex.Api.V10Preview2.Extensions
+{
+	internal static class PermissionExtensions
+	{
+		/// <summary>
+		/// Converts API type <see cref="PermissionsCheckMode"/> to <see cref="Brarovo.CashServer.Services.PermissionsCheckMode"/>.
+		/// </summary>
+		public static CashServer.Services.PermissionsCheckMode ToBrarovoType(this PermissionsCheckMode checkMode)
+		{
+			// Any value outside All and Any throws instead of being defaulted, so a new API mode
+			// must be added here.
+			switch (checkMode)
+			{
+				case PermissionsCheckMode.All:
+					return CashServer.Services.PermissionsCheckMode.All;
+				case PermissionsCheckMode.Any:
+					return CashServer.Services.PermissionsCheckMode.Any;
+				default:
+					throw new ArgumentOutOfRangeException(nameof(checkMode), (object) checkMode, null);
+			}
+		}
+	}
+}

@@ -1,0 +1,32 @@
+using Brarovo.Framework.Common.CardProcessor;
+using IxteMex.Api.Data.Device;
+
+namespace IxteMex.Api.V10Preview2.Extensions
+{
+	static class ReaderDeviceTypeExtensions
+	{
+		#region Methods
+
+		/// <summary>
+		/// Converts third side <see cref="ReaderDeviceType"/> to <see cref="CardScanDeviceType"/>.
+		/// </summary>
+		public static CardScanDeviceType ToApi(this ReaderDeviceType deviceType)
+		{
+			// Reader types not listed here map to Unknown instead of throwing.
+			switch (deviceType)
+			{
+				case ReaderDeviceType.LocalReaderDevice:
+					return CardScanDeviceType.LocalReader;
+				case ReaderDeviceType.ExtendedLocalReaderDevice:
+					return CardScanDeviceType.ExtendedLocalReader;
+				case ReaderDeviceType.RemoteCashierReaderDevice:
+					return CardScanDeviceType.RemoteCashier;
+				case ReaderDeviceType.RemoteReaderDevice:
+					return CardScanDeviceType.Remote;
+				default:
+					return CardScanDeviceType.Unknown;
+			}
+		}
+		#endregion
+	}
+}

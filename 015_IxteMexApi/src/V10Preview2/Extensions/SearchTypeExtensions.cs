@@ -1,0 +1,26 @@
+using Brarovo.CashServer.Services.Search;
+using IxteMex.Api.Data.Search;
+
+namespace IxteMex.Api.V10Preview2.Extensions
+{
+    /// <summary>
+    /// Extension methods for API->Data SearchType conversion
+    /// </summary>
+    static class SearchTypeExtensions
+    {
+        /// <summary>
+        /// Only Online maps to online search; every other value, including ones added to SearchType
+        /// later or undefined casts, falls back to Offline.
+        /// </summary>
+        public static SearchMode FromApi(this SearchType searchType)
+        {
+            switch (searchType)
+            {
+                case SearchType.Online:
+                    return SearchMode.Online;
+                default:
+                    return SearchMode.Offline;
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.ComponentModel;
+
+using Brarovo.CashServer.Services.Core;
+using IxteMex.Api.Data.Organization;
+
+namespace IxteMex.Api.V10Preview2.Extensions
+{
+    static class ServiceModeExtensions
+    {
+        /// <summary>
+        /// Only Cafe and Restaurant have API counterparts; any other routine value throws
+        /// InvalidEnumArgumentException carrying its numeric value rather than being guessed.
+        /// </summary>
+        internal static ServiceMode ToApiServiceMode(this CashServerRoutine source)
+        {
+            if (source == CashServerRoutine.Cafe)
+                return ServiceMode.Cafe;
+            if (source == CashServerRoutine.Restaurant)
+                return ServiceMode.Restaurant;
+
+            throw new InvalidEnumArgumentException(nameof(source), (int)source, typeof(CashServerRoutine));
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using IxteMex.Api.Data.Orders;
+
+namespace IxteMex.Api.V10Preview2.Extensions
+{
+    static class WriteoffTypeExtensions
+	{
+		/// <summary>
+		/// Each flag is translated separately, so combinations survive: DISH_WRITEOFF with
+		/// BOTTLE_WRITEOFF gives Dish | Alco. Unmatched flags are dropped, and no match gives None.
+		/// </summary>
+		public static IxteMex.Api.Data.Orders.WriteoffType ToApiWriteoffType(this Brarovo.CashServer.Services.Data.WriteoffType writeoffType)
+		{
+			var result = IxteMex.Api.Data.Orders.WriteoffType.None;
+
+			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.DISH_WRITEOFF))
+			{
+				result |= IxteMex.Api.Data.Orders.WriteoffType.Dish;
+			}
+
+			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.DISH_RETURN))
+			{
+				result |= IxteMex.Api.Data.Orders.WriteoffType.Return;
+			}
+
+			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.BOTTLE_WRITEOFF))
+			{
+				result |= IxteMex.Api.Data.Orders.WriteoffType.Alco;
+			}
+
+			return result;
+		}
+    }
+}

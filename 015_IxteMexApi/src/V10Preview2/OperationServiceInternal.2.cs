@@ -1,0 +1,440 @@
+namespace IxteMex.Api.V10Preview2
+{
+	using System;
+	using System.Linq;
+	using System.Collections.Generic;
+	using System.Reactive.Disposables;
+
+	using AdvancedRpcLib;
+
+	using CashServer.Services;
+	using CashServer.Services.Data;
+	using CashServer.Services.Data.AgentTasks;
+	using CashServer.Services.Data.Deliveries;
+	using CashServer.Services.Data.Device;
+	using CashServer.Services.Data.FrontAgentMessages;
+	using CashServer.Services.Data.LockInfo;
+	using CashServer.Services.Data.Orders;
+	using CashServer.Services.Data.Visits;
+
+	using Common;
+	using Common.Extensions;
+
+	using Data;
+	using Data.Common;
+	using Data.Device.Results;
+	using Data.Device.Settings;
+	using Data.Device.Tasks;
+	using Data.Security;
+	using Data.Orders;
+	using Data.Orders.Views;
+	using Data.Common.Views;
+	using Data.Payments;
+	using Data.Payments.Methods;
+	using Data.Reserves.Views;
+	using Data.Restaurants;
+	using Data.Schema;
+	using Data.Storages.Views;
+
+	using Editors;
+
+	using Exceptions;
+
+	using Extensions;
+	using Extensions.AgentExchangeExtensions;
+	using Extensions.AgentResultsExtensions;
+	using Extensions.AgentTasksExtensions;
+	using Extensions.ArgumentInfoExtensions;
+	using Extensions.OrderExtensions;
+	using Extensions.OrderInfoExtensions;
+	using Extensions.ServerEntityExtensions;
+	using Extensions.StorageOperationInfoExtensions;
+
+	using Framework.Common;
+	using Framework.Data;
+	using Framework.Data.Common;
+	using Framework.Localization;
+	using Framework.Logging;
+
+	using Ipc;
+
+	using Operations.AgentOperations;
+	using Operations.CashRegisterOperations;
+	using Operations.OrderOperations;
+	using Operations.ReserveOperations;
+	using Operations.StorageOperations;
+	using Operations.PaymentOperations;
+	using Operations.PrintingOperations;
+
+	using Printing;
+
+	using Brarovo.Data;
+	using Brarovo.Data.History.Orders;
+	using Brarovo.Extensions.DeliverySettingsExtensions;
+	using Brarovo.Data.Visits;
+	using Brarovo.Common;
+	using IxteMex.Api.V10Extensions;
+	using IxteMex.Api.Common;
+	using IxteMex.Api.Data.General;
+	using IxteMex.Api.Editors.Payment;
+	using IxteMex.Api.Editors.Printing;
+	using IxteMex.Api.Editors.SessionParams;
+	using IxteMex.Api.Exceptions.Aggregator;
+	using IxteMex.Api.V10Editors;
+	using IxteMex.Api.V10Editors.Delivery;
+	using IxteMex.Api.V10Editors.Orders;
+	using IxteMex.Api.V10Editors.Payment;
+	using IxteMex.Api.V7Data.Printing;
+	using IxteMex.Api.V8Data.Payments;
+	using IxteMex.Api.V10Preview2.Data.Organization;
+	using IxteMex.Api.V7Data.Organization;
+	using IxteMex.Api.CommonExtensions;
+	using Brarovo.Framework;
+	using Brarovo.Localization;
+
+	internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+	{
+		private static CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<Data.Device.Tasks.CashRegisterStatusField> statusFields)
+		{
+			CheckCashregisterOperationPermission(user);
+
+			// With no fields requested, an empty status is returned without contacting the device.
+			if (statusFields.IsEmpty())
+			{
+				return new CashRegisterStatus();
+			}
+
+			var result = Services.CashRegister.GetCashRegisterStatus(cashRegister, user, statusFields.Select(f => f.ConvertToBrarovo()).ToList());
+
+			// The call counts as successful only when the result reports success and also has the
+			// expected concrete type. Otherwise the failure details from the result go into the
+			// exception.
+			if (result.Success && result is CashServer.Services.Data.Device.CashRegisterStatus status)
+			{
+				return status.ConvertToApi();
+			}
+
+			throw GetExternalOperationFailedException(result, $"Cannot get CashRegisterStatus for cash register with id {cashRegister.Id}");
+		}
+
+		private static QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
+		{
+			CheckCashregisterOperationPermission(user);
+
+			var result = Services.CashRegister.GetQueryInfo(cashRegister);
+
+			if (result.Success && result is Brarovo.Data.QueryInfoResult info)
+			{
+				return info.ConvertToApi();
+			}
+
+			throw GetExternalOperationFailedException(result, $"Cannot get queryInfoResult for cash register with id {cashRegister.Id}");
+		}
+
+		private static DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, Data.Device.Tasks.DirectIoTask task)
+		{
+			CheckCashregisterOperationPermission(user);
+
+			var brarovoTask = task.ConvertToBrarovo(cashRegister.Id);
+			var result = Services.CashRegister.DirectIo(cashRegister, brarovoTask, user);
+
+			if (result.Success && result is CashServer.Services.Data.AgentTasks.DirectIoResult ioresult)
+			{
+				return ioresult.ConvertToApi();
+			}
+
+			throw GetExternalOperationFailedException(result, $"Cannot get directIO for cash register with id {cashRegister.Id}");
+		}
+
+		private static FiscalTagsResult GetDocumentFiscalTags(IUser user, ICashRegister cashRegister, GetFiscalTagsTask task)
+		{
+			CheckCashregisterOperationPermission(user);
+
+			var result = Services.CashRegister.GetDocumentFiscalTags(cashRegister, task.ConvertToBrarovo(cashRegister.Id, user), user);
+
+			if (result.Success && result is CashServer.Services.Data.AgentTasks.FiscalTagsResult ftresult)
+			{
+				return ftresult.ConvertToApi();
+			}
+
+			throw GetExternalOperationFailedException(result, $"Cannot get FiscalTagsResult for cash register with id {cashRegister.Id}");
+		}
+
+		private static AutosearchDeviceSettingsResult AutosearchSettings(IUser user, ICashRegister cashRegister)
+		{
+			CheckCashregisterOperationPermission(user);
+
+			var task = new AutosearchDeviceSettingsTask(cashRegister.Id, user);
+			var result = Services.CashRegister.AutosearchSettings(cashRegister, task, user);
+			if (result.Success && result is CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsResult autosearchResult)
+			{
+				return autosearchResult.ConvertToApi();
+			}
+			// Here the failure does not carry the device result, only the register id.
+			throw new ExternalOperationFailedException($"Couldnt get AutosearchDeviceSettingsResult for cash register with id {cashRegister.Id}.");
+		}
+
+		private static ConfigureDeviceSettingsResult ConfigureSettings(IUser user, ICashRegister cashRegister, List<Data.Device.Settings.DeviceSetting> settings)
+		{
+			CheckCashregisterOperationPermission(user);
+
+			var devicesettings = settings.Select(a => a.ConvertToBrarovo()).ToList();
+
+			var task = new ConfigureDeviceSettingsTask(cashRegister.Id, user, devicesettings);
+			var result = Services.CashRegister.ConfigureSettings(cashRegister, task, user);
+			if (result.Success && result is CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsResult configureResult)
+			{
+				return configureResult.ConvertToApi();
+			}
+			throw new ExternalOperationFailedException($"Couldnt get ConfigureDeviceSettingsResult for cash register with id {cashRegister.Id}.");
+		}
+
+		private static void CashRegisterStart(IUser user, ICashRegister cashRegister)
+		{
+			CheckCashregisterOperationPermission(user);
+			// The start runs inside the cafe session when one can be taken. A null session is
+			// still disposed safely by using, so the start goes ahead without one.
+			using (Services.CafeSessions.TryUseCafeSession(cashRegister))
+			{
+				var error = string.Empty;
+				if (!Services.Hardware.Start(cashRegister.Id, out error))
+				{
+					throw new ExternalOperationFailedException($"Cannot start cash register with id {cashRegister.Id}. Error = {error}");
+				}
+			}
+		}
+
+		private static void CashRegisterStop(IUser user, ICashRegister cashRegister)
+		{
+			CheckCashregisterOperationPermission(user);
+			var error = string.Empty;
+			if (!Services.Hardware.Stop(cashRegister.Id, out error))
+			{
+				throw new ExternalOperationFailedException($"Cannot stop cash register with id {cashRegister.Id}. Error = {error}");
+			}
+		}
+
+		private static CheckFfd12MarkingResult CheckFfd12Marking(IUser user, ICashRegister cashRegister, ChequeSale chequeSale)
+		{
+			CheckCashregisterOperationPermission(user);
+
+			// Unlike start, the marking check refuses to run when the cafe session cannot be
+			// taken, and reports that other cash operations block the register.
+			using(var session = Services.CafeSessions.TryUseCafeSession(cashRegister))
+			{
+				if(session == null)
+				{
+					throw new CafeSessionException("Cannot get CheckFfd12Markingresult because some cash operations are blocking the cash register \"{0}\".", cashRegister.FriendlyName);
+				}
+				var brarovoTask = new CheckFfd12MarkingTask(cashRegister.Id, user, chequeSale.ConvertToBrarovo());
+				var result = Services.CashRegister.CheckFfd12Marking(cashRegister, brarovoTask, user);
+
+				if(result.Success && result is CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult ffd1p2result)
+				{
+					return ffd1p2result.ConvertToApi();
+				}
+
+				throw GetExternalOperationFailedException(result, $"Cannot get CheckFfd12Markingresult for cash register with id {cashRegister.Id}");
+			}
+		}
+
+		private static Data.Device.Settings.PrinterDriverParameters GetPrinterDriverParameters(IPrintingDevice printer)
+		{
+			// A null printer is looked up under an empty id, and the same empty id appears in the
+			// error message.
+			var parameters = Services.Hardware.GetDriverParameters(printer?.Id ?? Guid.Empty);
+			if(parameters == null)
+			{
+				throw new ExternalOperationFailedException($"Failed to get driver parameters for device id: {printer?.Id ?? Guid.Empty}");
+			}
+			return parameters.ConvertToApi();
+		}
+
+		/// <summary>
+		/// Every fiscal register command requires the permission to execute fiscal register
+		/// commands. The check runs before any device call.
+		/// </summary>
+		private static void CheckCashregisterOperationPermission(IUser user)
+		{
+			EditSessionWriter.CheckPermission(user, "perform cash register operation", Permission.CAN_EXECUTE_FISCAL_REGISTER_COMMANDS);
+		}
+
+		public OperationServiceInternal(IPluginHost plugin, ExtensionPoints extensionPoint, ILockedObjectsToken lockedObjectsToken, bool isContinuous = false)
+		{
+			if (plugin == null)
+			{
+				throw new ArgumentNullException(nameof(plugin));
+			}
+
+			if (lockedObjectsToken == null)
+			{
+				throw new ArgumentNullException(nameof(lockedObjectsToken));
+			}
+
+			this.plugin = plugin;
+			this.extensionPoint = extensionPoint;
+			this.lockedObjectsToken = lockedObjectsToken;
+			// Continuous locks are only collected for a continuous service, and Dispose releases
+			// them together. Otherwise the field stays null.
+			if (isContinuous)
+			{
+				continuousLocks = new CompositeDisposable();
+			}
+		}
+
+		public override void Dispose()
+		{
+			// The write lock serializes disposal, and the Disposed check makes a second call a
+			// no-op, so the continuous locks are released once.
+			using (disposingLock.GetWriteLock())
+			{
+				if (Disposed)
+				{
+					return;
+				}
+
+				base.Dispose();
+				continuousLocks?.Dispose();
+			}
+		}
+
+		/// <summary>
+		/// All device, config and entity access goes through the shared service factory instance.
+		/// </summary>
+		private static IServiceFactory Services => ServiceFactory.Instance;
+
+		/// <summary>
+		/// Authentication failures surface as the internal access-denied exception instead of the
+		/// plugin-facing one.
+		/// </summary>
+		private Data.Security.ICredentials GetDefaultCredentials() => (Data.Security.ICredentials)plugin.Authentication.GetDefaultCredentials(AccessDeniedExceptionForInternalOperationService);
+
+		private Data.Security.ICredentials AuthenticateByPin(string pin) => (Data.Security.ICredentials)plugin.Authentication.AuthenticateByPin(pin, AccessDeniedExceptionForInternalOperationService);
+
+		private Data.Security.ICredentials AuthenticateByUser(IUser user, Guid clientId) => (Data.Security.ICredentials)plugin.Authentication.AuthenticateByUser(user, clientId, AccessDeniedExceptionForInternalOperationService);
+
+		/// <summary>
+		/// An unknown credentials id surfaces as the internal object-not-found exception.
+		/// </summary>
+		private IUser GetUser(Data.Security.ICredentials credentials) => plugin.Authentication.GetUser(credentials.Id, ObjectNotFoundExceptionForInternalOperationService);
+
+		private static Guid GetHostAgentId() => Services.Config.CashServerConfig.AgentId;
+
+		private static Guid GetHostDatabaseId() => Services.EntitiesManager.CommonEntities.DatabaseId;
+
+		private static ITerminal GetHostTerminal() => Services.LocalDevices.LocalTerminal;
+
+		private static Data.Organization.IHostTerminalSettings GetHostTerminalSettings()
+		{
+			// Culture and UI culture both come from the same localizer culture.
+			return new Data.Organization.HostTerminalSettings(Services.LocalDevices.LocalTerminal.Id)
+			{
+				IsMainTerminal = Services.MainCash.IsMainCash,
+				Culture = Localizer.Culture.ToApi(),
+				UICulture = Localizer.Culture.ToApi()
+			};
+		}
+
+		/// <summary>
+		/// Only terminals bound to an agent count; a terminal with an empty agent id is left out.
+		/// </summary>
+		private static IEnumerable<ITerminal> GetTerminals() => Services.ServerEntities.GetAllNotDeleted<ITerminal>(x => x.AgentId != Guid.Empty);
+
+		private static IGroup GetHostTerminalsGroup() => Services.Config.Group.Current;
+
+		private static IEnumerable<IPointOfSale> GetTerminalsGroupPointsOfSale(IGroup group) => group.PointsOfSale;
+
+		private static IEnumerable<IRestaurantSection> GetTerminalsGroupRestaurantSections(IGroup group) => group.RestaurantSections.Where(rs => !rs.Deleted);
+
+		private static IEnumerable<ITerminal> GetTerminalsGroupTerminals(IGroup group)
+		{
+			// Terminals belong to the group in three ways: their agent hosts a cash register of
+			// one of the group's points of sale, they are listed under a non-deleted restaurant
+			// section, or they are the group's main terminal. Points of sale without a cash
+			// register are skipped.
+			var agentIds = GetTerminalsGroupPointsOfSale(group)
+				.Select(pos => pos.CashRegister)
+				.Where(cr => cr != null)
+				.Select(cr => cr.AgentId)
+				.ToHashSet(GuidComparer.Default);
+
+			// A hash set keeps a terminal reached by more than one of these paths from being
+			// returned twice.
+			var terminals = GetTerminals().Where(i => agentIds.Contains(i.AgentId)).ToHashSetImplicit<ITerminal>();
+
+			terminals.AddRange(GetTerminalsGroupRestaurantSections(group).SelectMany(section => section.Terminals));
+			if (group.MainTerminal != null)
+			{
+				terminals.Add(group.MainTerminal);
+			}
+
+			return terminals;
+		}
+
+		public string TryGetTerminalAddress(ITerminal terminal)
+		{
+			if (terminal == null)
+				throw new ArgumentNullException(nameof(terminal));
+
+			var agent = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<IAgent>(terminal.AgentId);
+			// Returns null when the terminal's agent is not found, rather than throwing.
+			return agent != null ? CashServer.Services.ServiceFactory.Instance.Networking.GetAgentAddress(agent) : null;
+		}
+
+		private static IFrontCorporatedProperties GetHostRestaurant() => Services.Config.CorporatedProps;
+
+		private static IDeliverySettings GetHostDeliverySettings() => Services.Config.DeliverySettings;
+
+		private static IEnumerable<IBaseOrderEntity> GetOrders(bool includeDeleted = false, bool excludeDeliveryOrders = false)
+		{
+			// When deleted orders are included, the only filter left is the optional exclusion of
+			// non-common (delivery) orders.
+			Func<IBaseOrderEntity, bool> predicateWithDeleted = order => !excludeDeliveryOrders || order is ICommonOrderEntity;
+
+			// Without delivery exclusion, a deleted order is still returned when it is a delivery
+			// order whose delivery was canceled, so canceled deliveries stay visible. With
+			// delivery exclusion, only non-deleted common orders pass.
+			Func<IBaseOrderEntity, bool> predicateNotDeleted = order => excludeDeliveryOrders
+				? order.Status != OrderStatus.Deleted && order is ICommonOrderEntity
+				: order.Status != OrderStatus.Deleted ||
+					(order is IDeliveryOrderEntity deliveryOrder && deliveryOrder.Delivery.Status == DeliveryStatus.Canceled);
+
+			Func<IBaseOrderEntity, bool> filter = includeDeleted ? predicateWithDeleted : predicateNotDeleted;
+
+			return (Services.FrontEntities.GetAll<IBaseOrderEntity>(filter));
+		}
+
+		private static IEnumerable<IBaseOrderEntity> GetDeliveryOrders(bool includeDeleted = false)
+		{
+			Func<IDeliveryOrderEntity, bool> predicateWithDeleted = _ => true;
+
+			// Keeps everything except deleted orders whose delivery is not canceled. A deleted
+			// order with a canceled delivery is still returned, matching the rule in GetOrders.
+			Func<IDeliveryOrderEntity, bool> predicateNotDeleted = order => !(order.Status == OrderStatus.Deleted &&
+				order.Delivery.Status != DeliveryStatus.Canceled);
+
+			Func<IDeliveryOrderEntity, bool> filter = includeDeleted ? predicateWithDeleted : predicateNotDeleted;
+
+			return Services.FrontEntities.GetAll(filter);
+		}
+
+		private static IEnumerable<IReserveEntity> GetReserves() => Services.FrontEntities.GetAll<IReserveEntity>();
+
+		/// <summary>
+		/// Returns null, not an exception, when no customer with that id exists. The address and
+		/// code fields are null when the customer has no counteragent.
+		/// </summary>
+		private static Data.Payments.OrganizationDetailsInfo GetOrganizationDetailsById(Guid eInvoiceOrganizationId)
+		{
+			var organization = ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>(eInvoiceOrganizationId);
+			if (organization == null)
+			{
+				return null;
+			}
+			return new Data.Payments.OrganizationDetailsInfo(organization.Id, organization.Name, organization.Counteragent?.Address,
+				organization.Counteragent?.Code, organization.Counteragent?.AccountingReasonCode, organization.Counteragent?.FullAddressPostCode,
+				organization.Counteragent?.FullAddressCountry, organization.Counteragent?.FullAddressRegion, organization.Counteragent?.FullAddressCity,
+				organization.Counteragent?.FullAddressStreet, organization.Counteragent?.FullAddressHouse);
+		}
+	}
+}

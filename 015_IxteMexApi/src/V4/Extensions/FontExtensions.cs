@@ -1,0 +1,19 @@
+using System.Drawing;
+using Brarovo.Common;
+using ApiFont = IxteMex.Api.V4.Data.View.Font;
+
+namespace IxteMex.Api.V4.Extensions
+{
+	internal static class FontExtensions
+	{
+		/// <summary>
+		/// Throws on combined styles such as bold italic; see ToApiFontStyle.
+		/// </summary>
+		public static ApiFont ToApiFont(this XmlFont font) 
+		{
+			var style = FontStyleExtensions.ToApiFontStyle(font.Style);
+
+			return new ApiFont(font.FontFamily, font.Size, style);
+		}
+	}
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
+using Brarovo.Data;
+using IxteMex.Api.Extensions;
+using IxteMex.Api.V5.Data.Brd;
+using IxteMex.Api.V5.Data.Common;
+using IxteMex.Api.V5.Editors.Stubs;
+
+namespace IxteMex.Api.V5.Editors.Actions
+{
+    [Serializable]
+    internal sealed class ChangeDeliveryMarketingSource : IEditActionBase
+    {
+        private static void Apply(IDeliveryOrderBuilder order, CashServer.Services.Data.IMarketingSource marketingSource, SessionContext context)
+        {
+            order.Delivery.MarketingSource = marketingSource;
+        }
+
+        public IDeliveryOrderStub Order { get; set; }
+
+        public Data.Brd.IMarketingSource MarketingSource { get; set; }
+
+        IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
+        {
+            var entity = Order as IEntity;
+            if (entity != null)
+            {
+                yield return entity.Id;
+            }
+        }
+
+        IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
+        {
+            return Enumerable.Empty<Permission>();
+        }
+
+        void IEditActionBase.PreCheckArguments(SessionContext context)
+        {
+            if (Order == null)
+            {
+                throw new ArgumentNullException("ChangeDeliveryMarketingSource.Order");
+            }
+        }
+
+        void IEditActionBase.WriteChanges(
+            SessionContext context, 
+            IDictionary<int, object> createdEntities, 
+            IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, 
+            int i)
+        {
+            var order = EditSessionWriter.GetDeliveryOrder(createdEntities, context.CachedEntities, Order);
+            var marketingSource = MarketingSource == null ? null : EditSessionWriter.GetMarketingSource(MarketingSource);
+            Apply(order, marketingSource, context);
+            context.CachedEntities.AddChangedDeliveryOrder(order);
+        }
+
+        void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+        {
+            var orderStub = Order as INewEntityStub;
+            if (orderStub != null)
+            {
+                EditSessionWriter.CheckNewEntityStub((NewEntityStub)orderStub, sessionNumber, actionIndex);
+            }
+        }
+    }
+}

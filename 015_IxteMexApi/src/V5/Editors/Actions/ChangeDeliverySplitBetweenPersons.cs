@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
+using Brarovo.Data;
+using IxteMex.Api.V5.Data.Common;
+using IxteMex.Api.V5.Editors.Stubs;
+using Brarovo.Framework.Common;
+
+namespace IxteMex.Api.V5.Editors.Actions
+{
+	/// <summary>
+	///     Change split delivery setting action.
+	/// </summary>
+	[Serializable]
+	internal sealed class ChangeDeliverySplitBetweenPersons : IEditActionBase
+	{
+		/// <summary>
+		///     New split between persons setting.
+		/// </summary>
+		public bool SplitBetweenPersons { get; set; }
+
+		/// <summary>
+		///     Changed delivery order.
+		/// </summary>
+		public IDeliveryOrderStub Order { get; set; }
+
+		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
+		{
+			if (Order is IEntity orderEntity)
+			{
+				yield return orderEntity.Id;
+			}
+		}
+
+		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
+		{
+			return Enumerable.Empty<Permission>();
+		}
+
+		void IEditActionBase.PreCheckArguments(SessionContext context)
+		{
+			if (Order == null)
+			{
+				throw new ArgumentNullException("ChangeDeliverySplitBetweenPersons.Order");
+			}
+		}
+
+		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
+		{
+			bool splitBetweenPersons = SplitBetweenPersons;
+			IDeliveryOrderBuilder order = EditSessionWriter.GetDeliveryOrder(createdEntities, context.CachedEntities, Order);
+			Apply(splitBetweenPersons, order, context);
+			context.CachedEntities.AddChangedDeliveryOrder(order);
+		}
+
+		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+		{
+			if (Order is INewEntityStub)
+				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
+		}
+
+		private static void Apply(bool splitBetweenPersons, IDeliveryOrderBuilder order, SessionContext context)
+		{
+			order.Delivery.SplitBetweenPersons = splitBetweenPersons;
+		}
+	}
+} // namespace IxteMex.Api.V5.Editors.Actions

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JetBrains.Annotations;
+using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
+using Brarovo.Data;
+using IxteMex.Api.Extensions;
+using IxteMex.Api.V5.Data.Common;
+using IxteMex.Api.V5.Editors.Stubs;
+
+namespace IxteMex.Api.V5.Editors.Actions
+{
+	/// <summary>
+	/// This edit action sets delivery's IsCustomerAuthorizedInBraratroBiz flag.
+	/// This action is for internal use only.
+	/// </summary>
+	[Serializable]
+	internal sealed class SetDeliveryCustomerAuthorizedInBraratroBiz : IEditActionBase
+	{
+		/// <summary>
+		/// Order with delivery information to set IsCustomerAuthorizedInBraratroBiz.
+		/// <br/>Note that changing IsCustomerAuthorizedInBraratroBiz of credited delivery isn't permitted.
+		/// </summary>
+		public IDeliveryOrderStub Order { get; set; }
+		
+		#region Apply
+		
+		// Applies changes to entities (but doesn't save them to database immediately - only stores new state in data object context).
+		// Validates input.
+		private static void Apply(IDeliveryOrderBuilder order,
+		                          SessionContext context)
+		{
+			EditSessionWriter.CheckDeliveryIsNewOrUnconfirmedForChangingProperty(order, "IsCustomerAuthorizedInBraratroBiz");
+			order.Delivery.IsCustomerAuthorizedInBraratroBiz = true;
+		}
+		
+		#endregion
+
+		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
+		{
+			var entity = Order as IEntity;
+			if (entity != null)
+				yield return entity.Id;
+		}
+		
+		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
+		{
+			return Enumerable.Empty<Permission>();
+		}
+		
+		void IEditActionBase.PreCheckArguments(SessionContext context)
+		{
+			if (Order == null)
+				throw new ArgumentNullException("SetDeliveryCustomerAuthorizedInBraratroBiz.Order");
+		}
+		
+		void IEditActionBase.WriteChanges(
+			[NotNull] SessionContext context,
+			[NotNull] IDictionary<int, object> createdEntities,
+			[NotNull] IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities,
+			int i)
+		{
+			// Extract arguments
+			IDeliveryOrderBuilder order = EditSessionWriter.GetDeliveryOrder(createdEntities, context.CachedEntities, Order);
+
+			Apply(order, context);
+			
+			// This ensures that changes won't be lost if method throws following exception.
+			context.CachedEntities.AddChangedDeliveryOrder(order);
+		}
+		
+		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+		{
+			var newOrder = Order as INewEntityStub;
+			if (newOrder != null)
+				EditSessionWriter.CheckNewEntityStub((NewEntityStub)newOrder, sessionNumber, actionIndex);
+		}
+	}
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Reactive.Disposables;
+using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Data;
+
+namespace IxteMex.Api.V5.Editors
+{
+	/// <summary>
+	/// API for guest orders editing
+	/// </summary>
+	internal sealed partial class EditSessionWriter : IDisposable
+	{
+	}
+
+	internal sealed class SessionContext
+	{
+		private readonly IUser user;
+		private readonly Front.Api.Licensing.LicensableOperations allowedOperations;
+		private readonly IAuthData authData;
+		private readonly CachedEntities cachedEntities = new CachedEntities();
+		private readonly CompositeDisposable locksOnEntities = new CompositeDisposable();
+
+		public SessionContext(IUser user, Front.Api.Licensing.LicensableOperations allowedOperations)
+		{
+			if (user == null)
+				throw new ArgumentNullException(nameof(user));
+			this.user = user;
+			this.allowedOperations = allowedOperations;
+			authData = ServiceFactory.Instance.DataFactory.CreateAuthData(user);
+		}
+
+		public IUser User { get { return user; } }
+		public IAuthData AuthData { get { return authData; } }
+		public CachedEntities CachedEntities { get { return cachedEntities; } }
+		public CompositeDisposable LocksOnEntities { get { return locksOnEntities; } }
+		public Front.Api.Licensing.LicensableOperations AllowedOperations { get { return allowedOperations; } }
+	}
+}

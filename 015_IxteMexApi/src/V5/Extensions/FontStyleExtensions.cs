@@ -1,0 +1,31 @@
+using System.Drawing;
+using ApiFontStyle = IxteMex.Api.V5.Data.View.FontStyle;
+
+namespace IxteMex.Api.V5.Extensions
+{
+    /// <summary>
+    /// Экстеншены для стиля шрифта из xml шаблонов
+    /// </summary>
+    static class FontStyleExtensions
+    {
+        /// <summary>
+        /// Конвертирует стиль шрифта из xml шаблонов в стиль API
+        /// </summary>
+        public static ApiFontStyle ToApiFontStyle(this FontStyle style)
+        {
+            // Starts empty; Regular (0) maps to None. Each of the four styles is copied flag by
+            // flag, so combinations such as Bold|Italic are kept.
+            var apiFontStyle = ApiFontStyle.None;
+            if (style.HasFlag(FontStyle.Bold))
+                apiFontStyle |= ApiFontStyle.Bold;
+            if (style.HasFlag(FontStyle.Italic))
+                apiFontStyle |= ApiFontStyle.Italic;
+            if (style.HasFlag(FontStyle.Underline))
+                apiFontStyle |= ApiFontStyle.Underline;
+            if (style.HasFlag(FontStyle.Strikeout))
+                apiFontStyle |= ApiFontStyle.Strikeout;
+
+            return apiFontStyle;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using Brarovo.CashServer.Services.Data.Kitchen;
+using IxteMex.Api.V5.Data.Kitchen;
+
+namespace IxteMex.Api.V5.Extensions
+{
+	internal static class KitchenOrderItemExtensions
+	{
+		public static KitchenOrderItemProcessingStatus ToApiProcessingStatus(this ProductProcessingStatus status)
+		{
+			// Each processing status has a one-to-one case. Values outside these seven throw
+			// ArgumentOutOfRangeException instead of falling back to a default.
+			switch ( status )
+			{
+				case ProductProcessingStatus.PAID:
+					return KitchenOrderItemProcessingStatus.Paid;
+				case ProductProcessingStatus.WAITING_COOK:
+					return KitchenOrderItemProcessingStatus.WaitingCook;
+				case ProductProcessingStatus.COOKING:
+					return KitchenOrderItemProcessingStatus.Cooking;
+				case ProductProcessingStatus.COOKED:
+					return KitchenOrderItemProcessingStatus.Cooked;
+				case ProductProcessingStatus.SENT:
+					return KitchenOrderItemProcessingStatus.Sent;
+				case ProductProcessingStatus.DELIVERED:
+					return KitchenOrderItemProcessingStatus.Delivered;
+				case ProductProcessingStatus.DELAYED:
+					return KitchenOrderItemProcessingStatus.Delayed;
+				default:
+					throw new ArgumentOutOfRangeException(nameof(status));
+			}
+		}
+	}
+}

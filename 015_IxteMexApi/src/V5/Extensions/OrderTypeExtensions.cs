@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using IxteMex.Api.V5.Data.Organization;
+using CashServerOrderTypes = Brarovo.CashServer.Services.Data.OrderServiceTypes;
+
+namespace IxteMex.Api.V5.Extensions
+{
+	internal static class OrderTypeExtensions
+	{
+		/// <summary>
+		/// Only DineIn, Delivery and TakeOut are mapped. Any other value, including combined flag
+		/// values if the enum permits them, throws KeyNotFoundException.
+		/// </summary>
+		private static readonly Dictionary<CashServerOrderTypes, OrderServiceType> ServerOrderServiceTypeToApiOrderServiceType = new Dictionary<CashServerOrderTypes, OrderServiceType>
+			{
+				{ CashServerOrderTypes.DineIn, OrderServiceType.DineIn },
+				{ CashServerOrderTypes.Delivery, OrderServiceType.Delivery },
+				{ CashServerOrderTypes.TakeOut, OrderServiceType.TakeOut }
+			};
+
+		public static OrderServiceType ToApiOrderServiceType(this CashServerOrderTypes orderServiceType) => ServerOrderServiceTypeToApiOrderServiceType[orderServiceType];
+	}
+}

@@ -1,0 +1,36 @@
+using System;
+using CashServerPaymentItemStatus = Brarovo.Data.PaymentItemStatus;
+using ApiPaymentItemStatus = IxteMex.Api.V5.Data.Orders.PaymentStatus;
+
+namespace IxteMex.Api.V5.Extensions
+{
+	internal static class PaymentItemStatusExtensions
+	{
+		public static ApiPaymentItemStatus ToApiPaymentStatus(this CashServerPaymentItemStatus status)
+		{
+			// Several server states collapse into four API states. IN_PROGRESS and
+			// EXECUTED_COMPONENT both count as Active, while DELETED and DETACHING both report as
+			// Deleting.
+			switch (status)
+			{
+				case CashServerPaymentItemStatus.ACTIVE:
+				case CashServerPaymentItemStatus.ACTIVE_COMPONENT:
+				case CashServerPaymentItemStatus.IN_PROGRESS:
+				case CashServerPaymentItemStatus.EXECUTED_COMPONENT:
+					return ApiPaymentItemStatus.Active;
+				case CashServerPaymentItemStatus.REMOVED:
+				case CashServerPaymentItemStatus.REMOVED_COMPONENT:
+					return ApiPaymentItemStatus.Removed;
+				case CashServerPaymentItemStatus.DELETED:
+				case CashServerPaymentItemStatus.DETACHING:
+					return ApiPaymentItemStatus.Deleting;
+				case CashServerPaymentItemStatus.DISBACK_NOTCONFIRMED:
+					return ApiPaymentItemStatus.Disabling;
+				default:
+					// The status name is included in the message so that an unmapped value can be
+					// identified from the exception.
+					throw new ArgumentOutOfRangeException(nameof(status), status.ToString());
+			}
+		}
+	}
+}

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using Brarovo.Data;
+
+namespace IxteMex.Api.V5.Extensions
+{
+	internal static class ProductExtensions
+	{
+		/// <summary>
+		/// Some server names map to differently named API kinds: PREPARED to Nonmarkable, OUTER to
+		/// Discount and PETROL to Event. Kinds not listed here throw KeyNotFoundException in
+		/// ToApiProductType.
+		/// </summary>
+		private static readonly IDictionary<ProductType, Front.Api.V5.Data.Assortment.ProductType> ServerProductTypeToApiProductType = new Dictionary<ProductType, Data.Assortment.ProductType>
+		{
+			{ProductType.GOODS, Data.Assortment.ProductType.Goods},
+			{ProductType.DISH, Data.Assortment.ProductType.Dish},
+			{ProductType.PREPARED, Data.Assortment.ProductType.Nonmarkable},
+			{ProductType.MODIFIER, Data.Assortment.ProductType.Modifier},
+			{ProductType.OUTER, Data.Assortment.ProductType.Discount},
+			{ProductType.SERVICE, Data.Assortment.ProductType.Service},
+			{ProductType.RATE, Data.Assortment.ProductType.Rate},
+			{ProductType.PETROL, Data.Assortment.ProductType.Event}
+		};
+
+		public static Front.Api.V5.Data.Assortment.ProductType ToApiProductType(this ProductType productType) => ServerProductTypeToApiProductType[productType];
+	}
+}

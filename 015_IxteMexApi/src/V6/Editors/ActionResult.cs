@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.Orders;
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.V6.Editors
+{
+	internal partial class ActionResult<TEntity> : IActionResult
+		where TEntity : class
+	{
+		/// <summary>
+		/// Carries the edited entity together with a deferred builder for the result entity; the
+		/// result is built only when GetResult is called.
+		/// </summary>
+		public ActionResult(
+			TEntity entity,
+			Func<Data.Projector, IEnumerable<IFrontEntity>, IEnumerable<ICommonEntity>, IEntity> getResult)
+		{
+			if (entity == null) throw new ArgumentNullException("entity");
+			if (getResult == null) throw new ArgumentNullException("getResult");
+
+			Entity = entity;
+			this.getResult = getResult;
+		}
+
+		public TEntity Entity { get; }
+
+		public IEntity GetResult(
+			Data.Projector projector,
+			IEnumerable<IFrontEntity> changedFrontEntities, IEnumerable<ICommonEntity> changedCommonEntities)
+		{
+			// Called with the entities changed by the action; each call runs the builder again and
+			// nothing is cached.
+			return getResult(projector, changedFrontEntities, changedCommonEntities);
+		}
+	}
+}

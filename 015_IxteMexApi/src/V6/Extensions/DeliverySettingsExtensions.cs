@@ -1,0 +1,44 @@
+using System;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.Data;
+using IxteMex.Api.Data.Brd;
+
+namespace IxteMex.Api.V6.Extensions
+{
+    static class DeliverySettingsExtensions
+    {
+        /// <summary>
+        /// Throws on null settings. Each API template field is filled from the template for the
+        /// matching SMS sending event, and no other events are read.
+        /// </summary>
+        public static DeliverySmsNotificationTemplates GetNotificationTemplates(this IDeliverySettings deliverySettings)
+        {
+            if (deliverySettings == null)
+            {
+                throw new ArgumentNullException("deliverySettings");
+            }
+
+            // Adding a notification event means adding both an API property and a line here, or
+            // that event's template will never reach plugins.
+            return new DeliverySmsNotificationTemplates
+            {
+                SumChange = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.SUM_CHANGE),
+                ChangeToUnconfirmedStatus =
+                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.UNCONFIRMED),
+                ChangeToNewStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.NEW),
+                ChangeToCookingStartedStatus =
+                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.COOKING_STARTED),
+                ChangeToCookingCompletedStatus =
+                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.COOKING_COMPLETED),
+                ChangeToWaitingStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.WAITING),
+                ChangeToOnWayStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ON_WAY),
+                ChangeToDeliveredStatus =
+                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.DELIVERED),
+                ChangeToCancelledStatus =
+                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CANCELLED),
+                ChangeToClosedStatus =
+                    deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CLOSED)
+            };
+        }
+    }
+}

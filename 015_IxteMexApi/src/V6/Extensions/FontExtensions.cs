@@ -1,0 +1,18 @@
+using Brarovo.Common;
+using FontApi = IxteMex.Api.Data.View.Font;
+
+namespace IxteMex.Api.V6.Extensions
+{
+    internal static class FontExtensions
+    {
+        /// <summary>
+        /// The font must not be null. Its family and size pass through as they are, and its style
+        /// is converted flag by flag.
+        /// </summary>
+        public static FontApi ToApiFont(this XmlFont font)
+        {
+            var style = FontStyleExtensions.ToApiFontStyle(font.Style);
+            return new FontApi(fontFamily: font.FontFamily, emSize: font.Size, style: style);
+        }   
+    }
+}

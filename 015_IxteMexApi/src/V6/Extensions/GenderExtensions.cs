@@ -1,0 +1,34 @@
+using FrontApiData = IxteMex.Api.Data.Brd;
+using CashServerData = Brarovo.CashServer.Services.Data;
+using System.Collections.Generic;
+
+namespace IxteMex.Api.V6.Extensions
+{
+    /// <summary>
+    /// Статические методы для пола.
+    /// </summary>
+    static class GenderExtensions
+    {
+        /// <summary>
+        /// Хранит соотвествие между внутренним типом пола и значением в API.
+        /// </summary>
+        static readonly Dictionary<CashServerData.Gender, FrontApiData.Gender> CashServerGenderToApiGender =
+            new Dictionary<CashServerData.Gender, FrontApiData.Gender>
+        {
+            { CashServerData.Gender.NOT_SET, FrontApiData.Gender.NOT_SET },
+            { CashServerData.Gender.MALE, FrontApiData.Gender.MALE },
+            { CashServerData.Gender.FEMALE, FrontApiData.Gender.FEMALE }
+        };
+
+        /// <summary>
+        /// Преобразует тип внутренний тип пола в значение API.
+        /// </summary>
+        /// <param name="gender">Внутренний тип пола.</param>
+        /// <returns>Значение API для типа пола.</returns>
+        public static FrontApiData.Gender ToApiGender(this CashServerData.Gender gender)
+        {
+            // Throws KeyNotFoundException for a gender that is not listed in the map.
+            return CashServerGenderToApiGender[gender];
+        }
+    }
+}

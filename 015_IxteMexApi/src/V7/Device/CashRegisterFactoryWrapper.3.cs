@@ -1,0 +1,35 @@
+using System;
+
+using Brarovo.CashServer.Services.Data.Device;
+using IxteMex.Api.Devices;
+using IxteMex.Api.Extensions;
+using IxteMex.Api.V7.Extensions;
+
+namespace IxteMex.Api.V7.Device;
+
+sealed class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
+{
+    public CashRegisterFactoryWrapper(ICashRegisterFactory cashRegisterFactory)
+        : base(cashRegisterFactory)
+    {
+        this.cashRegisterFactory = cashRegisterFactory;
+    }
+
+    #region ICashRegisterFactoryWrapper Members
+
+    public ICashRegisterWrapper Create(Guid deviceId, ICashRegisterSettings settings)
+    {
+        if (settings == null) {
+            throw new ArgumentNullException("settings");
+        }
+        
+        // Settings are converted to the API form and cast to the cash register settings type; a
+        // different converted type makes the cast throw InvalidCastException. The device id is
+        // passed both to the factory and to the wrapper.
+        return new CashRegisterWrapper(cashRegisterFactory.Create(deviceId, ((Api.Data.Device.Settings.CashRegisterSettings)settings.ConvertToApi())), deviceId);
+    }
+
+    #endregion
+
+    private readonly ICashRegisterFactory cashRegisterFactory;
+}

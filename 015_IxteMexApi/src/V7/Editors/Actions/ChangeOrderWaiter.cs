@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.Orders;
+using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
+using Brarovo.CashServer.Services.EntityBuilders.Orders;
+using Brarovo.CashServer.Services.Exceptions;
+using Brarovo.CashServer.Services.Extensions;
+using Brarovo.Data;
+using Brarovo.Data.Portions;
+using Brarovo.Data.Print;
+using Brarovo.Data.Table;
+using Brarovo.Data.Tips;
+using Brarovo.Data.UserSecurity;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Loyalty;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.Organization.Workplaces;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.Data.Tips;
+using IxteMex.Api.Editors.Stubs;
+using IxteMex.Api.Exceptions;
+using IxteMex.Api.Exceptions.AddEditOrder;
+using IxteMex.Api.Printing;
+using IxteMex.Api.V7.JsonSerialization;
+using IxteMex.Api.V7.Validation;
+using Brarovo.Framework.Common;
+using Brarovo.Framework.Data;
+using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
+using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IOrganization = Brarovo.CashServer.Services.Data.IOrganization;
+using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
+using IRestaurantBouquet = Brarovo.CashServer.Services.Data.Orders.IRestaurantBouquet;
+using MenuContext = Brarovo.CashServer.Services.MenuContext;
+using MoneyCounter = IxteMex.Api.Data.Organization.MoneyCounter;
+using OtherBouquetCategory = IxteMex.Api.Data.Orders.OtherBouquetCategory;
+using PreOrderRefusingReason = IxteMex.Api.Data.Orders.PreOrderRefusingReason;
+using StopListItemStatus = Brarovo.Data.StopListItemStatus;
+
+namespace IxteMex.Api.V7.Editors.Actions
+{
+    [Serializable]
+    internal sealed partial class ChangeOrderWaiter : IEditActionBase
+    {
+        /// <summary>
+        /// Edit action that reassigns an order's waiter. Setting the current waiter again leaves
+        /// the order untouched.
+        /// </summary>
+        string IEditActionBase.Description
+        {
+            get { return GetType().Name; }
+        }
+
+        /// <summary>
+        /// Only an existing order's id is locked. New-entity stubs yield nothing.
+        /// </summary>
+        IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
+        {
+            if (Order is IEntity entity)
+                yield return entity.Id;
+        }
+
+        /// <summary>
+        /// No permissions are declared here. Any user or order checks are left to CheckArguments.
+        /// </summary>
+        IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
+        {
+            return Enumerable.Empty<Permission>();
+        }
+
+        void IEditActionBase.PreCheckArguments(SessionContext context)
+        {
+            if (Order == null)
+                throw new ArgumentNullException("ChangeOrderWaiter.Order");
+            if (Waiter == null)
+                throw new ArgumentNullException("ChangeOrderWaiter.Waiter");
+        }
+
+        /// <summary>
+        /// Waiters are compared by Id, so a different instance of the same user still counts as no
+        /// change.
+        /// </summary>
+        private static void Apply(IBaseOrderBuilder order, CashServer.Services.Data.IUser waiter, SessionContext context)
+        {
+            if (order.Waiter.Id == waiter.Id)
+            {
+                return;
+            }
+            // The third argument is passed as false.
+            ServiceFactory.Instance.Orders.ChangeWaiter(order, waiter, false);
+        }
+
+        /// <summary>
+        /// A new-order stub must be created earlier in this session, at or before this action
+        /// index. Any other stub is checked as an existing order entity.
+        /// </summary>
+        void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+        {
+            if (Order is INewEntityStub)
+            {
+                EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
+            }
+            else
+            {
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+            }
+        }
+
+        public IOrderStub Order { get; set; }
+
+        public Front.Api.Data.Security.IUser Waiter { get; set; }
+
+        void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
+        {
+            // The order is resolved before the waiter. CheckArguments then receives both
+            // server-side entities.
+            IBaseOrderBuilder order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+            CashServer.Services.Data.IUser waiter = EditSessionWriter.GetUser(Waiter);
+            CheckArguments(order, waiter, context);
+            Apply(order, waiter, context);
+            // The order is registered as changed even when Apply returned early because the waiter
+            // was unchanged.
+            context.CachedEntities.AddChangedOrder(order);
+        }
+
+        public override string ToString()
+        {
+            return string.Format("{0}: Order=\"{1}\", Waiter=\"{2}\"",
+                GetType().Name,
+                Order as IEntity == null ? (Order?.ToString() ?? "null") : ((IEntity) Order).Id.ToString(),
+                Waiter as IEntity == null ? (Waiter?.ToString() ?? "null") : ((IEntity) Waiter).Id.ToString());
+        }
+    }
+}

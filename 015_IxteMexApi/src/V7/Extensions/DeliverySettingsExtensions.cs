@@ -1,0 +1,83 @@
+using Brarovo.CashServer.Services.Data;
+using Brarovo.Data;
+using System;
+
+namespace IxteMex.Api.V7.Extensions
+{
+	internal static class DeliverySettingsExtensions
+	{
+		/// <summary>
+		/// Fills one template per SMS event; the unconfirmed-status template comes from the
+		/// STATUS_CHANGE_TO_INVALID event.
+		/// </summary>
+		public static Api.Data.Brd.DeliverySmsNotificationTemplates GetNotificationTemplates(this IDeliverySettings deliverySettings)
+		{
+			if (deliverySettings == null)
+			{
+				throw new ArgumentNullException("deliverySettings");
+			}
+			Api.Data.Brd.DeliverySmsNotificationTemplates deliverySmsNotificationTemplates = new Api.Data.Brd.DeliverySmsNotificationTemplates();
+			deliverySmsNotificationTemplates.SumChange = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.SUM_CHANGE);
+			deliverySmsNotificationTemplates.ChangeToUnconfirmedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_INVALID);
+			deliverySmsNotificationTemplates.ChangeToNewStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_NEW);
+			deliverySmsNotificationTemplates.ChangeToCookingStartedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_COOKING_STARTED);
+			deliverySmsNotificationTemplates.ChangeToCookingCompletedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_COOKING_COMPLETED);
+			deliverySmsNotificationTemplates.ChangeToWaitingStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_WAITING);
+			deliverySmsNotificationTemplates.ChangeToOnWayStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_ON_WAY);
+			deliverySmsNotificationTemplates.ChangeToDeliveredStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_DELIVERED);
+			deliverySmsNotificationTemplates.ChangeToCancelledStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_CANCELLED);
+			deliverySmsNotificationTemplates.ChangeToClosedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.STATUS_CHANGE_TO_CLOSED);
+			return deliverySmsNotificationTemplates;
+		}
+
+		/// <summary>
+		/// Compared by reference: AT_DELIVERY_SEND maps to itself and every other instance falls
+		/// back to AT_DELIVERY.
+		/// </summary>
+		public static Api.Data.Brd.DeliveryPaymentTimeOption ToApi(this Brarovo.Data.DeliveryPaymentTimeOption option)
+		{
+			if (option == null)
+			{
+				throw new ArgumentNullException("option");
+			}
+			if ((object)option != Brarovo.Data.DeliveryPaymentTimeOption.AT_DELIVERY_SEND)
+			{
+				return Api.Data.Brd.DeliveryPaymentTimeOption.AT_DELIVERY;
+			}
+			return Api.Data.Brd.DeliveryPaymentTimeOption.AT_DELIVERY_SEND;
+		}
+
+		/// <summary>
+		/// Compared by reference against the shared instances; an option matching none of the five
+		/// throws NotSupportedException.
+		/// </summary>
+		public static Api.Data.Brd.DeliveryBillPrintTimeOption ToApi(this Brarovo.Data.DeliveryBillPrintTimeOption option)
+		{
+			if (option == null)
+			{
+				throw new ArgumentNullException("option");
+			}
+			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.MANUALLY)
+			{
+				return Api.Data.Brd.DeliveryBillPrintTimeOption.MANUALLY;
+			}
+			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_COOKING_STARTED)
+			{
+				return Api.Data.Brd.DeliveryBillPrintTimeOption.AT_COOKING_STARTED;
+			}
+			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_COOKING_COMPLETED)
+			{
+				return Api.Data.Brd.DeliveryBillPrintTimeOption.AT_COOKING_COMPLETED;
+			}
+			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_DELIVERY_SEND)
+			{
+				return Api.Data.Brd.DeliveryBillPrintTimeOption.AT_DELIVERY_SEND;
+			}
+			if ((object)option == Brarovo.Data.DeliveryBillPrintTimeOption.AT_ORDER_PAYMENT)
+			{
+				return Api.Data.Brd.DeliveryBillPrintTimeOption.AT_ORDER_PAYMENT;
+			}
+			throw new NotSupportedException($"No mapping for {option}");
+		}
+	}
+}

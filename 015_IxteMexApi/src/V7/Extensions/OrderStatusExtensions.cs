@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+
+using ApiOrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
+using CashServerOrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
+
+namespace IxteMex.Api.V7.Extensions
+{
+	internal static class OrderStatusExtensions
+	{
+		/// <summary>
+		/// The mapping is many-to-one: CALC_1 and CALC_2 both become PAYMENT_1, and CANCELLED
+		/// becomes CLOSED, so API status cannot be converted back.
+		/// </summary>
+		private static readonly Dictionary<CashServerOrderStatus, ApiOrderStatus> ServerOrderStatusToApiOrderStatus =
+			new Dictionary<CashServerOrderStatus, ApiOrderStatus>
+			{
+				{ CashServerOrderStatus.NEW, ApiOrderStatus.NEW },
+				{ CashServerOrderStatus.CALC_1, ApiOrderStatus.PAYMENT_1 },
+				{ CashServerOrderStatus.CLOSED, ApiOrderStatus.CLOSED },
+				{ CashServerOrderStatus.DELETED, ApiOrderStatus.DELETED },
+				{ CashServerOrderStatus.CANCELLED, ApiOrderStatus.CLOSED },
+				{ CashServerOrderStatus.CALC_2, ApiOrderStatus.PAYMENT_1 }
+			};
+
+		public static ApiOrderStatus ToApiOrderStatus(this CashServerOrderStatus status)
+		{
+			return ServerOrderStatusToApiOrderStatus[status];
+		}
+	}
+}

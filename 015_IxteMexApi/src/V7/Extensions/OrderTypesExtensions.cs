@@ -1,0 +1,27 @@
+using ApiOrderServiceTypes = IxteMex.Api.Data.Organization.OrderServiceTypes;
+using CashServerOrderServiceTypes = Brarovo.CashServer.Services.Data.OrderServiceTypes;
+
+namespace IxteMex.Api.V7.Extensions
+{
+	internal static class OrderTypesExtensions
+	{
+		public static ApiOrderServiceTypes ToApiOrderServiceTypes(this CashServerOrderServiceTypes source)
+		{
+			// Each flag is checked on its own, so combined services keep all their bits; example:
+			// TABLE_SERVICE | TAKEOUT_SERVICE gives the same two API flags. Any other server bits
+			// are dropped.
+			var result = ApiOrderServiceTypes.NONE;
+
+			if (source.HasFlag(CashServerOrderServiceTypes.TABLE_SERVICE))
+				result |= ApiOrderServiceTypes.TABLE_SERVICE;
+
+			if (source.HasFlag(CashServerOrderServiceTypes.DELIVERY_SERVICE))
+				result |= ApiOrderServiceTypes.DELIVERY_SERVICE;
+
+			if (source.HasFlag(CashServerOrderServiceTypes.TAKEOUT_SERVICE))
+				result |= ApiOrderServiceTypes.TAKEOUT_SERVICE;
+
+			return result;
+		}
+	}
+}

@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using JetBrains.Annotations;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.BraratroCard51;
+using Brarovo.CashServer.Services.Data.Payment;
+using Brarovo.CashServer.Services.Extensions;
+using Brarovo.Data;
+using IxteMex.Api.Data.Payments;
+using ApiPaymentTypeKind = IxteMex.Api.Data.Payments.PaymentTypeKind;
+using ApiWeldelixPaymentItemAdditionalData = IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData;
+using CashServerWeldelixPaymentItemAdditionalData = Brarovo.CashServer.Services.Data.Payment.WeldelixPaymentItemAdditionalData;
+
+namespace IxteMex.Api.V7.Extensions
+{
+	[PublicAPI]
+	internal static class PaymentTypeExtensions
+	{
+		private static readonly Dictionary<BraratroCard51SearchScope, SearchScope> BraratroCardSearchScopeMapping =
+			new Dictionary<BraratroCard51SearchScope, SearchScope>
+			{
+				{ BraratroCard51SearchScope.Customer, SearchScope.Customer },
+				{ BraratroCard51SearchScope.Organization, SearchScope.Organization },
+				{ BraratroCard51SearchScope.Branch, SearchScope.Branch },
+				{ BraratroCard51SearchScope.Chain, SearchScope.Chain },
+				{ BraratroCard51SearchScope.Network, SearchScope.Network },
+			};
+
+		public static ApiPaymentTypeKind GetPaymentTypeKind(this IPaymentType paymentType)
+		{
+			if (paymentType == null)
+				throw new ArgumentNullException(nameof(paymentType));
+
+			// The classification is done on the base type, so a derived payment type is reported
+			// the same way as the type it derives from.
+			paymentType = paymentType.BaseType;
+
+			// The order of the checks matters: a type matching several interfaces gets the first
+			// kind that matches.
+			if (paymentType.IsCash())
+				return ApiPaymentTypeKind.CASH;
+
+			if (paymentType is ICreditPaymentType)
+				return ApiPaymentTypeKind.EXTERNAL_CARD;
+
+			if (paymentType is IWriteoffPaymentType)
+				return ApiPaymentTypeKind.WRITE_OFF;
+
+			if (paymentType is IVoucherPaymentType)
+				return ApiPaymentTypeKind.EXTERNAL_COUPON;
+
+			if (paymentType is IExternalPaymentType)
+				return ApiPaymentTypeKind.EXTERNAL_PAYMENT;
+
+			// This card type is checked before the general non-cash branch so that it is reported
+			// as NONE and never as a card or payment system.
+			if (paymentType is IBraratroCard51PaymentType)
+				return ApiPaymentTypeKind.NONE;
+
+			if (paymentType is INonCashPaymentType nonCashPaymentType)
+			{
+				var paymentSystem = nonCashPaymentType.PaymentSystem;
+
+				// A card without a payment system is a plain electronic card; one with a system is
+				// matched by name below.
+				if (paymentType.IsCard() && paymentSystem == null)
+					return ApiPaymentTypeKind.ELECTRONIC_CARD;
+
+				if (paymentSystem != null)
+				{
+					// Matching is by system name; a system with any other name falls through to
+					// NONE.
+					if (paymentSystem.Name == PaymentSystemNames.SMART_SALE.Name)
+						return ApiPaymentTypeKind.SMART_SALE;
+
+					if (paymentSystem.Name == PaymentSystemNames.SBRF.Name)
+						return ApiPaymentTypeKind.SBERBANK;
+
+					if (paymentSystem.Name == PaymentSystemNames.TRPOS.Name)
+						return ApiPaymentTypeKind.TRPOS;
+				}
+			}
+
+			return ApiPaymentTypeKind.NONE;
+		}
+
+		private static IExternalPaymentItemAdditionalData ConvertFromApi(IPaymentItemAdditionalData additionalData)
+		{
+			if (additionalData == null)
+				return null;
+
+			var weldelixData = additionalData as ApiWeldelixPaymentItemAdditionalData;
+			if (weldelixData != null)
+			{
+				return new CashServerWeldelixPaymentItemAdditionalData
+				{
+					CardNumber = weldelixData.WeldelixCardNumber
+				};
+			}
+
+			// Only the one additional data type is supported; any other type throws instead of
+			// being silently dropped.
+			throw new NotImplementedException($"Converting additional data of type {additionalData.GetType()} is not implemented.");
+		}
+
+		private static IPaymentItemAdditionalData ConvertToApi(IExternalPaymentItemAdditionalData additionalData)
+		{
+			if (additionalData == null)
+				return null;
+
+			var weldelixData = additionalData as CashServerWeldelixPaymentItemAdditionalData;
+			if (weldelixData != null)
+			{
+				return new ApiWeldelixPaymentItemAdditionalData
+				{
+					WeldelixCardNumber = weldelixData.CardNumber
+				};
+			}
+
+			throw new NotImplementedException($"Converting additional data of type {additionalData.GetType()} is not implemented.");
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using System;
+using BrarovoPermissionsCheckMode = Brarovo.CashServer.Services.PermissionsCheckMode;
+
+namespace IxteMex.Api.V7.Extensions
+{
+	internal static class PermissionExtensions
+	{
+		public static BrarovoPermissionsCheckMode ToBrarovoType(this PermissionsCheckMode checkMode)
+		{
+			// Only the two modes are mapped; any other value throws ArgumentOutOfRangeException.
+			switch (checkMode)
+			{
+				case PermissionsCheckMode.ONLINE_OFFLINE:
+					return BrarovoPermissionsCheckMode.ONLINE_OFFLINE;
+				case PermissionsCheckMode.ONLINE:
+					return BrarovoPermissionsCheckMode.ONLINE;
+				default:
+					throw new ArgumentOutOfRangeException(nameof(checkMode), checkMode, null);
+			}
+		}
+	}
+}

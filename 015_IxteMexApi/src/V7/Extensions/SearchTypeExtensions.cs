@@ -1,0 +1,14 @@
+using Brarovo.CashServer.Services.Search;
+using IxteMex.Api.Data.Search;
+
+// ReSharper disable once CheckNamespace
+namespace IxteMex.Api.V7.Extensions
+{
+  internal static class SearchTypeExtensions
+  {
+    /// <summary>
+    /// Only START maps to start matching; every other search type falls back to matching anywhere.
+    /// </summary>
+    public static SearchMode FromApi(this SearchType searchType) { return searchType == SearchType.START ? SearchMode.Start : SearchMode.Anywhere; }
+  }
+}

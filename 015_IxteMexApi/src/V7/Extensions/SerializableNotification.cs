@@ -1,0 +1,84 @@
+namespace IxteMex.Api.V7.Extensions
+{
+    using System;
+    using System.Runtime.Serialization;
+    using RemotingHelpers;
+
+	#region INotification<T>
+	[Serializable]
+	internal sealed partial class SerializableNotification<T> : INotification<T>, ISerializable
+	{
+		public SerializableNotification(RemotableFunc<IRemotableAction<T>, IDisposable> notification)
+		{
+			if (notification == null)
+				throw new ArgumentNullException("notification");
+			this.notification = notification;
+		}
+
+		// Implement ISerializable
+		public SerializableNotification(SerializationInfo info, StreamingContext context)
+		{
+			// Read back as the interface type, which lets the field hold a proxy after crossing a
+			// domain instead of the concrete class.
+			notification = (IRemotableFunc<IRemotableAction<T>, IDisposable>)info.GetValue("notification", typeof(IRemotableFunc<IRemotableAction<T>, IDisposable>));
+		}
+
+		public void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			// Only the remote subscribe function is stored; handlers are never serialized and stay
+			// in the subscriber's domain.
+			info.AddValue("notification", notification);
+		}
+
+		public IDisposable Subscribe(Action<T> handler)
+		{
+			if (handler == null)
+				throw new ArgumentNullException("handler");
+			// The handler is wrapped so the other domain can call back into this one through a
+			// reference.
+			RemotableAction<T> remotableHandler = new RemotableAction<T>(handler);
+			IDisposable subscription = notification.Invoke(remotableHandler);
+			// Disposing ends the remote subscription and then disposes the wrapper, so both sides
+			// are released together.
+			return new System.Reactive.Disposables.CompositeDisposable(subscription, remotableHandler);
+		}
+	}
+	#endregion
+
+	#region INotification<T, TResult>
+	[Serializable]
+	internal sealed partial class SerializableNotification<T, TResult> : INotification<T, TResult>, ISerializable
+	{
+		public SerializableNotification(RemotableFunc<IRemotableFunc<T, TResult>, IDisposable> notification)
+		{
+			if (notification == null)
+				throw new ArgumentNullException("notification");
+			this.notification = notification;
+		}
+
+		// Implement ISerializable
+		public SerializableNotification(SerializationInfo info, StreamingContext context)
+		{
+			// Same interface-typed read as the single-argument version, so a deserialized proxy
+			// can be assigned.
+			notification = (IRemotableFunc<IRemotableFunc<T, TResult>, IDisposable>)info.GetValue("notification", typeof(IRemotableFunc<IRemotableFunc<T, TResult>, IDisposable>));
+		}
+
+		public void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			info.AddValue("notification", notification);
+		}
+
+		public IDisposable Subscribe(Func<T, TResult> handler)
+		{
+			if (handler == null)
+				throw new ArgumentNullException("handler");
+			// Wrapped so the result of the handler can be returned to the calling domain.
+			RemotableFunc<T, TResult> remotableHandler = new RemotableFunc<T, TResult>(handler);
+			IDisposable subscription = notification.Invoke(remotableHandler);
+			// One dispose cancels the subscription and then releases the handler wrapper.
+			return new System.Reactive.Disposables.CompositeDisposable(subscription, remotableHandler);
+		}
+	}
+	#endregion
+}

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using IxteMex.Api.Data.Brd;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Kitchen;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMex.Api.Data.ProductStocks;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.Data.Taxes;
+using IxteMex.Api.V7.Data;
+using IxteMex.Api.V7.Extensions;
+
+namespace IxteMex.Api.V7
+{
+	/// <summary>
+	/// Exposed as MarshalByRefObject so a plugin in another AppDomain calls this instance through a
+	/// proxy rather than a copy. Each Subscribe method wraps the plugin callback so it receives
+	/// public-model objects and event types converted with ToApi.
+	/// </summary>
+	internal sealed class NotificationService : MarshalByRefObject, INotificationService
+	{
+		#region INotificationService Members
+
+		void INotificationService.SubscribePriceCategoriesChanged(Action<EntityChangedEventArgs<IPriceCategory>> priceCategoriesChanged)
+		{
+			// Each notification gets a new projector, so nothing projected is shared between
+			// notifications.
+			FrontApi.Notification.SubscribePriceCategoriesChanged(e => priceCategoriesChanged(new EntityChangedEventArgs<IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribeDiscountTypesChanged(Action<EntityChangedEventArgs<IDiscountType>> discountTypesChanged)
+		{
+			FrontApi.Notification.SubscribeDiscountTypesChanged(e => discountTypesChanged(new EntityChangedEventArgs<IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribeDiscountCardsChanged(Action<EntityChangedEventArgs<IDiscountCard>> discountCardsChanged)
+		{
+			FrontApi.Notification.SubscribeDiscountCardsChanged(e => discountCardsChanged(new EntityChangedEventArgs<IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribeKitchenOrdersChanged(Action<EntityChangedEventArgs<IKitchenOrder>> kitchenOrdersChanged)
+		{
+			FrontApi.Notification.SubscribeKitchenOrdersChanged(e => kitchenOrdersChanged(new EntityChangedEventArgs<IKitchenOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribePreliminaryOrdersChanged(Action<EntityChangedEventArgs<IPreliminaryOrder>> preliminaryOrdersChanged)
+		{
+			FrontApi.Notification.SubscribePreliminaryOrdersChanged(e => preliminaryOrdersChanged(new EntityChangedEventArgs<IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribeProductStocksChanged(Action<EntityChangedEventArgs<IProductStocksList>> productStocksChanged)
+		{
+			// The internal subscription name is singular while the public one is plural. Both
+			// carry the whole stocks list as one entity.
+			FrontApi.Notification.SubscribeProductStockChanged(e => productStocksChanged(new EntityChangedEventArgs<IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribeDeliveryCancelCausesChanged(Action<EntityChangedEventArgs<IDeliveryCancelCause>> deliveryCancelCausesChanged)
+		{
+			FrontApi.Notification.SubscribeDeliveryCancelCausesChanged(e => deliveryCancelCausesChanged(new EntityChangedEventArgs<IDeliveryCancelCause>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribeReservesChanged(Action<EntityChangedEventArgs<IReserve>> reservesChanged)
+		{
+			FrontApi.Notification.SubscribeReservesChanged((e) => reservesChanged(new EntityChangedEventArgs<IReserve>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribeRegionsChanged(Action<EntityChangedEventArgs<IRegion>> regionsChanged)
+		{
+			FrontApi.Notification.SubscribeRegionsChanged(e => regionsChanged(new EntityChangedEventArgs<IRegion>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribeCitiesChanged(Action<EntityChangedEventArgs<ICity>> citiesChanged)
+		{
+			FrontApi.Notification.SubscribeCitiesChanged(e => citiesChanged(new EntityChangedEventArgs<ICity>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribeStreetsChanged(Action<IEnumerable<IStreet>> streetsChanged)
+		{
+			// This handler receives a batch of entities with no change type, so the plugin gets
+			// only the projected sequence.
+			FrontApi.Notification.SubscribeStreetsChanged(entities =>
+			{
+				var projector = new Projector();
+				// The projection is deferred. Each enumeration by the plugin builds fresh street
+				// objects, all through the projector made for this batch.
+				streetsChanged(entities.Select(e => projector.CreateFrom(e)));
+			});
+		}
+
+		void INotificationService.SubscribeClientsChanged(Action<IEnumerable<IClient>> clientsChanged)
+		{
+			FrontApi.Notification.SubscribeClientsChanged((entities) =>
+			{
+				var projector = new Projector();
+				// Clients are projected lazily as the plugin enumerates. Enumerating twice
+				// projects twice, yielding distinct objects.
+				clientsChanged(entities.Select(e => projector.CreateFrom(e)));
+			});
+		}
+
+		void INotificationService.SubscribeMarketingSourcesChanged(Action<EntityChangedEventArgs<IMarketingSource>> marketingSourcesChanged)
+		{
+			FrontApi.Notification.SubscribeMarketingSourcesChanged(e => marketingSourcesChanged(new EntityChangedEventArgs<IMarketingSource>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribePaymentTypesChanged(Action<EntityChangedEventArgs<IPaymentType>> paymentTypesChanged)
+		{
+			FrontApi.Notification.SubscribePaymentTypesChanged(e =>  paymentTypesChanged(new EntityChangedEventArgs<IPaymentType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribeDonationTypesChanged(Action<EntityChangedEventArgs<IDonationType>> donationTypesChanged)
+		{
+			FrontApi.Notification.SubscribeDonationTypesChanged(e => donationTypesChanged(new EntityChangedEventArgs<IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribeTaxCategoriesChanged(Action<EntityChangedEventArgs<ITaxCategory>> taxCategoriesChanged)
+		{
+			FrontApi.Notification.SubscribeTaxCategoriesChanged(e => taxCategoriesChanged(new EntityChangedEventArgs<ITaxCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribeAuthenticationDataChanged(Action authenticationDataChanged)
+		{
+			// The plugin delegate is registered directly with no wrapper, because this
+			// notification carries no data to convert.
+			FrontApi.Notification.SubscribeAuthenticationDataChanged(authenticationDataChanged);
+		}
+
+		void INotificationService.SubscribeUsersChanged(Action<IEnumerable<IUser>> usersChanged)
+		{
+			// One projector is created at subscription time and shared by every later users
+			// notification, unlike the other handlers, which make a new one per notification.
+			var projector = new Projector();
+			// Select is lazy, so users are projected only when the plugin enumerates the sequence,
+			// and again on each further enumeration.
+			FrontApi.Notification.SubscribeUsersChanged((users) => usersChanged(users.Select(user => projector.CreateFrom(user))));
+		}
+
+		void INotificationService.SubscribeCafeSessionsChanged(Action<EntityChangedEventArgs<ICafeSession>> cafeSessionsChanged)
+		{
+			FrontApi.Notification.SubscribeCafeSessionsChanged(e => cafeSessionsChanged(new EntityChangedEventArgs<ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi())));
+		}
+
+		void INotificationService.SubscribeStopListIncomeStickerInfoCalculated(Action stopListIncomeStickerInfoCalculated)
+		{
+			// The internal argument is dropped, and the plugin is only told that the calculation
+			// happened.
+			FrontApi.Notification.SubscribeStopListIncomeStickerInfoCalculated(a => stopListIncomeStickerInfoCalculated());
+		}
+
+		void INotificationService.SubscribeDeliverySettingsChanged(Action<IDeliverySettings> deliverySettingsChanged)
+		{
+			// The whole notification object is projected, not an Entity property as in the
+			// handlers above.
+			FrontApi.Notification.SubscribeDeliverySettingsChanged(e => deliverySettingsChanged(new Projector().CreateFrom(e)));
+		}
+
+		void INotificationService.SubscribeQuickLabelsChanged(Action quickLabelsChanged)
+		{
+			// The argument is ignored, so the plugin gets a bare signal and must query for current
+			// labels itself.
+			FrontApi.Notification.SubscribeQuickLabelsChanged(a => quickLabelsChanged());
+		}
+
+		void INotificationService.SubscribeTerminalGroupsChanged(Action<ITerminalsGroup> terminalGroupsChanged)
+		{
+			// Only the entity is forwarded. The change type is not passed on, so the plugin cannot
+			// tell an addition from a removal.
+			FrontApi.Notification.SubscribeTerminalGroupsChanged(e => terminalGroupsChanged(new Projector().CreateFrom(e.Entity)));
+		}
+
+		void INotificationService.SubscribeRestaurantChanged(Action<IRestaurant> restaurantChanged)
+		{
+			// As with terminal groups, the event type is dropped and the plugin receives just the
+			// projected restaurant.
+			FrontApi.Notification.SubscribeRestaurantChanged(e => restaurantChanged(new Projector().CreateFrom(e.Entity)));
+		}
+
+		void INotificationService.SubscribeMenuSchemaChanged(Action menuSchemaChanged)
+		{
+			// The payload is discarded, and only the fact of a schema change reaches the plugin.
+			FrontApi.Notification.SubscribeMenuSchemaChanged(x => menuSchemaChanged());
+		}
+
+        #endregion
+    }
+}

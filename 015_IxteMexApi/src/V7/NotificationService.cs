@@ -1,0 +1,370 @@
+#region
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reactive.Concurrency;
+using System.Reactive.Linq;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.PriceList;
+using IxteMex.Api.Common;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Exceptions;
+using IxteMex.Api.Extensions;
+using IxteMex.Api.Ipc;
+using IxteMex.Api.V7.Data;
+using IxteMex.Api.V7.Extensions;
+using IxteMex.Common.Helpers;
+using IxteMex.Common.MvcFramework;
+
+#endregion
+
+namespace IxteMex.Api.V7
+{
+	internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
+	{
+		#region Services
+
+		private static CashServer.Services.IServiceFactory Services
+		{
+			get { return CashServer.Services.ServiceFactory.Instance; }
+		}
+
+		#endregion
+
+		#region Construction
+
+		/// <summary>
+		/// Both arguments are required; each public stream reads the plugin's name and registers
+		/// its subscriptions with the plugin.
+		/// </summary>
+		public NotificationService( IPluginHost plugin, NotificationsProvider provider )
+		{
+			if( plugin == null )
+				throw new ArgumentNullException( "plugin" );
+
+			if( provider == null )
+				throw new ArgumentNullException( "provider" );
+
+			this.plugin = plugin;
+			this.provider = provider;
+		}
+
+		/// <summary>
+		/// Returning null gives the remoted object an unlimited lease, so an add-on's proxy is not
+		/// disconnected after the default lease time.
+		/// </summary>
+		public override object InitializeLifetimeService()
+		{
+			return null;
+		}
+
+		#endregion
+
+		#region DeliverySettingsChanged
+
+		private static IObservable<IDeliverySettings> DeliverySettingsChangedInternal
+		{
+			get
+			{
+				// Three feeds merge into one. Only the delivery-settings feed carries its entity;
+				// a change to SMS sending settings or delivery restrictions re-reads the full
+				// delivery settings from config, so subscribers always receive a whole settings
+				// object whatever part changed.
+				return Observable.Merge( Observable.Merge(
+					Services.ServerEntities.GetObserverableFor<IDeliverySettings>().Select( e => e.Entity ),
+					Services.ServerEntities.GetObserverableFor<IDeliverySmsSendingSettings>().Select( _ =>
+						Services.Config.DeliverySettings ) ),
+					Services.ServerEntities.GetObserverableFor<IDeliveryRestrictions>().Select( _ =>
+						Services.Config.DeliverySettings ) );
+			}
+		}
+
+		#endregion
+
+		#region ProductChanged
+
+		private static IObservable<Data.Assortment.IProduct> ProductChangedInternal
+		{
+			get
+			{
+				// A price-list change yields keys; only their distinct products are emitted, so
+				// one batch touching several prices of the same product produces one event for it.
+				// A product changed directly and also repriced is still emitted twice.
+				return Observable.Merge(
+					Services.ServerEntities.GetObserverableFor<IProduct>().Select( e => e.Entity ),
+					Services.PriceList.Changes.SelectMany( keys => keys.Select( k => k.Product ).Distinct() ) )
+					.Select( product => new Projector().CreateFrom( product ) );
+			}
+		}
+
+		#endregion
+
+		#region UserChanged
+
+		private static IObservable<EntityChangedEventArgs<Data.Security.IUser>> UserChangedInternal
+		{
+			get
+			{
+				var userChanged = Services.ServerEntities.GetObserverableFor<IUser>()
+					.Select( e => new EntityChangedEventArgs<Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
+
+				// Opening, role-changing or closing a personal session is reported as an Updated
+				// event on that user, even though the user entity itself did not change.
+				var sessionChanged = Services.Users.PersonalSessionsChanged
+					.SelectMany( args => args.OpenedSessions.Keys.Concat( args.RoleChangedSessions.Keys ).Concat( args.ClosedSessions ) )
+					.Select( user => new EntityChangedEventArgs<Data.Security.IUser>( new Projector().CreateFrom( user ), EntityEventType.Updated ) );
+
+				return userChanged.Merge( sessionChanged );
+			}
+		}
+
+		#endregion
+
+		#region UserSessionChanged
+
+		private static IObservable<IReadOnlyList<Data.Security.IUser>> UserSessionChangedInternal
+		{
+			get
+			{
+				// Batches with no opened, role-changed or closed sessions are dropped, so
+				// subscribers never receive an empty list.
+				return Services.Users.PersonalSessionsChanged
+					.Where( args =>
+						args.OpenedSessions.Any()
+						|| args.RoleChangedSessions.Any()
+						|| args.ClosedSessions.Any() )
+					.Select( args =>
+					{
+						// One projector serves the whole batch; the other streams create a new
+						// projector per item.
+						var projector = new Projector();
+						return args.OpenedSessions.Keys
+							.Concat( args.RoleChangedSessions.Keys )
+							.Concat( args.ClosedSessions )
+							.Select( user => projector.CreateFrom( user ) )
+							.ToList();
+					} );
+			}
+		}
+
+		#endregion
+
+		#region CurrentUserChanged
+
+		private static IObservable<Data.Security.IUser> CurrentUserChangedInternal
+		{
+			// StartWith replays the current user on subscription, so a subscriber sees the active
+			// user at once instead of waiting for the next change.
+			get { return ModelFactoryForApi.Instance.ActiveSessionForApi.CurrentUserChanged.StartWith( ModelFactoryForApi.Instance.ActiveSessionForApi.CurrentUser ).Select( user => new Projector().CreateFrom( user ) ); }
+		}
+
+		#endregion
+
+		#region ExternalOperations
+
+		private static IObservable<Data.Common.ExternalOperationChangedEventArgs> ExternalOperationChangedInternal
+		{
+			get
+			{
+				return ServiceProviderFactory.ExternalOperations.Changes
+					.Select( e => new Data.Common.ExternalOperationChangedEventArgs( e.PluginModuleId, e.ServiceName, e.OperationName, e.Registered ) );
+			}
+		}
+
+		#endregion
+
+		#region RestaurantSectionChanged
+
+		private static IObservable<EntityChangedEventArgs<Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
+		{
+			get
+			{
+				// When a section schema changes, every section using that schema is re-emitted as
+				// an Insert, because the section entities themselves raise no event. A schema with
+				// no sections emits nothing.
+				var sectionChangedByChangedSchema = Services.ServerEntities
+						.GetObserverableFor<IRestaurantSectionSchema>()
+						.SelectMany( schema => Services.ServerEntities.GetAll<IRestaurantSection>( section => section.SectionSchema == schema.Entity ) )
+						.Select( section => new CashServer.Services.EntityChangedEventArgs<IRestaurantSection>( section, CashServer.Services.EntityEventType.Insert ) );
+
+				var sectionChangedBySelf = Services.ServerEntities.GetObserverableFor<IRestaurantSection>().Merge( sectionChangedByChangedSchema );
+
+				return sectionChangedBySelf.Select( e => new EntityChangedEventArgs<Data.Organization.Sections.IRestaurantSection>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
+			}
+		}
+
+		#endregion
+
+		#region Utilities
+
+		private static UnexpectedInternalException CreateUnexpectedException( string message )
+		{
+			return new UnexpectedInternalException( message );
+		}
+
+		#endregion
+
+		#region ChangeSumChanged
+
+		public IObservable<decimal> ChangeSumChangedInternal
+		{
+			get
+			{
+				// Adding and removing the handler on subscribe and dispose keeps the static event
+				// from holding the subscriber after it unsubscribes.
+				return Observable.FromEventPattern<ModelEventArgsBase<decimal>>(
+					h => CustomerDisplayHelper.ChangeSumChanged += h,
+					h => CustomerDisplayHelper.ChangeSumChanged -= h ).Select( e => e.EventArgs.Model );
+			}
+		}
+
+		#endregion
+
+		#region RoleChanged
+
+		public IObservable<EntityChangedEventArgs<Data.Security.IRole>> RoleChanged
+		{
+			get
+			{
+				return
+					Services.ServerEntities.GetObserverableFor<IRole>().ObserveOn( Scheduler.Default ).Select(
+						e =>
+							new EntityChangedEventArgs<Data.Security.IRole>(
+								new Projector().CreateFrom( e.Entity ),
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<Data.Security.IRole>, UnexpectedInternalException>(
+									this.plugin.Name,
+									"RoleChanged",
+									Log,
+									CreateUnexpectedException ).Finally(
+										() =>
+										{
+											Log.Debug( string.Format(
+												"Plugin “{0}” unsubscribed from notification “{1}”",
+												this.plugin.Name,
+												"RoleChanged" ) );
+										} ).ForEachSubscription(
+										subscription =>
+										{
+											// Registering the subscription with the plugin lets
+											// the host dispose it when the plugin is unloaded.
+											this.plugin.AddResource( subscription );
+											Log.Debug( string.Format(
+												"Plugin “{0}” subscribed to notification “{1}”",
+												this.plugin.Name,
+												"RoleChanged" ) );
+										} ).RemotableForever();
+			}
+		}
+
+		#endregion
+
+		#region Table Changed notification
+
+		public IObservable<EntityChangedEventArgs<Data.Organization.Sections.ITable>> TableChanged
+		{
+			get
+			{
+				return
+					Services.ServerEntities.GetObserverableFor<ITable>().ObserveOn( Scheduler.Default ).Select(
+						e =>
+							new EntityChangedEventArgs<Data.Organization.Sections.ITable>(
+								new Projector().CreateFrom( e.Entity ),
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<Data.Organization.Sections.ITable>, UnexpectedInternalException>(
+									this.plugin.Name,
+									"TableChanged",
+									Log,
+									CreateUnexpectedException ).Finally(
+										() =>
+										{
+											Log.Debug( string.Format(
+												"Plugin “{0}” unsubscribed from notification “{1}”",
+												this.plugin.Name,
+												"TableChanged" ) );
+										} ).ForEachSubscription(
+										subscription =>
+										{
+											this.plugin.AddResource( subscription );
+											Log.Debug( string.Format(
+												"Plugin “{0}” subscribed to notification “{1}”",
+												this.plugin.Name,
+												"TableChanged" ) );
+										} ).RemotableForever();
+			}
+		}
+
+		#endregion
+
+		#region Terminal Changed notification
+
+		public IObservable<EntityChangedEventArgs<Data.Organization.ITerminal>> TerminalChanged
+		{
+			get
+			{
+				return
+					Services.ServerEntities.GetObserverableFor<ITerminal>().ObserveOn( Scheduler.Default ).Select(
+						e =>
+							new EntityChangedEventArgs<Data.Organization.ITerminal>(
+								new Projector().CreateFrom( e.Entity ),
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<Data.Organization.ITerminal>, UnexpectedInternalException>(
+									this.plugin.Name,
+									"TerminalChanged",
+									Log,
+									CreateUnexpectedException ).Finally(
+										() =>
+										{
+											Log.Debug( string.Format(
+												"Plugin “{0}” unsubscribed from notification “{1}”",
+												this.plugin.Name,
+												"TerminalChanged" ) );
+										} ).ForEachSubscription(
+										subscription =>
+										{
+											this.plugin.AddResource( subscription );
+											Log.Debug( string.Format(
+												"Plugin “{0}” subscribed to notification “{1}”",
+												this.plugin.Name,
+												"TerminalChanged" ) );
+										} ).RemotableForever();
+			}
+		}
+
+		#endregion
+
+		#region OrderType Changed notification
+
+		public IObservable<EntityChangedEventArgs<Data.Organization.IOrderType>> OrderTypeChanged
+		{
+			get
+			{
+				return
+					Services.ServerEntities.GetObserverableFor<IOrderType>().ObserveOn( Scheduler.Default ).Select(
+						e =>
+							new EntityChangedEventArgs<Data.Organization.IOrderType>(
+								new Projector().CreateFrom( e.Entity ),
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<Data.Organization.IOrderType>, UnexpectedInternalException>(
+									this.plugin.Name,
+									"OrderTypeChanged",
+									Log,
+									CreateUnexpectedException ).Finally(
+										() =>
+										{
+											Log.Debug( string.Format(
+												"Plugin “{0}” unsubscribed from notification “{1}”",
+												this.plugin.Name,
+												"OrderTypeChanged" ) );
+										} ).ForEachSubscription(
+										subscription =>
+										{
+											this.plugin.AddResource( subscription );
+											Log.Debug( string.Format(
+												"Plugin “{0}” subscribed to notification “{1}”",
+												this.plugin.Name,
+												"OrderTypeChanged" ) );
+										} ).RemotableForever();
+			}
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,121 @@
+using System;
+using System.Runtime.Serialization;
+using System.Security.Permissions;
+using IxteMex.Api.Data;
+using IxteMex.Api.Data.Device;
+
+namespace IxteMex.Api.V7Preview7.Data.Device
+{
+    /// <summary>
+    /// Uses custom serialization. Field names written in GetObjectData must match those read by the
+    /// private constructor exactly, or deserialization of stored or remoted data fails.
+    /// </summary>
+    [Serializable]
+    internal sealed class CashRegisterInfo : Entity, Front.Api.Data.Device.ICashRegisterInfo
+    {
+        public CashRegisterInfo(Guid id) : base(id)
+        {}
+
+        public string             Name                     { get; set; }
+
+        public string             FriendlyName             { get; set; }
+
+        public int                Number                   { get; set; }
+
+        public bool               HasDriver                { get; set; }
+
+        public bool               IsVirtual                { get; set; }
+
+        public bool               FullCheque               { get; set; }
+
+        public string             SerialNumber             { get; set; }
+
+        public bool               PrintChange              { get; set; }
+
+        public bool               PrintNds                 { get; set; }
+
+        public bool               CheckCashDrawer          { get; set; }
+
+        public Guid?              VirtualChequePrinterId   { get; set; }
+
+        public bool               EmulateDayShift          { get; set; }
+
+        public bool               EmulateFiscalCheques     { get; set; }
+
+        public bool               EmulateFiscalReports     { get; set; }
+
+        public CashRegisterCloseEncashmentSetup CloseEncashmentSetup {get; set; }
+
+        public bool PrintOrderNumber { get; set; }
+
+        public bool IsOfdSupported { get; set; }
+
+        public bool IsOfdVersionHigher10 { get; set; }
+
+        #region ISerializable Members
+
+        /// <summary>
+        /// Deserialization constructor: every key is required. A stream lacking any of them, such
+        /// as one written before a field was added, throws SerializationException instead of using
+        /// a default.
+        /// </summary>
+        private CashRegisterInfo(SerializationInfo info, StreamingContext context)
+            : base((Guid)info.GetValue("Id", typeof(Guid)))
+        {
+            Name                   = (string)info.GetValue("Name", typeof(string));
+            FriendlyName           = (string)info.GetValue("FriendlyName", typeof(string));
+            Number                 = (int)info.GetValue("Number", typeof(int));
+            HasDriver              = (bool)info.GetValue("HasDriver", typeof(bool));
+            IsVirtual              = (bool)info.GetValue("IsVirtual", typeof(bool));
+            FullCheque             = (bool)info.GetValue("FullCheque", typeof(bool));
+            SerialNumber           = (string)info.GetValue("SerialNumber", typeof(string));
+            PrintChange            = (bool)info.GetValue("PrintChange", typeof(bool));
+            PrintNds               = (bool)info.GetValue("PrintNds", typeof(bool));
+            CheckCashDrawer        = (bool)info.GetValue("CheckCashDrawer", typeof(bool));
+            // The nullable Guid round-trips as null when no virtual printer is set.
+            VirtualChequePrinterId = (Guid?)info.GetValue("VirtualChequePrinterId", typeof(Guid?));
+            EmulateDayShift        = (bool)info.GetValue("EmulateDayShift", typeof(bool));
+            EmulateFiscalCheques   = (bool)info.GetValue("EmulateFiscalCheques", typeof(bool));
+            EmulateFiscalReports   = (bool)info.GetValue("EmulateFiscalReports", typeof(bool));
+            // Reads a nested object; its type must itself be serializable for this to succeed.
+            CloseEncashmentSetup   = (CashRegisterCloseEncashmentSetup)info.GetValue("CloseEncashmentSetup", typeof(CashRegisterCloseEncashmentSetup));
+            PrintOrderNumber = (bool)info.GetValue("PrintOrderNumber", typeof(bool));
+            IsOfdSupported = (bool)info.GetValue("IsOfdSupported", typeof(bool));
+            IsOfdVersionHigher10 = (bool)info.GetValue("IsOfdVersionHigher10", typeof(bool));
+        }
+
+        /// <summary>
+        /// Restricts direct callers to code holding the serialization formatter permission.
+        /// </summary>
+        [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            if (info == null)
+                throw new ArgumentNullException("info");
+
+            // Id comes from the base Entity and is written here, because the deserialization
+            // constructor reads it to call the base constructor.
+            info.AddValue("Id", Id);
+            info.AddValue("Name", Name);
+            info.AddValue("FriendlyName", FriendlyName);
+            info.AddValue("Number", Number);
+            info.AddValue("HasDriver", HasDriver);
+            info.AddValue("IsVirtual", IsVirtual);
+            info.AddValue("FullCheque", FullCheque);
+            info.AddValue("SerialNumber", SerialNumber);
+            info.AddValue("PrintChange", PrintChange);
+            info.AddValue("PrintNds", PrintNds);
+            info.AddValue("CheckCashDrawer", CheckCashDrawer);
+            info.AddValue("VirtualChequePrinterId", VirtualChequePrinterId);
+            info.AddValue("EmulateDayShift", EmulateDayShift);
+            info.AddValue("EmulateFiscalCheques", EmulateFiscalCheques);
+            info.AddValue("EmulateFiscalReports", EmulateFiscalReports);
+            info.AddValue("CloseEncashmentSetup", CloseEncashmentSetup);
+            info.AddValue("PrintOrderNumber", PrintOrderNumber);
+            info.AddValue("IsOfdSupported", IsOfdSupported);
+            info.AddValue("IsOfdVersionHigher10", IsOfdVersionHigher10);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.Device;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Device.Settings;
+using IxteMex.Api.Devices;
+using IxteMex.Api.RemotingHelpers;
+using IxteMex.Api.V8.Extensions;
+
+namespace IxteMex.Api.V8.Device
+{
+  /// <summary>
+  /// API фабрики оборудования.
+  /// </summary>
+  internal sealed class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
+  {
+    private readonly RemotableCashRegisterFactory cashRegisterFactory;
+
+    /// <summary>
+    /// The same factory goes to the base class for shared device calls and is kept here for the
+    /// typed Create.
+    /// </summary>
+    public CashRegisterFactoryWrapper(RemotableCashRegisterFactory cashRegisterFactory) : base(cashRegisterFactory)
+    {
+      this.cashRegisterFactory = cashRegisterFactory;
+    }
+
+    public ICashRegisterWrapper Create(Guid deviceId, ICashRegisterSettings settings)
+    {
+      if (settings == null)
+      {
+        throw new ArgumentNullException(nameof(settings));
+      }
+
+      // The cast assumes ConvertToApi returns CashRegisterSettings for cash register settings; any
+      // other result throws InvalidCastException.
+      var genericSettings = (CashRegisterSettings)settings.ConvertToApi();
+      var genericWrapper = cashRegisterFactory.Create(deviceId, genericSettings);
+      // The device id is passed again so the wrapper keeps the id it was created with.
+      return new CashRegisterWrapper(genericWrapper, deviceId);
+    }
+  }
+}

@@ -1,0 +1,335 @@
+using System;
+
+using Brarovo.CashServer.Services.Data.AgentTasks;
+using Brarovo.CashServer.Services.Data.Device;
+using Brarovo.Data;
+
+using BrarovoResults = Brarovo.Data;
+using BrarovoTasks = Brarovo.CashServer.Services.Data.AgentTasks;
+using ApiResults = IxteMex.Api.Data.Device.Results;
+using ApiTasks = IxteMex.Api.Data.Device.Tasks;
+using ApiSettings = IxteMex.Api.Data.Device.Settings;
+using ServicesExceptions = Brarovo.CashServer.Services.Exceptions;
+using BrarovoLib = Brarovo.Framework;
+
+using IxteMex.Api.Devices;
+using IxteMex.Api.RemotingHelpers;
+using IxteMex.Api.V8.Data;
+using IxteMex.Api.V8.Extensions;
+
+namespace IxteMex.Api.V8.Device
+{
+  /// <summary>
+  /// Exposes a plugin cash register to the host. Every device call goes through SafeExecute, so
+  /// calls on one wrapper run one at a time.
+  /// </summary>
+  internal sealed class CashRegisterWrapper : DeviceWrapper, ICashRegisterWrapper
+  {
+    /// <summary>
+    /// One lock per wrapper instance. Calls on different devices do not block each other.
+    /// </summary>
+    private readonly object transactionOperationLock;
+    private readonly RemotableCashRegister cashRegister;
+
+    public CashRegisterWrapper(RemotableCashRegister cashRegister, Guid deviceId)
+      : base(cashRegister, deviceId)
+    {
+      // The lock is created before the null check. A null register still ends in
+      // ArgumentNullException, because the object is never returned.
+      transactionOperationLock = new object();
+      if (cashRegister == null)
+      {
+        throw new ArgumentNullException("cashRegister");
+      }
+      this.cashRegister = cashRegister;
+    }
+
+    public BrarovoResults.CashRegisterResult DoCheque(BrarovoResults.ChequeTask chequeTask, CashServer.Services.IOperationDataContext context)
+    {
+      if (chequeTask == null)
+      {
+        throw new ArgumentNullException("chequeTask");
+      }
+
+      // The task is converted before SafeExecute. A null task or a conversion error therefore
+      // surfaces unwrapped and outside the lock.
+      ApiTasks.ChequeTask apiTask = chequeTask.ConvertToApi();
+
+      // The view manager and context are disposed when these blocks exit, right after the plugin
+      // call returns. A plugin must not use them after DoCheque finishes.
+      using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
+      using (PluginOperationDataContext apiContext = PluginOperationDataContext.CreateInObsoleteWay(context))
+      {
+        return SafeExecute(() => this.cashRegister.DoCheque(apiTask, viewManager, apiContext).ConvertToBrarovo(DeviceId));
+      }
+    }
+
+    /// <inheritdoc />
+    public BrarovoResults.CashRegisterResult GetCashRegisterData()
+    {
+      return SafeExecute(() => this.cashRegister.GetCashRegisterData().ConvertToBrarovo(DeviceId));
+    }
+
+    /// <inheritdoc />
+    public BrarovoResults.CashRegisterResult DoZReport(CashServer.Services.Data.ICafeSession cafeSession, ZReportTask task, CashServer.Services.Data.IUser cashier)
+    {
+      using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
+      {
+        var projector = new Projector();
+        // Conversions here run inside the lambda. A null session, task or cashier therefore fails
+        // under the lock and goes through WrapExpectedExceptions.
+        return SafeExecute(() => this.cashRegister.DoZReport(projector.CreateFrom(cafeSession), task.ConvertToApi(), projector.CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
+      }
+    }
+
+    /// <inheritdoc />
+    public CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task)
+    {
+      return SafeExecute(() => cashRegister.GetCashRegisterStatus(task.ConvertToApi()).ConvertToBrarovo(DeviceId));
+    }
+
+    /// <inheritdoc />
+    public BrarovoResults.CashRegisterResult DoXReport(XReportTask task, CashServer.Services.Data.IUser cashier)
+    {
+      using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
+      {
+        return SafeExecute(() => this.cashRegister.DoXReport(task.ConvertToApi(), new Projector().CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
+      }
+    }
+
+    /// <inheritdoc />
+    public BrarovoResults.CashRegisterResult PrintText(PrintTextTask task, CashServer.Services.Data.IUser cashier)
+    {
+      return SafeExecute(() => this.cashRegister.PrintText(task.ConvertToApi(), new Projector().CreateFrom(cashier))).ConvertToBrarovo(DeviceId);
+    }
+
+    /// <inheritdoc />
+    public BrarovoResults.CashRegisterResult DoOpenSession(OpenSessionTask task, CashServer.Services.Data.IUser cashier)
+    {
+      using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
+      {
+        return SafeExecute(() => this.cashRegister.DoOpenSession(task.ConvertToApi(), new Projector().CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
+      }
+    }
+
+    /// <inheritdoc />
+    public BrarovoResults.CashRegisterResult DoPayIn(PayInTask task, CashServer.Services.Data.IUser cashier)
+    {
+      using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
+      {
+        return SafeExecute(() => this.cashRegister.DoPayIn(task.ConvertToApi(), new Projector().CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
+      }
+    }
+
+    /// <inheritdoc />
+    public BrarovoResults.CashRegisterResult DoPayOut(PayOutTask task, CashServer.Services.Data.IUser cashier)
+    {
+      using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
+      {
+        return SafeExecute(() => this.cashRegister.DoPayOut(task.ConvertToApi(), new Projector().CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
+      }
+    }
+
+    /// <inheritdoc />
+    public void OpenDrawer(CashServer.Services.Data.IUser cashier)
+    {
+      using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
+      {
+        SafeExecute(() => this.cashRegister.OpenDrawer(new Projector().CreateFrom(cashier), viewManager));
+      }
+    }
+
+    /// <inheritdoc />
+    public BrarovoResults.CashDrawerResult IsDrawerOpened()
+    {
+      // Only the drawer query is serialized and wrapped. The result is then built locally from
+      // config and machine data.
+      bool opened = SafeExecute(() => this.cashRegister.IsDrawerOpened());
+      return new BrarovoResults.CashDrawerResult(
+        CashServer.Services.ServiceFactory.Instance.Config.CashServerConfig.AgentId,
+        DateTimeOffset.Now.ToUnixTimeMilliseconds(),
+        Environment.MachineName,
+        null,
+        true,
+        null,
+        false,
+        DeviceId,
+        opened,
+        opened
+        );
+    }
+
+    /// <inheritdoc />
+    public void CustomerDisplayIdle(TimeSpan timeToIdle)
+    {
+      SafeExecute(() => this.cashRegister.CustomerDisplayIdle(timeToIdle));
+    }
+
+    /// <inheritdoc />
+    public void CustomerDisplayText(CustomerDisplayTextTask task)
+    {
+      if (task == null)
+      {
+        throw new ArgumentNullException("task");
+      }
+
+      // The task is converted outside the lock, so the plugin call is the only work that waits on
+      // it.
+      ApiTasks.CustomerDisplayTextTask apiTask = task.ConvertToApi();
+      SafeExecute(() => this.cashRegister.CustomerDisplayText(apiTask));
+    }
+
+    /// <inheritdoc />
+    public BrarovoResults.CashRegisterResult DoBillCheque(BillTask billTask)
+    {
+      if (billTask == null)
+      {
+        throw new ArgumentNullException("billTask");
+      }
+
+      ApiTasks.BillTask apiTask = billTask.ConvertToApi();
+      using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
+      {
+        return SafeExecute(() => this.cashRegister.DoBillCheque(apiTask, viewManager).ConvertToBrarovo(DeviceId));
+      }
+    }
+
+    /// <inheritdoc />
+    public QueryInfoResult GetQueryInfo()
+    {
+      return SafeExecute(() => this.cashRegister.GetQueryInfo().ConvertToBrarovo(DeviceId));
+    }
+
+    /// <inheritdoc />
+    public void DoFfd10Correction(Ffd10CorrectionTask task, CashServer.Services.Data.IUser cashier)
+    {
+      if (task == null)
+      {
+        throw new ArgumentNullException("task");
+      }
+
+      ApiTasks.Ffd10CorrectionTask apiTask = task.ConvertToApi();
+      using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
+      {
+        SafeExecute(() => 
+          {
+            // The support check runs inside SafeExecute. A missing interface therefore passes
+            // through the same exception handling as a plugin error, and it is raised before the
+            // plugin sees the task.
+            if (!this.cashRegister.IsFfdInterfaceSuppored())
+            {
+              throw new System.NotSupportedException("IFfdCashRegister interface not supported");
+            }
+            this.cashRegister.DoFfd10Correction(apiTask, new Projector().CreateFrom(cashier), viewManager);
+          }
+        );
+      }
+    }
+
+    /// <inheritdoc />
+    public void DoFfd11Correction(Ffd11CorrectionTask task, CashServer.Services.Data.IUser cashier)
+    {
+      if (task == null)
+      {
+        throw new ArgumentNullException("task");
+      }
+
+      ApiTasks.Ffd11CorrectionTask apiTask = task.ConvertToApi();
+      using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
+      {
+        SafeExecute(() => 
+          {
+            if (!this.cashRegister.IsFfdInterfaceSuppored())
+            {
+              throw new System.NotSupportedException("IFfdCashRegister interface not supported");
+            }
+            this.cashRegister.DoFfd11Correction(apiTask, new Projector().CreateFrom(cashier), viewManager);
+          }
+        );
+      }
+    }
+
+    /// <inheritdoc />
+    public DirectIoResult DirectIo(DirectIoTask task, CashServer.Services.Data.IUser cashier)
+    {
+      return SafeExecute(() => this.cashRegister.DirectIo(task.ConvertToApi(), new Projector().CreateFrom(cashier)).ConvertToBrarovo(DeviceId));
+    }
+
+    /// <inheritdoc />
+    public CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, CashServer.Services.Data.IUser cashier)
+    {
+      return SafeExecute(
+        () =>
+        {
+          if (!cashRegister.IsFfdInterfaceSuppored())
+          {
+            throw new System.NotSupportedException("IFfdCashRegister interface not supported");
+          }
+          // Unlike the correction methods, the task is converted inside the lambda. A null task
+          // therefore fails under the lock.
+          return this.cashRegister.CheckFfd12Marking(task.ConvertToApi(), new Projector().CreateFrom(cashier)).ConvertToBrarovo(DeviceId);
+        }
+      );
+    }
+
+    /// <inheritdoc />
+    public ICashRegisterDriverParameters GetCashRegisterDriverParameters(Guid? existingDriverParametersId)
+    {
+      // Only the plugin call is locked. Mapping to host parameters happens after the lock is
+      // released.
+      ApiSettings.CashRegisterDriverParameters apiData = SafeExecute(() => this.cashRegister.GetCashRegisterDriverParameters());
+
+      return CashServer.Services.ServiceFactory.Instance.DataFactory.CreateCashRegisterDriverParameters(
+        DeviceId,
+        apiData.Font0Width,
+        apiData.Font1Width,
+        apiData.Font2Width,
+        apiData.CanPrintText,
+        apiData.ZeroCashOnClose,
+        apiData.CanPrintBarcode,
+        apiData.CanPrintLogo,
+        apiData.CanPrintQRCode,
+        apiData.CanUseFontSizes,
+        apiData.IsCancellationSupported,
+        apiData.IsBillTaskSupported,
+        apiData.NeedToCheckBillNumber,
+        apiData.IsRegisterStatusSupported,
+        apiData.PrintNonFiscalPrepayCheque,
+        apiData.PrintDatailedChequeWithPrepay,
+        apiData.IsCustomDuplicateCheckSupported,
+        existingDriverParametersId);
+    }
+
+    /// <summary>
+    /// Базовый метод вызова любых методов на пользовательском устройстве с мягкой обработкой исключений и блокировками
+    /// </summary>
+    private T SafeExecute<T>(Func<T> func)
+    {
+      // The lock is taken inside WrapExpectedExceptions, so it is released before any exception is
+      // handled. While a plugin waits, for example on a view shown through the view manager, other
+      // calls on this device block.
+      return WrapExpectedExceptions(() =>
+        {
+          lock (transactionOperationLock)
+          {
+            return func();
+          }
+        });
+    }
+
+    /// <summary>
+    /// Базовый метод вызова любых методов на пользовательском устройстве с мягкой обработкой исключений и блокировками
+    /// </summary>
+    private void SafeExecute(Action action)
+    {
+      // Same as the generic overload, for calls with no result.
+      WrapExpectedExceptions(() =>
+      {
+        lock (transactionOperationLock)
+        {
+          action();
+        }
+      });
+    }
+  }
+}

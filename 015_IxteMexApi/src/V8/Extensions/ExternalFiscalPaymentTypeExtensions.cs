@@ -1,0 +1,28 @@
+using System;
+using Brarovo.CashServer.Services.Data.Payment;
+using IxteMex.Api.Data.Payments;
+
+namespace IxteMex.Api.V8.Extensions
+{
+    internal static class ExternalFiscalPaymentTypeExtensions
+    {
+        /// <summary>
+        /// Maps the public fiscal payment group to the server group. Unlisted values throw
+        /// ArgumentOutOfRangeException.
+        /// </summary>
+        public static ExternalFiscalPaymentTypeGroup ToBrarovoType(this FiscalPaymentTypeGroup paymentTypeGroup)
+        {
+            switch (paymentTypeGroup)
+            {
+                case FiscalPaymentTypeGroup.CASH:
+                    return ExternalFiscalPaymentTypeGroup.CASH;
+                case FiscalPaymentTypeGroup.ELECTRON:
+                    return ExternalFiscalPaymentTypeGroup.ELECTRON;
+                case FiscalPaymentTypeGroup.CARD:
+                    return ExternalFiscalPaymentTypeGroup.CARD;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(paymentTypeGroup), paymentTypeGroup, null);
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Brarovo.Common;
+using IxteMex.Api.Data.View;
+
+namespace IxteMex.Api.V8.Extensions
+{
+	internal static class FontExtensions
+	{
+		public static Font ToApiFont(this XmlFont font)
+		{
+			// Only family, size and style carry over to the API font.
+			return new Font(font.FontFamily, font.Size, font.Style);
+		}
+	}
+}

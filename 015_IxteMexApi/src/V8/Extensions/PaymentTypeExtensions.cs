@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using Brarovo.CashServer.Services.Data.Payment;
+using Brarovo.CashServer.Services.Extensions;
+using ApiData = IxteMex.Api.Data;
+
+namespace IxteMex.Api.V8.Extensions
+{
+    using Data = Brarovo.CashServer.Services.Data;
+
+    /// <summary>
+    /// Расширения для типов оплаты
+    /// </summary>
+    internal static class PaymentTypeExtensions
+    {
+        #region Private static fields
+
+        /// <summary>
+        /// Словарь для преобразования типов braratroCard 5.1
+        /// </summary>
+        private static readonly IReadOnlyDictionary<Api.Data.Payments.BraratroCard51SearchScope, Data.BraratroCard51.SearchScope>
+            BraratroCardSearchScopeMapping = new Dictionary<Api.Data.Payments.BraratroCard51SearchScope, Data.BraratroCard51.SearchScope>
+            {
+                { Api.Data.Payments.BraratroCard51SearchScope.DiscountCard, Data.BraratroCard51.SearchScope.DiscountCard },
+                { Api.Data.Payments.BraratroCard51SearchScope.BonusCard, Data.BraratroCard51.SearchScope.BonusCard },
+                { Api.Data.Payments.BraratroCard51SearchScope.PrepayCard, Data.BraratroCard51.SearchScope.PrepayCard },
+                { Api.Data.Payments.BraratroCard51SearchScope.CorporateCard, Data.BraratroCard51.SearchScope.CorporateCard },
+                { Api.Data.Payments.BraratroCard51SearchScope.Coupon, Data.BraratroCard51.SearchScope.Coupon },
+            };
+
+        #endregion
+
+        /// <summary>
+        /// Получить тип оплаты в терминах плагинов
+        /// </summary>
+        /// <param name="paymentType">Тип оплаты</param>
+        /// <returns>Тип оплаты в терминах плагинов</returns>
+        public static ApiData.Payments.PaymentTypeKind GetPaymentTypeKind(this Data.IPaymentType paymentType)
+        {
+            // The null check has to come first because BaseType is read on the next line.
+            if (paymentType == null)
+            {
+                throw new ArgumentNullException(nameof(paymentType));
+            }
+
+            // Classification works on the base payment type, so derived types are reported as the
+            // kind of their base.
+            paymentType = paymentType.BaseType;
+            // Order of checks matters: cash is tested before any interface, and an braratroCard 5.1
+            // type is returned as Unknown before the non-cash branch could classify it as a card.
+            if (paymentType.IsCash())
+            {
+                return ApiData.Payments.PaymentTypeKind.Cash;
+            }
+            if (paymentType is Data.ICreditPaymentType)
+            {
+                return ApiData.Payments.PaymentTypeKind.Credit;
+            }
+            if (paymentType is Data.IWriteoffPaymentType)
+            {
+                return ApiData.Payments.PaymentTypeKind.Writeoff;
+            }
+            if (paymentType is Data.IVoucherPaymentType)
+            {
+                return ApiData.Payments.PaymentTypeKind.Voucher;
+            }
+            if (paymentType is Data.IExternalPaymentType) 
+            {
+                return ApiData.Payments.PaymentTypeKind.External;
+            }
+            if (paymentType is Data.IBraratroCard51PaymentType) 
+            {
+                return ApiData.Payments.PaymentTypeKind.Unknown;
+            }
+            // A card type without a payment system is plain Card; with a payment system it is
+            // matched by name, and any unlisted system falls through to Unknown.
+            if (paymentType is Data.INonCashPaymentType nonCashPaymentType)
+            {
+                var paymentSystem = nonCashPaymentType.PaymentSystem;
+                // A non-card type with no payment system reaches neither branch and ends as
+                // Unknown.
+                if (paymentType.IsCard() && paymentSystem == null)
+                {
+                    return ApiData.Payments.PaymentTypeKind.Card;
+                }
+                if (paymentSystem != null)
+                {
+                    if (paymentSystem.Name == Brarovo.Data.PaymentSystemNames.SMART_SALE.Name)
+                    {
+                        return ApiData.Payments.PaymentTypeKind.Card_SmartSale;
+                    }
+                    if (paymentSystem.Name == Brarovo.Data.PaymentSystemNames.SBRF.Name)
+                    {
+                        return ApiData.Payments.PaymentTypeKind.Card_Sberbank;
+                    }
+                    if (paymentSystem.Name == Brarovo.Data.PaymentSystemNames.TRPOS.Name)
+                    {
+                        return ApiData.Payments.PaymentTypeKind.Card_TrPos;
+                    }           
+                }
+            }
+            return ApiData.Payments.PaymentTypeKind.Unknown;
+        }
+
+        /// <summary>
+        /// Конвертировать данные из АПИ
+        /// </summary>
+        /// <param name="additionalData">Данные от API</param>
+        /// <returns>Данные для использования в сервере</returns>
+        /// <exception cref="System.NotImplementedException">Если такая конвертация ещё не реализована</exception>
+        private static IExternalPaymentItemAdditionalData ConvertFromApi(ApiData.Payments.IPaymentItemAdditionalData additionalData)
+        {
+            // Null maps to null; any non-null type other than the Weldelix one throws instead of
+            // being dropped.
+            if (additionalData != null)
+            {
+                if (additionalData is ApiData.Payments.WeldelixPaymentItemAdditionalData weldelixAdditionalData)
+                {
+                    return new WeldelixPaymentItemAdditionalData
+                    {
+                        CardNumber = weldelixAdditionalData.WeldelixCardNumber,
+                    };
+                }
+                throw new NotImplementedException(
+                    $"Converting additional data of type {additionalData.GetType()} is not implemented.");
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Конвертировать данные в АПИ 
+        /// </summary>
+        /// <param name="additionalData">Данные от сервера</param>
+        /// <returns>Данные для API</returns>
+        /// <exception cref="System.NotImplementedException">Если такая конвертация ещё не реализована</exception>
+        private static ApiData.Payments.IPaymentItemAdditionalData ConvertToApi(IExternalPaymentItemAdditionalData additionalData)
+        {
+            // Mirror of ConvertFromApi: null maps to null, and only the Weldelix type is converted.
+            if (additionalData != null)
+            {
+                if (additionalData is WeldelixPaymentItemAdditionalData weldelixAdditionalData) 
+                {
+                    return new ApiData.Payments.WeldelixPaymentItemAdditionalData
+                    {
+                        WeldelixCardNumber = weldelixAdditionalData.CardNumber,
+                    };
+                }
+                throw new NotImplementedException(
+                    $"Converting additional data of type {additionalData.GetType()} is not implemented.");
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Найти SearchScope из ядра, который соотвествует переданному из API
+        /// </summary>
+        /// <param name="apiSearchScope">SearchScope из API</param>
+        /// <returns>SearchScope из ядра</returns>
+        private static Data.BraratroCard51.SearchScope FindBraratroCardSearchScope(this Api.Data.Payments.BraratroCard51SearchScope apiSearchScope)
+        {
+            // Throws KeyNotFoundException with the scope in the message instead of the
+            // dictionary's generic one.
+            if (BraratroCardSearchScopeMapping.ContainsKey(apiSearchScope))
+            {
+                return BraratroCardSearchScopeMapping[apiSearchScope];
+            }
+
+            throw new KeyNotFoundException(
+                $"braratroCard51 search scope {apiSearchScope} can not be converted into Brarovo SearchScope.");
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Brarovo.CashServer.Services;
+using IxteMex.Api.Common;
+using IxteMex.Api.Extensions;
+using IxteMex.Api.Ipc;
+using IxteMex.Api.Management;
+using IxteMex.Common.Core;
+using ApiPluginInfo = IxteMex.Api.Management.PluginInfo;
+
+namespace IxteMex.Api.V8.Management
+{
+	/// <summary>
+	/// The constructor checks the host for null but never stores it; every call goes through the
+	/// ServiceFactory singleton instead.
+	/// </summary>
+	sealed class ManagementService : MarshalByRefObject, IManagementService
+	{
+		public ManagementService(IPluginHost plugin)
+		{
+			if (plugin == null)
+			{
+				throw new ArgumentNullException(nameof(plugin));
+			}
+		}
+
+		/// <summary>
+		/// A null lease keeps this service alive for the whole remoting session.
+		/// </summary>
+		public override object InitializeLifetimeService()
+		{
+			return null;
+		}
+
+		public string GetPluginsPath()
+		{
+			return ServiceProviderFactory.PluginsPath;
+		}
+
+		public IReadOnlyList<ApiPluginInfo> GetPlugins()
+		{
+			var configsHomePath = HomePathHelper.PluginConfigsPath;
+			var storageHomePath = HomePathHelper.PluginsDataStoragePath;
+			var backupsHomePath = HomePathHelper.BackupsPath;
+
+			// Each plugin's config, storage and backup paths are built from its name, Item1;
+			// backups sit under an extra "Plugins" folder.
+			return Services.FrontEntities.GetPluginInfos()
+				.Select(x => new ApiPluginInfo(x.Item1, x.Item2, x.Item3, x.Item4,
+					System.IO.Path.Combine(configsHomePath, x.Item1),
+					System.IO.Path.Combine(storageHomePath, x.Item1),
+					System.IO.Path.Combine(backupsHomePath, "Plugins", x.Item1)))
+				.ToList();
+		}
+
+		public void StartPlugins(IReadOnlyCollection<string> pluginNames)
+		{
+			Services.Plugins.StartPlugins(pluginNames);
+		}
+
+		public void StopPlugins(IReadOnlyCollection<string> pluginNames)
+		{
+			Services.Plugins.StopPlugins(pluginNames);
+		}
+
+		public void RescanPlugins()
+		{
+			Services.Plugins.RescanPlugins();
+		}
+
+		private static IServiceFactory Services => ServiceFactory.Instance;
+	}
+}

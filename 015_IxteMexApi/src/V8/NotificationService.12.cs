@@ -1,0 +1,8 @@
+using System;
+
+namespace IxteMex.Api.V8
+{
+    internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
+    {
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using Brarovo.CashServer.Services.Api;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Extensions;
+using IxteMex.Api.OperationContexts;
+using IxteMex.Api.V8.Editors;
+using IxteMex.Api.V8.Extensions;
+
+namespace IxteMex.Api.V8.OperationContexts
+{
+	internal sealed partial class NavigatingToPaymentScreenOperationContext
+		: DisconnectableMarshalByRefObject, INavigatingToPaymentScreenOperationContext
+	{
+		public NavigatingToPaymentScreenOperationContext(PaymentScreenContext context)
+		{
+			if (context == null) throw new ArgumentNullException("context");
+			this.context = context;
+		}
+
+		ChequeAdditionalInfo INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
+		{
+			get { return context.ChequeAdditionalInfo.ConvertToApi(); }
+			set
+			{
+				// The value is validated against the context's register before it is stored, so a
+				// rejected value leaves the current info unchanged.
+				EditSessionWriter.CheckChequeAdditionalInfo(context.CashRegister, value);
+				context.ChequeAdditionalInfo = value.ConvertFromApi();
+			}
+		}
+	}
+}

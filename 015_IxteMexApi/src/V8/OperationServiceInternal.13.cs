@@ -1,0 +1,562 @@
+using System;
+using System.Linq;
+using System.Runtime.Remoting;
+using log4net.Core;
+using Brarovo.Framework.Common.Log;
+using IxteMex.Api.Exceptions;
+using IxteMex.Api.Extensions;
+
+namespace IxteMex.Api.V8
+{
+    internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+    {
+        #region productTag
+
+        /// <summary>
+        /// Resolves a plugin-facing product tag to the cash server's record by Id. The Try form
+        /// returns null when no server record has that Id and never throws for a missing entity; it
+        /// throws ArgumentNullException only when the argument itself is null.
+        /// </summary>
+        internal CashServer.Services.Data.IProductTag TryGetProductTagSource(Data.Assortment.IProductTag productTag)
+        {
+            CashServer.Services.Data.IProductTag productTagSource;
+
+            // The level check is read once so the Guid below is only generated when tracing is on;
+            // with tracing off, uid stays empty and no string formatting happens.
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            // The uid ties the Start and End trace lines of one call together, so interleaved
+            // calls from several plugins can be paired in the log.
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                // The trace runs before the null check and uses ?.Id, so a null argument is still
+                // logged (with an empty Id) before the exception is thrown.
+                Log.Trace(string.Format("Start method TryGetProductTagSource from plugin \x201C{0}\x201D with productTag=\"{1}\" ({2})", plugin.Name, productTag?.Id, uid));
+            }
+
+            if (productTag == null)
+                throw new ArgumentNullException(nameof(productTag));
+
+            // Tags, tag groups, templates, removal types, cooking place types, price categories
+            // and discount types are looked up in ServerEntities, while orders and deliveries use
+            // FrontEntities; keep each entity on the same store in both its Get and Try forms.
+            productTagSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id);
+
+            if (isTrace)
+            {
+                // No End line is written when the call throws, so a Start line without a matching
+                // uid marks a call that failed.
+                Log.Trace(string.Format("End method TryGetProductTagSource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, productTagSource, uid));
+            }
+
+            return productTagSource;
+        }
+        #endregion
+
+        #region productTagGroup
+
+        /// <summary>
+        /// Strict form: never returns null. A missing group raises EntityNotFoundException carrying
+        /// the plugin-side interface type, not the server type, so callers see the entity as the
+        /// plugin knows it.
+        /// </summary>
+        internal CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(Data.Assortment.IProductTagGroup productTagGroup)
+        {
+            CashServer.Services.Data.IProductTagGroup productTagGroupSource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method GetProductTagGroupSource from plugin \x201C{0}\x201D with productTagGroup=\"{1}\" ({2})", plugin.Name, productTagGroup?.Id, uid));
+            }
+
+            if (productTagGroup == null)
+                throw new ArgumentNullException(nameof(productTagGroup));
+
+            productTagGroupSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
+
+            // This check must stay before the End trace, so a successful End line always has a
+            // non-null result.
+            if (productTagGroupSource == null)
+                throw new EntityNotFoundException(productTagGroup.Id, typeof(Data.Assortment.IProductTagGroup));
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method GetProductTagGroupSource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, productTagGroupSource, uid));
+            }
+
+            return productTagGroupSource;
+        }
+        /// <summary>
+        /// Same lookup as GetProductTagGroupSource, but a missing group comes back as null for the
+        /// caller to handle.
+        /// </summary>
+        internal CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(Data.Assortment.IProductTagGroup productTagGroup)
+        {
+            CashServer.Services.Data.IProductTagGroup productTagGroupSource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method TryGetProductTagGroupSource from plugin \x201C{0}\x201D with productTagGroup=\"{1}\" ({2})", plugin.Name, productTagGroup?.Id, uid));
+            }
+
+            if (productTagGroup == null)
+                throw new ArgumentNullException(nameof(productTagGroup));
+
+            productTagGroupSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method TryGetProductTagGroupSource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, productTagGroupSource, uid));
+            }
+
+            return productTagGroupSource;
+        }
+        #endregion
+
+        #region compoundItemTemplate
+
+        /// <summary>
+        /// Compound item templates map to the server's IModifierSchema records; the Id of the
+        /// template is used directly as the schema's Id.
+        /// </summary>
+        internal CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource(Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        {
+            CashServer.Services.Data.IModifierSchema compoundItemTemplateSource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method GetCompoundItemTemplateSource from plugin \x201C{0}\x201D with compoundItemTemplate=\"{1}\" ({2})", plugin.Name, compoundItemTemplate?.Id, uid));
+            }
+
+            if (compoundItemTemplate == null)
+                throw new ArgumentNullException(nameof(compoundItemTemplate));
+
+            compoundItemTemplateSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
+
+            // The exception names ICompoundItemTemplate rather than IModifierSchema, keeping
+            // server-side type names out of what the plugin sees.
+            if (compoundItemTemplateSource == null)
+                throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(Data.Assortment.ICompoundItemTemplate));
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method GetCompoundItemTemplateSource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, compoundItemTemplateSource, uid));
+            }
+
+            return compoundItemTemplateSource;
+        }
+        /// <summary>
+        /// Returns null instead of throwing when no schema has the template's Id.
+        /// </summary>
+        internal CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource(Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        {
+            CashServer.Services.Data.IModifierSchema compoundItemTemplateSource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method TryGetCompoundItemTemplateSource from plugin \x201C{0}\x201D with compoundItemTemplate=\"{1}\" ({2})", plugin.Name, compoundItemTemplate?.Id, uid));
+            }
+
+            if (compoundItemTemplate == null)
+                throw new ArgumentNullException(nameof(compoundItemTemplate));
+
+            compoundItemTemplateSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method TryGetCompoundItemTemplateSource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, compoundItemTemplateSource, uid));
+            }
+
+            return compoundItemTemplateSource;
+        }
+        #endregion
+
+        #region removalType
+
+        /// <summary>
+        /// Strict lookup of a removal type; throws EntityNotFoundException when the Id is unknown.
+        /// </summary>
+        internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource(Data.Orders.IRemovalType removalType)
+        {
+            CashServer.Services.Data.IRemovalType removalTypeSource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method GetRemovalTypeSource from plugin \x201C{0}\x201D with removalType=\"{1}\" ({2})", plugin.Name, removalType?.Id, uid));
+            }
+
+            if (removalType == null)
+                throw new ArgumentNullException(nameof(removalType));
+
+            removalTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
+
+            if (removalTypeSource == null)
+                throw new EntityNotFoundException(removalType.Id, typeof(Data.Orders.IRemovalType));
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method GetRemovalTypeSource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, removalTypeSource, uid));
+            }
+
+            return removalTypeSource;
+        }
+        /// <summary>
+        /// Null-returning counterpart of GetRemovalTypeSource.
+        /// </summary>
+        internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(Data.Orders.IRemovalType removalType)
+        {
+            CashServer.Services.Data.IRemovalType removalTypeSource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method TryGetRemovalTypeSource from plugin \x201C{0}\x201D with removalType=\"{1}\" ({2})", plugin.Name, removalType?.Id, uid));
+            }
+
+            if (removalType == null)
+                throw new ArgumentNullException(nameof(removalType));
+
+            removalTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method TryGetRemovalTypeSource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, removalTypeSource, uid));
+            }
+
+            return removalTypeSource;
+        }
+        #endregion
+
+        #region order
+
+        /// <summary>
+        /// Orders are resolved from FrontEntities as IBaseOrderEntity, the base type, so any order
+        /// kind stored under that Id can match.
+        /// </summary>
+        internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(Data.Orders.IOrder order)
+        {
+            CashServer.Services.Data.Orders.IBaseOrderEntity orderSource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method GetOrderSource from plugin \x201C{0}\x201D with order=\"{1}\" ({2})", plugin.Name, order?.Id, uid));
+            }
+
+            if (order == null)
+                throw new ArgumentNullException(nameof(order));
+
+            // The lookup is only as precise as the Id: the result is typed as the base order
+            // entity, and callers that need a specific kind must check it themselves.
+            orderSource = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+
+            if (orderSource == null)
+                throw new EntityNotFoundException(order.Id, typeof(Data.Orders.IOrder));
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method GetOrderSource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, orderSource, uid));
+            }
+
+            return orderSource;
+        }
+        /// <summary>
+        /// Null-returning counterpart of GetOrderSource; also reads FrontEntities.
+        /// </summary>
+        internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(Data.Orders.IOrder order)
+        {
+            CashServer.Services.Data.Orders.IBaseOrderEntity orderSource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method TryGetOrderSource from plugin \x201C{0}\x201D with order=\"{1}\" ({2})", plugin.Name, order?.Id, uid));
+            }
+
+            if (order == null)
+                throw new ArgumentNullException(nameof(order));
+
+            orderSource = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method TryGetOrderSource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, orderSource, uid));
+            }
+
+            return orderSource;
+        }
+        #endregion
+
+        #region deliveryOrder
+
+        /// <summary>
+        /// Deliveries are resolved from FrontEntities as IDeliveryOrderEntity; a record under this
+        /// Id that does not match that type is not returned.
+        /// </summary>
+        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(Data.Orders.IDeliveryOrder deliveryOrder)
+        {
+            CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method GetDeliveryOrderSource from plugin \x201C{0}\x201D with deliveryOrder=\"{1}\" ({2})", plugin.Name, deliveryOrder?.Id, uid));
+            }
+
+            if (deliveryOrder == null)
+                throw new ArgumentNullException(nameof(deliveryOrder));
+
+            deliveryOrderSource = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
+
+            // The missing case is reported as IDeliveryOrder, the plugin-facing type.
+            if (deliveryOrderSource == null)
+                throw new EntityNotFoundException(deliveryOrder.Id, typeof(Data.Orders.IDeliveryOrder));
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method GetDeliveryOrderSource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, deliveryOrderSource, uid));
+            }
+
+            return deliveryOrderSource;
+        }
+        /// <summary>
+        /// Null-returning counterpart of GetDeliveryOrderSource.
+        /// </summary>
+        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(Data.Orders.IDeliveryOrder deliveryOrder)
+        {
+            CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method TryGetDeliveryOrderSource from plugin \x201C{0}\x201D with deliveryOrder=\"{1}\" ({2})", plugin.Name, deliveryOrder?.Id, uid));
+            }
+
+            if (deliveryOrder == null)
+                throw new ArgumentNullException(nameof(deliveryOrder));
+
+            deliveryOrderSource = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method TryGetDeliveryOrderSource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, deliveryOrderSource, uid));
+            }
+
+            return deliveryOrderSource;
+        }
+        #endregion
+
+        #region cookingPlaceType
+
+        /// <summary>
+        /// Strict lookup of a cooking place type in ServerEntities.
+        /// </summary>
+        internal CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(Data.Orders.ICookingPlaceType cookingPlaceType)
+        {
+            CashServer.Services.Data.ICookingPlaceType cookingPlaceTypeSource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                // The quotes here are literal curly quote characters, while the other methods
+                // write them as \x201C and \x201D escapes; both produce the same log text.
+                Log.Trace(string.Format("Start method GetCookingPlaceTypeSource from plugin “{0}” with cookingPlaceType=\"{1}\" ({2})", plugin.Name, cookingPlaceType?.Id, uid));
+            }
+
+            if (cookingPlaceType == null)
+                throw new ArgumentNullException(nameof(cookingPlaceType));
+
+            cookingPlaceTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
+
+            if (cookingPlaceTypeSource == null)
+                throw new EntityNotFoundException(cookingPlaceType.Id, typeof(Data.Orders.ICookingPlaceType));
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method GetCookingPlaceTypeSource from plugin “{0}” with {1} ({2})", plugin.Name, cookingPlaceTypeSource, uid));
+            }
+
+            return cookingPlaceTypeSource;
+        }
+        /// <summary>
+        /// Null-returning counterpart of GetCookingPlaceTypeSource.
+        /// </summary>
+        internal CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(Data.Orders.ICookingPlaceType cookingPlaceType)
+        {
+            CashServer.Services.Data.ICookingPlaceType cookingPlaceTypeSource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method TryGetCookingPlaceTypeSource from plugin “{0}” with cookingPlaceType=\"{1}\" ({2})", plugin.Name, cookingPlaceType?.Id, uid));
+            }
+
+            if (cookingPlaceType == null)
+                throw new ArgumentNullException(nameof(cookingPlaceType));
+
+            cookingPlaceTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method TryGetCookingPlaceTypeSource from plugin “{0}” with {1} ({2})", plugin.Name, cookingPlaceTypeSource, uid));
+            }
+
+            return cookingPlaceTypeSource;
+        }
+        #endregion
+
+        #region priceCategory
+
+        /// <summary>
+        /// Price categories map to the server's IClientPriceCategory records; throws
+        /// EntityNotFoundException when none matches.
+        /// </summary>
+        internal CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(Data.Orders.IPriceCategory priceCategory)
+        {
+            CashServer.Services.Data.IClientPriceCategory priceCategorySource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method GetPriceCategorySource from plugin \x201C{0}\x201D with priceCategory=\"{1}\" ({2})", plugin.Name, priceCategory?.Id, uid));
+            }
+
+            if (priceCategory == null)
+                throw new ArgumentNullException(nameof(priceCategory));
+
+            priceCategorySource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
+
+            if (priceCategorySource == null)
+                throw new EntityNotFoundException(priceCategory.Id, typeof(Data.Orders.IPriceCategory));
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method GetPriceCategorySource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, priceCategorySource, uid));
+            }
+
+            return priceCategorySource;
+        }
+        /// <summary>
+        /// Null-returning counterpart of GetPriceCategorySource.
+        /// </summary>
+        internal CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(Data.Orders.IPriceCategory priceCategory)
+        {
+            CashServer.Services.Data.IClientPriceCategory priceCategorySource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method TryGetPriceCategorySource from plugin \x201C{0}\x201D with priceCategory=\"{1}\" ({2})", plugin.Name, priceCategory?.Id, uid));
+            }
+
+            if (priceCategory == null)
+                throw new ArgumentNullException(nameof(priceCategory));
+
+            priceCategorySource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method TryGetPriceCategorySource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, priceCategorySource, uid));
+            }
+
+            return priceCategorySource;
+        }
+        #endregion
+
+        #region discountType
+
+        /// <summary>
+        /// Discount types resolve to IBaseDiscountType, the base type, so any discount kind stored
+        /// under the Id matches; throws when none is found.
+        /// </summary>
+        internal CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(Data.Orders.IDiscountType discountType)
+        {
+            CashServer.Services.Data.IBaseDiscountType discountTypeSource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method GetDiscountTypeSource from plugin \x201C{0}\x201D with discountType=\"{1}\" ({2})", plugin.Name, discountType?.Id, uid));
+            }
+
+            if (discountType == null)
+                throw new ArgumentNullException(nameof(discountType));
+
+            discountTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
+
+            if (discountTypeSource == null)
+                throw new EntityNotFoundException(discountType.Id, typeof(Data.Orders.IDiscountType));
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method GetDiscountTypeSource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, discountTypeSource, uid));
+            }
+
+            return discountTypeSource;
+        }
+        /// <summary>
+        /// Null-returning counterpart of GetDiscountTypeSource.
+        /// </summary>
+        internal CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(Data.Orders.IDiscountType discountType)
+        {
+            CashServer.Services.Data.IBaseDiscountType discountTypeSource;
+
+            var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
+            var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("Start method TryGetDiscountTypeSource from plugin \x201C{0}\x201D with discountType=\"{1}\" ({2})", plugin.Name, discountType?.Id, uid));
+            }
+
+            if (discountType == null)
+                throw new ArgumentNullException(nameof(discountType));
+
+            discountTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
+
+            if (isTrace)
+            {
+                Log.Trace(string.Format("End method TryGetDiscountTypeSource from plugin \x201C{0}\x201D with {1} ({2})", plugin.Name, discountTypeSource, uid));
+            }
+
+            return discountTypeSource;
+        }
+        #endregion
+    }
+}

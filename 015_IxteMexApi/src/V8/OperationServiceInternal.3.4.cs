@@ -1,0 +1,775 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using log4net;
+using Brarovo.Framework.Common;
+using IScheduler = System.Reactive.Concurrency.IScheduler;
+using IxteMex.Api;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Assortment.Promotions;
+using IxteMex.Api.Data.Assortment.Sales;
+using IxteMex.Api.Data.Brd;
+using IxteMex.Api.Data.Cheques;
+using IxteMex.Api.Data.Colors;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Device.Results;
+using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Data.Fiscal;
+using IxteMex.Api.Data.Giftcards;
+using IxteMex.Api.Data.Kitchen;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Data.Print;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.Exceptions;
+using IxteMex.Api.Extensions;
+using IxteMex.Api.RemotingHelpers;
+using IxteMex.Api.UI;
+using IxteMex.Core.Directories;
+using IUser = Brarovo.CashServer.Services.Data.IUser;
+using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
+using ICity = Brarovo.CashServer.Services.Data.ICity;
+using UICustomer = IxteMex.Api.Data.Organization.Customer;
+using IxteMex.Api.Data.Templates;
+using IxteMex.Api.Data.Suppliers;
+using IxteMex.Api.Data.Stock;
+using Brarovo.CashServer.Services.Data.Templates;
+using IxteMex.Api.Data.Assortment.Stock;
+using IxteMex.Api.Data.Assortment.Stock.Arrival;
+using IxteMex.Api.Data.Assortment.Supplies;
+using IxteMex.Api.Data.Marketing;
+using IxteMex.Api.Data.Modifiers;
+using IxteMex.Api.Data.Payments.Results;
+using IxteMex.Api.Data.Tools.Pricing;
+using IxteMex.Api.Data.View;
+using IxteMex.Api.Loyalty;
+using IxteMex.Api.Marketing.Common;
+using IxteMex.Api.Marketing.Integration;
+using IxteMex.Api.Printing;
+using IxteMex.Api.Reports.Common;
+using IxteMex.Api.Reports.Predefined;
+using IxteMex.Api.Services;
+using IxteMex.Api.Services.Emails;
+using IxteMex.Api.UI.Common;
+using IxteMex.Api.UI.ExportImport;
+using IxteMex.Api.UI.Loyalty;
+using IxteMex.Api.UI.Marketing.Integration;
+using IxteMex.Api.UI.Payments;
+using IxteMex.Api.UI.Refund;
+using IxteMex.Api.V9;
+using IxteMex.Api.V9.Exceptions;
+using IxteMex.Core.Loyalty;
+using IxteMex.Core.Printing;
+using CoreProduct = Brarovo.CashServer.Services.Data.Assortment.Product;
+using CoreProductSize = Brarovo.CashServer.Services.Data.Assortment.ProductSize;
+using CoreProductGroup = Brarovo.CashServer.Services.Data.Assortment.ProductGroup;
+using CoreProductCategory = Brarovo.CashServer.Services.Data.Assortment.ProductCategory;
+using CoreCustomerCategory = Brarovo.CashServer.Services.Data.Organization.CustomerCategory;
+using CoreTemplate = Brarovo.CashServer.Services.Data.Templates.Template;
+using CoreAssortment = Brarovo.CashServer.Services.Data.Assortment;
+using CoreOrganization = Brarovo.CashServer.Services.Data.Organization;
+using CoreOrders = Brarovo.CashServer.Services.Data.Orders;
+
+namespace IxteMex.Api.V8 {
+	partial class OperationServiceInternal {
+
+		IDisposable IOperationServiceInternal.RegisterBeforePrintDocumentHandler(
+			RemotableFunc<(Guid, Document), TextDocumentExtensions> callback) {
+
+			if (callback == null) {
+				throw new ArgumentNullException(nameof(callback));
+			}
+
+			// PreventDisposing is held for the whole registration, so the service cannot be torn
+			// down between creating the handler and attaching it to the plugin.
+			using (PreventDisposing()) {
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(RegisterBeforePrintDocumentHandler));
+				var resource = RegisterBeforePrintDocumentHandler(callback);
+				// The plugin takes ownership of the resource, so the handler is also released when
+				// the plugin's resources are released, even if the caller never disposes the
+				// returned wrapper.
+				plugin.AddResource(resource);
+				// The raw resource is wrapped in a RemotableDisposable so the plugin can dispose
+				// it across the remoting boundary. Disposing it releases the same resource the
+				// plugin holds.
+				return new RemotableDisposable(resource);
+			}
+		}
+
+		/// <summary>
+		/// The core product is converted into a V8 plugin model. The same barcode string and
+		/// includeDeleted flag are passed through unchanged.
+		/// </summary>
+		Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted) {
+
+			if (barcode == null) {
+				throw new ArgumentNullException(nameof(barcode));
+			}
+
+			using (PreventDisposing())
+				return new V8.Data.Projector().CreateFrom(GetProductByBarcode(barcode, includeDeleted));
+		}
+
+		/// <summary>
+		/// Delivery ride changes run under the user resolved from the credentials. No check is made
+		/// on the courier fields, so null strings go to the core as given.
+		/// </summary>
+		void IOperationServiceInternal.ChangeRideExternalCourier(Guid rideId, string courierName, string courierPhone, string courierComment, ICredentials credentials) {
+
+			if (credentials == null) {
+				throw new ArgumentNullException(nameof(credentials));
+			}
+
+			// The user is resolved inside the disposal guard, so the credentials lookup does not
+			// run on a disposed service.
+			using (PreventDisposing()) {
+				IUser user = GetUser(credentials);
+				ChangeRideExternalCourier(user, rideId, courierName, courierPhone, courierComment);
+			}
+		}
+
+		void IOperationServiceInternal.ChangeRideStatus(Guid rideId, RideStatus newStatus, string statusDetails, ICredentials credentials) {
+
+			if (credentials == null) {
+				throw new ArgumentNullException(nameof(credentials));
+			}
+
+			using (PreventDisposing()) {
+				IUser user = GetUser(credentials);
+				ChangeRideStatus(user, rideId, newStatus, statusDetails);
+			}
+		}
+
+		/// <summary>
+		/// No argument checks and no credentials are involved. The id and the external id are
+		/// forwarded as given.
+		/// </summary>
+		void IOperationServiceInternal.ChangeRideExternalId(Guid rideId, string externalId) {
+
+			using (PreventDisposing())
+				ChangeRideExternalId(rideId, externalId);
+		}
+
+		/// <summary>
+		/// A Try method: the result of the core lookup is returned directly, without projection.
+		/// </summary>
+		Api.Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(Guid orderId) {
+
+			using (PreventDisposing())
+				return TryGetRideByDeliveryOrderId(orderId);
+		}
+
+		Api.Data.Device.IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(Api.Data.Security.IUser user) {
+
+			if (user == null) {
+				throw new ArgumentNullException(nameof(user));
+			}
+
+			// As with kitchen orders, the plugin user is mapped to the core user before the
+			// disposal guard is taken.
+			IUser userSource = GetUserSource(user);
+			using (PreventDisposing())
+				return new V8.Data.Projector().CreateFrom(TryGetWaiterTeamForUser(userSource));
+		}
+
+		/// <summary>
+		/// Registers a plugin callback that builds e-invoice order items. The callback receives the
+		/// order, the optional customer id, the split mode, the payments and the default items. Its
+		/// ownership works the same way as RegisterBeforePrintDocumentHandler.
+		/// </summary>
+		IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(
+			RemotableFunc<(
+				IOrder order, 
+				Guid? customerId, 
+				PaymentSplitMode paymentMode, 
+				IReadOnlyCollection<(Guid? paymentTypeId, decimal paymentSum, bool hasTips)> payments, 
+				IReadOnlyCollection<VatInvoiceOrderItem> defaultItems),
+				IReadOnlyCollection<VatInvoiceOrderItem>> callback) {
+
+			if (callback == null) {
+				throw new ArgumentNullException(nameof(callback));
+			}
+
+			using (PreventDisposing()) {
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(RegisterBuildEInvoiceOrderItemsHandler));
+				// The handler is created inside the disposal guard, so a handler is never
+				// registered on a service that is already disposed.
+				var resource = RegisterBuildEInvoiceOrderItemsHandler(callback);
+				plugin.AddResource(resource);
+				return new RemotableDisposable(resource);
+			}
+		}
+
+		/// <summary>
+		/// The key, the value and the order must all be non-null. Only mutating calls are logged.
+		/// Reads such as TryGetKitchevaldeNexternalDataByKey are not.
+		/// </summary>
+		void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(IKitchenOrder order, string key, string value, bool isPublic) {
+
+			if (order == null) {
+				throw new ArgumentNullException(nameof(order));
+			}
+
+			if (key == null) {
+				throw new ArgumentNullException(nameof(key));
+			}
+
+			if (value == null) {
+				throw new ArgumentNullException(nameof(value));
+			}
+
+			// The plugin-facing order is mapped to its core counterpart before the disposal guard
+			// is taken, so a mapping failure throws without entering the guarded section. The same
+			// ordering is used in every kitchen-order method below.
+			Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
+			using (PreventDisposing()) {
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(AddOrUpdateKitchevaldeNexternalData));
+				AddOrUpdateKitchevaldeNexternalData(orderSource, key, value, isPublic);
+			}
+		}
+
+		void IOperationServiceInternal.DeleteKitchevaldeNexternalData(IKitchenOrder order, string key) {
+
+			if (order == null) {
+				throw new ArgumentNullException(nameof(order));
+			}
+
+			if (key == null) {
+				throw new ArgumentNullException(nameof(key));
+			}
+
+			Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
+			using (PreventDisposing()) {
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(DeleteKitchevaldeNexternalData));
+				DeleteKitchevaldeNexternalData(orderSource, key);
+			}
+		}
+
+		string IOperationServiceInternal.TryGetKitchevaldeNexternalDataByKey(IKitchenOrder order, string key) {
+
+			if (order == null) {
+				throw new ArgumentNullException(nameof(order));
+			}
+
+			if (key == null) {
+				throw new ArgumentNullException(nameof(key));
+			}
+
+			Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
+			using (PreventDisposing())
+				return TryGetKitchevaldeNexternalDataByKey(orderSource, key);
+		}
+
+		/// <summary>
+		/// Item-level data is addressed by baseOrderItemId inside the mapped order. The Guid itself
+		/// is not validated here.
+		/// </summary>
+		void IOperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData(IKitchenOrder order, Guid baseOrderItemId, string key, string value, bool isPublic) {
+
+			if (order == null) {
+				throw new ArgumentNullException(nameof(order));
+			}
+
+			if (key == null) {
+				throw new ArgumentNullException(nameof(key));
+			}
+
+			if (value == null) {
+				throw new ArgumentNullException(nameof(value));
+			}
+
+			Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
+			using (PreventDisposing()) {
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(AddOrUpdateKitchenOrderItemExternalData));
+				AddOrUpdateKitchenOrderItemExternalData(orderSource, baseOrderItemId, key, value, isPublic);
+			}
+		}
+
+		void IOperationServiceInternal.DeleteKitchenOrderItemExternalData(IKitchenOrder order, Guid baseOrderItemId, string key) {
+
+			if (order == null) {
+				throw new ArgumentNullException(nameof(order));
+			}
+
+			if (key == null) {
+				throw new ArgumentNullException(nameof(key));
+			}
+
+			Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
+			using (PreventDisposing()) {
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(DeleteKitchenOrderItemExternalData));
+				DeleteKitchenOrderItemExternalData(orderSource, baseOrderItemId, key);
+			}
+		}
+
+		string IOperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey(IKitchenOrder order, Guid baseOrderItemId, string key) {
+
+			if (order == null) {
+				throw new ArgumentNullException(nameof(order));
+			}
+
+			if (key == null) {
+				throw new ArgumentNullException(nameof(key));
+			}
+
+			Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
+			using (PreventDisposing())
+				return TryGetKitchenOrderItemExternalDataByKey(orderSource, baseOrderItemId, key);
+		}
+
+		/// <summary>
+		/// publicDataOnly is forwarded to the core, which decides the filtering. The list comes
+		/// back without projection.
+		/// </summary>
+		IReadOnlyList<string> IOperationServiceInternal.GetKitchenOrderItemAllExternalData(IKitchenOrder order, Guid baseOrderItemId, bool publicDataOnly) {
+
+			if (order == null) {
+				throw new ArgumentNullException(nameof(order));
+			}
+
+			Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
+			using (PreventDisposing())
+				return GetKitchenOrderItemAllExternalData(orderSource, baseOrderItemId, publicDataOnly);
+		}
+
+		IReadOnlyList<string> IOperationServiceInternal.GetKitchenOrderAllExternalData(IKitchenOrder order, bool publicDataOnly) {
+
+			if (order == null) {
+				throw new ArgumentNullException(nameof(order));
+			}
+
+			Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
+			using (PreventDisposing())
+				return GetKitchenOrderAllExternalData(orderSource, publicDataOnly);
+		}
+
+		/// <summary>
+		/// The external tab name is passed to AddOrUpdateKitchenOrderTab. The interface method name
+		/// differs from the core method it calls.
+		/// </summary>
+		void IOperationServiceInternal.AddOrUpdateExternalKitchenOrderTab(IKitchenOrder order, string tabName) {
+
+			if (order == null) {
+				throw new ArgumentNullException(nameof(order));
+			}
+
+			if (tabName == null) {
+				throw new ArgumentNullException(nameof(tabName));
+			}
+
+			Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
+			using (PreventDisposing()) {
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(AddOrUpdateExternalKitchenOrderTab));
+				AddOrUpdateKitchenOrderTab(orderSource, tabName);
+			}
+		}
+
+		void IOperationServiceInternal.DeleteExternalKitchenOrderTab(IKitchenOrder order) {
+
+			if (order == null) {
+				throw new ArgumentNullException(nameof(order));
+			}
+
+			Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
+			using (PreventDisposing()) {
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(DeleteExternalKitchenOrderTab));
+				DeleteKitchenOrderTab(orderSource);
+			}
+		}
+
+		void IOperationServiceInternal.ChangeGroupMainTerminal(ITerminal newTerminal, ICredentials credentials) {
+
+			if (credentials == null) {
+				throw new ArgumentNullException(nameof(credentials));
+			}
+
+			if (newTerminal == null) {
+				throw new ArgumentNullException(nameof(newTerminal));
+			}
+
+			// Notification handlers receive an operation service bound to another extension point.
+			// Only the default service, bound to ExtensionPoints.__Now, may change the group's
+			// main terminal, so any other binding throws before the terminal is resolved or the
+			// user is looked up.
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(ChangeGroupMainTerminal)));
+			}
+			CashServer.Services.Data.ITerminal terminalSource = GetTerminalSource(newTerminal);
+			using (PreventDisposing())
+				ChangeGroupMainTerminal(GetUser(credentials), terminalSource);
+		}
+
+		void IOperationServiceInternal.AddOrUpdateCustomData(string key, string value) {
+
+			if (key == null) {
+				throw new ArgumentNullException(nameof(key));
+			}
+
+			if (value == null) {
+				throw new ArgumentNullException(nameof(value));
+			}
+
+			// Custom data may only be read or changed through the default operation service.
+			// Handlers of notification events get an InvalidOperationException naming the method.
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(AddOrUpdateCustomData)));
+			}
+
+			using (PreventDisposing()) {
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(AddOrUpdateCustomData));
+				AddOrUpdateCustomData(key, value);
+			}
+		}
+
+		/// <summary>
+		/// Returns the core result unchanged. Only the key is checked for null here, and whether
+		/// the key existed is decided by the core.
+		/// </summary>
+		bool IOperationServiceInternal.TryRemoveCustomData(string key) {
+
+			if (key == null) {
+				throw new ArgumentNullException(nameof(key));
+			}
+
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(TryRemoveCustomData)));
+			}
+
+			using (PreventDisposing()) {
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(TryRemoveCustomData));
+				return TryRemoveCustomData(key);
+			}
+		}
+
+		/// <summary>
+		/// This read is rejected from notification handlers just like the writes, unlike the
+		/// kitchen-order external-data reads, which have no such check.
+		/// </summary>
+		string IOperationServiceInternal.TryGetCustomData(string key) {
+
+			if (key == null) {
+				throw new ArgumentNullException(nameof(key));
+			}
+
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(TryGetCustomData)));
+			}
+
+			using (PreventDisposing()) {
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(TryGetCustomData));
+				return TryGetCustomData(key);
+			}
+		}
+
+		void IOperationServiceInternal.ClearCustomData() {
+
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(ClearCustomData)));
+			}
+
+			using (PreventDisposing()) {
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(ClearCustomData));
+				ClearCustomData();
+			}
+		}
+
+		IDictionary<string, string> IOperationServiceInternal.GetAllCustomData() {
+
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(GetAllCustomData)));
+			}
+
+			using (PreventDisposing()) {
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(GetAllCustomData));
+				return GetAllCustomData();
+			}
+		}
+
+		/// <summary>
+		/// Each core section is projected into a plugin model, and the results are materialized
+		/// with ToList while the guard is still held, so no projection runs after the guard is
+		/// released.
+		/// </summary>
+		IReadOnlyList<IRestaurantSection> IOperationServiceInternal.GetHostTerminalRestaurantSections() {
+
+			using (PreventDisposing()) {
+				// A single projector instance is reused for all the sections in this call.
+				var projector = new V8.Data.Projector();
+				return GetHostTerminalRestaurantSections().Select(e => projector.CreateFrom(e)).ToList();
+			}
+		}
+
+		PostResult IOperationServiceInternal.OpenCashRegisterSession(ICashRegisterInfo cashRegister, ICredentials credentials) {
+
+			if (credentials == null) {
+				throw new ArgumentNullException(nameof(credentials));
+			}
+
+			// Cash-register and fiscal operations are restricted to the default operation service.
+			// The extension point check runs after the argument checks, so a null credentials
+			// argument is reported first even from a handler.
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(OpenCashRegisterSession)));
+			}
+			// The register is mapped to its core counterpart before the disposal guard is taken.
+			// Unlike in CashRegisterDrawerIsOpened, this method does not check it for null first.
+			ICashRegister cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
+			using (PreventDisposing()) {
+				// The cashier is resolved from the credentials inside the guard, and the operation
+				// then runs under that user.
+				var cashier = GetUser(credentials);
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(OpenCashRegisterSession));
+				return OpenCashRegisterSession(cashier, cashRegisterSource);
+			}
+		}
+
+		PostResult IOperationServiceInternal.DoZReport(ICashRegisterInfo cashRegister, bool printCashRegisterTape, ICredentials credentials) {
+
+			if (credentials == null) {
+				throw new ArgumentNullException(nameof(credentials));
+			}
+
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(DoZReport)));
+			}
+			ICashRegister cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
+			using (PreventDisposing()) {
+				var cashier = GetUser(credentials);
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(DoZReport));
+				return DoZReport(cashier, cashRegisterSource, printCashRegisterTape);
+			}
+		}
+
+		void IOperationServiceInternal.CashRegisterOpenDrawer(ICashRegisterInfo cashRegister, bool ignoreSuspending, ICredentials credentials) {
+
+			if (credentials == null) {
+				throw new ArgumentNullException(nameof(credentials));
+			}
+
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(CashRegisterOpenDrawer)));
+			}
+			ICashRegister cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
+			using (PreventDisposing()) {
+				var cashier = GetUser(credentials);
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(CashRegisterOpenDrawer));
+				CashRegisterOpenDrawer(cashier, cashRegisterSource, ignoreSuspending);
+			}
+		}
+
+		bool IOperationServiceInternal.CashRegisterDrawerIsOpened(ICashRegisterInfo cashRegister, ICredentials credentials) {
+
+			if (credentials == null) {
+				throw new ArgumentNullException(nameof(credentials));
+			}
+
+			// This is the only cash-register method here that checks cashRegister for null before
+			// mapping it.
+			if (cashRegister == null) {
+				throw new ArgumentNullException(nameof(cashRegister));
+			}
+
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(CashRegisterDrawerIsOpened)));
+			}
+			ICashRegister cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
+			using (PreventDisposing()) {
+				var cashier = GetUser(credentials);
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(CashRegisterDrawerIsOpened));
+				return CashRegisterDrawerIsOpened(cashier, cashRegisterSource);
+			}
+		}
+
+		CashRegisterStatus IOperationServiceInternal.GetCashRegisterStatus(ICashRegisterInfo cashRegister, IReadOnlyList<CashRegisterStatusField> statusFields, ICredentials credentials) {
+
+			if (credentials == null) {
+				throw new ArgumentNullException(nameof(credentials));
+			}
+
+			if (statusFields == null) {
+				throw new ArgumentNullException(nameof(statusFields));
+			}
+
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(GetCashRegisterStatus)));
+			}
+			ICashRegister cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
+			// A status query is not logged. GetUser is evaluated inline, inside the disposal
+			// guard.
+			using (PreventDisposing())
+				return GetCashRegisterStatus(GetUser(credentials), cashRegisterSource, statusFields);
+		}
+
+		QueryInfoResult IOperationServiceInternal.GetQueryInfo(ICashRegisterInfo cashRegister, ICredentials credentials) {
+
+			if (credentials == null) {
+				throw new ArgumentNullException(nameof(credentials));
+			}
+
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(GetQueryInfo)));
+			}
+			ICashRegister cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
+			using (PreventDisposing())
+				return GetQueryInfo(GetUser(credentials), cashRegisterSource);
+		}
+
+		DirectIoResult IOperationServiceInternal.CashRegisterDirectIO(ICashRegisterInfo cashRegister, CommandExecute command, ICredentials credentials) {
+
+			if (credentials == null) {
+				throw new ArgumentNullException(nameof(credentials));
+			}
+
+			if (command == null) {
+				throw new ArgumentNullException(nameof(command));
+			}
+
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(CashRegisterDirectIO)));
+			}
+			// Direct I/O passes the command through to the core unchanged. The command is checked
+			// for null above, before the extension point check.
+			ICashRegister cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
+			using (PreventDisposing()) {
+				var cashier = GetUser(credentials);
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(CashRegisterDirectIO));
+				return CashRegisterDirectIO(cashier, cashRegisterSource, command);
+			}
+		}
+
+		void IOperationServiceInternal.CashRegisterStart(ICashRegisterInfo cashRegister, ICredentials credentials) {
+
+			if (credentials == null) {
+				throw new ArgumentNullException(nameof(credentials));
+			}
+
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(CashRegisterStart)));
+			}
+			ICashRegister cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
+			using (PreventDisposing()) {
+				var cashier = GetUser(credentials);
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(CashRegisterStart));
+				CashRegisterStart(cashier, cashRegisterSource);
+			}
+		}
+
+		void IOperationServiceInternal.CashRegisterStop(ICashRegisterInfo cashRegister, ICredentials credentials) {
+
+			if (credentials == null) {
+				throw new ArgumentNullException(nameof(credentials));
+			}
+
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(CashRegisterStop)));
+			}
+			ICashRegister cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
+			using (PreventDisposing()) {
+				var cashier = GetUser(credentials);
+				Log.DebugFormat("Plugin “{0}” is calling {1} operation", plugin.Name, nameof(CashRegisterStop));
+				CashRegisterStop(cashier, cashRegisterSource);
+			}
+		}
+
+		/// <summary>
+		/// The cheque sale must be non-null. The result of the core check is returned without
+		/// logging.
+		/// </summary>
+		CheckFfd12MarkingResult IOperationServiceInternal.CheckFfd12Marking(ICashRegisterInfo cashRegister, ChequeSale chequeSale, ICredentials credentials) {
+
+			if (credentials == null) {
+				throw new ArgumentNullException(nameof(credentials));
+			}
+
+			if (chequeSale == null) {
+				throw new ArgumentNullException(nameof(chequeSale));
+			}
+
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(CheckFfd12Marking)));
+			}
+			ICashRegister cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
+			using (PreventDisposing())
+				return CheckFfd12Marking(GetUser(credentials), cashRegisterSource, chequeSale);
+		}
+
+		/// <summary>
+		/// Even this read-only connectivity query is limited to the default operation service.
+		/// </summary>
+		bool IOperationServiceInternal.IsConnectedToMainTerminal() {
+
+			if (extensionPoint != ExtensionPoints.__Now) {
+				throw new InvalidOperationException(
+					string.Format(
+						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
+						nameof(IsConnectedToMainTerminal)));
+			}
+
+			using (PreventDisposing())
+				return IsConnectedToMainTerminal();
+		}
+
+	}
+
+	sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
+
+		/// <summary>
+		/// The logger is created once per type in the static constructor and shared by every
+		/// instance and both partial declarations.
+		/// </summary>
+		static OperationServiceInternal() {
+			Log = LogFactory.Instance.GetLogger<OperationServiceInternal>();
+		}
+	}
+}

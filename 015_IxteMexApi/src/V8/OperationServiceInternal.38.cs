@@ -1,0 +1,507 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Extensions;
+using Brarovo.Data;
+using Brarovo.Framework;
+using Brarovo.Framework.Services;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Exceptions;
+using IxteMex.Api.Extensions;
+using IxteMex.Api.Data;
+using IxteMex.Api.Data.Security;
+using Brarovo.Framework.Data;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
+using Pair = System.Collections.Generic.KeyValuePair<IxteMex.Api.Data.Assortment.ProductAndSize, decimal>;
+using IxteMex.Api.Data.Orders;
+using Brarovo.CashServer.Services;
+
+namespace IxteMex.Api.V8
+{
+	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+	{
+        #region Old facade api implementation
+
+		/// <summary>
+		/// Checks each requested product amount against the stop list. It returns the overdrafts
+		/// (how far each request exceeds what remains) together with whether selling is
+		/// unrestricted, blocked, or allowed only for a user with menu-editing permission. An empty
+		/// request passes validation and yields Unrestricted with no overdrafts.
+		/// </summary>
+		private ProductsSellingRestrictions CheckStopListProductsSellingRestrictions([NotNull] CashServer.Services.Data.IUser user, [NotNull] Dictionary<ProductAndSize, decimal> productsAndAmount)
+		{
+		    // Amounts must lie in the range 0.001 to 999.999 inclusive. Zero and negative amounts
+		    // are rejected here, which keeps a negative request from masking an overdraft further
+		    // down.
+		    List<Pair> wrongProductsAmount =
+				productsAndAmount.Where(p => p.Value < 0.001M || p.Value > 999.999M).ToList();
+
+			if (wrongProductsAmount.Count > 0)
+			{
+				// Only the first out-of-range entry is reported, and its order follows the
+				// dictionary enumeration. Resolving the product can itself throw
+				// EntityNotFoundException before the range error is raised.
+				var product = GetProductSource(wrongProductsAmount[0].Key.Product);
+
+				if (wrongProductsAmount[0].Key.ProductSize != null)
+				{
+					var productSize = GetProductSizeSource(wrongProductsAmount[0].Key.ProductSize);
+					throw new ConstraintViolationException("Invalid product '{0}' ({1}) amount '{2}' with size '{3}' ({4}). Amount must be between {5} and {6}.",
+							product.Name,
+							product.Id,
+							wrongProductsAmount[0].Value,
+							productSize.Name,
+							productSize.Id,
+							0.001M,
+							999.999M);
+				}
+
+				throw new ConstraintViolationException("Invalid product '{0}' ({1}) amount '{2}'. Amount must be between {3} and {4}.",
+						product.Name,
+						product.Id,
+						wrongProductsAmount[0].Value,
+						0.001M,
+						999.999M);
+			}
+
+			var productsInfo = productsAndAmount
+				.Select(pair =>
+			    {
+					var productAndSize = pair.Key;
+					var requestedAmount = pair.Value;
+
+					// The product-wide stop-list amount is looked up for every entry, sized or
+					// not, because a sized entry falls back to it when the size itself has no
+					// overdraft. A null amount is taken to mean the product is not limited, and
+					// then no overdraft is computed.
+					var productAmountOnStopList = Services.StopList.GetAmount(this.GetProductSource(pair.Key.Product), null);
+			        // Overdraft is the requested amount minus what remains on the stop list. For
+			        // example, a request of 3 with 1 left gives 2. A zero or negative result means
+			        // the amount still fits and is later dropped.
+			        decimal? overdraftCommon = productAmountOnStopList.HasValue
+			                                       ? (decimal?) (requestedAmount - productAmountOnStopList.Value)
+			                                       : null;
+
+			        decimal? overdraftSized;
+			        if (pair.Key.ProductSize != null)
+			        {
+			            requestedAmount = pair.Value;
+
+			            // When the size has no stop-list entry of its own, overdraftSized stays
+			            // null. The comparison with 0 then counts as false, and the product-wide
+			            // value is used.
+			            productAmountOnStopList = Services.StopList.GetAmount(this.GetProductSource(pair.Key.Product), this.GetProductSizeSource(pair.Key.ProductSize));
+			            overdraftSized = productAmountOnStopList.HasValue ? (decimal?) (requestedAmount - productAmountOnStopList.Value) : null;
+			        }
+			        else
+			        {
+			            overdraftSized = null;
+			        }
+
+			        return new
+			                   {
+			                       productAndSize = productAndSize,
+			                       overdraftCommon = overdraftCommon,
+			                       overdraftSized = overdraftSized
+			                   };
+			    }).ToList();
+
+		    var overdrafts = new Dictionary<ProductAndSize, decimal>();
+		    foreach (var productInfo in productsInfo)
+		    {
+		        // A sized overdraft takes precedence over the product-wide one, so each requested
+		        // entry adds at most one key. For example, a request of 5 against 3 left for the
+		        // size and 4 left for the product gives overdraftSized 2 under the sized key, and
+		        // overdraftCommon is ignored.
+		        if (productInfo.overdraftSized > 0)
+		        {
+		            overdrafts[productInfo.productAndSize] = productInfo.overdraftSized.Value;
+		        }
+		        else if (productInfo.overdraftCommon > 0)
+		        {
+		            // The product-wide overdraft is keyed by the product with a null size, so
+		            // several sizes of one product that all fall back here overwrite the same key,
+		            // and the last one enumerated wins.
+		            overdrafts[new ProductAndSize(productInfo.productAndSize.Product, productSize:null)] = productInfo.overdraftCommon.Value;
+		        }
+		    }
+
+		    return new ProductsSellingRestrictions(GetSellingPossibility(overdrafts, user), overdrafts);
+		}
+
+		/// <summary>
+		/// With no overdrafts, selling is unrestricted whatever the user's rights. Otherwise the
+		/// result depends only on CAN_EDIT_MENU, and the size of the overdraft plays no part.
+		/// </summary>
+		private static ProductsSellingPossibility GetSellingPossibility(Dictionary<ProductAndSize, decimal> overdrafts, CashServer.Services.Data.IUser user)
+		{
+	        if (overdrafts.Count <= 0)
+	            return ProductsSellingPossibility.Unrestricted;
+
+            if (!user.Allowed(Permission.CAN_EDIT_MENU))
+                return ProductsSellingPossibility.NotEnoughPermissions;
+
+            return ProductsSellingPossibility.RestrictableByPermissions;
+	    }
+
+		/// <summary>
+		/// Resolves a plugin-facing user to the cash server record by Id. It throws
+		/// EntityNotFoundException when no record exists, whereas the TryGet variant returns null
+		/// instead. Every Get/TryGet pair below follows the same rule, and a null argument always
+		/// throws ArgumentNullException.
+		/// </summary>
+		internal CashServer.Services.Data.IUser GetUserSource([NotNull] Front.Api.Data.Security.IUser user)
+		{
+			if (user == null) throw new ArgumentNullException("user");
+
+			var userSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(user.Id);
+			if (userSource == null) throw new EntityNotFoundException(user.Id, typeof(Front.Api.Data.Security.IUser));
+
+			return userSource;
+		}
+
+		internal CashServer.Services.Data.IUser TryGetUserSource([NotNull] Front.Api.Data.Security.IUser user)
+		{
+			if (user == null) throw new ArgumentNullException("user");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(user.Id);
+		}
+
+		internal CashServer.Services.Data.IRole GetRoleSource([NotNull] Front.Api.Data.Security.IRole role)
+		{
+			if (role == null) throw new ArgumentNullException("role");
+
+			var roleSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(role.Id);
+			if (roleSource == null) throw new EntityNotFoundException(role.Id, typeof(Front.Api.Data.Security.IRole));
+
+			return roleSource;
+		}
+
+		internal CashServer.Services.Data.IRole TryGetRoleSource([NotNull] Front.Api.Data.Security.IRole role)
+		{
+			if (role == null) throw new ArgumentNullException("role");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(role.Id);
+		}
+
+		internal CashServer.Services.Data.ITable GetTableSource([NotNull] Front.Api.Data.Organization.Sections.ITable table)
+		{
+			if (table == null) throw new ArgumentNullException("table");
+
+			var tableSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(table.Id);
+			if (tableSource == null) throw new EntityNotFoundException(table.Id, typeof(Front.Api.Data.Organization.Sections.ITable));
+
+			return tableSource;
+		}
+
+		internal CashServer.Services.Data.ITable TryGetTableSource([NotNull] Front.Api.Data.Organization.Sections.ITable table)
+		{
+			if (table == null) throw new ArgumentNullException("table");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(table.Id);
+		}
+
+		internal CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource([NotNull] Front.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+		{
+			if (restaurantSection == null) throw new ArgumentNullException("restaurantSection");
+
+			var restaurantSectionSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
+			if (restaurantSectionSource == null) throw new EntityNotFoundException(restaurantSection.Id, typeof(Front.Api.Data.Organization.Sections.IRestaurantSection));
+
+			return restaurantSectionSource;
+		}
+
+		internal CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource([NotNull] Front.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+		{
+			if (restaurantSection == null) throw new ArgumentNullException("restaurantSection");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
+		}
+
+		internal CashServer.Services.Data.IGroup GetTerminalsGroupSource([NotNull] Front.Api.Data.Organization.ITerminalsGroup terminalsGroup)
+		{
+			if (terminalsGroup == null) throw new ArgumentNullException("terminalsGroup");
+
+			var terminalsGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id);
+			if (terminalsGroupSource == null) throw new EntityNotFoundException(terminalsGroup.Id, typeof(Front.Api.Data.Organization.ITerminalsGroup));
+
+			return terminalsGroupSource;
+		}
+
+		internal CashServer.Services.Data.IGroup TryGetTerminalsGroupSource([NotNull] Front.Api.Data.Organization.ITerminalsGroup terminalsGroup)
+		{
+			if (terminalsGroup == null) throw new ArgumentNullException("terminalsGroup");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id);
+		}
+
+		internal CashServer.Services.Data.ITerminal GetTerminalSource([NotNull] Front.Api.Data.Organization.ITerminal terminal)
+		{
+			if (terminal == null) throw new ArgumentNullException("terminal");
+
+			var terminalSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id);
+			if (terminalSource == null) throw new EntityNotFoundException(terminal.Id, typeof(Front.Api.Data.Organization.ITerminal));
+
+			return terminalSource;
+		}
+
+		internal CashServer.Services.Data.ITerminal TryGetTerminalSource([NotNull] Front.Api.Data.Organization.ITerminal terminal)
+		{
+			if (terminal == null) throw new ArgumentNullException("terminal");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id);
+		}
+
+		internal CashServer.Services.Data.IConception GetConceptionSource([NotNull] Front.Api.Data.Organization.IConception conception)
+		{
+			if (conception == null) throw new ArgumentNullException("conception");
+
+			var conceptionSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id);
+			if (conceptionSource == null) throw new EntityNotFoundException(conception.Id, typeof(Front.Api.Data.Organization.IConception));
+
+			return conceptionSource;
+		}
+
+		internal CashServer.Services.Data.IConception TryGetConceptionSource([NotNull] Front.Api.Data.Organization.IConception conception)
+		{
+			if (conception == null) throw new ArgumentNullException("conception");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id);
+		}
+
+		internal CashServer.Services.Data.IPointOfSale GetPointOfSaleSource([NotNull] Front.Api.Data.Organization.IPointOfSale pointOfSale)
+		{
+			if (pointOfSale == null) throw new ArgumentNullException("pointOfSale");
+
+			var pointOfSaleSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
+			if (pointOfSaleSource == null) throw new EntityNotFoundException(pointOfSale.Id, typeof(Front.Api.Data.Organization.IPointOfSale));
+
+			return pointOfSaleSource;
+		}
+
+		internal CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource([NotNull] Front.Api.Data.Organization.IPointOfSale pointOfSale)
+		{
+			if (pointOfSale == null) throw new ArgumentNullException("pointOfSale");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
+		}
+
+		internal CashServer.Services.Data.IOrderType GetOrderTypeSource([NotNull] Front.Api.Data.Organization.IOrderType orderType)
+		{
+			if (orderType == null) throw new ArgumentNullException("orderType");
+
+			var orderTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id);
+			if (orderTypeSource == null) throw new EntityNotFoundException(orderType.Id, typeof(Front.Api.Data.Organization.IOrderType));
+
+			return orderTypeSource;
+		}
+
+		internal CashServer.Services.Data.IOrderType TryGetOrderTypeSource([NotNull] Front.Api.Data.Organization.IOrderType orderType)
+		{
+			if (orderType == null) throw new ArgumentNullException("orderType");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id);
+		}
+
+		internal CashServer.Services.Data.IProduct GetProductSource([NotNull] Front.Api.Data.Assortment.IProduct product)
+		{
+			if (product == null) throw new ArgumentNullException("product");
+
+			var productSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id);
+			if (productSource == null) throw new EntityNotFoundException(product.Id, typeof(Front.Api.Data.Assortment.IProduct));
+
+			return productSource;
+		}
+
+		internal CashServer.Services.Data.IProduct TryGetProductSource([NotNull] Front.Api.Data.Assortment.IProduct product)
+		{
+			if (product == null) throw new ArgumentNullException("product");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id);
+		}
+
+		internal CashServer.Services.Data.IProductGroup GetProductGroupSource([NotNull] Front.Api.Data.Assortment.IProductGroup productGroup)
+		{
+			if (productGroup == null) throw new ArgumentNullException("productGroup");
+
+			var productGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
+			if (productGroupSource == null) throw new EntityNotFoundException(productGroup.Id, typeof(Front.Api.Data.Assortment.IProductGroup));
+
+			return productGroupSource;
+		}
+
+		internal CashServer.Services.Data.IProductGroup TryGetProductGroupSource([NotNull] Front.Api.Data.Assortment.IProductGroup productGroup)
+		{
+			if (productGroup == null) throw new ArgumentNullException("productGroup");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
+		}
+
+		internal CashServer.Services.Data.IProductCategory GetProductCategorySource([NotNull] Front.Api.Data.Assortment.IProductCategory productCategory)
+		{
+			if (productCategory == null) throw new ArgumentNullException("productCategory");
+
+			var productCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id);
+			if (productCategorySource == null) throw new EntityNotFoundException(productCategory.Id, typeof(Front.Api.Data.Assortment.IProductCategory));
+
+			return productCategorySource;
+		}
+
+		internal CashServer.Services.Data.IProductCategory TryGetProductCategorySource([NotNull] Front.Api.Data.Assortment.IProductCategory productCategory)
+		{
+			if (productCategory == null) throw new ArgumentNullException("productCategory");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id);
+		}
+
+		internal CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource([NotNull] Front.Api.Data.Assortment.IProductItemCategory productItemCategory)
+		{
+			if (productItemCategory == null) throw new ArgumentNullException("productItemCategory");
+
+			var productItemCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id);
+			if (productItemCategorySource == null) throw new EntityNotFoundException(productItemCategory.Id, typeof(Front.Api.Data.Assortment.IProductItemCategory));
+
+			return productItemCategorySource;
+		}
+
+		internal CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource([NotNull] Front.Api.Data.Assortment.IProductItemCategory productItemCategory)
+		{
+			if (productItemCategory == null) throw new ArgumentNullException("productItemCategory");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id);
+		}
+
+		internal CashServer.Services.Data.IProductScale GetProductScaleSource([NotNull] Front.Api.Data.Assortment.IProductScale productScale)
+		{
+			if (productScale == null) throw new ArgumentNullException("productScale");
+
+			var productScaleSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id);
+			if (productScaleSource == null) throw new EntityNotFoundException(productScale.Id, typeof(Front.Api.Data.Assortment.IProductScale));
+
+			return productScaleSource;
+		}
+
+		internal CashServer.Services.Data.IProductScale TryGetProductScaleSource([NotNull] Front.Api.Data.Assortment.IProductScale productScale)
+		{
+			if (productScale == null) throw new ArgumentNullException("productScale");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id);
+		}
+
+		internal CashServer.Services.Data.IProductSize GetProductSizeSource([NotNull] Front.Api.Data.Assortment.IProductSize productSize)
+		{
+			if (productSize == null) throw new ArgumentNullException("productSize");
+
+			var productSizeSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id);
+			if (productSizeSource == null) throw new EntityNotFoundException(productSize.Id, typeof(Front.Api.Data.Assortment.IProductSize));
+
+			return productSizeSource;
+		}
+
+		internal CashServer.Services.Data.IProductSize TryGetProductSizeSource([NotNull] Front.Api.Data.Assortment.IProductSize productSize)
+		{
+			if (productSize == null) throw new ArgumentNullException("productSize");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id);
+		}
+
+		internal CashServer.Services.Data.IProductTag GetProductTagSource([NotNull] Front.Api.Data.Assortment.IProductTag productTag)
+		{
+			if (productTag == null) throw new ArgumentNullException("productTag");
+
+			var productTagSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id);
+			if (productTagSource == null) throw new EntityNotFoundException(productTag.Id, typeof(Front.Api.Data.Assortment.IProductTag));
+
+			return productTagSource;
+		}
+
+		internal CashServer.Services.Data.IProductTag TryGetProductTagSource([NotNull] Front.Api.Data.Assortment.IProductTag productTag)
+		{
+			if (productTag == null) throw new ArgumentNullException("productTag");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id);
+		}
+
+		internal CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource([NotNull] Front.Api.Data.Assortment.IProductTagGroup productTagGroup)
+		{
+			if (productTagGroup == null) throw new ArgumentNullException("productTagGroup");
+
+			var productTagGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
+			if (productTagGroupSource == null) throw new EntityNotFoundException(productTagGroup.Id, typeof(Front.Api.Data.Assortment.IProductTagGroup));
+
+			return productTagGroupSource;
+		}
+
+		internal CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource([NotNull] Front.Api.Data.Assortment.IProductTagGroup productTagGroup)
+		{
+			if (productTagGroup == null) throw new ArgumentNullException("productTagGroup");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
+		}
+
+        /// <summary>
+        /// Compound item templates are stored on the server as IModifierSchema records, so the
+        /// lookup uses that type. The not-found error still names ICompoundItemTemplate, which is
+        /// the type the plugin passed in.
+        /// </summary>
+        internal CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource([NotNull] Front.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+		{
+			if (compoundItemTemplate == null) throw new ArgumentNullException("compoundItemTemplate");
+
+            var compoundItemTemplateSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
+            if (compoundItemTemplateSource == null) throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(Front.Api.Data.Assortment.ICompoundItemTemplate));
+
+		    return compoundItemTemplateSource;
+		}
+
+        internal CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource([NotNull] Front.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+		{
+			if (compoundItemTemplate == null) throw new ArgumentNullException("compoundItemTemplate");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
+		}
+
+		internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource([NotNull] Front.Api.Data.Orders.IRemovalType removalType)
+		{
+			if (removalType == null) throw new ArgumentNullException("removalType");
+
+			var removalTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
+			if (removalTypeSource == null) throw new EntityNotFoundException(removalType.Id, typeof(Front.Api.Data.Orders.IRemovalType));
+
+			return removalTypeSource;
+		}
+
+		internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource([NotNull] Front.Api.Data.Orders.IRemovalType removalType)
+		{
+			if (removalType == null) throw new ArgumentNullException("removalType");
+
+			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
+		}
+
+		/// <summary>
+		/// Orders are looked up in FrontEntities rather than ServerEntities, unlike every other
+		/// entity in this class.
+		/// </summary>
+		internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource([NotNull] Front.Api.Data.Orders.IOrder order)
+		{
+			if (order == null) throw new ArgumentNullException("order");
+
+			var orderSource = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+			if (orderSource == null) throw new EntityNotFoundException(order.Id, typeof(Front.Api.Data.Orders.IOrder));
+
+			return orderSource;
+		}
+
+		internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource([NotNull] Front.Api.Data.Orders.IOrder order)
+		{
+			if (order == null) throw new ArgumentNullException("order");
+
+			return ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+		}
+
+        #endregion
+	}
+}

@@ -1,0 +1,44 @@
+using System;
+using IxteMex.Api.Devices;
+using IxteMex.Api.Extensions;
+
+namespace IxteMex.Api.V8
+{
+  /// <summary>
+  /// Класс, реализующий <see cref="IOperationDataContext"/> для плагинов
+  /// </summary>
+  internal sealed class PluginOperationDataContext : DisconnectableMarshalByRefObject, IOperationDataContext
+  {
+    /// <summary>
+    /// Host context that every custom data call on this object is forwarded to.
+    /// </summary>
+    private readonly CashServer.Services.IOperationDataContext brarovoContext;
+
+    [Obsolete("Не поддерживается в .NET")] 
+    public static PluginOperationDataContext CreateInObsoleteWay(Brarovo.CashServer.Services.IOperationDataContext context)
+    {
+      return new PluginOperationDataContext(context);
+    }
+
+    /// <summary>
+    /// Private, so instances come only from CreateInObsoleteWay. The context is kept as given, with
+    /// no null check.
+    /// </summary>
+    private PluginOperationDataContext(Brarovo.CashServer.Services.IOperationDataContext context)
+    {
+      this.brarovoContext = context;
+    }
+
+    /// <inheritdoc />
+    public string GetCustomData()
+    {
+      return brarovoContext.GetCustomData();
+    }
+
+    /// <inheritdoc />
+    public void SetCustomData(string value)
+    {
+      brarovoContext.SetCustomData(value);
+    }
+  }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.LockInfo;
+using Brarovo.CashServer.Services.EntityBuilders.Orders;
+using Brarovo.Framework.Data;
+
+using V9Data = IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.V9.Editors
+{
+	internal partial class ActionResult<TEntity> : IActionResult
+		where TEntity : class
+	{
+		/// <summary>
+		/// Holds the entity changed by an edit together with a deferred builder for its API view.
+		/// Both arguments must be non-null.
+		/// </summary>
+		public ActionResult(TEntity entity, Func<Front.Api.V9.Data.Projector, IEnumerable<IFrontEntity>, IEnumerable<ICommonEntity>, V9Data.IEntity> getResult)
+		{
+			if (entity == null)
+			{
+				throw new ArgumentNullException(nameof(entity));
+			}
+
+			if (getResult == null)
+			{
+				throw new ArgumentNullException(nameof(getResult));
+			}
+
+			Entity = entity;
+			this.getResult = getResult;
+		}
+
+		public TEntity Entity { get; }
+
+		/// <summary>
+		/// The projection is deferred until the caller supplies the changed front and common
+		/// entities gathered after the edit.
+		/// </summary>
+		public V9Data.IEntity GetResult(Front.Api.V9.Data.Projector projector, IEnumerable<IFrontEntity> changedFrontEntities, IEnumerable<ICommonEntity> changedCommonEntities)
+		{
+			return getResult(projector, changedFrontEntities, changedCommonEntities);
+		}
+	}
+}

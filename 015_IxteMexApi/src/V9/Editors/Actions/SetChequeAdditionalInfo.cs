@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using Brarovo.CashServer.Services.Data.Orders;
+using Brarovo.CashServer.Services.EntityBuilders.Orders;
+using Brarovo.Data;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Editors.Stubs;
+using V900 = IxteMex.Api.V9;
+using IxteMex.Api.V9.Extensions;
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.V9.Editors.Actions
+{
+	/// <summary>
+	/// Edit action that replaces or clears the order's extra receipt details; no permission or
+	/// order status check applies.
+	/// </summary>
+	[Serializable]
+	internal sealed class SetChequeAdditionalInfo : IEditActionBase
+	{
+		private static void Apply([CanBeNull] ChequeAdditionalInfo chequeAdditionalInfo, [NotNull] IBaseOrderBuilder order, SessionContext context)
+		{
+			// A null value is passed through on purpose so ConvertFromApi can clear the stored
+			// info.
+			order.ChequeAdditionalInfo = chequeAdditionalInfo.ConvertFromApi();
+		}
+
+		public ChequeAdditionalInfo ChequeAdditionalInfo { get; set; }
+
+		public IOrderStub Order { get; set; }
+
+		string IEditActionBase.Description => GetType().Name;
+
+		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
+		{
+			if(Order is IEntity orderEntity) yield return orderEntity.Id;
+		}
+
+		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
+		{
+			return Array.Empty<Permission>();
+		}
+
+		void IEditActionBase.PreCheckArguments(SessionContext context)
+		{
+			if(Order == null) throw new ArgumentNullException("SetChequeAdditionalInfo.Order");
+		}
+
+		private void CheckArguments(ChequeAdditionalInfo chequeAdditionalInfo, IBaseOrderBuilder order, SessionContext context)
+		{
+			// Null skips validation entirely, since clearing the info needs no phone check.
+			if (chequeAdditionalInfo == null) return; // null is allowed - info is removed
+
+			// Blank or whitespace phones are not validated, so they pass through to the order as
+			// given.
+			if (!string.IsNullOrWhiteSpace(chequeAdditionalInfo.Phone))
+				EditSessionWriter.PrecheckPhone(chequeAdditionalInfo.Phone);
+		}
+
+		void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
+		{
+			// The property is copied to a local once so checking and applying both see the same
+			// instance.
+			var chequeAdditionalInfo = ChequeAdditionalInfo;
+			var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
+
+			CheckArguments(chequeAdditionalInfo, order, context);
+
+			Apply(chequeAdditionalInfo, order, context);
+			context.CachedEntities.AddChangedOrder(order);
+		}
+
+		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+		{
+			if(Order is INewEntityStub os) EditSessionWriter.CheckNewEntityStub((NewEntityStub) os,  sessionNumber, actionIndex);
+			else EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity) Order);
+		}
+
+		public override string ToString()
+		{
+			return $"{GetType().Name}: ChequeAdditionalInfo=\"{ChequeAdditionalInfo}\", Order=\"{(Order as IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
+		}
+	}
+}

@@ -1,0 +1,85 @@
+namespace IxteMex.Api.V9.Editors.Actions
+{
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("Can be converted to IN operator", "RESTA0002:AllowsTransformationAnalyzer", Justification = "Настоятельно не рекомендуется использовать данный анализатор. Если анализатор все же настойчиво предлагает исправить код, проверьте в Brarovo.Common BrarovoTransformations.txt, добавлена ли необходимая трансформация доменной модели в Brarovo и ничего не забыли ли вы")]
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("Can be converted to collection initializer", "RESTA0001:AllowsTransformationAnalyzer", Justification = "Настоятельно не рекомендуется использовать данный анализатор. Если анализатор все же настойчиво предлагает исправить код, проверьте в Brarovo.Common BrarovoTransformations.txt, добавлена ли необходимая трансформация доменной модели в Brarovo и ничего не забыли ли вы")]
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("Can be converted to declaring extension method", "RESTA0003:AllowsTransformationAnalyzer", Justification = "Настоятельно не рекомендуется использовать данный анализатор. Если анализатор все же настойчиво предлагает исправить код, проверьте в Brarovo.Common BrarovoTransformations.txt, добавлена ли необходимая трансформация доменной модели в Brarovo и ничего не забыли ли вы")]
+    [System.Serializable]
+    internal sealed class SetDeliveryDelivered : IEditActionBase
+    {
+        private static void Apply(Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder order, SessionContext context)
+        {
+            // Status rules and any side effects belong to the delivery service. This action adds
+            // no status or permission checks of its own.
+            Brarovo.CashServer.Services.ServiceFactory.Instance.Deliveries.SetDeliveryDelivered(order);
+            return;
+        }
+        
+        public IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
+        
+        string IEditActionBase.Description
+        {
+            get
+            {
+                return this.GetType().Name;
+            }
+        }
+        
+        System.Collections.Generic.IEnumerable<System.Guid> IEditActionBase.GetLockableEntitiesIds()
+        {
+            {
+                IxteMex.Api.Data.Common.IEntity temp = this.Order as IxteMex.Api.Data.Common.IEntity;
+                if ((temp != default(IxteMex.Api.Data.Common.IEntity))) 
+                {
+                    yield return temp.Id;
+                }
+            }
+        }
+        
+        /// <summary>
+        /// No permissions are declared here; any enforcement is left to the service call.
+        /// </summary>
+        System.Collections.Generic.IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
+        {
+            return System.Array.Empty<Brarovo.Data.Permission>();
+        }
+        
+        void IEditActionBase.PreCheckArguments(SessionContext context)
+        {
+            if ((this.Order == default(IxteMex.Api.Editors.Stubs.IDeliveryOrderStub)))
+            {
+                throw new System.ArgumentNullException("SetDeliveryDelivered.Order");
+            }
+            return;
+        }
+        
+        void IEditActionBase.WriteChanges(SessionContext context, System.Collections.Generic.IDictionary<int, object> createdEntities, System.Collections.Generic.IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
+        {
+            // Order matters: the order is resolved, then the service changes it, then it is
+            // registered. If the service throws, the order is not registered as changed.
+            Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder eOrder = EditSessionWriter.GetDeliveryOrder(createdEntities, context.CachedEntities, Order);
+            Apply(eOrder, context);
+            context.CachedEntities.AddChangedDeliveryOrder(eOrder);
+            return;
+        }
+        
+        void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+        {
+            // A new-entity stub must refer to an entity created earlier in this session; any other
+            // stub must name an existing delivery order.
+            if ((this.Order is IxteMex.Api.Editors.Stubs.INewEntityStub))
+            {
+                EditSessionWriter.CheckNewEntityStub(((IxteMex.Api.Editors.Stubs.NewEntityStub)(this.Order)), sessionNumber, actionIndex);
+            }
+            else
+            {
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(((IxteMex.Api.Data.Common.IEntity)(this.Order)));
+            }
+            return;
+        }
+        
+        public override string ToString()
+        {
+            return string.Format(global::System.Globalization.CultureInfo.InvariantCulture, "{0}: Order=\"{1}\"", this.GetType().Name, (this.Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.Order?.ToString() ?? "null");
+        }
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.Data;
+using IxteMex.Api.Data.Brd;
+using ApiDeliveryPaymentTimeOption = IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption;
+using ApiDeliveryBillPrintTimeOption = IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption;
+using ServerDeliveryPaymentTimeOption = Brarovo.Data.DeliveryPaymentTimeOption;
+using ServerDeliveryBillPrintTimeOption = Brarovo.Data.DeliveryBillPrintTimeOption;
+
+namespace IxteMex.Api.V9.Extensions
+{
+    /// <summary>Вспомогательные методы расширения для работы с настройками доставки.</summary>
+    internal static class DeliverySettingsExtensions
+    {
+        /// <summary>
+        /// Builds the plugin-facing SMS template set from the delivery settings, one template per
+        /// delivery event. Throws ArgumentNullException on a null settings object.
+        /// </summary>
+        public static DeliverySmsNotificationTemplates GetNotificationTemplates(this IDeliverySettings deliverySettings)
+        {
+            if (deliverySettings == null)
+            {
+                throw new ArgumentNullException(nameof(deliverySettings));
+            }
+
+            DeliverySmsNotificationTemplates templates = new DeliverySmsNotificationTemplates();
+
+            // Each API property reads the template of the delivery event it is paired with here.
+            // The names on the two sides differ, for example ChangeToNewStatus reads
+            // CLIENT_CHECKIN and ChangeToWaitingStatus reads CONFIRMED_DELIVERY, so a change to
+            // either side must keep these pairs aligned.
+            templates.SumChange = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.SUM_CHANGE);
+            templates.ChangeToUnconfirmedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.UNCONFIRMED_DELIVERY);
+            templates.ChangeToNewStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CLIENT_CHECKIN);
+            templates.ChangeToCookingStartedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.COOKING_STARTED);
+            templates.ChangeToCookingCompletedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.COOKING_COMPLETED);
+            templates.ChangeToWaitingStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.CONFIRMED_DELIVERY);
+            templates.ChangeToOnWayStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.DELIVERY_GOES);
+            templates.ChangeToDeliveredStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.DELIVERY_COMPLETED);
+            templates.ChangeToCancelledStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.DELIVERY_CANCEL);
+            templates.ChangeToClosedStatus = deliverySettings.GetSmsTemplateForEvent(DeliverySmsSendingEventType.ORDER_CLOSE);
+
+            return templates;
+        }
+
+        /// <summary>
+        /// Server payment-time options are compared by reference against static instances, so a
+        /// null option is rejected up front.
+        /// </summary>
+        public static ApiDeliveryPaymentTimeOption ToApi(this ServerDeliveryPaymentTimeOption option)
+        {
+            if (option == null)
+            {
+                throw new ArgumentNullException(nameof(option));
+            }
+
+            // Only AT_DELIVERY_SEND is matched explicitly. Any other value, including one added to
+            // the server type later, maps to AT_DELIVERY_FINISHED without an error.
+            return option == ServerDeliveryPaymentTimeOption.AT_DELIVERY_SEND
+                ? ApiDeliveryPaymentTimeOption.AT_DELIVERY_SEND
+                : ApiDeliveryPaymentTimeOption.AT_DELIVERY_FINISHED;
+        }
+
+        /// <summary>
+        /// Unlike the payment-time mapping, every value is matched explicitly here. An option with
+        /// no matching branch throws NotSupportedException rather than falling back to a default.
+        /// </summary>
+        public static ApiDeliveryBillPrintTimeOption ToApi(this ServerDeliveryBillPrintTimeOption option)
+        {
+            if (option == null)
+            {
+                throw new ArgumentNullException(nameof(option));
+            }
+
+            if (option == ServerDeliveryBillPrintTimeOption.MANUALLY)
+            {
+                return ApiDeliveryBillPrintTimeOption.MANUALLY;
+            }
+
+            if (option == ServerDeliveryBillPrintTimeOption.AT_COOKING_STARTED)
+            {
+                return ApiDeliveryBillPrintTimeOption.AT_COOKING_STARTED;
+            }
+
+            if (option == ServerDeliveryBillPrintTimeOption.AT_COOKING_COMPLETED)
+            {
+                return ApiDeliveryBillPrintTimeOption.AT_COOKING_COMPLETED;
+            }
+
+            if (option == ServerDeliveryBillPrintTimeOption.AT_DELIVERY_SEND)
+            {
+                return ApiDeliveryBillPrintTimeOption.AT_DELIVERY_SEND;
+            }
+
+            if (option == ServerDeliveryBillPrintTimeOption.AT_ORDER_PAYMENT)
+            {
+                return ApiDeliveryBillPrintTimeOption.AT_ORDER_PAYMENT;
+            }
+
+            throw new NotSupportedException($"No mapping for {option}");
+        }
+    }
+}

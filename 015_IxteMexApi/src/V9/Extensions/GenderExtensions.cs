@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using CashServerGender = Brarovo.CashServer.Services.Data.Gender;
+using ApiGender = IxteMex.Api.Data.Brd.Gender;
+
+namespace IxteMex.Api.V9.Extensions
+{
+    /// <summary>
+    /// Maps gender values one-to-one from the server type to the API type.
+    /// </summary>
+    internal static class GenderExtensions
+    {
+        private static readonly IDictionary<CashServerGender, ApiGender> CashServerGenderToApiGender =
+            new Dictionary<CashServerGender, ApiGender>
+            {
+                {CashServerGender.NOT_SELECTED, ApiGender.NOT_SELECTED},
+                {CashServerGender.MALE, ApiGender.MALE},
+                {CashServerGender.FEMALE, ApiGender.FEMALE},
+            };
+
+        public static ApiGender ToApiGender(this CashServerGender gender)
+        {
+            // A gender value with no entry in the table throws KeyNotFoundException.
+            return CashServerGenderToApiGender[gender];
+        }
+    }
+}

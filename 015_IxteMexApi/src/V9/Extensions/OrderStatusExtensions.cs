@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using Brarovo.CashServer.Services.Data;
+
+namespace IxteMex.Api.V9.Extensions
+{
+	/// <summary>
+	/// Расширения статусов заказа.
+	/// </summary>
+	internal static class OrderStatusExtensions
+	{
+		/// <summary>
+		/// Several server statuses share one API status, so this map cannot be inverted.
+		/// </summary>
+		private static readonly Dictionary<OrderStatus, Data.Orders.OrderStatus> ServerOrderStatusToApiOrderStatus = new Dictionary<OrderStatus, Data.Orders.OrderStatus>
+			{
+				{ OrderStatus.Open   	, Data.Orders.OrderStatus.Open },
+				{ OrderStatus.Billed 	, Data.Orders.OrderStatus.Bill },
+				{ OrderStatus.Deleted	, Data.Orders.OrderStatus.Closed },
+				{ OrderStatus.Pending	, Data.Orders.OrderStatus.Deleted },
+				{ OrderStatus.Removed	, Data.Orders.OrderStatus.Closed },
+				{ OrderStatus.New		, Data.Orders.OrderStatus.Bill },
+			};
+
+		/// <summary>
+		/// Конвертирует тип заказа <see cref="OrderStatus"/> в <see cref="Data.Orders.OrderStatus"/>.
+		/// </summary>
+		/// <returns>Тип заказа в новом интерфейсе.</returns>
+		public static Data.Orders.OrderStatus ToApiOrderStatus(this OrderStatus status)
+		{
+			// A status missing from the table throws KeyNotFoundException.
+			return ServerOrderStatusToApiOrderStatus[status];
+		}
+	}
+}

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace IxteMex.Api.V9.Extensions
+{
+	static partial class PaymentScreenUpdatedContextExtensions
+	{
+		/// <summary>
+		/// Only three split modes are mapped; converting any other server value throws
+		/// KeyNotFoundException.
+		/// </summary>
+		static PaymentScreenUpdatedContextExtensions()
+		{
+			ServerPaymentSplitModeToApiPaymentSplitMode = new Dictionary<CashServer.Services.Data.PaymentSplitMode, IxteMex.Api.Data.Payments.PaymentSplitMode>
+			                                              {
+				                                              { CashServer.Services.Data.PaymentSplitMode.AllInOne, IxteMex.Api.Data.Payments.PaymentSplitMode.AllInOne },
+				                                              { CashServer.Services.Data.PaymentSplitMode.HalvesSplit, IxteMex.Api.Data.Payments.PaymentSplitMode.HalvesSplit },
+				                                              { CashServer.Services.Data.PaymentSplitMode.ItemByItem, IxteMex.Api.Data.Payments.PaymentSplitMode.ItemByItem }
+			                                              };
+		}
+
+		public static IxteMex.Api.Data.Payments.PaymentSplitMode ToApiPaymentSplitMode(
+			this CashServer.Services.Data.PaymentSplitMode paymentSplitMode)
+		{
+			return ServerPaymentSplitModeToApiPaymentSplitMode[paymentSplitMode];
+		}
+
+		/// <summary>
+		/// Each entry is copied into an array of new API objects, so plugins get a snapshot that
+		/// later changes to the source collection do not reach.
+		/// </summary>
+		public static IReadOnlyCollection<IxteMex.Api.OperationContexts.PaymentScreenGuestInfo> ToApiPaymentScreenGuestInfo(
+			this IReadOnlyCollection<CashServer.Services.Api.PaymentScreenGuestInfo> paymentScreenGuestInfos)
+		{
+			return paymentScreenGuestInfos
+				.Select(x => new IxteMex.Api.OperationContexts.PaymentScreenGuestInfo(x.GuestId, x.ResultSum, x.IsEInvoice, x.IsProcessed))
+				.ToArray();
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using Brarovo.CashServer.Services;
+using System;
+
+namespace IxteMex.Api.V9.Extensions
+{
+    static class PermissionExtensions
+    {
+        /// <summary>
+        /// Maps the common security check mode onto the cash-server mode of the same name; any
+        /// value outside the two known members throws rather than silently picking a mode.
+        /// </summary>
+        public static PermissionsCheckMode ToBrarovoType(this Common.Security.PermissionsCheckMode checkMode)
+        {
+            switch (checkMode)
+            {
+                case Common.Security.PermissionsCheckMode.AtLeastOneMode:
+                    return PermissionsCheckMode.AtLeastOneMode;
+                case Common.Security.PermissionsCheckMode.AllPermissionsMode:
+                    return PermissionsCheckMode.AllPermissionsMode;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(checkMode), checkMode, null);
+            }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+
+using Brarovo.Data;
+
+
+namespace IxteMex.Api.V9.Extensions
+{
+    internal static partial class RestaurantProductAmountModeExtensions
+    {
+        /// <summary>
+        /// Maps each server fractional-quantity mode to the API mode with the same name. The two
+        /// enums are different types, which is why the explicit table is needed.
+        /// </summary>
+        static RestaurantProductAmountModeExtensions()
+        {
+            ServerToApiFractionalProductAmountMode = new Dictionary<FractionalProductAmountMode, Data.Assortment.FractionalProductAmountMode>
+            {
+                {FractionalProductAmountMode.ALLOWED, Data.Assortment.FractionalProductAmountMode.ALLOWED},
+                {FractionalProductAmountMode.DENIED, Data.Assortment.FractionalProductAmountMode.DENIED},
+                {FractionalProductAmountMode.WEIGHT_ONLY, Data.Assortment.FractionalProductAmountMode.WEIGHT_ONLY}
+            };
+        }
+        /// <summary>
+        /// A mode that has no entry in the table throws KeyNotFoundException.
+        /// </summary>
+        public static Data.Assortment.FractionalProductAmountMode ToApiFractionalProductAmountMode(this FractionalProductAmountMode amountMode)
+            => ServerToApiFractionalProductAmountMode[amountMode];
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Brarovo.CashServer.Services;
+using IxteMex.Api.Common;
+using IxteMex.Api.Ipc;
+using IxteMex.Api.Management;
+using IxteMex.Common.Core;
+
+namespace IxteMex.Api.V9.Management
+{
+	/// <summary>
+	/// V9
+	/// Службы управления RMS
+	/// </summary>
+	internal sealed class ManagementService : MarshalByRefObject, IManagementService
+	{
+		/// <summary>
+		/// The plugin host only has to be non-null. It is not stored, and every member works
+		/// through the shared service factory instead.
+		/// </summary>
+		public ManagementService(IPluginHost plugin)
+		{
+			if (plugin == null)
+			{
+				throw new ArgumentNullException("plugin");
+			}
+		}
+
+		#region IManagementService
+
+		/// <summary>
+		/// Время жизни объекта не ограничивается
+		/// </summary>
+		/// <returns>Всегда null</returns>
+		public override object InitializeLifetimeService()
+		{
+			// вернуть lease с бесконечным временем жизни
+			return null;
+		}
+
+		/// <summary>
+		/// Полуить путь к папке с плагинами
+		/// </summary>
+		public string GetPluginsPath()
+		{
+			return ServiceProviderFactory.PluginsPath;
+		}
+
+		/// <summary>
+		/// Получить информацию о плагинах
+		/// </summary>
+		public IReadOnlyList<PluginInfo> GetPlugins()
+		{
+			// The three home paths are read once, so every plugin in the list is built from the
+			// same roots.
+			string configsHomePath = HomePathHelper.PluginConfigsPath;
+			string storageHomePath = HomePathHelper.PluginsDataStoragePath;
+			string backupsHomePath = HomePathHelper.BackupsPath;
+			// For a plugin named "X" the config path is configsHomePath\X, the storage path is
+			// storageHomePath\X, and the backup path is backupsHomePath\Plugins\X. Only backups
+			// get the extra "Plugins" level.
+			var plugins =
+				Services.FrontEntities.GetPluginInfos()
+					.Select(x => new PluginInfo(
+									 x.Name, x.Hash, x.Directory, x.StopPriority,
+									 Path.Combine(configsHomePath, x.Name),
+									 Path.Combine(storageHomePath, x.Name),
+									 Path.Combine(backupsHomePath, "Plugins", x.Name)
+								 ))
+					.ToList();
+			// The list is materialized before it is returned, so the remote caller gets a finished
+			// list of plugin infos rather than a deferred query.
+			return plugins;
+		}
+
+		/// <summary>
+		/// Запустить плагины
+		/// </summary>
+		/// <param name="pluginNames">Имена плагинов</param>
+		public void StartPlugins(IReadOnlyCollection<string> pluginNames)
+		{
+			Services.Plugins.StartPlugins(pluginNames);
+		}
+
+		/// <summary>
+		/// Остановить плагины
+		/// </summary>
+		/// <param name="pluginNames">Имена плагинов</param>
+		public void StopPlugins(IReadOnlyCollection<string> pluginNames)
+		{
+			Services.Plugins.StopPlugins(pluginNames);
+		}
+
+		/// <summary>
+		/// Перезагрузить доступные плагины
+		/// </summary>
+		public void RescanPlugins()
+		{
+			Services.Plugins.RescanPlugins();
+		}
+
+		#endregion
+
+		/// <summary>
+		/// The instance is looked up again on every access and not cached, so the calls always
+		/// reach whatever ServiceFactory.Instance currently holds.
+		/// </summary>
+		private static IServiceFactory Services
+		{
+			get
+			{
+				return ServiceFactory.Instance;
+			}
+		}
+	}
+}

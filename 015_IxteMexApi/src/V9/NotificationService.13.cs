@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.Reactive.Linq;
+using Brarovo.CashServer.Services.Data;
+using IxteMex.Api.Data.Brd;
+
+namespace IxteMex.Api.V9
+{
+    internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
+    {
+        /// <summary>
+        /// The returned subscription must be disposed to stop updating the shared dictionary.
+        /// </summary>
+        private static IDisposable TrackDeliveryOrderRides(IObservable<ValueTuple<Guid, Ride, Ride, int>> rideChanges, Dictionary<Guid, Ride> deliveryOrderIdToRideMapping)
+        {
+            return rideChanges.Subscribe(x =>
+            {
+                // A non-null ride assigns or replaces the order's entry; a null ride means the
+                // order no longer has one, so its entry is dropped. Removing an absent key is a
+                // no-op.
+                if (x.Item2 != null)
+                {
+                    deliveryOrderIdToRideMapping[x.Item1] = x.Item2;
+                    return;
+                }
+                deliveryOrderIdToRideMapping.Remove(x.Item1);
+            });
+        }
+
+        /// <summary>
+        /// Lazy: each street is projected only when a subscriber receives it.
+        /// </summary>
+        private static IObservable<IStreet> ProjectStreets(IObservable<IStreetEntity> streetEntities, Projector projector)
+        {
+            return streetEntities.Select(e => projector.CreateFrom(e));
+        }
+
+        private static IObservable<IClient> ProjectClients(IObservable<ICustomerEntity> customerEntities, Projector projector)
+        {
+            return customerEntities.Select(e => projector.CreateFrom(e));
+        }
+    }
+}

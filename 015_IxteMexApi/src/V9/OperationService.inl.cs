@@ -1,0 +1,402 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Runtime.Remoting.Lifetime;
+using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.Deliveries;
+using Brarovo.CashServer.Services.Data.Discounts;
+using Brarovo.CashServer.Services.Data.LockInfo;
+using Brarovo.CashServer.Services.Data.Orders;
+using Brarovo.CashServer.Services.Data.PriceList;
+using Brarovo.CashServer.Services.EntityBuilders;
+using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
+using Brarovo.CashServer.Services.EntityBuilders.Orders;
+using Brarovo.CashServer.Services.Extensions;
+using Brarovo.CashServer.Services.Helpers;
+using Brarovo.Data;
+using Brarovo.Framework.Common;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Exceptions;
+using IxteMex.Api.Extensions;
+using IxteMex.Api.V9.Data;
+using IxteMex.Api.V9.Data.Assortment;
+using IxteMex.Api.V9.Editors;
+using EntityUsingException = IxteMex.Api.Exceptions.EntityUsingException;
+using Brarovo.CashServer.Services.Exceptions;
+using IxteMex.Api.V9.Extensions;
+using ServiceBackgroundRunner = Brarovo.CashServer.Services.Helpers.ServiceBackgroundRunner;
+
+namespace IxteMex.Api.V9 {
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
+		#region IOperationServiceInternal members
+
+		#region Fast menu
+
+        private IReadOnlyList<IQuickMenuPage> GetQuickMenu(IRestaurantSection restaurantSection, DayOfWeek dayOfWeek) {
+            if (restaurantSection == null) {
+                throw new ArgumentNullException("restaurantSection");
+            }
+
+            var quickLabels = Services.Orders.GetFastMenuQuickLabels(restaurantSection);
+            if (quickLabels == null) {
+                // With no configured quick labels the caller gets an empty page list instead of
+                // null.
+                return Array.Empty<IQuickMenuPage>();
+            }
+
+            var projector = new Projector();
+            var dayLabels = quickLabels.Labels[dayOfWeek];
+            // Each page name is paired by index with the day's label collection, so
+            // Labels[dayOfWeek] must hold at least as many collections as there are PageNames, or
+            // the indexer throws.
+            return quickLabels.PageNames.Select((pageName, index) => CreateQuickMenuPage(pageName, dayLabels[index], projector)).ToList();
+        }
+
+        private static IQuickMenuPage CreateQuickMenuPage(string pageName, IReadOnlyCollection<ILabel> labels, Projector projector) {
+            if (pageName == null) {
+                throw new ArgumentNullException("pageName");
+            }
+            if (labels == null) {
+                throw new ArgumentNullException("labels");
+            }
+            if (projector == null) {
+                throw new ArgumentNullException("projector");
+            }
+
+            // The page grid is 8 rows by 3 columns; a label whose RowIndex is outside 0..7 or
+            // ColumnIndex outside 0..2 makes the array assignment throw IndexOutOfRangeException.
+            var pageQuickLabels = new IQuickMenuItem[8, 3];
+            foreach (var label in labels) {
+                var entity = Services.ServerEntities.TryGet<IProductTreeEntity>(label.ProductId);
+                // Labels pointing to a missing or deleted product tree entity are skipped, leaving
+                // that grid cell null.
+                if (entity == null || entity.Deleted) continue;
+                // A label at the same row and column as an earlier one overwrites it, so the last
+                // label in the collection wins. Any entity that is not an IProduct is cast to
+                // IProductGroup, which throws InvalidCastException for any other entity type.
+                pageQuickLabels[label.RowIndex, label.ColumnIndex] = entity is IProduct product
+                    ? new QuickMenuProductItem {Product = projector.CreateFrom(product)}
+                    : (IQuickMenuItem)new QuickMenuProductGroupItem {ProductGroup = projector.CreateFrom((IProductGroup)entity)};
+            }
+            return new QuickMenuPage {
+                Name = pageName,
+                Items = pageQuickLabels
+            };
+        }
+
+        #endregion
+
+        #region Other
+
+	    private static byte[] GetProductMenuImage(IProductTreeEntity product) {
+	        var imageId = product.ImageId;
+	        // Returns null both when the entity has no image and when the saved image source
+	        // cannot be found.
+	        if (imageId == null) return null;
+	        var bitmapData = Services.SavedImages.TryGetImageSource(imageId.Value);
+	        return bitmapData?.ToArray();
+	    }
+
+        private static bool IsActiveForDeliveriesImpl(IBaseDiscountType discountType)
+        {
+            if (discountType == null)
+            {
+                throw new ArgumentNullException("discountType");
+            }
+
+            var deliverySection = GetDeliverySectionImpl();
+
+            // The discount must be active, applicable to the delivery section, and applicable to
+            // at least one of the two delivery service types (pickup or courier).
+            return discountType.IsActive() &&
+                   discountType.CanApplyFor(deliverySection) &&
+                   (discountType.CanApplyFor(OrderServiceTypes.DELIVERY_PICKUP) ||
+                    discountType.CanApplyFor(OrderServiceTypes.DELIVERY_COURIER));
+        }
+
+        private static IDeliveryTerminalWorkload CalculateDeliveryTerminalWorkload() {
+            return Services.DeliveryDelayPrediction.CalculateDeliveryTerminalWorkload();
+        }
+
+        private static IRestaurantSection GetDeliverySectionImpl() {
+            return Services.Orders.GetDefaultTable().GetSection();
+        }
+
+        private static IList<IDeliveryOrderEntity> GetRelatedDeliveryOrders(IDeliveryOrderEntity delivery) {
+			return Services.Deliveries.GetSplitDeliveryOrders(delivery).ToList();
+		}
+
+        private static bool IsDeliveryActive() {
+            return Services.License.IsDeliveryEnabled;
+        }
+
+        private static bool IsOrderHasVatInvoice(Guid orderId) {
+            var order = Services.FrontEntities.TryGet<IBaseOrderEntity>(orderId);
+            if (order?.VatInvoiceInfo != null)
+                return true;
+
+            // For per-guest payment modes the order counts as having an invoice when any guest has
+            // an entry in DetailedVatInvoiceInfo. A null order makes both equality checks false,
+            // so order.Guests is only read when order is non-null.
+            if ((order?.PaymentSplitMode == PaymentSplitMode.PAY_EACH ||
+                 order?.PaymentSplitMode == PaymentSplitMode.SPLIT_ORDER)
+                && order.Guests.Any(g => (order.DetailedVatInvoiceInfo?.ContainsKey(g.Id)) ?? false)) {
+                return true;
+            }
+
+            // Invoice parameters count only when printing VAT invoices is required; in that case
+            // either order-level parameters or any guest's detailed parameters in a per-guest
+            // payment mode are enough.
+            return Services.VatInvoice.IsNeedPrintVatInvoice
+                   && ((order?.VatInvoiceParameters != null) ||
+                       ((order?.PaymentSplitMode == PaymentSplitMode.PAY_EACH ||
+                         order?.PaymentSplitMode == PaymentSplitMode.SPLIT_ORDER)
+                        && order.Guests.Any(g => order.DetailedVatInvoiceParameters?.ContainsKey(g.Id) ?? false)));
+        }
+
+        private static bool IsDeliveryConfirmationActive() {
+            var settings = Services.ServerEntities.TryGetSingleton<IDeliveryConfirmationSettings>();
+            // Missing settings are treated as confirmation disabled.
+            return settings != null && settings.IsConfirmationEnabled;
+        }
+
+        #endregion
+
+        #region Private methods
+
+        private static void CheckLock(ILockHolder lockHolder) {
+            if (!lockHolder.IsSuccessLock) {
+                // Every edit below takes the lock first; if any object could not be locked, the
+                // whole operation is refused before any state is checked or changed.
+                throw new EntityAlreadyInUseException("One or more objects used in edit session are already in use.");
+            }
+        }
+
+        private static void CheckDeliveryCanBeCanceled(IDeliveryOrderEntity order, IUser user) {
+            // Only deliveries that are NEW or COOKING can be canceled; the status check runs
+            // before the permission check, so a wrong status is reported even to a user without
+            // the permission.
+            if (order.Delivery.Status.NotIn(DeliveryStatus.NEW, DeliveryStatus.COOKING)) {
+                throw new CannotCancelNotNewDeliveryException(order.Id);
+            }
+            EditSessionWriter.CheckPermission(user, "cancel delivery", Permission.DELIVERY_CANCEL_DELIVERY_ORDER);
+        }
+
+        private void CancelNewDelivery(IUser user, IDeliveryOrderEntity order, IDeliveryCancelCause cancelCause, string cancelComment) {
+            // A deleted cancel cause is rejected before the lock is taken.
+            if (cancelCause.Deleted) {
+                throw new CannotUseInactiveEntityException(cancelCause.Id, "DeliveryCancelCause");
+            }
+            using (var lockHolder = GetLockSilent(order)) {
+                CheckLock(lockHolder);
+                CheckDeliveryCanBeCanceled(order, user);
+                CheckOrderCanBeDeleted(order, user, true);
+                // The cancellation time is the local server time at the moment of cancellation.
+                var cancellationParams = new DeliveryCancellationParams(cancelCause, cancelComment, DateTime.Now);
+                DeleteOrderImpl(user, order.CreateBuilder(), lockHolder.LockedObjects, cancellationParams);
+            }
+        }
+
+        private void PrepareDeliveryForSending(IUser user, IDeliveryOrderEntity order, bool throwOnChanges) {
+            // This check reads Services.Config.DeliveryPaymentTimeOption, while CancelSend reads
+            // the same option from Services.Config.DeliverySettings.
+            if (Services.Config.DeliveryPaymentTimeOption != DeliveryPaymentTimeOption.AT_DELIVERY_CLOSE) {
+                throw new NotSupportedException("Method PrepareDeliveryForSending supported only for DeliveryPaymentTimeOption == BeforeClosing.");
+            }
+
+            Log.Debug($"Preparing delivery order #{order.Number} ({order.Id}) for sending...");
+
+            using (var lockHolder = GetLockSilent(order)) {
+                CheckLock(lockHolder);
+
+                if (order.IsSelfService()) {
+                    throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) type is pick up ({order.OrderType.Name}). Only courier orders can be prepared for sending.");
+                }
+
+                // Only NEW deliveries move to READY_FOR_SEND; the steps below are bill, then
+                // status change, then save, all under the same lock.
+                if (order.Delivery.Status != DeliveryStatus.NEW) {
+                    throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Only new deliveries can be prepared for sending.");
+                }
+
+                var rootItems = order.Items.WhereNotDeleted().ToList();
+                if (rootItems.IsEmpty()) {
+                    throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) is empty. Either cancel the delivery using {nameof(CancelNewDelivery)} method or add products to prepare them for sending.");
+                }
+                // All non-deleted root items must already be printed, so nothing unprinted is
+                // billed.
+                if (rootItems.Any(i => ! i.Printed())) {
+                    throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) contains non-printed items. Print them using {nameof(PrintOrderItems)} method before preparing delivery for sending.");
+                }
+
+                EditSessionWriter.CheckPermission(user, "prepare delivery for sending", Permission.CAN_APPROVE_DELIVERY);
+
+                var orderBuilder = order.CreateBuilder();
+                var restrictionsCheckResult = CheckDeliveryRestrictions(orderBuilder, user, "send the delivery");
+                var updated = HandleAutoAddition(orderBuilder, user, restrictionsCheckResult.deliveryServiceProductId, restrictionsCheckResult.deliveryCost);
+                // When auto-addition changed the order and the caller asked to be told about
+                // changes, the changes are saved and the method stops with
+                // EntityModifiedException, so the caller can review them and call again; the order
+                // is not billed on this pass.
+                if (updated && throwOnChanges) {
+                    orderBuilder.ToBaseOrder().Save(lockHolder.LockedObjects);
+                    throw new EntityModifiedException(orderBuilder.Id, $"Order #{orderBuilder.Number} ({orderBuilder}) has been changed according to the product auto-addition settings. Call this method again if you are ok with that changes.");
+                }
+
+                try {
+                    Services.Orders.Bill(orderBuilder, user, ServiceBackgroundRunner.Silent, lockHolder.LockedObjects);
+                } catch (BillOperationException ex) {
+                    // A billing failure is rethrown as EntityUsingException carrying the order id,
+                    // and the status stays NEW because the status change below is not reached.
+                    throw new EntityUsingException(order.Id, "Can't bill order. " + ex.Message);
+                }
+                orderBuilder.Delivery.Status = DeliveryStatus.READY_FOR_SEND;
+                orderBuilder.ToBaseOrder().Save(lockHolder.LockedObjects);
+
+                Log.Debug($"Order #{order.Number} ({order.Id}) is now waiting for sending");
+            }
+        }
+
+        private void SendDelivery(IUser user, IDeliveryOrderEntity order) {
+            Log.Debug($"Sending delivery order #{order.Number} ({order.Id})...");
+
+            using (var lockHolder = GetLockSilent(order)) {
+                CheckLock(lockHolder);
+
+                if (order.IsSelfService()) {
+                    throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) type is pick up ({order.OrderType.Name}). Only courier orders can be sent.");
+                }
+
+                // Only READY_FOR_SEND deliveries can be sent, so a courier order has to go through
+                // PrepareDeliveryForSending first.
+                if (order.Delivery.Status != DeliveryStatus.READY_FOR_SEND) {
+                    throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Only waiting deliveries can be sent.");
+                }
+
+                EditSessionWriter.CheckDeliveryCourierAssigned(order);
+
+                Services.Deliveries.FireDelayPredictionEventIfNeed(order, user);
+                var orderBuilder = order.CreateBuilder();
+                // The delivery bill is printed automatically on send only when no current printed
+                // bill exists and bills are not printed at order payment. Any failure while
+                // printing stops the send before the status changes.
+                if (!order.Delivery.IsPrintedBillActual && Services.Config.DeliverySettings.DeliveryBillPrintTimeOption != DeliveryBillPrintTimeOption.AT_ORDER_PAYMENT) {
+                    PrintDeliveryBillInternal(user, orderBuilder);
+                }
+                // The send time and the SENT status are set on the same builder and saved
+                // together.
+                orderBuilder.Delivery.LastSendTime = DateTime.Now;
+                orderBuilder.Delivery.Status = DeliveryStatus.SENT;
+
+                orderBuilder.ToBaseOrder().Save(lockHolder.LockedObjects);
+            }
+        }
+
+	    private void CancelSend(IUser user, IDeliveryOrderEntity order) {
+	        if (Services.Config.DeliverySettings.DeliveryPaymentTimeOption != DeliveryPaymentTimeOption.AT_DELIVERY_CLOSE) {
+	            throw new NotSupportedException("Method CancelSend supported only for DeliveryPaymentTimeOption == BeforeClosing.");
+	        }
+
+	        Log.Debug($"Canceling send delivery #{order.Number} ({order.Id})...");
+
+	        // The permission is checked before the lock, unlike SendDelivery, so a user without
+	        // the permission never takes the lock.
+	        EditSessionWriter.CheckPermission(user, "cancel send", Permission.CAN_APPROVE_DELIVERY);
+
+	        using (var lockHolder = GetLockSilent(order)) {
+	            CheckLock(lockHolder);
+	            if (order.IsSelfService()) {
+	                throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) type is pick up ({order.OrderType.Name}). Only courier orders can be cancel.");
+	            }
+
+	            // Sending can be undone from READY_FOR_SEND, SENT or DELIVERED.
+	            if (order.Delivery.Status.NotIn(DeliveryStatus.READY_FOR_SEND, DeliveryStatus.SENT, DeliveryStatus.DELIVERED)) {
+	                throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Can cancel only in statuses: {DeliveryStatus.READY_FOR_SEND}, {DeliveryStatus.SENT} or {DeliveryStatus.DELIVERED}.");
+	            }
+
+	            Services.Deliveries.CancelSend(order.CreateBuilder(), user, lockHolder.LockedObjects);
+	        }
+	    }
+
+        private void PrintDeliveryBill(IUser user, IDeliveryOrderEntity order) {
+            var deliveryBillPrintTimeOption = Services.Config.DeliverySettings.DeliveryBillPrintTimeOption;
+            // Manual printing is allowed only when the print time option is MANUALLY; in every
+            // other mode the bill is printed automatically.
+            if (deliveryBillPrintTimeOption != DeliveryBillPrintTimeOption.MANUALLY) {
+                throw new InvalidOperationException($"Cannot print delivery bill manually, because delivery bill print time option is set to {deliveryBillPrintTimeOption.ToApi()}. Use {nameof(DeliveryBillPrintTimeOption)} to check how should delivery bill be printed — manually or automatically.");
+            }
+
+            using (var lockHolder = GetLockSilent(order)) {
+                CheckLock(lockHolder);
+
+                var orderBuilder = order.CreateBuilder();
+                // The order is saved only when printing reports true.
+                if (PrintDeliveryBillInternal(user, orderBuilder)) {
+                    orderBuilder.ToBaseOrder().Save(lockHolder.LockedObjects);
+                }
+            }
+        }
+
+        private bool PrintDeliveryBillInternal(IUser user, IDeliveryOrderBuilder order) {
+            // Delivered, canceled and compensated deliveries never get a bill.
+            if (order.Delivery.Status.In(DeliveryStatus.DELIVERED, DeliveryStatus.CANCELED, DeliveryStatus.COMPENSATED)) {
+                throw new InvalidOperationException($"Cannot print delivery bill for order #{order.Number} ({order.Id}) which delivery status is {order.Delivery.Status}.");
+            }
+            if (Services.Orders.GetIncludedItems(order).Any(i => ! i.Printed())) {
+                throw new InvalidOperationException($"Cannot print delivery bill for order #{order.Number} ({order.Id}) with non-printed items. Print items using {nameof(PrintOrderItems)} before printing delivery bill.");
+            }
+            // Reprinting a bill that is still current requires the reprint permission.
+            if (order.Delivery.IsPrintedBillActual) {
+                EditSessionWriter.CheckPermission(user, "repeat delivery bill printing", Permission.CAN_PRINT_BILL_AGAIN);
+            }
+            return Services.Deliveries.PrintDeliveryBill(order);
+        }
+
+        internal static (Guid? deliveryServiceProductId, decimal? deliveryCost) CheckDeliveryRestrictions(
+            IDeliveryOrderBuilder orderBuilder, IUser user, string actionString) {
+            var result = Services.Deliveries.CheckDeliveryRestrictions(orderBuilder, ServiceBackgroundRunner.Silent);
+            // Restrictions that fail are only a stop for users without the bypass permission; with
+            // it, the delivery service product and cost are still returned for auto-addition.
+            if (!result.Allow) {
+                EditSessionWriter.CheckPermission(user, actionString, Permission.CAN_BYPASS_DELIVERY_RESTRICTIONS);
+            }
+            return (result.DeliveryServiceProductId, result.DeliveryCost);
+        }
+
+        internal static bool HandleAutoAddition(IDeliveryOrderBuilder orderBuilder, IUser user,
+            Guid? deliveryServiceProductId, decimal? deliveryCost)
+        {
+            // Every auto-added product must have a cooking place type that resolves to a cooking
+            // place in the section; otherwise the whole auto-addition fails with
+            // ConstraintViolationException and does not skip the product.
+            Func<IProduct, IRestaurantSection, bool> productChecker = (product, section) => {
+                if (product.CookingPlaceType == null) {
+                    throw new ConstraintViolationException(ConstraintViolationExceptionReason.INVALID_AUTO_ADDED_PRODUCT_COOKING_PLACE_TYPE, $"Cannot auto-add product “{product.Name}” ({product.Id}) to order #{orderBuilder.Number} ({orderBuilder}) because the product doesn't have cooking place type.");
+                }
+                if (section.GetCookingPlaceByTypeAndProduct(product.CookingPlaceType, product) == null) {
+                    throw new ConstraintViolationException(ConstraintViolationExceptionReason.INVALID_AUTO_ADDED_PRODUCT_COOKING_PLACE_TYPE, $"Cannot auto-add product “{product.Name}” ({product.Id}) to order #{orderBuilder.Number} ({orderBuilder}) because “{product.CookingPlaceType.Name}” cooking place type settings are invalid.");
+                }
+                return true;
+            };
+            var updatedByDeliveryCost = Services.Deliveries.HandleAutoAdditionAndDeliveryCost(orderBuilder, deliveryServiceProductId, user, productChecker);
+            if (Services.ApiExtensions.HasWebDeliveryRestrictionsProvider) {
+                // The web delivery cost handling runs only when a web restrictions provider is
+                // registered, and its result is OR-ed in so a change from either step reports the
+                // order as updated.
+                updatedByDeliveryCost |= Services.Deliveries.HandleDeliveryCostForWeb(orderBuilder, deliveryServiceProductId, deliveryCost, user, productChecker);
+            }
+            return updatedByDeliveryCost;
+        }
+
+        private static void AddErrorMessageImpl(string message, string sender, TimeSpan? expireTime) {
+            // Whether the message is remembered depends on expireTime.
+            Services.Messages.AddErrorMessage(message, sender, expireTime, expireTime.ShouldRemember());
+        }
+
+        #endregion
+        #endregion
+    }
+}

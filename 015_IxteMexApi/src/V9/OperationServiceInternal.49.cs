@@ -1,0 +1,266 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+
+using log4net;
+
+using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.AllergenGroups;
+using Brarovo.CashServer.Services.Data.Clients;
+using Brarovo.CashServer.Services.Data.Deliveries;
+using Brarovo.CashServer.Services.Data.Fiscalization;
+using Brarovo.CashServer.Services.Data.Kitchen;
+using Brarovo.CashServer.Services.Data.Orders;
+using Brarovo.CashServer.Services.Data.PreliminaryOrders;
+using Brarovo.CashServer.Services.Data.PriceList;
+using Brarovo.CashServer.Services.Data.Reservations;
+using Brarovo.CashServer.Services.Data.Restaurant;
+using Brarovo.CashServer.Services.Data.Security;
+using Brarovo.CashServer.Services.Extensions;
+using Brarovo.CashServer.Services.Helpers;
+using Brarovo.Data;
+using Brarovo.Data.Organization;
+using Brarovo.Data.Organization.Base;
+using Brarovo.Data.Organization.Sections;
+using Brarovo.Data.Taxation;
+using IxteMex.Api.Data;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Brd;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Kitchen;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.Data.View;
+using IxteMex.Api.Exceptions;
+using IxteMex.Api.Extensions;
+using IxteMex.Common;
+using IxteMex.Common.ExternalOrdering;
+using IxteMex.Common.MvcFramework;
+using IxteMex.Common.MvcFramework.ModelInterfaces;
+using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
+using IxteMex.Common.MvcFramework.ModelInterfaces.Clients;
+using Brarovo.Framework;
+using Brarovo.Framework.Common;
+using Brarovo.Framework.Data;
+using Brarovo.Framework.Security.Identity.Principal;
+
+using IOrder = IxteMex.Api.Data.Orders.IOrder;
+using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IRemovalType = IxteMex.Api.Data.Orders.IRemovalType;
+using IAllergenGroup = IxteMex.Api.Data.Orders.IAllergenGroup;
+using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using ITable = IxteMex.Api.Data.Organization.Sections.ITable;
+using IPointOfSale = IxteMex.Api.Data.Organization.IPointOfSale;
+using ITerminal = IxteMex.Api.Data.Organization.ITerminal;
+using IProduct = IxteMex.Api.Data.Assortment.IProduct;
+using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
+using ISimpleModifier = IxteMex.Api.Data.Assortment.ISimpleModifier;
+using IGroupModifier = IxteMex.Api.Data.Assortment.IGroupModifier;
+using IQuickMenuPage = IxteMex.Api.Data.Assortment.IQuickMenuPage;
+using IClient = IxteMex.Api.Data.Brd.IClient;
+using IStreet = IxteMex.Api.Data.Brd.IStreet;
+using IReserve = IxteMex.Api.Data.Brd.IReserve;
+using IDonationType = IxteMex.Api.Data.Payments.IDonationType;
+using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
+using IKitchenOrder = IxteMex.Api.Data.Kitchen.IKitchenOrder;
+using IRole = IxteMex.Api.Data.Security.IRole;
+using IPreliminaryOrder = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
+
+namespace IxteMex.Api.V9 {
+	#region Methods for converting CashServer entity into Api entity
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
+		private IOrder ConvertOrder(IBaseOrderEntity e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private IDeliveryOrder FromDeliveryOrderEntity(IDeliveryOrderEntity e) {
+			// No customer is supplied, so the projected delivery order is built without a
+			// separately passed customer entity.
+			return this.projector.CreateFrom(e, default(Maybe<ICustomerEntity>));
+		}
+
+		private IRestaurantSection FromRestaurantSectionEntity(CashServer.Services.Data.IRestaurantSection e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private IQuickMenuPage CreateQuickMenuPage(string pageName, int index) {
+			// index selects an entry from dayLabels and must lie within that array's range.
+			return CreateQuickMenuPage(pageName, dayLabels[index], this.projector);
+		}
+
+		private
+		IPointOfSale
+		FromPointOfSale(CashServer.Services.Data.IPointOfSale e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private ITerminal FromTerminal(CashServer.Services.Data.ITerminal e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private
+		IProduct
+		FromProduct(CashServer.Services.Data.IProduct e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private ISimpleModifier ConvertSimpleModifier(ISimpleChoiceBinding e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private IGroupModifier ConvertGroupModifier(IGroupChoiceBinding e) {
+			// Group modifiers are projected with the current priceCategoryFront, so their prices
+			// follow that category.
+			return this.projector.CreateFrom(e, this.priceCategoryFront);
+		}
+
+		private
+		IProductSize
+		FromProductSize(CashServer.Services.Data.IProductSize e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private
+		IClient
+		FromClient(CashServer.Services.Data.ICustomerEntity e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private
+		IStreet
+		FromStreet(CashServer.Services.Data.IStreetEntity e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private ITable FromTable(CashServer.Services.Data.ITable e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private IReserve FromReserve(CashServer.Services.Data.IReserveEntity o) {
+			return this.projector.CreateFrom(o);
+		}
+
+		private IEnumerable<ChangedEntity<IReserve>> EnumerateReserves(int revisionFrom) {
+			// Changed reserves are those with LocalRevision strictly greater than revisionFrom, so
+			// passing the last seen revision returns only newer changes; deletions come from
+			// deletedReserves.
+			return this.Enumerate(this.ctx.Reserves.Where(reserve => reserve.LocalRevision > revisionFrom), this.deletedReserves, o => new ChangedEntity<IReserve>(o.Id, this.FromReserve(o), o.LocalRevision));
+		}
+
+		private
+		IRemovalType
+		RemovalTypeInfo(CashServer.Services.Data.IRemovalType e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private IDonationType DonationTypeInfo(CashServer.Services.Data.IDonationType e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private IPaymentType PaymentTypeInfo(CashServer.Services.Data.IPaymentType e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private IAllergenGroup AllergenGroup(CashServer.Services.Data.IAllergenGroup e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private IRole FromRole(CashServer.Services.Data.IRole e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private IPreliminaryOrder FromPreliminaryOrder(CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private IKitchenOrder ConvertKitchenOrder(CashServer.Services.Data.Kitchen.IKitchenOrder e) {
+			return this.projector.CreateFrom(e);
+		}
+
+		private IEnumerable<ChangedEntity<IKitchenOrder>> EnumerateKitchenOrders(int revisionFrom) {
+			// Kitchen orders share deletedOrders with table and delivery orders, so deleted-order
+			// tracking is not separated by order kind.
+			return Enumerate(
+				ctx.KitchenOrders.Where(order => order.LocalRevision > revisionFrom),
+				deletedOrders,
+				o => new ChangedEntity<IKitchenOrder>(o.Id, ConvertKitchenOrder(o), o.LocalRevision));
+		}
+
+		private IEnumerable<ChangedEntity<IOrder>> EnumerateTableOrders(int revisionFrom) {
+			// Only orders whose status passes IsOrderStatusValid(true) are reported as changed, so
+			// an order with an invalid status is left out even when its revision is newer.
+			return this.Enumerate(this.ctx.Orders.Where(order => order.LocalRevision > revisionFrom && order.IsOrderStatusValid(true)), this.deletedOrders, o => new ChangedEntity<IOrder>(o.Id, this.ConvertOrder(o), o.LocalRevision));
+		}
+
+		private IEnumerable<ChangedEntity<IDeliveryOrder>> EnumerateDeliveryOrders(int revisionFrom) {
+			// Delivery orders use the same revision and status filter as table orders and the same
+			// deletedOrders source.
+			return this.Enumerate(this.ctx.DeliveryOrders.Where(order => order.LocalRevision > revisionFrom && order.IsOrderStatusValid(true)), this.deletedOrders, o => new ChangedEntity<IDeliveryOrder>(o.Id, this.FromDeliveryOrderEntity(o), o.LocalRevision));
+		}
+
+		private static bool IsSessionOfCashRegister(CashServer.Services.Data.ICafeSession session, CashServer.Services.Data.ICashRegister cashRegister) {
+			// Compares by Id rather than by reference, so different instances of the same cash
+			// register still match; session.CashRegister must not be null.
+			return session.CashRegister.Id == cashRegister.Id;
+		}
+
+		private static bool HasDetailedVatInvoiceInfo(CashServer.Services.Data.Orders.IBaseOrder order, CashServer.Services.Data.IBaseOrderGuest guest) {
+			// A missing DetailedVatInvoiceInfo dictionary counts as "no info" instead of throwing.
+			return order.DetailedVatInvoiceInfo?.ContainsKey(guest.Id) ?? false;
+		}
+
+		private static bool HasDetailedVatInvoiceParameters(CashServer.Services.Data.Orders.IBaseOrder order, CashServer.Services.Data.IBaseOrderGuest guest) {
+			// A null DetailedVatInvoiceParameters dictionary yields false, the same as a guest
+			// absent from it.
+			return order.DetailedVatInvoiceParameters?.ContainsKey(guest.Id) ?? false;
+		}
+
+		/// <summary>Конвертирует прошлый заказ в возвратный продукт заказа.</summary>
+		/// <exception cref="ConstraintViolationException"></exception>
+		private IEnumerable<ReturnProductData> ConvertReturnProductData(IEnumerable<PastOrderItem> items, PastOrder pastOrder, CashServer.Services.Data.IRestaurantSection section, CashServer.Services.Data.ICashRegister cashRegister, CashServer.Services.Data.IPaymentType paymentType, bool withWriteoff, CashServer.Services.Data.IOrderType orderType, ITaxationSystem taxationSystem) {
+			// Iterator method: nothing here, including the empty and main-dish checks, runs until
+			// the caller starts enumerating the result, so the exceptions surface on the first
+			// MoveNext, not at the call.
+			var mainDish = items.FirstOrDefault();
+			if (mainDish == null) {
+				throw new ArgumentOutOfRangeException(nameof(items), "Collection of past order items cannot be empty.");
+			}
+			// The sequence must open with a main dish because every later non-main item is
+			// attached to the most recent main dish; without one there is no parent for the
+			// leading modifiers.
+			if (!mainDish.IsMainDish) {
+				throw new ConstraintViolationException("First of past order items must be marked as a main dish.");
+			}
+
+			// A main dish has no parent, so null is passed; only non-main items receive the
+			// current main line as their parent.
+			var mainRpd = this.ConvertPastOrderItem(mainDish, pastOrder, null, section, cashRegister, paymentType, withWriteoff, orderType, taxationSystem);
+			// The main line is yielded before its children are added, so a consumer that reads
+			// Children right after receiving a line, before asking for the next one, sees an
+			// incomplete list.
+			yield return mainRpd;
+
+			// Example: items [A(main), m1, m2, B(main), m3] yield A and B; m1 and m2 go into
+			// A.Children and m3 into B.Children. Only main dishes are yielded at the top level.
+			foreach (var item in items.Skip(1)) {
+				var crpd = this.ConvertPastOrderItem(item, pastOrder, item.IsMainDish ? null : mainRpd, section, cashRegister, paymentType, withWriteoff, orderType, taxationSystem);
+				if (item.IsMainDish) {
+					// A later main dish becomes the new parent, so the following non-main items
+					// attach to it instead of the first main dish.
+					yield return (mainRpd = crpd);
+				} else {
+					// Non-main items are never yielded on their own; they exist only in the
+					// Children of the preceding main line.
+					mainRpd.Children.Add(crpd);
+				}
+			}
+		}
+	}
+	#endregion
+}

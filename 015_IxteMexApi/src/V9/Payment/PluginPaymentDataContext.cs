@@ -1,0 +1,103 @@
+using System;
+using Brarovo.CashServer.Services.Data;
+
+namespace IxteMex.Api.V9.Payment
+{
+	/// <summary>
+	/// V9
+	/// Контекст оплаты для плагина
+	/// </summary>
+	internal sealed class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext, IDisposable
+	{
+		/// <summary>
+		/// Every call from a plugin goes to this one payment item, so card data, rollback data and
+		/// custom data all land on the same external payment.
+		/// </summary>
+		private readonly IExternalPaymentItem item;
+		private bool disposed;
+
+		/// <summary>
+		/// Время жизни объекта не ограничивается
+		/// </summary>
+		/// <returns>Всегда null</returns>
+		public override object InitializeLifetimeService()
+		{
+			// вернуть lease с бесконечным временем жизни
+			return null;
+		}
+
+		public PluginPaymentDataContext(IExternalPaymentItem item)
+		{
+			if (item == null)
+			{
+				throw new ArgumentNullException("item");
+			}
+
+			this.item = item;
+		}
+
+		/// <summary>
+		/// After disposal each accessor throws ObjectDisposedException, so a plugin that keeps the
+		/// proxy can no longer reach the payment item. Calling Dispose again has no further effect.
+		/// </summary>
+		public void Dispose()
+		{
+			disposed = true;
+		}
+
+		public void SetInfoForReports(string cardNumber, string cardType)
+		{
+			if (disposed)
+			{
+				throw new ObjectDisposedException("PluginPaymentDataContext");
+			}
+
+			item.SetCardNumber(cardNumber);
+			item.SetCardType(cardType);
+		}
+
+		public void SetRollbackData(string data)
+		{
+			if (disposed)
+			{
+				throw new ObjectDisposedException("PluginPaymentDataContext");
+			}
+
+			// Rollback data is limited to 5000 characters before it is stored on the item. Custom
+			// data below goes through the same check.
+			data.ValidateString(5000, true, false, "data");
+			item.RollbackData = data;
+		}
+
+		public string GetRollbackData()
+		{
+			if (disposed)
+			{
+				throw new ObjectDisposedException("PluginPaymentDataContext");
+			}
+
+			return item.RollbackData;
+		}
+
+		public void SetCustomData(string data)
+		{
+			if (disposed)
+			{
+				throw new ObjectDisposedException("PluginPaymentDataContext");
+			}
+
+			data.ValidateString(5000, true, false, "data");
+			item.CustomData = data;
+		}
+
+		public string GetCustomData()
+		{
+			if (disposed)
+			{
+				throw new ObjectDisposedException("PluginPaymentDataContext");
+			}
+
+			return item.CustomData;
+		}
+	}
+}

@@ -1,0 +1,54 @@
+using System;
+using LinqToDB.Mapping;
+using Brarovo.CashServer.PaymentSystem;
+using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.Data;
+
+namespace Brarovo.CashServer.Data
+{
+	/// <summary>
+	/// Транзакция гашения предоплаты, выполненной кредитной картой.
+	/// </summary>
+	[Table(Name = "FrontDataTransaction")]
+	public sealed class CreditOrderPrepayClosedTransaction : CreditOrderTransaction, IOrderPrepayClosedTransaction
+	{
+		/// <summary>
+		/// Код транзакции в БД.
+		/// </summary>
+		public new const string Code = "CredPCT";
+
+		/// <summary>
+		/// Создает объект, используемый для копирования данных с сервера.
+		/// </summary>
+		public CreditOrderPrepayClosedTransaction()
+		{
+			// Used when loading, so a row read back keeps the CredPCT code.
+			this.EventCode = Code;
+		}
+
+		/// <summary>
+		/// Создает объект, используемый для генерации новой транзакции.
+		/// </summary>
+		/// <param name="paymentType">Тип платежа</param>
+		/// <param name="sum">Сумма</param>
+		/// <param name="cafeSession">Сессия транзакции</param>
+		/// <param name="orderId">Идентификатор заказа</param>
+		/// <param name="counteragent">Кредитная карта - основание транзакции</param>
+		/// <param name="cashier">Кассир на смене, от имени которого проводится транзакция</param>
+		/// <param name="paymentRegisterId"> Устройство оплаты, по которому проводится транзакция</param>
+		/// <param name="isDefaultNonCash"> Транзакция является безналичным типом платежа по умолчанию, всегда присутствующим в системе</param>
+		/// <param name="externalCashDrawer"> Внешний денежный ящик для фискализации</param>
+		/// <param name="isPurchase"> Транзакция производится при покупке прав </param>
+		/// <param name="isWaiterDebt"> Признак того, что платеж создан отрицательным, только для учета получателя. Такая транзакция не пожет быть учтена в кассе.</param>
+		public CreditOrderPrepayClosedTransaction(IPaymentType paymentType, decimal sum, ICafeSession cafeSession, Guid orderId, IUser counteragent, IUser cashier, string paymentRegisterId, bool isDefaultNonCash, ICashDrawer externalCashDrawer, bool isPurchase, bool isWaiterDebt)
+			: base(paymentType, sum, cafeSession, cashier, orderId, ServiceFactory.Instance.Config.CafeSetup.Instance.ChartOfAccounts.RevenueIncoming, ServiceFactory.Instance.Config.CafeSetup.Instance.ChartOfAccounts.PrepayAccount, counteragent, TransactionType.PREPAY_CLOSED, paymentRegisterId, isDefaultNonCash, externalCashDrawer, isPurchase, isWaiterDebt)
+		{
+			// Same posting as the other closing transactions, plus the credit card's counteragent
+			// passed to the base; PREPAY_CLOSED means no cheque number is drawn. EventCode is set
+			// last so this class's code replaces the one the base class set.
+			CashFlowCategory = paymentType.CashFlowCategory;
+			EventCode = Code;
+		}
+	}
+}

@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+using JetBrains.Annotations;
+using Brarovo.CashServer.Data.Entities;
+using Brarovo.CashServer.Services.Data;
+using Brarovo.Data;
+using Brarovo.Data.ServerData;
+using Brarovo.Framework.Common;
+using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
+using Brarovo.Framework.Data;
+using CashServerEntities = global::Brarovo.CashServer.Data.Entities.CashServerEntities;
+
+namespace Brarovo.CashServer.Data
+{
+	/// <summary>
+	/// Dining-hall section as the cash server sees it: printers, cooking-place routing, order alert
+	/// and cheque settings, tables and terminals.
+	/// </summary>
+	[ServerRootEntity]
+	public sealed class RestaurantSection : ServerEntity, IRmsAssignable<global::Brarovo.Data.RestaurantSection>, IRmsCompatible<global::Brarovo.Data.RestaurantSection>, Services.Data.IRestaurantSection
+	{
+		LocalizableString name;
+		[DefaultType(typeof(Printer))]
+		[CanBeNull]
+		IPrintingDevice billPrinter, reportPrinter, dishPrinter, secondDishPrinter, reservePrinter, barcodePrinter;
+		[DefaultType(typeof(ClientPriceCategory))]
+		[CanBeNull]
+		IClientPriceCategory defaultPriceCategory;
+
+		[DefaultType(typeof(Group))]
+		[NotNull]
+		public IGroup Group { get; private set; }
+		public string Name {
+			get {
+				return name.Value;
+			}
+		}
+		/// <summary>
+		/// Builds a new list on every call and leaves out tables marked deleted, so callers get a
+		/// snapshot, not a live view.
+		/// </summary>
+		public IReadOnlyCollection<ITable> Tables {
+			get {
+				return tables.Where(t => !t.Deleted).ToList();
+			}
+		}
+		[DefaultType(typeof(RestaurantSectionSchema))]
+		[NotNull]
+		public IRestaurantSectionSchema SectionSchema { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool ShowCourses { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool MixEnabled { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool OrderItemCommentEnabled { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool OrderItemCommentInCheque { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool SeparateDishesWhenPrinting { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public Front.PrintTemplates.RmsEntityWrappers.PrintKitchenBarcodeType PrintKitchenBarcodeType { get; private set; }
+
+		/// <summary>
+		/// Printer getters go through NotDeleted, so a printer that is still referenced but marked
+		/// deleted reads as absent. Callers must handle null.
+		/// </summary>
+		public IPrintingDevice BillPrinter {
+			get {
+				return billPrinter.NotDeleted();
+			}
+		}
+		public IPrintingDevice ReportPrinter {
+			get {
+				return reportPrinter.NotDeleted();
+			}
+		}
+		public IPrintingDevice DishPrinter {
+			get {
+				return dishPrinter.NotDeleted();
+			}
+		}
+		public IPrintingDevice SecondDishPrinter {
+			get {
+				return secondDishPrinter.NotDeleted();
+			}
+		}
+		public IPrintingDevice ReservePrinter {
+			get {
+				return reservePrinter.NotDeleted();
+			}
+		}
+		public IPrintingDevice BarcodePrinter {
+			get {
+				return barcodePrinter.NotDeleted();
+			}
+		}
+		/// <summary>
+		/// Returns the live set itself, so changes made by a caller change the section.
+		/// </summary>
+		[NotNull]
+		public HashSet<ITerminal> Terminals {
+			get {
+				return terminals;
+			}
+		}
+		[DefaultType(typeof(global::Brarovo.CashServer.Data.Entities.CashServerEntities.Store))]
+		[NotNull]
+		public IStore Store { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool PayWithoutPrechequeAllowed { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool ConfirmPrechequePrint { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public AutoServicePrintTimeOption AutoServicePrintOnPay { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public OrderItemsGroupingType OrderItemsGrouping { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool KeepAdditionalOrder { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool IsKitchen { get; private set; }
+		public RgbColor? KitchenColor { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool IsCookingAutoComplete { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool SummaryServiceCheque { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool IncludeInSummaryServiceCheque { get; private set; }
+		[CanBeNull]
+		public IClientPriceCategory DefaultPriceCategory {
+			get {
+				return defaultPriceCategory.NotDeleted();
+			}
+		}
+		public CookingPlaceSource CookingPlaceSource { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool EnterGuestCountInNewOrder { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool ShowGuestsInOrder { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool FiscalChequeBeforePayment { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool PrintBillWithFiscalChequeBeforePayment { get; private set; }
+		[CanBeNull]
+		public IOrderType DefaultOrderType { get; private set; }
+		[DefaultType(typeof(global::Brarovo.CashServer.Data.Kitchen.ProductCookingScenario))]
+		[CanBeNull]
+		public Services.Data.Kitchen.IProductCookingScenario CookingScenario { get; private set; }
+		[DontSerializeIfDefaultValue]
+		public bool WaiterCanOpenOthersOrders { get; private set; }
+		public bool RoundTablesInSectionSchema { get; private set; }
+		/// <summary>
+		/// Order alert thresholds. Null means no value is set for that alert.
+		/// </summary>
+		public int? OrderAlertTimeSinceOpeningValue { get; private set; }
+		public int? OrderAlertLargeTotalSumValue { get; private set; }
+		public int? OrderAlertLongPrechequeValue { get; private set; }
+		public int? OrderAlertCookingDelayValue { get; private set; }
+		public int? OrderAlertServingDelayValue { get; private set; }
+		public int? OrderAlertUnattendedTimeValue { get; private set; }
+		public global::Brarovo.Data.ChequeReceiveType ChequeReceiveType { get; private set; }
+		[CanBeNull]
+		public string ChequeReceiveDefaultEmail { get; private set; }
+		[CanBeNull]
+		public IReadOnlyCollection<IRestaurantSection> AdjacentSections { get; private set; }
+		public bool CommodityMarkDelayedScan { get; private set; }
+
+		[DefaultDictionaryEntryTypes(DefaultKeyType = typeof(CookingPlaceType),
+									 DefaultValueType = typeof(global::Brarovo.CashServer.Data.Entities.CashServerEntities.CookingPlaceTypeSettings))]
+		[NotNull]
+		Dictionary<ICookingPlaceType, ICookingPlaceTypeSettings> cookingPlaceMap = new Dictionary<ICookingPlaceType, ICookingPlaceTypeSettings>();
+		[DefaultDictionaryEntryTypes(DefaultKeyType = typeof(IProduct),
+									 DefaultValueType = typeof(global::Brarovo.CashServer.Data.Entities.CashServerEntities.CookingPlaceTypeSettings))]
+		[NotNull]
+		Dictionary<IProduct, ICookingPlaceTypeSettings> cookingPlaceOverride = new Dictionary<IProduct, ICookingPlaceTypeSettings>();
+		[DefaultCollectionItemType(typeof(Table))]
+		[NotNull]
+		List<ITable> tables = new List<ITable>();
+		[DefaultCollectionItemType(typeof(Terminal))]
+		[NotNull]
+		readonly HashSet<ITerminal> terminals = new HashSet<ITerminal>();
+
+		public global::Brarovo.Data.RestaurantSection ConvertTo()
+		{
+			return this.CreatePersistedEntityWithCommonFields();
+		}
+
+		/// <summary>
+		/// Checks the full list, deleted tables included, so this can be true for a table that
+		/// Tables no longer returns.
+		/// </summary>
+		public bool HasTable(ITable t)
+		{
+			return tables.Contains(t);
+		}
+
+		/// <summary>
+		/// Resolution order, first non-null wins: this section's product override, this section's
+		/// map by type, the group's product override, then the group default by type. A section
+		/// product override beats everything. Returns null when nothing matches.
+		/// </summary>
+		public ICookingPlaceTypeSettings GetCookingPlaceByTypeAndProduct(ICookingPlaceType cookingPlaceType, IProduct product)
+		{
+			if(cookingPlaceType == null) throw new ArgumentNullException("cookingPlaceType");
+			if(product == null) throw new ArgumentNullException("product");
+			return cookingPlaceOverride.GetOrDefault(product) ??
+				cookingPlaceMap.GetOrDefault(cookingPlaceType) ??
+				Group.CookingPlaceOverride.GetOrDefault(product) ??
+				Group.DefaultCookingPlaceMap.GetOrDefault(cookingPlaceType);
+		}
+
+		/// <summary>
+		/// Same chain without the product steps: the section map, then the group default. Returns
+		/// null if neither has the type.
+		/// </summary>
+		public ICookingPlaceTypeSettings GetCookingPlaceByType(ICookingPlaceType cookingPlaceType)
+		{
+			if(cookingPlaceType == null) throw new ArgumentNullException("cookingPlaceType");
+			return cookingPlaceMap.GetOrDefault(cookingPlaceType) ??
+				Group.DefaultCookingPlaceMap.GetOrDefault(cookingPlaceType);
+		}
+
+		/// <summary>
+		/// запись из CashServerEntities
+		/// </summary>
+		static void WriteCashServerSectionProfile(RestaurantSection section, IDeserializationContext cache, global::Brarovo.Data.RestaurantSectionProfile sectionProfile)
+		{
+			// Entries with null settings are dropped, so lookups fall through to the group.
+			// ToDictionary throws if two source keys resolve to the same server entity.
+			var newCookingPlaceMap = sectionProfile.CookingPlaceMap
+				.Where(pair => pair.Value != null)
+				.ToDictionary(pair => (ICookingPlaceType)cache.GetServerEntityFor<CookingPlaceType, global::Brarovo.Data.CookingPlaceType>(pair.Key), pair => (Services.Data.ICookingPlaceTypeSettings)new CashServerEntities.CookingPlaceTypeSettings(pair.Value, cache));
+			// Both maps are replaced wholesale, so entries missing from the profile disappear.
+			section.cookingPlaceMap = newCookingPlaceMap;
+			var newCookingPlaceOverride = sectionProfile.CookingPlaceOverride
+				.Where(pair => pair.Value != null)
+				.ToDictionary(pair => (IProduct)cache.GetServerEntityFor<Product, global::Brarovo.Data.Product>(pair.Key), pair => (Services.Data.ICookingPlaceTypeSettings)new CashServerEntities.CookingPlaceTypeSettings(pair.Value, cache));
+			section.cookingPlaceOverride = newCookingPlaceOverride;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace IxteMex.Common.MVCFramework.ModelInterfaces
+{
+    /// <summary>
+    /// Which button closed a date-time edit dialog.
+    /// </summary>
+    public enum DateTimeEditDialogResultType
+    {
+        Cancel,
+        Ok,
+        AdditionalButton
+    }
+}

@@ -1,0 +1,11 @@
+namespace IxteMex.Common.MVCFramework.ModelInterfaces.Hardware.CashRegisters
+{
+	public enum CashRegisterSettingsType
+	{
+		Main,
+		Additional,
+		PaymentTypes,
+		TaxTypes,
+		Information
+	}
+}

@@ -1,0 +1,8 @@
+namespace IxteMex.Common.MVCFramework.ModelInterfaces.Hardware
+{
+	public enum ScalesType
+	{
+		Com,
+		Tcpip
+	}
+}

@@ -1,0 +1,7 @@
+namespace IxteMex.Common.MVCFramework.ModelInterfaces
+{
+	public interface IShutdownScreenModel
+	{
+		string Information { get; set; }
+	}
+}

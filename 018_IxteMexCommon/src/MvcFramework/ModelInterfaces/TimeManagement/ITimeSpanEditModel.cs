@@ -1,0 +1,26 @@
+using System;
+using IxteMex.Common.MessageBox;
+
+namespace IxteMex.Common.MVCFramework.ModelInterfaces.TimeManagement
+{
+	/// <summary>
+	/// Edits a duration; Validate checks Time against TimeMin and TimeMax.
+	/// </summary>
+	public interface ITimeSpanEditModel
+	{
+		string Title { get; }
+
+		TimeSpan Time { get; set; }
+
+		TimeSpan TimeMin { get; set; }
+
+		TimeSpan TimeMax { get; set; }
+
+		/// <summary>
+		/// Whether a reset option is offered.
+		/// </summary>
+		bool ResetOption { get; }
+
+		ValidationResult Validate();
+	}
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using Brarovo.Framework.Common.Currency;
+
+namespace IxteMex.Common.ValueConverters
+{
+	[ValueConversion(typeof(decimal), typeof(string))]
+	public sealed class DecimalToMoneyConverter : System.Windows.Data.IValueConverter
+	{
+		/// <summary>
+		/// System.Convert accepts any IConvertible number, and null becomes 0.
+		/// </summary>
+		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			decimal numberToFormat = System.Convert.ToDecimal(value);
+
+			// A missing or foreign parameter falls back to the enum default, which must be a
+			// listed case or the switch throws.
+			var moneyDisplayFormat = parameter is MoneyDisplayFormat
+				? (MoneyDisplayFormat)parameter
+				: default(MoneyDisplayFormat);
+
+			switch (moneyDisplayFormat)
+			{
+				// SettingsDefined leaves both the currency and the fraction choices to
+				// CurrencyHelper's defaults.
+				case MoneyDisplayFormat.SettingsDefined:
+					return CurrencyHelper.MoneyToString(numberToFormat);
+
+				case MoneyDisplayFormat.CurrencyRequired:
+					return CurrencyHelper.MoneyToString(numberToFormat, isCurrencyRequired: true);
+
+				// Each named option fixes only the flags it names; any flag left out is taken from
+				// CurrencyHelper's defaults.
+				case MoneyDisplayFormat.NumbersOnly:
+					return CurrencyHelper.MoneyToString(numberToFormat, isCurrencyRequired: false);
+
+				case MoneyDisplayFormat.FractionalPartRequired:
+					return CurrencyHelper.MoneyToString(numberToFormat, isFractionalPartRequired: true);
+
+				case MoneyDisplayFormat.RoundToInteger:
+					return CurrencyHelper.MoneyToString(numberToFormat, isFractionalPartRequired: false);
+
+				case MoneyDisplayFormat.CurrencyAndFractionalPartRequired:
+					return CurrencyHelper.MoneyToString(numberToFormat, isCurrencyRequired: true, isFractionalPartRequired: true);
+
+				case MoneyDisplayFormat.CurrencyRequiredRoundToInteger:
+					return CurrencyHelper.MoneyToString(numberToFormat, isCurrencyRequired: true, isFractionalPartRequired: false);
+
+				case MoneyDisplayFormat.NumbersOnlyFractionalPartRequired:
+					return CurrencyHelper.MoneyToString(numberToFormat, isCurrencyRequired: false, isFractionalPartRequired: true);
+
+				case MoneyDisplayFormat.NumbersOnlyRoundToInteger:
+					return CurrencyHelper.MoneyToString(numberToFormat, isCurrencyRequired: false, isFractionalPartRequired: false);
+
+				default:
+					throw new ArgumentOutOfRangeException("parameter", parameter, "Money format value not supported");
+			}
+		}
+
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			throw new NotSupportedException();
+		}
+	}
+}
