@@ -1,0 +1,12 @@
+using System;
+
+namespace Brarovo.Framework.Data
+{
+    /// <summary>
+    /// Marks a member that is not serialized.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public sealed class TransientAttribute : Attribute
+    {
+    }
+}
