@@ -1,0 +1,9 @@
+namespace Brarovo.Framework.Data
+{
+    /// <summary>
+    /// The entity manager of the head office entities.
+    /// </summary>
+    public interface IBaseEntityManager : IEntitiesProvider
+    {
+    }
+}
