@@ -1,0 +1,82 @@
+using System;
+using System.Xml;
+using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
+using Brarovo.Framework.Common.XmlSerialization.SerializationContexts;
+using Brarovo.Framework.Common.XmlSerialization.Serializers;
+
+namespace Brarovo.Framework.Common.XmlSerialization
+{
+    /// <summary>
+    /// Writes values as XML and reads them back, in the format described on
+    /// <see cref="XmlValueSerializer"/>. The text form has one root element "r".
+    /// </summary>
+    public static class Serializer
+    {
+        public static string GetXmlText(object value)
+        {
+            return GetXmlText(value, SerializationFormatSettings.Default);
+        }
+
+        public static string GetXmlText(object value, SerializationFormatSettings settings)
+        {
+            if (settings == null)
+                throw new ArgumentNullException(nameof(settings));
+            return XmlValueSerializer.ToText(value, typeof(object), SerializationMetadata.Empty, settings);
+        }
+
+        public static string GetXmlText(object value, SerializationMetadata metadata)
+        {
+            if (metadata == null)
+                throw new ArgumentNullException(nameof(metadata));
+            return XmlValueSerializer.ToText(value, typeof(object), metadata, SerializationFormatSettings.Default);
+        }
+
+        /// <summary>Writes the value as the element <paramref name="elementName"/>.</summary>
+        public static void SerializeToDocument<T>(T value, XmlWriter writer, string elementName)
+        {
+            if (writer == null)
+                throw new ArgumentNullException(nameof(writer));
+            if (elementName == null)
+                throw new ArgumentNullException(nameof(elementName));
+            XmlValueSerializer.WriteElement(writer, elementName, value, typeof(T), SerializationMetadata.Empty,
+                new SerializationContext(), true);
+        }
+
+        public static T Deserialize<T>(string xml)
+        {
+            return Deserialize<T>(xml, true);
+        }
+
+        /// <summary>
+        /// Reads a value that holds no references to entities it does not contain.
+        /// </summary>
+        /// <param name="failOnUnknownElements">
+        /// When true, an element that names no field of its class throws; when false it is skipped
+        /// (text written by another version of the class).
+        /// </param>
+        public static T Deserialize<T>(string xml, bool failOnUnknownElements)
+        {
+            if (xml == null)
+                throw new ArgumentNullException(nameof(xml));
+            return (T)XmlValueSerializer.FromText(xml, typeof(T), new DeserializationContext(), failOnUnknownElements);
+        }
+
+        /// <summary>
+        /// Reads the element the reader is on (or the document's root element) as a
+        /// <paramref name="type"/>; entities are resolved through <paramref name="context"/>.
+        /// </summary>
+        public static object Deserialize(Type type, XmlReader reader, IDeserializationContext context,
+            bool failOnUnknownElements)
+        {
+            if (type == null)
+                throw new ArgumentNullException(nameof(type));
+            if (reader == null)
+                throw new ArgumentNullException(nameof(reader));
+            if (context == null)
+                throw new ArgumentNullException(nameof(context));
+            reader.MoveToContent();
+            return XmlValueSerializer.ReadElement(reader, type, SerializationMetadata.Empty, context,
+                failOnUnknownElements);
+        }
+    }
+}
