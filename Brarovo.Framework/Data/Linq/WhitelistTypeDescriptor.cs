@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+
+namespace Brarovo.Framework.Data.Linq
+{
+    /// <summary>
+    /// Lists the types that the result of the marked service method may hold.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class WhitelistTypeDescriptor : Attribute
+    {
+        public WhitelistTypeDescriptor(params Type[] types)
+        {
+            Types = types;
+        }
+
+        public IReadOnlyList<Type> Types { get; }
+    }
+}
