@@ -63,4 +63,3 @@ namespace Brarovo.Framework.Data.Validation { }
 namespace Brarovo.Framework.Data.Versioning { }
 namespace Brarovo.Framework.Data.WPF { }
 namespace Brarovo.Framework.Data.Xml { }
-namespace Brarovo.Framework.Data.XmlSerialization.Configuration { }

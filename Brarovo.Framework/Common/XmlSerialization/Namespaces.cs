@@ -6,5 +6,4 @@ namespace Brarovo.Framework.Common.XmlSerialization.DeserializationRules { }
 namespace Brarovo.Framework.Common.XmlSerialization.DeserializationStreams { }
 namespace Brarovo.Framework.Common.XmlSerialization.Deserializators { }
 namespace Brarovo.Framework.Common.XmlSerialization.SerializationStreams { }
-namespace Brarovo.Framework.Common.XmlSerialization.Serializators.Containers { }
 namespace Brarovo.Framework.Common.XmlSerialization.XmlConverters { }
