@@ -106,10 +106,16 @@ namespace Brarovo.Framework.Common.XmlSerialization
 
             var serializer = SerializersManager.TryGetSerializer(type);
             if (serializer != null)
-            {
                 serializer.Write(writer, value, byValue, context, metadata);
-                return;
-            }
+            else
+                WriteBody(writer, value, metadata, context, byValue);
+        }
+
+        /// <summary>Writes the value's text or child elements, without the class attribute.</summary>
+        internal static void WriteBody(XmlWriter writer, object value, SerializationMetadata metadata,
+            ISerializationContext context, bool byValue)
+        {
+            var type = value.GetType();
             if (IsSimple(type))
             {
                 writer.WriteString(FormatSimple(value));
@@ -122,8 +128,8 @@ namespace Brarovo.Framework.Common.XmlSerialization
                 var valueMetadata = new SerializationMetadata(metadata.DefaultValueType);
                 foreach (DictionaryEntry entry in dictionary)
                 {
-                    WriteElement(writer, KeyElement, entry.Key, keyType, keyMetadata, context, byValue && metadata.ByValue);
-                    WriteElement(writer, ValueElement, entry.Value, valueType, valueMetadata, context, byValue && metadata.ByValue);
+                    WriteElement(writer, KeyElement, entry.Key, keyType, keyMetadata, context, byValue);
+                    WriteElement(writer, ValueElement, entry.Value, valueType, valueMetadata, context, byValue);
                 }
                 return;
             }
@@ -132,7 +138,7 @@ namespace Brarovo.Framework.Common.XmlSerialization
                 var itemType = ItemType(type);
                 var itemMetadata = new SerializationMetadata(metadata.DefaultType);
                 foreach (var item in items)
-                    WriteElement(writer, ItemElement, item, itemType, itemMetadata, context, byValue && metadata.ByValue);
+                    WriteElement(writer, ItemElement, item, itemType, itemMetadata, context, byValue);
                 return;
             }
             if (value is IEntity entity)
@@ -185,8 +191,15 @@ namespace Brarovo.Framework.Common.XmlSerialization
             type = Nullable.GetUnderlyingType(type) ?? type;
 
             var serializer = SerializersManager.TryGetSerializer(type);
-            if (serializer != null)
-                return serializer.Read(reader, false, context, metadata);
+            return serializer != null
+                ? serializer.Read(reader, false, context, metadata)
+                : ReadBody(reader, type, metadata, context, failOnUnknownElements);
+        }
+
+        /// <summary>Reads the element's text or child elements as a <paramref name="type"/>; see <see cref="ReadContent"/>.</summary>
+        internal static object ReadBody(XmlReader reader, Type type, SerializationMetadata metadata,
+            IDeserializationContext context, bool failOnUnknownElements)
+        {
             if (IsSimple(type))
                 return ParseSimple(ReadText(reader), type);
             if (typeof(IDictionary).IsAssignableFrom(type) || IsGenericInterface(type, typeof(IDictionary<,>)) ||

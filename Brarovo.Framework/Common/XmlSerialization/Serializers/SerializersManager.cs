@@ -110,13 +110,15 @@ namespace Brarovo.Framework.Common.XmlSerialization.Serializers
             public void WriteElementContent(XmlWriter writer, T value, bool byValue, ISerializationContext context,
                 SerializationMetadata metadata)
             {
-                XmlValueSerializer.WriteContent(writer, value, typeof(T), metadata, context, byValue);
+                if (value == null)
+                    throw new ArgumentNullException(nameof(value));
+                XmlValueSerializer.WriteBody(writer, value, metadata, context, byValue);
             }
 
             public T ReadElementContent(XmlReader reader, bool byValue, IDeserializationContext context,
                 SerializationMetadata metadata)
             {
-                return (T)XmlValueSerializer.ReadContent(reader, typeof(T), metadata, context, false);
+                return (T)XmlValueSerializer.ReadBody(reader, typeof(T), metadata, context, false);
             }
 
             public T DeepClone(T value, bool byValue, IDeserializationContext context)
