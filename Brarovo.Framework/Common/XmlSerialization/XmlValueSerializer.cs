@@ -155,8 +155,18 @@ namespace Brarovo.Framework.Common.XmlSerialization
                 {
                     continue;
                 }
-                WriteElement(writer, field.Name, fieldValue, field.Field.FieldType, field.Metadata, context,
-                    metadata.ByValue);
+                if (field.ForceTypeAttribute && fieldValue != null)
+                {
+                    writer.WriteStartElement(field.Name);
+                    writer.WriteAttributeString(ClassAttribute, ClassName(fieldValue.GetType()));
+                    WriteContent(writer, fieldValue, fieldValue.GetType(), field.Metadata, context, metadata.ByValue);
+                    writer.WriteEndElement();
+                }
+                else
+                {
+                    WriteElement(writer, field.Name, fieldValue, field.Field.FieldType, field.Metadata, context,
+                        metadata.ByValue);
+                }
             }
         }
 
@@ -589,6 +599,7 @@ namespace Brarovo.Framework.Common.XmlSerialization
                 Field = field;
                 Name = name;
                 DontSerializeIfDefaultValue = member.IsDefined(typeof(DontSerializeIfDefaultValueAttribute), false);
+                ForceTypeAttribute = member.IsDefined(typeof(ForceTypeAttributeInXmlAttribute), false);
                 var entryTypes = member.GetCustomAttribute<DefaultDictionaryEntryTypesAttribute>(false);
                 Metadata = new SerializationMetadata(
                     member.GetCustomAttribute<DefaultTypeAttribute>(false)?.Type
@@ -604,6 +615,9 @@ namespace Brarovo.Framework.Common.XmlSerialization
             internal string Name { get; }
 
             internal bool DontSerializeIfDefaultValue { get; }
+
+            /// <summary>The element names the value's class even when it is the declared one.</summary>
+            internal bool ForceTypeAttribute { get; }
 
             internal SerializationMetadata Metadata { get; }
         }
