@@ -300,6 +300,8 @@ namespace Brarovo.Framework.Common.XmlSerialization
                 items.CopyTo(array, 0);
                 return array;
             }
+            if (type == items.GetType())
+                return items;
             if (type.IsInterface)
             {
                 if (IsGenericInterface(type, typeof(ISet<>)))
