@@ -330,8 +330,8 @@ namespace IxteMex.Model
             if (CurrentPaymentTypeAndCurrency != null && CurrentPaymentTypeAndCurrency.AdditionalCurrency != null)
                 return CurrencyHelper.MoneyToString(InitialSum.Value,
                                                     CurrentPaymentTypeAndCurrency.AdditionalCurrency.ConvertTo(),
-                                                    roundTotal: true);
-            return CurrencyHelper.MoneyToString(InitialSum.Value, roundTotal: true);
+                                                    showCurrency: true);
+            return CurrencyHelper.MoneyToString(InitialSum.Value, showCurrency: true);
         }
 
         #endregion

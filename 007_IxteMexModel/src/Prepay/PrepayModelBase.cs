@@ -354,9 +354,9 @@ namespace IxteMex.Model.Prepay
 
 			if (CurrentPaymentTypeAndCurrency != null && CurrentPaymentTypeAndCurrency.AdditionalCurrency != null)
 				return CurrencyHelper.MoneyToString(InitialSum.Value,
-					CurrentPaymentTypeAndCurrency.AdditionalCurrency.ConvertTo(), withCurrency: true);
+					CurrentPaymentTypeAndCurrency.AdditionalCurrency.ConvertTo(), showCurrency: true);
 
-			return CurrencyHelper.MoneyToString(InitialSum.Value, withCurrency: true);
+			return CurrencyHelper.MoneyToString(InitialSum.Value, showCurrency: true);
 		}
 	}
 }

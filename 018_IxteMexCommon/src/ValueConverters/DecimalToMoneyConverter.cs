@@ -29,30 +29,30 @@ namespace IxteMex.Common.ValueConverters
 					return CurrencyHelper.MoneyToString(numberToFormat);
 
 				case MoneyDisplayFormat.CurrencyRequired:
-					return CurrencyHelper.MoneyToString(numberToFormat, isCurrencyRequired: true);
+					return CurrencyHelper.MoneyToString(numberToFormat, showCurrency: true);
 
 				// Each named option fixes only the flags it names; any flag left out is taken from
 				// CurrencyHelper's defaults.
 				case MoneyDisplayFormat.NumbersOnly:
-					return CurrencyHelper.MoneyToString(numberToFormat, isCurrencyRequired: false);
+					return CurrencyHelper.MoneyToString(numberToFormat, showCurrency: false);
 
 				case MoneyDisplayFormat.FractionalPartRequired:
-					return CurrencyHelper.MoneyToString(numberToFormat, isFractionalPartRequired: true);
+					return CurrencyHelper.MoneyToString(numberToFormat, showFractionalPart: true);
 
 				case MoneyDisplayFormat.RoundToInteger:
-					return CurrencyHelper.MoneyToString(numberToFormat, isFractionalPartRequired: false);
+					return CurrencyHelper.MoneyToString(numberToFormat, showFractionalPart: false);
 
 				case MoneyDisplayFormat.CurrencyAndFractionalPartRequired:
-					return CurrencyHelper.MoneyToString(numberToFormat, isCurrencyRequired: true, isFractionalPartRequired: true);
+					return CurrencyHelper.MoneyToString(numberToFormat, showCurrency: true, showFractionalPart: true);
 
 				case MoneyDisplayFormat.CurrencyRequiredRoundToInteger:
-					return CurrencyHelper.MoneyToString(numberToFormat, isCurrencyRequired: true, isFractionalPartRequired: false);
+					return CurrencyHelper.MoneyToString(numberToFormat, showCurrency: true, showFractionalPart: false);
 
 				case MoneyDisplayFormat.NumbersOnlyFractionalPartRequired:
-					return CurrencyHelper.MoneyToString(numberToFormat, isCurrencyRequired: false, isFractionalPartRequired: true);
+					return CurrencyHelper.MoneyToString(numberToFormat, showCurrency: false, showFractionalPart: true);
 
 				case MoneyDisplayFormat.NumbersOnlyRoundToInteger:
-					return CurrencyHelper.MoneyToString(numberToFormat, isCurrencyRequired: false, isFractionalPartRequired: false);
+					return CurrencyHelper.MoneyToString(numberToFormat, showCurrency: false, showFractionalPart: false);
 
 				default:
 					throw new ArgumentOutOfRangeException("parameter", parameter, "Money format value not supported");

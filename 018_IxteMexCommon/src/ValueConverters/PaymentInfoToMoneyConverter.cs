@@ -25,12 +25,12 @@ namespace IxteMex.Common.ValueConverters
             {
                 // With no second currency only the main-currency sum is shown.
                 if (pim.Item.CurrencyInfo == null)
-                    return CurrencyHelper.MoneyToString(pim.Sum, showCurrencySign: true);
+                    return CurrencyHelper.MoneyToString(pim.Sum, showCurrency: true);
                 // The format takes the second-currency sum first and the main-currency sum second.
                 return string.Format(PaymentPageLocalResources.AdditionalAndCurrentCurrencySumFormat,
                     CurrencyHelper.MoneyToString(pim.Item.CurrencyInfo.Sum, pim.Item.CurrencyInfo.Currency.ConvertTo(),
-                        showCurrencySign: true),
-                    CurrencyHelper.MoneyToString(pim.Sum, showCurrencySign: true));
+                        showCurrency: true),
+                    CurrencyHelper.MoneyToString(pim.Sum, showCurrency: true));
             }
 
             // Any value that is neither a bonus item nor a payment item is rejected.

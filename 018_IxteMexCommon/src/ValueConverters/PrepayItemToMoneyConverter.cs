@@ -25,10 +25,10 @@ namespace IxteMex.Common.ValueConverters
                 // sum second.
                 return string.Format(
                     PaymentPageLocalResources.AdditionalAndCurrentCurrencySumFormat,
-                    CurrencyHelper.MoneyToString(model.AdditionalCurrencySum, model.TypeAndCurrency.AdditionalCurrency.ConvertTo(), showCurrencySign: true),
-                    CurrencyHelper.MoneyToString(model.Sum, showCurrencySign: true));
+                    CurrencyHelper.MoneyToString(model.AdditionalCurrencySum, model.TypeAndCurrency.AdditionalCurrency.ConvertTo(), showCurrency: true),
+                    CurrencyHelper.MoneyToString(model.Sum, showCurrency: true));
             }
-            return CurrencyHelper.MoneyToString(model.Sum, showCurrencySign: true);
+            return CurrencyHelper.MoneyToString(model.Sum, showCurrency: true);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
