@@ -6,6 +6,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Common.Core;
 using Brarovo.Framework.Common;
+using log4net;
 using System;
 using System.Xml.Linq;
 

@@ -4,6 +4,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using Brarovo.Framework.Common;
+using log4net;
 
 namespace IxteMex.Api.V10Preview2
 {

@@ -1,5 +1,6 @@
 using System;
 using Brarovo.Framework.Common;
+using log4net;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.Extensions;

@@ -6,6 +6,7 @@ using System.Xml;
 using Brarovo.Data;
 using IxteMex.Api;
 using Brarovo.Framework.Common;
+using log4net;
 
 namespace Brarovo.CashServer.Agent
 {

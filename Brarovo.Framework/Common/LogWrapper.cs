@@ -1,7 +1,7 @@
 using System;
 using log4net;
 
-namespace Brarovo.Framework.Common.Log
+namespace Brarovo.Framework.Common
 {
     /// <summary>
     /// Holds a logger for a type and asks <see cref="LogFactory"/> for it on first use, so that a
