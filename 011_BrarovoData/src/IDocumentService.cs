@@ -211,115 +211,115 @@ namespace Brarovo.Data
         /// </summary>
         /// <param name="documentId">ID удаляемой накладной</param>
         /// <param name="docType">Тип удаляемого документа</param>
-        void DeleteIncomingDocument(System.Guid? documentId, DocumentType docType, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<bool?> resultHandler);
+        void DeleteIncomingDocument(System.Guid? documentId, DocumentType docType, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<bool?> resultHandler);
         /// <summary>
         /// Дублирование документов с гарантированной обработкой
         /// </summary>
         /// <param name="oldDocuments">Коллекция ID документов для дублирования</param>
         /// <param name="storesMapping">Словарь "старых" и "новых" складов. Если словарь содержит только некоторые из них,
         /// то в документах, связанных с оставшимися, ID складов не заменяется на дубликаты</param>
-        void DuplicateAndProcessNontypedDocumentsByIds(System.Collections.Generic.ICollection<System.Guid> oldDocuments, System.Collections.Generic.Dictionary<Store, Store> storesMapping, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action resultHandler);
+        void DuplicateAndProcessNontypedDocumentsByIds(System.Collections.Generic.ICollection<System.Guid> oldDocuments, System.Collections.Generic.Dictionary<Store, Store> storesMapping, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action resultHandler);
         /// <summary>
         /// Дублирование документа
         /// </summary>
         /// <param name="type">Тип документа</param>
         /// <param name="documentId">ID документа для дублирования</param>
-        void DuplicateDocument(DocumentType type, System.Guid? documentId, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<AbstractDocument> resultHandler);
+        void DuplicateDocument(DocumentType type, System.Guid? documentId, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<AbstractDocument> resultHandler);
         /// <summary>
         /// Проверить коллекцию складов на наличие необработанных документов
         /// </summary>
-        void ExistUnprocessedSalesDocuments(System.DateTime? dateFrom, System.DateTime? dateTo, System.Collections.Generic.HashSet<Store> stores, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<bool> resultHandler);
+        void ExistUnprocessedSalesDocuments(System.DateTime? dateFrom, System.DateTime? dateTo, System.Collections.Generic.HashSet<Store> stores, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<bool> resultHandler);
         /// <summary>
         /// Callback forms return void. Errors arrive through errorHandler and results through
         /// resultHandler.
         /// </summary>
-        void GenerateDocumentsForSessions(System.Collections.Generic.ICollection<System.Guid> sessionIds, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.ICollection<PartiallyProcessableDocument>> resultHandler);
+        void GenerateDocumentsForSessions(System.Collections.Generic.ICollection<System.Guid> sessionIds, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.ICollection<PartiallyProcessableDocument>> resultHandler);
         /// <summary>
         /// Метод GetAbstractDocument 
         /// </summary>
         /// <param name="id">Идентификатор</param>
-        void GetAbstractDocument(System.Guid? id, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<AbstractDocument> resultHandler);
+        void GetAbstractDocument(System.Guid? id, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<AbstractDocument> resultHandler);
         /// <summary>
         /// Загрузка документов
         /// </summary>
         /// <param name="documentIds">Коллекция идентификаторов получаемых документов</param>
-        void GetAbstractDocuments(System.Collections.Generic.ICollection<System.Guid> documentIds, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.ICollection<AbstractDocument>> resultHandler);
+        void GetAbstractDocuments(System.Collections.Generic.ICollection<System.Guid> documentIds, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.ICollection<AbstractDocument>> resultHandler);
         /// <summary>
         /// The callback receives the same Guid-to-address dictionary as the call form.
         /// </summary>
-        void GetDeliveryAddresses(System.Collections.Generic.ICollection<System.Guid> outgoingInvoices, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<System.Guid, string>> resultHandler);
-        void GetDocument(DocumentType docType, System.Guid? id, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<AbstractDocument> resultHandler);
-        void GetDocumentItemsCosts(System.Guid? documentId, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<System.Guid, decimal>> resultHandler);
-        void GetDocumentItemsPricing(System.Guid? documentId, PricingParameters pricingParameters, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<System.Guid, PricingInfo>> resultHandler);
+        void GetDeliveryAddresses(System.Collections.Generic.ICollection<System.Guid> outgoingInvoices, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<System.Guid, string>> resultHandler);
+        void GetDocument(DocumentType docType, System.Guid? id, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<AbstractDocument> resultHandler);
+        void GetDocumentItemsCosts(System.Guid? documentId, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<System.Guid, decimal>> resultHandler);
+        void GetDocumentItemsPricing(System.Guid? documentId, PricingParameters pricingParameters, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<System.Guid, PricingInfo>> resultHandler);
         /// <summary>
         /// Метод получения транзакций документа
         /// </summary>
         /// <param name="documentId">Идентификатор документа</param>
         /// <param name="documentItemIds">Идентификаторы элементов документа</param>
-        void GetDocumentTransactions(System.Guid? documentId, System.Collections.Generic.HashSet<System.Guid> documentItemIds, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<StoreTransactionInfo>> resultHandler);
+        void GetDocumentTransactions(System.Guid? documentId, System.Collections.Generic.HashSet<System.Guid> documentItemIds, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<StoreTransactionInfo>> resultHandler);
         /// <summary>
         /// Загрузка полных данных документов
         /// </summary>
         /// <param name="docType">Тип документа</param>
         /// <param name="ids">Идентификаторы</param>
-        void GetDocuments(DocumentType docType, System.Collections.Generic.List<System.Guid> ids, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<AbstractDocument>> resultHandler);
+        void GetDocuments(DocumentType docType, System.Collections.Generic.List<System.Guid> ids, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<AbstractDocument>> resultHandler);
         /// <summary>
         /// Метод GetDocumentsByIds 
         /// </summary>
         /// <param name="oldDocuments">Идентификаторы документов</param>
-        void GetDocumentsByIds(System.Collections.Generic.ICollection<System.Guid> oldDocuments, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.ICollection<AbstractStoreDocument>> resultHandler);
+        void GetDocumentsByIds(System.Collections.Generic.ICollection<System.Guid> oldDocuments, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.ICollection<AbstractStoreDocument>> resultHandler);
         /// <summary>
         /// Загрузка документов по типам
         /// </summary>
         /// <param name="docTypes">Коллекция типов нужных документов</param>
         /// <param name="ids">Идентификаторы</param>
         /// <returns>Коллекция документов</returns>
-        void GetDocumentsByTypeList(System.Collections.Generic.List<DocumentType> docTypes, System.Collections.Generic.List<System.Guid> ids, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<AbstractDocument>> resultHandler);
+        void GetDocumentsByTypeList(System.Collections.Generic.List<DocumentType> docTypes, System.Collections.Generic.List<System.Guid> ids, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<AbstractDocument>> resultHandler);
         /// <summary>
         /// The callback receives results grouped by type, matching the input dictionary's keys.
         /// </summary>
-        void GetDocumentsByTypes(System.Collections.Generic.Dictionary<DocumentType, System.Collections.Generic.List<System.Guid>> typeIds, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<DocumentType, System.Collections.Generic.List<AbstractDocument>>> resultHandler);
+        void GetDocumentsByTypes(System.Collections.Generic.Dictionary<DocumentType, System.Collections.Generic.List<System.Guid>> typeIds, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<DocumentType, System.Collections.Generic.List<AbstractDocument>>> resultHandler);
         /// <summary>
         /// Метод получения себестоимости всех позиций заданных документов
         /// </summary>
         /// <param name="documentsIds">Список Id документов, для которых выполняется подсчет</param>
         /// <returns>Словарь: ключ - Id позиции документа, значение - себестоимость позиции документа (в основной валюте)</returns>
-        void GetDocumentsItemsCosts(System.Collections.Generic.List<System.Guid> documentsIds, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<System.Guid, decimal>> resultHandler);
+        void GetDocumentsItemsCosts(System.Collections.Generic.List<System.Guid> documentsIds, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<System.Guid, decimal>> resultHandler);
         /// <summary>
         /// Загрузка складов указанных документов
         /// </summary>
         /// <param name="documents">Коллекция id документов</param>
-        void GetDocumentsStoresByIds(System.Collections.Generic.ICollection<System.Guid> documents, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.ICollection<Store>> resultHandler);
+        void GetDocumentsStoresByIds(System.Collections.Generic.ICollection<System.Guid> documents, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.ICollection<Store>> resultHandler);
         /// <summary>
         /// The callback receives lists keyed by document id.
         /// </summary>
-        void GetDocumentsTransactions(System.Collections.Generic.ICollection<System.Guid> documentIds, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.List<StoreTransactionInfo>>> resultHandler);
+        void GetDocumentsTransactions(System.Collections.Generic.ICollection<System.Guid> documentIds, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.List<StoreTransactionInfo>>> resultHandler);
         /// <summary>
         /// Метод получения транзакций документов без значений суммы на начало.
         /// </summary>
         /// <param name="documentIds">Идентификаторы документов</param>
         /// <returns>Транзакции документов</returns>
-        void GetDocumentsTransactionsWithoutTotalAmountsBefore(System.Collections.Generic.ICollection<System.Guid> documentIds, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.List<StoreTransactionInfo>>> resultHandler);
+        void GetDocumentsTransactionsWithoutTotalAmountsBefore(System.Collections.Generic.ICollection<System.Guid> documentIds, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<System.Guid, System.Collections.Generic.List<StoreTransactionInfo>>> resultHandler);
         /// <summary>
         /// Загрузка всех документов по заданному типу и периоду склада
         /// </summary>
         /// <param name="dateFrom">дата с</param>
         /// <param name="dateTo">дата по</param>
         /// <param name="docType">тип документа</param>
-        void GetIncomingDocumentsRecords(System.DateTime? dateFrom, System.DateTime? dateTo, DocumentType docType, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<AbstractDocumentListRecord>> resultHandler);
+        void GetIncomingDocumentsRecords(System.DateTime? dateFrom, System.DateTime? dateTo, DocumentType docType, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<AbstractDocumentListRecord>> resultHandler);
         /// <summary>
         /// Загрузка всех документов по заданному типу и периоду - без передачи id подразделений, страницы и строки поиска
         /// </summary>
         /// <param name="dateFrom">дата с</param>
         /// <param name="dateTo">дата по</param>
         /// <param name="docType">тип документа</param>
-        void GetIncomingDocumentsRecordsByDepartments(System.DateTime? dateFrom, System.DateTime? dateTo, DocumentType docType, System.Collections.Generic.HashSet<DepartmentEntity> departmentsSet, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<AbstractDocumentListRecord>> resultHandler);
+        void GetIncomingDocumentsRecordsByDepartments(System.DateTime? dateFrom, System.DateTime? dateTo, DocumentType docType, System.Collections.Generic.HashSet<DepartmentEntity> departmentsSet, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<AbstractDocumentListRecord>> resultHandler);
         /// <summary>
         /// Загрузка записей документов по идентификаторам
         /// </summary>
         /// <param name="docType">Тип документа</param>
         /// <param name="ids">Идентификаторы</param>
-        void GetIncomingDocumentsRecordsByIds(DocumentType docType, System.Collections.Generic.List<System.Guid> ids, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<AbstractDocumentListRecord>> resultHandler);
+        void GetIncomingDocumentsRecordsByIds(DocumentType docType, System.Collections.Generic.List<System.Guid> ids, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<AbstractDocumentListRecord>> resultHandler);
         /// <summary>
         /// Загрузка данных (как упрощённых записей AbstractDocumentListRecord) всех документов по заданным типам, периоду
         /// и входным параметрам - подразделениям и статусам
@@ -330,7 +330,7 @@ namespace Brarovo.Data
         /// <param name="departments">Рестораны, для которых нужно выполнить запрос. Если передаётся пустое множество/null,
         /// то будут выбраны данные для всех ресторанов</param>
         /// <returns>список записей</returns>
-        void GetIncomingDocumentsRecordsByParams(System.DateTime? dateFrom, System.DateTime? dateTo, System.Collections.Generic.HashSet<DocumentType> docType, System.Collections.Generic.HashSet<DepartmentEntity> departments, System.Collections.Generic.HashSet<DocumentStatus> statuses, bool withAlcoholClassOnly, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<DocumentType, System.Collections.Generic.List<AbstractDocumentListRecord>>> resultHandler);
+        void GetIncomingDocumentsRecordsByParams(System.DateTime? dateFrom, System.DateTime? dateTo, System.Collections.Generic.HashSet<DocumentType> docType, System.Collections.Generic.HashSet<DepartmentEntity> departments, System.Collections.Generic.HashSet<DocumentStatus> statuses, bool withAlcoholClassOnly, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.Dictionary<DocumentType, System.Collections.Generic.List<AbstractDocumentListRecord>>> resultHandler);
         /// <summary>
         /// Получить упрощённые (только с ключевыми данными) записи об инвойсах с ограничением по дате
         /// </summary>
@@ -340,25 +340,25 @@ namespace Brarovo.Data
         /// <returns>список записей</returns>
         /// <param name="errorHandler">обработчик ошибок</param>
         /// <param name="statuses">коллекция статусов документов</param>
-        void GetInvoiceDocumentSimpleRecords(System.DateTime? dateFrom, System.DateTime? dateTo, DocumentType documentType, System.Collections.Generic.ICollection<DocumentStatus> statuses, System.Collections.Generic.HashSet<DepartmentEntity> departments, bool onlyWithSupplier, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<InvoiceDocumentSimpleListRecord>> resultHandler);
+        void GetInvoiceDocumentSimpleRecords(System.DateTime? dateFrom, System.DateTime? dateTo, DocumentType documentType, System.Collections.Generic.ICollection<DocumentStatus> statuses, System.Collections.Generic.HashSet<DepartmentEntity> departments, bool onlyWithSupplier, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<InvoiceDocumentSimpleListRecord>> resultHandler);
         /// <summary>
         /// The callback takes a nullable Guid, so it must handle null.
         /// </summary>
-        void GetLinkedOutgoingInvoiceIdByIncoming(System.Guid? incomingInvoiceId, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Guid?> resultHandler);
+        void GetLinkedOutgoingInvoiceIdByIncoming(System.Guid? incomingInvoiceId, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Guid?> resultHandler);
         /// <summary>
         /// Получение возможного номера для документа
         /// предполагается что номер уникален, но не надо рассчитывать на то, что он уникален всегда
         /// </summary>
         /// <param name="document">документ</param>
         /// <returns>номер</returns>
-        void GetNewDocumentNumber(AbstractDocument document, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<string> resultHandler);
+        void GetNewDocumentNumber(AbstractDocument document, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<string> resultHandler);
         /// <summary>
         /// Получение следующего
         /// предполагается что номер уникален, но не надо рассчитывать на то, что он уникален всегда
         /// </summary>
         /// <param name="documentType">документ</param>
         /// <returns>номер</returns>
-        void GetNextDocumentNumber(DocumentType documentType, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<string> resultHandler);
+        void GetNextDocumentNumber(DocumentType documentType, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<string> resultHandler);
         /// <summary>
         /// РАБОТАЕТ ЧЕСТНО
         /// Получение очередного набора номеров для документа
@@ -366,50 +366,50 @@ namespace Brarovo.Data
         /// </summary>
         /// <param name="documentType">тип документа</param>
         /// <returns>номера</returns>
-        void GetNextDocumentNumbers(DocumentType documentType, int documentCount, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<string>> resultHandler);
+        void GetNextDocumentNumbers(DocumentType documentType, int documentCount, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.List<string>> resultHandler);
         /// <summary>
         /// Only the two handlers are taken, with no input.
         /// </summary>
-        void GetNumberingAutoIncrementValues(Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.ICollection<DocumentNumberingAutoincrementValues>> resultHandler);
-        void IsAccountingOnlyInChain(Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<bool> resultHandler);
+        void GetNumberingAutoIncrementValues(Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<System.Collections.Generic.ICollection<DocumentNumberingAutoincrementValues>> resultHandler);
+        void IsAccountingOnlyInChain(Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<bool> resultHandler);
         /// <summary>
         /// Сохранить либо только обновить номер документа
         /// </summary>
         /// <param name="stubDocument">Документ - заглушка, с полями, имеющими значения</param>
-        void SaveDocumentNumberWithValidation(StubDocument stubDocument, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<DocumentValidationResult> resultHandler);
+        void SaveDocumentNumberWithValidation(StubDocument stubDocument, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<DocumentValidationResult> resultHandler);
         /// <summary>
         /// Сохранить/обновить документ с игнорированием замечаний
         /// </summary>
         /// <param name="suppressWarnings">Игнорируемые замечания</param>
-        void SaveOrUpdateDocument(AbstractDocument document, System.Collections.Generic.ICollection<ValidationWarning> suppressWarnings, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<DocumentValidationResult> resultHandler);
+        void SaveOrUpdateDocument(AbstractDocument document, System.Collections.Generic.ICollection<ValidationWarning> suppressWarnings, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<DocumentValidationResult> resultHandler);
         /// <summary>
         /// Сохранить/обновить документ с возвращением замечаний среди ошибок
         /// </summary>
         /// <param name="suppressWarnings">Игнорируемые замечания</param>
-        void SaveOrUpdateDocumentWithValidation(AbstractDocument document, System.Collections.Generic.ICollection<ValidationWarning> suppressWarnings, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<DocumentValidationResult> resultHandler);
+        void SaveOrUpdateDocumentWithValidation(AbstractDocument document, System.Collections.Generic.ICollection<ValidationWarning> suppressWarnings, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<DocumentValidationResult> resultHandler);
         /// <summary>
         /// Uses a parameterless Action, since there is no result value.
         /// </summary>
-        void SaveOrUpdateNumberingSettings(System.Collections.Generic.ICollection<Brarovo.Framework.Data.ByValue<DocumentNumberingSettings>> settings, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action resultHandler);
+        void SaveOrUpdateNumberingSettings(System.Collections.Generic.ICollection<Brarovo.Framework.Data.ByValue<DocumentNumberingSettings>> settings, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action resultHandler);
         /// <summary>
         /// Uses a parameterless Action. Note the capitalised parameter name.
         /// </summary>
-        void SetNumberingAutoIncrementValues(System.Collections.Generic.ICollection<DocumentNumberingAutoincrementValues> Values, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action resultHandler);
-        void UnDeleteIncomingDocument(System.Guid? documentId, DocumentType docType, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action resultHandler);
+        void SetNumberingAutoIncrementValues(System.Collections.Generic.ICollection<DocumentNumberingAutoincrementValues> Values, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action resultHandler);
+        void UnDeleteIncomingDocument(System.Guid? documentId, DocumentType docType, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action resultHandler);
         /// <summary>
         /// Uses a parameterless Action, so success is signalled only by the callback running.
         /// </summary>
-        void UndoProcessDocument(System.Guid? documentId, DocumentType documentType, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action resultHandler);
+        void UndoProcessDocument(System.Guid? documentId, DocumentType documentType, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action resultHandler);
         /// <summary>
         /// Account arguments go in the order revenueAccount then accountTo.
         /// </summary>
-        void UpdateDefaultInvoiceAccounts(Account revenueAccount, Account accountTo, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action resultHandler);
-        void UpdateReportOfQualitySettings(ReportOfQualitySettings setting, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action resultHandler);
-        void ValidateAutomaticNotProcessedDocumentsAbsence(System.DateTime? dateFrom, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<DocumentValidationResult> resultHandler);
+        void UpdateDefaultInvoiceAccounts(Account revenueAccount, Account accountTo, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action resultHandler);
+        void UpdateReportOfQualitySettings(ReportOfQualitySettings setting, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action resultHandler);
+        void ValidateAutomaticNotProcessedDocumentsAbsence(System.DateTime? dateFrom, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<DocumentValidationResult> resultHandler);
         /// <summary>
         /// The callback receives a DocumentValidationResult.
         /// </summary>
-        void ValidateDocumentNumber(AbstractDocument document, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action<DocumentValidationResult> resultHandler);
+        void ValidateDocumentNumber(AbstractDocument document, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action<DocumentValidationResult> resultHandler);
         /// <summary>
         /// Удаление накладной
         /// </summary>

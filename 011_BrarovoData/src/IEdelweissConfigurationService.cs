@@ -12,7 +12,7 @@ namespace Brarovo.Data
         /// <summary>
         /// Обновить маппинг Edelweiss
         /// </summary>
-        void UpdateMapping(Brarovo.Framework.Data.ByValue<EdelweissMapping> mapping, Brarovo.Framework.Common.AsyncErrorHandler errorHandler, System.Action resultHandler);
+        void UpdateMapping(Brarovo.Framework.Data.ByValue<EdelweissMapping> mapping, Brarovo.Data.AsyncErrorHandler errorHandler, System.Action resultHandler);
         /// <summary>
         /// Обновить маппинг Edelweiss
         /// </summary>
