@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
-using Brarovo.Framework.Common.Tuples;
+using static Brarovo.Framework.Common.Tuples;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Sections;

@@ -11,7 +11,7 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Common.Core;
 using IxteMex.Common.Extensions;
 using Brarovo.Framework.Common;
-using Brarovo.Framework.Common.Tuples;
+using static Brarovo.Framework.Common.Tuples;
 using Wintellect.PowerCollections;
 
 namespace Brarovo.CashServer.Services

@@ -151,7 +151,7 @@ namespace IxteMex.Api.V10Preview2
         public IEnumerable<ISimpleModifier> GetAvailableSimpleModifiersForCategory(Guid groupId)
         {
             Maybe<IMenuGroup> menuGroup = ModernServices.PriceList.GetMenuGroup(groupId);
-            if (menuGroup.IsJust)
+            if (menuGroup.HasValue)
             {
                 // A menu group that resolves to no tree node counts as deleted, and asking about
                 // it is an error rather than an empty result.
@@ -191,7 +191,7 @@ namespace IxteMex.Api.V10Preview2
         public IEnumerable<IGroupModifier> GetAvailableGroupModifiersForCategory(Guid groupId)
         {
             Maybe<IMenuGroup> menuGroup = ModernServices.PriceList.GetMenuGroup(groupId);
-            if (menuGroup.IsJust)
+            if (menuGroup.HasValue)
             {
                 // Same deleted-group check as for simple modifiers: an unresolved node throws.
                 if (((IMenuGroupService)menuGroup.Value.Context).ResolveGroup(menuGroup.Value).Node == null)
@@ -280,7 +280,7 @@ namespace IxteMex.Api.V10Preview2
             var order = Orders.GetOrderByIdWithDeleted(orderId);
             // The order is marked found whenever Maybe holds a value. A missing order gives false
             // with a null value.
-            return new TryResult<IOrder?>(order.IsJust, order.Value.NullOr(o => o.CreateFrom()));
+            return new TryResult<IOrder?>(order.HasValue, order.Value.NullOr(o => o.CreateFrom()));
         }
 
         public IEnumerable<ChangedEntity<IOrder>> GetOrdersModifiedSince(int revisionFrom, out IEnumerable<Guid> deletedOrders)
@@ -409,7 +409,7 @@ namespace IxteMex.Api.V10Preview2
 
             // Unlike the modifier lookups above, there is no product-group fallback here: an
             // unknown id throws.
-            if (menuGroup.IsNothing)
+            if (menuGroup.IsEmpty)
             {
                 throw new ArgumentException(string.Format("Group modifier with Id='{0}' not found", groupId), "groupId");
             }
@@ -439,7 +439,7 @@ namespace IxteMex.Api.V10Preview2
         {
             Maybe<IMenuGroup> menuGroup = ModernServices.PriceList.GetMenuGroup(groupId);
 
-            if (menuGroup.IsNothing)
+            if (menuGroup.IsEmpty)
             {
                 throw new ArgumentException(string.Format("Group modifier with Id='{0}' not found", groupId), "groupId");
             }

@@ -93,9 +93,9 @@ namespace IxteMex.Api.V8
 			get {
 				return ServiceFactory.Instance.FrontEntities.GetObserverableFor<IDeliveryOrderEntity>().ObserveOn(Scheduler.Default).Select((Brarovo.CashServer.Services.EntityChangedEventArgs<IDeliveryOrderEntity> e) =>
 				{
-					// Maybe<ICustomerEntity>.None is passed on every event, so the notification
+					// Maybe<ICustomerEntity>.Empty is passed on every event, so the notification
 					// never looks up a customer.
-					return new EntityChangedEventArgs<IDeliveryOrder>(new Projector().CreateFrom(e.Entity, Maybe<ICustomerEntity>.None), e.EventType.ToApi());
+					return new EntityChangedEventArgs<IDeliveryOrder>(new Projector().CreateFrom(e.Entity, Maybe<ICustomerEntity>.Empty), e.EventType.ToApi());
 				}).CatchToLog<EntityChangedEventArgs<IDeliveryOrder>, Exceptions.UnexpectedInternalException>(plugin.Name, "DeliveryOrderChanged", Log, CreateUnexpectedException).Finally(() => {
                     Log.Debug($"Plugin “{plugin.Name}” unsubscribed from notification “DeliveryOrderChanged”");
                 }).ForEachSubscription(subscription => {

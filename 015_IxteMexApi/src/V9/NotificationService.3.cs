@@ -200,7 +200,7 @@ namespace IxteMex.Api.V9
                 return
                     ServiceFactory.Instance.FrontEntities.GetObserverableFor<Entities.Data.Deliveries.IDeliveryOrderEntity>()
                         .ObserveOn(Scheduler.Default)
-                        .Select(e => new EntityChangedEventArgs<IDeliveryOrder>(new Projector().CreateFrom(e.Entity, Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>.None), e.EventType.ToApi()))
+                        .Select(e => new EntityChangedEventArgs<IDeliveryOrder>(new Projector().CreateFrom(e.Entity, Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>.Empty), e.EventType.ToApi()))
                         .CatchToLog<EntityChangedEventArgs<IDeliveryOrder>, UnexpectedInternalException>(plugin.Name, nameof(DeliveryOrderChanged), Log, CreateUnexpectedException)
                         .Finally(() => Log.Debug($"Plugin “{plugin.Name}” unsubscribed from notification “{nameof(DeliveryOrderChanged)}”"))
                         .ForEachSubscription(subscription =>

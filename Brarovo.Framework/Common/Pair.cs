@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+
+namespace Brarovo.Framework.Common
+{
+    /// <summary>Two values that are equal when both their parts are.</summary>
+    [Serializable]
+    public sealed class Pair<TFirst, TSecond> : IEquatable<Pair<TFirst, TSecond>>
+    {
+        public Pair(TFirst first, TSecond second)
+        {
+            First = first;
+            Second = second;
+        }
+
+        public TFirst First { get; }
+
+        public TSecond Second { get; }
+
+        public bool Equals(Pair<TFirst, TSecond> other)
+        {
+            return other != null
+                   && EqualityComparer<TFirst>.Default.Equals(First, other.First)
+                   && EqualityComparer<TSecond>.Default.Equals(Second, other.Second);
+        }
+
+        public override bool Equals(object obj) => Equals(obj as Pair<TFirst, TSecond>);
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                return EqualityComparer<TFirst>.Default.GetHashCode(First) * 397 ^ EqualityComparer<TSecond>.Default.GetHashCode(Second);
+            }
+        }
+
+        public override string ToString() => "(" + First + ", " + Second + ")";
+    }
+
+    /// <summary>Makes pairs with the types of their parts inferred.</summary>
+    public static class Pair
+    {
+        public static Pair<TFirst, TSecond> Create<TFirst, TSecond>(TFirst first, TSecond second) => new Pair<TFirst, TSecond>(first, second);
+
+        public static Pair<TFirst, TSecond> From<TFirst, TSecond>(TFirst first, TSecond second) => Create(first, second);
+    }
+}
