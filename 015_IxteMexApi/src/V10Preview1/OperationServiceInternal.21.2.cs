@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using Brarovo.Framework.Common.ReaderWriterLockSlimExtensions;
+using static Brarovo.Framework.Common.ReaderWriterLockSlimExtensions;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Orders;

@@ -300,7 +300,7 @@ namespace IxteMex.Api.V9
 
 		void IOperationServiceInternal.RegisterOnBeforeCookingHandler(AccessesType accessesType, [CanBeNull] string presetPrinterAlias, bool allCashRegisters, IList<Guid> cookingPlaceTypeIds, IList<Guid> cashRegisterIds, IList<Guid> printThemeIds)
 		{
-			using (operationsLock.WriteLock())
+			using (operationsLock.GetWriteLock())
 			{
 				// Cooking handlers receive order entries with an empty id, as no real dish entry
 				// exists at this point.
