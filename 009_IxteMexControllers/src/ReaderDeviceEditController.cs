@@ -176,7 +176,7 @@ namespace IxteMex.Controllers
                         case ReaderDeviceSetupMethod.RegexFilter:
                             TrackFilterMatcher.ValidateRegex(editModel.Regex);
                             break;
-                        case ReaderDeviceSetupMethod.Default:
+                        case ReaderDeviceSetupMethod.PrefixSuffix:
                             KeyboardInputSerializer.Validate(editModel.Prefix);
                             KeyboardInputSerializer.Validate(editModel.Suffix);
                             break;

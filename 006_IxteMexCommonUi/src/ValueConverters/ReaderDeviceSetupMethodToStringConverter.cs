@@ -23,9 +23,9 @@ namespace IxteMex.Common.Ui.ValueConverters
         {
             switch (key)
             {
-                case ReaderDeviceSetupMethod.Mask:
+                case ReaderDeviceSetupMethod.MaskFilter:
                     return ReaderDevicesSettingsLocalResources.MaskTypeMask;
-                case ReaderDeviceSetupMethod.Regex:
+                case ReaderDeviceSetupMethod.RegexFilter:
                     return ReaderDevicesSettingsLocalResources.MaskTypeRegex;
                 case ReaderDeviceSetupMethod.PrefixSuffix:
                     return ReaderDevicesSettingsLocalResources.MaskTypePrefixSuffix;

@@ -23,13 +23,13 @@ namespace IxteMex.Common.Ui.ValueConverters
         {
             switch (key)
             {
-                case ReaderDeviceType.Barcode:
+                case ReaderDeviceType.BarcodeScanner:
                     return ReaderDevicesSettingsLocalResources.ReaderDeviceTypeBarcode;
-                case ReaderDeviceType.Keyboard:
+                case ReaderDeviceType.KeyboardPos:
                     return ReaderDevicesSettingsLocalResources.ReaderDeviceTypeKeyboard;
-                case ReaderDeviceType.MagnetCard:
+                case ReaderDeviceType.NativePos:
                     return ReaderDevicesSettingsLocalResources.ReaderDeviceTypeMagnetCard;
-                case ReaderDeviceType.WaiterLock:
+                case ReaderDeviceType.WaiterLockPort:
                     return ReaderDevicesSettingsLocalResources.ReaderDeviceTypeWaiterLock;
             }
             throw new InvalidEnumArgumentException(

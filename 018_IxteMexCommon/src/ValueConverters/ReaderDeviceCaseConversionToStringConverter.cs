@@ -31,13 +31,13 @@ namespace IxteMex.Common.ValueConverters
         {
             switch (key)
             {
-                case ReaderDeviceCaseConversion.Upper:
+                case ReaderDeviceCaseConversion.ToUpper:
                     return
                         ReaderDevicesSettingsLocalResources.ReaderDeviceCaseConversionUpper;
-                case ReaderDeviceCaseConversion.Lower:
+                case ReaderDeviceCaseConversion.ToLower:
                     return
                         ReaderDevicesSettingsLocalResources.ReaderDeviceCaseConversionLower;
-                case ReaderDeviceCaseConversion.None:
+                case ReaderDeviceCaseConversion.NoConversion:
                     return
                         ReaderDevicesSettingsLocalResources.ReaderDeviceCaseConversionNoConversion;
                 case ReaderDeviceCaseConversion.AutoDetect:

@@ -30,9 +30,9 @@ namespace IxteMex.Common.ValueConverters
         {
             switch (key)
             {
-                case ReaderDeviceSetupMethod.Mask:
+                case ReaderDeviceSetupMethod.MaskFilter:
                     return ReaderDevicesSettingsLocalResources.MaskTypeMask;
-                case ReaderDeviceSetupMethod.Regexp:
+                case ReaderDeviceSetupMethod.RegexFilter:
                     return ReaderDevicesSettingsLocalResources.MaskTypeRegex;
                 case ReaderDeviceSetupMethod.PrefixSuffix:
                     return ReaderDevicesSettingsLocalResources.MaskTypePrefixSuffix;

@@ -30,13 +30,13 @@ namespace IxteMex.Common.ValueConverters
         {
             switch (key)
             {
-                case ReaderDeviceType.Barcode:
+                case ReaderDeviceType.BarcodeScanner:
                     return ReaderDevicesSettingsLocalResources.ReaderDeviceTypeBarcode;
-                case ReaderDeviceType.Keyboard:
+                case ReaderDeviceType.KeyboardPos:
                     return ReaderDevicesSettingsLocalResources.ReaderDeviceTypeKeyboard;
-                case ReaderDeviceType.MagnetCard:
+                case ReaderDeviceType.NativePos:
                     return ReaderDevicesSettingsLocalResources.ReaderDeviceTypeMagnetCard;
-                case ReaderDeviceType.WaiterLock:
+                case ReaderDeviceType.WaiterLockPort:
                     return ReaderDevicesSettingsLocalResources.ReaderDeviceTypeWaiterLock;
                 // An unknown type throws rather than showing an empty label.
                 default:

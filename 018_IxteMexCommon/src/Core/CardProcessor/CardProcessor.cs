@@ -325,12 +325,12 @@ namespace IxteMex.Common.Core.CardProcessor
             ClaimProcessors(false);   
         }
 
-        public override void AddMultCardRolledHandler(EventHandler<MultCardRolledEventArgs> multCardRolledHandler, IEnumerable<SubCardHandlerInfo> types)
+        public override void AddMultCardRolledHandler(EventHandler<MultiCardRolledEventArgs> multCardRolledHandler, IEnumerable<SubCardHandlerInfo> types)
         {
             AddMultCardRolledHandler(multCardRolledHandler, null, types, 100);
         }
 
-        public override void AddMultCardRolledHandler(EventHandler<MultCardRolledEventArgs> multCardRolledHandler,
+        public override void AddMultCardRolledHandler(EventHandler<MultiCardRolledEventArgs> multCardRolledHandler,
             EventHandler<EventArgs<object>> failedHandler, IEnumerable<SubCardHandlerInfo> types, int priority)
         {
             var multiCardHandler = new MultiCardHandler(types, multCardRolledHandler, failedHandler);
@@ -429,12 +429,12 @@ namespace IxteMex.Common.Core.CardProcessor
         private sealed class MultiCardHandler
         {
             public List<SubCardHandler> CardHandlers { get; private set; }
-            private EventHandler<MultCardRolledEventArgs> SuccessHandler { get; set; }
+            private EventHandler<MultiCardRolledEventArgs> SuccessHandler { get; set; }
 
             private EventHandler<EventArgs<object>> FailedHandler { get; set; }
 
             public MultiCardHandler(IEnumerable<SubCardHandlerInfo> cardTypes,
-                EventHandler<MultCardRolledEventArgs> successHandler, EventHandler<EventArgs<object>> failedHandler)
+                EventHandler<MultiCardRolledEventArgs> successHandler, EventHandler<EventArgs<object>> failedHandler)
             {
                 CardHandlers = cardTypes.Select(cardType => new SubCardHandler(cardType, this)).ToList();
                 SuccessHandler = successHandler;
@@ -455,7 +455,7 @@ namespace IxteMex.Common.Core.CardProcessor
                 {
                     if (CardHandlers.Where(ch => ch.Mandatory).All(ch => ch.IsProcessed && ch.CardInfo != null))
                     {
-                        SuccessHandler(this, new MultCardRolledEventArgs(
+                        SuccessHandler(this, new MultiCardRolledEventArgs(
                             CardHandlers.ToDictionary(ch => ch.CardType, ch => ch.CardInfo),
                             CardHandlers.ToDictionary(ch => ch.CardType, ch => ch.FailInfo)));
                         return true;
@@ -477,7 +477,7 @@ namespace IxteMex.Common.Core.CardProcessor
 
         #endregion
 
-        public override void RemoveMultCardRolledHandler(EventHandler<MultCardRolledEventArgs> successHandler)
+        public override void RemoveMultCardRolledHandler(EventHandler<MultiCardRolledEventArgs> successHandler)
         {
             // The indexer throws KeyNotFoundException for a delegate that was never added as a
             // multi-card handler.
@@ -557,7 +557,7 @@ namespace IxteMex.Common.Core.CardProcessor
         /// </summary>
         private readonly OrderedDictionary<int, List<CardHandler>> handlers = new OrderedDictionary<int, List<CardHandler>>();
 
-        private readonly Dictionary<EventHandler<MultCardRolledEventArgs>, MultiCardHandler> multHandlers = new Dictionary<EventHandler<MultCardRolledEventArgs>, MultiCardHandler>();
+        private readonly Dictionary<EventHandler<MultiCardRolledEventArgs>, MultiCardHandler> multHandlers = new Dictionary<EventHandler<MultiCardRolledEventArgs>, MultiCardHandler>();
 
         /// <summary>
         /// Сколько необработанных парсеров осталось.
