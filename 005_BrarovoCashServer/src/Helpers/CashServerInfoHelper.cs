@@ -15,7 +15,7 @@ namespace Brarovo.CashServer.Helpers
             if (File.Exists(HomePathHelper.CashServerInfoFile))
             {
                 if (SafeObjectStateSaver.TryLoadFromFileSafe(HomePathHelper.CashServerInfoFile,
-                    out CashServerInfo cashServerInfo) != LoadState.Ok)
+                    out CashServerInfo cashServerInfo) != LoadState.Success)
                     throw new BrarovoException("Cannot write shutdown flag");
 
                 cashServerInfo.IsLastShutdownCorrect = true;

@@ -94,7 +94,7 @@ namespace Brarovo.DAL
 				// A file that cannot be deserialized is moved aside so it is not tried again on
 				// every load.
 				MoveFileToUnrecognized(Path.GetDirectoryName(filePath), filePath);
-				return LoadState.Error;
+				return LoadState.Corrupted;
 			}
 		}
 
@@ -113,7 +113,7 @@ namespace Brarovo.DAL
 				if (File.Exists (filepath))
 				{
 					ret = LoadFromFile(filepath, objectType, out obj);
-					if (ret == LoadState.Successfull)
+					if (ret == LoadState.Success)
 						return ret;
 				}
 
@@ -121,7 +121,7 @@ namespace Brarovo.DAL
 				{
 					ret = LoadFromFile(tmpfilepath, objectType, out obj);
 					Log.DebugFormat("File '{0}' restored from previous state", fileNameWithoutExt);
-					if (ret == LoadState.Successfull)
+					if (ret == LoadState.Success)
 					{
 						// The restored backup becomes the main file again, so the next save treats
 						// it as the previous state.
@@ -137,7 +137,7 @@ namespace Brarovo.DAL
 			catch (Exception ex)
 			{
 				Log.Error("Unhandled exception on '" + fileNameWithoutExt + "' loading", ex);
-				return LoadState.Error;
+				return LoadState.FileReadingFailure;
 			}
 		}
 

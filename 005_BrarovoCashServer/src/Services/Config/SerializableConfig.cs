@@ -498,7 +498,7 @@ namespace Brarovo.CashServer.Services.Config
         public static SerializableConfig Load()
         {
             SerializableConfig config;
-            if (ObjectStateSaver.LoadObject(HomePathHelper.ConfigFile, out config) == LoadState.FILE_IS_CORRUPT)
+            if (ObjectStateSaver.LoadObject(HomePathHelper.ConfigFile, out config) == LoadState.Corrupted)
             {
                 Log.Fatal("Application startup failed: config file is corrupted");
                 throw new BrarovoException(CommonLocalResources.ConfigFileIsBrokenError);
@@ -507,7 +507,7 @@ namespace Brarovo.CashServer.Services.Config
             {
                 // Reached only when the main file gave no object. The default file is
                 // corrupt-checked the same way, so a broken shipped default also stops startup.
-                if (ObjectStateSaver.LoadObject(HomePathHelper.DefaultConfigFile, out config) == LoadState.FILE_IS_CORRUPT)
+                if (ObjectStateSaver.LoadObject(HomePathHelper.DefaultConfigFile, out config) == LoadState.Corrupted)
                 {
                     Log.Fatal("Application startup failed: config file is corrupted");
                     throw new BrarovoException(CommonLocalResources.ConfigFileIsBrokenError);

@@ -55,7 +55,7 @@ namespace IxteMex.Api.Delivery
             // one is rewritten in the current format.
             switch (ObjectStateSaver.LoadObject(filePath, out config))
             {
-                case LoadState.NotExists:
+                case LoadState.Missing:
                     config = GetNewSerializableConfig();
                     config.Save(filePath);
                     break;
