@@ -11,7 +11,7 @@ namespace IxteMex.Localization.Resources
         /// class name, so renaming or moving this class without updating both strings breaks every
         /// lookup below.
         /// </summary>
-        private static readonly Framework.Localization.Localizer Localizer = Framework.Localization.Localizer.Create("EgaisMarkOperationsLocalResources.resx", "IxteMex.Localization.Resources.EgaisMarkOperationsLocalResources", System.Reflection.Assembly.GetExecutingAssembly());
+        private static readonly Brarovo.Framework.Localization.Localizer Localizer = Brarovo.Framework.Localization.Localizer.Create("EgaisMarkOperationsLocalResources.resx", "IxteMex.Localization.Resources.EgaisMarkOperationsLocalResources", System.Reflection.Assembly.GetExecutingAssembly());
         /// <summary>
         /// Progress text shown while a bottle's sale is being cancelled in the accounting system.
         /// </summary>

@@ -9,6 +9,7 @@ using IxteMex.Api.Common;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Extensions;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

@@ -3,6 +3,7 @@
 using System;
 using System.Linq;
 using Brarovo.Framework.Common.Log;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10
 {

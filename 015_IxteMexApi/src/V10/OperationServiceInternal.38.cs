@@ -15,6 +15,7 @@ namespace IxteMex.Api.V10
 	using System;
 	using System.Linq;
 	using System.Collections.Generic;
+	using Telemetry = Brarovo.Telemetry;
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {

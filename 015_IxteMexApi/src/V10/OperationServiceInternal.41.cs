@@ -32,6 +32,7 @@ using IxteMex.Api.V10Preview1Internal;
 using IxteMex.Api.V10Preview2Internal;
 using IxteMex.Api.V7Internal;
 using IxteMex.Api.V9;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10
 {

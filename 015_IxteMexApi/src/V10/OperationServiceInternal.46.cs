@@ -20,6 +20,7 @@ using Brarovo.Framework.Common.Log;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10.Data;
 using IxteMex.Api.V10.Helpers;
+using Telemetry = Brarovo.Telemetry;
 
 using IAllergenGroup = IxteMex.Api.Data.Orders.IAllergenGroup;
 

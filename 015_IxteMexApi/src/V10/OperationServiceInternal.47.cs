@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Brarovo.Framework.Common.Log;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10
 {

@@ -21,6 +21,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
+using Telemetry = Brarovo.Telemetry;
 using Document = IxteMex.Api.Data.Print.Document;
 
 namespace IxteMex.Api.V10

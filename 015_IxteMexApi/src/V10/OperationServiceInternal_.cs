@@ -5,6 +5,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using log4net;
 using log4net.Core;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10
 {

@@ -15,6 +15,7 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.V10Preview1.Data;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -14,6 +14,7 @@ using IxteMex.Api.InternalExtensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview1
 {

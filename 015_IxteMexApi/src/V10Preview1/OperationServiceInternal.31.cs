@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Data.Security;
+using Telemetry = Brarovo.Telemetry;
 using Data = IxteMex.Api.V10Preview1.Data;
 
 namespace IxteMex.Api.V10Preview1

@@ -19,6 +19,7 @@ using IxteMex.Api.Data.PreliminaryOrders;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.RemotingHelpers;
+using Telemetry = Brarovo.Telemetry;
 using V10PM = IxteMex.Api.V10Preview1.Data;
 namespace IxteMex.Api.V10Preview1 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

@@ -6,6 +6,7 @@ namespace IxteMex.Api.V10Preview1
 
     using IxteMex.Api.Data.Assortment;
     using Brarovo.Framework.Common.Log;
+    using Telemetry = Brarovo.Telemetry;
 
     internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common.Log;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -12,6 +12,7 @@ using IxteMex.Api.Data.Search;
 using IxteMex.Api.Data.Security;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
+using Telemetry = Brarovo.Telemetry;
 using MaybeCustomerEntity = Brarovo.Framework.Common.Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>;
 using IClient = IxteMex.Api.Data.Brd.IClient;
 using IStreet = IxteMex.Api.Data.Brd.IStreet;

@@ -8,6 +8,7 @@ using IxteMex.Api.ResourceManagment;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.Rpc;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview2 {
     /// <summary>

@@ -21,6 +21,7 @@ using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Data;
 using DeliveryOrder=Brarovo.Data.DeliveryOrder;
 using Brarovo.Framework.Common;
+using Telemetry = Brarovo.Telemetry;
 using OnlineOrder = Brarovo.Data.OnlineOrder;
 
 namespace IxteMex.Api.V10Preview2

@@ -9,6 +9,7 @@ using IxteMex.Api.Extensions;
 using log4net;
 using log4net.Core;
 using Brarovo.CashServer.Services;
+using Telemetry = Brarovo.Telemetry;
 
 using Projector = IxteMex.Api.V10Preview2.Data.Projector;
 

@@ -5,6 +5,7 @@ using Brarovo.CashServer.Services;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using Brarovo.Framework.Common.Log;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview2
 {

@@ -13,6 +13,7 @@ namespace IxteMex.Api.V10Preview2 {
     using IxteMex.Api.Data.Security;
     using IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
+    using Telemetry = Brarovo.Telemetry;
 
     using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
     using IReserveEntity = Brarovo.CashServer.Services.Data.IReserveEntity;

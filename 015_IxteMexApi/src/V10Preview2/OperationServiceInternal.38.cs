@@ -15,6 +15,7 @@ using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Helpers;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview2
 {

@@ -2,6 +2,7 @@ using System;
 using log4net;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Data.Organization;
+using Telemetry = Brarovo.Telemetry;
 using CashData = Brarovo.CashServer.Services.Data;
 using CashDataStore = Brarovo.CashServer.Services.DataStore;
 

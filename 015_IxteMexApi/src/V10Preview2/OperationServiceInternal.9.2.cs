@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview2 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

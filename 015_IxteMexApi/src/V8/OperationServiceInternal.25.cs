@@ -13,6 +13,7 @@ using SystemDataTypes = IxteMex.Api.Data.System;
 using DataTransferObjectsTypes = IxteMex.Api.Data.DataTransferObjects;
 using RemotingHelpers = IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.Data.Brd;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V8
 {

@@ -12,6 +12,7 @@ using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Helpers;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V8
 {

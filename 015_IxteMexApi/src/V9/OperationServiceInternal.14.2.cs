@@ -8,6 +8,7 @@ using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Print;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using Telemetry = Brarovo.Telemetry;
 using IOrder = IxteMex.Api.Data.Orders.IOrder;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using IReserve = IxteMex.Api.Data.Brd.IReserve;

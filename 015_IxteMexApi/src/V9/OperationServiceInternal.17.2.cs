@@ -14,6 +14,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using Brarovo.Framework.Common.Log;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V9
 {

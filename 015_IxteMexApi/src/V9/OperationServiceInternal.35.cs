@@ -10,6 +10,7 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
+using Telemetry = Brarovo.Telemetry;
 using CashServerData = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V9

@@ -9,6 +9,7 @@ namespace IxteMex.Api.V9
     using Data.Kitchen;
     using Data.Organization;
     using Data.Print;
+    using Telemetry = Brarovo.Telemetry;
 
     /// <summary>
     /// Сервис операций для использования в плагинах.

@@ -8,6 +8,7 @@ using IxteMex.Api.UI;
 using IxteMex.Api.Notifications;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Data.Display;
+using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V9
 {

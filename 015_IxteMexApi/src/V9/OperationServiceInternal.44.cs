@@ -22,6 +22,7 @@ using IxteMex.Api.V9;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
+using Telemetry = Brarovo.Telemetry;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V9 {

@@ -8,6 +8,7 @@ using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using Brarovo.Framework.Common.Log;
+using Telemetry = Brarovo.Telemetry;
 using CashServerData = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V9

@@ -8,6 +8,7 @@ namespace IxteMex.Api.V9Preview7
     using UI;
     using System;
     using Brarovo.Framework.Common.Log;
+    using Telemetry = Brarovo.Telemetry;
 
     internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
