@@ -1,5 +1,5 @@
 using System;
-using Brarovo.Framework.Windows.WinApi;
+using static Brarovo.Framework.Windows.WinApi;
 
 namespace Brarovo.CashServer.Services.KeyProcessor
 {

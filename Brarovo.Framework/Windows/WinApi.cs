@@ -1,0 +1,105 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
+using Microsoft.Win32.SafeHandles;
+
+namespace Brarovo.Framework.Windows
+{
+    /// <summary>
+    /// Windows API calls (user32, kernel32) with the constants and structures they take.
+    /// </summary>
+    public static class WinApi
+    {
+        public enum MapType : uint
+        {
+            MAPVK_VK_TO_VSC = 0,
+            MAPVK_VSC_TO_VK = 1
+        }
+
+        public enum VirtualKey
+        {
+            VK_SHIFT = 0x10,
+            VK_CONTROL = 0x11,
+            VK_MENU = 0x12
+        }
+
+        public enum RawInputDeviceType : uint
+        {
+            RIM_TYPEMOUSE = 0,
+            RIM_TYPEKEYBOARD = 1,
+            RIM_TYPEHID = 2
+        }
+
+        public enum RawInputDeviceInfo : uint
+        {
+            RIDI_DEVICENAME = 0x20000007
+        }
+
+        /// <summary>
+        /// The Flags of a RAWKEYBOARD record.
+        /// </summary>
+        [Flags]
+        public enum RawInputScanCodeFlags : ushort
+        {
+            RI_KEY_MAKE = 0,
+            RI_KEY_BREAK = 1,
+            RI_KEY_E0 = 2,
+            RI_KEY_E1 = 4
+        }
+
+        [Flags]
+        public enum EFileAttributes : uint
+        {
+            Overlapped = 0x40000000
+        }
+
+        /// <summary>
+        /// RAWINPUTDEVICELIST.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
+        public struct RawInputDeviceList
+        {
+            public IntPtr Device;
+            public RawInputDeviceType Type;
+        }
+
+        [DllImport("user32.dll")]
+        public static extern uint MapVirtualKey(uint code, MapType mapType);
+
+        [DllImport("user32.dll")]
+        public static extern uint MapVirtualKeyEx(uint code, MapType mapType, IntPtr keyboardLayout);
+
+        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+        public static extern int ToUnicodeEx(uint virtualKey, uint scanCode, byte[] keyState,
+            [Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder buffer, int bufferSize, uint flags, IntPtr keyboardLayout);
+
+        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+        public static extern uint GetRawInputDeviceInfo(IntPtr device, RawInputDeviceInfo command, StringBuilder data, ref uint size);
+
+        [DllImport("user32.dll", SetLastError = true)]
+        public static extern uint GetRawInputDeviceList([In, Out] RawInputDeviceList[] devices, ref uint numberOfDevices, uint size);
+
+        /// <summary>
+        /// The FileAccess, FileShare and FileMode values used here equal their Win32 counterparts
+        /// (FILE_READ_DATA, FILE_SHARE_*, OPEN_EXISTING...).
+        /// </summary>
+        [DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+        public static extern SafeFileHandle CreateFile(string fileName,
+            [MarshalAs(UnmanagedType.U4)] FileAccess access,
+            [MarshalAs(UnmanagedType.U4)] FileShare share,
+            IntPtr securityAttributes,
+            [MarshalAs(UnmanagedType.U4)] FileMode creationDisposition,
+            uint flagsAndAttributes,
+            IntPtr templateFile);
+
+        /// <summary>
+        /// The text of the error that the last call made with SetLastError left.
+        /// </summary>
+        public static string GetLastErrorMessage()
+        {
+            return new Win32Exception(Marshal.GetLastWin32Error()).Message;
+        }
+    }
+}
