@@ -64,7 +64,7 @@ namespace IxteMex.Common.Core
 			if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
 				return string.Empty;
 
-			var regKey = InstallerHelper.GetRmsComponent(RmsComponentId.Front)?.RegistryKey;
+			var regKey = InstallerHelper.GetRmsComponent(RmsComponentType.Front)?.RegistryKey;
 			if (string.IsNullOrEmpty(regKey))
 				return string.Empty;
 

@@ -60,7 +60,7 @@ namespace IxteMex.Common.Ui.Core
         /// </summary>
         private static string GetOverridedCashServerHomeDir()
         {
-            string componentRegistryKey = InstallerHelper.GetRmsComponent(RmsComponentId.Front)?.RegistryKey;
+            string componentRegistryKey = InstallerHelper.GetRmsComponent(RmsComponentType.Front)?.RegistryKey;
             if (string.IsNullOrEmpty(componentRegistryKey))
                 return string.Empty;
             return UserProfilesHelper.ReadRegistryStringValue(componentRegistryKey, "CashServerHomeDir");
