@@ -1,0 +1,80 @@
+// Namespaces that first-commit files import (using directives) but take no type from. They are
+// declared here so those directives resolve. Brarovo.Framework.Resources is not among them: a
+// namespace of that name would hide Brarovo.Framework.Properties.Resources from code inside
+// Brarovo.Framework.* that names it "Resources".
+
+namespace Brarovo.Framework.Async
+{
+}
+
+namespace Brarovo.Framework.Audit
+{
+}
+
+namespace Brarovo.Framework.Contract.Data
+{
+}
+
+namespace Brarovo.Framework.DependencyInjection.Attributes
+{
+}
+
+namespace Brarovo.Framework.Expressions2
+{
+}
+
+namespace Brarovo.Framework.Helpers
+{
+}
+
+namespace Brarovo.Framework.Logging
+{
+}
+
+namespace Brarovo.Framework.Notifications
+{
+}
+
+namespace Brarovo.Framework.Persistence
+{
+}
+
+namespace Brarovo.Framework.Reactive
+{
+}
+
+namespace Brarovo.Framework.Remoting
+{
+}
+
+namespace Brarovo.Framework.ResponseProcessing
+{
+}
+
+namespace Brarovo.Framework.Security
+{
+}
+
+namespace Brarovo.Framework.Serialization.XML
+{
+}
+
+namespace Brarovo.Framework.Serialization.XmlApi
+{
+}
+
+namespace Brarovo.Framework.ServiceModel
+{
+}
+
+namespace Brarovo.Framework.Services.Remote
+{
+}
+
+namespace Brarovo.Framework.Util
+{
+}
+
+namespace Brarovo.Framework.WCF
+{
+}
