@@ -9,6 +9,10 @@ namespace Brarovo.Common.Attributes
 {
 }
 
+namespace Brarovo.Common.CodeAnnotations
+{
+}
+
 namespace Brarovo.Common.Collections
 {
 }
@@ -22,6 +26,10 @@ namespace Brarovo.Common.Data.Operations
 }
 
 namespace Brarovo.Common.Dynamic
+{
+}
+
+namespace Brarovo.Common.Enums
 {
 }
 
@@ -46,6 +54,18 @@ namespace Brarovo.Common.Scheduler
 }
 
 namespace Brarovo.Common.ServiceModel.Client
+{
+}
+
+namespace Brarovo.Common.Ui.BOs
+{
+}
+
+namespace Brarovo.Common.Ui.MvcFramework.ViewSections
+{
+}
+
+namespace Brarovo.Common.Ui.MvcFramework.Views
 {
 }
 

@@ -3,6 +3,10 @@
 // namespace of that name would hide Brarovo.Framework.Properties.Resources from code inside
 // Brarovo.Framework.* that names it "Resources".
 
+namespace Brarovo.Framework.AccessNet
+{
+}
+
 namespace Brarovo.Framework.Async
 {
 }
@@ -20,6 +24,10 @@ namespace Brarovo.Framework.DependencyInjection.Attributes
 }
 
 namespace Brarovo.Framework.Expressions2
+{
+}
+
+namespace Brarovo.Framework.FunctionalExtensions
 {
 }
 
@@ -55,6 +63,10 @@ namespace Brarovo.Framework.Security
 {
 }
 
+namespace Brarovo.Framework.Serialization.JsonNet
+{
+}
+
 namespace Brarovo.Framework.Serialization.XML
 {
 }
@@ -67,7 +79,15 @@ namespace Brarovo.Framework.ServiceModel
 {
 }
 
+namespace Brarovo.Framework.Services.PrintServices
+{
+}
+
 namespace Brarovo.Framework.Services.Remote
+{
+}
+
+namespace Brarovo.Framework.SoapNet.Caching
 {
 }
 

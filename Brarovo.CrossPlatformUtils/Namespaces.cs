@@ -1,0 +1,6 @@
+// A namespace that first-commit files import (using directive) but take no type from; declared
+// here so that directive resolves.
+
+namespace Brarovo.CrossPlatformUtils.Extensions
+{
+}
