@@ -91,6 +91,10 @@ namespace Brarovo.Framework.SoapNet.Caching
 {
 }
 
+namespace Brarovo.Framework.Telemetry
+{
+}
+
 namespace Brarovo.Framework.Util
 {
 }
