@@ -1,0 +1,44 @@
+// Stand-in for Wintellect.PowerCollections.OrderedSet<T>: a set kept sorted by the default comparer.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Wintellect.PowerCollections
+{
+    public class OrderedSet<T> : ICollection<T>
+    {
+        private readonly SortedSet<T> items;
+
+        public OrderedSet()
+        {
+            items = new SortedSet<T>();
+        }
+
+        public OrderedSet(IEnumerable<T> collection)
+        {
+            items = new SortedSet<T>(collection);
+        }
+
+        public int Count => items.Count;
+
+        bool ICollection<T>.IsReadOnly => false;
+
+        public bool Add(T item) => items.Add(item);
+
+        void ICollection<T>.Add(T item) => items.Add(item);
+
+        public bool Contains(T item) => items.Contains(item);
+
+        public bool Remove(T item) => items.Remove(item);
+
+        public void Clear() => items.Clear();
+
+        /// <summary>True when both sets hold the same items.</summary>
+        public bool IsEqualTo(OrderedSet<T> otherSet) => items.SetEquals(otherSet.items);
+
+        public void CopyTo(T[] array, int arrayIndex) => items.CopyTo(array, arrayIndex);
+
+        public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+}
