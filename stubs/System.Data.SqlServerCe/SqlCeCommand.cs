@@ -1,0 +1,124 @@
+// Stand-in for System.Data.SqlServerCe.SqlCeCommand: SQL text runs on the SQLite connection
+// underneath; CommandType.TableDirect opens the table named by CommandText, in the order of the
+// index named by IndexName, as a SqlCeResultSet.
+using System.Data.Common;
+
+namespace System.Data.SqlServerCe
+{
+    public sealed class SqlCeCommand : DbCommand
+    {
+        private readonly DbCommand inner = SqliteProvider.CreateCommand();
+        private CommandType commandType = CommandType.Text;
+
+        public SqlCeCommand()
+        {
+        }
+
+        public SqlCeCommand(string commandText)
+        {
+            CommandText = commandText;
+        }
+
+        public SqlCeCommand(string commandText, SqlCeConnection connection)
+            : this(commandText)
+        {
+            Connection = connection;
+        }
+
+        public SqlCeCommand(string commandText, SqlCeConnection connection, SqlCeTransaction transaction)
+            : this(commandText, connection)
+        {
+            Transaction = transaction;
+        }
+
+        public override string CommandText { get; set; }
+
+        public override int CommandTimeout { get; set; }
+
+        public override CommandType CommandType
+        {
+            get => commandType;
+            set => commandType = value == CommandType.StoredProcedure
+                ? throw new ArgumentException("Stored procedures are not supported.", nameof(value))
+                : value;
+        }
+
+        /// <summary>The index a table-direct command reads the table in and seeks on.</summary>
+        public string IndexName { get; set; }
+
+        public new SqlCeConnection Connection { get; set; }
+
+        public new SqlCeTransaction Transaction { get; set; }
+
+        public override bool DesignTimeVisible { get; set; }
+
+        public override UpdateRowSource UpdatedRowSource { get; set; }
+
+        protected override DbConnection DbConnection
+        {
+            get => Connection;
+            set => Connection = (SqlCeConnection)value;
+        }
+
+        protected override DbTransaction DbTransaction
+        {
+            get => Transaction;
+            set => Transaction = (SqlCeTransaction)value;
+        }
+
+        protected override DbParameterCollection DbParameterCollection => inner.Parameters;
+
+        public override int ExecuteNonQuery() => Prepared().ExecuteNonQuery();
+
+        public override object ExecuteScalar() => Prepared().ExecuteScalar();
+
+        public new SqlCeDataReader ExecuteReader() => ExecuteReader(CommandBehavior.Default);
+
+        public new SqlCeDataReader ExecuteReader(CommandBehavior behavior) => (SqlCeDataReader)ExecuteDbDataReader(behavior);
+
+        /// <summary>Opens the table named by CommandText as a result set; the command must be table-direct.</summary>
+        public SqlCeResultSet ExecuteResultSet(ResultSetOptions options)
+        {
+            if (CommandType != CommandType.TableDirect)
+                throw new InvalidOperationException("A result set needs a table-direct command.");
+            return new SqlCeResultSet(this, options);
+        }
+
+        public override void Prepare()
+        {
+            if (CommandType == CommandType.Text)
+                Prepared().Prepare();
+        }
+
+        public override void Cancel() => inner.Cancel();
+
+        protected override DbParameter CreateDbParameter() => inner.CreateParameter();
+
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) =>
+            CommandType == CommandType.TableDirect
+                ? ExecuteResultSet(ResultSetOptions.None)
+                : new SqlCeDataReader(Prepared().ExecuteReader(behavior));
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                inner.Dispose();
+            base.Dispose(disposing);
+        }
+
+        /// <summary>The SQLite command, set up from this one.</summary>
+        private DbCommand Prepared()
+        {
+            if (CommandType == CommandType.TableDirect)
+                throw new InvalidOperationException("A table-direct command only opens result sets.");
+            if (Connection == null)
+                throw new InvalidOperationException("The command has no connection.");
+
+            inner.Connection = Connection.Inner;
+            inner.Transaction = Transaction?.Inner;
+            inner.CommandText = CommandText;
+            inner.CommandTimeout = CommandTimeout;
+            return inner;
+        }
+    }
+}
