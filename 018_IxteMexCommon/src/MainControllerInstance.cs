@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Common

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection.Emit;
 using System.Xml.Serialization;
-using Microsoft.Practices.Unity;
+using Unity;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;

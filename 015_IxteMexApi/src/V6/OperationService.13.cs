@@ -3,7 +3,7 @@ namespace IxteMex.Api.V6
 	using System.Collections.Generic;
 	using System.Linq;
 	using System;
-	using Microsoft.Practices.Unity;
+	using Unity;
 
 	using Data;
 	using CashServer.Services;

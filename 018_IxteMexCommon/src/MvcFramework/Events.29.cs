@@ -1,6 +1,6 @@
 using System;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 using IxteMex.Common.MVCFramework.ViewInterfaces;
 using IxteMex.Common.MVCFramework.ModelInterfaces;
 using IxteMex.Common.MVCFramework.Services.Services;

@@ -6,7 +6,7 @@ namespace IxteMex.Api.V8Preview1.Editors
     using System.ComponentModel;
     using System.Linq;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;

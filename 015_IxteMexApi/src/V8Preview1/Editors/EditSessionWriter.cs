@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
-using Microsoft.Practices.Unity;
+using Unity;
 using Brarovo.Common;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;

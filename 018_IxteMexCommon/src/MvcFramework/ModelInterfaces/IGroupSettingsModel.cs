@@ -1,5 +1,5 @@
 using System;
-using Microsoft.Practices.Unity;
+using Unity;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;

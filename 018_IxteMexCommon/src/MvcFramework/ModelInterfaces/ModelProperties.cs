@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Brarovo.Framework.Common;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Combos;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Deliveries;

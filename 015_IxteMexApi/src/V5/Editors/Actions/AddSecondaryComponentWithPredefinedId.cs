@@ -37,7 +37,7 @@ namespace IxteMex.Api.V5.Editors.Actions {
 	using System.Linq;
 	using Brarovo.CashServer.Services.Hashing;
 
-	using Microsoft.Practices.ObjectBuilder2;
+	using Unity.Builder;
 
 	using Brarovo.CashServer.Services.DatasetFilters;
 	using Brarovo.Data.Lifecycle;
