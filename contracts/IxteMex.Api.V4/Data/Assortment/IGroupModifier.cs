@@ -1,0 +1,7 @@
+namespace IxteMex.Api.V4.Data.Assortment
+{
+    public interface IGroupModifier
+    {
+
+    }
+}

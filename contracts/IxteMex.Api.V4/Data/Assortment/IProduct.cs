@@ -1,0 +1,9 @@
+using IxteMex.Api.V4.Data.Common;
+
+namespace IxteMex.Api.V4.Data.Assortment
+{
+    public interface IProduct : IEntity
+    {
+
+    }
+}

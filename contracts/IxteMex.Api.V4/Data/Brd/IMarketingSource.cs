@@ -1,0 +1,9 @@
+using IxteMex.Api.V4.Data.Common;
+
+namespace IxteMex.Api.V4.Data.Brd
+{
+    public interface IMarketingSource : IEntity
+    {
+
+    }
+}

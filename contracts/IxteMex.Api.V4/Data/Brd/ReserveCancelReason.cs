@@ -1,0 +1,9 @@
+namespace IxteMex.Api.V4.Data.Brd
+{
+    public enum ReserveCancelReason
+    {
+        DidNotCome,
+        NoTable,
+        Other
+    }
+}

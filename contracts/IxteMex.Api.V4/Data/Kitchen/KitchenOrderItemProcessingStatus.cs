@@ -1,0 +1,7 @@
+namespace IxteMex.Api.V4.Data.Kitchen
+{
+    public enum KitchenOrderItemProcessingStatus
+    {
+
+    }
+}

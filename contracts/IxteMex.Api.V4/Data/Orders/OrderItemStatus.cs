@@ -1,0 +1,11 @@
+namespace IxteMex.Api.V4.Data.Orders
+{
+    public enum OrderItemStatus
+    {
+        Waiting,
+        Printed,
+        CookingStarted,
+        CookingFinished,
+        Served
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace IxteMex.Api.V4.Data.Orders
+{
+    [Serializable]
+    public sealed class ProductsSellingRestrictions
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxteMex.Api.V4.Data.Organization
+{
+    public interface IDeliverySettings
+    {
+
+    }
+}

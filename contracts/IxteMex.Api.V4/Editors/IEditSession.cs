@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using IxteMex.Api.V4.Data.Assortment;
+using IxteMex.Api.V4.Data.Brd;
+using IxteMex.Api.V4.Data.DataTransferObjects;
+using IxteMex.Api.V4.Data.Orders;
+using IxteMex.Api.V4.Data.Organization;
+using IxteMex.Api.V4.Data.Organization.Sections;
+using IxteMex.Api.V4.Data.Payments;
+using IxteMex.Api.V4.Data.Security;
+using IxteMex.Api.V4.Editors.Stubs;
+
+namespace IxteMex.Api.V4.Editors
+{
+    /// <summary>
+    /// IEditSession of plug-in API V4 (implemented by EditSession).
+    /// </summary>
+    public interface IEditSession
+    {
+        int Number { get; }
+        INewOrderStub CreateOrder(List<ITable> tables);
+        INewDeliveryOrderStub CreateDeliveryOrder(IOrderType type);
+        INewDeliveryOrderStub CreateDeliveryOrder(Guid id, IOrderType type);
+        void SetOrderType(IOrderType type, IOrderStub order);
+        INewOrderItemGuestStub AddOrderGuest(string name, IOrderStub order);
+        INewOrderItemGuestStub AddOrderGuest(Guid id, string name, IOrderStub order);
+        void ChangeEstimatedOrderGuestsCount(int estimatedGuestsCount, IOrderStub order);
+        INewOrderItemProductStub AddOrderItemProduct(decimal amount, IProduct product, IOrderStub order, IOrderItemGuestStub guest);
+        INewOrderItemProductStub AddOrderItemProduct(Guid id, decimal amount, IProduct product, IOrderStub order, IOrderItemGuestStub guest);
+        INewOrderItemProductStub AddOrderItemProduct(Guid id, decimal amount, OrderItemCourse course, IProduct product, IOrderStub order, IOrderItemGuestStub guest);
+        INewOrderItemProductStub AddOrderItemProduct(decimal amount, OrderItemCourse course, IProduct product, IOrderStub order, IOrderItemGuestStub guest);
+        INewOrderItemModifierStub AddOrderItemModifier(int amount, IProduct modifier, IProductGroup parentGroup, IOrderStub order, IOrderItemProductStub orderItemProduct);
+        INewOrderItemModifierStub AddOrderItemModifier(Guid id, int amount, IProduct modifier, IProductGroup parentGroup, IOrderStub order, IOrderItemProductStub orderItemProduct);
+        INewOrderItemProductStub ChangeOrderItemProductAmount(decimal amount, IExistingOrderItemProductStub orderItemProduct);
+        void ChangeOrderItemProductCourse(OrderItemCourse course, IExistingOrderItemProductStub orderItemProduct);
+        void MoveOrderItemProduct(IExistingOrderItemProductStub product, IOrderItemGuestStub destinationGuest);
+        INewOrderItemModifierStub ChangeOrderItemModifierAmount(int amount, IOrderStub order, IOrderItemProductStub orderItemProduct, IOrderItemModifierStub orderItemModifier);
+        void ServeOrderItemProduct(IOrderItemProductStub orderItemProduct, IOrderStub order);
+        void UnserveOrderItemProduct(IOrderItemProductStub orderItemProduct, IOrderStub order);
+        void GroupOrderItemProducts(List<IOrderItemProductStub> orderItemProducts, IOrderStub order);
+        void UngroupOrderItemProducts(List<IOrderItemProductStub> orderItemProducts, IOrderStub order);
+        void DeleteOrderGuest(IOrderStub order, IOrderItemGuestStub guest);
+        void RenameOrderGuest(Guid id, string newName, IOrderStub order);
+        void DeleteOrderItemProduct(IOrderStub order, IOrderItemProductStub orderItemProduct);
+        void DeleteOrderItemModifier(IOrderStub order, IOrderItemProductStub orderItemProduct, IOrderItemModifierStub orderItemModifier);
+        void DeletePrintedOrderItemProduct(string comment, WriteoffOptions writeoffOptions, IOrderStub order, IOrderItemProductStub orderItemProduct);
+        void DeletePrintedOrderItemModifier(string comment, WriteoffOptions writeoffOptions, IOrderStub order, IOrderItemProductStub orderItemProduct, IOrderItemModifierStub orderItemModifier);
+        void ChangeOrderItemComment(string comment, IOrderStub order, IOrderItemProductStub orderItemProduct);
+        void DeleteOrderItemComment(IOrderStub order, IOrderItemProductStub orderItemProduct);
+        void ChangeOrderItemWaiter(IUser waiter, IOrderStub order, IOrderItemProductStub orderItemProduct);
+        void AddDiscount(IDiscountType discount, IOrderStub order);
+        void AddFlexibleSumDiscount(decimal sum, IDiscountType discount, IOrderStub order);
+        void AddDiscountByCardNumber(string cardNumber, IOrderStub order, IDiscountCard discountCard);
+        void AddFlexibleSumDiscountByCardNumber(string cardNumber, decimal sum, IOrderStub order, IDiscountCard discountCard);
+        void ChangeSelectiveDiscount(IOrderStub order, IDiscountType discountType, List<IOrderItemProductStub> products, List<IOrderItemModifierStub> modifiers);
+        void DeleteDiscount(IDiscountItem discountItem, IOrderStub order);
+        INewPaymentItemStub AddPaymentItem(decimal paymentSum, object additionalData, IPaymentType paymentType, IOrderStub order);
+        INewPaymentItemStub AddPreliminaryPaymentItem(decimal paymentSum, object additionalData, IPaymentType paymentType, IOrderStub order);
+        INewPaymentItemStub AddExternalPaymentItem(decimal paymentSum, bool isProcessed, object additionalData, IPaymentType paymentType, IOrderStub order);
+        void ChangePaymentItemSum(decimal paymentSum, decimal? minPaymentSum, decimal? maxPaymentSum, IPaymentItemStub paymentItem, IOrderStub order);
+        void ChangePreliminaryPaymentItemSum(decimal paymentSum, IPaymentItemStub paymentItem, IOrderStub order);
+        void DeletePaymentItem(IPaymentItemStub paymentItem, IOrderStub order);
+        void DeletePreliminaryPaymentItem(IPaymentItemStub paymentItem, IOrderStub order);
+        void DeleteExternalPaymentItem(IPaymentItemStub paymentItem, IOrderStub order);
+        INewStreetStub CreateStreet(Guid id, string name, ICity city);
+        INewStreetStub CreateStreet(string name);
+        void ChangeStreetName(string name, IStreetStub street);
+        void DeleteOrRestoreStreet(bool delete, IStreetStub street);
+        INewClientStub CreateClient(Guid id, string name, List<PhoneDto> phones, string cardNumber, DateTime? dateCreated, IPriceCategory priceCategory, IDiscountType cardDiscountType);
+        void ChangeClientLinkedCounteragent(IClientStub client, IUser linkedCounteragent);
+        void ChangeClientName(string name, IClientStub client);
+        void ChangeClientSurname(string surname, IClientStub client);
+        void ChangeClientNick(string nick, IClientStub client);
+        void ChangeClientCardNumber(string cardNumber, IClientStub client);
+        void ChangeClientComment(string comment, IClientStub client);
+        void ChangeClientPhones(List<PhoneDto> phones, IClientStub client);
+        void ChangeClientEmails(List<EmailDto> emails, IClientStub client);
+        void ChangeClientAddresses(List<AddressDto> addresses, int? mainAddressIndex, IClientStub client);
+        void ChangeClientMainAddressIndex(int mainAddressIndex, IClientStub client);
+        void ChangeClientBlacklistInfo(bool isInBlacklist, string reason, IClientStub client);
+        void ChangeClientBraratroNetId(Guid braratroNetId, IClientStub client);
+        void ChangeClientBraratroBizId(Guid braratroBizId, IClientStub client);
+        INewDeliveryStub CreateDelivery(Guid id, int? number, DateTime creationTime, string phone, AddressDto address, string sourceKey, TimeSpan duration, DateTime expectedDeliverTime, IDeliveryOrderStub deliveryOrder, IClientStub client, IUser deliveryOperator);
+        void ChangeDeliveryProblemStatus(bool hasProblem, IDeliveryStub delivery);
+        void ChangeDeliveryProblemComment(string comment, IDeliveryStub delivery);
+        void ChangeDeliveryPhone(string phone, IDeliveryStub delivery);
+        void ChangeDeliveryEmail(string email, IDeliveryStub delivery);
+        void ChangeDeliveryComment(string comment, IDeliveryStub delivery);
+        void ChangeDeliveryExpectedDeliverTime(DateTime expectedDeliverTime, IDeliveryStub delivery);
+        void ChangeDeliveryOrderPredictedCookingCompleteTime(DateTime? predictedCookingCompleteTime, IDeliveryStub delivery);
+        void ChangeDeliveryPredictedDeliveryTime(DateTime? predictedDeliveryTime, IDeliveryStub delivery);
+        void ChangeDeliveryAddress(AddressDto address, IDeliveryStub delivery);
+        void ChangeDeliveryCourier(bool isCourierSelectedManually, IDeliveryStub delivery, IUser courier);
+        void SetDeliveryConfirmed(IDeliveryStub delivery);
+        void ChangeDeliveryConfirmTime(DateTime? confirmTime, IDeliveryStub delivery);
+        void SetDeliveryUnconfirmed(IDeliveryStub delivery);
+        void SetDeliveryUndelivered(IDeliveryStub delivery);
+        void SetDeliveryDelivered(IDeliveryStub delivery);
+        void ChangeDeliveryActualDeliverTime(DateTime? actualDeliverTime, IDeliveryStub delivery);
+        void ChangeDeliveryDuration(TimeSpan? duration, IDeliveryStub delivery);
+        void ChangeDeliveryOperator(IDeliveryStub delivery, IUser deliveryOperator);
+        void ChangeDeliverySplitBetweenPersons(bool splitBetweenPersons, IDeliveryStub delivery);
+        void SetDeliveryCustomerAuthorizedInBraratroNet(IDeliveryStub delivery);
+        void SetDeliveryCustomerAuthorizedInBraratroBiz(IDeliveryStub delivery);
+        void ChangeDeliveryPersonsCount(int personsCount, IDeliveryStub delivery);
+        void ChangeDeliveryMarketingSource(IDeliveryStub delivery, IMarketingSource marketingSource);
+        void ChangeDeliveryLocation(double? latitude, double? longitude, IDeliveryStub delivery);
+        INewReserveStub CreateReserve(DateTime estimatedStartTime, IClientStub client, List<ITable> tables);
+        INewReserveStub CreateBanquet(DateTime estimatedStartTime, IClientStub client, List<ITable> tables);
+        INewReserveStub CreateBanquet(DateTime estimatedStartTime, IClientStub client, IOrderStub order);
+        void ChangeReserveComment(string comment, IReserveStub reserve);
+        void ChangeReserveDuration(TimeSpan duration, IReserveStub reserve);
+        void ChangeReserveEstimatedStartTime(DateTime estimatedStartTime, IReserveStub reserve);
+        void ChangeReserveGuestsCount(int guestsCount, IReserveStub reserve);
+        void ChangeReserveTables(List<ITable> tables, IReserveStub reserve);
+        void ChangeReserveReminder(bool shouldRemind, IReserveStub reserve);
+        void BindReserveToOrder(IReserveStub reserve, IOrderStub order);
+        INewOrderStub ActivateReserve(IReserveStub reserve);
+        void ReopenReserve(IReserveStub reserve);
+        INewOrderStub RecoverCorruptedReserve(IReserveStub reserve);
+        void StartBanquet(IExistingReserveStub reserve, IUser waiter);
+        void ChangeOrderOriginName(string originName, IOrderStub order);
+        void MoveOrderItemProductToAnotherOrder(IExistingOrderItemProductStub product, IOrderItemGuestStub destinationGuest, IOrderStub destinationOrder);
+        void ResetIsPrintedDeliveryBillActual(IDeliveryStub delivery);
+    }
+}

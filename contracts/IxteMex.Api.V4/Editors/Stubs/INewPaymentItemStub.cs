@@ -1,0 +1,7 @@
+namespace IxteMex.Api.V4.Editors.Stubs
+{
+    public interface INewPaymentItemStub : IPaymentItemStub
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace IxteMex.Api.V4.Editors.Stubs
+{
+    [Serializable]
+    public sealed class NewOrderItemProductStub : NewEntityStub, INewOrderItemProductStub
+    {
+
+    }
+}
