@@ -1,10 +1,16 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.V4.Data.Assortment
 {
+    /// <summary>
+    /// The menu tree from its root: top-level product groups and top-level products.
+    /// </summary>
     [Serializable]
     public sealed class HierarchicalMenu
     {
+        public List<IProductGroup> ProductGroups { get; set; }
 
+        public List<IProduct> Products { get; set; }
     }
 }

@@ -1,5 +1,5 @@
-using System;
 using IxteMex.Api.V4.Data.Common;
+using IxteMex.Api.V4.Data.Orders;
 
 namespace IxteMex.Api.V4.Data.Brd
 {

@@ -2,9 +2,14 @@ using System;
 
 namespace IxteMex.Api.V4.Data.DataTransferObjects
 {
+    /// <summary>
+    /// Outcome of sending a delivery SMS.
+    /// </summary>
     [Serializable]
     public sealed class SmsSendingResultDto
     {
+        public bool IsError { get; set; }
 
+        public string ErrorText { get; set; }
     }
 }

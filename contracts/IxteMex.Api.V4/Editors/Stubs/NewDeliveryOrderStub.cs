@@ -2,9 +2,15 @@ using System;
 
 namespace IxteMex.Api.V4.Editors.Stubs
 {
+    /// <summary>
+    /// Stub of the entity created by action number ActionNumber of edit session SessionNumber.
+    /// </summary>
     [Serializable]
     public sealed class NewDeliveryOrderStub : NewEntityStub, INewDeliveryOrderStub
     {
-
+        public NewDeliveryOrderStub(int sessionNumber, int actionNumber)
+            : base(sessionNumber, actionNumber)
+        {
+        }
     }
 }

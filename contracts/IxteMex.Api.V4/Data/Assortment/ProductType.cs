@@ -1,0 +1,9 @@
+namespace IxteMex.Api.V4.Data.Assortment
+{
+    public enum ProductType
+    {
+        Dish,
+        Modifier,
+        Unspecified
+    }
+}
