@@ -1,4 +1,5 @@
 using System;
+using IxteMex.Api.V4.Data.DataTransferObjects;
 
 namespace IxteMex.Api.V4.Data.Organization
 {

@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using IxteMex.Api.V4.Data.Common;
+using IxteMex.Api.V4.Data.View;
 
 namespace IxteMex.Api.V4.Data.Organization.Sections
 {

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.V5.Data.Assortment
+{
+    /// <summary>
+    /// A cell of a quick menu page: a product or a product group.
+    /// </summary>
+    public interface IQuickMenuItem
+    {
+    }
+}

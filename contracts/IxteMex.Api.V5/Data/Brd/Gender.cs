@@ -1,0 +1,9 @@
+namespace IxteMex.Api.V5.Data.Brd
+{
+    public enum Gender
+    {
+        None,
+        Male,
+        Female
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxteMex.Api.V5.Data.Brd
+{
+    public enum SurveyType
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.V5.Data.Orders
+{
+    public enum CheckSplitRequiredResult
+    {
+        DoNotNeedSplit,
+        SplitSilentlyRequired,
+        SplitRequired
+    }
+}

@@ -1,0 +1,20 @@
+using IxteMex.Api.V5.Data.Common;
+
+namespace IxteMex.Api.V5.Data.Orders
+{
+    /// <summary>
+    /// IDiscountType of plug-in API V5 (implemented by DiscountType).
+    /// </summary>
+    public interface IDiscountType : IEntity
+    {
+        string Name { get; }
+        bool Deleted { get; }
+        bool IsActive { get; }
+        bool IsAutomatic { get; }
+        bool CanApplyManually { get; }
+        bool CanApplyByCardNumber { get; }
+        bool DiscountByFlexibleSum { get; }
+        bool CanApplyByDiscountCard { get; }
+        bool CanApplySelectively { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace IxteMex.Api.V5.Data.Orders
+{
+    public enum OrderItemCourse
+    {
+        Main,
+        Hot
+    }
+}

@@ -1,0 +1,10 @@
+namespace IxteMex.Api.V5.Data.Orders
+{
+    public enum PaymentStatus
+    {
+        Active,
+        Removed,
+        Deleting,
+        Disabling
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using IxteMex.Api.V5.Data.Common;
+
+namespace IxteMex.Api.V5.Data.Organization.Sections
+{
+    /// <summary>
+    /// IRestaurantSection of plug-in API V5 (implemented by RestaurantSection).
+    /// </summary>
+    public interface IRestaurantSection : IEntity
+    {
+        string Name { get; }
+        IReadOnlyList<ITable> Tables { get; }
+        bool OrderItemCommentsEnabled { get; }
+        bool OrderItemsGroupingEnabled { get; }
+        bool KitchenCoursesEnabled { get; }
+        IOrderType DefaultOrderType { get; }
+    }
+}

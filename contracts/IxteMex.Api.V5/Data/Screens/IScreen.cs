@@ -1,0 +1,9 @@
+namespace IxteMex.Api.V5.Data.Screens
+{
+    /// <summary>
+    /// The front screen a plug-in is told about when it changes.
+    /// </summary>
+    public interface IScreen
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.V5.Data.Settings
+{
+    /// <summary>
+    /// One setting of a plug-in's settings.
+    /// </summary>
+    public interface ISetting
+    {
+    }
+}

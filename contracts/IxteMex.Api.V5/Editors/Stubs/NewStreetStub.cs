@@ -1,0 +1,16 @@
+using System;
+
+namespace IxteMex.Api.V5.Editors.Stubs
+{
+    /// <summary>
+    /// Stub of the Street created by action number ActionNumber of edit session SessionNumber.
+    /// </summary>
+    [Serializable]
+    public sealed class NewStreetStub : NewEntityStub, INewStreetStub
+    {
+        public NewStreetStub(int sessionNumber, int actionNumber)
+            : base(sessionNumber, actionNumber)
+        {
+        }
+    }
+}

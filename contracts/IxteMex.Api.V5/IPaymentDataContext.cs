@@ -1,0 +1,9 @@
+namespace IxteMex.Api.V5
+{
+    /// <summary>
+    /// Per-payment data a payment plug-in keeps (the host's PluginPaymentDataContext implements it).
+    /// </summary>
+    public interface IPaymentDataContext
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace IxteMex.Api.V5.UI
+{
+    /// <summary>
+    /// The progress bar shown while a plug-in works.
+    /// </summary>
+    public interface IProgressBar
+    {
+        void ChangeMessage(string message);
+    }
+}
