@@ -1,9 +1,11 @@
+using IxteMex.Api.V5.Data.Common;
+
 namespace IxteMex.Api.V5.Editors.Stubs
 {
     /// <summary>
     /// An edit-session argument standing for a OrderGuestItem: the entity itself or a stub of one the session creates.
     /// </summary>
-    public interface IOrderGuestItemStub
+    public interface IOrderGuestItemStub : IEntity
     {
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using IxteMex.Api.V5.Data.Common;
 
 namespace IxteMex.Api.V5.Editors.Stubs
 {
@@ -7,7 +8,7 @@ namespace IxteMex.Api.V5.Editors.Stubs
     /// that creates it.
     /// </summary>
     [Serializable]
-    public abstract class NewEntityStub : INewEntityStub
+    public abstract class NewEntityStub : INewEntityStub, IEntity
     {
         protected NewEntityStub(int sessionNumber, int actionNumber)
         {
@@ -18,5 +19,13 @@ namespace IxteMex.Api.V5.Editors.Stubs
         public int SessionNumber { get; private set; }
 
         public int ActionNumber { get; private set; }
+
+        /// <summary>
+        /// The entity does not exist before the session is submitted, so its stub has no id yet.
+        /// </summary>
+        Guid IEntity.Id
+        {
+            get { return Guid.Empty; }
+        }
     }
 }
