@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Runtime.Serialization;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Brd;
+using IxteMex.Api.Data.Cheques;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.DataTransferObjects;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Device.Results;
+using IxteMex.Api.Data.Device.Settings;
+using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Data.Kitchen;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMex.Api.Data.Print;
+using IxteMex.Api.Data.ProductStocks;
+using IxteMex.Api.Data.Screens;
+using IxteMex.Api.Data.Search;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.Data.Settings;
+using IxteMex.Api.Data.Taxes;
+using IxteMex.Api.Data.View;
+using IxteMex.Api.Devices;
+using IxteMex.Api.Editors;
+using IxteMex.Api.Editors.Stubs;
+using IxteMex.Api.Exceptions;
+using IxteMex.Api.Extensions;
+using IxteMex.Api.Management;
+using IxteMex.Api.OperationContexts;
+using IxteMex.Api.RemotingHelpers;
+using IxteMex.Api.UI;
+
+namespace IxteMex.Api
+{
+    public interface INotificationService
+    {
+        void SubscribeAuthenticationDataChanged(Action authenticationDataChanged);
+        void SubscribeCafeSessionsChanged(Action<EntityChangedEventArgs<ICafeSession>> cafeSessionsChanged);
+        void SubscribeCitiesChanged(Action<EntityChangedEventArgs<ICity>> citiesChanged);
+        void SubscribeClientsChanged(Action<IEnumerable<IClient>> clientsChanged);
+        void SubscribeDeliveryCancelCausesChanged(Action<EntityChangedEventArgs<IDeliveryCancelCause>> deliveryCancelCausesChanged);
+        void SubscribeDeliverySettingsChanged(Action<IDeliverySettings> deliverySettingsChanged);
+        void SubscribeDiscountCardsChanged(Action<EntityChangedEventArgs<IDiscountCard>> discountCardsChanged);
+        void SubscribeDiscountTypesChanged(Action<EntityChangedEventArgs<IDiscountType>> discountTypesChanged);
+        void SubscribeDonationTypesChanged(Action<EntityChangedEventArgs<IDonationType>> donationTypesChanged);
+        void SubscribeKitchenOrdersChanged(Action<EntityChangedEventArgs<IKitchenOrder>> kitchenOrdersChanged);
+        void SubscribeMarketingSourcesChanged(Action<EntityChangedEventArgs<IMarketingSource>> marketingSourcesChanged);
+        void SubscribeMenuSchemaChanged(Action menuSchemaChanged);
+        void SubscribePaymentTypesChanged(Action<EntityChangedEventArgs<IPaymentType>> paymentTypesChanged);
+        void SubscribePreliminaryOrdersChanged(Action<EntityChangedEventArgs<IPreliminaryOrder>> preliminaryOrdersChanged);
+        void SubscribePriceCategoriesChanged(Action<EntityChangedEventArgs<IPriceCategory>> priceCategoriesChanged);
+        void SubscribeProductStocksChanged(Action<EntityChangedEventArgs<IProductStocksList>> productStocksChanged);
+        void SubscribeQuickLabelsChanged(Action quickLabelsChanged);
+        void SubscribeRegionsChanged(Action<EntityChangedEventArgs<IRegion>> regionsChanged);
+        void SubscribeReservesChanged(Action<EntityChangedEventArgs<IReserve>> reservesChanged);
+        void SubscribeRestaurantChanged(Action<IRestaurant> restaurantChanged);
+        void SubscribeStopListIncomeStickerInfoCalculated(Action stopListIncomeStickerInfoCalculated);
+        void SubscribeStreetsChanged(Action<IEnumerable<IStreet>> streetsChanged);
+        void SubscribeTaxCategoriesChanged(Action<EntityChangedEventArgs<ITaxCategory>> taxCategoriesChanged);
+        void SubscribeTerminalGroupsChanged(Action<ITerminalsGroup> terminalGroupsChanged);
+        void SubscribeUsersChanged(Action<IEnumerable<IUser>> usersChanged);
+        INotification<(IxteMex.Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, Api.Data.Security.IUser user, IViewManager viewManager)> BeforeDeleteNonPrintedItems { get; }
+        INotification<(IxteMex.Api.Data.Orders.IOrder order, Api.Data.Security.IUser user, IViewManager viewManager)> BeforeDeleteOrder { get; }
+        INotification<(IxteMex.Api.Data.Orders.IOrder order, IReadOnlyCollection<IOrderRootItem> deletedRootItems, IReadOnlyCollection<IOrderModifierItem> deletedModifierItems, IDeletionMethod deletionMethod, Api.Data.Security.IUser user, IViewManager viewManager)> BeforeDeletePrintedItems { get; }
+        INotification<(IxteMex.Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager)> BeforeDoCheque { get; }
+        INotification<ValueTuple<IOrder, IUser, IOperationService, IViewManager>> BeforeOrderBill { get; }
+        INotification<ValueTuple<IOrder, IReadOnlyCollection<IOrderCookingItem>, IViewManager>> BeforeServiceCheque { get; }
+        INotification<(IxteMex.Api.Data.Orders.IOrder order, bool isPreliminary), IPointOfSale> BillChequePosResolving { get; }
+        INotification<Guid, BillCheque> BillChequePrinting { get; }
+        INotification<ValueTuple<IReceiptPrinter, IViewManager>> CafeSessionClosing { get; }
+        INotification<ValueTuple<IReceiptPrinter, IViewManager>> CafeSessionOpening { get; }
+        INotification<Guid, CashCheque> CashChequePrinting { get; }
+        INotification<(CultureInfo oldCulture, CultureInfo newCulture)> CurrentCultureChanged { get; }
+        INotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>> NavigatingToPaymentScreen { get; }
+        INotification<(string barcode, IxteMex.Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool> OrderEditBarcodeScanned { get; }
+        INotification<(CardInputDialogResult barcode, IxteMex.Api.Data.Orders.IOrder order, IOperationService operations, IViewManager viewManager), bool> OrderEditCardSlided { get; }
+        INotification<(IxteMex.Api.Data.Orders.IOrder order, Guid[] cashRegistersBusinessIds, Api.Data.Security.IUser user)> OrderSplittedByCashRegisters { get; }
+        INotification<ValueTuple<IOrder, Guid, IUser>> OrderStorned { get; }
+        INotification<ValueTuple<PaymentScreenUpdatedContext, IViewManager>> PaymentScreenUpdated { get; }
+        INotification<ValueTuple<IOrder, IOperationService, IViewManager>> ServiceChequePrinted { get; }
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Runtime.Serialization;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Brd;
+using IxteMex.Api.Data.Cheques;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.DataTransferObjects;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Device.Results;
+using IxteMex.Api.Data.Device.Settings;
+using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Data.Kitchen;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMex.Api.Data.Print;
+using IxteMex.Api.Data.ProductStocks;
+using IxteMex.Api.Data.Screens;
+using IxteMex.Api.Data.Search;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.Data.Settings;
+using IxteMex.Api.Data.Taxes;
+using IxteMex.Api.Data.View;
+using IxteMex.Api.Devices;
+using IxteMex.Api.Editors;
+using IxteMex.Api.Editors.Stubs;
+using IxteMex.Api.Exceptions;
+using IxteMex.Api.Extensions;
+using IxteMex.Api.Management;
+using IxteMex.Api.OperationContexts;
+using IxteMex.Api.RemotingHelpers;
+using IxteMex.Api.UI;
+
+namespace IxteMex.Api
+{
+    public interface IOperationService
+    {
+        bool ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus);
+        bool ClosePersonalSession(ICredentials credentials);
+        IOrder CreateDeliveryOrder();
+        IOrder CreateFastPaymentOrder(Guid sectionId);
+        IOrder CreateOrder(Guid sectionId);
+        IOrder CreatePrintFreeOrder(Guid sectionId);
+        IReadOnlyList<IxteMex.Api.Data.Orders.IAllergenGroup> GetAllergenGroupsByOrderRootItem(IOrderRootItem orderRootItem);
+        IReadOnlyList<IxteMex.Api.Data.Orders.IAllergenGroup> GetAllergenGroupsByProductIds(Guid[] productIds);
+        byte[] GetOrganizationFingerprint();
+        IPastOrder GetPastOrder(Guid orderId, int orderNumber);
+        string GetPaymentSystemName(IxteMex.Api.Data.Payments.IPaymentType paymentType);
+        IReadOnlyList<IxteMex.Api.Data.Organization.IPointOfSale> GetTerminalsGroupPointsOfSale(ITerminalsGroup terminalsGroup);
+        IReadOnlyList<IxteMex.Api.Data.Security.IRole> GetUserRoles(IxteMex.Api.Data.Security.IUser user);
+        bool OpenPersonalSession(ICredentials credentials, IxteMex.Api.Data.Security.IRole role);
+        void SendHrsCardTransactionToServer(Guid orderId, string guestName, string guestId, string roomNumber);
+        void StartService(ICredentials credentials, IOrder order, IOrderServiceItem service);
+        void StopService(ICredentials credentials, IOrder order, IOrderServiceItem service);
+        ICafeSession TryGetCafeSessionByCashRegister(ICashRegisterInfo cashRegister);
+        IHostTerminal TryGetLastChangedOrderTerminal(IOrder order);
+    }
+}
