@@ -1,44 +1,37 @@
 using System;
-using System.Collections.Generic;
-using System.Globalization;
-using System.Runtime.Serialization;
-using IxteMex.Api;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.Extensions;
-using IxteMex.Api.Management;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.UI;
+using System.Runtime.Remoting;
 
 namespace IxteMex.Api.RemotingHelpers
 {
-    [Serializable]
-    public class RemotableAction<T>
+    /// <summary>
+    /// Wraps a delegate so that it stays on the side that created it and is called through a proxy
+    /// from the other side. Disposing disconnects it.
+    /// </summary>
+    public sealed class RemotableAction<T> : MarshalByRefObject, IRemotableAction<T>, IDisposable
     {
+        private readonly Action<T> action;
+
+        public RemotableAction(Action<T> action)
+        {
+            this.action = action ?? throw new ArgumentNullException(nameof(action));
+        }
+
+        public void Invoke(T arg)
+        {
+            action(arg);
+        }
+
+        /// <summary>
+        /// The wrapper lives until it is disposed, not until a lease runs out.
+        /// </summary>
+        public override object InitializeLifetimeService()
+        {
+            return null;
+        }
+
+        public void Dispose()
+        {
+            RemotingServices.Disconnect(this);
+        }
     }
 }

@@ -1,43 +1,33 @@
 using System;
-using System.Collections.Generic;
-using System.Globalization;
-using System.Runtime.Serialization;
-using IxteMex.Api;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.Extensions;
-using IxteMex.Api.Management;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public enum AddressDto
+    /// <summary>
+    /// The address of a delivery as a plug-in gives it.
+    /// </summary>
+    [Serializable]
+    public sealed class AddressDto
     {
+        public Guid StreetId { get; set; }
+
+        public Guid RegionId { get; set; }
+
+        public string House { get; set; }
+
+        public string Building { get; set; }
+
+        public string Flat { get; set; }
+
+        public string Entrance { get; set; }
+
+        public string Floor { get; set; }
+
+        public string Doorphone { get; set; }
+
+        public string Index { get; set; }
+
+        public string ExternalCartographyId { get; set; }
+
+        public string AdditionalInfo { get; set; }
     }
 }

@@ -32,6 +32,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
@@ -41,21 +42,12 @@ namespace IxteMex.Api.Data.Brd
     {
         CANCELLED,
         CLOSED,
-        Confirmed,
+        COOKING,
         DELIVERED,
-        Deleted,
-        Delivered,
-        FINISHED,
-        IN_PROGRESS,
         NEW,
         New,
-        OnWay,
-        SENT,
-        ToCashServerDeliveryStatus,
-        UNCONFIRMED,
+        ON_WAY,
         Unconfirmed,
         WAITING,
-        WAITING_A_SEND,
-        Waiting,
     }
 }

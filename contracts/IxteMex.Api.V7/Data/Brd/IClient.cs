@@ -32,12 +32,13 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface IClient
+    public interface IClient : IEntity
     {
         IReadOnlyList<IAddress> Addresses { get; }
         DateTime? BirthDate { get; set; }

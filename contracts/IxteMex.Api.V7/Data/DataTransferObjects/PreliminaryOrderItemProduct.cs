@@ -32,6 +32,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
@@ -39,5 +40,9 @@ namespace IxteMex.Api.Data.DataTransferObjects
 {
     public enum PreliminaryOrderItemProduct
     {
+        Amount,
+        Dish,
+        Modifiers,
+        ProductSize,
     }
 }

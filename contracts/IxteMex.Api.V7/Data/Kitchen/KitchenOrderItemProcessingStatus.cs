@@ -32,6 +32,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
@@ -40,10 +41,17 @@ namespace IxteMex.Api.Data.Kitchen
     public enum KitchenOrderItemProcessingStatus
     {
         CANCELLED,
+        COOKING_COMPLETED,
+        COOKING_IN_PROGRESS,
+        COOKING_NOT_STARTED,
         NEW,
+        PASSED,
+        PAUSED,
+        PRODUCT_SERVED,
         READY,
         SERVED,
         STARTED,
+        UNCONFIRMED,
         UNKNOWN,
         WAITING,
     }

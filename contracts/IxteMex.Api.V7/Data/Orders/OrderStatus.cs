@@ -32,6 +32,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
@@ -40,20 +41,13 @@ namespace IxteMex.Api.Data.Orders
     public enum OrderStatus
     {
         BILL,
-        BILL_PRINTED,
         Bill,
         CLOSED,
         Closed,
+        DELETED,
         DELETED_WITHOUT_PRINTING,
         Deleted,
         NEW,
-        NOT_PAID,
-        New,
-        NotConfirmed,
-        NotPrinted,
-        OPENED,
-        OnPayment,
-        Open,
-        WAIT_FOR_PRELIMINARY_PAYMENT,
+        PAYMENT_1,
     }
 }

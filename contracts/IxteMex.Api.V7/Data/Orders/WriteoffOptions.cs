@@ -32,6 +32,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
@@ -39,6 +40,18 @@ namespace IxteMex.Api.Data.Orders
 {
     public enum WriteoffOptions
     {
+        AssociateWithUser,
+        Cafe,
+        CreatdeActForCurrentOpenTime,
+        CreatdeActForReporterOpenTime,
+        CreatdeActWithDefaultReserveDocNumber,
+        Default,
+        JustRemove,
+        NoWriteoff,
+        RemovalType,
+        SpecifiedUser,
         Type,
+        User,
+        WriteoffType,
     }
 }

@@ -32,6 +32,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
@@ -45,12 +46,9 @@ namespace IxteMex.Api.Data.Orders
         FRONT,
         ForCurrentOperDay,
         ForOpenShift,
-        HasFlag,
-        MARKED,
         NULL,
         None,
         PACKED,
-        ToApiWriteoffType,
         WASTE,
     }
 }

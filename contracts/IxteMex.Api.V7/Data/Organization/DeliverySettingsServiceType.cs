@@ -32,6 +32,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
@@ -40,7 +41,6 @@ namespace IxteMex.Api.Data.Organization
     public enum DeliverySettingsServiceType
     {
         COURIER_AND_PICKUP_SERVICE,
-        COURIER_AND_SELF_SERVICE,
         COURIER_ONLY,
         COURIER_SERVICE,
         PICKUP_SERVICE,

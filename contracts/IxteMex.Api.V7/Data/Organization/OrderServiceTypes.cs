@@ -32,6 +32,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
@@ -40,18 +41,9 @@ namespace IxteMex.Api.Data.Organization
     public enum OrderServiceTypes
     {
         COMMON,
-        COURIER,
-        DELIVERY_BY_COURIER,
-        DELIVERY_SELF_SERVICE,
         DELIVERY_SERVICE,
-        Delivery,
-        DeliveryByClient,
-        DeliveryByCourier,
-        DeliveryOrder,
-        DeliveryPickUp,
-        Delivery_Order,
-        SELFSERVICE,
-        SELF_SERVICE,
-        ToApiOrderServiceTypes,
+        NONE,
+        TABLE_SERVICE,
+        TAKEOUT_SERVICE,
     }
 }

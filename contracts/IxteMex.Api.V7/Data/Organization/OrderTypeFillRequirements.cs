@@ -32,6 +32,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
@@ -39,11 +40,9 @@ namespace IxteMex.Api.Data.Organization
 {
     public enum OrderTypeFillRequirements
     {
-        BillCheques,
-        FOR_PRINT_BILL,
-        FOR_PRINT_COOKING,
         NONE,
-        PRINT,
-        PaymentOperation,
+        X_AND_Z,
+        X_OR_Z,
+        Z_ONLY,
     }
 }

@@ -32,6 +32,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
@@ -40,8 +41,8 @@ namespace IxteMex.Api.Data.Payments
     public enum PaymentSplitMode
     {
         All,
-        Personal,
-        Source,
-        ToApiPaymentSplitMode,
+        BY_ITEMS,
+        NONE,
+        PER_PAYMENT,
     }
 }

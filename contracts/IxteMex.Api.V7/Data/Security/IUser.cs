@@ -32,12 +32,13 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Security
 {
-    public interface IUser
+    public interface IUser : IEntity
     {
         string Card { get; set; }
         string CellPhone { get; set; }

@@ -32,6 +32,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
@@ -39,11 +40,5 @@ namespace IxteMex.Api.Data.Security
 {
     public enum PermissionsCheckMode
     {
-        ALL,
-        All,
-        Any,
-        CheckAllPermissions,
-        ONLINE,
-        ONLINE_OFFLINE,
     }
 }

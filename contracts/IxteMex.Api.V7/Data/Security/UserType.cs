@@ -32,6 +32,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
@@ -42,9 +43,6 @@ namespace IxteMex.Api.Data.Security
         CASHIER,
         MANAGER,
         NULL,
-        USER_TYPE_CASHIER,
-        USER_TYPE_MANAGER,
-        USER_TYPE_WAITER,
         WAITER,
     }
 }

@@ -32,6 +32,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
@@ -39,5 +40,6 @@ namespace IxteMex.Api.Editors.Stubs
 {
     public interface IStreetStub
     {
+        Guid Id { get; }
     }
 }

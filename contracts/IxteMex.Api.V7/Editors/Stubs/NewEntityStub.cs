@@ -28,17 +28,18 @@ using IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Data.View;
 using IxteMex.Api.Devices;
 using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
+using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
-namespace IxteMex.Api.RemotingHelpers
+namespace IxteMex.Api.Editors.Stubs
 {
     [Serializable]
-    public class RemotableFunc<T1, T2>
+    public class NewEntityStub
     {
     }
 }

@@ -29,15 +29,26 @@ using IxteMex.Api.Data.View;
 using IxteMex.Api.Devices;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
+using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
-namespace IxteMex.Api.RemotingHelpers
+namespace IxteMex.Api.Exceptions
 {
-    public interface IRemotableFunc<T1, T2>
+    [Serializable]
+    public class UnexpectedInternalException : Exception
     {
+        public UnexpectedInternalException(string message)
+            : base(message)
+        {
+        }
+
+        protected UnexpectedInternalException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
     }
 }

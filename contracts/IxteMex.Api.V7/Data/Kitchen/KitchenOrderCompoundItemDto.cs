@@ -12,7 +12,6 @@ using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Device.Results;
 using IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
@@ -29,15 +28,18 @@ using IxteMex.Api.Data.View;
 using IxteMex.Api.Devices;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
+using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
+using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 
-namespace IxteMex.Api.Exceptions
+namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IPaymentProcessor
+    [Serializable]
+    public class KitchenOrderCompoundItemDto
     {
     }
 }
