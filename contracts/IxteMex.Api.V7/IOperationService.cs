@@ -59,5 +59,19 @@ namespace IxteMex.Api
         void StopService(ICredentials credentials, IOrder order, IOrderServiceItem service);
         ICafeSession TryGetCafeSessionByCashRegister(ICashRegisterInfo cashRegister);
         IHostTerminal TryGetLastChangedOrderTerminal(IOrder order);
+        void ExecuteContinuousOperation(RemotableAction<IOperationService> continuousOperation);
+        IReadOnlyList<IProduct> GetActiveProducts();
+        IReadOnlyList<IRemovalType> GetActiveRemovalTypes();
+        IReadOnlyList<IProduct> GetAllProducts();
+        IReadOnlyList<IGroupModifier> GetCommonGroupModifiers(ICompoundItemTemplate compoundItemTemplate, IPriceCategory priceCategory);
+        IReadOnlyList<ISimpleModifier> GetCommonSimpleModifiers(ICompoundItemTemplate compoundItemTemplate, IPriceCategory priceCategory);
+        IReadOnlyList<IDonationType> GetDonationTypesCompatibleWith(IOrder order);
+        IReadOnlyList<IGroupModifier> GetGroupModifiers(IProduct product, IPriceCategory priceCategory);
+        HierarchicalMenu GetHierarchicalMenu();
+        IReadOnlyList<IQuickMenuPage> GetQuickMenu(IRestaurantSection restaurantSection, DayOfWeek dayOfWeek);
+        IReadOnlyList<ISimpleModifier> GetSimpleModifiers(IProduct product, IPriceCategory priceCategory);
+        IReadOnlyList<IGroupModifier> GetSplittableGroupModifiers(ICompoundItemTemplate compoundItemTemplate, IPriceCategory priceCategory);
+        IReadOnlyList<ISimpleModifier> GetSplittableSimpleModifiers(ICompoundItemTemplate compoundItemTemplate, IPriceCategory priceCategory);
+        byte[] TryGetProductMenuImage(IxteMex.Api.Data.Assortment.IProduct product);
     }
 }

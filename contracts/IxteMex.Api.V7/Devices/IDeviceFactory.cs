@@ -40,5 +40,7 @@ namespace IxteMex.Api.Devices
 {
     public interface IDeviceFactory
     {
+        string CodeName { get; }
+        DeviceSettings DefaultDeviceSettings { get; }
     }
 }

@@ -40,5 +40,6 @@ namespace IxteMex.Api.Devices
 {
     public interface IScaleFactory
     {
+        IScale Create(Guid deviceId, DeviceSettings settings);
     }
 }

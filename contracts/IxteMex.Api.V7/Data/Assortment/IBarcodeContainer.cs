@@ -40,7 +40,7 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IBarcodeContainer
     {
-        string Barcode { get; set; }
-        IxteMex.Api.Data.Assortment.IContainer Container { get; set; }
+        string Barcode { get; }
+        IxteMex.Api.Data.Assortment.IContainer Container { get; }
     }
 }

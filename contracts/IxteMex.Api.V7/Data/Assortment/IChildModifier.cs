@@ -40,12 +40,12 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IChildModifier
     {
-        bool AmountIndependentOfParentAmount { get; set; }
-        int DefaultAmount { get; set; }
-        int FreeOfChargeAmount { get; set; }
-        bool HideIfDefaultAmount { get; set; }
-        int MaximumAmount { get; set; }
-        int MinimumAmount { get; set; }
-        IProduct Product { get; set; }
+        bool AmountIndependentOfParentAmount { get; }
+        int DefaultAmount { get; }
+        int FreeOfChargeAmount { get; }
+        bool HideIfDefaultAmount { get; }
+        int MaximumAmount { get; }
+        int MinimumAmount { get; }
+        IProduct Product { get; }
     }
 }

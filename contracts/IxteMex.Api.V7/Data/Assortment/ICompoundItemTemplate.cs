@@ -40,5 +40,8 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface ICompoundItemTemplate : IEntity
     {
+        bool AllowProductsCombining { get; }
+        string Name { get; }
+        IProductScale Scale { get; }
     }
 }

@@ -40,6 +40,6 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IContainer
     {
-        string Name { get; set; }
+        string Name { get; }
     }
 }

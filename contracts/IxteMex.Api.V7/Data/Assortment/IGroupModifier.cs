@@ -40,11 +40,11 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IGroupModifier
     {
-        int FreeOfChargeAmount { get; set; }
+        int FreeOfChargeAmount { get; }
         IReadOnlyList<IChildModifier> Items { get; }
-        int MaximumAmount { get; set; }
-        int MenuIndex { get; set; }
-        int MinimumAmount { get; set; }
-        IProductGroup ProductGroup { get; set; }
+        int MaximumAmount { get; }
+        int MenuIndex { get; }
+        int MinimumAmount { get; }
+        IProductGroup ProductGroup { get; }
     }
 }

@@ -40,5 +40,6 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IProductCategory : IEntity
     {
+        string Name { get; }
     }
 }

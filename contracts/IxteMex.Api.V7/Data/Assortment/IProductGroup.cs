@@ -40,5 +40,11 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IProductGroup : IEntity
     {
+        System.Drawing.Color? BackgroundColor { get; }
+        System.Drawing.Color? FontColor { get; }
+        bool HasMenuImage { get; }
+        int MenuIndex { get; }
+        string Name { get; }
+        string Number { get; }
     }
 }

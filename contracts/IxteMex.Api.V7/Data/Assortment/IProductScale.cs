@@ -40,5 +40,7 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IProductScale : IEntity
     {
+        IProductSize DefaultSize { get; }
+        string Name { get; }
     }
 }

@@ -40,5 +40,8 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IProductSize : IEntity
     {
+        string KitchenName { get; }
+        int MenuIndex { get; }
+        string Name { get; }
     }
 }

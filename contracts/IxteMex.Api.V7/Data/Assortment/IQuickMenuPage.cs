@@ -40,7 +40,7 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IQuickMenuPage
     {
-        IQuickMenuItem[,] Items { get; set; }
-        string Name { get; set; }
+        IQuickMenuItem[,] Items { get; }
+        string Name { get; }
     }
 }

@@ -40,6 +40,6 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IQuickMenuProductGroupItem
     {
-        IProductGroup ProductGroup { get; set; }
+        IProductGroup ProductGroup { get; }
     }
 }

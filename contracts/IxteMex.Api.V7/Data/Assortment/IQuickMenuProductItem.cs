@@ -40,6 +40,6 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IQuickMenuProductItem
     {
-        IProduct Product { get; set; }
+        IProduct Product { get; }
     }
 }

@@ -40,11 +40,11 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface ITemplatedModifierParams
     {
-        int DefaultAmount { get; set; }
-        int FreeOfChargeAmount { get; set; }
-        int? MaximumAmount { get; set; }
-        int? MinimumAmount { get; set; }
-        IxteMex.Api.Data.Assortment.IProduct Product { get; set; }
-        IxteMex.Api.Data.Assortment.IProductGroup ProductGroup { get; set; }
+        int DefaultAmount { get; }
+        int FreeOfChargeAmount { get; }
+        int? MaximumAmount { get; }
+        int? MinimumAmount { get; }
+        IxteMex.Api.Data.Assortment.IProduct Product { get; }
+        IxteMex.Api.Data.Assortment.IProductGroup ProductGroup { get; }
     }
 }

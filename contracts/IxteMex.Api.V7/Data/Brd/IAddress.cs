@@ -40,16 +40,16 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface IAddress
     {
-        string AdditionalInfo { get; set; }
-        string Building { get; set; }
-        string Doorphone { get; set; }
-        string Entrance { get; set; }
-        string ExternalCartographyId { get; set; }
-        string Flat { get; set; }
-        string Floor { get; set; }
-        string House { get; set; }
-        string Index { get; set; }
-        IRegion Region { get; set; }
-        IStreet Street { get; set; }
+        string AdditionalInfo { get; }
+        string Building { get; }
+        string Doorphone { get; }
+        string Entrance { get; }
+        string ExternalCartographyId { get; }
+        string Flat { get; }
+        string Floor { get; }
+        string House { get; }
+        string Index { get; }
+        IRegion Region { get; }
+        IStreet Street { get; }
     }
 }

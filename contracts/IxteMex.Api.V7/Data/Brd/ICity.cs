@@ -40,5 +40,7 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface ICity : IEntity
     {
+        bool IsActive { get; }
+        string Name { get; }
     }
 }

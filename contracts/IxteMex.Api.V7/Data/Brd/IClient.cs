@@ -41,32 +41,32 @@ namespace IxteMex.Api.Data.Brd
     public interface IClient : IEntity
     {
         IReadOnlyList<IAddress> Addresses { get; }
-        DateTime? BirthDate { get; set; }
-        string BlacklistReason { get; set; }
-        Guid BraratroBizId { get; set; }
-        string CardNumber { get; set; }
-        string Comment { get; set; }
-        DateTime? ConsentDateFrom { get; set; }
-        DateTime? ConsentDateTo { get; set; }
-        ICounteragent Counteragent { get; set; }
-        DateTime? DateCreated { get; set; }
+        DateTime? BirthDate { get; }
+        string BlacklistReason { get; }
+        Guid BraratroBizId { get; }
+        string CardNumber { get; }
+        string Comment { get; }
+        DateTime? ConsentDateFrom { get; }
+        DateTime? ConsentDateTo { get; }
+        ICounteragent Counteragent { get; }
+        DateTime? DateCreated { get; }
         IReadOnlyList<IEmail> Emails { get; }
-        Gender Gender { get; set; }
-        bool InBlacklist { get; set; }
-        DateTime? LastOrderDate { get; set; }
-        IUser LinkedCounteragent { get; set; }
-        int? MainAddressIndex { get; set; }
-        IMarketingSource MarketingSource { get; set; }
-        string Name { get; set; }
-        string Nick { get; set; }
-        bool? PersonalDataConsent { get; set; }
+        Gender Gender { get; }
+        bool InBlacklist { get; }
+        DateTime? LastOrderDate { get; }
+        IUser LinkedCounteragent { get; }
+        int? MainAddressIndex { get; }
+        IMarketingSource MarketingSource { get; }
+        string Name { get; }
+        string Nick { get; }
+        bool? PersonalDataConsent { get; }
         IReadOnlyList<IPhone> Phones { get; }
-        DateTime? ProcessingDateFrom { get; set; }
-        DateTime? ProcessingDateTo { get; set; }
-        bool ReceivesLoyaltySystemNotifications { get; set; }
-        bool ReceivesOrderStatusNotifications { get; set; }
-        bool ReceivesPromotionalNotifications { get; set; }
-        int Revision { get; set; }
-        string Surname { get; set; }
+        DateTime? ProcessingDateFrom { get; }
+        DateTime? ProcessingDateTo { get; }
+        bool ReceivesLoyaltySystemNotifications { get; }
+        bool ReceivesOrderStatusNotifications { get; }
+        bool ReceivesPromotionalNotifications { get; }
+        int Revision { get; }
+        string Surname { get; }
     }
 }

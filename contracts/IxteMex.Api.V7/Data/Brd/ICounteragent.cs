@@ -40,16 +40,16 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface ICounteragent
     {
-        string AccountingReasonCode { get; set; }
-        string Address { get; set; }
-        string Code { get; set; }
-        string FullAddressCity { get; set; }
-        string FullAddressCountry { get; set; }
-        string FullAddressHouse { get; set; }
-        string FullAddressPostCode { get; set; }
-        string FullAddressRegion { get; set; }
-        string FullAddressStreet { get; set; }
-        string Name { get; set; }
-        string RecipientCode { get; set; }
+        string AccountingReasonCode { get; }
+        string Address { get; }
+        string Code { get; }
+        string FullAddressCity { get; }
+        string FullAddressCountry { get; }
+        string FullAddressHouse { get; }
+        string FullAddressPostCode { get; }
+        string FullAddressRegion { get; }
+        string FullAddressStreet { get; }
+        string Name { get; }
+        string RecipientCode { get; }
     }
 }

@@ -40,5 +40,6 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface IDeliveryCancelCause : IEntity
     {
+        string Name { get; }
     }
 }

@@ -40,8 +40,8 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface IEmail
     {
-        string Comment { get; set; }
-        bool IsMain { get; set; }
-        string Value { get; set; }
+        string Comment { get; }
+        bool IsMain { get; }
+        string Value { get; }
     }
 }

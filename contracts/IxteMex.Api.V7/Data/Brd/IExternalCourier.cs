@@ -40,8 +40,8 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface IExternalCourier
     {
-        string Comment { get; set; }
-        string Name { get; set; }
-        string Phone { get; set; }
+        string Comment { get; }
+        string Name { get; }
+        string Phone { get; }
     }
 }

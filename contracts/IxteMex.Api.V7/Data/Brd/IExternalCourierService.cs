@@ -40,7 +40,7 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface IExternalCourierService
     {
-        Guid Id { get; set; }
-        string Name { get; set; }
+        Guid Id { get; }
+        string Name { get; }
     }
 }

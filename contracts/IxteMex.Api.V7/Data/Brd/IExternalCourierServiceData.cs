@@ -40,7 +40,7 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface IExternalCourierServiceData
     {
-        IExternalCourier Courier { get; set; }
-        IExternalCourierService Service { get; set; }
+        IExternalCourier Courier { get; }
+        IExternalCourierService Service { get; }
     }
 }

@@ -40,6 +40,6 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface IMarketingSource : IEntity
     {
-        string Name { get; set; }
+        string Name { get; }
     }
 }

@@ -40,5 +40,6 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface IRegion : IEntity
     {
+        string Name { get; }
     }
 }

@@ -40,5 +40,6 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface IReserve : IEntity
     {
+        int GuestsCount { get; }
     }
 }

@@ -40,7 +40,7 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface ISurveyItem : IEntity
     {
-        string Question { get; set; }
-        SurveyType Type { get; set; }
+        string Question { get; }
+        SurveyType Type { get; }
     }
 }

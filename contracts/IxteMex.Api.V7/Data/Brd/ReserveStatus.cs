@@ -42,6 +42,8 @@ namespace IxteMex.Api.Data.Brd
     {
         Canceled,
         Cancelled,
+        New,
+        Processed,
         STARTED,
     }
 }

@@ -40,5 +40,6 @@ namespace IxteMex.Api.Data.Common
 {
     public interface IVersionedEntity : IEntity
     {
+        int Revision { get; }
     }
 }

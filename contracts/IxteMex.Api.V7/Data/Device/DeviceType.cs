@@ -40,5 +40,13 @@ namespace IxteMex.Api.Data.Device
 {
     public enum DeviceType
     {
+        Camera,
+        CardProcessing,
+        CashDrawer,
+        CashRegister,
+        CustomerDisplay,
+        PowerDevice,
+        Printer,
+        Scale,
     }
 }

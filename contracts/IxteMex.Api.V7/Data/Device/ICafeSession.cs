@@ -40,5 +40,8 @@ namespace IxteMex.Api.Data.Device
 {
     public interface ICafeSession : IEntity
     {
+        ICashRegisterInfo CashRegister { get; }
+        int Number { get; }
+        DateTime OpenTime { get; }
     }
 }

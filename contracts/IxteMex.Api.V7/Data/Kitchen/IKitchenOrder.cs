@@ -40,5 +40,13 @@ namespace IxteMex.Api.Data.Kitchen
 {
     public interface IKitchenOrder : IEntity
     {
+        Guid BaseOrderId { get; }
+        int CookingPriority { get; }
+        bool IsTopCookingPriority { get; }
+        IReadOnlyList<IKitchenOrderCookingItem> Items { get; }
+        int Number { get; }
+        IOrderType OrderType { get; }
+        ITable Table { get; }
+        IUser Waiter { get; }
     }
 }

@@ -40,5 +40,8 @@ namespace IxteMex.Api.Data.Kitchen
 {
     public interface IKitchenOrderCompoundItemComponent
     {
+        decimal Amount { get; }
+        IReadOnlyList<IKitchenOrderModifierItem> Modifiers { get; }
+        IProduct Product { get; }
     }
 }

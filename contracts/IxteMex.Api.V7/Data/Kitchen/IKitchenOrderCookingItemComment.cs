@@ -40,7 +40,7 @@ namespace IxteMex.Api.Data.Kitchen
 {
     public interface IKitchenOrderCookingItemComment
     {
-        string Comment { get; set; }
-        bool Deleted { get; set; }
+        string Comment { get; }
+        bool Deleted { get; }
     }
 }

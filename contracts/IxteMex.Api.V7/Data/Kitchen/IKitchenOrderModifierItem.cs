@@ -40,5 +40,21 @@ namespace IxteMex.Api.Data.Kitchen
 {
     public interface IKitchenOrderModifierItem : IEntity
     {
+        decimal Amount { get; }
+        bool AmountIndependentOfParentAmount { get; }
+        Guid BaseOrderModifierId { get; }
+        TimeSpan? CookingTime { get; }
+        bool Deleted { get; }
+        DateTime? EstimatedCookingBeginTime { get; }
+        bool IsSeparate { get; }
+        IRestaurantSection Kitchen { get; }
+        DateTime? Processing1BeginTime { get; }
+        DateTime? Processing2BeginTime { get; }
+        DateTime? Processing3BeginTime { get; }
+        DateTime? Processing4BeginTime { get; }
+        DateTime? ProcessingCompleteTime { get; }
+        Api.Data.Kitchen.KitchenOrderItemProcessingStatus ProcessingStatus { get; }
+        IProduct Product { get; }
+        DateTime? ServeTime { get; }
     }
 }

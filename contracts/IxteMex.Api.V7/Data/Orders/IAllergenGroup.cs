@@ -40,7 +40,7 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IAllergenGroup
     {
-        string Code { get; set; }
-        string Name { get; set; }
+        string Code { get; }
+        string Name { get; }
     }
 }

@@ -40,9 +40,9 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IAppliedDiscountItem
     {
-        IDiscountItem Discount { get; set; }
-        decimal DiscountSum { get; set; }
-        IReadOnlyDictionary<Guid, decimal> DiscountSumByOrderItemId { get; set; }
-        bool IsRounding { get; set; }
+        IDiscountItem Discount { get; }
+        decimal DiscountSum { get; }
+        IReadOnlyDictionary<Guid, decimal> DiscountSumByOrderItemId { get; }
+        bool IsRounding { get; }
     }
 }

@@ -41,8 +41,8 @@ namespace IxteMex.Api.Data.Orders
     public interface IBraratroCard51OrderInfo
     {
         IReadOnlyList<Guid> AppliedManualConditions { get; }
-        String Coupon { get; set; }
-        Dictionary<Guid, decimal> DynamicDiscounts { get; set; }
-        Boolean HasFixedDiscounts { get; set; }
+        String Coupon { get; }
+        Dictionary<Guid, decimal> DynamicDiscounts { get; }
+        Boolean HasFixedDiscounts { get; }
     }
 }

@@ -40,7 +40,7 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface ICourierWorkload
     {
-        IUser Courier { get; set; }
-        int DeliveriesCount { get; set; }
+        IUser Courier { get; }
+        int DeliveriesCount { get; }
     }
 }

@@ -40,8 +40,8 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IDeletionMethod
     {
-        String Comment { get; set; }
-        String Id { get; set; }
-        IRemovalType RemovalType { get; set; }
+        String Comment { get; }
+        String Id { get; }
+        IRemovalType RemovalType { get; }
     }
 }

@@ -40,5 +40,8 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IDelivery
     {
+        Guid Id { get; }
+        DeliveryStatus Status { get; }
+        string Comment { get; }
     }
 }

@@ -40,81 +40,82 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IDeliveryOrder : IEntity
     {
-        DateTime? ActualDeliverTime { get; set; }
-        IAddress Address { get; set; }
+        DateTime? ActualDeliverTime { get; }
+        IAddress Address { get; }
         IReadOnlyList<IAppliedDiscountItem> AppliedDiscounts { get; }
-        DateTime? BillTime { get; set; }
-        IBraratroCard51OrderInfo BraratroCard51Info { get; set; }
-        string CafeAddress { get; set; }
-        IDeliveryCancelCause CancelCause { get; set; }
-        string CancelComment { get; set; }
-        DateTime? CancelTime { get; set; }
-        IUser Cashier { get; set; }
-        IClient Client { get; set; }
-        string ClientName { get; set; }
-        DateTime? CloseTime { get; set; }
+        DateTime? BillTime { get; }
+        IBraratroCard51OrderInfo BraratroCard51Info { get; }
+        string CafeAddress { get; }
+        IDeliveryCancelCause CancelCause { get; }
+        string CancelComment { get; }
+        DateTime? CancelTime { get; }
+        IUser Cashier { get; }
+        IClient Client { get; }
+        string ClientName { get; }
+        DateTime? CloseTime { get; }
         IReadOnlyList<IOrderCombo> Combos { get; }
-        string Comment { get; set; }
-        DateTime? ConfirmTime { get; set; }
-        DateTime? CookingFinishTime { get; set; }
-        int CookingPriority { get; set; }
-        IUser Courier { get; set; }
-        DateTime CreateTime { get; set; }
-        string CustomApiData { get; set; }
+        string Comment { get; }
+        DateTime? ConfirmTime { get; }
+        DateTime? CookingFinishTime { get; }
+        int CookingPriority { get; }
+        IUser Courier { get; }
+        DateTime CreateTime { get; }
+        string CustomApiData { get; }
         IReadOnlyList<Guid> CustomerIds { get; }
-        DateTime? DeliveryCloseTime { get; set; }
-        Guid DeliveryId { get; set; }
-        IUser DeliveryOperator { get; set; }
-        DeliveryStatus DeliveryStatus { get; set; }
+        DateTime? DeliveryCloseTime { get; }
+        Guid DeliveryId { get; }
+        IUser DeliveryOperator { get; }
+        DeliveryStatus DeliveryStatus { get; }
         IReadOnlyList<IDiscountItem> Discounts { get; }
         IReadOnlyList<IPaymentItem> Donations { get; }
-        TimeSpan? Duration { get; set; }
-        string Email { get; set; }
-        int EstimatedGuestsCount { get; set; }
-        DateTime ExpectedDeliverTime { get; set; }
-        TimeSpan? ExpectedDuration { get; set; }
-        IExternalCourierServiceData ExternalCourierServiceData { get; set; }
-        int? FiscalChequeNumber { get; set; }
-        decimal FullSum { get; set; }
+        TimeSpan? Duration { get; }
+        string Email { get; }
+        int EstimatedGuestsCount { get; }
+        DateTime ExpectedDeliverTime { get; }
+        TimeSpan? ExpectedDuration { get; }
+        IExternalCourierServiceData ExternalCourierServiceData { get; }
+        int? FiscalChequeNumber { get; }
+        decimal FullSum { get; }
         IReadOnlyList<IOrderGuestItem> Guests { get; }
-        bool HasProblem { get; set; }
-        int? IndexInCourierRoute { get; set; }
-        bool IsBanquetOrder { get; set; }
-        bool IsCourierSelectedManually { get; set; }
-        bool IsCustomerAuthorizedInBraratroBiz { get; set; }
-        bool IsPrintedBillActual { get; set; }
-        bool IsTopCookingPriority { get; set; }
+        bool HasProblem { get; }
+        int? IndexInCourierRoute { get; }
+        bool IsBanquetOrder { get; }
+        bool IsCourierSelectedManually { get; }
+        bool IsCustomerAuthorizedInBraratroBiz { get; }
+        bool IsPrintedBillActual { get; }
+        bool IsTopCookingPriority { get; }
         IReadOnlyList<IOrderRootItem> Items { get; }
-        Guid LastChangedTerminalId { get; set; }
-        string LastVerifiedDeliveryRestrictionsHash { get; set; }
-        double? Latitude { get; set; }
-        double? Longitude { get; set; }
-        IMarketingSource MarketingSource { get; set; }
-        Guid? MovedDeliveryId { get; set; }
-        int Number { get; set; }
-        DateTime OpenTime { get; set; }
-        IOrderType OrderType { get; set; }
-        string OriginName { get; set; }
+        Guid LastChangedTerminalId { get; }
+        string LastVerifiedDeliveryRestrictionsHash { get; }
+        double? Latitude { get; }
+        double? Longitude { get; }
+        IMarketingSource MarketingSource { get; }
+        Guid? MovedDeliveryId { get; }
+        int Number { get; }
+        DateTime OpenTime { get; }
+        IOrderType OrderType { get; }
+        string OriginName { get; }
         IReadOnlyList<IPaymentItem> Payments { get; }
-        string Phone { get; set; }
-        DateTime? PredictedCookingCompleteTime { get; set; }
-        DateTime? PredictedDeliveryTime { get; set; }
-        IPriceCategory PriceCategory { get; set; }
-        DateTime? PricingTime { get; set; }
-        DateTime? PrintTime { get; set; }
-        string ProblemComment { get; set; }
-        decimal ProcessedPaymentsSum { get; set; }
-        int RepeatBillNumber { get; set; }
-        decimal ResultSum { get; set; }
-        int Revision { get; set; }
-        DateTime? SendTime { get; set; }
-        Guid? SourceId { get; set; }
-        bool SplitBetweenPersons { get; set; }
-        OrderStatus Status { get; set; }
-        Guid? StornedOrderId { get; set; }
-        string TabName { get; set; }
+        string Phone { get; }
+        DateTime? PredictedCookingCompleteTime { get; }
+        DateTime? PredictedDeliveryTime { get; }
+        IPriceCategory PriceCategory { get; }
+        DateTime? PricingTime { get; }
+        DateTime? PrintTime { get; }
+        string ProblemComment { get; }
+        decimal ProcessedPaymentsSum { get; }
+        int RepeatBillNumber { get; }
+        decimal ResultSum { get; }
+        int Revision { get; }
+        DateTime? SendTime { get; }
+        Guid? SourceId { get; }
+        bool SplitBetweenPersons { get; }
+        OrderStatus Status { get; }
+        Guid? StornedOrderId { get; }
+        string TabName { get; }
         IReadOnlyList<ITable> Tables { get; }
-        IUser Waiter { get; set; }
-        bool WasPrepaid { get; set; }
+        IUser Waiter { get; }
+        bool WasPrepaid { get; }
+        IDelivery Delivery { get; }
     }
 }

@@ -40,9 +40,9 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IDiscountCard : IEntity
     {
-        string CardNumber { get; set; }
-        IDiscountType DiscountType { get; set; }
-        string OwnerName { get; set; }
-        IPriceCategory PriceCategory { get; set; }
+        string CardNumber { get; }
+        IDiscountType DiscountType { get; }
+        string OwnerName { get; }
+        IPriceCategory PriceCategory { get; }
     }
 }

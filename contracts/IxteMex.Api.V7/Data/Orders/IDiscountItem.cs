@@ -40,7 +40,8 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IDiscountItem
     {
-        IDiscountType DiscountType { get; set; }
-        bool IsSelectivelyApplied { get; set; }
+        IDiscountType DiscountType { get; }
+        bool IsSelectivelyApplied { get; }
+        IDiscountType Type { get; }
     }
 }

@@ -40,14 +40,14 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IDiscountType : IEntity
     {
-        bool CanApplyByCardNumber { get; set; }
-        bool CanApplyByDiscountCard { get; set; }
-        bool CanApplyManually { get; set; }
-        bool CanApplySelectively { get; set; }
-        bool Deleted { get; set; }
-        bool DiscountByFlexibleSum { get; set; }
-        bool IsActive { get; set; }
-        bool IsAutomatic { get; set; }
-        string Name { get; set; }
+        bool CanApplyByCardNumber { get; }
+        bool CanApplyByDiscountCard { get; }
+        bool CanApplyManually { get; }
+        bool CanApplySelectively { get; }
+        bool Deleted { get; }
+        bool DiscountByFlexibleSum { get; }
+        bool IsActive { get; }
+        bool IsAutomatic { get; }
+        string Name { get; }
     }
 }

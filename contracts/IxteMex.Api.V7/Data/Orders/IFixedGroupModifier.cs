@@ -41,8 +41,8 @@ namespace IxteMex.Api.Data.Orders
     public interface IFixedGroupModifier
     {
         IReadOnlyList<IFixedChildModifier> Items { get; }
-        int MaximumAmount { get; set; }
-        int MinimumAmount { get; set; }
-        IProductGroup ProductGroup { get; set; }
+        int MaximumAmount { get; }
+        int MinimumAmount { get; }
+        IProductGroup ProductGroup { get; }
     }
 }

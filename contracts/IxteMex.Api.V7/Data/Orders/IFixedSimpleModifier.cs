@@ -40,12 +40,12 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IFixedSimpleModifier
     {
-        bool AmountIndependentOfParentAmount { get; set; }
-        int DefaultAmount { get; set; }
-        int FreeOfChargeAmount { get; set; }
-        int MaximumAmount { get; set; }
-        int MenuIndex { get; set; }
-        int MinimumAmount { get; set; }
-        IProduct Product { get; set; }
+        bool AmountIndependentOfParentAmount { get; }
+        int DefaultAmount { get; }
+        int FreeOfChargeAmount { get; }
+        int MaximumAmount { get; }
+        int MenuIndex { get; }
+        int MinimumAmount { get; }
+        IProduct Product { get; }
     }
 }

@@ -40,7 +40,7 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IFrontDeliverySettings
     {
-        TimeSpan? CourierDeliveryDuration { get; set; }
-        TimeSpan? SelfServiceDeliveryDuration { get; set; }
+        TimeSpan? CourierDeliveryDuration { get; }
+        TimeSpan? SelfServiceDeliveryDuration { get; }
     }
 }

@@ -40,8 +40,8 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IKitchenWorkload
     {
-        int CookCount { get; set; }
-        ICookingPlaceType CookingPlaceType { get; set; }
-        int KitchenWorkloadInMinutes { get; set; }
+        int CookCount { get; }
+        ICookingPlaceType CookingPlaceType { get; }
+        int KitchenWorkloadInMinutes { get; }
     }
 }

@@ -41,40 +41,40 @@ namespace IxteMex.Api.Data.Orders
     public interface IOrder : IEntity
     {
         IReadOnlyList<IAppliedDiscountItem> AppliedDiscounts { get; }
-        DateTime? BillTime { get; set; }
-        IBraratroCard51OrderInfo BraratroCard51Info { get; set; }
-        IUser Cashier { get; set; }
-        DateTime? CloseTime { get; set; }
+        DateTime? BillTime { get; }
+        IBraratroCard51OrderInfo BraratroCard51Info { get; }
+        IUser Cashier { get; }
+        DateTime? CloseTime { get; }
         IReadOnlyList<IOrderCombo> Combos { get; }
-        String Comment { get; set; }
-        int CookingPriority { get; set; }
+        String Comment { get; }
+        int CookingPriority { get; }
         IReadOnlyList<Guid> CustomerIds { get; }
         IReadOnlyList<IDiscountItem> Discounts { get; }
         IReadOnlyList<IPaymentItem> Donations { get; }
-        int EstimatedGuestsCount { get; set; }
-        int? FiscalChequeNumber { get; set; }
-        decimal FullSum { get; set; }
+        int EstimatedGuestsCount { get; }
+        int? FiscalChequeNumber { get; }
+        decimal FullSum { get; }
         IReadOnlyList<IOrderGuestItem> Guests { get; }
-        bool IsBanquetOrder { get; set; }
-        bool IsTopCookingPriority { get; set; }
+        bool IsBanquetOrder { get; }
+        bool IsTopCookingPriority { get; }
         IReadOnlyList<IOrderRootItem> Items { get; }
-        Guid LastChangedTerminalId { get; set; }
-        int Number { get; set; }
-        DateTime OpenTime { get; set; }
-        IOrderType OrderType { get; set; }
-        String OriginName { get; set; }
+        Guid LastChangedTerminalId { get; }
+        int Number { get; }
+        DateTime OpenTime { get; }
+        IOrderType OrderType { get; }
+        String OriginName { get; }
         IReadOnlyList<IPaymentItem> Payments { get; }
-        IPriceCategory PriceCategory { get; set; }
-        DateTime? PricingTime { get; set; }
-        decimal ProcessedPaymentsSum { get; set; }
-        int RepeatBillNumber { get; set; }
-        decimal ResultSum { get; set; }
-        int Revision { get; set; }
-        OrderStatus Status { get; set; }
-        Guid? StornedOrderId { get; set; }
-        String TabName { get; set; }
+        IPriceCategory PriceCategory { get; }
+        DateTime? PricingTime { get; }
+        decimal ProcessedPaymentsSum { get; }
+        int RepeatBillNumber { get; }
+        decimal ResultSum { get; }
+        int Revision { get; }
+        OrderStatus Status { get; }
+        Guid? StornedOrderId { get; }
+        String TabName { get; }
         IReadOnlyList<ITable> Tables { get; }
-        IUser Waiter { get; set; }
-        bool WasPrepaid { get; set; }
+        IUser Waiter { get; }
+        bool WasPrepaid { get; }
     }
 }

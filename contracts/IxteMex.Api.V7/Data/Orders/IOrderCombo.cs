@@ -40,12 +40,12 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderCombo
     {
-        Int32 Amount { get; set; }
-        Guid GuestId { get; set; }
-        String Name { get; set; }
-        System.Collections.Generic.Dictionary<Guid, Guid> OrderRootItemsByGroups { get; set; }
-        Decimal Price { get; set; }
-        Guid ProgramId { get; set; }
-        Guid SourceActionId { get; set; }
+        Int32 Amount { get; }
+        Guid GuestId { get; }
+        String Name { get; }
+        System.Collections.Generic.Dictionary<Guid, Guid> OrderRootItemsByGroups { get; }
+        Decimal Price { get; }
+        Guid ProgramId { get; }
+        Guid SourceActionId { get; }
     }
 }

@@ -40,28 +40,28 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderCompoundItem
     {
-        decimal Amount { get; set; }
+        decimal Amount { get; }
         IReadOnlyList<IFixedGroupModifier> AvailableCommonGroupModifiers { get; }
         IReadOnlyList<IFixedSimpleModifier> AvailableCommonSimpleModifiers { get; }
         IReadOnlyList<IFixedGroupModifier> AvailableComponentGroupModifiers { get; }
         IReadOnlyList<IFixedSimpleModifier> AvailableComponentSimpleModifiers { get; }
-        IOrderCookingItemComment Comment { get; set; }
+        IOrderCookingItemComment Comment { get; }
         IReadOnlyList<IOrderModifierItem> CommonModifiers { get; }
-        DateTime? CookingFinishTime { get; set; }
-        DateTime? CookingStartTime { get; set; }
-        TimeSpan? CookingTime { get; set; }
-        OrderItemCourse Course { get; set; }
-        bool Deleted { get; set; }
-        IDeletionMethod DeletionMethod { get; set; }
-        IOrderGuestItem Guest { get; set; }
-        IRestaurantSection Kitchen { get; set; }
-        IOrderCompoundItemComponent PrimaryComponent { get; set; }
-        DateTime? PrintTime { get; set; }
-        IOrderCompoundItemComponent SecondaryComponent { get; set; }
-        DateTime? ServeTime { get; set; }
-        IProductSize Size { get; set; }
-        OrderItemStatus Status { get; set; }
-        ICompoundItemTemplate Template { get; set; }
-        IUser Waiter { get; set; }
+        DateTime? CookingFinishTime { get; }
+        DateTime? CookingStartTime { get; }
+        TimeSpan? CookingTime { get; }
+        OrderItemCourse Course { get; }
+        bool Deleted { get; }
+        IDeletionMethod DeletionMethod { get; }
+        IOrderGuestItem Guest { get; }
+        IRestaurantSection Kitchen { get; }
+        IOrderCompoundItemComponent PrimaryComponent { get; }
+        DateTime? PrintTime { get; }
+        IOrderCompoundItemComponent SecondaryComponent { get; }
+        DateTime? ServeTime { get; }
+        IProductSize Size { get; }
+        OrderItemStatus Status { get; }
+        ICompoundItemTemplate Template { get; }
+        IUser Waiter { get; }
     }
 }

@@ -40,13 +40,13 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderCompoundItemComponent
     {
-        decimal Cost { get; set; }
-        bool IsPricePredefined { get; set; }
+        decimal Cost { get; }
+        bool IsPricePredefined { get; }
         IReadOnlyList<IOrderModifierItem> Modifiers { get; }
-        decimal Price { get; set; }
-        IProduct Product { get; set; }
-        string ProductCustomName { get; set; }
-        decimal ResultSum { get; set; }
-        decimal? TaxPercent { get; set; }
+        decimal Price { get; }
+        IProduct Product { get; }
+        string ProductCustomName { get; }
+        decimal ResultSum { get; }
+        decimal? TaxPercent { get; }
     }
 }

@@ -40,7 +40,7 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderCookingItemComment
     {
-        String Comment { get; set; }
-        Boolean Deleted { get; set; }
+        String Comment { get; }
+        Boolean Deleted { get; }
     }
 }

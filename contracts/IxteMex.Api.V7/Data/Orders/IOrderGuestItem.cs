@@ -40,7 +40,7 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderGuestItem
     {
-        String Name { get; set; }
-        Int32 Rank { get; set; }
+        String Name { get; }
+        Int32 Rank { get; }
     }
 }

@@ -40,20 +40,20 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderModifierItem : IEntity
     {
-        decimal Amount { get; set; }
-        bool AmountIndependentOfParentAmount { get; set; }
-        decimal Cost { get; set; }
-        bool Deleted { get; set; }
-        IDeletionMethod DeletionMethod { get; set; }
-        bool IsPricePredefined { get; set; }
-        bool IsSeparate { get; set; }
-        IRestaurantSection Kitchen { get; set; }
-        decimal PayableAmount { get; set; }
-        decimal Price { get; set; }
-        IProduct Product { get; set; }
-        string ProductCustomName { get; set; }
-        IProductGroup ProductGroup { get; set; }
-        decimal ResultSum { get; set; }
-        decimal? TaxPercent { get; set; }
+        decimal Amount { get; }
+        bool AmountIndependentOfParentAmount { get; }
+        decimal Cost { get; }
+        bool Deleted { get; }
+        IDeletionMethod DeletionMethod { get; }
+        bool IsPricePredefined { get; }
+        bool IsSeparate { get; }
+        IRestaurantSection Kitchen { get; }
+        decimal PayableAmount { get; }
+        decimal Price { get; }
+        IProduct Product { get; }
+        string ProductCustomName { get; }
+        IProductGroup ProductGroup { get; }
+        decimal ResultSum { get; }
+        decimal? TaxPercent { get; }
     }
 }

@@ -40,31 +40,31 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderProductItem
     {
-        Decimal Amount { get; set; }
+        Decimal Amount { get; }
         IReadOnlyList<IOrderModifierItem> AssignedModifiers { get; }
         IReadOnlyList<IFixedGroupModifier> AvailableGroupModifiers { get; }
         IReadOnlyList<IFixedSimpleModifier> AvailableSimpleModifiers { get; }
-        IOrderCookingItemComment Comment { get; set; }
-        DateTime? CookingFinishTime { get; set; }
-        DateTime? CookingStartTime { get; set; }
-        TimeSpan? CookingTime { get; set; }
-        Decimal Cost { get; set; }
-        OrderItemCourse Course { get; set; }
-        Boolean Deleted { get; set; }
-        IDeletionMethod DeletionMethod { get; set; }
-        IOrderGuestItem Guest { get; set; }
-        Boolean IsPricePredefined { get; set; }
-        IRestaurantSection Kitchen { get; set; }
-        Decimal? OpenPrice { get; set; }
-        Decimal Price { get; set; }
-        DateTime? PrintTime { get; set; }
-        IProduct Product { get; set; }
-        String ProductCustomName { get; set; }
-        Decimal ResultSum { get; set; }
-        DateTime? ServeTime { get; set; }
-        IProductSize Size { get; set; }
-        OrderItemStatus Status { get; set; }
-        Decimal? TaxPercent { get; set; }
-        IUser Waiter { get; set; }
+        IOrderCookingItemComment Comment { get; }
+        DateTime? CookingFinishTime { get; }
+        DateTime? CookingStartTime { get; }
+        TimeSpan? CookingTime { get; }
+        Decimal Cost { get; }
+        OrderItemCourse Course { get; }
+        Boolean Deleted { get; }
+        IDeletionMethod DeletionMethod { get; }
+        IOrderGuestItem Guest { get; }
+        Boolean IsPricePredefined { get; }
+        IRestaurantSection Kitchen { get; }
+        Decimal? OpenPrice { get; }
+        Decimal Price { get; }
+        DateTime? PrintTime { get; }
+        IProduct Product { get; }
+        String ProductCustomName { get; }
+        Decimal ResultSum { get; }
+        DateTime? ServeTime { get; }
+        IProductSize Size { get; }
+        OrderItemStatus Status { get; }
+        Decimal? TaxPercent { get; }
+        IUser Waiter { get; }
     }
 }

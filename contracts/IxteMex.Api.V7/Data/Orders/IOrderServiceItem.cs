@@ -40,22 +40,22 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderServiceItem : IEntity
     {
-        Decimal Cost { get; set; }
-        Boolean Deleted { get; set; }
-        IDeletionMethod DeletionMethod { get; set; }
-        IOrderGuestItem Guest { get; set; }
-        Boolean IsStarted { get; set; }
+        Decimal Cost { get; }
+        Boolean Deleted { get; }
+        IDeletionMethod DeletionMethod { get; }
+        IOrderGuestItem Guest { get; }
+        Boolean IsStarted { get; }
         IReadOnlyList<IOrderServiceItemPeriod> Periods { get; }
-        Decimal Price { get; set; }
-        DateTime? PrintTime { get; set; }
-        RateSchedule RateSchedule { get; set; }
-        Decimal RemainingLimitCost { get; set; }
-        Decimal ResultSum { get; set; }
-        IProduct Service { get; set; }
-        String ServiceCustomName { get; set; }
-        OrderItemStatus Status { get; set; }
-        Decimal? TaxPercent { get; set; }
-        TimeSpan? TimeLimit { get; set; }
-        IUser Waiter { get; set; }
+        Decimal Price { get; }
+        DateTime? PrintTime { get; }
+        RateSchedule RateSchedule { get; }
+        Decimal RemainingLimitCost { get; }
+        Decimal ResultSum { get; }
+        IProduct Service { get; }
+        String ServiceCustomName { get; }
+        OrderItemStatus Status { get; }
+        Decimal? TaxPercent { get; }
+        TimeSpan? TimeLimit { get; }
+        IUser Waiter { get; }
     }
 }

@@ -40,10 +40,10 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderServiceItemPeriod
     {
-        Decimal Cost { get; set; }
-        TimeSpan ElapsedTime { get; set; }
-        Decimal Price { get; set; }
-        IProduct Service { get; set; }
-        String ServiceCustomName { get; set; }
+        Decimal Cost { get; }
+        TimeSpan ElapsedTime { get; }
+        Decimal Price { get; }
+        IProduct Service { get; }
+        String ServiceCustomName { get; }
     }
 }

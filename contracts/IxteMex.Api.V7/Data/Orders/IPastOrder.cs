@@ -40,20 +40,20 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IPastOrder
     {
-        Int32 CafeSessionNumber { get; set; }
-        DateTime CafeSessionOpenTime { get; set; }
+        Int32 CafeSessionNumber { get; }
+        DateTime CafeSessionOpenTime { get; }
         IReadOnlyList<IPastOrderHrsTransaction> CardTransactions { get; }
-        ICashRegisterInfo CashRegister { get; set; }
-        IUser Cashier { get; set; }
-        DateTime? CloseTime { get; set; }
-        Int32? FiscalChequeNumber { get; set; }
+        ICashRegisterInfo CashRegister { get; }
+        IUser Cashier { get; }
+        DateTime? CloseTime { get; }
+        Int32? FiscalChequeNumber { get; }
         IReadOnlyList<IPastOrderItem> Items { get; }
-        Int32 Number { get; set; }
-        DateTime OpenTime { get; set; }
-        IOrderType OrderType { get; set; }
+        Int32 Number { get; }
+        DateTime OpenTime { get; }
+        IOrderType OrderType { get; }
         IReadOnlyList<IPastOrderPayment> Payments { get; }
-        IRestaurantSection RestaurantSection { get; set; }
-        Int32 TableNumber { get; set; }
-        IUser Waiter { get; set; }
+        IRestaurantSection RestaurantSection { get; }
+        Int32 TableNumber { get; }
+        IUser Waiter { get; }
     }
 }

@@ -40,8 +40,8 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IPastOrderHrsTransaction
     {
-        String GuestHrsIdentifier { get; set; }
-        String GuestName { get; set; }
-        String RoomNumber { get; set; }
+        String GuestHrsIdentifier { get; }
+        String GuestName { get; }
+        String RoomNumber { get; }
     }
 }

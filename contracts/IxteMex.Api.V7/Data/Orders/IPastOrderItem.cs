@@ -40,12 +40,12 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IPastOrderItem
     {
-        decimal Amount { get; set; }
-        bool IsMainDish { get; set; }
-        decimal Price { get; set; }
-        IProduct Product { get; set; }
-        IProductSize ProductSize { get; set; }
-        decimal SumWithDiscounts { get; set; }
-        decimal SumWithoutDiscounts { get; set; }
+        decimal Amount { get; }
+        bool IsMainDish { get; }
+        decimal Price { get; }
+        IProduct Product { get; }
+        IProductSize ProductSize { get; }
+        decimal SumWithDiscounts { get; }
+        decimal SumWithoutDiscounts { get; }
     }
 }

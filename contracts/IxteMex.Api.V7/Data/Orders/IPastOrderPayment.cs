@@ -40,8 +40,8 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IPastOrderPayment
     {
-        bool IsPrepay { get; set; }
-        IPaymentType PaymentType { get; set; }
-        decimal Sum { get; set; }
+        bool IsPrepay { get; }
+        IPaymentType PaymentType { get; }
+        decimal Sum { get; }
     }
 }

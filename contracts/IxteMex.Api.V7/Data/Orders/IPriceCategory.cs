@@ -40,9 +40,9 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IPriceCategory : IEntity
     {
-        bool CanApplyManually { get; set; }
-        string Code { get; set; }
-        bool Deleted { get; set; }
-        string Name { get; set; }
+        bool CanApplyManually { get; }
+        string Code { get; }
+        bool Deleted { get; }
+        string Name { get; }
     }
 }

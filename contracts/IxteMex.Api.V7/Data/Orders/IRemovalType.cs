@@ -40,8 +40,8 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IRemovalType : IEntity
     {
-        Boolean CommentRequired { get; set; }
-        String Name { get; set; }
-        WriteoffType WriteoffType { get; set; }
+        Boolean CommentRequired { get; }
+        String Name { get; }
+        WriteoffType WriteoffType { get; }
     }
 }

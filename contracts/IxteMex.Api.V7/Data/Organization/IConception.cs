@@ -40,7 +40,7 @@ namespace IxteMex.Api.Data.Organization
 {
     public interface IConception : IEntity
     {
-        string Code { get; set; }
-        string Name { get; set; }
+        string Code { get; }
+        string Name { get; }
     }
 }

@@ -40,8 +40,8 @@ namespace IxteMex.Api.Data.Organization
 {
     public interface ICurrencySettings
     {
-        NumberFormatInfo FormatInfo { get; set; }
-        decimal MinimumDenomination { get; set; }
-        bool ShowFractionalPart { get; set; }
+        NumberFormatInfo FormatInfo { get; }
+        decimal MinimumDenomination { get; }
+        bool ShowFractionalPart { get; }
     }
 }

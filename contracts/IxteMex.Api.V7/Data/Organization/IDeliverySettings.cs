@@ -40,14 +40,14 @@ namespace IxteMex.Api.Data.Organization
 {
     public interface IDeliverySettings
     {
-        bool BeepOnDeliveriesUpdate { get; set; }
-        TimeSpan DefaultDeliveryDuration { get; set; }
-        TimeSpan DefaultSelfServiceDeliveryDuration { get; set; }
-        DeliveryBillPrintTimeOption DeliveryBillPrintTimeOption { get; set; }
-        DeliveryPaymentTimeOption DeliveryPaymentTimeOption { get; set; }
-        bool MarketingSourceRequired { get; set; }
-        bool ProcessExternalPrepayOnAddition { get; set; }
-        DeliverySettingsServiceType ServiceType { get; set; }
-        DeliverySmsNotificationTemplates SmsNotificationTemplates { get; set; }
+        bool BeepOnDeliveriesUpdate { get; }
+        TimeSpan DefaultDeliveryDuration { get; }
+        TimeSpan DefaultSelfServiceDeliveryDuration { get; }
+        DeliveryBillPrintTimeOption DeliveryBillPrintTimeOption { get; }
+        DeliveryPaymentTimeOption DeliveryPaymentTimeOption { get; }
+        bool MarketingSourceRequired { get; }
+        bool ProcessExternalPrepayOnAddition { get; }
+        DeliverySettingsServiceType ServiceType { get; }
+        DeliverySmsNotificationTemplates SmsNotificationTemplates { get; }
     }
 }

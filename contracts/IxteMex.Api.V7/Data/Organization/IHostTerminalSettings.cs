@@ -40,8 +40,8 @@ namespace IxteMex.Api.Data.Organization
 {
     public interface IHostTerminalSettings
     {
-        CultureInfo Culture { get; set; }
-        bool IsMainTerminal { get; set; }
-        CultureInfo UICulture { get; set; }
+        CultureInfo Culture { get; }
+        bool IsMainTerminal { get; }
+        CultureInfo UICulture { get; }
     }
 }

@@ -40,9 +40,9 @@ namespace IxteMex.Api.Data.Organization
 {
     public interface IOrderType : IEntity
     {
-        bool IsActive { get; set; }
-        bool IsDefaultForServiceType { get; set; }
-        string Name { get; set; }
-        OrderServiceTypes OrderServiceType { get; set; }
+        bool IsActive { get; }
+        bool IsDefaultForServiceType { get; }
+        string Name { get; }
+        OrderServiceTypes OrderServiceType { get; }
     }
 }

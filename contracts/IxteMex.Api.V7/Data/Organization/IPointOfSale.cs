@@ -40,8 +40,8 @@ namespace IxteMex.Api.Data.Organization
 {
     public interface IPointOfSale : IEntity
     {
-        ICashRegisterInfo CashRegister { get; set; }
-        IConception Conception { get; set; }
-        string Name { get; set; }
+        ICashRegisterInfo CashRegister { get; }
+        IConception Conception { get; }
+        string Name { get; }
     }
 }

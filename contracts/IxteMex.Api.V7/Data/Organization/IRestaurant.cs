@@ -40,26 +40,26 @@ namespace IxteMex.Api.Data.Organization
 {
     public interface IRestaurant
     {
-        String AccountingReasonCode { get; set; }
-        string Address { get; set; }
-        string BraratroUid { get; set; }
-        CanDeleteOrdersOutOfCafeSession CanDeleteOrdersOutOfCafeSession { get; set; }
-        String CompanyName { get; set; }
-        IReadOnlyDictionary<int, String> CourseCustomNames { get; set; }
-        int? CrmId { get; set; }
-        ICurrencySettings Currency { get; set; }
-        string DepartmentCode { get; set; }
-        Guid DepartmentId { get; set; }
-        bool DisplayRelativeNumberOfModifiers { get; set; }
-        bool IsRoundingDownOrderSum { get; set; }
-        bool IsRoundingPricePerUnit { get; set; }
-        String LegalAddress { get; set; }
-        LegalAddress LegalAddressDetailed { get; set; }
-        String LegalName { get; set; }
-        string Name { get; set; }
-        OrderTypeFillRequirements OrderTypeFillRequirements { get; set; }
-        String RegistrationNumber { get; set; }
-        String TaxId { get; set; }
-        bool UsePersonalRoles { get; set; }
+        String AccountingReasonCode { get; }
+        string Address { get; }
+        string BraratroUid { get; }
+        CanDeleteOrdersOutOfCafeSession CanDeleteOrdersOutOfCafeSession { get; }
+        String CompanyName { get; }
+        IReadOnlyDictionary<int, String> CourseCustomNames { get; }
+        int? CrmId { get; }
+        ICurrencySettings Currency { get; }
+        string DepartmentCode { get; }
+        Guid DepartmentId { get; }
+        bool DisplayRelativeNumberOfModifiers { get; }
+        bool IsRoundingDownOrderSum { get; }
+        bool IsRoundingPricePerUnit { get; }
+        String LegalAddress { get; }
+        LegalAddress LegalAddressDetailed { get; }
+        String LegalName { get; }
+        string Name { get; }
+        OrderTypeFillRequirements OrderTypeFillRequirements { get; }
+        String RegistrationNumber { get; }
+        String TaxId { get; }
+        bool UsePersonalRoles { get; }
     }
 }

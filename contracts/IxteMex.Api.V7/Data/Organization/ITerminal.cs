@@ -40,6 +40,7 @@ namespace IxteMex.Api.Data.Organization
 {
     public interface ITerminal : IEntity
     {
-        string Name { get; set; }
+        string Name { get; }
+        Guid AgentId { get; }
     }
 }

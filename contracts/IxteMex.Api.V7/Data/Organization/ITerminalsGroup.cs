@@ -40,13 +40,13 @@ namespace IxteMex.Api.Data.Organization
 {
     public interface ITerminalsGroup : IEntity
     {
-        bool AskCashierForMultiCashRegisterPayment { get; set; }
-        ITable DefaultTable { get; set; }
-        bool IsTabMode { get; set; }
-        ITerminal MainTerminal { get; set; }
-        int MaxCourseNumber { get; set; }
-        string Name { get; set; }
-        IPriceCategory PriceCategory { get; set; }
-        bool ServicePrintOvaldeNexit { get; set; }
+        bool AskCashierForMultiCashRegisterPayment { get; }
+        ITable DefaultTable { get; }
+        bool IsTabMode { get; }
+        ITerminal MainTerminal { get; }
+        int MaxCourseNumber { get; }
+        string Name { get; }
+        IPriceCategory PriceCategory { get; }
+        bool ServicePrintOvaldeNexit { get; }
     }
 }

@@ -40,5 +40,8 @@ namespace IxteMex.Api.Data.Payments
 {
     public interface IDonationType : IEntity
     {
+        string Name { get; }
+        OrderServiceTypes OrderServiceTypes { get; }
+        IReadOnlyList<Api.Data.Payments.IPaymentType> PaymentTypes { get; }
     }
 }

@@ -40,5 +40,9 @@ namespace IxteMex.Api.Data.PreliminaryOrders
 {
     public interface IPreliminaryOrder : IEntity
     {
+        DateTime CreateTime { get; }
+        string Number { get; }
+        string OriginName { get; }
+        IReadOnlyList<IPreliminaryOrderProductItem> Products { get; }
     }
 }

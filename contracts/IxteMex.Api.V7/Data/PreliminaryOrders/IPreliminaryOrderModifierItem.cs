@@ -40,8 +40,8 @@ namespace IxteMex.Api.Data.PreliminaryOrders
 {
     public interface IPreliminaryOrderModifierItem
     {
-        int Amount { get; set; }
-        IProduct Dish { get; set; }
-        bool IsChildModifier { get; set; }
+        int Amount { get; }
+        IProduct Dish { get; }
+        bool IsChildModifier { get; }
     }
 }

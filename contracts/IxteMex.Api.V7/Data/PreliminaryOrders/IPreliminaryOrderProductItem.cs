@@ -40,9 +40,9 @@ namespace IxteMex.Api.Data.PreliminaryOrders
 {
     public interface IPreliminaryOrderProductItem
     {
-        decimal Amount { get; set; }
-        IProduct Dish { get; set; }
+        decimal Amount { get; }
+        IProduct Dish { get; }
         IReadOnlyList<IPreliminaryOrderModifierItem> Modifiers { get; }
-        IProductSize ProductSize { get; set; }
+        IProductSize ProductSize { get; }
     }
 }

@@ -40,5 +40,6 @@ namespace IxteMex.Api.Data.Print
 {
     public interface IPrinterRef : IEntity
     {
+        bool CheckIsConfigured { get; }
     }
 }

@@ -41,7 +41,7 @@ namespace IxteMex.Api.Data.ProductStocks
     public interface IProductStock
     {
         System.Collections.Generic.IReadOnlyList<IProductBatch> Batches { get; }
-        decimal CookDebt { get; set; }
-        IProduct Product { get; set; }
+        decimal CookDebt { get; }
+        IProduct Product { get; }
     }
 }

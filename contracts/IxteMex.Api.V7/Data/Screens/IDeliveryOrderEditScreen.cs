@@ -40,6 +40,6 @@ namespace IxteMex.Api.Data.Screens
 {
     public interface IDeliveryOrderEditScreen
     {
-        IDeliveryOrder Order { get; set; }
+        IDeliveryOrder Order { get; }
     }
 }

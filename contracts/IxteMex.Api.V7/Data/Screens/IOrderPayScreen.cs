@@ -40,7 +40,7 @@ namespace IxteMex.Api.Data.Screens
 {
     public interface IOrderPayScreen
     {
-        IOrder Order { get; set; }
-        PaymentSplitMode PaymentSplitMode { get; set; }
+        IOrder Order { get; }
+        PaymentSplitMode PaymentSplitMode { get; }
     }
 }

@@ -40,6 +40,6 @@ namespace IxteMex.Api.Data.Security
 {
     public interface IRole : IEntity
     {
-        string Name { get; set; }
+        string Name { get; }
     }
 }

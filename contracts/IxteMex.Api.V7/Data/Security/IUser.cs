@@ -40,13 +40,13 @@ namespace IxteMex.Api.Data.Security
 {
     public interface IUser : IEntity
     {
-        string Card { get; set; }
-        string CellPhone { get; set; }
-        string Code { get; set; }
-        string InsuranceNumber { get; set; }
-        bool IsSessionOpen { get; set; }
-        string Name { get; set; }
-        string TaxpayerId { get; set; }
-        UserType Type { get; set; }
+        string Card { get; }
+        string CellPhone { get; }
+        string Code { get; }
+        string InsuranceNumber { get; }
+        bool IsSessionOpen { get; }
+        string Name { get; }
+        string TaxpayerId { get; }
+        UserType Type { get; }
     }
 }

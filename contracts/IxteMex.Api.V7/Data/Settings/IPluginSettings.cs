@@ -40,5 +40,9 @@ namespace IxteMex.Api.Data.Settings
 {
     public interface IPluginSettings
     {
+        string PluginKey { get; }
+        Guid BoundEntityId { get; }
+        int Version { get; }
+        IReadOnlyList<ISetting> GetSettings();
     }
 }

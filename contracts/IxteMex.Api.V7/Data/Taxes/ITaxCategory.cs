@@ -40,5 +40,7 @@ namespace IxteMex.Api.Data.Taxes
 {
     public interface ITaxCategory : IEntity
     {
+        string Name { get; }
+        decimal VatPercent { get; }
     }
 }

@@ -40,13 +40,13 @@ namespace IxteMex.Api.Data.Organization.Sections
 {
     public interface IRestaurantSection : IEntity
     {
-        IOrderType DefaultOrderType { get; set; }
-        IPriceCategory DefaultPriceCategory { get; set; }
-        bool KitchenCoursesEnabled { get; set; }
-        string Name { get; set; }
-        bool OrderItemCommentsEnabled { get; set; }
-        bool OrderItemsGroupingEnabled { get; set; }
+        IOrderType DefaultOrderType { get; }
+        IPriceCategory DefaultPriceCategory { get; }
+        bool KitchenCoursesEnabled { get; }
+        string Name { get; }
+        bool OrderItemCommentsEnabled { get; }
+        bool OrderItemsGroupingEnabled { get; }
         IReadOnlyList<ITable> Tables { get; }
-        ITerminalsGroup TerminalsGroup { get; set; }
+        ITerminalsGroup TerminalsGroup { get; }
     }
 }

@@ -41,12 +41,12 @@ namespace IxteMex.Api.Data.Organization.Sections
     public interface ISectionSchema
     {
         IReadOnlyList<RestaurantSectionEllipse> EllipseElements { get; }
-        int Height { get; set; }
+        int Height { get; }
         IReadOnlyList<RestaurantSectionImage> ImageElements { get; }
         IReadOnlyList<RestaurantSectionMark> MarkElements { get; }
         IReadOnlyList<RestaurantSectionRectangle> RectangleElements { get; }
         IReadOnlyList<RestaurantSectionTable> TableElements { get; }
-        int Version { get; set; }
-        int Width { get; set; }
+        int Version { get; }
+        int Width { get; }
     }
 }

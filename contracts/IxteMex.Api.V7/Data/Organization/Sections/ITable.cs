@@ -40,10 +40,10 @@ namespace IxteMex.Api.Data.Organization.Sections
 {
     public interface ITable : IEntity
     {
-        bool IsActive { get; set; }
-        string Name { get; set; }
-        int Number { get; set; }
-        IRestaurantSection RestaurantSection { get; set; }
-        int SeatingCapacity { get; set; }
+        bool IsActive { get; }
+        string Name { get; }
+        int Number { get; }
+        IRestaurantSection RestaurantSection { get; }
+        int SeatingCapacity { get; }
     }
 }
