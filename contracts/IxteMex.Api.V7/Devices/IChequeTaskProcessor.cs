@@ -1,0 +1,37 @@
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Device.Results;
+using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.UI;
+
+namespace IxteMex.Api.Devices
+{
+    /// <summary>
+    /// A plug-in hook around the cash register's operations: it is called before and after
+    /// cheques, reports and cash deposits and withdrawals.
+    /// </summary>
+    public interface IChequeTaskProcessor
+    {
+        bool IsPrimary { get; }
+
+        BeforeDoCheckActionResult BeforeDoCheckAction(ChequeTask chequeTask, ICashRegisterInfo device, CashRegisterChequeExtensions chequeExtensions, IViewManager viewManager);
+
+        void AfterDoCheckAction(ChequeTask chequeTask, PostResult result, ICashRegisterInfo device, IViewManager viewManager);
+
+        void BeforePayIn(ICashRegisterInfo device, decimal sumToPayIn, bool isCloseSession, IUser cashier, IViewManager viewManager);
+
+        void AfterPayIn(ICashRegisterInfo device, decimal sum, PostResult result, IViewManager viewManager);
+
+        void BeforePayOut(ICashRegisterInfo device, decimal availableSum, ref decimal sumToPayOut, bool isCloseSession, IUser cashier, IViewManager viewManager);
+
+        void AfterPayOut(ICashRegisterInfo device, decimal sum, PostResult result, IViewManager viewManager);
+
+        void BeforeXReport(ICashRegisterInfo device, IUser cashier, IViewManager viewManager);
+
+        void AfterXReport(ICashRegisterInfo device, PostResult result, IViewManager viewManager);
+
+        void BeforeZReport(ICashRegisterInfo device, decimal cashRest, IUser cashier, IViewManager viewManager);
+
+        void AfterZReport(ICashRegisterInfo device, PostResult result, IUser cashier, IViewManager viewManager);
+    }
+}
