@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Common
+{
+    public interface IManagementService
+    {
+    }
+}

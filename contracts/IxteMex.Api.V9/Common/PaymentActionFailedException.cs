@@ -1,0 +1,8 @@
+using System;
+
+namespace IxteMex.Api.Common
+{
+    public class PaymentActionFailedException : Exception
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace IxteMex.Api.Data.Common
+{
+    public sealed class AutoJsonMappingAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.DataTransferObjects
+{
+    public class LegalAddress
+    {
+    }
+}

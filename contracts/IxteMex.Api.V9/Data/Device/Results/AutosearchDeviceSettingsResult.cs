@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Device.Results
+{
+    public class AutosearchDeviceSettingsResult
+    {
+    }
+}

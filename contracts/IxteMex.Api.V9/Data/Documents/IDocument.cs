@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Documents
+{
+    public interface IDocument
+    {
+    }
+}

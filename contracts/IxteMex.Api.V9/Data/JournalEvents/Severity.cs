@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.JournalEvents
+{
+    public enum Severity
+    {
+    }
+}

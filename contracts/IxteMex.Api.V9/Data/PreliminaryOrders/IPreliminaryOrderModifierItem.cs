@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.PreliminaryOrders
+{
+    public interface IPreliminaryOrderModifierItem
+    {
+    }
+}

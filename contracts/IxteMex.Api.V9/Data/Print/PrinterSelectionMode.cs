@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Print
+{
+    public enum PrinterSelectionMode
+    {
+    }
+}

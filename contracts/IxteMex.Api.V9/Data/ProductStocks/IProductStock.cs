@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.ProductStocks
+{
+    public interface IProductStock
+    {
+    }
+}

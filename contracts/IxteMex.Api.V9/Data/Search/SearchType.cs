@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Search
+{
+    public enum SearchType
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Taxes
+{
+    public interface ITaxCategory
+    {
+    }
+}

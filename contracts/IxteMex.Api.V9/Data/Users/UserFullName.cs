@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Users
+{
+    public class UserFullName
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Editors
+{
+    public interface ISubmittedEntities
+    {
+    }
+}

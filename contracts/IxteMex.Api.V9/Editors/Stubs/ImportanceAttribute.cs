@@ -1,0 +1,8 @@
+using System;
+
+namespace IxteMex.Api.Editors.Stubs
+{
+    public sealed class ImportanceAttribute : Attribute
+    {
+    }
+}

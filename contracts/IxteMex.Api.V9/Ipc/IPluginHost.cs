@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Ipc
+{
+    public interface IPluginHost
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Licensing
+{
+    public enum LicensableOperations
+    {
+    }
+}

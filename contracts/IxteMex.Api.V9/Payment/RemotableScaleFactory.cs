@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Payment
+{
+    public class RemotableScaleFactory
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace IxteMex.Api.Print
+{
+    public class OperationFaultException<T> : Exception
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.RemotingHelpers
+{
+    public class RemotableFunc<T1, T2>
+    {
+    }
+}
