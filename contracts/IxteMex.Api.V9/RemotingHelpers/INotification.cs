@@ -1,6 +1,6 @@
 namespace IxteMex.Api.RemotingHelpers
 {
-    public interface INotification<T1, T2>
+    public interface INotification<T>
     {
     }
 }

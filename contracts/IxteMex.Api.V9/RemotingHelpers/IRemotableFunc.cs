@@ -1,6 +1,7 @@
 namespace IxteMex.Api.RemotingHelpers
 {
-    public interface IRemotableFunc<T>
+    public interface IRemotableFunc<TResult>
     {
+        object Invoke { get; }
     }
 }

@@ -2,5 +2,7 @@ namespace IxteMex.Api.RemotingHelpers
 {
     public interface IRemotableIdentifierCodeHandler
     {
+        string SourceKey { get; }
+        string Description { get; }
     }
 }

@@ -2,5 +2,6 @@ namespace IxteMex.Api.RemotingHelpers
 {
     public class RemotableAction<T>
     {
+        public object Invoke { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 namespace IxteMex.Api.RemotingHelpers
 {
-    public class RemotableFunc<T1, T2>
+    public class RemotableFunc<T, TResult>
     {
+        public object Invoke { get; set; }
     }
 }

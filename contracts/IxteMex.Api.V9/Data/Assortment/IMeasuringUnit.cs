@@ -1,6 +1,9 @@
+using System;
+
 namespace IxteMex.Api.Data.Assortment
 {
     public interface IMeasuringUnit
     {
+        Guid Id { get; }
     }
 }

@@ -1,6 +1,11 @@
+using System;
+
 namespace IxteMex.Api.Data.Assortment
 {
     public interface IProduct
     {
+        Guid Id { get; }
+        object CookingPlaceType { get; }
+        string Name { get; }
     }
 }

@@ -2,5 +2,10 @@ namespace IxteMex.Api.Data.Assortment
 {
     public enum ProductType
     {
+        Dish,
+        Modifier,
+        Goods,
+        RATE,
+        SERVICE
     }
 }

@@ -2,5 +2,8 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum ChooserDialogResult
     {
+        Accept,
+        Reject,
+        InitialService
     }
 }

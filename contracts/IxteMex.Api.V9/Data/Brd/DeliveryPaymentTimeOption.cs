@@ -2,5 +2,7 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum DeliveryPaymentTimeOption
     {
+        AT_DELIVERY_SEND,
+        AT_DELIVERY_FINISHED
     }
 }

@@ -1,6 +1,9 @@
+using System;
+
 namespace IxteMex.Api.Data.Brd
 {
     public interface IDeliveryCancelCause
     {
+        Guid? Id { get; }
     }
 }

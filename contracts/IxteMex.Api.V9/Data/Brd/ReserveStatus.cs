@@ -2,5 +2,8 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum ReserveStatus
     {
+        Reserved,
+        Seated,
+        Cancelled
     }
 }

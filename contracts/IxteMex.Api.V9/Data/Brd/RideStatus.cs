@@ -2,5 +2,7 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum RideStatus
     {
+        ToCashServerRideStatus,
+        Delivered
     }
 }

@@ -2,5 +2,9 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum SurveyType
     {
+        Common,
+        Courier,
+        DeliveryFood,
+        DeliveryOperator
     }
 }

@@ -1,6 +1,7 @@
 namespace IxteMex.Api.Data.Common
 {
-    public enum VoidValue
+    public struct VoidValue
     {
+        public static object Default { get; set; }
     }
 }

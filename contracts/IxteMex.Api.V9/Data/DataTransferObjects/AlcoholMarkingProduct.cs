@@ -1,6 +1,26 @@
+using System;
+using IxteMex.Api.Data.Assortment;
+
 namespace IxteMex.Api.Data.DataTransferObjects
 {
     public class AlcoholMarkingProduct
     {
+        public Guid RawProductId { get; set; }
+
+        public object RawProductSku { get; set; }
+
+        public object ProductType { get; set; }
+
+        public object NameOnTap { get; set; }
+
+        public Guid SaleItemId { get; set; }
+
+        public Guid SaleItemSizeId { get; set; }
+
+        public object LitresInPortion { get; set; }
+
+        public long? ExpirationDate { get; set; }
+
+        public string Comment { get; set; }
     }
 }

@@ -1,6 +1,13 @@
+using IxteMex.Api.Data.Assortment;
+
 namespace IxteMex.Api.Data.DataTransferObjects
 {
     public class PreliminaryOrderItemModifier
     {
+        public int Amount { get; set; }
+
+        public bool IsChildModifier { get; set; }
+
+        public IProduct Dish { get; set; }
     }
 }

@@ -1,6 +1,15 @@
+using IxteMex.Api.Data.Assortment;
+
 namespace IxteMex.Api.Data.DataTransferObjects
 {
     public class PreliminaryOrderItemProduct
     {
+        public decimal Amount { get; set; }
+
+        public IProduct Dish { get; set; }
+
+        public IProductSize ProductSize { get; set; }
+
+        public object Modifiers { get; set; }
     }
 }

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Data.Device
 {
-    public static class CashRegisterChequeExtensions
+    public class CashRegisterChequeExtensions
     {
     }
 }

@@ -1,6 +1,9 @@
+using System;
+
 namespace IxteMex.Api.Data.Device
 {
     public interface ICafeSession
     {
+        Guid Id { get; }
     }
 }

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Data.Documents
 {
-    public static class ChequeExtensions
+    public class ChequeExtensions
     {
     }
 }

@@ -1,6 +1,9 @@
+using System;
+
 namespace IxteMex.Api.Data.Documents
 {
     public interface IDocument
     {
+        Guid Id { get; }
     }
 }

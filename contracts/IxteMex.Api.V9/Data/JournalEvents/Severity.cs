@@ -2,5 +2,8 @@ namespace IxteMex.Api.Data.JournalEvents
 {
     public enum Severity
     {
+        High,
+        Medium,
+        Low
     }
 }

@@ -1,6 +1,9 @@
+using System;
+
 namespace IxteMex.Api.Data.Kitchen
 {
     public interface IKitchenOrder
     {
+        Guid Id { get; }
     }
 }

@@ -1,6 +1,11 @@
+using System;
+
 namespace IxteMex.Api.Data.Orders
 {
     public class ComboGroupIdAndName
     {
+        public Guid GroupId { get; set; }
+
+        public string GroupName { get; set; }
     }
 }

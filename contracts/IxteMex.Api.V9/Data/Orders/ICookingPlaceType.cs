@@ -1,6 +1,9 @@
+using System;
+
 namespace IxteMex.Api.Data.Orders
 {
     public interface ICookingPlaceType
     {
+        Guid Id { get; }
     }
 }

@@ -2,5 +2,6 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IDiscountItem
     {
+        IDiscountType DiscountType { get; }
     }
 }

@@ -1,6 +1,10 @@
+using System;
+
 namespace IxteMex.Api.Data.Orders
 {
     public interface IOrder
     {
+        Guid Id { get; }
+        object AddOrderServiceItem { get; }
     }
 }

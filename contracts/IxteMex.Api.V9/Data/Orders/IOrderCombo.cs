@@ -1,6 +1,10 @@
+using System;
+
 namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderCombo
     {
+        Guid Id { get; }
+        int Amount { get; }
     }
 }

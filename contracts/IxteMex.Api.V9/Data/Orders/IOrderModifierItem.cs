@@ -1,6 +1,10 @@
+using System;
+
 namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderModifierItem
     {
+        void SetDiscounts(object arg0);
+        Guid Id { get; }
     }
 }

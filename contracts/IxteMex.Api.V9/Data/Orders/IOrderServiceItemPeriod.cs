@@ -1,6 +1,9 @@
+using System;
+
 namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderServiceItemPeriod
     {
+        Guid Id { get; }
     }
 }

@@ -1,6 +1,9 @@
+using System;
+
 namespace IxteMex.Api.Data.Orders
 {
     public interface IPriceCategory
     {
+        Guid Id { get; }
     }
 }

@@ -2,5 +2,7 @@ namespace IxteMex.Api.Data.Orders
 {
     public enum OrderItemCourse
     {
+        Unset,
+        Default
     }
 }

@@ -2,5 +2,8 @@ namespace IxteMex.Api.Data.Orders
 {
     public enum OrderStatus
     {
+        Bill,
+        New,
+        Closed
     }
 }

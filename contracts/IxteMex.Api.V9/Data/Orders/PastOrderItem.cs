@@ -1,6 +1,36 @@
+using System;
+using IxteMex.Api.Data.Assortment;
+
 namespace IxteMex.Api.Data.Orders
 {
     public class PastOrderItem
     {
+        public Guid Id { get; set; }
+
+        public Guid SourceEventId { get; set; }
+
+        public decimal Amount { get; set; }
+
+        public object PayableAmount { get; set; }
+
+        public bool IsMainDish { get; set; }
+
+        public decimal Price { get; set; }
+
+        public object SumWithDiscounts { get; set; }
+
+        public object SumWithoutDiscounts { get; set; }
+
+        public IProduct Product { get; set; }
+
+        public IProductSize ProductSize { get; set; }
+
+        public object FoodValue { get; set; }
+
+        public decimal VatInPrice { get; set; }
+
+        public object VatRate { get; set; }
+
+        public decimal VatSum { get; set; }
     }
 }

@@ -1,6 +1,10 @@
 namespace IxteMex.Api.Data.Orders
 {
-    public class PaymentStatus
+    public enum PaymentStatus
     {
+        New,
+        Authorized,
+        Paid,
+        Error
     }
 }

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Data.Orders
 {
-    public static class ShortenedChequeExtensions
+    public class ShortenedChequeExtensions
     {
     }
 }

@@ -1,6 +1,13 @@
+using System;
+
 namespace IxteMex.Api.Data.Orders
 {
+    [Flags]
     public enum WriteoffType
     {
+        None,
+        BeforeOrder,
+        AfterOrder,
+        WithError
     }
 }

@@ -1,6 +1,9 @@
 namespace IxteMex.Api.Data.Organization
 {
-    public class CanDeleteOrdersOutOfCafeSession
+    public enum CanDeleteOrdersOutOfCafeSession
     {
+        NOT_ALLOWED,
+        WITHOUT_WRITEOFF_ONLY,
+        ALL
     }
 }

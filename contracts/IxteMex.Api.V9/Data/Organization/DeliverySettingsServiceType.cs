@@ -2,5 +2,8 @@ namespace IxteMex.Api.Data.Organization
 {
     public enum DeliverySettingsServiceType
     {
+        COURIER_ONLY,
+        SELF_SERVICE_ONLY,
+        COURIER_AND_SELF_SERVICE
     }
 }

@@ -1,6 +1,9 @@
+using System;
+
 namespace IxteMex.Api.Data.Organization
 {
     public interface IPointOfSale
     {
+        Guid Id { get; }
     }
 }

@@ -2,5 +2,10 @@ namespace IxteMex.Api.Data.Organization
 {
     public enum OrderServiceTypes
     {
+        None,
+        Regular,
+        PreOrder,
+        DeliveryOrder,
+        Common
     }
 }

@@ -2,5 +2,7 @@ namespace IxteMex.Api.Data.Organization
 {
     public enum ServiceMode
     {
+        Delivery,
+        Takeaway
     }
 }

@@ -1,6 +1,9 @@
 namespace IxteMex.Api.Data.Payments
 {
-    public class FiscalPaymentTypeGroup
+    public enum FiscalPaymentTypeGroup
     {
+        Other,
+        Cash,
+        Card
     }
 }

@@ -1,6 +1,10 @@
+using System;
+
 namespace IxteMex.Api.Data.Payments
 {
     public interface IAdditionalCurrency
     {
+        Guid Id { get; }
+        string IsoName { get; }
     }
 }

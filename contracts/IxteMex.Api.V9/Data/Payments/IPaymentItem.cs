@@ -1,6 +1,10 @@
+using System;
+
 namespace IxteMex.Api.Data.Payments
 {
     public interface IPaymentItem
     {
+        Guid Id { get; }
+        object BaseType { get; }
     }
 }

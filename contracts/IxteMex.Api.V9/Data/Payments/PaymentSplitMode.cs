@@ -2,5 +2,8 @@ namespace IxteMex.Api.Data.Payments
 {
     public enum PaymentSplitMode
     {
+        AllInOne,
+        HalvesSplit,
+        ItemByItem
     }
 }

@@ -1,6 +1,10 @@
+using System;
+
 namespace IxteMex.Api.Data.Print
 {
     public interface IPrinterQueueRef
     {
+        Guid Id { get; }
+        bool CheckIsConfigured { get; }
     }
 }

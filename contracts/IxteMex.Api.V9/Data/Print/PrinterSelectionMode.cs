@@ -2,5 +2,7 @@ namespace IxteMex.Api.Data.Print
 {
     public enum PrinterSelectionMode
     {
+        CashierChoice,
+        AskBillWithoutCashRegister
     }
 }

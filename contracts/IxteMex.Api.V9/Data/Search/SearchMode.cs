@@ -2,5 +2,7 @@ namespace IxteMex.Api.Data.Search
 {
     public enum SearchMode
     {
+        StrictMatch,
+        Contains
     }
 }

@@ -2,5 +2,6 @@ namespace IxteMex.Api.Data.Search
 {
     public enum SearchType
     {
+        StrictMatch
     }
 }

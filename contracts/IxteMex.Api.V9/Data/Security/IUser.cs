@@ -1,6 +1,9 @@
+using System;
+
 namespace IxteMex.Api.Data.Security
 {
     public interface IUser
     {
+        Guid Id { get; }
     }
 }

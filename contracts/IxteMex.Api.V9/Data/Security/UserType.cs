@@ -2,5 +2,9 @@ namespace IxteMex.Api.Data.Security
 {
     public enum UserType
     {
+        None,
+        BackOffice,
+        Front,
+        Api
     }
 }

@@ -2,5 +2,10 @@ namespace IxteMex.Api.Data.Settings
 {
     public class AddressShowTypeSettings
     {
+        public bool UseNewFormat { get; set; }
+
+        public bool UseLiveSearch { get; set; }
+
+        public object AddressShowType { get; set; }
     }
 }

@@ -2,5 +2,6 @@ namespace IxteMex.Api.Data.Settings
 {
     public interface IPaymentProcessor
     {
+        string PaymentSystemKey { get; }
     }
 }

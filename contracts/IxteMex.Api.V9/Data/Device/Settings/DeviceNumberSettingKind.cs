@@ -2,5 +2,8 @@ namespace IxteMex.Api.Data.Device.Settings
 {
     public enum DeviceNumberSettingKind
     {
+        AMOUNT,
+        INTEGER,
+        DECIMAL
     }
 }

@@ -2,5 +2,6 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class GetCashRegisterStatusTask
     {
+        public object StatusFields { get; set; }
     }
 }

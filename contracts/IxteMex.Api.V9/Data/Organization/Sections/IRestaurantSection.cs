@@ -1,6 +1,9 @@
+using System;
+
 namespace IxteMex.Api.Data.Organization.Sections
 {
     public interface IRestaurantSection
     {
+        Guid Id { get; }
     }
 }

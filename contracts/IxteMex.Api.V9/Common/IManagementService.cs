@@ -1,6 +1,0 @@
-namespace IxteMex.Api.Common
-{
-    public interface IManagementService
-    {
-    }
-}

@@ -1,8 +1,0 @@
-using System;
-
-namespace IxteMex.Api.Common
-{
-    public class PaymentActionFailedException : Exception
-    {
-    }
-}

@@ -1,0 +1,8 @@
+namespace IxteMex.Api.Common.Security
+{
+    public enum PermissionsCheckMode
+    {
+        AtLeastOneMode,
+        AllPermissionsMode
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Brd.WebDeliveryRestrictions
+{
+    public class CheckConditionResult
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Common
+{
+    public class ChangedStopListItem
+    {
+    }
+}

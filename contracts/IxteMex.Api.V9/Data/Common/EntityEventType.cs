@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Common
+{
+    public enum EntityEventType
+    {
+        Updated,
+        INSERT,
+        UPDATE,
+        DELETE
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Device
+{
+    public interface IOuterEconomicActivityNomenclatureCode
+    {
+        Guid Id { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Device
+{
+    public interface ITaxCategoryToFiscalRegisterTaxItem
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    public enum FfdDocumentType
+    {
+        Cheque,
+        ReturnCheque,
+        BuyCheque,
+        ReturnBuyCheque
+    }
+}

@@ -1,6 +1,0 @@
-namespace IxteMex.Api.Data.Orders
-{
-    public interface INotificationService
-    {
-    }
-}

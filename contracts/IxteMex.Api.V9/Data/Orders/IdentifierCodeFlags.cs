@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Orders
+{
+    [Flags]
+    public enum IdentifierCodeFlags
+    {
+    }
+}

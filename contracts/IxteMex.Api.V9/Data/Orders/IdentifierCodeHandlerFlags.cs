@@ -1,0 +1,13 @@
+using System;
+
+namespace IxteMex.Api.Data.Orders
+{
+    [Flags]
+    public enum IdentifierCodeHandlerFlags
+    {
+        NONE,
+        GENERIC_CODE,
+        TECHNICAL_CODE,
+        PREORDER_CODE
+    }
+}

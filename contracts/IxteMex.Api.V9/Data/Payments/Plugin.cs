@@ -1,6 +1,0 @@
-namespace IxteMex.Api.Data.Payments
-{
-    public class Plugin
-    {
-    }
-}

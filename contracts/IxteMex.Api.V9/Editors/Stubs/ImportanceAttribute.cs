@@ -1,8 +1,0 @@
-using System;
-
-namespace IxteMex.Api.Editors.Stubs
-{
-    public sealed class ImportanceAttribute : Attribute
-    {
-    }
-}

@@ -1,0 +1,29 @@
+namespace IxteMex.Api.Exceptions
+{
+    public enum ConstraintViolationExceptionReason
+    {
+        INVALID_AUTO_ADDED_PRODUCT_COOKING_PLACE_TYPE,
+        CanceledByCustomLogic,
+        INVALID_MODIFIER_AMOUNT,
+        SumCanBeOnlyGreaterThanZero,
+        DiscountTypeShouldBeManual,
+        DiscountOrderIncompatibility,
+        PaymentTypeIsDisabled,
+        ProductNotSupportsCommodityMarks,
+        EntityAlreadyInUse,
+        PropertyValueTooLong,
+        COOKING_PLACE_TYPE_REQUIRED,
+        DISABLED_ACCESS,
+        RequestedProductInvalid,
+        ProductNotAvailable,
+        CannotBeCookedAndServed,
+        RootGroupNotAllowed,
+        TooManyItems,
+        PRODUCT_HAS_NO_COOKING_PLACE_TYPE,
+        PRODUCT_TOP_GROUP_IS_HIDDEN_FOR_DEPARTMENT,
+        PRODUCT_SIZE_IS_DISCLUDED_FROM_MENU,
+        PRODUCT_IS_EXCLUDED_FROM_MENU,
+        AccountingDataMissing,
+        VisibilityActionForbidden
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api
+{
+    public interface ILicensingService
+    {
+    }
+}

@@ -1,6 +1,0 @@
-namespace IxteMex.Api.Ipc
-{
-    public interface IRemotableCashRegister
-    {
-    }
-}

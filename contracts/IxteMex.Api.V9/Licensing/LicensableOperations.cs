@@ -1,6 +1,0 @@
-namespace IxteMex.Api.Licensing
-{
-    public enum LicensableOperations
-    {
-    }
-}

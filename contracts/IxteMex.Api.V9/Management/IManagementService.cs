@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Management
+{
+    public interface IManagementService
+    {
+    }
+}

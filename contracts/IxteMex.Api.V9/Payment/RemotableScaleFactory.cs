@@ -1,6 +1,0 @@
-namespace IxteMex.Api.Payment
-{
-    public class RemotableScaleFactory
-    {
-    }
-}

@@ -1,8 +1,0 @@
-using System;
-
-namespace IxteMex.Api.Print
-{
-    public class OperationFaultException<T> : Exception
-    {
-    }
-}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.RemotingHelpers
+{
+    public interface INotification<T, TResult>
+    {
+    }
+}

@@ -1,6 +1,0 @@
-namespace IxteMex.Api.RemotingHelpers
-{
-    public interface IOperationService
-    {
-    }
-}

@@ -1,0 +1,8 @@
+namespace IxteMex.Api.RemotingHelpers
+{
+    public interface IRemotableDeviceFactory
+    {
+        string FactoryCode { get; }
+        string Description { get; }
+    }
+}

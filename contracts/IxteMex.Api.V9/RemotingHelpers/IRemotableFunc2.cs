@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.RemotingHelpers
+{
+    public interface IRemotableFunc<T, TResult>
+    {
+        IDisposable Invoke(RemotableAction<T> arg0);
+    }
+}
