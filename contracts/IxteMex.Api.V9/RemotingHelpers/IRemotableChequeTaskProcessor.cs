@@ -2,5 +2,6 @@ namespace IxteMex.Api.RemotingHelpers
 {
     public interface IRemotableChequeTaskProcessor
     {
+        bool IsPrimary { get; }
     }
 }

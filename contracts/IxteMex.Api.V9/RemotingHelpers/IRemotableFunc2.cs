@@ -4,6 +4,6 @@ namespace IxteMex.Api.RemotingHelpers
 {
     public interface IRemotableFunc<T, TResult>
     {
-        IDisposable Invoke(RemotableAction<T> arg0);
+        IDisposable Invoke(RemotableAction<T> action);
     }
 }

@@ -1,5 +1,5 @@
 using System;
-using IxteMex.Api.UI;
+using IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.RemotingHelpers
 {
@@ -8,26 +8,26 @@ namespace IxteMex.Api.RemotingHelpers
         string PaymentSystemKey { get; }
         string PaymentSystemName { get; }
 
-        object CollectData(Guid arg0, object arg1, object arg2, IReceiptPrinter arg3, IViewManager arg4, IPaymentDataContext arg5);
+        object CollectData(Guid orderId, Guid id, object cashier, object printer, object viewManager, object paymentContext);
 
-        object ReturnPayment(decimal arg0, Guid? arg1, object arg2, Guid arg3, object arg4, object arg5, IReceiptPrinter arg6, IViewManager arg7, IPaymentDataContext arg8);
+        object ReturnPayment(decimal sum, Guid? orderId, Guid id, Guid transactionId, object pointOfSale, object cashier, object printer, object viewManager, object paymentContext);
 
-        object EmergencyCancelPayment(decimal arg0, Guid? arg1, object arg2, Guid arg3, object arg4, object arg5, IReceiptPrinter arg6, IViewManager arg7, IPaymentDataContext arg8);
+        object EmergencyCancelPayment(decimal sum, Guid? orderId, Guid id, Guid transactionId, object pointOfSale, object cashier, object printer, object viewManager, object paymentContext);
 
-        object PaySilently(decimal arg0, object arg1, object arg2, Guid arg3, object arg4, object arg5, IReceiptPrinter arg6, IPaymentDataContext arg7);
+        object PaySilently(decimal sum, IOrder order, object order2, Guid transactionId, object pointOfSale, object cashier, object printer, object paymentContext);
 
-        object OnPaymentAdded(object arg0, object arg1, object arg2, IReceiptPrinter arg3, IPaymentDataContext arg4);
+        object OnPaymentAdded(IOrder order, object order1, object cashier, object printer, object paymentContext);
 
-        object OnPreliminaryPaymentEditing(object arg0, object arg1, object arg2, IReceiptPrinter arg3, IPaymentDataContext arg4);
+        object OnPreliminaryPaymentEditing(IOrder order, object order1, object cashier, object printer, object paymentContext);
 
-        object ReturnPaymentWithoutOrder(decimal arg0, Guid? arg1, Guid arg2, object arg3, object arg4, IReceiptPrinter arg5, IViewManager arg6);
+        object ReturnPaymentWithoutOrder(decimal sum, Guid? orderId, Guid paymentTypeId, object pointOfSale, object cashier, object printer, object viewManager);
 
-        object EmergencyCancelPaymentSilently(decimal arg0, Guid? arg1, object arg2, Guid arg3, object arg4, object arg5, IReceiptPrinter arg6, IPaymentDataContext arg7);
+        object EmergencyCancelPaymentSilently(decimal sum, Guid? orderId, Guid id, Guid transactionId, object pointOfSale, object cashier, object printer, object paymentContext);
 
-        object ReturnPaymentSilently(decimal arg0, Guid? arg1, object arg2, Guid arg3, object arg4, object arg5, IReceiptPrinter arg6, IPaymentDataContext arg7);
+        object ReturnPaymentSilently(decimal sum, Guid? orderId, Guid id, Guid transactionId, object pointOfSale, object cashier, object printer, object paymentContext);
 
-        object CanPaySilently(decimal arg0, Guid? arg1, object arg2, IPaymentDataContext arg3);
+        object CanPaySilently(decimal sum, Guid? orderId, Guid id, object paymentContext);
 
-        object OnPaymentDeleting(object arg0, object arg1, object arg2, IReceiptPrinter arg3, IPaymentDataContext arg4);
+        object OnPaymentDeleting(IOrder order, object order1, object cashier, object printer, object paymentContext);
     }
 }

@@ -5,7 +5,5 @@ namespace IxteMex.Api.Data.Assortment
     public interface IProduct
     {
         Guid Id { get; }
-        object CookingPlaceType { get; }
-        string Name { get; }
     }
 }

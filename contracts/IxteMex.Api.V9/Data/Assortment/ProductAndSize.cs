@@ -2,6 +2,12 @@ namespace IxteMex.Api.Data.Assortment
 {
     public class ProductAndSize
     {
+        public ProductAndSize(IProduct product, IProductSize productSize)
+        {
+            Product = product;
+            ProductSize = productSize;
+        }
+
         public IProduct Product { get; set; }
 
         public IProductSize ProductSize { get; set; }

@@ -8,12 +8,12 @@ namespace IxteMex.Api.Data.Brd
 
         public object Longitude { get; set; }
 
-        public object Flat { get; set; }
+        public string Flat { get; set; }
 
-        public object Entrance { get; set; }
+        public string Entrance { get; set; }
 
-        public object Floor { get; set; }
+        public string Floor { get; set; }
 
-        public object Doorphone { get; set; }
+        public string Doorphone { get; set; }
     }
 }

@@ -4,6 +4,6 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface IDeliveryCancelCause
     {
-        Guid? Id { get; }
+        Guid Id { get; }
     }
 }

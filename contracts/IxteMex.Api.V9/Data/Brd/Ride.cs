@@ -4,6 +4,15 @@ namespace IxteMex.Api.Data.Brd
 {
     public class Ride
     {
+        public Ride()
+        {
+        }
+
+        public Ride(Guid id)
+        {
+            Id = id;
+        }
+
         public Guid EcsId { get; set; }
 
         public Guid DeliveryOfferId { get; set; }
@@ -12,10 +21,12 @@ namespace IxteMex.Api.Data.Brd
 
         public Guid ExternalId { get; set; }
 
-        public object Status { get; set; }
+        public RideStatus Status { get; set; }
 
         public object StatusDetails { get; set; }
 
         public int Revision { get; set; }
+
+        public Guid Id { get; set; }
     }
 }

@@ -2,7 +2,35 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum RideStatus
     {
-        ToCashServerRideStatus,
-        Delivered
+        Delivered,
+        Preorder,
+        NotActive,
+        ReceivedByCustomer,
+        WaitingForStaffToCook,
+        KitchenPrint,
+        Cooking,
+        ReadyToServe,
+        ReadyToDeliver,
+        Delivering,
+        Returning,
+        Waiting,
+        Served,
+        GivingMoneyChanges,
+        CollectingTheBill,
+        Closed,
+        Cancelled,
+        PaymentPending,
+        CheckPrint,
+        ReadyToCook,
+        PreCheckPrint,
+        OrderRejected,
+        ReadyToIssue,
+        PayAtBarRejected,
+        RejectedByCustomer,
+        Notified,
+        Created,
+        Assigned,
+        Accepted,
+        PickedUp
     }
 }

@@ -2,5 +2,8 @@ namespace IxteMex.Api.Data.Brd
 {
     public class RoutePointVisitInfo
     {
+        public object VisitedAt { get; set; }
+
+        public object ExpectedVisitInterval { get; set; }
     }
 }

@@ -4,5 +4,17 @@ namespace IxteMex.Api.Data.Common
 {
     public class CustomDataChangedEventArgs : EventArgs
     {
+        public CustomDataChangedEventArgs(string key, string value, object eventType)
+        {
+            Key = key;
+            Value = value;
+            EventType = eventType;
+        }
+
+        public string Key { get; set; }
+
+        public string Value { get; set; }
+
+        public object EventType { get; set; }
     }
 }

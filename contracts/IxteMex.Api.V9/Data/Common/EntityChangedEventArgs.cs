@@ -4,5 +4,14 @@ namespace IxteMex.Api.Data.Common
 {
     public class EntityChangedEventArgs<T> : EventArgs
     {
+        public EntityChangedEventArgs(T entity, EntityEventType eventType)
+        {
+            Entity = entity;
+            EventType = eventType;
+        }
+
+        public T Entity { get; }
+
+        public EntityEventType EventType { get; }
     }
 }

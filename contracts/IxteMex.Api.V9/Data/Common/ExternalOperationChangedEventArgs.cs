@@ -4,5 +4,20 @@ namespace IxteMex.Api.Data.Common
 {
     public class ExternalOperationChangedEventArgs : EventArgs
     {
+        public ExternalOperationChangedEventArgs(Guid pluginModuleId, string serviceName, string operationName, object registered)
+        {
+            PluginModuleId = pluginModuleId;
+            ServiceName = serviceName;
+            OperationName = operationName;
+            Registered = registered;
+        }
+
+        public Guid PluginModuleId { get; set; }
+
+        public string ServiceName { get; set; }
+
+        public string OperationName { get; set; }
+
+        public object Registered { get; set; }
     }
 }

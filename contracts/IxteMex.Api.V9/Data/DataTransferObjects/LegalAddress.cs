@@ -4,14 +4,14 @@ namespace IxteMex.Api.Data.DataTransferObjects
     {
         public string ZipCode { get; set; }
 
-        public object Country { get; set; }
+        public string Country { get; set; }
 
-        public object City { get; set; }
+        public string City { get; set; }
 
-        public object Street { get; set; }
+        public string Street { get; set; }
 
-        public object House { get; set; }
+        public string House { get; set; }
 
-        public object Building { get; set; }
+        public string Building { get; set; }
     }
 }

@@ -4,6 +4,12 @@ namespace IxteMex.Api.Data.Orders
 {
     public class ComboGroupIdAndName
     {
+        public ComboGroupIdAndName(Guid groupId, string groupName)
+        {
+            GroupId = groupId;
+            GroupName = groupName;
+        }
+
         public Guid GroupId { get; set; }
 
         public string GroupName { get; set; }

@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderCompoundItemComponent
     {
-        void SetDiscounts(object arg0);
+        void SetDiscounts(object compoundsDiscountItems);
         Guid Id { get; }
     }
 }

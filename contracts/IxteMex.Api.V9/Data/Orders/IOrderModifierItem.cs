@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderModifierItem
     {
-        void SetDiscounts(object arg0);
+        void SetDiscounts(object modifiersDiscountItems);
         Guid Id { get; }
     }
 }

@@ -2,5 +2,17 @@ namespace IxteMex.Api.Data.Payments
 {
     public class CurrencyInfo
     {
+        public CurrencyInfo(object rate, decimal sum, object currency)
+        {
+            Rate = rate;
+            Sum = sum;
+            Currency = currency;
+        }
+
+        public object Rate { get; set; }
+
+        public decimal Sum { get; set; }
+
+        public object Currency { get; set; }
     }
 }

@@ -5,6 +5,5 @@ namespace IxteMex.Api.Data.Payments
     public interface IPaymentItem
     {
         Guid Id { get; }
-        object BaseType { get; }
     }
 }

@@ -4,26 +4,41 @@ namespace IxteMex.Api.Data.Payments
 {
     public class OrganizationDetailsInfo
     {
-        public Guid CustomerId { get; set; }
+        public OrganizationDetailsInfo(Guid customerId, string name, string address, string code, string accountingReasonCode, string fullAddressIndex, string fullAddressCountry, string fullAddressRegion, string fullAddressCity, string fullAddressStreet, string fullAddressHouse)
+        {
+            CustomerId = customerId;
+            Name = name;
+            Address = address;
+            Code = code;
+            AccountingReasonCode = accountingReasonCode;
+            FullAddressIndex = fullAddressIndex;
+            FullAddressCountry = fullAddressCountry;
+            FullAddressRegion = fullAddressRegion;
+            FullAddressCity = fullAddressCity;
+            FullAddressStreet = fullAddressStreet;
+            FullAddressHouse = fullAddressHouse;
+        }
 
-        public string Name { get; set; }
+        public Guid CustomerId { get; }
 
-        public string Code { get; set; }
+        public string Name { get; }
 
-        public string AccountingReasonCode { get; set; }
+        public string Address { get; }
 
-        public string Address { get; set; }
+        public string Code { get; }
 
-        public object FullAddressIndex { get; set; }
+        public string AccountingReasonCode { get; }
 
-        public object FullAddressCountry { get; set; }
+        public string FullAddressIndex { get; }
 
-        public object FullAddressRegion { get; set; }
+        public string FullAddressCountry { get; }
 
-        public object FullAddressCity { get; set; }
+        public string FullAddressRegion { get; }
 
-        public object FullAddressStreet { get; set; }
+        public string FullAddressCity { get; }
 
-        public object FullAddressHouse { get; set; }
+        public string FullAddressStreet { get; }
+
+        public string FullAddressHouse { get; }
     }
 }

@@ -2,5 +2,20 @@ namespace IxteMex.Api.Data.View
 {
     public class CardInputDialogResult
     {
+        public CardInputDialogResult(string track1, string track2, string track3, string secret)
+        {
+            Track1 = track1;
+            Track2 = track2;
+            Track3 = track3;
+            Secret = secret;
+        }
+
+        public string Track1 { get; set; }
+
+        public string Track2 { get; set; }
+
+        public string Track3 { get; set; }
+
+        public string Secret { get; set; }
     }
 }

@@ -2,5 +2,11 @@ namespace IxteMex.Api.Data.Device.Results
 {
     public class AutosearchDeviceSettingsResult
     {
+        public AutosearchDeviceSettingsResult(object settings)
+        {
+            Settings = settings;
+        }
+
+        public object Settings { get; set; }
     }
 }

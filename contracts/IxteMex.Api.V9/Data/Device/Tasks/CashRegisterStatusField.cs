@@ -2,6 +2,42 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public enum CashRegisterStatusField
     {
-        ConvertToBrarovo
+        ErrorCode,
+        RegisterDateTime,
+        IsOfdConnected,
+        SessionStatus,
+        RestaurantMode,
+        OfflineMode,
+        FiscalStorage,
+        ExtendedStatus,
+        OfdResponseCode,
+        FnResponseCode,
+        OfdBufferedDocuments,
+        OfdDocumentNumber,
+        OfdFirstUnsentDocumentNumber,
+        OfdUrl,
+        OfdOrgName,
+        OfdSalesAddress,
+        OfdChequeDateTime,
+        OfdChequeSum,
+        OfdTaxpayerIdNumber,
+        StatusBarInfo,
+        SerialNumber,
+        SessionNumber,
+        SalesSumTotal,
+        SalesSum,
+        RefundsCount,
+        RefundsSum,
+        CancelCount,
+        CancelSum,
+        CashPaymentSum,
+        NonCashPaymentsSum,
+        RegistrationNumber,
+        SalesCount,
+        NearPaperEnd,
+        FiscalModuleSerialNumber,
+        FiscalModuleActivationDate,
+        FiscalModuleExpirationDate,
+        FiscalModuleHealth
     }
 }

@@ -1,6 +1,96 @@
+using System;
+using System.Collections.Generic;
+
 namespace IxteMex.Api.Data.Device.Tasks
 {
     public class ChequeSale
     {
+        public ChequeSale()
+        {
+        }
+
+        public ChequeSale(string name, string code, decimal price, decimal amount, string guestName, object section, object nds, decimal discountSum, decimal increaseSum, decimal sum, Guid taxId, object transferType)
+        {
+            Name = name;
+            Code = code;
+            Price = price;
+            Amount = amount;
+            GuestName = guestName;
+            Section = section;
+            Nds = nds;
+            DiscountSum = discountSum;
+            IncreaseSum = increaseSum;
+            Sum = sum;
+            TaxId = taxId;
+            TransferType = transferType;
+        }
+
+        public bool IsTaxable { get; set; }
+
+        public string Comment { get; set; }
+
+        public string CommodityCode { get; set; }
+
+        public object CommodityMark { get; set; }
+
+        public object Discount { get; set; }
+
+        public object Increase { get; set; }
+
+        public object ItemCategory { get; set; }
+
+        public object Contractor { get; set; }
+
+        public string GtinCode { get; set; }
+
+        public Guid ProductId { get; set; }
+
+        public string TaricCode { get; set; }
+
+        public object Ffd12 { get; set; }
+
+        public object KzChequeSaleData { get; set; }
+
+        public object UkraineChequeSaleData { get; set; }
+
+        public object UzChequeSaleData { get; set; }
+
+        public bool IsCalculated { get; set; }
+
+        public bool IsSplitVat { get; set; }
+
+        public object MeasuringUnit { get; set; }
+
+        public object FiscalTags { get; set; }
+
+        public IReadOnlyList<Guid> OrderItemIds { get; set; }
+
+        public object Codes { get; set; }
+
+        public string Name { get; set; }
+
+        public decimal Price { get; set; }
+
+        public decimal Amount { get; set; }
+
+        public object Section { get; set; }
+
+        public object Vat { get; set; }
+
+        public decimal DiscountSum { get; set; }
+
+        public decimal IncreaseSum { get; set; }
+
+        public decimal Sum { get; set; }
+
+        public string Code { get; set; }
+
+        public string GuestName { get; set; }
+
+        public Guid TaxId { get; set; }
+
+        public object TransferType { get; set; }
+
+        public object Nds { get; set; }
     }
 }

@@ -1,9 +1,150 @@
 using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Documents;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
-    public class ChequeTask
+    public class ChequeTask : CashRegisterTask
     {
+        public ChequeTask()
+        {
+        }
+
+        public ChequeTask(object cashPayment, string settlementAddress, object settlementPlace, object customerDetailsInfo, object storno, bool isCancellation, FfdDocumentType? sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, object orderNum, object tableNum, object printNds, object printArticle, object textAfterCheque, object textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        {
+            CashPayment = cashPayment;
+            SettlementAddress = settlementAddress;
+            SettlementPlace = settlementPlace;
+            CustomerDetailsInfo = customerDetailsInfo;
+            Storno = storno;
+            IsCancellation = isCancellation;
+            Sales = sales;
+            CancellingSaleNumber = cancellingSaleNumber;
+            Discount = discount;
+            Increase = increase;
+            ResultSum = resultSum;
+            DiscountSum = discountSum;
+            IncreaseSum = increaseSum;
+            PrepaymentSum = prepaymentSum;
+            TableNumber = tableNumber;
+            OrderId = orderId;
+            OrderNum = orderNum;
+            TableNum = tableNum;
+            PrintNds = printNds;
+            PrintArticle = printArticle;
+            TextAfterCheque = textAfterCheque;
+            TextBeforeCheque = textBeforeCheque;
+            IsBuy = isBuy;
+            Id = id;
+            CashierName = cashierName;
+            CashierId = cashierId;
+            CashierTaxpayerId = cashierTaxpayerId;
+        }
+
         public Guid OrderId { get; set; }
+
+        public bool IsRefund { get; set; }
+
+        public bool IsBuy { get; set; }
+
+        public List<ChequePayment> CashPayments { get; set; }
+
+        public List<ChequePayment> CardPayments { get; set; }
+
+        public FfdDocumentType? Sales { get; set; }
+
+        public Guid Id { get; set; }
+
+        public bool IsCancellation { get; set; }
+
+        public object CashPayment { get; set; }
+
+        public string SettlementAddress { get; set; }
+
+        public object SettlementPlace { get; set; }
+
+        public int CancellingSaleNumber { get; set; }
+
+        public object DiscountPercent { get; set; }
+
+        public object IncreasePercent { get; set; }
+
+        public decimal ResultSum { get; set; }
+
+        public decimal DiscountSum { get; set; }
+
+        public decimal IncreaseSum { get; set; }
+
+        public int OrderNumber { get; set; }
+
+        public int TableNumber { get; set; }
+
+        public object PrintVat { get; set; }
+
+        public object PrintArticle { get; set; }
+
+        public object TextAfterCheque { get; set; }
+
+        public object TextBeforeCheque { get; set; }
+
+        public string CashierName { get; set; }
+
+        public Guid CashierId { get; set; }
+
+        public Guid CashierTaxpayerId { get; set; }
+
+        public IReadOnlyList<Guid> PrepaymentIds { get; set; }
+
+        public decimal PrepaymentSum { get; set; }
+
+        public decimal RoundSum { get; set; }
+
+        public int BillNumber { get; set; }
+
+        public DateTime OperationTime { get; set; }
+
+        public bool IsOfdElectronicChequeOnly { get; set; }
+
+        public int OfdPhoneNumber { get; set; }
+
+        public string OfdEmail { get; set; }
+
+        public bool IsInternetPayment { get; set; }
+
+        public FfdDocumentType? TaxationSystem { get; set; }
+
+        public object AdditionalChequeAttribute { get; set; }
+
+        public object DocumentType { get; set; }
+
+        public decimal CreditSum { get; set; }
+
+        public decimal ConsiderationSum { get; set; }
+
+        public DateTime OpenTime { get; set; }
+
+        public bool IsProductRefund { get; set; }
+
+        public bool IsPaymentTypeFastReplacement { get; set; }
+
+        public object EInvoiceType { get; set; }
+
+        public int EInvoiceNumber { get; set; }
+
+        public object FiscalTags { get; set; }
+
+        public object CustomerDetailsInfo { get; set; }
+
+        public object Storno { get; set; }
+
+        public object Discount { get; set; }
+
+        public object Increase { get; set; }
+
+        public object OrderNum { get; set; }
+
+        public object TableNum { get; set; }
+
+        public object PrintNds { get; set; }
     }
 }

@@ -2,5 +2,23 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class CustomerDisplayTextTask
     {
+        public CustomerDisplayTextTask(object maxShowTimeMillis, object topLeft, object topRight, object bottomLeft, object bottomRight)
+        {
+            MaxShowTimeMillis = maxShowTimeMillis;
+            TopLeft = topLeft;
+            TopRight = topRight;
+            BottomLeft = bottomLeft;
+            BottomRight = bottomRight;
+        }
+
+        public object MaxShowTimeMillis { get; set; }
+
+        public object TopLeft { get; set; }
+
+        public object TopRight { get; set; }
+
+        public object BottomLeft { get; set; }
+
+        public object BottomRight { get; set; }
     }
 }

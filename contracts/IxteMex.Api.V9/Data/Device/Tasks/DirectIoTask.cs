@@ -1,6 +1,31 @@
+using System;
+
 namespace IxteMex.Api.Data.Device.Tasks
 {
-    public class DirectIoTask
+    public class DirectIoTask : CashRegisterTask
     {
+        public DirectIoTask(string commandCode, string value, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        {
+            CommandCode = commandCode;
+            Value = value;
+            Id = id;
+            CashierName = cashierName;
+            CashierId = cashierId;
+            CashierTaxpayerId = cashierTaxpayerId;
+        }
+
+        public string CommandCode { get; set; }
+
+        public object Parameters { get; set; }
+
+        public string CashierName { get; set; }
+
+        public Guid CashierId { get; set; }
+
+        public Guid CashierTaxpayerId { get; set; }
+
+        public string Value { get; set; }
+
+        public Guid Id { get; set; }
     }
 }

@@ -1,10 +1,22 @@
 using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Device.Results;
 using IxteMex.Api.Data.Documents;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
-    public class Ffd10CorrectionTask
+    public class Ffd10CorrectionTask : CashRegisterTask
     {
+        public Ffd10CorrectionTask(string settlementAddress, object settlementPlace, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        {
+            SettlementAddress = settlementAddress;
+            SettlementPlace = settlementPlace;
+            Id = id;
+            CashierName = cashierName;
+            CashierId = cashierId;
+            CashierTaxpayerId = cashierTaxpayerId;
+        }
+
         public object DocumentType { get; set; }
 
         public object CorrectionReason { get; set; }
@@ -25,6 +37,18 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public object TaxationSystem { get; set; }
 
-        public decimal VatSum { get; set; }
+        public List<CashRegisterVatData> VatSum { get; set; }
+
+        public string SettlementAddress { get; set; }
+
+        public object SettlementPlace { get; set; }
+
+        public Guid Id { get; set; }
+
+        public string CashierName { get; set; }
+
+        public Guid CashierId { get; set; }
+
+        public Guid CashierTaxpayerId { get; set; }
     }
 }

@@ -1,7 +1,29 @@
+using System;
+
 namespace IxteMex.Api.Data.Device.Tasks
 {
-    public class GetCashRegisterStatusTask
+    public class GetCashRegisterStatusTask : CashRegisterTask
     {
+        public GetCashRegisterStatusTask()
+        {
+        }
+
+        public GetCashRegisterStatusTask(Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        {
+            Id = id;
+            CashierName = cashierName;
+            CashierId = cashierId;
+            CashierTaxpayerId = cashierTaxpayerId;
+        }
+
         public object StatusFields { get; set; }
+
+        public Guid Id { get; set; }
+
+        public string CashierName { get; set; }
+
+        public Guid CashierId { get; set; }
+
+        public Guid CashierTaxpayerId { get; set; }
     }
 }

@@ -1,6 +1,26 @@
+using System;
+
 namespace IxteMex.Api.Data.Device.Tasks
 {
-    public class GetFiscalTagsTask
+    public class GetFiscalTagsTask : CashRegisterTask
     {
+        public GetFiscalTagsTask(int fdNumber, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        {
+            FdNumber = fdNumber;
+            Id = id;
+            CashierName = cashierName;
+            CashierId = cashierId;
+            CashierTaxpayerId = cashierTaxpayerId;
+        }
+
+        public int FdNumber { get; set; }
+
+        public Guid Id { get; set; }
+
+        public string CashierName { get; set; }
+
+        public Guid CashierId { get; set; }
+
+        public Guid CashierTaxpayerId { get; set; }
     }
 }

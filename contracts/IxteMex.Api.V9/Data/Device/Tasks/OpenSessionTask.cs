@@ -1,6 +1,23 @@
+using System;
+
 namespace IxteMex.Api.Data.Device.Tasks
 {
-    public class OpenSessionTask
+    public class OpenSessionTask : CashRegisterTask
     {
+        public OpenSessionTask(Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        {
+            Id = id;
+            CashierName = cashierName;
+            CashierId = cashierId;
+            CashierTaxpayerId = cashierTaxpayerId;
+        }
+
+        public Guid Id { get; set; }
+
+        public string CashierName { get; set; }
+
+        public Guid CashierId { get; set; }
+
+        public Guid CashierTaxpayerId { get; set; }
     }
 }

@@ -1,6 +1,26 @@
+using System;
+
 namespace IxteMex.Api.Data.Device.Tasks
 {
-    public class PayInTask
+    public class PayInTask : CashRegisterTask
     {
+        public PayInTask(decimal sum, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        {
+            Sum = sum;
+            Id = id;
+            CashierName = cashierName;
+            CashierId = cashierId;
+            CashierTaxpayerId = cashierTaxpayerId;
+        }
+
+        public decimal Sum { get; set; }
+
+        public Guid Id { get; set; }
+
+        public string CashierName { get; set; }
+
+        public Guid CashierId { get; set; }
+
+        public Guid CashierTaxpayerId { get; set; }
     }
 }

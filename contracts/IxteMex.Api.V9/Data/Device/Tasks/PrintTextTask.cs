@@ -1,6 +1,27 @@
+using System;
+using IxteMex.Api.Data.Print;
+
 namespace IxteMex.Api.Data.Device.Tasks
 {
-    public class PrintTextTask
+    public class PrintTextTask : CashRegisterTask
     {
+        public PrintTextTask(object document, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        {
+            Document = document;
+            Id = id;
+            CashierName = cashierName;
+            CashierId = cashierId;
+            CashierTaxpayerId = cashierTaxpayerId;
+        }
+
+        public object Document { get; set; }
+
+        public Guid Id { get; set; }
+
+        public string CashierName { get; set; }
+
+        public Guid CashierId { get; set; }
+
+        public Guid CashierTaxpayerId { get; set; }
     }
 }

@@ -1,6 +1,26 @@
+using System;
+
 namespace IxteMex.Api.Data.Device.Tasks
 {
-    public class ZReportTask
+    public class ZReportTask : CashRegisterTask
     {
+        public ZReportTask(object printCashRegisterTape, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        {
+            PrintCashRegisterTape = printCashRegisterTape;
+            Id = id;
+            CashierName = cashierName;
+            CashierId = cashierId;
+            CashierTaxpayerId = cashierTaxpayerId;
+        }
+
+        public object PrintCashRegisterTape { get; set; }
+
+        public Guid Id { get; set; }
+
+        public string CashierName { get; set; }
+
+        public Guid CashierId { get; set; }
+
+        public Guid CashierTaxpayerId { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-namespace IxteMex.Api.Data.Organization.Sections
+namespace IxteMex.Api.Data.Orders
 {
     public interface IRemovedOrderItem
     {

@@ -1,6 +1,7 @@
 using System;
+using System.Collections.Generic;
 
-namespace IxteMex.Api.Data.Device.Tasks
+namespace IxteMex.Api.Data.Device.Settings
 {
     public class DeviceSettings
     {
@@ -14,6 +15,6 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string Description { get; set; }
 
-        public object Settings { get; set; }
+        public IEnumerable<DeviceSetting>? Settings { get; set; }
     }
 }

@@ -1,0 +1,38 @@
+using System;
+
+namespace IxteMex.Api.Data.Device.Results
+{
+    public class CashRegisterVatData
+    {
+        public CashRegisterVatData()
+        {
+        }
+
+        public CashRegisterVatData(Guid taxId, bool isTaxable, bool isCalculated, object taxPercent, string taxName)
+        {
+            TaxId = taxId;
+            IsTaxable = isTaxable;
+            IsCalculated = isCalculated;
+            TaxPercent = taxPercent;
+            TaxName = taxName;
+        }
+
+        public object HaveTaxAmount { get; set; }
+
+        public object TaxAmount { get; set; }
+
+        public decimal HaveTaxableSum { get; set; }
+
+        public decimal TaxableSum { get; set; }
+
+        public bool IsTaxable { get; set; }
+
+        public bool IsCalculated { get; set; }
+
+        public Guid TaxId { get; set; }
+
+        public object TaxPercent { get; set; }
+
+        public string TaxName { get; set; }
+    }
+}

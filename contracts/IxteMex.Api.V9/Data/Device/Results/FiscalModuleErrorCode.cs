@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Device.Results
+{
+    public enum FiscalModuleErrorCode
+    {
+        None,
+        MemoryExhausted,
+        ExpirationDateOut
+    }
+}

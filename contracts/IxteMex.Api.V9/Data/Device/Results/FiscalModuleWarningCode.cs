@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Device.Results
+{
+    public enum FiscalModuleWarningCode
+    {
+        None,
+        CloseToMemoryExhaustion,
+        CloseToActivationDeadline,
+        CloseToExpirationDate
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Device.Results
+{
+    public class FiscalModuleWarningInfo
+    {
+        public string Code { get; set; }
+
+        public string Message { get; set; }
+    }
+}

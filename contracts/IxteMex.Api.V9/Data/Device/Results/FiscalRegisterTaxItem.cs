@@ -1,0 +1,26 @@
+using System;
+
+namespace IxteMex.Api.Data.Device.Results
+{
+    public class FiscalRegisterTaxItem
+    {
+        public FiscalRegisterTaxItem(Guid taxId, bool isTaxable, bool isCalculated, object taxPercent, string taxName)
+        {
+            TaxId = taxId;
+            IsTaxable = isTaxable;
+            IsCalculated = isCalculated;
+            TaxPercent = taxPercent;
+            TaxName = taxName;
+        }
+
+        public Guid TaxId { get; set; }
+
+        public bool IsTaxable { get; set; }
+
+        public bool IsCalculated { get; set; }
+
+        public object TaxPercent { get; set; }
+
+        public string TaxName { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxteMex.Api.Data.Device.Results
+{
+    public class ScaleWeightResult
+    {
+        public object Weight { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace IxteMex.Api.Data.Device.Settings
+{
+    public class DeviceBooleanSetting : DeviceSetting
+    {
+        public string Name { get; set; }
+
+        public string Value { get; set; }
+
+        public object Label { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace IxteMex.Api.Data.Device.Settings
+{
+    public class DeviceStringSetting : DeviceSetting
+    {
+        public string Name { get; set; }
+
+        public object Label { get; set; }
+
+        public string Value { get; set; }
+
+        public object MaxLength { get; set; }
+
+        public List<string> AllowedValues { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    public abstract class CashRegisterTask
+    {
+    }
+}

@@ -1,0 +1,18 @@
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    public class MeasuringUnitInfo
+    {
+        public MeasuringUnitInfo(string fullName, string name, string code)
+        {
+            FullName = fullName;
+            Name = name;
+            Code = code;
+        }
+
+        public string FullName { get; set; }
+
+        public string Name { get; set; }
+
+        public string Code { get; set; }
+    }
+}

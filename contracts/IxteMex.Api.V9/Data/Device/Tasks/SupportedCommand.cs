@@ -1,0 +1,8 @@
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    public enum SupportedCommand
+    {
+        Code,
+        DisplayName
+    }
+}

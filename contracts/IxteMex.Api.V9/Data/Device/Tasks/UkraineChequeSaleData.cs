@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    public class UkraineChequeSaleData
+    {
+        public UkraineChequeSaleData(List<string>? markingCodes, object containerBarcode)
+        {
+            MarkingCodes = markingCodes;
+            ContainerBarcode = containerBarcode;
+        }
+
+        public List<string>? MarkingCodes { get; set; }
+
+        public object ContainerBarcode { get; set; }
+    }
+}

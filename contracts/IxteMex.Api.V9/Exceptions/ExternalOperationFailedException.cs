@@ -1,0 +1,8 @@
+using System;
+
+namespace IxteMex.Api.Exceptions
+{
+    public class ExternalOperationFailedException : Exception
+    {
+    }
+}
