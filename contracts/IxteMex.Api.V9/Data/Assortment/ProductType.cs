@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Assortment
+{
+    public enum ProductType
+    {
+        Dish,
+        Modifier,
+        Goods
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Brd
+{
+    public class AddressDto
+    {
+        public Guid StreetId { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace IxteMex.Api.Data.Brd
+{
+    public enum Gender
+    {
+        NOT_SELECTED,
+        MALE,
+        FEMALE,
+        Male,
+        Female,
+        NotSpecified
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Brd
+{
+    public enum ReserveCancelReason
+    {
+        Client,
+        NotConfirmed,
+        Other
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Brd
+{
+    public class RoutePointVisitInfo
+    {
+        public object VisitedAt { get; set; }
+
+        public object ExpectedVisitInterval { get; set; }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Device.Results;
+using IxteMex.Api.Data.Documents;
+
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    public class Ffd10CorrectionTask : CashRegisterTask
+    {
+        public Ffd10CorrectionTask(string settlementAddress, object settlementPlace, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        {
+            SettlementAddress = settlementAddress;
+            SettlementPlace = settlementPlace;
+            Id = id;
+            CashierName = cashierName;
+            CashierId = cashierId;
+            CashierTaxpayerId = cashierTaxpayerId;
+        }
+
+        public object DocumentType { get; set; }
+
+        public object CorrectionReason { get; set; }
+
+        public decimal CashSum { get; set; }
+
+        public decimal NonCashSum { get; set; }
+
+        public decimal PrepaymentSum { get; set; }
+
+        public decimal CreditSum { get; set; }
+
+        public decimal ConsiderationSum { get; set; }
+
+        public DateTime DocumentDateTime { get; set; }
+
+        public int DocumentNumber { get; set; }
+
+        public object TaxationSystem { get; set; }
+
+        public List<CashRegisterVatData> VatSum { get; set; }
+
+        public string SettlementAddress { get; set; }
+
+        public object SettlementPlace { get; set; }
+
+        public Guid Id { get; set; }
+
+        public string CashierName { get; set; }
+
+        public Guid CashierId { get; set; }
+
+        public Guid CashierTaxpayerId { get; set; }
+    }
+}

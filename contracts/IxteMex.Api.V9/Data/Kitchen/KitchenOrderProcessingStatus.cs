@@ -1,0 +1,13 @@
+namespace IxteMex.Api.Data.Kitchen
+{
+    public enum KitchenOrderProcessingStatus
+    {
+        Ready,
+        ToApi,
+        Invalid,
+        Sent,
+        Cooking,
+        Packed,
+        Done
+    }
+}

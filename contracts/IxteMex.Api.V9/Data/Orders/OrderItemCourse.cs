@@ -1,0 +1,8 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public enum OrderItemCourse
+    {
+        Unset,
+        Default
+    }
+}

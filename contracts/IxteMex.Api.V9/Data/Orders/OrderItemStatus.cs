@@ -1,0 +1,13 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public enum OrderItemStatus
+    {
+        NEW,
+        ACCEPTED,
+        COOKING,
+        COOKED,
+        SERVED,
+        Added,
+        In
+    }
+}

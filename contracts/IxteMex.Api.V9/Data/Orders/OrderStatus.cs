@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public enum OrderStatus
+    {
+        Bill,
+        New,
+        Closed
+    }
+}

@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public enum PaymentStatus
+    {
+        New,
+        Authorized,
+        Paid,
+        Error
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public class VatInvoiceParameters
+    {
+        public int Number { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Organization
+{
+    public enum CanDeleteOrdersOutOfCafeSession
+    {
+        NOT_ALLOWED,
+        WITHOUT_WRITEOFF_ONLY,
+        ALL
+    }
+}

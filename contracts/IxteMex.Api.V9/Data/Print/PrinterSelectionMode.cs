@@ -1,0 +1,8 @@
+namespace IxteMex.Api.Data.Print
+{
+    public enum PrinterSelectionMode
+    {
+        CashierChoice,
+        AskBillWithoutCashRegister
+    }
+}

@@ -1,0 +1,8 @@
+namespace IxteMex.Api.Data.Search
+{
+    public enum SearchMode
+    {
+        StrictMatch,
+        Contains
+    }
+}

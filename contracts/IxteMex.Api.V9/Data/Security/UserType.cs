@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Security
+{
+    public enum UserType
+    {
+        None,
+        BackOffice,
+        Front,
+        Api
+    }
+}

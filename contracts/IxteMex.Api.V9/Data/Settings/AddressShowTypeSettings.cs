@@ -1,0 +1,11 @@
+namespace IxteMex.Api.Data.Settings
+{
+    public class AddressShowTypeSettings
+    {
+        public bool UseNewFormat { get; set; }
+
+        public bool UseLiveSearch { get; set; }
+
+        public object AddressShowType { get; set; }
+    }
+}

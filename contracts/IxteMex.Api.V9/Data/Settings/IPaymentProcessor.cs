@@ -1,0 +1,7 @@
+namespace IxteMex.Api.Data.Settings
+{
+    public interface IPaymentProcessor
+    {
+        string PaymentSystemKey { get; }
+    }
+}

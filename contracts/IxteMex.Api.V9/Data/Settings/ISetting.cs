@@ -1,0 +1,7 @@
+namespace IxteMex.Api.Data.Settings
+{
+    public interface ISetting
+    {
+        string Key { get; }
+    }
+}

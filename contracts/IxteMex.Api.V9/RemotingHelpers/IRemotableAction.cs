@@ -1,0 +1,7 @@
+namespace IxteMex.Api.RemotingHelpers
+{
+    public interface IRemotableAction<T>
+    {
+        object Invoke { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxteMex.Api.RemotingHelpers
+{
+    public interface IRemotableFunc<TResult>
+    {
+        object Invoke { get; }
+    }
+}
