@@ -49,5 +49,8 @@ namespace IxteMex.Api
     [Serializable]
     public class CheckFfd12MarkingTask
     {
+        public string CashierName { get; set; }
+        public Guid CashierId { get; set; }
+        public Guid CashierTaxpayerId { get; set; }
     }
 }

@@ -49,5 +49,6 @@ namespace IxteMex.Api
     [Serializable]
     public class CustomDataChangedEventArgs
     {
+        public int PluginModuleId { get; set; }
     }
 }

@@ -48,5 +48,7 @@ namespace IxteMex.Api
 {
     public interface IRemotableIdentifierCodeHandler
     {
+        string SourceKey { get; }
+        string Description { get; }
     }
 }

@@ -50,7 +50,6 @@ namespace IxteMex.Api.Exceptions
     public class UnexpectedInternalException : Exception
     {
         public UnexpectedInternalException(string message) : base(message) { }
-        public UnexpectedInternalException(string message, Exception innerException) : base(message, innerException) { }
         protected UnexpectedInternalException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

@@ -49,8 +49,6 @@ namespace IxteMex.Api.Payment
     [Serializable]
     public class OperationFaultException : Exception
     {
-        public OperationFaultException(string message) : base(message) { }
-        public OperationFaultException(string message, Exception innerException) : base(message, innerException) { }
         protected OperationFaultException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

@@ -49,8 +49,8 @@ namespace IxteMex.Api.Payment
     [Serializable]
     public class PaymentActionFailedException : Exception
     {
-        public PaymentActionFailedException(string message) : base(message) { }
-        public PaymentActionFailedException(string message, Exception innerException) : base(message, innerException) { }
+        public PaymentActionFailedException(string message, bool value2) : base(message) { }
+        public PaymentActionFailedException(string orderClosingResultMessage, PaymentActionFailedExceptionReason value2, string message) : base(orderClosingResultMessage) { }
         protected PaymentActionFailedException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

@@ -48,5 +48,6 @@ namespace IxteMex.Api.RemotingHelpers
 {
     public interface IRemotableCashRegisterFactory
     {
+        string FactoryCode { get; }
     }
 }

@@ -48,5 +48,6 @@ namespace IxteMex.Api.RemotingHelpers
 {
     public interface IRemotableChequeTaskProcessor
     {
+        bool IsPrimary { get; }
     }
 }

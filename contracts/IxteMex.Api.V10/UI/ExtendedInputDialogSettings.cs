@@ -49,5 +49,14 @@ namespace IxteMex.Api.UI
     [Serializable]
     public class ExtendedInputDialogSettings
     {
+        public string TabTitleNumericString { get; set; }
+        public bool EnableBarcode { get; set; }
+        public string TabTitleBarcode { get; set; }
+        public bool EnablePhone { get; set; }
+        public string TabTitlePhone { get; set; }
+        public bool EnableCardSlider { get; set; }
+        public decimal MaxDecimalValue { get; set; }
+        public decimal MinDecimalValue { get; set; }
+        public decimal DefaultDecimalValue { get; set; }
     }
 }

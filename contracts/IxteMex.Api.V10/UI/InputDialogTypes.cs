@@ -52,5 +52,6 @@ namespace IxteMex.Api.UI
         Extended,
         Keyboard,
         Number,
+        NotIn,
     }
 }

@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Assortment
 {
-    public interface IProduct
+    public interface IProduct : IEntity
     {
         string Name { get; }
         string FullName { get; }

@@ -49,5 +49,7 @@ namespace IxteMex.Api.Data.Assortment
     [Serializable]
     public class ProductAndSize
     {
+        public IProduct Product { get; set; }
+        public IProductSize ProductSize { get; set; }
     }
 }

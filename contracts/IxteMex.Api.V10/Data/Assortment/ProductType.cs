@@ -60,5 +60,9 @@ namespace IxteMex.Api.Data.Assortment
         PREPARED,
         RATE,
         SERVICE,
+        NotIn,
+        Goods,
+        Service,
+        Rate,
     }
 }

@@ -49,5 +49,6 @@ namespace IxteMex.Api.Data.Brd
     [Serializable]
     public class DeliveryOfferChooserDialogResult
     {
+        public Guid OfferId { get; set; }
     }
 }

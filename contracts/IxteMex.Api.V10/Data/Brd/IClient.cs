@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface IClient
+    public interface IClient : IEntity
     {
         string Name { get; }
         string Surname { get; }

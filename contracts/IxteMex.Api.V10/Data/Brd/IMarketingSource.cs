@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface IMarketingSource
+    public interface IMarketingSource : IEntity
     {
         string Name { get; }
     }

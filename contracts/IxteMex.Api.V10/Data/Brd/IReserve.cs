@@ -64,5 +64,6 @@ namespace IxteMex.Api.Data.Brd
         Guid LastChangedTerminalId { get; }
         string ActivityType { get; }
         int Revision { get; }
+        int Number { get; }
     }
 }

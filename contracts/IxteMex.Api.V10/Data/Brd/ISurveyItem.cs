@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface ISurveyItem
+    public interface ISurveyItem : IEntity
     {
         IxteMex.Api.Data.Brd.SurveyType Type { get; }
         string Question { get; }

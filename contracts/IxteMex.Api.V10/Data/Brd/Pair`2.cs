@@ -49,5 +49,6 @@ namespace IxteMex.Api.Data.Brd
     [Serializable]
     public class Pair<T1, T2>
     {
+        public string First { get; set; }
     }
 }

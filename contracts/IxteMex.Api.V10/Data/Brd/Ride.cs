@@ -49,5 +49,12 @@ namespace IxteMex.Api.Data.Brd
     [Serializable]
     public class Ride
     {
+        public Guid EcsId { get; set; }
+        public string DeliveryOfferId { get; set; }
+        public Guid OrderId { get; set; }
+        public string ExternalId { get; set; }
+        public RideStatus Status { get; set; }
+        public string StatusDetails { get; set; }
+        public int Revision { get; set; }
     }
 }

@@ -46,7 +46,8 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Common
 {
-    public interface IVersionedEntity
+    public interface IVersionedEntity : IEntity
     {
+        int Revision { get; }
     }
 }

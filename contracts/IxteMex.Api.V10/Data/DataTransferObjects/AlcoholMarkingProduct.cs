@@ -49,5 +49,10 @@ namespace IxteMex.Api.Data.DataTransferObjects
     [Serializable]
     public class AlcoholMarkingProduct
     {
+        public Guid RawProductId { get; set; }
+        public Guid SaleItemId { get; set; }
+        public Guid SaleItemSizeId { get; set; }
+        public long? ExpirationDate { get; set; }
+        public string Comment { get; set; }
     }
 }

@@ -49,5 +49,9 @@ namespace IxteMex.Api.Data.DataTransferObjects
     [Serializable]
     public class FoodValue
     {
+        public decimal Fat { get; set; }
+        public decimal Protein { get; set; }
+        public decimal Carbohydrate { get; set; }
+        public decimal Caloricity { get; set; }
     }
 }

@@ -49,5 +49,8 @@ namespace IxteMex.Api.Data.DataTransferObjects
     [Serializable]
     public class PreliminaryOrderItemProduct
     {
+        public decimal Amount { get; set; }
+        public IProduct Dish { get; set; }
+        public IProductSize ProductSize { get; set; }
     }
 }

@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Device
 {
-    public interface ICafeSession
+    public interface ICafeSession : IEntity
     {
         int Number { get; }
         DateTime OpenTime { get; }

@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Device
 {
-    public interface ICashRegisterInfo
+    public interface ICashRegisterInfo : IEntity
     {
         string Name { get; }
         string FriendlyName { get; }

@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Device
 {
-    public interface IOuterEconomicActivityNomenclatureCode
+    public interface IOuterEconomicActivityNomenclatureCode : IEntity
     {
         bool IsMarked { get; }
         bool AllowSkipMarkScan { get; }

@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Device
 {
-    public interface IPrintingDeviceInfo
+    public interface IPrintingDeviceInfo : IEntity
     {
         string FriendlyName { get; }
         ITerminal RelatedTerminal { get; }

@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Device
 {
-    public interface IWaiterTeam
+    public interface IWaiterTeam : IEntity
     {
         string Name { get; }
     }

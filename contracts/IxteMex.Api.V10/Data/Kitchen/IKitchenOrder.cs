@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IKitchenOrder
+    public interface IKitchenOrder : IEntity
     {
         int Number { get; }
         IxteMex.Api.Data.Organization.Sections.ITable Table { get; }
@@ -64,5 +64,6 @@ namespace IxteMex.Api.Data.Kitchen
         IxteMex.Api.Data.Kitchen.KitchenOrderProcessingStatus ProcessingStatus { get; }
         System.Collections.Generic.IReadOnlyDictionary<string, IxteMex.Api.Data.Common.ExternalDataItem> ExternalData { get; }
         int Revision { get; }
+        bool IsRemote { get; }
     }
 }

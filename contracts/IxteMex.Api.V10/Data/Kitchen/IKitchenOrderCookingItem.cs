@@ -46,7 +46,9 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IKitchenOrderCookingItem
+    public interface IKitchenOrderCookingItem : IEntity
     {
+        bool Deleted { get; }
+        Guid BaseOrderItemId { get; }
     }
 }

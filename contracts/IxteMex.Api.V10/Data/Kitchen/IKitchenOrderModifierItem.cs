@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IKitchenOrderModifierItem
+    public interface IKitchenOrderModifierItem : IEntity
     {
         decimal Amount { get; }
         bool AmountIndependentOfParentAmount { get; }

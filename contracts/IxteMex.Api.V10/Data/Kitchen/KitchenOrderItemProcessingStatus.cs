@@ -55,5 +55,12 @@ namespace IxteMex.Api.Data.Kitchen
         FREE,
         PACKED,
         PRINTED,
+        Waiting,
+        New,
+        ForProcessing,
+        Packing,
+        Packed,
+        DeliveryWait,
+        Delivered,
     }
 }

@@ -49,5 +49,9 @@ namespace IxteMex.Api.Data.Kitchen
     public enum KitchenOrderProcessingStatus
     {
         Packed,
+        Waiting,
+        InProgress,
+        Cooking,
+        Ready,
     }
 }

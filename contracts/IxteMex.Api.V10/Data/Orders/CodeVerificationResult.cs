@@ -49,5 +49,8 @@ namespace IxteMex.Api.Data.Orders
     [Serializable]
     public class CodeVerificationResult
     {
+        public bool IsAllowed { get; set; }
+        public Dictionary<string, string> Parameters { get; set; }
+        public string UserMessage { get; set; }
     }
 }

@@ -49,5 +49,7 @@ namespace IxteMex.Api.Data.Orders
     [Serializable]
     public class Ffd12FiscalVerificationResult
     {
+        public int? LocalValidationResult { get; set; }
+        public int? OnlineValidationResult { get; set; }
     }
 }

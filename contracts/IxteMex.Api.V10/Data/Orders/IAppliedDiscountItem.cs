@@ -52,5 +52,6 @@ namespace IxteMex.Api.Data.Orders
         Decimal DiscountSum { get; }
         IReadOnlyDictionary<Guid, decimal> DiscountSumByOrderItemId { get; }
         bool IsRounding { get; }
+        bool IsRoundDiscount();
     }
 }

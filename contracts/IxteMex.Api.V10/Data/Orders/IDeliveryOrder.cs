@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IDeliveryOrder
+    public interface IDeliveryOrder : IEntity
     {
         Guid? SourceId { get; }
         Guid DeliveryId { get; }

@@ -52,5 +52,7 @@ namespace IxteMex.Api.Data.Orders
         IxteMex.Api.Data.Orders.IDiscountType DiscountType { get; }
         IxteMex.Api.Data.Orders.IPriceCategory PriceCategory { get; }
         string CardNumber { get; }
+        bool IsMatch(string cardNumber);
+        string Card { get; }
     }
 }

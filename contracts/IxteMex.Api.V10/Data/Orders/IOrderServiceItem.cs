@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderServiceItem
+    public interface IOrderServiceItem : IEntity
     {
         IProduct Service { get; }
         string ServiceCustomName { get; }

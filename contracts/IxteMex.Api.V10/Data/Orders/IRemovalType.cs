@@ -46,10 +46,12 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IRemovalType
+    public interface IRemovalType : IEntity
     {
         string Name { get; }
         WriteoffType WriteoffType { get; }
         bool CommentRequired { get; }
+        bool IsValidForReturnProducts(bool? arg1);
+        bool Deleted { get; }
     }
 }

@@ -49,5 +49,6 @@ namespace IxteMex.Api.Data.Orders
     [Serializable]
     public class IdentifierCode
     {
+        public string Value { get; set; }
     }
 }

@@ -49,5 +49,6 @@ namespace IxteMex.Api.Data.Orders
     [Serializable]
     public class IdentifierCodeHandlerFlags
     {
+        public int Index { get; set; }
     }
 }

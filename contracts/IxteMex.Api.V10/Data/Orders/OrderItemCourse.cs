@@ -49,5 +49,6 @@ namespace IxteMex.Api.Data.Orders
     public enum OrderItemCourse
     {
         NotSpecified,
+        Undefined,
     }
 }

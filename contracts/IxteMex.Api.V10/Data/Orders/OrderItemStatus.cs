@@ -58,5 +58,6 @@ namespace IxteMex.Api.Data.Orders
         PRINTED,
         READY,
         SERVED,
+        In,
     }
 }

@@ -49,5 +49,20 @@ namespace IxteMex.Api.Data.Orders
     [Serializable]
     public class PastOrder
     {
+        public bool Storned { get; set; }
+        public Guid OrderId { get; set; }
+        public int Number { get; set; }
+        public DateTime CloseTime { get; set; }
+        public object CafeSessionNumber { get; set; }
+        public bool Deleted { get; set; }
+        public DateTime OpenTime { get; set; }
+        public DateTime CafeSessionOpenTime { get; set; }
+        public Guid CafeSessionId { get; set; }
+        public int TableNumber { get; set; }
+        public IUser Cashier { get; set; }
+        public IUser Waiter { get; set; }
+        public string ExternalNumber { get; set; }
+        public string WriteoffReason { get; set; }
+        public string OriginName { get; set; }
     }
 }

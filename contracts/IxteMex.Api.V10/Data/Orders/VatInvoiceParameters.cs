@@ -49,5 +49,6 @@ namespace IxteMex.Api.Data.Orders
     [Serializable]
     public class VatInvoiceParameters
     {
+        public string Number { get; set; }
     }
 }

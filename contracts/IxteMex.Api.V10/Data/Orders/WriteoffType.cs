@@ -57,5 +57,9 @@ namespace IxteMex.Api.Data.Orders
         WRITEOFF_RESULT,
         WRITEOFF_SCHEDULE,
         WRITEOFF_SCHEDULE_FROM_WRITEOFF,
+        None,
+        WriteoffResult,
+        WriteoffSchedule,
+        WriteoffScheduleFromWriteoff,
     }
 }

@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Organization
 {
-    public interface IConception
+    public interface IConception : IEntity
     {
         string Name { get; }
         string Code { get; }

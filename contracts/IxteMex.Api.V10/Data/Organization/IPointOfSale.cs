@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Organization
 {
-    public interface IPointOfSale
+    public interface IPointOfSale : IEntity
     {
         string Name { get; }
         IConception Conception { get; }

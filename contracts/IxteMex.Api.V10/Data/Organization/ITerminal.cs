@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Organization
 {
-    public interface ITerminal
+    public interface ITerminal : IEntity
     {
         string Name { get; }
     }

@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Organization
 {
-    public interface ITerminalsGroup
+    public interface ITerminalsGroup : IEntity
     {
         IReadOnlyDictionary<Guid, int> FiscalSectionMap { get; }
         string Name { get; }

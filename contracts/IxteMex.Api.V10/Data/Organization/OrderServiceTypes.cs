@@ -59,5 +59,6 @@ namespace IxteMex.Api.Data.Organization
         PreOrder,
         SELF_SERVICE,
         SelfService,
+        Common,
     }
 }

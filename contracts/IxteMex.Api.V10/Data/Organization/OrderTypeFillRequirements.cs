@@ -54,5 +54,9 @@ namespace IxteMex.Api.Data.Organization
         OrderItemsPrinting,
         PrepayOrPayout,
         Products,
+        DESKTOP_HOME_DELIVERY,
+        DESKTOP_INSIDE,
+        DESKTOP_OUTSIDE,
+        DESKTOP_TAKEOUT,
     }
 }

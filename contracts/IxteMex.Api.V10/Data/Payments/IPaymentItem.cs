@@ -68,5 +68,6 @@ namespace IxteMex.Api.Data.Payments
         IxteMex.Api.Data.Payments.OrganizationDetailsInfo OrganizationDetailsInfo { get; }
         IxteMex.Api.Data.Payments.BankTransactionDetails BankTransactionDetails { get; }
         Guid? GuestId { get; }
+        bool Prepay { get; }
     }
 }

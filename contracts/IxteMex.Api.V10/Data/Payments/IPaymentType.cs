@@ -61,5 +61,6 @@ namespace IxteMex.Api.Data.Payments
         bool CanBeExternalProcessed { get; }
         bool OpenCashDrawerOnPay { get; }
         System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Assortment.IProductCategory> CompatibleCategories { get; }
+        bool Deleted { get; }
     }
 }

@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.PreliminaryOrders
 {
-    public interface IPreliminaryOrder
+    public interface IPreliminaryOrder : IEntity
     {
         System.DateTime CreateTime { get; }
         string Number { get; }

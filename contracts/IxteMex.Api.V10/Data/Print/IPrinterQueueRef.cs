@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Print
 {
-    public interface IPrinterQueueRef
+    public interface IPrinterQueueRef : IEntity
     {
         bool CheckIsConfigured { get; }
     }

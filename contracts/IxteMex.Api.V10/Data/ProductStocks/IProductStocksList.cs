@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.ProductStocks
 {
-    public interface IProductStocksList
+    public interface IProductStocksList : IEntity
     {
         System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.ProductStocks.IProductStock> Stocks { get; }
     }

@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Security
 {
-    public interface ICredentials
+    public interface ICredentials : IEntity
     {
     }
 }

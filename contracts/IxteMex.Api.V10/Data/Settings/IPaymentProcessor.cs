@@ -48,5 +48,6 @@ namespace IxteMex.Api.Data.Settings
 {
     public interface IPaymentProcessor
     {
+        string PaymentSystemKey { get; }
     }
 }

@@ -48,5 +48,8 @@ namespace IxteMex.Api.Data.Settings
 {
     public interface IPluginSettings
     {
+        Guid PluginKey { get; }
+        Guid? BoundEntityId { get; }
+        int Version { get; }
     }
 }

@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Taxes
 {
-    public interface ITaxCategory
+    public interface ITaxCategory : IEntity
     {
         string Name { get; }
         decimal VatPercent { get; }

@@ -48,5 +48,6 @@ namespace IxteMex.Api.Editors.Stubs
 {
     public interface INewJournalEventStub
     {
+        string ActionNumber { get; }
     }
 }

@@ -46,7 +46,8 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderModifierItemStub
+    public interface IOrderModifierItemStub : IEntity
     {
+        string ActionNumber { get; }
     }
 }

@@ -46,7 +46,7 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IPaymentItemStub
+    public interface IPaymentItemStub : IEntity
     {
     }
 }

@@ -49,5 +49,8 @@ namespace IxteMex.Api.Data.Device.Settings
     [Serializable]
     public class Contractor
     {
+        public string Name { get; set; }
+        public Guid TaxpayerId { get; set; }
+        public string PhoneNumber { get; set; }
     }
 }

@@ -49,5 +49,6 @@ namespace IxteMex.Api.Data.Device.Settings
     [Serializable]
     public class FiscalTag
     {
+        public string Code { get; set; }
     }
 }

@@ -49,5 +49,6 @@ namespace IxteMex.Api.Data.Device.Settings
     [Serializable]
     public class UzChequeSaleData
     {
+        public string FiscalCode { get; set; }
     }
 }

@@ -49,5 +49,26 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class ChequeSale
     {
+        public bool IsTaxable { get; set; }
+        public string Comment { get; set; }
+        public string CommodityCode { get; set; }
+        public decimal? Discount { get; set; }
+        public decimal? Increase { get; set; }
+        public string GtinCode { get; set; }
+        public Guid ProductId { get; set; }
+        public string TaricCode { get; set; }
+        public bool IsCalculated { get; set; }
+        public bool IsSplitVat { get; set; }
+        public IReadOnlyList<Guid> OrderItemIds { get; set; }
+        public string Name { get; set; }
+        public decimal? Price { get; set; }
+        public decimal? Amount { get; set; }
+        public int Section { get; set; }
+        public decimal? DiscountSum { get; set; }
+        public decimal? IncreaseSum { get; set; }
+        public decimal? Sum { get; set; }
+        public string Code { get; set; }
+        public string GuestName { get; set; }
+        public string TaxId { get; set; }
     }
 }

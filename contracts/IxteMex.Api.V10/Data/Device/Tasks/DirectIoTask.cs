@@ -49,5 +49,9 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class DirectIoTask
     {
+        public string CommandCode { get; set; }
+        public string CashierName { get; set; }
+        public Guid CashierId { get; set; }
+        public Guid CashierTaxpayerId { get; set; }
     }
 }

@@ -14,7 +14,6 @@ using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Device.Results;
 using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
 using IxteMex.Api.Data.Documents;
 using IxteMex.Api.Data.Egais;
 using IxteMex.Api.Data.JournalEvents;
@@ -41,12 +40,19 @@ using IxteMex.Api.House;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
 using IxteMex.Api.Payment;
+using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 using IxteMex.Api.V10;
 
-namespace IxteMex.Api.RemotingHelpers
+namespace IxteMex.Api.Data.Device.Tasks
 {
-    public interface IRemotableFunc<T>
+    [Serializable]
+    public class ChequePayment
     {
+        public string Name { get; set; }
+        public decimal Sum { get; set; }
+        public string Comment { get; set; }
+        public Guid PaymentRegisterId { get; set; }
+        public bool IsDefaultNonCash { get; set; }
     }
 }

@@ -18,7 +18,6 @@ using IxteMex.Api.Data.Device.Tasks;
 using IxteMex.Api.Data.Documents;
 using IxteMex.Api.Data.Egais;
 using IxteMex.Api.Data.JournalEvents;
-using IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
@@ -41,12 +40,13 @@ using IxteMex.Api.House;
 using IxteMex.Api.Management;
 using IxteMex.Api.OperationContexts;
 using IxteMex.Api.Payment;
+using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 using IxteMex.Api.V10;
 
-namespace IxteMex.Api.RemotingHelpers
+namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IRemotableFunc<T1, T2>
+    public interface IKitchenOrderCookingItemDto
     {
     }
 }
