@@ -15,6 +15,7 @@ using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Device.Results;
 using IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Data.Discounts;
 using IxteMex.Api.Data.Documents;
 using IxteMex.Api.Data.Egais;
 using IxteMex.Api.Data.JournalEvents;
@@ -49,8 +50,7 @@ namespace IxteMex.Api.Payment
     [Serializable]
     public class PaymentActionFailedException : Exception
     {
-        public PaymentActionFailedException(string message, bool value2) : base(message) { }
-        public PaymentActionFailedException(string orderClosingResultMessage, PaymentActionFailedExceptionReason value2, string message) : base(orderClosingResultMessage) { }
+        public PaymentActionFailedException(string format, params object[] args) : base(string.Format(format, args)) { }
         protected PaymentActionFailedException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

@@ -15,6 +15,7 @@ using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Device.Results;
 using IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Data.Discounts;
 using IxteMex.Api.Data.Documents;
 using IxteMex.Api.Data.Egais;
 using IxteMex.Api.Data.JournalEvents;
@@ -49,5 +50,12 @@ namespace IxteMex.Api.Data.Kitchen
     [Serializable]
     public class ChangedEntities<T>
     {
+        public ChangedEntities(List<ChangedEntity<IDeliveryOrder>> result, int value2)
+        {
+            Result = result;
+            Value2 = value2;
+        }
+        public List<ChangedEntity<IDeliveryOrder>> Result { get; }
+        public int Value2 { get; }
     }
 }

@@ -15,6 +15,7 @@ using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Device.Results;
 using IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Data.Discounts;
 using IxteMex.Api.Data.Documents;
 using IxteMex.Api.Data.Egais;
 using IxteMex.Api.Data.JournalEvents;

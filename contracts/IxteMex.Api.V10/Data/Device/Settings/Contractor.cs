@@ -14,6 +14,7 @@ using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Device.Results;
 using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Data.Discounts;
 using IxteMex.Api.Data.Documents;
 using IxteMex.Api.Data.Egais;
 using IxteMex.Api.Data.JournalEvents;
@@ -52,5 +53,6 @@ namespace IxteMex.Api.Data.Device.Settings
         public string Name { get; set; }
         public Guid TaxpayerId { get; set; }
         public string PhoneNumber { get; set; }
+        public FfdAgentType AgentType { get; set; }
     }
 }
