@@ -20,6 +20,7 @@ using IxteMex.Api.Data.Documents;
 using IxteMex.Api.Data.Egais;
 using IxteMex.Api.Data.JournalEvents;
 using IxteMex.Api.Data.Kitchen;
+using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;

@@ -19,6 +19,7 @@ using IxteMex.Api.Data.Discounts;
 using IxteMex.Api.Data.Documents;
 using IxteMex.Api.Data.JournalEvents;
 using IxteMex.Api.Data.Kitchen;
+using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
@@ -47,8 +48,11 @@ using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Egais
 {
-    [Serializable]
-    public class ExciseStatus
+    public enum ExciseStatus
     {
+        ReceivedAlreadyRegistered,
+        ReceivedNew,
+        Consumed,
+        SendingToCheque,
     }
 }
