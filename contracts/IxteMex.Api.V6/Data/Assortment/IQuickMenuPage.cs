@@ -1,0 +1,13 @@
+using IxteMex.Api.Data.Assortment;
+
+namespace Assortment
+{
+    /// <summary>
+    /// IQuickMenuPage of plug-in API V6 (implemented by QuickMenuPage).
+    /// </summary>
+    public interface IQuickMenuPage
+    {
+        string Name { get; }
+        IQuickMenuItem[, ] Items { get; }
+    }
+}

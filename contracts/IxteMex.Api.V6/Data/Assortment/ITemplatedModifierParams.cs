@@ -1,0 +1,17 @@
+using IxteMex.Api.Data.Assortment;
+
+namespace Assortment
+{
+    /// <summary>
+    /// ITemplatedModifierParams of plug-in API V6 (implemented by TemplatedModifierParams).
+    /// </summary>
+    public interface ITemplatedModifierParams
+    {
+        IProduct Product { get; }
+        IProductGroup ProductGroup { get; }
+        int DefaultAmount { get; }
+        int FreeOfChargeAmount { get; }
+        int? MinimumAmount { get; }
+        int? MaximumAmount { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace IxteMex.Api.Data.Assortment
+{
+    [Serializable]
+    public sealed class RateSchedule
+    {
+
+    }
+}

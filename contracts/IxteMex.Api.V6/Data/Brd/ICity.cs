@@ -1,0 +1,13 @@
+using IxteMex.Api.Data.Common;
+
+namespace Brd
+{
+    /// <summary>
+    /// ICity of plug-in API V6 (implemented by City).
+    /// </summary>
+    public interface ICity : IEntity
+    {
+        string Name { get; }
+        bool IsActive { get; }
+    }
+}

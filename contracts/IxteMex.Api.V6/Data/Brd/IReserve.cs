@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Brd;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Orders;
+using Sections;
+
+namespace Brd
+{
+    /// <summary>
+    /// IReserve of plug-in API V6 (implemented by Reserve).
+    /// </summary>
+    public interface IReserve : IEntity
+    {
+        IOrder Order { get; }
+        IClient Client { get; }
+        DateTime? GuestsComingTime { get; }
+        DateTime EstimatedStartTime { get; }
+        string Comment { get; }
+        ReserveStatus Status { get; }
+        IReadOnlyList<ITable> Tables { get; }
+        int GuestsCount { get; }
+        TimeSpan Duration { get; }
+        bool ShouldRemind { get; }
+    }
+}

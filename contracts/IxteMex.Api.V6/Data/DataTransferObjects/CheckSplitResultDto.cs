@@ -1,0 +1,10 @@
+using System;
+
+namespace IxteMex.Api.Data.DataTransferObjects
+{
+    [Serializable]
+    public sealed class CheckSplitResultDto
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace IxteMex.Api.Data.Device
+{
+    [Serializable]
+    public sealed class CashRegisterChequeExtensions
+    {
+
+    }
+}

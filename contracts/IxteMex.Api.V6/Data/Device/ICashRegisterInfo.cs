@@ -1,0 +1,31 @@
+using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Device;
+
+namespace Device
+{
+    /// <summary>
+    /// ICashRegisterInfo of plug-in API V6 (implemented by CashRegisterInfo).
+    /// </summary>
+    public interface ICashRegisterInfo : IEntity
+    {
+        string Name { get; }
+        string FriendlyName { get; }
+        int Number { get; }
+        bool HasDriver { get; }
+        bool IsVirtual { get; }
+        bool FullCheque { get; }
+        string SerialNumber { get; }
+        bool PrintChange { get; }
+        bool PrintNds { get; }
+        bool CheckCashDrawer { get; }
+        Guid? VirtualChequePrinterId { get; }
+        bool EmulateDayShift { get; }
+        bool EmulateFiscalCheques { get; }
+        bool EmulateFiscalReports { get; }
+        CashRegisterCloseEncashmentSetup CloseEncashmentSetup { get; }
+        bool PrintOrderNumber { get; }
+        bool IsOfdSupported { get; }
+        bool IsOfdVersionHigher10 { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    [Serializable]
+    public sealed class ChequeTask
+    {
+
+    }
+}

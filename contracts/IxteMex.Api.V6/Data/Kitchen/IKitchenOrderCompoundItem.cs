@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using Assortment;
+
+namespace IxteMex.Api.Data.Kitchen
+{
+    /// <summary>
+    /// KitchenOrderCompoundItem as plug-in API V6 shows it (filled by the V6 projector).
+    /// </summary>
+    public interface IKitchenOrderCompoundItem : IKitchenOrderCookingItem
+    {
+        ICompoundItemTemplate Template { get; }
+        IKitchenOrderCompoundItemComponent PrimaryComponent { get; }
+        IKitchenOrderCompoundItemComponent SecondaryComponent { get; }
+        IReadOnlyList<IKitchenOrderModifierItem> CommonModifiers { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxteMex.Api.Data.Kitchen
+{
+    public interface IKitchenOrderCookingItemComment
+    {
+
+    }
+}

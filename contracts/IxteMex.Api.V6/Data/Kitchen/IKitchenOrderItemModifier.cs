@@ -1,0 +1,29 @@
+using System;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Common;
+using Sections;
+
+namespace IxteMex.Api.Data.Kitchen
+{
+    /// <summary>
+    /// KitchenOrderItemModifier as plug-in API V6 shows it (filled by the V6 projector).
+    /// </summary>
+    public interface IKitchenOrderItemModifier : IEntity
+    {
+        decimal Amount { get; }
+        bool AmountIndependentOfParentAmount { get; }
+        IProduct Product { get; }
+        IRestaurantSection Kitchen { get; }
+        bool Deleted { get; }
+        DateTime? EstimatedCookingBeginTime { get; }
+        DateTime? Processing1BeginTime { get; }
+        DateTime? Processing2BeginTime { get; }
+        DateTime? Processing3BeginTime { get; }
+        DateTime? Processing4BeginTime { get; }
+        DateTime? ProcessingCompleteTime { get; }
+        DateTime? ServeTime { get; }
+        KitchenOrderItemProcessingStatus ProcessingStatus { get; }
+        TimeSpan? CookingTime { get; }
+        bool IsSeparate { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.Data.Kitchen
+{
+    public interface IKitchenOrderModifierItem : IEntity
+    {
+
+    }
+}

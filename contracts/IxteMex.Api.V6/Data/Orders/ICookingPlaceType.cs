@@ -1,0 +1,13 @@
+using System;
+
+namespace Orders
+{
+    /// <summary>
+    /// ICookingPlaceType of plug-in API V6 (implemented by CookingPlaceType).
+    /// </summary>
+    public interface ICookingPlaceType
+    {
+        Guid Id { get; }
+        string Name { get; }
+    }
+}

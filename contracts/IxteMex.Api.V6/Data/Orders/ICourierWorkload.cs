@@ -1,0 +1,13 @@
+using Security;
+
+namespace Orders
+{
+    /// <summary>
+    /// ICourierWorkload of plug-in API V6 (implemented by CourierWorkload).
+    /// </summary>
+    public interface ICourierWorkload
+    {
+        IUser Courier { get; }
+        int DeliveriesCount { get; }
+    }
+}

@@ -1,0 +1,13 @@
+using IxteMex.Api.Data.Common;
+
+namespace Orders
+{
+    /// <summary>
+    /// IDiscountCard of plug-in API V6 (implemented by DiscountCard).
+    /// </summary>
+    public interface IDiscountCard : IEntity
+    {
+        IDiscountType DiscountType { get; }
+        string CardNumber { get; }
+    }
+}

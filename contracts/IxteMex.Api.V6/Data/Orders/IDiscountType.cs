@@ -1,0 +1,20 @@
+using IxteMex.Api.Data.Common;
+
+namespace Orders
+{
+    /// <summary>
+    /// IDiscountType of plug-in API V6 (implemented by DiscountType).
+    /// </summary>
+    public interface IDiscountType : IEntity
+    {
+        string Name { get; }
+        bool Deleted { get; }
+        bool IsActive { get; }
+        bool IsAutomatic { get; }
+        bool CanApplyManually { get; }
+        bool CanApplyByCardNumber { get; }
+        bool DiscountByFlexibleSum { get; }
+        bool CanApplyByDiscountCard { get; }
+        bool CanApplySelectively { get; }
+    }
+}

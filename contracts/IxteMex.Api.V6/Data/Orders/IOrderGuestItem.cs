@@ -1,0 +1,13 @@
+using IxteMex.Api.Data.Common;
+
+namespace Orders
+{
+    /// <summary>
+    /// IOrderGuestItem of plug-in API V6 (implemented by OrderGuestItem).
+    /// </summary>
+    public interface IOrderGuestItem : IEntity
+    {
+        string Name { get; }
+        int Rank { get; }
+    }
+}

@@ -1,0 +1,20 @@
+using Assortment;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Common;
+
+namespace Orders
+{
+    /// <summary>
+    /// IPastOrderItem of plug-in API V6 (implemented by PastOrderItem).
+    /// </summary>
+    public interface IPastOrderItem : IEntity
+    {
+        decimal SumWithDiscounts { get; }
+        decimal SumWithoutDiscounts { get; }
+        decimal Amount { get; }
+        decimal Price { get; }
+        bool IsMainDish { get; }
+        IProductSize ProductSize { get; }
+        IProduct Product { get; }
+    }
+}

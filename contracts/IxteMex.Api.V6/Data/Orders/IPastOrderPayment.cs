@@ -1,0 +1,15 @@
+using IxteMex.Api.Data.Common;
+using Payments;
+
+namespace Orders
+{
+    /// <summary>
+    /// IPastOrderPayment of plug-in API V6 (implemented by PastOrderPayment).
+    /// </summary>
+    public interface IPastOrderPayment : IEntity
+    {
+        IPaymentType PaymentType { get; }
+        decimal Sum { get; }
+        bool IsPrepay { get; }
+    }
+}

@@ -1,0 +1,15 @@
+using IxteMex.Api.Data.Common;
+
+namespace Orders
+{
+    /// <summary>
+    /// IPriceCategory of plug-in API V6 (implemented by PriceCategory).
+    /// </summary>
+    public interface IPriceCategory : IEntity
+    {
+        string Name { get; }
+        bool Deleted { get; }
+        string Code { get; }
+        bool CanApplyManually { get; }
+    }
+}

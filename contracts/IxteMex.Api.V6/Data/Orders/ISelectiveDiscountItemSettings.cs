@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using IxteMex.Api.Data.Orders;
+
+namespace Orders
+{
+    /// <summary>
+    /// ISelectiveDiscountItemSettings of plug-in API V6 (implemented by SelectiveDiscountItemSettings).
+    /// </summary>
+    public interface ISelectiveDiscountItemSettings
+    {
+        IReadOnlyCollection<IOrderProductItem> Products { get; }
+        IReadOnlyCollection<IOrderModifierItem> Modifiers { get; }
+        IReadOnlyCollection<IOrderCompoundItemComponent> CompoundItemComponents { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace IxteMex.Api.Data.Orders
+{
+    /// <summary>
+    /// Whether products may be sold given the stop list.
+    /// </summary>
+    public enum ProductsSellingPossibility
+    {
+        NoRestrictions,
+        OverallocationAllowed,
+        OverallocationForbidden
+    }
+}

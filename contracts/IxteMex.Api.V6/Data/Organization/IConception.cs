@@ -1,0 +1,13 @@
+using IxteMex.Api.Data.Common;
+
+namespace Organization
+{
+    /// <summary>
+    /// IConception of plug-in API V6 (implemented by Conception).
+    /// </summary>
+    public interface IConception : IEntity
+    {
+        string Name { get; }
+        string Code { get; }
+    }
+}

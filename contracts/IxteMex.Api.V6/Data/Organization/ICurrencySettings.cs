@@ -1,0 +1,14 @@
+using System.Globalization;
+
+namespace Organization
+{
+    /// <summary>
+    /// ICurrencySettings of plug-in API V6 (implemented by CurrencySettings).
+    /// </summary>
+    public interface ICurrencySettings
+    {
+        NumberFormatInfo FormatInfo { get; }
+        decimal MinimumDenomination { get; }
+        bool ShowFractionalPart { get; }
+    }
+}

@@ -1,0 +1,13 @@
+using IxteMex.Api.Data.Common;
+
+namespace Organization
+{
+    /// <summary>
+    /// IHostTerminal of plug-in API V6 (implemented by HostTerminal).
+    /// </summary>
+    public interface IHostTerminal : IEntity
+    {
+        string Name { get; }
+        bool SingleInstancePluginsCompatible { get; }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Organization;
+
+namespace Organization
+{
+    /// <summary>
+    /// IRestaurant of plug-in API V6 (implemented by Restaurant).
+    /// </summary>
+    public interface IRestaurant : IEntity
+    {
+        string CompanyName { get; }
+        Guid DepartmentId { get; }
+        ICurrencySettings Currency { get; }
+        bool IsRoundingDownOrderSum { get; }
+        OrderTypeFillRequirements OrderTypeFillRequirements { get; }
+        CanDeleteOrdersOutOfCafeSession CanDeleteOrdersOutOfCafeSession { get; }
+        bool IsRoundingPricePerUnit { get; }
+    }
+}

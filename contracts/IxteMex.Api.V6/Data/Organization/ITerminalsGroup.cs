@@ -1,0 +1,17 @@
+using IxteMex.Api.Data.Common;
+using Orders;
+
+namespace Organization
+{
+    /// <summary>
+    /// ITerminalsGroup of plug-in API V6 (implemented by TerminalsGroup).
+    /// </summary>
+    public interface ITerminalsGroup : IEntity
+    {
+        string Name { get; }
+        bool ServicePrintOvaldeNexit { get; }
+        bool AskCashierForMultiCashRegisterPayment { get; }
+        IPriceCategory PriceCategory { get; }
+        int MaxCourseNumber { get; }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using IxteMex.Api.Data.Common;
+using Organization;
+
+namespace Sections
+{
+    /// <summary>
+    /// IRestaurantSection of plug-in API V6 (implemented by RestaurantSection).
+    /// </summary>
+    public interface IRestaurantSection : IEntity
+    {
+        string Name { get; }
+        IReadOnlyList<ITable> Tables { get; }
+        bool OrderItemCommentsEnabled { get; }
+        bool OrderItemsGroupingEnabled { get; }
+        bool KitchenCoursesEnabled { get; }
+        IOrderType DefaultOrderType { get; }
+    }
+}

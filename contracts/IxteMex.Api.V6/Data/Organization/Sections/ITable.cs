@@ -1,0 +1,12 @@
+using IxteMex.Api.Data.Common;
+
+namespace Sections
+{
+    /// <summary>
+    /// ITable of plug-in API V6 (implemented by Table).
+    /// </summary>
+    public interface ITable : IEntity
+    {
+        int Number { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace IxteMex.Api.Data.Payments
+{
+    [Serializable]
+    public sealed class ChequeAdditionalInfo
+    {
+
+    }
+}

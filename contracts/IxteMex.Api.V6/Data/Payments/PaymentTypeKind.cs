@@ -1,0 +1,7 @@
+namespace IxteMex.Api.Data.Payments
+{
+    public enum PaymentTypeKind
+    {
+
+    }
+}

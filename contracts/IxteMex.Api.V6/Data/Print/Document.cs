@@ -1,0 +1,10 @@
+using System;
+
+namespace IxteMex.Api.Data.Print
+{
+    [Serializable]
+    public sealed class Document
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using IxteMex.Api.Data.Common;
+
+namespace Print
+{
+    /// <summary>
+    /// IPrinterRef of plug-in API V6 (implemented by PrinterRef).
+    /// </summary>
+    public interface IPrinterRef : IEntity
+    {
+        bool CheckIsConfigured { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxteMex.Api.Data.Search
+{
+    public enum StreetFields
+    {
+
+    }
+}

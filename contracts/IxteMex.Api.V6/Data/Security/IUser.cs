@@ -1,0 +1,15 @@
+using IxteMex.Api.Data.Common;
+
+namespace Security
+{
+    /// <summary>
+    /// IUser of plug-in API V6 (implemented by User).
+    /// </summary>
+    public interface IUser : IEntity
+    {
+        string Name { get; }
+        bool IsSessionOpen { get; }
+        string CellPhone { get; }
+        string Card { get; }
+    }
+}

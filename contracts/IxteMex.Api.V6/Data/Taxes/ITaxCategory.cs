@@ -1,0 +1,13 @@
+using IxteMex.Api.Data.Common;
+
+namespace Taxes
+{
+    /// <summary>
+    /// ITaxCategory of plug-in API V6 (implemented by TaxCategory).
+    /// </summary>
+    public interface ITaxCategory : IEntity
+    {
+        string Name { get; }
+        decimal VatPercent { get; }
+    }
+}

@@ -1,0 +1,12 @@
+using IxteMex.Api.Data.Common;
+
+namespace Stubs
+{
+    /// <summary>
+    /// IOrderGuestItemStub of plug-in API V6 (implemented by OrderGuestItem).
+    /// </summary>
+    public interface IOrderGuestItemStub : IEntity
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using IxteMex.Api.Data.Common;
+
+namespace Stubs
+{
+    /// <summary>
+    /// IPaymentItemStub of plug-in API V6 (implemented by PaymentItem).
+    /// </summary>
+    public interface IPaymentItemStub : IEntity
+    {
+
+    }
+}

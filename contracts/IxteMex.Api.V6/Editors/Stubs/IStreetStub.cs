@@ -1,0 +1,12 @@
+using IxteMex.Api.Data.Common;
+
+namespace Stubs
+{
+    /// <summary>
+    /// IStreetStub of plug-in API V6 (implemented by Street).
+    /// </summary>
+    public interface IStreetStub : IEntity
+    {
+
+    }
+}

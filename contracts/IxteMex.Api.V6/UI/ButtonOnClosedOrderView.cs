@@ -1,0 +1,10 @@
+using System;
+
+namespace IxteMex.Api.UI
+{
+    [Serializable]
+    public sealed class ButtonOnClosedOrderView
+    {
+
+    }
+}

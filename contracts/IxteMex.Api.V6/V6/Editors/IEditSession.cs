@@ -1,0 +1,10 @@
+namespace IxteMex.Api.V6.Editors
+{
+    /// <summary>
+    /// IEditSession of plug-in API V6 (implemented by EditSession).
+    /// </summary>
+    public interface IEditSession
+    {
+
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using IxteMex.Api.Data.DataTransferObjects;
+using Orders;
+using Security;
+
+namespace IxteMex.Api.V6
+{
+    /// <summary>
+    /// IInternalOperationService of plug-in API V6 (implemented by InternalOperationService).
+    /// </summary>
+    public interface IInternalOperationService
+    {
+        SmsSendingResultDto SendDeliverySms(string phone, string message, int orderNumber, IDeliveryOrder deliveryOrder);
+        string GetServerUrl();
+        void RegisterDeliveryTerminal(Guid deliveryTerminalId);
+        IUser GetLastUser();
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxteMex.Api.V6
+{
+    public interface IScaleFactory
+    {
+
+    }
+}
