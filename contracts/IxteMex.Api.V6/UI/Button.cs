@@ -4,13 +4,13 @@ using IxteMex.Api.V6;
 namespace IxteMex.Api.UI
 {
     /// <summary>
-    /// A plug-in button: its caption and the action run when it is pressed.
+    /// A plug-in button in the plug-ins menu: its caption and the action run when it is pressed.
     /// </summary>
     [Serializable]
     public sealed class Button
     {
         public string Caption { get; set; }
 
-        public Action<IViewManager, IReceiptPrinter, IProgressBar> PerformAction { get; set; }
+        public Action<IViewManager, IReceiptPrinter> PerformAction { get; set; }
     }
 }

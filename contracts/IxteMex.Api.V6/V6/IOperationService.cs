@@ -18,6 +18,8 @@ using IxteMex.Api.Data.Print;
 using IxteMex.Api.Data.ProductStocks;
 using IxteMex.Api.Data.Search;
 using IxteMex.Api.Data.Security;
+using IxteMex.Api.Devices;
+using IxteMex.Api.Devices.ChequeTaskProcessor;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V6.Editors;
 using Orders;

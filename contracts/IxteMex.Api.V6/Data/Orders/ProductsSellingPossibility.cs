@@ -5,8 +5,8 @@ namespace IxteMex.Api.Data.Orders
     /// </summary>
     public enum ProductsSellingPossibility
     {
-        NoRestrictions,
-        OverallocationAllowed,
-        OverallocationForbidden
+        Possible,
+        RequestingPermissionIsGranted,
+        RequestingPermissionIsDenied
     }
 }

@@ -1,0 +1,16 @@
+using Device;
+using IxteMex.Api.UI;
+using Security;
+
+namespace IxteMex.Api.Devices.ChequeTaskProcessor
+{
+    /// <summary>
+    /// A cheque task processor told of pay-ins and pay-outs before they happen.
+    /// </summary>
+    public interface IReadonlyChequeTaskProcessor : IChequeTaskProcessor
+    {
+        void BeforePayIn(ICashRegisterInfo cashRegister, decimal sumToPayIn, bool isCloseSession, IUser cashier, IViewManager viewManager);
+
+        void BeforePayOut(ICashRegisterInfo cashRegister, decimal sumToPayOut, bool isCloseSession, IUser cashier, IViewManager viewManager);
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using IxteMex.Api.Data.Device.Settings;
+
+namespace IxteMex.Api.Devices
+{
+    /// <summary>
+    /// A plug-in that makes cash registers of one kind (registered through IOperationService.RegisterCashRegisterFactory).
+    /// </summary>
+    public interface ICashRegisterFactory
+    {
+        string CodeName { get; }
+
+        ICashRegister Create(Guid deviceId, CashRegisterSettings settings);
+    }
+}

@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Devices
+{
+    /// <summary>
+    /// A plug-in that makes scales of one kind (registered through IOperationService.RegisterScaleFactory).
+    /// </summary>
+    public interface IScaleFactory
+    {
+        string CodeName { get; }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace IxteMex.Api.Exceptions
+{
+    /// <summary>
+    /// The operation is not licensed.
+    /// </summary>
+    [Serializable]
+    public class LicenseRestrictionException : Exception
+    {
+        public LicenseRestrictionException(string message)
+            : base(message)
+        {
+        }
+
+        protected LicenseRestrictionException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace IxteMex.Api.Exceptions
+{
+    /// <summary>
+    /// A payment plug-in reports that its action failed.
+    /// </summary>
+    [Serializable]
+    public class PaymentActionFailedException : Exception
+    {
+        public PaymentActionFailedException(string message)
+            : base(message)
+        {
+        }
+
+        protected PaymentActionFailedException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace IxteMex.Api.Exceptions
+{
+    /// <summary>
+    /// A payment system could not be registered.
+    /// </summary>
+    [Serializable]
+    public class PaymentSystemRegistrationException : Exception
+    {
+        public PaymentSystemRegistrationException(string message)
+            : base(message)
+        {
+        }
+
+        public PaymentSystemRegistrationException(string format, params object[] args)
+            : base(string.Format(format, args))
+        {
+        }
+
+        protected PaymentSystemRegistrationException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}

@@ -1,7 +1,0 @@
-namespace IxteMex.Api.V6
-{
-    public interface IScaleFactory
-    {
-
-    }
-}
