@@ -1,5 +1,8 @@
 namespace IxteMex.Api.V4.Data.Brd
 {
+    /// <summary>
+    /// DeliveryStatus: enum of plug-in API V4.
+    /// </summary>
     public enum DeliveryStatus
     {
         Unconfirmed,

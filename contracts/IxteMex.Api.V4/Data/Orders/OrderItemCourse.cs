@@ -1,5 +1,8 @@
 namespace IxteMex.Api.V4.Data.Orders
 {
+    /// <summary>
+    /// OrderItemCourse: enum of plug-in API V4.
+    /// </summary>
     public enum OrderItemCourse
     {
         AsAppearInMenu,

@@ -2,6 +2,9 @@ using System;
 
 namespace IxteMex.Api.V4.Data.Orders
 {
+    /// <summary>
+    /// WriteoffType: enum of plug-in API V4.
+    /// </summary>
     [Flags]
     public enum WriteoffType
     {

@@ -2,6 +2,9 @@ using IxteMex.Api.V4.Data.Common;
 
 namespace IxteMex.Api.V4.Data.Organization
 {
+    /// <summary>
+    /// IHostTerminal: interface of plug-in API V4.
+    /// </summary>
     public interface IHostTerminal : IEntity
     {
 

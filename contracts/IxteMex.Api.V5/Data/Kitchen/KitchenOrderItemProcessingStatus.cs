@@ -1,5 +1,8 @@
 namespace IxteMex.Api.V5.Data.Kitchen
 {
+    /// <summary>
+    /// KitchenOrderItemProcessingStatus: enum of plug-in API V5.
+    /// </summary>
     public enum KitchenOrderItemProcessingStatus
     {
         Paid,

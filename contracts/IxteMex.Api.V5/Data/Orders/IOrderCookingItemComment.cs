@@ -1,5 +1,8 @@
 namespace IxteMex.Api.V5.Data.Orders
 {
+    /// <summary>
+    /// IOrderCookingItemComment: interface of plug-in API V5.
+    /// </summary>
     public interface IOrderCookingItemComment
     {
 

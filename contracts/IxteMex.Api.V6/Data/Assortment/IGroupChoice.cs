@@ -1,5 +1,8 @@
 namespace IxteMex.Api.Data.Assortment
 {
+    /// <summary>
+    /// IGroupChoice: interface of plug-in API V6.
+    /// </summary>
     public interface IGroupChoice
     {
 

@@ -1,5 +1,8 @@
 namespace IxteMex.Api.Data.Orders
 {
+    /// <summary>
+    /// IPastOrder: interface of plug-in API V6.
+    /// </summary>
     public interface IPastOrder
     {
 

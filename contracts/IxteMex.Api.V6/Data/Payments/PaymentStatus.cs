@@ -1,5 +1,8 @@
 namespace IxteMex.Api.Data.Payments
 {
+    /// <summary>
+    /// PaymentStatus: enum of plug-in API V6.
+    /// </summary>
     public enum PaymentStatus
     {
 
