@@ -3,6 +3,7 @@ using IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.Data.Organization;
 using IxteMex.Api.V5.Data.Payments;
 using IxteMex.Api.V5.Data.Security;
+using IxteMex.Api.V5.Payment;
 using IxteMex.Api.V5.UI;
 
 namespace IxteMex.Api.V5

@@ -15,7 +15,7 @@ namespace IxteMex.Api.V4.Editors
     /// <summary>
     /// IEditSession of plug-in API V4 (implemented by EditSession).
     /// </summary>
-    public interface IEditSession
+    public interface IEditSession : IDisposable
     {
         int Number { get; }
         INewOrderStub CreateOrder(List<ITable> tables);

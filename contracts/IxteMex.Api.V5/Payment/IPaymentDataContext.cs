@@ -1,4 +1,4 @@
-namespace IxteMex.Api.V5
+namespace IxteMex.Api.V5.Payment
 {
     /// <summary>
     /// Per-payment data a payment plug-in keeps (the host's PluginPaymentDataContext implements it).
