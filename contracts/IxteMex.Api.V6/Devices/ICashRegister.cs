@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using IxteMex.Api.Data.Device.Results;
 using IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Data.Security;
 using IxteMex.Api.UI;
 using IxteMex.Api.V6.Data.Device.Tasks;
-using Security;
 
 namespace IxteMex.Api.Devices
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using Security;
+using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Exceptions
 {

@@ -1,5 +1,5 @@
 using System;
-using Device;
+using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.UI

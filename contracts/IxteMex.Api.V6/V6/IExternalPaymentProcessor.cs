@@ -1,9 +1,9 @@
 using System;
 using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Data.Security;
 using IxteMex.Api.UI;
-using Organization;
-using Payments;
-using Security;
 
 namespace IxteMex.Api.V6
 {

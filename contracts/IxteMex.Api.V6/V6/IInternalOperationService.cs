@@ -1,7 +1,7 @@
 using System;
 using IxteMex.Api.Data.DataTransferObjects;
-using Orders;
-using Security;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.V6
 {

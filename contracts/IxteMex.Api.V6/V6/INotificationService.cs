@@ -1,25 +1,21 @@
 using System;
 using System.Collections.Generic;
-using Assortment;
-using Brd;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Cheques;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.PreliminaryOrders;
 using IxteMex.Api.Data.ProductStocks;
 using IxteMex.Api.Data.Screens;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.Data.Taxes;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
-using Orders;
-using Organization;
-using Payments;
-using Sections;
-using Security;
-using Taxes;
 
 namespace IxteMex.Api.V6
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Assortment;
-using Brd;
-using Device;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.DataTransferObjects;
@@ -12,23 +9,18 @@ using IxteMex.Api.Data.Device.Tasks;
 using IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.PreliminaryOrders;
 using IxteMex.Api.Data.Print;
 using IxteMex.Api.Data.ProductStocks;
 using IxteMex.Api.Data.Search;
 using IxteMex.Api.Data.Security;
+using IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Devices;
 using IxteMex.Api.Devices.ChequeTaskProcessor;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V6.Editors;
-using Orders;
-using Organization;
-using Payments;
-using Print;
-using Sections;
-using Security;
-using Taxes;
 
 namespace IxteMex.Api.V6
 {

@@ -1,7 +1,6 @@
-using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
 
-namespace Assortment
+namespace IxteMex.Api.Data.Assortment
 {
     /// <summary>
     /// ICompoundItemTemplate of plug-in API V6 (implemented by CompoundItemTemplate).

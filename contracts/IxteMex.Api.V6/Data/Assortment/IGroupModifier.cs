@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using IxteMex.Api.Data.Assortment;
 
-namespace Assortment
+namespace IxteMex.Api.Data.Assortment
 {
     /// <summary>
     /// IGroupModifier of plug-in API V6 (implemented by GroupModifier).

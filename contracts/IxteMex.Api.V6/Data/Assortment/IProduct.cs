@@ -1,5 +1,4 @@
 using System;
-using Assortment;
 using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Assortment

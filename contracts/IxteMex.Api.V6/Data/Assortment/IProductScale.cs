@@ -1,4 +1,3 @@
-using Assortment;
 using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Assortment

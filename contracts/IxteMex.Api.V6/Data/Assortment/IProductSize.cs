@@ -1,6 +1,6 @@
 using IxteMex.Api.Data.Common;
 
-namespace Assortment
+namespace IxteMex.Api.Data.Assortment
 {
     /// <summary>
     /// IProductSize of plug-in API V6 (implemented by ProductSize).

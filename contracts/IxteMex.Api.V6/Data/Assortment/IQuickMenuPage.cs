@@ -1,6 +1,4 @@
-using IxteMex.Api.Data.Assortment;
-
-namespace Assortment
+namespace IxteMex.Api.Data.Assortment
 {
     /// <summary>
     /// IQuickMenuPage of plug-in API V6 (implemented by QuickMenuPage).

@@ -1,6 +1,4 @@
-using IxteMex.Api.Data.Brd;
-
-namespace Brd
+namespace IxteMex.Api.Data.Brd
 {
     /// <summary>
     /// IAddress of plug-in API V6 (implemented by Address).

@@ -1,6 +1,6 @@
 using IxteMex.Api.Data.Common;
 
-namespace Brd
+namespace IxteMex.Api.Data.Brd
 {
     /// <summary>
     /// ICity of plug-in API V6 (implemented by City).

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Brd;
 using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Security;
 using IxteMex.Api.Editors.Stubs;
-using Security;
 
 namespace IxteMex.Api.Data.Brd
 {

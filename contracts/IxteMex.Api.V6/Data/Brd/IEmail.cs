@@ -1,4 +1,4 @@
-namespace Brd
+namespace IxteMex.Api.Data.Brd
 {
     /// <summary>
     /// IEmail of plug-in API V6 (implemented by Email).

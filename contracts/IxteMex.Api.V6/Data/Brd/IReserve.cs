@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
-using Sections;
+using IxteMex.Api.Data.Organization.Sections;
 
-namespace Brd
+namespace IxteMex.Api.Data.Brd
 {
     /// <summary>
     /// IReserve of plug-in API V6 (implemented by Reserve).

@@ -1,6 +1,6 @@
 using IxteMex.Api.Data.Common;
 
-namespace Brd
+namespace IxteMex.Api.Data.Brd
 {
     /// <summary>
     /// IStreet of plug-in API V6 (implemented by Street).

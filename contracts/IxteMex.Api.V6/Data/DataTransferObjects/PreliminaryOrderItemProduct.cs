@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assortment;
 using IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.Data.DataTransferObjects

@@ -1,7 +1,7 @@
 using System;
 using IxteMex.Api.Data.Common;
 
-namespace Device
+namespace IxteMex.Api.Data.Device
 {
     /// <summary>
     /// ICafeSession of plug-in API V6 (implemented by CafeSession).

@@ -1,8 +1,7 @@
 using System;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
 
-namespace Device
+namespace IxteMex.Api.Data.Device
 {
     /// <summary>
     /// ICashRegisterInfo of plug-in API V6 (implemented by CashRegisterInfo).

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Common;
-using Organization;
-using Sections;
-using Security;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Data.Kitchen
 {

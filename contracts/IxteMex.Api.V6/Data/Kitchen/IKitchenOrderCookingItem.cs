@@ -1,8 +1,8 @@
 using System;
-using Assortment;
+using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
-using Sections;
+using IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.Data.Kitchen
 {

@@ -1,7 +1,7 @@
 using System;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
-using Sections;
+using IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.Data.Kitchen
 {

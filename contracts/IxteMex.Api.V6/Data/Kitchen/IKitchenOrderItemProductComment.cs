@@ -1,4 +1,4 @@
-namespace Kitchen
+namespace IxteMex.Api.Data.Kitchen
 {
     /// <summary>
     /// IKitchenOrderItemProductComment of plug-in API V6 (implemented by KitchenOrderItemProductComment).

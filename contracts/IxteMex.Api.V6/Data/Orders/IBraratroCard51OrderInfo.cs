@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Orders
+namespace IxteMex.Api.Data.Orders
 {
     /// <summary>
     /// IBraratroCard51OrderInfo of plug-in API V6 (implemented by BraratroCard51OrderInfo).

@@ -1,6 +1,6 @@
 using System;
 
-namespace Orders
+namespace IxteMex.Api.Data.Orders
 {
     /// <summary>
     /// ICookingPlaceType of plug-in API V6 (implemented by CookingPlaceType).

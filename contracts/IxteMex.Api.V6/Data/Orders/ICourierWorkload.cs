@@ -1,6 +1,6 @@
-using Security;
+using IxteMex.Api.Data.Security;
 
-namespace Orders
+namespace IxteMex.Api.Data.Orders
 {
     /// <summary>
     /// ICourierWorkload of plug-in API V6 (implemented by CourierWorkload).

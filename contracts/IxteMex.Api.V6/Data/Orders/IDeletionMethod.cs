@@ -1,4 +1,4 @@
-namespace Orders
+namespace IxteMex.Api.Data.Orders
 {
     /// <summary>
     /// IDeletionMethod of plug-in API V6 (implemented by DeletionMethod).

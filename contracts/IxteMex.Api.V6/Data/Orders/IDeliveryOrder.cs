@@ -1,10 +1,8 @@
 using System;
-using Brd;
 using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Orders;
-using Security;
+using IxteMex.Api.Data.Security;
 
-namespace Orders
+namespace IxteMex.Api.Data.Orders
 {
     /// <summary>
     /// IDeliveryOrder of plug-in API V6 (implemented by DeliveryOrder).

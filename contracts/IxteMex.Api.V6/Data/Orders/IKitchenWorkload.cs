@@ -1,5 +1,3 @@
-using Orders;
-
 namespace IxteMex.Api.Data.Orders
 {
     /// <summary>

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Common;
-using Orders;
-using Organization;
-using Payments;
-using Sections;
-using Security;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Data.Orders
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Common;
 
-namespace Orders
+namespace IxteMex.Api.Data.Orders
 {
     /// <summary>
     /// IOrderCombo of plug-in API V6 (implemented by OrderCombo).

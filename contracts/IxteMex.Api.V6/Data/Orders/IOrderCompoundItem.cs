@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assortment;
+using IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.Data.Orders
 {

@@ -1,6 +1,6 @@
 using System;
-using Assortment;
-using Sections;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.Data.Orders
 {

@@ -1,6 +1,6 @@
 using IxteMex.Api.Data.Common;
 
-namespace Orders
+namespace IxteMex.Api.Data.Orders
 {
     /// <summary>
     /// IOrderGuestItem of plug-in API V6 (implemented by OrderGuestItem).

@@ -1,7 +1,6 @@
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
-using Orders;
-using Sections;
+using IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.Data.Orders
 {

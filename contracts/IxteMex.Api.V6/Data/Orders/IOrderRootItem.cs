@@ -1,7 +1,6 @@
 using System;
 using IxteMex.Api.Data.Common;
-using Orders;
-using Security;
+using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Data.Orders
 {

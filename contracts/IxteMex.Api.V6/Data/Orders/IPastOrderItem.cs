@@ -1,8 +1,7 @@
-using Assortment;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
 
-namespace Orders
+namespace IxteMex.Api.Data.Orders
 {
     /// <summary>
     /// IPastOrderItem of plug-in API V6 (implemented by PastOrderItem).

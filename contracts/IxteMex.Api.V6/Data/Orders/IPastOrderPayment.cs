@@ -1,7 +1,7 @@
 using IxteMex.Api.Data.Common;
-using Payments;
+using IxteMex.Api.Data.Payments;
 
-namespace Orders
+namespace IxteMex.Api.Data.Orders
 {
     /// <summary>
     /// IPastOrderPayment of plug-in API V6 (implemented by PastOrderPayment).

@@ -1,7 +1,6 @@
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
 
-namespace Orders
+namespace IxteMex.Api.Data.Orders
 {
     /// <summary>
     /// IRemovalType of plug-in API V6 (implemented by RemovalType).

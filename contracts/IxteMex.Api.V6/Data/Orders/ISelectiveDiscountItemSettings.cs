@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using IxteMex.Api.Data.Orders;
 
-namespace Orders
+namespace IxteMex.Api.Data.Orders
 {
     /// <summary>
     /// ISelectiveDiscountItemSettings of plug-in API V6 (implemented by SelectiveDiscountItemSettings).

@@ -1,6 +1,6 @@
 using System.Globalization;
 
-namespace Organization
+namespace IxteMex.Api.Data.Organization
 {
     /// <summary>
     /// ICurrencySettings of plug-in API V6 (implemented by CurrencySettings).

@@ -1,8 +1,7 @@
 using System;
 using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Organization;
 
-namespace Organization
+namespace IxteMex.Api.Data.Organization
 {
     /// <summary>
     /// IDeliverySettings of plug-in API V6 (implemented by DeliverySettings).

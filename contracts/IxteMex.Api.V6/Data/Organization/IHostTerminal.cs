@@ -1,6 +1,6 @@
 using IxteMex.Api.Data.Common;
 
-namespace Organization
+namespace IxteMex.Api.Data.Organization
 {
     /// <summary>
     /// IHostTerminal of plug-in API V6 (implemented by HostTerminal).

@@ -1,7 +1,7 @@
-using Device;
 using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Device;
 
-namespace Organization
+namespace IxteMex.Api.Data.Organization
 {
     /// <summary>
     /// IPointOfSale of plug-in API V6 (implemented by PointOfSale).

@@ -1,7 +1,7 @@
 using IxteMex.Api.Data.Common;
-using Orders;
+using IxteMex.Api.Data.Orders;
 
-namespace Organization
+namespace IxteMex.Api.Data.Organization
 {
     /// <summary>
     /// ITerminalsGroup of plug-in API V6 (implemented by TerminalsGroup).

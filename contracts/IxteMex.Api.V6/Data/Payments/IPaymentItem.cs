@@ -1,9 +1,8 @@
 using System;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using Organization;
+using IxteMex.Api.Data.Organization;
 
-namespace Payments
+namespace IxteMex.Api.Data.Payments
 {
     /// <summary>
     /// IPaymentItem of plug-in API V6 (implemented by PaymentItem).

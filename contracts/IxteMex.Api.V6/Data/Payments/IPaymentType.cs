@@ -1,8 +1,7 @@
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using Orders;
+using IxteMex.Api.Data.Orders;
 
-namespace Payments
+namespace IxteMex.Api.Data.Payments
 {
     /// <summary>
     /// IPaymentType of plug-in API V6 (implemented by PaymentType).

@@ -1,6 +1,6 @@
 using IxteMex.Api.Data.Common;
 
-namespace Print
+namespace IxteMex.Api.Data.Print
 {
     /// <summary>
     /// IPrinterRef of plug-in API V6 (implemented by PrinterRef).

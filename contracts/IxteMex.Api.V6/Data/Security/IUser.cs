@@ -1,6 +1,6 @@
 using IxteMex.Api.Data.Common;
 
-namespace Security
+namespace IxteMex.Api.Data.Security
 {
     /// <summary>
     /// IUser of plug-in API V6 (implemented by User).

@@ -1,6 +1,6 @@
 using IxteMex.Api.Data.Common;
 
-namespace Taxes
+namespace IxteMex.Api.Data.Taxes
 {
     /// <summary>
     /// ITaxCategory of plug-in API V6 (implemented by TaxCategory).

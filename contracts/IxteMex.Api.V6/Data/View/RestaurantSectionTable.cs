@@ -1,5 +1,5 @@
 using System;
-using Sections;
+using IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.Data.View
 {

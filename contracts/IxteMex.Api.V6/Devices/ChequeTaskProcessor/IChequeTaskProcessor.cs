@@ -1,9 +1,8 @@
-using Device;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Device.Results;
 using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Data.Security;
 using IxteMex.Api.UI;
-using Security;
 
 namespace IxteMex.Api.Devices.ChequeTaskProcessor
 {

@@ -1,6 +1,6 @@
-using Device;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Security;
 using IxteMex.Api.UI;
-using Security;
 
 namespace IxteMex.Api.Devices.ChequeTaskProcessor
 {

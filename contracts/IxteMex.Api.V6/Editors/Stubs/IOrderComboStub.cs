@@ -1,6 +1,6 @@
 using IxteMex.Api.Data.Common;
 
-namespace Stubs
+namespace IxteMex.Api.Editors.Stubs
 {
     /// <summary>
     /// IOrderComboStub of plug-in API V6 (implemented by OrderCombo).

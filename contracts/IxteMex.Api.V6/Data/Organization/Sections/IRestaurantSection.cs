@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using IxteMex.Api.Data.Common;
-using Organization;
 
-namespace Sections
+namespace IxteMex.Api.Data.Organization.Sections
 {
     /// <summary>
     /// IRestaurantSection of plug-in API V6 (implemented by RestaurantSection).

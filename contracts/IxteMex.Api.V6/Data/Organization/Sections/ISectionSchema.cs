@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.View;
 
-namespace Sections
+namespace IxteMex.Api.Data.Organization.Sections
 {
     /// <summary>
     /// ISectionSchema of plug-in API V6 (implemented by SectionSchema).

@@ -1,6 +1,6 @@
 using IxteMex.Api.Data.Common;
 
-namespace Sections
+namespace IxteMex.Api.Data.Organization.Sections
 {
     /// <summary>
     /// ITable of plug-in API V6 (implemented by Table).
