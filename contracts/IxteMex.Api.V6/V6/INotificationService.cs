@@ -24,17 +24,10 @@ namespace IxteMex.Api.V6
     /// </summary>
     public interface INotificationService
     {
-        IDisposable SubscribeOnCafeSessionOpening(RemotableAction<IReceiptPrinter, IProgressBar> callback);
-        IDisposable SubscribeOnCafeSessionClosing(RemotableAction<IReceiptPrinter, IProgressBar> callback);
-        IDisposable SubscribeOnNavigatingToPaymentScreen(RemotableAction<IOrder, IPointOfSale, IOperationService, IProgressBar> callback);
-        IDisposable SubscribeOnBeforeServiceCheque(RemotableAction<IOrder, IProgressBar> callback);
-        IDisposable SubscribeOnServiceChequePrinted(RemotableAction<IOrder, IOperationService, IProgressBar> callback);
-        IDisposable SubscribeOnBeforeOrderBill(RemotableAction<IOrder, IProgressBar> callback);
         IDisposable SubscribeOnBillChequePrinting(RemotableFunc<Guid, BillCheque> callback);
         IDisposable SubscribeOnCashChequePrinting(RemotableFunc<Guid, CashCheque> callback);
         IDisposable SubscribeOnOrderStorning(RemotableAction<IOrder> callback);
         IDisposable SubscribeOnOrderSplitByCashRegisters(RemotableAction<Guid, Guid[]> callback);
-        IDisposable SubscribeOnBeforeDeletePrintedItem(RemotableAction<IOrder, IProgressBar> callback);
         IObservable<EntityChangedEventArgs<ITable>> TableChanged { get; }
         IObservable<EntityChangedEventArgs<IConception>> ConceptionChanged { get; }
         IObservable<EntityChangedEventArgs<IProductGroup>> ProductGroupChanged { get; }

@@ -19,8 +19,8 @@ using IxteMex.Api.Data.Security;
 using IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Devices;
 using IxteMex.Api.Devices.ChequeTaskProcessor;
+using IxteMex.Api.Editors;
 using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.V6.Editors;
 
 namespace IxteMex.Api.V6
 {
@@ -241,8 +241,6 @@ namespace IxteMex.Api.V6
         IPrinterRef TryGetReceiptChequePrinter(bool checkIsConfigured);
         IPrinterRef GetReportPrinter();
         bool Print(IPrinterRef printer, Document document);
-        void PrintOrderItems(ICredentials credentials, IOrder order, IReadOnlyList<IOrderRootItem> orderItems);
-        void PrintBillCheque(ICredentials credentials, IOrder order);
         Document GetReceiptMarkup(ChequeTask chequeTask, CashRegisterChequeExtensions chequeExtensions, ICashRegisterInfo cashRegister);
         void PrintReceiptCheque(Guid cashRegisterId, Document document);
         IDisposable RegisterExternalOperation(string serviceName, string operationName, RemotableFunc<byte[], byte[]> callback);

@@ -1,4 +1,4 @@
-namespace IxteMex.Api.V6.Editors
+namespace IxteMex.Api.Editors
 {
     /// <summary>
     /// IEditSession of plug-in API V6 (implemented by EditSession).
