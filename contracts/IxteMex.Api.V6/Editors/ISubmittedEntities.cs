@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Editors
+{
+    /// <summary>
+    /// ISubmittedEntities of plug-in API V6 (implemented by SubmittedEntities).
+    /// </summary>
+    public interface ISubmittedEntities
+    {
+
+    }
+}
