@@ -66,7 +66,9 @@ namespace System.Data.SqlServerCe
             set => Transaction = (SqlCeTransaction)value;
         }
 
-        protected override DbParameterCollection DbParameterCollection => inner.Parameters;
+        public new SqlCeParameterCollection Parameters { get; } = new SqlCeParameterCollection();
+
+        protected override DbParameterCollection DbParameterCollection => Parameters;
 
         public override int ExecuteNonQuery() => Prepared().ExecuteNonQuery();
 
@@ -92,7 +94,9 @@ namespace System.Data.SqlServerCe
 
         public override void Cancel() => inner.Cancel();
 
-        protected override DbParameter CreateDbParameter() => inner.CreateParameter();
+        public new SqlCeParameter CreateParameter() => new SqlCeParameter();
+
+        protected override DbParameter CreateDbParameter() => CreateParameter();
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) =>
             CommandType == CommandType.TableDirect
@@ -118,6 +122,20 @@ namespace System.Data.SqlServerCe
             inner.Transaction = Transaction?.Inner;
             inner.CommandText = CommandText;
             inner.CommandTimeout = CommandTimeout;
+            inner.Parameters.Clear();
+            foreach (var parameter in Parameters.Items)
+            {
+                var sqliteParameter = inner.CreateParameter();
+                // SQL Server Compact names parameters with @; a name given without it means the same one.
+                var name = parameter.ParameterName ?? string.Empty;
+                sqliteParameter.ParameterName = name.StartsWith("@") ? name : "@" + name;
+                sqliteParameter.Direction = parameter.Direction;
+                sqliteParameter.Value = parameter.Value ?? DBNull.Value;
+                if (parameter.IsTypeSet)
+                    sqliteParameter.DbType = parameter.DbType;
+                inner.Parameters.Add(sqliteParameter);
+            }
+
             return inner;
         }
     }

@@ -85,6 +85,9 @@ namespace System.Data.SqlServerCe
 
         public override Guid GetGuid(int ordinal) => Values.ToGuid(GetValue(ordinal));
 
+        public System.Data.SqlTypes.SqlDecimal GetSqlDecimal(int ordinal) =>
+            IsDBNull(ordinal) ? System.Data.SqlTypes.SqlDecimal.Null : new System.Data.SqlTypes.SqlDecimal(GetDecimal(ordinal));
+
         public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length) =>
             CopyOut((byte[])GetValue(ordinal), dataOffset, buffer, bufferOffset, length);
 
