@@ -233,7 +233,7 @@ namespace IxteMex.Api.V10Preview1
 				return null;
 
 			// Falls back to the raw phone when normalization for the current culture fails.
-			var normalizedPhone = Framework.Common.Phone.PhoneUtils.TryNormalize(phone, Framework.Localization.Localizer.Culture.Name) ?? phone;
+			var normalizedPhone = Brarovo.Framework.Common.Phone.PhoneUtils.TryNormalize(phone, Brarovo.Framework.Localization.Localizer.Culture.Name) ?? phone;
 			// SingleOrDefault throws when several customers share the phone.
 			return Services.Search.SearchCustomersByPhone(normalizedPhone).SingleOrDefault();
 		}

@@ -399,7 +399,7 @@ namespace IxteMex.Api.V9Preview6
             return new PaymentActionFailedException(message, state.ToPaymentActionFailedExceptionReason(), details);
         }
 
-        private PaymentActionFailedException CreatePaymentExceptionWithDetails(Framework.Exceptions.OperationFaultException<RemotePaymentFailure> e)
+        private PaymentActionFailedException CreatePaymentExceptionWithDetails(Brarovo.Framework.Exceptions.OperationFaultException<RemotePaymentFailure> e)
         {
             // The fault carries the state as a raw value, which is cast back to
             // RemotePaymentState. Blank or whitespace failure details are replaced with the

@@ -39,7 +39,7 @@ namespace IxteMex.Api.V9Preview7 {
 					Log.Info("Local print fiscal cheque before payment for order " + order.ToLogString() + " is possible.");
 					try {
 						Services.Orders.PrintFiscalChequeBeforePaymentOrder(order, user, hasRightToChooseCashRegisterForPayment, chequeAdditionalInfo, orderLock.LockedObjects, PluginCallerDeterminator.Instance, true);
-					} catch (Framework.Exceptions.OperationFaultException<CashServer.Services.MainCash.RemotePaymentFailure> e) {
+					} catch (Brarovo.Framework.Exceptions.OperationFaultException<Brarovo.CashServer.Services.MainCash.RemotePaymentFailure> e) {
 						throw CreatePaymentExceptionWithDetails(e);
 					} finally {
 						// The bill is attempted in finally, so it runs whether the local print
@@ -57,7 +57,7 @@ namespace IxteMex.Api.V9Preview7 {
 				} catch (CashServer.Services.Exceptions.FrontConnectionException e) {
 					Log.Error("Remote print fiscal cheque before payment for order " + order.ToLogString() + " failed. " + e.Message);
 					throw new IxteMex.Api.Exceptions.PaymentActionFailedException(e.Message, false);
-				} catch (Framework.Exceptions.OperationFaultException<CashServer.Services.MainCash.RemotePaymentFailure> e) {
+				} catch (Brarovo.Framework.Exceptions.OperationFaultException<Brarovo.CashServer.Services.MainCash.RemotePaymentFailure> e) {
 					throw CreatePaymentExceptionWithDetails(e);
 				} finally {
 					// As with local printing, the bill attempt runs even when the remote call
@@ -273,7 +273,7 @@ namespace IxteMex.Api.V9Preview7 {
 		/// The fault detail carries the remote state as a raw value that is cast back to the enum.
 		/// Blank failure details fall back to the state's own error message.
 		/// </summary>
-		private IxteMex.Api.Exceptions.PaymentActionFailedException CreatePaymentExceptionWithDetails(Framework.Exceptions.OperationFaultException<CashServer.Services.MainCash.RemotePaymentFailure> e)
+		private IxteMex.Api.Exceptions.PaymentActionFailedException CreatePaymentExceptionWithDetails(Brarovo.Framework.Exceptions.OperationFaultException<Brarovo.CashServer.Services.MainCash.RemotePaymentFailure> e)
 		{
 			var state = (CashServer.Services.RemotePaymentState)e.Detail.RemotePaymentState;
 			var details = e.Detail.FailureDetails;
