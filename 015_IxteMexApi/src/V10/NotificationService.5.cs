@@ -17,7 +17,7 @@ namespace IxteMex.Api.V10
   using IxteMex.Api.V10.Data;
   using IxteMex.Api.Exceptions;
   using IxteMex.Api.V10.Extensions;
-  using Telemetry;
+  using Brarovo.Telemetry;
 
   sealed partial class NotificationService : MarshalByRefObject, INotificationService
   {

@@ -8,7 +8,7 @@ namespace IxteMex.Api.V10 {
 	using System.Runtime.Remoting.Lifetime;
 	using Common;
 	using Common.Logging;
-	using CrossPlatformUtils;
+	using Brarovo.CrossPlatformUtils;
 	using Data;
 	using Data.Brd;
 	using Data.DataTransferObjects;

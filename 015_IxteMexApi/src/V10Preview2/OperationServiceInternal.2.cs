@@ -53,7 +53,7 @@ namespace IxteMex.Api.V10Preview2
 	using Framework.Common;
 	using Framework.Data;
 	using Framework.Data.Common;
-	using Framework.Localization;
+	using Brarovo.Framework.Localization;
 	using Framework.Logging;
 
 	using Ipc;

@@ -31,7 +31,7 @@ namespace IxteMex.Api.V7
 	using Front.Data;
 	using CashServer.Services.UIManaging.VisualTreeManaging;
 	using Data.UIManaging;
-	using Telemetry;
+	using Brarovo.Telemetry;
 
 	internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{

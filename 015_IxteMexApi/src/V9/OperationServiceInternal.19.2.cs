@@ -20,7 +20,7 @@ namespace IxteMex.Api.V9
     using Data.OperationResults;
     using Framework.Common.Log;
     using Services.Config;
-    using Telemetry;
+    using Brarovo.Telemetry;
     using Api.Data.Device.Tasks;
     using Api.Data.DataTransferObjects;
     using Data;
