@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -17,11 +18,25 @@ namespace Brarovo.Common.HarmonyPatcher
         private static readonly object Sync = new object();
 
         /// <summary>
+        /// The calendar each culture reports once patched, found once per culture (the getter is
+        /// called often).
+        /// </summary>
+        private static readonly ConditionalWeakTable<CultureInfo, Calendar> CultureCalendars = new ConditionalWeakTable<CultureInfo, Calendar>();
+
+        /// <summary>
         /// Read-only formats are copied once, so repeated reads return the same instance.
         /// </summary>
         private static readonly ConditionalWeakTable<DateTimeFormatInfo, DateTimeFormatInfo> GregorianCopies = new ConditionalWeakTable<DateTimeFormatInfo, DateTimeFormatInfo>();
 
         private static bool calendarPatched;
+
+        /// <summary>
+        /// Set while a postfix looks up calendars: that lookup reads the patched getters again
+        /// (CultureInfo.OptionalCalendars reads Calendar on Mono), and those reads get the
+        /// framework's own value.
+        /// </summary>
+        [ThreadStatic]
+        private static bool inPostfix;
 
         /// <summary>
         /// Patches the getters of CultureInfo.Calendar and CultureInfo.DateTimeFormat; a second
@@ -49,44 +64,65 @@ namespace Brarovo.Common.HarmonyPatcher
 
         private static void CalendarPostfix(CultureInfo __instance, ref Calendar __result)
         {
-            if (__result is GregorianCalendar)
+            if (inPostfix || __result is GregorianCalendar)
             {
                 return;
             }
 
-            __result = FindGregorian(__instance) ?? __result;
+            var original = __result;
+            inPostfix = true;
+            try
+            {
+                __result = CultureCalendars.GetValue(__instance, culture => FindGregorian(culture) ?? original);
+            }
+            finally
+            {
+                inPostfix = false;
+            }
         }
 
         private static void DateTimeFormatPostfix(CultureInfo __instance, ref DateTimeFormatInfo __result)
         {
-            if (__result == null || __result.Calendar is GregorianCalendar)
+            if (inPostfix || __result == null || __result.Calendar is GregorianCalendar)
             {
                 return;
             }
 
-            var gregorian = FindGregorian(__instance);
-            if (gregorian == null)
+            inPostfix = true;
+            try
             {
-                return;
-            }
+                var gregorian = FindGregorian(__instance);
+                if (gregorian == null)
+                {
+                    return;
+                }
 
-            if (!__result.IsReadOnly)
-            {
-                __result.Calendar = gregorian;
-                return;
-            }
+                if (!__result.IsReadOnly)
+                {
+                    __result.Calendar = gregorian;
+                    return;
+                }
 
-            __result = GregorianCopies.GetValue(__result, format =>
+                __result = GregorianCopies.GetValue(__result, format =>
+                {
+                    var copy = (DateTimeFormatInfo)format.Clone();
+                    copy.Calendar = gregorian;
+                    return DateTimeFormatInfo.ReadOnly(copy);
+                });
+            }
+            finally
             {
-                var copy = (DateTimeFormatInfo)format.Clone();
-                copy.Calendar = gregorian;
-                return DateTimeFormatInfo.ReadOnly(copy);
-            });
+                inPostfix = false;
+            }
         }
 
+        /// <summary>
+        /// A read-only culture gets a read-only calendar, as the framework's own getter gives.
+        /// </summary>
         private static Calendar FindGregorian(CultureInfo culture)
         {
-            return culture.OptionalCalendars.OfType<GregorianCalendar>().FirstOrDefault();
+            var gregorian = culture.OptionalCalendars.OfType<GregorianCalendar>().FirstOrDefault();
+            return gregorian != null && culture.IsReadOnly ? Calendar.ReadOnly(gregorian) : gregorian;
         }
     }
 }
