@@ -9,7 +9,8 @@ namespace Brarovo.Common.HarmonyPatcher
     /// <summary>
     /// Runtime patches of framework code. The calendar patch makes every culture whose default
     /// calendar is not Gregorian (ar-SA with Umm al-Qura, for example) use its optional Gregorian
-    /// calendar, so dates read and print the same on every terminal.
+    /// calendar, so dates read and print the same on every terminal. A culture that has no
+    /// Gregorian calendar among its optional ones (ar-SA under Mono) keeps its own.
     /// </summary>
     public static class HarmonyPatcher
     {
