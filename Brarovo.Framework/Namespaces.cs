@@ -1,7 +1,7 @@
-// Namespaces that first-commit files import (using directives) but take no type from. They are
-// declared here so those directives resolve. Brarovo.Framework.Resources is not among them: a
-// namespace of that name would hide Brarovo.Framework.Properties.Resources from code inside
-// Brarovo.Framework.* that names it "Resources".
+// Namespaces that first-commit files import (using directives) but take no type from; declared
+// here so those directives resolve. (Brarovo.Framework.Resources hides
+// Brarovo.Framework.Properties.Resources from code inside Brarovo.Framework.* that names it
+// "Resources": such code names it in full.)
 
 namespace Brarovo.Framework.AccessNet
 {
@@ -52,6 +52,10 @@ namespace Brarovo.Framework.Reactive
 }
 
 namespace Brarovo.Framework.Remoting
+{
+}
+
+namespace Brarovo.Framework.Resources
 {
 }
 

@@ -132,7 +132,7 @@ namespace Brarovo.Framework.Common.DependencyPropertyWrappers
                 if(descriptor == null)
                 {
                     throw new ArgumentException(string.Format(
-                                                    Resources.RecordedUsingAStandardTypeOfMetadata,
+                                                    Brarovo.Framework.Properties.Resources.RecordedUsingAStandardTypeOfMetadata,
                                                     dependencyProperty), 
                                                 "dependencyProperty");
                 }
