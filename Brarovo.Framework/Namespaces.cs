@@ -63,7 +63,7 @@ namespace Brarovo.Framework.ResponseProcessing
 {
 }
 
-namespace Brarovo.Framework.Security
+namespace Brarovo.Framework.Security.Licensing
 {
 }
 
