@@ -22,7 +22,7 @@ namespace Brarovo.Deployment
         {
             var registryKey = VendorRegistryKey + @"\" + type;
             return KeyExists(RegistryHive.LocalMachine, registryKey) || KeyExists(RegistryHive.CurrentUser, registryKey)
-                ? new RmsComponent(type, registryKey)
+                ? new RmsComponent(registryKey)
                 : null;
         }
 

@@ -6,13 +6,10 @@ namespace Brarovo.Deployment
     /// </summary>
     public sealed class RmsComponent
     {
-        public RmsComponent(RmsComponentType type, string registryKey)
+        public RmsComponent(string registryKey)
         {
-            Type = type;
             RegistryKey = registryKey;
         }
-
-        public RmsComponentType Type { get; }
 
         public string RegistryKey { get; }
     }
