@@ -35,6 +35,14 @@ namespace Brarovo.Framework.Helpers
 {
 }
 
+namespace Brarovo.Framework.Localization.Exceptions
+{
+}
+
+namespace Brarovo.Framework.Localization.Resources
+{
+}
+
 namespace Brarovo.Framework.Logging
 {
 }
