@@ -1,5 +1,9 @@
-// A namespace that first-commit files import (using directive) but take no type from; declared
-// here so that directive resolves.
+// Namespaces that first-commit files import (using directives, or an alias in
+// OrderService.34) but take no type from; declared here so those directives resolve.
+
+namespace Brarovo.CrossPlatformUtils.CrossplatformLog
+{
+}
 
 namespace Brarovo.CrossPlatformUtils.Extensions
 {
