@@ -1,6 +1,0 @@
-// A namespace that first-commit files import (using directive) but take no type from; declared
-// here so that directive resolves.
-
-namespace Brarovo.CrossPlatformUtils.Extensions
-{
-}
