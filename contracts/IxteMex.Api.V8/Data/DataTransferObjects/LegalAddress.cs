@@ -1,0 +1,23 @@
+using System;
+
+namespace IxteMex.Api.Data.DataTransferObjects
+{
+    /// <summary>
+    /// The legal address of the restaurant's organization.
+    /// </summary>
+    [Serializable]
+    public sealed class LegalAddress
+    {
+        public string ZipCode { get; set; }
+
+        public string Country { get; set; }
+
+        public string City { get; set; }
+
+        public string Street { get; set; }
+
+        public string House { get; set; }
+
+        public string Building { get; set; }
+    }
+}

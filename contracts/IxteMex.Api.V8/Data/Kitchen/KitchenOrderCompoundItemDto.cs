@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+
+namespace IxteMex.Api.Data.Kitchen
+{
+    /// <summary>
+    /// A compound item of a kitchen order a plug-in creates.
+    /// </summary>
+    [Serializable]
+    public sealed class KitchenOrderCompoundItemDto : IKitchenOrderCookingItemDto
+    {
+        public Guid BaseOrderItemId { get; set; }
+
+        public Guid CookingPlaceId { get; set; }
+
+        public Guid CookingPlaceTypeId { get; set; }
+
+        public TimeSpan? CookingTime { get; set; }
+
+        public DateTime PrintTime { get; set; }
+
+        public int ServeGroupNumber { get; set; }
+
+        public int OrderRank { get; set; }
+
+        public string GuestName { get; set; }
+
+        public KitchenOrderItemCommentDto Comment { get; set; }
+
+        public Guid? ProductSizeId { get; set; }
+
+        public Guid ModifierSchemaId { get; set; }
+
+        public List<KitchenOrderModifierItemDto> CommonModifiers { get; set; }
+
+        public KitchenOrderCompoundItemComponentDto PrimaryComponent { get; set; }
+
+        public KitchenOrderCompoundItemComponentDto SecondaryComponent { get; set; }
+    }
+}
