@@ -38,7 +38,8 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Device.Results
 {
-    public enum CheckFfd12MarkingResult
+    [Serializable]
+    public class CheckFfd12MarkingResult
     {
     }
 }

@@ -38,7 +38,8 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Device.Results
 {
-    public enum DirectIoResult
+    [Serializable]
+    public class DirectIoResult
     {
     }
 }
