@@ -1,44 +1,42 @@
-using System;
-using System.Collections.Generic;
-using System.Globalization;
-using System.Runtime.Serialization;
-using IxteMex.Api;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.Search;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.Users;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.Extensions;
-using IxteMex.Api.Management;
-using IxteMex.Api.OperationContexts;
 using IxteMex.Api.UI;
 
 namespace IxteMex.Api.RemotingHelpers
 {
+    /// <summary>
+    /// A plug-in hook around the cash register's operations, as the front reaches it across the
+    /// process boundary: it is called before and after cheques, reports, sessions and cash
+    /// deposits and withdrawals.
+    /// </summary>
     public interface IRemotableChequeTaskProcessor
     {
+        bool IsPrimary { get; }
+
+        BeforeDoCheckActionResult BeforeDoCheckAction(ChequeTask chequeTask, ICashRegisterInfo device, CashRegisterChequeExtensions chequeExtensions, IViewManager viewManager);
+
+        void AfterDoCheckAction(ChequeTask chequeTask, PostResult result, ICashRegisterInfo device, IViewManager viewManager);
+
+        void BeforePayIn(ICashRegisterInfo device, decimal sumToPayIn, bool isCloseSession, IUser cashier, IViewManager viewManager);
+
+        void AfterPayIn(ICashRegisterInfo device, decimal sum, PostResult result, IViewManager viewManager);
+
+        void BeforePayOut(ICashRegisterInfo device, decimal availableSum, ref decimal sumToPayOut, bool isCloseSession, IUser cashier, IViewManager viewManager);
+
+        void AfterPayOut(ICashRegisterInfo device, decimal sum, PostResult result, IViewManager viewManager);
+
+        void BeforeOpenSession(ICashRegisterInfo device, IUser cashier, IViewManager viewManager);
+
+        void AfterOpenSession(ICashRegisterInfo device, PostResult result, IViewManager viewManager);
+
+        void BeforeXReport(ICashRegisterInfo device, IUser cashier, IViewManager viewManager);
+
+        void AfterXReport(ICashRegisterInfo device, PostResult result, IViewManager viewManager);
+
+        void BeforeZReport(ICashRegisterInfo device, decimal cashRest, IUser cashier, IViewManager viewManager);
+
+        void AfterZReport(ICashRegisterInfo device, PostResult result, IUser cashier, IViewManager viewManager);
     }
 }

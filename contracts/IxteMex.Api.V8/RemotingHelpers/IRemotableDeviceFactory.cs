@@ -40,5 +40,7 @@ namespace IxteMex.Api.RemotingHelpers
 {
     public interface IRemotableDeviceFactory
     {
+        string FactoryCode { get; }
+        string Description { get; }
     }
 }

@@ -1,44 +1,45 @@
 using System;
-using System.Collections.Generic;
-using System.Globalization;
-using System.Runtime.Serialization;
-using IxteMex.Api;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.Search;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.Users;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Management;
-using IxteMex.Api.OperationContexts;
 using IxteMex.Api.UI;
 
 namespace IxteMex.Api.RemotingHelpers
 {
+    /// <summary>
+    /// The payment system a plug-in registers, as the front reaches it across the process
+    /// boundary: it takes, returns and cancels payments of its payment type.
+    /// </summary>
     public interface IRemotablePaymentProcessor
     {
+        string PaymentSystemKey { get; }
+
+        string PaymentSystemName { get; }
+
+        void CollectData(Guid orderId, Guid paymentTypeId, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
+
+        void Pay(decimal sum, IOrder order, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IOperationServiceInternal operations, IPaymentDataContext context);
+
+        void PaySilently(decimal sum, IOrder order, IPaymentItem paymentItem, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
+
+        bool CanPaySilently(decimal sum, Guid? orderId, Guid paymentTypeId, IPaymentDataContext context);
+
+        void OnPaymentAdded(IOrder order, IPaymentItem paymentItem, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IOperationServiceInternal operations, IPaymentDataContext context);
+
+        bool OnPreliminaryPaymentEditing(IOrder order, IPaymentItem paymentItem, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IOperationServiceInternal operations, IPaymentDataContext context);
+
+        void OnPaymentDeleting(IOrder order, IPaymentItem paymentItem, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IOperationServiceInternal operations, IPaymentDataContext context);
+
+        void ReturnPayment(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
+
+        void ReturnPaymentSilently(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
+
+        void ReturnPaymentWithoutOrder(decimal sum, Guid? orderId, Guid paymentTypeId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager);
+
+        void EmergencyCancelPayment(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
+
+        void EmergencyCancelPaymentSilently(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
     }
 }

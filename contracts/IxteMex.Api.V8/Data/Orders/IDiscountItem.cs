@@ -43,5 +43,6 @@ namespace IxteMex.Api.Data.Orders
         IPaymentItem DiscountPaymentItem { get; }
         IDiscountType DiscountType { get; }
         bool IsSelectivelyApplied { get; }
+        IDiscountType Type { get; }
     }
 }

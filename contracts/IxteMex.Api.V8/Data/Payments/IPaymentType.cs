@@ -52,5 +52,6 @@ namespace IxteMex.Api.Data.Payments
         bool OpenCashDrawerOnPay { get; }
         bool PrintCheque { get; }
         bool ProcessAsDiscount { get; }
+        IPaymentType BaseType { get; }
     }
 }
