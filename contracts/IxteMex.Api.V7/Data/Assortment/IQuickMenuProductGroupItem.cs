@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Assortment
 {
-    public interface IQuickMenuProductGroupItem
+    public interface IQuickMenuProductGroupItem : IQuickMenuItem
     {
         IProductGroup ProductGroup { get; }
     }

@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IKitchenOrderCompoundItem
+    public interface IKitchenOrderCompoundItem : IKitchenOrderCookingItem
     {
     }
 }

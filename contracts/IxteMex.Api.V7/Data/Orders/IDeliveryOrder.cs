@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IDeliveryOrder : IEntity
+    public interface IDeliveryOrder : IEntity, IOrder
     {
         DateTime? ActualDeliverTime { get; }
         IAddress Address { get; }

@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderCompoundItem
+    public interface IOrderCompoundItem : IOrderCookingItem
     {
         decimal Amount { get; }
         IReadOnlyList<IFixedGroupModifier> AvailableCommonGroupModifiers { get; }

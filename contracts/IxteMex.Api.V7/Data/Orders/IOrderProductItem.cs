@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderProductItem
+    public interface IOrderProductItem : IOrderCookingItem
     {
         Decimal Amount { get; }
         IReadOnlyList<IOrderModifierItem> AssignedModifiers { get; }

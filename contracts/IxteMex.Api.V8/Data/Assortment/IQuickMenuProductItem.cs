@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Assortment
 {
-    public interface IQuickMenuProductItem
+    public interface IQuickMenuProductItem : IQuickMenuItem
     {
         IProduct Product { get; }
     }

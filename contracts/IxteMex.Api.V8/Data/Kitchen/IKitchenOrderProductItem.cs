@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IKitchenOrderProductItem
+    public interface IKitchenOrderProductItem : IKitchenOrderCookingItem
     {
         decimal Amount { get; }
         Guid BaseOrderItemId { get; }

@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderProductItem
+    public interface IOrderProductItem : IOrderCookingItem
     {
         System.Collections.Generic.IReadOnlyList<IOrderModifierItem> AssignedModifiers { get; }
         IProduct Product { get; set; }

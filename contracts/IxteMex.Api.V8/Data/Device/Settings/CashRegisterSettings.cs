@@ -39,7 +39,7 @@ using IxteMex.Api.UI;
 namespace IxteMex.Api.Data.Device.Settings
 {
     [Serializable]
-    public class CashRegisterSettings
+    public class CashRegisterSettings : DeviceSettings
     {
     }
 }
