@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface IReserve : IEntity
+    public interface IReserve : IEntity, IReserveStub
     {
         int GuestsCount { get; }
     }

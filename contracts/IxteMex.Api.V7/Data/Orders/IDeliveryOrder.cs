@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IDeliveryOrder : IEntity, IOrder
+    public interface IDeliveryOrder : IEntity, IOrder, IDeliveryOrderStub
     {
         DateTime? ActualDeliverTime { get; }
         IAddress Address { get; }

@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderCombo
+    public interface IOrderCombo : IOrderComboStub
     {
         Int32 Amount { get; }
         Guid GuestId { get; }

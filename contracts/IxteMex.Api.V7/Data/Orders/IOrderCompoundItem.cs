@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderCompoundItem : IOrderCookingItem
+    public interface IOrderCompoundItem : IOrderCookingItem, IOrderCompoundItemStub
     {
         decimal Amount { get; }
         IReadOnlyList<IFixedGroupModifier> AvailableCommonGroupModifiers { get; }

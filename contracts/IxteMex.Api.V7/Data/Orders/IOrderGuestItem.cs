@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderGuestItem
+    public interface IOrderGuestItem : IOrderGuestItemStub
     {
         String Name { get; }
         Int32 Rank { get; }

@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderProductItem : IOrderCookingItem
+    public interface IOrderProductItem : IOrderCookingItem, IOrderProductItemStub
     {
         Decimal Amount { get; }
         IReadOnlyList<IOrderModifierItem> AssignedModifiers { get; }

@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Payments
 {
-    public interface IPaymentItem : IEntity
+    public interface IPaymentItem : IEntity, IPaymentItemStub
     {
     }
 }

@@ -38,8 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IDeliveryOrderStub
+    public interface IDeliveryOrderStub : IEntity
     {
-        Guid Id { get; }
     }
 }

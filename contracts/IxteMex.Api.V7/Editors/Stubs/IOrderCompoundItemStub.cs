@@ -38,8 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderCompoundItemStub
+    public interface IOrderCompoundItemStub : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -38,8 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderModifierItemStub
+    public interface IOrderModifierItemStub : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -38,8 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderProductItemStub
+    public interface IOrderProductItemStub : IEntity
     {
-        Guid Id { get; }
     }
 }

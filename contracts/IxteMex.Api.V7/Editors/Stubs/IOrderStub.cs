@@ -38,8 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderStub
+    public interface IOrderStub : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -38,8 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IReserveStub
+    public interface IReserveStub : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface IClient : IEntity
+    public interface IClient : IEntity, IClientStub
     {
         IReadOnlyList<IAddress> Addresses { get; }
         DateTime? BirthDate { get; }

@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface IStreet : IEntity
+    public interface IStreet : IEntity, IStreetStub
     {
         ICity City { get; }
         string ExternalId { get; }

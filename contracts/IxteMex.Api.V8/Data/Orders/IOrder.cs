@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrder : IEntity
+    public interface IOrder : IEntity, IOrderStub
     {
         Guid Id { get; }
     }

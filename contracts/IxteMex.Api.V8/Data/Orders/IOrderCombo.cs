@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderCombo : IEntity
+    public interface IOrderCombo : IEntity, IOrderComboStub
     {
         string Name { get; set; }
         Dictionary<Guid, Guid> OrderRootItemsByGroups { get; set; }

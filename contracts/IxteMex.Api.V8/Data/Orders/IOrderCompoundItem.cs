@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderCompoundItem : IOrderCookingItem
+    public interface IOrderCompoundItem : IOrderCookingItem, IOrderCompoundItemStub
     {
         System.Collections.Generic.IReadOnlyList<IOrderModifierItem> CommonModifiers { get; }
         IOrderCompoundItemComponent PrimaryComponent { get; set; }

@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderCompoundItemComponent
+    public interface IOrderCompoundItemComponent : IOrderCompoundItemComponentStub
     {
         System.Collections.Generic.IReadOnlyList<IOrderModifierItem> Modifiers { get; }
         IProduct Product { get; set; }

@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderGuestItem : IEntity
+    public interface IOrderGuestItem : IEntity, IOrderGuestItemStub
     {
     }
 }

@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderModifierItem : IEntity
+    public interface IOrderModifierItem : IEntity, IOrderModifierItemStub
     {
         Guid Id { get; }
         IProduct Product { get; set; }

@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderServiceItem : IEntity, IOrderRootItem
+    public interface IOrderServiceItem : IEntity, IOrderRootItem, IOrderServiceItemStub
     {
         Guid Id { get; }
     }

@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IClientStub
+    public interface IClientStub : IEntity
     {
     }
 }

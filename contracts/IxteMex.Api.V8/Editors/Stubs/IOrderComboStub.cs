@@ -38,8 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderComboStub
+    public interface IOrderComboStub : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -38,8 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderCompoundItemComponentStub
+    public interface IOrderCompoundItemComponentStub : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -38,8 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderCookingItemStub
+    public interface IOrderCookingItemStub : IEntity
     {
-        Guid Id { get; }
     }
 }

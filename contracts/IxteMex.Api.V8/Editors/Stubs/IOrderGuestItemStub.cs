@@ -38,8 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderGuestItemStub
+    public interface IOrderGuestItemStub : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -38,8 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderRootItemStub
+    public interface IOrderRootItemStub : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -38,8 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderServiceItemPeriodStub
+    public interface IOrderServiceItemPeriodStub : IEntity
     {
-        Guid Id { get; }
     }
 }

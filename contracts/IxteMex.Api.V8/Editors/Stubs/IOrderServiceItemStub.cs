@@ -38,8 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderServiceItemStub
+    public interface IOrderServiceItemStub : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -38,8 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IPaymentItemStub
+    public interface IPaymentItemStub : IEntity
     {
-        Guid Id { get; }
     }
 }
