@@ -1,45 +1,37 @@
 using System;
-using System.Collections.Generic;
-using System.Globalization;
-using System.Runtime.Serialization;
-using IxteMex.Api;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.Users;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.Extensions;
-using IxteMex.Api.Management;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.UI
 {
+    /// <summary>
+    /// One line of a VAT invoice: amounts and sums with and without VAT.
+    /// </summary>
     [Serializable]
-    public class VatInvoiceOrderItem
+    public sealed class VatInvoiceOrderItem
     {
+        public Guid GuestId { get; set; }
+
+        public decimal Amount { get; set; }
+
+        public decimal PriceWithoutVat { get; set; }
+
+        public decimal PriceWithVat { get; set; }
+
+        public decimal SumWithoutVat { get; set; }
+
+        public decimal SumWithVat { get; set; }
+
+        public decimal FullSumWithVat { get; set; }
+
+        public decimal DiscountSum { get; set; }
+
+        public decimal IncreaseSum { get; set; }
+
+        public string MeasuringUnitName { get; set; }
+
+        public string Name { get; set; }
+
+        public string Number { get; set; }
+
+        public Guid? TaxCategoryId { get; set; }
     }
 }

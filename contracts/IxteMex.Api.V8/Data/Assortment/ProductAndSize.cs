@@ -1,45 +1,37 @@
 using System;
-using System.Collections.Generic;
-using System.Globalization;
-using System.Runtime.Serialization;
-using IxteMex.Api;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.Users;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.Extensions;
-using IxteMex.Api.Management;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Data.Assortment
 {
+    /// <summary>
+    /// A product with one of its sizes (or none); two are equal when product and size are the
+    /// same, so it can key a stop list.
+    /// </summary>
     [Serializable]
-    public class ProductAndSize
+    public sealed class ProductAndSize : IEquatable<ProductAndSize>
     {
+        public ProductAndSize(IProduct product, IProductSize productSize)
+        {
+            Product = product ?? throw new ArgumentNullException(nameof(product));
+            ProductSize = productSize;
+        }
+
+        public IProduct Product { get; }
+
+        public IProductSize ProductSize { get; }
+
+        public bool Equals(ProductAndSize other)
+        {
+            return other != null && Product.Id == other.Product.Id && ProductSize?.Id == other.ProductSize?.Id;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as ProductAndSize);
+        }
+
+        public override int GetHashCode()
+        {
+            return Product.Id.GetHashCode() * 397 ^ (ProductSize?.Id.GetHashCode() ?? 0);
+        }
     }
 }
