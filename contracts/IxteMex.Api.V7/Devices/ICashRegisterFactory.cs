@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Devices
 {
-    public interface ICashRegisterFactory
+    public interface ICashRegisterFactory : IDeviceFactory
     {
     }
 }

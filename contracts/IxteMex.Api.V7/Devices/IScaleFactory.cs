@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.Devices
 {
-    public interface IScaleFactory
+    public interface IScaleFactory : IDeviceFactory
     {
         IScale Create(Guid deviceId, DeviceSettings settings);
     }

@@ -38,7 +38,7 @@ using IxteMex.Api.UI;
 
 namespace IxteMex.Api.RemotingHelpers
 {
-    public interface IRemotableScaleFactory
+    public interface IRemotableScaleFactory : IRemotableDeviceFactory
     {
     }
 }
