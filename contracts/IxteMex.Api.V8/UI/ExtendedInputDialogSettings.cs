@@ -21,5 +21,11 @@ namespace IxteMex.Api.UI
         public string TabTitlePhone { get; set; }
 
         public bool EnableCardSlider { get; set; }
+
+        public decimal? MinDecimalValue { get; set; }
+
+        public decimal? MaxDecimalValue { get; set; }
+
+        public decimal? DefaultDecimalValue { get; set; }
     }
 }

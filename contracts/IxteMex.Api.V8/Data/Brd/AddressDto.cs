@@ -8,6 +8,10 @@ namespace IxteMex.Api.Data.Brd
     [Serializable]
     public sealed class AddressDto
     {
+        public string Line1 { get; set; }
+
+        public string Line2 { get; set; }
+
         public Guid StreetId { get; set; }
 
         public Guid RegionId { get; set; }

@@ -1,9 +1,64 @@
 using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Data.Orders
 {
+    /// <summary>
+    /// An order of a closed cafe session, as a plug-in reads or creates it.
+    /// </summary>
     [Serializable]
-    public class PastOrder
+    public sealed class PastOrder
     {
+        public Guid OrderId { get; set; }
+
+        public int Number { get; set; }
+
+        public OrderIdAndNum GroupOrderInfo { get; set; }
+
+        public OrderIdAndNum SourceOrderInfo { get; set; }
+
+        public bool Storned { get; set; }
+
+        public bool Deleted { get; set; }
+
+        public DateTime OpenTime { get; set; }
+
+        public DateTime CloseTime { get; set; }
+
+        public int CafeSessionNumber { get; set; }
+
+        public DateTime CafeSessionOpenTime { get; set; }
+
+        public IList<int> FiscalChequeNumbers { get; set; }
+
+        public int TableNumber { get; set; }
+
+        public IOrderType OrderType { get; set; }
+
+        public IUser Cashier { get; set; }
+
+        public ICashRegisterInfo CashRegister { get; set; }
+
+        public IUser Waiter { get; set; }
+
+        public IRestaurantSection RestaurantSection { get; set; }
+
+        public List<PastOrderItem> Items { get; set; }
+
+        public List<PastOrderPayment> Payments { get; set; }
+
+        public List<PastOrderHrsTransaction> CardTransactions { get; set; }
+
+        public List<PastOrder> GroupPastOrders { get; set; }
+
+        public string WriteoffReason { get; set; }
+
+        public IDictionary<string, string> PublicExternalData { get; set; }
+
+        public string OriginName { get; set; }
     }
 }

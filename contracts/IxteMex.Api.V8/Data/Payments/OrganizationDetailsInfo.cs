@@ -3,18 +3,24 @@ using System;
 namespace IxteMex.Api.Data.Payments
 {
     /// <summary>
-    /// The details of an organization a cheque is made out to.
+    /// The details of an organization a cheque is made out to, with its address in parts.
     /// </summary>
     [Serializable]
     public sealed class OrganizationDetailsInfo
     {
-        public OrganizationDetailsInfo(Guid customerId, string name, string code, string accountingReasonCode, string address)
+        public OrganizationDetailsInfo(Guid customerId, string name, string code, string accountingReasonCode, string address, string fullAddressIndex, string fullAddressCountry, string fullAddressRegion, string fullAddressCity, string fullAddressStreet, string fullAddressHouse)
         {
             CustomerId = customerId;
             Name = name;
             Code = code;
             AccountingReasonCode = accountingReasonCode;
             Address = address;
+            FullAddressIndex = fullAddressIndex;
+            FullAddressCountry = fullAddressCountry;
+            FullAddressRegion = fullAddressRegion;
+            FullAddressCity = fullAddressCity;
+            FullAddressStreet = fullAddressStreet;
+            FullAddressHouse = fullAddressHouse;
         }
 
         public Guid CustomerId { get; }
@@ -26,5 +32,17 @@ namespace IxteMex.Api.Data.Payments
         public string AccountingReasonCode { get; }
 
         public string Address { get; }
+
+        public string FullAddressIndex { get; }
+
+        public string FullAddressCountry { get; }
+
+        public string FullAddressRegion { get; }
+
+        public string FullAddressCity { get; }
+
+        public string FullAddressStreet { get; }
+
+        public string FullAddressHouse { get; }
     }
 }

@@ -2,8 +2,16 @@ using System;
 
 namespace IxteMex.Api.Data.Settings
 {
+    /// <summary>
+    /// How addresses are shown and searched in the front.
+    /// </summary>
     [Serializable]
-    public class AddressShowTypeSettings
+    public sealed class AddressShowTypeSettings
     {
+        public bool UseNewFormat { get; set; }
+
+        public bool UseLiveSearch { get; set; }
+
+        public AddressShowType AddressShowType { get; set; }
     }
 }

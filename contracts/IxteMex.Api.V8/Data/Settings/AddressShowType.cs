@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Settings
+{
+    public enum AddressShowType
+    {
+        CITY,
+        INTERNATIONAL,
+        NONE,
+        NOPOSTCODE,
+    }
+}
