@@ -1,4 +1,5 @@
 using System;
+using IxteMex.Api.Data.Assortment;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Kitchen
@@ -11,7 +12,7 @@ namespace IxteMex.Api.Data.Kitchen
     {
         public Guid BaseCompoundItemComponentId { get; set; }
 
-        public Guid ProductId { get; set; }
+        public IProduct Product { get; set; }
 
         public Guid ItemSaleEventId { get; set; }
 

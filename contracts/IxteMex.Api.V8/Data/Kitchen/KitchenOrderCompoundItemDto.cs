@@ -1,4 +1,7 @@
 using System;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization.Sections;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Kitchen
@@ -11,9 +14,9 @@ namespace IxteMex.Api.Data.Kitchen
     {
         public Guid BaseOrderItemId { get; set; }
 
-        public Guid CookingPlaceId { get; set; }
+        public IRestaurantSection CookingPlace { get; set; }
 
-        public Guid CookingPlaceTypeId { get; set; }
+        public ICookingPlaceType CookingPlaceType { get; set; }
 
         public TimeSpan? CookingTime { get; set; }
 
@@ -27,9 +30,9 @@ namespace IxteMex.Api.Data.Kitchen
 
         public KitchenOrderItemCommentDto Comment { get; set; }
 
-        public Guid? ProductSizeId { get; set; }
+        public IProductSize ProductSize { get; set; }
 
-        public Guid ModifierSchemaId { get; set; }
+        public ICompoundItemTemplate CompoundItemTemplate { get; set; }
 
         public List<KitchenOrderModifierItemDto> CommonModifiers { get; set; }
 

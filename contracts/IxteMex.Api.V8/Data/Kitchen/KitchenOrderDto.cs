@@ -1,4 +1,7 @@
 using System;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.Security;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Kitchen
@@ -13,11 +16,11 @@ namespace IxteMex.Api.Data.Kitchen
 
         public int Number { get; set; }
 
-        public Guid? OrderTypeId { get; set; }
+        public IOrderType OrderType { get; set; }
 
-        public Guid TableId { get; set; }
+        public ITable Table { get; set; }
 
-        public Guid? WaiterId { get; set; }
+        public IUser Waiter { get; set; }
 
         public DateTime OrderOpenTime { get; set; }
 

@@ -1,4 +1,7 @@
 using System;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.Data.Kitchen
 {
@@ -10,9 +13,9 @@ namespace IxteMex.Api.Data.Kitchen
     {
         public Guid BaseOrderItemId { get; set; }
 
-        public Guid CookingPlaceId { get; set; }
+        public IRestaurantSection CookingPlace { get; set; }
 
-        public Guid CookingPlaceTypeId { get; set; }
+        public ICookingPlaceType CookingPlaceType { get; set; }
 
         public TimeSpan? CookingTime { get; set; }
 
@@ -24,7 +27,7 @@ namespace IxteMex.Api.Data.Kitchen
 
         public bool IsHidden { get; set; }
 
-        public Guid ProductId { get; set; }
+        public IProduct Product { get; set; }
 
         public Guid ItemSaleEventId { get; set; }
 
