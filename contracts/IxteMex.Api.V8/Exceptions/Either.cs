@@ -1,6 +1,0 @@
-namespace IxteMex.Api.Exceptions
-{
-    public enum Either
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace IxteMex.Api.Extensions
-{
-    public enum CancelNewDelivery
-    {
-    }
-}
