@@ -3,6 +3,10 @@ using System.Runtime.Serialization;
 
 namespace IxteMex.Api.Exceptions
 {
+    /// <summary>
+    /// A payment action failed. KeepInOrder tells whether the payment item stays in the order;
+    /// Reason and Details say why, when the payment system gave a reason.
+    /// </summary>
     [Serializable]
     public class PaymentActionFailedException : Exception
     {
@@ -11,14 +15,39 @@ namespace IxteMex.Api.Exceptions
         {
         }
 
-        public PaymentActionFailedException(string format, params object[] args)
-            : base(string.Format(format, args))
+        public PaymentActionFailedException(string message, bool keepInOrder)
+            : base(message)
         {
+            KeepInOrder = keepInOrder;
+        }
+
+        public PaymentActionFailedException(string message, PaymentActionFailedExceptionReason reason, string details)
+            : base(message)
+        {
+            Reason = reason;
+            Details = details;
         }
 
         protected PaymentActionFailedException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
+            KeepInOrder = info.GetBoolean(nameof(KeepInOrder));
+            Reason = (PaymentActionFailedExceptionReason)info.GetValue(nameof(Reason), typeof(PaymentActionFailedExceptionReason));
+            Details = info.GetString(nameof(Details));
+        }
+
+        public bool KeepInOrder { get; }
+
+        public PaymentActionFailedExceptionReason Reason { get; }
+
+        public string Details { get; }
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue(nameof(KeepInOrder), KeepInOrder);
+            info.AddValue(nameof(Reason), Reason);
+            info.AddValue(nameof(Details), Details);
         }
     }
 }
