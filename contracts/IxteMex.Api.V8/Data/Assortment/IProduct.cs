@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Taxes;
+
+namespace IxteMex.Api.Data.Assortment
+{
+    public interface IProduct : IEntity
+    {
+        System.Drawing.Color? BackgroundColor { get; }
+        IReadOnlyList<IBarcodeContainer> BarcodeContainers { get; }
+        bool CanSetOpenPrice { get; }
+        IProductCategory Category { get; }
+        ICookingPlaceType CookingPlaceType { get; }
+        OrderItemCourse DefaultCourse { get; }
+        string Description { get; }
+        string DescriptionForeign { get; }
+        TimeSpan? ExpirationTime { get; }
+        string FastCode { get; }
+        System.Drawing.Color? FontColor { get; }
+        decimal FoodValueCaloricity { get; }
+        decimal FoodValueCarbohydrate { get; }
+        decimal FoodValueFat { get; }
+        decimal FoodValueProtein { get; }
+        string ForeignName { get; }
+        string FullName { get; }
+        bool HasMenuImage { get; }
+        bool ImmediateCookingStart { get; }
+        bool IsActive { get; }
+        IProductItemCategory ItemCategory { get; }
+        string KitchenName { get; }
+        string MeasuringUnitName { get; }
+        int MenuIndex { get; }
+        string Name { get; }
+        string Number { get; }
+        IOuterEconomicActivityNomenclatureCode OuterEconomicActivityNomenclatureCode { get; }
+        decimal Price { get; }
+        IReadOnlyList<IProductTag> ProductTags { get; }
+        RateSchedule RateSchedule { get; }
+        IProductScale Scale { get; }
+        ITaxCategory TaxCategory { get; }
+        ICompoundItemTemplate Template { get; }
+        ProductType Type { get; }
+        bool UseBalanceForSell { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.Data.Assortment
+{
+    public interface IProductTag : IEntity
+    {
+        IProductTagGroup Group { get; }
+        string Value { get; }
+    }
+}

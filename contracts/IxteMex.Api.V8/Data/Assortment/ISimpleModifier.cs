@@ -1,0 +1,13 @@
+namespace IxteMex.Api.Data.Assortment
+{
+    public interface ISimpleModifier
+    {
+        bool AmountIndependentOfParentAmount { get; }
+        int DefaultAmount { get; }
+        int FreeOfChargeAmount { get; }
+        int MaximumAmount { get; }
+        int MenuIndex { get; }
+        int MinimumAmount { get; }
+        Api.Data.Assortment.IProduct Product { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Brd
+{
+    public enum Gender
+    {
+        Female,
+        Male,
+        NA,
+        Undefined,
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.Data.Brd
+{
+    public interface IDeliveryCancelCause : IEntity
+    {
+        String Name { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace IxteMex.Api.Data.Brd
+{
+    public interface IExternalCourierService
+    {
+        Guid Id { get; }
+        String Name { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace IxteMex.Api.Data.Brd
+{
+    public enum ReserveStatus
+    {
+        Cancelled,
+        Closed,
+        GuestComing,
+        New,
+        Started,
+    }
+}

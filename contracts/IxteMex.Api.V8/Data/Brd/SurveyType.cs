@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Brd
+{
+    public enum SurveyType
+    {
+        Common,
+        Courier,
+        DeliveryFood,
+        DeliveryOperator,
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Cheques
+{
+    public enum BillCheque
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxteMex.Api.Data.Cheques
+{
+    public enum ReceiptSlip
+    {
+        Doc,
+    }
+}

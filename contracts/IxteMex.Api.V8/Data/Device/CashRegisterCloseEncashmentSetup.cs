@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Device
+{
+    public enum CashRegisterCloseEncashmentSetup
+    {
+        AUTOANDPAYIN,
+        FULLANDPAYIN,
+        PARTIAL,
+    }
+}

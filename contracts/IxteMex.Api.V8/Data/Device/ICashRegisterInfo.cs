@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.Data.Device
+{
+    public interface ICashRegisterInfo : IEntity
+    {
+        bool CheckCashDrawer { get; }
+        CashRegisterCloseEncashmentSetup CloseEncashmentSetup { get; }
+        bool EmulateDayShift { get; }
+        bool EmulateFiscalCheques { get; }
+        bool EmulateFiscalReports { get; }
+        string FriendlyName { get; }
+        bool FullCheque { get; }
+        bool HasDriver { get; }
+        bool IsOfdSupported { get; }
+        bool IsOfdVersionHigher10 { get; }
+        bool IsVirtual { get; }
+        string Name { get; }
+        int Number { get; }
+        IReadOnlyList<IPaymentTypeToFiscalRegisterPaymentTypeId> PaymentTypeToFiscalRegisterPaymentTypeIds { get; }
+        bool PrintChange { get; }
+        bool PrintNds { get; }
+        bool PrintOrderNumber { get; }
+        string SerialNumber { get; }
+        IReadOnlyList<ITaxCategoryToFiscalRegisterTaxItem> TaxCategoryToFiscalRegisterTaxItems { get; }
+        Guid? VirtualChequePrinterId { get; }
+    }
+}

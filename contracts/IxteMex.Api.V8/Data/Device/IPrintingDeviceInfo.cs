@@ -1,0 +1,9 @@
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.Data.Device
+{
+    public interface IPrintingDeviceInfo : IEntity
+    {
+        string FriendlyName { get; }
+    }
+}

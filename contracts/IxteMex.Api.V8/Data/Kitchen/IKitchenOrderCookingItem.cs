@@ -1,0 +1,8 @@
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.Data.Kitchen
+{
+    public interface IKitchenOrderCookingItem : IEntity
+    {
+    }
+}

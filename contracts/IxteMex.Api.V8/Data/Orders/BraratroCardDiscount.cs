@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public enum BraratroCardDiscount
+    {
+        Discounts,
+        MarketingCampaignId,
+        MarketingCampaignName,
+    }
+}

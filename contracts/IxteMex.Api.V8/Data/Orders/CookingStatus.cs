@@ -1,0 +1,8 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public enum CookingStatus
+    {
+        CookingStarted,
+        NeedToBePrinted,
+    }
+}

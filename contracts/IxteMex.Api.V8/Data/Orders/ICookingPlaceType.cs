@@ -1,0 +1,10 @@
+using System;
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.Data.Orders
+{
+    public interface ICookingPlaceType : IEntity
+    {
+        String Name { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public interface IKitchenWorkload
+    {
+        int CookCount { get; }
+        ICookingPlaceType CookingPlaceType { get; }
+        int KitchenWorkloadInMinutes { get; }
+    }
+}

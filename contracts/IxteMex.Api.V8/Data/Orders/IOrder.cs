@@ -1,0 +1,11 @@
+using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Editors.Stubs;
+
+namespace IxteMex.Api.Data.Orders
+{
+    public interface IOrder : IEntity, IOrderStub
+    {
+        Guid Id { get; }
+    }
+}

@@ -1,0 +1,8 @@
+using IxteMex.Api.Editors.Stubs;
+
+namespace IxteMex.Api.Data.Orders
+{
+    public interface IOrderServiceItemPeriod : IOrderServiceItemPeriodStub
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public enum OrderItemCourse
+    {
+        Default,
+        None,
+        Undefined,
+    }
+}

@@ -1,0 +1,12 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public enum OrderStatus
+    {
+        BILL,
+        Bill,
+        Closed,
+        Deleted,
+        NEW,
+        New,
+    }
+}

@@ -1,0 +1,12 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public enum ProductsSellingPossibility
+    {
+        ImpossibleForAllProducts,
+        ImpossibleForCompleteOverdrafts,
+        NotEnoughPermissions,
+        Possible,
+        RestrictableByPermissions,
+        Unrestricted,
+    }
+}

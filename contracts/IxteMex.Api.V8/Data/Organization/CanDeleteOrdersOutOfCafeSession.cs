@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Organization
+{
+    public enum CanDeleteOrdersOutOfCafeSession
+    {
+        All,
+        NotAllowed,
+        WithoutWriteoffOnly,
+    }
+}

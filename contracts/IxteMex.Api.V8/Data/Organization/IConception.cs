@@ -1,0 +1,12 @@
+using System;
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.Data.Organization
+{
+    public interface IConception : IEntity
+    {
+        string Code { get; }
+        string Name { get; }
+        Guid Id { get; }
+    }
+}

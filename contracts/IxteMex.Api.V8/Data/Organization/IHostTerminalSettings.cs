@@ -1,0 +1,11 @@
+using System.Globalization;
+
+namespace IxteMex.Api.Data.Organization
+{
+    public interface IHostTerminalSettings
+    {
+        CultureInfo Culture { get; }
+        bool IsMainTerminal { get; }
+        CultureInfo UICulture { get; }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.Data.Organization
+{
+    public interface IOrderType : IEntity
+    {
+        bool IsActive { get; }
+        bool IsDefaultForServiceType { get; }
+        string Name { get; }
+        OrderServiceTypes OrderServiceType { get; }
+        Guid Id { get; }
+    }
+}

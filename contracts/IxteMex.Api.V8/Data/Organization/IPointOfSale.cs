@@ -1,0 +1,14 @@
+using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Device;
+
+namespace IxteMex.Api.Data.Organization
+{
+    public interface IPointOfSale : IEntity
+    {
+        ICashRegisterInfo CashRegister { get; }
+        IConception Conception { get; }
+        string Name { get; }
+        Guid Id { get; }
+    }
+}

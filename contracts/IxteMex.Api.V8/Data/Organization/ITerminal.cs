@@ -1,0 +1,11 @@
+using System;
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.Data.Organization
+{
+    public interface ITerminal : IEntity
+    {
+        string Name { get; }
+        Guid Id { get; }
+    }
+}

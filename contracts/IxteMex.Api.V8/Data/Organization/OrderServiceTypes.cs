@@ -1,0 +1,11 @@
+namespace IxteMex.Api.Data.Organization
+{
+    public enum OrderServiceTypes
+    {
+        Common,
+        DeliveryService,
+        DistributedService,
+        None,
+        ShowInTables,
+    }
+}

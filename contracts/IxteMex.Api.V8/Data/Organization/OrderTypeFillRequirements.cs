@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Organization
+{
+    public enum OrderTypeFillRequirements
+    {
+        Both,
+        None,
+        Room,
+        Table,
+    }
+}

@@ -1,0 +1,8 @@
+namespace IxteMex.Api.Data.Organization
+{
+    public enum ServiceMode
+    {
+        Local,
+        Remote,
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.Data.Security
+{
+    public interface IRole : IEntity
+    {
+        string Name { get; }
+        Guid Id { get; }
+    }
+}

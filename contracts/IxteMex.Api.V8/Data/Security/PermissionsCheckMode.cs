@@ -1,0 +1,8 @@
+namespace IxteMex.Api.Data.Security
+{
+    public enum PermissionsCheckMode
+    {
+        Any,
+        OR,
+    }
+}

@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Security
+{
+    public enum UserType
+    {
+        Employee,
+        None,
+        ScheduledEmployee,
+        System,
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.View
+{
+    public enum InputDialogTypes
+    {
+        Card,
+        Number,
+        NumpadBarcodePhoneSlider,
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace IxteMex.Api.Exceptions
+{
+    [Serializable]
+    public class CannotCreateEntityException : Exception
+    {
+        public CannotCreateEntityException()
+        {
+        }
+
+        protected CannotCreateEntityException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}

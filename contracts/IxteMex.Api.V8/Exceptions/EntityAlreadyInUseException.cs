@@ -1,0 +1,24 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace IxteMex.Api.Exceptions
+{
+    [Serializable]
+    public class EntityAlreadyInUseException : Exception
+    {
+        public EntityAlreadyInUseException(string message)
+            : base(message)
+        {
+        }
+
+        public EntityAlreadyInUseException(string format, params object[] args)
+            : base(string.Format(format, args))
+        {
+        }
+
+        protected EntityAlreadyInUseException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace IxteMex.Api.Management
+{
+    public interface IManagementService
+    {
+        IReadOnlyList<PluginInfo> GetPlugins();
+        string GetPluginsPath();
+        void RescanPlugins();
+        void StartPlugins(IReadOnlyCollection<string> pluginNames);
+        void StopPlugins(IReadOnlyCollection<string> pluginNames);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.OperationContexts
+{
+    [Serializable]
+    public class PaymentScreenUpdatedContext
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.RemotingHelpers
+{
+    [Serializable]
+    public class RemotableCashRegister
+    {
+    }
+}

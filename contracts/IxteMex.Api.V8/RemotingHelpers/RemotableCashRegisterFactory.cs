@@ -1,0 +1,7 @@
+namespace IxteMex.Api.RemotingHelpers
+{
+    public enum RemotableCashRegisterFactory
+    {
+        FactoryCode,
+    }
+}

@@ -1,0 +1,8 @@
+namespace IxteMex.Api.RemotingHelpers
+{
+    public enum RemotablePaymentProcessor
+    {
+        PaymentSystemKey,
+        PaymentSystemName,
+    }
+}
