@@ -1,8 +1,19 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace IxteMex.Api.Exceptions
 {
+    [Serializable]
     public class ExternalOperationFailedException : Exception
     {
+        public ExternalOperationFailedException(string message)
+            : base(message)
+        {
+        }
+
+        protected ExternalOperationFailedException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
     }
 }

@@ -1,8 +1,25 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace IxteMex.Api.Exceptions
 {
+    [Serializable]
     public class InsufficientLicenseException : Exception
     {
+        private static string Format(string messageFormat, object[] args)
+        {
+            return args == null || args.Length == 0 ? messageFormat : string.Format(messageFormat, args);
+        }
+
+        /// <summary>The message is <paramref name="messageFormat"/> filled with <paramref name="args"/>.</summary>
+        public InsufficientLicenseException(string messageFormat, params object[] args)
+            : base(Format(messageFormat, args))
+        {
+        }
+
+        protected InsufficientLicenseException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
     }
 }

@@ -1,6 +1,9 @@
+using System;
+
 namespace IxteMex.Api.RemotingHelpers
 {
     public interface INotification<T>
     {
+        IDisposable Subscribe(Action<T> handler);
     }
 }

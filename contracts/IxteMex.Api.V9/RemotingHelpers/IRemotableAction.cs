@@ -2,6 +2,6 @@ namespace IxteMex.Api.RemotingHelpers
 {
     public interface IRemotableAction<T>
     {
-        object Invoke { get; }
+        void Invoke(T arg);
     }
 }

@@ -2,6 +2,6 @@ namespace IxteMex.Api.RemotingHelpers
 {
     public interface IRemotableFunc<TResult>
     {
-        object Invoke { get; }
+        TResult Invoke();
     }
 }

@@ -1,9 +1,7 @@
-using System;
-
 namespace IxteMex.Api.RemotingHelpers
 {
     public interface IRemotableFunc<T, TResult>
     {
-        IDisposable Invoke(RemotableAction<T> action);
+        TResult Invoke(T arg);
     }
 }

@@ -1,16 +1,40 @@
 using System;
+using System.Runtime.Remoting;
 
 namespace IxteMex.Api.RemotingHelpers
 {
-    public class RemotableFunc<T, TResult>
+    /// <summary>
+    /// Wraps a delegate so that it can be called across the remoting boundary.
+    /// </summary>
+    public sealed class RemotableFunc<T, TResult> : MarshalByRefObject, IRemotableFunc<T, TResult>, IDisposable
     {
-        public RemotableFunc(Func<T, TResult> handler)
+        private Func<T, TResult> func;
+
+        public RemotableFunc(Func<T, TResult> func)
         {
-            Handler = handler;
+            this.func = func ?? throw new ArgumentNullException(nameof(func));
         }
 
-        public object Invoke { get; set; }
+        /// <summary>Calls the wrapped delegate; after Dispose the call fails.</summary>
+        public TResult Invoke(T arg)
+        {
+            var current = func ?? throw new ObjectDisposedException(GetType().Name);
+            return current(arg);
+        }
 
-        public Func<T, TResult> Handler { get; set; }
+        /// <summary>The wrapper lives until it is disposed, not until a remoting lease ends.</summary>
+        public override object InitializeLifetimeService()
+        {
+            return null;
+        }
+
+        /// <summary>Drops the delegate and disconnects the wrapper from remoting.</summary>
+        public void Dispose()
+        {
+            if (func == null)
+                return;
+            func = null;
+            RemotingServices.Disconnect(this);
+        }
     }
 }

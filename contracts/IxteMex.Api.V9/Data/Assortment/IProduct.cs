@@ -1,9 +1,10 @@
 using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Assortment
 {
-    public interface IProduct
+    public interface IProduct : IEntity
     {
-        Guid Id { get; }
+        ProductType Type { get; }
     }
 }

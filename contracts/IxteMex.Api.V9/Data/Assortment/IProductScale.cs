@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Assortment
 {
-    public interface IProductScale
+    public interface IProductScale : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Assortment
 {
-    public interface IProductSize
+    public interface IProductSize : IEntity
     {
-        Guid Id { get; }
     }
 }

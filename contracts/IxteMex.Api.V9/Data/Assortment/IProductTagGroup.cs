@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Assortment
 {
-    public interface IProductTagGroup
+    public interface IProductTagGroup : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -1,9 +1,9 @@
-using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface IClient
+    public interface IClient : IEntity, IClientStub
     {
-        Guid Id { get; }
     }
 }

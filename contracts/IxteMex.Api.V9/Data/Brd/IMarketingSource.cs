@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface IMarketingSource
+    public interface IMarketingSource : IEntity
     {
-        Guid Id { get; }
     }
 }

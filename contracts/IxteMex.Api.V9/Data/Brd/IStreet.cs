@@ -1,9 +1,9 @@
-using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface IStreet
+    public interface IStreet : IEntity, IStreetStub
     {
-        Guid Id { get; }
     }
 }

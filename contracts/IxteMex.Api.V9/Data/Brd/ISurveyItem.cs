@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface ISurveyItem
+    public interface ISurveyItem : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -1,10 +1,7 @@
-using System;
-
 namespace IxteMex.Api.Data.Common
 {
-    public interface IVersionedEntity
+    public interface IVersionedEntity : IEntity
     {
-        Guid Id { get; }
         int Revision { get; }
     }
 }

@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Device
 {
-    public interface ICafeSession
+    public interface ICafeSession : IEntity
     {
-        Guid Id { get; }
     }
 }

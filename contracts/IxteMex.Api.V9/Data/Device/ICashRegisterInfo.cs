@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Device
 {
-    public interface ICashRegisterInfo
+    public interface ICashRegisterInfo : IEntity
     {
-        Guid Id { get; }
     }
 }

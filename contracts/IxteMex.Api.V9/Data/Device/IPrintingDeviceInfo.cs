@@ -1,10 +1,9 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Device
 {
-    public interface IPrintingDeviceInfo
+    public interface IPrintingDeviceInfo : IEntity
     {
-        Guid Id { get; }
         string FriendlyName { get; }
     }
 }

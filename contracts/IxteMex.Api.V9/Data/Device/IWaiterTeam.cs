@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Device
 {
-    public interface IWaiterTeam
+    public interface IWaiterTeam : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Documents
 {
-    public interface IDocument
+    public interface IDocument : IEntity
     {
-        Guid Id { get; }
     }
 }

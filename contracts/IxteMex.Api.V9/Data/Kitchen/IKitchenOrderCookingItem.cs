@@ -1,11 +1,11 @@
 using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IKitchenOrderCookingItem
+    public interface IKitchenOrderCookingItem : IEntity
     {
         Guid BaseOrderItemId { get; }
-        Guid Id { get; }
         bool Deleted { get; }
     }
 }

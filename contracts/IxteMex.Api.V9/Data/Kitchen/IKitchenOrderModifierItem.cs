@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IKitchenOrderModifierItem
+    public interface IKitchenOrderModifierItem : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface ICookingPlaceType
+    public interface ICookingPlaceType : IEntity
     {
-        Guid Id { get; }
     }
 }

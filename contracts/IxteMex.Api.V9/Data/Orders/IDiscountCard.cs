@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IDiscountCard
+    public interface IDiscountCard : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -1,10 +1,10 @@
-using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrder
+    public interface IOrder : IEntity, IOrderStub
     {
-        Guid Id { get; }
         object AddOrderServiceItem { get; }
     }
 }

@@ -1,10 +1,10 @@
-using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderCombo
+    public interface IOrderCombo : IEntity, IOrderComboStub
     {
-        Guid Id { get; }
         int Amount { get; }
     }
 }

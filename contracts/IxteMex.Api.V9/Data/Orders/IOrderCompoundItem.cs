@@ -1,13 +1,12 @@
-using System;
 using System.Collections.Generic;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderCompoundItem
+    public interface IOrderCompoundItem : IOrderRootItem, IOrderCompoundItemStub
     {
         IOrderCompoundItemComponent PrimaryComponent { get; }
         IOrderCompoundItemComponent SecondaryComponent { get; }
         IReadOnlyList<IOrderModifierItem> CommonModifiers { get; }
-        Guid Id { get; }
     }
 }

@@ -1,10 +1,14 @@
-using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderCompoundItemComponent
+    public interface IOrderCompoundItemComponent : IEntity, IOrderCompoundItemComponentStub
     {
         void SetDiscounts(object compoundsDiscountItems);
-        Guid Id { get; }
+        IProduct Product { get; }
+        IReadOnlyList<IOrderModifierItem> Modifiers { get; }
     }
 }

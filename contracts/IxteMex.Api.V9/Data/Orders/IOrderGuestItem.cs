@@ -1,9 +1,9 @@
-using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderGuestItem
+    public interface IOrderGuestItem : IEntity, IOrderGuestItemStub
     {
-        Guid Id { get; }
     }
 }

@@ -1,10 +1,12 @@
-using System;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderModifierItem
+    public interface IOrderModifierItem : IEntity, IOrderModifierItemStub
     {
         void SetDiscounts(object modifiersDiscountItems);
-        Guid Id { get; }
+        IProduct Product { get; }
     }
 }

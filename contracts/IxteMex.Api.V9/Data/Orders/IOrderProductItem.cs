@@ -1,13 +1,12 @@
-using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderProductItem
+    public interface IOrderProductItem : IOrderRootItem, IOrderProductItemStub
     {
         IReadOnlyList<IOrderModifierItem> AssignedModifiers { get; }
         IProduct Product { get; }
-        Guid Id { get; }
     }
 }

@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderRootItem
+    public interface IOrderRootItem : IOrderCookingItem, IOrderRootItemStub
     {
-        Guid Id { get; }
     }
 }

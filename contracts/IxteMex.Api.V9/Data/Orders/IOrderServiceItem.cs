@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderServiceItem
+    public interface IOrderServiceItem : IOrderRootItem, IOrderServiceItemStub
     {
-        Guid Id { get; }
     }
 }

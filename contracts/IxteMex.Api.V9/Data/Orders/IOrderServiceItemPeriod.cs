@@ -1,9 +1,9 @@
-using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderServiceItemPeriod
+    public interface IOrderServiceItemPeriod : IEntity, IOrderServiceItemPeriodStub
     {
-        Guid Id { get; }
     }
 }

@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IRemovalType
+    public interface IRemovalType : IEntity
     {
-        Guid Id { get; }
     }
 }

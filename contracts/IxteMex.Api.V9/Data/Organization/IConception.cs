@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Organization
 {
-    public interface IConception
+    public interface IConception : IEntity
     {
-        Guid Id { get; }
     }
 }

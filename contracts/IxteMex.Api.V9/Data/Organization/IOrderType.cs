@@ -1,10 +1,9 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Organization
 {
-    public interface IOrderType
+    public interface IOrderType : IEntity
     {
-        Guid Id { get; }
         bool IsActive { get; }
         string Name { get; }
     }

@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Organization
 {
-    public interface IPointOfSale
+    public interface IPointOfSale : IEntity
     {
-        Guid Id { get; }
     }
 }

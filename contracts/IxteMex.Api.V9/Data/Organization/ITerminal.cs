@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Organization
 {
-    public interface ITerminal
+    public interface ITerminal : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -1,10 +1,9 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Payments
 {
-    public interface IAdditionalCurrency
+    public interface IAdditionalCurrency : IEntity
     {
-        Guid Id { get; }
         string IsoName { get; }
     }
 }

@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Payments
 {
-    public interface IDonationType
+    public interface IDonationType : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -1,9 +1,9 @@
-using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Payments
 {
-    public interface IPaymentItem
+    public interface IPaymentItem : IEntity, IPaymentItemStub
     {
-        Guid Id { get; }
     }
 }

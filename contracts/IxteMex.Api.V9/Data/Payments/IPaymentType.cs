@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Payments
 {
-    public interface IPaymentType
+    public interface IPaymentType : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.PreliminaryOrders
 {
-    public interface IPreliminaryOrder
+    public interface IPreliminaryOrder : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -1,10 +1,9 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Print
 {
-    public interface IPrinterQueueRef
+    public interface IPrinterQueueRef : IEntity
     {
-        Guid Id { get; }
         bool CheckIsConfigured { get; }
     }
 }

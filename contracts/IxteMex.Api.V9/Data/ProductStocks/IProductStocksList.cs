@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.ProductStocks
 {
-    public interface IProductStocksList
+    public interface IProductStocksList : IEntity
     {
-        Guid Id { get; }
     }
 }

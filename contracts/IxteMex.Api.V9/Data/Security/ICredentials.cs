@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Security
 {
-    public interface ICredentials
+    public interface ICredentials : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -7,7 +7,6 @@ namespace IxteMex.Api.Data.Settings
         string PluginKey { get; }
         Guid BoundEntityId { get; }
         object Version { get; }
-
         object GetSettings();
     }
 }

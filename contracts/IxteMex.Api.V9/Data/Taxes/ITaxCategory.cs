@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Taxes
 {
-    public interface ITaxCategory
+    public interface ITaxCategory : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IDeliveryOrderStub
+    public interface IDeliveryOrderStub : IOrderStub
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface INewOrderCookingItemStub
+    public interface INewOrderCookingItemStub : IOrderCookingItemStub, INewEntityStub
     {
     }
 }

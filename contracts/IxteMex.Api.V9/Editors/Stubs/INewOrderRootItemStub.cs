@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface INewOrderRootItemStub
+    public interface INewOrderRootItemStub : IOrderRootItemStub, INewEntityStub
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface INewOrderServiceItemPeriodStub
+    public interface INewOrderServiceItemPeriodStub : IOrderServiceItemPeriodStub, INewEntityStub
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface INewOrderServiceItemStub
+    public interface INewOrderServiceItemStub : IOrderServiceItemStub, INewEntityStub
     {
     }
 }

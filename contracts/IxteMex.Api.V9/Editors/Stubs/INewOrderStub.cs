@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface INewOrderStub
+    public interface INewOrderStub : IOrderStub, INewEntityStub
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface INewReserveStub
+    public interface INewReserveStub : IReserveStub, INewEntityStub
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderProductItemStub
+    public interface IOrderProductItemStub : IOrderRootItemStub
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderRootItemStub
+    public interface IOrderRootItemStub : IOrderCookingItemStub
     {
     }
 }

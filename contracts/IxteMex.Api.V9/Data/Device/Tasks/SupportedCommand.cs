@@ -1,8 +1,15 @@
 namespace IxteMex.Api.Data.Device.Tasks
 {
-    public enum SupportedCommand
+    public class SupportedCommand
     {
-        Code,
-        DisplayName
+        public SupportedCommand(string code, string displayName)
+        {
+            Code = code;
+            DisplayName = displayName;
+        }
+
+        public string Code { get; set; }
+
+        public string DisplayName { get; set; }
     }
 }

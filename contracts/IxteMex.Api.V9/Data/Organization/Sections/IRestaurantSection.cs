@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Organization.Sections
 {
-    public interface IRestaurantSection
+    public interface IRestaurantSection : IEntity
     {
-        Guid Id { get; }
     }
 }

@@ -1,9 +1,8 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Organization.Sections
 {
-    public interface ITable
+    public interface ITable : IEntity
     {
-        Guid Id { get; }
     }
 }

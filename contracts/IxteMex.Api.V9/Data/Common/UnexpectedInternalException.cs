@@ -1,8 +1,0 @@
-using System;
-
-namespace IxteMex.Api.Data.Common
-{
-    public class UnexpectedInternalException : Exception
-    {
-    }
-}
