@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Device.Results;
 using IxteMex.Api.Data.Device.Settings;
@@ -19,6 +20,11 @@ namespace IxteMex.Api
 {
     public interface IOperationService
     {
+        IReadOnlyList<TaxationSystem> GetTaxationSystemsToStornoPastOrderItems();
+        IReadOnlyList<KitchenStatusInfo> GetAvailableKitchenStatuses(IRestaurantSection restaurantSection);
+        IReadOnlyList<IAllergenGroup> GetAllergenGroupsByOrderRootItem(IOrderRootItem orderRootItem);
+        IReadOnlyList<IStreet> GetAllStreets();
+        IReadOnlyList<IStreet> GetActiveStreets();
         ICredentials GetDefaultCredentials();
         ICredentials AuthenticateByPin(string pin);
         ICredentials AuthenticateByUser(IUser user, Guid clientId);
@@ -73,5 +79,8 @@ namespace IxteMex.Api
         void ChangeGroupMainTerminal(ITerminal newTerminal, ICredentials credentials);
         void AddOrUpdateCustomData(string key, string value);
         bool TryRemoveCustomData(string key);
+        void AddEgaisMarkEventForCocktailsVolume(IReadOnlyCollection<(string code, int? volume)> egaisUnsealProductData, string fsRarId, DateTime chequeDate, IUser user, IRestaurantSection section);
+        IReadOnlyCollection<AlcoholMarkingProduct> GetAlcoholMarkingPluginNomenclature();
+        void AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid productId, int? barcode, string excise, string productGroupMarking, decimal volume)> productDatas, string fsRarId, DateTime date, IUser user, string cashRegisterNumber, string shift, string chequeNumber);
     }
 }

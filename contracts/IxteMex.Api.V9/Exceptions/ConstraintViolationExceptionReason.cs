@@ -2,8 +2,11 @@ namespace IxteMex.Api.Exceptions
 {
     public enum ConstraintViolationExceptionReason
     {
+        CookingPlaceTypeSettingsAreInvalid,
+        ProductWithNoCookingPlaceType,
         INVALID_AUTO_ADDED_PRODUCT_COOKING_PLACE_TYPE,
         CanceledByCustomLogic,
+        ORDER_LOGIC,
         INVALID_MODIFIER_AMOUNT,
         SumCanBeOnlyGreaterThanZero,
         DiscountTypeShouldBeManual,

@@ -2,6 +2,11 @@ namespace IxteMex.Api.Exceptions
 {
     public enum PaymentActionFailedExceptionReason
     {
+        Unknown,
+        UserCanceled,
+        Canceled,
+        InsufficientFunds,
+        PaymentDenied,
         Ok,
         Error,
         NotFound,
@@ -42,7 +47,6 @@ namespace IxteMex.Api.Exceptions
         RegisteredNotByCurrentUser,
         RefundRequired,
         AccessDenied,
-        Canceled,
         Failed,
         CardBlocked,
         CardExpired,

@@ -2,5 +2,6 @@ namespace IxteMex.Api.RemotingHelpers
 {
     public class RemotableDeviceFactory
     {
+        public string FactoryCode { get; set; }
     }
 }

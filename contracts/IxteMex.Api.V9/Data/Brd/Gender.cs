@@ -2,11 +2,13 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum Gender
     {
+        Unspecified,
+        Male,
+        Female,
         NOT_SELECTED,
         MALE,
         FEMALE,
-        Male,
-        Female,
-        NotSpecified
+        NotSpecified,
+        None
     }
 }

@@ -2,6 +2,7 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum ReserveCancelReason
     {
+        ConvertCancelCause,
         Client,
         NotConfirmed,
         Other

@@ -4,6 +4,7 @@ namespace IxteMex.Api.Data.JournalEvents
     {
         High,
         Medium,
-        Low
+        Low,
+        FromApi
     }
 }

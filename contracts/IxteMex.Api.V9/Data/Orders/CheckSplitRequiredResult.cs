@@ -2,6 +2,12 @@ namespace IxteMex.Api.Data.Orders
 {
     public enum CheckSplitRequiredResult
     {
+        NotSplitting,
+        Splitting,
+        SplittingWithoutCashierAsking,
+        NotRequired,
+        AskMulticheckPaymentMode,
+        AlwaysSplit,
         CantSplit,
         AskUser,
         SplitNotByDefault,

@@ -1,8 +1,10 @@
+using System;
 using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderRootItem : IOrderCookingItem, IOrderRootItemStub
     {
+        Guid? Id { get; }
     }
 }

@@ -2,7 +2,9 @@ namespace IxteMex.Api.Data.Orders
 {
     public enum OrderItemCourse
     {
+        Notset,
         Unset,
-        Default
+        Default,
+        DefaultCourse
     }
 }

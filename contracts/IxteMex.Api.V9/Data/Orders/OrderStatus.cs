@@ -2,8 +2,12 @@ namespace IxteMex.Api.Data.Orders
 {
     public enum OrderStatus
     {
+        Billed,
+        Closed,
         Bill,
-        New,
-        Closed
+        Active,
+        Canceled,
+        Deleted,
+        New
     }
 }

@@ -6,5 +6,6 @@ namespace IxteMex.Api.Data.Organization
     {
         bool IsActive { get; }
         string Name { get; }
+        OrderServiceTypes OrderServiceType { get; }
     }
 }

@@ -2,6 +2,8 @@ namespace IxteMex.Api.Data.Organization
 {
     public enum ServiceMode
     {
+        Standalone,
+        Server,
         Delivery,
         Takeaway
     }

@@ -2,5 +2,15 @@ namespace IxteMex.Api.Data.Payments
 {
     public enum PaymentTypeKind
     {
+        Cash,
+        CounteragentUser,
+        Writeoff,
+        Voucher,
+        ExternalBraratroNet,
+        NoPayment,
+        Card,
+        SmartSale,
+        SberbankTerminal,
+        FastLaneBank
     }
 }

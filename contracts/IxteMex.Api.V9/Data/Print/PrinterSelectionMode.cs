@@ -2,6 +2,8 @@ namespace IxteMex.Api.Data.Print
 {
     public enum PrinterSelectionMode
     {
+        SetupAndShowPrintDialog,
+        ALL,
         CashierChoice,
         AskBillWithoutCashRegister
     }

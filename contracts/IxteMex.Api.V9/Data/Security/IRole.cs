@@ -1,8 +1,10 @@
+using System;
 using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Security
 {
     public interface IRole : IEntity
     {
+        Guid? Id { get; }
     }
 }

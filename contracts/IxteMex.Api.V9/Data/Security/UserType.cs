@@ -3,6 +3,9 @@ namespace IxteMex.Api.Data.Security
     public enum UserType
     {
         None,
+        Employee,
+        Guest,
+        Admin,
         BackOffice,
         Front,
         Api

@@ -6,6 +6,6 @@ namespace IxteMex.Api.Data.Settings
 
         public bool UseLiveSearch { get; set; }
 
-        public object AddressShowType { get; set; }
+        public AddressShowType AddressShowType { get; set; }
     }
 }

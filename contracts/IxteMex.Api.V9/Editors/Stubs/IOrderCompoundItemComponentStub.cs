@@ -2,5 +2,6 @@ namespace IxteMex.Api.Editors.Stubs
 {
     public interface IOrderCompoundItemComponentStub
     {
+        object ConvertOrderCompoundItemComponent(object order);
     }
 }

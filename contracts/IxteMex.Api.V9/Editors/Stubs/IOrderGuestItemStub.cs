@@ -2,5 +2,6 @@ namespace IxteMex.Api.Editors.Stubs
 {
     public interface IOrderGuestItemStub
     {
+        object ConvertOrderGuestItem(object order);
     }
 }

@@ -2,6 +2,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public enum CashRegisterStatusField
     {
+        ConvertToBrarovo,
         ErrorCode,
         RegisterDateTime,
         IsOfdConnected,
@@ -18,6 +19,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         OfdUrl,
         OfdOrgName,
         OfdSalesAddress,
+        OfdKkmRegistrationNumber,
         OfdChequeDateTime,
         OfdChequeSum,
         OfdTaxpayerIdNumber,
@@ -32,9 +34,10 @@ namespace IxteMex.Api.Data.Device.Tasks
         CancelSum,
         CashPaymentSum,
         NonCashPaymentsSum,
-        RegistrationNumber,
+        KkmRegistrationNumber,
         SalesCount,
         NearPaperEnd,
+        RegistrationNumber,
         FiscalModuleSerialNumber,
         FiscalModuleActivationDate,
         FiscalModuleExpirationDate,

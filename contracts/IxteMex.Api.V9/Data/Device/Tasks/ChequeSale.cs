@@ -25,9 +25,37 @@ namespace IxteMex.Api.Data.Device.Tasks
             TransferType = transferType;
         }
 
+        public object FiscalTags { get; set; }
+
+        public object Codes { get; set; }
+
+        public IReadOnlyList<Guid> OrderItemIds { get; set; }
+
+        public string Name { get; set; }
+
+        public decimal Price { get; set; }
+
+        public decimal Amount { get; set; }
+
+        public object Section { get; set; }
+
+        public object Vat { get; set; }
+
+        public decimal DiscountSum { get; set; }
+
+        public decimal IncreaseSum { get; set; }
+
+        public decimal Sum { get; set; }
+
+        public string Code { get; set; }
+
+        public string GuestName { get; set; }
+
         public bool IsTaxable { get; set; }
 
         public string Comment { get; set; }
+
+        public Guid TaxId { get; set; }
 
         public string CommodityCode { get; set; }
 
@@ -36,6 +64,8 @@ namespace IxteMex.Api.Data.Device.Tasks
         public object Discount { get; set; }
 
         public object Increase { get; set; }
+
+        public object TransferType { get; set; }
 
         public object ItemCategory { get; set; }
 
@@ -60,36 +90,6 @@ namespace IxteMex.Api.Data.Device.Tasks
         public bool IsSplitVat { get; set; }
 
         public object MeasuringUnit { get; set; }
-
-        public object FiscalTags { get; set; }
-
-        public IReadOnlyList<Guid> OrderItemIds { get; set; }
-
-        public object Codes { get; set; }
-
-        public string Name { get; set; }
-
-        public decimal Price { get; set; }
-
-        public decimal Amount { get; set; }
-
-        public object Section { get; set; }
-
-        public object Vat { get; set; }
-
-        public decimal DiscountSum { get; set; }
-
-        public decimal IncreaseSum { get; set; }
-
-        public decimal Sum { get; set; }
-
-        public string Code { get; set; }
-
-        public string GuestName { get; set; }
-
-        public Guid TaxId { get; set; }
-
-        public object TransferType { get; set; }
 
         public object Nds { get; set; }
     }

@@ -10,7 +10,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public ChequeTask(object cashPayment, string settlementAddress, object settlementPlace, object customerDetailsInfo, object storno, bool isCancellation, FfdDocumentType? sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, object orderNum, object tableNum, object printNds, object printArticle, object textAfterCheque, object textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public ChequeTask(object cashPayment, string settlementAddress, object settlementPlace, object customerDetailsInfo, object storno, bool isCancellation, CashRegisterChequeExtensions sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, object orderNum, object tableNum, object printNds, object printArticle, object textAfterCheque, object textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
         {
             CashPayment = cashPayment;
             SettlementAddress = settlementAddress;
@@ -43,17 +43,15 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public Guid OrderId { get; set; }
 
-        public bool IsRefund { get; set; }
-
-        public bool IsBuy { get; set; }
-
         public List<ChequePayment> CashPayments { get; set; }
 
         public List<ChequePayment> CardPayments { get; set; }
 
-        public FfdDocumentType? Sales { get; set; }
+        public CashRegisterChequeExtensions Sales { get; set; }
 
         public Guid Id { get; set; }
+
+        public bool IsRefund { get; set; }
 
         public bool IsCancellation { get; set; }
 
@@ -109,11 +107,13 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string OfdEmail { get; set; }
 
-        public bool IsInternetPayment { get; set; }
-
         public FfdDocumentType? TaxationSystem { get; set; }
 
         public object AdditionalChequeAttribute { get; set; }
+
+        public bool IsBuy { get; set; }
+
+        public bool IsInternetPayment { get; set; }
 
         public object DocumentType { get; set; }
 

@@ -4,6 +4,13 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public enum ChequeTransferType
     {
+        TransferProperty,
+        TransferGoodsCustoms,
+        TransferIntangible,
+        TransferObjectWork,
+        TransferServiceCustoms,
+        TransferObjectIntangibleRights,
+        TransferObjectPayment,
         Payment,
         PaymentAgent,
         ReceivingPayment,

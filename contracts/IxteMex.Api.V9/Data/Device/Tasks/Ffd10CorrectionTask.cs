@@ -7,6 +7,10 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class Ffd10CorrectionTask : CashRegisterTask
     {
+        public Ffd10CorrectionTask()
+        {
+        }
+
         public Ffd10CorrectionTask(string settlementAddress, object settlementPlace, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
         {
             SettlementAddress = settlementAddress;

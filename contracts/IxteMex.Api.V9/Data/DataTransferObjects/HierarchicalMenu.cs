@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using IxteMex.Api.Data.Assortment;
 
-namespace IxteMex.Api.Data.Orders
+namespace IxteMex.Api.Data.DataTransferObjects
 {
     public class HierarchicalMenu
     {

@@ -1,4 +1,4 @@
-namespace IxteMex.Api.Data.Device.Tasks
+namespace IxteMex.Api.Data.Device.Settings
 {
     public class InternalCustomerDisplaySettings
     {

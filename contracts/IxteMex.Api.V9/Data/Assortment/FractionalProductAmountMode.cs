@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Assortment
+{
+    public enum FractionalProductAmountMode
+    {
+        FractionalPermitted,
+        IntergerOnly,
+        WeightOnly
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    public class CommandExecute
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Payments
+{
+    public enum BraratroNetCardExternalIdType
+    {
+        Unknown,
+        Get,
+        CardNumber,
+        Barcode
+    }
+}

@@ -1,6 +1,0 @@
-namespace IxteMex.Api.Data.Settings
-{
-    public enum FractionalProductAmountMode
-    {
-    }
-}

@@ -1,0 +1,12 @@
+namespace IxteMex.Api.Data.View
+{
+    public enum InputDialogTypes
+    {
+        NotIn,
+        Card,
+        Number,
+        NumberOrCard,
+        BarCode,
+        ConvertToBrarovoInputType
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Exceptions
+{
+    [Serializable]
+    public class CafeSessionException : Exception
+    {
+    }
+}
