@@ -1,9 +1,19 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
     public class BeforeProceedOrderPaymentOperationException : Exception
     {
+        public BeforeProceedOrderPaymentOperationException(string message)
+            : base(message)
+        {
+        }
+
+        protected BeforeProceedOrderPaymentOperationException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
     }
 }

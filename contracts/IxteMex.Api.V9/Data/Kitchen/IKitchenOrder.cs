@@ -1,10 +1,8 @@
-using System;
 using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Kitchen
 {
     public interface IKitchenOrder : IEntity
     {
-        Guid? Id { get; }
     }
 }

@@ -1,10 +1,8 @@
-using System;
 using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
     public interface IDeliveryOrder : IOrder, IDeliveryOrderStub
     {
-        Guid? Id { get; }
     }
 }

@@ -1,10 +1,9 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IDiscountType
+    public interface IDiscountType : IEntity
     {
-        Guid? Id { get; }
         string Name { get; }
     }
 }

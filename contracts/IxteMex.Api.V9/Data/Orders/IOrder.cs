@@ -5,6 +5,5 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrder : IEntity, IOrderStub
     {
-        object AddOrderServiceItem { get; }
     }
 }

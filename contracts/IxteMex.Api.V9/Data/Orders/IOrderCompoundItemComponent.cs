@@ -7,7 +7,6 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderCompoundItemComponent : IEntity, IOrderCompoundItemComponentStub
     {
-        void SetDiscounts(object compoundsDiscountItems);
         IProduct Product { get; }
         IReadOnlyList<IOrderModifierItem> Modifiers { get; }
     }

@@ -6,7 +6,6 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderModifierItem : IEntity, IOrderModifierItemStub
     {
-        void SetDiscounts(object modifiersDiscountItems);
         IProduct Product { get; }
     }
 }

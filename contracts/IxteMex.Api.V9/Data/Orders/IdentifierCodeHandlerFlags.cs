@@ -5,9 +5,9 @@ namespace IxteMex.Api.Data.Orders
     [Flags]
     public enum IdentifierCodeHandlerFlags
     {
-        NONE,
-        GENERIC_CODE,
-        TECHNICAL_CODE,
-        PREORDER_CODE
+        NONE = 0,
+        GENERIC_CODE = 1,
+        PREORDER_CODE = 2,
+        TECHNICAL_CODE = 4
     }
 }

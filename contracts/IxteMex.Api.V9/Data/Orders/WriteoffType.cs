@@ -5,9 +5,9 @@ namespace IxteMex.Api.Data.Orders
     [Flags]
     public enum WriteoffType
     {
-        None,
-        BeforeOrder,
-        AfterOrder,
-        WithError
+        None = 0,
+        BeforeOrder = 1,
+        AfterOrder = 2,
+        WithError = 4
     }
 }

@@ -1,11 +1,14 @@
+using System;
+
 namespace IxteMex.Api.Data.Organization
 {
+    [Flags]
     public enum OrderServiceTypes
     {
-        None,
-        Regular,
-        PreOrder,
-        DeliveryOrder,
-        Common
+        None = 0,
+        Regular = 1,
+        PreOrder = 2,
+        DeliveryOrder = 4,
+        Common = 8
     }
 }

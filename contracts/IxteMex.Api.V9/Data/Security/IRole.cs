@@ -1,10 +1,8 @@
-using System;
 using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Security
 {
     public interface IRole : IEntity
     {
-        Guid? Id { get; }
     }
 }
