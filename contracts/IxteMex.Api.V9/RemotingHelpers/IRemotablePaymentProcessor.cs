@@ -1,5 +1,8 @@
 using System;
 using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.UI;
 
 namespace IxteMex.Api.RemotingHelpers
 {
@@ -7,16 +10,16 @@ namespace IxteMex.Api.RemotingHelpers
     {
         string PaymentSystemKey { get; }
         string PaymentSystemName { get; }
-        object CollectData(Guid orderId, Guid id, object cashier, object printer, object viewManager, object paymentContext);
-        object ReturnPayment(decimal sum, Guid? orderId, Guid id, Guid transactionId, object pointOfSale, object cashier, object printer, object viewManager, object paymentContext);
-        object EmergencyCancelPayment(decimal sum, Guid? orderId, Guid id, Guid transactionId, object pointOfSale, object cashier, object printer, object viewManager, object paymentContext);
-        object PaySilently(decimal sum, IOrder order, object order2, Guid transactionId, object pointOfSale, object cashier, object printer, object paymentContext);
-        object OnPaymentAdded(IOrder order, object order1, object cashier, object printer, object paymentContext);
-        object OnPreliminaryPaymentEditing(IOrder order, object order1, object cashier, object printer, object paymentContext);
-        object ReturnPaymentWithoutOrder(decimal sum, Guid? orderId, Guid paymentTypeId, object pointOfSale, object cashier, object printer, object viewManager);
-        object EmergencyCancelPaymentSilently(decimal sum, Guid? orderId, Guid id, Guid transactionId, object pointOfSale, object cashier, object printer, object paymentContext);
-        object ReturnPaymentSilently(decimal sum, Guid? orderId, Guid id, Guid transactionId, object pointOfSale, object cashier, object printer, object paymentContext);
-        object CanPaySilently(decimal sum, Guid? orderId, Guid id, object paymentContext);
-        object OnPaymentDeleting(IOrder order, object order1, object cashier, object printer, object paymentContext);
+        object CollectData(Guid orderId, Guid id, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext paymentContext);
+        object ReturnPayment(decimal sum, Guid? orderId, Guid id, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext paymentContext);
+        object EmergencyCancelPayment(decimal sum, Guid? orderId, Guid id, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext paymentContext);
+        object PaySilently(decimal sum, IOrder order, object order2, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext paymentContext);
+        object OnPaymentAdded(IOrder order, object order1, IUser cashier, IReceiptPrinter printer, IPaymentDataContext paymentContext);
+        object OnPreliminaryPaymentEditing(IOrder order, object order1, IUser cashier, IReceiptPrinter printer, IPaymentDataContext paymentContext);
+        object ReturnPaymentWithoutOrder(decimal sum, Guid? orderId, Guid paymentTypeId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager);
+        object EmergencyCancelPaymentSilently(decimal sum, Guid? orderId, Guid id, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext paymentContext);
+        object ReturnPaymentSilently(decimal sum, Guid? orderId, Guid id, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext paymentContext);
+        object CanPaySilently(decimal sum, Guid? orderId, Guid id, IPaymentDataContext paymentContext);
+        object OnPaymentDeleting(IOrder order, object order1, IUser cashier, IReceiptPrinter printer, IPaymentDataContext paymentContext);
     }
 }

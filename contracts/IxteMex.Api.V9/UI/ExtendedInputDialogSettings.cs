@@ -16,10 +16,10 @@ namespace IxteMex.Api.UI
 
         public bool EnableCardSlider { get; set; }
 
-        public object MaxDecimalValue { get; set; }
+        public decimal MaxDecimalValue { get; set; }
 
-        public object MinDecimalValue { get; set; }
+        public decimal MinDecimalValue { get; set; }
 
-        public object DefaultDecimalValue { get; set; }
+        public decimal DefaultDecimalValue { get; set; }
     }
 }

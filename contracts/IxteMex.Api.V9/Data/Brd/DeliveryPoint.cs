@@ -2,11 +2,11 @@ namespace IxteMex.Api.Data.Brd
 {
     public class DeliveryPoint
     {
-        public string Address { get; set; }
+        public IAddress Address { get; set; }
 
-        public object Latitude { get; set; }
+        public double Latitude { get; set; }
 
-        public object Longitude { get; set; }
+        public double Longitude { get; set; }
 
         public string Flat { get; set; }
 

@@ -1,9 +1,11 @@
+using System;
+
 namespace IxteMex.Api.Data.Brd
 {
     public class ExpectedVisitInterval
     {
-        public object From { get; set; }
+        public DateTime From { get; set; }
 
-        public object To { get; set; }
+        public DateTime To { get; set; }
     }
 }

@@ -1,11 +1,13 @@
+using System;
+
 namespace IxteMex.Api.Data.Brd
 {
     public class PointVisitTime
     {
-        public object Actual { get; set; }
+        public DateTime Actual { get; set; }
 
-        public object Expected { get; set; }
+        public DateTime Expected { get; set; }
 
-        public object ExpectedWaitingTimeSec { get; set; }
+        public int ExpectedWaitingTimeSec { get; set; }
     }
 }

@@ -1,9 +1,11 @@
+using System;
+
 namespace IxteMex.Api.Data.Brd
 {
     public class RoutePointVisitInfo
     {
-        public object VisitedAt { get; set; }
+        public DateTime VisitedAt { get; set; }
 
-        public object ExpectedVisitInterval { get; set; }
+        public ExpectedVisitInterval ExpectedVisitInterval { get; set; }
     }
 }

@@ -9,7 +9,7 @@ namespace IxteMex.Api.Data.DataTransferObjects
 
         public object RawProductSku { get; set; }
 
-        public object ProductType { get; set; }
+        public ProductType ProductType { get; set; }
 
         public object NameOnTap { get; set; }
 

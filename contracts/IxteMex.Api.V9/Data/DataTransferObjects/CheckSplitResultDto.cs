@@ -1,4 +1,5 @@
 using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.Data.DataTransferObjects
 {
@@ -6,6 +7,6 @@ namespace IxteMex.Api.Data.DataTransferObjects
     {
         public CheckSplitRequiredResult CheckSplitRequiredResult { get; set; }
 
-        public object PointOfSale { get; set; }
+        public IPointOfSale PointOfSale { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.Data.Kitchen
 {
@@ -8,7 +10,7 @@ namespace IxteMex.Api.Data.Kitchen
 
         public object CookingPlace { get; set; }
 
-        public object CookingPlaceType { get; set; }
+        public ICookingPlaceType CookingPlaceType { get; set; }
 
         public DateTime CookingTime { get; set; }
 
@@ -16,15 +18,15 @@ namespace IxteMex.Api.Data.Kitchen
 
         public int ServeGroupNumber { get; set; }
 
-        public object OrderRank { get; set; }
+        public int OrderRank { get; set; }
 
         public string GuestName { get; set; }
 
         public string Comment { get; set; }
 
-        public object ProductSize { get; set; }
+        public IProductSize ProductSize { get; set; }
 
-        public object CompoundItemTemplate { get; set; }
+        public ICompoundItemTemplate CompoundItemTemplate { get; set; }
 
         public object CommonModifiers { get; set; }
 

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Data.Kitchen
 {
@@ -11,11 +14,11 @@ namespace IxteMex.Api.Data.Kitchen
 
         public int Number { get; set; }
 
-        public object OrderType { get; set; }
+        public IOrderType OrderType { get; set; }
 
-        public object Table { get; set; }
+        public ITable Table { get; set; }
 
-        public object Waiter { get; set; }
+        public IUser Waiter { get; set; }
 
         public DateTime OrderOpenTime { get; set; }
 
@@ -23,9 +26,9 @@ namespace IxteMex.Api.Data.Kitchen
 
         public int ActualGuestsCount { get; set; }
 
-        public object CookingPriority { get; set; }
+        public int CookingPriority { get; set; }
 
-        public bool IsTopCookingPriority { get; set; }
+        public int IsTopCookingPriority { get; set; }
 
         public int ExternalNumber { get; set; }
 

@@ -2,6 +2,6 @@ namespace IxteMex.Api.Data.Orders
 {
     public class IdentifierCode
     {
-        public string Value { get; set; }
+        public decimal Value { get; set; }
     }
 }

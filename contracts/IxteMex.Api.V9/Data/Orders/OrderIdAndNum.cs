@@ -6,6 +6,6 @@ namespace IxteMex.Api.Data.Orders
     {
         public Guid OrderId { get; set; }
 
-        public object OrderNum { get; set; }
+        public int OrderNum { get; set; }
     }
 }

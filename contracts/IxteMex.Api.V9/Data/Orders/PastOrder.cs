@@ -1,4 +1,7 @@
 using System;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Data.Orders
@@ -33,15 +36,15 @@ namespace IxteMex.Api.Data.Orders
 
         public int TableNumber { get; set; }
 
-        public object OrderType { get; set; }
+        public IOrderType OrderType { get; set; }
 
         public IUser Cashier { get; set; }
 
-        public object CashRegister { get; set; }
+        public ICashRegisterInfo CashRegister { get; set; }
 
         public IUser Waiter { get; set; }
 
-        public object RestaurantSection { get; set; }
+        public IRestaurantSection RestaurantSection { get; set; }
 
         public int ExternalNumber { get; set; }
 

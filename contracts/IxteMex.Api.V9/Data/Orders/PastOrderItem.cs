@@ -11,7 +11,7 @@ namespace IxteMex.Api.Data.Orders
 
         public decimal Amount { get; set; }
 
-        public object PayableAmount { get; set; }
+        public decimal PayableAmount { get; set; }
 
         public bool IsMainDish { get; set; }
 
@@ -25,11 +25,11 @@ namespace IxteMex.Api.Data.Orders
 
         public IProductSize ProductSize { get; set; }
 
-        public object FoodValue { get; set; }
+        public FoodValue FoodValue { get; set; }
 
         public decimal VatInPrice { get; set; }
 
-        public object VatRate { get; set; }
+        public decimal VatRate { get; set; }
 
         public decimal VatSum { get; set; }
     }

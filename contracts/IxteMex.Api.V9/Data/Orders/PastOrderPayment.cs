@@ -1,3 +1,5 @@
+using IxteMex.Api.Data.Payments;
+
 namespace IxteMex.Api.Data.Orders
 {
     public class PastOrderPayment
@@ -8,6 +10,6 @@ namespace IxteMex.Api.Data.Orders
 
         public decimal Sum { get; set; }
 
-        public object PaymentType { get; set; }
+        public IPaymentType PaymentType { get; set; }
     }
 }

@@ -1,8 +1,10 @@
+using System;
+
 namespace IxteMex.Api.Data.Orders
 {
     public class RateSchedule
     {
-        public RateSchedule(ServiceTimingMode isRelative, object minimumDuration, object durationStep, object rates)
+        public RateSchedule(ServiceTimingMode isRelative, TimeSpan minimumDuration, TimeSpan durationStep, object rates)
         {
             IsRelative = isRelative;
             MinimumDuration = minimumDuration;
@@ -12,9 +14,9 @@ namespace IxteMex.Api.Data.Orders
 
         public ServiceTimingMode IsRelative { get; set; }
 
-        public object MinimumDuration { get; set; }
+        public TimeSpan MinimumDuration { get; set; }
 
-        public object DurationStep { get; set; }
+        public TimeSpan DurationStep { get; set; }
 
         public object Rates { get; set; }
     }

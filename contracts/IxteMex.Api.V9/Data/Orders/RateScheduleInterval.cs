@@ -1,8 +1,10 @@
+using System;
+
 namespace IxteMex.Api.Data.Orders
 {
     public class RateScheduleInterval
     {
-        public RateScheduleInterval(object day, object begin, object end)
+        public RateScheduleInterval(object day, DateTime begin, DateTime end)
         {
             Day = day;
             Begin = begin;
@@ -11,8 +13,8 @@ namespace IxteMex.Api.Data.Orders
 
         public object Day { get; set; }
 
-        public object Begin { get; set; }
+        public DateTime Begin { get; set; }
 
-        public object End { get; set; }
+        public DateTime End { get; set; }
     }
 }

@@ -1,4 +1,8 @@
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Data.Orders
 {
@@ -8,13 +12,13 @@ namespace IxteMex.Api.Data.Orders
 
         public OrderIdAndNum StornoOrderInfo { get; set; }
 
-        public object OrderType { get; set; }
+        public IOrderType OrderType { get; set; }
 
-        public object Cashier { get; set; }
+        public IUser Cashier { get; set; }
 
-        public object CashRegister { get; set; }
+        public ICashRegisterInfo CashRegister { get; set; }
 
-        public object RestaurantSection { get; set; }
+        public IRestaurantSection RestaurantSection { get; set; }
 
         public object Items { get; set; }
 

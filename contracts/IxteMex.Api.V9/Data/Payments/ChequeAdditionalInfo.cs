@@ -1,10 +1,12 @@
+using IxteMex.Api.Data.Brd;
+
 namespace IxteMex.Api.Data.Payments
 {
     public class ChequeAdditionalInfo
     {
         public string Phone { get; set; }
 
-        public string Email { get; set; }
+        public IEmail Email { get; set; }
 
         public object SettlementPlace { get; set; }
     }

@@ -2,14 +2,14 @@ namespace IxteMex.Api.Data.Payments
 {
     public class CurrencyInfo
     {
-        public CurrencyInfo(object rate, decimal sum, object currency)
+        public CurrencyInfo(decimal rate, decimal sum, object currency)
         {
             Rate = rate;
             Sum = sum;
             Currency = currency;
         }
 
-        public object Rate { get; set; }
+        public decimal Rate { get; set; }
 
         public decimal Sum { get; set; }
 

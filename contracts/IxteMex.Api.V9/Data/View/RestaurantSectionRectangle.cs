@@ -2,7 +2,7 @@ namespace IxteMex.Api.Data.View
 {
     public class RestaurantSectionRectangle
     {
-        public RestaurantSectionRectangle(Color toApiColor, object x, object y, object z, object angle, object width, object height)
+        public RestaurantSectionRectangle(Color toApiColor, object x, object y, object z, object angle, int width, int height)
         {
             ToApiColor = toApiColor;
             X = x;
@@ -23,8 +23,8 @@ namespace IxteMex.Api.Data.View
 
         public object Angle { get; set; }
 
-        public object Width { get; set; }
+        public int Width { get; set; }
 
-        public object Height { get; set; }
+        public int Height { get; set; }
     }
 }

@@ -10,11 +10,11 @@ namespace IxteMex.Api.Data.Brd.WebDeliveryRestrictions
 
         public object Attention { get; set; }
 
-        public object DeliveryDurationInMinutes { get; set; }
+        public int DeliveryDurationInMinutes { get; set; }
 
-        public object Coordinates { get; set; }
+        public Coordinates Coordinates { get; set; }
 
-        public object DeliveryCost { get; set; }
+        public decimal DeliveryCost { get; set; }
 
         public Guid DeliveryServiceProductId { get; set; }
 

@@ -2,8 +2,8 @@ namespace IxteMex.Api.Data.Brd.WebDeliveryRestrictions
 {
     public class Coordinates
     {
-        public object Latitude { get; set; }
+        public double Latitude { get; set; }
 
-        public object Longitude { get; set; }
+        public double Longitude { get; set; }
     }
 }

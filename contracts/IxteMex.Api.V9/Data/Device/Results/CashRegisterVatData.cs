@@ -17,9 +17,9 @@ namespace IxteMex.Api.Data.Device.Results
             TaxName = taxName;
         }
 
-        public object HaveTaxAmount { get; set; }
+        public decimal HaveTaxAmount { get; set; }
 
-        public object TaxAmount { get; set; }
+        public decimal TaxAmount { get; set; }
 
         public decimal HaveTaxableSum { get; set; }
 

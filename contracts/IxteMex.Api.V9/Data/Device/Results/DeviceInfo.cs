@@ -9,6 +9,6 @@ namespace IxteMex.Api.Data.Device.Results
 
         public string Comment { get; set; }
 
-        public object State { get; set; }
+        public State State { get; set; }
     }
 }

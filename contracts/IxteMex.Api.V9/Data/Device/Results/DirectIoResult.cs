@@ -4,13 +4,13 @@ namespace IxteMex.Api.Data.Device.Results
 {
     public class DirectIoResult
     {
-        public DirectIoResult(object document, object resultData)
+        public DirectIoResult(Document document, object resultData)
         {
             Document = document;
             ResultData = resultData;
         }
 
-        public object Document { get; set; }
+        public Document Document { get; set; }
 
         public object ResultData { get; set; }
     }

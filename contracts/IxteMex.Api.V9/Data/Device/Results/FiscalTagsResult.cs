@@ -5,16 +5,16 @@ namespace IxteMex.Api.Data.Device.Results
 {
     public class FiscalTagsResult
     {
-        public FiscalTagsResult(object documentType, object fiscalTag)
+        public FiscalTagsResult(DocumentType documentType, FiscalTag fiscalTag)
         {
             DocumentType = documentType;
             FiscalTag = fiscalTag;
         }
 
-        public object DocumentType { get; set; }
+        public DocumentType DocumentType { get; set; }
 
         public object Tags { get; set; }
 
-        public object FiscalTag { get; set; }
+        public FiscalTag FiscalTag { get; set; }
     }
 }

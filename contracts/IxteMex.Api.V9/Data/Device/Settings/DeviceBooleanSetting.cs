@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device.Settings
     {
         public string Name { get; set; }
 
-        public string Value { get; set; }
+        public decimal Value { get; set; }
 
         public object Label { get; set; }
     }

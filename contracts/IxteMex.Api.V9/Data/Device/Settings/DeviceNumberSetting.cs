@@ -6,11 +6,11 @@ namespace IxteMex.Api.Data.Device.Settings
 
         public object Label { get; set; }
 
-        public string Value { get; set; }
+        public decimal Value { get; set; }
 
-        public object MaxValue { get; set; }
+        public decimal MaxValue { get; set; }
 
-        public object MinValue { get; set; }
+        public decimal MinValue { get; set; }
 
         public object SettingKind { get; set; }
     }

@@ -8,7 +8,7 @@ namespace IxteMex.Api.Data.Device.Settings
 
         public object Label { get; set; }
 
-        public string Value { get; set; }
+        public decimal Value { get; set; }
 
         public object MaxLength { get; set; }
 

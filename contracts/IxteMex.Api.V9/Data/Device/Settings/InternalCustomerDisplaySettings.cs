@@ -2,7 +2,7 @@ namespace IxteMex.Api.Data.Device.Settings
 {
     public class InternalCustomerDisplaySettings
     {
-        public InternalCustomerDisplaySettings(bool isEnabled, string idleText, object chars, object rows)
+        public InternalCustomerDisplaySettings(bool isEnabled, string idleText, int chars, int rows)
         {
             IsEnabled = isEnabled;
             IdleText = idleText;
@@ -14,8 +14,8 @@ namespace IxteMex.Api.Data.Device.Settings
 
         public string IdleText { get; set; }
 
-        public object Chars { get; set; }
+        public int Chars { get; set; }
 
-        public object Rows { get; set; }
+        public int Rows { get; set; }
     }
 }

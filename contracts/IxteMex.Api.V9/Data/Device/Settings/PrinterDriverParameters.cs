@@ -2,17 +2,17 @@ namespace IxteMex.Api.Data.Device.Settings
 {
     public class PrinterDriverParameters
     {
-        public object Font0Width { get; set; }
+        public int Font0Width { get; set; }
 
-        public object Font1Width { get; set; }
+        public int Font1Width { get; set; }
 
-        public object Font2Width { get; set; }
+        public int Font2Width { get; set; }
 
-        public object PageWidth { get; set; }
+        public int PageWidth { get; set; }
 
-        public object PageHeight { get; set; }
+        public int PageHeight { get; set; }
 
-        public object Dpi { get; set; }
+        public int Dpi { get; set; }
 
         public object MarginLeft { get; set; }
 

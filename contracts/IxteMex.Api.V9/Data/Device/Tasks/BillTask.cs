@@ -8,7 +8,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public BillTask(object storno, bool isCancellation, object sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, object orderNum, object tableNum, object printNds, object printArticle, object textAfterCheque, object textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public BillTask(object storno, bool isCancellation, object sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, int orderNum, int tableNum, object printNds, object printArticle, object textAfterCheque, object textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
         {
             Storno = storno;
             IsCancellation = isCancellation;
@@ -61,9 +61,9 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public Guid OrderId { get; set; }
 
-        public object OrderNum { get; set; }
+        public int OrderNum { get; set; }
 
-        public object TableNum { get; set; }
+        public int TableNum { get; set; }
 
         public object PrintNds { get; set; }
 

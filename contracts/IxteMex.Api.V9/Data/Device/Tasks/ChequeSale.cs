@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
@@ -69,7 +70,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public object ItemCategory { get; set; }
 
-        public object Contractor { get; set; }
+        public Contractor Contractor { get; set; }
 
         public string GtinCode { get; set; }
 
@@ -79,17 +80,17 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public object Ffd12 { get; set; }
 
-        public object KzChequeSaleData { get; set; }
+        public KzChequeSaleData KzChequeSaleData { get; set; }
 
-        public object UkraineChequeSaleData { get; set; }
+        public UkraineChequeSaleData UkraineChequeSaleData { get; set; }
 
-        public object UzChequeSaleData { get; set; }
+        public UzChequeSaleData UzChequeSaleData { get; set; }
 
         public bool IsCalculated { get; set; }
 
         public bool IsSplitVat { get; set; }
 
-        public object MeasuringUnit { get; set; }
+        public IMeasuringUnit MeasuringUnit { get; set; }
 
         public object Nds { get; set; }
     }

@@ -10,7 +10,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public ChequeTask(object cashPayment, string settlementAddress, object settlementPlace, object customerDetailsInfo, object storno, bool isCancellation, CashRegisterChequeExtensions sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, object orderNum, object tableNum, object printNds, object printArticle, object textAfterCheque, object textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public ChequeTask(object cashPayment, string settlementAddress, object settlementPlace, object customerDetailsInfo, object storno, bool isCancellation, CashRegisterChequeExtensions sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, int orderNum, int tableNum, object printNds, object printArticle, object textAfterCheque, object textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
         {
             CashPayment = cashPayment;
             SettlementAddress = settlementAddress;
@@ -115,7 +115,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public bool IsInternetPayment { get; set; }
 
-        public object DocumentType { get; set; }
+        public DocumentType DocumentType { get; set; }
 
         public decimal CreditSum { get; set; }
 
@@ -127,7 +127,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public bool IsPaymentTypeFastReplacement { get; set; }
 
-        public object EInvoiceType { get; set; }
+        public EInvoiceType EInvoiceType { get; set; }
 
         public int EInvoiceNumber { get; set; }
 
@@ -141,9 +141,9 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public object Increase { get; set; }
 
-        public object OrderNum { get; set; }
+        public int OrderNum { get; set; }
 
-        public object TableNum { get; set; }
+        public int TableNum { get; set; }
 
         public object PrintNds { get; set; }
     }

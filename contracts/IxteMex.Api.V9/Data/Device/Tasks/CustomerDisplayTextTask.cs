@@ -2,7 +2,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class CustomerDisplayTextTask
     {
-        public CustomerDisplayTextTask(object maxShowTimeMillis, object topLeft, object topRight, object bottomLeft, object bottomRight)
+        public CustomerDisplayTextTask(int maxShowTimeMillis, object topLeft, object topRight, object bottomLeft, object bottomRight)
         {
             MaxShowTimeMillis = maxShowTimeMillis;
             TopLeft = topLeft;
@@ -11,7 +11,7 @@ namespace IxteMex.Api.Data.Device.Tasks
             BottomRight = bottomRight;
         }
 
-        public object MaxShowTimeMillis { get; set; }
+        public int MaxShowTimeMillis { get; set; }
 
         public object TopLeft { get; set; }
 

@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class DirectIoTask : CashRegisterTask
     {
-        public DirectIoTask(string commandCode, string value, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public DirectIoTask(string commandCode, decimal value, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
         {
             CommandCode = commandCode;
             Value = value;
@@ -24,7 +24,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public Guid CashierTaxpayerId { get; set; }
 
-        public string Value { get; set; }
+        public decimal Value { get; set; }
 
         public Guid Id { get; set; }
     }

@@ -21,9 +21,9 @@ namespace IxteMex.Api.Data.Device.Tasks
             CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public object DocumentType { get; set; }
+        public DocumentType DocumentType { get; set; }
 
-        public object CorrectionReason { get; set; }
+        public CorrectionReason CorrectionReason { get; set; }
 
         public decimal CashSum { get; set; }
 
@@ -39,7 +39,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public int DocumentNumber { get; set; }
 
-        public object TaxationSystem { get; set; }
+        public TaxationSystem TaxationSystem { get; set; }
 
         public List<CashRegisterVatData> VatSum { get; set; }
 

@@ -10,7 +10,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public Ffd11CorrectionTask(object cashPayment, string settlementAddress, object settlementPlace, object customerDetailsInfo, object storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, object orderNum, object tableNum, object printNds, object printArticle, object textAfterCheque, object textBeforeCheque, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public Ffd11CorrectionTask(object cashPayment, string settlementAddress, object settlementPlace, object customerDetailsInfo, object storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, int orderNum, int tableNum, object printNds, object printArticle, object textAfterCheque, object textBeforeCheque, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
         {
             CashPayment = cashPayment;
             SettlementAddress = settlementAddress;
@@ -40,9 +40,9 @@ namespace IxteMex.Api.Data.Device.Tasks
             CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public object DocumentType { get; set; }
+        public DocumentType DocumentType { get; set; }
 
-        public object CorrectionReason { get; set; }
+        public CorrectionReason CorrectionReason { get; set; }
 
         public DateTime DocumentDate { get; set; }
 
@@ -64,7 +64,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string OfdEmail { get; set; }
 
-        public object TaxationSystem { get; set; }
+        public TaxationSystem TaxationSystem { get; set; }
 
         public List<ChequePayment> CashPayments { get; set; }
 
@@ -106,9 +106,9 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public Guid OrderId { get; set; }
 
-        public object OrderNum { get; set; }
+        public int OrderNum { get; set; }
 
-        public object TableNum { get; set; }
+        public int TableNum { get; set; }
 
         public object PrintNds { get; set; }
 

@@ -2,7 +2,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class Ffd12ChequeSaleData
     {
-        public Ffd12ChequeSaleData(string markingCode, object status, bool isFractionalAmount, object amountNumerator, object amountDenominator, object unit)
+        public Ffd12ChequeSaleData(string markingCode, object status, decimal isFractionalAmount, object amountNumerator, object amountDenominator, object unit)
         {
             MarkingCode = markingCode;
             Status = status;
@@ -16,7 +16,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public object Status { get; set; }
 
-        public bool IsFractionalAmount { get; set; }
+        public decimal IsFractionalAmount { get; set; }
 
         public object AmountNumerator { get; set; }
 

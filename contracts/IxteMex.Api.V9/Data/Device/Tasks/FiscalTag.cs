@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     {
         public string Code { get; set; }
 
-        public string Value { get; set; }
+        public decimal Value { get; set; }
 
         public object ChildTags { get; set; }
     }

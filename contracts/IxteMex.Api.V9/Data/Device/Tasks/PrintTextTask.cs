@@ -5,7 +5,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class PrintTextTask : CashRegisterTask
     {
-        public PrintTextTask(object document, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public PrintTextTask(Document document, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
         {
             Document = document;
             Id = id;
@@ -14,7 +14,7 @@ namespace IxteMex.Api.Data.Device.Tasks
             CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public object Document { get; set; }
+        public Document Document { get; set; }
 
         public Guid Id { get; set; }
 
