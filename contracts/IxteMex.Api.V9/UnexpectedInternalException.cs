@@ -1,10 +1,11 @@
 using System;
 using System.Runtime.Serialization;
+using IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api
 {
     [Serializable]
-    public class UnexpectedInternalException : Exception
+    public class UnexpectedInternalException : FrontApiException
     {
         public UnexpectedInternalException(string message)
             : base(message)

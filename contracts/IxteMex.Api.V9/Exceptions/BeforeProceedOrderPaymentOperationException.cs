@@ -4,8 +4,12 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class BeforeProceedOrderPaymentOperationException : Exception
+    public class BeforeProceedOrderPaymentOperationException : FrontApiException
     {
+        public BeforeProceedOrderPaymentOperationException()
+        {
+        }
+
         public BeforeProceedOrderPaymentOperationException(string message)
             : base(message)
         {

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class CafeSessionException : Exception
+    public class CafeSessionException : FrontApiException
     {
         private static string Format(string messageFormat, object[] args)
         {

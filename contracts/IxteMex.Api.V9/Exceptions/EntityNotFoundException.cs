@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class EntityNotFoundException : Exception
+    public class EntityNotFoundException : FrontApiException
     {
         private static string Format(string messageFormat, object[] args)
         {

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class InsufficientLicenseException : Exception
+    public class InsufficientLicenseException : FrontApiException
     {
         private static string Format(string messageFormat, object[] args)
         {

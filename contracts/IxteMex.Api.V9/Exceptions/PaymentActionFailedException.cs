@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class PaymentActionFailedException : Exception
+    public class PaymentActionFailedException : FrontApiException
     {
         public PaymentActionFailedException(string message)
             : base(message)

@@ -4,8 +4,13 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class PermissionDeniedException : Exception
+    public class PermissionDeniedException : FrontApiException
     {
+        public PermissionDeniedException(string message)
+            : base(message)
+        {
+        }
+
         public PermissionDeniedException(string message, string[] permissionCodes, string[] permissionNames)
             : base(message)
         {

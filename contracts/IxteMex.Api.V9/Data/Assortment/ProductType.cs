@@ -4,6 +4,8 @@ namespace IxteMex.Api.Data.Assortment
     {
         Dish,
         Modifier,
-        Goods
+        Goods,
+        RATE,
+        SERVICE
     }
 }

@@ -2,6 +2,7 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum DeliveryStatus
     {
+        Unmanagable,
         NotAccepted,
         Cancelled,
         InPickUp,

@@ -2,8 +2,9 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum ReserveStatus
     {
+        Deleted,
+        Cancelled,
         Reserved,
-        Seated,
-        Cancelled
+        Seated
     }
 }

@@ -4,5 +4,8 @@ namespace IxteMex.Api.Data.Device
 {
     public interface ICafeSession : IEntity
     {
+        ICashRegisterInfo CashRegister { get; }
+        int Number { get; }
+        object GetCash();
     }
 }

@@ -4,5 +4,6 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IDeliveryOrder : IOrder, IDeliveryOrderStub
     {
+        object Delivery { get; }
     }
 }

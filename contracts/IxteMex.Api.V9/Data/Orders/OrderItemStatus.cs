@@ -7,7 +7,14 @@ namespace IxteMex.Api.Data.Orders
         COOKING,
         COOKED,
         SERVED,
+        NotCooking,
+        New,
         Added,
-        In
+        In,
+        CookingCompleted,
+        Served,
+        PrintedNotCooking,
+        CookingStarted,
+        NOT_READY
     }
 }

@@ -2,12 +2,16 @@ namespace IxteMex.Api.Data.Orders
 {
     public enum OrderStatus
     {
-        Billed,
-        Closed,
-        Bill,
         Active,
+        Bill,
+        Paid,
+        Billed,
+        New,
+        Cooking,
+        Closed,
+        NEW,
+        BILL,
         Canceled,
-        Deleted,
-        New
+        Deleted
     }
 }

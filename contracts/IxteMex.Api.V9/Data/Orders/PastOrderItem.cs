@@ -5,6 +5,8 @@ namespace IxteMex.Api.Data.Orders
 {
     public class PastOrderItem
     {
+        public bool IsMainDish { get; set; }
+
         public Guid Id { get; set; }
 
         public Guid SourceEventId { get; set; }
@@ -12,8 +14,6 @@ namespace IxteMex.Api.Data.Orders
         public decimal Amount { get; set; }
 
         public decimal PayableAmount { get; set; }
-
-        public bool IsMainDish { get; set; }
 
         public decimal Price { get; set; }
 

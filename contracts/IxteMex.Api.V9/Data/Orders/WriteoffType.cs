@@ -8,6 +8,8 @@ namespace IxteMex.Api.Data.Orders
         None = 0,
         BeforeOrder = 1,
         AfterOrder = 2,
-        WithError = 4
+        WithError = 4,
+        UserPayment = 8,
+        IncomingPosting = 16
     }
 }

@@ -4,8 +4,8 @@ namespace IxteMex.Api.Data.Organization
 {
     public interface IOrderType : IEntity
     {
+        OrderServiceTypes OrderServiceType { get; }
         bool IsActive { get; }
         string Name { get; }
-        OrderServiceTypes OrderServiceType { get; }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 
@@ -5,5 +6,7 @@ namespace IxteMex.Api.Data.Payments
 {
     public interface IPaymentItem : IEntity, IPaymentItemStub
     {
+        IPaymentType Type { get; }
+        object BaseType { get; }
     }
 }

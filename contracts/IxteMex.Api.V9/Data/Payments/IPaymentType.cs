@@ -4,5 +4,8 @@ namespace IxteMex.Api.Data.Payments
 {
     public interface IPaymentType : IEntity
     {
+        object BaseType { get; }
+        bool IsPayOnWaiterAllowed();
+        string Name { get; }
     }
 }

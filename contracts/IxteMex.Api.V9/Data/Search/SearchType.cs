@@ -2,6 +2,7 @@ namespace IxteMex.Api.Data.Search
 {
     public enum SearchType
     {
+        FromApi,
         StrictMatch
     }
 }

@@ -1,0 +1,19 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace IxteMex.Api.Exceptions
+{
+    [Serializable]
+    public class CannotCreateEntityException : FrontApiException
+    {
+        public CannotCreateEntityException()
+            : base("The entity cannot be created.")
+        {
+        }
+
+        protected CannotCreateEntityException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}

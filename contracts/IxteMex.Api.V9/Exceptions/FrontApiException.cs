@@ -1,0 +1,24 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace IxteMex.Api.Exceptions
+{
+    [Serializable]
+    public class FrontApiException : Exception
+    {
+        /// <summary>Base of the exceptions the API gives to plug-ins.</summary>
+        public FrontApiException()
+        {
+        }
+
+        public FrontApiException(string message)
+            : base(message)
+        {
+        }
+
+        protected FrontApiException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace IxteMex.Api.Exceptions
+{
+    [Serializable]
+    public class ReportBuildException : FrontApiException
+    {
+        public ReportBuildException(string message)
+            : base(message)
+        {
+        }
+
+        protected ReportBuildException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}
