@@ -7,7 +7,6 @@ namespace IxteMex.Api.Data.Assortment
     public interface IProduct : IEntity
     {
         ICookingPlaceType CookingPlaceType { get; }
-        object GetProduct();
         ProductType Type { get; }
         string FastCode { get; }
         string Name { get; }

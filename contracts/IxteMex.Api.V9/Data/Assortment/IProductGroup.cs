@@ -4,6 +4,5 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IProductGroup : IEntity
     {
-        object GetProductGroup();
     }
 }

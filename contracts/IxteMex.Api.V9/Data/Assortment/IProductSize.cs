@@ -4,6 +4,5 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IProductSize : IEntity
     {
-        object GetProductSize();
     }
 }

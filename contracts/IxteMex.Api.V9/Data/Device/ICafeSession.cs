@@ -6,6 +6,5 @@ namespace IxteMex.Api.Data.Device
     {
         ICashRegisterInfo CashRegister { get; }
         int Number { get; }
-        object GetCash();
     }
 }

@@ -4,6 +4,5 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IDeliveryOrder : IOrder, IDeliveryOrderStub
     {
-        object Delivery { get; }
     }
 }

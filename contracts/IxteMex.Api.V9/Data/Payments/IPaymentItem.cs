@@ -7,6 +7,5 @@ namespace IxteMex.Api.Data.Payments
     public interface IPaymentItem : IEntity, IPaymentItemStub
     {
         IPaymentType Type { get; }
-        object BaseType { get; }
     }
 }

@@ -4,8 +4,6 @@ namespace IxteMex.Api.Data.Payments
 {
     public interface IPaymentType : IEntity
     {
-        object BaseType { get; }
-        bool IsPayOnWaiterAllowed();
         string Name { get; }
     }
 }

@@ -4,6 +4,5 @@ namespace IxteMex.Api.Data.Security
 {
     public interface IUser : IEntity
     {
-        bool Allowed(object cAN_PRINT_BILL_AGAIN);
     }
 }
