@@ -1,61 +1,66 @@
 using System;
 using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Device.Results;
+using IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Data.Device.Tasks;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.UI;
 
 namespace IxteMex.Api.RemotingHelpers
 {
+    /// <summary>
+    /// A plug-in cash register; the front calls it across the remoting boundary.
+    /// </summary>
     public abstract class RemotableCashRegister : MarshalByRefObject
     {
-        public abstract object DoCheque(ChequeTask apiTask, IViewManager viewManager);
+        public abstract CashRegisterResult DoCheque(ChequeTask task, IViewManager viewManager);
 
-        public abstract object GetCashRegisterData();
+        public abstract CashRegisterResult GetCashRegisterData();
 
-        public abstract object DoZReport(ICafeSession cafeSession, ZReportTask task, IUser cashier, IViewManager viewManager);
+        public abstract CashRegisterResult DoZReport(ICafeSession cafeSession, ZReportTask task, IUser cashier, IViewManager viewManager);
 
-        public abstract object GetCashRegisterStatus(GetCashRegisterStatusTask task);
+        public abstract CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task);
 
-        public abstract object DoXReport(XReportTask task, IUser cashier, IViewManager viewManager);
+        public abstract CashRegisterResult DoXReport(XReportTask task, IUser cashier, IViewManager viewManager);
 
-        public abstract object PrintText(PrintTextTask task, IUser cashier);
+        public abstract CashRegisterResult PrintText(PrintTextTask task, IUser cashier);
 
-        public abstract object DoOpenSession(OpenSessionTask task, IUser cashier, IViewManager viewManager);
+        public abstract CashRegisterResult DoOpenSession(OpenSessionTask task, IUser cashier, IViewManager viewManager);
 
-        public abstract object DoPayIn(PayInTask task, IUser cashier, IViewManager viewManager);
+        public abstract CashRegisterResult DoPayIn(PayInTask task, IUser cashier, IViewManager viewManager);
 
-        public abstract object DoPayOut(PayOutTask task, IUser cashier, IViewManager viewManager);
+        public abstract CashRegisterResult DoPayOut(PayOutTask task, IUser cashier, IViewManager viewManager);
 
-        public abstract object OpenDrawer(IUser cashier, IViewManager viewManager);
+        public abstract void OpenDrawer(IUser cashier, IViewManager viewManager);
 
-        public abstract object IsDrawerOpened();
+        public abstract bool IsDrawerOpened();
 
-        public abstract object CustomerDisplayIdle(TimeSpan timeToIdle);
+        public abstract void CustomerDisplayIdle(TimeSpan timeToIdle);
 
-        public abstract object CustomerDisplayText(object apiTask);
+        public abstract void CustomerDisplayText(CustomerDisplayTextTask task);
 
-        public abstract object DoBillCheque(BillTask apiTask, IViewManager viewManager);
+        public abstract CashRegisterResult DoBillCheque(BillTask task, IViewManager viewManager);
 
-        public abstract object GetQueryInfo();
+        public abstract QueryInfoResult GetQueryInfo();
 
         public abstract bool IsFfdInterfaceSuppored();
 
-        public abstract void DoFfd10Correction(Ffd10CorrectionTask apiTask, IUser cashier, IViewManager viewManager);
+        public abstract void DoFfd10Correction(Ffd10CorrectionTask task, IUser cashier, IViewManager viewManager);
 
-        public abstract void DoFfd11Correction(object apiTask, IUser cashier, IViewManager viewManager);
+        public abstract void DoFfd11Correction(Ffd11CorrectionTask task, IUser cashier, IViewManager viewManager);
 
-        public abstract object DirectIo(DirectIoTask task, IUser cashier);
+        public abstract DirectIoResult DirectIo(DirectIoTask task, IUser cashier);
 
-        public abstract object CheckFfd12Marking(object task, IUser cashier);
+        public abstract CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, IUser cashier);
 
-        public abstract object GetCashRegisterDriverParameters();
+        public abstract PrinterDriverParameters GetCashRegisterDriverParameters();
 
         public abstract bool IsAutoSearchCashRegister();
 
-        public abstract object SearchSettings(object apiTask);
+        public abstract AutosearchDeviceSettingsResult SearchSettings(AutosearchDeviceSettingsTask task);
 
-        public abstract object ConfigureSettings(object apiTask);
+        public abstract ConfigureDeviceSettingsResult ConfigureSettings(ConfigureDeviceSettingsTask task);
 
-        public abstract object GetDocumentFiscalTags(GetFiscalTagsTask task, IUser cashier);
+        public abstract FiscalTagsResult GetDocumentFiscalTags(GetFiscalTagsTask task, IUser cashier);
     }
 }

@@ -1,9 +1,41 @@
+using System;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.UI;
+
 namespace IxteMex.Api.RemotingHelpers
 {
-    public class RemotablePaymentProcessor
+    /// <summary>
+    /// A plug-in payment processor; the front calls it across the remoting boundary.
+    /// </summary>
+    public abstract class RemotablePaymentProcessor : MarshalByRefObject, IRemotablePaymentProcessor
     {
-        public string PaymentSystemKey { get; set; }
+        public abstract string PaymentSystemKey { get; }
 
-        public string PaymentSystemName { get; set; }
+        public abstract string PaymentSystemName { get; }
+
+        public abstract void CollectData(Guid orderId, Guid paymentTypeId, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
+
+        public abstract void ReturnPayment(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
+
+        public abstract void EmergencyCancelPayment(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
+
+        public abstract void PaySilently(decimal sum, IOrder order, IPaymentItem paymentItem, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
+
+        public abstract void OnPaymentAdded(IOrder order, IPaymentItem paymentItem, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
+
+        public abstract bool OnPreliminaryPaymentEditing(IOrder order, IPaymentItem paymentItem, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
+
+        public abstract void ReturnPaymentWithoutOrder(decimal sum, Guid? orderId, Guid paymentTypeId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager);
+
+        public abstract void EmergencyCancelPaymentSilently(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
+
+        public abstract void ReturnPaymentSilently(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
+
+        public abstract bool CanPaySilently(decimal sum, Guid? orderId, Guid paymentTypeId, IPaymentDataContext context);
+
+        public abstract void OnPaymentDeleting(IOrder order, IPaymentItem paymentItem, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
     }
 }
