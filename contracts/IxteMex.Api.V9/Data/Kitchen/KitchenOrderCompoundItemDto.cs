@@ -1,18 +1,20 @@
 using System;
+using System.Collections.Generic;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public class KitchenOrderCompoundItemDto
+    public class KitchenOrderCompoundItemDto : IKitchenOrderCookingItemDto
     {
         public Guid BaseOrderItemId { get; set; }
 
-        public object CookingPlace { get; set; }
+        public IRestaurantSection CookingPlace { get; set; }
 
         public ICookingPlaceType CookingPlaceType { get; set; }
 
-        public DateTime CookingTime { get; set; }
+        public TimeSpan? CookingTime { get; set; }
 
         public DateTime PrintTime { get; set; }
 
@@ -22,16 +24,16 @@ namespace IxteMex.Api.Data.Kitchen
 
         public string GuestName { get; set; }
 
-        public string Comment { get; set; }
+        public KitchenOrderItemCommentDto Comment { get; set; }
 
         public IProductSize ProductSize { get; set; }
 
         public ICompoundItemTemplate CompoundItemTemplate { get; set; }
 
-        public object CommonModifiers { get; set; }
+        public IReadOnlyList<KitchenOrderModifierItemDto> CommonModifiers { get; set; }
 
-        public object PrimaryComponent { get; set; }
+        public KitchenOrderCompoundItemComponentDto PrimaryComponent { get; set; }
 
-        public object SecondaryComponent { get; set; }
+        public KitchenOrderCompoundItemComponentDto SecondaryComponent { get; set; }
     }
 }

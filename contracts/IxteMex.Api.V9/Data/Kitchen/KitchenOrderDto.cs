@@ -8,8 +8,6 @@ namespace IxteMex.Api.Data.Kitchen
 {
     public class KitchenOrderDto
     {
-        public IReadOnlyCollection<IKitchenOrderCookingItemDto> Items { get; set; }
-
         public Guid BaseOrderId { get; set; }
 
         public int Number { get; set; }
@@ -28,12 +26,14 @@ namespace IxteMex.Api.Data.Kitchen
 
         public int CookingPriority { get; set; }
 
-        public int IsTopCookingPriority { get; set; }
+        public bool IsTopCookingPriority { get; set; }
 
-        public int ExternalNumber { get; set; }
+        public string ExternalNumber { get; set; }
 
         public string TabName { get; set; }
 
         public string OriginName { get; set; }
+
+        public IReadOnlyCollection<IKitchenOrderCookingItemDto> Items { get; set; }
     }
 }

@@ -1,18 +1,20 @@
 using System;
+using System.Collections.Generic;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public class KitchenOrderProductItemDto
+    public class KitchenOrderProductItemDto : IKitchenOrderCookingItemDto
     {
         public Guid BaseOrderItemId { get; set; }
 
-        public object CookingPlace { get; set; }
+        public IRestaurantSection CookingPlace { get; set; }
 
         public ICookingPlaceType CookingPlaceType { get; set; }
 
-        public DateTime CookingTime { get; set; }
+        public TimeSpan? CookingTime { get; set; }
 
         public DateTime PrintTime { get; set; }
 
@@ -22,7 +24,7 @@ namespace IxteMex.Api.Data.Kitchen
 
         public string GuestName { get; set; }
 
-        public string Comment { get; set; }
+        public KitchenOrderItemCommentDto Comment { get; set; }
 
         public IProductSize ProductSize { get; set; }
 
@@ -34,6 +36,6 @@ namespace IxteMex.Api.Data.Kitchen
 
         public decimal Amount { get; set; }
 
-        public object Modifiers { get; set; }
+        public IReadOnlyList<KitchenOrderModifierItemDto> Modifiers { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
@@ -8,11 +9,11 @@ namespace IxteMex.Api.Data.Orders
 {
     public class PastOrder
     {
-        public object Items { get; set; }
-
         public Guid OrderId { get; set; }
 
         public int Number { get; set; }
+
+        public string ExternalNumber { get; set; }
 
         public OrderIdAndNum GroupOrderInfo { get; set; }
 
@@ -22,9 +23,9 @@ namespace IxteMex.Api.Data.Orders
 
         public bool Deleted { get; set; }
 
-        public DateTime CloseTime { get; set; }
-
         public DateTime OpenTime { get; set; }
+
+        public DateTime CloseTime { get; set; }
 
         public int CafeSessionNumber { get; set; }
 
@@ -32,7 +33,7 @@ namespace IxteMex.Api.Data.Orders
 
         public Guid CafeSessionId { get; set; }
 
-        public object FiscalChequeNumbers { get; set; }
+        public List<string> FiscalChequeNumbers { get; set; }
 
         public int TableNumber { get; set; }
 
@@ -46,21 +47,21 @@ namespace IxteMex.Api.Data.Orders
 
         public IRestaurantSection RestaurantSection { get; set; }
 
-        public int ExternalNumber { get; set; }
+        public List<PastOrderItem> Items { get; set; }
 
-        public object ItemsDeletedWithoutWriteoff { get; set; }
+        public List<PastOrderItem> ItemsDeletedWithoutWriteoff { get; set; }
 
-        public object ItemsDeletedWithWriteoff { get; set; }
+        public List<PastOrderItem> ItemsDeletedWithWriteoff { get; set; }
 
-        public object Payments { get; set; }
+        public List<PastOrderPayment> Payments { get; set; }
 
-        public object CardTransactions { get; set; }
+        public List<PastOrderHrsTransaction> CardTransactions { get; set; }
 
-        public object GroupPastOrders { get; set; }
+        public List<PastOrder> GroupPastOrders { get; set; }
 
-        public object WriteoffReason { get; set; }
+        public string WriteoffReason { get; set; }
 
-        public object PublicExternalData { get; set; }
+        public Dictionary<string, string> PublicExternalData { get; set; }
 
         public string OriginName { get; set; }
     }

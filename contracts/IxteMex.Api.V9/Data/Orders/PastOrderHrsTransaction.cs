@@ -2,10 +2,10 @@ namespace IxteMex.Api.Data.Orders
 {
     public class PastOrderHrsTransaction
     {
-        public object GuestHrsIdentifier { get; set; }
+        public string GuestHrsIdentifier { get; set; }
 
         public string GuestName { get; set; }
 
-        public int RoomNumber { get; set; }
+        public string RoomNumber { get; set; }
     }
 }

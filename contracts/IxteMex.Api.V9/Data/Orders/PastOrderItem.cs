@@ -5,21 +5,21 @@ namespace IxteMex.Api.Data.Orders
 {
     public class PastOrderItem
     {
-        public bool IsMainDish { get; set; }
-
         public Guid Id { get; set; }
 
-        public Guid SourceEventId { get; set; }
+        public Guid? SourceEventId { get; set; }
 
         public decimal Amount { get; set; }
 
         public decimal PayableAmount { get; set; }
 
+        public bool IsMainDish { get; set; }
+
         public decimal Price { get; set; }
 
-        public object SumWithDiscounts { get; set; }
+        public decimal SumWithDiscounts { get; set; }
 
-        public object SumWithoutDiscounts { get; set; }
+        public decimal SumWithoutDiscounts { get; set; }
 
         public IProduct Product { get; set; }
 
@@ -27,7 +27,7 @@ namespace IxteMex.Api.Data.Orders
 
         public FoodValue FoodValue { get; set; }
 
-        public decimal VatInPrice { get; set; }
+        public bool VatInPrice { get; set; }
 
         public decimal VatRate { get; set; }
 

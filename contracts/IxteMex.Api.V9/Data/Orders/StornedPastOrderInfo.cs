@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
@@ -20,7 +21,7 @@ namespace IxteMex.Api.Data.Orders
 
         public IRestaurantSection RestaurantSection { get; set; }
 
-        public object Items { get; set; }
+        public List<PastOrderItem> Items { get; set; }
 
         public PastOrderPayment Payment { get; set; }
     }
