@@ -1,30 +1,32 @@
+using System;
+
 namespace IxteMex.Api.Management
 {
     public class PluginInfo
     {
-        public PluginInfo(object item1, object item2, object item3, object item4, string item14, string item15, string item16)
+        public PluginInfo(string name, string type, string version, int? syncRevision, string configsPath, string storagePath, string backupsPath)
         {
-            Item1 = item1;
-            Item2 = item2;
-            Item3 = item3;
-            Item4 = item4;
-            Item14 = item14;
-            Item15 = item15;
-            Item16 = item16;
+            Name = name;
+            Type = type;
+            Version = version;
+            SyncRevision = syncRevision;
+            ConfigsPath = configsPath;
+            StoragePath = storagePath;
+            BackupsPath = backupsPath;
         }
 
-        public object Item1 { get; set; }
+        public string Name { get; }
 
-        public object Item2 { get; set; }
+        public string Type { get; }
 
-        public object Item3 { get; set; }
+        public string Version { get; }
 
-        public object Item4 { get; set; }
+        public int? SyncRevision { get; }
 
-        public string Item14 { get; set; }
+        public string ConfigsPath { get; }
 
-        public string Item15 { get; set; }
+        public string StoragePath { get; }
 
-        public string Item16 { get; set; }
+        public string BackupsPath { get; }
     }
 }

@@ -16,8 +16,6 @@ namespace IxteMex.Api.UI
 
         public int SumWithVat { get; set; }
 
-        public object FullSumWithVat { get; set; }
-
         public int DiscountSum { get; set; }
 
         public int IncreaseSum { get; set; }
@@ -29,5 +27,7 @@ namespace IxteMex.Api.UI
         public string Number { get; set; }
 
         public Guid TaxCategoryId { get; set; }
+
+        public decimal FullSumWithVat { get; set; }
     }
 }

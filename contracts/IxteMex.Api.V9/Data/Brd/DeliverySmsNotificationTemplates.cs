@@ -2,24 +2,24 @@ namespace IxteMex.Api.Data.Brd
 {
     public class DeliverySmsNotificationTemplates
     {
-        public object SumChange { get; set; }
+        public string SumChange { get; set; }
 
-        public object ChangeToUnconfirmedStatus { get; set; }
+        public string ChangeToUnconfirmedStatus { get; set; }
 
-        public object ChangeToNewStatus { get; set; }
+        public string ChangeToNewStatus { get; set; }
 
-        public object ChangeToCookingStartedStatus { get; set; }
+        public string ChangeToCookingStartedStatus { get; set; }
 
-        public object ChangeToCookingCompletedStatus { get; set; }
+        public string ChangeToCookingCompletedStatus { get; set; }
 
-        public object ChangeToWaitingStatus { get; set; }
+        public string ChangeToWaitingStatus { get; set; }
 
-        public object ChangeToOnWayStatus { get; set; }
+        public string ChangeToOnWayStatus { get; set; }
 
-        public object ChangeToDeliveredStatus { get; set; }
+        public string ChangeToDeliveredStatus { get; set; }
 
-        public object ChangeToCancelledStatus { get; set; }
+        public string ChangeToCancelledStatus { get; set; }
 
-        public object ChangeToClosedStatus { get; set; }
+        public string ChangeToClosedStatus { get; set; }
     }
 }

@@ -5,8 +5,8 @@ namespace IxteMex.Api.Data.DataTransferObjects
 {
     public class HierarchicalMenu
     {
-        public object ProductGroups { get; set; }
-
         public List<IProduct> Products { get; set; }
+
+        public List<IProductGroup> ProductGroups { get; set; }
     }
 }

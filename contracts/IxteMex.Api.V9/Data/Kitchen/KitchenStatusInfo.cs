@@ -2,14 +2,14 @@ namespace IxteMex.Api.Data.Kitchen
 {
     public class KitchenStatusInfo
     {
-        public KitchenStatusInfo(KitchenOrderItemProcessingStatus x, object x1)
+        public KitchenStatusInfo(KitchenOrderItemProcessingStatus status, string name)
         {
-            X = x;
-            X1 = x1;
+            Status = status;
+            Name = name;
         }
 
-        public KitchenOrderItemProcessingStatus X { get; set; }
+        public KitchenOrderItemProcessingStatus Status { get; }
 
-        public object X1 { get; set; }
+        public string Name { get; }
     }
 }

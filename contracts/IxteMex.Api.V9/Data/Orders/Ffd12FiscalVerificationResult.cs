@@ -2,8 +2,8 @@ namespace IxteMex.Api.Data.Orders
 {
     public class Ffd12FiscalVerificationResult
     {
-        public object LocalValidationResult { get; set; }
+        public int? LocalValidationResult { get; set; }
 
-        public object OnlineValidationResult { get; set; }
+        public int? OnlineValidationResult { get; set; }
     }
 }

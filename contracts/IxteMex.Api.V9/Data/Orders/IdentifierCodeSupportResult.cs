@@ -4,8 +4,8 @@ namespace IxteMex.Api.Data.Orders
     {
         public bool IsSupported { get; set; }
 
-        public object CodeHandlerFlags { get; set; }
-
         public string Message { get; set; }
+
+        public IdentifierCodeHandlerFlags CodeHandlerFlags { get; set; }
     }
 }

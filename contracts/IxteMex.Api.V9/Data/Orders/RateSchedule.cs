@@ -1,23 +1,24 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Orders
 {
     public class RateSchedule
     {
-        public RateSchedule(ServiceTimingMode isRelative, TimeSpan minimumDuration, TimeSpan durationStep, object rates)
+        public RateSchedule(ServiceTimingMode serviceTimingMode, TimeSpan? minimumDuration, TimeSpan durationStep, IReadOnlyList<RateScheduleItem> rates)
         {
-            IsRelative = isRelative;
+            ServiceTimingMode = serviceTimingMode;
             MinimumDuration = minimumDuration;
             DurationStep = durationStep;
             Rates = rates;
         }
 
-        public ServiceTimingMode IsRelative { get; set; }
+        public ServiceTimingMode ServiceTimingMode { get; }
 
-        public TimeSpan MinimumDuration { get; set; }
+        public TimeSpan? MinimumDuration { get; }
 
-        public TimeSpan DurationStep { get; set; }
+        public TimeSpan DurationStep { get; }
 
-        public object Rates { get; set; }
+        public IReadOnlyList<RateScheduleItem> Rates { get; }
     }
 }

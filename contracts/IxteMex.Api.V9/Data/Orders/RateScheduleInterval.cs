@@ -4,17 +4,17 @@ namespace IxteMex.Api.Data.Orders
 {
     public class RateScheduleInterval
     {
-        public RateScheduleInterval(object day, DateTime begin, DateTime end)
+        public RateScheduleInterval(DayOfWeek day, TimeSpan begin, TimeSpan end)
         {
             Day = day;
             Begin = begin;
             End = end;
         }
 
-        public object Day { get; set; }
+        public object Day { get; }
 
-        public DateTime Begin { get; set; }
+        public TimeSpan Begin { get; }
 
-        public DateTime End { get; set; }
+        public TimeSpan End { get; }
     }
 }

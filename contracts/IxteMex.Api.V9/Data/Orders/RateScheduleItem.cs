@@ -1,15 +1,18 @@
+using System.Collections.Generic;
+using IxteMex.Api.Data.Assortment;
+
 namespace IxteMex.Api.Data.Orders
 {
     public class RateScheduleItem
     {
-        public RateScheduleItem(object rateService, object intervals)
+        public RateScheduleItem(IProduct rateService, IReadOnlyList<RateScheduleInterval> intervals)
         {
             RateService = rateService;
             Intervals = intervals;
         }
 
-        public object RateService { get; set; }
+        public IProduct RateService { get; }
 
-        public object Intervals { get; set; }
+        public IReadOnlyList<RateScheduleInterval> Intervals { get; }
     }
 }

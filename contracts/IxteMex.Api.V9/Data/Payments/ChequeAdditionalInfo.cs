@@ -8,6 +8,6 @@ namespace IxteMex.Api.Data.Payments
 
         public IEmail Email { get; set; }
 
-        public object SettlementPlace { get; set; }
+        public string SettlementPlace { get; set; }
     }
 }

@@ -2,17 +2,17 @@ namespace IxteMex.Api.Data.Payments
 {
     public class CurrencyInfo
     {
-        public CurrencyInfo(decimal rate, decimal sum, object currency)
+        public CurrencyInfo(decimal rate, decimal sum, IAdditionalCurrency currency)
         {
             Rate = rate;
             Sum = sum;
             Currency = currency;
         }
 
-        public decimal Rate { get; set; }
+        public decimal Rate { get; }
 
-        public decimal Sum { get; set; }
+        public decimal Sum { get; }
 
-        public object Currency { get; set; }
+        public IAdditionalCurrency Currency { get; }
     }
 }

@@ -4,20 +4,20 @@ namespace IxteMex.Api.Data.Brd.WebDeliveryRestrictions
 {
     public class CheckConditionResult
     {
-        public object Allow { get; set; }
+        public bool Allow { get; set; }
 
-        public object Error { get; set; }
+        public string Error { get; set; }
 
-        public object Attention { get; set; }
+        public string Attention { get; set; }
 
-        public int DeliveryDurationInMinutes { get; set; }
+        public long? DeliveryDurationInMinutes { get; set; }
 
         public Coordinates Coordinates { get; set; }
 
-        public decimal DeliveryCost { get; set; }
+        public decimal? DeliveryCost { get; set; }
 
-        public Guid DeliveryServiceProductId { get; set; }
+        public Guid? DeliveryServiceProductId { get; set; }
 
-        public object Zone { get; set; }
+        public string Zone { get; set; }
     }
 }
