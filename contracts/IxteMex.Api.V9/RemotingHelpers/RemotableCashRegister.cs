@@ -53,7 +53,7 @@ namespace IxteMex.Api.RemotingHelpers
 
         public abstract CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, IUser cashier);
 
-        public abstract PrinterDriverParameters GetCashRegisterDriverParameters();
+        public abstract CashRegisterDriverParameters GetCashRegisterDriverParameters();
 
         public abstract bool IsAutoSearchCashRegister();
 

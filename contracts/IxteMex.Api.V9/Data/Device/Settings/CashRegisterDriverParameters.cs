@@ -1,0 +1,26 @@
+namespace IxteMex.Api.Data.Device.Settings
+{
+    /// <summary>
+    /// Driver parameters of a cash register: its printer ones and what the register supports.
+    /// </summary>
+    public class CashRegisterDriverParameters : PrinterDriverParameters
+    {
+        public bool CanPrintText { get; set; }
+
+        public bool IsBillTaskSupported { get; set; }
+
+        public bool IsCancellationSupported { get; set; }
+
+        public bool IsCustomDuplicateCheckSupported { get; set; }
+
+        public bool IsRegisterStatusSupported { get; set; }
+
+        public bool NeedToCheckBillNumber { get; set; }
+
+        public bool PrintDatailedChequeWithPrepay { get; set; }
+
+        public bool PrintNonFiscalPrepayCheque { get; set; }
+
+        public bool ZeroCashOnClose { get; set; }
+    }
+}
