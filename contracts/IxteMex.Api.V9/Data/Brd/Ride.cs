@@ -23,7 +23,7 @@ namespace IxteMex.Api.Data.Brd
 
         public RideStatus Status { get; set; }
 
-        public object StatusDetails { get; set; }
+        public string StatusDetails { get; set; }
 
         public int Revision { get; set; }
 

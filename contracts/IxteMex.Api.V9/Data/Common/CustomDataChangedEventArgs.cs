@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Common
 {
     public class CustomDataChangedEventArgs : EventArgs
     {
-        public CustomDataChangedEventArgs(string key, decimal value, object eventType)
+        public CustomDataChangedEventArgs(string key, decimal value, EntityEventType eventType)
         {
             Key = key;
             Value = value;
@@ -15,6 +15,6 @@ namespace IxteMex.Api.Data.Common
 
         public decimal Value { get; set; }
 
-        public object EventType { get; set; }
+        public EntityEventType EventType { get; set; }
     }
 }

@@ -2,7 +2,7 @@ namespace IxteMex.Api.Data.Common
 {
     public class ExternalDataItem
     {
-        public ExternalDataItem(object data, bool isPublic)
+        public ExternalDataItem(string data, bool isPublic)
         {
             Data = data;
             IsPublic = isPublic;
@@ -12,6 +12,6 @@ namespace IxteMex.Api.Data.Common
 
         public string Value { get; set; }
 
-        public object Data { get; set; }
+        public string Data { get; set; }
     }
 }

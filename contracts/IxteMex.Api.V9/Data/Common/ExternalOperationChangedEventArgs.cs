@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Common
 {
     public class ExternalOperationChangedEventArgs : EventArgs
     {
-        public ExternalOperationChangedEventArgs(Guid pluginModuleId, string serviceName, string operationName, object registered)
+        public ExternalOperationChangedEventArgs(Guid pluginModuleId, string serviceName, string operationName, bool registered)
         {
             PluginModuleId = pluginModuleId;
             ServiceName = serviceName;
@@ -18,6 +18,6 @@ namespace IxteMex.Api.Data.Common
 
         public string OperationName { get; set; }
 
-        public object Registered { get; set; }
+        public bool Registered { get; set; }
     }
 }

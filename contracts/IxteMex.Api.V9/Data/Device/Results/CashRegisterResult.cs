@@ -8,7 +8,7 @@ namespace IxteMex.Api.Data.Device.Results
         {
         }
 
-        public CashRegisterResult(decimal cashSum, decimal totalIncomeSum, int? session, int serialNumber, int documentNumber, int? saleNumber, int? billNumber, DateTime rtcDateTime, object documentSign, int fnSerialNumber, bool? nearPaperEnd)
+        public CashRegisterResult(decimal cashSum, decimal totalIncomeSum, int? session, int serialNumber, int documentNumber, int? saleNumber, int? billNumber, DateTime rtcDateTime, string documentSign, int fnSerialNumber, bool? nearPaperEnd)
         {
             CashSum = cashSum;
             TotalIncomeSum = totalIncomeSum;
@@ -47,7 +47,7 @@ namespace IxteMex.Api.Data.Device.Results
 
         public DateTime RtcDateTime { get; set; }
 
-        public object DocumentSign { get; set; }
+        public string DocumentSign { get; set; }
 
         public int FnSerialNumber { get; set; }
 

@@ -6,11 +6,11 @@ namespace IxteMex.Api.Data.Device.Results
     {
         public DateTime HaveRegisterDateTime { get; set; }
 
-        public object ExtendedStatus { get; set; }
+        public string ExtendedStatus { get; set; }
 
         public int? OfdDocumentNumber { get; set; }
 
-        public object OfdUrl { get; set; }
+        public string OfdUrl { get; set; }
 
         public string OfdOrgName { get; set; }
 

@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device.Results
 {
     public class FiscalRegisterTaxItem
     {
-        public FiscalRegisterTaxItem(Guid taxId, bool isTaxable, bool isCalculated, object taxPercent, string taxName)
+        public FiscalRegisterTaxItem(Guid taxId, bool isTaxable, bool isCalculated, decimal taxPercent, string taxName)
         {
             TaxId = taxId;
             IsTaxable = isTaxable;
@@ -19,7 +19,7 @@ namespace IxteMex.Api.Data.Device.Results
 
         public bool IsCalculated { get; set; }
 
-        public object TaxPercent { get; set; }
+        public decimal TaxPercent { get; set; }
 
         public string TaxName { get; set; }
     }

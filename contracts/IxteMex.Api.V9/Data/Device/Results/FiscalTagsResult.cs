@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using IxteMex.Api.Data.Device.Tasks;
 using IxteMex.Api.Data.Documents;
 
@@ -5,16 +6,14 @@ namespace IxteMex.Api.Data.Device.Results
 {
     public class FiscalTagsResult
     {
-        public FiscalTagsResult(DocumentType documentType, FiscalTag fiscalTag)
+        public FiscalTagsResult(DocumentType documentType, List<FiscalTag> tags)
         {
             DocumentType = documentType;
-            FiscalTag = fiscalTag;
+            Tags = tags;
         }
 
         public DocumentType DocumentType { get; set; }
 
-        public object Tags { get; set; }
-
-        public FiscalTag FiscalTag { get; set; }
+        public List<FiscalTag> Tags { get; set; }
     }
 }

@@ -2,6 +2,6 @@ namespace IxteMex.Api.Data.Device.Results
 {
     public class ScaleWeightResult
     {
-        public object Weight { get; set; }
+        public decimal? Weight { get; set; }
     }
 }

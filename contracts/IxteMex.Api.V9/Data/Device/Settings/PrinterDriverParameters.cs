@@ -14,13 +14,13 @@ namespace IxteMex.Api.Data.Device.Settings
 
         public int Dpi { get; set; }
 
-        public object MarginLeft { get; set; }
+        public int MarginLeft { get; set; }
 
-        public object MarginRight { get; set; }
+        public int MarginRight { get; set; }
 
-        public object MarginTop { get; set; }
+        public int MarginTop { get; set; }
 
-        public object MarginBottom { get; set; }
+        public int MarginBottom { get; set; }
 
         public bool CanUseFontSizes { get; set; }
 

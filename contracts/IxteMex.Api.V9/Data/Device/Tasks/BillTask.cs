@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
@@ -8,7 +9,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public BillTask(object storno, bool isCancellation, object sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, int orderNum, int tableNum, object printNds, object printArticle, object textAfterCheque, object textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public BillTask(bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
         {
             Storno = storno;
             IsCancellation = isCancellation;
@@ -37,17 +38,17 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public object FiscalTags { get; set; }
 
-        public object Storno { get; set; }
+        public bool Storno { get; set; }
 
         public bool IsCancellation { get; set; }
 
-        public object Sales { get; set; }
+        public List<ChequeSale> Sales { get; set; }
 
         public int CancellingSaleNumber { get; set; }
 
-        public object Discount { get; set; }
+        public decimal? Discount { get; set; }
 
-        public object Increase { get; set; }
+        public decimal? Increase { get; set; }
 
         public decimal ResultSum { get; set; }
 
@@ -65,13 +66,13 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public int TableNum { get; set; }
 
-        public object PrintNds { get; set; }
+        public bool PrintNds { get; set; }
 
-        public object PrintArticle { get; set; }
+        public bool PrintArticle { get; set; }
 
-        public object TextAfterCheque { get; set; }
+        public string TextAfterCheque { get; set; }
 
-        public object TextBeforeCheque { get; set; }
+        public string TextBeforeCheque { get; set; }
 
         public bool IsBuy { get; set; }
 

@@ -10,7 +10,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public ChequeSale(string name, string code, decimal price, decimal amount, string guestName, object section, object nds, decimal discountSum, decimal increaseSum, decimal sum, Guid taxId, object transferType)
+        public ChequeSale(string name, string code, decimal price, decimal amount, string guestName, int section, decimal? nds, decimal discountSum, decimal increaseSum, decimal sum, Guid taxId, object transferType)
         {
             Name = name;
             Code = code;
@@ -38,7 +38,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public decimal Amount { get; set; }
 
-        public object Section { get; set; }
+        public int Section { get; set; }
 
         public object Vat { get; set; }
 
@@ -62,9 +62,9 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public object CommodityMark { get; set; }
 
-        public object Discount { get; set; }
+        public decimal? Discount { get; set; }
 
-        public object Increase { get; set; }
+        public decimal? Increase { get; set; }
 
         public object TransferType { get; set; }
 
@@ -92,6 +92,6 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public IMeasuringUnit MeasuringUnit { get; set; }
 
-        public object Nds { get; set; }
+        public decimal? Nds { get; set; }
     }
 }

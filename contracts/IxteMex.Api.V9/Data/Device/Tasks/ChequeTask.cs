@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Documents;
+using IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
@@ -10,7 +11,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public ChequeTask(object cashPayment, string settlementAddress, object settlementPlace, object customerDetailsInfo, object storno, bool isCancellation, CashRegisterChequeExtensions sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, int orderNum, int tableNum, object printNds, object printArticle, object textAfterCheque, object textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public ChequeTask(decimal cashPayment, string settlementAddress, string settlementPlace, OrganizationDetailsInfo customerDetailsInfo, object storno, bool isCancellation, CashRegisterChequeExtensions sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, int orderNum, int tableNum, bool printNds, object printArticle, object textAfterCheque, object textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
         {
             CashPayment = cashPayment;
             SettlementAddress = settlementAddress;
@@ -55,17 +56,17 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public bool IsCancellation { get; set; }
 
-        public object CashPayment { get; set; }
+        public decimal CashPayment { get; set; }
 
         public string SettlementAddress { get; set; }
 
-        public object SettlementPlace { get; set; }
+        public string SettlementPlace { get; set; }
 
         public int CancellingSaleNumber { get; set; }
 
-        public object DiscountPercent { get; set; }
+        public decimal DiscountPercent { get; set; }
 
-        public object IncreasePercent { get; set; }
+        public decimal IncreasePercent { get; set; }
 
         public decimal ResultSum { get; set; }
 
@@ -133,7 +134,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public object FiscalTags { get; set; }
 
-        public object CustomerDetailsInfo { get; set; }
+        public OrganizationDetailsInfo CustomerDetailsInfo { get; set; }
 
         public object Storno { get; set; }
 
@@ -145,6 +146,6 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public int TableNum { get; set; }
 
-        public object PrintNds { get; set; }
+        public bool PrintNds { get; set; }
     }
 }

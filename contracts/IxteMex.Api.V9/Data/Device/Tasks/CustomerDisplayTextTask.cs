@@ -2,7 +2,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class CustomerDisplayTextTask
     {
-        public CustomerDisplayTextTask(int maxShowTimeMillis, object topLeft, object topRight, object bottomLeft, object bottomRight)
+        public CustomerDisplayTextTask(int maxShowTimeMillis, string topLeft, string topRight, string bottomLeft, string bottomRight)
         {
             MaxShowTimeMillis = maxShowTimeMillis;
             TopLeft = topLeft;
@@ -13,12 +13,12 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public int MaxShowTimeMillis { get; set; }
 
-        public object TopLeft { get; set; }
+        public string TopLeft { get; set; }
 
-        public object TopRight { get; set; }
+        public string TopRight { get; set; }
 
-        public object BottomLeft { get; set; }
+        public string BottomLeft { get; set; }
 
-        public object BottomRight { get; set; }
+        public string BottomRight { get; set; }
     }
 }

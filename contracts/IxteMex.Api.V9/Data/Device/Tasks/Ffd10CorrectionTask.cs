@@ -11,7 +11,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public Ffd10CorrectionTask(string settlementAddress, object settlementPlace, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public Ffd10CorrectionTask(string settlementAddress, string settlementPlace, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
         {
             SettlementAddress = settlementAddress;
             SettlementPlace = settlementPlace;
@@ -45,7 +45,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string SettlementAddress { get; set; }
 
-        public object SettlementPlace { get; set; }
+        public string SettlementPlace { get; set; }
 
         public Guid Id { get; set; }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
@@ -16,7 +17,7 @@ namespace IxteMex.Api.Data.Device.Tasks
             CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public object StatusFields { get; set; }
+        public IReadOnlyCollection<CashRegisterStatusField> StatusFields { get; set; }
 
         public Guid Id { get; set; }
 

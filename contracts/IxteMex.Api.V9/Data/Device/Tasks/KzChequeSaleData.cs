@@ -2,11 +2,11 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class KzChequeSaleData
     {
-        public KzChequeSaleData(object unit)
+        public KzChequeSaleData(int? unit)
         {
             Unit = unit;
         }
 
-        public object Unit { get; set; }
+        public int? Unit { get; set; }
     }
 }

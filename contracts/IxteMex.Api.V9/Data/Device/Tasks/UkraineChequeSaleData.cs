@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class UkraineChequeSaleData
     {
-        public UkraineChequeSaleData(List<string>? markingCodes, object containerBarcode)
+        public UkraineChequeSaleData(List<string>? markingCodes, string containerBarcode)
         {
             MarkingCodes = markingCodes;
             ContainerBarcode = containerBarcode;
@@ -12,6 +12,6 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public List<string>? MarkingCodes { get; set; }
 
-        public object ContainerBarcode { get; set; }
+        public string ContainerBarcode { get; set; }
     }
 }

@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class ZReportTask : CashRegisterTask
     {
-        public ZReportTask(object printCashRegisterTape, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public ZReportTask(bool printCashRegisterTape, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
         {
             PrintCashRegisterTape = printCashRegisterTape;
             Id = id;
@@ -13,7 +13,7 @@ namespace IxteMex.Api.Data.Device.Tasks
             CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public object PrintCashRegisterTape { get; set; }
+        public bool PrintCashRegisterTape { get; set; }
 
         public Guid Id { get; set; }
 
