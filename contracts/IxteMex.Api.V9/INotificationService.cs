@@ -16,31 +16,31 @@ namespace IxteMex.Api
 {
     public interface INotificationService
     {
-        INotification<(IOrder Order, Guid StornReason, IUser User)> OrderStorned { get; }
-        INotification<(IReserve Reserve, Guid CancelReason)> ReserveRestored { get; }
-        INotification<(IOrder Order, Guid[] ChequeOwnerIds, IUser User)> OrderSplittedByCashRegisters { get; }
-        INotification<(IOrder Order, IReadOnlyCollection<IOrderRootItem> RootItems, IReadOnlyCollection<IOrderCompoundItemComponent> ComponentItems, IReadOnlyCollection<IOrderModifierItem> ModifierItems, IUser User, IViewManager ViewManager)> BeforeAddOrderItems { get; }
-        INotification<(IOrder Order, IReadOnlyCollection<IOrderRootItem> RootItems, IReadOnlyCollection<IOrderModifierItem> ModifierItems, IDeletionMethod DeletionMethod, IUser User, IViewManager ViewManager)> BeforeDeletePrintedItems { get; }
-        INotification<(IOrder Order, IReadOnlyCollection<IOrderRootItem> RootItems, IReadOnlyCollection<IOrderModifierItem> ModifierItems, IUser User, IViewManager ViewManager)> BeforeDeleteNonPrintedItems { get; }
-        INotification<(IOrder Order, IUser User, IViewManager ViewManager)> BeforeDeleteOrder { get; }
-        INotification<(string BarcodeRawValue, IOrder Order, IOperationService OperationService, IViewManager ViewManager), bool> OrderEditBarcodeScanned { get; }
-        INotification<(CardInputDialogResult Card, IOrder Order, IOperationService OperationService, IViewManager ViewManager), bool> OrderEditCardSlided { get; }
-        INotification<(IOrder Order, bool IsPayment), IPointOfSale> BillChequePosResolving { get; }
-        INotification<(IOrder Order, IReadOnlyCollection<IPaymentItem> Payments, IOperationService OperationService, IViewManager ViewManager)> BeforeDoCheque { get; }
-        INotification<(IOrder Order, IViewManager ViewManager)> BeforeOrganizationDetailsEdited { get; }
-        INotification<(CultureInfo OldCulture, CultureInfo NewCulture)> CurrentCultureChanged { get; }
-        INotification<(IPaymentItem Payment, IOrder Order, IViewManager ViewManager)> BeforePaymentAdded { get; }
+        INotification<(IOrder, Guid, IUser)> OrderStorned { get; }
+        INotification<(IReserve, Guid)> ReserveRestored { get; }
+        INotification<(IOrder, Guid[], IUser)> OrderSplittedByCashRegisters { get; }
+        INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)> BeforeAddOrderItems { get; }
+        INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IUser, IViewManager)> BeforeDeletePrintedItems { get; }
+        INotification<(IOrder order, IReadOnlyCollection<IOrderRootItem> menuItems, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)> BeforeDeleteNonPrintedItems { get; }
+        INotification<(IOrder order, IUser user, IViewManager viewManager)> BeforeDeleteOrder { get; }
+        INotification<(string scannedBarcode, IOrder order, IOperationService operationService, IViewManager viewManager), bool> OrderEditBarcodeScanned { get; }
+        INotification<(CardInputDialogResult cardCode, IOrder order, IOperationService operationService, IViewManager viewManager), bool> OrderEditCardSlided { get; }
+        INotification<(IOrder order, bool isRefInvoice), IPointOfSale> BillChequePosResolving { get; }
+        INotification<(IOrder order, IReadOnlyCollection<IPaymentItem> paymentItems, IOperationService operationService, IViewManager viewManager)> BeforeDoCheque { get; }
+        INotification<(IOrder order, IViewManager viewManager)> BeforeOrganizationDetailsEdited { get; }
+        INotification<(CultureInfo oldCulture, CultureInfo newCulture)> CurrentCultureChanged { get; }
+        INotification<(IPaymentItem paymentItem, IOrder order, IViewManager viewManager)> BeforePaymentAdded { get; }
         INotification<(IReceiptPrinter, IViewManager)> CafeSessionOpening { get; }
         INotification<(IReceiptPrinter, IViewManager)> CafeSessionClosing { get; }
-        INotification<(             IOrder order,                 IPointOfSale pos,                 IOperationService service,                 IViewManager viewManager,                 INavigatingToPaymentScreenOperationContext args             )> NavigatingToPaymentScreen { get; }
-        INotification<(IPaymentScreenUpdatedContext args, IViewManager viewManager)> PaymentScreenUpdated { get; }
-        INotification<(IOrder order, IReadOnlyCollection<IOrderCookingItem> markedCookingItems, IOperationService service, IViewManager viewManager)> BeforeServiceCheque { get; }
-        INotification<(IOrder order, IOperationService service, IViewManager viewManager)> ServiceChequePrinted { get; }
-        INotification<(IOrder order, IUser user, IOperationService service, IViewManager viewManager)> BeforeOrderBill { get; }
+        INotification<(IOrder order, IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)> NavigatingToPaymentScreen { get; }
+        INotification<(IPaymentScreenUpdatedContext, IViewManager)> PaymentScreenUpdated { get; }
+        INotification<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager)> BeforeServiceCheque { get; }
+        INotification<(IOrder, IOperationService, IViewManager)> ServiceChequePrinted { get; }
+        INotification<(IOrder, IUser, IOperationService, IViewManager)> BeforeOrderBill { get; }
         INotification<Guid, ChequeExtensions> BillChequePrinting { get; }
         INotification<Guid, ShortenedChequeExtensions> CashChequePrinting { get; }
         INotification<IDocument, ChequeExtensions> DocumentInvoicePrinting { get; }
-        INotification<(IOrder childOrder, IOrder parentOrder, IOperationService operationService, UI.IViewManager viewManager)> ChildOrderCreated { get; }
+        INotification<(IOrder parentOrder, IOrder childOrder, IOperationService operationService, IViewManager viewManager)> ChildOrderCreated { get; }
         INotification<IDictionary<string, string>, IReadOnlyCollection<string>> BeforeCustomDataClear { get; }
         INotification<(Guid Id, bool Result), bool> ConfirmEInvoiceNumberProcessed { get; }
         INotification<(Guid OrderId, IReadOnlyCollection<(Guid ItemId, decimal Amount)> ItemsAmounts, Guid RemovalTypeId)> PartialOrderItemsRemovalTypeSelected { get; }
