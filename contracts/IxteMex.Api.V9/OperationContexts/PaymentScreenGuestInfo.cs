@@ -4,7 +4,7 @@ namespace IxteMex.Api.OperationContexts
 {
     public class PaymentScreenGuestInfo
     {
-        public PaymentScreenGuestInfo(Guid guestId, decimal resultSum, bool isEInvoice, bool isProcessed)
+        public PaymentScreenGuestInfo(Guid? guestId, decimal resultSum, bool isEInvoice, bool isProcessed)
         {
             GuestId = guestId;
             ResultSum = resultSum;
@@ -12,7 +12,7 @@ namespace IxteMex.Api.OperationContexts
             IsProcessed = isProcessed;
         }
 
-        public Guid GuestId { get; set; }
+        public Guid? GuestId { get; set; }
 
         public decimal ResultSum { get; set; }
 

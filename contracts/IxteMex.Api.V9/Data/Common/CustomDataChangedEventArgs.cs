@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Common
 {
     public class CustomDataChangedEventArgs : EventArgs
     {
-        public CustomDataChangedEventArgs(string key, decimal value, EntityEventType eventType)
+        public CustomDataChangedEventArgs(string key, string value, EntityEventType eventType)
         {
             Key = key;
             Value = value;
@@ -13,7 +13,7 @@ namespace IxteMex.Api.Data.Common
 
         public string Key { get; set; }
 
-        public decimal Value { get; set; }
+        public string Value { get; set; }
 
         public EntityEventType EventType { get; set; }
     }

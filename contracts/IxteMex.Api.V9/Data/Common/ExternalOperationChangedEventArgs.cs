@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Common
 {
     public class ExternalOperationChangedEventArgs : EventArgs
     {
-        public ExternalOperationChangedEventArgs(Guid pluginModuleId, string serviceName, string operationName, bool registered)
+        public ExternalOperationChangedEventArgs(int pluginModuleId, string serviceName, string operationName, bool registered)
         {
             PluginModuleId = pluginModuleId;
             ServiceName = serviceName;
@@ -12,7 +12,7 @@ namespace IxteMex.Api.Data.Common
             Registered = registered;
         }
 
-        public Guid PluginModuleId { get; set; }
+        public int PluginModuleId { get; set; }
 
         public string ServiceName { get; set; }
 

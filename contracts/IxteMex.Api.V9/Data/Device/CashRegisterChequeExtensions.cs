@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device
 {
     public class CashRegisterChequeExtensions
     {
-        public CashRegisterChequeExtensions(object beforeCheque, object afterCheque, Guid pastOrderId, int pastOrderNumber)
+        public CashRegisterChequeExtensions(object beforeCheque, object afterCheque, Guid? pastOrderId, int? pastOrderNumber)
         {
             BeforeCheque = beforeCheque;
             AfterCheque = afterCheque;
@@ -16,8 +16,8 @@ namespace IxteMex.Api.Data.Device
 
         public object AfterCheque { get; set; }
 
-        public Guid PastOrderId { get; set; }
+        public Guid? PastOrderId { get; set; }
 
-        public int PastOrderNumber { get; set; }
+        public int? PastOrderNumber { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace IxteMex.Api.Data.Orders
             End = end;
         }
 
-        public object Day { get; }
+        public DayOfWeek Day { get; }
 
         public TimeSpan Begin { get; }
 

@@ -1,5 +1,3 @@
-using System;
-
 namespace IxteMex.Api.Data.Device.Results
 {
     public class CashRegisterResult
@@ -8,7 +6,7 @@ namespace IxteMex.Api.Data.Device.Results
         {
         }
 
-        public CashRegisterResult(decimal cashSum, decimal totalIncomeSum, int? session, int serialNumber, int documentNumber, int? saleNumber, int? billNumber, DateTime rtcDateTime, string documentSign, int fnSerialNumber, bool? nearPaperEnd)
+        public CashRegisterResult(decimal? cashSum, decimal? totalIncomeSum, int session, string serialNumber, string documentNumber, int saleNumber, int billNumber, string rtcDateTime, string documentSign, string fnSerialNumber, bool nearPaperEnd)
         {
             CashSum = cashSum;
             TotalIncomeSum = totalIncomeSum;
@@ -23,34 +21,34 @@ namespace IxteMex.Api.Data.Device.Results
             NearPaperEnd = nearPaperEnd;
         }
 
-        public object Success { get; set; }
+        public bool Success { get; set; }
 
         public string Message { get; set; }
 
-        public decimal CashSum { get; set; }
+        public decimal? CashSum { get; set; }
 
-        public decimal TotalIncomeSum { get; set; }
+        public decimal? TotalIncomeSum { get; set; }
 
-        public int? Session { get; set; }
+        public int Session { get; set; }
 
-        public int SerialNumber { get; set; }
+        public string SerialNumber { get; set; }
 
-        public int DocumentNumber { get; set; }
+        public string DocumentNumber { get; set; }
 
-        public int? SaleNumber { get; set; }
+        public int SaleNumber { get; set; }
 
-        public int? BillNumber { get; set; }
+        public int BillNumber { get; set; }
 
         public object DailyVatTotalizers { get; set; }
 
         public object ChequeVatTotalizers { get; set; }
 
-        public DateTime RtcDateTime { get; set; }
+        public string RtcDateTime { get; set; }
 
         public string DocumentSign { get; set; }
 
-        public int FnSerialNumber { get; set; }
+        public string FnSerialNumber { get; set; }
 
-        public bool? NearPaperEnd { get; set; }
+        public bool NearPaperEnd { get; set; }
     }
 }

@@ -1,10 +1,8 @@
-using System;
-
 namespace IxteMex.Api.Data.Device.Results
 {
     public class FiscalRegisterTaxItem
     {
-        public FiscalRegisterTaxItem(Guid taxId, bool isTaxable, bool isCalculated, decimal taxPercent, string taxName)
+        public FiscalRegisterTaxItem(string taxId, bool isTaxable, bool isCalculated, decimal taxPercent, string taxName)
         {
             TaxId = taxId;
             IsTaxable = isTaxable;
@@ -13,7 +11,7 @@ namespace IxteMex.Api.Data.Device.Results
             TaxName = taxName;
         }
 
-        public Guid TaxId { get; set; }
+        public string TaxId { get; set; }
 
         public bool IsTaxable { get; set; }
 

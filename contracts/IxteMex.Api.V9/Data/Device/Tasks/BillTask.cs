@@ -9,7 +9,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public BillTask(bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public BillTask(bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal? discountSum, decimal? increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, bool isBuy, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
         {
             Storno = storno;
             IsCancellation = isCancellation;
@@ -52,15 +52,15 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public decimal ResultSum { get; set; }
 
-        public decimal DiscountSum { get; set; }
+        public decimal? DiscountSum { get; set; }
 
-        public decimal IncreaseSum { get; set; }
+        public decimal? IncreaseSum { get; set; }
 
         public decimal PrepaymentSum { get; set; }
 
-        public int TableNumber { get; set; }
+        public string TableNumber { get; set; }
 
-        public Guid OrderId { get; set; }
+        public Guid? OrderId { get; set; }
 
         public int OrderNum { get; set; }
 
@@ -76,12 +76,12 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public bool IsBuy { get; set; }
 
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
 
         public string CashierName { get; set; }
 
         public Guid CashierId { get; set; }
 
-        public Guid CashierTaxpayerId { get; set; }
+        public string CashierTaxpayerId { get; set; }
     }
 }

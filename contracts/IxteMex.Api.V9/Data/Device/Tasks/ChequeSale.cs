@@ -10,7 +10,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public ChequeSale(string name, string code, decimal price, decimal amount, string guestName, int section, decimal? nds, decimal discountSum, decimal increaseSum, decimal sum, Guid taxId, object transferType)
+        public ChequeSale(string name, string code, decimal? price, decimal? amount, string guestName, int section, decimal? nds, decimal? discountSum, decimal? increaseSum, decimal? sum, string taxId, object transferType)
         {
             Name = name;
             Code = code;
@@ -34,19 +34,19 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string Name { get; set; }
 
-        public decimal Price { get; set; }
+        public decimal? Price { get; set; }
 
-        public decimal Amount { get; set; }
+        public decimal? Amount { get; set; }
 
         public int Section { get; set; }
 
         public object Vat { get; set; }
 
-        public decimal DiscountSum { get; set; }
+        public decimal? DiscountSum { get; set; }
 
-        public decimal IncreaseSum { get; set; }
+        public decimal? IncreaseSum { get; set; }
 
-        public decimal Sum { get; set; }
+        public decimal? Sum { get; set; }
 
         public string Code { get; set; }
 
@@ -56,7 +56,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string Comment { get; set; }
 
-        public Guid TaxId { get; set; }
+        public string TaxId { get; set; }
 
         public string CommodityCode { get; set; }
 

@@ -11,7 +11,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public ChequeTask(decimal cashPayment, string settlementAddress, string settlementPlace, OrganizationDetailsInfo customerDetailsInfo, object storno, bool isCancellation, CashRegisterChequeExtensions sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, int orderNum, int tableNum, bool printNds, object printArticle, object textAfterCheque, object textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public ChequeTask(decimal cashPayment, string settlementAddress, string settlementPlace, OrganizationDetailsInfo customerDetailsInfo, bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, bool isBuy, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
         {
             CashPayment = cashPayment;
             SettlementAddress = settlementAddress;
@@ -42,15 +42,15 @@ namespace IxteMex.Api.Data.Device.Tasks
             CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public Guid OrderId { get; set; }
+        public Guid? OrderId { get; set; }
 
         public List<ChequePayment> CashPayments { get; set; }
 
         public List<ChequePayment> CardPayments { get; set; }
 
-        public CashRegisterChequeExtensions Sales { get; set; }
+        public List<ChequeSale> Sales { get; set; }
 
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
 
         public bool IsRefund { get; set; }
 
@@ -76,21 +76,21 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public int OrderNumber { get; set; }
 
-        public int TableNumber { get; set; }
+        public string TableNumber { get; set; }
 
         public object PrintVat { get; set; }
 
-        public object PrintArticle { get; set; }
+        public bool PrintArticle { get; set; }
 
-        public object TextAfterCheque { get; set; }
+        public string TextAfterCheque { get; set; }
 
-        public object TextBeforeCheque { get; set; }
+        public string TextBeforeCheque { get; set; }
 
         public string CashierName { get; set; }
 
         public Guid CashierId { get; set; }
 
-        public Guid CashierTaxpayerId { get; set; }
+        public string CashierTaxpayerId { get; set; }
 
         public IReadOnlyList<Guid> PrepaymentIds { get; set; }
 
@@ -136,11 +136,11 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public OrganizationDetailsInfo CustomerDetailsInfo { get; set; }
 
-        public object Storno { get; set; }
+        public bool Storno { get; set; }
 
-        public object Discount { get; set; }
+        public decimal? Discount { get; set; }
 
-        public object Increase { get; set; }
+        public decimal? Increase { get; set; }
 
         public int OrderNum { get; set; }
 

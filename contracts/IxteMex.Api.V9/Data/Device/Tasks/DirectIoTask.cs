@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class DirectIoTask : CashRegisterTask
     {
-        public DirectIoTask(string commandCode, decimal value, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public DirectIoTask(string commandCode, decimal value, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
         {
             CommandCode = commandCode;
             Value = value;
@@ -22,10 +22,10 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public Guid CashierId { get; set; }
 
-        public Guid CashierTaxpayerId { get; set; }
+        public string CashierTaxpayerId { get; set; }
 
         public decimal Value { get; set; }
 
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
     }
 }

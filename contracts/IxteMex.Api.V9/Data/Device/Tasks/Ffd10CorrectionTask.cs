@@ -11,7 +11,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public Ffd10CorrectionTask(string settlementAddress, string settlementPlace, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public Ffd10CorrectionTask(string settlementAddress, string settlementPlace, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
         {
             SettlementAddress = settlementAddress;
             SettlementPlace = settlementPlace;
@@ -47,12 +47,12 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string SettlementPlace { get; set; }
 
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
 
         public string CashierName { get; set; }
 
         public Guid CashierId { get; set; }
 
-        public Guid CashierTaxpayerId { get; set; }
+        public string CashierTaxpayerId { get; set; }
     }
 }

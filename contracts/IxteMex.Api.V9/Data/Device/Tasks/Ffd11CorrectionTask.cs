@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Documents;
+using IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
@@ -10,7 +11,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public Ffd11CorrectionTask(object cashPayment, string settlementAddress, object settlementPlace, object customerDetailsInfo, object storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, int orderNum, int tableNum, object printNds, object printArticle, object textAfterCheque, object textBeforeCheque, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public Ffd11CorrectionTask(decimal cashPayment, string settlementAddress, string settlementPlace, OrganizationDetailsInfo customerDetailsInfo, bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
         {
             CashPayment = cashPayment;
             SettlementAddress = settlementAddress;
@@ -76,23 +77,23 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public object AdditionalChequeAttribute { get; set; }
 
-        public object CashPayment { get; set; }
+        public decimal CashPayment { get; set; }
 
         public string SettlementAddress { get; set; }
 
-        public object SettlementPlace { get; set; }
+        public string SettlementPlace { get; set; }
 
-        public object CustomerDetailsInfo { get; set; }
+        public OrganizationDetailsInfo CustomerDetailsInfo { get; set; }
 
-        public object Storno { get; set; }
+        public bool Storno { get; set; }
 
         public bool IsCancellation { get; set; }
 
         public int CancellingSaleNumber { get; set; }
 
-        public object Discount { get; set; }
+        public decimal? Discount { get; set; }
 
-        public object Increase { get; set; }
+        public decimal? Increase { get; set; }
 
         public decimal ResultSum { get; set; }
 
@@ -102,28 +103,28 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public decimal PrepaymentSum { get; set; }
 
-        public int TableNumber { get; set; }
+        public string TableNumber { get; set; }
 
-        public Guid OrderId { get; set; }
+        public Guid? OrderId { get; set; }
 
         public int OrderNum { get; set; }
 
         public int TableNum { get; set; }
 
-        public object PrintNds { get; set; }
+        public bool PrintNds { get; set; }
 
-        public object PrintArticle { get; set; }
+        public bool PrintArticle { get; set; }
 
-        public object TextAfterCheque { get; set; }
+        public string TextAfterCheque { get; set; }
 
-        public object TextBeforeCheque { get; set; }
+        public string TextBeforeCheque { get; set; }
 
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
 
         public string CashierName { get; set; }
 
         public Guid CashierId { get; set; }
 
-        public Guid CashierTaxpayerId { get; set; }
+        public string CashierTaxpayerId { get; set; }
     }
 }

@@ -9,7 +9,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public GetCashRegisterStatusTask(Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public GetCashRegisterStatusTask(Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
         {
             Id = id;
             CashierName = cashierName;
@@ -19,12 +19,12 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public IReadOnlyCollection<CashRegisterStatusField> StatusFields { get; set; }
 
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
 
         public string CashierName { get; set; }
 
         public Guid CashierId { get; set; }
 
-        public Guid CashierTaxpayerId { get; set; }
+        public string CashierTaxpayerId { get; set; }
     }
 }

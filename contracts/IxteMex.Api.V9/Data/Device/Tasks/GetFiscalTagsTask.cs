@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class GetFiscalTagsTask : CashRegisterTask
     {
-        public GetFiscalTagsTask(int fdNumber, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public GetFiscalTagsTask(int fdNumber, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
         {
             FdNumber = fdNumber;
             Id = id;
@@ -15,12 +15,12 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public int FdNumber { get; set; }
 
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
 
         public string CashierName { get; set; }
 
         public Guid CashierId { get; set; }
 
-        public Guid CashierTaxpayerId { get; set; }
+        public string CashierTaxpayerId { get; set; }
     }
 }

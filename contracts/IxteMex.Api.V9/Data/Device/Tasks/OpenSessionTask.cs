@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class OpenSessionTask : CashRegisterTask
     {
-        public OpenSessionTask(Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public OpenSessionTask(Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
         {
             Id = id;
             CashierName = cashierName;
@@ -12,12 +12,12 @@ namespace IxteMex.Api.Data.Device.Tasks
             CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
 
         public string CashierName { get; set; }
 
         public Guid CashierId { get; set; }
 
-        public Guid CashierTaxpayerId { get; set; }
+        public string CashierTaxpayerId { get; set; }
     }
 }

@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class PayOutTask : CashRegisterTask
     {
-        public PayOutTask(decimal sum, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public PayOutTask(decimal? sum, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
         {
             Sum = sum;
             Id = id;
@@ -13,14 +13,14 @@ namespace IxteMex.Api.Data.Device.Tasks
             CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public decimal Sum { get; set; }
+        public decimal? Sum { get; set; }
 
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
 
         public string CashierName { get; set; }
 
         public Guid CashierId { get; set; }
 
-        public Guid CashierTaxpayerId { get; set; }
+        public string CashierTaxpayerId { get; set; }
     }
 }

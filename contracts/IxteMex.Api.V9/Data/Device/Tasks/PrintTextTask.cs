@@ -5,7 +5,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class PrintTextTask : CashRegisterTask
     {
-        public PrintTextTask(Document document, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public PrintTextTask(Document document, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
         {
             Document = document;
             Id = id;
@@ -16,12 +16,12 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public Document Document { get; set; }
 
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
 
         public string CashierName { get; set; }
 
         public Guid CashierId { get; set; }
 
-        public Guid CashierTaxpayerId { get; set; }
+        public string CashierTaxpayerId { get; set; }
     }
 }

@@ -4,13 +4,13 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class UkraineChequeSaleData
     {
-        public UkraineChequeSaleData(List<string>? markingCodes, string containerBarcode)
+        public UkraineChequeSaleData(List<string> markingCodes, string containerBarcode)
         {
             MarkingCodes = markingCodes;
             ContainerBarcode = containerBarcode;
         }
 
-        public List<string>? MarkingCodes { get; set; }
+        public List<string> MarkingCodes { get; set; }
 
         public string ContainerBarcode { get; set; }
     }

@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class ZReportTask : CashRegisterTask
     {
-        public ZReportTask(bool printCashRegisterTape, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public ZReportTask(bool printCashRegisterTape, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
         {
             PrintCashRegisterTape = printCashRegisterTape;
             Id = id;
@@ -15,12 +15,12 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public bool PrintCashRegisterTape { get; set; }
 
-        public Guid Id { get; set; }
+        public Guid? Id { get; set; }
 
         public string CashierName { get; set; }
 
         public Guid CashierId { get; set; }
 
-        public Guid CashierTaxpayerId { get; set; }
+        public string CashierTaxpayerId { get; set; }
     }
 }
