@@ -1,7 +1,15 @@
+using System;
+
 namespace IxteMex.Api.Data
 {
-    public class ExternalPluginCharacteristics
+    public static class ExternalPluginCharacteristics
     {
-        public static object AllowedOperations { get; set; }
+        /// <summary>Operations a plug-in may perform, as bits.</summary>
+        [Flags]
+        public enum AllowedOperations
+        {
+            None = 0,
+            CONTROL_PAYMENTS = 1
+        }
     }
 }

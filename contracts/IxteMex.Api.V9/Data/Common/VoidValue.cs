@@ -1,7 +1,11 @@
 namespace IxteMex.Api.Data.Common
 {
+    /// <summary>
+    /// A value that stands for "no data" where a notification must carry one.
+    /// </summary>
     public struct VoidValue
     {
-        public static object Default { get; set; }
+        /// <summary>The one value of the type, for notifications that carry no data.</summary>
+        public static VoidValue Default => default(VoidValue);
     }
 }

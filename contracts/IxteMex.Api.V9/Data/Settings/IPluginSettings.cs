@@ -1,12 +1,13 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Settings
 {
     public interface IPluginSettings
     {
-        string PluginKey { get; }
-        Guid BoundEntityId { get; }
-        object Version { get; }
-        object GetSettings();
+        Guid PluginKey { get; }
+        Guid? BoundEntityId { get; }
+        int Version { get; }
+        IReadOnlyList<ISetting> GetSettings();
     }
 }
