@@ -1,6 +1,10 @@
+using System;
+
 namespace IxteMex.Api
 {
     public interface ILicensingService
     {
+        IDisposable AcquireSlot(int moduleId, Guid clientId);
+        bool IsEnabled(int moduleId);
     }
 }

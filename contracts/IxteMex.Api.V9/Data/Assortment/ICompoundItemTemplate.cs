@@ -4,5 +4,8 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface ICompoundItemTemplate : IEntity
     {
+        string Name { get; }
+        bool AllowProductsCombining { get; }
+        IProductScale Scale { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IProductItemCategory : IEntity
     {
+        string Code { get; }
     }
 }

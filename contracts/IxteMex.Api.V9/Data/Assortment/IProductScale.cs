@@ -4,5 +4,7 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IProductScale : IEntity
     {
+        string Name { get; }
+        IProductSize DefaultSize { get; }
     }
 }

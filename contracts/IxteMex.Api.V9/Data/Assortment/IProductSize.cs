@@ -4,5 +4,8 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IProductSize : IEntity
     {
+        string Name { get; }
+        string KitchenName { get; }
+        int MenuIndex { get; }
     }
 }

@@ -4,5 +4,7 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IProductTag : IEntity
     {
+        string Value { get; }
+        IProductTagGroup Group { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IProductTagGroup : IEntity
     {
+        string Name { get; }
     }
 }

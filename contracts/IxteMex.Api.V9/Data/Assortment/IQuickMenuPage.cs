@@ -2,5 +2,7 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IQuickMenuPage
     {
+        string Name { get; }
+        IQuickMenuItem[,] Items { get; }
     }
 }

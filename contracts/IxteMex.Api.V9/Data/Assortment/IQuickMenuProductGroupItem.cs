@@ -2,5 +2,6 @@ namespace IxteMex.Api.Data.Assortment
 {
     public interface IQuickMenuProductGroupItem
     {
+        IProductGroup ProductGroup { get; }
     }
 }

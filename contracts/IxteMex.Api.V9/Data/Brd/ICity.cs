@@ -4,5 +4,7 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface ICity : IEntity
     {
+        string Name { get; }
+        bool IsActive { get; }
     }
 }

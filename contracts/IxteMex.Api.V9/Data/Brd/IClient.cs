@@ -1,9 +1,39 @@
+using System;
+using System.Collections.Generic;
 using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Security;
 using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Brd
 {
     public interface IClient : IEntity, IClientStub
     {
+        string Name { get; }
+        string Surname { get; }
+        string Nick { get; }
+        string Comment { get; }
+        string CardNumber { get; }
+        bool InBlacklist { get; }
+        string BlacklistReason { get; }
+        IReadOnlyList<IAddress> Addresses { get; }
+        int? MainAddressIndex { get; }
+        IReadOnlyList<IPhone> Phones { get; }
+        IReadOnlyList<IEmail> Emails { get; }
+        IMarketingSource MarketingSource { get; }
+        Guid BraratroBizId { get; }
+        DateTime? DateCreated { get; }
+        IUser LinkedCounteragent { get; }
+        DateTime? BirthDate { get; }
+        DateTime? LastOrderDate { get; }
+        Gender Gender { get; }
+        bool? PersonalDataConsent { get; }
+        bool ReceivesOrderStatusNotifications { get; }
+        bool ReceivesLoyaltySystemNotifications { get; }
+        bool ReceivesPromotionalNotifications { get; }
+        DateTime? ConsentDateTo { get; }
+        DateTime? ConsentDateFrom { get; }
+        DateTime? ProcessingDateFrom { get; }
+        DateTime? ProcessingDateTo { get; }
+        ICounteragent Counteragent { get; }
     }
 }

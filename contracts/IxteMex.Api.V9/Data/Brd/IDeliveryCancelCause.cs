@@ -4,5 +4,6 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface IDeliveryCancelCause : IEntity
     {
+        string Name { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface IRegion : IEntity
     {
+        string Name { get; }
     }
 }

@@ -1,8 +1,11 @@
+using System;
 using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Brd
 {
     public interface ISurveyItem : IEntity
     {
+        SurveyType Type { get; }
+        string Question { get; }
     }
 }

@@ -1,4 +1,6 @@
+using System;
 using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Data.Device
 {
@@ -6,5 +8,7 @@ namespace IxteMex.Api.Data.Device
     {
         ICashRegisterInfo CashRegister { get; }
         int Number { get; }
+        DateTime OpenTime { get; }
+        IUser ResponsibleManager { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace IxteMex.Api.Data.Device
 {
     public interface IWaiterTeam : IEntity
     {
+        string Name { get; }
     }
 }

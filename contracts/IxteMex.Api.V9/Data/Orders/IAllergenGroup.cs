@@ -2,5 +2,7 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IAllergenGroup
     {
+        string Code { get; }
+        string Name { get; }
     }
 }

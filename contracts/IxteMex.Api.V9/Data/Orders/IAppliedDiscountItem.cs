@@ -1,6 +1,13 @@
+using System;
+using System.Collections.Generic;
+
 namespace IxteMex.Api.Data.Orders
 {
     public interface IAppliedDiscountItem
     {
+        IDiscountItem Discount { get; }
+        decimal DiscountSum { get; }
+        IReadOnlyDictionary<Guid, decimal> DiscountSumByOrderItemId { get; }
+        bool IsRounding { get; }
     }
 }

@@ -2,5 +2,7 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IDeletionMethod
     {
+        IRemovalType RemovalType { get; }
+        string Comment { get; }
     }
 }

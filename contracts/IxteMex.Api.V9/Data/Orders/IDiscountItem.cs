@@ -1,7 +1,11 @@
+using IxteMex.Api.Data.Payments;
+
 namespace IxteMex.Api.Data.Orders
 {
     public interface IDiscountItem
     {
         IDiscountType DiscountType { get; }
+        bool IsSelectivelyApplied { get; }
+        IPaymentItem DiscountPaymentItem { get; }
     }
 }

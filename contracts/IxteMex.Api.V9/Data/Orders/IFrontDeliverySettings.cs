@@ -1,6 +1,10 @@
+using System;
+
 namespace IxteMex.Api.Data.Orders
 {
     public interface IFrontDeliverySettings
     {
+        TimeSpan? CourierDeliveryDuration { get; }
+        TimeSpan? SelfServiceDeliveryDuration { get; }
     }
 }

@@ -5,5 +5,7 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderGuestItem : IEntity, IOrderGuestItemStub
     {
+        string Name { get; }
+        int Rank { get; }
     }
 }

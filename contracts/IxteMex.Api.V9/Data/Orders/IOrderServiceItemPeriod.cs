@@ -1,3 +1,5 @@
+using System;
+using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 
@@ -5,5 +7,10 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderServiceItemPeriod : IEntity, IOrderServiceItemPeriodStub
     {
+        IProduct Service { get; }
+        string ServiceCustomName { get; }
+        decimal Price { get; }
+        decimal Cost { get; }
+        TimeSpan ElapsedTime { get; }
     }
 }

@@ -4,5 +4,9 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IPriceCategory : IEntity
     {
+        string Name { get; }
+        bool Deleted { get; }
+        string Code { get; }
+        bool CanApplyManually { get; }
     }
 }

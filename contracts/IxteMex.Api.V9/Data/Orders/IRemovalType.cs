@@ -6,5 +6,6 @@ namespace IxteMex.Api.Data.Orders
     {
         string Name { get; }
         WriteoffType WriteoffType { get; }
+        bool CommentRequired { get; }
     }
 }

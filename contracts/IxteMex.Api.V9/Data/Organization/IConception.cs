@@ -4,5 +4,7 @@ namespace IxteMex.Api.Data.Organization
 {
     public interface IConception : IEntity
     {
+        string Name { get; }
+        string Code { get; }
     }
 }

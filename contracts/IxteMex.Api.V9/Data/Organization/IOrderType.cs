@@ -7,5 +7,6 @@ namespace IxteMex.Api.Data.Organization
         OrderServiceTypes OrderServiceType { get; }
         bool IsActive { get; }
         string Name { get; }
+        bool IsDefaultForServiceType { get; }
     }
 }

@@ -4,5 +4,6 @@ namespace IxteMex.Api.Data.Organization
 {
     public interface ITerminal : IEntity
     {
+        string Name { get; }
     }
 }

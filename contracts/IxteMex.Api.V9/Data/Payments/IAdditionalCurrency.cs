@@ -5,5 +5,8 @@ namespace IxteMex.Api.Data.Payments
     public interface IAdditionalCurrency : IEntity
     {
         string IsoName { get; }
+        string ShortNameForGui { get; }
+        string ShortName { get; }
+        bool ShowCurrency { get; }
     }
 }

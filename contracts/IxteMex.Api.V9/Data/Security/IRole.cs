@@ -4,5 +4,6 @@ namespace IxteMex.Api.Data.Security
 {
     public interface IRole : IEntity
     {
+        string Name { get; }
     }
 }
