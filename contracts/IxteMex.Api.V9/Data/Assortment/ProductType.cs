@@ -4,8 +4,6 @@ namespace IxteMex.Api.Data.Assortment
     {
         Dish,
         Modifier,
-        Goods,
-        RATE,
-        SERVICE
+        Goods
     }
 }

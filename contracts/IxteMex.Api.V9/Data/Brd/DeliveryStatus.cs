@@ -2,7 +2,6 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum DeliveryStatus
     {
-        Unmanagable,
         NotAccepted,
         Cancelled,
         InPickUp,

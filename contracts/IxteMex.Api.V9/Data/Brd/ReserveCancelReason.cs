@@ -2,7 +2,6 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum ReserveCancelReason
     {
-        ConvertCancelCause,
         Client,
         NotConfirmed,
         Other

@@ -2,9 +2,8 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum ReserveStatus
     {
-        Deleted,
-        Cancelled,
         Reserved,
-        Seated
+        Seated,
+        Cancelled
     }
 }

@@ -4,7 +4,6 @@ namespace IxteMex.Api.Data.JournalEvents
     {
         High,
         Medium,
-        Low,
-        FromApi
+        Low
     }
 }

@@ -3,7 +3,6 @@ namespace IxteMex.Api.Data.Kitchen
     public enum KitchenOrderProcessingStatus
     {
         Ready,
-        ToApi,
         Invalid,
         Sent,
         Cooking,

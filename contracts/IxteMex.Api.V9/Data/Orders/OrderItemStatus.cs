@@ -7,14 +7,6 @@ namespace IxteMex.Api.Data.Orders
         COOKING,
         COOKED,
         SERVED,
-        NotCooking,
-        New,
-        Added,
-        In,
-        CookingCompleted,
-        Served,
-        PrintedNotCooking,
-        CookingStarted,
-        NOT_READY
+        Added
     }
 }

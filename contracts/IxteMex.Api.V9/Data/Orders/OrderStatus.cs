@@ -2,16 +2,12 @@ namespace IxteMex.Api.Data.Orders
 {
     public enum OrderStatus
     {
-        Active,
-        Bill,
-        Paid,
         Billed,
-        New,
-        Cooking,
         Closed,
-        NEW,
-        BILL,
+        Bill,
+        Active,
         Canceled,
-        Deleted
+        Deleted,
+        New
     }
 }

@@ -2,7 +2,6 @@ namespace IxteMex.Api.Data.Organization
 {
     public enum OrderTypeFillRequirements
     {
-        ForClosing,
         NOT_REQUIRED,
         TAB_NAME_FILLING_ONLY,
         CONTACT_INFO_FILLING_ONLY,

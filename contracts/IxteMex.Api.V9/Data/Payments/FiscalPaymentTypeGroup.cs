@@ -2,7 +2,6 @@ namespace IxteMex.Api.Data.Payments
 {
     public enum FiscalPaymentTypeGroup
     {
-        ToBrarovoType,
         OfflineCredit,
         OnlineCredit,
         Electron,

@@ -2,7 +2,6 @@ namespace IxteMex.Api.Data.Search
 {
     public enum SearchType
     {
-        FromApi,
         StrictMatch
     }
 }

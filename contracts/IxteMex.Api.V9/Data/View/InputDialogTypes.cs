@@ -2,11 +2,9 @@ namespace IxteMex.Api.Data.View
 {
     public enum InputDialogTypes
     {
-        NotIn,
         Card,
         Number,
         NumberOrCard,
-        BarCode,
-        ConvertToBrarovoInputType
+        BarCode
     }
 }

@@ -2,7 +2,6 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public enum CashRegisterStatusField
     {
-        ConvertToBrarovo,
         ErrorCode,
         RegisterDateTime,
         IsOfdConnected,
