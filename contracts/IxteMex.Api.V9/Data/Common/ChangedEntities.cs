@@ -1,17 +1,17 @@
-using IxteMex.Api.Data.Orders;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Common
 {
     public class ChangedEntities<T>
     {
-        public ChangedEntities(ChangedEntity<IDeliveryOrder>[] iDeliveryOrder, int revisionFrom)
+        public ChangedEntities(IReadOnlyList<ChangedEntity<T>> entities, int revision)
         {
-            IDeliveryOrder = iDeliveryOrder;
-            RevisionFrom = revisionFrom;
+            Entities = entities;
+            Revision = revision;
         }
 
-        public ChangedEntity<IDeliveryOrder>[] IDeliveryOrder { get; set; }
+        public IReadOnlyList<ChangedEntity<T>> Entities { get; }
 
-        public int RevisionFrom { get; set; }
+        public int Revision { get; }
     }
 }

@@ -1,21 +1,20 @@
 using System;
-using IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.Data.Common
 {
     public class ChangedEntity<T>
     {
-        public ChangedEntity(Guid id, IReserve o, object localRevision)
+        public ChangedEntity(Guid id, T entity, int localRevision)
         {
             Id = id;
-            O = o;
+            Entity = entity;
             LocalRevision = localRevision;
         }
 
-        public Guid Id { get; set; }
+        public Guid Id { get; }
 
-        public IReserve O { get; set; }
+        public T Entity { get; }
 
-        public object LocalRevision { get; set; }
+        public int LocalRevision { get; }
     }
 }

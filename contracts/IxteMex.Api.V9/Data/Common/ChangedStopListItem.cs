@@ -4,17 +4,17 @@ namespace IxteMex.Api.Data.Common
 {
     public class ChangedStopListItem
     {
-        public ChangedStopListItem(decimal amount, DateTime date, int revision)
+        public ChangedStopListItem(decimal amount, DateTime? date, int revision)
         {
             Amount = amount;
             Date = date;
             Revision = revision;
         }
 
-        public decimal Amount { get; set; }
+        public decimal Amount { get; }
 
-        public DateTime Date { get; set; }
+        public DateTime? Date { get; }
 
-        public int Revision { get; set; }
+        public int Revision { get; }
     }
 }

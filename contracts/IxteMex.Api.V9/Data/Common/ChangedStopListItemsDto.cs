@@ -1,18 +1,21 @@
+using System.Collections.Generic;
+using IxteMex.Api.Data.Assortment;
+
 namespace IxteMex.Api.Data.Common
 {
     public class ChangedStopListItemsDto
     {
-        public ChangedStopListItemsDto(int revision, object revision1, object revisionTo)
+        public ChangedStopListItemsDto(Dictionary<ProductAndSize, ChangedStopListItem> currentChangedStopListItems, Dictionary<ProductAndSize, ChangedStopListItem> deletedChangedStopListItems, int revisionTo)
         {
-            Revision = revision;
-            Revision1 = revision1;
+            CurrentChangedStopListItems = currentChangedStopListItems;
+            DeletedChangedStopListItems = deletedChangedStopListItems;
             RevisionTo = revisionTo;
         }
 
-        public int Revision { get; set; }
+        public Dictionary<ProductAndSize, ChangedStopListItem> CurrentChangedStopListItems { get; }
 
-        public object Revision1 { get; set; }
+        public Dictionary<ProductAndSize, ChangedStopListItem> DeletedChangedStopListItems { get; }
 
-        public object RevisionTo { get; set; }
+        public int RevisionTo { get; }
     }
 }

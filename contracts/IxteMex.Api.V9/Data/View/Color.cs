@@ -1,28 +1,21 @@
 namespace IxteMex.Api.Data.View
 {
-    public class Color
+    public struct Color
     {
-        public Color(Color toApiColor)
+        public Color(int a, int r, int g, int b)
         {
-            ToApiColor = toApiColor;
+            A = a;
+            R = r;
+            G = g;
+            B = b;
         }
 
-        public Color(int value0, int value1, int value2, int value3)
-        {
-            Value0 = value0;
-            Value1 = value1;
-            Value2 = value2;
-            Value3 = value3;
-        }
+        public int A { get; }
 
-        public Color ToApiColor { get; set; }
+        public int R { get; }
 
-        public int Value0 { get; set; }
+        public int G { get; }
 
-        public int Value1 { get; set; }
-
-        public int Value2 { get; set; }
-
-        public int Value3 { get; set; }
+        public int B { get; }
     }
 }

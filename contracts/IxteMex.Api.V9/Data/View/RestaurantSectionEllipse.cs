@@ -2,9 +2,9 @@ namespace IxteMex.Api.Data.View
 {
     public class RestaurantSectionEllipse
     {
-        public RestaurantSectionEllipse(Color toApiColor, object x, object y, object z, object angle, int width, int height)
+        public RestaurantSectionEllipse(Color color, int x, int y, int z, int angle, int width, int height)
         {
-            ToApiColor = toApiColor;
+            Color = color;
             X = x;
             Y = y;
             Z = z;
@@ -13,18 +13,18 @@ namespace IxteMex.Api.Data.View
             Height = height;
         }
 
-        public Color ToApiColor { get; set; }
+        public Color Color { get; }
 
-        public object X { get; set; }
+        public int X { get; }
 
-        public object Y { get; set; }
+        public int Y { get; }
 
-        public object Z { get; set; }
+        public int Z { get; }
 
-        public object Angle { get; set; }
+        public int Angle { get; }
 
-        public int Width { get; set; }
+        public int Width { get; }
 
-        public int Height { get; set; }
+        public int Height { get; }
     }
 }

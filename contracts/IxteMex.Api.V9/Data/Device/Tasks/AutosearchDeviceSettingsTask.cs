@@ -11,22 +11,11 @@ namespace IxteMex.Api.Data.Device.Tasks
             User = user;
         }
 
-        public AutosearchDeviceSettingsTask(Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public AutosearchDeviceSettingsTask(Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public Guid Id { get; set; }
-
         public IUser User { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public Guid CashierTaxpayerId { get; set; }
     }
 }

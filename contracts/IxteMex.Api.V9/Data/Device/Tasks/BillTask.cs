@@ -9,7 +9,8 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public BillTask(bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal? discountSum, decimal? increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, bool isBuy, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public BillTask(bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal? discountSum, decimal? increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, bool isBuy, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             Storno = storno;
             IsCancellation = isCancellation;
@@ -30,10 +31,6 @@ namespace IxteMex.Api.Data.Device.Tasks
             TextAfterCheque = textAfterCheque;
             TextBeforeCheque = textBeforeCheque;
             IsBuy = isBuy;
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
 
         public object FiscalTags { get; set; }
@@ -75,13 +72,5 @@ namespace IxteMex.Api.Data.Device.Tasks
         public string TextBeforeCheque { get; set; }
 
         public bool IsBuy { get; set; }
-
-        public Guid? Id { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public string CashierTaxpayerId { get; set; }
     }
 }

@@ -11,7 +11,8 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public ChequeTask(decimal cashPayment, string settlementAddress, string settlementPlace, OrganizationDetailsInfo customerDetailsInfo, bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, bool isBuy, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public ChequeTask(decimal cashPayment, string settlementAddress, string settlementPlace, OrganizationDetailsInfo customerDetailsInfo, bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, bool isBuy, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             CashPayment = cashPayment;
             SettlementAddress = settlementAddress;
@@ -36,10 +37,6 @@ namespace IxteMex.Api.Data.Device.Tasks
             TextAfterCheque = textAfterCheque;
             TextBeforeCheque = textBeforeCheque;
             IsBuy = isBuy;
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
 
         public Guid? OrderId { get; set; }
@@ -49,8 +46,6 @@ namespace IxteMex.Api.Data.Device.Tasks
         public List<ChequePayment> CardPayments { get; set; }
 
         public List<ChequeSale> Sales { get; set; }
-
-        public Guid? Id { get; set; }
 
         public bool IsRefund { get; set; }
 
@@ -85,12 +80,6 @@ namespace IxteMex.Api.Data.Device.Tasks
         public string TextAfterCheque { get; set; }
 
         public string TextBeforeCheque { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public string CashierTaxpayerId { get; set; }
 
         public IReadOnlyList<Guid> PrepaymentIds { get; set; }
 

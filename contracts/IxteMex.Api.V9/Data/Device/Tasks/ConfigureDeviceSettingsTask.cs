@@ -16,26 +16,15 @@ namespace IxteMex.Api.Data.Device.Tasks
             ExternalDeviceSettings = externalDeviceSettings;
         }
 
-        public ConfigureDeviceSettingsTask(Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public ConfigureDeviceSettingsTask(Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
 
         public object Settings { get; set; }
 
-        public Guid Id { get; set; }
-
         public IUser User { get; set; }
 
         public object ExternalDeviceSettings { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public Guid CashierTaxpayerId { get; set; }
     }
 }

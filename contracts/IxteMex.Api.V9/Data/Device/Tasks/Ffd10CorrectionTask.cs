@@ -11,14 +11,11 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public Ffd10CorrectionTask(string settlementAddress, string settlementPlace, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public Ffd10CorrectionTask(string settlementAddress, string settlementPlace, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             SettlementAddress = settlementAddress;
             SettlementPlace = settlementPlace;
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
 
         public DocumentType DocumentType { get; set; }
@@ -46,13 +43,5 @@ namespace IxteMex.Api.Data.Device.Tasks
         public string SettlementAddress { get; set; }
 
         public string SettlementPlace { get; set; }
-
-        public Guid? Id { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public string CashierTaxpayerId { get; set; }
     }
 }

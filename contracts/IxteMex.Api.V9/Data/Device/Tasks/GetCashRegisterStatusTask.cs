@@ -9,22 +9,11 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public GetCashRegisterStatusTask(Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public GetCashRegisterStatusTask(Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
 
         public IReadOnlyCollection<CashRegisterStatusField> StatusFields { get; set; }
-
-        public Guid? Id { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public string CashierTaxpayerId { get; set; }
     }
 }

@@ -4,23 +4,12 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class GetFiscalTagsTask : CashRegisterTask
     {
-        public GetFiscalTagsTask(int fdNumber, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public GetFiscalTagsTask(int fdNumber, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             FdNumber = fdNumber;
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
 
         public int FdNumber { get; set; }
-
-        public Guid? Id { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public string CashierTaxpayerId { get; set; }
     }
 }

@@ -4,23 +4,12 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class PayOutTask : CashRegisterTask
     {
-        public PayOutTask(decimal? sum, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public PayOutTask(decimal? sum, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             Sum = sum;
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
 
         public decimal? Sum { get; set; }
-
-        public Guid? Id { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public string CashierTaxpayerId { get; set; }
     }
 }

@@ -5,23 +5,12 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class PrintTextTask : CashRegisterTask
     {
-        public PrintTextTask(Document document, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public PrintTextTask(Document document, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             Document = document;
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
 
         public Document Document { get; set; }
-
-        public Guid? Id { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public string CashierTaxpayerId { get; set; }
     }
 }

@@ -4,20 +4,9 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class XReportTask : CashRegisterTask
     {
-        public XReportTask(Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public XReportTask(Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
-
-        public Guid? Id { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public string CashierTaxpayerId { get; set; }
     }
 }

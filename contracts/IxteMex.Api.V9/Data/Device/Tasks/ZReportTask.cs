@@ -4,23 +4,12 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class ZReportTask : CashRegisterTask
     {
-        public ZReportTask(bool printCashRegisterTape, Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        public ZReportTask(bool printCashRegisterTape, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             PrintCashRegisterTape = printCashRegisterTape;
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
 
         public bool PrintCashRegisterTape { get; set; }
-
-        public Guid? Id { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public string CashierTaxpayerId { get; set; }
     }
 }
