@@ -77,9 +77,10 @@ namespace IxteMex.Api
         IDisposable SubscribeOnTerminalGroupsChange(Action<ITerminalsGroup> subscriber);
         IDisposable SubscribeOnRestaurantChange(Action<IRestaurant> subscriber);
         IDisposable SubscribeOnUsersChange(Action<IUser> subscriber);
-        IObservable<IStreet> StreetChanged { get; }
-        IObservable<IClient> ClientChanged { get; }
-        IObservable<EntityChangedEventArgs<IMarketingSource>> MarketingSourceChanged { get; }
+        IObservable<EntityChangedEventArgs<IDeliveryOrder>> DeliveryOrderChanged { get; }
+        IObservable<EntityChangedEventArgs<IPriceCategory>> PriceCategoryChanged { get; }
+        IObservable<EntityChangedEventArgs<IDiscountType>> DiscountTypeChanged { get; }
+        IObservable<EntityChangedEventArgs<IKitchenOrder>> KitchenOrderChanged { get; }
         IObservable<EntityChangedEventArgs<IPaymentType>> PaymentTypeChanged { get; }
         IObservable<EntityChangedEventArgs<IDonationType>> DonationTypeChanged { get; }
         IObservable<EntityChangedEventArgs<ITaxCategory>> TaxCategoryChanged { get; }
@@ -87,37 +88,15 @@ namespace IxteMex.Api
         IObservable<EntityChangedEventArgs<IWaiterTeam>> WaiterTeamChanged { get; }
         IObservable<decimal> ChangeSumChanged { get; }
         IObservable<IScreen> ScreenChanged { get; }
-        IObservable<(IOrder order, IUser employee)> OrderBillCancelled { get; }
+        IObservable<(IOrder, IUser)> OrderBillCancelled { get; }
         IObservable<bool> ConnectionToMainTerminalChanged { get; }
         IObservable<VoidValue> StopListProductsRemainingAmountsChanged { get; }
         IObservable<IDeliverySettings> DeliverySettingsChanged { get; }
-        IObservable<VoidValue> QuickMenuUpdated { get; }
-        IObservable<IProduct> ProductChanged { get; }
-        IObservable<EntityChangedEventArgs<IOrder>> OrderChanged { get; }
-        IObservable<EntityChangedEventArgs<IDeliveryOrder>> DeliveryOrderChanged { get; }
-        IObservable<EntityChangedEventArgs<IPriceCategory>> PriceCategoryChanged { get; }
-        IObservable<EntityChangedEventArgs<IDiscountType>> DiscountTypeChanged { get; }
-        IObservable<EntityChangedEventArgs<IDiscountCard>> DiscountCardChanged { get; }
-        IObservable<EntityChangedEventArgs<IKitchenOrder>> KitchenOrderChanged { get; }
-        IObservable<EntityChangedEventArgs<IPreliminaryOrder>> PreliminaryOrderChanged { get; }
-        IObservable<EntityChangedEventArgs<IProductStocksList>> ProductStocksListChanged { get; }
-        IObservable<EntityChangedEventArgs<IDeliveryCancelCause>> DeliveryCancelCauseChanged { get; }
-        IObservable<EntityChangedEventArgs<IReserve>> ReserveChanged { get; }
-        IObservable<EntityChangedEventArgs<IRegion>> RegionChanged { get; }
-        IObservable<EntityChangedEventArgs<ICity>> CityChanged { get; }
         IObservable<IAutoAdditionSettings> AutoAdditionSettingsChanged { get; }
         IObservable<IFrontDeliverySettings> FrontDeliverySettingsChanged { get; }
+        IObservable<VoidValue> QuickMenuUpdated { get; }
         IDisposable SubscribeOnBeforeServiceCheque(IRemotableAction<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager)> handler);
         IDisposable SubscribeOnServiceChequePrinted(IRemotableAction<(IOrder, IOperationService, IViewManager)> handler);
-        IDisposable SubscribeOnBeforeOrderBill(IRemotableAction<(IOrder, IUser, IOperationService, IViewManager)> handler);
-        IDisposable SubscribeOnBillChequePrinting(IRemotableFunc<Guid, ChequeExtensions> handler);
-        IDisposable SubscribeOnCashChequePrinting(IRemotableFunc<Guid, ShortenedChequeExtensions> handler);
-        IDisposable SubscribeOnDocumentInvoicePrinting(IRemotableFunc<IDocument, ChequeExtensions> handler);
-        IDisposable SubscribeOnOrderStorned(IRemotableAction<(IOrder, Guid, IUser)> handler);
-        IDisposable SubscribeOnReserveRestored(IRemotableAction<(IReserve, Guid)> handler);
-        IDisposable SubscribeOnOrderSplittedByCashRegisters(IRemotableAction<(IOrder, Guid[], IUser)> handler);
-        IDisposable SubscribeOnBeforeAddOrderItems(IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)> handler);
-        IDisposable SubscribeOnBeforeDeletePrintedItems(IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IUser, IViewManager)> handler);
         IObservable<decimal> ChangeSumChangedInternal { get; }
         IObservable<EntityChangedEventArgs<IKitchenOrder>> GetKitchenOrderChanged(bool includeExternalData);
         IObservable<IFrontDeliverySettings> FrontDeliverySettingsChangedInternal { get; }
@@ -128,27 +107,48 @@ namespace IxteMex.Api
         IObservable<EntityChangedEventArgs<IProductGroup>> ProductGroupChanged { get; }
         IObservable<EntityChangedEventArgs<IProductCategory>> ProductCategoryChanged { get; }
         IObservable<EntityChangedEventArgs<IProductItemCategory>> ProductItemCategoryChanged { get; }
-        IDisposable SubscribeOnBeforeDeleteNonPrintedItems(RemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> menuItems, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)> handler);
-        IDisposable SubscribeOnBeforeDeleteOrder(RemotableAction<(IOrder order, IUser user, IViewManager viewManager)> handler);
-        IDisposable SubscribeOnOrderEditBarcodeScanned(RemotableFunc<(string scannedBarcode, IOrder order, IOperationService operationService, IViewManager viewManager), bool> handler);
-        IDisposable SubscribeOnOrderEditCardSlided(RemotableFunc<(CardInputDialogResult cardCode, IOrder order, IOperationService operationService, IViewManager viewManager), bool> handler);
-        IDisposable SubscribeOnBillChequePosResolving(RemotableFunc<(IOrder order, bool isRefInvoice), IPointOfSale> handler);
-        IDisposable SubscribeOnConfirmEInvoiceNumberProcessed(IRemotableFunc<(Guid Id, bool Result), bool> handler);
-        IDisposable SubscribeOnPartialOrderItemsRemovalTypeSelected(IRemotableAction<(Guid OrderId, IReadOnlyCollection<(Guid ItemId, decimal Amount)> ItemsAmounts, Guid RemovalTypeId)> handler);
-        IDisposable SubscribeOnRemovalTypeSelected(IRemotableAction<(Guid ItemId, Guid RemovalTypeId)> handler);
+        IDisposable SubscribeOnBeforeOrderBill(RemotableAction<(IOrder order, IUser user, IOperationService operationService, IViewManager viewManager)> handler);
+        IDisposable SubscribeOnBillChequePrinting(RemotableFunc<Guid, ChequeExtensions> handler);
+        IDisposable SubscribeOnCashChequePrinting(RemotableFunc<Guid, ShortenedChequeExtensions> handler);
+        IDisposable SubscribeOnDocumentInvoicePrinting(RemotableFunc<IDocument, ChequeExtensions> handler);
+        IDisposable SubscribeOnOrderStorned(RemotableAction<(IOrder order, Guid processingStationId, IUser user)> handler);
+        IDisposable SubscribeOnReserveRestored(RemotableAction<(IReserve reserve, Guid station)> handler);
+        IDisposable SubscribeOnOrderSplittedByCashRegisters(RemotableAction<(IOrder order, Guid[] stationIds, IUser user)> handler);
+        IDisposable SubscribeOnBeforeAddOrderItems(RemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> menuItems, IReadOnlyCollection<IOrderCompoundItemComponent> compoundMenuItemsChildren, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)> handler);
+        IDisposable SubscribeOnBeforeDeletePrintedItems(RemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> menuItems, IReadOnlyCollection<IOrderModifierItem> modifiers, IDeletionMethod deletionMethod, IUser user, IViewManager viewManager)> handler);
+        IDisposable SubscribeOnBeforeDeleteNonPrintedItems(IRemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> selectedRootItems, IReadOnlyCollection<IOrderModifierItem> selectedModifierItems, IUser user, IViewManager viewManager)> handler);
+        IDisposable SubscribeOnBeforeDeleteOrder(IRemotableAction<(IOrder order, IUser user, IViewManager viewManager)> handler);
+        IDisposable SubscribeOnOrderEditBarcodeScanned(IRemotableFunc<(string barcode, IOrder order, IOperationService operationService, IViewManager viewManager), bool> handler);
+        IDisposable SubscribeOnOrderEditCardSlided(IRemotableFunc<(CardInputDialogResult cardResult, IOrder order, IOperationService operationService, IViewManager viewManager), bool> handler);
+        IDisposable SubscribeOnBillChequePosResolving(IRemotableFunc<(IOrder order, bool isChequeOperation), IPointOfSale> handler);
         IDisposable SubscribeOnBeforeDoCheque(IRemotableAction<(IOrder order, IReadOnlyCollection<IPaymentItem> paymentItems, IOperationService operationService, IViewManager viewManager)> handler);
-        IDisposable SubscribeOnBeforeOrganizationDetailsEdited(IRemotableAction<(IOrder order, IViewManager viewManager)> handler);
-        IDisposable SubscribeOnCurrentCultureChanged(IRemotableAction<(CultureInfo oldCulture, CultureInfo newCulture)> handler);
         IDisposable SubscribeOnBeforePaymentAdded(IRemotableAction<(IPaymentItem paymentItem, IOrder order, IViewManager viewManager)> handler);
-        IDisposable SubscribeOnChildOrderCreated(IRemotableAction<(IOrder parentOrder, IOrder childOrder, IOperationService operationService, IViewManager viewManager)> handler);
-        IDisposable SubscribeOnBeforeCustomDataClear(IRemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>> handler);
-        IDisposable SubscribeOnBeforeProceedOrderPayment(IRemotableAction<(IOrder order, IViewManager viewManager, IOperationService operationService)> handler);
-        IDisposable SubscribeOnGetEInvoiceNumber(IRemotableFunc<(Guid orderId, IViewManager viewManager), GetEInvoiceNumberResult> handler);
+        IDisposable SubscribeOnBeforeOrganizationDetailsEdited(RemotableAction<(IOrder, IViewManager)> handler);
+        IDisposable SubscribeOnCurrentCultureChanged(RemotableAction<(CultureInfo oldCulture, CultureInfo currentCulture)> handler);
+        IDisposable SubscribeOnChildOrderCreated(RemotableAction<(IOrder order, IOrder newOrder, IOperationService, IViewManager viewManager)> handler);
+        IDisposable SubscribeOnBeforeCustomDataClear(RemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>> handler);
+        IDisposable SubscribeOnBeforeProceedOrderPayment(RemotableAction<(IOrder, IViewManager, IOperationService)> handler);
+        IDisposable SubscribeOnGetEInvoiceNumber(RemotableFunc<(Guid orderGuid, IViewManager viewManager), GetEInvoiceNumberResult> handler);
+        IDisposable SubscribeOnConfirmEInvoiceNumberProcessed(RemotableFunc<(Guid orderGuid, bool success), bool> handler);
+        IDisposable SubscribeOnPartialOrderItemsRemovalTypeSelected(RemotableAction<(Guid orderId, IReadOnlyCollection<(Guid menuItemPortionItemId, decimal amount)> submittedOrderItems, Guid removalTypeId)> handler);
+        IDisposable SubscribeOnRemovalTypeSelected(RemotableAction<(Guid orderGuid, Guid removalTypeGuid)> handler);
+        IObservable<EntityChangedEventArgs<IDiscountCard>> DiscountCardChanged { get; }
+        IObservable<EntityChangedEventArgs<IPreliminaryOrder>> PreliminaryOrderChanged { get; }
+        IObservable<EntityChangedEventArgs<IProductStocksList>> ProductStocksListChanged { get; }
+        IObservable<EntityChangedEventArgs<IDeliveryCancelCause>> DeliveryCancelCauseChanged { get; }
+        IObservable<EntityChangedEventArgs<IReserve>> ReserveChanged { get; }
+        IObservable<EntityChangedEventArgs<IRegion>> RegionChanged { get; }
+        IObservable<EntityChangedEventArgs<ICity>> CityChanged { get; }
+        IObservable<IStreet> StreetChanged { get; }
+        IObservable<IClient> ClientChanged { get; }
+        IObservable<EntityChangedEventArgs<IMarketingSource>> MarketingSourceChanged { get; }
+        IObservable<IProduct> ProductChanged { get; }
         IObservable<ExternalOperationChangedEventArgs> ExternalOperationChanged { get; }
         IObservable<ITerminalsGroup> TerminalsGroupChanged { get; }
         IObservable<IRestaurant> RestaurantChanged { get; }
         IObservable<StornedPastOrderInfo> PastOrderStorned { get; }
         IObservable<CustomDataChangedEventArgs> CustomDataChanged { get; }
+        IObservable<EntityChangedEventArgs<IOrder>> OrderChanged { get; }
         IDisposable SubscribeOnCafeSessionOpening(IRemotableAction<(IReceiptPrinter printer, IViewManager viewManager)> handler);
         IDisposable SubscribeOnCafeSessionClosing(IRemotableAction<(IReceiptPrinter printer, IViewManager viewManager)> handler);
         IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<(IOrder order, IPointOfSale pointOfSale, IOperationService operationService, IViewManager viewManager, INavigatingToPaymentScreenOperationContext context)> handler);

@@ -34,7 +34,7 @@ namespace IxteMex.Api.Editors
         void ChangeOrderCookingItemCourse(OrderItemCourse course, IOrderCookingItem cookingItem, IOrderStub order);
         void ChangeOrderCookingItemSize(IProductSize size, IOrderCookingItem cookingItem, IOrderStub order);
         void MoveOrderItemToAnotherGuest(IOrderRootItemStub product, IOrderGuestItemStub destinationGuest, IOrderStub order);
-        void ChangeOrderModifierItemAmount(int amount, IOrderStub order, IOrderProductItemStub orderItem, IOrderModifierItemStub modifier, int? payableAmount);
+        void ChangeOrderModifierItemAmount(int amount, IOrderStub order, IOrderCompoundItemComponentStub compoundComponent, IOrderModifierItemStub modifier, int? payableAmount);
         void ServeOrderCookingItem(IOrderCookingItemStub cookingItem, IOrderStub order);
         void UnserveOrderCookingItem(IOrderCookingItemStub cookingItem, IOrderStub order);
         void GroupOrderCookingItems(IReadOnlyList<IOrderCookingItemStub> cookingItems, IOrderStub order);
@@ -42,7 +42,7 @@ namespace IxteMex.Api.Editors
         void DeleteOrderGuest(IOrderStub order, IOrderGuestItem guest);
         void RenameOrderGuest(Guid id, string newName, IOrderStub order);
         void DeleteOrderItem(IOrderStub order, IOrderRootItem orderItem);
-        void DeleteOrderModifierItem(IOrderStub order, IOrderProductItemStub orderItem, IOrderModifierItem modifier);
+        void DeleteOrderModifierItem(IOrderStub order, IOrderCompoundItemComponentStub orderItem, IOrderModifierItem modifier);
         void DeletePrintedOrderItems(string comment, WriteoffOptions writeoffOptions, IOrderStub order, IReadOnlyList<IOrderRootItemStub> orderItems);
         void DeletePrintedOrderModifierItem(string comment, WriteoffOptions writeoffOptions, IOrderStub order, IOrderProductItemStub orderItemProduct, IOrderModifierItemStub orderModifierItem);
         void ChangeOrderItemComment(string comment, IOrderStub order, IOrderCookingItemStub cookingItem);
@@ -55,7 +55,7 @@ namespace IxteMex.Api.Editors
         void AddDiscountByCardNumber(string cardNumber, IOrderStub order, IDiscountCard discountCard);
         void AddFlexibleSumDiscountByCardNumber(string cardNumber, decimal sum, IOrderStub order, IDiscountCard discountCard);
         void AddCardLoyaltyDiscounts(IReadOnlyCollection<CardLoyaltyDiscount> discounts, IOrderStub order);
-        void ChangeSelectiveDiscount(IOrderStub order, IDiscountType discountType, IReadOnlyList<IOrderProductItemStub> products, IReadOnlyList<IOrderModifierItemStub> modifiers, IReadOnlyList<IOrderCompoundItemComponentStub> components);
+        void ChangeSelectiveDiscount(IReadOnlyList<(Guid, decimal)> itemsIdWithSum, IOrderStub order, IDiscountType discountType);
         void DeleteDiscount(IDiscountItem discountItem, IOrderStub order);
         void ChangePaymentItemSum(decimal paymentSum, decimal? minPaymentSum, decimal? maxPaymentSum, IPaymentItemStub paymentItem, IOrderStub order);
         void ChangePreliminaryPaymentItemSum(decimal paymentSum, IPaymentItemStub paymentItem, IOrderStub order);
@@ -146,7 +146,7 @@ namespace IxteMex.Api.Editors
         void SetProductItemCustomName(string customName, IOrderStub order, IOrderProductItemStub orderItem);
         void SetCompoundItemComponentCustomName(string customName, IOrderStub order, IOrderCompoundItemComponentStub compoundComponent);
         void SetServiceItemCustomName(string customName, IOrderStub order, IOrderServiceItemStub orderItem);
-        void SetOrderModifierItemCustomName(string customName, IOrderStub order, IOrderProductItemStub orderItem, IOrderModifierItemStub modifier);
+        void SetOrderModifierItemCustomName(string customName, IOrderStub order, IOrderCompoundItemComponentStub compoundComponent, IOrderModifierItemStub modifier);
         void SetServiceItemPeriodCustomName(string customName, IOrderStub order, IOrderServiceItemStub orderItem, IOrderServiceItemPeriodStub period);
         void OverrideVatInclusionForOrder(IOrderStub order, bool? isVatIncluded);
         void ResetOderLastChangeTimeByWaiter(IOrderStub order);

@@ -1,5 +1,5 @@
 using System;
-using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Editors
@@ -7,6 +7,6 @@ namespace IxteMex.Api.Editors
     public interface ISubmittedEntities
     {
         int GetRevision<T>(Guid id);
-        IOrderGuestItem Get(INewOrderGuestItemStub entityStub);
+        IPaymentItem Get(INewPaymentItemStub entityStub);
     }
 }

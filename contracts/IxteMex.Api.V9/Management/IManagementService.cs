@@ -4,8 +4,8 @@ namespace IxteMex.Api.Management
 {
     public interface IManagementService
     {
-        string GetPluginsPath();
         IReadOnlyList<PluginInfo> GetPlugins();
+        string GetPluginsPath();
         void StartPlugins(IReadOnlyCollection<string> pluginNames);
         void StopPlugins(IReadOnlyCollection<string> pluginNames);
         void RescanPlugins();

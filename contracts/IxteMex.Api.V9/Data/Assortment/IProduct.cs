@@ -30,8 +30,8 @@ namespace IxteMex.Api.Data.Assortment
         ICompoundItemTemplate Template { get; }
         IMeasuringUnit MeasuringUnit { get; }
         RateSchedule RateSchedule { get; }
-        Color BackgroundColor { get; }
-        Color FontColor { get; }
+        Color? BackgroundColor { get; }
+        Color? FontColor { get; }
         bool HasMenuImage { get; }
         bool ImmediateCookingStart { get; }
         IReadOnlyList<IBarcodeContainer> BarcodeContainers { get; }

@@ -8,8 +8,8 @@ namespace IxteMex.Api.Data.Assortment
         string Name { get; }
         int MenuIndex { get; }
         string Number { get; }
-        Color BackgroundColor { get; }
-        Color FontColor { get; }
+        Color? BackgroundColor { get; }
+        Color? FontColor { get; }
         bool HasMenuImage { get; }
         string FastCode { get; }
     }
