@@ -4,8 +4,8 @@ namespace IxteMex.Api.Data.Device.Settings
     {
         public string Name { get; set; }
 
-        public decimal Value { get; set; }
+        public string Label { get; set; }
 
-        public object Label { get; set; }
+        public bool Value { get; set; }
     }
 }

@@ -4,14 +4,14 @@ namespace IxteMex.Api.Data.Device.Settings
     {
         public string Name { get; set; }
 
-        public object Label { get; set; }
+        public string Label { get; set; }
 
-        public decimal Value { get; set; }
+        public DeviceNumberSettingKind SettingKind { get; set; }
 
-        public decimal MaxValue { get; set; }
+        public decimal? Value { get; set; }
 
-        public decimal MinValue { get; set; }
+        public decimal? MaxValue { get; set; }
 
-        public object SettingKind { get; set; }
+        public decimal? MinValue { get; set; }
     }
 }

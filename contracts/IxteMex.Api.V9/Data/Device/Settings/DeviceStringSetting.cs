@@ -6,12 +6,12 @@ namespace IxteMex.Api.Data.Device.Settings
     {
         public string Name { get; set; }
 
-        public object Label { get; set; }
-
-        public decimal Value { get; set; }
-
-        public object MaxLength { get; set; }
-
         public List<string> AllowedValues { get; set; }
+
+        public string Label { get; set; }
+
+        public int MaxLength { get; set; }
+
+        public string Value { get; set; }
     }
 }
