@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Data.Print;
+
 namespace IxteMex.Api.Data.Device
 {
     public class BeforeDoChequeActionResult
@@ -6,12 +10,12 @@ namespace IxteMex.Api.Data.Device
 
         public string CustomerTin { get; set; }
 
-        public object BeforeCheque { get; set; }
+        public List<FiscalTag> FiscalTags { get; set; }
 
-        public object AfterCheque { get; set; }
+        public List<Document> BeforeCheque { get; set; }
 
-        public object Sales { get; set; }
+        public List<Document> AfterCheque { get; set; }
 
-        public object FiscalTags { get; set; }
+        public List<ChequeSale> Sales { get; set; }
     }
 }

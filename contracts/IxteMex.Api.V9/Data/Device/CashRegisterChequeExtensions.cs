@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Print;
 
 namespace IxteMex.Api.Data.Device
 {
     public class CashRegisterChequeExtensions
     {
-        public CashRegisterChequeExtensions(object beforeCheque, object afterCheque, Guid? pastOrderId, int? pastOrderNumber)
+        public CashRegisterChequeExtensions(IReadOnlyList<Document> beforeCheque, IReadOnlyList<Document> afterCheque, Guid? pastOrderId, int? pastOrderNumber)
         {
             BeforeCheque = beforeCheque;
             AfterCheque = afterCheque;
@@ -12,12 +14,14 @@ namespace IxteMex.Api.Data.Device
             PastOrderNumber = pastOrderNumber;
         }
 
-        public object BeforeCheque { get; set; }
+        /// <summary>Documents printed before the cheque.</summary>
+        public IReadOnlyList<Document> BeforeCheque { get; }
 
-        public object AfterCheque { get; set; }
+        /// <summary>Documents printed after the cheque.</summary>
+        public IReadOnlyList<Document> AfterCheque { get; }
 
-        public Guid? PastOrderId { get; set; }
+        public Guid? PastOrderId { get; }
 
-        public int? PastOrderNumber { get; set; }
+        public int? PastOrderNumber { get; }
     }
 }

@@ -13,7 +13,6 @@ namespace IxteMex.Api.Data.Payments
         decimal? MinSum { get; }
         decimal? MaxSum { get; }
         PaymentStatus Status { get; }
-        object AdditionalData { get; }
         CurrencyInfo CurrencyInfo { get; }
         IDonationType DonationType { get; }
         bool IsPreliminary { get; }
@@ -27,5 +26,6 @@ namespace IxteMex.Api.Data.Payments
         IPointOfSale PointOfSale { get; }
         OrganizationDetailsInfo OrganizationDetailsInfo { get; }
         Guid? GuestId { get; }
+        IPaymentItemAdditionalData AdditionalData { get; }
     }
 }

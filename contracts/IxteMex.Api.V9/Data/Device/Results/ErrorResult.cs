@@ -11,10 +11,10 @@ namespace IxteMex.Api.Data.Device.Results
             Details = details;
         }
 
-        public object Success { get; set; }
-
         public string Message { get; set; }
 
         public object Details { get; set; }
+
+        public bool Success { get; set; }
     }
 }

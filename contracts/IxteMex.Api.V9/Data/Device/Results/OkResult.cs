@@ -11,10 +11,10 @@ namespace IxteMex.Api.Data.Device.Results
             Warnings = warnings;
         }
 
-        public object Success { get; set; }
-
         public string Message { get; set; }
 
         public object Warnings { get; set; }
+
+        public bool Success { get; set; }
     }
 }

@@ -33,8 +33,6 @@ namespace IxteMex.Api.Data.Device.Tasks
             IsBuy = isBuy;
         }
 
-        public object FiscalTags { get; set; }
-
         public bool Storno { get; set; }
 
         public bool IsCancellation { get; set; }
@@ -72,5 +70,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         public string TextBeforeCheque { get; set; }
 
         public bool IsBuy { get; set; }
+
+        public List<FiscalTag> FiscalTags { get; set; }
     }
 }

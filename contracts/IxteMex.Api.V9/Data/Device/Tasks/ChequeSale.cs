@@ -26,8 +26,6 @@ namespace IxteMex.Api.Data.Device.Tasks
             TransferType = transferType;
         }
 
-        public object FiscalTags { get; set; }
-
         public object Codes { get; set; }
 
         public IReadOnlyList<Guid> OrderItemIds { get; set; }
@@ -93,5 +91,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         public IMeasuringUnit MeasuringUnit { get; set; }
 
         public decimal? Nds { get; set; }
+
+        public List<FiscalTag> FiscalTags { get; set; }
     }
 }

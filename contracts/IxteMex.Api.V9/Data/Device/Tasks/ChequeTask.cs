@@ -121,8 +121,6 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public int EInvoiceNumber { get; set; }
 
-        public object FiscalTags { get; set; }
-
         public OrganizationDetailsInfo CustomerDetailsInfo { get; set; }
 
         public bool Storno { get; set; }
@@ -136,5 +134,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         public int TableNum { get; set; }
 
         public bool PrintNds { get; set; }
+
+        public List<FiscalTag> FiscalTags { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace IxteMex.Api.Data.Device.Tasks
 {
     public class FiscalTag
@@ -6,6 +8,6 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public decimal Value { get; set; }
 
-        public object ChildTags { get; set; }
+        public List<FiscalTag> ChildTags { get; set; }
     }
 }
