@@ -26,6 +26,6 @@ namespace IxteMex.Api.Data.Payments
         IPointOfSale PointOfSale { get; }
         OrganizationDetailsInfo OrganizationDetailsInfo { get; }
         Guid? GuestId { get; }
-        IPaymentItemAdditionalData AdditionalData { get; }
+        object AdditionalData { get; }
     }
 }
