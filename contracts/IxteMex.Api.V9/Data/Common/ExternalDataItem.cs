@@ -2,16 +2,15 @@ namespace IxteMex.Api.Data.Common
 {
     public class ExternalDataItem
     {
-        public ExternalDataItem(string data, bool isPublic)
+        public ExternalDataItem(string value, bool isPublic)
         {
-            Data = data;
+            Value = value;
             IsPublic = isPublic;
         }
 
-        public bool IsPublic { get; set; }
+        public string Value { get; }
 
-        public string Value { get; set; }
-
-        public string Data { get; set; }
+        /// <summary>Whether plug-ins other than the one that wrote the item may read it.</summary>
+        public bool IsPublic { get; }
     }
 }

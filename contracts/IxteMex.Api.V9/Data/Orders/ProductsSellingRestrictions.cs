@@ -6,14 +6,15 @@ namespace IxteMex.Api.Data.Orders
 {
     public class ProductsSellingRestrictions
     {
-        public ProductsSellingRestrictions(ProductsSellingPossibility user, Dictionary<ProductAndSize, decimal> overdrafts)
+        public ProductsSellingRestrictions(ProductsSellingPossibility sellingPossibility, Dictionary<ProductAndSize, decimal> overdrafts)
         {
-            User = user;
+            SellingPossibility = sellingPossibility;
             Overdrafts = overdrafts;
         }
 
-        public ProductsSellingPossibility User { get; set; }
+        public ProductsSellingPossibility SellingPossibility { get; }
 
-        public Dictionary<ProductAndSize, decimal> Overdrafts { get; set; }
+        /// <summary>The amounts by which each product and size would overdraw its stock.</summary>
+        public Dictionary<ProductAndSize, decimal> Overdrafts { get; }
     }
 }
