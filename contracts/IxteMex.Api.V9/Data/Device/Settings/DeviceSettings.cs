@@ -15,6 +15,6 @@ namespace IxteMex.Api.Data.Device.Settings
 
         public string Description { get; set; }
 
-        public IEnumerable<DeviceSetting>? Settings { get; set; }
+        public List<DeviceSetting> Settings { get; set; }
     }
 }

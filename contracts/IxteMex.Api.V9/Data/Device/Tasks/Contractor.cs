@@ -1,25 +1,21 @@
-using System;
-
 namespace IxteMex.Api.Data.Device.Tasks
 {
     public class Contractor
     {
-        public Contractor(string name, Guid taxpayerId, int phoneNumber, object commissioner)
+        public Contractor(string name, string taxpayerId, string phoneNumber, FfdAgentType agentType)
         {
             Name = name;
             TaxpayerId = taxpayerId;
             PhoneNumber = phoneNumber;
-            Commissioner = commissioner;
+            AgentType = agentType;
         }
 
-        public string Name { get; set; }
+        public string Name { get; }
 
-        public Guid TaxpayerId { get; set; }
+        public string TaxpayerId { get; }
 
-        public int PhoneNumber { get; set; }
+        public string PhoneNumber { get; }
 
-        public FfdDocumentType? AgentType { get; set; }
-
-        public object Commissioner { get; set; }
+        public FfdAgentType AgentType { get; }
     }
 }
