@@ -36,6 +36,6 @@ namespace IxteMex.Api.Data.Brd
 
         public string Subtitle { get; set; }
 
-        public object Distance { get; set; }
+        public decimal? Distance { get; set; }
     }
 }

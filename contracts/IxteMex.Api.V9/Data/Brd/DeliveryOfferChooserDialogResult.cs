@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Brd
 {
     public class DeliveryOfferChooserDialogResult
     {
-        public object DialogResult { get; set; }
+        public ChooserDialogResult DialogResult { get; set; }
 
         public Guid OfferId { get; set; }
     }

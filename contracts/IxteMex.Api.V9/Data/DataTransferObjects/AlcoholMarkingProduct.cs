@@ -7,17 +7,17 @@ namespace IxteMex.Api.Data.DataTransferObjects
     {
         public Guid RawProductId { get; set; }
 
-        public object RawProductSku { get; set; }
+        public string RawProductSku { get; set; }
 
         public ProductType ProductType { get; set; }
 
-        public object NameOnTap { get; set; }
+        public string NameOnTap { get; set; }
 
         public Guid SaleItemId { get; set; }
 
         public Guid SaleItemSizeId { get; set; }
 
-        public object LitresInPortion { get; set; }
+        public decimal? LitresInPortion { get; set; }
 
         public long? ExpirationDate { get; set; }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.Data.DataTransferObjects
@@ -10,6 +11,6 @@ namespace IxteMex.Api.Data.DataTransferObjects
 
         public IProductSize ProductSize { get; set; }
 
-        public object Modifiers { get; set; }
+        public List<PreliminaryOrderItemModifier> Modifiers { get; set; }
     }
 }

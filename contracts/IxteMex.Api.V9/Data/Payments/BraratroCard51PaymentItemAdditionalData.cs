@@ -2,8 +2,8 @@ namespace IxteMex.Api.Data.Payments
 {
     public class BraratroCard51PaymentItemAdditionalData
     {
-        public object Credential { get; set; }
+        public string Credential { get; set; }
 
-        public object SearchScope { get; set; }
+        public BraratroCard51SearchScope SearchScope { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace IxteMex.Api.Data.Device.Results
 {
     public class CashRegisterResult
@@ -39,9 +41,9 @@ namespace IxteMex.Api.Data.Device.Results
 
         public int BillNumber { get; set; }
 
-        public object DailyVatTotalizers { get; set; }
+        public List<CashRegisterVatData> DailyVatTotalizers { get; set; }
 
-        public object ChequeVatTotalizers { get; set; }
+        public List<CashRegisterVatData> ChequeVatTotalizers { get; set; }
 
         public string RtcDateTime { get; set; }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Device.Results
 {
@@ -78,8 +79,8 @@ namespace IxteMex.Api.Data.Device.Results
 
         public bool? NearPaperEnd { get; set; }
 
-        public object FiscalModuleErrors { get; set; }
+        public List<FiscalModuleErrorInfo> FiscalModuleErrors { get; set; }
 
-        public object FiscalModuleWarnings { get; set; }
+        public List<FiscalModuleWarningInfo> FiscalModuleWarnings { get; set; }
     }
 }

@@ -8,7 +8,7 @@ namespace IxteMex.Api.Data.Device.Results
         {
         }
 
-        public CashRegisterVatData(Guid taxId, bool isTaxable, bool isCalculated, object taxPercent, string taxName)
+        public CashRegisterVatData(Guid taxId, bool isTaxable, bool isCalculated, decimal taxPercent, string taxName)
         {
             TaxId = taxId;
             IsTaxable = isTaxable;
@@ -31,7 +31,7 @@ namespace IxteMex.Api.Data.Device.Results
 
         public Guid TaxId { get; set; }
 
-        public object TaxPercent { get; set; }
+        public decimal TaxPercent { get; set; }
 
         public string TaxName { get; set; }
     }

@@ -4,7 +4,7 @@ namespace IxteMex.Api.Data.Device.Results
 {
     public class DirectIoResult
     {
-        public DirectIoResult(Document document, object resultData)
+        public DirectIoResult(Document document, string resultData)
         {
             Document = document;
             ResultData = resultData;
@@ -12,6 +12,6 @@ namespace IxteMex.Api.Data.Device.Results
 
         public Document Document { get; set; }
 
-        public object ResultData { get; set; }
+        public string ResultData { get; set; }
     }
 }

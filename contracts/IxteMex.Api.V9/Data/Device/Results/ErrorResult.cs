@@ -6,14 +6,14 @@ namespace IxteMex.Api.Data.Device.Results
         {
         }
 
-        public ErrorResult(object details)
+        public ErrorResult(string details)
         {
             Details = details;
         }
 
         public string Message { get; set; }
 
-        public object Details { get; set; }
+        public string Details { get; set; }
 
         public bool Success { get; set; }
     }

@@ -1,9 +1,12 @@
+using System.Collections.Generic;
+using IxteMex.Api.Data.Device.Tasks;
+
 namespace IxteMex.Api.Data.Device.Results
 {
     public class QueryInfoResult
     {
-        public object CapQueryElectronicJournalByLastSession { get; set; }
+        public bool CapQueryElectronicJournalByLastSession { get; set; }
 
-        public object SupportedCommands { get; set; }
+        public List<SupportedCommand> SupportedCommands { get; set; }
     }
 }

@@ -10,7 +10,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public ChequeSale(string name, string code, decimal? price, decimal? amount, string guestName, int section, decimal? nds, decimal? discountSum, decimal? increaseSum, decimal? sum, string taxId, object transferType)
+        public ChequeSale(string name, string code, decimal? price, decimal? amount, string guestName, int section, decimal? nds, decimal? discountSum, decimal? increaseSum, decimal? sum, string taxId, ChequeTransferType? transferType)
         {
             Name = name;
             Code = code;
@@ -26,7 +26,7 @@ namespace IxteMex.Api.Data.Device.Tasks
             TransferType = transferType;
         }
 
-        public object Codes { get; set; }
+        public List<ChequeSaleIdentifierCode> Codes { get; set; }
 
         public IReadOnlyList<Guid> OrderItemIds { get; set; }
 
@@ -64,7 +64,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public decimal? Increase { get; set; }
 
-        public object TransferType { get; set; }
+        public ChequeTransferType? TransferType { get; set; }
 
         public object ItemCategory { get; set; }
 

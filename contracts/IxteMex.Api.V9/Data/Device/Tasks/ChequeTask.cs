@@ -73,7 +73,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string TableNumber { get; set; }
 
-        public object PrintVat { get; set; }
+        public bool PrintVat { get; set; }
 
         public bool PrintArticle { get; set; }
 
@@ -99,7 +99,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public FfdDocumentType? TaxationSystem { get; set; }
 
-        public object AdditionalChequeAttribute { get; set; }
+        public string AdditionalChequeAttribute { get; set; }
 
         public bool IsBuy { get; set; }
 

@@ -72,7 +72,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public IReadOnlyList<Guid> PrepaymentIds { get; set; }
 
-        public object AdditionalChequeAttribute { get; set; }
+        public string AdditionalChequeAttribute { get; set; }
 
         public decimal CashPayment { get; set; }
 

@@ -2,7 +2,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class Ffd12ChequeSaleData
     {
-        public Ffd12ChequeSaleData(string markingCode, object status, decimal isFractionalAmount, object amountNumerator, object amountDenominator, object unit)
+        public Ffd12ChequeSaleData(string markingCode, int? status, bool isFractionalAmount, int? amountNumerator, int? amountDenominator, int? unit)
         {
             MarkingCode = markingCode;
             Status = status;
@@ -14,14 +14,14 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string MarkingCode { get; set; }
 
-        public object Status { get; set; }
+        public int? Status { get; set; }
 
-        public decimal IsFractionalAmount { get; set; }
+        public bool IsFractionalAmount { get; set; }
 
-        public object AmountNumerator { get; set; }
+        public int? AmountNumerator { get; set; }
 
-        public object AmountDenominator { get; set; }
+        public int? AmountDenominator { get; set; }
 
-        public object Unit { get; set; }
+        public int? Unit { get; set; }
     }
 }
