@@ -76,7 +76,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string TaricCode { get; set; }
 
-        public object Ffd12 { get; set; }
+        public Ffd12ChequeSaleData Ffd12 { get; set; }
 
         public KzChequeSaleData KzChequeSaleData { get; set; }
 
