@@ -1,6 +1,12 @@
+using System;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Editors.Stubs;
+
 namespace IxteMex.Api.Editors
 {
     public interface ISubmittedEntities
     {
+        int GetRevision<T>(Guid id);
+        IPaymentItem Get(INewPaymentItemStub entityStub);
     }
 }

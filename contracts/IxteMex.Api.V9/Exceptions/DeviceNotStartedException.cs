@@ -1,8 +1,19 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace IxteMex.Api.Exceptions
 {
-    public class DeviceNotStartedException : Exception
+    [Serializable]
+    public class DeviceNotStartedException : FrontApiException
     {
+        public DeviceNotStartedException(string message)
+            : base(message)
+        {
+        }
+
+        protected DeviceNotStartedException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
     }
 }

@@ -1,8 +1,19 @@
 using System;
+using System.Runtime.Serialization;
 
 namespace IxteMex.Api.Exceptions
 {
-    public class LicenseRestrictionException : Exception
+    [Serializable]
+    public class LicenseRestrictionException : FrontApiException
     {
+        public LicenseRestrictionException(string message)
+            : base(message)
+        {
+        }
+
+        protected LicenseRestrictionException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
     }
 }

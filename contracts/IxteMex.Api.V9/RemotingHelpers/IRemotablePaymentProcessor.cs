@@ -1,5 +1,9 @@
 using System;
 using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.UI;
 
 namespace IxteMex.Api.RemotingHelpers
 {
@@ -7,27 +11,16 @@ namespace IxteMex.Api.RemotingHelpers
     {
         string PaymentSystemKey { get; }
         string PaymentSystemName { get; }
-
-        object CollectData(Guid orderId, Guid id, object cashier, object printer, object viewManager, object paymentContext);
-
-        object ReturnPayment(decimal sum, Guid? orderId, Guid id, Guid transactionId, object pointOfSale, object cashier, object printer, object viewManager, object paymentContext);
-
-        object EmergencyCancelPayment(decimal sum, Guid? orderId, Guid id, Guid transactionId, object pointOfSale, object cashier, object printer, object viewManager, object paymentContext);
-
-        object PaySilently(decimal sum, IOrder order, object order2, Guid transactionId, object pointOfSale, object cashier, object printer, object paymentContext);
-
-        object OnPaymentAdded(IOrder order, object order1, object cashier, object printer, object paymentContext);
-
-        object OnPreliminaryPaymentEditing(IOrder order, object order1, object cashier, object printer, object paymentContext);
-
-        object ReturnPaymentWithoutOrder(decimal sum, Guid? orderId, Guid paymentTypeId, object pointOfSale, object cashier, object printer, object viewManager);
-
-        object EmergencyCancelPaymentSilently(decimal sum, Guid? orderId, Guid id, Guid transactionId, object pointOfSale, object cashier, object printer, object paymentContext);
-
-        object ReturnPaymentSilently(decimal sum, Guid? orderId, Guid id, Guid transactionId, object pointOfSale, object cashier, object printer, object paymentContext);
-
-        object CanPaySilently(decimal sum, Guid? orderId, Guid id, object paymentContext);
-
-        object OnPaymentDeleting(IOrder order, object order1, object cashier, object printer, object paymentContext);
+        void CollectData(Guid orderId, Guid paymentTypeId, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
+        void ReturnPayment(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
+        void EmergencyCancelPayment(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
+        void PaySilently(decimal sum, IOrder order, IPaymentItem paymentItem, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
+        void OnPaymentAdded(IOrder order, IPaymentItem paymentItem, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
+        bool OnPreliminaryPaymentEditing(IOrder order, IPaymentItem paymentItem, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
+        void ReturnPaymentWithoutOrder(decimal sum, Guid? orderId, Guid paymentTypeId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager);
+        void EmergencyCancelPaymentSilently(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
+        void ReturnPaymentSilently(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
+        bool CanPaySilently(decimal sum, Guid? orderId, Guid paymentTypeId, IPaymentDataContext context);
+        void OnPaymentDeleting(IOrder order, IPaymentItem paymentItem, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
     }
 }

@@ -2,10 +2,24 @@ namespace IxteMex.Api.UI
 {
     public class ExtendedInputDialogSettings
     {
-        public object MaxDecimalValue { get; set; }
+        public object NumericInputMode { get; set; }
 
-        public object MinDecimalValue { get; set; }
+        public string TabTitleNumericString { get; set; }
 
-        public object DefaultDecimalValue { get; set; }
+        public bool EnableBarcode { get; set; }
+
+        public string TabTitleBarcode { get; set; }
+
+        public bool EnablePhone { get; set; }
+
+        public string TabTitlePhone { get; set; }
+
+        public bool EnableCardSlider { get; set; }
+
+        public decimal MaxDecimalValue { get; set; }
+
+        public decimal MinDecimalValue { get; set; }
+
+        public decimal DefaultDecimalValue { get; set; }
     }
 }

@@ -1,9 +1,11 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Assortment
 {
-    public interface ICompoundItemTemplate
+    public interface ICompoundItemTemplate : IEntity
     {
-        Guid Id { get; }
+        string Name { get; }
+        bool AllowProductsCombining { get; }
+        IProductScale Scale { get; }
     }
 }

@@ -1,9 +1,11 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Assortment
 {
-    public interface IMeasuringUnit
+    public interface IMeasuringUnit : IEntity
     {
-        Guid Id { get; }
+        string FullName { get; }
+        string Name { get; }
+        string Code { get; }
     }
 }

@@ -1,9 +1,16 @@
-using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.Data.Assortment
 {
-    public interface IProductGroup
+    public interface IProductGroup : IEntity
     {
-        Guid Id { get; }
+        string Name { get; }
+        int MenuIndex { get; }
+        string Number { get; }
+        Color? BackgroundColor { get; }
+        Color? FontColor { get; }
+        bool HasMenuImage { get; }
+        string FastCode { get; }
     }
 }

@@ -1,9 +1,10 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Assortment
 {
-    public interface IProductScale
+    public interface IProductScale : IEntity
     {
-        Guid Id { get; }
+        string Name { get; }
+        IProductSize DefaultSize { get; }
     }
 }

@@ -1,9 +1,10 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface ICity
+    public interface ICity : IEntity
     {
-        Guid Id { get; }
+        string Name { get; }
+        bool IsActive { get; }
     }
 }

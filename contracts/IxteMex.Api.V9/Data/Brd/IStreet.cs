@@ -1,9 +1,13 @@
-using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface IStreet
+    public interface IStreet : IEntity, IStreetStub
     {
-        Guid Id { get; }
+        string Name { get; }
+        bool IsActive { get; }
+        ICity City { get; }
+        string ExternalId { get; }
     }
 }

@@ -1,9 +1,13 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Device
 {
-    public interface IOuterEconomicActivityNomenclatureCode
+    public interface IOuterEconomicActivityNomenclatureCode : IEntity
     {
-        Guid Id { get; }
+        bool IsMarked { get; }
+        bool AllowSkipMarkScan { get; }
+        string OuterEanCode { get; }
+        bool PermissiveMode { get; }
+        bool ByInstanceAccounting { get; }
     }
 }

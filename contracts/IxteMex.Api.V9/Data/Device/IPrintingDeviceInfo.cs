@@ -1,10 +1,11 @@
-using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.Data.Device
 {
-    public interface IPrintingDeviceInfo
+    public interface IPrintingDeviceInfo : IEntity
     {
-        Guid Id { get; }
         string FriendlyName { get; }
+        ITerminal RelatedTerminal { get; }
     }
 }

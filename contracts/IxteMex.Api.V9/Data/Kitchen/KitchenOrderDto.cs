@@ -1,21 +1,22 @@
 using System;
 using System.Collections.Generic;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Data.Kitchen
 {
     public class KitchenOrderDto
     {
-        public IReadOnlyCollection<IKitchenOrderCookingItemDto> Items { get; set; }
-
         public Guid BaseOrderId { get; set; }
 
         public int Number { get; set; }
 
-        public object OrderType { get; set; }
+        public IOrderType OrderType { get; set; }
 
-        public object Table { get; set; }
+        public ITable Table { get; set; }
 
-        public object Waiter { get; set; }
+        public IUser Waiter { get; set; }
 
         public DateTime OrderOpenTime { get; set; }
 
@@ -23,14 +24,16 @@ namespace IxteMex.Api.Data.Kitchen
 
         public int ActualGuestsCount { get; set; }
 
-        public object CookingPriority { get; set; }
+        public int CookingPriority { get; set; }
 
         public bool IsTopCookingPriority { get; set; }
 
-        public int ExternalNumber { get; set; }
+        public string ExternalNumber { get; set; }
 
         public string TabName { get; set; }
 
         public string OriginName { get; set; }
+
+        public IReadOnlyCollection<IKitchenOrderCookingItemDto> Items { get; set; }
     }
 }

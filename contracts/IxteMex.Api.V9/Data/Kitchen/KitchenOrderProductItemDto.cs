@@ -1,30 +1,34 @@
 using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public class KitchenOrderProductItemDto
+    public class KitchenOrderProductItemDto : IKitchenOrderCookingItemDto
     {
         public Guid BaseOrderItemId { get; set; }
 
-        public object CookingPlace { get; set; }
+        public IRestaurantSection CookingPlace { get; set; }
 
-        public object CookingPlaceType { get; set; }
+        public ICookingPlaceType CookingPlaceType { get; set; }
 
-        public DateTime CookingTime { get; set; }
+        public TimeSpan? CookingTime { get; set; }
 
         public DateTime PrintTime { get; set; }
 
         public int ServeGroupNumber { get; set; }
 
-        public object OrderRank { get; set; }
+        public int OrderRank { get; set; }
 
         public string GuestName { get; set; }
 
-        public string Comment { get; set; }
+        public KitchenOrderItemCommentDto Comment { get; set; }
 
-        public object ProductSize { get; set; }
+        public IProductSize ProductSize { get; set; }
 
-        public object Product { get; set; }
+        public IProduct Product { get; set; }
 
         public Guid ItemSaleEventId { get; set; }
 
@@ -32,6 +36,6 @@ namespace IxteMex.Api.Data.Kitchen
 
         public decimal Amount { get; set; }
 
-        public object Modifiers { get; set; }
+        public IReadOnlyList<KitchenOrderModifierItemDto> Modifiers { get; set; }
     }
 }

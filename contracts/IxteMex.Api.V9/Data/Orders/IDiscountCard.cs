@@ -1,9 +1,12 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IDiscountCard
+    public interface IDiscountCard : IEntity
     {
-        Guid Id { get; }
+        string OwnerName { get; }
+        IDiscountType DiscountType { get; }
+        IPriceCategory PriceCategory { get; }
+        string CardNumber { get; }
     }
 }

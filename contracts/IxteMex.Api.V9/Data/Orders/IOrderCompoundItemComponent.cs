@@ -1,10 +1,20 @@
-using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderCompoundItemComponent
+    public interface IOrderCompoundItemComponent : IEntity, IOrderCompoundItemComponentStub
     {
-        void SetDiscounts(object compoundsDiscountItems);
-        Guid Id { get; }
+        string ProductCustomName { get; }
+        decimal Price { get; }
+        bool IsPricePredefined { get; }
+        decimal Cost { get; }
+        decimal ResultSum { get; }
+        decimal? TaxPercent { get; }
+        FoodValue FoodValue { get; }
+        IProduct Product { get; }
+        IReadOnlyList<IOrderModifierItem> Modifiers { get; }
     }
 }

@@ -1,9 +1,16 @@
 using System;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderServiceItemPeriod
+    public interface IOrderServiceItemPeriod : IEntity, IOrderServiceItemPeriodStub
     {
-        Guid Id { get; }
+        IProduct Service { get; }
+        string ServiceCustomName { get; }
+        decimal Price { get; }
+        decimal Cost { get; }
+        TimeSpan ElapsedTime { get; }
     }
 }

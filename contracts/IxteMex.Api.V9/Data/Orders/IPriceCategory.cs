@@ -1,9 +1,12 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IPriceCategory
+    public interface IPriceCategory : IEntity
     {
-        Guid Id { get; }
+        string Name { get; }
+        bool Deleted { get; }
+        string Code { get; }
+        bool CanApplyManually { get; }
     }
 }

@@ -1,9 +1,11 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IRemovalType
+    public interface IRemovalType : IEntity
     {
-        Guid Id { get; }
+        string Name { get; }
+        WriteoffType WriteoffType { get; }
+        bool CommentRequired { get; }
     }
 }

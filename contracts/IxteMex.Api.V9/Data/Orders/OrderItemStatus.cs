@@ -7,7 +7,6 @@ namespace IxteMex.Api.Data.Orders
         COOKING,
         COOKED,
         SERVED,
-        Added,
-        In
+        Added
     }
 }

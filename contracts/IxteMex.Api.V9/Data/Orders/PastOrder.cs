@@ -1,15 +1,19 @@
 using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Data.Orders
 {
     public class PastOrder
     {
-        public object Items { get; set; }
-
         public Guid OrderId { get; set; }
 
         public int Number { get; set; }
+
+        public string ExternalNumber { get; set; }
 
         public OrderIdAndNum GroupOrderInfo { get; set; }
 
@@ -19,9 +23,9 @@ namespace IxteMex.Api.Data.Orders
 
         public bool Deleted { get; set; }
 
-        public DateTime CloseTime { get; set; }
-
         public DateTime OpenTime { get; set; }
+
+        public DateTime CloseTime { get; set; }
 
         public int CafeSessionNumber { get; set; }
 
@@ -29,35 +33,35 @@ namespace IxteMex.Api.Data.Orders
 
         public Guid CafeSessionId { get; set; }
 
-        public object FiscalChequeNumbers { get; set; }
+        public List<string> FiscalChequeNumbers { get; set; }
 
         public int TableNumber { get; set; }
 
-        public object OrderType { get; set; }
+        public IOrderType OrderType { get; set; }
 
         public IUser Cashier { get; set; }
 
-        public object CashRegister { get; set; }
+        public ICashRegisterInfo CashRegister { get; set; }
 
         public IUser Waiter { get; set; }
 
-        public object RestaurantSection { get; set; }
+        public IRestaurantSection RestaurantSection { get; set; }
 
-        public int ExternalNumber { get; set; }
+        public List<PastOrderItem> Items { get; set; }
 
-        public object ItemsDeletedWithoutWriteoff { get; set; }
+        public List<PastOrderItem> ItemsDeletedWithoutWriteoff { get; set; }
 
-        public object ItemsDeletedWithWriteoff { get; set; }
+        public List<PastOrderItem> ItemsDeletedWithWriteoff { get; set; }
 
-        public object Payments { get; set; }
+        public List<PastOrderPayment> Payments { get; set; }
 
-        public object CardTransactions { get; set; }
+        public List<PastOrderHrsTransaction> CardTransactions { get; set; }
 
-        public object GroupPastOrders { get; set; }
+        public List<PastOrder> GroupPastOrders { get; set; }
 
-        public object WriteoffReason { get; set; }
+        public string WriteoffReason { get; set; }
 
-        public object PublicExternalData { get; set; }
+        public Dictionary<string, string> PublicExternalData { get; set; }
 
         public string OriginName { get; set; }
     }

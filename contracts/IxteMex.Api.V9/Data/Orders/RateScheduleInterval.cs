@@ -1,18 +1,20 @@
+using System;
+
 namespace IxteMex.Api.Data.Orders
 {
     public class RateScheduleInterval
     {
-        public RateScheduleInterval(object day, object begin, object end)
+        public RateScheduleInterval(DayOfWeek day, TimeSpan begin, TimeSpan end)
         {
             Day = day;
             Begin = begin;
             End = end;
         }
 
-        public object Day { get; set; }
+        public DayOfWeek Day { get; }
 
-        public object Begin { get; set; }
+        public TimeSpan Begin { get; }
 
-        public object End { get; set; }
+        public TimeSpan End { get; }
     }
 }

@@ -1,4 +1,9 @@
+using System.Collections.Generic;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Data.Orders
 {
@@ -8,15 +13,15 @@ namespace IxteMex.Api.Data.Orders
 
         public OrderIdAndNum StornoOrderInfo { get; set; }
 
-        public object OrderType { get; set; }
+        public IOrderType OrderType { get; set; }
 
-        public object Cashier { get; set; }
+        public IUser Cashier { get; set; }
 
-        public object CashRegister { get; set; }
+        public ICashRegisterInfo CashRegister { get; set; }
 
-        public object RestaurantSection { get; set; }
+        public IRestaurantSection RestaurantSection { get; set; }
 
-        public object Items { get; set; }
+        public List<PastOrderItem> Items { get; set; }
 
         public PastOrderPayment Payment { get; set; }
     }

@@ -1,9 +1,10 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Organization
 {
-    public interface IConception
+    public interface IConception : IEntity
     {
-        Guid Id { get; }
+        string Name { get; }
+        string Code { get; }
     }
 }

@@ -1,11 +1,12 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Organization
 {
-    public interface IOrderType
+    public interface IOrderType : IEntity
     {
-        Guid Id { get; }
+        OrderServiceTypes OrderServiceType { get; }
         bool IsActive { get; }
         string Name { get; }
+        bool IsDefaultForServiceType { get; }
     }
 }

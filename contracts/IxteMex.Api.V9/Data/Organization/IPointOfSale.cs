@@ -1,9 +1,13 @@
-using System;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Device;
 
 namespace IxteMex.Api.Data.Organization
 {
-    public interface IPointOfSale
+    public interface IPointOfSale : IEntity
     {
-        Guid Id { get; }
+        string Name { get; }
+        IConception Conception { get; }
+        ICashRegisterInfo CashRegister { get; }
+        bool IsDefault { get; }
     }
 }

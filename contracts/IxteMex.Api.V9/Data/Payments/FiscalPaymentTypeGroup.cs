@@ -2,6 +2,9 @@ namespace IxteMex.Api.Data.Payments
 {
     public enum FiscalPaymentTypeGroup
     {
+        OfflineCredit,
+        OnlineCredit,
+        Electron,
         Other,
         Cash,
         Card

@@ -1,9 +1,13 @@
-using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.Data.Payments
 {
-    public interface IDonationType
+    public interface IDonationType : IEntity
     {
-        Guid Id { get; }
+        string Name { get; }
+        OrderServiceTypes OrderServiceTypes { get; }
+        IReadOnlyList<IPaymentType> PaymentTypes { get; }
     }
 }

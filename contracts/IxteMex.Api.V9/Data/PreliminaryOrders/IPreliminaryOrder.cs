@@ -1,9 +1,14 @@
 using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.PreliminaryOrders
 {
-    public interface IPreliminaryOrder
+    public interface IPreliminaryOrder : IEntity
     {
-        Guid Id { get; }
+        DateTime CreateTime { get; }
+        string Number { get; }
+        string OriginName { get; }
+        IReadOnlyList<IPreliminaryOrderProductItem> Products { get; }
     }
 }

@@ -1,9 +1,10 @@
-using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.ProductStocks
 {
-    public interface IProductStocksList
+    public interface IProductStocksList : IEntity
     {
-        Guid Id { get; }
+        IReadOnlyList<IProductStock> Stocks { get; }
     }
 }

@@ -1,9 +1,11 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Taxes
 {
-    public interface ITaxCategory
+    public interface ITaxCategory : IEntity
     {
-        Guid Id { get; }
+        string Name { get; }
+        decimal VatPercent { get; }
+        bool IsCalculated { get; }
     }
 }

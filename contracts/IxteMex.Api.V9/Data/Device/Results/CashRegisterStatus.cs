@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Device.Results
 {
@@ -6,11 +7,11 @@ namespace IxteMex.Api.Data.Device.Results
     {
         public DateTime HaveRegisterDateTime { get; set; }
 
-        public object ExtendedStatus { get; set; }
+        public string ExtendedStatus { get; set; }
 
         public int? OfdDocumentNumber { get; set; }
 
-        public object OfdUrl { get; set; }
+        public string OfdUrl { get; set; }
 
         public string OfdOrgName { get; set; }
 
@@ -78,8 +79,8 @@ namespace IxteMex.Api.Data.Device.Results
 
         public bool? NearPaperEnd { get; set; }
 
-        public object FiscalModuleErrors { get; set; }
+        public List<FiscalModuleErrorInfo> FiscalModuleErrors { get; set; }
 
-        public object FiscalModuleWarnings { get; set; }
+        public List<FiscalModuleWarningInfo> FiscalModuleWarnings { get; set; }
     }
 }

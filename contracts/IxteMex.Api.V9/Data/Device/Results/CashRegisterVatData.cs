@@ -8,7 +8,7 @@ namespace IxteMex.Api.Data.Device.Results
         {
         }
 
-        public CashRegisterVatData(Guid taxId, bool isTaxable, bool isCalculated, object taxPercent, string taxName)
+        public CashRegisterVatData(Guid taxId, bool isTaxable, bool isCalculated, decimal taxPercent, string taxName)
         {
             TaxId = taxId;
             IsTaxable = isTaxable;
@@ -17,9 +17,9 @@ namespace IxteMex.Api.Data.Device.Results
             TaxName = taxName;
         }
 
-        public object HaveTaxAmount { get; set; }
+        public decimal HaveTaxAmount { get; set; }
 
-        public object TaxAmount { get; set; }
+        public decimal TaxAmount { get; set; }
 
         public decimal HaveTaxableSum { get; set; }
 
@@ -31,7 +31,7 @@ namespace IxteMex.Api.Data.Device.Results
 
         public Guid TaxId { get; set; }
 
-        public object TaxPercent { get; set; }
+        public decimal TaxPercent { get; set; }
 
         public string TaxName { get; set; }
     }

@@ -4,14 +4,14 @@ namespace IxteMex.Api.Data.Device.Results
 {
     public class DirectIoResult
     {
-        public DirectIoResult(object document, object resultData)
+        public DirectIoResult(Document document, string resultData)
         {
             Document = document;
             ResultData = resultData;
         }
 
-        public object Document { get; set; }
+        public Document Document { get; set; }
 
-        public object ResultData { get; set; }
+        public string ResultData { get; set; }
     }
 }

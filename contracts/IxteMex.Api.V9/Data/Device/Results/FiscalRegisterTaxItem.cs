@@ -1,10 +1,8 @@
-using System;
-
 namespace IxteMex.Api.Data.Device.Results
 {
     public class FiscalRegisterTaxItem
     {
-        public FiscalRegisterTaxItem(Guid taxId, bool isTaxable, bool isCalculated, object taxPercent, string taxName)
+        public FiscalRegisterTaxItem(string taxId, bool isTaxable, bool isCalculated, decimal taxPercent, string taxName)
         {
             TaxId = taxId;
             IsTaxable = isTaxable;
@@ -13,13 +11,13 @@ namespace IxteMex.Api.Data.Device.Results
             TaxName = taxName;
         }
 
-        public Guid TaxId { get; set; }
+        public string TaxId { get; set; }
 
         public bool IsTaxable { get; set; }
 
         public bool IsCalculated { get; set; }
 
-        public object TaxPercent { get; set; }
+        public decimal TaxPercent { get; set; }
 
         public string TaxName { get; set; }
     }

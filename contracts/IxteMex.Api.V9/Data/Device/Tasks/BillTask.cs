@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
@@ -8,7 +9,8 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public BillTask(object storno, bool isCancellation, object sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, object orderNum, object tableNum, object printNds, object printArticle, object textAfterCheque, object textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public BillTask(bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal? discountSum, decimal? increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, bool isBuy, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             Storno = storno;
             IsCancellation = isCancellation;
@@ -29,58 +31,46 @@ namespace IxteMex.Api.Data.Device.Tasks
             TextAfterCheque = textAfterCheque;
             TextBeforeCheque = textBeforeCheque;
             IsBuy = isBuy;
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public object FiscalTags { get; set; }
-
-        public object Storno { get; set; }
+        public bool Storno { get; set; }
 
         public bool IsCancellation { get; set; }
 
-        public object Sales { get; set; }
+        public List<ChequeSale> Sales { get; set; }
 
         public int CancellingSaleNumber { get; set; }
 
-        public object Discount { get; set; }
+        public decimal? Discount { get; set; }
 
-        public object Increase { get; set; }
+        public decimal? Increase { get; set; }
 
         public decimal ResultSum { get; set; }
 
-        public decimal DiscountSum { get; set; }
+        public decimal? DiscountSum { get; set; }
 
-        public decimal IncreaseSum { get; set; }
+        public decimal? IncreaseSum { get; set; }
 
         public decimal PrepaymentSum { get; set; }
 
-        public int TableNumber { get; set; }
+        public string TableNumber { get; set; }
 
-        public Guid OrderId { get; set; }
+        public Guid? OrderId { get; set; }
 
-        public object OrderNum { get; set; }
+        public int OrderNum { get; set; }
 
-        public object TableNum { get; set; }
+        public int TableNum { get; set; }
 
-        public object PrintNds { get; set; }
+        public bool PrintNds { get; set; }
 
-        public object PrintArticle { get; set; }
+        public bool PrintArticle { get; set; }
 
-        public object TextAfterCheque { get; set; }
+        public string TextAfterCheque { get; set; }
 
-        public object TextBeforeCheque { get; set; }
+        public string TextBeforeCheque { get; set; }
 
         public bool IsBuy { get; set; }
 
-        public Guid Id { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public Guid CashierTaxpayerId { get; set; }
+        public List<FiscalTag> FiscalTags { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
@@ -9,7 +10,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public ChequeSale(string name, string code, decimal price, decimal amount, string guestName, object section, object nds, decimal discountSum, decimal increaseSum, decimal sum, Guid taxId, object transferType)
+        public ChequeSale(string name, string code, decimal? price, decimal? amount, string guestName, int section, decimal? nds, decimal? discountSum, decimal? increaseSum, decimal? sum, string taxId, ChequeTransferType? transferType)
         {
             Name = name;
             Code = code;
@@ -25,21 +26,49 @@ namespace IxteMex.Api.Data.Device.Tasks
             TransferType = transferType;
         }
 
+        public List<ChequeSaleIdentifierCode> Codes { get; set; }
+
+        public IReadOnlyList<Guid> OrderItemIds { get; set; }
+
+        public string Name { get; set; }
+
+        public decimal? Price { get; set; }
+
+        public decimal? Amount { get; set; }
+
+        public int Section { get; set; }
+
+        public object Vat { get; set; }
+
+        public decimal? DiscountSum { get; set; }
+
+        public decimal? IncreaseSum { get; set; }
+
+        public decimal? Sum { get; set; }
+
+        public string Code { get; set; }
+
+        public string GuestName { get; set; }
+
         public bool IsTaxable { get; set; }
 
         public string Comment { get; set; }
+
+        public string TaxId { get; set; }
 
         public string CommodityCode { get; set; }
 
         public object CommodityMark { get; set; }
 
-        public object Discount { get; set; }
+        public decimal? Discount { get; set; }
 
-        public object Increase { get; set; }
+        public decimal? Increase { get; set; }
+
+        public ChequeTransferType? TransferType { get; set; }
 
         public object ItemCategory { get; set; }
 
-        public object Contractor { get; set; }
+        public Contractor Contractor { get; set; }
 
         public string GtinCode { get; set; }
 
@@ -47,50 +76,22 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string TaricCode { get; set; }
 
-        public object Ffd12 { get; set; }
+        public Ffd12ChequeSaleData Ffd12 { get; set; }
 
-        public object KzChequeSaleData { get; set; }
+        public KzChequeSaleData KzChequeSaleData { get; set; }
 
-        public object UkraineChequeSaleData { get; set; }
+        public UkraineChequeSaleData UkraineChequeSaleData { get; set; }
 
-        public object UzChequeSaleData { get; set; }
+        public UzChequeSaleData UzChequeSaleData { get; set; }
 
         public bool IsCalculated { get; set; }
 
         public bool IsSplitVat { get; set; }
 
-        public object MeasuringUnit { get; set; }
+        public IMeasuringUnit MeasuringUnit { get; set; }
 
-        public object FiscalTags { get; set; }
+        public decimal? Nds { get; set; }
 
-        public IReadOnlyList<Guid> OrderItemIds { get; set; }
-
-        public object Codes { get; set; }
-
-        public string Name { get; set; }
-
-        public decimal Price { get; set; }
-
-        public decimal Amount { get; set; }
-
-        public object Section { get; set; }
-
-        public object Vat { get; set; }
-
-        public decimal DiscountSum { get; set; }
-
-        public decimal IncreaseSum { get; set; }
-
-        public decimal Sum { get; set; }
-
-        public string Code { get; set; }
-
-        public string GuestName { get; set; }
-
-        public Guid TaxId { get; set; }
-
-        public object TransferType { get; set; }
-
-        public object Nds { get; set; }
+        public List<FiscalTag> FiscalTags { get; set; }
     }
 }

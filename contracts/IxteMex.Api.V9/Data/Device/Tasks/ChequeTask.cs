@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Documents;
+using IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
@@ -10,7 +11,8 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public ChequeTask(object cashPayment, string settlementAddress, object settlementPlace, object customerDetailsInfo, object storno, bool isCancellation, FfdDocumentType? sales, int cancellingSaleNumber, object discount, object increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, int tableNumber, Guid orderId, object orderNum, object tableNum, object printNds, object printArticle, object textAfterCheque, object textBeforeCheque, bool isBuy, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public ChequeTask(decimal cashPayment, string settlementAddress, string settlementPlace, OrganizationDetailsInfo customerDetailsInfo, bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal discountSum, decimal increaseSum, decimal prepaymentSum, string tableNumber, Guid? orderId, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, bool isBuy, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             CashPayment = cashPayment;
             SettlementAddress = settlementAddress;
@@ -35,39 +37,31 @@ namespace IxteMex.Api.Data.Device.Tasks
             TextAfterCheque = textAfterCheque;
             TextBeforeCheque = textBeforeCheque;
             IsBuy = isBuy;
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public Guid OrderId { get; set; }
-
-        public bool IsRefund { get; set; }
-
-        public bool IsBuy { get; set; }
+        public Guid? OrderId { get; set; }
 
         public List<ChequePayment> CashPayments { get; set; }
 
         public List<ChequePayment> CardPayments { get; set; }
 
-        public FfdDocumentType? Sales { get; set; }
+        public List<ChequeSale> Sales { get; set; }
 
-        public Guid Id { get; set; }
+        public bool IsRefund { get; set; }
 
         public bool IsCancellation { get; set; }
 
-        public object CashPayment { get; set; }
+        public decimal CashPayment { get; set; }
 
         public string SettlementAddress { get; set; }
 
-        public object SettlementPlace { get; set; }
+        public string SettlementPlace { get; set; }
 
         public int CancellingSaleNumber { get; set; }
 
-        public object DiscountPercent { get; set; }
+        public decimal DiscountPercent { get; set; }
 
-        public object IncreasePercent { get; set; }
+        public decimal IncreasePercent { get; set; }
 
         public decimal ResultSum { get; set; }
 
@@ -77,21 +71,15 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public int OrderNumber { get; set; }
 
-        public int TableNumber { get; set; }
+        public string TableNumber { get; set; }
 
-        public object PrintVat { get; set; }
+        public bool PrintVat { get; set; }
 
-        public object PrintArticle { get; set; }
+        public bool PrintArticle { get; set; }
 
-        public object TextAfterCheque { get; set; }
+        public string TextAfterCheque { get; set; }
 
-        public object TextBeforeCheque { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public Guid CashierTaxpayerId { get; set; }
+        public string TextBeforeCheque { get; set; }
 
         public IReadOnlyList<Guid> PrepaymentIds { get; set; }
 
@@ -109,13 +97,15 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string OfdEmail { get; set; }
 
-        public bool IsInternetPayment { get; set; }
-
         public FfdDocumentType? TaxationSystem { get; set; }
 
-        public object AdditionalChequeAttribute { get; set; }
+        public string AdditionalChequeAttribute { get; set; }
 
-        public object DocumentType { get; set; }
+        public bool IsBuy { get; set; }
+
+        public bool IsInternetPayment { get; set; }
+
+        public DocumentType DocumentType { get; set; }
 
         public decimal CreditSum { get; set; }
 
@@ -127,24 +117,24 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public bool IsPaymentTypeFastReplacement { get; set; }
 
-        public object EInvoiceType { get; set; }
+        public EInvoiceType EInvoiceType { get; set; }
 
         public int EInvoiceNumber { get; set; }
 
-        public object FiscalTags { get; set; }
+        public OrganizationDetailsInfo CustomerDetailsInfo { get; set; }
 
-        public object CustomerDetailsInfo { get; set; }
+        public bool Storno { get; set; }
 
-        public object Storno { get; set; }
+        public decimal? Discount { get; set; }
 
-        public object Discount { get; set; }
+        public decimal? Increase { get; set; }
 
-        public object Increase { get; set; }
+        public int OrderNum { get; set; }
 
-        public object OrderNum { get; set; }
+        public int TableNum { get; set; }
 
-        public object TableNum { get; set; }
+        public bool PrintNds { get; set; }
 
-        public object PrintNds { get; set; }
+        public List<FiscalTag> FiscalTags { get; set; }
     }
 }

@@ -7,19 +7,20 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class Ffd10CorrectionTask : CashRegisterTask
     {
-        public Ffd10CorrectionTask(string settlementAddress, object settlementPlace, Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public Ffd10CorrectionTask()
+        {
+        }
+
+        public Ffd10CorrectionTask(string settlementAddress, string settlementPlace, Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
             SettlementAddress = settlementAddress;
             SettlementPlace = settlementPlace;
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public object DocumentType { get; set; }
+        public DocumentType DocumentType { get; set; }
 
-        public object CorrectionReason { get; set; }
+        public CorrectionReason CorrectionReason { get; set; }
 
         public decimal CashSum { get; set; }
 
@@ -35,20 +36,12 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public int DocumentNumber { get; set; }
 
-        public object TaxationSystem { get; set; }
+        public TaxationSystem TaxationSystem { get; set; }
 
         public List<CashRegisterVatData> VatSum { get; set; }
 
         public string SettlementAddress { get; set; }
 
-        public object SettlementPlace { get; set; }
-
-        public Guid Id { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public Guid CashierTaxpayerId { get; set; }
+        public string SettlementPlace { get; set; }
     }
 }

@@ -1,11 +1,13 @@
+using System.Collections.Generic;
+
 namespace IxteMex.Api.Data.Device.Tasks
 {
     public class FiscalTag
     {
         public string Code { get; set; }
 
-        public string Value { get; set; }
+        public decimal Value { get; set; }
 
-        public object ChildTags { get; set; }
+        public List<FiscalTag> ChildTags { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
@@ -8,22 +9,11 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
         }
 
-        public GetCashRegisterStatusTask(Guid id, string cashierName, Guid cashierId, Guid cashierTaxpayerId)
+        public GetCashRegisterStatusTask(Guid? id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
         {
-            Id = id;
-            CashierName = cashierName;
-            CashierId = cashierId;
-            CashierTaxpayerId = cashierTaxpayerId;
         }
 
-        public object StatusFields { get; set; }
-
-        public Guid Id { get; set; }
-
-        public string CashierName { get; set; }
-
-        public Guid CashierId { get; set; }
-
-        public Guid CashierTaxpayerId { get; set; }
+        public IReadOnlyCollection<CashRegisterStatusField> StatusFields { get; set; }
     }
 }

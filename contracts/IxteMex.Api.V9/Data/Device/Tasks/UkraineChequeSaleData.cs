@@ -4,14 +4,14 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public class UkraineChequeSaleData
     {
-        public UkraineChequeSaleData(List<string>? markingCodes, object containerBarcode)
+        public UkraineChequeSaleData(List<string> markingCodes, string containerBarcode)
         {
             MarkingCodes = markingCodes;
             ContainerBarcode = containerBarcode;
         }
 
-        public List<string>? MarkingCodes { get; set; }
+        public List<string> MarkingCodes { get; set; }
 
-        public object ContainerBarcode { get; set; }
+        public string ContainerBarcode { get; set; }
     }
 }

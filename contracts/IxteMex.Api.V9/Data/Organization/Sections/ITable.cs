@@ -1,9 +1,13 @@
-using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Organization.Sections
 {
-    public interface ITable
+    public interface ITable : IEntity
     {
-        Guid Id { get; }
+        int Number { get; }
+        string Name { get; }
+        int SeatingCapacity { get; }
+        bool IsActive { get; }
+        IRestaurantSection RestaurantSection { get; }
     }
 }

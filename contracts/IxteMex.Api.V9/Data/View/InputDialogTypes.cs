@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.View
+{
+    public enum InputDialogTypes
+    {
+        Card,
+        Number,
+        NumberOrCard,
+        BarCode
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace IxteMex.Api.Exceptions
+{
+    [Serializable]
+    public class BeforeProceedOrderPaymentOperationException : FrontApiException
+    {
+        public BeforeProceedOrderPaymentOperationException()
+        {
+        }
+
+        public BeforeProceedOrderPaymentOperationException(string message)
+            : base(message)
+        {
+        }
+
+        protected BeforeProceedOrderPaymentOperationException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}
