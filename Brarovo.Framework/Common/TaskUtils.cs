@@ -1,0 +1,45 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace Brarovo.Framework.Common
+{
+    public static class TaskUtils
+    {
+        /// <summary>A finished task with the result; <paramref name="state"/> is its AsyncState (for Begin/End methods).</summary>
+        public static Task<T> ToCompletedTask<T>(T result, object state = null)
+        {
+            var source = new TaskCompletionSource<T>(state);
+            source.SetResult(result);
+            return source.Task;
+        }
+
+        /// <summary>Runs the action on the thread pool.</summary>
+        public static Task Run(Action action) => Task.Run(action);
+
+        /// <summary>A task that ends when all the tasks have ended.</summary>
+        public static Task Consolidate(params Task[] tasks) => Task.WhenAll(tasks);
+
+        /// <summary>A task whose result is made from the results of all the tasks, in their order.</summary>
+        public static Task<TResult> Consolidate<T, TResult>(Func<T[], TResult> combine, params Task<T>[] tasks)
+        {
+            if (combine == null)
+                throw new ArgumentNullException(nameof(combine));
+            return Task.WhenAll(tasks).ContinueWith(all => combine(all.Result), TaskContinuationOptions.ExecuteSynchronously);
+        }
+
+        /// <summary>Hands the exception of the task, if it faults, to the handler.</summary>
+        public static Task HandleExceptions(Task task, Action<Exception> handler)
+        {
+            if (handler == null)
+                throw new ArgumentNullException(nameof(handler));
+            return task.ContinueWith(
+                faulted =>
+                {
+                    var exception = faulted.Exception.Flatten();
+                    handler(exception.InnerExceptions.Count == 1 ? exception.InnerExceptions.Single() : exception);
+                },
+                TaskContinuationOptions.OnlyOnFaulted | TaskContinuationOptions.ExecuteSynchronously);
+        }
+    }
+}
