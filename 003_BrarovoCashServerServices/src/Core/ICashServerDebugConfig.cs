@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Brarovo.Data;
 using Brarovo.Framework.Common.CardProcessor;
+using MagnetTrackData = Brarovo.Framework.Common.CardProcessor.MagnetTrackData;
 
 namespace Brarovo.CashServer.Services.Core
 {

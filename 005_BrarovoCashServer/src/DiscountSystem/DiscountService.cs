@@ -45,6 +45,7 @@ using Brarovo.Data.V3;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.CardProcessor;
+using MagnetTrackData = Brarovo.Framework.Common.CardProcessor.MagnetTrackData;
 using Brarovo.Framework.Common.XmlSerialization;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;

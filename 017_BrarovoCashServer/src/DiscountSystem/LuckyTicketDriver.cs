@@ -15,6 +15,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.CardProcessor;
+using MagnetTrackData = Brarovo.Framework.Common.CardProcessor.MagnetTrackData;
 using Cashserver = Brarovo.CashServer;
 
 namespace Brarovo.CashServer.DiscountSystem

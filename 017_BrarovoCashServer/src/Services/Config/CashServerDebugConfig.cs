@@ -9,6 +9,7 @@ using Brarovo.Data;
 using Brarovo.Framework.Attributes;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.CardProcessor;
+using MagnetTrackData = Brarovo.Framework.Common.CardProcessor.MagnetTrackData;
 using Brarovo.Framework.Common.Configuration;
 using IxteMex.Common.Core;
 using Brarovo.Framework.Data;
