@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Brarovo.Framework.Common
+{
+    public static class EnumerableExtensions
+    {
+        /// <summary>A sequence of the one item.</summary>
+        public static IEnumerable<T> AsSequence<T>(this T item)
+        {
+            yield return item;
+        }
+
+        /// <summary>A new set of the items (named so it is not taken for the framework's own ToHashSet).</summary>
+        public static HashSet<T> ToHashSetImplicit<T>(this IEnumerable<T> items, IEqualityComparer<T> comparer = null) =>
+            new HashSet<T>(items, comparer ?? EqualityComparer<T>.Default);
+
+        /// <summary>True when the value equals one of the values.</summary>
+        public static bool In<T>(this T value, params T[] values) =>
+            values != null && values.Contains(value, EqualityComparer<T>.Default);
+
+        public static bool IsEmpty<T>(this IEnumerable<T> items)
+        {
+            if (items == null)
+                throw new ArgumentNullException(nameof(items));
+            return !items.Any();
+        }
+
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> items) => items == null || !items.Any();
+    }
+}
