@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+
+namespace Brarovo.Framework.Common
+{
+    public static class DictionaryHelper
+    {
+        /// <summary>The value of the key, or <paramref name="defaultValue"/> when the dictionary has no such key.</summary>
+        public static TValue GetOrDefault<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue = default(TValue)) =>
+            dictionary.TryGetValue(key, out var value) ? value : defaultValue;
+
+        /// <inheritdoc cref="GetOrDefault{TKey,TValue}(Dictionary{TKey,TValue},TKey,TValue)"/>
+        public static TValue GetOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue = default(TValue)) =>
+            dictionary.TryGetValue(key, out var value) ? value : defaultValue;
+
+        /// <inheritdoc cref="GetOrDefault{TKey,TValue}(Dictionary{TKey,TValue},TKey,TValue)"/>
+        public static TValue GetOrDefault<TKey, TValue>(this IReadOnlyDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue = default(TValue)) =>
+            dictionary.TryGetValue(key, out var value) ? value : defaultValue;
+
+        /// <summary>Makes the dictionary hold the pairs and nothing else.</summary>
+        public static void Set<TKey, TValue>(IDictionary<TKey, TValue> target, IEnumerable<KeyValuePair<TKey, TValue>> pairs)
+        {
+            if (target == null)
+                throw new ArgumentNullException(nameof(target));
+            // The pairs may be a view of the target, so they are read before the target is cleared.
+            var items = new List<KeyValuePair<TKey, TValue>>(pairs);
+            target.Clear();
+            AddRange(target, items);
+        }
+
+        /// <summary>Adds the pairs; a key already there throws.</summary>
+        public static void AddRange<TKey, TValue>(IDictionary<TKey, TValue> target, IEnumerable<KeyValuePair<TKey, TValue>> pairs)
+        {
+            if (target == null)
+                throw new ArgumentNullException(nameof(target));
+            if (pairs == null)
+                throw new ArgumentNullException(nameof(pairs));
+            foreach (var pair in pairs)
+                target.Add(pair.Key, pair.Value);
+        }
+
+        /// <summary>The dictionary from values to keys; two keys with one value throw.</summary>
+        public static Dictionary<TValue, TKey> Invert<TKey, TValue>(IReadOnlyDictionary<TKey, TValue> dictionary)
+        {
+            if (dictionary == null)
+                throw new ArgumentNullException(nameof(dictionary));
+            var inverted = new Dictionary<TValue, TKey>(dictionary.Count);
+            foreach (var pair in dictionary)
+                inverted.Add(pair.Value, pair.Key);
+            return inverted;
+        }
+    }
+}
