@@ -20,6 +20,31 @@ namespace Brarovo.Framework.Common
         public static bool In<T>(this T value, params T[] values) =>
             values != null && values.Contains(value, EqualityComparer<T>.Default);
 
+        /// <inheritdoc cref="In{T}"/>
+        public static bool IsAnyOf<T>(this T value, params T[] values) => value.In(values);
+
+        /// <summary>Disposes each item; all are disposed even when one throws, the errors thrown together after.</summary>
+        public static void DisposeItems<T>(this IEnumerable<T> items)
+            where T : IDisposable
+        {
+            if (items == null)
+                throw new ArgumentNullException(nameof(items));
+            List<Exception> errors = null;
+            foreach (var item in items.ToList())
+            {
+                try
+                {
+                    item?.Dispose();
+                }
+                catch (Exception e)
+                {
+                    (errors ?? (errors = new List<Exception>())).Add(e);
+                }
+            }
+            if (errors != null)
+                throw new AggregateException(errors);
+        }
+
         public static bool IsEmpty<T>(this IEnumerable<T> items)
         {
             if (items == null)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text;
 
 namespace Brarovo.Framework.Common
 {
@@ -20,5 +21,41 @@ namespace Brarovo.Framework.Common
         /// <summary>The digits of the text only ("+7 (900) 12-34" gives "79001234").</summary>
         public static string LeaveOnlyDigits(this string text) =>
             text == null ? null : new string(text.Where(c => c >= '0' && c <= '9').ToArray());
+
+        /// <summary>A phone number as typed without its separators: digits only, after a leading "+" if there is one.</summary>
+        public static string RemoveExtraCharsFromPhoneString(this string phone)
+        {
+            if (phone == null)
+                return null;
+            var trimmed = phone.Trim();
+            return (trimmed.StartsWith("+", System.StringComparison.Ordinal) ? "+" : string.Empty) + trimmed.LeaveOnlyDigits();
+        }
+
+        /// <summary>The text cut to <paramref name="maxLength"/> characters, an ellipsis ending it when it was cut.</summary>
+        public static string TrimWithEllipsis(this string text, int maxLength)
+        {
+            const string ellipsis = "…";
+            if (text == null || text.Length <= maxLength)
+                return text;
+            return maxLength <= ellipsis.Length ? text.Substring(0, maxLength) : text.Substring(0, maxLength - ellipsis.Length) + ellipsis;
+        }
+
+        /// <summary>Each word begun with a capital letter, in the current culture ("ivan petrov" gives "Ivan Petrov").</summary>
+        public static string CapitalizeWords(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+            var result = text.ToCharArray();
+            for (var i = 0; i < result.Length; i++)
+            {
+                if (char.IsLetter(result[i]) && (i == 0 || !char.IsLetter(result[i - 1])))
+                    result[i] = char.ToUpper(result[i], CultureInfo.CurrentCulture);
+            }
+            return new string(result);
+        }
+
+        /// <summary>Appends the items with the separator between them.</summary>
+        public static StringBuilder AppendJoin<T>(this StringBuilder builder, string separator, IEnumerable<T> items) =>
+            builder.Append(string.Join(separator, items));
     }
 }

@@ -86,7 +86,7 @@ namespace Brarovo.Framework.Common.Phone
         }
 
         /// <summary>True when the phone is a valid number written with its country code.</summary>
-        public static bool IsMatch(string phone) => TryParse(phone, UnknownRegion, null) != null;
+        public static bool IsMatch(this string phone) => TryParse(phone, UnknownRegion, null) != null;
 
         /// <summary>A number with its country code written for reading ("+7 900 123-45-67"); any other text is given back as it is.</summary>
         public static string ConvertToInternationalFormat(string phone)
