@@ -54,6 +54,6 @@ namespace IxteMex.Api.V10
 
 		#endregion
 
-		private static readonly Brarovo.Framework.Common.ILogger Log = Brarovo.Framework.Common.LogFactory.Instance.GetLogger<OperationServiceInternal>();
+		private static readonly log4net.ILog Log = Brarovo.Framework.Common.LogFactory.Instance.GetLogger<OperationServiceInternal>();
 	}
 }

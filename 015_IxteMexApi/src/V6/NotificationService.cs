@@ -31,7 +31,7 @@ using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
 using IDonationType = IxteMex.Api.Data.Payments.IDonationType;
 using ITaxCategory = IxteMex.Api.Data.Taxes.ITaxCategory;
 
-using ILogger = Brarovo.Framework.Common.ILogger;
+using ILogger = log4net.ILog;
 using Projector = IxteMex.Api.V6.Data.Projector;
 
 namespace IxteMex.Api.V6

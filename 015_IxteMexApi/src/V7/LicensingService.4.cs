@@ -7,7 +7,7 @@ using IxteMex.Api.V7.Interface;
 
 namespace IxteMex.Api.V7 {
 	internal sealed class LicensingService : MarshalByRefObject, ILicensingService {
-		private static readonly Brarovo.Framework.Common.ILogger Log =
+		private static readonly log4net.ILog Log =
 			Brarovo.Framework.Common.ILoggingFactoryExtensions.GetLogger<OperationService>( Brarovo.Framework.Common.LogFactory.Instance );
 
 		private readonly IPluginHost plugin;
