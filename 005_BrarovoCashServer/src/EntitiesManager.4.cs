@@ -11,7 +11,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
-using Brarovo.Framework.Common.Logging;
+using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.XmlSerialization;
 using Brarovo.Framework.Data;
 

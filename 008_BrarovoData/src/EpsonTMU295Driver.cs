@@ -4,7 +4,7 @@ using JetBrains.Annotations;
 using log4net;
 using Brarovo.Data.Serializer;
 using Brarovo.Framework.Common;
-using Brarovo.Framework.Common.Logging;
+using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.Print.Image;
 using Brarovo.Framework.Common.Print.VirtualTape;
 using Brarovo.Framework.Common.Print.VirtualTape.Drivers;

@@ -2,7 +2,7 @@ using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Licensing;
 using Brarovo.Framework.Common;
-using Brarovo.Framework.Common.Diagnostics.Logging;
+using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 
@@ -10,7 +10,7 @@ namespace IxteMex.Api.V8Preview7
 {
     internal sealed class LicensingService : MarshalByRefObject, ILicensingService
     {
-        private static readonly ILoggerInt Log = LogFactory.Instance.GetLogger<OperationServiceInternal>();
+        private static readonly log4net.ILog Log = LogFactory.Instance.GetLogger<OperationServiceInternal>();
 
         private readonly IPluginHost plugin;
 

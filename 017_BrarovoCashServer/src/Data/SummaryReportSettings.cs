@@ -3,7 +3,7 @@ using Brarovo.CashServer.Mutation.Data;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using Brarovo.Framework.Common.Logging;
+using Brarovo.Framework.Common.Log;
 using System.Linq;
 using log4net;
 using Brarovo.CashServer.Services.Data;

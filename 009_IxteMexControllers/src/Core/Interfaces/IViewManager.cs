@@ -51,7 +51,7 @@ using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.MvcFramework;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.CardProcessor;
-using Brarovo.Framework.Common.Logging;
+using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.Search;
 using Brarovo.Framework.Common.Text;
 using IxteMex.Common.Localization;

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Concurrent;
 using System.Drawing;
 using Brarovo.Framework.Common;
-using Brarovo.Framework.Common.Logs;
+using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Data;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;

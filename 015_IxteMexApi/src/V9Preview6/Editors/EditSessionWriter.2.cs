@@ -26,8 +26,8 @@ using IxteMex.Api.V9Preview6.Editors.Actions;
 using System;
 using System.Collections.Generic;
 using System.Reactive.Subjects;
-using Brarovo.Framework.Common.LoggerWrapper;
-using Brarovo.Framework.Common.LoggerWrapper.Extensions;
+using Brarovo.Framework.Common.Log;
+using Brarovo.Framework.Common.Log;
 using Guid = System.Guid;
 
 namespace IxteMex.Api.V9Preview6.Editors
