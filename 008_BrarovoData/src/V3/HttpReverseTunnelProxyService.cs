@@ -2,7 +2,7 @@ using System;
 using System.Reactive.Disposables;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
-using Brarovo.Framework.Common.DI;
+using Brarovo.Framework.Common.DependencyInjection;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Common.XmlSerialization;

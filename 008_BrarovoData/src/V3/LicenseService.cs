@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reactive.Disposables;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
-using Brarovo.Framework.Common.DI;
+using Brarovo.Framework.Common.DependencyInjection;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using System.Collections;
