@@ -81,7 +81,10 @@ namespace Brarovo.Framework.Common.Currency
             return length;
         }
 
-        /// <summary>Rounds a sum to what the currency can pay; a midpoint goes away from zero when <paramref name="toUpperRound"/>.</summary>
+        /// <summary>
+        /// Rounds a sum to what the currency can pay; a midpoint goes away from zero when
+        /// <paramref name="toUpperRound"/>, else toward it (185.175 gives 185.18 or 185.17).
+        /// </summary>
         public static decimal CurrencySpecificMoneyRound(this decimal sum, bool toUpperRound = true)
         {
             return CurrencySpecificMoneyRound(sum, CurrencyProvider.Currency, toUpperRound);
@@ -89,7 +92,7 @@ namespace Brarovo.Framework.Common.Currency
 
         public static decimal CurrencySpecificMoneyRound(this decimal sum, ICurrency currency, bool toUpperRound = true)
         {
-            return RoundToStep(sum, currency, toUpperRound ? MidpointRounding.AwayFromZero : MidpointRounding.ToEven, null);
+            return RoundToStep(sum, currency, toUpperRound, null);
         }
 
         /// <summary>Rounds a sum to the money precision, whatever the minimum denomination (for prices and VAT).</summary>
@@ -100,12 +103,12 @@ namespace Brarovo.Framework.Common.Currency
 
         public static decimal CurrencySpecificMoneyFloor(this decimal sum, ICurrency currency = null)
         {
-            return RoundToStep(sum, currency ?? CurrencyProvider.Currency, null, Math.Floor);
+            return RoundToStep(sum, currency ?? CurrencyProvider.Currency, true, Math.Floor);
         }
 
         public static decimal CurrencySpecificMoneyCeiling(this decimal sum, ICurrency currency = null)
         {
-            return RoundToStep(sum, currency ?? CurrencyProvider.Currency, null, Math.Ceiling);
+            return RoundToStep(sum, currency ?? CurrencyProvider.Currency, true, Math.Ceiling);
         }
 
         /// <summary>The smallest sum of the currency: its minimum denomination or one unit of its last digit.</summary>
@@ -210,18 +213,22 @@ namespace Brarovo.Framework.Common.Currency
             return step;
         }
 
-        private static decimal Round(decimal sum, int digits, bool toUpperRound)
-        {
-            var step = Step(digits);
-            return Math.Round(sum / step, toUpperRound ? MidpointRounding.AwayFromZero : MidpointRounding.ToEven) * step;
-        }
+        private static decimal Round(decimal sum, int digits, bool toUpperRound) => RoundUnits(sum / Step(digits), toUpperRound) * Step(digits);
 
-        private static decimal RoundToStep(decimal sum, ICurrency currency, MidpointRounding? midpoint, Func<decimal, decimal> direction)
+        private static decimal RoundToStep(decimal sum, ICurrency currency, bool toUpperRound, Func<decimal, decimal> direction)
         {
             var step = GetMinimalCurrencyValue(currency);
             var units = sum / step;
-            units = direction != null ? direction(units) : Math.Round(units, midpoint.GetValueOrDefault());
-            return units * step;
+            return (direction != null ? direction(units) : RoundUnits(units, toUpperRound)) * step;
+        }
+
+        /// <summary>Rounds to a whole number, a midpoint away from zero or toward it.</summary>
+        private static decimal RoundUnits(decimal units, bool midpointAwayFromZero)
+        {
+            var truncated = decimal.Truncate(units);
+            if (!midpointAwayFromZero && Math.Abs(units - truncated) == 0.5m)
+                return truncated;
+            return Math.Round(units, MidpointRounding.AwayFromZero);
         }
 
         private static IReadOnlyList<decimal> Distribute(IReadOnlyList<decimal> weights, decimal sum, decimal step)
