@@ -1,7 +1,12 @@
+using System.Text.RegularExpressions;
+
 namespace Brarovo.Framework.Common
 {
     public static class CardUtils
     {
+        /// <summary>A card number of any symbols: one or more, on one line.</summary>
+        public static readonly Regex AnySymbolsRegex = new Regex("^.+$", RegexOptions.Compiled);
+
         private const char MaskChar = '*';
 
         /// <summary>

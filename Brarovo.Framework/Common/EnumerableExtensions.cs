@@ -52,6 +52,32 @@ namespace Brarovo.Framework.Common
             return !items.Any();
         }
 
+        /// <summary>
+        /// Pairs the items of two sequences by key: each left item with each right item of its key,
+        /// or with nothing; then the right items whose key no left item has, with nothing on the left.
+        /// </summary>
+        public static IEnumerable<Pair<Maybe<TLeft>, Maybe<TRight>>> FullOuterJoin<TLeft, TRight, TKey>(
+            IEnumerable<TLeft> left, IEnumerable<TRight> right, Func<TLeft, TKey> leftKey, Func<TRight, TKey> rightKey)
+        {
+            var rightByKey = right.ToLookup(rightKey);
+            var leftKeys = new HashSet<TKey>();
+            foreach (var leftItem in left)
+            {
+                var key = leftKey(leftItem);
+                leftKeys.Add(key);
+                var matches = rightByKey[key];
+                if (!matches.Any())
+                    yield return Pair.Create(Maybe<TLeft>.Return(leftItem), Maybe<TRight>.Empty);
+                foreach (var rightItem in matches)
+                    yield return Pair.Create(Maybe<TLeft>.Return(leftItem), Maybe<TRight>.Return(rightItem));
+            }
+            foreach (var group in rightByKey.Where(g => !leftKeys.Contains(g.Key)))
+            {
+                foreach (var rightItem in group)
+                    yield return Pair.Create(Maybe<TLeft>.Empty, Maybe<TRight>.Return(rightItem));
+            }
+        }
+
         public static bool IsNullOrEmpty<T>(this IEnumerable<T> items) => items == null || !items.Any();
     }
 }
