@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Brarovo.Framework.Common
+{
+    public static class EnumerableExtensions
+    {
+        /// <summary>A sequence of the one item.</summary>
+        public static IEnumerable<T> AsSequence<T>(this T item)
+        {
+            yield return item;
+        }
+
+        /// <summary>A new set of the items (named so it is not taken for the framework's own ToHashSet).</summary>
+        public static HashSet<T> ToHashSetImplicit<T>(this IEnumerable<T> items, IEqualityComparer<T> comparer = null) =>
+            new HashSet<T>(items, comparer ?? EqualityComparer<T>.Default);
+
+        /// <summary>True when the value equals one of the values.</summary>
+        public static bool In<T>(this T value, params T[] values) =>
+            values != null && values.Contains(value, EqualityComparer<T>.Default);
+
+        /// <inheritdoc cref="In{T}"/>
+        public static bool IsAnyOf<T>(this T value, params T[] values) => value.In(values);
+
+        /// <summary>Disposes each item; all are disposed even when one throws, the errors thrown together after.</summary>
+        public static void DisposeItems<T>(this IEnumerable<T> items)
+            where T : IDisposable
+        {
+            if (items == null)
+                throw new ArgumentNullException(nameof(items));
+            List<Exception> errors = null;
+            foreach (var item in items.ToList())
+            {
+                try
+                {
+                    item?.Dispose();
+                }
+                catch (Exception e)
+                {
+                    (errors ?? (errors = new List<Exception>())).Add(e);
+                }
+            }
+            if (errors != null)
+                throw new AggregateException(errors);
+        }
+
+        public static bool IsEmpty<T>(this IEnumerable<T> items)
+        {
+            if (items == null)
+                throw new ArgumentNullException(nameof(items));
+            return !items.Any();
+        }
+
+        /// <summary>
+        /// Pairs the items of two sequences by key: each left item with each right item of its key,
+        /// or with nothing; then the right items whose key no left item has, with nothing on the left.
+        /// </summary>
+        public static IEnumerable<Pair<Maybe<TLeft>, Maybe<TRight>>> FullOuterJoin<TLeft, TRight, TKey>(
+            IEnumerable<TLeft> left, IEnumerable<TRight> right, Func<TLeft, TKey> leftKey, Func<TRight, TKey> rightKey)
+        {
+            var rightByKey = right.ToLookup(rightKey);
+            var leftKeys = new HashSet<TKey>();
+            foreach (var leftItem in left)
+            {
+                var key = leftKey(leftItem);
+                leftKeys.Add(key);
+                var matches = rightByKey[key];
+                if (!matches.Any())
+                    yield return Pair.Create(Maybe<TLeft>.Return(leftItem), Maybe<TRight>.Empty);
+                foreach (var rightItem in matches)
+                    yield return Pair.Create(Maybe<TLeft>.Return(leftItem), Maybe<TRight>.Return(rightItem));
+            }
+            foreach (var group in rightByKey.Where(g => !leftKeys.Contains(g.Key)))
+            {
+                foreach (var rightItem in group)
+                    yield return Pair.Create(Maybe<TLeft>.Empty, Maybe<TRight>.Return(rightItem));
+            }
+        }
+
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> items) => items == null || !items.Any();
+    }
+}
