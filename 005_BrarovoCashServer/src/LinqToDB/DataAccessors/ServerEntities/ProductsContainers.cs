@@ -7,7 +7,7 @@ namespace Brarovo.CashServer.LinqToDB.DataAccessors.ServerEntities {
     using global::LinqToDB.Data;
     using global::LinqToDB.DataProvider;
     using global::LinqToDB.DataProvider.SQLite;
-    using global::LinqToDB.DataProvider.SqlServerCe;
+    using global::LinqToDB.DataProvider.SqlCe;
     using global::LinqToDB.Mapping;
 
     using Brarovo.CashServer.LinqToDB.MemberAccessor;
