@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
-using System.Linq.Dynamic;
+using DynamicExpression = System.Linq.Dynamic.DynamicExpression;
 using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Data;
