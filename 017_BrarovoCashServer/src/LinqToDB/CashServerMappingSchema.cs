@@ -6,7 +6,7 @@ using LinqToDB.Common;
 using LinqToDB.Data;
 using LinqToDB.Expressions;
 using LinqToDB.Mapping;
-using LinqToDB.SqlProvider;
+using LinqToDB.Internal.SqlProvider;
 using Brarovo.CashServer.Data;
 using Brarovo.CashServer.Data.Deliveries;
 using Brarovo.CashServer.Data.Entities;
