@@ -45,13 +45,6 @@ namespace Brarovo.Framework.Common
                 throw new AggregateException(errors);
         }
 
-        public static bool IsEmpty<T>(this IEnumerable<T> items)
-        {
-            if (items == null)
-                throw new ArgumentNullException(nameof(items));
-            return !items.Any();
-        }
-
         /// <summary>
         /// Pairs the items of two sequences by key: each left item with each right item of its key,
         /// or with nothing; then the right items whose key no left item has, with nothing on the left.
