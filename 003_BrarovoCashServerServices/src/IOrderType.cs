@@ -1,7 +1,7 @@
 using Brarovo.Data;
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// An order type, bound to one order service type.

@@ -1,6 +1,6 @@
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// Marking and scan settings attached to a product through its nomenclature code.

@@ -3,7 +3,7 @@ using Brarovo.Data;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// Интерфейс для события "Внесение/Изъятие" из серверной модели

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// A payment system with its account, products and VAT rate.

@@ -1,6 +1,6 @@
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// A point of sale, with its cash register, receipt printer and conception.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// A price category applied through a discount card; null CustomerId means no customer is

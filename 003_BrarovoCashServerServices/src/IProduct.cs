@@ -4,7 +4,7 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// A product in the product tree, with its menu, modifier, tax, kitchen, barcode, size and

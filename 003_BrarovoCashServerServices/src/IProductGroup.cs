@@ -1,6 +1,6 @@
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// A group node in the product tree, which is the type IProductTreeEntity.Parent points to.

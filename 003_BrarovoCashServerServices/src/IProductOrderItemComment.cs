@@ -1,4 +1,4 @@
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// A comment on an order item; Deleted marks it removed.

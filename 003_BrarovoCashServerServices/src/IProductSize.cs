@@ -1,7 +1,7 @@
 using Brarovo.Data;
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// One size within a scale; Index gives its place in the scale.

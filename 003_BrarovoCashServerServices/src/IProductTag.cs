@@ -1,6 +1,6 @@
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// A product tag belonging to a tag group.

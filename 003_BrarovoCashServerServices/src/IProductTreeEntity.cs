@@ -1,7 +1,7 @@
 using System;
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// Common data of product tree nodes: display colors, name, parent group and position.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// Quick labels for a department and section, with their page names.

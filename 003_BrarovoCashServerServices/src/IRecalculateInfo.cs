@@ -4,7 +4,7 @@ using Brarovo.Data;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Cash;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// The result of a cash recalculation: real, prior and final cash rest and their difference.

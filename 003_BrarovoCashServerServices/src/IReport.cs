@@ -7,7 +7,7 @@ using Brarovo.Data;
 using IxteMex.PrintTemplates.Reports.TemplateModels;
 using Brarovo.Framework.Common.Print.Tags.Xml;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// A report: calculation, markup, settings and show or print hooks.

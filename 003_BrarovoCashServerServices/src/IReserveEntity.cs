@@ -2,7 +2,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// A reservation entity; Revision counts changes and CreateBuilder gives a builder for editing.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.Kitchen;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// Настройки производственного процесса в заведении
