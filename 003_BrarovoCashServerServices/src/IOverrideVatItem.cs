@@ -1,4 +1,4 @@
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// Replaces a base tax category with an override tax category for one order type.

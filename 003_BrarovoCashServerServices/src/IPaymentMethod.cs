@@ -1,7 +1,7 @@
 using Brarovo.Data;
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// Classifies a payment method as cash, non-cash, prepay, postpay or consideration.

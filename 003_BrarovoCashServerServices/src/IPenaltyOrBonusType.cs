@@ -1,7 +1,7 @@
 using Brarovo.Data;
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// Penalty and bonus types differ only by transaction type here.

@@ -1,6 +1,6 @@
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// A pick list label with a name only.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// A power device; the map gives each table its channel number.

@@ -1,7 +1,7 @@
 using System;
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Services
+namespace Brarovo.CashServer.Services.Data
 {
 	/// <summary>
 	/// Points to a ready order item by order id and item id.
