@@ -40,7 +40,7 @@ namespace Brarovo.CashServer.Services.Core
                     return CommonLocalResources.TerminalNotRegistered;
 
                 case CashServerSetupStatus.ServerVersionMismatch:
-                    return Front.Localization.Resources.CommonUILocalResources.WrongVersion;
+                    return IxteMex.Localization.Resources.CommonUILocalResources.WrongVersion;
 
                 default:
                     return string.Empty;

@@ -59,7 +59,7 @@ namespace Brarovo.CashServer.Services.Data
         {
             // A null category shows the localized "without tax category" name, and its rate is
             // zero.
-            get { return taxCategory == null ? Front.Localization.Resources.CommonLocalResources.WithoutTaxCategory : taxCategory.Name; }
+            get { return taxCategory == null ? IxteMex.Localization.Resources.CommonLocalResources.WithoutTaxCategory : taxCategory.Name; }
         }
 
         /// <summary>

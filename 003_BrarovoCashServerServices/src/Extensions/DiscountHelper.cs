@@ -10,7 +10,7 @@ using Brarovo.Framework.Common;
 
 namespace Brarovo.CashServer.Services.Extensions
 {
-    using Front.Localization.Resources;
+    using IxteMex.Localization.Resources;
 
     /// <summary>
     /// Turns payments marked as discounts into discount items, and holds discount percentage and

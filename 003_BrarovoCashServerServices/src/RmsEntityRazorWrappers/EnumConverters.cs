@@ -18,15 +18,15 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers
         /// Only fast food and table service are mapped; any other routine, including one added
         /// later, throws.
         /// </summary>
-        internal static Front.PrintTemplates.RmsEntityWrappers.ServiceMode Convert(this CashServerRoutine serviceMode)
+        internal static IxteMex.PrintTemplates.RmsEntityWrappers.ServiceMode Convert(this CashServerRoutine serviceMode)
         {
             switch(serviceMode)
             {
                 case CashServerRoutine.FastFood:
-                    return Front.PrintTemplates.RmsEntityWrappers.ServiceMode.FastFood;
+                    return IxteMex.PrintTemplates.RmsEntityWrappers.ServiceMode.FastFood;
 
                 case CashServerRoutine.TableService:
-                    return Front.PrintTemplates.RmsEntityWrappers.ServiceMode.TableService;
+                    return IxteMex.PrintTemplates.RmsEntityWrappers.ServiceMode.TableService;
 
                 default:
                     throw new UnsupportedEnumValueException<CashServerRoutine>(nameof(serviceMode), serviceMode);
@@ -37,41 +37,41 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers
         /// ProductType is compared by reference to its static instances, so it can't be switched
         /// on; an unlisted instance falls through to the throw.
         /// </summary>
-        internal static Front.PrintTemplates.RmsEntityWrappers.ProductType Convert(this Brarovo.Data.ProductType productType)
+        internal static IxteMex.PrintTemplates.RmsEntityWrappers.ProductType Convert(this Brarovo.Data.ProductType productType)
         {
             if (productType == null)
                 throw new ArgumentNullException(nameof(productType));
 
             if (productType == Brarovo.Data.ProductType.DISH)
-                return Front.PrintTemplates.RmsEntityWrappers.ProductType.Dish;
+                return IxteMex.PrintTemplates.RmsEntityWrappers.ProductType.Dish;
             if (productType == Brarovo.Data.ProductType.GOODS)
-                return Front.PrintTemplates.RmsEntityWrappers.ProductType.Goods;
+                return IxteMex.PrintTemplates.RmsEntityWrappers.ProductType.Goods;
             if (productType == Brarovo.Data.ProductType.MODIFIER)
-                return Front.PrintTemplates.RmsEntityWrappers.ProductType.Modifier;
+                return IxteMex.PrintTemplates.RmsEntityWrappers.ProductType.Modifier;
             if (productType == Brarovo.Data.ProductType.PREPARED)
-                return Front.PrintTemplates.RmsEntityWrappers.ProductType.Prepared;
+                return IxteMex.PrintTemplates.RmsEntityWrappers.ProductType.Prepared;
             if (productType == Brarovo.Data.ProductType.RATE)
-                return Front.PrintTemplates.RmsEntityWrappers.ProductType.Rate;
+                return IxteMex.PrintTemplates.RmsEntityWrappers.ProductType.Rate;
             if (productType == Brarovo.Data.ProductType.SERVICE)
-                return Front.PrintTemplates.RmsEntityWrappers.ProductType.Service;
+                return IxteMex.PrintTemplates.RmsEntityWrappers.ProductType.Service;
 
             throw new ArgumentOutOfRangeException(nameof(productType), productType, "Invalid product type.");
         }
 
-        internal static Front.PrintTemplates.RmsEntityWrappers.MeasuringUnitKind Convert(this Brarovo.CashServer.Services.Data.MeasuringUnitKind measuringUnitKind)
+        internal static IxteMex.PrintTemplates.RmsEntityWrappers.MeasuringUnitKind Convert(this Brarovo.CashServer.Services.Data.MeasuringUnitKind measuringUnitKind)
         {
             switch (measuringUnitKind)
             {
                 case Brarovo.CashServer.Services.Data.MeasuringUnitKind.Kilogram:
-                    return Front.PrintTemplates.RmsEntityWrappers.MeasuringUnitKind.Kilogram;
+                    return IxteMex.PrintTemplates.RmsEntityWrappers.MeasuringUnitKind.Kilogram;
                 case Brarovo.CashServer.Services.Data.MeasuringUnitKind.Litre:
-                    return Front.PrintTemplates.RmsEntityWrappers.MeasuringUnitKind.Litre;
+                    return IxteMex.PrintTemplates.RmsEntityWrappers.MeasuringUnitKind.Litre;
                 case Brarovo.CashServer.Services.Data.MeasuringUnitKind.Portion:
-                    return Front.PrintTemplates.RmsEntityWrappers.MeasuringUnitKind.Portion;
+                    return IxteMex.PrintTemplates.RmsEntityWrappers.MeasuringUnitKind.Portion;
                 case Brarovo.CashServer.Services.Data.MeasuringUnitKind.Piece:
-                    return Front.PrintTemplates.RmsEntityWrappers.MeasuringUnitKind.Piece;
+                    return IxteMex.PrintTemplates.RmsEntityWrappers.MeasuringUnitKind.Piece;
                 case Brarovo.CashServer.Services.Data.MeasuringUnitKind.Custom:
-                    return Front.PrintTemplates.RmsEntityWrappers.MeasuringUnitKind.Custom;
+                    return IxteMex.PrintTemplates.RmsEntityWrappers.MeasuringUnitKind.Custom;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(measuringUnitKind), measuringUnitKind, "Invalid measuring unit kind.");
             }
@@ -81,7 +81,7 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers
         /// The external fiscal group takes precedence over the stored payment group: a Card or
         /// NonCash fiscal group overrides it, and any other fiscal value keeps the stored group.
         /// </summary>
-        internal static Front.PrintTemplates.RmsEntityWrappers.PaymentGroup Convert(this Brarovo.Data.PaymentGroup paymentGroup, Brarovo.CashServer.Services.Data.Payment.ExternalFiscalPaymentTypeGroup externalFiscalPaymentTypeGroup)
+        internal static IxteMex.PrintTemplates.RmsEntityWrappers.PaymentGroup Convert(this Brarovo.Data.PaymentGroup paymentGroup, Brarovo.CashServer.Services.Data.Payment.ExternalFiscalPaymentTypeGroup externalFiscalPaymentTypeGroup)
         {
             // Null is rejected even when the fiscal group would override it, so callers must
             // always pass a stored group.
@@ -106,30 +106,30 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers
             }
 
             if (grp == Brarovo.Data.PaymentGroup.CASH)
-                return Front.PrintTemplates.RmsEntityWrappers.PaymentGroup.Cash;
+                return IxteMex.PrintTemplates.RmsEntityWrappers.PaymentGroup.Cash;
             if (grp == Brarovo.Data.PaymentGroup.CARD)
-                return Front.PrintTemplates.RmsEntityWrappers.PaymentGroup.CreditCard;
+                return IxteMex.PrintTemplates.RmsEntityWrappers.PaymentGroup.CreditCard;
             if (grp == Brarovo.Data.PaymentGroup.NON_CASH)
-                return Front.PrintTemplates.RmsEntityWrappers.PaymentGroup.NonCash;
+                return IxteMex.PrintTemplates.RmsEntityWrappers.PaymentGroup.NonCash;
             // A write-off group is shown to templates as Credit.
             if (grp == Brarovo.Data.PaymentGroup.WRITEOFF)
-                return Front.PrintTemplates.RmsEntityWrappers.PaymentGroup.Credit;
+                return IxteMex.PrintTemplates.RmsEntityWrappers.PaymentGroup.Credit;
 
             // A cash group overridden to nothing else still maps, but any group outside these four
             // throws, including one the override left unchanged.
             throw new ArgumentOutOfRangeException("group", grp, "Invalid payment group.");
         }
 
-        internal static Front.PrintTemplates.RmsEntityWrappers.OrderServiceType Convert(this Brarovo.CashServer.Services.Data.OrderServiceTypes orderServiceType)
+        internal static IxteMex.PrintTemplates.RmsEntityWrappers.OrderServiceType Convert(this Brarovo.CashServer.Services.Data.OrderServiceTypes orderServiceType)
         {
             switch (orderServiceType)
             {
                 case Brarovo.CashServer.Services.Data.OrderServiceTypes.Common:
-                    return Front.PrintTemplates.RmsEntityWrappers.OrderServiceType.Common;
+                    return IxteMex.PrintTemplates.RmsEntityWrappers.OrderServiceType.Common;
                 case Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier:
-                    return Front.PrintTemplates.RmsEntityWrappers.OrderServiceType.DeliveryByCourier;
+                    return IxteMex.PrintTemplates.RmsEntityWrappers.OrderServiceType.DeliveryByCourier;
                 case Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryPickup:
-                    return Front.PrintTemplates.RmsEntityWrappers.OrderServiceType.DeliveryPickup;
+                    return IxteMex.PrintTemplates.RmsEntityWrappers.OrderServiceType.DeliveryPickup;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(orderServiceType), orderServiceType, "Invalid order service type.");
             }
@@ -140,7 +140,7 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers
         /// cash-drawer transaction types.
         /// </summary>
         [NotNull]
-        public static Front.PrintTemplates.RmsEntityWrappers.PayInOutTransactionType Convert(this TransactionType transactionType)
+        public static IxteMex.PrintTemplates.RmsEntityWrappers.PayInOutTransactionType Convert(this TransactionType transactionType)
         {
             if (transactionType is null)
                 throw new ArgumentNullException(nameof(transactionType));
@@ -148,11 +148,11 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers
             // object.Equals is used because TransactionType is a class compared against its static
             // instances.
             if (object.Equals(transactionType, TransactionType.PAYIN))
-                return Front.PrintTemplates.RmsEntityWrappers.PayInOutTransactionType.PayIn;
+                return IxteMex.PrintTemplates.RmsEntityWrappers.PayInOutTransactionType.PayIn;
             if (object.Equals(transactionType, TransactionType.PAYOUT))
-                return Front.PrintTemplates.RmsEntityWrappers.PayInOutTransactionType.PayOut;
+                return IxteMex.PrintTemplates.RmsEntityWrappers.PayInOutTransactionType.PayOut;
             if (object.Equals(transactionType, TransactionType.PAY_COLLECTION))
-                return Front.PrintTemplates.RmsEntityWrappers.PayInOutTransactionType.PayCollection;
+                return IxteMex.PrintTemplates.RmsEntityWrappers.PayInOutTransactionType.PayCollection;
 
             // The message carries both the raw value and the localized name, so the unsupported
             // type can be identified from logs.

@@ -24,7 +24,7 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers
         /// <summary>
         /// Throws for a service type other than common, courier delivery or pickup.
         /// </summary>
-        public Front.PrintTemplates.RmsEntityWrappers.OrderServiceType OrderServiceType => orderType.OrderServiceType.Convert();
+        public IxteMex.PrintTemplates.RmsEntityWrappers.OrderServiceType OrderServiceType => orderType.OrderServiceType.Convert();
         public bool DefaultForServiceType => orderType.DefaultForServiceType;
     }
 }

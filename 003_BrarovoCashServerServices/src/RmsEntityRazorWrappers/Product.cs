@@ -53,7 +53,7 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers
         public string FullName => product.FullName;
         public string FullNameForeignLanguage => product.FullNameEnglish;
         public string KitchenName => product.KitchenName;
-        public Front.PrintTemplates.RmsEntityWrappers.ProductType Type => product.Type.Convert();
+        public IxteMex.PrintTemplates.RmsEntityWrappers.ProductType Type => product.Type.Convert();
         public IProductCategory Category => context.NullSafeWrapOrGetWrapped(product.Category);
         public IAccountingCategory AccountingCategory => context.NullSafeWrapOrGetWrapped(product.AccountingCategory);
         /// <summary>
@@ -92,7 +92,7 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers
         public TimeSpan CookingTimePeak => product.CookingTime?.Peak ?? TimeSpan.Zero;
         public bool CookWithMainDish => product.CookWithMainDish;
 
-        public Front.PrintTemplates.RmsEntityWrappers.ICookingPlaceType CookingPlaceType =>
+        public IxteMex.PrintTemplates.RmsEntityWrappers.ICookingPlaceType CookingPlaceType =>
             context.NullSafeWrapOrGetWrapped(product.CookingPlaceType);
 
         public string UzFiscalCode => product.UzFiscalCode;

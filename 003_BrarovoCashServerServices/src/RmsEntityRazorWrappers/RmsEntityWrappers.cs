@@ -268,11 +268,11 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers {
 		/// <summary>
 		/// Returns null for a null product instead of throwing, unlike WrapOrGetWrapped.
 		/// </summary>
-		public Front.PrintTemplates.RmsEntityWrappers.IProduct NullSafeWrapOrGetWrapped( Data.IProduct product ) {
+		public IxteMex.PrintTemplates.RmsEntityWrappers.IProduct NullSafeWrapOrGetWrapped( Data.IProduct product ) {
 			return product != null ? productsCache[ product ] : null;
 		}
 
-		public Front.PrintTemplates.RmsEntityWrappers.IProduct WrapOrGetWrapped( Data.IProduct product ) {
+		public IxteMex.PrintTemplates.RmsEntityWrappers.IProduct WrapOrGetWrapped( Data.IProduct product ) {
 			if( product == null ) {
 				throw new ArgumentNullException( "product" );
 			}
@@ -296,11 +296,11 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers {
 			return measuringUnitsCache[ measuringUnit ];
 		}
 
-		public Front.PrintTemplates.RmsEntityWrappers.IProductCategory NullSafeWrapOrGetWrapped( Data.IProductCategory productCategory ) {
+		public IxteMex.PrintTemplates.RmsEntityWrappers.IProductCategory NullSafeWrapOrGetWrapped( Data.IProductCategory productCategory ) {
 			return productCategory != null ? productCategoriesCache[ productCategory ] : null;
 		}
 
-		public Front.PrintTemplates.RmsEntityWrappers.IAccountingCategory NullSafeWrapOrGetWrapped( Data.IAccountingCategory accountingCategory ) {
+		public IxteMex.PrintTemplates.RmsEntityWrappers.IAccountingCategory NullSafeWrapOrGetWrapped( Data.IAccountingCategory accountingCategory ) {
 			return accountingCategory != null ? accouningCategoriesCache[ accountingCategory ] : null;
 		}
 
@@ -328,7 +328,7 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers {
 			return cookingPlaceType == null ? null : WrapOrGetWrapped( cookingPlaceType );
 		}
 
-		public Front.PrintTemplates.RmsEntityWrappers.IAccount NullSafeWrapOrGetWrapped( Data.IAccount account ) {
+		public IxteMex.PrintTemplates.RmsEntityWrappers.IAccount NullSafeWrapOrGetWrapped( Data.IAccount account ) {
 			return account != null ? accountsCache[ account ] : null;
 		}
 
@@ -356,7 +356,7 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers {
 			return discountType == null ? null : WrapOrGetWrapped( discountType );
 		}
 
-		public Front.PrintTemplates.RmsEntityWrappers.IPriceCategory NullSafeWrapOrGetWrapped( Data.IClientPriceCategory priceCategory ) {
+		public IxteMex.PrintTemplates.RmsEntityWrappers.IPriceCategory NullSafeWrapOrGetWrapped( Data.IClientPriceCategory priceCategory ) {
 			return priceCategory != null ? priceCategoriesCache[ priceCategory ] : null;
 		}
 
