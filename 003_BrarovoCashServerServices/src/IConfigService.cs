@@ -210,12 +210,12 @@ namespace Brarovo.CashServer.Services
         /// <summary>
         /// Режим приготовления блюд со вторыми курсами.
         /// </summary>
-        CourseDishesCookingMode CourseDishesCookingMode { get; }
+        Data.Kitchen.CourseDishesCookingMode CourseDishesCookingMode { get; }
 
         /// <summary>
         /// Переопределение режима приготовления блюд со вторыми курсами для braratro CourseDishesCookingMode.
         /// </summary>
-        OverridableProperty<CourseDishesCookingMode> CourseDishesCookingModeOverride { get; }
+        OverridableProperty<Data.Kitchen.CourseDishesCookingMode> CourseDishesCookingModeOverride { get; }
 
         /// <summary>
         /// Автоматически поднимать приготовленные блюда официанту (отметка «Доставлено»).

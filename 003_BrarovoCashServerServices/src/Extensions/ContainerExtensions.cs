@@ -8,7 +8,7 @@ namespace Brarovo.CashServer.Services.Extensions
 {
 	public static class ContainerExtensions
 	{
-		public static decimal CalculateMeasuringUnitsAmount(this IContainer container, InventoryMode inventoryMode, decimal containerAmount)
+		public static decimal CalculateMeasuringUnitsAmount(this Data.IContainer container, InventoryMode inventoryMode, decimal containerAmount)
 		{
 			if (container == null)
 				throw new ArgumentNullException(nameof(container));
