@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.Data;
+using AgentMessage = Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessage;
 
 namespace Brarovo.CashServer.Services
 {
@@ -36,7 +37,7 @@ namespace Brarovo.CashServer.Services
 		/// </summary>
 		/// <param name="agentTask">Задача.</param>
         [Obsolete("Только для Weldelix")]
-        AgentPostResult ExecuteTask(Data.AgentMessage agentTask);
+        AgentPostResult ExecuteTask(Brarovo.Data.AgentMessage agentTask);
 
 		/// <summary>
 		/// Получить информацию об устройствах, подключенных к агенту.
