@@ -1,4 +1,4 @@
-// Namespaces that first-commit files of 003 import (using directives) but take no type from.
+// Namespaces that first-commit files import (using directives) but take no type from yet.
 // They are declared here so those directives resolve.
 
 namespace Brarovo.CashServer.Services.Data.BraratroCard51.DeliveryOrders
@@ -21,11 +21,31 @@ namespace Brarovo.CashServer.Services.Data.Contexts
 {
 }
 
+namespace Brarovo.CashServer.Services.Data.Dto
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Events
+{
+}
+
 namespace Brarovo.CashServer.Services.Data.Marketing
 {
 }
 
+namespace Brarovo.CashServer.Services.Data.Menu
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Payments
+{
+}
+
 namespace Brarovo.CashServer.Services.Data.PrintTemplates
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Printing
 {
 }
 
