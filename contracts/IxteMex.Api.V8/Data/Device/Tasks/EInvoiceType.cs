@@ -1,0 +1,11 @@
+using System;
+
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    public enum EInvoiceType
+    {
+        ENotConnected,
+        ESent,
+        EReceived,
+    }
+}
