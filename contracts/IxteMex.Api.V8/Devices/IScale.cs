@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Devices
 {
-    public interface IScale
+    public interface IScale : IDevice
     {
     }
 }

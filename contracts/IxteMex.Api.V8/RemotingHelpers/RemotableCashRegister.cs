@@ -1,9 +1,63 @@
 using System;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Device.Results;
+using IxteMex.Api.Data.Device.Settings;
+using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.Devices;
+using IxteMex.Api.UI;
 
 namespace IxteMex.Api.RemotingHelpers
 {
-    [Serializable]
-    public class RemotableCashRegister
+    /// <summary>
+    /// A plug-in cash register as the front reaches it across the process boundary: cheques,
+    /// reports, sessions, cash in and out, the drawer, the customer display and driver commands.
+    /// </summary>
+    public abstract class RemotableCashRegister : MarshalByRefObject, IDevice
     {
+        public abstract CashRegisterResult DoCheque(ChequeTask task, IViewManager viewManager, IOperationDataContext context);
+
+        public abstract CashRegisterResult DoBillCheque(BillTask task, IViewManager viewManager);
+
+        public abstract CashRegisterResult GetCashRegisterData();
+
+        public abstract CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task);
+
+        public abstract QueryInfoResult GetQueryInfo();
+
+        public abstract CashRegisterDriverParameters GetCashRegisterDriverParameters();
+
+        public abstract CashRegisterResult DoOpenSession(OpenSessionTask task, IUser cashier, IViewManager viewManager);
+
+        public abstract CashRegisterResult DoXReport(XReportTask task, IUser cashier, IViewManager viewManager);
+
+        public abstract CashRegisterResult DoZReport(ICafeSession cafeSession, ZReportTask task, IUser cashier, IViewManager viewManager);
+
+        public abstract CashRegisterResult DoPayIn(PayInTask task, IUser cashier, IViewManager viewManager);
+
+        public abstract CashRegisterResult DoPayOut(PayOutTask task, IUser cashier, IViewManager viewManager);
+
+        public abstract CashRegisterResult PrintText(PrintTextTask task, IUser cashier);
+
+        public abstract void OpenDrawer(IUser cashier, IViewManager viewManager);
+
+        public abstract bool IsDrawerOpened();
+
+        public abstract void CustomerDisplayIdle(TimeSpan timeToIdle);
+
+        public abstract void CustomerDisplayText(CustomerDisplayTextTask task);
+
+        /// <summary>
+        /// Whether the driver takes the fiscal data format calls below (corrections, marking checks).
+        /// </summary>
+        public abstract bool IsFfdInterfaceSuppored();
+
+        public abstract void DoFfd10Correction(Ffd10CorrectionTask task, IUser cashier, IViewManager viewManager);
+
+        public abstract void DoFfd11Correction(Ffd11CorrectionTask task, IUser cashier, IViewManager viewManager);
+
+        public abstract CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, IUser cashier);
+
+        public abstract DirectIoResult DirectIo(DirectIoTask task, IUser cashier);
     }
 }

@@ -1,8 +1,45 @@
+using System;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.Extensions;
+using IxteMex.Api.UI;
+
 namespace IxteMex.Api.RemotingHelpers
 {
-    public enum RemotablePaymentProcessor
+    /// <summary>
+    /// The payment system a plug-in registers, as the front reaches it across the process boundary;
+    /// it stands for the interface it implements.
+    /// </summary>
+    public abstract class RemotablePaymentProcessor : MarshalByRefObject, IRemotablePaymentProcessor
     {
-        PaymentSystemKey,
-        PaymentSystemName,
+        public abstract string PaymentSystemKey { get; }
+
+        public abstract string PaymentSystemName { get; }
+
+        public abstract void CollectData(Guid orderId, Guid paymentTypeId, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
+
+        public abstract void Pay(decimal sum, IOrder order, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IOperationServiceInternal operations, IPaymentDataContext context);
+
+        public abstract void PaySilently(decimal sum, IOrder order, IPaymentItem paymentItem, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
+
+        public abstract bool CanPaySilently(decimal sum, Guid? orderId, Guid paymentTypeId, IPaymentDataContext context);
+
+        public abstract void OnPaymentAdded(IOrder order, IPaymentItem paymentItem, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IOperationServiceInternal operations, IPaymentDataContext context);
+
+        public abstract bool OnPreliminaryPaymentEditing(IOrder order, IPaymentItem paymentItem, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IOperationServiceInternal operations, IPaymentDataContext context);
+
+        public abstract void OnPaymentDeleting(IOrder order, IPaymentItem paymentItem, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IOperationServiceInternal operations, IPaymentDataContext context);
+
+        public abstract void ReturnPayment(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
+
+        public abstract void ReturnPaymentSilently(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
+
+        public abstract void ReturnPaymentWithoutOrder(decimal sum, Guid? orderId, Guid paymentTypeId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager);
+
+        public abstract void EmergencyCancelPayment(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IViewManager viewManager, IPaymentDataContext context);
+
+        public abstract void EmergencyCancelPaymentSilently(decimal sum, Guid? orderId, Guid paymentTypeId, Guid transactionId, IPointOfSale pointOfSale, IUser cashier, IReceiptPrinter printer, IPaymentDataContext context);
     }
 }
