@@ -1,9 +1,32 @@
 using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.OperationContexts
 {
+    /// <summary>
+    /// The payment screen as it stands after a change: the order, its payments and how the bill is split between guests.
+    /// </summary>
     [Serializable]
     public class PaymentScreenUpdatedContext
     {
+        public PaymentScreenUpdatedContext(Guid orderId, IReadOnlyList<IPaymentItem> payments, PaymentSplitMode paymentSplitMode, IReadOnlyCollection<PaymentScreenGuestInfo> paymentSplitGuestInfos, Guid? paymentSplitSelectedGuestId)
+        {
+            OrderId = orderId;
+            Payments = payments;
+            PaymentSplitMode = paymentSplitMode;
+            PaymentSplitGuestInfos = paymentSplitGuestInfos;
+            PaymentSplitSelectedGuestId = paymentSplitSelectedGuestId;
+        }
+
+        public Guid OrderId { get; set; }
+
+        public IReadOnlyList<IPaymentItem> Payments { get; set; }
+
+        public PaymentSplitMode PaymentSplitMode { get; set; }
+
+        public IReadOnlyCollection<PaymentScreenGuestInfo> PaymentSplitGuestInfos { get; set; }
+
+        public Guid? PaymentSplitSelectedGuestId { get; set; }
     }
 }

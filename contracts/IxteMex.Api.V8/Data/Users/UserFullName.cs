@@ -2,8 +2,23 @@ using System;
 
 namespace IxteMex.Api.Data.Users
 {
+    /// <summary>
+    /// A user's first, middle and last name.
+    /// </summary>
     [Serializable]
     public class UserFullName
     {
+        public UserFullName(string firstName, string middleName, string lastName)
+        {
+            FirstName = firstName;
+            MiddleName = middleName;
+            LastName = lastName;
+        }
+
+        public string FirstName { get; set; }
+
+        public string MiddleName { get; set; }
+
+        public string LastName { get; set; }
     }
 }
