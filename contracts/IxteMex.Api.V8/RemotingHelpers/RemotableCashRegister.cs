@@ -15,6 +15,18 @@ namespace IxteMex.Api.RemotingHelpers
     /// </summary>
     public abstract class RemotableCashRegister : MarshalByRefObject, IDevice
     {
+        public abstract string DeviceName { get; }
+
+        public abstract DeviceInfo GetDeviceInfo();
+
+        public abstract void Setup(DeviceSettings settings);
+
+        public abstract void Start();
+
+        public abstract void Stop();
+
+        public abstract void RemoveDevice();
+
         public abstract CashRegisterResult DoCheque(ChequeTask task, IViewManager viewManager, IOperationDataContext context);
 
         public abstract CashRegisterResult DoBillCheque(BillTask task, IViewManager viewManager);
