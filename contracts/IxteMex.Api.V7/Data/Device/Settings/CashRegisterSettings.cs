@@ -1,13 +1,21 @@
+using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Device.Results;
+
 namespace IxteMex.Api.Data.Device.Settings
 {
-    public enum CashRegisterSettings
+    /// <summary>
+    /// The settings of a plug-in cash register: the device settings plus fonts, the fiscal data protocol and the register's payment types and VAT rates.
+    /// </summary>
+    [Serializable]
+    public class CashRegisterSettings : DeviceSettings
     {
-        Autorun,
-        Code,
-        FiscalRegisterPaymentTypes,
-        FiscalRegisterTaxItems,
-        Font0Width,
-        FriendlyName,
-        OfdProtocolVersion,
+        public DeviceNumberSetting Font0Width { get; set; }
+
+        public DeviceCustomEnumSetting OfdProtocolVersion { get; set; }
+
+        public List<FiscalRegisterPaymentType> FiscalRegisterPaymentTypes { get; set; }
+
+        public List<FiscalRegisterTaxItem> FiscalRegisterTaxItems { get; set; }
     }
 }

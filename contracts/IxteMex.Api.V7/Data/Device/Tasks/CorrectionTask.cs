@@ -1,9 +1,42 @@
 using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Device.Results;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
+    /// <summary>
+    /// A correction cheque: sums by payment kind and VAT, and the document it corrects.
+    /// </summary>
     [Serializable]
-    public class CorrectionTask
+    public class CorrectionTask : CashRegisterTask
     {
+        public CorrectionTask(Guid? id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+            : base(id, cashierName, cashierId, cashierTaxpayerId)
+        {
+        }
+
+        public CorrectionDocumentType DocumentType { get; set; }
+
+        public CorrectionReasonEnum CorrectionReason { get; set; }
+
+        public decimal CashSum { get; set; }
+
+        public decimal NonCashSum { get; set; }
+
+        public decimal PrepaymentSum { get; set; }
+
+        public decimal CreditSum { get; set; }
+
+        public decimal ConsiderationSum { get; set; }
+
+        public DateTime DocumentDateTime { get; set; }
+
+        public string DocumentNumber { get; set; }
+
+        public string DocumentName { get; set; }
+
+        public TaxationSystem? TaxationSystem { get; set; }
+
+        public List<CashRegisterVatData> VatSum { get; set; }
     }
 }

@@ -1,0 +1,11 @@
+using System;
+
+namespace IxteMex.Api.Data.Device.Settings
+{
+    public enum DeviceNumberSettingKind
+    {
+        INTEGER,
+        DECIMAL,
+        AMOUNT,
+    }
+}

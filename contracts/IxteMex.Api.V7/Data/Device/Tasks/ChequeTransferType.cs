@@ -1,0 +1,15 @@
+using System;
+
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    public enum ChequeTransferType
+    {
+        Product,
+        Work,
+        Service,
+        Rate,
+        PaymentForResultOfIntellectualActivities,
+        PropertyRight,
+        ProvidingPropertyRightForUse,
+    }
+}

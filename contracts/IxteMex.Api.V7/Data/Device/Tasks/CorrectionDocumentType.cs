@@ -1,0 +1,10 @@
+using System;
+
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    public enum CorrectionDocumentType
+    {
+        INCOME,
+        EXPENSE,
+    }
+}
