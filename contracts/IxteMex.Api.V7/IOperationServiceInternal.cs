@@ -23,6 +23,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
+using Document = IxteMex.Api.Data.Print.Document;
 
 namespace IxteMex.Api
 {

@@ -25,6 +25,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.OperationContexts;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
+using Document = IxteMex.Api.Data.Print.Document;
 
 namespace IxteMex.Api
 {

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Assortment;
+
+namespace IxteMex.Api.Data.Orders
+{
+    /// <summary>
+    /// One rate of a schedule: the service product charged and the week intervals it applies in.
+    /// </summary>
+    [Serializable]
+    public class RateScheduleItem
+    {
+        public RateScheduleItem(IProduct rateService, List<RateScheduleInterval> intervals)
+        {
+            RateService = rateService;
+            Intervals = intervals;
+        }
+
+        public IProduct RateService { get; set; }
+
+        public List<RateScheduleInterval> Intervals { get; set; }
+    }
+}
