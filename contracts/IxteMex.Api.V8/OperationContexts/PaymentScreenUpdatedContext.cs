@@ -5,10 +5,10 @@ using IxteMex.Api.Data.Payments;
 namespace IxteMex.Api.OperationContexts
 {
     /// <summary>
-    /// The payment screen as it stands after a change: the order, its payments and how the bill is split between guests.
+    /// The payment screen context the front hands to a plug-in.
     /// </summary>
     [Serializable]
-    public class PaymentScreenUpdatedContext
+    public class PaymentScreenUpdatedContext : IPaymentScreenUpdatedContext
     {
         public PaymentScreenUpdatedContext(Guid orderId, IReadOnlyList<IPaymentItem> payments, PaymentSplitMode paymentSplitMode, IReadOnlyCollection<PaymentScreenGuestInfo> paymentSplitGuestInfos, Guid? paymentSplitSelectedGuestId)
         {

@@ -7,12 +7,8 @@ namespace IxteMex.Api.RemotingHelpers
     /// The cash register factory a plug-in registers, as the front reaches it across the process
     /// boundary: it makes a cash register for a device id and its settings.
     /// </summary>
-    public abstract class RemotableCashRegisterFactory : MarshalByRefObject, IRemotableCashRegisterFactory
+    public abstract class RemotableCashRegisterFactory : RemotableDeviceFactory, IRemotableCashRegisterFactory
     {
-        public abstract string FactoryCode { get; }
-
-        public abstract string Description { get; }
-
         public abstract RemotableCashRegister Create(Guid deviceId, CashRegisterSettings settings);
     }
 }

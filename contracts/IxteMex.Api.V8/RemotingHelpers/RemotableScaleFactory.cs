@@ -1,14 +1,14 @@
 using System;
+using IxteMex.Api.Data.Device.Settings;
+using IxteMex.Api.Devices;
 
 namespace IxteMex.Api.RemotingHelpers
 {
     /// <summary>
     /// The scale factory a plug-in registers, as the front reaches it across the process boundary.
     /// </summary>
-    public abstract class RemotableScaleFactory : MarshalByRefObject, IRemotableScaleFactory
+    public abstract class RemotableScaleFactory : RemotableDeviceFactory, IRemotableScaleFactory
     {
-        public abstract string FactoryCode { get; }
-
-        public abstract string Description { get; }
+        public abstract IScale Create(Guid deviceId, DeviceSettings settings);
     }
 }
