@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Cheques;
 using IxteMex.Api.Data.Common;
@@ -8,9 +9,11 @@ using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.PreliminaryOrders;
 using IxteMex.Api.Data.ProductStocks;
+using IxteMex.Api.Data.Screens;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Data.View;
@@ -66,5 +69,46 @@ namespace IxteMex.Api
         INotification<ValueTuple<IOrder, Guid, IUser>> OrderStorned { get; }
         INotification<ValueTuple<PaymentScreenUpdatedContext, IViewManager>> PaymentScreenUpdated { get; }
         INotification<ValueTuple<IOrder, IOperationService, IViewManager>> ServiceChequePrinted { get; }
+
+        IObservable<EntityChangedEventArgs<ICafeSession>> CafeSessionChanged { get; }
+        IObservable<decimal> ChangeSumChanged { get; }
+        IObservable<EntityChangedEventArgs<ICity>> CityChanged { get; }
+        IObservable<IClient> ClientChanged { get; }
+        IObservable<EntityChangedEventArgs<ICompoundItemTemplate>> CompoundItemTemplateChanged { get; }
+        IObservable<IUser> CurrentUserChanged { get; }
+        IObservable<EntityChangedEventArgs<IDeliveryCancelCause>> DeliveryCancelCauseChanged { get; }
+        IObservable<EntityChangedEventArgs<IDeliveryOrder>> DeliveryOrderChanged { get; }
+        IObservable<IDeliverySettings> DeliverySettingsChanged { get; }
+        IObservable<EntityChangedEventArgs<IDiscountCard>> DiscountCardChanged { get; }
+        IObservable<EntityChangedEventArgs<IDiscountType>> DiscountTypeChanged { get; }
+        IObservable<EntityChangedEventArgs<IDonationType>> DonationTypeChanged { get; }
+        IObservable<EntityChangedEventArgs<IKitchenOrder>> KitchenOrderChanged { get; }
+        IObservable<EntityChangedEventArgs<IMarketingSource>> MarketingSourceChanged { get; }
+        IObservable<(IOrder order, IUser user)> OrderBillCancelled { get; }
+        IObservable<EntityChangedEventArgs<IOrder>> OrderChanged { get; }
+        IObservable<EntityChangedEventArgs<IOrderType>> OrderTypeChanged { get; }
+        IObservable<EntityChangedEventArgs<IPaymentType>> PaymentTypeChanged { get; }
+        IObservable<EntityChangedEventArgs<IPreliminaryOrder>> PreliminaryOrderChanged { get; }
+        IObservable<EntityChangedEventArgs<IPriceCategory>> PriceCategoryChanged { get; }
+        IObservable<EntityChangedEventArgs<IProductCategory>> ProductCategoryChanged { get; }
+        IObservable<IProduct> ProductChanged { get; }
+        IObservable<EntityChangedEventArgs<IProductGroup>> ProductGroupChanged { get; }
+        IObservable<EntityChangedEventArgs<IProductScale>> ProductScaleChanged { get; }
+        IObservable<EntityChangedEventArgs<IProductSize>> ProductSizeChanged { get; }
+        IObservable<EntityChangedEventArgs<IProductStocksList>> ProductStocksListChanged { get; }
+        IObservable<EntityChangedEventArgs<IRegion>> RegionChanged { get; }
+        IObservable<EntityChangedEventArgs<IRemovalType>> RemovalTypeChanged { get; }
+        IObservable<EntityChangedEventArgs<IReserve>> ReserveChanged { get; }
+        IObservable<IRestaurant> RestaurantChanged { get; }
+        IObservable<EntityChangedEventArgs<IRestaurantSection>> RestaurantSectionChanged { get; }
+        IObservable<EntityChangedEventArgs<IRole>> RoleChanged { get; }
+        IObservable<IScreen> ScreenChanged { get; }
+        IObservable<IStreet> StreetChanged { get; }
+        IObservable<EntityChangedEventArgs<ITable>> TableChanged { get; }
+        IObservable<EntityChangedEventArgs<ITaxCategory>> TaxCategoryChanged { get; }
+        IObservable<EntityChangedEventArgs<ITerminal>> TerminalChanged { get; }
+        IObservable<ITerminalsGroup> TerminalsGroupChanged { get; }
+        IObservable<EntityChangedEventArgs<IUser>> UserChanged { get; }
+        IObservable<IReadOnlyList<IUser>> UserSessionChanged { get; }
     }
 }
