@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 
@@ -9,5 +10,12 @@ namespace IxteMex.Api.Data.Orders
     {
         string Name { get; set; }
         Dictionary<Guid, Guid> OrderRootItemsByGroups { get; set; }
+
+        Guid SourceActionId { get; }
+        Guid ProgramId { get; }
+        int Amount { get; }
+        decimal Price { get; }
+        Guid GuestId { get; }
+        IProductSize Size { get; }
     }
 }

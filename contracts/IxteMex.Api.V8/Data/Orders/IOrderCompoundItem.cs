@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.Security;
 using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
@@ -7,5 +12,26 @@ namespace IxteMex.Api.Data.Orders
         System.Collections.Generic.IReadOnlyList<IOrderModifierItem> CommonModifiers { get; }
         IOrderCompoundItemComponent PrimaryComponent { get; set; }
         IOrderCompoundItemComponent SecondaryComponent { get; set; }
+
+        ICompoundItemTemplate Template { get; }
+        IReadOnlyList<IFixedSimpleModifier> AvailableCommonSimpleModifiers { get; }
+        IReadOnlyList<IFixedGroupModifier> AvailableCommonGroupModifiers { get; }
+        IReadOnlyList<IFixedSimpleModifier> AvailableComponentSimpleModifiers { get; }
+        IReadOnlyList<IFixedGroupModifier> AvailableComponentGroupModifiers { get; }
+        decimal Amount { get; }
+        DateTime? CookingStartTime { get; }
+        DateTime? CookingFinishTime { get; }
+        TimeSpan? CookingTime { get; }
+        DateTime? ServeTime { get; }
+        IOrderCookingItemComment Comment { get; }
+        OrderItemCourse Course { get; }
+        IProductSize Size { get; }
+        IRestaurantSection Kitchen { get; }
+        IOrderGuestItem Guest { get; }
+        DateTime? PrintTime { get; }
+        OrderItemStatus Status { get; }
+        bool Deleted { get; }
+        IDeletionMethod DeletionMethod { get; }
+        IUser Waiter { get; }
     }
 }

@@ -7,5 +7,12 @@ namespace IxteMex.Api.Data.Orders
     {
         System.Collections.Generic.IReadOnlyList<IOrderModifierItem> Modifiers { get; }
         IProduct Product { get; set; }
+
+        string ProductCustomName { get; }
+        decimal Price { get; }
+        bool IsPricePredefined { get; }
+        decimal Cost { get; }
+        decimal ResultSum { get; }
+        decimal? TaxPercent { get; }
     }
 }

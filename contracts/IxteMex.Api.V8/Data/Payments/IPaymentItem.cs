@@ -1,4 +1,7 @@
+using System;
 using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Payments
@@ -6,5 +9,22 @@ namespace IxteMex.Api.Data.Payments
     public interface IPaymentItem : IEntity, IPaymentItemStub
     {
         IPaymentType Type { get; set; }
+
+        decimal Sum { get; }
+        decimal? MinSum { get; }
+        decimal? MaxSum { get; }
+        PaymentStatus Status { get; }
+        object AdditionalData { get; }
+        IDonationType DonationType { get; }
+        bool IsPreliminary { get; }
+        bool IsExternal { get; }
+        bool IsFiscalizedExternally { get; }
+        bool IsProcessedExternally { get; }
+        bool IsProcessedAsDiscount { get; }
+        bool IsFiscalizedAsDiscount { get; }
+        bool IsPrepay { get; }
+        IPointOfSale PointOfSale { get; }
+        OrganizationDetailsInfo OrganizationDetailsInfo { get; }
+        Guid? GuestId { get; }
     }
 }
