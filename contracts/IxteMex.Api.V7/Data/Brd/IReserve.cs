@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
 using IxteMex.Api.Data.Common;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Brd
@@ -6,5 +10,18 @@ namespace IxteMex.Api.Data.Brd
     public interface IReserve : IEntity, IReserveStub
     {
         int GuestsCount { get; }
+
+        IOrder Order { get; }
+        IClient Client { get; }
+        DateTime? GuestsComingTime { get; }
+        DateTime EstimatedStartTime { get; }
+        string Comment { get; }
+        ReserveStatus Status { get; }
+        ReserveCancelReason? CancelReason { get; }
+        IReadOnlyList<ITable> Tables { get; }
+        TimeSpan Duration { get; }
+        bool ShouldRemind { get; }
+        Guid ExternalId { get; }
+        Guid LastChangedTerminalId { get; }
     }
 }

@@ -5,5 +5,9 @@ namespace IxteMex.Api.Data.Brd
 {
     public interface IStreet : IEntity, IStreetStub
     {
+        string Name { get; }
+        bool IsActive { get; }
+        ICity City { get; }
+        string ExternalId { get; }
     }
 }
