@@ -1,4 +1,6 @@
+using System;
 using IxteMex.Api.Data.Security;
+using IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.UI
 {
@@ -10,5 +12,19 @@ namespace IxteMex.Api.UI
         IxteMex.Api.Data.View.IInputDialogResult ShowExtendedInputDialog(string title, string hint, ExtendedInputDialogSettings settings);
         IxteMex.Api.Data.View.IInputDialogResult ShowInputDialog(string title, IxteMex.Api.Data.View.InputDialogTypes type, int? initialValue);
         System.Collections.Generic.IReadOnlyCollection<int> ShowQuantityChangerPopup(string title, string text, int minimalQuantity, int maximalQuantity, System.Collections.Generic.IReadOnlyCollection<(string name, int initialQuantity, int minimalQuantity, int maximalQuantity)> items);
+        void ChangeProgressBarMessage(string message);
+        DateTime? ShowCalendarPopup(DateTime selectedDate, string title, DateTime minDate, DateTime maxDate);
+        void ShowClosePopup(string title, string message);
+        DateTime? ShowDateNumpadPopup(DateTime selectedDate, string title);
+        DateTime? ShowDateTimePopup(DateTime selectedDate, string title, DateTime minDate, DateTime maxDate);
+        void ShowErrorPopup(string message);
+        IInputDialogResult ShowExtendedKeyboardDialog(string title, string initialText = "", bool isMultiline = true, int maxLength = int.MaxValue, bool capitalize = false, bool isPassword = false, bool enableCardSlider = false, bool enableBarcode = false);
+        string ShowKeyboard(string title, string initialText = "", bool isMultiline = true, int maxLength = int.MaxValue, bool capitalize = false, bool isPassword = false);
+        bool ShowOkCancelPopup(string title, string message);
+        void ShowOkPopup(string title, string message);
+        bool ShowRetryCancelPopup(string title, string message);
+        bool? ShowRetryIgnoreCancelPopup(string title, string message);
+        bool? ShowYesNoCancelPopup(string title, string message);
+        bool ShowYesNoPopup(string title, string message);
     }
 }
