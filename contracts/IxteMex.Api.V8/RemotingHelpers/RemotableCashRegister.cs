@@ -10,10 +10,10 @@ using IxteMex.Api.UI;
 namespace IxteMex.Api.RemotingHelpers
 {
     /// <summary>
-    /// A plug-in cash register as the front reaches it across the process boundary: cheques,
-    /// reports, sessions, cash in and out, the drawer, the customer display and driver commands.
+    /// The plug-in cash register the front reaches across the process boundary; it stands for the
+    /// interface it implements.
     /// </summary>
-    public abstract class RemotableCashRegister : MarshalByRefObject, IDevice
+    public abstract class RemotableCashRegister : MarshalByRefObject, IRemotableCashRegister
     {
         public abstract string DeviceName { get; }
 

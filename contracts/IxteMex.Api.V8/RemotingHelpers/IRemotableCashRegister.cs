@@ -1,0 +1,60 @@
+using System;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Device.Results;
+using IxteMex.Api.Data.Device.Settings;
+using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.Devices;
+using IxteMex.Api.UI;
+
+namespace IxteMex.Api.RemotingHelpers
+{
+    /// <summary>
+    /// A plug-in cash register as the front reaches it across the process boundary: cheques,
+    /// reports, sessions, cash in and out, the drawer, the customer display and driver commands.
+    /// </summary>
+    public interface IRemotableCashRegister : IDevice
+    {
+        CashRegisterResult DoCheque(ChequeTask task, IViewManager viewManager, IOperationDataContext context);
+
+        CashRegisterResult DoBillCheque(BillTask task, IViewManager viewManager);
+
+        CashRegisterResult GetCashRegisterData();
+
+        CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task);
+
+        QueryInfoResult GetQueryInfo();
+
+        CashRegisterDriverParameters GetCashRegisterDriverParameters();
+
+        CashRegisterResult DoOpenSession(OpenSessionTask task, IUser cashier, IViewManager viewManager);
+
+        CashRegisterResult DoXReport(XReportTask task, IUser cashier, IViewManager viewManager);
+
+        CashRegisterResult DoZReport(ICafeSession cafeSession, ZReportTask task, IUser cashier, IViewManager viewManager);
+
+        CashRegisterResult DoPayIn(PayInTask task, IUser cashier, IViewManager viewManager);
+
+        CashRegisterResult DoPayOut(PayOutTask task, IUser cashier, IViewManager viewManager);
+
+        CashRegisterResult PrintText(PrintTextTask task, IUser cashier);
+
+        void OpenDrawer(IUser cashier, IViewManager viewManager);
+
+        bool IsDrawerOpened();
+
+        void CustomerDisplayIdle(TimeSpan timeToIdle);
+
+        void CustomerDisplayText(CustomerDisplayTextTask task);
+
+        bool IsFfdInterfaceSuppored();
+
+        void DoFfd10Correction(Ffd10CorrectionTask task, IUser cashier, IViewManager viewManager);
+
+        void DoFfd11Correction(Ffd11CorrectionTask task, IUser cashier, IViewManager viewManager);
+
+        CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, IUser cashier);
+
+        DirectIoResult DirectIo(DirectIoTask task, IUser cashier);
+    }
+}
