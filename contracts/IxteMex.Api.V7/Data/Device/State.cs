@@ -1,5 +1,3 @@
-using System;
-
 namespace IxteMex.Api.Data.Device
 {
     public enum State
