@@ -1,9 +1,75 @@
 using System;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Device.Results;
+using IxteMex.Api.Data.Device.Settings;
+using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.Devices;
+using IxteMex.Api.UI;
 
 namespace IxteMex.Api.RemotingHelpers
 {
-    [Serializable]
-    public class RemotableCashRegister
+    /// <summary>
+    /// The plug-in cash register the front reaches across the process boundary; it stands for the
+    /// interface it implements.
+    /// </summary>
+    public abstract class RemotableCashRegister : MarshalByRefObject, IRemotableCashRegister
     {
+        public abstract string DeviceName { get; }
+
+        public abstract DeviceInfo GetDeviceInfo();
+
+        public abstract void Setup(DeviceSettings settings);
+
+        public abstract void Start();
+
+        public abstract void Stop();
+
+        public abstract void RemoveDevice();
+
+        public abstract CashRegisterResult DoCheque(ChequeTask task, IViewManager viewManager, IOperationDataContext context);
+
+        public abstract CashRegisterResult DoBillCheque(BillTask task, IViewManager viewManager);
+
+        public abstract CashRegisterResult GetCashRegisterData();
+
+        public abstract CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task);
+
+        public abstract QueryInfoResult GetQueryInfo();
+
+        public abstract CashRegisterDriverParameters GetCashRegisterDriverParameters();
+
+        public abstract CashRegisterResult DoOpenSession(OpenSessionTask task, IUser cashier, IViewManager viewManager);
+
+        public abstract CashRegisterResult DoXReport(XReportTask task, IUser cashier, IViewManager viewManager);
+
+        public abstract CashRegisterResult DoZReport(ICafeSession cafeSession, ZReportTask task, IUser cashier, IViewManager viewManager);
+
+        public abstract CashRegisterResult DoPayIn(PayInTask task, IUser cashier, IViewManager viewManager);
+
+        public abstract CashRegisterResult DoPayOut(PayOutTask task, IUser cashier, IViewManager viewManager);
+
+        public abstract CashRegisterResult PrintText(PrintTextTask task, IUser cashier);
+
+        public abstract void OpenDrawer(IUser cashier, IViewManager viewManager);
+
+        public abstract bool IsDrawerOpened();
+
+        public abstract void CustomerDisplayIdle(TimeSpan timeToIdle);
+
+        public abstract void CustomerDisplayText(CustomerDisplayTextTask task);
+
+        /// <summary>
+        /// Whether the driver takes the fiscal data format calls below (corrections, marking checks).
+        /// </summary>
+        public abstract bool IsFfdInterfaceSuppored();
+
+        public abstract void DoFfd10Correction(Ffd10CorrectionTask task, IUser cashier, IViewManager viewManager);
+
+        public abstract void DoFfd11Correction(Ffd11CorrectionTask task, IUser cashier, IViewManager viewManager);
+
+        public abstract CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, IUser cashier);
+
+        public abstract DirectIoResult DirectIo(DirectIoTask task, IUser cashier);
     }
 }

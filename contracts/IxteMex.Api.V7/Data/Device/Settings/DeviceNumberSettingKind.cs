@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Device.Settings
+{
+    public enum DeviceNumberSettingKind
+    {
+        INTEGER,
+        DECIMAL,
+        AMOUNT,
+    }
+}
