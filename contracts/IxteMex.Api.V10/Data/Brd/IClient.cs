@@ -1,50 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.Runtime.Serialization;
-using IxteMex.Api;
-using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Combo;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Discounts;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Egais;
-using IxteMex.Api.Data.JournalEvents;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Menu;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.Search;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.Users;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.House;
-using IxteMex.Api.Management;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.Payment;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
-using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Brd
 {
@@ -57,26 +14,26 @@ namespace IxteMex.Api.Data.Brd
         string CardNumber { get; }
         bool InBlacklist { get; }
         string BlacklistReason { get; }
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Brd.IAddress> Addresses { get; }
-        System.Nullable<int> MainAddressIndex { get; }
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Brd.IPhone> Phones { get; }
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Brd.IEmail> Emails { get; }
-        IxteMex.Api.Data.Brd.IMarketingSource MarketingSource { get; }
-        System.Guid BraratroBizId { get; }
-        System.Nullable<System.DateTime> DateCreated { get; }
-        IxteMex.Api.Data.Security.IUser LinkedCounteragent { get; }
+        IReadOnlyList<IAddress> Addresses { get; }
+        Nullable<int> MainAddressIndex { get; }
+        IReadOnlyList<IPhone> Phones { get; }
+        IReadOnlyList<IEmail> Emails { get; }
+        IMarketingSource MarketingSource { get; }
+        Guid BraratroBizId { get; }
+        Nullable<DateTime> DateCreated { get; }
+        IUser LinkedCounteragent { get; }
         int Revision { get; }
-        System.Nullable<System.DateTime> BirthDate { get; }
-        System.Nullable<System.DateTime> LastOrderDate { get; }
-        IxteMex.Api.Data.Brd.Gender Gender { get; }
-        System.Nullable<bool> PersonalDataConsent { get; }
+        Nullable<DateTime> BirthDate { get; }
+        Nullable<DateTime> LastOrderDate { get; }
+        Gender Gender { get; }
+        Nullable<bool> PersonalDataConsent { get; }
         bool ReceivesOrderStatusNotifications { get; }
         bool ReceivesLoyaltySystemNotifications { get; }
         bool ReceivesPromotionalNotifications { get; }
-        System.Nullable<System.DateTime> ConsentDateTo { get; }
-        System.Nullable<System.DateTime> ConsentDateFrom { get; }
-        System.Nullable<System.DateTime> ProcessingDateFrom { get; }
-        System.Nullable<System.DateTime> ProcessingDateTo { get; }
-        IxteMex.Api.Data.Brd.ICounteragent Counteragent { get; }
+        Nullable<DateTime> ConsentDateTo { get; }
+        Nullable<DateTime> ConsentDateFrom { get; }
+        Nullable<DateTime> ProcessingDateFrom { get; }
+        Nullable<DateTime> ProcessingDateTo { get; }
+        ICounteragent Counteragent { get; }
     }
 }

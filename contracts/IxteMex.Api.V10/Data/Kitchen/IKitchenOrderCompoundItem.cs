@@ -1,77 +1,35 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.Runtime.Serialization;
-using IxteMex.Api;
-using IxteMex.Api.Data;
 using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Combo;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Discounts;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Egais;
-using IxteMex.Api.Data.JournalEvents;
-using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.Users;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.House;
-using IxteMex.Api.Management;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.Payment;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
-using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Kitchen
 {
     public interface IKitchenOrderCompoundItem
     {
-        IxteMex.Api.Data.Assortment.ICompoundItemTemplate Template { get; }
-        IxteMex.Api.Data.Kitchen.IKitchenOrderCompoundItemComponent PrimaryComponent { get; }
-        IxteMex.Api.Data.Kitchen.IKitchenOrderCompoundItemComponent SecondaryComponent { get; }
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> CommonModifiers { get; }
-        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderZeroAmountModifierData> ZeroAmountCommonModifiersData { get; }
-        IxteMex.Api.Data.Orders.OrderItemCourse Course { get; }
+        ICompoundItemTemplate Template { get; }
+        IKitchenOrderCompoundItemComponent PrimaryComponent { get; }
+        IKitchenOrderCompoundItemComponent SecondaryComponent { get; }
+        IReadOnlyList<IKitchenOrderModifierItem> CommonModifiers { get; }
+        IReadOnlyList<IKitchenOrderZeroAmountModifierData> ZeroAmountCommonModifiersData { get; }
+        OrderItemCourse Course { get; }
         bool IsCookingStarted { get; }
-        System.DateTime PrintTime { get; }
-        System.DateTime? EstimatedCookingBeginTime { get; }
-        System.DateTime? Processing1BeginTime { get; }
-        System.DateTime? Processing2BeginTime { get; }
-        System.DateTime? Processing3BeginTime { get; }
-        System.DateTime? Processing4BeginTime { get; }
-        System.DateTime? ProcessingCompleteTime { get; }
-        System.DateTime? ServeTime { get; }
-        IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus ProcessingStatus { get; }
-        System.TimeSpan? CookingTime { get; }
-        IxteMex.Api.Data.Organization.Sections.IRestaurantSection Kitchen { get; }
-        IxteMex.Api.Data.Assortment.IProductSize Size { get; }
+        DateTime PrintTime { get; }
+        DateTime? EstimatedCookingBeginTime { get; }
+        DateTime? Processing1BeginTime { get; }
+        DateTime? Processing2BeginTime { get; }
+        DateTime? Processing3BeginTime { get; }
+        DateTime? Processing4BeginTime { get; }
+        DateTime? ProcessingCompleteTime { get; }
+        DateTime? ServeTime { get; }
+        KitchenOrderItemProcessingStatus ProcessingStatus { get; }
+        TimeSpan? CookingTime { get; }
+        IRestaurantSection Kitchen { get; }
+        IProductSize Size { get; }
         bool Deleted { get; }
         int ServeGroupNumber { get; }
-        IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemComment Comment { get; }
-        System.Guid BaseOrderItemId { get; }
+        IKitchenOrderCookingItemComment Comment { get; }
+        Guid BaseOrderItemId { get; }
     }
 }

@@ -1,50 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.Runtime.Serialization;
-using IxteMex.Api;
-using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Combo;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Discounts;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Egais;
-using IxteMex.Api.Data.JournalEvents;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.Search;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.Users;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.House;
-using IxteMex.Api.Management;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.Payment;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
-using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Data.Orders
 {
@@ -52,13 +12,13 @@ namespace IxteMex.Api.Data.Orders
     {
         decimal FullSum { get; }
         decimal ResultSum { get; }
-        IReadOnlyList<IxteMex.Api.Data.Orders.IDiscountItem> Discounts { get; }
-        IReadOnlyList<IxteMex.Api.Data.Orders.IAppliedDiscountItem> AppliedDiscounts { get; }
-        IReadOnlyList<IxteMex.Api.Data.Orders.IAppliedDiscountItem> PaymentDiscounts { get; }
+        IReadOnlyList<IDiscountItem> Discounts { get; }
+        IReadOnlyList<IAppliedDiscountItem> AppliedDiscounts { get; }
+        IReadOnlyList<IAppliedDiscountItem> PaymentDiscounts { get; }
         IReadOnlyList<Guid> CustomerIds { get; }
-        IReadOnlyList<IxteMex.Api.Data.Orders.IOrderGuestItem> Guests { get; }
-        IReadOnlyList<IxteMex.Api.Data.Orders.IOrderRootItem> Items { get; }
-        IReadOnlyList<IxteMex.Api.Data.Orders.IRemovedOrderItem> RemovedItems { get; }
+        IReadOnlyList<IOrderGuestItem> Guests { get; }
+        IReadOnlyList<IOrderRootItem> Items { get; }
+        IReadOnlyList<IRemovedOrderItem> RemovedItems { get; }
         IReadOnlyList<IPaymentItem> Payments { get; }
         IReadOnlyList<IPaymentItem> Donations { get; }
         OrderStatus Status { get; }
@@ -82,12 +42,12 @@ namespace IxteMex.Api.Data.Orders
         string OriginName { get; }
         string Comment { get; }
         DateTime? PricingTime { get; }
-        IReadOnlyList<IxteMex.Api.Data.Orders.IOrderCombo> Combos { get; }
+        IReadOnlyList<IOrderCombo> Combos { get; }
         IBraratroCard51OrderInfo BraratroCard51Info { get; }
         bool WasPrepaid { get; }
         bool IsTopCookingPriority { get; }
         int CookingPriority { get; }
-        IxteMex.Api.Data.Orders.IPriceCategory PriceCategory { get; }
+        IPriceCategory PriceCategory { get; }
         string TabName { get; }
         Guid? StornedOrderId { get; }
         Guid LastChangedTerminalId { get; }
