@@ -4,5 +4,6 @@ namespace IxteMex.Api
     {
         DENIED,
         WEIGHT_ONLY,
+        ALLOWED,
     }
 }

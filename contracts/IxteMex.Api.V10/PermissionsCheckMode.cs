@@ -8,5 +8,15 @@ namespace IxteMex.Api
         NEED_ALL,
         Or,
         RaiseException,
+        Any,
+        CHECK_ANY_PERMISSION,
+        SELF_AFFECTED,
+        NO_CHECK,
+        All,
+        NonEmptyBitMask,
+        AtLeastOneIsGiven,
+        AtLeastOne,
+        RequireAllGranted,
+        Throw,
     }
 }

@@ -7,5 +7,7 @@ namespace IxteMex.Api.UI
         Keyboard,
         Number,
         NotIn,
+        TimeSinceOrderStart,
+        MoneySeries,
     }
 }

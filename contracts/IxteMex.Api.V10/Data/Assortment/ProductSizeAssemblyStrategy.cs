@@ -4,5 +4,7 @@ namespace IxteMex.Api.Data.Assortment
     {
         ON_SUM,
         SEPARATELY,
+        NormalStrategy,
+        AlwaysBigSize,
     }
 }

@@ -18,5 +18,11 @@ namespace IxteMex.Api.Data.Assortment
         Goods,
         Service,
         Rate,
+        GiftCert,
+        Product,
+        ReadyToEat,
+        Programmable,
+        Petrol,
+        Purchase,
     }
 }

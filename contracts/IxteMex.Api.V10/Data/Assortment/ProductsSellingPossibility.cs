@@ -5,5 +5,10 @@ namespace IxteMex.Api.Data.Assortment
         Allowed,
         AllowedForPrivileged,
         Promotability,
+        NeedPermission,
+        NeedConfirmation,
+        Possible,
+        NeedsConfirmation,
+        NotAllowedToMakeOperation,
     }
 }

@@ -7,5 +7,8 @@ namespace IxteMex.Api.Data.Brd
         Closed,
         NO,
         YES,
+        Ok,
+        Cancel,
+        Skip,
     }
 }

@@ -7,5 +7,10 @@ namespace IxteMex.Api.Data.Brd
         AT_DELIVERY_SEND,
         AT_ORDER_PAYMENT,
         MANUALLY,
+        Manually,
+        AtCookingStarted,
+        AtCookingCompleted,
+        AtDeliverySent,
+        AtOrderPayment,
     }
 }

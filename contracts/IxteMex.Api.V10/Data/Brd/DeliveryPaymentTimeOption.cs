@@ -5,5 +5,8 @@ namespace IxteMex.Api.Data.Brd
         AT_DELIVERY_CLOSE,
         AT_DELIVERY_PAYMENT,
         AT_DELIVERY_SEND,
+        BeforeOrder,
+        AfterOrder,
+        AT_DELIVERY_COMPLETED,
     }
 }

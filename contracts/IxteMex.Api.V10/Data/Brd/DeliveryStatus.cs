@@ -32,5 +32,13 @@ namespace IxteMex.Api.Data.Brd
         WAITING,
         WaitForSending,
         Waiting,
+        Courier,
+        Delivery,
+        Archived,
+        Cooking,
+        Cooked,
+        Packed,
+        Evicted,
+        Opened,
     }
 }

@@ -8,5 +8,7 @@ namespace IxteMex.Api.Data.Brd
         Male,
         NotSpecified,
         UNDEFINED,
+        Other,
+        UNSPECIFIED,
     }
 }

@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Security;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface IClient : IEntity
+    public interface IClient : IEntity, IClientStub
     {
         string Name { get; }
         string Surname { get; }

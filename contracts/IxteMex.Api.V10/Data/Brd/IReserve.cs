@@ -3,10 +3,11 @@ using System.Collections.Generic;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface IReserve : IEntity
+    public interface IReserve : IEntity, IReserveStub
     {
         IOrder Order { get; }
         IClient Client { get; }

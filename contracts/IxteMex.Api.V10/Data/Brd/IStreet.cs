@@ -1,8 +1,9 @@
 using IxteMex.Api.Data.Common;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Brd
 {
-    public interface IStreet : IEntity
+    public interface IStreet : IEntity, IStreetStub
     {
         string Name { get; }
         bool IsActive { get; }

@@ -5,5 +5,8 @@ namespace IxteMex.Api.Data.Brd
         CANCELED,
         NO_SHOW,
         OTHER,
+        GuestNotCome,
+        CafeBusy,
+        Other,
     }
 }

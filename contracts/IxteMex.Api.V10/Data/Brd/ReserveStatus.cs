@@ -13,5 +13,6 @@ namespace IxteMex.Api.Data.Brd
         PAID,
         Pay,
         STARTED,
+        External,
     }
 }

@@ -6,5 +6,9 @@ namespace IxteMex.Api.Data.Brd
         Courier,
         DeliveryFood,
         DeliveryOperator,
+        COMMON,
+        COURIER,
+        DELIVERY_FOOD,
+        DELIVERY_OPERATOR,
     }
 }

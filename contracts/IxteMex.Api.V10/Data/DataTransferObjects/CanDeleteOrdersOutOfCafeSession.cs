@@ -5,5 +5,8 @@ namespace IxteMex.Api.Data.DataTransferObjects
         ALL,
         NOT_ALLOWED,
         WITHOUT_WRITEOFF_ONLY,
+        NotAllowed,
+        AllowedOnlyWithoutWriteoff,
+        Allowed,
     }
 }

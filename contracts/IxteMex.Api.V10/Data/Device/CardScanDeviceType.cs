@@ -7,5 +7,10 @@ namespace IxteMex.Api.Data.Device
         Optional,
         Undefined,
         Virtual,
+        LocalReader,
+        ExtendedLocalReader,
+        RemoteCashier,
+        Remote,
+        Unknown,
     }
 }

@@ -5,5 +5,8 @@ namespace IxteMex.Api.Data.Device
         AUTOANDPAYIN,
         FULLANDPAYIN,
         PARTIAL,
+        AutoAndPayIn,
+        FullAndPayIn,
+        Partial,
     }
 }

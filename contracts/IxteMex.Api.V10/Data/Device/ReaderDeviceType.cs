@@ -6,5 +6,9 @@ namespace IxteMex.Api.Data.Device
         Mandatory,
         Optional,
         Virtual,
+        LocalReaderDevice,
+        ExtendedLocalReaderDevice,
+        RemoteCashierReaderDevice,
+        RemoteReaderDevice,
     }
 }

@@ -12,5 +12,13 @@ namespace IxteMex.Api.Data.Documents
         ORDER_ADDITION,
         ORDER_WRITEOFF,
         WriteOff,
+        INVENTORY_ADJUSTMENT,
+        INTERNAL_INVOICE,
+        PRODUCTION_AND_SEMIFINISHED,
+        SALE,
+        WRITE_OFF,
+        COST_ITEMS,
+        SALE_RETURN,
+        ADVANCED_INCOMING_INVOICE,
     }
 }

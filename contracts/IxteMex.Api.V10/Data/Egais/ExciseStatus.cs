@@ -6,5 +6,13 @@ namespace IxteMex.Api.Data.Egais
         ReceivedNew,
         Consumed,
         SendingToCheque,
+        None,
+        Intermediate,
+        Decided,
+        Expired,
+        TRADABLE,
+        NONTRADABLE,
+        BROKEN,
+        STOLEN,
     }
 }

@@ -5,5 +5,8 @@ namespace IxteMex.Api.Data.Kitchen
         AfterPreviousCourseInTable,
         AtTheSameTime,
         BySchedule,
+        StartAllDishesTogether,
+        StartDishesByCookingTime,
+        EndDishesTogether,
     }
 }

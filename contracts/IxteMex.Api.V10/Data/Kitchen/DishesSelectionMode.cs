@@ -5,5 +5,8 @@ namespace IxteMex.Api.Data.Kitchen
         Default,
         Group,
         Personal,
+        LongCooking,
+        Substitute,
+        Simultaneously,
     }
 }

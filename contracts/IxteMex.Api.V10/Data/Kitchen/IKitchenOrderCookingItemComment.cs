@@ -2,5 +2,7 @@ namespace IxteMex.Api.Data.Kitchen
 {
     public interface IKitchenOrderCookingItemComment
     {
+        string Comment { get; }
+        bool Deleted { get; }
     }
 }

@@ -7,5 +7,11 @@ namespace IxteMex.Api.Data.Kitchen
         InProgress,
         Cooking,
         Ready,
+        NotCooked,
+        Cooked,
+        Finished,
+        NotStarted,
+        InProcess,
+        Served,
     }
 }

@@ -5,5 +5,11 @@ namespace IxteMex.Api.Data.Orders
         NotRequired,
         Required,
         RequiredWithAsk,
+        CanCompletePayment,
+        MultipleCashRegistersCashierAsking,
+        MultipleCashRegistersNotCashierAsking,
+        CanPayWithoutSplit,
+        NeedToAskCashier,
+        NeedToSplit,
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Orders
 {
@@ -7,5 +8,8 @@ namespace IxteMex.Api.Data.Orders
     {
         public int? LocalValidationResult { get; set; }
         public int? OnlineValidationResult { get; set; }
+        public bool IsAllowed { get; set; }
+        public Dictionary<string, string> Parameters { get; set; }
+        public string UserMessage { get; set; }
     }
 }

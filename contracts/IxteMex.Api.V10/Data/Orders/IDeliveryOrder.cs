@@ -6,10 +6,11 @@ using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IDeliveryOrder : IEntity
+    public interface IDeliveryOrder : IEntity, IDeliveryOrderStub
     {
         Guid? SourceId { get; }
         Guid DeliveryId { get; }

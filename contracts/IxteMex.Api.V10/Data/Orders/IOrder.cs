@@ -5,10 +5,11 @@ using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrder : IEntity
+    public interface IOrder : IEntity, IOrderStub
     {
         decimal FullSum { get; }
         decimal ResultSum { get; }

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderCombo
+    public interface IOrderCombo : IOrderComboStub
     {
         Guid SourceActionId { get; }
         Guid ProgramId { get; }

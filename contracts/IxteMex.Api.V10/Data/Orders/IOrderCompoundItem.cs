@@ -3,10 +3,11 @@ using System.Collections.Generic;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Security;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderCompoundItem
+    public interface IOrderCompoundItem : IOrderCompoundItemStub
     {
         ICompoundItemTemplate Template { get; }
         IOrderCompoundItemComponent PrimaryComponent { get; }

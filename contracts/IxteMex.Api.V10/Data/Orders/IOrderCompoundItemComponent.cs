@@ -3,10 +3,11 @@ using System.Collections.Generic;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.DataTransferObjects;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderCompoundItemComponent : IEntity
+    public interface IOrderCompoundItemComponent : IEntity, IOrderCompoundItemComponentStub
     {
         IProduct Product { get; }
         String ProductCustomName { get; }

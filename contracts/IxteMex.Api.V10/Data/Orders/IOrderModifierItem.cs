@@ -4,10 +4,11 @@ using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderModifierItem : IEntity
+    public interface IOrderModifierItem : IEntity, IOrderModifierItemStub
     {
         IProduct Product { get; }
         String ProductCustomName { get; }

@@ -4,10 +4,11 @@ using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Security;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderProductItem
+    public interface IOrderProductItem : IOrderProductItemStub
     {
         IProduct Product { get; }
         string ProductCustomName { get; }

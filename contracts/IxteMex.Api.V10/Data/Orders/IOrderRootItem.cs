@@ -1,6 +1,8 @@
+using IxteMex.Api.Editors.Stubs;
+
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderRootItem
+    public interface IOrderRootItem : IOrderRootItemStub
     {
     }
 }

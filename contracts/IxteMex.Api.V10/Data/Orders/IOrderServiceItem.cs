@@ -4,10 +4,11 @@ using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Security;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderServiceItem : IEntity
+    public interface IOrderServiceItem : IEntity, IOrderServiceItemStub
     {
         IProduct Service { get; }
         string ServiceCustomName { get; }

@@ -1,9 +1,10 @@
 using System;
 using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderServiceItemPeriod
+    public interface IOrderServiceItemPeriod : IOrderServiceItemPeriodStub
     {
         IProduct Service { get; }
         string ServiceCustomName { get; }

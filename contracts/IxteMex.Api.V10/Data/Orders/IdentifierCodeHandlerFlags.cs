@@ -6,5 +6,12 @@ namespace IxteMex.Api.Data.Orders
         Range,
         String,
         Index,
+        InterestingNumbers,
+        DiscountCards,
+        ClientCard,
+        NONE,
+        ReadItem,
+        ReadItemMarkingCode,
+        EnterOrderManually,
     }
 }

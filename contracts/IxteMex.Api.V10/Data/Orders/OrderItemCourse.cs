@@ -4,5 +4,10 @@ namespace IxteMex.Api.Data.Orders
     {
         NotSpecified,
         Undefined,
+        NotSet,
+        DEFAULT,
+        DontIncludeCourses,
+        Unknown,
+        Default,
     }
 }

@@ -1,9 +1,8 @@
-using System;
-
 namespace IxteMex.Api.Data.Orders
 {
-    [Serializable]
-    public class OrderItemIdentifierCodeFlags
+    public enum OrderItemIdentifierCodeFlags
     {
+        MarkingCode,
+        Supplementable,
     }
 }

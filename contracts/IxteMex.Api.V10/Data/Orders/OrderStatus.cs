@@ -18,5 +18,8 @@ namespace IxteMex.Api.Data.Orders
         OPENED,
         Prebill,
         Processed,
+        NeedsProcessing,
+        NOT_PAID,
+        ReadyToPay,
     }
 }

@@ -15,5 +15,13 @@ namespace IxteMex.Api.Data.Orders
         WriteoffResult,
         WriteoffSchedule,
         WriteoffScheduleFromWriteoff,
+        Full,
+        Partial,
+        Scrap,
+        Dish,
+        Return,
+        Alco,
+        Cafe,
+        User,
     }
 }

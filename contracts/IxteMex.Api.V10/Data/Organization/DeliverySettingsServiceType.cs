@@ -5,5 +5,8 @@ namespace IxteMex.Api.Data.Organization
         COURIER_AND_SELF_SERVICE,
         COURIER_ONLY,
         SELF_SERVICE_ONLY,
+        CourierOnly,
+        SelfServiceOnly,
+        CourierAndSelfService,
     }
 }

@@ -14,5 +14,14 @@ namespace IxteMex.Api.Data.Organization
         SELF_SERVICE,
         SelfService,
         Common,
+        NotSet,
+        Delivery,
+        DeliveryPickup,
+        RoomService,
+        COMMON,
+        DELIVERY,
+        ForHere,
+        Takeout,
+        WithCar,
     }
 }

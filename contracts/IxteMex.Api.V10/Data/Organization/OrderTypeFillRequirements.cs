@@ -12,5 +12,9 @@ namespace IxteMex.Api.Data.Organization
         DESKTOP_INSIDE,
         DESKTOP_OUTSIDE,
         DESKTOP_TAKEOUT,
+        NONE,
+        NAME,
+        PHONE,
+        ADDRESS,
     }
 }

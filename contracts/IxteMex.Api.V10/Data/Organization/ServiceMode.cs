@@ -7,5 +7,9 @@ namespace IxteMex.Api.Data.Organization
     {
         public ServiceMode Serving { get; set; }
         public ServiceMode QuickSales { get; set; }
+        public static ServiceMode Sedent { get; }
+        public static ServiceMode Delivery { get; }
+        public static ServiceMode Cafe { get; }
+        public static ServiceMode Restaurant { get; }
     }
 }

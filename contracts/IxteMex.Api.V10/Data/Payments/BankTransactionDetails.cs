@@ -20,5 +20,6 @@ namespace IxteMex.Api.Data.Payments
         public string PaymentSystem { get; set; }
         public string PaymentInitiationMethod { get; set; }
         public Dictionary<string, string> Extensions { get; set; }
+        public DateTime InitiatedAt { get; set; }
     }
 }

@@ -1,9 +1,11 @@
-using System;
-
 namespace IxteMex.Api.Data.Payments
 {
-    [Serializable]
-    public class BraratroCard51SearchScope
+    public enum BraratroCard51SearchScope
     {
+        LocalHardcardOnly,
+        LocalCardsOnly,
+        Pharaon,
+        Magnit,
+        Perekrestok,
     }
 }

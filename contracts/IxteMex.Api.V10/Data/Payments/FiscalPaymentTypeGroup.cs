@@ -5,5 +5,10 @@ namespace IxteMex.Api.Data.Payments
         Card,
         Cash,
         Prepayment,
+        CASH,
+        CREDIT_CARD,
+        OTHER,
+        MONEY,
+        CARD,
     }
 }

@@ -2,10 +2,11 @@ using System;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Payments
 {
-    public interface IPaymentItem : IEntity
+    public interface IPaymentItem : IEntity, IPaymentItemStub
     {
         decimal Sum { get; }
         decimal? MinSum { get; }

@@ -10,5 +10,8 @@ namespace IxteMex.Api.Data.Payments
         NotProcessed,
         PROCESSED,
         Processed,
+        WITHDRAWN,
+        INCOME_TRANSACTION_NOT_SENT,
+        PAID,
     }
 }

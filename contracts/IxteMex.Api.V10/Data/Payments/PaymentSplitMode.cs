@@ -7,5 +7,10 @@ namespace IxteMex.Api.Data.Payments
         CuisineType,
         Default,
         Guest,
+        Unknown,
+        ByProducts,
+        ByGuests,
+        None,
+        Equal,
     }
 }

@@ -12,5 +12,12 @@ namespace IxteMex.Api.Data.Payments
         TRPOS,
         Voucher,
         Writeoff,
+        InternalAccount,
+        ExternalPaymentItem,
+        Unknown,
+        PayCard,
+        TrPos,
+        Card,
+        SberBank,
     }
 }

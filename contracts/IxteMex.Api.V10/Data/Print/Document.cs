@@ -5,5 +5,6 @@ namespace IxteMex.Api.Data.Print
     [Serializable]
     public class Document
     {
+        public System.Xml.Linq.XElement Markup { get; set; }
     }
 }

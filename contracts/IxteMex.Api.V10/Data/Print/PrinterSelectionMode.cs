@@ -4,5 +4,7 @@ namespace IxteMex.Api.Data.Print
     {
         ASK,
         DirectCashiers,
+        CURRENT_STATION,
+        CURRENT_KKM,
     }
 }

@@ -4,5 +4,7 @@ namespace IxteMex.Api.Data.Search
     {
         ByStartsWithAnyTokenInAnyOrder,
         ByExactWords,
+        PartialMatch,
+        Online,
     }
 }

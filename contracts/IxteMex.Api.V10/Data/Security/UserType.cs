@@ -6,5 +6,11 @@ namespace IxteMex.Api.Data.Security
         Courier,
         None,
         Waiter,
+        System,
+        Personal,
+        External,
+        CashDesk,
+        Front,
+        BackForNetworkOffice,
     }
 }

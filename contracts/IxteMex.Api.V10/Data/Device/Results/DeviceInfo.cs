@@ -5,5 +5,6 @@ namespace IxteMex.Api.Data.Device.Results
     [Serializable]
     public class DeviceInfo
     {
+        public string Comment { get; set; }
     }
 }

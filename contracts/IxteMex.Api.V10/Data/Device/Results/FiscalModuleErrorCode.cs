@@ -5,5 +5,11 @@ namespace IxteMex.Api.Data.Device.Results
         CardInitializationError,
         CardNotInitialized,
         ShiftTooLong,
+        None,
+        TaxationSystemIsIncorrectlySpecified,
+        TaxationSystemIsUnknown,
+        SetupError,
+        AccessToFnIsStopped,
+        FnDecommissioned,
     }
 }

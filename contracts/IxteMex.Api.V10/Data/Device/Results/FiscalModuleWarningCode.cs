@@ -6,5 +6,13 @@ namespace IxteMex.Api.Data.Device.Results
         FiscalDriveAlmostOutOfMemory,
         FiscalDrivePhysicalErrorsSuspected,
         ShiftLongerThan24H,
+        None,
+        FiscalDocumentHasBeenFormattedWithWarnings,
+        TransactionIsDisrupted,
+        TaxationSystemIsReadOnly,
+        SetupWarning,
+        VersionStopping,
+        DueReplacement,
+        MemoryOverflow,
     }
 }

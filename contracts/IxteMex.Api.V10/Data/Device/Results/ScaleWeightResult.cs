@@ -5,5 +5,6 @@ namespace IxteMex.Api.Data.Device.Results
     [Serializable]
     public class ScaleWeightResult
     {
+        public decimal? Weight { get; set; }
     }
 }

@@ -12,5 +12,7 @@ namespace IxteMex.Api.Data.Device.Settings
         public string FriendlyName { get; set; }
         public string FactoryCode { get; set; }
         public string Description { get; set; }
+        public DeviceNumberSetting Font0Width { get; set; }
+        public DeviceCustomEnumSetting OfdProtocolVersion { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Device.Settings
 {
@@ -7,5 +8,6 @@ namespace IxteMex.Api.Data.Device.Settings
     {
         public string Name { get; set; }
         public bool IsList { get; set; }
+        public List<DeviceCustomEnumSettingValue> Values { get; set; }
     }
 }

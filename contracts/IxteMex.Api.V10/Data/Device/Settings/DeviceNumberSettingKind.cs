@@ -5,5 +5,8 @@ namespace IxteMex.Api.Data.Device.Settings
         AMOUNT,
         DECIMAL,
         INTEGER,
+        Amount,
+        Integer,
+        Decimal,
     }
 }

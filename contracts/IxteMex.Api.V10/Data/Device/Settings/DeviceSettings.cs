@@ -11,5 +11,6 @@ namespace IxteMex.Api.Data.Device.Settings
         public string FriendlyName { get; set; }
         public string FactoryCode { get; set; }
         public string Description { get; set; }
+        public Guid? DeviceId { get; set; }
     }
 }

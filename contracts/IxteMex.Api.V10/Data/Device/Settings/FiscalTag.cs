@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Device.Settings
 {
@@ -6,5 +7,6 @@ namespace IxteMex.Api.Data.Device.Settings
     public class FiscalTag
     {
         public string Code { get; set; }
+        public List<FiscalTag> ChildTags { get; set; }
     }
 }

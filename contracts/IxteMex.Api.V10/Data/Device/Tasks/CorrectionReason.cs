@@ -4,5 +4,9 @@ namespace IxteMex.Api.Data.Device.Tasks
     {
         BY_DESCRIPTION,
         BY_INSTRUCTION,
+        ByOrder,
+        ByProvider,
+        Common,
+        Instructed,
     }
 }

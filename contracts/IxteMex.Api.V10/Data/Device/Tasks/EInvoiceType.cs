@@ -5,5 +5,8 @@ namespace IxteMex.Api.Data.Device.Tasks
         BothCashAndCashless,
         Cash,
         CashlessOrCredit,
+        None,
+        UpdateCustomerInfo,
+        CreateInvoice,
     }
 }

@@ -21,5 +21,6 @@ namespace IxteMex.Api.Data.Device.Tasks
         public List<ChequePayment> CardPayments { get; set; }
         public IReadOnlyList<Guid> PrepaymentIds { get; set; }
         public bool IsPaymentTypeFastReplacement { get; set; }
+        public string CashierName { get; set; }
     }
 }

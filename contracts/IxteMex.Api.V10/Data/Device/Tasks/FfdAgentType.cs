@@ -9,5 +9,12 @@ namespace IxteMex.Api.Data.Device.Tasks
         COMMISSIONER,
         PAYMENT_AGENT,
         PAYMENT_SUBAGENT,
+        Commissioner,
+        BankPaymentAgent,
+        BankPaymentSubAgent,
+        PaymentAgent,
+        PaymentSubAgent,
+        Attorney,
+        Agent,
     }
 }

@@ -6,5 +6,13 @@ namespace IxteMex.Api.Data.Device.Tasks
         BUY_REFUND,
         REFUND,
         SELL,
+        SellReceipt,
+        RefundSellReceipt,
+        BuyReceipt,
+        RefundBuyReceipt,
+        SellCheque,
+        ReturnOfSellCheque,
+        BuyCheque,
+        ReturnOfBuyCheque,
     }
 }

@@ -8,5 +8,13 @@ namespace IxteMex.Api.Data.Device.Tasks
         SIMPLIFIED2,
         SINGLEAGRICULTURALTAX,
         SINGLETAXONIMPUTEDINCOME,
+        Common,
+        Simplified1,
+        Simplified2,
+        SingleTaxOnImputedIncome,
+        SingleAgriculturalTax,
+        Patent,
+        SINGLE_TAX_ON_IMPUTED_INCOME,
+        SINGLE_AGRICULTURAL_TAX,
     }
 }
