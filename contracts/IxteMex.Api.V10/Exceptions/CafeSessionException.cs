@@ -7,7 +7,7 @@ namespace IxteMex.Api.Exceptions
     public class CafeSessionException : Exception
     {
         public CafeSessionException(string message) : base(message) { }
-        public CafeSessionException(string format, params object[] args) : base(string.Format(format, args)) { }
+        public CafeSessionException(string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { }
         protected CafeSessionException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

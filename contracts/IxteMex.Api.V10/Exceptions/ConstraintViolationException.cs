@@ -7,9 +7,9 @@ namespace IxteMex.Api.Exceptions
     public class ConstraintViolationException : Exception
     {
         public ConstraintViolationException(string message) : base(message) { }
-        public ConstraintViolationException(string format, params object[] args) : base(string.Format(format, args)) { }
+        public ConstraintViolationException(string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { }
         public ConstraintViolationException(ConstraintViolationExceptionReason reason, string message) : base(message) { Reason = reason; }
-        public ConstraintViolationException(ConstraintViolationExceptionReason reason, string message, params object[] args) : base(string.Format(message, args)) { Reason = reason; }
+        public ConstraintViolationException(ConstraintViolationExceptionReason reason, string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { Reason = reason; }
         public ConstraintViolationExceptionReason Reason { get; }
         protected ConstraintViolationException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }

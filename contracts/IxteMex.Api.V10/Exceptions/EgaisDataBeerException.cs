@@ -6,7 +6,7 @@ namespace IxteMex.Api.Exceptions
     [Serializable]
     public class EgaisDataBeerException : Exception
     {
-        public EgaisDataBeerException(string format, params object[] args) : base(string.Format(format, args)) { }
+        public EgaisDataBeerException(string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { }
         protected EgaisDataBeerException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

@@ -8,7 +8,7 @@ namespace IxteMex.Api.Exceptions
     public class EgaisDataException : Exception
     {
         public EgaisDataException(string message) : base(message) { }
-        public EgaisDataException(string format, params object[] args) : base(string.Format(format, args)) { }
+        public EgaisDataException(string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { }
         public IReadOnlyList<Guid> ExciseStampsUnequalFsrarIds { get; set; }
         protected EgaisDataException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }

@@ -6,9 +6,8 @@ namespace IxteMex.Api.Exceptions
     [Serializable]
     public class EntityUsingException : Exception
     {
-        public EntityUsingException(Guid id, string value2) : base() { }
-        public EntityUsingException(Guid id, string value2, string name, Guid id4) : base() { }
-        public EntityUsingException(Guid id, string value2, object[] value3) : base() { }
+        public EntityUsingException(Guid entityId, string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { EntityId = entityId; }
+        public Guid EntityId { get; }
         protected EntityUsingException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

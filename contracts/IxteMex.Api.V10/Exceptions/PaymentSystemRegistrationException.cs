@@ -6,7 +6,7 @@ namespace IxteMex.Api.Exceptions
     [Serializable]
     public class PaymentSystemRegistrationException : Exception
     {
-        public PaymentSystemRegistrationException(string format, params object[] args) : base(string.Format(format, args)) { }
+        public PaymentSystemRegistrationException(string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { }
         protected PaymentSystemRegistrationException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

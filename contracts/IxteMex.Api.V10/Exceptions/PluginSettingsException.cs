@@ -7,7 +7,7 @@ namespace IxteMex.Api.Exceptions
     public class PluginSettingsException : Exception
     {
         public PluginSettingsException(string message) : base(message) { }
-        public PluginSettingsException(string format, params object[] args) : base(string.Format(format, args)) { }
+        public PluginSettingsException(string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { }
         protected PluginSettingsException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

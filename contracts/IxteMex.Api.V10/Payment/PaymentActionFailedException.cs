@@ -6,7 +6,7 @@ namespace IxteMex.Api.Payment
     [Serializable]
     public class PaymentActionFailedException : Exception
     {
-        public PaymentActionFailedException(string format, params object[] args) : base(string.Format(format, args)) { }
+        public PaymentActionFailedException(string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { }
         protected PaymentActionFailedException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

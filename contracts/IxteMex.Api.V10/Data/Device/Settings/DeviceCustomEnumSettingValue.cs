@@ -5,5 +5,7 @@ namespace IxteMex.Api.Data.Device.Settings
     [Serializable]
     public class DeviceCustomEnumSettingValue
     {
+        public string Name { get; set; }
+        public bool IsDefault { get; set; }
     }
 }
