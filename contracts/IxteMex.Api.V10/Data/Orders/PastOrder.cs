@@ -10,7 +10,6 @@ namespace IxteMex.Api.Data.Orders
         public Guid OrderId { get; set; }
         public int Number { get; set; }
         public DateTime CloseTime { get; set; }
-        public object CafeSessionNumber { get; set; }
         public bool Deleted { get; set; }
         public DateTime OpenTime { get; set; }
         public DateTime CafeSessionOpenTime { get; set; }
@@ -21,5 +20,6 @@ namespace IxteMex.Api.Data.Orders
         public string ExternalNumber { get; set; }
         public string WriteoffReason { get; set; }
         public string OriginName { get; set; }
+        public int CafeSessionNumber { get; set; }
     }
 }
