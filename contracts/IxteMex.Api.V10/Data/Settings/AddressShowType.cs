@@ -1,14 +1,11 @@
-using System;
-
 namespace IxteMex.Api.Data.Settings
 {
-    [Serializable]
-    public class AddressShowType
+    public enum AddressShowType
     {
+        UNKNOWN,
+        CITY,
+        INTERNATIONAL,
+        NOPOSTCODE,
         LEGACY,
-        public AddressShowType UNKNOWN { get; set; }
-        public AddressShowType CITY { get; set; }
-        public AddressShowType INTERNATIONAL { get; set; }
-        public AddressShowType NOPOSTCODE { get; set; }
     }
 }
