@@ -104,6 +104,15 @@ namespace IxteMex.Api
         IObservable<EntityChangedEventArgs<IProductCategory>> ProductCategoryChanged { get; }
         IObservable<EntityChangedEventArgs<IProductItemCategory>> ProductItemCategoryChanged { get; }
         object InitializeLifetimeService();
+        IDisposable SubscribeOnBeforeOrderBill(RemotableAction<(IOrder order, IUser diningRoomManager, IOperationService operationService, IViewManager viewManager)> handler);
+        IDisposable SubscribeOnBillChequePrinting(RemotableFunc<Guid, ChequeExtensions> handler);
+        IDisposable SubscribeOnCashChequePrinting(RemotableFunc<Guid, ShortenedChequeExtensions> handler);
+        IDisposable SubscribeOnDocumentInvoicePrinting(RemotableFunc<IDocument, ChequeExtensions> handler);
+        IDisposable SubscribeOnOrderStorned(RemotableAction<(IOrder order, Guid reserveId, IUser user)> handler);
+        IDisposable SubscribeOnReserveRestored(RemotableAction<(IReserve reserve, Guid newReserveId)> handler);
+        IDisposable SubscribeOnOrderSplittedByCashRegisters(RemotableAction<(IOrder order, Guid[] newOrderIds, IUser user)> handler);
+        IDisposable SubscribeOnBeforeAddOrderItems(RemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> items, IReadOnlyCollection<IOrderCompoundItemComponent> compoundItemsComponents, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)> handler);
+        IDisposable SubscribeOnBeforeDeletePrintedItems(RemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> items, IReadOnlyCollection<IOrderModifierItem> modifiers, IDeletionMethod deletionMethod, IUser user, IViewManager viewManager)> handler);
         INotification<(IOrder order, IReadOnlyCollection<IOrderRootItem> items, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)> BeforeDeleteNonPrintedItems { get; }
         IDisposable SubscribeOnBeforeDeleteNonPrintedItems(RemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> items, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)> handler);
         INotification<(IOrder order, IUser user, IViewManager viewManager)> BeforeDeleteOrder { get; }
@@ -126,12 +135,17 @@ namespace IxteMex.Api
         IDisposable SubscribeOnRemovalTypeSelected(IRemotableAction<ValueTuple <Guid, Guid>> handler);
         INotification<ValueTuple<IDeliveryOrder, IViewManager>> BeforeDeliverySend { get; }
         IDisposable SubscribeOnBeforeDeliverySend(IRemotableAction<ValueTuple <IDeliveryOrder, IViewManager>> handler);
+        IDisposable SubscribeOnBeforeDeleteNonPrintedItems(IRemotableAction<ValueTuple<IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IUser, UI.IViewManager>> handler);
+        IDisposable SubscribeOnBeforeDeleteOrder(IRemotableAction<ValueTuple<IOrder, IUser, UI.IViewManager>> handler);
         INotification<VoidValue> CardScanning { get; }
         IDisposable SubscribeOnCardScanning(IRemotableAction<VoidValue> handler);
         INotification<VoidValue> CardScanningFailed { get; }
         IDisposable SubscribeOnCardScanningFailed(IRemotableAction<VoidValue> handler);
         INotification<CardScannedEventArgs, bool> CardScanned { get; }
         IDisposable SubscribeOnCardScanned(IRemotableFunc<CardScannedEventArgs, bool> handler);
+        IDisposable SubscribeOnOrderEditBarcodeScanned(IRemotableFunc<ValueTuple<string, IOrder, IOperationService, UI.IViewManager>, bool> handler);
+        IDisposable SubscribeOnOrderEditCardSlided(IRemotableFunc<ValueTuple<CardInputDialogResult, IOrder, IOperationService, UI.IViewManager>, bool> handler);
+        IDisposable SubscribeOnBillChequePosResolving(IRemotableFunc<ValueTuple<IOrder, bool>, IPointOfSale> handler);
         INotification<ValueTuple<IOrder, IReadOnlyCollection<IPaymentItem>, IOperationService, UI.IViewManager>> BeforeDoCheque { get; }
         IDisposable SubscribeOnBeforeDoCheque(IRemotableAction<ValueTuple<IOrder, IReadOnlyCollection<IPaymentItem>, IOperationService, UI.IViewManager>> handler);
         INotification<ValueTuple<IOrder, UI.IViewManager>> BeforeOrganizationDetailsEdited { get; }
@@ -144,6 +158,17 @@ namespace IxteMex.Api
         IDisposable SubscribeOnChildOrderCreated(IRemotableAction<ValueTuple<IOrder, IOrder, IOperationService, UI.IViewManager>> handler);
         INotification<IDictionary<string, string>, IReadOnlyCollection<string>> BeforeCustomDataClear { get; }
         IDisposable SubscribeOnBeforeCustomDataClear(IRemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>> handler);
+        IDisposable SubscribeOnBeforeDoCheque(RemotableAction<(IOrder, IReadOnlyCollection<IPaymentItem>, IOperationService, IViewManager)> handler);
+        IDisposable SubscribeOnBeforeOrganizationDetailsEdited(RemotableAction<(IOrder, IViewManager)> handler);
+        IDisposable SubscribeOnCurrentCultureChanged(RemotableAction<(CultureInfo, CultureInfo)> handler);
+        IDisposable SubscribeOnBeforePaymentAdded(RemotableAction<(IPaymentItem, IOrder, IViewManager)> handler);
+        IDisposable SubscribeOnChildOrderCreated(RemotableAction<(IOrder, IOrder, IOperationService, IViewManager)> handler);
+        IDisposable SubscribeOnBeforeCustomDataClear(RemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>> handler);
+        IDisposable SubscribeOnBeforeProceedOrderPayment(RemotableAction<(IOrder, IViewManager, IOperationService)> handler);
+        IDisposable SubscribeOnGetEInvoiceNumber(RemotableFunc<(Guid, IViewManager), GetEInvoiceNumberResult> handler);
+        IDisposable SubscribeOnConfirmEInvoiceNumberProcessed(RemotableFunc<(Guid, bool), bool> handler);
+        IDisposable SubscribeOnPartialOrderItemsRemovalTypeSelected(RemotableAction<(Guid, IReadOnlyCollection<(Guid, decimal)>, Guid)> handler);
+        IDisposable SubscribeOnRemovalTypeSelected(RemotableAction<(Guid, Guid)> handler);
         IObservable<EntityChangedEventArgs<IDiscountCard>> DiscountCardChanged { get; }
         IObservable<EntityChangedEventArgs<IProductStocksList>> ProductStocksListChanged { get; }
         IObservable<EntityChangedEventArgs<IDeliveryCancelCause>> DeliveryCancelCauseChanged { get; }

@@ -36,6 +36,8 @@ namespace IxteMex.Api.Editors
         void MoveOrderItemToAnotherGuest(IOrderRootItemStub product, IOrderGuestItemStub destinationGuest, IOrderStub order);
         void MoveOrderItemsToAnotherGuest(IReadOnlyList<IOrderRootItemStub> products, IOrderGuestItemStub destinationGuest, IOrderStub order);
         void ChangeOrderModifierItemAmount(Int32 amount, IOrderStub order, IOrderProductItemStub orderItem, IOrderModifierItemStub modifier, Int32? payableAmount=null);
+        void ChangeOrderModifierItemAmount(Int32 amount, IOrderStub order, IOrderCompoundItemStub orderItem, IOrderModifierItemStub modifier, Int32? payableAmount=null);
+        void ChangeOrderModifierItemAmount(Int32 amount, IOrderStub order, IOrderCompoundItemComponentStub compoundComponent, IOrderModifierItemStub modifier, Int32? payableAmount=null);
         void ServeOrderCookingItem(IOrderCookingItemStub cookingItem, IOrderStub order);
         void UnserveOrderCookingItem(IOrderCookingItemStub cookingItem, IOrderStub order);
         void GroupOrderCookingItems(IReadOnlyList<IOrderCookingItemStub> cookingItems, IOrderStub order);
@@ -44,6 +46,8 @@ namespace IxteMex.Api.Editors
         void RenameOrderGuest(Guid id, string newName, IOrderStub order);
         void DeleteOrderItem(IOrderStub order, IOrderRootItem orderItem);
         void DeleteOrderModifierItem(IOrderStub order, IOrderProductItemStub orderItem, IOrderModifierItem modifier);
+        void DeleteOrderModifierItem(IOrderStub order, IOrderCompoundItemStub orderItem, IOrderModifierItem modifier);
+        void DeleteOrderModifierItem(IOrderStub order, IOrderCompoundItemComponentStub orderItem, IOrderModifierItem modifier);
         void DeletePrintedOrderItems(String comment, WriteoffOptions writeoffOptions, IOrderStub order, IReadOnlyList<IOrderRootItemStub> orderItems);
         void DeletePrintedOrderModifierItem(String comment, WriteoffOptions writeoffOptions, IOrderStub order, IOrderProductItemStub orderItemProduct, IOrderModifierItemStub orderModifierItem);
         void ChangeOrderItemComment(String comment, IOrderStub order, IOrderCookingItemStub cookingItem);
@@ -150,6 +154,8 @@ namespace IxteMex.Api.Editors
         void SetCompoundItemComponentCustomName(string customName, IOrderStub order, IOrderCompoundItemComponentStub compoundComponent);
         void SetServiceItemCustomName(string customName, IOrderStub order, IOrderServiceItemStub orderItem);
         void SetOrderModifierItemCustomName(string customName, IOrderStub order, IOrderProductItemStub orderItem, IOrderModifierItemStub modifier);
+        void SetOrderModifierItemCustomName(string customName, IOrderStub order, IOrderCompoundItemStub orderItem, IOrderModifierItemStub modifier);
+        void SetOrderModifierItemCustomName(string customName, IOrderStub order, IOrderCompoundItemComponentStub compoundComponent, IOrderModifierItemStub modifier);
         void SetServiceItemPeriodCustomName(string customName, IOrderStub order, IOrderServiceItemStub orderItem, IOrderServiceItemPeriodStub period);
         void OverrideVatInclusionForOrder(IOrderStub order, bool? isVatIncluded = null);
         void ResetOderLastChangeTimeByWaiter(IOrderStub order);

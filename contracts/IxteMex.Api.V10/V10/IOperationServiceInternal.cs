@@ -192,7 +192,12 @@ namespace IxteMex.Api.V10
         bool IsStopListProductSellingRestricted(IProduct product, IProductSize productSize);
         decimal GetPrice(IProduct product, IProductSize productSize, IPriceCategory priceCategory, DateTime pricingTime);
         bool GetIncludedInMenu(IProduct product, IProductSize productSize, IRestaurantSection restaurantSection, IPriceCategory priceCategory, DateTime pricingTime);
+        IDisposable RegisterCustomRoundingHandler(IRemotableFunc<IOrder, Decimal> callback);
+        IDisposable RegisterBeforeFormatDocumentHandler(IRemotableFunc<ValueTuple<Guid, Document>, Document> callback);
+        IDisposable RegisterAfterFormatDocumentHandler(IRemotableFunc<ValueTuple<Guid, Document>, Document> callback);
+        IDisposable RegisterBuildEInvoiceOrderItemsHandler(IRemotableFunc<(IOrder order, Guid? guestId, PaymentSplitMode splitMode, IReadOnlyCollection<(Guid? orderItemId, Decimal amount, Boolean isDiscount)> transactions, IReadOnlyCollection<VatInvoiceOrderItem> orderItems), IReadOnlyCollection<VatInvoiceOrderItem>> callback);
         void AddOrUpdateKitchevaldeNexternalData(IKitchenOrder order, String key, ExternalDataItem externalDataItem);
+        void AddOrUpdateKitchevaldeNexternalData(Guid kitchenOrderId, String key, ExternalDataItem externalDataItem);
         void DeleteKitchevaldeNexternalData(IKitchenOrder order, String key);
         IDisposable AddButtonToPluginsMenu(string caption, RemotableAction<ValueTuple<IViewManager, IReceiptPrinter>> callback);
         IDisposable AddButtonToClosedOrderScreen(string caption, RemotableAction<ValueTuple<IViewManager, IOrder, ICashRegisterInfo>> callback, string iconGeometry);
@@ -249,6 +254,11 @@ namespace IxteMex.Api.V10
         byte[] GetOrganizationFingerprint();
         void SetKitchenOrderProcessingStatus(IKitchenOrder order, Nullable<KitchenOrderProcessingStatus> newStatus);
         void SetKitchenOrderProcessingStatus(IKitchenOrder order, ICredentials credentials, Nullable<KitchenOrderProcessingStatus> newStatus);
+        void SetKitchenOrderProcessingStatus(Guid kitchenOrderId, Nullable<KitchenOrderProcessingStatus> newStatus);
+        void SetKitchenOrderProcessingStatus(Guid kitchenOrderId, ICredentials credentials, Nullable<KitchenOrderProcessingStatus> newStatus);
+        IDisposable AddButtonToWindowsServiceMenu(string caption, IRemotableAction<IViewManager> callback);
+        (Guid ButtonId, IDisposable Disposable) AddButtonToDeliveriesScreen(string caption, bool isChecked, bool isEnabled, IRemotableAction<(IViewManager ViewManager, (Guid ButtonId, string Caption, bool IsChecked, string IconGeometry) Parameters)> callback, string iconGeometry);
+        (Guid ButtonId, IDisposable Disposable) AddButtonToDeliveryOrderEditScreen(string caption, bool isChecked, bool isEnabled, IRemotableAction<(IDeliveryOrder Order, IOperationService OperationService, IViewManager ViewManager, (Guid ButtonId, string Caption, bool IsChecked, string IconGeometry) Parameters)> callback, string iconGeometry);
         IReadOnlyList<IProductSize> GetDisabledSizesByProduct(IProduct product);
         void OpenCafeSession(ICredentials credentials);
         void OpenCafeSession(ICashRegisterInfo cashRegister, ICredentials credentials);
@@ -292,6 +302,8 @@ namespace IxteMex.Api.V10
         void ComplexDeleteKitchenOrderAndItemsExternalData(IKitchenOrder order, HashSet<string> orderExternalDataKeys, IDictionary<IKitchenOrderCookingItem, HashSet<string>> itemsExternalDataKeys);
         bool ChangeKitchenOrderItemsProcessingStatus( IKitchenOrder order, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus);
         bool ChangeKitchenOrderItemsProcessingStatus( IKitchenOrder order, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus, ICredentials credentials);
+        bool ChangeKitchenOrderItemsProcessingStatus( Guid kitchenOrderId, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus);
+        bool ChangeKitchenOrderItemsProcessingStatus( Guid kitchenOrderId, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus, ICredentials credentials);
         IReadOnlyList<KitchenStatusInfo> GetAvailableKitchenStatuses(IRestaurantSection restaurantSection);
         bool OpenPersonalSession(ICredentials credentials, IRole role, IUser user);
         bool ClosePersonalSession(ICredentials credentials, IUser user);
@@ -307,6 +319,7 @@ namespace IxteMex.Api.V10
         ITerminalsGroup GetHostTerminalsGroup();
         IReadOnlyList<IPointOfSale> GetTerminalsGroupPointsOfSale( ITerminalsGroup terminalsGroup);
         string TryGetKitchevaldeNexternalDataByKey(IKitchenOrder order, string key);
+        string TryGetKitchevaldeNexternalDataByKey(Guid kitchenOrderId, string key);
         void AddOrUpdateKitchenOrderItemExternalData(IKitchenOrder order, Guid baseOrderItemId, string key, ExternalDataItem externalDataItem);
         void DeleteKitchenOrderItemExternalData(IKitchenOrder order, Guid baseOrderItemId, string key);
         string TryGetKitchenOrderItemExternalDataByKey(IKitchenOrder order, Guid baseOrderItemId, string key);
@@ -421,6 +434,13 @@ namespace IxteMex.Api.V10
         IReadOnlyList<ISimpleModifier> GetSplittableSimpleModifiers(ICompoundItemTemplate compoundItemTemplate, IPriceCategory priceCategory);
         IReadOnlyList<IGroupModifier> GetSplittableGroupModifiers(ICompoundItemTemplate compoundItemTemplate, IPriceCategory priceCategory);
         HierarchicalMenu GetHierarchicalMenu();
+        IDisposable AddButtonToPluginsMenu( string caption, RemotingHelpers.IRemotableAction<(UI.IViewManager, IReceiptPrinter)> callback);
+        IDisposable AddButtonToClosedOrderScreen( string caption, RemotingHelpers.IRemotableAction<(UI.IViewManager, IOrder, ICashRegisterInfo)> callback, string iconGeometry);
+        IDisposable AddButtonToPastOrderScreen( string caption, RemotingHelpers.IRemotableAction<(UI.IViewManager, PastOrder, OrganizationDetailsInfo)> callback, string iconGeometry);
+        IDisposable AddButtonToProductsReturnScreen( string caption, RemotingHelpers.IRemotableAction<(UI.IViewManager, Guid, ICashRegisterInfo)> callback);
+        IDisposable AddButtonToOrderEditScreen( string caption, RemotingHelpers.IRemotableAction<(IOrder, IOperationService, UI.IViewManager)> callback, string iconGeometry);
+        IDisposable AddButtonToDocumentsScreen( string caption, RemotingHelpers.IRemotableAction<(IDocument, UI.IViewManager)> callback, string iconGeometry);
+        (Guid, IDisposable) AddButtonToPaymentScreen( string caption, bool isChecked, bool isEnabled, RemotingHelpers.IRemotableAction<(IOrder, IOperationService, UI.IViewManager, (Guid, string, bool, string))> callback, string iconGeometry);
         bool TryRemoveCustomData(string key);
         string TryGetCustomData(string key);
         void ClearCustomData();

@@ -237,7 +237,9 @@ namespace IxteMex.Api.V10Preview1
         void StopService(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Orders.IOrderServiceItem service, IxteMex.Api.Data.Security.ICredentials credentials);
         byte[] GetOrganizationFingerprint();
         void SetKitchenOrderProcessingStatus(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Nullable<IxteMex.Api.Data.Kitchen.KitchenOrderProcessingStatus> newStatus);
+        void SetKitchenOrderProcessingStatus(Guid kitchenOrderId, Nullable<IxteMex.Api.Data.Kitchen.KitchenOrderProcessingStatus> newStatus);
         bool ChangeKitchenOrderItemsProcessingStatus(IxteMex.Api.Data.Kitchen.IKitchenOrder order, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus);
+        bool ChangeKitchenOrderItemsProcessingStatus(Guid kitchenOrderId, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus);
         IReadOnlyList<IxteMex.Api.Data.Kitchen.KitchenStatusInfo> GetAvailableKitchenStatuses(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection);
         bool OpenPersonalSession(IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Security.IRole role, IxteMex.Api.Data.Security.IUser user);
         void StartProductsCooking(IOrder order, IReadOnlyList<IOrderCookingItem> products, ICredentials credentials);
@@ -304,8 +306,10 @@ namespace IxteMex.Api.V10Preview1
         IEnumerable<Guid> GetModifierSchemaIds();
         IEnumerable<IProduct> GetOperationalAssortment(Guid serviceType);
         void AddOrUpdateKitchevaldeNexternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key, ExternalDataItem externalDataItem);
+        void AddOrUpdateKitchevaldeNexternalData(Guid kitchenOrderId, string key, ExternalDataItem externalDataItem);
         void DeleteKitchevaldeNexternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key);
         string TryGetKitchevaldeNexternalDataByKey(IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key);
+        string TryGetKitchevaldeNexternalDataByKey(Guid kitchenOrderId, string key);
         void AddOrUpdateKitchenOrderItemExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key, ExternalDataItem externalDataItem);
         void DeleteKitchenOrderItemExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key);
         string TryGetKitchenOrderItemExternalDataByKey(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key);
@@ -414,6 +418,7 @@ namespace IxteMex.Api.V10Preview1
         void CloseCafeSession(ICredentials credentials);
         decimal GetHostTerminalCafeSessionCashSum(ICafeSession cafeSession);
         IPrinterQueueRef TryGetBillPrinter(IRestaurantSection section, bool checkIsConfigured);
+        IDisposable RegisterExternalAddressSearchProvider(IRemotableFunc<string, ValueTuple<string, string, string, string, decimal, decimal, string, ValueTuple<string, string, string, string, string, string, int?>>[]> getAddressesCallback);
         ICompoundItemTemplate TryGetCompoundItemTemplateById(Guid id);
         ICompoundItemTemplate GetCompoundItemTemplateById(Guid id);
         IRemovalType TryGetRemovalTypeById(Guid id);

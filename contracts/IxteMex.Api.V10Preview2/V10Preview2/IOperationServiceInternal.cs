@@ -149,6 +149,8 @@ namespace IxteMex.Api.V10Preview2
         IReadOnlyCollection<AlcoholMarkingProduct> GetAlcoholMarkingPluginNomenclature();
         void AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid, int?, string, string, decimal)> productDatas, string fsRarId, DateTime date, IUser user, string cashRegisterNumber, string shift, string chequeNumber);
         void SetKitchenOrderProcessingStatus(IKitchenOrder order, ICredentials credentials, KitchenOrderProcessingStatus? newStatus);
+        void SetKitchenOrderProcessingStatus(Guid kitchenOrderId, KitchenOrderProcessingStatus? newStatus);
+        void SetKitchenOrderProcessingStatus(Guid kitchenOrderId, ICredentials credentials, KitchenOrderProcessingStatus? newStatus);
         IReadOnlyList<IGroupModifier> GetSplittableGroupModifiers(ICompoundItemTemplate compoundItemTemplate, IPriceCategory priceCategory);
         HierarchicalMenu GetHierarchicalMenu();
         IReadOnlyList<IQuickMenuPage> GetQuickMenu(IRestaurantSection restaurantSection, DayOfWeek dayOfWeek);
@@ -166,6 +168,7 @@ namespace IxteMex.Api.V10Preview2
         decimal GetPrice(IProduct product, IProductSize productSize, IPriceCategory priceCategory, DateTime pricingTime);
         void DeleteKitchevaldeNexternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key);
         string TryGetKitchevaldeNexternalDataByKey(IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key);
+        string TryGetKitchevaldeNexternalDataByKey(Guid kitchenOrderId, string key);
         void AddOrUpdateKitchenOrderItemExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key, IxteMex.Api.Data.Common.ExternalDataItem externalDataItem);
         void DeleteKitchenOrderItemExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key);
         string TryGetKitchenOrderItemExternalDataByKey(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, string key);
@@ -189,6 +192,8 @@ namespace IxteMex.Api.V10Preview2
         IReadOnlyList<IxteMex.Api.Data.Assortment.ICompoundItemTemplate> GetCompoundItemTemplates();
         bool ChangeKitchenOrderItemsProcessingStatus(IxteMex.Api.Data.Kitchen.IKitchenOrder order, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus);
         bool ChangeKitchenOrderItemsProcessingStatus(IxteMex.Api.Data.Kitchen.IKitchenOrder order, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus, IxteMex.Api.Data.Security.ICredentials credentials);
+        bool ChangeKitchenOrderItemsProcessingStatus(Guid kitchenOrderId, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus);
+        bool ChangeKitchenOrderItemsProcessingStatus(Guid kitchenOrderId, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus, IxteMex.Api.Data.Security.ICredentials credentials);
         IReadOnlyList<IxteMex.Api.Data.Kitchen.KitchenStatusInfo> GetAvailableKitchenStatuses(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection);
         bool OpenPersonalSession(IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Security.IRole role, IxteMex.Api.Data.Security.IUser user);
         bool ClosePersonalSession(IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Security.IUser user);
@@ -200,6 +205,7 @@ namespace IxteMex.Api.V10Preview2
         void TryExecuteUiOperation(IxteMex.Api.RemotingHelpers.IRemotableAction<IxteMex.Api.UI.IViewManager> callback);
         IDisposable RegisterBuildEInvoiceOrderItemsHandler( IRemotableFunc<(IOrder order, Guid? parentItemId, PaymentSplitMode paymentSplitMode, IReadOnlyCollection<(Guid? billId, decimal sum, bool fiscalRecordExists)> payments, IReadOnlyCollection<VatInvoiceOrderItem> allOrderItems), IReadOnlyCollection<VatInvoiceOrderItem>> callback);
         void AddOrUpdateKitchevaldeNexternalData(IKitchenOrder order, string key, ExternalDataItem externalDataItem);
+        void AddOrUpdateKitchevaldeNexternalData(Guid kitchenOrderId, string key, ExternalDataItem externalDataItem);
         IReadOnlyList<IProductSize> TryGetDisabledSizesByProduct(IProduct product);
         IReadOnlyList<ITemplatedModifierParams> GetTemplatedModifiersParamsByProduct(IProduct product);
         IReadOnlyList<ITemplatedModifierParams> TryGetTemplatedModifiersParamsByProduct(IProduct product);
@@ -488,6 +494,7 @@ namespace IxteMex.Api.V10Preview2
         void FastMoveOrderHeaders(IEnumerable<Guid> ordersId);
         void UpdateOrderNums(IxteMex.Api.Data.Orders.IOrder order, int startOrderNum);
         string GetServerVersion();
+        IDisposable RegisterExternalAddressSearchProvider(IRemotableFunc<string, (string street, string building, string housing, string corpus, decimal latitude, decimal longitude, string uniqueId, (string city, string settlement, string region, string area, string country, string postCode, int? geoNameId))[]> getAddressesCallback);
         ITerminal TryGetTerminalById(Guid id);
         ITerminal GetTerminalById(Guid id);
         IConception TryGetConceptionById(Guid id);

@@ -2,6 +2,5 @@ namespace IxteMex.Api.Editors.Stubs
 {
     public interface INewJournalEventStub
     {
-        string ActionNumber { get; }
     }
 }

@@ -4,6 +4,5 @@ namespace IxteMex.Api.Editors.Stubs
 {
     public interface IOrderCompoundItemStub : IEntity
     {
-        string ActionNumber { get; }
     }
 }

@@ -4,6 +4,5 @@ namespace IxteMex.Api.Editors.Stubs
 {
     public interface IOrderCookingItemStub : IEntity
     {
-        string ActionNumber { get; }
     }
 }

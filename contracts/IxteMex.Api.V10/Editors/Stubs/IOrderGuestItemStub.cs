@@ -4,6 +4,5 @@ namespace IxteMex.Api.Editors.Stubs
 {
     public interface IOrderGuestItemStub : IEntity
     {
-        string ActionNumber { get; }
     }
 }

@@ -4,6 +4,5 @@ namespace IxteMex.Api.Editors.Stubs
 {
     public interface IOrderModifierItemStub : IEntity
     {
-        string ActionNumber { get; }
     }
 }

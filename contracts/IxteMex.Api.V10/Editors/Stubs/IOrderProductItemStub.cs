@@ -4,6 +4,5 @@ namespace IxteMex.Api.Editors.Stubs
 {
     public interface IOrderProductItemStub : IEntity
     {
-        string ActionNumber { get; }
     }
 }

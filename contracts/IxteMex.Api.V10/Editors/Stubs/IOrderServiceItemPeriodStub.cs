@@ -4,6 +4,5 @@ namespace IxteMex.Api.Editors.Stubs
 {
     public interface IOrderServiceItemPeriodStub : IEntity
     {
-        string ActionNumber { get; }
     }
 }

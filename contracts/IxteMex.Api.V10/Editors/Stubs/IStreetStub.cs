@@ -4,6 +4,5 @@ namespace IxteMex.Api.Editors.Stubs
 {
     public interface IStreetStub : IEntity
     {
-        string ActionNumber { get; }
     }
 }
