@@ -1,9 +1,0 @@
-using System;
-
-namespace IxteMex.Api.Data.Documents
-{
-    [AttributeUsage(AttributeTargets.All)]
-    public sealed class ContractAnnotationAttribute : Attribute
-    {
-    }
-}

@@ -1,9 +1,0 @@
-using System;
-
-namespace IxteMex.Api
-{
-    [AttributeUsage(AttributeTargets.All)]
-    public sealed class UsedImplicitlyAttribute : Attribute
-    {
-    }
-}
