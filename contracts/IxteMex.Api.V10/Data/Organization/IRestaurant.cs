@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.DataTransferObjects;
 
 namespace IxteMex.Api.Data.Organization

@@ -1,6 +1,6 @@
 using System;
 
-namespace IxteMex.Api
+namespace IxteMex.Api.Data.Common
 {
     [Serializable]
     public class CustomDataChangedEventArgs

@@ -1,4 +1,4 @@
-namespace IxteMex.Api
+namespace IxteMex.Api.Data.Assortment
 {
     public enum FractionalProductAmountMode
     {

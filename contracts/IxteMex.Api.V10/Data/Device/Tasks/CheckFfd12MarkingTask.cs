@@ -1,6 +1,6 @@
 using System;
 
-namespace IxteMex.Api
+namespace IxteMex.Api.Data.Device.Tasks
 {
     [Serializable]
     public class CheckFfd12MarkingTask
