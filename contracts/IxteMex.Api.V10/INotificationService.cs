@@ -103,7 +103,6 @@ namespace IxteMex.Api
         IObservable<EntityChangedEventArgs<IProductGroup>> ProductGroupChanged { get; }
         IObservable<EntityChangedEventArgs<IProductCategory>> ProductCategoryChanged { get; }
         IObservable<EntityChangedEventArgs<IProductItemCategory>> ProductItemCategoryChanged { get; }
-        object InitializeLifetimeService();
         IDisposable SubscribeOnBeforeOrderBill(RemotableAction<(IOrder order, IUser diningRoomManager, IOperationService operationService, IViewManager viewManager)> handler);
         IDisposable SubscribeOnBillChequePrinting(RemotableFunc<Guid, ChequeExtensions> handler);
         IDisposable SubscribeOnCashChequePrinting(RemotableFunc<Guid, ShortenedChequeExtensions> handler);

@@ -4,7 +4,6 @@ namespace IxteMex.Api.Management
 {
     public interface IManagementService
     {
-        object InitializeLifetimeService();
         string GetPluginsPath();
         IReadOnlyList<PluginInfo> GetPlugins();
         void StartPlugins(IReadOnlyCollection<string> pluginNames);

@@ -435,7 +435,6 @@ namespace IxteMex.Api.V10Preview2
         IxteMex.Api.Data.Device.IWaiterTeam TryGetWaiterTeamForUser(IxteMex.Api.Data.Security.IUser user);
         void ChangeRideExternalId(Guid rideId, String externalId);
         void ChangeRideRoutePointVisitInfo(Guid rideId, IxteMex.Api.Data.Brd.RoutePointVisitInfo sourceInfo, IxteMex.Api.Data.Brd.RoutePointVisitInfo destinationInfo);
-        object InitializeLifetimeService();
         IEnumerable<IxteMex.Api.Data.Organization.IPointOfSale> GetPointsOfSale();
         IEnumerable<IxteMex.Api.Data.Orders.IDeliveryOrder> GetDeliveries();
         IEnumerable<IxteMex.Api.Data.Orders.IRemovalType> GetRemovalTypes();

@@ -2,7 +2,6 @@ namespace IxteMex.Api.Data.Payments
 {
     public interface IPaymentDataContext
     {
-        object InitializeLifetimeService();
         void SetInfoForReports(string cardNumber, string cardType);
         void SetRollbackData(string serializedData);
         string GetRollbackData();

@@ -5,7 +5,6 @@ namespace IxteMex.Api.Data.Settings
 {
     public interface IPluginIntegrationService
     {
-        object InitializeLifetimeService();
         string GetDataStorageDirectoryPath();
         string GetConfigsDirectoryPath();
         void UpdatePluginSettings(List<IPluginSettings> updatedSettings);
