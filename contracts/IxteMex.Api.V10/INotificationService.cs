@@ -73,7 +73,7 @@ namespace IxteMex.Api
         IDisposable SubscribeOnBeforeServiceCheque(IRemotableAction<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager)> handler);
         INotification<(IOrder, IOperationService, IViewManager)> ServiceChequePrinted { get; }
         IDisposable SubscribeOnServiceChequePrinted(IRemotableAction<(IOrder, IOperationService, IViewManager)> handler);
-        INotification<(IOrder, IUser, IOperationService, IViewManager)> BeforeOrderBill { get; }
+        INotification<(IOrder order, IUser diningRoomManager, IOperationService operationService, IViewManager viewManager)> BeforeOrderBill { get; }
         IDisposable SubscribeOnBeforeOrderBill(IRemotableAction<(IOrder, IUser, IOperationService, IViewManager)> handler);
         INotification<(Guid, IUser, IOperationService, IViewManager)> BeforeOrderBillWithOrderId { get; }
         IDisposable SubscribeOnBeforeOrderBillWithOrderId(IRemotableAction<(Guid, IUser, IOperationService, IViewManager)> handler);
@@ -83,15 +83,15 @@ namespace IxteMex.Api
         IDisposable SubscribeOnCashChequePrinting(IxteMex.Api.RemotingHelpers.IRemotableFunc<Guid, ShortenedChequeExtensions> handler);
         INotification<IDocument, ChequeExtensions> DocumentInvoicePrinting { get; }
         IDisposable SubscribeOnDocumentInvoicePrinting(IxteMex.Api.RemotingHelpers.IRemotableFunc<IDocument, ChequeExtensions> handler);
-        INotification<(IOrder, Guid, IUser)> OrderStorned { get; }
+        INotification<(IOrder order, Guid reserveId, IUser user)> OrderStorned { get; }
         IDisposable SubscribeOnOrderStorned(IRemotableAction<(IOrder, Guid, IUser)> handler);
-        INotification<(IReserve, Guid)> ReserveRestored { get; }
+        INotification<(IReserve reserve, Guid newReserveId)> ReserveRestored { get; }
         IDisposable SubscribeOnReserveRestored(IRemotableAction<(IReserve, Guid)> handler);
-        INotification<(IOrder, Guid[], IUser)> OrderSplittedByCashRegisters { get; }
+        INotification<(IOrder order, Guid[] newOrderIds, IUser user)> OrderSplittedByCashRegisters { get; }
         IDisposable SubscribeOnOrderSplittedByCashRegisters(IRemotableAction<(IOrder, Guid[], IUser)> handler);
-        INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)> BeforeAddOrderItems { get; }
+        INotification<(IOrder order, IReadOnlyCollection<IOrderRootItem> items, IReadOnlyCollection<IOrderCompoundItemComponent> compoundItemsComponents, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)> BeforeAddOrderItems { get; }
         IDisposable SubscribeOnBeforeAddOrderItems(IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)> handler);
-        INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IUser, IViewManager)> BeforeDeletePrintedItems { get; }
+        INotification<(IOrder order, IReadOnlyCollection<IOrderRootItem> items, IReadOnlyCollection<IOrderModifierItem> modifiers, IDeletionMethod deletionMethod, IUser user, IViewManager viewManager)> BeforeDeletePrintedItems { get; }
         IDisposable SubscribeOnBeforeDeletePrintedItems(IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IUser, IViewManager)> handler);
         IObservable<decimal> ChangeSumChangedInternal { get; }
         IObservable<EntityChangedEventArgs<IKitchenOrder>> GetKitchenOrderChanged(bool includeExternalData = true);

@@ -111,7 +111,7 @@ namespace IxteMex.Api.V10Preview1
         IReadOnlyList<IPrintingDeviceInfo> GetPrintingDeviceInfos();
         IReadOnlyList<ICafeSession> GetCafeSessions();
         IReadOnlyList<IWaiterTeam> GetWaiterTeams();
-        IReadOnlyList<IxteMex.Api.Data.Documents.IDocument> GetDocuments();
+        IReadOnlyList<IDocument> GetDocuments();
         ISectionSchema TryGetSectionSchemaByRestaurantSection(IRestaurantSection restaurantSection);
         IProductGroup TryGetParentByProduct(IProduct product);
         IReadOnlyList<IRestaurantSection> GetIncludedInMenuSectionsByProduct(IProduct product);
@@ -233,15 +233,15 @@ namespace IxteMex.Api.V10Preview1
         ICredentials AuthenticateByUser(IUser user, Guid clientId);
         IUser GetUser(ICredentials credentials);
         IReadOnlyList<IUser> GetUsers(bool fromAllDepartments);
-        void StartService(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Orders.IOrderServiceItem service, IxteMex.Api.Data.Security.ICredentials credentials);
-        void StopService(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Orders.IOrderServiceItem service, IxteMex.Api.Data.Security.ICredentials credentials);
+        void StartService(IOrder order, IOrderServiceItem service, ICredentials credentials);
+        void StopService(IOrder order, IOrderServiceItem service, ICredentials credentials);
         byte[] GetOrganizationFingerprint();
         void SetKitchenOrderProcessingStatus(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Nullable<IxteMex.Api.Data.Kitchen.KitchenOrderProcessingStatus> newStatus);
         void SetKitchenOrderProcessingStatus(Guid kitchenOrderId, Nullable<IxteMex.Api.Data.Kitchen.KitchenOrderProcessingStatus> newStatus);
-        bool ChangeKitchenOrderItemsProcessingStatus(IxteMex.Api.Data.Kitchen.IKitchenOrder order, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus);
-        bool ChangeKitchenOrderItemsProcessingStatus(Guid kitchenOrderId, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus);
+        bool ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus);
+        bool ChangeKitchenOrderItemsProcessingStatus(Guid kitchenOrderId, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus);
         IReadOnlyList<IxteMex.Api.Data.Kitchen.KitchenStatusInfo> GetAvailableKitchenStatuses(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection);
-        bool OpenPersonalSession(IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Security.IRole role, IxteMex.Api.Data.Security.IUser user);
+        bool OpenPersonalSession(ICredentials credentials, IRole role, IUser user);
         void StartProductsCooking(IOrder order, IReadOnlyList<IOrderCookingItem> products, ICredentials credentials);
         void PrintBanquet(IReserve banquet, ICredentials credentials);
         void PrintTableReservedCheque(IReserve reserve, ICredentials credentials);
@@ -318,7 +318,7 @@ namespace IxteMex.Api.V10Preview1
         void AddOrUpdateExternalKitchenOrderTab(IxteMex.Api.Data.Kitchen.IKitchenOrder order, string tabName);
         void DeleteExternalKitchenOrderTab(IxteMex.Api.Data.Kitchen.IKitchenOrder order);
         void ChangeGroupMainTerminal(IxteMex.Api.Data.Organization.ITerminal newTerminal, IxteMex.Api.Data.Security.ICredentials credentials);
-        void AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid, int?, string, string, decimal)> productDatas, string fsRarId, DateTime date, IxteMex.Api.Data.Security.IUser user, string cashRegisterNumber, string shift, string chequeNumber);
+        void AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid dishId, int? dishSizeId, string dishBraratroCode, string productExciseStamp, decimal productAmount)> productDatas, string fsRarId, DateTime date, IUser user, string cashRegisterNumber, string shift, string chequeNumber);
         IReadOnlyList<IxteMex.Api.Data.Organization.Sections.ITable> GetTables(bool currentGroupMode);
         void ExistsEgaisMarkInfo(IReadOnlyCollection<string> exciseStamps, string fsRarId);
         bool IsMainCashConnected();
