@@ -25,6 +25,5 @@ namespace IxteMex.Api.Data.Brd
         Guid LastChangedTerminalId { get; }
         string ActivityType { get; }
         int Revision { get; }
-        int Number { get; }
     }
 }

@@ -25,6 +25,5 @@ namespace IxteMex.Api.Data.Kitchen
         KitchenOrderProcessingStatus ProcessingStatus { get; }
         IReadOnlyDictionary<string, ExternalDataItem> ExternalData { get; }
         int Revision { get; }
-        bool IsRemote { get; }
     }
 }

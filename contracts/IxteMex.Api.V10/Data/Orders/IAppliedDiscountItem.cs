@@ -9,6 +9,5 @@ namespace IxteMex.Api.Data.Orders
         Decimal DiscountSum { get; }
         IReadOnlyDictionary<Guid, decimal> DiscountSumByOrderItemId { get; }
         bool IsRounding { get; }
-        bool IsRoundDiscount();
     }
 }

@@ -8,7 +8,5 @@ namespace IxteMex.Api.Data.Orders
         IDiscountType DiscountType { get; }
         IPriceCategory PriceCategory { get; }
         string CardNumber { get; }
-        bool IsMatch(string cardNumber);
-        string Card { get; }
     }
 }

@@ -7,7 +7,5 @@ namespace IxteMex.Api.Data.Orders
         string Name { get; }
         WriteoffType WriteoffType { get; }
         bool CommentRequired { get; }
-        bool IsValidForReturnProducts(bool? arg1);
-        bool Deleted { get; }
     }
 }

@@ -28,6 +28,5 @@ namespace IxteMex.Api.Data.Payments
         OrganizationDetailsInfo OrganizationDetailsInfo { get; }
         BankTransactionDetails BankTransactionDetails { get; }
         Guid? GuestId { get; }
-        bool Prepay { get; }
     }
 }

@@ -20,6 +20,5 @@ namespace IxteMex.Api.Data.Payments
         bool CanBeExternalProcessed { get; }
         bool OpenCashDrawerOnPay { get; }
         IReadOnlyList<IProductCategory> CompatibleCategories { get; }
-        bool Deleted { get; }
     }
 }
