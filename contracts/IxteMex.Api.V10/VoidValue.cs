@@ -1,7 +1,13 @@
+using System;
+
 namespace IxteMex.Api
 {
-    public enum VoidValue
+    /// <summary>
+    /// The one value of a notification that carries no data.
+    /// </summary>
+    [Serializable]
+    public struct VoidValue
     {
-        Default,
+        public static readonly VoidValue Default = default(VoidValue);
     }
 }
