@@ -4,6 +4,9 @@ namespace IxteMex.Api.Data.Assortment
     {
         DENIED,
         WEIGHT_ONLY,
+        Allowed,
+        Denied,
+        WeightOnly,
         ALLOWED,
     }
 }

@@ -2,13 +2,6 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum ChooserDialogResult
     {
-        CANCEL,
         CanceledByUser,
-        Closed,
-        NO,
-        YES,
-        Ok,
-        Cancel,
-        Skip,
     }
 }

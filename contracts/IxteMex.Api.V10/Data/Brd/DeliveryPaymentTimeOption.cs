@@ -2,11 +2,9 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum DeliveryPaymentTimeOption
     {
-        AT_DELIVERY_CLOSE,
         AT_DELIVERY_PAYMENT,
         AT_DELIVERY_SEND,
         BeforeOrder,
         AfterOrder,
-        AT_DELIVERY_COMPLETED,
     }
 }

@@ -9,6 +9,5 @@ namespace IxteMex.Api.Data.Brd
         NotSpecified,
         UNDEFINED,
         Other,
-        UNSPECIFIED,
     }
 }

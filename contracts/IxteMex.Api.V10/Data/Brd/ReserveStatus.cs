@@ -2,17 +2,10 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum ReserveStatus
     {
-        ARRIVED,
-        Active,
-        CONFIRMED,
         Canceled,
-        Cancelled,
-        Confirmed,
-        New,
-        OPENED,
-        PAID,
-        Pay,
         STARTED,
+        Confirmed,
+        Cancelled,
         External,
     }
 }

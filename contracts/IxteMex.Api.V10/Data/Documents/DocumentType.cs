@@ -11,14 +11,5 @@ namespace IxteMex.Api.Data.Documents
         MONEY_OUTCOME,
         ORDER_ADDITION,
         ORDER_WRITEOFF,
-        WriteOff,
-        INVENTORY_ADJUSTMENT,
-        INTERNAL_INVOICE,
-        PRODUCTION_AND_SEMIFINISHED,
-        SALE,
-        WRITE_OFF,
-        COST_ITEMS,
-        SALE_RETURN,
-        ADVANCED_INCOMING_INVOICE,
     }
 }

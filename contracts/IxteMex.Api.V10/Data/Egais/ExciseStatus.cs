@@ -10,9 +10,5 @@ namespace IxteMex.Api.Data.Egais
         Intermediate,
         Decided,
         Expired,
-        TRADABLE,
-        NONTRADABLE,
-        BROKEN,
-        STOLEN,
     }
 }

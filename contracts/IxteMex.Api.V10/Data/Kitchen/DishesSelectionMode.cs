@@ -2,9 +2,6 @@ namespace IxteMex.Api.Data.Kitchen
 {
     public enum DishesSelectionMode
     {
-        Default,
-        Group,
-        Personal,
         LongCooking,
         Substitute,
         Simultaneously,

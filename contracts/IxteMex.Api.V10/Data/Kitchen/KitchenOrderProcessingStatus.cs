@@ -2,11 +2,11 @@ namespace IxteMex.Api.Data.Kitchen
 {
     public enum KitchenOrderProcessingStatus
     {
-        Packed,
-        Waiting,
-        InProgress,
         Cooking,
+        InProgress,
+        Packed,
         Ready,
+        Waiting,
         NotCooked,
         Cooked,
         Finished,

@@ -2,10 +2,10 @@ namespace IxteMex.Api.Data.Orders
 {
     public enum IdentifierCodeHandlerFlags
     {
+        Index,
         None,
         Range,
         String,
-        Index,
         InterestingNumbers,
         DiscountCards,
         ClientCard,

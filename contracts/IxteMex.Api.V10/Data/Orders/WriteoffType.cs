@@ -2,12 +2,6 @@ namespace IxteMex.Api.Data.Orders
 {
     public enum WriteoffType
     {
-        BONUS,
-        Employee,
-        External,
-        MANUAL,
-        MODIFICATION,
-        NONE,
         WRITEOFF_RESULT,
         WRITEOFF_SCHEDULE,
         WRITEOFF_SCHEDULE_FROM_WRITEOFF,

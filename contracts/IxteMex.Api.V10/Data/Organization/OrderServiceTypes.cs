@@ -2,18 +2,14 @@ namespace IxteMex.Api.Data.Organization
 {
     public enum OrderServiceTypes
     {
-        COURIER_ORDER,
         COURIER_SERVICE,
+        Common,
         CommonOrder,
-        Courier,
-        DeliveryByClient,
-        DeliveryByCourier,
         DeliveryOrder,
-        DeliveryPickUp,
         PreOrder,
         SELF_SERVICE,
         SelfService,
-        Common,
+        DeliveryByCourier,
         NotSet,
         Delivery,
         DeliveryPickup,

@@ -4,9 +4,6 @@ namespace IxteMex.Api.Data.Payments
     {
         ByGuest,
         ByGuestEqual,
-        CuisineType,
-        Default,
-        Guest,
         Unknown,
         ByProducts,
         ByGuests,

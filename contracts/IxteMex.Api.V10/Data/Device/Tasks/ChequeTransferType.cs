@@ -2,13 +2,13 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public enum ChequeTransferType
     {
+        Agent,
+        Attorney,
         BankPayingAgent,
         BankPayingSubagent,
+        Commissioner,
         PayingAgent,
         PayingSubagent,
-        Attorney,
-        Commissioner,
-        Agent,
         BankPaymentAgent,
         BankPaymentSubAgent,
         PaymentAgent,
