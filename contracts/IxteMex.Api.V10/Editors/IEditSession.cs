@@ -1,50 +1,14 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.Runtime.Serialization;
-using IxteMex.Api;
-using IxteMex.Api.Data;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Combo;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Discounts;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Egais;
-using IxteMex.Api.Data.JournalEvents;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.Search;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.Users;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Devices;
 using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.House;
-using IxteMex.Api.Management;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.Payment;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
-using IxteMex.Api.V10;
 
 namespace IxteMex.Api.Editors
 {
@@ -60,7 +24,7 @@ namespace IxteMex.Api.Editors
         void ChangeDeliveryZone(string zone, IDeliveryOrderStub order);
         void ChangeDeliveryFixedRestrictions(bool fixedRestrictions, IDeliveryOrderStub order);
         void ConvertToTableServiceOrder(IOrderStub order);
-        void SetOrderType(IxteMex.Api.Data.Organization.IOrderType type, IOrderStub order);
+        void SetOrderType(IOrderType type, IOrderStub order);
         void ChangeOrderPricingTime(DateTime? pricingTime, IOrderStub order);
         void ChangeOrderBraratroCard5Coupons(List<String> braratroCard5Coupons, IOrderStub order);
         void ChangeEstimatedOrderGuestsCount(Int32 estimatedGuestsCount, IOrderStub order);
@@ -72,6 +36,8 @@ namespace IxteMex.Api.Editors
         void MoveOrderItemToAnotherGuest(IOrderRootItemStub product, IOrderGuestItemStub destinationGuest, IOrderStub order);
         void MoveOrderItemsToAnotherGuest(IReadOnlyList<IOrderRootItemStub> products, IOrderGuestItemStub destinationGuest, IOrderStub order);
         void ChangeOrderModifierItemAmount(Int32 amount, IOrderStub order, IOrderProductItemStub orderItem, IOrderModifierItemStub modifier, Int32? payableAmount=null);
+        void ChangeOrderModifierItemAmount(Int32 amount, IOrderStub order, IOrderCompoundItemStub orderItem, IOrderModifierItemStub modifier, Int32? payableAmount=null);
+        void ChangeOrderModifierItemAmount(Int32 amount, IOrderStub order, IOrderCompoundItemComponentStub compoundComponent, IOrderModifierItemStub modifier, Int32? payableAmount=null);
         void ServeOrderCookingItem(IOrderCookingItemStub cookingItem, IOrderStub order);
         void UnserveOrderCookingItem(IOrderCookingItemStub cookingItem, IOrderStub order);
         void GroupOrderCookingItems(IReadOnlyList<IOrderCookingItemStub> cookingItems, IOrderStub order);
@@ -80,6 +46,8 @@ namespace IxteMex.Api.Editors
         void RenameOrderGuest(Guid id, string newName, IOrderStub order);
         void DeleteOrderItem(IOrderStub order, IOrderRootItem orderItem);
         void DeleteOrderModifierItem(IOrderStub order, IOrderProductItemStub orderItem, IOrderModifierItem modifier);
+        void DeleteOrderModifierItem(IOrderStub order, IOrderCompoundItemStub orderItem, IOrderModifierItem modifier);
+        void DeleteOrderModifierItem(IOrderStub order, IOrderCompoundItemComponentStub orderItem, IOrderModifierItem modifier);
         void DeletePrintedOrderItems(String comment, WriteoffOptions writeoffOptions, IOrderStub order, IReadOnlyList<IOrderRootItemStub> orderItems);
         void DeletePrintedOrderModifierItem(String comment, WriteoffOptions writeoffOptions, IOrderStub order, IOrderProductItemStub orderItemProduct, IOrderModifierItemStub orderModifierItem);
         void ChangeOrderItemComment(String comment, IOrderStub order, IOrderCookingItemStub cookingItem);
@@ -186,6 +154,8 @@ namespace IxteMex.Api.Editors
         void SetCompoundItemComponentCustomName(string customName, IOrderStub order, IOrderCompoundItemComponentStub compoundComponent);
         void SetServiceItemCustomName(string customName, IOrderStub order, IOrderServiceItemStub orderItem);
         void SetOrderModifierItemCustomName(string customName, IOrderStub order, IOrderProductItemStub orderItem, IOrderModifierItemStub modifier);
+        void SetOrderModifierItemCustomName(string customName, IOrderStub order, IOrderCompoundItemStub orderItem, IOrderModifierItemStub modifier);
+        void SetOrderModifierItemCustomName(string customName, IOrderStub order, IOrderCompoundItemComponentStub compoundComponent, IOrderModifierItemStub modifier);
         void SetServiceItemPeriodCustomName(string customName, IOrderStub order, IOrderServiceItemStub orderItem, IOrderServiceItemPeriodStub period);
         void OverrideVatInclusionForOrder(IOrderStub order, bool? isVatIncluded = null);
         void ResetOderLastChangeTimeByWaiter(IOrderStub order);
