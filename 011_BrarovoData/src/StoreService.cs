@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 
 
 namespace Brarovo.Data {
-	using RemoteMethodCaller = Brarovo.Framework.Common.RemoteMethodCaller;
 
 	/// <summary>
 	/// Client proxy for the remote "store" service. Each remote method has one RemoteMethodCaller
@@ -258,13 +257,13 @@ namespace Brarovo.Data {
 		/// array at this point, so later reassigning a local variable does not change what was
 		/// bound. Mutating a passed collection is a different matter.
 		/// </summary>
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<Product, ProductCostAndOutput>> ComputeProductCostPricesByDepartment(DepartmentEntity department, System.Boolean withEstimatedPurchasePrices) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<Product, ProductCostAndOutput>> ComputeProductCostPricesByDepartment(DepartmentEntity department, System.Boolean withEstimatedPurchasePrices) {
 			// The result type given to CreateCall must match the declared return type of the
 			// overload, since the caller is generic only in its result.
 			return this.computeProductCostPricesByDepartmentCaller.CreateCall<System.Collections.Generic.Dictionary<Product,ProductCostAndOutput>>(new object[]{department, withEstimatedPurchasePrices});
 		}
 
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<Store, InternalTransfer>> CreateInternalTransfersForStores(System.Collections.Generic.List<GoodRecord> goodRecords, DepartmentEntity department, Store defaultStore) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<Store, InternalTransfer>> CreateInternalTransfersForStores(System.Collections.Generic.List<GoodRecord> goodRecords, DepartmentEntity department, Store defaultStore) {
 			return this.createInternalTransfersForStoresCaller.CreateCall<System.Collections.Generic.Dictionary<Store,InternalTransfer>>(new object[]{goodRecords, department, defaultStore});
 		}
 
@@ -272,7 +271,7 @@ namespace Brarovo.Data {
 		/// Operations with no result are typed as object. This keeps one generic CreateCall path
 		/// for every method, with no separate void variant.
 		/// </summary>
-		public Framework.Common.IServiceMethodCall<object> CreateOrUpdateCertificate(Brarovo.Framework.Data.ByValue<Certificate> certificate) {
+		public IServiceMethodCall<object> CreateOrUpdateCertificate(Brarovo.Framework.Data.ByValue<Certificate> certificate) {
 			return this.createOrUpdateCertificateCaller.CreateCall<object>(new object[]{certificate});
 		}
 
@@ -280,11 +279,11 @@ namespace Brarovo.Data {
 		/// The delete flag travels as a second argument next to the certificate. The same remote
 		/// method serves both values of the flag.
 		/// </summary>
-		public Framework.Common.IServiceMethodCall<object> DeleteCertificate(Certificate certificate, System.Boolean delete) {
+		public IServiceMethodCall<object> DeleteCertificate(Certificate certificate, System.Boolean delete) {
 			return this.deleteCertificateCaller.CreateCall<object>(new object[]{certificate, delete});
 		}
 
-		public Framework.Common.IServiceMethodCall<object> DeleteStore(Store store) {
+		public IServiceMethodCall<object> DeleteStore(Store store) {
 			return this.deleteStoreCaller.CreateCall<object>(new object[]{store});
 		}
 
@@ -292,7 +291,7 @@ namespace Brarovo.Data {
 		/// inventoryId, users and comment are sent in the declared order. The comment is a plain
 		/// string, and null is not screened out here.
 		/// </summary>
-		public Framework.Common.IServiceMethodCall<object> DistributeInventoryShortage(System.Nullable<System.Guid> inventoryId, System.Collections.Generic.Dictionary<User, System.Decimal> users, System.String comment) {
+		public IServiceMethodCall<object> DistributeInventoryShortage(System.Nullable<System.Guid> inventoryId, System.Collections.Generic.Dictionary<User, System.Decimal> users, System.String comment) {
 			return this.distributeInventoryShortageCaller.CreateCall<object>(new object[]{inventoryId, users, comment});
 		}
 
@@ -300,11 +299,11 @@ namespace Brarovo.Data {
 		/// The result maps each requested key to an EvaluableDecimalValue. This layer does not
 		/// guarantee that every sent key comes back in the result.
 		/// </summary>
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<ProductSizeStoreKey, EvaluableDecimalValue>> GetCostPricesByDateForPairs(System.Collections.Generic.HashSet<ProductSizeStoreKey> keys, System.Nullable<System.DateTime> date, System.Boolean withEstimatedPurchasePrices) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<ProductSizeStoreKey, EvaluableDecimalValue>> GetCostPricesByDateForPairs(System.Collections.Generic.HashSet<ProductSizeStoreKey> keys, System.Nullable<System.DateTime> date, System.Boolean withEstimatedPurchasePrices) {
 			return this.getCostPricesByDateForPairsCaller.CreateCall<System.Collections.Generic.Dictionary<ProductSizeStoreKey,EvaluableDecimalValue>>(new object[]{keys, date, withEstimatedPurchasePrices});
 		}
 
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<Product, EvaluableDecimalValue>> GetCostPricesByDateForProducts(System.Nullable<System.DateTime> date, Store store, System.Collections.Generic.ICollection<Product> products, System.Boolean withEstimatedPurchasePrices) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<Product, EvaluableDecimalValue>> GetCostPricesByDateForProducts(System.Nullable<System.DateTime> date, Store store, System.Collections.Generic.ICollection<Product> products, System.Boolean withEstimatedPurchasePrices) {
 			return this.getCostPricesByDateForProductsCaller.CreateCall<System.Collections.Generic.Dictionary<Product,EvaluableDecimalValue>>(new object[]{date, store, products, withEstimatedPurchasePrices});
 		}
 
@@ -312,22 +311,22 @@ namespace Brarovo.Data {
 		/// The result is a List of per-product dictionaries, not a single map. The number of
 		/// entries and their order come from the server.
 		/// </summary>
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.List<System.Collections.Generic.Dictionary<Product, CostPriceChangeItem>>> GetCostPricesByDepartments(System.Nullable<System.DateTime> dateOne, System.Nullable<System.DateTime> dateTwo, System.Collections.Generic.HashSet<DepartmentEntity> departments, System.Boolean withEstimatedPurchasePrices) {
+		public IServiceMethodCall<System.Collections.Generic.List<System.Collections.Generic.Dictionary<Product, CostPriceChangeItem>>> GetCostPricesByDepartments(System.Nullable<System.DateTime> dateOne, System.Nullable<System.DateTime> dateTwo, System.Collections.Generic.HashSet<DepartmentEntity> departments, System.Boolean withEstimatedPurchasePrices) {
 			return this.getCostPricesByDepartmentsCaller.CreateCall<System.Collections.Generic.List<System.Collections.Generic.Dictionary<Product,CostPriceChangeItem>>>(new object[]{dateOne, dateTwo, departments, withEstimatedPurchasePrices});
 		}
 
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<Product, EvaluableDecimalValue>> GetIngredientWiseProductCostsForProducts(System.Nullable<System.DateTime> date, Store store, System.Collections.Generic.ICollection<Product> products, System.Boolean withEstimatedPurchasePrices) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<Product, EvaluableDecimalValue>> GetIngredientWiseProductCostsForProducts(System.Nullable<System.DateTime> date, Store store, System.Collections.Generic.ICollection<Product> products, System.Boolean withEstimatedPurchasePrices) {
 			return this.getIngredientWiseProductCostsForProductsCaller.CreateCall<System.Collections.Generic.Dictionary<Product,EvaluableDecimalValue>>(new object[]{date, store, products, withEstimatedPurchasePrices});
 		}
 
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.List<PenaltyOrBonusTransaction>> GetInventoryPenalties(System.Nullable<System.Guid> inventoryId) {
+		public IServiceMethodCall<System.Collections.Generic.List<PenaltyOrBonusTransaction>> GetInventoryPenalties(System.Nullable<System.Guid> inventoryId) {
 			return this.getInventoryPenaltiesCaller.CreateCall<System.Collections.Generic.List<PenaltyOrBonusTransaction>>(new object[]{inventoryId});
 		}
 
 		/// <summary>
 		/// The result is nested: store, then product, then cost.
 		/// </summary>
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<Store, System.Collections.Generic.Dictionary<Product, EvaluableDecimalValue>>> GetLastProductCostsByStores(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<Store> stores) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<Store, System.Collections.Generic.Dictionary<Product, EvaluableDecimalValue>>> GetLastProductCostsByStores(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<Store> stores) {
 			return this.getLastProductCostsByStoresCaller.CreateCall<System.Collections.Generic.Dictionary<Store,System.Collections.Generic.Dictionary<Product,EvaluableDecimalValue>>>(new object[]{date, stores});
 		}
 
@@ -335,31 +334,31 @@ namespace Brarovo.Data {
 		/// Only a date is sent, with no department filter. The result is still grouped by
 		/// DepartmentEntity.
 		/// </summary>
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<DepartmentEntity, System.Collections.Generic.Dictionary<Product, EvaluableDecimalValue>>> GetNonEstimatedProductsCost(System.Nullable<System.DateTime> date) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<DepartmentEntity, System.Collections.Generic.Dictionary<Product, EvaluableDecimalValue>>> GetNonEstimatedProductsCost(System.Nullable<System.DateTime> date) {
 			return this.getNonEstimatedProductsCostCaller.CreateCall<System.Collections.Generic.Dictionary<DepartmentEntity,System.Collections.Generic.Dictionary<Product,EvaluableDecimalValue>>>(new object[]{date});
 		}
 
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<Product, System.Decimal>> GetNonEstimatedSlidingProductCosts(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<Store> stores) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<Product, System.Decimal>> GetNonEstimatedSlidingProductCosts(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<Store> stores) {
 			return this.getNonEstimatedSlidingProductCostsCaller.CreateCall<System.Collections.Generic.Dictionary<Product,System.Decimal>>(new object[]{date, stores});
 		}
 
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<Product, System.Decimal>> GetNonEstimatedSlidingProductCostsForProducts(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<Store> stores, System.Collections.Generic.ICollection<Product> products) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<Product, System.Decimal>> GetNonEstimatedSlidingProductCostsForProducts(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<Store> stores, System.Collections.Generic.ICollection<Product> products) {
 			return this.getNonEstimatedSlidingProductCostsForProductsCaller.CreateCall<System.Collections.Generic.Dictionary<Product,System.Decimal>>(new object[]{date, stores, products});
 		}
 
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<DepartmentEntity, System.Collections.Generic.Dictionary<Product, EvaluableDecimalValue>>> GetOperatingCostsForDateAndDepartments(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<DepartmentEntity> departments) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<DepartmentEntity, System.Collections.Generic.Dictionary<Product, EvaluableDecimalValue>>> GetOperatingCostsForDateAndDepartments(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<DepartmentEntity> departments) {
 			return this.getOperatingCostsForDateAndDepartmentsCaller.CreateCall<System.Collections.Generic.Dictionary<DepartmentEntity,System.Collections.Generic.Dictionary<Product,EvaluableDecimalValue>>>(new object[]{date, departments});
 		}
 
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.HashSet<Product>> GetPreparedProductsOnStore(System.Nullable<System.DateTime> date, Store store) {
+		public IServiceMethodCall<System.Collections.Generic.HashSet<Product>> GetPreparedProductsOnStore(System.Nullable<System.DateTime> date, Store store) {
 			return this.getPreparedProductsOnStoreCaller.CreateCall<System.Collections.Generic.HashSet<Product>>(new object[]{date, store});
 		}
 
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<Product, ProductCostAndOutput>> GetProductCostPricesByAssemblyChartsAndDate(DepartmentEntity department, AssemblyChart assemblyChart, System.Nullable<System.DateTime> date, System.Boolean withEstimatedPurchasePrices) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<Product, ProductCostAndOutput>> GetProductCostPricesByAssemblyChartsAndDate(DepartmentEntity department, AssemblyChart assemblyChart, System.Nullable<System.DateTime> date, System.Boolean withEstimatedPurchasePrices) {
 			return this.getProductCostPricesByAssemblyChartsAndDateCaller.CreateCall<System.Collections.Generic.Dictionary<Product,ProductCostAndOutput>>(new object[]{department, assemblyChart, date, withEstimatedPurchasePrices});
 		}
 
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<Product, ProductCostAndOutput>> GetProductCostPricesByDepartment(DepartmentEntity department, System.Boolean withEstimatedPurchasePrices) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<Product, ProductCostAndOutput>> GetProductCostPricesByDepartment(DepartmentEntity department, System.Boolean withEstimatedPurchasePrices) {
 			return this.getProductCostPricesByDepartmentCaller.CreateCall<System.Collections.Generic.Dictionary<Product,ProductCostAndOutput>>(new object[]{department, withEstimatedPurchasePrices});
 		}
 
@@ -367,34 +366,34 @@ namespace Brarovo.Data {
 		/// Products and departments go in together, and the result is an
 		/// ICollection&lt;Product&gt;.
 		/// </summary>
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.ICollection<Product>> GetProductUsages(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<Product> products, System.Collections.Generic.HashSet<DepartmentEntity> departments) {
+		public IServiceMethodCall<System.Collections.Generic.ICollection<Product>> GetProductUsages(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<Product> products, System.Collections.Generic.HashSet<DepartmentEntity> departments) {
 			return this.getProductUsagesCaller.CreateCall<System.Collections.Generic.ICollection<Product>>(new object[]{date, products, departments});
 		}
 
 		/// <summary>
 		/// This is the only usage query that returns a ProductEntryReport and takes DateInfo.
 		/// </summary>
-		public Framework.Common.IServiceMethodCall<ProductEntryReport> GetProductUsagesByProduct(DateInfo date, Product product, System.Collections.Generic.HashSet<DepartmentEntity> departments) {
+		public IServiceMethodCall<ProductEntryReport> GetProductUsagesByProduct(DateInfo date, Product product, System.Collections.Generic.HashSet<DepartmentEntity> departments) {
 			return this.getProductUsagesByProductCaller.CreateCall<ProductEntryReport>(new object[]{date, product, departments});
 		}
 
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<Product, System.Decimal>> GetProductsBalanceForDate(DateInfo date) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<Product, System.Decimal>> GetProductsBalanceForDate(DateInfo date) {
 			return this.getProductsBalanceForDateCaller.CreateCall<System.Collections.Generic.Dictionary<Product,System.Decimal>>(new object[]{date});
 		}
 
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.HashSet<Product>> GetProductsOnStore(System.Nullable<System.DateTime> date, Store store) {
+		public IServiceMethodCall<System.Collections.Generic.HashSet<Product>> GetProductsOnStore(System.Nullable<System.DateTime> date, Store store) {
 			return this.getProductsOnStoreCaller.CreateCall<System.Collections.Generic.HashSet<Product>>(new object[]{date, store});
 		}
 
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<Product, EvaluableDecimalValue>> GetSlidingAvgProductCosts(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<Store> stores, System.Boolean withEstimatedPurchasePrices) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<Product, EvaluableDecimalValue>> GetSlidingAvgProductCosts(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<Store> stores, System.Boolean withEstimatedPurchasePrices) {
 			return this.getSlidingAvgProductCostsCaller.CreateCall<System.Collections.Generic.Dictionary<Product,EvaluableDecimalValue>>(new object[]{date, stores, withEstimatedPurchasePrices});
 		}
 
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<Product, EvaluableDecimalValue>> GetSlidingAvgProductCostsForProducts(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<Store> stores, System.Collections.Generic.ICollection<Product> products, System.Boolean withEstimatedPurchasePrices) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<Product, EvaluableDecimalValue>> GetSlidingAvgProductCostsForProducts(System.Nullable<System.DateTime> date, System.Collections.Generic.ICollection<Store> stores, System.Collections.Generic.ICollection<Product> products, System.Boolean withEstimatedPurchasePrices) {
 			return this.getSlidingAvgProductCostsForProductsCaller.CreateCall<System.Collections.Generic.Dictionary<Product,EvaluableDecimalValue>>(new object[]{date, stores, products, withEstimatedPurchasePrices});
 		}
 
-		public Framework.Common.IServiceMethodCall<StoreBalance> GetStoreBalance(System.Nullable<System.DateTime> timestamp, Store store) {
+		public IServiceMethodCall<StoreBalance> GetStoreBalance(System.Nullable<System.DateTime> timestamp, Store store) {
 			return this.getStoreBalanceCaller.CreateCall<StoreBalance>(new object[]{timestamp, store});
 		}
 
@@ -402,7 +401,7 @@ namespace Brarovo.Data {
 		/// This uses the same StoreBalance result type as GetStoreBalance, with a product
 		/// collection added as a third argument.
 		/// </summary>
-		public Framework.Common.IServiceMethodCall<StoreBalance> GetStoreProductsBalance(System.Nullable<System.DateTime> timestamp, Store store, System.Collections.Generic.ICollection<Product> products) {
+		public IServiceMethodCall<StoreBalance> GetStoreProductsBalance(System.Nullable<System.DateTime> timestamp, Store store, System.Collections.Generic.ICollection<Product> products) {
 			return this.getStoreProductsBalanceCaller.CreateCall<StoreBalance>(new object[]{timestamp, store, products});
 		}
 
@@ -410,7 +409,7 @@ namespace Brarovo.Data {
 		/// The document given by excludedDocumentId is left out of the turnover computed from
 		/// dateFrom. The argument sits last, after products.
 		/// </summary>
-		public Framework.Common.IServiceMethodCall<System.Collections.Generic.Dictionary<Product, System.Decimal>> GetStoreTurnoverForProductsExceptDocument(System.Nullable<System.DateTime> dateFrom, Store store, System.Collections.Generic.ICollection<Product> products, System.Nullable<System.Guid> excludedDocumentId) {
+		public IServiceMethodCall<System.Collections.Generic.Dictionary<Product, System.Decimal>> GetStoreTurnoverForProductsExceptDocument(System.Nullable<System.DateTime> dateFrom, Store store, System.Collections.Generic.ICollection<Product> products, System.Nullable<System.Guid> excludedDocumentId) {
 			return this.getStoreTurnoverForProductsExceptDocumentCaller.CreateCall<System.Collections.Generic.Dictionary<Product,System.Decimal>>(new object[]{dateFrom, store, products, excludedDocumentId});
 		}
 
@@ -418,23 +417,23 @@ namespace Brarovo.Data {
 		/// The argument order is timestamp then documentId. In the ForProducts variant below,
 		/// stores and products follow those two.
 		/// </summary>
-		public Framework.Common.IServiceMethodCall<StoresProductsBalance> GetStoresBalanceExceptDocument(System.Nullable<System.DateTime> timestamp, System.Nullable<System.Guid> documentId) {
+		public IServiceMethodCall<StoresProductsBalance> GetStoresBalanceExceptDocument(System.Nullable<System.DateTime> timestamp, System.Nullable<System.Guid> documentId) {
 			return this.getStoresBalanceExceptDocumentCaller.CreateCall<StoresProductsBalance>(new object[]{timestamp, documentId});
 		}
 
-		public Framework.Common.IServiceMethodCall<StoresProductsBalance> GetStoresBalanceExceptDocumentForProducts(System.Nullable<System.DateTime> timestamp, System.Nullable<System.Guid> documentId, System.Collections.Generic.ICollection<Store> stores, System.Collections.Generic.ICollection<Product> products) {
+		public IServiceMethodCall<StoresProductsBalance> GetStoresBalanceExceptDocumentForProducts(System.Nullable<System.DateTime> timestamp, System.Nullable<System.Guid> documentId, System.Collections.Generic.ICollection<Store> stores, System.Collections.Generic.ICollection<Product> products) {
 			return this.getStoresBalanceExceptDocumentForProductsCaller.CreateCall<StoresProductsBalance>(new object[]{timestamp, documentId, stores, products});
 		}
 
-		public Framework.Common.IServiceMethodCall<StoresProductsBalance> GetStoresProductsBalance(System.Nullable<System.DateTime> timestamp) {
+		public IServiceMethodCall<StoresProductsBalance> GetStoresProductsBalance(System.Nullable<System.DateTime> timestamp) {
 			return this.getStoresProductsBalanceCaller.CreateCall<StoresProductsBalance>(new object[]{timestamp});
 		}
 
-		public Framework.Common.IServiceMethodCall<StoresProductsBalance> GetStoresProductsBalanceForStoresProducts(System.Nullable<System.DateTime> timestamp, System.Collections.Generic.ICollection<Store> stores, System.Collections.Generic.ICollection<Product> products) {
+		public IServiceMethodCall<StoresProductsBalance> GetStoresProductsBalanceForStoresProducts(System.Nullable<System.DateTime> timestamp, System.Collections.Generic.ICollection<Store> stores, System.Collections.Generic.ICollection<Product> products) {
 			return this.getStoresProductsBalanceForStoresProductsCaller.CreateCall<StoresProductsBalance>(new object[]{timestamp, stores, products});
 		}
 
-		public Framework.Common.IServiceMethodCall<StoresProductsBalance> GetStoresProductsBalanceReportForDate(DateInfo date) {
+		public IServiceMethodCall<StoresProductsBalance> GetStoresProductsBalanceReportForDate(DateInfo date) {
 			return this.getStoresProductsBalanceReportForDateCaller.CreateCall<StoresProductsBalance>(new object[]{date});
 		}
 
@@ -442,11 +441,11 @@ namespace Brarovo.Data {
 		/// This is the only write operation here that returns a value: the StoreInfo that the
 		/// server returns after saving.
 		/// </summary>
-		public Framework.Common.IServiceMethodCall<StoreInfo> SaveOrUpdateStoreInfo(StoreInfo storeInfo) {
+		public IServiceMethodCall<StoreInfo> SaveOrUpdateStoreInfo(StoreInfo storeInfo) {
 			return this.saveOrUpdateStoreInfoCaller.CreateCall<StoreInfo>(new object[]{storeInfo});
 		}
 
-		public Framework.Common.IServiceMethodCall<object> UndeleteStore(Store store) {
+		public IServiceMethodCall<object> UndeleteStore(Store store) {
 			return this.undeleteStoreCaller.CreateCall<object>(new object[]{store});
 		}
 

@@ -1,11 +1,10 @@
 using System;
 using Brarovo.Framework.Common.XmlSerialization;
-using XmlFormat = Brarovo.Framework.Common.XmlSerialization.XmlFormat;
 
 namespace Brarovo.Framework.ServiceApi {
-  internal sealed class ServiceMethodCall<T> : IServiceMethodCall<T> { 
+  internal sealed class ServiceMethodCall<T> : Brarovo.Data.IServiceMethodCall<T> { 
 
-    private readonly RemoteMethodCaller caller;
+    private readonly Brarovo.Data.RemoteMethodCaller caller;
 	private readonly object[] args;
 	private readonly Guid callId;
 
@@ -13,7 +12,7 @@ namespace Brarovo.Framework.ServiceApi {
     /// Each instance gets its own call id, so repeated CallSync calls on one instance reuse the
     /// same id.
     /// </summary>
-    public ServiceMethodCall( RemoteMethodCaller caller, object[] args ) {
+    public ServiceMethodCall( Brarovo.Data.RemoteMethodCaller caller, object[] args ) {
       this.caller = caller;
 	  this.args = args;
 	  this.callId = Guid.NewGuid();
