@@ -4,10 +4,10 @@ using Brarovo.Framework.Data;
 namespace Brarovo.Data
 {
     /// <summary>
-    /// A stored entity whose name is a <see cref="LocalizableValue"/>.
+    /// A stored entity, kept in the front's entity cache, whose name is a <see cref="LocalizableValue"/>.
     /// </summary>
     [DataClass("LocalizableNamePersistedEntity")]
-    public abstract class LocalizableNamePersistedEntity : PersistedEntity
+    public abstract class LocalizableNamePersistedEntity : CachedEntity
     {
         private LocalizableValue name;
 
