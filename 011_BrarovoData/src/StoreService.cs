@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 
 
 namespace Brarovo.Data {
-	using RemoteMethodCaller = Brarovo.Framework.Common.RemoteMethodCaller;
 
 	/// <summary>
 	/// Client proxy for the remote "store" service. Each remote method has one RemoteMethodCaller
