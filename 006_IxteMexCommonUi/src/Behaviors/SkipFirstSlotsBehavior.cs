@@ -5,7 +5,7 @@ namespace IxteMex.Common.Ui.Behaviors
 
     using Brarovo.Framework.Common;
 
-    using Front.Common.Ui.CustomControls;    
+    using IxteMex.Common.Ui.CustomControls;    
 
     public sealed class SkipFirstSlotsBehavior : Behavior<WrapPanelWithScrollInfo>
     {

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Media;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Common.Ui.Resources.Theme;
+using ThemeManager = IxteMex.Common.Ui.Resources.Theme.ThemeManager;
 
 namespace IxteMex.Common.Ui.ValueConverters
 {

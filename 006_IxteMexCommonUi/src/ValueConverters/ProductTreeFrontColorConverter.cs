@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Media;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
-using IxteMex.Common.Ui.Resources.Theme;
+using ThemeManager = IxteMex.Common.Ui.Resources.Theme.ThemeManager;
 using IxteMex.Common.Ui.StandartComponents.Interfaces.MTree;
 
 #endregion

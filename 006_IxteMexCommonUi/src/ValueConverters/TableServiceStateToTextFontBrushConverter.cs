@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
-using IxteMex.Common.Ui.Resources.Theme;
+using ThemeManager = IxteMex.Common.Ui.Resources.Theme.ThemeManager;
 
 
 namespace IxteMex.Common.Ui.ValueConverters

@@ -35,7 +35,7 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе группы продуктов для перехода в неё
         /// </summary>
-        public static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductGroupModel>> DrillDown
+        public static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductGroupModel>> DrillDown
         {
             add => AddHandler(DrillDownKey, value);
             remove => RemoveHandler(DrillDownKey, value);
@@ -45,7 +45,7 @@ namespace IxteMex.Common.MVCFramework
         /// This preview event shares DrillDownKey with the public DrillDown event. A change to
         /// either key or argument type must be made to both of them together.
         /// </summary>
-        internal static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductGroupModel>> PreviewDrillDown
+        internal static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductGroupModel>> PreviewDrillDown
         {
             add => AddPreviewHandler(DrillDownKey, value);
             remove => RemovePreviewHandler(DrillDownKey, value);
@@ -54,7 +54,7 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе группы продуктов для перехода в неё в меню лояльности
         /// </summary>
-        public static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>> DrillDownInLoyaltyActionGroup
+        public static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>> DrillDownInLoyaltyActionGroup
         {
             add => AddHandler(DrillDownInLoyaltyActionGroupKey, value);
             remove => RemoveHandler(DrillDownInLoyaltyActionGroupKey, value);
@@ -64,7 +64,7 @@ namespace IxteMex.Common.MVCFramework
         /// The plain and combo loyalty group drill-downs use the same model type. Only the key
         /// tells them apart, so the two keys must stay distinct.
         /// </summary>
-        internal static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>> PreviewDrillDownInLoyaltyActionGroup
+        internal static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>> PreviewDrillDownInLoyaltyActionGroup
         {
             add => AddPreviewHandler(DrillDownInLoyaltyActionGroupKey, value);
             remove => RemovePreviewHandler(DrillDownInLoyaltyActionGroupKey, value);
@@ -73,7 +73,7 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе группы продуктов для перехода в неё в меню лояльности
         /// </summary>
-        public static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>> DrillDownInLoyaltyActionComboGroup
+        public static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>> DrillDownInLoyaltyActionComboGroup
         {
             // This event has its own key, separate from DrillDownInLoyaltyActionGroupKey, even
             // though the argument type and the summary are the same as that event. Subscribers to
@@ -82,7 +82,7 @@ namespace IxteMex.Common.MVCFramework
             remove => RemoveHandler(DrillDownInLoyaltyActionComboGroupKey, value);
         }
 
-        internal static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>> PreviewDrillDownInLoyaltyActionComboGroup
+        internal static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>> PreviewDrillDownInLoyaltyActionComboGroup
         {
             add => AddPreviewHandler(DrillDownInLoyaltyActionComboGroupKey, value);
             remove => RemovePreviewHandler(DrillDownInLoyaltyActionComboGroupKey, value);
@@ -91,7 +91,7 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе продукта
         /// </summary>
-        public static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> ProductSelected
+        public static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> ProductSelected
         {
             // Product selection, mouse hold and touch hold all carry IProductModel. They are told
             // apart only by their keys.
@@ -99,7 +99,7 @@ namespace IxteMex.Common.MVCFramework
             remove => RemoveHandler(ProductSelectedKey, value);
         }
 
-        internal static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> PreviewProductSelected
+        internal static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> PreviewProductSelected
         {
             add => AddPreviewHandler(ProductSelectedKey, value);
             remove => RemovePreviewHandler(ProductSelectedKey, value);
@@ -108,7 +108,7 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при удержании мышью на кнопке продукта
         /// </summary>
-        public static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> ProductMouseHold
+        public static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> ProductMouseHold
         {
             // Mouse hold and touch hold are separate events with separate keys. A handler that
             // should react to both inputs must subscribe to each of them.
@@ -116,7 +116,7 @@ namespace IxteMex.Common.MVCFramework
             remove => RemoveHandler(ProductMouseHoldKey, value);
         }
 
-        internal static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> PreviewProductMouseHold
+        internal static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> PreviewProductMouseHold
         {
             add => AddPreviewHandler(ProductMouseHoldKey, value);
             remove => RemovePreviewHandler(ProductMouseHoldKey, value);
@@ -125,13 +125,13 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при удержании касанием на кнопке продукта
         /// </summary>
-        public static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> ProductTouchHold
+        public static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> ProductTouchHold
         {
             add => AddHandler(ProductTouchHoldKey, value);
             remove => RemoveHandler(ProductTouchHoldKey, value);
         }
 
-        internal static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> PreviewProductTouchHold
+        internal static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> PreviewProductTouchHold
         {
             add => AddPreviewHandler(ProductTouchHoldKey, value);
             remove => RemovePreviewHandler(ProductTouchHoldKey, value);
@@ -140,13 +140,13 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе страницы в меню быстрого доступа
         /// </summary>
-        public static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuPageModel>> FastMenuPageSelected
+        public static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuPageModel>> FastMenuPageSelected
         {
             add => AddHandler(FastMenuPageSelectedKey, value);
             remove => RemoveHandler(FastMenuPageSelectedKey, value);
         }
 
-        internal static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuPageModel>> PreviewFastMenuPageSelected
+        internal static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuPageModel>> PreviewFastMenuPageSelected
         {
             add => AddPreviewHandler(FastMenuPageSelectedKey, value);
             remove => RemovePreviewHandler(FastMenuPageSelectedKey, value);
@@ -155,7 +155,7 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе продукта, у которого нет группы
         /// </summary>
-        public static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> FastMenuProductSelected
+        public static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> FastMenuProductSelected
         {
             // The FastMenuProduct events carry the same IProductModel as the ProductSelected
             // family, but use separate keys. Handlers of the general product events are not called
@@ -164,7 +164,7 @@ namespace IxteMex.Common.MVCFramework
             remove => RemoveHandler(FastMenuProductSelectedKey, value);
         }
 
-        internal static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> PreviewFastMenuProductSelected
+        internal static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> PreviewFastMenuProductSelected
         {
             add => AddPreviewHandler(FastMenuProductSelectedKey, value);
             remove => RemovePreviewHandler(FastMenuProductSelectedKey, value);
@@ -173,13 +173,13 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при удержании мышью на продукте, у которого нет группы
         /// </summary>
-        public static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> FastMenuProductMouseHold
+        public static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> FastMenuProductMouseHold
         {
             add => AddHandler(FastMenuProductMouseHoldKey, value);
             remove => RemoveHandler(FastMenuProductMouseHoldKey, value);
         }
 
-        internal static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> PreviewFastMenuProductMouseHold
+        internal static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> PreviewFastMenuProductMouseHold
         {
             add => AddPreviewHandler(FastMenuProductMouseHoldKey, value);
             remove => RemovePreviewHandler(FastMenuProductMouseHoldKey, value);
@@ -188,13 +188,13 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при удержании касанием на продукте, у которого нет группы
         /// </summary>
-        public static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> FastMenuProductTouchHold
+        public static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> FastMenuProductTouchHold
         {
             add => AddHandler(FastMenuProductTouchHoldKey, value);
             remove => RemoveHandler(FastMenuProductTouchHoldKey, value);
         }
 
-        internal static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> PreviewFastMenuProductTouchHold
+        internal static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>> PreviewFastMenuProductTouchHold
         {
             add => AddPreviewHandler(FastMenuProductTouchHoldKey, value);
             remove => RemovePreviewHandler(FastMenuProductTouchHoldKey, value);
@@ -203,7 +203,7 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе продукта FreeProductSelected
         /// </summary>
-        public static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>> FreeProductSelected
+        public static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>> FreeProductSelected
         {
             // The free product and the loyalty item events share ILoyaltyActionWithProductModel.
             // The key decides which subscribers are called.
@@ -211,7 +211,7 @@ namespace IxteMex.Common.MVCFramework
             remove => RemoveHandler(FreeProductSelectedKey, value);
         }
 
-        internal static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>> PreviewFreeProductSelected
+        internal static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>> PreviewFreeProductSelected
         {
             add => AddPreviewHandler(FreeProductSelectedKey, value);
             remove => RemovePreviewHandler(FreeProductSelectedKey, value);
@@ -220,7 +220,7 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе группы продуктов, у которой нет быстрого меню
         /// </summary>
-        public static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuItemProductGroupModel>> FastMenuProductGroupSelected
+        public static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuItemProductGroupModel>> FastMenuProductGroupSelected
         {
             // This event carries IFastMenuItemProductGroupModel, not IProductGroupModel as
             // DrillDown does. A handler written for one of them cannot be attached to the other.
@@ -228,7 +228,7 @@ namespace IxteMex.Common.MVCFramework
             remove => RemoveHandler(FastMenuProductGroupSelectedKey, value);
         }
 
-        internal static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuItemProductGroupModel>> PreviewFastMenuProductGroupSelected
+        internal static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuItemProductGroupModel>> PreviewFastMenuProductGroupSelected
         {
             add => AddPreviewHandler(FastMenuProductGroupSelectedKey, value);
             remove => RemovePreviewHandler(FastMenuProductGroupSelectedKey, value);
@@ -237,13 +237,13 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе продукта в качестве действия
         /// </summary>
-        public static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>> LoyaltyActionWithProductItemSelected
+        public static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>> LoyaltyActionWithProductItemSelected
         {
             add => AddHandler(LoyaltyActionWithProductItemSelectedKey, value);
             remove => RemoveHandler(LoyaltyActionWithProductItemSelectedKey, value);
         }
 
-        internal static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>> PreviewLoyaltyActionWithProductItemSelected
+        internal static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>> PreviewLoyaltyActionWithProductItemSelected
         {
             add => AddPreviewHandler(LoyaltyActionWithProductItemSelectedKey, value);
             remove => RemovePreviewHandler(LoyaltyActionWithProductItemSelectedKey, value);
@@ -252,13 +252,13 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при удержании мышью продукта в действии
         /// </summary>
-        public static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>> LoyaltyActionWithProductItemMouseHold
+        public static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>> LoyaltyActionWithProductItemMouseHold
         {
             add => AddHandler(LoyaltyActionWithProductItemMouseHoldKey, value);
             remove => RemoveHandler(LoyaltyActionWithProductItemMouseHoldKey, value);
         }
 
-        internal static event System.EventHandler<ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>> PreviewLoyaltyActionWithProductItemMouseHold
+        internal static event System.EventHandler<ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>> PreviewLoyaltyActionWithProductItemMouseHold
         {
             add => AddPreviewHandler(LoyaltyActionWithProductItemMouseHoldKey, value);
             remove => RemovePreviewHandler(LoyaltyActionWithProductItemMouseHoldKey, value);
@@ -271,12 +271,12 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе группы продуктов для перехода в неё
         /// </summary>
-        public static void OnDrillDown(object sender, Front.Common.MVCFramework.ModelInterfaces.Products.IProductGroupModel e)
+        public static void OnDrillDown(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductGroupModel e)
         {
             // A bare group model is wrapped in a new ModelEventArgs on every call, so each raise
             // gets its own args object. The key picks the handler list and the string names the
             // event, so both must match when events are renamed or copied.
-            RaiseEvent(DrillDownKey, "DrillDown", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductGroupModel>(e));
+            RaiseEvent(DrillDownKey, "DrillDown", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductGroupModel>(e));
         }
 
         /// <summary>
@@ -288,7 +288,7 @@ namespace IxteMex.Common.MVCFramework
             // and the type argument names the model interface that RaiseRoutedEvent works with for
             // DrillDown. Keep that type argument the same as in the DrillDown event declaration,
             // or the two will disagree on what the event carries.
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.Products.IProductGroupModel>(DrillDownKey, "DrillDown", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductGroupModel>(DrillDownKey, "DrillDown", sender, e);
         }
 
         /// <summary>
@@ -305,11 +305,11 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе группы продуктов для перехода в неё в меню лояльности
         /// </summary>
-        public static void OnDrillDownInLoyaltyActionGroup(object sender, Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel e)
+        public static void OnDrillDownInLoyaltyActionGroup(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel e)
         {
             // The model is wrapped before it is raised, the same way as in OnDrillDown. The string
             // must equal the event name, "DrillDownInLoyaltyActionGroup".
-            RaiseEvent(DrillDownInLoyaltyActionGroupKey, "DrillDownInLoyaltyActionGroup", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>(e));
+            RaiseEvent(DrillDownInLoyaltyActionGroupKey, "DrillDownInLoyaltyActionGroup", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>(e));
         }
 
         /// <summary>
@@ -317,7 +317,7 @@ namespace IxteMex.Common.MVCFramework
         /// </summary>
         public static void OnDrillDownInLoyaltyActionGroup(object sender, System.Windows.RoutedEventArgs e)
         {
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>(DrillDownInLoyaltyActionGroupKey, "DrillDownInLoyaltyActionGroup", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>(DrillDownInLoyaltyActionGroupKey, "DrillDownInLoyaltyActionGroup", sender, e);
         }
 
         /// <summary>
@@ -331,11 +331,11 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе группы продуктов для перехода в неё в меню лояльности
         /// </summary>
-        public static void OnDrillDownInLoyaltyActionComboGroup(object sender, Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel e)
+        public static void OnDrillDownInLoyaltyActionComboGroup(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel e)
         {
             // This raises under the combo key, so subscribers of DrillDownInLoyaltyActionGroup are
             // not called.
-            RaiseEvent(DrillDownInLoyaltyActionComboGroupKey, "DrillDownInLoyaltyActionComboGroup", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>(e));
+            RaiseEvent(DrillDownInLoyaltyActionComboGroupKey, "DrillDownInLoyaltyActionComboGroup", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>(e));
         }
 
         /// <summary>
@@ -343,7 +343,7 @@ namespace IxteMex.Common.MVCFramework
         /// </summary>
         public static void OnDrillDownInLoyaltyActionComboGroup(object sender, System.Windows.RoutedEventArgs e)
         {
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>(DrillDownInLoyaltyActionComboGroupKey, "DrillDownInLoyaltyActionComboGroup", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionGroupModel>(DrillDownInLoyaltyActionComboGroupKey, "DrillDownInLoyaltyActionComboGroup", sender, e);
         }
 
         /// <summary>
@@ -357,11 +357,11 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе продукта
         /// </summary>
-        public static void OnProductSelected(object sender, Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel e)
+        public static void OnProductSelected(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel e)
         {
             // A new args object is created for each selection. Handlers that keep the args keep
             // only the model for that one raise.
-            RaiseEvent(ProductSelectedKey, "ProductSelected", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(e));
+            RaiseEvent(ProductSelectedKey, "ProductSelected", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(e));
         }
 
         /// <summary>
@@ -369,7 +369,7 @@ namespace IxteMex.Common.MVCFramework
         /// </summary>
         public static void OnProductSelected(object sender, System.Windows.RoutedEventArgs e)
         {
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(ProductSelectedKey, "ProductSelected", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(ProductSelectedKey, "ProductSelected", sender, e);
         }
 
         /// <summary>
@@ -385,9 +385,9 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при удержании мышью на кнопке продукта
         /// </summary>
-        public static void OnProductMouseHold(object sender, Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel e)
+        public static void OnProductMouseHold(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel e)
         {
-            RaiseEvent(ProductMouseHoldKey, "ProductMouseHold", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(e));
+            RaiseEvent(ProductMouseHoldKey, "ProductMouseHold", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(e));
         }
 
         /// <summary>
@@ -395,7 +395,7 @@ namespace IxteMex.Common.MVCFramework
         /// </summary>
         public static void OnProductMouseHold(object sender, System.Windows.RoutedEventArgs e)
         {
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(ProductMouseHoldKey, "ProductMouseHold", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(ProductMouseHoldKey, "ProductMouseHold", sender, e);
         }
 
         /// <summary>
@@ -409,9 +409,9 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при удержании касанием на кнопке продукта
         /// </summary>
-        public static void OnProductTouchHold(object sender, Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel e)
+        public static void OnProductTouchHold(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel e)
         {
-            RaiseEvent(ProductTouchHoldKey, "ProductTouchHold", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(e));
+            RaiseEvent(ProductTouchHoldKey, "ProductTouchHold", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(e));
         }
 
         /// <summary>
@@ -419,7 +419,7 @@ namespace IxteMex.Common.MVCFramework
         /// </summary>
         public static void OnProductTouchHold(object sender, System.Windows.RoutedEventArgs e)
         {
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(ProductTouchHoldKey, "ProductTouchHold", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(ProductTouchHoldKey, "ProductTouchHold", sender, e);
         }
 
         /// <summary>
@@ -433,11 +433,11 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе страницы в меню быстрого доступа
         /// </summary>
-        public static void OnFastMenuPageSelected(object sender, Front.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuPageModel e)
+        public static void OnFastMenuPageSelected(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuPageModel e)
         {
             // Page selection wraps IFastMenuPageModel. The key and the name string belong to
             // FastMenuPageSelected only.
-            RaiseEvent(FastMenuPageSelectedKey, "FastMenuPageSelected", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuPageModel>(e));
+            RaiseEvent(FastMenuPageSelectedKey, "FastMenuPageSelected", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuPageModel>(e));
         }
 
         /// <summary>
@@ -445,7 +445,7 @@ namespace IxteMex.Common.MVCFramework
         /// </summary>
         public static void OnFastMenuPageSelected(object sender, System.Windows.RoutedEventArgs e)
         {
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuPageModel>(FastMenuPageSelectedKey, "FastMenuPageSelected", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuPageModel>(FastMenuPageSelectedKey, "FastMenuPageSelected", sender, e);
         }
 
         /// <summary>
@@ -459,9 +459,9 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе продукта, у которого нет группы
         /// </summary>
-        public static void OnFastMenuProductSelected(object sender, Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel e)
+        public static void OnFastMenuProductSelected(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel e)
         {
-            RaiseEvent(FastMenuProductSelectedKey, "FastMenuProductSelected", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(e));
+            RaiseEvent(FastMenuProductSelectedKey, "FastMenuProductSelected", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(e));
         }
 
         /// <summary>
@@ -469,7 +469,7 @@ namespace IxteMex.Common.MVCFramework
         /// </summary>
         public static void OnFastMenuProductSelected(object sender, System.Windows.RoutedEventArgs e)
         {
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(FastMenuProductSelectedKey, "FastMenuProductSelected", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(FastMenuProductSelectedKey, "FastMenuProductSelected", sender, e);
         }
 
         /// <summary>
@@ -483,9 +483,9 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при удержании мышью на продукте, у которого нет группы
         /// </summary>
-        public static void OnFastMenuProductMouseHold(object sender, Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel e)
+        public static void OnFastMenuProductMouseHold(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel e)
         {
-            RaiseEvent(FastMenuProductMouseHoldKey, "FastMenuProductMouseHold", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(e));
+            RaiseEvent(FastMenuProductMouseHoldKey, "FastMenuProductMouseHold", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(e));
         }
 
         /// <summary>
@@ -493,7 +493,7 @@ namespace IxteMex.Common.MVCFramework
         /// </summary>
         public static void OnFastMenuProductMouseHold(object sender, System.Windows.RoutedEventArgs e)
         {
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(FastMenuProductMouseHoldKey, "FastMenuProductMouseHold", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(FastMenuProductMouseHoldKey, "FastMenuProductMouseHold", sender, e);
         }
 
         /// <summary>
@@ -507,9 +507,9 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при удержании касанием на продукте, у которого нет группы
         /// </summary>
-        public static void OnFastMenuProductTouchHold(object sender, Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel e)
+        public static void OnFastMenuProductTouchHold(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel e)
         {
-            RaiseEvent(FastMenuProductTouchHoldKey, "FastMenuProductTouchHold", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(e));
+            RaiseEvent(FastMenuProductTouchHoldKey, "FastMenuProductTouchHold", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(e));
         }
 
         /// <summary>
@@ -517,7 +517,7 @@ namespace IxteMex.Common.MVCFramework
         /// </summary>
         public static void OnFastMenuProductTouchHold(object sender, System.Windows.RoutedEventArgs e)
         {
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(FastMenuProductTouchHoldKey, "FastMenuProductTouchHold", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.Products.IProductModel>(FastMenuProductTouchHoldKey, "FastMenuProductTouchHold", sender, e);
         }
 
         /// <summary>
@@ -531,10 +531,10 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе продукта FreeProductSelected
         /// </summary>
-        public static void OnFreeProductSelected(object sender, Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel e)
+        public static void OnFreeProductSelected(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel e)
         {
             // The free product raise wraps the loyalty product model, not IProductModel.
-            RaiseEvent(FreeProductSelectedKey, "FreeProductSelected", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(e));
+            RaiseEvent(FreeProductSelectedKey, "FreeProductSelected", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(e));
         }
 
         /// <summary>
@@ -542,7 +542,7 @@ namespace IxteMex.Common.MVCFramework
         /// </summary>
         public static void OnFreeProductSelected(object sender, System.Windows.RoutedEventArgs e)
         {
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(FreeProductSelectedKey, "FreeProductSelected", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(FreeProductSelectedKey, "FreeProductSelected", sender, e);
         }
 
         /// <summary>
@@ -556,11 +556,11 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе группы продуктов, у которой нет быстрого меню
         /// </summary>
-        public static void OnFastMenuProductGroupSelected(object sender, Front.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuItemProductGroupModel e)
+        public static void OnFastMenuProductGroupSelected(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuItemProductGroupModel e)
         {
             // The group model is wrapped as IFastMenuItemProductGroupModel, which matches the type
             // of the event declaration.
-            RaiseEvent(FastMenuProductGroupSelectedKey, "FastMenuProductGroupSelected", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuItemProductGroupModel>(e));
+            RaiseEvent(FastMenuProductGroupSelectedKey, "FastMenuProductGroupSelected", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuItemProductGroupModel>(e));
         }
 
         /// <summary>
@@ -568,7 +568,7 @@ namespace IxteMex.Common.MVCFramework
         /// </summary>
         public static void OnFastMenuProductGroupSelected(object sender, System.Windows.RoutedEventArgs e)
         {
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuItemProductGroupModel>(FastMenuProductGroupSelectedKey, "FastMenuProductGroupSelected", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.Products.Menus.IFastMenuItemProductGroupModel>(FastMenuProductGroupSelectedKey, "FastMenuProductGroupSelected", sender, e);
         }
 
         /// <summary>
@@ -582,11 +582,11 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при выборе продукта в качестве действия
         /// </summary>
-        public static void OnLoyaltyActionWithProductItemSelected(object sender, Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel e)
+        public static void OnLoyaltyActionWithProductItemSelected(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel e)
         {
             // The loyalty item selection uses its own key, separate from the free product event,
             // even though the model type is the same.
-            RaiseEvent(LoyaltyActionWithProductItemSelectedKey, "LoyaltyActionWithProductItemSelected", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(e));
+            RaiseEvent(LoyaltyActionWithProductItemSelectedKey, "LoyaltyActionWithProductItemSelected", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(e));
         }
 
         /// <summary>
@@ -594,7 +594,7 @@ namespace IxteMex.Common.MVCFramework
         /// </summary>
         public static void OnLoyaltyActionWithProductItemSelected(object sender, System.Windows.RoutedEventArgs e)
         {
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(LoyaltyActionWithProductItemSelectedKey, "LoyaltyActionWithProductItemSelected", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(LoyaltyActionWithProductItemSelectedKey, "LoyaltyActionWithProductItemSelected", sender, e);
         }
 
         /// <summary>
@@ -608,9 +608,9 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при удержании мышью продукта в действии
         /// </summary>
-        public static void OnLoyaltyActionWithProductItemMouseHold(object sender, Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel e)
+        public static void OnLoyaltyActionWithProductItemMouseHold(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel e)
         {
-            RaiseEvent(LoyaltyActionWithProductItemMouseHoldKey, "LoyaltyActionWithProductItemMouseHold", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(e));
+            RaiseEvent(LoyaltyActionWithProductItemMouseHoldKey, "LoyaltyActionWithProductItemMouseHold", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(e));
         }
 
         /// <summary>
@@ -618,7 +618,7 @@ namespace IxteMex.Common.MVCFramework
         /// </summary>
         public static void OnLoyaltyActionWithProductItemMouseHold(object sender, System.Windows.RoutedEventArgs e)
         {
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(LoyaltyActionWithProductItemMouseHoldKey, "LoyaltyActionWithProductItemMouseHold", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(LoyaltyActionWithProductItemMouseHoldKey, "LoyaltyActionWithProductItemMouseHold", sender, e);
         }
 
         /// <summary>
@@ -632,11 +632,11 @@ namespace IxteMex.Common.MVCFramework
         /// <summary>
         /// Происходит при удержании касанием продукта в действии
         /// </summary>
-        public static void OnLoyaltyActionWithProductItemTouchHold(object sender, Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel e)
+        public static void OnLoyaltyActionWithProductItemTouchHold(object sender, IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel e)
         {
             // The touch hold raise uses LoyaltyActionWithProductItemTouchHoldKey and the matching
             // name string. The model is wrapped the same way as in the mouse hold variant.
-            RaiseEvent(LoyaltyActionWithProductItemTouchHoldKey, "LoyaltyActionWithProductItemTouchHold", sender, new ModelEventArgs<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(e));
+            RaiseEvent(LoyaltyActionWithProductItemTouchHoldKey, "LoyaltyActionWithProductItemTouchHold", sender, new ModelEventArgs<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(e));
         }
 
         /// <summary>
@@ -646,7 +646,7 @@ namespace IxteMex.Common.MVCFramework
         {
             // Routed args are passed through unchanged, with the loyalty product model interface
             // as the type argument.
-            RaiseRoutedEvent<Front.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(LoyaltyActionWithProductItemTouchHoldKey, "LoyaltyActionWithProductItemTouchHold", sender, e);
+            RaiseRoutedEvent<IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu.ILoyaltyActionWithProductModel>(LoyaltyActionWithProductItemTouchHoldKey, "LoyaltyActionWithProductItemTouchHold", sender, e);
         }
 
         #endregion Service members

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Deliveries;
-using IxteMex.Common.Resources.Theme;
+using ThemeManager = IxteMex.Common.Ui.Resources.Theme.ThemeManager;
 
 namespace IxteMex.Common.ValueConverters
 {

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Deliveries;
-using IxteMex.Common.Resources.Theme;
+using ThemeManager = IxteMex.Common.Ui.Resources.Theme.ThemeManager;
 
 namespace IxteMex.Common.ValueConverters
 {

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Data;
 
 using IxteMex.Common.MVCFramework.ModelInterfaces.Egais;
-using IxteMex.Common.Resources.Theme;
+using ThemeManager = IxteMex.Common.Ui.Resources.Theme.ThemeManager;
 
 namespace IxteMex.Common.ValueConverters
 {

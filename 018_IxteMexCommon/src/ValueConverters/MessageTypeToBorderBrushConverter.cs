@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Common.Resources.Theme;
+using ThemeManager = IxteMex.Common.Ui.Resources.Theme.ThemeManager;
 
 namespace IxteMex.Common.ValueConverters
 {

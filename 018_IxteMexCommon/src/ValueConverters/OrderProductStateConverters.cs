@@ -6,7 +6,7 @@ namespace IxteMex.Common.ValueConverters
     using System.Windows.Data;
     using System.Windows.Media;
 
-    using IxteMex.Common.Resources.Theme;
+    using ThemeManager = IxteMex.Common.Ui.Resources.Theme.ThemeManager;
 
     using CashProductState = Brarovo.CashServer.Services.Data.OrderProductState;
 

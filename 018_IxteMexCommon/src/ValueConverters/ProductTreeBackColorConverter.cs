@@ -5,7 +5,7 @@ namespace IxteMex.Common.ValueConverters
     using System.Windows.Media;
 
     using IxteMex.Common.MVCFramework.ModelInterfaces.Products;
-    using IxteMex.Common.Resources.Theme;
+    using ThemeManager = IxteMex.Common.Ui.Resources.Theme.ThemeManager;
 
     /// <summary>
     /// Background of a product tree node: its own colour if set, otherwise a theme brush.

@@ -7,7 +7,7 @@ using System.Windows.Media;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Orders;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Reserves;
-using IxteMex.Common.Resources.Theme;
+using ThemeManager = IxteMex.Common.Ui.Resources.Theme.ThemeManager;
 
 namespace IxteMex.Common.ValueConverters
 {

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Media;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Kitchen;
 using IxteMex.Common.Resources;
-using IxteMex.Common.Resources.Theme;
+using ThemeManager = IxteMex.Common.Ui.Resources.Theme.ThemeManager;
 using IxteMex.Common.ValueConverters;
 using Application = System.Windows.Application;
 using TextAlignment = System.Windows.TextAlignment;

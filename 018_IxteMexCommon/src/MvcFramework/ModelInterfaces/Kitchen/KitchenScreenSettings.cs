@@ -1,5 +1,5 @@
 using System.Windows;
-using IxteMex.Common.Resources.Theme;
+using ThemeManager = IxteMex.Common.Ui.Resources.Theme.ThemeManager;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces.Kitchen
 {

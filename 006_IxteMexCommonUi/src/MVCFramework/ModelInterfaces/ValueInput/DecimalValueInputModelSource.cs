@@ -1,0 +1,23 @@
+namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput
+{
+	/// <summary>
+	/// Значения, указывающие источник ввода после изменения модели.
+	/// </summary>
+	public enum DecimalValueInputModelSource
+	{
+		/// <summary>
+		/// Нет данных.
+		/// </summary>
+		None,
+
+		/// <summary>
+		/// Ввод с цифровой панели.
+		/// </summary>
+		Numpad,
+
+		/// <summary>
+		/// Другой источник ввода (мышь, ...)
+		/// </summary>
+		Other
+	}
+}

@@ -1,0 +1,13 @@
+using IxteMex.Common.Ui.CustomControls.Numpad;
+using System;
+
+namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput {
+    /// <summary>
+    /// TimeSpanValue is read-only. DefaultValue is the only value that can be set here.
+    /// </summary>
+    public interface ITimeSpanValueInputModel : IBaseValueInputModel, INumpadStateProvider {
+        TimeSpan TimeSpanValue { get; }
+        TimeSpan DefaultValue { get; set; }
+        bool IsReset { get; }
+    }
+}
