@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using IxteMex.Common.Core.CardProcessor.CardParser.Handlers;
+using IxteMex.Common.Core.CardParser.Handlers;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Products;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Barcodes;

@@ -8,7 +8,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Barcodes;
 using Brarovo.Framework.Common.CardProcessor;
-using IxteMex.Common.Core.CardProcessor.CardParser.Handlers;
+using IxteMex.Common.Core.CardParser.Handlers;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Products;
 
 using CardRolledEventArgs = Brarovo.Framework.Common.CardProcessor.CardRolledEventArgs;

@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using log4net;
-using IxteMex.Common.Core.CardProcessor.CardParser;
+using IxteMex.Common.Core.CardParser;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common;
