@@ -1,0 +1,9 @@
+namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products
+{
+    /// <summary>
+    /// A node of a menu tree (products or loyalty actions); the tree walk tells the kinds apart by type.
+    /// </summary>
+    public interface IBaseMenuTreeNodeModel
+    {
+    }
+}
