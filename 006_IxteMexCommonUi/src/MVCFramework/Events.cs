@@ -779,7 +779,6 @@ namespace IxteMex.Common.Ui.MvcFramework
         private static readonly object SelectAllRecallStatusesKey = new object();
         private static readonly object SaveKitchenProductsFilterKey = new object();
         private static readonly object ChangeNotificationDurationKey = new object();
-        private static readonly object IncrementNotificationDurationKey = new object();
         private static readonly object DecrementNotificationDurationKey = new object();
         private static readonly object SelectProductAndShowAsemblyChartKey = new object();
         private static readonly object CloseAsemblyChartPopupKey = new object();

@@ -661,11 +661,5 @@ namespace IxteMex.Common.MVCFramework
 			add { AddHandler(ShowCourierAndSelfServiceDeliveriesKey, value); }
 			remove { RemoveHandler(ShowCourierAndSelfServiceDeliveriesKey, value); }
 		}
-
-		internal static event EventHandler<RoutedEventArgs> PreviewShowCourierAndSelfServiceDeliveries
-		{
-			add { AddPreviewHandler(ShowCourierAndSelfServiceDeliveriesKey, value); }
-			remove { RemovePreviewHandler(ShowCourierAndSelfServiceDeliveriesKey, value); }
-		}
 	}
 }

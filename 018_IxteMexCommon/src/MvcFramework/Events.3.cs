@@ -4,7 +4,7 @@ namespace IxteMex.Common.MVCFramework {
 	using System.Linq;
 	using System.Runtime.CompilerServices;
 	using System.Windows;
-	using IxteMex.Common.MVCFramework.ModelInterfaces.Common;
+	using IxteMex.Common.MVCFramework.ModelInterfaces;
 	using IxteMex.Common.MVCFramework.ModelInterfaces.PersonalInformation;
 	using IxteMex.Common.AttachedServices;
 	using Brarovo.Framework.Common;
