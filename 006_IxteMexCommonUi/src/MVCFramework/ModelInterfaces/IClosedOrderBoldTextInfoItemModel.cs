@@ -1,0 +1,9 @@
+namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
+{
+    /// <summary>
+    /// A bold text line of a closed order's info; the view picks its style by the interface.
+    /// </summary>
+    public interface IClosedOrderBoldTextInfoItemModel : IClosedOrderInfoItemModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
+{
+    /// <summary>
+    /// An entry of the reports screen list.
+    /// </summary>
+    public interface IReportsItemModel
+    {
+    }
+}
