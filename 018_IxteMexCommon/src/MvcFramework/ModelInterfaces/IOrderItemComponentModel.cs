@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Common.Core.Collections;
-using IxteMex.Common.MVCFramework.ModelInterfaces.Discounts;
+using IxteMex.Common.MVCFramework.ModelInterfaces.Discount;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces
 {

@@ -2,7 +2,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMex.Common.Core.Collections;
-using IxteMex.Common.MVCFramework.ModelInterfaces.Discounts;
+using IxteMex.Common.MVCFramework.ModelInterfaces.Discount;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Products;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMex.Common.Core;
-using IxteMex.Common.MVCFramework.ModelInterfaces.Discounts;
+using IxteMex.Common.MVCFramework.ModelInterfaces.Discount;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces
 {

@@ -1,6 +1,6 @@
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.PriceList;
-using IxteMex.Common.MVCFramework.ModelInterfaces.Discounts;
+using IxteMex.Common.MVCFramework.ModelInterfaces.Discount;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces
 {
