@@ -59,6 +59,7 @@ using System.Windows.Controls.Primitives;
 
 using Brarovo.CashServer.Services.Data.BraratroCard51;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Deliveries;
+using DeliveryAdditionalPaymentData = IxteMex.Common.MVCFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
 using IxteMex.Common.MVCFramework.ModelInterfaces.DocumentsCirculation;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Products;
 using IxteMex.Common.MVCFramework.ModelInterfaces.ProductAssemblyChart;

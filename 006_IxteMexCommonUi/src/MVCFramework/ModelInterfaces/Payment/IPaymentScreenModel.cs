@@ -12,6 +12,7 @@ using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
+using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment

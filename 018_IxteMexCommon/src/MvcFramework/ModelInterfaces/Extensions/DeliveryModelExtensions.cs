@@ -1,5 +1,6 @@
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Deliveries;
+using DeliveryAdditionalPaymentData = IxteMex.Common.MVCFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Hall;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Hall.DataProviders;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Payments;

@@ -13,6 +13,7 @@ using Brarovo.CashServer.Services.Api.Buttons;
 using IxteMex.Common.Core.Collections;
 using IxteMex.Common.Entity;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Deliveries;
+using DeliveryAdditionalPaymentData = IxteMex.Common.MVCFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
 using IxteMex.Common.MVCFramework.ModelInterfaces.ValueInput;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces.Payment
