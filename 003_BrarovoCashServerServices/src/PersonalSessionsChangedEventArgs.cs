@@ -4,6 +4,7 @@ using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services
 {

@@ -7,6 +7,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common.Currency;
+using JetBrains.Annotations;
 
 namespace IxteMex.Model
 {

@@ -11,6 +11,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
 using IxteMex.Localization.Resources;
+using JetBrains.Annotations;
 
 namespace IxteMex.Model
 {

@@ -8,6 +8,7 @@ using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.ObjectPaths;
+using JetBrains.Annotations;
 
 namespace IxteMex.Model
 {

@@ -4,6 +4,7 @@ namespace Brarovo.Data
     using Common.CodeAnnotations;
 
     using Framework.Data;
+    using JetBrains.Annotations;
 
     
     /// <summary>

@@ -13,6 +13,7 @@ using Brarovo.Framework.Localization;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
 using BrdLocalResources = IxteMex.Localization.Resources.BrdLocalResources;
 using ModelFactoryBase = IxteMex.Model.ModelFactoryBase;
+using JetBrains.Annotations;
 
 namespace IxteMex.Controllers {
 	/// <summary>Вспомогательный класс, макетирующий общее поведение для редактирования телефонов и почт.</summary>

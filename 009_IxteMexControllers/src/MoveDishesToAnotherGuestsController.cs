@@ -26,6 +26,7 @@ using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Data;
+using JetBrains.Annotations;
 
 namespace IxteMex.Controllers
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using JetBrains.Annotations;
-using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Services;
 
 namespace Brarovo.Data {

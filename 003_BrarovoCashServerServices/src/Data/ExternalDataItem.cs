@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using Brarovo.CashServer.Services.DataExchange.Serialization.Wcf;
+using JetBrains.Annotations;
 
 
 namespace Brarovo.CashServer.Services.Data

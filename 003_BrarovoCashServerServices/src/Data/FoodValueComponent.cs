@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.DataExchange.Serialization.Wcf;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services.Data
 {

@@ -1,4 +1,5 @@
 using Brarovo.CashServer.Services.DataExchange.Serialization.Wcf;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services.Data
 {

@@ -1,6 +1,7 @@
 using System;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.Framework.Common;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services.Data
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services.Data
 {

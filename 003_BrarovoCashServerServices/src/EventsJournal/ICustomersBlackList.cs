@@ -2,6 +2,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EventsJournal;
 using Brarovo.Data;
 using Brarovo.Framework.Data.Storable;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services.EventsJournal
 {

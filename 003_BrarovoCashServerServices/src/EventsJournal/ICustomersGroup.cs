@@ -4,6 +4,7 @@ using Brarovo.CashServer.Services.EventsJournal;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data.Storable;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services.EventsJournal
 {

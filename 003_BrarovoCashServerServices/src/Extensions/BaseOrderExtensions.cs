@@ -19,6 +19,7 @@ using Brarovo.Data;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services.Extensions
 {

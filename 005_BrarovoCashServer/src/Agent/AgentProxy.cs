@@ -6,6 +6,7 @@ using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.OutOfProcHost;
 using Brarovo.Framework.Common;
 using IxteMex.Common.Core;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Agent
 {

@@ -7,6 +7,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Framework.Common;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Cheques
 {

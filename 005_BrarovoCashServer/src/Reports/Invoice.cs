@@ -14,6 +14,7 @@ using Brarovo.Framework.Common.Print.Tags.Xml;
 using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates;
 using Table = Brarovo.Framework.Common.Print.Tags.Xml.Table;
+using JetBrains.Annotations;
 
 // ReSharper disable LoopCanBeConvertedToQuery
 namespace Brarovo.CashServer.Reports

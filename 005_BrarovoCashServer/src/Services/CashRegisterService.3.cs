@@ -22,6 +22,7 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Localization.Resources;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services
 {

@@ -19,6 +19,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.IoC;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services
 {

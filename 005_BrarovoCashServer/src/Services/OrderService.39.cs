@@ -13,6 +13,7 @@ using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services
 {

@@ -40,6 +40,7 @@ using Brarovo.CashServer.Services.Orders.Extensions.Discounts;
 using Brarovo.Data.Discount;
 using Brarovo.Data.Discount.Components.Applying;
 using Brarovo.Data.Taxation;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services {
     /// <summary>

@@ -4,6 +4,7 @@ using System.IO;
 using System.Windows.Media.Imaging;
 using log4net;
 using Brarovo.Framework.Common;
+using JetBrains.Annotations;
 
 namespace IxteMex.Common.Ui.Extensions
 {

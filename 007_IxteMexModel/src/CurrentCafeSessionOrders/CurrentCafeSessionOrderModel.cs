@@ -7,6 +7,7 @@ using IxteMex.Localization.Resources;
 using System;
 using System.Linq;
 using System.Windows;
+using JetBrains.Annotations;
 
 namespace IxteMex.Model.CurrentCafeSessionOrders
 {

@@ -18,6 +18,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Reactive;
 using System.Windows;
+using JetBrains.Annotations;
 
 namespace IxteMex.Model.CurrentCafeSessionOrders
 {

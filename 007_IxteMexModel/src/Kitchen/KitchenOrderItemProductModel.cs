@@ -14,6 +14,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen.ItemsChanges;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
+using JetBrains.Annotations;
 
 namespace IxteMex.Model.Kitchen {
 	/// <summary>

@@ -14,6 +14,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ProductStocks;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
 using Brarovo.Framework.Common;
+using JetBrains.Annotations;
 
 namespace IxteMex.Model.ProductStocks
 {

@@ -13,6 +13,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ProductStocks;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
+using JetBrains.Annotations;
 
 namespace IxteMex.Model.ProductStocks
 {

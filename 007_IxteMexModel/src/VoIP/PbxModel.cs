@@ -16,6 +16,7 @@ using IPbxModel = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.VoIP.IPbxModel;
 using KeepAliveMode = Brarovo.Softphone.Shared.KeepAliveMode;
 using NatTraversalMethod = Brarovo.Softphone.Shared.NatTraversalMethod;
 using TransportProtocol = Brarovo.Softphone.Shared.TransportProtocol;
+using JetBrains.Annotations;
 
 namespace IxteMex.Model.VoIP
 {

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using Brarovo.CashServer.Services.Api;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
+using JetBrains.Annotations;
 
 namespace IxteMex.Controllers.Core
 {

@@ -17,6 +17,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Controllers.Core;
 using IxteMex.Model;
 using Brarovo.Framework.Common;
+using JetBrains.Annotations;
 
 namespace IxteMex.Controllers.DeliveryAuto
 {

@@ -27,6 +27,7 @@ namespace IxteMex.Controllers.Prepay
     using CashServer.Services.Extensions;
     using CashServer.Services.Exceptions;
     using Localization.Resources;
+    using JetBrains.Annotations;
     using Ui = Common.Ui.MvcFramework.ModelInterfaces.Prepay;
 
     public sealed class PreliminaryPaymentPopupController : PrepayPopupController

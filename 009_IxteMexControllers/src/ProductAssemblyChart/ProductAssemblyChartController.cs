@@ -8,6 +8,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.ProductAssemblyCharts;
 using Events = IxteMex.Common.Ui.MvcFramework.Events;
+using JetBrains.Annotations;
 
 namespace IxteMex.Controllers.ProductAssemblyChart
 {

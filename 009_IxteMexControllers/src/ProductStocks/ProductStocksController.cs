@@ -12,6 +12,7 @@ using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
 using Events = IxteMex.Common.Ui.MvcFramework.Events;
+using JetBrains.Annotations;
 
 namespace IxteMex.Controllers.ProductStocks
 {

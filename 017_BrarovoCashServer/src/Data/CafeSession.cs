@@ -35,6 +35,7 @@ using Brarovo.CashServer.Data.Helpers;
 using Brarovo.CashServer.Data.Entities.Events.Server;
 using Brarovo.CashServer.Data.FrontEvents;
 using Brarovo.CashServer.Data.Orders;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Data
 {

@@ -8,6 +8,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using Role = Brarovo.CashServer.Data.Role;
 
 namespace Brarovo.CashServer.Data

@@ -10,6 +10,7 @@ using System.Windows.Controls.Primitives;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyPropertyWrappers;
 using Brarovo.Framework.Common.ObjectPaths;
+using JetBrains.Annotations;
 
 namespace IxteMex.Common.AttachedServices
 {

@@ -6,6 +6,7 @@ using Brarovo.CashServer.Data;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers
 {

@@ -5,6 +5,7 @@ using System.Data.SqlServerCe;
 using Brarovo.Data;
 using Brarovo.CashServer.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers
 {

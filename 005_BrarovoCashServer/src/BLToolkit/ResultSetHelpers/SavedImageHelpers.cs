@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlServerCe;
 using Brarovo.CashServer.BLToolkit.DataAccessors;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.BLToolkit.ResultSetHelpers
 {

@@ -16,6 +16,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
 using IxteMex.Localization.Resources;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Data.FrontEvents {
     /// <summary>

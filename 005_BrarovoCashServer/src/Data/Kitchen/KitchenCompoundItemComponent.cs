@@ -4,6 +4,7 @@ using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.Framework.Data;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Data.Kitchen
 {

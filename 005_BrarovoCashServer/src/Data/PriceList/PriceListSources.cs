@@ -15,6 +15,7 @@ using TreeMenuChangeDocumentHeaderDto = Brarovo.Data.TreeMenuChangeDocumentHeade
 using PeriodScheduleInfo = Brarovo.Data.PeriodScheduleInfo;
 using PeriodScheduleItem = Brarovo.Data.PeriodScheduleItem;
 using WeekDays = Brarovo.Data.WeekDays;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Data.PriceList
 {

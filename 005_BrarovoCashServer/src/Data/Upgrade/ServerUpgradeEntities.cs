@@ -10,6 +10,7 @@ using FileDownloadItem = Brarovo.Data.FileDownloadItem;
 using ServerUpgradeSettingsSource = Brarovo.Data.ServerUpgradeSettings;
 using ServerUpgradeStateSource = Brarovo.Data.ServerUpgradeState;
 using ServerUpgradeStatusSource = Brarovo.Data.ServerUpgradeStatus;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Data.Upgrade
 {

@@ -21,6 +21,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Exceptions;
 using Brarovo.Licensing.Client;
 using Brarovo.Licensing.Core;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services.Licensing
 {

@@ -17,6 +17,7 @@ using Brarovo.Framework.Data;
 using IxteMex.Common.Core;
 using Brarovo.Licensing.Client;
 using Brarovo.Licensing.Core;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services.Licensing
 {

@@ -15,6 +15,7 @@ using Brarovo.Deployment.Update;
 using Brarovo.Framework.Attributes.Debug;
 using Brarovo.Framework.Common;
 using IxteMex.Controllers.Core;
+using JetBrains.Annotations;
 
 namespace Brarovo.CashServer.Services.Upgrade {
   internal sealed class FrontUpgradeStatusChecker {

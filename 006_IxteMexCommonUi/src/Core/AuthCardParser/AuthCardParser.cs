@@ -5,7 +5,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.CardParsers;
 using Brarovo.Framework.Common.CardProcessor;
 using Brarovo.Framework.Common.Core.Services;
-using Brarovo.Framework.Common.JetBrains;
+using JetBrains.Annotations;
 using IxteMex.Common.Core.CardParser;
 
 namespace IxteMex.Common.Ui.Core.AuthCardParser

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
-using Brarovo.Framework.Common.JetBrains;
+using JetBrains.Annotations;
 
 namespace IxteMex.Common.Ui.Core.Collections
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using Brarovo.Framework.Common;
-using Brarovo.Framework.Common.JetBrains;
+using JetBrains.Annotations;
 
 namespace IxteMex.Common.Ui.Core.Collections
 {

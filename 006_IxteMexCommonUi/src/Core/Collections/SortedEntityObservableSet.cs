@@ -1,5 +1,5 @@
 using System;
-using Brarovo.Framework.Common.JetBrains;
+using JetBrains.Annotations;
 using Brarovo.Framework.Data;
 using Wintellect.PowerCollections;
 

@@ -5,7 +5,7 @@ using System.Collections.Specialized;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
-using Brarovo.Framework.Common.JetBrains;
+using JetBrains.Annotations;
 using Brarovo.Framework.Common.ObjectPaths;
 using Brarovo.Framework.Common.Search;
 

@@ -107,6 +107,7 @@ using Brarovo.CashServer.Services.CorrectionCheque.CorrectionChequeFfd105.Data;
 using Brarovo.CashServer.Services.Data.ClosedOrdersFilter;
 using Brarovo.Common.Ui.MvcFramework.ModelInterfaces.ClosedOrdersFilter;
 using Brarovo.Common.Ui.MvcFramework.Popups;
+using JetBrains.Annotations;
 
 namespace IxteMex.Controllers.Core.Interfaces
 {

@@ -7,6 +7,7 @@ using Brarovo.Data;
 using Brarovo.Framework.Common.Barcodes;
 using IxteMex.Views.Cheques.Helper;
 using IxteMex.Views.Cheques.Reports.DataModels;
+using JetBrains.Annotations;
 
 namespace IxteMex.Views.Cheques.Reports.ReportModels
 {

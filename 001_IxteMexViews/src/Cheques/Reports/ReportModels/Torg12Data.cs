@@ -13,6 +13,7 @@ using Brarovo.Framework.Common.Currency;
 using IxteMex.Views.Cheques.Helper;
 using IxteMex.Views.Cheques.Reports.DataModels;
 using IxteMex.Views.Properties;
+using JetBrains.Annotations;
 
 namespace IxteMex.Views.Cheques.Reports.ReportModels
 {
