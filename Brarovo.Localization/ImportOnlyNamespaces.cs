@@ -4,3 +4,43 @@
 namespace Brarovo.Localization
 {
 }
+
+namespace Brarovo.Localization.Controls
+{
+}
+
+namespace Brarovo.Localization.Core
+{
+}
+
+namespace Brarovo.Localization.Data
+{
+}
+
+namespace Brarovo.Localization.Dictionaries
+{
+}
+
+namespace Brarovo.Localization.OrderFlow
+{
+}
+
+namespace Brarovo.Localization.Printing
+{
+}
+
+namespace Brarovo.Localization.Resources
+{
+}
+
+namespace Brarovo.Localization.Services
+{
+}
+
+namespace Brarovo.Localization.Texts
+{
+}
+
+namespace Brarovo.Localization.Wpf
+{
+}

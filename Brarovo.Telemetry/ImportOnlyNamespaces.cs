@@ -12,3 +12,7 @@ namespace Brarovo.Telemetry.Attributes.Order
 namespace Brarovo.Telemetry.Attributes.UI
 {
 }
+
+namespace Brarovo.Telemetry.Common
+{
+}
