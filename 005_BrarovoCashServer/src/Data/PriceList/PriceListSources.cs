@@ -16,6 +16,7 @@ using PeriodScheduleInfo = Brarovo.Data.PeriodScheduleInfo;
 using PeriodScheduleItem = Brarovo.Data.PeriodScheduleItem;
 using WeekDays = Brarovo.Data.WeekDays;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brarovo.CashServer.Data.PriceList
 {
