@@ -137,10 +137,6 @@ namespace Brarovo.Common.Functional
 {
 }
 
-namespace Brarovo.Common.Helpers
-{
-}
-
 namespace Brarovo.Common.InfrastructureApi
 {
 }
