@@ -15,6 +15,8 @@ using TreeMenuChangeDocumentHeaderDto = Brarovo.Data.TreeMenuChangeDocumentHeade
 using PeriodScheduleInfo = Brarovo.Data.PeriodScheduleInfo;
 using PeriodScheduleItem = Brarovo.Data.PeriodScheduleItem;
 using WeekDays = Brarovo.Data.WeekDays;
+using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brarovo.CashServer.Data.PriceList
 {
