@@ -1392,7 +1392,7 @@ namespace Brarovo.CashServer
             var entities = CreateEntities(((EntitiesManager)entitiesManager).Storage.GetXmlSavedFrontEntityItems());
             using (var loggerContext = new TemporaryLoggerContext(logFileName))
             {
-                upgradeResult = Upgrader.Upgrade(entities, startPoint, HomePathHelper.HomePath, Front.Api.Common.ServiceProviderFactory.PluginsPath, loggerContext.Logger);
+                upgradeResult = Upgrader.Upgrade(entities, startPoint, HomePathHelper.HomePath, IxteMex.Api.Common.ServiceProviderFactory.PluginsPath, loggerContext.Logger);
             }
 
             // On failure nothing is saved. The caller returns false and the rule number in

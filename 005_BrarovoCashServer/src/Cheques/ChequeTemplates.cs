@@ -942,7 +942,7 @@ namespace Brarovo.CashServer.Cheques
             // Second-resolution timestamp, so two models of the same type saved in the same second
             // overwrite one file.
             var now = DateTime.Now.ToString("yyyyMMddHHmmss");
-            var previewResourcePath = System.IO.Path.Combine(Front.Common.Core.HomePathHelper.HomePath, "PreviewResource");
+            var previewResourcePath = System.IO.Path.Combine(IxteMex.Common.Core.HomePathHelper.HomePath, "PreviewResource");
             try
             {
                 System.IO.Directory.CreateDirectory(previewResourcePath);

@@ -49,7 +49,7 @@ namespace Brarovo.CashServer.Data
 		/// <param name="group">Группа выплат, в которую должны включаться служебные транзакции удаления.</param>
 		/// <param name="comment">Причина удаления.</param>
 		public UserDeletionMethod(IRemovalType removalType, IUser user, IGroup group, string comment) :
-			base(user.Id + "_dm", string.Format(Front.Localization.Resources.CashServerLocalResources.UserDeletionMethodNameTemplate, user.Name), removalType, comment)
+			base(user.Id + "_dm", string.Format(IxteMex.Localization.Resources.CashServerLocalResources.UserDeletionMethodNameTemplate, user.Name), removalType, comment)
 		{
 			this.user = user;
 			this.group = group;

@@ -296,8 +296,8 @@ namespace Brarovo.CashServer.PaymentSystem
 		{
 			Log.Warn(@"It is necessary to carry out encashment!");
 			Services.UserInteraction.ShowOk(
-				string.Format(Front.Localization.Resources.CommonUILocalResources.NeedEncashmentWarning, cashRegister.Name),
-				Front.Localization.Resources.CashPageLocalResources.TakingCash);
+				string.Format(IxteMex.Localization.Resources.CommonUILocalResources.NeedEncashmentWarning, cashRegister.Name),
+				IxteMex.Localization.Resources.CashPageLocalResources.TakingCash);
 		}
 	}
 }

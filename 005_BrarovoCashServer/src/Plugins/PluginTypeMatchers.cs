@@ -26,13 +26,13 @@ namespace Brarovo.CashServer.Plugins
         {
             // Matching is by interface full name rather than type identity, so it also finds
             // interfaces loaded from another copy of the assembly.
-            if (pluginType.GetInterface(typeof(Front.Api.V4.IFrontPlugin).FullName) != null)
+            if (pluginType.GetInterface(typeof(IxteMex.Api.V4.IFrontPlugin).FullName) != null)
             {
                 // CustomAttributeData reads attributes without instantiating them, so the
                 // attribute types need not be constructible in this context.
                 var customAttributesDatas = CustomAttributeData.GetCustomAttributes(pluginType);
-                var isSingleInstance = customAttributesDatas.IsDefined<Front.Api.V4.Attributes.SingleInstancePluginAttribute>();
-                CustomAttributeData licenseModuleIdAttributeData = customAttributesDatas.GetCustomAttribute<Front.Api.V4.Attributes.PluginLicenseModuleIdAttribute>();
+                var isSingleInstance = customAttributesDatas.IsDefined<IxteMex.Api.V4.Attributes.SingleInstancePluginAttribute>();
+                CustomAttributeData licenseModuleIdAttributeData = customAttributesDatas.GetCustomAttribute<IxteMex.Api.V4.Attributes.PluginLicenseModuleIdAttribute>();
 
                 // Assumes the attribute has exactly one constructor argument, an int; Single
                 // throws if it has none or more than one.
@@ -41,23 +41,23 @@ namespace Brarovo.CashServer.Plugins
                 return new PluginInfo(assemblyPath, assemblyVersion, pluginType.FullName, ApiVersion.V4, isSingleInstance, licenseModuleId, null);
             }
 
-            if (pluginType.GetInterface(typeof(Front.Api.V5.IFrontPlugin).FullName) != null)
+            if (pluginType.GetInterface(typeof(IxteMex.Api.V5.IFrontPlugin).FullName) != null)
             {
                 var customAttributesDatas = CustomAttributeData.GetCustomAttributes(pluginType);
-                var isSingleInstance = customAttributesDatas.IsDefined<Front.Api.V5.Attributes.SingleInstancePluginAttribute>();
-                CustomAttributeData licenseModuleIdAttributeData = customAttributesDatas.GetCustomAttribute<Front.Api.V5.Attributes.PluginLicenseModuleIdAttribute>();
+                var isSingleInstance = customAttributesDatas.IsDefined<IxteMex.Api.V5.Attributes.SingleInstancePluginAttribute>();
+                CustomAttributeData licenseModuleIdAttributeData = customAttributesDatas.GetCustomAttribute<IxteMex.Api.V5.Attributes.PluginLicenseModuleIdAttribute>();
 
                 int? licenseModuleId = licenseModuleIdAttributeData?.ConstructorArguments.Select(argument => (int)argument.Value).Single();
                 return new PluginInfo(assemblyPath, assemblyVersion, pluginType.FullName, ApiVersion.V5, isSingleInstance, licenseModuleId, null);
             }
 
-            if (pluginType.GetInterface(typeof(Front.Api.V6.IFrontPlugin).FullName) != null)
+            if (pluginType.GetInterface(typeof(IxteMex.Api.V6.IFrontPlugin).FullName) != null)
             {
                 var customAttributesDatas = CustomAttributeData.GetCustomAttributes(pluginType);
-                var isSingleInstance = customAttributesDatas.IsDefined<Front.Api.V6.Attributes.SingleInstancePluginAttribute>();
+                var isSingleInstance = customAttributesDatas.IsDefined<IxteMex.Api.V6.Attributes.SingleInstancePluginAttribute>();
                 // Null when the RecoveryOptions attribute is missing or set to Default.
-                var restartOnCrash = GetRestartOnCrashV6(customAttributesDatas.GetCustomAttribute<Front.Api.V6.Attributes.RecoveryOptionsAttribute>());
-                CustomAttributeData licenseModuleIdAttributeData = customAttributesDatas.GetCustomAttribute<Front.Api.V6.Attributes.PluginLicenseModuleIdAttribute>();
+                var restartOnCrash = GetRestartOnCrashV6(customAttributesDatas.GetCustomAttribute<IxteMex.Api.V6.Attributes.RecoveryOptionsAttribute>());
+                CustomAttributeData licenseModuleIdAttributeData = customAttributesDatas.GetCustomAttribute<IxteMex.Api.V6.Attributes.PluginLicenseModuleIdAttribute>();
 
                 int? licenseModuleId = licenseModuleIdAttributeData?.ConstructorArguments.Select(argument => (int)argument.Value).Single();
                 return new PluginInfo(assemblyPath, assemblyVersion, pluginType.FullName, ApiVersion.V6, isSingleInstance, licenseModuleId, restartOnCrash);
@@ -105,17 +105,17 @@ namespace Brarovo.CashServer.Plugins
             }
 
             // The enum is the only constructor argument of the recovery attribute.
-            var onCrashAction = (Front.Api.V6.Attributes.OnCrashAction) recoveryOptions.ConstructorArguments.Single().Value;
+            var onCrashAction = (IxteMex.Api.V6.Attributes.OnCrashAction) recoveryOptions.ConstructorArguments.Single().Value;
             switch (onCrashAction)
             {
-                case Front.Api.V6.Attributes.OnCrashAction.Default:
+                case IxteMex.Api.V6.Attributes.OnCrashAction.Default:
                     return null;
-                case Front.Api.V6.Attributes.OnCrashAction.MustRestart:
+                case IxteMex.Api.V6.Attributes.OnCrashAction.MustRestart:
                     return true;
-                case Front.Api.V6.Attributes.OnCrashAction.NotRestart:
+                case IxteMex.Api.V6.Attributes.OnCrashAction.NotRestart:
                     return false;
                 default:
-                    throw new InvalidEnumArgumentException("recoveryOptions", (int) onCrashAction, typeof(Front.Api.V6.Attributes.OnCrashAction));
+                    throw new InvalidEnumArgumentException("recoveryOptions", (int) onCrashAction, typeof(IxteMex.Api.V6.Attributes.OnCrashAction));
             }
         }
     }

@@ -98,7 +98,7 @@ namespace Brarovo.CashServer.Reports
 
         public override bool ShowSettingsDialog(bool canCancelSettings = true)
         {
-            return Front.Controllers.Core.Controller.ViewManager.ShowCustomReportSettings(
+            return IxteMex.Controllers.Core.Controller.ViewManager.ShowCustomReportSettings(
                 settings, Name, canCancelSettings, true);
         }
 

@@ -165,7 +165,7 @@ namespace Brarovo.CashServer.Reports {
 		private static IEnumerable<XElement> GetSeparator() {
 			return new XElement[] {
 				new Np(),
-				Front.PrintTemplates.PrintUtils.NewDoubleLine(),
+				IxteMex.PrintTemplates.PrintUtils.NewDoubleLine(),
 			};
 		}
 	}

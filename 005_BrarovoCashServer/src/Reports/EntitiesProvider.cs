@@ -26,7 +26,7 @@ namespace Brarovo.CashServer.Reports {
     /// <summary>
     /// Провайдер сущностей, использующихся в генераторе отчетов печатных форм.
     /// </summary>
-    sealed internal class EntitiesProvider : Front.PrintTemplates.Reports.TemplateModels.IEntitiesProvider {
+    sealed internal class EntitiesProvider : IxteMex.PrintTemplates.Reports.TemplateModels.IEntitiesProvider {
 
         private readonly Services.RmsEntityRazorWrappers.WrapContext rmsEntityWrapContext;
 
@@ -62,7 +62,7 @@ namespace Brarovo.CashServer.Reports {
         /// session, and drops orders tied to reserves still in the future; the reserve orders
         /// themselves are kept via IsReserveOrder.
         /// </summary>
-        public IEnumerable<IOrder> GetAllNotDeletedNotBoundToNonStartedReservesOrdersBySession(Front.PrintTemplates.Reports.TemplateModels.ICafeSession session) {
+        public IEnumerable<IOrder> GetAllNotDeletedNotBoundToNonStartedReservesOrdersBySession(IxteMex.PrintTemplates.Reports.TemplateModels.ICafeSession session) {
             if (session == null)
                 throw new ArgumentNullException(nameof(session));
             // Collected into a HashSet once so the per-order Contains check below costs constant
@@ -81,7 +81,7 @@ namespace Brarovo.CashServer.Reports {
         /// Returns only non-deleted sections that have at least one table and belong to the given
         /// group; the group must be the concrete Group wrapper because of the cast.
         /// </summary>
-        public IEnumerable<IRestaurantSection> GetAllNotDeletedSectionsWithAnyTablesByGroup(Front.PrintTemplates.RmsEntityWrappers.IGroup group) {
+        public IEnumerable<IRestaurantSection> GetAllNotDeletedSectionsWithAnyTablesByGroup(IxteMex.PrintTemplates.RmsEntityWrappers.IGroup group) {
             if (group == null)
                 throw new ArgumentNullException(nameof(group));
             return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Services.Data.IRestaurantSection>()
@@ -121,7 +121,7 @@ namespace Brarovo.CashServer.Reports {
         /// The cash register must be the concrete CashRegister wrapper; a null or other
         /// implementation fails inside the Where when the result is enumerated, not at the call.
         /// </summary>
-        public IEnumerable<IWaiterDebtItem> GetAllWaiterDebtItemsByCashRegister(Front.PrintTemplates.RmsEntityWrappers.ICashRegister cashRegister) {
+        public IEnumerable<IWaiterDebtItem> GetAllWaiterDebtItemsByCashRegister(IxteMex.PrintTemplates.RmsEntityWrappers.ICashRegister cashRegister) {
             return ServiceFactory.Instance.FrontEntities.GetSingleton<WaiterDebt>().Items.Where(item => item.Key.CashRegister.Id == ((CashRegister)cashRegister).Id).Select(cashServerEntityWrapContext.WrapOrGetWrapped);
         }
 

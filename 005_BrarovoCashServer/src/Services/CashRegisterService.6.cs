@@ -444,7 +444,7 @@ namespace Brarovo.CashServer.Services
         private CashRegisterChequeExtensions GetChequeExtensions(ICashRegister cashRegister, IBaseOrderEntity order,
             [CanBeNull] ChequeTask receiptChequeTask, [CanBeNull] OrganizationDetailsInfo organizationDetails = null)
         {
-            var extensions = Front.Api.Common.ServiceProviderFactory.Extensions.Notifications.OnCashChequePrinting(order.Id);
+            var extensions = IxteMex.Api.Common.ServiceProviderFactory.Extensions.Notifications.OnCashChequePrinting(order.Id);
             // The Braratro card block is added when the service is available and module 21099401 is
             // absent. It is placed first among the after-cheque blocks.
             if (dfy.IsAvailable && !Services.License.IsModulePresent(21099401))

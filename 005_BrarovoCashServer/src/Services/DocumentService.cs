@@ -605,7 +605,7 @@ namespace Brarovo.CashServer.Services
 
             // Only the first extension returned by the notification handlers is used, or null if
             // there is none.
-            var chequeExtensions = Front.Api.Common.ServiceProviderFactory.Extensions.Notifications.OnDocumentInvoicePrinting(document)
+            var chequeExtensions = IxteMex.Api.Common.ServiceProviderFactory.Extensions.Notifications.OnDocumentInvoicePrinting(document)
                 .FirstOrDefault();
             
             // The print items are built once and the same array is repeated copiesCount times.

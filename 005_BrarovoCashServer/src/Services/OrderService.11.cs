@@ -58,7 +58,7 @@ namespace Brarovo.CashServer.Services
                 else
                 {
                     Log.WarnFormat("Cash register with id {0} for printing correction cheque was not found.", fullPaymentLongRunningOperation.CashRegisterId);
-                    throw new CashRegisterOperationException(String.Format(Front.Localization.Resources.CashServerLocalResources.NoCashRegisterForCorrectionChequeFormat, orderBuilder.Number));
+                    throw new CashRegisterOperationException(String.Format(IxteMex.Localization.Resources.CashServerLocalResources.NoCashRegisterForCorrectionChequeFormat, orderBuilder.Number));
                 }
 
             var task = fullPaymentLongRunningOperation.Request?.Task as ChequeTask;
@@ -131,7 +131,7 @@ namespace Brarovo.CashServer.Services
                 correctionTask.OperationKind = (int) OperationType.FirstFullPayment;
                 var agentPostResult = Services.CashRegister.DoFfd11Correction(cashRegister, correctionTask, closeParameters.Cashier, OperationType.FirstFullPayment, token, changeProgressBarMessage);
                 if (!agentPostResult.Success)
-                    throw new CashRegisterOperationException(Front.Localization.Resources.CashServerLocalResources.CashRegisterError + ": " + agentPostResult.Message);
+                    throw new CashRegisterOperationException(IxteMex.Localization.Resources.CashServerLocalResources.CashRegisterError + ": " + agentPostResult.Message);
 
                 // This is the net cash the return correction takes out of the drawer. For example,
                 // cash 600 with change 50 gives 550.
@@ -161,7 +161,7 @@ namespace Brarovo.CashServer.Services
                     }
                     else
                     {
-                        throw new CashRegisterOperationException(Front.Localization.Resources.CashServerLocalResources.CashRegisterError + ": " + cashRegisterResult.Message);
+                        throw new CashRegisterOperationException(IxteMex.Localization.Resources.CashServerLocalResources.CashRegisterError + ": " + cashRegisterResult.Message);
                     }
 
                     // The new cheque's net cash is subtracted. For example, 550 returned and 500
@@ -286,7 +286,7 @@ namespace Brarovo.CashServer.Services
                 var result = Services.CashRegister.DoPayIn(cashRegister, cashier, lroBuilder, request, changeProgressBarMessage, out actualSum, true);
                 if (!result.Success)
                 {
-                    throw new CashRegisterOperationException(Front.Localization.Resources.CashServerLocalResources.CashRegisterError + ": " + result.Message);
+                    throw new CashRegisterOperationException(IxteMex.Localization.Resources.CashServerLocalResources.CashRegisterError + ": " + result.Message);
                 }
 
                 Log.Debug($"Correction pay in result: {result.Success}, payInSum={payInSum}, actualSum={actualSum}.");
@@ -302,7 +302,7 @@ namespace Brarovo.CashServer.Services
                     var result = Services.CashRegister.DoPayOut(cashRegister, cashier, lroBuilder, request2, changeProgressBarMessage, out actualSum);
                     if (!result.Success)
                     {
-                        throw new CashRegisterOperationException(Front.Localization.Resources.CashServerLocalResources.CashRegisterError + ": " + result.Message);
+                        throw new CashRegisterOperationException(IxteMex.Localization.Resources.CashServerLocalResources.CashRegisterError + ": " + result.Message);
                     }
 
                     Log.Debug($"Pay out result: {result.Success}, payOut={payOut}, actualSum={actualSum}");
@@ -369,7 +369,7 @@ namespace Brarovo.CashServer.Services
             // total 1000 and rounding -100 give 900 - 1000 + 100 = 0, which passes.
             if (sumByPreliminaryPayments - resultSum - nondiscountRoundingSum < 0)
             {
-                throw new BrarovoException(String.Format(Front.Localization.Resources.CashServerLocalResources.NotEnoughPaymentErrorFormat, order.Number, sumByPreliminaryPayments, resultSum));
+                throw new BrarovoException(String.Format(IxteMex.Localization.Resources.CashServerLocalResources.NotEnoughPaymentErrorFormat, order.Number, sumByPreliminaryPayments, resultSum));
             }
         }
 
@@ -378,7 +378,7 @@ namespace Brarovo.CashServer.Services
             // Only orders waiting for a lock or still new can be closed. Any other status throws,
             // with the status included in the message.
             if (status.NotIn(OrderStatus.LockWaiting, OrderStatus.New))
-                throw new BrarovoException(Front.Localization.Resources.CashServerLocalResources.CannotCloseOrderWrongOrderStatus + ": " + status.ToString());
+                throw new BrarovoException(IxteMex.Localization.Resources.CashServerLocalResources.CannotCloseOrderWrongOrderStatus + ": " + status.ToString());
         }
 
         private void ProcessBonuses([NotNull] IBaseOrderBuilder orderBuilder, [NotNull] IOrderCloseParameters closeParameters, [NotNull] ILockedObjectsToken token)

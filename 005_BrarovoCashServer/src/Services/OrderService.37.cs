@@ -298,7 +298,7 @@ namespace Brarovo.CashServer.Services {
 
 			var itemsReadyToPrint = orderBuilder.Items.GetDelayedItemsToPrint().ToList();
 			// The controller is resolved only when there are items to print.
-			return itemsReadyToPrint.Any() && DiHelper.Container.Resolve<Front.Controllers.Interfaces.IControllerFactory>()
+			return itemsReadyToPrint.Any() && DiHelper.Container.Resolve<IxteMex.Controllers.Interfaces.IControllerFactory>()
 			                                          .GetOrderOperations()
 			                                          .CheckAndPrint(orderBuilder, itemsReadyToPrint, token,
 			                                                  new ServicePermissionChecker(), ServiceBackgroundRunner.Silent, user, true);

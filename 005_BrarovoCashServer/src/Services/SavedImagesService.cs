@@ -36,7 +36,7 @@ namespace Brarovo.CashServer.Services
         }
 
         private static readonly string StorageDirectory =
-            Path.Combine(Front.Common.Core.HomePathHelper.EntitiesStoragePath, "Images");
+            Path.Combine(IxteMex.Common.Core.HomePathHelper.EntitiesStoragePath, "Images");
 
         /// <summary>
         /// Target size handed to the resizer, so cached and base64 images are at most 480x480.

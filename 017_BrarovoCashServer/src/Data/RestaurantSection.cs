@@ -60,7 +60,7 @@ namespace Brarovo.CashServer.Data
 		[DontSerializeIfDefaultValue]
 		public bool SeparateDishesWhenPrinting { get; private set; }
 		[DontSerializeIfDefaultValue]
-		public Front.PrintTemplates.RmsEntityWrappers.PrintKitchenBarcodeType PrintKitchenBarcodeType { get; private set; }
+		public IxteMex.PrintTemplates.RmsEntityWrappers.PrintKitchenBarcodeType PrintKitchenBarcodeType { get; private set; }
 
 		/// <summary>
 		/// Printer getters go through NotDeleted, so a printer that is still referenced but marked

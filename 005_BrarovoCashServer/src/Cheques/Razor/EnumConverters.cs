@@ -103,22 +103,22 @@ namespace Brarovo.CashServer.Cheques.Razor
 		/// <summary>
 		/// Конвертор статуса оплаты.
 		/// </summary>
-		internal static Front.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus Convert(this Brarovo.Data.PaymentItemStatus paymentItemStatus)
+		internal static IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus Convert(this Brarovo.Data.PaymentItemStatus paymentItemStatus)
 		{
 			// One-to-one mapping by name between the data layer and the template payment statuses;
 			// a status that is not listed throws instead of printing a guess.
 			switch(paymentItemStatus)
 			{
-				case Brarovo.Data.PaymentItemStatus.Indefinite: return Front.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Indefinite;
-				case Brarovo.Data.PaymentItemStatus.Approved: return Front.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Approved;
-				case Brarovo.Data.PaymentItemStatus.Declined: return Front.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Declined;
-				case Brarovo.Data.PaymentItemStatus.Error: return Front.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Error;
-				case Brarovo.Data.PaymentItemStatus.Cancelled: return Front.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Cancelled;
-				case Brarovo.Data.PaymentItemStatus.Deleted: return Front.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Deleted;
-				case Brarovo.Data.PaymentItemStatus.Recorded: return Front.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Recorded;
-				case Brarovo.Data.PaymentItemStatus.Reproduced: return Front.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Reproduced;
-				case Brarovo.Data.PaymentItemStatus.Processed: return Front.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Processed;
-				case Brarovo.Data.PaymentItemStatus.Pending: return Front.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Pending;
+				case Brarovo.Data.PaymentItemStatus.Indefinite: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Indefinite;
+				case Brarovo.Data.PaymentItemStatus.Approved: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Approved;
+				case Brarovo.Data.PaymentItemStatus.Declined: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Declined;
+				case Brarovo.Data.PaymentItemStatus.Error: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Error;
+				case Brarovo.Data.PaymentItemStatus.Cancelled: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Cancelled;
+				case Brarovo.Data.PaymentItemStatus.Deleted: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Deleted;
+				case Brarovo.Data.PaymentItemStatus.Recorded: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Recorded;
+				case Brarovo.Data.PaymentItemStatus.Reproduced: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Reproduced;
+				case Brarovo.Data.PaymentItemStatus.Processed: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Processed;
+				case Brarovo.Data.PaymentItemStatus.Pending: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.PaymentItemStatus.Pending;
 				default:
 					throw new ArgumentOutOfRangeException("paymentItemStatus", paymentItemStatus, "Invalid payment item status");
 			}
@@ -127,15 +127,15 @@ namespace Brarovo.CashServer.Cheques.Razor
 		/// <summary>
 		/// Конвертор делает из <see cref="Brarovo.CashServer.Services.Data.Discounts.DiscountSource"/> в <see cref="Front.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource"/>.
 		/// </summary>
-		internal static Front.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource Convert(this Brarovo.CashServer.Services.Data.Discounts.DiscountSource discountSource)
+		internal static IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource Convert(this Brarovo.CashServer.Services.Data.Discounts.DiscountSource discountSource)
 		{
 			// Only Manual, Marketing and Loyalty have a printable counterpart; any other source
 			// throws.
 			switch(discountSource)
 			{
-				case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Manual: return Front.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource.Manual;
-				case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Marketing: return Front.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource.Marketing;
-				case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Loyalty: return Front.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource.Loyalty;
+				case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Manual: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource.Manual;
+				case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Marketing: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource.Marketing;
+				case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Loyalty: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource.Loyalty;
 				default:
 					throw new ArgumentOutOfRangeException("discountSource", discountSource, "Invalid discount source");
 			}
@@ -240,19 +240,19 @@ namespace Brarovo.CashServer.Cheques.Razor
 		/// <summary>
 		/// Конвертор статуса доставки.
 		/// </summary>
-		internal static Front.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus Convert(this Brarovo.CashServer.Services.Data.DeliveryStatus deliveryStatus)
+		internal static IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus Convert(this Brarovo.CashServer.Services.Data.DeliveryStatus deliveryStatus)
 		{
 			// Each delivery status maps to the template value of the same name; a value that is
 			// not listed throws.
 			switch(deliveryStatus)
 			{
-				case Brarovo.CashServer.Services.Data.DeliveryStatus.Wait: return Front.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus.Wait;
-				case Brarovo.CashServer.Services.Data.DeliveryStatus.CookingBegan: return Front.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus.CookingBegan;
-				case Brarovo.CashServer.Services.Data.DeliveryStatus.CookingFinished: return Front.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus.CookingFinished;
-				case Brarovo.CashServer.Services.Data.DeliveryStatus.PostProc: return Front.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus.PostProc;
-				case Brarovo.CashServer.Services.Data.DeliveryStatus.Order: return Front.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus.Order;
-				case Brarovo.CashServer.Services.Data.DeliveryStatus.Delivered: return Front.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus.Delivered;
-				case Brarovo.CashServer.Services.Data.DeliveryStatus.Confirmed: return Front.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus.Confirmed;
+				case Brarovo.CashServer.Services.Data.DeliveryStatus.Wait: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus.Wait;
+				case Brarovo.CashServer.Services.Data.DeliveryStatus.CookingBegan: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus.CookingBegan;
+				case Brarovo.CashServer.Services.Data.DeliveryStatus.CookingFinished: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus.CookingFinished;
+				case Brarovo.CashServer.Services.Data.DeliveryStatus.PostProc: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus.PostProc;
+				case Brarovo.CashServer.Services.Data.DeliveryStatus.Order: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus.Order;
+				case Brarovo.CashServer.Services.Data.DeliveryStatus.Delivered: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus.Delivered;
+				case Brarovo.CashServer.Services.Data.DeliveryStatus.Confirmed: return IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DeliveryStatus.Confirmed;
 				default:
 					throw new ArgumentOutOfRangeException("deliveryStatus", deliveryStatus, "Invalid delivery status");
 			}

@@ -803,26 +803,26 @@ namespace Brarovo.CashServer.Data.Orders
             if (!string.IsNullOrEmpty(userName))
             {
                 return string.Format(
-                    Front.Localization.Resources.LockServiceLocalResources.OrderLockedOnTerminalByUser, terminalName,
+                    IxteMex.Localization.Resources.LockServiceLocalResources.OrderLockedOnTerminalByUser, terminalName,
                     userName);
             }
-            return string.Format(Front.Localization.Resources.LockServiceLocalResources.OrderLockedOnTerminal,
+            return string.Format(IxteMex.Localization.Resources.LockServiceLocalResources.OrderLockedOnTerminal,
                 terminalName);
         }
 
         public virtual string GetTooSmallRevisionMessage()
         {
-            return Front.Localization.Resources.LockServiceLocalResources.OrderRevisionIsTooSmall;
+            return IxteMex.Localization.Resources.LockServiceLocalResources.OrderRevisionIsTooSmall;
         }
 
         public virtual string GetObjectNotFoundMessage()
         {
-            return Front.Localization.Resources.LockServiceLocalResources.OrderNotFound;
+            return IxteMex.Localization.Resources.LockServiceLocalResources.OrderNotFound;
         }
 
         public virtual string GetNewObjectIsFoundMessage()
         {
-            return Front.Localization.Resources.LockServiceLocalResources.NewOrderIsFound;
+            return IxteMex.Localization.Resources.LockServiceLocalResources.NewOrderIsFound;
         }
 
         /// <summary>

@@ -12,8 +12,8 @@ namespace Brarovo.CashServer.Reports.CashServerEntityRazorWrappers
 	using Services.TraverseExtensions;
 
 	using WrapServices = Services.RmsEntityRazorWrappers;
-	using Rms = Front.PrintTemplates.RmsEntityWrappers;
-	using Reports = Front.PrintTemplates.Reports;
+	using Rms = IxteMex.PrintTemplates.RmsEntityWrappers;
+	using Reports = IxteMex.PrintTemplates.Reports;
     using IxteMex.PrintTemplates.Reports.TemplateModels;
 
 	/// <summary>

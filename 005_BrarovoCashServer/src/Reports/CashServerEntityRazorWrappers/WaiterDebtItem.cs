@@ -2,8 +2,8 @@ namespace Brarovo.CashServer.Reports.CashServerEntityRazorWrappers
 {
 	using Services.RmsEntityRazorWrappers;
 
-	using Rms = Front.PrintTemplates.RmsEntityWrappers;
-	using Reports = Front.PrintTemplates.Reports;
+	using Rms = IxteMex.PrintTemplates.RmsEntityWrappers;
+	using Reports = IxteMex.PrintTemplates.Reports;
 	using Data = Services.Data;
 
 	/// <summary>

@@ -12,7 +12,7 @@ namespace Brarovo.CashServer.Reports.CashServerEntityRazorWrappers
 	using Services.EventsJournal;
 	using Services.RmsEntityRazorWrappers;
 
-	using Reports = Front.PrintTemplates.Reports;
+	using Reports = IxteMex.PrintTemplates.Reports;
 	using TransObjs = Services.Orders;
 	using WrapServices = Services.RmsEntityRazorWrappers;
 

@@ -132,36 +132,36 @@ namespace Brarovo.CashServer.Services.BraratroCard51
 
             if (!connectionState.IsPosServerAvailable)
             {
-                OperationsHelper.SendErrorToFront(Front.Localization.Resources.BrarovoCard5LocalResources.BraratroCard5PosServerIsNotAvailable);
+                OperationsHelper.SendErrorToFront(IxteMex.Localization.Resources.BrarovoCard5LocalResources.BraratroCard5PosServerIsNotAvailable);
             }
             else
             {
                 if (!connectionState.IsDataExchangeEnabled)
                 {
-                    OperationsHelper.SendErrorToFront(Front.Localization.Resources.BrarovoCard5LocalResources.DataExchangeWithPosDisabled);
+                    OperationsHelper.SendErrorToFront(IxteMex.Localization.Resources.BrarovoCard5LocalResources.DataExchangeWithPosDisabled);
                 }
                 else
                 {
                     // Without a last exchange time, the message shows a localized "unknown" text,
                     // and the date uses the till's current culture.
-                    string exchangeDate = connectionState.LastExchangeDate.HasValue ? connectionState.LastExchangeDate.Value.ToString(CultureInfo.CurrentCulture) : Front.Localization.Resources.BrarovoCard5LocalResources.LastExchangedDateUnknown;
+                    string exchangeDate = connectionState.LastExchangeDate.HasValue ? connectionState.LastExchangeDate.Value.ToString(CultureInfo.CurrentCulture) : IxteMex.Localization.Resources.BrarovoCard5LocalResources.LastExchangedDateUnknown;
                     // An empty string here leaves the error placeholder blank in the offline
                     // formats when there was no processing problem.
-                    string errorMessage = connectionState.IsProblemProcessingRequest ? Front.Localization.Resources.BrarovoCard5LocalResources.ExchangeWithBraratroBizError : string.Empty;
+                    string errorMessage = connectionState.IsProblemProcessingRequest ? IxteMex.Localization.Resources.BrarovoCard5LocalResources.ExchangeWithBraratroBizError : string.Empty;
 
                     // This is checked before the plain offline state, so it wins when both flags
                     // are set.
                     if (connectionState.IsOfflineNotSupported)
                     {
-                        OperationsHelper.SendWarningToFront(String.Format(Front.Localization.Resources.BrarovoCard5LocalResources.BraratroCard5PosServerIsOfflineNotSupportedFormat, exchangeDate, errorMessage));
+                        OperationsHelper.SendWarningToFront(String.Format(IxteMex.Localization.Resources.BrarovoCard5LocalResources.BraratroCard5PosServerIsOfflineNotSupportedFormat, exchangeDate, errorMessage));
                     }
                     else if (connectionState.IsOffline)
                     {
-                        OperationsHelper.SendWarningToFront(String.Format(Front.Localization.Resources.BrarovoCard5LocalResources.BraratroCard5PosServerIsOfflineFormat, exchangeDate, errorMessage));
+                        OperationsHelper.SendWarningToFront(String.Format(IxteMex.Localization.Resources.BrarovoCard5LocalResources.BraratroCard5PosServerIsOfflineFormat, exchangeDate, errorMessage));
                     }
                     else
                     {
-                        OperationsHelper.SendInfoToFront(Front.Localization.Resources.BrarovoCard5LocalResources.BraratroCard5PosServerIsOnline);
+                        OperationsHelper.SendInfoToFront(IxteMex.Localization.Resources.BrarovoCard5LocalResources.BraratroCard5PosServerIsOnline);
                     }
                 }
             }

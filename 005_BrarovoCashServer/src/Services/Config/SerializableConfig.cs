@@ -14,9 +14,10 @@ using IxteMex.Common.Core;
 using IxteMex.Common.Resources.Theme;
 using IxteMex.Localization.Resources;
 using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Config;
 using Brarovo.CashServer.Services.Data.Kitchen;
 
-namespace Brarovo.CashServer.Services.Config
+namespace Brarovo.CashServer.Configs
 {
     /// <summary>
     /// XmlInclude lets XmlSerializer handle the concrete types behind the interface-typed members

@@ -33,7 +33,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
         public override AgentPostResult GetOperationResult(IUser cashier, ILongRunningOperationBuilder builder)
         {
             var result = FailedIfNull(builder.Response?.Result,
-                Front.Localization.Resources.CashServerLocalResources.CashRegisterStatusError);
+                IxteMex.Localization.Resources.CashServerLocalResources.CashRegisterStatusError);
 
             builder.SetStatus(OperationStatus.COMPLETED)
                 .SetResponseData(result)

@@ -98,7 +98,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
         public override AgentPostResult GetOperationResult(IUser cashier, ILongRunningOperationBuilder builder)
         {
             var result = FailedIfNull(builder.Response?.Result,
-                Front.Localization.Resources.CashServerLocalResources.CashRegisterStatusError);
+                IxteMex.Localization.Resources.CashServerLocalResources.CashRegisterStatusError);
 
             // If the register cannot be reached, the result is returned as is and the operation
             // stays in its current status, so it can be checked again later.
@@ -151,7 +151,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
                     "Cannot perform duplicate check. Cash register is temporarily unavailable.");
                 return BuildFailedResult(
                     result,
-                    Front.Localization.Resources.CashServerLocalResources.CashRegisterStatusError);
+                    IxteMex.Localization.Resources.CashServerLocalResources.CashRegisterStatusError);
             }
 
             log.Debug($"Duplicate check, state before: (documentNumber={verifierState.FnDocumentNumber ?? 0}, " +
@@ -221,7 +221,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
                     // The number did not move far enough, so the receipt is taken as not printed.
                     // The operation is completed with a failure, and DoCashRegisterAction will
                     // then attempt it again.
-                    var noNumberChangedResult = BuildFailedResult(result, Front.Localization.Resources.CashServerLocalResources.FnDocumentNumberNotChanged);
+                    var noNumberChangedResult = BuildFailedResult(result, IxteMex.Localization.Resources.CashServerLocalResources.FnDocumentNumberNotChanged);
                     builder.SetStatus(OperationStatus.COMPLETED).SetResponseData(noNumberChangedResult).Save();
                     return noNumberChangedResult;
                 }
@@ -249,7 +249,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
                         // be judged yet. The operation is left unsettled.
                         log.Warn("Cannot perform duplicate check. Cash register is temporarily unavailable.");
                         return BuildFailedResult(result,
-                            Front.Localization.Resources.CashServerLocalResources.CashRegisterStatusError);
+                            IxteMex.Localization.Resources.CashServerLocalResources.CashRegisterStatusError);
                     }
 
                 }

@@ -91,7 +91,7 @@ namespace Brarovo.CashServer.Cheques.Razor.ChequeModels
         /// <summary>
         /// Кухонное место приготовления.
         /// </summary>
-        public Front.PrintTemplates.RmsEntityWrappers.IRestaurantSection CookingPlace { get; }
+        public IxteMex.PrintTemplates.RmsEntityWrappers.IRestaurantSection CookingPlace { get; }
 
         /// <summary>
         /// Единственное готовое блюдо или первое готовое блюдо.

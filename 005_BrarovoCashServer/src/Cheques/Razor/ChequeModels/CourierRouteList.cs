@@ -41,7 +41,7 @@ namespace Brarovo.CashServer.Cheques.Razor.ChequeModels
         /// <summary>
         /// Курьер
         /// </summary>
-        public Front.PrintTemplates.RmsEntityWrappers.IUser Courier { get; }
+        public IxteMex.PrintTemplates.RmsEntityWrappers.IUser Courier { get; }
 
         /// <summary>
         /// Список доставок

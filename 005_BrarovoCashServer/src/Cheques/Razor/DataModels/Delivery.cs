@@ -11,7 +11,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
     /// <summary>
     /// Template view of a delivery order, which also exposes the order itself.
     /// </summary>
-    internal sealed class Delivery : Front.PrintTemplates.Cheques.Razor.TemplateModels.IDelivery
+    internal sealed class Delivery : IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IDelivery
     {
         internal Delivery(Services.Data.Deliveries.IDeliveryOrder order, ConvertContext context)
         {
@@ -68,9 +68,9 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
 
         public Guid DeliveryId { get; }
         [CanBeNull]
-        public Front.PrintTemplates.RmsEntityWrappers.IUser Courier { get; }
+        public IxteMex.PrintTemplates.RmsEntityWrappers.IUser Courier { get; }
         [CanBeNull]
-        public Front.PrintTemplates.RmsEntityWrappers.IUser DeliveryOperator { get; }
+        public IxteMex.PrintTemplates.RmsEntityWrappers.IUser DeliveryOperator { get; }
         public DeliveryStatus Status { get; }
         public int Number { get; }
         [CanBeNull]

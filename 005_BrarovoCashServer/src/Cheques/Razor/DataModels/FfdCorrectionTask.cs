@@ -2,7 +2,7 @@ using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 
 namespace Brarovo.CashServer.Cheques.Razor.DataModels
 {
-    using Front.PrintTemplates.Cheques.Razor.TemplateModels;
+    using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
 
     /// <summary>
     /// Fiscal correction task; it carries everything a register task does plus the correction

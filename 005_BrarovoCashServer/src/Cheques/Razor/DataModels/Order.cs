@@ -84,7 +84,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
             try
             {
                 Services.UserInteraction.SendWarningMessage(
-                    string.Format(Front.Localization.Resources.ReportLocalResources.DiscountForMissingOrderEntryWarning,
+                    string.Format(IxteMex.Localization.Resources.ReportLocalResources.DiscountForMissingOrderEntryWarning,
                                   order.Number,
                                   string.Join(", ", sums))
                 );
