@@ -20,7 +20,7 @@ namespace Brarovo.CashServer.EntityManager
         /// <summary>
         /// Fills only id, revision and deleted flag; other fields are left for the caller.
         /// </summary>
-        public static T CreatePersistedEntityWithCommonFields<T>(this global::Brarovo.CashServer.Data.Entities.ServerEntity source) 
+        public static T CreatePersistedEntityWithCommonFields<T>(this global::Brarovo.CashServer.Data.ServerEntity source) 
             where T : PersistedEntity, new()
         {
             var target = new T();

@@ -4,7 +4,7 @@ using Brarovo.Common;
 using Brarovo.Framework.Data;
 using Brarovo.CashServer.Services;
 
-namespace Brarovo.CashServer.Data.Entities
+namespace Brarovo.CashServer.Data
 {
     /// <summary>
     /// Base for entities kept on the front; LocalRevision counts local changes.

@@ -5,7 +5,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Common;
 using Brarovo.Framework.Data;
 
-namespace Brarovo.CashServer.Data.Entities
+namespace Brarovo.CashServer.Data
 {
     /// <summary>
     /// Base for entities synchronized with head office; Revision gives the synchronization order

@@ -1,4 +1,4 @@
-namespace Brarovo.CashServer
+namespace Brarovo.CashServer.Data
 {
     /// <summary>
     /// A cash server entity that can be sent to the office server as its data class

@@ -1,6 +1,6 @@
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 
-namespace Brarovo.CashServer
+namespace Brarovo.CashServer.Data
 {
     /// <summary>
     /// A cash server entity that takes its state from the office server's data class
