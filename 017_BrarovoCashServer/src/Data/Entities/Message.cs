@@ -1,4 +1,4 @@
-namespace Brarovo.CashServer.Data.Entities
+namespace Brarovo.CashServer.Data
 {
     [global::LinqToDB.Mapping.TableAttribute(Name = "Messages")]
     [Brarovo.CashServer.LinqToDB.AdoNetHelpers.GenerateAdoNetHelpers]
