@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.DataTransferObjects;
+using IxteMex.Api.Data.Settings;
 
 namespace IxteMex.Api.Data.Organization
 {

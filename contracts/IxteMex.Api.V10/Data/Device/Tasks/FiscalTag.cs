@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace IxteMex.Api.Data.Device.Settings
+namespace IxteMex.Api.Data.Device.Tasks
 {
     [Serializable]
     public class FiscalTag

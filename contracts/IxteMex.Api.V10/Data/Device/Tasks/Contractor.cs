@@ -1,7 +1,6 @@
 using System;
-using IxteMex.Api.Data.Device.Tasks;
 
-namespace IxteMex.Api.Data.Device.Settings
+namespace IxteMex.Api.Data.Device.Tasks
 {
     [Serializable]
     public class Contractor

@@ -1,6 +1,6 @@
 using System;
 
-namespace IxteMex.Api.Data.Device.Settings
+namespace IxteMex.Api.Data.Device.Tasks
 {
     [Serializable]
     public class UzChequeSaleData

@@ -1,6 +1,6 @@
 using System;
 
-namespace IxteMex.Api.Data.Assortment
+namespace IxteMex.Api.Data.Orders
 {
     [Serializable]
     public class RateSchedule

@@ -1,4 +1,4 @@
-namespace IxteMex.Api.Data.Brd
+namespace IxteMex.Api.Editors.Stubs
 {
     public interface INewOrderComboStub
     {

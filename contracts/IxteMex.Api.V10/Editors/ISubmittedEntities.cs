@@ -3,8 +3,9 @@ using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
+using IxteMex.Api.Editors.Stubs;
 
-namespace IxteMex.Api
+namespace IxteMex.Api.Editors
 {
     public interface ISubmittedEntities
     {

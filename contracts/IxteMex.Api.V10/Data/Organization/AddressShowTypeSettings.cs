@@ -1,9 +1,0 @@
-using System;
-
-namespace IxteMex.Api.Data.Organization
-{
-    [Serializable]
-    public class AddressShowTypeSettings
-    {
-    }
-}
