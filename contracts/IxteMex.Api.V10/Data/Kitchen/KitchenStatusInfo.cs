@@ -5,12 +5,12 @@ namespace IxteMex.Api.Data.Kitchen
     [Serializable]
     public class KitchenStatusInfo
     {
-        public KitchenStatusInfo(KitchenOrderItemProcessingStatus value1, string value2)
+        public KitchenStatusInfo(KitchenOrderItemProcessingStatus status, string name)
         {
-            Value1 = value1;
-            Value2 = value2;
+            Status = status;
+            Name = name;
         }
-        public KitchenOrderItemProcessingStatus Value1 { get; }
-        public string Value2 { get; }
+        public KitchenOrderItemProcessingStatus Status { get; }
+        public string Name { get; }
     }
 }

@@ -5,16 +5,16 @@ namespace IxteMex.Api.Data.View
     [Serializable]
     public class Color
     {
-        public Color(int value1, int value2, int value3, int value4)
+        public Color(int a, int r, int g, int b)
         {
-            Value1 = value1;
-            Value2 = value2;
-            Value3 = value3;
-            Value4 = value4;
+            A = a;
+            R = r;
+            G = g;
+            B = b;
         }
-        public int Value1 { get; }
-        public int Value2 { get; }
-        public int Value3 { get; }
-        public int Value4 { get; }
+        public int A { get; }
+        public int R { get; }
+        public int G { get; }
+        public int B { get; }
     }
 }

@@ -6,13 +6,12 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class UkraineChequeSaleData
     {
-        public UkraineChequeSaleData(List<string> value1, string containerBarcode)
+        public UkraineChequeSaleData(List<string> markingCodes, string containerBarcode)
         {
-            Value1 = value1;
+            MarkingCodes = markingCodes;
             ContainerBarcode = containerBarcode;
         }
-        public List<string> MarkingCodes { get; set; }
-        public string ContainerBarcode { get; set; }
-        public List<string> Value1 { get; }
+        public List<string> MarkingCodes { get; }
+        public string ContainerBarcode { get; }
     }
 }
