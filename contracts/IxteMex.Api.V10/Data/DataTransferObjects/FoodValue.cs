@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.DataTransferObjects
 {
@@ -9,5 +10,6 @@ namespace IxteMex.Api.Data.DataTransferObjects
         public decimal Protein { get; set; }
         public decimal Carbohydrate { get; set; }
         public decimal Caloricity { get; set; }
+        public IReadOnlyCollection<FoodValueComponent> Components { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Data.Orders
@@ -21,5 +22,7 @@ namespace IxteMex.Api.Data.Orders
         public string WriteoffReason { get; set; }
         public string OriginName { get; set; }
         public int CafeSessionNumber { get; set; }
+        public IEnumerable<int> FiscalChequeNumbers { get; set; }
+        public IDictionary<string, string> PublicExternalData { get; set; }
     }
 }

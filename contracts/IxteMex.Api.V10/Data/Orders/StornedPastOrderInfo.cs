@@ -1,4 +1,8 @@
 using System;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.Security;
+using IxteMex.Api.Devices;
 
 namespace IxteMex.Api.Data.Orders
 {
@@ -6,5 +10,9 @@ namespace IxteMex.Api.Data.Orders
     public class StornedPastOrderInfo
     {
         public PastOrderPayment Payment { get; set; }
+        public IOrderType OrderType { get; set; }
+        public IUser Cashier { get; set; }
+        public ICashRegister CashRegister { get; set; }
+        public IRestaurantSection RestaurantSection { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Device.Results
 {
@@ -42,5 +43,7 @@ namespace IxteMex.Api.Data.Device.Results
         public int SalesCount { get; set; }
         public int OfdFirstUnsentDocumentNumber { get; set; }
         public bool NearPaperEnd { get; set; }
+        public List<FiscalModuleErrorInfo> FiscalModuleErrors { get; set; }
+        public List<FiscalModuleWarningInfo> FiscalModuleWarnings { get; set; }
     }
 }

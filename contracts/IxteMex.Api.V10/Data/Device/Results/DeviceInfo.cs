@@ -1,4 +1,5 @@
 using System;
+using IxteMex.Api.Data.Device.Settings;
 
 namespace IxteMex.Api.Data.Device.Results
 {
@@ -6,5 +7,6 @@ namespace IxteMex.Api.Data.Device.Results
     public class DeviceInfo
     {
         public string Comment { get; set; }
+        public DeviceSettings Settings { get; set; }
     }
 }

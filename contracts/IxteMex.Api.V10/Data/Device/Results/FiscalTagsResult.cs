@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Device.Tasks;
 
 namespace IxteMex.Api.Data.Device.Results
 {
@@ -6,5 +8,6 @@ namespace IxteMex.Api.Data.Device.Results
     public class FiscalTagsResult
     {
         public int DocumentType { get; set; }
+        public List<FiscalTag> Tags { get; set; }
     }
 }

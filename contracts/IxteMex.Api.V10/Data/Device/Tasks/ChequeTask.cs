@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
@@ -45,5 +46,10 @@ namespace IxteMex.Api.Data.Device.Tasks
         public bool IsProductRefund { get; set; }
         public bool IsPaymentTypeFastReplacement { get; set; }
         public string EInvoiceNumber { get; set; }
+        public List<ChequeSale> Sales { get; set; }
+        public TaxationSystem TaxationSystem { get; set; }
+        public FfdDocumentType DocumentType { get; set; }
+        public EInvoiceType EInvoiceType { get; set; }
+        public OrganizationDetailsInfo CustomerDetailsInfo { get; set; }
     }
 }

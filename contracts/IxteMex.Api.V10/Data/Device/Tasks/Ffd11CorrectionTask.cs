@@ -22,5 +22,6 @@ namespace IxteMex.Api.Data.Device.Tasks
         public IReadOnlyList<Guid> PrepaymentIds { get; set; }
         public bool IsPaymentTypeFastReplacement { get; set; }
         public string CashierName { get; set; }
+        public CorrectionReason CorrectionReason { get; set; }
     }
 }
