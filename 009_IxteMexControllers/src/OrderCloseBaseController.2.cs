@@ -26,7 +26,7 @@ namespace IxteMex.Controllers
 
     internal sealed partial class PaymentScreenController
     {
-        internal abstract class OrderCloseBaseController : OperationsController
+        internal abstract partial class OrderCloseBaseController : OperationsController
         {
             protected ILockHolder LockedEntities;
             protected IAuthData CanPayAuth;

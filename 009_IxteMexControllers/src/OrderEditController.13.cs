@@ -94,8 +94,6 @@ namespace IxteMex.Controllers
     {
         private abstract partial class StateBaseSelectionMode : StateOrderEditControllerBase
         {
-            protected readonly IOrderOperationsController OrderOperationsController;
-
             protected bool CopyProductAdditionalActions(IProductOrderItemBuilder productOrderItemBuilder)
             {
                 var resultStopList = CheckStopList(GetAllProductAmounts(productOrderItemBuilder, productOrderItemBuilder.ProductSize));

@@ -31,7 +31,7 @@ namespace IxteMex.Controllers
 	internal partial class OrderEditController
 	{
 		#region StateSelectionModeSingle
-		private sealed class StateSelectionModeSingle : StateBaseSelectionMode
+		private sealed partial class StateSelectionModeSingle : StateBaseSelectionMode
 		{
 			// Инкрементирует переданный в метод модификатор и проверяет наличие связанной метки (для верификации одной метки + соканированных кодов марок). Обновляет цену заказа.
 			// Возвращает true, если обработка модификатора завершена с успехом.

@@ -33,8 +33,6 @@ namespace IxteMex.Controllers
 
         private abstract partial class StateBaseSelectionMode : StateOrderEditControllerBase
         {
-            protected readonly IOrderOperationsController OrderOperationsController;
-
             public sealed override void OrderQuickPayment(ILockedObjectsToken token, IPaymentType paymentType, decimal? sum)
             {
                 // Orders with items for purchase on a register that supports buy cheques must be

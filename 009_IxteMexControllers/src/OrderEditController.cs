@@ -35,21 +35,17 @@ namespace IxteMex.Controllers
         private readonly IDeliveryModel delivery;
         private readonly IInputObservable inputEvents;
         /// <summary>
-        /// A null value means timer updates are not suspended; UpdatesByTimerSuspended only tests
-        /// for null, so clear this field when the suspension ends.
+        /// Timer updates are suspended while this holds a suspension that is not yet disposed.
         /// </summary>
         private RefCountDisposable timerUpdatesSuspension;
         /// <summary>
-        /// A null value means external order edits are allowed; scans and add-on edits are checked
-        /// against this field.
+        /// External order edits are allowed unless this holds a suspension that is not yet
+        /// disposed; scans and add-on edits are checked against this field.
         /// </summary>
         private RefCountDisposable externalOrderEditSuspension;
         private readonly Subject<Unit> immediatelyCheckTimeDependentChanges;
         private Queue<(Func<IBaseOrderEntity, ILockedObjectsToken, Action<string>, IScreenToNavigate> func, TaskCompletionSource<Unit> tcs)> delayedExternalOrderEditCalls;
         private CountingHashSet<Guid> delayedItemsPrintingSuspension;
-
-        private bool UpdatesByTimerSuspended => timerUpdatesSuspension != null;
-        private bool ExternalOrderEditSuspended => externalOrderEditSuspension != null;
 
         private IOrderOperationsController OrderOperationsController { get; }
         private static IAllOrdersModel AllOrders => ModelFactory.AllOrders;

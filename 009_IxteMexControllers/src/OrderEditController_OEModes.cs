@@ -38,7 +38,7 @@ namespace IxteMex.Controllers
         /// Order-screen state used while several order lines are selected together; the selected
         /// products, compounds and combos are changed as one batch and saved once.
         /// </summary>
-        private sealed class StateSelectionModeMultiple : StateBaseSelectionMode
+        private sealed partial class StateSelectionModeMultiple : StateBaseSelectionMode
         {
             public override void OrderItemPlus(ILockedObjectsToken token)
             {

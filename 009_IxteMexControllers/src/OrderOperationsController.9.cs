@@ -21,7 +21,7 @@ namespace IxteMex.Controllers
     /// <summary>
     /// Контроллер для операций над заказом
     /// </summary>
-    internal class OrderOperationsController : OperationsController, IOrderOperationsController
+    internal partial class OrderOperationsController : OperationsController, IOrderOperationsController
     {
         /// <summary>
         /// Контроллер, отвечающий за операции поиска товаров по сканированному штрих-коду.

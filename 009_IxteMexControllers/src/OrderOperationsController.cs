@@ -106,8 +106,6 @@ namespace IxteMex.Controllers
     {
         static IAllOrdersModel AllOrders { get { return ModelFactory.AllOrders; } }
 
-        private readonly IBarcodeProductSearchController barcodeProductSearchController;
-
         public OrderOperationsController(IBarcodeProductSearchController barcodeProductSearchController = null)
         {
             this.barcodeProductSearchController = barcodeProductSearchController;

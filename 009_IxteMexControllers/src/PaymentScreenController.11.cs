@@ -310,22 +310,6 @@ namespace IxteMex.Controllers
         [UsedImplicitly]
         internal abstract partial class OrderCloseBaseController : OperationsController
         {
-            protected ILockHolder LockedEntities;
-            private readonly CompositeDisposable resources;
-
-            protected readonly IPaymentScreenModel Model;
-            protected readonly IReadOnlyCollection<ILockable> RelatedEntities;
-            protected readonly ILockedObjectsToken PaymentControllerToken;
-
-            protected IAuthData CanPayAuth;
-
-            protected ICashDrawer ExternalCashDrawer;
-
-            protected readonly ICafeSession CafeSession;
-            protected readonly Action<IBaseOrderEntity> ModelUpdate;
-
-            protected readonly IUser currentUser;
-
             private static bool CheckNonCombinablePrepays(IPaymentScreenModel model, ILockedObjectsToken token, Action modelUpdate)
             {
                 // Prepays exclude bonus and write-off items, but the combinability check below

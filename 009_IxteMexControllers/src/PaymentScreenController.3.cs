@@ -29,8 +29,6 @@ namespace IxteMex.Controllers
     internal sealed partial class PaymentScreenController : ControllerWithLocks,
                                                             IPaymentScreenController
     {
-        private readonly IPaymentScreenModel model;
-
         private void Events_OrganizationDetailsEditClick(object sender, RoutedEventArgs routedEventArgs)
         {
             if (!model.AllowSetOrganizationDetails)

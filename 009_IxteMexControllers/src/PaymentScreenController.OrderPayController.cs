@@ -27,16 +27,7 @@ using CashMemo = Brarovo.CashServer.Services.Data.Orders.CashMemo;
 
 namespace IxteMex.Controllers {
     internal sealed partial class PaymentScreenController {
-        private sealed class OrderPayController : OrderCloseBaseController {
-            private readonly SyncOrderCloseType syncType;
-            private readonly Action<ILockedObjectsToken, IUser, bool> onOrderClosed;
-            private readonly Action<IBaseOrderEntity, ILockedObjectsToken, Exception, IUser, bool> onOrderCloseError;
-            private readonly Action syncPaymentPartComplete;
-            private readonly Action<bool> onDeliverySendCancelledByPlugin;
-            private readonly IReadOnlyCollection<((IDonationType donationType, PaymentTypeAndCurrency paymentTypeAndCurrency, IAccount account), string)> availableDonationsForChange;
-            private readonly bool needToShowChangeWithDonationsPopup;
-            private bool onCashScreenNow;
-
+        private sealed partial class OrderPayController : OrderCloseBaseController {
             /// <summary>
             /// Returns false without closing the order if pre-payment checks or CanCloseOrder fail.
             /// In Sync mode it also returns false when setting up the close throws.

@@ -64,11 +64,6 @@ namespace IxteMex.Model.Payment
 	/// </summary>
 	internal sealed partial class PaymentScreenModel : DisposableModelBase<PaymentScreenModel>, IPaymentScreenModel
 	{
-		/// <summary>
-		/// Не склеенные заказы по которым идет оплата.
-		/// </summary>
-		public IReadOnlyCollection<IBaseOrderEntity> Orders { get; }
-		public bool IsMultipleOrdersPayment { get; }
 		private IEnumerable<CashRegisterWrapper> GetAdditionalInfo()
 		{
 			// Per-order totals are listed only for multi-order payments. A single order yields an
@@ -86,13 +81,6 @@ namespace IxteMex.Model.Payment
 				yield return new CashRegisterWrapper(cashRegisterName, orderSum);
 			}
 		}
-		public IBaseOrder Order { get; }
-		public IBaseOrderBuilder OrderBuilder { get; }
-		public IReadOnlyCollection<IAppliedDiscountItem> AppliedDiscounts { get; }
-		public IOrderPrices OrderPrices { get; }
-		public IOrderTaxes OrderTaxes { get; }
-		public PaymentSplitMode PaymentSplitMode { get; }
-		public bool IsSplitVat { get; set; }
 		private void UpdateCurrencyRates()
 		{
 			// Rates are copied into a new dictionary. Fixed rates for the order are used where the
