@@ -213,7 +213,7 @@ namespace IxteMex.Model
         /// Keeps the cached field in step with the dependency property on every change, including
         /// changes made through the property key.
         /// </summary>
-        private static void ReserveTablePrepareTimeChanged_UpdateCache(CafeSetupModel self, Framework.DpChangedEventArgs<TimeSpan> e)
+        private static void ReserveTablePrepareTimeChanged_UpdateCache(CafeSetupModel self, Brarovo.Framework.DpChangedEventArgs<TimeSpan> e)
         {
             self._reserveTablePrepareTime_cached = e.NewValue;
         }

@@ -81,7 +81,7 @@ namespace IxteMex.Model
             IsReady = SelectedOption != null;
         }
 
-        private static void SelectedOptionChanged_UpdateCache(CancelCauseChooseModel self, Framework.DpChangedEventArgs<Core.IDeliveryCancelCause> e)
+        private static void SelectedOptionChanged_UpdateCache(CancelCauseChooseModel self, Brarovo.Framework.DpChangedEventArgs<Core.IDeliveryCancelCause> e)
         {
             self.SelectedOptionPropertyChanged();
         }

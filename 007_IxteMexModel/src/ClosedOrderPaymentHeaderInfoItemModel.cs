@@ -4,7 +4,7 @@ namespace IxteMex.Model
     /// Payment heading for a closed order; the three receipt flags are independent, so any
     /// combination, including none, can be true at once.
     /// </summary>
-    internal sealed class ClosedOrderPaymentHeaderInfoItemModel : ClosedOrderInfoItemModel, Front.Common.Ui.MvcFramework.ModelInterfaces.IClosedOrderPaymentHeaderInfoItemModel
+    internal sealed class ClosedOrderPaymentHeaderInfoItemModel : ClosedOrderInfoItemModel, IxteMex.Common.Ui.MvcFramework.ModelInterfaces.IClosedOrderPaymentHeaderInfoItemModel
     {
         public ClosedOrderPaymentHeaderInfoItemModel(string text, bool receiptWasPrinted, bool receiptWasSentToEmail, bool receiptWasSentBySms) : base(text)
         {

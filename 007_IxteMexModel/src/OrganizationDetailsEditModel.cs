@@ -16,7 +16,7 @@ namespace IxteMex.Model
 
             CustomerProperty = Register<ICustomerModel>(o => o.Customer);
 
-            var customerPath = Framework.Common.ObjectPaths.ObjectPath.CreatePath(CustomerProperty);
+            var customerPath = Brarovo.Framework.Common.ObjectPaths.ObjectPath.CreatePath(CustomerProperty);
 
             // IsValidInput is recalculated whenever the customer's IsValidInput or
             // IsValidCounteragentName changes, including when the Customer instance itself is

@@ -18,8 +18,8 @@ namespace IxteMex.Model
 	using Common.Ui.DependencyTracking;
 	using Data;
 	using Framework;
-	using Framework.Common;
-	using Framework.Common.ObjectPaths;
+	using Brarovo.Framework.Common;
+	using Brarovo.Framework.Common.ObjectPaths;
 	using IObservable = System.IObservable<CashServer.Services.Data.IUser>;
 
 	#region Сессия

@@ -8,9 +8,9 @@ namespace IxteMex.Model
 
     using CashServer.Services.Data;
 
-    using Framework.Common;
-    using Framework.Common.ObjectPaths;
-    using Framework.Common.Phone;
+    using Brarovo.Framework.Common;
+    using Brarovo.Framework.Common.ObjectPaths;
+    using Brarovo.Framework.Common.Phone;
     using Common.Ui.MvcFramework;
     using Common.Ui.DependencyTracking;
 

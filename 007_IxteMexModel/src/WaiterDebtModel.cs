@@ -9,7 +9,7 @@ namespace IxteMex.Model {
     using CashServer.Services;
     using CashServer.Services.Extensions;
 
-    using Front.Common.Ui.Core.Collections;
+    using IxteMex.Common.Ui.Core.Collections;
 
     using Common.Ui.MvcFramework;
     using Common.Ui.MvcFramework.ModelInterfaces;

@@ -11,7 +11,7 @@ namespace IxteMex.Controllers
 	using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
 	using IxteMex.Localization.Resources;
 	using Core;
-	using Framework.Common.Barcodes;
+	using Brarovo.Framework.Common.Barcodes;
 
 	/// <summary>
 	/// Контроллер редактора баркодов.

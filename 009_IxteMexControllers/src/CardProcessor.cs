@@ -80,7 +80,7 @@ namespace IxteMex.Controllers
         /// <param name="readerDevicesConfig">Config for external reader devices.</param>
         public override void CreateKeyProcessor(IEnumerable<Processor> externalProcessors, ICardReaderConfig cardReaderConfig, IReaderDevicesConfig readerDevicesConfig)
         {
-            var authCardParser = new Front.Common.Ui.Core.AuthCardParser.AuthCardParser();
+            var authCardParser = new IxteMex.Common.Ui.Core.AuthCardParser.AuthCardParser();
             // The true/false flag is passed per parser at registration; parsers are registered
             // before the base processor is created.
             Services.CardParsers.AddParser(authCardParser, true);

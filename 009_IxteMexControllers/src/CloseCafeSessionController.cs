@@ -313,7 +313,7 @@ namespace IxteMex.Controllers
                     var reportMarkup = Services.Reports.GetCafeSessionClosingSummaryReport();
                     reportMarkup.CashRegister = CafeSessionInfoModel.CafeSession.CashRegister;
                     reportMarkup.LoadSettings();
-                    ViewManager.ExecuteWithProgressBar(reportMarkup.Calculate, Front.Localization.Resources.ReportLocalResources.CreatingProgressText);
+                    ViewManager.ExecuteWithProgressBar(reportMarkup.Calculate, IxteMex.Localization.Resources.ReportLocalResources.CreatingProgressText);
                     return reportMarkup;
                 }
                 catch (Exception ex)

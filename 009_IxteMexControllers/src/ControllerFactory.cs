@@ -367,7 +367,7 @@ namespace IxteMex.Controllers
             return new QuantityChangerController(popup,model);
         }
 
-        public IDisposable GetPriceListDocumentChooser(Front.Common.Ui.MvcFramework.ModelInterfaces.Buttons.IChooserModel<IBasePriceListDocument> chooserModel, IPopup popup)
+        public IDisposable GetPriceListDocumentChooser(IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Buttons.IChooserModel<IBasePriceListDocument> chooserModel, IPopup popup)
         {
             return new PriceListDocumentChooserController(chooserModel, popup);
         }

@@ -25,7 +25,7 @@ namespace IxteMex.Controllers
 
 	using IModelFactory = IxteMex.Controllers.Core.IModelFactory;
 	using Controller = IxteMex.Controllers.Core.Controller;
-	using Framework.Common.DependencyPropertyWrappers;
+	using Brarovo.Framework.Common.DependencyPropertyWrappers;
 	using global::Brarovo.CashServer.Services.Extensions;
 
 	/// <summary>

@@ -41,9 +41,9 @@ namespace IxteMex.Controllers
         private readonly IDeliveryOperationsController deliveryOperationsController = Controller.Controllers.GetDeliveryOperations();
         private readonly IOrderOperationsController orderOperations = Controller.Controllers.GetOrderOperations();
 
-        private Framework.Common.DependencyPropertyWrappers.IDependencyPropertyWrapper deliveryIsDirtyPropertyWrapper;
-        private Framework.Common.DependencyPropertyWrappers.IDependencyPropertyWrapper deliveryOrderIsDirtyPropertyWrapper;
-        private Framework.Common.DependencyPropertyWrappers.IDependencyPropertyWrapper customerIsDirtyPropertyWrapper;
+        private Brarovo.Framework.Common.DependencyPropertyWrappers.IDependencyPropertyWrapper deliveryIsDirtyPropertyWrapper;
+        private Brarovo.Framework.Common.DependencyPropertyWrappers.IDependencyPropertyWrapper deliveryOrderIsDirtyPropertyWrapper;
+        private Brarovo.Framework.Common.DependencyPropertyWrappers.IDependencyPropertyWrapper customerIsDirtyPropertyWrapper;
 
         private bool isCancellingDelivery;
 
@@ -65,7 +65,7 @@ namespace IxteMex.Controllers
                 // delivery would look modified before the user touches it.
                 delivery.SetDirty(false);
 
-                deliveryIsDirtyPropertyWrapper = Framework.Common.DependencyPropertyWrappers.DependencyPropertyWrapper.GetWrapperFor(
+                deliveryIsDirtyPropertyWrapper = Brarovo.Framework.Common.DependencyPropertyWrappers.DependencyPropertyWrapper.GetWrapperFor(
                     ModelProperties.GetDelivery().IsDirty);
                 deliveryIsDirtyPropertyWrapper.AddValueChanged(delivery, DeliveryOrCustomerIsDirtyChanged);
 
@@ -73,12 +73,12 @@ namespace IxteMex.Controllers
                 // attached when one exists, so it can stay null.
                 if (delivery.Customer != null)
                 {
-                    customerIsDirtyPropertyWrapper = Framework.Common.DependencyPropertyWrappers.DependencyPropertyWrapper.GetWrapperFor(
+                    customerIsDirtyPropertyWrapper = Brarovo.Framework.Common.DependencyPropertyWrappers.DependencyPropertyWrapper.GetWrapperFor(
                         ModelProperties.GetCustomer().IsDirty);
                     customerIsDirtyPropertyWrapper.AddValueChanged(delivery.Customer, DeliveryOrCustomerIsDirtyChanged);
                 }
 
-                deliveryOrderIsDirtyPropertyWrapper = Framework.Common.DependencyPropertyWrappers.DependencyPropertyWrapper.GetWrapperFor(
+                deliveryOrderIsDirtyPropertyWrapper = Brarovo.Framework.Common.DependencyPropertyWrappers.DependencyPropertyWrapper.GetWrapperFor(
                     ModelProperties.GetDelivery().OrderIsDirty);
                 deliveryOrderIsDirtyPropertyWrapper.AddValueChanged(delivery, DeliveryOrderIsDirtyChanged);
             }

@@ -1334,7 +1334,7 @@ namespace IxteMex.Controllers
             {
                 // Do nothing, as expected!
             }
-            catch (Framework.Common.BrarovoException ex)
+            catch (Brarovo.Framework.Common.BrarovoException ex)
             {
                 Controller.MessageBox.ShowError(ex.Message);
             }

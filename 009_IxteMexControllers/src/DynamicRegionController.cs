@@ -49,7 +49,7 @@ namespace IxteMex.Controllers
                 AddDisposable(
                     Services.BraratroCard51DiscountsCaching.GetObservableForOrderLoyaltyChanges(orderId)
                         .DistinctUntilChanged(new LoyaltyResultEqualityComparer())
-                        .ObserveOn(Framework.Common.UiDispatcher.DispatcherScheduler)
+                        .ObserveOn(Brarovo.Framework.Common.UiDispatcher.DispatcherScheduler)
                         .Subscribe(LoyaltyProgramChanged));
 
                 // Any change to this order's entity recomputes the local combo suggestions, even
@@ -57,7 +57,7 @@ namespace IxteMex.Controllers
                 AddDisposable(
                     Services.FrontEntities.GetObserverableFor<IBaseOrderEntity>()
                         .Where(e => e.Entity.Id == orderId)
-                        .ObserveOn(Framework.Common.UiDispatcher.DispatcherScheduler)
+                        .ObserveOn(Brarovo.Framework.Common.UiDispatcher.DispatcherScheduler)
                         .Subscribe(_ => RefreshRmsComboSuggestions()));
 
                 // The combo menu receives the full definition list once, before the first merge

@@ -26,9 +26,9 @@ namespace IxteMex.Controllers
 
             // These handlers are attached to static events, so the events hold a reference to this
             // controller.
-            Front.Common.Ui.MvcFramework.Events.ProductCommentEditCancel += Events_OnProductCommentEditCancel;
-            Front.Common.Ui.MvcFramework.Events.ProductCommentEditOk += Events_OnProductCommentEditOk;
-            Front.Common.Ui.MvcFramework.Events.ProductCommentEditDelete += Events_OnProductCommentEditDelete;
+            IxteMex.Common.Ui.MvcFramework.Events.ProductCommentEditCancel += Events_OnProductCommentEditCancel;
+            IxteMex.Common.Ui.MvcFramework.Events.ProductCommentEditOk += Events_OnProductCommentEditOk;
+            IxteMex.Common.Ui.MvcFramework.Events.ProductCommentEditDelete += Events_OnProductCommentEditDelete;
         }
 
         private void Events_OnProductCommentEditCancel(object sender, RoutedEventArgs routedEventArgs)

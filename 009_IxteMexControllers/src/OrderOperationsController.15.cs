@@ -106,7 +106,7 @@ namespace IxteMex.Controllers
 					MessageBoxButtons.YesNo,
 					false);
 
-				if (result == Front.Common.MessageBox.DialogResult.Yes)
+				if (result == IxteMex.Common.MessageBox.DialogResult.Yes)
 				{
 					if (ViewManager.TryNavigateToCashPageOrBackSafe(problemOrder.CreateBuilder(),
 					                                                false, false, false,
@@ -120,7 +120,7 @@ namespace IxteMex.Controllers
 				}
 				// Yes with a failed navigation falls through to the permission check, as does any
 				// answer other than Yes or No.
-				if (result == Front.Common.MessageBox.DialogResult.No)
+				if (result == IxteMex.Common.MessageBox.DialogResult.No)
 				{
 					return true;
 				}
@@ -155,7 +155,7 @@ namespace IxteMex.Controllers
 					MessageBoxButtons.YesNo,
 					false);
 
-				if (result == Front.Common.MessageBox.DialogResult.Yes)
+				if (result == IxteMex.Common.MessageBox.DialogResult.Yes)
 				{
 					if (ViewManager.TryNavigateToCashPageOrBackSafe(problemOrder.CreateBuilder(),
 					                                                false, false, false,
@@ -167,7 +167,7 @@ namespace IxteMex.Controllers
 						return true;
 					}
 				}
-				if (result == Front.Common.MessageBox.DialogResult.No)
+				if (result == IxteMex.Common.MessageBox.DialogResult.No)
 				{
 					return true;
 				}
@@ -206,7 +206,7 @@ namespace IxteMex.Controllers
 					MessageBoxButtons.YesNo,
 					false);
 
-				if (result == Front.Common.MessageBox.DialogResult.Yes)
+				if (result == IxteMex.Common.MessageBox.DialogResult.Yes)
 				{
 					// Navigation uses the lock held here, so the edit view opens on the objects
 					// this method locked.
@@ -217,7 +217,7 @@ namespace IxteMex.Controllers
 
 				// Unlike the payment variant, any answer but Cancel returns true here; only Cancel
 				// leads to the permission check.
-				if (result != Front.Common.MessageBox.DialogResult.Cancel)
+				if (result != IxteMex.Common.MessageBox.DialogResult.Cancel)
 				{
 					return true;
 				}

@@ -116,7 +116,7 @@ namespace IxteMex.Controllers
 				.ContinueWith(t =>
 				{
 					if (t.Result)
-						Framework.Common.UiDispatcher.Execute(() => ViewManager.ShowAlertsPopup(table));
+						Brarovo.Framework.Common.UiDispatcher.Execute(() => ViewManager.ShowAlertsPopup(table));
 				});
 		}
 
@@ -133,7 +133,7 @@ namespace IxteMex.Controllers
 				.ContinueWith(t =>
 				{
 					if (t.Result)
-						Framework.Common.UiDispatcher.Execute(() => ViewManager.ShowAlertsPopup(table));
+						Brarovo.Framework.Common.UiDispatcher.Execute(() => ViewManager.ShowAlertsPopup(table));
 				});
 		}
 	}

@@ -74,7 +74,7 @@ namespace IxteMex.Controllers
             OnStringSearchCustomButtonClick(null);
         }
 
-        protected override void OnStringSearchEditButtonClick(Front.Common.Ui.MvcFramework.ModelEventArgs<Object> e)
+        protected override void OnStringSearchEditButtonClick(IxteMex.Common.Ui.MvcFramework.ModelEventArgs<Object> e)
         {
             var model =
                 e.Model as IStringSearchModel<ICustomerEntity, StringSearchModel<ICustomerEntity>>;

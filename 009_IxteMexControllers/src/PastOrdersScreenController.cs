@@ -49,7 +49,7 @@ namespace IxteMex.Controllers
         /// In selection mode the chosen order closes the popup and becomes its result; otherwise it
         /// only becomes the current selection.
         /// </summary>
-        private void OnPastOrderSelected(Object sender, Front.Common.Ui.MvcFramework.ModelEventArgs<IClosedOrderBaseModel> e)
+        private void OnPastOrderSelected(Object sender, IxteMex.Common.Ui.MvcFramework.ModelEventArgs<IClosedOrderBaseModel> e)
         {
             if (model.SelectionMode)
             {

@@ -90,7 +90,7 @@ namespace IxteMex.Controllers
             IPaymentType initialPaymentType = model.InitialPaymentType;
             if (initialPaymentType != null && initialPaymentType.PrintCheque)
             {
-                if (MessageBox.Show(string.Format(PastOrdersLocalResources.CurrentNonCashPaymentTypeDisabledInGroup, model.InitialPaymentType.Name), CommonLocalResources.Attention, Front.Common.MessageBox.MessageBoxButtons.YesNo) == Front.Common.MessageBox.DialogResult.Yes)
+                if (MessageBox.Show(string.Format(PastOrdersLocalResources.CurrentNonCashPaymentTypeDisabledInGroup, model.InitialPaymentType.Name), CommonLocalResources.Attention, IxteMex.Common.MessageBox.MessageBoxButtons.YesNo) == IxteMex.Common.MessageBox.DialogResult.Yes)
                 {
                     SelectPaymentType();
                 }

@@ -207,7 +207,7 @@ namespace IxteMex.Controllers
 						if (!result)
 							error = String.Format(CommonLocalResources.CannotClosePersonalSession, selectedWaiter.Name);
 					}
-					catch (Framework.Common.BrarovoException e)
+					catch (Brarovo.Framework.Common.BrarovoException e)
 					{
 						Log.Error("Cannot close personal session.", e);
 						result = false;

@@ -64,7 +64,7 @@ namespace IxteMex.Controllers
             {
                 get
                 {
-                    return Framework.Common.LogFactory.Instance.GetLogger(typeof(TablesController));
+                    return Brarovo.Framework.Common.LogFactory.Instance.GetLogger(typeof(TablesController));
                 }
             }
 

@@ -8,11 +8,11 @@ namespace IxteMex.Controllers
 	using Core;
 	using Core.Interfaces;
 
-	using ModelInterfaces = Front.Common.Ui.MvcFramework.ModelInterfaces;
+	using ModelInterfaces = IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 	using Resolver;
 
-	using IMessageBoxBase = Front.Common.Ui.MvcFramework.IMessageBoxBase;
-	using FrameworkLegacy = Framework.Common;
+	using IMessageBoxBase = IxteMex.Common.Ui.MvcFramework.IMessageBoxBase;
+	using FrameworkLegacy = Brarovo.Framework.Common;
 	using ResourcesLocal = Localization.Resources.TechSupportLocalResources;
 
 	/// <summary>

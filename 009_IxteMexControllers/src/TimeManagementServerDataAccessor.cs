@@ -171,9 +171,9 @@ namespace IxteMex.Controllers
 		/// <summary>
 		/// Each server call gets a fresh deserialization context, so parallel calls share none.
 		/// </summary>
-		private static Framework.Common.XmlSerialization.DeserializationContexts.IDeserializationContext GetEntitiesCache()
+		private static Brarovo.Framework.Common.XmlSerialization.DeserializationContexts.IDeserializationContext GetEntitiesCache()
 		{
-			return new Framework.Common.XmlSerialization.DeserializationContexts.DeserializationContext();
+			return new Brarovo.Framework.Common.XmlSerialization.DeserializationContexts.DeserializationContext();
 		}
 	}
 }

@@ -14,7 +14,7 @@ namespace IxteMex.Controllers
             Events.TobaccoMarkBarcodeScanned += Events_TobaccoMarkBarcodeScanned;
         }
 
-        private void Events_TobaccoMarkBarcodeScanned(object sender, EventArgsWithResult<Framework.Common.Barcodes.IBarcode, bool> e)
+        private void Events_TobaccoMarkBarcodeScanned(object sender, EventArgsWithResult<Brarovo.Framework.Common.Barcodes.IBarcode, bool> e)
         {
             var barcodeString = e.Value.BarcodeString;
 

@@ -10,7 +10,7 @@ namespace IxteMex.Model.CafeSession
 	/// <summary>
 	/// Row for one staff member's personal session at shift close, showing how long it has run.
 	/// </summary>
-	internal sealed class PersonalSessionCloseInfoModel : Front.Common.Ui.MvcFramework.ModelBase< PersonalSessionCloseInfoModel >, IPersonalSessionCloseInfoModel
+	internal sealed class PersonalSessionCloseInfoModel : IxteMex.Common.Ui.MvcFramework.ModelBase< PersonalSessionCloseInfoModel >, IPersonalSessionCloseInfoModel
 	{
 		#region Static fields
 

@@ -9,7 +9,7 @@ namespace IxteMex.Model.CafeSession
 	/// <summary>
 	/// Row for an advance order offered for deletion at shift close; the user ticks IsToDelete.
 	/// </summary>
-	internal sealed class PreliminaryOrderDeleteInfoModel : Front.Common.Ui.MvcFramework.ModelBase< PreliminaryOrderDeleteInfoModel >, IPreliminaryOrderDeleteInfoModel
+	internal sealed class PreliminaryOrderDeleteInfoModel : IxteMex.Common.Ui.MvcFramework.ModelBase< PreliminaryOrderDeleteInfoModel >, IPreliminaryOrderDeleteInfoModel
 	{
 		#region Static fields
 

@@ -10,7 +10,7 @@ namespace IxteMex.Model.CafeSession
 	/// Row for a report that may be printed at shift close: IsChecked picks it and IsEnabled says
 	/// whether the user may change that.
 	/// </summary>
-	internal sealed class ReportCloseInfoModel: Front.Common.Ui.MvcFramework.ModelBase< ReportCloseInfoModel >, IReportCloseInfoModel
+	internal sealed class ReportCloseInfoModel: IxteMex.Common.Ui.MvcFramework.ModelBase< ReportCloseInfoModel >, IReportCloseInfoModel
 	{
 		#region Static fields
 

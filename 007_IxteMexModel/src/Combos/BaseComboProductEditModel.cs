@@ -28,7 +28,7 @@ namespace IxteMex.Model.Combos {
 		/// <summary>
 		/// Модель продукта
 		/// </summary>
-		public Front.Common.Ui.MvcFramework.ModelInterfaces.Products.IProductModel ProductModel => ModelFactory.AllProducts.GetProduct(Product.Id);
+		public IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.IProductModel ProductModel => ModelFactory.AllProducts.GetProduct(Product.Id);
 
 		public override bool EditCompleted {
 			get { return GetValue<bool>(EditCompletedProperty); }

@@ -128,7 +128,7 @@ namespace IxteMex.Model.Keyboard
 
         #region CacheUpdate
 
-        private static void PhoneChanged_UpdateCache(PhoneKeyboardModel self, Framework.DpChangedEventArgs<string> e)
+        private static void PhoneChanged_UpdateCache(PhoneKeyboardModel self, Brarovo.Framework.DpChangedEventArgs<string> e)
         {
             self.PhonePropertyChanged();
         }

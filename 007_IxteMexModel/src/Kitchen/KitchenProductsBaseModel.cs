@@ -105,7 +105,7 @@ namespace IxteMex.Model.Kitchen
         {
         }
 
-        private static void FirstVisibleColumnIndexChanged_UpdateCache(KitchenProductsBaseModel self, Framework.DpChangedEventArgs<int> e)
+        private static void FirstVisibleColumnIndexChanged_UpdateCache(KitchenProductsBaseModel self, Brarovo.Framework.DpChangedEventArgs<int> e)
         {
             self.FirstVisibleColumnIndexChanged();
         }

@@ -102,14 +102,14 @@ namespace IxteMex.Model.Kitchen
     /// the sender back to this model, so each instance must call StartTracking for its paths to
     /// fire.
     /// </summary>
-    private static readonly Framework.Common.ObjectPaths.ObjectPath.Path PathToSectionIsCheckedProperty =
-      Framework.Common.ObjectPaths.ObjectPath.Create<KitchenProductsFilterEditModel>(m => m.sectionFilters).Combine(KitchenSectionFilterModel.IsCheckedProperty);
+    private static readonly Brarovo.Framework.Common.ObjectPaths.ObjectPath.Path PathToSectionIsCheckedProperty =
+      Brarovo.Framework.Common.ObjectPaths.ObjectPath.Create<KitchenProductsFilterEditModel>(m => m.sectionFilters).Combine(KitchenSectionFilterModel.IsCheckedProperty);
 
-    private static readonly Framework.Common.ObjectPaths.ObjectPath.Path PathToStatusModeProperty =
-      Framework.Common.ObjectPaths.ObjectPath.Create<KitchenProductsFilterEditModel>(m => m.StatusModels).Combine(KitchenStatusFilterModel.StatusModeProperty);
+    private static readonly Brarovo.Framework.Common.ObjectPaths.ObjectPath.Path PathToStatusModeProperty =
+      Brarovo.Framework.Common.ObjectPaths.ObjectPath.Create<KitchenProductsFilterEditModel>(m => m.StatusModels).Combine(KitchenStatusFilterModel.StatusModeProperty);
 
-    private static readonly Framework.Common.ObjectPaths.ObjectPath.Path PathToServiceTypeIsCheckedPropeprty =
-      Framework.Common.ObjectPaths.ObjectPath.Create<KitchenProductsFilterEditModel>(m => m.serviceTypeFilters).Combine(KitchenServiceTypeFilterModel.IsCheckedProperty);
+    private static readonly Brarovo.Framework.Common.ObjectPaths.ObjectPath.Path PathToServiceTypeIsCheckedPropeprty =
+      Brarovo.Framework.Common.ObjectPaths.ObjectPath.Create<KitchenProductsFilterEditModel>(m => m.serviceTypeFilters).Combine(KitchenServiceTypeFilterModel.IsCheckedProperty);
 
     /// <summary>
     /// Handlers are attached once per type, not per instance. They route a change in any tracked

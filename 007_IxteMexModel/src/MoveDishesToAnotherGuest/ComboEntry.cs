@@ -7,7 +7,7 @@ namespace IxteMex.Model.MoveDishesToAnotherGuest
     using Brarovo.CashServer.Services.Data.PriceList;
     using Brarovo.Framework.Common;
 
-    using Front.Common.Ui.MvcFramework.ModelInterfaces.MoveDishesToAnotherGuest;
+    using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.MoveDishesToAnotherGuest;
 
     /// <summary>
     /// A combo being moved between guests. It holds its component dishes as entries, and its price

@@ -8,7 +8,7 @@ namespace IxteMex.Model.MoveDishesToAnotherGuest
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.Data.PriceList;
 
-    using Front.Common.Ui.MvcFramework.ModelInterfaces.MoveDishesToAnotherGuest;
+    using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.MoveDishesToAnotherGuest;
 
     [DebuggerDisplay("{Id}: {Name}")]
     internal sealed class ComboItem : DishItemBase<ComboEntry>, IComboItem

@@ -6,7 +6,7 @@ namespace IxteMex.Model.MoveDishesToAnotherGuest
 
     using Brarovo.CashServer.Services.Data.PriceList;
 
-    using Front.Common.Ui.MvcFramework.ModelInterfaces.MoveDishesToAnotherGuest;
+    using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.MoveDishesToAnotherGuest;
 
     [DebuggerDisplay("{Id}: {Name}")]
     internal sealed class CompoundComponentItem : DishListItemBase, ICompoundComponentItem

@@ -4,8 +4,8 @@ namespace IxteMex.Model.QuantityChanger
   using System.Windows;
   using Common.Ui.DependencyTracking;
   using Common.Ui.MvcFramework;
-  using Front.Common.Ui.MvcFramework.ModelInterfaces.QuantityChanger;
-  using ObjectPath = Framework.Common.ObjectPaths.ObjectPath;
+  using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.QuantityChanger;
+  using ObjectPath = Brarovo.Framework.Common.ObjectPaths.ObjectPath;
 
   /// <summary>
   /// One row in the quantity splitter, limited by its own min and max and by the parent's total

@@ -8,8 +8,8 @@ namespace IxteMex.Model.QuantityChanger
   using Common.Ui.CustomControls;
   using Common.Ui.DependencyTracking;
   using Common.Ui.MvcFramework;
-  using Front.Common.Ui.MvcFramework.ModelInterfaces.QuantityChanger;
-  using ObjectPath = Framework.Common.ObjectPaths.ObjectPath;
+  using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.QuantityChanger;
+  using ObjectPath = Brarovo.Framework.Common.ObjectPaths.ObjectPath;
   using Res = IxteMex.Localization.Resources.CommonUILocalResources;
 
   /// <summary>

@@ -13,10 +13,10 @@ namespace IxteMex.Model.QuickPayment
   using Common.Ui.DependencyTracking;
   using Common.Ui.MvcFramework;
   using Common.Ui.Resources.Theme;
-  using Front.Common.Ui.MvcFramework.ModelInterfaces;
-  using Front.Common.Ui.MvcFramework.ModelInterfaces.QuickPayment;
+  using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
+  using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.QuickPayment;
   using ServiceFactory = CashServer.Services.ServiceFactory;
-  using ObjectPath = Framework.Common.ObjectPaths.ObjectPath;
+  using ObjectPath = Brarovo.Framework.Common.ObjectPaths.ObjectPath;
 
   using Brarovo.Data;
 

@@ -8,10 +8,10 @@ namespace IxteMex.Model.Reserves
   using System.Reactive.Disposables;
   using System.Reactive.Linq;
   using Brarovo.Common;
-  using Framework.Common;
-  using Front.Common.Ui.Core.Collections;
-  using Front.Common.Ui.MvcFramework;
-  using Front.Common.Ui.MvcFramework.ModelInterfaces.Reserves;
+  using Brarovo.Framework.Common;
+  using IxteMex.Common.Ui.Core.Collections;
+  using IxteMex.Common.Ui.MvcFramework;
+  using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Reserves;
   using Wintellect.PowerCollections;
   using CashServer.Services;
   using CashServer.Services.Data;

@@ -8,7 +8,7 @@ namespace IxteMex.Model.TimeManagement {
   using CashServer.Services.Data;
   using Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
   using Framework;
-  using Framework.Common;
+  using Brarovo.Framework.Common;
   using Data;
 
   /// <summary>

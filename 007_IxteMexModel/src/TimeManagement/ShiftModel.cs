@@ -8,7 +8,7 @@ namespace IxteMex.Model.TimeManagement {
 
   using Brarovo.Common.Extensions;
   using Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
-  using Framework.Data;
+  using Brarovo.Framework.Data;
   using Common.Ui.MvcFramework;
   using Brarovo.Data;
 

@@ -4,11 +4,11 @@ namespace IxteMex.Model.ValueInput
     using Common.Ui.DependencyTracking;
     using Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
     using Framework;
-    using Framework.Common;
-    using Framework.Common.ObjectPaths;
+    using Brarovo.Framework.Common;
+    using Brarovo.Framework.Common.ObjectPaths;
     using System;
     using System.Windows;
-    using static Framework.Common.ObjectPaths.ObjectPath;
+    using static Brarovo.Framework.Common.ObjectPaths.ObjectPath;
 
     /// <see cref="IDigitStringValueInputModel"/>
     internal sealed class DigitStringValueInputModel : BaseValueInputModel, IDigitStringValueInputModel

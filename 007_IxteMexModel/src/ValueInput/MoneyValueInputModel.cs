@@ -1,12 +1,12 @@
 namespace IxteMex.Model.ValueInput
 {
-    using Framework.Common.Currency;
+    using Brarovo.Framework.Common.Currency;
     using Common.Ui;
     using Common.Ui.Core.Collections;
     using Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
     using CashServer.Common.Migration;
     using CashServer.Services.Data;
-    using Framework.Common;
+    using Brarovo.Framework.Common;
     using System;
     using System.Collections.Generic;
     using System.Globalization;

@@ -28,7 +28,7 @@ namespace IxteMex.Controllers.Barcode
 			GetFilteredProducts = getFilteredProducts;
 			SearchScope = searchScope;
 
-			Front.Common.Ui.MvcFramework.Events.BarcodeReceived += Events_BarcodeReceived;
+			IxteMex.Common.Ui.MvcFramework.Events.BarcodeReceived += Events_BarcodeReceived;
 		}
 
 		public BarcodeProductSearchController(IReadOnlyCollection<IProductModel> products, BarcodeProductSearchScope searchScope)
@@ -99,7 +99,7 @@ namespace IxteMex.Controllers.Barcode
 			// нужно этот ифчик после всех, кроме ean-13, кода128 и ean8
 			if(BarcodeBelarus.IsValid(e.Value.BarcodeString) && SearchScope.HasFlag(BarcodeProductSearchScope.BelarusMark))
 			{
-				Front.Common.Ui.MvcFramework.Events.OnBelarusMarkBarcodeScanned(this, new EventArgsWithResult<IBarcode, bool>(e.Value));
+				IxteMex.Common.Ui.MvcFramework.Events.OnBelarusMarkBarcodeScanned(this, new EventArgsWithResult<IBarcode, bool>(e.Value));
 				e.Result = true;
 				return;
 			}
@@ -107,7 +107,7 @@ namespace IxteMex.Controllers.Barcode
 			var ukraineCode128 = e.Value as BarcodeCode128;
 			if(ukraineCode128 != null && ukraineCode128.IsUkraineMark() && SearchScope.HasFlag(BarcodeProductSearchScope.UkraineMark))
 			{
-				Front.Common.Ui.MvcFramework.Events.OnUkraineMarkBarcodeScanned(this, new EventArgsWithResult<IBarcode, bool>(ukraineCode128));
+				IxteMex.Common.Ui.MvcFramework.Events.OnUkraineMarkBarcodeScanned(this, new EventArgsWithResult<IBarcode, bool>(ukraineCode128));
 				e.Result = true;
 				return;
 			}
@@ -115,7 +115,7 @@ namespace IxteMex.Controllers.Barcode
 			var pdf417 = e.Value as BarcodePdf417;
 			if(pdf417 != null && SearchScope.HasFlag(BarcodeProductSearchScope.Pdf417))
 			{
-				Front.Common.Ui.MvcFramework.Events.OnEgaisMarkBarcodeScanned(this, new EventArgsWithResult<IBarcode, bool>(pdf417));
+				IxteMex.Common.Ui.MvcFramework.Events.OnEgaisMarkBarcodeScanned(this, new EventArgsWithResult<IBarcode, bool>(pdf417));
 				e.Result = true;
 				return;
 			}
@@ -133,14 +133,14 @@ namespace IxteMex.Controllers.Barcode
 
 			if(dataMatrix != null && dataMatrix.IsEgaisMark() && SearchScope.HasFlag(BarcodeProductSearchScope.DataMatrix))
 			{
-				Front.Common.Ui.MvcFramework.Events.OnEgaisMarkNewFormatBarcodeScanned(this, new EventArgsWithResult<IBarcode, bool>(dataMatrix));
+				IxteMex.Common.Ui.MvcFramework.Events.OnEgaisMarkNewFormatBarcodeScanned(this, new EventArgsWithResult<IBarcode, bool>(dataMatrix));
 				e.Result = true;
 				return;
 			}
 
 			if(dataMatrix != null && dataMatrix.IsMark() && SearchScope.HasFlag(BarcodeProductSearchScope.TobaccoMark))
 			{
-				Front.Common.Ui.MvcFramework.Events.OnTobaccoMarkBarcodeScanned(this, new EventArgsWithResult<IBarcode, bool>(dataMatrix));
+				IxteMex.Common.Ui.MvcFramework.Events.OnTobaccoMarkBarcodeScanned(this, new EventArgsWithResult<IBarcode, bool>(dataMatrix));
 				e.Result = true;
 				return;
 			}

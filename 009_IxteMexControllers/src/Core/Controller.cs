@@ -30,7 +30,7 @@ namespace IxteMex.Controllers.Core
 
         protected static IModelFactory ModelFactory
         {
-            get { return Front.Model.ModelFactoryBase.Instance; }
+            get { return IxteMex.Model.ModelFactoryBase.Instance; }
         }
 
         protected static IServiceFactory Services

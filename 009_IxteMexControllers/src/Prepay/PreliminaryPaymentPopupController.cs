@@ -7,14 +7,14 @@ namespace IxteMex.Controllers.Prepay
     using Core;
     using Core.Entities;
     using Core.Interfaces;
-    using Framework.Common.Currency;
+    using Brarovo.Framework.Common.Currency;
     using Brarovo.CashServer.Services.Data.LockInfo;
     using Brarovo.Data;
     using Common.Ui.MvcFramework;
     using Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
-    using Framework.Common;
-    using Framework.Common.CardProcessor;
-    using Framework.Data;
+    using Brarovo.Framework.Common;
+    using Brarovo.Framework.Common.CardProcessor;
+    using Brarovo.Framework.Data;
     using CashServer.Services;
     using CashServer.Services.Data;
     using CashServer.Services.Data.Deliveries;

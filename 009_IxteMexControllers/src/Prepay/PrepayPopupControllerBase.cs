@@ -216,7 +216,7 @@ namespace IxteMex.Controllers.Prepay
         }
 
 
-        protected IPaymentItem CreatePaymentItem(PaymentTypeAndCurrency paymentTypeAndCurrency, decimal sum, PaymentCreationPath paymentCreationPath, Framework.Common.CardProcessor.ICardInfo card = null, DeliveryAdditionalPaymentData deliveryAdditionalPaymentData = null)
+        protected IPaymentItem CreatePaymentItem(PaymentTypeAndCurrency paymentTypeAndCurrency, decimal sum, PaymentCreationPath paymentCreationPath, Brarovo.Framework.Common.CardProcessor.ICardInfo card = null, DeliveryAdditionalPaymentData deliveryAdditionalPaymentData = null)
         {
             if (paymentTypeAndCurrency == null)
             {
@@ -284,7 +284,7 @@ namespace IxteMex.Controllers.Prepay
             return paymentItem;
         }
 
-        protected bool TryToInitPaymentItem(IPaymentType paymentType, IPaymentItem paymentItem, decimal sum, PaymentCreationPath paymentCreationPath, Framework.Common.CardProcessor.ICardInfo card, DeliveryAdditionalPaymentData deliveryAdditionalPaymentData)
+        protected bool TryToInitPaymentItem(IPaymentType paymentType, IPaymentItem paymentItem, decimal sum, PaymentCreationPath paymentCreationPath, Brarovo.Framework.Common.CardProcessor.ICardInfo card, DeliveryAdditionalPaymentData deliveryAdditionalPaymentData)
         {
             if (paymentType == null)
             {
