@@ -1,4 +1,5 @@
 using System;
+using JetBrains.Annotations;
 using System.Windows;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using JetBrains.Annotations;
 using System.Linq;
 using System.Windows;
 using Brarovo.CashServer.Services;

@@ -1,4 +1,5 @@
 using System;
+using JetBrains.Annotations;
 using Brarovo.Framework.Attributes.DataStructures;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.LegacyMultiProps;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.MultiProps;

@@ -40,7 +40,6 @@ using IxteMex.Controllers.Helpers;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Controllers.Staircase;
 using IxteMex.Controllers.Utility.Monads;
-using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Context;
 using Brarovo.Framework.Data;

@@ -20,7 +20,6 @@ using Brarovo.CashServer.Services.LockInfo;
 using Brarovo.CashServer.Services.PayService;
 using Brarovo.CashServer.Services.Settings;
 using Brarovo.Data;
-using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api;

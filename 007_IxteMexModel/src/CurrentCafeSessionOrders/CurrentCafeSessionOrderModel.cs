@@ -1,4 +1,5 @@
 using Brarovo.CashServer.Services.Data;
+using JetBrains.Annotations;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Common.Ui.MvcFramework;

@@ -1,4 +1,5 @@
 using Brarovo.CashServer.Services;
+using JetBrains.Annotations;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Orders;

@@ -1,6 +1,7 @@
 namespace IxteMex.Model.Deliveries
 {
     using System;
+    using JetBrains.Annotations;
     using System.Collections;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;

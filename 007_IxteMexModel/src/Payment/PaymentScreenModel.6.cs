@@ -28,7 +28,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Operations;
 using IxteMex.Model.Javascript;
-using Brarovo.Framework.Attributes.JetBrains;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Discounts;
 using IxteMex.Localization.Resources;
 using IxteMex.Model.Ui.Discount;

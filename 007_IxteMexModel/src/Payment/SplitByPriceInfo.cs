@@ -1,4 +1,5 @@
 using System.Windows;
+using JetBrains.Annotations;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Attributes.JetBrains;

@@ -1,6 +1,7 @@
 namespace IxteMex.Controllers.Prepay
 {
     using System;
+    using JetBrains.Annotations;
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows;

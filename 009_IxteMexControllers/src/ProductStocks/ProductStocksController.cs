@@ -1,4 +1,5 @@
 using System;
+using JetBrains.Annotations;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
