@@ -10,6 +10,7 @@ namespace IxteMex.Controllers
 
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
+    using BarcodeContainer = Brarovo.CashServer.Services.Data.BarcodeContainer;
     using Brarovo.CashServer.Services.Data.Documents;
     using Brarovo.CashServer.Services.Data.LockInfo;
     using Brarovo.CashServer.Services.EntityBuilders.Documents;

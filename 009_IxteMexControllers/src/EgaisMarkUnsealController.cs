@@ -23,6 +23,7 @@ using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Localization.Resources;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
+using BarcodeContainer = Brarovo.CashServer.Services.Data.BarcodeContainer;
 using Brarovo.CashServer.Services.Extensions;
 
 namespace IxteMex.Controllers

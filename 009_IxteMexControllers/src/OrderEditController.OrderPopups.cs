@@ -5,6 +5,7 @@ using System.Windows;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
+using BarcodeContainer = Brarovo.CashServer.Services.Data.BarcodeContainer;
 using Brarovo.CashServer.Services.Data.CommodityMarks;
 using Brarovo.CashServer.Services.Data.BraratroCard51;
 using Brarovo.CashServer.Services.Data.LockInfo;

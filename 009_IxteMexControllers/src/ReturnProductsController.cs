@@ -2,6 +2,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Api;
 using Brarovo.CashServer.Services.Api.Buttons;
 using Brarovo.CashServer.Services.Data;
+using BarcodeContainer = Brarovo.CashServer.Services.Data.BarcodeContainer;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.Documents;
 using Brarovo.CashServer.Services.Data.LockInfo;

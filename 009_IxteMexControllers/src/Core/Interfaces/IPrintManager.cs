@@ -1,6 +1,7 @@
 using Brarovo.CashServer.Agent.Print;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
+using BarcodeContainer = Brarovo.CashServer.Services.Data.BarcodeContainer;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Orders;
