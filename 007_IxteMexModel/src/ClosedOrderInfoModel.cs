@@ -27,8 +27,8 @@ namespace IxteMex.Model
 	using Brarovo.Framework.Common;
 	using Brarovo.Framework.Common.Currency;
 	using Brarovo.Framework.Data;
-	using static CashServer.Services.Extensions.BaseOrderItemExtensions;
-	using static CashServer.Services.Extensions.DishOrderEntryExtensions;
+	using static Brarovo.CashServer.Services.Extensions.BaseOrderItemExtensions;
+	using static Brarovo.CashServer.Services.Extensions.DishOrderEntryExtensions;
 
 	[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "The class will be rewritten")]
 	[System.Diagnostics.DebuggerDisplay("{ToActionLogString()}")]
@@ -914,7 +914,7 @@ namespace IxteMex.Model
 				private readonly IBaseOrder order;
 				private IEnumerable<IAppliedDiscountItem> fixedAppliedDiscounts;
 
-				private IServiceFactory Services => CashServer.Services.ServiceFactory.Instance;
+				private IServiceFactory Services => Brarovo.CashServer.Services.ServiceFactory.Instance;
 
 				internal ItemModelsBuilder(IBaseOrder order)
 				{

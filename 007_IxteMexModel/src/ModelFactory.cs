@@ -1617,7 +1617,7 @@ internal sealed class ModelFactory : IModelFactory, IModelFactoryForApi, IDispos
         return new ManualResetLocksModel(localTerminal);
     }
 
-    public IFrontStatusModel GetFrontStatus(CashServer.Services.IFrontStatus frontStatus)
+    public IFrontStatusModel GetFrontStatus(Brarovo.CashServer.Services.IFrontStatus frontStatus)
     {
         return new FrontStatusModel(frontStatus);
     }

@@ -150,7 +150,7 @@ namespace IxteMex.Model {
                             // Не показываем модификаторы фри нулевой суммы
                             ReadOnlyUpCastingObservableCollection<IOrderItemCompoundModifierViewModel, IOrderItemComponentModifierModel>.Create(
                                 AddDisposable(ReadOnlyFilterCollection<IOrderItemComponentModifierModel>.Create(modifiersInternal, m => !ChoiceBindingEntryExtensions.IsPayFreeModifierThatMustBeHidden(m.ChoiceBindingEntry, m.Parent.Amount, m.Price,
-                                    CashServer.Services.Extensions.DefaultAmountHelper.GetDefaultAmount(m.ChoiceBindingEntry, CompoundItemComponent)),
+                                    Brarovo.CashServer.Services.Extensions.DefaultAmountHelper.GetDefaultAmount(m.ChoiceBindingEntry, CompoundItemComponent)),
                                     OrderItemCompoundModifierModelBase.AmountProperty, OrderItemCompoundModifierModelBase.PriceProperty))),
                             ReadOnlyUpCastingObservableCollection<IOrderItemCompoundModifierViewModel, IOrderItemZeroAmountComponentModifierModel>.Create(zeroAmountModifiers)
                     }), new ComponentChildrenComparer())));

@@ -127,7 +127,7 @@ namespace IxteMex.Model
                         .CreatePath(OrderProperty).Combine((IOrderModel o) => o.Discounts));
         }
 
-        protected OrderItemWithChildrenModelBase(Guid id, CashServer.Services.EntityBuilders.Orders.IRootOrderItemBuilder orderItem, IOrderModel order)
+        protected OrderItemWithChildrenModelBase(Guid id, Brarovo.CashServer.Services.EntityBuilders.Orders.IRootOrderItemBuilder orderItem, IOrderModel order)
             : base(id, order)
         {
             // Dish is read through the builder below, so a null builder is rejected before the
@@ -139,7 +139,7 @@ namespace IxteMex.Model
 
             // This cast assumes every root item builder passed here also implements the dish entry
             // builder; any other type throws InvalidCastException.
-            Dish = ((CashServer.Services.EntityBuilders.Orders.IDishOrderEntryBuilder)orderItem).Dish;
+            Dish = ((Brarovo.CashServer.Services.EntityBuilders.Orders.IDishOrderEntryBuilder)orderItem).Dish;
             // Tracking starts only after Dish is set, so derived values computed on start can read
             // it.
             StartTracking(Tracker);
@@ -151,9 +151,9 @@ namespace IxteMex.Model
         /// </summary>
         protected bool InUpdate { get; private set; }
 
-        public abstract CashServer.Services.EntityBuilders.Orders.IRootOrderItemBuilder BaseOrderItem { get; }
+        public abstract Brarovo.CashServer.Services.EntityBuilders.Orders.IRootOrderItemBuilder BaseOrderItem { get; }
 
-        public CashServer.Services.EntityBuilders.Orders.IDishOrderEntryBuilder BaseOrderEntry => (CashServer.Services.EntityBuilders.Orders.IDishOrderEntryBuilder)BaseOrderItem;
+        public Brarovo.CashServer.Services.EntityBuilders.Orders.IDishOrderEntryBuilder BaseOrderEntry => (Brarovo.CashServer.Services.EntityBuilders.Orders.IDishOrderEntryBuilder)BaseOrderItem;
 
         public IProduct Dish { get; }
 
@@ -262,7 +262,7 @@ namespace IxteMex.Model
         /// An explicit price set lets callers reuse one calculation across many lines; without it
         /// the order's current OrderPrices are used.
         /// </summary>
-        public override void UpdateSalePrice(CashServer.Services.Data.PriceList.IOrderPrices orderPrices = null)
+        public override void UpdateSalePrice(Brarovo.CashServer.Services.Data.PriceList.IOrderPrices orderPrices = null)
         {
             if (IsDisposed) return;
             // An order with no items has no prices to look up, so the price is left as it is.

@@ -37,7 +37,7 @@ namespace IxteMex.Model
 {
     using Brarovo.CashServer.Services.Data.LockInfo;
     using IxteMex.Model.Utils;
-    using RoleLogicPubRequest = CashServer.Services.Contracts.Remote.RoleWaiter.IRoleWaiterServicePublicationRequest;
+    using RoleLogicPubRequest = Brarovo.CashServer.Services.Contracts.Remote.RoleWaiter.IRoleWaiterServicePublicationRequest;
 
     internal sealed partial class OrderModel
         : DisposableModelBase<OrderModel>, ILockableWithDependents,

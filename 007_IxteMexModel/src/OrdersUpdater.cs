@@ -167,7 +167,7 @@ namespace IxteMex.Model
                 .Where(order => Services.Orders.TimeDependentChangesToOrderRequired(order, now))
                 .ToList();
 
-            var automaticUser = ServiceFactory.Instance.ServerEntities.Get<CashServer.Services.Data.IUser>(PredefinedGuids.USER_AUTOMATIC_OPERATIONS.Id);
+            var automaticUser = ServiceFactory.Instance.ServerEntities.Get<Brarovo.CashServer.Services.Data.IUser>(PredefinedGuids.USER_AUTOMATIC_OPERATIONS.Id);
             foreach (var order in orders)
             {
                 // An order locked elsewhere is skipped for this tick. It is tried again on the

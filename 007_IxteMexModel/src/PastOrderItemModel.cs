@@ -26,7 +26,7 @@ namespace IxteMex.Model
             // Storned sale events are fetched from the past-orders service on first access and
             // cached, including a null result, for the life of the model.
             itemSaleEventsLazy = new Lazy<ItemSaleEvent[]>(() => {
-                var itemSaleEvents = CashServer.Services.ServiceFactory.Instance.PastOrders.TryGetStornedItemSaleEventsById(item.Id);
+                var itemSaleEvents = Brarovo.CashServer.Services.ServiceFactory.Instance.PastOrders.TryGetStornedItemSaleEventsById(item.Id);
                 return itemSaleEvents == null ? null : itemSaleEvents.ToArray();
             });
         }

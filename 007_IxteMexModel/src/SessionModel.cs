@@ -8,11 +8,11 @@ namespace IxteMex.Model
 	using System.Reactive.Linq;
 	using System.Reactive.Subjects;
 	using System.Windows;
-	using CashServer.Services;
-	using CashServer.Services.Core;
-	using CashServer.Services.Data;
-	using CashServer.Services.Extensions;
-	using CashServer.Services.Notification;
+	using Brarovo.CashServer.Services;
+	using Brarovo.CashServer.Services.Core;
+	using Brarovo.CashServer.Services.Data;
+	using Brarovo.CashServer.Services.Extensions;
+	using Brarovo.CashServer.Services.Notification;
 	using Common.Ui.Core.Collections;
 	using Common.Ui.MvcFramework.ModelInterfaces;
 	using Common.Ui.DependencyTracking;
@@ -20,7 +20,7 @@ namespace IxteMex.Model
 	using Framework;
 	using Brarovo.Framework.Common;
 	using Brarovo.Framework.Common.ObjectPaths;
-	using IObservable = System.IObservable<CashServer.Services.Data.IUser>;
+	using IObservable = System.IObservable<Brarovo.CashServer.Services.Data.IUser>;
 
 	#region Сессия
 

@@ -46,7 +46,7 @@ namespace IxteMex.Model
                 .Subscribe(Update));
         }
 
-        private void Update(System.Collections.Generic.IReadOnlyDictionary<CashServer.Services.Data.FrontBalancesKey, CashServer.Services.Data.StopListItem> stopListItemsDictionary)
+        private void Update(System.Collections.Generic.IReadOnlyDictionary<Brarovo.CashServer.Services.Data.FrontBalancesKey, Brarovo.CashServer.Services.Data.StopListItem> stopListItemsDictionary)
         {
             var stopListItems = stopListItemsDictionary.Select(kvp => new StopListItemModel(kvp.Key.Product, kvp.Value, kvp.Key.ProductSize)).OrderBy(i => i.LocalizedName).ToArray();
             if (stopListItems.Length == 0)

@@ -17,7 +17,7 @@ namespace IxteMex.Model
     [DebuggerDisplay("{ToActionLogString()}")]
     internal sealed class StopListItemModel : ModelBase<StopListItemModel>, IStopListItemModel, IActionLogDisplayable
     {
-        public StopListItemModel(CashServer.Services.Data.IProduct product, StopListItem stopListItem, CashServer.Services.Data.IProductSize productSize)
+        public StopListItemModel(Brarovo.CashServer.Services.Data.IProduct product, StopListItem stopListItem, Brarovo.CashServer.Services.Data.IProductSize productSize)
         {
             if (product == null)
             {

@@ -80,7 +80,7 @@ namespace IxteMex.Model
             CalcaulateOnAmountChanged();
         }
 
-        private static void SelectedProductSizeChanged_UpdateCache(StopListProductAmountEditModel self, Brarovo.Framework.DpChangedEventArgs<CashServer.Services.Data.IProductSize> e)
+        private static void SelectedProductSizeChanged_UpdateCache(StopListProductAmountEditModel self, Brarovo.Framework.DpChangedEventArgs<Brarovo.CashServer.Services.Data.IProductSize> e)
         {
             self.SelectedProductSizeChanged();
         }

@@ -6,7 +6,7 @@ namespace IxteMex.Model
 
     using Common.Ui.MvcFramework.ModelInterfaces;
 
-    using CashServer.Services.Data;
+    using Brarovo.CashServer.Services.Data;
 
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Common.ObjectPaths;

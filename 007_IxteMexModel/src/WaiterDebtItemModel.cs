@@ -1,6 +1,6 @@
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Model {
-    using CashServer.Services.Data;
+    using Brarovo.CashServer.Services.Data;
 
     /// <summary>
     /// Модель долга официанта.

@@ -6,8 +6,8 @@ namespace IxteMex.Model {
     using Brarovo.Data;
 
     using Brarovo.CashServer.Services.Data;
-    using CashServer.Services;
-    using CashServer.Services.Extensions;
+    using Brarovo.CashServer.Services;
+    using Brarovo.CashServer.Services.Extensions;
 
     using IxteMex.Common.Ui.Core.Collections;
 

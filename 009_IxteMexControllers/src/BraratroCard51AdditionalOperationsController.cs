@@ -30,7 +30,7 @@ namespace IxteMex.Controllers
 
             // The settings can change at runtime; each change re-evaluates, on the UI dispatcher,
             // whether the buttons should exist.
-            AddDisposable(UiServerEntityChanged<CashServer.Services.Data.BraratroCard51.IBraratroCard51Settings>.UiDispatcherObservable.
+            AddDisposable(UiServerEntityChanged<Brarovo.CashServer.Services.Data.BraratroCard51.IBraratroCard51Settings>.UiDispatcherObservable.
                     Subscribe(_ => UpdateButtonsIfNeeded()));
         }
 
@@ -194,7 +194,7 @@ namespace IxteMex.Controllers
             {
                 wallets = ViewManager.ExecuteWithProgressBar(Controller.Services.BraratroCard51.GetWalletsBalances(auth), RES.GetWalletsBalancesInProgress);
             }
-            catch (CashServer.Services.Exceptions.BraratroCard51Exception e)
+            catch (Brarovo.CashServer.Services.Exceptions.BraratroCard51Exception e)
             {
                 Controller.MessageBox.ShowError(e.Message);
                 return;
@@ -243,7 +243,7 @@ namespace IxteMex.Controllers
                     return;
                 }
             }
-            catch (CashServer.Services.Exceptions.BraratroCard51Exception e)
+            catch (Brarovo.CashServer.Services.Exceptions.BraratroCard51Exception e)
             {
                 Controller.MessageBox.ShowError(e.Message);
                 return;
@@ -283,7 +283,7 @@ namespace IxteMex.Controllers
             if (!CheckBraratroCard51Available())
                 return;
 
-            CashServer.Services.Data.BraratroCard51.Contracts.BraratroCard5PosState state;
+            Brarovo.CashServer.Services.Data.BraratroCard51.Contracts.BraratroCard5PosState state;
             try
             {
                 state = ViewManager.ExecuteWithProgressBar(Controller.Services.BraratroCard51.GetPosState(), RES.GetPosStateInProgress);

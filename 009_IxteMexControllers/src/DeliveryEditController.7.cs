@@ -62,7 +62,7 @@ namespace IxteMex.Controllers
             }
 
             var addresses = delivery.Customer.Addresses
-                .Select(a => new CashServer.Services.Data.Address(a.Line1, a.Line2, a.House, a.Building, a.Flat, null, null, null, null, null, null, a.Street?.Id ?? Guid.Empty, null, a.IsMain))
+                .Select(a => new Brarovo.CashServer.Services.Data.Address(a.Line1, a.Line2, a.House, a.Building, a.Flat, null, null, null, null, null, null, a.Street?.Id ?? Guid.Empty, null, a.IsMain))
                 .ToArray();
             var streets = delivery.Customer.Addresses
                 .Select(a => a.Street)

@@ -78,7 +78,7 @@ namespace IxteMex.Controllers
             // The swipe is consumed in every case, so other listeners never see it while this
             // popup is open.
             e.Handled = true;
-            if (!(e.CardInfo is CashServer.Services.GeneralCard generalCard))
+            if (!(e.CardInfo is Brarovo.CashServer.Services.GeneralCard generalCard))
             {
                 return;
             }

@@ -35,9 +35,9 @@ namespace IxteMex.Controllers
     using IxteMex.Localization.Resources;
     using Brarovo.Framework.Common;
 
-    using IBaseOrder = CashServer.Services.Data.Orders.IBaseOrder;
-    using IOrder = CashServer.Services.Data.Orders.IOrder;
-    using IOrderItem = CashServer.Services.Data.Orders.IOrderItem;
+    using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
+    using IOrder = Brarovo.CashServer.Services.Data.Orders.IOrder;
+    using IOrderItem = Brarovo.CashServer.Services.Data.Orders.IOrderItem;
 
     // ReSharper disable PossibleInvalidOperationException
     // ReSharper disable AccessToModifiedClosure

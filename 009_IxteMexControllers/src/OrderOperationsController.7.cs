@@ -309,7 +309,7 @@ namespace IxteMex.Controllers
                         break;
                 }
 
-                productItem.SetMark(result.mark, result.markCodes);
+                productItem.SetMark(result.commodityMarkInfo, result.siblingMarks);
                 // A scanned mark can carry a fractional amount, such as a weighed quantity. The
                 // cooking item amount is replaced with it.
                 if (productItem.CommodityMark?.FractionalAmount != null)
@@ -345,13 +345,13 @@ namespace IxteMex.Controllers
                         modifier.IsCommodityMarkScanningSkipped = true;
                         break;
                 }
-                modifier.SetMark(result.mark, result.markCodes);
+                modifier.SetMark(result.commodityMarkInfo, result.siblingMarks);
             }
 
             return true;
         }
 
-        public (CommodityMarkState state, ICommodityMarkInfo mark, List<string> markCodes) GetCommodityMarkForDish(IOrderModel order, IDishOrderEntry dish, IProductOrderItem parentOrderItem,
+        public (CommodityMarkState state, ICommodityMarkInfo commodityMarkInfo, List<string> siblingMarks) GetCommodityMarkForDish(IOrderModel order, IDishOrderEntry dish, IProductOrderItem parentOrderItem,
             bool forceMarking = false, IReadOnlyCollection<string> intermediateMarkBarcodes = null,
             bool isSingleScanMode = true, int minMarksCount = 0, int maxMarksCount = 0)
         {
@@ -372,7 +372,7 @@ namespace IxteMex.Controllers
                 intermediateMarkBarcodes, barcodeProductSearchController, isSingleScanMode, minMarksCount, maxMarksCount);
         }
 
-        public (CommodityMarkState state, ICommodityMarkInfo mark, List<string> markCodes) GetCommodityMarkForDishReturn(IClosedOrderBaseModel order, IProduct returnProduct)
+        public (CommodityMarkState state, ICommodityMarkInfo commodityMarkInfo, List<string> siblingMarks) GetCommodityMarkForDishReturn(IClosedOrderBaseModel order, IProduct returnProduct)
             => ViewManager.ShowCommodityMarkEdit(order, returnProduct, barcodeProductSearchController);
 
         public bool MarkDelayedCommodities(IOrderModel order, ILockedObjectsToken token)

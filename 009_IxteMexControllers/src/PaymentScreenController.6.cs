@@ -28,7 +28,7 @@ namespace IxteMex.Controllers
   using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
   using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
   using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
-  using CashServer.Services;
+  using Brarovo.CashServer.Services;
   using DeliveryRestrictions.Exceptions;
 
 

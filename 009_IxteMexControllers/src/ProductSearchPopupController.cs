@@ -77,7 +77,7 @@ namespace IxteMex.Controllers
             }
         }
 
-        private void ProductBarcodeScanned(ModelEventArgs<IProductModel, CashServer.Services.Data.BarcodeContainer> e)
+        private void ProductBarcodeScanned(ModelEventArgs<IProductModel, Brarovo.CashServer.Services.Data.BarcodeContainer> e)
         {
             // A scanned product closes with the amount encoded in its barcode container rather
             // than a list item's amount.
@@ -98,7 +98,7 @@ namespace IxteMex.Controllers
             CloseDialog(item.Product, item.Barcode, item.Amount);
         }
 
-        private void CloseDialog(IProductModel product, CashServer.Services.Data.BarcodeContainer barcode, decimal amount)
+        private void CloseDialog(IProductModel product, Brarovo.CashServer.Services.Data.BarcodeContainer barcode, decimal amount)
         {
             ClosePopup(ProductSearchResult.Found(new FoundProductInfo(product, barcode, amount)));
         }

@@ -112,7 +112,7 @@ namespace IxteMex.Controllers
 			var convertedUsersCache = new Cache<SrvServices.IUser, User>(user => user.ConvertTo());
 			var convertedRolesCache = new Cache<SrvServices.IRole, Role>(role => role.ConvertTo());
 			var employeesService = ServiceClientFactory.EmployeesService;
-			var serverDepartment = CashServer.Services.ServiceFactory.Instance.Config.RestarauntDepartment.ConvertTo();
+			var serverDepartment = Brarovo.CashServer.Services.ServiceFactory.Instance.Config.RestarauntDepartment.ConvertTo();
 
 			// All conversions run eagerly through ToList before any call is sent, so a conversion
 			// error surfaces before anything reaches the server.

@@ -18,7 +18,7 @@ namespace IxteMex.Model.Combos {
 		/// <summary>
 		/// Продукт, по которому строится модель
 		/// </summary>
-		public abstract CashServer.Services.Data.IProduct Product { get; }
+		public abstract Brarovo.CashServer.Services.Data.IProduct Product { get; }
 
 		/// <summary>
 		/// Только для чтения

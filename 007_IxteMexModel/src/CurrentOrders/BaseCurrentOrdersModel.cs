@@ -14,8 +14,8 @@ namespace IxteMex.Model.CurrentOrders
 	using IxteMex.Common.Ui.DependencyTracking;
 	using IxteMex.Common.Ui.MvcFramework;
 	using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.CurrentOrders;
-	using CashServer.Services.Data;
-	using CashServer.Services;
+	using Brarovo.CashServer.Services.Data;
+	using Brarovo.CashServer.Services;
 
 	/// <summary>
 	/// Shared state for the current orders screen: which lists the user may view, their counts, and

@@ -25,7 +25,7 @@ namespace IxteMex.Model.Deliveries
             // Minute ticks and delivery settings changes share one subject, so either makes every
             // delivery be re-checked.
             AddDisposable(ModelFactory.CurrentTime.MinuteNotifications.Subscribe(_ => settingsAndMinuteObserver.OnNext(Unit.Default)));
-            AddDisposable(UiServerEntityChanged<CashServer.Services.Data.IDeliverySettings>.UiDispatcherObservable.Subscribe(
+            AddDisposable(UiServerEntityChanged<Brarovo.CashServer.Services.Data.IDeliverySettings>.UiDispatcherObservable.Subscribe(
                     _ => settingsAndMinuteObserver.OnNext(Unit.Default)));
             // InBatchUpdate excludes deliveries mid-update; the listed properties plus the shared
             // subject are the only triggers for re-checking.
@@ -60,7 +60,7 @@ namespace IxteMex.Model.Deliveries
                 if (deliveryInfoModel.Courier == null) return false;
                 // Expects at most one come-back estimate per courier; SingleOrDefault throws if
                 // several match.
-                var courierComeBackTime = Services.FrontEntities.GetAll<CashServer.Services.Data.IEstimatedCourierComeBackTime>(
+                var courierComeBackTime = Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.IEstimatedCourierComeBackTime>(
                     t => deliveryInfoModel.Courier?.User != null && t.CourierId == deliveryInfoModel.Courier.User.Id)
                     .SingleOrDefault();
                 if (courierComeBackTime != null)
@@ -70,7 +70,7 @@ namespace IxteMex.Model.Deliveries
                         .SingleOrDefault();
                     // Only a courier still on the way with his previous delivery delays cooking;
                     // otherwise cooking may start.
-                    if (delivery != null && delivery.Status == CashServer.Services.Data.DeliveryStatus.ON_WAY)
+                    if (delivery != null && delivery.Status == Brarovo.CashServer.Services.Data.DeliveryStatus.ON_WAY)
                     {
                         var estimatedServicePrintTime = deliveryInfoModel.BaseOrder.GetEstimatedCookingCompletedTime(false);
                         // Without an estimated cooking completion time the comparison is

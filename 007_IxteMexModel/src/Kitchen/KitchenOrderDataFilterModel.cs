@@ -1,8 +1,8 @@
 namespace IxteMex.Model.Kitchen
 {
     using Common.Ui.MvcFramework;
-    using CashServer.Services;
-    using CashServer.Services.Data.Kitchen;
+    using Brarovo.CashServer.Services;
+    using Brarovo.CashServer.Services.Data.Kitchen;
 
     /// <summary>
     /// Модель атрибутов фильтрации.

@@ -7,15 +7,15 @@ namespace IxteMex.Model.QuickPayment
   using System.Linq;
   using System.Windows;
   using System.Windows.Media;
-  using CashServer.Services.Config;
-  using CashServer.Services.Data;
-  using CashServer.Services.Extensions;
+  using Brarovo.CashServer.Services.Config;
+  using Brarovo.CashServer.Services.Data;
+  using Brarovo.CashServer.Services.Extensions;
   using Common.Ui.DependencyTracking;
   using Common.Ui.MvcFramework;
   using Common.Ui.Resources.Theme;
   using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
   using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.QuickPayment;
-  using ServiceFactory = CashServer.Services.ServiceFactory;
+  using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
   using ObjectPath = Brarovo.Framework.Common.ObjectPaths.ObjectPath;
 
   using Brarovo.Data;

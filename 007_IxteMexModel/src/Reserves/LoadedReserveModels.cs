@@ -13,9 +13,9 @@ namespace IxteMex.Model.Reserves
   using IxteMex.Common.Ui.MvcFramework;
   using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Reserves;
   using Wintellect.PowerCollections;
-  using CashServer.Services;
-  using CashServer.Services.Data;
-  using CashServer.Services.Extensions;
+  using Brarovo.CashServer.Services;
+  using Brarovo.CashServer.Services.Data;
+  using Brarovo.CashServer.Services.Extensions;
 
   /// <summary>
   /// Загруженные модели бронирований

@@ -2,8 +2,8 @@ namespace IxteMex.Model.Reserves
 {
 	using System;
 
-	using CashServer.Services.Data;
-	using CashServer.Services.Extensions;
+	using Brarovo.CashServer.Services.Data;
+	using Brarovo.CashServer.Services.Extensions;
 
 	using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Reserves;
 	using IxteMex.Common.Ui.ValueConverters;

@@ -5,7 +5,7 @@ namespace IxteMex.Model.TimeManagement {
   using System.Windows;
   using System.Xml.Linq;
   using Common.Ui.Core.Collections;
-  using CashServer.Services.Data;
+  using Brarovo.CashServer.Services.Data;
   using Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
   using Framework;
   using Brarovo.Framework.Common;

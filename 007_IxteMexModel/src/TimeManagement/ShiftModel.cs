@@ -4,7 +4,7 @@ namespace IxteMex.Model.TimeManagement {
   using System.Linq;
 
   using Common.Ui.Core.Collections;
-  using CashServer.Services.Core;
+  using Brarovo.CashServer.Services.Core;
 
   using Brarovo.Common.Extensions;
   using Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;

@@ -6,7 +6,7 @@ namespace IxteMex.Model.TimeManagement {
   using Common.Ui.MvcFramework;
   using Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
 
-  using CashServer.Services.Core;
+  using Brarovo.CashServer.Services.Core;
 
   /// <summary>
   /// One absence, lateness or early-leave finding, with how long it lasted.

@@ -4,8 +4,8 @@ namespace IxteMex.Model.ValueInput
     using Common.Ui;
     using Common.Ui.Core.Collections;
     using Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
-    using CashServer.Common.Migration;
-    using CashServer.Services.Data;
+    using Brarovo.CashServer.Common.Migration;
+    using Brarovo.CashServer.Services.Data;
     using Brarovo.Framework.Common;
     using System;
     using System.Collections.Generic;

@@ -86,7 +86,7 @@ namespace IxteMex.Controllers.Barcode
                 Events.OnProductSelected(this, new ModelEventArgs<IProductModel>(productInfo.Product));
         }
 
-        private void ProductBarcodeSlided(object sender, ModelEventArgs<IProductModel, CashServer.Services.Data.BarcodeContainer> e)
+        private void ProductBarcodeSlided(object sender, ModelEventArgs<IProductModel, Brarovo.CashServer.Services.Data.BarcodeContainer> e)
         {
             if (productSearchPopupActive) return;
 
@@ -96,7 +96,7 @@ namespace IxteMex.Controllers.Barcode
         /// <summary>
         /// Реализация слайдинга продукта по-умолчанию
         /// </summary>
-        protected virtual void ProductBarcodeSlidedImpl(IProductModel product, CashServer.Services.Data.BarcodeContainer barcodeContainer)
+        protected virtual void ProductBarcodeSlidedImpl(IProductModel product, Brarovo.CashServer.Services.Data.BarcodeContainer barcodeContainer)
         {
             AddProduct(product, barcodeContainer.Container.Amount);
         }

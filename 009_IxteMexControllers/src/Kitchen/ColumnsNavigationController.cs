@@ -82,31 +82,31 @@ namespace IxteMex.Controllers.Kitchen
 					break;
 
 				case Key.Q:
-					CurrentState.ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus.New);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.New);
 					break;
 
 				case Key.W:
-					CurrentState.ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus.Cooking);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Cooking);
 					break;
 
 				case Key.T:
-					CurrentState.ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus.WaitingSend);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.WaitingSend);
 					break;
 
 				case Key.Y:
-					CurrentState.ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus.Cooked);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Cooked);
 					break;
 
 				case Key.U:
-					CurrentState.ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus.Ready);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Ready);
 					break;
 
 				case Key.E:
-					CurrentState.ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus.Closed);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Closed);
 					break;
 
 				case Key.R:
-					CurrentState.ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus.Recalled);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Recalled);
 					break;
 
 				case Key.Add:
@@ -297,7 +297,7 @@ namespace IxteMex.Controllers.Kitchen
 
 			void OpenActionsDialog();
 
-			void ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus);
+			void ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus);
 
 			void SetNextStatus();
 
@@ -431,7 +431,7 @@ namespace IxteMex.Controllers.Kitchen
 				Common.Ui.MvcFramework.Events.OnShowKitchenItemsGroupActionsPopup(null, model.SelectedBlocks.First());
 			}
 
-			public void ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus)
+			public void ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus)
 			{
 				Controller.Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatus(SelectedOrder, SelectedOrderItems, newStatus, model.AllKitchenProducts, kitchenScreenController);
 			}
@@ -603,7 +603,7 @@ namespace IxteMex.Controllers.Kitchen
 				Common.Ui.MvcFramework.Events.OnShowKitchenProductActionsPopup(null, model.SelectedItem);
 			}
 
-			public void ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus)
+			public void ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus)
 			{
 				
 				IKitchenOrderItemModel orderItem = model.SelectedItem.OrderItem;
@@ -666,7 +666,7 @@ namespace IxteMex.Controllers.Kitchen
 			{
 			}
 
-			public void ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus)
+			public void ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus)
 			{
 			}
 

@@ -16,17 +16,17 @@ namespace IxteMex.Controllers.Prepay
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Common.CardProcessor;
     using Brarovo.Framework.Data;
-    using CashServer.Services;
-    using CashServer.Services.Data;
-    using CashServer.Services.Data.Deliveries;
-    using CashServer.Services.Data.Discounts;
-    using CashServer.Services.Data.BraratroCard51;
-    using CashServer.Services.Data.Orders;
-    using CashServer.Services.Data.PriceList;
-    using CashServer.Services.EntityBuilders.Deliveries;
-    using CashServer.Services.EntityBuilders.Orders;
-    using CashServer.Services.Extensions;
-    using CashServer.Services.Exceptions;
+    using Brarovo.CashServer.Services;
+    using Brarovo.CashServer.Services.Data;
+    using Brarovo.CashServer.Services.Data.Deliveries;
+    using Brarovo.CashServer.Services.Data.Discounts;
+    using Brarovo.CashServer.Services.Data.BraratroCard51;
+    using Brarovo.CashServer.Services.Data.Orders;
+    using Brarovo.CashServer.Services.Data.PriceList;
+    using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
+    using Brarovo.CashServer.Services.EntityBuilders.Orders;
+    using Brarovo.CashServer.Services.Extensions;
+    using Brarovo.CashServer.Services.Exceptions;
     using Localization.Resources;
     using Ui = Common.Ui.MvcFramework.ModelInterfaces.Prepay;
 

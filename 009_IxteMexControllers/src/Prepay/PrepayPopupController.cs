@@ -27,13 +27,13 @@ namespace IxteMex.Controllers.Prepay
 {
     public partial class PrepayPopupController : PrepayPopupControllerBase
     {
-        private readonly CashServer.Services.Data.ICashRegister cashRegister;
+        private readonly Brarovo.CashServer.Services.Data.ICashRegister cashRegister;
 
         #region constructor
 
         public PrepayPopupController(
             IPrepayModelBase model,
-            CashServer.Services.Data.ICashRegister cashRegister,
+            Brarovo.CashServer.Services.Data.ICashRegister cashRegister,
             IPopup popup,
             ILockedObjectsToken token
         ) : base(
@@ -135,12 +135,12 @@ namespace IxteMex.Controllers.Prepay
                 if (orderPaymentItem.IsPreliminary) {
                     // Preliminary items exist only on delivery orders, so the cast assumes the
                     // order is one.
-                    Services.Orders.RemovePreliminaryPaymentItem((CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder) Model.Order, orderPaymentItem);
+                    Services.Orders.RemovePreliminaryPaymentItem((Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder) Model.Order, orderPaymentItem);
                 } else if (orderPaymentItem.IsExternal) {
                     Services.Orders.RemoveExternalPaymentItem(Model.Order, orderPaymentItem, ViewManager.PermissionChecker);
                 }
             } else {
-                CashServer.Services.Data.ICashRegister cashRegister = orderPaymentItem.CashRegister;
+                Brarovo.CashServer.Services.Data.ICashRegister cashRegister = orderPaymentItem.CashRegister;
 
                 var (prepayStatus, cafeSession) = Services.Orders
                     .CheckPrepayStatusAndGetCafeSessionForDeleting(orderPaymentItem.SessionId, cashRegister);
@@ -251,7 +251,7 @@ namespace IxteMex.Controllers.Prepay
                 // as a prepay. This keeps the same item from being counted twice.
                 if (isPreliminary)
                 {
-                    Services.Orders.RemovePreliminaryPaymentItem((CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder) Model.Order, paymentItem);
+                    Services.Orders.RemovePreliminaryPaymentItem((Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder) Model.Order, paymentItem);
                     paymentItem.IsPreliminary = false;
                 }
                 else if (paymentItem.IsExternal)

@@ -43,7 +43,7 @@ namespace IxteMex.Controllers.Prepay
         protected abstract void AddPrepay();
 
         protected PrepayPopupControllerBase(IPrepayModelBase model, IPopup popup,
-            CashServer.Services.Data.LockInfo.ILockedObjectsToken token) : base(popup, token)
+            Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token) : base(popup, token)
         {
             if (model == null)
             {

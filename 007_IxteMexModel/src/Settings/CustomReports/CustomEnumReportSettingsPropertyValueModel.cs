@@ -20,7 +20,7 @@ namespace IxteMex.Model.Settings.CustomReports
   {
     public static readonly DependencyProperty SelectedProperty = Register((CustomEnumReportSettingsPropertyValueModel o) => o.Selected);
 
-    private readonly CashServer.Services.Data.Reports.CustomEnumReportParameterValue value;
+    private readonly Brarovo.CashServer.Services.Data.Reports.CustomEnumReportParameterValue value;
 
     private readonly string groupName;
 
@@ -28,7 +28,7 @@ namespace IxteMex.Model.Settings.CustomReports
     /// Both arguments are required. groupName is the owning parameter's name, so options of the
     /// same parameter share one group.
     /// </summary>
-    public CustomEnumReportSettingsPropertyValueModel(CashServer.Services.Data.Reports.CustomEnumReportParameterValue value, string groupName)
+    public CustomEnumReportSettingsPropertyValueModel(Brarovo.CashServer.Services.Data.Reports.CustomEnumReportParameterValue value, string groupName)
     {
       if (value == null)
       {
