@@ -1710,11 +1710,11 @@ namespace IxteMex.Model {
 
 			foreach (var pt in availablePaymentTypes) {
 
-                if (!pt.PrintCheque || pt.PaymentGroup.Equals(Data.PaymentGroup.CASH))
+                if (!pt.PrintCheque || pt.PaymentGroup.Equals(Brarovo.Data.PaymentGroup.CASH))
                     continue;
 
                 if (Device.IsOfdVersionHigher10 &&
-                    !(pt.PaymentGroup.Equals(Data.PaymentGroup.CARD) && !pt.PaymentGroup.Equals(Data.PaymentGroup.NON_CASH)))
+                    !(pt.PaymentGroup.Equals(Brarovo.Data.PaymentGroup.CARD) && !pt.PaymentGroup.Equals(Brarovo.Data.PaymentGroup.NON_CASH)))
                     continue;
 
 				var mapping = Device.PaymentTypeToRegisterIdMappings.FirstOrDefault(a => a.PaymentType.Equals(pt));

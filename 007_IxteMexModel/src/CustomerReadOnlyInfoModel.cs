@@ -26,7 +26,7 @@ namespace IxteMex.Model
         /// <param name="walletsInfo">Кошельки клиента</param>
         /// <param name="settings">Настройки для работы с ПД</param>
         /// <exception cref="ArgumentNullException"><paramref name="customer"/> равно <see langword="null"/></exception>
-        public CustomerReadOnlyInfoModel(ICustomerEntity customer, IBaseOrderBuilder orderBuilder, bool canUnbindCustomer, UserWalletsInfo walletsInfo, Data.PersonalDataProcessingSettings settings) : base(customer, settings)
+        public CustomerReadOnlyInfoModel(ICustomerEntity customer, IBaseOrderBuilder orderBuilder, bool canUnbindCustomer, UserWalletsInfo walletsInfo, Brarovo.Data.PersonalDataProcessingSettings settings) : base(customer, settings)
 		{
 			if(orderBuilder == null)
 			{

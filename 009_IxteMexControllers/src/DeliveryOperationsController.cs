@@ -710,7 +710,7 @@ namespace IxteMex.Controllers
                 // The bill is printed at payment time only when payment does not happen at
                 // delivery close. Otherwise it waits for the close step.
                 if (Services.Config.DeliverySettings.DeliveryBillPrintTimeOption == DeliveryBillPrintTimeOption.AT_ORDER_PAYMENT &&
-                    ServiceFactory.Instance.Config.DeliveryPaymentTimeOption != Data.DeliveryPaymentTimeOption.AT_DELIVERY_CLOSE)
+                    ServiceFactory.Instance.Config.DeliveryPaymentTimeOption != Brarovo.Data.DeliveryPaymentTimeOption.AT_DELIVERY_CLOSE)
                 {
                     AutomaticallyPrintDeliveryBillIfNeed(delivery, token);
                 }

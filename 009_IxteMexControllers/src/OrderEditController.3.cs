@@ -79,7 +79,7 @@ namespace IxteMex.Controllers
             }
             else
             {
-                var permission = Data.Permission.CAN_EXIT_NO_PRINT;
+                var permission = Brarovo.Data.Permission.CAN_EXIT_NO_PRINT;
                 if (!CurrentUser.Allowed(permission))
                 {
                     var allowed = MessageBox.ShowCheckPermission(permission, permission.LocalName);

@@ -301,7 +301,7 @@ namespace IxteMex.Controllers
 				   && Services.Orders.CheckCanCloseDeliveryOrderOnCurrentTerminal(order, ShowCannotCloseDeliveryOrderOnCurrentTerminalWarning);
 		}
 
-		public bool CheckCanStornoPastOrder(Data.PastOrder order)
+		public bool CheckCanStornoPastOrder(Brarovo.Data.PastOrder order)
 		{
 			return Services.Orders.CheckCanStornoPastOrder(order, ShowCannotCloseOrderOnCurrentTerminalError, CurrentOrdersLocalResources.CannotStornoOrderBecauseClosedOnAnotherTerminal);
 		}

@@ -45,7 +45,7 @@ namespace IxteMex.Controllers
 
                 // Pre-cheques reprint freely; any other type needs the reprint-bill permission,
                 // and a null check result cancels.
-                if (document.Document.DocumentType != Brarovo.CashServer.Services.Data.Documents.DocumentType.PreCheque && MessageBox.ShowCheckPermission(Data.Permission.CAN_PRINT_BILL_AGAIN, true) == null)
+                if (document.Document.DocumentType != Brarovo.CashServer.Services.Data.Documents.DocumentType.PreCheque && MessageBox.ShowCheckPermission(Brarovo.Data.Permission.CAN_PRINT_BILL_AGAIN, true) == null)
                     return;
 
                 Services.Documents.Print(document.Document);

@@ -17,9 +17,9 @@ namespace IxteMex.Controllers {
 	/// </summary>
 	internal sealed class TableSelectionController : TableSelectionControllerBase {
 
-		public TableSelectionController(IPopup control, ModelInterfaces.Sections.ISectionSchemaModel model, IEnumerable<ModelInterfaces.ITableModel> preselectedTables) : base(control, model, preselectedTables) {}
+		public TableSelectionController(IPopup control, IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Sections.ISectionSchemaModel model, IEnumerable<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ITableModel> preselectedTables) : base(control, model, preselectedTables) {}
 
-		protected override void Close(ModelInterfaces.TableModelsList selectedTables)
+		protected override void Close(IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TableModelsList selectedTables)
 		{
 			this.ClosePopup(selectedTables);
 		}
@@ -31,7 +31,7 @@ namespace IxteMex.Controllers {
 	/// </summary>
 	internal abstract class TableSelectionControllerBase : PopupController {
 
-		protected TableSelectionControllerBase(IPopup control, ModelInterfaces.Sections.ISectionSchemaModel model, IEnumerable<ModelInterfaces.ITableModel> preselectedTables) : base(control)
+		protected TableSelectionControllerBase(IPopup control, IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Sections.ISectionSchemaModel model, IEnumerable<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ITableModel> preselectedTables) : base(control)
 		{
 			if (model == null) throw new ArgumentNullException("model");
 			if (preselectedTables == null) throw new ArgumentNullException("preselectedTables");
@@ -54,7 +54,7 @@ namespace IxteMex.Controllers {
 			Events.CompleteTablesSelection += this.OnCompleteTablesSelection;
 		}
 
-		protected abstract void Close(ModelInterfaces.TableModelsList selectedTables);
+		protected abstract void Close(IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TableModelsList selectedTables);
 
 		/// <summary>
 		/// During application shutdown the selection flags are left untouched; otherwise every
@@ -70,11 +70,11 @@ namespace IxteMex.Controllers {
 			base.DisposeCore();
 		}
 
-		private void OnTableClick(object sender, IxteMex.Common.Ui.MvcFramework.ModelEventArgs<ModelInterfaces.ITableModel> args)
+		private void OnTableClick(object sender, IxteMex.Common.Ui.MvcFramework.ModelEventArgs<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ITableModel> args)
 		{
 			var table = args.Model;
 			if (!this.model.MultipleSelectionMode) {
-				this.Close(new ModelInterfaces.TableModelsList(table));
+				this.Close(new IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TableModelsList(table));
 			} else {
 				// Selection is kept within one section: picking a new table clears the marks in
 				// any other section before this one is toggled.
@@ -101,7 +101,7 @@ namespace IxteMex.Controllers {
 			// Single relies on selection never spanning two sections; it throws if no section has
 			// a selected table, so confirming with nothing picked fails.
 			var tables = this.model.Sections.Single(section => section.HasTablesInMultipleSelection).TableModels.Where(table => table.InMultipleSelection);
-			this.Close(new ModelInterfaces.TableModelsList(tables));
+			this.Close(new IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TableModelsList(tables));
 		}
 
 		private void ClearTablesSelectionExceptCurrentSection()
@@ -116,11 +116,11 @@ namespace IxteMex.Controllers {
 				ClearTablesSelection(sectionToClearSelection);
 		}
 
-		private static void ClearTablesSelection(ModelInterfaces.Sections.ISectionModel section)
+		private static void ClearTablesSelection(IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Sections.ISectionModel section)
 		{
 			foreach (var table in section.TableModels) table.InMultipleSelection = false;
 		}
 
-		private readonly ModelInterfaces.Sections.ISectionSchemaModel model;
+		private readonly IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Sections.ISectionSchemaModel model;
 	}
 }

@@ -31,16 +31,16 @@ namespace IxteMex.Model.Deliveries
 {
     internal sealed class WaitingForCourierDeliveriesListModel :
         DisposableModelBase<WaitingForCourierDeliveriesListModel>,
-        ModelInterfaces.Deliveries.IWaitingForCourierDeliveriesListModel
+        IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IWaitingForCourierDeliveriesListModel
     {
-        private readonly ObservableCollection<ModelInterfaces.Deliveries.IDeliveryInfoModel> allDeliveries;
-        private ObservableCollection<ModelInterfaces.Deliveries.ICourierModel> allCouriers;
+        private readonly ObservableCollection<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel> allDeliveries;
+        private ObservableCollection<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.ICourierModel> allCouriers;
         private readonly IDisposable personalSessionSubscribe;
         private readonly IDisposable userChangedSubscribe;
-        private ReadOnlyFilterCollection<ModelInterfaces.Deliveries.IDeliveryInfoModel> waitingForCourierDeliveries;
-        private StringSearchCollection<ModelInterfaces.Deliveries.IDeliveryInfoModel> waitingForCourierFilteredDeliveries;
-        private readonly SearchAlgorithm<ModelInterfaces.Deliveries.IDeliveryInfoModel> waitingForCourierDeliveriesSearchAlgorithm
-            = new SearchAlgorithm<ModelInterfaces.Deliveries.IDeliveryInfoModel>();
+        private ReadOnlyFilterCollection<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel> waitingForCourierDeliveries;
+        private StringSearchCollection<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel> waitingForCourierFilteredDeliveries;
+        private readonly SearchAlgorithm<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel> waitingForCourierDeliveriesSearchAlgorithm
+            = new SearchAlgorithm<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel>();
 
         private static readonly DependenciesTracker<WaitingForCourierDeliveriesListModel> Tracker;
 
@@ -83,7 +83,7 @@ namespace IxteMex.Model.Deliveries
         }
 
         public WaitingForCourierDeliveriesListModel(
-            ObservableCollection<ModelInterfaces.Deliveries.IDeliveryInfoModel> allDeliveries)
+            ObservableCollection<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel> allDeliveries)
         {
             if (allDeliveries == null)
                 throw new ArgumentNullException(nameof(allDeliveries));
@@ -93,7 +93,7 @@ namespace IxteMex.Model.Deliveries
             // Deliveries that are sent and on the way with a courier, not self-service. Entering
             // or leaving this set updates the courier state.
             var deliveriesWithOnWayStatus =
-                ReadOnlyFilterCollection<ModelInterfaces.Deliveries.IDeliveryInfoModel>.Create(
+                ReadOnlyFilterCollection<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel>.Create(
                     allDeliveries,
                     d => !d.IsSelfService && d.Status == DeliveryStatus.OnWay && d.LastSendTime != null,
                     DeliveryInfoModel.IsSelfServiceProperty, DeliveryInfoModel.StatusProperty, DeliveryInfoModel.LastSendTimeProperty);
@@ -101,7 +101,7 @@ namespace IxteMex.Model.Deliveries
             // Deliveries that are delivered (Processed) and have both an actual time and a send
             // time.
             var deliveriesWithDeliveredStatus =
-                ReadOnlyFilterCollection<ModelInterfaces.Deliveries.IDeliveryInfoModel>.Create(
+                ReadOnlyFilterCollection<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel>.Create(
                     allDeliveries,
                     d => !d.IsSelfService && d.Status == DeliveryStatus.Processed && d.ActualTime != null && d.LastSendTime != null,
                     DeliveryInfoModel.IsSelfServiceProperty, DeliveryInfoModel.StatusProperty, DeliveryInfoModel.ActualTimeProperty, DeliveryInfoModel.LastSendTimeProperty);
@@ -192,13 +192,13 @@ namespace IxteMex.Model.Deliveries
         /// the field directly, so this getter must run before any change event arrives.
         /// StartTracking in the constructor reads it through the dependencies.
         /// </summary>
-        public ObservableCollection<ModelInterfaces.Deliveries.ICourierModel> AllCouriers
+        public ObservableCollection<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.ICourierModel> AllCouriers
         {
             get
             {
                 if (allCouriers != null)
                     return allCouriers;
-                allCouriers = new ObservableCollection<ModelInterfaces.Deliveries.ICourierModel>();
+                allCouriers = new ObservableCollection<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.ICourierModel>();
                 foreach (var courierSessionPair in Services.Users.GetAllPersonalSessions().Where(c => c.Key.Allowed(Permission.CAN_DELIVERY_COURIER)))
                 {
                     allCouriers.Add(GetNewCourierModel(courierSessionPair.Key, courierSessionPair.Value.OpenTime));
@@ -212,7 +212,7 @@ namespace IxteMex.Model.Deliveries
         /// Lazily created. New deliveries with no courier, not self-service. Re-filtered when the
         /// status, self-service flag or courier changes.
         /// </summary>
-        public IReadOnlyObservableCollection<ModelInterfaces.Deliveries.IDeliveryInfoModel> WaitingForCourierDeliveries
+        public IReadOnlyObservableCollection<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel> WaitingForCourierDeliveries
         {
             get
             {
@@ -220,7 +220,7 @@ namespace IxteMex.Model.Deliveries
                     return waitingForCourierDeliveries;
                 waitingForCourierDeliveries =
                     AddDisposable(
-                        ReadOnlyFilterCollection<ModelInterfaces.Deliveries.IDeliveryInfoModel>.Create(
+                        ReadOnlyFilterCollection<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel>.Create(
                             allDeliveries,
                             IsWaitingForCourierDelivery,
                             DeliveryInfoModel.StatusProperty, DeliveryInfoModel.IsSelfServiceProperty, DeliveryInfoModel.CourierProperty));
@@ -237,12 +237,12 @@ namespace IxteMex.Model.Deliveries
             if (waitingForCourierFilteredDeliveries == null)
                 waitingForCourierFilteredDeliveries =
                     AddDisposable(
-                        StringSearchCollection<ModelInterfaces.Deliveries.IDeliveryInfoModel>.Create(
+                        StringSearchCollection<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel>.Create(
                             WaitingForCourierDeliveries,
                             waitingForCourierDeliveriesSearchAlgorithm));
         }
 
-        public IReadOnlyObservableCollection<ModelInterfaces.Deliveries.IDeliveryInfoModel> WaitingForCourierFilteredDeliveries
+        public IReadOnlyObservableCollection<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel> WaitingForCourierFilteredDeliveries
         {
             get
             {
@@ -257,7 +257,7 @@ namespace IxteMex.Model.Deliveries
         /// order: on the way (OnWay deliveries, using promised times), delivered but not closed
         /// (Processed deliveries, using actual times), or waiting since the last close.
         /// </summary>
-        private ModelInterfaces.Deliveries.ICourierModel GetNewCourierModel(IUser courier, DateTime sessionOpenTime)
+        private IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.ICourierModel GetNewCourierModel(IUser courier, DateTime sessionOpenTime)
         {
             if (courier == null)
                 throw new ArgumentNullException(nameof(courier));
@@ -307,7 +307,7 @@ namespace IxteMex.Model.Deliveries
         /// span from session open to the current end point, minus the merged time spent on closed
         /// or cancelled runs.
         /// </summary>
-        private static TimeSpan GetWaitingTimeBetweenDeliveries(IEnumerable<ModelInterfaces.Deliveries.IDeliveryInfoModel> deliveriesByCourier, DateTime sessionOpenTime)
+        private static TimeSpan GetWaitingTimeBetweenDeliveries(IEnumerable<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel> deliveriesByCourier, DateTime sessionOpenTime)
         {
             // Only deliveries sent after this session opened take part. Runs from earlier sessions
             // would make the waiting time go negative.
@@ -406,7 +406,7 @@ namespace IxteMex.Model.Deliveries
             public bool RightIntersects(Interval second) => Begin <= second.End && second.Begin <= End;
         }
 
-        private static bool IsWaitingForCourierDelivery(ModelInterfaces.Deliveries.IDeliveryInfoModel delivery) =>
+        private static bool IsWaitingForCourierDelivery(IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel delivery) =>
             delivery.Status == DeliveryStatus.New && !delivery.IsSelfService && delivery.Courier == null;
 
         private void WaitingForCourierDeliveriesFilterSearchStringChanged()
@@ -424,7 +424,7 @@ namespace IxteMex.Model.Deliveries
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    var newItem = e.NewItems.Cast<ModelInterfaces.Deliveries.IDeliveryInfoModel>().Single();
+                    var newItem = e.NewItems.Cast<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel>().Single();
                     if (newItem.Courier?.User == null)
                         break;
                     if (allCouriers.All(c => c.Courier != newItem.Courier.User))
@@ -448,7 +448,7 @@ namespace IxteMex.Model.Deliveries
                     break;
 
                 case NotifyCollectionChangedAction.Remove:
-                    var oldItem = e.OldItems.Cast<ModelInterfaces.Deliveries.IDeliveryInfoModel>().Single();
+                    var oldItem = e.OldItems.Cast<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel>().Single();
                     if (oldItem.Courier?.User == null)
                         break;
 
@@ -472,7 +472,7 @@ namespace IxteMex.Model.Deliveries
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    var newItem = e.NewItems.Cast<ModelInterfaces.Deliveries.IDeliveryInfoModel>().Single();
+                    var newItem = e.NewItems.Cast<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel>().Single();
                     if (newItem.Courier?.User == null)
                         break;
                     if (allCouriers.All(c => c.Courier != newItem.Courier.User))
@@ -491,7 +491,7 @@ namespace IxteMex.Model.Deliveries
                         d.ActualTime != null).Min(d => d.ActualTime.Value);
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    var oldItem = e.OldItems.Cast<ModelInterfaces.Deliveries.IDeliveryInfoModel>().Single();
+                    var oldItem = e.OldItems.Cast<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel>().Single();
                     if (oldItem.Courier?.User == null)
                         break;
 

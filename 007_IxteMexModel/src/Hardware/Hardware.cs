@@ -95,19 +95,19 @@ namespace IxteMex.Model.Hardware
         /// Converts only from data to the UI; this file holds no mapping for the opposite
         /// direction.
         /// </summary>
-        public static RestaurantPrintOption ConvertTo(this Data.RestaurantPrintOption source)
+        public static RestaurantPrintOption ConvertTo(this Brarovo.Data.RestaurantPrintOption source)
         {
-            if (source == Data.RestaurantPrintOption.NONE)
+            if (source == Brarovo.Data.RestaurantPrintOption.NONE)
             {
                 return RestaurantPrintOption.NONE;
             }
 
-            if (source == Data.RestaurantPrintOption.TAPE)
+            if (source == Brarovo.Data.RestaurantPrintOption.TAPE)
             {
                 return RestaurantPrintOption.TAPE;
             }
 
-            if (source == Data.RestaurantPrintOption.TAPE_AND_CR)
+            if (source == Brarovo.Data.RestaurantPrintOption.TAPE_AND_CR)
             {
                 return RestaurantPrintOption.TAPE_AND_CR;
             }
@@ -133,19 +133,19 @@ namespace IxteMex.Model.Hardware
             throw new NotSupportedException();
         }
 
-        public static CashRegisterCloseEncashmentSetup ConvertTo(this Data.CashRegisterCloseEncashmentSetup source)
+        public static CashRegisterCloseEncashmentSetup ConvertTo(this Brarovo.Data.CashRegisterCloseEncashmentSetup source)
         {
-            if (source == Data.CashRegisterCloseEncashmentSetup.AUTOANDPAYIN)
+            if (source == Brarovo.Data.CashRegisterCloseEncashmentSetup.AUTOANDPAYIN)
             {
                 return CashRegisterCloseEncashmentSetup.AUTOANDPAYIN;
             }
 
-            if (source == Data.CashRegisterCloseEncashmentSetup.FULLANDPAYIN)
+            if (source == Brarovo.Data.CashRegisterCloseEncashmentSetup.FULLANDPAYIN)
             {
                 return CashRegisterCloseEncashmentSetup.FULLANDPAYIN;
             }
 
-            if (source == Data.CashRegisterCloseEncashmentSetup.PARTIAL)
+            if (source == Brarovo.Data.CashRegisterCloseEncashmentSetup.PARTIAL)
             {
                 return CashRegisterCloseEncashmentSetup.PARTIAL;
             }
@@ -157,21 +157,21 @@ namespace IxteMex.Model.Hardware
         /// Inverse of the data-to-UI encashment mapping; both must cover the same three values to
         /// round-trip.
         /// </summary>
-        public static Data.CashRegisterCloseEncashmentSetup ConvertTo(this CashRegisterCloseEncashmentSetup source)
+        public static Brarovo.Data.CashRegisterCloseEncashmentSetup ConvertTo(this CashRegisterCloseEncashmentSetup source)
         {
             if (source == CashRegisterCloseEncashmentSetup.AUTOANDPAYIN)
             {
-                return Data.CashRegisterCloseEncashmentSetup.AUTOANDPAYIN;
+                return Brarovo.Data.CashRegisterCloseEncashmentSetup.AUTOANDPAYIN;
             }
 
             if (source == CashRegisterCloseEncashmentSetup.FULLANDPAYIN)
             {
-                return Data.CashRegisterCloseEncashmentSetup.FULLANDPAYIN;
+                return Brarovo.Data.CashRegisterCloseEncashmentSetup.FULLANDPAYIN;
             }
 
             if (source == CashRegisterCloseEncashmentSetup.PARTIAL)
             {
-                return Data.CashRegisterCloseEncashmentSetup.PARTIAL;
+                return Brarovo.Data.CashRegisterCloseEncashmentSetup.PARTIAL;
             }
 
             throw new NotSupportedException();

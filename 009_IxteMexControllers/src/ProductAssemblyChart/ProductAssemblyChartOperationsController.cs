@@ -253,7 +253,7 @@ namespace IxteMex.Controllers.ProductAssemblyChart
         }
 
         [CanBeNull]
-        private (ProductAssemblyChart, string)? GetAssemblyChartCore([NotNull] Data.Product product)
+        private (ProductAssemblyChart, string)? GetAssemblyChartCore([NotNull] Brarovo.Data.Product product)
         {
             var cache = new DeserializationContext(Services.EntitiesManager);
             ICollection<ProductAssemblyChart> assemblyCharts;
