@@ -208,7 +208,7 @@ namespace IxteMex.Controllers.Kitchen
 
 		private void ShowInsertButtonActionSelectDialog(KeyEventArgs e)
 		{
-			using (IChooserModel<string> model = Controller.Controller.ModelFactory.GetChooser<string>(null))
+			using (IChooserModel<string> model = Controller.ModelFactory.GetChooser<string>(null))
 			{
 				// In recall mode the primary action moves the dish back one status rather than
 				// forward.
@@ -237,7 +237,7 @@ namespace IxteMex.Controllers.Kitchen
 				// Preselects the first action so the popup can be confirmed straight away with
 				// Enter.
 				model.SelectedItem = model.Items.FirstOrDefault();
-				Controller.Controller.ViewManager.ShowChooserPopup(model, CommonUILocalResources.SelectActionTitle, null);
+				Controller.ViewManager.ShowChooserPopup(model, CommonUILocalResources.SelectActionTitle, null);
 			}
 		}
 
@@ -433,17 +433,17 @@ namespace IxteMex.Controllers.Kitchen
 
 			public void ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus)
 			{
-				Controller.Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatus(SelectedOrder, SelectedOrderItems, newStatus, model.AllKitchenProducts, kitchenScreenController);
+				Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatus(SelectedOrder, SelectedOrderItems, newStatus, model.AllKitchenProducts, kitchenScreenController);
 			}
 
 			public void SetNextStatus()
 			{
-				Controller.Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToNext(SelectedOrder, SelectedOrderItems, model.AllKitchenProducts, kitchenScreenController, true);
+				Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToNext(SelectedOrder, SelectedOrderItems, model.AllKitchenProducts, kitchenScreenController, true);
 			}
 
 			public void SetPreviousStatus()
 			{
-				Controller.Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToPrevious(SelectedOrder, SelectedOrderItems, model.AllKitchenProducts, kitchenScreenController);
+				Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToPrevious(SelectedOrder, SelectedOrderItems, model.AllKitchenProducts, kitchenScreenController);
 			}
 
 			public void ScrollToIndex(int index)
@@ -607,19 +607,19 @@ namespace IxteMex.Controllers.Kitchen
 			{
 				
 				IKitchenOrderItemModel orderItem = model.SelectedItem.OrderItem;
-				Controller.Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatus(orderItem.Order, orderItem.AsSequence(), newStatus, model.AllKitchenProducts, kitchenScreenController);
+				Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatus(orderItem.Order, orderItem.AsSequence(), newStatus, model.AllKitchenProducts, kitchenScreenController);
 			}
 
 			public void SetNextStatus()
 			{
 				IKitchenOrderItemModel orderItem = model.SelectedItem.OrderItem;
-				Controller.Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToNext(orderItem.Order, orderItem.AsSequence(), model.AllKitchenProducts, kitchenScreenController, true);
+				Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToNext(orderItem.Order, orderItem.AsSequence(), model.AllKitchenProducts, kitchenScreenController, true);
 			}
 
 			public void SetPreviousStatus()
 			{
 				IKitchenOrderItemModel orderItem = model.SelectedItem.OrderItem;
-				Controller.Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToPrevious(orderItem.Order, orderItem.AsSequence(), model.AllKitchenProducts, kitchenScreenController);
+				Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToPrevious(orderItem.Order, orderItem.AsSequence(), model.AllKitchenProducts, kitchenScreenController);
 			}
 
 			public void ScrollToIndex(int index)
