@@ -6,11 +6,11 @@ namespace IxteMex.Model
 
     using Common.Ui.MvcFramework.ModelInterfaces;
 
-    using CashServer.Services.Data;
+    using Brarovo.CashServer.Services.Data;
 
-    using Framework.Common;
-    using Framework.Common.ObjectPaths;
-    using Framework.Common.Phone;
+    using Brarovo.Framework.Common;
+    using Brarovo.Framework.Common.ObjectPaths;
+    using Brarovo.Framework.Common.Phone;
     using Common.Ui.MvcFramework;
     using Common.Ui.DependencyTracking;
 

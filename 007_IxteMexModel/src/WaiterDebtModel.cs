@@ -6,10 +6,10 @@ namespace IxteMex.Model {
     using Brarovo.Data;
 
     using Brarovo.CashServer.Services.Data;
-    using CashServer.Services;
-    using CashServer.Services.Extensions;
+    using Brarovo.CashServer.Services;
+    using Brarovo.CashServer.Services.Extensions;
 
-    using Front.Common.Ui.Core.Collections;
+    using IxteMex.Common.Ui.Core.Collections;
 
     using Common.Ui.MvcFramework;
     using Common.Ui.MvcFramework.ModelInterfaces;

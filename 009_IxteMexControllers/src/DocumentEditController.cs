@@ -10,6 +10,7 @@ namespace IxteMex.Controllers
 
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
+    using BarcodeContainer = Brarovo.CashServer.Services.Data.BarcodeContainer;
     using Brarovo.CashServer.Services.Data.Documents;
     using Brarovo.CashServer.Services.Data.LockInfo;
     using Brarovo.CashServer.Services.EntityBuilders.Documents;
@@ -1334,7 +1335,7 @@ namespace IxteMex.Controllers
             {
                 // Do nothing, as expected!
             }
-            catch (Framework.Common.BrarovoException ex)
+            catch (Brarovo.Framework.Common.BrarovoException ex)
             {
                 Controller.MessageBox.ShowError(ex.Message);
             }

@@ -2,6 +2,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Api;
 using Brarovo.CashServer.Services.Api.Buttons;
 using Brarovo.CashServer.Services.Data;
+using BarcodeContainer = Brarovo.CashServer.Services.Data.BarcodeContainer;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.Documents;
 using Brarovo.CashServer.Services.Data.LockInfo;
@@ -90,7 +91,7 @@ namespace IxteMex.Controllers
             IPaymentType initialPaymentType = model.InitialPaymentType;
             if (initialPaymentType != null && initialPaymentType.PrintCheque)
             {
-                if (MessageBox.Show(string.Format(PastOrdersLocalResources.CurrentNonCashPaymentTypeDisabledInGroup, model.InitialPaymentType.Name), CommonLocalResources.Attention, Front.Common.MessageBox.MessageBoxButtons.YesNo) == Front.Common.MessageBox.DialogResult.Yes)
+                if (MessageBox.Show(string.Format(PastOrdersLocalResources.CurrentNonCashPaymentTypeDisabledInGroup, model.InitialPaymentType.Name), CommonLocalResources.Attention, IxteMex.Common.MessageBox.MessageBoxButtons.YesNo) == IxteMex.Common.MessageBox.DialogResult.Yes)
                 {
                     SelectPaymentType();
                 }

@@ -18,7 +18,7 @@ namespace IxteMex.Model.Combos {
 		/// <summary>
 		/// Продукт, по которому строится модель
 		/// </summary>
-		public abstract CashServer.Services.Data.IProduct Product { get; }
+		public abstract Brarovo.CashServer.Services.Data.IProduct Product { get; }
 
 		/// <summary>
 		/// Только для чтения
@@ -28,7 +28,7 @@ namespace IxteMex.Model.Combos {
 		/// <summary>
 		/// Модель продукта
 		/// </summary>
-		public Front.Common.Ui.MvcFramework.ModelInterfaces.Products.IProductModel ProductModel => ModelFactory.AllProducts.GetProduct(Product.Id);
+		public IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.IProductModel ProductModel => ModelFactory.AllProducts.GetProduct(Product.Id);
 
 		public override bool EditCompleted {
 			get { return GetValue<bool>(EditCompletedProperty); }

@@ -7,16 +7,16 @@ namespace IxteMex.Model.QuickPayment
   using System.Linq;
   using System.Windows;
   using System.Windows.Media;
-  using CashServer.Services.Config;
-  using CashServer.Services.Data;
-  using CashServer.Services.Extensions;
+  using Brarovo.CashServer.Services.Config;
+  using Brarovo.CashServer.Services.Data;
+  using Brarovo.CashServer.Services.Extensions;
   using Common.Ui.DependencyTracking;
   using Common.Ui.MvcFramework;
   using Common.Ui.Resources.Theme;
-  using Front.Common.Ui.MvcFramework.ModelInterfaces;
-  using Front.Common.Ui.MvcFramework.ModelInterfaces.QuickPayment;
-  using ServiceFactory = CashServer.Services.ServiceFactory;
-  using ObjectPath = Framework.Common.ObjectPaths.ObjectPath;
+  using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
+  using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.QuickPayment;
+  using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
+  using ObjectPath = Brarovo.Framework.Common.ObjectPaths.ObjectPath;
 
   using Brarovo.Data;
 

@@ -5,10 +5,10 @@ namespace IxteMex.Model.TimeManagement {
   using System.Windows;
   using System.Xml.Linq;
   using Common.Ui.Core.Collections;
-  using CashServer.Services.Data;
+  using Brarovo.CashServer.Services.Data;
   using Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
   using Framework;
-  using Framework.Common;
+  using Brarovo.Framework.Common;
   using Data;
 
   /// <summary>

@@ -4,11 +4,11 @@ namespace IxteMex.Model.TimeManagement {
   using System.Linq;
 
   using Common.Ui.Core.Collections;
-  using CashServer.Services.Core;
+  using Brarovo.CashServer.Services.Core;
 
   using Brarovo.Common.Extensions;
   using Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
-  using Framework.Data;
+  using Brarovo.Framework.Data;
   using Common.Ui.MvcFramework;
   using Brarovo.Data;
 

@@ -82,31 +82,31 @@ namespace IxteMex.Controllers.Kitchen
 					break;
 
 				case Key.Q:
-					CurrentState.ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus.New);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.New);
 					break;
 
 				case Key.W:
-					CurrentState.ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus.Cooking);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Cooking);
 					break;
 
 				case Key.T:
-					CurrentState.ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus.WaitingSend);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.WaitingSend);
 					break;
 
 				case Key.Y:
-					CurrentState.ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus.Cooked);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Cooked);
 					break;
 
 				case Key.U:
-					CurrentState.ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus.Ready);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Ready);
 					break;
 
 				case Key.E:
-					CurrentState.ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus.Closed);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Closed);
 					break;
 
 				case Key.R:
-					CurrentState.ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus.Recalled);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Recalled);
 					break;
 
 				case Key.Add:
@@ -208,7 +208,7 @@ namespace IxteMex.Controllers.Kitchen
 
 		private void ShowInsertButtonActionSelectDialog(KeyEventArgs e)
 		{
-			using (IChooserModel<string> model = Controller.Controller.ModelFactory.GetChooser<string>(null))
+			using (IChooserModel<string> model = Controller.ModelFactory.GetChooser<string>(null))
 			{
 				// In recall mode the primary action moves the dish back one status rather than
 				// forward.
@@ -237,7 +237,7 @@ namespace IxteMex.Controllers.Kitchen
 				// Preselects the first action so the popup can be confirmed straight away with
 				// Enter.
 				model.SelectedItem = model.Items.FirstOrDefault();
-				Controller.Controller.ViewManager.ShowChooserPopup(model, CommonUILocalResources.SelectActionTitle, null);
+				Controller.ViewManager.ShowChooserPopup(model, CommonUILocalResources.SelectActionTitle, null);
 			}
 		}
 
@@ -297,7 +297,7 @@ namespace IxteMex.Controllers.Kitchen
 
 			void OpenActionsDialog();
 
-			void ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus);
+			void ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus);
 
 			void SetNextStatus();
 
@@ -431,19 +431,19 @@ namespace IxteMex.Controllers.Kitchen
 				Common.Ui.MvcFramework.Events.OnShowKitchenItemsGroupActionsPopup(null, model.SelectedBlocks.First());
 			}
 
-			public void ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus)
+			public void ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus)
 			{
-				Controller.Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatus(SelectedOrder, SelectedOrderItems, newStatus, model.AllKitchenProducts, kitchenScreenController);
+				Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatus(SelectedOrder, SelectedOrderItems, newStatus, model.AllKitchenProducts, kitchenScreenController);
 			}
 
 			public void SetNextStatus()
 			{
-				Controller.Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToNext(SelectedOrder, SelectedOrderItems, model.AllKitchenProducts, kitchenScreenController, true);
+				Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToNext(SelectedOrder, SelectedOrderItems, model.AllKitchenProducts, kitchenScreenController, true);
 			}
 
 			public void SetPreviousStatus()
 			{
-				Controller.Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToPrevious(SelectedOrder, SelectedOrderItems, model.AllKitchenProducts, kitchenScreenController);
+				Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToPrevious(SelectedOrder, SelectedOrderItems, model.AllKitchenProducts, kitchenScreenController);
 			}
 
 			public void ScrollToIndex(int index)
@@ -603,23 +603,23 @@ namespace IxteMex.Controllers.Kitchen
 				Common.Ui.MvcFramework.Events.OnShowKitchenProductActionsPopup(null, model.SelectedItem);
 			}
 
-			public void ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus)
+			public void ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus)
 			{
 				
 				IKitchenOrderItemModel orderItem = model.SelectedItem.OrderItem;
-				Controller.Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatus(orderItem.Order, orderItem.AsSequence(), newStatus, model.AllKitchenProducts, kitchenScreenController);
+				Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatus(orderItem.Order, orderItem.AsSequence(), newStatus, model.AllKitchenProducts, kitchenScreenController);
 			}
 
 			public void SetNextStatus()
 			{
 				IKitchenOrderItemModel orderItem = model.SelectedItem.OrderItem;
-				Controller.Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToNext(orderItem.Order, orderItem.AsSequence(), model.AllKitchenProducts, kitchenScreenController, true);
+				Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToNext(orderItem.Order, orderItem.AsSequence(), model.AllKitchenProducts, kitchenScreenController, true);
 			}
 
 			public void SetPreviousStatus()
 			{
 				IKitchenOrderItemModel orderItem = model.SelectedItem.OrderItem;
-				Controller.Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToPrevious(orderItem.Order, orderItem.AsSequence(), model.AllKitchenProducts, kitchenScreenController);
+				Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToPrevious(orderItem.Order, orderItem.AsSequence(), model.AllKitchenProducts, kitchenScreenController);
 			}
 
 			public void ScrollToIndex(int index)
@@ -666,7 +666,7 @@ namespace IxteMex.Controllers.Kitchen
 			{
 			}
 
-			public void ChangeStatus(CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus)
+			public void ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus newStatus)
 			{
 			}
 
