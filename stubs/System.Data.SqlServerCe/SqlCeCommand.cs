@@ -110,6 +110,20 @@ namespace System.Data.SqlServerCe
             base.Dispose(disposing);
         }
 
+        /// <summary>
+        /// SQL Server Compact's row limit of a query, SELECT TOP (n) ..., is a LIMIT at its end in SQLite.
+        /// </summary>
+        private static string ToSqlite(string commandText)
+        {
+            var top = TopClause.Match(commandText ?? string.Empty);
+            return top.Success
+                ? commandText.Remove(top.Groups[1].Index, top.Groups[1].Length).TrimEnd().TrimEnd(';') + " LIMIT " + top.Groups[2].Value
+                : commandText;
+        }
+
+        private static readonly Text.RegularExpressions.Regex TopClause = new Text.RegularExpressions.Regex(
+            @"^\s*SELECT\s+(TOP\s*\(?\s*(\d+|@\w+)\s*\)?\s)", Text.RegularExpressions.RegexOptions.IgnoreCase);
+
         /// <summary>The SQLite command, set up from this one.</summary>
         private DbCommand Prepared()
         {
@@ -120,7 +134,7 @@ namespace System.Data.SqlServerCe
 
             inner.Connection = Connection.Inner;
             inner.Transaction = Transaction?.Inner;
-            inner.CommandText = CommandText;
+            inner.CommandText = ToSqlite(CommandText);
             inner.CommandTimeout = CommandTimeout;
             inner.Parameters.Clear();
             foreach (var parameter in Parameters.Items)
