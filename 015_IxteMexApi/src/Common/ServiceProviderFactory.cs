@@ -198,7 +198,7 @@ namespace IxteMex.Api.Common
 			// API-only. The isInternal flag is not consulted for inner add-ons.
 			var serviceProvider = new SerializableServiceProvider();
 			// Inner add-ons are given every licensable operation.
-			var plugin = new InnerPluginHost(pluginName, pluginVersion, LicensableOperations.ALL);
+			var plugin = new InnerPluginHost(pluginName, pluginVersion, LicensableOperations.All);
 			var factoryParams = new ApiServiceFactoryParams(plugin, null, null);
 			serviceFactories.Where(f => !f.ApiPluginsOnly).ForEach(f => f.AddServices(factoryParams, serviceProvider));
 			return serviceProvider;

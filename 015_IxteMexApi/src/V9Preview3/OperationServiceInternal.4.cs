@@ -465,7 +465,7 @@ namespace IxteMex.Api.V9Preview3
 			// Prepay first needs the PaymentExecuting licence bit. It is checked before the
 			// context check, so an unlicensed plugin gets LicenseRestrictionException even when it
 			// calls from an event handler.
-			if ((plugin.AllowedOperations & LicensableOperations.PaymentExecuting) == LicensableOperations.Nothing)
+			if ((plugin.AllowedOperations & LicensableOperations.PaymentExecuting) == LicensableOperations.None)
 				throw new LicenseRestrictionException(@"Method “ProcessPrepay” isn't licensed.");
 			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException(string.Format(@"Method “ProcessPrepay” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
@@ -490,7 +490,7 @@ namespace IxteMex.Api.V9Preview3
 			// A refund needs the same PaymentExecuting licence bit as prepay, and it is checked
 			// first. The final flag lets the callee return the payment unfiscally when a fiscal
 			// return cannot be made.
-			if ((plugin.AllowedOperations & LicensableOperations.PaymentExecuting) == LicensableOperations.Nothing)
+			if ((plugin.AllowedOperations & LicensableOperations.PaymentExecuting) == LicensableOperations.None)
 				throw new LicenseRestrictionException(@"Method “UnprocessPayment” isn't licensed.");
 			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException(string.Format(@"Method “UnprocessPayment” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
@@ -517,7 +517,7 @@ namespace IxteMex.Api.V9Preview3
 			if (order == null) throw new ArgumentNullException("order");
 			if (donationType == null) throw new ArgumentNullException("donationType");
 			if (paymentType == null) throw new ArgumentNullException("paymentType");
-			if ((plugin.AllowedOperations & LicensableOperations.PaymentExecuting) == LicensableOperations.Nothing)
+			if ((plugin.AllowedOperations & LicensableOperations.PaymentExecuting) == LicensableOperations.None)
 				throw new LicenseRestrictionException(@"Method “AddDonation” isn't licensed.");
 			// AddDonation is the only method here that a handler may call from an event, and only
 			// when the current extension point includes the ProcessPayment flag. The default
@@ -549,7 +549,7 @@ namespace IxteMex.Api.V9Preview3
 			if (credentials == null) throw new ArgumentNullException("credentials");
 			if (order == null) throw new ArgumentNullException("order");
 			if (paymentItem == null) throw new ArgumentNullException("paymentItem");
-			if ((plugin.AllowedOperations & LicensableOperations.PaymentExecuting) == LicensableOperations.Nothing)
+			if ((plugin.AllowedOperations & LicensableOperations.PaymentExecuting) == LicensableOperations.None)
 				throw new LicenseRestrictionException(@"Method “DeleteDonation” isn't licensed.");
 			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException(string.Format(@"Method “DeleteDonation” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
@@ -620,7 +620,7 @@ namespace IxteMex.Api.V9Preview3
 			if (credentials == null) throw new ArgumentNullException("credentials");
 			// Opening a shift is licensed under PaymentExecuting as well, and is allowed only on
 			// the default operation service.
-			if ((plugin.AllowedOperations & LicensableOperations.PaymentExecuting) == LicensableOperations.Nothing)
+			if ((plugin.AllowedOperations & LicensableOperations.PaymentExecuting) == LicensableOperations.None)
 				throw new LicenseRestrictionException(@"Method “OpenCafeSession” isn't licensed.");
 			if (extensionPoint != ExtensionPoints.None)
 				throw new InvalidOperationException(string.Format(@"Method “OpenCafeSession” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
