@@ -32,7 +32,7 @@ namespace IxteMex.Api
         /// проблем с вызовом обратно синглтонов плагина, так как в Front.Api.Integrations определены
         /// только внутренние (не используемые в плагинах) интерфейсы и классы.
         /// </summary>
-        public static CashServer.Services.IApiExtensionsService Extensions
+        public static Brarovo.CashServer.Services.IApiExtensionsService Extensions
         {
             // Extensions and Integrations both return the same lazily created ApiExtensionsService
             // instance, so state set through one is seen through the other.
@@ -56,7 +56,7 @@ namespace IxteMex.Api
         /// из-за проблем с вызовом обратно синглтонов плагина, так как в Front.Api.Devices определены
         /// только внутренние (не используемые в плагинах) интерфейсы и классы.
         /// </summary>
-        public static CashServer.Services.IDevicesService Devices
+        public static Brarovo.CashServer.Services.IDevicesService Devices
         {
             // Devices and DevicesIntegrations share one DevicesService instance, exposed under a
             // public and an internal interface.
@@ -158,7 +158,7 @@ namespace IxteMex.Api
 
             // V4
             sp.AddService<V4.IOperationService>(new V4.OperationService(pluginName, LicensableOperations.All,
-                ExtensionPoints.None, CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
+                ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
             // V4 services here receive LicensableOperations.All, while V5 and V6 receive None;
             // changing either changes what inner plugin classes may do.
             sp.AddService<V4.INotificationService>(new V4.NotificationService(pluginName,
@@ -166,13 +166,13 @@ namespace IxteMex.Api
 
             // V5
             sp.AddService<V5.IOperationService>(new V5.OperationService(pluginName, LicensableOperations.None,
-                ExtensionPoints.None, CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
+                ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
             sp.AddService<V5.INotificationService>(new V5.NotificationService(pluginName,
                 LicensableOperations.None, NotificationsProviderV5.Value));
 
             // V6
             sp.AddService<V6.IOperationService>(new V6.OperationService(host,
-                ExtensionPoints.None, CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
+                ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
             // V6 takes the host object instead of a name and operation set, so the name and None
             // come from InnerPluginHost.
             sp.AddService<V6.INotificationService>(new V6.NotificationService(host, NotificationsProviderV6.Value));
@@ -205,7 +205,7 @@ namespace IxteMex.Api
             var pluginIntegrationServiceV4 = new V4.PluginIntegrationService(configsPath, storagePath);
             sp.AddService<V4.IPluginIntegrationService>(pluginIntegrationServiceV4);
             sp.AddService<V4.IOperationService>(new V4.OperationService(plugin.Name, plugin.AllowedOperations,
-                ExtensionPoints.None, CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
+                ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
             sp.AddService<V4.INotificationService>(new V4.NotificationService(plugin.Name,
                 plugin.AllowedOperations, NotificationsProviderV4.Value));
             // Licensing services are the same shared instance for all plugins of a version, while
@@ -223,7 +223,7 @@ namespace IxteMex.Api
             var pluginIntegrationServiceV5 = new V5.PluginIntegrationService(configsPath, storagePath);
             sp.AddService<V5.IPluginIntegrationService>(pluginIntegrationServiceV5);
             sp.AddService<V5.IOperationService>(new V5.OperationService(plugin.Name, plugin.AllowedOperations,
-                ExtensionPoints.None, CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
+                ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
             sp.AddService<V5.INotificationService>(new V5.NotificationService(plugin.Name,
                 plugin.AllowedOperations, NotificationsProviderV5.Value));
             sp.AddService<V5.ILicensingService>(LicensingServiceV5.Value);
@@ -239,7 +239,7 @@ namespace IxteMex.Api
             // V6 services take the plugin host itself, so they read its name and allowed
             // operations from it.
             sp.AddService<V6.IOperationService>(new V6.OperationService(plugin,
-                ExtensionPoints.None, CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
+                ExtensionPoints.None, Brarovo.CashServer.Services.Extensions.LockedObjectsTokenExtensions.Empty));
             sp.AddService<V6.INotificationService>(new V6.NotificationService(plugin, NotificationsProviderV6.Value));
             sp.AddService<V6.ILicensingService>(LicensingServiceV6.Value);
 

@@ -13,11 +13,11 @@ namespace IxteMex.Api {
 		/// </summary>
 		private static IServiceFactory Services => ServiceFactory.Instance;
 
-		public static IEnumerable<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity> GetUpdatedDeliveryOrders(int revisionFrom) {
+		public static IEnumerable<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity> GetUpdatedDeliveryOrders(int revisionFrom) {
 			// Only orders whose SyncRevision is strictly greater than revisionFrom are returned,
 			// so passing the last revision already seen skips it. The casts assume every delivery
 			// order entity also implements ISynchronizedFrontEntity and IDeliveryOrder.
-			return Services.FrontEntities.GetAll<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(order => ((ISynchronizedFrontEntity)order).SyncRevision > revisionFrom && ((CashServer.Services.Data.Deliveries.IDeliveryOrder)order).IsOrderStatusValid());
+			return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(order => ((ISynchronizedFrontEntity)order).SyncRevision > revisionFrom && ((Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder)order).IsOrderStatusValid());
 		}
 
 		/// <summary>

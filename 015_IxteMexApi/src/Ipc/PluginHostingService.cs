@@ -56,7 +56,7 @@ namespace IxteMex.Api.Ipc
         private readonly MultiDictionary<int, IDisposable> preAcquiredLicenseConnections =
             new MultiDictionary<int, IDisposable>(true);
         private readonly IStartingService startingService;
-        private readonly CashServer.Services.Licensing.ILicensingService licensingService;
+        private readonly Brarovo.CashServer.Services.Licensing.ILicensingService licensingService;
         private readonly object serviceChannel;
         private readonly bool useRemoting;
         private readonly ConcurrentQueue<Process> exitedProcesses = new ConcurrentQueue<Process>();
@@ -79,7 +79,7 @@ namespace IxteMex.Api.Ipc
             }
         }
 
-        public PluginHostingService(IStartingService startingService, CashServer.Services.Licensing.ILicensingService licensingService, IRemotingHelper? remotingHelper)
+        public PluginHostingService(IStartingService startingService, Brarovo.CashServer.Services.Licensing.ILicensingService licensingService, IRemotingHelper? remotingHelper)
         {
             if (startingService is null)
                 throw new ArgumentNullException(nameof(startingService));
