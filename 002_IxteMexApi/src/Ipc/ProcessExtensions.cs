@@ -40,5 +40,24 @@ namespace IxteMex.Api.Ipc
                 return null;
             }
         }
+
+        /// <summary>
+        /// Whether the process has exited; when that cannot be read the given value is returned, so
+        /// a connecting host counts as gone and a closing one is still killed.
+        /// </summary>
+        public static bool CheckHasExited(this Process process, int processId, bool valueOnError, ILog log)
+        {
+            if (process == null) throw new ArgumentNullException(nameof(process));
+
+            try
+            {
+                return process.HasExited;
+            }
+            catch (Exception ex) when (ex is InvalidOperationException or NotSupportedException or Win32Exception)
+            {
+                log.Warn($"Cannot check whether host process {processId} has exited: {ex.Message}");
+                return valueOnError;
+            }
+        }
     }
 }
