@@ -139,6 +139,10 @@ namespace Brarovo.Framework.Common.CardProcessor.Processors
 {
 }
 
+namespace Brarovo.Framework.Common.CardProcessor.Processors.PreProcessors
+{
+}
+
 namespace Brarovo.Framework.Common.Cloneable
 {
 }
@@ -412,6 +416,10 @@ namespace Brarovo.Framework.Common.Operations
 }
 
 namespace Brarovo.Framework.Common.Plugins
+{
+}
+
+namespace Brarovo.Framework.Common.Printing
 {
 }
 

@@ -13,6 +13,7 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
+using AgentMessage = Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessage;
 
 namespace Brarovo.CashServer.Services
 {

@@ -10,6 +10,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Documents;
 using Brarovo.Data;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 
 namespace Brarovo.CashServer.Services
 {

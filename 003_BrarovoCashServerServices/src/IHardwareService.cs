@@ -5,6 +5,7 @@ using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.Hardware;
 using Brarovo.Data;
+using GetPrinterListTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.GetPrinterListTask;
 
 namespace Brarovo.CashServer.Services
 {

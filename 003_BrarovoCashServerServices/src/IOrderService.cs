@@ -15,6 +15,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 
 // ReSharper disable InconsistentNaming
 // ReSharper disable TooManyArguments

@@ -6,6 +6,8 @@ using Brarovo.CashServer.Services.Data.Reports;
 using Brarovo.Data;
 using IxteMex.PrintTemplates.Reports.TemplateModels;
 using Brarovo.Framework.Common.Print.Tags.Xml;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportType = Brarovo.CashServer.Services.Data.Reports.ReportType;
 
 namespace Brarovo.CashServer.Services.Data
 {
