@@ -2,6 +2,7 @@ using System;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
+using CashRegisterTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
 
 namespace Brarovo.CashServer.Services.Data.LongRunningOperations
 {
