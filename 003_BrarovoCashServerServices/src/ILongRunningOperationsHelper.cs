@@ -4,6 +4,7 @@ using Brarovo.CashServer.Services.Data.FiscalDocument;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.Data;
+using CashRegisterTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
 
 namespace Brarovo.CashServer.Services
 {
