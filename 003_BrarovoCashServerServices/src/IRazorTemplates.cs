@@ -1,3 +1,5 @@
+using Brarovo.CashServer.Services.Data;
+
 namespace Brarovo.CashServer.Services
 {
 	/// <summary>
