@@ -5,6 +5,8 @@ using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.Framework.Common.CardProcessor;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
+using ActionAfterPaymentType = Brarovo.CashServer.Services.Core.ActionAfterPaymentType;
+using ActionAfterPrintType = Brarovo.CashServer.Services.Core.ActionAfterPrintType;
 
 #nullable enable
 
