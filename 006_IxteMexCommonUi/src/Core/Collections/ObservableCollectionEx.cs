@@ -186,7 +186,7 @@ namespace IxteMex.Common.Ui.Core.Collections
         /// Read-only facade over the source. Events are re-raised with the wrapper as sender, and
         /// the wrapper subscribes to the source only while it has handlers of its own.
         /// </summary>
-        private sealed class ReadOnlyWrapper : IReadOnlyObservableCollection<T>, ICollectionViewFactory
+        private sealed class ReadOnlyWrapper : IReadOnlyObservableCollection<T>, ICollectionViewFactory, IList<T>, IList
         {
             #region Private fields
             private readonly ObservableCollectionEx<T> source;
