@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Common.Extensions;
+using StringToBoolValidationType = IxteMex.Common.ValueConverters.StringToBoolValidationType;
 
 namespace IxteMex.Common.Ui.ValueConverters
 {
@@ -33,8 +34,7 @@ namespace IxteMex.Common.Ui.ValueConverters
         {
             switch (validationType)
             {
-                case StringToBoolValidationType.NonEmpty:
-                    // Whitespace-only text counts as invalid for NonEmpty.
+                case StringToBoolValidationType.IsNotNullOrWhiteSpace:
                     return !value.IsNullOrWhiteSpace();
                 default:
                     // An undefined validation type throws instead of passing or failing silently.

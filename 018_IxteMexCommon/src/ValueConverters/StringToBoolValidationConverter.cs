@@ -37,8 +37,7 @@ namespace IxteMex.Common.ValueConverters
         {
             switch (validationType)
             {
-                case StringToBoolValidationType.NotNullOrEmpty:
-                        // Despite the rule's name, a whitespace-only string is also rejected.
+                case StringToBoolValidationType.IsNotNullOrWhiteSpace:
                         return !value.IsNullOrWhiteSpace();
                 default:
                         throw new InvalidEnumArgumentException("validationType", (int)validationType, typeof(StringToBoolValidationType));
