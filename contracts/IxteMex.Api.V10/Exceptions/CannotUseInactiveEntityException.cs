@@ -6,6 +6,8 @@ namespace IxteMex.Api.Exceptions
     [Serializable]
     public class CannotUseInactiveEntityException : Exception
     {
+        public CannotUseInactiveEntityException(Guid entityId, string message) : base(message) { EntityId = entityId; }
+        public Guid EntityId { get; }
         protected CannotUseInactiveEntityException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

@@ -6,6 +6,7 @@ namespace IxteMex.Api.Exceptions
     [Serializable]
     public class PaymentActionCancelledException : Exception
     {
+        public bool KeepInOrder { get; set; }
         protected PaymentActionCancelledException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

@@ -5,5 +5,6 @@ namespace IxteMex.Api.Data.Payments
     [Serializable]
     public class BraratroCard51PaymentItemAdditionalData
     {
+        public string Credential { get; set; }
     }
 }

@@ -5,6 +5,20 @@ namespace IxteMex.Api.Data.Payments
     [Serializable]
     public class OrganizationDetailsInfo
     {
+        public OrganizationDetailsInfo(Guid customerId, string name, string code, string accountingReasonCode, string address, string fullAddressIndex, string fullAddressCountry, string fullAddressRegion, string fullAddressCity, string fullAddressStreet, string fullAddressHouse)
+        {
+            CustomerId = customerId;
+            Name = name;
+            Code = code;
+            AccountingReasonCode = accountingReasonCode;
+            Address = address;
+            FullAddressIndex = fullAddressIndex;
+            FullAddressCountry = fullAddressCountry;
+            FullAddressRegion = fullAddressRegion;
+            FullAddressCity = fullAddressCity;
+            FullAddressStreet = fullAddressStreet;
+            FullAddressHouse = fullAddressHouse;
+        }
         public Guid CustomerId { get; set; }
         public string Name { get; set; }
         public string Code { get; set; }

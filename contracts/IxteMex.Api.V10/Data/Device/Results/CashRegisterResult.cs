@@ -5,6 +5,21 @@ namespace IxteMex.Api.Data.Device.Results
     [Serializable]
     public class CashRegisterResult
     {
+        public CashRegisterResult() { }
+        public CashRegisterResult(decimal? cashSum, decimal? totalIncomeSum, int session, string serialNumber, string documentNumber, int saleNumber, int billNumber, string rtcDateTime, string documentSign, string fnSerialNumber, bool? nearPaperEnd)
+        {
+            CashSum = cashSum;
+            TotalIncomeSum = totalIncomeSum;
+            Session = session;
+            SerialNumber = serialNumber;
+            DocumentNumber = documentNumber;
+            SaleNumber = saleNumber;
+            BillNumber = billNumber;
+            RtcDateTime = rtcDateTime;
+            DocumentSign = documentSign;
+            FnSerialNumber = fnSerialNumber;
+            NearPaperEnd = nearPaperEnd;
+        }
         public string Message { get; set; }
         public decimal? CashSum { get; set; }
         public decimal? TotalIncomeSum { get; set; }
@@ -16,6 +31,7 @@ namespace IxteMex.Api.Data.Device.Results
         public string RtcDateTime { get; set; }
         public string DocumentSign { get; set; }
         public string FnSerialNumber { get; set; }
-        public bool NearPaperEnd { get; set; }
+        public bool? NearPaperEnd { get; set; }
+        public bool Success { get; set; }
     }
 }

@@ -5,6 +5,12 @@ namespace IxteMex.Api.Data.Device.Results
     [Serializable]
     public class ErrorResult
     {
+        public ErrorResult(string details)
+        {
+            Details = details;
+        }
         public string Message { get; set; }
+        public bool Success { get; set; }
+        public string Details { get; }
     }
 }

@@ -5,6 +5,12 @@ namespace IxteMex.Api.Data.Device.Results
     [Serializable]
     public class OkResult
     {
+        public OkResult(bool warnings)
+        {
+            Warnings = warnings;
+        }
         public string Message { get; set; }
+        public bool Success { get; set; }
+        public bool Warnings { get; }
     }
 }

@@ -27,5 +27,6 @@ namespace IxteMex.Api.Data.Device.Tasks
         public string Code { get; set; }
         public string GuestName { get; set; }
         public string TaxId { get; set; }
+        public decimal? Vat { get; set; }
     }
 }

@@ -8,5 +8,6 @@ namespace IxteMex.Api.Data.Device.Tasks
     {
         public string Code { get; set; }
         public List<FiscalTag> ChildTags { get; set; }
+        public string Value { get; set; }
     }
 }
