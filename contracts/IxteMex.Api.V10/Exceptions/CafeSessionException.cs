@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class CafeSessionException : Exception
+    public class CafeSessionException : FrontApiException
     {
         public CafeSessionException(string message) : base(message) { }
         public CafeSessionException(string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { }

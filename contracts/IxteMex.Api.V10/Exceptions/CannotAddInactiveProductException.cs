@@ -5,7 +5,7 @@ using IxteMex.Api.Data.Assortment;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class CannotAddInactiveProductException : Exception
+    public class CannotAddInactiveProductException : FrontApiException
     {
         public CannotAddInactiveProductException(IProduct apiModifier) : base() { }
         protected CannotAddInactiveProductException(SerializationInfo info, StreamingContext context) : base(info, context) { }

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class CannotCancelNotNewDeliveryException : Exception
+    public class CannotCancelNotNewDeliveryException : FrontApiException
     {
         protected CannotCancelNotNewDeliveryException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }

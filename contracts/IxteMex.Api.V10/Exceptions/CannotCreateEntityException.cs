@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class CannotCreateEntityException : Exception
+    public class CannotCreateEntityException : FrontApiException
     {
         public CannotCreateEntityException() { }
         protected CannotCreateEntityException(SerializationInfo info, StreamingContext context) : base(info, context) { }

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class CannotUseInactiveEntityException : Exception
+    public class CannotUseInactiveEntityException : FrontApiException
     {
         public CannotUseInactiveEntityException(Guid entityId, string message) : base(message) { EntityId = entityId; }
         public Guid EntityId { get; }

@@ -4,13 +4,11 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class ConstraintViolationException : Exception
+    public class ConstraintViolationException : FrontApiException
     {
-        public ConstraintViolationException(string message) : base(message) { }
         public ConstraintViolationException(string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { }
-        public ConstraintViolationException(ConstraintViolationExceptionReason reason, string message) : base(message) { Reason = reason; }
         public ConstraintViolationException(ConstraintViolationExceptionReason reason, string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { Reason = reason; }
-        public ConstraintViolationExceptionReason Reason { get; }
+        public ConstraintViolationExceptionReason? Reason { get; }
         protected ConstraintViolationException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class DeviceNotStartedException : Exception
+    public class DeviceNotStartedException : FrontApiException
     {
         protected DeviceNotStartedException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }

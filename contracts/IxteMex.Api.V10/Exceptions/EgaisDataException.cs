@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class EgaisDataException : Exception
+    public class EgaisDataException : FrontApiException
     {
         public EgaisDataException(string message) : base(message) { }
         public EgaisDataException(string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { }

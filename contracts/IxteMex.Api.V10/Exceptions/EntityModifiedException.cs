@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class EntityModifiedException : Exception
+    public class EntityModifiedException : FrontApiException
     {
         protected EntityModifiedException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class EntityStubUsingException : Exception
+    public class EntityStubUsingException : FrontApiException
     {
         public EntityStubUsingException(string message) : base(message) { }
         protected EntityStubUsingException(SerializationInfo info, StreamingContext context) : base(info, context) { }

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class EntityUsingException : Exception
+    public class EntityUsingException : FrontApiException
     {
         public EntityUsingException(Guid entityId, string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { EntityId = entityId; }
         public Guid EntityId { get; }

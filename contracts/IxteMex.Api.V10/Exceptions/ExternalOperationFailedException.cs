@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class ExternalOperationFailedException : Exception
+    public class ExternalOperationFailedException : FrontApiException
     {
         public ExternalOperationFailedException(string message) : base(message) { }
         protected ExternalOperationFailedException(SerializationInfo info, StreamingContext context) : base(info, context) { }

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class InsufficientLicenseException : Exception
+    public class InsufficientLicenseException : FrontApiException
     {
         protected InsufficientLicenseException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }

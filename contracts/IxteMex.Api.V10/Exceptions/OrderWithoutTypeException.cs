@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class OrderWithoutTypeException : Exception
+    public class OrderWithoutTypeException : FrontApiException
     {
         protected OrderWithoutTypeException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }

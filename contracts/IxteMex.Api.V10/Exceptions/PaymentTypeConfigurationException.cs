@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class PaymentTypeConfigurationException : Exception
+    public class PaymentTypeConfigurationException : FrontApiException
     {
         protected PaymentTypeConfigurationException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class PluginSettingsException : Exception
+    public class PluginSettingsException : FrontApiException
     {
         public PluginSettingsException(string message) : base(message) { }
         public PluginSettingsException(string message, params object[] args) : base(args.Length == 0 ? message : string.Format(message, args)) { }

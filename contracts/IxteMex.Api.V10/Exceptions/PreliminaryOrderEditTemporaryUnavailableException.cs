@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class PreliminaryOrderEditTemporaryUnavailableException : Exception
+    public class PreliminaryOrderEditTemporaryUnavailableException : FrontApiException
     {
         public PreliminaryOrderEditTemporaryUnavailableException(string message) : base(message) { }
         protected PreliminaryOrderEditTemporaryUnavailableException(SerializationInfo info, StreamingContext context) : base(info, context) { }

@@ -1,5 +1,8 @@
-using System;
 using System.Collections.Generic;
+using System;
+using IxteMex.Api.Data.Device;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Data.Orders
@@ -24,5 +27,16 @@ namespace IxteMex.Api.Data.Orders
         public int CafeSessionNumber { get; set; }
         public IEnumerable<int> FiscalChequeNumbers { get; set; }
         public IDictionary<string, string> PublicExternalData { get; set; }
+        public OrderIdAndNum GroupOrderInfo { get; set; }
+        public OrderIdAndNum SourceOrderInfo { get; set; }
+        public IOrderType OrderType { get; set; }
+        public ICashRegisterInfo CashRegister { get; set; }
+        public IRestaurantSection RestaurantSection { get; set; }
+        public List<PastOrderItem> Items { get; set; }
+        public List<PastOrderItem> ItemsDeletedWithoutWriteoff { get; set; }
+        public List<PastOrderItem> ItemsDeletedWithWriteoff { get; set; }
+        public List<PastOrderPayment> Payments { get; set; }
+        public List<PastOrderHrsTransaction> CardTransactions { get; set; }
+        public List<PastOrder> GroupPastOrders { get; set; }
     }
 }

@@ -6,6 +6,26 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class ChequeSale
     {
+        public ChequeSale()
+        {
+        }
+
+        public ChequeSale(string name, string code, decimal? price, decimal? amount, string guestName, int section, decimal? vat, decimal? discountSum, decimal? increaseSum, decimal? sum, string taxId, ChequeTransferType transferType)
+        {
+            Name = name;
+            Code = code;
+            Price = price;
+            Amount = amount;
+            GuestName = guestName;
+            Section = section;
+            Vat = vat;
+            DiscountSum = discountSum;
+            IncreaseSum = increaseSum;
+            Sum = sum;
+            TaxId = taxId;
+            TransferType = transferType;
+        }
+
         public bool IsTaxable { get; set; }
         public string Comment { get; set; }
         public string CommodityCode { get; set; }
@@ -28,5 +48,14 @@ namespace IxteMex.Api.Data.Device.Tasks
         public string GuestName { get; set; }
         public string TaxId { get; set; }
         public decimal? Vat { get; set; }
+        public ChequeTransferType TransferType { get; set; }
+        public Contractor Contractor { get; set; }
+        public Ffd12ChequeSaleData Ffd12 { get; set; }
+        public KzChequeSaleData KzChequeSaleData { get; set; }
+        public UkraineChequeSaleData UkraineChequeSaleData { get; set; }
+        public UzChequeSaleData UzChequeSaleData { get; set; }
+        public MeasuringUnitInfo MeasuringUnit { get; set; }
+        public List<FiscalTag> FiscalTags { get; set; }
+        public List<List<ChequeSaleIdentifierCode>> Codes { get; set; }
     }
 }
