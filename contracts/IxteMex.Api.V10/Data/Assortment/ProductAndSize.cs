@@ -7,5 +7,10 @@ namespace IxteMex.Api.Data.Assortment
     {
         public IProduct Product { get; set; }
         public IProductSize ProductSize { get; set; }
+    public ProductAndSize(IProduct product, IProductSize productSize)
+        {
+            Product = product;
+            ProductSize = productSize;
+        }
     }
 }

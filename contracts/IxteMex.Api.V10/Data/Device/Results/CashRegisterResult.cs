@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Device.Results
 {
@@ -33,5 +34,7 @@ namespace IxteMex.Api.Data.Device.Results
         public string FnSerialNumber { get; set; }
         public bool? NearPaperEnd { get; set; }
         public bool Success { get; set; }
+        public List<CashRegisterVatData> DailyVatTotalizers { get; set; }
+        public List<CashRegisterVatData> ChequeVatTotalizers { get; set; }
     }
 }

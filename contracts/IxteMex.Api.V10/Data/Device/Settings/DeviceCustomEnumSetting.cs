@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace IxteMex.Api.Data.Device.Settings
 {
     [Serializable]
-    public class DeviceCustomEnumSetting
+    public class DeviceCustomEnumSetting : DeviceSetting
     {
         public string Name { get; set; }
         public bool IsList { get; set; }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Device.Tasks
 {
@@ -10,5 +11,14 @@ namespace IxteMex.Api.Data.Device.Tasks
         public string Comment { get; set; }
         public Guid PaymentRegisterId { get; set; }
         public bool IsDefaultNonCash { get; set; }
+    public ChequePayment(string name, decimal sum, Guid paymentRegisterId, bool isDefaultNonCash, string comment)
+        {
+            Name = name;
+            Sum = sum;
+            PaymentRegisterId = paymentRegisterId;
+            IsDefaultNonCash = isDefaultNonCash;
+            Comment = comment;
+        }
+        public List<FiscalTag> FiscalTags { get; set; }
     }
 }

@@ -1,6 +1,0 @@
-namespace IxteMex.Api.UI
-{
-    public interface IMessageBoxBase
-    {
-    }
-}
