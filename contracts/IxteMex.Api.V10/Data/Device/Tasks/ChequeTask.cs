@@ -47,9 +47,12 @@ namespace IxteMex.Api.Data.Device.Tasks
         public bool IsPaymentTypeFastReplacement { get; set; }
         public string EInvoiceNumber { get; set; }
         public List<ChequeSale> Sales { get; set; }
-        public TaxationSystem TaxationSystem { get; set; }
-        public FfdDocumentType DocumentType { get; set; }
+        public TaxationSystem? TaxationSystem { get; set; }
+        public FfdDocumentType? DocumentType { get; set; }
         public EInvoiceType EInvoiceType { get; set; }
         public OrganizationDetailsInfo CustomerDetailsInfo { get; set; }
+        public bool PrintVat { get; set; }
+        public string AdditionalChequeAttribute { get; set; }
+        public List<FiscalTag> FiscalTags { get; set; }
     }
 }

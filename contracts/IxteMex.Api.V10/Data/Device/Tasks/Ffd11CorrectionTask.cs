@@ -23,5 +23,10 @@ namespace IxteMex.Api.Data.Device.Tasks
         public bool IsPaymentTypeFastReplacement { get; set; }
         public string CashierName { get; set; }
         public CorrectionReason CorrectionReason { get; set; }
+        public FfdDocumentType? DocumentType { get; set; }
+        public string OfdEmail { get; set; }
+        public TaxationSystem? TaxationSystem { get; set; }
+        public string AdditionalChequeAttribute { get; set; }
+        public List<FiscalTag> FiscalTags { get; set; }
     }
 }

@@ -7,5 +7,18 @@ namespace IxteMex.Api.Data.Device.Tasks
     {
         public string MarkingCode { get; set; }
         public bool IsFractionalAmount { get; set; }
+    public Ffd12ChequeSaleData(string markingCode, int? status, bool isFractionalAmount, int? amountNumerator, int? amountDenominator, int? unit)
+        {
+            MarkingCode = markingCode;
+            Status = status;
+            IsFractionalAmount = isFractionalAmount;
+            AmountNumerator = amountNumerator;
+            AmountDenominator = amountDenominator;
+            Unit = unit;
+        }
+        public int? Status { get; set; }
+        public int? AmountNumerator { get; set; }
+        public int? AmountDenominator { get; set; }
+        public int? Unit { get; set; }
     }
 }
