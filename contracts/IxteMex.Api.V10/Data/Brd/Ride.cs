@@ -12,5 +12,14 @@ namespace IxteMex.Api.Data.Brd
         public RideStatus Status { get; set; }
         public string StatusDetails { get; set; }
         public int Revision { get; set; }
+    public Ride()
+        {
+        }
+
+        public Ride(Guid id)
+        {
+            Id = id;
+        }
+        public Guid Id { get; set; }
     }
 }

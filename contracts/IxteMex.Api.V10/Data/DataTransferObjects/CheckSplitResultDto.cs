@@ -1,5 +1,6 @@
 using System;
 using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.Data.DataTransferObjects
 {
@@ -7,5 +8,6 @@ namespace IxteMex.Api.Data.DataTransferObjects
     public class CheckSplitResultDto
     {
         public CheckSplitRequiredResult CheckSplitRequiredResult { get; set; }
+        public IPointOfSale PointOfSale { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Print;
 
 namespace IxteMex.Api.Data.Device
 {
@@ -7,5 +9,14 @@ namespace IxteMex.Api.Data.Device
     {
         public Guid? PastOrderId { get; set; }
         public int? PastOrderNumber { get; set; }
+    public CashRegisterChequeExtensions(IReadOnlyList<Document> beforeCheque, IReadOnlyList<Document> afterCheque, Guid? pastOrderId, int? pastOrderNumber)
+        {
+            BeforeCheque = beforeCheque;
+            AfterCheque = afterCheque;
+            PastOrderId = pastOrderId;
+            PastOrderNumber = pastOrderNumber;
+        }
+        public IReadOnlyList<Document> BeforeCheque { get; set; }
+        public IReadOnlyList<Document> AfterCheque { get; set; }
     }
 }

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using IxteMex.Api.Data.Organization;
+using IxteMex.Api.Data.Organization.Sections;
+using IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.Data.Kitchen
 {
@@ -17,5 +20,8 @@ namespace IxteMex.Api.Data.Kitchen
         public string ExternalNumber { get; set; }
         public string TabName { get; set; }
         public string OriginName { get; set; }
+        public IOrderType OrderType { get; set; }
+        public ITable Table { get; set; }
+        public IUser Waiter { get; set; }
     }
 }

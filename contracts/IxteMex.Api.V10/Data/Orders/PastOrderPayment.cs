@@ -1,4 +1,5 @@
 using System;
+using IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.Data.Orders
 {
@@ -8,5 +9,6 @@ namespace IxteMex.Api.Data.Orders
         public bool IsPrepay { get; set; }
         public bool IsDonation { get; set; }
         public decimal Sum { get; set; }
+        public IPaymentType PaymentType { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Security;
@@ -14,5 +15,8 @@ namespace IxteMex.Api.Data.Orders
         public IUser Cashier { get; set; }
         public ICashRegister CashRegister { get; set; }
         public IRestaurantSection RestaurantSection { get; set; }
+        public OrderIdAndNum PastOrderInfo { get; set; }
+        public OrderIdAndNum StornoOrderInfo { get; set; }
+        public List<PastOrderItem> Items { get; set; }
     }
 }

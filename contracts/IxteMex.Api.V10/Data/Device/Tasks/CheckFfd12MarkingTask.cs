@@ -7,6 +7,15 @@ namespace IxteMex.Api.Data.Device.Tasks
     {
         public string CashierName { get; set; }
         public Guid CashierId { get; set; }
-        public Guid CashierTaxpayerId { get; set; }
+        public string CashierTaxpayerId { get; set; }
+    public CheckFfd12MarkingTask(Guid id, string cashierName, Guid cashierId, string cashierTaxpayerId)
+        {
+            Id = id;
+            CashierName = cashierName;
+            CashierId = cashierId;
+            CashierTaxpayerId = cashierTaxpayerId;
+        }
+        public Guid Id { get; set; }
+        public ChequeSale ChequeSale { get; set; }
     }
 }

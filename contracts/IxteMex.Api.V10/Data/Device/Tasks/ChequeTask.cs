@@ -30,7 +30,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         public string TextBeforeCheque { get; set; }
         public string CashierName { get; set; }
         public Guid CashierId { get; set; }
-        public Guid CashierTaxpayerId { get; set; }
+        public string CashierTaxpayerId { get; set; }
         public IReadOnlyList<Guid> PrepaymentIds { get; set; }
         public decimal PrepaymentSum { get; set; }
         public decimal? RoundSum { get; set; }

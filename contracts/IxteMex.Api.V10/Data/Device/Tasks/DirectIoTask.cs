@@ -8,6 +8,6 @@ namespace IxteMex.Api.Data.Device.Tasks
         public string CommandCode { get; set; }
         public string CashierName { get; set; }
         public Guid CashierId { get; set; }
-        public Guid CashierTaxpayerId { get; set; }
+        public string CashierTaxpayerId { get; set; }
     }
 }
