@@ -7,7 +7,7 @@ namespace IxteMex.Api.Exceptions
     public class EntityModifiedException : FrontApiException
     {
         protected EntityModifiedException(SerializationInfo info, StreamingContext context) : base(info, context) { }
-    public EntityModifiedException(Guid entityId, string message) : base(message) { EntityId = entityId; }
+        public EntityModifiedException(Guid entityId, string message) : base(message) { EntityId = entityId; }
         public Guid EntityId { get; }
     }
 }

@@ -7,5 +7,7 @@ namespace IxteMex.Api.Exceptions
     public class OrderWithoutTypeException : FrontApiException
     {
         protected OrderWithoutTypeException(SerializationInfo info, StreamingContext context) : base(info, context) { }
+        public OrderWithoutTypeException(Guid orderId, string message) : base(message) { OrderId = orderId; }
+        public Guid OrderId { get; }
     }
 }

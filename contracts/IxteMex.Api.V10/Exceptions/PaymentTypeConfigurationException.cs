@@ -7,7 +7,7 @@ namespace IxteMex.Api.Exceptions
     public class PaymentTypeConfigurationException : FrontApiException
     {
         protected PaymentTypeConfigurationException(SerializationInfo info, StreamingContext context) : base(info, context) { }
-    public PaymentTypeConfigurationException(Guid paymentTypeId, string message) : base(message) { PaymentTypeId = paymentTypeId; }
+        public PaymentTypeConfigurationException(Guid paymentTypeId, string message) : base(message) { PaymentTypeId = paymentTypeId; }
         public Guid PaymentTypeId { get; }
     }
 }

@@ -12,6 +12,7 @@ namespace IxteMex.Api.OperationContexts
             IsEInvoice = isEInvoice;
             IsProcessed = isProcessed;
         }
+
         public Guid? GuestId { get; }
         public decimal ResultSum { get; }
         public bool IsEInvoice { get; }

@@ -7,12 +7,13 @@ namespace IxteMex.Api.RemotingHelpers
     /// </summary>
     public sealed class RemotableAction<T> : MarshalByRefObject, IRemotableAction<T>
     {
-        private readonly Action<T> handler;
-
         public RemotableAction(Action<T> handler)
         {
             this.handler = handler ?? throw new ArgumentNullException(nameof(handler));
         }
+
+        private readonly Action<T> handler;
+
 
         public void Invoke(T arg) => handler(arg);
     }

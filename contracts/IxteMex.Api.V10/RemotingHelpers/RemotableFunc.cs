@@ -7,12 +7,13 @@ namespace IxteMex.Api.RemotingHelpers
     /// </summary>
     public sealed class RemotableFunc<T, TResult> : MarshalByRefObject, IRemotableFunc<T, TResult>
     {
-        private readonly Func<T, TResult> handler;
-
         public RemotableFunc(Func<T, TResult> handler)
         {
             this.handler = handler ?? throw new ArgumentNullException(nameof(handler));
         }
+
+        private readonly Func<T, TResult> handler;
+
 
         public TResult Invoke(T arg) => handler(arg);
     }

@@ -7,12 +7,13 @@ namespace IxteMex.Api.RemotingHelpers
     /// </summary>
     public sealed class RemotableFunc<TResult> : MarshalByRefObject, IRemotableFunc<TResult>
     {
-        private readonly Func<TResult> handler;
-
         public RemotableFunc(Func<TResult> handler)
         {
             this.handler = handler ?? throw new ArgumentNullException(nameof(handler));
         }
+
+        private readonly Func<TResult> handler;
+
 
         public TResult Invoke() => handler();
     }

@@ -5,12 +5,13 @@ namespace IxteMex.Api.Data.Assortment
     [Serializable]
     public class ProductAndSize
     {
-        public IProduct Product { get; set; }
-        public IProductSize ProductSize { get; set; }
-    public ProductAndSize(IProduct product, IProductSize productSize)
+        public ProductAndSize(IProduct product, IProductSize productSize)
         {
             Product = product;
             ProductSize = productSize;
         }
+
+        public IProduct Product { get; set; }
+        public IProductSize ProductSize { get; set; }
     }
 }

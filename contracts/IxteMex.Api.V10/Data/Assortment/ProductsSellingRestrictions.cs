@@ -11,6 +11,7 @@ namespace IxteMex.Api.Data.Assortment
             SellingPossibility = sellingPossibility;
             Overdrafts = overdrafts;
         }
+
         public ProductsSellingPossibility SellingPossibility { get; }
         public Dictionary<ProductAndSize, decimal> Overdrafts { get; }
     }

@@ -5,14 +5,7 @@ namespace IxteMex.Api.Data.Brd
     [Serializable]
     public class Ride
     {
-        public Guid EcsId { get; set; }
-        public string DeliveryOfferId { get; set; }
-        public Guid OrderId { get; set; }
-        public string ExternalId { get; set; }
-        public RideStatus Status { get; set; }
-        public string StatusDetails { get; set; }
-        public int Revision { get; set; }
-    public Ride()
+        public Ride()
         {
         }
 
@@ -20,6 +13,15 @@ namespace IxteMex.Api.Data.Brd
         {
             Id = id;
         }
+
+        public Guid EcsId { get; set; }
+        public string DeliveryOfferId { get; set; }
+        public Guid OrderId { get; set; }
+        public string ExternalId { get; set; }
+        public RideStatus Status { get; set; }
+        public string StatusDetails { get; set; }
+        public int Revision { get; set; }
+
         public Guid Id { get; set; }
     }
 }

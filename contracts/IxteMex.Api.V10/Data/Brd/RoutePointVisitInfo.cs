@@ -5,5 +5,7 @@ namespace IxteMex.Api.Data.Brd
     [Serializable]
     public class RoutePointVisitInfo
     {
+        public PointVisitTime VisitedAt { get; set; }
+        public ExpectedVisitInterval ExpectedVisitInterval { get; set; }
     }
 }

@@ -10,6 +10,7 @@ namespace IxteMex.Api.Data.Common
             Data = data;
             IsPublic = isPublic;
         }
+
         public bool IsPublic { get; set; }
         public string Value { get; set; }
         public string Data { get; }

@@ -10,5 +10,8 @@ namespace IxteMex.Api.Data.DataTransferObjects
         public Guid SaleItemSizeId { get; set; }
         public long? ExpirationDate { get; set; }
         public string Comment { get; set; }
+        public string RawProductSku { get; set; }
+        public string NameOnTap { get; set; }
+        public decimal? LitresInPortion { get; set; }
     }
 }

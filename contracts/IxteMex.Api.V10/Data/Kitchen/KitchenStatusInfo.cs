@@ -10,6 +10,7 @@ namespace IxteMex.Api.Data.Kitchen
             Status = status;
             Name = name;
         }
+
         public KitchenOrderItemProcessingStatus Status { get; }
         public string Name { get; }
     }

@@ -6,5 +6,7 @@ namespace IxteMex.Api.Data.Payments
     public class CardPaymentItemAdditionalData
     {
         public string CardNumber { get; set; }
+        public string CustomData { get; set; }
+        public string CardType { get; set; }
     }
 }

@@ -14,6 +14,7 @@ namespace IxteMex.Api.Data.Payments
             SettlementPlace = settlementPlace;
             IsInternetPayment = isInternetPayment;
         }
+
         public bool NeedReceipt { get; set; }
         public string Phone { get; set; }
         public string Email { get; set; }

@@ -11,6 +11,7 @@ namespace IxteMex.Api.Data.Payments
             Sum = sum;
             Currency = currency;
         }
+
         public decimal Sum { get; set; }
         public decimal Rate { get; set; }
         public IAdditionalCurrency Currency { get; }

@@ -19,6 +19,7 @@ namespace IxteMex.Api.Data.Payments
             FullAddressStreet = fullAddressStreet;
             FullAddressHouse = fullAddressHouse;
         }
+
         public Guid CustomerId { get; set; }
         public string Name { get; set; }
         public string Code { get; set; }

@@ -5,8 +5,17 @@ namespace IxteMex.Api.Data.Settings
     [Serializable]
     public class CheckBox
     {
+        public CheckBox(string key, bool value, string labelText, bool isReadonly)
+        {
+            Key = key;
+            Value = value;
+            LabelText = labelText;
+            IsReadonly = isReadonly;
+        }
+
         public string Key { get; set; }
         public string LabelText { get; set; }
         public bool IsReadonly { get; set; }
+        public bool Value { get; set; }
     }
 }

@@ -12,6 +12,7 @@ namespace IxteMex.Api.Data.View
             Track3 = track3;
             Secret = secret;
         }
+
         public string Track1 { get; }
         public string Track2 { get; }
         public string Track3 { get; }

@@ -12,6 +12,7 @@ namespace IxteMex.Api.Data.View
             G = g;
             B = b;
         }
+
         public int A { get; }
         public int R { get; }
         public int G { get; }

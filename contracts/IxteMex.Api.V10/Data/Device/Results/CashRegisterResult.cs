@@ -6,7 +6,6 @@ namespace IxteMex.Api.Data.Device.Results
     [Serializable]
     public class CashRegisterResult
     {
-        public CashRegisterResult() { }
         public CashRegisterResult(decimal? cashSum, decimal? totalIncomeSum, int session, string serialNumber, string documentNumber, int saleNumber, int billNumber, string rtcDateTime, string documentSign, string fnSerialNumber, bool? nearPaperEnd)
         {
             CashSum = cashSum;
@@ -21,6 +20,8 @@ namespace IxteMex.Api.Data.Device.Results
             FnSerialNumber = fnSerialNumber;
             NearPaperEnd = nearPaperEnd;
         }
+
+        public CashRegisterResult() { }
         public string Message { get; set; }
         public decimal? CashSum { get; set; }
         public decimal? TotalIncomeSum { get; set; }

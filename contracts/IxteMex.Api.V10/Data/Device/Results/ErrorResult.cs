@@ -9,6 +9,7 @@ namespace IxteMex.Api.Data.Device.Results
         {
             Details = details;
         }
+
         public string Message { get; set; }
         public bool Success { get; set; }
         public string Details { get; }

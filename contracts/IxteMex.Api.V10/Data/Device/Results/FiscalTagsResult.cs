@@ -12,6 +12,7 @@ namespace IxteMex.Api.Data.Device.Results
             DocumentType = documentType;
             Tags = tags;
         }
+
         public int DocumentType { get; set; }
         public List<FiscalTag> Tags { get; set; }
     }

@@ -9,6 +9,7 @@ namespace IxteMex.Api.Data.Device.Results
         {
             Warnings = warnings;
         }
+
         public string Message { get; set; }
         public bool Success { get; set; }
         public bool Warnings { get; }

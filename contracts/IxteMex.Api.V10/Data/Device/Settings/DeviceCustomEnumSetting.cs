@@ -9,5 +9,6 @@ namespace IxteMex.Api.Data.Device.Settings
         public string Name { get; set; }
         public bool IsList { get; set; }
         public List<DeviceCustomEnumSettingValue> Values { get; set; }
+        public string Label { get; set; }
     }
 }

@@ -6,12 +6,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class ChequePayment
     {
-        public string Name { get; set; }
-        public decimal Sum { get; set; }
-        public string Comment { get; set; }
-        public Guid PaymentRegisterId { get; set; }
-        public bool IsDefaultNonCash { get; set; }
-    public ChequePayment(string name, decimal sum, Guid paymentRegisterId, bool isDefaultNonCash, string comment)
+        public ChequePayment(string name, decimal sum, Guid paymentRegisterId, bool isDefaultNonCash, string comment)
         {
             Name = name;
             Sum = sum;
@@ -19,6 +14,12 @@ namespace IxteMex.Api.Data.Device.Tasks
             IsDefaultNonCash = isDefaultNonCash;
             Comment = comment;
         }
+
+        public string Name { get; set; }
+        public decimal Sum { get; set; }
+        public string Comment { get; set; }
+        public Guid PaymentRegisterId { get; set; }
+        public bool IsDefaultNonCash { get; set; }
         public List<FiscalTag> FiscalTags { get; set; }
     }
 }

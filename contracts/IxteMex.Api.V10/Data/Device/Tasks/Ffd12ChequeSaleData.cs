@@ -5,9 +5,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class Ffd12ChequeSaleData
     {
-        public string MarkingCode { get; set; }
-        public bool IsFractionalAmount { get; set; }
-    public Ffd12ChequeSaleData(string markingCode, int? status, bool isFractionalAmount, int? amountNumerator, int? amountDenominator, int? unit)
+        public Ffd12ChequeSaleData(string markingCode, int? status, bool isFractionalAmount, int? amountNumerator, int? amountDenominator, int? unit)
         {
             MarkingCode = markingCode;
             Status = status;
@@ -16,6 +14,9 @@ namespace IxteMex.Api.Data.Device.Tasks
             AmountDenominator = amountDenominator;
             Unit = unit;
         }
+
+        public string MarkingCode { get; set; }
+        public bool IsFractionalAmount { get; set; }
         public int? Status { get; set; }
         public int? AmountNumerator { get; set; }
         public int? AmountDenominator { get; set; }

@@ -9,6 +9,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         {
             Unit = unit;
         }
+
         public int? Unit { get; set; }
     }
 }

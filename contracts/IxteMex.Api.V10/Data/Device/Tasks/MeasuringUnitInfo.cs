@@ -11,6 +11,7 @@ namespace IxteMex.Api.Data.Device.Tasks
             Name = name;
             Code = code;
         }
+
         public string FullName { get; set; }
         public string Name { get; set; }
         public string Code { get; set; }

@@ -10,6 +10,7 @@ namespace IxteMex.Api.Data.Device.Tasks
             Code = code;
             DisplayName = displayName;
         }
+
         public string Code { get; set; }
         public string DisplayName { get; set; }
     }

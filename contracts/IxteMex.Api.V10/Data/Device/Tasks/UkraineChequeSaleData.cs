@@ -11,6 +11,7 @@ namespace IxteMex.Api.Data.Device.Tasks
             MarkingCodes = markingCodes;
             ContainerBarcode = containerBarcode;
         }
+
         public List<string> MarkingCodes { get; }
         public string ContainerBarcode { get; }
     }
