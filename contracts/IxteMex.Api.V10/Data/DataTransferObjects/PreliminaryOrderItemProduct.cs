@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.Data.DataTransferObjects
@@ -9,5 +10,6 @@ namespace IxteMex.Api.Data.DataTransferObjects
         public decimal Amount { get; set; }
         public IProduct Dish { get; set; }
         public IProductSize ProductSize { get; set; }
+        public List<PreliminaryOrderItemModifier> Modifiers { get; set; }
     }
 }
