@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace IxteMex.Api.Data.Orders
 {
@@ -7,5 +8,6 @@ namespace IxteMex.Api.Data.Orders
     {
         public Guid MarketingCampaignId { get; set; }
         public string MarketingCampaignName { get; set; }
+        public IReadOnlyList<DiscountForOrderItem> Discounts { get; set; }
     }
 }
