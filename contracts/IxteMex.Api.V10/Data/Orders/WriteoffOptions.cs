@@ -1,31 +1,23 @@
+using System;
+using IxteMex.Api.Data.Security;
+
 namespace IxteMex.Api.Data.Orders
 {
-    public enum WriteoffOptions
+    /// <summary>How deleted printed items are written off.</summary>
+    [Serializable]
+    public class WriteoffOptions
     {
-        Type,
-        WriteoffType,
-        Default,
-        NoWriteoff,
-        AsEmployee,
-        AsExternalPerson,
-        SelectedEmployee,
-        RemovalType,
-        User,
-        Undefined,
-        Expense,
-        Writeoff,
-        Disposal,
-        Yourself,
-        WriteoffAsCost,
-        WriteoffAsPersonalPayment,
-        WriteoffAsPersonalPaymentWithSelectedEmployee,
-        WithoutWriteoff,
-        ToAccount,
-        ToBudget,
-        ToDiscount,
-        FromRemovalType,
-        Cafe,
-        DefaultUser,
-        SelectedUser,
+        public enum Type
+        {
+            Default,
+            NoWriteoff,
+            AsEmployee,
+            AsExternalPerson,
+            SelectedEmployee
+        }
+
+        public Type WriteoffType { get; set; }
+        public IRemovalType RemovalType { get; set; }
+        public IUser User { get; set; }
     }
 }
