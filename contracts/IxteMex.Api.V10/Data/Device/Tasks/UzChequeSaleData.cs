@@ -5,6 +5,11 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class UzChequeSaleData
     {
+        public UzChequeSaleData(string fiscalCode)
+        {
+            FiscalCode = fiscalCode;
+        }
+
         public string FiscalCode { get; set; }
     }
 }
