@@ -7,5 +7,6 @@ namespace IxteMex.Api.Exceptions
     public class InsufficientLicenseException : FrontApiException
     {
         protected InsufficientLicenseException(SerializationInfo info, StreamingContext context) : base(info, context) { }
+        public InsufficientLicenseException(string messageFormat, params object[] args) : base(args.Length == 0 ? messageFormat : string.Format(messageFormat, args)) { }
     }
 }

@@ -19,5 +19,7 @@ namespace IxteMex.Api.Data.Brd
         public string Line2 { get; set; }
         public Guid? RegionId { get; set; }
         public string Title { get; set; }
+        public string Subtitle { get; set; }
+        public decimal? Distance { get; set; }
     }
 }
