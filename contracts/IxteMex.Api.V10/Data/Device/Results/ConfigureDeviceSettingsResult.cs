@@ -5,5 +5,11 @@ namespace IxteMex.Api.Data.Device.Results
     [Serializable]
     public class ConfigureDeviceSettingsResult
     {
+        public ConfigureDeviceSettingsResult(bool isSettingsConfigured)
+        {
+            IsSettingsConfigured = isSettingsConfigured;
+        }
+
+        public bool IsSettingsConfigured { get; set; }
     }
 }

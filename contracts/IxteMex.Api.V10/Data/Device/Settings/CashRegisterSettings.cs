@@ -14,5 +14,6 @@ namespace IxteMex.Api.Data.Device.Settings
         public string Description { get; set; }
         public DeviceNumberSetting Font0Width { get; set; }
         public DeviceCustomEnumSetting OfdProtocolVersion { get; set; }
+        public bool Autorun { get; set; }
     }
 }

@@ -7,5 +7,6 @@ namespace IxteMex.Api.Data.Device.Settings
     {
         public string Name { get; set; }
         public bool IsDefault { get; set; }
+        public string Label { get; set; }
     }
 }
