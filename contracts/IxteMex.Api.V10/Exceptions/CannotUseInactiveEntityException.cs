@@ -4,8 +4,10 @@ using System.Runtime.Serialization;
 namespace IxteMex.Api.Exceptions
 {
     [Serializable]
-    public class CannotUseInactiveEntityException : Exception
+    public class CannotUseInactiveEntityException : FrontApiException
     {
+        public CannotUseInactiveEntityException(Guid entityId, string message) : base(message) { EntityId = entityId; }
+        public Guid EntityId { get; }
         protected CannotUseInactiveEntityException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }

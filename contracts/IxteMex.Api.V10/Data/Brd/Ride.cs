@@ -5,6 +5,15 @@ namespace IxteMex.Api.Data.Brd
     [Serializable]
     public class Ride
     {
+        public Ride()
+        {
+        }
+
+        public Ride(Guid id)
+        {
+            Id = id;
+        }
+
         public Guid EcsId { get; set; }
         public string DeliveryOfferId { get; set; }
         public Guid OrderId { get; set; }
@@ -12,5 +21,7 @@ namespace IxteMex.Api.Data.Brd
         public RideStatus Status { get; set; }
         public string StatusDetails { get; set; }
         public int Revision { get; set; }
+
+        public Guid Id { get; set; }
     }
 }
