@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Brarovo.Framework.Data;
-using System.Ext;
 using OlapReports = Brarovo.Data.OlapReports;
 
 namespace Brarovo.Data {

@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
 using Brarovo;
-using ServiceClientEntites;
-using BroServerServiceContracts;
 using System.Reactive.Linq;
 using Brarovo.Framework.Data.WPF;
 using Brarovo.WPF;

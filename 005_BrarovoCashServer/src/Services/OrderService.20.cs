@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BraratroCard5.Mobile.Common.Entities;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Brarovo.CashServer.Common;

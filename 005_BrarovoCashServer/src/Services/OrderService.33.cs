@@ -100,7 +100,6 @@ using Brarovo.CashServer.Services.Contracts.User;
 using Brarovo.CashServer.Services.Data.Observers;
 using Brarovo.CashServer.Services.CommonUi;
 using braratroCard5.Mobile.Contracts;
-using braratroCard5.Mobile.Contracts.Models;
 using Brarovo.CashServer.Services.Printing;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Contracts.Menu;

@@ -16,7 +16,6 @@ using Brarovo.CashServer.Services.Psp;
 using DateTime = System.DateTime;
 using LegacyOrderType = Brarovo.CashServer.Services.Data.Orders.OrderType;
 using DomainOrderData = Brarovo.Data.OrderData;
-using Loyalty.Pos.Contracts.V1;
 using Brarovo.CashServer.Services.Data.Extensions;
 using Brarovo.CashServer.Services.Extensions.Taxation;
 using Brarovo.CashServer.Services.Orders.Discounts;

@@ -4,7 +4,6 @@ using System.Reactive;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
-using Remote.Client.Abstraction;
 using Brarovo.Data.V3;
 using Brarovo.Framework;
 using Brarovo.Framework.Common.MethodCalls;

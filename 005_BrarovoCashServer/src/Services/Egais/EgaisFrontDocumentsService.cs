@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ExciseSyncClient;
 using Brarovo.CashServer.Data.Entities;
 using Brarovo.CashServer.Data;
 using Brarovo.CashServer.Services.Data;
