@@ -149,6 +149,10 @@ namespace Brarovo.Common.Licensing.BusinessModules
 {
 }
 
+namespace Brarovo.Common.Licensing.BusinessModules.Native
+{
+}
+
 namespace Brarovo.Common.ListOfValues
 {
 }

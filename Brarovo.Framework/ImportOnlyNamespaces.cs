@@ -79,6 +79,10 @@ namespace Brarovo.Framework.Commands
 {
 }
 
+namespace Brarovo.Framework.Commands.Data
+{
+}
+
 namespace Brarovo.Framework.Common.Address
 {
 }
@@ -347,6 +351,10 @@ namespace Brarovo.Framework.Common.Localization
 {
 }
 
+namespace Brarovo.Framework.Common.Localization.SideSpecific
+{
+}
+
 namespace Brarovo.Framework.Common.Loyalty
 {
 }
@@ -536,6 +544,10 @@ namespace Brarovo.Framework.Common.WCF
 }
 
 namespace Brarovo.Framework.Common.Wpf
+{
+}
+
+namespace Brarovo.Framework.Common.XmlSerialization.XmlFormat
 {
 }
 
@@ -811,6 +823,14 @@ namespace Brarovo.Framework.Physical
 {
 }
 
+namespace Brarovo.Framework.Physical.Printer
+{
+}
+
+namespace Brarovo.Framework.Physical.Printer.Port
+{
+}
+
 namespace Brarovo.Framework.Portability
 {
 }
@@ -943,6 +963,10 @@ namespace Brarovo.Framework.ServiceStack
 {
 }
 
+namespace Brarovo.Framework.Services.MethodCall
+{
+}
+
 namespace Brarovo.Framework.Services.PrintServices
 {
 }
@@ -972,6 +996,10 @@ namespace Brarovo.Framework.SyncUtils
 }
 
 namespace Brarovo.Framework.TaskAcceptor
+{
+}
+
+namespace Brarovo.Framework.Tasks
 {
 }
 
@@ -1024,6 +1052,10 @@ namespace Brarovo.Framework.WCF
 }
 
 namespace Brarovo.Framework.Wcf
+{
+}
+
+namespace Brarovo.Framework.Wcf.Client
 {
 }
 

@@ -93,6 +93,14 @@ namespace Brarovo.Editors
 {
 }
 
+namespace Brarovo.Editors.Annotations
+{
+}
+
+namespace Brarovo.Events
+{
+}
+
 namespace Brarovo.ExceptionHandling
 {
 }
@@ -225,6 +233,10 @@ namespace Brarovo.Presentation
 {
 }
 
+namespace Brarovo.Presentation.UI.Common.Xaml
+{
+}
+
 namespace Brarovo.PromotionsService
 {
 }
@@ -286,6 +298,10 @@ namespace Brarovo.Translit
 }
 
 namespace Brarovo.Utilities
+{
+}
+
+namespace Brarovo.WPF
 {
 }
 
