@@ -1,4 +1,5 @@
 using System;
+using Brarovo.Common.Localization;
 using Brarovo.Data;
 
 namespace Brarovo.Common.Exceptions
@@ -10,7 +11,7 @@ namespace Brarovo.Common.Exceptions
         /// permissionViolated must not be null, because the message reads its Code and LocalName.
         /// </summary>
         public PermissionViolationException(Permission permissionViolated) :
-            base($"User is violating permission {permissionViolated.Code}: {permissionViolated.LocalName}")
+            base($"User is violating permission {permissionViolated.Code}: {permissionViolated.GetLocalName()}")
         {
             PermissionViolated = permissionViolated;
         }
