@@ -79,6 +79,10 @@ namespace Brarovo.Framework.Commands
 {
 }
 
+namespace Brarovo.Framework.Commands.Data
+{
+}
+
 namespace Brarovo.Framework.Common.Address
 {
 }
@@ -351,6 +355,10 @@ namespace Brarovo.Framework.Common.Localization
 {
 }
 
+namespace Brarovo.Framework.Common.Localization.SideSpecific
+{
+}
+
 namespace Brarovo.Framework.Common.Loyalty
 {
 }
@@ -544,6 +552,10 @@ namespace Brarovo.Framework.Common.WCF
 }
 
 namespace Brarovo.Framework.Common.Wpf
+{
+}
+
+namespace Brarovo.Framework.Common.XmlSerialization.XmlFormat
 {
 }
 
@@ -819,6 +831,14 @@ namespace Brarovo.Framework.Physical
 {
 }
 
+namespace Brarovo.Framework.Physical.Printer
+{
+}
+
+namespace Brarovo.Framework.Physical.Printer.Port
+{
+}
+
 namespace Brarovo.Framework.Portability
 {
 }
@@ -951,6 +971,10 @@ namespace Brarovo.Framework.ServiceStack
 {
 }
 
+namespace Brarovo.Framework.Services.MethodCall
+{
+}
+
 namespace Brarovo.Framework.Services.PrintServices
 {
 }
@@ -980,6 +1004,10 @@ namespace Brarovo.Framework.SyncUtils
 }
 
 namespace Brarovo.Framework.TaskAcceptor
+{
+}
+
+namespace Brarovo.Framework.Tasks
 {
 }
 
@@ -1032,6 +1060,10 @@ namespace Brarovo.Framework.WCF
 }
 
 namespace Brarovo.Framework.Wcf
+{
+}
+
+namespace Brarovo.Framework.Wcf.Client
 {
 }
 
