@@ -1,10 +1,14 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace Brarovo.Framework.Common
 {
-    /// <summary>A set that counts how many times each item is in it; an item whose count falls to 0 leaves it.</summary>
-    public sealed class CountingHashSet<T>
+    /// <summary>
+    /// A set that counts how many times each item is in it; an item whose count falls to 0 leaves it.
+    /// Enumerating gives each item once.
+    /// </summary>
+    public sealed class CountingHashSet<T> : IEnumerable<T>
     {
         private readonly Dictionary<T, int> counts;
 
@@ -56,5 +60,9 @@ namespace Brarovo.Framework.Common
         public bool Remove(T item) => counts.Remove(item);
 
         public void Clear() => counts.Clear();
+
+        public IEnumerator<T> GetEnumerator() => counts.Keys.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

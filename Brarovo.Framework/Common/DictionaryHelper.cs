@@ -18,6 +18,18 @@ namespace Brarovo.Framework.Common
             dictionary.TryGetValue(key, out var value) ? value : defaultValue;
 
         /// <summary>Makes the dictionary hold the pairs and nothing else.</summary>
+        /// <summary>The value of the key; when absent, made by the factory and stored first.</summary>
+        public static TValue GetOrAdd<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TKey, TValue> factory)
+        {
+            if (!dictionary.TryGetValue(key, out var value))
+            {
+                value = factory(key);
+                dictionary.Add(key, value);
+            }
+
+            return value;
+        }
+
         public static void Set<TKey, TValue>(IDictionary<TKey, TValue> target, IEnumerable<KeyValuePair<TKey, TValue>> pairs)
         {
             if (target == null)

@@ -50,7 +50,7 @@ namespace Brarovo.Framework.Common
         /// or with nothing; then the right items whose key no left item has, with nothing on the left.
         /// </summary>
         public static IEnumerable<Pair<Maybe<TLeft>, Maybe<TRight>>> FullOuterJoin<TLeft, TRight, TKey>(
-            IEnumerable<TLeft> left, IEnumerable<TRight> right, Func<TLeft, TKey> leftKey, Func<TRight, TKey> rightKey)
+            this IEnumerable<TLeft> left, IEnumerable<TRight> right, Func<TLeft, TKey> leftKey, Func<TRight, TKey> rightKey)
         {
             var rightByKey = right.ToLookup(rightKey);
             var leftKeys = new HashSet<TKey>();
@@ -69,6 +69,13 @@ namespace Brarovo.Framework.Common
                 foreach (var rightItem in group)
                     yield return Pair.Create(Maybe<TLeft>.Empty, Maybe<TRight>.Return(rightItem));
             }
+        }
+
+        /// <summary>Runs the action on each item, in order.</summary>
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (var item in items)
+                action(item);
         }
 
         public static bool IsNullOrEmpty<T>(this IEnumerable<T> items) => items == null || !items.Any();
