@@ -31,5 +31,14 @@ namespace Brarovo.Framework.Common
                 }
             }
         }
+
+        /// <summary>Drops every kept value; each key is made again on its next request.</summary>
+        public void Invalidate()
+        {
+            lock (values)
+            {
+                values.Clear();
+            }
+        }
     }
 }

@@ -71,13 +71,6 @@ namespace Brarovo.Framework.Common
             }
         }
 
-        /// <summary>Runs the action on each item, in order.</summary>
-        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
-        {
-            foreach (var item in items)
-                action(item);
-        }
-
         public static bool IsNullOrEmpty<T>(this IEnumerable<T> items) => items == null || !items.Any();
 
         /// <summary>Whether the sequence has at least <paramref name="count"/> items (reads no further).</summary>
