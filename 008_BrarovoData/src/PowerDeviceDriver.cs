@@ -7,7 +7,7 @@ namespace Brarovo.Data
     /// Драйвер Агента для устройства электропитания
     /// </summary>
     [DataClass("PowerDeviceDriver")]
-    public class PowerDeviceDriver : AgentDriver
+    public partial class PowerDeviceDriver : AgentDriver
     {
         /// <summary>
         /// Название драйвера устройства

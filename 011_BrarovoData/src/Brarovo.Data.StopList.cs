@@ -436,7 +436,7 @@ namespace Brarovo.Data {
     /// setter rejects null. The string fields not listed here keep their defaults: empty for Code,
     /// LoginName and PasswordHash, and null for the rest.
     /// </summary>
-    public User(System.Guid id, Brarovo.Common.Localization.LocalizableValue name, Brarovo.Data.Role mainRole, string pin, Brarovo.Data.Card authCard, EdiSystem ediSystem) : 
+    public User(System.Guid id, Brarovo.Data.LocalizableValue name, Brarovo.Data.Role mainRole, string pin, Brarovo.Data.Card authCard, EdiSystem ediSystem) : 
         base(id, name) {
       this.mainRole = mainRole;
       this.pin = pin;
@@ -447,7 +447,7 @@ namespace Brarovo.Data {
     /// <summary>
     /// This overload leaves MainRole, Pin and AuthCard null.
     /// </summary>
-    public User(System.Guid id, Brarovo.Common.Localization.LocalizableValue name, EdiSystem ediSystem) : 
+    public User(System.Guid id, Brarovo.Data.LocalizableValue name, EdiSystem ediSystem) : 
         base(id, name) {
       this.ediSystem = ediSystem;
     }

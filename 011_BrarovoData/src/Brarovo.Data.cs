@@ -3,7 +3,6 @@ using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using Brarovo.Common;
 using Brarovo.Common.Localization;
-using Brarovo.Data.Delivery;
 using Brarovo.Data.E_Catalog;
 using Brarovo.Data.Economy;
 using Brarovo.Framework.Attributes;
@@ -12,7 +11,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Dependency;
 using Brarovo.Framework.ServerApi;
-using Brarovo.Framework.Services.Authentication;
 
 namespace Brarovo.Data {
 	/// <summary>

@@ -378,8 +378,7 @@ namespace Brarovo.Data
 		}
 	}
 
-	[DataClass("PowerDeviceDriver")]
-	public class PowerDeviceDriver : AgentDriver
+	public partial class PowerDeviceDriver : AgentDriver
 	{
 	}
 

@@ -25,7 +25,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
 
         DateTime? Birthdate { get; set; }
 
-        Gender Gender { get; set; }
+        Brarovo.CashServer.Services.Data.Gender Gender { get; set; }
 
         DateTime? CreationDate { get; set; }
 
