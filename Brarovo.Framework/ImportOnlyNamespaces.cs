@@ -1051,6 +1051,10 @@ namespace Brarovo.Framework.Utils
 {
 }
 
+namespace Brarovo.Framework.Values
+{
+}
+
 namespace Brarovo.Framework.ViewModel
 {
 }

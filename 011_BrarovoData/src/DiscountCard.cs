@@ -1,5 +1,6 @@
 using Brarovo.Common;
 using Brarovo.Common.Expressions;
+using Brarovo.Common.Localization;
 using Brarovo.Data;
 using Brarovo.Editors.Annotations;
 using Brarovo.Framework.Attributes;
@@ -79,6 +80,9 @@ namespace Brarovo.Data
 		}
 	}
 
+	// A repeat of Card in 008_BrarovoData/src/Card.cs, which is built: that copy also has the
+	// SlipText its callers read, so this one stays out of the build.
+#if REPEAT_OF_008_CARD
 	/// <summary>
 	/// Wraps the card's slip string only; the string itself is not validated.
 	/// </summary>
@@ -103,6 +107,7 @@ namespace Brarovo.Data
 			set { slip = value; }
 		}
 	}
+#endif
 
 	/// <summary>
 	/// A discount card bound to a Card, which the setter keeps non-null once assigned.

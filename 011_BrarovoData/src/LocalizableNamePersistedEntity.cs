@@ -32,6 +32,26 @@ namespace Brarovo.Data
             set { name = value; }
         }
 
+        /// <summary>
+        /// The name as this client shows it: the own text, or else the built-in text of the
+        /// resource id in the application's language (the id itself when the resources lack it).
+        /// </summary>
+        public string NameLocal
+        {
+            get
+            {
+                if (name == null)
+                {
+                    return null;
+                }
+                if (name.Value != null || name.ResourceId == null)
+                {
+                    return name.Value;
+                }
+                return Properties.Resources.GetString(name.ResourceId) ?? name.ResourceId;
+            }
+        }
+
         public override string ToString()
         {
             return name == null ? base.ToString() : name.ToString();

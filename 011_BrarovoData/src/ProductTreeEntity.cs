@@ -1,0 +1,81 @@
+using System;
+using Brarovo.Framework.Data;
+
+namespace Brarovo.Data
+{
+    /// <summary>
+    /// A node of the product tree: a product or a product group, with its place (parent group,
+    /// number) and its code.
+    /// </summary>
+    [DataClass("ProductTreeEntity")]
+    public abstract class ProductTreeEntity : LocalizableNamePersistedEntity
+    {
+        private string description;
+        private string num;
+        private ProductGroup parent;
+        private string code;
+
+        protected ProductTreeEntity()
+        {
+        }
+
+        /// <exception cref="ArgumentNullException">name or its value is null.</exception>
+        /// <exception cref="ArgumentException">The name is an empty string.</exception>
+        protected ProductTreeEntity(Guid id, LocalizableValue name, string code)
+            : base(id, CheckName(name))
+        {
+            this.code = code;
+        }
+
+        /// <exception cref="ArgumentNullException">name or its value is null.</exception>
+        /// <exception cref="ArgumentException">The name is an empty string.</exception>
+        protected ProductTreeEntity(Guid id, LocalizableValue name, string description, string num,
+            ProductGroup parent, string code)
+            : this(id, name, code)
+        {
+            this.description = description;
+            this.num = num;
+            this.parent = parent;
+        }
+
+        public string Description
+        {
+            get { return description; }
+            set { description = value; }
+        }
+
+        public string Num
+        {
+            get { return num; }
+            set { num = value; }
+        }
+
+        /// <summary>
+        /// The group the entity stands in; null at the root of the tree.
+        /// </summary>
+        public ProductGroup Parent
+        {
+            get { return parent; }
+            set { parent = value; }
+        }
+
+        public string Code
+        {
+            get { return code; }
+            set { code = value; }
+        }
+
+        private static LocalizableValue CheckName(LocalizableValue name)
+        {
+            if (name == null || name.Value == null)
+            {
+                throw new ArgumentNullException(nameof(name));
+            }
+            if (name.Value.Length == 0)
+            {
+                throw new ArgumentException("The name is empty", nameof(name));
+            }
+            return name;
+        }
+    }
+}
