@@ -1,7 +1,6 @@
 using System;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Attributes.JetBrains;
 
 namespace Brarovo.Data
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Attributes.JetBrains;
 
 namespace Brarovo.Data
 {

@@ -1,6 +1,5 @@
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Attributes.JetBrains;
 
 namespace Brarovo.Data
 {
