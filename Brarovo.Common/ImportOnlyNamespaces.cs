@@ -45,6 +45,10 @@ namespace Brarovo.Common.Cash
 {
 }
 
+namespace Brarovo.Common.Cash.MapiModel
+{
+}
+
 namespace Brarovo.Common.CashReceipt
 {
 }

@@ -955,6 +955,10 @@ namespace Brarovo.Framework.ServerCloudLink
 {
 }
 
+namespace Brarovo.Framework.ServerCloudLink.ResultParsers
+{
+}
+
 namespace Brarovo.Framework.ServerFramework
 {
 }
@@ -1048,6 +1052,10 @@ namespace Brarovo.Framework.Utility
 }
 
 namespace Brarovo.Framework.Utils
+{
+}
+
+namespace Brarovo.Framework.Values
 {
 }
 

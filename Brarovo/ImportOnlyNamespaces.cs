@@ -185,6 +185,10 @@ namespace Brarovo.Management
 {
 }
 
+namespace Brarovo.Management.Bo.ApiDto
+{
+}
+
 namespace Brarovo.MobileServer
 {
 }

@@ -7,7 +7,6 @@ using Brarovo.Common.Localization;
 using Brarovo.ServerAPI;
 
 using LinqDataContext=System.Data.Linq.DataContext;
-using SqlCeDataContext=Brarovo.Framework.Data.SqlCe.SqlCeDataContext;
 using Brarovo.Data;
 
 

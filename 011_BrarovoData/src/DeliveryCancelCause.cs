@@ -14,7 +14,6 @@ using Brarovo.Framework.Data.SQLite;
 using Brarovo.Framework.Data.SQLite.SentenceBuilding;
 using Brarovo.Data.Mappings;
 using Brarovo.Data.Web;
-using Brarovo.Framework.Data.Guid;
 
 namespace Brarovo.Data {
     /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Data.Linq.Mapping;
-using DataContext = Brarovo.Dss.Data.DataContext;
 using System.ComponentModel.Composition;
 using System.Linq.Expressions;
 using Brarovo.Framework.Common;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Linq.Mapping;
-using DataContext = Brarovo.Dss.Data.DataContext;
 using System.ComponentModel.Composition;
 using System.Linq.Expressions;
 using Brarovo.Framework.Common;

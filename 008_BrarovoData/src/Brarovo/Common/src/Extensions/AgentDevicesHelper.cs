@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Brarovo.Common.src.Extensions;
 using Brarovo.Data;
 
