@@ -1,8 +1,6 @@
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using DataContext = Brarovo.Framework.Data.DataContext;
-using ExpressionType=Brarovo.Framework.Data.ExpressionType;
 using Brarovo;
 
 namespace Brarovo.Data

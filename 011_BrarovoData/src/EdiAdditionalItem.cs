@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using EdiArrayType = Brarovo.Data.Edi.EdiArrayType;
 using NodaTime;
 using Brarovo.Data.Edi;
 using Brarovo.Framework.Attributes;

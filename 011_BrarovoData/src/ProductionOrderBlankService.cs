@@ -2,9 +2,6 @@ using System;
 using Brarovo.Framework.Data;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using ItemList = System.Collections.Generic.List<RemoteDataItem>;
-using MsgList = System.Collections.Generic.ICollection<RemoteDataMessage>;
-using Batch = System.Collections.Generic.List<Brarovo.Framework.Data.ByValue<RemoteDataItem>>;
 
 namespace Brarovo.Data
 {

@@ -1,0 +1,12 @@
+using Brarovo.Framework.Data;
+
+namespace Brarovo.Data
+{
+    /// <summary>
+    /// Where a report row is anchored.
+    /// </summary>
+    [DataClass("RowAnchor")]
+    public enum RowAnchor
+    {
+    }
+}
