@@ -955,6 +955,10 @@ namespace Brarovo.Framework.ServerCloudLink
 {
 }
 
+namespace Brarovo.Framework.ServerCloudLink.ResultParsers
+{
+}
+
 namespace Brarovo.Framework.ServerFramework
 {
 }
