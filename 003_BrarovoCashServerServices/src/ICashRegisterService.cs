@@ -14,6 +14,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using AgentMessage = Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessage;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
 
 namespace Brarovo.CashServer.Services
 {

@@ -7,6 +7,8 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using ActionAfterPaymentType = Brarovo.CashServer.Services.Core.ActionAfterPaymentType;
 using ActionAfterPrintType = Brarovo.CashServer.Services.Core.ActionAfterPrintType;
+using DishesSelectionMode = Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode;
+using DeliveryInvoiceFormat = Brarovo.CashServer.Services.Data.DeliveryInvoiceFormat;
 
 #nullable enable
 

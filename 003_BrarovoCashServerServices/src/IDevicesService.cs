@@ -14,6 +14,11 @@ using DocumentType = Brarovo.Data.DocumentType;
 using SendPluTask = Brarovo.Data.SendPluTask;
 using System.Xml.Linq;
 using Brarovo.Data;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
+using PrintTextTask = Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
 
 namespace Brarovo.CashServer.Services
 {

@@ -6,6 +6,7 @@ using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.Hardware;
 using Brarovo.Data;
 using GetPrinterListTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.GetPrinterListTask;
+using DriverType = Brarovo.CashServer.Services.Data.Hardware.DriverType;
 
 namespace Brarovo.CashServer.Services
 {

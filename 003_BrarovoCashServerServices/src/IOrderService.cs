@@ -16,6 +16,8 @@ using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
+using Rate = Brarovo.CashServer.Services.Data.Rate;
+using RateSchedule = Brarovo.CashServer.Services.Data.RateSchedule;
 
 // ReSharper disable InconsistentNaming
 // ReSharper disable TooManyArguments

@@ -7,6 +7,7 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.Data;
 using System;
 using System.Collections.Generic;
+using PriceListItemKey = Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey;
 
 namespace Brarovo.CashServer.Services
 {
