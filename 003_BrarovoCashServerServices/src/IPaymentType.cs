@@ -7,6 +7,7 @@ using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Framework.Data;
+using Brarovo.CashServer.Services.Data.Orders;
 
 namespace Brarovo.CashServer.Services.Data
 {
