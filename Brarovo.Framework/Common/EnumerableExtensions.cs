@@ -117,5 +117,45 @@ namespace Brarovo.Framework.Common
 
             return maxima;
         }
+
+        /// <summary>The items followed by the one item.</summary>
+        public static IEnumerable<T> ContinueWith<T>(this IEnumerable<T> items, T item) => items.Concat(item.AsSequence());
+
+        /// <summary>The items that match the predicate and the rest, each in source order.</summary>
+        public static (List<T> Matched, List<T> NotMatched) Split<T>(this IEnumerable<T> items, Func<T, bool> predicate)
+        {
+            items.Split(predicate, out var matched, out var notMatched);
+            return (matched, notMatched);
+        }
+
+        /// <inheritdoc cref="Split{T}(IEnumerable{T}, Func{T, bool})"/>
+        public static void Split<T>(this IEnumerable<T> items, Func<T, bool> predicate, out List<T> matched, out List<T> notMatched)
+        {
+            matched = new List<T>();
+            notMatched = new List<T>();
+            foreach (var item in items)
+            {
+                (predicate(item) ? matched : notMatched).Add(item);
+            }
+        }
+
+        /// <summary>The items of type TMatched and the rest, each in source order.</summary>
+        public static void Split<T, TMatched>(this IEnumerable<T> items, out List<TMatched> matched, out List<T> notMatched)
+            where TMatched : T
+        {
+            matched = new List<TMatched>();
+            notMatched = new List<T>();
+            foreach (var item in items)
+            {
+                if (item is TMatched match)
+                {
+                    matched.Add(match);
+                }
+                else
+                {
+                    notMatched.Add(item);
+                }
+            }
+        }
     }
 }

@@ -1,0 +1,11 @@
+using System.IO;
+
+namespace Brarovo.Framework.Common
+{
+    public static class DirectoryInfoExtensions
+    {
+        /// <summary>The subdirectories, or none when the directory does not exist.</summary>
+        public static DirectoryInfo[] GetDirectoriesOrEmpty(this DirectoryInfo directory) =>
+            directory.Exists ? directory.GetDirectories() : new DirectoryInfo[0];
+    }
+}
