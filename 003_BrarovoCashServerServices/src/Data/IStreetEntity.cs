@@ -7,7 +7,6 @@ using Brarovo.Data.Attributes;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.ImmutableList;
-using ApiAddress = Brarovo.CashServer.Services.HttpApi.ApiModels.DeliveryService.Address;
 
 namespace Brarovo.CashServer.Services.Data
 {

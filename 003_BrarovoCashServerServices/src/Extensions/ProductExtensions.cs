@@ -11,7 +11,6 @@ using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Barcodes;
-using Brarovo.Framework.Common.Media.Image;
 using Brarovo.Framework.Data;
 using IxteMex.Localization.Resources;
 

@@ -1,5 +1,4 @@
 using System;
-using IxteMex.Api.Config.CafeSetup;
 using IxteMex.Localization.Resources;
 
 namespace Brarovo.CashServer.Services.Data.Kitchen
