@@ -37,7 +37,15 @@ namespace Brarovo.CashServer.Services.Data.Menu
 {
 }
 
+namespace Brarovo.CashServer.Services.Data.PastOrders
+{
+}
+
 namespace Brarovo.CashServer.Services.Data.Payments
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.PreliminaryOrders
 {
 }
 
@@ -53,7 +61,19 @@ namespace Brarovo.CashServer.Services.Data.ReportDecomposition.SalesRegister
 {
 }
 
+namespace Brarovo.CashServer.Services.Data.ReportSettings.Interfaces
+{
+}
+
 namespace Brarovo.CashServer.Services.EntityBuilders.CashRegister
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Common
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Deliveries
 {
 }
 
@@ -65,7 +85,19 @@ namespace Brarovo.CashServer.Services.EntityBuilders.Discounts
 {
 }
 
+namespace Brarovo.CashServer.Services.EntityBuilders.Documents
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Orders
+{
+}
+
 namespace Brarovo.CashServer.Services.EntityBuilders.Product
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Reserves
 {
 }
 
@@ -90,6 +122,10 @@ namespace Brarovo.CashServer.Services.Localization
 }
 
 namespace Brarovo.CashServer.Services.Misc
+{
+}
+
+namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers
 {
 }
 
