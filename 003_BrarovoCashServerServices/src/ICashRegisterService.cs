@@ -17,6 +17,8 @@ using AgentMessage = Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMe
 using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
 using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
 using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using OpenSessionTask = Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask;
+using GetFiscalTagsTask = Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalTagsTask;
 
 namespace Brarovo.CashServer.Services
 {
