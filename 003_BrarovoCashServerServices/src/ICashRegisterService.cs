@@ -14,6 +14,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using AgentMessage = Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessage;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using OpenSessionTask = Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask;
+using GetFiscalTagsTask = Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalTagsTask;
 
 namespace Brarovo.CashServer.Services
 {
