@@ -80,10 +80,10 @@ namespace IxteMex.Common.Ui.MvcFramework
         }
 
         /// <summary>
-        /// Subscribers receive the raw barcode text, a flag for emulated user input, and a bool
+        /// Subscribers receive the raw barcode text, a flag saying the scan needs an open order, and a bool
         /// result slot on the event arguments.
         /// </summary>
-        void IInputObserver.OnCustomBarcodeScanned(EventArgsWithResult<(string barcode, bool usedEmulatedUserInput), bool> e)
+        void IInputObserver.OnCustomBarcodeScanned(EventArgsWithResult<(string barcode, bool requiresActiveOrder), bool> e)
         {
             CheckDisposed();
 

@@ -1,4 +1,5 @@
 using Brarovo.Framework.Common.DependencyInjection;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 
 namespace IxteMex.Common.Ui.MvcFramework
 {

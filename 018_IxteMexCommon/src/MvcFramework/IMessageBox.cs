@@ -7,7 +7,7 @@ using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using IxteMex.Common.MessageBox;
 
-namespace IxteMex.Common.MVCFramework
+namespace IxteMex.Common.Ui.MvcFramework
 {
     /// <summary>
     /// Modal dialogs shown to the user. Each nullable button text falls back to the dialog's own

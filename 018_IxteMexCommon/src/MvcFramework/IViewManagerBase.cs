@@ -3,6 +3,7 @@ using System.Windows.Controls.Primitives;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Attributes.JetBrains;
 using IxteMex.Common.MessageBox;
+using IxteMex.Common.Ui.MvcFramework;
 
 namespace IxteMex.Common.MVCFramework
 {

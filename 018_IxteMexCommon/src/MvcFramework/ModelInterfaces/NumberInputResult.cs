@@ -1,3 +1,5 @@
+using Brarovo.CashServer.Services.Api;
+
 namespace IxteMex.Common.MVCFramework.ModelInterfaces
 {
     /// <summary>

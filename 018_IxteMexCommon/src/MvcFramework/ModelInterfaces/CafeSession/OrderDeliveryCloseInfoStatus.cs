@@ -1,4 +1,4 @@
-namespace IxteMex.Common.MVCFramework.ModelInterfaces.CafeSession
+namespace IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession
 {
     /// <summary>
     /// Why a delivery is listed when the shift closes.
