@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace Brarovo.Framework.Common
 {
@@ -16,6 +17,10 @@ namespace Brarovo.Framework.Common
         /// <inheritdoc cref="GetOrDefault{TKey,TValue}(Dictionary{TKey,TValue},TKey,TValue)"/>
         public static TValue GetOrDefault<TKey, TValue>(this IReadOnlyDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue = default(TValue)) =>
             dictionary.TryGetValue(key, out var value) ? value : defaultValue;
+
+        /// <summary>A read-only view of the dictionary: it shows later changes, and writing through it throws.</summary>
+        public static IDictionary<TKey, TValue> AsReadOnly<TKey, TValue>(this IDictionary<TKey, TValue> dictionary) =>
+            new ReadOnlyDictionary<TKey, TValue>(dictionary);
 
         /// <summary>Makes the dictionary hold the pairs and nothing else.</summary>
         /// <summary>The value of the key; when absent, made by the factory and stored first.</summary>

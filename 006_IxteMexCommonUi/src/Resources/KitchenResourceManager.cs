@@ -12,6 +12,7 @@ using System.Windows.Media;
 using System.Xml;
 using System.Xml.Linq;
 using log4net;
+using JetBrains.Annotations;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Common.Ui.Resources
