@@ -24,7 +24,7 @@ namespace Brarovo.CashServer.Util
                 .RegisterRuntime<ILogFactory>("Brarovo.Framework.Common.LogFactoryInternal, Brarovo.Framework")
                 .RegisterRuntime<IServiceFactory>("Brarovo.CashServer.Services.ServiceFactoryInternal, Brarovo.CashServer")
                 .RegisterRuntime<IMainController>("IxteMex.Main.MainController, velvoBex.Net")
-                .RegisterRuntime<IxteMex.Common.MVCFramework.ModelInterfaces.IModelFactory>("IxteMex.Model.ModelFactory, IxteMex.Model")
+                .RegisterRuntime<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.IModelFactory>("IxteMex.Model.ModelFactory, IxteMex.Model")
                 .RegisterRuntime<IxteMex.Controllers.Interfaces.IControllerFactory>("IxteMex.Controllers.ControllerFactory, IxteMex.Controllers")
                 .RegisterRuntime<IServiceLocator>("Brarovo.CashServer.Sync.ServiceLocator, Brarovo.CashServer");
         }
