@@ -273,6 +273,10 @@ namespace Brarovo.Common.Ui.BOs.Collections
 {
 }
 
+namespace Brarovo.Common.Ui.BOs.Collections.Extensions
+{
+}
+
 namespace Brarovo.Common.Ui.BOs.States
 {
 }

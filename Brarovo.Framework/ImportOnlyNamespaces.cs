@@ -427,6 +427,10 @@ namespace Brarovo.Framework.Common.Plugins
 {
 }
 
+namespace Brarovo.Framework.Common.Plugins.Annotations
+{
+}
+
 namespace Brarovo.Framework.Common.Printing
 {
 }
@@ -775,6 +779,10 @@ namespace Brarovo.Framework.Model
 {
 }
 
+namespace Brarovo.Framework.Model.Common.DataContracts
+{
+}
+
 namespace Brarovo.Framework.Models
 {
 }
@@ -999,6 +1007,10 @@ namespace Brarovo.Framework.Src.UI
 {
 }
 
+namespace Brarovo.Framework.States
+{
+}
+
 namespace Brarovo.Framework.SyncUtils
 {
 }
@@ -1031,6 +1043,10 @@ namespace Brarovo.Framework.Ui
 {
 }
 
+namespace Brarovo.Framework.UI.Common
+{
+}
+
 namespace Brarovo.Framework.Util
 {
 }
@@ -1040,6 +1056,10 @@ namespace Brarovo.Framework.Util.Extensions
 }
 
 namespace Brarovo.Framework.Utilities
+{
+}
+
+namespace Brarovo.Framework.Utilities.Loggers
 {
 }
 
@@ -1092,5 +1112,9 @@ namespace Brarovo.Framework.Wiring
 }
 
 namespace Brarovo.Framework.Wpf
+{
+}
+
+namespace Brarovo.Framework.Wpf.Converters
 {
 }

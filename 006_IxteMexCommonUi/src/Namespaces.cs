@@ -28,3 +28,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Tables
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Tasks
 {
 }
+
+namespace IxteMex.Common.Ui.StandartComponents.Interfaces.MTree
+{
+}

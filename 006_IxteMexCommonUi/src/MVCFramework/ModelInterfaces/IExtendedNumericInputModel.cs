@@ -1,6 +1,6 @@
 using IxteMex.Common.Settings;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
-using IxteMex.Common.MvcFramework.ModelInterfaces;
+using IxteMex.Common.MVCFramework.ModelInterfaces;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces {
     /// <summary>
