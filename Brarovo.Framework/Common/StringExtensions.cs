@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Brarovo.Framework.Common
 {
@@ -10,6 +11,13 @@ namespace Brarovo.Framework.Common
         public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);
 
         public static bool IsNullOrWhiteSpace(this string text) => string.IsNullOrWhiteSpace(text);
+
+        /// <summary>True when the whole text (not only a part of it) matches the pattern.</summary>
+        public static bool Match(this string text, Regex pattern)
+        {
+            var match = pattern.Match(text);
+            return match.Success && match.Index == 0 && match.Length == text.Length;
+        }
 
         /// <summary>The items written out with the separator between them.</summary>
         public static string Join<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);

@@ -259,7 +259,7 @@ namespace IxteMex.Common.Ui.AttachedServices {
                 tracker.AddDependency(
                     TrackChangesPropertyKey,
                     st => st.button.IsVisible,
-                    buttonPath.Combine(IsVisibleProperty));
+                    buttonPath.Combine(UIElement.IsVisibleProperty));
                 tracker.AddDependency(
                     CollectionPropertyKey,
                     st => st.GetCollection(),
