@@ -329,6 +329,10 @@ namespace Brarovo.Common.Ui.LayoutContracts
 {
 }
 
+namespace Brarovo.Common.Ui.Log
+{
+}
+
 namespace Brarovo.Common.Ui.LogicControls
 {
 }

@@ -5,10 +5,58 @@ namespace IxteMex.Common.Controls.VirtualPanel
 {
 }
 
+namespace IxteMex.Common.Diagnostics
+{
+}
+
+namespace IxteMex.Common.Eco
+{
+}
+
+namespace IxteMex.Common.Employees
+{
+}
+
 namespace IxteMex.Common.Legacy
 {
 }
 
+namespace IxteMex.Common.Logging
+{
+}
+
+namespace IxteMex.Common.MVCFramework.ModelInterfaces.Cells
+{
+}
+
+namespace IxteMex.Common.MVCFramework.ModelInterfaces.Charts
+{
+}
+
+namespace IxteMex.Common.MVCFramework.ModelInterfaces.OrderDetails
+{
+}
+
+namespace IxteMex.Common.MVCFramework.ModelInterfaces.POS
+{
+}
+
+namespace IxteMex.Common.MVCFramework.ModelInterfaces.Products.Catalog
+{
+}
+
+namespace IxteMex.Common.MVCFramework.ModelInterfaces.SaleLevels
+{
+}
+
+namespace IxteMex.Common.MVCFramework.ViewInterfaces
+{
+}
+
 namespace IxteMex.Common.Syntax
+{
+}
+
+namespace IxteMex.Common.Utils.Extensions
 {
 }
