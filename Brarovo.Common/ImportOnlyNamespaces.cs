@@ -277,6 +277,10 @@ namespace Brarovo.Common.Ui.BOs.Collections
 {
 }
 
+namespace Brarovo.Common.Ui.BOs.Collections.Extensions
+{
+}
+
 namespace Brarovo.Common.Ui.BOs.States
 {
 }
@@ -326,6 +330,10 @@ namespace Brarovo.Common.Ui.Keyboard
 }
 
 namespace Brarovo.Common.Ui.LayoutContracts
+{
+}
+
+namespace Brarovo.Common.Ui.Log
 {
 }
 

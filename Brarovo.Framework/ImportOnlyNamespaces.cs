@@ -427,6 +427,10 @@ namespace Brarovo.Framework.Common.Plugins
 {
 }
 
+namespace Brarovo.Framework.Common.Plugins.Annotations
+{
+}
+
 namespace Brarovo.Framework.Common.Printing
 {
 }
@@ -775,6 +779,10 @@ namespace Brarovo.Framework.Model
 {
 }
 
+namespace Brarovo.Framework.Model.Common.DataContracts
+{
+}
+
 namespace Brarovo.Framework.Models
 {
 }
@@ -1003,6 +1011,10 @@ namespace Brarovo.Framework.Src.UI
 {
 }
 
+namespace Brarovo.Framework.States
+{
+}
+
 namespace Brarovo.Framework.SyncUtils
 {
 }
@@ -1035,6 +1047,10 @@ namespace Brarovo.Framework.Ui
 {
 }
 
+namespace Brarovo.Framework.UI.Common
+{
+}
+
 namespace Brarovo.Framework.Util
 {
 }
@@ -1044,6 +1060,10 @@ namespace Brarovo.Framework.Util.Extensions
 }
 
 namespace Brarovo.Framework.Utilities
+{
+}
+
+namespace Brarovo.Framework.Utilities.Loggers
 {
 }
 
@@ -1100,5 +1120,9 @@ namespace Brarovo.Framework.Wiring
 }
 
 namespace Brarovo.Framework.Wpf
+{
+}
+
+namespace Brarovo.Framework.Wpf.Converters
 {
 }
