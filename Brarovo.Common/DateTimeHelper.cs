@@ -6,5 +6,23 @@ namespace Brarovo.Common
     {
         /// <summary>The date with its time of day cut off (midnight of the same day, same Kind).</summary>
         public static DateTime TruncateTime(this DateTime dateTime) => dateTime.Date;
+
+        /// <summary>
+        /// The time cut down to a whole step of <paramref name="minutes"/> minutes counted from midnight
+        /// (seconds dropped), or, with <paramref name="roundUp"/>, raised to the next step unless it
+        /// stands on one already: 10:07:30 gives 10:07, 10:00 with 15 minutes up gives 10:00, 10:01 gives 10:15.
+        /// </summary>
+        public static DateTime RoundToMinutes(this DateTime dateTime, int minutes = 1, bool roundUp = false)
+        {
+            var step = TimeSpan.FromMinutes(minutes).Ticks;
+            var ticks = dateTime.Ticks / step * step;
+            if (roundUp && ticks != dateTime.Ticks)
+                ticks += step;
+            return new DateTime(ticks, dateTime.Kind);
+        }
+
+        /// <summary><see cref="RoundToMinutes(DateTime, int, bool)"/> of a time that may be missing.</summary>
+        public static DateTime? RoundToMinutes(this DateTime? dateTime, int minutes = 1, bool roundUp = false) =>
+            dateTime?.RoundToMinutes(minutes, roundUp);
     }
 }

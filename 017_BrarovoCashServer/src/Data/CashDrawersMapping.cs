@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Brarovo.CashServer.Data.Entities;
 using Brarovo.CashServer.Data.Entities.CashServerEntities;
 using Brarovo.CashServer.Services.Data;
+using Brarovo.Framework.Data;
 
 namespace Brarovo.CashServer.Data
 {

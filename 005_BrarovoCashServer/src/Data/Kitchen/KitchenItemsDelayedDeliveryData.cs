@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Brarovo.Framework.Data;
 
 namespace Brarovo.CashServer.Data.Kitchen
 {

@@ -5,7 +5,7 @@ namespace Brarovo.CashServer.Data.Kitchen
 
     using Brarovo.CashServer.Services.Kitchen;
     using Brarovo.Data;
-    using Brarovo.Framework.Data.SpecialFields;
+    using Brarovo.Framework.Data;
 
     /// <summary>
     /// Отложенные данные по кухне.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.Data;
-using Brarovo.Framework.Data.SpecialFields;
+using Brarovo.Framework.Data;
 
 namespace Brarovo.CashServer.Data.Kitchen
 {
