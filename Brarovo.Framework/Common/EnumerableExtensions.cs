@@ -60,14 +60,14 @@ namespace Brarovo.Framework.Common
                 leftKeys.Add(key);
                 var matches = rightByKey[key];
                 if (!matches.Any())
-                    yield return Pair.Create(Maybe<TLeft>.Return(leftItem), Maybe<TRight>.Empty);
+                    yield return Tuples.Pair(Maybe<TLeft>.Return(leftItem), Maybe<TRight>.Empty);
                 foreach (var rightItem in matches)
-                    yield return Pair.Create(Maybe<TLeft>.Return(leftItem), Maybe<TRight>.Return(rightItem));
+                    yield return Tuples.Pair(Maybe<TLeft>.Return(leftItem), Maybe<TRight>.Return(rightItem));
             }
             foreach (var group in rightByKey.Where(g => !leftKeys.Contains(g.Key)))
             {
                 foreach (var rightItem in group)
-                    yield return Pair.Create(Maybe<TLeft>.Empty, Maybe<TRight>.Return(rightItem));
+                    yield return Tuples.Pair(Maybe<TLeft>.Empty, Maybe<TRight>.Return(rightItem));
             }
         }
 

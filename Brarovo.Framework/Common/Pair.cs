@@ -36,12 +36,4 @@ namespace Brarovo.Framework.Common
 
         public override string ToString() => "(" + First + ", " + Second + ")";
     }
-
-    /// <summary>Makes pairs with the types of their parts inferred.</summary>
-    public static class Pair
-    {
-        public static Pair<TFirst, TSecond> Create<TFirst, TSecond>(TFirst first, TSecond second) => new Pair<TFirst, TSecond>(first, second);
-
-        public static Pair<TFirst, TSecond> From<TFirst, TSecond>(TFirst first, TSecond second) => Create(first, second);
-    }
 }

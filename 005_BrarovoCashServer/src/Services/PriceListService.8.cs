@@ -162,7 +162,7 @@ namespace Brarovo.CashServer.Services
             internal PriceList()
             {
                 // An empty price list carries revision -1 and no target day.
-                RevisionToTargetDay = Pair.Create(-1, (DateTime?)null);
+                RevisionToTargetDay = Tuples.Pair(-1, (DateTime?)null);
                 documents = new List<PriceListDocument>();
                 priceListItemWithDocuments = new Dictionary<PriceListItemKey, List<PriceListDocument>>();
                 isTaxCategoryFromPriceListLicensed = null;
@@ -184,7 +184,7 @@ namespace Brarovo.CashServer.Services
                     throw new ArgumentNullException(nameof(items));
                 }
 
-                RevisionToTargetDay = Pair.Create(revision, targetDay);
+                RevisionToTargetDay = Tuples.Pair(revision, targetDay);
 
                 // Documents with time intervals are sorted ahead of documents without them, so
                 // price lookup can take the first matching timed document by checking index zero
@@ -222,7 +222,7 @@ namespace Brarovo.CashServer.Services
                     throw new ArgumentNullException(nameof(source));
                 }
 
-                RevisionToTargetDay = Pair.Create(revision, targetDay);
+                RevisionToTargetDay = Tuples.Pair(revision, targetDay);
 
                 // The document list and key map are shared with the source, not copied; only the
                 // revision and target day differ.

@@ -108,9 +108,9 @@ namespace IxteMex.Api.V10.Editors
                         order => order.Id)
                     .Select(pair =>
                         pair.First.HasValue
-                        ? Pair.Create(pair.First.Value.Id, pair.First.Value.Tables)
-                        : Pair.Create(pair.Second.Value.Id, pair.Second.Value.Tables))
-                    .SelectMany(order => order.Second.Select(table => Pair.Create(table, order.First)))
+                        ? Tuples.Pair(pair.First.Value.Id, pair.First.Value.Tables)
+                        : Tuples.Pair(pair.Second.Value.Id, pair.Second.Value.Tables))
+                    .SelectMany(order => order.Second.Select(table => Tuples.Pair(table, order.First)))
                     .Where(pair => newOccupiedTables.Contains(pair.First))
                     .GroupBy(pair => pair.First)
                     .Select(group => group.Count())

@@ -89,7 +89,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             // tables are kept.
             var tablesPairs = savedOccupiedOrders.FullOuterJoin(saved, order => order.Id, order => order.Id)
                 .Select(pair => pair.First.HasValue ? new { pair.First.Value.Id, pair.First.Value.Tables } : new { pair.Second.Value.Id, pair.Second.Value.Tables })
-                .SelectMany(order => order.Tables.Select(table => Pair.From(table, order.Id)))
+                .SelectMany(order => order.Tables.Select(table => Tuples.Pair(table, order.Id)))
                 .Where(pair => newOccupiedTables.Contains(pair.First))
                 .ToList();
             

@@ -92,7 +92,7 @@ namespace IxteMex.Api.V9.Editors
                 .Select(pair => pair.First.HasValue
                                     ? new { pair.First.Value.Id, pair.First.Value.Tables }
                                     : new { pair.Second.Value.Id, pair.Second.Value.Tables })
-                .SelectMany(order => order.Tables.Select(table => Pair.Create(table, order.Id)))
+                .SelectMany(order => order.Tables.Select(table => Tuples.Pair(table, order.Id)))
                 .Where(pair => newOccupiedTables.Contains(pair.First))
                 .GroupBy(pair => pair.First, pair => pair.Second)
                 .Select(group => group.Count())
