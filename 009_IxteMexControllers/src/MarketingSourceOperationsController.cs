@@ -27,7 +27,7 @@ namespace IxteMex.Controllers
         /// </summary>
         private static readonly SearchAlgorithm<IMarketingSource> searchAlgorithm = 
             new SearchAlgorithm<IMarketingSource>()
-            .AddProperty(o => o.Name, order: PropertySearchMode.Default)
+            .AddProperty(o => o.Name, mode: PropertySearchMode.Default)
             .Freeze();
 
         /// <summary>

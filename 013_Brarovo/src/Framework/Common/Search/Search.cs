@@ -66,6 +66,44 @@ namespace Brarovo.Framework.Common.Search
 		/// <summary>
 		/// Все режимы
 		/// </summary>
-		AllModes = StringModes | DecimalModes | StringStartsWith
+		AllModes = StringModes | DecimalModes | StringStartsWith,
+
+		// The names the callers use. Synonyms share the value of the mode above they mean.
+
+		/// <summary>No mode given: the text is searched anywhere in the value (as StringInclude).</summary>
+		No = 0,
+		Default = No,
+		Contains = StringInclude,
+		ContainsCaseInsensitiveNoNumbers = StringInclude,
+		ContainsStringNormalized = StringInclude,
+		CleanFuzzy = StringInclude,
+		AnywhereAlsoWords = StringInclude,
+		RelativeMatch = StringInclude,
+		Strict = DecimalEquals,
+		Start = DecimalStartsWith,
+		Subword = StringStartsWith,
+		StartsWithWord = StringStartsWith,
+		Collection = List,
+		MatchOnEveryPart = Phones,
+
+		/// <summary>The whole value equals the text.</summary>
+		Full = 0x80,
+		Precise = Full,
+		Equal = Full,
+
+		/// <summary>The value begins with the text.</summary>
+		Prefix = 0x100,
+		StartsWith = Prefix,
+		BeginsWith = Prefix,
+		BeginningWithYield = Prefix,
+
+		/// <summary>Of a collection property, only the first item that matches is taken.</summary>
+		StopAfterFound = 0x200,
+
+		/// <summary>An object found through this property is shown as a best match.</summary>
+		Highlight = 0x400,
+
+		/// <summary>Only the digits of the value and of the text are compared (barcodes, numbers typed with separators).</summary>
+		OnlyDigits = 0x800
 	}
 }
