@@ -1,0 +1,24 @@
+namespace Brarovo.Framework.Common
+{
+    /// <summary>
+    /// Limits shared by the front, the cash server and the plug-in API. Only the values the code
+    /// shows are here (the checks that inline them and name these constants in their messages).
+    /// </summary>
+    public static class CommonConstants
+    {
+        /// <summary>The longest order origin name, in characters.</summary>
+        public const int MaxOrderOriginNameLength = 20;
+
+        /// <summary>The longest preliminary order number, in characters.</summary>
+        public const int MaxPreliminaryOrderNumberLength = 50;
+
+        /// <summary>The largest amount of an order item (three places after the point).</summary>
+        public const decimal MaximumItemAmount = 999.999m;
+
+        /// <summary>The largest amount of a modifier per item; a modifier line's amount is at most this times <see cref="MaximumItemAmount"/>.</summary>
+        public const decimal MaximumModifierAmount = 99m;
+
+        /// <summary>The largest amount of a time-billed (time pay) product item.</summary>
+        public const decimal MaximumTimePayProductAmount = 720m;
+    }
+}
