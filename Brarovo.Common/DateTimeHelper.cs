@@ -8,22 +8,20 @@ namespace Brarovo.Common
         public static DateTime TruncateTime(this DateTime dateTime) => dateTime.Date;
 
         /// <summary>
-        /// The time brought to a multiple of <paramref name="minutes"/> minutes of its day: down (seconds and
-        /// the rest cut off), or up to the next multiple when <paramref name="roundUp"/> and it is not on one
-        /// already. The Kind is kept.
+        /// The time cut down to a whole step of <paramref name="minutes"/> minutes counted from midnight
+        /// (seconds dropped), or, with <paramref name="roundUp"/>, raised to the next step unless it
+        /// stands on one already: 10:07:30 gives 10:07, 10:00 with 15 minutes up gives 10:00, 10:01 gives 10:15.
         /// </summary>
         public static DateTime RoundToMinutes(this DateTime dateTime, int minutes = 1, bool roundUp = false)
         {
-            if (minutes <= 0)
-                throw new ArgumentOutOfRangeException(nameof(minutes), minutes, "The step must be a positive number of minutes.");
             var step = TimeSpan.FromMinutes(minutes).Ticks;
-            var rest = dateTime.TimeOfDay.Ticks % step;
-            if (rest == 0)
-                return dateTime;
-            return new DateTime(dateTime.Ticks - rest + (roundUp ? step : 0), dateTime.Kind);
+            var ticks = dateTime.Ticks / step * step;
+            if (roundUp && ticks != dateTime.Ticks)
+                ticks += step;
+            return new DateTime(ticks, dateTime.Kind);
         }
 
-        /// <inheritdoc cref="RoundToMinutes(DateTime,int,bool)"/>
+        /// <summary><see cref="RoundToMinutes(DateTime, int, bool)"/> of a time that may be missing.</summary>
         public static DateTime? RoundToMinutes(this DateTime? dateTime, int minutes = 1, bool roundUp = false) =>
             dateTime?.RoundToMinutes(minutes, roundUp);
     }
