@@ -12,13 +12,13 @@ namespace IxteMex.Api.V10 {
         /// explicit interface property is first read, and after that every read returns this same
         /// instance.
         /// </summary>
-        private INotification<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, Front.Api.UI.IViewManager)> beforeServiceCheque;
+        private INotification<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IxteMex.Api.UI.IViewManager)> beforeServiceCheque;
         /// <summary>
         /// The wrapper is built only on first access and then reused. It does not hold the handler
         /// itself: it holds a delegate to the public Subscribe method below, so each subscription
         /// is forwarded through that method to the provider.
         /// </summary>
-        INotification<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, Front.Api.UI.IViewManager)> INotificationService.BeforeServiceCheque => beforeServiceCheque ?? (beforeServiceCheque = new V10.Extensions.SerializableNotification<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, Front.Api.UI.IViewManager)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, Front.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeServiceCheque)));
+        INotification<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IxteMex.Api.UI.IViewManager)> INotificationService.BeforeServiceCheque => beforeServiceCheque ?? (beforeServiceCheque = new V10.Extensions.SerializableNotification<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IxteMex.Api.UI.IViewManager)>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeServiceCheque)));
         /// <summary>
         /// This method is public because the RemotableFunc above is built from it as a method
         /// group. The handler is an IRemotableAction rather than a plain delegate, so the add-on's
@@ -26,12 +26,12 @@ namespace IxteMex.Api.V10 {
         /// plugin go to the provider together, and whatever IDisposable the provider returns goes
         /// back unchanged.
         /// </summary>
-        public IDisposable SubscribeOnBeforeServiceCheque(Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, Front.Api.UI.IViewManager)> handler) {
+        public IDisposable SubscribeOnBeforeServiceCheque(IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IxteMex.Api.UI.IViewManager)> handler) {
             return provider.SubscribeOnBeforeServiceCheque(handler, plugin);
         }
-        private INotification<(IOrder, IOperationService, Front.Api.UI.IViewManager)> serviceChequePrinted;
-        INotification<(IOrder, IOperationService, Front.Api.UI.IViewManager)> INotificationService.ServiceChequePrinted => serviceChequePrinted ?? (serviceChequePrinted = new V10.Extensions.SerializableNotification<(IOrder, IOperationService, Front.Api.UI.IViewManager)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IOperationService, Front.Api.UI.IViewManager)>, IDisposable>(SubscribeOnServiceChequePrinted)));
-        public IDisposable SubscribeOnServiceChequePrinted(Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IOperationService, Front.Api.UI.IViewManager)> handler) {
+        private INotification<(IOrder, IOperationService, IxteMex.Api.UI.IViewManager)> serviceChequePrinted;
+        INotification<(IOrder, IOperationService, IxteMex.Api.UI.IViewManager)> INotificationService.ServiceChequePrinted => serviceChequePrinted ?? (serviceChequePrinted = new V10.Extensions.SerializableNotification<(IOrder, IOperationService, IxteMex.Api.UI.IViewManager)>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IOperationService, IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnServiceChequePrinted)));
+        public IDisposable SubscribeOnServiceChequePrinted(IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IOperationService, IxteMex.Api.UI.IViewManager)> handler) {
             return provider.SubscribeOnServiceChequePrinted(handler, plugin);
         }
         /// <summary>
@@ -39,9 +39,9 @@ namespace IxteMex.Api.V10 {
         /// the order-id event below, so the two are kept as separate events with separate cached
         /// wrappers.
         /// </summary>
-        private INotification<(IOrder, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)> beforeOrderBill;
-        INotification<(IOrder, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)> INotificationService.BeforeOrderBill => beforeOrderBill ?? (beforeOrderBill = new V10.Extensions.SerializableNotification<(IOrder, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(IOrder, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeOrderBill)));
-        public IDisposable SubscribeOnBeforeOrderBill(Front.Api.RemotingHelpers.IRemotableAction<(IOrder, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)> handler) {
+        private INotification<(IOrder, IxteMex.Api.Data.Security.IUser, IOperationService, IxteMex.Api.UI.IViewManager)> beforeOrderBill;
+        INotification<(IOrder, IxteMex.Api.Data.Security.IUser, IOperationService, IxteMex.Api.UI.IViewManager)> INotificationService.BeforeOrderBill => beforeOrderBill ?? (beforeOrderBill = new V10.Extensions.SerializableNotification<(IOrder, IxteMex.Api.Data.Security.IUser, IOperationService, IxteMex.Api.UI.IViewManager)>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IxteMex.Api.Data.Security.IUser, IOperationService, IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeOrderBill)));
+        public IDisposable SubscribeOnBeforeOrderBill(IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IxteMex.Api.Data.Security.IUser, IOperationService, IxteMex.Api.UI.IViewManager)> handler) {
             return provider.SubscribeOnBeforeOrderBill(handler, plugin);
         }
         /// <summary>
@@ -49,10 +49,10 @@ namespace IxteMex.Api.V10 {
         /// instead of the IOrder. The two events are cached and subscribed independently, so
         /// subscribing to one does not subscribe to the other.
         /// </summary>
-        private INotification<(Guid, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)> beforeOrderBillWithOrderId;
-        INotification<(Guid, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)> INotificationService.BeforeOrderBillWithOrderId => beforeOrderBillWithOrderId ??
-                                                                                                                                                        (beforeOrderBillWithOrderId = new V10.Extensions.SerializableNotification<(Guid, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(Guid, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeOrderBillWithOrderId)));
-        public IDisposable SubscribeOnBeforeOrderBillWithOrderId(Front.Api.RemotingHelpers.IRemotableAction<(Guid, Front.Api.Data.Security.IUser, IOperationService, Front.Api.UI.IViewManager)> handler) {
+        private INotification<(Guid, IxteMex.Api.Data.Security.IUser, IOperationService, IxteMex.Api.UI.IViewManager)> beforeOrderBillWithOrderId;
+        INotification<(Guid, IxteMex.Api.Data.Security.IUser, IOperationService, IxteMex.Api.UI.IViewManager)> INotificationService.BeforeOrderBillWithOrderId => beforeOrderBillWithOrderId ??
+                                                                                                                                                        (beforeOrderBillWithOrderId = new V10.Extensions.SerializableNotification<(Guid, IxteMex.Api.Data.Security.IUser, IOperationService, IxteMex.Api.UI.IViewManager)>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(Guid, IxteMex.Api.Data.Security.IUser, IOperationService, IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeOrderBillWithOrderId)));
+        public IDisposable SubscribeOnBeforeOrderBillWithOrderId(IxteMex.Api.RemotingHelpers.IRemotableAction<(Guid, IxteMex.Api.Data.Security.IUser, IOperationService, IxteMex.Api.UI.IViewManager)> handler) {
             return provider.SubscribeOnBeforeOrderBillWithOrderId(handler, plugin);
         }
         /// <summary>
@@ -60,52 +60,52 @@ namespace IxteMex.Api.V10 {
         /// handler. The handler receives a Guid and returns ChequeExtensions, which the caller can
         /// then use.
         /// </summary>
-        private INotification<Guid, Front.Api.Data.Cheques.ChequeExtensions> billChequePrinting;
+        private INotification<Guid, IxteMex.Api.Data.Cheques.ChequeExtensions> billChequePrinting;
         /// <summary>
         /// The lazy-build pattern is the same as above. The wrapped Subscribe method takes an
         /// IRemotableFunc instead of an IRemotableAction, matching the Guid-to-ChequeExtensions
         /// handler shape.
         /// </summary>
-        INotification<Guid, Front.Api.Data.Cheques.ChequeExtensions> INotificationService.BillChequePrinting => billChequePrinting ?? (billChequePrinting = new V10.Extensions.SerializableNotification<Guid, Front.Api.Data.Cheques.ChequeExtensions>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableFunc<Guid, Front.Api.Data.Cheques.ChequeExtensions>, IDisposable>(SubscribeOnBillChequePrinting)));
-        public IDisposable SubscribeOnBillChequePrinting(Front.Api.RemotingHelpers.IRemotableFunc<Guid, Front.Api.Data.Cheques.ChequeExtensions> handler) {
+        INotification<Guid, IxteMex.Api.Data.Cheques.ChequeExtensions> INotificationService.BillChequePrinting => billChequePrinting ?? (billChequePrinting = new V10.Extensions.SerializableNotification<Guid, IxteMex.Api.Data.Cheques.ChequeExtensions>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableFunc<Guid, IxteMex.Api.Data.Cheques.ChequeExtensions>, IDisposable>(SubscribeOnBillChequePrinting)));
+        public IDisposable SubscribeOnBillChequePrinting(IxteMex.Api.RemotingHelpers.IRemotableFunc<Guid, IxteMex.Api.Data.Cheques.ChequeExtensions> handler) {
             return provider.SubscribeOnBillChequePrinting(handler, plugin);
         }
         /// <summary>
         /// The handler returns ShortenedChequeExtensions rather than ChequeExtensions. Keep this
         /// type in step with the provider's SubscribeOnCashChequePrinting signature.
         /// </summary>
-        private INotification<Guid, Front.Api.Data.Cheques.ShortenedChequeExtensions> cashChequePrinting;
-        INotification<Guid, Front.Api.Data.Cheques.ShortenedChequeExtensions> INotificationService.CashChequePrinting => cashChequePrinting ?? (cashChequePrinting = new V10.Extensions.SerializableNotification<Guid, Front.Api.Data.Cheques.ShortenedChequeExtensions>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableFunc<Guid, Front.Api.Data.Cheques.ShortenedChequeExtensions>, IDisposable>(SubscribeOnCashChequePrinting)));
-        public IDisposable SubscribeOnCashChequePrinting(Front.Api.RemotingHelpers.IRemotableFunc<Guid, Front.Api.Data.Cheques.ShortenedChequeExtensions> handler) {
+        private INotification<Guid, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions> cashChequePrinting;
+        INotification<Guid, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions> INotificationService.CashChequePrinting => cashChequePrinting ?? (cashChequePrinting = new V10.Extensions.SerializableNotification<Guid, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableFunc<Guid, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions>, IDisposable>(SubscribeOnCashChequePrinting)));
+        public IDisposable SubscribeOnCashChequePrinting(IxteMex.Api.RemotingHelpers.IRemotableFunc<Guid, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions> handler) {
             return provider.SubscribeOnCashChequePrinting(handler, plugin);
         }
         /// <summary>
         /// The handler receives an IDocument, not an order Guid, and returns ChequeExtensions.
         /// </summary>
-        private INotification<Front.Api.Data.Documents.IDocument, Front.Api.Data.Cheques.ChequeExtensions> documentInvoicePrinting;
+        private INotification<IxteMex.Api.Data.Documents.IDocument, IxteMex.Api.Data.Cheques.ChequeExtensions> documentInvoicePrinting;
 
-        INotification<Front.Api.Data.Documents.IDocument, Front.Api.Data.Cheques.ChequeExtensions> INotificationService.DocumentInvoicePrinting {
+        INotification<IxteMex.Api.Data.Documents.IDocument, IxteMex.Api.Data.Cheques.ChequeExtensions> INotificationService.DocumentInvoicePrinting {
             get {
                 // The first read builds the wrapper and assigns it to the field. Later reads
                 // return the stored wrapper without calling the provider.
                 return documentInvoicePrinting ??
                        (documentInvoicePrinting =
-                           new V10.Extensions.SerializableNotification<Front.Api.Data.Documents.IDocument, Front.Api.Data.Cheques.ChequeExtensions>(
-                               new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableFunc<Front.Api.Data.Documents.IDocument, Front.Api.Data.Cheques.ChequeExtensions>, IDisposable>(
+                           new V10.Extensions.SerializableNotification<IxteMex.Api.Data.Documents.IDocument, IxteMex.Api.Data.Cheques.ChequeExtensions>(
+                               new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableFunc<IxteMex.Api.Data.Documents.IDocument, IxteMex.Api.Data.Cheques.ChequeExtensions>, IDisposable>(
                                    SubscribeOnDocumentInvoicePrinting)));
             }
         }
 
-        public IDisposable SubscribeOnDocumentInvoicePrinting(Front.Api.RemotingHelpers.IRemotableFunc<Front.Api.Data.Documents.IDocument, Front.Api.Data.Cheques.ChequeExtensions> handler) {
+        public IDisposable SubscribeOnDocumentInvoicePrinting(IxteMex.Api.RemotingHelpers.IRemotableFunc<IxteMex.Api.Data.Documents.IDocument, IxteMex.Api.Data.Cheques.ChequeExtensions> handler) {
             return provider.SubscribeOnDocumentInvoicePrinting(handler, plugin);
         }
         /// <summary>
         /// The payload is the reversed order, a Guid and the user. Handlers are actions, so nothing
         /// is returned to the caller.
         /// </summary>
-        private INotification<(IOrder, Guid, Front.Api.Data.Security.IUser)> orderStorned;
+        private INotification<(IOrder, Guid, IxteMex.Api.Data.Security.IUser)> orderStorned;
 
-        INotification<(IOrder, Guid, Front.Api.Data.Security.IUser)> INotificationService.OrderStorned
+        INotification<(IOrder, Guid, IxteMex.Api.Data.Security.IUser)> INotificationService.OrderStorned
         {
             get
             {
@@ -113,11 +113,11 @@ namespace IxteMex.Api.V10 {
                 // type must be made in the field, in this property and in SubscribeOnOrderStorned
                 // together, or the code will not compile.
                 return orderStorned ??
-                       (orderStorned = new V10.Extensions.SerializableNotification<(IOrder, Guid, Front.Api.Data.Security.IUser)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid, Front.Api.Data.Security.IUser)>, IDisposable>(SubscribeOnOrderStorned)));
+                       (orderStorned = new V10.Extensions.SerializableNotification<(IOrder, Guid, IxteMex.Api.Data.Security.IUser)>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid, IxteMex.Api.Data.Security.IUser)>, IDisposable>(SubscribeOnOrderStorned)));
             }
         }
 
-        public IDisposable SubscribeOnOrderStorned(Front.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid, Front.Api.Data.Security.IUser)> handler)
+        public IDisposable SubscribeOnOrderStorned(IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid, IxteMex.Api.Data.Security.IUser)> handler)
         {
             return provider.SubscribeOnOrderStorned(handler, plugin);
         }
@@ -135,11 +135,11 @@ namespace IxteMex.Api.V10 {
                 // in this class.
                 return reserveRestored ??
                        (reserveRestored =
-                           new V10.Extensions.SerializableNotification<(Data.Brd.IReserve, Guid)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(Data.Brd.IReserve, Guid)>, IDisposable>(SubscribeOnReserveRestored)));
+                           new V10.Extensions.SerializableNotification<(Data.Brd.IReserve, Guid)>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(Data.Brd.IReserve, Guid)>, IDisposable>(SubscribeOnReserveRestored)));
             }
         }
 
-        public IDisposable SubscribeOnReserveRestored(Front.Api.RemotingHelpers.IRemotableAction<(Data.Brd.IReserve, Guid)> handler)
+        public IDisposable SubscribeOnReserveRestored(IxteMex.Api.RemotingHelpers.IRemotableAction<(Data.Brd.IReserve, Guid)> handler)
         {
             return provider.SubscribeOnReserveRestored(handler, plugin);
         }
@@ -153,10 +153,10 @@ namespace IxteMex.Api.V10 {
             // The wrapper is built on first read and then reused for the lifetime of this service
             // instance.
             get { return orderSplittedByCashRegisters ?? (orderSplittedByCashRegisters =
-                        new V10.Extensions.SerializableNotification<(IOrder, Guid[], Data.Security.IUser)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid[], Data.Security.IUser)>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters))); }
+                        new V10.Extensions.SerializableNotification<(IOrder, Guid[], Data.Security.IUser)>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid[], Data.Security.IUser)>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters))); }
         }
 
-        public IDisposable SubscribeOnOrderSplittedByCashRegisters(Front.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid[], Data.Security.IUser)> handler) {
+        public IDisposable SubscribeOnOrderSplittedByCashRegisters(IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid[], Data.Security.IUser)> handler) {
             return provider.SubscribeOnOrderSplittedByCashRegisters(handler, plugin);
         }
 
@@ -164,14 +164,14 @@ namespace IxteMex.Api.V10 {
         /// The payload is a six-part tuple: the order, the root items, the compound components and
         /// the modifiers about to be added, then the user and the view manager.
         /// </summary>
-        private INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, Front.Api.UI.IViewManager)> beforeAddOrderItems;
+        private INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, IxteMex.Api.UI.IViewManager)> beforeAddOrderItems;
         /// <summary>
         /// The tuple type here must match the field above and the Subscribe method below exactly.
         /// All three name it in full.
         /// </summary>
-        INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, Front.Api.UI.IViewManager)> INotificationService.BeforeAddOrderItems =>
-            beforeAddOrderItems ?? (beforeAddOrderItems = new V10.Extensions.SerializableNotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, Front.Api.UI.IViewManager)>(new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, Front.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeAddOrderItems)));
-        public IDisposable SubscribeOnBeforeAddOrderItems(Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, Front.Api.UI.IViewManager)> handler) {
+        INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, IxteMex.Api.UI.IViewManager)> INotificationService.BeforeAddOrderItems =>
+            beforeAddOrderItems ?? (beforeAddOrderItems = new V10.Extensions.SerializableNotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, IxteMex.Api.UI.IViewManager)>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeAddOrderItems)));
+        public IDisposable SubscribeOnBeforeAddOrderItems(IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, IxteMex.Api.UI.IViewManager)> handler) {
             return provider.SubscribeOnBeforeAddOrderItems(handler, plugin);
         }
 
@@ -179,8 +179,8 @@ namespace IxteMex.Api.V10 {
         /// The payload carries the printed items about to be deleted and the deletion method, along
         /// with the user and the view manager.
         /// </summary>
-        private INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Data.Orders.IDeletionMethod, Data.Security.IUser, Front.Api.UI.IViewManager)> beforeDeletePrintedItems;
-        INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Data.Orders.IDeletionMethod, Data.Security.IUser, Front.Api.UI.IViewManager)> INotificationService.BeforeDeletePrintedItems
+        private INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Data.Orders.IDeletionMethod, Data.Security.IUser, IxteMex.Api.UI.IViewManager)> beforeDeletePrintedItems;
+        INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Data.Orders.IDeletionMethod, Data.Security.IUser, IxteMex.Api.UI.IViewManager)> INotificationService.BeforeDeletePrintedItems
         {
             get
             {
@@ -188,13 +188,13 @@ namespace IxteMex.Api.V10 {
                 // subscription made through it reaches SubscribeOnBeforeDeletePrintedItems.
                 return beforeDeletePrintedItems ?? (beforeDeletePrintedItems =
                     new V10.Extensions.SerializableNotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>,
-                        Data.Orders.IDeletionMethod, Data.Security.IUser, Front.Api.UI.IViewManager)>(
-                        new Front.Api.RemotingHelpers.RemotableFunc<Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>,
-                            Data.Orders.IDeletionMethod, Data.Security.IUser, Front.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeletePrintedItems)));
+                        Data.Orders.IDeletionMethod, Data.Security.IUser, IxteMex.Api.UI.IViewManager)>(
+                        new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>,
+                            Data.Orders.IDeletionMethod, Data.Security.IUser, IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeletePrintedItems)));
             }
         }
 
-        public IDisposable SubscribeOnBeforeDeletePrintedItems(Front.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Data.Orders.IDeletionMethod, Data.Security.IUser, Front.Api.UI.IViewManager)> handler)
+        public IDisposable SubscribeOnBeforeDeletePrintedItems(IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Data.Orders.IDeletionMethod, Data.Security.IUser, IxteMex.Api.UI.IViewManager)> handler)
         {
             return provider.SubscribeOnBeforeDeletePrintedItems(handler, plugin);
         }

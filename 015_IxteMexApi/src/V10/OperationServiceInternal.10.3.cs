@@ -14,7 +14,7 @@ using IxteMex.Api.UI;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10 {
-	sealed partial class OperationServiceInternal : Front.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal {
+	sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		/// <summary>
 		/// Метод добавляет на экран выдачи кнопку с заданным заголовком <paramref name="caption"/> и заданным состоянием <paramref name="isChecked"/>. Кнопка будет отображена,
 		/// если <paramref name="isEnabled"/> равно true.
@@ -54,7 +54,7 @@ namespace IxteMex.Api.V10 {
 				// The caller gets a RemotableDisposable wrapper around the handle, not the handle
 				// itself. The Guid is passed through as is, and the update methods later use it to
 				// address this button.
-				var result = (buttonDisposable.Item1, new Front.Api.Extensions.RemotableDisposable(buttonDisposable.Item2));
+				var result = (buttonDisposable.Item1, new IxteMex.Api.Extensions.RemotableDisposable(buttonDisposable.Item2));
 
 				Log.Trace($"End method {nameof(AddButtonToDeliveriesScreen)} from plugin “{plugin.Name}” with {result} ({id})");
 				return result;
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V10 {
 
 				var buttonDisposable = AddButtonToDeliveryOrderEditScreen(caption, isChecked, isEnabled, callback, iconGeometry);
 				plugin.AddResource(buttonDisposable.Item2);
-				var result = (buttonDisposable.Item1, new Front.Api.Extensions.RemotableDisposable(buttonDisposable.Item2));
+				var result = (buttonDisposable.Item1, new IxteMex.Api.Extensions.RemotableDisposable(buttonDisposable.Item2));
 
 				Log.Trace($"End method {nameof(AddButtonToDeliveryOrderEditScreen)} from plugin “{plugin.Name}” with {result} ({id})");
 				return result;
@@ -179,7 +179,7 @@ namespace IxteMex.Api.V10 {
 				var result = AddStatusBarInfo(text, isError, rank, widthRate);
 				plugin.AddResource(result);
 
-				var disposable = new Front.Api.Extensions.RemotableDisposable(result);
+				var disposable = new IxteMex.Api.Extensions.RemotableDisposable(result);
 
 				Log.Trace($"End method {nameof(AddStatusBarInfo)} from plugin “{plugin.Name}” with {disposable} ({id})");
 				return disposable;
@@ -206,7 +206,7 @@ namespace IxteMex.Api.V10 {
 				var result = RegisterCustomRoundingHandler(callback);
 				plugin.AddResource(result);
 
-				var disposable = new Front.Api.Extensions.RemotableDisposable(result);
+				var disposable = new IxteMex.Api.Extensions.RemotableDisposable(result);
 
 				Log.Trace($"End method {nameof(RegisterCustomRoundingHandler)} from plugin “{plugin.Name}” with {disposable} ({id})");
 				return disposable;
@@ -216,7 +216,7 @@ namespace IxteMex.Api.V10 {
 		/// <summary>
 		/// Регистрирует обработчик, вызываемый перед форматированием документа для печати.
 		/// </summary>
-		IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(RemotableFunc<(Guid processId, Front.Api.Data.Print.Document document), Front.Api.Data.Print.Document> callback) {
+		IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(RemotableFunc<(Guid processId, IxteMex.Api.Data.Print.Document document), IxteMex.Api.Data.Print.Document> callback) {
 			var id = Guid.NewGuid();
 
 			BrarovoMetrics.RecordWithTags("RegisterBeforeFormatDocumentHandler", new Dictionary<string, object> { { "ApiVersion", "V10" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
@@ -230,7 +230,7 @@ namespace IxteMex.Api.V10 {
 				var result = RegisterBeforeFormatDocumentHandler(callback);
 				plugin.AddResource(result);
 
-				var disposable = new Front.Api.Extensions.RemotableDisposable(result);
+				var disposable = new IxteMex.Api.Extensions.RemotableDisposable(result);
 
 				Log.Trace($"End method {nameof(RegisterBeforeFormatDocumentHandler)} from plugin “{plugin.Name}” with {disposable} ({id})");
 				return disposable;
@@ -240,7 +240,7 @@ namespace IxteMex.Api.V10 {
 		/// <summary>
 		/// Регистрирует обработчик, вызываемый после форматирования документа для печати.
 		/// </summary>
-		IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(RemotableFunc<(Guid processId, Front.Api.Data.Print.Document document), Front.Api.Data.Print.Document> callback) {
+		IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(RemotableFunc<(Guid processId, IxteMex.Api.Data.Print.Document document), IxteMex.Api.Data.Print.Document> callback) {
 			var id = Guid.NewGuid();
 
 			BrarovoMetrics.RecordWithTags("RegisterAfterFormatDocumentHandler", new Dictionary<string, object> { { "ApiVersion", "V10" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V10 {
 				var result = RegisterAfterFormatDocumentHandler(callback);
 				plugin.AddResource(result);
 
-				var disposable = new Front.Api.Extensions.RemotableDisposable(result);
+				var disposable = new IxteMex.Api.Extensions.RemotableDisposable(result);
 
 				Log.Trace($"End method {nameof(RegisterAfterFormatDocumentHandler)} from plugin “{plugin.Name}” with {disposable} ({id})");
 				return disposable;
@@ -274,7 +274,7 @@ namespace IxteMex.Api.V10 {
 				// The Projector turns the result into the V10 data type that this API version
 				// returns. GetProductByBarcode is counted and traced under includeDeleted as
 				// given. An empty barcode is not rejected, only null.
-				var result = new Front.Api.V10.Data.Projector().CreateFrom(GetProductByBarcode(barcode, includeDeleted));
+				var result = new IxteMex.Api.V10.Data.Projector().CreateFrom(GetProductByBarcode(barcode, includeDeleted));
 
 				Log.Trace($"End method {nameof(GetProductByBarcode)} from plugin “{plugin.Name}” with {result} ({id})");
 				return result;
@@ -399,7 +399,7 @@ namespace IxteMex.Api.V10 {
 
 				// The team is projected into the V10 type, just as the product is in
 				// GetProductByBarcode.
-				var result = new Front.Api.V10.Data.Projector().CreateFrom(TryGetWaiterTeamForUser(userSource));
+				var result = new IxteMex.Api.V10.Data.Projector().CreateFrom(TryGetWaiterTeamForUser(userSource));
 
 				Log.Trace($"End method {nameof(TryGetWaiterTeamForUser)} from plugin “{plugin.Name}” with {result} ({id})");
 				return result;
@@ -428,7 +428,7 @@ namespace IxteMex.Api.V10 {
 				var result = RegisterBuildEInvoiceOrderItemsHandler(callback);
 				plugin.AddResource(result);
 
-				var disposable = new Front.Api.Extensions.RemotableDisposable(result);
+				var disposable = new IxteMex.Api.Extensions.RemotableDisposable(result);
 
 				Log.Trace($"End method {nameof(RegisterBuildEInvoiceOrderItemsHandler)} from plugin “{plugin.Name}” with {disposable} ({id})");
 				return disposable;

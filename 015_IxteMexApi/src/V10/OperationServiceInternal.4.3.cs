@@ -200,7 +200,7 @@ namespace IxteMex.Api.V10 {
 			return Services.ServerEntities.GetAllNotDeleted<IProductSize>(size => size.Scale == scale);
 		}
 		
-		private static List<List<Front.Api.Data.Orders.IOrderCookingItem>> GetOrderItemProductGroups(IBaseOrderEntity order) {
+		private static List<List<IxteMex.Api.Data.Orders.IOrderCookingItem>> GetOrderItemProductGroups(IBaseOrderEntity order) {
 			var projector = new V10.Data.Projector();
 			// Items are grouped by guest first, so a mix group never holds items of different
 			// guests; each mix group becomes one inner list.
@@ -245,7 +245,7 @@ namespace IxteMex.Api.V10 {
 			}
 		}
 		
-		private Front.Api.Data.DataTransferObjects.CheckSplitResultDto NeedToSplitOrderBeforePayment(IBaseOrder order) {
+		private IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto NeedToSplitOrderBeforePayment(IBaseOrder order) {
 			EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
 			EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
 			var projector = new Data.Projector();
@@ -253,8 +253,8 @@ namespace IxteMex.Api.V10 {
 			// SplitOrderBetweenCashRegisters agree on when no split is needed; the default point
 			// of sale is reported then.
 			if (Services.LocalDevices.IsWaiterStation || !Services.Config.Group.Current.AllowFiscalGroupOverride.NeedSplitOrderBetweenCashRegisters || Services.Orders.GetIncludedItems(order).IsEmpty())
-				return new Front.Api.Data.DataTransferObjects.CheckSplitResultDto {
-					CheckSplitRequiredResult = Front.Api.Data.Orders.CheckSplitRequiredResult.NoNeedSplit,
+				return new IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto {
+					CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NoNeedSplit,
 					PointOfSale = projector.CreateFrom(Services.LocalDevices.DefaultPointOfSale)
 				};
 			var group = Services.Config.Group.Current;
@@ -265,8 +265,8 @@ namespace IxteMex.Api.V10 {
 			// is asked only when the group allows it, otherwise the mode cannot be chosen, and no
 			// point of sale is returned either way.
 			if (multiCashRegistersPaymentMode.PaymentInfos.Count >= 2) {
-				var checkSplitRequiredResult = group.AskCashierForMultiCashRegisterPayment ? Front.Api.Data.Orders.CheckSplitRequiredResult.SplitRequired : Front.Api.Data.Orders.CheckSplitRequiredResult.CannotChooseMode;
-				return new Front.Api.Data.DataTransferObjects.CheckSplitResultDto {
+				var checkSplitRequiredResult = group.AskCashierForMultiCashRegisterPayment ? IxteMex.Api.Data.Orders.CheckSplitRequiredResult.SplitRequired : IxteMex.Api.Data.Orders.CheckSplitRequiredResult.CannotChooseMode;
+				return new IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto {
 					CheckSplitRequiredResult = checkSplitRequiredResult,
 					PointOfSale = null
 				};
@@ -275,8 +275,8 @@ namespace IxteMex.Api.V10 {
 			// least one being present once included items exist.
 			var resultCashRegister = multiCashRegistersPaymentMode.PaymentInfos.Single().CashRegister;
 			var pointOfSale = Services.CashRegister.TryGetPointOfSaleByCashRegister(resultCashRegister);
-			return new Front.Api.Data.DataTransferObjects.CheckSplitResultDto {
-				CheckSplitRequiredResult = Front.Api.Data.Orders.CheckSplitRequiredResult.NoNeedSplit,
+			return new IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto {
+				CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NoNeedSplit,
 				PointOfSale = projector.CreateFrom(pointOfSale)
 			};
 		}
@@ -300,7 +300,7 @@ namespace IxteMex.Api.V10 {
 			Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(opinion);
 		}
 		
-		private static Front.Api.Data.Organization.IPointOfSale TryGetPointOfSaleByCookingPlaceType(ICookingPlaceType cookingPlaceType) {
+		private static IxteMex.Api.Data.Organization.IPointOfSale TryGetPointOfSaleByCookingPlaceType(ICookingPlaceType cookingPlaceType) {
 			if (cookingPlaceType == null)
 				throw new ArgumentNullException("cookingPlaceType");
 			IPointOfSale posResult;

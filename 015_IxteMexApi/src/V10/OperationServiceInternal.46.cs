@@ -369,7 +369,7 @@ namespace IxteMex.Api.V10
         /// credentials is checked before kitchenOrder. When both are null, the exception names
         /// credentials.
         /// </summary>
-        Guid IOperationServiceInternal.CreateKitchenOrder(Front.Api.Data.Kitchen.KitchenOrderDto kitchenOrder, ICredentials credentials)
+        Guid IOperationServiceInternal.CreateKitchenOrder(IxteMex.Api.Data.Kitchen.KitchenOrderDto kitchenOrder, ICredentials credentials)
         {
             bool needTrace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string methodCallId = needTrace ? Guid.NewGuid().ToString() : String.Empty;

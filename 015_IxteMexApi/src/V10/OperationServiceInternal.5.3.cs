@@ -35,7 +35,7 @@ namespace IxteMex.Api.V10
 		{
 			var order = TryGetPreliminaryOrderById(id);
 			if (order == null)
-				throw new EntityNotFoundException(id, typeof(Front.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+				throw new EntityNotFoundException(id, typeof(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 
 			return order;
 		}
@@ -85,7 +85,7 @@ namespace IxteMex.Api.V10
 			// reported before any bad input.
 			var order = Services.FrontEntities.TryGet<IPreliminaryOrder>(orderId);
 			if (order == null || order.Deleted)
-				throw new EntityNotFoundException(orderId, typeof(Front.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+				throw new EntityNotFoundException(orderId, typeof(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 
 			CheckPreliminaryOrderNumber(newNumber);
 			CheckPreliminaryOrderOriginName(newOriginName);
@@ -98,7 +98,7 @@ namespace IxteMex.Api.V10
 			}
 			catch (OrderWasDeletedException)
 			{
-				throw new EntityNotFoundException(order.Id, typeof(Front.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+				throw new EntityNotFoundException(order.Id, typeof(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 			}
 			catch (ProductNotFoundException ex)
 			{
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V10
 			}
 		}
 
-		static Guid GetPreliminaryOrderSource(Front.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
+		static Guid GetPreliminaryOrderSource(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
 		{
 			return order.Id;
 		}

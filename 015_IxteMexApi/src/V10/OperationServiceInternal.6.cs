@@ -74,7 +74,7 @@ namespace IxteMex.Api.V10 {
 		/// Connection failures become PaymentActionFailedException, and payment faults are rethrown
 		/// with details.
 		/// </summary>
-		private void PayOrderAndPayOutOnUser(IUser user, IBaseOrderEntity order, bool isPaymentLocal, IPaymentType paymentType, decimal sum, Front.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo) {
+		private void PayOrderAndPayOutOnUser(IUser user, IBaseOrderEntity order, bool isPaymentLocal, IPaymentType paymentType, decimal sum, IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo) {
 			if (!ProceedBeforeOrderPayment(order, lockedObjectsToken)) {
 				throw new Exceptions.BeforeProceedOrderPaymentOperationException();
 			}
@@ -153,7 +153,7 @@ namespace IxteMex.Api.V10 {
 		/// <summary>
 		/// Pays without a payment type and with a zero sum.
 		/// </summary>
-		private void PayOrder(IUser user, IBaseOrderEntity order, bool isPaymentLocal, Front.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo) {
+		private void PayOrder(IUser user, IBaseOrderEntity order, bool isPaymentLocal, IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo) {
 			PayOrderAndPayOutOnUser(user, order, isPaymentLocal, null, 0m, apiChequeAdditionalInfo);
 		}
 
@@ -161,7 +161,7 @@ namespace IxteMex.Api.V10 {
 		/// Prints the fiscal cheque before payment, on this register or on the main one, and then,
 		/// if required, a bill; the bill step runs even when the cheque fails.
 		/// </summary>
-		private void PrintFiscalChequeBeforePaymentOrder(IUser user, IBaseOrderEntity order, bool isPaymentLocal, Front.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo) {
+		private void PrintFiscalChequeBeforePaymentOrder(IUser user, IBaseOrderEntity order, bool isPaymentLocal, IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo) {
 			if (!ProceedBeforeOrderPayment(order, lockedObjectsToken)) {
 				throw new Exceptions.BeforeProceedOrderPaymentOperationException();
 			}

@@ -325,14 +325,14 @@ namespace IxteMex.Api.V10Preview1
   	}
 
     /// <inheritdoc/>
-    public IObservable<EntityChangedEventArgs<Front.Api.Data.Security.IUser>> UserSessionChanged
+    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>> UserSessionChanged
     {
   		get
   		{
   			// Sessions of the user service are projected one event at a time, keeping the
   			// service's event type.
   			return Services.UserService.UserSessionObservable
-      			.Select( e => new EntityChangedEventArgs<Front.Api.Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
+      			.Select( e => new EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “UserSessionChanged”" ) )
       			.Publish(
       				subscription => {
@@ -345,16 +345,16 @@ namespace IxteMex.Api.V10Preview1
   	}
 
     /// <inheritdoc/>
-    public IObservable<EntityChangedEventArgs<Front.Api.Data.Security.IUser>> PersonalSessionChanged
+    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>> PersonalSessionChanged
       => Services.UserService.PersonalSessionsChangedObservable
         .Where( args => args.OpenedSessions.Any() ||
                 args.RoleChangedSessions.Any() ||
                 args.ClosedSessions.Any() )
         .SelectMany( args => args.OpenedSessions.Keys.Concat( args.RoleChangedSessions.Keys ).Concat( args.ClosedSessions ) )
-        .Select( user => new EntityChangedEventArgs<Front.Api.Data.Security.IUser>( new Projector().CreateFrom( user ), EntityEventType.Updated ) );
+        .Select( user => new EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( user ), EntityEventType.Updated ) );
 
 		/// <inheritdoc/>
-		public IObservable<EntityChangedEventArgs<Front.Api.Data.Security.IUser>> CurrentUserChanged
+		public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>> CurrentUserChanged
 		{
 			get
 			{
@@ -373,12 +373,12 @@ namespace IxteMex.Api.V10Preview1
 		}
 
     /// <inheritdoc/>
-    public IObservable<EntityChangedEventArgs<Front.Api.Data.Security.IUser>> UserChanged
+    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>> UserChanged
     {
   		get
   		{
   			return Services.UserService.UserChangedObservable
-          .Select( e => new EntityChangedEventArgs<Front.Api.Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
+          .Select( e => new EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “UserChanged”" ) )
       			.Publish(
       				subscription => {
@@ -480,7 +480,7 @@ namespace IxteMex.Api.V10Preview1
   	}
 
     /// <inheritdoc/>
-    public IObservable<EntityChangedEventArgs<Front.Api.Data.Brd.Ride>> DeliveryRideChanged
+    public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Brd.Ride>> DeliveryRideChanged
     {
         get
         {
@@ -507,8 +507,8 @@ namespace IxteMex.Api.V10Preview1
                             ? ServerEntityEventType.Deleted
                             : ServerEntityEventType.Changed ) )
                 .Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “DeliveryRideChanged”" ) )
-                .Select( x => new EntityChangedEventArgs<Front.Api.Data.Brd.Ride>(
-                    new Front.Api.Data.Brd.Ride( x.Item2.Id )
+                .Select( x => new EntityChangedEventArgs<IxteMex.Api.Data.Brd.Ride>(
+                    new IxteMex.Api.Data.Brd.Ride( x.Item2.Id )
                     {
                         OrderId = x.Item1, EcsId = x.Item2.ExternalCourierServiceId, DeliveryOfferId = x.Item2.DeliveryOfferId,
                         ExternalId = x.Item2.ExternalId,

@@ -371,7 +371,7 @@ namespace IxteMex.Api.V10Preview1
 		/// preliminary cheque apart from the final one.
 		/// </summary>
 		internal IDisposable SubscribeOnBillChequePosResolving(
-			IRemotableFunc<(Front.Api.Data.Orders.IOrder order, bool isPreliminaryCheque), Front.Api.Data.Organization.IPointOfSale> handler, IPluginHost plugin) =>
+			IRemotableFunc<(IxteMex.Api.Data.Orders.IOrder order, bool isPreliminaryCheque), IxteMex.Api.Data.Organization.IPointOfSale> handler, IPluginHost plugin) =>
 			Subscribe(billChequePosResolvingSubscriptions, handler, plugin, "BillChequePosResolving");
 
 		public bool HasBillChequePosResolvingHandlers => (billChequePosResolvingSubscriptions.Count > 0);

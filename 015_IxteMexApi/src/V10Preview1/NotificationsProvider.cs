@@ -258,7 +258,7 @@ namespace IxteMex.Api.V10Preview1
 
         #region feature "past_order_storned"
 
-        public IObservable<Front.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => pastOrderStorned;
+        public IObservable<IxteMex.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => pastOrderStorned;
 
         public void NotifyPastOrderStorned(CashServer.Services.Data.Orders.StornedPastOrderInfo order)
         {
@@ -321,7 +321,7 @@ namespace IxteMex.Api.V10Preview1
             // The context is projected once and the same instance goes to every handler, so one
             // handler's view of it is the same object the next handler sees.
             var p = new Projector();
-            var apiContext = new Front.Api.OperationContexts.PaymentScreenUpdatedContext(
+            var apiContext = new IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(
                                  baseOrder.Id,
                                  context.Payments.Select(item => p.CreateFrom(item, baseOrder)).ToList(),  
                                  context.PaymentSplitMode.ToApiPaymentSplitMode(),

@@ -11,7 +11,7 @@ namespace IxteMex.Api.V10Preview1
     using Assortment = IxteMex.Api.Data.Assortment;
     using Organization = IxteMex.Api.Data.Organization;
 
-    internal sealed partial class OperationServiceInternal : Front.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
         /// Returns the donation types that the order can take, as projected plugin-facing objects.
@@ -226,7 +226,7 @@ namespace IxteMex.Api.V10Preview1
         /// The menu object is returned as built, without going through a projector. The end trace
         /// formats the whole object through its ToString.
         /// </summary>
-        Front.Api.Data.DataTransferObjects.HierarchicalMenu IOperationServiceInternal.GetHierarchicalMenu()
+        IxteMex.Api.Data.DataTransferObjects.HierarchicalMenu IOperationServiceInternal.GetHierarchicalMenu()
         {
             var idTrace = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags("GetHierarchicalMenu", new Dictionary<string, object> { { "ApiVersion", "V10Preview1" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });

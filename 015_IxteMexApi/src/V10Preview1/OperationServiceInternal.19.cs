@@ -100,9 +100,9 @@ namespace IxteMex.Api.V10Preview1
             var projector = new Projector();
             return new ChangedStopListItemsDto(
                 currentStopListItems: changedStopListItems.CurrentStopListItems.ToDictionary(o => new ProductAndSize(projector.CreateFrom(o.Key.Product), projector.CreateFrom(o.Key.ProductSize)),
-                    o => new Front.Api.Data.Common.ChangedStopListItem(o.Value.Amount, o.Value.OperationInfo?.Date, o.Value.Revision)),
+                    o => new IxteMex.Api.Data.Common.ChangedStopListItem(o.Value.Amount, o.Value.OperationInfo?.Date, o.Value.Revision)),
                 deletedStopListItems: changedStopListItems.DeletedStopListItems.ToDictionary(o => new ProductAndSize(projector.CreateFrom(o.Key.Product), projector.CreateFrom(o.Key.ProductSize)),
-                    o => new Front.Api.Data.Common.ChangedStopListItem(o.Value.Amount, o.Value.OperationInfo?.Date, o.Value.Revision)),
+                    o => new IxteMex.Api.Data.Common.ChangedStopListItem(o.Value.Amount, o.Value.OperationInfo?.Date, o.Value.Revision)),
                 revisionTo: changedStopListItems.RevisionTo);
         }
     }

@@ -150,7 +150,7 @@ namespace IxteMex.Api.V10Preview1
 		/// FrontEntities, not ServerEntities. Moving this lookup to the other store would change
 		/// which records can be found.
 		/// </summary>
-		internal IKitchenOrder GetKitchenOrderSource(Front.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
+		internal IKitchenOrder GetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -164,7 +164,7 @@ namespace IxteMex.Api.V10Preview1
 			// IKitchenOrder here is the cash-server type imported through Services.Data.Kitchen.
 			// The plugin-facing type must be fully qualified to keep the two apart.
 			var result = ServiceFactory.Instance.FrontEntities.TryGet<IKitchenOrder>(kitchenOrder.Id)
-				?? throw new EntityNotFoundException(kitchenOrder.Id, typeof(Front.Api.Data.Kitchen.IKitchenOrder));
+				?? throw new EntityNotFoundException(kitchenOrder.Id, typeof(IxteMex.Api.Data.Kitchen.IKitchenOrder));
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(GetKitchenOrderSource)} from plugin “{plugin.Name}” with {result} ({id})");
 			return result;
@@ -173,7 +173,7 @@ namespace IxteMex.Api.V10Preview1
 		/// <summary>
 		/// Like GetKitchenOrderSource, reading FrontEntities, but returns null for an unknown id.
 		/// </summary>
-		internal IKitchenOrder TryGetKitchenOrderSource(Front.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
+		internal IKitchenOrder TryGetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Stock lists are also looked up in FrontEntities. The plugin's IProductStocksList maps to
 		/// the internal IProductStocksContainer by the same id.
 		/// </summary>
-		internal CashServer.Services.Data.ProductStocks.IProductStocksContainer GetProductStocksListSource(Front.Api.Data.ProductStocks.IProductStocksList productStocksList)
+		internal CashServer.Services.Data.ProductStocks.IProductStocksContainer GetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -206,7 +206,7 @@ namespace IxteMex.Api.V10Preview1
 				throw new ArgumentNullException(nameof(productStocksList));
 
 			var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ProductStocks.IProductStocksContainer>(productStocksList.Id)
-				?? throw new EntityNotFoundException(productStocksList.Id, typeof(Front.Api.Data.ProductStocks.IProductStocksList));
+				?? throw new EntityNotFoundException(productStocksList.Id, typeof(IxteMex.Api.Data.ProductStocks.IProductStocksList));
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(GetProductStocksListSource)} from plugin “{plugin.Name}” with {result} ({id})");
 			return result;
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V10Preview1
 		/// <summary>
 		/// Like GetProductStocksListSource, but returns null when no container matches the id.
 		/// </summary>
-		internal CashServer.Services.Data.ProductStocks.IProductStocksContainer TryGetProductStocksListSource(Front.Api.Data.ProductStocks.IProductStocksList productStocksList)
+		internal CashServer.Services.Data.ProductStocks.IProductStocksContainer TryGetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Delivery cancel causes come from ServerEntities. The error reports the plugin-side Brd
 		/// type.
 		/// </summary>
-		internal CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(Front.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+		internal CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -248,7 +248,7 @@ namespace IxteMex.Api.V10Preview1
 				throw new ArgumentNullException(nameof(deliveryCancelCause));
 
 			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id)
-				?? throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(Front.Api.Data.Brd.IDeliveryCancelCause));
+				?? throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(IxteMex.Api.Data.Brd.IDeliveryCancelCause));
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(GetDeliveryCancelCauseSource)} from plugin “{plugin.Name}” with {result} ({id})");
 			return result;
@@ -257,7 +257,7 @@ namespace IxteMex.Api.V10Preview1
 		/// <summary>
 		/// Like GetDeliveryCancelCauseSource, but returns null for an unknown id.
 		/// </summary>
-		internal CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(Front.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+		internal CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog

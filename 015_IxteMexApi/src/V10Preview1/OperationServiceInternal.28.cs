@@ -255,7 +255,7 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Returns every document.
         /// </summary>
-        IReadOnlyList<Front.Api.Data.Documents.IDocument> IOperationServiceInternal.GetDocuments()
+        IReadOnlyList<IxteMex.Api.Data.Documents.IDocument> IOperationServiceInternal.GetDocuments()
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var requestId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;

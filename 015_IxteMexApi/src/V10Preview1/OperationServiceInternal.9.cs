@@ -183,7 +183,7 @@ namespace IxteMex.Api.V10Preview1
 
 		#region Selective discount
 
-		private static ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings([NotNull] IBaseOrderEntity order, [NotNull] Front.Api.Data.Orders.IDiscountItem apiDiscountItem)
+		private static ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings([NotNull] IBaseOrderEntity order, [NotNull] IxteMex.Api.Data.Orders.IDiscountItem apiDiscountItem)
 		{
 			if (order == null) throw new ArgumentNullException(nameof(order));
 			if (apiDiscountItem == null) throw new ArgumentNullException(nameof(apiDiscountItem));

@@ -39,13 +39,13 @@ namespace IxteMex.Api.V10Preview1
 			get { return lazy.Value; }
 		}
 
-		public Front.Api.Data.Security.IUser ShowCheckPermissionPopup(string permissionCode,
+		public IxteMex.Api.Data.Security.IUser ShowCheckPermissionPopup(string permissionCode,
 			bool showConfirmPopupAnyway, string cancelBtnText = null)
 		{
 			throw new NotSupportedException("Check permission popup is not supported in braratro Agent");
 		}
 
-		public Front.Api.Data.Security.IUser ShowCheckPermissionsPopup(string[] permissionCodes,
+		public IxteMex.Api.Data.Security.IUser ShowCheckPermissionsPopup(string[] permissionCodes,
 			bool showConfirmPopupAnyway, PermissionsCheckMode checkMode, string cancelBtnText = null)
 		{
 			throw new NotSupportedException("Check permission popup is not supported in braratro Agent");
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V10Preview1
 			return CallbackService.ShowQuantityChangerPopup(title, text, minimalQuantity, maximalQuantity, items, okBtnText, cancelBtnText);
 		}
 
-		public Front.Api.Data.View.IInputDialogResult ShowExtendedInputDialog(string title, string hint, Front.Api.UI.ExtendedInputDialogSettings settings, string okBtnText = null, string cancelBtnText = null)
+		public IxteMex.Api.Data.View.IInputDialogResult ShowExtendedInputDialog(string title, string hint, IxteMex.Api.UI.ExtendedInputDialogSettings settings, string okBtnText = null, string cancelBtnText = null)
 		{
 			// The hint and settings are not passed on; only the title and button texts reach the
 			// dialog.
@@ -176,7 +176,7 @@ namespace IxteMex.Api.V10Preview1
 			throw new NotSupportedException("Change progress bar message is not supported.");
 		}
 
-		public void NavigateToOrderAfterOperation(Front.Api.Data.Orders.IOrder order)
+		public void NavigateToOrderAfterOperation(IxteMex.Api.Data.Orders.IOrder order)
 		{
 			throw new NotSupportedException("Navigate to order after operation is not supported.");
 		}

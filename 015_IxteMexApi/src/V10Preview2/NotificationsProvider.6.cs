@@ -113,7 +113,7 @@ namespace IxteMex.Api.V10Preview2 {
 		/// The handler also receives the view manager, so a plugin can show its own UI before the
 		/// delivery order is sent.
 		/// </summary>
-		internal IDisposable SubscribeOnBeforeDeliverySend(IRemotableAction<(IDeliveryOrder, Front.Api.UI.IViewManager)> handler, IPluginHost plugin) {
+		internal IDisposable SubscribeOnBeforeDeliverySend(IRemotableAction<(IDeliveryOrder, IxteMex.Api.UI.IViewManager)> handler, IPluginHost plugin) {
 			return Subscribe(beforeDeliverySendSubscriptions, handler, plugin, nameof(BeforeDeliverySend));
 		}
 
@@ -152,7 +152,7 @@ namespace IxteMex.Api.V10Preview2 {
 				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IPaymentScreenUpdatedContext Context, IViewManager ViewManager)>>>();
 
 			beforeServiceChequeSubscriptions =
-				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IReadOnlyCollection<Front.Api.Data.Orders.IOrderCookingItem>, IOperationService, IViewManager)>>>();
+				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IReadOnlyCollection<IxteMex.Api.Data.Orders.IOrderCookingItem>, IOperationService, IViewManager)>>>();
 			serviceChequePrintedSubscriptions =
 				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IOperationService, IViewManager)>>>();
 			beforeOrderBillSubscriptions =
@@ -199,11 +199,11 @@ namespace IxteMex.Api.V10Preview2 {
 				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<VoidValue>>>();
 			// The handler returns a bool, so a subscriber can report whether it took care of the
 			// scanned card.
-			cardScannedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Front.Api.Data.Device.CardScannedEventArgs, bool>>>();
+			cardScannedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IxteMex.Api.Data.Device.CardScannedEventArgs, bool>>>();
 
 			orderEditBarcodeScannedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(string, Orders.IOrder, IOperationService, IViewManager), bool>>>();
 			orderEditCardSlidedSubscriptions =
-				new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Front.Api.Data.View.CardInputDialogResult, Orders.IOrder, IOperationService, IViewManager), bool>>>
+				new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(IxteMex.Api.Data.View.CardInputDialogResult, Orders.IOrder, IOperationService, IViewManager), bool>>>
 					();
 
 			billChequePosResolvingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Orders.IOrder, bool), IPointOfSale>>>();
@@ -213,7 +213,7 @@ namespace IxteMex.Api.V10Preview2 {
 			beforeOrganizationDetailsEditedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, IViewManager)>>>();
 			currentCultureChangedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(CultureInfo, CultureInfo)>>>();
 
-			beforePaymentAddedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Front.Api.Data.Payments.IPaymentItem, Orders.IOrder, IViewManager)>>>();
+			beforePaymentAddedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMex.Api.Data.Payments.IPaymentItem, Orders.IOrder, IViewManager)>>>();
 			childOrderCreatedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Orders.IOrder, Orders.IOrder, IOperationService, IViewManager)>>>();
 
 			// The handler gets the custom data dictionary and returns a collection of strings,
@@ -232,7 +232,7 @@ namespace IxteMex.Api.V10Preview2 {
 				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid OrderId, Guid RemovalTypeId)>>>();
 
 			beforeDeliverySendSubscriptions =
-				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IDeliveryOrder, Front.Api.UI.IViewManager)>>>();
+				new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IDeliveryOrder, IxteMex.Api.UI.IViewManager)>>>();
 		}
 	}
 }

@@ -186,7 +186,7 @@ namespace IxteMex.Api.V10Preview2 {
 			}
 			screenChanged.OnNext(new V10Preview2.Data.Screens.ReservesScreen());
 		}
-		public IObservable<(ApiOrder order, Front.Api.Data.Security.IUser user)> OrderBillCancelled => orderBillCancelled;
+		public IObservable<(ApiOrder order, IxteMex.Api.Data.Security.IUser user)> OrderBillCancelled => orderBillCancelled;
 		/// <summary>
 		/// Unlike the screen notifications, this always projects the order and user even when
 		/// nobody listens. A null argument throws before anything is published.
@@ -209,7 +209,7 @@ namespace IxteMex.Api.V10Preview2 {
 			connectionToMainTerminalChanged.OnNext(isConnected);
 		}
 
-		public IObservable<Front.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => pastOrderStorned;
+		public IObservable<IxteMex.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => pastOrderStorned;
 		public void NotifyPastOrderStorned(CashServer.Services.Data.Orders.StornedPastOrderInfo order)
 		{
 			pastOrderStorned.OnNext(order.ToApiStornedPastOrderInfo());
@@ -264,7 +264,7 @@ namespace IxteMex.Api.V10Preview2 {
 			var p = new Data.Projector();
 			// Payments are projected against baseOrder, so each payment item is built in the
 			// context of this order.
-			var apiContext = new Front.Api.OperationContexts.PaymentScreenUpdatedContext(baseOrder.Id,
+			var apiContext = new IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(baseOrder.Id,
 				context.Payments.Select(item => p.CreateFrom(item, baseOrder)).ToList(),
 				context.PaymentSplitMode.ToApiPaymentSplitMode(),
 				context.PaymentSplitGuestInfos.ToApiPaymentScreenGuestInfo(),
@@ -290,7 +290,7 @@ namespace IxteMex.Api.V10Preview2 {
 			var rootItems = baseOrder.Items
 				.Where(i => orderItemsId.Contains(i.Id))
 				.Select(i => projector.CreateFrom((IRootOrderItem)i, baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder]))
-				.OfType<Front.Api.Data.Orders.IOrderCookingItem>()
+				.OfType<IxteMex.Api.Data.Orders.IOrderCookingItem>()
 				.ToArray();
 			using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
 			{

@@ -286,7 +286,7 @@ namespace IxteMex.Api.V10Preview2 {
 			// The licence check comes before the calling-context check. An unlicensed plugin
 			// therefore gets LicenseRestrictionException even when it calls from an event handler.
 			if ((plugin.AllowedOperations & AllowedOperations.PayoutOnUser) == 0) {
-				throw new Front.Api.Exceptions.LicenseRestrictionException("Method “PayOrderAndPayOutOnUser” isn't licensed.");
+				throw new IxteMex.Api.Exceptions.LicenseRestrictionException("Method “PayOrderAndPayOutOnUser” isn't licensed.");
 			}
 			// Unlike the printing and cooking methods, any extension point other than None is
 			// rejected here, including BusinessActionsEventHandler. Only the default operation
@@ -324,7 +324,7 @@ namespace IxteMex.Api.V10Preview2 {
 			// This checks the same licence flag as PayOrderAndPayOutOnUser. A plugin without that
 			// flag cannot call PayOrder at all.
 			if ((plugin.AllowedOperations & AllowedOperations.PayoutOnUser) == 0) {
-				throw new Front.Api.Exceptions.LicenseRestrictionException("Method “PayOrder” isn't licensed.");
+				throw new IxteMex.Api.Exceptions.LicenseRestrictionException("Method “PayOrder” isn't licensed.");
 			}
 			if (extensionPoint != ExtensionPoints.None) {
 				throw new InvalidOperationException("Method “PayOrder” cannot be called using operation service of notification event handler, use default operation service.");
@@ -355,7 +355,7 @@ namespace IxteMex.Api.V10Preview2 {
 				throw new ArgumentNullException("order");
 			}
 			if ((plugin.AllowedOperations & AllowedOperations.PayoutOnUser) == 0) {
-				throw new Front.Api.Exceptions.LicenseRestrictionException("Method “PrintFiscalChequeBeforePaymentOrder” isn't licensed.");
+				throw new IxteMex.Api.Exceptions.LicenseRestrictionException("Method “PrintFiscalChequeBeforePaymentOrder” isn't licensed.");
 			}
 			if (extensionPoint != ExtensionPoints.None) {
 				throw new InvalidOperationException("Method “PrintFiscalChequeBeforePaymentOrder” cannot be called using operation service of notification event handler, use default operation service.");
@@ -386,7 +386,7 @@ namespace IxteMex.Api.V10Preview2 {
 			}
 			// Reversal is gated by the same PayoutOnUser flag as the payment methods.
 			if ((plugin.AllowedOperations & AllowedOperations.PayoutOnUser) == 0) {
-				throw new Front.Api.Exceptions.LicenseRestrictionException("Method “StornoOrder” isn't licensed.");
+				throw new IxteMex.Api.Exceptions.LicenseRestrictionException("Method “StornoOrder” isn't licensed.");
 			}
 			if (extensionPoint != ExtensionPoints.None) {
 				throw new InvalidOperationException("Method “StornoOrder” cannot be called using operation service of notification event handler, use default operation service.");

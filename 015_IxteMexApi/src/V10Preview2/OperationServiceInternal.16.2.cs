@@ -39,7 +39,7 @@ namespace IxteMex.Api.V10Preview2
         /// version's order type. A failure in credentials, order or caller checks throws before any
         /// split work starts.
         /// </summary>
-        IReadOnlyList<Front.Api.Data.Orders.IOrder> IOperationServiceInternal.SplitOrderBetweenCashRegisters(IOrder order, ICredentials credentials)
+        IReadOnlyList<IxteMex.Api.Data.Orders.IOrder> IOperationServiceInternal.SplitOrderBetweenCashRegisters(IOrder order, ICredentials credentials)
         {
             // The id ties the start and end trace lines of one call together, so that concurrent
             // calls from plugins can be told apart in the log.
@@ -83,7 +83,7 @@ namespace IxteMex.Api.V10Preview2
                 Log.DebugFormat("Plugin “{0}” is calling SplitOrderBetweenCashRegisters operation", plugin.Name);
                 // A new projector is made for each call; it maps internal objects into this API
                 // version's data types.
-                var projector = new Front.Api.V10Preview2.Data.Projector();
+                var projector = new IxteMex.Api.V10Preview2.Data.Projector();
                 // ToList makes the projection happen right away, inside the guarded block, and
                 // gives the count logged on the next line. A lazy sequence would run after the
                 // guard was released.
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V10Preview2
         /// Tells whether the order has to be split before it is paid. Unlike the split itself, this
         /// takes no credentials, so no user is resolved.
         /// </summary>
-        Front.Api.Data.DataTransferObjects.CheckSplitResultDto IOperationServiceInternal.NeedToSplitOrderBeforePayment(IOrder order)
+        IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto IOperationServiceInternal.NeedToSplitOrderBeforePayment(IOrder order)
         {
             var needToSplitOperationId = Guid.NewGuid();
             var eventAttributes = new Dictionary<string, object>
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V10Preview2
             using (PreventDisposing())
             {
                 Log.DebugFormat("Plugin “{0}” is calling GetPaymentTypesToPayOutOnUser operation", plugin.Name);
-                var projector = new Front.Api.V10Preview2.Data.Projector();
+                var projector = new IxteMex.Api.V10Preview2.Data.Projector();
                 // The list is made at once, inside the guarded block, and its count goes into the
                 // end trace.
                 var paymentTypes = GetPaymentTypesToPayOutOnUser().Select(e => projector.CreateFrom(e)).ToList();
@@ -400,7 +400,7 @@ namespace IxteMex.Api.V10Preview2
         /// callback that returns the offer chosen in a dialog for a delivery point and courier
         /// service.
         /// </summary>
-        IDisposable IOperationServiceInternal.RegisterExternalCourierServicesProvider(string providerId, IRemotableFunc<(Guid id, string name, bool hasDeliveryOfferChooserDialog, byte[] bitmap, string description)[]> getServicesCallback, IRemotableFunc<(Front.Api.Data.Brd.DeliveryPoint deliveryPoint, Guid courierServiceId, IViewManager viewManager), Front.Api.Data.Brd.DeliveryOfferChooserDialogResult> getOfferCallback)
+        IDisposable IOperationServiceInternal.RegisterExternalCourierServicesProvider(string providerId, IRemotableFunc<(Guid id, string name, bool hasDeliveryOfferChooserDialog, byte[] bitmap, string description)[]> getServicesCallback, IRemotableFunc<(IxteMex.Api.Data.Brd.DeliveryPoint deliveryPoint, Guid courierServiceId, IViewManager viewManager), IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult> getOfferCallback)
         {
             var registerExternalCourierServicesProviderId = Guid.NewGuid();
             var eventAttributes = new Dictionary<string, object>
@@ -471,7 +471,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Registers a provider that looks up company information from a string key.
         /// </summary>
-        IDisposable IOperationServiceInternal.RegisterExternalCompanyInfoSearchProvider(IRemotableFunc<string, Front.Api.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback)
+        IDisposable IOperationServiceInternal.RegisterExternalCompanyInfoSearchProvider(IRemotableFunc<string, IxteMex.Api.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback)
         {
             var registerExternalCompanyInfoSearchProviderId = Guid.NewGuid();
             var eventAttributes = new Dictionary<string, object>
@@ -501,7 +501,7 @@ namespace IxteMex.Api.V10Preview2
         /// Registers a handler that checks a delivery order against web delivery restrictions and
         /// returns the result of that check.
         /// </summary>
-        IDisposable IOperationServiceInternal.RegisterWebDeliveryRestrictionsProvider(IRemotableFunc<Front.Api.Data.Orders.IDeliveryOrder, Front.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler)
+        IDisposable IOperationServiceInternal.RegisterWebDeliveryRestrictionsProvider(IRemotableFunc<IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler)
         {
             var registerWebDeliveryRestrictionsProviderId = Guid.NewGuid();
             var eventAttributes = new Dictionary<string, object>

@@ -219,7 +219,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// Maps a plugin user to the server user by id. It throws when the argument is null or no
         /// user with that id exists, while the Try variants return null in the second case.
         /// </summary>
-        internal IUser GetUserSource(Front.Api.Data.Security.IUser user) {
+        internal IUser GetUserSource(IxteMex.Api.Data.Security.IUser user) {
             // The correlation id is generated only when tracing is on, so the disabled path does
             // no extra work. It pairs each start trace entry with its end entry.
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
@@ -229,7 +229,7 @@ namespace IxteMex.Api.V10Preview2 {
                 Log.Trace($"Start method GetUserSource from plugin “{plugin.Name}” with user=\"{user?.Id}\" ({guid})");
             if(user == null)
                 throw new ArgumentNullException(nameof(user));
-            IUser returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IUser>(user.Id) ?? throw new EntityNotFoundException(user.Id, typeof(Front.Api.Data.Security.IUser));
+            IUser returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IUser>(user.Id) ?? throw new EntityNotFoundException(user.Id, typeof(IxteMex.Api.Data.Security.IUser));
             if (isTraceEnabled)
                 Log.Trace($"End method GetUserSource from plugin “{plugin.Name}” with {returnValue} ({guid})");
             return returnValue;
@@ -237,7 +237,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// <summary>
         /// Like GetUserSource, but returns null for an unknown id. A null argument still throws.
         /// </summary>
-        internal IUser TryGetUserSource(Front.Api.Data.Security.IUser user) {
+        internal IUser TryGetUserSource(IxteMex.Api.Data.Security.IUser user) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
@@ -252,19 +252,19 @@ namespace IxteMex.Api.V10Preview2 {
         /// <summary>
         /// Throws when the argument is null or no role has this id.
         /// </summary>
-        internal IRole GetRoleSource(Front.Api.Data.Security.IRole role) {
+        internal IRole GetRoleSource(IxteMex.Api.Data.Security.IRole role) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
                 Log.Trace($"Start method GetRoleSource from plugin “{plugin.Name}” with role=\"{role?.Id}\" ({guid})");
             if(role == null)
                 throw new ArgumentNullException(nameof(role));
-            IRole returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IRole>(role.Id) ?? throw new EntityNotFoundException(role.Id, typeof(Front.Api.Data.Security.IRole));
+            IRole returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IRole>(role.Id) ?? throw new EntityNotFoundException(role.Id, typeof(IxteMex.Api.Data.Security.IRole));
             if (isTraceEnabled)
                 Log.Trace($"End method GetRoleSource from plugin “{plugin.Name}” with {returnValue} ({guid})");
             return returnValue;
         }
-        internal IRole TryGetRoleSource(Front.Api.Data.Security.IRole role) {
+        internal IRole TryGetRoleSource(IxteMex.Api.Data.Security.IRole role) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
@@ -279,19 +279,19 @@ namespace IxteMex.Api.V10Preview2 {
         /// <summary>
         /// Throws when the argument is null or no table has this id.
         /// </summary>
-        internal ITable GetTableSource(Front.Api.Data.Organization.Sections.ITable table) {
+        internal ITable GetTableSource(IxteMex.Api.Data.Organization.Sections.ITable table) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
                 Log.Trace($"Start method GetTableSource from plugin “{plugin.Name}” with table=\"{table?.Id}\" ({guid})");
             if(table == null)
                 throw new ArgumentNullException(nameof(table));
-            ITable returnValue = ServiceFactory.Instance.ServerEntities.TryGet<ITable>(table.Id) ?? throw new EntityNotFoundException(table.Id, typeof(Front.Api.Data.Organization.Sections.ITable));
+            ITable returnValue = ServiceFactory.Instance.ServerEntities.TryGet<ITable>(table.Id) ?? throw new EntityNotFoundException(table.Id, typeof(IxteMex.Api.Data.Organization.Sections.ITable));
             if (isTraceEnabled)
                 Log.Trace($"End method GetTableSource from plugin “{plugin.Name}” with {returnValue} ({guid})");
             return returnValue;
         }
-        internal ITable TryGetTableSource(Front.Api.Data.Organization.Sections.ITable table) {
+        internal ITable TryGetTableSource(IxteMex.Api.Data.Organization.Sections.ITable table) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
@@ -306,19 +306,19 @@ namespace IxteMex.Api.V10Preview2 {
         /// <summary>
         /// Throws when the argument is null or no section has this id.
         /// </summary>
-        internal IRestaurantSection GetRestaurantSectionSource(Front.Api.Data.Organization.Sections.IRestaurantSection restaurantSection) {
+        internal IRestaurantSection GetRestaurantSectionSource(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
                 Log.Trace($"Start method GetRestaurantSectionSource from plugin “{plugin.Name}” with restaurantSection=\"{restaurantSection?.Id}\" ({guid})");
             if(restaurantSection == null)
                 throw new ArgumentNullException(nameof(restaurantSection));
-            IRestaurantSection returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSection>(restaurantSection.Id) ?? throw new EntityNotFoundException(restaurantSection.Id, typeof(Front.Api.Data.Organization.Sections.IRestaurantSection));
+            IRestaurantSection returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSection>(restaurantSection.Id) ?? throw new EntityNotFoundException(restaurantSection.Id, typeof(IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
             if (isTraceEnabled)
                 Log.Trace($"End method GetRestaurantSectionSource from plugin “{plugin.Name}” with {returnValue} ({guid})");
             return returnValue;
         }
-        internal IRestaurantSection TryGetRestaurantSectionSource(Front.Api.Data.Organization.Sections.IRestaurantSection restaurantSection) {
+        internal IRestaurantSection TryGetRestaurantSectionSource(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
@@ -334,14 +334,14 @@ namespace IxteMex.Api.V10Preview2 {
         /// A plugin terminal group maps to a server IGroup with the same id. Throws when the
         /// argument is null or no group has that id.
         /// </summary>
-        internal IGroup GetTerminalsGroupSource(Front.Api.Data.Organization.ITerminalsGroup terminalsGroup) {
+        internal IGroup GetTerminalsGroupSource(IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             string guid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled)
                 Log.Trace($"Start method GetTerminalsGroupSource from plugin “{plugin.Name}” with terminalsGroup=\"{terminalsGroup?.Id}\" ({guid})");
             if(terminalsGroup == null)
                 throw new ArgumentNullException(nameof(terminalsGroup));
-            IGroup returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IGroup>(terminalsGroup.Id) ?? throw new EntityNotFoundException(terminalsGroup.Id, typeof(Front.Api.Data.Organization.ITerminalsGroup));
+            IGroup returnValue = ServiceFactory.Instance.ServerEntities.TryGet<IGroup>(terminalsGroup.Id) ?? throw new EntityNotFoundException(terminalsGroup.Id, typeof(IxteMex.Api.Data.Organization.ITerminalsGroup));
             if (isTraceEnabled)
                 Log.Trace($"End method GetTerminalsGroupSource from plugin “{plugin.Name}” with {returnValue} ({guid})");
             return returnValue;

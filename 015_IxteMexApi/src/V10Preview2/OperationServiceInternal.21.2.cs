@@ -4,8 +4,8 @@ using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview2 {
-    internal sealed partial class OperationServiceInternal : Front.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal {
-        bool IOperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(Front.Api.Data.Kitchen.IKitchenOrder order, System.Collections.Generic.IReadOnlyList<Front.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, System.Collections.Generic.IReadOnlyList<Front.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, Front.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus) {
+    internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal {
+        bool IOperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(IxteMex.Api.Data.Kitchen.IKitchenOrder order, System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus) {
             // The GUID appears only in the start and end traces, so the two lines of one call can
             // be matched when calls from several plugins interleave.
             var operationId = System.Guid.NewGuid( );
@@ -42,7 +42,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// Same as the overload without credentials, except that the change is made on behalf of
         /// the user resolved from the credentials.
         /// </summary>
-        bool IOperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(Front.Api.Data.Kitchen.IKitchenOrder order, System.Collections.Generic.IReadOnlyList<Front.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, System.Collections.Generic.IReadOnlyList<Front.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, Front.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus, Front.Api.Data.Security.ICredentials credentials) {
+        bool IOperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(IxteMex.Api.Data.Kitchen.IKitchenOrder order, System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus, IxteMex.Api.Data.Security.ICredentials credentials) {
             var operationId = System.Guid.NewGuid( );
             BrarovoMetrics.RecordWithTags("ChangeKitchenOrderItemsProcessingStatus", new System.Collections.Generic.Dictionary<string, object> { { "ApiVersion", "V10Preview2" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method ChangeKitchenOrderItemsProcessingStatus from plugin “{plugin.Name}” with argument(s) order=\"{ order?.Id }\" cookingItems within { cookingItems?.Count( ).ToString( ) ?? "null" } items separateModifiers within { separateModifiers?.Count( ).ToString( ) ?? "null" } items newStatus=\"{ newStatus }\" ({operationId})");
@@ -76,7 +76,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// This overload takes only the kitchen order id, so there is no order object to check or
         /// resolve here and the id is passed on as given.
         /// </summary>
-        bool IOperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(System.Guid kitchenOrderId, System.Collections.Generic.IReadOnlyList<Front.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, System.Collections.Generic.IReadOnlyList<Front.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, Front.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus) {
+        bool IOperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(System.Guid kitchenOrderId, System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus) {
             var operationId = System.Guid.NewGuid( );
             BrarovoMetrics.RecordWithTags("ChangeKitchenOrderItemsProcessingStatus", new System.Collections.Generic.Dictionary<string, object> { { "ApiVersion", "V10Preview2" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method ChangeKitchenOrderItemsProcessingStatus from plugin “{plugin.Name}” with argument(s) kitchenOrderId=\"{kitchenOrderId}\" cookingItems within { cookingItems?.Count( ).ToString( ) ?? "null" } items separateModifiers within { separateModifiers?.Count( ).ToString( ) ?? "null" } items newStatus=\"{ newStatus }\" ({operationId})");
@@ -98,7 +98,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// <summary>
         /// Same as the id overload above, with the user from the credentials passed on as well.
         /// </summary>
-        bool IOperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(System.Guid kitchenOrderId, System.Collections.Generic.IReadOnlyList<Front.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, System.Collections.Generic.IReadOnlyList<Front.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, Front.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus, Front.Api.Data.Security.ICredentials credentials) {
+        bool IOperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(System.Guid kitchenOrderId, System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem> cookingItems, System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem> separateModifiers, IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus newStatus, IxteMex.Api.Data.Security.ICredentials credentials) {
             var operationId = System.Guid.NewGuid( );
             BrarovoMetrics.RecordWithTags("ChangeKitchenOrderItemsProcessingStatus", new System.Collections.Generic.Dictionary<string, object> { { "ApiVersion", "V10Preview2" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method ChangeKitchenOrderItemsProcessingStatus from plugin “{plugin.Name}” with argument(s) kitchenOrderId=\"{kitchenOrderId}\" cookingItems within { cookingItems?.Count( ).ToString( ) ?? "null" } items separateModifiers within { separateModifiers?.Count( ).ToString( ) ?? "null" } items newStatus=\"{ newStatus }\" ({operationId})");
@@ -124,7 +124,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// Lists the kitchen statuses for the given restaurant section; the section is resolved to
         /// its source before the guarded scope.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<Front.Api.Data.Kitchen.KitchenStatusInfo> IOperationServiceInternal.GetAvailableKitchenStatuses(Front.Api.Data.Organization.Sections.IRestaurantSection restaurantSection) {
+        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Kitchen.KitchenStatusInfo> IOperationServiceInternal.GetAvailableKitchenStatuses(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection) {
             var operationId = System.Guid.NewGuid( );
             BrarovoMetrics.RecordWithTags("GetAvailableKitchenStatuses", new System.Collections.Generic.Dictionary<string, object> { { "ApiVersion", "V10Preview2" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method GetAvailableKitchenStatuses from plugin “{plugin.Name}” with argument(s) restaurantSection=\"{ restaurantSection?.Id }\" ({operationId})");
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// Only credentials are required; role and user may be null and are then passed on as null
         /// instead of being resolved.
         /// </summary>
-        bool IOperationServiceInternal.OpenPersonalSession(Front.Api.Data.Security.ICredentials credentials, Front.Api.Data.Security.IRole role, Front.Api.Data.Security.IUser user) {
+        bool IOperationServiceInternal.OpenPersonalSession(IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Security.IRole role, IxteMex.Api.Data.Security.IUser user) {
             var operationId = System.Guid.NewGuid( );
             BrarovoMetrics.RecordWithTags("OpenPersonalSession", new System.Collections.Generic.Dictionary<string, object> { { "ApiVersion", "V10Preview2" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method OpenPersonalSession from plugin “{plugin.Name}” with argument(s) role=\"{ role?.Id }\" user=\"{ user?.Id }\" ({operationId})");
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// <summary>
         /// As with opening, a null user is passed on as null; only the credentials must be present.
         /// </summary>
-        bool IOperationServiceInternal.ClosePersonalSession(Front.Api.Data.Security.ICredentials credentials, Front.Api.Data.Security.IUser user) {
+        bool IOperationServiceInternal.ClosePersonalSession(IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Security.IUser user) {
             var operationId = System.Guid.NewGuid( );
             BrarovoMetrics.RecordWithTags("ClosePersonalSession", new System.Collections.Generic.Dictionary<string, object> { { "ApiVersion", "V10Preview2" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method ClosePersonalSession from plugin “{plugin.Name}” with argument(s) user=\"{ user?.Id }\" ({operationId})");
@@ -192,7 +192,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// Returns the user's active roles, each projected into an API object; ToList makes the
         /// projection run while the guarded scope is still held.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<Front.Api.Data.Security.IRole> IOperationServiceInternal.GetUserRoles(Front.Api.Data.Security.IUser user) {
+        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Security.IRole> IOperationServiceInternal.GetUserRoles(IxteMex.Api.Data.Security.IUser user) {
             var operationId = System.Guid.NewGuid( );
             BrarovoMetrics.RecordWithTags("GetUserRoles", new System.Collections.Generic.Dictionary<string, object> { { "ApiVersion", "V10Preview2" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method GetUserRoles from plugin “{plugin.Name}” with argument(s) user=\"{ user?.Id }\" ({operationId})");
@@ -218,7 +218,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// Unlike the other lookups, the order item is passed to the server call as given, without
         /// resolving a source for it first.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<Front.Api.Data.Orders.IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByOrderRootItem(Front.Api.Data.Orders.IOrderRootItem orderRootItem) {
+        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Orders.IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByOrderRootItem(IxteMex.Api.Data.Orders.IOrderRootItem orderRootItem) {
             var operationId = System.Guid.NewGuid( );
             BrarovoMetrics.RecordWithTags("GetAllergenGroupsByOrderRootItem", new System.Collections.Generic.Dictionary<string, object> { { "ApiVersion", "V10Preview2" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method GetAllergenGroupsByOrderRootItem from plugin “{plugin.Name}” with argument(s) orderRootItem=\"{ orderRootItem?.Id }\" ({operationId})");
@@ -240,7 +240,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// A null array throws, while an empty array is passed on; any duplicate ids are not
         /// removed here.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<Front.Api.Data.Orders.IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByProductIds(System.Guid[] productIds) {
+        System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Orders.IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByProductIds(System.Guid[] productIds) {
             var operationId = System.Guid.NewGuid( );
             BrarovoMetrics.RecordWithTags("GetAllergenGroupsByProductIds", new System.Collections.Generic.Dictionary<string, object> { { "ApiVersion", "V10Preview2" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method GetAllergenGroupsByProductIds from plugin “{plugin.Name}” with argument(s) productIds within { productIds?.Count( ).ToString( ) ?? "null" } items ({operationId})");
@@ -263,7 +263,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// Runs the plugin's callback against the current order, with an operation service and a
         /// view manager supplied in the tuple.
         /// </summary>
-        void IOperationServiceInternal.TryEditCurrentOrder(Front.Api.RemotingHelpers.IRemotableAction<(Front.Api.Data.Orders.IOrder Order, Front.Api.IOperationService OperationService, Front.Api.UI.IViewManager ViewManager)> callback) {
+        void IOperationServiceInternal.TryEditCurrentOrder(IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder Order, IxteMex.Api.IOperationService OperationService, IxteMex.Api.UI.IViewManager ViewManager)> callback) {
             var operationId = System.Guid.NewGuid( );
             BrarovoMetrics.RecordWithTags("TryEditCurrentOrder", new System.Collections.Generic.Dictionary<string, object> { { "ApiVersion", "V10Preview2" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             // The callback is traced through its own string form.
@@ -290,7 +290,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// Like editing the current order, but the callback also gets the payment screen context
         /// and returns a collection of payment item ids with sums.
         /// </summary>
-        void IOperationServiceInternal.TryEditCurrentPaymentScreen(Front.Api.RemotingHelpers.IRemotableFunc<(Front.Api.Data.Orders.IOrder Order, Front.Api.OperationContexts.IPaymentScreenUpdatedContext PaymentScreenUpdatedContext, Front.Api.IOperationService OperationService, Front.Api.UI.IViewManager ViewManager), System.Collections.Generic.IReadOnlyCollection<(System.Guid PaymentItemId, decimal Sum)>> callback) {
+        void IOperationServiceInternal.TryEditCurrentPaymentScreen(IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMex.Api.Data.Orders.IOrder Order, IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext PaymentScreenUpdatedContext, IxteMex.Api.IOperationService OperationService, IxteMex.Api.UI.IViewManager ViewManager), System.Collections.Generic.IReadOnlyCollection<(System.Guid PaymentItemId, decimal Sum)>> callback) {
             var operationId = System.Guid.NewGuid( );
             BrarovoMetrics.RecordWithTags("TryEditCurrentPaymentScreen", new System.Collections.Generic.Dictionary<string, object> { { "ApiVersion", "V10Preview2" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method TryEditCurrentPaymentScreen from plugin “{plugin.Name}” with argument(s) callback=\"{callback}\" ({operationId})");
@@ -313,7 +313,7 @@ namespace IxteMex.Api.V10Preview2 {
         /// Gives the callback the view manager so it can run a UI operation; it is subject to the
         /// same extension point restriction as the two methods above.
         /// </summary>
-        void IOperationServiceInternal.TryExecuteUiOperation(Front.Api.RemotingHelpers.IRemotableAction<Front.Api.UI.IViewManager> callback) {
+        void IOperationServiceInternal.TryExecuteUiOperation(IxteMex.Api.RemotingHelpers.IRemotableAction<IxteMex.Api.UI.IViewManager> callback) {
             var operationId = System.Guid.NewGuid( );
             BrarovoMetrics.RecordWithTags("TryExecuteUiOperation", new System.Collections.Generic.Dictionary<string, object> { { "ApiVersion", "V10Preview2" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method TryExecuteUiOperation from plugin “{plugin.Name}” with argument(s) callback=\"{callback}\" ({operationId})");

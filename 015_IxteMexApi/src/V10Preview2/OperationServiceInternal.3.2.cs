@@ -81,16 +81,16 @@ namespace IxteMex.Api.V10Preview2
         /// are read from FrontEntities. A new method must use the store that holds its kind of
         /// entity, or every lookup misses.
         /// </summary>
-        internal CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(Front.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
+        internal CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
             Log.Trace("Start method GetCookingPlaceType with " + cookingPlaceType?.Id);
             if (cookingPlaceType == null)
             { throw new ArgumentNullException("cookingPlaceType"); }
             // The fully qualified names matter here, because both namespaces declare an
             // ICookingPlaceType. The generic argument must be the CashServer one and the exception
-            // type must be the Front.Api one.
+            // type must be the IxteMex.Api one.
             var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id)
-                     ?? throw new EntityNotFoundException(cookingPlaceType.Id, typeof(Front.Api.Data.Orders.ICookingPlaceType));
+                     ?? throw new EntityNotFoundException(cookingPlaceType.Id, typeof(IxteMex.Api.Data.Orders.ICookingPlaceType));
             Log.Trace("End method GetCookingPlaceType with " + result?.ToString());
             return result;
         }
@@ -98,7 +98,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Returns null for an unknown id. Only a null argument throws.
         /// </summary>
-        internal CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(Front.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
+        internal CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
             Log.Trace("Start method TryGetCookingPlaceType with " + cookingPlaceType?.Id);
             if (cookingPlaceType == null)
@@ -113,13 +113,13 @@ namespace IxteMex.Api.V10Preview2
         /// Maps a front price category to the server's IClientPriceCategory. The using alias at the
         /// top picks the CashServer type for the return value.
         /// </summary>
-        internal IClientPriceCategory GetPriceCategorySource(Front.Api.Data.Orders.IPriceCategory priceCategory)
+        internal IClientPriceCategory GetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
         {
             Log.Trace("Start method GetPriceCategory with " + priceCategory?.Id);
             if (priceCategory == null)
             { throw new ArgumentNullException("priceCategory"); }
             var result = ServiceFactory.Instance.ServerEntities.TryGet<IClientPriceCategory>(priceCategory.Id)
-                         ?? throw new EntityNotFoundException(priceCategory.Id, typeof(Front.Api.Data.Orders.IPriceCategory));
+                         ?? throw new EntityNotFoundException(priceCategory.Id, typeof(IxteMex.Api.Data.Orders.IPriceCategory));
             Log.Trace("End method GetPriceCategory with " + result?.ToString());
             return result;
         }
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Nullable-result variant of GetPriceCategorySource.
         /// </summary>
-        internal IClientPriceCategory TryGetPriceCategorySource(Front.Api.Data.Orders.IPriceCategory priceCategory)
+        internal IClientPriceCategory TryGetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
         {
             Log.Trace("Start method TryGetPriceCategory with " + priceCategory?.Id);
             if (priceCategory == null)
@@ -166,16 +166,16 @@ namespace IxteMex.Api.V10Preview2
         }
 
         /// <summary>
-        /// The parameter is the Front.Api IDiscountCard, while the unqualified return type is the
+        /// The parameter is the IxteMex.Api IDiscountCard, while the unqualified return type is the
         /// CashServer IDiscountCard through the using alias.
         /// </summary>
-        internal IDiscountCard GetDiscountCardSource(Front.Api.Data.Orders.IDiscountCard discountCard)
+        internal IDiscountCard GetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard)
         {
             Log.Trace("Start method GetDiscountCard with " + discountCard?.Id);
             if (discountCard == null)
             { throw new ArgumentNullException("discountCard"); }
             var result = ServiceFactory.Instance.ServerEntities.TryGet<IDiscountCard>(discountCard.Id)
-                         ?? throw new EntityNotFoundException(discountCard.Id, typeof(Front.Api.Data.Orders.IDiscountCard));
+                         ?? throw new EntityNotFoundException(discountCard.Id, typeof(IxteMex.Api.Data.Orders.IDiscountCard));
             Log.Trace("End method GetDiscountCard with " + result?.ToString());
             return result;
         }
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Nullable-result variant of GetDiscountCardSource.
         /// </summary>
-        internal IDiscountCard TryGetDiscountCardSource(Front.Api.Data.Orders.IDiscountCard discountCard)
+        internal IDiscountCard TryGetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard)
         {
             Log.Trace("Start method TryGetDiscountCard with " + discountCard?.Id);
             if (discountCard == null)
@@ -197,13 +197,13 @@ namespace IxteMex.Api.V10Preview2
         /// The return type is the CashServer kitchen order, brought in by the Services.Data.Kitchen
         /// using. The parameter is fully qualified to tell it apart.
         /// </summary>
-        internal IKitchenOrder GetKitchenOrderSource(Front.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
+        internal IKitchenOrder GetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
         {
             Log.Trace("Start method GetKitchenOrder with " + kitchenOrder?.Id);
             if (kitchenOrder == null)
             { throw new ArgumentNullException("kitchenOrder"); }
             var result = ServiceFactory.Instance.FrontEntities.TryGet<IKitchenOrder>(kitchenOrder.Id)
-                         ?? throw new EntityNotFoundException(kitchenOrder.Id, typeof(Front.Api.Data.Kitchen.IKitchenOrder));
+                         ?? throw new EntityNotFoundException(kitchenOrder.Id, typeof(IxteMex.Api.Data.Kitchen.IKitchenOrder));
             Log.Trace("End method GetKitchenOrder with " + result?.ToString());
             return result;
         }
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Nullable-result variant of GetKitchenOrderSource.
         /// </summary>
-        internal IKitchenOrder TryGetKitchenOrderSource(Front.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
+        internal IKitchenOrder TryGetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
         {
             Log.Trace("Start method TryGetKitchenOrder with " + kitchenOrder?.Id);
             if (kitchenOrder == null)
@@ -253,13 +253,13 @@ namespace IxteMex.Api.V10Preview2
         /// Cancel causes are read from ServerEntities, unlike the delivery orders they apply to,
         /// which come from FrontEntities.
         /// </summary>
-        internal IDeliveryCancelCause GetDeliveryCancelCauseSource(Front.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+        internal IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
         {
             Log.Trace("Start method GetDeliveryCancelCause with " + deliveryCancelCause?.Id);
             if (deliveryCancelCause == null)
             { throw new ArgumentNullException("deliveryCancelCause"); }
             var result = ServiceFactory.Instance.ServerEntities.TryGet<IDeliveryCancelCause>(deliveryCancelCause.Id)
-                         ?? throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(Front.Api.Data.Brd.IDeliveryCancelCause));
+                         ?? throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(IxteMex.Api.Data.Brd.IDeliveryCancelCause));
             Log.Trace("End method GetDeliveryCancelCause with " + result?.ToString());
             return result;
         }
@@ -267,7 +267,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Nullable-result variant of GetDeliveryCancelCauseSource.
         /// </summary>
-        internal IDeliveryCancelCause TryGetDeliveryCancelCauseSource(Front.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+        internal IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
         {
             Log.Trace("Start method TryGetDeliveryCancelCause with " + deliveryCancelCause?.Id);
             if (deliveryCancelCause == null)
@@ -306,7 +306,7 @@ namespace IxteMex.Api.V10Preview2
         }
 
         /// <summary>
-        /// The unqualified IRegion is the parameter type from the Front.Api namespaces. The return
+        /// The unqualified IRegion is the parameter type from the IxteMex.Api namespaces. The return
         /// type is qualified to the CashServer one.
         /// </summary>
         internal CashServer.Services.Data.IRegion GetRegionSource(IRegion region)

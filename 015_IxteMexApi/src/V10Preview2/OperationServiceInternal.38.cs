@@ -371,7 +371,7 @@ namespace IxteMex.Api.V10Preview2
 		/// ToList inside the PreventDisposing scope, so it has already run by the time the scope is
 		/// left.
 		/// </summary>
-		IReadOnlyList<Front.Api.Data.PreliminaryOrders.IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
+		IReadOnlyList<IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
 		{
 			Boolean isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			String operationId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -380,8 +380,8 @@ namespace IxteMex.Api.V10Preview2
 				Log.Trace($"Start method {nameof(IOperationServiceInternal.GetPreliminaryOrders)} from plugin “{plugin.Name}” ({operationId})");
 			using (PreventDisposing())
 			{
-				var projector = new Front.Api.V10Preview2.Data.Projector();
-				List<Front.Api.Data.PreliminaryOrders.IPreliminaryOrder> result = GetPreliminaryOrders().Select(e => projector.CreateFrom(e)).ToList();
+				var projector = new IxteMex.Api.V10Preview2.Data.Projector();
+				List<IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder> result = GetPreliminaryOrders().Select(e => projector.CreateFrom(e)).ToList();
 				if (isTraceEnabled)
 					Log.Trace($"End method {nameof(IOperationServiceInternal.GetPreliminaryOrders)} from plugin “{plugin.Name}” with {result.Count} items ({operationId})");
 				return result;

@@ -27,8 +27,8 @@ namespace IxteMex.Api.V10Preview2
         /// Returns the discount item settings for the given order. This method has no licence or
         /// extension point check, only the null checks.
         /// </summary>
-        Front.Api.Data.Orders.ISelectiveDiscountItemSettings IOperationServiceInternal.TryGetSelectiveDiscountItemSettings(Front.Api.Data.Orders.IOrder Order,
-            Front.Api.Data.Orders.IDiscountItem DiscountItem)
+        IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings IOperationServiceInternal.TryGetSelectiveDiscountItemSettings(IxteMex.Api.Data.Orders.IOrder Order,
+            IxteMex.Api.Data.Orders.IDiscountItem DiscountItem)
         {
             // Whether tracing is on is read once per call. The call id is then generated only when
             // tracing is on, so calls that aren't traced don't pay for a Guid, and the Start and
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V10Preview2
         /// Looks up a client by phone and projects the result into the API client type. No licence
         /// or extension point check is applied.
         /// </summary>
-        Front.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, Front.Api.Data.Security.ICredentials credentials)
+        IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V10Preview2
         /// Same as TryGetClientByPhone, but the lookup is by card number; only a null card number
         /// is rejected.
         /// </summary>
-        Front.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByCardNumber(string cardNumber, Front.Api.Data.Security.ICredentials credentials)
+        IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByCardNumber(string cardNumber, IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -179,7 +179,7 @@ namespace IxteMex.Api.V10Preview2
         /// The cheque and organization details are optional and are passed through without a null
         /// check.
         /// </summary>
-        void IOperationServiceInternal.ProcessPrepay(Front.Api.Data.Orders.IOrder order, Front.Api.Data.Payments.IPaymentItem paymentItem, Front.Api.Data.Security.ICredentials credentials, Front.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, Front.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
+        void IOperationServiceInternal.ProcessPrepay(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -245,7 +245,7 @@ namespace IxteMex.Api.V10Preview2
         /// Reverses a processed payment. isReturnUnfiscalWhenCannotReturnFiscal is passed through
         /// unchanged to the internal UnprocessPayment.
         /// </summary>
-        void IOperationServiceInternal.UnprocessPayment(Front.Api.Data.Orders.IOrder order, Front.Api.Data.Payments.IPaymentItem paymentItem, Front.Api.Data.Security.ICredentials credentials, Front.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
+        void IOperationServiceInternal.UnprocessPayment(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -307,7 +307,7 @@ namespace IxteMex.Api.V10Preview2
         /// additionalData and guest may be null; donationSum is passed on without any range check
         /// here.
         /// </summary>
-        Front.Api.Data.Payments.IPaymentItem IOperationServiceInternal.AddDonation(Front.Api.Data.Orders.IOrder order, Front.Api.Data.Payments.IDonationType donationType, Front.Api.Data.Payments.IPaymentType paymentType, Front.Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum, Front.Api.Data.Security.ICredentials credentials, Front.Api.Data.Orders.IOrderGuestItem guest)
+        IxteMex.Api.Data.Payments.IPaymentItem IOperationServiceInternal.AddDonation(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IDonationType donationType, IxteMex.Api.Data.Payments.IPaymentType paymentType, IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Orders.IOrderGuestItem guest)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -381,7 +381,7 @@ namespace IxteMex.Api.V10Preview2
         /// Removes a donation payment item from the order. It needs the Remote licence and the
         /// default operation service.
         /// </summary>
-        void IOperationServiceInternal.DeleteDonation(Front.Api.Data.Orders.IOrder order, Front.Api.Data.Payments.IPaymentItem paymentItem, Front.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.DeleteDonation(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -440,7 +440,7 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Deletes the order and hides its items from OLAP reports.
         /// </summary>
-        void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(Front.Api.Data.Orders.IOrder order, Front.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -492,7 +492,7 @@ namespace IxteMex.Api.V10Preview2
         /// Cancels a new delivery with the given cancel cause and hides its items from OLAP. The
         /// delivery is resolved as a delivery order rather than a plain order.
         /// </summary>
-        void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(Front.Api.Data.Orders.IDeliveryOrder delivery, Front.Api.Data.Brd.IDeliveryCancelCause cancelCause, Front.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause, IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -548,7 +548,7 @@ namespace IxteMex.Api.V10Preview2
         /// Opens a shift as the user given by the credentials. The only argument is the
         /// credentials, so the trace line carries no arguments.
         /// </summary>
-        void IOperationServiceInternal.OpenCafeSession(Front.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.OpenCafeSession(IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var isTracingEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTracingEnabled ? Guid.NewGuid().ToString() : String.Empty;

@@ -171,7 +171,7 @@ namespace IxteMex.Api.V10Preview2
         }
 
         /// <inheritdoc />
-        void IOperationServiceInternal.TryEditCurrentPaymentScreen(IRemotableFunc<(IOrder, Front.Api.OperationContexts.IPaymentScreenUpdatedContext, IOperationService, UI.IViewManager), IReadOnlyCollection<(Guid orderSplitKey, decimal paymentAmount)>> callback)
+        void IOperationServiceInternal.TryEditCurrentPaymentScreen(IRemotableFunc<(IOrder, IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IOperationService, UI.IViewManager), IReadOnlyCollection<(Guid orderSplitKey, decimal paymentAmount)>> callback)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -287,7 +287,7 @@ namespace IxteMex.Api.V10Preview2
         }
 
         /// <inheritdoc />
-        Front.Api.Data.DataTransferObjects.SmsSendingResultDto IOperationServiceInternal.SendDeliverySms(string phone, string message, int orderNumber, IDeliveryOrder deliveryOrder)
+        IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto IOperationServiceInternal.SendDeliverySms(string phone, string message, int orderNumber, IDeliveryOrder deliveryOrder)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
             var callId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;

@@ -132,7 +132,7 @@ namespace IxteMex.Api.V10Preview2
             Log.DebugFormat("Plugin “{0}” is calling GetHostTerminalRestaurantSections operation", plugin.Name);
             // A fresh projector is used for each call, so no projection state is shared between
             // calls.
-            var projector = new Front.Api.V10Preview2.Data.Projector();
+            var projector = new IxteMex.Api.V10Preview2.Data.Projector();
             // ToList forces the projection to run here, while the lock is still held. A lazy
             // Select would run only when the plugin enumerates it, which is after the lock is
             // released.
@@ -169,7 +169,7 @@ namespace IxteMex.Api.V10Preview2
             using var readLock = PreventDisposing();
 
             Log.DebugFormat("Plugin “{0}” is calling GetRestaurantSectionTables operation", plugin.Name);
-            var projector = new Front.Api.V10Preview2.Data.Projector();
+            var projector = new IxteMex.Api.V10Preview2.Data.Projector();
             // ToList runs the projection while the lock is held, not later when the caller
             // enumerates.
             var result = GetRestaurantSectionTables(sectionSource).Select(e => projector.CreateFrom(e)).ToList();

@@ -67,7 +67,7 @@ namespace IxteMex.Api.V10Preview2 {
     [SuppressMessage("ReSharper", "InconsistentNaming")]
     [SuppressMessage("ReSharper", "PartialTypeWithSinglePart")]
     internal sealed partial class OperationServiceInternal
-        : Front.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+        : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
         /// One logger shared by every instance. Trace-level checks below read it on each call, so

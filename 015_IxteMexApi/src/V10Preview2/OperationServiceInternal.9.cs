@@ -149,7 +149,7 @@ namespace IxteMex.Api.V10Preview2
             return new EditSession(Interlocked.Increment(ref editSessionCounter));
         }
 
-        internal Front.Api.Editors.ISubmittedEntities? SubmitChanges(IUser user, IxteMex.Api.Editors.IEditSession editSession)
+        internal IxteMex.Api.Editors.ISubmittedEntities? SubmitChanges(IUser user, IxteMex.Api.Editors.IEditSession editSession)
         {
             if (user == null) throw new ArgumentNullException(nameof(user));
             if (editSession == null) throw new ArgumentNullException(nameof(editSession));

@@ -281,7 +281,7 @@ namespace IxteMex.Api.V10Preview2
                 var unconfirmedBillCancellation = Services.Config.DoNotAuthorizeBillCancellation;
                 PrecheckCancelBillOperation(user, orderBuilder, unconfirmedBillCancellation);
 
-                // Print bill on cash register to avoid orders mismatch in cash machine and Front.Api object model.
+                // Print bill on cash register to avoid orders mismatch in cash machine and IxteMex.Api object model.
                 Services.CashRegister.PrintBillOnCashRegisterAsync(orderBuilder, user, false, true);
 
                 Services.Orders.CancelBill(orderBuilder, user, unconfirmedBillCancellation, lockHolder.LockedObjects);

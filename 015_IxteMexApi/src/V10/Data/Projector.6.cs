@@ -113,12 +113,12 @@ namespace IxteMex.Api.V10.Data
     internal sealed partial class Projector
     {
         /// <summary>
-        /// Incapsulates <see cref="Front.Api.Data.Orders.IDiscountItem"/> creation logic.
+        /// Incapsulates <see cref="IxteMex.Api.Data.Orders.IDiscountItem"/> creation logic.
         /// </summary>
         /// <param name="source">Source instance.</param>
         /// <param name="order">Source order to include in result data object.</param>
         /// <returns></returns>
-        internal Front.Api.Data.Orders.IDiscountItem CreateFrom(
+        internal IxteMex.Api.Data.Orders.IDiscountItem CreateFrom(
             Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source,
             Brarovo.CashServer.Services.Data.Orders.IBaseOrder order)
         {
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V10.Data
             // The result is always the V10 DiscountItem, returned through the shared interface, so
             // plugins built against the interface read the same object whichever API version they
             // target.
-            return new Front.Api.V10.Data.Orders.DiscountItem()
+            return new IxteMex.Api.V10.Data.Orders.DiscountItem()
             {
                 DiscountType = CreateFrom(source.Type),
 
@@ -144,12 +144,12 @@ namespace IxteMex.Api.V10.Data
         }
 
         /// <summary>
-        /// Incapsulates <see cref="Front.Api.Data.Orders.IAppliedDiscountItem"/> creation logic.
+        /// Incapsulates <see cref="IxteMex.Api.Data.Orders.IAppliedDiscountItem"/> creation logic.
         /// </summary>
         /// <param name="source">Source instance.</param>
         /// <param name="order">Source order to include in result data object.</param>
         /// <returns></returns>
-        internal Front.Api.Data.Orders.IAppliedDiscountItem CreateFrom(
+        internal IxteMex.Api.Data.Orders.IAppliedDiscountItem CreateFrom(
             Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem source,
             Brarovo.CashServer.Services.Data.Orders.IBaseOrder order)
         {
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V10.Data
             // and 0 on another leaves only the first line in the map. IsRounding takes its value
             // from IsRoundDiscount, so plugins can tell a rounding discount apart from one a
             // person applied.
-            return new Front.Api.V10.Data.Orders.AppliedDiscountItem()
+            return new IxteMex.Api.V10.Data.Orders.AppliedDiscountItem()
             {
                 Discount = CreateFrom(
                     source.Discount,

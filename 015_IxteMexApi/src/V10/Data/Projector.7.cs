@@ -26,7 +26,7 @@ namespace IxteMex.Api.V10.Data
     /// null. The result is cached by order id, so later calls for the same id return the first
     /// projection and ignore the prices, discounts, taxes and customer passed with them.
     /// </summary>
-    internal Front.Api.Data.Orders.IOrder CreateFrom(IBaseOrderEntity source,
+    internal IxteMex.Api.Data.Orders.IOrder CreateFrom(IBaseOrderEntity source,
       IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes,
       IReadOnlyCollection<IAppliedDiscountItem> orderPaymentDiscounts, ICustomerEntity customer)
     {
@@ -35,7 +35,7 @@ namespace IxteMex.Api.V10.Data
       // A cache hit is cast to the order interface; the cache holds only orders under order ids
       // here, so the cast relies on ids not being shared with other projected objects.
       if (cache.TryGetValue(source.Id, out var entry))
-        return (Front.Api.Data.Orders.IOrder) entry;
+        return (IxteMex.Api.Data.Orders.IOrder) entry;
 
       // Delivery orders get the delivery-only fields first and then the same order fields as the
       // plain branch; a field added to one branch's order part usually belongs in the other too.

@@ -35,7 +35,7 @@ namespace IxteMex.Api.V10.Data
     internal sealed partial class Projector
     {
         #region Kitchen
-        internal Front.Api.Data.Kitchen.IKitchenOrderCompoundItemComponent CreateFrom(IKitchenCompoundItemComponent source, IProductSize size)
+        internal IxteMex.Api.Data.Kitchen.IKitchenOrderCompoundItemComponent CreateFrom(IKitchenCompoundItemComponent source, IProductSize size)
         {
             if (source == null)
             {
@@ -48,7 +48,7 @@ namespace IxteMex.Api.V10.Data
             // with another.
             if (cache.TryGetValue(source.Id, out var entity))
             {
-                return (Front.Api.Data.Kitchen.IKitchenOrderCompoundItemComponent) entity;
+                return (IxteMex.Api.Data.Kitchen.IKitchenOrderCompoundItemComponent) entity;
             }
             var v = new KitchenOrderCompoundItemComponent(source.Id);
             // The entity is cached before its children are converted, so a cycle or repeated
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10.Data
             return v;
         }
         
-        internal Front.Api.Data.Kitchen.IKitchenOrderCookingItemComment CreateFrom(IKitchenOrderProductItemComment source)
+        internal IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemComment CreateFrom(IKitchenOrderProductItemComment source)
         {
             return source == null
                 ? null
@@ -79,7 +79,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
         
-        internal Front.Api.Data.Kitchen.IKitchenOrderModifierItem CreateFrom(IKitchenOrderModifierItem source, IProductSize size)
+        internal IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem CreateFrom(IKitchenOrderModifierItem source, IProductSize size)
         {
             if (source == null)
             {
@@ -90,7 +90,7 @@ namespace IxteMex.Api.V10.Data
             // earlier value.
             if (cache.TryGetValue(source.Id, out var entity))
             {
-                return (Front.Api.Data.Kitchen.IKitchenOrderModifierItem) entity;
+                return (IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem) entity;
             }
             var v = new KitchenOrderModifierItem(source.Id);
             // Cached before any child conversion so that nested lookups of the same Id reuse this
@@ -124,7 +124,7 @@ namespace IxteMex.Api.V10.Data
         /// Zero-amount modifier data is not cached; only the product inside it may be shared
         /// through its own conversion.
         /// </summary>
-        internal Front.Api.Data.Kitchen.IKitchenOrderZeroAmountModifierData CreateFrom(IZeroAmountModifierData source)
+        internal IxteMex.Api.Data.Kitchen.IKitchenOrderZeroAmountModifierData CreateFrom(IZeroAmountModifierData source)
         {
             return source == null
                 ? null
@@ -135,7 +135,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
 
-        internal Front.Api.Data.Kitchen.ITimePeakInterval CreateFrom(CashServer.Services.ITimePeakInterval source)
+        internal IxteMex.Api.Data.Kitchen.ITimePeakInterval CreateFrom(CashServer.Services.ITimePeakInterval source)
         {
             return source == null
                 ? null
@@ -151,7 +151,7 @@ namespace IxteMex.Api.V10.Data
         /// Settings are rebuilt on every call; the peak intervals list is converted element by
         /// element and is never null unless the source list is.
         /// </summary>
-        internal Front.Api.Data.Kitchen.IRestaurantKitchenSettings CreateFrom(IRestaurantKitchenSettings source)
+        internal IxteMex.Api.Data.Kitchen.IRestaurantKitchenSettings CreateFrom(IRestaurantKitchenSettings source)
         {
             return source == null
                 ? null
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V10.Data
         /// Preliminary order lines carry no Id and are rebuilt on each conversion of an uncached
         /// order.
         /// </summary>
-        internal Front.Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem CreateFrom(CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem source)
+        internal IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem CreateFrom(CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem source)
         {
             return source == null
                 ? null
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
         
-        internal Front.Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem CreateFrom(CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem source)
+        internal IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem CreateFrom(CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem source)
         {
             return source == null
                 ? null
@@ -208,7 +208,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
         
-        internal Front.Api.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom(CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
+        internal IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom(CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
         {
             if (source == null)
             {
@@ -216,7 +216,7 @@ namespace IxteMex.Api.V10.Data
             }
             if (cache.TryGetValue(source.Id, out var entity))
             {
-                return (Front.Api.Data.PreliminaryOrders.IPreliminaryOrder) entity;
+                return (IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder) entity;
             }
             var v = new PreliminaryOrder(source.Id);
             // Cached before converting the products so that any nested reference to this order's
@@ -229,7 +229,7 @@ namespace IxteMex.Api.V10.Data
             return v;
         }
 
-        internal Front.Api.Data.ProductStocks.IProductBatch CreateFrom(CashServer.Services.Data.ProductStocks.ProductBatch source)
+        internal IxteMex.Api.Data.ProductStocks.IProductBatch CreateFrom(CashServer.Services.Data.ProductStocks.ProductBatch source)
         {
             return source == null
                 ? null
@@ -240,7 +240,7 @@ namespace IxteMex.Api.V10.Data
                 };
         }
         
-        internal Front.Api.Data.ProductStocks.IProductStock CreateFrom(CashServer.Services.Data.ProductStocks.ProductStock source)
+        internal IxteMex.Api.Data.ProductStocks.IProductStock CreateFrom(CashServer.Services.Data.ProductStocks.ProductStock source)
         {
             return source == null
                 ? null
@@ -256,7 +256,7 @@ namespace IxteMex.Api.V10.Data
         /// A container seen before is returned from the cache as is, so later changes to its stocks
         /// are not reflected until the cache is cleared.
         /// </summary>
-        internal Front.Api.Data.ProductStocks.IProductStocksList CreateFrom(CashServer.Services.Data.ProductStocks.IProductStocksContainer source)
+        internal IxteMex.Api.Data.ProductStocks.IProductStocksList CreateFrom(CashServer.Services.Data.ProductStocks.IProductStocksContainer source)
         {
             if (source == null)
             {
@@ -264,7 +264,7 @@ namespace IxteMex.Api.V10.Data
             }
             if (cache.TryGetValue(source.Id, out var entity))
             {
-                return (Front.Api.Data.ProductStocks.IProductStocksList) entity;
+                return (IxteMex.Api.Data.ProductStocks.IProductStocksList) entity;
             }
             var v = new ProductStocksList(source.Id);
             cache.Add(v.Id, v);
@@ -276,7 +276,7 @@ namespace IxteMex.Api.V10.Data
         #endregion
         
         #region Brd
-        internal Front.Api.Data.Brd.IDeliveryCancelCause CreateFrom(CashServer.Services.Data.IDeliveryCancelCause source)
+        internal IxteMex.Api.Data.Brd.IDeliveryCancelCause CreateFrom(CashServer.Services.Data.IDeliveryCancelCause source)
         {
             if (source == null)
             {
@@ -284,7 +284,7 @@ namespace IxteMex.Api.V10.Data
             }
             if (cache.TryGetValue(source.Id, out var entity))
             {
-                return (Front.Api.Data.Brd.IDeliveryCancelCause) entity;
+                return (IxteMex.Api.Data.Brd.IDeliveryCancelCause) entity;
             }
             var v = new DeliveryCancelCause(source.Id);
             cache.Add(v.Id, v);
@@ -292,7 +292,7 @@ namespace IxteMex.Api.V10.Data
             return v;
         }
         
-        internal Front.Api.Data.Brd.IReserve CreateFrom(IReserveEntity source, ICustomerEntity customer)
+        internal IxteMex.Api.Data.Brd.IReserve CreateFrom(IReserveEntity source, ICustomerEntity customer)
         {
             if (source == null)
             {
@@ -300,7 +300,7 @@ namespace IxteMex.Api.V10.Data
             }
             if (cache.TryGetValue(source.Id, out var entity))
             {
-                return (Front.Api.Data.Brd.IReserve) entity;
+                return (IxteMex.Api.Data.Brd.IReserve) entity;
             }
             var v = new Reserve(source.Id);
             cache.Add(v.Id, v);
@@ -332,7 +332,7 @@ namespace IxteMex.Api.V10.Data
             return v;
         }
         
-        internal Front.Api.Data.Brd.IRegion CreateFrom(CashServer.Services.Data.IRegion source)
+        internal IxteMex.Api.Data.Brd.IRegion CreateFrom(CashServer.Services.Data.IRegion source)
         {
             if (source == null)
             {
@@ -340,7 +340,7 @@ namespace IxteMex.Api.V10.Data
             }
             if (cache.TryGetValue(source.Id, out var entity))
             {
-                return (Front.Api.Data.Brd.IRegion) entity;
+                return (IxteMex.Api.Data.Brd.IRegion) entity;
             }
             var v = new Region(source.Id);
             cache.Add(v.Id, v);
@@ -348,7 +348,7 @@ namespace IxteMex.Api.V10.Data
             return v;
         }
         
-        internal Front.Api.Data.Brd.ICity CreateFrom(CashServer.Services.Data.ICity source)
+        internal IxteMex.Api.Data.Brd.ICity CreateFrom(CashServer.Services.Data.ICity source)
         {
             if (source == null)
             {
@@ -356,7 +356,7 @@ namespace IxteMex.Api.V10.Data
             }
             if (cache.TryGetValue(source.Id, out var entity))
             {
-                return (Front.Api.Data.Brd.ICity) entity;
+                return (IxteMex.Api.Data.Brd.ICity) entity;
             }
             var v = new City(source.Id);
             cache.Add(v.Id, v);
@@ -367,7 +367,7 @@ namespace IxteMex.Api.V10.Data
             return v;
         }
         
-        internal Front.Api.Data.Brd.IStreet CreateFrom(IStreetEntity source)
+        internal IxteMex.Api.Data.Brd.IStreet CreateFrom(IStreetEntity source)
         {
             if (source == null)
             {
@@ -375,7 +375,7 @@ namespace IxteMex.Api.V10.Data
             }
             if (cache.TryGetValue(source.Id, out var entity))
             {
-                return (Front.Api.Data.Brd.IStreet) entity;
+                return (IxteMex.Api.Data.Brd.IStreet) entity;
             }
             var v = new Street(source.Id);
             cache.Add(v.Id, v);
@@ -392,7 +392,7 @@ namespace IxteMex.Api.V10.Data
         /// Addresses have no Id and are never cached; each call builds a new object, while the
         /// nested region and street are shared through the cache.
         /// </summary>
-        internal Front.Api.Data.Brd.IAddress CreateFrom(CashServer.Services.Data.Address source)
+        internal IxteMex.Api.Data.Brd.IAddress CreateFrom(CashServer.Services.Data.Address source)
         {
             return source == null
                 ? null
@@ -421,7 +421,7 @@ namespace IxteMex.Api.V10.Data
         /// Courier services are not cached even though they carry an Id, so every call yields a
         /// distinct instance with the same Id.
         /// </summary>
-        internal Front.Api.Data.Brd.IExternalCourierService CreateFrom(CashServer.Services.Data.IExternalCourierService source)
+        internal IxteMex.Api.Data.Brd.IExternalCourierService CreateFrom(CashServer.Services.Data.IExternalCourierService source)
         {
             return source == null
                 ? null
@@ -437,7 +437,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
         
-        internal Front.Api.Data.Brd.IExternalCourier CreateFrom(CashServer.Services.Data.Deliveries.ExternalCourier source)
+        internal IxteMex.Api.Data.Brd.IExternalCourier CreateFrom(CashServer.Services.Data.Deliveries.ExternalCourier source)
         {
             return source == null
                 ? null
@@ -449,7 +449,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
         
-        internal Front.Api.Data.Brd.IExternalCourierServiceData CreateFrom(CashServer.Services.Data.IExternalCourierServiceData source)
+        internal IxteMex.Api.Data.Brd.IExternalCourierServiceData CreateFrom(CashServer.Services.Data.IExternalCourierServiceData source)
         {
             return source == null
                 ? null
@@ -460,7 +460,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
         
-        internal Front.Api.Data.Brd.IPhone CreateFrom(CashServer.Services.Data.Phone source)
+        internal IxteMex.Api.Data.Brd.IPhone CreateFrom(CashServer.Services.Data.Phone source)
         {
             return source == null
                 ? null
@@ -471,7 +471,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
         
-        internal Front.Api.Data.Brd.IEmail CreateFrom(CashServer.Services.Data.Email source)
+        internal IxteMex.Api.Data.Brd.IEmail CreateFrom(CashServer.Services.Data.Email source)
         {
             return source == null
                 ? null
@@ -489,11 +489,11 @@ namespace IxteMex.Api.V10.Data
         /// Counteragents are copied field for field without caching; the address here is passed as
         /// the source's own value, not converted into an API address.
         /// </summary>
-        internal Front.Api.Data.Brd.ICounteragent CreateFrom(CashServer.Services.Data.Counteragent source)
+        internal IxteMex.Api.Data.Brd.ICounteragent CreateFrom(CashServer.Services.Data.Counteragent source)
         {
             return source == null
                 ? null
-                : new Front.Api.V10.Data.Brd.Counteragent
+                : new IxteMex.Api.V10.Data.Brd.Counteragent
                   {
                       Name = source.Name,
                       Code = source.Code,

@@ -163,7 +163,7 @@ namespace IxteMex.Api.V10.Editors
     }
 
     /// <summary>
-    /// The alias makes IOrderCombo the CashServer type, so the exception names the Front.Api type
+    /// The alias makes IOrderCombo the CashServer type, so the exception names the IxteMex.Api type
     /// with its full name so that callers see the public interface.
     /// </summary>
     internal static IOrderCombo GetOrderCombo(IDictionary<int, object> entityStubs, IOrderComboStub entityStub, Func<IOrderCombo> convert)
@@ -173,7 +173,7 @@ namespace IxteMex.Api.V10.Editors
 
       var entity = convert();
       if (entity == null)
-        throw new EntityNotFoundException(entityStub.Id, typeof(Front.Api.Data.Orders.IOrderCombo));
+        throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.Data.Orders.IOrderCombo));
 
       return entity;
     }
@@ -357,7 +357,7 @@ namespace IxteMex.Api.V10.Editors
 
       var entity = Services.FrontEntities.Get<IReserveEntity>(entityId);
       if (entity == null)
-        throw new EntityNotFoundException(entityId, typeof(Front.Api.Data.Brd.IReserve));
+        throw new EntityNotFoundException(entityId, typeof(IxteMex.Api.Data.Brd.IReserve));
 
       var builder = entity.CreateBuilder();
       cache.Reserves.Add(entityId, builder);
@@ -382,7 +382,7 @@ namespace IxteMex.Api.V10.Editors
 
       var entity = Services.CommonEntities.Get<IStreetEntity>(entityId);
       if (entity == null)
-        throw new EntityNotFoundException(entityId, typeof(Front.Api.Data.Brd.IStreet));
+        throw new EntityNotFoundException(entityId, typeof(IxteMex.Api.Data.Brd.IStreet));
 
       var builder = entity.CreateBuilder();
       cache.Streets.Add(entityId, builder);
@@ -406,7 +406,7 @@ namespace IxteMex.Api.V10.Editors
 
       var entity = Services.CommonEntities.Get<ICustomerEntity>(entityId);
       if (entity == null)
-        throw new EntityNotFoundException(entityId, typeof(Front.Api.Data.Brd.IClient));
+        throw new EntityNotFoundException(entityId, typeof(IxteMex.Api.Data.Brd.IClient));
 
       var builder = entity.CreateBuilder();
       cache.Clients.Add(entityId, builder);

@@ -39,7 +39,7 @@ namespace IxteMex.Api.V10.Extensions
         /// The plugin command carries no parameters, so each converted command gets an empty
         /// required-parameter list. In the other direction, parameters are not passed on.
         /// </summary>
-        private static List<SupportedCommand> ConvertToBrarovo(this IReadOnlyCollection<Front.Api.Data.Device.Tasks.SupportedCommand> supportedCommands)
+        private static List<SupportedCommand> ConvertToBrarovo(this IReadOnlyCollection<IxteMex.Api.Data.Device.Tasks.SupportedCommand> supportedCommands)
         {
             if (supportedCommands == null)
                 throw new ArgumentNullException("supportedCommands");
@@ -55,21 +55,21 @@ namespace IxteMex.Api.V10.Extensions
             ).ToList();
         }
 
-        private static List<Front.Api.Data.Device.Tasks.SupportedCommand> ConvertToApi(this IReadOnlyCollection<SupportedCommand> supportedCommands)
+        private static List<IxteMex.Api.Data.Device.Tasks.SupportedCommand> ConvertToApi(this IReadOnlyCollection<SupportedCommand> supportedCommands)
         {
             if (supportedCommands == null)
                 throw new ArgumentNullException("supportedCommands");
 
             return supportedCommands.Select(
                 supportedCommand =>
-                    new Front.Api.Data.Device.Tasks.SupportedCommand(
+                    new IxteMex.Api.Data.Device.Tasks.SupportedCommand(
                         supportedCommand.Code,
                         supportedCommand.DisplayName
                     )
             ).ToList();
         }
 
-        public static DeviceInfo ConvertToBrarovo(this Front.Api.Data.Device.Results.DeviceInfo result)
+        public static DeviceInfo ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.DeviceInfo result)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V10.Extensions
                             PaymentName = item.Name
                         });
 
-                var fiscalTaxItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<Front.Api.Data.Device.Results.FiscalRegisterTaxItem>())
+                var fiscalTaxItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<IxteMex.Api.Data.Device.Results.FiscalRegisterTaxItem>())
                     .Select(item
                         => new Brarovo.Data.FiscalRegisterTaxItem()
                         {
@@ -319,7 +319,7 @@ namespace IxteMex.Api.V10.Extensions
         }
 
 
-        private static CashRegisterVatData ConvertToBrarovo(this Front.Api.Data.Device.Results.CashRegisterVatData result)
+        private static CashRegisterVatData ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterVatData result)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -483,7 +483,7 @@ namespace IxteMex.Api.V10.Extensions
             };
         }
 
-        public static DirectIoResult ConvertToBrarovo(this Front.Api.Data.Device.Results.DirectIoResult result, Guid deviceId)
+        public static DirectIoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.DirectIoResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -504,7 +504,7 @@ namespace IxteMex.Api.V10.Extensions
             );
         }
 
-        public static AutosearchDeviceSettingsResult ConvertToBrarovo(this Front.Api.Data.Device.Results.AutosearchDeviceSettingsResult result, Guid deviceId)
+        public static AutosearchDeviceSettingsResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -525,7 +525,7 @@ namespace IxteMex.Api.V10.Extensions
             );
         }
 
-        public static ConfigureDeviceSettingsResult ConvertToBrarovo(this Front.Api.Data.Device.Results.ConfigureDeviceSettingsResult result, Guid deviceId)
+        public static ConfigureDeviceSettingsResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -544,7 +544,7 @@ namespace IxteMex.Api.V10.Extensions
             );
         }
 
-        public static CheckFfd12MarkingResult ConvertToBrarovo(this Front.Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId)
+        public static CheckFfd12MarkingResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -626,7 +626,7 @@ namespace IxteMex.Api.V10.Extensions
                 };
         }
 
-        public static Brarovo.Data.ScaleWeightResult ConvertToBrarovo(this Front.Api.Data.Device.Results.ScaleWeightResult result, Guid deviceId)
+        public static Brarovo.Data.ScaleWeightResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.ScaleWeightResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -645,7 +645,7 @@ namespace IxteMex.Api.V10.Extensions
             );
         }
 
-        public static Front.Api.Data.Device.Results.DirectIoResult ConvertToApi(this CashServer.Services.Data.AgentTasks.DirectIoResult task)
+        public static IxteMex.Api.Data.Device.Results.DirectIoResult ConvertToApi(this CashServer.Services.Data.AgentTasks.DirectIoResult task)
         {
             if (task == null)
                 throw new ArgumentNullException("task");
@@ -654,41 +654,41 @@ namespace IxteMex.Api.V10.Extensions
             // throw. A null result list gives a null dictionary.
             var output = task.ResultData?.ToDictionary(item => item.Name, item => item.Value);
 
-            return new Front.Api.Data.Device.Results.DirectIoResult(
+            return new IxteMex.Api.Data.Device.Results.DirectIoResult(
                 (Document)task.Document,
                 output
             );
         }
 
-        public static Front.Api.Data.Device.Results.AutosearchDeviceSettingsResult ConvertToApi(this CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsResult result)
+        public static IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult ConvertToApi(this CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsResult result)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
 
             // The settings keep their original order.
-            return new Front.Api.Data.Device.Results.AutosearchDeviceSettingsResult(
+            return new IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult(
                 result.Settings.Select(a => a.ConvertToApi()).ToList()
             );
         }
 
-        public static Front.Api.Data.Device.Results.ConfigureDeviceSettingsResult ConvertToApi(this CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsResult result)
+        public static IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult ConvertToApi(this CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsResult result)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
 
             // Only the configured flag crosses into the plugin result.
-            return new Front.Api.Data.Device.Results.ConfigureDeviceSettingsResult(
+            return new IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult(
                 result.IsSettingsConfigured);
         }
 
-        public static Front.Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult task)
+        public static IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult task)
         {
             if (task == null)
                 throw new ArgumentNullException("task");
 
             // The values are passed in constructor order, and their nullability follows the server
             // result.
-            return new Front.Api.Data.Device.Results.CheckFfd12MarkingResult(
+            return new IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult(
                 task.IsOnlineValidationError,
                 task.OnlineValidationErrorDescription,
                 task.ItemProcessCode,
@@ -703,7 +703,7 @@ namespace IxteMex.Api.V10.Extensions
         /// The device and cashier come from the caller. Only the fiscal document number is taken
         /// from the plugin task.
         /// </summary>
-        public static GetFiscalTagsTask ConvertToBrarovo(this Front.Api.Data.Device.Tasks.GetFiscalTagsTask task, Guid deviceId, CashServer.Services.Data.IUser cashier)
+        public static GetFiscalTagsTask ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.GetFiscalTagsTask task, Guid deviceId, CashServer.Services.Data.IUser cashier)
         {
             if (task == null)
                 throw new ArgumentNullException("task");
@@ -714,7 +714,7 @@ namespace IxteMex.Api.V10.Extensions
                 task.FdNumber);
         }
 
-        public static FiscalTagsResult ConvertToBrarovo(this Front.Api.Data.Device.Results.FiscalTagsResult result, Guid deviceId)
+        public static FiscalTagsResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.FiscalTagsResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -734,13 +734,13 @@ namespace IxteMex.Api.V10.Extensions
             );
         }
 
-        public static Front.Api.Data.Device.Results.FiscalTagsResult ConvertToApi(this FiscalTagsResult result)
+        public static IxteMex.Api.Data.Device.Results.FiscalTagsResult ConvertToApi(this FiscalTagsResult result)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
 
             // The document type is copied, and the tags are converted one for one.
-            return new Front.Api.Data.Device.Results.FiscalTagsResult(
+            return new IxteMex.Api.Data.Device.Results.FiscalTagsResult(
                 result.DocumentType,
                 result.Tags.Select(fiscalTag => fiscalTag.ConvertToApi()).ToList()
             );
@@ -813,7 +813,7 @@ namespace IxteMex.Api.V10.Extensions
             }).ToList();
         }
 
-        public static SendPluItemResult ConvertToBrarovo(this Front.Api.Data.Device.Results.SendPluItemResult result)
+        public static SendPluItemResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.SendPluItemResult result)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -825,7 +825,7 @@ namespace IxteMex.Api.V10.Extensions
                 result.PluStatusDescription);
         }
 
-        public static SendPluResult ConvertToBrarovo(this Front.Api.Data.Device.Results.SendPluResult result, Guid deviceId)
+        public static SendPluResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.SendPluResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -850,7 +850,7 @@ namespace IxteMex.Api.V10.Extensions
         /// <summary>
         /// The item order from the plugin is kept.
         /// </summary>
-        private static List<SendPluItemResult> ConvertToBrarovo(this List<Front.Api.Data.Device.Results.SendPluItemResult> results)
+        private static List<SendPluItemResult> ConvertToBrarovo(this List<IxteMex.Api.Data.Device.Results.SendPluItemResult> results)
         {
             if (results == null)
                 throw new ArgumentNullException("results");

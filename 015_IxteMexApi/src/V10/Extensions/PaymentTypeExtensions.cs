@@ -270,14 +270,14 @@ namespace IxteMex.Api.V10.Extensions
 		/// Must hold every API search scope, because CreatePaymentItem indexes it without a
 		/// fallback.
 		/// </summary>
-		private static readonly Dictionary<Front.Api.Data.Payments.BraratroCard51SearchScope, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope> BraratroCardSearchScopeMapping =
-			new Dictionary<Front.Api.Data.Payments.BraratroCard51SearchScope, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope>
+		private static readonly Dictionary<IxteMex.Api.Data.Payments.BraratroCard51SearchScope, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope> BraratroCardSearchScopeMapping =
+			new Dictionary<IxteMex.Api.Data.Payments.BraratroCard51SearchScope, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope>
 			{
-				{ Front.Api.Data.Payments.BraratroCard51SearchScope.Personnel, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Personnel },
-				{ Front.Api.Data.Payments.BraratroCard51SearchScope.Discount, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Discount },
-				{ Front.Api.Data.Payments.BraratroCard51SearchScope.StoredValue, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.StoredValue },
-				{ Front.Api.Data.Payments.BraratroCard51SearchScope.Weldelix, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Weldelix },
-				{ Front.Api.Data.Payments.BraratroCard51SearchScope.ExternalIntegration, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.ExternalIntegration },
+				{ IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Personnel, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Personnel },
+				{ IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Discount, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Discount },
+				{ IxteMex.Api.Data.Payments.BraratroCard51SearchScope.StoredValue, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.StoredValue },
+				{ IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Weldelix, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Weldelix },
+				{ IxteMex.Api.Data.Payments.BraratroCard51SearchScope.ExternalIntegration, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.ExternalIntegration },
 			};
 	}
 }

@@ -8,13 +8,13 @@ namespace IxteMex.Api.V10.Extensions
 		/// <summary>
 		/// Unknown values throw ArgumentOutOfRangeException rather than defaulting to a mode.
 		/// </summary>
-		public static Brarovo.CashServer.Services.PermissionsCheckMode ToBrarovoType(this Front.Api.PermissionsCheckMode checkMode)
+		public static Brarovo.CashServer.Services.PermissionsCheckMode ToBrarovoType(this IxteMex.Api.PermissionsCheckMode checkMode)
 		{
 			switch (checkMode)
 			{
-				case Front.Api.PermissionsCheckMode.CheckCurrentEmployee:
+				case IxteMex.Api.PermissionsCheckMode.CheckCurrentEmployee:
 					return Brarovo.CashServer.Services.PermissionsCheckMode.CheckCurrentEmployee;
-				case Front.Api.PermissionsCheckMode.CheckAnyEmployee:
+				case IxteMex.Api.PermissionsCheckMode.CheckAnyEmployee:
 					return Brarovo.CashServer.Services.PermissionsCheckMode.CheckAnyEmployee;
 				default:
 					throw new ArgumentOutOfRangeException("checkMode", checkMode, null);

@@ -14,29 +14,29 @@ namespace IxteMex.Api.V10.Extensions
 		/// Must contain every server product type reaching ToApiProductType, since lookup has no
 		/// fallback.
 		/// </summary>
-		private static readonly Dictionary<ProductType, Front.Api.Data.Assortment.ProductType> ServerProductTypeToApiProductType;
+		private static readonly Dictionary<ProductType, IxteMex.Api.Data.Assortment.ProductType> ServerProductTypeToApiProductType;
 
 		static ProductExtensions()
 		{
-			ServerProductTypeToApiProductType = new Dictionary<ProductType, Front.Api.Data.Assortment.ProductType>
+			ServerProductTypeToApiProductType = new Dictionary<ProductType, IxteMex.Api.Data.Assortment.ProductType>
 				{
-					{ ProductType.GOODS, Front.Api.Data.Assortment.ProductType.Goods },
-					{ ProductType.DISH, Front.Api.Data.Assortment.ProductType.Dish },
-					{ ProductType.PREPARED, Front.Api.Data.Assortment.ProductType.Semifinished },
-					{ ProductType.MODIFIER, Front.Api.Data.Assortment.ProductType.Modifier },
-					{ ProductType.OUTER, Front.Api.Data.Assortment.ProductType.ExternalMenuItem },
-					{ ProductType.SERVICE, Front.Api.Data.Assortment.ProductType.Service },
-					{ ProductType.RATE, Front.Api.Data.Assortment.ProductType.Rate },
-					{ ProductType.PETROL, Front.Api.Data.Assortment.ProductType.Fuel },
+					{ ProductType.GOODS, IxteMex.Api.Data.Assortment.ProductType.Goods },
+					{ ProductType.DISH, IxteMex.Api.Data.Assortment.ProductType.Dish },
+					{ ProductType.PREPARED, IxteMex.Api.Data.Assortment.ProductType.Semifinished },
+					{ ProductType.MODIFIER, IxteMex.Api.Data.Assortment.ProductType.Modifier },
+					{ ProductType.OUTER, IxteMex.Api.Data.Assortment.ProductType.ExternalMenuItem },
+					{ ProductType.SERVICE, IxteMex.Api.Data.Assortment.ProductType.Service },
+					{ ProductType.RATE, IxteMex.Api.Data.Assortment.ProductType.Rate },
+					{ ProductType.PETROL, IxteMex.Api.Data.Assortment.ProductType.Fuel },
 				};
 		}
 
-		public static Front.Api.Data.Assortment.ProductType ToApiProductType(this ProductType productType, IProduct product)
+		public static IxteMex.Api.Data.Assortment.ProductType ToApiProductType(this ProductType productType, IProduct product)
 		{
 			// Purchase products always map to Package regardless of their server type, and are
 			// checked before the dictionary.
 			if (product.IsForPurchase)
-				return Front.Api.Data.Assortment.ProductType.Package;
+				return IxteMex.Api.Data.Assortment.ProductType.Package;
 
 			// Throws KeyNotFoundException for a product type absent from the map.
 			return ServerProductTypeToApiProductType[productType];

@@ -36,7 +36,7 @@ namespace IxteMex.Api.V10Preview1.Data
 				return null;
 			}
 
-			Front.Api.Data.Entity entity;
+			IxteMex.Api.Data.Entity entity;
 			// Each source item is converted only once; a repeat call returns the cached object,
 			// cast back to the root item type.
 			if(cache.TryGetValue(source.Id, out entity)) {

@@ -18,7 +18,7 @@ namespace IxteMex.Api.V10Preview1.Data
 
     using Data = Brarovo.CashServer.Services.Data;
     using Extensions = Brarovo.CashServer.Services.Extensions;
-    using Front.Api.V10Preview1.Extensions;
+    using IxteMex.Api.V10Preview1.Extensions;
     using Events = Brarovo.CashServer.Services.Events;
     using EntityResolvers = Brarovo.CashServer.Services.EntityResolvers;
     using EntityBuilders = Brarovo.CashServer.Services.EntityBuilders;
@@ -31,7 +31,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// Creates a projected version of the
         /// <paramref name="source"/>.
         /// </summary>
-        internal Front.Api.Data.Orders.IOrderCookingItem CreateFrom(
+        internal IxteMex.Api.Data.Orders.IOrderCookingItem CreateFrom(
             Data.Orders.ICookingOrderItem source,
             Data.Orders.IBaseOrderEntity sourceOrder,
             Data.PriceList.IOrderPrices orderPrices,
@@ -39,17 +39,17 @@ namespace IxteMex.Api.V10Preview1.Data
             Data.PriceList.IOrderTaxes orderTaxes)
         {
             if (source == null) return null;
-            Front.Api.Data.Entity entity;
+            IxteMex.Api.Data.Entity entity;
             // The cache is keyed by source id, so a line that has already been projected is
             // returned as the same instance; the cast assumes the cached entry for this id is a
             // cooking item.
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (Front.Api.Data.Orders.IOrderCookingItem) entity;
+                return (IxteMex.Api.Data.Orders.IOrderCookingItem) entity;
 
             var orderProductItem = source as Data.Orders.IProductOrderItem;
             if (orderProductItem != null)
             {
-                var projectedOrder = new Front.Api.V10Preview1.Data.Orders.OrderProductItem(orderProductItem.Id);
+                var projectedOrder = new IxteMex.Api.V10Preview1.Data.Orders.OrderProductItem(orderProductItem.Id);
                 // The projection is cached before its members are filled, so any nested CreateFrom
                 // that reaches this same id gets this instance back instead of recursing or
                 // calling Add twice, which would throw on a duplicate key.
@@ -88,7 +88,7 @@ namespace IxteMex.Api.V10Preview1.Data
                 projectedOrder.Comment = this.CreateFrom(orderProductItem.Comment);
                 // Direct numeric cast between the two course enums, so their member values must
                 // stay aligned.
-                projectedOrder.Course = (Front.Api.Data.Orders.OrderItemCourse)orderProductItem.Course;
+                projectedOrder.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)orderProductItem.Course;
                 projectedOrder.Size = this.CreateFrom(orderProductItem.ProductSize);
                 projectedOrder.Kitchen = this.CreateFrom(orderProductItem.CookingPlace);
                 // Single throws when the order has no guest with this id, or more than one, so
@@ -106,7 +106,7 @@ namespace IxteMex.Api.V10Preview1.Data
             // Anything that is not a product line is taken to be a compound line; this cast throws
             // InvalidCastException for any other kind of cooking item.
             var orderCompoundItem = (Data.Orders.ICompoundOrderItem) source;
-            var projectedOrderCompoundItem = new Front.Api.V10Preview1.Data.Orders.OrderCompoundItem(orderCompoundItem.Id);
+            var projectedOrderCompoundItem = new IxteMex.Api.V10Preview1.Data.Orders.OrderCompoundItem(orderCompoundItem.Id);
             // Cached before its components and modifiers are projected, for the same reason as the
             // product line: a nested lookup of this id must find the unfinished instance, not add
             // a second one.
@@ -130,7 +130,7 @@ namespace IxteMex.Api.V10Preview1.Data
             projectedOrderCompoundItem.ServeTime = orderCompoundItem.ServeTime;
             projectedOrderCompoundItem.Comment = this.CreateFrom(orderCompoundItem.Comment);
             // Numeric enum cast; both course enums must keep the same values.
-            projectedOrderCompoundItem.Course = (Front.Api.Data.Orders.OrderItemCourse)orderCompoundItem.Course;
+            projectedOrderCompoundItem.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)orderCompoundItem.Course;
             projectedOrderCompoundItem.Size = this.CreateFrom(orderCompoundItem.ProductSize);
             projectedOrderCompoundItem.Kitchen = this.CreateFrom(orderCompoundItem.CookingPlace);
             // Same rule as for product lines: exactly one guest in sourceOrder must match,
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// Creates a projected version of the
         /// <paramref name="source"/>.
         /// </summary>
-        internal Front.Api.Data.Orders.IOrderProductItem CreateFrom(
+        internal IxteMex.Api.Data.Orders.IOrderProductItem CreateFrom(
             Data.Orders.IProductOrderItem source,
             Data.Orders.IBaseOrderEntity sourceOrder,
             Data.PriceList.IOrderPrices orderPrices,
@@ -157,13 +157,13 @@ namespace IxteMex.Api.V10Preview1.Data
             Data.PriceList.IOrderTaxes orderTaxes)
         {
             if (source == null) return null;
-            Front.Api.Data.Entity entity;
+            IxteMex.Api.Data.Entity entity;
             // Returns the cached instance; the cast assumes this id was cached as a product line.
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (Front.Api.Data.Orders.IOrderProductItem) entity;
+                return (IxteMex.Api.Data.Orders.IOrderProductItem) entity;
 
             var orderProductItem = source;
-            var projectedOrder = new Front.Api.V10Preview1.Data.Orders.OrderProductItem(orderProductItem.Id);
+            var projectedOrder = new IxteMex.Api.V10Preview1.Data.Orders.OrderProductItem(orderProductItem.Id);
             // Added before members are set so nested projections reaching this id reuse this
             // instance.
             this.cache.Add(projectedOrder.Id, projectedOrder);
@@ -191,7 +191,7 @@ namespace IxteMex.Api.V10Preview1.Data
             projectedOrder.CookingTime = orderProductItem.CookingRequiredTime;
             projectedOrder.ServeTime = orderProductItem.ServeTime;
             projectedOrder.Comment = this.CreateFrom(orderProductItem.Comment);
-            projectedOrder.Course = (Front.Api.Data.Orders.OrderItemCourse)orderProductItem.Course;
+            projectedOrder.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)orderProductItem.Course;
             projectedOrder.Size = this.CreateFrom(orderProductItem.ProductSize);
             projectedOrder.Kitchen = this.CreateFrom(orderProductItem.CookingPlace);
             // Single throws unless exactly one guest of sourceOrder carries this line's guest id.

@@ -14,7 +14,7 @@ namespace IxteMex.Api.V10Preview1.Data
 {
 	internal sealed partial class Projector
 	{
-		internal Front.Api.Data.Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity source, IOrderPrices orderPrices,
+		internal IxteMex.Api.Data.Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity source, IOrderPrices orderPrices,
 			IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes,
 			IReadOnlyCollection<IAppliedDiscountItem> orderPaymentDiscounts, ICustomerEntity customer)
 		{
@@ -31,7 +31,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			{
 				// The cast assumes every object cached under this id is a delivery order; a
 				// different type stored under the same id would throw InvalidCastException here.
-				return (Front.Api.Data.Orders.IDeliveryOrder)result;
+				return (IxteMex.Api.Data.Orders.IDeliveryOrder)result;
 			}
 
 			var entity = source;
@@ -176,7 +176,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			return target;
 		}
 
-		internal Front.Api.Data.Orders.ICookingPlaceType CreateFrom(CashServer.Services.Data.ICookingPlaceType source)
+		internal IxteMex.Api.Data.Orders.ICookingPlaceType CreateFrom(CashServer.Services.Data.ICookingPlaceType source)
 		{
 			if (source == null)
 			{
@@ -185,7 +185,7 @@ namespace IxteMex.Api.V10Preview1.Data
 
 			if (cache.TryGetValue(source.Id, out var result))
 			{
-				return (Front.Api.Data.Orders.ICookingPlaceType)result;
+				return (IxteMex.Api.Data.Orders.ICookingPlaceType)result;
 			}
 
 			var entity = source;
@@ -196,7 +196,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			return target;
 		}
 
-		internal Front.Api.Data.Orders.IFrontDeliverySettings CreateFrom(CashServer.Services.Data.IFrontDeliverySettings source)
+		internal IxteMex.Api.Data.Orders.IFrontDeliverySettings CreateFrom(CashServer.Services.Data.IFrontDeliverySettings source)
 		{
 			if (source == null)
 			{
@@ -205,7 +205,7 @@ namespace IxteMex.Api.V10Preview1.Data
 
 			if (cache.TryGetValue(source.Id, out var result))
 			{
-				return (Front.Api.Data.Orders.IFrontDeliverySettings)result;
+				return (IxteMex.Api.Data.Orders.IFrontDeliverySettings)result;
 			}
 
 			var entity = source;
@@ -217,7 +217,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			return target;
 		}
 
-		internal Front.Api.Data.Orders.IDeliveryTerminalWorkload CreateFrom(CashServer.Services.Data.IDeliveryTerminalWorkload source)
+		internal IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload CreateFrom(CashServer.Services.Data.IDeliveryTerminalWorkload source)
 		{
 			if (source == null)
 			{
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			};
 		}
 
-		internal Front.Api.Data.Orders.IKitchenWorkload CreateFrom(CashServer.Services.Data.IKitchenWorkload source)
+		internal IxteMex.Api.Data.Orders.IKitchenWorkload CreateFrom(CashServer.Services.Data.IKitchenWorkload source)
 		{
 			if (source == null)
 			{
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			};
 		}
 
-		internal Front.Api.Data.Orders.ICourierWorkload CreateFrom(CashServer.Services.Data.ICourierWorkload source)
+		internal IxteMex.Api.Data.Orders.ICourierWorkload CreateFrom(CashServer.Services.Data.ICourierWorkload source)
 		{
 			if (source == null)
 			{
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			};
 		}
 
-		internal Front.Api.Data.Orders.IPriceCategory CreateFrom(CashServer.Services.Data.IClientPriceCategory source)
+		internal IxteMex.Api.Data.Orders.IPriceCategory CreateFrom(CashServer.Services.Data.IClientPriceCategory source)
 		{
 			if (source == null)
 			{
@@ -277,7 +277,7 @@ namespace IxteMex.Api.V10Preview1.Data
 
 			if (cache.TryGetValue(source.Id, out var result))
 			{
-				return (Front.Api.Data.Orders.IPriceCategory)result;
+				return (IxteMex.Api.Data.Orders.IPriceCategory)result;
 			}
 
 			var entity = source;

@@ -203,7 +203,7 @@ namespace IxteMex.Api.V10Preview1.Data
 		            m.IsPrepay = source.Prepay;
 		            // The point of sale depends on both the item and its order, which is why this
 		            // overload takes the order.
-		            m.PointOfSale = CreateFrom(Front.Api.Extensions.PaymentItemExtensions.GetPointOfSale(source, sourceOrder));
+		            m.PointOfSale = CreateFrom(IxteMex.Api.Extensions.PaymentItemExtensions.GetPointOfSale(source, sourceOrder));
                     m.OrganizationDetailsInfo = source.OrganizationDetailsInfo.ConvertToApi();
                     m.GuestId = source.GuestId;
 				});

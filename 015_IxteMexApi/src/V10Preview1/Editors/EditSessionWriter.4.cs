@@ -654,7 +654,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
                     orderStatus.ToApiOrderStatus(),
-                    Front.Api.Data.Orders.OrderStatus.New);
+                    IxteMex.Api.Data.Orders.OrderStatus.New);
             }
         }
 
@@ -665,7 +665,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
                     orderStatus.ToApiOrderStatus(),
-                    Front.Api.Data.Orders.OrderStatus.Closed);
+                    IxteMex.Api.Data.Orders.OrderStatus.Closed);
             }
         }
 

@@ -29,7 +29,7 @@ namespace IxteMex.Api.V10Preview1.Editors
 #region Converting
 
         internal static IChoiceBindingEntryBuilder ConvertOrderModifierItem(
-            Front.Api.Editors.Stubs.IOrderModifierItemStub entityStub,
+            IxteMex.Api.Editors.Stubs.IOrderModifierItemStub entityStub,
             IBaseOrderBuilder order)
         {
             // Returns null when no included entry has this id, so the caller decides whether that
@@ -220,7 +220,7 @@ namespace IxteMex.Api.V10Preview1.Editors
 
             if (orderCombo == null)
             {
-                throw new EntityNotFoundException(entityStub.Id, typeof (Front.Api.Data.Orders.IOrderCombo));
+                throw new EntityNotFoundException(entityStub.Id, typeof (IxteMex.Api.Data.Orders.IOrderCombo));
             }
 
             return orderCombo;

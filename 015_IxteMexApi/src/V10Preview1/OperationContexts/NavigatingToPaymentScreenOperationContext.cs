@@ -7,7 +7,7 @@ using IxteMex.Api.V10Preview1.Extensions;
 
 namespace IxteMex.Api.V10Preview1.OperationContexts
 {
-	internal sealed class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, Front.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
+	internal sealed class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
 	{
 		private readonly PaymentScreenContext context;
 
@@ -23,7 +23,7 @@ namespace IxteMex.Api.V10Preview1.OperationContexts
 		/// converts the value again, so editing the returned object does not change the context;
 		/// assign it back through the setter.
 		/// </summary>
-		ChequeAdditionalInfo Front.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
+		ChequeAdditionalInfo IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
 		{
 			get
 			{

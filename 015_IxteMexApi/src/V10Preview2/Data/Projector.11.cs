@@ -250,7 +250,7 @@ namespace IxteMex.Api.V10Preview2.Data
             Justification = "Упрощение метода приведет к ухудшению наглядности.")]
         [SuppressMessage("StyleCheck", "StyleCheck.MaintainabilityRules.DuplicateCodeAnalyzer",
             Justification = "Повторения от аналогичного класса Projector из api версии 8")]
-        internal Api.Data.Print.IPrinterQueueRef CreateFrom(Front.Api.Print.PrinterInfo source)
+        internal Api.Data.Print.IPrinterQueueRef CreateFrom(IxteMex.Api.Print.PrinterInfo source)
         {
             if (source == null) { return null; }
             Entity result;

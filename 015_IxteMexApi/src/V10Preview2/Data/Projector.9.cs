@@ -11,7 +11,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 	internal sealed partial class Projector {
 		#region Orders
 
-		internal Front.Api.Data.Orders.IDiscountType CreateFrom(Brarovo.CashServer.Services.Data.IBaseDiscountType source) {
+		internal IxteMex.Api.Data.Orders.IDiscountType CreateFrom(Brarovo.CashServer.Services.Data.IBaseDiscountType source) {
 			if (source == null) {
 				return null;
 			}
@@ -22,10 +22,10 @@ namespace IxteMex.Api.V10Preview2.Data {
 			// straight to the requested interface. An Id reused by a record of another kind would
 			// make this cast throw InvalidCastException.
 			if (cache.TryGetValue(source.Id, out apiObject)) {
-				return (Front.Api.Data.Orders.IDiscountType)apiObject;
+				return (IxteMex.Api.Data.Orders.IDiscountType)apiObject;
 			}
 			var data = source as Brarovo.CashServer.Services.Data.IBaseDiscountType;
-			var personalData = new Front.Api.V10Preview2.Data.Orders.DiscountType(data.Id);
+			var personalData = new IxteMex.Api.V10Preview2.Data.Orders.DiscountType(data.Id);
 			// The object is registered before its fields are filled. A nested CreateFrom that
 			// comes back to this record then gets this same instance instead of recursing again.
 			// Lookup must run first, because Dictionary.Add throws on a duplicate key.
@@ -48,7 +48,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 			return personalData;
 		}        
         
-		internal Front.Api.Data.Orders.IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source) {
+		internal IxteMex.Api.Data.Orders.IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source) {
 			if (source == null) {
 				return null;
 			}
@@ -56,10 +56,10 @@ namespace IxteMex.Api.V10Preview2.Data {
 			Entity apiObject;
 
 			if (cache.TryGetValue(source.Id, out apiObject)) {
-				return (Front.Api.Data.Orders.IDiscountCard)apiObject;
+				return (IxteMex.Api.Data.Orders.IDiscountCard)apiObject;
 			}
 			var data = source as Brarovo.CashServer.Services.Data.IDiscountCard;
-			var personalData = new Front.Api.V10Preview2.Data.Orders.DiscountCard(data.Id);
+			var personalData = new IxteMex.Api.V10Preview2.Data.Orders.DiscountCard(data.Id);
 			// The card is cached before its discount type and price category are converted, so a
 			// cycle back to this card resolves to this instance.
 			cache.Add(personalData.Id, personalData);
@@ -78,12 +78,12 @@ namespace IxteMex.Api.V10Preview2.Data {
 		/// Allergen groups have no Id here and are not cached. Each call returns a new object, so
 		/// two conversions of one group are never reference-equal.
 		/// </summary>
-		internal Front.Api.Data.Orders.IAllergenGroup CreateFrom(Brarovo.CashServer.Services.Data.IAllergenGroup source)
+		internal IxteMex.Api.Data.Orders.IAllergenGroup CreateFrom(Brarovo.CashServer.Services.Data.IAllergenGroup source)
 		{
 			if(source == null)
 				return null;
 			
-			return new Front.Api.V10Preview2.Data.Orders.AllergenGroup
+			return new IxteMex.Api.V10Preview2.Data.Orders.AllergenGroup
 			{
 				Code = source.Code,
 				Name = source.Name
@@ -106,7 +106,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 				return (apiV13.Kitchen.IKitchenOrder)apiObject;
 			}
 			var data = source as Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
-			var personalData = new Front.Api.V10Preview2.Data.Kitchen.KitchenOrder(data.Id);
+			var personalData = new IxteMex.Api.V10Preview2.Data.Kitchen.KitchenOrder(data.Id);
 			// The order is cached before its items are projected, so an item that leads back to
 			// this order reuses this instance.
 			cache.Add(personalData.Id, personalData);
@@ -155,7 +155,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 			// But will make it runtime check for reliability
 			var productItem = source as IKitchenOrderProductItem;
 			if (productItem != null) {
-				var productData = new Front.Api.V10Preview2.Data.Kitchen.KitchenOrderProductItem(productItem.Id);
+				var productData = new IxteMex.Api.V10Preview2.Data.Kitchen.KitchenOrderProductItem(productItem.Id);
 				// Cached under the item's Id before modifiers and dish are converted, like the
 				// other converters.
 				cache.Add(productData.Id, productData);
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 				// A hard cast rather than 'as'. A source that is neither kind throws
 				// InvalidCastException here instead of yielding a half-filled object.
 				var compoundItem = (IKitchenOrderCompoundItem) source;
-				var compoundData = new Front.Api.V10Preview2.Data.Kitchen.KitchenOrderCompoundItem(compoundItem.Id);
+				var compoundData = new IxteMex.Api.V10Preview2.Data.Kitchen.KitchenOrderCompoundItem(compoundItem.Id);
 				cache.Add(compoundData.Id, compoundData);
 				compoundData.Template = CreateFrom(compoundItem.ModifierSchema);
 				// Both components and the common modifiers take the compound item's size, so they
@@ -241,7 +241,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 			}
 
 			var data = source as IKitchenOrderProductItem;
-			var personalData = new Front.Api.V10Preview2.Data.Kitchen.KitchenOrderProductItem(data.Id);
+			var personalData = new IxteMex.Api.V10Preview2.Data.Kitchen.KitchenOrderProductItem(data.Id);
 			cache.Add(personalData.Id, personalData);
 
 			personalData.Amount = data.Amount;
@@ -287,7 +287,7 @@ namespace IxteMex.Api.V10Preview2.Data {
 			}
 
 			var data = source as IKitchenOrderCompoundItem;
-			var personalData = new Front.Api.V10Preview2.Data.Kitchen.KitchenOrderCompoundItem(data.Id);
+			var personalData = new IxteMex.Api.V10Preview2.Data.Kitchen.KitchenOrderCompoundItem(data.Id);
 			cache.Add(personalData.Id, personalData);
 
 			personalData.Template = CreateFrom(data.ModifierSchema);

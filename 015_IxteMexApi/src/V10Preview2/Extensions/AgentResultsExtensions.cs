@@ -9,7 +9,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 	using CashServer.Services.Data.Device;
 	using CashServer.Services.Data.FrontAgentMessages;
 
-	using Front.Api.Data.Device.Settings;
+	using IxteMex.Api.Data.Device.Settings;
 
 	/// <summary>
 	/// Extension methods that map device plugin API results and tasks to cash server protocol types

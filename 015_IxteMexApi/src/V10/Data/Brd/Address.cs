@@ -7,7 +7,7 @@ namespace IxteMex.Api.V10.Data.Brd
 	/// directly, so the serialized data holds only the fields listed below.
 	/// </summary>
 	[Serializable]
-    sealed class Address : Front.Api.Data.Brd.IAddress, System.Runtime.Serialization.ISerializable
+    sealed class Address : IxteMex.Api.Data.Brd.IAddress, System.Runtime.Serialization.ISerializable
     {
         /// <summary>
         /// Parameterless constructor for normal creation; all properties start as null.
@@ -18,9 +18,9 @@ namespace IxteMex.Api.V10.Data.Brd
 
         public string Line2 { get; set; }
 
-        public Front.Api.Data.Brd.IRegion Region { get; set; }
+        public IxteMex.Api.Data.Brd.IRegion Region { get; set; }
 
-        public Front.Api.Data.Brd.IStreet Street { get; set; }
+        public IxteMex.Api.Data.Brd.IStreet Street { get; set; }
 
         public string House { get; set; }
 

@@ -7,7 +7,7 @@ namespace IxteMex.Api.V10.Data.Brd
 	/// names.
 	/// </summary>
 	[Serializable]
-    sealed class City : Front.Api.Data.Entity, Front.Api.Data.Brd.ICity
+    sealed class City : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Brd.ICity
     {
         public City(Guid id) : base(id) { }
 
@@ -39,7 +39,7 @@ namespace IxteMex.Api.V10.Data.Brd
         #endregion
 
         #region Implementation of IEntity
-        Guid Front.Api.Data.Common.IEntity.Id
+        Guid IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

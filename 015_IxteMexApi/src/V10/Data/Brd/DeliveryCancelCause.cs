@@ -6,7 +6,7 @@ namespace IxteMex.Api.V10.Data.Brd
 	/// Delivery cancel reason; its only serialized data is Id and Name.
 	/// </summary>
 	[Serializable]
-    sealed class DeliveryCancelCause : Front.Api.Data.Entity, Front.Api.Data.Brd.IDeliveryCancelCause
+    sealed class DeliveryCancelCause : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Brd.IDeliveryCancelCause
     {
         public DeliveryCancelCause(Guid id) : base(id) { }
         
@@ -35,7 +35,7 @@ namespace IxteMex.Api.V10.Data.Brd
         #endregion
 
         #region Implementation of IEntity
-        Guid Front.Api.Data.Common.IEntity.Id
+        Guid IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

@@ -6,7 +6,7 @@ namespace IxteMex.Api.V10.Data.Brd
 	/// Region used in addresses; its only serialized data is Id and Name.
 	/// </summary>
 	[Serializable]
-    sealed class Region : Front.Api.Data.Entity, Front.Api.Data.Brd.IRegion
+    sealed class Region : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Brd.IRegion
     {
         public Region(Guid id) : base(id) { }
         
@@ -35,7 +35,7 @@ namespace IxteMex.Api.V10.Data.Brd
         #endregion
 
         #region Implementation of IEntity
-        Guid Front.Api.Data.Common.IEntity.Id
+        Guid IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

@@ -11,7 +11,7 @@ namespace IxteMex.Api.V10.Data.Brd
 	/// as full object graphs, not as identifiers.
 	/// </summary>
 	[Serializable]
-    sealed class Reserve : Front.Api.Data.Entity, Front.Api.Data.Brd.IReserve, IReserveStub
+    sealed class Reserve : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Brd.IReserve, IReserveStub
     {
         public Reserve(Guid id) : base(id) { }
 
@@ -111,7 +111,7 @@ namespace IxteMex.Api.V10.Data.Brd
         #endregion
 
         #region Implementation of IEntity
-        Guid Front.Api.Data.Common.IEntity.Id
+        Guid IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

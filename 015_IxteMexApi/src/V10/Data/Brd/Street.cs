@@ -8,7 +8,7 @@ namespace IxteMex.Api.V10.Data.Brd
 	/// not as an Id.
 	/// </summary>
 	[Serializable]
-    sealed class Street : Front.Api.Data.Entity, Front.Api.Data.Brd.IStreet, IStreetStub
+    sealed class Street : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Brd.IStreet, IStreetStub
     {
         public Street(Guid id) : base(id) { }
         
@@ -55,7 +55,7 @@ namespace IxteMex.Api.V10.Data.Brd
         #endregion
 
         #region Implementation of IEntity
-        Guid Front.Api.Data.Common.IEntity.Id
+        Guid IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

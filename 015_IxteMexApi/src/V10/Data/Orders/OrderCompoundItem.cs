@@ -119,7 +119,7 @@ namespace IxteMex.Api.V10.Data.Orders
             PrintTime = (DateTime?)info.GetValue("PrintTime", typeof(DateTime?));
             Status = (OrderItemStatus)info.GetValue("Status", typeof(OrderItemStatus));
             Deleted = (bool)info.GetValue("Deleted", typeof(bool));
-            DeletionMethod = (Front.Api.Data.Orders.IDeletionMethod)info.GetValue("DeletionMethod", typeof(Front.Api.Data.Orders.IDeletionMethod));
+            DeletionMethod = (IxteMex.Api.Data.Orders.IDeletionMethod)info.GetValue("DeletionMethod", typeof(IxteMex.Api.Data.Orders.IDeletionMethod));
             Waiter = (IUser)info.GetValue("Waiter", typeof(IUser));
         }
 

@@ -7,7 +7,7 @@ namespace IxteMex.Api.V10.Data.Payments
 	/// and a short name.
 	/// </summary>
 	[Serializable]
-    sealed class AdditionalCurrency : Front.Api.Data.Entity, Front.Api.Data.Payments.IAdditionalCurrency
+    sealed class AdditionalCurrency : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Payments.IAdditionalCurrency
     {
         public AdditionalCurrency(Guid id) : base(id) { }
         
@@ -48,7 +48,7 @@ namespace IxteMex.Api.V10.Data.Payments
         #endregion
 
         #region Implementation of IEntity
-        Guid Front.Api.Data.Common.IEntity.Id
+        Guid IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

@@ -8,7 +8,7 @@ namespace IxteMex.Api.V10.Data.Payments
 	/// outside code can set it only through deserialization.
 	/// </summary>
 	[Serializable]
-    sealed class DonationType : Front.Api.Data.Entity, Front.Api.Data.Payments.IDonationType
+    sealed class DonationType : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Payments.IDonationType
     {
         public DonationType(Guid id) : base(id) { }
         
@@ -16,7 +16,7 @@ namespace IxteMex.Api.V10.Data.Payments
 
         public IxteMex.Api.Data.Organization.OrderServiceTypes OrderServiceTypes { get; set; }
 
-        public System.Collections.Generic.IReadOnlyList<Front.Api.Data.Payments.IPaymentType> PaymentTypes { get; internal set; }
+        public System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Payments.IPaymentType> PaymentTypes { get; internal set; }
 
         #region Implementation of ISerializable
         private DonationType(System.Runtime.Serialization.SerializationInfo info,
@@ -27,7 +27,7 @@ namespace IxteMex.Api.V10.Data.Payments
             OrderServiceTypes = (IxteMex.Api.Data.Organization.OrderServiceTypes)info.GetValue("OrderServiceTypes", typeof(IxteMex.Api.Data.Organization.OrderServiceTypes));
             // The list is serialized as a graph. Each element is a payment type that carries its
             // own nested lists, so the size of the payload grows with those references.
-            PaymentTypes = (IReadOnlyList<Front.Api.Data.Payments.IPaymentType>)info.GetValue("PaymentTypes", typeof(IReadOnlyList<Front.Api.Data.Payments.IPaymentType>));
+            PaymentTypes = (IReadOnlyList<IxteMex.Api.Data.Payments.IPaymentType>)info.GetValue("PaymentTypes", typeof(IReadOnlyList<IxteMex.Api.Data.Payments.IPaymentType>));
         }
 
         [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.LinkDemand, Flags = System.Security.Permissions.SecurityPermissionFlag.SerializationFormatter)]
@@ -44,7 +44,7 @@ namespace IxteMex.Api.V10.Data.Payments
         #endregion
 
         #region Implementation of IEntity
-        Guid Front.Api.Data.Common.IEntity.Id
+        Guid IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

@@ -9,7 +9,7 @@ namespace IxteMex.Api.V10.Data.Payments
 	/// any property added here has to be written in GetObjectData and read in the constructor.
 	/// </summary>
 	[Serializable]
-    sealed class PaymentItem : Front.Api.Data.Entity, Front.Api.Data.Payments.IPaymentItem, IPaymentItemStub
+    sealed class PaymentItem : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Payments.IPaymentItem, IPaymentItemStub
     {
         public PaymentItem(Guid id) : base(id) { }
         
@@ -125,7 +125,7 @@ namespace IxteMex.Api.V10.Data.Payments
         #endregion
 
         #region Implementation of IEntity
-        Guid Front.Api.Data.Common.IEntity.Id
+        Guid IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

@@ -9,7 +9,7 @@ namespace IxteMex.Api.V10.Data.Payments
 	/// missing name.
 	/// </summary>
 	[Serializable]
-    sealed class PaymentType : Front.Api.Data.Entity, Front.Api.Data.Payments.IPaymentType
+    sealed class PaymentType : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Payments.IPaymentType
     {
         public PaymentType(Guid id) : base(id) { }
         
@@ -23,7 +23,7 @@ namespace IxteMex.Api.V10.Data.Payments
 
         public bool FiscalizeAsDiscount { get; set; }
 
-        public Front.Api.Data.Payments.PaymentTypeKind Kind { get; set; }
+        public IxteMex.Api.Data.Payments.PaymentTypeKind Kind { get; set; }
 
         public bool IsEnabled { get; set; }
 
@@ -31,13 +31,13 @@ namespace IxteMex.Api.V10.Data.Payments
 
         public bool CanDisplayChange { get; set; }
 
-        public Front.Api.Data.Orders.IDiscountType DiscountType { get; set; }
+        public IxteMex.Api.Data.Orders.IDiscountType DiscountType { get; set; }
 
         public bool CanBeExternalProcessed { get; set; }
 
         public bool OpenCashDrawerOnPay { get; set; }
 
-        public System.Collections.Generic.IReadOnlyList<Front.Api.Data.Assortment.IProductCategory> CompatibleCategories { get; internal set; }
+        public System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Assortment.IProductCategory> CompatibleCategories { get; internal set; }
 
         #region Implementation of ISerializable
         /// <summary>
@@ -53,16 +53,16 @@ namespace IxteMex.Api.V10.Data.Payments
             PrintCheque = (bool)info.GetValue("PrintCheque", typeof(bool));
             ProcessAsDiscount = (bool)info.GetValue("ProcessAsDiscount", typeof(bool));
             FiscalizeAsDiscount = (bool)info.GetValue("FiscalizeAsDiscount", typeof(bool));
-            Kind = (Front.Api.Data.Payments.PaymentTypeKind)info.GetValue("Kind", typeof(Front.Api.Data.Payments.PaymentTypeKind));
+            Kind = (IxteMex.Api.Data.Payments.PaymentTypeKind)info.GetValue("Kind", typeof(IxteMex.Api.Data.Payments.PaymentTypeKind));
             IsEnabled = (bool)info.GetValue("IsEnabled", typeof(bool));
             IsHidden = (bool)info.GetValue("IsHidden", typeof(bool));
             CanDisplayChange = (bool)info.GetValue("CanDisplayChange", typeof(bool));
             // DiscountType and CompatibleCategories are stored as object graphs, so whatever
             // runtime types they hold must themselves be serializable, or serialization fails.
-            DiscountType = (Front.Api.Data.Orders.IDiscountType)info.GetValue("DiscountType", typeof(Front.Api.Data.Orders.IDiscountType));
+            DiscountType = (IxteMex.Api.Data.Orders.IDiscountType)info.GetValue("DiscountType", typeof(IxteMex.Api.Data.Orders.IDiscountType));
             CanBeExternalProcessed = (bool)info.GetValue("CanBeExternalProcessed", typeof(bool));
             OpenCashDrawerOnPay = (bool)info.GetValue("OpenCashDrawerOnPay", typeof(bool));
-            CompatibleCategories = (IReadOnlyList<Front.Api.Data.Assortment.IProductCategory>)info.GetValue("CompatibleCategories", typeof(IReadOnlyList<Front.Api.Data.Assortment.IProductCategory>));
+            CompatibleCategories = (IReadOnlyList<IxteMex.Api.Data.Assortment.IProductCategory>)info.GetValue("CompatibleCategories", typeof(IReadOnlyList<IxteMex.Api.Data.Assortment.IProductCategory>));
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V10.Data.Payments
         /// Explicit IEntity.Id forwards to the inherited Id, so both views of the object always
         /// report the same identifier.
         /// </summary>
-        Guid Front.Api.Data.Common.IEntity.Id
+        Guid IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

@@ -33,7 +33,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		/// unchanged.
 		/// </summary>
 		public decimal? PredefinedPrice { get; set; }
-		public Front.Api.Data.Assortment.IProduct Product { get; set; }
+		public IxteMex.Api.Data.Assortment.IProduct Product { get; set; }
 		public IOrderStub Order { get; set; }
 		public IOrderCompoundItemStub CompoundItem { get; set; }
 
@@ -88,7 +88,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		}
 
 		void PreCheckArguments([ProhibitsNull] Guid id, [CanBeNull] decimal? predefinedPrice,
-			[ProhibitsNull] Front.Api.Data.Assortment.IProduct product,
+			[ProhibitsNull] IxteMex.Api.Data.Assortment.IProduct product,
 			[ProhibitsNull] IOrderStub order, [ProhibitsNull] IOrderCompoundItemStub compoundItem)
 		{
 			// Нельзя добавить объект со свойством Id, имеющим значение Guid.Empty
@@ -212,7 +212,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		/// first, then the state of the compound item, then template matching, size, menu inclusion
 		/// and stop list.
 		/// </summary>
-		internal static void CheckArgumentsCore(ICompoundOrderItemBuilder compoundItem, IProduct product, Front.Api.Data.Assortment.IProduct apiProduct, IUser user, IBaseOrderBuilder order)
+		internal static void CheckArgumentsCore(ICompoundOrderItemBuilder compoundItem, IProduct product, IxteMex.Api.Data.Assortment.IProduct apiProduct, IUser user, IBaseOrderBuilder order)
 		{
 			// Проверяем пермишен добавления товара
 			if (product.Deleted)

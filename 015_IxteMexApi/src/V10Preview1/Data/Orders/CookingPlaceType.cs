@@ -7,8 +7,8 @@ namespace IxteMex.Api.V10Preview1.Data.Orders
 	using System.Data;
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
-	using Front.Api.Data.Common;
-	using Front.Api.Data.Orders;
+	using IxteMex.Api.Data.Common;
+	using IxteMex.Api.Data.Orders;
 	using Brarovo.Data;
 
 	#endregion

@@ -8,15 +8,15 @@ namespace IxteMex.Api.V10Preview1.Data.Orders
 	using System.Data;
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
-	using Front.Api.Data;
-	using Front.Api.Data.Brd;
-	using Front.Api.Data.Common;
-	using Front.Api.Data.Orders;
-	using Front.Api.Data.Organization;
-	using Front.Api.Data.Organization.Sections;
-	using Front.Api.Data.Payments;
-	using Front.Api.Data.Security;
-	using Front.Api.Editors.Stubs;
+	using IxteMex.Api.Data;
+	using IxteMex.Api.Data.Brd;
+	using IxteMex.Api.Data.Common;
+	using IxteMex.Api.Data.Orders;
+	using IxteMex.Api.Data.Organization;
+	using IxteMex.Api.Data.Organization.Sections;
+	using IxteMex.Api.Data.Payments;
+	using IxteMex.Api.Data.Security;
+	using IxteMex.Api.Editors.Stubs;
 
 	using Brarovo.Data;
 

@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             guest.Id), "guest");
 
       if (product.IsForPurchase && order is IDeliveryOrderBuilder)
-        throw new Front.Api.Exceptions.ConstraintViolationException(String.Format(
+        throw new IxteMex.Api.Exceptions.ConstraintViolationException(String.Format(
           "Delivery order №{0} ({1}) cannot contain product for purchase “{2}” ({3}).",
           order.Number, order.Id, product.Name, product.Id));
 

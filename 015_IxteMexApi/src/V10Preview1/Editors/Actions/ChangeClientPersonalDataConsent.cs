@@ -20,7 +20,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         /// </summary>
         public bool? Consent { get; set; }
 
-        public Front.Api.Editors.Stubs.IClientStub Client { get; set; }
+        public IxteMex.Api.Editors.Stubs.IClientStub Client { get; set; }
 
         string IEditActionBase.Description => GetType().Name;
 

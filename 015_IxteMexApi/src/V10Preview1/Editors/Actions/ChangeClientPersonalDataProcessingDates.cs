@@ -22,7 +22,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
         public DateTime? ProcessingTo { get; set; }
 
-        public Front.Api.Editors.Stubs.IClientStub Client { get; set; }
+        public IxteMex.Api.Editors.Stubs.IClientStub Client { get; set; }
         
         string IEditActionBase.Description => GetType().Name;
 

@@ -19,7 +19,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         /// </summary>
         public bool ReceivesLoyaltySystemNotifications { get; set; }
 
-        public Front.Api.Editors.Stubs.IClientStub Client { get; set; }
+        public IxteMex.Api.Editors.Stubs.IClientStub Client { get; set; }
 
         string IEditActionBase.Description => GetType().Name;
 

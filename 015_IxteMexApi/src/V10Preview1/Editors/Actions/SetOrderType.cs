@@ -18,7 +18,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
     using IBaseOrderEntity = CashServer.Services.Data.Orders.IBaseOrderEntity;
     using IOrderType = CashServer.Services.Data.IOrderType;
-    using ApiOrderType = Front.Api.Data.Organization.IOrderType;
+    using ApiOrderType = IxteMex.Api.Data.Organization.IOrderType;
 
     /// <summary>
     /// Edit action that changes an order's type. The active check runs early on the API type; the

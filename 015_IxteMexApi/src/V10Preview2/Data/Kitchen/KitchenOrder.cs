@@ -5,7 +5,7 @@ using System.Security.Permissions;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using Brarovo.Framework.Common;
-using ApiData = Front.Api.Data;
+using ApiData = IxteMex.Api.Data;
 
 
 /// <summary>

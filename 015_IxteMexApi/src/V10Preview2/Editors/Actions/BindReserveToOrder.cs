@@ -18,9 +18,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     [Serializable]
     internal sealed class BindReserveToOrder : IEditActionBase
     {
-        public Front.Api.Editors.Stubs.IReserveStub Reserve { get; set; }
+        public IxteMex.Api.Editors.Stubs.IReserveStub Reserve { get; set; }
 
-        public Front.Api.Editors.Stubs.IOrderStub Order { get; set; }
+        public IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
 
         string IEditActionBase.Description => GetType().Name;
 
@@ -104,14 +104,14 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
-            if (Reserve is Front.Api.Editors.Stubs.INewEntityStub newReserveStub)
+            if (Reserve is IxteMex.Api.Editors.Stubs.INewEntityStub newReserveStub)
             {
-                EditSessionWriter.CheckNewEntityStub((Front.Api.Editors.Stubs.NewEntityStub)newReserveStub, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)newReserveStub, sessionNumber, actionIndex);
             }
 
-            if (Order is Front.Api.Editors.Stubs.INewEntityStub newOrderStub)
+            if (Order is IxteMex.Api.Editors.Stubs.INewEntityStub newOrderStub)
             {
-                EditSessionWriter.CheckNewEntityStub((Front.Api.Editors.Stubs.NewEntityStub)newOrderStub, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)newOrderStub, sessionNumber, actionIndex);
                 // A new order stub is validated only as a new stub; the existing-entity check
                 // below applies only when Order is not new.
                 return;

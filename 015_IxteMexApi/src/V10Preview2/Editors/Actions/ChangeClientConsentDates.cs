@@ -17,7 +17,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         public DateTime? ConsentTo { get; set; }
 
-        public Front.Api.Editors.Stubs.IClientStub Client { get; set; }
+        public IxteMex.Api.Editors.Stubs.IClientStub Client { get; set; }
 
         string IEditActionBase.Description => GetType().Name;
 
@@ -66,9 +66,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
-            if (Client is Front.Api.Editors.Stubs.INewEntityStub newClientStub)
+            if (Client is IxteMex.Api.Editors.Stubs.INewEntityStub newClientStub)
             {
-                EditSessionWriter.CheckNewEntityStub((Front.Api.Editors.Stubs.NewEntityStub)newClientStub, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)newClientStub, sessionNumber, actionIndex);
             }
         }
 
