@@ -2,9 +2,7 @@ namespace IxteMex.Api
 {
     public enum PermissionsCheckMode
     {
+        All,
         Any,
-        SELF_AFFECTED,
-        NO_CHECK,
-        NonEmptyBitMask,
     }
 }

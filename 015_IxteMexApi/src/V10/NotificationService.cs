@@ -70,7 +70,7 @@ namespace IxteMex.Api.V10
 		private static IObservable<EntityChangedEventArgs<IUser>> UserChangedInternal => 
 			Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IUser>().Select(e => new EntityChangedEventArgs<IUser>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi())).
 			Merge(Services.Users.PersonalSessionsChanged.SelectMany(args => args.OpenedSessions.Keys.Concat(args.RoleChangedSessions.Keys).Concat(args.ClosedSessions)).
-			Select(user => new EntityChangedEventArgs<IUser>(new Data.Projector().CreateFrom(user), EntityEventType.Modified)));
+			Select(user => new EntityChangedEventArgs<IUser>(new Data.Projector().CreateFrom(user), EntityEventType.Updated)));
 
 		private static IObservable<IReadOnlyList<IUser>> UserSessionChangedInternal =>
 			Services.Users.PersonalSessionsChanged.
@@ -90,7 +90,7 @@ namespace IxteMex.Api.V10
 		private static IObservable<EntityChangedEventArgs<IRestaurantSection>> RestaurantSectionChangedInternal =>
 			Services.ServerEntities.GetObserverableFor<IRestaurantSectionSchema>().
 				SelectMany(schema => Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IRestaurantSection>(section => section.SectionSchema == schema.Entity)).
-				Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Modified)).
+				Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated)).
 			Merge(Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRestaurantSection>()).
 			Select(e => new EntityChangedEventArgs<IRestaurantSection>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
 
@@ -143,7 +143,7 @@ namespace IxteMex.Api.V10
 							                ? Brarovo.CashServer.Services.EntityEventType.Created
 							                : x.newRide == null
 								                ? Brarovo.CashServer.Services.EntityEventType.Removed
-								                : Brarovo.CashServer.Services.EntityEventType.Modified))
+								                : Brarovo.CashServer.Services.EntityEventType.Updated))
 					                .Select(x =>
 					                {
 						                var apiData = new Ride(x.ride.Id)
@@ -179,7 +179,7 @@ namespace IxteMex.Api.V10
 					Services.BraratroCard51DiscountsCaching.LoyaltyChanges.WhereLoyaltyChanged()
 						.Select(result => Services.FrontEntities.TryGet<IBaseOrderEntity>(result.First))
 						.Where(order => order != null)
-						.Select(order => new EntityChangedEventArgs<IOrder>(new Data.Projector().CreateFrom(order), EntityEventType.Modified))
+						.Select(order => new EntityChangedEventArgs<IOrder>(new Data.Projector().CreateFrom(order), EntityEventType.Updated))
 					;
 
 				// Entity changes and loyalty changes are not ordered against each other, so one

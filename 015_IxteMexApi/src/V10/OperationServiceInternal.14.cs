@@ -684,7 +684,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException(nameof(permissionCode));
             // A single code is checked in CheckAny mode, which for one code means that code must
             // be granted.
-            return CheckPermissions(user, new[] { permissionCode }, PermissionsCheckMode.CheckAny, role);
+            return CheckPermissions(user, new[] { permissionCode }, PermissionsCheckMode.Any, role);
         }
     }
 }

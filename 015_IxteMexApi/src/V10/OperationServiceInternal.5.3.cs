@@ -171,9 +171,9 @@ namespace IxteMex.Api.V10
 				throw new ConstraintViolationException("Product item amount {0} has more than 3 decimal places.",
 					productItem.Amount);
 
-			if (productItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Dummy))
+			if (productItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Goods))
 				throw new ConstraintViolationException("Unsupported product type '{0}' of product item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
-					productItem.Dish.Type, ProductType.Dish, ProductType.Modifier, ProductType.Dummy);
+					productItem.Dish.Type, ProductType.Dish, ProductType.Modifier, ProductType.Goods);
 
 			var brarovoDish = GetProductSource(productItem.Dish);
 			var brarovoSize = productItem.ProductSize == null
@@ -257,9 +257,9 @@ namespace IxteMex.Api.V10
 			}
 			else
 			{
-				if (modifierItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Dummy))
+				if (modifierItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Goods))
 					throw new ConstraintViolationException("Unsupported product type '{0}' of simple modifier item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
-						modifierItem.Dish.Type, ProductType.Dish, ProductType.Modifier, ProductType.Dummy);
+						modifierItem.Dish.Type, ProductType.Dish, ProductType.Modifier, ProductType.Goods);
 			}
 
 			return new BrarovoPreliminaryOrderModifierItem(GetProductSource(modifierItem.Dish), modifierItem.Amount, modifierItem.IsChildModifier);

@@ -390,7 +390,7 @@ namespace IxteMex.Api.V10
 			return ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(
 				providerId,
 				delegate { return getServicesCallback().Select(s => (s.id, s.name, false, LoadIcon.EmptyIcon, "")).ToArray();},
-				(deliveryPoint, courierServiceId, changeState) => new Brarovo.CashServer.Services.Data.Deliveries.DeliveryOfferChooserDialogResult(ChooserDialogResult.CanceledByUser, null));
+				(deliveryPoint, courierServiceId, changeState) => new Brarovo.CashServer.Services.Data.Deliveries.DeliveryOfferChooserDialogResult(Brarovo.CashServer.Services.Data.Deliveries.ChooserDialogResult.Cancel, null));
 		}
 
 		private IDisposable RegisterExternalCourierServicesProvider(string providerId, Func<(Guid id, string name, bool empty, byte[] icon, string tooltip)[]> getServicesCallback, Func<(DeliveryPoint deliveryPoint, Guid activeHiredCourierServiceId, IViewManager viewManager), DeliveryOfferChooserDialogResult> getOfferCallback)

@@ -150,12 +150,12 @@ namespace IxteMex.Api.V10
                     productItem.Amount);
             }
 
-            if (productItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Modification))
+            if (productItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Goods))
             {
                 throw new ConstraintViolationException(
                     "Unsupported product type '{0}' of product item's dish. " +
                     "Only '{1}', '{2}' and '{3}' product types allowed.",
-                    productItem.Dish.Type, ProductType.Dish, ProductType.Modifier, ProductType.Modification);
+                    productItem.Dish.Type, ProductType.Dish, ProductType.Modifier, ProductType.Goods);
             }
 
             // Scale rules: a product with a scale requires a size, a product without one forbids
@@ -271,12 +271,12 @@ namespace IxteMex.Api.V10
             }
             else
             {
-                if (modifierItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Modification))
+                if (modifierItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Goods))
                 {
                     throw new ConstraintViolationException(
                         "Unsupported product type '{0}' of simple modifier item's dish. " +
                         "Only '{1}', '{2}' and '{3}' product types allowed.",
-                        modifierItem.Dish.Type, ProductType.Dish, ProductType.Modifier, ProductType.Modification);
+                        modifierItem.Dish.Type, ProductType.Dish, ProductType.Modifier, ProductType.Goods);
                 }
             }
 

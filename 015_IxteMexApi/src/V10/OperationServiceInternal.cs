@@ -242,7 +242,7 @@ namespace IxteMex.Api.V10
                             EditSessionWriter.CheckPermission(user, "transfer unclosed billed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS);
                         } else
                         {
-                            EditSessionWriter.CheckPermission(user, PermissionsCheckMode.Or, "transfer unclosed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS, Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
+                            EditSessionWriter.CheckPermission(user, PermissionsCheckMode.Any, "transfer unclosed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS, Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
                         }
                     }
 

@@ -280,7 +280,7 @@ namespace IxteMex.Api.V10Preview1
                         }
                         else
                         {
-                            EditSessionWriter.CheckPermission(user, PermissionsCheckMode.CHECK_ANY_PERMISSION,
+                            EditSessionWriter.CheckPermission(user, PermissionsCheckMode.Any,
                                 "transfer unclosed orders",
                                 Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS,
                                 Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);

@@ -108,7 +108,7 @@ namespace IxteMex.Api.V10Preview2
                 // Update of the user, even when the user entity itself did not change.
                 var changesByPersonalSessions = Services.Users.PersonalSessionsChanged
                     .SelectMany(args => args.OpenedSessions.Keys.Concat(args.RoleChangedSessions.Keys).Concat(args.ClosedSessions))
-                    .Select(user => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Security.IUser>(new Projector().CreateFrom(user), Api.Data.Common.EntityEventType.Update));
+                    .Select(user => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Security.IUser>(new Projector().CreateFrom(user), Api.Data.Common.EntityEventType.Updated));
                 return changesByEntities.Merge(changesByPersonalSessions);
             }
         }
@@ -169,7 +169,7 @@ namespace IxteMex.Api.V10Preview2
                 var sectionsChanges =
                     Services.ServerEntities.GetObserverableFor<IRestaurantSectionSchema>()
                         .SelectMany(schema => Services.ServerEntities.GetAll<IRestaurantSection>(section => section.SectionSchema == schema.Entity))
-                        .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Update));
+                        .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated));
                 return Services.ServerEntities.GetObserverableFor<IRestaurantSection>().Merge(sectionsChanges)
                     .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Organization.Sections.IRestaurantSection>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
             }
@@ -216,10 +216,10 @@ namespace IxteMex.Api.V10Preview2
                         Ride = x.NewRide ?? x.OldRide,
                         Revision = x.NewRevision,
                         EventType = x.OldRide == null
-                            ? Brarovo.CashServer.Services.EntityEventType.Create // receive first ride
+                            ? Brarovo.CashServer.Services.EntityEventType.Created // receive first ride
                             : x.NewRide == null
-                            ? Brarovo.CashServer.Services.EntityEventType.Delete // ride has been removed
-                            : Brarovo.CashServer.Services.EntityEventType.Update
+                            ? Brarovo.CashServer.Services.EntityEventType.Removed // ride has been removed
+                            : Brarovo.CashServer.Services.EntityEventType.Updated
                     })
                     // convert to projected entity
                     .Select(x => {
@@ -266,7 +266,7 @@ namespace IxteMex.Api.V10Preview2
                     .WhereLoyaltyChanged()
                     .Select(result => Services.FrontEntities.TryGet<IOrderEntity>(result.First))
                     .Where(order => order != null)
-                    .Select(order => new Api.Data.Common.EntityChangedEventArgs<IOrder>(new Projector().CreateFrom(order), Api.Data.Common.EntityEventType.Update));
+                    .Select(order => new Api.Data.Common.EntityChangedEventArgs<IOrder>(new Projector().CreateFrom(order), Api.Data.Common.EntityEventType.Updated));
                 return orderChanged.Merge(braratroCard51DiscountChanged);
             }
         }

@@ -257,7 +257,7 @@ namespace IxteMex.Api.V10Preview2
 			if (productSource.Type.NotIn(ProductType.DISH, ProductType.MODIFIER, ProductType.GOODS, ProductType.SERVICE))
 			{
 				throw new ConstraintViolationException("Unsupported product type \"{0}\" of past order item \"{1}\" ({2}). Only \"{3}\", \"{4}\", \"{5}\", \"{6}\", and \"{7}\" product types allowed.",
-					item.Product.Type, productSource.Name, productSource.Id, ApiProductType.Dish, ApiProductType.Modifier, ApiProductType.Goods, ApiProductType.Service, ApiProductType.GiftCert);
+					item.Product.Type, productSource.Name, productSource.Id, ApiProductType.Dish, ApiProductType.Modifier, ApiProductType.Goods, ApiProductType.Service, ApiProductType.Rate);
 			}
 			// A service with a positive sum can be returned only with an order, and only if the
 			// order closed no more than 10 whole days ago.

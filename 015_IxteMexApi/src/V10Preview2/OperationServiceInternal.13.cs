@@ -164,7 +164,7 @@ namespace IxteMex.Api.V10Preview2 {
 					// revision at least the one the kitchen returned. The wait result is ignored,
 					// so a timeout is not an error and the method still returns true.
 					Services.FrontEntities.GetObserverableFor<IKitchenOrderInternal>()
-						.Where(e => e.EventType == EntityEventType.Update)
+						.Where(e => e.EventType == EntityEventType.Updated)
 						.Select(e => e.Entity)
 						.Where(updatedOrder => updatedOrder.Id == order.Id)
 						.Merge(waiter)

@@ -493,7 +493,7 @@ namespace IxteMex.Api.V10Preview2 {
             if(permissionCode is null) throw new ArgumentNullException(nameof(permissionCode));
             // A single permission is checked through the multi-permission path with
             // AtLeastOneIsGiven, which for one code means that code must be granted.
-            return CheckPermissions(user, new[] { permissionCode }, PermissionsCheckMode.AtLeastOneIsGiven, role);
+            return CheckPermissions(user, new[] { permissionCode }, PermissionsCheckMode.Any, role);
         }
         #endregion
     }

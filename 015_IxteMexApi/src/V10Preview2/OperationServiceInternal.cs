@@ -302,7 +302,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 						}
 						else
 						{
-							EditSessionWriter.CheckPermission(user, PermissionsCheckMode.ANY, "transfer unclosed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS, Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
+							EditSessionWriter.CheckPermission(user, PermissionsCheckMode.Any, "transfer unclosed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS, Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
 						}
 					}
 				}

@@ -261,7 +261,7 @@ namespace IxteMex.Api.V10.Editors
             } else if (order.Waiter != user && !order.RestaurantSection.WaiterCanOpenOthersOrders) {
                 CheckPermission(user, "edit orders of other users", Permission.CAN_ACCESS_OTHERS_TABLES);
             } else {
-				CheckPermission(user, PermissionsCheckMode.ANY, "edit orders", Permission.CAN_HAVE_ORDERS, Permission.CAN_ACCESS_OTHERS_TABLES);
+				CheckPermission(user, PermissionsCheckMode.Any, "edit orders", Permission.CAN_HAVE_ORDERS, Permission.CAN_ACCESS_OTHERS_TABLES);
 			}
 		}
 
@@ -270,7 +270,7 @@ namespace IxteMex.Api.V10.Editors
 		}
 
 		internal static void CheckPermission(IUser user, string actionPermissionNeededFor, Permission permission) {
-			CheckPermission(user, PermissionsCheckMode.ALL, actionPermissionNeededFor, permission);
+			CheckPermission(user, PermissionsCheckMode.All, actionPermissionNeededFor, permission);
 		}
 
 		/// <summary>
@@ -283,7 +283,7 @@ namespace IxteMex.Api.V10.Editors
 						string.Format("Access denied. User {0} ({1}) must have {2} of {3} permissions to {4}.",
 							user.Name,
 							user.Id,
-							checkMode == PermissionsCheckMode.ALL ? "all" : "any",
+							checkMode == PermissionsCheckMode.All ? "all" : "any",
 							string.Join(", ", permissions.Select(p => p.LocalName)),
 							actionPermissionsNeededFor),
 						permissions.Select(p => p.Code).ToArray(),
@@ -432,7 +432,7 @@ namespace IxteMex.Api.V10.Editors
 
         internal static void CheckAssignPriceCategoryByCardPermission(IUser user) {
             // ALL mode is used, so the user needs both card permissions, not just one of them.
-            CheckPermission(user, PermissionsCheckMode.ALL, "assign price category by card number",  Permission.CAN_INCREASE_AND_DISCOUNT_BY_GUEST_CARD , Permission.CAN_INCREASE_AND_DISCOUNT_BY_CARD_NUMBER );
+            CheckPermission(user, PermissionsCheckMode.All, "assign price category by card number",  Permission.CAN_INCREASE_AND_DISCOUNT_BY_GUEST_CARD , Permission.CAN_INCREASE_AND_DISCOUNT_BY_CARD_NUMBER );
         }
 
         internal static void CheckAddDiscountPermission(IUser user) {

@@ -28,16 +28,16 @@ namespace IxteMex.Api.V10.Extensions
 	{
 		public static ChooserDialogResult ConvertToCashServer(this Api.Data.Brd.ChooserDialogResult chooserDialogResultApi)
 		{
-			// Only YES, NO and CANCEL are in the table; any other value throws
+			// Only Ok, Skip and Cancel are in the table; any other value throws
 			// KeyNotFoundException.
 			return ChooserDialogResultApiToCashServer[chooserDialogResultApi];
 		}
 
 		static readonly Dictionary<Api.Data.Brd.ChooserDialogResult, ChooserDialogResult> ChooserDialogResultApiToCashServer = new Dictionary<Api.Data.Brd.ChooserDialogResult, ChooserDialogResult>
 		{
-			{Api.Data.Brd.ChooserDialogResult.YES, ChooserDialogResult.YES},
-			{Api.Data.Brd.ChooserDialogResult.NO, ChooserDialogResult.NO},
-			{Api.Data.Brd.ChooserDialogResult.CANCEL, ChooserDialogResult.CANCEL}
+			{Api.Data.Brd.ChooserDialogResult.Ok, ChooserDialogResult.Ok},
+			{Api.Data.Brd.ChooserDialogResult.Skip, ChooserDialogResult.NotChosen},
+			{Api.Data.Brd.ChooserDialogResult.Cancel, ChooserDialogResult.Cancel}
 		};
 	}
 }

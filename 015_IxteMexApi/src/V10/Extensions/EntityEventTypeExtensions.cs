@@ -24,9 +24,9 @@ namespace IxteMex.Api.V10.Extensions
         /// </summary>
         private static readonly IDictionary<Brarovo.CashServer.Services.EntityEventType, EntityEventType> FrontEntityEventTypeToApiEntityEventType = new Dictionary<Brarovo.CashServer.Services.EntityEventType, EntityEventType>
         {
-            { Brarovo.CashServer.Services.EntityEventType.INSERT, EntityEventType.INSERT },
-            { Brarovo.CashServer.Services.EntityEventType.UPDATE, EntityEventType.UPDATE },
-            { Brarovo.CashServer.Services.EntityEventType.DELETE, EntityEventType.DELETE },
+            { Brarovo.CashServer.Services.EntityEventType.Created, EntityEventType.Created },
+            { Brarovo.CashServer.Services.EntityEventType.Updated, EntityEventType.Updated },
+            { Brarovo.CashServer.Services.EntityEventType.Removed, EntityEventType.Deleted },
         };
 
         #endregion

@@ -12,10 +12,10 @@ namespace IxteMex.Api.V10.Extensions
 		{
 			switch (checkMode)
 			{
-				case IxteMex.Api.PermissionsCheckMode.CheckCurrentEmployee:
-					return Brarovo.CashServer.Services.PermissionsCheckMode.CheckCurrentEmployee;
-				case IxteMex.Api.PermissionsCheckMode.CheckAnyEmployee:
-					return Brarovo.CashServer.Services.PermissionsCheckMode.CheckAnyEmployee;
+				case IxteMex.Api.PermissionsCheckMode.All:
+					return Brarovo.CashServer.Services.PermissionsCheckMode.All;
+				case IxteMex.Api.PermissionsCheckMode.Any:
+					return Brarovo.CashServer.Services.PermissionsCheckMode.Any;
 				default:
 					throw new ArgumentOutOfRangeException("checkMode", checkMode, null);
 			}

@@ -30,7 +30,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			{
 				{ Api.Data.Brd.ChooserDialogResult.Ok, ChooserDialogResult.Ok },
 				{ Api.Data.Brd.ChooserDialogResult.Cancel, ChooserDialogResult.Cancel },
-				{ Api.Data.Brd.ChooserDialogResult.Skip, ChooserDialogResult.Skip }
+				{ Api.Data.Brd.ChooserDialogResult.Skip, ChooserDialogResult.NotChosen }
 			};
 
 		/// <summary>

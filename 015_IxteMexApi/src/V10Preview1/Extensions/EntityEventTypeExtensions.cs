@@ -34,9 +34,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			// Modified.
 			FrontEntityEventTypeToApiEntityEventType = new Dictionary<CashServer.Services.EntityEventType, Data.Common.EntityEventType>
 			{
-				{ CashServer.Services.EntityEventType.PERSPECTIVE, Data.Common.EntityEventType.Added },
-				{ CashServer.Services.EntityEventType.STORE, Data.Common.EntityEventType.Modified },
-				{ CashServer.Services.EntityEventType.DELETE, Data.Common.EntityEventType.Deleted },
+				{ CashServer.Services.EntityEventType.Created, Data.Common.EntityEventType.Created },
+				{ CashServer.Services.EntityEventType.Updated, Data.Common.EntityEventType.Updated },
+				{ CashServer.Services.EntityEventType.Removed, Data.Common.EntityEventType.Deleted },
 			};
 		}
 	}

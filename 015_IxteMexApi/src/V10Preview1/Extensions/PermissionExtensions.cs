@@ -9,14 +9,14 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Only the two modes below are translated; any other value throws
         /// ArgumentOutOfRangeException.
         /// </summary>
-        public static PermissionsCheckMode ToBrarovoType(this IxteMex.Api.Data.Security.PermissionsCheckMode checkMode)
+        public static PermissionsCheckMode ToBrarovoType(this IxteMex.Api.PermissionsCheckMode checkMode)
         {
             switch (checkMode)
             {
-                case IxteMex.Api.Data.Security.PermissionsCheckMode.SELF_AFFECTED:
-                    return PermissionsCheckMode.SELF_AFFECTED;
-                case IxteMex.Api.Data.Security.PermissionsCheckMode.NO_CHECK:
-                    return PermissionsCheckMode.NO_CHECK;
+                case IxteMex.Api.PermissionsCheckMode.All:
+                    return PermissionsCheckMode.All;
+                case IxteMex.Api.PermissionsCheckMode.Any:
+                    return PermissionsCheckMode.Any;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(checkMode), checkMode, null);
             }

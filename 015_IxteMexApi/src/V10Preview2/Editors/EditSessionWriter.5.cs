@@ -259,7 +259,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             {
                 // For the user's own order, or in sections that allow shared orders, either
                 // permission is sufficient.
-                CheckPermission(user, PermissionsCheckMode.AtLeastOne, "edit orders",
+                CheckPermission(user, PermissionsCheckMode.Any, "edit orders",
                     Permission.CAN_HAVE_ORDERS, Permission.CAN_ACCESS_OTHERS_TABLES);
             }
         }

@@ -19,7 +19,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       {
         { IxteMex.Api.Data.Brd.ChooserDialogResult.Cancel, ChooserDialogResult.Cancel },
         { IxteMex.Api.Data.Brd.ChooserDialogResult.Ok, ChooserDialogResult.Ok },
-        { IxteMex.Api.Data.Brd.ChooserDialogResult.Skip, ChooserDialogResult.Skip }
+        { IxteMex.Api.Data.Brd.ChooserDialogResult.Skip, ChooserDialogResult.NotChosen }
       };
     }
   }

@@ -12,9 +12,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// </summary>
 		private static readonly IDictionary<EntityEventType, EntityEventTypeDto> FrontEntityEventTypeToApiEntityEventType = new Dictionary<EntityEventType, EntityEventTypeDto>()
 		{
-			{ EntityEventType.CREATED, EntityEventTypeDto.CREATED},
-			{ EntityEventType.DELETED, EntityEventTypeDto.DELETED},
-			{ EntityEventType.UPDATED, EntityEventTypeDto.UPDATED}
+			{ EntityEventType.Created, EntityEventTypeDto.Created},
+			{ EntityEventType.Removed, EntityEventTypeDto.Deleted},
+			{ EntityEventType.Updated, EntityEventTypeDto.Updated}
 		};
 
 		/// <exception cref="KeyNotFoundException">Value is not defined in <see cref="EntityEventType"/> enum.</exception>

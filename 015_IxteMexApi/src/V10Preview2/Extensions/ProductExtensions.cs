@@ -12,11 +12,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		#region Methods
 
 		/// <summary>
-		/// A product bought in is always Purchase whatever its type; otherwise the type must be in
+		/// A product bought in is always ProductForPurchase whatever its type; otherwise the type must be in
 		/// ServerProductTypeToApiProductType or the lookup throws KeyNotFoundException.
 		/// </summary>
 		public static ProductType ToApiProductType(this Brarovo.Data.ProductType productType, IProduct product)
-			=> product.IsForPurchase ? ProductType.Purchase : ServerProductTypeToApiProductType[productType];
+			=> product.IsForPurchase ? ProductType.ProductForPurchase : ServerProductTypeToApiProductType[productType];
 
 		/// <summary>
 		/// Modifiers never allow an open price, even when the product's own flag says so.
@@ -52,14 +52,14 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		private static readonly Dictionary<Brarovo.Data.ProductType, ProductType> ServerProductTypeToApiProductType
 			= new Dictionary<Brarovo.Data.ProductType, ProductType>
 			{
-				{ Brarovo.Data.ProductType.GOODS,     ProductType.Product },
+				{ Brarovo.Data.ProductType.GOODS,     ProductType.Goods },
 				{ Brarovo.Data.ProductType.DISH,      ProductType.Dish },
-				{ Brarovo.Data.ProductType.PREPARED,  ProductType.ReadyToEat },
+				{ Brarovo.Data.ProductType.PREPARED,  ProductType.Prepared },
 				{ Brarovo.Data.ProductType.MODIFIER,  ProductType.Modifier },
-				{ Brarovo.Data.ProductType.OUTER,     ProductType.Programmable },
+				{ Brarovo.Data.ProductType.OUTER,     ProductType.Outer },
 				{ Brarovo.Data.ProductType.SERVICE,   ProductType.Service },
 				{ Brarovo.Data.ProductType.RATE,      ProductType.Rate },
-				{ Brarovo.Data.ProductType.PETROL,    ProductType.Petrol }
+				{ Brarovo.Data.ProductType.PETROL,    ProductType.PetrolProduct }
 			};
 		#endregion
 	}

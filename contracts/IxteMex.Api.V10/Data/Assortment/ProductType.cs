@@ -2,19 +2,14 @@ namespace IxteMex.Api.Data.Assortment
 {
     public enum ProductType
     {
-        DISH,
-        GOODS,
-        MODIFIER,
-        OUTER,
-        PETROL,
-        PREPARED,
-        RATE,
-        SERVICE,
-        Modifier,
         Dish,
         Goods,
-        NotIn,
+        Modifier,
         Service,
-        GiftCert,
+        Rate,
+        Prepared,
+        Outer,
+        PetrolProduct,
+        ProductForPurchase,
     }
 }

@@ -2,6 +2,8 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum ChooserDialogResult
     {
-        CanceledByUser,
+        Ok,
+        Cancel,
+        Skip,
     }
 }

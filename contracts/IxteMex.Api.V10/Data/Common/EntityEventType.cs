@@ -2,8 +2,8 @@ namespace IxteMex.Api.Data.Common
 {
     public enum EntityEventType
     {
-        INSERT,
-        UPDATE,
-        DELETE,
+        Created,
+        Updated,
+        Deleted,
     }
 }

@@ -87,7 +87,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 				// RaiseException mode makes a missing permission abort the action with an
 				// exception.
 				EditSessionWriter.CheckPermission(
-					context.User, PermissionsCheckMode.RaiseException, "change comment of printed item",
+					context.User, PermissionsCheckMode.All, "change comment of printed item",
 					Permission.CAN_CHANGE_COMMENT_PRINTED);
 			}
 			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);

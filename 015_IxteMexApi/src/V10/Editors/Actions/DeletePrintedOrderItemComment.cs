@@ -77,7 +77,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
             }
             // Both rights are checked against the session user: the printed-comment permission
             // first, then access to this particular order.
-            EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.NEED_ALL, @"delete comment of printed item", new[]{Permission.CAN_CHANGE_COMMENT_PRINTED});
+            EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.All, @"delete comment of printed item", new[]{Permission.CAN_CHANGE_COMMENT_PRINTED});
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
         }
 

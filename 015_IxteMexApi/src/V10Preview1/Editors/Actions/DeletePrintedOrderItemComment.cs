@@ -81,7 +81,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
             // Any one of the listed permissions is enough; there is only one here.
             EditSessionWriter.CheckPermission(
-                context.User, PermissionsCheckMode.ANY, "delete comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
+                context.User, PermissionsCheckMode.Any, "delete comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
         }
 

@@ -78,7 +78,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             // A set PrintTime marks an item that is already printed; changing its comment then
             // needs an extra permission on top of order access.
             if (cookingItem.PrintTime != null)
-                EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.Throw, "change comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
+                EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.All, "change comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
 
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
         }

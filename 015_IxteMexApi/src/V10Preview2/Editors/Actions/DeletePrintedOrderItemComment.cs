@@ -92,7 +92,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             }
             // All listed permissions must be granted; with one permission this means
             // CAN_CHANGE_COMMENT_PRINTED itself.
-            EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.RequireAllGranted, "delete comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
+            EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.All, "delete comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
         }
 
