@@ -22,21 +22,21 @@ namespace IxteMex.Api.V10.Extensions
 				{
 					{ ProductType.GOODS, IxteMex.Api.Data.Assortment.ProductType.Goods },
 					{ ProductType.DISH, IxteMex.Api.Data.Assortment.ProductType.Dish },
-					{ ProductType.PREPARED, IxteMex.Api.Data.Assortment.ProductType.Prepared },
+					{ ProductType.PREPARED, IxteMex.Api.Data.Assortment.ProductType.Semifinished },
 					{ ProductType.MODIFIER, IxteMex.Api.Data.Assortment.ProductType.Modifier },
-					{ ProductType.OUTER, IxteMex.Api.Data.Assortment.ProductType.Outer },
+					{ ProductType.OUTER, IxteMex.Api.Data.Assortment.ProductType.ExternalMenuItem },
 					{ ProductType.SERVICE, IxteMex.Api.Data.Assortment.ProductType.Service },
 					{ ProductType.RATE, IxteMex.Api.Data.Assortment.ProductType.Rate },
-					{ ProductType.PETROL, IxteMex.Api.Data.Assortment.ProductType.PetrolProduct },
+					{ ProductType.PETROL, IxteMex.Api.Data.Assortment.ProductType.Fuel },
 				};
 		}
 
 		public static IxteMex.Api.Data.Assortment.ProductType ToApiProductType(this ProductType productType, IProduct product)
 		{
-			// Purchase products always map to ProductForPurchase regardless of their server type, and are
+			// Purchase products always map to Package regardless of their server type, and are
 			// checked before the dictionary.
 			if (product.IsForPurchase)
-				return IxteMex.Api.Data.Assortment.ProductType.ProductForPurchase;
+				return IxteMex.Api.Data.Assortment.ProductType.Package;
 
 			// Throws KeyNotFoundException for a product type absent from the map.
 			return ServerProductTypeToApiProductType[productType];

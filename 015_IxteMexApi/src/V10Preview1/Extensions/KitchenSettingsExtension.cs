@@ -12,9 +12,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
         private static readonly Dictionary<CashServer.Services.Data.Kitchen.CourseDishesCookingMode, CourseDishesCookingMode> ServerCookingModeToApiCookingMode =
             new Dictionary<CashServer.Services.Data.Kitchen.CourseDishesCookingMode, CourseDishesCookingMode>
                 {
-                    { CashServer.Services.Data.Kitchen.CourseDishesCookingMode.StartAllDishesTogether, CourseDishesCookingMode.StartAllDishesTogether },
-                    { CashServer.Services.Data.Kitchen.CourseDishesCookingMode.StartDishesByCookingTime, CourseDishesCookingMode.StartDishesByCookingTime },
-                    { CashServer.Services.Data.Kitchen.CourseDishesCookingMode.EndDishesTogether, CourseDishesCookingMode.EndDishesTogether }
+                    { CashServer.Services.Data.Kitchen.CourseDishesCookingMode.StartAllDishesTogether, CourseDishesCookingMode.BySchedule },
+                    { CashServer.Services.Data.Kitchen.CourseDishesCookingMode.StartDishesByCookingTime, CourseDishesCookingMode.AfterPreviousCourseInTable },
+                    { CashServer.Services.Data.Kitchen.CourseDishesCookingMode.EndDishesTogether, CourseDishesCookingMode.AtTheSameTime }
                 };
 
         /// <summary>
@@ -23,9 +23,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
         private static readonly Dictionary<CashServer.Services.Data.Kitchen.DishesSelectionMode, DishesSelectionMode> ServerSelectionModeToApiSelectionMode =
             new Dictionary<CashServer.Services.Data.Kitchen.DishesSelectionMode, DishesSelectionMode>
                 {
-                    { CashServer.Services.Data.Kitchen.DishesSelectionMode.LongCooking, DishesSelectionMode.LongCooking },
-                    { CashServer.Services.Data.Kitchen.DishesSelectionMode.Substitute, DishesSelectionMode.Substitute },
-                    { CashServer.Services.Data.Kitchen.DishesSelectionMode.Simultaneously, DishesSelectionMode.Simultaneously }
+                    { CashServer.Services.Data.Kitchen.DishesSelectionMode.LongCooking, DishesSelectionMode.Default },
+                    { CashServer.Services.Data.Kitchen.DishesSelectionMode.Substitute, DishesSelectionMode.Group },
+                    { CashServer.Services.Data.Kitchen.DishesSelectionMode.Simultaneously, DishesSelectionMode.Personal }
                 };
 
         public static CourseDishesCookingMode ToApiCourseDishesCookingMode(this CashServer.Services.Data.Kitchen.CourseDishesCookingMode mode)

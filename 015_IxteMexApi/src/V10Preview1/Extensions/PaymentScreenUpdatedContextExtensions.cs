@@ -20,9 +20,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
         private static readonly IReadOnlyDictionary<FrontPaymentSplitMode, PaymentSplitMode>
             ServerPaymentSplitModeToApiPaymentSplitMode = new Dictionary<FrontPaymentSplitMode, PaymentSplitMode>
             {
-                {FrontPaymentSplitMode.Unknown, PaymentSplitMode.Unknown},
-                {FrontPaymentSplitMode.ByProducts, PaymentSplitMode.ByProducts},
-                {FrontPaymentSplitMode.ByGuests, PaymentSplitMode.ByGuests}
+                {FrontPaymentSplitMode.Unknown, PaymentSplitMode.Default},
+                {FrontPaymentSplitMode.ByProducts, PaymentSplitMode.CuisineType},
+                {FrontPaymentSplitMode.ByGuests, PaymentSplitMode.Guest}
             };
 
         public static PaymentSplitMode ToApiPaymentSplitMode(this FrontPaymentSplitMode paymentSplitMode) =>

@@ -21,24 +21,24 @@ namespace IxteMex.Api.V10Preview1.Extensions
             {
                 { ProductType.GOODS, Data.Assortment.ProductType.Goods },
                 { ProductType.DISH, Data.Assortment.ProductType.Dish },
-                { ProductType.PREPARED, Data.Assortment.ProductType.Prepared },
+                { ProductType.PREPARED, Data.Assortment.ProductType.Semifinished },
                 { ProductType.MODIFIER, Data.Assortment.ProductType.Modifier },
-                { ProductType.OUTER, Data.Assortment.ProductType.Outer },
+                { ProductType.OUTER, Data.Assortment.ProductType.ExternalMenuItem },
                 { ProductType.SERVICE, Data.Assortment.ProductType.Service },
                 { ProductType.RATE, Data.Assortment.ProductType.Rate },
-                { ProductType.PETROL, Data.Assortment.ProductType.PetrolProduct }
+                { ProductType.PETROL, Data.Assortment.ProductType.Fuel }
             };
         }
 
         /// <summary>
-        /// Purchase products always map to ProductForPurchase whatever their type. Otherwise the
+        /// Purchase products always map to Package whatever their type. Otherwise the
         /// type must be in the table, or KeyNotFoundException is thrown. product must not be null.
         /// </summary>
         public static Data.Assortment.ProductType ToApiProductType(this ProductType productType, IProduct product)
         {
             return !product.IsForPurchase
                 ? ServerProductTypeToApiProductType[productType]
-                : Data.Assortment.ProductType.ProductForPurchase;
+                : Data.Assortment.ProductType.Package;
         }
 
         public static bool CalculateCanSetOpenPrice(this IProduct product)

@@ -13,9 +13,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
         private static readonly Dictionary<CourseDishesCookingMode, Data.Kitchen.CourseDishesCookingMode> ServerCookingModeToApiCookingMode =
             new Dictionary<CourseDishesCookingMode, Data.Kitchen.CourseDishesCookingMode>
                 {
-                    { CourseDishesCookingMode.NoSplit, Data.Kitchen.CourseDishesCookingMode.NoSplit },
-                    { CourseDishesCookingMode.SplitDishesWithSimilarPrefixes, Data.Kitchen.CourseDishesCookingMode.SplitDishesWithSimilarPrefixes },
-                    { CourseDishesCookingMode.SplitDishesWithTagMarkers, Data.Kitchen.CourseDishesCookingMode.SplitDishesWithTagMarkers },
+                    { CourseDishesCookingMode.NoSplit, IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.BySchedule },
+                    { CourseDishesCookingMode.SplitDishesWithSimilarPrefixes, IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.AfterPreviousCourseInTable },
+                    { CourseDishesCookingMode.SplitDishesWithTagMarkers, IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.AtTheSameTime },
                 };
 
         /// <summary>
@@ -25,9 +25,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
         private static readonly Dictionary<DishesSelectionMode, Data.Kitchen.DishesSelectionMode> ServerSelectionModeToApiSelectionMode =
             new Dictionary<DishesSelectionMode, Data.Kitchen.DishesSelectionMode>
                 {
-                    { DishesSelectionMode.NoSelection, Data.Kitchen.DishesSelectionMode.NoSelection },
-                    { DishesSelectionMode.ChoiceByKitchen, Data.Kitchen.DishesSelectionMode.ChoiceByKitchen },
-                    { DishesSelectionMode.ChoiceByTags, Data.Kitchen.DishesSelectionMode.ChoiceByTags }
+                    { DishesSelectionMode.NoSelection, IxteMex.Api.Data.Kitchen.DishesSelectionMode.Default },
+                    { DishesSelectionMode.ChoiceByKitchen, IxteMex.Api.Data.Kitchen.DishesSelectionMode.Group },
+                    { DishesSelectionMode.ChoiceByTags, IxteMex.Api.Data.Kitchen.DishesSelectionMode.Personal }
                 };
 
         /// <summary>

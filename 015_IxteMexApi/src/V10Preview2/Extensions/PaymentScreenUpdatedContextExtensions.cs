@@ -23,9 +23,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		private static readonly Dictionary<CashServer.Services.Data.PaymentSplitMode, PaymentSplitMode> ServerPaymentSplitModeToApiPaymentSplitMode =
 			new Dictionary<CashServer.Services.Data.PaymentSplitMode, PaymentSplitMode>
 			{
-				{CashServer.Services.Data.PaymentSplitMode.None, PaymentSplitMode.None},
-				{CashServer.Services.Data.PaymentSplitMode.Equal, PaymentSplitMode.Equal},
-				{CashServer.Services.Data.PaymentSplitMode.ByGuest, PaymentSplitMode.ByGuest}
+				{CashServer.Services.Data.PaymentSplitMode.None, PaymentSplitMode.Default},
+				{CashServer.Services.Data.PaymentSplitMode.Equal, PaymentSplitMode.CuisineType},
+				{CashServer.Services.Data.PaymentSplitMode.ByGuest, PaymentSplitMode.Guest}
 			};
 
 		/// <summary>

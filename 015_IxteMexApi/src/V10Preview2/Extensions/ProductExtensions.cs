@@ -12,11 +12,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		#region Methods
 
 		/// <summary>
-		/// A product bought in is always ProductForPurchase whatever its type; otherwise the type must be in
+		/// A product bought in is always Package whatever its type; otherwise the type must be in
 		/// ServerProductTypeToApiProductType or the lookup throws KeyNotFoundException.
 		/// </summary>
 		public static ProductType ToApiProductType(this Brarovo.Data.ProductType productType, IProduct product)
-			=> product.IsForPurchase ? ProductType.ProductForPurchase : ServerProductTypeToApiProductType[productType];
+			=> product.IsForPurchase ? ProductType.Package : ServerProductTypeToApiProductType[productType];
 
 		/// <summary>
 		/// Modifiers never allow an open price, even when the product's own flag says so.
@@ -54,12 +54,12 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			{
 				{ Brarovo.Data.ProductType.GOODS,     ProductType.Goods },
 				{ Brarovo.Data.ProductType.DISH,      ProductType.Dish },
-				{ Brarovo.Data.ProductType.PREPARED,  ProductType.Prepared },
+				{ Brarovo.Data.ProductType.PREPARED,  ProductType.Semifinished },
 				{ Brarovo.Data.ProductType.MODIFIER,  ProductType.Modifier },
-				{ Brarovo.Data.ProductType.OUTER,     ProductType.Outer },
+				{ Brarovo.Data.ProductType.OUTER,     ProductType.ExternalMenuItem },
 				{ Brarovo.Data.ProductType.SERVICE,   ProductType.Service },
 				{ Brarovo.Data.ProductType.RATE,      ProductType.Rate },
-				{ Brarovo.Data.ProductType.PETROL,    ProductType.PetrolProduct }
+				{ Brarovo.Data.ProductType.PETROL,    ProductType.Fuel }
 			};
 		#endregion
 	}

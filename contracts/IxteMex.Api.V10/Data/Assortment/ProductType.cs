@@ -7,9 +7,9 @@ namespace IxteMex.Api.Data.Assortment
         Modifier,
         Service,
         Rate,
-        Prepared,
-        Outer,
-        PetrolProduct,
-        ProductForPurchase,
+        Semifinished,
+        ExternalMenuItem,
+        Fuel,
+        Package,
     }
 }

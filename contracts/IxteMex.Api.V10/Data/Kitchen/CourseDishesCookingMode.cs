@@ -2,8 +2,8 @@ namespace IxteMex.Api.Data.Kitchen
 {
     public enum CourseDishesCookingMode
     {
-        StartAllDishesTogether,
-        StartDishesByCookingTime,
-        EndDishesTogether,
+        BySchedule,
+        AfterPreviousCourseInTable,
+        AtTheSameTime,
     }
 }

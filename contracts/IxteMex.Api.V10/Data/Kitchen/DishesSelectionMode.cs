@@ -2,8 +2,8 @@ namespace IxteMex.Api.Data.Kitchen
 {
     public enum DishesSelectionMode
     {
-        LongCooking,
-        Substitute,
-        Simultaneously,
+        Default,
+        Group,
+        Personal,
     }
 }

@@ -2,12 +2,8 @@ namespace IxteMex.Api.Data.Payments
 {
     public enum PaymentSplitMode
     {
-        ByGuest,
-        ByGuestEqual,
-        Unknown,
-        ByProducts,
-        ByGuests,
-        None,
-        Equal,
+        Default,
+        CuisineType,
+        Guest,
     }
 }
