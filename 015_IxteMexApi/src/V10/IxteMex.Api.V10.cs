@@ -19,6 +19,9 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Editors;
 using ApiProductType = IxteMex.Api.Data.Assortment.ProductType;
 using ApiTaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
+using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrderIdAndNum = IxteMex.Api.Data.Orders.OrderIdAndNum;
+using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V10
 {

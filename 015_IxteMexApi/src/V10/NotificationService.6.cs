@@ -20,6 +20,8 @@ using Scheduler = System.Reactive.Concurrency.Scheduler;
 using IxteMex.Api.OperationContexts;
 using IxteMex.Api.V10.Extensions;
 using IxteMex.Api.RemotingHelpers;
+using CustomDataChangedEventArgs = IxteMex.Api.Data.Common.CustomDataChangedEventArgs;
+using Ride = IxteMex.Api.Data.Brd.Ride;
 
 namespace IxteMex.Api.V10 {
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService {

@@ -15,6 +15,7 @@ using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 using log4net;
 using IxteMex.Api.V10.Extensions;
+using CustomDataChangedEventArgs = IxteMex.Api.Data.Common.CustomDataChangedEventArgs;
 
 namespace IxteMex.Api.V10 {
     /// <summary>

@@ -19,6 +19,7 @@ using log4net;
 using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
 using IOrder = IxteMex.Api.Data.Orders.IOrder;
+using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 namespace IxteMex.Api.V10
 {

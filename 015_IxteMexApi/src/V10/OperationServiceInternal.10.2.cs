@@ -16,6 +16,8 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
+using IDeliveryCancelCause = IxteMex.Api.Data.Brd.IDeliveryCancelCause;
+using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V10
 {

@@ -44,6 +44,8 @@ using Brarovo.Framework.Common.Collections;
 using IxteMex.Api.V10.Data.Common;
 using IxteMex.Api.V10.Data.Orders.Nomenclature;
 using Services = IxteMex.Api.V10.Extensions.Services;
+using SearchType = IxteMex.Api.Data.Search.SearchType;
+using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 namespace IxteMex.Api.V10
 {

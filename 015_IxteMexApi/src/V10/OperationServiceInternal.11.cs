@@ -55,6 +55,8 @@ using GroupExtensions = Brarovo.CashServer.Services.Extensions.GroupExtensions;
 using OrderStatsActors = Brarovo.CashServer.Services.Data.Statistics.OrderStatsActors;
 using PassStatsReader = Brarovo.CashServer.Services.EntityRepositories.Statistics.PassStatsReader;
 using PaymentTypeExtensions = Brarovo.CashServer.Services.Extensions.PaymentTypeExtensions;
+using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V10
 {

@@ -70,6 +70,9 @@ using UnconfiguredRestaurantSectionException = IxteMex.Api.Exceptions.Unconfigur
 using UnconfiguredRoleException = IxteMex.Api.Exceptions.UnconfiguredRoleException;
 using UnconfiguredSalary = IxteMex.Api.Data.Information.UnconfiguredSalary;
 using Guid = System.Guid;
+using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using TaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
 
 namespace IxteMex.Api.V10
 {

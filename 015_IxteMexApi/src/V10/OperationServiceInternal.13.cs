@@ -22,6 +22,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Editors;
 using IxteMex.Api.V10.Extensions;
 using Brarovo.CashServer.Services.Expressions;
+using EntityEventType = Brarovo.CashServer.Services.EntityEventType;
 
 namespace IxteMex.Api.V10
 {

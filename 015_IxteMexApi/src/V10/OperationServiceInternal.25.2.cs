@@ -10,6 +10,8 @@ using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 using Brarovo.Telemetry;
 using IxteMex.Api.V10.Helpers;
+using PaymentSplitMode = IxteMex.Api.Data.Payments.PaymentSplitMode;
+using VatInvoiceOrderItem = IxteMex.Api.UI.VatInvoiceOrderItem;
 
 namespace IxteMex.Api.V10 
 {

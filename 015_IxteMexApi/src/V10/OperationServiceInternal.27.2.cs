@@ -24,6 +24,7 @@ using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 using IxteMex.Api.V10.Device.Results;
 using Brarovo.Data;
+using ChequeSale = IxteMex.Api.Data.Device.Tasks.ChequeSale;
 
 namespace IxteMex.Api.V10
 {

@@ -1,3 +1,4 @@
+using DeviceException = IxteMex.Api.Exceptions.DeviceException;
 namespace IxteMex.Api.V10 {
 	using System;
 	using System.Collections.Generic;

@@ -33,6 +33,8 @@ using IxteMex.Api.V10Preview2Internal;
 using IxteMex.Api.V7Internal;
 using IxteMex.Api.V9;
 using Telemetry = Brarovo.Telemetry;
+using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V10
 {

@@ -29,6 +29,8 @@ using IxteMex.Api.V10.Helpers;
 using IxteMex.Common;
 using Brarovo.Localization;
 using Brarovo.Telemetry;
+using IRestaurantKitchenSettings = IxteMex.Api.Data.Kitchen.IRestaurantKitchenSettings;
+using ITransportSettings = IxteMex.Api.Data.Organization.ITransportSettings;
 
 // ReSharper disable InconsistentNaming
 // ReSharper disable once EmptyNamespace

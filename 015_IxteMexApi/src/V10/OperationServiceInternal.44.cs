@@ -18,6 +18,7 @@ using IxteMex.Api.V10.Data;
 using Payments = IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Organization;
 using Brarovo.Telemetry;
+using TaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
 
 namespace IxteMex.Api.V10 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

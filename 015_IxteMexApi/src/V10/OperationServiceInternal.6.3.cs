@@ -44,6 +44,8 @@ using Brarovo.CashServer.Services.License;
 using BrarovoSysInfo;
 using SysInfo;
 using DeliverySchedule = Brarovo.Data.DeliverySchedule;
+using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V10 {
     /// <summary>

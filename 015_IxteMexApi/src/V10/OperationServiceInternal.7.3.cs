@@ -40,6 +40,8 @@ using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 using IOrderType = Brarovo.CashServer.Services.Data.IOrderType;
+using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V10
 {

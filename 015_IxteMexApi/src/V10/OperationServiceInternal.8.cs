@@ -27,6 +27,9 @@ namespace IxteMex.Api.V10
     using IxteMex.Api.V10.Data;
     using IxteMex.Api.V10.Editors;
     using IxteMex.Common.MvcFramework;
+    using DeviceException = IxteMex.Api.Exceptions.DeviceException;
+    using OrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
+    using ReserveStatus = Brarovo.Data.ReserveStatus;
 
     /// <summary>
     /// Internal implementation of the <see cref="IOperationService"/>.

@@ -31,6 +31,7 @@ using InternalDeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.
 using InternalCustomerEntity = Brarovo.CashServer.Services.Data.ICustomerEntity;
 using PriceCategoryChangedArgs = IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMex.Api.Data.Orders.IPriceCategory>;
 using InternalClientPriceCategory = Brarovo.CashServer.Services.Data.IClientPriceCategory;
+using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 namespace IxteMex.Api.V10Preview1 {
   sealed partial class NotificationService : MarshalByRefObject, INotificationService {

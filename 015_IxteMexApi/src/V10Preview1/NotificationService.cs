@@ -16,6 +16,7 @@ using IxteMex.Api.Ipc;
 using IxteMex.Api.V10Preview1.Data; 
 using IxteMex.Api.V10Preview1.Extensions; 
 using IxteMex.Common.MvcFramework;
+using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 
 namespace IxteMex.Api.V10Preview1

@@ -19,6 +19,10 @@ using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Helpers;
+using IWaiterTeam = IxteMex.Api.Data.Device.IWaiterTeam;
+using PaymentSplitMode = IxteMex.Api.Data.Payments.PaymentSplitMode;
+using Ride = IxteMex.Api.Data.Brd.Ride;
+using VatInvoiceOrderItem = IxteMex.Api.UI.VatInvoiceOrderItem;
 
 namespace IxteMex.Api.V10Preview1
 {

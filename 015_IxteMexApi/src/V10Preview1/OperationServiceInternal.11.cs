@@ -50,6 +50,10 @@ using IxteMex.Api.Utils.Synchronizers;
 using Brarovo.Telemetry;
 using Brarovo.Data.V3;
 using Brarovo.CashServer.Services.Data.Delivery;
+using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
+using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using TaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -34,6 +34,7 @@ using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
 using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
+using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 
 namespace IxteMex.Api.V10Preview1 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

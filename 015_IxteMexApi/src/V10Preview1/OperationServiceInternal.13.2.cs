@@ -35,6 +35,7 @@ using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Core;
 using Brarovo.Telemetry;
 using SystemObject = System.Object;
+using SearchType = IxteMex.Api.Data.Search.SearchType;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -24,6 +24,7 @@ using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
 using IKitchenOrderCookingItem = IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem;
 using IKitchenOrderModifierItem = IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem;
 using ItemIdAndRevision = Brarovo.CashServer.Services.Kitchen.ItemIdAndRevision;
+using EntityEventType = Brarovo.CashServer.Services.EntityEventType;
 
 
 namespace IxteMex.Api.V10Preview1 {

@@ -22,6 +22,9 @@ using IOrderType = IxteMex.Api.Data.Organization.IOrderType;
 using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
 using IRemovalType = IxteMex.Api.Data.Orders.IRemovalType;
 using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using IRestaurantKitchenSettings = IxteMex.Api.Data.Kitchen.IRestaurantKitchenSettings;
+using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V10Preview1
 {

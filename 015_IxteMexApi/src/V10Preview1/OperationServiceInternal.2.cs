@@ -26,6 +26,8 @@ using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using IOrder = IxteMex.Api.Data.Orders.IOrder;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using PrinterDriverParameters = IxteMex.Api.Data.Device.Settings.PrinterDriverParameters;
+using IDeliverySettings = Brarovo.CashServer.Services.Data.IDeliverySettings;
+using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V10Preview1
 {

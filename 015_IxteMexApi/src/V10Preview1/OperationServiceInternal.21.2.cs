@@ -15,6 +15,7 @@ using IxteMex.Api.UI;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Helpers;
 using Brarovo.Telemetry;
+using Ride = IxteMex.Api.Data.Brd.Ride;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -20,6 +20,7 @@ using Brarovo.Framework.Common.Collections;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 using ILogger = log4net.ILog;
+using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -22,6 +22,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnitPaymentTypeEntity = Brarovo.CashServer.Services.Data.DTO.UnitPaymentTypeEntity;
 using User = Brarovo.CashServer.Services.Data.DTO.User;
+using ExternalCompanyInfo = IxteMex.Api.Data.Brd.ExternalCompanyInfo;
 
 #pragma warning disable 1591, 0419
 

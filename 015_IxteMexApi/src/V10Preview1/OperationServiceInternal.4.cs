@@ -125,6 +125,7 @@ using GetHardwareRequest = Brarovo.CashServer.Services.Data.Hardware.GetHardware
 using Receipt = IxteMex.Api.V10Preview1.Terminals.Receipt;
 using Brarovo.CrossPlatformUtils.System;
 using Microsoft.Extensions.Logging;
+using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -45,6 +45,20 @@ using IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Data.View;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using ICity = IxteMex.Api.Data.Brd.ICity;
+using IDeliveryCancelCause = IxteMex.Api.Data.Brd.IDeliveryCancelCause;
+using IMarketingSource = IxteMex.Api.Data.Brd.IMarketingSource;
+using IMeasuringUnit = IxteMex.Api.Data.Assortment.IMeasuringUnit;
+using IProductCategory = IxteMex.Api.Data.Assortment.IProductCategory;
+using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
+using IProductItemCategory = IxteMex.Api.Data.Assortment.IProductItemCategory;
+using IProductScale = IxteMex.Api.Data.Assortment.IProductScale;
+using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
+using IProductTag = IxteMex.Api.Data.Assortment.IProductTag;
+using IProductTagGroup = IxteMex.Api.Data.Assortment.IProductTagGroup;
+using IRegion = IxteMex.Api.Data.Brd.IRegion;
+using ITaxCategory = IxteMex.Api.Data.Taxes.ITaxCategory;
+using IWaiterTeam = IxteMex.Api.Data.Device.IWaiterTeam;
 
 // ReSharper disable MemberHidesStaticFromOuterClass
 // ReSharper disable RedundantNameQualifier

@@ -27,6 +27,7 @@ using IxteMex.Common.MvcFramework.ModelInterfaces;
 using IPreliminaryOrderV10 = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
 using PreliminaryOrderItemModifierV10 = IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemModifier;
 using PreliminaryOrderItemProductV10 = IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct;
+using ProductType = IxteMex.Api.Data.Assortment.ProductType;
 
 namespace IxteMex.Api.V10Preview1 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

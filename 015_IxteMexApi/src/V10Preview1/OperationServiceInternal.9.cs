@@ -51,6 +51,8 @@ using Brarovo.Framework.Common.IO;
 using IxteMex.Api.V10Preview1.Data;
 using Brarovo.CashServer.Services.Integration.CRM;
 using Brarovo.CashServer.Services.Integration.CRM.SocialProjects;
+using SearchType = IxteMex.Api.Data.Search.SearchType;
+using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -28,6 +28,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.Framework.Common.Network;
+using OrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -23,6 +23,9 @@ using IxteMex.Api.V10Preview1.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Runtime;
 using Brarovo.Telemetry;
+using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using IDeliveryCancelCause = IxteMex.Api.Data.Brd.IDeliveryCancelCause;
+using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V10Preview1 {
 	internal sealed partial class OperationServiceInternal: DisconnectableMarshalByRefObject, IOperationServiceInternal {

@@ -21,6 +21,8 @@ using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Extensions;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
+using IFrontDeliverySettings = IxteMex.Api.Data.Orders.IFrontDeliverySettings;
+using Ride = IxteMex.Api.Data.Brd.Ride;
 
 namespace IxteMex.Api.V10Preview2
 {

@@ -18,6 +18,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Deliveries = Brarovo.CashServer.Services.Data.Deliveries;
 using IOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
+using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 namespace IxteMex.Api.V10Preview2
 {

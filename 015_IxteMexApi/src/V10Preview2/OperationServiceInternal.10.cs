@@ -24,6 +24,8 @@ using IxteMex.Api.V10Preview2.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
+using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 #endregion
 

@@ -21,6 +21,7 @@ using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Helpers;
 using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
+using SmsSendingResultDto = IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
 
 namespace IxteMex.Api.V10Preview2
 {

@@ -23,6 +23,8 @@ using DeliveryOrder=Brarovo.Data.DeliveryOrder;
 using Brarovo.Framework.Common;
 using Telemetry = Brarovo.Telemetry;
 using OnlineOrder = Brarovo.Data.OnlineOrder;
+using ChequeSale = IxteMex.Api.Data.Device.Tasks.ChequeSale;
+using ExternalDataItem = IxteMex.Api.Data.Common.ExternalDataItem;
 
 namespace IxteMex.Api.V10Preview2
 {

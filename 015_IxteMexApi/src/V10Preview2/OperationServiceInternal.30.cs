@@ -17,6 +17,7 @@ using Brarovo.Framework.Common.Log;
 using Brarovo.Data;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Organization.Sections;
+using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
 namespace IxteMex.Api.V10Preview2
 {

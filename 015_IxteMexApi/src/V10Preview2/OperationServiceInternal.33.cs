@@ -13,6 +13,7 @@ using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using Brarovo.Telemetry;
+using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
 
 #endregion
 

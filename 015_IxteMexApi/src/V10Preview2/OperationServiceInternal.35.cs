@@ -37,6 +37,7 @@ using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Editors;
 using IxteMex.Api.V10Preview2.Exceptions;
 using Brarovo.Telemetry;
+using SearchType = IxteMex.Api.Data.Search.SearchType;
 
 namespace IxteMex.Api.V10Preview2
 {

@@ -16,6 +16,7 @@ using IxteMex.Api.V10Preview2.Helpers;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Telemetry = Brarovo.Telemetry;
+using ExternalCompanyInfo = IxteMex.Api.Data.Brd.ExternalCompanyInfo;
 
 namespace IxteMex.Api.V10Preview2
 {

@@ -68,6 +68,8 @@ using IComboDefinition = IxteMex.Api.Data.Combo.IComboDefinition;
 using IPreliminaryOrder = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
 using ICafeSession = IxteMex.Api.Data.CafeSession.ICafeSession;
 using ModelFactory = IxteMex.Common.MvcFramework.ModelFactoryForApi;
+using DeliveryStatus = IxteMex.Api.Data.Brd.DeliveryStatus;
+using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
 
 namespace IxteMex.Api.V10Preview2
 {

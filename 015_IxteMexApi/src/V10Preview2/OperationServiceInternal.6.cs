@@ -53,6 +53,7 @@ using Brarovo.Logging.Audit;
 using ExternalCompanyInfo = Brarovo.CashServer.Services.Data.ExternalCompanyInfo;
 using ExternalDeliveryServiceReservation = Brarovo.CashServer.Services.Data.ExternalDeliveryServiceReservation;
 using FrontServiceForCashServer = Brarovo.CashServer.Services.MainCash.MainCashService;
+using DeliveryStatus = Brarovo.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10Preview2
 {

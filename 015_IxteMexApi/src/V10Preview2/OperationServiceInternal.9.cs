@@ -22,6 +22,8 @@ using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Data.Orders;
 using IxteMex.Api.V10Preview2.Editors;
 using IxteMex.Api.V10Preview2.Extensions;
+using SearchType = IxteMex.Api.Data.Search.SearchType;
+using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 #pragma warning disable 618
 

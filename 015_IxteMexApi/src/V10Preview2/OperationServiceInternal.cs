@@ -80,6 +80,7 @@ using static IxteMex.Api.V10Preview2.Extensions.AgentResultsExtensions;
 
 using Category = Brarovo.Data.Category;
 using Setup = Brarovo.CashServer.Services.Config.CafeSetup;
+using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 
 #endregion
 

@@ -31,6 +31,7 @@ using ApiPrintData = IxteMex.Api.Data.Print;
 using EntryBuilders = Brarovo.CashServer.Services.EntityBuilders.Orders.Entry;
 using ApiOrders = IxteMex.Api.Data.Orders;
 using BuildersCommon = Brarovo.CashServer.Services.EntityBuilders.Common;
+using OrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
 
 namespace IxteMex.Api.V10Preview2
 {

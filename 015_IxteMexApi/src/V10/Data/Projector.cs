@@ -48,6 +48,9 @@ using IDeliverySettings = IxteMex.Api.Data.Organization.IDeliverySettings;
 using IAutoAdditionSettings = IxteMex.Api.Data.Organization.IAutoAdditionSettings;
 using IConception = IxteMex.Api.Data.Organization.IConception;
 using IPointOfSale = IxteMex.Api.Data.Organization.IPointOfSale;
+using IContainer = IxteMex.Api.Data.Assortment.IContainer;
+using ICurrency = IxteMex.Api.Data.Brd.ICurrency;
+using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
 
 namespace IxteMex.Api.V10.Data
 {

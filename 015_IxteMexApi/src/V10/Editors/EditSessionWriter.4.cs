@@ -19,6 +19,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.V10.Extensions;
 using IxteMex.Api.V10.Validators;
 using IEntity=IxteMex.Api.Data.Common.IEntity;
+using DeliveryStatus = IxteMex.Api.Data.Brd.DeliveryStatus;
 
 namespace IxteMex.Api.V10.Editors
 {

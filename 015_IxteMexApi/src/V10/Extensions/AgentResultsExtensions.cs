@@ -30,6 +30,9 @@ using FiscalModuleErrorInfo = IxteMex.Api.Data.Device.Results.FiscalModuleErrorI
 using FiscalModuleWarningInfo = IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo;
 using SendPluItemResult = Brarovo.Data.SendPluItemResult;
 using SendPluResult = Brarovo.Data.SendPluResult;
+using ExternalDeviceCustomEnumSettingValue = Brarovo.Data.ExternalDeviceCustomEnumSettingValue;
+using ExternalDeviceSetting = Brarovo.Data.ExternalDeviceSetting;
+using RequiredParameter = Brarovo.Data.RequiredParameter;
 
 namespace IxteMex.Api.V10.Extensions
 {

@@ -10,6 +10,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Data.Orders;
 using Brarovo.CashServer.Services.Data.Kitchen;
+using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V10.Extensions
 {

@@ -4,6 +4,7 @@ using ApiOrderTypeFillRequirements = IxteMex.Api.Data.Organization.OrderTypeFill
 using Brarovo.Data;
 using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Data.Organization;
+using LegalAddress = IxteMex.Api.Data.Organization.LegalAddress;
 
 namespace IxteMex.Api.V10.Extensions
 {

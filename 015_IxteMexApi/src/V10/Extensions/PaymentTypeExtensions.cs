@@ -21,6 +21,7 @@ using Permission = Brarovo.Data.Permission;
 using WeldelixPaymentItemAdditionalData = IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData;
 using VoucherPaymentItemAdditionalData = IxteMex.Api.Data.Payments.VoucherPaymentItemAdditionalData;
 using WriteoffPaymentItemAdditionalData = IxteMex.Api.Data.Payments.WriteoffPaymentItemAdditionalData;
+using IExternalPaymentItemAdditionalData = Brarovo.CashServer.Services.Data.Payment.IExternalPaymentItemAdditionalData;
 
 namespace IxteMex.Api.V10.Extensions
 {

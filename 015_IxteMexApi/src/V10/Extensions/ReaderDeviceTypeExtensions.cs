@@ -1,5 +1,6 @@
 using IxteMex.Api.Data.Device;
 using Brarovo.Framework.Common.CardProcessor;
+using ReaderDeviceType = IxteMex.Api.Data.Device.ReaderDeviceType;
 
 namespace IxteMex.Api.V10.Extensions
 {

@@ -10,6 +10,7 @@ using IxteMex.Common.Core;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Extensions;
 using Brarovo.CashServer.Services;
+using PluginInfo = IxteMex.Api.Management.PluginInfo;
 
 namespace IxteMex.Api.V10.Management
 {

@@ -26,6 +26,7 @@ using IxteMex.Api.V10Preview1.Data.Taxes;
 using IxteMex.Api.V10Preview1.Extensions;
 
 using OuterEconomicActivityNomenclatureCode = IxteMex.Api.V10Preview1.Data.Device.OuterEconomicActivityNomenclatureCode;
+using Document = IxteMex.Api.V10Preview1.Data.Documents.Document;
 
 namespace IxteMex.Api.V10Preview1.Data
 {

@@ -21,6 +21,8 @@ using IRootOrderItemStub = IxteMex.Api.Editors.Stubs.IOrderRootItemStub;
 
 using ICommonEntity = Brarovo.CashServer.Services.Data.ICommonEntity;
 using IFrontEntity = Brarovo.CashServer.Services.Data.IFrontEntity;
+using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
+using IRegion = IxteMex.Api.Data.Brd.IRegion;
 
 namespace IxteMex.Api.V10Preview1.Editors
 {

@@ -44,6 +44,7 @@ namespace IxteMex.Api.V10Preview1.Editors
     using EmptyRemovalType = IxteMex.Api.Data.Masters.EmptyRemovalType;
     using OrderChangeAction = IxteMex.Api.Data.Orders.OrderChangeAction;
     using WriteoffOptions = IxteMex.Api.Data.Orders.WriteoffOptions;
+    using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
 
     internal sealed partial class EditSessionWriter : IDisposable
     {

@@ -31,6 +31,9 @@ using GetFiscalTagsTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.Ge
 using GetFiscalTagsResult = Brarovo.CashServer.Services.Data.AgentTasks.FiscalTagsResult;
 using FiscalRegisterPaymentType = IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType;
 using FiscalTag = Brarovo.Data.FiscalTag;
+using ExternalDeviceCustomEnumSettingValue = Brarovo.Data.ExternalDeviceCustomEnumSettingValue;
+using ExternalDeviceSetting = Brarovo.Data.ExternalDeviceSetting;
+using RequiredParameter = Brarovo.Data.RequiredParameter;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {

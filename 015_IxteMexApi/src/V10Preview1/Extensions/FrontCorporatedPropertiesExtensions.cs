@@ -4,6 +4,7 @@ using Brarovo.CashServer.Services.ServicesProvider;
 using Brarovo.Data;
 using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Data.Organization;
+using LegalAddress = IxteMex.Api.Data.Organization.LegalAddress;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {

@@ -7,6 +7,7 @@ using IxteMex.Api.Common;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.Management;
 using IxteMex.Common.Core;
+using PluginInfo = IxteMex.Api.Management.PluginInfo;
 
 namespace IxteMex.Api.V10Preview1.Management
 {

@@ -50,6 +50,7 @@ using IxteMex.Api.V10Preview2.Data.Orders.Payments;
 using IxteMex.Api.V9.AccessPlugins.Analytics;
 using IxteMex.Api.V9.AccessPlugins.Loyalty;
 using Brarovo.Framework.Telemetry;
+using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {

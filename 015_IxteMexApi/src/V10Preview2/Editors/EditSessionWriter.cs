@@ -17,6 +17,8 @@ using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Data;
+using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
+using WriteoffType = IxteMex.Api.Data.Orders.WriteoffType;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {

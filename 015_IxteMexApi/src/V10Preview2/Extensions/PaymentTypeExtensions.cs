@@ -10,6 +10,7 @@ using Brarovo.Data;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Editors;
+using IExternalPaymentItemAdditionalData = Brarovo.CashServer.Services.Data.Payment.IExternalPaymentItemAdditionalData;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {

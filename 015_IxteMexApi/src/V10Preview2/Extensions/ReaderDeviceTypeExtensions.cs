@@ -1,5 +1,6 @@
 using Brarovo.Framework.Common.CardProcessor;
 using IxteMex.Api.Data.Device;
+using ReaderDeviceType = IxteMex.Api.Data.Device.ReaderDeviceType;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {

@@ -18,6 +18,7 @@ using Api = IxteMex.Api;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductSize = Brarovo.CashServer.Services.Data.IProductSize;
+using ProductType = Brarovo.Data.ProductType;
 
 // ReSharper disable once CheckNamespace
 

@@ -18,6 +18,7 @@ using IxteMex.Api.V10.Extensions;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IAdditionalCurrency = IxteMex.Api.Data.Payments.IAdditionalCurrency;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

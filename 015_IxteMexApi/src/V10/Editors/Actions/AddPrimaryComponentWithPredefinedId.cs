@@ -16,6 +16,7 @@ using IxteMex.Api.V10.Data;
 using IxteMex.Api.V10.Data.Orders;
 using IxteMex.Api.V10.Extensions;
 using IxteMex.Api.Editors.Stubs;
+using ProductType = Brarovo.Data.ProductType;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

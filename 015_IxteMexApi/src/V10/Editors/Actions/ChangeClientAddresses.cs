@@ -9,6 +9,7 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

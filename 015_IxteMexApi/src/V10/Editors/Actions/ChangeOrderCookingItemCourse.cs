@@ -16,6 +16,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

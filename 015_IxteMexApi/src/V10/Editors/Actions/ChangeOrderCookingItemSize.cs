@@ -15,6 +15,7 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Extensions;
+using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -17,6 +17,7 @@ using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services;
 
 using Gender = IxteMex.Api.Data.Brd.Gender;
+using IMarketingSource = IxteMex.Api.Data.Brd.IMarketingSource;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -19,6 +19,8 @@ using IxteMex.Api.Data.Brd;
 using IOrderType = IxteMex.Api.Data.Organization.IOrderType;
 using IUser = IxteMex.Api.Data.Security.IUser;
 using OrderServiceTypes = Brarovo.CashServer.Services.Data.OrderServiceTypes;
+using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
+using DeliverySettingsServiceType = IxteMex.Api.Data.Organization.DeliverySettingsServiceType;
 
 namespace IxteMex.Api.V10.Editors.Actions {
     /// <summary>

@@ -19,6 +19,8 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
+using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

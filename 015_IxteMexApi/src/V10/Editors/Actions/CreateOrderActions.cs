@@ -16,6 +16,7 @@ using IxteMex.Api.V10.Data;
 using IxteMex.Api.V10.Helpers;
 using IxteMex.Api.Editors.Stubs;
 using Enumerable = System.Linq.Enumerable;
+using ExternalDataItem = IxteMex.Api.Data.Common.ExternalDataItem;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -12,6 +12,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Data;
 using Brarovo.Framework.Data;
 using SessionContext = IxteMex.Api.V10.Editors.Actions.SessionContext;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -21,6 +21,7 @@ using IxteMex.Api.V10.Extensions;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using SessionContext = IxteMex.Api.V10.Editors.Actions.SessionContext;
+using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

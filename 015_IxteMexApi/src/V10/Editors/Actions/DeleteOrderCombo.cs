@@ -9,6 +9,7 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Internal;
 using IxteMex.Api.Editors.Stubs;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -18,6 +18,7 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
+using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -16,6 +16,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.UI;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.V10.Extensions;
+using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -9,6 +9,7 @@ using Brarovo.Framework.Data;
 using System;
 using System.Collections.Generic;
 using System.Runtime;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10.Editors.Actions {
     /// <summary>

@@ -19,6 +19,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using DishOrderEntryExtensions = Brarovo.CashServer.Services.Extensions.DishOrderEntryExtensions;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 #endregion
 

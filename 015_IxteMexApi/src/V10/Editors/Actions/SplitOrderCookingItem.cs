@@ -14,6 +14,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Data;
 using System;
 using System.Collections.Generic;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 #endregion
 

@@ -15,6 +15,8 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
+using ReserveStatus = IxteMex.Api.Data.Brd.ReserveStatus;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -19,6 +19,7 @@ namespace IxteMex.Api.V10Preview1.Data.Orders
 	using IxteMex.Api.Editors.Stubs;
 
 	using Brarovo.Data;
+	using DeliveryStatus = IxteMex.Api.Data.Brd.DeliveryStatus;
 
 	#endregion
 

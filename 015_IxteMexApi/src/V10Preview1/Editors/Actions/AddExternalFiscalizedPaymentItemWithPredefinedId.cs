@@ -19,6 +19,7 @@ using IxteMex.Api.Extensions;
 using IAdditionalCurrency = IxteMex.Api.Data.Payments.IAdditionalCurrency;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

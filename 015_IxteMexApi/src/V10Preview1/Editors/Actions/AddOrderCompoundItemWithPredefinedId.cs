@@ -10,6 +10,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;
 using CashServerOrders = Brarovo.CashServer.Services.EntityBuilders.Orders;
+using ProductType = Brarovo.Data.ProductType;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

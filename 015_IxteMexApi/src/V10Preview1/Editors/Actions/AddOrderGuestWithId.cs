@@ -11,6 +11,7 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;
 using Brarovo.Framework.Data;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

@@ -10,6 +10,7 @@ using Brarovo.Data;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

@@ -11,6 +11,7 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Extensions;
+using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
 #pragma warning disable 1591
 

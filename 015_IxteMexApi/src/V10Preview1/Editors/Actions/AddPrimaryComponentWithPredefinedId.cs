@@ -14,6 +14,8 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Extensions;
 using IxteMex.Api.Extensions;
+using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
+using ProductType = Brarovo.Data.ProductType;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

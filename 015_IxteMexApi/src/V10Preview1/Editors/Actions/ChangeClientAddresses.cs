@@ -14,6 +14,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     using IxteMex.Api.Extensions;
 
     using static EditSessionWriter;
+    using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
 
     #region Session Actions
 

@@ -10,6 +10,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     using IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Editors.Summoner;
     using IxteMex.Api.Data.Common;
+    using IMarketingSource = IxteMex.Api.Data.Brd.IMarketingSource;
 
     /// <summary>
     /// Represents Action to change Client marketing source

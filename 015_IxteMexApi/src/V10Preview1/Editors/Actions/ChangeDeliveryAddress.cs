@@ -19,6 +19,9 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Editors.Actions;
 using IxteMex.Api.V7.Editors.Actions;
+using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
+using OrderServiceTypes = IxteMex.Api.Data.Organization.OrderServiceTypes;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

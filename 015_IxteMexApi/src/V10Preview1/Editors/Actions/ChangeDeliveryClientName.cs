@@ -17,6 +17,7 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Editors.Actions;
 using IxteMex.Api.V7.Editors.Actions;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

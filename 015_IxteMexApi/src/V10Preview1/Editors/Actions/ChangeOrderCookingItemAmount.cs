@@ -16,6 +16,8 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.V10Preview1.Extensions;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
+using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

@@ -14,6 +14,8 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.Framework.Data;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
+using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

@@ -17,6 +17,7 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10Preview1.Extensions;
 using RMS_APIAutogenExtensions = IxteMex.Api.V10Preview1.Extensions.AutogenExtensions;
 using IdentifierOrderItemCodeExtensions = IxteMex.Api.V10Preview1.Extensions.OrderItemIdentifierCodeExtensions;
+using CodeVerificationResult = IxteMex.Api.Data.Orders.CodeVerificationResult;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions {
     /// <exclude>Excluded</exclude>

@@ -10,6 +10,7 @@ using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;
+using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions {
 	/// <summary>

@@ -48,6 +48,7 @@ using IxteMex.Api.V10.Data.Orders;
 using Brarovo.Framework.External.Common;
 using IxteMex.Api.UI;
 using IxteMex.Api.Util;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 
 #nullable enable

@@ -50,6 +50,8 @@ using IxteMex.Api.V10.Data.Orders;
 using Brarovo.Framework.External.Common;
 using IxteMex.Api.UI;
 using IxteMex.Api.Util;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
+using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
 
 #nullable enable

@@ -16,6 +16,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     using IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
+    using IEntity = IxteMex.Api.Data.Common.IEntity;
 
     /// <summary>
     /// Delete order guest.

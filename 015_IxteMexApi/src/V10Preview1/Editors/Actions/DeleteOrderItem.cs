@@ -20,6 +20,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     using IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using IxteMex.Api.V10Preview1.Extensions;
+    using IEntity = IxteMex.Api.Data.Common.IEntity;
+    using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
     /// <summary>
     /// Delete order item.

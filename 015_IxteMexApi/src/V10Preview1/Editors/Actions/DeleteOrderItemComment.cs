@@ -15,6 +15,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     using IxteMex.Api.Editors;
     using IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Exceptions;
+    using IEntity = IxteMex.Api.Data.Common.IEntity;
 
     /// <summary>
     /// Deletes comment of a not printed order item.

@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 using IPermission = Brarovo.Data.Permission;
 using IxteMex.Api.Editors.Stubs;
+using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

@@ -13,6 +13,8 @@ using IxteMex.Api.Exceptions;
 using Brarovo.Localization;
 using System;
 using System.Collections.Generic;
+using DeliverySettingsServiceType = IxteMex.Api.Data.Organization.DeliverySettingsServiceType;
+using OrderServiceTypes = IxteMex.Api.Data.Organization.OrderServiceTypes;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

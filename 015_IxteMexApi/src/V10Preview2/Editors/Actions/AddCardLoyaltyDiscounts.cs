@@ -25,6 +25,7 @@ using Brarovo.Framework.Data;
 using Brarovo.Framework.Threading.Operations.ModelOperations;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common.Currency;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

@@ -14,6 +14,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Data;
 using DiscountCard = Brarovo.CashServer.Services.Data.IDiscountCard;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

@@ -12,6 +12,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.V10Preview2.Extensions;
 using IxteMex.Api.V8;
+using OrderItemIdentifierCode = IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

@@ -23,6 +23,7 @@ using Brarovo.Framework.Data;
 using ComboProduct = Brarovo.CashServer.Services.Data.BraratroCard51.Contracts.ComboProduct;
 using ComboGroupIdAndName = IxteMex.Api.Data.Orders.ComboGroupIdAndName;
 using ConstraintViolationException = IxteMex.Api.Exceptions.ConstraintViolationException;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

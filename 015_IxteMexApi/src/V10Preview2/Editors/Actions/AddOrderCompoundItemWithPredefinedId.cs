@@ -17,6 +17,8 @@ using IxteMex.Api.V10Preview2.Data;
 using IBaseOrderGuest = Brarovo.CashServer.Services.Data.IBaseOrderGuest;
 using IProduct = IxteMex.Api.Data.Assortment.IProduct;
 using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
+using ProductType = Brarovo.Data.ProductType;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

@@ -13,6 +13,8 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Helpers;
 using Brarovo.Framework.Data;
+using ExternalDataItem = IxteMex.Api.Data.Common.ExternalDataItem;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

@@ -17,6 +17,8 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IProduct = IxteMex.Api.Data.Assortment.IProduct;
 using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
+using ProductType = Brarovo.Data.ProductType;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

@@ -15,6 +15,8 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Extensions;
 using Brarovo.Framework.Data;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
+using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions;
 

@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
+using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

@@ -9,6 +9,7 @@ using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IMarketingSource = IxteMex.Api.Data.Brd.IMarketingSource;
 
 /// <summary>
 /// Edit action that sets or clears the customer's marketing source.

@@ -10,6 +10,8 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

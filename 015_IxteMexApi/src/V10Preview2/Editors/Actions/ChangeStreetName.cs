@@ -18,6 +18,7 @@ using IxteMex.Api.Editors.Entities;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.Data.Distribution;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions {
 

@@ -15,6 +15,7 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

@@ -16,6 +16,7 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using DataOrderType = Brarovo.CashServer.Services.Data.IOrderType;
+using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions {
     [Serializable]

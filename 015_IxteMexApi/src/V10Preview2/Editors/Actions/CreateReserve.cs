@@ -16,6 +16,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using ApiTable = IxteMex.Api.Data.Organization.Sections.ITable;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
 	[Serializable]

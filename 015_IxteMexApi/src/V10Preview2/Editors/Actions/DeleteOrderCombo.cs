@@ -10,6 +10,7 @@ using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions

@@ -12,6 +12,8 @@ using IxteMex.Api.V10Preview2.Extensions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using Brarovo.Framework.Data;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
+using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions

@@ -20,6 +20,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using API_Orders = IxteMex.Api.Data.Orders;
 using API_Deliveries = IxteMex.Api.Data.Deliveries;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

@@ -22,6 +22,7 @@ using IxteMex.Api.Modifications;
 using IxteMex.Api.Print;
 using IxteMex.Localization;
 using IxteMex.Localization.Resources;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

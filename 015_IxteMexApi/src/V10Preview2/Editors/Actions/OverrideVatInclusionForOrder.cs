@@ -10,6 +10,7 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

@@ -20,6 +20,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using IxteMex.Api.Extensions;
     using IxteMex.Api.V10Preview2.Triggers;
     using Brarovo.Framework.Data;
+    using IEntity = IxteMex.Api.Data.Common.IEntity;
 
     #endregion
 

@@ -18,6 +18,7 @@ using Brarovo.Framework.Data;
 
 using ComboGroupIdAndName = IxteMex.Api.Data.Orders.ComboGroupIdAndName;
 using ServicesComboGroupIdAndName = Brarovo.CashServer.Services.Data.Orders.ComboGroupIdAndName;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
