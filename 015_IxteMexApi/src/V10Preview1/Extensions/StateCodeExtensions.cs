@@ -15,7 +15,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// </summary>
         private static readonly Dictionary<Api.Data.Device.State, string> StateCodes = new Dictionary<Api.Data.Device.State, string>
         {
-            { Api.Data.Device.State.None, HardwareSetupLocalResources.DeviceStateErrorNoDevice },
+            { Api.Data.Device.State.NoDevice, HardwareSetupLocalResources.DeviceStateErrorNoDevice },
             { Api.Data.Device.State.Added, HardwareSetupLocalResources.DeviceStateAdded },
             { Api.Data.Device.State.Stopped, HardwareSetupLocalResources.DeviceStateStopped },
             { Api.Data.Device.State.Starting, HardwareSetupLocalResources.DeviceStateStarting },
@@ -34,7 +34,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             switch (state)
             {
-                case Api.Data.Device.State.None:
+                case Api.Data.Device.State.NoDevice:
                     return DeviceStateCode.None;
                 case Api.Data.Device.State.Added:
                     return DeviceStateCode.Added;

@@ -8,5 +8,6 @@ namespace IxteMex.Api.Data.Device.Results
     {
         public string Comment { get; set; }
         public DeviceSettings Settings { get; set; }
+        public State State { get; set; }
     }
 }
