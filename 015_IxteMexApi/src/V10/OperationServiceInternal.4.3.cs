@@ -255,7 +255,7 @@ namespace IxteMex.Api.V10 {
 			// of sale is reported then.
 			if (Services.LocalDevices.IsWaiterStation || !Services.Config.Group.Current.AllowFiscalGroupOverride.NeedSplitOrderBetweenCashRegisters || Services.Orders.GetIncludedItems(order).IsEmpty())
 				return new IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto {
-					CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NoNeedSplit,
+					CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NotRequired,
 					PointOfSale = projector.CreateFrom(Services.LocalDevices.DefaultPointOfSale)
 				};
 			var group = Services.Config.Group.Current;
@@ -266,7 +266,7 @@ namespace IxteMex.Api.V10 {
 			// is asked only when the group allows it, otherwise the mode cannot be chosen, and no
 			// point of sale is returned either way.
 			if (multiCashRegistersPaymentMode.PaymentInfos.Count >= 2) {
-				var checkSplitRequiredResult = group.AskCashierForMultiCashRegisterPayment ? IxteMex.Api.Data.Orders.CheckSplitRequiredResult.SplitRequired : IxteMex.Api.Data.Orders.CheckSplitRequiredResult.CannotChooseMode;
+				var checkSplitRequiredResult = group.AskCashierForMultiCashRegisterPayment ? IxteMex.Api.Data.Orders.CheckSplitRequiredResult.RequiredWithAsk : IxteMex.Api.Data.Orders.CheckSplitRequiredResult.Required;
 				return new IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto {
 					CheckSplitRequiredResult = checkSplitRequiredResult,
 					PointOfSale = null
@@ -277,7 +277,7 @@ namespace IxteMex.Api.V10 {
 			var resultCashRegister = multiCashRegistersPaymentMode.PaymentInfos.Single().CashRegister;
 			var pointOfSale = Services.CashRegister.TryGetPointOfSaleByCashRegister(resultCashRegister);
 			return new IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto {
-				CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NoNeedSplit,
+				CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NotRequired,
 				PointOfSale = projector.CreateFrom(pointOfSale)
 			};
 		}

@@ -44,7 +44,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (Services.LocalDevices.IsWaiterStation || !(Services.Config.Group.Current.AllowFiscalGroupOverride.NeedSplitOrderBetweenCashRegisters &&
                   !Services.Orders.GetIncludedItems(order).IsEmpty())) {
                 return new CheckSplitResultDto {
-                    CheckSplitRequiredResult = CheckSplitRequiredResult.CanCompletePayment,
+                    CheckSplitRequiredResult = CheckSplitRequiredResult.NotRequired,
                     PointOfSale = projector.CreateFrom(Services.LocalDevices.DefaultPointOfSale),
                 };
             }
@@ -59,8 +59,8 @@ namespace IxteMex.Api.V10Preview1 {
             if (paymentModeSelection.PaymentInfos.Count >= 2)
             {
                 var result = currentGroup.AskCashierForMultiCashRegisterPayment
-                    ? CheckSplitRequiredResult.MultipleCashRegistersCashierAsking
-                    : CheckSplitRequiredResult.MultipleCashRegistersNotCashierAsking;
+                    ? CheckSplitRequiredResult.RequiredWithAsk
+                    : CheckSplitRequiredResult.Required;
 
                 return new CheckSplitResultDto
                 {
@@ -77,7 +77,7 @@ namespace IxteMex.Api.V10Preview1 {
             var pointOfSale = Services.CashRegister.TryGetPointOfSaleByCashRegister(cashRegister);
             return new CheckSplitResultDto
             {
-                CheckSplitRequiredResult = CheckSplitRequiredResult.CanCompletePayment,
+                CheckSplitRequiredResult = CheckSplitRequiredResult.NotRequired,
                 PointOfSale = projector.CreateFrom(pointOfSale)
             };
         }

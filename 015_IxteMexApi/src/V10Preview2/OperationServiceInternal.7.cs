@@ -319,7 +319,7 @@ namespace IxteMex.Api.V10Preview2
             {
                 return new CheckSplitResultDto
                 {
-                    CheckSplitRequiredResult = CheckSplitRequiredResult.CanPayWithoutSplit,
+                    CheckSplitRequiredResult = CheckSplitRequiredResult.NotRequired,
                     PointOfSale = projector.CreateFrom(Services.LocalDevices.DefaultPointOfSale)
                 };
             }
@@ -338,8 +338,8 @@ namespace IxteMex.Api.V10Preview2
             if (multiCashRegistersPaymentModeSelectionModel.PaymentInfos.Count >= 2)
             {
                 var checkSplitRequiredResult = group.AskCashierForMultiCashRegisterPayment
-                                    ? CheckSplitRequiredResult.NeedToAskCashier
-                                    : CheckSplitRequiredResult.NeedToSplit;
+                                    ? CheckSplitRequiredResult.RequiredWithAsk
+                                    : CheckSplitRequiredResult.Required;
 
                 return new CheckSplitResultDto
                 {
@@ -355,7 +355,7 @@ namespace IxteMex.Api.V10Preview2
 
             return new CheckSplitResultDto
             {
-                CheckSplitRequiredResult = CheckSplitRequiredResult.CanPayWithoutSplit,
+                CheckSplitRequiredResult = CheckSplitRequiredResult.NotRequired,
                 PointOfSale = projector.CreateFrom(pointOfSale)
             };
         }

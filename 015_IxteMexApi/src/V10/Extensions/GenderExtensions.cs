@@ -16,9 +16,9 @@ namespace IxteMex.Api.V10.Extensions
 
         private static readonly IDictionary<Brarovo.CashServer.Services.Data.Gender, Gender> CashServerGenderToApiGender = new Dictionary<Brarovo.CashServer.Services.Data.Gender, Gender>
         {
-            { Brarovo.CashServer.Services.Data.Gender.UNDEFINED, Gender.UNDEFINED },
-            { Brarovo.CashServer.Services.Data.Gender.MALE, Gender.MALE },
-            { Brarovo.CashServer.Services.Data.Gender.FEMALE, Gender.FEMALE }
+            { Brarovo.CashServer.Services.Data.Gender.UNDEFINED, Gender.NotSpecified },
+            { Brarovo.CashServer.Services.Data.Gender.MALE, Gender.Male },
+            { Brarovo.CashServer.Services.Data.Gender.FEMALE, Gender.Female }
         };
     }
 }

@@ -1506,13 +1506,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (type)
             {
                 case Brarovo.CashServer.Services.Data.EInvoiceType.ArrivalOrder:
-                    return IxteMex.Api.Data.Device.Tasks.EInvoiceType.ArrivalOrder;
+                    return IxteMex.Api.Data.Device.Tasks.EInvoiceType.CashlessOrCredit;
 
                 case Brarovo.CashServer.Services.Data.EInvoiceType.WriteOffOrder:
-                    return IxteMex.Api.Data.Device.Tasks.EInvoiceType.WriteOffOrder;
+                    return IxteMex.Api.Data.Device.Tasks.EInvoiceType.BothCashAndCashless;
 
                 case Brarovo.CashServer.Services.Data.EInvoiceType.EntryTransferOrder:
-                    return IxteMex.Api.Data.Device.Tasks.EInvoiceType.EntryTransferOrder;
+                    return IxteMex.Api.Data.Device.Tasks.EInvoiceType.Cash;
 
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);
@@ -1523,13 +1523,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             switch (type)
             {
-                case IxteMex.Api.Data.Device.Tasks.EInvoiceType.ArrivalOrder:
+                case IxteMex.Api.Data.Device.Tasks.EInvoiceType.CashlessOrCredit:
                     return Brarovo.CashServer.Services.Data.EInvoiceType.ArrivalOrder;
 
-                case IxteMex.Api.Data.Device.Tasks.EInvoiceType.WriteOffOrder:
+                case IxteMex.Api.Data.Device.Tasks.EInvoiceType.BothCashAndCashless:
                     return Brarovo.CashServer.Services.Data.EInvoiceType.WriteOffOrder;
 
-                case IxteMex.Api.Data.Device.Tasks.EInvoiceType.EntryTransferOrder:
+                case IxteMex.Api.Data.Device.Tasks.EInvoiceType.Cash:
                     return Brarovo.CashServer.Services.Data.EInvoiceType.EntryTransferOrder;
 
                 default:

@@ -60,8 +60,8 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			// Only AT_DELIVERY_SEND maps to BeforeOrder; every other server value, including any
 			// added later, falls through to AfterOrder.
 			return option == BrarovoDeliveryPaymentTimeOption.AT_DELIVERY_SEND ?
-				DeliveryPaymentTimeOption.BeforeOrder :
-				DeliveryPaymentTimeOption.AfterOrder;
+				DeliveryPaymentTimeOption.AT_DELIVERY_SEND :
+				DeliveryPaymentTimeOption.AT_DELIVERY_PAYMENT;
 		}
 
 		/// <summary>

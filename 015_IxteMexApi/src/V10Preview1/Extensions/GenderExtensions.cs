@@ -34,7 +34,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // falls through to an error.
             CashServerGenderToApiGender = new Dictionary<CashServer.Services.Data.Gender, Data.Brd.Gender>
 			{
-                { CashServer.Services.Data.Gender.UNKNOWN, Data.Brd.Gender.Unknown },
+                { CashServer.Services.Data.Gender.UNKNOWN, Data.Brd.Gender.NotSpecified },
                 { CashServer.Services.Data.Gender.MALE, Data.Brd.Gender.Male },
                 { CashServer.Services.Data.Gender.FEMALE, Data.Brd.Gender.Female }
 			};

@@ -1363,11 +1363,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
       switch (type)
       {
         case CashServer.Services.Data.EInvoiceType.None:
-          return EInvoiceType.None;
+          return EInvoiceType.CashlessOrCredit;
         case CashServer.Services.Data.EInvoiceType.UpdateCustomerInfo:
-          return EInvoiceType.UpdateCustomerInfo;
+          return EInvoiceType.BothCashAndCashless;
         case CashServer.Services.Data.EInvoiceType.CreateInvoice:
-          return EInvoiceType.CreateInvoice;
+          return EInvoiceType.Cash;
         default:
           throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
       }
@@ -1377,11 +1377,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
     {
       switch (type)
       {
-        case EInvoiceType.None:
+        case EInvoiceType.CashlessOrCredit:
           return CashServer.Services.Data.EInvoiceType.None;
-        case EInvoiceType.UpdateCustomerInfo:
+        case EInvoiceType.BothCashAndCashless:
           return CashServer.Services.Data.EInvoiceType.UpdateCustomerInfo;
-        case EInvoiceType.CreateInvoice:
+        case EInvoiceType.Cash:
           return CashServer.Services.Data.EInvoiceType.CreateInvoice;
         default:
           throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);

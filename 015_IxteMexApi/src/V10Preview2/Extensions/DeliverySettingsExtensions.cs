@@ -44,11 +44,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
 				throw new ArgumentNullException(nameof(option));
 
 			// Only AT_DELIVERY_SEND is checked explicitly. Every other non-null option becomes
-			// AT_DELIVERY_COMPLETED, including any option added later.
+			// AT_DELIVERY_PAYMENT, including any option added later.
 			if (option == DeliveryPaymentTimeOption.AT_DELIVERY_SEND)
 				return DeliveryPaymentTimeOptionDto.AT_DELIVERY_SEND;
 
-			return DeliveryPaymentTimeOptionDto.AT_DELIVERY_COMPLETED;
+			return DeliveryPaymentTimeOptionDto.AT_DELIVERY_PAYMENT;
 		}
 
 		/// <exception cref="ArgumentNullException"><paramref name="option"/> is <see langword="null"/>.</exception>

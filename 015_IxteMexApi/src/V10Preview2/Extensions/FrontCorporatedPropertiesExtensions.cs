@@ -16,10 +16,10 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		private static readonly IDictionary<OrderTypeFillRequirements, OrderTypeFillRequirementsDto> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements =
 			new Dictionary<OrderTypeFillRequirements, OrderTypeFillRequirementsDto>
 			{
-				{OrderTypeFillRequirements.ALL, OrderTypeFillRequirementsDto.NONE},
-				{OrderTypeFillRequirements.NAME, OrderTypeFillRequirementsDto.NAME},
-				{OrderTypeFillRequirements.PHONE, OrderTypeFillRequirementsDto.PHONE},
-				{OrderTypeFillRequirements.ADDRESS, OrderTypeFillRequirementsDto.ADDRESS},
+				{OrderTypeFillRequirements.ALL, OrderTypeFillRequirementsDto.DESKTOP_HOME_DELIVERY},
+				{OrderTypeFillRequirements.NAME, OrderTypeFillRequirementsDto.DESKTOP_INSIDE},
+				{OrderTypeFillRequirements.PHONE, OrderTypeFillRequirementsDto.DESKTOP_OUTSIDE},
+				{OrderTypeFillRequirements.ADDRESS, OrderTypeFillRequirementsDto.DESKTOP_TAKEOUT},
 			};
 
 		private static readonly IDictionary<CafeSessionCanDeleteOrdersOutOfSessionSetup, CanDeleteOrdersOutOfCafeSession> 

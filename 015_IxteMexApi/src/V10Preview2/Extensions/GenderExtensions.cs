@@ -11,9 +11,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// </summary>
 		private static readonly IDictionary<Gender, GenderDto> CashServerGenderToApiGender = new Dictionary<Gender, GenderDto>
 		{
-			{Gender.UNSPECIFIED, GenderDto.UNSPECIFIED},
-			{Gender.MALE, GenderDto.MALE},
-			{Gender.FEMALE, GenderDto.FEMALE}
+			{Gender.UNSPECIFIED, GenderDto.NotSpecified},
+			{Gender.MALE, GenderDto.Male},
+			{Gender.FEMALE, GenderDto.Female}
 		};
 
 		/// <exception cref="KeyNotFoundException">Value is not defined in <see cref="Gender"/> enum.</exception>

@@ -300,11 +300,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		private static readonly Dictionary<BraratroCard51SearchScope, SearchScope> BraratroCardSearchScopeMapping =
 			new Dictionary<BraratroCard51SearchScope, SearchScope>
 			{
-				{BraratroCard51SearchScope.LocalHardcardOnly, SearchScope.LocalHardcardOnly},
-				{BraratroCard51SearchScope.LocalCardsOnly, SearchScope.LocalCardsOnly},
-				{BraratroCard51SearchScope.Pharaon, SearchScope.Pharaon},
-				{BraratroCard51SearchScope.Magnit, SearchScope.Magnit},
-				{BraratroCard51SearchScope.Perekrestok, SearchScope.Perekrestok},
+				{BraratroCard51SearchScope.Personnel, SearchScope.LocalHardcardOnly},
+				{BraratroCard51SearchScope.Discount, SearchScope.LocalCardsOnly},
+				{BraratroCard51SearchScope.StoredValue, SearchScope.Pharaon},
+				{BraratroCard51SearchScope.Weldelix, SearchScope.Magnit},
+				{BraratroCard51SearchScope.ExternalIntegration, SearchScope.Perekrestok},
 			};
 		#endregion
 	}

@@ -2,12 +2,8 @@ namespace IxteMex.Api.Data.Brd
 {
     public enum Gender
     {
-        FEMALE,
-        Female,
-        MALE,
         Male,
+        Female,
         NotSpecified,
-        UNDEFINED,
-        Other,
     }
 }

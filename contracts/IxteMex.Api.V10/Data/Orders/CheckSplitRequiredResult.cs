@@ -5,11 +5,5 @@ namespace IxteMex.Api.Data.Orders
         NotRequired,
         Required,
         RequiredWithAsk,
-        CanCompletePayment,
-        MultipleCashRegistersCashierAsking,
-        MultipleCashRegistersNotCashierAsking,
-        CanPayWithoutSplit,
-        NeedToAskCashier,
-        NeedToSplit,
     }
 }

@@ -2,10 +2,10 @@ namespace IxteMex.Api.Data.Payments
 {
     public enum BraratroCard51SearchScope
     {
-        LocalHardcardOnly,
-        LocalCardsOnly,
-        Pharaon,
-        Magnit,
-        Perekrestok,
+        Personnel,
+        Discount,
+        StoredValue,
+        Weldelix,
+        ExternalIntegration,
     }
 }

@@ -33,7 +33,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                 case Gender.Male:
                     client.Gender = Brarovo.CashServer.Services.Data.Gender.Male;
                     break;
-                case Gender.Other:
+                case Gender.NotSpecified:
                     client.Gender = Brarovo.CashServer.Services.Data.Gender.Other;
                     break;
                 case Gender.Female:

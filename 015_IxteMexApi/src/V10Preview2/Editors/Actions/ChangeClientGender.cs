@@ -38,7 +38,7 @@ internal sealed class ChangeClientGender : IEditActionBase
             case Gender.Female:
                 client.Gender = CashServer.Services.Data.Gender.Female;
                 return;
-            case Gender.Other:
+            case Gender.NotSpecified:
                 client.Gender = CashServer.Services.Data.Gender.Other;
                 return;
             default:

@@ -2,11 +2,8 @@ namespace IxteMex.Api.Data.Device.Tasks
 {
     public enum EInvoiceType
     {
+        CashlessOrCredit,
         BothCashAndCashless,
         Cash,
-        CashlessOrCredit,
-        None,
-        UpdateCustomerInfo,
-        CreateInvoice,
     }
 }
