@@ -125,9 +125,9 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// The payload pairs the restored reservation with a Guid.
         /// </summary>
-        private INotification<(Data.Brd.IReserve, Guid)> reserveRestored;
+        private INotification<(IxteMex.Api.Data.Brd.IReserve, Guid)> reserveRestored;
 
-        INotification<(Data.Brd.IReserve, Guid)> INotificationService.ReserveRestored
+        INotification<(IxteMex.Api.Data.Brd.IReserve, Guid)> INotificationService.ReserveRestored
         {
             get
             {
@@ -135,11 +135,11 @@ namespace IxteMex.Api.V10 {
                 // in this class.
                 return reserveRestored ??
                        (reserveRestored =
-                           new V10.Extensions.SerializableNotification<(Data.Brd.IReserve, Guid)>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(Data.Brd.IReserve, Guid)>, IDisposable>(SubscribeOnReserveRestored)));
+                           new V10.Extensions.SerializableNotification<(IxteMex.Api.Data.Brd.IReserve, Guid)>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Brd.IReserve, Guid)>, IDisposable>(SubscribeOnReserveRestored)));
             }
         }
 
-        public IDisposable SubscribeOnReserveRestored(IxteMex.Api.RemotingHelpers.IRemotableAction<(Data.Brd.IReserve, Guid)> handler)
+        public IDisposable SubscribeOnReserveRestored(IxteMex.Api.RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Brd.IReserve, Guid)> handler)
         {
             return provider.SubscribeOnReserveRestored(handler, plugin);
         }
@@ -148,15 +148,15 @@ namespace IxteMex.Api.V10 {
         /// The Guid array in the payload may hold several entries, one for each part the order was
         /// split into. Handlers should not assume it has a fixed length.
         /// </summary>
-        private INotification<(IOrder, Guid[], Data.Security.IUser)> orderSplittedByCashRegisters;
-        INotification<(IOrder, Guid[], Data.Security.IUser)> INotificationService.OrderSplittedByCashRegisters {
+        private INotification<(IOrder, Guid[], IxteMex.Api.Data.Security.IUser)> orderSplittedByCashRegisters;
+        INotification<(IOrder, Guid[], IxteMex.Api.Data.Security.IUser)> INotificationService.OrderSplittedByCashRegisters {
             // The wrapper is built on first read and then reused for the lifetime of this service
             // instance.
             get { return orderSplittedByCashRegisters ?? (orderSplittedByCashRegisters =
-                        new V10.Extensions.SerializableNotification<(IOrder, Guid[], Data.Security.IUser)>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid[], Data.Security.IUser)>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters))); }
+                        new V10.Extensions.SerializableNotification<(IOrder, Guid[], IxteMex.Api.Data.Security.IUser)>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid[], IxteMex.Api.Data.Security.IUser)>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters))); }
         }
 
-        public IDisposable SubscribeOnOrderSplittedByCashRegisters(IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid[], Data.Security.IUser)> handler) {
+        public IDisposable SubscribeOnOrderSplittedByCashRegisters(IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, Guid[], IxteMex.Api.Data.Security.IUser)> handler) {
             return provider.SubscribeOnOrderSplittedByCashRegisters(handler, plugin);
         }
 
@@ -164,14 +164,14 @@ namespace IxteMex.Api.V10 {
         /// The payload is a six-part tuple: the order, the root items, the compound components and
         /// the modifiers about to be added, then the user and the view manager.
         /// </summary>
-        private INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, IxteMex.Api.UI.IViewManager)> beforeAddOrderItems;
+        private INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)> beforeAddOrderItems;
         /// <summary>
         /// The tuple type here must match the field above and the Subscribe method below exactly.
         /// All three name it in full.
         /// </summary>
-        INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, IxteMex.Api.UI.IViewManager)> INotificationService.BeforeAddOrderItems =>
-            beforeAddOrderItems ?? (beforeAddOrderItems = new V10.Extensions.SerializableNotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, IxteMex.Api.UI.IViewManager)>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeAddOrderItems)));
-        public IDisposable SubscribeOnBeforeAddOrderItems(IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, Data.Security.IUser, IxteMex.Api.UI.IViewManager)> handler) {
+        INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)> INotificationService.BeforeAddOrderItems =>
+            beforeAddOrderItems ?? (beforeAddOrderItems = new V10.Extensions.SerializableNotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>(new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeAddOrderItems)));
+        public IDisposable SubscribeOnBeforeAddOrderItems(IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)> handler) {
             return provider.SubscribeOnBeforeAddOrderItems(handler, plugin);
         }
 
@@ -179,8 +179,8 @@ namespace IxteMex.Api.V10 {
         /// The payload carries the printed items about to be deleted and the deletion method, along
         /// with the user and the view manager.
         /// </summary>
-        private INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Data.Orders.IDeletionMethod, Data.Security.IUser, IxteMex.Api.UI.IViewManager)> beforeDeletePrintedItems;
-        INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Data.Orders.IDeletionMethod, Data.Security.IUser, IxteMex.Api.UI.IViewManager)> INotificationService.BeforeDeletePrintedItems
+        private INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IxteMex.Api.Data.Orders.IDeletionMethod, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)> beforeDeletePrintedItems;
+        INotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IxteMex.Api.Data.Orders.IDeletionMethod, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)> INotificationService.BeforeDeletePrintedItems
         {
             get
             {
@@ -188,13 +188,13 @@ namespace IxteMex.Api.V10 {
                 // subscription made through it reaches SubscribeOnBeforeDeletePrintedItems.
                 return beforeDeletePrintedItems ?? (beforeDeletePrintedItems =
                     new V10.Extensions.SerializableNotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>,
-                        Data.Orders.IDeletionMethod, Data.Security.IUser, IxteMex.Api.UI.IViewManager)>(
+                        IxteMex.Api.Data.Orders.IDeletionMethod, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>(
                         new IxteMex.Api.RemotingHelpers.RemotableFunc<IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>,
-                            Data.Orders.IDeletionMethod, Data.Security.IUser, IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeletePrintedItems)));
+                            IxteMex.Api.Data.Orders.IDeletionMethod, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)>, IDisposable>(SubscribeOnBeforeDeletePrintedItems)));
             }
         }
 
-        public IDisposable SubscribeOnBeforeDeletePrintedItems(IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Data.Orders.IDeletionMethod, Data.Security.IUser, IxteMex.Api.UI.IViewManager)> handler)
+        public IDisposable SubscribeOnBeforeDeletePrintedItems(IxteMex.Api.RemotingHelpers.IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IxteMex.Api.Data.Orders.IDeletionMethod, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)> handler)
         {
             return provider.SubscribeOnBeforeDeletePrintedItems(handler, plugin);
         }

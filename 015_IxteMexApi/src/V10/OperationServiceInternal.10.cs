@@ -41,7 +41,7 @@ using IxteMex.Api.V10.Editors;
 using IxteMex.Api.V10.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Collections;
-using IxteMex.Api.V10.Data.Common;
+using IxteMex.Api.Data.Common;
 using IxteMex.Api.V10.Data.Orders.Nomenclature;
 using Services = IxteMex.Api.V10.Extensions.Services;
 using SearchType = IxteMex.Api.Data.Search.SearchType;

@@ -175,7 +175,7 @@ namespace IxteMex.Api.V10
                 }
             }
         }
-        private Data.Print.Document GetReceiptMarkup(ChequeTask chequeTask, Data.Device.CashRegisterChequeExtensions apiChequeExtensions, ICashRegisterInfo apiCashRegister)
+        private IxteMex.Api.Data.Print.Document GetReceiptMarkup(ChequeTask chequeTask, IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions, ICashRegisterInfo apiCashRegister)
         {
             if (chequeTask == null) throw new ArgumentNullException(nameof(chequeTask));
             if (apiCashRegister == null) throw new ArgumentNullException(nameof(apiCashRegister));
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V10
                     orderTaxes),
             };
         }
-        private Data.Print.Document GetReportMarkupById(string reportId, ICashRegister cashRegister)
+        private IxteMex.Api.Data.Print.Document GetReportMarkupById(string reportId, ICashRegister cashRegister)
         {
             if (reportId == null) throw new ArgumentNullException(nameof(reportId));
             
@@ -273,7 +273,7 @@ namespace IxteMex.Api.V10
             // custom report paths are converted the same way.
             try
             {
-                return new Data.Print.Document { Markup = report.GetMarkup() };
+                return new IxteMex.Api.Data.Print.Document { Markup = report.GetMarkup() };
             }
             catch (Exception exception)
             {

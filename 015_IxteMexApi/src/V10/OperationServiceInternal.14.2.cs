@@ -238,7 +238,7 @@ namespace IxteMex.Api.V10 {
         /// Credentials are validated before the edit session, so with both null the exception names
         /// credentials. The session is submitted on behalf of the user resolved from them.
         /// </summary>
-        Editors.ISubmittedEntities IOperationServiceInternal.SubmitChanges(Editors.IEditSession editSession, ICredentials credentials) {
+        IxteMex.Api.Editors.ISubmittedEntities IOperationServiceInternal.SubmitChanges(IxteMex.Api.Editors.IEditSession editSession, ICredentials credentials) {
             var invocationId = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags(nameof(SubmitChanges),
                 new Dictionary<string, object>
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V10 {
         /// Unlike most operations here, this one is restricted by the caller's extension point,
         /// checked below.
         /// </summary>
-        Editors.IEditSession IOperationServiceInternal.CreateEditSession() {
+        IxteMex.Api.Editors.IEditSession IOperationServiceInternal.CreateEditSession() {
             var invocationId = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags(nameof(CreateEditSession),
                 new Dictionary<string, object>

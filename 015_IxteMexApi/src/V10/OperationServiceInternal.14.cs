@@ -463,7 +463,7 @@ namespace IxteMex.Api.V10
             }
         }
 
-        private void TryEditCurrentPaymentScreen(Func<(IxteMex.Api.Data.Orders.IOrder, OperationContexts.IPaymentScreenUpdatedContext, IOperationService, IViewManager), IReadOnlyCollection<(Guid, decimal)>> callback)
+        private void TryEditCurrentPaymentScreen(Func<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IOperationService, IViewManager), IReadOnlyCollection<(Guid, decimal)>> callback)
         {
             ExceptionDispatchInfo exceptionFromCallback = null;
             var task = ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentPaymentScreenEdit(

@@ -484,7 +484,7 @@ namespace IxteMex.Api.V10
         /// The sum bounds are not range-checked; a minimum above the maximum, or negative values,
         /// are forwarded unchanged.
         /// </summary>
-        IReadOnlyCollection<Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrdersBySum(decimal minPaymentSum, decimal maxPaymentSum, DateTime? minCloseTime, DateTime? maxCloseTime)
+        IReadOnlyCollection<IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrdersBySum(decimal minPaymentSum, decimal maxPaymentSum, DateTime? minCloseTime, DateTime? maxCloseTime)
         {
             var operationId = Guid.NewGuid();
 
@@ -513,7 +513,7 @@ namespace IxteMex.Api.V10
         /// externalNumber has no null check, unlike the strings in other operations, so a null
         /// value reaches the lookup.
         /// </summary>
-        IReadOnlyCollection<Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrdersByExternalNumber(string externalNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isPartOfExternalNumber)
+        IReadOnlyCollection<IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrdersByExternalNumber(string externalNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isPartOfExternalNumber)
         {
             var operationId = Guid.NewGuid();
 

@@ -17,7 +17,7 @@ namespace IxteMex.Api.V10
         /// <param name="productScale">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.IProductScale TryGetProductScaleSource(Data.Assortment.IProductScale productScale)
+        internal CashServer.Services.Data.IProductScale TryGetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
         {
             // The trace level is read once, so the start and end entries of one call are either
             // both written or both skipped, even if the logging level changes while the lookup
@@ -63,7 +63,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.IMeasuringUnit GetMeasuringUnitSource(Data.Assortment.IMeasuringUnit measuringUnit)
+        internal CashServer.Services.Data.IMeasuringUnit GetMeasuringUnitSource(IxteMex.Api.Data.Assortment.IMeasuringUnit measuringUnit)
         {
             // This is the same tracing pattern as the other lookups: one level check per call, and
             // one identifier shared by the start and end entries.
@@ -83,7 +83,7 @@ namespace IxteMex.Api.V10
             // of a null result. The exception names the plugin API interface type, not the
             // internal record type, so the plugin sees its own type in the error.
             var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(measuringUnit.Id, typeof(Data.Assortment.IMeasuringUnit));
+                         ?? throw new Exceptions.EntityNotFoundException(measuringUnit.Id, typeof(IxteMex.Api.Data.Assortment.IMeasuringUnit));
 
             // When the exception above is thrown, this end entry is skipped. The trace then shows
             // a start with no end for that operation id.
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V10
         /// <param name="measuringUnit">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.IMeasuringUnit TryGetMeasuringUnitSource(Data.Assortment.IMeasuringUnit measuringUnit)
+        internal CashServer.Services.Data.IMeasuringUnit TryGetMeasuringUnitSource(IxteMex.Api.Data.Assortment.IMeasuringUnit measuringUnit)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -132,7 +132,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.IProductSize GetProductSizeSource(Data.Assortment.IProductSize productSize)
+        internal CashServer.Services.Data.IProductSize GetProductSizeSource(IxteMex.Api.Data.Assortment.IProductSize productSize)
         {
             // One trace level check per call keeps the start and end entries paired.
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V10
             // If no record is found, the exception carries the Id and the plugin-side size
             // interface type, not the internal type.
             var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(productSize.Id, typeof(Data.Assortment.IProductSize));
+                         ?? throw new Exceptions.EntityNotFoundException(productSize.Id, typeof(IxteMex.Api.Data.Assortment.IProductSize));
 
             if (logTrace)
             {
@@ -165,7 +165,7 @@ namespace IxteMex.Api.V10
         /// <param name="productSize">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.IProductSize TryGetProductSizeSource(Data.Assortment.IProductSize productSize)
+        internal CashServer.Services.Data.IProductSize TryGetProductSizeSource(IxteMex.Api.Data.Assortment.IProductSize productSize)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.IProductTag GetProductTagSource(Data.Assortment.IProductTag productTag)
+        internal CashServer.Services.Data.IProductTag GetProductTagSource(IxteMex.Api.Data.Assortment.IProductTag productTag)
         {
             // This follows the same tracing pattern: the level is read once, and the identifier is
             // created only while tracing.
@@ -212,7 +212,7 @@ namespace IxteMex.Api.V10
             // A tag that is missing from the server store throws, reported with the plugin-side
             // tag interface type.
             var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(productTag.Id, typeof(Data.Assortment.IProductTag));
+                         ?? throw new Exceptions.EntityNotFoundException(productTag.Id, typeof(IxteMex.Api.Data.Assortment.IProductTag));
 
             if (logTrace)
             {
@@ -228,7 +228,7 @@ namespace IxteMex.Api.V10
         /// <param name="productTag">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.IProductTag TryGetProductTagSource(Data.Assortment.IProductTag productTag)
+        internal CashServer.Services.Data.IProductTag TryGetProductTagSource(IxteMex.Api.Data.Assortment.IProductTag productTag)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -258,7 +258,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(Data.Assortment.IProductTagGroup productTagGroup)
+        internal CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
         {
             // The start and end trace entries for the tag group share one identifier.
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
@@ -274,7 +274,7 @@ namespace IxteMex.Api.V10
             // A missing tag group throws EntityNotFoundException, naming the plugin-side group
             // interface type.
             var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(productTagGroup.Id, typeof(Data.Assortment.IProductTagGroup));
+                         ?? throw new Exceptions.EntityNotFoundException(productTagGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductTagGroup));
 
             if (logTrace)
             {
@@ -290,7 +290,7 @@ namespace IxteMex.Api.V10
         /// <param name="productTagGroup">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(Data.Assortment.IProductTagGroup productTagGroup)
+        internal CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -320,7 +320,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource(Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource(IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             // This follows the same tracing pattern as the other lookups.
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
@@ -337,7 +337,7 @@ namespace IxteMex.Api.V10
             // two type names differ. The error names the plugin type ICompoundItemTemplate, which
             // is the type the caller passed in.
             var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(compoundItemTemplate.Id, typeof(Data.Assortment.ICompoundItemTemplate));
+                         ?? throw new Exceptions.EntityNotFoundException(compoundItemTemplate.Id, typeof(IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
 
             if (logTrace)
             {
@@ -353,7 +353,7 @@ namespace IxteMex.Api.V10
         /// <param name="compoundItemTemplate">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource(Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource(IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -383,7 +383,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource(Data.Orders.IRemovalType removalType)
+        internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
             // This follows the same tracing pattern: one level check, and one identifier shared by
             // the start and end entries.
@@ -400,7 +400,7 @@ namespace IxteMex.Api.V10
             // A missing removal type throws, naming the plugin-side IRemovalType from the Orders
             // namespace.
             var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(removalType.Id, typeof(Data.Orders.IRemovalType));
+                         ?? throw new Exceptions.EntityNotFoundException(removalType.Id, typeof(IxteMex.Api.Data.Orders.IRemovalType));
 
             if (logTrace)
             {
@@ -416,7 +416,7 @@ namespace IxteMex.Api.V10
         /// <param name="removalType">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(Data.Orders.IRemovalType removalType)
+        internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -446,7 +446,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(Data.Orders.IOrder order)
+        internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(IxteMex.Api.Data.Orders.IOrder order)
         {
             // Order lookups follow the same tracing pattern as the assortment lookups above.
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
@@ -463,7 +463,7 @@ namespace IxteMex.Api.V10
             // assortment data. Moving this lookup to the other store would stop finding orders. A
             // missing order throws with the plugin IOrder type.
             var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id) ??
-                         throw new Exceptions.EntityNotFoundException(order.Id, typeof(Data.Orders.IOrder));
+                         throw new Exceptions.EntityNotFoundException(order.Id, typeof(IxteMex.Api.Data.Orders.IOrder));
 
             if (logTrace)
             {
@@ -479,7 +479,7 @@ namespace IxteMex.Api.V10
         /// <param name="order">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(Data.Orders.IOrder order)
+        internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(IxteMex.Api.Data.Orders.IOrder order)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -509,7 +509,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(Data.Orders.IDeliveryOrder deliveryOrder)
+        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
         {
             // The delivery lookups share the same tracing pattern.
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
@@ -525,7 +525,7 @@ namespace IxteMex.Api.V10
             // Delivery orders come from the front entity store as IDeliveryOrderEntity. A missing
             // entry throws with the plugin IDeliveryOrder type.
             var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id) ??
-                         throw new Exceptions.EntityNotFoundException(deliveryOrder.Id, typeof(Data.Orders.IDeliveryOrder));
+                         throw new Exceptions.EntityNotFoundException(deliveryOrder.Id, typeof(IxteMex.Api.Data.Orders.IDeliveryOrder));
 
             if (logTrace)
             {
@@ -541,7 +541,7 @@ namespace IxteMex.Api.V10
         /// <param name="deliveryOrder">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(Data.Orders.IDeliveryOrder deliveryOrder)
+        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;

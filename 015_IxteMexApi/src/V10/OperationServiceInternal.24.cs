@@ -17,7 +17,7 @@ namespace IxteMex.Api.V10 {
         /// Lenient lookup. A null argument throws ArgumentNullException, but an unknown id returns
         /// null.
         /// </summary>
-        internal IRegion TryGetRegionSource(Data.Brd.IRegion region) {
+        internal IRegion TryGetRegionSource(IxteMex.Api.Data.Brd.IRegion region) {
             // Read the trace level once so that the start and end entries agree even if the level
             // changes during the call. A call with tracing off writes neither entry.
             var isLogTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);

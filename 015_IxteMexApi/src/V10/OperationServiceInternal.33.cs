@@ -15,7 +15,7 @@ using IxteMex.Api.V10.Data.Assortment;
 using IxteMex.Api.V10.Data.Organization;
 using IxteMex.Api.V10.Data.Orders;
 using IxteMex.Api.V10.Data.Payments;
-using IxteMex.Api.V10.Data.Settings;
+using IxteMex.Api.Data.Settings;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10

@@ -13,8 +13,8 @@ namespace IxteMex.Api.V10
     using Data;
     using Data.Assortment;
     using Data.Brd;
-    using Data.Brd.WebDeliveryRestrictions;
-    using Data.DataTransferObjects;
+    using IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
+    using IxteMex.Api.Data.DataTransferObjects;
     using Data.Orders;
     using Data.Payments;
     using Data.PreliminaryOrders;
@@ -169,7 +169,7 @@ namespace IxteMex.Api.V10
         /// <exception cref="ArgumentNullException">
         ///     <b>product</b> или <b>paymentType</b> является пустой ссылкой
         /// </exception>
-        bool IOperationServiceInternal.CanProductBePaidWithPaymentType(Data.Assortment.IProduct product, Data.Payments.IPaymentType paymentType)
+        bool IOperationServiceInternal.CanProductBePaidWithPaymentType(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Payments.IPaymentType paymentType)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string guid = tracing ? Guid.NewGuid().ToString() : string.Empty;
@@ -493,7 +493,7 @@ namespace IxteMex.Api.V10
         /// <summary>
         ///     Получить все предварительные заказы.
         /// </summary>
-        IReadOnlyList<Data.PreliminaryOrders.IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
+        IReadOnlyList<IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string guid = tracing ? Guid.NewGuid().ToString() : string.Empty;
@@ -526,7 +526,7 @@ namespace IxteMex.Api.V10
         /// <param name="id">
         ///     Идентификатор предварительного заказа.
         /// </param>
-        Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.GetPreliminaryOrderById(Guid id)
+        IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.GetPreliminaryOrderById(Guid id)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string guid = tracing ? Guid.NewGuid().ToString() : string.Empty;
@@ -555,7 +555,7 @@ namespace IxteMex.Api.V10
         /// <param name="id">
         ///     Идентификатор предварительного заказа.
         /// </param>
-        Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
+        IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string guid = tracing ? Guid.NewGuid().ToString() : string.Empty;
@@ -590,7 +590,7 @@ namespace IxteMex.Api.V10
         /// <param name="products">
         ///     Список продуктов, которые будут содержаться в предварительном заказе.
         /// </param>
-        Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<PreliminaryOrderItemProduct> products)
+        IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<PreliminaryOrderItemProduct> products)
         {
             bool tracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string guid = tracing ? Guid.NewGuid().ToString() : string.Empty;

@@ -12,7 +12,7 @@ namespace IxteMex.Api.V10 {
 	using Brarovo.CrossPlatformUtils;
 	using Data;
 	using Data.Brd;
-	using Data.DataTransferObjects;
+	using IxteMex.Api.Data.DataTransferObjects;
 	using Data.Infrastructure.Driver;
 	using Data.InternalDataTransferObjects;
 	using Data.Management.Indicators;

@@ -87,7 +87,7 @@ namespace IxteMex.Api.V10
         /// <inheritdoc cref="IOperationServiceInternal.AddButtonToClosedOrderScreen"/>
         System.IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(
             string caption,
-            RemotingHelpers.IRemotableAction<(UI.IViewManager, Data.Orders.IOrder, Data.Device.ICashRegisterInfo)> callback,
+            RemotingHelpers.IRemotableAction<(UI.IViewManager, IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Device.ICashRegisterInfo)> callback,
             string iconGeometry)
         {
             // Same flow as AddButtonToPluginsMenu: telemetry, trace, null checks, then
@@ -152,7 +152,7 @@ namespace IxteMex.Api.V10
         /// <inheritdoc cref="IOperationServiceInternal.AddButtonToPastOrderScreen"/>
         System.IDisposable IOperationServiceInternal.AddButtonToPastOrderScreen(
             string caption,
-            RemotingHelpers.IRemotableAction<(UI.IViewManager, Data.Orders.PastOrder, Data.Payments.OrganizationDetailsInfo)> callback,
+            RemotingHelpers.IRemotableAction<(UI.IViewManager, IxteMex.Api.Data.Orders.PastOrder, IxteMex.Api.Data.Payments.OrganizationDetailsInfo)> callback,
             string iconGeometry)
         {
             // Same flow as AddButtonToPluginsMenu. Tracing state is read once, so both trace
@@ -217,7 +217,7 @@ namespace IxteMex.Api.V10
         /// <inheritdoc cref="IOperationServiceInternal.AddButtonToProductsReturnScreen"/>
         System.IDisposable IOperationServiceInternal.AddButtonToProductsReturnScreen(
             string caption,
-            RemotingHelpers.IRemotableAction<(UI.IViewManager, Guid, Data.Device.ICashRegisterInfo)> callback)
+            RemotingHelpers.IRemotableAction<(UI.IViewManager, Guid, IxteMex.Api.Data.Device.ICashRegisterInfo)> callback)
         {
             // Same flow as AddButtonToPluginsMenu. This overload takes no icon.
             var isTraceLogEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -276,7 +276,7 @@ namespace IxteMex.Api.V10
         /// <inheritdoc cref="IOperationServiceInternal.AddButtonToOrderEditScreen"/>
         System.IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(
             string caption,
-            RemotingHelpers.IRemotableAction<(Data.Orders.IOrder, IOperationService, UI.IViewManager)> callback,
+            RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IOperationService, UI.IViewManager)> callback,
             string iconGeometry)
         {
             // Same flow as AddButtonToPluginsMenu, with an optional iconGeometry.
@@ -338,7 +338,7 @@ namespace IxteMex.Api.V10
         /// <inheritdoc cref="IOperationServiceInternal.AddButtonToDocumentsScreen"/>
         System.IDisposable IOperationServiceInternal.AddButtonToDocumentsScreen(
             string caption,
-            RemotingHelpers.IRemotableAction<(Data.Documents.IDocument, UI.IViewManager)> callback,
+            RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Documents.IDocument, UI.IViewManager)> callback,
             string iconGeometry)
         {
             // Same flow as AddButtonToPluginsMenu, with an optional iconGeometry.
@@ -402,7 +402,7 @@ namespace IxteMex.Api.V10
             string caption,
             bool isChecked,
             bool isEnabled,
-            RemotingHelpers.IRemotableAction<(Data.Orders.IOrder, IOperationService, UI.IViewManager, (Guid, string, bool, string))> callback,
+            RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IOrder, IOperationService, UI.IViewManager, (Guid, string, bool, string))> callback,
             string iconGeometry)
         {
             // Unlike the plain add-button calls, this one returns a (Guid, IDisposable) pair. The
@@ -722,7 +722,7 @@ namespace IxteMex.Api.V10
             string caption,
             bool isChecked,
             bool isEnabled,
-            RemotingHelpers.IRemotableAction<(Data.Orders.IDeliveryOrder, IOperationService, UI.IViewManager, (Guid, string, bool, string))> callback,
+            RemotingHelpers.IRemotableAction<(IxteMex.Api.Data.Orders.IDeliveryOrder, IOperationService, UI.IViewManager, (Guid, string, bool, string))> callback,
             string iconGeometry)
         {
             // Returns a (Guid, IDisposable) pair. The Guid is the id used by

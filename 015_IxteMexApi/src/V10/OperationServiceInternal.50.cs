@@ -19,7 +19,7 @@ namespace IxteMex.Api.V10
         /// the trace flag, record a metric, write the start trace, validate, resolve the source
         /// objects, then call the overload inside PreventDisposing.
         /// </summary>
-        Data.Device.Results.DirectIoResult IOperationServiceInternal.CashRegisterDirectIO(ICashRegisterInfo cashRegister, Data.Device.Tasks.DirectIoTask task, ICredentials credentials)
+        IxteMex.Api.Data.Device.Results.DirectIoResult IOperationServiceInternal.CashRegisterDirectIO(ICashRegisterInfo cashRegister, IxteMex.Api.Data.Device.Tasks.DirectIoTask task, ICredentials credentials)
         {
             // The trace level is read once per call, so the start and end lines of one call are
             // both written or both skipped, even if the log configuration changes during the call.
@@ -77,7 +77,7 @@ namespace IxteMex.Api.V10
         /// Same order of steps as CashRegisterDirectIO, but with no task argument. Only credentials
         /// and the extension point are checked.
         /// </summary>
-        Data.Device.Results.AutosearchDeviceSettingsResult IOperationServiceInternal.AutosearchSettings(ICashRegisterInfo cashRegister, ICredentials credentials)
+        IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult IOperationServiceInternal.AutosearchSettings(ICashRegisterInfo cashRegister, ICredentials credentials)
         {
             var traceRequested = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceRequested ? Guid.NewGuid().ToString() : String.Empty;
@@ -112,7 +112,7 @@ namespace IxteMex.Api.V10
         /// Same order of steps as CashRegisterDirectIO. Both credentials and task must be non-null,
         /// and credentials are checked first.
         /// </summary>
-        Data.Device.Results.FiscalTagsResult IOperationServiceInternal.GetDocumentFiscalTags(ICashRegisterInfo cashRegister, Data.Device.Tasks.GetFiscalTagsTask task, ICredentials credentials)
+        IxteMex.Api.Data.Device.Results.FiscalTagsResult IOperationServiceInternal.GetDocumentFiscalTags(ICashRegisterInfo cashRegister, IxteMex.Api.Data.Device.Tasks.GetFiscalTagsTask task, ICredentials credentials)
         {
             var traceRequested = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceRequested ? Guid.NewGuid().ToString() : String.Empty;
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V10
         /// Same order of steps as CashRegisterDirectIO. The settings list must be non-null, and an
         /// empty list is passed through unchanged.
         /// </summary>
-        Data.Device.Results.ConfigureDeviceSettingsResult IOperationServiceInternal.ConfigureSettings(ICashRegisterInfo cashRegister, List<Data.Device.Settings.DeviceSetting> settings, ICredentials credentials)
+        IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult IOperationServiceInternal.ConfigureSettings(ICashRegisterInfo cashRegister, List<IxteMex.Api.Data.Device.Settings.DeviceSetting> settings, ICredentials credentials)
         {
             var traceRequested = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceRequested ? Guid.NewGuid().ToString() : String.Empty;
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V10
         /// Same order of steps as CashRegisterDirectIO. The cheque must be non-null, and
         /// credentials are checked before it.
         /// </summary>
-        Data.Device.Results.CheckFfd12MarkingResult IOperationServiceInternal.CheckFfd12Marking(ICashRegisterInfo cashRegister, Data.Device.Tasks.ChequeSale chequeSale, ICredentials credentials)
+        IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult IOperationServiceInternal.CheckFfd12Marking(ICashRegisterInfo cashRegister, IxteMex.Api.Data.Device.Tasks.ChequeSale chequeSale, ICredentials credentials)
         {
             var traceRequested = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceRequested ? Guid.NewGuid().ToString() : String.Empty;
@@ -290,7 +290,7 @@ namespace IxteMex.Api.V10
         /// Takes no credentials, so no user is resolved. It is still restricted to the default
         /// operation service.
         /// </summary>
-        Data.Organization.IPointOfSale IOperationServiceInternal.TryGetPointOfSaleByCookingPlaceType(Api.Data.Orders.ICookingPlaceType cookingPlaceType)
+        IxteMex.Api.Data.Organization.IPointOfSale IOperationServiceInternal.TryGetPointOfSaleByCookingPlaceType(Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
             var traceRequested = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceRequested ? Guid.NewGuid().ToString() : String.Empty;
@@ -327,7 +327,7 @@ namespace IxteMex.Api.V10
         /// Takes no credentials. The printer argument is optional, and a null printer is passed on
         /// as a null source rather than rejected.
         /// </summary>
-        Api.Data.Device.Settings.PrinterDriverParameters IOperationServiceInternal.GetPrinterDriverParameters(Data.Device.IPrintingDeviceInfo printer)
+        Api.Data.Device.Settings.PrinterDriverParameters IOperationServiceInternal.GetPrinterDriverParameters(IxteMex.Api.Data.Device.IPrintingDeviceInfo printer)
         {
             var traceRequested = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var traceId = traceRequested ? Guid.NewGuid().ToString() : String.Empty;

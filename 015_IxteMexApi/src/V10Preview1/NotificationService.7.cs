@@ -6,7 +6,7 @@ namespace IxteMex.Api.V10Preview1
     using System.Collections.Generic;
     using System.Reactive.Subjects;
     using Data.Brd;
-    using Data.Cheques;
+    using IxteMex.Api.Data.Cheques;
     using Data.Documents;
     using Data.Orders;
     using Data.Organization;

@@ -241,7 +241,7 @@ namespace IxteMex.Api.V10Preview1
 		/// The reserve type is named with its namespace Data.Brd because no using directive covers
 		/// that namespace.
 		/// </summary>
-		internal IDisposable SubscribeOnReserveRestored(IRemotableAction<(Data.Brd.IReserve reserve, Guid backupConfigurationId)> handler, IPluginHost plugin) =>
+		internal IDisposable SubscribeOnReserveRestored(IRemotableAction<(IxteMex.Api.Data.Brd.IReserve reserve, Guid backupConfigurationId)> handler, IPluginHost plugin) =>
 			Subscribe(reserveRestoredSubscriptions, handler, plugin, "ReserveRestored");
 
 
@@ -332,7 +332,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Handlers return bool. A true result can mark the scanned card as handled, in the same
 		/// way CallHandlersUntilHandled treats true.
 		/// </summary>
-		internal IDisposable SubscribeOnCardScanned(IRemotableFunc<Data.Device.CardScannedEventArgs, bool> handler, IPluginHost plugin) =>
+		internal IDisposable SubscribeOnCardScanned(IRemotableFunc<IxteMex.Api.Data.Device.CardScannedEventArgs, bool> handler, IPluginHost plugin) =>
 			Subscribe(cardScannedSubscriptions, handler, plugin, "CardScanned");
 
 		public bool HasCardScannedHandlers => (cardScannedSubscriptions.Count > 0);
@@ -355,7 +355,7 @@ namespace IxteMex.Api.V10Preview1
 
 		#region OrderEditCardSlidedNotification
 
-		internal IDisposable SubscribeOnOrderEditCardSlided(IRemotableFunc<(Data.View.CardInputDialogResult result,
+		internal IDisposable SubscribeOnOrderEditCardSlided(IRemotableFunc<(IxteMex.Api.Data.View.CardInputDialogResult result,
 			IOrder order, IOperationService os, IViewManager viewManager), bool> handler,
 			IPluginHost plugin) =>
 			Subscribe(orderEditCardSlidedSubscriptions, handler, plugin, "OrderEditCardSlided");
@@ -460,7 +460,7 @@ namespace IxteMex.Api.V10Preview1
 		/// This region exposes no HasGetEInvoiceNumberHandlers property, unlike the others in this
 		/// file.
 		/// </summary>
-		internal IDisposable SubscribeOnGetEInvoiceNumber(IRemotableFunc<(Guid orderId, IViewManager viewManager), Data.DataTransferObjects.GetEInvoiceNumberResult> handler,
+		internal IDisposable SubscribeOnGetEInvoiceNumber(IRemotableFunc<(Guid orderId, IViewManager viewManager), IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult> handler,
 			IPluginHost plugin) =>
 			Subscribe(getEInvoiceNumberSubscriptions, handler, plugin, "GetEInvoiceNumber");
 		#endregion

@@ -368,7 +368,7 @@ namespace IxteMex.Api.V10Preview1
         /// number is sent as both the full and the short number, formatted with the invariant
         /// culture so it has no group separators.
         /// </summary>
-        private Data.DataTransferObjects.SmsSendingResultDto SendDeliverySms(string phone, string message, int orderNumber, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
+        private IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto SendDeliverySms(string phone, string message, int orderNumber, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
         {
             if (phone == null)
                 throw new ArgumentNullException(nameof(phone));
@@ -396,7 +396,7 @@ namespace IxteMex.Api.V10Preview1
                         restaurantName: ((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)deliveryOrder).OriginName,
                         checkWithLastSent: false))
                     .CallSync();
-                return new Data.DataTransferObjects.SmsSendingResultDto { IsError = result.IsError, ErrorText = result.ErrorText };
+                return new IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto { IsError = result.IsError, ErrorText = result.ErrorText };
             }
             catch (BrarovoServiceConnectionException e)
             {
@@ -404,7 +404,7 @@ namespace IxteMex.Api.V10Preview1
             }
             catch (BrarovoServiceException e)
             {
-                return new Data.DataTransferObjects.SmsSendingResultDto { IsError = true, ErrorText = e.Message };
+                return new IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto { IsError = true, ErrorText = e.Message };
             }
         }
 

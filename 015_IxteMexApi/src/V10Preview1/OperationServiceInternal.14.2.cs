@@ -24,9 +24,9 @@ namespace IxteMex.Api.V10Preview1
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		/// <inheritdoc />
-		void IOperationServiceInternal.StartProductsCooking(Data.Orders.IOrder order,
-        	IReadOnlyList<Data.Orders.IOrderCookingItem> products,
-        	Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.StartProductsCooking(IxteMex.Api.Data.Orders.IOrder order,
+        	IReadOnlyList<IxteMex.Api.Data.Orders.IOrderCookingItem> products,
+        	IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			// Each entry point follows the same order: a per-call id, a metrics record, the start
 			// trace, then argument checks. The id is created first so that the start and end trace
@@ -74,8 +74,8 @@ namespace IxteMex.Api.V10Preview1
 		}
 
 		/// <inheritdoc />
-		void IOperationServiceInternal.PrintBanquet(Data.Brd.IReserve banquet,
-        	Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.PrintBanquet(IxteMex.Api.Data.Brd.IReserve banquet,
+        	IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			var invocationId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags("PrintBanquet",new Dictionary<string, object>{{"ApiVersion", "V10Preview1" },{"Plugin.name", plugin.Name },{"Plugin.version", plugin.Version } });
@@ -99,8 +99,8 @@ namespace IxteMex.Api.V10Preview1
 		}
 
 		/// <inheritdoc />
-		void IOperationServiceInternal.PrintTableReservedCheque(Data.Brd.IReserve reserve,
-        	Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.PrintTableReservedCheque(IxteMex.Api.Data.Brd.IReserve reserve,
+        	IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			var invocationId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags("PrintTableReservedCheque",new Dictionary<string, object>{{"ApiVersion", "V10Preview1" },{"Plugin.name", plugin.Name },{"Plugin.version", plugin.Version } });
@@ -122,11 +122,11 @@ namespace IxteMex.Api.V10Preview1
 		}
 
 		/// <inheritdoc />
-		void IOperationServiceInternal.PayOrderAndPayOutOnUser(Data.Orders.IOrder order,
+		void IOperationServiceInternal.PayOrderAndPayOutOnUser(IxteMex.Api.Data.Orders.IOrder order,
         	bool isPaymentLocal,
-        	Data.Payments.IPaymentType paymentType,
+        	IxteMex.Api.Data.Payments.IPaymentType paymentType,
         	decimal sum,
-        	Data.Security.ICredentials credentials,
+        	IxteMex.Api.Data.Security.ICredentials credentials,
             ChequeAdditionalInfo chequeAdditionalInfo)
 		{
 			var invocationId = Guid.NewGuid();
@@ -172,9 +172,9 @@ namespace IxteMex.Api.V10Preview1
 		}
 
 		/// <inheritdoc />
-		void IOperationServiceInternal.PayOrder(Data.Orders.IOrder order,
+		void IOperationServiceInternal.PayOrder(IxteMex.Api.Data.Orders.IOrder order,
         	bool isPaymentLocal,
-        	Data.Security.ICredentials credentials,
+        	IxteMex.Api.Data.Security.ICredentials credentials,
             ChequeAdditionalInfo chequeAdditionalInfo)
 		{
 			var invocationId = Guid.NewGuid();
@@ -207,9 +207,9 @@ namespace IxteMex.Api.V10Preview1
 		}
 
 		/// <inheritdoc />
-		void IOperationServiceInternal.PrintFiscalChequeBeforePaymentOrder(Data.Orders.IOrder order,
+		void IOperationServiceInternal.PrintFiscalChequeBeforePaymentOrder(IxteMex.Api.Data.Orders.IOrder order,
         	bool doLocal,
-        	Data.Security.ICredentials credentials,
+        	IxteMex.Api.Data.Security.ICredentials credentials,
             ChequeAdditionalInfo chequeAdditionalInfo)
 		{
 			var invocationId = Guid.NewGuid();
@@ -242,8 +242,8 @@ namespace IxteMex.Api.V10Preview1
 		}
 
 		/// <inheritdoc />
-		IOrder IOperationServiceInternal.StornoOrder(Data.Orders.IOrder order,
-        	Data.Security.ICredentials credentials,
+		IOrder IOperationServiceInternal.StornoOrder(IxteMex.Api.Data.Orders.IOrder order,
+        	IxteMex.Api.Data.Security.ICredentials credentials,
             ChequeAdditionalInfo chequeAdditionalInfo)
 		{
 			var invocationId = Guid.NewGuid();
@@ -285,8 +285,8 @@ namespace IxteMex.Api.V10Preview1
 		}
 
 		/// <inheritdoc />
-		IReadOnlyList<IOrder> IOperationServiceInternal.SplitOrderBetweenCashRegisters(Data.Orders.IOrder order,
-        	Data.Security.ICredentials credentials)
+		IReadOnlyList<IOrder> IOperationServiceInternal.SplitOrderBetweenCashRegisters(IxteMex.Api.Data.Orders.IOrder order,
+        	IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			var invocationId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags("SplitOrderBetweenCashRegisters",new Dictionary<string, object>{{"ApiVersion", "V10Preview1" },{"Plugin.name", plugin.Name },{"Plugin.version", plugin.Version } });
@@ -321,7 +321,7 @@ namespace IxteMex.Api.V10Preview1
 		}
 
 		/// <inheritdoc />
-		CheckSplitResultDto IOperationServiceInternal.NeedToSplitOrderBeforePayment(Data.Orders.IOrder order)
+		CheckSplitResultDto IOperationServiceInternal.NeedToSplitOrderBeforePayment(IxteMex.Api.Data.Orders.IOrder order)
 		{
 			var invocationId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags("NeedToSplitOrderBeforePayment",new Dictionary<string, object>{{"ApiVersion", "V10Preview1" },{"Plugin.name", plugin.Name },{"Plugin.version", plugin.Version } });
@@ -372,8 +372,8 @@ namespace IxteMex.Api.V10Preview1
 		}
 
 		/// <inheritdoc />
-		bool IOperationServiceInternal.CheckCanEditOrder(Data.Orders.IOrder order,
-        	Data.Security.ICredentials credentials)
+		bool IOperationServiceInternal.CheckCanEditOrder(IxteMex.Api.Data.Orders.IOrder order,
+        	IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			var invocationId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags("CheckCanEditOrder",new Dictionary<string, object>{{"ApiVersion", "V10Preview1" },{"Plugin.name", plugin.Name },{"Plugin.version", plugin.Version } });
@@ -400,7 +400,7 @@ namespace IxteMex.Api.V10Preview1
 
 		/// <inheritdoc />
 		ProductsSellingRestrictions IOperationServiceInternal.CheckStopListProductsSellingRestrictions(Dictionary<ProductAndSize, decimal> productsAndAmount,
-        	Data.Security.ICredentials credentials)
+        	IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 			var invocationId = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags("CheckStopListProductsSellingRestrictions",new Dictionary<string, object>{{"ApiVersion", "V10Preview1" },{"Plugin.name", plugin.Name },{"Plugin.version", plugin.Version } });

@@ -45,8 +45,8 @@ namespace IxteMex.Api.V10Preview1
         private IDisposable AddButtonToClosedOrderScreen(string caption,
             Action<(
                 UI.IViewManager vm,
-                Data.Orders.IOrder order,
-                Data.Device.ICashRegisterInfo cashRegisterInfo)> callback,
+                IxteMex.Api.Data.Orders.IOrder order,
+                IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)> callback,
             string iconGeometry)
         {
             return ServiceProviderFactory.Integrations.ClosedOrderScreenButtons.AddLegacy(plugin.Name, caption,
@@ -71,8 +71,8 @@ namespace IxteMex.Api.V10Preview1
         private IDisposable AddButtonToPastOrderScreen(string caption,
             Action<(
                 UI.IViewManager vm,
-                Data.Orders.PastOrder order,
-                Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)> callback,
+                IxteMex.Api.Data.Orders.PastOrder order,
+                IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)> callback,
             string iconGeometry)
         {
             return ServiceProviderFactory.Integrations.PastOrderScreenButtons.AddLegacy(plugin.Name, caption,
@@ -96,7 +96,7 @@ namespace IxteMex.Api.V10Preview1
             string caption,
             Action<(UI.IViewManager vm,
                 Guid cashierId,
-                Data.Device.ICashRegisterInfo cashRegisterInfo)> callback)
+                IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)> callback)
         {
             return ServiceProviderFactory.Integrations.ProductsReturnScreenButtons.AddLegacy(plugin.Name, caption,
                 (item, changeMessage) =>
@@ -114,7 +114,7 @@ namespace IxteMex.Api.V10Preview1
 
         private IDisposable AddButtonToOrderEditScreen(string caption,
             Action<(
-                Data.Orders.IOrder order,
+                IxteMex.Api.Data.Orders.IOrder order,
                 IOperationService operationService,
                 UI.IViewManager vm)> callback,
             string iconGeometry)
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V10Preview1
         }
 
         private IDisposable AddButtonToDocumentsScreen(string caption,
-            Action<(Data.Documents.IDocument document, UI.IViewManager vm)> callback,
+            Action<(IxteMex.Api.Data.Documents.IDocument document, UI.IViewManager vm)> callback,
             string iconGeometry)
         {
             return ServiceProviderFactory.Integrations.DocumentsScreenButtons.AddLegacy(plugin.Name, caption,
@@ -164,7 +164,7 @@ namespace IxteMex.Api.V10Preview1
             bool isChecked,
             bool isEnabled,
             Action<(
-                Data.Orders.IOrder order,
+                IxteMex.Api.Data.Orders.IOrder order,
                 IOperationService operationService,
                 UI.IViewManager vm,
                 PaymentScreenButtonState buttonState)> callback,
@@ -240,7 +240,7 @@ namespace IxteMex.Api.V10Preview1
         private (Guid, IDisposable) AddButtonToDeliveryOrderEditScreen(string caption,
             bool isChecked,
             bool isEnabled,
-            Action<(Data.Orders.IDeliveryOrder order,
+            Action<(IxteMex.Api.Data.Orders.IDeliveryOrder order,
                 IOperationService operationService,
                 UI.IViewManager vm,
                 PaymentScreenButtonState buttonState)> callback,
@@ -292,7 +292,7 @@ namespace IxteMex.Api.V10Preview1
             return statusBarItem;
         }
 
-        private IDisposable RegisterCustomRoundingHandler(Func<Data.Orders.IOrder, decimal> handler)
+        private IDisposable RegisterCustomRoundingHandler(Func<IxteMex.Api.Data.Orders.IOrder, decimal> handler)
         {
             // We need to work with data of a special format, not Api. First convert to CashServer,
             // then to Projector for applying the plugin handler
@@ -362,7 +362,7 @@ namespace IxteMex.Api.V10Preview1
         }
 
         private IDisposable RegisterBuildEInvoiceOrderItemsHandler(
-            Func<(Data.Orders.IOrder order, Guid? payingGuestId, Data.Payments.PaymentSplitMode splitMode, IReadOnlyCollection<(Guid?, decimal, bool)> qualifiedOrderItems, IReadOnlyCollection<UI.VatInvoiceOrderItem> vatInvoiceItems), IReadOnlyCollection<UI.VatInvoiceOrderItem>> handler)
+            Func<(IxteMex.Api.Data.Orders.IOrder order, Guid? payingGuestId, IxteMex.Api.Data.Payments.PaymentSplitMode splitMode, IReadOnlyCollection<(Guid?, decimal, bool)> qualifiedOrderItems, IReadOnlyCollection<UI.VatInvoiceOrderItem> vatInvoiceItems), IReadOnlyCollection<UI.VatInvoiceOrderItem>> handler)
         {
             var result = ServiceProviderFactory.Integrations.TryRegisterBuildEInvoiceOrderItemsHandler(orderItems =>
                 {
@@ -433,7 +433,7 @@ namespace IxteMex.Api.V10Preview1
         {
             var delivery = Services.Deliveries.TryGetDeliveryByRideId(rideId);
             if (delivery == null)
-               throw new EntityNotFoundException(rideId, typeof(Data.Brd.Ride));
+               throw new EntityNotFoundException(rideId, typeof(IxteMex.Api.Data.Brd.Ride));
 
             // precheck constraints on strings
             EditSessionWriter.PrecheckStringPropertyConstraints(courierName, nameof(courierName), isRequired: false, maxLength: 180);
@@ -453,11 +453,11 @@ namespace IxteMex.Api.V10Preview1
             }
         }
 
-        private void ChangeRideStatus(IUser authUser, Guid rideId, Data.Brd.RideStatus newStatus, string newStatusDetails)
+        private void ChangeRideStatus(IUser authUser, Guid rideId, IxteMex.Api.Data.Brd.RideStatus newStatus, string newStatusDetails)
         {
             var delivery = Services.Deliveries.TryGetDeliveryByRideId(rideId);
             if (delivery == null)
-                throw new EntityNotFoundException(rideId, typeof(Data.Brd.Ride));
+                throw new EntityNotFoundException(rideId, typeof(IxteMex.Api.Data.Brd.Ride));
 
             var currentRide = delivery.Delivery.CurrentRide;
 

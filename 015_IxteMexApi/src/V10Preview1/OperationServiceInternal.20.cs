@@ -5,7 +5,7 @@ namespace IxteMex.Api.V10Preview1 {
     internal sealed partial class OperationServiceInternal :
         Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        internal CashServer.Services.Data.ITerminal TryGetTerminalSource(Data.Organization.ITerminal terminal)
+        internal CashServer.Services.Data.ITerminal TryGetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal)
         {
             // The trace flag is read once per call, so the start and end lines are both written or
             // both skipped, even if the log level changes during the lookup.
@@ -40,7 +40,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// Unlike the TryGet variant, this never returns null. A missing record becomes
         /// EntityNotFoundException.
         /// </summary>
-        internal CashServer.Services.Data.IConception GetConceptionSource(Data.Organization.IConception conception)
+        internal CashServer.Services.Data.IConception GetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -55,7 +55,7 @@ namespace IxteMex.Api.V10Preview1 {
             // plugin sees the type it passed in. On throw, no end line is traced and the start
             // line stays unpaired.
             var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(conception.Id, typeof(Data.Organization.IConception));
+                         ?? throw new Exceptions.EntityNotFoundException(conception.Id, typeof(IxteMex.Api.Data.Organization.IConception));
 
             // This is reached only with a non-null result.
             if (trace)
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// Same lookup as GetConceptionSource, but a missing record gives null instead of an
         /// exception. A null argument still throws.
         /// </summary>
-        internal CashServer.Services.Data.IConception TryGetConceptionSource(Data.Organization.IConception conception)
+        internal CashServer.Services.Data.IConception TryGetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. It throws ArgumentNullException for a null
         /// argument and EntityNotFoundException when no server record matches the Id.
         /// </summary>
-        internal CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(Data.Organization.IPointOfSale pointOfSale)
+        internal CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -106,7 +106,7 @@ namespace IxteMex.Api.V10Preview1 {
             // The not-found exception carries the plugin-side IPointOfSale type and the Id that
             // was searched for.
             var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(pointOfSale.Id, typeof(Data.Organization.IPointOfSale));
+                         ?? throw new Exceptions.EntityNotFoundException(pointOfSale.Id, typeof(IxteMex.Api.Data.Organization.IPointOfSale));
 
             if (trace)
                 Log.Trace($"End method GetPointOfSaleSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -117,7 +117,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null when no server record matches. Callers must check the result.
         /// </summary>
-        internal CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(Data.Organization.IPointOfSale pointOfSale)
+        internal CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -140,7 +140,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing order type raises
         /// EntityNotFoundException.
         /// </summary>
-        internal CashServer.Services.Data.IOrderType GetOrderTypeSource(Data.Organization.IOrderType orderType)
+        internal CashServer.Services.Data.IOrderType GetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -154,7 +154,7 @@ namespace IxteMex.Api.V10Preview1 {
             // The exception carries the plugin-side IOrderType type and the Id that was searched
             // for.
             var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(orderType.Id, typeof(Data.Organization.IOrderType));
+                         ?? throw new Exceptions.EntityNotFoundException(orderType.Id, typeof(IxteMex.Api.Data.Organization.IOrderType));
 
             if (trace)
                 Log.Trace($"End method GetOrderTypeSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -165,7 +165,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown order type. Only a null argument throws.
         /// </summary>
-        internal CashServer.Services.Data.IOrderType TryGetOrderTypeSource(Data.Organization.IOrderType orderType)
+        internal CashServer.Services.Data.IOrderType TryGetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -188,7 +188,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing product raises EntityNotFoundException
         /// typed as Data.Assortment.IProduct.
         /// </summary>
-        internal CashServer.Services.Data.IProduct GetProductSource(Data.Assortment.IProduct product)
+        internal CashServer.Services.Data.IProduct GetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -200,7 +200,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(product));
 
             var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(product.Id, typeof(Data.Assortment.IProduct));
+                         ?? throw new Exceptions.EntityNotFoundException(product.Id, typeof(IxteMex.Api.Data.Assortment.IProduct));
 
             if (trace)
                 Log.Trace($"End method GetProductSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product. Only a null argument throws.
         /// </summary>
-        internal CashServer.Services.Data.IProduct TryGetProductSource(Data.Assortment.IProduct product)
+        internal CashServer.Services.Data.IProduct TryGetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -234,7 +234,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing group raises EntityNotFoundException
         /// typed as the plugin-side IProductGroup.
         /// </summary>
-        internal CashServer.Services.Data.IProductGroup GetProductGroupSource(Data.Assortment.IProductGroup productGroup)
+        internal CashServer.Services.Data.IProductGroup GetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -246,7 +246,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(productGroup));
 
             var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(productGroup.Id, typeof(Data.Assortment.IProductGroup));
+                         ?? throw new Exceptions.EntityNotFoundException(productGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductGroup));
 
             if (trace)
                 Log.Trace($"End method GetProductGroupSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -257,7 +257,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product group. Only a null argument throws.
         /// </summary>
-        internal CashServer.Services.Data.IProductGroup TryGetProductGroupSource(Data.Assortment.IProductGroup productGroup)
+        internal CashServer.Services.Data.IProductGroup TryGetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -280,7 +280,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing category raises
         /// EntityNotFoundException typed as the plugin-side IProductCategory.
         /// </summary>
-        internal CashServer.Services.Data.IProductCategory GetProductCategorySource(Data.Assortment.IProductCategory productCategory)
+        internal CashServer.Services.Data.IProductCategory GetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -292,7 +292,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(productCategory));
 
             var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(productCategory.Id, typeof(Data.Assortment.IProductCategory));
+                         ?? throw new Exceptions.EntityNotFoundException(productCategory.Id, typeof(IxteMex.Api.Data.Assortment.IProductCategory));
 
             if (trace)
                 Log.Trace($"End method GetProductCategorySource from plugin “{plugin.Name}” with {result} ({id})");
@@ -303,7 +303,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product category. Only a null argument throws.
         /// </summary>
-        internal CashServer.Services.Data.IProductCategory TryGetProductCategorySource(Data.Assortment.IProductCategory productCategory)
+        internal CashServer.Services.Data.IProductCategory TryGetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -326,7 +326,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing item category raises
         /// EntityNotFoundException typed as the plugin-side IProductItemCategory.
         /// </summary>
-        internal CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource(Data.Assortment.IProductItemCategory productItemCategory)
+        internal CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource(IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -338,7 +338,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(productItemCategory));
 
             var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(productItemCategory.Id, typeof(Data.Assortment.IProductItemCategory));
+                         ?? throw new Exceptions.EntityNotFoundException(productItemCategory.Id, typeof(IxteMex.Api.Data.Assortment.IProductItemCategory));
 
             if (trace)
                 Log.Trace($"End method GetProductItemCategorySource from plugin “{plugin.Name}” with {result} ({id})");
@@ -349,7 +349,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product item category. Only a null argument throws.
         /// </summary>
-        internal CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource(Data.Assortment.IProductItemCategory productItemCategory)
+        internal CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource(IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -372,7 +372,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing scale raises EntityNotFoundException
         /// typed as the plugin-side IProductScale.
         /// </summary>
-        internal CashServer.Services.Data.IProductScale GetProductScaleSource(Data.Assortment.IProductScale productScale)
+        internal CashServer.Services.Data.IProductScale GetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -384,7 +384,7 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ArgumentNullException(nameof(productScale));
 
             var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(productScale.Id, typeof(Data.Assortment.IProductScale));
+                         ?? throw new Exceptions.EntityNotFoundException(productScale.Id, typeof(IxteMex.Api.Data.Assortment.IProductScale));
 
             if (trace)
                 Log.Trace($"End method GetProductScaleSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -395,7 +395,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product scale. Only a null argument throws.
         /// </summary>
-        internal CashServer.Services.Data.IProductScale TryGetProductScaleSource(Data.Assortment.IProductScale productScale)
+        internal CashServer.Services.Data.IProductScale TryGetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -419,7 +419,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// typed as the plugin-side IMeasuringUnit. This file has no TryGet variant for measuring
         /// units.
         /// </summary>
-        internal CashServer.Services.Data.IMeasuringUnit GetMeasuringUnitSource(Data.Assortment.IMeasuringUnit measuringUnit)
+        internal CashServer.Services.Data.IMeasuringUnit GetMeasuringUnitSource(IxteMex.Api.Data.Assortment.IMeasuringUnit measuringUnit)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -433,7 +433,7 @@ namespace IxteMex.Api.V10Preview1 {
             // On throw, the end line is not traced, so the start line with this call's id stays
             // unpaired in the log.
             var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id)
-                         ?? throw new Exceptions.EntityNotFoundException(measuringUnit.Id, typeof(Data.Assortment.IMeasuringUnit));
+                         ?? throw new Exceptions.EntityNotFoundException(measuringUnit.Id, typeof(IxteMex.Api.Data.Assortment.IMeasuringUnit));
 
             if (trace)
                 Log.Trace($"End method GetMeasuringUnitSource from plugin “{plugin.Name}” with {result} ({id})");

@@ -362,7 +362,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Order and per-item external data are passed on together in one inner call; the items are
 		/// keyed by cooking item.
 		/// </summary>
-		void IOperationServiceInternal.ComplexAddOrUpdateKitchenOrderAndItemsExternalData(IKitchenOrder order, IDictionary<string, Data.Common.ExternalDataItem> orderExternalData, IDictionary<IKitchenOrderCookingItem, IDictionary<string, Data.Common.ExternalDataItem>> itemsExternalData)
+		void IOperationServiceInternal.ComplexAddOrUpdateKitchenOrderAndItemsExternalData(IKitchenOrder order, IDictionary<string, IxteMex.Api.Data.Common.ExternalDataItem> orderExternalData, IDictionary<IKitchenOrderCookingItem, IDictionary<string, IxteMex.Api.Data.Common.ExternalDataItem>> itemsExternalData)
 		{
 			var __invokeId = Guid.NewGuid();
 			Telemetry.BrarovoMetrics.RecordWithTags("ComplexAddOrUpdateKitchenOrderAndItemsExternalData",

@@ -9,7 +9,7 @@ namespace IxteMex.Api.V10Preview1
     internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <inheritdoc/>
-        public Data.Organization.IPointOfSale TryGetPointOfSaleById(Guid id)
+        public IxteMex.Api.Data.Organization.IPointOfSale TryGetPointOfSaleById(Guid id)
         {
             // The trace level is checked once and kept in a local, so the start and end entries
             // are written as a pair or not at all, even if the logger level changes during the
@@ -48,17 +48,17 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.Organization.IPointOfSale GetPointOfSaleById(Guid id)
+        public IxteMex.Api.Data.Organization.IPointOfSale GetPointOfSaleById(Guid id)
         {
             // This is the strict form of the lookup. It throws only when the Try method returns
             // null, and the exception carries both the requested id and the plugin-facing
             // interface type. Every Get method below follows the same rule and does no lookup of
             // its own, so tracing happens once, inside the Try call.
-            return TryGetPointOfSaleById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Organization.IPointOfSale));
+            return TryGetPointOfSaleById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Organization.IPointOfSale));
         }
 
         /// <inheritdoc/>
-        public Data.Organization.IOrderType TryGetOrderTypeById(Guid id)
+        public IxteMex.Api.Data.Organization.IOrderType TryGetOrderTypeById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -80,15 +80,15 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.Organization.IOrderType GetOrderTypeById(Guid id)
+        public IxteMex.Api.Data.Organization.IOrderType GetOrderTypeById(Guid id)
         {
             // Throws only when the Try lookup yields null, reporting the id together with the
             // order type interface.
-            return TryGetOrderTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Organization.IOrderType));
+            return TryGetOrderTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Organization.IOrderType));
         }
 
         /// <inheritdoc/>
-        public Data.Assortment.IProduct TryGetProductById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProduct TryGetProductById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -110,13 +110,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.Assortment.IProduct GetProductById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProduct GetProductById(Guid id)
         {
-            return TryGetProductById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Assortment.IProduct));
+            return TryGetProductById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProduct));
         }
 
         /// <inheritdoc/>
-        public Data.Assortment.IProductGroup TryGetProductGroupById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProductGroup TryGetProductGroupById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -138,13 +138,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.Assortment.IProductGroup GetProductGroupById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProductGroup GetProductGroupById(Guid id)
         {
-            return TryGetProductGroupById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Assortment.IProductGroup));
+            return TryGetProductGroupById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductGroup));
         }
 
         /// <inheritdoc/>
-        public Data.Assortment.IProductCategory TryGetProductCategoryById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProductCategory TryGetProductCategoryById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -166,13 +166,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.Assortment.IProductCategory GetProductCategoryById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProductCategory GetProductCategoryById(Guid id)
         {
-            return TryGetProductCategoryById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Assortment.IProductCategory));
+            return TryGetProductCategoryById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductCategory));
         }
 
         /// <inheritdoc/>
-        public Data.Assortment.IProductItemCategory TryGetProductItemCategoryById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProductItemCategory TryGetProductItemCategoryById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -194,13 +194,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.Assortment.IProductItemCategory GetProductItemCategoryById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProductItemCategory GetProductItemCategoryById(Guid id)
         {
-            return TryGetProductItemCategoryById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Assortment.IProductItemCategory));
+            return TryGetProductItemCategoryById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductItemCategory));
         }
 
         /// <inheritdoc/>
-        public Data.Assortment.IProductScale TryGetProductScaleById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProductScale TryGetProductScaleById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -222,13 +222,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.Assortment.IProductScale GetProductScaleById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProductScale GetProductScaleById(Guid id)
         {
-            return TryGetProductScaleById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Assortment.IProductScale));
+            return TryGetProductScaleById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductScale));
         }
 
         /// <inheritdoc/>
-        public Data.Assortment.IMeasuringUnit TryGetMeasuringUnitById(Guid id)
+        public IxteMex.Api.Data.Assortment.IMeasuringUnit TryGetMeasuringUnitById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -250,13 +250,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.Assortment.IMeasuringUnit GetMeasuringUnitById(Guid id)
+        public IxteMex.Api.Data.Assortment.IMeasuringUnit GetMeasuringUnitById(Guid id)
         {
-            return TryGetMeasuringUnitById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Assortment.IMeasuringUnit));
+            return TryGetMeasuringUnitById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IMeasuringUnit));
         }
 
         /// <inheritdoc/>
-        public Data.Assortment.IProductSize TryGetProductSizeById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProductSize TryGetProductSizeById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -279,17 +279,17 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.Assortment.IProductSize GetProductSizeById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProductSize GetProductSizeById(Guid id)
         {
             // Throws only when the size lookup yields null.
-            return TryGetProductSizeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Assortment.IProductSize));
+            return TryGetProductSizeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductSize));
         }
 
         /// <summary>
         /// Same lookup-project-trace sequence as the documented methods, for product tags read from
         /// ServerEntities.
         /// </summary>
-        public Data.Assortment.IProductTag TryGetProductTagById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProductTag TryGetProductTagById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -313,15 +313,15 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Throws only when the tag lookup yields null.
         /// </summary>
-        public Data.Assortment.IProductTag GetProductTagById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProductTag GetProductTagById(Guid id)
         {
-            return TryGetProductTagById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Assortment.IProductTag));
+            return TryGetProductTagById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductTag));
         }
 
         /// <summary>
         /// Same sequence for product tag groups read from ServerEntities.
         /// </summary>
-        public Data.Assortment.IProductTagGroup TryGetProductTagGroupById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProductTagGroup TryGetProductTagGroupById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -345,12 +345,12 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Throws only when the tag group lookup yields null.
         /// </summary>
-        public Data.Assortment.IProductTagGroup GetProductTagGroupById(Guid id)
+        public IxteMex.Api.Data.Assortment.IProductTagGroup GetProductTagGroupById(Guid id)
         {
-            return TryGetProductTagGroupById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Assortment.IProductTagGroup));
+            return TryGetProductTagGroupById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductTagGroup));
         }
 
-        public Data.Assortment.ICompoundItemTemplate TryGetCompoundItemTemplateById(Guid id)
+        public IxteMex.Api.Data.Assortment.ICompoundItemTemplate TryGetCompoundItemTemplateById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -379,13 +379,13 @@ namespace IxteMex.Api.V10Preview1
         /// Throws only when the lookup yields null. The exception names the compound item template
         /// interface, not the modifier schema type that was actually searched for.
         /// </summary>
-        public Data.Assortment.ICompoundItemTemplate GetCompoundItemTemplateById(Guid id)
+        public IxteMex.Api.Data.Assortment.ICompoundItemTemplate GetCompoundItemTemplateById(Guid id)
         {
-            return TryGetCompoundItemTemplateById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Assortment.ICompoundItemTemplate));
+            return TryGetCompoundItemTemplateById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
         }
 
         /// <inheritdoc/>
-        public Data.Orders.IRemovalType TryGetRemovalTypeById(Guid id)
+        public IxteMex.Api.Data.Orders.IRemovalType TryGetRemovalTypeById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -407,13 +407,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.Orders.IRemovalType GetRemovalTypeById(Guid id)
+        public IxteMex.Api.Data.Orders.IRemovalType GetRemovalTypeById(Guid id)
         {
-            return TryGetRemovalTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Orders.IRemovalType));
+            return TryGetRemovalTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Orders.IRemovalType));
         }
 
         /// <inheritdoc />
-        public Data.Orders.IOrder TryGetOrderById(Guid id)
+        public IxteMex.Api.Data.Orders.IOrder TryGetOrderById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -438,15 +438,15 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc />
-        public Data.Orders.IOrder GetOrderById(Guid id)
+        public IxteMex.Api.Data.Orders.IOrder GetOrderById(Guid id)
         {
             // The exception reports the plugin-facing order interface, whichever concrete order
             // entity the id belonged to.
-            return TryGetOrderById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Orders.IOrder));
+            return TryGetOrderById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Orders.IOrder));
         }
 
         /// <inheritdoc />
-        public Data.Orders.IDeliveryOrder TryGetDeliveryOrderById(Guid id)
+        public IxteMex.Api.Data.Orders.IDeliveryOrder TryGetDeliveryOrderById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -473,14 +473,14 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc />
-        public Data.Orders.IDeliveryOrder GetDeliveryOrderById(Guid id)
+        public IxteMex.Api.Data.Orders.IDeliveryOrder GetDeliveryOrderById(Guid id)
         {
             // Throws only when the delivery lookup yields null.
-            return TryGetDeliveryOrderById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Orders.IDeliveryOrder));
+            return TryGetDeliveryOrderById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Orders.IDeliveryOrder));
         }
 
         /// <inheritdoc/>
-        public Data.Orders.ICookingPlaceType TryGetCookingPlaceTypeById(Guid id)
+        public IxteMex.Api.Data.Orders.ICookingPlaceType TryGetCookingPlaceTypeById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -502,13 +502,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.Orders.ICookingPlaceType GetCookingPlaceTypeById(Guid id)
+        public IxteMex.Api.Data.Orders.ICookingPlaceType GetCookingPlaceTypeById(Guid id)
         {
-            return TryGetCookingPlaceTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Orders.ICookingPlaceType));
+            return TryGetCookingPlaceTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Orders.ICookingPlaceType));
         }
 
         /// <inheritdoc/>
-        public Data.Orders.IPriceCategory TryGetPriceCategoryById(Guid id)
+        public IxteMex.Api.Data.Orders.IPriceCategory TryGetPriceCategoryById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -532,13 +532,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.Orders.IPriceCategory GetPriceCategoryById(Guid id)
+        public IxteMex.Api.Data.Orders.IPriceCategory GetPriceCategoryById(Guid id)
         {
-            return TryGetPriceCategoryById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Orders.IPriceCategory));
+            return TryGetPriceCategoryById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Orders.IPriceCategory));
         }
 
         /// <inheritdoc/>
-        public Data.Orders.IDiscountType TryGetDiscountTypeById(Guid id)
+        public IxteMex.Api.Data.Orders.IDiscountType TryGetDiscountTypeById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -562,13 +562,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.Orders.IDiscountType GetDiscountTypeById(Guid id)
+        public IxteMex.Api.Data.Orders.IDiscountType GetDiscountTypeById(Guid id)
         {
-            return TryGetDiscountTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Orders.IDiscountType));
+            return TryGetDiscountTypeById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Orders.IDiscountType));
         }
 
         /// <inheritdoc/>
-        public Data.Orders.IDiscountCard TryGetDiscountCardById(Guid id)
+        public IxteMex.Api.Data.Orders.IDiscountCard TryGetDiscountCardById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -590,13 +590,13 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.Orders.IDiscountCard GetDiscountCardById(Guid id)
+        public IxteMex.Api.Data.Orders.IDiscountCard GetDiscountCardById(Guid id)
         {
-            return TryGetDiscountCardById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Orders.IDiscountCard));
+            return TryGetDiscountCardById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Orders.IDiscountCard));
         }
 
         /// <inheritdoc/>
-        public Data.Kitchen.IKitchenOrder TryGetKitchenOrderById(Guid id)
+        public IxteMex.Api.Data.Kitchen.IKitchenOrder TryGetKitchenOrderById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -619,14 +619,14 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc />
-        public Data.Kitchen.IKitchenOrder GetKitchenOrderById(Guid id)
+        public IxteMex.Api.Data.Kitchen.IKitchenOrder GetKitchenOrderById(Guid id)
         {
             // Throws only when the kitchen order lookup yields null.
-            return TryGetKitchenOrderById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.Kitchen.IKitchenOrder));
+            return TryGetKitchenOrderById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Kitchen.IKitchenOrder));
         }
 
         /// <inheritdoc/>
-        public Data.ProductStocks.IProductStocksList TryGetProductStocksListById(Guid id)
+        public IxteMex.Api.Data.ProductStocks.IProductStocksList TryGetProductStocksListById(Guid id)
         {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string operationId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -651,10 +651,10 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <inheritdoc/>
-        public Data.ProductStocks.IProductStocksList GetProductStocksListById(Guid id)
+        public IxteMex.Api.Data.ProductStocks.IProductStocksList GetProductStocksListById(Guid id)
         {
             // Throws only when the stocks list lookup yields null.
-            return TryGetProductStocksListById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(Data.ProductStocks.IProductStocksList));
+            return TryGetProductStocksListById(id) ?? throw new Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.ProductStocks.IProductStocksList));
         }
     }
 }

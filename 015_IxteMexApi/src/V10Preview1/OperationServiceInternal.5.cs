@@ -25,7 +25,7 @@ using IxteMex.Api.Logging;
 using IxteMex.Api.PluginSettings;
 using IxteMex.Api.Print;
 using IxteMex.Api.UI;
-using IxteMex.Api.V10Preview1.Data.Common;
+using IxteMex.Api.Data.Common;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
 using IxteMex.Api.V10Preview1.Invoices;

@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// nearest preceding main dish's Children. Only top-level records are yielded, so children
         /// appear only through their parent.
         /// </summary>
-        private IEnumerable<ReturnProductData> ConvertReturnRequest(Data.Orders.PastOrder pastOrder, IEnumerable<Data.Orders.PastOrderItem> items, IRestaurantSection section,
+        private IEnumerable<ReturnProductData> ConvertReturnRequest(IxteMex.Api.Data.Orders.PastOrder pastOrder, IEnumerable<IxteMex.Api.Data.Orders.PastOrderItem> items, IRestaurantSection section,
             ICashRegister cashRegister, IPaymentType paymentType, bool withWriteoff, IOrderType orderType, ITaxationSystem taxationSystem) {
 
             // The method is an iterator, so these checks run only on first enumeration, not at the

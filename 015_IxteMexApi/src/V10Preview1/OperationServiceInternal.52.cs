@@ -18,7 +18,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// </summary>
         internal IRole GetRoleSource(
 // ReSharper disable once RedundantNameQualifier
-            Data.Security.IRole role) {
+            IxteMex.Api.Data.Security.IRole role) {
             // The start trace runs before the null check and uses ?. so that a null argument still
             // gets logged, with an empty Id, before the exception. The trace text drops the
             // "Source" suffix from the method name, so log searches must use the shorter name.
@@ -35,7 +35,7 @@ namespace IxteMex.Api.V10Preview1 {
             var roleImpl = ServiceFactory.Instance.ServerEntities.TryGet<IRole>(role.Id) ??
                            throw new EntityNotFoundException(role.Id, typeof(
                                // ReSharper disable once RedundantNameQualifier
-                               Data.Security.IRole));
+                               IxteMex.Api.Data.Security.IRole));
             // Concatenating a null result gives an empty string, but this path never reaches here
             // with null because the ?? throw above stops it.
             Log.Trace("End method GetRole with " + roleImpl);
@@ -48,7 +48,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// </summary>
         internal IRole TryGetRoleSource(
 // ReSharper disable once RedundantNameQualifier
-            Data.Security.IRole role) {
+            IxteMex.Api.Data.Security.IRole role) {
             Log.Trace("Start method TryGetRole with " + role?.Id);
             if(role == null) {
                 throw new ArgumentNullException(nameof(role));
@@ -64,7 +64,7 @@ namespace IxteMex.Api.V10Preview1 {
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal ITable GetTableSource(Data.Organization.Sections.ITable table) {
+        internal ITable GetTableSource(IxteMex.Api.Data.Organization.Sections.ITable table) {
             Log.Trace("Start method GetTable with " + table?.Id);
             if(table == null) {
                 throw new ArgumentNullException(nameof(table));
@@ -73,13 +73,13 @@ namespace IxteMex.Api.V10Preview1 {
             var tableImpl = ServiceFactory.Instance.ServerEntities.TryGet<ITable>(table.Id) ??
                             throw new EntityNotFoundException(table.Id, typeof(
                                 // ReSharper disable once RedundantNameQualifier
-                                Data.Organization.Sections.ITable));
+                                IxteMex.Api.Data.Organization.Sections.ITable));
             Log.Trace("End method GetTable with " + tableImpl);
             return tableImpl;
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal ITable TryGetTableSource(Data.Organization.Sections.ITable table) {
+        internal ITable TryGetTableSource(IxteMex.Api.Data.Organization.Sections.ITable table) {
             Log.Trace("Start method TryGetTable with " + table?.Id);
             // Even the Try variant rejects a null argument. Only a missing record yields null.
             if(table == null) {
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V10Preview1 {
 
 // ReSharper disable once RedundantNameQualifier
         internal IRestaurantSection GetRestaurantSectionSource(
-            Data.Organization.Sections.IRestaurantSection restaurantSection) {
+            IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection) {
             Log.Trace("Start method GetRestaurantSection with " + restaurantSection?.Id);
             if(restaurantSection == null) {
                 throw new ArgumentNullException(nameof(restaurantSection));
@@ -103,14 +103,14 @@ namespace IxteMex.Api.V10Preview1 {
             var restaurantSectionImpl = ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSection>(restaurantSection.Id) ??
                                         throw new EntityNotFoundException(restaurantSection.Id, typeof(
                                             // ReSharper disable once RedundantNameQualifier
-                                            Data.Organization.Sections.IRestaurantSection));
+                                            IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
             Log.Trace("End method GetRestaurantSection with " + restaurantSectionImpl);
             return restaurantSectionImpl;
         }
 
 // ReSharper disable once RedundantNameQualifier
         internal IRestaurantSection TryGetRestaurantSectionSource(
-            Data.Organization.Sections.IRestaurantSection restaurantSection) {
+            IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection) {
             // The start trace tolerates null through ?., and this check then rejects it before the
             // Id is read.
             Log.Trace("Start method TryGetRestaurantSection with " + restaurantSection?.Id);
@@ -126,7 +126,7 @@ namespace IxteMex.Api.V10Preview1 {
 
 // ReSharper disable once RedundantNameQualifier
         internal IGroup GetTerminalsGroupSource(
-            Data.Organization.ITerminalsGroup terminalsGroup) {
+            IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup) {
             Log.Trace("Start method GetTerminalsGroup with " + terminalsGroup?.Id);
             if(terminalsGroup == null) {
                 throw new ArgumentNullException(nameof(terminalsGroup));
@@ -137,14 +137,14 @@ namespace IxteMex.Api.V10Preview1 {
             var terminalsGroupImpl = ServiceFactory.Instance.ServerEntities.TryGet<IGroup>(terminalsGroup.Id) ??
                                      throw new EntityNotFoundException(terminalsGroup.Id, typeof(
                                          // ReSharper disable once RedundantNameQualifier
-                                         Data.Organization.ITerminalsGroup));
+                                         IxteMex.Api.Data.Organization.ITerminalsGroup));
             Log.Trace("End method GetTerminalsGroup with " + terminalsGroupImpl);
             return terminalsGroupImpl;
         }
 
 // ReSharper disable once RedundantNameQualifier
         internal IGroup TryGetTerminalsGroupSource(
-            Data.Organization.ITerminalsGroup terminalsGroup) {
+            IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup) {
             Log.Trace("Start method TryGetTerminalsGroup with " + terminalsGroup?.Id);
             if(terminalsGroup == null) {
                 throw new ArgumentNullException(nameof(terminalsGroup));
@@ -157,7 +157,7 @@ namespace IxteMex.Api.V10Preview1 {
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal ITerminal GetTerminalSource(Data.Organization.ITerminal terminal) {
+        internal ITerminal GetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal) {
             Log.Trace("Start method GetTerminal with " + terminal?.Id);
             if(terminal == null) {
                 throw new ArgumentNullException(nameof(terminal));
@@ -167,13 +167,13 @@ namespace IxteMex.Api.V10Preview1 {
             var terminalImpl = ServiceFactory.Instance.ServerEntities.TryGet<ITerminal>(terminal.Id) ??
                                throw new EntityNotFoundException(terminal.Id, typeof(
                                    // ReSharper disable once RedundantNameQualifier
-                                   Data.Organization.ITerminal));
+                                   IxteMex.Api.Data.Organization.ITerminal));
             Log.Trace("End method GetTerminal with " + terminalImpl);
             return terminalImpl;
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal ITerminal TryGetTerminalSource(Data.Organization.ITerminal terminal) {
+        internal ITerminal TryGetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal) {
             // The start trace tolerates null through ?., and this check then rejects it before the
             // Id is read.
             Log.Trace("Start method TryGetTerminal with " + terminal?.Id);
@@ -187,7 +187,7 @@ namespace IxteMex.Api.V10Preview1 {
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal IConception GetConceptionSource(Data.Organization.IConception conception) {
+        internal IConception GetConceptionSource(IxteMex.Api.Data.Organization.IConception conception) {
             Log.Trace("Start method GetConception with " + conception?.Id);
             if(conception == null) {
                 throw new ArgumentNullException(nameof(conception));
@@ -197,13 +197,13 @@ namespace IxteMex.Api.V10Preview1 {
             var conceptionImpl = ServiceFactory.Instance.ServerEntities.TryGet<IConception>(conception.Id) ??
                                  throw new EntityNotFoundException(conception.Id, typeof(
                                      // ReSharper disable once RedundantNameQualifier
-                                     Data.Organization.IConception));
+                                     IxteMex.Api.Data.Organization.IConception));
             Log.Trace("End method GetConception with " + conceptionImpl);
             return conceptionImpl;
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal IConception TryGetConceptionSource(Data.Organization.IConception conception) {
+        internal IConception TryGetConceptionSource(IxteMex.Api.Data.Organization.IConception conception) {
             Log.Trace("Start method TryGetConception with " + conception?.Id);
             if(conception == null) {
                 throw new ArgumentNullException(nameof(conception));
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V10Preview1 {
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal IPointOfSale GetPointOfSaleSource(Data.Organization.IPointOfSale pointOfSale) {
+        internal IPointOfSale GetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale) {
             Log.Trace("Start method GetPointOfSale with " + pointOfSale?.Id);
             if(pointOfSale == null) {
                 throw new ArgumentNullException(nameof(pointOfSale));
@@ -225,13 +225,13 @@ namespace IxteMex.Api.V10Preview1 {
             var pointOfSaleImpl = ServiceFactory.Instance.ServerEntities.TryGet<IPointOfSale>(pointOfSale.Id) ??
                                   throw new EntityNotFoundException(pointOfSale.Id, typeof(
                                       // ReSharper disable once RedundantNameQualifier
-                                      Data.Organization.IPointOfSale));
+                                      IxteMex.Api.Data.Organization.IPointOfSale));
             Log.Trace("End method GetPointOfSale with " + pointOfSaleImpl);
             return pointOfSaleImpl;
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal IPointOfSale TryGetPointOfSaleSource(Data.Organization.IPointOfSale pointOfSale) {
+        internal IPointOfSale TryGetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale) {
             Log.Trace("Start method TryGetPointOfSale with " + pointOfSale?.Id);
             if(pointOfSale == null) {
                 throw new ArgumentNullException(nameof(pointOfSale));
@@ -243,7 +243,7 @@ namespace IxteMex.Api.V10Preview1 {
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal IOrderType GetOrderTypeSource(Data.Organization.IOrderType orderType) {
+        internal IOrderType GetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType) {
             Log.Trace("Start method GetOrderType with " + orderType?.Id);
             if(orderType == null) {
                 throw new ArgumentNullException(nameof(orderType));
@@ -253,13 +253,13 @@ namespace IxteMex.Api.V10Preview1 {
             var orderTypeImpl = ServiceFactory.Instance.ServerEntities.TryGet<IOrderType>(orderType.Id) ??
                                 throw new EntityNotFoundException(orderType.Id, typeof(
                                     // ReSharper disable once RedundantNameQualifier
-                                    Data.Organization.IOrderType));
+                                    IxteMex.Api.Data.Organization.IOrderType));
             Log.Trace("End method GetOrderType with " + orderTypeImpl);
             return orderTypeImpl;
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal IOrderType TryGetOrderTypeSource(Data.Organization.IOrderType orderType) {
+        internal IOrderType TryGetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType) {
             Log.Trace("Start method TryGetOrderType with " + orderType?.Id);
             if(orderType == null) {
                 throw new ArgumentNullException(nameof(orderType));
@@ -271,7 +271,7 @@ namespace IxteMex.Api.V10Preview1 {
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal IProduct GetProductSource(Data.Assortment.IProduct product) {
+        internal IProduct GetProductSource(IxteMex.Api.Data.Assortment.IProduct product) {
             Log.Trace("Start method GetProduct with " + product?.Id);
             if(product == null) {
                 throw new ArgumentNullException(nameof(product));
@@ -281,13 +281,13 @@ namespace IxteMex.Api.V10Preview1 {
             var productImpl = ServiceFactory.Instance.ServerEntities.TryGet<IProduct>(product.Id) ??
                               throw new EntityNotFoundException(product.Id, typeof(
                                   // ReSharper disable once RedundantNameQualifier
-                                  Data.Assortment.IProduct));
+                                  IxteMex.Api.Data.Assortment.IProduct));
             Log.Trace("End method GetProduct with " + productImpl);
             return productImpl;
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal IProduct TryGetProductSource(Data.Assortment.IProduct product) {
+        internal IProduct TryGetProductSource(IxteMex.Api.Data.Assortment.IProduct product) {
             Log.Trace("Start method TryGetProduct with " + product?.Id);
             if(product == null) {
                 throw new ArgumentNullException(nameof(product));
@@ -299,7 +299,7 @@ namespace IxteMex.Api.V10Preview1 {
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal IProductGroup GetProductGroupSource(Data.Assortment.IProductGroup productGroup) {
+        internal IProductGroup GetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup) {
             Log.Trace("Start method GetProductGroup with " + productGroup?.Id);
             if(productGroup == null) {
                 throw new ArgumentNullException(nameof(productGroup));
@@ -309,13 +309,13 @@ namespace IxteMex.Api.V10Preview1 {
             var productGroupImpl = ServiceFactory.Instance.ServerEntities.TryGet<IProductGroup>(productGroup.Id) ??
                                    throw new EntityNotFoundException(productGroup.Id, typeof(
                                        // ReSharper disable once RedundantNameQualifier
-                                       Data.Assortment.IProductGroup));
+                                       IxteMex.Api.Data.Assortment.IProductGroup));
             Log.Trace("End method GetProductGroup with " + productGroupImpl);
             return productGroupImpl;
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal IProductGroup TryGetProductGroupSource(Data.Assortment.IProductGroup productGroup) {
+        internal IProductGroup TryGetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup) {
             Log.Trace("Start method TryGetProductGroup with " + productGroup?.Id);
             if(productGroup == null) {
                 throw new ArgumentNullException(nameof(productGroup));
@@ -327,7 +327,7 @@ namespace IxteMex.Api.V10Preview1 {
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal IProductCategory GetProductCategorySource(Data.Assortment.IProductCategory productCategory) {
+        internal IProductCategory GetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory) {
             Log.Trace("Start method GetProductCategory with " + productCategory?.Id);
             if(productCategory == null) {
                 throw new ArgumentNullException(nameof(productCategory));
@@ -337,13 +337,13 @@ namespace IxteMex.Api.V10Preview1 {
             var productCategoryImpl = ServiceFactory.Instance.ServerEntities.TryGet<IProductCategory>(productCategory.Id) ??
                                          throw new EntityNotFoundException(productCategory.Id, typeof(
                                              // ReSharper disable once RedundantNameQualifier
-                                             Data.Assortment.IProductCategory));
+                                             IxteMex.Api.Data.Assortment.IProductCategory));
             Log.Trace("End method GetProductCategory with " + productCategoryImpl);
             return productCategoryImpl;
         }
 
 // ReSharper disable once RedundantNameQualifier
-        internal IProductCategory TryGetProductCategorySource(Data.Assortment.IProductCategory productCategory) {
+        internal IProductCategory TryGetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory) {
             // The start trace tolerates null through ?., and this check then rejects it before the
             // Id is read.
             Log.Trace("Start method TryGetProductCategory with " + productCategory?.Id);

@@ -32,7 +32,7 @@ namespace IxteMex.Api.V10Preview1
                                                  bool isPaymentLocal,
                                                  IPaymentType paymentType,
                                                  decimal sum,
-                                                 Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
+                                                 IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
         {
             if (!ProceedBeforeOrderPayment(order, lockedObjectsToken)) throw new BeforeProceedOrderPaymentOperationException();
             Services.MainCash.CheckMainCashConnected();
@@ -130,7 +130,7 @@ namespace IxteMex.Api.V10Preview1
             IUser user,
             IBaseOrderEntity order,
             bool isPaymentLocal,
-            Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo) =>
+            IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo) =>
             PayOrderAndPayOutOnUser(user, order, isPaymentLocal, null, 0M, apiChequeAdditionalInfo);
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V10Preview1
             IUser user,
             IBaseOrderEntity order,
             bool isPaymentLocal,
-            Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
+            IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
         {
             if (!ProceedBeforeOrderPayment(order, lockedObjectsToken)) throw new BeforeProceedOrderPaymentOperationException();
 
@@ -234,7 +234,7 @@ namespace IxteMex.Api.V10Preview1
         }
 
         /// <param name="apiChequeAdditionalInfo">Дополнительная информация для печати чека внешним устройством.</param>
-        private IBaseOrderEntity StornoOrder(IUser user, IBaseOrderEntity order, Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
+        private IBaseOrderEntity StornoOrder(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Payments.ChequeAdditionalInfo apiChequeAdditionalInfo)
         {
             Log.Info($"Storno of order {order.ToLogString()} started.");
 

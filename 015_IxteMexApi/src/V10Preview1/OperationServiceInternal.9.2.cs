@@ -157,7 +157,7 @@ namespace IxteMex.Api.V10Preview1
             return result;
         }
 
-        Data.Security.ICredentials IOperationServiceInternal.GetDefaultCredentials()
+        IxteMex.Api.Data.Security.ICredentials IOperationServiceInternal.GetDefaultCredentials()
         {
             var operationId = Guid.NewGuid();
             // Telemetry is recorded before argument checks and before PreventDisposing. A call
@@ -175,13 +175,13 @@ namespace IxteMex.Api.V10Preview1
             using (PreventDisposing())
             {
                 Log.DebugFormat("Plugin “{0}” is calling GetDefaultCredentials operation", plugin.Name);
-                Data.Security.ICredentials result = GetDefaultCredentials();
+                IxteMex.Api.Data.Security.ICredentials result = GetDefaultCredentials();
                 Log.Trace($"End method GetDefaultCredentials from plugin “{plugin.Name}” with {result} ({operationId})");
                 return result;
             }
         }
 
-        Data.Security.ICredentials IOperationServiceInternal.AuthenticateByPin(string pin)
+        IxteMex.Api.Data.Security.ICredentials IOperationServiceInternal.AuthenticateByPin(string pin)
         {
             var operationId = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("AuthenticateByPin",
@@ -199,13 +199,13 @@ namespace IxteMex.Api.V10Preview1
             using (PreventDisposing())
             {
                 Log.DebugFormat("Plugin “{0}” is calling AuthenticateByPin operation", plugin.Name);
-                Data.Security.ICredentials result = AuthenticateByPin(pin);
+                IxteMex.Api.Data.Security.ICredentials result = AuthenticateByPin(pin);
                 Log.Trace($"End method AuthenticateByPin from plugin “{plugin.Name}” with {result} ({operationId})");
                 return result;
             }
         }
 
-        Data.Security.ICredentials IOperationServiceInternal.AuthenticateByUser(Data.Security.IUser user, Guid clientId)
+        IxteMex.Api.Data.Security.ICredentials IOperationServiceInternal.AuthenticateByUser(IxteMex.Api.Data.Security.IUser user, Guid clientId)
         {
             var operationId = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("AuthenticateByUser",
@@ -225,13 +225,13 @@ namespace IxteMex.Api.V10Preview1
             using (PreventDisposing())
             {
                 Log.DebugFormat("Plugin “{0}” is calling AuthenticateByUser operation", plugin.Name);
-                Data.Security.ICredentials result = AuthenticateByUser(cashServerUser, clientId);
+                IxteMex.Api.Data.Security.ICredentials result = AuthenticateByUser(cashServerUser, clientId);
                 Log.Trace($"End method AuthenticateByUser from plugin “{plugin.Name}” with {result} ({operationId})");
                 return result;
             }
         }
 
-        Data.Security.IUser IOperationServiceInternal.GetUser(Data.Security.ICredentials credentials)
+        IxteMex.Api.Data.Security.IUser IOperationServiceInternal.GetUser(IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var operationId = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("GetUser",
@@ -252,7 +252,7 @@ namespace IxteMex.Api.V10Preview1
                 // produces no "is calling" entry.
                 CashServer.Services.Data.IUser cacheServerUser = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling GetUser operation", plugin.Name);
-                Data.Security.IUser result = new Data.Projector().CreateFrom(cacheServerUser);
+                IxteMex.Api.Data.Security.IUser result = new Data.Projector().CreateFrom(cacheServerUser);
                 Log.Trace($"End method GetUser from plugin “{plugin.Name}” with {result} ({operationId})");
                 return result;
             }
@@ -261,7 +261,7 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// The end trace logs only the item count, so the user list is never written to the log.
         /// </summary>
-        IReadOnlyList<Data.Security.IUser> IOperationServiceInternal.GetUsers(bool fromAllDepartments)
+        IReadOnlyList<IxteMex.Api.Data.Security.IUser> IOperationServiceInternal.GetUsers(bool fromAllDepartments)
         {
             var operationId = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("GetUsers",
@@ -284,7 +284,7 @@ namespace IxteMex.Api.V10Preview1
             }
         }
 
-        Data.Users.UserFullName IOperationServiceInternal.GetUserFullName(Data.Security.IUser user)
+        IxteMex.Api.Data.Users.UserFullName IOperationServiceInternal.GetUserFullName(IxteMex.Api.Data.Security.IUser user)
         {
             var operationId = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("GetUserFullName",
@@ -304,7 +304,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.DebugFormat("Plugin “{0}” is calling GetUserFullName operation", plugin.Name);
                 // this. selects the private overload that takes the server user, not this
                 // interface method.
-                Data.Users.UserFullName result = this.GetUserFullName(cashServerUser);
+                IxteMex.Api.Data.Users.UserFullName result = this.GetUserFullName(cashServerUser);
                 Log.Trace($"End method GetUserFullName from plugin “{plugin.Name}” with {result} ({operationId})");
                 return result;
             }
@@ -314,7 +314,7 @@ namespace IxteMex.Api.V10Preview1
         /// The two flags are independent and go straight to GetOrders. With includeDeleted=false
         /// and excludeDeliveryOrders=true, only non-deleted regular orders are expected.
         /// </summary>
-        IReadOnlyList<Data.Orders.IOrder> IOperationServiceInternal.GetOrders(bool includeDeleted, bool excludeDeliveryOrders)
+        IReadOnlyList<IxteMex.Api.Data.Orders.IOrder> IOperationServiceInternal.GetOrders(bool includeDeleted, bool excludeDeliveryOrders)
         {
             var operationId = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("GetOrders",
@@ -336,7 +336,7 @@ namespace IxteMex.Api.V10Preview1
             }
         }
 
-        IReadOnlyList<Data.Orders.IDeliveryOrder> IOperationServiceInternal.GetDeliveryOrders(bool includeDeleted)
+        IReadOnlyList<IxteMex.Api.Data.Orders.IDeliveryOrder> IOperationServiceInternal.GetDeliveryOrders(bool includeDeleted)
         {
             var operationId = Guid.NewGuid();
             Telemetry.BrarovoMetrics.RecordWithTags("GetDeliveryOrders",
@@ -353,7 +353,7 @@ namespace IxteMex.Api.V10Preview1
                 // The projector returns the general order type, so the result is cast to
                 // IDeliveryOrder. The cast throws InvalidCastException if the projector ever
                 // returns a different order type.
-                var result = GetDeliveryOrders(includeDeleted).Select(e => (Data.Orders.IDeliveryOrder)projector.CreateFrom(e)).ToList();
+                var result = GetDeliveryOrders(includeDeleted).Select(e => (IxteMex.Api.Data.Orders.IDeliveryOrder)projector.CreateFrom(e)).ToList();
                 Log.Trace($"End method GetDeliveryOrders from plugin “{plugin.Name}” with {result.Count} items ({operationId})");
                 return result;
             }

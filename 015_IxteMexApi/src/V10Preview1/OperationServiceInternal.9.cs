@@ -38,7 +38,7 @@ using IxteMex.Api.V10Preview1.Data.Orders;
 using IxteMex.Api.V10Preview1.Data.PaymentProcessing;
 using IxteMex.Api.Data.Common.LockInfo;
 using Brarovo.CashServer.Services.Data.DeferredSales;
-using IxteMex.Api.V10Preview1.Data.Discounts;
+using IxteMex.Api.Data.Discounts;
 using IxteMex.Api.Media.Data;
 using Brarovo.CashServer.Services.Data.Media;
 using mediaServices = IxteMex.Api.V10Preview1.Media.Services;

@@ -534,15 +534,15 @@ namespace IxteMex.Api.V10Preview1
                 $"Cannot get data for cash register with id {cashRegister.Id}");
         }
 
-        private static Data.Device.Results.CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister,
-            IReadOnlyList<Data.Device.Tasks.CashRegisterStatusField> statusFields)
+        private static IxteMex.Api.Data.Device.Results.CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister,
+            IReadOnlyList<IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields)
         {
             CheckCashregisterOperationPermission(user);
 
             // An empty field list returns an empty status without contacting the register.
             if (statusFields.IsEmpty())
             {
-                return new Data.Device.Results.CashRegisterStatus();
+                return new IxteMex.Api.Data.Device.Results.CashRegisterStatus();
             }
 
             var result = Services.CashRegister.GetCashRegisterStatus(cashRegister, user,
@@ -557,7 +557,7 @@ namespace IxteMex.Api.V10Preview1
                 $"Cannot get CashRegisterStatus for cash register with id {cashRegister.Id}");
         }
 
-        private static Data.Device.Results.QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
+        private static IxteMex.Api.Data.Device.Results.QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
 

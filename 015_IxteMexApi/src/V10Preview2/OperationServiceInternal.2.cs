@@ -21,14 +21,14 @@ namespace IxteMex.Api.V10Preview2
 	using Common.Extensions;
 
 	using Data;
-	using Data.Common;
-	using Data.Device.Results;
-	using Data.Device.Settings;
-	using Data.Device.Tasks;
+	using IxteMex.Api.Data.Common;
+	using IxteMex.Api.Data.Device.Results;
+	using IxteMex.Api.Data.Device.Settings;
+	using IxteMex.Api.Data.Device.Tasks;
 	using Data.Security;
 	using Data.Orders;
 	using Data.Orders.Views;
-	using Data.Common.Views;
+	using IxteMex.Api.Data.Common.Views;
 	using Data.Payments;
 	using Data.Payments.Methods;
 	using Data.Reserves.Views;
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V10Preview2
 
 	internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
-		private static CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<Data.Device.Tasks.CashRegisterStatusField> statusFields)
+		private static CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields)
 		{
 			CheckCashregisterOperationPermission(user);
 
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V10Preview2
 			throw GetExternalOperationFailedException(result, $"Cannot get queryInfoResult for cash register with id {cashRegister.Id}");
 		}
 
-		private static DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, Data.Device.Tasks.DirectIoTask task)
+		private static DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, IxteMex.Api.Data.Device.Tasks.DirectIoTask task)
 		{
 			CheckCashregisterOperationPermission(user);
 
@@ -174,7 +174,7 @@ namespace IxteMex.Api.V10Preview2
 			throw new ExternalOperationFailedException($"Couldnt get AutosearchDeviceSettingsResult for cash register with id {cashRegister.Id}.");
 		}
 
-		private static ConfigureDeviceSettingsResult ConfigureSettings(IUser user, ICashRegister cashRegister, List<Data.Device.Settings.DeviceSetting> settings)
+		private static ConfigureDeviceSettingsResult ConfigureSettings(IUser user, ICashRegister cashRegister, List<IxteMex.Api.Data.Device.Settings.DeviceSetting> settings)
 		{
 			CheckCashregisterOperationPermission(user);
 
@@ -238,7 +238,7 @@ namespace IxteMex.Api.V10Preview2
 			}
 		}
 
-		private static Data.Device.Settings.PrinterDriverParameters GetPrinterDriverParameters(IPrintingDevice printer)
+		private static IxteMex.Api.Data.Device.Settings.PrinterDriverParameters GetPrinterDriverParameters(IPrintingDevice printer)
 		{
 			// A null printer is looked up under an empty id, and the same empty id appears in the
 			// error message.
@@ -307,16 +307,16 @@ namespace IxteMex.Api.V10Preview2
 		/// Authentication failures surface as the internal access-denied exception instead of the
 		/// plugin-facing one.
 		/// </summary>
-		private Data.Security.ICredentials GetDefaultCredentials() => (Data.Security.ICredentials)plugin.Authentication.GetDefaultCredentials(AccessDeniedExceptionForInternalOperationService);
+		private IxteMex.Api.Data.Security.ICredentials GetDefaultCredentials() => (IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.GetDefaultCredentials(AccessDeniedExceptionForInternalOperationService);
 
-		private Data.Security.ICredentials AuthenticateByPin(string pin) => (Data.Security.ICredentials)plugin.Authentication.AuthenticateByPin(pin, AccessDeniedExceptionForInternalOperationService);
+		private IxteMex.Api.Data.Security.ICredentials AuthenticateByPin(string pin) => (IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.AuthenticateByPin(pin, AccessDeniedExceptionForInternalOperationService);
 
-		private Data.Security.ICredentials AuthenticateByUser(IUser user, Guid clientId) => (Data.Security.ICredentials)plugin.Authentication.AuthenticateByUser(user, clientId, AccessDeniedExceptionForInternalOperationService);
+		private IxteMex.Api.Data.Security.ICredentials AuthenticateByUser(IUser user, Guid clientId) => (IxteMex.Api.Data.Security.ICredentials)plugin.Authentication.AuthenticateByUser(user, clientId, AccessDeniedExceptionForInternalOperationService);
 
 		/// <summary>
 		/// An unknown credentials id surfaces as the internal object-not-found exception.
 		/// </summary>
-		private IUser GetUser(Data.Security.ICredentials credentials) => plugin.Authentication.GetUser(credentials.Id, ObjectNotFoundExceptionForInternalOperationService);
+		private IUser GetUser(IxteMex.Api.Data.Security.ICredentials credentials) => plugin.Authentication.GetUser(credentials.Id, ObjectNotFoundExceptionForInternalOperationService);
 
 		private static Guid GetHostAgentId() => Services.Config.CashServerConfig.AgentId;
 
@@ -324,7 +324,7 @@ namespace IxteMex.Api.V10Preview2
 
 		private static ITerminal GetHostTerminal() => Services.LocalDevices.LocalTerminal;
 
-		private static Data.Organization.IHostTerminalSettings GetHostTerminalSettings()
+		private static IxteMex.Api.Data.Organization.IHostTerminalSettings GetHostTerminalSettings()
 		{
 			// Culture and UI culture both come from the same localizer culture.
 			return new Data.Organization.HostTerminalSettings(Services.LocalDevices.LocalTerminal.Id)
@@ -424,14 +424,14 @@ namespace IxteMex.Api.V10Preview2
 		/// Returns null, not an exception, when no customer with that id exists. The address and
 		/// code fields are null when the customer has no counteragent.
 		/// </summary>
-		private static Data.Payments.OrganizationDetailsInfo GetOrganizationDetailsById(Guid eInvoiceOrganizationId)
+		private static IxteMex.Api.Data.Payments.OrganizationDetailsInfo GetOrganizationDetailsById(Guid eInvoiceOrganizationId)
 		{
 			var organization = ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>(eInvoiceOrganizationId);
 			if (organization == null)
 			{
 				return null;
 			}
-			return new Data.Payments.OrganizationDetailsInfo(organization.Id, organization.Name, organization.Counteragent?.Address,
+			return new IxteMex.Api.Data.Payments.OrganizationDetailsInfo(organization.Id, organization.Name, organization.Counteragent?.Address,
 				organization.Counteragent?.Code, organization.Counteragent?.AccountingReasonCode, organization.Counteragent?.FullAddressPostCode,
 				organization.Counteragent?.FullAddressCountry, organization.Counteragent?.FullAddressRegion, organization.Counteragent?.FullAddressCity,
 				organization.Counteragent?.FullAddressStreet, organization.Counteragent?.FullAddressHouse);

@@ -514,7 +514,7 @@ namespace IxteMex.Api.V10Preview2
         /// This makes newTerminal the main terminal of its group, acting as the user identified by
         /// the credentials.
         /// </summary>
-        void Api.V10Preview2.IOperationServiceInternal.ChangeGroupMainTerminal(Data.Organization.ITerminal newTerminal, ICredentials credentials)
+        void Api.V10Preview2.IOperationServiceInternal.ChangeGroupMainTerminal(IxteMex.Api.Data.Organization.ITerminal newTerminal, ICredentials credentials)
         {
             var operationId = Guid.NewGuid();
 

@@ -25,7 +25,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml.Linq;
 using Brarovo.Data.Attributes;
-using IxteMex.Api.V10Preview1.Data.Assortment;
+using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.V9.Services;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using IxteMex.Api.Data.Common;

@@ -11,8 +11,8 @@ namespace IxteMex.Api.V10Preview2 {
         /// Returns null when no product source is found, so callers can tell an unknown product
         /// from a product with no menu sections. That case gives an empty list.
         /// </summary>
-        IReadOnlyList<Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal
-            .TryGetIncludedInMenuSectionsByProduct(Data.Assortment.IProduct product) {
+        IReadOnlyList<IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal
+            .TryGetIncludedInMenuSectionsByProduct(IxteMex.Api.Data.Assortment.IProduct product) {
             Log.Trace($"Start method TryGetIncludedInMenuSectionsByProduct with {product}");
             // A null argument throws even in the Try variant. Only a failed lookup yields null.
             if (product == null) {
@@ -36,8 +36,8 @@ namespace IxteMex.Api.V10Preview2 {
             return result;
         }
 
-        IReadOnlyList<Data.Assortment.IProductSize> IOperationServiceInternal.GetDisabledSizesByProduct(
-            Data.Assortment.IProduct product) {
+        IReadOnlyList<IxteMex.Api.Data.Assortment.IProductSize> IOperationServiceInternal.GetDisabledSizesByProduct(
+            IxteMex.Api.Data.Assortment.IProduct product) {
             Log.Trace($"Start method GetDisabledSizesByProduct with {product}");
             if (product == null) {
                 throw new ArgumentNullException(nameof(product));
@@ -54,8 +54,8 @@ namespace IxteMex.Api.V10Preview2 {
             return result;
         }
 
-        IReadOnlyList<Data.Assortment.IProductSize> IOperationServiceInternal
-            .TryGetDisabledSizesByProduct(Data.Assortment.IProduct product) {
+        IReadOnlyList<IxteMex.Api.Data.Assortment.IProductSize> IOperationServiceInternal
+            .TryGetDisabledSizesByProduct(IxteMex.Api.Data.Assortment.IProduct product) {
             Log.Trace($"Start method TryGetDisabledSizesByProduct with {product}");
             if (product == null) {
                 throw new ArgumentNullException(nameof(product));
@@ -75,8 +75,8 @@ namespace IxteMex.Api.V10Preview2 {
             return result;
         }
 
-        IReadOnlyList<Data.Assortment.ITemplatedModifierParams> IOperationServiceInternal
-            .GetTemplatedModifiersParamsByProduct(Data.Assortment.IProduct product) {
+        IReadOnlyList<IxteMex.Api.Data.Assortment.ITemplatedModifierParams> IOperationServiceInternal
+            .GetTemplatedModifiersParamsByProduct(IxteMex.Api.Data.Assortment.IProduct product) {
             Log.Trace($"Start method GetTemplatedModifiersParamsByProduct with {product}");
             if (product == null) {
                 throw new ArgumentNullException(nameof(product));
@@ -95,8 +95,8 @@ namespace IxteMex.Api.V10Preview2 {
             return result;
         }
 
-        IReadOnlyList<Data.Assortment.ITemplatedModifierParams> IOperationServiceInternal
-            .TryGetTemplatedModifiersParamsByProduct(Data.Assortment.IProduct product) {
+        IReadOnlyList<IxteMex.Api.Data.Assortment.ITemplatedModifierParams> IOperationServiceInternal
+            .TryGetTemplatedModifiersParamsByProduct(IxteMex.Api.Data.Assortment.IProduct product) {
             Log.Trace($"Start method TryGetTemplatedModifiersParamsByProduct with {product}");
             if (product == null) {
                 throw new ArgumentNullException(nameof(product));
@@ -120,8 +120,8 @@ namespace IxteMex.Api.V10Preview2 {
         /// Returns null only when the group source is not found. Otherwise the group's Parent is
         /// projected as it stands.
         /// </summary>
-        Data.Assortment.IProductGroup IOperationServiceInternal.TryGetParentByProductGroup(
-            Data.Assortment.IProductGroup productGroup) {
+        IxteMex.Api.Data.Assortment.IProductGroup IOperationServiceInternal.TryGetParentByProductGroup(
+            IxteMex.Api.Data.Assortment.IProductGroup productGroup) {
             Log.Trace($"Start method TryGetParentByProductGroup with {productGroup}");
             if (productGroup == null) {
                 throw new ArgumentNullException(nameof(productGroup));
@@ -137,8 +137,8 @@ namespace IxteMex.Api.V10Preview2 {
             return result;
         }
 
-        IReadOnlyList<Data.Assortment.IProduct> IOperationServiceInternal.GetChildProductsByProductGroup(
-            Data.Assortment.IProductGroup productGroup) {
+        IReadOnlyList<IxteMex.Api.Data.Assortment.IProduct> IOperationServiceInternal.GetChildProductsByProductGroup(
+            IxteMex.Api.Data.Assortment.IProductGroup productGroup) {
             Log.Trace($"Start method GetChildProductsByProductGroup with {productGroup}");
             if (productGroup == null) {
                 throw new ArgumentNullException(nameof(productGroup));
@@ -160,8 +160,8 @@ namespace IxteMex.Api.V10Preview2 {
             return result;
         }
 
-        IReadOnlyList<Data.Assortment.IProduct> IOperationServiceInternal.TryGetChildProductsByProductGroup(
-            Data.Assortment.IProductGroup productGroup) {
+        IReadOnlyList<IxteMex.Api.Data.Assortment.IProduct> IOperationServiceInternal.TryGetChildProductsByProductGroup(
+            IxteMex.Api.Data.Assortment.IProductGroup productGroup) {
             Log.Trace($"Start method TryGetChildProductsByProductGroup with {productGroup}");
             if (productGroup == null) {
                 throw new ArgumentNullException(nameof(productGroup));
@@ -184,8 +184,8 @@ namespace IxteMex.Api.V10Preview2 {
             return result;
         }
 
-        IReadOnlyList<Data.Assortment.IProductGroup> IOperationServiceInternal.GetChildGroupsByProductGroup(
-            Data.Assortment.IProductGroup productGroup) {
+        IReadOnlyList<IxteMex.Api.Data.Assortment.IProductGroup> IOperationServiceInternal.GetChildGroupsByProductGroup(
+            IxteMex.Api.Data.Assortment.IProductGroup productGroup) {
             Log.Trace($"Start method GetChildGroupsByProductGroup with {productGroup}");
             if (productGroup == null) {
                 throw new ArgumentNullException(nameof(productGroup));
@@ -207,8 +207,8 @@ namespace IxteMex.Api.V10Preview2 {
             return result;
         }
 
-        IReadOnlyList<Data.Assortment.IProductGroup> IOperationServiceInternal.TryGetChildGroupsByProductGroup(
-            Data.Assortment.IProductGroup productGroup) {
+        IReadOnlyList<IxteMex.Api.Data.Assortment.IProductGroup> IOperationServiceInternal.TryGetChildGroupsByProductGroup(
+            IxteMex.Api.Data.Assortment.IProductGroup productGroup) {
             Log.Trace($"Start method TryGetChildGroupsByProductGroup with {productGroup}");
             if (productGroup == null) {
                 throw new ArgumentNullException(nameof(productGroup));
@@ -234,7 +234,7 @@ namespace IxteMex.Api.V10Preview2 {
             return result;
         }
 
-        Data.Security.ICredentials IOperationServiceInternal.GetDefaultCredentials() {
+        IxteMex.Api.Data.Security.ICredentials IOperationServiceInternal.GetDefaultCredentials() {
             const string operationName = nameof(GetDefaultCredentials);
 
             // This id appears in both the start and end traces, so the two lines of one call can
@@ -267,7 +267,7 @@ namespace IxteMex.Api.V10Preview2 {
             }
         }
 
-        Data.Security.ICredentials IOperationServiceInternal.AuthenticateByPin(string pin) {
+        IxteMex.Api.Data.Security.ICredentials IOperationServiceInternal.AuthenticateByPin(string pin) {
             const string operationName = nameof(AuthenticateByPin);
 
             var operationSessionId = Guid.NewGuid();
@@ -302,8 +302,8 @@ namespace IxteMex.Api.V10Preview2 {
             }
         }
 
-        Data.Security.ICredentials IOperationServiceInternal.AuthenticateByUser(
-            Data.Security.IUser user,
+        IxteMex.Api.Data.Security.ICredentials IOperationServiceInternal.AuthenticateByUser(
+            IxteMex.Api.Data.Security.IUser user,
             Guid clientId) {
             const string operationName = nameof(AuthenticateByUser);
 
@@ -344,7 +344,7 @@ namespace IxteMex.Api.V10Preview2 {
             }
         }
 
-        Data.Security.IUser IOperationServiceInternal.GetUser(Data.Security.ICredentials credentials) {
+        IxteMex.Api.Data.Security.IUser IOperationServiceInternal.GetUser(IxteMex.Api.Data.Security.ICredentials credentials) {
             const string operationName = nameof(GetUser);
 
             var operationSessionId = Guid.NewGuid();
@@ -381,7 +381,7 @@ namespace IxteMex.Api.V10Preview2 {
             }
         }
 
-        IReadOnlyList<Data.Security.IUser> IOperationServiceInternal.GetUsers(
+        IReadOnlyList<IxteMex.Api.Data.Security.IUser> IOperationServiceInternal.GetUsers(
             bool fromAllDepartments) {
             const string operationName = nameof(GetUsers);
 

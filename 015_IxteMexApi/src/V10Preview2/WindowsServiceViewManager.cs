@@ -9,7 +9,7 @@ namespace IxteMex.Api.V10Preview2
     using Common.Processing;
     using Data.Orders;
     using Data.Security;
-    using Data.View;
+    using IxteMex.Api.Data.View;
     using Extensions;
     using Processing;
     using IxteMex.Common;

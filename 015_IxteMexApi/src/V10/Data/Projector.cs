@@ -30,7 +30,7 @@ using IxteMex.Api.V10.Data.Organization.Sections;
 using IxteMex.Api.V10.Data.Payments;
 using IxteMex.Api.V10.Data.Schedule;
 using IxteMex.Api.V10.Data.Security;
-using IxteMex.Api.V10.Data.View;
+using IxteMex.Api.Data.View;
 using IxteMex.Api.V10.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;

@@ -220,7 +220,7 @@ namespace IxteMex.Api.V10.Editors
 			}
 		}
 
-		internal static void CheckProductCanSetMarkingCodes(IProduct product, IReadOnlyCollection<Data.Orders.OrderItemIdentifierCode> codes)
+		internal static void CheckProductCanSetMarkingCodes(IProduct product, IReadOnlyCollection<IxteMex.Api.Data.Orders.OrderItemIdentifierCode> codes)
 		{
 			if (product.CanSetMark())
 			{
@@ -339,16 +339,16 @@ namespace IxteMex.Api.V10.Editors
 			}
 		}
 
-		internal static void CheckProductCourse(Data.Orders.OrderItemCourse course)
+		internal static void CheckProductCourse(IxteMex.Api.Data.Orders.OrderItemCourse course)
 		{
 			// Enum.IsDefined catches casted integers that match no declared member.
-			if (!Enum.IsDefined(typeof(Data.Orders.OrderItemCourse), course))
+			if (!Enum.IsDefined(typeof(IxteMex.Api.Data.Orders.OrderItemCourse), course))
 			{
 				throw new ArgumentOutOfRangeException("course", course, "Order item course must be one of the OrderItemCourse enum values");
 			}
 		}
 
-		internal static void CheckProductCourseAndOrderTypeCompatibility(Data.Orders.OrderItemCourse course, string productName, IBaseOrder order)
+		internal static void CheckProductCourseAndOrderTypeCompatibility(IxteMex.Api.Data.Orders.OrderItemCourse course, string productName, IBaseOrder order)
 		{
 			// Delivery orders and fast-food orders accept only NotSet as the course.
 			if (order is IDeliveryOrder && course != Data.Orders.OrderItemCourse.NotSet)
@@ -368,9 +368,9 @@ namespace IxteMex.Api.V10.Editors
 			}
 		}
 
-		internal static void CheckGender(Data.Brd.Gender gender)
+		internal static void CheckGender(IxteMex.Api.Data.Brd.Gender gender)
 		{
-			if (!Enum.IsDefined(typeof(Data.Brd.Gender), gender))
+			if (!Enum.IsDefined(typeof(IxteMex.Api.Data.Brd.Gender), gender))
 			{
 				throw new ArgumentOutOfRangeException("gender", gender, "Client gender must be one of the Gender enum values");
 			}
@@ -387,7 +387,7 @@ namespace IxteMex.Api.V10.Editors
 			}
 		}
 
-		internal static void CheckWriteoffOptions(string comment, Data.Orders.WriteoffOptions writeoffOptions,
+		internal static void CheckWriteoffOptions(string comment, IxteMex.Api.Data.Orders.WriteoffOptions writeoffOptions,
 			IRemovalType removalType, IUser user)
 		{
 			// These checks run before the switch, so an inconsistent or unavailable removal type
@@ -475,7 +475,7 @@ namespace IxteMex.Api.V10.Editors
 				// Values outside the known enum members end up here.
 				default:
 					throw new System.ComponentModel.InvalidEnumArgumentException(nameof(writeoffOptions),
-						(int)writeoffOptions.WriteoffType, typeof(Data.Orders.WriteoffOptions.Type));
+						(int)writeoffOptions.WriteoffType, typeof(IxteMex.Api.Data.Orders.WriteoffOptions.Type));
 			}
 		}
 

@@ -210,7 +210,7 @@ namespace IxteMex.Api.V10.Editors {
             }
         }
 
-        internal static Address ConvertAddress(Data.Brd.AddressDto address) {
+        internal static Address ConvertAddress(IxteMex.Api.Data.Brd.AddressDto address) {
             if (address == null) {
                 throw new ArgumentNullException(nameof(address));
             }

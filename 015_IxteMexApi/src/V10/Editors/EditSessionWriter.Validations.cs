@@ -28,7 +28,7 @@ using IxteMex.Api.V8.Data.Orders;
 using IxteMex.Api.V8.Data.Payments;
 using IxteMex.Api.V8.Data.Reserves;
 using IxteMex.Api.V8.Extensions;
-using IxteMex.Api.V10.Data.View;
+using IxteMex.Api.Data.View;
 using IxteMex.Api.V10.Editors.EditActions;
 using IxteMex.Api.V10.Extensions;
 using Brarovo.Framework.Data;

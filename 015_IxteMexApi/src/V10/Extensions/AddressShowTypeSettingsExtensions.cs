@@ -2,7 +2,7 @@ using dataV10 = IxteMex.Api.Data.Settings;
 
 namespace IxteMex.Api.V10.Extensions
 {
-	using Data.Settings;
+	using IxteMex.Api.Data.Settings;
 
 	internal static class AddressShowTypeSettingsExtensions
     {

@@ -17,7 +17,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 	using Framework.Common;
 
 	internal sealed partial class Projector {
-    internal Organization.ITransportSettings CreateFrom(CashServer.Services.Data.ITransportSettings source) {
+    internal IxteMex.Api.Data.Organization.ITransportSettings CreateFrom(CashServer.Services.Data.ITransportSettings source) {
       // A null source maps to null, the same as in every overload here.
       if (source == null) return null;
       return new Organization.TransportSettings {
@@ -25,7 +25,7 @@ namespace IxteMex.Api.V10Preview1.Data {
       };
     }
 
-		internal Assortment.IProduct CreateFrom(CashServer.Services.Data.IProduct source) {
+		internal IxteMex.Api.Data.Assortment.IProduct CreateFrom(CashServer.Services.Data.IProduct source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
@@ -35,7 +35,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 				// The cache is keyed by id alone across all entity kinds, so the cast assumes an
 				// id is never shared by entities of different kinds. If it were, this cast would
 				// throw InvalidCastException.
-				return (Assortment.IProduct)cachedEntity;
+				return (IxteMex.Api.Data.Assortment.IProduct)cachedEntity;
 			}
 
 			var s = source;
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal Assortment.IBarcodeContainer CreateFrom(BarcodeContainer source) {
+		internal IxteMex.Api.Data.Assortment.IBarcodeContainer CreateFrom(BarcodeContainer source) {
 			if (source == null) return null;
 			return new Assortment.BarcodeContainer {
 				Barcode = source.Barcode,
@@ -109,7 +109,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal Assortment.IContainer CreateFrom(CashServer.Services.Data.IContainer source) {
+		internal IxteMex.Api.Data.Assortment.IContainer CreateFrom(CashServer.Services.Data.IContainer source) {
 			if (source == null) return null;
 			return new Assortment.Container {
 				Name = source.Name,
@@ -117,12 +117,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal Assortment.IProductGroup CreateFrom(CashServer.Services.Data.IProductGroup source) {
+		internal IxteMex.Api.Data.Assortment.IProductGroup CreateFrom(CashServer.Services.Data.IProductGroup source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (Assortment.IProductGroup)cachedEntity;
+				return (IxteMex.Api.Data.Assortment.IProductGroup)cachedEntity;
 			}
 
 			var s = source;
@@ -144,12 +144,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal Assortment.IProductCategory CreateFrom(CashServer.Services.Data.IProductCategory source) {
+		internal IxteMex.Api.Data.Assortment.IProductCategory CreateFrom(CashServer.Services.Data.IProductCategory source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (Assortment.IProductCategory)cachedEntity;
+				return (IxteMex.Api.Data.Assortment.IProductCategory)cachedEntity;
 			}
 
 			var s = source;
@@ -162,12 +162,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal Assortment.IProductItemCategory CreateFrom(CashServer.Services.Data.IProductItemCategory source) {
+		internal IxteMex.Api.Data.Assortment.IProductItemCategory CreateFrom(CashServer.Services.Data.IProductItemCategory source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (Assortment.IProductItemCategory)cachedEntity;
+				return (IxteMex.Api.Data.Assortment.IProductItemCategory)cachedEntity;
 			}
 
 			var s = source;
@@ -180,12 +180,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal Assortment.IProductScale CreateFrom(CashServer.Services.Data.IProductScale source) {
+		internal IxteMex.Api.Data.Assortment.IProductScale CreateFrom(CashServer.Services.Data.IProductScale source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (Assortment.IProductScale)cachedEntity;
+				return (IxteMex.Api.Data.Assortment.IProductScale)cachedEntity;
 			}
 
 			var s = source;
@@ -201,12 +201,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal Assortment.IMeasuringUnit CreateFrom(CashServer.Services.Data.IMeasuringUnit source) {
+		internal IxteMex.Api.Data.Assortment.IMeasuringUnit CreateFrom(CashServer.Services.Data.IMeasuringUnit source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (Assortment.IMeasuringUnit)cachedEntity;
+				return (IxteMex.Api.Data.Assortment.IMeasuringUnit)cachedEntity;
 			}
 
 			var s = source;
@@ -221,12 +221,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal Assortment.IProductSize CreateFrom(CashServer.Services.Data.IProductSize source) {
+		internal IxteMex.Api.Data.Assortment.IProductSize CreateFrom(CashServer.Services.Data.IProductSize source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (Assortment.IProductSize)cachedEntity;
+				return (IxteMex.Api.Data.Assortment.IProductSize)cachedEntity;
 			}
 
 			var s = source;
@@ -241,12 +241,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal Assortment.IProductTag CreateFrom(CashServer.Services.Data.IProductTag source) {
+		internal IxteMex.Api.Data.Assortment.IProductTag CreateFrom(CashServer.Services.Data.IProductTag source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (Assortment.IProductTag)cachedEntity;
+				return (IxteMex.Api.Data.Assortment.IProductTag)cachedEntity;
 			}
 
 			var s = source;
@@ -263,12 +263,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal Assortment.IProductTagGroup CreateFrom(CashServer.Services.Data.IProductTagGroup source) {
+		internal IxteMex.Api.Data.Assortment.IProductTagGroup CreateFrom(CashServer.Services.Data.IProductTagGroup source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (Assortment.IProductTagGroup)cachedEntity;
+				return (IxteMex.Api.Data.Assortment.IProductTagGroup)cachedEntity;
 			}
 
 			var s = source;
@@ -281,12 +281,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal Assortment.ICompoundItemTemplate CreateFrom(BrarovoModifierSchema source) {
+		internal IxteMex.Api.Data.Assortment.ICompoundItemTemplate CreateFrom(BrarovoModifierSchema source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (Assortment.ICompoundItemTemplate)cachedEntity;
+				return (IxteMex.Api.Data.Assortment.ICompoundItemTemplate)cachedEntity;
 			}
 
 			var s = source;
@@ -307,7 +307,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 		/// This result is not cached and carries no id, so each call builds a new object. Its
 		/// product and group still come from the cache.
 		/// </summary>
-		internal Assortment.ITemplatedModifierParams CreateFrom(PreBrarovoModifierSchemaAddition source) {
+		internal IxteMex.Api.Data.Assortment.ITemplatedModifierParams CreateFrom(PreBrarovoModifierSchemaAddition source) {
 			if (source == null) return null;
 			return new Assortment.TemplatedModifierParams {
 				Product = CreateFrom(source.Product),
@@ -319,7 +319,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal Assortment.ISimpleModifier CreateFrom(ISimpleChoiceBinding source) {
+		internal IxteMex.Api.Data.Assortment.ISimpleModifier CreateFrom(ISimpleChoiceBinding source) {
 			if (source == null) return null;
 			// Product is dereferenced here before CreateFrom(source.Product) runs its own null
 			// check, so a binding without a product throws NullReferenceException instead of
@@ -335,7 +335,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal Assortment.IGroupModifier CreateFrom(IGroupChoiceBinding source, IClientPriceCategory priceCategory) {
+		internal IxteMex.Api.Data.Assortment.IGroupModifier CreateFrom(IGroupChoiceBinding source, IClientPriceCategory priceCategory) {
 			if (source == null) return null;
 			return new Assortment.GroupModifier {
 				ProductGroup = CreateFrom(source.ProductGroup),
@@ -347,7 +347,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal Assortment.IChildModifier CreateFrom(IChildChoiceBinding source) {
+		internal IxteMex.Api.Data.Assortment.IChildModifier CreateFrom(IChildChoiceBinding source) {
 			if (source == null) return null;
 			// As with simple modifiers, Product must be non-null, because its flag is read
 			// directly.
@@ -362,12 +362,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal Orders.IRemovalType CreateFrom(IRemovalType source) {
+		internal IxteMex.Api.Data.Orders.IRemovalType CreateFrom(IRemovalType source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (Orders.IRemovalType)cachedEntity;
+				return (IxteMex.Api.Data.Orders.IRemovalType)cachedEntity;
 			}
 
 			var s = source;
@@ -384,7 +384,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal Orders.IDeletionMethod CreateFrom(IOrderDeletionMethod source) {
+		internal IxteMex.Api.Data.Orders.IDeletionMethod CreateFrom(IOrderDeletionMethod source) {
 			if (source == null) return null;
 			// The deletion method keeps its id but is not cached, so every call yields a new
 			// object. Only its removal type is shared.
@@ -395,7 +395,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal Orders.IOrderCookingItemComment CreateFrom(IProductOrderItemComment source) {
+		internal IxteMex.Api.Data.Orders.IOrderCookingItemComment CreateFrom(IProductOrderItemComment source) {
 			if (source == null) return null;
 			return new Orders.OrderCookingItemComment {
 				Comment = source.Comment,
@@ -403,12 +403,12 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal Orders.IOrderGuestItem CreateFrom(IBaseOrderGuest source) {
+		internal IxteMex.Api.Data.Orders.IOrderGuestItem CreateFrom(IBaseOrderGuest source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
 			if (cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (Orders.IOrderGuestItem)cachedEntity;
+				return (IxteMex.Api.Data.Orders.IOrderGuestItem)cachedEntity;
 			}
 
 			var s = source;
@@ -423,14 +423,14 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal Orders.IOrderCombo CreateFrom(CashServer.Services.Data.Orders.IOrderCombo source) {
+		internal IxteMex.Api.Data.Orders.IOrderCombo CreateFrom(CashServer.Services.Data.Orders.IOrderCombo source) {
 			if(source == null) {
 				return null;
 			}
 
 			Entity cachedEntity;
 			if(cache.TryGetValue(source.Id, out cachedEntity)) {
-				return (Orders.IOrderCombo) cachedEntity;
+				return (IxteMex.Api.Data.Orders.IOrderCombo) cachedEntity;
 			}
 
 			var s = source;
@@ -449,7 +449,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			// Each group key is copied into an API key holding only its id and name. The values
 			// are passed through as they are. Two source keys with the same id and name would make
 			// ToDictionary throw ArgumentException.
-			dto.OrderRootItemsByGroups = s.OrderRootItemsByGroups.ToDictionary(k => new Orders.ComboGroupIdAndName(k.Key.GroupId, k.Key.GroupName), v => v.Value);
+			dto.OrderRootItemsByGroups = s.OrderRootItemsByGroups.ToDictionary(k => new IxteMex.Api.Data.Orders.ComboGroupIdAndName(k.Key.GroupId, k.Key.GroupName), v => v.Value);
 
 			// The size goes through the shared cache, so a combo and a product scale that point at
 			// the same size share one object.
@@ -458,7 +458,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal Orders.IBraratroCard51CouponInfo CreateFrom(CashServer.Services.Data.Orders.ICard51CouponInfo source) {
+		internal IxteMex.Api.Data.Orders.IBraratroCard51CouponInfo CreateFrom(CashServer.Services.Data.Orders.ICard51CouponInfo source) {
 			if(source == null) {
 				return null;
 			}
@@ -470,7 +470,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal Orders.IBraratroCard51OrderInfo CreateFrom(CashServer.Services.Data.Orders.ICard51OrderInfo source) {
+		internal IxteMex.Api.Data.Orders.IBraratroCard51OrderInfo CreateFrom(CashServer.Services.Data.Orders.ICard51OrderInfo source) {
 			if(source == null) {
 				return null;
 			}

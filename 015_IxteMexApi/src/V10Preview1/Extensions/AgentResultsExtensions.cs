@@ -162,7 +162,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             }
         }
 
-        public static Data.Device.Results.PostResult ConvertToApi(this AgentPostResult result)
+        public static IxteMex.Api.Data.Device.Results.PostResult ConvertToApi(this AgentPostResult result)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -450,7 +450,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return taskResult;
         }
 
-        public static DirectIoResult ConvertToBrarovo(this Data.Device.Results.DirectIoResult result, Guid deviceId)
+        public static DirectIoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.DirectIoResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -463,7 +463,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return taskResult;
         }
 
-        public static AutosearchDeviceSettingsResult ConvertToBrarovo(this Data.Device.Results.AutosearchDeviceSettingsResult result, Guid deviceId)
+        public static AutosearchDeviceSettingsResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -479,7 +479,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return taskResult;
         }
 
-        public static ConfigureDeviceSettingsResult ConvertToBrarovo(this Data.Device.Results.ConfigureDeviceSettingsResult result, Guid deviceId)
+        public static ConfigureDeviceSettingsResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -528,7 +528,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return taskResult;
         }
 
-        public static QueryInfoResult ConvertToBrarovo(this Data.Device.Results.QueryInfoResult result, Guid deviceId)
+        public static QueryInfoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.QueryInfoResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -704,7 +704,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return apiModuleWarnings;
         }
 
-        public static SendPluItemResult ConvertToBrarovo(this Data.Device.Results.SendPluItemResult result)
+        public static SendPluItemResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.SendPluItemResult result)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -713,7 +713,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return taskResult;
         }
 
-        public static SendPluResult ConvertToBrarovo(this Data.Device.Results.SendPluResult result, Guid deviceId)
+        public static SendPluResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.SendPluResult result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException(nameof(result));
@@ -729,7 +729,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Each item is mapped one by one, and the order of the items is kept.
         /// </summary>
-        private static List<SendPluItemResult> ConvertToBrarovo(this List<Data.Device.Results.SendPluItemResult> results)
+        private static List<SendPluItemResult> ConvertToBrarovo(this List<IxteMex.Api.Data.Device.Results.SendPluItemResult> results)
         {
             if (results == null)
                 throw new ArgumentNullException(nameof(results));

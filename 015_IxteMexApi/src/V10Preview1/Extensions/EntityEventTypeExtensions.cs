@@ -13,12 +13,12 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// <summary>
 		/// Соответствия типов событий с ресторанными
 		/// </summary>
-		private static readonly Dictionary<CashServer.Services.EntityEventType, Data.Common.EntityEventType> FrontEntityEventTypeToApiEntityEventType;
+		private static readonly Dictionary<CashServer.Services.EntityEventType, IxteMex.Api.Data.Common.EntityEventType> FrontEntityEventTypeToApiEntityEventType;
 
 		/// <summary>
 		/// Преобразует тип события ресторана в API-тип
 		/// </summary>
-		public static Data.Common.EntityEventType ToApi(this CashServer.Services.EntityEventType entityEventType)
+		public static IxteMex.Api.Data.Common.EntityEventType ToApi(this CashServer.Services.EntityEventType entityEventType)
 		{
 			// The indexer throws KeyNotFoundException for an event type that has no entry in the
 			// table.
@@ -32,7 +32,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		{
 			// Server event names map to API meanings: PERSPECTIVE becomes Added and STORE becomes
 			// Modified.
-			FrontEntityEventTypeToApiEntityEventType = new Dictionary<CashServer.Services.EntityEventType, Data.Common.EntityEventType>
+			FrontEntityEventTypeToApiEntityEventType = new Dictionary<CashServer.Services.EntityEventType, IxteMex.Api.Data.Common.EntityEventType>
 			{
 				{ CashServer.Services.EntityEventType.Created, Data.Common.EntityEventType.Created },
 				{ CashServer.Services.EntityEventType.Updated, Data.Common.EntityEventType.Updated },

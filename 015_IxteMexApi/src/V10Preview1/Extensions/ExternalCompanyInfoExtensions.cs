@@ -16,7 +16,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// Конвертирует информацию о компании в тип серверной модели
 		/// </summary>
 		/// <param name="apiCompanyInfo">Информация о компании для конвертации</param>
-		public static BrarovoExternalCompanyInfo ConvertToCashServer(this Data.Brd.ExternalCompanyInfo apiCompanyInfo)
+		public static BrarovoExternalCompanyInfo ConvertToCashServer(this IxteMex.Api.Data.Brd.ExternalCompanyInfo apiCompanyInfo)
 		{
 			// Null is rejected before the constructor call, which would otherwise dereference it
 			// for the first field.

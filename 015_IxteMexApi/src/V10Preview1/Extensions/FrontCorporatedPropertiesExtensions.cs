@@ -16,7 +16,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// <summary>
 		/// Таблица соответствия серверных типов <see cref= "CashServer.Services.Data.OrderTypeFillRequirements" /> типам API
 		/// </summary>
-		private static readonly Dictionary<CashServer.Services.Data.OrderTypeFillRequirements, Data.Organization.OrderTypeFillRequirements> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements;
+		private static readonly Dictionary<CashServer.Services.Data.OrderTypeFillRequirements, IxteMex.Api.Data.Organization.OrderTypeFillRequirements> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements;
 
         /// <summary>
         /// Таблица соответствия серверных настроек <see cref="CafeSessionCanDeleteOrdersOutOfSessionSetup"/> настройкам API <see cref="CanDeleteOrdersOutOfCafeSession"/>
@@ -30,7 +30,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		{
 			// Four fill-requirement levels are mapped; any server value missing here makes the
 			// lookup below throw.
-			CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements = new Dictionary<CashServer.Services.Data.OrderTypeFillRequirements, Data.Organization.OrderTypeFillRequirements>
+			CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements = new Dictionary<CashServer.Services.Data.OrderTypeFillRequirements, IxteMex.Api.Data.Organization.OrderTypeFillRequirements>
 			{
 				{ CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_FULLY, Data.Organization.OrderTypeFillRequirements.DESKTOP_HOME_DELIVERY },
 				{ CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_PARTIALLY, Data.Organization.OrderTypeFillRequirements.DESKTOP_INSIDE },

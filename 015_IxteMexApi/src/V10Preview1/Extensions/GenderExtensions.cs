@@ -13,13 +13,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// <summary>
 		/// Таблица соответствия серверных типов <see cref="CashServer.Services.Data.Gender"/> типам API
 		/// </summary>
-        private static readonly Dictionary<CashServer.Services.Data.Gender, Data.Brd.Gender> CashServerGenderToApiGender;
+        private static readonly Dictionary<CashServer.Services.Data.Gender, IxteMex.Api.Data.Brd.Gender> CashServerGenderToApiGender;
 
 		/// <summary>
 		/// Конвертирует <see cref="CashServer.Services.Data.Gender"/> в API-тип <see cref="Data.Brd.Gender"/>
 		/// </summary>
 		/// <param name="gender">Исходный <see cref="CashServer.Services.Data.Gender"/></param>
-        public static Data.Brd.Gender ToApiGender(this CashServer.Services.Data.Gender gender)
+        public static IxteMex.Api.Data.Brd.Gender ToApiGender(this CashServer.Services.Data.Gender gender)
 		{
 			// The indexer throws KeyNotFoundException for a gender missing from the table.
 			return CashServerGenderToApiGender[gender];
@@ -32,7 +32,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		{
             // UNKNOWN is mapped explicitly, so it converts like the other two values and never
             // falls through to an error.
-            CashServerGenderToApiGender = new Dictionary<CashServer.Services.Data.Gender, Data.Brd.Gender>
+            CashServerGenderToApiGender = new Dictionary<CashServer.Services.Data.Gender, IxteMex.Api.Data.Brd.Gender>
 			{
                 { CashServer.Services.Data.Gender.UNKNOWN, Data.Brd.Gender.NotSpecified },
                 { CashServer.Services.Data.Gender.MALE, Data.Brd.Gender.Male },

@@ -12,7 +12,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// Конвертирует <see cref="CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags"/> в <see cref="Data.Orders.IdentifierCodeHandlerFlags"/>
 		/// </summary>
 		/// <param name="flags">Исходное значение флагов</param>
-	    public static Data.Orders.IdentifierCodeHandlerFlags ConvertToApi(this CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags flags)
+	    public static IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags ConvertToApi(this CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags flags)
 		{
 			// The result starts from None, so a value with none of the three flags set converts to
 			// None.

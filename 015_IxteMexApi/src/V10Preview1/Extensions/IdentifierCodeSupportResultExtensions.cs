@@ -12,7 +12,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// Конвертирует <see cref="Data.Orders.IdentifierCodeSupportResult"/> в <see cref="CashServer.Services.Data.Orders.IdentifierCodeSupportResult"/>
 		/// </summary>
 		/// <param name="identifierCodeSupportResult">Исходный <see cref="Data.Orders.IdentifierCodeSupportResult"/></param>
-		public static CashServer.Services.Data.Orders.IdentifierCodeSupportResult ConvertFromApi(this Data.Orders.IdentifierCodeSupportResult identifierCodeSupportResult)
+		public static CashServer.Services.Data.Orders.IdentifierCodeSupportResult ConvertFromApi(this IxteMex.Api.Data.Orders.IdentifierCodeSupportResult identifierCodeSupportResult)
 		{
 			// No null check on the argument. Handlers is always null, and CodeHandlerFlags is
 			// converted through a ConvertFromApi extension.

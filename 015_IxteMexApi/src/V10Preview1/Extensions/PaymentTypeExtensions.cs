@@ -133,7 +133,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 {
                     throw new ArgumentNullException(nameof(additionalData));
                 }
-                var creditPaymentItemAdditionalData = (Data.Payments.CreditPaymentItemAdditionalData)additionalData;
+                var creditPaymentItemAdditionalData = (IxteMex.Api.Data.Payments.CreditPaymentItemAdditionalData)additionalData;
                 return ServiceFactory.Instance.DataFactory.CreateCreditPaymentItem(id, creditPaymentType, guestId, creditPaymentItemAdditionalData.CounteragentUserId);
             }
 
@@ -141,7 +141,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             if (externalPaymentType != null)
             {
                 return ServiceFactory.Instance.DataFactory.CreateExternalPaymentItem(id, externalPaymentType, guestId,
-                    ((Data.Payments.ExternalPaymentItemAdditionalData)additionalData)?.CustomData);
+                    ((IxteMex.Api.Data.Payments.ExternalPaymentItemAdditionalData)additionalData)?.CustomData);
             }
 
             var braratroCard51PaymentType = paymentType as IBraratroCard51PaymentType;
@@ -151,7 +151,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 {
                     throw new ArgumentNullException(nameof(additionalData));
                 }
-                var braratroCard51PaymentItemAdditionalData = (Data.Payments.BraratroCard51PaymentItemAdditionalData)additionalData;
+                var braratroCard51PaymentItemAdditionalData = (IxteMex.Api.Data.Payments.BraratroCard51PaymentItemAdditionalData)additionalData;
                 // The search scope must be one of the five keys in BraratroCardSearchScopeMapping;
                 // any other value throws KeyNotFoundException.
                 var authorizationData = new AuthorizationData(
@@ -166,7 +166,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 {
                     throw new ArgumentNullException(nameof(additionalData));
                 }
-                var voucherPaymentItemAdditionalData = (Data.Payments.VoucherPaymentItemAdditionalData)additionalData;
+                var voucherPaymentItemAdditionalData = (IxteMex.Api.Data.Payments.VoucherPaymentItemAdditionalData)additionalData;
                 return ServiceFactory.Instance.DataFactory.CreateVoucherPaymentItem(id, voucherPaymentType, guestId, voucherPaymentItemAdditionalData.Count);
             }
 
@@ -184,9 +184,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 }
 
                 return ServiceFactory.Instance.DataFactory.CreateCardPaymentItem(id, nonCashPaymentType, guestId,
-                    ((Data.Payments.CardPaymentItemAdditionalData)additionalData)?.CardNumber,
-                    ((Data.Payments.CardPaymentItemAdditionalData)additionalData)?.CustomData,
-                    ((Data.Payments.CardPaymentItemAdditionalData)additionalData)?.CardType);
+                    ((IxteMex.Api.Data.Payments.CardPaymentItemAdditionalData)additionalData)?.CardNumber,
+                    ((IxteMex.Api.Data.Payments.CardPaymentItemAdditionalData)additionalData)?.CustomData,
+                    ((IxteMex.Api.Data.Payments.CardPaymentItemAdditionalData)additionalData)?.CardType);
             }
 
             var writeoffPaymentType = paymentType as IWriteoffPaymentType;
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             {
                 // The cast comes before the null check, so null passes the cast and is rejected
                 // just below.
-                var apiAdditionalData = (Data.Payments.WriteoffPaymentItemAdditionalData)additionalData;
+                var apiAdditionalData = (IxteMex.Api.Data.Payments.WriteoffPaymentItemAdditionalData)additionalData;
                 if (apiAdditionalData == null)
                 {
                     throw new ArgumentNullException(nameof(additionalData));
@@ -240,7 +240,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             {
                 case null:
                     return null;
-                case Data.Payments.WeldelixPaymentItemAdditionalData weldelixPaymentItemAdditionalData:
+                case IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData weldelixPaymentItemAdditionalData:
                     return new Brarovo.CashServer.Services.Data.Payment.WeldelixPaymentItemAdditionalData
                     {
                         CardNumber = weldelixPaymentItemAdditionalData.WeldelixCardNumber
@@ -257,7 +257,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 case null:
                     return null;
                 case Brarovo.CashServer.Services.Data.Payment.WeldelixPaymentItemAdditionalData weldelixPaymentItemAdditionalData:
-                    return new Data.Payments.WeldelixPaymentItemAdditionalData
+                    return new IxteMex.Api.Data.Payments.WeldelixPaymentItemAdditionalData
                     {
                         WeldelixCardNumber = weldelixPaymentItemAdditionalData.CardNumber
                     };
@@ -270,9 +270,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Maps every API search scope to the server scope of the same name; a new API value must
         /// be added here or lookups for it fail.
         /// </summary>
-        private static readonly Dictionary<Data.Payments.BraratroCard51SearchScope,
+        private static readonly Dictionary<IxteMex.Api.Data.Payments.BraratroCard51SearchScope,
                 CashServer.Services.Data.BraratroCard51.SearchScope>
-            BraratroCardSearchScopeMapping = new Dictionary<Data.Payments.BraratroCard51SearchScope, CashServer.Services.Data.BraratroCard51.SearchScope>
+            BraratroCardSearchScopeMapping = new Dictionary<IxteMex.Api.Data.Payments.BraratroCard51SearchScope, CashServer.Services.Data.BraratroCard51.SearchScope>
             {
                 { Data.Payments.BraratroCard51SearchScope.Personnel,
                     CashServer.Services.Data.BraratroCard51.SearchScope.Department },

@@ -13,11 +13,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Filled once in the static constructor and only read afterwards.
         /// </summary>
-        private static readonly Dictionary<ProductType, Data.Assortment.ProductType> ServerProductTypeToApiProductType;
+        private static readonly Dictionary<ProductType, IxteMex.Api.Data.Assortment.ProductType> ServerProductTypeToApiProductType;
 
         static ProductExtensions()
         {
-            ServerProductTypeToApiProductType = new Dictionary<ProductType, Data.Assortment.ProductType>
+            ServerProductTypeToApiProductType = new Dictionary<ProductType, IxteMex.Api.Data.Assortment.ProductType>
             {
                 { ProductType.GOODS, Data.Assortment.ProductType.Goods },
                 { ProductType.DISH, Data.Assortment.ProductType.Dish },
@@ -34,7 +34,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Purchase products always map to Package whatever their type. Otherwise the
         /// type must be in the table, or KeyNotFoundException is thrown. product must not be null.
         /// </summary>
-        public static Data.Assortment.ProductType ToApiProductType(this ProductType productType, IProduct product)
+        public static IxteMex.Api.Data.Assortment.ProductType ToApiProductType(this ProductType productType, IProduct product)
         {
             return !product.IsForPurchase
                 ? ServerProductTypeToApiProductType[productType]

@@ -8,7 +8,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Reader kinds with no API equivalent map to OTHER instead of throwing, so new server
         /// kinds do not break callers.
         /// </summary>
-        public static Data.Device.CardScanDeviceType ToApi(this ReaderDeviceType deviceType)
+        public static IxteMex.Api.Data.Device.CardScanDeviceType ToApi(this ReaderDeviceType deviceType)
         {
             switch (deviceType)
             {

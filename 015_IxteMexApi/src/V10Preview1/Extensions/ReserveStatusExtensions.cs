@@ -13,7 +13,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// </summary>
         static ReserveStatusExtensions()
         {
-            ServerOrderStatusToApiOrderStatus = new Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, Data.Brd.ReserveStatus>
+            ServerOrderStatusToApiOrderStatus = new Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, IxteMex.Api.Data.Brd.ReserveStatus>
             {
                 { ReserveStatus.OPENED  , Data.Brd.ReserveStatus.OPENED  },
                 { ReserveStatus.PROGRESS, Data.Brd.ReserveStatus.PROGRESS},
@@ -25,7 +25,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Converts a server reservation status into the plugin status. Only OPENED, PROGRESS and
         /// CLOSED have entries; any other value throws KeyNotFoundException.
         /// </summary>
-        public static Data.Brd.ReserveStatus ToApiReserveStatus(this ReserveStatus status)
+        public static IxteMex.Api.Data.Brd.ReserveStatus ToApiReserveStatus(this ReserveStatus status)
         {
             return ServerOrderStatusToApiOrderStatus[status];
         }
@@ -34,7 +34,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Plugin to server direction. Every plugin reason has a server cause, and an unknown value
         /// throws rather than being mapped to NONE.
         /// </summary>
-        internal static ReserveCancelCause ConvertCancelCause(this Data.Brd.ReserveCancelReason reason)
+        internal static ReserveCancelCause ConvertCancelCause(this IxteMex.Api.Data.Brd.ReserveCancelReason reason)
         {
             switch (reason)
             {
@@ -45,7 +45,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 case Data.Brd.ReserveCancelReason.CHANGED:
                     return ReserveCancelCause.CHANGED;
                 default:
-                    throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(Data.Brd.ReserveCancelReason));
+                    throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(IxteMex.Api.Data.Brd.ReserveCancelReason));
             }
         }
 
@@ -53,7 +53,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Server to plugin direction. NONE means no cancellation cause and becomes null, so
         /// callers must handle an empty result.
         /// </summary>
-        internal static Data.Brd.ReserveCancelReason? ConvertCancelCause(this ReserveCancelCause reason)
+        internal static IxteMex.Api.Data.Brd.ReserveCancelReason? ConvertCancelCause(this ReserveCancelCause reason)
         {
             switch (reason)
             {

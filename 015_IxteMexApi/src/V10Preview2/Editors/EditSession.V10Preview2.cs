@@ -1003,7 +1003,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="discounts">Скидки</param>
         /// <param name="order">Заказ, к которому применяются скидки</param>
-        public void AddCardLoyaltyDiscounts([NotNull] IReadOnlyCollection<Data.Orders.CardLoyaltyDiscount> discounts, [NotNull] Api.Editors.Stubs.IOrderStub order)
+        public void AddCardLoyaltyDiscounts([NotNull] IReadOnlyCollection<IxteMex.Api.Data.Orders.CardLoyaltyDiscount> discounts, [NotNull] Api.Editors.Stubs.IOrderStub order)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1499,7 +1499,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="phones">Новые значения телефонов клиента.</param>
         /// <param name="client">Клиент.</param>
-        public void ChangeClientPhones([NotNull] List<Data.Brd.PhoneDto> phones, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientPhones([NotNull] List<IxteMex.Api.Data.Brd.PhoneDto> phones, [NotNull] Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1520,7 +1520,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         /// <param name="emails">Новые E-mail клиента.</param>
         /// <param name="client">Клиент.</param>
-        public void ChangeClientEmails([NotNull] List<Data.Brd.EmailDto> emails, [NotNull] Api.Editors.Stubs.IClientStub client)
+        public void ChangeClientEmails([NotNull] List<IxteMex.Api.Data.Brd.EmailDto> emails, [NotNull] Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");
@@ -1541,7 +1541,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <param name="mainAddressIndex">Индекс основного адреса.</param>
         /// <param name="client">Клиент.</param>
         public void ChangeClientAddresses(
-            [NotNull] List<Data.Brd.AddressDto> addresses, int? mainAddressIndex, [NotNull] Api.Editors.Stubs.IClientStub client)
+            [NotNull] List<IxteMex.Api.Data.Brd.AddressDto> addresses, int? mainAddressIndex, [NotNull] Api.Editors.Stubs.IClientStub client)
         {
             if (disposed)
                 throw new ObjectDisposedException("Edit session");

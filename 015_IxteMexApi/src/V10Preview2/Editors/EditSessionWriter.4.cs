@@ -127,10 +127,10 @@ namespace IxteMex.Api.V10Preview2.Editors
 		/// Versioned entities must match the current local revision, so edits based on an outdated
 		/// snapshot fail with EntityModifiedException. Entities without a version are not checked.
 		/// </summary>
-		internal static void CheckExistingEntityStub<TFrontEntity>(Data.Common.IEntity entity)
+		internal static void CheckExistingEntityStub<TFrontEntity>(IxteMex.Api.Data.Common.IEntity entity)
 			where TFrontEntity : class, IFrontEntity
 		{
-			if (entity is Data.Common.IVersionedEntity versionedEntity)
+			if (entity is IxteMex.Api.Data.Common.IVersionedEntity versionedEntity)
 			{
 				var sourceEntity = Services.FrontEntities.Get<TFrontEntity>(versionedEntity.Id);
 				if (sourceEntity.LocalRevision != versionedEntity.Revision)

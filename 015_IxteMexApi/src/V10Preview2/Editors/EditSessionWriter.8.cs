@@ -167,7 +167,7 @@ namespace IxteMex.Api.V10Preview2.Editors
                 return (IServicesOrderCombo)entityStubs[((NewEntityStub)entityStub).ActionNumber];
             var entity = convert();
             if (entity == null)
-                throw new EntityNotFoundException(((Data.Orders.IOrderCombo)entityStub).Id, typeof(Data.Orders.IOrderCombo));
+                throw new EntityNotFoundException(((IxteMex.Api.Data.Orders.IOrderCombo)entityStub).Id, typeof(IxteMex.Api.Data.Orders.IOrderCombo));
             return entity;
         }
 

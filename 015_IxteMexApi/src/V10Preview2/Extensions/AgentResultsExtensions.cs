@@ -21,7 +21,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать ответ API в ответ ОУ ККМ
 		/// </summary>
-		public static DeviceInfo ConvertToBrarovo(this Data.Device.Results.DeviceInfo result)
+		public static DeviceInfo ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.DeviceInfo result)
 		{
 			if (result == null)
 			{
@@ -45,7 +45,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать настройки ОУ ККМ в внутренние настройки
 		/// </summary>
-		public static Brarovo.Data.ExternalDeviceSettings ConvertToBrarovo(this Data.Device.Settings.DeviceSettings settings)
+		public static Brarovo.Data.ExternalDeviceSettings ConvertToBrarovo(this IxteMex.Api.Data.Device.Settings.DeviceSettings settings)
 		{
 			if (settings == null)
 			{
@@ -57,8 +57,8 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			// not here. Null entries are dropped, and a null Settings list gives an empty
 			// sequence.
 			var apiExternalDeviceSettings =
-				(settings.Settings ?? Enumerable.Empty<Data.Device.Settings.DeviceSetting>()).Where(setting => setting != null)
-			  .Select((Data.Device.Settings.DeviceSetting setting) =>
+				(settings.Settings ?? Enumerable.Empty<IxteMex.Api.Data.Device.Settings.DeviceSetting>()).Where(setting => setting != null)
+			  .Select((IxteMex.Api.Data.Device.Settings.DeviceSetting setting) =>
 				  {
 					  return ConvertToBrarovo(setting);
 				  });
@@ -68,11 +68,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			// the common fields.
 			if (settings is CashRegisterSettings cashRegisterSettings)
 			{
-				var brarovoPaymentTypesInfo = (cashRegisterSettings.FiscalRegisterPaymentTypes ?? Enumerable.Empty<Data.Device.Settings.FiscalRegisterPaymentType>())
-				    .Select((Data.Device.Settings.FiscalRegisterPaymentType item) =>
+				var brarovoPaymentTypesInfo = (cashRegisterSettings.FiscalRegisterPaymentTypes ?? Enumerable.Empty<IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType>())
+				    .Select((IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType item) =>
 					    new Brarovo.Data.FiscalRegisterPaymentItem { PaymentId = item.Id, PaymentName = item.Name });
 
-				var brarovoTaxItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<Data.Device.Results.FiscalRegisterTaxItem>()).Select(item =>
+				var brarovoTaxItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<IxteMex.Api.Data.Device.Results.FiscalRegisterTaxItem>()).Select(item =>
 					new Brarovo.Data.FiscalRegisterTaxItem
 					{
 						TaxId = item.TaxId,
@@ -130,7 +130,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать ответ ОУ ККМ в ответ API
 		/// </summary>
-		public static Data.Device.Results.PostResult ConvertToApi(this Brarovo.Data.AgentPostResult result)
+		public static IxteMex.Api.Data.Device.Results.PostResult ConvertToApi(this Brarovo.Data.AgentPostResult result)
 		{
 			if (result == null)
 			{
@@ -143,7 +143,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			switch (result)
 			{
 				case Brarovo.Data.AgentErrorResult errorResult:
-					return new Data.Device.Results.ErrorResult(errorResult.Details)
+					return new IxteMex.Api.Data.Device.Results.ErrorResult(errorResult.Details)
 					{
 						Success = errorResult.Success,
 						Message = errorResult.Message
@@ -153,7 +153,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 					return cashRegisterResult.ConvertToApi();
 
 				case Brarovo.Data.AgentOkResult agentOkResult:
-					return new Data.Device.Results.OkResult(agentOkResult.Warnings)
+					return new IxteMex.Api.Data.Device.Results.OkResult(agentOkResult.Warnings)
 					{
 						Success = agentOkResult.Success,
 						Message = agentOkResult.Message
@@ -169,14 +169,14 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать ответ от ОУ ККМ в формат API
 		/// </summary>
-		private static Data.Device.Results.CashRegisterResult ConvertToApi(this Brarovo.Data.CashRegisterResult result)
+		private static IxteMex.Api.Data.Device.Results.CashRegisterResult ConvertToApi(this Brarovo.Data.CashRegisterResult result)
 		{
 			if (result == null)
 			{
 				throw new ArgumentNullException(nameof(result));
 			}
 
-			return new Data.Device.Results.CashRegisterResult(
+			return new IxteMex.Api.Data.Device.Results.CashRegisterResult(
 				result.CashSum,
 				result.TotalIncomeSum,
 				result.Session,
@@ -197,7 +197,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать ответ от API в формат ОУ ККМ
 		/// </summary>
-		public static Brarovo.Data.CashRegisterResult ConvertToBrarovo(this Data.Device.Results.CashRegisterResult result, Guid deviceId)
+		public static Brarovo.Data.CashRegisterResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -266,7 +266,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Данные итога по ставке
 		/// </summary>
-		private static Brarovo.Data.CashRegisterVatData ConvertToBrarovo(this Data.Device.Results.CashRegisterVatData result)
+		private static Brarovo.Data.CashRegisterVatData ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterVatData result)
 		{
 			if (result == null)
 			{
@@ -294,14 +294,14 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать статус автомата в статус API
 		/// </summary>
-		public static Data.Device.Results.CashRegisterStatus ConvertToApi(this CashRegisterStatus result)
+		public static IxteMex.Api.Data.Device.Results.CashRegisterStatus ConvertToApi(this CashRegisterStatus result)
 		{
 			if (result == null)
 			{
 				throw new ArgumentNullException(nameof(result));
 			}
 
-			return new Data.Device.Results.CashRegisterStatus
+			return new IxteMex.Api.Data.Device.Results.CashRegisterStatus
 			{
 				ErrorCode = result.HaveErrorCode ? (int?)result.ErrorCode : null,
 				HaveRegisterDateTime = result.HaveRegisterDateTime,
@@ -351,7 +351,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать статус API в статус ОУ ККМ
 		/// </summary>
-		public static CashRegisterStatus ConvertToBrarovo(this Data.Device.Results.CashRegisterStatus result,
+		public static CashRegisterStatus ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterStatus result,
 			Guid deviceId)
 		{
 			if (result == null)
@@ -458,7 +458,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат выполнения команды DirectIO API во внутренний результат
 		/// </summary>
-		public static DirectIoResult ConvertToBrarovo(this Data.Device.Results.DirectIoResult result, Guid deviceId)
+		public static DirectIoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.DirectIoResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -477,7 +477,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат автопоиска ОУ ККМ в результат внутреннего протокола
 		/// </summary>
-		public static AutosearchDeviceSettingsResult ConvertToBrarovo(this Data.Device.Results.AutosearchDeviceSettingsResult result, Guid deviceId)
+		public static AutosearchDeviceSettingsResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -500,7 +500,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <param name="result">Результат конфигурирования настроек.</param>
 		/// <param name="deviceId">Идентификатор ОУ.</param>
 		/// <returns>Результат конфигурирования настроек ОУ.</returns>
-		public static ConfigureDeviceSettingsResult ConvertToBrarovo(this Data.Device.Results.ConfigureDeviceSettingsResult result, Guid deviceId)
+		public static ConfigureDeviceSettingsResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -515,7 +515,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат проверки контролируемого товара в результат внутреннего протокола
 		/// </summary>
-		public static CheckFfd12MarkingResult ConvertToBrarovo(this Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId)
+		public static CheckFfd12MarkingResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -549,14 +549,14 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат опроса возможностей устройства в результат API
 		/// </summary>
-		public static Data.Device.Results.QueryInfoResult ConvertToApi(this Brarovo.Data.QueryInfoResult result)
+		public static IxteMex.Api.Data.Device.Results.QueryInfoResult ConvertToApi(this Brarovo.Data.QueryInfoResult result)
 		{
 			if (result == null)
 			{
 				throw new ArgumentNullException(nameof(result));
 			}
 
-			return new Data.Device.Results.QueryInfoResult
+			return new IxteMex.Api.Data.Device.Results.QueryInfoResult
 			{
 				CapQueryElectronicJournalByLastSession = result.CapQueryElectronicJournalByLastSession,
 				SupportedCommands = result.SupportedCommands.ConvertToApi()
@@ -566,7 +566,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат опроса возможностей устройства в результат внутреннего протокола
 		/// </summary>
-		public static Brarovo.Data.QueryInfoResult ConvertToBrarovo(this Data.Device.Results.QueryInfoResult result, Guid deviceId)
+		public static Brarovo.Data.QueryInfoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.QueryInfoResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -628,7 +628,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат ОУ ККМ в внутренний результат
 		/// </summary>
-		public static Brarovo.Data.ScaleWeightResult ConvertToBrarovo(this Data.Device.Results.ScaleWeightResult result, Guid deviceId)
+		public static Brarovo.Data.ScaleWeightResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.ScaleWeightResult result, Guid deviceId)
 		{
 			if (result == null)
 			{
@@ -643,7 +643,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат выполнения команды DirectIO в результат API
 		/// </summary>
-		public static Data.Device.Results.DirectIoResult ConvertToApi(this DirectIoResult task)
+		public static IxteMex.Api.Data.Device.Results.DirectIoResult ConvertToApi(this DirectIoResult task)
 		{
 			if (task == null)
 			{
@@ -655,13 +655,13 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			// dictionary.
 			var resultData = task.ResultData?.ToDictionary(item => item.Name, item => item.Value);
 
-			return new Data.Device.Results.DirectIoResult(task.Document, resultData);
+			return new IxteMex.Api.Data.Device.Results.DirectIoResult(task.Document, resultData);
 		}
 
 		/// <summary>
 		/// Сконвертировать результат автопоиска в ОУ ККМ в результат API
 		/// </summary>
-		public static Data.Device.Results.AutosearchDeviceSettingsResult ConvertToApi(this AutosearchDeviceSettingsResult result)
+		public static IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult ConvertToApi(this AutosearchDeviceSettingsResult result)
 		{
 			if (result == null)
 			{
@@ -669,7 +669,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			}
 
 			// Settings must not be null, or Select throws.
-			return new Data.Device.Results.AutosearchDeviceSettingsResult(
+			return new IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult(
 				result.Settings.Select(a => a.ConvertToApi()).ToList());
 		}
 
@@ -678,27 +678,27 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// </summary>
 		/// <param name="result">Результат конфигурирования настроек.</param>
 		/// <returns>Результат выставления настроек в ОУ ККМ в формате API.</returns>
-		public static Data.Device.Results.ConfigureDeviceSettingsResult ConvertToApi(this ConfigureDeviceSettingsResult result)
+		public static IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult ConvertToApi(this ConfigureDeviceSettingsResult result)
 		{
 			if (result == null)
 			{
 				throw new ArgumentNullException(nameof(result));
 			}
 
-			return new Data.Device.Results.ConfigureDeviceSettingsResult(result.IsSettingsConfigured);
+			return new IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult(result.IsSettingsConfigured);
 		}
 
 		/// <summary>
 		/// Сконвертировать результат проверки контролируемого товара в результат API
 		/// </summary>
-		public static Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this CheckFfd12MarkingResult task)
+		public static IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this CheckFfd12MarkingResult task)
 		{
 			if (task == null)
 			{
 				throw new ArgumentNullException(nameof(task));
 			}
 
-			return new Data.Device.Results.CheckFfd12MarkingResult(task.IsOnlineValidationError,
+			return new IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult(task.IsOnlineValidationError,
 				task.OnlineValidationErrorDescription, task.ItemProcessCode, task.MarkingCodeType,
 				task.MarkingParseResult, task.LocalValidateResult, task.OnlineValidateResult, task.ItemStatusCode);
 		}
@@ -722,7 +722,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат получения фискальных тегов в результат внутреннего протокола
 		/// </summary>
-		public static FiscalTagsResult ConvertToBrarovo(this Data.Device.Results.FiscalTagsResult result,
+		public static FiscalTagsResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.FiscalTagsResult result,
 			Guid deviceId)
 		{
 			if (result == null)
@@ -748,7 +748,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать результат получения фискальных тегов из внутреннего протокола в результат API
 		/// </summary>
-		public static Data.Device.Results.FiscalTagsResult ConvertToApi(this FiscalTagsResult result)
+		public static IxteMex.Api.Data.Device.Results.FiscalTagsResult ConvertToApi(this FiscalTagsResult result)
 		{
 			if (result == null)
 			{
@@ -756,7 +756,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			}
 
 			// Tags must not be null, or Select throws.
-			return new Data.Device.Results.FiscalTagsResult(
+			return new IxteMex.Api.Data.Device.Results.FiscalTagsResult(
 				result.DocumentType,
 				result.Tags.Select(fiscalTag => fiscalTag.ConvertToApi()).ToList());
 		}
@@ -768,7 +768,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать ошибки ФН в ошибки API
 		/// </summary>
-		public static List<Data.Device.Results.FiscalModuleErrorInfo> ConvertToApi(this List<FiscalModuleErrorInfo> result)
+		public static List<IxteMex.Api.Data.Device.Results.FiscalModuleErrorInfo> ConvertToApi(this List<FiscalModuleErrorInfo> result)
 		{
 			if (result == null)
 			{
@@ -776,7 +776,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			}
 
 			// Only Code and Message are mapped; Code goes through its own enum conversion.
-			return result.Select(x => new Data.Device.Results.FiscalModuleErrorInfo
+			return result.Select(x => new IxteMex.Api.Data.Device.Results.FiscalModuleErrorInfo
 			{
 				Code = x.Code.ConvertToApi(),
 				Message = x.Message
@@ -786,7 +786,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать ошибки API в ошибки ФН
 		/// </summary>
-		public static List<FiscalModuleErrorInfo> ConvertToBrarovo(this List<Data.Device.Results.FiscalModuleErrorInfo> result)
+		public static List<FiscalModuleErrorInfo> ConvertToBrarovo(this List<IxteMex.Api.Data.Device.Results.FiscalModuleErrorInfo> result)
 		{
 			if (result == null)
 			{
@@ -808,14 +808,14 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать предупреждения ФН в предупреждения API
 		/// </summary>
-		public static List<Data.Device.Results.FiscalModuleWarningInfo> ConvertToApi(this List<FiscalModuleWarningInfo> result)
+		public static List<IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo> ConvertToApi(this List<FiscalModuleWarningInfo> result)
 		{
 			if (result == null)
 			{
 				throw new ArgumentNullException(nameof(result));
 			}
 
-			return result.Select(x => new Data.Device.Results.FiscalModuleWarningInfo
+			return result.Select(x => new IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo
 			{
 				Code = x.Code.ConvertToApi(),
 				Message = x.Message
@@ -825,7 +825,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Сконвертировать предупреждения API в предупреждения ФН
 		/// </summary>
-		public static List<FiscalModuleWarningInfo> ConvertToBrarovo(this List<Data.Device.Results.FiscalModuleWarningInfo> result)
+		public static List<FiscalModuleWarningInfo> ConvertToBrarovo(this List<IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo> result)
 		{
 			if (result == null)
 			{

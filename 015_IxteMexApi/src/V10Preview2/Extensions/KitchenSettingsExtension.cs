@@ -10,8 +10,8 @@ namespace IxteMex.Api.V10Preview2.Extensions
         /// Only these three modes are mapped; any other value makes the indexer throw
         /// KeyNotFoundException.
         /// </summary>
-        private static readonly Dictionary<CourseDishesCookingMode, Data.Kitchen.CourseDishesCookingMode> ServerCookingModeToApiCookingMode =
-            new Dictionary<CourseDishesCookingMode, Data.Kitchen.CourseDishesCookingMode>
+        private static readonly Dictionary<CourseDishesCookingMode, IxteMex.Api.Data.Kitchen.CourseDishesCookingMode> ServerCookingModeToApiCookingMode =
+            new Dictionary<CourseDishesCookingMode, IxteMex.Api.Data.Kitchen.CourseDishesCookingMode>
                 {
                     { CourseDishesCookingMode.NoSplit, IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.BySchedule },
                     { CourseDishesCookingMode.SplitDishesWithSimilarPrefixes, IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.AfterPreviousCourseInTable },
@@ -22,8 +22,8 @@ namespace IxteMex.Api.V10Preview2.Extensions
         /// As above, an unlisted selection mode throws KeyNotFoundException rather than getting a
         /// default.
         /// </summary>
-        private static readonly Dictionary<DishesSelectionMode, Data.Kitchen.DishesSelectionMode> ServerSelectionModeToApiSelectionMode =
-            new Dictionary<DishesSelectionMode, Data.Kitchen.DishesSelectionMode>
+        private static readonly Dictionary<DishesSelectionMode, IxteMex.Api.Data.Kitchen.DishesSelectionMode> ServerSelectionModeToApiSelectionMode =
+            new Dictionary<DishesSelectionMode, IxteMex.Api.Data.Kitchen.DishesSelectionMode>
                 {
                     { DishesSelectionMode.NoSelection, IxteMex.Api.Data.Kitchen.DishesSelectionMode.Default },
                     { DishesSelectionMode.ChoiceByKitchen, IxteMex.Api.Data.Kitchen.DishesSelectionMode.Group },
@@ -33,12 +33,12 @@ namespace IxteMex.Api.V10Preview2.Extensions
         /// <summary>
         /// The server and API enums share a name, so the Data.Kitchen qualifier picks the API type.
         /// </summary>
-        public static Data.Kitchen.CourseDishesCookingMode ToApiCourseDishesCookingMode(this CourseDishesCookingMode mode)
+        public static IxteMex.Api.Data.Kitchen.CourseDishesCookingMode ToApiCourseDishesCookingMode(this CourseDishesCookingMode mode)
         {
             return ServerCookingModeToApiCookingMode[mode];
         }
 
-        public static Data.Kitchen.DishesSelectionMode ToApiDishesSelectionMode(this DishesSelectionMode mode)
+        public static IxteMex.Api.Data.Kitchen.DishesSelectionMode ToApiDishesSelectionMode(this DishesSelectionMode mode)
         {
             return ServerSelectionModeToApiSelectionMode[mode];
         }

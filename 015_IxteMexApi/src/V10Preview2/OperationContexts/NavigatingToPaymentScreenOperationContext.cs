@@ -25,7 +25,7 @@ namespace IxteMex.Api.V10Preview2.OperationContexts
 
         #region IOperationContext members
 
-        Data.Payments.ChequeAdditionalInfo IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
+        IxteMex.Api.Data.Payments.ChequeAdditionalInfo IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
         {
             get => context.ChequeAdditionalInfo.ConvertToApi();
             set

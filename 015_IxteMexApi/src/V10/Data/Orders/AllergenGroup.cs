@@ -8,7 +8,7 @@ namespace IxteMex.Api.V10.Data.Orders
     /// Группа аллергена (См. <see cref="IDish.AllergenGroups">IDish.AllergenGroups</see>)
     /// </summary>
     [Serializable]
-    sealed class AllergenGroup: Data.Orders.IAllergenGroup
+    sealed class AllergenGroup: IxteMex.Api.Data.Orders.IAllergenGroup
     {
         /// <summary>
         /// Код группы аллергена

@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10.Data.Orders
     /// same name and type here, or deserialization throws.
     /// </summary>
     [Serializable]
-    sealed class CookingPlaceType: Data.Entity, Data.Orders.ICookingPlaceType
+    sealed class CookingPlaceType: Data.Entity, IxteMex.Api.Data.Orders.ICookingPlaceType
     {
         public CookingPlaceType(Guid id)
             : base(id)
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10.Data.Orders
         /// <summary>
         /// Explicit implementation so IEntity callers get the same Id that the base entity holds.
         /// </summary>
-        Guid Data.Common.IEntity.Id
+        Guid IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

@@ -13,12 +13,12 @@ namespace IxteMex.Api.V10.Data.Orders
     /// 
     /// </summary>
     [Serializable]
-    sealed class CourierWorkload : Data.Orders.ICourierWorkload
+    sealed class CourierWorkload : IxteMex.Api.Data.Orders.ICourierWorkload
     {
         /// <summary>
         /// Курьер
         /// </summary>
-        public Data.Security.IUser Courier { get; set; }
+        public IxteMex.Api.Data.Security.IUser Courier { get; set; }
 
         /// <summary>
         /// Количество заказов, обслуживаемых курьером
@@ -39,7 +39,7 @@ namespace IxteMex.Api.V10.Data.Orders
         /// </summary>
         CourierWorkload( SerializationInfo info, StreamingContext context )
         {
-            Courier = (Data.Security.IUser)info.GetValue( "Courier", typeof( Data.Security.IUser ) );
+            Courier = (IxteMex.Api.Data.Security.IUser)info.GetValue( "Courier", typeof( IxteMex.Api.Data.Security.IUser ) );
             DeliveriesCount = (Int32)info.GetValue( "DeliveriesCount", typeof( Int32 ) );
         }
 

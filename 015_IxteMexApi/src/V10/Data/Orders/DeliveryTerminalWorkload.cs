@@ -11,17 +11,17 @@ namespace IxteMex.Api.V10.Data.Orders
     /// serialized state.
     /// </summary>
     [Serializable]
-    sealed class DeliveryTerminalWorkload : Data.Orders.IDeliveryTerminalWorkload
+    sealed class DeliveryTerminalWorkload : IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload
     {
         /// <summary>
         /// Нагрузка на места приготовления
         /// </summary>
-        public IReadOnlyList<Data.Orders.IKitchenWorkload> KitchenWorkload { get; internal set; }
+        public IReadOnlyList<IxteMex.Api.Data.Orders.IKitchenWorkload> KitchenWorkload { get; internal set; }
 
         /// <summary>
         /// Нагрузка на курьеров
         /// </summary>
-        public IReadOnlyList<Data.Orders.ICourierWorkload> CourierWorkload { get; internal set; }
+        public IReadOnlyList<IxteMex.Api.Data.Orders.ICourierWorkload> CourierWorkload { get; internal set; }
 
         /// <summary>
         /// Признак часа пик
@@ -43,8 +43,8 @@ namespace IxteMex.Api.V10.Data.Orders
         /// </summary>
         DeliveryTerminalWorkload( SerializationInfo info, StreamingContext context )
         {
-            KitchenWorkload = (IReadOnlyList<Data.Orders.IKitchenWorkload>)info.GetValue( "KitchenWorkload", typeof( IReadOnlyList<Data.Orders.IKitchenWorkload> ) );
-            CourierWorkload = (IReadOnlyList<Data.Orders.ICourierWorkload>)info.GetValue( "CourierWorkload", typeof( IReadOnlyList<Data.Orders.ICourierWorkload> ) );
+            KitchenWorkload = (IReadOnlyList<IxteMex.Api.Data.Orders.IKitchenWorkload>)info.GetValue( "KitchenWorkload", typeof( IReadOnlyList<IxteMex.Api.Data.Orders.IKitchenWorkload> ) );
+            CourierWorkload = (IReadOnlyList<IxteMex.Api.Data.Orders.ICourierWorkload>)info.GetValue( "CourierWorkload", typeof( IReadOnlyList<IxteMex.Api.Data.Orders.ICourierWorkload> ) );
             IsTimePeak = (bool)info.GetValue( "IsTimePeak", typeof( bool ) );
         }
 

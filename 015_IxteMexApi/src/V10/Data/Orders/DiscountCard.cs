@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10.Data.Orders
     /// serialized as nested objects.
     /// </summary>
     [Serializable]
-    sealed class DiscountCard: Data.Entity, Data.Orders.IDiscountCard
+    sealed class DiscountCard: Data.Entity, IxteMex.Api.Data.Orders.IDiscountCard
     {
         
         /// <summary>
@@ -29,12 +29,12 @@ namespace IxteMex.Api.V10.Data.Orders
         /// <summary>
         /// Gets the type of this discount.
         /// </summary>
-        public Data.Orders.IDiscountType DiscountType { get; set; }
+        public IxteMex.Api.Data.Orders.IDiscountType DiscountType { get; set; }
 
         /// <summary>
         /// Gets the price category of this discount.
         /// </summary>
-        public Data.Orders.IPriceCategory PriceCategory { get; set; }
+        public IxteMex.Api.Data.Orders.IPriceCategory PriceCategory { get; set; }
 
         /// <summary>
         /// Gets the number of this discount card (barcode).
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V10.Data.Orders
         /// <summary>
         /// Explicit IEntity.Id maps to the base entity Id.
         /// </summary>
-        Guid Data.Common.IEntity.Id
+        Guid IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

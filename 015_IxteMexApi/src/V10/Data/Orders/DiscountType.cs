@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10.Data.Orders
     /// property name.
     /// </summary>
     [Serializable]
-    sealed class DiscountType: Data.Entity, Data.Orders.IDiscountType
+    sealed class DiscountType: Data.Entity, IxteMex.Api.Data.Orders.IDiscountType
     {
         public DiscountType (Guid id):
             base(id)
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V10.Data.Orders
         /// <summary>
         /// Explicit IEntity.Id maps to the base entity Id.
         /// </summary>
-        Guid Data.Common.IEntity.Id
+        Guid IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

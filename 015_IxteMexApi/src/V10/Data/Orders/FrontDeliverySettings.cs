@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10.Data.Orders
     /// sides use TimeSpan?.
     /// </summary>
     [Serializable]
-    sealed class FrontDeliverySettings: Data.Entity, Data.Orders.IFrontDeliverySettings
+    sealed class FrontDeliverySettings: Data.Entity, IxteMex.Api.Data.Orders.IFrontDeliverySettings
     {
         public FrontDeliverySettings(Guid id)
             : base(id)
@@ -58,7 +58,7 @@ namespace IxteMex.Api.V10.Data.Orders
         #endregion
 
         #region IEntity Members
-        Guid Data.Common.IEntity.Id
+        Guid IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

@@ -14,12 +14,12 @@ namespace IxteMex.Api.V10.Data.Orders
     /// 
     /// </summary>
     [Serializable]
-    sealed class KitchenWorkload : Data.Orders.IKitchenWorkload
+    sealed class KitchenWorkload : IxteMex.Api.Data.Orders.IKitchenWorkload
     {
         /// <summary>
         /// Место приготовления заказа на доставку
         /// </summary>
-        public Data.Orders.ICookingPlaceType CookingPlaceType { get; set; }
+        public IxteMex.Api.Data.Orders.ICookingPlaceType CookingPlaceType { get; set; }
 
         /// <summary>
         /// Нагрузка на место приготовления заказа на доставку
@@ -48,7 +48,7 @@ namespace IxteMex.Api.V10.Data.Orders
         {
             // If the stored value is null, the cast yields null, so CookingPlaceType can be null
             // after a round trip.
-            CookingPlaceType = (Data.Orders.ICookingPlaceType)info.GetValue( "CookingPlaceType", typeof( Data.Orders.ICookingPlaceType ) );
+            CookingPlaceType = (IxteMex.Api.Data.Orders.ICookingPlaceType)info.GetValue( "CookingPlaceType", typeof( IxteMex.Api.Data.Orders.ICookingPlaceType ) );
             KitchenWorkloadInMinutes = (Int32)info.GetValue( "KitchenWorkloadInMinutes", typeof( Int32 ) );
             CookCount = (Int32)info.GetValue( "CookCount", typeof( Int32 ) );
         }

@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10.Data.Orders
     /// below.
     /// </summary>
     [Serializable]
-    sealed class PriceCategory: Data.Entity, Data.Orders.IPriceCategory
+    sealed class PriceCategory: Data.Entity, IxteMex.Api.Data.Orders.IPriceCategory
     {
         public PriceCategory (Guid id):
             base(id)
@@ -77,7 +77,7 @@ namespace IxteMex.Api.V10.Data.Orders
         /// <summary>
         /// Explicit IEntity.Id returns the Id held by the base entity.
         /// </summary>
-        Guid Data.Common.IEntity.Id
+        Guid IxteMex.Api.Data.Common.IEntity.Id
         {
             get { return Id; }
         }

@@ -34,7 +34,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
         /// yields nothing.
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
-            if( Order is Data.Common.IEntity entity ) {
+            if( Order is IxteMex.Api.Data.Common.IEntity entity ) {
                 yield return entity.Id;
             }
         }
@@ -95,14 +95,14 @@ namespace IxteMex.Api.V10.Editors.Actions {
             if( Order is INewEntityStub ) {
                 EditSessionWriter.CheckNewEntityStub( (NewEntityStub)Order, sessionNumber, actionIndex );
             } else {
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>( (Data.Common.IEntity)Order );
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>( (IxteMex.Api.Data.Common.IEntity)Order );
             }
         }
 
         public override string ToString() {
             // Prints ids when the values are entities, otherwise their text, and "null" when
             // unset.
-            return $"{nameof(AddDiscount)}: Discount=\"{(Discount as Data.Common.IEntity)?.Id.ToString() ?? Discount?.ToString() ?? "null"}\", Order=\"{(Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
+            return $"{nameof(AddDiscount)}: Discount=\"{(Discount as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Discount?.ToString() ?? "null"}\", Order=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -59,7 +59,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
         string IEditActionBase.Description => GetType().Name;
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
-            if( Order is Data.Common.IEntity entity ) {
+            if( Order is IxteMex.Api.Data.Common.IEntity entity ) {
                 yield return entity.Id;
             }
         }
@@ -144,14 +144,14 @@ namespace IxteMex.Api.V10.Editors.Actions {
             if( Order is INewEntityStub ) {
                 EditSessionWriter.CheckNewEntityStub( (NewEntityStub)Order, sessionNumber, actionIndex );
             } else {
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>( (Data.Common.IEntity)Order );
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>( (IxteMex.Api.Data.Common.IEntity)Order );
             }
         }
 
         public override string ToString() {
             // The card number is printed as given; the order and card print their ids when
             // available.
-            return $"{nameof(AddDiscountByCardNumber)}: CardNumber=\"{CardNumber}\", Order=\"{(Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", DiscountCard=\"{DiscountCard?.Id.ToString() ?? DiscountCard?.ToString() ?? "null"}\"";
+            return $"{nameof(AddDiscountByCardNumber)}: CardNumber=\"{CardNumber}\", Order=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", DiscountCard=\"{DiscountCard?.Id.ToString() ?? DiscountCard?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -40,7 +40,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		/// </summary>
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (Order is Data.Common.IEntity e)
+			if (Order is IxteMex.Api.Data.Common.IEntity e)
 				yield return e.Id;
 		}
 
@@ -100,7 +100,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			{
 				// An order that is not a new-entity stub is cast to IEntity, so an order stub that
 				// is neither throws an invalid cast here.
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
 			}
 			// Existing order items are not checked here. Only new stubs are validated against this
 			// session and action index.
@@ -110,6 +110,6 @@ namespace IxteMex.Api.V10.Editors.Actions
 			}
 		}
 
-		public override string ToString() => $"{GetType().Name}: MarkingCode=\"{MarkingCode}\", Order=\"{(Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", OrderItem=\"{(OrderItem as Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null"}\"";
+		public override string ToString() => $"{GetType().Name}: MarkingCode=\"{MarkingCode}\", Order=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", OrderItem=\"{(OrderItem as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null"}\"";
 	}
 }

@@ -25,7 +25,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			cookingItems.ForEach(i => i.CookingPlace = newCookingPlace);
 		}
 
-		public Data.Organization.Sections.IRestaurantSection NewCookingPlace { get; set; }
+		public IxteMex.Api.Data.Organization.Sections.IRestaurantSection NewCookingPlace { get; set; }
 		public Stubs.IOrderStub Order { get; set; }
 		public IReadOnlyList<Stubs.IOrderCookingItemStub> CookingItems { get; set; }
 
@@ -36,7 +36,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (Order is Data.Common.IEntity e)
+			if (Order is IxteMex.Api.Data.Common.IEntity e)
 				yield return e.Id;
 		}
 
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
 			}
 			// CookingItems is not null-checked here. It assumes PreCheckArguments has run,
 			// otherwise the loop throws.
@@ -127,6 +127,6 @@ namespace IxteMex.Api.V10.Editors.Actions
 		/// NewCookingPlace?.Id is only null when the section itself is null, so the ToString
 		/// fallback after it never adds anything.
 		/// </summary>
-		public override string ToString() => $"{GetType().Name}: NewCookingPlace=\"{NewCookingPlace?.Id.ToString() ?? NewCookingPlace?.ToString() ?? "null"}\", Order=\"{(Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", CookingItems within {CookingItems?.Count.ToString() ?? "null"} items";
+		public override string ToString() => $"{GetType().Name}: NewCookingPlace=\"{NewCookingPlace?.Id.ToString() ?? NewCookingPlace?.ToString() ?? "null"}\", Order=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", CookingItems within {CookingItems?.Count.ToString() ?? "null"} items";
 	}
 }

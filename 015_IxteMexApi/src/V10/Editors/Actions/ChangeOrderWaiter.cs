@@ -18,15 +18,15 @@ namespace IxteMex.Api.V10.Editors.Actions
     [Serializable]
     internal sealed class ChangeOrderWaiter : IEditActionBase
     {
-        public Editors.Stubs.IOrderStub Order { get; set; }
+        public IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
 
-        public Data.Security.IUser Waiter { get; set; }
+        public IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 
         string IEditActionBase.Description => GetType().Name;
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            if (Order is Data.Common.IEntity entityOrder)
+            if (Order is IxteMex.Api.Data.Common.IEntity entityOrder)
             {
                 yield return entityOrder.Id;
             }
@@ -74,14 +74,14 @@ namespace IxteMex.Api.V10.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
             }
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: Order=\"{(Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", " +
-                   $"Waiter=\"{(Waiter as Data.Common.IEntity)?.Id.ToString() ?? Waiter?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: Order=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", " +
+                   $"Waiter=\"{(Waiter as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Waiter?.ToString() ?? "null"}\"";
         }
 
         private static void Apply(IBaseOrderBuilder order, CashServer.Services.Data.IUser waiter, SessionContext context)

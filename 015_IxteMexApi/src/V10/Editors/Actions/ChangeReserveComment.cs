@@ -33,7 +33,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		{
 			// Only a reserve that already exists carries an Id to lock; a stub for a reserve
 			// created earlier in the same session yields nothing.
-			var guid = (Reserve as Data.Common.IEntity)?.Id;
+			var guid = (Reserve as IxteMex.Api.Data.Common.IEntity)?.Id;
 			if (guid != null)
 				yield return guid.Value;
 		}
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		public override string ToString()
 		{
 			return GetType().Name + ": Comment=\"" + Comment + "\", Reserve=\"" +
-				(Reserve is Data.Common.IEntity entity ? entity.Id.ToString() : Reserve?.ToString() ?? "null") + "\"";
+				(Reserve is IxteMex.Api.Data.Common.IEntity entity ? entity.Id.ToString() : Reserve?.ToString() ?? "null") + "\"";
 		}
 
 		/// <summary>Apply</summary>

@@ -27,7 +27,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			var guid = (Reserve as Data.Common.IEntity)?.Id;
+			var guid = (Reserve as IxteMex.Api.Data.Common.IEntity)?.Id;
 			if (guid != null)
 				yield return guid.Value;
 		}
@@ -88,7 +88,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		public override string ToString()
 		{
 			return $"{GetType().Name}: GuestsCount=\"{GuestsCount}\", Reserve=\"" +
-				(Reserve is Data.Common.IEntity entity ? entity.Id.ToString() : Reserve?.ToString() ?? "null") + "\"";
+				(Reserve is IxteMex.Api.Data.Common.IEntity entity ? entity.Id.ToString() : Reserve?.ToString() ?? "null") + "\"";
 		}
 
 		/// <summary>Apply</summary>

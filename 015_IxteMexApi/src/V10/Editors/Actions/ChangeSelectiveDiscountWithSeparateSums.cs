@@ -22,7 +22,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
         public IOrderStub Order { get; set; }
 
-        public Data.Orders.IDiscountType DiscountType { get; set; }
+        public IxteMex.Api.Data.Orders.IDiscountType DiscountType { get; set; }
 
         string IEditActionBase.Description => GetType().Name;
 

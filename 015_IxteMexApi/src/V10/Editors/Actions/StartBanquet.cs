@@ -36,7 +36,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         /// <summary>
         /// Waiter
         /// </summary>
-        public Data.Security.IUser Waiter { get; set; }
+        public IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 
         #endregion
 

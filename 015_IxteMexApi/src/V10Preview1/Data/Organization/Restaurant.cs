@@ -60,7 +60,7 @@ namespace IxteMex.Api.V10Preview1.Data.Organization
 
         public IReadOnlyDictionary<int, string> CourseCustomNames { get; set; }
 
-        public Assortment.FractionalProductAmountMode FractionalProductAmountMode { get; set;}
+        public IxteMex.Api.Data.Assortment.FractionalProductAmountMode FractionalProductAmountMode { get; set;}
 
         public AddressShowTypeSettings AddressShowTypeSettings { get; set; }
 
@@ -102,7 +102,7 @@ namespace IxteMex.Api.V10Preview1.Data.Organization
             // The dictionary is stored as the interface type; whatever concrete dictionary was
             // written must be serializable for this read to succeed.
             CourseCustomNames = (IReadOnlyDictionary<int, string>)info.GetValue("CourseCustomNames", typeof(IReadOnlyDictionary<int, string>));
-            FractionalProductAmountMode = (Assortment.FractionalProductAmountMode)info.GetValue("FractionalProductAmountMode", typeof(Assortment.FractionalProductAmountMode));
+            FractionalProductAmountMode = (IxteMex.Api.Data.Assortment.FractionalProductAmountMode)info.GetValue("FractionalProductAmountMode", typeof(IxteMex.Api.Data.Assortment.FractionalProductAmountMode));
             AddressShowTypeSettings = (AddressShowTypeSettings)info.GetValue("AddressShowTypeSettings", typeof(AddressShowTypeSettings));            
             PackedStatusOnCookingEnabled = (bool)info.GetValue("PackedStatusOnCookingEnabled", typeof(bool));
         }

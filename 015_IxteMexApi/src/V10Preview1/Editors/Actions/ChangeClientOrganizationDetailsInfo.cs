@@ -151,7 +151,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             // Client is logged by entity Id when it is an entity; otherwise its own text, or
             // "null".
-            return $"{GetType().Name}: Name=\"{Name}\", Code=\"{Code}\", AccountingReasonCode=\"{AccountingReasonCode}\", Address=\"{Address}\", CounteragentRecipientCode=\"{CounteragentRecipientCode}\", PublicOrganizationProjectCode=\"{PublicOrganizationProjectCode}\", PublicOrganizationTenderCode=\"{PublicOrganizationTenderCode}\", FullAddressPostCode=\"{FullAddressPostCode}\", FullAddressCountry=\"{FullAddressCountry}\", FullAddressRegion=\"{FullAddressRegion}\", FullAddressCity=\"{FullAddressCity}\", FullAddressStreet=\"{FullAddressStreet}\", FullAddressHouse=\"{FullAddressHouse}\", FinanciallyResponsiblePerson=\"{FinanciallyResponsiblePerson}\", Client=\"{(Client as Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: Name=\"{Name}\", Code=\"{Code}\", AccountingReasonCode=\"{AccountingReasonCode}\", Address=\"{Address}\", CounteragentRecipientCode=\"{CounteragentRecipientCode}\", PublicOrganizationProjectCode=\"{PublicOrganizationProjectCode}\", PublicOrganizationTenderCode=\"{PublicOrganizationTenderCode}\", FullAddressPostCode=\"{FullAddressPostCode}\", FullAddressCountry=\"{FullAddressCountry}\", FullAddressRegion=\"{FullAddressRegion}\", FullAddressCity=\"{FullAddressCity}\", FullAddressStreet=\"{FullAddressStreet}\", FullAddressHouse=\"{FullAddressHouse}\", FinanciallyResponsiblePerson=\"{FinanciallyResponsiblePerson}\", Client=\"{(Client as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -78,7 +78,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         public override string ToString()
         {
             // Dates use the default DateTime text format of the current culture.
-            return $"{GetType().Name}: ProcessingFrom=\"{ProcessingFrom}\", ProcessingTo=\"{ProcessingTo}\", Client=\"{(Client as Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: ProcessingFrom=\"{ProcessingFrom}\", ProcessingTo=\"{ProcessingTo}\", Client=\"{(Client as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -78,7 +78,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         public override string ToString()
         {
             // Only the number of phones is logged, not the numbers themselves.
-            return $"{GetType().Name}: Phones within {(Phones == null ? "null" : Phones.Count().ToString())} items, Client=\"{(Client as Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: Phones within {(Phones == null ? "null" : Phones.Count().ToString())} items, Client=\"{(Client as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

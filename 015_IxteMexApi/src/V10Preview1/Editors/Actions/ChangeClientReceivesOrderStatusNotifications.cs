@@ -71,7 +71,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         public override string ToString()
         {
             // Client is logged by Id when available, else by its own text.
-            return $"{GetType().Name}: ReceivesOrderStatusNotifications=\"{ReceivesOrderStatusNotifications}\", Client=\"{(Client as Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: ReceivesOrderStatusNotifications=\"{ReceivesOrderStatusNotifications}\", Client=\"{(Client as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -11,7 +11,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 	using IxteMex.Api.Editors.Stubs;
 	using IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
-	using IxteMex.Api.V10Preview1.Editors.Stubs;
+	using IxteMex.Api.Editors.Stubs;
 
 	using IBaseOrder = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder;
 	using IEntity = IxteMex.Api.Data.Common.IEntity;

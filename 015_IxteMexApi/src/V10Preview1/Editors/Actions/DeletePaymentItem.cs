@@ -19,7 +19,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
   sealed class DeletePaymentItem : IEditActionBase
   {
     [CanBeNull]
-    public Data.Payments.IPaymentItem PaymentItem { get; set; }
+    public IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
 
     [CanBeNull]
     public IOrderStub Order { get; set; }

@@ -27,12 +27,12 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             // Only existing entities carry an id to lock; a new-entity stub yields nothing here.
-            if (Reserve is Data.Common.IEntity reserveEntity)
+            if (Reserve is IxteMex.Api.Data.Common.IEntity reserveEntity)
             {
                 yield return reserveEntity.Id;
             }
 
-            if (Order is Data.Common.IEntity orderEntity)
+            if (Order is IxteMex.Api.Data.Common.IEntity orderEntity)
             {
                 yield return orderEntity.Id;
             }
@@ -119,12 +119,12 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
             // A non-new Order is cast to an entity here, so an order stub that is neither new nor
             // an entity throws an InvalidCastException.
-            EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((Data.Common.IEntity)Order);
+            EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: Reserve=\"{(Reserve as Data.Common.IEntity)?.Id.ToString() ?? Reserve?.ToString() ?? "null"}\", Order=\"{(Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: Reserve=\"{(Reserve as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Reserve?.ToString() ?? "null"}\", Order=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
         }
     }
 }

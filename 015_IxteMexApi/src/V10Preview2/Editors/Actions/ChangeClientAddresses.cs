@@ -113,7 +113,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         public override string ToString()
         {
-            return $"{GetType().Name}: Addresses within {Addresses?.Count() ?? (object)"null"} items, MainAddressIndex=\"{MainAddressIndex}\", Client=\"{(Client as Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: Addresses within {Addresses?.Count() ?? (object)"null"} items, MainAddressIndex=\"{MainAddressIndex}\", Client=\"{(Client as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

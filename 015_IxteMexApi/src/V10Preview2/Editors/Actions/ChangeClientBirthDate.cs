@@ -77,7 +77,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         public override string ToString()
         {
-            return $"{GetType().Name}: BirthDate=\"{BirthDate}\", Client=\"{(Client as Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: BirthDate=\"{BirthDate}\", Client=\"{(Client as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

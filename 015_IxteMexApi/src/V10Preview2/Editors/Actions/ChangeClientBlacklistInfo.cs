@@ -85,7 +85,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         public override string ToString()
         {
-            return $"{GetType().Name}: {nameof(IsInBlacklist)}=\"{IsInBlacklist}\", {nameof(Reason)}=\"{Reason}\", {nameof(Client)}=\"{(Client as Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: {nameof(IsInBlacklist)}=\"{IsInBlacklist}\", {nameof(Reason)}=\"{Reason}\", {nameof(Client)}=\"{(Client as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

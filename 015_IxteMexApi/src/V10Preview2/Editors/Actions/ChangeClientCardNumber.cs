@@ -99,7 +99,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         public override string ToString()
         {
-            return $"{GetType().Name}: {nameof(CardNumber)}=\"{CardNumber}\", {nameof(Client)}=\"{(Client as Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: {nameof(CardNumber)}=\"{CardNumber}\", {nameof(Client)}=\"{(Client as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

@@ -24,7 +24,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 	[Serializable]
 	sealed class ChangeComboSize : IEditActionBase
 	{
-		public Data.Assortment.IProductSize Size { get; set; }
+		public IxteMex.Api.Data.Assortment.IProductSize Size { get; set; }
 		public IOrderComboStub Combo { get; set; }
 		public IOrderStub Order { get; set; }
 

@@ -44,7 +44,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		/// </summary>
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (Order is Data.Common.IEntity orderEntity)
+			if (Order is IxteMex.Api.Data.Common.IEntity orderEntity)
 				yield return orderEntity.Id;
 		}
 
@@ -115,13 +115,13 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
 
 			if (ModifierItem is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)ModifierItem, sessionNumber, actionIndex);
 		}
 
 		public override string ToString() =>
-			$"{this.GetType().Name}: {nameof(IdentifierCodeId)}=\"{IdentifierCodeId}\", {nameof(SourceKey)}=\"{SourceKey}\", {nameof(VerificationResult)}=\"{VerificationResult}\", {nameof(Order)}=\"{(Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", {nameof(ModifierItem)}=\"{(ModifierItem as Data.Common.IEntity)?.Id.ToString() ?? ModifierItem?.ToString() ?? "null"}\"";
+			$"{this.GetType().Name}: {nameof(IdentifierCodeId)}=\"{IdentifierCodeId}\", {nameof(SourceKey)}=\"{SourceKey}\", {nameof(VerificationResult)}=\"{VerificationResult}\", {nameof(Order)}=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\", {nameof(ModifierItem)}=\"{(ModifierItem as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? ModifierItem?.ToString() ?? "null"}\"";
 	}
 }

@@ -5,7 +5,7 @@ using Brarovo.Data;
 using Brarovo.Framework;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.UI;
-using IxteMex.Api.V10Preview2.Editors.Stubs;
+using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10Preview2.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.Extensions;

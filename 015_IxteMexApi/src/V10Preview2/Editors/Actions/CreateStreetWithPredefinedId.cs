@@ -18,7 +18,7 @@ using IxteMex.Api.UI;
 using IxteMex.Api.V9.Data.Common;
 using IxteMex.Api.V9.EventArguments;
 using IxteMex.Api.V10Preview2.Data;
-using IxteMex.Api.V10Preview2.Data.Menu;
+using IxteMex.Api.Data.Menu;
 using IxteMex.Api.V10Preview2.Extensions;
 using CS = Brarovo.CashServer.Services;
 using ED = Brarovo.Data;

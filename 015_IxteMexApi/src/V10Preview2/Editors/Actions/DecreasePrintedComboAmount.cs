@@ -34,7 +34,7 @@ using IxteMex.Api.V9.Data.Fiscalization;
 using IxteMex.Api.V9.EventArguments;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Data.Fiscalization;
-using IxteMex.Api.V10Preview2.Data.Menu;
+using IxteMex.Api.Data.Menu;
 using IxteMex.Api.V10Preview2.Data.Orders;
 using IxteMex.Api.V10Preview2.Extensions;
 using IxteMex.Localization.Resources;

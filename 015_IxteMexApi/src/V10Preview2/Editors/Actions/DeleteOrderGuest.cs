@@ -11,7 +11,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using CashServer.Services.EntityBuilders.Orders;
     using CashServer.Services.Extensions;
     using Data.Orders;
-    using Editors.Stubs;
+    using IxteMex.Api.Editors.Stubs;
     using IEntity = Api.Data.Common.IEntity;
     using Permission = Brarovo.Data.Permission;
 

@@ -8,7 +8,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using CashServer.Services.Data.Orders;
     using CashServer.Services.EntityBuilders.Orders;
     using CashServer.Services.Extensions;
-    using Editors.Stubs;
+    using IxteMex.Api.Editors.Stubs;
     using IEntity = Api.Data.Common.IEntity;
     using Permission = Brarovo.Data.Permission;
 

@@ -105,13 +105,13 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
         /// </summary>
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
             if (Current is INewEntityStub)
-                EditSessionWriter.CheckNewEntityStub((Editors.Stubs.NewEntityStub)Current, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Current, sessionNumber, actionIndex);
             else
                 EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>(Current);
 
             if (Parent != null) {
                 if (Parent is INewEntityStub)
-                    EditSessionWriter.CheckNewEntityStub((Editors.Stubs.NewEntityStub) Parent, sessionNumber, actionIndex);
+                    EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub) Parent, sessionNumber, actionIndex);
                 else
                     EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>(Parent);
             }

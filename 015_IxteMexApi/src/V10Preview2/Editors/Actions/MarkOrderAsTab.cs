@@ -89,7 +89,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
             if (Order is INewEntityStub)
-                EditSessionWriter.CheckNewEntityStub((Editors.Stubs.NewEntityStub) Order, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub) Order, sessionNumber, actionIndex);
             else
                 EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
         }

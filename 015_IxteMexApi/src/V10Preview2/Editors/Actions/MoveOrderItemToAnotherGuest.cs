@@ -36,7 +36,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		/// </summary>
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (Order is Data.Common.IEntity orderEntity)
+			if (Order is IxteMex.Api.Data.Common.IEntity orderEntity)
 				yield return orderEntity.Id;
 		}
 
@@ -113,14 +113,14 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
 		}
 
 		#endregion
 
 		public override string ToString()
 		{
-			return $"{GetType().Name}: Product=\"{(Product is Data.Common.IEntity e1 ? e1.Id.ToString() : Product?.ToString() ?? "null")}\", DestinationGuest=\"{(DestinationGuest is Data.Common.IEntity e2 ? e2.Id.ToString() : DestinationGuest?.ToString() ?? "null")}\", Order=\"{(Order is Data.Common.IEntity e3 ? e3.Id.ToString() : Order?.ToString() ?? "null")}\"";
+			return $"{GetType().Name}: Product=\"{(Product is IxteMex.Api.Data.Common.IEntity e1 ? e1.Id.ToString() : Product?.ToString() ?? "null")}\", DestinationGuest=\"{(DestinationGuest is IxteMex.Api.Data.Common.IEntity e2 ? e2.Id.ToString() : DestinationGuest?.ToString() ?? "null")}\", Order=\"{(Order is IxteMex.Api.Data.Common.IEntity e3 ? e3.Id.ToString() : Order?.ToString() ?? "null")}\"";
 		}
 	}
 }

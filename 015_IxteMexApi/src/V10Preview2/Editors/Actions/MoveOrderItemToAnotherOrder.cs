@@ -89,9 +89,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		/// </summary>
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (SourceOrder is Data.Common.IEntity sourceOrderEntity)
+			if (SourceOrder is IxteMex.Api.Data.Common.IEntity sourceOrderEntity)
 				yield return sourceOrderEntity.Id;
-			if (DestinationOrder is Data.Common.IEntity destinationOrderEntity)
+			if (DestinationOrder is IxteMex.Api.Data.Common.IEntity destinationOrderEntity)
 				yield return destinationOrderEntity.Id;
 		}
 
@@ -195,20 +195,20 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (SourceOrder is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)SourceOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Data.Common.IEntity)SourceOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)SourceOrder);
 			if (DestinationGuest is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)DestinationGuest, sessionNumber, actionIndex);
 			if (DestinationOrder is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)DestinationOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Data.Common.IEntity)DestinationOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)DestinationOrder);
 		}
 
 		#endregion
 
 		public override string ToString()
 		{
-			return $"{GetType().Name}: OrderItem=\"{(OrderItem is Data.Common.IEntity e1 ? e1.Id.ToString() : OrderItem?.ToString() ?? "null")}\", SourceOrder=\"{(SourceOrder is Data.Common.IEntity e2 ? e2.Id.ToString() : SourceOrder?.ToString() ?? "null")}\", DestinationGuest=\"{(DestinationGuest is Data.Common.IEntity e3 ? e3.Id.ToString() : DestinationGuest?.ToString() ?? "null")}\", DestinationOrder=\"{(DestinationOrder is Data.Common.IEntity e4 ? e4.Id.ToString() : DestinationOrder?.ToString() ?? "null")}\"";
+			return $"{GetType().Name}: OrderItem=\"{(OrderItem is IxteMex.Api.Data.Common.IEntity e1 ? e1.Id.ToString() : OrderItem?.ToString() ?? "null")}\", SourceOrder=\"{(SourceOrder is IxteMex.Api.Data.Common.IEntity e2 ? e2.Id.ToString() : SourceOrder?.ToString() ?? "null")}\", DestinationGuest=\"{(DestinationGuest is IxteMex.Api.Data.Common.IEntity e3 ? e3.Id.ToString() : DestinationGuest?.ToString() ?? "null")}\", DestinationOrder=\"{(DestinationOrder is IxteMex.Api.Data.Common.IEntity e4 ? e4.Id.ToString() : DestinationOrder?.ToString() ?? "null")}\"";
 		}
 	}
 }

@@ -93,16 +93,16 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
         /// CheckArguments tests guest membership.
         /// </summary>
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
-            foreach (Editors.Stubs.IOrderRootItemStub s in Products) {
+            foreach (IxteMex.Api.Editors.Stubs.IOrderRootItemStub s in Products) {
                 if (s is INewEntityStub)
-                    EditSessionWriter.CheckNewEntityStub((Editors.Stubs.NewEntityStub) s, sessionNumber, actionIndex);
+                    EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub) s, sessionNumber, actionIndex);
             }
 
             if (DestinationGuest is INewEntityStub)
-                EditSessionWriter.CheckNewEntityStub((Editors.Stubs.NewEntityStub) DestinationGuest, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub) DestinationGuest, sessionNumber, actionIndex);
 
             if (Order is INewEntityStub)
-                EditSessionWriter.CheckNewEntityStub((Editors.Stubs.NewEntityStub) Order, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub) Order, sessionNumber, actionIndex);
             else 
                 EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
         }

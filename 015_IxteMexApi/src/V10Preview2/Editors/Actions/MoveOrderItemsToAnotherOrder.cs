@@ -47,8 +47,8 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 		/// </summary>
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (SourceOrder is Data.Common.IEntity order) yield return order.Id;
-			if (DestinationOrder is Data.Common.IEntity o) yield return o.Id;
+			if (SourceOrder is IxteMex.Api.Data.Common.IEntity order) yield return order.Id;
+			if (DestinationOrder is IxteMex.Api.Data.Common.IEntity o) yield return o.Id;
 		}
 
 		/// <summary>
@@ -207,7 +207,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 				.ForEach(elementId => context.OrderElementToOrder[elementId] = newOrder);
 		}
 
-		public override string ToString() => $"{GetType().Name}: OrderItems within {OrderItems?.Count.ToString() ?? "null"} items, SourceOrder=\"{(SourceOrder as Data.Common.IEntity)?.Id.ToString() ?? SourceOrder?.ToString() ?? "null"}\", DestinationGuest=\"{(DestinationGuest as Data.Common.IEntity)?.Id.ToString() ?? DestinationGuest?.ToString() ?? "null"}\", DestinationOrder=\"{(DestinationOrder as Data.Common.IEntity)?.Id.ToString() ?? DestinationOrder?.ToString() ?? "null"}\"";
+		public override string ToString() => $"{GetType().Name}: OrderItems within {OrderItems?.Count.ToString() ?? "null"} items, SourceOrder=\"{(SourceOrder as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? SourceOrder?.ToString() ?? "null"}\", DestinationGuest=\"{(DestinationGuest as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? DestinationGuest?.ToString() ?? "null"}\", DestinationOrder=\"{(DestinationOrder as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? DestinationOrder?.ToString() ?? "null"}\"";
 
 		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
@@ -221,14 +221,14 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			if (SourceOrder is Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub) SourceOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Data.Common.IEntity) SourceOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity) SourceOrder);
 			if (DestinationGuest is Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub) DestinationGuest, sessionNumber, actionIndex);
 
 			if (DestinationOrder is Stubs.INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((Stubs.NewEntityStub) DestinationOrder, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((Data.Common.IEntity) DestinationOrder);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity) DestinationOrder);
 		}
 	}
 }
