@@ -247,20 +247,20 @@ namespace IxteMex.Api.V10Preview1 {
             // check accepts.
             if (product.Type.NotIn(ProductType.DISH, ProductType.MODIFIER, ProductType.GOODS, ProductType.SERVICE)) {
                 throw new ConstraintViolationException("Unsupported product type \"{0}\" of past order item \"{1}\" ({2}). Only \"{3}\", \"{4}\", \"{5}\", \"{6}\", and \"{7}\" product types allowed.",
-                    item.Product.Type, product.Name, product.Id, Data.Assortment.ProductType.Dish, Data.Assortment.ProductType.Modifier, Data.Assortment.ProductType.Goods, Data.Assortment.ProductType.Service, Data.Assortment.ProductType.PortionedProduct);
+                    item.Product.Type, product.Name, product.Id, IxteMex.Api.Data.Assortment.ProductType.Dish, IxteMex.Api.Data.Assortment.ProductType.Modifier, IxteMex.Api.Data.Assortment.ProductType.Goods, IxteMex.Api.Data.Assortment.ProductType.Service, IxteMex.Api.Data.Assortment.ProductType.PortionedProduct);
             }
             // Services with a positive sum can be returned only against a known order that was
             // closed no more than 10 whole days ago.
             if (product.Type == ProductType.SERVICE && item.SumWithDiscounts > 0) {
                 if (pastOrder == null) {
                     throw new ConstraintViolationException("Cannot storno product \"{0}\" of type {1} without order.",
-                        product.Name, Data.Assortment.ProductType.Service);
+                        product.Name, IxteMex.Api.Data.Assortment.ProductType.Service);
                 }
                 // TimeSpan.Days counts whole days only, so an order closed 10 days and 23 hours
                 // ago still passes; the block starts at 11 full days.
                 if ((DateTime.Now - pastOrder.CloseTime).Days > 10) {
                     throw new ConstraintViolationException("Cannot storno product \"{0}\" of type {1}: the order {2} was closed more than 10 days ago.",
-                        product.Name, Data.Assortment.ProductType.Service, pastOrder.OrderId);
+                        product.Name, IxteMex.Api.Data.Assortment.ProductType.Service, pastOrder.OrderId);
                 }
             }
 

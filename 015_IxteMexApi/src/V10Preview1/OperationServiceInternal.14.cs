@@ -481,13 +481,13 @@ namespace IxteMex.Api.V10Preview1
 
                 // A Delivered or NoDeliveryRequired ride clears the external courier data by
                 // passing null.
-                if (newStatus == Data.Brd.RideStatus.Delivered || newStatus == Data.Brd.RideStatus.NoDeliveryRequired)
+                if (newStatus == IxteMex.Api.Data.Brd.RideStatus.Delivered || newStatus == IxteMex.Api.Data.Brd.RideStatus.NoDeliveryRequired)
                     SetExternalCourierServiceData(builder, null, authUser);
                 // A Finished ride also marks the delivery as delivered and fires the ride-finished
                 // front event. Both happen on the builder before the single save below.
-                if (newStatus == Data.Brd.RideStatus.Finished)
+                if (newStatus == IxteMex.Api.Data.Brd.RideStatus.Finished)
                     Services.Deliveries.TrySetDeliveryDelivered(builder);
-                if (newStatus == Data.Brd.RideStatus.Finished)
+                if (newStatus == IxteMex.Api.Data.Brd.RideStatus.Finished)
                     ServiceFactory.Instance.FrontEvents.FireDeliveryRideFinished(builder, authUser, builder.Delivery.GetCustomer());
 
                 builder.ToBaseOrder().Save(lockHolder.LockedObjects);

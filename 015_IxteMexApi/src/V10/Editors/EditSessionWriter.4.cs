@@ -227,10 +227,10 @@ namespace IxteMex.Api.V10.Editors
 				return;
 			}
 
-			if (codes.Any(code => code.Flags.HasFlag(Data.Orders.OrderItemIdentifierCodeFlags.MarkingCode)))
+			if (codes.Any(code => code.Flags.HasFlag(IxteMex.Api.Data.Orders.OrderItemIdentifierCodeFlags.MarkingCode)))
 			{
 				throw new ConstraintViolationException(
-					$"Product \"{product.Name}\" does not support marking codes, but one or more codes have the {nameof(Data.Orders.OrderItemIdentifierCodeFlags.MarkingCode)} flag.");
+					$"Product \"{product.Name}\" does not support marking codes, but one or more codes have the {nameof(IxteMex.Api.Data.Orders.OrderItemIdentifierCodeFlags.MarkingCode)} flag.");
 			}
 		}
 
@@ -351,7 +351,7 @@ namespace IxteMex.Api.V10.Editors
 		internal static void CheckProductCourseAndOrderTypeCompatibility(IxteMex.Api.Data.Orders.OrderItemCourse course, string productName, IBaseOrder order)
 		{
 			// Delivery orders and fast-food orders accept only NotSet as the course.
-			if (order is IDeliveryOrder && course != Data.Orders.OrderItemCourse.NotSet)
+			if (order is IDeliveryOrder && course != IxteMex.Api.Data.Orders.OrderItemCourse.NotSet)
 			{
 				throw new ConstraintViolationException(
 					string.Format(
@@ -359,7 +359,7 @@ namespace IxteMex.Api.V10.Editors
 						course, productName, order.Number, order.Id, "DeliveryOrder"));
 			}
 
-			if (order.IsFastFoodOrder() && course != Data.Orders.OrderItemCourse.NotSet)
+			if (order.IsFastFoodOrder() && course != IxteMex.Api.Data.Orders.OrderItemCourse.NotSet)
 			{
 				throw new ConstraintViolationException(
 					string.Format(
@@ -418,7 +418,7 @@ namespace IxteMex.Api.V10.Editors
 			{
 				// With no write-off chosen, a removal type whose write-off type is MANUAL still
 				// needs a user with an open personal session.
-				case Data.Orders.WriteoffOptions.Type.None:
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.None:
 					if (removalType.WriteoffType == WriteoffType.MANUAL)
 					{
 						if (user == null)
@@ -436,14 +436,14 @@ namespace IxteMex.Api.V10.Editors
 					}
 					break;
 				// Salary discount is accepted only when the removal type allows no write-off.
-				case Data.Orders.WriteoffOptions.Type.SalaryDiscount:
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.SalaryDiscount:
 					if (removalType.WriteoffType != WriteoffType.NONE)
 					{
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
 							removalType.Name, writeoffOptions.WriteoffType);
 					}
 					break;
-				case Data.Orders.WriteoffOptions.Type.SalaryPenalty:
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.SalaryPenalty:
 					// The write-off type is tested as flags, so a removal type may allow several
 					// kinds at once.
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.MODIFICATION))
@@ -452,14 +452,14 @@ namespace IxteMex.Api.V10.Editors
 							removalType.Name, writeoffOptions.WriteoffType);
 					}
 					break;
-				case Data.Orders.WriteoffOptions.Type.SalaryBonus:
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.SalaryBonus:
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.BONUS))
 					{
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
 							removalType.Name, writeoffOptions.WriteoffType);
 					}
 					break;
-				case Data.Orders.WriteoffOptions.Type.ToUser:
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.ToUser:
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.MANUAL))
 					{
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
@@ -490,7 +490,7 @@ namespace IxteMex.Api.V10.Editors
 			{
 				throw new ConstraintViolationException(
 					"Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
-					orderStatus.ToApiOrderStatus(), Data.Orders.OrderStatus.New);
+					orderStatus.ToApiOrderStatus(), IxteMex.Api.Data.Orders.OrderStatus.New);
 			}
 		}
 
@@ -501,7 +501,7 @@ namespace IxteMex.Api.V10.Editors
 			{
 				throw new ConstraintViolationException(
 					"Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
-					orderStatus.ToApiOrderStatus(), Data.Orders.OrderStatus.Closed);
+					orderStatus.ToApiOrderStatus(), IxteMex.Api.Data.Orders.OrderStatus.Closed);
 			}
 		}
 

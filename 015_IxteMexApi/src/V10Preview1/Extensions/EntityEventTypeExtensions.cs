@@ -34,9 +34,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			// Modified.
 			FrontEntityEventTypeToApiEntityEventType = new Dictionary<CashServer.Services.EntityEventType, IxteMex.Api.Data.Common.EntityEventType>
 			{
-				{ CashServer.Services.EntityEventType.Created, Data.Common.EntityEventType.Created },
-				{ CashServer.Services.EntityEventType.Updated, Data.Common.EntityEventType.Updated },
-				{ CashServer.Services.EntityEventType.Removed, Data.Common.EntityEventType.Deleted },
+				{ CashServer.Services.EntityEventType.Created, IxteMex.Api.Data.Common.EntityEventType.Created },
+				{ CashServer.Services.EntityEventType.Updated, IxteMex.Api.Data.Common.EntityEventType.Updated },
+				{ CashServer.Services.EntityEventType.Removed, IxteMex.Api.Data.Common.EntityEventType.Deleted },
 			};
 		}
 	}

@@ -32,10 +32,10 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			// lookup below throw.
 			CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements = new Dictionary<CashServer.Services.Data.OrderTypeFillRequirements, IxteMex.Api.Data.Organization.OrderTypeFillRequirements>
 			{
-				{ CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_FULLY, Data.Organization.OrderTypeFillRequirements.DESKTOP_HOME_DELIVERY },
-				{ CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_PARTIALLY, Data.Organization.OrderTypeFillRequirements.DESKTOP_INSIDE },
-				{ CashServer.Services.Data.OrderTypeFillRequirements.OPTIONAL, Data.Organization.OrderTypeFillRequirements.DESKTOP_OUTSIDE },
-				{ CashServer.Services.Data.OrderTypeFillRequirements.NONE, Data.Organization.OrderTypeFillRequirements.DESKTOP_TAKEOUT }
+				{ CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_FULLY, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_HOME_DELIVERY },
+				{ CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_PARTIALLY, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_INSIDE },
+				{ CashServer.Services.Data.OrderTypeFillRequirements.OPTIONAL, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_OUTSIDE },
+				{ CashServer.Services.Data.OrderTypeFillRequirements.NONE, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_TAKEOUT }
 			};
 
 	        // WITHOUT_WRITEOFF_ONLY becomes AllowedOnlyWithoutWriteoff and ALL becomes Allowed.

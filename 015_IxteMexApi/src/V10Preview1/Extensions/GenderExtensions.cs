@@ -34,9 +34,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // falls through to an error.
             CashServerGenderToApiGender = new Dictionary<CashServer.Services.Data.Gender, IxteMex.Api.Data.Brd.Gender>
 			{
-                { CashServer.Services.Data.Gender.UNKNOWN, Data.Brd.Gender.NotSpecified },
-                { CashServer.Services.Data.Gender.MALE, Data.Brd.Gender.Male },
-                { CashServer.Services.Data.Gender.FEMALE, Data.Brd.Gender.Female }
+                { CashServer.Services.Data.Gender.UNKNOWN, IxteMex.Api.Data.Brd.Gender.NotSpecified },
+                { CashServer.Services.Data.Gender.MALE, IxteMex.Api.Data.Brd.Gender.Male },
+                { CashServer.Services.Data.Gender.FEMALE, IxteMex.Api.Data.Brd.Gender.Female }
 			};
 		}
 	}

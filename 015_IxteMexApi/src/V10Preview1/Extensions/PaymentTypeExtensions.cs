@@ -274,15 +274,15 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 CashServer.Services.Data.BraratroCard51.SearchScope>
             BraratroCardSearchScopeMapping = new Dictionary<IxteMex.Api.Data.Payments.BraratroCard51SearchScope, CashServer.Services.Data.BraratroCard51.SearchScope>
             {
-                { Data.Payments.BraratroCard51SearchScope.Personnel,
+                { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Personnel,
                     CashServer.Services.Data.BraratroCard51.SearchScope.Department },
-                { Data.Payments.BraratroCard51SearchScope.Discount,
+                { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Discount,
                     CashServer.Services.Data.BraratroCard51.SearchScope.UserGroup },
-                { Data.Payments.BraratroCard51SearchScope.StoredValue,
+                { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.StoredValue,
                     CashServer.Services.Data.BraratroCard51.SearchScope.User },
-                { Data.Payments.BraratroCard51SearchScope.Weldelix,
+                { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Weldelix,
                     CashServer.Services.Data.BraratroCard51.SearchScope.Global },
-                { Data.Payments.BraratroCard51SearchScope.ExternalIntegration,
+                { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.ExternalIntegration,
                     CashServer.Services.Data.BraratroCard51.SearchScope.Local }
             };
     }

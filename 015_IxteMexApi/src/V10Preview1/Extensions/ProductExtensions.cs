@@ -19,14 +19,14 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             ServerProductTypeToApiProductType = new Dictionary<ProductType, IxteMex.Api.Data.Assortment.ProductType>
             {
-                { ProductType.GOODS, Data.Assortment.ProductType.Goods },
-                { ProductType.DISH, Data.Assortment.ProductType.Dish },
-                { ProductType.PREPARED, Data.Assortment.ProductType.Semifinished },
-                { ProductType.MODIFIER, Data.Assortment.ProductType.Modifier },
-                { ProductType.OUTER, Data.Assortment.ProductType.ExternalMenuItem },
-                { ProductType.SERVICE, Data.Assortment.ProductType.Service },
-                { ProductType.RATE, Data.Assortment.ProductType.Rate },
-                { ProductType.PETROL, Data.Assortment.ProductType.Fuel }
+                { ProductType.GOODS, IxteMex.Api.Data.Assortment.ProductType.Goods },
+                { ProductType.DISH, IxteMex.Api.Data.Assortment.ProductType.Dish },
+                { ProductType.PREPARED, IxteMex.Api.Data.Assortment.ProductType.Semifinished },
+                { ProductType.MODIFIER, IxteMex.Api.Data.Assortment.ProductType.Modifier },
+                { ProductType.OUTER, IxteMex.Api.Data.Assortment.ProductType.ExternalMenuItem },
+                { ProductType.SERVICE, IxteMex.Api.Data.Assortment.ProductType.Service },
+                { ProductType.RATE, IxteMex.Api.Data.Assortment.ProductType.Rate },
+                { ProductType.PETROL, IxteMex.Api.Data.Assortment.ProductType.Fuel }
             };
         }
 
@@ -38,7 +38,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             return !product.IsForPurchase
                 ? ServerProductTypeToApiProductType[productType]
-                : Data.Assortment.ProductType.Package;
+                : IxteMex.Api.Data.Assortment.ProductType.Package;
         }
 
         public static bool CalculateCanSetOpenPrice(this IProduct product)

@@ -13,15 +13,15 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (deviceType)
             {
                 case ReaderDeviceType.KEYBOARD:
-                    return Data.Device.CardScanDeviceType.KEYBOARD;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.KEYBOARD;
                 case ReaderDeviceType.DIRECT_CONNECTION:
-                    return Data.Device.CardScanDeviceType.DIRECT_CONNECTION;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.DIRECT_CONNECTION;
                 case ReaderDeviceType.JAVA_SERVICE:
-                    return Data.Device.CardScanDeviceType.JAVA_SERVICE;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.JAVA_SERVICE;
                 case ReaderDeviceType.HID_KEYBOARD:
-                    return Data.Device.CardScanDeviceType.HID_KEYBOARD;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.HID_KEYBOARD;
                 default:
-                    return Data.Device.CardScanDeviceType.OTHER;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.OTHER;
             }
         }
     }

@@ -15,9 +15,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             ServerOrderStatusToApiOrderStatus = new Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, IxteMex.Api.Data.Brd.ReserveStatus>
             {
-                { ReserveStatus.OPENED  , Data.Brd.ReserveStatus.OPENED  },
-                { ReserveStatus.PROGRESS, Data.Brd.ReserveStatus.PROGRESS},
-                { ReserveStatus.CLOSED  , Data.Brd.ReserveStatus.CLOSED  },
+                { ReserveStatus.OPENED  , IxteMex.Api.Data.Brd.ReserveStatus.OPENED  },
+                { ReserveStatus.PROGRESS, IxteMex.Api.Data.Brd.ReserveStatus.PROGRESS},
+                { ReserveStatus.CLOSED  , IxteMex.Api.Data.Brd.ReserveStatus.CLOSED  },
             };
         }
 
@@ -38,11 +38,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             switch (reason)
             {
-                case Data.Brd.ReserveCancelReason.INCOME:
+                case IxteMex.Api.Data.Brd.ReserveCancelReason.INCOME:
                     return ReserveCancelCause.INCOME;
-                case Data.Brd.ReserveCancelReason.FINISHED:
+                case IxteMex.Api.Data.Brd.ReserveCancelReason.FINISHED:
                     return ReserveCancelCause.FINISHED;
-                case Data.Brd.ReserveCancelReason.CHANGED:
+                case IxteMex.Api.Data.Brd.ReserveCancelReason.CHANGED:
                     return ReserveCancelCause.CHANGED;
                 default:
                     throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(IxteMex.Api.Data.Brd.ReserveCancelReason));
@@ -58,11 +58,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (reason)
             {
                 case ReserveCancelCause.INCOME:
-                    return Data.Brd.ReserveCancelReason.INCOME;
+                    return IxteMex.Api.Data.Brd.ReserveCancelReason.INCOME;
                 case ReserveCancelCause.FINISHED:
-                    return Data.Brd.ReserveCancelReason.FINISHED;
+                    return IxteMex.Api.Data.Brd.ReserveCancelReason.FINISHED;
                 case ReserveCancelCause.CHANGED:
-                    return Data.Brd.ReserveCancelReason.CHANGED;
+                    return IxteMex.Api.Data.Brd.ReserveCancelReason.CHANGED;
                 case ReserveCancelCause.NONE:
                     return null;
                 default:

@@ -132,7 +132,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             if (orderStatus.NotIn(OrderStatus.Bill, OrderStatus.New))
             {
                 throw new ConstraintViolationException("Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}” or “{2}”.",
-                    orderStatus.ToApiOrderStatus(), (object) Data.Orders.OrderStatus.New, (object) Data.Orders.OrderStatus.Bill);
+                    orderStatus.ToApiOrderStatus(), (object) IxteMex.Api.Data.Orders.OrderStatus.New, (object) IxteMex.Api.Data.Orders.OrderStatus.Bill);
             }
         }
 
@@ -147,7 +147,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”, “{2}”or “{3}”.",
-                    orderStatus.ToApiOrderStatus(), (object)Data.Orders.OrderStatus.New, (object)Data.Orders.OrderStatus.Bill, (object)Data.Orders.OrderStatus.Closed);
+                    orderStatus.ToApiOrderStatus(), (object)IxteMex.Api.Data.Orders.OrderStatus.New, (object)IxteMex.Api.Data.Orders.OrderStatus.Bill, (object)IxteMex.Api.Data.Orders.OrderStatus.Closed);
             }
         }
 
