@@ -36,15 +36,15 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			// PrepaymentReceipt; a server type missing here makes the conversion throw.
 			ServerDocumentTypeToApiDocumentType = new Dictionary<CashServer.Services.Data.Documents.DocumentType, IxteMex.Api.Data.Documents.DocumentType>
 			{
-				{ DocumentType.EXTERNAL_EXPENDITURE, IxteMex.Api.Data.Documents.DocumentType.ExternalExpenditure },
-				{ DocumentType.EXTERNAL_INCOME, IxteMex.Api.Data.Documents.DocumentType.ExternalIncome },
-				{ DocumentType.INTERNAL_EXPENDITURE, IxteMex.Api.Data.Documents.DocumentType.InternalExpenditure },
-				{ DocumentType.INTERNAL_INCOME, IxteMex.Api.Data.Documents.DocumentType.InternalIncome},
-				{ DocumentType.INTERNAL_TRANSFER, IxteMex.Api.Data.Documents.DocumentType.InternalTransfer },
-				{ DocumentType.BROKEN, IxteMex.Api.Data.Documents.DocumentType.Broken },
-				{ DocumentType.SALE, IxteMex.Api.Data.Documents.DocumentType.SalesReceipt },
-				{ DocumentType.PREPAID, IxteMex.Api.Data.Documents.DocumentType.PrepaymentReceipt },
-				{ DocumentType.INTERNAL_RETURN, IxteMex.Api.Data.Documents.DocumentType.InternalReturn }
+				{ DocumentType.EXTERNAL_EXPENDITURE, IxteMex.Api.Data.Documents.DocumentType.ORDER_ADDITION },
+				{ DocumentType.EXTERNAL_INCOME, IxteMex.Api.Data.Documents.DocumentType.ORDER_WRITEOFF },
+				{ DocumentType.INTERNAL_EXPENDITURE, IxteMex.Api.Data.Documents.DocumentType.MANUAL_WRITEOFF },
+				{ DocumentType.INTERNAL_INCOME, IxteMex.Api.Data.Documents.DocumentType.MONEY_INTAKE},
+				{ DocumentType.INTERNAL_TRANSFER, IxteMex.Api.Data.Documents.DocumentType.CAFE_SETUP_PUTTING },
+				{ DocumentType.BROKEN, IxteMex.Api.Data.Documents.DocumentType.CAFE_SETUP_REMOVAL },
+				{ DocumentType.SALE, IxteMex.Api.Data.Documents.DocumentType.INVENTORY },
+				{ DocumentType.PREPAID, IxteMex.Api.Data.Documents.DocumentType.MONEY_OUTCOME },
+				{ DocumentType.INTERNAL_RETURN, IxteMex.Api.Data.Documents.DocumentType.INCOMING_INVOICE }
 			};
 		}
 	}

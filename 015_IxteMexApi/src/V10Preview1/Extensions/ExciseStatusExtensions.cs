@@ -35,13 +35,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // A switch rather than a reverse table, so the two directions are kept in step by
             // hand, not through one shared list.
             switch (exciseStatus) {
-                case ExciseStatus.None:
+                case ExciseStatus.ReceivedAlreadyRegistered:
                     return BrarovoExciseStatus.NONE;
-                case ExciseStatus.Intermediate:
+                case ExciseStatus.ReceivedNew:
                     return BrarovoExciseStatus.INTERMEDIATE;
-                case ExciseStatus.Decided:
+                case ExciseStatus.Consumed:
                     return BrarovoExciseStatus.DECIDED;
-                case ExciseStatus.Expired:
+                case ExciseStatus.SendingToCheque:
                     return BrarovoExciseStatus.EXPIRED;
                 default:
                     // Any API status not listed above, such as a value cast from an integer,
@@ -59,10 +59,10 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			// the missing one.
 			ServerExciseStatusToApiExciseStatus = new Dictionary<BrarovoExciseStatus, ExciseStatus>
 			                                       	{
-			                                       		{ BrarovoExciseStatus.NONE, ExciseStatus.None },
-			                                       		{ BrarovoExciseStatus.INTERMEDIATE, ExciseStatus.Intermediate },
-			                                       		{ BrarovoExciseStatus.DECIDED, ExciseStatus.Decided },
-			                                       		{ BrarovoExciseStatus.EXPIRED, ExciseStatus.Expired },
+			                                       		{ BrarovoExciseStatus.NONE, ExciseStatus.ReceivedAlreadyRegistered },
+			                                       		{ BrarovoExciseStatus.INTERMEDIATE, ExciseStatus.ReceivedNew },
+			                                       		{ BrarovoExciseStatus.DECIDED, ExciseStatus.Consumed },
+			                                       		{ BrarovoExciseStatus.EXPIRED, ExciseStatus.SendingToCheque },
 			                                       	};
 		}
 	}

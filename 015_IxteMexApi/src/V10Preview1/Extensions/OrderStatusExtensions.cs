@@ -15,7 +15,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
                     { OrderStatus.New, Api.Data.Orders.OrderStatus.New },
                     { OrderStatus.Bill, Api.Data.Orders.OrderStatus.Bill },
                     { OrderStatus.Paid, Api.Data.Orders.OrderStatus.Closed },
-                    { OrderStatus.ReadyToPay, Api.Data.Orders.OrderStatus.ReadyToPay },
+                    { OrderStatus.ReadyToPay, Api.Data.Orders.OrderStatus.Bill },
                     { OrderStatus.Closed, Api.Data.Orders.OrderStatus.Closed },
                     { OrderStatus.Deleted, Api.Data.Orders.OrderStatus.Bill }
                 };

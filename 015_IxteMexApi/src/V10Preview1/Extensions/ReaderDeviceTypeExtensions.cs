@@ -13,15 +13,15 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (deviceType)
             {
                 case ReaderDeviceType.KEYBOARD:
-                    return IxteMex.Api.Data.Device.CardScanDeviceType.KEYBOARD;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.Mandatory;
                 case ReaderDeviceType.DIRECT_CONNECTION:
-                    return IxteMex.Api.Data.Device.CardScanDeviceType.DIRECT_CONNECTION;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.Optional;
                 case ReaderDeviceType.JAVA_SERVICE:
-                    return IxteMex.Api.Data.Device.CardScanDeviceType.JAVA_SERVICE;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.Virtual;
                 case ReaderDeviceType.HID_KEYBOARD:
-                    return IxteMex.Api.Data.Device.CardScanDeviceType.HID_KEYBOARD;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.CommonUsing;
                 default:
-                    return IxteMex.Api.Data.Device.CardScanDeviceType.OTHER;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.Undefined;
             }
         }
     }

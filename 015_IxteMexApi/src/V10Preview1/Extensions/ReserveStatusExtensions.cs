@@ -15,9 +15,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             ServerOrderStatusToApiOrderStatus = new Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, IxteMex.Api.Data.Brd.ReserveStatus>
             {
-                { ReserveStatus.OPENED  , IxteMex.Api.Data.Brd.ReserveStatus.OPENED  },
-                { ReserveStatus.PROGRESS, IxteMex.Api.Data.Brd.ReserveStatus.PROGRESS},
-                { ReserveStatus.CLOSED  , IxteMex.Api.Data.Brd.ReserveStatus.CLOSED  },
+                { ReserveStatus.OPENED  , IxteMex.Api.Data.Brd.ReserveStatus.External  },
+                { ReserveStatus.PROGRESS, IxteMex.Api.Data.Brd.ReserveStatus.Confirmed},
+                { ReserveStatus.CLOSED  , IxteMex.Api.Data.Brd.ReserveStatus.Cancelled  },
             };
         }
 
@@ -38,11 +38,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
         {
             switch (reason)
             {
-                case IxteMex.Api.Data.Brd.ReserveCancelReason.INCOME:
+                case IxteMex.Api.Data.Brd.ReserveCancelReason.CANCELED:
                     return ReserveCancelCause.INCOME;
-                case IxteMex.Api.Data.Brd.ReserveCancelReason.FINISHED:
+                case IxteMex.Api.Data.Brd.ReserveCancelReason.NO_SHOW:
                     return ReserveCancelCause.FINISHED;
-                case IxteMex.Api.Data.Brd.ReserveCancelReason.CHANGED:
+                case IxteMex.Api.Data.Brd.ReserveCancelReason.OTHER:
                     return ReserveCancelCause.CHANGED;
                 default:
                     throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(IxteMex.Api.Data.Brd.ReserveCancelReason));
@@ -58,11 +58,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
             switch (reason)
             {
                 case ReserveCancelCause.INCOME:
-                    return IxteMex.Api.Data.Brd.ReserveCancelReason.INCOME;
+                    return IxteMex.Api.Data.Brd.ReserveCancelReason.CANCELED;
                 case ReserveCancelCause.FINISHED:
-                    return IxteMex.Api.Data.Brd.ReserveCancelReason.FINISHED;
+                    return IxteMex.Api.Data.Brd.ReserveCancelReason.NO_SHOW;
                 case ReserveCancelCause.CHANGED:
-                    return IxteMex.Api.Data.Brd.ReserveCancelReason.CHANGED;
+                    return IxteMex.Api.Data.Brd.ReserveCancelReason.OTHER;
                 case ReserveCancelCause.NONE:
                     return null;
                 default:

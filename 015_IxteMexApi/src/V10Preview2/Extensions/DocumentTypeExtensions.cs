@@ -12,15 +12,15 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// </summary>
 		private static readonly IDictionary<DocumentType, DocumentTypeDto> ServerDocumentTypeToApiDocumentType = new Dictionary<DocumentType, DocumentTypeDto>
 		{
-			{ DocumentType.INVENTORY_ADJUSTMENT, DocumentTypeDto.INVENTORY_ADJUSTMENT},
-			{ DocumentType.INTERNAL_INVOICE, DocumentTypeDto.INTERNAL_INVOICE },
-			{ DocumentType.PRODUCTION_AND_SEMIFINISHED, DocumentTypeDto.PRODUCTION_AND_SEMIFINISHED},
-			{ DocumentType.SALE, DocumentTypeDto.SALE},
-			{ DocumentType.WRITE_OFF, DocumentTypeDto.WRITE_OFF},
-			{ DocumentType.COST_ITEMS, DocumentTypeDto.COST_ITEMS },
-			{ DocumentType.SALE_RETURN, DocumentTypeDto.SALE_RETURN },
+			{ DocumentType.INVENTORY_ADJUSTMENT, DocumentTypeDto.ORDER_ADDITION},
+			{ DocumentType.INTERNAL_INVOICE, DocumentTypeDto.ORDER_WRITEOFF },
+			{ DocumentType.PRODUCTION_AND_SEMIFINISHED, DocumentTypeDto.MANUAL_WRITEOFF},
+			{ DocumentType.SALE, DocumentTypeDto.MONEY_INTAKE},
+			{ DocumentType.WRITE_OFF, DocumentTypeDto.CAFE_SETUP_PUTTING},
+			{ DocumentType.COST_ITEMS, DocumentTypeDto.CAFE_SETUP_REMOVAL },
+			{ DocumentType.SALE_RETURN, DocumentTypeDto.INVENTORY },
 			{ DocumentType.INCOMING_INVOICE, DocumentTypeDto.INCOMING_INVOICE},
-			{ DocumentType.ADVANCED_INCOMING_INVOICE, DocumentTypeDto.ADVANCED_INCOMING_INVOICE }
+			{ DocumentType.ADVANCED_INCOMING_INVOICE, DocumentTypeDto.MONEY_OUTCOME }
 		};
 
 		/// <exception cref="KeyNotFoundException">Value is not defined in <see cref="DocumentType"/> enum.</exception>

@@ -14,10 +14,10 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		private static readonly IDictionary<ExciseStatus, ExciseStatusDto> ServerExciseStatusToApiExciseStatus =
 			new Dictionary<ExciseStatus, ExciseStatusDto>
 		{
-			{ExciseStatus.TRADABLE, ExciseStatusDto.TRADABLE },
-			{ExciseStatus.NONTRADABLE, ExciseStatusDto.NONTRADABLE},
-			{ ExciseStatus.BROKEN, ExciseStatusDto.BROKEN},
-			{ ExciseStatus.STOLEN, ExciseStatusDto.STOLEN }
+			{ExciseStatus.TRADABLE, ExciseStatusDto.ReceivedAlreadyRegistered },
+			{ExciseStatus.NONTRADABLE, ExciseStatusDto.ReceivedNew},
+			{ ExciseStatus.BROKEN, ExciseStatusDto.Consumed},
+			{ ExciseStatus.STOLEN, ExciseStatusDto.SendingToCheque }
 		};
 
 		/// <exception cref="KeyNotFoundException">Value is not defined in <see cref="ExciseStatus"/> enum.</exception>
@@ -31,10 +31,10 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		{
 			switch (exciseStatus)
 			{
-				case ExciseStatusDto.TRADABLE: return ExciseStatus.TRADABLE;
-				case ExciseStatusDto.NONTRADABLE: return ExciseStatus.NONTRADABLE;
-				case ExciseStatusDto.BROKEN: return ExciseStatus.BROKEN;
-				case ExciseStatusDto.STOLEN: return ExciseStatus.STOLEN;
+				case ExciseStatusDto.ReceivedAlreadyRegistered: return ExciseStatus.TRADABLE;
+				case ExciseStatusDto.ReceivedNew: return ExciseStatus.NONTRADABLE;
+				case ExciseStatusDto.Consumed: return ExciseStatus.BROKEN;
+				case ExciseStatusDto.SendingToCheque: return ExciseStatus.STOLEN;
 				// An API status outside the four known values throws instead of mapping to a
 				// default status.
 				default:

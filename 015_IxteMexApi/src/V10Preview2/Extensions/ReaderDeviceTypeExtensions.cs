@@ -17,15 +17,15 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			switch (deviceType)
 			{
 				case ReaderDeviceType.LocalReaderDevice:
-					return CardScanDeviceType.LocalReader;
+					return CardScanDeviceType.Mandatory;
 				case ReaderDeviceType.ExtendedLocalReaderDevice:
-					return CardScanDeviceType.ExtendedLocalReader;
+					return CardScanDeviceType.Optional;
 				case ReaderDeviceType.RemoteCashierReaderDevice:
-					return CardScanDeviceType.RemoteCashier;
+					return CardScanDeviceType.Virtual;
 				case ReaderDeviceType.RemoteReaderDevice:
-					return CardScanDeviceType.Remote;
+					return CardScanDeviceType.CommonUsing;
 				default:
-					return CardScanDeviceType.Unknown;
+					return CardScanDeviceType.Undefined;
 			}
 		}
 		#endregion

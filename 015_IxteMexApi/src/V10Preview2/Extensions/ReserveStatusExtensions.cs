@@ -45,11 +45,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			// which makes an unmapped reason visible instead of silently becoming Other.
 			switch (reason)
 			{
-				case ReserveCancelReason.GuestNotCome:
+				case ReserveCancelReason.NO_SHOW:
 					return ReserveCancelCause.GuestNotCome;
-				case ReserveCancelReason.CafeBusy:
+				case ReserveCancelReason.CANCELED:
 					return ReserveCancelCause.CafeBusy;
-				case ReserveCancelReason.Other:
+				case ReserveCancelReason.OTHER:
 					return ReserveCancelCause.Other;
 				default:
 					throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(ReserveCancelReason));
@@ -66,11 +66,11 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			switch (reason)
 			{
 				case ReserveCancelCause.GuestNotCome:
-					return ReserveCancelReason.GuestNotCome;
+					return ReserveCancelReason.NO_SHOW;
 				case ReserveCancelCause.CafeBusy:
-					return ReserveCancelReason.CafeBusy;
+					return ReserveCancelReason.CANCELED;
 				case ReserveCancelCause.Other:
-					return ReserveCancelReason.Other;
+					return ReserveCancelReason.OTHER;
 				// None means the reserve has no cancel cause, so the API gets null rather than a
 				// reason; the reverse conversion never produces None, because the API enum is
 				// expected to have no counterpart for it.

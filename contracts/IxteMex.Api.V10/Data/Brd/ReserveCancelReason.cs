@@ -5,8 +5,5 @@ namespace IxteMex.Api.Data.Brd
         CANCELED,
         NO_SHOW,
         OTHER,
-        GuestNotCome,
-        CafeBusy,
-        Other,
     }
 }

@@ -2,15 +2,10 @@ namespace IxteMex.Api.Data.Device
 {
     public enum CardScanDeviceType
     {
-        CommonUsing,
         Mandatory,
         Optional,
-        Undefined,
         Virtual,
-        LocalReader,
-        ExtendedLocalReader,
-        RemoteCashier,
-        Remote,
-        Unknown,
+        CommonUsing,
+        Undefined,
     }
 }

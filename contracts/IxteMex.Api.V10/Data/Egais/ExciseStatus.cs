@@ -6,9 +6,5 @@ namespace IxteMex.Api.Data.Egais
         ReceivedNew,
         Consumed,
         SendingToCheque,
-        None,
-        Intermediate,
-        Decided,
-        Expired,
     }
 }

@@ -16,7 +16,7 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
-using ReserveStatus = IxteMex.Api.Data.Brd.ReserveStatus;
+using ReserveStatus = Brarovo.Data.ReserveStatus;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {
