@@ -41,7 +41,7 @@ using Brarovo.CashServer.Services.MainCash;
 using Brarovo.Framework.Exceptions;
 using Brarovo.Data.V3;
 using IxteMex.Api.RemotingHelpers;
-using DeliveryStatus = IxteMex.Api.Data.Brd.DeliveryStatus;
+using DeliveryStatus = Brarovo.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10
 {

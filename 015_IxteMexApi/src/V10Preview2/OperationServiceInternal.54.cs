@@ -68,7 +68,7 @@ using IComboDefinition = IxteMex.Api.Data.Combo.IComboDefinition;
 using IPreliminaryOrder = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
 using ICafeSession = IxteMex.Api.Data.CafeSession.ICafeSession;
 using ModelFactory = IxteMex.Common.MvcFramework.ModelFactoryForApi;
-using DeliveryStatus = IxteMex.Api.Data.Brd.DeliveryStatus;
+using DeliveryStatus = Brarovo.Data.DeliveryStatus;
 using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
 
 namespace IxteMex.Api.V10Preview2

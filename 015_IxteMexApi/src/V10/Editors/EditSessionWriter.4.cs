@@ -19,7 +19,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.V10.Extensions;
 using IxteMex.Api.V10.Validators;
 using IEntity=IxteMex.Api.Data.Common.IEntity;
-using DeliveryStatus = IxteMex.Api.Data.Brd.DeliveryStatus;
+using DeliveryStatus = Brarovo.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10.Editors
 {
@@ -418,7 +418,7 @@ namespace IxteMex.Api.V10.Editors
 			{
 				// With no write-off chosen, a removal type whose write-off type is MANUAL still
 				// needs a user with an open personal session.
-				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.None:
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.Default:
 					if (removalType.WriteoffType == WriteoffType.MANUAL)
 					{
 						if (user == null)
@@ -435,15 +435,15 @@ namespace IxteMex.Api.V10.Editors
 						}
 					}
 					break;
-				// Salary discount is accepted only when the removal type allows no write-off.
-				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.SalaryDiscount:
+				// NoWriteoff is accepted only when the removal type allows no write-off.
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.NoWriteoff:
 					if (removalType.WriteoffType != WriteoffType.NONE)
 					{
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
 							removalType.Name, writeoffOptions.WriteoffType);
 					}
 					break;
-				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.SalaryPenalty:
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.AsEmployee:
 					// The write-off type is tested as flags, so a removal type may allow several
 					// kinds at once.
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.MODIFICATION))
@@ -452,14 +452,14 @@ namespace IxteMex.Api.V10.Editors
 							removalType.Name, writeoffOptions.WriteoffType);
 					}
 					break;
-				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.SalaryBonus:
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.AsExternalPerson:
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.BONUS))
 					{
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
 							removalType.Name, writeoffOptions.WriteoffType);
 					}
 					break;
-				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.ToUser:
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.SelectedEmployee:
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.MANUAL))
 					{
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",

@@ -30,7 +30,7 @@ namespace IxteMex.Api.V10.Extensions
 			switch (deliveryOrder.Delivery.Status)
 			{
 				case CashServerDeliveryStatus.VIRTUAL:
-					return DeliveryStatus.VIRTUAL;
+					return DeliveryStatus.New;
 				case CashServerDeliveryStatus.ACCOUNTING:
 					// A kitchen processing status, when present, takes priority over the item
 					// states.
@@ -39,15 +39,15 @@ namespace IxteMex.Api.V10.Extensions
 						return KitchenOrderStatusToDeliveryOrderStatus(processingStatus.Value);
 					return CalculateNewStatus(productStates);
 				case CashServerDeliveryStatus.ON_WAY:
-					return DeliveryStatus.ON_WAY;
+					return DeliveryStatus.Courier;
 				case CashServerDeliveryStatus.COURIER_DELIVERED:
 					return DeliveryStatus.COURIER_DELIVERED;
 				case CashServerDeliveryStatus.DELIVERED:
-					return DeliveryStatus.DELIVERED;
+					return DeliveryStatus.Delivered;
 				case CashServerDeliveryStatus.CLOSED:
-					return DeliveryStatus.CLOSED;
+					return DeliveryStatus.Closed;
 				case CashServerDeliveryStatus.CANCELLED:
-					return DeliveryStatus.CANCEL;
+					return DeliveryStatus.Cancelled;
 				default: 
 					throw new ArgumentOutOfRangeException();
 			}
@@ -60,26 +60,26 @@ namespace IxteMex.Api.V10.Extensions
 		private static DeliveryStatus CalculateNewStatus(IReadOnlyCollection<OrderProductState> productStates)
 		{
 			if (productStates.Count == 0)
-				return DeliveryStatus.NEW;
+				return DeliveryStatus.New;
 
 			var minState = productStates.Min();
 
 			switch (minState)
 			{
-				case OrderProductState.NEW: return DeliveryStatus.NEW;
+				case OrderProductState.NEW: return DeliveryStatus.New;
 
 				case OrderProductState.PRINTED:
 				case OrderProductState.COOKING:
-					return DeliveryStatus.COOKING;
+					return DeliveryStatus.Cooking;
 
-				case OrderProductState.COOKED: return DeliveryStatus.COOKED;
+				case OrderProductState.COOKED: return DeliveryStatus.Cooked;
 
 				// Served items report PACKED, as do packed and just-added ones.
-				case OrderProductState.SERVED: return DeliveryStatus.PACKED;
+				case OrderProductState.SERVED: return DeliveryStatus.Packed;
 
 				case OrderProductState.PACKED:
 				case OrderProductState.JUST_ADDED:
-					return DeliveryStatus.PACKED;
+					return DeliveryStatus.Packed;
 
 				default:
 					throw new ArgumentOutOfRangeException("minState");
@@ -91,12 +91,12 @@ namespace IxteMex.Api.V10.Extensions
 			// The sets are checked in order packed, cooked, cooking, so a status found in more
 			// than one set gets the later stage. A status in none of them throws.
 			if (ServiceFactory.Instance.Deliveries.ProcessingStatusesForPacked.Contains(orderProcessingStatus))
-				return DeliveryStatus.PACKED;
+				return DeliveryStatus.Packed;
 			if (ServiceFactory.Instance.Deliveries.ProcessingStatusesForCooked.Contains(orderProcessingStatus))
-				return DeliveryStatus.COOKED;
+				return DeliveryStatus.Cooked;
 
 			if (ServiceFactory.Instance.Deliveries.ProcessingStatusesForCooking.Contains(orderProcessingStatus))
-				return DeliveryStatus.COOKING;
+				return DeliveryStatus.Cooking;
 
 			throw new ArgumentOutOfRangeException("orderProcessingStatus");
 		}

@@ -553,7 +553,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                 // With no explicit type requested, a removal type whose only option is Yourself
                 // still needs a user who has an open personal session. A combined flag value that
                 // includes Yourself does not match this equality test.
-                case Api.Data.Orders.WriteoffOptions.Type.Undefined:
+                case Api.Data.Orders.WriteoffOptions.Type.Default:
                     {
                         if (removalType.WriteoffType == WriteoffType.Yourself)
                         {
@@ -574,7 +574,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                         break;
                     }
 
-                case Api.Data.Orders.WriteoffOptions.Type.Expense:
+                case Api.Data.Orders.WriteoffOptions.Type.NoWriteoff:
                     {
                         // Expense is allowed only for removal types that have no write-off type at
                         // all, which after the checks above means they have no account.
@@ -589,7 +589,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                         break;
                     }
 
-                case Api.Data.Orders.WriteoffOptions.Type.Writeoff:
+                case Api.Data.Orders.WriteoffOptions.Type.AsEmployee:
                     {
                         // WriteoffType is used as a set of flags here, so one removal type can
                         // allow several kinds of write-off.
@@ -603,7 +603,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                         break;
                     }
 
-                case Api.Data.Orders.WriteoffOptions.Type.Disposal:
+                case Api.Data.Orders.WriteoffOptions.Type.AsExternalPerson:
                     {
                         if (!removalType.WriteoffType.HasFlag(WriteoffType.Disposal))
                         {
@@ -615,7 +615,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                         break;
                     }
 
-                case Api.Data.Orders.WriteoffOptions.Type.Yourself:
+                case Api.Data.Orders.WriteoffOptions.Type.SelectedEmployee:
                     {
                         if (!removalType.WriteoffType.HasFlag(WriteoffType.Yourself))
                         {

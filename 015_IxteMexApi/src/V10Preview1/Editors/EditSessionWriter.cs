@@ -153,11 +153,11 @@ namespace IxteMex.Api.V10Preview1.Editors
                     return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, selectedUser);
                 case WriteoffOptions.Type.NoWriteoff:
                     return ServiceFactory.Instance.Orders.CreateNowriteoffDeletionMethod(removalType, comment);
-                case WriteoffOptions.Type.WriteoffAsCost:
+                case WriteoffOptions.Type.AsEmployee:
                     return ServiceFactory.Instance.Orders.CreateCafeDeletionMethod(removalType, comment);
-                case WriteoffOptions.Type.WriteoffAsPersonalPayment:
+                case WriteoffOptions.Type.AsExternalPerson:
                     return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, defaultUser);
-                case WriteoffOptions.Type.WriteoffAsPersonalPaymentWithSelectedEmployee:
+                case WriteoffOptions.Type.SelectedEmployee:
                     return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, selectedUser);
                 default:
                     // Unknown enum values fail here instead of silently choosing a method.

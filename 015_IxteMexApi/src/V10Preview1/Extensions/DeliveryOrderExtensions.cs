@@ -29,13 +29,13 @@ namespace IxteMex.Api.V10Preview1.Extensions
                 case DeliveryStatus.Confirmed:
                     return Api.Data.Brd.DeliveryStatus.Courier;
                 case DeliveryStatus.Delivery:
-                    return Api.Data.Brd.DeliveryStatus.Delivery;
+                    return Api.Data.Brd.DeliveryStatus.COURIER_DELIVERED;
                 case DeliveryStatus.Delivered:
                     return Api.Data.Brd.DeliveryStatus.Delivered;
                 case DeliveryStatus.Closed:
-                    return Api.Data.Brd.DeliveryStatus.Archived;
+                    return Api.Data.Brd.DeliveryStatus.Closed;
                 case DeliveryStatus.Rejected:
-                    return Api.Data.Brd.DeliveryStatus.Canceled;
+                    return Api.Data.Brd.DeliveryStatus.Cancelled;
                 default:
                     throw new ArgumentOutOfRangeException();
             }

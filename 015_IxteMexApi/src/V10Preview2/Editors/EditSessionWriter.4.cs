@@ -385,23 +385,23 @@ namespace IxteMex.Api.V10Preview2.Editors
 					break;
 				// Skipping write-off is allowed only when the removal type defines no write-off at
 				// all.
-				case WriteoffOptions.Type.WithoutWriteoff:
+				case WriteoffOptions.Type.NoWriteoff:
 					if (removalType.WriteoffType != WriteoffType.None)
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 					break;
-				case WriteoffOptions.Type.ToAccount:
+				case WriteoffOptions.Type.AsEmployee:
 					// WriteoffType is checked as a flag set, so a removal type may allow several
 					// targets at once.
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.Account))
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 					break;
-				case WriteoffOptions.Type.ToBudget:
+				case WriteoffOptions.Type.AsExternalPerson:
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.Budget))
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 					break;
 				// Writing off to discount also requires the selected user to have an open personal
 				// session.
-				case WriteoffOptions.Type.ToDiscount:
+				case WriteoffOptions.Type.SelectedEmployee:
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.ToDiscount))
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 					if (!Services.Users.HasPersonalSession(user))

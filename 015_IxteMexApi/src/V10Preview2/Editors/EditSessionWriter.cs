@@ -93,7 +93,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 		{
 			switch (writeoffOptions.WriteoffType)
 			{
-				case WriteoffOptions.Type.FromRemovalType:
+				case WriteoffOptions.Type.Default:
 					// With no account on the removal type, nothing is written off, whatever the
 					// flags say. Otherwise the Cafe flag is checked before the User flag, so a
 					// type carrying both writes off to the cafe.
@@ -107,11 +107,11 @@ namespace IxteMex.Api.V10Preview2.Editors
 						return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, selectedUser);
 				case WriteoffOptions.Type.NoWriteoff:
 					return ServiceFactory.Instance.Orders.CreateNowriteoffDeletionMethod(removalType, comment);
-				case WriteoffOptions.Type.Cafe:
+				case WriteoffOptions.Type.AsEmployee:
 					return ServiceFactory.Instance.Orders.CreateCafeDeletionMethod(removalType, comment);
-				case WriteoffOptions.Type.DefaultUser:
+				case WriteoffOptions.Type.AsExternalPerson:
 					return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, defaultUser);
-				case WriteoffOptions.Type.SelectedUser:
+				case WriteoffOptions.Type.SelectedEmployee:
 					return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, selectedUser);
 				default:
 					// Any type value outside the handled cases is rejected.

@@ -33,7 +33,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
         case Brarovo.CashServer.Services.Data.DeliveryStatus.Courier:
           return DeliveryStatus.Courier;
         case Brarovo.CashServer.Services.Data.DeliveryStatus.Evicted:
-          return DeliveryStatus.Evicted;
+          return DeliveryStatus.COURIER_DELIVERED;
         case Brarovo.CashServer.Services.Data.DeliveryStatus.Delivered:
           return DeliveryStatus.Delivered;
         case Brarovo.CashServer.Services.Data.DeliveryStatus.Closed:
@@ -49,13 +49,13 @@ namespace IxteMex.Api.V10Preview2.Extensions
     private static DeliveryStatus CalculateNewStatus(IReadOnlyCollection<OrderProductState> productStates)
     {
       if (productStates.Count == 0)
-        return DeliveryStatus.Opened;
+        return DeliveryStatus.New;
       // The least advanced item decides, relying on the enum order of OrderProductState. For
       // example, one Unsent item among cooked ones keeps the delivery Opened.
       switch (productStates.Min<OrderProductState>())
       {
         case OrderProductState.Unsent:
-          return DeliveryStatus.Opened;
+          return DeliveryStatus.New;
         case OrderProductState.Action:
         case OrderProductState.Sent:
           return DeliveryStatus.Cooking;
