@@ -243,11 +243,11 @@ namespace IxteMex.Api.V10Preview1 {
             }
 
             var product = GetProductSource(item.Product);
-            // PortionedProduct appears in the error message, but it is not among the types this
+            // Rate appears in the error message, but it is not among the types this
             // check accepts.
             if (product.Type.NotIn(ProductType.DISH, ProductType.MODIFIER, ProductType.GOODS, ProductType.SERVICE)) {
                 throw new ConstraintViolationException("Unsupported product type \"{0}\" of past order item \"{1}\" ({2}). Only \"{3}\", \"{4}\", \"{5}\", \"{6}\", and \"{7}\" product types allowed.",
-                    item.Product.Type, product.Name, product.Id, IxteMex.Api.Data.Assortment.ProductType.Dish, IxteMex.Api.Data.Assortment.ProductType.Modifier, IxteMex.Api.Data.Assortment.ProductType.Goods, IxteMex.Api.Data.Assortment.ProductType.Service, IxteMex.Api.Data.Assortment.ProductType.PortionedProduct);
+                    item.Product.Type, product.Name, product.Id, IxteMex.Api.Data.Assortment.ProductType.Dish, IxteMex.Api.Data.Assortment.ProductType.Modifier, IxteMex.Api.Data.Assortment.ProductType.Goods, IxteMex.Api.Data.Assortment.ProductType.Service, IxteMex.Api.Data.Assortment.ProductType.Rate);
             }
             // Services with a positive sum can be returned only against a known order that was
             // closed no more than 10 whole days ago.

@@ -479,15 +479,15 @@ namespace IxteMex.Api.V10Preview1
 
                 ServiceFactory.Instance.Deliveries.SetRideStatusAndMarkDeliveryIfProblem(builder, cashServerRideStatus, newStatusDetails);
 
-                // A Delivered or NoDeliveryRequired ride clears the external courier data by
+                // A CourierHasLeft or TaxiHasLeft ride clears the external courier data by
                 // passing null.
-                if (newStatus == IxteMex.Api.Data.Brd.RideStatus.Delivered || newStatus == IxteMex.Api.Data.Brd.RideStatus.NoDeliveryRequired)
+                if (newStatus == IxteMex.Api.Data.Brd.RideStatus.CourierHasLeft || newStatus == IxteMex.Api.Data.Brd.RideStatus.TaxiHasLeft)
                     SetExternalCourierServiceData(builder, null, authUser);
-                // A Finished ride also marks the delivery as delivered and fires the ride-finished
+                // A DeliveryFinished ride also marks the delivery as delivered and fires the ride-finished
                 // front event. Both happen on the builder before the single save below.
-                if (newStatus == IxteMex.Api.Data.Brd.RideStatus.Finished)
+                if (newStatus == IxteMex.Api.Data.Brd.RideStatus.DeliveryFinished)
                     Services.Deliveries.TrySetDeliveryDelivered(builder);
-                if (newStatus == IxteMex.Api.Data.Brd.RideStatus.Finished)
+                if (newStatus == IxteMex.Api.Data.Brd.RideStatus.DeliveryFinished)
                     ServiceFactory.Instance.FrontEvents.FireDeliveryRideFinished(builder, authUser, builder.Delivery.GetCustomer());
 
                 builder.ToBaseOrder().Save(lockHolder.LockedObjects);

@@ -565,16 +565,16 @@ namespace IxteMex.Api.V10Preview2
         // The status is written before the courier data and delivery state are touched, so the
         // later steps act on a builder that already carries the new status.
         ServiceFactory.Instance.Deliveries.SetRideStatusAndMarkDeliveryIfProblem(entityBuilder, toCashServerRideStatus, newStatusDetails);
-        // Entering InProgress or InProgressOffline clears the external courier data, so stale
+        // Entering CourierHasLeft or TaxiHasLeft clears the external courier data, so stale
         // courier details do not stay on a ride taken by another courier.
-        if (newStatus == IxteMex.Api.Data.Brd.RideStatus.InProgressOffline || newStatus == IxteMex.Api.Data.Brd.RideStatus.InProgress)
+        if (newStatus == IxteMex.Api.Data.Brd.RideStatus.TaxiHasLeft || newStatus == IxteMex.Api.Data.Brd.RideStatus.CourierHasLeft)
           this.SetExternalCourierServiceData(entityBuilder, (ExternalCourier) null, authUser);
         // A completed ride first marks the delivery as delivered, then fires the ride-finished
         // event, and both happen before the save. Firing the event later would let listeners see a
         // delivery that was not yet marked.
-        if (newStatus == IxteMex.Api.Data.Brd.RideStatus.Completed)
+        if (newStatus == IxteMex.Api.Data.Brd.RideStatus.DeliveryFinished)
           Services.Deliveries.TrySetDeliveryDelivered(entityBuilder);
-        if (newStatus == IxteMex.Api.Data.Brd.RideStatus.Completed)
+        if (newStatus == IxteMex.Api.Data.Brd.RideStatus.DeliveryFinished)
           ServiceFactory.Instance.FrontEvents.FireDeliveryRideFinished((Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder) entityBuilder, authUser, (ICustomer) entityBuilder.Delivery.GetCustomer());
         // The save reuses the locked objects held by this call's lock. The lock is released only
         // after the save and the log line.

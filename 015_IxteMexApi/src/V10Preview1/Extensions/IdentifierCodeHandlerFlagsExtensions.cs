@@ -21,11 +21,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // numeric values of the two enums never need to match; server flags not listed here
             // are dropped.
             if (flags.HasFlag(CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.INTERESTING_NUMBERS))
-				result = result | IdentifierCodeHandlerFlags.InterestingNumbers;
+				result = result | IdentifierCodeHandlerFlags.Range;
             if (flags.HasFlag(CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.DISCOUNT_CARDS)) 
-				result = result | IdentifierCodeHandlerFlags.DiscountCards;
+				result = result | IdentifierCodeHandlerFlags.Index;
             if (flags.HasFlag(CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.CLIENT_CARD))
-				result = result | IdentifierCodeHandlerFlags.ClientCard;
+				result = result | IdentifierCodeHandlerFlags.String;
 
             return result;
 	    }

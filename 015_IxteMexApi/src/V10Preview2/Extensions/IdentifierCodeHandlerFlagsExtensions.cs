@@ -13,18 +13,18 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		{
 			// Starting from NONE means an input with none of the three known flags converts to
 			// NONE.
-			var result = IdentifierCodeHandlerFlags.NONE;
+			var result = IdentifierCodeHandlerFlags.None;
 			if (flags.HasFlag(InternalIdentifierCodeHandlerFlags.ITEM_SEARCH))
 			{
-				result |= IdentifierCodeHandlerFlags.ReadItem;
+				result |= IdentifierCodeHandlerFlags.Range;
 			}
 			if (flags.HasFlag(InternalIdentifierCodeHandlerFlags.MARKING_CODE))
 			{
-				result |= IdentifierCodeHandlerFlags.ReadItemMarkingCode;
+				result |= IdentifierCodeHandlerFlags.Index;
 			}
 			if (flags.HasFlag(InternalIdentifierCodeHandlerFlags.MARK_OF_ORDER))
 			{
-				result |= IdentifierCodeHandlerFlags.EnterOrderManually;
+				result |= IdentifierCodeHandlerFlags.String;
 			}
 
 			return result;

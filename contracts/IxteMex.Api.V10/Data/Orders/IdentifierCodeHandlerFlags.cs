@@ -1,17 +1,13 @@
+using System;
+
 namespace IxteMex.Api.Data.Orders
 {
+    [Flags]
     public enum IdentifierCodeHandlerFlags
     {
-        Index,
-        None,
-        Range,
-        String,
-        InterestingNumbers,
-        DiscountCards,
-        ClientCard,
-        NONE,
-        ReadItem,
-        ReadItemMarkingCode,
-        EnterOrderManually,
+        None = 0,
+        Range = 1,
+        Index = 2,
+        String = 4,
     }
 }
