@@ -51,7 +51,7 @@ using Brarovo.Telemetry;
 using Brarovo.Data.V3;
 using Brarovo.CashServer.Services.Data.Delivery;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using OrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
+using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 using TaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
 

@@ -28,7 +28,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.Framework.Common.Network;
-using OrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
+using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 
 namespace IxteMex.Api.V10Preview1
 {
@@ -255,7 +255,7 @@ namespace IxteMex.Api.V10Preview1
                     // Counted as not closed: New or Bill status orders without a reserve that are
                     // table service orders, or owned by this terminal, or any order in tab mode.
                     var notClosedOrders = GetOrders(false, true).Cast<ICommonOrderEntity>().Where(
-                        o => o.Status.In(OrderStatus.NOT_PAID, OrderStatus.BILL_PRINTED) &&
+                        o => o.Status.In(OrderStatus.NEW, OrderStatus.BILL) &&
                              (o.IsTableServiceOrder() ||
                               (o.OwnerTerminalId == Services.LocalDevices.LocalTerminal.Id ||
                                Services.Config.Group.Current.IsTabMode)) &&
@@ -274,7 +274,7 @@ namespace IxteMex.Api.V10Preview1
 
                         // Billed orders need the stricter permission; unbilled ones accept either
                         // of the two permissions.
-                        if (notClosedOrders.Any(o => (o.Status == OrderStatus.BILL_PRINTED)))
+                        if (notClosedOrders.Any(o => (o.Status == OrderStatus.BILL)))
                         {
                             EditSessionWriter.CheckPermission(user, "transfer unclosed billed orders",
                                 Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS);

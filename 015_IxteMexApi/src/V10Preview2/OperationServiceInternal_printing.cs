@@ -221,7 +221,7 @@ namespace IxteMex.Api.V10Preview2
 
                 // The status is read from the entity, not the builder, before billing. An order
                 // that was already billed skips Bill and is passed to PrintBill as a repeat print.
-                var alreadyBilled = order.Status == OrderStatus.BILLED;
+                var alreadyBilled = order.Status == OrderStatus.Bill;
                 if (!alreadyBilled)
                 {
                     try
@@ -251,9 +251,9 @@ namespace IxteMex.Api.V10Preview2
 
                 // Unlike PrintBillCheque, this path calls Bill even for a billed order, so a
                 // repeat needs the reprint permission here.
-                if (orderBuilder.Status == OrderStatus.BILLED && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
+                if (orderBuilder.Status == OrderStatus.Bill && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
                 {
-                    throw new PermissionDeniedException($"Printing bill cheque for order in status {Api.Data.Orders.OrderStatus.BILLED} requires permission {Permission.CAN_PRINT_BILL_AGAIN}", new[] { Permission.CAN_PRINT_BILL_AGAIN.Code }, new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
+                    throw new PermissionDeniedException($"Printing bill cheque for order in status {Api.Data.Orders.OrderStatus.Bill} requires permission {Permission.CAN_PRINT_BILL_AGAIN}", new[] { Permission.CAN_PRINT_BILL_AGAIN.Code }, new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
                 }
 
                 try
@@ -368,7 +368,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
             }
 
-            if (orderBuilder.Status != OrderStatus.BILLED)
+            if (orderBuilder.Status != OrderStatus.Bill)
             {
                 throw new ConstraintViolationException($"Cannot cancel bill for order in status {orderBuilder.Status}.");
             }

@@ -2,18 +2,9 @@ namespace IxteMex.Api.Data.Orders
 {
     public enum OrderStatus
     {
-        BILL_PRINTED,
-        BILL_REQUESTED,
+        New,
         Bill,
         Closed,
         Deleted,
-        NEW,
-        NOT_CONFIRMED,
-        New,
-        OPENED,
-        BILLED,
-        BILL,
-        NeedsProcessing,
-        NOT_PAID,
     }
 }
