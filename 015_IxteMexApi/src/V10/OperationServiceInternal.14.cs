@@ -463,7 +463,7 @@ namespace IxteMex.Api.V10
             }
         }
 
-        private void TryEditCurrentPaymentScreen(Func<(IxteMex.Api.Data.Orders.IOrder, OperationContexts.IPaymentScreenUpdatedContext, IOperationService, IViewManager), IReadOnlyCollection<(Guid, decimal)>> callback)
+        private void TryEditCurrentPaymentScreen(Func<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IOperationService, IViewManager), IReadOnlyCollection<(Guid, decimal)>> callback)
         {
             ExceptionDispatchInfo exceptionFromCallback = null;
             var task = ServiceProviderFactory.Integrations.ScreenHandlers.OnCurrentPaymentScreenEdit(
@@ -684,7 +684,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException(nameof(permissionCode));
             // A single code is checked in CheckAny mode, which for one code means that code must
             // be granted.
-            return CheckPermissions(user, new[] { permissionCode }, PermissionsCheckMode.CheckAny, role);
+            return CheckPermissions(user, new[] { permissionCode }, PermissionsCheckMode.Any, role);
         }
     }
 }

@@ -35,7 +35,7 @@ namespace IxteMex.Api.V10
 		{
 			var order = TryGetPreliminaryOrderById(id);
 			if (order == null)
-				throw new EntityNotFoundException(id, typeof(Front.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+				throw new EntityNotFoundException(id, typeof(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 
 			return order;
 		}
@@ -85,7 +85,7 @@ namespace IxteMex.Api.V10
 			// reported before any bad input.
 			var order = Services.FrontEntities.TryGet<IPreliminaryOrder>(orderId);
 			if (order == null || order.Deleted)
-				throw new EntityNotFoundException(orderId, typeof(Front.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+				throw new EntityNotFoundException(orderId, typeof(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 
 			CheckPreliminaryOrderNumber(newNumber);
 			CheckPreliminaryOrderOriginName(newOriginName);
@@ -98,7 +98,7 @@ namespace IxteMex.Api.V10
 			}
 			catch (OrderWasDeletedException)
 			{
-				throw new EntityNotFoundException(order.Id, typeof(Front.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+				throw new EntityNotFoundException(order.Id, typeof(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 			}
 			catch (ProductNotFoundException ex)
 			{
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V10
 			}
 		}
 
-		static Guid GetPreliminaryOrderSource(Front.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
+		static Guid GetPreliminaryOrderSource(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
 		{
 			return order.Id;
 		}
@@ -171,9 +171,9 @@ namespace IxteMex.Api.V10
 				throw new ConstraintViolationException("Product item amount {0} has more than 3 decimal places.",
 					productItem.Amount);
 
-			if (productItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Dummy))
+			if (productItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Goods))
 				throw new ConstraintViolationException("Unsupported product type '{0}' of product item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
-					productItem.Dish.Type, ProductType.Dish, ProductType.Modifier, ProductType.Dummy);
+					productItem.Dish.Type, ProductType.Dish, ProductType.Modifier, ProductType.Goods);
 
 			var brarovoDish = GetProductSource(productItem.Dish);
 			var brarovoSize = productItem.ProductSize == null
@@ -257,9 +257,9 @@ namespace IxteMex.Api.V10
 			}
 			else
 			{
-				if (modifierItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Dummy))
+				if (modifierItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Goods))
 					throw new ConstraintViolationException("Unsupported product type '{0}' of simple modifier item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
-						modifierItem.Dish.Type, ProductType.Dish, ProductType.Modifier, ProductType.Dummy);
+						modifierItem.Dish.Type, ProductType.Dish, ProductType.Modifier, ProductType.Goods);
 			}
 
 			return new BrarovoPreliminaryOrderModifierItem(GetProductSource(modifierItem.Dish), modifierItem.Amount, modifierItem.IsChildModifier);

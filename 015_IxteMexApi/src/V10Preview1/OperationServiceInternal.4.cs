@@ -71,7 +71,7 @@ using IxteMex.Core.Data.Stores;
 using IxteMex.Api.V10Preview1.Data.Stores;
 using Brarovo.CashServer.Services.Data.Stores;
 using IxteMex.Api.V10Preview1.Data.Accounting;
-using IxteMex.Api.V10Preview1.Data.Common;
+using IxteMex.Api.Data.Common;
 using IxteMex.Api.V10Preview1.Data.Controls;
 using IxteMex.Api.V10Preview1.Data.Barcodes;
 using Direction = Brarovo.CashServer.Services.Data.Direction;
@@ -90,7 +90,7 @@ using IxteMex.Api.V10.Data.Orders;
 using IxteMex.Api.V10Preview1.Data.Orders;
 using System.Reactive.Disposables;
 using IxteMex.Api.V10Preview1.Data.Licensing;
-using IxteMex.Api.V10Preview1.Data.Menu;
+using IxteMex.Api.Data.Menu;
 using Brarovo.CashServer.Services.Data.UI;
 using IxteMex.Api.V10Preview1.Data.Agregator;
 using IxteMex.Api.V10Preview1.Agregator;
@@ -125,6 +125,7 @@ using GetHardwareRequest = Brarovo.CashServer.Services.Data.Hardware.GetHardware
 using Receipt = IxteMex.Api.V10Preview1.Terminals.Receipt;
 using Brarovo.CrossPlatformUtils.System;
 using Microsoft.Extensions.Logging;
+using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -27,6 +27,7 @@ using IxteMex.Common.MvcFramework.ModelInterfaces;
 using IPreliminaryOrderV10 = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
 using PreliminaryOrderItemModifierV10 = IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemModifier;
 using PreliminaryOrderItemProductV10 = IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct;
+using ProductType = IxteMex.Api.Data.Assortment.ProductType;
 
 namespace IxteMex.Api.V10Preview1 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
@@ -43,7 +44,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (Services.LocalDevices.IsWaiterStation || !(Services.Config.Group.Current.AllowFiscalGroupOverride.NeedSplitOrderBetweenCashRegisters &&
                   !Services.Orders.GetIncludedItems(order).IsEmpty())) {
                 return new CheckSplitResultDto {
-                    CheckSplitRequiredResult = CheckSplitRequiredResult.CanCompletePayment,
+                    CheckSplitRequiredResult = CheckSplitRequiredResult.NotRequired,
                     PointOfSale = projector.CreateFrom(Services.LocalDevices.DefaultPointOfSale),
                 };
             }
@@ -58,8 +59,8 @@ namespace IxteMex.Api.V10Preview1 {
             if (paymentModeSelection.PaymentInfos.Count >= 2)
             {
                 var result = currentGroup.AskCashierForMultiCashRegisterPayment
-                    ? CheckSplitRequiredResult.MultipleCashRegistersCashierAsking
-                    : CheckSplitRequiredResult.MultipleCashRegistersNotCashierAsking;
+                    ? CheckSplitRequiredResult.RequiredWithAsk
+                    : CheckSplitRequiredResult.Required;
 
                 return new CheckSplitResultDto
                 {
@@ -76,7 +77,7 @@ namespace IxteMex.Api.V10Preview1 {
             var pointOfSale = Services.CashRegister.TryGetPointOfSaleByCashRegister(cashRegister);
             return new CheckSplitResultDto
             {
-                CheckSplitRequiredResult = CheckSplitRequiredResult.CanCompletePayment,
+                CheckSplitRequiredResult = CheckSplitRequiredResult.NotRequired,
                 PointOfSale = projector.CreateFrom(pointOfSale)
             };
         }

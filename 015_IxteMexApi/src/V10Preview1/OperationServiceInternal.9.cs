@@ -38,7 +38,7 @@ using IxteMex.Api.V10Preview1.Data.Orders;
 using IxteMex.Api.V10Preview1.Data.PaymentProcessing;
 using IxteMex.Api.Data.Common.LockInfo;
 using Brarovo.CashServer.Services.Data.DeferredSales;
-using IxteMex.Api.V10Preview1.Data.Discounts;
+using IxteMex.Api.Data.Discounts;
 using IxteMex.Api.Media.Data;
 using Brarovo.CashServer.Services.Data.Media;
 using mediaServices = IxteMex.Api.V10Preview1.Media.Services;
@@ -51,6 +51,8 @@ using Brarovo.Framework.Common.IO;
 using IxteMex.Api.V10Preview1.Data;
 using Brarovo.CashServer.Services.Integration.CRM;
 using Brarovo.CashServer.Services.Integration.CRM.SocialProjects;
+using SearchType = IxteMex.Api.Data.Search.SearchType;
+using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 namespace IxteMex.Api.V10Preview1
 {
@@ -183,7 +185,7 @@ namespace IxteMex.Api.V10Preview1
 
 		#region Selective discount
 
-		private static ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings([NotNull] IBaseOrderEntity order, [NotNull] Front.Api.Data.Orders.IDiscountItem apiDiscountItem)
+		private static ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings([NotNull] IBaseOrderEntity order, [NotNull] IxteMex.Api.Data.Orders.IDiscountItem apiDiscountItem)
 		{
 			if (order == null) throw new ArgumentNullException(nameof(order));
 			if (apiDiscountItem == null) throw new ArgumentNullException(nameof(apiDiscountItem));

@@ -28,6 +28,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.Framework.Common.Network;
+using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 
 namespace IxteMex.Api.V10Preview1
 {
@@ -254,7 +255,7 @@ namespace IxteMex.Api.V10Preview1
                     // Counted as not closed: New or Bill status orders without a reserve that are
                     // table service orders, or owned by this terminal, or any order in tab mode.
                     var notClosedOrders = GetOrders(false, true).Cast<ICommonOrderEntity>().Where(
-                        o => o.Status.In(OrderStatus.NOT_PAID, OrderStatus.BILL_PRINTED) &&
+                        o => o.Status.In(OrderStatus.NEW, OrderStatus.BILL) &&
                              (o.IsTableServiceOrder() ||
                               (o.OwnerTerminalId == Services.LocalDevices.LocalTerminal.Id ||
                                Services.Config.Group.Current.IsTabMode)) &&
@@ -273,14 +274,14 @@ namespace IxteMex.Api.V10Preview1
 
                         // Billed orders need the stricter permission; unbilled ones accept either
                         // of the two permissions.
-                        if (notClosedOrders.Any(o => (o.Status == OrderStatus.BILL_PRINTED)))
+                        if (notClosedOrders.Any(o => (o.Status == OrderStatus.BILL)))
                         {
                             EditSessionWriter.CheckPermission(user, "transfer unclosed billed orders",
                                 Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS);
                         }
                         else
                         {
-                            EditSessionWriter.CheckPermission(user, PermissionsCheckMode.CHECK_ANY_PERMISSION,
+                            EditSessionWriter.CheckPermission(user, PermissionsCheckMode.Any,
                                 "transfer unclosed orders",
                                 Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS,
                                 Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
@@ -533,15 +534,15 @@ namespace IxteMex.Api.V10Preview1
                 $"Cannot get data for cash register with id {cashRegister.Id}");
         }
 
-        private static Data.Device.Results.CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister,
-            IReadOnlyList<Data.Device.Tasks.CashRegisterStatusField> statusFields)
+        private static IxteMex.Api.Data.Device.Results.CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister,
+            IReadOnlyList<IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields)
         {
             CheckCashregisterOperationPermission(user);
 
             // An empty field list returns an empty status without contacting the register.
             if (statusFields.IsEmpty())
             {
-                return new Data.Device.Results.CashRegisterStatus();
+                return new IxteMex.Api.Data.Device.Results.CashRegisterStatus();
             }
 
             var result = Services.CashRegister.GetCashRegisterStatus(cashRegister, user,
@@ -556,7 +557,7 @@ namespace IxteMex.Api.V10Preview1
                 $"Cannot get CashRegisterStatus for cash register with id {cashRegister.Id}");
         }
 
-        private static Data.Device.Results.QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
+        private static IxteMex.Api.Data.Device.Results.QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
 

@@ -25,7 +25,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Xml.Linq;
 using Brarovo.Data.Attributes;
-using IxteMex.Api.V10Preview1.Data.Assortment;
+using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.V9.Services;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using IxteMex.Api.Data.Common;
@@ -67,7 +67,7 @@ namespace IxteMex.Api.V10Preview2 {
     [SuppressMessage("ReSharper", "InconsistentNaming")]
     [SuppressMessage("ReSharper", "PartialTypeWithSinglePart")]
     internal sealed partial class OperationServiceInternal
-        : Front.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+        : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
         /// One logger shared by every instance. Trace-level checks below read it on each call, so

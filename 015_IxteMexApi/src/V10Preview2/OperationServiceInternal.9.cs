@@ -22,6 +22,8 @@ using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Data.Orders;
 using IxteMex.Api.V10Preview2.Editors;
 using IxteMex.Api.V10Preview2.Extensions;
+using SearchType = IxteMex.Api.Data.Search.SearchType;
+using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
 
 #pragma warning disable 618
 
@@ -149,7 +151,7 @@ namespace IxteMex.Api.V10Preview2
             return new EditSession(Interlocked.Increment(ref editSessionCounter));
         }
 
-        internal Front.Api.Editors.ISubmittedEntities? SubmitChanges(IUser user, IxteMex.Api.Editors.IEditSession editSession)
+        internal IxteMex.Api.Editors.ISubmittedEntities? SubmitChanges(IUser user, IxteMex.Api.Editors.IEditSession editSession)
         {
             if (user == null) throw new ArgumentNullException(nameof(user));
             if (editSession == null) throw new ArgumentNullException(nameof(editSession));

@@ -80,6 +80,7 @@ using static IxteMex.Api.V10Preview2.Extensions.AgentResultsExtensions;
 
 using Category = Brarovo.Data.Category;
 using Setup = Brarovo.CashServer.Services.Config.CafeSetup;
+using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 
 #endregion
 
@@ -302,7 +303,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 						}
 						else
 						{
-							EditSessionWriter.CheckPermission(user, PermissionsCheckMode.ANY, "transfer unclosed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS, Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
+							EditSessionWriter.CheckPermission(user, PermissionsCheckMode.Any, "transfer unclosed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS, Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
 						}
 					}
 				}

@@ -31,6 +31,7 @@ using ApiPrintData = IxteMex.Api.Data.Print;
 using EntryBuilders = Brarovo.CashServer.Services.EntityBuilders.Orders.Entry;
 using ApiOrders = IxteMex.Api.Data.Orders;
 using BuildersCommon = Brarovo.CashServer.Services.EntityBuilders.Common;
+using OrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
 
 namespace IxteMex.Api.V10Preview2
 {
@@ -43,7 +44,7 @@ namespace IxteMex.Api.V10Preview2
             var option = Services.Config.DeliverySettings.DeliveryBillPrintTimeOption;
             if (option != DeliveryBillPrintTimeOption.MANUALLY)
             {
-                throw new InvalidOperationException($"Cannot print delivery bill manually, because delivery bill print time option is set to {option.ToApi()}. Use {nameof(IxteMex.Api.V10Preview2.Data.Settings.DeliverySettings.DeliveryBillPrintTimeOption)} to check how should delivery bill be printed — manually or automatically.");
+                throw new InvalidOperationException($"Cannot print delivery bill manually, because delivery bill print time option is set to {option.ToApi()}. Use {nameof(IxteMex.Api.Data.Settings.DeliverySettings.DeliveryBillPrintTimeOption)} to check how should delivery bill be printed — manually or automatically.");
             }
 
             using (ILockHolder lockHolder = GetLockSilent(order))
@@ -220,7 +221,7 @@ namespace IxteMex.Api.V10Preview2
 
                 // The status is read from the entity, not the builder, before billing. An order
                 // that was already billed skips Bill and is passed to PrintBill as a repeat print.
-                var alreadyBilled = order.Status == OrderStatus.BILLED;
+                var alreadyBilled = order.Status == OrderStatus.Bill;
                 if (!alreadyBilled)
                 {
                     try
@@ -250,9 +251,9 @@ namespace IxteMex.Api.V10Preview2
 
                 // Unlike PrintBillCheque, this path calls Bill even for a billed order, so a
                 // repeat needs the reprint permission here.
-                if (orderBuilder.Status == OrderStatus.BILLED && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
+                if (orderBuilder.Status == OrderStatus.Bill && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
                 {
-                    throw new PermissionDeniedException($"Printing bill cheque for order in status {Api.Data.Orders.OrderStatus.BILLED} requires permission {Permission.CAN_PRINT_BILL_AGAIN}", new[] { Permission.CAN_PRINT_BILL_AGAIN.Code }, new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
+                    throw new PermissionDeniedException($"Printing bill cheque for order in status {Api.Data.Orders.OrderStatus.Bill} requires permission {Permission.CAN_PRINT_BILL_AGAIN}", new[] { Permission.CAN_PRINT_BILL_AGAIN.Code }, new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
                 }
 
                 try
@@ -281,7 +282,7 @@ namespace IxteMex.Api.V10Preview2
                 var unconfirmedBillCancellation = Services.Config.DoNotAuthorizeBillCancellation;
                 PrecheckCancelBillOperation(user, orderBuilder, unconfirmedBillCancellation);
 
-                // Print bill on cash register to avoid orders mismatch in cash machine and Front.Api object model.
+                // Print bill on cash register to avoid orders mismatch in cash machine and IxteMex.Api object model.
                 Services.CashRegister.PrintBillOnCashRegisterAsync(orderBuilder, user, false, true);
 
                 Services.Orders.CancelBill(orderBuilder, user, unconfirmedBillCancellation, lockHolder.LockedObjects);
@@ -367,7 +368,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
             }
 
-            if (orderBuilder.Status != OrderStatus.BILLED)
+            if (orderBuilder.Status != OrderStatus.Bill)
             {
                 throw new ConstraintViolationException($"Cannot cancel bill for order in status {orderBuilder.Status}.");
             }

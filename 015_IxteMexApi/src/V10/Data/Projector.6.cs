@@ -50,7 +50,7 @@ using IxteMex.Api.V8.Data.OrderTableBookings;
 using IxteMex.Api.V8.Data.Subscriptions;
 using IxteMex.Api.V10.Data.Entities.Printers;
 using IxteMex.Api.V10.Data.Orders.CookingResources;
-using IxteMex.Api.V10.Data.View.OrderArrangement;
+using IxteMex.Api.Data.View.OrderArrangement;
 using IxteMex.Api.V10.Data.Websites;
 using IxteMex.Api.V7.Data.Orders;
 using IxteMex.Api.V7.Data.Orders.CookingResources;
@@ -59,23 +59,23 @@ using Brarovo.Framework.Common.Data;
 using IxteMex.Api.V8.ExportV4.DataTypes;
 using WebMenuItem = IxteMex.Api.V7.Data.View.OrderArrangement.WebMenuItem;
 using IxteMex.Api.Data.Couriers;
-using IxteMex.Api.V10.Data.View;
+using IxteMex.Api.Data.View;
 using IxteMex.Api.V10.Extensions.Views;
 using IxteMex.Api.V9.Data.Orders;
 using Brarovo.Translit;
 using IAddress = Brarovo.CashServer.Services.Data.Addresses.IAddress;
 using IModifier_V7 = IxteMex.Api.V7.Data.Orders.IModifier;
 using IOrderItem = Brarovo.CashServer.Services.Data.Orders.Items.IOrderItem;
-using View = IxteMex.Api.V10.Data.View;
-using ViewObject = IxteMex.Api.V10.Data.View.ViewObject;
+using View = IxteMex.Api.Data.View;
+using ViewObject = IxteMex.Api.Data.View.ViewObject;
 using IxteMex.Api.V10.Data.Orders.SpecificationPrototypes;
 using IMenuItem = IxteMex.Api.Data.View.IMenuItem;
 using IMenuGroup = IxteMex.Api.Data.View.IMenuGroup;
 using IObjectWithImages = IxteMex.Api.V10.Data.Orders.IObjectWithImages;
-using IxteMex.Api.V10.Data.View.Specifications;
+using IxteMex.Api.Data.View.Specifications;
 using IxteMex.Api.V10.Data.Couriers.DeliveryLeaderboard;
-using IxteMex.Api.V10.Data.View.Pickers;
-using IxteMex.Api.V10.Data.View.QuickTab;
+using IxteMex.Api.Data.View.Pickers;
+using IxteMex.Api.Data.View.QuickTab;
 using IxteMex.Api.Data.Orders.Topology.Transit;
 using ICookingPrinter = IxteMex.Api.V10.Data.Orders.CookingResources.ICookingPrinter;
 using Brarovo.CashServer.Services.EntityBuilders.Guests;
@@ -88,9 +88,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Docs;
 using IxteMex.Api.UI;
 using Brarovo.CashServer.Services;
 using IxteMex.Api.Data.Orders.SpecificationPrototypes;
-using IxteMex.Api.V10.Data.Discounts;
-using DiscountPrototype = IxteMex.Api.V10.Data.Discounts.DiscountPrototype;
-using ServiceInfo = IxteMex.Api.V10.Data.Common.ServiceInfo;
+using IxteMex.Api.Data.Discounts;
+using DiscountPrototype = IxteMex.Api.Data.Discounts.DiscountPrototype;
+using ServiceInfo = IxteMex.Api.Data.Common.ServiceInfo;
 using Brarovo.Data;
 using IxteMex.Api.V10.Data.Payments;
 using IxteMex.Api.V10.Extensions.Data.View;
@@ -113,12 +113,12 @@ namespace IxteMex.Api.V10.Data
     internal sealed partial class Projector
     {
         /// <summary>
-        /// Incapsulates <see cref="Front.Api.Data.Orders.IDiscountItem"/> creation logic.
+        /// Incapsulates <see cref="IxteMex.Api.Data.Orders.IDiscountItem"/> creation logic.
         /// </summary>
         /// <param name="source">Source instance.</param>
         /// <param name="order">Source order to include in result data object.</param>
         /// <returns></returns>
-        internal Front.Api.Data.Orders.IDiscountItem CreateFrom(
+        internal IxteMex.Api.Data.Orders.IDiscountItem CreateFrom(
             Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source,
             Brarovo.CashServer.Services.Data.Orders.IBaseOrder order)
         {
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V10.Data
             // The result is always the V10 DiscountItem, returned through the shared interface, so
             // plugins built against the interface read the same object whichever API version they
             // target.
-            return new Front.Api.V10.Data.Orders.DiscountItem()
+            return new IxteMex.Api.V10.Data.Orders.DiscountItem()
             {
                 DiscountType = CreateFrom(source.Type),
 
@@ -144,12 +144,12 @@ namespace IxteMex.Api.V10.Data
         }
 
         /// <summary>
-        /// Incapsulates <see cref="Front.Api.Data.Orders.IAppliedDiscountItem"/> creation logic.
+        /// Incapsulates <see cref="IxteMex.Api.Data.Orders.IAppliedDiscountItem"/> creation logic.
         /// </summary>
         /// <param name="source">Source instance.</param>
         /// <param name="order">Source order to include in result data object.</param>
         /// <returns></returns>
-        internal Front.Api.Data.Orders.IAppliedDiscountItem CreateFrom(
+        internal IxteMex.Api.Data.Orders.IAppliedDiscountItem CreateFrom(
             Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem source,
             Brarovo.CashServer.Services.Data.Orders.IBaseOrder order)
         {
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V10.Data
             // and 0 on another leaves only the first line in the map. IsRounding takes its value
             // from IsRoundDiscount, so plugins can tell a rounding discount apart from one a
             // person applied.
-            return new Front.Api.V10.Data.Orders.AppliedDiscountItem()
+            return new IxteMex.Api.V10.Data.Orders.AppliedDiscountItem()
             {
                 Discount = CreateFrom(
                     source.Discount,

@@ -30,7 +30,7 @@ using IxteMex.Api.V10.Data.Organization.Sections;
 using IxteMex.Api.V10.Data.Payments;
 using IxteMex.Api.V10.Data.Schedule;
 using IxteMex.Api.V10.Data.Security;
-using IxteMex.Api.V10.Data.View;
+using IxteMex.Api.Data.View;
 using IxteMex.Api.V10.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
@@ -48,6 +48,9 @@ using IDeliverySettings = IxteMex.Api.Data.Organization.IDeliverySettings;
 using IAutoAdditionSettings = IxteMex.Api.Data.Organization.IAutoAdditionSettings;
 using IConception = IxteMex.Api.Data.Organization.IConception;
 using IPointOfSale = IxteMex.Api.Data.Organization.IPointOfSale;
+using IContainer = IxteMex.Api.Data.Assortment.IContainer;
+using ICurrency = IxteMex.Api.Data.Brd.ICurrency;
+using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
 
 namespace IxteMex.Api.V10.Data
 {

@@ -19,6 +19,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.V10.Extensions;
 using IxteMex.Api.V10.Validators;
 using IEntity=IxteMex.Api.Data.Common.IEntity;
+using DeliveryStatus = Brarovo.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10.Editors
 {
@@ -219,17 +220,17 @@ namespace IxteMex.Api.V10.Editors
 			}
 		}
 
-		internal static void CheckProductCanSetMarkingCodes(IProduct product, IReadOnlyCollection<Data.Orders.OrderItemIdentifierCode> codes)
+		internal static void CheckProductCanSetMarkingCodes(IProduct product, IReadOnlyCollection<IxteMex.Api.Data.Orders.OrderItemIdentifierCode> codes)
 		{
 			if (product.CanSetMark())
 			{
 				return;
 			}
 
-			if (codes.Any(code => code.Flags.HasFlag(Data.Orders.OrderItemIdentifierCodeFlags.MarkingCode)))
+			if (codes.Any(code => code.Flags.HasFlag(IxteMex.Api.Data.Orders.OrderItemIdentifierCodeFlags.MarkingCode)))
 			{
 				throw new ConstraintViolationException(
-					$"Product \"{product.Name}\" does not support marking codes, but one or more codes have the {nameof(Data.Orders.OrderItemIdentifierCodeFlags.MarkingCode)} flag.");
+					$"Product \"{product.Name}\" does not support marking codes, but one or more codes have the {nameof(IxteMex.Api.Data.Orders.OrderItemIdentifierCodeFlags.MarkingCode)} flag.");
 			}
 		}
 
@@ -338,19 +339,19 @@ namespace IxteMex.Api.V10.Editors
 			}
 		}
 
-		internal static void CheckProductCourse(Data.Orders.OrderItemCourse course)
+		internal static void CheckProductCourse(IxteMex.Api.Data.Orders.OrderItemCourse course)
 		{
 			// Enum.IsDefined catches casted integers that match no declared member.
-			if (!Enum.IsDefined(typeof(Data.Orders.OrderItemCourse), course))
+			if (!Enum.IsDefined(typeof(IxteMex.Api.Data.Orders.OrderItemCourse), course))
 			{
 				throw new ArgumentOutOfRangeException("course", course, "Order item course must be one of the OrderItemCourse enum values");
 			}
 		}
 
-		internal static void CheckProductCourseAndOrderTypeCompatibility(Data.Orders.OrderItemCourse course, string productName, IBaseOrder order)
+		internal static void CheckProductCourseAndOrderTypeCompatibility(IxteMex.Api.Data.Orders.OrderItemCourse course, string productName, IBaseOrder order)
 		{
 			// Delivery orders and fast-food orders accept only NotSet as the course.
-			if (order is IDeliveryOrder && course != Data.Orders.OrderItemCourse.NotSet)
+			if (order is IDeliveryOrder && course != IxteMex.Api.Data.Orders.OrderItemCourse.NotSet)
 			{
 				throw new ConstraintViolationException(
 					string.Format(
@@ -358,7 +359,7 @@ namespace IxteMex.Api.V10.Editors
 						course, productName, order.Number, order.Id, "DeliveryOrder"));
 			}
 
-			if (order.IsFastFoodOrder() && course != Data.Orders.OrderItemCourse.NotSet)
+			if (order.IsFastFoodOrder() && course != IxteMex.Api.Data.Orders.OrderItemCourse.NotSet)
 			{
 				throw new ConstraintViolationException(
 					string.Format(
@@ -367,9 +368,9 @@ namespace IxteMex.Api.V10.Editors
 			}
 		}
 
-		internal static void CheckGender(Data.Brd.Gender gender)
+		internal static void CheckGender(IxteMex.Api.Data.Brd.Gender gender)
 		{
-			if (!Enum.IsDefined(typeof(Data.Brd.Gender), gender))
+			if (!Enum.IsDefined(typeof(IxteMex.Api.Data.Brd.Gender), gender))
 			{
 				throw new ArgumentOutOfRangeException("gender", gender, "Client gender must be one of the Gender enum values");
 			}
@@ -386,7 +387,7 @@ namespace IxteMex.Api.V10.Editors
 			}
 		}
 
-		internal static void CheckWriteoffOptions(string comment, Data.Orders.WriteoffOptions writeoffOptions,
+		internal static void CheckWriteoffOptions(string comment, IxteMex.Api.Data.Orders.WriteoffOptions writeoffOptions,
 			IRemovalType removalType, IUser user)
 		{
 			// These checks run before the switch, so an inconsistent or unavailable removal type
@@ -417,7 +418,7 @@ namespace IxteMex.Api.V10.Editors
 			{
 				// With no write-off chosen, a removal type whose write-off type is MANUAL still
 				// needs a user with an open personal session.
-				case Data.Orders.WriteoffOptions.Type.None:
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.Default:
 					if (removalType.WriteoffType == WriteoffType.MANUAL)
 					{
 						if (user == null)
@@ -434,15 +435,15 @@ namespace IxteMex.Api.V10.Editors
 						}
 					}
 					break;
-				// Salary discount is accepted only when the removal type allows no write-off.
-				case Data.Orders.WriteoffOptions.Type.SalaryDiscount:
+				// NoWriteoff is accepted only when the removal type allows no write-off.
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.NoWriteoff:
 					if (removalType.WriteoffType != WriteoffType.NONE)
 					{
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
 							removalType.Name, writeoffOptions.WriteoffType);
 					}
 					break;
-				case Data.Orders.WriteoffOptions.Type.SalaryPenalty:
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.AsEmployee:
 					// The write-off type is tested as flags, so a removal type may allow several
 					// kinds at once.
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.MODIFICATION))
@@ -451,14 +452,14 @@ namespace IxteMex.Api.V10.Editors
 							removalType.Name, writeoffOptions.WriteoffType);
 					}
 					break;
-				case Data.Orders.WriteoffOptions.Type.SalaryBonus:
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.AsExternalPerson:
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.BONUS))
 					{
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
 							removalType.Name, writeoffOptions.WriteoffType);
 					}
 					break;
-				case Data.Orders.WriteoffOptions.Type.ToUser:
+				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.SelectedEmployee:
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.MANUAL))
 					{
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
@@ -474,7 +475,7 @@ namespace IxteMex.Api.V10.Editors
 				// Values outside the known enum members end up here.
 				default:
 					throw new System.ComponentModel.InvalidEnumArgumentException(nameof(writeoffOptions),
-						(int)writeoffOptions.WriteoffType, typeof(Data.Orders.WriteoffOptions.Type));
+						(int)writeoffOptions.WriteoffType, typeof(IxteMex.Api.Data.Orders.WriteoffOptions.Type));
 			}
 		}
 
@@ -489,7 +490,7 @@ namespace IxteMex.Api.V10.Editors
 			{
 				throw new ConstraintViolationException(
 					"Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
-					orderStatus.ToApiOrderStatus(), Data.Orders.OrderStatus.New);
+					orderStatus.ToApiOrderStatus(), IxteMex.Api.Data.Orders.OrderStatus.New);
 			}
 		}
 
@@ -500,7 +501,7 @@ namespace IxteMex.Api.V10.Editors
 			{
 				throw new ConstraintViolationException(
 					"Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
-					orderStatus.ToApiOrderStatus(), Data.Orders.OrderStatus.Closed);
+					orderStatus.ToApiOrderStatus(), IxteMex.Api.Data.Orders.OrderStatus.Closed);
 			}
 		}
 

@@ -15,12 +15,12 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// <summary>
 		/// Соответствия типов документов в типы из серверной модели
 		/// </summary>
-		private static readonly Dictionary<CashServer.Services.Data.Documents.DocumentType, Data.Documents.DocumentType> ServerDocumentTypeToApiDocumentType;
+		private static readonly Dictionary<CashServer.Services.Data.Documents.DocumentType, IxteMex.Api.Data.Documents.DocumentType> ServerDocumentTypeToApiDocumentType;
 
 		/// <summary>
 		/// Конвертирует тип документа в тип, понятный API
 		/// </summary>
-		public static Data.Documents.DocumentType ToApiDocumentType(this CashServer.Services.Data.Documents.DocumentType type)
+		public static IxteMex.Api.Data.Documents.DocumentType ToApiDocumentType(this CashServer.Services.Data.Documents.DocumentType type)
 		{
 			// The indexer throws KeyNotFoundException for a document type that is not listed in
 			// the table.
@@ -34,17 +34,17 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		{
 			// The server names differ in places: SALE becomes SalesReceipt and PREPAID becomes
 			// PrepaymentReceipt; a server type missing here makes the conversion throw.
-			ServerDocumentTypeToApiDocumentType = new Dictionary<CashServer.Services.Data.Documents.DocumentType, Data.Documents.DocumentType>
+			ServerDocumentTypeToApiDocumentType = new Dictionary<CashServer.Services.Data.Documents.DocumentType, IxteMex.Api.Data.Documents.DocumentType>
 			{
-				{ DocumentType.EXTERNAL_EXPENDITURE, Data.Documents.DocumentType.ExternalExpenditure },
-				{ DocumentType.EXTERNAL_INCOME, Data.Documents.DocumentType.ExternalIncome },
-				{ DocumentType.INTERNAL_EXPENDITURE, Data.Documents.DocumentType.InternalExpenditure },
-				{ DocumentType.INTERNAL_INCOME, Data.Documents.DocumentType.InternalIncome},
-				{ DocumentType.INTERNAL_TRANSFER, Data.Documents.DocumentType.InternalTransfer },
-				{ DocumentType.BROKEN, Data.Documents.DocumentType.Broken },
-				{ DocumentType.SALE, Data.Documents.DocumentType.SalesReceipt },
-				{ DocumentType.PREPAID, Data.Documents.DocumentType.PrepaymentReceipt },
-				{ DocumentType.INTERNAL_RETURN, Data.Documents.DocumentType.InternalReturn }
+				{ DocumentType.EXTERNAL_EXPENDITURE, IxteMex.Api.Data.Documents.DocumentType.ORDER_ADDITION },
+				{ DocumentType.EXTERNAL_INCOME, IxteMex.Api.Data.Documents.DocumentType.ORDER_WRITEOFF },
+				{ DocumentType.INTERNAL_EXPENDITURE, IxteMex.Api.Data.Documents.DocumentType.MANUAL_WRITEOFF },
+				{ DocumentType.INTERNAL_INCOME, IxteMex.Api.Data.Documents.DocumentType.MONEY_INTAKE},
+				{ DocumentType.INTERNAL_TRANSFER, IxteMex.Api.Data.Documents.DocumentType.CAFE_SETUP_PUTTING },
+				{ DocumentType.BROKEN, IxteMex.Api.Data.Documents.DocumentType.CAFE_SETUP_REMOVAL },
+				{ DocumentType.SALE, IxteMex.Api.Data.Documents.DocumentType.INVENTORY },
+				{ DocumentType.PREPAID, IxteMex.Api.Data.Documents.DocumentType.MONEY_OUTCOME },
+				{ DocumentType.INTERNAL_RETURN, IxteMex.Api.Data.Documents.DocumentType.INCOMING_INVOICE }
 			};
 		}
 	}

@@ -4,6 +4,7 @@ using Brarovo.CashServer.Services.ServicesProvider;
 using Brarovo.Data;
 using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Data.Organization;
+using LegalAddress = IxteMex.Api.Data.Organization.LegalAddress;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {
@@ -15,7 +16,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// <summary>
 		/// Таблица соответствия серверных типов <see cref= "CashServer.Services.Data.OrderTypeFillRequirements" /> типам API
 		/// </summary>
-		private static readonly Dictionary<CashServer.Services.Data.OrderTypeFillRequirements, Data.Organization.OrderTypeFillRequirements> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements;
+		private static readonly Dictionary<CashServer.Services.Data.OrderTypeFillRequirements, IxteMex.Api.Data.Organization.OrderTypeFillRequirements> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements;
 
         /// <summary>
         /// Таблица соответствия серверных настроек <see cref="CafeSessionCanDeleteOrdersOutOfSessionSetup"/> настройкам API <see cref="CanDeleteOrdersOutOfCafeSession"/>
@@ -29,12 +30,12 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		{
 			// Four fill-requirement levels are mapped; any server value missing here makes the
 			// lookup below throw.
-			CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements = new Dictionary<CashServer.Services.Data.OrderTypeFillRequirements, Data.Organization.OrderTypeFillRequirements>
+			CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements = new Dictionary<CashServer.Services.Data.OrderTypeFillRequirements, IxteMex.Api.Data.Organization.OrderTypeFillRequirements>
 			{
-				{ CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_FULLY, Data.Organization.OrderTypeFillRequirements.RequiredFully },
-				{ CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_PARTIALLY, Data.Organization.OrderTypeFillRequirements.RequiredPartially },
-				{ CashServer.Services.Data.OrderTypeFillRequirements.OPTIONAL, Data.Organization.OrderTypeFillRequirements.Optional },
-				{ CashServer.Services.Data.OrderTypeFillRequirements.NONE, Data.Organization.OrderTypeFillRequirements.None }
+				{ CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_FULLY, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_HOME_DELIVERY },
+				{ CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_PARTIALLY, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_INSIDE },
+				{ CashServer.Services.Data.OrderTypeFillRequirements.OPTIONAL, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_OUTSIDE },
+				{ CashServer.Services.Data.OrderTypeFillRequirements.NONE, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_TAKEOUT }
 			};
 
 	        // WITHOUT_WRITEOFF_ONLY becomes AllowedOnlyWithoutWriteoff and ALL becomes Allowed.

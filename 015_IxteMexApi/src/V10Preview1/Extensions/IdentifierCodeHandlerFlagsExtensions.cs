@@ -12,7 +12,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// Конвертирует <see cref="CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags"/> в <see cref="Data.Orders.IdentifierCodeHandlerFlags"/>
 		/// </summary>
 		/// <param name="flags">Исходное значение флагов</param>
-	    public static Data.Orders.IdentifierCodeHandlerFlags ConvertToApi(this CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags flags)
+	    public static IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags ConvertToApi(this CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags flags)
 		{
 			// The result starts from None, so a value with none of the three flags set converts to
 			// None.
@@ -21,11 +21,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // numeric values of the two enums never need to match; server flags not listed here
             // are dropped.
             if (flags.HasFlag(CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.INTERESTING_NUMBERS))
-				result = result | IdentifierCodeHandlerFlags.InterestingNumbers;
+				result = result | IdentifierCodeHandlerFlags.Range;
             if (flags.HasFlag(CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.DISCOUNT_CARDS)) 
-				result = result | IdentifierCodeHandlerFlags.DiscountCards;
+				result = result | IdentifierCodeHandlerFlags.Index;
             if (flags.HasFlag(CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.CLIENT_CARD))
-				result = result | IdentifierCodeHandlerFlags.ClientCard;
+				result = result | IdentifierCodeHandlerFlags.String;
 
             return result;
 	    }

@@ -13,32 +13,32 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Filled once in the static constructor and only read afterwards.
         /// </summary>
-        private static readonly Dictionary<ProductType, Data.Assortment.ProductType> ServerProductTypeToApiProductType;
+        private static readonly Dictionary<ProductType, IxteMex.Api.Data.Assortment.ProductType> ServerProductTypeToApiProductType;
 
         static ProductExtensions()
         {
-            ServerProductTypeToApiProductType = new Dictionary<ProductType, Data.Assortment.ProductType>
+            ServerProductTypeToApiProductType = new Dictionary<ProductType, IxteMex.Api.Data.Assortment.ProductType>
             {
-                { ProductType.GOODS, Data.Assortment.ProductType.Goods },
-                { ProductType.DISH, Data.Assortment.ProductType.Dish },
-                { ProductType.PREPARED, Data.Assortment.ProductType.Prepared },
-                { ProductType.MODIFIER, Data.Assortment.ProductType.Modifier },
-                { ProductType.OUTER, Data.Assortment.ProductType.Outer },
-                { ProductType.SERVICE, Data.Assortment.ProductType.Service },
-                { ProductType.RATE, Data.Assortment.ProductType.Rate },
-                { ProductType.PETROL, Data.Assortment.ProductType.PetrolProduct }
+                { ProductType.GOODS, IxteMex.Api.Data.Assortment.ProductType.Goods },
+                { ProductType.DISH, IxteMex.Api.Data.Assortment.ProductType.Dish },
+                { ProductType.PREPARED, IxteMex.Api.Data.Assortment.ProductType.Semifinished },
+                { ProductType.MODIFIER, IxteMex.Api.Data.Assortment.ProductType.Modifier },
+                { ProductType.OUTER, IxteMex.Api.Data.Assortment.ProductType.ExternalMenuItem },
+                { ProductType.SERVICE, IxteMex.Api.Data.Assortment.ProductType.Service },
+                { ProductType.RATE, IxteMex.Api.Data.Assortment.ProductType.Rate },
+                { ProductType.PETROL, IxteMex.Api.Data.Assortment.ProductType.Fuel }
             };
         }
 
         /// <summary>
-        /// Purchase products always map to ProductForPurchase whatever their type. Otherwise the
+        /// Purchase products always map to Package whatever their type. Otherwise the
         /// type must be in the table, or KeyNotFoundException is thrown. product must not be null.
         /// </summary>
-        public static Data.Assortment.ProductType ToApiProductType(this ProductType productType, IProduct product)
+        public static IxteMex.Api.Data.Assortment.ProductType ToApiProductType(this ProductType productType, IProduct product)
         {
             return !product.IsForPurchase
                 ? ServerProductTypeToApiProductType[productType]
-                : Data.Assortment.ProductType.ProductForPurchase;
+                : IxteMex.Api.Data.Assortment.ProductType.Package;
         }
 
         public static bool CalculateCanSetOpenPrice(this IProduct product)

@@ -8,20 +8,20 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Reader kinds with no API equivalent map to OTHER instead of throwing, so new server
         /// kinds do not break callers.
         /// </summary>
-        public static Data.Device.CardScanDeviceType ToApi(this ReaderDeviceType deviceType)
+        public static IxteMex.Api.Data.Device.CardScanDeviceType ToApi(this ReaderDeviceType deviceType)
         {
             switch (deviceType)
             {
                 case ReaderDeviceType.KEYBOARD:
-                    return Data.Device.CardScanDeviceType.KEYBOARD;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.Mandatory;
                 case ReaderDeviceType.DIRECT_CONNECTION:
-                    return Data.Device.CardScanDeviceType.DIRECT_CONNECTION;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.Optional;
                 case ReaderDeviceType.JAVA_SERVICE:
-                    return Data.Device.CardScanDeviceType.JAVA_SERVICE;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.Virtual;
                 case ReaderDeviceType.HID_KEYBOARD:
-                    return Data.Device.CardScanDeviceType.HID_KEYBOARD;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.CommonUsing;
                 default:
-                    return Data.Device.CardScanDeviceType.OTHER;
+                    return IxteMex.Api.Data.Device.CardScanDeviceType.Undefined;
             }
         }
     }

@@ -13,11 +13,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// </summary>
         static ReserveStatusExtensions()
         {
-            ServerOrderStatusToApiOrderStatus = new Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, Data.Brd.ReserveStatus>
+            ServerOrderStatusToApiOrderStatus = new Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, IxteMex.Api.Data.Brd.ReserveStatus>
             {
-                { ReserveStatus.OPENED  , Data.Brd.ReserveStatus.OPENED  },
-                { ReserveStatus.PROGRESS, Data.Brd.ReserveStatus.PROGRESS},
-                { ReserveStatus.CLOSED  , Data.Brd.ReserveStatus.CLOSED  },
+                { ReserveStatus.OPENED  , IxteMex.Api.Data.Brd.ReserveStatus.External  },
+                { ReserveStatus.PROGRESS, IxteMex.Api.Data.Brd.ReserveStatus.Confirmed},
+                { ReserveStatus.CLOSED  , IxteMex.Api.Data.Brd.ReserveStatus.Cancelled  },
             };
         }
 
@@ -25,7 +25,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Converts a server reservation status into the plugin status. Only OPENED, PROGRESS and
         /// CLOSED have entries; any other value throws KeyNotFoundException.
         /// </summary>
-        public static Data.Brd.ReserveStatus ToApiReserveStatus(this ReserveStatus status)
+        public static IxteMex.Api.Data.Brd.ReserveStatus ToApiReserveStatus(this ReserveStatus status)
         {
             return ServerOrderStatusToApiOrderStatus[status];
         }
@@ -34,18 +34,18 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Plugin to server direction. Every plugin reason has a server cause, and an unknown value
         /// throws rather than being mapped to NONE.
         /// </summary>
-        internal static ReserveCancelCause ConvertCancelCause(this Data.Brd.ReserveCancelReason reason)
+        internal static ReserveCancelCause ConvertCancelCause(this IxteMex.Api.Data.Brd.ReserveCancelReason reason)
         {
             switch (reason)
             {
-                case Data.Brd.ReserveCancelReason.INCOME:
+                case IxteMex.Api.Data.Brd.ReserveCancelReason.CANCELED:
                     return ReserveCancelCause.INCOME;
-                case Data.Brd.ReserveCancelReason.FINISHED:
+                case IxteMex.Api.Data.Brd.ReserveCancelReason.NO_SHOW:
                     return ReserveCancelCause.FINISHED;
-                case Data.Brd.ReserveCancelReason.CHANGED:
+                case IxteMex.Api.Data.Brd.ReserveCancelReason.OTHER:
                     return ReserveCancelCause.CHANGED;
                 default:
-                    throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(Data.Brd.ReserveCancelReason));
+                    throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(IxteMex.Api.Data.Brd.ReserveCancelReason));
             }
         }
 
@@ -53,16 +53,16 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Server to plugin direction. NONE means no cancellation cause and becomes null, so
         /// callers must handle an empty result.
         /// </summary>
-        internal static Data.Brd.ReserveCancelReason? ConvertCancelCause(this ReserveCancelCause reason)
+        internal static IxteMex.Api.Data.Brd.ReserveCancelReason? ConvertCancelCause(this ReserveCancelCause reason)
         {
             switch (reason)
             {
                 case ReserveCancelCause.INCOME:
-                    return Data.Brd.ReserveCancelReason.INCOME;
+                    return IxteMex.Api.Data.Brd.ReserveCancelReason.CANCELED;
                 case ReserveCancelCause.FINISHED:
-                    return Data.Brd.ReserveCancelReason.FINISHED;
+                    return IxteMex.Api.Data.Brd.ReserveCancelReason.NO_SHOW;
                 case ReserveCancelCause.CHANGED:
-                    return Data.Brd.ReserveCancelReason.CHANGED;
+                    return IxteMex.Api.Data.Brd.ReserveCancelReason.OTHER;
                 case ReserveCancelCause.NONE:
                     return null;
                 default:

@@ -127,10 +127,10 @@ namespace IxteMex.Api.V10Preview2.Editors
 		/// Versioned entities must match the current local revision, so edits based on an outdated
 		/// snapshot fail with EntityModifiedException. Entities without a version are not checked.
 		/// </summary>
-		internal static void CheckExistingEntityStub<TFrontEntity>(Data.Common.IEntity entity)
+		internal static void CheckExistingEntityStub<TFrontEntity>(IxteMex.Api.Data.Common.IEntity entity)
 			where TFrontEntity : class, IFrontEntity
 		{
-			if (entity is Data.Common.IVersionedEntity versionedEntity)
+			if (entity is IxteMex.Api.Data.Common.IVersionedEntity versionedEntity)
 			{
 				var sourceEntity = Services.FrontEntities.Get<TFrontEntity>(versionedEntity.Id);
 				if (sourceEntity.LocalRevision != versionedEntity.Revision)
@@ -385,23 +385,23 @@ namespace IxteMex.Api.V10Preview2.Editors
 					break;
 				// Skipping write-off is allowed only when the removal type defines no write-off at
 				// all.
-				case WriteoffOptions.Type.WithoutWriteoff:
+				case WriteoffOptions.Type.NoWriteoff:
 					if (removalType.WriteoffType != WriteoffType.None)
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 					break;
-				case WriteoffOptions.Type.ToAccount:
+				case WriteoffOptions.Type.AsEmployee:
 					// WriteoffType is checked as a flag set, so a removal type may allow several
 					// targets at once.
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.Account))
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 					break;
-				case WriteoffOptions.Type.ToBudget:
+				case WriteoffOptions.Type.AsExternalPerson:
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.Budget))
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 					break;
 				// Writing off to discount also requires the selected user to have an open personal
 				// session.
-				case WriteoffOptions.Type.ToDiscount:
+				case WriteoffOptions.Type.SelectedEmployee:
 					if (!removalType.WriteoffType.HasFlag(WriteoffType.ToDiscount))
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.", removalType.Name, writeoffOptions.WriteoffType);
 					if (!Services.Users.HasPersonalSession(user))

@@ -17,6 +17,8 @@ using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Data;
+using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
+using WriteoffType = IxteMex.Api.Data.Orders.WriteoffType;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {
@@ -91,7 +93,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 		{
 			switch (writeoffOptions.WriteoffType)
 			{
-				case WriteoffOptions.Type.FromRemovalType:
+				case WriteoffOptions.Type.Default:
 					// With no account on the removal type, nothing is written off, whatever the
 					// flags say. Otherwise the Cafe flag is checked before the User flag, so a
 					// type carrying both writes off to the cafe.
@@ -105,11 +107,11 @@ namespace IxteMex.Api.V10Preview2.Editors
 						return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, selectedUser);
 				case WriteoffOptions.Type.NoWriteoff:
 					return ServiceFactory.Instance.Orders.CreateNowriteoffDeletionMethod(removalType, comment);
-				case WriteoffOptions.Type.Cafe:
+				case WriteoffOptions.Type.AsEmployee:
 					return ServiceFactory.Instance.Orders.CreateCafeDeletionMethod(removalType, comment);
-				case WriteoffOptions.Type.DefaultUser:
+				case WriteoffOptions.Type.AsExternalPerson:
 					return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, defaultUser);
-				case WriteoffOptions.Type.SelectedUser:
+				case WriteoffOptions.Type.SelectedEmployee:
 					return ServiceFactory.Instance.Orders.CreateUserDeletionMethod(removalType, comment, ServiceFactory.Instance.Config.Group.Current, selectedUser);
 				default:
 					// Any type value outside the handled cases is rejected.

@@ -10,35 +10,35 @@ namespace IxteMex.Api.V10Preview2.Extensions
         /// Only these three modes are mapped; any other value makes the indexer throw
         /// KeyNotFoundException.
         /// </summary>
-        private static readonly Dictionary<CourseDishesCookingMode, Data.Kitchen.CourseDishesCookingMode> ServerCookingModeToApiCookingMode =
-            new Dictionary<CourseDishesCookingMode, Data.Kitchen.CourseDishesCookingMode>
+        private static readonly Dictionary<CourseDishesCookingMode, IxteMex.Api.Data.Kitchen.CourseDishesCookingMode> ServerCookingModeToApiCookingMode =
+            new Dictionary<CourseDishesCookingMode, IxteMex.Api.Data.Kitchen.CourseDishesCookingMode>
                 {
-                    { CourseDishesCookingMode.NoSplit, Data.Kitchen.CourseDishesCookingMode.NoSplit },
-                    { CourseDishesCookingMode.SplitDishesWithSimilarPrefixes, Data.Kitchen.CourseDishesCookingMode.SplitDishesWithSimilarPrefixes },
-                    { CourseDishesCookingMode.SplitDishesWithTagMarkers, Data.Kitchen.CourseDishesCookingMode.SplitDishesWithTagMarkers },
+                    { CourseDishesCookingMode.NoSplit, IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.BySchedule },
+                    { CourseDishesCookingMode.SplitDishesWithSimilarPrefixes, IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.AfterPreviousCourseInTable },
+                    { CourseDishesCookingMode.SplitDishesWithTagMarkers, IxteMex.Api.Data.Kitchen.CourseDishesCookingMode.AtTheSameTime },
                 };
 
         /// <summary>
         /// As above, an unlisted selection mode throws KeyNotFoundException rather than getting a
         /// default.
         /// </summary>
-        private static readonly Dictionary<DishesSelectionMode, Data.Kitchen.DishesSelectionMode> ServerSelectionModeToApiSelectionMode =
-            new Dictionary<DishesSelectionMode, Data.Kitchen.DishesSelectionMode>
+        private static readonly Dictionary<DishesSelectionMode, IxteMex.Api.Data.Kitchen.DishesSelectionMode> ServerSelectionModeToApiSelectionMode =
+            new Dictionary<DishesSelectionMode, IxteMex.Api.Data.Kitchen.DishesSelectionMode>
                 {
-                    { DishesSelectionMode.NoSelection, Data.Kitchen.DishesSelectionMode.NoSelection },
-                    { DishesSelectionMode.ChoiceByKitchen, Data.Kitchen.DishesSelectionMode.ChoiceByKitchen },
-                    { DishesSelectionMode.ChoiceByTags, Data.Kitchen.DishesSelectionMode.ChoiceByTags }
+                    { DishesSelectionMode.NoSelection, IxteMex.Api.Data.Kitchen.DishesSelectionMode.Default },
+                    { DishesSelectionMode.ChoiceByKitchen, IxteMex.Api.Data.Kitchen.DishesSelectionMode.Group },
+                    { DishesSelectionMode.ChoiceByTags, IxteMex.Api.Data.Kitchen.DishesSelectionMode.Personal }
                 };
 
         /// <summary>
         /// The server and API enums share a name, so the Data.Kitchen qualifier picks the API type.
         /// </summary>
-        public static Data.Kitchen.CourseDishesCookingMode ToApiCourseDishesCookingMode(this CourseDishesCookingMode mode)
+        public static IxteMex.Api.Data.Kitchen.CourseDishesCookingMode ToApiCourseDishesCookingMode(this CourseDishesCookingMode mode)
         {
             return ServerCookingModeToApiCookingMode[mode];
         }
 
-        public static Data.Kitchen.DishesSelectionMode ToApiDishesSelectionMode(this DishesSelectionMode mode)
+        public static IxteMex.Api.Data.Kitchen.DishesSelectionMode ToApiDishesSelectionMode(this DishesSelectionMode mode)
         {
             return ServerSelectionModeToApiSelectionMode[mode];
         }

@@ -15,6 +15,8 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
+using ReserveStatus = Brarovo.Data.ReserveStatus;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {
@@ -34,7 +36,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         /// <summary>
         /// Waiter
         /// </summary>
-        public Data.Security.IUser Waiter { get; set; }
+        public IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 
         #endregion
 

@@ -18,21 +18,21 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     [Serializable]
     internal sealed class BindReserveToOrder : IEditActionBase
     {
-        public Front.Api.Editors.Stubs.IReserveStub Reserve { get; set; }
+        public IxteMex.Api.Editors.Stubs.IReserveStub Reserve { get; set; }
 
-        public Front.Api.Editors.Stubs.IOrderStub Order { get; set; }
+        public IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
 
         string IEditActionBase.Description => GetType().Name;
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             // Only existing entities carry an id to lock; a new-entity stub yields nothing here.
-            if (Reserve is Data.Common.IEntity reserveEntity)
+            if (Reserve is IxteMex.Api.Data.Common.IEntity reserveEntity)
             {
                 yield return reserveEntity.Id;
             }
 
-            if (Order is Data.Common.IEntity orderEntity)
+            if (Order is IxteMex.Api.Data.Common.IEntity orderEntity)
             {
                 yield return orderEntity.Id;
             }
@@ -104,14 +104,14 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
-            if (Reserve is Front.Api.Editors.Stubs.INewEntityStub newReserveStub)
+            if (Reserve is IxteMex.Api.Editors.Stubs.INewEntityStub newReserveStub)
             {
-                EditSessionWriter.CheckNewEntityStub((Front.Api.Editors.Stubs.NewEntityStub)newReserveStub, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)newReserveStub, sessionNumber, actionIndex);
             }
 
-            if (Order is Front.Api.Editors.Stubs.INewEntityStub newOrderStub)
+            if (Order is IxteMex.Api.Editors.Stubs.INewEntityStub newOrderStub)
             {
-                EditSessionWriter.CheckNewEntityStub((Front.Api.Editors.Stubs.NewEntityStub)newOrderStub, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)newOrderStub, sessionNumber, actionIndex);
                 // A new order stub is validated only as a new stub; the existing-entity check
                 // below applies only when Order is not new.
                 return;
@@ -119,12 +119,12 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
             // A non-new Order is cast to an entity here, so an order stub that is neither new nor
             // an entity throws an InvalidCastException.
-            EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((Data.Common.IEntity)Order);
+            EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: Reserve=\"{(Reserve as Data.Common.IEntity)?.Id.ToString() ?? Reserve?.ToString() ?? "null"}\", Order=\"{(Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: Reserve=\"{(Reserve as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Reserve?.ToString() ?? "null"}\", Order=\"{(Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"}\"";
         }
     }
 }

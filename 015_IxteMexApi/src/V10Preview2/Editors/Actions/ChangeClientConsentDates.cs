@@ -17,7 +17,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         public DateTime? ConsentTo { get; set; }
 
-        public Front.Api.Editors.Stubs.IClientStub Client { get; set; }
+        public IxteMex.Api.Editors.Stubs.IClientStub Client { get; set; }
 
         string IEditActionBase.Description => GetType().Name;
 
@@ -66,15 +66,15 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
-            if (Client is Front.Api.Editors.Stubs.INewEntityStub newClientStub)
+            if (Client is IxteMex.Api.Editors.Stubs.INewEntityStub newClientStub)
             {
-                EditSessionWriter.CheckNewEntityStub((Front.Api.Editors.Stubs.NewEntityStub)newClientStub, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)newClientStub, sessionNumber, actionIndex);
             }
         }
 
         public override string ToString()
         {
-            return $"{GetType().Name}: {nameof(ConsentFrom)}=\"{ConsentFrom}\", {nameof(ConsentTo)}=\"{ConsentTo}\", {nameof(Client)}=\"{(Client as Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
+            return $"{GetType().Name}: {nameof(ConsentFrom)}=\"{ConsentFrom}\", {nameof(ConsentTo)}=\"{ConsentTo}\", {nameof(Client)}=\"{(Client as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Client?.ToString() ?? "null"}\"";
         }
     }
 }

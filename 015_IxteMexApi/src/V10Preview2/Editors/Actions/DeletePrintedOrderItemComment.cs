@@ -20,6 +20,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using API_Orders = IxteMex.Api.Data.Orders;
 using API_Deliveries = IxteMex.Api.Data.Deliveries;
+using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
@@ -92,7 +93,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             }
             // All listed permissions must be granted; with one permission this means
             // CAN_CHANGE_COMMENT_PRINTED itself.
-            EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.RequireAllGranted, "delete comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
+            EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.All, "delete comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
         }
 
