@@ -109,7 +109,7 @@ namespace IxteMex.Api.V7
             ServiceFactory.Instance.DeliveryTerminals.SetDeliveryTerminalId(deliveryTerminalId);
         }
 
-        public Front.Api.Data.Security.IUser GetLastUser()
+        public IxteMex.Api.Data.Security.IUser GetLastUser()
         {
             var serverUser = ModelFactoryBase.Instance.ActiveSession.LastUser;
             // The last session user is projected into the API user type so plugins never get the
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V7
             ServiceFactory.Instance.Kitchen.DeleteKitchenOrderItemsFromApi(baseOrderId);
         }
 
-        public Guid CreateKitchenOrder([NotNull] Front.Api.Data.Kitchen.KitchenOrderDto apiKitchenOrder)
+        public Guid CreateKitchenOrder([NotNull] IxteMex.Api.Data.Kitchen.KitchenOrderDto apiKitchenOrder)
         {
             // Checked before anything is resolved, so a non-main cash fails fast without touching
             // server entities.
@@ -142,18 +142,18 @@ namespace IxteMex.Api.V7
             // given and not found throws instead of being dropped. The table is always required.
             var orderType = apiKitchenOrder.OrderTypeId.HasValue
                 ? ServiceFactory.Instance.ServerEntities.TryGet<IOrderType>(apiKitchenOrder.OrderTypeId.Value) ??
-                    throw new EntityNotFoundException(apiKitchenOrder.OrderTypeId.Value, typeof(Front.Api.Data.Organization.IOrderType))
+                    throw new EntityNotFoundException(apiKitchenOrder.OrderTypeId.Value, typeof(IxteMex.Api.Data.Organization.IOrderType))
                 : null;
 
             var waiter = apiKitchenOrder.WaiterId.HasValue
                 ? ServiceFactory.Instance.ServerEntities.TryGet<IUser>(apiKitchenOrder.WaiterId.Value) ??
-                    throw new EntityNotFoundException(apiKitchenOrder.WaiterId.Value, typeof(Front.Api.Data.Security.IUser))
+                    throw new EntityNotFoundException(apiKitchenOrder.WaiterId.Value, typeof(IxteMex.Api.Data.Security.IUser))
                 : null;
 
             // TableId is not nullable here, so every kitchen order must point at a table that
             // exists.
             var table = ServiceFactory.Instance.ServerEntities.TryGet<ITable>(apiKitchenOrder.TableId)
-                        ?? throw new EntityNotFoundException(apiKitchenOrder.TableId, typeof(Front.Api.Data.Organization.Sections.ITable));
+                        ?? throw new EntityNotFoundException(apiKitchenOrder.TableId, typeof(IxteMex.Api.Data.Organization.Sections.ITable));
 
             var kitchenOrderDto = new KitchenOrderDto(
                 baseOrderId: apiKitchenOrder.BaseOrderId,
@@ -178,13 +178,13 @@ namespace IxteMex.Api.V7
         /// fetched once, however many items share it.
         /// </summary>
         private IReadOnlyCollection<IKitchenOrderCookingItemDto> GetKitchenOrderItems(
-            [NotNull] IReadOnlyCollection<Front.Api.Data.Kitchen.IKitchenOrderCookingItemDto>
+            [NotNull] IReadOnlyCollection<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto>
                 apiItems)
         {
             // Items are split by concrete type; an item of any other implementation of the
             // interface matches neither OfType filter and is silently left out of the result.
-            var productItems = apiItems.OfType<Front.Api.Data.Kitchen.KitchenOrderProductItemDto>().ToList();
-            var compoundItems = apiItems.OfType<Front.Api.Data.Kitchen.KitchenOrderCompoundItemDto>().ToList();
+            var productItems = apiItems.OfType<IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto>().ToList();
+            var compoundItems = apiItems.OfType<IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto>().ToList();
 
 
             // Get required cooking places
@@ -199,7 +199,7 @@ namespace IxteMex.Api.V7
                 .ToDictionary(
                     cookingPlaceId => cookingPlaceId,
                     cookingPlaceId => ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSection>(cookingPlaceId) ??
-                        throw new EntityNotFoundException(cookingPlaceId, typeof(Front.Api.Data.Organization.Sections.IRestaurantSection)),
+                        throw new EntityNotFoundException(cookingPlaceId, typeof(IxteMex.Api.Data.Organization.Sections.IRestaurantSection)),
                     GuidComparer.Default
                 );
 
@@ -216,7 +216,7 @@ namespace IxteMex.Api.V7
                 .ToDictionary(
                     cookingPlaceTypeId => cookingPlaceTypeId,
                     cookingPlaceTypeId => ServiceFactory.Instance.ServerEntities.TryGet<ICookingPlaceType>(cookingPlaceTypeId) ??
-                        throw new EntityNotFoundException(cookingPlaceTypeId, typeof(Front.Api.Data.Orders.ICookingPlaceType)),
+                        throw new EntityNotFoundException(cookingPlaceTypeId, typeof(IxteMex.Api.Data.Orders.ICookingPlaceType)),
                     GuidComparer.Default
                 );
 
@@ -231,7 +231,7 @@ namespace IxteMex.Api.V7
                 .ToDictionary(
                     productSizeId => productSizeId,
                     productSizeId => ServiceFactory.Instance.ServerEntities.TryGet<IProductSize>(productSizeId) ??
-                        throw new EntityNotFoundException(productSizeId, typeof(Front.Api.Data.Assortment.IProductSize))
+                        throw new EntityNotFoundException(productSizeId, typeof(IxteMex.Api.Data.Assortment.IProductSize))
                 );
 
 
@@ -249,7 +249,7 @@ namespace IxteMex.Api.V7
                 .ToDictionary(
                     productId => productId,
                     productId => ServiceFactory.Instance.ServerEntities.TryGet<IProduct>(productId) ??
-                        throw new EntityNotFoundException(productId, typeof(Front.Api.Data.Assortment.IProduct))
+                        throw new EntityNotFoundException(productId, typeof(IxteMex.Api.Data.Assortment.IProduct))
                 );
 
 
@@ -261,7 +261,7 @@ namespace IxteMex.Api.V7
                 .ToDictionary(
                     modifierSchemaId => modifierSchemaId,
                     modifierSchemaId => ServiceFactory.Instance.ServerEntities.TryGet<IModifierSchema>(modifierSchemaId) ??
-                        throw new EntityNotFoundException(modifierSchemaId, typeof(Front.Api.Data.Assortment.ICompoundItemTemplate))
+                        throw new EntityNotFoundException(modifierSchemaId, typeof(IxteMex.Api.Data.Assortment.ICompoundItemTemplate))
                 );
 
 

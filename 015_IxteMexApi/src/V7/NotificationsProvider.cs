@@ -537,7 +537,7 @@ namespace IxteMex.Api.V7
             // The e-invoice flag is taken from the first guest entry only in All split mode, and
             // First() throws if PaymentSplitGuestInfos is empty in that mode. In any other mode
             // the flag is false and the guest list is never read.
-            var apiContext = new Front.Api.OperationContexts.PaymentScreenUpdatedContext(baseOrder.Id,
+            var apiContext = new IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(baseOrder.Id,
                 (context.PaymentSplitMode == PaymentSplitMode.All) && context.PaymentSplitGuestInfos.First().IsEInvoice,
                 context.PaymentSplitMode.ToApiPaymentSplitMode(),
                 context.Payments.Select(item => p.CreateFrom(item, baseOrder)).ToList());

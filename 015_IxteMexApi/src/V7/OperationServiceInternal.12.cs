@@ -307,14 +307,14 @@ namespace IxteMex.Api.V7
         #region Devices
 
         private IDisposable RegisterBeforePrintDocumentHandler(
-            Func<(Guid, Front.Api.Data.Print.Document), Front.Api.Data.Cheques.TextDocumentExtensions> handler)
+            Func<(Guid, IxteMex.Api.Data.Print.Document), IxteMex.Api.Data.Cheques.TextDocumentExtensions> handler)
         {
             return ServiceProviderFactory.DevicesIntegrations.RegisterBeforePrintDocumentHandler(
                 (Guid printingDeviceId, XElement documentMarkup) =>
                 {
                     try
                     {
-                        var document = new Front.Api.Data.Print.Document { Markup = documentMarkup };
+                        var document = new IxteMex.Api.Data.Print.Document { Markup = documentMarkup };
                         var settings = handler.Invoke((printingDeviceId, document));
                         // If the handler returns null, or sets neither part, the document prints
                         // without extensions and nothing is logged.
@@ -358,7 +358,7 @@ namespace IxteMex.Api.V7
 
         #region GetEntitySource
 
-        internal IUser GetUserSource(Front.Api.Data.Security.IUser user)
+        internal IUser GetUserSource(IxteMex.Api.Data.Security.IUser user)
         {
             // The trace level is read once, so the correlation id and both trace lines agree even
             // if the log level changes during the call.
@@ -377,14 +377,14 @@ namespace IxteMex.Api.V7
             // The Get variants throw EntityNotFoundException naming the plugin-side type when the
             // entity is missing; the TryGet variants return null instead.
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IUser>(user.Id)
-                ?? throw new EntityNotFoundException(user.Id, typeof(Front.Api.Data.Security.IUser));
+                ?? throw new EntityNotFoundException(user.Id, typeof(IxteMex.Api.Data.Security.IUser));
 
             if (loggingTraceEnabled)
                 Log.Trace($"End method GetUserSource from plugin “{plugin.Name}” with {entity} ({correlationId})");
             return entity;
         }
 
-        internal IUser? TryGetUserSource(Front.Api.Data.Security.IUser user)
+        internal IUser? TryGetUserSource(IxteMex.Api.Data.Security.IUser user)
         {
             var loggingTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var correlationId = loggingTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -402,7 +402,7 @@ namespace IxteMex.Api.V7
             return entity;
         }
 
-        internal IRole GetRoleSource(Front.Api.Data.Security.IRole role)
+        internal IRole GetRoleSource(IxteMex.Api.Data.Security.IRole role)
         {
             var loggingTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var correlationId = loggingTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -413,14 +413,14 @@ namespace IxteMex.Api.V7
                 throw new ArgumentNullException(nameof(role));
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IRole>(role.Id)
-                ?? throw new EntityNotFoundException(role.Id, typeof(Front.Api.Data.Security.IRole));
+                ?? throw new EntityNotFoundException(role.Id, typeof(IxteMex.Api.Data.Security.IRole));
 
             if (loggingTraceEnabled)
                 Log.Trace($"End method GetRoleSource from plugin “{plugin.Name}” with {entity} ({correlationId})");
             return entity;
         }
 
-        internal IRole? TryGetRoleSource(Front.Api.Data.Security.IRole role)
+        internal IRole? TryGetRoleSource(IxteMex.Api.Data.Security.IRole role)
         {
             var loggingTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var correlationId = loggingTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -437,7 +437,7 @@ namespace IxteMex.Api.V7
             return entity;
         }
 
-        internal ITable GetTableSource(Front.Api.Data.Organization.Sections.ITable table)
+        internal ITable GetTableSource(IxteMex.Api.Data.Organization.Sections.ITable table)
         {
             var loggingTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var correlationId = loggingTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -448,14 +448,14 @@ namespace IxteMex.Api.V7
                 throw new ArgumentNullException(nameof(table));
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<ITable>(table.Id)
-                ?? throw new EntityNotFoundException(table.Id, typeof(Front.Api.Data.Organization.Sections.ITable));
+                ?? throw new EntityNotFoundException(table.Id, typeof(IxteMex.Api.Data.Organization.Sections.ITable));
 
             if (loggingTraceEnabled)
                 Log.Trace($"End method GetTableSource from plugin “{plugin.Name}” with {entity} ({correlationId})");
             return entity;
         }
 
-        internal ITable? TryGetTableSource(Front.Api.Data.Organization.Sections.ITable table)
+        internal ITable? TryGetTableSource(IxteMex.Api.Data.Organization.Sections.ITable table)
         {
             var loggingTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var correlationId = loggingTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -472,7 +472,7 @@ namespace IxteMex.Api.V7
             return entity;
         }
 
-        internal IRestaurantSection GetRestaurantSectionSource(Front.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+        internal IRestaurantSection GetRestaurantSectionSource(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             var loggingTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var correlationId = loggingTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -483,14 +483,14 @@ namespace IxteMex.Api.V7
                 throw new ArgumentNullException(nameof(restaurantSection));
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSection>(restaurantSection.Id)
-                ?? throw new EntityNotFoundException(restaurantSection.Id, typeof(Front.Api.Data.Organization.Sections.IRestaurantSection));
+                ?? throw new EntityNotFoundException(restaurantSection.Id, typeof(IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
 
             if (loggingTraceEnabled)
                 Log.Trace($"End method GetRestaurantSectionSource from plugin “{plugin.Name}” with {entity} ({correlationId})");
             return entity;
         }
 
-        internal IRestaurantSection? TryGetRestaurantSectionSource(Front.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+        internal IRestaurantSection? TryGetRestaurantSectionSource(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             var loggingTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var correlationId = loggingTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;

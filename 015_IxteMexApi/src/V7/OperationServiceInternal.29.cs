@@ -1049,7 +1049,7 @@ namespace IxteMex.Api.V7
 		}
 
 		/// <inheritdoc />
-		public void SetBeforePrintDocumentHandler(Func<(Guid printingDeviceId, Front.Api.Data.Print.Document document), TextDocumentExtensions> handler)
+		public void SetBeforePrintDocumentHandler(Func<(Guid printingDeviceId, IxteMex.Api.Data.Print.Document document), TextDocumentExtensions> handler)
 		{
 			// A null result, or extensions with neither part set, means nothing is added to the
 			// document.
@@ -1057,7 +1057,7 @@ namespace IxteMex.Api.V7
 			{
 				try
 				{
-					var extensions = handler((printingDeviceId, new Front.Api.Data.Print.Document { Markup = documentMarkup }));
+					var extensions = handler((printingDeviceId, new IxteMex.Api.Data.Print.Document { Markup = documentMarkup }));
 					if (extensions?.BeforeDocument == null && extensions?.AfterDocument == null)
 						return null;
 

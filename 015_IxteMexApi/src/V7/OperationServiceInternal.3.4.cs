@@ -27,7 +27,7 @@ namespace IxteMex.Api.V7
         /// (product, cooking place, place type, modifier schema) must be present in the given
         /// dictionaries, or the returned function throws KeyNotFoundException.
         /// </summary>
-        private static Func<Front.Api.Data.Kitchen.KitchenOrderCompoundItemDto, KitchenOrderCompoundItemDto> KitchenOrderItemCtor(
+        private static Func<IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto, KitchenOrderCompoundItemDto> KitchenOrderItemCtor(
             Dictionary<Guid, IProduct> products,
             Dictionary<Guid, IRestaurantSection> cookingPlaces,
             Dictionary<Guid, ICookingPlaceType> cookingPlaceTypes,
@@ -184,7 +184,7 @@ namespace IxteMex.Api.V7
         /// runs; the view manager is valid only during the call.
         /// </summary>
         private static IScreenToNavigate OverChangeAndPillForCashDrawerChargerCoins(
-            Action<(IViewManager, Front.Api.Data.Orders.IOrder, Front.Api.Data.Device.ICashRegisterInfo)> callback,
+            Action<(IViewManager, IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Device.ICashRegisterInfo)> callback,
             (IBaseOrderEntity Order, ICashRegister CashRegister) x, Action<string> changeMessage)
         {
             var projector = new Projector();
@@ -196,7 +196,7 @@ namespace IxteMex.Api.V7
         }
 
         private static IScreenToNavigate OverChangeAndPillForCashDrawerChargerCoins(
-            Action<(IViewManager, Guid, Front.Api.Data.Device.ICashRegisterInfo)> callback,
+            Action<(IViewManager, Guid, IxteMex.Api.Data.Device.ICashRegisterInfo)> callback,
             (Guid, ICashRegister) x, Action<string> changeMessage)
         {
             // The view manager is disposed as soon as the callback returns, and the result is
@@ -210,7 +210,7 @@ namespace IxteMex.Api.V7
 
         private static Maybe<decimal> ExecuteCustomRoundingHandler(
             string pluginName,
-            Func<Front.Api.Data.Orders.IOrder, decimal?> handler,
+            Func<IxteMex.Api.Data.Orders.IOrder, decimal?> handler,
             (IBaseOrder Order, IOrderPrices OrderPrices, IReadOnlyCollection<IAppliedDiscountItem> ItemDiscounts, IReadOnlyCollection<IAppliedDiscountItem> PositionOrAllOrderDiscounts) x)
         {
             var projector = new Projector();
@@ -236,12 +236,12 @@ namespace IxteMex.Api.V7
 
         private static Brarovo.CashServer.Services.Data.TextDocumentExtensions BeforePrintDocumentCtor(
             string pluginName,
-            Func<(Guid, Front.Api.Data.Print.Document), Front.Api.Data.Cheques.TextDocumentExtensions> handler,
+            Func<(Guid, IxteMex.Api.Data.Print.Document), IxteMex.Api.Data.Cheques.TextDocumentExtensions> handler,
             Guid printingDeviceId, XElement documentMarkup)
         {
             try
             {
-                Front.Api.Data.Cheques.TextDocumentExtensions extensions = handler((printingDeviceId, new Front.Api.Data.Print.Document { Markup = documentMarkup }));
+                IxteMex.Api.Data.Cheques.TextDocumentExtensions extensions = handler((printingDeviceId, new IxteMex.Api.Data.Print.Document { Markup = documentMarkup }));
                 // A null result, or one with neither BeforeDocument nor AfterDocument set, means
                 // the plugin adds nothing; returning null here also skips the info log.
                 if (extensions?.BeforeDocument == null && extensions?.AfterDocument == null)

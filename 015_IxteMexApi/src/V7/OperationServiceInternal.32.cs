@@ -90,7 +90,7 @@ private static void AddNotificationMessageImpl(string message,string sender,Time
 /// Only items that are not deleted, in an order with status new, can be printed. An empty item list
 /// is an argument error and is raised before any permission check.
 /// </summary>
-private void PrintOrderItems(IUser user,IBaseOrderEntity order,IEnumerable<Front.Api.Data.Orders.IOrderCookingItem>orderItems){using(var lckHolder=GetLockSilent(order)){CheckLock(lckHolder);var orderBuilder=order.CreateBuilder();var orderItemBuilders=EditSessionWriter.ConvertOrderCookingItems(orderItems,orderBuilder).ToList();if(orderItemBuilders.IsEmpty()){throw new ArgumentException("Products list is empty.","orderItems");}
+private void PrintOrderItems(IUser user,IBaseOrderEntity order,IEnumerable<IxteMex.Api.Data.Orders.IOrderCookingItem>orderItems){using(var lckHolder=GetLockSilent(order)){CheckLock(lckHolder);var orderBuilder=order.CreateBuilder();var orderItemBuilders=EditSessionWriter.ConvertOrderCookingItems(orderItems,orderBuilder).ToList();if(orderItemBuilders.IsEmpty()){throw new ArgumentException("Products list is empty.","orderItems");}
 if(orderItemBuilders.Any(i=>i.Deleted)){throw new ConstraintViolationException("Cannot print deleted items.");}
 EditSessionWriter.CheckOrderStatusIsNew(orderBuilder.Status);
 EditSessionWriter.CheckOrderAccessPermissions(orderBuilder,user);
@@ -115,7 +115,7 @@ PrintManager.Instance.PrintBill(orderBuilder,user,isBilled,printerSelectionMode!
 /// </summary>
 private String BillOrder(IUser user, IBaseOrderEntity order, int tapeWidth){String billChequeText;using(var lckHolder=GetLockSilent(order)){CheckLock(lckHolder);
 var orderBuilder=order.CreateBuilder();PrecheckBillOperation(user,orderBuilder);
-if(orderBuilder.Status==OrderStatus.BILL&&!user.Allowed(Permission.CAN_PRINT_BILL_AGAIN)){throw new PermissionDeniedException(string.Format("Printing bill cheque for order in status {0} requires permission {1}",Front.Api.Data.Orders.OrderStatus.Bill,Permission.CAN_PRINT_BILL_AGAIN),new[]{Permission.CAN_PRINT_BILL_AGAIN.Code},new[]{Permission.CAN_PRINT_BILL_AGAIN.LocalName});}
+if(orderBuilder.Status==OrderStatus.BILL&&!user.Allowed(Permission.CAN_PRINT_BILL_AGAIN)){throw new PermissionDeniedException(string.Format("Printing bill cheque for order in status {0} requires permission {1}",IxteMex.Api.Data.Orders.OrderStatus.Bill,Permission.CAN_PRINT_BILL_AGAIN),new[]{Permission.CAN_PRINT_BILL_AGAIN.Code},new[]{Permission.CAN_PRINT_BILL_AGAIN.LocalName});}
 // Unlike PrintBillCheque, Bill is called here even when the status is already BILL.
 try
 {Services.Orders.Bill(orderBuilder,user,ServiceBackgroundRunner.Silent,lckHolder.LockedObjects);}

@@ -28,7 +28,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		IReadOnlyList<IProductStocksList> IOperationServiceInternal.GetProductStocksLists()
 		{
-			var projector = new Front.Api.V7.Data.Projector();
+			var projector = new IxteMex.Api.V7.Data.Projector();
 			// Stock lists and cafe sessions come from FrontEntities with GetAll, so no deleted
 			// filter is applied here, unlike the reference lists below that use GetAllNotDeleted
 			// on ServerEntities.
@@ -41,7 +41,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		IReadOnlyList<IDeliveryCancelCause> IOperationServiceInternal.GetDeliveryCancelCauses()
 		{
-			var projector = new Front.Api.V7.Data.Projector();
+			var projector = new IxteMex.Api.V7.Data.Projector();
 			// Deleted entries are left out; each call builds a new list, so changes a plugin makes
 			// to it do not reach the source.
 			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDeliveryCancelCause>()
@@ -53,7 +53,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		IReadOnlyList<IRegion> IOperationServiceInternal.GetRegions()
 		{
-			var projector = new Front.Api.V7.Data.Projector();
+			var projector = new IxteMex.Api.V7.Data.Projector();
 			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRegion>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
@@ -63,7 +63,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		IReadOnlyList<ICity> IOperationServiceInternal.GetCities()
 		{
-			var projector = new Front.Api.V7.Data.Projector();
+			var projector = new IxteMex.Api.V7.Data.Projector();
 			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICity>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
@@ -73,7 +73,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		IReadOnlyList<IMarketingSource> IOperationServiceInternal.GetMarketingSources()
 		{
-			var projector = new Front.Api.V7.Data.Projector();
+			var projector = new IxteMex.Api.V7.Data.Projector();
 			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMarketingSource>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
@@ -83,7 +83,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		IReadOnlyList<ISurveyItem> IOperationServiceInternal.GetSurveyItems()
 		{
-			var projector = new Front.Api.V7.Data.Projector();
+			var projector = new IxteMex.Api.V7.Data.Projector();
 			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.Survey.ISurveyItem>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		IReadOnlyList<IPaymentType> IOperationServiceInternal.GetPaymentTypes()
 		{
-			var projector = new Front.Api.V7.Data.Projector();
+			var projector = new IxteMex.Api.V7.Data.Projector();
 			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentType>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		IReadOnlyList<ITaxCategory> IOperationServiceInternal.GetTaxCategories()
 		{
-			var projector = new Front.Api.V7.Data.Projector();
+			var projector = new IxteMex.Api.V7.Data.Projector();
 			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITaxCategory>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		IReadOnlyList<ICashRegisterInfo> IOperationServiceInternal.GetCashRegisterInfos()
 		{
-			var projector = new Front.Api.V7.Data.Projector();
+			var projector = new IxteMex.Api.V7.Data.Projector();
 			return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICashRegister>()
 				.Select(e => projector.CreateFrom(e)).ToList();
 		}
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V7
 		/// </summary>
 		IReadOnlyList<ICafeSession> IOperationServiceInternal.GetCafeSessions()
 		{
-			var projector = new Front.Api.V7.Data.Projector();
+			var projector = new IxteMex.Api.V7.Data.Projector();
 			// Taken from FrontEntities with GetAll, so every session held there is returned,
 			// including closed ones.
 			return CashServer.Services.ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.ICafeSession>()
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V7
 				return null;
 			}
 
-			var projector = new Front.Api.V7.Data.Projector();
+			var projector = new IxteMex.Api.V7.Data.Projector();
 			// SectionSchema is passed to the projector as it stands, so a section without a schema
 			// yields whatever CreateFrom gives for that value.
 			return projector.CreateFrom(restaurantSectionSource.SectionSchema);
@@ -186,7 +186,7 @@ namespace IxteMex.Api.V7
 			// handled by that lookup rather than turned into a null result.
 			var source = GetProductSource(product);
 
-			var projector = new Front.Api.V7.Data.Projector();
+			var projector = new IxteMex.Api.V7.Data.Projector();
 			return source.GetIncludedInMenuSections().Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -204,7 +204,7 @@ namespace IxteMex.Api.V7
 			if (source == null)
 				return null;
 
-			var projector = new Front.Api.V7.Data.Projector();
+			var projector = new IxteMex.Api.V7.Data.Projector();
 			return source.GetIncludedInMenuSections().Select(e => projector.CreateFrom(e)).ToList();
 		}
 
@@ -299,7 +299,7 @@ namespace IxteMex.Api.V7
 				return null;
 			}
 
-			var projector = new Front.Api.V7.Data.Projector();
+			var projector = new IxteMex.Api.V7.Data.Projector();
 			return projector.CreateFrom(productGroupSource.Parent);
 		}
 

@@ -359,9 +359,9 @@ namespace IxteMex.Api.V7
                 .Where(pt => Services.Payment.IsEnabled(pt));
         }
 
-        private static Front.Api.Data.Orders.ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(
+        private static IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(
             CashServer.Services.Data.Orders.IBaseOrderEntity order,
-            Front.Api.Data.Orders.IDiscountItem apiDiscountItem)
+            IxteMex.Api.Data.Orders.IDiscountItem apiDiscountItem)
         {
             if (order == null)
                 throw new ArgumentNullException("order");
@@ -452,7 +452,7 @@ namespace IxteMex.Api.V7
             return ServiceProviderFactory.ExternalOperations.GetOperationNames();
         }
         
-        public Front.Api.Editors.IEditSession CreateEditSession()
+        public IxteMex.Api.Editors.IEditSession CreateEditSession()
         {
             // Each session gets a unique number even across threads, because the shared counter is
             // incremented atomically.

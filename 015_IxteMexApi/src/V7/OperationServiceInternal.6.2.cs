@@ -306,7 +306,7 @@ namespace IxteMex.Api.V7
 		}
 
 		IReadOnlyList<IStreet> IOperationServiceInternal.SearchStreets(string query, SearchType searchType, StreetFields fields,
-			IReadOnlyList<Front.Api.Data.Brd.ICity> cities)
+			IReadOnlyList<IxteMex.Api.Data.Brd.ICity> cities)
 		{
 			// Only the query is required; searchType and fields are enum values and are passed
 			// through as given.

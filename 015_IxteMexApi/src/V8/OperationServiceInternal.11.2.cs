@@ -303,7 +303,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        void IOperationServiceInternal.TryEditCurrentOrder(IRemotableAction<(IOrder Order, IOperationService OperationService, Front.Api.UI.IViewManager ViewManager)> callback)
+        void IOperationServiceInternal.TryEditCurrentOrder(IRemotableAction<(IOrder Order, IOperationService OperationService, IxteMex.Api.UI.IViewManager ViewManager)> callback)
         {
             if (callback == null)
                 throw new ArgumentNullException("callback");
@@ -325,7 +325,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        void IOperationServiceInternal.TryEditCurrentPaymentScreen(IRemotableFunc<(IOrder Order, Front.Api.OperationContexts.IPaymentScreenUpdatedContext PaymentScreenUpdatedContext, Front.Api.UI.IViewManager ViewManager), IReadOnlyCollection<(Guid PaymentTypeId, decimal Amount)>> callback)
+        void IOperationServiceInternal.TryEditCurrentPaymentScreen(IRemotableFunc<(IOrder Order, IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext PaymentScreenUpdatedContext, IxteMex.Api.UI.IViewManager ViewManager), IReadOnlyCollection<(Guid PaymentTypeId, decimal Amount)>> callback)
         {
             if (callback == null)
                 throw new ArgumentNullException("callback");
@@ -347,7 +347,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        void IOperationServiceInternal.TryExecuteUiOperation(IRemotableAction<Front.Api.UI.IViewManager> callback)
+        void IOperationServiceInternal.TryExecuteUiOperation(IRemotableAction<IxteMex.Api.UI.IViewManager> callback)
         {
             if (callback == null)
                 throw new ArgumentNullException("callback");
@@ -534,7 +534,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(string caption, IRemotableAction<(Front.Api.UI.IViewManager ViewManager, IReceiptPrinter ReceiptPrinter)> callback)
+        IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(string caption, IRemotableAction<(IxteMex.Api.UI.IViewManager ViewManager, IReceiptPrinter ReceiptPrinter)> callback)
         {
             if (caption == null)
                 throw new ArgumentNullException("caption");
@@ -559,7 +559,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(string caption, IRemotableAction<(Front.Api.UI.IViewManager ViewManager, IOrder SelectedOrder, Front.Api.Data.Device.ICashRegisterInfo CashRegisterInfo)> callback, string iconGeometry)
+        IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(string caption, IRemotableAction<(IxteMex.Api.UI.IViewManager ViewManager, IOrder SelectedOrder, IxteMex.Api.Data.Device.ICashRegisterInfo CashRegisterInfo)> callback, string iconGeometry)
         {
             // iconGeometry is not checked and may be null; it is passed as given.
             if (caption == null)
@@ -582,7 +582,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        IDisposable IOperationServiceInternal.AddButtonToProductsReturnScreen(string caption, IRemotableAction<(Front.Api.UI.IViewManager ViewManager, Guid SelectedOrderId, Front.Api.Data.Device.ICashRegisterInfo CashRegisterInfo)> callback)
+        IDisposable IOperationServiceInternal.AddButtonToProductsReturnScreen(string caption, IRemotableAction<(IxteMex.Api.UI.IViewManager ViewManager, Guid SelectedOrderId, IxteMex.Api.Data.Device.ICashRegisterInfo CashRegisterInfo)> callback)
         {
             if (caption == null)
                 throw new ArgumentNullException("caption");
@@ -608,7 +608,7 @@ namespace IxteMex.Api.V8
         /// The callback receives an IOperationService along with the order, so code run from this
         /// button can operate on the order being edited.
         /// </summary>
-        IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(string caption, IRemotableAction<(IOrder Order, IOperationService OperationService, Front.Api.UI.IViewManager ViewManager)> callback, string iconGeometry)
+        IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(string caption, IRemotableAction<(IOrder Order, IOperationService OperationService, IxteMex.Api.UI.IViewManager ViewManager)> callback, string iconGeometry)
         {
             if (caption == null)
                 throw new ArgumentNullException("caption");

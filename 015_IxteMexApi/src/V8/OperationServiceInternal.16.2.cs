@@ -197,7 +197,7 @@ namespace IxteMex.Api.V8 {
         /// Changing the main terminal needs a user, so credentials are mandatory, and it is allowed
         /// only from the default operation service.
         /// </summary>
-        void IOperationServiceInternal.ChangeGroupMainTerminal(Front.Api.Data.Organization.ITerminal newTerminal, Front.Api.Data.Security.ICredentials credentials) {
+        void IOperationServiceInternal.ChangeGroupMainTerminal(IxteMex.Api.Data.Organization.ITerminal newTerminal, IxteMex.Api.Data.Security.ICredentials credentials) {
             var callId = Guid.NewGuid();
             Log.Trace(string.Format("Start method ChangeGroupMainTerminal from plugin “{0}” with argument(s) newTerminal=\"{1}\" ({2})", plugin.Name, newTerminal?.Id, callId));
             // Credentials are checked before newTerminal, so if both are null the exception names
@@ -321,7 +321,7 @@ namespace IxteMex.Api.V8 {
         /// Has no extension-point check, unlike the custom-data and device calls, so a notification
         /// handler's service may call it too.
         /// </summary>
-        IReadOnlyList<Front.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetHostTerminalRestaurantSections() {
+        IReadOnlyList<IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetHostTerminalRestaurantSections() {
             var callId = Guid.NewGuid();
             Log.Trace(string.Format("Start method GetHostTerminalRestaurantSections from plugin “{0}” ({1})", plugin.Name, callId));
             using (PreventDisposing()) {
@@ -346,8 +346,8 @@ namespace IxteMex.Api.V8 {
         /// Opening a cash register session needs a user from the credentials and is refused for
         /// notification-handler services.
         /// </summary>
-        Front.Api.Data.Device.Results.PostResult IOperationServiceInternal.OpenCashRegisterSession(Front.Api.Data.Device.ICashRegisterInfo cashRegister,
-                                                       Front.Api.Data.Security.ICredentials credentials) {
+        IxteMex.Api.Data.Device.Results.PostResult IOperationServiceInternal.OpenCashRegisterSession(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister,
+                                                       IxteMex.Api.Data.Security.ICredentials credentials) {
             var callId = Guid.NewGuid();
             Log.Trace(string.Format("Start method OpenCashRegisterSession from plugin “{0}” with argument(s) cashRegister=\"{1}\" ({2})", plugin.Name, cashRegister?.Id, callId));
             // The parameter name is given as a string literal here rather than with nameof, so a
@@ -376,9 +376,9 @@ namespace IxteMex.Api.V8 {
         /// printCashRegisterTape is passed through unchanged and is the last argument of the
         /// internal call.
         /// </summary>
-        Front.Api.Data.Device.Results.PostResult IOperationServiceInternal.DoZReport(Front.Api.Data.Device.ICashRegisterInfo cashRegister,
+        IxteMex.Api.Data.Device.Results.PostResult IOperationServiceInternal.DoZReport(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister,
                                                bool printCashRegisterTape,
-                                               Front.Api.Data.Security.ICredentials credentials) {
+                                               IxteMex.Api.Data.Security.ICredentials credentials) {
             var callId = Guid.NewGuid();
             Log.Trace(string.Format("Start method DoZReport from plugin “{0}” with argument(s) cashRegister=\"{1}\" printCashRegisterTape=\"{2}\" ({3})", plugin.Name, cashRegister?.Id, printCashRegisterTape, callId));
             if(credentials == null) throw new ArgumentNullException("credentials");

@@ -19,7 +19,7 @@ namespace IxteMex.Api.V8
 
     using Brarovo.Framework.Common.Log;
     using Extensions;
-    using Front.Api.V8.Data;
+    using IxteMex.Api.V8.Data;
     using Brarovo.Telemetry;
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal

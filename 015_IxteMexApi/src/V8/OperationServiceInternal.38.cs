@@ -153,289 +153,289 @@ namespace IxteMex.Api.V8
 		/// instead. Every Get/TryGet pair below follows the same rule, and a null argument always
 		/// throws ArgumentNullException.
 		/// </summary>
-		internal CashServer.Services.Data.IUser GetUserSource([NotNull] Front.Api.Data.Security.IUser user)
+		internal CashServer.Services.Data.IUser GetUserSource([NotNull] IxteMex.Api.Data.Security.IUser user)
 		{
 			if (user == null) throw new ArgumentNullException("user");
 
 			var userSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(user.Id);
-			if (userSource == null) throw new EntityNotFoundException(user.Id, typeof(Front.Api.Data.Security.IUser));
+			if (userSource == null) throw new EntityNotFoundException(user.Id, typeof(IxteMex.Api.Data.Security.IUser));
 
 			return userSource;
 		}
 
-		internal CashServer.Services.Data.IUser TryGetUserSource([NotNull] Front.Api.Data.Security.IUser user)
+		internal CashServer.Services.Data.IUser TryGetUserSource([NotNull] IxteMex.Api.Data.Security.IUser user)
 		{
 			if (user == null) throw new ArgumentNullException("user");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(user.Id);
 		}
 
-		internal CashServer.Services.Data.IRole GetRoleSource([NotNull] Front.Api.Data.Security.IRole role)
+		internal CashServer.Services.Data.IRole GetRoleSource([NotNull] IxteMex.Api.Data.Security.IRole role)
 		{
 			if (role == null) throw new ArgumentNullException("role");
 
 			var roleSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(role.Id);
-			if (roleSource == null) throw new EntityNotFoundException(role.Id, typeof(Front.Api.Data.Security.IRole));
+			if (roleSource == null) throw new EntityNotFoundException(role.Id, typeof(IxteMex.Api.Data.Security.IRole));
 
 			return roleSource;
 		}
 
-		internal CashServer.Services.Data.IRole TryGetRoleSource([NotNull] Front.Api.Data.Security.IRole role)
+		internal CashServer.Services.Data.IRole TryGetRoleSource([NotNull] IxteMex.Api.Data.Security.IRole role)
 		{
 			if (role == null) throw new ArgumentNullException("role");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(role.Id);
 		}
 
-		internal CashServer.Services.Data.ITable GetTableSource([NotNull] Front.Api.Data.Organization.Sections.ITable table)
+		internal CashServer.Services.Data.ITable GetTableSource([NotNull] IxteMex.Api.Data.Organization.Sections.ITable table)
 		{
 			if (table == null) throw new ArgumentNullException("table");
 
 			var tableSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(table.Id);
-			if (tableSource == null) throw new EntityNotFoundException(table.Id, typeof(Front.Api.Data.Organization.Sections.ITable));
+			if (tableSource == null) throw new EntityNotFoundException(table.Id, typeof(IxteMex.Api.Data.Organization.Sections.ITable));
 
 			return tableSource;
 		}
 
-		internal CashServer.Services.Data.ITable TryGetTableSource([NotNull] Front.Api.Data.Organization.Sections.ITable table)
+		internal CashServer.Services.Data.ITable TryGetTableSource([NotNull] IxteMex.Api.Data.Organization.Sections.ITable table)
 		{
 			if (table == null) throw new ArgumentNullException("table");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(table.Id);
 		}
 
-		internal CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource([NotNull] Front.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+		internal CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource([NotNull] IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
 		{
 			if (restaurantSection == null) throw new ArgumentNullException("restaurantSection");
 
 			var restaurantSectionSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
-			if (restaurantSectionSource == null) throw new EntityNotFoundException(restaurantSection.Id, typeof(Front.Api.Data.Organization.Sections.IRestaurantSection));
+			if (restaurantSectionSource == null) throw new EntityNotFoundException(restaurantSection.Id, typeof(IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
 
 			return restaurantSectionSource;
 		}
 
-		internal CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource([NotNull] Front.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+		internal CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource([NotNull] IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
 		{
 			if (restaurantSection == null) throw new ArgumentNullException("restaurantSection");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
 		}
 
-		internal CashServer.Services.Data.IGroup GetTerminalsGroupSource([NotNull] Front.Api.Data.Organization.ITerminalsGroup terminalsGroup)
+		internal CashServer.Services.Data.IGroup GetTerminalsGroupSource([NotNull] IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
 		{
 			if (terminalsGroup == null) throw new ArgumentNullException("terminalsGroup");
 
 			var terminalsGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id);
-			if (terminalsGroupSource == null) throw new EntityNotFoundException(terminalsGroup.Id, typeof(Front.Api.Data.Organization.ITerminalsGroup));
+			if (terminalsGroupSource == null) throw new EntityNotFoundException(terminalsGroup.Id, typeof(IxteMex.Api.Data.Organization.ITerminalsGroup));
 
 			return terminalsGroupSource;
 		}
 
-		internal CashServer.Services.Data.IGroup TryGetTerminalsGroupSource([NotNull] Front.Api.Data.Organization.ITerminalsGroup terminalsGroup)
+		internal CashServer.Services.Data.IGroup TryGetTerminalsGroupSource([NotNull] IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
 		{
 			if (terminalsGroup == null) throw new ArgumentNullException("terminalsGroup");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id);
 		}
 
-		internal CashServer.Services.Data.ITerminal GetTerminalSource([NotNull] Front.Api.Data.Organization.ITerminal terminal)
+		internal CashServer.Services.Data.ITerminal GetTerminalSource([NotNull] IxteMex.Api.Data.Organization.ITerminal terminal)
 		{
 			if (terminal == null) throw new ArgumentNullException("terminal");
 
 			var terminalSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id);
-			if (terminalSource == null) throw new EntityNotFoundException(terminal.Id, typeof(Front.Api.Data.Organization.ITerminal));
+			if (terminalSource == null) throw new EntityNotFoundException(terminal.Id, typeof(IxteMex.Api.Data.Organization.ITerminal));
 
 			return terminalSource;
 		}
 
-		internal CashServer.Services.Data.ITerminal TryGetTerminalSource([NotNull] Front.Api.Data.Organization.ITerminal terminal)
+		internal CashServer.Services.Data.ITerminal TryGetTerminalSource([NotNull] IxteMex.Api.Data.Organization.ITerminal terminal)
 		{
 			if (terminal == null) throw new ArgumentNullException("terminal");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id);
 		}
 
-		internal CashServer.Services.Data.IConception GetConceptionSource([NotNull] Front.Api.Data.Organization.IConception conception)
+		internal CashServer.Services.Data.IConception GetConceptionSource([NotNull] IxteMex.Api.Data.Organization.IConception conception)
 		{
 			if (conception == null) throw new ArgumentNullException("conception");
 
 			var conceptionSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id);
-			if (conceptionSource == null) throw new EntityNotFoundException(conception.Id, typeof(Front.Api.Data.Organization.IConception));
+			if (conceptionSource == null) throw new EntityNotFoundException(conception.Id, typeof(IxteMex.Api.Data.Organization.IConception));
 
 			return conceptionSource;
 		}
 
-		internal CashServer.Services.Data.IConception TryGetConceptionSource([NotNull] Front.Api.Data.Organization.IConception conception)
+		internal CashServer.Services.Data.IConception TryGetConceptionSource([NotNull] IxteMex.Api.Data.Organization.IConception conception)
 		{
 			if (conception == null) throw new ArgumentNullException("conception");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id);
 		}
 
-		internal CashServer.Services.Data.IPointOfSale GetPointOfSaleSource([NotNull] Front.Api.Data.Organization.IPointOfSale pointOfSale)
+		internal CashServer.Services.Data.IPointOfSale GetPointOfSaleSource([NotNull] IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
 		{
 			if (pointOfSale == null) throw new ArgumentNullException("pointOfSale");
 
 			var pointOfSaleSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
-			if (pointOfSaleSource == null) throw new EntityNotFoundException(pointOfSale.Id, typeof(Front.Api.Data.Organization.IPointOfSale));
+			if (pointOfSaleSource == null) throw new EntityNotFoundException(pointOfSale.Id, typeof(IxteMex.Api.Data.Organization.IPointOfSale));
 
 			return pointOfSaleSource;
 		}
 
-		internal CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource([NotNull] Front.Api.Data.Organization.IPointOfSale pointOfSale)
+		internal CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource([NotNull] IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
 		{
 			if (pointOfSale == null) throw new ArgumentNullException("pointOfSale");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
 		}
 
-		internal CashServer.Services.Data.IOrderType GetOrderTypeSource([NotNull] Front.Api.Data.Organization.IOrderType orderType)
+		internal CashServer.Services.Data.IOrderType GetOrderTypeSource([NotNull] IxteMex.Api.Data.Organization.IOrderType orderType)
 		{
 			if (orderType == null) throw new ArgumentNullException("orderType");
 
 			var orderTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id);
-			if (orderTypeSource == null) throw new EntityNotFoundException(orderType.Id, typeof(Front.Api.Data.Organization.IOrderType));
+			if (orderTypeSource == null) throw new EntityNotFoundException(orderType.Id, typeof(IxteMex.Api.Data.Organization.IOrderType));
 
 			return orderTypeSource;
 		}
 
-		internal CashServer.Services.Data.IOrderType TryGetOrderTypeSource([NotNull] Front.Api.Data.Organization.IOrderType orderType)
+		internal CashServer.Services.Data.IOrderType TryGetOrderTypeSource([NotNull] IxteMex.Api.Data.Organization.IOrderType orderType)
 		{
 			if (orderType == null) throw new ArgumentNullException("orderType");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id);
 		}
 
-		internal CashServer.Services.Data.IProduct GetProductSource([NotNull] Front.Api.Data.Assortment.IProduct product)
+		internal CashServer.Services.Data.IProduct GetProductSource([NotNull] IxteMex.Api.Data.Assortment.IProduct product)
 		{
 			if (product == null) throw new ArgumentNullException("product");
 
 			var productSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id);
-			if (productSource == null) throw new EntityNotFoundException(product.Id, typeof(Front.Api.Data.Assortment.IProduct));
+			if (productSource == null) throw new EntityNotFoundException(product.Id, typeof(IxteMex.Api.Data.Assortment.IProduct));
 
 			return productSource;
 		}
 
-		internal CashServer.Services.Data.IProduct TryGetProductSource([NotNull] Front.Api.Data.Assortment.IProduct product)
+		internal CashServer.Services.Data.IProduct TryGetProductSource([NotNull] IxteMex.Api.Data.Assortment.IProduct product)
 		{
 			if (product == null) throw new ArgumentNullException("product");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id);
 		}
 
-		internal CashServer.Services.Data.IProductGroup GetProductGroupSource([NotNull] Front.Api.Data.Assortment.IProductGroup productGroup)
+		internal CashServer.Services.Data.IProductGroup GetProductGroupSource([NotNull] IxteMex.Api.Data.Assortment.IProductGroup productGroup)
 		{
 			if (productGroup == null) throw new ArgumentNullException("productGroup");
 
 			var productGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
-			if (productGroupSource == null) throw new EntityNotFoundException(productGroup.Id, typeof(Front.Api.Data.Assortment.IProductGroup));
+			if (productGroupSource == null) throw new EntityNotFoundException(productGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductGroup));
 
 			return productGroupSource;
 		}
 
-		internal CashServer.Services.Data.IProductGroup TryGetProductGroupSource([NotNull] Front.Api.Data.Assortment.IProductGroup productGroup)
+		internal CashServer.Services.Data.IProductGroup TryGetProductGroupSource([NotNull] IxteMex.Api.Data.Assortment.IProductGroup productGroup)
 		{
 			if (productGroup == null) throw new ArgumentNullException("productGroup");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
 		}
 
-		internal CashServer.Services.Data.IProductCategory GetProductCategorySource([NotNull] Front.Api.Data.Assortment.IProductCategory productCategory)
+		internal CashServer.Services.Data.IProductCategory GetProductCategorySource([NotNull] IxteMex.Api.Data.Assortment.IProductCategory productCategory)
 		{
 			if (productCategory == null) throw new ArgumentNullException("productCategory");
 
 			var productCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id);
-			if (productCategorySource == null) throw new EntityNotFoundException(productCategory.Id, typeof(Front.Api.Data.Assortment.IProductCategory));
+			if (productCategorySource == null) throw new EntityNotFoundException(productCategory.Id, typeof(IxteMex.Api.Data.Assortment.IProductCategory));
 
 			return productCategorySource;
 		}
 
-		internal CashServer.Services.Data.IProductCategory TryGetProductCategorySource([NotNull] Front.Api.Data.Assortment.IProductCategory productCategory)
+		internal CashServer.Services.Data.IProductCategory TryGetProductCategorySource([NotNull] IxteMex.Api.Data.Assortment.IProductCategory productCategory)
 		{
 			if (productCategory == null) throw new ArgumentNullException("productCategory");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id);
 		}
 
-		internal CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource([NotNull] Front.Api.Data.Assortment.IProductItemCategory productItemCategory)
+		internal CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource([NotNull] IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
 		{
 			if (productItemCategory == null) throw new ArgumentNullException("productItemCategory");
 
 			var productItemCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id);
-			if (productItemCategorySource == null) throw new EntityNotFoundException(productItemCategory.Id, typeof(Front.Api.Data.Assortment.IProductItemCategory));
+			if (productItemCategorySource == null) throw new EntityNotFoundException(productItemCategory.Id, typeof(IxteMex.Api.Data.Assortment.IProductItemCategory));
 
 			return productItemCategorySource;
 		}
 
-		internal CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource([NotNull] Front.Api.Data.Assortment.IProductItemCategory productItemCategory)
+		internal CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource([NotNull] IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
 		{
 			if (productItemCategory == null) throw new ArgumentNullException("productItemCategory");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id);
 		}
 
-		internal CashServer.Services.Data.IProductScale GetProductScaleSource([NotNull] Front.Api.Data.Assortment.IProductScale productScale)
+		internal CashServer.Services.Data.IProductScale GetProductScaleSource([NotNull] IxteMex.Api.Data.Assortment.IProductScale productScale)
 		{
 			if (productScale == null) throw new ArgumentNullException("productScale");
 
 			var productScaleSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id);
-			if (productScaleSource == null) throw new EntityNotFoundException(productScale.Id, typeof(Front.Api.Data.Assortment.IProductScale));
+			if (productScaleSource == null) throw new EntityNotFoundException(productScale.Id, typeof(IxteMex.Api.Data.Assortment.IProductScale));
 
 			return productScaleSource;
 		}
 
-		internal CashServer.Services.Data.IProductScale TryGetProductScaleSource([NotNull] Front.Api.Data.Assortment.IProductScale productScale)
+		internal CashServer.Services.Data.IProductScale TryGetProductScaleSource([NotNull] IxteMex.Api.Data.Assortment.IProductScale productScale)
 		{
 			if (productScale == null) throw new ArgumentNullException("productScale");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id);
 		}
 
-		internal CashServer.Services.Data.IProductSize GetProductSizeSource([NotNull] Front.Api.Data.Assortment.IProductSize productSize)
+		internal CashServer.Services.Data.IProductSize GetProductSizeSource([NotNull] IxteMex.Api.Data.Assortment.IProductSize productSize)
 		{
 			if (productSize == null) throw new ArgumentNullException("productSize");
 
 			var productSizeSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id);
-			if (productSizeSource == null) throw new EntityNotFoundException(productSize.Id, typeof(Front.Api.Data.Assortment.IProductSize));
+			if (productSizeSource == null) throw new EntityNotFoundException(productSize.Id, typeof(IxteMex.Api.Data.Assortment.IProductSize));
 
 			return productSizeSource;
 		}
 
-		internal CashServer.Services.Data.IProductSize TryGetProductSizeSource([NotNull] Front.Api.Data.Assortment.IProductSize productSize)
+		internal CashServer.Services.Data.IProductSize TryGetProductSizeSource([NotNull] IxteMex.Api.Data.Assortment.IProductSize productSize)
 		{
 			if (productSize == null) throw new ArgumentNullException("productSize");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id);
 		}
 
-		internal CashServer.Services.Data.IProductTag GetProductTagSource([NotNull] Front.Api.Data.Assortment.IProductTag productTag)
+		internal CashServer.Services.Data.IProductTag GetProductTagSource([NotNull] IxteMex.Api.Data.Assortment.IProductTag productTag)
 		{
 			if (productTag == null) throw new ArgumentNullException("productTag");
 
 			var productTagSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id);
-			if (productTagSource == null) throw new EntityNotFoundException(productTag.Id, typeof(Front.Api.Data.Assortment.IProductTag));
+			if (productTagSource == null) throw new EntityNotFoundException(productTag.Id, typeof(IxteMex.Api.Data.Assortment.IProductTag));
 
 			return productTagSource;
 		}
 
-		internal CashServer.Services.Data.IProductTag TryGetProductTagSource([NotNull] Front.Api.Data.Assortment.IProductTag productTag)
+		internal CashServer.Services.Data.IProductTag TryGetProductTagSource([NotNull] IxteMex.Api.Data.Assortment.IProductTag productTag)
 		{
 			if (productTag == null) throw new ArgumentNullException("productTag");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id);
 		}
 
-		internal CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource([NotNull] Front.Api.Data.Assortment.IProductTagGroup productTagGroup)
+		internal CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource([NotNull] IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
 		{
 			if (productTagGroup == null) throw new ArgumentNullException("productTagGroup");
 
 			var productTagGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
-			if (productTagGroupSource == null) throw new EntityNotFoundException(productTagGroup.Id, typeof(Front.Api.Data.Assortment.IProductTagGroup));
+			if (productTagGroupSource == null) throw new EntityNotFoundException(productTagGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductTagGroup));
 
 			return productTagGroupSource;
 		}
 
-		internal CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource([NotNull] Front.Api.Data.Assortment.IProductTagGroup productTagGroup)
+		internal CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource([NotNull] IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
 		{
 			if (productTagGroup == null) throw new ArgumentNullException("productTagGroup");
 
@@ -447,34 +447,34 @@ namespace IxteMex.Api.V8
         /// lookup uses that type. The not-found error still names ICompoundItemTemplate, which is
         /// the type the plugin passed in.
         /// </summary>
-        internal CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource([NotNull] Front.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource([NotNull] IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
 		{
 			if (compoundItemTemplate == null) throw new ArgumentNullException("compoundItemTemplate");
 
             var compoundItemTemplateSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
-            if (compoundItemTemplateSource == null) throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(Front.Api.Data.Assortment.ICompoundItemTemplate));
+            if (compoundItemTemplateSource == null) throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
 
 		    return compoundItemTemplateSource;
 		}
 
-        internal CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource([NotNull] Front.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource([NotNull] IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
 		{
 			if (compoundItemTemplate == null) throw new ArgumentNullException("compoundItemTemplate");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
 		}
 
-		internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource([NotNull] Front.Api.Data.Orders.IRemovalType removalType)
+		internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource([NotNull] IxteMex.Api.Data.Orders.IRemovalType removalType)
 		{
 			if (removalType == null) throw new ArgumentNullException("removalType");
 
 			var removalTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
-			if (removalTypeSource == null) throw new EntityNotFoundException(removalType.Id, typeof(Front.Api.Data.Orders.IRemovalType));
+			if (removalTypeSource == null) throw new EntityNotFoundException(removalType.Id, typeof(IxteMex.Api.Data.Orders.IRemovalType));
 
 			return removalTypeSource;
 		}
 
-		internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource([NotNull] Front.Api.Data.Orders.IRemovalType removalType)
+		internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource([NotNull] IxteMex.Api.Data.Orders.IRemovalType removalType)
 		{
 			if (removalType == null) throw new ArgumentNullException("removalType");
 
@@ -485,17 +485,17 @@ namespace IxteMex.Api.V8
 		/// Orders are looked up in FrontEntities rather than ServerEntities, unlike every other
 		/// entity in this class.
 		/// </summary>
-		internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource([NotNull] Front.Api.Data.Orders.IOrder order)
+		internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource([NotNull] IxteMex.Api.Data.Orders.IOrder order)
 		{
 			if (order == null) throw new ArgumentNullException("order");
 
 			var orderSource = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
-			if (orderSource == null) throw new EntityNotFoundException(order.Id, typeof(Front.Api.Data.Orders.IOrder));
+			if (orderSource == null) throw new EntityNotFoundException(order.Id, typeof(IxteMex.Api.Data.Orders.IOrder));
 
 			return orderSource;
 		}
 
-		internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource([NotNull] Front.Api.Data.Orders.IOrder order)
+		internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource([NotNull] IxteMex.Api.Data.Orders.IOrder order)
 		{
 			if (order == null) throw new ArgumentNullException("order");
 

@@ -32,7 +32,7 @@ namespace IxteMex.Api.V8
 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        private void ProcessPrepay(IUser user, IBaseOrderEntity order, Front.Api.Data.Payments.IPaymentItem apiPaymentItem, Front.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, Front.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
+        private void ProcessPrepay(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
         {
             if (order == null) throw new ArgumentNullException(nameof(order));
             if (apiPaymentItem == null) throw new ArgumentNullException(nameof(apiPaymentItem));
@@ -270,7 +270,7 @@ namespace IxteMex.Api.V8
 
         private void DeletePrepayInternal(IUser user, IBaseOrderEntity order, IPaymentItem item,
             (PrepayStatus status, ICafeSession session) statusAndSession, ILockedObjectsToken token,
-            bool isPrepayReturnFiscal, Front.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
+            bool isPrepayReturnFiscal, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
         {
             var (status, cafeSession) = statusAndSession;
             // A fiscal cheque is needed only if the register supports cancellation, the item was
@@ -308,7 +308,7 @@ namespace IxteMex.Api.V8
             Log.Debug($"Prepay (id={item.Id}, sum={item.Sum}) deletion for order {order.ToLogString()} completed.");
         }
 
-        private void UnprocessPaymentInternal(IUser user, IBaseOrderEntity order, Front.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
+        private void UnprocessPaymentInternal(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
             bool isReturnUnfiscalWhenCannotReturnFiscal, IPaymentItem paymentItem, ILockHolder lh, (PrepayStatus status, ICafeSession session) statusAndSession)
         {
             var (status, cafeSession) = statusAndSession;
@@ -343,8 +343,8 @@ namespace IxteMex.Api.V8
             }
         }
 
-        private void UnprocessPayment(IUser user, IBaseOrderEntity order, Front.Api.Data.Payments.IPaymentItem apiPaymentItem,
-            Front.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
+        private void UnprocessPayment(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem,
+            IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
         {
             try
             {

@@ -207,7 +207,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Get taxation system to storno past order items.
         /// </summary>
-        private static IReadOnlyList<Front.Api.Data.Device.Tasks.TaxationSystem> GetTaxationSystemsToStornoPastOrderItems()
+        private static IReadOnlyList<IxteMex.Api.Data.Device.Tasks.TaxationSystem> GetTaxationSystemsToStornoPastOrderItems()
         {
             // The list is materialised so callers get a fixed snapshot of the current group's
             // settings.

@@ -231,7 +231,7 @@ namespace IxteMex.Api.V8
 
         private static PrinterInfo GetPrinterQueueRefSource([NotNull] IPrinterQueueRef printer)
         {
-            return new Front.Api.Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
+            return new IxteMex.Api.Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
         }
 
         private static PrinterService PrinterService => ServiceProviderFactory.PrinterService.Value;

@@ -152,7 +152,7 @@ namespace IxteMex.Api.V8
         /// lock. Every failure that is not a FrontApiException is wrapped in
         /// PaymentActionFailedException.
         /// </summary>
-        private void UnprocessPayment(CashServer.Services.Data.IUser user, CashServer.Services.Data.Orders.IBaseOrderEntity order, Front.Api.Data.Payments.IPaymentItem apiPaymentItem, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
+        private void UnprocessPayment(CashServer.Services.Data.IUser user, CashServer.Services.Data.Orders.IBaseOrderEntity order, IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
         {
             try
             {
@@ -217,7 +217,7 @@ namespace IxteMex.Api.V8
         private void DeleteDonation(
             CashServer.Services.Data.IUser user,
             CashServer.Services.Data.Orders.IBaseOrderEntity orderFront,
-            Front.Api.Data.Payments.IPaymentItem apiPaymentItem)
+            IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem)
         {
             if (orderFront == null)
             {
@@ -317,10 +317,10 @@ namespace IxteMex.Api.V8
         /// Builds receipt markup for a cheque task. Prices and taxes are computed only for orders
         /// that exist and are closed, and are null otherwise.
         /// </summary>
-        private Front.Api.Data.Print.Document GetReceiptMarkup(
-            Front.Api.Data.Device.Tasks.ChequeTask chequeTask,
-            Front.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions,
-            Front.Api.Data.Device.ICashRegisterInfo apiCashRegister)
+        private IxteMex.Api.Data.Print.Document GetReceiptMarkup(
+            IxteMex.Api.Data.Device.Tasks.ChequeTask chequeTask,
+            IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions,
+            IxteMex.Api.Data.Device.ICashRegisterInfo apiCashRegister)
         {
             if (chequeTask == null)
             {
@@ -349,7 +349,7 @@ namespace IxteMex.Api.V8
             // builder never receives null.
             var extensions = apiChequeExtensions != null ? apiChequeExtensions.ConvertToBrarovo() : new CashServer.Services.Data.CashRegisterChequeExtensions();
             var realCashRegister = Services.ServerEntities.Get<CashServer.Services.Data.ICashRegister>(apiCashRegister.Id);
-            var markup = new Front.Api.Data.Print.Document
+            var markup = new IxteMex.Api.Data.Print.Document
             {
                 Markup =
                         Services.CashCheques.GetReceiptMarkup(
@@ -363,7 +363,7 @@ namespace IxteMex.Api.V8
         /// the report is looked up among the available reports, and a null register is passed
         /// through unchanged.
         /// </summary>
-        private Front.Api.Data.Print.Document GetReportMarkupById(string reportId, CashServer.Services.Data.ICashRegister cashRegister)
+        private IxteMex.Api.Data.Print.Document GetReportMarkupById(string reportId, CashServer.Services.Data.ICashRegister cashRegister)
         {
             if (reportId == null)
             {
@@ -415,7 +415,7 @@ namespace IxteMex.Api.V8
             // surfaces as ReportBuildException.
             try 
             {
-                var doc = new Front.Api.Data.Print.Document
+                var doc = new IxteMex.Api.Data.Print.Document
                     {Markup = report.GetMarkup()};
                 return doc;
             }
@@ -426,7 +426,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        private void PrintReceiptCheque(Guid cashRegisterId, Front.Api.Data.Print.Document document)
+        private void PrintReceiptCheque(Guid cashRegisterId, IxteMex.Api.Data.Print.Document document)
         {
             if (document == null)
             {
@@ -434,7 +434,7 @@ namespace IxteMex.Api.V8
             }
 
             var realCashRegister = Services.ServerEntities.Get<CashServer.Services.Data.ICashRegister>(cashRegisterId);
-            ((CashServer.Agent.Print.IPrintManagerBase)Front.Api.Print.PrintManager.Instance).PrintReceiptCheque(realCashRegister, document.Markup, false);
+            ((CashServer.Agent.Print.IPrintManagerBase)IxteMex.Api.Print.PrintManager.Instance).PrintReceiptCheque(realCashRegister, document.Markup, false);
         }
 
         /// <summary>
@@ -459,12 +459,12 @@ namespace IxteMex.Api.V8
 
         #region Внутренний хелпер для работы с удалённым печатным сервером
 
-        private static Front.Api.Print.PrinterInfo GetPrinterQueueRefSource(Front.Api.Data.Print.IPrinterQueueRef printer)
+        private static IxteMex.Api.Print.PrinterInfo GetPrinterQueueRefSource(IxteMex.Api.Data.Print.IPrinterQueueRef printer)
         {
-            return new Front.Api.Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
+            return new IxteMex.Api.Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
         }
 
-        private static Front.Api.Print.PrinterService PrinterService => Front.Api.Common.ServiceProviderFactory.PrinterService.Value;
+        private static IxteMex.Api.Print.PrinterService PrinterService => IxteMex.Api.Common.ServiceProviderFactory.PrinterService.Value;
 
         #endregion
 

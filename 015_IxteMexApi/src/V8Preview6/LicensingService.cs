@@ -33,7 +33,7 @@ namespace IxteMex.Api.V8Preview6 {
                 return new RemotableDisposable(slot);
             } catch (Licensing.InsufficientLicenseException ex) {
                 Log.Debug(ex.Message);
-                throw new Front.Api.Exceptions.InsufficientLicenseException(
+                throw new IxteMex.Api.Exceptions.InsufficientLicenseException(
                     "Cannot acquire slot for module {0} and client {1}: {2}.", moduleId, clientId, ex.Reason);
             }
         }

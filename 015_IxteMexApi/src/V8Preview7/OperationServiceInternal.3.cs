@@ -26,10 +26,10 @@ namespace IxteMex.Api.V8Preview7
 		/// order.
 		/// </summary>
 		private static IReadOnlyCollection<IKitchenOrderCookingItemDto> GetKitchenOrderItems(
-			IReadOnlyCollection<Front.Api.Data.Kitchen.IKitchenOrderCookingItemDto> apiItems)
+			IReadOnlyCollection<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto> apiItems)
 		{
-			var apiProductItems = apiItems.OfType<Front.Api.Data.Kitchen.KitchenOrderProductItemDto>().ToList();
-			var apiCompoundItems = apiItems.OfType<Front.Api.Data.Kitchen.KitchenOrderCompoundItemDto>().ToList();
+			var apiProductItems = apiItems.OfType<IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto>().ToList();
+			var apiCompoundItems = apiItems.OfType<IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto>().ToList();
 
 			// Each lookup gathers every id the items and their modifiers use, removes duplicates
 			// and fetches each entity once, so the projections below can index the dictionaries
@@ -40,7 +40,7 @@ namespace IxteMex.Api.V8Preview7
 				.Concat(apiCompoundItems.SelectMany(
 					x => x.CommonModifiers
 						.Concat(x.PrimaryComponent.Modifiers)
-						.Concat(x.SecondaryComponent?.Modifiers ?? Enumerable.Empty<Front.Api.Data.Kitchen.KitchenOrderModifierItemDto>())
+						.Concat(x.SecondaryComponent?.Modifiers ?? Enumerable.Empty<IxteMex.Api.Data.Kitchen.KitchenOrderModifierItemDto>())
 						.Select(mi => mi.CookingPlaceId)
 						.Concat(new[] { x.CookingPlaceId })))
 				.Distinct(GuidComparer.Default)
@@ -54,7 +54,7 @@ namespace IxteMex.Api.V8Preview7
 				.Concat(apiCompoundItems.SelectMany(
 					x => x.CommonModifiers
 						.Concat(x.PrimaryComponent.Modifiers)
-						.Concat(x.SecondaryComponent?.Modifiers ?? Enumerable.Empty<Front.Api.Data.Kitchen.KitchenOrderModifierItemDto>())
+						.Concat(x.SecondaryComponent?.Modifiers ?? Enumerable.Empty<IxteMex.Api.Data.Kitchen.KitchenOrderModifierItemDto>())
 						.Select(mi => mi.CookingPlaceTypeId)
 						.Concat(new[] { x.CookingPlaceTypeId })))
 				.Distinct(GuidComparer.Default)
@@ -81,7 +81,7 @@ namespace IxteMex.Api.V8Preview7
 				.Concat(apiCompoundItems.SelectMany(
 					x => x.CommonModifiers
 						.Concat(x.PrimaryComponent.Modifiers)
-						.Concat(x.SecondaryComponent?.Modifiers ?? Enumerable.Empty<Front.Api.Data.Kitchen.KitchenOrderModifierItemDto>())
+						.Concat(x.SecondaryComponent?.Modifiers ?? Enumerable.Empty<IxteMex.Api.Data.Kitchen.KitchenOrderModifierItemDto>())
 						.Select(mi => mi.ProductId)
 						.Concat(new[] { x.PrimaryComponent.ProductId })
 						.Concat(x.SecondaryComponent == null ? Enumerable.Empty<Guid>() : new[] { x.SecondaryComponent.ProductId })))
@@ -109,7 +109,7 @@ namespace IxteMex.Api.V8Preview7
 							mi => Services.Kitchen.IsKitchenOrderEntry(
 								products[mi.ProductId],
 								cookingPlaces[mi.CookingPlaceId])))
-				.Select<Front.Api.Data.Kitchen.KitchenOrderProductItemDto, IKitchenOrderCookingItemDto>(
+				.Select<IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto, IKitchenOrderCookingItemDto>(
 					pi => new KitchenOrderProductItemDto(
 						pi.BaseOrderItemId,
 						cookingPlaces[pi.CookingPlaceId],
@@ -168,7 +168,7 @@ namespace IxteMex.Api.V8Preview7
 								mi => Services.Kitchen.IsKitchenOrderEntry(
 									products[mi.ProductId],
 									cookingPlaces[mi.CookingPlaceId]))))
-				.Select<Front.Api.Data.Kitchen.KitchenOrderCompoundItemDto, IKitchenOrderCookingItemDto>(
+				.Select<IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto, IKitchenOrderCookingItemDto>(
 					ci => new KitchenOrderCompoundItemDto(
 						ci.BaseOrderItemId,
 						cookingPlaces[ci.CookingPlaceId],

@@ -55,7 +55,7 @@ namespace IxteMex.Api.V8Preview7
 
       if (!product.Type.In(ProductType.DISH, ProductType.MODIFIER, ProductType.GOODS))
       {
-        throw new ConstraintViolationException("Unsupported product type \"{0}\" of past order item \"{1}\" ({2}). Only \"{3}\", \"{4}\", \"{5}\" and \"{6}\" product types allowed.", item.Product.Type, product.Name, product.Id, Front.Api.Data.Assortment.ProductType.DISH, Front.Api.Data.Assortment.ProductType.MODIFIER, Front.Api.Data.Assortment.ProductType.GOODS, Front.Api.Data.Assortment.ProductType.COMBO);
+        throw new ConstraintViolationException("Unsupported product type \"{0}\" of past order item \"{1}\" ({2}). Only \"{3}\", \"{4}\", \"{5}\" and \"{6}\" product types allowed.", item.Product.Type, product.Name, product.Id, IxteMex.Api.Data.Assortment.ProductType.DISH, IxteMex.Api.Data.Assortment.ProductType.MODIFIER, IxteMex.Api.Data.Assortment.ProductType.GOODS, IxteMex.Api.Data.Assortment.ProductType.COMBO);
       }
 
       var size = item.ProductSize != null
@@ -204,7 +204,7 @@ namespace IxteMex.Api.V8Preview7
     /// Returns the current group's taxation systems allowed for returns without an order, converted
     /// to API values.
     /// </summary>
-    private static IReadOnlyList<Front.Api.Data.Device.Tasks.TaxationSystem> GetTaxationSystemsToStornoPastOrderItems()
+    private static IReadOnlyList<IxteMex.Api.Data.Device.Tasks.TaxationSystem> GetTaxationSystemsToStornoPastOrderItems()
     {
       return
         ServiceFactory.Instance.Config.Group.Current.GetAvailableTaxationSystemsToReturnWithoutOrder()

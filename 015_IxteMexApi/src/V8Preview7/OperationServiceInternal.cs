@@ -24,7 +24,7 @@ using IxteMex.Api.V8Preview7.Extensions;
 
 namespace IxteMex.Api.V8Preview7
 {
-	internal sealed partial class OperationServiceInternal : Front.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+	internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		private void CloseCafeSession(IUser user)
 		{
@@ -467,7 +467,7 @@ namespace IxteMex.Api.V8Preview7
 		/// Builds "message. result message", plus ": details" only for an error result whose
 		/// details are neither null nor empty.
 		/// </summary>
-		private static Front.Api.Exceptions.ExternalOperationFailedException GetExternalOperationFailedException(Brarovo.Data.AgentPostResult exception, string message)
+		private static IxteMex.Api.Exceptions.ExternalOperationFailedException GetExternalOperationFailedException(Brarovo.Data.AgentPostResult exception, string message)
 		{
 			string exceptionDetails = message + ". " + exception.Message;
 			if (exception is Brarovo.Data.AgentErrorResult result)
@@ -475,7 +475,7 @@ namespace IxteMex.Api.V8Preview7
 				string details = result.Details == null || result.Details == String.Empty ? "" : ": " + result.Details;
 				exceptionDetails += details;
 			}
-			return new Front.Api.Exceptions.ExternalOperationFailedException(exceptionDetails);
+			return new IxteMex.Api.Exceptions.ExternalOperationFailedException(exceptionDetails);
 		}
 
 		private static Dictionary<ProductAndSize, Decimal> GetStopListProductsRemainingAmounts()

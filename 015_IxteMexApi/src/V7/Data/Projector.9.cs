@@ -111,14 +111,14 @@ namespace IxteMex.Api.V7.Data
         /// </summary>
         private readonly Dictionary<Guid, Entity> cache = new Dictionary<Guid, Entity>();
 
-        internal Front.Api.Data.ProductStocks.IProductStocksList CreateFrom(IProductStocksContainer source)
+        internal IxteMex.Api.Data.ProductStocks.IProductStocksList CreateFrom(IProductStocksContainer source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (Front.Api.Data.ProductStocks.IProductStocksList)entity;
+                return (IxteMex.Api.Data.ProductStocks.IProductStocksList)entity;
 
             var result = new ProductStocks.ProductStocksList(source.Id);
             // The new object is cached before its child fields are filled, so a cycle that leads
@@ -130,7 +130,7 @@ namespace IxteMex.Api.V7.Data
             // elsewhere reuse their cached objects. ToList takes a snapshot of the stocks at this
             // moment; later changes to the source list are not reflected.
             result.Stocks = source.ProductStocks.Stocks.Select(
-                item => (Front.Api.Data.ProductStocks.IProductStock)this.CreateFrom(item)).ToList();
+                item => (IxteMex.Api.Data.ProductStocks.IProductStock)this.CreateFrom(item)).ToList();
             return result;
         }
 
@@ -155,14 +155,14 @@ namespace IxteMex.Api.V7.Data
         /// is cached by reservation id, the customer given on the first call for an id is the one
         /// kept; a different customer on a later call is ignored.
         /// </summary>
-        internal Front.Api.Data.Brd.IReserve CreateFrom(CashServer.Services.Data.IReserveEntity source, CashServer.Services.Data.ICustomerEntity customer)
+        internal IxteMex.Api.Data.Brd.IReserve CreateFrom(CashServer.Services.Data.IReserveEntity source, CashServer.Services.Data.ICustomerEntity customer)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (Front.Api.Data.Brd.IReserve)entity;
+                return (IxteMex.Api.Data.Brd.IReserve)entity;
 
             var result = new Brd.Reserve(source.Id);
             // Cached before Order, Client and Tables are projected, so a reference that leads back
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V7.Data
             // A null ReservedTables gives an empty Tables list rather than null. Plugins can
             // always enumerate Tables.
             result.Tables = (((CashServer.Services.Data.IReserve)source).ReservedTables?.ToArray<CashServer.Services.Data.ITable>() ?? Array.Empty<CashServer.Services.Data.ITable>())
-                .Select(item => (Front.Api.Data.Organization.Sections.ITable)this.CreateFrom(item)).ToList();
+                .Select(item => (IxteMex.Api.Data.Organization.Sections.ITable)this.CreateFrom(item)).ToList();
 
             result.GuestsCount = ((CashServer.Services.Data.IReserve)source).GuestsCount;
             result.Duration = ((CashServer.Services.Data.IReserve)source).Duration;
@@ -198,14 +198,14 @@ namespace IxteMex.Api.V7.Data
         }
 
         #region Regions
-        internal Front.Api.Data.Brd.IRegion CreateFrom(CashServer.Services.Data.IRegion source)
+        internal IxteMex.Api.Data.Brd.IRegion CreateFrom(CashServer.Services.Data.IRegion source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (Front.Api.Data.Brd.IRegion)entity;
+                return (IxteMex.Api.Data.Brd.IRegion)entity;
 
             var result = new Region(source.Id);
             this.cache.Add(result.Id, result);
@@ -217,14 +217,14 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Cities
-        internal Front.Api.Data.Brd.ICity CreateFrom(CashServer.Services.Data.ICity source)
+        internal IxteMex.Api.Data.Brd.ICity CreateFrom(CashServer.Services.Data.ICity source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (Front.Api.Data.Brd.ICity)entity;
+                return (IxteMex.Api.Data.Brd.ICity)entity;
 
             var result = new City(source.Id);
             this.cache.Add(result.Id, result);
@@ -239,14 +239,14 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Streets
-        internal Front.Api.Data.Brd.IStreet CreateFrom(CashServer.Services.Data.IStreetEntity source)
+        internal IxteMex.Api.Data.Brd.IStreet CreateFrom(CashServer.Services.Data.IStreetEntity source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (Front.Api.Data.Brd.IStreet)entity;
+                return (IxteMex.Api.Data.Brd.IStreet)entity;
 
             var result = new Street(source.Id);
             this.cache.Add(result.Id, result);
@@ -270,7 +270,7 @@ namespace IxteMex.Api.V7.Data
         /// addresses with equal fields are distinct objects. The region and street inside are taken
         /// from the cache.
         /// </summary>
-        internal Front.Api.Data.Brd.IAddress CreateFrom(CashServer.Services.Data.Address source)
+        internal IxteMex.Api.Data.Brd.IAddress CreateFrom(CashServer.Services.Data.Address source)
         {
             if (source == null)
                 return null;
@@ -296,7 +296,7 @@ namespace IxteMex.Api.V7.Data
         /// <summary>
         /// The service keeps the source Id but is not cached; every call returns a new object.
         /// </summary>
-        internal Front.Api.Data.Brd.IExternalCourierService CreateFrom(CashServer.Services.Data.IExternalCourierService source)
+        internal IxteMex.Api.Data.Brd.IExternalCourierService CreateFrom(CashServer.Services.Data.IExternalCourierService source)
         {
             if (source == null)
                 return null;
@@ -313,7 +313,7 @@ namespace IxteMex.Api.V7.Data
         /// <summary>
         /// A courier has no id here and is not cached; each call returns a new object.
         /// </summary>
-        internal Front.Api.Data.Brd.IExternalCourier CreateFrom(CashServer.Services.Data.Deliveries.ExternalCourier source)
+        internal IxteMex.Api.Data.Brd.IExternalCourier CreateFrom(CashServer.Services.Data.Deliveries.ExternalCourier source)
         {
             if (source == null)
                 return null;
@@ -332,7 +332,7 @@ namespace IxteMex.Api.V7.Data
         /// Built fresh on each call; a null Service or Courier comes out as null, because the
         /// nested overloads return null for null.
         /// </summary>
-        internal Front.Api.Data.Brd.IExternalCourierServiceData CreateFrom(CashServer.Services.Data.IExternalCourierServiceData source)
+        internal IxteMex.Api.Data.Brd.IExternalCourierServiceData CreateFrom(CashServer.Services.Data.IExternalCourierServiceData source)
         {
             if (source == null)
                 return null;
@@ -349,7 +349,7 @@ namespace IxteMex.Api.V7.Data
         /// <summary>
         /// Not cached; each phone in a client's list becomes its own new object.
         /// </summary>
-        internal Front.Api.Data.Brd.IPhone CreateFrom(CashServer.Services.Data.Phone source)
+        internal IxteMex.Api.Data.Brd.IPhone CreateFrom(CashServer.Services.Data.Phone source)
         {
             if (source == null)
                 return null;
@@ -363,7 +363,7 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region E-mails
-        internal Front.Api.Data.Brd.IEmail CreateFrom(CashServer.Services.Data.Email source)
+        internal IxteMex.Api.Data.Brd.IEmail CreateFrom(CashServer.Services.Data.Email source)
         {
             if (source == null)
                 return null;
@@ -383,7 +383,7 @@ namespace IxteMex.Api.V7.Data
         /// LinkedCounteragent and Counteragent of one client are always two separate objects, even
         /// when the source is the same.
         /// </summary>
-        internal Front.Api.Data.Brd.ICounteragent CreateFrom(CashServer.Services.Data.Counteragent source)
+        internal IxteMex.Api.Data.Brd.ICounteragent CreateFrom(CashServer.Services.Data.Counteragent source)
         {
             if (source == null)
                 return null;
@@ -410,14 +410,14 @@ namespace IxteMex.Api.V7.Data
         /// The source must also implement ICustomer and ICommonEntityData; most fields are read
         /// through those views, and a source lacking either makes the cast throw.
         /// </summary>
-        internal Front.Api.Data.Brd.IClient CreateFrom(CashServer.Services.Data.ICustomerEntity source)
+        internal IxteMex.Api.Data.Brd.IClient CreateFrom(CashServer.Services.Data.ICustomerEntity source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (Front.Api.Data.Brd.IClient)entity;
+                return (IxteMex.Api.Data.Brd.IClient)entity;
 
             var result = new Client(source.Id);
             // Cached before addresses, phones and the marketing source are projected, so a
@@ -432,16 +432,16 @@ namespace IxteMex.Api.V7.Data
             result.InBlacklist = source.InBlackList;
             result.BlacklistReason = ((CashServer.Services.Data.ICustomer)source).BlackListReason;
             result.Addresses = ((CashServer.Services.Data.ICustomer)source).Addresses.Select(
-                item => (Front.Api.Data.Brd.IAddress)this.CreateFrom(item)).ToList();
+                item => (IxteMex.Api.Data.Brd.IAddress)this.CreateFrom(item)).ToList();
             // MainAddressIndex points into the Addresses list just built, which keeps the source
             // order, so the index matches. With no main address, -1 becomes null. With several,
             // the first one wins, e.g. main flags at positions 1 and 3 give index 1.
             var mainAddressIndex = ((CashServer.Services.Data.ICustomer)source).Addresses.IndexOf(a => a.IsMain);
             result.MainAddressIndex = mainAddressIndex == -1 ? (int?)null : mainAddressIndex;
             result.Phones = ((CashServer.Services.Data.ICustomer)source).Phones.Select(
-                item => (Front.Api.Data.Brd.IPhone)this.CreateFrom(item)).ToList();
+                item => (IxteMex.Api.Data.Brd.IPhone)this.CreateFrom(item)).ToList();
             result.Emails = ((CashServer.Services.Data.ICustomer)source).Emails.Select(
-                item => (Front.Api.Data.Brd.IEmail)this.CreateFrom(item)).ToList();
+                item => (IxteMex.Api.Data.Brd.IEmail)this.CreateFrom(item)).ToList();
             result.MarketingSource = this.CreateFrom(((CashServer.Services.Data.ICustomer)source).MarketingSource);
             result.BraratroBizId = ((CashServer.Services.Data.ICustomer)source).BraratroBizId;
             result.DateCreated = ((CashServer.Services.Data.ICustomer)source).DateCreated;
@@ -465,14 +465,14 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Marketing sources
-        internal Front.Api.Data.Brd.IMarketingSource CreateFrom(CashServer.Services.Data.IMarketingSource source)
+        internal IxteMex.Api.Data.Brd.IMarketingSource CreateFrom(CashServer.Services.Data.IMarketingSource source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (Front.Api.Data.Brd.IMarketingSource)entity;
+                return (IxteMex.Api.Data.Brd.IMarketingSource)entity;
 
             var result = new MarketingSource(source.Id);
             this.cache.Add(result.Id, result);
@@ -484,14 +484,14 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Survey items
-        internal Front.Api.Data.Brd.ISurveyItem CreateFrom(CashServer.Services.Data.Survey.ISurveyItem source)
+        internal IxteMex.Api.Data.Brd.ISurveyItem CreateFrom(CashServer.Services.Data.Survey.ISurveyItem source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (Front.Api.Data.Brd.ISurveyItem)entity;
+                return (IxteMex.Api.Data.Brd.ISurveyItem)entity;
 
             var result = new SurveyItem(source.Id);
             this.cache.Add(result.Id, result);
@@ -544,14 +544,14 @@ namespace IxteMex.Api.V7.Data
         /// payment id, the order given on the first call for an id decides PointOfSale for every
         /// later call.
         /// </summary>
-        internal Front.Api.Data.Payments.IPaymentItem CreateFrom(CashServer.Services.Data.IPaymentItem source, CashServer.Services.Data.Orders.IBaseOrder sourceOrder)
+        internal IxteMex.Api.Data.Payments.IPaymentItem CreateFrom(CashServer.Services.Data.IPaymentItem source, CashServer.Services.Data.Orders.IBaseOrder sourceOrder)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (Front.Api.Data.Payments.IPaymentItem)entity;
+                return (IxteMex.Api.Data.Payments.IPaymentItem)entity;
 
             var result = new PaymentItem(source.Id);
             this.cache.Add(result.Id, result);
@@ -582,14 +582,14 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Donation types
-        internal Front.Api.Data.Payments.IDonationType CreateFrom(CashServer.Services.Data.IDonationType source)
+        internal IxteMex.Api.Data.Payments.IDonationType CreateFrom(CashServer.Services.Data.IDonationType source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (Front.Api.Data.Payments.IDonationType)entity;
+                return (IxteMex.Api.Data.Payments.IDonationType)entity;
 
             // Cached before PaymentTypes is filled, so a payment type that leads back to this
             // donation type reuses this object.
@@ -609,14 +609,14 @@ namespace IxteMex.Api.V7.Data
         #endregion
 
         #region Tax categories
-        internal Front.Api.Data.Taxes.ITaxCategory CreateFrom(CashServer.Services.Data.ITaxCategory source)
+        internal IxteMex.Api.Data.Taxes.ITaxCategory CreateFrom(CashServer.Services.Data.ITaxCategory source)
         {
             if (source == null)
                 return null;
 
             Entity entity;
             if (this.cache.TryGetValue(source.Id, out entity))
-                return (Front.Api.Data.Taxes.ITaxCategory)entity;
+                return (IxteMex.Api.Data.Taxes.ITaxCategory)entity;
 
             var result = new TaxCategory(source.Id);
             this.cache.Add(result.Id, result);
@@ -632,7 +632,7 @@ namespace IxteMex.Api.V7.Data
         /// The key is the printer info's Id, so a printer shares the id space of the server records
         /// in the same cache.
         /// </summary>
-        internal IPrinterRef CreateFrom(Front.Api.Print.PrinterInfo source)
+        internal IPrinterRef CreateFrom(IxteMex.Api.Print.PrinterInfo source)
         {
             if (source == null)
                 return null;

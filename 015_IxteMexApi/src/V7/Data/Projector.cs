@@ -140,7 +140,7 @@ namespace IxteMex.Api.V7.Data
 			}
 		}
 
-		internal Front.Api.Data.Orders.IOrder CreateFrom( IBaseOrderEntity order )
+		internal IxteMex.Api.Data.Orders.IOrder CreateFrom( IBaseOrderEntity order )
 		{
 		    if ( order == null )
 		    {
@@ -151,7 +151,7 @@ namespace IxteMex.Api.V7.Data
 		    return this.CreateFrom( order, OrdersPrices[ order ], OrdersTaxes[ order ], OrdersDiscounts[ order ] );
 		}
 
-		internal Front.Api.Data.Orders.IOrder CreateFrom( IBaseOrderEntity order, IOrderPrices prices, IOrderTaxes taxes, IReadOnlyCollection<IAppliedDiscountItem> discounts )
+		internal IxteMex.Api.Data.Orders.IOrder CreateFrom( IBaseOrderEntity order, IOrderPrices prices, IOrderTaxes taxes, IReadOnlyCollection<IAppliedDiscountItem> discounts )
 		{
 			// A null order is a caller error here. The single-argument overload filters null out
 			// before it gets this far.
@@ -169,7 +169,7 @@ namespace IxteMex.Api.V7.Data
 		/// A null item gives null. A null order for an existing item throws, because prices,
 		/// discounts and taxes cannot be looked up without one.
 		/// </summary>
-		internal Front.Api.Data.Orders.IOrderCookingItem CreateFrom( ICookingOrderItem item, IBaseOrderBuilder order )
+		internal IxteMex.Api.Data.Orders.IOrderCookingItem CreateFrom( ICookingOrderItem item, IBaseOrderBuilder order )
 		{
 			if ( item == null ) return null;
 			if ( order == null ) throw new ArgumentNullException( "order" );
@@ -178,7 +178,7 @@ namespace IxteMex.Api.V7.Data
 			return CreateFrom( item, o, OrdersPrices[ o ], OrdersDiscounts[ o ], OrdersTaxes[ o ] );
 		}
 
-		internal Front.Api.Data.Orders.IOrderCompoundItemComponent CreateFrom( ICompoundItemComponent component, IBaseOrderBuilder order )
+		internal IxteMex.Api.Data.Orders.IOrderCompoundItemComponent CreateFrom( ICompoundItemComponent component, IBaseOrderBuilder order )
 		{
 			if ( component == null ) return null;
 			if ( order == null ) throw new ArgumentNullException( "order" );
@@ -187,7 +187,7 @@ namespace IxteMex.Api.V7.Data
 			return CreateFrom( component, o, OrdersPrices[ o ], OrdersDiscounts[ o ], OrdersTaxes[ o ] );
 		}
 
-		internal Front.Api.Data.Orders.IOrderModifierItem CreateFrom( IChoiceBindingEntry modifier, IBaseOrderBuilder order )
+		internal IxteMex.Api.Data.Orders.IOrderModifierItem CreateFrom( IChoiceBindingEntry modifier, IBaseOrderBuilder order )
 		{
 			if ( modifier == null ) return null;
 			if ( order == null ) throw new ArgumentNullException( "order" );
@@ -196,7 +196,7 @@ namespace IxteMex.Api.V7.Data
 			return CreateFrom( modifier, o, OrdersPrices[ o ], OrdersDiscounts[ o ], OrdersTaxes[ o ] );
 		}
 
-		internal Front.Api.Data.Orders.IOrderServiceItem CreateFrom( ITimePayServiceOrderItem serviceItem, IBaseOrderBuilder order )
+		internal IxteMex.Api.Data.Orders.IOrderServiceItem CreateFrom( ITimePayServiceOrderItem serviceItem, IBaseOrderBuilder order )
 		{
 			if ( serviceItem == null ) return null;
 			if ( order == null ) throw new ArgumentNullException( "order" );
@@ -209,7 +209,7 @@ namespace IxteMex.Api.V7.Data
 		/// When no customer is supplied, the default Maybe makes GetValueOrDefault fall back to the
 		/// customer attached to the delivery. Passing a customer explicitly skips that lookup.
 		/// </summary>
-		internal Front.Api.Data.Orders.IDeliveryOrder CreateFrom( IDeliveryOrderEntity order, Maybe<ICustomerEntity> customer = default( Maybe<ICustomerEntity> ) )
+		internal IxteMex.Api.Data.Orders.IDeliveryOrder CreateFrom( IDeliveryOrderEntity order, Maybe<ICustomerEntity> customer = default( Maybe<ICustomerEntity> ) )
 		{
 		    if ( order == null )
 		    {
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V7.Data
         /// This method is static, so it uses a fresh Projector. The container gets its own entity
         /// cache and does not share instances with any other projector.
         /// </summary>
-        internal static Front.Api.V7.Data.Assortment.BarcodeContainer CreateFrom( Pair<string, IContainer> source )
+        internal static IxteMex.Api.V7.Data.Assortment.BarcodeContainer CreateFrom( Pair<string, IContainer> source )
         {
             return
                 new V7.Data.Assortment.BarcodeContainer()
@@ -252,7 +252,7 @@ namespace IxteMex.Api.V7.Data
 		    {
 		        return null;
 		    }
-		    Front.Api.Data.Entity cached;
+		    IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
                 // The cast assumes ids are unique across all entity kinds held in the shared
@@ -287,7 +287,7 @@ namespace IxteMex.Api.V7.Data
 		    {
 		        return null;
 		    }
-		    Front.Api.Data.Entity cached;
+		    IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
                 return (IRole)cached;
@@ -301,16 +301,16 @@ namespace IxteMex.Api.V7.Data
             return destination;
 		}
 
-		internal Front.Api.Data.Organization.Sections.ITable CreateFrom( ITable source )
+		internal IxteMex.Api.Data.Organization.Sections.ITable CreateFrom( ITable source )
 		{
 		    if ( source == null )
 		    {
 		        return null;
 		    }
-		    Front.Api.Data.Entity cached;
+		    IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
-                return (Front.Api.Data.Organization.Sections.ITable)cached;
+                return (IxteMex.Api.Data.Organization.Sections.ITable)cached;
             }
 
             var destination = new ApiTable( source.Id );
@@ -335,7 +335,7 @@ namespace IxteMex.Api.V7.Data
             {
                 return null;
             }
-            Front.Api.Data.Entity cached;
+            IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
                 return (IRestaurantSection)cached;
@@ -367,7 +367,7 @@ namespace IxteMex.Api.V7.Data
 	    /// Schemas are built anew on each call and are not cached by id. The table elements receive
 	    /// this projector so they reuse cached tables.
 	    /// </summary>
-	    internal Front.Api.Data.Organization.Sections.ISectionSchema CreateFrom( IRestaurantSectionSchema source )
+	    internal IxteMex.Api.Data.Organization.Sections.ISectionSchema CreateFrom( IRestaurantSectionSchema source )
 	    {
 		    if ( source == null )
 		    {
@@ -387,16 +387,16 @@ namespace IxteMex.Api.V7.Data
 				    };
 	    }
 
-        internal Front.Api.Data.Organization.ITerminalsGroup CreateFrom( IGroup source )
+        internal IxteMex.Api.Data.Organization.ITerminalsGroup CreateFrom( IGroup source )
         {
             if ( source == null )
             {
                 return null;
             }
-            Front.Api.Data.Entity cached;
+            IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
-                return (Front.Api.Data.Organization.ITerminalsGroup)cached;
+                return (IxteMex.Api.Data.Organization.ITerminalsGroup)cached;
             }
 
             var destination = new ApiTerminalsGroup( source.Id );
@@ -419,16 +419,16 @@ namespace IxteMex.Api.V7.Data
             return destination;
         }
 
-        internal Front.Api.Data.Organization.ITerminal CreateFrom( ITerminal source )
+        internal IxteMex.Api.Data.Organization.ITerminal CreateFrom( ITerminal source )
         {
             if ( source == null )
             {
                 return null;
             }
-            Front.Api.Data.Entity cached;
+            IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
-                return (Front.Api.Data.Organization.ITerminal)cached;
+                return (IxteMex.Api.Data.Organization.ITerminal)cached;
             }
 
             var destination = new ApiTerminal( source.Id );
@@ -511,16 +511,16 @@ namespace IxteMex.Api.V7.Data
 		    };
 	    }
 
-        internal Front.Api.Data.Organization.IConception CreateFrom( IConception source )
+        internal IxteMex.Api.Data.Organization.IConception CreateFrom( IConception source )
         {
             if ( source == null )
             {
                 return null;
             }
-            Front.Api.Data.Entity cached;
+            IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
-                return (Front.Api.Data.Organization.IConception)cached;
+                return (IxteMex.Api.Data.Organization.IConception)cached;
             }
 
             var destination = new ApiConception( source.Id );
@@ -532,16 +532,16 @@ namespace IxteMex.Api.V7.Data
             return destination;
         }
 
-		internal Front.Api.Data.Organization.IPointOfSale CreateFrom(IPointOfSale source)
+		internal IxteMex.Api.Data.Organization.IPointOfSale CreateFrom(IPointOfSale source)
 		{
 		    if ( source == null )
 		    {
 		        return null;
 		    }
-		    Front.Api.Data.Entity cached;
+		    IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
-                return (Front.Api.Data.Organization.IPointOfSale)cached;
+                return (IxteMex.Api.Data.Organization.IPointOfSale)cached;
             }
 
             var destination = new ApiPointOfSale( source.Id );
@@ -554,16 +554,16 @@ namespace IxteMex.Api.V7.Data
 		    return destination;
 		}
 
-		internal Front.Api.Data.Organization.IOrderType CreateFrom(IOrderType source)
+		internal IxteMex.Api.Data.Organization.IOrderType CreateFrom(IOrderType source)
 		{
 		    if ( source == null )
 		    {
 		        return null;
 		    }
-		    Front.Api.Data.Entity cached;
+		    IxteMex.Api.Data.Entity cached;
             if ( cache.TryGetValue( source.Id, out cached ) )
             {
-                return (Front.Api.Data.Organization.IOrderType)cached;
+                return (IxteMex.Api.Data.Organization.IOrderType)cached;
             }
 
             var destination = new ApiOrderType( source.Id );
@@ -578,7 +578,7 @@ namespace IxteMex.Api.V7.Data
             return destination;
 		}
 
-		internal Front.Api.Data.Organization.ITransportSettings CreateFrom( ITransportSettings source )
+		internal IxteMex.Api.Data.Organization.ITransportSettings CreateFrom( ITransportSettings source )
 		{
 			if ( source == null ) return null;
 

@@ -27,7 +27,7 @@ namespace IxteMex.Api.V8.Data
         {
             if (source == null) return null;
 
-            Front.Api.Data.Entity cached;
+            IxteMex.Api.Data.Entity cached;
             // Every converted item is cached by its id, so an item reached twice in one order, or
             // a second time after conversion, yields the same object. A cache entry of another
             // type under the same id would make the cast throw an InvalidCastException.
@@ -134,7 +134,7 @@ namespace IxteMex.Api.V8.Data
         {
             if (source == null) return null;
 
-            Front.Api.Data.Entity cached;
+            IxteMex.Api.Data.Entity cached;
             if (this.cache.TryGetValue(source.Id, out cached))
                 return (IOrderProductItem)cached;
 
@@ -176,7 +176,7 @@ namespace IxteMex.Api.V8.Data
         {
             if (source == null) return null;
 
-            Front.Api.Data.Entity cached;
+            IxteMex.Api.Data.Entity cached;
             if (this.cache.TryGetValue(source.Id, out cached))
                 return (IOrderServiceItem)cached;
 
@@ -218,7 +218,7 @@ namespace IxteMex.Api.V8.Data
         {
             if (source == null) return null;
 
-            Front.Api.Data.Entity cached;
+            IxteMex.Api.Data.Entity cached;
             if (this.cache.TryGetValue(source.Id, out cached))
                 return (IOrderServiceItemPeriod)cached;
 

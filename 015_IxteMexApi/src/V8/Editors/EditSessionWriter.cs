@@ -59,10 +59,10 @@ namespace IxteMex.Api.V8.Editors {
             try {
                 Services.Discounts.AddOrderDiscountItem(order, discountItem, true);
             } catch (DiscountOrIncreaseAlreadyExistsException) {
-                throw new Front.Api.Exceptions.EntityUsingException(discountItem.Type.Id,
+                throw new IxteMex.Api.Exceptions.EntityUsingException(discountItem.Type.Id,
                     String.Format("Such discount or increase already in the order (Id = {0})", order.Id));
             } catch (ServiceFeeAlreadyExistsException) {
-                throw new Front.Api.Exceptions.EntityUsingException(discountItem.Type.Id,
+                throw new IxteMex.Api.Exceptions.EntityUsingException(discountItem.Type.Id,
                     String.Format("Such discount or increase belongs to service fee which is already in the order (Id = {0})",
                         order.Id));
             }
@@ -154,7 +154,7 @@ namespace IxteMex.Api.V8.Editors {
             // separate lines into one exception tied to the order id.
             if (messages.Count > 0) {
                 var joinedMessages = messages.Join(Environment.NewLine);
-                throw new Front.Api.Exceptions.EntityUsingException(order.Id,
+                throw new IxteMex.Api.Exceptions.EntityUsingException(order.Id,
                     $"Cannot add payment of type {payment.BaseType.Name}. {joinedMessages}");
             }
         }

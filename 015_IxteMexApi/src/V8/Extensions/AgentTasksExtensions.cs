@@ -264,7 +264,7 @@ namespace IxteMex.Api.V8.Extensions
 			return results;
 		}
 
-		public static global::Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this Front.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
+		public static global::Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
 		{
 			if (task == null)
 			{
@@ -463,7 +463,7 @@ namespace IxteMex.Api.V8.Extensions
 		}
 
 		public static global::Brarovo.CashServer.Services.Data.AgentTasks.DirectIoTask ConvertToBrarovo(
-			this Front.Api.Data.Device.Tasks.DirectIoTask task, Guid deviceId)
+			this IxteMex.Api.Data.Device.Tasks.DirectIoTask task, Guid deviceId)
 		{
 			if (task == null)
 			{
@@ -483,7 +483,7 @@ namespace IxteMex.Api.V8.Extensions
 		}
 
 		public static global::Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask ConvertToBrarovo(
-			this Front.Api.Data.Device.Tasks.CheckFfd12MarkingTask task, Guid deviceId)
+			this IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask task, Guid deviceId)
 		{
 			if (task == null)
 			{

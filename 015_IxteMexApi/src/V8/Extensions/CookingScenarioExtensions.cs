@@ -24,7 +24,7 @@ namespace IxteMex.Api.V8.Extensions
         /// Kitchen Cooking maps to PROCESSED and ReadyForServing to READY; the other names match
         /// directly.
         /// </summary>
-        public static Front.Api.Data.Kitchen.KitchenOrderItemProcessingStatus ToApi(this KitchenProductCookingStatus status)
+        public static IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus ToApi(this KitchenProductCookingStatus status)
         {
             switch (status)
             {

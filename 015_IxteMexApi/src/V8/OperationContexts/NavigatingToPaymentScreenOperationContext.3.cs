@@ -3,11 +3,11 @@ namespace IxteMex.Api.V8.OperationContexts
 	using System;
 	using Extensions;
 	using CashServer.Services.Api;
-	using Front.Api.Data.Payments;
-	using Front.Api.Editors.EditSessions;
-	using Front.Api.Editors.EditTransactionContexts;
-	using Front.Api.Extensions;
-	using Front.Api.OperationContexts;
+	using IxteMex.Api.Data.Payments;
+	using IxteMex.Api.Editors.EditSessions;
+	using IxteMex.Api.Editors.EditTransactionContexts;
+	using IxteMex.Api.Extensions;
+	using IxteMex.Api.OperationContexts;
 
 	internal sealed partial class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, INavigatingToPaymentScreenOperationContext
 	{

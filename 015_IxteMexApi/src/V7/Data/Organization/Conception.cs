@@ -15,7 +15,7 @@ namespace IxteMex.Api.V7.Data.Organization
 	/// stored under its own key.
 	/// </summary>
 	[Serializable]
-	internal sealed class Conception: Front.Api.Data.Entity, IConception, ISerializable
+	internal sealed class Conception: IxteMex.Api.Data.Entity, IConception, ISerializable
 	{
 		public Conception(Guid id) : base(id)
 		{

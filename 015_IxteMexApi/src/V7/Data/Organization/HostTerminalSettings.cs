@@ -16,7 +16,7 @@ namespace IxteMex.Api.V7.Data.Organization
 	/// written and restored as null.
 	/// </summary>
 	[Serializable]
-	internal sealed class HostTerminalSettings : Front.Api.Data.Entity, IHostTerminalSettings, ISerializable
+	internal sealed class HostTerminalSettings : IxteMex.Api.Data.Entity, IHostTerminalSettings, ISerializable
 	{
 		public HostTerminalSettings(Guid id) : base(id)
 		{

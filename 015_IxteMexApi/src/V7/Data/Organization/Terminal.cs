@@ -13,7 +13,7 @@ namespace IxteMex.Api.V7.Data.Organization
 	/// restore.
 	/// </summary>
 	[Serializable]
-	internal sealed class Terminal : Front.Api.Data.Entity, ITerminal, ISerializable
+	internal sealed class Terminal : IxteMex.Api.Data.Entity, ITerminal, ISerializable
 	{
 		public Terminal(Guid id) : base(id)
 		{

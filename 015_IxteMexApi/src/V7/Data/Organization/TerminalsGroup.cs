@@ -17,7 +17,7 @@ namespace IxteMex.Api.V7.Data.Organization
 	/// is serialized here under its own key.
 	/// </summary>
 	[Serializable]
-	internal sealed class TerminalsGroup : Front.Api.Data.Entity, ITerminalsGroup, ISerializable
+	internal sealed class TerminalsGroup : IxteMex.Api.Data.Entity, ITerminalsGroup, ISerializable
 	{
 		public TerminalsGroup(Guid id) : base(id)
 		{

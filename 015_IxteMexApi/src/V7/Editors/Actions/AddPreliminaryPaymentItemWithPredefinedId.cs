@@ -73,7 +73,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 		{
 			// Only an order that is an IEntity yields an id to lock. A stub that is not an IEntity
 			// adds no lock.
-			var order = Order as Front.Api.Data.Common.IEntity;
+			var order = Order as IxteMex.Api.Data.Common.IEntity;
 			if (order != null) yield return order.Id;
 		}
 

@@ -47,7 +47,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			var order = Order as Front.Api.Data.Common.IEntity;
+			var order = Order as IxteMex.Api.Data.Common.IEntity;
 			if (order != null) yield return order.Id;
 		}
 

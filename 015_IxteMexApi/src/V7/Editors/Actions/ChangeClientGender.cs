@@ -24,13 +24,13 @@ internal sealed class ChangeClientGender : IEditActionBase
 		{
 			switch(gender)
 			{
-				case Front.Api.Data.Brd.Gender.NotSpecified:
+				case IxteMex.Api.Data.Brd.Gender.NotSpecified:
 					client.Gender = CashServer.Services.Data.Gender.NotSpecified;
 					break;
-				case Front.Api.Data.Brd.Gender.Male:
+				case IxteMex.Api.Data.Brd.Gender.Male:
 					client.Gender = CashServer.Services.Data.Gender.Male;
 					break;
-				case Front.Api.Data.Brd.Gender.Female:
+				case IxteMex.Api.Data.Brd.Gender.Female:
 					client.Gender = CashServer.Services.Data.Gender.Female;
 					break;
 				default:

@@ -30,7 +30,7 @@ namespace IxteMex.Api.V7.Editors.Actions
         }
 
 		public IDeliveryOrderStub Order { get; set; }
-		public Front.Api.Data.Security.IUser DeliveryOperator { get; set; }
+		public IxteMex.Api.Data.Security.IUser DeliveryOperator { get; set; }
 
 		string IEditActionBase.Description => GetType().Name;
 
@@ -72,7 +72,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((Front.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
 		}
 
 		public override string ToString()

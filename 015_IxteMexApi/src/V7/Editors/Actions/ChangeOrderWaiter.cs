@@ -111,7 +111,7 @@ namespace IxteMex.Api.V7.Editors.Actions
 
         public IOrderStub Order { get; set; }
 
-        public Front.Api.Data.Security.IUser Waiter { get; set; }
+        public IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 
         void IEditActionBase.WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
         {

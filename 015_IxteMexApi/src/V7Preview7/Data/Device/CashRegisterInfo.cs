@@ -11,7 +11,7 @@ namespace IxteMex.Api.V7Preview7.Data.Device
     /// private constructor exactly, or deserialization of stored or remoted data fails.
     /// </summary>
     [Serializable]
-    internal sealed class CashRegisterInfo : Entity, Front.Api.Data.Device.ICashRegisterInfo
+    internal sealed class CashRegisterInfo : Entity, IxteMex.Api.Data.Device.ICashRegisterInfo
     {
         public CashRegisterInfo(Guid id) : base(id)
         {}

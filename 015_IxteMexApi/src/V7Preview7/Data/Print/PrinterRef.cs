@@ -8,7 +8,7 @@ namespace IxteMex.Api.V7Preview7.Data.Print
     /// Custom-serialized printer reference. It carries only its Id and the configuration flag.
     /// </summary>
     [Serializable]
-    internal sealed class PrinterRef : Entity, Front.Api.Data.Print.IPrinterRef
+    internal sealed class PrinterRef : Entity, IxteMex.Api.Data.Print.IPrinterRef
     {
         public PrinterRef(Guid id) : base(id)
         {}

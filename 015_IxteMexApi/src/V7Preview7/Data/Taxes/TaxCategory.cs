@@ -9,7 +9,7 @@ namespace IxteMex.Api.V7Preview7.Data.Taxes
     /// Custom-serialized tax category. Key names must match between writer and reader.
     /// </summary>
     [Serializable]
-    internal sealed class TaxCategory : Entity, Front.Api.Data.Taxes.ITaxCategory
+    internal sealed class TaxCategory : Entity, IxteMex.Api.Data.Taxes.ITaxCategory
     {
         public TaxCategory(Guid id) : base(id)
         {}

@@ -8,7 +8,7 @@ namespace IxteMex.Api.V8.Data.Brd
 	/// Город доставки.
 	/// </summary>
 	[Serializable]
-	internal sealed class City : Front.Api.Data.Entity, Front.Api.Data.Brd.ICity, ISerializable
+	internal sealed class City : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Brd.ICity, ISerializable
 	{
 		/// <summary>
 		/// Конструктор.

@@ -8,7 +8,7 @@ namespace IxteMex.Api.V8.Data.Brd
 	/// Определяет причину отмены заказа в доставке.
 	/// </summary>
 	[Serializable]
-	internal sealed class DeliveryCancelCause : Front.Api.Data.Entity, Front.Api.Data.Brd.IDeliveryCancelCause, ISerializable
+	internal sealed class DeliveryCancelCause : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Brd.IDeliveryCancelCause, ISerializable
 	{
 		/// <summary>
 		/// Конструктор.

@@ -8,7 +8,7 @@ namespace IxteMex.Api.V8.Data.Brd
 	/// Сторонний курьер.
 	/// </summary>
 	[Serializable]
-	internal sealed class ExternalCourier : Front.Api.Data.Brd.IExternalCourier, ISerializable
+	internal sealed class ExternalCourier : IxteMex.Api.Data.Brd.IExternalCourier, ISerializable
 	{
 		/// <summary>
 		/// Конструктор.

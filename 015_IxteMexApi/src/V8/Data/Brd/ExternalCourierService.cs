@@ -8,7 +8,7 @@ namespace IxteMex.Api.V8.Data.Brd
 	/// Сторонняя курьерская служба.
 	/// </summary>
 	[Serializable]
-	internal sealed class ExternalCourierService : Front.Api.Data.Brd.IExternalCourierService, ISerializable
+	internal sealed class ExternalCourierService : IxteMex.Api.Data.Brd.IExternalCourierService, ISerializable
 	{
 		/// <summary>
 		/// Конструктор.

@@ -8,7 +8,7 @@ namespace IxteMex.Api.V8.Data.Brd
 	/// Область, регион доставки.
 	/// </summary>
 	[Serializable]
-	internal sealed class Region : Front.Api.Data.Entity, Front.Api.Data.Brd.IRegion, ISerializable
+	internal sealed class Region : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Brd.IRegion, ISerializable
 	{
 		/// <summary>
 		/// Конструктор.

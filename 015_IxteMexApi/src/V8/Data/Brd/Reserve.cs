@@ -12,7 +12,7 @@ namespace IxteMex.Api.V8.Data.Brd
 	/// Резерв стола.
 	/// </summary>
 	[Serializable]
-	internal sealed class Reserve : Front.Api.Data.Entity, IReserve, ISerializable, IReserveStub
+	internal sealed class Reserve : IxteMex.Api.Data.Entity, IReserve, ISerializable, IReserveStub
 	{
 		/// <summary>
 		/// Конструктор.

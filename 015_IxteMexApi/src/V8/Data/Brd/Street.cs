@@ -10,7 +10,7 @@ namespace IxteMex.Api.V8.Data.Brd
 	/// Улица (для доставки).
 	/// </summary>
 	[Serializable]
-	internal sealed class Street : Front.Api.Data.Entity, IStreet, ISerializable, IStreetStub
+	internal sealed class Street : IxteMex.Api.Data.Entity, IStreet, ISerializable, IStreetStub
 	{
 		/// <summary>
 		/// Конструктор.

@@ -9,7 +9,7 @@ namespace IxteMex.Api.V8.Data.Organization
     /// A conception identified by the base Id, with Name and Code as its serialized state.
     /// </summary>
     [Serializable]
-    internal sealed class Conception : Front.Api.Data.Entity, Front.Api.Data.Organization.IConception, ISerializable, IEntity
+    internal sealed class Conception : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Organization.IConception, ISerializable, IEntity
     {
         public Conception(Guid id) : base(id)
         {

@@ -10,7 +10,7 @@ namespace IxteMex.Api.V8.Data.Organization
     /// Settings of the host terminal, keyed by the base Id.
     /// </summary>
     [Serializable]
-    internal sealed class HostTerminalSettings : Front.Api.Data.Entity, Front.Api.Data.Organization.IHostTerminalSettings, ISerializable, IEntity
+    internal sealed class HostTerminalSettings : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Organization.IHostTerminalSettings, ISerializable, IEntity
     {
         public HostTerminalSettings(Guid id) : base(id)
         {

@@ -9,7 +9,7 @@ namespace IxteMex.Api.V8.Data.Organization
     /// Terminal identity is the base Id; Name is its only other serialized state.
     /// </summary>
     [Serializable]
-    internal sealed class Terminal : Front.Api.Data.Entity, Front.Api.Data.Organization.ITerminal, ISerializable, IEntity
+    internal sealed class Terminal : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Organization.ITerminal, ISerializable, IEntity
     {
         public Terminal(Guid id) : base(id)
         {

@@ -14,7 +14,7 @@ namespace IxteMex.Api.V8.Data.Organization
     /// constructor call, before any other field.
     /// </summary>
     [Serializable]
-    internal sealed class TerminalsGroup : Front.Api.Data.Entity, Front.Api.Data.Organization.ITerminalsGroup, ISerializable, IEntity
+    internal sealed class TerminalsGroup : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Organization.ITerminalsGroup, ISerializable, IEntity
     {
         public TerminalsGroup(Guid id) : base(id)
         {

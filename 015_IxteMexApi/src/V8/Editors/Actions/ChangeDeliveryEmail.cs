@@ -29,7 +29,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// <summary>
         /// delivery order
         /// </summary>
-        public Front.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
+        public IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
 
         #endregion
 
