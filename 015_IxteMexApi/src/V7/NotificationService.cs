@@ -84,7 +84,7 @@ namespace IxteMex.Api.V7
 
 		#region ProductChanged
 
-		private static IObservable<Data.Assortment.IProduct> ProductChangedInternal
+		private static IObservable<IxteMex.Api.Data.Assortment.IProduct> ProductChangedInternal
 		{
 			get
 			{
@@ -102,18 +102,18 @@ namespace IxteMex.Api.V7
 
 		#region UserChanged
 
-		private static IObservable<EntityChangedEventArgs<Data.Security.IUser>> UserChangedInternal
+		private static IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>> UserChangedInternal
 		{
 			get
 			{
 				var userChanged = Services.ServerEntities.GetObserverableFor<IUser>()
-					.Select( e => new EntityChangedEventArgs<Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
+					.Select( e => new EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
 
 				// Opening, role-changing or closing a personal session is reported as an Updated
 				// event on that user, even though the user entity itself did not change.
 				var sessionChanged = Services.Users.PersonalSessionsChanged
 					.SelectMany( args => args.OpenedSessions.Keys.Concat( args.RoleChangedSessions.Keys ).Concat( args.ClosedSessions ) )
-					.Select( user => new EntityChangedEventArgs<Data.Security.IUser>( new Projector().CreateFrom( user ), EntityEventType.Updated ) );
+					.Select( user => new EntityChangedEventArgs<IxteMex.Api.Data.Security.IUser>( new Projector().CreateFrom( user ), EntityEventType.Updated ) );
 
 				return userChanged.Merge( sessionChanged );
 			}
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V7
 
 		#region UserSessionChanged
 
-		private static IObservable<IReadOnlyList<Data.Security.IUser>> UserSessionChangedInternal
+		private static IObservable<IReadOnlyList<IxteMex.Api.Data.Security.IUser>> UserSessionChangedInternal
 		{
 			get
 			{
@@ -152,7 +152,7 @@ namespace IxteMex.Api.V7
 
 		#region CurrentUserChanged
 
-		private static IObservable<Data.Security.IUser> CurrentUserChangedInternal
+		private static IObservable<IxteMex.Api.Data.Security.IUser> CurrentUserChangedInternal
 		{
 			// StartWith replays the current user on subscription, so a subscriber sees the active
 			// user at once instead of waiting for the next change.
@@ -163,12 +163,12 @@ namespace IxteMex.Api.V7
 
 		#region ExternalOperations
 
-		private static IObservable<Data.Common.ExternalOperationChangedEventArgs> ExternalOperationChangedInternal
+		private static IObservable<IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs> ExternalOperationChangedInternal
 		{
 			get
 			{
 				return ServiceProviderFactory.ExternalOperations.Changes
-					.Select( e => new Data.Common.ExternalOperationChangedEventArgs( e.PluginModuleId, e.ServiceName, e.OperationName, e.Registered ) );
+					.Select( e => new IxteMex.Api.Data.Common.ExternalOperationChangedEventArgs( e.PluginModuleId, e.ServiceName, e.OperationName, e.Registered ) );
 			}
 		}
 
@@ -176,7 +176,7 @@ namespace IxteMex.Api.V7
 
 		#region RestaurantSectionChanged
 
-		private static IObservable<EntityChangedEventArgs<Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
+		private static IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
 		{
 			get
 			{
@@ -190,7 +190,7 @@ namespace IxteMex.Api.V7
 
 				var sectionChangedBySelf = Services.ServerEntities.GetObserverableFor<IRestaurantSection>().Merge( sectionChangedByChangedSchema );
 
-				return sectionChangedBySelf.Select( e => new EntityChangedEventArgs<Data.Organization.Sections.IRestaurantSection>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
+				return sectionChangedBySelf.Select( e => new EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.IRestaurantSection>( new Projector().CreateFrom( e.Entity ), e.EventType.ToApi() ) );
 			}
 		}
 
@@ -223,16 +223,16 @@ namespace IxteMex.Api.V7
 
 		#region RoleChanged
 
-		public IObservable<EntityChangedEventArgs<Data.Security.IRole>> RoleChanged
+		public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Security.IRole>> RoleChanged
 		{
 			get
 			{
 				return
 					Services.ServerEntities.GetObserverableFor<IRole>().ObserveOn( Scheduler.Default ).Select(
 						e =>
-							new EntityChangedEventArgs<Data.Security.IRole>(
+							new EntityChangedEventArgs<IxteMex.Api.Data.Security.IRole>(
 								new Projector().CreateFrom( e.Entity ),
-								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<Data.Security.IRole>, UnexpectedInternalException>(
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Security.IRole>, UnexpectedInternalException>(
 									this.plugin.Name,
 									"RoleChanged",
 									Log,
@@ -261,16 +261,16 @@ namespace IxteMex.Api.V7
 
 		#region Table Changed notification
 
-		public IObservable<EntityChangedEventArgs<Data.Organization.Sections.ITable>> TableChanged
+		public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.ITable>> TableChanged
 		{
 			get
 			{
 				return
 					Services.ServerEntities.GetObserverableFor<ITable>().ObserveOn( Scheduler.Default ).Select(
 						e =>
-							new EntityChangedEventArgs<Data.Organization.Sections.ITable>(
+							new EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.ITable>(
 								new Projector().CreateFrom( e.Entity ),
-								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<Data.Organization.Sections.ITable>, UnexpectedInternalException>(
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.ITable>, UnexpectedInternalException>(
 									this.plugin.Name,
 									"TableChanged",
 									Log,
@@ -297,16 +297,16 @@ namespace IxteMex.Api.V7
 
 		#region Terminal Changed notification
 
-		public IObservable<EntityChangedEventArgs<Data.Organization.ITerminal>> TerminalChanged
+		public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Organization.ITerminal>> TerminalChanged
 		{
 			get
 			{
 				return
 					Services.ServerEntities.GetObserverableFor<ITerminal>().ObserveOn( Scheduler.Default ).Select(
 						e =>
-							new EntityChangedEventArgs<Data.Organization.ITerminal>(
+							new EntityChangedEventArgs<IxteMex.Api.Data.Organization.ITerminal>(
 								new Projector().CreateFrom( e.Entity ),
-								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<Data.Organization.ITerminal>, UnexpectedInternalException>(
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Organization.ITerminal>, UnexpectedInternalException>(
 									this.plugin.Name,
 									"TerminalChanged",
 									Log,
@@ -333,16 +333,16 @@ namespace IxteMex.Api.V7
 
 		#region OrderType Changed notification
 
-		public IObservable<EntityChangedEventArgs<Data.Organization.IOrderType>> OrderTypeChanged
+		public IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Organization.IOrderType>> OrderTypeChanged
 		{
 			get
 			{
 				return
 					Services.ServerEntities.GetObserverableFor<IOrderType>().ObserveOn( Scheduler.Default ).Select(
 						e =>
-							new EntityChangedEventArgs<Data.Organization.IOrderType>(
+							new EntityChangedEventArgs<IxteMex.Api.Data.Organization.IOrderType>(
 								new Projector().CreateFrom( e.Entity ),
-								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<Data.Organization.IOrderType>, UnexpectedInternalException>(
+								e.EventType.ToApi() ) ).CatchToLog<EntityChangedEventArgs<IxteMex.Api.Data.Organization.IOrderType>, UnexpectedInternalException>(
 									this.plugin.Name,
 									"OrderTypeChanged",
 									Log,

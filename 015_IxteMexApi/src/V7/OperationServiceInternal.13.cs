@@ -19,7 +19,7 @@ namespace IxteMex.Api.V7
         /// other field of the passed object is read. Throws when the argument is null or no server
         /// terminal has that Id, so callers never get null back.
         /// </summary>
-        internal ITerminal GetTerminalSource(Data.Organization.ITerminal terminal)
+        internal ITerminal GetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal)
         {
             // The trace level is read once and reused for both the Start and End lines, so one
             // call always writes both lines or neither, even if the level changes mid-call.
@@ -41,7 +41,7 @@ namespace IxteMex.Api.V7
             // exception. The exception names the plugin-facing interface type, not the server
             // type, so the plugin sees its own contract in the error.
             if (entity == null)
-                throw new EntityNotFoundException(terminal.Id, typeof (Data.Organization.ITerminal));
+                throw new EntityNotFoundException(terminal.Id, typeof (IxteMex.Api.Data.Organization.ITerminal));
 
             // Reached only on success. A Start line with no matching End line for the same event
             // id means the call threw.
@@ -53,7 +53,7 @@ namespace IxteMex.Api.V7
         /// Lenient twin of GetTerminalSource. A missing terminal gives null instead of an
         /// exception, but a null argument still throws ArgumentNullException.
         /// </summary>
-        internal ITerminal TryGetTerminalSource(Data.Organization.ITerminal terminal)
+        internal ITerminal TryGetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -72,7 +72,7 @@ namespace IxteMex.Api.V7
         /// Strict lookup of a concept by Id. Same order as the terminal version: trace, null check,
         /// lookup, throw if missing, trace.
         /// </summary>
-        internal IConception GetConceptionSource(Data.Organization.IConception conception)
+        internal IConception GetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IConception>(conception.Id);
             if (entity == null)
-                throw new EntityNotFoundException(conception.Id, typeof (Data.Organization.IConception));
+                throw new EntityNotFoundException(conception.Id, typeof (IxteMex.Api.Data.Organization.IConception));
 
             if (isEnabledLevel) Log.Trace($"End method GetConceptionSource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V7
         /// Lenient lookup of a concept. Returns null when the Id is unknown and throws only on a
         /// null argument.
         /// </summary>
-        internal IConception TryGetConceptionSource(Data.Organization.IConception conception)
+        internal IConception TryGetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -109,7 +109,7 @@ namespace IxteMex.Api.V7
         /// Strict lookup of a point of sale by Id. Throws EntityNotFoundException tagged with the
         /// plugin interface type when it is missing.
         /// </summary>
-        internal IPointOfSale GetPointOfSaleSource(Data.Organization.IPointOfSale pointOfSale)
+        internal IPointOfSale GetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IPointOfSale>(pointOfSale.Id);
             if (entity == null)
-                throw new EntityNotFoundException(pointOfSale.Id, typeof (Data.Organization.IPointOfSale));
+                throw new EntityNotFoundException(pointOfSale.Id, typeof (IxteMex.Api.Data.Organization.IPointOfSale));
 
             if (isEnabledLevel) Log.Trace($"End method GetPointOfSaleSource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -128,7 +128,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Lenient lookup of a point of sale. Null result means not found.
         /// </summary>
-        internal IPointOfSale TryGetPointOfSaleSource(Data.Organization.IPointOfSale pointOfSale)
+        internal IPointOfSale TryGetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Strict lookup of an order type by Id.
         /// </summary>
-        internal IOrderType GetOrderTypeSource(Data.Organization.IOrderType orderType)
+        internal IOrderType GetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -154,7 +154,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IOrderType>(orderType.Id);
             if (entity == null)
-                throw new EntityNotFoundException(orderType.Id, typeof (Data.Organization.IOrderType));
+                throw new EntityNotFoundException(orderType.Id, typeof (IxteMex.Api.Data.Organization.IOrderType));
 
             if (isEnabledLevel) Log.Trace($"End method GetOrderTypeSource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -163,7 +163,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Lenient lookup of an order type. Null result means not found.
         /// </summary>
-        internal IOrderType TryGetOrderTypeSource(Data.Organization.IOrderType orderType)
+        internal IOrderType TryGetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -181,7 +181,7 @@ namespace IxteMex.Api.V7
         /// parameter's type in Data.Assortment, so the plugin type is always written fully
         /// qualified.
         /// </summary>
-        internal IProduct GetProductSource(Data.Assortment.IProduct product)
+        internal IProduct GetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -191,7 +191,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IProduct>(product.Id);
             if (entity == null)
-                throw new EntityNotFoundException(product.Id, typeof (Data.Assortment.IProduct));
+                throw new EntityNotFoundException(product.Id, typeof (IxteMex.Api.Data.Assortment.IProduct));
 
             if (isEnabledLevel) Log.Trace($"End method GetProductSource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -200,7 +200,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Lenient lookup of a product. Null result means not found.
         /// </summary>
-        internal IProduct TryGetProductSource(Data.Assortment.IProduct product)
+        internal IProduct TryGetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -216,7 +216,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Strict lookup of a product group by Id.
         /// </summary>
-        internal IProductGroup GetProductGroupSource(Data.Assortment.IProductGroup productGroup)
+        internal IProductGroup GetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -226,7 +226,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IProductGroup>(productGroup.Id);
             if (entity == null)
-                throw new EntityNotFoundException(productGroup.Id, typeof (Data.Assortment.IProductGroup));
+                throw new EntityNotFoundException(productGroup.Id, typeof (IxteMex.Api.Data.Assortment.IProductGroup));
 
             if (isEnabledLevel) Log.Trace($"End method GetProductGroupSource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -235,7 +235,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Lenient lookup of a product group. Null result means not found.
         /// </summary>
-        internal IProductGroup TryGetProductGroupSource(Data.Assortment.IProductGroup productGroup)
+        internal IProductGroup TryGetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -251,7 +251,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Strict lookup of a product category by Id.
         /// </summary>
-        internal IProductCategory GetProductCategorySource(Data.Assortment.IProductCategory productCategory)
+        internal IProductCategory GetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -261,7 +261,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IProductCategory>(productCategory.Id);
             if (entity == null)
-                throw new EntityNotFoundException(productCategory.Id, typeof (Data.Assortment.IProductCategory));
+                throw new EntityNotFoundException(productCategory.Id, typeof (IxteMex.Api.Data.Assortment.IProductCategory));
 
             if (isEnabledLevel) Log.Trace($"End method GetProductCategorySource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -270,7 +270,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Lenient lookup of a product category. Null result means not found.
         /// </summary>
-        internal IProductCategory TryGetProductCategorySource(Data.Assortment.IProductCategory productCategory)
+        internal IProductCategory TryGetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -286,7 +286,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Strict lookup of a product scale by Id.
         /// </summary>
-        internal IProductScale GetProductScaleSource(Data.Assortment.IProductScale productScale)
+        internal IProductScale GetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -296,7 +296,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IProductScale>(productScale.Id);
             if (entity == null)
-                throw new EntityNotFoundException(productScale.Id, typeof (Data.Assortment.IProductScale));
+                throw new EntityNotFoundException(productScale.Id, typeof (IxteMex.Api.Data.Assortment.IProductScale));
 
             if (isEnabledLevel) Log.Trace($"End method GetProductScaleSource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -305,7 +305,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Lenient lookup of a product scale. Null result means not found.
         /// </summary>
-        internal IProductScale TryGetProductScaleSource(Data.Assortment.IProductScale productScale)
+        internal IProductScale TryGetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -322,7 +322,7 @@ namespace IxteMex.Api.V7
         /// Strict lookup of a product size by Id. As in every method here, the lookup type argument
         /// must be the server interface, while the exception names the Data.Assortment one.
         /// </summary>
-        internal IProductSize GetProductSizeSource(Data.Assortment.IProductSize productSize)
+        internal IProductSize GetProductSizeSource(IxteMex.Api.Data.Assortment.IProductSize productSize)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;
@@ -332,7 +332,7 @@ namespace IxteMex.Api.V7
 
             var entity = ServiceFactory.Instance.ServerEntities.TryGet<IProductSize>(productSize.Id);
             if (entity == null)
-                throw new EntityNotFoundException(productSize.Id, typeof (Data.Assortment.IProductSize));
+                throw new EntityNotFoundException(productSize.Id, typeof (IxteMex.Api.Data.Assortment.IProductSize));
 
             if (isEnabledLevel) Log.Trace($"End method GetProductSizeSource from plugin “{plugin.Name}” with {entity} ({eventId})"); 
             return entity;
@@ -342,7 +342,7 @@ namespace IxteMex.Api.V7
         /// Lenient lookup of a product size. Null result means not found, and a null argument still
         /// throws.
         /// </summary>
-        internal IProductSize TryGetProductSizeSource(Data.Assortment.IProductSize productSize)
+        internal IProductSize TryGetProductSizeSource(IxteMex.Api.Data.Assortment.IProductSize productSize)
         {
             var isEnabledLevel = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var eventId = isEnabledLevel ? Guid.NewGuid().ToString() : String.Empty;

@@ -24,7 +24,7 @@ namespace IxteMex.Api.V7
         /// Id, using the server entity store. A null argument throws ArgumentNullException, and an
         /// Id with no stored schema throws EntityNotFoundException.
         /// </summary>
-        internal IModifierSchema GetCompoundItemTemplateSource(Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal IModifierSchema GetCompoundItemTemplateSource(IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             // The trace id is built only when trace logging is on, so normal calls never pay for a
@@ -50,7 +50,7 @@ namespace IxteMex.Api.V7
                 // The exception names the plugin-facing type rather than the internal schema type,
                 // so the plugin sees the type it passed in. Unlike the TryGet variant, this method
                 // never returns null.
-                throw new Exceptions.EntityNotFoundException(compoundItemTemplate.Id, typeof(Data.Assortment.ICompoundItemTemplate));
+                throw new Exceptions.EntityNotFoundException(compoundItemTemplate.Id, typeof(IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
             }
 
             if (traceEnabled)
@@ -67,7 +67,7 @@ namespace IxteMex.Api.V7
         /// Same lookup as GetCompoundItemTemplateSource, but an unknown Id returns null instead of
         /// throwing. A null argument still throws, so callers must check only the result.
         /// </summary>
-        internal IModifierSchema TryGetCompoundItemTemplateSource(Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal IModifierSchema TryGetCompoundItemTemplateSource(IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -102,7 +102,7 @@ namespace IxteMex.Api.V7
         /// Resolves the cash server's removal type for a plugin removal reason from the server
         /// entity store. It throws when the argument is null or the Id is unknown.
         /// </summary>
-        internal IRemovalType GetRemovalTypeSource(Data.Orders.IRemovalType removalType)
+        internal IRemovalType GetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V7
             {
                 // The reported type is the plugin's IRemovalType, not the server-side interface
                 // that has the same short name through the alias above.
-                throw new Exceptions.EntityNotFoundException(removalType.Id, typeof(Data.Orders.IRemovalType));
+                throw new Exceptions.EntityNotFoundException(removalType.Id, typeof(IxteMex.Api.Data.Orders.IRemovalType));
             }
 
             if (traceEnabled)
@@ -137,7 +137,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Null-returning counterpart of GetRemovalTypeSource. Only a null argument throws.
         /// </summary>
-        internal IRemovalType TryGetRemovalTypeSource(Data.Orders.IRemovalType removalType)
+        internal IRemovalType TryGetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V7
         /// data such as removal types and price categories. The result is the shared base order
         /// entity, whatever the order's concrete kind.
         /// </summary>
-        internal IBaseOrderEntity GetOrderSource(Data.Orders.IOrder order)
+        internal IBaseOrderEntity GetOrderSource(IxteMex.Api.Data.Orders.IOrder order)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -192,7 +192,7 @@ namespace IxteMex.Api.V7
 
             if (result == null)
             {
-                throw new Exceptions.EntityNotFoundException(order.Id, typeof(Data.Orders.IOrder));
+                throw new Exceptions.EntityNotFoundException(order.Id, typeof(IxteMex.Api.Data.Orders.IOrder));
             }
 
             if (traceEnabled)
@@ -206,7 +206,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Null-returning counterpart of GetOrderSource, backed by the same front entity store.
         /// </summary>
-        internal IBaseOrderEntity TryGetOrderSource(Data.Orders.IOrder order)
+        internal IBaseOrderEntity TryGetOrderSource(IxteMex.Api.Data.Orders.IOrder order)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V7
         /// Resolves the front-side delivery order entity for a plugin delivery order. A null
         /// argument or an unknown Id throws.
         /// </summary>
-        internal IDeliveryOrderEntity GetDeliveryOrderSource(Data.Orders.IDeliveryOrder deliveryOrder)
+        internal IDeliveryOrderEntity GetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -260,7 +260,7 @@ namespace IxteMex.Api.V7
 
             if (result == null)
             {
-                throw new Exceptions.EntityNotFoundException(deliveryOrder.Id, typeof(Data.Orders.IDeliveryOrder));
+                throw new Exceptions.EntityNotFoundException(deliveryOrder.Id, typeof(IxteMex.Api.Data.Orders.IDeliveryOrder));
             }
 
             if (traceEnabled)
@@ -274,7 +274,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Null-returning counterpart of GetDeliveryOrderSource. Only a null argument throws.
         /// </summary>
-        internal IDeliveryOrderEntity TryGetDeliveryOrderSource(Data.Orders.IDeliveryOrder deliveryOrder)
+        internal IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -307,7 +307,7 @@ namespace IxteMex.Api.V7
         /// Maps a plugin price category to the cash server's client price category in the server
         /// entity store. A null argument or an unknown Id throws.
         /// </summary>
-        internal IClientPriceCategory GetPriceCategorySource(Data.Orders.IPriceCategory priceCategory)
+        internal IClientPriceCategory GetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -326,7 +326,7 @@ namespace IxteMex.Api.V7
 
             if (result == null)
             {
-                throw new Exceptions.EntityNotFoundException(priceCategory.Id, typeof(Data.Orders.IPriceCategory));
+                throw new Exceptions.EntityNotFoundException(priceCategory.Id, typeof(IxteMex.Api.Data.Orders.IPriceCategory));
             }
 
             if (traceEnabled)
@@ -340,7 +340,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Null-returning counterpart of GetPriceCategorySource.
         /// </summary>
-        internal IClientPriceCategory TryGetPriceCategorySource(Data.Orders.IPriceCategory priceCategory)
+        internal IClientPriceCategory TryGetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -373,7 +373,7 @@ namespace IxteMex.Api.V7
         /// Maps a plugin discount type to the server's base discount type. Any stored discount type
         /// assignable to the base interface matches.
         /// </summary>
-        internal IBaseDiscountType GetDiscountTypeSource(Data.Orders.IDiscountType discountType)
+        internal IBaseDiscountType GetDiscountTypeSource(IxteMex.Api.Data.Orders.IDiscountType discountType)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -394,7 +394,7 @@ namespace IxteMex.Api.V7
             {
                 // The plugin-facing IDiscountType is named here so the error matches what the
                 // plugin passed.
-                throw new Exceptions.EntityNotFoundException(discountType.Id, typeof(Data.Orders.IDiscountType));
+                throw new Exceptions.EntityNotFoundException(discountType.Id, typeof(IxteMex.Api.Data.Orders.IDiscountType));
             }
 
             if (traceEnabled)
@@ -408,7 +408,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Null-returning counterpart of GetDiscountTypeSource. Only a null argument throws.
         /// </summary>
-        internal IBaseDiscountType TryGetDiscountTypeSource(Data.Orders.IDiscountType discountType)
+        internal IBaseDiscountType TryGetDiscountTypeSource(IxteMex.Api.Data.Orders.IDiscountType discountType)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -441,7 +441,7 @@ namespace IxteMex.Api.V7
         /// Maps a plugin discount card to the server-side discount card record. A null argument or
         /// an unknown Id throws.
         /// </summary>
-        internal IDiscountCard GetDiscountCardSource(Data.Orders.IDiscountCard discountCard)
+        internal IDiscountCard GetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -462,7 +462,7 @@ namespace IxteMex.Api.V7
             {
                 // The reported type is the plugin's IDiscountCard, not the server-side interface
                 // with the same short name.
-                throw new Exceptions.EntityNotFoundException(discountCard.Id, typeof(Data.Orders.IDiscountCard));
+                throw new Exceptions.EntityNotFoundException(discountCard.Id, typeof(IxteMex.Api.Data.Orders.IDiscountCard));
             }
 
             if (traceEnabled)
@@ -476,7 +476,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Null-returning counterpart of GetDiscountCardSource.
         /// </summary>
-        internal IDiscountCard TryGetDiscountCardSource(Data.Orders.IDiscountCard discountCard)
+        internal IDiscountCard TryGetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -509,7 +509,7 @@ namespace IxteMex.Api.V7
         /// Kitchen orders come from the front entity store, like table and delivery orders. A null
         /// argument or an unknown Id throws.
         /// </summary>
-        internal IKitchenOrder GetKitchenOrderSource(Data.Kitchen.IKitchenOrder kitchenOrder)
+        internal IKitchenOrder GetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -528,7 +528,7 @@ namespace IxteMex.Api.V7
 
             if (result == null)
             {
-                throw new Exceptions.EntityNotFoundException(kitchenOrder.Id, typeof(Data.Kitchen.IKitchenOrder));
+                throw new Exceptions.EntityNotFoundException(kitchenOrder.Id, typeof(IxteMex.Api.Data.Kitchen.IKitchenOrder));
             }
 
             if (traceEnabled)
@@ -542,7 +542,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Null-returning counterpart of GetKitchenOrderSource. Only a null argument throws.
         /// </summary>
-        internal IKitchenOrder TryGetKitchenOrderSource(Data.Kitchen.IKitchenOrder kitchenOrder)
+        internal IKitchenOrder TryGetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -575,7 +575,7 @@ namespace IxteMex.Api.V7
         /// Maps a plugin stock list to the front-side product stocks container. It throws on a null
         /// argument or an unknown Id, and it never returns null.
         /// </summary>
-        internal IProductStocksContainer GetProductStocksListSource(Data.ProductStocks.IProductStocksList productStocksList)
+        internal IProductStocksContainer GetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
         {
             bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string traceId = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -596,7 +596,7 @@ namespace IxteMex.Api.V7
 
             if (result == null)
             {
-                throw new Exceptions.EntityNotFoundException(productStocksList.Id, typeof(Data.ProductStocks.IProductStocksList));
+                throw new Exceptions.EntityNotFoundException(productStocksList.Id, typeof(IxteMex.Api.Data.ProductStocks.IProductStocksList));
             }
 
             if (traceEnabled)

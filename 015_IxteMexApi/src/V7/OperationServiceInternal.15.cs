@@ -18,7 +18,7 @@ namespace IxteMex.Api.V7
     /// </summary>
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        internal IProductStocksContainer TryGetProductStocksListSource(Data.ProductStocks.IProductStocksList productStocksList)
+        internal IProductStocksContainer TryGetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
         {
             // The trace level is read once so that the start and end entries of one call are both
             // written or both skipped, even if the level changes in between.
@@ -60,7 +60,7 @@ namespace IxteMex.Api.V7
         /// Maps a plugin-side cause to the server entity with the same id. Unlike
         /// TryGetDeliveryCancelCauseSource, it never returns null.
         /// </summary>
-        internal IDeliveryCancelCause GetDeliveryCancelCauseSource(Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+        internal IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -86,7 +86,7 @@ namespace IxteMex.Api.V7
             {
                 // The exception names the plugin-facing interface (Data.Brd), not the internal
                 // type, because that is the type the plugin passed in.
-                throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(Data.Brd.IDeliveryCancelCause));
+                throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(IxteMex.Api.Data.Brd.IDeliveryCancelCause));
             }
 
             if (loggingOn)
@@ -100,7 +100,7 @@ namespace IxteMex.Api.V7
         /// Same lookup as GetDeliveryCancelCauseSource, but a missing id returns null instead of
         /// throwing. A null argument still throws.
         /// </summary>
-        internal IDeliveryCancelCause TryGetDeliveryCancelCauseSource(Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+        internal IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -130,7 +130,7 @@ namespace IxteMex.Api.V7
         /// Reserves come from FrontEntities. This throws EntityNotFoundException when the id is
         /// unknown.
         /// </summary>
-        internal IReserveEntity GetReserveSource(Data.Brd.IReserve reserve)
+        internal IReserveEntity GetReserveSource(IxteMex.Api.Data.Brd.IReserve reserve)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -151,7 +151,7 @@ namespace IxteMex.Api.V7
             var reserveSource = ServiceFactory.Instance.FrontEntities.TryGet<IReserveEntity>(reserve.Id);
             if (reserveSource == null)
             {
-                throw new EntityNotFoundException(reserve.Id, typeof(Data.Brd.IReserve));
+                throw new EntityNotFoundException(reserve.Id, typeof(IxteMex.Api.Data.Brd.IReserve));
             }
 
             if (loggingOn)
@@ -164,7 +164,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null for an unknown reserve id and throws only on a null argument.
         /// </summary>
-        internal IReserveEntity TryGetReserveSource(Data.Brd.IReserve reserve)
+        internal IReserveEntity TryGetReserveSource(IxteMex.Api.Data.Brd.IReserve reserve)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -193,7 +193,7 @@ namespace IxteMex.Api.V7
         /// Regions come from ServerEntities. An unknown id throws EntityNotFoundException typed as
         /// Data.Brd.IRegion.
         /// </summary>
-        internal IRegion GetRegionSource(Data.Brd.IRegion region)
+        internal IRegion GetRegionSource(IxteMex.Api.Data.Brd.IRegion region)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -212,7 +212,7 @@ namespace IxteMex.Api.V7
             var regionSource = ServiceFactory.Instance.ServerEntities.TryGet<IRegion>(region.Id);
             if (regionSource == null)
             {
-                throw new EntityNotFoundException(region.Id, typeof(Data.Brd.IRegion));
+                throw new EntityNotFoundException(region.Id, typeof(IxteMex.Api.Data.Brd.IRegion));
             }
 
             if (loggingOn)
@@ -225,7 +225,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null for an unknown region id.
         /// </summary>
-        internal IRegion TryGetRegionSource(Data.Brd.IRegion region)
+        internal IRegion TryGetRegionSource(IxteMex.Api.Data.Brd.IRegion region)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V7
         /// Cities come from ServerEntities. An unknown id throws EntityNotFoundException typed as
         /// Data.Brd.ICity.
         /// </summary>
-        internal ICity GetCitySource(Data.Brd.ICity city)
+        internal ICity GetCitySource(IxteMex.Api.Data.Brd.ICity city)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -273,7 +273,7 @@ namespace IxteMex.Api.V7
             var citySource = ServiceFactory.Instance.ServerEntities.TryGet<ICity>(city.Id);
             if (citySource == null)
             {
-                throw new EntityNotFoundException(city.Id, typeof(Data.Brd.ICity));
+                throw new EntityNotFoundException(city.Id, typeof(IxteMex.Api.Data.Brd.ICity));
             }
 
             if (loggingOn)
@@ -286,7 +286,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null for an unknown city id.
         /// </summary>
-        internal ICity TryGetCitySource(Data.Brd.ICity city)
+        internal ICity TryGetCitySource(IxteMex.Api.Data.Brd.ICity city)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -315,7 +315,7 @@ namespace IxteMex.Api.V7
         /// Streets come from CommonEntities, not ServerEntities like regions and cities. An unknown
         /// id throws.
         /// </summary>
-        internal IStreetEntity GetStreetSource(Data.Brd.IStreet street)
+        internal IStreetEntity GetStreetSource(IxteMex.Api.Data.Brd.IStreet street)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -336,7 +336,7 @@ namespace IxteMex.Api.V7
             var streetSource = ServiceFactory.Instance.CommonEntities.TryGet<IStreetEntity>(street.Id);
             if (streetSource == null)
             {
-                throw new EntityNotFoundException(street.Id, typeof(Data.Brd.IStreet));
+                throw new EntityNotFoundException(street.Id, typeof(IxteMex.Api.Data.Brd.IStreet));
             }
 
             if (loggingOn)
@@ -349,7 +349,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null for an unknown street id.
         /// </summary>
-        internal IStreetEntity TryGetStreetSource(Data.Brd.IStreet street)
+        internal IStreetEntity TryGetStreetSource(IxteMex.Api.Data.Brd.IStreet street)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -378,7 +378,7 @@ namespace IxteMex.Api.V7
         /// The plugin's client maps to the internal customer entity found in CommonEntities. An
         /// unknown id throws typed as Data.Brd.IClient.
         /// </summary>
-        internal ICustomerEntity GetClientSource(Data.Brd.IClient client)
+        internal ICustomerEntity GetClientSource(IxteMex.Api.Data.Brd.IClient client)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -399,7 +399,7 @@ namespace IxteMex.Api.V7
             var clientSource = ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>(client.Id);
             if (clientSource == null)
             {
-                throw new EntityNotFoundException(client.Id, typeof(Data.Brd.IClient));
+                throw new EntityNotFoundException(client.Id, typeof(IxteMex.Api.Data.Brd.IClient));
             }
 
             if (loggingOn)
@@ -412,7 +412,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null for an unknown client id.
         /// </summary>
-        internal ICustomerEntity TryGetClientSource(Data.Brd.IClient client)
+        internal ICustomerEntity TryGetClientSource(IxteMex.Api.Data.Brd.IClient client)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -441,7 +441,7 @@ namespace IxteMex.Api.V7
         /// Marketing sources come from ServerEntities. An unknown id throws typed as
         /// Data.Brd.IMarketingSource.
         /// </summary>
-        internal IMarketingSource GetMarketingSourceSource(Data.Brd.IMarketingSource marketingSource)
+        internal IMarketingSource GetMarketingSourceSource(IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -460,7 +460,7 @@ namespace IxteMex.Api.V7
             var marketingSourceSource = ServiceFactory.Instance.ServerEntities.TryGet<IMarketingSource>(marketingSource.Id);
             if (marketingSourceSource == null)
             {
-                throw new EntityNotFoundException(marketingSource.Id, typeof(Data.Brd.IMarketingSource));
+                throw new EntityNotFoundException(marketingSource.Id, typeof(IxteMex.Api.Data.Brd.IMarketingSource));
             }
 
             if (loggingOn)
@@ -473,7 +473,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null for an unknown marketing source id.
         /// </summary>
-        internal IMarketingSource TryGetMarketingSourceSource(Data.Brd.IMarketingSource marketingSource)
+        internal IMarketingSource TryGetMarketingSourceSource(IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -502,7 +502,7 @@ namespace IxteMex.Api.V7
         /// The return type is fully qualified because the plugin side has its own ISurveyItem in
         /// Data.Brd. The two would clash otherwise.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem GetSurveyItemSource(Data.Brd.ISurveyItem surveyItem)
+        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem GetSurveyItemSource(IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -523,7 +523,7 @@ namespace IxteMex.Api.V7
             var surveyItemSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
             if (surveyItemSource == null)
             {
-                throw new EntityNotFoundException(surveyItem.Id, typeof(Data.Brd.ISurveyItem));
+                throw new EntityNotFoundException(surveyItem.Id, typeof(IxteMex.Api.Data.Brd.ISurveyItem));
             }
 
             if (loggingOn)
@@ -536,7 +536,7 @@ namespace IxteMex.Api.V7
         /// <summary>
         /// Returns null for an unknown survey item id.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem TryGetSurveyItemSource(Data.Brd.ISurveyItem surveyItem)
+        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem TryGetSurveyItemSource(IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -565,7 +565,7 @@ namespace IxteMex.Api.V7
         /// The payment type is fully qualified because the plugin's Data.Payments.IPaymentType has
         /// the same name. Only a throwing variant is shown.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IPaymentType GetPaymentTypeSource(Data.Payments.IPaymentType paymentType)
+        internal Brarovo.CashServer.Services.Data.IPaymentType GetPaymentTypeSource(IxteMex.Api.Data.Payments.IPaymentType paymentType)
         {
             var loggingOn = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var loggingId = loggingOn ? Guid.NewGuid().ToString() : string.Empty;
@@ -588,7 +588,7 @@ namespace IxteMex.Api.V7
             {
                 // The exception carries the plugin-facing payment type so the plugin can tell
                 // which of its own objects failed to map.
-                throw new EntityNotFoundException(paymentType.Id, typeof(Data.Payments.IPaymentType));
+                throw new EntityNotFoundException(paymentType.Id, typeof(IxteMex.Api.Data.Payments.IPaymentType));
             }
 
             if (loggingOn)

@@ -5,7 +5,7 @@ namespace IxteMex.Api.V7
 	using System;
 	using System.Linq;
 	using System.Collections.Generic;
-	using Data.Common;
+	using IxteMex.Api.Data.Common;
 	using Data.Brd;
 	using Data.Images;
 	using CashServer.Services.Images;
@@ -381,7 +381,7 @@ namespace IxteMex.Api.V7
 		}
 
 
-		IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<Data.DataTransferObjects.PreliminaryOrderItemProduct> products)
+		IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(string number, string originName, IReadOnlyList<IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> products)
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string callLog = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -461,7 +461,7 @@ namespace IxteMex.Api.V7
 		}
 
 
-		void IOperationServiceInternal.ChangePreliminaryOrder(IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
+		void IOperationServiceInternal.ChangePreliminaryOrder(IPreliminaryOrder order, string newNumber, string newOriginName, IReadOnlyList<IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string callLog = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;

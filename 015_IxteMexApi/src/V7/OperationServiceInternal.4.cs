@@ -311,10 +311,10 @@ namespace IxteMex.Api.V7 {
 			return true;
 		}
 
-		private ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<Data.Assortment.IProduct, decimal> productsAndAmount) {
+		private ProductsSellingRestrictions CheckProductsSellingRestrictions(IUser user, Dictionary<IxteMex.Api.Data.Assortment.IProduct, decimal> productsAndAmount) {
 			// Each amount must lie in [0.001; 999.999]; zero and negative amounts are rejected.
 			// Only the first invalid pair is reported in the exception.
-			List<KeyValuePair<Data.Assortment.IProduct, decimal>> invalidProducts =
+			List<KeyValuePair<IxteMex.Api.Data.Assortment.IProduct, decimal>> invalidProducts =
 				productsAndAmount
 					.Where(p => p.Value < 0.001m || p.Value > 999.999m)
 					.ToList();
@@ -323,9 +323,9 @@ namespace IxteMex.Api.V7 {
 				throw new ConstraintViolationException("Invalid product '{0}' ({1}) amount '{2}'. Amount must be between {3} and {4}.", invalidProducts[0].Key.Name, invalidProducts[0].Key.Id, invalidProducts[0].Value, 0.001m, 999.999m);
 			}
 
-			Dictionary<Data.Assortment.IProduct, decimal> restrictedDictionary =
+			Dictionary<IxteMex.Api.Data.Assortment.IProduct, decimal> restrictedDictionary =
 				productsAndAmount.Select(pair => {
-							Data.Assortment.IProduct restrictedProduct = pair.Key;
+							IxteMex.Api.Data.Assortment.IProduct restrictedProduct = pair.Key;
 							decimal requestedAmount = pair.Value;
 							var availableAmount = Services.StopList.GetAmount(GetProductSource(pair.Key));
 							// Stop-list amount is nullable; when it is null the overdraft is null

@@ -345,7 +345,7 @@ namespace IxteMex.Api.V7 {
             }
         }
 
-        private Data.Print.Document GetReceiptMarkup(Data.Device.Tasks.ChequeTask chequeTask, Data.Device.CashRegisterChequeExtensions apiChequeExtensions, Data.Device.ICashRegisterInfo apiCashRegister) {
+        private IxteMex.Api.Data.Print.Document GetReceiptMarkup(IxteMex.Api.Data.Device.Tasks.ChequeTask chequeTask, IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions, IxteMex.Api.Data.Device.ICashRegisterInfo apiCashRegister) {
             if (chequeTask == null) {
                 throw new ArgumentNullException("chequeTask");
             }
@@ -367,7 +367,7 @@ namespace IxteMex.Api.V7 {
             // НЕ кассу с которой пришла задача, a кассу для которой пришла задача.
             var currentCashRegister = Services.ServerEntities.Get<ICashRegister>(apiCashRegister.Id);
 
-            var result = new Data.Print.Document();
+            var result = new IxteMex.Api.Data.Print.Document();
             result.Markup = Services.CashCheques.GetReceiptMarkup(chequeTask.ConvertToBrarovo(apiCashRegister.Id), chequeExtensions,
                 currentCashRegister.FullCheque, currentCashRegister, fixedPriceInfo);
             return result;
@@ -375,7 +375,7 @@ namespace IxteMex.Api.V7 {
 
         /// <exception cref="ArgumentNullException"><paramref name="reportId"/> = <c>null</c>.</exception>
         /// <exception cref="ArgumentOutOfRangeException"><paramref name="reportId"/> содержит неизвестный отчет.</exception>
-        private Data.Print.Document GetReportMarkupById(string reportId, ICashRegister cashRegister) {
+        private IxteMex.Api.Data.Print.Document GetReportMarkupById(string reportId, ICashRegister cashRegister) {
             if (reportId == null) {
                 throw new ArgumentNullException("reportId");
             }
@@ -422,7 +422,7 @@ namespace IxteMex.Api.V7 {
             }
 
             try {
-                var result = new Data.Print.Document();
+                var result = new IxteMex.Api.Data.Print.Document();
                 result.Markup = report.GetMarkup();
                 return result;
             } catch (Exception ex) {
@@ -435,7 +435,7 @@ namespace IxteMex.Api.V7 {
         /// <exception cref="EntityNotFoundException"><paramref name="cashRegisterId"/> не указывает на существующую кассу.</exception>
         /// <exception cref="EntityRemovedException">Касса была удалена.</exception>
         /// <exception cref="RMSEntityRemovedException">Модель касса была удалена в RMS.</exception>
-        private void PrintReceiptCheque(Guid cashRegisterId, Data.Print.Document document) {
+        private void PrintReceiptCheque(Guid cashRegisterId, IxteMex.Api.Data.Print.Document document) {
             if (document == null) {
                 throw new ArgumentNullException("document");
             }
@@ -466,7 +466,7 @@ namespace IxteMex.Api.V7 {
             return lockHolder;
         }
 
-        private static Print.PrinterInfo GetPrinterRefSource(Data.Print.IPrinterRef printer) {
+        private static Print.PrinterInfo GetPrinterRefSource(IxteMex.Api.Data.Print.IPrinterRef printer) {
             return new Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
         }
 

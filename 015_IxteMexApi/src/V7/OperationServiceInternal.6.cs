@@ -43,7 +43,7 @@ namespace IxteMex.Api.V7
             Guid orderId,
             string newNumber,
             string newOriginName,
-            IReadOnlyList<Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
+            IReadOnlyList<IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> newProducts)
         {
             var order = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(orderId);
             // A soft-deleted pre-order is reported the same way as one that does not exist.
@@ -90,7 +90,7 @@ namespace IxteMex.Api.V7
         /// </summary>
         /// <param name="order">Предварительный заказ.</param>
         /// <returns>Источник заказа.</returns>
-        private static Guid GetPreliminaryOrderSource(Data.PreliminaryOrders.IPreliminaryOrder order)
+        private static Guid GetPreliminaryOrderSource(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
         {
             // The order's own Id serves as its source.
             return order.Id;
@@ -151,7 +151,7 @@ namespace IxteMex.Api.V7
         /// Преобразование коллекции позиций для редактирования в позиции бэка.
         /// </summary>
         private PreliminaryOrderProductItem[] ConvertPreliminaryOrderItems(
-            IReadOnlyList<Data.DataTransferObjects.PreliminaryOrderItemProduct> productsItems)
+            IReadOnlyList<IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct> productsItems)
         {
             // The item list may be empty and gives an empty array; only null is rejected.
             if (productsItems == null) throw new ArgumentNullException(nameof(productsItems));
@@ -169,7 +169,7 @@ namespace IxteMex.Api.V7
         /// Преобразование позции для редактирования в позиции бэка.
         /// </summary>
         private PreliminaryOrderProductItem ConvertPreliminaryOrderProductItem(
-            Data.DataTransferObjects.PreliminaryOrderItemProduct productItem)
+            IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct productItem)
         {
             if (productItem == null) throw new ArgumentNullException(nameof(productItem));
 
@@ -208,14 +208,14 @@ namespace IxteMex.Api.V7
             // Редактировать на данном этапе можно ТОЛЬКО НЕКОТОРЫЕ типы блюд.
             // Фиксирую, что это не только ограничение API, но и бэка.
             if (productItem.Dish.Type.NotIn(
-                Data.Assortment.ProductType.Goods,
-                Data.Assortment.ProductType.Modifier,
-                Data.Assortment.ProductType.Dish))
+                IxteMex.Api.Data.Assortment.ProductType.Goods,
+                IxteMex.Api.Data.Assortment.ProductType.Modifier,
+                IxteMex.Api.Data.Assortment.ProductType.Dish))
             {
                 throw new ConstraintViolationException(
                     "Unsupported product type '{0}' of product item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
-                    productItem.Dish.Type, Data.Assortment.ProductType.Goods, Data.Assortment.ProductType.Modifier,
-                    Data.Assortment.ProductType.Dish);
+                    productItem.Dish.Type, IxteMex.Api.Data.Assortment.ProductType.Goods, IxteMex.Api.Data.Assortment.ProductType.Modifier,
+                    IxteMex.Api.Data.Assortment.ProductType.Dish);
             }
 
             // Проверки на совместимость блюда и размера мы можем либо писать долго и нудно сами,
@@ -305,7 +305,7 @@ namespace IxteMex.Api.V7
         /// Преобразует позицию-модификатор в позицию для редактирования.
         /// </summary>
         private PreliminaryOrderModifierItem ConvertPreliminaryOrderModifierItem(
-            Data.DataTransferObjects.PreliminaryOrderItemModifier modifierItem)
+            IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemModifier modifierItem)
         {
             if (modifierItem == null) throw new ArgumentNullException(nameof(modifierItem));
 
@@ -333,26 +333,26 @@ namespace IxteMex.Api.V7
             {
                 // A child modifier must use a dish of type Modifier; simple modifiers also allow
                 // Goods and Dish.
-                if (modifierItem.Dish.Type != Data.Assortment.ProductType.Modifier)
+                if (modifierItem.Dish.Type != IxteMex.Api.Data.Assortment.ProductType.Modifier)
                 {
                     throw new ConstraintViolationException("Unsupported product type '{0}' of child modifier item's dish. Only '{1}' product type allowed.",
                         modifierItem.Dish.Type,
-                        Data.Assortment.ProductType.Modifier);
+                        IxteMex.Api.Data.Assortment.ProductType.Modifier);
                 }
             }
             // В противном случае тип блюда модификатора не может быть дочерним модификатором,
             // а всё прочее, по идее, допустимо.
             else if (modifierItem.Dish.Type.NotIn(
-                Data.Assortment.ProductType.Goods,
-                Data.Assortment.ProductType.Modifier,
-                Data.Assortment.ProductType.Dish))
+                IxteMex.Api.Data.Assortment.ProductType.Goods,
+                IxteMex.Api.Data.Assortment.ProductType.Modifier,
+                IxteMex.Api.Data.Assortment.ProductType.Dish))
             {
                 throw new ConstraintViolationException(
                     "Unsupported product type '{0}' of simple modifier item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
                     modifierItem.Dish.Type,
-                    Data.Assortment.ProductType.Goods,
-                    Data.Assortment.ProductType.Modifier,
-                    Data.Assortment.ProductType.Dish);
+                    IxteMex.Api.Data.Assortment.ProductType.Goods,
+                    IxteMex.Api.Data.Assortment.ProductType.Modifier,
+                    IxteMex.Api.Data.Assortment.ProductType.Dish);
             }
 
             return new PreliminaryOrderModifierItem(

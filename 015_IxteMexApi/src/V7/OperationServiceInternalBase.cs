@@ -3,7 +3,7 @@ using System;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.V7;
 
-using v7 = IxteMex.Api.V7;
+using v7 = IxteMex.Api;
 
 namespace IxteMex.Api.V7
 {

@@ -106,14 +106,14 @@ namespace IxteMex.Api.V8
         /// The payload carries an operation service, a view manager and a navigating context, so a
         /// subscriber can work on the order before the payment screen opens.
         /// </summary>
-        INotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, OperationContexts.INavigatingToPaymentScreenOperationContext>> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen ?? (navigatingToPaymentScreen = new SerializableNotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, OperationContexts.INavigatingToPaymentScreenOperationContext>>(SubscribeOnNavigatingToPaymentScreen));
-        public IDisposable SubscribeOnNavigatingToPaymentScreen(RemotableAction<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, OperationContexts.INavigatingToPaymentScreenOperationContext>> handler)
+        INotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen ?? (navigatingToPaymentScreen = new SerializableNotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>>(SubscribeOnNavigatingToPaymentScreen));
+        public IDisposable SubscribeOnNavigatingToPaymentScreen(RemotableAction<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>> handler)
         {
             return provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
         }
 
-        INotification<ValueTuple<OperationContexts.IPaymentScreenUpdatedContext, IViewManager>> INotificationService.PaymentScreenUpdated => paymentScreenUpdated ?? (paymentScreenUpdated = new SerializableNotification<ValueTuple<OperationContexts.IPaymentScreenUpdatedContext, IViewManager>>(SubscribeOnPaymentScreenUpdated));
-        public IDisposable SubscribeOnPaymentScreenUpdated(RemotableAction<ValueTuple<OperationContexts.IPaymentScreenUpdatedContext, IViewManager>> handler)
+        INotification<ValueTuple<IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IViewManager>> INotificationService.PaymentScreenUpdated => paymentScreenUpdated ?? (paymentScreenUpdated = new SerializableNotification<ValueTuple<IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IViewManager>>(SubscribeOnPaymentScreenUpdated));
+        public IDisposable SubscribeOnPaymentScreenUpdated(RemotableAction<ValueTuple<IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IViewManager>> handler)
         {
             return provider.SubscribeOnPaymentScreenUpdated(handler, plugin);
         }

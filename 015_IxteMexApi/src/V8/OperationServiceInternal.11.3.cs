@@ -359,7 +359,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        IReadOnlyList<Data.Payments.IPaymentType> IOperationServiceInternal.GetActivePaymentTypes(string paymentSystemKey)
+        IReadOnlyList<IxteMex.Api.Data.Payments.IPaymentType> IOperationServiceInternal.GetActivePaymentTypes(string paymentSystemKey)
         {
             var operationGuid = Guid.NewGuid();
             Log.Trace($"Start method GetActivePaymentTypes from plugin “{plugin.Name}” with argument(s) paymentSystemKey=\"{paymentSystemKey}\" ({operationGuid})");
@@ -419,7 +419,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, Data.Security.ICredentials credentials)
+        IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var operationGuid = Guid.NewGuid();
             // The phone number is written to the trace as given. Credentials are never logged.
@@ -452,7 +452,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        void IOperationServiceInternal.ProcessPrepay(Data.Orders.IOrder order, Data.Payments.IPaymentItem paymentItem, Data.Security.ICredentials credentials, Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
+        void IOperationServiceInternal.ProcessPrepay(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
         {
             var operationGuid = Guid.NewGuid();
             // Only the ids of the order and payment item are traced. The cheque and organization

@@ -17,7 +17,7 @@ namespace IxteMex.Api.V8
         /// returns null when no server record has that Id and never throws for a missing entity; it
         /// throws ArgumentNullException only when the argument itself is null.
         /// </summary>
-        internal CashServer.Services.Data.IProductTag TryGetProductTagSource(Data.Assortment.IProductTag productTag)
+        internal CashServer.Services.Data.IProductTag TryGetProductTagSource(IxteMex.Api.Data.Assortment.IProductTag productTag)
         {
             CashServer.Services.Data.IProductTag productTagSource;
 
@@ -61,7 +61,7 @@ namespace IxteMex.Api.V8
         /// the plugin-side interface type, not the server type, so callers see the entity as the
         /// plugin knows it.
         /// </summary>
-        internal CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(Data.Assortment.IProductTagGroup productTagGroup)
+        internal CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
         {
             CashServer.Services.Data.IProductTagGroup productTagGroupSource;
 
@@ -81,7 +81,7 @@ namespace IxteMex.Api.V8
             // This check must stay before the End trace, so a successful End line always has a
             // non-null result.
             if (productTagGroupSource == null)
-                throw new EntityNotFoundException(productTagGroup.Id, typeof(Data.Assortment.IProductTagGroup));
+                throw new EntityNotFoundException(productTagGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductTagGroup));
 
             if (isTrace)
             {
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V8
         /// Same lookup as GetProductTagGroupSource, but a missing group comes back as null for the
         /// caller to handle.
         /// </summary>
-        internal CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(Data.Assortment.IProductTagGroup productTagGroup)
+        internal CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
         {
             CashServer.Services.Data.IProductTagGroup productTagGroupSource;
 
@@ -126,7 +126,7 @@ namespace IxteMex.Api.V8
         /// Compound item templates map to the server's IModifierSchema records; the Id of the
         /// template is used directly as the schema's Id.
         /// </summary>
-        internal CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource(Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource(IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             CashServer.Services.Data.IModifierSchema compoundItemTemplateSource;
 
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V8
             // The exception names ICompoundItemTemplate rather than IModifierSchema, keeping
             // server-side type names out of what the plugin sees.
             if (compoundItemTemplateSource == null)
-                throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(Data.Assortment.ICompoundItemTemplate));
+                throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
 
             if (isTrace)
             {
@@ -158,7 +158,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Returns null instead of throwing when no schema has the template's Id.
         /// </summary>
-        internal CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource(Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource(IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             CashServer.Services.Data.IModifierSchema compoundItemTemplateSource;
 
@@ -189,7 +189,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Strict lookup of a removal type; throws EntityNotFoundException when the Id is unknown.
         /// </summary>
-        internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource(Data.Orders.IRemovalType removalType)
+        internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
             CashServer.Services.Data.IRemovalType removalTypeSource;
 
@@ -207,7 +207,7 @@ namespace IxteMex.Api.V8
             removalTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
 
             if (removalTypeSource == null)
-                throw new EntityNotFoundException(removalType.Id, typeof(Data.Orders.IRemovalType));
+                throw new EntityNotFoundException(removalType.Id, typeof(IxteMex.Api.Data.Orders.IRemovalType));
 
             if (isTrace)
             {
@@ -219,7 +219,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Null-returning counterpart of GetRemovalTypeSource.
         /// </summary>
-        internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(Data.Orders.IRemovalType removalType)
+        internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
             CashServer.Services.Data.IRemovalType removalTypeSource;
 
@@ -251,7 +251,7 @@ namespace IxteMex.Api.V8
         /// Orders are resolved from FrontEntities as IBaseOrderEntity, the base type, so any order
         /// kind stored under that Id can match.
         /// </summary>
-        internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(Data.Orders.IOrder order)
+        internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(IxteMex.Api.Data.Orders.IOrder order)
         {
             CashServer.Services.Data.Orders.IBaseOrderEntity orderSource;
 
@@ -271,7 +271,7 @@ namespace IxteMex.Api.V8
             orderSource = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
 
             if (orderSource == null)
-                throw new EntityNotFoundException(order.Id, typeof(Data.Orders.IOrder));
+                throw new EntityNotFoundException(order.Id, typeof(IxteMex.Api.Data.Orders.IOrder));
 
             if (isTrace)
             {
@@ -283,7 +283,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Null-returning counterpart of GetOrderSource; also reads FrontEntities.
         /// </summary>
-        internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(Data.Orders.IOrder order)
+        internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(IxteMex.Api.Data.Orders.IOrder order)
         {
             CashServer.Services.Data.Orders.IBaseOrderEntity orderSource;
 
@@ -315,7 +315,7 @@ namespace IxteMex.Api.V8
         /// Deliveries are resolved from FrontEntities as IDeliveryOrderEntity; a record under this
         /// Id that does not match that type is not returned.
         /// </summary>
-        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(Data.Orders.IDeliveryOrder deliveryOrder)
+        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
         {
             CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource;
 
@@ -334,7 +334,7 @@ namespace IxteMex.Api.V8
 
             // The missing case is reported as IDeliveryOrder, the plugin-facing type.
             if (deliveryOrderSource == null)
-                throw new EntityNotFoundException(deliveryOrder.Id, typeof(Data.Orders.IDeliveryOrder));
+                throw new EntityNotFoundException(deliveryOrder.Id, typeof(IxteMex.Api.Data.Orders.IDeliveryOrder));
 
             if (isTrace)
             {
@@ -346,7 +346,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Null-returning counterpart of GetDeliveryOrderSource.
         /// </summary>
-        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(Data.Orders.IDeliveryOrder deliveryOrder)
+        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
         {
             CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource;
 
@@ -377,7 +377,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Strict lookup of a cooking place type in ServerEntities.
         /// </summary>
-        internal CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(Data.Orders.ICookingPlaceType cookingPlaceType)
+        internal CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
             CashServer.Services.Data.ICookingPlaceType cookingPlaceTypeSource;
 
@@ -397,7 +397,7 @@ namespace IxteMex.Api.V8
             cookingPlaceTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
 
             if (cookingPlaceTypeSource == null)
-                throw new EntityNotFoundException(cookingPlaceType.Id, typeof(Data.Orders.ICookingPlaceType));
+                throw new EntityNotFoundException(cookingPlaceType.Id, typeof(IxteMex.Api.Data.Orders.ICookingPlaceType));
 
             if (isTrace)
             {
@@ -409,7 +409,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Null-returning counterpart of GetCookingPlaceTypeSource.
         /// </summary>
-        internal CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(Data.Orders.ICookingPlaceType cookingPlaceType)
+        internal CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
             CashServer.Services.Data.ICookingPlaceType cookingPlaceTypeSource;
 
@@ -441,7 +441,7 @@ namespace IxteMex.Api.V8
         /// Price categories map to the server's IClientPriceCategory records; throws
         /// EntityNotFoundException when none matches.
         /// </summary>
-        internal CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(Data.Orders.IPriceCategory priceCategory)
+        internal CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
         {
             CashServer.Services.Data.IClientPriceCategory priceCategorySource;
 
@@ -459,7 +459,7 @@ namespace IxteMex.Api.V8
             priceCategorySource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
 
             if (priceCategorySource == null)
-                throw new EntityNotFoundException(priceCategory.Id, typeof(Data.Orders.IPriceCategory));
+                throw new EntityNotFoundException(priceCategory.Id, typeof(IxteMex.Api.Data.Orders.IPriceCategory));
 
             if (isTrace)
             {
@@ -471,7 +471,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Null-returning counterpart of GetPriceCategorySource.
         /// </summary>
-        internal CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(Data.Orders.IPriceCategory priceCategory)
+        internal CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
         {
             CashServer.Services.Data.IClientPriceCategory priceCategorySource;
 
@@ -503,7 +503,7 @@ namespace IxteMex.Api.V8
         /// Discount types resolve to IBaseDiscountType, the base type, so any discount kind stored
         /// under the Id matches; throws when none is found.
         /// </summary>
-        internal CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(Data.Orders.IDiscountType discountType)
+        internal CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IxteMex.Api.Data.Orders.IDiscountType discountType)
         {
             CashServer.Services.Data.IBaseDiscountType discountTypeSource;
 
@@ -521,7 +521,7 @@ namespace IxteMex.Api.V8
             discountTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
 
             if (discountTypeSource == null)
-                throw new EntityNotFoundException(discountType.Id, typeof(Data.Orders.IDiscountType));
+                throw new EntityNotFoundException(discountType.Id, typeof(IxteMex.Api.Data.Orders.IDiscountType));
 
             if (isTrace)
             {
@@ -533,7 +533,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Null-returning counterpart of GetDiscountTypeSource.
         /// </summary>
-        internal CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(Data.Orders.IDiscountType discountType)
+        internal CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IxteMex.Api.Data.Orders.IDiscountType discountType)
         {
             CashServer.Services.Data.IBaseDiscountType discountTypeSource;
 

@@ -16,7 +16,7 @@ namespace IxteMex.Api.V8 {
 		/// ServerEntities. Throws ArgumentNullException on a null card and EntityNotFoundException
 		/// when no server entity has that Id, so callers never receive null.
 		/// </summary>
-		internal CashServer.Services.Data.IDiscountCard GetDiscountCardSource(Data.Orders.IDiscountCard discountCard) {
+		internal CashServer.Services.Data.IDiscountCard GetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard) {
 			// The trace level is read once so the start and end records agree even if the level
 			// changes during the call, and the Guid and message formatting are skipped when
 			// tracing is off.
@@ -31,7 +31,7 @@ namespace IxteMex.Api.V8 {
 			var source = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(discountCard.Id);
 			// The exception names the plugin-facing type, not the server type, so the message
 			// refers to the type the plugin passed in.
-			if (source == null) throw new EntityNotFoundException(discountCard.Id, typeof(Data.Orders.IDiscountCard));
+			if (source == null) throw new EntityNotFoundException(discountCard.Id, typeof(IxteMex.Api.Data.Orders.IDiscountCard));
 			if (isTraceEnabled) Log.Trace(string.Format("End method GetDiscountCardSource from plugin “{0}” with {1} ({2})", plugin.Name, source, traceGuid));
 			return source;
 		}
@@ -39,7 +39,7 @@ namespace IxteMex.Api.V8 {
 		/// Same lookup as GetDiscountCardSource, but a missing entity yields null instead of an
 		/// exception. A null argument still throws, so only the lookup result may be null.
 		/// </summary>
-		internal CashServer.Services.Data.IDiscountCard TryGetDiscountCardSource(Data.Orders.IDiscountCard discountCard) {
+		internal CashServer.Services.Data.IDiscountCard TryGetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) Log.Trace(string.Format("Start method TryGetDiscountCardSource from plugin “{0}” with discountCard=\"{1}\" ({2})", plugin.Name, discountCard?.Id, traceGuid));

@@ -5,17 +5,17 @@ namespace IxteMex.Api.V8
     using System.Linq;
     using Common.Extensions;
     using Data.Assortment;
-    using Data.DataTransferObjects;
+    using IxteMex.Api.Data.DataTransferObjects;
     using Data.Orders;
     using Data.Organization.Sections;
 
     using ICompoundItemTemplateCS = CashServer.Services.Data.ICompoundItemTemplate;
-    using IGroupModifierModel = Data.Assortment.IGroupModifier;
+    using IGroupModifierModel = IxteMex.Api.Data.Assortment.IGroupModifier;
     using IProductCS = CashServer.Services.Data.IProduct;
     using IProductGroupCS = CashServer.Services.Data.IProductGroup;
-    using IQuickMenuPageModel = Data.Assortment.IQuickMenuPage;
+    using IQuickMenuPageModel = IxteMex.Api.Data.Assortment.IQuickMenuPage;
     using IRestaurantSectionCS = CashServer.Services.Data.IRestaurantSection;
-    using ISimpleModifierModel = Data.Assortment.ISimpleModifier;
+    using ISimpleModifierModel = IxteMex.Api.Data.Assortment.ISimpleModifier;
 
     using Brarovo.Framework.Common.Log;
     using Extensions;

@@ -53,13 +53,13 @@ namespace IxteMex.Api.V8
         /// reach the kitchen. Product items come first in the result, then compound items, each
         /// group in input order. Items of any other type are dropped.
         /// </summary>
-        private static IReadOnlyCollection<IKitchenOrderCookingItemDto> GetKitchenOrderItems(IReadOnlyCollection<Data.Kitchen.IKitchenOrderCookingItemDto> apiItems)
+        private static IReadOnlyCollection<IKitchenOrderCookingItemDto> GetKitchenOrderItems(IReadOnlyCollection<IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItemDto> apiItems)
         {
             // Each entity id below is looked up once and cached in a dictionary. The filters and
             // constructors then index these dictionaries directly, so every id used later must be
             // collected here, or the indexing throws KeyNotFoundException.
-            var productItems = apiItems.OfType<Data.Kitchen.KitchenOrderProductItemDto>().ToList();
-            var compoundItems = apiItems.OfType<Data.Kitchen.KitchenOrderCompoundItemDto>().ToList();
+            var productItems = apiItems.OfType<IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto>().ToList();
+            var compoundItems = apiItems.OfType<IxteMex.Api.Data.Kitchen.KitchenOrderCompoundItemDto>().ToList();
 
             // NOTE: Эту информацию можно запрашивать из методов GetProduct, GetProductSizes и т.д. При количестве в 
             //       тысячу элементов и более запрос будет долгим, так как каждый элемент запрашивается отдельно в БД.

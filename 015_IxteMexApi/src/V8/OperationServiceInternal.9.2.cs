@@ -109,7 +109,7 @@ namespace IxteMex.Api.V8
 
         #region System operations. V4
 
-            IReadOnlyList<Data.PreliminaryOrders.IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
+            IReadOnlyList<IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
             {
                 using (PreventDisposing())
                 {
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V8
                 }
             }
 
-            Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.GetPreliminaryOrderById(Guid id)
+            IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.GetPreliminaryOrderById(Guid id)
             {
                 using (PreventDisposing())
                 {
@@ -142,7 +142,7 @@ namespace IxteMex.Api.V8
                 }
             }
 
-            Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
+            IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
             {
                 using (PreventDisposing())
                 {
@@ -157,7 +157,7 @@ namespace IxteMex.Api.V8
                 }
             }
 
-            Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(
+            IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(
                 [LocalizedDescription("PreliminaryOrderNumber_Description")] string number,
                 [LocalizedDescription("PreliminaryOrderOrderName_Description")] string originName,
                 [LocalizedDescription("PreliminaryOrderOrderProducts_Description")] IReadOnlyList<PreliminaryOrderItemProduct> products)
@@ -181,7 +181,7 @@ namespace IxteMex.Api.V8
                 }
             }
 
-            void IOperationServiceInternal.DeletePreliminaryOrder([LocalizedDescription("DefaultOperationServiceDescription_PreliminaryOrder")] Data.PreliminaryOrders.IPreliminaryOrder order)
+            void IOperationServiceInternal.DeletePreliminaryOrder([LocalizedDescription("DefaultOperationServiceDescription_PreliminaryOrder")] IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
             {
                 if (order == null)
                     throw new ArgumentNullException(nameof(order));
@@ -202,7 +202,7 @@ namespace IxteMex.Api.V8
             }
 
             void IOperationServiceInternal.ChangePreliminaryOrder(
-                [LocalizedDescription("DefaultOperationServiceDescription_PreliminaryOrder")] Data.PreliminaryOrders.IPreliminaryOrder order,
+                [LocalizedDescription("DefaultOperationServiceDescription_PreliminaryOrder")] IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order,
                 [LocalizedDescription("PreliminaryOrderNumber_Description")] string newNumber,
                 [LocalizedDescription("PreliminaryOrderOrderName_Description")] string newOriginName,
                 [LocalizedDescription("PreliminaryOrderOrderProducts_Description")] IReadOnlyList<PreliminaryOrderItemProduct> newProducts)
@@ -271,8 +271,8 @@ namespace IxteMex.Api.V8
             IDiscountCard IOperationServiceInternal.CreateDiscountCard(
                 [LocalizedDescription("DiscountCard_CardNumber_Description")] string cardNumber,
                 [LocalizedDescription("DiscountCard_OwnerName_Description")] string ownerName,
-                [LocalizedDescription("PriceCategory_Description")] Data.Orders.IPriceCategory priceCategory,
-                [LocalizedDescription("DiscountCard_DiscountType_Description")] Data.Orders.IDiscountType discountType)
+                [LocalizedDescription("PriceCategory_Description")] IxteMex.Api.Data.Orders.IPriceCategory priceCategory,
+                [LocalizedDescription("DiscountCard_DiscountType_Description")] IxteMex.Api.Data.Orders.IDiscountType discountType)
             {
                 if (cardNumber == null)
                     throw new ArgumentNullException(nameof(cardNumber));
@@ -306,8 +306,8 @@ namespace IxteMex.Api.V8
             IDiscountCard IOperationServiceInternal.UpdateDiscountCard(
                 Guid id,
                 [LocalizedDescription("DiscountCard_OwnerName_Description")] string ownerName,
-                [LocalizedDescription("PriceCategory_Description")] Data.Orders.IPriceCategory priceCategory,
-                [LocalizedDescription("DiscountCard_DiscountType_Description")] Data.Orders.IDiscountType cardDiscountType)
+                [LocalizedDescription("PriceCategory_Description")] IxteMex.Api.Data.Orders.IPriceCategory priceCategory,
+                [LocalizedDescription("DiscountCard_DiscountType_Description")] IxteMex.Api.Data.Orders.IDiscountType cardDiscountType)
             {
                 if (ownerName == null)
                     throw new ArgumentNullException(nameof(ownerName));
@@ -339,8 +339,8 @@ namespace IxteMex.Api.V8
         #region Dialog operations
             bool IOperationServiceInternal.AddClientToOrder(
                 [LocalizedDescription("DefaultOperationServiceDescription_Order")] IOrder order,
-                [LocalizedDescription("DefaultOperationServiceDescription_Client")] Data.Brd.IClient client,
-                Data.Security.ICredentials credentials)
+                [LocalizedDescription("DefaultOperationServiceDescription_Client")] IxteMex.Api.Data.Brd.IClient client,
+                IxteMex.Api.Data.Security.ICredentials credentials)
             {
                 // Credentials are checked first, so when several arguments are null the exception
                 // names credentials.
@@ -373,8 +373,8 @@ namespace IxteMex.Api.V8
 
             bool IOperationServiceInternal.RemoveOrderClient(
                 [LocalizedDescription("DefaultOperationServiceDescription_Order")] IOrder order,
-                [LocalizedDescription("DefaultOperationServiceDescription_Client")] Data.Brd.IClient client,
-                Data.Security.ICredentials credentials)
+                [LocalizedDescription("DefaultOperationServiceDescription_Client")] IxteMex.Api.Data.Brd.IClient client,
+                IxteMex.Api.Data.Security.ICredentials credentials)
             {
                 if (credentials == null)
                     throw new ArgumentNullException(nameof(credentials));
@@ -475,7 +475,7 @@ namespace IxteMex.Api.V8
                 }
             }
 
-            Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, Data.Security.ICredentials credentials)
+            Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, IxteMex.Api.Data.Security.ICredentials credentials)
             {
                 if (credentials == null)
                     throw new ArgumentNullException(nameof(credentials));
@@ -503,7 +503,7 @@ namespace IxteMex.Api.V8
             void IOperationServiceInternal.ProcessPrepay(
                 IOrder order,
                 IPaymentItem paymentItem,
-                Data.Security.ICredentials credentials,
+                IxteMex.Api.Data.Security.ICredentials credentials,
                 ChequeAdditionalInfo chequeAdditionalInfo,
                 OrganizationDetailsInfo organizationDetailsInfo)
             {
@@ -539,7 +539,7 @@ namespace IxteMex.Api.V8
             void IOperationServiceInternal.UnprocessPayment(
                 IOrder order,
                 IPaymentItem paymentItem,
-                Data.Security.ICredentials credentials,
+                IxteMex.Api.Data.Security.ICredentials credentials,
                 ChequeAdditionalInfo chequeAdditionalInfo,
                 bool isReturnUnfiscalWhenCannotReturnFiscal)
             {
@@ -581,7 +581,7 @@ namespace IxteMex.Api.V8
                 IPaymentItemAdditionalData additionalData,
                 bool isProcessed,
                 decimal donationSum,
-                Data.Security.ICredentials credentials,
+                IxteMex.Api.Data.Security.ICredentials credentials,
                 IOrderGuestItem guest)
             {
                 if (credentials == null)
@@ -668,7 +668,7 @@ namespace IxteMex.Api.V8
 
             void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(
                 [LocalizedDescription("DefaultOperationServiceDescription_Order")] IOrder order,
-                Data.Security.ICredentials credentials
+                IxteMex.Api.Data.Security.ICredentials credentials
             )
             {
                 if (credentials == null)
@@ -696,9 +696,9 @@ namespace IxteMex.Api.V8
             }
 
             void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(
-                [LocalizedDescription("DefaultOperationServiceDescription_DeliveryOrder")] Data.Orders.IDeliveryOrder delivery,
+                [LocalizedDescription("DefaultOperationServiceDescription_DeliveryOrder")] IxteMex.Api.Data.Orders.IDeliveryOrder delivery,
                 [LocalizedDescription("DefaultOperationServiceDescription_DeliveryCancelCause")] IDeliveryCancelCause cancelCause,
-                Data.Security.ICredentials credentials
+                IxteMex.Api.Data.Security.ICredentials credentials
             )
             {
                 if (credentials == null)
@@ -732,7 +732,7 @@ namespace IxteMex.Api.V8
 
         #region Cafe sessions operations. V5
 
-            void IOperationServiceInternal.OpenCafeSession(Data.Security.ICredentials credentials)
+            void IOperationServiceInternal.OpenCafeSession(IxteMex.Api.Data.Security.ICredentials credentials)
             {
                 if (credentials == null)
                     throw new ArgumentNullException(nameof(credentials));

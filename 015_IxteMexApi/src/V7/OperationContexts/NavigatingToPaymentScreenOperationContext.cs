@@ -1,7 +1,7 @@
 namespace IxteMex.Api.V7.OperationContexts
 {
 	using System;
-	using Data.Payments;
+	using Api.Data.Payments;
 	using Editors;
 	using Extensions;
 	using Api.Extensions;

@@ -10,11 +10,11 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using IxteMex.Api.Data;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.V8.Data.Action;
-using IxteMex.Api.V8.Data.Common;
+using IxteMex.Api.Data.Common;
 using IxteMex.Api.V8.Data.Orders;
 using IxteMex.Api.V8.Data.PriceList;
 using IxteMex.Api.V8.Data.Terminal;
-using IxteMex.Api.V8.Data.View;
+using IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V8.Data {
 	internal sealed partial class Projector {

@@ -4,14 +4,14 @@ namespace IxteMex.Api.V8.Device
 	using CashServer;
 	using CashServer.Services.Data;
 	using Data;
-	using Data.Device.Tasks;
+	using IxteMex.Api.Data.Device.Tasks;
 	using Extensions;
 	using Framework;
 	using Framework.Data;
 	using Services.Data.LockInfo;
 	using Services.Data.LongRunningOperations;
 	using UI;
-	using Data.Device.Settings;
+	using IxteMex.Api.Data.Device.Settings;
 	using Localization.Properties;
 	using Services;
 	using Services.Data.AgentTasks;

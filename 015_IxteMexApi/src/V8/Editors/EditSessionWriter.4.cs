@@ -56,7 +56,7 @@ using IxteMex.Api.V8.Data.Devices;
 using IxteMex.Api.V8.Data.GiftCards;
 using IxteMex.Api.V8.Data.Options;
 using IxteMex.Api.V8.Data.Orders;
-using IxteMex.Api.V8.Data.Settings.Stock;
+using IxteMex.Api.Data.Settings.Stock;
 using IxteMex.Api.V8.Data.View;
 using IxteMex.Api.V8.Emulation;
 using IxteMex.Api.V8.Extensions;

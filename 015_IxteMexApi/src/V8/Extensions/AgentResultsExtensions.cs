@@ -27,7 +27,7 @@ namespace IxteMex.Api.V8.Extensions
         /// <summary>
         /// Parameters is optional: null stays null, while a null command list throws.
         /// </summary>
-        private static List<Brarovo.Data.SupportedCommand> ConvertToBrarovo(this IReadOnlyCollection<Data.Device.Tasks.SupportedCommand>
+        private static List<Brarovo.Data.SupportedCommand> ConvertToBrarovo(this IReadOnlyCollection<IxteMex.Api.Data.Device.Tasks.SupportedCommand>
             supportedCommands)
         {
             if (supportedCommands == null)
@@ -42,7 +42,7 @@ namespace IxteMex.Api.V8.Extensions
                    supportedCommand.Parameters?.ConvertToBrarovo())).ToList();
         }
 
-        private static List<Data.Device.Tasks.SupportedCommand> ConvertToApi(
+        private static List<IxteMex.Api.Data.Device.Tasks.SupportedCommand> ConvertToApi(
             this IReadOnlyCollection<Brarovo.Data.SupportedCommand> supportedCommands)
         {
             if (supportedCommands == null)
@@ -50,14 +50,14 @@ namespace IxteMex.Api.V8.Extensions
                 throw new ArgumentNullException(nameof(supportedCommands));
             }
 
-            return supportedCommands.Select(supportedCommand => new Data.Device.Tasks.SupportedCommand(
+            return supportedCommands.Select(supportedCommand => new IxteMex.Api.Data.Device.Tasks.SupportedCommand(
                 supportedCommand.Code, supportedCommand.DisplayName)
             {
                 Parameters = supportedCommand.Parameters?.ConvertToApi(),
             }).ToList();
         }
         
-        private static List<Data.Device.Tasks.RequiredParameter> ConvertToApi(
+        private static List<IxteMex.Api.Data.Device.Tasks.RequiredParameter> ConvertToApi(
             this IReadOnlyCollection<Brarovo.Data.RequiredParameter> parameters)
         {
             if (parameters == null)
@@ -65,12 +65,12 @@ namespace IxteMex.Api.V8.Extensions
                 throw new ArgumentNullException(nameof(parameters));
             }
 
-            return parameters.Select(parameter => new Data.Device.Tasks.RequiredParameter(
+            return parameters.Select(parameter => new IxteMex.Api.Data.Device.Tasks.RequiredParameter(
                 parameter.Name, parameter.ResourceName, parameter.ResourceTip, parameter.Type)).ToList();
         }
         
         private static List<Brarovo.Data.RequiredParameter> ConvertToBrarovo(
-            this IReadOnlyCollection<Data.Device.Tasks.RequiredParameter> parameters)
+            this IReadOnlyCollection<IxteMex.Api.Data.Device.Tasks.RequiredParameter> parameters)
         {
             if (parameters == null)
             {
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V8.Extensions
             };
         }
 
-        public static ExternalDeviceSettings ConvertToBrarovo(this Data.Device.Settings.DeviceSettings settings)
+        public static ExternalDeviceSettings ConvertToBrarovo(this IxteMex.Api.Data.Device.Settings.DeviceSettings settings)
         {
             if (settings is null)
             {
@@ -120,25 +120,25 @@ namespace IxteMex.Api.V8.Extensions
             // A null list is treated as empty and null entries are dropped. The Select is lazy, so
             // an unsupported setting type only throws NotSupportedException once the factory
             // enumerates the sequence, not here.
-            var settingsList = (settings.Settings ?? Enumerable.Empty<Data.Device.Settings.DeviceSetting>())
+            var settingsList = (settings.Settings ?? Enumerable.Empty<IxteMex.Api.Data.Device.Settings.DeviceSetting>())
                 .Where(setting => setting is not null)
                 .Select(setting => setting.ConvertToBrarovo());
             
             // Only CashRegisterSettings gets the fiscal mapping. Every other DeviceSettings
             // subtype falls through and is built as scale settings.
-            if (settings is Data.Device.Settings.CashRegisterSettings cashRegisterSettings)
+            if (settings is IxteMex.Api.Data.Device.Settings.CashRegisterSettings cashRegisterSettings)
             {
                 // A null payment type or tax item list becomes an empty sequence. These sequences
                 // are also lazy and are only run when the factory consumes them.
                 var fiscalRegisterPaymentTypes = (cashRegisterSettings.FiscalRegisterPaymentTypes ??
-                                                  Enumerable.Empty<Data.Device.Settings.FiscalRegisterPaymentType>()).Select(
+                                                  Enumerable.Empty<IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType>()).Select(
                     item => new Brarovo.Data.FiscalRegisterPaymentItem
                     {
                         PaymentId = item.Id,
                         PaymentName = item.Name
                     });
                 
-                var fiscalRegisterVatItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<Data.Device.Results.FiscalRegisterTaxItem>()).Select(
+                var fiscalRegisterVatItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<IxteMex.Api.Data.Device.Results.FiscalRegisterTaxItem>()).Select(
                     item => new Brarovo.Data.FiscalRegisterTaxItem
                     {
                         TaxId = item.TaxId,
@@ -172,7 +172,7 @@ namespace IxteMex.Api.V8.Extensions
         /// A null setting matches no case and ends in NotSupportedException, not
         /// ArgumentNullException.
         /// </summary>
-        public static ExternalDeviceSetting ConvertToBrarovo(this Data.Device.Settings.DeviceSetting apiExternalDeviceSetting)
+        public static ExternalDeviceSetting ConvertToBrarovo(this IxteMex.Api.Data.Device.Settings.DeviceSetting apiExternalDeviceSetting)
         {
             switch (apiExternalDeviceSetting)
             {
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V8.Extensions
         /// The supported kinds mirror ConvertToBrarovo above. A new setting type has to be added
         /// to both switches, or it fails one way with NotSupportedException.
         /// </summary>
-        public static Data.Device.Settings.DeviceSetting ConvertToApi(this ExternalDeviceSetting deviceSetting)
+        public static IxteMex.Api.Data.Device.Settings.DeviceSetting ConvertToApi(this ExternalDeviceSetting deviceSetting)
         {
             switch (deviceSetting)
             {
@@ -282,7 +282,7 @@ namespace IxteMex.Api.V8.Extensions
             }
         }
 
-        private static Data.Device.Results.CashRegisterResult ConvertToApi(this Brarovo.Data.CashRegisterResult result)
+        private static IxteMex.Api.Data.Device.Results.CashRegisterResult ConvertToApi(this Brarovo.Data.CashRegisterResult result)
         {
             if (result is null)
             {
@@ -298,7 +298,7 @@ namespace IxteMex.Api.V8.Extensions
                 ? number
                 : (int?)null;
             
-            return new Data.Device.Results.CashRegisterResult(
+            return new IxteMex.Api.Data.Device.Results.CashRegisterResult(
                 result.CashSum,
                 result.TotalIncomeSum, 
                 result.Session, 
@@ -322,7 +322,7 @@ namespace IxteMex.Api.V8.Extensions
         /// session therefore becomes Session = 0 with HaveSession = false, so readers must check
         /// the flag before trusting a zero.
         /// </summary>
-        public static Brarovo.Data.CashRegisterResult ConvertToBrarovo(this Data.Device.Results.CashRegisterResult result, Guid deviceId)
+        public static Brarovo.Data.CashRegisterResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterResult result, Guid deviceId)
         {
             if (result is null)
             {
@@ -384,7 +384,7 @@ namespace IxteMex.Api.V8.Extensions
             return cashRegisterResult;
         }
 
-        private static Brarovo.Data.CashRegisterVatData ConvertToBrarovo(this Data.Device.Results.CashRegisterVatData result)
+        private static Brarovo.Data.CashRegisterVatData ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterVatData result)
         {
             if (result is null)
             {
@@ -410,14 +410,14 @@ namespace IxteMex.Api.V8.Extensions
         /// field becomes null. This keeps a default 0 or false from looking like a real device
         /// reading.
         /// </summary>
-        public static Data.Device.Results.CashRegisterStatus ConvertToApi(this Brarovo.CashServer.Services.Data.Device.CashRegisterStatus result)
+        public static IxteMex.Api.Data.Device.Results.CashRegisterStatus ConvertToApi(this Brarovo.CashServer.Services.Data.Device.CashRegisterStatus result)
         {
             if (result is null)
             {
                 throw new ArgumentNullException(nameof(result));
             }
 
-            return new Data.Device.Results.CashRegisterStatus
+            return new IxteMex.Api.Data.Device.Results.CashRegisterStatus
             {
                 HaveRegisterDateTime = result.HaveRegisterDateTime,
                 ExtendedStatus = result.ExtendedStatus,
@@ -459,7 +459,7 @@ namespace IxteMex.Api.V8.Extensions
             };
         }
 
-        public static Brarovo.CashServer.Services.Data.Device.CashRegisterStatus ConvertToBrarovo(this Data.Device.Results.CashRegisterStatus result, Guid deviceId)
+        public static Brarovo.CashServer.Services.Data.Device.CashRegisterStatus ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterStatus result, Guid deviceId)
         {
             // This mirrors the status mapping in the other direction: each nullable API field
             // becomes a Have* flag plus a value that defaults to 0 or false.
@@ -549,7 +549,7 @@ namespace IxteMex.Api.V8.Extensions
             };
         }
 
-        public static CashServer.Services.Data.AgentTasks.DirectIoResult ConvertToBrarovo(this Data.Device.Results.DirectIoResult result, Guid deviceId)
+        public static CashServer.Services.Data.AgentTasks.DirectIoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.DirectIoResult result, Guid deviceId)
         {
             if (result is null)
             {
@@ -571,7 +571,7 @@ namespace IxteMex.Api.V8.Extensions
                 new Dictionary<string, string>());
         }
         
-        public static CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult ConvertToBrarovo(this Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId)
+        public static CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId)
         {
             if (result is null)
                 throw new ArgumentNullException(nameof(result));
@@ -601,21 +601,21 @@ namespace IxteMex.Api.V8.Extensions
                 };
         }
         
-        public static Data.Device.Results.QueryInfoResult ConvertToApi(this Brarovo.Data.QueryInfoResult result)
+        public static IxteMex.Api.Data.Device.Results.QueryInfoResult ConvertToApi(this Brarovo.Data.QueryInfoResult result)
         {
             if (result is null)
             {
                 throw new ArgumentNullException(nameof(result));
             }
             
-            return new Data.Device.Results.QueryInfoResult
+            return new IxteMex.Api.Data.Device.Results.QueryInfoResult
             {
                 CapQueryElectronicJournalByLastSession = result.CapQueryElectronicJournalByLastSession,
                 SupportedCommands = result.SupportedCommands.ConvertToApi()
             };
         }
         
-        public static Brarovo.Data.QueryInfoResult ConvertToBrarovo(this Data.Device.Results.QueryInfoResult result, Guid deviceId)
+        public static Brarovo.Data.QueryInfoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.QueryInfoResult result, Guid deviceId)
         {
             if (result is null)
             {
@@ -640,7 +640,7 @@ namespace IxteMex.Api.V8.Extensions
             };
         }
         
-        public static Brarovo.Data.ScaleWeightResult ConvertToBrarovo(this Data.Device.Results.ScaleWeightResult result, Guid deviceId)
+        public static Brarovo.Data.ScaleWeightResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.ScaleWeightResult result, Guid deviceId)
         {
             if (result is null)
             {
@@ -652,22 +652,22 @@ namespace IxteMex.Api.V8.Extensions
                 Environment.MachineName, null, true, null, false, deviceId, result.Weight);
         }
 
-        public static Data.Device.Results.DirectIoResult ConvertToApi(this CashServer.Services.Data.AgentTasks.DirectIoResult result)
+        public static IxteMex.Api.Data.Device.Results.DirectIoResult ConvertToApi(this CashServer.Services.Data.AgentTasks.DirectIoResult result)
         {
             if (result is null)
             {
                 throw new ArgumentNullException(nameof(result));
             }
             
-            return new Data.Device.Results.DirectIoResult(new Data.Device.Results.Document(result.Document.XElementToDocumentLines()), result.Message);
+            return new IxteMex.Api.Data.Device.Results.DirectIoResult(new IxteMex.Api.Data.Device.Results.Document(result.Document.XElementToDocumentLines()), result.Message);
         }
         
-        public static Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult result)
+        public static IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult result)
         {
             if (result is null)
                 throw new ArgumentNullException(nameof(result));
                 
-            return new Data.Device.Results.CheckFfd12MarkingResult(
+            return new IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult(
                 result.IsOnlineValidationError,
                 result.OnlineValidationErrorDescription,
                 result.ItemProcessCode,

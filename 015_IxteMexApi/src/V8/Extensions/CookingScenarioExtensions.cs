@@ -29,19 +29,19 @@ namespace IxteMex.Api.V8.Extensions
             switch (status)
             {
                 case KitchenProductCookingStatus.AwaitingGuestConfirmation:
-                    return Data.Kitchen.KitchenOrderItemProcessingStatus.AWAITING_GUEST_CONFIRMATION;
+                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.AWAITING_GUEST_CONFIRMATION;
                 case KitchenProductCookingStatus.New:
-                    return Data.Kitchen.KitchenOrderItemProcessingStatus.NEW;
+                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.NEW;
                 case KitchenProductCookingStatus.Cooking:
-                    return Data.Kitchen.KitchenOrderItemProcessingStatus.PROCESSED;
+                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.PROCESSED;
                 case KitchenProductCookingStatus.ReadyForServing:
-                    return Data.Kitchen.KitchenOrderItemProcessingStatus.READY;
+                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.READY;
                 case KitchenProductCookingStatus.OnTheWay:
-                    return Data.Kitchen.KitchenOrderItemProcessingStatus.ON_THE_WAY;
+                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.ON_THE_WAY;
                 case KitchenProductCookingStatus.Served:
-                    return Data.Kitchen.KitchenOrderItemProcessingStatus.SERVED;
+                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.SERVED;
                 case KitchenProductCookingStatus.Cancelled:
-                    return Data.Kitchen.KitchenOrderItemProcessingStatus.CANCELLED;
+                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.CANCELLED;
                 default:
                     // Unmapped statuses throw, so a new kitchen status needs a case here.
                     throw new ArgumentOutOfRangeException(nameof(status), status, null);

@@ -1,6 +1,8 @@
+using IxteMex.Api.Data.Common;
+
 namespace IxteMex.Api.Data.Assortment
 {
-    public interface IProductTagGroup
+    public interface IProductTagGroup : IEntity
     {
         string Name { get; }
     }

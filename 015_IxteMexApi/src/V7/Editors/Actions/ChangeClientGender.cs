@@ -24,13 +24,13 @@ internal sealed class ChangeClientGender : IEditActionBase
 		{
 			switch(gender)
 			{
-				case IxteMex.Api.Data.Brd.Gender.NotSpecified:
+				case IxteMex.Api.Data.Brd.Gender.NONE:
 					client.Gender = CashServer.Services.Data.Gender.NotSpecified;
 					break;
-				case IxteMex.Api.Data.Brd.Gender.Male:
+				case IxteMex.Api.Data.Brd.Gender.MALE:
 					client.Gender = CashServer.Services.Data.Gender.Male;
 					break;
-				case IxteMex.Api.Data.Brd.Gender.Female:
+				case IxteMex.Api.Data.Brd.Gender.FEMALE:
 					client.Gender = CashServer.Services.Data.Gender.Female;
 					break;
 				default:

@@ -30,7 +30,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                 CashServer.Services.ServiceFactory.Instance.DataFactory.GetAppliedPriceCategory(priceCategory, null, null));
         }
 
-        public Data.Orders.IPriceCategory PriceCategory { get; set; }
+        public IxteMex.Api.Data.Orders.IPriceCategory PriceCategory { get; set; }
 
         public IOrderStub Order { get; set; }
 

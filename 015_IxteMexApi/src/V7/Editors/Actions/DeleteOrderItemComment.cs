@@ -11,10 +11,10 @@ namespace IxteMex.Api.V7.Editors.Actions {
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
 
-    using Data.Common;
+    using IxteMex.Api.Data.Common;
     using Exceptions;
     using Extensions;
-    using Editors.Stubs;
+    using IxteMex.Api.Editors.Stubs;
 
     /// <summary>
     /// Edit action that clears the comment of a kitchen item on an order; it is refused once the

@@ -9,9 +9,9 @@ namespace IxteMex.Api.V7.Editors.Actions {
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.Data;
 
-    using Editors.Stubs;
+    using IxteMex.Api.Editors.Stubs;
 
-    using Data.Common;
+    using IxteMex.Api.Data.Common;
     using Data.Orders;
 
     using Extensions;

@@ -25,9 +25,9 @@ namespace IxteMex.Api.V7.Editors.Actions
     IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
     {
       // Only an existing entity has an Id to lock; a new order stub yields nothing.
-      if (Order is Data.Common.IEntity)
+      if (Order is IxteMex.Api.Data.Common.IEntity)
       {
-        yield return ((Data.Common.IEntity)Order).Id;
+        yield return ((IxteMex.Api.Data.Common.IEntity)Order).Id;
       }
     }
 
@@ -107,6 +107,6 @@ namespace IxteMex.Api.V7.Editors.Actions
       }
     }
 
-    public override string ToString() { return GetType().Name + ": CustomName=\"" + CustomName + "\", Order=\"" + ((Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\", OrderItem=\"" + ((OrderItem as Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null") + "\", Modifier=\"" + ((Modifier as Data.Common.IEntity)?.Id.ToString() ?? Modifier?.ToString() ?? "null") + "\""; }
+    public override string ToString() { return GetType().Name + ": CustomName=\"" + CustomName + "\", Order=\"" + ((Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\", OrderItem=\"" + ((OrderItem as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null") + "\", Modifier=\"" + ((Modifier as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Modifier?.ToString() ?? "null") + "\""; }
   }
 }

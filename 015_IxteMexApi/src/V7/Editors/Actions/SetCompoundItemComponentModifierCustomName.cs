@@ -25,9 +25,9 @@ namespace IxteMex.Api.V7.Editors.Actions
     IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
     {
       // A new order has no Id yet, so no lock is requested for it.
-      if (Order is Data.Common.IEntity)
+      if (Order is IxteMex.Api.Data.Common.IEntity)
       {
-        yield return ((Data.Common.IEntity)Order).Id;
+        yield return ((IxteMex.Api.Data.Common.IEntity)Order).Id;
       }
     }
 
@@ -108,6 +108,6 @@ namespace IxteMex.Api.V7.Editors.Actions
       }
     }
 
-    public override string ToString() { return GetType().Name + ": CustomName=\"" + CustomName + "\", Order=\"" + ((Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\", CompoundComponent=\"" + ((CompoundComponent as Data.Common.IEntity)?.Id.ToString() ?? CompoundComponent?.ToString() ?? "null") + "\", Modifier=\"" + ((Modifier as Data.Common.IEntity)?.Id.ToString() ?? Modifier?.ToString() ?? "null") + "\""; }
+    public override string ToString() { return GetType().Name + ": CustomName=\"" + CustomName + "\", Order=\"" + ((Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\", CompoundComponent=\"" + ((CompoundComponent as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? CompoundComponent?.ToString() ?? "null") + "\", Modifier=\"" + ((Modifier as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Modifier?.ToString() ?? "null") + "\""; }
   }
 }

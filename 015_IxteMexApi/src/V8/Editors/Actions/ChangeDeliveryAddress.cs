@@ -70,7 +70,7 @@ namespace IxteMex.Api.V8.Editors.Actions
     /// </summary>
     IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
     {
-      var entity = Order as Data.Common.IEntity;
+      var entity = Order as IxteMex.Api.Data.Common.IEntity;
       if (entity != null)
       {
         yield return entity.Id;
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V8.Editors.Actions
       }
       else
       {
-        EditSessionWriter.CheckExistingEntityStub<global::Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<global::Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
       }
     }
     #endregion
@@ -164,7 +164,7 @@ namespace IxteMex.Api.V8.Editors.Actions
       return String.Format(format,
         GetType().Name,
         Address,
-        (Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null");
+        (Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null");
     }
     #endregion
   }

@@ -68,7 +68,7 @@ namespace IxteMex.Api.V8.Editors.Actions
     /// </summary>
     IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
     {
-      var entity = Order as Data.Common.IEntity;
+      var entity = Order as IxteMex.Api.Data.Common.IEntity;
       if (entity != null)
       {
         yield return entity.Id;
@@ -124,7 +124,7 @@ namespace IxteMex.Api.V8.Editors.Actions
       }
       else
       {
-        EditSessionWriter.CheckExistingEntityStub<global::Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<global::Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
       }
     }
     #endregion
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V8.Editors.Actions
     #region Вывод
     public override String ToString()
     {
-      return GetType().Name + ": ClientName=\"" + ClientName + "\", Order=\"" + ((Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\"";
+      return GetType().Name + ": ClientName=\"" + ClientName + "\", Order=\"" + ((Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\"";
     }
     #endregion
   }

@@ -67,7 +67,7 @@ namespace IxteMex.Api.V8.Editors.Actions
     /// </summary>
     IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
     {
-      var entity = Order as Data.Common.IEntity;
+      var entity = Order as IxteMex.Api.Data.Common.IEntity;
       if (entity != null)
       {
         yield return entity.Id;
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V8.Editors.Actions
       }
       else
       {
-        EditSessionWriter.CheckExistingEntityStub<global::Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<global::Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
       }
     }
     #endregion
@@ -132,7 +132,7 @@ namespace IxteMex.Api.V8.Editors.Actions
     #region Вывод
     public override String ToString()
     {
-      return GetType().Name + ": Comment=\"" + Comment + "\", Order=\"" + ((Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\"";
+      return GetType().Name + ": Comment=\"" + Comment + "\", Order=\"" + ((Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\"";
     }
     #endregion
   }

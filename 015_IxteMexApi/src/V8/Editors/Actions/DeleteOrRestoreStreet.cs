@@ -70,7 +70,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         public override string ToString()
         {
-            return string.Format("{0}: Delete=\"{1}\", Street=\"{2}\"", GetType().Name, this.Delete, (this.Street as Data.Common.IEntity) == null ? ((this.Street == null) ? "null" : this.Street.ToString()) : (this.Street as Data.Common.IEntity).Id.ToString());
+            return string.Format("{0}: Delete=\"{1}\", Street=\"{2}\"", GetType().Name, this.Delete, (this.Street as IxteMex.Api.Data.Common.IEntity) == null ? ((this.Street == null) ? "null" : this.Street.ToString()) : (this.Street as IxteMex.Api.Data.Common.IEntity).Id.ToString());
         }
     }
 }

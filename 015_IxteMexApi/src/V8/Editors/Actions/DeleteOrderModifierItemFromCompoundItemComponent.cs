@@ -31,7 +31,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         string IEditActionBase.Description
         {
-            get { return string.Format("{0} (Mofifier: '{1}', Order Item: {2}, Order: '{3}')", GetType().Name, Modifier?.Id, (OrderItem as Data.Common.IEntity)?.Id, (Order as Data.Common.IEntity)?.Id); }
+            get { return string.Format("{0} (Mofifier: '{1}', Order Item: {2}, Order: '{3}')", GetType().Name, Modifier?.Id, (OrderItem as IxteMex.Api.Data.Common.IEntity)?.Id, (Order as IxteMex.Api.Data.Common.IEntity)?.Id); }
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            if (Order is Data.Common.IEntity entity)
+            if (Order is IxteMex.Api.Data.Common.IEntity entity)
                 yield return entity.Id;
         }
 
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         public override string ToString()
         {
-            return GetType().Name + ": Order=\"" + ((Order as Data.Common.IEntity) == null ? ((Order == null) ? "null" : Order.ToString()) : (Order as Data.Common.IEntity).Id.ToString()) + "\", OrderItem=\"" + ((OrderItem as Data.Common.IEntity) == null ? ((OrderItem == null) ? "null" : OrderItem.ToString()) : (OrderItem as Data.Common.IEntity).Id.ToString()) + "\", Modifier=\"" + ((Modifier as Data.Common.IEntity) == null ? ((Modifier == null) ? "null" : Modifier.ToString()) : (Modifier as Data.Common.IEntity).Id.ToString()) + "\"";
+            return GetType().Name + ": Order=\"" + ((Order as IxteMex.Api.Data.Common.IEntity) == null ? ((Order == null) ? "null" : Order.ToString()) : (Order as IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\", OrderItem=\"" + ((OrderItem as IxteMex.Api.Data.Common.IEntity) == null ? ((OrderItem == null) ? "null" : OrderItem.ToString()) : (OrderItem as IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\", Modifier=\"" + ((Modifier as IxteMex.Api.Data.Common.IEntity) == null ? ((Modifier == null) ? "null" : Modifier.ToString()) : (Modifier as IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\"";
         }
     }
 }

@@ -35,7 +35,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            if (Order is Data.Common.IEntity entity)
+            if (Order is IxteMex.Api.Data.Common.IEntity entity)
                 yield return entity.Id;
         }
 
@@ -109,7 +109,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         public override string ToString()
         {
-            return GetType().Name + ": PaymentItem=\"" + ((PaymentItem as Data.Common.IEntity) == null ? ((PaymentItem == null) ? "null" : PaymentItem.ToString()) : (PaymentItem as Data.Common.IEntity).Id.ToString()) + "\", Order=\"" + ((Order as Data.Common.IEntity) == null ? ((Order == null) ? "null" : Order.ToString()) : (Order as Data.Common.IEntity).Id.ToString()) + "\"";
+            return GetType().Name + ": PaymentItem=\"" + ((PaymentItem as IxteMex.Api.Data.Common.IEntity) == null ? ((PaymentItem == null) ? "null" : PaymentItem.ToString()) : (PaymentItem as IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\", Order=\"" + ((Order as IxteMex.Api.Data.Common.IEntity) == null ? ((Order == null) ? "null" : Order.ToString()) : (Order as IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\"";
         }
     }
 }

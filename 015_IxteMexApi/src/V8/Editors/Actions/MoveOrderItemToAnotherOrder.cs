@@ -52,11 +52,11 @@ namespace IxteMex.Api.V8.Editors.Actions {
         /// an entity yields nothing.
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
-            var sourceOrderEntity = SourceOrder as Data.Common.IEntity;
+            var sourceOrderEntity = SourceOrder as IxteMex.Api.Data.Common.IEntity;
             if (sourceOrderEntity != null) {
                 yield return sourceOrderEntity.Id;
             }
-            var destinationOrderEntity = DestinationOrder as Data.Common.IEntity;
+            var destinationOrderEntity = DestinationOrder as IxteMex.Api.Data.Common.IEntity;
             if (destinationOrderEntity != null) {
                 yield return destinationOrderEntity.Id;
             }
@@ -258,7 +258,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
         public override string ToString() {
             // Each stub shows its entity id if it has one, otherwise its ToString, or "null" when
             // unset.
-            return String.Concat(this.GetType().Name, ": OrderItem=\"", ((OrderItem as Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null"), "\", SourceOrder=\"", ((SourceOrder as Data.Common.IEntity)?.Id.ToString() ?? SourceOrder?.ToString() ?? "null"), "\", DestinationGuest=\"", ((DestinationGuest as Data.Common.IEntity)?.Id.ToString() ?? DestinationGuest?.ToString() ?? "null"), "\", DestinationOrder=\"", ((DestinationOrder as Data.Common.IEntity)?.Id.ToString() ?? DestinationOrder?.ToString() ?? "null"), "\"");
+            return String.Concat(this.GetType().Name, ": OrderItem=\"", ((OrderItem as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null"), "\", SourceOrder=\"", ((SourceOrder as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? SourceOrder?.ToString() ?? "null"), "\", DestinationGuest=\"", ((DestinationGuest as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? DestinationGuest?.ToString() ?? "null"), "\", DestinationOrder=\"", ((DestinationOrder as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? DestinationOrder?.ToString() ?? "null"), "\"");
         }
     }
 }

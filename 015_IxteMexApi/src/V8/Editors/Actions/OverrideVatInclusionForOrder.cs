@@ -33,7 +33,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
         /// Only the target order is locked, and only when its stub is an entity.
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
-            var orderEntity = Order as Data.Common.IEntity;
+            var orderEntity = Order as IxteMex.Api.Data.Common.IEntity;
             if (orderEntity != null) {
                 yield return orderEntity.Id;
             }
@@ -89,7 +89,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
 
         public override string ToString() {
             // IsVatIncluded prints as an empty string when null.
-            return String.Format("{0}: IsVatIncluded=\"{1}\", Order=\"{2}\"", GetType().Name, IsVatIncluded, ((Order as Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"));
+            return String.Format("{0}: IsVatIncluded=\"{1}\", Order=\"{2}\"", GetType().Name, IsVatIncluded, ((Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"));
         }
     }
 }

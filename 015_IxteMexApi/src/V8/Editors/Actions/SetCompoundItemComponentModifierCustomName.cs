@@ -121,7 +121,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
 		public override string ToString()
 		{
-			return GetType().Name + ": CustomName=\"" + CustomName + "\", Order=\"" + ((this.Order as Data.Common.IEntity)?.Id.ToString() ?? this.Order?.ToString() ?? "null") + "\", CompoundComponent=\"" + ((this.CompoundComponent as Data.Common.IEntity)?.Id.ToString() ?? this.CompoundComponent?.ToString() ?? "null") + "\", Modifier=\"" + ((this.Modifier as Data.Common.IEntity)?.Id.ToString() ?? this.Modifier?.ToString() ?? "null") + "\"";
+			return GetType().Name + ": CustomName=\"" + CustomName + "\", Order=\"" + ((this.Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.Order?.ToString() ?? "null") + "\", CompoundComponent=\"" + ((this.CompoundComponent as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.CompoundComponent?.ToString() ?? "null") + "\", Modifier=\"" + ((this.Modifier as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.Modifier?.ToString() ?? "null") + "\"";
 		}
 	}
 }

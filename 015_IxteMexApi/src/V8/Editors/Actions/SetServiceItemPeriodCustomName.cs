@@ -115,7 +115,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
 		public override string ToString()
 		{
-			return GetType().Name + ": CustomName=\"" + CustomName + "\", Order=\"" + ((this.Order as Data.Common.IEntity)?.Id.ToString() ?? this.Order?.ToString() ?? "null") + "\", OrderItem=\"" + ((this.OrderItem as Data.Common.IEntity)?.Id.ToString() ?? this.OrderItem?.ToString() ?? "null") + "\", Period=\"" + ((this.Period as Data.Common.IEntity)?.Id.ToString() ?? this.Period?.ToString() ?? "null") + "\"";
+			return GetType().Name + ": CustomName=\"" + CustomName + "\", Order=\"" + ((this.Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.Order?.ToString() ?? "null") + "\", OrderItem=\"" + ((this.OrderItem as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.OrderItem?.ToString() ?? "null") + "\", Period=\"" + ((this.Period as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.Period?.ToString() ?? "null") + "\"";
 		}
 	}
 }

@@ -1,4 +1,4 @@
-namespace IxteMex.Api.Extensions
+namespace IxteMex.Api.Data.Organization
 {
     public interface ITransportSettings
     {
