@@ -82,6 +82,7 @@ namespace IxteMex.Api
         IObservable<EntityChangedEventArgs<IDiscountCard>> DiscountCardChanged { get; }
         IObservable<EntityChangedEventArgs<IDiscountType>> DiscountTypeChanged { get; }
         IObservable<EntityChangedEventArgs<IDonationType>> DonationTypeChanged { get; }
+        IObservable<ExternalOperationChangedEventArgs> ExternalOperationChanged { get; }
         IObservable<EntityChangedEventArgs<IKitchenOrder>> KitchenOrderChanged { get; }
         IObservable<EntityChangedEventArgs<IMarketingSource>> MarketingSourceChanged { get; }
         IObservable<(IOrder order, IUser user)> OrderBillCancelled { get; }

@@ -22,7 +22,7 @@ using IxteMex.Api.V7.Data.Extensions;
 using IxteMex.Api.V7.Helpers;
 using Brarovo.Telemetry;
 
-using ExtensionPoints = IxteMex.Api.Data.Security.ExtensionPoints;
+using ExtensionPoints = IxteMex.Api.ExtensionPoints;
 using FrontPlugin = IxteMex.Api.V7.Data.Plugin;
 using IDevices = IxteMex.Api.Devices.IOperationService;
 using IFrontPlugin = IxteMex.Api.Data.Security.IPlugin;

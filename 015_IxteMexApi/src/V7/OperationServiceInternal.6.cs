@@ -208,13 +208,13 @@ namespace IxteMex.Api.V7
             // Редактировать на данном этапе можно ТОЛЬКО НЕКОТОРЫЕ типы блюд.
             // Фиксирую, что это не только ограничение API, но и бэка.
             if (productItem.Dish.Type.NotIn(
-                IxteMex.Api.Data.Assortment.ProductType.Goods,
+                IxteMex.Api.Data.Assortment.ProductType.GOODS,
                 IxteMex.Api.Data.Assortment.ProductType.Modifier,
                 IxteMex.Api.Data.Assortment.ProductType.Dish))
             {
                 throw new ConstraintViolationException(
                     "Unsupported product type '{0}' of product item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
-                    productItem.Dish.Type, IxteMex.Api.Data.Assortment.ProductType.Goods, IxteMex.Api.Data.Assortment.ProductType.Modifier,
+                    productItem.Dish.Type, IxteMex.Api.Data.Assortment.ProductType.GOODS, IxteMex.Api.Data.Assortment.ProductType.Modifier,
                     IxteMex.Api.Data.Assortment.ProductType.Dish);
             }
 
@@ -343,14 +343,14 @@ namespace IxteMex.Api.V7
             // В противном случае тип блюда модификатора не может быть дочерним модификатором,
             // а всё прочее, по идее, допустимо.
             else if (modifierItem.Dish.Type.NotIn(
-                IxteMex.Api.Data.Assortment.ProductType.Goods,
+                IxteMex.Api.Data.Assortment.ProductType.GOODS,
                 IxteMex.Api.Data.Assortment.ProductType.Modifier,
                 IxteMex.Api.Data.Assortment.ProductType.Dish))
             {
                 throw new ConstraintViolationException(
                     "Unsupported product type '{0}' of simple modifier item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
                     modifierItem.Dish.Type,
-                    IxteMex.Api.Data.Assortment.ProductType.Goods,
+                    IxteMex.Api.Data.Assortment.ProductType.GOODS,
                     IxteMex.Api.Data.Assortment.ProductType.Modifier,
                     IxteMex.Api.Data.Assortment.ProductType.Dish);
             }

@@ -354,7 +354,7 @@ namespace IxteMex.Api.V7.Editors {
 				throw new ConstraintViolationException(
 					"Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
 					orderStatus.ToApiOrderStatus(),
-					IxteMex.Api.Data.Orders.OrderStatus.New
+					IxteMex.Api.Data.Orders.OrderStatus.NEW
 					);
 			}
 		}

@@ -55,7 +55,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                 throw new ConstraintViolationException(
                     "Product “{0}” ({1}) is time pay service and cannot be cooked and served. " +
                     "Use {2} method to add time pay services",
-                    product.Name, product.Id, nameof(IxteMex.Api.Editors.OrderItemsCreatorExtensions.AddOrderServiceItem));
+                    product.Name, product.Id, nameof(AddOrderServiceItem));
             // Rounding products are matched by id, so they are rejected even when every other rule
             // above passes.
             if (product.Id == PredefinedGuids.PRODUCT_ROUNDING_DOWN_GUID.Id ||

@@ -38,5 +38,7 @@ namespace IxteMex.Api.Data.Device.Results
         public string RtcDateTime { get; set; }
 
         public List<CashRegisterVatData> DailyVatTotalizers { get; set; }
+
+        public List<CashRegisterVatData> ChequeVatTotalizers { get; set; }
     }
 }

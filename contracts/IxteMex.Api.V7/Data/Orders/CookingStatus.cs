@@ -1,0 +1,7 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public enum CookingStatus
+    {
+        Pending,
+    }
+}
