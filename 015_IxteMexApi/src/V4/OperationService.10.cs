@@ -164,7 +164,7 @@ namespace IxteMex.Api.V4 {
         private static IPreliminaryOrder GetPreliminaryOrderById(Guid id) {
             var order = TryGetPreliminaryOrderById(id);
             if(order == null) {
-                throw new EntityNotFoundException(id, typeof(Front.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(id, typeof(IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder));
             }
             return order;
         }
@@ -202,7 +202,7 @@ namespace IxteMex.Api.V4 {
             var order = Services.FrontEntities.TryGet<IPreliminaryOrder>(orderId);
 
             if(order == null || order.Deleted) {
-                throw new EntityNotFoundException(orderId, typeof(Front.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(orderId, typeof(IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder));
             }
 
             CheckPreliminaryOrderNumber(newNumber);
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V4 {
             try {
                 Services.PreliminaryOrders.ChangeOrder(order, newNumber, newOriginName, newProductsItems);
             } catch(OrderWasDeletedException) {
-                throw new EntityNotFoundException(order.Id, typeof(Front.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(order.Id, typeof(IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder));
             } catch(ProductNotFoundException e) {
                 throw new PreliminaryOrderEditTemporaryUnavailableException(e.Message);
             } catch(RemoteCallException e) {
@@ -223,7 +223,7 @@ namespace IxteMex.Api.V4 {
             }
         }
 
-        private static Guid GetPreliminaryOrderSource(Front.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder order) {
+        private static Guid GetPreliminaryOrderSource(IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder order) {
             return order.Id;
         }
 

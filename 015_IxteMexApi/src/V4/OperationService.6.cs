@@ -392,7 +392,7 @@ namespace IxteMex.Api.V4 {
         }
 
         /// <inheritdoc/>
-        List<Front.Api.V4.Data.Orders.IOrder> IOperationService.SplitOrderBetweenCashRegisters(ICredentials credentials, Front.Api.V4.Data.Orders.IOrder order) {
+        List<IxteMex.Api.V4.Data.Orders.IOrder> IOperationService.SplitOrderBetweenCashRegisters(ICredentials credentials, IxteMex.Api.V4.Data.Orders.IOrder order) {
             if(credentials == null) throw new ArgumentNullException("credentials");
             if(order == null) throw new ArgumentNullException("order");
             if(extensionPoint != ExtensionPoints.DefaultPoint)
@@ -409,7 +409,7 @@ namespace IxteMex.Api.V4 {
         }
 
         /// <inheritdoc/>
-        CheckSplitRequiredResult IOperationService.NeedToSplitOrderBeforePayment(Front.Api.V4.Data.Orders.IOrder order) {
+        CheckSplitRequiredResult IOperationService.NeedToSplitOrderBeforePayment(IxteMex.Api.V4.Data.Orders.IOrder order) {
             if(order == null) throw new ArgumentNullException("order");
             if(extensionPoint != ExtensionPoints.DefaultPoint)
                 throw new InvalidOperationException(string.Format("Method “NeedToSplitOrderBeforePayment” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));

@@ -15,7 +15,7 @@ namespace IxteMex.Api.V4
 	{
 		private readonly string pluginName;
 		private readonly LicensableOperations allowedOperations;
-		private readonly Front.Api.ExtensionPoints extensionPoint;
+		private readonly IxteMex.Api.ExtensionPoints extensionPoint;
 		private readonly ILockedObjectsToken lockedObjectsToken;
 		private bool disposed;
 
@@ -250,19 +250,19 @@ namespace IxteMex.Api.V4
 		/// of the same short names are in CashServer.Services.Data, so a short name here would be
 		/// ambiguous or bind to the wrong one.
 		/// </summary>
-		internal CashServer.Services.Data.IProduct GetProductSource(Front.Api.V4.Data.Assortment.IProduct product)
+		internal CashServer.Services.Data.IProduct GetProductSource(IxteMex.Api.V4.Data.Assortment.IProduct product)
 		{
 			if (product == null)
 				throw new ArgumentNullException("product");
 
 			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(product.Id, typeof(Front.Api.V4.Data.Assortment.IProduct));
+				throw new EntityNotFoundException(product.Id, typeof(IxteMex.Api.V4.Data.Assortment.IProduct));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IProduct TryGetProductSource(Front.Api.V4.Data.Assortment.IProduct product)
+		internal CashServer.Services.Data.IProduct TryGetProductSource(IxteMex.Api.V4.Data.Assortment.IProduct product)
 		{
 			if (product == null)
 				throw new ArgumentNullException("product");
@@ -270,19 +270,19 @@ namespace IxteMex.Api.V4
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id);
 		}
 
-		internal CashServer.Services.Data.IProductGroup GetProductGroupSource(Front.Api.V4.Data.Assortment.IProductGroup productGroup)
+		internal CashServer.Services.Data.IProductGroup GetProductGroupSource(IxteMex.Api.V4.Data.Assortment.IProductGroup productGroup)
 		{
 			if (productGroup == null)
 				throw new ArgumentNullException("productGroup");
 
 			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(productGroup.Id, typeof(Front.Api.V4.Data.Assortment.IProductGroup));
+				throw new EntityNotFoundException(productGroup.Id, typeof(IxteMex.Api.V4.Data.Assortment.IProductGroup));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IProductGroup TryGetProductGroupSource(Front.Api.V4.Data.Assortment.IProductGroup productGroup)
+		internal CashServer.Services.Data.IProductGroup TryGetProductGroupSource(IxteMex.Api.V4.Data.Assortment.IProductGroup productGroup)
 		{
 			if (productGroup == null)
 				throw new ArgumentNullException("productGroup");
@@ -290,19 +290,19 @@ namespace IxteMex.Api.V4
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
 		}
 
-		internal CashServer.Services.Data.IProductCategory GetProductCategorySource(Front.Api.V4.Data.Assortment.IProductCategory productCategory)
+		internal CashServer.Services.Data.IProductCategory GetProductCategorySource(IxteMex.Api.V4.Data.Assortment.IProductCategory productCategory)
 		{
 			if (productCategory == null)
 				throw new ArgumentNullException("productCategory");
 
 			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(productCategory.Id, typeof(Front.Api.V4.Data.Assortment.IProductCategory));
+				throw new EntityNotFoundException(productCategory.Id, typeof(IxteMex.Api.V4.Data.Assortment.IProductCategory));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IProductCategory TryGetProductCategorySource(Front.Api.V4.Data.Assortment.IProductCategory productCategory)
+		internal CashServer.Services.Data.IProductCategory TryGetProductCategorySource(IxteMex.Api.V4.Data.Assortment.IProductCategory productCategory)
 		{
 			if (productCategory == null)
 				throw new ArgumentNullException("productCategory");
@@ -313,19 +313,19 @@ namespace IxteMex.Api.V4
 		/// <summary>
 		/// Removal types are taken from ServerEntities under the internal IRemovalType type.
 		/// </summary>
-		internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource(Front.Api.V4.Data.Orders.IRemovalType removalType)
+		internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IxteMex.Api.V4.Data.Orders.IRemovalType removalType)
 		{
 			if (removalType == null)
 				throw new ArgumentNullException("removalType");
 
 			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(removalType.Id, typeof(Front.Api.V4.Data.Orders.IRemovalType));
+				throw new EntityNotFoundException(removalType.Id, typeof(IxteMex.Api.V4.Data.Orders.IRemovalType));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(Front.Api.V4.Data.Orders.IRemovalType removalType)
+		internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IxteMex.Api.V4.Data.Orders.IRemovalType removalType)
 		{
 			if (removalType == null)
 				throw new ArgumentNullException("removalType");
@@ -337,7 +337,7 @@ namespace IxteMex.Api.V4
 		/// The result is typed as the base order entity, so callers needing delivery-specific
 		/// members must use the delivery lookup.
 		/// </summary>
-		internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(Front.Api.V4.Data.Orders.IOrder order)
+		internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(IxteMex.Api.V4.Data.Orders.IOrder order)
 		{
 			if (order == null)
 				throw new ArgumentNullException("order");
@@ -346,12 +346,12 @@ namespace IxteMex.Api.V4
 			// separately, by GetDeliveryOrderSource, as IDeliveryOrderEntity.
 			var ent = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(order.Id, typeof(Front.Api.V4.Data.Orders.IOrder));
+				throw new EntityNotFoundException(order.Id, typeof(IxteMex.Api.V4.Data.Orders.IOrder));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(Front.Api.V4.Data.Orders.IOrder order)
+		internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(IxteMex.Api.V4.Data.Orders.IOrder order)
 		{
 			if (order == null)
 				throw new ArgumentNullException("order");
@@ -359,7 +359,7 @@ namespace IxteMex.Api.V4
 			return ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
 		}
 
-		internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(Front.Api.V4.Data.Orders.IDeliveryOrder deliveryOrder)
+		internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(IxteMex.Api.V4.Data.Orders.IDeliveryOrder deliveryOrder)
 		{
 			if (deliveryOrder == null)
 				throw new ArgumentNullException("deliveryOrder");
@@ -368,12 +368,12 @@ namespace IxteMex.Api.V4
 			// their own interface type.
 			var ent = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(deliveryOrder.Id, typeof(Front.Api.V4.Data.Orders.IDeliveryOrder));
+				throw new EntityNotFoundException(deliveryOrder.Id, typeof(IxteMex.Api.V4.Data.Orders.IDeliveryOrder));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(Front.Api.V4.Data.Orders.IDeliveryOrder deliveryOrder)
+		internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMex.Api.V4.Data.Orders.IDeliveryOrder deliveryOrder)
 		{
 			if (deliveryOrder == null)
 				throw new ArgumentNullException("deliveryOrder");
@@ -384,19 +384,19 @@ namespace IxteMex.Api.V4
 		/// <summary>
 		/// The plugin's price category maps to the internal client price category type.
 		/// </summary>
-		internal CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(Front.Api.V4.Data.Orders.IPriceCategory priceCategory)
+		internal CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IxteMex.Api.V4.Data.Orders.IPriceCategory priceCategory)
 		{
 			if (priceCategory == null)
 				throw new ArgumentNullException("priceCategory");
 
 			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(priceCategory.Id, typeof(Front.Api.V4.Data.Orders.IPriceCategory));
+				throw new EntityNotFoundException(priceCategory.Id, typeof(IxteMex.Api.V4.Data.Orders.IPriceCategory));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(Front.Api.V4.Data.Orders.IPriceCategory priceCategory)
+		internal CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IxteMex.Api.V4.Data.Orders.IPriceCategory priceCategory)
 		{
 			if (priceCategory == null)
 				throw new ArgumentNullException("priceCategory");
@@ -407,19 +407,19 @@ namespace IxteMex.Api.V4
 		/// <summary>
 		/// Discount types resolve to the base discount type, not to any concrete discount kind.
 		/// </summary>
-		internal CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(Front.Api.V4.Data.Orders.IDiscountType discountType)
+		internal CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IxteMex.Api.V4.Data.Orders.IDiscountType discountType)
 		{
 			if (discountType == null)
 				throw new ArgumentNullException("discountType");
 
 			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(discountType.Id, typeof(Front.Api.V4.Data.Orders.IDiscountType));
+				throw new EntityNotFoundException(discountType.Id, typeof(IxteMex.Api.V4.Data.Orders.IDiscountType));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(Front.Api.V4.Data.Orders.IDiscountType discountType)
+		internal CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IxteMex.Api.V4.Data.Orders.IDiscountType discountType)
 		{
 			if (discountType == null)
 				throw new ArgumentNullException("discountType");
@@ -427,19 +427,19 @@ namespace IxteMex.Api.V4
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
 		}
 
-		internal CashServer.Services.Data.IDiscountCard GetDiscountCardSource(Front.Api.V4.Data.Orders.IDiscountCard discountCard)
+		internal CashServer.Services.Data.IDiscountCard GetDiscountCardSource(IxteMex.Api.V4.Data.Orders.IDiscountCard discountCard)
 		{
 			if (discountCard == null)
 				throw new ArgumentNullException("discountCard");
 
 			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(discountCard.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(discountCard.Id, typeof(Front.Api.V4.Data.Orders.IDiscountCard));
+				throw new EntityNotFoundException(discountCard.Id, typeof(IxteMex.Api.V4.Data.Orders.IDiscountCard));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IDiscountCard TryGetDiscountCardSource(Front.Api.V4.Data.Orders.IDiscountCard discountCard)
+		internal CashServer.Services.Data.IDiscountCard TryGetDiscountCardSource(IxteMex.Api.V4.Data.Orders.IDiscountCard discountCard)
 		{
 			if (discountCard == null)
 				throw new ArgumentNullException("discountCard");
@@ -447,7 +447,7 @@ namespace IxteMex.Api.V4
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(discountCard.Id);
 		}
 
-		internal CashServer.Services.Data.Kitchen.IKitchenOrder GetKitchenOrderSource(Front.Api.V4.Data.Kitchen.IKitchenOrder kitchenOrder)
+		internal CashServer.Services.Data.Kitchen.IKitchenOrder GetKitchenOrderSource(IxteMex.Api.V4.Data.Kitchen.IKitchenOrder kitchenOrder)
 		{
 			if (kitchenOrder == null)
 				throw new ArgumentNullException("kitchenOrder");
@@ -455,12 +455,12 @@ namespace IxteMex.Api.V4
 			// Kitchen orders are resolved from FrontEntities.
 			var ent = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Kitchen.IKitchenOrder>(kitchenOrder.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(kitchenOrder.Id, typeof(Front.Api.V4.Data.Kitchen.IKitchenOrder));
+				throw new EntityNotFoundException(kitchenOrder.Id, typeof(IxteMex.Api.V4.Data.Kitchen.IKitchenOrder));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderSource(Front.Api.V4.Data.Kitchen.IKitchenOrder kitchenOrder)
+		internal CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderSource(IxteMex.Api.V4.Data.Kitchen.IKitchenOrder kitchenOrder)
 		{
 			if (kitchenOrder == null)
 				throw new ArgumentNullException("kitchenOrder");
@@ -472,7 +472,7 @@ namespace IxteMex.Api.V4
 		/// A plugin stock list corresponds to an IProductStocksContainer from FrontEntities. The
 		/// types differ in name as well as namespace.
 		/// </summary>
-		internal IProductStocksContainer GetProductStocksListSource(Front.Api.V4.Data.ProductStocks.IProductStocksList productStocksList)
+		internal IProductStocksContainer GetProductStocksListSource(IxteMex.Api.V4.Data.ProductStocks.IProductStocksList productStocksList)
 		{
 			if (productStocksList == null)
 				throw new ArgumentNullException("productStocksList");
@@ -481,12 +481,12 @@ namespace IxteMex.Api.V4
 			// was stored under in FrontEntities.
 			var ent = ServiceFactory.Instance.FrontEntities.TryGet<IProductStocksContainer>(productStocksList.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(productStocksList.Id, typeof(Front.Api.V4.Data.ProductStocks.IProductStocksList));
+				throw new EntityNotFoundException(productStocksList.Id, typeof(IxteMex.Api.V4.Data.ProductStocks.IProductStocksList));
 
 			return ent;
 		}
 
-		internal IProductStocksContainer TryGetProductStocksListSource(Front.Api.V4.Data.ProductStocks.IProductStocksList productStocksList)
+		internal IProductStocksContainer TryGetProductStocksListSource(IxteMex.Api.V4.Data.ProductStocks.IProductStocksList productStocksList)
 		{
 			if (productStocksList == null)
 				throw new ArgumentNullException("productStocksList");
@@ -497,19 +497,19 @@ namespace IxteMex.Api.V4
 		/// <summary>
 		/// Delivery cancel causes are looked up in ServerEntities, unlike delivery orders.
 		/// </summary>
-		internal CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(Front.Api.V4.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+		internal CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
 		{
 			if (deliveryCancelCause == null)
 				throw new ArgumentNullException("deliveryCancelCause");
 
 			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(Front.Api.V4.Data.Brd.IDeliveryCancelCause));
+				throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(Front.Api.V4.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+		internal CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
 		{
 			if (deliveryCancelCause == null)
 				throw new ArgumentNullException("deliveryCancelCause");
@@ -517,7 +517,7 @@ namespace IxteMex.Api.V4
 			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
 		}
 
-		internal CashServer.Services.Data.IReserveEntity GetReserveSource(Front.Api.V4.Data.Brd.IReserve reserve)
+		internal CashServer.Services.Data.IReserveEntity GetReserveSource(IxteMex.Api.V4.Data.Brd.IReserve reserve)
 		{
 			if (reserve == null)
 				throw new ArgumentNullException("reserve");
@@ -526,12 +526,12 @@ namespace IxteMex.Api.V4
 			// same plugin namespace come from ServerEntities.
 			var ent = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.IReserveEntity>(reserve.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(reserve.Id, typeof(Front.Api.V4.Data.Brd.IReserve));
+				throw new EntityNotFoundException(reserve.Id, typeof(IxteMex.Api.V4.Data.Brd.IReserve));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IReserveEntity TryGetReserveSource(Front.Api.V4.Data.Brd.IReserve reserve)
+		internal CashServer.Services.Data.IReserveEntity TryGetReserveSource(IxteMex.Api.V4.Data.Brd.IReserve reserve)
 		{
 			if (reserve == null)
 				throw new ArgumentNullException("reserve");
@@ -542,19 +542,19 @@ namespace IxteMex.Api.V4
 		/// <summary>
 		/// Regions are looked up in ServerEntities by the plugin region's Id.
 		/// </summary>
-		internal CashServer.Services.Data.IRegion GetRegionSource(Front.Api.V4.Data.Brd.IRegion region)
+		internal CashServer.Services.Data.IRegion GetRegionSource(IxteMex.Api.V4.Data.Brd.IRegion region)
 		{
 			if (region == null)
 				throw new ArgumentNullException("region");
 
 			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(region.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(region.Id, typeof(Front.Api.V4.Data.Brd.IRegion));
+				throw new EntityNotFoundException(region.Id, typeof(IxteMex.Api.V4.Data.Brd.IRegion));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IRegion TryGetRegionSource(Front.Api.V4.Data.Brd.IRegion region)
+		internal CashServer.Services.Data.IRegion TryGetRegionSource(IxteMex.Api.V4.Data.Brd.IRegion region)
 		{
 			if (region == null)
 				throw new ArgumentNullException("region");

@@ -670,7 +670,7 @@ namespace IxteMex.Api.V6
             return ((NotificationsWrapper)Services.ApiExtensions.Notifications).RegisterBillChequeTaskResolver(
                 (baseOrder, isStorno) =>
                 {
-                    var order = new Front.Api.V6.Data.Projector().CreateFrom(baseOrder);
+                    var order = new IxteMex.Api.V6.Data.Projector().CreateFrom(baseOrder);
                     return billChequeTaskResolver.Invoke(order, isStorno)?.Id;
                 });
         }

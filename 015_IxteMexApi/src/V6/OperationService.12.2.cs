@@ -377,7 +377,7 @@ namespace IxteMex.Api.V6 {
 			return new PrinterInfo(printer.Id, printer.CheckIsConfigured);
 		}
 
-		static Front.Api.Print.PrinterService PrinterService
+		static IxteMex.Api.Print.PrinterService PrinterService
 		{
 			get { return ApiServiceProviderFactory.PrinterService.Value; }
 		}

@@ -5,9 +5,9 @@ namespace IxteMex.Api.V6
     using System.Linq;
     using System.ServiceModel;
 
-    using Front.Api.Exceptions;
-    using Front.Api.V6.Editors;
-    using Front.Api.V6.Extensions;
+    using IxteMex.Api.Exceptions;
+    using IxteMex.Api.V6.Editors;
+    using IxteMex.Api.V6.Extensions;
 
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.Deliveries;

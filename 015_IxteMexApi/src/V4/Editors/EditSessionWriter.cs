@@ -1248,12 +1248,12 @@ namespace IxteMex.Api.V4.Editors
             return cachedEntity;
         }
 
-        internal static Brarovo.CashServer.Services.Data.ITable GetTable(Front.Api.V4.Data.Organization.Sections.ITable entity)
+        internal static Brarovo.CashServer.Services.Data.ITable GetTable(IxteMex.Api.V4.Data.Organization.Sections.ITable entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.ITable>(entity.Id);
         }
 
-        internal static Brarovo.CashServer.Services.Data.IOrderType GetOrderType(Front.Api.V4.Data.Organization.IOrderType entity)
+        internal static Brarovo.CashServer.Services.Data.IOrderType GetOrderType(IxteMex.Api.V4.Data.Organization.IOrderType entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IOrderType>(entity.Id);
         }
@@ -2314,7 +2314,7 @@ namespace IxteMex.Api.V4.Editors
             if (order is IDeliveryOrder && course != Api.V4.Data.Orders.OrderItemCourse.AsAppearInMenu)
             {
                 throw new ConstraintViolationException(
-                    $"Cannot use course {course} for product {productName} in order №{order.Number} ({order.Id}) of type {nameof(Front.Api.V4.Data.Orders.DeliveryOrder)}. " +
+                    $"Cannot use course {course} for product {productName} in order №{order.Number} ({order.Id}) of type {nameof(IxteMex.Api.V4.Data.Orders.DeliveryOrder)}. " +
                     "Delivery orders don't support cooking courses since all order items should be delivered together.");
             }
 

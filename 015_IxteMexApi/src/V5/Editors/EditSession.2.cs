@@ -15,12 +15,12 @@ namespace IxteMex.Api.V5.Editors
 	internal sealed class SessionContext
 	{
 		private readonly IUser user;
-		private readonly Front.Api.Licensing.LicensableOperations allowedOperations;
+		private readonly IxteMex.Api.Licensing.LicensableOperations allowedOperations;
 		private readonly IAuthData authData;
 		private readonly CachedEntities cachedEntities = new CachedEntities();
 		private readonly CompositeDisposable locksOnEntities = new CompositeDisposable();
 
-		public SessionContext(IUser user, Front.Api.Licensing.LicensableOperations allowedOperations)
+		public SessionContext(IUser user, IxteMex.Api.Licensing.LicensableOperations allowedOperations)
 		{
 			if (user == null)
 				throw new ArgumentNullException(nameof(user));
@@ -33,6 +33,6 @@ namespace IxteMex.Api.V5.Editors
 		public IAuthData AuthData { get { return authData; } }
 		public CachedEntities CachedEntities { get { return cachedEntities; } }
 		public CompositeDisposable LocksOnEntities { get { return locksOnEntities; } }
-		public Front.Api.Licensing.LicensableOperations AllowedOperations { get { return allowedOperations; } }
+		public IxteMex.Api.Licensing.LicensableOperations AllowedOperations { get { return allowedOperations; } }
 	}
 }

@@ -209,9 +209,9 @@ namespace IxteMex.Api.V5.Editors {
             }
         }
 
-        internal static void CheckGender(Front.Api.V5.Data.Brd.Gender gender) {
+        internal static void CheckGender(IxteMex.Api.V5.Data.Brd.Gender gender) {
             // Don't check equality of value with null because parameter cannot be nullable
-            if(!Enum.IsDefined(typeof(Front.Api.V5.Data.Brd.Gender), gender)) {
+            if(!Enum.IsDefined(typeof(IxteMex.Api.V5.Data.Brd.Gender), gender)) {
                 throw new ArgumentOutOfRangeException(
                     nameof(gender), gender, 
                     "Client gender must be one of the Gender enum values");

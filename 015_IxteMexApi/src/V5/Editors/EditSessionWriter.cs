@@ -498,58 +498,58 @@ namespace IxteMex.Api.V5.Editors
 		/// Reference lookups return whatever ServerEntities gives for the id. They throw no
 		/// not-found exception of their own and are not cached.
 		/// </summary>
-		internal static ITable GetTable([NotNull] Front.Api.V5.Data.Organization.Sections.ITable entity)
+		internal static ITable GetTable([NotNull] IxteMex.Api.V5.Data.Organization.Sections.ITable entity)
 		{
 			return Services.ServerEntities.Get<ITable>(entity.Id);
 		}
 
-		internal static IOrderType GetOrderType([NotNull] Front.Api.V5.Data.Organization.IOrderType entity)
+		internal static IOrderType GetOrderType([NotNull] IxteMex.Api.V5.Data.Organization.IOrderType entity)
 		{
 			return Services.ServerEntities.Get<IOrderType>(entity.Id);
 		}
 
-		internal static IUser GetUser([NotNull] Front.Api.V5.Data.Security.IUser entity)
+		internal static IUser GetUser([NotNull] IxteMex.Api.V5.Data.Security.IUser entity)
 		{
 			return Services.ServerEntities.Get<IUser>(entity.Id);
 		}
 
-		internal static IProduct GetProduct([NotNull] Front.Api.V5.Data.Assortment.IProduct entity)
+		internal static IProduct GetProduct([NotNull] IxteMex.Api.V5.Data.Assortment.IProduct entity)
 		{
 			return Services.ServerEntities.Get<IProduct>(entity.Id);
 		}
 
-		internal static IProductSize GetProductSize([NotNull] Front.Api.V5.Data.Assortment.IProductSize entity)
+		internal static IProductSize GetProductSize([NotNull] IxteMex.Api.V5.Data.Assortment.IProductSize entity)
 		{
 			return Services.ServerEntities.Get<IProductSize>(entity.Id);
 		}
 
-		internal static IProductGroup GetProductGroup([NotNull] Front.Api.V5.Data.Assortment.IProductGroup entity)
+		internal static IProductGroup GetProductGroup([NotNull] IxteMex.Api.V5.Data.Assortment.IProductGroup entity)
 		{
 			return Services.ServerEntities.Get<IProductGroup>(entity.Id);
 		}
 
-		internal static IBaseDiscountType GetDiscountType([NotNull] Front.Api.V5.Data.Orders.IDiscountType entity)
+		internal static IBaseDiscountType GetDiscountType([NotNull] IxteMex.Api.V5.Data.Orders.IDiscountType entity)
 		{
 			return Services.ServerEntities.Get<IBaseDiscountType>(entity.Id);
 		}
 
-		internal static IDiscountCard GetDiscountCard([NotNull] Front.Api.V5.Data.Orders.IDiscountCard entity)
+		internal static IDiscountCard GetDiscountCard([NotNull] IxteMex.Api.V5.Data.Orders.IDiscountCard entity)
 		{
 			return Services.ServerEntities.Get<IDiscountCard>(entity.Id);
 		}
 
 		[NotNull]
-		internal static IPaymentType GetPaymentType([NotNull] Front.Api.V5.Data.Payments.IPaymentType entity)
+		internal static IPaymentType GetPaymentType([NotNull] IxteMex.Api.V5.Data.Payments.IPaymentType entity)
 		{
 			return Services.ServerEntities.Get<IPaymentType>(entity.Id);
 		}
 
-		internal static ICity GetCity([NotNull] Front.Api.V5.Data.Brd.ICity entity)
+		internal static ICity GetCity([NotNull] IxteMex.Api.V5.Data.Brd.ICity entity)
 		{
 			return Services.ServerEntities.Get<ICity>(entity.Id);
 		}
 
-		internal static IClientPriceCategory GetPriceCategory([NotNull] Front.Api.V5.Data.Orders.IPriceCategory entity)
+		internal static IClientPriceCategory GetPriceCategory([NotNull] IxteMex.Api.V5.Data.Orders.IPriceCategory entity)
 		{
 			return Services.ServerEntities.Get<IClientPriceCategory>(entity.Id);
 		}
@@ -627,7 +627,7 @@ namespace IxteMex.Api.V5.Editors
 		}
 
 		internal static void SetClientPhones(
-			[NotNull, NoLocalization] IEnumerable<Front.Api.V5.Data.DataTransferObjects.PhoneDto> phones,
+			[NotNull, NoLocalization] IEnumerable<IxteMex.Api.V5.Data.DataTransferObjects.PhoneDto> phones,
 			[NotNull] ICustomerBuilder client)
 		{
 			// Each DTO becomes a Phone that keeps its value and its main flag, and the whole set

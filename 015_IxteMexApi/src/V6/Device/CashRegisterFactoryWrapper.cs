@@ -5,9 +5,9 @@ using IxteMex.Api.V6.Extensions;
 
 namespace IxteMex.Api.V6.Device
 {
-	internal sealed partial class CashRegisterFactoryWrapper : DeviceFactoryWrapper, Front.Api.Devices.ICashRegisterFactoryWrapper
+	internal sealed partial class CashRegisterFactoryWrapper : DeviceFactoryWrapper, IxteMex.Api.Devices.ICashRegisterFactoryWrapper
 	{
-		public CashRegisterFactoryWrapper(Front.Api.Devices.ICashRegisterFactory cashRegisterFactory) : base(cashRegisterFactory)
+		public CashRegisterFactoryWrapper(IxteMex.Api.Devices.ICashRegisterFactory cashRegisterFactory) : base(cashRegisterFactory)
 		{
 			this.cashRegisterFactory = cashRegisterFactory;
 		}
@@ -16,7 +16,7 @@ namespace IxteMex.Api.V6.Device
 		/// Wraps the plugin's cash register with the host's device id, so results converted back
 		/// can be tied to that device.
 		/// </summary>
-		public Front.Api.Devices.ICashRegisterWrapper Create(Guid deviceId, ExternalDeviceSettings settings)
+		public IxteMex.Api.Devices.ICashRegisterWrapper Create(Guid deviceId, ExternalDeviceSettings settings)
 		{
 			// Settings are converted before the plugin is called, so a null would fail inside the
 			// conversion; it is rejected here instead.

@@ -23,13 +23,13 @@ using ChequeTaskApiV6 = IxteMex.Api.V6.Extensions.ChequeTaskExtensions;
 
 namespace IxteMex.Api.V6.Device
 {
-	internal sealed partial class CashRegisterWrapper : DeviceWrapper, Front.Api.Devices.ICashRegisterWrapper
+	internal sealed partial class CashRegisterWrapper : DeviceWrapper, IxteMex.Api.Devices.ICashRegisterWrapper
 	{
 		/// <summary>
 		/// Adapts one plugin cash register to the host interface. Every plugin call runs through
 		/// SafeExecute, and each result is converted back with DeviceId attached.
 		/// </summary>
-		public CashRegisterWrapper(Front.Api.Devices.ICashRegister cashRegister, Guid deviceId) : base(cashRegister, deviceId)
+		public CashRegisterWrapper(IxteMex.Api.Devices.ICashRegister cashRegister, Guid deviceId) : base(cashRegister, deviceId)
 		{
 			// The base class also receives this instance, so a null is rejected here rather than
 			// at the first forwarded call.

@@ -21,17 +21,17 @@ namespace IxteMex.Api.V5.Data.Orders
 		}
 
 		/// <summary>
-		/// Идентификатор <see cref="Front.Api.V5.Data.Assortment.ICombo{TCategory}"/>
+		/// Идентификатор <see cref="IxteMex.Api.V5.Data.Assortment.ICombo{TCategory}"/>
 		/// </summary>
 		public Guid SourceActionId { get; set; }
 
 		/// <summary>
-		/// Название <see cref="Front.Api.V5.Data.Assortment.ICombo{TCategory}"/>
+		/// Название <see cref="IxteMex.Api.V5.Data.Assortment.ICombo{TCategory}"/>
 		/// </summary>
 		public string Name { get; set; }
 
 		/// <summary>
-		/// Количество закрытых <see cref="Front.Api.V5.Data.Combo.ICombination"/>
+		/// Количество закрытых <see cref="IxteMex.Api.V5.Data.Combo.ICombination"/>
 		/// </summary>
 		public int Amount { get; set; }
 
@@ -46,8 +46,8 @@ namespace IxteMex.Api.V5.Data.Orders
 		public Guid GuestId { get; set; }
 
 		/// <summary>
-		/// Ссылки на позиции заказа <see cref="Orders.IOrderRootItem"/>. Идентификатор группы <see cref="Front.Api.V5.Data.Combo.ICombination.Groups"/>
-		/// представлен ключем, идентификатор позиции <see cref="Front.Api.V5.Data.Orders.IOrderRootItem"/> представлен значением.
+		/// Ссылки на позиции заказа <see cref="Orders.IOrderRootItem"/>. Идентификатор группы <see cref="IxteMex.Api.V5.Data.Combo.ICombination.Groups"/>
+		/// представлен ключем, идентификатор позиции <see cref="IxteMex.Api.V5.Data.Orders.IOrderRootItem"/> представлен значением.
 		/// </summary>
 		public Dictionary<Guid, Guid> OrderRootItemsByGroups { get; set; }
 

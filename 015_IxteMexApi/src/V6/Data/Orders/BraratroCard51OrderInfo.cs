@@ -8,7 +8,7 @@ namespace IxteMex.Api.V6.Data.Orders {
 	/// round-trip.
 	/// </summary>
 	[Serializable]
-	internal sealed class BraratroCard51OrderInfo : Front.Api.Data.Orders.IBraratroCard51OrderInfo, System.Runtime.Serialization.ISerializable {
+	internal sealed class BraratroCard51OrderInfo : IxteMex.Api.Data.Orders.IBraratroCard51OrderInfo, System.Runtime.Serialization.ISerializable {
 		#region constructor
 		public BraratroCard51OrderInfo() {
 

@@ -58,7 +58,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 		/// </summary>
 		public void BeforeDoCheckAction(ChequeTask chequeTask, CashRegister device, CashRegisterChequeExtensions chequeExtensions, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new Front.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
 			{
 				var result = chequeTaskProcessor.BeforeDoCheckAction(chequeTask.ConvertToApi(), new CashRegisterV6().CreateFrom(device),
 					chequeExtensions.ConvertToApi(), viewManager);
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 
 		public void BeforeZReport(CashRegister device, Decimal cashRest, IUser authUser, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new Front.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
 			{
 				chequeTaskProcessor.BeforeZReport(new CashRegisterV6().CreateFrom(device), cashRest, new UserV6().CreateFrom(authUser), viewManager);
 			}
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 
 		public void BeforeXReport(CashRegister device, IUser authUser, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new Front.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
 			{
 				chequeTaskProcessor.BeforeXReport(new CashRegisterV6().CreateFrom(device), new UserV6().CreateFrom(authUser), viewManager);
 			}
@@ -114,7 +114,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 		/// </summary>
 		public void AfterDoCheckAction(ChequeTask chequeTask, AgentPostResult result, CashRegister device, ILockedObjectsToken token, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new Front.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
 			{
 				chequeTaskProcessor.AfterDoCheckAction(chequeTask.ConvertToApi(), result.ConvertToApi(), new CashRegisterV6().CreateFrom(device), viewManager);
 			}
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 
 		public void AfterZReport(CashRegister device, AgentPostResult result, IUser authUser, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new Front.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
 			{
 				chequeTaskProcessor.AfterZReport(new CashRegisterV6().CreateFrom(device), result.ConvertToApi(), new UserV6().CreateFrom(authUser), viewManager);
 			}
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 		/// </summary>
 		public void AfterXReport(CashRegister device, AgentPostResult result, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new Front.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
 			{
 				chequeTaskProcessor.AfterXReport(new CashRegisterV6().CreateFrom(device), result.ConvertToApi(), viewManager);
 			}
@@ -141,7 +141,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 
 		public void AfterPayIn(CashRegister device, Decimal sum, AgentPostResult result, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new Front.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
 			{
 				chequeTaskProcessor.AfterPayIn(new CashRegisterV6().CreateFrom(device), sum, result.ConvertToApi(), viewManager);
 			}
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 
 		public void AfterPayOut(CashRegister device, Decimal sum, AgentPostResult result, Action<String> changeProgressBarMessage)
 		{
-			using (var viewManager = new Front.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
 			{
 				chequeTaskProcessor.AfterPayOut(new CashRegisterV6().CreateFrom(device), sum, result.ConvertToApi(), viewManager);
 			}

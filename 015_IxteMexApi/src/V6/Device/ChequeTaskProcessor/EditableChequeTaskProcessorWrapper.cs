@@ -30,7 +30,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 
 		public override void BeforePayIn(CashRegister device, decimal sumToPayIn, bool isCloseSession, IUser cashier, Action<string> changeProgressBarMessage)
 		{
-			using (var viewManager = new Front.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
 			{
 				editableChequeTaskProcessor.BeforePayIn(new CashRegisterV6().CreateFrom(device), sumToPayIn, isCloseSession, new UserV6().CreateFrom(cashier), viewManager);
 			}
@@ -43,7 +43,7 @@ namespace IxteMex.Api.V6.Device.ChequeTaskProcessor
 		/// </summary>
 		public override void BeforePayOut(CashRegister device, decimal availableSum, ref decimal sumToPayOut, bool isCloseSession, IUser cashier, Action<string> changeProgressBarMessage)
 		{
-			using (var viewManager = new Front.Api.Common.PluginViewManager(changeProgressBarMessage))
+			using (var viewManager = new IxteMex.Api.Common.PluginViewManager(changeProgressBarMessage))
 			{
 				if (isCloseSession)
 				{
