@@ -1,6 +1,0 @@
-namespace IxteMex.Api.Data.Common
-{
-    public interface IWithId<T>
-    {
-    }
-}
