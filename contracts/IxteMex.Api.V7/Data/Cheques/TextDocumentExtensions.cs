@@ -1,8 +1,22 @@
+using System;
+using System.Xml.Linq;
+
 namespace IxteMex.Api.Data.Cheques
 {
-    public enum TextDocumentExtensions
+    /// <summary>
+    /// Markup a plug-in prints before and after a document.
+    /// </summary>
+    [Serializable]
+    public class TextDocumentExtensions
     {
-        AfterDocument,
-        BeforeDocument,
+        public TextDocumentExtensions(XElement beforeDocument, XElement afterDocument)
+        {
+            BeforeDocument = beforeDocument;
+            AfterDocument = afterDocument;
+        }
+
+        public XElement BeforeDocument { get; }
+
+        public XElement AfterDocument { get; }
     }
 }

@@ -1,7 +1,14 @@
+using System;
+using System.Xml.Linq;
+
 namespace IxteMex.Api.Data.Cheques
 {
-    public enum ReceiptSlip
+    /// <summary>
+    /// A slip a plug-in hands to the receipt printer: its markup.
+    /// </summary>
+    [Serializable]
+    public class ReceiptSlip
     {
-        Doc,
+        public XElement Doc { get; set; }
     }
 }
