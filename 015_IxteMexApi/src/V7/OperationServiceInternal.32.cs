@@ -115,7 +115,7 @@ PrintManager.Instance.PrintBill(orderBuilder,user,isBilled,printerSelectionMode!
 /// </summary>
 private String BillOrder(IUser user, IBaseOrderEntity order, int tapeWidth){String billChequeText;using(var lckHolder=GetLockSilent(order)){CheckLock(lckHolder);
 var orderBuilder=order.CreateBuilder();PrecheckBillOperation(user,orderBuilder);
-if(orderBuilder.Status==OrderStatus.BILL&&!user.Allowed(Permission.CAN_PRINT_BILL_AGAIN)){throw new PermissionDeniedException(string.Format("Printing bill cheque for order in status {0} requires permission {1}",IxteMex.Api.Data.Orders.OrderStatus.Bill,Permission.CAN_PRINT_BILL_AGAIN),new[]{Permission.CAN_PRINT_BILL_AGAIN.Code},new[]{Permission.CAN_PRINT_BILL_AGAIN.LocalName});}
+if(orderBuilder.Status==OrderStatus.BILL&&!user.Allowed(Permission.CAN_PRINT_BILL_AGAIN)){throw new PermissionDeniedException(string.Format("Printing bill cheque for order in status {0} requires permission {1}",IxteMex.Api.Data.Orders.OrderStatus.BILL,Permission.CAN_PRINT_BILL_AGAIN),new[]{Permission.CAN_PRINT_BILL_AGAIN.Code},new[]{Permission.CAN_PRINT_BILL_AGAIN.LocalName});}
 // Unlike PrintBillCheque, Bill is called here even when the status is already BILL.
 try
 {Services.Orders.Bill(orderBuilder,user,ServiceBackgroundRunner.Silent,lckHolder.LockedObjects);}

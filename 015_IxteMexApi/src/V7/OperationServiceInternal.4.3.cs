@@ -42,10 +42,10 @@ namespace IxteMex.Api.V7
             if (productItem.Amount - decimal.Round(productItem.Amount, 3) != 0)
                 throw new ConstraintViolationException("Product item amount {0} has more than 3 decimal places.", productItem.Amount);
 
-            if (productItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Set))
+            if (productItem.Dish.Type.NotIn(ProductType.DISH, ProductType.MODIFIER, ProductType.Set))
             {
                 throw new ConstraintViolationException("Unsupported product type '{0}' of product item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
-                    productItem.Dish.Type, ProductType.Dish, ProductType.Modifier, ProductType.Set);
+                    productItem.Dish.Type, ProductType.DISH, ProductType.MODIFIER, ProductType.Set);
             }
 
             var dish = GetProductSource(productItem.Dish);
@@ -119,18 +119,18 @@ namespace IxteMex.Api.V7
             // accept Dish and Set.
             if (modifierItem.IsChildModifier)
             {
-                if (modifierItem.Dish.Type != ProductType.Modifier)
+                if (modifierItem.Dish.Type != ProductType.MODIFIER)
                 {
                     throw new ConstraintViolationException("Unsupported product type '{0}' of child modifier item's dish. Only '{1}' product type allowed.",
-                        modifierItem.Dish.Type, ProductType.Modifier);
+                        modifierItem.Dish.Type, ProductType.MODIFIER);
                 }
             }
             else
             {
-                if (modifierItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Set))
+                if (modifierItem.Dish.Type.NotIn(ProductType.DISH, ProductType.MODIFIER, ProductType.Set))
                 {
                     throw new ConstraintViolationException("Unsupported product type '{0}' of simple modifier item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
-                        modifierItem.Dish.Type, ProductType.Dish, ProductType.Modifier, ProductType.Set);
+                        modifierItem.Dish.Type, ProductType.DISH, ProductType.MODIFIER, ProductType.Set);
                 }
             }
 

@@ -209,13 +209,13 @@ namespace IxteMex.Api.V7
             // Фиксирую, что это не только ограничение API, но и бэка.
             if (productItem.Dish.Type.NotIn(
                 IxteMex.Api.Data.Assortment.ProductType.GOODS,
-                IxteMex.Api.Data.Assortment.ProductType.Modifier,
-                IxteMex.Api.Data.Assortment.ProductType.Dish))
+                IxteMex.Api.Data.Assortment.ProductType.MODIFIER,
+                IxteMex.Api.Data.Assortment.ProductType.DISH))
             {
                 throw new ConstraintViolationException(
                     "Unsupported product type '{0}' of product item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
-                    productItem.Dish.Type, IxteMex.Api.Data.Assortment.ProductType.GOODS, IxteMex.Api.Data.Assortment.ProductType.Modifier,
-                    IxteMex.Api.Data.Assortment.ProductType.Dish);
+                    productItem.Dish.Type, IxteMex.Api.Data.Assortment.ProductType.GOODS, IxteMex.Api.Data.Assortment.ProductType.MODIFIER,
+                    IxteMex.Api.Data.Assortment.ProductType.DISH);
             }
 
             // Проверки на совместимость блюда и размера мы можем либо писать долго и нудно сами,
@@ -333,26 +333,26 @@ namespace IxteMex.Api.V7
             {
                 // A child modifier must use a dish of type Modifier; simple modifiers also allow
                 // Goods and Dish.
-                if (modifierItem.Dish.Type != IxteMex.Api.Data.Assortment.ProductType.Modifier)
+                if (modifierItem.Dish.Type != IxteMex.Api.Data.Assortment.ProductType.MODIFIER)
                 {
                     throw new ConstraintViolationException("Unsupported product type '{0}' of child modifier item's dish. Only '{1}' product type allowed.",
                         modifierItem.Dish.Type,
-                        IxteMex.Api.Data.Assortment.ProductType.Modifier);
+                        IxteMex.Api.Data.Assortment.ProductType.MODIFIER);
                 }
             }
             // В противном случае тип блюда модификатора не может быть дочерним модификатором,
             // а всё прочее, по идее, допустимо.
             else if (modifierItem.Dish.Type.NotIn(
                 IxteMex.Api.Data.Assortment.ProductType.GOODS,
-                IxteMex.Api.Data.Assortment.ProductType.Modifier,
-                IxteMex.Api.Data.Assortment.ProductType.Dish))
+                IxteMex.Api.Data.Assortment.ProductType.MODIFIER,
+                IxteMex.Api.Data.Assortment.ProductType.DISH))
             {
                 throw new ConstraintViolationException(
                     "Unsupported product type '{0}' of simple modifier item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
                     modifierItem.Dish.Type,
                     IxteMex.Api.Data.Assortment.ProductType.GOODS,
-                    IxteMex.Api.Data.Assortment.ProductType.Modifier,
-                    IxteMex.Api.Data.Assortment.ProductType.Dish);
+                    IxteMex.Api.Data.Assortment.ProductType.MODIFIER,
+                    IxteMex.Api.Data.Assortment.ProductType.DISH);
             }
 
             return new PreliminaryOrderModifierItem(

@@ -3,10 +3,8 @@ namespace IxteMex.Api.Data.Assortment
     public enum ProductType
     {
         DISH,
-        Dish,
         GOODS,
         MODIFIER,
-        Modifier,
         OUTER,
         PETROL,
         PREPARED,

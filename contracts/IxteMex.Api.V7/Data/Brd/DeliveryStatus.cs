@@ -7,9 +7,7 @@ namespace IxteMex.Api.Data.Brd
         COOKING,
         DELIVERED,
         NEW,
-        New,
         ON_WAY,
-        Unconfirmed,
         WAITING,
     }
 }

@@ -8,11 +8,8 @@ namespace IxteMex.Api.Data.Orders
         CookingStarted,
         IN_PROGRESS,
         NEW,
-        New,
         NotCooking,
-        NotPrinted,
         PRINTED,
-        Printed,
         READY,
         SERVED,
     }

@@ -3,9 +3,7 @@ namespace IxteMex.Api.Data.Organization
     public enum DeliverySettingsServiceType
     {
         COURIER_AND_PICKUP_SERVICE,
-        COURIER_ONLY,
         COURIER_SERVICE,
         PICKUP_SERVICE,
-        SELF_SERVICE_ONLY,
     }
 }

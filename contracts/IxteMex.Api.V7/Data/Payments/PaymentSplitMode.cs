@@ -2,7 +2,6 @@ namespace IxteMex.Api.Data.Payments
 {
     public enum PaymentSplitMode
     {
-        All,
         BY_ITEMS,
         NONE,
         PER_PAYMENT,

@@ -20,8 +20,8 @@ namespace IxteMex.Api.V7.Editors.Actions {
 			// Status is computed from the cooking item rather than stored; only items still in New
 			// status accept modifiers.
 			var cookingItemStatus = V7.Extensions.BaseOrderItemExtensions.CalculateOrderItemStatus(cookingItem);
-			if (cookingItemStatus != IxteMex.Api.Data.Orders.OrderItemStatus.New) {
-				throw new IxteMex.Api.Exceptions.ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Modifier can be added only to product in “{3}” status.", cookingItem.GetName(), cookingItem.Id, cookingItemStatus, IxteMex.Api.Data.Orders.OrderItemStatus.New);
+			if (cookingItemStatus != IxteMex.Api.Data.Orders.OrderItemStatus.NEW) {
+				throw new IxteMex.Api.Exceptions.ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Modifier can be added only to product in “{3}” status.", cookingItem.GetName(), cookingItem.Id, cookingItemStatus, IxteMex.Api.Data.Orders.OrderItemStatus.NEW);
 			}
 		}
 

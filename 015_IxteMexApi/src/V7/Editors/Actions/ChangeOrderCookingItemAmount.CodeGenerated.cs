@@ -102,7 +102,7 @@ namespace IxteMex.Api.V7.Editors.Actions
                         productCookingItem.GetName(), productCookingItem.Id, status, OrderItemStatus.NotCooking);
                 if (status.In(OrderItemStatus.CookingDone, OrderItemStatus.BeingDelivered) && productCookingItem.CanChangeCookedDishAmount)
                     throw new ConstraintViolationException("Product item “{0}” ({1}) is in “{2}” status. Amount can be changed only for statuses: “{3}”.",
-                        productCookingItem.GetName(), productCookingItem.Id, status, new[] { OrderItemStatus.NotCooking, OrderItemStatus.Printed, OrderItemStatus.CookingStarted }.Select(s => s.ToString()).Join(", "));
+                        productCookingItem.GetName(), productCookingItem.Id, status, new[] { OrderItemStatus.NotCooking, OrderItemStatus.PRINTED, OrderItemStatus.CookingStarted }.Select(s => s.ToString()).Join(", "));
 
                 if (productCookingItem.PrintTime == null && (productCookingItem).Amount > amount)
                     EditSessionWriter.CheckPermission(context.User, "decrease products", Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
