@@ -109,7 +109,7 @@ namespace IxteMex.Api.V8
                 // update of that user, since the user entity itself did not change.
                 var userSessionChanged = Services.Users.PersonalSessionsChanged
                     .SelectMany(args => args.OpenedSessions.Keys.Concat(args.RoleChangedSessions.Keys).Concat(args.ClosedSessions))
-                    .Select(user => new EntityChangedEventArgs<ApiUser>(new Projector().CreateFrom(user), EntityEventType.Updated));
+                    .Select(user => new EntityChangedEventArgs<ApiUser>(new Projector().CreateFrom(user), EntityEventType.UPDATED));
 
                 return Observable.Merge(userChanged, userSessionChanged);
             }

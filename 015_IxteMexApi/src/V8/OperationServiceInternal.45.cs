@@ -91,7 +91,7 @@ namespace IxteMex.Api.V8
             var productSource = GetProductSource(item.Product);
             if (productSource.Type.NotIn(ProductType.DISH, ProductType.MODIFIER, ProductType.GOODS))
                 throw new ApiException.ConstraintViolationException("Unsupported product type \"{0}\" of past order item \"{1}\" ({2}). Only \"{3}\", \"{4}\", \"{5}\" and \"{6}\" product types allowed.",
-                    item.Product.Type, productSource.Name, productSource.Id, AssortmentData.ProductType.DISH, AssortmentData.ProductType.MODIFIER, AssortmentData.ProductType.GOODS, AssortmentData.ProductType.PRODUCT_SET);
+                    item.Product.Type, productSource.Name, productSource.Id, AssortmentData.ProductType.Dish, AssortmentData.ProductType.Modifier, AssortmentData.ProductType.Goods, AssortmentData.ProductType.PRODUCT_SET);
 
             var sizeSource = item.ProductSize != null ? GetProductSizeSource(item.ProductSize) : null;
             // This is a reference comparison, so a modifier passes only when it resolves to the

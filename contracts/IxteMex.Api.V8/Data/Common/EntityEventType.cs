@@ -3,9 +3,7 @@ namespace IxteMex.Api.Data.Common
     public enum EntityEventType
     {
         CREATED,
-        Changed,
         DELETED,
         UPDATED,
-        Updated,
     }
 }

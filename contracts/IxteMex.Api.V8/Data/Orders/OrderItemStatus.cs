@@ -4,16 +4,9 @@ namespace IxteMex.Api.Data.Orders
     {
         Added,
         COOKED,
-        Cooking,
         NEW,
-        None,
-        NotPrinted,
-        Notified,
-        ReadyButNotPacked,
-        ReadyButNotPrinted,
         SENT_TO_COOK,
         SERVED,
         TO_COOK,
-        WAITING,
     }
 }

@@ -2,11 +2,9 @@ namespace IxteMex.Api.Data.Orders
 {
     public enum OrderStatus
     {
-        BILL,
         Bill,
         Closed,
         Deleted,
-        NEW,
         New,
     }
 }

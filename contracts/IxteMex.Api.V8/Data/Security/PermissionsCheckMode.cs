@@ -3,6 +3,5 @@ namespace IxteMex.Api.Data.Security
     public enum PermissionsCheckMode
     {
         Any,
-        OR,
     }
 }
