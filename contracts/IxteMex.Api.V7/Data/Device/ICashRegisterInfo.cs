@@ -23,6 +23,5 @@ namespace IxteMex.Api.Data.Device
         bool PrintOrderNumber { get; }
         string SerialNumber { get; }
         Guid? VirtualChequePrinterId { get; }
-        Guid AgentId { get; }
     }
 }

@@ -88,6 +88,5 @@ namespace IxteMex.Api.Data.Orders
         IReadOnlyList<ITable> Tables { get; }
         IUser Waiter { get; }
         bool WasPrepaid { get; }
-        IDelivery Delivery { get; }
     }
 }

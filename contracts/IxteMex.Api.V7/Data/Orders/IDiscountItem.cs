@@ -4,6 +4,5 @@ namespace IxteMex.Api.Data.Orders
     {
         IDiscountType DiscountType { get; }
         bool IsSelectivelyApplied { get; }
-        IDiscountType Type { get; }
     }
 }

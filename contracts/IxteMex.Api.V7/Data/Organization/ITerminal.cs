@@ -6,6 +6,5 @@ namespace IxteMex.Api.Data.Organization
     public interface ITerminal : IEntity
     {
         string Name { get; }
-        Guid AgentId { get; }
     }
 }

@@ -13,6 +13,5 @@ namespace IxteMex.Api.Data.Payments
         PaymentTypeKind Kind { get; }
         string Name { get; }
         bool OpenCashDrawerOnPay { get; }
-        IPaymentType BaseType { get; }
     }
 }
