@@ -7,6 +7,5 @@ namespace IxteMex.Api.Data.Orders
         IPaymentItem DiscountPaymentItem { get; }
         IDiscountType DiscountType { get; }
         bool IsSelectivelyApplied { get; }
-        IDiscountType Type { get; }
     }
 }

@@ -17,6 +17,5 @@ namespace IxteMex.Api.Data.Payments
         bool OpenCashDrawerOnPay { get; }
         bool PrintCheque { get; }
         bool ProcessAsDiscount { get; }
-        IPaymentType BaseType { get; }
     }
 }
