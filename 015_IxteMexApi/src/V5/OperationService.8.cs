@@ -61,7 +61,7 @@ namespace IxteMex.Api.V5
             }
 
             // В предварительный заказ можно добавлять только простые продукты.
-            if (productItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Good))
+            if (productItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Goods))
             {
                 throw new ConstraintViolationException(
                     "Unsupported product type '{0}' of product item's dish."
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V5
                     productItem.Dish.Type,
                     ProductType.Dish,
                     ProductType.Modifier,
-                    ProductType.Good);
+                    ProductType.Goods);
             }
 
             // IProduct и ProductSize
@@ -203,7 +203,7 @@ namespace IxteMex.Api.V5
             }
             else
             {
-                if (modifierItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Good))
+                if (modifierItem.Dish.Type.NotIn(ProductType.Dish, ProductType.Modifier, ProductType.Goods))
                 {
                     throw new ConstraintViolationException(
                         "Unsupported product type '{0}' of simple modifier item's dish."
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V5
                         modifierItem.Dish.Type,
                         ProductType.Dish,
                         ProductType.Modifier,
-                        ProductType.Good);
+                        ProductType.Goods);
                 }
             }
 

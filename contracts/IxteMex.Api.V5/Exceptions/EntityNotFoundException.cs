@@ -18,6 +18,12 @@ namespace IxteMex.Api.V5.Exceptions
             EntityType = entityType;
         }
 
+        public EntityNotFoundException(Guid entityId, string format, params object[] args)
+            : base(string.Format(format, args))
+        {
+            EntityId = entityId;
+        }
+
         protected EntityNotFoundException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {

@@ -11,5 +11,7 @@ namespace IxteMex.Api.V5.Data.DataTransferObjects
         public string EmailValue { get; set; }
 
         public bool IsMain { get; set; }
+
+        public string Comment { get; set; }
     }
 }

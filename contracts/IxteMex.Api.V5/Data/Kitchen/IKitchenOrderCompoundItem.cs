@@ -10,7 +10,7 @@ namespace IxteMex.Api.V5.Data.Kitchen
     /// <summary>
     /// IKitchenOrderCompoundItem of plug-in API V5 (implemented by KitchenOrderCompoundItem).
     /// </summary>
-    public interface IKitchenOrderCompoundItem : IEntity
+    public interface IKitchenOrderCompoundItem : IKitchenOrderCookingItem
     {
         ICompoundItemTemplate Template { get; }
         IKitchenOrderCompoundItemComponent PrimaryComponent { get; }

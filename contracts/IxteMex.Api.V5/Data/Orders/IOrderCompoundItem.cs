@@ -11,7 +11,7 @@ namespace IxteMex.Api.V5.Data.Orders
     /// <summary>
     /// IOrderCompoundItem of plug-in API V5 (implemented by OrderCompoundItem).
     /// </summary>
-    public interface IOrderCompoundItem : IEntity, IOrderCompoundItemStub
+    public interface IOrderCompoundItem : IOrderCookingItem, IOrderCompoundItemStub
     {
         ICompoundItemTemplate Template { get; }
         IOrderCompoundItemComponent PrimaryComponent { get; }

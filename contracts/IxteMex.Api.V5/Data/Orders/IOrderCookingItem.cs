@@ -6,7 +6,7 @@ namespace IxteMex.Api.V5.Data.Orders
     /// <summary>
     /// IOrderCookingItem: interface of plug-in API V5.
     /// </summary>
-    public interface IOrderCookingItem : IEntity, IOrderCookingItemStub
+    public interface IOrderCookingItem : IOrderRootItem, IOrderCookingItemStub
     {
 
     }

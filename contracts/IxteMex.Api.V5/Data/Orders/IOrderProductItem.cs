@@ -11,7 +11,7 @@ namespace IxteMex.Api.V5.Data.Orders
     /// <summary>
     /// IOrderProductItem of plug-in API V5 (implemented by OrderProductItem).
     /// </summary>
-    public interface IOrderProductItem : IEntity, IOrderProductItemStub
+    public interface IOrderProductItem : IOrderCookingItem, IOrderProductItemStub
     {
         IProduct Product { get; }
         decimal Price { get; }

@@ -9,7 +9,7 @@ namespace IxteMex.Api.V5.Data.Orders
     /// <summary>
     /// IOrderServiceItem of plug-in API V5 (implemented by OrderServiceItem).
     /// </summary>
-    public interface IOrderServiceItem : IEntity, IOrderServiceItemStub
+    public interface IOrderServiceItem : IOrderRootItem, IOrderServiceItemStub
     {
         decimal Amount { get; }
         IProduct Product { get; }

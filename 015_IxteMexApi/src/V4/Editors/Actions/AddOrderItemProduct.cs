@@ -109,7 +109,7 @@ namespace IxteMex.Api.V4.Editors.Actions
         private static IRootOrderItemBuilder Apply(decimal amount, Brarovo.CashServer.Services.Data.IProduct product, IBaseOrderBuilder order, Brarovo.CashServer.Services.Data.IBaseOrderGuest guest, SessionContext context)
         {
             // Always places the item in the first course.
-            return AddOrderItemProductWithSpecificCourse.Apply(amount, OrderItemCourse.FIRST, product, order, guest, context);
+            return AddOrderItemProductWithSpecificCourse.Apply(amount, OrderItemCourse.First, product, order, guest, context);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace IxteMex.Api.V5.Editors.Actions
         {
             switch (gender)
             {
-                case Data.Brd.Gender.NotSpecified:
+                case Data.Brd.Gender.None:
                     client.Gender = CashServer.Services.Data.Gender.NotSpecified;
                     break;
                 case Data.Brd.Gender.Male:

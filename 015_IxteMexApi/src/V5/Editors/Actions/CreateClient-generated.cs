@@ -49,7 +49,7 @@ internal sealed partial class CreateClient {
 }
 
 [global::System.Serializable]
-internal sealed partial class CreateClient : global::IxteMex.Api.V5.Editors.Actions.IEditActionBase {
+internal sealed partial class CreateClient : global::IxteMex.Api.V5.Editors.IEditActionBase {
     public global::System.Guid Id { get; set; }
     public string Name { get; set; }
     public global::System.Collections.Generic.List<IxteMex.Api.V5.Data.DataTransferObjects.PhoneDto> Phones { get; set; }

@@ -27,7 +27,7 @@ internal sealed partial class CreateStreetWithPredefinedId {
 }
 
 [global::System.Serializable]
-internal sealed partial class CreateStreetWithPredefinedId : global::IxteMex.Api.V5.Editors.Actions.IEditActionBase {
+internal sealed partial class CreateStreetWithPredefinedId : global::IxteMex.Api.V5.Editors.IEditActionBase {
     public global::System.Guid Id { get; set; }
     public string Name { get; set; }
     public global::IxteMex.Api.V5.Data.Brd.ICity City { get; set; }

@@ -30,7 +30,7 @@ internal sealed partial class DeleteDiscount {
 }
 
 [global::System.Serializable]
-internal sealed partial class DeleteDiscount : global::IxteMex.Api.V5.Editors.Actions.IEditActionBase {
+internal sealed partial class DeleteDiscount : global::IxteMex.Api.V5.Editors.IEditActionBase {
     public global::IxteMex.Api.V5.Data.Orders.IDiscountItem DiscountItem { get; set; }
     public global::IxteMex.Api.V5.Editors.Stubs.IOrderStub Order { get; set; }
 

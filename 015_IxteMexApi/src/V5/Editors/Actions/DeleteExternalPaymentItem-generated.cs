@@ -25,7 +25,7 @@ internal sealed partial class DeleteExternalPaymentItem {
 }
 
 [global::System.Serializable]
-internal sealed partial class DeleteExternalPaymentItem : global::IxteMex.Api.V5.Editors.Actions.IEditActionBase {
+internal sealed partial class DeleteExternalPaymentItem : global::IxteMex.Api.V5.Editors.IEditActionBase {
     public global::IxteMex.Api.V5.Data.Payments.IPaymentItem PaymentItem { get; set; }
     public global::IxteMex.Api.V5.Editors.Stubs.IOrderStub Order { get; set; }
 
