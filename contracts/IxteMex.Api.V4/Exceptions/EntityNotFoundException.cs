@@ -18,6 +18,12 @@ namespace IxteMex.Api.V4.Exceptions
             EntityType = entityType;
         }
 
+        public EntityNotFoundException(Guid entityId, string format, params object[] args)
+            : base(string.Format(format, args))
+        {
+            EntityId = entityId;
+        }
+
         protected EntityNotFoundException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
