@@ -87,7 +87,7 @@ namespace IxteMex.Api.V8
                 });
         }
 
-        IxteMex.Api.Data.Security.IUser IViewManager.ShowCheckPermissionsPopup(string[] permissionCodes, bool showConfirmPopupAnyway, IxteMex.Api.Data.Security.PermissionsCheckMode checkMode)
+        IxteMex.Api.Data.Security.IUser IViewManager.ShowCheckPermissionsPopup(string[] permissionCodes, bool showConfirmPopupAnyway, PermissionsCheckMode checkMode)
         {
             CheckNotDisposed();
             CheckNotBackground();

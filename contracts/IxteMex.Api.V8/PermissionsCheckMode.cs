@@ -1,6 +1,7 @@
-namespace IxteMex.Api.Data.Security
+namespace IxteMex.Api
 {
     public enum PermissionsCheckMode
     {
+        Any,
     }
 }

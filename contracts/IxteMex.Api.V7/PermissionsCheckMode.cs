@@ -1,0 +1,8 @@
+namespace IxteMex.Api
+{
+    public enum PermissionsCheckMode
+    {
+        ONLINE_OFFLINE,
+        ONLINE,
+    }
+}

@@ -1,7 +1,0 @@
-namespace IxteMex.Api.Data.Security
-{
-    public enum PermissionsCheckMode
-    {
-        Any,
-    }
-}
