@@ -1,12 +1,16 @@
 using System;
+using System.Xml.Linq;
 
 namespace IxteMex.Api.Data.Cheques
 {
     /// <summary>
-    /// What a plug-in adds to a cash cheque when it is printed.
+    /// Markup a plug-in adds before and after a cash cheque.
     /// </summary>
     [Serializable]
     public sealed class CashCheque
     {
+        public XElement BeforeCheque { get; set; }
+
+        public XElement AfterCheque { get; set; }
     }
 }
