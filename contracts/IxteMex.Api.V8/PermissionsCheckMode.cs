@@ -1,8 +1,7 @@
-namespace IxteMex.Api.Data.Security
+namespace IxteMex.Api
 {
     public enum PermissionsCheckMode
     {
         Any,
-        OR,
     }
 }
