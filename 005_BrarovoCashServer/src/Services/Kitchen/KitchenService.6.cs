@@ -17,7 +17,6 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Main.Kitchen;
 using Wintellect.PowerCollections;
-using PrintModifiersList = Brarovo.Framework.Common.Printing.PrintModifiersList;
 
 namespace Brarovo.CashServer.Services.Kitchen
 {
