@@ -5,7 +5,6 @@ using IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Data.Device.Tasks;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.UI;
-using IxteMex.Api.V6.Data.Device.Tasks;
 
 namespace IxteMex.Api.Devices
 {

@@ -1,0 +1,27 @@
+using System;
+
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    /// <summary>
+    /// The settings of a cash register's built-in customer display: whether it is on, its idle text and its size.
+    /// </summary>
+    [Serializable]
+    public class InternalCustomerDisplaySettings
+    {
+        public InternalCustomerDisplaySettings(bool isEnabled, string idleText, int chars, int rows)
+        {
+            IsEnabled = isEnabled;
+            IdleText = idleText;
+            Chars = chars;
+            Rows = rows;
+        }
+
+        public bool IsEnabled { get; set; }
+
+        public string IdleText { get; set; }
+
+        public int Chars { get; set; }
+
+        public int Rows { get; set; }
+    }
+}
