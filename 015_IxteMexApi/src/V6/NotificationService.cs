@@ -709,7 +709,7 @@ namespace IxteMex.Api.V6
                     .SelectMany(args => args.OpenedSessions.Keys
                         .Concat(args.RoleChangedSessions.Keys)
                         .Concat(args.ClosedSessions))
-                    .Select(user => new EntityChangedEventArgs<IUser>(new Projector().CreateFrom(user), EntityEventType.Updated));
+                    .Select(user => new EntityChangedEventArgs<IUser>(new Projector().CreateFrom(user), EntityEventType.UPDATE));
 
                 return userChanges.Merge(sessionChanges);
             }
