@@ -19,6 +19,7 @@ using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
 using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
 using OpenSessionTask = Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask;
 using GetFiscalTagsTask = Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalTagsTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

@@ -8,6 +8,7 @@ using Brarovo.Framework.Common;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.Data;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

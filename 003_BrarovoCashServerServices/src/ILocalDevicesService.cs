@@ -5,6 +5,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using Brarovo.Input.Processors;
 using Brarovo.Input.Processors.Services.Pos;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

@@ -18,6 +18,7 @@ using Brarovo.Framework.Common;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using Rate = Brarovo.CashServer.Services.Data.Rate;
 using RateSchedule = Brarovo.CashServer.Services.Data.RateSchedule;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 // ReSharper disable InconsistentNaming
 // ReSharper disable TooManyArguments

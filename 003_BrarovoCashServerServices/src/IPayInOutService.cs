@@ -4,6 +4,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using System;
 using System.Collections.Generic;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {
