@@ -19,6 +19,7 @@ using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
 using PrintTextTask = Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask;
 using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
 using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using CustomerDisplayTextTask = Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
