@@ -293,7 +293,7 @@ namespace IxteMex.Controllers
 				{
 				case UserType.EMPLOYEE:
 					return PayInOutLocalResources.ChooseEmployeeForPayOut;
-				case UserType.GUEST:
+				case UserType.CLIENT:
 					return PayInOutLocalResources.ChooseGuestForPayOut;
 				case UserType.SUPPLIER:
 					return PayInOutLocalResources.ChooseSupplierForPayOut;
@@ -305,7 +305,7 @@ namespace IxteMex.Controllers
 			{
 			case UserType.EMPLOYEE:
 				return PayInOutLocalResources.ChooseEmployeeForPayIn;
-			case UserType.GUEST:
+			case UserType.CLIENT:
 				return PayInOutLocalResources.ChooseGuestForPayIn;
 			case UserType.SUPPLIER:
 				return PayInOutLocalResources.ChooseSupplierForPayIn;

@@ -401,7 +401,7 @@ namespace IxteMex.Controllers
                 // user type.
                 IAuthData auth =
                     MessageBox.ShowRollUp(String.Format(PaymentPageLocalResources.SlideCardForWriteOff, baseType.Name, GetSlideCardForPaymentTextByUserType(userType)),
-                        userType, userType != UserType.UT_NONE);
+                        userType, userType != UserType.NONE);
 
                 if (auth == null)
                     return false;
@@ -489,7 +489,7 @@ namespace IxteMex.Controllers
         private UserSelectionResult GetDeliveryCreditPaymentCounteragent(ICreditPaymentType creditPaymentType,
             DeliveryAdditionalPaymentData deliveryAdditionalPaymentData)
         {
-            if (creditPaymentType.UserType == UserType.UT_NONE)
+            if (creditPaymentType.UserType == UserType.NONE)
             {
                 MessageBox.ShowError(
                     string.Format(PaymentPageLocalResources.NoCreditPaymentCounteragentChecked,
@@ -517,7 +517,7 @@ namespace IxteMex.Controllers
 
         public UserSelectionResult GetCreditPaymentCounteragent(ICreditPaymentType creditPaymentType)
         {
-            if (creditPaymentType.UserType == UserType.UT_NONE)
+            if (creditPaymentType.UserType == UserType.NONE)
             {
                 MessageBox.ShowError(string.Format(PaymentPageLocalResources.NoCreditPaymentCounteragentChecked, creditPaymentType.Name));
                 return null;
@@ -627,17 +627,17 @@ namespace IxteMex.Controllers
             // The text is built from the UserType flags in a fixed order: employee, supplier,
             // client, joined by the localized "or". With no matching flag it is empty.
             var list = new List<string>(3);
-            if ((type & UserType.UT_EMPLOYEE) == UserType.UT_EMPLOYEE)
+            if ((type & UserType.EMPLOYEE) == UserType.EMPLOYEE)
             {
                 list.Add(PaymentPageLocalResources.Employee_s);
             }
 
-            if ((type & UserType.UT_SUPPLIER) == UserType.UT_SUPPLIER)
+            if ((type & UserType.SUPPLIER) == UserType.SUPPLIER)
             {
                 list.Add(PaymentPageLocalResources.Supplier_s);
             }
 
-            if ((type & UserType.UT_CLIENT) == UserType.UT_CLIENT)
+            if ((type & UserType.CLIENT) == UserType.CLIENT)
             {
                 list.Add(PaymentPageLocalResources.Client_s);
             }

@@ -136,7 +136,7 @@ namespace IxteMex.Controllers
         {
             // UserType is a flag set; a user passes if any requested flag matches, and Unknown
             // means any type is accepted.
-            return model.UserType == UserType.Unknown || (user.Type & model.UserType) != 0;
+            return model.UserType == UserType.NONE || (user.Type & model.UserType) != 0;
         }
 
         private bool CheckPermission(IUser user, bool byCardRolling)

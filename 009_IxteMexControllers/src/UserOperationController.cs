@@ -34,12 +34,12 @@ namespace IxteMex.Controllers {
         throw new ArgumentNullException("title");
 
 
-      // System users are always hidden. UserType.Unknown means no role filter; any other value
+      // System users are always hidden. UserType.NONE means no role filter; any other value
       // matches if the user shares at least one flag bit. Employees must belong to the current
       // department, while non-employees pass regardless.
       Func<IUser, bool> condition = user =>
         (!user.IsSystem) &&
-        ((userType == UserType.Unknown) || ((user.Type & userType) != 0)) &&
+        ((userType == UserType.NONE) || ((user.Type & userType) != 0)) &&
         ((!user.IsEmployee) || user.AssignedToCurrentDepartment);
 
       return SearchUser(condition, title, validationCallback);

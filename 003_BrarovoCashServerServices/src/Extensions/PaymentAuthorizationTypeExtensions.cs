@@ -8,11 +8,11 @@ namespace Brarovo.CashServer.Services.Extensions
 		{
 			// Any value other than EMPLOYEE or GUEST maps to Unknown.
 			if (PaymentAuthorizationType.EMPLOYEE.Equals(authorization))
-				return UserType.Employee;
+				return UserType.EMPLOYEE;
 			if (PaymentAuthorizationType.GUEST.Equals(authorization))
-				return UserType.Guest;
+				return UserType.CLIENT;
 
-			return UserType.Unknown;
+			return UserType.NONE;
 		}
 	}
 }

@@ -93,10 +93,10 @@ namespace Brarovo.CashServer.Data
     private static readonly Dictionary<Brarovo.Data.CounteragentType, Brarovo.Data.UserType> CounteragentTypeToUserTypeMapping =
       new Dictionary<Brarovo.Data.CounteragentType, Brarovo.Data.UserType>
       {
-          {Brarovo.Data.CounteragentType.COUNTERAGENT, Brarovo.Data.UserType.NON_VALIDATED_EMPLOYEE},
-          {Brarovo.Data.CounteragentType.EMPLOYEE, Brarovo.Data.UserType.STANDARD_EMPLOYEE},
-          {Brarovo.Data.CounteragentType.CLIENT, Brarovo.Data.UserType.GUEST},
-          {Brarovo.Data.CounteragentType.SUPPLIER, Brarovo.Data.UserType.EXTERNAL_SUPPLIER},
+          {Brarovo.Data.CounteragentType.COUNTERAGENT, Brarovo.Data.UserType.COUNTERAGENT},
+          {Brarovo.Data.CounteragentType.EMPLOYEE, Brarovo.Data.UserType.EMPLOYEE},
+          {Brarovo.Data.CounteragentType.CLIENT, Brarovo.Data.UserType.CLIENT},
+          {Brarovo.Data.CounteragentType.SUPPLIER, Brarovo.Data.UserType.SUPPLIER},
           {Brarovo.Data.CounteragentType.NONE, Brarovo.Data.UserType.NONE}
       };
 

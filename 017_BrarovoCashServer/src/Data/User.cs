@@ -377,9 +377,9 @@ namespace Brarovo.CashServer.Data
 		/// Type is a flag set, so one user can be an employee, client and supplier at the same
 		/// time.
 		/// </summary>
-		bool IsEmployeeValue => (Type & UserType.Employee) != 0;
-		bool IsClientValue => (Type & UserType.Client) != 0;
-		bool IsSupplierValue => (Type & UserType.Supplier) != 0;
+		bool IsEmployeeValue => (Type & UserType.EMPLOYEE) != 0;
+		bool IsClientValue => (Type & UserType.CLIENT) != 0;
+		bool IsSupplierValue => (Type & UserType.SUPPLIER) != 0;
 
 		/// <summary>
 		/// Проверка доступов.

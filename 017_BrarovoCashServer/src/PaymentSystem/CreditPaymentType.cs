@@ -130,9 +130,9 @@ namespace Brarovo.CashServer.PaymentSystem
             var result = this.CreatePersistedEntityWithCommonFields<CreditPaymentTypeEntity>();
             // The user type flags are split back into the three per-kind booleans that ConvertFrom
             // combined.
-            result.ForEmploeeys = UserType.HasFlag(UserType.Employee);
-            result.ForClients = UserType.HasFlag(UserType.Client);
-            result.ForSuppliers = UserType.HasFlag(UserType.Supplier);
+            result.ForEmploeeys = UserType.HasFlag(UserType.EMPLOYEE);
+            result.ForClients = UserType.HasFlag(UserType.CLIENT);
+            result.ForSuppliers = UserType.HasFlag(UserType.SUPPLIER);
             result.AuthByCounteragent = AuthByCounteragent;
             result.AuthByEmployee = AuthByEmployee;
             return result;

@@ -1,0 +1,20 @@
+using System;
+
+namespace Brarovo.Data {
+    /// <summary>
+    /// What a user is to the restaurant, as flags: one user may be an employee, a client and a
+    /// supplier at once. The counteragent kinds carry the names of <see cref="CounteragentType"/>;
+    /// FRONT, BACK_OFFICE and API tell where the user may log in.
+    /// </summary>
+    [Flags]
+    public enum UserType {
+        NONE = 0,
+        EMPLOYEE = 1,
+        CLIENT = 2,
+        SUPPLIER = 4,
+        COUNTERAGENT = 8,
+        FRONT = 16,
+        BACK_OFFICE = 32,
+        API = 64
+    }
+}
