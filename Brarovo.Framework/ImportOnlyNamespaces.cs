@@ -51,6 +51,10 @@ namespace Brarovo.Framework.Business
 {
 }
 
+namespace Brarovo.Framework.Business.Reports.Notification
+{
+}
+
 namespace Brarovo.Framework.BusinessLogic
 {
 }
@@ -80,6 +84,14 @@ namespace Brarovo.Framework.Commands
 }
 
 namespace Brarovo.Framework.Commands.Data
+{
+}
+
+namespace Brarovo.Framework.Commands.Data.DocumentType
+{
+}
+
+namespace Brarovo.Framework.Commands.Data.Store
 {
 }
 
@@ -504,6 +516,10 @@ namespace Brarovo.Framework.Common.Serialization
 }
 
 namespace Brarovo.Framework.Common.ServiceBus
+{
+}
+
+namespace Brarovo.Framework.Common.ServiceBus.Proxy
 {
 }
 
@@ -975,7 +991,27 @@ namespace Brarovo.Framework.ServiceStack
 {
 }
 
+namespace Brarovo.Framework.Services.Authentication
+{
+}
+
+namespace Brarovo.Framework.Services.ConnectionSettings
+{
+}
+
+namespace Brarovo.Framework.Services.Language
+{
+}
+
 namespace Brarovo.Framework.Services.MethodCall
+{
+}
+
+namespace Brarovo.Framework.Services.Plugins
+{
+}
+
+namespace Brarovo.Framework.Services.Plugins.UnitRestrictions
 {
 }
 
@@ -984,6 +1020,10 @@ namespace Brarovo.Framework.Services.PrintServices
 }
 
 namespace Brarovo.Framework.Services.Remote
+{
+}
+
+namespace Brarovo.Framework.Services.Security
 {
 }
 

@@ -125,6 +125,10 @@ namespace Brarovo.FrontApi
 {
 }
 
+namespace Brarovo.FrontApi.V6.Common.Data.Egais
+{
+}
+
 namespace Brarovo.FrontLogic
 {
 }
@@ -198,6 +202,10 @@ namespace Brarovo.ModernDelivery
 }
 
 namespace Brarovo.MsgPack
+{
+}
+
+namespace Brarovo.MsgPack.Serializers
 {
 }
 
