@@ -16,27 +16,7 @@ using Brarovo.Framework.Security;
 using Brarovo.Framework.Serialization.Xml;
 using Brarovo.Framework.Utils;
 using IxteMex.Api;
-using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Backup;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Delivery;
-using IxteMex.Api.Data.Licensing;
-using IxteMex.Api.Data.Loyalty;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Production;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Stocks;
-using IxteMex.Api.Data.Vouchers;
-using IxteMex.Api.Data.Yandex.Delivery;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Events;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.Payment;
-using IxteMex.Api.UI;
-using IxteMex.Api.UniqueAttributes.JetBrains;
-using IxteMex.Api.Weighting;
 
 
 namespace Brarovo.Data

@@ -7,7 +7,6 @@ namespace Brarovo.Data
 
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Data;
-    using IxteMex.Api.Delivery.Models;
 
     /// <summary>
     /// Client proxy for the "DeliveryExternalAssignation" remote service. Each operation is exposed

@@ -7,7 +7,6 @@ namespace Brarovo.Data
 
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Data;
-    using IxteMex.Api.Delivery.Models;
 
     /// <summary>
     /// Client proxy for the "DeliveryLogistics" remote service, with the same three call styles per

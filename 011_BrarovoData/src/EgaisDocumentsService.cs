@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reactive.Linq;
 using Brarovo.Data.Spi;
-using IxteMex.Api.Data.Erpt;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.FrontApi.V6.Common.Data.Egais;
 

@@ -1,5 +1,4 @@
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,6 +1,5 @@
 using Brarovo.Data;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Common;
 using System;
 using System.Threading.Tasks;
 
