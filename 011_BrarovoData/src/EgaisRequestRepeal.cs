@@ -1,0 +1,13 @@
+using Brarovo.Framework.Data;
+
+namespace Brarovo.Data
+{
+    /// <summary>
+    /// An EGAIS request to repeal a document, as the repeal service sends, confirms or rejects it
+    /// (its lines are EgaisRequestRepealItem, its state EgaisRequestRepealStatus).
+    /// </summary>
+    [DataClass("EgaisRequestRepeal")]
+    public class EgaisRequestRepeal
+    {
+    }
+}
