@@ -1,7 +1,6 @@
 // Namespaces that callers import (`using`) but take no type from yet; each is declared here so
 // those directives resolve. A type written later goes to its own file in the namespace's folder.
 namespace Brarovo.Framework.Attributes.Cloneability { }
-namespace Brarovo.Framework.Attributes.Contracts { }
 namespace Brarovo.Framework.Attributes.DAL { }
 namespace Brarovo.Framework.Attributes.DI { }
 namespace Brarovo.Framework.Attributes.Data { }
