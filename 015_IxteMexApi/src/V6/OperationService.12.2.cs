@@ -15,7 +15,7 @@ using IxteMex.Api.Print;
 using IxteMex.Api.V6.Data.Print;
 using IxteMex.Api.V6.Editors;
 using IxteMex.Api.V6.Exceptions;
-using IxteMex.Common.MVCFramework.ModelInterfaces.CafeSession;
+using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using IxteMex.Model;
 
 namespace IxteMex.Api.V6 {

@@ -17,6 +17,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
 using IxteMex.Common.MVCFramework.ModelInterfaces.CafeSession;
+using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 using PredefinedGuids = Brarovo.Data.PredefinedGuids;
 

@@ -128,7 +128,7 @@ using CashRegisterStatus = IxteMex.Api.Data.Device.Results.CashRegisterStatus;
 using QueryInfoResult = IxteMex.Api.Data.Device.Results.QueryInfoResult;
 using DirectIoResult = IxteMex.Api.Data.Device.Results.DirectIoResult;
 using CheckFfd12MarkingResult = IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
-using IxteMex.Common.MVCFramework.ModelInterfaces.CafeSession;
+using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 
 namespace IxteMex.Api.V8
 {

@@ -9,7 +9,7 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Common;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.V8Preview7.Editors;
-using IxteMex.Common.MVCFramework.ModelInterfaces.CafeSession;
+using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;

@@ -28,7 +28,7 @@ using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Data.Device;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
-using IxteMex.Common.MVCFramework.ModelInterfaces.CafeSession;
+using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using IxteMex.Model;
 using Brarovo.Framework.Attributes;
 using Brarovo.Framework.Common;
