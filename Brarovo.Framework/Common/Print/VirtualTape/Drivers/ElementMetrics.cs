@@ -38,6 +38,9 @@ namespace Brarovo.Framework.Common.Print.VirtualTape.Drivers
         public ElementMetrics AddMarginsVert(int marginTop, int marginBottom) =>
             new ElementMetrics(Width, Height, MarginLeft, MarginRight, MarginTop + marginTop, MarginBottom + marginBottom);
 
+        public ElementMetrics AddMargins(int marginLeft, int marginRight, int marginTop, int marginBottom) =>
+            new ElementMetrics(Width, Height, MarginLeft + marginLeft, MarginRight + marginRight, MarginTop + marginTop, MarginBottom + marginBottom);
+
         public override string ToString() => Width + "x" + Height;
     }
 }
