@@ -64,14 +64,14 @@ namespace IxteMex.Api.V10.Editors
                 // The item status is calculated rather than stored, so it is read here, just
                 // before the check.
                 var itemStatus = cookingItem.CalculateOrderItemStatus();
-                if (itemStatus != OrderItemStatus.New)
+                if (itemStatus != OrderItemStatus.Added)
                 {
                     throw new ConstraintViolationException(
                         "Order item “{0}” ({1}) is in “{2}” status. Modifier can be added only to product in “{3}” status.",
                         cookingItem.GetName(),
                         cookingItem.Id,
                         itemStatus,
-                        OrderItemStatus.New);
+                        OrderItemStatus.Added);
                 }
             }
 

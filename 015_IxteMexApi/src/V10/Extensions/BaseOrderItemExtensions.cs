@@ -42,14 +42,14 @@ namespace IxteMex.Api.V10.Extensions
 																DateTime? cookingFinishTime, DateTime? serveTime)
 		{
 			if (printTime == null)
-				return OrderItemStatus.NEW;
+				return OrderItemStatus.Added;
 			if (cookingStartTime == null)
-				return OrderItemStatus.PRINTED;
+				return OrderItemStatus.Printed;
 			if (cookingFinishTime == null)
-				return OrderItemStatus.COOKING;
+				return OrderItemStatus.Cooking;
 			if (serveTime == null)
-				return OrderItemStatus.COOKED;
-			return OrderItemStatus.SERVED;
+				return OrderItemStatus.Cooked;
+			return OrderItemStatus.Served;
 		}
 
 		/// <summary>

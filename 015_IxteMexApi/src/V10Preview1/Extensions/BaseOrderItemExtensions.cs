@@ -44,9 +44,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		static OrderItemStatus CalculateOrderItemStatus(DateTime? printTime, DateTime? cookingStartTime, DateTime? cookingFinishTime, DateTime? serveTime)
 		{
 			// The checks run in lifecycle order, so the first missing timestamp decides the
-			// status; an item with a serve time but no print time still reports NotPrinted.
+			// status; an item with a serve time but no print time still reports Added.
 			if (!printTime.HasValue)
-				return OrderItemStatus.NotPrinted;
+				return OrderItemStatus.Added;
 
 			if (!cookingStartTime.HasValue)
 				return OrderItemStatus.Printed;

@@ -35,9 +35,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
       DateTime? serveTime)
     {
       if (!printTime.HasValue)
-        return OrderItemStatus.Unsent;
+        return OrderItemStatus.Added;
       if (!cookingStartTime.HasValue)
-        return OrderItemStatus.Sent;
+        return OrderItemStatus.Printed;
       if (!cookingFinishTime.HasValue)
         return OrderItemStatus.Cooking;
       return !serveTime.HasValue ? OrderItemStatus.Cooked : OrderItemStatus.Served;

@@ -122,20 +122,20 @@ namespace IxteMex.Api.V10.Editors.Actions
                 EditSessionWriter.CheckProductFractionalAmount(productItem.Dish, amount);
 
                 // Without CanChangeCookedDishAmount a product item may change only while
-                // NOT_COOKED.
-                if (orderItemStatus != OrderItemStatus.NOT_COOKED && !productItem.CanChangeCookedDishAmount)
+                // Added.
+                if (orderItemStatus != OrderItemStatus.Added && !productItem.CanChangeCookedDishAmount)
                 {
                     throw new ConstraintViolationException("Product item “{0}” ({1}) is in “{2}” status. Amount can be changed only for “{3}” status.",
-                        new object[] {productItem.GetName(), productItem.Id, orderItemStatus, OrderItemStatus.NOT_COOKED});
+                        new object[] {productItem.GetName(), productItem.Id, orderItemStatus, OrderItemStatus.Added});
                 }
 
-                // Items that allow changing a cooked amount still reject COOKING and COOKED; with
-                // the check above, such items may change only in NOT_COOKED, PRINTED or READY
+                // Items that allow changing a cooked amount still reject Cooking and Cooked; with
+                // the check above, such items may change only in Added, Printed or Served
                 // status.
-                if (orderItemStatus.In(OrderItemStatus.COOKING, OrderItemStatus.COOKED) && productItem.CanChangeCookedDishAmount)
+                if (orderItemStatus.In(OrderItemStatus.Cooking, OrderItemStatus.Cooked) && productItem.CanChangeCookedDishAmount)
                 {
                     throw new ConstraintViolationException("Product item “{0}” ({1}) is in “{2}” status. Amount can be changed only for statuses: “{3}”.",
-                        new object[] {productItem.GetName(), productItem.Id, orderItemStatus, new[] {OrderItemStatus.NOT_COOKED, OrderItemStatus.PRINTED, OrderItemStatus.READY}.Select(s => s.ToString()).Join(", ")});
+                        new object[] {productItem.GetName(), productItem.Id, orderItemStatus, new[] {OrderItemStatus.Added, OrderItemStatus.Printed, OrderItemStatus.Served}.Select(s => s.ToString()).Join(", ")});
                 }
                 #endregion
 
@@ -200,12 +200,12 @@ namespace IxteMex.Api.V10.Editors.Actions
                     EditSessionWriter.CheckSplittedCompoundItemAmount(amount);
                 }
 
-                // Compound items have no cooked-amount exception: any status other than NOT_COOKED
+                // Compound items have no cooked-amount exception: any status other than Added
                 // is rejected.
-                if (orderItemStatus != OrderItemStatus.NOT_COOKED)
+                if (orderItemStatus != OrderItemStatus.Added)
                 {
                     throw new ConstraintViolationException("Compound item “{0}” ({1}) is in “{2}” status. Amount can be changed only for “{3}” status.",
-                        new object[] {primaryComponent.GetName(), primaryComponent.Id, orderItemStatus, OrderItemStatus.NOT_COOKED});
+                        new object[] {primaryComponent.GetName(), primaryComponent.Id, orderItemStatus, OrderItemStatus.Added});
                 }
                 #endregion
 

@@ -82,11 +82,11 @@ namespace IxteMex.Api.V10.Editors.Actions
       // The status is computed from the item's current state, not stored on it; only New items are
       // accepted here, and any other status points the caller to DeletePrintedOrderItems.
       var status = orderItem.CalculateOrderItemStatus();
-      if (status != OrderItemStatus.New)
+      if (status != OrderItemStatus.Added)
       {
         throw new ConstraintViolationException(
           "Order item “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.",
-          orderItem.GetName(), orderItem.Id, status, OrderItemStatus.New, nameof(RequestKind.DeletePrintedOrderItems));
+          orderItem.GetName(), orderItem.Id, status, OrderItemStatus.Added, nameof(RequestKind.DeletePrintedOrderItems));
       }
       // The status check comes first, so a request for a printed item fails with the status error
       // even when the user also lacks this permission.

@@ -50,13 +50,13 @@ namespace IxteMex.Api.V10.Editors.Actions
 			[NotNull] SessionContext context)
 		{
 			// The status is taken from the whole item, not from the modifier alone. Any status
-			// other than NotPrinted rejects the action before permissions are checked.
+			// other than Added rejects the action before permissions are checked.
 			var orderItemStatus = orderItem.CalculateOrderItemStatus();
-			if (orderItemStatus != OrderItemStatus.NotPrinted)
+			if (orderItemStatus != OrderItemStatus.Added)
 			{
 				throw new ConstraintViolationException(
 					"Order item modifier “{0}” ({1}) is in “{2}” status. Items with only “{3}” status can be deleted. Printed items should be deleted with “{4}” operation.",
-					modifier.GetEntryName(), modifier.Id, orderItemStatus, OrderItemStatus.NotPrinted, nameof(DeletePrintedOrderModifierItem));
+					modifier.GetEntryName(), modifier.Id, orderItemStatus, OrderItemStatus.Added, nameof(DeletePrintedOrderModifierItem));
 			}
 			EditSessionWriter.CheckPermission(context.User, "delete modifiers", Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
 			EditSessionWriter.CheckOrderAccessPermissions(order, context.User);

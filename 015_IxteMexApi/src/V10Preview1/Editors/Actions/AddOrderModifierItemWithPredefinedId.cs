@@ -178,14 +178,14 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
       EditSessionWriter.CheckOrderStatusIsNew(order.Status);
       EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
       EditSessionWriter.CheckModifierAmount(amount, cookingItem, modifier.Id, modifier.Name);
-      // The item status is computed from the cooking item; any status other than NotPrinted, for
+      // The item status is computed from the cooking item; any status other than Added, for
       // example once the item has been printed, forbids adding a modifier.
       var orderItemStatus = cookingItem.CalculateOrderItemStatus();
-      if (orderItemStatus != OrderItemStatus.NotPrinted)
+      if (orderItemStatus != OrderItemStatus.Added)
         throw new ConstraintViolationException(
           "Order item “{0}” ({1}) is in “{2}” status. " +
           "Modifier can be added only to product in “{3}” status.",
-          cookingItem.GetName(), cookingItem.Id, orderItemStatus, OrderItemStatus.NotPrinted);
+          cookingItem.GetName(), cookingItem.Id, orderItemStatus, OrderItemStatus.Added);
     }
 
     internal static ActionResult<IChoiceBindingEntryBuilder> Apply(

@@ -59,8 +59,8 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // The status is computed from the compound item, and a component may be added only
             // while it is still in the not-printed status.
             OrderItemStatus compoundItemStatus = compoundItem.CalculateOrderItemStatus();
-            if (compoundItemStatus != OrderItemStatus.NotPrinted)
-                throw new ConstraintViolationException("Compound item “{0}” ({1}) is in “{2}” status. Component can be added only in “{3}” status.", compoundItem.GetName(), compoundItem.Id, compoundItemStatus, OrderItemStatus.NotPrinted);
+            if (compoundItemStatus != OrderItemStatus.Added)
+                throw new ConstraintViolationException("Compound item “{0}” ({1}) is in “{2}” status. Component can be added only in “{3}” status.", compoundItem.GetName(), compoundItem.Id, compoundItemStatus, OrderItemStatus.Added);
             // A compound item holds at most one primary component, so a second add is rejected
             // rather than replacing the first.
             if (compoundItem.PrimaryComponent != null)

@@ -71,9 +71,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // Components can be added only while the compound item is still New; after that the
             // item is already in work.
             var compoundItemStatus = compoundItem.CalculateOrderItemStatus();
-            if (compoundItemStatus != IxteMex.Api.Data.Orders.OrderItemStatus.New)
+            if (compoundItemStatus != IxteMex.Api.Data.Orders.OrderItemStatus.Added)
                 throw new Exceptions.ConstraintViolationException("Compound item “{0}” ({1}) is in “{2}” status. Component can be added only in “{3}” status.",
-                    compoundItem.GetName(), compoundItem.Id, compoundItemStatus, IxteMex.Api.Data.Orders.OrderItemStatus.New);
+                    compoundItem.GetName(), compoundItem.Id, compoundItemStatus, IxteMex.Api.Data.Orders.OrderItemStatus.Added);
 
             EditSessionWriter.CheckPrimaryComponent(compoundItem, false);
 

@@ -80,9 +80,9 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             var itemStatus = order.Items.First(i => combo.OrderRootItemsByGroups.Values.Any(c => c == i.Id))
                 .CalculateOrderItemStatus();
             // The amount can change only while that item is still in None status.
-            if (itemStatus != OrderItemStatus.None)
+            if (itemStatus != OrderItemStatus.Added)
             {
-                throw new Exceptions.ConstraintViolationException("Combo “{0}” ({1}) is in “{2}” status. Combo`s amount can be changed only for “{3}” status.", combo.Name, combo.Id, itemStatus, OrderItemStatus.None);
+                throw new Exceptions.ConstraintViolationException("Combo “{0}” ({1}) is in “{2}” status. Combo`s amount can be changed only for “{3}” status.", combo.Name, combo.Id, itemStatus, OrderItemStatus.Added);
             }
         }
 

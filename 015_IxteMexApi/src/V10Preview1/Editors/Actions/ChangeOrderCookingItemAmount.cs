@@ -81,15 +81,15 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                 EditSessionWriter.CheckProductWithCommodityMarkChangedAmount(dishItem.Dish, dishItem.Amount, amount);
                 EditSessionWriter.CheckProductFractionalAmount(dishItem.Dish, amount);
 
-                // Without the cooked-dish flag, any status other than NotCooking blocks the
+                // Without the cooked-dish flag, any status other than Added blocks the
                 // change.
-                if (cookingItemStatus != OrderItemStatus.NotCooking && !dishItem.CanChangeCookedDishAmount)
-                    throw new ConstraintViolationException($"Product item “{dishItem.GetName()}” ({dishItem.Id}) is in “{cookingItemStatus}” status. Amount can be changed only for “{OrderItemStatus.NotCooking}” status.");
+                if (cookingItemStatus != OrderItemStatus.Added && !dishItem.CanChangeCookedDishAmount)
+                    throw new ConstraintViolationException($"Product item “{dishItem.GetName()}” ({dishItem.Id}) is in “{cookingItemStatus}” status. Amount can be changed only for “{OrderItemStatus.Added}” status.");
 
                 // Even when cooked amounts may change, items already Printed or Served stay
-                // locked; only NotCooking, Cooking and Cooked can be edited.
+                // locked; only Added, Cooking and Cooked can be edited.
                 if (new[] { OrderItemStatus.Printed, OrderItemStatus.Served }.Contains(cookingItemStatus) && dishItem.CanChangeCookedDishAmount)
-                    throw new ConstraintViolationException($"Product item “{dishItem.GetName()}” ({dishItem.Id}) is in “{cookingItemStatus}” status. Amount can be changed only for statuses: “{new[] { OrderItemStatus.NotCooking, OrderItemStatus.Cooking, OrderItemStatus.Cooked }.Select(s => s.ToString()).Join(", ")}”.");
+                    throw new ConstraintViolationException($"Product item “{dishItem.GetName()}” ({dishItem.Id}) is in “{cookingItemStatus}” status. Amount can be changed only for statuses: “{new[] { OrderItemStatus.Added, OrderItemStatus.Cooking, OrderItemStatus.Cooked }.Select(s => s.ToString()).Join(", ")}”.");
 
                 // Lowering the amount of an item not yet printed counts as deleting it, so it
                 // needs the delete-not-printed right; increases and printed items skip this check.
@@ -132,10 +132,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                 if (compoundItem.SecondaryComponent != null)
                     EditSessionWriter.CheckSplittedCompoundItemAmount(amount);
 
-                // Compound items allow no cooked-amount exception: only NotCooking items can
+                // Compound items allow no cooked-amount exception: only Added items can
                 // change.
-                if (cookingItemStatus != OrderItemStatus.NotCooking)
-                    throw new ConstraintViolationException($"Compound item “{compoundItem.GetName()}” ({compoundItem.Id}) is in “{cookingItemStatus}” status. Amount can be changed only for “{OrderItemStatus.NotCooking}” status.");
+                if (cookingItemStatus != OrderItemStatus.Added)
+                    throw new ConstraintViolationException($"Compound item “{compoundItem.GetName()}” ({compoundItem.Id}) is in “{cookingItemStatus}” status. Amount can be changed only for “{OrderItemStatus.Added}” status.");
                 
                 if (!cookingItem.PrintTime.HasValue && compoundItem.GetAmount() > amount)
                     EditSessionWriter.CheckPermission(context.User, "decrease products", Permission.CAN_DELETE_NOT_PRINTED_ITEMS);

@@ -70,10 +70,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         {
             var status = cookingItem.CalculateOrderItemStatus();
             // The item must still be in the New status. A size change after that point is refused.
-            if (status != OrderItemStatus.New)
+            if (status != OrderItemStatus.Added)
                 throw new ConstraintViolationException(
                     "Order item “{0}” ({1}) is in “{2}” status. Size can be changed only for “{3}” status.", 
-                    cookingItem.GetName(), cookingItem.Id, status, OrderItemStatus.New);
+                    cookingItem.GetName(), cookingItem.Id, status, OrderItemStatus.Added);
             
             var productSize = cookingItem.ProductSize;
             // An item with no current size has no scale, so no new size can be validated against

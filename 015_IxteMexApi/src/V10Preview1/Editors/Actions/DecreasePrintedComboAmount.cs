@@ -202,10 +202,10 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
             // Items that are still in process are rejected, because only printed combos may be
             // lowered.
-            if (comboItems.Any(i => (OrderItemStatus) i.CalculateOrderItemStatus() == OrderItemStatus.PROCESS))
+            if (comboItems.Any(i => (OrderItemStatus) i.CalculateOrderItemStatus() == OrderItemStatus.Added))
             {
                 throw new ConstraintViolationException("Combo ″{0}″ ({1}) is in ″{2}″ status. Combo`s amount can be decreased only for printed combo.",
-                    combo.Name, combo.Id, OrderItemStatus.PROCESS);
+                    combo.Name, combo.Id, OrderItemStatus.Added);
             }
 
             if (comboItems.Any(i => (int) i.CalculateItemState(order.Status) >= (int) OrderProductState.KITCHEN_PRINTED))

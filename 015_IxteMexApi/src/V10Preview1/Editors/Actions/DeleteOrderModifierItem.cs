@@ -90,13 +90,13 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // The status comes from the parent order item, not from the modifier, so a modifier on
             // a printed item is refused even if it was added later.
             var printStatus = orderItem.CalculateOrderItemStatus();
-            if (printStatus != OrderItemStatus.NotPrinted) {
+            if (printStatus != OrderItemStatus.Added) {
                 // Printed items need the separate printed-item delete action; this action never
                 // removes anything already sent to print.
                 throw new ConstraintViolationException("Order item modifier “{0}” ({1}) is in “{2}” status. " +
                     "Items with only “{3}” status can be deleted. " +
                     "Printed items should be deleted with “{4}” operation.", modifier.GetEntryName(), modifier.Id, 
-                    printStatus, OrderItemStatus.NotPrinted,
+                    printStatus, OrderItemStatus.Added,
                     nameof(DeletePrintedOrderModifierItem));
             }
             

@@ -51,10 +51,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       // The status is derived from the item's state, and modifiers are accepted only while the
       // item is still New.
       var itemStatus = cookingItem.CalculateOrderItemStatus();
-      if (itemStatus != OrderItemStatus.New)
+      if (itemStatus != OrderItemStatus.Added)
       {
         throw new ConstraintViolationException("Order item “{0}” ({1}) is in “{2}” status. Modifier can be added only to product in “{3}” status.",
-          cookingItem.GetName(), cookingItem.Id, itemStatus, OrderItemStatus.New);
+          cookingItem.GetName(), cookingItem.Id, itemStatus, OrderItemStatus.Added);
       }
     }
 

@@ -138,16 +138,16 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			{
 				throw new ConstraintViolationException("Cannot add product “{0}” ({1}): it's used only internally.", product.Name, product.Id);
 			}
-			// A component can be added only while the compound item is NOT_PRINTED. Any other
+			// A component can be added only while the compound item is Added. Any other
 			// status is rejected before the template and menu checks run.
 			OrderItemStatus compoundItemStatus = compoundItem.CalculateOrderItemStatus();
-			if (compoundItemStatus != OrderItemStatus.NOT_PRINTED)
+			if (compoundItemStatus != OrderItemStatus.Added)
 			{
 				throw new ConstraintViolationException("Compound item “{0}” ({1}) is in “{2}” status. Component can be added only in “{3}” status.",
 					compoundItem.GetName(),
 					compoundItem.Id,
 					compoundItemStatus,
-					OrderItemStatus.NOT_PRINTED);
+					OrderItemStatus.Added);
 			}
 			EditSessionWriter.CheckPrimaryComponent(compoundItem, false);
 			// A compound item holds at most one secondary component, so adding a second one is

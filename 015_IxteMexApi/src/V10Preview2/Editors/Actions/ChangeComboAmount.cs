@@ -127,11 +127,11 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
 			// Only a combo whose items have no status yet, such as not yet sent to the kitchen,
 			// may change amount.
-			if (status != OrderItemStatus.None)
+			if (status != OrderItemStatus.Added)
 			{
 				throw new ConstraintViolationException(
 					"Combo \"{0}\" ({1}) is in \"{2}\" status. Combo`s amount can be changed only for \"{3}\" status.",
-					combo.Name, combo.Id, status, OrderItemStatus.None);
+					combo.Name, combo.Id, status, OrderItemStatus.Added);
 			}
 		}
 	

@@ -94,14 +94,14 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         // With permission to change cooked amounts, Cooked and Ready items are still refused; only
         // Added, Waste and ForComment pass both checks. Without the permission, every status other
         // than Added is refused above.
-        if (status.In(OrderItemStatus.Cooked, OrderItemStatus.Ready) && productItem.CanChangeCookedDishAmount)
+        if (status.In(OrderItemStatus.Cooked, OrderItemStatus.Served) && productItem.CanChangeCookedDishAmount)
         {
           throw new ConstraintViolationException(
             "Product item “{0}” ({1}) is in “{2}” status. Amount can be changed only for statuses: “{3}”.",
             productItem.GetName(),
             productItem.Id,
             status,
-            new[] { OrderItemStatus.Added, OrderItemStatus.Waste, OrderItemStatus.ForComment }.Select(s => s.ToString()).Join(", ")
+            new[] { OrderItemStatus.Added, OrderItemStatus.Printed, OrderItemStatus.Served }.Select(s => s.ToString()).Join(", ")
           );
         }
         // Decreasing an item that has never been printed needs the right to delete unprinted

@@ -73,14 +73,14 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
             // Size can only change before the item is sent, so the check uses the computed status
             // rather than the print time alone.
             var status = ((IRootOrderItem)cookingItem).CalculateOrderItemStatus();
-            if (status != OrderItemStatus.NotSent)
+            if (status != OrderItemStatus.Added)
             {
                 throw new ConstraintViolationException(
                     "Order item “{0}” ({1}) is in “{2}” status. Size can be changed only for “{3}” status.",
                     cookingItem.GetName(),
                     cookingItem.Id,
                     status,
-                    OrderItemStatus.NotSent
+                    OrderItemStatus.Added
                 );
             }
             var orderSize = cookingItem.ProductSize;
