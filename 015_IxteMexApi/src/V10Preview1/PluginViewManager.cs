@@ -95,13 +95,13 @@ namespace IxteMex.Api.V10Preview1
 
             // Only these three types are accepted; Card and TimeSinceOrderStart are passed on as
             // two flags, and Number is the case where both are false.
-            if (type.NotIn(InputDialogTypes.Number, InputDialogTypes.Card, InputDialogTypes.TimeSinceOrderStart))
+            if (type.NotIn(InputDialogTypes.Number, InputDialogTypes.Card, InputDialogTypes.Keyboard))
             {
                 throw new ArgumentOutOfRangeException("type", type, "Type must be InputDialogTypes.Card or InputDialogTypes.Number");
             }
 
             return ConvertToV10Preview1InputResult(
-                MainThreadDispatcher.Execute(() => ViewManagerForApi.Instance.ReadNumberFromReaderOrShowKeyboard(title, type == InputDialogTypes.Card, initialValue, okBtnText, cancelBtnText, type == InputDialogTypes.TimeSinceOrderStart))
+                MainThreadDispatcher.Execute(() => ViewManagerForApi.Instance.ReadNumberFromReaderOrShowKeyboard(title, type == InputDialogTypes.Card, initialValue, okBtnText, cancelBtnText, type == InputDialogTypes.Keyboard))
             );
         }
 

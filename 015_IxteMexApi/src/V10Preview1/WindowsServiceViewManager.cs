@@ -108,7 +108,7 @@ namespace IxteMex.Api.V10Preview1
 		{
 			// The hint and settings are not passed on; only the title and button texts reach the
 			// dialog.
-			return ShowInputDialog(title, InputDialogTypes.ExtendedTextBox, default(int?), okBtnText, cancelBtnText);
+			return ShowInputDialog(title, InputDialogTypes.Extended, default(int?), okBtnText, cancelBtnText);
 		}
 
 		public void ShowOkPopup(string title, string message, string okBtnText = null)

@@ -133,7 +133,7 @@ namespace IxteMex.Api.V10Preview2
         /// </summary>
         public IInputDialogResult ShowExtendedInputDialog(string title, string hint, ExtendedInputDialogSettings settings, string okBtnText = null, string cancelBtnText = null)
         {
-            return ShowInputDialog(title, InputDialogTypes.MoneySeries, null, okBtnText, cancelBtnText);
+            return ShowInputDialog(title, InputDialogTypes.Extended, null, okBtnText, cancelBtnText);
         }
 
         public void ShowOkPopup(string title, string message, string okBtnText = null)

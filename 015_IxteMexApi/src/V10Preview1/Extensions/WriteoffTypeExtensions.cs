@@ -17,17 +17,17 @@ namespace IxteMex.Api.V10Preview1.Extensions
 
             if (writeoffType.HasFlag(Original.WriteoffType.Full))
             {
-                result |= Api.Data.Orders.WriteoffType.Full;
+                result |= Api.Data.Orders.WriteoffType.WriteoffResult;
             }
 
             if (writeoffType.HasFlag(Original.WriteoffType.Partial))
             {
-                result |= Api.Data.Orders.WriteoffType.Partial;
+                result |= Api.Data.Orders.WriteoffType.WriteoffSchedule;
             }
 
             if (writeoffType.HasFlag(Original.WriteoffType.Scrap))
             {
-                result |= Api.Data.Orders.WriteoffType.Scrap;
+                result |= Api.Data.Orders.WriteoffType.WriteoffScheduleFromWriteoff;
             }
             return result;
         }

@@ -18,7 +18,7 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Data;
 using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
-using WriteoffType = IxteMex.Api.Data.Orders.WriteoffType;
+using WriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {

@@ -14,17 +14,17 @@ namespace IxteMex.Api.V10Preview2.Extensions
 
 			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.DISH_WRITEOFF))
 			{
-				result |= IxteMex.Api.Data.Orders.WriteoffType.Dish;
+				result |= IxteMex.Api.Data.Orders.WriteoffType.WriteoffResult;
 			}
 
 			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.DISH_RETURN))
 			{
-				result |= IxteMex.Api.Data.Orders.WriteoffType.Return;
+				result |= IxteMex.Api.Data.Orders.WriteoffType.WriteoffSchedule;
 			}
 
 			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.BOTTLE_WRITEOFF))
 			{
-				result |= IxteMex.Api.Data.Orders.WriteoffType.Alco;
+				result |= IxteMex.Api.Data.Orders.WriteoffType.WriteoffScheduleFromWriteoff;
 			}
 
 			return result;

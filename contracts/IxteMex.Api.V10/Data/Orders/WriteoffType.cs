@@ -1,21 +1,13 @@
+using System;
+
 namespace IxteMex.Api.Data.Orders
 {
+    [Flags]
     public enum WriteoffType
     {
-        WRITEOFF_RESULT,
-        WRITEOFF_SCHEDULE,
-        WRITEOFF_SCHEDULE_FROM_WRITEOFF,
-        None,
-        WriteoffResult,
-        WriteoffSchedule,
-        WriteoffScheduleFromWriteoff,
-        Full,
-        Partial,
-        Scrap,
-        Dish,
-        Return,
-        Alco,
-        Cafe,
-        User,
+        None = 0,
+        WriteoffResult = 1,
+        WriteoffSchedule = 2,
+        WriteoffScheduleFromWriteoff = 4,
     }
 }
