@@ -167,8 +167,8 @@ namespace IxteMex.Api.V10.Editors
                 var amount = Amount;
                 var payableAmount = PayableAmount;
                 var predefinedPrice = PredefinedPrice;
-                var modifier = Modifier.GetProduct();
-                var parentGroup = ParentGroup?.GetProductGroup();
+                var modifier = EditSessionWriter.GetProduct(Modifier);
+                var parentGroup = (ParentGroup == null ? null : EditSessionWriter.GetProductGroup(ParentGroup));
                 // The order may have been created by an earlier action in the same session, so it
                 // is looked up among created entities before the cache.
                 var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
@@ -193,12 +193,12 @@ namespace IxteMex.Api.V10.Editors
                 // New stubs are checked against the session and action number; existing orders
                 // must resolve to an order entity. An existing component has no check here.
                 if (Order is INewEntityStub)
-                    ((NewEntityStub) Order).CheckNewEntityStub(sessionNumber, actionIndex);
+                    EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
                 else
                     EditSessionWriter.CheckExistingEntityStub<R>((IEntity) Order);
 
                 if (Component is INewEntityStub)
-                    ((NewEntityStub)Component).CheckNewEntityStub(sessionNumber, actionIndex);
+                    EditSessionWriter.CheckNewEntityStub((NewEntityStub)Component, sessionNumber, actionIndex);
             }
 
             public override string ToString()

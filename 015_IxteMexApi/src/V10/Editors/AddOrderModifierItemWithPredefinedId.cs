@@ -251,8 +251,8 @@ namespace IxteMex.Api.V10.Editors
                 var amount = Amount;
                 var payableAmount = PayableAmount;
                 var predefinedPrice = PredefinedPrice;
-                var modifier = Modifier.GetProduct();
-                var parentGroup = ParentGroup?.GetProductGroup();
+                var modifier = EditSessionWriter.GetProduct(Modifier);
+                var parentGroup = (ParentGroup == null ? null : EditSessionWriter.GetProductGroup(ParentGroup));
                 // The order must be resolved before the product item, because converting the item
                 // stub needs the order.
                 var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
@@ -271,14 +271,14 @@ namespace IxteMex.Api.V10.Editors
             void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
             {
                 if (Order is INewEntityStub)
-                    ((NewEntityStub) Order).CheckNewEntityStub(sessionNumber, actionIndex);
+                    EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
                 else
                     EditSessionWriter.CheckExistingEntityStub<R>((IEntity) Order);
 
                 // An existing product item is not checked here; only new stubs are verified
                 // against the session and action number.
                 if (ProductItem is INewEntityStub)
-                    ((NewEntityStub) ProductItem).CheckNewEntityStub(sessionNumber, actionIndex);
+                    EditSessionWriter.CheckNewEntityStub((NewEntityStub)ProductItem, sessionNumber, actionIndex);
             }
 
             public override string ToString()

@@ -110,7 +110,7 @@ namespace IxteMex.Api.V10.Editors
     /// </summary>
     internal static IUserEventBuilder GetJournalEvent(IDictionary<int, object> entityStubs, INewJournalEventStub entityStub)
     {
-      return (IUserEventBuilder)entityStubs[entityStub.ActionNumber];
+      return (IUserEventBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
     }
 
     /// <summary>
@@ -153,7 +153,7 @@ namespace IxteMex.Api.V10.Editors
     internal static IBaseOrderGuest GetOrderGuestItem(IDictionary<int, object> entityStubs, IOrderGuestItemStub entityStub, Func<IBaseOrderGuest> convert)
     {
       if (entityStub is INewOrderGuestItemStub)
-        return (IBaseOrderGuest)entityStubs[entityStub.ActionNumber];
+        return (IBaseOrderGuest)entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
       var entity = convert();
       if (entity == null)
@@ -169,7 +169,7 @@ namespace IxteMex.Api.V10.Editors
     internal static IOrderCombo GetOrderCombo(IDictionary<int, object> entityStubs, IOrderComboStub entityStub, Func<IOrderCombo> convert)
     {
       if (entityStub is INewOrderComboStub)
-        return (IOrderCombo)entityStubs[entityStub.ActionNumber];
+        return (IOrderCombo)entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
       var entity = convert();
       if (entity == null)
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V10.Editors
     internal static IRootOrderItemBuilder GetOrderRootItem(IDictionary<int, object> entityStubs, IOrderRootItemStub entityStub, Func<IRootOrderItemBuilder> convert)
     {
       if (entityStub is INewOrderRootItemStub)
-        return (IRootOrderItemBuilder)entityStubs[entityStub.ActionNumber];
+        return (IRootOrderItemBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
       var entity = convert();
       if (entity == null)
@@ -192,7 +192,7 @@ namespace IxteMex.Api.V10.Editors
     internal static ICookingOrderItemBuilder GetOrderCookingItem(IDictionary<int, object> entityStubs, IOrderCookingItemStub entityStub, Func<ICookingOrderItemBuilder> convert)
     {
       if (entityStub is INewOrderCookingItemStub)
-        return (ICookingOrderItemBuilder)entityStubs[entityStub.ActionNumber];
+        return (ICookingOrderItemBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
       var entity = convert();
       if (entity == null)
@@ -203,7 +203,7 @@ namespace IxteMex.Api.V10.Editors
     internal static IProductOrderItemBuilder GetOrderProductItem(IDictionary<int, object> entityStubs, IOrderProductItemStub entityStub, Func<IProductOrderItemBuilder> convert)
     {
       if (entityStub is INewOrderProductItemStub)
-        return (IProductOrderItemBuilder)entityStubs[entityStub.ActionNumber];
+        return (IProductOrderItemBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
       var entity = convert();
       if (entity == null)
@@ -214,7 +214,7 @@ namespace IxteMex.Api.V10.Editors
     internal static ITimePayServiceOrderItemBuilder GetOrderServiceItem(IDictionary<int, object> entityStubs, IOrderServiceItemStub entityStub, Func<ITimePayServiceOrderItemBuilder> convert)
     {
       if (entityStub is INewOrderServiceItemStub)
-        return (ITimePayServiceOrderItemBuilder)entityStubs[entityStub.ActionNumber];
+        return (ITimePayServiceOrderItemBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
       var entity = convert();
       if (entity == null)
@@ -225,7 +225,7 @@ namespace IxteMex.Api.V10.Editors
     internal static IRateScheduleEntryBuilder GetOrderServiceItemPeriod(IDictionary<int, object> entityStubs, IOrderServiceItemPeriodStub entityStub, Func<IRateScheduleEntryBuilder> convert)
     {
       if (entityStub is INewOrderServiceItemPeriodStub)
-        return (IRateScheduleEntryBuilder)entityStubs[entityStub.ActionNumber];
+        return (IRateScheduleEntryBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
       var entity = convert();
       if (entity == null)
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V10.Editors
     internal static ICompoundOrderItemBuilder GetOrderCompoundItem(IDictionary<int, object> entityStubs, IOrderCompoundItemStub entityStub, Func<ICompoundOrderItemBuilder> convert)
     {
       if (entityStub is INewOrderCompoundItemStub)
-        return (ICompoundOrderItemBuilder)entityStubs[entityStub.ActionNumber];
+        return (ICompoundOrderItemBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
       var entity = convert();
       if (entity == null)
@@ -247,7 +247,7 @@ namespace IxteMex.Api.V10.Editors
     internal static ICompoundItemComponentBuilder GetOrderCompoundItemComponent(IDictionary<int, object> entityStubs, IOrderCompoundItemComponentStub entityStub, Func<ICompoundItemComponentBuilder> convert)
     {
       if (entityStub is INewOrderCompoundItemComponentStub)
-        return (ICompoundItemComponentBuilder)entityStubs[entityStub.ActionNumber];
+        return (ICompoundItemComponentBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
       var entity = convert();
       if (entity == null)
@@ -258,7 +258,7 @@ namespace IxteMex.Api.V10.Editors
     internal static IChoiceBindingEntryBuilder GetOrderModifierItem(IDictionary<int, object> entityStubs, IOrderModifierItemStub entityStub, Func<IChoiceBindingEntryBuilder> convert)
     {
       if (entityStub is INewOrderModifierItemStub)
-        return (IChoiceBindingEntryBuilder)entityStubs[entityStub.ActionNumber];
+        return (IChoiceBindingEntryBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
       var entity = convert();
       if (entity == null)
@@ -273,7 +273,7 @@ namespace IxteMex.Api.V10.Editors
     internal static IBaseOrderBuilder GetOrder(IDictionary<int, object> entityStubs, CachedEntities cache, IOrderStub entityStub)
     {
       if (entityStub is INewOrderStub)
-        return (IBaseOrderBuilder)entityStubs[entityStub.ActionNumber];
+        return (IBaseOrderBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
       return GetOrder(cache, entityStub.Id);
     }
@@ -314,7 +314,7 @@ namespace IxteMex.Api.V10.Editors
     internal static IDeliveryOrderBuilder GetDeliveryOrder(IDictionary<int, object> entityStubs, CachedEntities cache, IDeliveryOrderStub entityStub)
     {
       if (entityStub is INewDeliveryOrderStub)
-        return (IDeliveryOrderBuilder)entityStubs[entityStub.ActionNumber];
+        return (IDeliveryOrderBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
       return GetDeliveryOrder(cache, entityStub.Id);
     }
@@ -342,7 +342,7 @@ namespace IxteMex.Api.V10.Editors
     internal static IReserveBuilder GetReserve(IDictionary<int, object> entityStubs, CachedEntities cache, IReserveStub entityStub)
     {
       if (entityStub is INewReserveStub)
-        return (IReserveBuilder)entityStubs[entityStub.ActionNumber];
+        return (IReserveBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
       return GetReserve(cache, entityStub.Id);
     }
 
@@ -367,7 +367,7 @@ namespace IxteMex.Api.V10.Editors
     internal static IStreetBuilder GetStreet(IDictionary<int, object> entityStubs, CachedEntities cache, IStreetStub entityStub)
     {
       if (entityStub is INewStreetStub)
-        return (IStreetBuilder)entityStubs[entityStub.ActionNumber];
+        return (IStreetBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
       return GetStreet(cache, entityStub.Id);
     }
 
@@ -392,7 +392,7 @@ namespace IxteMex.Api.V10.Editors
     internal static ICustomerBuilder GetClient(IDictionary<int, object> entityStubs, CachedEntities cache, IClientStub entityStub)
     {
       if (entityStub is INewClientStub)
-        return (ICustomerBuilder)entityStubs[entityStub.ActionNumber];
+        return (ICustomerBuilder)entityStubs[((NewEntityStub)entityStub).ActionNumber];
       return GetClient(cache, entityStub.Id);
     }
 

@@ -141,7 +141,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         {
             // Journal events exist only as results of earlier actions in this session, so they are
             // taken from the action results without an id lookup.
-            return (IUserEventBuilder) entityStubs[entityStub.ActionNumber];
+            return (IUserEventBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
         }
 
 #endregion
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V10Preview1.Editors
             {
                 // The value stored for the action number is cast directly; a missing entry throws
                 // KeyNotFoundException rather than EntityNotFoundException.
-                return (IBaseOrderGuest) entityStubs[entityStub.ActionNumber];
+                return (IBaseOrderGuest) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             var guest = convert();
@@ -213,7 +213,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         {
             if (entityStub is INewOrderComboStub)
             {
-                return (CashServer.Services.Data.Orders.IOrderCombo) entityStubs[entityStub.ActionNumber];
+                return (CashServer.Services.Data.Orders.IOrderCombo) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             var orderCombo = convert();
@@ -233,7 +233,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         {
             if (entityStub is INewOrderRootItemStub)
             {
-                return (IRootOrderItemBuilder) entityStubs[entityStub.ActionNumber];
+                return (IRootOrderItemBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             var item = convert();
@@ -252,7 +252,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         {
             if (entityStub is INewOrderCookingItemStub)
             {
-                return (ICookingOrderItemBuilder) entityStubs[entityStub.ActionNumber];
+                return (ICookingOrderItemBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             var item = convert();
@@ -271,7 +271,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         {
             if (entityStub is INewOrderProductItemStub)
             {
-                return (IProductOrderItemBuilder) entityStubs[entityStub.ActionNumber];
+                return (IProductOrderItemBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             var item = convert();
@@ -290,7 +290,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         {
             if (entityStub is INewOrderServiceItemStub)
             {
-                return (ITimePayServiceOrderItemBuilder) entityStubs[entityStub.ActionNumber];
+                return (ITimePayServiceOrderItemBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             var item = convert();
@@ -309,7 +309,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         {
             if (entityStub is INewOrderServiceItemPeriodStub)
             {
-                return (IRateScheduleEntryBuilder) entityStubs[entityStub.ActionNumber];
+                return (IRateScheduleEntryBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             var item = convert();
@@ -328,7 +328,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         {
             if (entityStub is INewOrderCompoundItemStub)
             {
-                return (ICompoundOrderItemBuilder) entityStubs[entityStub.ActionNumber];
+                return (ICompoundOrderItemBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             var item = convert();
@@ -347,7 +347,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         {
             if (entityStub is INewOrderCompoundItemComponentStub)
             {
-                return (ICompoundItemComponentBuilder) entityStubs[entityStub.ActionNumber];
+                return (ICompoundItemComponentBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             var item = convert();
@@ -366,7 +366,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         {
             if (entityStub is INewOrderModifierItemStub)
             {
-                return (IChoiceBindingEntryBuilder) entityStubs[entityStub.ActionNumber];
+                return (IChoiceBindingEntryBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             var item = convert();
@@ -392,7 +392,7 @@ namespace IxteMex.Api.V10Preview1.Editors
             {
                 // Throws KeyNotFoundException if no result was recorded for this action number,
                 // and InvalidCastException if that action produced a different kind of entity.
-                return (IBaseOrderBuilder) entityStubs[entityStub.ActionNumber];
+                return (IBaseOrderBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             return GetOrder(cache, entityStub.Id);
@@ -449,7 +449,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         {
             if (entityStub is INewDeliveryOrderStub)
             {
-                return (IDeliveryOrderBuilder) entityStubs[entityStub.ActionNumber];
+                return (IDeliveryOrderBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             return GetDeliveryOrder(cache, entityStub.Id);
@@ -489,7 +489,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         {
             if (entityStub is INewReserveStub)
             {
-                return (IReserveBuilder) entityStubs[entityStub.ActionNumber];
+                return (IReserveBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             return GetReserve(cache, entityStub.Id);
@@ -528,7 +528,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         {
             if (entityStub is INewStreetStub)
             {
-                return (IStreetBuilder) entityStubs[entityStub.ActionNumber];
+                return (IStreetBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             return GetStreet(cache, entityStub.Id);
@@ -564,7 +564,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         {
             if (entityStub is INewClientStub)
             {
-                return (ICustomerBuilder) entityStubs[entityStub.ActionNumber];
+                return (ICustomerBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             return GetClient(cache, entityStub.Id);
