@@ -1,7 +1,10 @@
+using System;
+using IxteMex.Api.Data.Device.Settings;
+
 namespace IxteMex.Api.RemotingHelpers
 {
-    public interface IRemotableCashRegisterFactory
+    public interface IRemotableCashRegisterFactory : IRemotableDeviceFactory
     {
-        string FactoryCode { get; }
+        IRemotableCashRegister Create(Guid deviceId, CashRegisterSettings settings);
     }
 }
