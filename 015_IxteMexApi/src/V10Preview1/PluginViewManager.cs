@@ -318,10 +318,10 @@ namespace IxteMex.Api.V10Preview1
 
             switch (settings.NumericInputMode)
             {
-                case NumericInputMode.Regular:
+                case NumericInputMode.Decimal:
                     inputTypeHints.Add(InputTypes.PhysicalKeyboard, settings.TabTitleNumericString);
                     break;
-                case NumericInputMode.Numpad:
+                case NumericInputMode.Cost:
                     inputTypeHints.Add(InputTypes.VirtualNumpad, settings.TabTitleNumericString);
                     break;
                 case NumericInputMode.Disabled:

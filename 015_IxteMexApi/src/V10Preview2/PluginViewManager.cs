@@ -242,10 +242,10 @@ namespace IxteMex.Api.V10Preview2
             // depends on barcode, phone and the card slider.
             switch (settings.NumericInputMode)
             {
-                case NumericInputMode.OnlyNumber:
+                case NumericInputMode.Decimal:
                     inputTypeHints.Add(InputTypes.Number, settings.TabTitleNumericString);
                     break;
-                case NumericInputMode.OnlyDecimal:
+                case NumericInputMode.Cost:
                     inputTypeHints.Add(InputTypes.DecimalValue, settings.TabTitleNumericString);
                     break;
             }

@@ -5,6 +5,7 @@ namespace IxteMex.Api.UI
     [Serializable]
     public class ExtendedInputDialogSettings
     {
+        public NumericInputMode NumericInputMode { get; set; }
         public string TabTitleNumericString { get; set; }
         public bool EnableBarcode { get; set; }
         public string TabTitleBarcode { get; set; }

@@ -5,6 +5,7 @@ namespace IxteMex.Api.Data.Brd
     [Serializable]
     public class DeliveryOfferChooserDialogResult
     {
+        public ChooserDialogResult DialogResult { get; set; }
         public Guid OfferId { get; set; }
     }
 }

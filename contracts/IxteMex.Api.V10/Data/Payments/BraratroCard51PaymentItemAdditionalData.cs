@@ -5,6 +5,7 @@ namespace IxteMex.Api.Data.Payments
     [Serializable]
     public class BraratroCard51PaymentItemAdditionalData
     {
+        public BraratroCard51SearchScope SearchScope { get; set; }
         public string Credential { get; set; }
     }
 }

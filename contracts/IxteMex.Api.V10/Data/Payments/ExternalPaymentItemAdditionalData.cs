@@ -5,5 +5,6 @@ namespace IxteMex.Api.Data.Payments
     [Serializable]
     public class ExternalPaymentItemAdditionalData
     {
+        public string CustomData { get; set; }
     }
 }

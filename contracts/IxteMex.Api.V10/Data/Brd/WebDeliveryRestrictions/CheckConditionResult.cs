@@ -5,6 +5,7 @@ namespace IxteMex.Api.Data.Brd.WebDeliveryRestrictions
     [Serializable]
     public class CheckConditionResult
     {
+        public Coordinates Coordinates { get; set; }
         public bool Allow { get; set; }
         public string Error { get; set; }
         public string Attention { get; set; }
