@@ -87,6 +87,7 @@ namespace IxteMex.Api.V10Preview2
         IDisposable RegisterExternalCourierServicesProvider(String providerId, IRemotableFunc<ValueTuple<Guid, String, Boolean, Byte[], String>[]> getServicesCallback, IRemotableFunc<ValueTuple<DeliveryPoint, Guid, IViewManager>, DeliveryOfferChooserDialogResult> getOfferCallback);
         IDisposable RegisterExternalAddressSearchProvider(IRemotableFunc<String, ValueTuple<String, String, String, String, Decimal, Decimal, String, ValueTuple<String, String, String, String, String, String, Int32?>>[]> getAddressesCallback);
         IDisposable RegisterExternalCompanyInfoSearchProvider(IRemotableFunc<String, ExternalCompanyInfo> getCompanyInfoCallback);
+        IDisposable RegisterWebDeliveryRestrictionsProvider(IRemotableFunc<IDeliveryOrder, IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler);
         IDisposable RegisterIdentifierCodeHandler(IRemotableIdentifierCodeHandler handler);
         IReadOnlyList<IRegion> GetRegions();
         IReadOnlyList<ICity> GetCities();

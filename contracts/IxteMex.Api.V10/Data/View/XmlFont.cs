@@ -1,9 +1,0 @@
-using System;
-
-namespace IxteMex.Api.Data.View
-{
-    [Serializable]
-    public class XmlFont
-    {
-    }
-}
