@@ -15,6 +15,7 @@ using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.PreliminaryOrders;
 using IxteMex.Api.Data.ProductStocks;
+using IxteMex.Api.Data.Screens;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Data.View;

@@ -1,4 +1,4 @@
-namespace IxteMex.Api.Data.Device
+namespace IxteMex.Api.Data.Screens
 {
     public interface IScreen
     {
