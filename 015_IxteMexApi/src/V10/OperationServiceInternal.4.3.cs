@@ -1,4 +1,3 @@
-using DeviceException = IxteMex.Api.Exceptions.DeviceException;
 namespace IxteMex.Api.V10 {
 	using System;
 	using System.Collections.Generic;
@@ -59,6 +58,7 @@ namespace IxteMex.Api.V10 {
 	using Brarovo.Data.PersonNotification;
 	using Brarovo.Data.ReceiptText;
 	using IxteMex.Api.V10.ReservePreCheck;
+	using DeviceException = IxteMex.Api.Exceptions.DeviceException;
 
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		

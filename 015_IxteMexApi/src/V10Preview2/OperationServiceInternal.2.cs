@@ -91,6 +91,7 @@ namespace IxteMex.Api.V10Preview2
 	using IxteMex.Api.CommonExtensions;
 	using Brarovo.Framework;
 	using Brarovo.Localization;
+	using ChequeSale = IxteMex.Api.Data.Device.Tasks.ChequeSale;
 
 	internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
