@@ -227,10 +227,10 @@ namespace IxteMex.Api.V10.Editors
 				return;
 			}
 
-			if (codes.Any(code => code.Flags.HasFlag(IxteMex.Api.Data.Orders.OrderItemIdentifierCodeFlags.MarkingCode)))
+			if (codes.Any(code => code.Flags.HasFlag(IxteMex.Api.Data.Orders.IdentifierCodeFlags.MarkingCode)))
 			{
 				throw new ConstraintViolationException(
-					$"Product \"{product.Name}\" does not support marking codes, but one or more codes have the {nameof(IxteMex.Api.Data.Orders.OrderItemIdentifierCodeFlags.MarkingCode)} flag.");
+					$"Product \"{product.Name}\" does not support marking codes, but one or more codes have the {nameof(IxteMex.Api.Data.Orders.IdentifierCodeFlags.MarkingCode)} flag.");
 			}
 		}
 

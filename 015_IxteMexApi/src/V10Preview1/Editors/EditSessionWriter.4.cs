@@ -321,9 +321,9 @@ namespace IxteMex.Api.V10Preview1.Editors
                 return;
             }
 
-            if (codes.Any(code => code.Flags.HasFlag(Api.Data.Orders.OrderItemIdentifierCodeFlags.MarkingCode)))
+            if (codes.Any(code => code.Flags.HasFlag(Api.Data.Orders.IdentifierCodeFlags.MarkingCode)))
             {
-                throw new ConstraintViolationException($"Product \"{product.Name}\" does not support marking codes, but one or more codes have the {nameof(Api.Data.Orders.OrderItemIdentifierCodeFlags.MarkingCode)} flag.");
+                throw new ConstraintViolationException($"Product \"{product.Name}\" does not support marking codes, but one or more codes have the {nameof(Api.Data.Orders.IdentifierCodeFlags.MarkingCode)} flag.");
             }
         }
 

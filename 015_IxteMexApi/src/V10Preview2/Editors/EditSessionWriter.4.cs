@@ -17,7 +17,7 @@ using Gender = IxteMex.Api.Data.Brd.Gender;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 using OrderItemCourse = IxteMex.Api.Data.Orders.OrderItemCourse;
 using OrderItemIdentifierCode = IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
-using OrderItemIdentifierCodeFlags = IxteMex.Api.Data.Orders.OrderItemIdentifierCodeFlags;
+using OrderItemIdentifierCodeFlags = IxteMex.Api.Data.Orders.IdentifierCodeFlags;
 using WriteoffOptions = IxteMex.Api.Data.Orders.WriteoffOptions;
 
 namespace IxteMex.Api.V10Preview2.Editors

@@ -10,7 +10,7 @@ using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IDeliveryOrder : IEntity, IDeliveryOrderStub
+    public interface IDeliveryOrder : IOrder, IDeliveryOrderStub
     {
         Guid? SourceId { get; }
         Guid DeliveryId { get; }

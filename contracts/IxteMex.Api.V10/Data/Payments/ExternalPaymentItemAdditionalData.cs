@@ -3,7 +3,7 @@ using System;
 namespace IxteMex.Api.Data.Payments
 {
     [Serializable]
-    public class ExternalPaymentItemAdditionalData
+    public class ExternalPaymentItemAdditionalData : IPaymentItemAdditionalData
     {
         public string CustomData { get; set; }
     }

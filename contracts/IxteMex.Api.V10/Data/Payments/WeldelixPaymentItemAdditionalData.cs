@@ -3,7 +3,7 @@ using System;
 namespace IxteMex.Api.Data.Payments
 {
     [Serializable]
-    public class WeldelixPaymentItemAdditionalData
+    public class WeldelixPaymentItemAdditionalData : IPaymentItemAdditionalData
     {
         public string WeldelixCardNumber { get; set; }
     }

@@ -2,8 +2,9 @@ using System;
 
 namespace IxteMex.Api.Data.Search
 {
-    [Serializable]
-    public class ClientFields
+    /// <summary>Fields a search matches; V10 accepts combinations of the low five bits.</summary>
+    [Flags]
+    public enum ClientFields
     {
     }
 }

@@ -2,8 +2,9 @@ using System;
 
 namespace IxteMex.Api.Data.Search
 {
-    [Serializable]
-    public class StreetFields
+    /// <summary>Fields a search matches; V10 accepts combinations of the low five bits.</summary>
+    [Flags]
+    public enum StreetFields
     {
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace IxteMex.Api.Data.Device.Results
 {
     [Serializable]
-    public class CashRegisterResult
+    public class CashRegisterResult : PostResult
     {
         public CashRegisterResult(decimal? cashSum, decimal? totalIncomeSum, int session, string serialNumber, string documentNumber, int saleNumber, int billNumber, string rtcDateTime, string documentSign, string fnSerialNumber, bool? nearPaperEnd)
         {

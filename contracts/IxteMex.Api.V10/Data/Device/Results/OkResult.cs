@@ -3,7 +3,7 @@ using System;
 namespace IxteMex.Api.Data.Device.Results
 {
     [Serializable]
-    public class OkResult
+    public class OkResult : PostResult
     {
         public OkResult(bool warnings)
         {

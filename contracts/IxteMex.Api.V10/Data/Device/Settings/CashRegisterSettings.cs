@@ -5,7 +5,7 @@ using IxteMex.Api.Data.Device.Results;
 namespace IxteMex.Api.Data.Device.Settings
 {
     [Serializable]
-    public class CashRegisterSettings
+    public class CashRegisterSettings : DeviceSettings
     {
         public IEnumerable<FiscalRegisterPaymentType> FiscalRegisterPaymentTypes { get; set; }
         public IEnumerable<FiscalRegisterTaxItem> FiscalRegisterTaxItems { get; set; }

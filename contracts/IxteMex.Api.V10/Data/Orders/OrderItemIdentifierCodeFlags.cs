@@ -1,8 +1,0 @@
-namespace IxteMex.Api.Data.Orders
-{
-    public enum OrderItemIdentifierCodeFlags
-    {
-        MarkingCode,
-        Supplementable,
-    }
-}
