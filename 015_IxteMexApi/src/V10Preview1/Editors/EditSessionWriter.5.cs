@@ -39,8 +39,8 @@ using IxteMex.Api.V10Preview1.Data;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using OrderItemIdentifierCode = IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using IdentifierCodeFlags = IxteMex.Api.Data.Orders.IdentifierCodeFlags;
-using IdentifierCodeHandlerFlags = IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags;
+using IdentifierCodeFlags = Brarovo.CashServer.Services.Data.Orders.IdentifierCodeFlags;
+using IdentifierCodeHandlerFlags = Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags;
 
 // ReSharper disable PossibleMultipleEnumeration
 // ReSharper disable PossibleUnintendedLinearSearchInSet
