@@ -3,8 +3,9 @@ using System;
 namespace IxteMex.Api.Data.Payments
 {
     [Serializable]
-    public class BraratroCard51PaymentItemAdditionalData
+    public class BraratroCard51PaymentItemAdditionalData : IPaymentItemAdditionalData
     {
+        public BraratroCard51SearchScope SearchScope { get; set; }
         public string Credential { get; set; }
     }
 }
