@@ -36,9 +36,9 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers {
 		
 		public bool PrintBarcodeInServiceCheque {
 			get {
-				// Any barcode type other than NONE counts as printing a barcode. Adding a new enum
+				// Any barcode type other than Never counts as printing a barcode. Adding a new enum
 				// value that means "no barcode" would need to be excluded here too.
-				return restaurantSection.PrintKitchenBarcodeType != RmsEntityWrappers.PrintKitchenBarcodeType.NONE;
+				return restaurantSection.PrintKitchenBarcodeType != RmsEntityWrappers.PrintKitchenBarcodeType.Never;
 			}
 		}
 

@@ -439,7 +439,7 @@ namespace Brarovo.CashServer.Cheques
                     // A barcode appears only when the caller asks for one and the ticket's section
                     // has a barcode type other than None. It is an EAN-13 built from the product
                     // id.
-                    BarCode = printBarCode && chequeCookingPlace.PrintKitchenBarcodeType != PrintKitchenBarcodeType.None ? BarcodeExtensions.CreateServiceChequeBarcodeEan13(product.Id).ToString() : null;
+                    BarCode = printBarCode && chequeCookingPlace.PrintKitchenBarcodeType != PrintKitchenBarcodeType.Never ? BarcodeExtensions.CreateServiceChequeBarcodeEan13(product.Id).ToString() : null;
                     // Modifiers take their place names against the same ticket place as the dish.
                     modifiers.ForEach(m => m.Update(chequeCookingPlace));
                 }

@@ -255,7 +255,7 @@ namespace IxteMex.Views.Cheques.Xslt
                     CookingPlaceName = product.CookingPlace == chequeCookingPlace ? null : product.CookingPlace.Name;
                     // A barcode is produced only when it is requested and the ticket's cooking
                     // place allows barcodes.
-                    BarCode = printBarCode && chequeCookingPlace.PrintKitchenBarcodeType != PrintKitchenBarcodeType.NoBarcode ? BarcodeExtensions.CreateServiceChequeBarcode(product.Id).ToString() : null;
+                    BarCode = printBarCode && chequeCookingPlace.PrintKitchenBarcodeType != PrintKitchenBarcodeType.Never ? BarcodeExtensions.CreateServiceChequeBarcode(product.Id).ToString() : null;
                     modifiers.ForEach(m => m.Update(chequeCookingPlace));
                 }
 

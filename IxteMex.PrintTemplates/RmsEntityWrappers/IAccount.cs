@@ -1,0 +1,8 @@
+namespace IxteMex.PrintTemplates.RmsEntityWrappers
+{
+    /// <summary>Account.</summary>
+    public interface IAccount
+    {
+        string Name { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxteMex.PrintTemplates.RmsEntityWrappers
+{
+    /// <summary>Cash payment type.</summary>
+    public interface ICashPaymentType : IPaymentType
+    {
+    }
+}

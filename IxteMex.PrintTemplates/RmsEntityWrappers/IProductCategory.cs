@@ -1,0 +1,8 @@
+namespace IxteMex.PrintTemplates.RmsEntityWrappers
+{
+    /// <summary>Product category.</summary>
+    public interface IProductCategory
+    {
+        string Name { get; }
+    }
+}

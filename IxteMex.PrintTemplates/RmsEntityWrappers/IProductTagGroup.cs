@@ -1,0 +1,8 @@
+namespace IxteMex.PrintTemplates.RmsEntityWrappers
+{
+    /// <summary>Group of product tags.</summary>
+    public interface IProductTagGroup
+    {
+        string Name { get; }
+    }
+}

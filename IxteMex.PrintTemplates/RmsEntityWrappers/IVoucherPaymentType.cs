@@ -1,0 +1,8 @@
+namespace IxteMex.PrintTemplates.RmsEntityWrappers
+{
+    /// <summary>Voucher payment type.</summary>
+    public interface IVoucherPaymentType : INonCashPaymentType
+    {
+        bool IsAmountNominal { get; }
+    }
+}

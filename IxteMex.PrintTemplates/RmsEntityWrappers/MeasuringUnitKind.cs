@@ -1,0 +1,12 @@
+namespace IxteMex.PrintTemplates.RmsEntityWrappers
+{
+    /// <summary>Kind of measuring unit.</summary>
+    public enum MeasuringUnitKind
+    {
+        Kilogram,
+        Litre,
+        Portion,
+        Piece,
+        Custom
+    }
+}
