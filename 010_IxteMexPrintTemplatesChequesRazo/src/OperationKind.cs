@@ -1,0 +1,35 @@
+namespace IxteMex.PrintTemplates.Cheques.Razor.TemplateModels {
+    /// <summary>Kind of a long-running operation.</summary>
+    public enum OperationKind {
+        None,
+        BalanceEquivalency,
+        CalculateOrderThresholds,
+        CardRegistration,
+        CashOut,
+        CreateOlapReport,
+        DownloadRestaurant,
+        DownloadServerSettings,
+        ExternalActions,
+        FixingFastLunchMoscowHalls,
+        LoyaltyActions,
+        PrecheckOrder,
+        PrecheckOrderOnWebhook,
+        OnlinePaymentConfirm,
+        OlapReportCustomization,
+        OnlineOrderCheckingByApi,
+        RestaurantSync,
+        TableLayoutDemo,
+        UploadServerSettings,
+        UploadGuestApp,
+        FedExFareEstimate,
+        FedExUpdateDeliveryRequest,
+        FedExTrackShipments,
+        FedExMarkTagAsRead,
+        FedExSendDeliveryRequest,
+        FedExCancelTag,
+        FedExValidateAddress,
+        LibraDelivery,
+        EnvoyOnlineOrder,
+        DatabaseBackup
+    }
+}
