@@ -1,0 +1,9 @@
+namespace IxteMex.PrintTemplates.Reports.TemplateModels
+{
+    /// <summary>Phone number of a customer.</summary>
+    public interface IPhone
+    {
+        string Number { get; }
+        bool IsMain { get; }
+    }
+}
