@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
-using Brarovo.Collections;
 using Brarovo.CashServer.Services.Data;
 using RF = IxteMex.PrintTemplates.RmsEntityWrappers;
 
