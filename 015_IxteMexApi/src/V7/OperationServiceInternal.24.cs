@@ -24,7 +24,6 @@ using Brarovo.Telemetry;
 
 using ExtensionPoints = IxteMex.Api.ExtensionPoints;
 using FrontPlugin = IxteMex.Api.V7.Data.Plugin;
-using IDevices = IxteMex.Api.Devices.IOperationService;
 using IFrontPlugin = IxteMex.Api.Data.Security.IPlugin;
 
 namespace IxteMex.Api.V7 {

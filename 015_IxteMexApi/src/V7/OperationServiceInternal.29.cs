@@ -48,7 +48,6 @@ using IxteMex.Common.Services;
 using Brarovo.Logging;
 using Brarovo.MvcFramework;
 using CookingScenario = Brarovo.CashServer.Services.CookingScenario;
-using ICustomer = IxteMex.Api.Data.Orders.ICustomer;
 using ITerminal = Brarovo.CashServer.Services.Data.ITerminal;
 using IContainer = Brarovo.CashServer.Services.Data.IContainer;
 using Constants = Brarovo.Data.Constants;

@@ -17,7 +17,6 @@ using EntityNotFoundException = IxteMex.Api.Exceptions.EntityNotFoundException;
 using ConstraintViolationException = IxteMex.Api.Exceptions.ConstraintViolationException;
 using EntityUsingException = IxteMex.Api.Exceptions.EntityUsingException;
 using PreliminaryOrderEditTemporaryUnavailableException = IxteMex.Api.Exceptions.PreliminaryOrderEditTemporaryUnavailableException;
-using PreliminaryOrderNotFoundException = IxteMex.Api.Exceptions.PreliminaryOrderNotFoundException;
 using CashServerRemoteCallException = Brarovo.CashServer.Services.Exceptions.PreliminaryOrders.RemoteCallException;
 using ProductNotFoundException = Brarovo.CashServer.Services.Exceptions.PreliminaryOrders.ProductNotFoundException;
 using Brarovo.CashServer.Services.Exceptions.PreliminaryOrders;

@@ -39,7 +39,6 @@ using IxteMex.Api.V7.Data.Organization;
 using IxteMex.Api.V7.Data.Projected;
 using IxteMex.Api.V7.Data.Security;
 using IxteMex.Api.V7.Exceptions;
-using IPayment = IxteMex.Api.Data.Orders.IPayment;
 using ISetting = Brarovo.CashServer.Services.Data.ISetting;
 using ModifierAction = Brarovo.CashServer.Services.Data.Orders.ModifierAction;
 using Projector = IxteMex.Api.V7.Data.Projector;

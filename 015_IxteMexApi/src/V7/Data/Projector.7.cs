@@ -41,7 +41,6 @@ namespace IxteMex.Api.V7.Data
 	using IxteMex.Api.Data.Kitchen.Printers.Snapshots;
 	using Brarovo.Support.MarkingOfProductLight;
 	using FiskalizationProcess = Brarovo.CashServer.Services.Data.Payments.PaymentFiscatlization.FiscalizationProcess;
-	using PurchaseOrder = IxteMex.Api.Data.Payments.PurchaseOrder;
 	using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
 	using ICookingPlaceType = IxteMex.Api.Data.Orders.ICookingPlaceType;
 	using IFrontDeliverySettings = IxteMex.Api.Data.Orders.IFrontDeliverySettings;

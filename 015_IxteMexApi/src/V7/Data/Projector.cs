@@ -46,7 +46,6 @@ using ApiCashRegister = IxteMex.Api.V7.Data.Organization.CashRegisters.CashRegis
 using ApiClientPriceCategory = IxteMex.Api.V7.Data.Organization.ClientPriceCategory;
 using ApiCompoundItemNacComponent = IxteMex.Api.V7.Data.Assortment.CompoundItemNacComponent;
 using ApiConception = IxteMex.Api.V7.Data.Organization.Conception;
-using ICurrency = IxteMex.Api.Data.Organization.ICurrency;
 using ApiDealDiscount = IxteMex.Api.V7.Data.Assortment.DealDiscount;
 using ApiDealDiscountProduct = IxteMex.Api.V7.Data.Assortment.DealDiscountProduct;
 using ApiExtendedCustomer = IxteMex.Api.V7.Data.Customers.ExtendedCustomer;

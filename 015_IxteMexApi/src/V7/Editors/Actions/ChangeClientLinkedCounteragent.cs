@@ -87,7 +87,7 @@ public IUser LinkedCounteragent
 		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
 			if (Client is INewEntityStub)
-				((NewEntityStub)Client).CheckNewEntityStub(sessionNumber, actionIndex);
+				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Client, sessionNumber, actionIndex);
 		}
 		
 		public override string ToString()

@@ -84,7 +84,7 @@ public IClientStub Client
 		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
 			if (Client is INewEntityStub)
-				((NewEntityStub)Client).CheckNewEntityStub(sessionNumber, actionIndex);
+				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Client, sessionNumber, actionIndex);
 		}
 		
 		public override string ToString()

@@ -40,9 +40,6 @@ using IRestaurantBouquet = Brarovo.CashServer.Services.Data.Orders.IRestaurantBo
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 using ITable = Brarovo.CashServer.Services.Data.ITable;
 using MenuContext = Brarovo.CashServer.Services.MenuContext;
-using MoneyCounter = IxteMex.Api.Data.Organization.MoneyCounter;
-using OtherBouquetCategory = IxteMex.Api.Data.Orders.OtherBouquetCategory;
-using PreOrderRefusingReason = IxteMex.Api.Data.Orders.PreOrderRefusingReason;
 using StopListItemStatus = Brarovo.Data.StopListItemStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions

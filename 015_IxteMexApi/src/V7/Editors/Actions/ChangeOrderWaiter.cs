@@ -35,9 +35,6 @@ using IOrganization = Brarovo.CashServer.Services.Data.IOrganization;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using IRestaurantBouquet = Brarovo.CashServer.Services.Data.Orders.IRestaurantBouquet;
 using MenuContext = Brarovo.CashServer.Services.MenuContext;
-using MoneyCounter = IxteMex.Api.Data.Organization.MoneyCounter;
-using OtherBouquetCategory = IxteMex.Api.Data.Orders.OtherBouquetCategory;
-using PreOrderRefusingReason = IxteMex.Api.Data.Orders.PreOrderRefusingReason;
 using StopListItemStatus = Brarovo.Data.StopListItemStatus;
 
 namespace IxteMex.Api.V7.Editors.Actions

@@ -171,11 +171,11 @@ namespace IxteMex.Api.V8.Editors.Actions
             // order must be an existing IBaseOrderEntity. The component is only checked when it is
             // new.
             if (Order is INewEntityStub)
-                ((NewEntityStub)Order).CheckNewEntityStub(sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                ((IEntity)Order).CheckExistingEntityStub<IBaseOrderEntity>();
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
             if (Component is INewEntityStub)
-                ((NewEntityStub)Component).CheckNewEntityStub(sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((NewEntityStub)Component, sessionNumber, actionIndex);
         }
 
         public override string ToString()

@@ -212,7 +212,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
 			// A component stub is checked only when it is new. An existing one is found through
 			// the order while the changes are written.
 			if (Component is INewEntityStub)

@@ -207,7 +207,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>(Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
 			// A compound item that isn't new needs no check here, because its existence is checked
 			// when the order is resolved.
 			if (CompoundItem is INewEntityStub)

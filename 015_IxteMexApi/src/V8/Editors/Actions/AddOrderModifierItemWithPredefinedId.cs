@@ -203,14 +203,14 @@ namespace IxteMex.Api.V8.Editors.Actions
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
             if (Order is INewEntityStub)
-                ((NewEntityStub)Order).CheckNewEntityStub(sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                ((IEntity)Order).CheckExistingEntityStub<IBaseOrderEntity>();
+                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IEntity)Order);
 
             // The product line is checked only when it is a new-entity stub; an existing line is
             // not type-checked here.
             if (ProductItem is INewEntityStub)
-                ((NewEntityStub)ProductItem).CheckNewEntityStub(sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((NewEntityStub)ProductItem, sessionNumber, actionIndex);
         }
 
         public override string ToString()
