@@ -273,7 +273,7 @@ namespace IxteMex.Api.V7 {
                         if (orders.Any(o => o.Status == OrderStatus.NOT_PAID)) {
                             EditSessionWriter.CheckPermission(user, "transfer unclosed billed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS);
                         } else {
-                            EditSessionWriter.CheckPermission(user, PermissionsCheckMode.ALL, "transfer unclosed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS, Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
+                            EditSessionWriter.CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.All, "transfer unclosed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS, Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
                         }
                     }
 

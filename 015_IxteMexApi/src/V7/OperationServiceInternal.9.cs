@@ -133,7 +133,7 @@ namespace IxteMex.Api.V7
 						}
 						else
 						{
-							EditSessionWriter.CheckPermission(user, PermissionsCheckMode.CheckAllPermissions, "transfer unclosed orders",
+							EditSessionWriter.CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.All, "transfer unclosed orders",
 								Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS,
 								Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
 						}

@@ -147,7 +147,7 @@ namespace IxteMex.Api.V7.Editors {
 			}
 		}
 
-		internal static void CheckExistingEntityStub<TFrontEntity>([NotNull] IEntity entity) where TFrontEntity : class, ISynchronizedFrontEntity {
+		internal static void CheckExistingEntityStub<TFrontEntity>([NotNull] IxteMex.Api.Data.Common.IEntity entity) where TFrontEntity : class, ISynchronizedFrontEntity {
 			var versionedEntity = entity as IVersionedEntity;
 			if (versionedEntity != null) {
 				TFrontEntity frontEntity = Services.FrontEntities.Get<TFrontEntity>(versionedEntity.Id);

@@ -24,6 +24,7 @@ using Brarovo.Framework;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V7.Editors {
+    using PermissionsCheckMode = Brarovo.CashServer.Services.PermissionsCheckMode;
     #region Utils
     internal sealed partial class EditSessionWriter : IDisposable {
         /// <summary>

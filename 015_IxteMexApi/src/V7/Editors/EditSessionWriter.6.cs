@@ -334,7 +334,7 @@ namespace IxteMex.Api.V7.Editors
 		{
 			if (entityStub is INewOrderGuestItemStub)
 			{
-				return (IBaseOrderGuest)entityStubs[entityStub.ActionNumber];
+				return (IBaseOrderGuest)entityStubs[((NewEntityStub)entityStub).ActionNumber];
 			}
 
 			var convertedGuest = convert();

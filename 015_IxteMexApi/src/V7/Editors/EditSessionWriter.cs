@@ -225,7 +225,7 @@ namespace IxteMex.Api.V7.Editors
 			}
 		}
 
-		internal static void PrecheckAddress(AddressDto address)
+		internal static void PrecheckAddress(IxteMex.Api.Data.Brd.AddressDto address)
 		{
 			// A missing address is allowed and is not checked.
 			if (address == null)

@@ -76,7 +76,7 @@ public IUser LinkedCounteragent
 			var client = createdEntities.GetClient(context.CachedEntities, Client);
 			// The stub is resolved to a server user only when one is given, so null passes through
 			// to Apply as "no link".
-			var linkedCounteragent = LinkedCounteragent == null ? null : LinkedCounteragent.GetUser();
+			var linkedCounteragent = LinkedCounteragent == null ? null : EditSessionWriter.GetUser(LinkedCounteragent);
 
 			// The check comes before Apply so a non-supplier never reaches the cached client.
 			CheckArguments(client, linkedCounteragent, context);

@@ -18,7 +18,7 @@ internal sealed class ChangeClientMarketingSource : IEditActionBase
 		private static void Apply(IMarketingSource marketingSource, ICustomerBuilder client, SessionContext context)
 		{
 			// A null source is stored as null rather than resolved.
-			client.MarketingSource = marketingSource != null ? marketingSource.GetMarketingSource() : null;
+			client.MarketingSource = marketingSource != null ? EditSessionWriter.GetMarketingSource(marketingSource) : null;
 		}
 public IMarketingSource MarketingSource
         {
