@@ -32,7 +32,6 @@ using IxteMex.Core.Directories;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
 using ICity = Brarovo.CashServer.Services.Data.ICity;
-using UICustomer = IxteMex.Api.Data.Organization.Customer;
 using IxteMex.Api.Data.Templates;
 using IxteMex.Api.Data.Suppliers;
 using IxteMex.Api.Data.Stock;

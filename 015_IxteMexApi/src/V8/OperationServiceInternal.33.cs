@@ -28,7 +28,6 @@ using IxteMex.Api.V8.Utilities;
 using IxteMex.Api.Data.Kitchen;
 using ServiceUser = Brarovo.CashServer.Services.Data.IUser;
 using ServiceOrderItem = Brarovo.CashServer.Services.Data.Orders.IOrderItem;
-using LocationType = IxteMex.Api.Data.View.SelectionMenu.LocationType;
 
 namespace IxteMex.Api.V8
 {

@@ -38,7 +38,6 @@ using IxteMex.Api.V8.Data.Security;
 using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
 using ICashSessionInfo = IxteMex.Api.Data.Accounting.ICashSessionInfo;
-using IDataTypeTimestampRange = IxteMex.Api.Data.Common.IDataTypeTimestampRange;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 using IxteMex.Api.Extensions.Remoting;
 

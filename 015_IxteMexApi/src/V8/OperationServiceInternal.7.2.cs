@@ -80,7 +80,6 @@ using IxteMex.Api.V10.Data.Organization;
 using Brarovo.Data.Services.Exchange.Braratro.Client.DTO;
 using OperationResult = IxteMex.Api.V10.Data.OperationResult;
 using PaymentType = IxteMex.Api.V10.Data.Payments.PaymentType;
-using IOrderPaymentItem = IxteMex.Api.Data.Orders.IOrderPaymentItem;
 using IxteMex.Api.V10.Operations;
 using IxteMex.Api.V10.Exceptions;
 using IInternalPaymentDataExtension = Brarovo.CashServer.Services.Data.Payments.IInternalPaymentDataExtension;

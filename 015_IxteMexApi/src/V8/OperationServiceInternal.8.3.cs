@@ -24,7 +24,6 @@ using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
 using Brarovo.Framework.Common.Log;
-using IWebUser = IxteMex.Api.Data.Users.IWebUser;
 using V8Data = IxteMex.Api.V8.Data;
 
 namespace IxteMex.Api.V8 {

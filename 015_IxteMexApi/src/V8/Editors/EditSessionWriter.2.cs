@@ -27,7 +27,6 @@ using IxteMex.Api.V8.Editors.Fiscal;
 using IxteMex.Api.V8.Framework.Exceptions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using ExceptionFactory = IxteMex.Api.Exceptions.ExceptionFactory;
 
 namespace IxteMex.Api.V8.Editors {
     /// <summary>

@@ -56,7 +56,6 @@ using IxteMex.Api.V8.Data.Devices;
 using IxteMex.Api.V8.Data.GiftCards;
 using IxteMex.Api.V8.Data.Options;
 using IxteMex.Api.V8.Data.Orders;
-using IxteMex.Api.Data.Settings.Stock;
 using IxteMex.Api.V8.Data.View;
 using IxteMex.Api.V8.Emulation;
 using IxteMex.Api.V8.Extensions;
@@ -70,11 +69,11 @@ using IxteMex.Api.Convert.V5;
 using IxteMex.Api.V8.Extensions.Stocks;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Internal.View.V8;
-using AbortEvaluationException = IxteMex.Api.Exceptions.AbortEvaluationException;
 using SessionType = Brarovo.CashServer.Services.SessionType;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using Permission = Brarovo.Data.Permission;
+using Gender = IxteMex.Api.Data.Brd.Gender;
 
 namespace IxteMex.Api.V8.Editors
 {

@@ -363,7 +363,7 @@ namespace IxteMex.Api.V8.Editors {
         /// <summary>
         /// Converts an API address into the server address, copying each field in order.
         /// </summary>
-        internal static Brarovo.CashServer.Services.Data.Address ConvertAddress(AddressDto address)
+        internal static Brarovo.CashServer.Services.Data.Address ConvertAddress(IxteMex.Api.Data.Brd.AddressDto address)
         {
             if (address == null)
                 throw new ArgumentNullException("address");

@@ -226,7 +226,7 @@ namespace IxteMex.Api.V8.Editors
             // A stub for an entity created in this session has no live counterpart in the order
             // yet, so it is resolved from the session's own results rather than by id.
             if (entityStub is INewOrderGuestItemStub)
-                return (IBaseOrderGuest) entityStubs[entityStub.ActionNumber];
+                return (IBaseOrderGuest) entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
             // Only existing entities reach the lookup. Null from it means the id is not in the
             // order, and that is reported as a missing entity instead of being passed on.
@@ -241,7 +241,7 @@ namespace IxteMex.Api.V8.Editors
         internal static Brarovo.CashServer.Services.Data.Orders.IOrderCombo GetOrderCombo(IDictionary<int, object> entityStubs, [NotNull] IOrderComboStub entityStub, [NotNull] Func<Brarovo.CashServer.Services.Data.Orders.IOrderCombo> convert)
         {
             if (entityStub is INewOrderComboStub)
-                return (Brarovo.CashServer.Services.Data.Orders.IOrderCombo) entityStubs[entityStub.ActionNumber];
+                return (Brarovo.CashServer.Services.Data.Orders.IOrderCombo) entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
             var stub = convert.Invoke();
             if (stub == null)
@@ -253,7 +253,7 @@ namespace IxteMex.Api.V8.Editors
         internal static IRootOrderItemBuilder GetOrderRootItem(IDictionary<int, object> entityStubs, [NotNull] IOrderRootItemStub entityStub, [NotNull] Func<IRootOrderItemBuilder> convert)
         {
             if (entityStub is INewOrderRootItemStub)
-                return (IRootOrderItemBuilder) entityStubs[entityStub.ActionNumber];
+                return (IRootOrderItemBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
             var stub = convert.Invoke();
             if (stub == null)
@@ -266,7 +266,7 @@ namespace IxteMex.Api.V8.Editors
         internal static ICookingOrderItemBuilder GetOrderCookingItem(IDictionary<int, object> entityStubs, [NotNull] IOrderCookingItemStub entityStub, [NotNull] Func<ICookingOrderItemBuilder> convert)
         {
             if (entityStub is INewOrderCookingItemStub)
-                return (ICookingOrderItemBuilder) entityStubs[entityStub.ActionNumber];
+                return (ICookingOrderItemBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
             var stub = convert.Invoke();
             if (stub == null)
@@ -279,7 +279,7 @@ namespace IxteMex.Api.V8.Editors
         internal static IProductOrderItemBuilder GetOrderProductItem(IDictionary<int, object> entityStubs, [NotNull] IOrderProductItemStub entityStub, [NotNull] Func<IProductOrderItemBuilder> convert)
         {
             if (entityStub is INewOrderProductItemStub)
-                return (IProductOrderItemBuilder) entityStubs[entityStub.ActionNumber];
+                return (IProductOrderItemBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
             var stub = convert.Invoke();
             if (stub == null)
@@ -292,7 +292,7 @@ namespace IxteMex.Api.V8.Editors
         internal static ITimePayServiceOrderItemBuilder GetOrderServiceItem(IDictionary<int, object> entityStubs, IOrderServiceItemStub entityStub, [NotNull] Func<ITimePayServiceOrderItemBuilder> convert)
         {
             if (entityStub is INewOrderServiceItemStub)
-                return (ITimePayServiceOrderItemBuilder) entityStubs[entityStub.ActionNumber];
+                return (ITimePayServiceOrderItemBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
             var stub = convert.Invoke();
             if (stub == null)
@@ -305,7 +305,7 @@ namespace IxteMex.Api.V8.Editors
         internal static IRateScheduleEntryBuilder GetOrderServiceItemPeriod(IDictionary<int, object> entityStubs, IOrderServiceItemPeriodStub entityStub, [NotNull] Func<IRateScheduleEntryBuilder> convert)
         {
             if (entityStub is INewOrderServiceItemPeriodStub)
-                return (IRateScheduleEntryBuilder) entityStubs[entityStub.ActionNumber];
+                return (IRateScheduleEntryBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
             var stub = convert.Invoke();
             if (stub == null)
@@ -318,7 +318,7 @@ namespace IxteMex.Api.V8.Editors
         internal static ICompoundOrderItemBuilder GetOrderCompoundItem(IDictionary<int, object> entityStubs, IOrderCompoundItemStub entityStub, [NotNull] Func<ICompoundOrderItemBuilder> convert)
         {
             if (entityStub is INewOrderCompoundItemStub)
-                return (ICompoundOrderItemBuilder) entityStubs[entityStub.ActionNumber];
+                return (ICompoundOrderItemBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
             var stub = convert.Invoke();
             if (stub == null)
@@ -331,7 +331,7 @@ namespace IxteMex.Api.V8.Editors
         internal static ICompoundItemComponentBuilder GetOrderCompoundItemComponent(IDictionary<int, object> entityStubs, [NotNull] IOrderCompoundItemComponentStub entityStub, [NotNull] Func<ICompoundItemComponentBuilder> convert)
         {
             if (entityStub is INewOrderCompoundItemComponentStub)
-                return (ICompoundItemComponentBuilder) entityStubs[entityStub.ActionNumber];
+                return (ICompoundItemComponentBuilder) entityStubs[((NewEntityStub)entityStub).ActionNumber];
 
             var stub = convert.Invoke();
             if (stub == null)

@@ -1,5 +1,4 @@
 using System;
-using ApiDeliverySettings = IxteMex.Api.Data.Brd.DeliveryBrdSettings;
 using ApiDeliverySmsNotificationTemplates = IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates;
 using ApiDeliveryPaymentTimeOption = IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption;
 using ApiDeliveryPrintBillTimeOption = IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption;

@@ -4,8 +4,6 @@ namespace IxteMex.Api.V8.OperationContexts
 	using Extensions;
 	using CashServer.Services.Api;
 	using IxteMex.Api.Data.Payments;
-	using IxteMex.Api.Editors.EditSessions;
-	using IxteMex.Api.Editors.EditTransactionContexts;
 	using IxteMex.Api.Extensions;
 	using IxteMex.Api.OperationContexts;
 

@@ -128,15 +128,15 @@ namespace IxteMex.Api.V8.Editors.Actions
             var realAmount = Amount;
             var realPayableAmount = PayableAmount;
             var realPredefinedPrice = PredefinedPrice;
-            var realModifier = Modifier.GetProduct();
-            var realParentGroup = ParentGroup == null ? null : ParentGroup.GetProductGroup();
+            var realModifier = EditSessionWriter.GetProduct(Modifier);
+            var realParentGroup = ParentGroup == null ? null : EditSessionWriter.GetProductGroup(ParentGroup);
             // Order and component are resolved through createdEntities first, so stubs created by
             // earlier actions in the same session map to the entities those actions built.
             var realOrder = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
             var realComponent = EditSessionWriter.GetOrderCompoundItemComponent(
                 createdEntities,
                 Component,
-                () => Component.ConvertOrderCompoundItemComponent(realOrder));
+                () => EditSessionWriter.ConvertOrderCompoundItemComponent(Component, realOrder));
             // Checks run on resolved entities just before writing, so a failure throws before the
             // component is changed.
             CheckArguments(

@@ -163,15 +163,15 @@ namespace IxteMex.Api.V8.Editors.Actions
             var realAmount = Amount;
             var realPayableAmount = PayableAmount;
             var realPredefinedPrice = PredefinedPrice;
-            var realModifier = Modifier.GetProduct();
-            var realParentGroup = ParentGroup == null ? null : ParentGroup.GetProductGroup();
+            var realModifier = EditSessionWriter.GetProduct(Modifier);
+            var realParentGroup = ParentGroup == null ? null : EditSessionWriter.GetProductGroup(ParentGroup);
             // Resolving through createdEntities lets this action target an order or line that an
             // earlier action in the same session created.
             var realOrder = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
             var realProductItem = EditSessionWriter.GetOrderProductItem(
                 createdEntities,
                 ProductItem,
-                () => ProductItem.ConvertOrderProductItem(realOrder));
+                () => EditSessionWriter.ConvertOrderProductItem(ProductItem, realOrder));
             CheckArguments(
                 realId,
                 realAmount,

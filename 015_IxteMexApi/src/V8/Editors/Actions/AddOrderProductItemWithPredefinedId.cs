@@ -51,7 +51,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Front;
 using Brarovo.CashServer.Services.Front.BackOfficeMode;
 using Brarovo.CashServer.Services.Stoplists;
-using DiscountEntry = IxteMex.Api.Data.Orders.DiscountEntry;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {

@@ -19,6 +19,7 @@ using IOrderType = IxteMex.Api.Data.Organization.IOrderType;
 using OrderServiceTypes = IxteMex.Api.Data.Organization.OrderServiceTypes;
 using IUser = IxteMex.Api.Data.Security.IUser;
 using CashServerData = Brarovo.CashServer.Services.Data;
+using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {
