@@ -24,7 +24,6 @@ namespace IxteMex.Api.V6
 	using CashServer.Services.MainCash;
 	using Devices;
 	using Devices.ChequeTaskProcessor;
-	using Devices.Scale;
 	using Exceptions;
 	using Extensions;
 	using Front.Common;

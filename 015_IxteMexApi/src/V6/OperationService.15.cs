@@ -5,14 +5,14 @@ namespace IxteMex.Api.V6
 	using Brarovo.CashServer.Services.Data.LockInfo;
 	using IxteMex.Api.Ipc;
 
-	using IxteMex.Api.V6.Data.Assortment;
-	using IxteMex.Api.V6.Data.Kitchen;
-	using IxteMex.Api.V6.Data.Orders;
-	using IxteMex.Api.V6.Data.Organization;
-	using IxteMex.Api.V6.Data.Organization.Sections;
-	using IxteMex.Api.V6.Data.ProductStocks;
-	using IxteMex.Api.V6.Data.Security;
-	using IxteMex.Api.V6.Exceptions;
+	using IxteMex.Api.Data.Assortment;
+	using IxteMex.Api.Data.Kitchen;
+	using IxteMex.Api.Data.Orders;
+	using IxteMex.Api.Data.Organization;
+	using IxteMex.Api.Data.Organization.Sections;
+	using IxteMex.Api.Data.ProductStocks;
+	using IxteMex.Api.Data.Security;
+	using IxteMex.Api.Exceptions;
 
 	using SourceData = Brarovo.CashServer.Services.Data;
 

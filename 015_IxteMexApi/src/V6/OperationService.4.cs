@@ -7,7 +7,6 @@ using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Payments.External;
 using IxteMex.Api.Data.Print;
 using IxteMex.Api.Data.Search;
 using IxteMex.Api.Data.Security;

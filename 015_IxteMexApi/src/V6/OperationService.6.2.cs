@@ -22,7 +22,6 @@ using IxteMex.Api.V6.Data.Security;
 using IxteMex.Api.V6.Devices;
 using IxteMex.Api.V6.Editors;
 using IxteMex.Api.V6.Exceptions;
-using SpecificOrderItemType = IxteMex.Api.Data.Orders.SpecificOrderItemType;
 using IPaymentType = IxteMex.Api.V6.Data.Payments.IPaymentType;
 using DomainObjects = Brarovo.CashServer.Services.Data.ApiModel.DomainObjects;
 

@@ -6,10 +6,8 @@ namespace IxteMex.Api.Devices
     /// <summary>
     /// A plug-in that makes cash registers of one kind (registered through IOperationService.RegisterCashRegisterFactory).
     /// </summary>
-    public interface ICashRegisterFactory
+    public interface ICashRegisterFactory : IDeviceFactory
     {
-        string CodeName { get; }
-
         ICashRegister Create(Guid deviceId, CashRegisterSettings settings);
     }
 }

@@ -4,9 +4,6 @@ using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using IxteMex.Api.Data.Common;
-using IBaseOrderEntity = IxteMex.Api.Data.Orders.IBaseOrderEntity;
-using IBaseOrderGuest = IxteMex.Api.Data.Orders.IBaseOrderGuest;
-using IInventoryOperation = IxteMex.Api.Data.View.IInventoryOperation;
 using ITable = IxteMex.Api.Data.Organization.Sections.ITable;
 
 namespace IxteMex.Api.V6.Data {

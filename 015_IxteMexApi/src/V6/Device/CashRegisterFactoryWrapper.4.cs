@@ -13,7 +13,6 @@ using IxteMex.Api.V6.Extensions;
 using ICashRegister = IxteMex.Api.Devices.ICashRegister;
 using IPrinterRef = IxteMex.Api.Data.Print.IPrinterRef;
 using IViewManager = IxteMex.Api.UI.IViewManager;
-using ICurrentlyAcceptedOrderInfo = IxteMex.Api.Data.Device.ICurrentlyAcceptedOrderInfo;
 using ICashRegisterSettings = Brarovo.CashServer.Services.Data.Device.ICashRegisterSettings;
 using IDeviceSettings = Brarovo.CashServer.Services.Data.Device.IDeviceSettings;
 using CashRegisterSettings = IxteMex.Api.Data.Device.Settings.CashRegisterSettings;

@@ -22,7 +22,6 @@ using ICashRegister = IxteMex.Api.Devices.ICashRegister;
 using IPrinterRef = IxteMex.Api.Data.Print.IPrinterRef;
 using IViewManager = IxteMex.Api.UI.IViewManager;
 using ITenderConfiguration = IxteMex.Api.Data.PaymentRegistration.ITenderConfiguration;
-using ICurrentlyAcceptedOrderInfo = IxteMex.Api.Data.Device.ICurrentlyAcceptedOrderInfo;
 using ChequeTask = Brarovo.Data.ChequeTask;
 using CashRegisterResult = Brarovo.Data.CashRegisterResult;
 using CashRegisterStatusField = Brarovo.Data.CashRegisterStatusField;
