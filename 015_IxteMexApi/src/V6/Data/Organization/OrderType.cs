@@ -25,7 +25,7 @@ namespace IxteMex.Api.V6.Data.Organization
         {
             Name = (string) info.GetValue("Name", typeof(string));
             // Renaming or renumbering OrderServiceTypes members changes how stored values decode.
-            OrderServiceType = (OrderServiceTypes) info.GetValue("OrderServiceType", (typeof(OrderServiceTypes)));
+            OrderServiceType = (OrderServiceType) info.GetValue("OrderServiceType", (typeof(OrderServiceType)));
             IsDefaultForServiceType = (bool) info.GetValue("IsDefaultForServiceType", typeof(bool));
             IsActive = (bool) info.GetValue("IsActive", typeof(bool));
         }
@@ -47,7 +47,7 @@ namespace IxteMex.Api.V6.Data.Organization
 
         public string Name { get; set; }
 
-        public OrderServiceTypes OrderServiceType { get; set; }
+        public OrderServiceType OrderServiceType { get; set; }
 
         public bool IsDefaultForServiceType { get; set; }
 
