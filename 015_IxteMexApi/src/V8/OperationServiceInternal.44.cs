@@ -247,7 +247,7 @@ namespace IxteMex.Api.V8
                         }
                         else
                         {
-                            EditSessionWriter.CheckPermission(user, PermissionsCheckMode.ANY, "transfer unclosed orders",
+                            EditSessionWriter.CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.Any, "transfer unclosed orders",
                                 new[] {
                                     Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS,
                                     Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS});

@@ -249,7 +249,7 @@ namespace IxteMex.Api.V8
             }
             else
             {
-              EditSessionWriter.CheckPermission(user, PermissionsCheckMode.OR, "transfer unclosed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS,
+              EditSessionWriter.CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.Any, "transfer unclosed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS,
                                                 Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
             }
           }

@@ -77,6 +77,7 @@ using Gender = IxteMex.Api.Data.Brd.Gender;
 
 namespace IxteMex.Api.V8.Editors
 {
+    using PermissionsCheckMode = Brarovo.CashServer.Services.PermissionsCheckMode;
     // ReSharper disable EntityNameCapturedOnly.Local
     internal sealed partial class EditSessionWriter
     {

@@ -19,16 +19,17 @@ using IxteMex.Api.EntitiesCache;
 using IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V8.Editors {        
+	using PermissionsCheckMode = Brarovo.CashServer.Services.PermissionsCheckMode;
 	internal sealed partial class EditSessionWriter : IDisposable {
 		#region Permissions
 
 		internal static void CheckPermission(IUser user, PermissionsCheckMode checkMode, string actionPermissionsNeededFor, params Permission[] permissions) {
-			// With And every listed permission is required, with Or any one; the message reflects
+			// With All every listed permission is required, with Any any one; the message reflects
 			// the mode used.
 			if (!user.Allowed(checkMode, permissions)) {
 				throw new PermissionDeniedException(
 					string.Format("Access denied. User {0} ({1}) must have {2} of {3} permissions to {4}.", user.Name, user.Id,
-					              checkMode == PermissionsCheckMode.And ? "all" : "any",
+					              checkMode == PermissionsCheckMode.All ? "all" : "any",
 					              string.Join(", ", permissions.Select(p => p.LocalName)), actionPermissionsNeededFor),
 					permissions.Select(p => p.Code).ToArray(),
 					permissions.Select(p => p.LocalName).ToArray());
@@ -183,7 +184,7 @@ namespace IxteMex.Api.V8.Editors {
 
 		internal static void CheckAssignPriceCategoryByCardPermission(IUser user) {
 			// Both card-based permissions are required together, not either one.
-			CheckPermission(user, PermissionsCheckMode.And, "assign price category by card number",
+			CheckPermission(user, PermissionsCheckMode.All, "assign price category by card number",
 				Permission.CAN_INCREASE_AND_DISCOUNT_BY_GUEST_CARD, Permission.CAN_INCREASE_AND_DISCOUNT_BY_CARD_NUMBER
 			);
 		}
