@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
-using IxteMex.Common.MVCFramework.ModelInterfaces.TimeManagement;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
 
 namespace IxteMex.Common.Ui.ValueConverters
 {

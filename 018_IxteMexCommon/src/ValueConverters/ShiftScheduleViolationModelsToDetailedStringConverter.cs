@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Data;
 
 using IxteMex.Common.MVCFramework.ModelInterfaces.Extensions;
-using IxteMex.Common.MVCFramework.ModelInterfaces.TimeManagement;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 

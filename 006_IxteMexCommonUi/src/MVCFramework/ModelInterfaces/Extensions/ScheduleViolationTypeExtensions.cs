@@ -2,7 +2,7 @@
 
 using System;
 
-using IxteMex.Common.MVCFramework.ModelInterfaces.TimeManagement;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
 using IxteMex.Localization.Resources;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions

@@ -1,5 +1,5 @@
 using System;
-using IxteMex.Common.MVCFramework.ModelInterfaces.TimeManagement;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
 using IxteMex.Localization.Resources;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces.Extensions

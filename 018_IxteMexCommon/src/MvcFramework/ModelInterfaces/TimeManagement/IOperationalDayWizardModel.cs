@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Linq;
 
-namespace IxteMex.Common.MVCFramework.ModelInterfaces.TimeManagement
+namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement
 {
 	/// <summary>
 	/// Предоставляет визард для закрытия операционного дня.

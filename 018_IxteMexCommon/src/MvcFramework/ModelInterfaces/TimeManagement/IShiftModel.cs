@@ -1,9 +1,9 @@
 using System;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Data;
-using IxteMex.Common.Core.Collections;
+using IxteMex.Common.Ui.Core.Collections;
 
-namespace IxteMex.Common.MVCFramework.ModelInterfaces.TimeManagement
+namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement
 {
 	/// <summary>
 	/// Предоставляет информацию о рабочей смене.

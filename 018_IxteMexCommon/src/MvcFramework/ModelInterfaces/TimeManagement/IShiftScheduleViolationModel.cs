@@ -1,7 +1,7 @@
 using System;
 using Brarovo.CashServer.Services.Data;
 
-namespace IxteMex.Common.MVCFramework.ModelInterfaces.TimeManagement
+namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement
 {
 	/// <summary>
 	/// Предоставляет информацию о нарушении рабочей смены.

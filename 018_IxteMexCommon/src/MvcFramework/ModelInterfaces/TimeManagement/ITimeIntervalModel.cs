@@ -1,7 +1,7 @@
 using System;
 using Brarovo.CashServer.Services.Core;
 
-namespace IxteMex.Common.MVCFramework.ModelInterfaces.TimeManagement
+namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement
 {
 	/// <summary>
 	/// Хранит два <see cref="DateTime"/> для представления пары времени прихода и ухода.

@@ -1,7 +1,7 @@
 using System;
 using IxteMex.Common.MessageBox;
 
-namespace IxteMex.Common.MVCFramework.ModelInterfaces.TimeManagement
+namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement
 {
 	/// <summary>
 	/// Edits a duration; Validate checks Time against TimeMin and TimeMax.
