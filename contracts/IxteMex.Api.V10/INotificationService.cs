@@ -104,25 +104,11 @@ namespace IxteMex.Api
         IObservable<EntityChangedEventArgs<IProductGroup>> ProductGroupChanged { get; }
         IObservable<EntityChangedEventArgs<IProductCategory>> ProductCategoryChanged { get; }
         IObservable<EntityChangedEventArgs<IProductItemCategory>> ProductItemCategoryChanged { get; }
-        IDisposable SubscribeOnBeforeOrderBill(RemotableAction<(IOrder order, IUser diningRoomManager, IOperationService operationService, IViewManager viewManager)> handler);
-        IDisposable SubscribeOnBillChequePrinting(RemotableFunc<Guid, ChequeExtensions> handler);
-        IDisposable SubscribeOnCashChequePrinting(RemotableFunc<Guid, ShortenedChequeExtensions> handler);
-        IDisposable SubscribeOnDocumentInvoicePrinting(RemotableFunc<IDocument, ChequeExtensions> handler);
-        IDisposable SubscribeOnOrderStorned(RemotableAction<(IOrder order, Guid reserveId, IUser user)> handler);
-        IDisposable SubscribeOnReserveRestored(RemotableAction<(IReserve reserve, Guid newReserveId)> handler);
-        IDisposable SubscribeOnOrderSplittedByCashRegisters(RemotableAction<(IOrder order, Guid[] newOrderIds, IUser user)> handler);
-        IDisposable SubscribeOnBeforeAddOrderItems(RemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> items, IReadOnlyCollection<IOrderCompoundItemComponent> compoundItemsComponents, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)> handler);
-        IDisposable SubscribeOnBeforeDeletePrintedItems(RemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> items, IReadOnlyCollection<IOrderModifierItem> modifiers, IDeletionMethod deletionMethod, IUser user, IViewManager viewManager)> handler);
         INotification<(IOrder order, IReadOnlyCollection<IOrderRootItem> items, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)> BeforeDeleteNonPrintedItems { get; }
-        IDisposable SubscribeOnBeforeDeleteNonPrintedItems(RemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> items, IReadOnlyCollection<IOrderModifierItem> modifiers, IUser user, IViewManager viewManager)> handler);
         INotification<(IOrder order, IUser user, IViewManager viewManager)> BeforeDeleteOrder { get; }
-        IDisposable SubscribeOnBeforeDeleteOrder(RemotableAction<(IOrder order, IUser user, IViewManager viewManager)> handler);
         INotification<(string barcode, IOrder order, IOperationService operationService, IViewManager viewManager), bool> OrderEditBarcodeScanned { get; }
-        IDisposable SubscribeOnOrderEditBarcodeScanned(RemotableFunc<(string barcode, IOrder order, IOperationService operationService, IViewManager viewManager), bool> handler);
         INotification<(CardInputDialogResult data, IOrder order, IOperationService operationService, IViewManager viewManager), bool> OrderEditCardSlided { get; }
-        IDisposable SubscribeOnOrderEditCardSlided(RemotableFunc<(CardInputDialogResult data, IOrder order, IOperationService operationService, IViewManager viewManager), bool> handler);
         INotification<(IOrder Order, bool IsClosingOrderTask), IPointOfSale> BillChequePosResolving { get; }
-        IDisposable SubscribeOnBillChequePosResolving(RemotableFunc<(IOrder Order, bool IsClosingOrderTask), IPointOfSale> handler);
         INotification<ValueTuple<IOrder, IViewManager, IOperationService>> BeforeProceedOrderPayment { get; }
         IDisposable SubscribeOnBeforeProceedOrderPayment(IRemotableAction<ValueTuple <IOrder, IViewManager, IOperationService>> handler);
         INotification<ValueTuple<Guid, IViewManager>, GetEInvoiceNumberResult> GetEInvoiceNumber { get; }
@@ -158,17 +144,6 @@ namespace IxteMex.Api
         IDisposable SubscribeOnChildOrderCreated(IRemotableAction<ValueTuple<IOrder, IOrder, IOperationService, UI.IViewManager>> handler);
         INotification<IDictionary<string, string>, IReadOnlyCollection<string>> BeforeCustomDataClear { get; }
         IDisposable SubscribeOnBeforeCustomDataClear(IRemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>> handler);
-        IDisposable SubscribeOnBeforeDoCheque(RemotableAction<(IOrder, IReadOnlyCollection<IPaymentItem>, IOperationService, IViewManager)> handler);
-        IDisposable SubscribeOnBeforeOrganizationDetailsEdited(RemotableAction<(IOrder, IViewManager)> handler);
-        IDisposable SubscribeOnCurrentCultureChanged(RemotableAction<(CultureInfo, CultureInfo)> handler);
-        IDisposable SubscribeOnBeforePaymentAdded(RemotableAction<(IPaymentItem, IOrder, IViewManager)> handler);
-        IDisposable SubscribeOnChildOrderCreated(RemotableAction<(IOrder, IOrder, IOperationService, IViewManager)> handler);
-        IDisposable SubscribeOnBeforeCustomDataClear(RemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>> handler);
-        IDisposable SubscribeOnBeforeProceedOrderPayment(RemotableAction<(IOrder, IViewManager, IOperationService)> handler);
-        IDisposable SubscribeOnGetEInvoiceNumber(RemotableFunc<(Guid, IViewManager), GetEInvoiceNumberResult> handler);
-        IDisposable SubscribeOnConfirmEInvoiceNumberProcessed(RemotableFunc<(Guid, bool), bool> handler);
-        IDisposable SubscribeOnPartialOrderItemsRemovalTypeSelected(RemotableAction<(Guid, IReadOnlyCollection<(Guid, decimal)>, Guid)> handler);
-        IDisposable SubscribeOnRemovalTypeSelected(RemotableAction<(Guid, Guid)> handler);
         IObservable<EntityChangedEventArgs<IDiscountCard>> DiscountCardChanged { get; }
         IObservable<EntityChangedEventArgs<IProductStocksList>> ProductStocksListChanged { get; }
         IObservable<EntityChangedEventArgs<IDeliveryCancelCause>> DeliveryCancelCauseChanged { get; }

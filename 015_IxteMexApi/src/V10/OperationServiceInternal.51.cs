@@ -23,6 +23,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Telemetry = Brarovo.Telemetry;
 using Document = IxteMex.Api.Data.Print.Document;
+using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
 
 namespace IxteMex.Api.V10
 {

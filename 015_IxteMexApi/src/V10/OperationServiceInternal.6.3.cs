@@ -46,6 +46,7 @@ using SysInfo;
 using DeliverySchedule = Brarovo.Data.DeliverySchedule;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using IUser = Brarovo.CashServer.Services.Data.IUser;
 
 namespace IxteMex.Api.V10 {
     /// <summary>

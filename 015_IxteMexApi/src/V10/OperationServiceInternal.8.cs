@@ -30,6 +30,7 @@ namespace IxteMex.Api.V10
     using DeviceException = IxteMex.Api.Exceptions.DeviceException;
     using OrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
     using ReserveStatus = Brarovo.Data.ReserveStatus;
+    using ICookingPlaceType = Brarovo.CashServer.Services.Data.ICookingPlaceType;
 
     /// <summary>
     /// Internal implementation of the <see cref="IOperationService"/>.

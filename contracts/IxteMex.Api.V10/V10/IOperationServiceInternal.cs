@@ -140,15 +140,10 @@ namespace IxteMex.Api.V10
         IProductGroup TryGetParentByProduct(IProduct product);
         IReadOnlyList<IRestaurantSection> GetIncludedInMenuSectionsByProduct(IProduct product);
         IReadOnlyList<IRestaurantSection> TryGetIncludedInMenuSectionsByProduct(IProduct product);
-        (Guid, IDisposable) AddButtonToDeliveriesScreen(String caption, Boolean isChecked, Boolean isEnabled, RemotableAction<(IViewManager viewManager, (Guid buttonId, String caption, Boolean isChecked, String iconGeometry) buttonState)> callback, String iconGeometry);
         void UpdateDeliveriesScreenButtonState(Guid buttonId, String caption, Boolean? isChecked, Boolean? isEnabled, String iconGeometry);
         void UpdatePaymentScreenButtonState(Guid buttonId, String caption, Boolean? isChecked, Boolean? isEnabled, String iconGeometry);
-        (Guid, IDisposable) AddButtonToDeliveryOrderEditScreen(String caption, Boolean isChecked, Boolean isEnabled, RemotableAction<(IDeliveryOrder order, IOperationService operationService, IViewManager viewManager, (Guid buttonId, String caption, Boolean isChecked, String iconGeometry) buttonState)> callback, String iconGeometry);
         void UpdateDeliveryOrderEditScreenButtonState(Guid buttonId, String caption, Boolean? isChecked, Boolean? isEnabled, String iconGeometry);
         IDisposable AddStatusBarInfo(String text, Boolean isError, Byte rank, Double widthRate);
-        IDisposable RegisterCustomRoundingHandler(RemotableFunc<IOrder, Decimal> callback);
-        IDisposable RegisterBeforeFormatDocumentHandler(RemotableFunc<(Guid processId, Document document), Document> callback);
-        IDisposable RegisterAfterFormatDocumentHandler(RemotableFunc<(Guid processId, Document document), Document> callback);
         IProduct GetProductByBarcode(String barcode, Boolean includeDeleted);
         void ChangeRideExternalCourier(Guid rideId, String courierName, String courierPhone, String courierComment, ICredentials credentials);
         void ChangeRideStatus(Guid rideId, RideStatus newStatus, String statusDetails, ICredentials credentials);
@@ -156,7 +151,6 @@ namespace IxteMex.Api.V10
         void ChangeRideRoutePointVisitInfo(Guid rideId, RoutePointVisitInfo sourceInfo, RoutePointVisitInfo destinationInfo);
         Ride TryGetRideByDeliveryOrderId(Guid orderId);
         IWaiterTeam TryGetWaiterTeamForUser(IUser user);
-        IDisposable RegisterBuildEInvoiceOrderItemsHandler(RemotableFunc<(IOrder order, Guid? paymentId, PaymentSplitMode paymentSplitMode, IReadOnlyCollection<(Guid? productId, decimal amount, Boolean rounded)> roundingItems, IReadOnlyCollection<VatInvoiceOrderItem> orderItems), IReadOnlyCollection<VatInvoiceOrderItem>> callback);
         IReadOnlyList<IOrder> GetOrders(bool includeDeleted, bool excludeDeliveryOrders);
         IReadOnlyList<IDeliveryOrder> GetDeliveryOrders(bool includeDeleted);
         IReadOnlyList<IReserve> GetReserves();
@@ -199,14 +193,6 @@ namespace IxteMex.Api.V10
         void AddOrUpdateKitchevaldeNexternalData(IKitchenOrder order, String key, ExternalDataItem externalDataItem);
         void AddOrUpdateKitchevaldeNexternalData(Guid kitchenOrderId, String key, ExternalDataItem externalDataItem);
         void DeleteKitchevaldeNexternalData(IKitchenOrder order, String key);
-        IDisposable AddButtonToPluginsMenu(string caption, RemotableAction<ValueTuple<IViewManager, IReceiptPrinter>> callback);
-        IDisposable AddButtonToClosedOrderScreen(string caption, RemotableAction<ValueTuple<IViewManager, IOrder, ICashRegisterInfo>> callback, string iconGeometry);
-        IDisposable AddButtonToPastOrderScreen(string caption, RemotableAction<ValueTuple<IViewManager, PastOrder, OrganizationDetailsInfo>> callback, string iconGeometry);
-        IDisposable AddButtonToProductsReturnScreen( string caption, RemotableAction<ValueTuple<IViewManager, Guid, ICashRegisterInfo>> callback);
-        IDisposable AddButtonToOrderEditScreen(string caption, RemotableAction<ValueTuple<IOrder, IOperationService, IViewManager>> callback, string iconGeometry);
-        IDisposable AddButtonToDocumentsScreen(string caption, RemotableAction<ValueTuple<IDocument, IViewManager>> callback, string iconGeometry);
-        (Guid id, IDisposable buttonControl) AddButtonToPaymentScreen(string caption, bool isChecked, bool isEnabled, RemotableAction<ValueTuple<IOrder, IOperationService, IViewManager, (Guid paymentItemId, string paymentItemData, bool isChecked, string iconGeometry)>> callback, string iconGeometry);
-        IDisposable AddButtonToWindowsServiceMenu(string caption, RemotableAction<IViewManager> callback);
         IKitchenOrder TryGetKitchenOrderById(Guid id);
         IKitchenOrder GetKitchenOrderById(Guid id);
         IProductStocksList TryGetProductStocksListById(Guid id);
