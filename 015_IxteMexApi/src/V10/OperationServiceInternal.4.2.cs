@@ -10,7 +10,6 @@ using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Data.Settings;
 using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.View.Backoffice;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 

@@ -13,12 +13,9 @@ using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.DeliveryOrders;
 using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.DiscountCertificates;
-using IxteMex.Api.Editors.PaymentAccounts;
 using IxteMex.Api.Exceptions;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Editors.DataTypes;
 using Brarovo.Framework.Data;
 
 using ChoiceBindingEntry = Brarovo.CashServer.Services.Data.Orders.ChoiceBindingEntry;

@@ -4,7 +4,6 @@ using System.Linq;
 using Brarovo;
 using IxteMex.Api;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Actions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;

@@ -24,8 +24,6 @@ using Brarovo.Framework.Localization.NetCore;
 using Brarovo.Framework.NetCore.Common;
 using IxteMex.Api.Common.Localization;
 using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.EditActions;
-using IxteMex.Api.Editors.Exceptions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;

@@ -47,7 +47,6 @@ using System.Diagnostics.CodeAnalysis;
 using Extensions;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using IxteMex.Api.Data.Orders.ExternalOrderItems;
 using SubPaymentItemData = IxteMex.Api.Data.Payments.SubPaymentItemData;
 
 // ReSharper disable once CheckNamespace

@@ -15,7 +15,6 @@ using IxteMex.Api.Data.Quick;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Data.Settings;
 using IxteMex.Api.Data.View;
-using IxteMex.Api.Data.View.Selectors;
 using ServicesData = Brarovo.CashServer.Services.Data;
 
 #pragma warning disable CS1591

@@ -13,7 +13,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Editors.V10;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Editors.Actions.Data;
 using IxteMex.Api.Exceptions;

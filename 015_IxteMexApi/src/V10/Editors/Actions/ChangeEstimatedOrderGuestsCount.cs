@@ -18,7 +18,6 @@ using IxteMex.Api.Data.Cheating;
 using IxteMex.Api.Data.Customers;
 using IxteMex.Api.Data.Bonus;
 using IxteMex.Api.Data.Shifts;
-using IxteMex.Api.Data.Common.ServicesCommon;
 using IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Resource;

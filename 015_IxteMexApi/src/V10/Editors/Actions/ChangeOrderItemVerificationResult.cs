@@ -7,12 +7,10 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Sessions.Actions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Extensions;
-using ApiOrder = IxteMex.Api.Data.Orders.Order;
 using JetBrains.Annotations;
 
 namespace IxteMex.Api.V10.Editors.Actions

@@ -9,11 +9,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Sessions.Actions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using ApiOrder = IxteMex.Api.Data.Orders.Order;
 using JetBrains.Annotations;
 
 namespace IxteMex.Api.V10.Editors.Actions

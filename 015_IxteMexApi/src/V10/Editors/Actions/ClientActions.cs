@@ -9,7 +9,6 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors.Exceptions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;

@@ -21,8 +21,6 @@ namespace IxteMex.Api.V10.Editors.Actions
     using IxteMex.Api.UI;
 
     using IEntity = IxteMex.Api.Data.Common.IEntity;
-    using IApiOrderEntity = IxteMex.Api.Data.Orders.Order;
-    using IApiOrderItemEntity = IxteMex.Api.Data.Orders.OrderItem;
     using IApiOrderGuestItemEntity = IxteMex.Api.Data.Orders.OrderGuestItem;
 
     /// <summary>
