@@ -6,6 +6,7 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Delivery;
 using IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Extensions;
@@ -442,13 +443,13 @@ namespace IxteMex.Api.V10Preview1
     }
 
     /// <inheritdoc/>
-    public IObservable<EntityChangedEventArgs<ITerminalGroup>> TerminalGroupChanged
+    public IObservable<EntityChangedEventArgs<ITerminalsGroup>> TerminalGroupChanged
     {
   		get
   		{
   			return Services.ServerEntities.Changed
-	    			.Where( e => e.Entity is Services.Data.ITerminalGroup )
-	    			.Select( e => new EntityChangedEventArgs<ITerminalGroup>( new Projector().CreateFrom( e.Entity as Services.Data.ITerminalGroup ), e.EventType.ToApi() ) )
+	    			.Where( e => e.Entity is Services.Data.ITerminalsGroup )
+	    			.Select( e => new EntityChangedEventArgs<ITerminalsGroup>( new Projector().CreateFrom( e.Entity as Services.Data.ITerminalsGroup ), e.EventType.ToApi() ) )
         		.Finally( () => Log.Debug( $"Plugin “{plugin.Name}” unsubscribed from notification “TerminalsGroupChanged”" ) )
 	    			.Publish(
 	    				subscription => {

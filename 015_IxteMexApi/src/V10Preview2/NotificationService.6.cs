@@ -23,6 +23,7 @@ using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IFrontDeliverySettings = IxteMex.Api.Data.Orders.IFrontDeliverySettings;
 using Ride = IxteMex.Api.Data.Brd.Ride;
+using IUser = IxteMex.Api.Data.Security.IUser;
 
 namespace IxteMex.Api.V10Preview2
 {
