@@ -5,16 +5,16 @@ namespace IxteMex.Api.V10Preview1
     using System;
     using System.Collections.Generic;
     using System.Reactive.Subjects;
-    using Data.Brd;
+    using IxteMex.Api.Data.Brd;
     using IxteMex.Api.Data.Cheques;
-    using Data.Documents;
-    using Data.Orders;
-    using Data.Organization;
-    using Data.Security;
+    using IxteMex.Api.Data.Documents;
+    using IxteMex.Api.Data.Orders;
+    using IxteMex.Api.Data.Organization;
+    using IxteMex.Api.Data.Security;
     using JetBrains.Annotations;
-    using OperationContexts;
+    using IxteMex.Api.OperationContexts;
     using IxteMex.Api.V10Preview1.Extensions;
-    using RemotingHelpers;
+    using IxteMex.Api.RemotingHelpers;
     using IxteMex.Api.UI;
 
     [UsedImplicitly(ImplicitUseTargetFlags.WithMembers)]
