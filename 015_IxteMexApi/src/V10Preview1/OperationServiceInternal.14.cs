@@ -30,7 +30,6 @@ using IxteMex.Api.V10Preview1.Editors;
 using IxteMex.Api.V10Preview1.Extensions;
 using Document = IxteMex.Api.Data.Print.Document;
 using Device = IxteMex.Api.Data.Device;
-using View = IxteMex.Api.UI.View;
 using PaymentScreenButtonState = System.ValueTuple<System.Guid, string, bool, string>;
 
 namespace IxteMex.Api.V10Preview1

@@ -45,8 +45,6 @@ using IxteMex.Api.Data.Miscellaneous;
 using IxteMex.Api.Data.Monitoring;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.View;
-using IxteMex.Api.Data.View.Settings;
-using IxteMex.Api.Data.View.WhiteLabel;
 using IxteMex.Api.Data.Yandex.Delivery;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;

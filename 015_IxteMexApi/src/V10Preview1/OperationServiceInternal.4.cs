@@ -56,7 +56,6 @@ using IxteMex.Core.Data;
 using IxteMex.Core.Data.Hardware;
 using IxteMex.Core.Data.Localization;
 using IxteMex.Core.Data.UI;
-using IxteMex.Api.Data.Common.Intervals;
 using IxteMex.Api.Data.Menu;
 using IxteMex.Core.Environment;
 using Brarovo.CashServer.Services.Data.Hardware;

@@ -7,7 +7,6 @@ using JetBrains.Annotations;
 using log4net;
 using log4net.Core;
 using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Content;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;

@@ -36,7 +36,6 @@ using IxteMex.Api.Data.CustomerGroups;
 using Services = IxteMex.Api.V10Preview1.Services;
 using IxteMex.Api.V10Preview1.Data.Orders;
 using IxteMex.Api.V10Preview1.Data.PaymentProcessing;
-using IxteMex.Api.Data.Common.LockInfo;
 using Brarovo.CashServer.Services.Data.DeferredSales;
 using IxteMex.Api.Data.Discounts;
 using IxteMex.Api.Media.Data;

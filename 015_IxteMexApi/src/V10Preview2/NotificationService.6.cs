@@ -10,7 +10,6 @@ using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Common.Peripherals;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;

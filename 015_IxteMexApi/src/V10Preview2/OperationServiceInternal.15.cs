@@ -24,7 +24,6 @@ using IxteMex.Api.Common;
 using IxteMex.Api.Common.Devices;
 using IxteMex.Api.Common.Operations;
 using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common.Extensions;
 using IxteMex.Api.Data.Delivery;
 using IxteMex.Api.Data.Deliveries;
 using IxteMex.Api.Data.Device;

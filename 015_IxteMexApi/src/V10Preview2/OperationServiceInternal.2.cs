@@ -28,7 +28,6 @@ namespace IxteMex.Api.V10Preview2
 	using Data.Security;
 	using Data.Orders;
 	using Data.Orders.Views;
-	using IxteMex.Api.Data.Common.Views;
 	using Data.Payments;
 	using Data.Payments.Methods;
 	using Data.Reserves.Views;
@@ -76,9 +75,6 @@ namespace IxteMex.Api.V10Preview2
 	using IxteMex.Api.V10Extensions;
 	using IxteMex.Api.Common;
 	using IxteMex.Api.Data.General;
-	using IxteMex.Api.Editors.Payment;
-	using IxteMex.Api.Editors.Printing;
-	using IxteMex.Api.Editors.SessionParams;
 	using IxteMex.Api.Exceptions.Aggregator;
 	using IxteMex.Api.V10Editors;
 	using IxteMex.Api.V10Editors.Delivery;

@@ -12,8 +12,6 @@ using IxteMex.Api.Data.Terminal;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Telemetry;
-using Guests = IxteMex.Api.Data.Organization.Guests;
-using Menu = IxteMex.Api.Data.Organization.Menu;
 using Print = IxteMex.Api.Data.Print;
 using WinFormsCore = IxteMex.WinFormsCore;
 

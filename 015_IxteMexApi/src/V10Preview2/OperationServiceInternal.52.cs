@@ -45,7 +45,6 @@ using IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Data.Licensing;
 using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Users;
-using IxteMex.Api.Data.View.PrintTemplates;
 using IxteMex.Api.V10Preview2.Extensions.AgentResultsExtensions;
 using IxteMex.Api.V10Preview2.Extensions.CafeSessionClientExtensions;
 using IxteMex.Api.V10Preview2.Services;
@@ -57,7 +56,6 @@ using IxteMex.Api.V10Preview2.Services.View.PrintTemplates.Templates;
 using IxteMex.Api.V10Preview2.Services.ViewModels;
 using IxteMex.Api.V10Preview2.Services.ViewModels.Editors;
 using IxteMex.Common.MvcFramework.ModelInterfaces.Common.Pocket;
-using IxteMex.Api.Data.Common.Reports;
 using IxteMex.Common.MvcFramework.ModelInterfaces.Common.CafeSession;
 using IxteMex.Common.Stop_list;
 

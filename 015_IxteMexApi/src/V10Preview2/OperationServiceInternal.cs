@@ -39,7 +39,6 @@ using IxteMex.Api.Common;
 using IxteMex.Api.Common.Mvc;
 using IxteMex.Api.Data.Background;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Common.Events;
 using IxteMex.Api.Data.Delivery;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Device.Results;

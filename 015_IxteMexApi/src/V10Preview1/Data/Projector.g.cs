@@ -15,7 +15,6 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders.Schedules;
 using Brarovo.CashServer.Services.Data.Schedule;
 using Brarovo.CashServer.Services.Extensions.Schedules;
-using IdTypeWrapper = IxteMex.Api.Data.Common.IdTypeWrapper;
 using Brarovo.CashServer.Services.Data.Reports;
 using Brarovo.CashServer.Services.Util;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;

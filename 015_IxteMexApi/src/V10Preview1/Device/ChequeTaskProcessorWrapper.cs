@@ -14,7 +14,6 @@ using AgentTasksExtensions = IxteMex.Api.V10Preview1.Extensions.AgentTasksExtens
 using CashRegisterExtensions = Brarovo.CashServer.Services.Extensions.CashRegisterExtensions;
 using DeviceCashRegister = IxteMex.Api.V8.Data.Device.CashRegister;
 using OrganizationDetailsInfoExtensions = Brarovo.CashServer.Services.Extensions.OrganizationDetailsInfoExtensions;
-using User = IxteMex.Api.Data.Security.User;
 using UserExtensions = IxteMex.Api.V7.Extensions.UserExtensions;
 
 namespace IxteMex.Api.V10Preview1.Device {

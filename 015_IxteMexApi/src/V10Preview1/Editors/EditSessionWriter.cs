@@ -34,7 +34,6 @@ namespace IxteMex.Api.V10Preview1.Editors
     using IxteMex.Api.Data.Common;
     using IxteMex.Api.Data.Conversation;
     using IxteMex.Api.Data.Deliveries;
-    using IxteMex.Api.Data.View.Selectors;
     using IxteMex.Api.Exceptions;
     using IxteMex.Api.Infrastructure;
     using IxteMex.Api.Infrastructure.AdvancedRPC;
@@ -42,7 +41,6 @@ namespace IxteMex.Api.V10Preview1.Editors
 
     using DeliveryChangeAction = IxteMex.Api.Data.Deliveries.DeliveryChangeAction;
     using EmptyRemovalType = IxteMex.Api.Data.Masters.EmptyRemovalType;
-    using OrderChangeAction = IxteMex.Api.Data.Orders.OrderChangeAction;
     using WriteoffOptions = IxteMex.Api.Data.Orders.WriteoffOptions;
     using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Common.Extensions;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Device.Results;
 using IxteMex.Api.Data.Device.Settings;

@@ -22,7 +22,6 @@ using FoodValue = IxteMex.Api.Data.Orders.FoodValue;
 using Money = Brarovo.Framework.Common.Money;
 using OrderAdjustmentCause = IxteMex.Api.Data.Orders.OrderAdjustmentCause;
 using OrderItemCourse = IxteMex.Api.Data.Orders.OrderItemCourse;
-using OrderPayment = IxteMex.Api.Data.Orders.OrderPayment;
 using OrderTypesExtensions = IxteMex.Api.V10Preview2.Extensions.OrderTypesExtensions;
 using ProductExtensions = IxteMex.Api.V10Preview2.Extensions.ProductExtensions;
 using RgbColor = Brarovo.CashServer.Services.Data.RgbColor;

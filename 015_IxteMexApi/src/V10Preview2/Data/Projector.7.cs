@@ -25,7 +25,6 @@ using Services.Config;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.MarketingSources;
 using Brarovo.Framework.Data;
-using Discount = IxteMex.Api.Data.Orders.Discount;
 using IBaseOrderGuest = Brarovo.CashServer.Services.Data.IBaseOrderGuest;
 using IBonusCard = Brarovo.Data.IBonusCard;
 using ICustomerRemoveCause = Brarovo.Data.ICustomerRemoveCause;
@@ -105,7 +104,6 @@ using IWorkshopEntity = Brarovo.Data.IWorkshopEntity;
 using LanguageAssociation = Brarovo.Data.LanguageAssociation;
 using KitchenStation = Brarovo.CashServer.Services.Data.Organization.Sections.KitchenStation;
 using Order = IxteMex.Api.Data.Orders.Order;
-using OrderCombo = IxteMex.Api.Data.Orders.OrderCombo;
 using OuterPriceList = Brarovo.Data.OuterPriceList;
 
 namespace IxteMex.Api.V10Preview2.Data

@@ -5,7 +5,6 @@ using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.View.Selectors;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.ServiceProviders;

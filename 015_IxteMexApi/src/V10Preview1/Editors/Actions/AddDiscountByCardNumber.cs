@@ -11,7 +11,6 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
     using Brarovo.Data;
     using IxteMex.Api.Data.Common;
     using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Editors.Actions;
     using IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;

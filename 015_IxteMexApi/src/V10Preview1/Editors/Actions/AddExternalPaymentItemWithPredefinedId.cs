@@ -10,7 +10,6 @@ using Brarovo.Framework.Common.Currency;
 using Brarovo.CashServer.Services;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.ActionResults;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;

@@ -12,7 +12,6 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     using Brarovo.Data;
     using IxteMex.Api.Data.Assortment;
     using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Actions;
     using IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Extensions;
 

@@ -7,7 +7,6 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     using Brarovo.Data;
     using IxteMex.Api.Editors;
     using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Editors.Summoner;
     using IxteMex.Api.Extensions;
     using IxteMex.Api.Data.Common;
 

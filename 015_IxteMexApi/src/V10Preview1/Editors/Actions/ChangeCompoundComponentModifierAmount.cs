@@ -13,7 +13,6 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Extensions;
-using IDataIdentity = IxteMex.Api.Data.Common.IDataIdentity;
 using SessionContext = Brarovo.CashServer.Services.SessionContext;
 
 #endregion

@@ -10,7 +10,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Actions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;

@@ -14,7 +14,6 @@ using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Devices;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Editors.Exceptions;
 using IxteMex.Api.V10;
 using IxteMex.Api.V10.Editors.Exceptions;
 using IxteMex.Api.V10Preview1.Editors.Exceptions;

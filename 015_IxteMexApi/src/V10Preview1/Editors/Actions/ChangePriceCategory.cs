@@ -7,7 +7,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Actions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using RmsPermission = Brarovo.Data.Permission;

@@ -42,7 +42,6 @@ using IxteMex.Api.V10Preview1.Extensions;
 using IxteMex.Localization;
 using IxteMex.Localization.Resources;
 using IxteMex.Api.Print;
-using IRootOrderItem = IxteMex.Api.Data.Orders.IRootOrderItem;
 using OrderCombo = IxteMex.Api.V10Preview1.Data.Orders.OrderCombo;
 using Brarovo.Data.Cl.Orders.Orders.Bills;
 using IxteMex.Api.V10Preview1.Print;

@@ -5,7 +5,6 @@ using IxteMex.Api.Data.Bar;
 using IxteMex.Api.Data.Visits;
 using IxteMex.Api.Data.Returns;
 using IxteMex.Api.Data.Api;
-using IxteMex.Api.Editors.Actions;
 using IxteMex.Api.Data.Common;
 using Brarovo.Framework.Serialization.StableNames;
 using IxteMex.Api.Data.Kitchen;

@@ -7,7 +7,6 @@ using IxteMex.Api.Data.Bar;
 using IxteMex.Api.Data.Visits;
 using IxteMex.Api.Data.Returns;
 using IxteMex.Api.Data.Api;
-using IxteMex.Api.Editors.Actions;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Serving;
 using Brarovo.Framework.Serialization.StableNames;

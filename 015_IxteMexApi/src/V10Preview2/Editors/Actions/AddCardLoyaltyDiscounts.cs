@@ -13,7 +13,6 @@ using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Deliveries.Enums;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Orders.Enums;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;

@@ -13,7 +13,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Orders.Items;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;

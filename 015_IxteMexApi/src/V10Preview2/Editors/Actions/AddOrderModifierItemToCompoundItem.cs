@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Editors.Actions;
 using IxteMex.Api.UI;
 using Brarovo.Data;
 using IxteMex.Api.Errors;
@@ -16,7 +15,6 @@ using IxteMex.Api.Validation.Assortment;
 using IxteMex.Api.Editors.Stubs;
 using Brarovo.CashServer.Services.Extensions;
 
-using EditorData = IxteMex.Api.Editors.Data;
 using SessionClosers = IxteMex.Api.Editors.SessionClosers;
 using EntityBuilders = Brarovo.CashServer.Services.EntityBuilders;
 using DataEntities = Brarovo.CashServer.Services.Data;

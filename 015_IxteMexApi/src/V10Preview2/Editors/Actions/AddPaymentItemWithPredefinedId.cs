@@ -13,7 +13,6 @@ using Brarovo.Framework.Common.Currency;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Edits;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;

@@ -5,7 +5,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Deliveries;
-using IxteMex.Api.Editors.Common;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 

@@ -3,7 +3,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Orders;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Exceptions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using System;

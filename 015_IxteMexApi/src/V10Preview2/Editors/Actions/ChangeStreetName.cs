@@ -14,7 +14,6 @@ using IxteMex.Api.UI;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Editors.Entities;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.Data.Distribution;

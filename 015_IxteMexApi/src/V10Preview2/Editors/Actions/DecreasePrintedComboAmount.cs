@@ -54,7 +54,6 @@ using StubsI = IxteMex.Api.Editors.Stubs;
 using V9DataC = IxteMexApiV10.IxteMex.Api.Data;
 using V9DataM = IxteMexApiV10.IxteMex.Api.Data.Menu;
 using V9DataO = IxteMexApiV10.IxteMex.Api.Data.Orders;
-using V9FiscalizationC = IxteMexApiV10.IxteMex.Api.Fiscalization;
 using V9FiscalizationI = IxteMex.Api.V8.Fiscalization;
 using V10Preview2Inner = IxteMexApiV10Preview2.IxteMex.Api.V10Preview2;
 using WriteoffOptions = IxteMex.Api.Data.Orders.WriteoffOptions;

@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Actions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
