@@ -15,10 +15,6 @@ using IxteMex.Api.Data.Payments;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using Guest = IxteMex.Api.Data.Orders.OrderGuest;
-using DeletionMethod = IxteMex.Api.Data.Orders.OrderItemDeletionMethod;
-using Waiter = IxteMex.Api.Data.Common.RestaurantEmployee;
-using Kitchen = IxteMex.Api.Data.Menu.KitchenStation;
 
 // ReSharper disable TooManyArguments
 namespace IxteMex.Api.V10Preview1.Data

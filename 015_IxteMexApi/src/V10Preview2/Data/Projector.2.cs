@@ -18,7 +18,6 @@ using IxteMex.Api.V10Preview2.Extensions;
 using AccountingMotion = IxteMex.Api.Data.Assortment.AccountingMotion;
 using Color = IxteMex.Api.Data.View.Color;
 using Document = IxteMex.Api.Data.Accounts.Document;
-using FoodValue = IxteMex.Api.Data.Orders.FoodValue;
 using Money = Brarovo.Framework.Common.Money;
 using OrderAdjustmentCause = IxteMex.Api.Data.Orders.OrderAdjustmentCause;
 using OrderItemCourse = IxteMex.Api.Data.Orders.OrderItemCourse;

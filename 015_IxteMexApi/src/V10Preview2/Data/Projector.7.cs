@@ -103,7 +103,6 @@ using IWarehouse = Brarovo.Data.IWarehouse;
 using IWorkshopEntity = Brarovo.Data.IWorkshopEntity;
 using LanguageAssociation = Brarovo.Data.LanguageAssociation;
 using KitchenStation = Brarovo.CashServer.Services.Data.Organization.Sections.KitchenStation;
-using Order = IxteMex.Api.Data.Orders.Order;
 using OuterPriceList = Brarovo.Data.OuterPriceList;
 
 namespace IxteMex.Api.V10Preview2.Data

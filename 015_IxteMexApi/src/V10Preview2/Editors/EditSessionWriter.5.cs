@@ -20,7 +20,6 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Extensions;
-using discount = IxteMex.Api.Data.Orders.Discounts;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using CanDeleteOrdersOutOfCafeSession = IxteMex.Api.Data.Organization.CanDeleteOrdersOutOfCafeSession;
-using LegalAddressDetailed = IxteMex.Api.Data.DataTransferObjects.LegalAddress;
+using CanDeleteOrdersOutOfCafeSession = IxteMex.Api.Data.DataTransferObjects.CanDeleteOrdersOutOfCafeSession;
+using LegalAddressDetailed = IxteMex.Api.Data.Organization.LegalAddress;
 using OrderTypeFillRequirementsDto = IxteMex.Api.Data.Organization.OrderTypeFillRequirements;
 
 namespace IxteMex.Api.V10Preview2.Extensions
