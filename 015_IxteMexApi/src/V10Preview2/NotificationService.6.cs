@@ -10,7 +10,6 @@ using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Common.Peripherals;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
@@ -23,6 +22,7 @@ using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IFrontDeliverySettings = IxteMex.Api.Data.Orders.IFrontDeliverySettings;
 using Ride = IxteMex.Api.Data.Brd.Ride;
+using IUser = IxteMex.Api.Data.Security.IUser;
 
 namespace IxteMex.Api.V10Preview2
 {
