@@ -1,0 +1,799 @@
+// Namespaces of Brarovo.CashServer that first-commit files import (using directives) but take no
+// type from. They are declared here so those directives resolve. Names that would hide another
+// namespace from code inside Brarovo.CashServer (Common, Core, Framework, Data.Data, ...) are not among them.
+
+namespace Brarovo.CashServer.Agent.Plugins
+{
+}
+
+namespace Brarovo.CashServer.Agent.Plugins.Messaging
+{
+}
+
+namespace Brarovo.CashServer.Agent.PowerDevice
+{
+}
+
+namespace Brarovo.CashServer.Api.Cash
+{
+}
+
+namespace Brarovo.CashServer.CastCodes
+{
+}
+
+namespace Brarovo.CashServer.ChequeProcessing.TaskRepository
+{
+}
+
+namespace Brarovo.CashServer.Cheques.ChequeBase.Services.Config
+{
+}
+
+namespace Brarovo.CashServer.Commands.Discounts
+{
+}
+
+namespace Brarovo.CashServer.Commands.ServiceChargeCommands
+{
+}
+
+namespace Brarovo.CashServer.Commands.Users
+{
+}
+
+namespace Brarovo.CashServer.Common.Data
+{
+}
+
+namespace Brarovo.CashServer.Common.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Common.Ipc.Connection
+{
+}
+
+namespace Brarovo.CashServer.Common.Validation
+{
+}
+
+namespace Brarovo.CashServer.Communication.Processing
+{
+}
+
+namespace Brarovo.CashServer.Configs.Caching
+{
+}
+
+namespace Brarovo.CashServer.Configs.CashServer.Settings
+{
+}
+
+namespace Brarovo.CashServer.Configs.Classes.CashServerConfig
+{
+}
+
+namespace Brarovo.CashServer.Configs.Cooking
+{
+}
+
+namespace Brarovo.CashServer.Configs.Core
+{
+}
+
+namespace Brarovo.CashServer.Configs.Data
+{
+}
+
+namespace Brarovo.CashServer.Configs.DeliveryRestrictions
+{
+}
+
+namespace Brarovo.CashServer.Configs.Entities
+{
+}
+
+namespace Brarovo.CashServer.Configs.ServerConfig
+{
+}
+
+namespace Brarovo.CashServer.Configs.Services.Interfaces
+{
+}
+
+namespace Brarovo.CashServer.Configs.Small
+{
+}
+
+namespace Brarovo.CashServer.Configs.Template
+{
+}
+
+namespace Brarovo.CashServer.Configs.V2
+{
+}
+
+namespace Brarovo.CashServer.Configuration
+{
+}
+
+namespace Brarovo.CashServer.Core.Common
+{
+}
+
+namespace Brarovo.CashServer.Core.Extensions
+{
+}
+
+namespace Brarovo.CashServer.CustomerCategories
+{
+}
+
+namespace Brarovo.CashServer.Data.BraratroCard
+{
+}
+
+namespace Brarovo.CashServer.Data.Common
+{
+}
+
+namespace Brarovo.CashServer.Data.Contracts.Local.Response.Cashless
+{
+}
+
+namespace Brarovo.CashServer.Data.Conversion
+{
+}
+
+namespace Brarovo.CashServer.Data.CurrencyRates
+{
+}
+
+namespace Brarovo.CashServer.Data.CurrentState
+{
+}
+
+namespace Brarovo.CashServer.Data.DI
+{
+}
+
+namespace Brarovo.CashServer.Data.Dal.Deletion
+{
+}
+
+namespace Brarovo.CashServer.Data.Database
+{
+}
+
+namespace Brarovo.CashServer.Data.DatabaseServices
+{
+}
+
+namespace Brarovo.CashServer.Data.DiData
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.CashServerEntities.CookingCheques
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Dictionaries
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts.LocalDiscounts
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts.Search
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.CashServerEntities.OrderCoursingItems
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.CashServerEntities.OrderCoursingItems.Preorders
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.CashServerEntities.OrderPayments
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Orders
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.CashServerEntities.PriceListEntry
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.CashServerEntities.ResourceManagement
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.CashServerEntities.SalesHistory
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.DatabaseServices
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Equipment
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Communications.Config
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Core
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.GlobalErrors
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.ItemSaleEvents
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Sales.Payments
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.Cancellation
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.Cheque
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.Contragents
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.CreateOrUpdate
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.DELETE
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.Dataset
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.IPS
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.Invoices
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.Payments
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.Picking
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.ProductsChange
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.Regions
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.Storning
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.Tables
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Events.Transactions.UPDATE
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Filters
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Filters.Orders
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Helpers
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Internal
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.LocalEntities.LocalFiscalization
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.LocalEntities.Reserves
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Localization
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Objects
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Objects.Cheques.PrintTemplates
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Objects.Common
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Objects.Delivery
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Objects.Inventory
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Orders
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Plugins.Common
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Plugins.PrintTemplate
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Plugins.ReportGenerator
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.PriceList
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.Products
+{
+}
+
+namespace Brarovo.CashServer.Data.Entities.V2
+{
+}
+
+namespace Brarovo.CashServer.Data.Enums
+{
+}
+
+namespace Brarovo.CashServer.Data.Errors
+{
+}
+
+namespace Brarovo.CashServer.Data.Exceptions
+{
+}
+
+namespace Brarovo.CashServer.Data.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Data.Extensions.EntityChecksums
+{
+}
+
+namespace Brarovo.CashServer.Data.FrontAgentMessages
+{
+}
+
+namespace Brarovo.CashServer.Data.FrontEvents.Coursing
+{
+}
+
+namespace Brarovo.CashServer.Data.Hierarchy
+{
+}
+
+namespace Brarovo.CashServer.Data.Hierarchy.Users.Structure
+{
+}
+
+namespace Brarovo.CashServer.Data.Interfaces
+{
+}
+
+namespace Brarovo.CashServer.Data.Ipc.Autofac
+{
+}
+
+namespace Brarovo.CashServer.Data.Ipc.Autofac.Communication
+{
+}
+
+namespace Brarovo.CashServer.Data.Ipc.Autofac.Communication.Dtos
+{
+}
+
+namespace Brarovo.CashServer.Data.LocalSettings
+{
+}
+
+namespace Brarovo.CashServer.Data.Loyalty
+{
+}
+
+namespace Brarovo.CashServer.Data.Loyalty.LoyaltyWallets
+{
+}
+
+namespace Brarovo.CashServer.Data.Metadata
+{
+}
+
+namespace Brarovo.CashServer.Data.Models.Configs.PrinterConfigs.TemplateParameters
+{
+}
+
+namespace Brarovo.CashServer.Data.NonPersistedEntity.StopList
+{
+}
+
+namespace Brarovo.CashServer.Data.OperationDate
+{
+}
+
+namespace Brarovo.CashServer.Data.Orders.DataObjects
+{
+}
+
+namespace Brarovo.CashServer.Data.Orders.NotPersistedEntries
+{
+}
+
+namespace Brarovo.CashServer.Data.Orders.SetOperations.CollectionOperations
+{
+}
+
+namespace Brarovo.CashServer.Data.OutputData
+{
+}
+
+namespace Brarovo.CashServer.Data.Packets.Cashier
+{
+}
+
+namespace Brarovo.CashServer.Data.PayInOut
+{
+}
+
+namespace Brarovo.CashServer.Data.Plugins.Printing
+{
+}
+
+namespace Brarovo.CashServer.Data.PrintTemplates
+{
+}
+
+namespace Brarovo.CashServer.Data.Queries
+{
+}
+
+namespace Brarovo.CashServer.Data.Queries.Cashier
+{
+}
+
+namespace Brarovo.CashServer.Data.Queries.EventLog
+{
+}
+
+namespace Brarovo.CashServer.Data.ReadWrite
+{
+}
+
+namespace Brarovo.CashServer.Data.Sales
+{
+}
+
+namespace Brarovo.CashServer.Data.Serializing.CashServerCacheTypes
+{
+}
+
+namespace Brarovo.CashServer.Data.ServerEntity.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Data.ServerEntity.Services
+{
+}
+
+namespace Brarovo.CashServer.Data.ServiceQueue
+{
+}
+
+namespace Brarovo.CashServer.Data.Tasks
+{
+}
+
+namespace Brarovo.CashServer.Data.TimePayService
+{
+}
+
+namespace Brarovo.CashServer.Data.Trackers
+{
+}
+
+namespace Brarovo.CashServer.Data.Types.Payments
+{
+}
+
+namespace Brarovo.CashServer.Data.Users
+{
+}
+
+namespace Brarovo.CashServer.Data.Utils
+{
+}
+
+namespace Brarovo.CashServer.Data.Utils.RepositoryAccess
+{
+}
+
+namespace Brarovo.CashServer.Data.XmlSerialization
+{
+}
+
+namespace Brarovo.CashServer.Dataflow
+{
+}
+
+namespace Brarovo.CashServer.Dataflow.Data
+{
+}
+
+namespace Brarovo.CashServer.Dataflow.Entities
+{
+}
+
+namespace Brarovo.CashServer.Device.Printing
+{
+}
+
+namespace Brarovo.CashServer.EntitiesCommands
+{
+}
+
+namespace Brarovo.CashServer.EntityBuilders.Dictionaries
+{
+}
+
+namespace Brarovo.CashServer.EntityBuilders.RootOperation
+{
+}
+
+namespace Brarovo.CashServer.Errors
+{
+}
+
+namespace Brarovo.CashServer.Exceptions.Discounts
+{
+}
+
+namespace Brarovo.CashServer.HighLevelDb.Extensions.AdoNet
+{
+}
+
+namespace Brarovo.CashServer.Hosting
+{
+}
+
+namespace Brarovo.CashServer.IpcServices
+{
+}
+
+namespace Brarovo.CashServer.LinqToDB.DataAccessors.FrontEntities.History
+{
+}
+
+namespace Brarovo.CashServer.LinqToDB.DataAccessors.ServerEntities.ColumnTypes
+{
+}
+
+namespace Brarovo.CashServer.LinqToDB.MemberAccessor
+{
+}
+
+namespace Brarovo.CashServer.LinqToDB.MemberMapper
+{
+}
+
+namespace Brarovo.CashServer.LinqToDB.MemberMappers
+{
+}
+
+namespace Brarovo.CashServer.LinqToDB.MonoSerialization
+{
+}
+
+namespace Brarovo.CashServer.LinqToDB.Sqlite
+{
+}
+
+namespace Brarovo.CashServer.Logic.Licenses
+{
+}
+
+namespace Brarovo.CashServer.Logic.Statistics.Actions.Orders
+{
+}
+
+namespace Brarovo.CashServer.Logic.Statistics.Actions.Payments
+{
+}
+
+namespace Brarovo.CashServer.Managers.Extensions
+{
+}
+
+namespace Brarovo.CashServer.MobileExtensions
+{
+}
+
+namespace Brarovo.CashServer.Mutation
+{
+}
+
+namespace Brarovo.CashServer.Mutation.Data
+{
+}
+
+namespace Brarovo.CashServer.OrdersExchange
+{
+}
+
+namespace Brarovo.CashServer.OrdersExchange.Contracts.Kitchens
+{
+}
+
+namespace Brarovo.CashServer.PaymentSystem.Base.ViewModels
+{
+}
+
+namespace Brarovo.CashServer.PaymentSystem.FiscalHelpers
+{
+}
+
+namespace Brarovo.CashServer.Position
+{
+}
+
+namespace Brarovo.CashServer.Print
+{
+}
+
+namespace Brarovo.CashServer.Printing
+{
+}
+
+namespace Brarovo.CashServer.Printing.Implementation
+{
+}
+
+namespace Brarovo.CashServer.Printing.PostPrintingActions
+{
+}
+
+namespace Brarovo.CashServer.Reports.OrderSaleEvents
+{
+}
+
+namespace Brarovo.CashServer.Sync.Entity
+{
+}
+
+namespace Brarovo.CashServer.Sync.Kitchen
+{
+}
+
+namespace Brarovo.CashServer.TimePay.Services.DataContracts
+{
+}
+
+namespace Brarovo.CashServer.TouchScreen
+{
+}
+
+namespace Brarovo.CashServer.Transactions
+{
+}
+
+namespace Brarovo.CashServer.Tx
+{
+}
+
+namespace Brarovo.CashServer.UpgradeTool.Core.Additional
+{
+}
+
+namespace Brarovo.CashServer.UpgradeTool.Core.Extensions
+{
+}
+
+namespace Brarovo.CashServer.UpgradeTool.Core.Helpers
+{
+}
+
+namespace Brarovo.CashServer.UpgradeTool.Core.Legacy
+{
+}
+
+namespace Brarovo.CashServer.UpgradeTool.Core.Persistence
+{
+}
+
+namespace Brarovo.CashServer.UpgradeTool.Core.Services
+{
+}
+
+namespace Brarovo.CashServer.Utilities
+{
+}
+
+namespace Brarovo.CashServer.Utilities.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Utilities.Organization
+{
+}
+
+namespace Brarovo.CashServer.Utilities.Printing
+{
+}
+
+namespace Brarovo.CashServer.Utilities.Serialization
+{
+}
+
+namespace Brarovo.CashServer.Utility.Helpers
+{
+}
+
+namespace Brarovo.CashServer.Utils
+{
+}
+
+namespace Brarovo.CashServer.Utils.CloudBilling
+{
+}
+
+namespace Brarovo.CashServer.Utils.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Utils.Helpers
+{
+}
+
+namespace Brarovo.CashServer.ViewModels.UI
+{
+}
