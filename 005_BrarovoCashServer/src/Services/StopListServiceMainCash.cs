@@ -20,6 +20,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using OperationInfo = Brarovo.CashServer.Data.OperationInfo;
 using StopListItem = Brarovo.CashServer.Services.Data.StopListItem;
+using FrontBalancesKey = Brarovo.CashServer.Services.Data.FrontBalancesKey;
 
 namespace Brarovo.CashServer.Services
 {

@@ -10,6 +10,7 @@ using Brarovo.Framework.Data;
 using IxteMex.Localization;
 using IxteMex.Localization.Resources;
 using Brarovo.CashServer.Services.Data.Orders;
+using FrontBalancesKey = Brarovo.CashServer.Services.Data.FrontBalancesKey;
 
 namespace Brarovo.CashServer.Data.FrontEvents
 {
