@@ -8,7 +8,7 @@ namespace Brarovo.CashServer.Data.Entities
     /// constructor must set it.
     /// </summary>
     [global::LinqToDB.Mapping.TableAttribute(Name = "FrontDataTransaction")]
-    public sealed class CardOrderPrepayTransaction : global::Brarovo.CashServer.Data.Entities.CardOrderTransaction, global::Brarovo.CashServer.Services.Data.IOrderPrepayTransaction
+    public sealed class CardOrderPrepayTransaction : global::Brarovo.CashServer.Data.CardOrderTransaction, global::Brarovo.CashServer.Services.Data.IOrderPrepayTransaction
     {
         public const string Code = "NOPPT";
 

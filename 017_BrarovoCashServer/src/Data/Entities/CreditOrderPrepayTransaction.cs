@@ -4,7 +4,7 @@ using Brarovo.CashServer.Services.Extensions;
 namespace Brarovo.CashServer.Data.Entities
 {
     [global::LinqToDB.Mapping.TableAttribute(Name = "FrontDataTransaction")]
-    public sealed class CreditOrderPrepayTransaction : global::Brarovo.CashServer.Data.Entities.CreditOrderTransaction, global::Brarovo.CashServer.Services.Data.IOrderPrepayTransaction
+    public sealed class CreditOrderPrepayTransaction : global::Brarovo.CashServer.Data.CreditOrderTransaction, global::Brarovo.CashServer.Services.Data.IOrderPrepayTransaction
     {
         public const string Code = "CredPPT";
 

@@ -5,8 +5,8 @@ using Brarovo.CashServer.Services.Data;
 namespace Brarovo.CashServer.Data.Entities
 {
     [global::LinqToDB.Mapping.TableAttribute(Name = "FrontDataTransaction")]
-    public class PayInOutTransaction : global::Brarovo.CashServer.Data.Entities.CounteragentTransaction, 
-        global::Brarovo.CashServer.EntityManager.IRmsCompatible<Brarovo.Data.PayInOutTransaction>,
+    public class PayInOutTransaction : global::Brarovo.CashServer.Data.CounteragentTransaction, 
+        global::Brarovo.CashServer.Data.IRmsCompatible<Brarovo.Data.PayInOutTransaction>,
         global::Brarovo.CashServer.Services.Data.IPayInOutTransaction
     {
         public const string Code = "PIOT";
@@ -36,7 +36,7 @@ namespace Brarovo.CashServer.Data.Entities
         /// <summary>
         /// Builds a new server record and copies this entity's fields into it through WriteFields.
         /// </summary>
-        global::Brarovo.Data.PayInOutTransaction global::Brarovo.CashServer.EntityManager.IRmsCompatible<Brarovo.Data.PayInOutTransaction>.ConvertTo()
+        global::Brarovo.Data.PayInOutTransaction global::Brarovo.CashServer.Data.IRmsCompatible<Brarovo.Data.PayInOutTransaction>.ConvertTo()
         {
             var destination = new Brarovo.Data.PayInOutTransaction();
             this.WriteFields(destination);

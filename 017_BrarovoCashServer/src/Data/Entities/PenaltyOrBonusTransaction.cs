@@ -12,8 +12,8 @@ namespace Brarovo.CashServer.Data.Entities
     [SuppressMessage("Microsoft.Naming", "CA1720:IdentifiersShouldNotContainTypeNames",
         MessageId = "bool", Justification = "'bool' is type name")]
     public sealed class PenaltyOrBonusTransaction :
-        global::Brarovo.CashServer.Data.Entities.CounteragentTransaction,
-        global::Brarovo.CashServer.EntityManager.IRmsCompatible<Brarovo.Data.PenaltyOrBonusTransaction>,
+        global::Brarovo.CashServer.Data.CounteragentTransaction,
+        global::Brarovo.CashServer.Data.IRmsCompatible<Brarovo.Data.PenaltyOrBonusTransaction>,
         global::Brarovo.CashServer.Services.Data.IPenaltyOrBonusTransaction
     {
         internal const string Code = "PBT";
@@ -87,7 +87,7 @@ namespace Brarovo.CashServer.Data.Entities
 
         #region IRmsCompatible<Brarovo.Data.PenaltyOrBonusTransaction> Members
 
-        global::Brarovo.Data.PenaltyOrBonusTransaction global::Brarovo.CashServer.EntityManager.IRmsCompatible<Brarovo.Data.PenaltyOrBonusTransaction>.ConvertTo()
+        global::Brarovo.Data.PenaltyOrBonusTransaction global::Brarovo.CashServer.Data.IRmsCompatible<Brarovo.Data.PenaltyOrBonusTransaction>.ConvertTo()
         {
             var destination = new Brarovo.Data.PenaltyOrBonusTransaction();
             WriteFields(destination);

@@ -6,7 +6,7 @@ using Brarovo.Data;
 namespace Brarovo.CashServer.Data.Entities
 {
     [global::LinqToDB.Mapping.TableAttribute(Name = "FrontDataTransaction")]
-    public class VoucherOrderTransaction : global::Brarovo.CashServer.Data.Entities.CardOrderTransaction
+    public class VoucherOrderTransaction : global::Brarovo.CashServer.Data.CardOrderTransaction
     {
         public const string Code = "VouchOT";
 

@@ -11,12 +11,12 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 	/// ConvertFrom and sent back through ConvertTo.
 	/// </summary>
 	[ServerRootEntity]
-	public sealed class TaxCategory : ServerEntity, IRmsAssignable<Data.TaxCategory>, IRmsCompatible<Data.TaxCategory>, ITaxCategory
+	public sealed class TaxCategory : ServerEntity, IRmsAssignable<Brarovo.Data.TaxCategory>, IRmsCompatible<Brarovo.Data.TaxCategory>, ITaxCategory
 	{
 		public decimal VatPercent { get; private set; }
 		public bool IsCalculated { get; private set; }
 		public string Name { get { return name.Value; }}
-		public void ConvertFrom(Data.TaxCategory source, IDeserializationContext cache)
+		public void ConvertFrom(Brarovo.Data.TaxCategory source, IDeserializationContext cache)
 		{
 			// Common persisted fields such as Id are read first, so that ConvertTo can use Id
 			// later.
@@ -29,9 +29,9 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 		/// The name goes out as a plain LocalizableValue built from the current Name, so only the
 		/// value that is visible now is sent back.
 		/// </summary>
-		public Data.TaxCategory ConvertTo()
+		public Brarovo.Data.TaxCategory ConvertTo()
 		{
-			return new Data.TaxCategory(Id, new LocalizableValue(Name)) { VatPercent = VatPercent, IsCalculated = IsCalculated };
+			return new Brarovo.Data.TaxCategory(Id, new LocalizableValue(Name)) { VatPercent = VatPercent, IsCalculated = IsCalculated };
 		}
 
 		private LocalizableString name;

@@ -8,7 +8,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 	/// Holds one mapping from a tax category and percent to a fiscal register tax item. A null
 	/// TaxCategoryId is allowed, and it is passed through unchanged in both directions.
 	/// </summary>
-	public class TaxCategoryToTaxItemMapping : ITaxCategoryToTaxItemMapping, IRmsCompatible<Data.TaxCategoryToTaxItemMapping>
+	public class TaxCategoryToTaxItemMapping : ITaxCategoryToTaxItemMapping, IRmsCompatible<Brarovo.Data.TaxCategoryToTaxItemMapping>
 	{
 		public Guid? TaxCategoryId { get { return taxCategoryId; } }
 		public decimal TaxPercent { get { return taxPercent; } }
@@ -25,7 +25,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 		public TaxCategoryToTaxItemMapping()
 		{}
 
-		public TaxCategoryToTaxItemMapping(Data.TaxCategoryToTaxItemMapping taxCategoryToTaxItemMapping)
+		public TaxCategoryToTaxItemMapping(Brarovo.Data.TaxCategoryToTaxItemMapping taxCategoryToTaxItemMapping)
 		{
 			if (taxCategoryToTaxItemMapping == null) throw new ArgumentNullException("taxCategoryToTaxItemMapping");
 			taxCategoryId = taxCategoryToTaxItemMapping.TaxCategoryId;
@@ -37,9 +37,9 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 		/// Builds a new data object from the three values, so a round trip keeps them exactly as
 		/// they are.
 		/// </summary>
-		public Data.TaxCategoryToTaxItemMapping ConvertTo()
+		public Brarovo.Data.TaxCategoryToTaxItemMapping ConvertTo()
 		{
-			return new Data.TaxCategoryToTaxItemMapping(TaxCategoryId, TaxPercent, TaxItem);
+			return new Brarovo.Data.TaxCategoryToTaxItemMapping(TaxCategoryId, TaxPercent, TaxItem);
 		}
 	}
 }

@@ -48,7 +48,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 		/// place type key is replaced by the server entity that the deserialization context returns
 		/// for it, so lookups compare against the same objects used elsewhere on the server.
 		/// </summary>
-		internal TaxationSystemsSettings(Data.TaxationSystemsSettings source, IDeserializationContext cache)
+		internal TaxationSystemsSettings(Brarovo.Data.TaxationSystemsSettings source, IDeserializationContext cache)
 		{
 			// Both arguments are needed: the source supplies the maps and flags, and the cache
 			// resolves every key.

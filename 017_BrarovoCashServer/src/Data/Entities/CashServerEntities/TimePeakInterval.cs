@@ -28,7 +28,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 		private TimePeakInterval()
 		{}
 
-		public TimePeakInterval (Data.TimePeakInterval source)
+		public TimePeakInterval (Brarovo.Data.TimePeakInterval source)
 		{
 			this.begin = source.Begin.ToTimeSpan();
 			var endTime = source.End.ToTimeSpan();

@@ -46,7 +46,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 			
 		}
 
-		public WaiterDebtSettings(Data.WaiterDebtSettings waiterDebtSettings, IDeserializationContext cache)
+		public WaiterDebtSettings(Brarovo.Data.WaiterDebtSettings waiterDebtSettings, IDeserializationContext cache)
 		{
 			payInType = cache.GetServerEntityForIfNotNull<PayInOutType, Data.PayInOutType>(waiterDebtSettings.PayInType);
 			payOutType = cache.GetServerEntityForIfNotNull<PayInOutType, Data.PayInOutType>(waiterDebtSettings.PayOutType);

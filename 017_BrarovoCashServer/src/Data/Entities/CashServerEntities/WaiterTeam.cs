@@ -10,9 +10,9 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 	/// source.
 	/// </summary>
 	[ServerRootEntity]
-	public sealed class WaiterTeam : ServerEntity, IRmsAssignable<Data.WaiterTeam>, IRmsCompatible<Data.WaiterTeam>, IWaiterTeam
+	public sealed class WaiterTeam : ServerEntity, IRmsAssignable<Brarovo.Data.WaiterTeam>, IRmsCompatible<Brarovo.Data.WaiterTeam>, IWaiterTeam
 	{
-		public void ConvertFrom(Data.WaiterTeam source, IDeserializationContext cache)
+		public void ConvertFrom(Brarovo.Data.WaiterTeam source, IDeserializationContext cache)
 		{
 			ReadPersistedEntityFields(source);
 			name = LocalizableString.FromLocalizableValue(source.Name);
@@ -20,10 +20,10 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 
 		public string Name { get { return name.Value; } }
 
-		public Data.WaiterTeam ConvertTo()
+		public Brarovo.Data.WaiterTeam ConvertTo()
 		{
 			// Only the common persisted fields are written back. The name is not sent.
-			return this.CreatePersistedEntityWithCommonFields<Data.WaiterTeam>();
+			return this.CreatePersistedEntityWithCommonFields<Brarovo.Data.WaiterTeam>();
 		}
 
 		private LocalizableString name;

@@ -13,9 +13,9 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 	/// through the deserialization context.
 	/// </summary>
 	[ServerRootEntity]
-	public sealed class WaiterTeamAssignments : ServerEntity, IRmsAssignable<Data.WaiterTeamAssignments>, IWaiterTeamAssignments
+	public sealed class WaiterTeamAssignments : ServerEntity, IRmsAssignable<Brarovo.Data.WaiterTeamAssignments>, IWaiterTeamAssignments
 	{
-		public void ConvertFrom(Data.WaiterTeamAssignments source, IDeserializationContext cache)
+		public void ConvertFrom(Brarovo.Data.WaiterTeamAssignments source, IDeserializationContext cache)
 		{
 			ReadPersistedEntityFields(source);
 			// Only the department id is kept, not the department entity.
@@ -24,7 +24,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 			// to at most one team.
 			Assignments = source.Assignments.ToDictionary(
 				x => (IUser)cache.GetServerEntityFor<User, Data.User>(x.Key), 
-				x => (IWaiterTeam)cache.GetServerEntityFor<WaiterTeam, Data.WaiterTeam>(x.Value)
+				x => (IWaiterTeam)cache.GetServerEntityFor<WaiterTeam, Brarovo.Data.WaiterTeam>(x.Value)
 			);
 		}
 
