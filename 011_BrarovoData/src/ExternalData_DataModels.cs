@@ -7,6 +7,268 @@ using Brarovo.Framework;
 
 namespace Brarovo.Data
 {
+	// Repeats of the classes built from 008_BrarovoData/src/EgaisIntConstants.cs, EgaisTimeConstants.cs,
+	// EgaisMarkFirstPartialWriteoffInfo.cs and EgaisMarkFirstPartialWriteoffInfoKey.cs (same members), so they stay out of the build.
+#if REPEAT_OF_008_EGAIS_CONSTANTS
+	/// <summary>
+	/// Enum-like class: the only instances are the static fields below, so instances can be
+	/// compared by reference. A new constant must be added to the fields, to Parse and to VALUES,
+	/// or it will not round-trip by name.
+	/// </summary>
+	[DataClass("EgaisIntConstants")]
+	[EnumClass]
+	public class EgaisIntConstants
+	{
+		private readonly int value;
+		private readonly string __value;
+
+		private EgaisIntConstants(string _value, int value)
+		{
+			this.__value = _value;
+			this.value = value;
+		}
+
+		/// <summary>
+		/// Maps a constant's name, as returned by ToString, back to the shared instance. Any other
+		/// string, including an empty one, throws ArgumentException, and a null throws too because
+		/// no case matches.
+		/// </summary>
+		public static EgaisIntConstants Parse(string value)
+		{
+			switch (value)
+			{
+			case "DEFAULT_MARK_KEEP_DAYS": return DEFAULT_MARK_KEEP_DAYS;
+			case "MAX_MARK_KEEP_DAYS": return MAX_MARK_KEEP_DAYS;
+			default: throw new ArgumentException("Undefined enum constant:" + value);
+			}
+		}
+
+		/// <summary>
+		/// Builds a new array on every read, so callers may change the returned array without
+		/// affecting the constants.
+		/// </summary>
+		public static EgaisIntConstants[] VALUES => new EgaisIntConstants[]
+			{
+				DEFAULT_MARK_KEEP_DAYS,
+				MAX_MARK_KEEP_DAYS
+			};
+
+		/// <summary>
+		/// Static fields are initialized in textual order, after VALUES in source, but VALUES is a
+		/// property evaluated on access, so it never sees these fields still null.
+		/// </summary>
+		public static readonly EgaisIntConstants DEFAULT_MARK_KEEP_DAYS = new EgaisIntConstants("DEFAULT_MARK_KEEP_DAYS", 14);
+		/// <summary>
+		/// Upper bound in days that pairs with the 14-day default above; the two are kept as one
+		/// set of named constants rather than literals.
+		/// </summary>
+		public static readonly EgaisIntConstants MAX_MARK_KEEP_DAYS = new EgaisIntConstants("MAX_MARK_KEEP_DAYS", 100);
+
+		/// <summary>
+		/// The name the constant was created with; Parse accepts exactly this string.
+		/// </summary>
+		public string _Value { get { return __value; } }
+
+		public override string ToString()
+		{
+			return __value;
+		}
+
+		public int Value { get { return value; } }
+	}
+
+	/// <summary>
+	/// Same enum-like pattern as EgaisIntConstants, holding a TimeSpan instead of an int.
+	/// </summary>
+	[DataClass("EgaisTimeConstants")]
+	[EnumClass]
+	public class EgaisTimeConstants
+	{
+		private readonly TimeSpan time;
+		private readonly string __value;
+
+		private EgaisTimeConstants(string _value, TimeSpan time)
+		{
+			this.__value = _value;
+			this.time = time;
+		}
+
+		/// <summary>
+		/// Only "DEFAULT_STOP_UPDATING_TIME" is accepted; any other value throws ArgumentException.
+		/// </summary>
+		public static EgaisTimeConstants Parse(string value)
+		{
+			switch (value)
+			{
+			case "DEFAULT_STOP_UPDATING_TIME": return DEFAULT_STOP_UPDATING_TIME;
+			default: throw new ArgumentException("Undefined enum constant:" + value);
+			}
+		}
+
+		public static EgaisTimeConstants[] VALUES => new EgaisTimeConstants[]
+			{
+				DEFAULT_STOP_UPDATING_TIME
+			};
+
+		/// <summary>
+		/// The TimeSpan is produced by the project's XML serializer, so the literal must stay in
+		/// the format that serializer reads. Here it yields 8 hours, that is 08:00:00.
+		/// </summary>
+		public static readonly EgaisTimeConstants DEFAULT_STOP_UPDATING_TIME = new EgaisTimeConstants("DEFAULT_STOP_UPDATING_TIME", Serializer.Deserialize<TimeSpan>("<r>08:00:00.000</r>", false));
+
+		public string _Value { get { return __value; } }
+
+		public override string ToString()
+		{
+			return __value;
+		}
+
+		public TimeSpan Time { get { return time; } }
+	}
+
+	/// <summary>
+	/// Акт частичного списания первой марки в бутылке (по ШК общей тары)
+	/// </summary>
+	[DataClass("EgaisMarkFirstPartialWriteoffInfo")]
+	public class EgaisMarkFirstPartialWriteoffInfo : CachedEntity
+	{
+		/// <summary>
+		/// Ключ записи в таблице
+		/// </summary>
+		[NotNullField]
+		private EgaisMarkFirstPartialWriteoffInfoKey key;
+
+		/// <summary>
+		/// Тип документа определяем только два значения (WBRegID, XRegID)
+		/// </summary>
+		[NotNullField]
+		private EgaisDocumentTypes documentType;
+
+		/// <summary>
+		/// Id документа (WayBill WayBillAct)
+		/// </summary>
+		private Guid documentId;
+		/// <summary>
+		/// Id строки в документе (WayBillPosition, WayBillActP)
+		/// </summary>
+		private Guid documentItemId;
+
+		/// <summary>
+		/// Default constructor
+		/// </summary>
+		protected EgaisMarkFirstPartialWriteoffInfo() { }
+		/// <summary>
+		/// documentType is not checked for null here, although the property setter rejects null;
+		/// the constructor stores whatever it is given.
+		/// </summary>
+		public EgaisMarkFirstPartialWriteoffInfo(Guid id, EgaisMarkFirstPartialWriteoffInfoKey key, EgaisDocumentTypes documentType, Guid documentId, Guid documentItemId)
+			: base(id)
+		{
+			this.key = key;
+			this.documentType = documentType;
+			this.documentId = documentId;
+			this.documentItemId = documentItemId;
+		}
+
+		/// <summary>
+		/// The setter enforces the NotNullField rule on key. The constructor bypasses this check.
+		/// </summary>
+		public EgaisMarkFirstPartialWriteoffInfoKey Key
+		{
+			get { return key; }
+			set
+			{
+				if (value == null) { throw new ArgumentNullException("value", "Unable to assign null to property marked as NotNull"); }
+				key = value;
+			}
+		}
+
+		public EgaisDocumentTypes DocumentType
+		{
+			get { return documentType; }
+			set
+			{
+				if (value == null) { throw new ArgumentNullException("value", "Unable to assign null to property marked as NotNull"); }
+				documentType = value;
+			}
+		}
+
+		public Guid DocumentId { get { return documentId; } set { documentId = value; } }
+
+		public Guid DocumentItemId { get { return documentItemId; } set { documentItemId = value; } }
+	}
+
+	/// <summary>
+	/// Composite key for a first partial write-off: one mark within one position (BRegId) of one
+	/// source act (SourceRarId).
+	/// </summary>
+	[DataClass("EgaisMarkFirstPartialWriteoffInfoKey")]
+	public class EgaisMarkFirstPartialWriteoffInfoKey
+	{
+		[NotNullField]
+		private EgaisMark egaisMark;
+
+		[NotNullField, HasDefaultValue]
+		private string sourceRarId = "";
+
+		[NotNullField, HasDefaultValue]
+		private string bRegId = "";
+
+		/// <summary>
+		/// Default constructor
+		/// </summary>
+		protected EgaisMarkFirstPartialWriteoffInfoKey() { }
+
+		/// <param name="egaisMark">Марка</param>
+		/// <param name="sourceRarId">ID Акта (владеющего марки)</param>
+		/// <param name="bRegId">ID позиции в документе</param>
+		public EgaisMarkFirstPartialWriteoffInfoKey(string sourceRarId, string bRegId, EgaisMark egaisMark)
+		{
+			// The constructor assigns the parameters directly, so a null passed here replaces the
+			// "" defaults without the null check the setters perform.
+			this.sourceRarId = sourceRarId;
+			this.bRegId = bRegId;
+			this.egaisMark = egaisMark;
+		}
+
+		/// <summary>
+		/// Id документа (ВНТ, ФУ), содержащего списание
+		/// </summary>
+		public string SourceRarId
+		{
+			get { return sourceRarId; }
+			set
+			{
+				if (value == null) { throw new ArgumentNullException("value", "Unable to assign null to property marked as NotNull"); }
+				sourceRarId = value;
+			}
+		}
+
+		/// <summary>
+		/// Id позиции в документе
+		/// </summary>
+		public string BRegId
+		{
+			get { return bRegId; }
+			set
+			{
+				if (value == null) { throw new ArgumentNullException("value", "Unable to assign null to property marked as NotNull"); }
+				bRegId = value;
+			}
+		}
+		//xml:"Mark" // очищенная ЕГАИС марка
+		public EgaisMark EgaisMark
+		{
+			get { return egaisMark; }
+			set
+			{
+				if (value == null) { throw new ArgumentNullException("value", "Unable to assign null to property marked as NotNull"); }
+				egaisMark = value;
+			}
+		}
+	}
+
+#endif
 	/// <summary>
 	/// Основная информация о марке с ее состоянием.
 	/// </summary>
