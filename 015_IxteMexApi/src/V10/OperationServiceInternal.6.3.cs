@@ -295,7 +295,7 @@ namespace IxteMex.Api.V10 {
         /// when the payment type prints cheques; otherwise the return is non-fiscal.
         /// </summary>
         private bool IsPrepayReturnFiscal(
-            IPaymentItem paymentItem,
+            Brarovo.CashServer.Services.Data.IPaymentItem paymentItem,
             PrepayStatus status,
             bool isDeliveryOrder,
             bool isReturnUnfiscalWhenCannotReturnFiscal)
@@ -364,7 +364,7 @@ namespace IxteMex.Api.V10 {
         private void DeletePrepayInternal(
             IUser user,
             IBaseOrderEntity order,
-            IPaymentItem item,
+            Brarovo.CashServer.Services.Data.IPaymentItem item,
             (PrepayStatus status, ICafeSession cafeSession) statusAndSession,
             ILockedObjectsToken token,
             bool isPrepayReturnFiscal,
@@ -429,7 +429,7 @@ namespace IxteMex.Api.V10 {
             IBaseOrderEntity order,
             ChequeAdditionalInfo chequeAdditionalInfo,
             bool isReturnUnfiscalWhenCannotReturnFiscal,
-            IPaymentItem paymentItem,
+            Brarovo.CashServer.Services.Data.IPaymentItem paymentItem,
             ILockHolder lh,
             (PrepayStatus status, ICafeSession cafeSession) statusAndSession)
         {

@@ -275,7 +275,7 @@ namespace IxteMex.Api.V10Preview1
             }
         }
 
-        private bool IsPrepayReturnFiscal(IPaymentItem paymentItem, PrepayStatus status, bool isDeliveryOrder, bool isReturnUnfiscalWhenCannotReturnFiscal)
+        private bool IsPrepayReturnFiscal(Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, PrepayStatus status, bool isDeliveryOrder, bool isReturnUnfiscalWhenCannotReturnFiscal)
         {
             // When delivery orders must be prepaid and closed on the same terminal, prepays from a
             // closed session or from another terminal cannot be returned at all; the checks below
@@ -345,7 +345,7 @@ namespace IxteMex.Api.V10Preview1
         /// The caller must already hold the order lock; its token is passed in and no lock is taken
         /// here.
         /// </summary>
-        private void DeletePrepayInternal(IUser user, IBaseOrderEntity order, IPaymentItem item, (PrepayStatus, ICafeSession) statusAndSession, ILockedObjectsToken token,
+        private void DeletePrepayInternal(IUser user, IBaseOrderEntity order, Brarovo.CashServer.Services.Data.IPaymentItem item, (PrepayStatus, ICafeSession) statusAndSession, ILockedObjectsToken token,
             bool isPrepayReturnFiscal, ChequeAdditionalInfo chequeAdditionalInfo)
         {
             var (status, session) = statusAndSession;
@@ -391,7 +391,7 @@ namespace IxteMex.Api.V10Preview1
         /// a deleted-external-payment event.
         /// </summary>
         private void UnprocessPaymentInternal(IUser user, IBaseOrderEntity order, ChequeAdditionalInfo chequeAdditionalInfo,
-            bool isReturnUnfiscalWhenCannotReturnFiscal, IPaymentItem paymentItem, ILockHolder lh,
+            bool isReturnUnfiscalWhenCannotReturnFiscal, Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, ILockHolder lh,
             (PrepayStatus, ICafeSession) statusAndSession)
         {
             var (status, session) = statusAndSession;

@@ -71,7 +71,7 @@ namespace IxteMex.Api.V10Preview1
 					throw new EntityUsingException(client.Id, "Client in blacklist.");
 
 				var authData = Services.DataFactory.CreateAuthData(user);
-				var discountCard = string.IsNullOrWhiteSpace(client.CardNumber) ? null : Services.Discounts.GetCardInfo(client.CardNumber) as IDiscountCard;
+				var discountCard = string.IsNullOrWhiteSpace(client.CardNumber) ? null : Services.Discounts.GetCardInfo(client.CardNumber) as Brarovo.CashServer.Services.Data.IDiscountCard;
 
 				var editableOrder = order.CreateBuilder();
 				EditSessionWriter.CheckBillCancelledWithoutConfirmation(order, user);

@@ -469,7 +469,7 @@ namespace IxteMex.Api.V10.Editors
             }
         }
 
-        internal static void CheckCanAddDiscountByCard(IDiscountCard discountCard, string cardNumber) {
+        internal static void CheckCanAddDiscountByCard(Brarovo.CashServer.Services.Data.IDiscountCard discountCard, string cardNumber) {
             // The Type null check must come first, because the checks after it dereference
             // discountCard.Type.
             if (discountCard.Type == null) {
