@@ -75,7 +75,7 @@ namespace IxteMex.Api.V10Preview2
         /// Returns the projector-free result of the inner GetUserFullName for the user resolved
         /// from the plugin-facing IUser.
         /// </summary>
-        UserFullName IOperationServiceInternal.GetUserFullName(IUser user)
+        UserFullName IOperationServiceInternal.GetUserFullName(IxteMex.Api.Data.Security.IUser user)
         {
             var traceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string logId = traceLog ? Guid.NewGuid().ToString() : string.Empty;

@@ -121,7 +121,7 @@ namespace IxteMex.Api.V10Preview2
 		/// Registers a delivery restrictions provider that checks an IDeliveryOrder and returns a
 		/// condition result.
 		/// </summary>
-		IDisposable IOperationServiceInternal.RegisterWebDeliveryRestrictionsProvider(IRemotableFunc<IDeliveryOrder, WebDeliveryRestrictions.CheckConditionResult> handler)
+		IDisposable IOperationServiceInternal.RegisterWebDeliveryRestrictionsProvider(IRemotableFunc<IDeliveryOrder, IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler)
 		{
 			Boolean isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			String operationId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;

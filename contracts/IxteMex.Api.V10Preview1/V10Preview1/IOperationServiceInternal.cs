@@ -418,7 +418,6 @@ namespace IxteMex.Api.V10Preview1
         void CloseCafeSession(ICredentials credentials);
         decimal GetHostTerminalCafeSessionCashSum(ICafeSession cafeSession);
         IPrinterQueueRef TryGetBillPrinter(IRestaurantSection section, bool checkIsConfigured);
-        IDisposable RegisterExternalAddressSearchProvider(IRemotableFunc<string, ValueTuple<string, string, string, string, decimal, decimal, string, ValueTuple<string, string, string, string, string, string, int?>>[]> getAddressesCallback);
         ICompoundItemTemplate TryGetCompoundItemTemplateById(Guid id);
         ICompoundItemTemplate GetCompoundItemTemplateById(Guid id);
         IRemovalType TryGetRemovalTypeById(Guid id);

@@ -494,7 +494,6 @@ namespace IxteMex.Api.V10Preview2
         void FastMoveOrderHeaders(IEnumerable<Guid> ordersId);
         void UpdateOrderNums(IxteMex.Api.Data.Orders.IOrder order, int startOrderNum);
         string GetServerVersion();
-        IDisposable RegisterExternalAddressSearchProvider(IRemotableFunc<string, (string street, string building, string housing, string corpus, decimal latitude, decimal longitude, string uniqueId, (string city, string settlement, string region, string area, string country, string postCode, int? geoNameId))[]> getAddressesCallback);
         ITerminal TryGetTerminalById(Guid id);
         ITerminal GetTerminalById(Guid id);
         IConception TryGetConceptionById(Guid id);
