@@ -155,9 +155,9 @@ namespace IxteMex.Api.V10Preview1
             .RemotableForever();
 
         [EventNotification("External operation changed", EventNotificationType.None)]
-        public IObservable<Api.Data.Common.ExternalOperationChangedEventArgs> ExternalOperationChanged => ExternalOperationChangedInternal
+        public IObservable<Api.ExternalOperationChangedEventArgs> ExternalOperationChanged => ExternalOperationChangedInternal
             .ObserveOn(Scheduler.Default)
-            .CatchToLog<Api.Data.Common.ExternalOperationChangedEventArgs, UnexpectedInternalException>(
+            .CatchToLog<Api.ExternalOperationChangedEventArgs, UnexpectedInternalException>(
                 plugin.Name,
                 nameof(ExternalOperationChanged),
                 Log,

@@ -48,7 +48,7 @@ namespace IxteMex.Api.V10Preview1.Data.Organization
 
         public string LegalAddress { get; set; }
 
-        public DataTransferObjects.LegalAddress LegalAddressDetailed { get; set; }
+        public IxteMex.Api.Data.Organization.LegalAddress LegalAddressDetailed { get; set; }
 
         public string TaxId { get; set; }
 
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V10Preview1.Data.Organization
             CompanyName = (string)info.GetValue("CompanyName", typeof(string));
             LegalName = (string)info.GetValue("LegalName", typeof(string));
             LegalAddress = (string)info.GetValue("LegalAddress", typeof(string));
-            LegalAddressDetailed = (DataTransferObjects.LegalAddress)info.GetValue("LegalAddressDetailed", typeof(DataTransferObjects.LegalAddress));
+            LegalAddressDetailed = (IxteMex.Api.Data.Organization.LegalAddress)info.GetValue("LegalAddressDetailed", typeof(IxteMex.Api.Data.Organization.LegalAddress));
             TaxId = (string)info.GetValue("TaxId", typeof(string));
             AccountingReasonCode = (string)info.GetValue("AccountingReasonCode", typeof(string));
             RegistrationNumber = (string)info.GetValue("RegistrationNumber", typeof(string));
