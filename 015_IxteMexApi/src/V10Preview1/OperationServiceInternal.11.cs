@@ -54,6 +54,9 @@ using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 using TaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
+using IUser = Brarovo.CashServer.Services.Data.IUser;
+using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
+using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
 
 namespace IxteMex.Api.V10Preview1
 {

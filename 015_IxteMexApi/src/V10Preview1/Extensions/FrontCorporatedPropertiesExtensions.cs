@@ -51,7 +51,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// Возвращает заполняемость полей API для типа заказа
 		/// </summary>
 		/// <param name="frontCorporatedProperties">Свойства корпоративной версии ресторана</param>
-		public static OrderTypeFillRequirements GetApiOrderTypeFillRequirements(this CashServer.Services.Data.IFrontCorporatedProperties frontCorporatedProperties)
+		public static IxteMex.Api.Data.Organization.OrderTypeFillRequirements GetApiOrderTypeFillRequirements(this CashServer.Services.Data.IFrontCorporatedProperties frontCorporatedProperties)
 		{
 			// The receiver is ignored; the value always comes from the global cafe setup read
 			// through ServiceFactory.Instance, not from frontCorporatedProperties.
