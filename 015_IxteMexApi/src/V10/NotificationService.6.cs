@@ -22,6 +22,7 @@ using IxteMex.Api.V10.Extensions;
 using IxteMex.Api.RemotingHelpers;
 using CustomDataChangedEventArgs = IxteMex.Api.Data.Common.CustomDataChangedEventArgs;
 using Ride = IxteMex.Api.Data.Brd.Ride;
+using IUser = IxteMex.Api.Data.Security.IUser;
 
 namespace IxteMex.Api.V10 {
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService {

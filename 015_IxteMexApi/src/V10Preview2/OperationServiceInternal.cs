@@ -80,6 +80,8 @@ using static IxteMex.Api.V10Preview2.Extensions.AgentResultsExtensions;
 using Category = Brarovo.Data.Category;
 using Setup = Brarovo.CashServer.Services.Config.CafeSetup;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
+using IUser = Brarovo.CashServer.Services.Data.IUser;
+using ICafeSession = Brarovo.Data.ICafeSession;
 
 #endregion
 
