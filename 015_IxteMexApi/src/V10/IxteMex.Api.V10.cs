@@ -22,6 +22,9 @@ using ApiTaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using OrderIdAndNum = IxteMex.Api.Data.Orders.OrderIdAndNum;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
+using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
+using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 
 namespace IxteMex.Api.V10
 {

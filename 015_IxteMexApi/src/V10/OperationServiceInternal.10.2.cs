@@ -244,7 +244,7 @@ namespace IxteMex.Api.V10
 			}
 		}
 
-		IDeliveryTerminalWorkload IOperationServiceInternal.CalculateDeliveryTerminalWorkload()
+		IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload IOperationServiceInternal.CalculateDeliveryTerminalWorkload()
 		{
 			BrarovoMetrics.RecordWithTags(nameof(CalculateDeliveryTerminalWorkload), new Dictionary<string, object>()
 			{

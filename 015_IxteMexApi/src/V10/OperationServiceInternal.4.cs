@@ -194,7 +194,7 @@ namespace IxteMex.Api.V10 {
 				(discountType.CanApplyFor(OrderServiceTypes.COURIER_ORDER) || discountType.CanApplyFor(OrderServiceTypes.SELF_SERVICE));
 		}
 
-		private static IDeliveryTerminalWorkload CalculateDeliveryTerminalWorkload() {
+		private static Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload CalculateDeliveryTerminalWorkload() {
 			return Services.DeliveryDelayPrediction.CalculateDeliveryTerminalWorkload(null);
 		}
 

@@ -29,7 +29,7 @@ namespace IxteMex.Api.V10Preview2
         /// start trace, then the guarded work. The metric is recorded before anything can throw, so
         /// failed calls are counted too.
         /// </summary>
-        IReadOnlyList<IUser> IOperationServiceInternal.GetUsers(bool fromAllDepartments)
+        IReadOnlyList<IxteMex.Api.Data.Security.IUser> IOperationServiceInternal.GetUsers(bool fromAllDepartments)
         {
             // The trace level is read once per call so that the start and end lines either both
             // appear or both don't, even if the log configuration changes during the call.
@@ -445,7 +445,7 @@ namespace IxteMex.Api.V10Preview2
         /// Computes the delivery terminal workload and projects it to the plugin-facing
         /// IDeliveryTerminalWorkload.
         /// </summary>
-        IDeliveryTerminalWorkload IOperationServiceInternal.CalculateDeliveryTerminalWorkload()
+        IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload IOperationServiceInternal.CalculateDeliveryTerminalWorkload()
         {
             var traceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string logId = traceLog ? Guid.NewGuid().ToString() : string.Empty;
