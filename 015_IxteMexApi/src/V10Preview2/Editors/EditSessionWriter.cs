@@ -89,7 +89,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 			reserve.ModifiedBy = user;
 		}
 
-		internal static IOrderDeletionMethod CreateDeletionMethod(string comment, WriteoffOptions writeoffOptions, IRemovalType removalType, IUser selectedUser, IUser defaultUser)
+		internal static IOrderDeletionMethod CreateDeletionMethod(string comment, WriteoffOptions writeoffOptions, Brarovo.CashServer.Services.Data.IRemovalType removalType, IUser selectedUser, IUser defaultUser)
 		{
 			switch (writeoffOptions.WriteoffType)
 			{

@@ -20,6 +20,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Extensions;
 using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IOrderCombo = Brarovo.CashServer.Services.Data.Orders.IOrderCombo;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

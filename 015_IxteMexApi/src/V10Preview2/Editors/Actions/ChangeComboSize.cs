@@ -15,6 +15,7 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IOrderCombo = Brarovo.CashServer.Services.Data.Orders.IOrderCombo;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

@@ -23,6 +23,7 @@ using IxteMex.Api.Print;
 using IxteMex.Localization;
 using IxteMex.Localization.Resources;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {

@@ -17,6 +17,7 @@ using IxteMex.Api.Print;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 
 namespace IxteMex.Api.V10Preview2.Editors.Actions
 {
