@@ -23,6 +23,12 @@ namespace Brarovo.Framework.Common
         /// <inheritdoc cref="In{T}"/>
         public static bool IsAnyOf<T>(this T value, params T[] values) => value.In(values);
 
+        /// <summary>True when the value equals none of the values.</summary>
+        public static bool NotIn<T>(this T value, params T[] values) => !value.In(values);
+
+        /// <summary>The strings joined with ", ".</summary>
+        public static string JoinWithComma(this IEnumerable<string> items) => string.Join(", ", items);
+
         /// <summary>Disposes each item; all are disposed even when one throws, the errors thrown together after.</summary>
         public static void DisposeItems<T>(this IEnumerable<T> items)
             where T : IDisposable

@@ -20,6 +20,7 @@ using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using JetBrains.Annotations;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace Brarovo.CashServer.Services.Extensions
 {

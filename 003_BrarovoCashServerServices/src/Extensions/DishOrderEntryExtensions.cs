@@ -110,7 +110,7 @@ namespace Brarovo.CashServer.Services.Extensions
 			
 			// The percent is taken against the line's full cost with VAT; with a discount sum of
 			// 15 on a cost of 150 it would give 10, assuming the helper divides sum by cost.
-			return DiscountHelper.CalculateDiscountPercent(orderPrices[orderEntry].Cost, discountSum, withNds: true);
+			return DiscountHelper.CalculateDiscountPercent(orderPrices[orderEntry].Cost, discountSum, true);
 		}
 
 		/// <summary>

@@ -180,9 +180,9 @@ namespace Brarovo.CashServer.Services.Extensions
 		}
 
 		public static IModifierSchemaAddition GetModifierSchemaAddition(
-			this IReadOnlyCollection<IModifierSchemaAddition> additions, IProductGroup productGroup, IProduct modifier)
+			this IReadOnlyCollection<IModifierSchemaAddition> additions, IProductGroup parentGroup, IProduct modifierProduct)
 		{
-			return additions.FirstOrDefault(i => i.Product == modifier && i.ProductGroup == productGroup);
+			return additions.FirstOrDefault(i => i.Product == modifierProduct && i.ProductGroup == parentGroup);
 		}
 
 		public static Ffd12ChequeSaleData GetFfd12ChequeSaleData(this IDishOrderEntry orderEntry,
