@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace Brarovo.Framework.Common
 {
@@ -31,6 +32,9 @@ namespace Brarovo.Framework.Common
             foreach (var item in new List<TSource>(source))
                 target.Add(item);
         }
+
+        /// <summary>A read-only view of the list (not a copy: later changes to the list show through).</summary>
+        public static ReadOnlyCollection<T> AsReadOnly<T>(this IList<T> list) => new ReadOnlyCollection<T>(list);
 
         /// <summary>Takes each of the items out of the collection (the first equal one each time).</summary>
         public static void Remove<TItem>(ICollection<TItem> target, IEnumerable<TItem> items)

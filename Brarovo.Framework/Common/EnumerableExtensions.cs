@@ -29,6 +29,18 @@ namespace Brarovo.Framework.Common
         /// <summary>The strings joined with ", ".</summary>
         public static string JoinWithComma(this IEnumerable<string> items) => string.Join(", ", items);
 
+        /// <summary>The position of the first item equal to <paramref name="item"/>, or -1.</summary>
+        public static int IndexOf<T>(this IReadOnlyList<T> items, T item)
+        {
+            var comparer = EqualityComparer<T>.Default;
+            for (var i = 0; i < items.Count; i++)
+            {
+                if (comparer.Equals(items[i], item))
+                    return i;
+            }
+            return -1;
+        }
+
         /// <summary>Disposes each item; all are disposed even when one throws, the errors thrown together after.</summary>
         public static void DisposeItems<T>(this IEnumerable<T> items)
             where T : IDisposable

@@ -7,7 +7,12 @@ namespace Brarovo.Framework.Common
     public static class ExpressionHelper
     {
         /// <summary>The name of the property or field the lambda reads: <c>GetPropertyName(() => Name)</c> gives "Name".</summary>
-        public static string GetPropertyName<T>(Expression<Func<T>> expression)
+        public static string GetPropertyName<T>(Expression<Func<T>> expression) => GetMemberName(expression);
+
+        /// <summary>The name of the property or field the lambda reads off its argument: <c>GetPropertyName&lt;IUser, object&gt;(u => u.Name)</c> gives "Name".</summary>
+        public static string GetPropertyName<T, TValue>(Expression<Func<T, TValue>> expression) => GetMemberName(expression);
+
+        private static string GetMemberName(LambdaExpression expression)
         {
             if (expression == null)
                 throw new ArgumentNullException(nameof(expression));

@@ -45,6 +45,13 @@ namespace Brarovo.Framework.Common
             Func<Pair<Maybe<TLeft>, TRight>, TResult> resultSelector) =>
             left.RightOuterJoin(right, leftKey, rightKey).Select(resultSelector);
 
+        /// <summary>The items, in order, whose key no item of <paramref name="other"/> has.</summary>
+        public static IEnumerable<T> Except<T, TKey>(this IEnumerable<T> items, IEnumerable<T> other, Func<T, TKey> keySelector)
+        {
+            var otherKeys = new HashSet<TKey>(other.Select(keySelector));
+            return items.Where(item => !otherKeys.Contains(keySelector(item)));
+        }
+
         /// <summary>
         /// The items in the order their keys stand in the template; items whose key the template
         /// lacks come last, in their own order.

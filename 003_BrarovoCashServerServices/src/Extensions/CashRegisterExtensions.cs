@@ -189,7 +189,7 @@ namespace Brarovo.CashServer.Services.Extensions
 
         public static bool IsLocal(this ICashRegister cashRegister)
         {
-            return cashRegister != null && cashRegister.AgentId == CashServerConfig.AgentId;
+            return cashRegister != null && cashRegister.AgentId == Services.Config.CashServerConfig.AgentId;
         }
 
         public static bool IsFromMainTerminal(this ICashRegister cashRegister)
@@ -199,7 +199,7 @@ namespace Brarovo.CashServer.Services.Extensions
                 var cashAgentId = cashRegister.AgentId;
                 // With no main terminal configured the right side is null, so the result is false
                 // unless the agent id is null as well.
-                return cashAgentId == Config.Group.Current.MainTerminal?.AgentId;
+                return cashAgentId == Services.Config.Group.Current.MainTerminal?.AgentId;
             }
             return false;
         }
