@@ -311,7 +311,7 @@ namespace Brarovo.CashServer.Services
             if (order == null)
                 throw new ArgumentNullException(nameof(order));
 
-            var grouped = restrictions.GetAvailableSizesForComboGroup(
+            IReadOnlyList<IProductSize> grouped = restrictions.GetAvailableSizesForComboGroup(
                 candidateSizes, product, isRmsCombo, comboSize);
 
             // Apply combo price list filtering

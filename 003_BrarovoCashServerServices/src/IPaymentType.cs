@@ -104,7 +104,7 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// Creates a payment item of this type; guestId null means no guest binding.
 		/// </summary>
-		IPaymentItem GetPaymentItem(Guid? guestId);
+		IPaymentItem GetPaymentItem(Guid? guestId = null);
 
 		PaymentType GetRmsPaymentType();
 

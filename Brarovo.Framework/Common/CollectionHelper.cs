@@ -36,6 +36,25 @@ namespace Brarovo.Framework.Common
         /// <summary>A read-only view of the list (not a copy: later changes to the list show through).</summary>
         public static ReadOnlyCollection<T> AsReadOnly<T>(this IList<T> list) => new ReadOnlyCollection<T>(list);
 
+        /// <summary>Takes out every item that matches; returns how many were taken out.</summary>
+        public static int RemoveAll<T>(this IList<T> list, Predicate<T> match)
+        {
+            if (list == null)
+                throw new ArgumentNullException(nameof(list));
+            if (match == null)
+                throw new ArgumentNullException(nameof(match));
+            var removed = 0;
+            for (var i = list.Count - 1; i >= 0; i--)
+            {
+                if (match(list[i]))
+                {
+                    list.RemoveAt(i);
+                    removed++;
+                }
+            }
+            return removed;
+        }
+
         /// <summary>Takes each of the items out of the collection (the first equal one each time).</summary>
         public static void Remove<TItem>(ICollection<TItem> target, IEnumerable<TItem> items)
         {

@@ -177,7 +177,7 @@ namespace Brarovo.CashServer.Services.Extensions
 
             // ToList enumerates the lazy sequence at once, so the null check and the mapping run
             // here.
-            return orderItem.GetLinearEventEntries().ToList();
+            return ((IRootOrderItem)orderItem).GetLinearEventEntries().ToList();
         }
 
         public static IReadOnlyCollection<BaseOrderEntryForEvent> GetLinearEventEntries(this IDishOrderEntry entry, decimal amountDiff)
@@ -193,7 +193,7 @@ namespace Brarovo.CashServer.Services.Extensions
                 return new[] { entry.CastForEvent(null, amountDiff, 0) };
             }
 
-            return orderItem.GetLinearEventEntries(amountDiff).ToList();
+            return ((IRootOrderItem)orderItem).GetLinearEventEntries(amountDiff).ToList();
         }
 
         public static ICollection<BaseOrderEntryForEvent> GetLinearEventEntries(this IDishOrderEntry entry, IOrderPrices orderPrices)
@@ -210,7 +210,7 @@ namespace Brarovo.CashServer.Services.Extensions
                     };
             }
 
-            return orderItem.GetLinearEventEntries(orderPrices).ToList();
+            return ((IRootOrderItem)orderItem).GetLinearEventEntries(orderPrices).ToList();
         }
 
         public static IEnumerable<BaseOrderEntryForEvent> CastForEvents(

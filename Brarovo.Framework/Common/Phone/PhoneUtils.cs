@@ -89,7 +89,7 @@ namespace Brarovo.Framework.Common.Phone
         public static bool IsMatch(this string phone) => TryParse(phone, UnknownRegion, null) != null;
 
         /// <summary>A number with its country code written for reading ("+7 900 123-45-67"); any other text is given back as it is.</summary>
-        public static string ConvertToInternationalFormat(string phone)
+        public static string ConvertToInternationalFormat(this string phone)
         {
             if (string.IsNullOrWhiteSpace(phone))
                 return phone;
