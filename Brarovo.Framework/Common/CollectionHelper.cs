@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
 namespace Brarovo.Framework.Common
 {
@@ -21,7 +22,7 @@ namespace Brarovo.Framework.Common
         }
 
         /// <summary>Adds the items of <paramref name="source"/> in their order.</summary>
-        public static void AddRange<TItem, TSource>(ICollection<TItem> target, IEnumerable<TSource> source)
+        public static void AddRange<TItem, TSource>(this ICollection<TItem> target, IEnumerable<TSource> source)
             where TSource : TItem
         {
             if (target == null)
@@ -30,6 +31,28 @@ namespace Brarovo.Framework.Common
                 throw new ArgumentNullException(nameof(source));
             foreach (var item in new List<TSource>(source))
                 target.Add(item);
+        }
+
+        /// <summary>A read-only view of the list (not a copy: later changes to the list show through).</summary>
+        public static ReadOnlyCollection<T> AsReadOnly<T>(this IList<T> list) => new ReadOnlyCollection<T>(list);
+
+        /// <summary>Takes out every item that matches; returns how many were taken out.</summary>
+        public static int RemoveAll<T>(this IList<T> list, Predicate<T> match)
+        {
+            if (list == null)
+                throw new ArgumentNullException(nameof(list));
+            if (match == null)
+                throw new ArgumentNullException(nameof(match));
+            var removed = 0;
+            for (var i = list.Count - 1; i >= 0; i--)
+            {
+                if (match(list[i]))
+                {
+                    list.RemoveAt(i);
+                    removed++;
+                }
+            }
+            return removed;
         }
 
         /// <summary>Takes each of the items out of the collection (the first equal one each time).</summary>
