@@ -622,14 +622,6 @@ namespace Brarovo.CashServer.LinqToDB.MemberAccessor
 {
 }
 
-namespace Brarovo.CashServer.LinqToDB.MemberMapper
-{
-}
-
-namespace Brarovo.CashServer.LinqToDB.MemberMappers
-{
-}
-
 namespace Brarovo.CashServer.LinqToDB.MonoSerialization
 {
 }

@@ -12,7 +12,7 @@ using Brarovo.CashServer.Data.Entities.Events.Server;
 using Brarovo.CashServer.Data.Entities.PriceList;
 using Brarovo.CashServer.EntityBuilders.Orders;
 using Brarovo.CashServer.LinqToDB.AdoNetHelpers;
-using Brarovo.CashServer.LinqToDB.MemberMappers;
+using Brarovo.CashServer.LinqToDB;
 using Brarovo.CashServer.PaymentSystem;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;

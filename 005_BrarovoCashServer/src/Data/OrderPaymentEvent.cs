@@ -4,7 +4,7 @@ using System.Linq;
 using LinqToDB;
 using LinqToDB.Mapping;
 using Brarovo.CashServer.LinqToDB.AdoNetHelpers;
-using Brarovo.CashServer.LinqToDB.MemberMapper;
+using Brarovo.CashServer.LinqToDB;
 using Brarovo.CashServer.PaymentSystem;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Communication.Server.FrontEntities;
