@@ -75,7 +75,7 @@ using Brarovo.Data.Entities.Nomenclature;
 using Brarovo.Data.Revisions;
 using ItemSaleEventPersistent = Brarovo.CashServer.Data.ItemSaleEvent;
 using static System.FormattableString;
-using EmployeesRole = Brarovo.CashServer.Data.Users.Role;
+using EmployeesRole = Brarovo.CashServer.Data.Role;
 using Brarovo.CashServer.Data.Entities.Events.Transactions.Tables;
 using Brarovo.CashServer.Services.Documentation;
 using Brarovo.CashServer.Services.Documentation.OrderSale;
