@@ -58,7 +58,6 @@ namespace Brarovo.CashServer.Services
 	using OrderDeliveryStage = Data.Orders.OrderDeliveryStage;
 	using ChainServiceFullInfo = IxteMex.Api.BraraTro.CashServer.BraratroCardOut.Models.Multicard.ChainServiceFullInfo;
 	using ChainServiceShortInfo = IxteMex.Api.BraraTro.CashServer.BraratroCardOut.Models.Multicard.ChainServiceShortInfo;
-	using PaymentItemUtils = Utils.PaymentItemUtils;
 	using Brarovo.CashServer.Data.Entities.Events.Transactions;
 	using Brarovo.CashServer.Data.Entities.Events;
 	using Brarovo.CashServer.Data.Entities.Events.ItemSaleEvents;

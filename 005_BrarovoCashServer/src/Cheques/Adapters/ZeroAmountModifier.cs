@@ -4,7 +4,6 @@ using Brarovo.CashServer.CastCodes;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using OrderItemType = Brarovo.CashServer.CastCodes.OrderItemType;
 
 namespace Brarovo.CashServer.Cheques.Adapters
 {
