@@ -19,8 +19,8 @@ namespace Brarovo.Data {
     protected CashRegisterTask() {
     }
 
-    public CashRegisterTask(bool success, Guid? id, Guid? deviceId)
-      : base(success, id, deviceId) {
+    public CashRegisterTask(bool isSuccess, Guid? id, Guid? deviceId)
+      : base(isSuccess, id, deviceId) {
     }
 
     public string CashierName {

@@ -21,7 +21,7 @@ namespace Brarovo.Framework.Common
         }
 
         /// <summary>Adds the items of <paramref name="source"/> in their order.</summary>
-        public static void AddRange<TItem, TSource>(ICollection<TItem> target, IEnumerable<TSource> source)
+        public static void AddRange<TItem, TSource>(this ICollection<TItem> target, IEnumerable<TSource> source)
             where TSource : TItem
         {
             if (target == null)

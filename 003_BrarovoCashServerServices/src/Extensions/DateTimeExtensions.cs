@@ -8,7 +8,7 @@ namespace Brarovo.CashServer.Services.Extensions
         private static readonly string[] Iso8601UtcFormats = { "yyyy-MM-dd'T'HH:mm:ss'Z'", "yyyy-MM-dd'T'HH:mm:ss.FFFFFFF'Z'" };
         private static readonly string[] Iso8601LocalFormats = { "yyyy-MM-dd'T'HH:mm:sszzz", "yyyy-MM-dd'T'HH:mm:ss.FFFFFFFzzz", "O" };
 
-        public static bool TryParseDateTime(string value, out DateTime dateTime)
+        public static bool TryParseDateTime(this string value, out DateTime dateTime)
         {
             // Strings ending in 'Z' are parsed as UTC and returned with Kind Utc. Offset strings
             // are tried only after that fails.
