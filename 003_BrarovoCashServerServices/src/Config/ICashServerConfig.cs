@@ -292,7 +292,7 @@ namespace Brarovo.CashServer.Services.Config
 
         IRmsConfigProperty<bool> EnableToCreateDeliveryWithoutCustomer { get; }
 
-        IRmsConfigProperty<Common.Services.DeliveryServices.DeliveryDelayPrediction.DeliveryDelayPredictionServiceMode>
+        IRmsConfigProperty<Brarovo.Common.Services.DeliveryServices.DeliveryDelayPrediction.DeliveryDelayPredictionServiceMode>
             DeliveryDelayPredictionEnabled { get; }
 
         IRmsConfigProperty<string> TransportServerUrl { get; }
