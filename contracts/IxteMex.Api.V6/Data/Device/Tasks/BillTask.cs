@@ -9,21 +9,21 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class BillTask
     {
-        public BillTask(bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal? discountSum, decimal? increaseSum, string tableNumber, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, Guid id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+        public BillTask(bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discountPercent, decimal? increasePercent, decimal resultSum, decimal? discountSum, decimal? increaseSum, string tableNumber, int orderNumber, int tableNum, bool printVat, bool printArticle, string textAfterCheque, string textBeforeCheque, Guid id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
         {
             Storno = storno;
             IsCancellation = isCancellation;
             Sales = sales;
             CancellingSaleNumber = cancellingSaleNumber;
-            Discount = discount;
-            Increase = increase;
+            DiscountPercent = discountPercent;
+            IncreasePercent = increasePercent;
             ResultSum = resultSum;
             DiscountSum = discountSum;
             IncreaseSum = increaseSum;
             TableNumber = tableNumber;
-            OrderNum = orderNum;
+            OrderNumber = orderNumber;
             TableNum = tableNum;
-            PrintNds = printNds;
+            PrintVat = printVat;
             PrintArticle = printArticle;
             TextAfterCheque = textAfterCheque;
             TextBeforeCheque = textBeforeCheque;
@@ -41,9 +41,9 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public int CancellingSaleNumber { get; private set; }
 
-        public decimal? Discount { get; private set; }
+        public decimal? DiscountPercent { get; private set; }
 
-        public decimal? Increase { get; private set; }
+        public decimal? IncreasePercent { get; private set; }
 
         public decimal ResultSum { get; private set; }
 
@@ -53,11 +53,11 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public string TableNumber { get; private set; }
 
-        public int OrderNum { get; private set; }
+        public int OrderNumber { get; private set; }
 
         public int TableNum { get; private set; }
 
-        public bool PrintNds { get; private set; }
+        public bool PrintVat { get; private set; }
 
         public bool PrintArticle { get; private set; }
 

@@ -8,7 +8,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class ChequeSale
     {
-        public ChequeSale(string name, string code, decimal? price, decimal? amount, string guestName, int section, decimal? nds, decimal? discountSum, decimal? increaseSum, decimal? sum, string taxId)
+        public ChequeSale(string name, string code, decimal? price, decimal? amount, string guestName, int section, decimal? vat, decimal? discountSum, decimal? increaseSum, decimal? sum, string taxId)
         {
             Name = name;
             Code = code;
@@ -16,7 +16,7 @@ namespace IxteMex.Api.Data.Device.Tasks
             Amount = amount;
             GuestName = guestName;
             Section = section;
-            Nds = nds;
+            Vat = vat;
             DiscountSum = discountSum;
             IncreaseSum = increaseSum;
             Sum = sum;
@@ -35,7 +35,7 @@ namespace IxteMex.Api.Data.Device.Tasks
 
         public int Section { get; private set; }
 
-        public decimal? Nds { get; private set; }
+        public decimal? Vat { get; private set; }
 
         public decimal? DiscountSum { get; private set; }
 
@@ -62,5 +62,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         public string GtinCode { get; set; }
 
         public Guid ProductId { get; set; }
+
+        public string ItemCategory { get; set; }
     }
 }

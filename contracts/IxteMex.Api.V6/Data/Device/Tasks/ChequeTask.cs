@@ -9,8 +9,8 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class ChequeTask : BillTask
     {
-        public ChequeTask(decimal cashPayment, Guid? orderId, string settlementAddress, string settlementPlace, string customerName, string customerTaxpayerId, bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discount, decimal? increase, decimal resultSum, decimal? discountSum, decimal? increaseSum, string tableNumber, int orderNum, int tableNum, bool printNds, bool printArticle, string textAfterCheque, string textBeforeCheque, Guid id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
-            : base(storno, isCancellation, sales, cancellingSaleNumber, discount, increase, resultSum, discountSum, increaseSum, tableNumber, orderNum, tableNum, printNds, printArticle, textAfterCheque, textBeforeCheque, id, cashierName, cashierId, cashierTaxpayerId)
+        public ChequeTask(decimal cashPayment, Guid? orderId, string settlementAddress, string settlementPlace, string customerName, string customerTaxpayerId, bool storno, bool isCancellation, List<ChequeSale> sales, int cancellingSaleNumber, decimal? discountPercent, decimal? increasePercent, decimal resultSum, decimal? discountSum, decimal? increaseSum, string tableNumber, int orderNumber, int tableNum, bool printVat, bool printArticle, string textAfterCheque, string textBeforeCheque, Guid id, string cashierName, Guid? cashierId, string cashierTaxpayerId)
+            : base(storno, isCancellation, sales, cancellingSaleNumber, discountPercent, increasePercent, resultSum, discountSum, increaseSum, tableNumber, orderNumber, tableNum, printVat, printArticle, textAfterCheque, textBeforeCheque, id, cashierName, cashierId, cashierTaxpayerId)
         {
             CashPayment = cashPayment;
             OrderId = orderId;
