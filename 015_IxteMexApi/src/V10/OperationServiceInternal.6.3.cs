@@ -47,6 +47,7 @@ using DeliverySchedule = Brarovo.Data.DeliverySchedule;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
+using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 
 namespace IxteMex.Api.V10 {
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using Brarovo.Common.Services.DeliveryServices.Restrictions;
 using Brarovo.Data;
 using IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
+using OrderLocation = Brarovo.Common.Services.DeliveryServices.Restrictions.OrderLocation;
 
 namespace IxteMex.Api.V10.Extensions
 {

@@ -148,7 +148,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			// The order's own waiter is preferred, and the session user is used when the order has
 			// none.
 			var waiter = order.Waiter ?? context.User;
-			var removalType = ServiceFactory.Instance.ServerEntities.Get<IRemovalType>(writeoffOptions.RemovalType.Id);
+			var removalType = ServiceFactory.Instance.ServerEntities.Get<Brarovo.CashServer.Services.Data.IRemovalType>(writeoffOptions.RemovalType.Id);
 			var user = writeoffOptions.User == null ? null : EditSessionWriter.GetUser(writeoffOptions.User);
 			// The write-off options are validated against the resolved removal type and user
 			// before the deletion method is built from them.
