@@ -25,6 +25,7 @@ using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInf
 using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
 using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
 using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
+using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 
 namespace IxteMex.Api.V10
 {

@@ -23,6 +23,7 @@ using IxteMex.Api.V10.Editors;
 using IxteMex.Api.V10.Extensions;
 using Brarovo.CashServer.Services.Expressions;
 using EntityEventType = Brarovo.CashServer.Services.EntityEventType;
+using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
 
 namespace IxteMex.Api.V10
 {

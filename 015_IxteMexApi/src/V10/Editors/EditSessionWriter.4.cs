@@ -61,7 +61,7 @@ namespace IxteMex.Api.V10.Editors
 			}
 		}
 
-		private static void CheckReserveGuestsCorrespondsToOrderGuests(IReserve reserve, IBaseOrder order)
+		private static void CheckReserveGuestsCorrespondsToOrderGuests(Brarovo.CashServer.Services.Data.IReserve reserve, IBaseOrder order)
 		{
 			if (reserve == null) throw new ArgumentNullException("reserve");
 			if (order == null) throw new ArgumentNullException("order");
@@ -72,7 +72,7 @@ namespace IxteMex.Api.V10.Editors
 					reserve.Number, reserve.Id, reserve.GuestsCount, order.Number, order.Id, order.InitialGuestsAmount);
 		}
 
-		private static void CheckReserveTableCorrespondsToOrderTable(IReserve reserve, IBaseOrder order)
+		private static void CheckReserveTableCorrespondsToOrderTable(Brarovo.CashServer.Services.Data.IReserve reserve, IBaseOrder order)
 		{
 			if (reserve == null) throw new ArgumentNullException("reserve");
 			if (order == null) throw new ArgumentNullException("order");

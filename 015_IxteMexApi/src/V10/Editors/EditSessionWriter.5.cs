@@ -214,7 +214,7 @@ namespace IxteMex.Api.V10.Editors
             CheckContextPredefinedIdsDuplicated(order.Payments.Select(item => item.Id));
             CheckContextPredefinedIdsDuplicated(order.Combos.Select(item => item.Id));
             CheckContextPredefinedIdsDuplicated(order.Guests.Select(item => item.Id));
-            if (order is IDeliveryOrder deliveryOrder)
+            if (order is Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
             {
                 context.UsedPredefinedId.CheckAndThrowExceptionIfNeed(deliveryOrder.Delivery.Id);
             }
