@@ -20,12 +20,13 @@ using IxteMex.Api.V10.Editors;
 using ApiProductType = IxteMex.Api.Data.Assortment.ProductType;
 using ApiTaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using OrderIdAndNum = IxteMex.Api.Data.Orders.OrderIdAndNum;
+using OrderIdAndNum = Brarovo.CashServer.Services.Data.Orders.OrderIdAndNum;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
 using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
 using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
+using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
 
 namespace IxteMex.Api.V10
 {
