@@ -29,6 +29,8 @@ namespace IxteMex.Api.Data.Device.Tasks
         public bool IsTaxable { get; set; }
         public string Comment { get; set; }
         public string CommodityCode { get; set; }
+        public string CommodityMark { get; set; }
+        public string ItemCategory { get; set; }
         public decimal? Discount { get; set; }
         public decimal? Increase { get; set; }
         public string GtinCode { get; set; }
