@@ -92,7 +92,7 @@ namespace IxteMex.Api.V10Preview1
 					throw new ArgumentException(string.Format(
 						"Order {0} doesn't contain donation ({1}).", orderFront.ToLogString(), apiPaymentItem.Id));
 				}
-				if (paymentItem.Status != PaymentItemStatus.Processed)
+				if (paymentItem.Status != Brarovo.Data.PaymentItemStatus.Processed)
 				{
 					throw new ConstraintViolationException("Cannot unprocess donation in status “{0}”.", paymentItem.Status);
 				}

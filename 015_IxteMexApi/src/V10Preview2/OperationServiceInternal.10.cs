@@ -26,6 +26,7 @@ using Brarovo.Framework.Data;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 
 #endregion
 

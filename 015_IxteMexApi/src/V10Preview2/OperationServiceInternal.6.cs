@@ -135,7 +135,7 @@ namespace IxteMex.Api.V10Preview2
 					// Only payments processed here and already in PROCESSED state matter; if any
 					// of them cannot be paid silently, storno would need user interaction, which a
 					// plugin call cannot provide.
-					conditionedPayment = ((IBaseOrder)order).Payments.FirstOrDefault(i => !i.IsProcessedExternally && i.Status == PaymentItemStatus.PROCESSED && !i.CanPaySilently(order));
+					conditionedPayment = ((IBaseOrder)order).Payments.FirstOrDefault(i => !i.IsProcessedExternally && i.Status == Brarovo.Data.PaymentItemStatus.PROCESSED && !i.CanPaySilently(order));
 				}
 				catch (BrarovoException ex)
 				{

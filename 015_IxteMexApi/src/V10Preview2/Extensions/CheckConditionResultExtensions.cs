@@ -3,6 +3,7 @@ using Brarovo.Data;
 using IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
 using System;
 using CheckConditionResult = IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult;
+using OrderLocation = Brarovo.Common.Services.DeliveryServices.Restrictions.OrderLocation;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {

@@ -10,6 +10,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
     using IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Extensions;
     using IxteMex.Api.Data.Common;
+    using Gender = IxteMex.Api.Data.Brd.Gender;
 
     /// <summary>
     /// Represents Action to change Client gender

@@ -10,6 +10,7 @@ using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using Gender = IxteMex.Api.Data.Brd.Gender;
 
 /// <summary>
 /// Edit action that sets a customer's gender, mapping the API enum onto the server enum.

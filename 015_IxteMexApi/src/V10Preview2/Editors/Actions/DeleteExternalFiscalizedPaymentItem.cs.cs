@@ -78,7 +78,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         {
             // Only items in PAID status can be deleted; any other status is rejected with the
             // status in the message.
-            if (paymentItem.Status != PaymentItemStatus.PAID)
+            if (paymentItem.Status != Brarovo.Data.PaymentItemStatus.PAID)
                 throw new ConstraintViolationException("Cannot delete payment item in status {0}", paymentItem.Status);
             // All three flags are required; an item missing any one of them belongs to
             // DeleteExternalPaymentItem or cannot be removed here.
