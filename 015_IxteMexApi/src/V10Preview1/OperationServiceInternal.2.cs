@@ -28,6 +28,7 @@ using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using PrinterDriverParameters = IxteMex.Api.Data.Device.Settings.PrinterDriverParameters;
 using IDeliverySettings = Brarovo.CashServer.Services.Data.IDeliverySettings;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using ITerminal = Brarovo.CashServer.Services.Data.ITerminal;
 
 namespace IxteMex.Api.V10Preview1
 {

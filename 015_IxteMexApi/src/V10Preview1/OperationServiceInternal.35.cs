@@ -21,6 +21,7 @@ using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 using ILogger = log4net.ILog;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using IUser = Brarovo.CashServer.Services.Data.IUser;
 
 namespace IxteMex.Api.V10Preview1
 {
