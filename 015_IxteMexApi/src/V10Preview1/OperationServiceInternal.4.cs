@@ -235,7 +235,7 @@ namespace IxteMex.Api.V10Preview1
 		}
 
 		// Should be executed on Services.MainThreadExecutor
-		private static IDeliveryTerminalWorkload CalculateDeliveryTerminalWorkload()
+		private static Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload CalculateDeliveryTerminalWorkload()
 		{
 			return Services.DeliveryDelayPrediction.CalculateDeliveryTerminalWorkload();
 		}

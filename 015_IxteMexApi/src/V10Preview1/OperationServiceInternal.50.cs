@@ -59,6 +59,9 @@ using IProductTagGroup = IxteMex.Api.Data.Assortment.IProductTagGroup;
 using IRegion = IxteMex.Api.Data.Brd.IRegion;
 using ITaxCategory = IxteMex.Api.Data.Taxes.ITaxCategory;
 using IWaiterTeam = IxteMex.Api.Data.Device.IWaiterTeam;
+using ICookingPlaceType = IxteMex.Api.Data.Orders.ICookingPlaceType;
+using ICafeSession = IxteMex.Api.Data.Device.ICafeSession;
+using IStreet = IxteMex.Api.Data.Brd.IStreet;
 
 // ReSharper disable MemberHidesStaticFromOuterClass
 // ReSharper disable RedundantNameQualifier

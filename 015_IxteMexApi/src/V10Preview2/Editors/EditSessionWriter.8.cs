@@ -18,6 +18,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 using IServicesOrderCombo = Brarovo.CashServer.Services.Data.Orders.IOrderCombo;
+using IStreet = IxteMex.Api.Data.Brd.IStreet;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {
