@@ -7,7 +7,6 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.Orders;
 
-using Direction = Brarovo.Data.Direction;
 using AgentPostResult = Brarovo.Data.AgentPostResult;
 using ChequeTask = Brarovo.Data.ChequeTask;
 using DocumentType = Brarovo.Data.DocumentType;

@@ -6,7 +6,6 @@ using Brarovo.Data.Attributes;
 using Brarovo.Data.Deliveries;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using YandexRide = Brarovo.Data.Deliveries.YandexRide;
 
 namespace Brarovo.CashServer.Services.Data.Deliveries
 {
