@@ -62,4 +62,48 @@ namespace Brarovo.Data
                        : name + " (" + params_str + ")";
         }
     }
+    // RequiredParameter is built from 011_BrarovoData/src/RequiredParameter.cs (with the setters callers use): this copy stays out of the build.
+#if REPEAT_OF_011_REQUIRED_PARAMETER
+
+    /// <summary>
+    /// Описание параметра внешней команды. Параметры также описываются в конфигурационном файле команды.
+    /// </summary>
+    [Obsolete("Выпилить после прекращения поддержки API V8")]
+    public class RequiredParameter
+    {
+        /// <summary>
+        /// Outside code must use the four-argument constructor. The private setters keep the values
+        /// fixed after creation.
+        /// </summary>
+        private RequiredParameter () {}
+
+        public RequiredParameter (string name, string resourceName, string resourceTip, string type)
+        {
+            Name = name;
+            ResourceName = resourceName;
+            ResourceTip = resourceTip;
+            Type = type;
+        }
+
+        /// <summary>
+        /// Имя параметра. Используется при исполнении команды.
+        /// </summary>
+        public string Name { get; private set; }
+
+        /// <summary>
+        /// Название парамтера для человека. Отображается в УРМ.
+        /// </summary>
+        public string ResourceName { get; private set; }
+
+        /// <summary>
+        /// Подсказка к параметру для человека. Отображается в УРМ.
+        /// </summary>
+        public string ResourceTip { get; private set; }
+
+        /// <summary>
+        /// Тип параметра (Constant, ParameterOrder, ParameterString...)
+        /// </summary>
+        public string Type { get; private set; }
+    }
+#endif
 }

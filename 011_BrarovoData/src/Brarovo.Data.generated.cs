@@ -1182,4 +1182,834 @@ namespace Brarovo.Data
             }
         }
     }
+    // The classes below are built from 008's single-type files (same members; for the drivers, 008's versions with the AgentDriver members): this copy stays out of the build.
+#if REPEAT_OF_008_SINGLE_TYPE_FILES
+    
+    [Brarovo.Framework.Data.DataClassAttribute("SbrfCardTransaction")]        
+    public partial class SbrfCardTransaction : CardTransaction
+    {
+        /// <summary>
+        /// Date and time are kept as two separate strings, exactly as received, and are not
+        /// combined into a DateTime.
+        /// </summary>
+        private string trxDate;
+    
+        private string trxTime;
+    
+        private string termNum;
+    
+        private string authCode;
+    
+        private string rrn;
+    
+        private string cardName;
+    
+        private System.Nullable<int> cardType;
+    
+        private string clientCard;
+    
+        /// <summary>
+        /// The constructor is obsolete and intended for RPC only. Fields left unset by it stay
+        /// null.
+        /// </summary>
+        [System.Obsolete("Although this constructor is public, it is advisable not to call it in C# code, " +
+            "because it is intended for RPC purposes only.")]        
+        public SbrfCardTransaction()
+        {
+        }
+        
+        /// <summary>
+        /// This constructor forwards only the base transaction fields. The Sbrf-specific strings
+        /// and CardType start as null and must be set through their properties.
+        /// </summary>
+        public SbrfCardTransaction(System.Guid id, DepartmentEntity department, System.DateTime date, PaymentSystem paymentSystem, CardTransactionType type, System.Nullable<decimal> sum, System.Nullable<bool> executed, System.Nullable<bool> accepted, System.Nullable<bool> verified, System.Nullable<System.Guid> originalTransactionId) : 
+                base(id, department, date, paymentSystem, type, sum, executed, accepted, verified, originalTransactionId)
+        {
+        }
+        
+        /// <summary>
+        /// The minimal form needs only an id and a date. Everything else, base and derived, is left
+        /// at its default.
+        /// </summary>
+        public SbrfCardTransaction(System.Guid id, System.DateTime date) : 
+                base(id, date)
+        {
+        }
+        
+        public string TrxDate
+        {
+            get
+            {
+                return this.trxDate;
+            }
+            set
+            {
+                this.trxDate = value;
+            }
+        }
+        
+        public string TrxTime
+        {
+            get
+            {
+                return this.trxTime;
+            }
+            set
+            {
+                this.trxTime = value;
+            }
+        }
+        
+        public string TermNum
+        {
+            get
+            {
+                return this.termNum;
+            }
+            set
+            {
+                this.termNum = value;
+            }
+        }
+        
+        public string AuthCode
+        {
+            get
+            {
+                return this.authCode;
+            }
+            set
+            {
+                this.authCode = value;
+            }
+        }
+        
+        public string Rrn
+        {
+            get
+            {
+                return this.rrn;
+            }
+            set
+            {
+                this.rrn = value;
+            }
+        }
+        
+        public string CardName
+        {
+            get
+            {
+                return this.cardName;
+            }
+            set
+            {
+                this.cardName = value;
+            }
+        }
+        
+        public System.Nullable<int> CardType
+        {
+            get
+            {
+                return this.cardType;
+            }
+            set
+            {
+                this.cardType = value;
+            }
+        }
+        
+        public string ClientCard
+        {
+            get
+            {
+                return this.clientCard;
+            }
+            set
+            {
+                this.clientCard = value;
+            }
+        }
+    }
+    
+    [Brarovo.Framework.Data.DataClassAttribute("SmartSaleDriver")]        
+    public partial class SmartSaleDriver : CardProcessingDriver
+    {
+        private PulsarSettings settings;
+    
+        private PulsarTerminalSettings terminalSettings;
+    
+        private PointOfSale pointOfSale;
+    
+        [System.Obsolete("Although this constructor is public, it is advisable not to call it in C# code, " +
+            "because it is intended for RPC purposes only.")]        
+        public SmartSaleDriver()
+        {
+        }
+        
+        /// <summary>
+        /// The device goes to the base driver. The two settings objects and the point of sale are
+        /// kept as separate references and are not copied.
+        /// </summary>
+        public SmartSaleDriver(CardProcessingDevice device, PulsarSettings settings, PulsarTerminalSettings terminalSettings, PointOfSale pointOfSale) : 
+                base(device)
+        {
+            this.settings = settings;
+            this.terminalSettings = terminalSettings;
+            this.pointOfSale = pointOfSale;
+        }
+        
+        public PulsarSettings Settings
+        {
+            get
+            {
+                return this.settings;
+            }
+            set
+            {
+                this.settings = value;
+            }
+        }
+        
+        public PulsarTerminalSettings TerminalSettings
+        {
+            get
+            {
+                return this.terminalSettings;
+            }
+            set
+            {
+                this.terminalSettings = value;
+            }
+        }
+        
+        public PointOfSale PointOfSale
+        {
+            get
+            {
+                return this.pointOfSale;
+            }
+            set
+            {
+                this.pointOfSale = value;
+            }
+        }
+    }
+    
+    [Brarovo.Framework.Data.DataClassAttribute("TrposCardTransaction")]        
+    public partial class TrposCardTransaction : CardTransaction
+    {
+        /// <summary>
+        /// These are nullable ints, so a missing number stays distinct from 0.
+        /// </summary>
+        private System.Nullable<int> ecrNumber;
+    
+        private System.Nullable<int> ecrReceiptNumber;
+    
+        private System.Nullable<int> invoiceNumber;
+    
+        private string rrn;
+    
+        private string issuerName;
+    
+        [System.Obsolete("Although this constructor is public, it is advisable not to call it in C# code, " +
+            "because it is intended for RPC purposes only.")]        
+        public TrposCardTransaction()
+        {
+        }
+        
+        /// <summary>
+        /// As with SbrfCardTransaction, the Trpos-specific fields are not constructor arguments and
+        /// start as null.
+        /// </summary>
+        public TrposCardTransaction(System.Guid id, DepartmentEntity department, System.DateTime date, PaymentSystem paymentSystem, CardTransactionType type, System.Nullable<decimal> sum, System.Nullable<bool> executed, System.Nullable<bool> accepted, System.Nullable<bool> verified, System.Nullable<System.Guid> originalTransactionId) : 
+                base(id, department, date, paymentSystem, type, sum, executed, accepted, verified, originalTransactionId)
+        {
+        }
+        
+        public TrposCardTransaction(System.Guid id, System.DateTime date) : 
+                base(id, date)
+        {
+        }
+        
+        public System.Nullable<int> EcrNumber
+        {
+            get
+            {
+                return this.ecrNumber;
+            }
+            set
+            {
+                this.ecrNumber = value;
+            }
+        }
+        
+        public System.Nullable<int> EcrReceiptNumber
+        {
+            get
+            {
+                return this.ecrReceiptNumber;
+            }
+            set
+            {
+                this.ecrReceiptNumber = value;
+            }
+        }
+        
+        public System.Nullable<int> InvoiceNumber
+        {
+            get
+            {
+                return this.invoiceNumber;
+            }
+            set
+            {
+                this.invoiceNumber = value;
+            }
+        }
+        
+        public string Rrn
+        {
+            get
+            {
+                return this.rrn;
+            }
+            set
+            {
+                this.rrn = value;
+            }
+        }
+        
+        public string IssuerName
+        {
+            get
+            {
+                return this.issuerName;
+            }
+            set
+            {
+                this.issuerName = value;
+            }
+        }
+    }
+    
+    [Brarovo.Framework.Data.DataClassAttribute("TrposDriver")]        
+    public partial class TrposDriver : CardProcessingDriver
+    {
+        private CardSystemMapping cardSystemMapping;
+    
+        [System.Obsolete("Although this constructor is public, it is advisable not to call it in C# code, " +
+            "because it is intended for RPC purposes only.")]        
+        public TrposDriver()
+        {
+        }
+        
+        /// <summary>
+        /// The device goes to the base driver, and the mapping is stored by reference.
+        /// </summary>
+        public TrposDriver(CardProcessingDevice device, CardSystemMapping cardSystemMapping) : 
+                base(device)
+        {
+            this.cardSystemMapping = cardSystemMapping;
+        }
+        
+        public CardSystemMapping CardSystemMapping
+        {
+            get
+            {
+                return this.cardSystemMapping;
+            }
+            set
+            {
+                this.cardSystemMapping = value;
+            }
+        }
+    }
+    
+    [Brarovo.Framework.Data.RootEntityAttribute()]        
+    [Brarovo.Framework.Data.DataClassAttribute("CashDrawerDevice")]        
+    public partial class CashDrawerDevice : AgentDevice, ICashDrawerCommonTask
+    {
+        [System.Obsolete("Although this constructor is public, it is advisable not to call it in C# code, " +
+            "because it is intended for RPC purposes only.")]        
+        public CashDrawerDevice()
+        {
+        }
+        
+        /// <summary>
+        /// The full form binds the device to an agent and a driver. agentId may be null.
+        /// </summary>
+        public CashDrawerDevice(System.Guid id, LocalizableValue name, System.Nullable<System.Guid> agentId, AgentDriver driver) : 
+                base(id, name, agentId, driver)
+        {
+        }
+        
+        /// <summary>
+        /// The short form leaves the agent and driver unset.
+        /// </summary>
+        public CashDrawerDevice(System.Guid id, LocalizableValue name) : 
+                base(id, name)
+        {
+        }
+    }
+    
+    [Brarovo.Framework.Data.DataClassAttribute("CashDrawerDeviceDriver")]        
+    public abstract partial class CashDrawerDeviceDriver : AgentDriver
+    {
+        protected CashDrawerDeviceDriver()
+        {
+        }
+    }
+    
+    [Brarovo.Framework.Data.DataClassAttribute("CashDrawerHolder")]        
+    public partial class CashDrawerHolder
+    {
+        /// <summary>
+        /// No constructor is declared, so the compiler supplies a public parameterless one, and
+        /// both fields start at their defaults: a null device and rank 0.
+        /// </summary>
+        private CashDrawerDevice cashDrawerDevice;
+    
+        /// <summary>
+        /// The rank defaults to 0, so holders that are never ranked all share the same value.
+        /// </summary>
+        [Brarovo.Framework.Data.HasDefaultValueAttribute()]        
+        private int rank;
+        
+        public CashDrawerDevice CashDrawerDevice
+        {
+            get
+            {
+                return this.cashDrawerDevice;
+            }
+            set
+            {
+                this.cashDrawerDevice = value;
+            }
+        }
+        
+        public int Rank
+        {
+            get
+            {
+                return this.rank;
+            }
+            set
+            {
+                this.rank = value;
+            }
+        }
+    }
+    
+    [Brarovo.Framework.Data.DataClassAttribute("CashDrawerRegisterTask")]        
+    public partial class CashDrawerRegisterTask : AgentTask
+    {
+        protected CashDrawerRegisterTask()
+        {
+        }
+        
+        public CashDrawerRegisterTask(bool success, System.Nullable<System.Guid> id, System.Nullable<System.Guid> deviceId) : 
+                base(success, id, deviceId)
+        {
+        }
+    }
+    
+    [Brarovo.Framework.Data.DataClassAttribute("CashDrawerResult")]        
+    public partial class CashDrawerResult : AgentOkDeviceResult
+    {
+        /// <summary>
+        /// Health and IsOpened are independent flags. A drawer can be reported open while it is
+        /// unhealthy.
+        /// </summary>
+        private bool health;
+    
+        private bool isOpened;
+    
+        protected CashDrawerResult()
+        {
+        }
+        
+        public CashDrawerResult(System.Nullable<System.Guid> agentId, long localTime, string name, System.Nullable<System.Guid> taskId, bool success, string message, bool warnings, System.Nullable<System.Guid> deviceId, bool health, bool isOpened) : 
+                base(agentId, localTime, name, taskId, success, message, warnings, deviceId)
+        {
+            this.health = health;
+            this.isOpened = isOpened;
+        }
+        
+        public bool Health
+        {
+            get
+            {
+                return this.health;
+            }
+            set
+            {
+                this.health = value;
+            }
+        }
+        
+        public bool IsOpened
+        {
+            get
+            {
+                return this.isOpened;
+            }
+            set
+            {
+                this.isOpened = value;
+            }
+        }
+    }
+    
+    [Brarovo.Framework.Data.DataClassAttribute("CheckCashDrawerTask")]        
+    public partial class CheckCashDrawerTask : CashDrawerRegisterTask
+    {
+        protected CheckCashDrawerTask()
+        {
+        }
+        
+        public CheckCashDrawerTask(bool success, System.Nullable<System.Guid> id, System.Nullable<System.Guid> deviceId) : 
+                base(success, id, deviceId)
+        {
+        }
+    }
+    
+    [Brarovo.Framework.Data.DataClassAttribute("OpenCashDrawerTask")]        
+    public partial class OpenCashDrawerTask : CashDrawerRegisterTask
+    {
+        protected OpenCashDrawerTask()
+        {
+        }
+        
+        public OpenCashDrawerTask(bool success, System.Nullable<System.Guid> id, System.Nullable<System.Guid> deviceId) : 
+                base(success, id, deviceId)
+        {
+        }
+    }
+    
+    [Brarovo.Framework.Data.DataClassAttribute("OpenDrawerResult")]        
+    public partial class OpenDrawerResult : AgentOkDeviceResult
+    {
+        /// <summary>
+        /// This flag is separate from the base success flag passed in the constructor, and the two
+        /// are stored independently.
+        /// </summary>
+        private bool result;
+    
+        protected OpenDrawerResult()
+        {
+        }
+        
+        public OpenDrawerResult(System.Nullable<System.Guid> agentId, long localTime, string name, System.Nullable<System.Guid> taskId, bool success, string message, bool warnings, System.Nullable<System.Guid> deviceId, bool result) : 
+                base(agentId, localTime, name, taskId, success, message, warnings, deviceId)
+        {
+            this.result = result;
+        }
+        
+        public bool Result
+        {
+            get
+            {
+                return this.result;
+            }
+            set
+            {
+                this.result = value;
+            }
+        }
+    }
+    
+    [Brarovo.Framework.Data.DataClassAttribute("OPOSCashDrawerDriver")]        
+    public partial class OPOSCashDrawerDriver : CashDrawerDeviceDriver
+    {
+    }
+    
+    [Brarovo.Framework.Data.DataClassAttribute("SessionCloseInfo")]        
+    public partial class SessionCloseInfo
+    {
+        private SessionCloseParameters closeParameters;
+    
+        /// <summary>
+        /// Nullable, so an unknown book cash amount stays distinct from 0.
+        /// </summary>
+        private System.Nullable<decimal> bookCash;
+    
+        private System.Nullable<System.DateTime> date;
+    
+        /// <summary>
+        /// The list is created here and is readonly, so PenaltyOrBonuses is never null. With no
+        /// entries it reads as an empty list, and callers add or remove items in place.
+        /// </summary>
+        [Brarovo.Framework.Data.NotNullFieldAttribute()]        
+        [Brarovo.Framework.Data.HasDefaultValueAttribute()]        
+        private readonly System.Collections.Generic.List<Brarovo.Data.CounteragentTransaction> penaltyOrBonuses = new System.Collections.Generic.List<Brarovo.Data.CounteragentTransaction>();
+    
+        protected SessionCloseInfo()
+        {
+        }
+        
+        /// <summary>
+        /// The penalty and bonus list is not a constructor argument. It always starts empty and is
+        /// filled afterwards.
+        /// </summary>
+        public SessionCloseInfo(SessionCloseParameters closeParameters, System.Nullable<decimal> bookCash, System.Nullable<System.DateTime> date)
+        {
+            this.closeParameters = closeParameters;
+            this.bookCash = bookCash;
+            this.date = date;
+        }
+        
+        public SessionCloseParameters CloseParameters
+        {
+            get
+            {
+                return this.closeParameters;
+            }
+            set
+            {
+                this.closeParameters = value;
+            }
+        }
+        
+        public System.Nullable<decimal> BookCash
+        {
+            get
+            {
+                return this.bookCash;
+            }
+            set
+            {
+                this.bookCash = value;
+            }
+        }
+        
+        /// <summary>
+        /// Getter only: the list identity is fixed for the lifetime of the object, and only its
+        /// contents change.
+        /// </summary>
+        public System.Collections.Generic.List<Brarovo.Data.CounteragentTransaction> PenaltyOrBonuses
+        {
+            get
+            {
+                return this.penaltyOrBonuses;
+            }
+        }
+        
+        public System.Nullable<System.DateTime> Date
+        {
+            get
+            {
+                return this.date;
+            }
+            set
+            {
+                this.date = value;
+            }
+        }
+    }
+    
+    [Brarovo.Framework.Data.DataClassAttribute("SessionCloseParameters")]        
+    public partial class SessionCloseParameters
+    {
+        /// <summary>
+        /// Nullable, so "not entered" stays distinct from a taking of 0.
+        /// </summary>
+        private System.Nullable<decimal> cashTaking;
+    
+        /// <summary>
+        /// Unlike the neighbouring amounts, this one is not nullable. An unset value is 0, not
+        /// "unknown", and that cannot be told apart from a real zero rest.
+        /// </summary>
+        [Brarovo.Framework.Data.HasDefaultValueAttribute()]        
+        private decimal cashRest;
+    
+        private System.Nullable<decimal> cashRestPrior;
+    
+        private AuthData auth;
+    
+        private User loggedUser;
+    
+        protected SessionCloseParameters()
+        {
+        }
+        
+        /// <summary>
+        /// Stores all five values as given. Null amounts remain null and are not treated as 0.
+        /// </summary>
+        public SessionCloseParameters(System.Nullable<decimal> cashTaking, decimal cashRest, System.Nullable<decimal> cashRestPrior, AuthData auth, User loggedUser)
+        {
+            this.cashTaking = cashTaking;
+            this.cashRest = cashRest;
+            this.cashRestPrior = cashRestPrior;
+            this.auth = auth;
+            this.loggedUser = loggedUser;
+        }
+        
+        /// <summary>
+        /// This shorter constructor sets only the rest amount. CashTaking, CashRestPrior, Auth and
+        /// LoggedUser stay null, so readers must handle their absence.
+        /// </summary>
+        public SessionCloseParameters(decimal cashRest)
+        {
+            this.cashRest = cashRest;
+        }
+        
+        public System.Nullable<decimal> CashTaking
+        {
+            get
+            {
+                return this.cashTaking;
+            }
+            set
+            {
+                this.cashTaking = value;
+            }
+        }
+        
+        public decimal CashRest
+        {
+            get
+            {
+                return this.cashRest;
+            }
+            set
+            {
+                this.cashRest = value;
+            }
+        }
+        
+        public System.Nullable<decimal> CashRestPrior
+        {
+            get
+            {
+                return this.cashRestPrior;
+            }
+            set
+            {
+                this.cashRestPrior = value;
+            }
+        }
+        
+        public AuthData Auth
+        {
+            get
+            {
+                return this.auth;
+            }
+            set
+            {
+                this.auth = value;
+            }
+        }
+        
+        public User LoggedUser
+        {
+            get
+            {
+                return this.loggedUser;
+            }
+            set
+            {
+                this.loggedUser = value;
+            }
+        }
+    }
+    
+    [Brarovo.Framework.Data.DataClassAttribute("SessionRotation")]        
+    public partial class SessionRotation
+    {
+        private User cashier;
+    
+        private User prevCashier;
+    
+        private System.Nullable<System.DateTime> date;
+    
+        protected SessionRotation()
+        {
+        }
+        
+        public SessionRotation(User cashier, User prevCashier, System.Nullable<System.DateTime> date)
+        {
+            this.cashier = cashier;
+            this.prevCashier = prevCashier;
+            this.date = date;
+        }
+        
+        public User Cashier
+        {
+            get
+            {
+                return this.cashier;
+            }
+            set
+            {
+                this.cashier = value;
+            }
+        }
+        
+        public User PrevCashier
+        {
+            get
+            {
+                return this.prevCashier;
+            }
+            set
+            {
+                this.prevCashier = value;
+            }
+        }
+        
+        public System.Nullable<System.DateTime> Date
+        {
+            get
+            {
+                return this.date;
+            }
+            set
+            {
+                this.date = value;
+            }
+        }
+    }
+    
+    [Brarovo.Framework.Data.RootEntityAttribute()]        
+    [Brarovo.Framework.Data.DataClassAttribute("OrderCustomerPersistentBuffer")]        
+    public partial class OrderCustomerPersistentBuffer : Brarovo.Framework.Data.PersistedEntity
+    {
+        /// <summary>
+        /// The buffer's map is created once, here, and is readonly with a getter only. It is
+        /// therefore never null, and callers change its contents rather than replace it. Keys are
+        /// unique, so calling Add with a key that is already present throws ArgumentException. Use
+        /// the indexer when an entry should be overwritten.
+        /// </summary>
+        [Brarovo.Framework.Data.NotNullFieldAttribute()]        
+        [Brarovo.Framework.Data.HasDefaultValueAttribute()]        
+        private readonly System.Collections.Generic.Dictionary<System.Guid, System.Guid> customerIds = new System.Collections.Generic.Dictionary<System.Guid, System.Guid>();
+    
+        protected OrderCustomerPersistentBuffer()
+        {
+        }
+        
+        /// <summary>
+        /// The id goes to PersistedEntity, and the map starts empty.
+        /// </summary>
+        public OrderCustomerPersistentBuffer(System.Guid id) : 
+                base(id)
+        {
+        }
+        
+        /// <summary>
+        /// There is no setter, so code that wants a fresh map must call Clear on this instance
+        /// instead of assigning a new dictionary.
+        /// </summary>
+        public System.Collections.Generic.Dictionary<System.Guid, System.Guid> CustomerIds
+        {
+            get
+            {
+                return this.customerIds;
+            }
+        }
+    }
+#endif
 }

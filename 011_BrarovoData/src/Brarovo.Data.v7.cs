@@ -1,5 +1,100 @@
 namespace Brarovo.Data
 {
+    // Built from 008's single-type files (same members or more): this copy stays out of the build.
+#if REPEAT_OF_008_SINGLE_TYPE_FILES
+    /// <summary>
+    /// Contains settings of the customer display.
+    /// </summary>
+    [Brarovo.Framework.Data.DataClass("InternalCustomerDisplaySettings")]
+    public partial class InternalCustomerDisplaySettings
+    {
+        /// <summary>
+        /// Displays if the customer display should turn on.
+        /// </summary>
+        [Brarovo.Framework.Data.HasDefaultValue]
+        private bool isEnabled;
+        
+        /// <summary>
+        /// A new instance uses the HasDefaultValue initializers: the display is off, the idle text
+        /// is empty, and the layout is 20 characters by 2 rows. None of the setters check their
+        /// values, so whatever a caller assigns is stored as given.
+        /// </summary>
+        public bool IsEnabled
+        {
+            get
+            {
+                return this.isEnabled;
+            }
+            set
+            {
+                this.isEnabled = value;
+            }
+        }
+        
+        /// <summary>
+        /// Idle text when turned in the system, but there is no payment.
+        /// </summary>
+        [Brarovo.Framework.Data.HasDefaultValue]
+        private string idleText = "";
+        
+        /// <summary>
+        /// The idle text starts as an empty string, not null. The setter stores null if null is
+        /// assigned, so readers cannot count on a non-null value once it has been set.
+        /// </summary>
+        public string IdleText
+        {
+            get
+            {
+                return this.idleText;
+            }
+            set
+            {
+                this.idleText = value;
+            }
+        }
+        
+        /// <summary>
+        /// Character count per line.
+        /// </summary>
+        [Brarovo.Framework.Data.HasDefaultValue]
+        private int chars = 20;
+        
+        /// <summary>
+        /// Chars and Rows are stored separately, and the display capacity is their product. With
+        /// the defaults that is 20 × 2 = 40 character cells. Zero or negative values are not
+        /// rejected.
+        /// </summary>
+        public int Chars
+        {
+            get
+            {
+                return this.chars;
+            }
+            set
+            {
+                this.chars = value;
+            }
+        }
+        
+        /// <summary>
+        /// Rows count.
+        /// </summary>
+        [Brarovo.Framework.Data.HasDefaultValue]
+        private int rows = 2;
+        
+        public int Rows
+        {
+            get
+            {
+                return this.rows;
+            }
+            set
+            {
+                this.rows = value;
+            }
+        }
+    }
+#endif
     
     /// <summary>
     /// Configuration of communication with driver for Maria 301 FP fiscal printer.
@@ -1641,6 +1736,535 @@ namespace Brarovo.Data
         }
     }
     
+    // Built from 008's single-type files (same members or more): this copy stays out of the build.
+#if REPEAT_OF_008_SINGLE_TYPE_FILES
+    /// <summary>
+    /// Settings of internal buffer for printer spooler device.
+    /// </summary>
+    [Brarovo.Framework.Data.DataClass("PrinterBufferSettings")]
+    public partial class PrinterBufferSettings
+    {
+        /// <summary>
+        /// Used to decide whether to activate a printer spooler's memory consumption control mechanism.
+        /// </summary>
+        [Brarovo.Framework.Data.HasDefaultValue]
+        private bool bufferControlEnabled;
+        
+        /// <summary>
+        /// Device memory oversize limit/threshold in megabytes.
+        /// </summary>
+        private System.Nullable<int> maxBufferSize;
+        
+        /// <summary>
+        /// Control is off by default, and MaxBufferSize is null until set, so turning control on
+        /// without a size leaves no threshold in this object.
+        /// </summary>
+        public bool BufferControlEnabled
+        {
+            get
+            {
+                return this.bufferControlEnabled;
+            }
+            set
+            {
+                this.bufferControlEnabled = value;
+            }
+        }
+        
+        /// <summary>
+        /// In megabytes, not bytes. Null means no limit is stored, and 0 or negative values are not
+        /// rejected.
+        /// </summary>
+        public System.Nullable<int> MaxBufferSize
+        {
+            get
+            {
+                return this.maxBufferSize;
+            }
+            set
+            {
+                this.maxBufferSize = value;
+            }
+        }
+    }
+    
+    /// <summary>
+    /// Information about a printer installed on the particular JavaPos host.
+    /// </summary>
+    [Brarovo.Framework.Data.DataClass("PrinterInfo")]
+    public partial class PrinterInfo
+    {
+        /// <summary>
+        /// Printer name.
+        /// </summary>
+        private string name;
+        
+        /// <summary>
+        /// Ports in comma-separated string (i.e. "COM2,LPT1").
+        /// </summary>
+        private string ports;
+        
+        /// <summary>
+        /// Printable width.
+        /// </summary>
+        private int printableWidth;
+        
+        /// <summary>
+        /// Printable width in mm.
+        /// </summary>
+        private int printableWidthInMm;
+        
+        /// <summary>
+        /// Printable height.
+        /// </summary>
+        private int printableHeight;
+        
+        /// <summary>
+        /// Printable height in mm.
+        /// </summary>
+        private int printableHeightInMm;
+        
+        /// <summary>
+        /// Leaves the name and ports null and all four sizes at 0.
+        /// </summary>
+        public PrinterInfo()
+        {
+        }
+        
+        /// <summary>
+        /// Width and height are passed both in their own units and in millimetres. Nothing here
+        /// checks that the pairs agree.
+        /// </summary>
+        public PrinterInfo(string name, string ports, int printableWidth, int printableWidthInMm, int printableHeight, int printableHeightInMm)
+        {
+            this.name = name;
+            this.ports = ports;
+            this.printableWidth = printableWidth;
+            this.printableWidthInMm = printableWidthInMm;
+            this.printableHeight = printableHeight;
+            this.printableHeightInMm = printableHeightInMm;
+        }
+        
+        public string Name
+        {
+            get
+            {
+                return this.name;
+            }
+            set
+            {
+                this.name = value;
+            }
+        }
+        
+        /// <summary>
+        /// A single comma-separated string, so "COM2,LPT1" holds two port names and a printer with
+        /// one port has no comma. It is stored unparsed.
+        /// </summary>
+        public string Ports
+        {
+            get
+            {
+                return this.ports;
+            }
+            set
+            {
+                this.ports = value;
+            }
+        }
+        
+        public int PrintableWidth
+        {
+            get
+            {
+                return this.printableWidth;
+            }
+            set
+            {
+                this.printableWidth = value;
+            }
+        }
+        
+        public int PrintableWidthInMm
+        {
+            get
+            {
+                return this.printableWidthInMm;
+            }
+            set
+            {
+                this.printableWidthInMm = value;
+            }
+        }
+        
+        public int PrintableHeight
+        {
+            get
+            {
+                return this.printableHeight;
+            }
+            set
+            {
+                this.printableHeight = value;
+            }
+        }
+        
+        public int PrintableHeightInMm
+        {
+            get
+            {
+                return this.printableHeightInMm;
+            }
+            set
+            {
+                this.printableHeightInMm = value;
+            }
+        }
+    }
+    
+    /// <summary>
+    /// This object contains the list of printers on the particular JavaPos host.
+    /// </summary>
+    [Brarovo.Framework.Data.DataClass("PrinterList")]
+    public partial class PrinterList : AgentOkResult
+    {
+        /// <summary>
+        /// Printers.
+        /// </summary>
+        [Brarovo.Framework.Data.NotNullField, Brarovo.Framework.Data.HasDefaultValue]
+        private readonly System.Collections.Generic.List<PrinterInfo> printers = new System.Collections.Generic.List<PrinterInfo>();
+        
+        /// <summary>
+        /// The printer list is still created here, because field initializers run in every
+        /// constructor.
+        /// </summary>
+        protected PrinterList()
+        {
+        }
+        
+        /// <summary>
+        /// Every argument goes to AgentOkResult. The printer list starts empty and is filled in
+        /// after construction.
+        /// </summary>
+        public PrinterList(System.Nullable<System.Guid> agentId, long localTime, string name, System.Nullable<System.Guid> taskId, bool success, string message, bool warnings)
+        : 
+                base(agentId, localTime, name, taskId, success, message, warnings)
+        {
+        }
+        
+        /// <summary>
+        /// Get-only over a readonly field: the same list instance lives as long as the object and
+        /// is never null. Entries are changed in place, and the same printer may appear twice.
+        /// </summary>
+        public System.Collections.Generic.List<PrinterInfo> Printers
+        {
+            get
+            {
+                return this.printers;
+            }
+        }
+    }
+    
+    /// <summary>
+    /// Contains printer page settings.
+    /// When in LMv1 and no settings exist yet, settings are created with default values. 
+    ///  In such cases, it is completely ok to restore these settings from front, however. 
+    ///  For LMv2 settings are always present.
+    /// </summary>
+    [Brarovo.Framework.Data.DataClass("PrinterPageSettings")]
+    public partial class PrinterPageSettings
+    {
+        /// <summary>
+        /// Device width in pixels. null by default.
+        /// </summary>
+        private System.Nullable<int> printableWidth;
+        
+        /// <summary>
+        /// Device height in pixels. null by default.
+        /// </summary>
+        private System.Nullable<int> printableHeight;
+        
+        /// <summary>
+        /// Device width in mm. null by default.
+        /// </summary>
+        private System.Nullable<int> printableWidthInMm;
+        
+        /// <summary>
+        /// Device height in mm. null by default.
+        /// </summary>
+        private System.Nullable<int> printableHeightInMm;
+        
+        /// <summary>
+        /// Shows whether defined width is adjustable. False by default.
+        /// </summary>
+        [Brarovo.Framework.Data.HasDefaultValue]
+        private bool autoWidth;
+        
+        /// <summary>
+        /// Shows whether defined height is adjustable. False by default.
+        /// </summary>
+        [Brarovo.Framework.Data.HasDefaultValue]
+        private bool autoHeight;
+        
+        /// <summary>
+        /// Lines per page. Used in Linebuster formatting.
+        /// </summary>
+        private System.Nullable<int> linesOnPage;
+        
+        /// <summary>
+        /// Top indentation in lines. null by default.
+        /// </summary>
+        private System.Nullable<int> marginTopInLines;
+        
+        /// <summary>
+        /// Left indentation in pixels. Cut resulting picture from the left. 0 by default.
+        /// </summary>
+        [Brarovo.Framework.Data.HasDefaultValue]
+        private int marginLeft;
+        
+        /// <summary>
+        /// Right indentation in pixels. Cut resulting picture from the right. 0 by default.
+        /// </summary>
+        [Brarovo.Framework.Data.HasDefaultValue]
+        private int marginRight;
+        
+        /// <summary>
+        /// Top indentation in pixels. Subtract top indentation * scale from resulting picture. 0 by default.
+        /// </summary>
+        [Brarovo.Framework.Data.HasDefaultValue]
+        private int marginTop;
+        
+        /// <summary>
+        /// Bottom indentation in pixels. Subtract bottom indentation * scale from resulting picture. 0 by default.
+        /// </summary>
+        [Brarovo.Framework.Data.HasDefaultValue]
+        private int marginBottom;
+        
+        /// <summary>
+        /// Used to set printer page's orientation: Portrait or Landscape
+        /// </summary>
+        private PrintOrientation printOrientation;
+        
+        /// <summary>
+        /// Printer picture DPI scale. 203 by default.
+        /// </summary>
+        [Brarovo.Framework.Data.HasDefaultValue]
+        private System.Nullable<int> dpi = 203;
+        
+        /// <summary>
+        /// Leaves every nullable size null, the margins 0, the auto flags false, the orientation at
+        /// its enum default and Dpi at 203.
+        /// </summary>
+        public PrinterPageSettings()
+        {
+        }
+        
+        /// <summary>
+        /// Takes only the line-based values and orientation. Dpi still comes out as 203, because
+        /// the field initializer runs before this body. Sizes stay null, margins stay 0 and the
+        /// auto flags stay false.
+        /// </summary>
+        public PrinterPageSettings(System.Nullable<int> linesOnPage, System.Nullable<int> marginTopInLines, PrintOrientation printOrientation)
+        {
+            this.linesOnPage = linesOnPage;
+            this.marginTopInLines = marginTopInLines;
+            this.printOrientation = printOrientation;
+        }
+        
+        /// <summary>
+        /// Pixel and millimetre sizes are independent fields, and nothing keeps them consistent. As
+        /// a guide, 72 mm at 203 dots per inch is 72 × 203 / 25.4 ≈ 575 dots.
+        /// </summary>
+        public System.Nullable<int> PrintableWidth
+        {
+            get
+            {
+                return this.printableWidth;
+            }
+            set
+            {
+                this.printableWidth = value;
+            }
+        }
+        
+        public System.Nullable<int> PrintableHeight
+        {
+            get
+            {
+                return this.printableHeight;
+            }
+            set
+            {
+                this.printableHeight = value;
+            }
+        }
+        
+        public System.Nullable<int> PrintableWidthInMm
+        {
+            get
+            {
+                return this.printableWidthInMm;
+            }
+            set
+            {
+                this.printableWidthInMm = value;
+            }
+        }
+        
+        public System.Nullable<int> PrintableHeightInMm
+        {
+            get
+            {
+                return this.printableHeightInMm;
+            }
+            set
+            {
+                this.printableHeightInMm = value;
+            }
+        }
+        
+        public bool AutoWidth
+        {
+            get
+            {
+                return this.autoWidth;
+            }
+            set
+            {
+                this.autoWidth = value;
+            }
+        }
+        
+        public bool AutoHeight
+        {
+            get
+            {
+                return this.autoHeight;
+            }
+            set
+            {
+                this.autoHeight = value;
+            }
+        }
+        
+        /// <summary>
+        /// Counted in lines, unlike the pixel margins below. Null means not set, and the
+        /// constructor may pass null.
+        /// </summary>
+        public System.Nullable<int> LinesOnPage
+        {
+            get
+            {
+                return this.linesOnPage;
+            }
+            set
+            {
+                this.linesOnPage = value;
+            }
+        }
+        
+        public System.Nullable<int> MarginTopInLines
+        {
+            get
+            {
+                return this.marginTopInLines;
+            }
+            set
+            {
+                this.marginTopInLines = value;
+            }
+        }
+        
+        /// <summary>
+        /// Nullable, with a non-null default of 203. Assigning null clears it, and nothing here
+        /// puts 203 back.
+        /// </summary>
+        public System.Nullable<int> Dpi
+        {
+            get
+            {
+                return this.dpi;
+            }
+            set
+            {
+                this.dpi = value;
+            }
+        }
+        
+        /// <summary>
+        /// Left and right margins are pixels cut from the picture's sides. For example, a
+        /// 576-pixel-wide picture with 8 on each side keeps 576 − 8 − 8 = 560 pixels.
+        /// </summary>
+        public int MarginLeft
+        {
+            get
+            {
+                return this.marginLeft;
+            }
+            set
+            {
+                this.marginLeft = value;
+            }
+        }
+        
+        public int MarginRight
+        {
+            get
+            {
+                return this.marginRight;
+            }
+            set
+            {
+                this.marginRight = value;
+            }
+        }
+        
+        /// <summary>
+        /// Per the field comments, top and bottom are multiplied by the scale before being
+        /// subtracted, so 10 at a scale of 2 removes 20 pixels.
+        /// </summary>
+        public int MarginTop
+        {
+            get
+            {
+                return this.marginTop;
+            }
+            set
+            {
+                this.marginTop = value;
+            }
+        }
+        
+        public int MarginBottom
+        {
+            get
+            {
+                return this.marginBottom;
+            }
+            set
+            {
+                this.marginBottom = value;
+            }
+        }
+        
+        /// <summary>
+        /// Has no initializer, so it holds the enum's default value unless set by the constructor
+        /// or this property.
+        /// </summary>
+        public PrintOrientation PrintOrientation
+        {
+            get
+            {
+                return this.printOrientation;
+            }
+            set
+            {
+                this.printOrientation = value;
+            }
+        }
+    }
+    
+#endif
     /// <summary>
     /// Contains printer raw command settings.
     /// </summary>
@@ -1771,4 +2395,65 @@ namespace Brarovo.Data
             }
         }
     }
+    // Built from 008's single-type files (same members or more): this copy stays out of the build.
+#if REPEAT_OF_008_SINGLE_TYPE_FILES
+    
+    /// <summary>
+    /// Describe runtime information about the printer.
+    /// </summary>
+    [Brarovo.Framework.Data.DataClass("PrinterRuntimeInfo")]
+    public partial class PrinterRuntimeInfo
+    {
+        /// <summary>
+        /// Serial number.
+        /// </summary>
+        private string serialNumber;
+        
+        /// <summary>
+        /// Leaves the serial number null. Only derived classes or reflection can reach it.
+        /// </summary>
+        protected PrinterRuntimeInfo()
+        {
+        }
+        
+        public PrinterRuntimeInfo(string serialNumber)
+        {
+            this.serialNumber = serialNumber;
+        }
+        
+        public string SerialNumber
+        {
+            get
+            {
+                return this.serialNumber;
+            }
+            set
+            {
+                this.serialNumber = value;
+            }
+        }
+    }
+    
+    /// <summary>
+    /// Query JavaPos Host information.
+    /// </summary>
+    [Brarovo.Framework.Data.DataClass("QueryInfoTask")]
+    public partial class QueryInfoTask : AgentTask
+    {
+        /// <summary>
+        /// The task has no fields of its own, so all of its state lives in AgentTask.
+        /// </summary>
+        protected QueryInfoTask()
+        {
+        }
+        
+        /// <summary>
+        /// Every argument is passed to AgentTask unchanged.
+        /// </summary>
+        public QueryInfoTask(bool success, System.Nullable<System.Guid> id, System.Nullable<System.Guid> deviceId) : 
+                base(success, id, deviceId)
+        {
+        }
+    }
+#endif
 }
