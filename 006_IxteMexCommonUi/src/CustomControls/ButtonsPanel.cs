@@ -15,7 +15,6 @@ using Brarovo.CashServer.Services.Api.Buttons;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
 using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Common.Ui.MvcFramework.View;
 using Application = System.Windows.Application;
 
 namespace IxteMex.Common.Ui.CustomControls

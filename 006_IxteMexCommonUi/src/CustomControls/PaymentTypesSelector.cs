@@ -15,7 +15,6 @@ using IxteMex.Common;
 using IxteMex.Common.Extensions;
 using IxteMex.Common.Utils;
 using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Common.Ui.MvcFramework.View;
 using IxteMex.Localization.Resources;
 
 #endregion
