@@ -1,6 +1,6 @@
 using IxteMex.Common.Settings;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
-using IxteMex.Common.MVCFramework.ModelInterfaces;
+using IxteMex.Common.MvcFramework.ModelInterfaces;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces {
     /// <summary>

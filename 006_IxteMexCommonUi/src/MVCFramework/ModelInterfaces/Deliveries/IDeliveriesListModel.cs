@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Api.Buttons;
+using Brarovo.Framework.Common;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using IxteMex.Common.Ui.Core.Collections;

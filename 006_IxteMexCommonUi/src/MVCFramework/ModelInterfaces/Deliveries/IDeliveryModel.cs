@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Api.Buttons;
+using Brarovo.Framework.Common;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.LockInfo;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Api.Buttons;
+using Brarovo.Framework.Common;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.LockInfo;
