@@ -32,7 +32,7 @@ namespace IxteMex.Controllers
 						return;
 					}
 
-					popup.Close((BarcodeMessageBoxVariants.Ok, e.Value.Barcode));
+					popup.Close((BarcodeMessageBoxVariants.WithBarcode, e.Value.Barcode));
 				}));
 		}
 	}

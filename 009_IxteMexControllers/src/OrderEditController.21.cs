@@ -230,7 +230,7 @@ namespace IxteMex.Controllers
 
 				var (messageBoxVariant, barcode) = Controller.ViewManager.MessageBox.ShowBarcode(message, cancelButtonCaption, skipButtonCaption);
 
-				if (messageBoxVariant == BarcodeMessageBoxVariants.Skip)
+				if (messageBoxVariant == BarcodeMessageBoxVariants.WithoutBarcode)
 				{
 					// Skip is only shown when such a line exists, so a null here breaks that rule.
 					if (sameItemWithoutBarcode == null) throw new InvalidOperationException($"{nameof(sameItemWithoutBarcode)} cannot be null.");
@@ -241,7 +241,7 @@ namespace IxteMex.Controllers
 					return true;
 				}
 
-				if (messageBoxVariant == BarcodeMessageBoxVariants.Barcode)
+				if (messageBoxVariant == BarcodeMessageBoxVariants.WithBarcode)
 				{
 					if (string.IsNullOrWhiteSpace(barcode)) throw new InvalidOperationException("Barcode cannot be null or empty.");
 
