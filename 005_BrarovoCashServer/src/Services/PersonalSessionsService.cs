@@ -498,7 +498,7 @@ return;
 }
 var employeeAttendance = new EmployeeAttendanceCreator(
 Guid.NewGuid(),
-ObjectType.PERSONAL_SESSION,
+ObjectType.PersonalSession,
 Guid.NewGuid(),
 sessionInfo.LastRoleChangeTime,
 user.ConvertTo(),

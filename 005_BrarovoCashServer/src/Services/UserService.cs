@@ -962,7 +962,7 @@ namespace Brarovo.CashServer.Services
 				rmsUploadService.AddEntityToUpdateQueue(
 					new EmployeeAttendanceCreator(
 						Guid.NewGuid(),
-						ObjectType.Regular,
+						ObjectType.PersonalSession,
 						Guid.NewGuid(),
 						sessionInfo.LastRoleChangeTime,
 						user.ConvertTo(),

@@ -146,7 +146,7 @@ namespace IxteMex.Api.V6
 
 		private static void SendDiscountCardToServer(IDiscountCard discountCard)
 		{
-			Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(new ByValueSaveOrUpdateEntity(Guid.NewGuid(), ObjectType.DISCOUNT_CARD, discountCard.Id, new ByValue<PersistedEntity>(discountCard.ConvertTo())));
+			Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(new ByValueSaveOrUpdateEntity(Guid.NewGuid(), ObjectType.DiscountCard, discountCard.Id, new ByValue<PersistedEntity>(discountCard.ConvertTo())));
 		}
 
 		private static void AssignPriceCategory(IBaseOrderBuilder orderBuilder, IClientPriceCategory priceCategory, IDiscountCardInfo discountCard,

@@ -427,7 +427,7 @@ namespace IxteMex.Api.V9
 			// changes of one card are queued as separate tasks.
 			Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(new ByValueSaveOrUpdateEntity(
 				Guid.NewGuid(),
-				ObjectType.DiscountCardInfo,
+				ObjectType.DiscountCard,
 				discountCard.Id,
 				new ByValue<PersistedEntity>(discountCard.ConvertTo())));
 		}

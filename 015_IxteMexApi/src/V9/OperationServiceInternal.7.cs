@@ -371,7 +371,7 @@ namespace IxteMex.Api.V9 {
 			// by value.
 			Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(new ByValueSaveOrUpdateEntity(
 				Guid.NewGuid(),
-				ObjectType.VirtualCard,
+				ObjectType.DiscountCard,
 				discountCard.Id,
 				new ByValue<PersistedEntity>((PersistedEntity) discountCard.ConvertTo())
 			));
