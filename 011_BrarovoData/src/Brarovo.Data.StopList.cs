@@ -1516,7 +1516,7 @@ namespace Brarovo.Data {
   /// string and Street has no default.
   /// </summary>
   [DataClass("Address")]
-  public class Address {
+  public class Address : IAddress {
     
     private bool isMainAddress;
     

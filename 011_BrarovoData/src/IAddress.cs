@@ -1,0 +1,33 @@
+namespace Brarovo.Data
+{
+    /// <summary>
+    /// Read view of a delivery address: the street, the parts of the house and the external
+    /// cartography id that the cash server copies into its own address records.
+    /// </summary>
+    public interface IAddress
+    {
+        string Line1 { get; }
+
+        string Line2 { get; }
+
+        string House { get; }
+
+        string Building { get; }
+
+        string Flat { get; }
+
+        string Entrance { get; }
+
+        string Floor { get; }
+
+        string Doorphone { get; }
+
+        string Index { get; }
+
+        string ExternalCartographyId { get; }
+
+        string AdditionalInfo { get; }
+
+        Street Street { get; }
+    }
+}
