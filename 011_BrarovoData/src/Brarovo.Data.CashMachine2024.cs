@@ -11,7 +11,7 @@ namespace Brarovo.Data
 	/// them in step when adding fields.
 	/// </summary>
 	[DataClass("ChequeSale")]
-	public class ChequeSale
+	public partial class ChequeSale
 	{
 		protected ChequeSale()
 		{

@@ -1,0 +1,33 @@
+namespace Brarovo.Data
+{
+    public partial class ChequeSale
+    {
+        /// <summary>
+        /// How a cheque line is settled: a sale, a prepayment (full or partial) or its refund, a
+        /// payment or credit payment line, or the postpay split that the cash server derives from
+        /// the fiscal payment methods of the order.
+        /// </summary>
+        public enum ChequeTransferType
+        {
+            Sale,
+
+            Advance100,
+
+            AdvanceNo100,
+
+            PostpayInAllChequeSales,
+
+            PrepayIn1SalePostpayInOthers,
+
+            PostpayInSomeChequeSales,
+
+            PAYMENT,
+
+            PAYMENT_CREDIT,
+
+            PREPAY_PAYMENT,
+
+            PREPAY_PAYMENT_REFUND,
+        }
+    }
+}
