@@ -249,8 +249,8 @@ namespace Brarovo.CashServer.Services.Data.FrontAgentMessages {
 		/// <summary>
 		/// Имена желаемых к кастованию полей конкретного класса
 		/// </summary>
-		public static readonly Dictionary<Type, ValueTuple<string, bool>[]> MemberList =
-			new Dictionary<Type, ValueTuple<string, bool>[]> {
+		public static readonly Dictionary<Type, (string Name, bool IsField)[]> MemberList =
+			new Dictionary<Type, (string Name, bool IsField)[]> {
 				[typeof (Brarovo.Data.ServerResponse)] = new[] {
 					new ValueTuple<string, bool>("Success", false),
 				},

@@ -91,7 +91,7 @@ public class ClosedOrderItemLocalTaxes : IClosedOrderItemLocalTaxes
     {
         if (ClosedOrderTaxes is not null)
         {
-            var sum = ClosedOrderTaxes.GetIncludedTaxesSum();
+            var sum = ClosedOrderTaxes.GetIncludedTaxesSum(false, true);
             return sum;
         }
         if (PastOrderTaxes is not null)
@@ -106,7 +106,7 @@ public class ClosedOrderItemLocalTaxes : IClosedOrderItemLocalTaxes
     {
         if (ClosedOrderTaxes is not null)
         {
-            var sum = ClosedOrderTaxes.GetExcludedTaxesSum();
+            var sum = ClosedOrderTaxes.GetExcludedTaxesSum(false, true);
             return sum;
         }
 
