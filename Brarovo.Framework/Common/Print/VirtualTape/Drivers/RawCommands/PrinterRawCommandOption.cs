@@ -3,19 +3,19 @@ namespace Brarovo.Framework.Common.Print.VirtualTape.Drivers.RawCommands
     /// <summary>A raw command a printer takes (such as a cash drawer pulse or a beep), offered in its settings.</summary>
     public sealed class PrinterRawCommandOption
     {
-        /// <param name="command">The command as the driver knows it: hex bytes ("1B 70 00 7F 7F") or a mode name ("GS v 0").</param>
-        /// <param name="description">What the command does, for the settings screen.</param>
+        /// <param name="esc">The command as the driver knows it: hex bytes ("1B 70 00 7F 7F") or a mode name ("GS v 0").</param>
+        /// <param name="caption">What the command does, for the settings screen.</param>
         /// <param name="isDefault">Whether the command is chosen when nothing else is.</param>
-        public PrinterRawCommandOption(string command, string description, bool isDefault)
+        public PrinterRawCommandOption(string esc, string caption, bool isDefault)
         {
-            Command = command;
-            Description = description;
+            Esc = esc;
+            Caption = caption;
             IsDefault = isDefault;
         }
 
-        public string Command { get; }
+        public string Esc { get; }
 
-        public string Description { get; }
+        public string Caption { get; }
 
         public bool IsDefault { get; }
     }
