@@ -11,7 +11,19 @@ namespace Brarovo.Framework.Api
 {
 }
 
+namespace Brarovo.Framework.Api.Helpers
+{
+}
+
+namespace Brarovo.Framework.Api.Migrations
+{
+}
+
 namespace Brarovo.Framework.Aspects
+{
+}
+
+namespace Brarovo.Framework.Aspects.Attributes
 {
 }
 
@@ -20,6 +32,10 @@ namespace Brarovo.Framework.Async
 }
 
 namespace Brarovo.Framework.Audit
+{
+}
+
+namespace Brarovo.Framework.Authorization
 {
 }
 
@@ -59,7 +75,15 @@ namespace Brarovo.Framework.BusinessLogic
 {
 }
 
+namespace Brarovo.Framework.BusinessLogic.Registration
+{
+}
+
 namespace Brarovo.Framework.BusinessTransactions
+{
+}
+
+namespace Brarovo.Framework.BusinessTransactions.OrderPreparationZones
 {
 }
 
@@ -179,7 +203,15 @@ namespace Brarovo.Framework.Common.Collections
 {
 }
 
+namespace Brarovo.Framework.Common.Collections.Domain
+{
+}
+
 namespace Brarovo.Framework.Common.Common
+{
+}
+
+namespace Brarovo.Framework.Common.Common.Contract
 {
 }
 
@@ -215,6 +247,10 @@ namespace Brarovo.Framework.Common.Core
 {
 }
 
+namespace Brarovo.Framework.Common.Core.Services
+{
+}
+
 namespace Brarovo.Framework.Common.Crypto
 {
 }
@@ -223,7 +259,23 @@ namespace Brarovo.Framework.Common.Data
 {
 }
 
+namespace Brarovo.Framework.Common.Data.Account
+{
+}
+
+namespace Brarovo.Framework.Common.Data.Blanks
+{
+}
+
+namespace Brarovo.Framework.Common.Data.Disposables
+{
+}
+
 namespace Brarovo.Framework.Common.DataAccess
+{
+}
+
+namespace Brarovo.Framework.Common.DataAccess.Interceptors
 {
 }
 
@@ -244,6 +296,10 @@ namespace Brarovo.Framework.Common.Db
 }
 
 namespace Brarovo.Framework.Common.DebugUtils
+{
+}
+
+namespace Brarovo.Framework.Common.DebugUtils.DeviceState
 {
 }
 
@@ -287,7 +343,19 @@ namespace Brarovo.Framework.Common.Ext
 {
 }
 
+namespace Brarovo.Framework.Common.Ext.Settings
+{
+}
+
+namespace Brarovo.Framework.Common.Ext.Startup
+{
+}
+
 namespace Brarovo.Framework.Common.Extensions
+{
+}
+
+namespace Brarovo.Framework.Common.Extensions.NotificationGarantee
 {
 }
 
@@ -347,6 +415,10 @@ namespace Brarovo.Framework.Common.Lifetime
 {
 }
 
+namespace Brarovo.Framework.Common.Lifetime.Events
+{
+}
+
 namespace Brarovo.Framework.Common.Linq
 {
 }
@@ -384,6 +456,10 @@ namespace Brarovo.Framework.Common.Media
 }
 
 namespace Brarovo.Framework.Common.Memory
+{
+}
+
+namespace Brarovo.Framework.Common.Memory.Conversion
 {
 }
 
@@ -443,10 +519,6 @@ namespace Brarovo.Framework.Common.Plugins.Annotations
 {
 }
 
-namespace Brarovo.Framework.Common.Printing
-{
-}
-
 namespace Brarovo.Framework.Common.Print.Tags.Razor
 {
 }
@@ -456,6 +528,10 @@ namespace Brarovo.Framework.Common.Print.VirtualTape.Drivers.Printing
 }
 
 namespace Brarovo.Framework.Common.Print.VirtualTape.Fonts
+{
+}
+
+namespace Brarovo.Framework.Common.Printing
 {
 }
 
@@ -488,6 +564,10 @@ namespace Brarovo.Framework.Common.ReplicationConfigurator
 }
 
 namespace Brarovo.Framework.Common.Reporting
+{
+}
+
+namespace Brarovo.Framework.Common.Reporting.ReportBuilding
 {
 }
 
@@ -587,7 +667,15 @@ namespace Brarovo.Framework.Communications
 {
 }
 
+namespace Brarovo.Framework.Communications.Sync
+{
+}
+
 namespace Brarovo.Framework.ComponentModel
+{
+}
+
+namespace Brarovo.Framework.ComponentModel.Extension
 {
 }
 
@@ -599,7 +687,31 @@ namespace Brarovo.Framework.Config
 {
 }
 
+namespace Brarovo.Framework.Config.Settings
+{
+}
+
 namespace Brarovo.Framework.ConfigFiles
+{
+}
+
+namespace Brarovo.Framework.ConfigFiles.ExtensionsSettings
+{
+}
+
+namespace Brarovo.Framework.ConfigFiles.ExtensionsSettings.AdvanceOrder
+{
+}
+
+namespace Brarovo.Framework.ConfigFiles.ExtensionsSettings.AdvanceOrder.Conditions
+{
+}
+
+namespace Brarovo.Framework.ConfigFiles.ExtensionsSettings.AdvanceOrder.Conditions.Operators
+{
+}
+
+namespace Brarovo.Framework.ConfigFiles.ExtensionsSettings.AdvanceOrder.Conditions.Selectors
 {
 }
 
@@ -623,7 +735,35 @@ namespace Brarovo.Framework.Contracts
 {
 }
 
+namespace Brarovo.Framework.Contracts.Fiscalization
+{
+}
+
 namespace Brarovo.Framework.Core
+{
+}
+
+namespace Brarovo.Framework.Core.Common
+{
+}
+
+namespace Brarovo.Framework.Core.Common.CollectionExtensions
+{
+}
+
+namespace Brarovo.Framework.Core.Data
+{
+}
+
+namespace Brarovo.Framework.Core.Data.Queries
+{
+}
+
+namespace Brarovo.Framework.Core.Futures
+{
+}
+
+namespace Brarovo.Framework.Core.Resources
 {
 }
 
@@ -632,6 +772,10 @@ namespace Brarovo.Framework.CoreExtensions
 }
 
 namespace Brarovo.Framework.CorporateCustomers
+{
+}
+
+namespace Brarovo.Framework.Data.Linq.Annotations
 {
 }
 
@@ -644,6 +788,10 @@ namespace Brarovo.Framework.Db
 }
 
 namespace Brarovo.Framework.DeliveryRestrictions
+{
+}
+
+namespace Brarovo.Framework.DeliveryRestrictions.Validator
 {
 }
 
@@ -663,11 +811,27 @@ namespace Brarovo.Framework.Diagnostics
 {
 }
 
+namespace Brarovo.Framework.Diagnostics.Print
+{
+}
+
 namespace Brarovo.Framework.EgaisCommunication
 {
 }
 
+namespace Brarovo.Framework.EgaisCommunication.Implementation
+{
+}
+
+namespace Brarovo.Framework.EgaisCommunication.Implementation.Common
+{
+}
+
 namespace Brarovo.Framework.EntityObjectsSynchronization
+{
+}
+
+namespace Brarovo.Framework.EntityObjectsSynchronization.DataExchange
 {
 }
 
@@ -687,7 +851,27 @@ namespace Brarovo.Framework.Extensions
 {
 }
 
+namespace Brarovo.Framework.Extensions.MarshalByRefLoggers
+{
+}
+
 namespace Brarovo.Framework.External
+{
+}
+
+namespace Brarovo.Framework.External.Common
+{
+}
+
+namespace Brarovo.Framework.External.Common.Orders
+{
+}
+
+namespace Brarovo.Framework.External.Common.Orders.Bills
+{
+}
+
+namespace Brarovo.Framework.External.Common.Orders.Bills.Discount
 {
 }
 
@@ -731,7 +915,19 @@ namespace Brarovo.Framework.Ipc
 {
 }
 
+namespace Brarovo.Framework.Ipc.Wcf
+{
+}
+
 namespace Brarovo.Framework.IpcServiceFramework
+{
+}
+
+namespace Brarovo.Framework.IpcServiceFramework.Client
+{
+}
+
+namespace Brarovo.Framework.IpcServiceFramework.Client.Wcf
 {
 }
 
@@ -748,6 +944,10 @@ namespace Brarovo.Framework.Linq
 }
 
 namespace Brarovo.Framework.Linq2Db
+{
+}
+
+namespace Brarovo.Framework.Linq2Db.Serializable
 {
 }
 
@@ -775,6 +975,10 @@ namespace Brarovo.Framework.Main
 {
 }
 
+namespace Brarovo.Framework.Main.Kitchen
+{
+}
+
 namespace Brarovo.Framework.Maintenance
 {
 }
@@ -783,11 +987,19 @@ namespace Brarovo.Framework.Messaging
 {
 }
 
+namespace Brarovo.Framework.Messaging.Consumers
+{
+}
+
 namespace Brarovo.Framework.Misc
 {
 }
 
 namespace Brarovo.Framework.Mobile
+{
+}
+
+namespace Brarovo.Framework.Mobile.Configuration
 {
 }
 
@@ -807,11 +1019,27 @@ namespace Brarovo.Framework.Modularity
 {
 }
 
+namespace Brarovo.Framework.Modules
+{
+}
+
 namespace Brarovo.Framework.Net
 {
 }
 
+namespace Brarovo.Framework.Net.Http
+{
+}
+
 namespace Brarovo.Framework.NetCore
+{
+}
+
+namespace Brarovo.Framework.NetCore.Common
+{
+}
+
+namespace Brarovo.Framework.NetCore.Common.Protocol
 {
 }
 
@@ -820,6 +1048,10 @@ namespace Brarovo.Framework.Notifications
 }
 
 namespace Brarovo.Framework.ObjectJuggler
+{
+}
+
+namespace Brarovo.Framework.ObjectJuggler.Ui
 {
 }
 
@@ -840,6 +1072,10 @@ namespace Brarovo.Framework.POS
 }
 
 namespace Brarovo.Framework.Patterns
+{
+}
+
+namespace Brarovo.Framework.Patterns.Entity
 {
 }
 
@@ -871,7 +1107,43 @@ namespace Brarovo.Framework.PriceModifications
 {
 }
 
+namespace Brarovo.Framework.PriceModifications.Extensions
+{
+}
+
 namespace Brarovo.Framework.Printing
+{
+}
+
+namespace Brarovo.Framework.Printing.Builders
+{
+}
+
+namespace Brarovo.Framework.Printing.Commands
+{
+}
+
+namespace Brarovo.Framework.Printing.Commands.Printers
+{
+}
+
+namespace Brarovo.Framework.Printing.Commands.Printers.Fiscal
+{
+}
+
+namespace Brarovo.Framework.Printing.Commands.Printers.Fiscal.Result
+{
+}
+
+namespace Brarovo.Framework.Printing.Conversion
+{
+}
+
+namespace Brarovo.Framework.Printing.Filters
+{
+}
+
+namespace Brarovo.Framework.Printing.Framework
 {
 }
 
@@ -903,6 +1175,14 @@ namespace Brarovo.Framework.Reservation
 {
 }
 
+namespace Brarovo.Framework.Reservation.Organization
+{
+}
+
+namespace Brarovo.Framework.Reservation.Reservations
+{
+}
+
 namespace Brarovo.Framework.Resources
 {
 }
@@ -919,7 +1199,15 @@ namespace Brarovo.Framework.RxExt
 {
 }
 
+namespace Brarovo.Framework.RxExt.Linq
+{
+}
+
 namespace Brarovo.Framework.SDK
+{
+}
+
+namespace Brarovo.Framework.SDK.Serialization
 {
 }
 
@@ -927,7 +1215,15 @@ namespace Brarovo.Framework.Security.Authorization
 {
 }
 
+namespace Brarovo.Framework.Security.Authorization.Membership
+{
+}
+
 namespace Brarovo.Framework.Security.Identity
+{
+}
+
+namespace Brarovo.Framework.Security.Identity.Principal
 {
 }
 
@@ -936,6 +1232,10 @@ namespace Brarovo.Framework.Security.Licensing
 }
 
 namespace Brarovo.Framework.Security.UserSessions
+{
+}
+
+namespace Brarovo.Framework.Security.UserSessions.ClientImpl
 {
 }
 
@@ -967,7 +1267,27 @@ namespace Brarovo.Framework.Serialization.XmlRpc
 {
 }
 
+namespace Brarovo.Framework.Serialization.XmlRpc.Extensions
+{
+}
+
+namespace Brarovo.Framework.Serialization.XmlRpc.Marshalling
+{
+}
+
+namespace Brarovo.Framework.Serialization.XmlRpc.Marshalling.Registration
+{
+}
+
 namespace Brarovo.Framework.Server
+{
+}
+
+namespace Brarovo.Framework.Server.Settings
+{
+}
+
+namespace Brarovo.Framework.Server.Triggers
 {
 }
 
@@ -987,7 +1307,19 @@ namespace Brarovo.Framework.ServerFramework
 {
 }
 
+namespace Brarovo.Framework.ServerFramework.Logging
+{
+}
+
+namespace Brarovo.Framework.ServerFramework.Triggers
+{
+}
+
 namespace Brarovo.Framework.ServerInfrastructure
+{
+}
+
+namespace Brarovo.Framework.ServerInfrastructure.ErrorReporting
 {
 }
 
@@ -1047,7 +1379,19 @@ namespace Brarovo.Framework.Specifications
 {
 }
 
+namespace Brarovo.Framework.Specifications.Equality
+{
+}
+
 namespace Brarovo.Framework.Src.UI
+{
+}
+
+namespace Brarovo.Framework.Src.UI.Binding
+{
+}
+
+namespace Brarovo.Framework.Src.UI.Binding.Dp
 {
 }
 
@@ -1075,7 +1419,19 @@ namespace Brarovo.Framework.Tests
 {
 }
 
+namespace Brarovo.Framework.Tests.Locks
+{
+}
+
 namespace Brarovo.Framework.Threading
+{
+}
+
+namespace Brarovo.Framework.Threading.Operations
+{
+}
+
+namespace Brarovo.Framework.Threading.Operations.ModelOperations
 {
 }
 
@@ -1083,11 +1439,15 @@ namespace Brarovo.Framework.Timing
 {
 }
 
+namespace Brarovo.Framework.UI.Common
+{
+}
+
 namespace Brarovo.Framework.Ui
 {
 }
 
-namespace Brarovo.Framework.UI.Common
+namespace Brarovo.Framework.Ui.ComponentModel
 {
 }
 
@@ -1103,7 +1463,15 @@ namespace Brarovo.Framework.Utilities
 {
 }
 
+namespace Brarovo.Framework.Utilities.Exceptions
+{
+}
+
 namespace Brarovo.Framework.Utilities.Loggers
+{
+}
+
+namespace Brarovo.Framework.Utilities.ParametersParsing
 {
 }
 
@@ -1115,11 +1483,23 @@ namespace Brarovo.Framework.Utils
 {
 }
 
+namespace Brarovo.Framework.Utils.CustomerNotification
+{
+}
+
+namespace Brarovo.Framework.Utils.Exceptions
+{
+}
+
 namespace Brarovo.Framework.Values
 {
 }
 
 namespace Brarovo.Framework.ViewModel
+{
+}
+
+namespace Brarovo.Framework.ViewModel.Common
 {
 }
 
@@ -1132,6 +1512,10 @@ namespace Brarovo.Framework.Wcf
 }
 
 namespace Brarovo.Framework.Wcf.Client
+{
+}
+
+namespace Brarovo.Framework.Wcf.Contracts
 {
 }
 
@@ -1164,5 +1548,9 @@ namespace Brarovo.Framework.Wpf
 }
 
 namespace Brarovo.Framework.Wpf.Converters
+{
+}
+
+namespace Brarovo.Framework.Wpf.UI
 {
 }
