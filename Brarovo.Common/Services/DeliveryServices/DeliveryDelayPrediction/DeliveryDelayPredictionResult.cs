@@ -1,0 +1,19 @@
+using System;
+
+namespace Brarovo.Common.Services.DeliveryServices.DeliveryDelayPrediction
+{
+    /// <summary>
+    /// Outcome of a delivery delay prediction: on success the predicted cooking-complete and
+    /// delivery times, otherwise the error text shown to the user.
+    /// </summary>
+    public class DeliveryDelayPredictionResult
+    {
+        public bool Success { get; set; }
+
+        public string Error { get; set; }
+
+        public DateTimeOffset? PredictedCookingCompleteTime { get; set; }
+
+        public DateTimeOffset? PredictedDeliveryTime { get; set; }
+    }
+}
