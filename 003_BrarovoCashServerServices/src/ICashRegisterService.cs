@@ -20,6 +20,11 @@ using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
 using OpenSessionTask = Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask;
 using GetFiscalTagsTask = Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalTagsTask;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using DirectIoTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask;
+using AutosearchDeviceSettingsTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.AutosearchDeviceSettingsTask;
+using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ConfigureDeviceSettingsTask;
+using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask;
+using Ffd10CorrectionTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.Ffd10CorrectionTask;
 
 namespace Brarovo.CashServer.Services
 {
