@@ -11,7 +11,7 @@ namespace Brarovo.Data
 	/// Card payment line on a cheque: a name, a sum and a comment.
 	/// </summary>
 	[DataClass("ChequeCardPayment")]
-	public class ChequeCardPayment
+	public partial class ChequeCardPayment
 	{
 		protected ChequeCardPayment()
 		{

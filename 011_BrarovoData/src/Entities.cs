@@ -970,7 +970,7 @@ namespace Brarovo.Data
     /// </summary>
     [DataClass("ChequeTask")]
 
-    public class ChequeTask : BillTask
+    public partial class ChequeTask : BillTask
     {
         /// <summary>
         /// Not nullable, unlike the discount fields. A cheque always carries a cash amount, zero by

@@ -31,23 +31,35 @@ namespace Brarovo.Data {
 
     [Transient] private readonly List<ChequeCardPayment> additionalPayments;
 
+    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+#if REPEAT_OF_011_CHEQUETASK
     [NotNullField] [HasDefaultValue] private readonly List<ChequeCardPayment> cardPayments;
+#endif
 
     [Transient] private readonly List<ChequeCardPayment> cashPayments;
 
     [Transient] private readonly List<PrepayItem> prepayItems;
 
+    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+#if REPEAT_OF_011_CHEQUETASK
     [HasDefaultValue] private int billNumber;
     [HasDefaultValue] private decimal cashPayment;
     [HasDefaultValue] private bool isOfdElectronicChequeOnly;
+#endif
 
     private readonly List<Guid> prepaymentIds;
 
     private Guid? guestId;
+    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+#if REPEAT_OF_011_CHEQUETASK
     [HasDefaultValue] private string ofdEmail;
     [HasDefaultValue] private string ofdPhoneNumber;
+#endif
     private DateTime operationTime;
+    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+#if REPEAT_OF_011_CHEQUETASK
     [HasDefaultValue] private decimal? roundSum;
+#endif
 
     public ChequeTask(Guid deviceId, Guid orderId, IUser cashier, bool storno, bool isCancellation, int cancellingSaleNumber, bool printVat,
                       bool printArticle, string settlementAddress, string settlementPlace, TaxationSystem taxationSystem, bool isPaymentTypeFastReplacement)
@@ -76,11 +88,20 @@ namespace Brarovo.Data {
 
     public List<ChequeCardPayment> AdditionalPayments { get { return additionalPayments; } }
 
+    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+#if REPEAT_OF_011_CHEQUETASK
     public int BillNumber { get { return billNumber; } set { billNumber = value; } }
+#endif
 
+    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+#if REPEAT_OF_011_CHEQUETASK
     public List<ChequeCardPayment> CardPayments { get { return cardPayments; } }
+#endif
 
+    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+#if REPEAT_OF_011_CHEQUETASK
     public decimal CashPayment { get { return cashPayment; } set { cashPayment = value; } }
+#endif
 
     public List<ChequeCardPayment> CashPayments { get { return cashPayments; } }
 
@@ -92,7 +113,10 @@ namespace Brarovo.Data {
 
     public bool Detailed { get; set; }
 
+    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+#if REPEAT_OF_011_CHEQUETASK
     public bool IsOfdElectronicChequeOnly { get { return isOfdElectronicChequeOnly; } set { isOfdElectronicChequeOnly = value; } }
+#endif
 
     public bool IsPrepay { get; set; }
 
@@ -100,9 +124,12 @@ namespace Brarovo.Data {
 
     public Guid? GuestId { get { return guestId; } set { guestId = value; } }
 
+    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+#if REPEAT_OF_011_CHEQUETASK
     public string OfdEmail { get { return ofdEmail; } set { ofdEmail = value; } }
 
     public string OfdPhoneNumber { get { return ofdPhoneNumber; } set { ofdPhoneNumber = value; } }
+#endif
 
     public DateTime OperationTime { get { return operationTime; } set { operationTime = value; } }
 
@@ -110,7 +137,10 @@ namespace Brarovo.Data {
 
     public List<PrepayItem> PrepayItems { get { return prepayItems; } }
 
+    // Built in 011_BrarovoData/src/Entities.cs, where ChequeTask is declared with its documented members.
+#if REPEAT_OF_011_CHEQUETASK
     public decimal? RoundSum { get { return roundSum; } set { roundSum = value; } }
+#endif
 
     public string SettlementAddress { get; set; }
 

@@ -29,7 +29,7 @@ namespace Brarovo.CashServer.Services.Data.AgentTasks
             Guid orderId,
             bool isRefund,
             bool isCancellation)
-            : base(Guid.NewGuid(), deviceId, cashier, cashPayment, orderId, isRefund, isCancellation)
+            : base(Guid.NewGuid(), deviceId, cashier, isRefund, isCancellation, cashPayment, orderId)
         {
         }
 
