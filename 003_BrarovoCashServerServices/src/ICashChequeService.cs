@@ -5,6 +5,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
+using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.Data;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 
