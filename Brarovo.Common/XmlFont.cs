@@ -1,17 +1,18 @@
-using System.Drawing;
-
 namespace Brarovo.Common
 {
     /// <summary>
-    /// A font as it is stored in XML (a restaurant section mark keeps its font this way):
-    /// family name, size in points and style. Read back with the XML serializer.
+    /// A font stored as XML (for example the font of a restaurant section mark): the family name,
+    /// the size in points and the style flags.
     /// </summary>
     public class XmlFont
     {
         public string FontFamily { get; set; }
 
+        /// <summary>
+        /// Size in points.
+        /// </summary>
         public float Size { get; set; }
 
-        public FontStyle Style { get; set; }
+        public XmlFontStyle Style { get; set; }
     }
 }

@@ -4,7 +4,7 @@ namespace Brarovo.Common.Services.DeliveryServices.DeliveryDelayPrediction
 {
     /// <summary>
     /// Outcome of a delivery delay prediction: on success the predicted cooking-complete and
-    /// delivery times, otherwise the error text shown to the user.
+    /// delivery times and the time on the way; otherwise the error text and no times.
     /// </summary>
     public class DeliveryDelayPredictionResult
     {
@@ -15,5 +15,7 @@ namespace Brarovo.Common.Services.DeliveryServices.DeliveryDelayPrediction
         public DateTimeOffset? PredictedCookingCompleteTime { get; set; }
 
         public DateTimeOffset? PredictedDeliveryTime { get; set; }
+
+        public TimeSpan? PredictedTimeOnWay { get; set; }
     }
 }
