@@ -7,6 +7,9 @@ namespace Brarovo.Common
         /// <summary>The date with its time of day cut off (midnight of the same day, same Kind).</summary>
         public static DateTime TruncateTime(this DateTime dateTime) => dateTime.Date;
 
+        /// <summary>The time one tick earlier: the last instant before <paramref name="dateTime"/>, e.g. the end of the previous day from a midnight.</summary>
+        public static DateTime NudgeDown(this DateTime dateTime) => dateTime.AddTicks(-1);
+
         /// <summary>
         /// The time cut down to a whole step of <paramref name="minutes"/> minutes counted from midnight
         /// (seconds dropped), or, with <paramref name="roundUp"/>, raised to the next step unless it

@@ -31,5 +31,19 @@ namespace Brarovo.Data {
 
         #endregion
 
+        /// <summary>
+        /// Minutes is not range-checked. 90 gives 01:30:00, and 1500 gives 1.01:00:00.
+        /// </summary>
+        public System.TimeSpan ToTimeSpan() {
+            return System.TimeSpan.FromMinutes(Minutes);
+        }
+
+        /// <summary>
+        /// The "hh\:mm" format drops the day part, so 1500 minutes prints as "01:00".
+        /// </summary>
+        public override string ToString() {
+            return ToTimeSpan().ToString("hh\\:mm");
+        }
+
     } // DayTime
 } // namespace Brarovo.Data

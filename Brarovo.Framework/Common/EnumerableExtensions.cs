@@ -89,6 +89,10 @@ namespace Brarovo.Framework.Common
             }
         }
 
+        /// <summary>Whether both sequences hold the same distinct items, in any order: {A, B, C} and [C, A, B] are equal, [A, B] is not.</summary>
+        public static bool SetEqual<T>(this IEnumerable<T> items, IEnumerable<T> other) =>
+            new HashSet<T>(items).SetEquals(other);
+
         public static bool IsNullOrEmpty<T>(this IEnumerable<T> items) => items == null || !items.Any();
 
         /// <summary>Whether the sequence has at least <paramref name="count"/> items (reads no further).</summary>
