@@ -425,7 +425,7 @@ namespace Brarovo.CashServer.Services.Extensions
 
 			// For piece-measured items the unit weight is the current amount; getAmount is only
 			// called here.
-			if (product.MeasuringUnit.Kind == MeasuringUnitKind.PIECE)
+			if (product.MeasuringUnit.Kind == MeasuringUnitKind.Piece)
 			{
 				return getAmount();
 			}

@@ -19,7 +19,7 @@ namespace Brarovo.CashServer.Services.Helpers
             List<FiscalTag> tags = new List<FiscalTag>();
             // Only the first barcode of a kind across all containers is used; the rest are
             // ignored.
-            var gtin = GetFirstBarcodeWithKind(barcodes, BarcodeKind.Gs1); // GTIN
+            var gtin = GetFirstBarcodeWithKind(barcodes, BarcodeKind.GTIN); // GTIN
             if (gtin != null)
             {
                 var gtinTag = new FiscalTag
@@ -29,7 +29,7 @@ namespace Brarovo.CashServer.Services.Helpers
                 };
                 tags.Add(gtinTag);
             }
-            var nng = GetFirstBarcodeWithKind(barcodes, BarcodeKind.Gs1NN); // NNG
+            var nng = GetFirstBarcodeWithKind(barcodes, BarcodeKind.NTIN); // NNG
             if (nng != null)
             {
                 var nngTag = new FiscalTag()
@@ -51,11 +51,11 @@ namespace Brarovo.CashServer.Services.Helpers
             string name = productName;
             if (barcodes == null || !barcodes.Any())
                 return name;
-            var gtin = GetFirstBarcodeWithKind(barcodes, BarcodeKind.Gs1); // GTIN
+            var gtin = GetFirstBarcodeWithKind(barcodes, BarcodeKind.GTIN); // GTIN
             if (gtin != null)
                 name += $" :G[{gtin}]";
 
-            var nng = GetFirstBarcodeWithKind(barcodes, BarcodeKind.Gs1NN); // NNG
+            var nng = GetFirstBarcodeWithKind(barcodes, BarcodeKind.NTIN); // NNG
             if (nng != null)
                 name += $" :N[{nng}]";
             return name;

@@ -14,6 +14,7 @@ namespace Brarovo.CashServer.Services.Data.Documents
 		Sale,
 		Writeoff,
 		Transformation,
-		IncomingReturnedInvoice
+		IncomingReturnedInvoice,
+		Inventory
 	}
 }
