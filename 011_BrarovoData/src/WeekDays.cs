@@ -116,5 +116,15 @@ namespace Brarovo.Data {
         public int CalendarNumber {
             get { return calendarNumber; }
         }
+
+        /// <summary>The same day as a <see cref="DayOfWeek"/> (Sunday is 0, from the calendar number).</summary>
+        public DayOfWeek ToDayOfWeek() {
+            return (DayOfWeek)(calendarNumber - 1);
+        }
+
+        /// <summary>The day as a <see cref="DayOfWeek"/>, for use as a method group.</summary>
+        public static DayOfWeek ToDayOfWeek(WeekDays day) {
+            return day.ToDayOfWeek();
+        }
     }
 }
