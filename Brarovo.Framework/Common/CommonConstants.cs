@@ -1,3 +1,5 @@
+using System;
+
 namespace Brarovo.Framework.Common
 {
     /// <summary>
@@ -20,5 +22,8 @@ namespace Brarovo.Framework.Common
 
         /// <summary>The largest amount of a time-billed (time pay) product item.</summary>
         public const decimal MaximumTimePayProductAmount = 720m;
+
+        /// <summary>The longest elapsed time of one time pay entry: its amount counts the started minutes.</summary>
+        public static readonly TimeSpan MaximumTimePayServiceDuration = TimeSpan.FromMinutes((double)MaximumTimePayProductAmount);
     }
 }

@@ -93,6 +93,13 @@ namespace Brarovo.Framework.Common
         public static bool SetEqual<T>(this IEnumerable<T> items, IEnumerable<T> other) =>
             new HashSet<T>(items).SetEquals(other);
 
+        /// <summary>Whether some item stands more than once (by its default equality).</summary>
+        public static bool HasDuplicates<T>(this IEnumerable<T> items)
+        {
+            var seen = new HashSet<T>();
+            return items.Any(item => !seen.Add(item));
+        }
+
         public static bool IsNullOrEmpty<T>(this IEnumerable<T> items) => items == null || !items.Any();
 
         /// <summary>Whether the sequence has at least <paramref name="count"/> items (reads no further).</summary>

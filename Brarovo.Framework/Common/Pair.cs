@@ -5,7 +5,7 @@ namespace Brarovo.Framework.Common
 {
     /// <summary>Two values that are equal when both their parts are.</summary>
     [Serializable]
-    public sealed class Pair<TFirst, TSecond> : IEquatable<Pair<TFirst, TSecond>>
+    public struct Pair<TFirst, TSecond> : IEquatable<Pair<TFirst, TSecond>>
     {
         public Pair(TFirst first, TSecond second)
         {
@@ -19,12 +19,11 @@ namespace Brarovo.Framework.Common
 
         public bool Equals(Pair<TFirst, TSecond> other)
         {
-            return other != null
-                   && EqualityComparer<TFirst>.Default.Equals(First, other.First)
+            return EqualityComparer<TFirst>.Default.Equals(First, other.First)
                    && EqualityComparer<TSecond>.Default.Equals(Second, other.Second);
         }
 
-        public override bool Equals(object obj) => Equals(obj as Pair<TFirst, TSecond>);
+        public override bool Equals(object obj) => obj is Pair<TFirst, TSecond> other && Equals(other);
 
         public override int GetHashCode()
         {
