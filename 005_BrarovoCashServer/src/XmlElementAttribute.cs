@@ -1,6 +1,6 @@
 using System;
 
-namespace Brarovo.CashServer.Services.Data
+namespace Brarovo.CashServer
 {
     /// <summary>
     /// The XML element mapping of a data contract member, as System.Xml.Serialization's one (the

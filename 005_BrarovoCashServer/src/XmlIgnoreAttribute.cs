@@ -1,6 +1,6 @@
 using System;
 
-namespace Brarovo.CashServer.Services.Data
+namespace Brarovo.CashServer
 {
     /// <summary>
     /// Keeps a data contract member out of XML, as System.Xml.Serialization's one; data contracts

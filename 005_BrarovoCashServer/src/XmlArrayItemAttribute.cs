@@ -1,6 +1,6 @@
 using System;
 
-namespace Brarovo.CashServer.Services.Data
+namespace Brarovo.CashServer
 {
     /// <summary>
     /// The XML item mapping of a collection member of a data contract, as System.Xml.Serialization's
