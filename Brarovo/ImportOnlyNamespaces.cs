@@ -9,10 +9,6 @@ namespace Brarovo.BancCards
 {
 }
 
-namespace Brarovo.Billogic
-{
-}
-
 namespace Brarovo.BraratroPay
 {
 }

@@ -331,10 +331,6 @@ namespace Brarovo.Data.Economy
 {
 }
 
-namespace Brarovo.Data.Edi
-{
-}
-
 namespace Brarovo.Data.Encryption
 {
 }

@@ -251,9 +251,9 @@ namespace Brarovo.Data
         /// <param name="departments">Множество отделов</param>
         /// <returns>Все документы и операции использовавшие продукт.</returns>
         [AsyncContractMethod]
-        [WhitelistTypeDescr(typeof(IStoreOperation), typeof(Document), typeof(PurchaseDocument), typeof(SupplierPaymentsDocument), 
+        [WhitelistTypeDescr(typeof(IStoreOperation), typeof(AbstractDocument), typeof(PurchaseDocument), typeof(SupplierPaymentsDocument), 
             typeof(CostPriceDocument), typeof(WriteoffDocument), typeof(InternalTransfer), typeof(IncomingInvoice), typeof(OutgoingInvoice), 
-            typeof(InventoryDocument), typeof(MarkdownDocument), typeof(MovementDocument), typeof(AccountingSectionInfo), typeof(OutgoingDocument), 
+            typeof(InventoryDocument), typeof(MarkdownDocument), typeof(MovementDocument), typeof(AccountingSectionInfo), typeof(AbstractOutgoingDocument), 
             typeof(MenuBreakdown), typeof(AssemblyDocument), typeof(DocumentValidationResult), typeof(ProcessedGoodException))]
         IServiceMethodCall<ProductEntryReport> GetProductUsagesByProduct(DateInfo date, Product product, HashSet<DepartmentEntity> departments);
 

@@ -15,5 +15,19 @@ namespace Brarovo.Framework.Data.Linq
         }
 
         public IReadOnlyList<Type> Types { get; }
+
+        /// <summary>
+        /// Stands for any product type as a generic argument of a listed type.
+        /// </summary>
+        public sealed class FakeCatProduct
+        {
+        }
+
+        /// <summary>
+        /// Stands for any supply state type as a generic argument of a listed type.
+        /// </summary>
+        public sealed class FakeCatSupState
+        {
+        }
     }
 }
