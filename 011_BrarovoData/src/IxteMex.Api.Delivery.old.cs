@@ -443,7 +443,7 @@ namespace Brarovo.Data
         /// <summary>
         /// <see cref="ITemplateReportService.CreateTemplateReportItem"/>
         /// </summary>
-        public void CreateTemplateReportItem(ByValue<TemplateReportItem> templateReportItem, Framework.Data.AsyncErrorHandler errorHandler, System.Action resultHandler)
+        public void CreateTemplateReportItem(ByValue<TemplateReportItem> templateReportItem, AsyncErrorHandler errorHandler, System.Action resultHandler)
         {
             // The parameterless Action resultHandler goes before errorHandler in CallAsync.
             createTemplateReportItemCaller.CallAsync(new object[] { templateReportItem }, resultHandler, errorHandler);
@@ -452,7 +452,7 @@ namespace Brarovo.Data
         /// <summary>
         /// <see cref="ITemplateReportService.SetDeletedTemplateReportItem"/>
         /// </summary>
-        public void SetDeletedTemplateReportItem(TemplateReportItem templateReportItem, bool deleted, Framework.Data.AsyncErrorHandler errorHandler, System.Action resultHandler)
+        public void SetDeletedTemplateReportItem(TemplateReportItem templateReportItem, bool deleted, AsyncErrorHandler errorHandler, System.Action resultHandler)
         {
             // The positional order is templateReportItem, deleted, as registered in the
             // constructor.
@@ -462,7 +462,7 @@ namespace Brarovo.Data
         /// <summary>
         /// <see cref="ITemplateReportService.UpdateTemplateReportItem"/>
         /// </summary>
-        public void UpdateTemplateReportItem(ByValue<TemplateReportItem> templateReportItem, Framework.Data.AsyncErrorHandler errorHandler, System.Action resultHandler)
+        public void UpdateTemplateReportItem(ByValue<TemplateReportItem> templateReportItem, AsyncErrorHandler errorHandler, System.Action resultHandler)
         {
             updateTemplateReportItemCaller.CallAsync(new object[] { templateReportItem }, resultHandler, errorHandler);
         }
