@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using JetBrains.Annotations;
 
+using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
 
 namespace Brarovo.Data
@@ -12,7 +13,7 @@ namespace Brarovo.Data
     /// </summary>
     [DataClass("CurrencyEntity")]
     [RootEntity]
-    public class CurrencyEntity : PersistedEntity, CurrencyInfo
+    public class CurrencyEntity : PersistedEntity, CurrencyInfo, ICurrency
     {
         /// <summary>
         /// Leaves the same defaults as the Currency parameterless constructor, and passes no id to
@@ -175,6 +176,15 @@ namespace Brarovo.Data
             get { return minimumDenomination; }
             set { minimumDenomination = value; }
         } 
+
+        /// <summary>
+        /// A null <see cref="MinimumDenomination"/> reads as 0 (no rounding to a denomination).
+        /// </summary>
+        decimal ICurrency.MinimumDenomination
+        {
+            get { return MinimumDenomination.GetValueOrDefault(); }
+            set { MinimumDenomination = value; }
+        }
 
         /// <summary>
         /// Код. Необязательное поле.

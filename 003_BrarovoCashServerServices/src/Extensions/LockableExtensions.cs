@@ -134,7 +134,7 @@ namespace Brarovo.CashServer.Services.Extensions
 
     public static ILockHolder<T> GetLock<T>(this T lockableObject, ILockedObjectsToken token, bool showErrorMessage = true) where T : class, ILockable
     {
-      return new LockHolder<T>(lockableObject, LockService.GetLock(token, showErrorMessage, lockableObject));
+      return new LockHolder<T>(lockableObject, LockService.GetLock(token, showErrorMessage, new[] { lockableObject }));
     }
 
     public static ILockHolder<T> GetLockSilent<T>(this T lockableObject, ILockedObjectsToken token) where T : class, ILockable

@@ -224,7 +224,7 @@ namespace Brarovo.CashServer.Services.Extensions
                 throw new ArgumentNullException("paymentType");
             // An external fiscal group overrides PaymentGroup, so a CASH-group type with a fiscal
             // group set is not cash.
-            return paymentType.GetExternalFiscalPaymentTypeGroup() == ExternalFiscalPaymentTypeGroup.None
+            return paymentType.GetExternalFiscalPaymentTypeGroup() == ExternalFiscalPaymentTypeGroup.Default
                    && paymentType.PaymentGroup == PaymentGroup.CASH;
         }
 
@@ -235,7 +235,7 @@ namespace Brarovo.CashServer.Services.Extensions
             var fiscalGroup = paymentType.GetExternalFiscalPaymentTypeGroup();
             // When a fiscal group is set it alone decides, so a CARD-group type fiscalized as
             // non-cash is not a card.
-            return fiscalGroup == ExternalFiscalPaymentTypeGroup.None
+            return fiscalGroup == ExternalFiscalPaymentTypeGroup.Default
                        ? paymentType.PaymentGroup == PaymentGroup.CARD
                        : fiscalGroup == ExternalFiscalPaymentTypeGroup.Card;
         }

@@ -76,7 +76,7 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers
         /// VAT; a missing tax category is printed as 0.
         /// </summary>
         public decimal SalePrice => ServiceFactory.Instance.PriceList.GetPrice(product, null);
-        public decimal Vat => ServiceFactory.Instance.PriceList.GetTaxCategory(product, null, null)?.VatPercent ?? 0;
+        public decimal Vat => ServiceFactory.Instance.PriceList.GetTaxCategory(product, null, null, null)?.VatPercent ?? 0;
         public bool IsTimePayProduct => product.IsTimePayProduct;
         public bool UseBalanceForSell => product.UseBalanceForSell;
         public string Article => product.Num;

@@ -183,7 +183,13 @@ namespace Brarovo.Framework.Common.Currency
         /// <summary>A sum with the short name of the restaurant's currency after it.</summary>
         public static string MoneyToShortCurrencyString(decimal sum)
         {
-            var currency = CurrencyProvider.Currency;
+            return sum.MoneyToShortString();
+        }
+
+        /// <summary>A sum with the short name of its currency (the restaurant's when none is given) after it.</summary>
+        public static string MoneyToShortString(this decimal sum, ICurrency currency = null)
+        {
+            currency = currency ?? CurrencyProvider.Currency;
             return MoneyToString(sum, currency, false) + " " + currency.ShortName;
         }
 
