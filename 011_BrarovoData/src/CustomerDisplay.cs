@@ -12,6 +12,16 @@ namespace Brarovo.Data {
 		protected CustomerDisplayDriver()
 		{
 		}
+
+		/// <summary>
+		/// A display driver is named by its data class (FV2029Driver, OposCustomerDisplayDriver),
+		/// which is also the model key the agent knows it by.
+		/// </summary>
+		public string AgentModel { get { return GetType().Name; } }
+		public string Name { get { return AgentModel; } }
+		public string Description { get { return string.Empty; } }
+		public AgentDriverType DriverType { get { return AgentDriverType.Agent; } }
+		public bool IsObsolete { get { return false; } }
 	}
 
 

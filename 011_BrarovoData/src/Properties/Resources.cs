@@ -86,6 +86,14 @@ namespace Brarovo.Data.Properties
             get { return GetString("ChequePrinterStubVirtualCashNonFiscal"); }
         }
 
+        /// <summary>
+        /// The code page number line of a printer's settings; {0} is the code page.
+        /// </summary>
+        public static string CodePageNumberFormat
+        {
+            get { return GetString("CodePageNumberFormat"); }
+        }
+
         public static string CitizenCTSxxxPrinterDriverDescription
         {
             get { return GetString("CitizenCTSxxxPrinterDriverDescription"); }
