@@ -12,5 +12,9 @@ namespace Brarovo.Data
         SEPARATELY,
         NormalStrategy,
         AlwaysBigSize,
+        /// <summary>
+        /// The chart has no lines per size: every line counts whatever the size ordered.
+        /// </summary>
+        ImpossibleToReceive,
     }
 }

@@ -17,8 +17,7 @@ namespace Brarovo.CashServer.Services.Helpers
             if (sale.Ffd12 == null || string.IsNullOrEmpty(sale.Ffd12.MarkingCode))
                 throw new ArgumentException("No barcodes found");
 
-            if (sale.Ffd12.IsFractionalAmount.HasValue &&
-                sale.Ffd12.IsFractionalAmount.Value)
+            if (sale.Ffd12.IsFractionalAmount)
             {
                 if (!sale.Ffd12.AmountNumerator.HasValue)
                     throw new ArgumentException("AmountNumerator must have value");
