@@ -8,6 +8,8 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.Data;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
+using ChequeTask = Brarovo.Data.ChequeTask;
+using Ffd11CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask;
 
 namespace Brarovo.CashServer.Services
 {

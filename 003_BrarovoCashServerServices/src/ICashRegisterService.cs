@@ -25,6 +25,8 @@ using AutosearchDeviceSettingsTask = Brarovo.CashServer.Services.Data.FrontAgent
 using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ConfigureDeviceSettingsTask;
 using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask;
 using Ffd10CorrectionTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.Ffd10CorrectionTask;
+using ChequeTask = Brarovo.Data.ChequeTask;
+using Ffd11CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask;
 
 namespace Brarovo.CashServer.Services
 {

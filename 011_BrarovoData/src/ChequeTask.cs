@@ -7,11 +7,6 @@ namespace Brarovo.Data
 {
     public partial class ChequeTask
     {
-        [HasDefaultValue]
-        private decimal resultSum;
-        [HasDefaultValue]
-        private decimal prepaymentSum;
-
         /// <summary>
         /// A new cheque of the cash server: the payment and prepayment lists start empty and the
         /// cashier's name, id and taxpayer number are taken from <paramref name="cashier"/>
@@ -28,15 +23,5 @@ namespace Brarovo.Data
             CashierId = cashier?.Id ?? Guid.Empty;
             CashierTaxpayerId = cashier?.TaxpayerIdNumber ?? string.Empty;
         }
-
-        /// <summary>
-        /// The sum the cheque is printed for; change is what the payments exceed it by.
-        /// </summary>
-        public decimal ResultSum { get { return resultSum; } set { resultSum = value; } }
-
-        /// <summary>
-        /// The prepayments already taken for the order that this cheque counts as paid.
-        /// </summary>
-        public decimal PrepaymentSum { get { return prepaymentSum; } set { prepaymentSum = value; } }
     }
 }

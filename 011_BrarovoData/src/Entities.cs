@@ -556,6 +556,9 @@ namespace Brarovo.Data
         }
     }
 
+    // BillTask and BuildCashResultTask are built in 003_BrarovoCashServerServices/src/Data/AgentTasks,
+    // the namespace the cash server names them in (the newer, fuller BillTask).
+#if REPEAT_OF_AGENTTASKS_BILLTASK
     /// <summary>
     /// Данные запроса отправки чека на ККМ.
     /// </summary>
@@ -871,6 +874,7 @@ namespace Brarovo.Data
         {
         }
     }
+#endif
 
     /// <summary>
     /// Тип отчета с ккм.
@@ -970,7 +974,7 @@ namespace Brarovo.Data
     /// </summary>
     [DataClass("ChequeTask")]
 
-    public partial class ChequeTask : BillTask
+    public partial class ChequeTask : Brarovo.CashServer.Services.Data.AgentTasks.BillTask
     {
         /// <summary>
         /// Not nullable, unlike the discount fields. A cheque always carries a cash amount, zero by
@@ -987,7 +991,10 @@ namespace Brarovo.Data
         private readonly List<ChequeCardPayment> cardPayments;
         [HasDefaultValue]
         private decimal? roundSum;
+        // OrderId is BillTask's.
+#if REPEAT_OF_AGENTTASKS_BILLTASK
         private Guid? orderId;
+#endif
         [HasDefaultValue]
         private int billNumber;
         [HasDefaultValue]
@@ -1040,6 +1047,8 @@ namespace Brarovo.Data
             }
         }
 
+        // OrderId is BillTask's.
+#if REPEAT_OF_AGENTTASKS_BILLTASK
         /// <summary>
         /// Идентификатор ресторанного заказа.
         /// </summary>
@@ -1054,6 +1063,7 @@ namespace Brarovo.Data
                 orderId = value;
             }
         }
+#endif
 
         /// <summary>
         /// BillNumber property.
