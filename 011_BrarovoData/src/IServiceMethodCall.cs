@@ -13,5 +13,21 @@ namespace Brarovo.Data
         /// context.
         /// </summary>
         T CallSync(IDeserializationContext cache);
+
+        /// <summary>
+        /// As CallSync(cache), waiting at most <paramref name="timeout"/> for the answer.
+        /// </summary>
+        T CallSync(IDeserializationContext cache, System.TimeSpan timeout);
+
+        /// <summary>
+        /// Runs the call on the calling thread with a deserialization context of its own.
+        /// </summary>
+        T CallSync();
+
+        /// <summary>
+        /// As CallSync(), waiting at most <paramref name="timeout"/> for the answer (null: the
+        /// caller's default).
+        /// </summary>
+        T CallSync(System.TimeSpan? timeout);
     }
 }

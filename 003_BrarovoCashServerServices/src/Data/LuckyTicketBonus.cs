@@ -73,7 +73,7 @@ namespace Brarovo.CashServer.Services.Data
             };
 
             // The result is kept so that Cancel can refer to the same discount operation.
-            trancaction = ServiceClientFactory.LuckyTicketService.ProcessDicount(orderInfo, discountInfo).CallSync();
+            trancaction = Brarovo.Data.ServiceClientFactory.LuckyTicketService.ProcessDicount(orderInfo, discountInfo).CallSync();
         }
 
         public override void Cancel(IBaseOrder order)
@@ -83,7 +83,7 @@ namespace Brarovo.CashServer.Services.Data
                 Transaction = trancaction
             };
 
-            ServiceClientFactory.LuckyTicketService.CancelDicount(discountInfo).CallSync();
+            Brarovo.Data.ServiceClientFactory.LuckyTicketService.CancelDicount(discountInfo).CallSync();
         }
 
         public override bool Validate(decimal sum)

@@ -22,5 +22,15 @@ namespace Brarovo.Framework.ServiceApi {
       // caller.
       return caller.Call<T>( cache, callId, null, args ); 
     } 
+    public T CallSync( Brarovo.Framework.Common.XmlSerialization.DeserializationContexts.IDeserializationContext cache, TimeSpan timeout ) {
+      return caller.Call<T>( cache, callId, timeout, args );
+    }
+    public T CallSync() {
+      // The cast selects the TimeSpan? overload; a bare null would be ambiguous.
+      return CallSync( (TimeSpan?)null );
+    }
+    public T CallSync( TimeSpan? timeout ) {
+      return caller.Call<T>( callId, timeout, args );
+    }
   } 
 }
