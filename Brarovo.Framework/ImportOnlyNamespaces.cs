@@ -119,10 +119,6 @@ namespace Brarovo.Framework.Commands.Data.Store
 {
 }
 
-namespace Brarovo.Framework.Common.Address
-{
-}
-
 namespace Brarovo.Framework.Common.Algorithms
 {
 }

@@ -52,6 +52,13 @@ namespace IxteMex.Localization.Resources
                 return Localizer.GetStringFromResources("AddressFormat");
             }
         }
+        public static string AddressLine1Line2AdditionalInfoFormat
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("AddressLine1Line2AdditionalInfoFormat");
+            }
+        }
         public static string All
         {
             get

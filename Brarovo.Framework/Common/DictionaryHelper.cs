@@ -18,6 +18,10 @@ namespace Brarovo.Framework.Common
         public static TValue GetOrDefault<TKey, TValue>(this IReadOnlyDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue = default(TValue)) =>
             dictionary.TryGetValue(key, out var value) ? value : defaultValue;
 
+        /// <summary>The value of the key, or an empty <see cref="Maybe{T}"/> when the dictionary has no such key.</summary>
+        public static Maybe<TValue> TryGetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key) =>
+            dictionary.TryGetValue(key, out var value) ? Maybe<TValue>.Return(value) : Maybe<TValue>.Empty;
+
         /// <summary>A read-only view of the dictionary: it shows later changes, and writing through it throws.</summary>
         public static IDictionary<TKey, TValue> AsReadOnly<TKey, TValue>(this IDictionary<TKey, TValue> dictionary) =>
             new ReadOnlyDictionary<TKey, TValue>(dictionary);

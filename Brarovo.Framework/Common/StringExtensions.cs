@@ -65,5 +65,35 @@ namespace Brarovo.Framework.Common
         /// <summary>Appends the items with the separator between them.</summary>
         public static StringBuilder AppendJoin<T>(this StringBuilder builder, string separator, IEnumerable<T> items) =>
             builder.Append(string.Join(separator, items));
+
+        /// <summary>
+        /// Fills the placeholders {0}, {1}, ... of <paramref name="format"/> with the pairs in order:
+        /// each value put into its own format (First), or kept as given when that is null; an empty
+        /// value fills its placeholder with nothing. A formatted value that follows another one gets
+        /// <paramref name="delimiter"/> before it.
+        /// </summary>
+        public static string FormatPairs(this string format, IEnumerable<Pair<string, string>> pairs, string delimiter)
+        {
+            var texts = new List<object>();
+            var hasFormattedText = false;
+            foreach (var pair in pairs)
+            {
+                if (string.IsNullOrWhiteSpace(pair.Second))
+                {
+                    texts.Add(string.Empty);
+                }
+                else if (pair.First == null)
+                {
+                    texts.Add(pair.Second);
+                }
+                else
+                {
+                    var text = string.Format(pair.First, pair.Second);
+                    texts.Add(hasFormattedText ? delimiter + text : text);
+                    hasFormattedText = true;
+                }
+            }
+            return string.Format(format, texts.ToArray());
+        }
     }
 }

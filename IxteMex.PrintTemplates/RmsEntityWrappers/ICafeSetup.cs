@@ -23,6 +23,6 @@ namespace IxteMex.PrintTemplates.RmsEntityWrappers
         bool IncludeVatInDishPrice { get; }
         bool DisplayWaiterRevenueByDishes { get; }
         bool DisplayRelativeNumberOfModifiers { get; }
-        IDictionary<int, string> CourseCustomNames { get; }
+        IReadOnlyDictionary<int, string> CourseCustomNames { get; }
     }
 }

@@ -7,8 +7,8 @@ namespace Brarovo.CashServer.Services.Extensions
 	{
 		/// <summary>
 		/// Returns FromList when the document names a source store and FromCookingPlaceType when it
-		/// does not; only incoming, internal transfer, outgoing, utilization, inventory and
-		/// performer outgoing documents have a source store at all.
+		/// does not; only incoming inventory, internal transfer, outgoing invoice, write-off,
+		/// inventory and production documents have a source store at all.
 		/// </summary>
 		public static StoreSelectionMode GetSourceStoreSelectionMode(this IDocument document)
 		{
@@ -19,12 +19,12 @@ namespace Brarovo.CashServer.Services.Extensions
 
 			switch (document.DocumentType)
 			{
-				case DocumentType.Incoming:
+				case DocumentType.IncomingInventory:
 				case DocumentType.InternalTransfer:
-				case DocumentType.Outgoing:
-				case DocumentType.Utilization:
+				case DocumentType.OutgoingInvoice:
+				case DocumentType.Writeoff:
 				case DocumentType.Inventory:
-				case DocumentType.PerformerOutgoings:
+				case DocumentType.Production:
 					return document.SourceStore != null
 						? StoreSelectionMode.FromList
 						: StoreSelectionMode.FromCookingPlaceType;

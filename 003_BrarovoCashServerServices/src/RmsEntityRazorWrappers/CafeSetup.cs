@@ -118,6 +118,6 @@ namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers
 
 		public bool DisplayRelativeNumberOfModifiers { get { return cafeSetup.DisplayRelativeNumberOfModifiers; } }
 
-		public IDictionary<int, string> CourseCustomNames => corporatedProps.CourseCustomNames;
+		public IReadOnlyDictionary<int, string> CourseCustomNames => corporatedProps.CourseCustomNames;
 	}
 }

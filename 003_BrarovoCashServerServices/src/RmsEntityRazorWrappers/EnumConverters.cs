@@ -5,6 +5,7 @@ using Brarovo.Common;
 using Brarovo.Common.Localization;
 using Brarovo.Data;
 using Brarovo.Framework;
+using Brarovo.Framework.Common;
 
 namespace Brarovo.CashServer.Services.RmsEntityRazorWrappers
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Brarovo.Framework.Properties;
 
 namespace Brarovo.Framework.Common.Currency
 {
@@ -191,6 +192,24 @@ namespace Brarovo.Framework.Common.Currency
         public static string MoneyToDiscountString(decimal value, bool isFixed)
         {
             return isFixed ? MoneyToString(value) : value.ToString("0.##", CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>The grammatical case a currency name is written in.</summary>
+        public enum Case
+        {
+            Nominative,
+            Genitive,
+            Dative
+        }
+
+        /// <summary>
+        /// The name of the restaurant's currency in the case, from the currency resources; its short
+        /// name when they hold none for it.
+        /// </summary>
+        public static string GetCurrencyNameType(Case nameCase)
+        {
+            var currency = CurrencyProvider.Currency;
+            return CurrencyResources.GetName(currency.IsoName, nameCase.ToString()) ?? currency.ShortName;
         }
 
         /// <summary>The full name of a currency: its short name and, when it differs, its ISO name.</summary>

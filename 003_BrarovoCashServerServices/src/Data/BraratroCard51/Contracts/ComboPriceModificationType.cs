@@ -10,6 +10,9 @@ namespace Brarovo.CashServer.Services.Data.BraratroCard51.Contracts
 		CheapestProductDiscountPercent,
 		MostExpensiveProductDiscountPercent,
 		DiscountPercent,
-		FixedCustomPositionPrice
+		FixedCustomPositionPrice,
+
+		/// <summary>No price change of the combo's own (RMS combos).</summary>
+		Unknown
 	}
 }
