@@ -12,7 +12,17 @@ namespace Brarovo.Common
         public GregorianArabicCulture()
             : base("ar-SA", false)
         {
-            DateTimeFormat.Calendar = OptionalCalendars.OfType<GregorianCalendar>().FirstOrDefault() ?? new GregorianCalendar();
+            var gregorian = OptionalCalendars.OfType<GregorianCalendar>().FirstOrDefault();
+            if (gregorian != null)
+            {
+                DateTimeFormat.Calendar = gregorian;
+            }
+            else
+            {
+                // A runtime whose ar-SA data offers the Hijri calendar only (Mono) gets the
+                // Gregorian Arabic date format of ar-AE.
+                DateTimeFormat = (DateTimeFormatInfo)GetCultureInfo("ar-AE").DateTimeFormat.Clone();
+            }
         }
     }
 }

@@ -14,6 +14,7 @@ namespace Brarovo.Tests.CashServerServices
             // A write-off takes goods from a store and puts them nowhere; a sale has no store side.
             var writeoff = Substitute.For<IDocument>();
             writeoff.DocumentType.Returns(DocumentType.Writeoff);
+            writeoff.SourceStore.Returns((IStore)null);
             Assert.Equal(StoreSelectionMode.FromCookingPlaceType, writeoff.GetSourceStoreSelectionMode());
             Assert.Equal(StoreSelectionMode.NotApplicable, writeoff.GetDestinationStoreSelectionMode());
 
