@@ -47,7 +47,7 @@ namespace IxteMex.Api
         IDisposable AddButtonToPluginsMenu(string caption, RemotingHelpers.IRemotableAction<(UI.IViewManager, IReceiptPrinter)> callback);
         IDisposable AddButtonToProductsReturnScreen(string caption, RemotingHelpers.IRemotableAction<(UI.IViewManager, Guid, ICashRegisterInfo)> callback);
         IDisposable AddButtonToWindowsServiceMenu(string caption, IRemotableAction<IViewManager> callback);
-        void AddEgaisMarkStatusIntoQueue(IReadOnlyList<(string mark, string productMark, ExciseStatus status, DateTime timestamp)> data);
+        void AddEgaisMarkStatusIntoQueue(IReadOnlyList<(string fsRarId, string exciseStamp, ExciseStatus exciseStatus, DateTime timestamp)> data);
         void AddProductToStopList(IProduct product, IProductSize productSize, ICredentials credentials);
         IDisposable AddStatusBarInfo(String text, Boolean isError, Byte rank, Double widthRate);
         void ChangeRideExternalCourier(Guid rideId, String courierName, String courierPhone, String courierComment, ICredentials credentials);
@@ -61,7 +61,7 @@ namespace IxteMex.Api
         void DeleteKitchenOrderItems(IKitchenOrder kitchenOrder);
         void ExistsEgaisMarkInfo(IReadOnlyCollection<string> exciseStamps, string fsRarId);
         IUser GetCurrentUser();
-        IReadOnlyCollection<(Guid productId, int volume)> GetEgaisProductPackageVolumes(string exciseStamp, string fsRarId);
+        IReadOnlyCollection<(Guid productId, int capacity)> GetEgaisProductPackageVolumes(string exciseStamp, string fsRarId);
         IReadOnlyCollection<int> GetEgaisProductPackageVolumes(Guid productId);
         IProduct GetProductByBarcode(String barcode, Boolean includeDeleted);
         IReadOnlyList<IReserve> GetReserves();

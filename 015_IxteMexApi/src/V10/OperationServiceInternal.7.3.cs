@@ -32,6 +32,7 @@ using TaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
 using PrintDocument = IxteMex.Api.Data.Print.Document;
 using IPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
 using CashRegisterChequeExtensions = IxteMex.Api.Data.Device.CashRegisterChequeExtensions;
+using ChequeTask = IxteMex.Api.Data.Device.Tasks.ChequeTask;
 using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
 using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
 using IUser = Brarovo.CashServer.Services.Data.IUser;

@@ -31,6 +31,7 @@ namespace IxteMex.Api.V10
     using OrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
     using ReserveStatus = Brarovo.Data.ReserveStatus;
     using ICookingPlaceType = Brarovo.CashServer.Services.Data.ICookingPlaceType;
+    using ISurveyItem = Brarovo.CashServer.Services.Data.Survey.ISurveyItem;
 
     /// <summary>
     /// Internal implementation of the <see cref="IOperationService"/>.

@@ -40,15 +40,15 @@ namespace IxteMex.Api.V10
         IKitchenOrder TryGetKitchenOrderByOrder(IOrder baseOrder);
         IObservable<string> GetExternalNotificationSubscription(string subscriptionName);
         void InvokeExternalNotification(string subscriptionName, string notificationData);
-        void AddEgaisMarkEventForCocktailsVolume(IReadOnlyCollection<(string egaisAmount, int? packageVolume)> egaisUnsealProductData, string fsRarId, DateTime chequeDate, IUser user, IRestaurantSection section);
-        void AddEgaisMarkEventForBeer(IReadOnlyCollection<(Guid productId, decimal? packageVolume)> egaisUnsealProductData, string fsRarId, DateTime openTime, IUser user, IRestaurantSection section);
+        void AddEgaisMarkEventForCocktailsVolume(IReadOnlyCollection<(string alcCode, int? fortress)> egaisUnsealProductData, string fsRarId, DateTime chequeDate, IUser user, IRestaurantSection section);
+        void AddEgaisMarkEventForBeer(IReadOnlyCollection<(Guid alcCodeGuid, decimal? volume)> egaisUnsealProductData, string fsRarId, DateTime openTime, IUser user, IRestaurantSection section);
         IReadOnlyCollection<AlcoholMarkingProduct> GetAlcoholMarkingPluginNomenclature();
-        void AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid productId, int? packageVolume, string egaisAmount, string productedData, decimal productedWeight)> productDatas, string fsRarId, DateTime date, IUser user, string cashRegisterNumber, string shift, string chequeNumber);
+        void AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid alcCodeWithFortress, int? volume, string chequeNumber, string shift, decimal amount)> productDatas, string fsRarId, DateTime date, IUser user, string cashRegisterNumber, string shift, string chequeNumber);
         IReadOnlyList<ITable> GetTables(bool currentGroupMode);
         void ExistsEgaisMarkInfo(IReadOnlyCollection<string> exciseStamps, string fsRarId);
         bool IsMainCashConnected();
         bool IsMainCashPresent();
-        IReadOnlyCollection<(Guid productId, int volume)> GetEgaisProductPackageVolumes(string exciseStamp, string fsRarId);
+        IReadOnlyCollection<(Guid productId, int capacity)> GetEgaisProductPackageVolumes(string exciseStamp, string fsRarId);
         IReadOnlyCollection<int> GetEgaisProductPackageVolumes(Guid productId);
         Document FormatDocumentOnPrintingDevice(IPrintingDeviceInfo printingDeviceInfo, Document documentMarkup);
         Document GetReportMarkupById(string reportId, ICashRegisterInfo cashRegister);
@@ -65,7 +65,7 @@ namespace IxteMex.Api.V10
         PastOrder GetPastOrder(Guid orderId);
         IReadOnlyCollection<PastOrder> GetPastOrders(int? orderNumber, DateTime? minCloseTime, DateTime? maxCloseTime, bool isEndOfOrderNumber);
         IReadOnlyCollection<PastOrder> GetPastOrdersBySum(decimal minPaymentSum, decimal maxPaymentSum, DateTime? minCloseTime, DateTime? maxCloseTime);
-        void AddEgaisMarkStatusIntoQueue(IReadOnlyList<(string mark, string productMark, ExciseStatus status, DateTime timestamp)> data);
+        void AddEgaisMarkStatusIntoQueue(IReadOnlyList<(string fsRarId, string exciseStamp, ExciseStatus exciseStatus, DateTime timestamp)> data);
         IReadOnlyList<IAssemblyChart> GetAssemblyChartsForProduct(IProduct product);
         IAssemblyChart TryGetCurrentAssemblyChartForProduct(IProduct product);
         byte[] TryGetAssemblyChartImage(IAssemblyChart assemblyChart);

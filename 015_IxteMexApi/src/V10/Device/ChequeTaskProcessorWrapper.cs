@@ -15,6 +15,7 @@ using IxteMex.Api.V10.Data;
 using IxteMex.Api.V10.Extensions;
 using CashRegisterChequeExtensions = Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions;
 using Ffd11CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask;
+using ChequeTask = Brarovo.Data.ChequeTask;
 using ChequeSale = IxteMex.Api.Data.Device.Tasks.ChequeSale;
 
 namespace IxteMex.Api.V10.Device

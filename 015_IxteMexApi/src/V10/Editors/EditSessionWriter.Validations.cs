@@ -41,6 +41,7 @@ using ApiOrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 using ApiReserveStatus = IxteMex.Api.V8.Data.Reserves.ReserveStatus;
 using OrderStatusExtensions = IxteMex.Api.V10.Extensions.OrderStatusExtensions;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

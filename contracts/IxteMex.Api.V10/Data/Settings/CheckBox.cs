@@ -3,7 +3,7 @@ using System;
 namespace IxteMex.Api.Data.Settings
 {
     [Serializable]
-    public class CheckBox
+    public class CheckBox : ISetting
     {
         public CheckBox(string key, bool value, string labelText, bool isReadonly)
         {

@@ -3,7 +3,7 @@ using System;
 namespace IxteMex.Api.Data.Settings
 {
     [Serializable]
-    public class TextBox
+    public class TextBox : ISetting
     {
         public TextBox(string key, string value, string labelText, bool isReadonly, int maxLength)
         {

@@ -5,7 +5,7 @@ namespace IxteMex.Api.Data.View
     [Serializable]
     public class RestaurantSectionEllipse
     {
-        public RestaurantSectionEllipse(Color color, int x, int y, int z, int angle, int width, int height)
+        public RestaurantSectionEllipse(Color color, int x, int y, int z, double angle, int width, int height)
         {
             Color = color;
             X = x;
@@ -20,7 +20,7 @@ namespace IxteMex.Api.Data.View
         public int X { get; set; }
         public int Y { get; set; }
         public int Z { get; set; }
-        public int Angle { get; set; }
+        public double Angle { get; set; }
         public int Width { get; set; }
         public int Height { get; set; }
     }

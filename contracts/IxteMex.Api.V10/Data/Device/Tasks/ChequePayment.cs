@@ -6,7 +6,7 @@ namespace IxteMex.Api.Data.Device.Tasks
     [Serializable]
     public class ChequePayment
     {
-        public ChequePayment(string name, decimal sum, Guid paymentRegisterId, bool isDefaultNonCash, string comment)
+        public ChequePayment(string name, decimal sum, string paymentRegisterId, bool isDefaultNonCash, string comment)
         {
             Name = name;
             Sum = sum;
@@ -18,7 +18,7 @@ namespace IxteMex.Api.Data.Device.Tasks
         public string Name { get; set; }
         public decimal Sum { get; set; }
         public string Comment { get; set; }
-        public Guid PaymentRegisterId { get; set; }
+        public string PaymentRegisterId { get; set; }
         public bool IsDefaultNonCash { get; set; }
         public List<FiscalTag> FiscalTags { get; set; }
     }

@@ -1,6 +1,0 @@
-namespace IxteMex.Api.Data.View
-{
-    public interface IRemotingHelper
-    {
-    }
-}
