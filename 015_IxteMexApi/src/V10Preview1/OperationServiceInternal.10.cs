@@ -21,6 +21,7 @@ using IxteMex.Api.V10Preview1.Extensions;
 using IxteMex.Api.Print;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 
 namespace IxteMex.Api.V10Preview1
 {

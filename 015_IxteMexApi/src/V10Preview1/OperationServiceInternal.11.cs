@@ -57,6 +57,7 @@ using TaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
+using ChequeTask = IxteMex.Api.Data.Device.Tasks.ChequeTask;
 
 namespace IxteMex.Api.V10Preview1
 {

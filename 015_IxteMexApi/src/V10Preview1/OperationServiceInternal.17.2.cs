@@ -23,6 +23,7 @@ using IxteMex.Api.Utils;
 using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Helpers;
 using Brarovo.Telemetry;
+using ChequeTask = IxteMex.Api.Data.Device.Tasks.ChequeTask;
 
 namespace IxteMex.Api.V10Preview1 {
 	sealed internal partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

@@ -62,6 +62,10 @@ using IWaiterTeam = IxteMex.Api.Data.Device.IWaiterTeam;
 using ICookingPlaceType = IxteMex.Api.Data.Orders.ICookingPlaceType;
 using ICafeSession = IxteMex.Api.Data.Device.ICafeSession;
 using IStreet = IxteMex.Api.Data.Brd.IStreet;
+using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using ITerminal = IxteMex.Api.Data.Organization.ITerminal;
+using ISurveyItem = IxteMex.Api.Data.Brd.ISurveyItem;
+using IDocument = IxteMex.Api.Data.Documents.IDocument;
 
 // ReSharper disable MemberHidesStaticFromOuterClass
 // ReSharper disable RedundantNameQualifier

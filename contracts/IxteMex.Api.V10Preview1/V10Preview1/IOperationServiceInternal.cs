@@ -323,7 +323,7 @@ namespace IxteMex.Api.V10Preview1
         void ExistsEgaisMarkInfo(IReadOnlyCollection<string> exciseStamps, string fsRarId);
         bool IsMainCashConnected();
         bool IsMainCashPresent();
-        IReadOnlyCollection<(Guid, int)> GetEgaisProductPackageVolumes(string exciseStamp, string fsRarId);
+        IReadOnlyCollection<(Guid productId, int sizeId)> GetEgaisProductPackageVolumes(string exciseStamp, string fsRarId);
         IReadOnlyCollection<int> GetEgaisProductPackageVolumes(Guid productId);
         IReadOnlyList<IRemovalType> GetRemovalTypesToStornoPastOrderItems();
         IReadOnlyList<IPaymentType> GetPaymentTypesToStornoPastOrderItems();

@@ -45,7 +45,7 @@ namespace IxteMex.Api.V10Preview2
         void EnablePreliminaryOrdersScreen();
         IxteMex.Api.Data.Orders.IDiscountCard SearchDiscountCardByNumber(string cardNumber);
         IxteMex.Api.Data.Orders.IDiscountCard CreateDiscountCard(string cardNumber, string ownerName, IxteMex.Api.Data.Orders.IPriceCategory priceCategory, IxteMex.Api.Data.Orders.IDiscountType discountType);
-        void AddEgaisMarkStatusIntoQueue(IReadOnlyList<(string organizationBarcode, string fsrarId, IxteMex.Api.Data.Egais.ExciseStatus status, DateTime statusTime)> data);
+        void AddEgaisMarkStatusIntoQueue(IReadOnlyList<(string exciseStamp, string fsRarId, IxteMex.Api.Data.Egais.ExciseStatus status, DateTime dateTime)> data);
         IReadOnlyList<IAssemblyChart> GetAssemblyChartsForProduct(IxteMex.Api.Data.Assortment.IProduct product);
         IAssemblyChart TryGetCurrentAssemblyChartForProduct(IxteMex.Api.Data.Assortment.IProduct product);
         byte[] TryGetAssemblyChartImage(IAssemblyChart assemblyChart);

@@ -20,6 +20,7 @@ namespace IxteMex.Api.V10Preview1.Data.Orders
 
 	using Brarovo.Data;
 	using DeliveryStatus = IxteMex.Api.Data.Brd.DeliveryStatus;
+	using IAddress = IxteMex.Api.Data.Brd.IAddress;
 
 	#endregion
 

@@ -1,7 +1,8 @@
-namespace IxteMex.Api.Data.View
+namespace IxteMex.Api.UI
 {
     public enum ButtonWidth
     {
         Auto,
+        OneThird
     }
 }
