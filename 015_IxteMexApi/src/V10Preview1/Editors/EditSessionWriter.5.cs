@@ -41,6 +41,7 @@ using OrderItemIdentifierCode = IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using IdentifierCodeFlags = Brarovo.CashServer.Services.Data.Orders.IdentifierCodeFlags;
 using IdentifierCodeHandlerFlags = Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags;
+using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 
 // ReSharper disable PossibleMultipleEnumeration
 // ReSharper disable PossibleUnintendedLinearSearchInSet

@@ -4,6 +4,7 @@ using System.Runtime.Serialization;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Settings;
 using DataTransferObjects = IxteMex.Api.Data.DataTransferObjects;
+using CanDeleteOrdersOutOfCafeSession = IxteMex.Api.Data.DataTransferObjects.CanDeleteOrdersOutOfCafeSession;
 
 namespace IxteMex.Api.V10Preview1.Data.Organization
 {

@@ -1,14 +1,14 @@
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
 	[System.Serializable]
-	internal sealed class CreateDeliveryOrderWithPredefinedId : IxteMex.Api.Editors.IEditActionBase
+	internal sealed class CreateDeliveryOrderWithPredefinedId : IEditActionBase
 	{
-		internal static IxteMex.Api.Editors.LockedActionResult<Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder> Apply(System.Guid id, System.Guid deliveryId, System.Nullable<int> number, System.DateTime creationTime, string phone, IxteMex.Api.Data.Brd.AddressDto address, System.Nullable<System.TimeSpan> duration, string zone, bool fixedRestrictions, System.Nullable<System.DateTime> expectedDeliverTime, bool hasFixedBraratroCardDiscounts, string phoneExtension, Brarovo.CashServer.Services.Data.IOrderType type, Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder client, Brarovo.CashServer.Services.Data.IUser deliveryOperator, IxteMex.Api.SessionContext context)
+		internal static LockedActionResult<Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder> Apply(System.Guid id, System.Guid deliveryId, System.Nullable<int> number, System.DateTime creationTime, string phone, IxteMex.Api.Data.Brd.AddressDto address, System.Nullable<System.TimeSpan> duration, string zone, bool fixedRestrictions, System.Nullable<System.DateTime> expectedDeliverTime, bool hasFixedBraratroCardDiscounts, string phoneExtension, Brarovo.CashServer.Services.Data.IOrderType type, Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder client, Brarovo.CashServer.Services.Data.IUser deliveryOperator, SessionContext context)
 		{
 			// Starts from the default duration for this order type; GetDefaultDeliveryDuration is
 			// told whether the type's service type is DELIVERY, so other types may get a different
 			// default.
-			System.TimeSpan deliveryDuration = IxteMex.Api.EditSessionWriter.GetDefaultDeliveryDuration((type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DELIVERY));
+			System.TimeSpan deliveryDuration = EditSessionWriter.GetDefaultDeliveryDuration((type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DELIVERY));
 			long durationMinutes;
 			{
 				long defaultMinutes = (long)(deliveryDuration.TotalMinutes);
@@ -48,7 +48,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 			createdDeliveryBuilder.Delivery.Phone = phone;
 			createdDeliveryBuilder.Delivery.PhoneExtension = phoneExtension;
-			createdDeliveryBuilder.Delivery.Address = ((address == null) ? ((Brarovo.CashServer.Services.Data.IAddressInfo)null) : IxteMex.Api.EditSessionWriter.ConvertAddress(address));
+			createdDeliveryBuilder.Delivery.Address = ((address == null) ? ((Brarovo.CashServer.Services.Data.IAddressInfo)null) : EditSessionWriter.ConvertAddress(address));
 			createdDeliveryBuilder.Delivery.Zone = zone;
 			// IsAsap is true exactly when no expected delivery time was supplied. It must match
 			// the branch used on line 29.
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 
 			// The locked entity is wrapped with its builder. The projector builds the API entity
 			// with an empty Maybe for the customer.
-			return ((IxteMex.Api.Editors.LockedActionResult<Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder>)(IxteMex.Api.Editors.ActionResult.FromLockedEntity(Brarovo.CashServer.Services.Extensions.LockableExtensions.WrapWith(createdDelivery, createdDeliveryBuilder), ((IxteMex.Api.V10Preview1.Data.Projector p, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity e) => ((IxteMex.Api.Data.Common.IEntity)(p.CreateFrom(e, default(Brarovo.Framework.Common.Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>))))))));
+			return ((LockedActionResult<Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder>)(ActionResult.FromLockedEntity(Brarovo.CashServer.Services.Extensions.LockableExtensions.WrapWith(createdDelivery, createdDeliveryBuilder), ((IxteMex.Api.V10Preview1.Data.Projector p, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity e) => ((IxteMex.Api.Data.Common.IEntity)(p.CreateFrom(e, default(Brarovo.Framework.Common.Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>))))))));
 		}
 
 		public System.Guid Id
@@ -162,7 +162,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			set;
 		}
 		
-		string IxteMex.Api.Editors.IEditActionBase.Description
+		string IEditActionBase.Description
 		{
 			get
 			{
@@ -173,12 +173,12 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		/// <summary>
 		/// No existing entity is locked up front; the new order's lock comes from Apply.
 		/// </summary>
-		System.Collections.Generic.IEnumerable<System.Guid> IxteMex.Api.Editors.IEditActionBase.GetLockableEntitiesIds()
+		System.Collections.Generic.IEnumerable<System.Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
 			yield break;
 		}
 		
-		System.Collections.Generic.IEnumerable<Brarovo.Data.Permission> IxteMex.Api.Editors.IEditActionBase.GetRequiredPermissions()
+		System.Collections.Generic.IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
 		{
 			yield return Brarovo.Data.Permission.CAN_EDIT_DELIVERY;
 		}
@@ -187,7 +187,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		/// Phone and Type are rejected here when null. Client, Address and DeliveryOperator may be
 		/// null.
 		/// </summary>
-		void IxteMex.Api.Editors.IEditActionBase.PreCheckArguments(IxteMex.Api.SessionContext context)
+		void IEditActionBase.PreCheckArguments(SessionContext context)
 		{
 			if ((Phone == null))
 				throw new System.ArgumentNullException("CreateDeliveryOrder.Phone");
@@ -212,7 +212,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			CreateDeliveryOrder.PreCheck(number, creationTime, phone, address, duration, zone, fixedRestrictions, expectedDeliverTime, hasFixedBraratroCardDiscounts, phoneExtension, type, client, deliveryOperator);
 		}
 
-		private void CheckArguments([IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Guid id, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Guid deliveryId, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<int> number, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.DateTime creationTime, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string phone, [IxteMex.Api.Extensions.AutoGeneratedAttribute] IxteMex.Api.Data.Brd.AddressDto address, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<System.TimeSpan> duration, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string zone, [IxteMex.Api.Extensions.AutoGeneratedAttribute] bool fixedRestrictions, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<System.DateTime> expectedDeliverTime, [IxteMex.Api.Extensions.AutoGeneratedAttribute] bool hasFixedBraratroCardDiscounts, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string phoneExtension, [IxteMex.Api.Extensions.AutoGeneratedAttribute] Brarovo.CashServer.Services.Data.IOrderType type, [IxteMex.Api.Extensions.AutoGeneratedAttribute] Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder client, [IxteMex.Api.Extensions.AutoGeneratedAttribute] Brarovo.CashServer.Services.Data.IUser deliveryOperator, IxteMex.Api.SessionContext context)
+		private void CheckArguments([IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Guid id, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Guid deliveryId, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<int> number, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.DateTime creationTime, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string phone, [IxteMex.Api.Extensions.AutoGeneratedAttribute] IxteMex.Api.Data.Brd.AddressDto address, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<System.TimeSpan> duration, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string zone, [IxteMex.Api.Extensions.AutoGeneratedAttribute] bool fixedRestrictions, [IxteMex.Api.Extensions.AutoGeneratedAttribute] System.Nullable<System.DateTime> expectedDeliverTime, [IxteMex.Api.Extensions.AutoGeneratedAttribute] bool hasFixedBraratroCardDiscounts, [IxteMex.Api.Extensions.AutoGeneratedAttribute] string phoneExtension, [IxteMex.Api.Extensions.AutoGeneratedAttribute] Brarovo.CashServer.Services.Data.IOrderType type, [IxteMex.Api.Extensions.AutoGeneratedAttribute] Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder client, [IxteMex.Api.Extensions.AutoGeneratedAttribute] Brarovo.CashServer.Services.Data.IUser deliveryOperator, SessionContext context)
 		{
 			// Both ids are recorded as used in this session before the shared checks and Apply
 			// run.
@@ -225,7 +225,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 		/// Resolves API references to server objects, checks them, applies the action, then
 		/// registers the lock, the result and the cached order under action index i.
 		/// </summary>
-		void IxteMex.Api.Editors.IEditActionBase.WriteChanges(IxteMex.Api.SessionContext context, System.Collections.Generic.IDictionary<int, object> createdEntities, System.Collections.Generic.IDictionary<int, IxteMex.Api.Editors.IActionResult> actionNumbersToCreatedApiEntities, int i)
+		void IEditActionBase.WriteChanges(SessionContext context, System.Collections.Generic.IDictionary<int, object> createdEntities, System.Collections.Generic.IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int i)
 		{
 			System.Guid __id = Id;
 			System.Guid __deliveryId = DeliveryId;
@@ -239,13 +239,13 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			System.Nullable<System.DateTime> __expectedDeliverTime = ExpectedDeliverTime;
 			bool __hasFixedBraratroCardDiscounts = HasFixedBraratroCardDiscounts;
 			string __phoneExtension = PhoneExtension;
-			Brarovo.CashServer.Services.Data.IOrderType __type = IxteMex.Api.EditSessionWriter.GetOrderType(Type);
+			Brarovo.CashServer.Services.Data.IOrderType __type = EditSessionWriter.GetOrderType(Type);
 			// The client is resolved through createdEntities, so it can refer to a client created
 			// by an earlier action in the same session.
-			Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder __client = ((Client == null) ? ((Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder)null) : IxteMex.Api.EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client));
-			Brarovo.CashServer.Services.Data.IUser __deliveryOperator = ((DeliveryOperator == null) ? ((Brarovo.CashServer.Services.Data.IUser)null) : IxteMex.Api.EditSessionWriter.GetUser(DeliveryOperator));
+			Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder __client = ((Client == null) ? ((Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder)null) : EditSessionWriter.GetClient(createdEntities, context.CachedEntities, Client));
+			Brarovo.CashServer.Services.Data.IUser __deliveryOperator = ((DeliveryOperator == null) ? ((Brarovo.CashServer.Services.Data.IUser)null) : EditSessionWriter.GetUser(DeliveryOperator));
 			CheckArguments(__id, __deliveryId, __number, __creationTime, __phone, __address, __duration, __zone, __fixedRestrictions, __expectedDeliverTime, __hasFixedBraratroCardDiscounts, __phoneExtension, __type, __client, __deliveryOperator, context);
-			IxteMex.Api.Editors.LockedActionResult<Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder> __actionResult = Apply(__id, __deliveryId, __number, __creationTime, __phone, __address, __duration, __zone, __fixedRestrictions, __expectedDeliverTime, __hasFixedBraratroCardDiscounts, __phoneExtension, __type, __client, __deliveryOperator, context);
+			LockedActionResult<Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder> __actionResult = Apply(__id, __deliveryId, __number, __creationTime, __phone, __address, __duration, __zone, __fixedRestrictions, __expectedDeliverTime, __hasFixedBraratroCardDiscounts, __phoneExtension, __type, __client, __deliveryOperator, context);
 			// The lock is handed to the session context, which then owns its release.
 			context.LocksOnEntities.Add(__actionResult.LockHolder);
 			createdEntities[i] = ((object)__actionResult.Entity);
@@ -255,12 +255,12 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 			context.CachedEntities.AddChangedDeliveryOrder(__actionResult.Entity);
 		}
 
-		void IxteMex.Api.Editors.IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
 			// Only new-entity stubs need checking against the session and action position;
 			// references to existing clients pass through.
 			if ((Client is IxteMex.Api.Editors.Stubs.INewEntityStub))
-				IxteMex.Api.EditSessionWriter.CheckNewEntityStub((((IxteMex.Api.Editors.Stubs.NewEntityStub)(Client))), sessionNumber, actionIndex);
+				EditSessionWriter.CheckNewEntityStub((((IxteMex.Api.Editors.Stubs.NewEntityStub)(Client))), sessionNumber, actionIndex);
 		}
 
 		public override string ToString()
