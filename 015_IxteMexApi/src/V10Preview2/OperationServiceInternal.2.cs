@@ -88,6 +88,9 @@ namespace IxteMex.Api.V10Preview2
 	using Brarovo.Framework;
 	using Brarovo.Localization;
 	using ChequeSale = IxteMex.Api.Data.Device.Tasks.ChequeSale;
+	using AutosearchDeviceSettingsTask = Brarovo.CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsTask;
+	using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsTask;
+	using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask;
 
 	internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{

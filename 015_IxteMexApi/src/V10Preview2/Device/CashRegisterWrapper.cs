@@ -10,6 +10,8 @@ using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.V10Preview2.Extensions;
 using DeviceData = Brarovo.CashServer.Services.Data.Device;
+using AutosearchDeviceSettingsTask = Brarovo.CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsTask;
+using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsTask;
 
 namespace IxteMex.Api.V10Preview2.Device
 {

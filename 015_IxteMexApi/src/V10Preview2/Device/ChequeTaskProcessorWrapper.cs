@@ -21,6 +21,9 @@ namespace IxteMex.Api.V10Preview2.Device
     using IxteMex.Api.V10Preview2.Data;
     using IxteMex.Api.V10Preview2.Extensions;
     using IxteMex.Localization;
+    using ChequeTask = Brarovo.Data.ChequeTask;
+    using CashRegisterChequeExtensions = Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions;
+    using Ffd11CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask;
 
     /// <summary>
     /// Реализация обёртки процессора задач для кассовых аппаратов.

@@ -20,7 +20,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 
 			// A relative schedule times the service from the receipt; otherwise it is timed from
 			// delivery.
-			var serviceTimingMode = rateSchedule.IsRelative ? ServiceTimingMode.AsForReceiptTime : ServiceTimingMode.AsForDelivery;
+			var serviceTimingMode = rateSchedule.IsRelative ? ServiceTimingMode.Relative : ServiceTimingMode.Absolute;
 			var rates = rateSchedule.Rates.Select(rate => rate.ToApi(projector)).ToList();
 			return new RateSchedule(
 				mode: serviceTimingMode,

@@ -6,7 +6,7 @@ using IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IKitchenOrderCompoundItem
+    public interface IKitchenOrderCompoundItem : IKitchenOrderCookingItem
     {
         ICompoundItemTemplate Template { get; }
         IKitchenOrderCompoundItemComponent PrimaryComponent { get; }
@@ -27,9 +27,7 @@ namespace IxteMex.Api.Data.Kitchen
         TimeSpan? CookingTime { get; }
         IRestaurantSection Kitchen { get; }
         IProductSize Size { get; }
-        bool Deleted { get; }
         int ServeGroupNumber { get; }
         IKitchenOrderCookingItemComment Comment { get; }
-        Guid BaseOrderItemId { get; }
     }
 }

@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.DataTransferObjects;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IKitchenOrderCompoundItemComponent
+    public interface IKitchenOrderCompoundItemComponent : IEntity
     {
         IProduct Product { get; }
         decimal Amount { get; }

@@ -7,7 +7,7 @@ using IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IKitchenOrderProductItem
+    public interface IKitchenOrderProductItem : IKitchenOrderCookingItem
     {
         decimal Amount { get; }
         IProduct Product { get; }
@@ -28,9 +28,7 @@ namespace IxteMex.Api.Data.Kitchen
         TimeSpan? CookingTime { get; }
         IRestaurantSection Kitchen { get; }
         IProductSize Size { get; }
-        bool Deleted { get; }
         int ServeGroupNumber { get; }
         IKitchenOrderCookingItemComment Comment { get; }
-        Guid BaseOrderItemId { get; }
     }
 }

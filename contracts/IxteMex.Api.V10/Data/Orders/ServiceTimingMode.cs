@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Data.Orders
 {
-    /// <summary>Whether a rate schedule's intervals count from the start of the service or by the clock.</summary>
+    /// <summary>How the intervals of a rate schedule are timed: relative or absolute.</summary>
     public enum ServiceTimingMode
     {
         Absolute,
