@@ -6,7 +6,7 @@ namespace IxteMex.Api.V10
 
     using Common;
 
-    using Data.Orders;
+    using IxteMex.Api.Data.Orders;
     using Exceptions;
     using Extensions;
     using IxteMex.Api.Extensions;

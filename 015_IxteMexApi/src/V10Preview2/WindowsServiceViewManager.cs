@@ -7,8 +7,8 @@ namespace IxteMex.Api.V10Preview2
     using System.Linq;
     using Common;
     using Common.Processing;
-    using Data.Orders;
-    using Data.Security;
+    using IxteMex.Api.Data.Orders;
+    using IxteMex.Api.Data.Security;
     using IxteMex.Api.Data.View;
     using Extensions;
     using Processing;

@@ -15,7 +15,7 @@ using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {
-    using Data.Organization.Sections;
+    using IxteMex.Api.Data.Organization.Sections;
     using CashServer.Services.Data.Orders;
 
     /// <summary>

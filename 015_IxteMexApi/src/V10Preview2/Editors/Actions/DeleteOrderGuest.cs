@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using CashServer.Services.Data.Orders;
     using CashServer.Services.EntityBuilders.Orders;
     using CashServer.Services.Extensions;
-    using Data.Orders;
+    using IxteMex.Api.Data.Orders;
     using IxteMex.Api.Editors.Stubs;
     using IEntity = Api.Data.Common.IEntity;
     using Permission = Brarovo.Data.Permission;
