@@ -18,7 +18,6 @@ using IxteMex.Api.Extensions.Refunds;
 using IxteMex.Api.Data.Refunds;
 using IxteMex.Api.InternalUtils;
 using IxteMex.Api.Localization;
-using IxteMex.Api.Validation.JetBrains;
 using IxteMex.Api.V10;
 using IxteMex.Api.V9;
 using Brarovo.Telemetry;

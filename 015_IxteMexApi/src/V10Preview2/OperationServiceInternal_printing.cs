@@ -16,7 +16,7 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
-using IxteMex.Api.Common.Annotations;
+using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Print;

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Annotations;
+using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Payments;
 
