@@ -5,8 +5,8 @@ namespace IxteMex.Api.V5.Data.Brd
     /// </summary>
     public enum ReserveCancelReason
     {
-        DidNotCome,
-        NoTable,
-        Other
+        MissingCustomer,
+        NotSeated,
+        ServerError
     }
 }

@@ -9,6 +9,10 @@ namespace IxteMex.Api.V5.Data.Orders
         CookingWaiting,
         CookingPlaceTimerStarts,
         CookingFinished,
-        Delivered
+        Delivered,
+        /// <summary>Modifiers can be added to the item.</summary>
+        Open,
+        /// <summary>A secondary component can be added to the compound item.</summary>
+        Ordered
     }
 }

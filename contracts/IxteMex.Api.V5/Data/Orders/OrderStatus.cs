@@ -8,6 +8,10 @@ namespace IxteMex.Api.V5.Data.Orders
         Opened,
         Closed,
         WrittenOff,
-        Processing
+        Processing,
+        /// <summary>Items can be changed (the edit checks of EditSessionWriter).</summary>
+        New,
+        /// <summary>A bill was printed; items can still be changed.</summary>
+        Bill
     }
 }

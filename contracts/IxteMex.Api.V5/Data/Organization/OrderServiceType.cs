@@ -7,6 +7,8 @@ namespace IxteMex.Api.V5.Data.Organization
     {
         DineIn,
         Delivery,
-        TakeOut
+        TakeOut,
+        /// <summary>Not a delivery: a delivery order cannot take an order type of this kind.</summary>
+        Common
     }
 }
