@@ -9,7 +9,7 @@ namespace IxteMex.Api
     /// Remoting object handed to plugins so they can attach card and payment data to one external
     /// payment item; it implements the payment data interfaces of every version.
     /// </summary>
-    public sealed class PluginPaymentDataContext : MarshalByRefObject, IDisposable, IPluginPaymentDataContext, V4.IPaymentDataContext, V5.IPaymentDataContext, IPaymentDataContext
+    public sealed class PluginPaymentDataContext : MarshalByRefObject, IDisposable, IPluginPaymentDataContext, V4.IPaymentDataContext, V5.Payment.IPaymentDataContext, IPaymentDataContext
     {
         // with an infinite initial lease time
         public override Object InitializeLifetimeService()

@@ -13,7 +13,7 @@ namespace IxteMex.Api
     /// Remoting printer given to plugins; each version's Print calls the same private method with
     /// the slip's markup.
     /// </summary>
-    internal sealed class PluginPrinter : MarshalByRefObject, IPluginPrinter, V4.IReceiptPrinter, V5.IReceiptPrinter, Front.Api.V6.IReceiptPrinter
+    internal sealed class PluginPrinter : MarshalByRefObject, IPluginPrinter, V4.IReceiptPrinter, V5.IReceiptPrinter, V6.IReceiptPrinter
     {
         // with an infinite initial lease time
         public override Object InitializeLifetimeService()

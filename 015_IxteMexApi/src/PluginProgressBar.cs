@@ -7,7 +7,7 @@ namespace IxteMex.Api
     /// <summary>
     /// Remoting wrapper through which plugins update the progress message shown by the host.
     /// </summary>
-    internal sealed class PluginProgressBar : MarshalByRefObject, IPluginProgressBar, V4.UI.IProgressBar, V5.UI.IProgressBar, V6.UI.IProgressBar
+    internal sealed class PluginProgressBar : MarshalByRefObject, IPluginProgressBar, V4.UI.IProgressBar, V5.UI.IProgressBar, UI.IProgressBar
     {
         // with an infinite initial lease time
         public override Object InitializeLifetimeService()

@@ -7,12 +7,12 @@ using V4Data = IxteMex.Api.V4.Data.View;
 using V4UI = IxteMex.Api.V4.UI;
 using V5Data = IxteMex.Api.V5.Data.View;
 using V5UI = IxteMex.Api.V5.UI;
-using V6Data = IxteMex.Api.V6.Data.View;
-using V6UI = IxteMex.Api.V6.UI;
+using V6Data = IxteMex.Api.Data.View;
+using V6UI = IxteMex.Api.UI;
 
 namespace IxteMex.Api
 {
-	internal sealed partial class PluginViewManager : MarshalByRefObject, IDisposable, IxteMex.Api.V4.UI.IViewManager, IxteMex.Api.V5.UI.IViewManager, IxteMex.Api.V6.UI.IViewManager
+	internal sealed partial class PluginViewManager : MarshalByRefObject, IDisposable, IxteMex.Api.V4.UI.IViewManager, IxteMex.Api.V5.UI.IViewManager, IxteMex.Api.UI.IViewManager
 	{
 		#region Lifetime Control
 
