@@ -2,7 +2,7 @@ namespace IxteMex.Api
 {
     public enum PermissionsCheckMode
     {
-        ONLINE_OFFLINE,
-        ONLINE,
+        All,
+        Any,
     }
 }

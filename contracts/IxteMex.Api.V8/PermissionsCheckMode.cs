@@ -2,6 +2,7 @@ namespace IxteMex.Api
 {
     public enum PermissionsCheckMode
     {
+        All,
         Any,
     }
 }

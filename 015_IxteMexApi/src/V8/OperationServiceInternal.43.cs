@@ -358,7 +358,7 @@ namespace IxteMex.Api.V8 {
 						} else if (allOrders.Any(o => o.Status == OrderStatus.Bill)) {
 							EditSessionWriter.CheckPermission(user, "transfer unclosed billed orders", Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS);
 						} else {
-							EditSessionWriter.CheckPermission(user, PermissionsCheckMode.AnyOperationOnFiscalGroupOverride, "transfer unclosed orders",
+							EditSessionWriter.CheckPermission(user, Brarovo.CashServer.Services.PermissionsCheckMode.Any, "transfer unclosed orders",
 								Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_ORDERS,
 								Permission.CAN_CLOSE_SESSION_WITH_UNCLOSED_UNBILLED_ORDERS);
 						}

@@ -10,10 +10,10 @@ namespace IxteMex.Api.V7.Extensions
 			// Only the two modes are mapped; any other value throws ArgumentOutOfRangeException.
 			switch (checkMode)
 			{
-				case PermissionsCheckMode.ONLINE_OFFLINE:
-					return BrarovoPermissionsCheckMode.ONLINE_OFFLINE;
-				case PermissionsCheckMode.ONLINE:
-					return BrarovoPermissionsCheckMode.ONLINE;
+				case PermissionsCheckMode.All:
+					return BrarovoPermissionsCheckMode.All;
+				case PermissionsCheckMode.Any:
+					return BrarovoPermissionsCheckMode.Any;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(checkMode), checkMode, null);
 			}

@@ -1,4 +1,4 @@
-using PermissionsCheckMode = IxteMex.Api.V10.Data.Security.PermissionsCheckMode;
+using PermissionsCheckMode = IxteMex.Api.PermissionsCheckMode;
 
 namespace IxteMex.Api.V8.Extensions
 {
@@ -12,10 +12,10 @@ namespace IxteMex.Api.V8.Extensions
         {
             switch (checkMode)
             {
-                case PermissionsCheckMode.Required:
-                    return CashServer.Services.PermissionsCheckMode.Required;
-                case PermissionsCheckMode.Optional:
-                    return CashServer.Services.PermissionsCheckMode.Optional;
+                case PermissionsCheckMode.All:
+                    return CashServer.Services.PermissionsCheckMode.All;
+                case PermissionsCheckMode.Any:
+                    return CashServer.Services.PermissionsCheckMode.Any;
                 default:
                     throw new System.ArgumentOutOfRangeException(nameof(checkMode), checkMode, null);
             }

@@ -91,7 +91,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             // CAN_CHANGE_COMMENT_PRINTED; unprinted items only need order access.
             if (cookingItem.PrintTime.HasValue)
             {
-                EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.Continue, "change comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
+                EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.All, "change comment of printed item", Permission.CAN_CHANGE_COMMENT_PRINTED);
             }
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
         }

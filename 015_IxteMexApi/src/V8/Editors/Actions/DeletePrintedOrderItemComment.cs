@@ -80,7 +80,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
             }
             // No permission is declared up front in GetRequiredPermissions;
             // CAN_CHANGE_COMMENT_PRINTED is checked here, after the item is known to be printed.
-            EditSessionWriter.CheckPermission(context.User, PermissionsCheckMode.CheckForUserAlso, "delete comment of printed item", new[] {Permission.CAN_CHANGE_COMMENT_PRINTED});
+            EditSessionWriter.CheckPermission(context.User, Brarovo.CashServer.Services.PermissionsCheckMode.All, "delete comment of printed item", new[] {Permission.CAN_CHANGE_COMMENT_PRINTED});
             EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
         }
 
