@@ -21,7 +21,7 @@ namespace IxteMex.Api.V8.Extensions
         }
 
         /// <summary>
-        /// Kitchen Cooking maps to PROCESSED and ReadyForServing to READY; the other names match
+        /// Kitchen Cooking maps to PROCESSED and ReadyForServing to Ready; the other names match
         /// directly.
         /// </summary>
         public static IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus ToApi(this KitchenProductCookingStatus status)
@@ -35,11 +35,11 @@ namespace IxteMex.Api.V8.Extensions
                 case KitchenProductCookingStatus.Cooking:
                     return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.PROCESSED;
                 case KitchenProductCookingStatus.ReadyForServing:
-                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.READY;
+                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.Ready;
                 case KitchenProductCookingStatus.OnTheWay:
                     return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.ON_THE_WAY;
                 case KitchenProductCookingStatus.Served:
-                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.SERVED;
+                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.Served;
                 case KitchenProductCookingStatus.Cancelled:
                     return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.CANCELLED;
                 default:
