@@ -14,7 +14,7 @@ namespace IxteMex.Api.V8.Device
   /// </summary>
   internal sealed class CashRegisterFactoryWrapper : DeviceFactoryWrapper, ICashRegisterFactoryWrapper
   {
-    private readonly RemotableCashRegisterFactory cashRegisterFactory;
+    private readonly IRemotableCashRegisterFactory cashRegisterFactory;
 
     /// <summary>
     /// The same factory goes to the base class for shared device calls and is kept here for the

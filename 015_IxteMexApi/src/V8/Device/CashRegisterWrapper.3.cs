@@ -29,7 +29,7 @@ namespace IxteMex.Api.V8.Device
     /// One lock per wrapper instance. Calls on different devices do not block each other.
     /// </summary>
     private readonly object transactionOperationLock;
-    private readonly RemotableCashRegister cashRegister;
+    private readonly IRemotableCashRegister cashRegister;
 
     public CashRegisterWrapper(RemotableCashRegister cashRegister, Guid deviceId)
       : base(cashRegister, deviceId)
