@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api
 {
@@ -17,10 +12,6 @@ namespace IxteMex.Api
     {
         bool ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus);
         bool ClosePersonalSession(ICredentials credentials);
-        IOrder CreateDeliveryOrder();
-        IOrder CreateFastPaymentOrder(Guid sectionId);
-        IOrder CreateOrder(Guid sectionId);
-        IOrder CreatePrintFreeOrder(Guid sectionId);
         IReadOnlyList<IxteMex.Api.Data.Orders.IAllergenGroup> GetAllergenGroupsByOrderRootItem(IOrderRootItem orderRootItem);
         IReadOnlyList<IxteMex.Api.Data.Orders.IAllergenGroup> GetAllergenGroupsByProductIds(Guid[] productIds);
         byte[] GetOrganizationFingerprint();
@@ -34,19 +25,5 @@ namespace IxteMex.Api
         void StopService(ICredentials credentials, IOrder order, IOrderServiceItem service);
         ICafeSession TryGetCafeSessionByCashRegister(ICashRegisterInfo cashRegister);
         IHostTerminal TryGetLastChangedOrderTerminal(IOrder order);
-        void ExecuteContinuousOperation(RemotableAction<IOperationService> continuousOperation);
-        IReadOnlyList<IProduct> GetActiveProducts();
-        IReadOnlyList<IRemovalType> GetActiveRemovalTypes();
-        IReadOnlyList<IProduct> GetAllProducts();
-        IReadOnlyList<IGroupModifier> GetCommonGroupModifiers(ICompoundItemTemplate compoundItemTemplate, IPriceCategory priceCategory);
-        IReadOnlyList<ISimpleModifier> GetCommonSimpleModifiers(ICompoundItemTemplate compoundItemTemplate, IPriceCategory priceCategory);
-        IReadOnlyList<IDonationType> GetDonationTypesCompatibleWith(IOrder order);
-        IReadOnlyList<IGroupModifier> GetGroupModifiers(IProduct product, IPriceCategory priceCategory);
-        HierarchicalMenu GetHierarchicalMenu();
-        IReadOnlyList<IQuickMenuPage> GetQuickMenu(IRestaurantSection restaurantSection, DayOfWeek dayOfWeek);
-        IReadOnlyList<ISimpleModifier> GetSimpleModifiers(IProduct product, IPriceCategory priceCategory);
-        IReadOnlyList<IGroupModifier> GetSplittableGroupModifiers(ICompoundItemTemplate compoundItemTemplate, IPriceCategory priceCategory);
-        IReadOnlyList<ISimpleModifier> GetSplittableSimpleModifiers(ICompoundItemTemplate compoundItemTemplate, IPriceCategory priceCategory);
-        byte[] TryGetProductMenuImage(IxteMex.Api.Data.Assortment.IProduct product);
     }
 }
