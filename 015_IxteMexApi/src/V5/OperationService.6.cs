@@ -24,7 +24,6 @@ using System.Linq;
 using System.Runtime.Remoting;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Data.Exceptions;
-using IxteMex.Api.Localization;
 using IxteMex.Api.V5.Data.Common;
 using IxteMex.Controllers.Core.Interfaces;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;

@@ -14,7 +14,6 @@ using IxteMex.Api.Common;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V5.Data.Settings;
 using IxteMex.Api.V5.Extensions;
-using IxteMex.Api.V5.Infrastructure;
 using PluginSettings = Brarovo.Data.PluginSettings;
 
 namespace IxteMex.Api.V5

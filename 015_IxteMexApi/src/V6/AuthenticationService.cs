@@ -4,9 +4,9 @@ using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Data;
-using IxteMex.Api.V6.Data.Common;
+using IxteMex.Api.Data.Common;
 using IxteMex.Api.V6.Data.Security;
-using IxteMex.Api.V6.Exceptions;
+using IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V6
 {

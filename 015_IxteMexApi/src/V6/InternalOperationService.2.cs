@@ -3,9 +3,9 @@ using System.Globalization;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.V6.Data.DataTransferObjects;
+using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.V6.Data.Orders;
-using IxteMex.Api.V6.Exceptions;
+using IxteMex.Api.Exceptions;
 using IxteMex.Api.V6.Extensions;
 using SmsSendingResultDto = IxteMex.Api.V6.Data.DataTransferObjects.SmsSendingResultDto;
 

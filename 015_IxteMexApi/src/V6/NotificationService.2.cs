@@ -11,21 +11,21 @@ using IxteMex.Api.Ipc;
 using IxteMex.Api.V6.Data;
 using IxteMex.Api.V6.Data.Assortment;
 using IxteMex.Api.V6.Data.Brd;
-using IxteMex.Api.V6.Data.Cheques;
-using IxteMex.Api.V6.Data.Common;
+using IxteMex.Api.Data.Cheques;
+using IxteMex.Api.Data.Common;
 using IxteMex.Api.V6.Data.Kitchen;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.V6.Data.Organization;
 using IxteMex.Api.V6.Data.Organization.Sections;
 using IxteMex.Api.V6.Data.Payments;
-using IxteMex.Api.V6.Data.PreliminaryOrders;
-using IxteMex.Api.V6.Data.ProductStocks;
-using IxteMex.Api.V6.Data.Screens;
+using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMex.Api.Data.ProductStocks;
+using IxteMex.Api.Data.Screens;
 using IxteMex.Api.V6.Data.Security;
-using IxteMex.Api.V6.Exceptions;
+using IxteMex.Api.Exceptions;
 using IxteMex.Api.V6.Extensions;
-using IxteMex.Api.V6.RemotingHelpers;
-using IxteMex.Api.V6.UI;
+using IxteMex.Api.RemotingHelpers;
+using IxteMex.Api.UI;
 using IBaseDiscountType = Brarovo.CashServer.Services.Data.IBaseDiscountType;
 using IClientPriceCategory = Brarovo.CashServer.Services.Data.IClientPriceCategory;
 using IFrontCorporatedProperties = Brarovo.CashServer.Services.Data.IFrontCorporatedProperties;
@@ -199,7 +199,7 @@ namespace IxteMex.Api.V6
 				// sequence of users, and each is reported as Updated. A user who both opened and
 				// closed a session in the same change is reported twice, once from each list.
 				IObservable<EntityChangedEventArgs<IUser>> session = Observable.SelectMany(Services.PersonalSessions.SessionsChanged, (args) => (args.OpenedSessions.Select(os => os.Key)).Concat(args.ClosedSessions))
-							.Select(user => new EntityChangedEventArgs<IUser>(new Projector().CreateFrom(user), EntityEventType.Updated));
+							.Select(user => new EntityChangedEventArgs<IUser>(new Projector().CreateFrom(user), EntityEventType.UPDATE));
 				return Observable.Merge(all, session);
 			}
 		}

@@ -18,7 +18,6 @@ using Brarovo.Common;
 using IxteMex.Api.Common;
 using IxteMex.Api.Data.Cheques;
 using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Rfid;
 using IxteMex.Api.Data.Screens;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;

@@ -12,9 +12,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions.PreliminaryOrders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.V6.Data.DataTransferObjects;
+using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.V6.Editors;
-using IxteMex.Api.V6.Exceptions;
+using IxteMex.Api.Exceptions;
 using IxteMex.Common.MVCFramework.ModelInterfaces;
 using IxteMex.Model;
 using Brarovo.Framework.Common;
@@ -89,7 +89,7 @@ namespace IxteMex.Api.V6 {
                 IPointOfSale pointOfSale = defaultCashRegister != null ? Services.CashRegister.TryGetPointOfSaleByCashRegister(defaultCashRegister) : null;
 
                 return new CheckSplitResultDto() {
-                    CheckSplitRequiredResult = V6.Data.Orders.CheckSplitRequiredResult.NoNeed,
+                    CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NoNeed,
                     PointOfSale = projector.CreateFrom(pointOfSale)
                 };
             }
@@ -105,9 +105,9 @@ namespace IxteMex.Api.V6 {
             // setting decides whether the cashier is asked or the split is forced, and no single
             // point of sale can be named.
             if (multiCashRegistersPaymentModeSelection.PaymentInfos.Count >= 2) {
-                V6.Data.Orders.CheckSplitRequiredResult splitRequiredResult = group.AskCashierForMultiCashRegisterPayment
-                    ? V6.Data.Orders.CheckSplitRequiredResult.ChoiceNeeded
-                    : V6.Data.Orders.CheckSplitRequiredResult.NeedToSplit;
+                IxteMex.Api.Data.Orders.CheckSplitRequiredResult splitRequiredResult = group.AskCashierForMultiCashRegisterPayment
+                    ? IxteMex.Api.Data.Orders.CheckSplitRequiredResult.ChoiceNeeded
+                    : IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NeedToSplit;
 
                 return new CheckSplitResultDto() {
                     CheckSplitRequiredResult = splitRequiredResult,
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V6 {
                 .Single().CashRegister;
             IPointOfSale optionalPointOfSale = Services.CashRegister.TryGetPointOfSaleByCashRegister(mainCashRegisterToPay);
             return new CheckSplitResultDto {
-                CheckSplitRequiredResult = V6.Data.Orders.CheckSplitRequiredResult.NoNeed,
+                CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NoNeed,
                 PointOfSale = projector.CreateFrom(optionalPointOfSale)
             };
         }

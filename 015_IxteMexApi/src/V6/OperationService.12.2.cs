@@ -14,7 +14,7 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.Print;
 using IxteMex.Api.V6.Data.Print;
 using IxteMex.Api.V6.Editors;
-using IxteMex.Api.V6.Exceptions;
+using IxteMex.Api.Exceptions;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using IxteMex.Model;
 

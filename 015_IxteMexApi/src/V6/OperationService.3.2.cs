@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using IxteMex.Api.V6.Data.Brd;
 using IxteMex.Api.V6.Data.Organization.Sections;
-using IxteMex.Api.V6.Exceptions;
+using IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services;
 using IxteMex.Api.V6.Data.Assortment;
 using IxteMex.Api.V6.Data.Kitchen;
 using IxteMex.Api.V6.Data.Organization;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.V6.Data.Payments;
-using IxteMex.Api.V6.Data.ProductStocks;
+using IxteMex.Api.Data.ProductStocks;
 using IxteMex.Api.V6.Data.Security;
 
 namespace IxteMex.Api.V6

@@ -19,9 +19,6 @@ using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.View;
 using IxteMex.Api.Devices;
 using IxteMex.Api.Devices.ChequeTaskProcessor;
-using IxteMex.Api.Previews.CasheServerScenario;
-using IxteMex.Api.Previews.MachineGunProduceScenario;
-using IxteMex.Api.Previews.ParallelCooking;
 
 namespace IxteMex.Api.V6
 {

@@ -14,14 +14,14 @@ using IxteMex.Api.Licensing;
 using IxteMex.Api.V6.Data;
 using IxteMex.Api.V6.Data.Assortment;
 using IxteMex.Api.V6.Data.Brd;
-using IxteMex.Api.V6.Data.DataTransferObjects;
+using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.V6.Data.Payments;
-using IxteMex.Api.V6.Data.PreliminaryOrders;
+using IxteMex.Api.Data.PreliminaryOrders;
 using IxteMex.Api.V6.Data.Security;
-using IxteMex.Api.V6.Devices;
+using IxteMex.Api.Devices;
 using IxteMex.Api.V6.Editors;
-using IxteMex.Api.V6.Exceptions;
+using IxteMex.Api.Exceptions;
 using IPaymentType = IxteMex.Api.V6.Data.Payments.IPaymentType;
 using DomainObjects = Brarovo.CashServer.Services.Data.ApiModel.DomainObjects;
 

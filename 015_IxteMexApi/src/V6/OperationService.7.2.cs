@@ -15,16 +15,15 @@ using IxteMex.Api.Print;
 using IxteMex.Api.V6.Data;
 using IxteMex.Api.V6.Data.Assortment;
 using IxteMex.Api.V6.Data.Brd;
-using IxteMex.Api.V6.Data.DataTransferObjects;
-using IxteMex.Api.V6.Data.DeliverySettings;
+using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.V6.Data.Organization;
 using IxteMex.Api.V6.Data.Organization.Sections;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.V6.Data.Payments;
 using IxteMex.Api.V6.Data.Print;
 using IxteMex.Api.V6.Data.Security;
-using IxteMex.Api.V6.Exceptions;
-using IxteMex.Api.V6.RemotingHelpers;
+using IxteMex.Api.Exceptions;
+using IxteMex.Api.RemotingHelpers;
 using CashData = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V6

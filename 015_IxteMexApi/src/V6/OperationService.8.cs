@@ -25,12 +25,10 @@ using Brarovo.Framework.Data;
 using Brarovo.Framework.Localization;
 
 using IxteMex.Api.Common;
-using IxteMex.Api.Common.Utils;
 using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.V6.AddIn;
 using IxteMex.Api.V6.Data;
 using IxteMex.Api.V6.Data.Orders;
-using IxteMex.Api.V6.Exceptions;
+using IxteMex.Api.Exceptions;
 using ExtBuses = IxteMex.Api.V6.ExtensionBuses;
 using ProductType = IxteMex.Api.Data.Assortment.ProductType;
 using V6 = IxteMex.Api.V6;

@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Kitchen;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.V7.Data.Converter;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Data.Security;

@@ -3,7 +3,6 @@ using Brarovo.CashServer.Services;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.V7.Interface;
 
 namespace IxteMex.Api.V7 {
 	internal sealed class LicensingService : MarshalByRefObject, ILicensingService {

@@ -26,14 +26,12 @@ using ApiKitchenOrderCompoundItemComponentDto = IxteMex.Api.Data.Kitchen.Kitchen
 using ApiKitchenOrderModifierItemDto = IxteMex.Api.Data.Kitchen.KitchenOrderModifierItemDto;
 using ApiKitchenOrderProductItemDto = IxteMex.Api.Data.Kitchen.KitchenOrderProductItemDto;
 using SmsSendingResultDto = IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
-using IxteMex.Api.EditSession;
 using IxteMex.Api.Exceptions;
 using NRConverter = IxteMex.Api.V7.Editors.EditSessionWriter;
 using Brarovo.Data.Survey;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Balances;
 using Brarovo.CashServer.Services.Data.Shared;
-using IxteMex.Api.V7.Data.Rms;
 using IDocumentItem = IxteMex.Api.Data.Balances.IDocumentItem;
 using Brarovo.Data.MoneyOperation;
 

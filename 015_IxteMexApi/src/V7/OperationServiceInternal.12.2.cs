@@ -15,7 +15,6 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.Data.Print;
 using PrinterService = global::Brarovo.CashServer.Services.PrinterService;
 using Document = global::IxteMex.Api.Data.Print.Document;
-using IxteMex.Api.V7.Data.Projections;
 using IxteMex.Api.Data.Device.Tasks;
 using IxteMex.Api.Data.Device;
 

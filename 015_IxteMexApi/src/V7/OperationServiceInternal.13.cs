@@ -4,9 +4,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Delivery;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.Exceptions.Authorization;
 using IxteMex.Api.Extensions;
 #pragma warning disable 1591
 

@@ -18,7 +18,6 @@ using IxteMex.Api.Devices;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V7.Data;
-using IxteMex.Api.V7.Data.Extensions;
 using IxteMex.Api.V7.Helpers;
 using Brarovo.Telemetry;
 

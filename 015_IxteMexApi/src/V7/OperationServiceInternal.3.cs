@@ -22,12 +22,10 @@ namespace IxteMex.Api.V7
     using Brarovo.Data;
     using Brarovo.Framework.Common;
     using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Deliveries;
     using IxteMex.Api.Data.Print;
     using IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using IxteMex.Api.Print;
-    using IxteMex.Api.V7.Data.Common;
     using IxteMex.Api.V7.Editors;
     using IxteMex.Api.V7.Extensions;
 

@@ -27,18 +27,14 @@ using IxteMex.Common.MvcFramework;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Editors;
-using IxteMex.Api.Events;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Util;
 using IxteMex.Api.V7.Editors;
-using IxteMex.Api.Serialization;
 using IxteMex.Api.V7.Extensions;
 using Data = IxteMex.Api.Data;
 using Payments = IxteMex.Api.Data.Payments;
 using Operations = IxteMex.Api.Data.Operations;
 using Print = IxteMex.Api.Print;
-using IxteMex.Api.Contexts;
 using Brarovo.Framework.Data;
 
 namespace IxteMex.Api.V7 {

@@ -7,7 +7,6 @@ using log4net;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Navigation;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;

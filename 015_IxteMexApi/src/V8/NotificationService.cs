@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Community.CrossPlatformUtils;
-using IxteMex.Api.BrdHelpers;
 using IxteMex.Api.Common;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
@@ -29,7 +28,6 @@ using System.Reactive.Subjects;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.Community.Utils;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Utils;
 
 namespace IxteMex.Api.V8
 {

@@ -11,23 +11,15 @@ using Brarovo.Framework.Security;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Licensing;
-using IxteMex.Api.Data.Kds;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.PerformanceCounters;
 using IxteMex.Api.RemotingHelpers;
 using Brarovo.Telemetry;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.System;
-using IxteMex.Api.Data.Printing;
-using IxteMex.Api.Data.Loyalty;
-using IxteMex.Api.Data.Camera;
-using IxteMex.Api.Data.Manufacturing;
 
 namespace IxteMex.Api.V8
 {

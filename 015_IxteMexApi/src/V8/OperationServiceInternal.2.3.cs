@@ -24,7 +24,6 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.Serializers;
 using IxteMex.Api.UI;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Editors;
@@ -56,18 +55,11 @@ using Brarovo.CashServer.Services.Providers;
 using Brarovo.CashServer.Services.Tools;
 using IxteMex.Api.Data.Payments;
 using Brarovo.CashServer.Services.Data.Employees;
-using IxteMex.Api.Data.Cooking;
 using Brarovo.CashServer.Services.Data.Cooking;
-using IxteMex.Api.Data.Devices;
 using IxteMex.Api.V8.Device;
 using IxteMex.Api.V8.Payment;
-using IxteMex.Api.V8.RmsCards;
-using IxteMex.Api.V8.UI;
-using IxteMex.Api.V8.UI.Hive;
 using IxteMex.Api.Devices;
 using Brarovo.CashServer.Services.Helpers.DatabaseExecutor;
-using IxteMex.Api.Licenses.Filters;
-using IxteMex.Api.Serializers.Misc;
 using IxteMex.Common;
 
 namespace IxteMex.Api.V8

@@ -32,7 +32,6 @@ namespace IxteMex.Api.V8
     using Brarovo.Framework.Localization;
     using IxteMex.Api.Common;
     using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.View.Selectors;
     using IxteMex.Api.Editors;
     using IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;

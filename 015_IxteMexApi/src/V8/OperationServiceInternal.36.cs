@@ -27,13 +27,10 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Print;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.LoyaltyProgram;
 using IxteMex.Api.UI;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Data.Brd;
 using IxteMex.Api.V8.Extensions;
-using IxteMex.Api.V8.LoyaltyProgram;
-using IxteMex.Api.Operations;
 using ScreenToNavigate = Brarovo.CashServer.Services.Api.IScreenToNavigate;
 using VatInvoiceOrderItem = Brarovo.CashServer.Services.Data.VatInvoiceOrderItem;
 

@@ -22,7 +22,6 @@ using Brarovo.Framework.Common.Localization;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Exceptions;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Deliveries;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.View;

@@ -5,18 +5,15 @@ using System.Xml.Linq;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Mail;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Turnover;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Telemetry;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Orders.Deliveries;
 
 
 namespace IxteMex.Api.V8

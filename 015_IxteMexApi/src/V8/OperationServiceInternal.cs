@@ -5,29 +5,15 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Config;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Culinary.Common;
 using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Filters;
-using IxteMex.Api.Data.License;
-using IxteMex.Api.Data.Localization;
-using IxteMex.Api.Data.Nomenclature;
-using IxteMex.Api.Data.Olap;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Orders.UI;
-using IxteMex.Api.Data.OrderType;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Reports;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Spiritus;
-using IxteMex.Api.Data.Stock;
-using IxteMex.Api.Data.UI;
 using IxteMex.Api.Data.Users;
 using IxteMex.Api.Devices;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Nomenclature;
 using IxteMex.Api.UI;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
@@ -54,8 +40,6 @@ using Product = Brarovo.Data.Product;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
 using System.Xml.Linq;
 using Brarovo.Data.Cashdrawers;
-using IxteMex.Api.Data.Delivery;
-using IxteMex.Api.Data.Scales;
 
 
 namespace IxteMex.Api.V8

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cashmanagement;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
@@ -11,7 +10,6 @@ using IxteMex.Api.Data.Print;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Internal;
 using IxteMex.Api.V8.Data;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;

@@ -21,7 +21,6 @@ using IxteMex.Api.V5.Data.DataTransferObjects;
 using IxteMex.Api.V5.Data.View;
 using IxteMex.Api.V5.Exceptions;
 using IxteMex.Api.V5.Data.Orders;
-using IxteMex.Api.V5.Helpers;
 using EditSessionId = System.Guid;
 
 namespace IxteMex.Api.V5.Editors {

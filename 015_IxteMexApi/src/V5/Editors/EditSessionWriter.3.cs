@@ -12,7 +12,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.V5.Editors.Validation;
 using IxteMex.Api.V5.Exceptions;
 using ApiEditors = IxteMex.Api.V5.Editors;
 

@@ -7,7 +7,6 @@ using IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.Editors.Stubs;
 using IxteMex.Api.V5.Exceptions;
-using IxteMex.Api.V5.Data.Main;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
@@ -19,11 +18,8 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.V5.Data.Payments;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.V5.Data.Attributes;
 using IxteMex.Api.V5.Editors;
-using IxteMex.Api.V5.Exceptions.SecurityExceptions;
 using IxteMex.Api.V5.Data.Brd;
-using IxteMex.Api.VersionEntities.V5;
 
 namespace IxteMex.Api.V5.Editors {
 	internal sealed partial class EditSessionWriter : IDisposable {

@@ -13,7 +13,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Data.Disposables;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Localization;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Extensions;

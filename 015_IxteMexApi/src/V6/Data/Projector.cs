@@ -18,7 +18,6 @@ using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V6.Data.Assortment;
-using IxteMex.Api.V6.Data.Common;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.V6.Data.Organization;
 using IxteMex.Api.V6.Data.Organization.Sections;

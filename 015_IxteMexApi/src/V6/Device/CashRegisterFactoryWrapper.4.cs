@@ -1,7 +1,6 @@
 using System;
 using Brarovo.Data;
 using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Navigation;
 using IxteMex.Api.Devices;
 using IxteMex.Api.UI;
 using Brarovo.CashServer.Services.Data;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Devices;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.Validation;
 
 using v60 = IxteMex.Api.V6;
 using v6dd = IxteMex.Api.V6.Data.Device;

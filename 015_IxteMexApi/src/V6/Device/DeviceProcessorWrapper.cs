@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.V6.Data.Device;
-using IxteMex.Api.V6.Data.Device.Results;
+using IxteMex.Api.Data.Device.Results;
 using IxteMex.Api.V6.Data.Device.Settings;
-using IxteMex.Api.V6.Data.Device.Tasks;
-using IxteMex.Api.V6.Devices;
+using IxteMex.Api.Data.Device.Tasks;
+using IxteMex.Api.Devices;
 
 namespace IxteMex.Api.V6.Device {
     /// <summary>

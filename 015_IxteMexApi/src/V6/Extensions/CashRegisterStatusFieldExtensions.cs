@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using IxteMex.Api.V6.Data.Device.Tasks;
+using IxteMex.Api.Data.Device.Tasks;
 
 namespace IxteMex.Api.V6.Extensions
 {

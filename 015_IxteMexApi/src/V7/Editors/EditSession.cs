@@ -5,7 +5,6 @@ using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Security.Attributes;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V7.Editors.Actions;

@@ -18,7 +18,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Attributes;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.V7.Exceptions;
 using IxteMex.Api.V7.Extensions;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;

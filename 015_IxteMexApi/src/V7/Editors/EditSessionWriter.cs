@@ -22,13 +22,10 @@ using Brarovo.Framework.Common;
 using IxteMex.Api;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Delivery;
 using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Printing;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.SystemEnvironment;
 using PaymentType = Brarovo.CashServer.Services.Data.Payments.PaymentType;
 using GuestType = Brarovo.Data.GuestType;
 // ReSharper disable UseNameofExpression

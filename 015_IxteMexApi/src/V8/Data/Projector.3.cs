@@ -9,11 +9,8 @@ using IxteMex.Api.V8.Extensions;
 using Brarovo.CashServer.Services.Data.Discounts;
 using IxteMex.Api.Data;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.V8.Data.Action;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.V8.Data.Orders;
-using IxteMex.Api.V8.Data.PriceList;
-using IxteMex.Api.V8.Data.Terminal;
 using IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V8.Data {

@@ -10,7 +10,6 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.V8.Data.Common;
 using IxteMex.Api.V8.Data.Orders;
 using IxteMex.Api.V8.Extensions;
 using Brarovo.Framework.Common;

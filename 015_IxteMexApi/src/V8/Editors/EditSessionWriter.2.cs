@@ -23,8 +23,6 @@ using Brarovo.CrossPlatformUtils.IO;
 using Brarovo.Data;
 using Brarovo.Data.Models;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.V8.Editors.Fiscal;
-using IxteMex.Api.V8.Framework.Exceptions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 

@@ -15,7 +15,6 @@ using Brarovo.Framework.Logging;
 using Brarovo.Framework.Util.Extensions;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.EntitiesCache;
 using IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V8.Editors {        

@@ -30,7 +30,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Licensing;
-using IxteMex.Api.Utils;
 using IxteMex.Api.V8.Data;
 using Brarovo.Data.Validation;
 

@@ -14,9 +14,7 @@ using Brarovo.Framework.Common.Caching;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.V8.SendingMessages;
 using IxteMex.Api.V9;
-using IxteMex.Api.V9.EditActions;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Exceptions;
 

@@ -34,16 +34,9 @@ using Brarovo.Framework.Data;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Labels;
-using IxteMex.Api.Data.Loyalty;
-using IxteMex.Api.Data.Nomenclature;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Orders.SelfServiceTerminal;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Payments.MobilePay;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.Plugins;
-using IxteMex.Api.Plugins.Tablet;
 using Brarovo.LicenseUsageLogger;
 using EntityUsingException = Brarovo.Framework.Data.EntityUsingException;
 

@@ -13,6 +13,6 @@ namespace IxteMex.Api.Data.Search
         Email = 4,
         Comments = 8,
         CardInfo = 16,
-        All = Name | Phone | Email | Comments | CardInfo
+        Any = Name | Phone | Email | Comments | CardInfo
     }
 }

@@ -1,10 +1,10 @@
 namespace IxteMex.Api.Data.Search
 {
     /// <summary>
-    /// How far a client search looks: Root searches root entries only, anything else all entries.
+    /// How a client search matches: Contains searches fuzzily, any other value strictly.
     /// </summary>
     public enum SearchType
     {
-        Root
+        Contains
     }
 }

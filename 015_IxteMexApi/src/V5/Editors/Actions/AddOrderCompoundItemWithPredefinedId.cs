@@ -15,7 +15,6 @@ using IxteMex.Api.V5.Data.Assortment;
 using IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.Data.Payments;
-using IxteMex.Api.V5.Editors.Exceptions;
 using IxteMex.Api.V5.Editors.Stubs;
 using IxteMex.Api.V5.Exceptions;
 

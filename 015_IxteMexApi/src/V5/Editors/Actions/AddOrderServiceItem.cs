@@ -17,11 +17,8 @@ using IxteMex.Api.V5.Data.Assortment;
 using IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.Data.Payments;
-using IxteMex.Api.V5.Editors.Exceptions;
 using IxteMex.Api.V5.Editors.Stubs;
 using IxteMex.Api.V5.Exceptions;
-using IxteMex.Api.V5.Data.Orders.Events;
-using IxteMex.Api.V5.Data.Payments.Events;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {

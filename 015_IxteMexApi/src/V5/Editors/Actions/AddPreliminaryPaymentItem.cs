@@ -12,7 +12,6 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.V5.Data.Common;
-using IxteMex.Api.V5.Data.Menu;
 using IxteMex.Api.V5.Editors.Stubs;
 using IxteMex.Api.V5.Exceptions;
 using Brarovo.Data;

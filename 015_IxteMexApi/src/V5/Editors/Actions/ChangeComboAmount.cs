@@ -31,7 +31,6 @@ namespace IxteMex.Api.V5.Editors.Actions {
 	using Brarovo.Data.Entities.Server;
 	using Brarovo.Data.Entities.Users;
 
-	using IxteMex.Api.V5.Attributes.JetBrains;
 
 	using System.Linq;
 	using Brarovo.CashServer.Services.Hashing;

@@ -6,7 +6,7 @@ using System.Security.Permissions;
 using IxteMex.Api.Data;
 using IxteMex.Api.V6.Data.Organization.Sections;
 using IxteMex.Api.V6.Data.Orders;
-using IxteMex.Api.V6.Editors.Stubs;
+using IxteMex.Api.Editors.Stubs;
 
 #endregion
 

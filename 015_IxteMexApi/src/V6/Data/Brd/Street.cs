@@ -4,7 +4,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.V6.Editors.Stubs;
+using IxteMex.Api.Editors.Stubs;
 
 #endregion
 

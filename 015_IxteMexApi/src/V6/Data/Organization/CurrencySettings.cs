@@ -5,7 +5,6 @@ using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.Utils;
 
 namespace IxteMex.Api.V6.Data.Organization
 {

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
-using IxteMex.Api.V6.Data.DataTransferObjects;
+using IxteMex.Api.Data.DataTransferObjects;
 
 namespace IxteMex.Api.V6.Data.Organization
 {

@@ -4,7 +4,6 @@ using System.Security.Permissions;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.Utils;
 
 namespace IxteMex.Api.V6.Data.Organization
 {

@@ -7,7 +7,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.Utils;
 
 namespace IxteMex.Api.V6.Data.Organization
 {

@@ -7,7 +7,7 @@ using IxteMex.Api.V6.Data.Organization;
 using IxteMex.Api.V6.Data.Orders;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.V6.Editors.Stubs;
+using IxteMex.Api.Editors.Stubs;
 
 #endregion
 

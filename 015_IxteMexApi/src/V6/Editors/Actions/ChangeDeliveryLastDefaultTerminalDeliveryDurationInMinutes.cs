@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
-using IxteMex.Api.BaseIntf;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 

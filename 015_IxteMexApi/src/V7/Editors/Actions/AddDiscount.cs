@@ -11,7 +11,6 @@ using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Hash;
 
 namespace IxteMex.Api.V7.Editors.Actions
 {

@@ -14,7 +14,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CommonUtils;
 using Brarovo.Data;
 using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Generic;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;

@@ -6,7 +6,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Security;
 using Brarovo.Data;
 using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Actions;
 using IxteMex.Api.Editors.Stubs;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using IEntity = IxteMex.Api.Data.Common.IEntity;

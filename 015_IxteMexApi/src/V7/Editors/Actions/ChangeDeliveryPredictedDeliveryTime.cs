@@ -6,7 +6,6 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
 using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Actions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IEntity = IxteMex.Api.Data.Common.IEntity;

@@ -11,7 +11,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.EntityHolders;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.UI;

@@ -10,7 +10,6 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.EntityHolders;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.UI;

@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Currency;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.DataProviders;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;

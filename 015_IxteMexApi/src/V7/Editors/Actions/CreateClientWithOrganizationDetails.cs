@@ -9,8 +9,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
-using IxteMex.Api.V7.EventLog;
-using IxteMex.Api.CashInternals;
 using IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V7.Editors.Actions

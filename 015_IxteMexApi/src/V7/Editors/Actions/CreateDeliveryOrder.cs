@@ -11,8 +11,6 @@ using IxteMex.Api.Data.Security;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V7.Data;
-using IxteMex.Api.V7.EventLog;
-using IxteMex.Api.CashInternals;
 using IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V7.Editors.Actions

@@ -4,7 +4,6 @@ using System.Linq;
 using Brarovo.Data;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V7.Editors.Publics.Results;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;

@@ -15,7 +15,6 @@ namespace IxteMex.Api.V7.Editors.Actions
     using Brarovo.Framework.Common;
     using IxteMex.Api.Data.Common;
     using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.Views;
     using IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;

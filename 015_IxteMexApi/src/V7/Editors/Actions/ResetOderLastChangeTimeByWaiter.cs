@@ -4,7 +4,6 @@ using System.Linq;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.V7.Editors.Extensions;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;

@@ -7,7 +7,6 @@ using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V7.Editors.Entities.OrderEntries;
 
 namespace IxteMex.Api.V7.Editors.Actions {
     /// <summary>

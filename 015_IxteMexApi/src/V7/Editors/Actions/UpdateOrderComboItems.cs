@@ -8,8 +8,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.SessionPool;
-using IxteMex.Api.Editors.SessionPool.Base;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;

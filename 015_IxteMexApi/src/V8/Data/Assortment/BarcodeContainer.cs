@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Common.Validation;
 
 namespace IxteMex.Api.V8.Data.Assortment
 {

@@ -3,7 +3,6 @@
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Common.Validation;
 using IxteMex.Api.Data.Assortment;
 using JetBrains.Annotations;
 

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Common.Validation;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Orders;

@@ -4,7 +4,6 @@ using System;
 using System.Drawing;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Common.Validation;
 using JetBrains.Annotations;
 
 #endregion

@@ -7,10 +7,8 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.View;
-using IxteMex.Api.V8.Collections;
 using IxteMex.Api.Data.Security;
 using System.Runtime.Serialization;
-using IxteMex.Api.V8.InternalCollections;
 
 namespace IxteMex.Api.V8.Data.Kitchen
 {

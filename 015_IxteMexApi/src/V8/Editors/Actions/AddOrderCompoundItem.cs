@@ -8,7 +8,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Transform;
 using IxteMex.Api.V8.Data;
 using System;
 using System.Collections.Generic;

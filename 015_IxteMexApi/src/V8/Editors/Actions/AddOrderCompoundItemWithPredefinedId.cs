@@ -12,7 +12,6 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Transform;
 using IxteMex.Api.V8.Data;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V8.Editors.Results;
 
 using CacheOrderBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder;
 using DeliveryBuilder = Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
-using IxteMex.Api.Editors.ValidationResults;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services;

@@ -4,7 +4,6 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Actions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.Data.Orders;

@@ -7,7 +7,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Orders;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Actions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;

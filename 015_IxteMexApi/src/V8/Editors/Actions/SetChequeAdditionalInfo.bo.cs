@@ -5,7 +5,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Actions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Extensions;

@@ -7,7 +7,6 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Editors;
-using IxteMex.Api.V8.Exceptions;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {

@@ -12,7 +12,6 @@ namespace IxteMex.Api.V8.Editors.Actions
 	using Brarovo.Data;
 	using IxteMex.Api.Data.Common;
 	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Editors.Objects;
 	using IxteMex.Api.Editors.Stubs;
 	using IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
