@@ -1,6 +1,6 @@
 using System;
 using Brarovo.Data;
-using IxteMex.Api.Data.Orders;
+using IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.UI;
 using Brarovo.Framework;
 using IxteMex.Api.V5.Exceptions;

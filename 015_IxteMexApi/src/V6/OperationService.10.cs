@@ -23,7 +23,6 @@ using IxteMex.Api.Common;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Print;

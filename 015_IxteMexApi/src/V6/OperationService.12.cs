@@ -42,7 +42,6 @@ using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
 using IOrderPrices = Brarovo.CashServer.Services.Data.PriceList.IOrderPrices;
 using IProduct = IxteMex.Api.Data.Assortment.IProduct;
 using OrderServiceType = IxteMex.Api.Data.Common.OrderServiceType;
-using IProductRestrictions = IxteMex.Api.Data.Nomenclature.IProductRestrictions;
 
 namespace IxteMex.Api.V6 {
 	/// <summary>

@@ -32,7 +32,6 @@ using IxteMex.Api.Exceptions;
 using ExtBuses = IxteMex.Api.V6.ExtensionBuses;
 using ProductType = IxteMex.Api.Data.Assortment.ProductType;
 using V6 = IxteMex.Api.V6;
-using V7 = IxteMex.Api.V7;
 
 namespace IxteMex.Api.V6
 {

@@ -32,7 +32,6 @@ using Brarovo.Data.Survey;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Balances;
 using Brarovo.CashServer.Services.Data.Shared;
-using IDocumentItem = IxteMex.Api.Data.Balances.IDocumentItem;
 using Brarovo.Data.MoneyOperation;
 
 namespace IxteMex.Api.V7

@@ -33,7 +33,6 @@ using IxteMex.Api.V7.Editors;
 using IxteMex.Api.V7.Extensions;
 using Data = IxteMex.Api.Data;
 using Payments = IxteMex.Api.Data.Payments;
-using Operations = IxteMex.Api.Data.Operations;
 using Print = IxteMex.Api.Print;
 using Brarovo.Framework.Data;
 

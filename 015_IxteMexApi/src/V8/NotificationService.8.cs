@@ -8,7 +8,6 @@ using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V8.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Discounts;
 using IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
@@ -19,7 +18,6 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.Exceptions;
 using CashServer_Data = Brarovo.CashServer.Services.Data;
 using DataImplementations = IxteMex.Api.V8.Data.Impl;
-using ExternalData = IxteMex.Api.Data.External;
 using InternalData = Brarovo.CashServer.Services.Data;
 using Config = Brarovo.CashServer.Services.Config;
 

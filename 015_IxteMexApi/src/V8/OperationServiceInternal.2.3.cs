@@ -22,7 +22,6 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.View;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 using IxteMex.Api.V8.Data;

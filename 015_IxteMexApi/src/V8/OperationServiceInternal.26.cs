@@ -23,7 +23,7 @@ namespace IxteMex.Api.V8
     using IxteMex.Api.RemotingHelpers;
     using IxteMex.Api.V8.Helpers;
 
-    using IOperationServiceInternal = IxteMex.Api.Service.IOperationServiceInternal;
+    using IOperationServiceInternal = IxteMex.Api.IOperationServiceInternal;
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {

@@ -29,7 +29,6 @@ using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
 using ICity = Brarovo.CashServer.Services.Data.ICity;
 using Brarovo.CashServer.Services.Data.Templates;
 using IxteMex.Api.Data.View;
-using IxteMex.Api.V9;
 using IxteMex.Core.Loyalty;
 using IxteMex.Core.Printing;
 using CoreProduct = Brarovo.CashServer.Services.Data.Assortment.Product;

@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.LanServer;
 using Brarovo.CashServer.Services.Printing;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
@@ -27,7 +26,6 @@ using IxteMex.Api.V8.Data.Organization.Sections;
 using IxteMex.Api.V8.Data.Security;
 using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
-using ICashSessionInfo = IxteMex.Api.Data.Accounting.ICashSessionInfo;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V8 {

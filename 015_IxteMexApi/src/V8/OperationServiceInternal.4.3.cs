@@ -18,7 +18,6 @@ using Brarovo.Common;
 using Brarovo.Data;
 using IxteMex.Api.Common;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Discounts;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;

@@ -22,7 +22,6 @@ using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
 using IOrder = IxteMex.Api.Data.Orders.IOrder;
 using IOrderCookingItem = IxteMex.Api.Data.Orders.IOrderCookingItem;
 using IOrderGuestItem = IxteMex.Api.Data.Orders.IOrderGuestItem;
-using ISystemService = IxteMex.Api.Attributes.Versions.V8.ISystemService;
 using OrderGuestItem = IxteMex.Api.V8.Data.Orders.OrderGuestItem;
 using Projector = IxteMex.Api.V8.Data.Projector;
 using SelectiveDiscountItemSettings = IxteMex.Api.V8.Data.Orders.SelectiveDiscountItemSettings;

@@ -2,7 +2,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using IxteMex.Api.Common;
-using IxteMex.Api.Payment;
+using IxteMex.Api.V5.Payment;
 using IPaymentDataContext = IxteMex.Api.V5.Payment.IPaymentDataContext;
 
 namespace IxteMex.Api.V5.Payment

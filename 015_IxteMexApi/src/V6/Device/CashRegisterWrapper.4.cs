@@ -18,7 +18,6 @@ using IxteMex.Api.V6.Extensions;
 using ICashRegister = IxteMex.Api.Devices.ICashRegister;
 using IPrinterRef = IxteMex.Api.Data.Print.IPrinterRef;
 using IViewManager = IxteMex.Api.UI.IViewManager;
-using ITenderConfiguration = IxteMex.Api.Data.PaymentRegistration.ITenderConfiguration;
 using ChequeTask = Brarovo.Data.ChequeTask;
 using CashRegisterResult = Brarovo.Data.CashRegisterResult;
 using CashRegisterStatusField = Brarovo.Data.CashRegisterStatusField;

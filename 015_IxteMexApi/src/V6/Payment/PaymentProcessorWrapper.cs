@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Exceptions;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Common;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.Payment;
 using IxteMex.Api.UI;
 
 namespace IxteMex.Api.V6.Payment

@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Discounts;
 using IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Security;

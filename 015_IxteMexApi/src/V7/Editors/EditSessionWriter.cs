@@ -22,7 +22,6 @@ using Brarovo.Framework.Common;
 using IxteMex.Api;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Exceptions;

@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.V8.Data.Orders;
 using IxteMex.Api.V8.Extensions;

@@ -35,7 +35,6 @@ using IxteMex.Api.Data.Settings;
 using IxteMex.Api.Data.View;
 using IxteMex.Api.Devices;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.V10Preview1;
 using IxteMex.Api.V8.Data.Brd;
 using IxteMex.Api.V8.Data.Orders;
 using IxteMex.Api.V8.Extensions;

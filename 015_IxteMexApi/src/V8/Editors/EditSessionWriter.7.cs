@@ -14,7 +14,6 @@ using Brarovo.Framework.Common.Caching;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.V9;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Exceptions;
 

@@ -7,7 +7,6 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 using Brarovo.Framework.Attributes.JetBrains;

@@ -11,7 +11,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.PaymentItems;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V5.Data.Assortment;
 using IxteMex.Api.V5.Data.Common;

@@ -10,7 +10,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMex.Api.V5.UI;
 using IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.Editors.Stubs;

@@ -18,7 +18,6 @@ using IxteMex.Api.Attributes;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.View;
 using IxteMex.Api.Editors;

@@ -1,0 +1,12 @@
+namespace IxteMex.Api.Data.JournalEvents
+{
+    /// <summary>
+    /// How serious a journal event a plug-in writes is (Extensions/UserEventSeverityExtensions.cs).
+    /// </summary>
+    public enum Severity
+    {
+        HIGH,
+        MIDDLE,
+        LOW,
+    }
+}
