@@ -20,7 +20,6 @@ using IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Devices;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 using Document = IxteMex.Api.Data.Print.Document;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Payment;
 using IxteMex.Api.UI;
 
 namespace IxteMex.Api

@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 using IxteMex.Api.Ipc;

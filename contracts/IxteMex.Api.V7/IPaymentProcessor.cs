@@ -6,7 +6,7 @@ using IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.UI;
 
-namespace IxteMex.Api.Payment
+namespace IxteMex.Api
 {
     /// <summary>
     /// An external payment system that a plug-in registers; the front calls it to take, return
