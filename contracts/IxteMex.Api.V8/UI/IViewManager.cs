@@ -10,7 +10,7 @@ namespace IxteMex.Api.UI
         IxteMex.Api.Data.Security.IUser ShowCheckPermissionsPopup(string[] permissionCodes, bool showConfirmPopupAnyway, PermissionsCheckMode checkMode);
         int ShowChooserPopup(string title, System.Collections.Generic.IList<string> input, int selectedItemindex, ButtonWidth buttonWidth);
         IxteMex.Api.Data.View.IInputDialogResult ShowExtendedInputDialog(string title, string hint, ExtendedInputDialogSettings settings);
-        IxteMex.Api.Data.View.IInputDialogResult ShowInputDialog(string title, IxteMex.Api.Data.View.InputDialogTypes type, int? initialValue);
+        IxteMex.Api.Data.View.IInputDialogResult ShowInputDialog(string title, IxteMex.Api.Data.View.InputDialogTypes type, int? initialValue = null);
         System.Collections.Generic.IReadOnlyCollection<int> ShowQuantityChangerPopup(string title, string text, int minimalQuantity, int maximalQuantity, System.Collections.Generic.IReadOnlyCollection<(string name, int initialQuantity, int minimalQuantity, int maximalQuantity)> items);
         void ChangeProgressBarMessage(string message);
         DateTime? ShowCalendarPopup(DateTime selectedDate, string title, DateTime minDate, DateTime maxDate);
