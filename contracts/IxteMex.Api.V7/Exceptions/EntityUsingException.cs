@@ -3,16 +3,14 @@ using System.Runtime.Serialization;
 
 namespace IxteMex.Api.Exceptions
 {
+    /// <summary>
+    /// The entity with the id is in use and cannot be changed so.
+    /// </summary>
     [Serializable]
     public class EntityUsingException : Exception
     {
-        public EntityUsingException(string message)
-            : base(message)
-        {
-        }
-
-        public EntityUsingException(string format, params object[] args)
-            : base(string.Format(format, args))
+        public EntityUsingException(Guid entityId, string message, params object[] args)
+            : base(args.Length == 0 ? message : string.Format(message, args))
         {
         }
 

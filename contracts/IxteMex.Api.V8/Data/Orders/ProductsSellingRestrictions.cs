@@ -10,7 +10,7 @@ namespace IxteMex.Api.Data.Orders
     [Serializable]
     public sealed class ProductsSellingRestrictions
     {
-        public ProductsSellingRestrictions(ProductsSellingPossibility possibility, Dictionary<IProduct, decimal> overdrafted)
+        public ProductsSellingRestrictions(ProductsSellingPossibility possibility, Dictionary<ProductAndSize, decimal> overdrafted)
         {
             Possibility = possibility;
             Overdrafted = overdrafted;
@@ -18,6 +18,6 @@ namespace IxteMex.Api.Data.Orders
 
         public ProductsSellingPossibility Possibility { get; }
 
-        public Dictionary<IProduct, decimal> Overdrafted { get; }
+        public Dictionary<ProductAndSize, decimal> Overdrafted { get; }
     }
 }
