@@ -4,10 +4,11 @@ using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Security;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IPastOrder
+    public interface IPastOrder : IEntity
     {
         Int32 CafeSessionNumber { get; }
         DateTime CafeSessionOpenTime { get; }

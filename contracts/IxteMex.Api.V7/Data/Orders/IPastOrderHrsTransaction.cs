@@ -1,8 +1,9 @@
 using System;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IPastOrderHrsTransaction
+    public interface IPastOrderHrsTransaction : IEntity
     {
         String GuestHrsIdentifier { get; }
         String GuestName { get; }

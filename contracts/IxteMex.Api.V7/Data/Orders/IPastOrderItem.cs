@@ -1,8 +1,9 @@
 using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IPastOrderItem
+    public interface IPastOrderItem : IEntity
     {
         decimal Amount { get; }
         bool IsMainDish { get; }

@@ -2,8 +2,8 @@ using IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.Data.Screens
 {
-    public interface IDeliveryOrderEditScreen
+    public interface IDeliveryOrderEditScreen : IScreenWithOrder
     {
-        IDeliveryOrder Order { get; }
+        new IDeliveryOrder Order { get; }
     }
 }

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using IxteMex.Api.Data.Assortment;
+using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Data.Kitchen
 {
-    public interface IKitchenOrderCompoundItemComponent
+    public interface IKitchenOrderCompoundItemComponent : IEntity
     {
         decimal Amount { get; }
         IReadOnlyList<IKitchenOrderModifierItem> Modifiers { get; }
