@@ -1,6 +1,6 @@
 using System;
 using Brarovo.Data;
-using IxteMex.Api.Data.Orders;
+using IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.UI;
 using Brarovo.Framework;
 using IxteMex.Api.V5.Exceptions;
@@ -14,7 +14,6 @@ using IxteMex.Api.Common;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V5.Data.Settings;
 using IxteMex.Api.V5.Extensions;
-using IxteMex.Api.V5.Infrastructure;
 using PluginSettings = Brarovo.Data.PluginSettings;
 
 namespace IxteMex.Api.V5

@@ -24,9 +24,6 @@ using Brarovo.Data;
 using IxteMex.Api.Data;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Deliveries;
-using IxteMex.Api.Data.Hours;
-using IxteMex.Api.Data.Operations;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Print;
 using IxteMex.Api.Exceptions;
@@ -45,7 +42,6 @@ using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
 using IOrderPrices = Brarovo.CashServer.Services.Data.PriceList.IOrderPrices;
 using IProduct = IxteMex.Api.Data.Assortment.IProduct;
 using OrderServiceType = IxteMex.Api.Data.Common.OrderServiceType;
-using IProductRestrictions = IxteMex.Api.Data.Nomenclature.IProductRestrictions;
 
 namespace IxteMex.Api.V6 {
 	/// <summary>
