@@ -13,6 +13,8 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Common.MvcFramework.ModelInterfaces;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
+using IDeliveryService = Brarovo.CashServer.Services.IDeliveryService;
+using IDiscountService = Brarovo.CashServer.Services.IDiscountService;
 
 namespace IxteMex.Common.MvcFramework
 {

@@ -16,6 +16,9 @@ using IxteMex.Common.MVCFramework.ModelInterfaces.TimeManagement;
 using IxteMex.Common.ModelHelpers;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
+using CashRegisterCloseEncashmentSetup = IxteMex.Common.MVCFramework.ModelInterfaces.Hardware.CashRegisters.CashRegisterCloseEncashmentSetup;
+using RestaurantPrintOption = IxteMex.Common.MVCFramework.ModelInterfaces.Hardware.CashRegisters.RestaurantPrintOption;
+using TaxationSystem = IxteMex.Common.MVCFramework.ModelInterfaces.Hardware.CashRegisters.TaxationSystem;
 
 namespace IxteMex.Common.ValueConverters
 {

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
+using Address = Brarovo.CashServer.Services.Data.Address;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
 {

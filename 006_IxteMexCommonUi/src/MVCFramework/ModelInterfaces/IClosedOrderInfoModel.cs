@@ -12,6 +12,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders; 
 using Brarovo.Data; 
 using Brarovo.Framework.Common; 
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 #nullable enable
 

@@ -7,6 +7,8 @@ using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.MvcFramework.ValueConverters;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using IxteMex.Common.Utils.DataAnnotations;
+using Gender = Brarovo.CashServer.Services.Data.Gender;
+using PersonalDataStatus = Brarovo.CashServer.Services.Data.PersonalDataStatus;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces {
 

@@ -47,6 +47,8 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Sections;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.VoIP;
 using IxteMex.Common.MessageBox;
 using Brarovo.Common.Ui;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
 {

@@ -4,8 +4,10 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
 using IxteMex.Common.Core;
-using IxteMex.Common.Core.Collections;
+using IxteMex.Common.Ui.Core.Collections;
 using Brarovo.Framework.Data;
+using Gender = Brarovo.CashServer.Services.Data.Gender;
+using PersonalDataStatus = Brarovo.CashServer.Services.Data.PersonalDataStatus;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces
 {

@@ -1,7 +1,7 @@
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using IxteMex.Common.Core.Collections;
-using IxteMex.Common.CustomControls;
+using IxteMex.Common.Ui.CustomControls;
 using System;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces

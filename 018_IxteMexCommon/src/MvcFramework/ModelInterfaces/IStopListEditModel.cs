@@ -1,5 +1,5 @@
 using System;
-using IxteMex.Common.Core.Collections;
+using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Logging;
 using IxteMex.Common.MVCFramework.ModelInterfaces.DynamicRegion;
 

@@ -6,6 +6,7 @@ using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using System;
 using System.Collections.Generic;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.CafeSession
 {

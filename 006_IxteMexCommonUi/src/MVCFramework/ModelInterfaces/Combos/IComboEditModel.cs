@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.IikoCard51.Contracts;
+using Brarovo.CashServer.Services.Data.BraratroCard51.Contracts;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
 

@@ -1,5 +1,5 @@
 using System;
-using Brarovo.CashServer.Services.Data.IikoCard51.Contracts;
+using Brarovo.CashServer.Services.Data.BraratroCard51.Contracts;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Combos
 {

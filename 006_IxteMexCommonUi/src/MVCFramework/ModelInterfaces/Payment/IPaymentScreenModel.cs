@@ -15,6 +15,7 @@ using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
+using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment
 {

@@ -1,5 +1,5 @@
 using System;
-using IxteMex.Common.Core.Collections;
+using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.CustomControls;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces.Buttons

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Brarovo.Data;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Hardware.CustomSettings;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CashRegisters;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CustomSettings;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces.Hardware
 {

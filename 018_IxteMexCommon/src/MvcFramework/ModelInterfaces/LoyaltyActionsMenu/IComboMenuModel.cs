@@ -1,6 +1,6 @@
 using System;
 using Brarovo.CashServer.Services.Data.BraratroCard51.Contracts;
-using IxteMex.Common.Core.Collections;
+using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.MVCFramework.ModelInterfaces.DynamicRegion;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces.LoyaltyActionsMenu

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using IxteMex.Common.Core.Collections;
+using IxteMex.Common.Ui.Core.Collections;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces.MoveDishesToAnotherGuest
 {

@@ -1,6 +1,6 @@
 using System;
 using Brarovo.CashServer.Services.Data.Orders;
-using IxteMex.Common.Core.Collections;
+using IxteMex.Common.Ui.Core.Collections;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces.MoveDishesToAnotherGuest
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Framework.Data;
-using IxteMex.Common.Core.Collections;
+using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Orders;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces.Reserves

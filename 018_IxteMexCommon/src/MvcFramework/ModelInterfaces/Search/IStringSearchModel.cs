@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common.Search;
-using IxteMex.Common.Core.Collections;
+using IxteMex.Common.Ui.Core.Collections;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces.Search
 {
