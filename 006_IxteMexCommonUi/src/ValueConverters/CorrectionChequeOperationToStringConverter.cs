@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 using Brarovo.CashServer.Services.Data.AgentTasks;
-using Brarovo.Data.ChequeSale;
+using static Brarovo.Data.ChequeSale;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CashRegisters;
 using IxteMex.Localization.Resources;
 

@@ -1,6 +1,6 @@
 using Brarovo.CashServer.Services.Data;
 
-namespace IxteMex.Common.MVCFramework.ModelInterfaces
+namespace IxteMex.Common.MvcFramework.ModelInterfaces
 {
     /// <summary>
     /// Payment and prepayment sums of one register, kept apart.

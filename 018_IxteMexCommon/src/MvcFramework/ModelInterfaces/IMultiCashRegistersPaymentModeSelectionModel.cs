@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 
-namespace IxteMex.Common.MVCFramework.ModelInterfaces
+namespace IxteMex.Common.MvcFramework.ModelInterfaces
 {
     /// <summary>
     /// Data for choosing which payment register accepts a payment when several are available.
     /// </summary>
-    public interface IMultiCashRegistersPaymentModeSelectionModel
+    public interface IMultiCashRegistersPaymentModeSelectionModel : IMultiCashRegistersPaymentModeSelectionModelBase
     {
         /// <summary>
         /// Список информации о терминалах оплаты

@@ -16,7 +16,7 @@ namespace IxteMex.Common.MVCFramework.ModelInterfaces
 
         decimal Amount { get; }
 
-        CashServer.Services.Data.IProduct Product { get; }
+        Brarovo.CashServer.Services.Data.IProduct Product { get; }
 
         string UserName { get; }
 

@@ -3,7 +3,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware
     using System;
     using System.Collections.ObjectModel;
     using System.ComponentModel;
-    using CashServer.Services.Data.Hardware;
+    using Brarovo.CashServer.Services.Data.Hardware;
     using Data = Brarovo.Data;
 
     /// <summary>
@@ -269,7 +269,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware
     {
         string Name { get; set; }
 
-        CashServer.Services.Data.IPrintingDevice Device { get; set; }
+        Brarovo.CashServer.Services.Data.IPrintingDevice Device { get; set; }
     }
 
     /// <summary>

@@ -13,7 +13,7 @@ namespace IxteMex.Common.MVCFramework.ModelInterfaces.Kitchen
             IKitchenOrderModel order,
             ICollection<(IKitchenOrderItemModel item, ProductProcessingStatus oldStatus)> separateItemsWithOldStatus,
             ProductProcessingStatus newStatus,
-            IEnumerable<CashServer.Services.Kitchen.ItemIdAndRevision> itemsInfo,
+            IEnumerable<Brarovo.CashServer.Services.Kitchen.ItemIdAndRevision> itemsInfo,
             IRestaurantSection kitchen)
         {
             Order = order;
@@ -33,7 +33,7 @@ namespace IxteMex.Common.MVCFramework.ModelInterfaces.Kitchen
         
         public ProductProcessingStatus NewStatus { get; }
         
-        public IList<CashServer.Services.Kitchen.ItemIdAndRevision> ItemsInfo { get; }
+        public IList<Brarovo.CashServer.Services.Kitchen.ItemIdAndRevision> ItemsInfo { get; }
 
         public IRestaurantSection Kitchen { get; }
     }

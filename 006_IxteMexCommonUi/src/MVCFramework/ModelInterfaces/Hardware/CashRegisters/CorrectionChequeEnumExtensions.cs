@@ -1,6 +1,6 @@
 using System;
 using Brarovo.CashServer.Services.Data.AgentTasks;
-using Brarovo.Data.ChequeSale;
+using static Brarovo.Data.ChequeSale;
 using IxteMex.Common.Ui.ValueConverters;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CashRegisters

@@ -2,7 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.AgentTasks;
-using Brarovo.Data.ChequeSale;
+using static Brarovo.Data.ChequeSale;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.DynamicRegion;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CashRegisters
