@@ -68,9 +68,9 @@ namespace IxteMex.Common.Ui.MvcFramework
         /// prompt even when the current user could already pass, and checkMode controls how the set
         /// of permissions is evaluated.
         /// </summary>
-        IAuthData ShowCheckPermissions(IEnumerable<Permission> permissions, bool showConfirmPopupAnyway, PermissionsCheckMode checkMode = PermissionsCheckMode.Normal, [CanBeNull] string cancelBtnText = null);
+        IAuthData ShowCheckPermissions(IEnumerable<Permission> permissions, bool showConfirmPopupAnyway, PermissionsCheckMode checkMode = PermissionsCheckMode.All, [CanBeNull] string cancelBtnText = null);
 
-        IAuthData ShowCheckPermissions(IEnumerable<Permission> permissions, [CanBeNull] string description, PermissionsCheckMode checkMode = PermissionsCheckMode.Normal);
+        IAuthData ShowCheckPermissions(IEnumerable<Permission> permissions, [CanBeNull] string description, PermissionsCheckMode checkMode = PermissionsCheckMode.All);
 
         IAuthData ShowCheckPermission(Permission permission);
 

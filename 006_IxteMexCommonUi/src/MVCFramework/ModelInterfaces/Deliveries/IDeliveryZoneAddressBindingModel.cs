@@ -1,6 +1,7 @@
 using System;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
+using DeliveryZoneAddressBinding = Brarovo.Data.DeliveryZoneAddressBinding;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries
 {

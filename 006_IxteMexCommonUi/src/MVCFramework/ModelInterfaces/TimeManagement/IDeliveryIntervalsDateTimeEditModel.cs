@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Brarovo.CashServer.Services.Data.Delivery;
+using Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement
 {
