@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.OrderHistory;
 using Brarovo.CashServer.Services.Data.PastOrders;
 using Brarovo.Data;
 using Brarovo.Framework.Data;

@@ -4,7 +4,7 @@ using System.Linq;
 using Brarovo.Common.Ui.BOs;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.Core;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Menu;
 using Brarovo.CashServer.Services.Extensions;

@@ -4,7 +4,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Orders;
+using Brarovo.CashServer.Services.Data.Orders.Magnets;
 using Brarovo.CashServer.Services.Extensions;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions

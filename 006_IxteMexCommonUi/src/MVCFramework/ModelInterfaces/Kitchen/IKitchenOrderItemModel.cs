@@ -3,7 +3,7 @@ using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.Options;
 using Brarovo.Framework.Src;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Sections;
 

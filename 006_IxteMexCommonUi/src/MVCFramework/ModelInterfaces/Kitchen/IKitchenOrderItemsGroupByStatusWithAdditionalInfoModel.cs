@@ -5,7 +5,7 @@ using System.Windows.Documents;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.Options;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.Options;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen.ItemsChanges;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Src;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.Delivery;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement
 {

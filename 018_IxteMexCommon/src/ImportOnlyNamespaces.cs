@@ -1,0 +1,14 @@
+// Namespaces of the front's common part that first-commit files import (using directives) but
+// take no type from; declared here so those directives resolve.
+
+namespace IxteMex.Common.Converters
+{
+}
+
+namespace IxteMex.Common.Helpers.UI.ViewModels
+{
+}
+
+namespace IxteMex.Common.MvcFramework.SessionState
+{
+}
