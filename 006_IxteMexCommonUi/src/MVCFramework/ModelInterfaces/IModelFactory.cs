@@ -49,6 +49,7 @@ using IxteMex.Common.MessageBox;
 using Brarovo.Common.Ui;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
+using Data = Brarovo.Data;
 
 namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
 {

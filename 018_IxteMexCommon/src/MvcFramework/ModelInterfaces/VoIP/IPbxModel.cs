@@ -1,7 +1,7 @@
 using Brarovo.Softphone.Shared;
 using System;
 
-namespace IxteMex.Common.MVCFramework.ModelInterfaces.VoIP {
+namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.VoIP {
     public interface IPbxModel {
         Boolean IsInitialized { get; }
         Boolean IsBusy { get; }
