@@ -9,6 +9,10 @@ namespace IxteMex.Common.Helpers.UI.ViewModels
 {
 }
 
+namespace IxteMex.Common.ModelHelpers
+{
+}
+
 namespace IxteMex.Common.MvcFramework.SessionState
 {
 }
