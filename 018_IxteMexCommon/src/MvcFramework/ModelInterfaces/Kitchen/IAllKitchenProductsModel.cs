@@ -4,6 +4,7 @@ using System.Reactive;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Kitchen.ItemsChanges;
 using Brarovo.Framework.Common;
+using KitchenOrderItemsChangesInfo = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen.ItemsChanges.KitchenOrderItemsChangesInfo;
 
 namespace IxteMex.Common.MVCFramework.ModelInterfaces.Kitchen
 {
