@@ -3,6 +3,7 @@ using System.Globalization;
 using JetBrains.Annotations;
 using Brarovo.Framework.Common.Currency;
 using System.Windows.Data;
+using MoneyDisplayFormat = IxteMex.Common.ValueConverters.MoneyDisplayFormat;
 
 namespace IxteMex.Common.Ui.ValueConverters
 {

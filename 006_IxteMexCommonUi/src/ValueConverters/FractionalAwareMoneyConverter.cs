@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Data;
+using MoneyDisplayFormat = IxteMex.Common.ValueConverters.MoneyDisplayFormat;
 
 namespace IxteMex.Common.Ui.ValueConverters
 {
