@@ -69,7 +69,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen
             // The ratio was already taken from the full capacity, so these subtractions do not
             // affect the scaled sizes above.
             ColumnCapacity -= CountConventionalUnitsInGridRow; // for button bar at top
-            if (CashServer.Services.ServiceFactory.Instance.Config.CashServerConfig.ShowKitchenProductCounters)
+            if (Brarovo.CashServer.Services.ServiceFactory.Instance.Config.CashServerConfig.ShowKitchenProductCounters)
             {
                 ColumnCapacity -= CountersPanelHeight;
             }
