@@ -9,6 +9,12 @@ namespace Brarovo.Framework.Common
         private readonly Func<TKey, TValue> factory;
         private readonly Dictionary<TKey, TValue> values;
 
+        /// <summary>Each value is made by TValue's parameterless constructor.</summary>
+        public Cache()
+            : this(key => Activator.CreateInstance<TValue>())
+        {
+        }
+
         public Cache(Func<TKey, TValue> factory, IEqualityComparer<TKey> comparer = null)
         {
             this.factory = factory ?? throw new ArgumentNullException(nameof(factory));
