@@ -147,6 +147,30 @@ namespace Brarovo.Framework.Common
             return maxima;
         }
 
+        /// <summary>
+        /// The items in pages of pageSize items each, in source order; the last page may be
+        /// shorter.
+        /// </summary>
+        public static IEnumerable<IReadOnlyList<T>> Paginate<T>(this IEnumerable<T> items, int pageSize)
+        {
+            if (pageSize <= 0)
+                throw new ArgumentOutOfRangeException(nameof(pageSize));
+
+            var page = new List<T>(pageSize);
+            foreach (var item in items)
+            {
+                page.Add(item);
+                if (page.Count == pageSize)
+                {
+                    yield return page;
+                    page = new List<T>(pageSize);
+                }
+            }
+
+            if (page.Count > 0)
+                yield return page;
+        }
+
         /// <summary>The items followed by the one item.</summary>
         public static IEnumerable<T> ContinueWith<T>(this IEnumerable<T> items, T item) => items.Concat(item.AsSequence());
 
