@@ -1,5 +1,5 @@
 using System;
-using IxteMex.Common.Core.Collections;
+using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Logging;
 using IxteMex.Common.MVCFramework.ModelInterfaces.DynamicRegion;
 
@@ -16,7 +16,7 @@ namespace IxteMex.Common.MVCFramework.ModelInterfaces
 
         decimal Amount { get; }
 
-        CashServer.Services.Data.IProduct Product { get; }
+        Brarovo.CashServer.Services.Data.IProduct Product { get; }
 
         string UserName { get; }
 
