@@ -8,14 +8,18 @@ using Brarovo.Data;
 namespace Brarovo.CashServer.Services.Licensing
 {
     /// <summary>
-    /// Why a licence request was refused: no licence, the licence has expired, or the connection
-    /// limit is reached.
+    /// Why a licence request was refused: no licence, the licence has expired, the connection
+    /// limit is reached, the limit is used up by other terminals, the module is not enabled, or
+    /// too few slots are left.
     /// </summary>
     public enum RejectReason
     {
         Unlicensed,
         Expired,
-        Exceeded
+        Exceeded,
+        Locked,
+        NotEnabled,
+        NotEnough
     }
 
     /// <summary>

@@ -88,7 +88,7 @@ namespace Brarovo.Common.Licensing
             }
 
             // In each Pair, First is the connection ID and Second is the module ID.
-            var requests = connectionAndModuleIds.Select(p => new LicenseConnectionRequest(p.First, p.Second)).ToList();
+            var requests = connectionAndModuleIds.Select(p => new LicenseConnectionRequest(p.First, p.Second, null)).ToList();
 
             var call = ServiceClientFactory.LicenseService.GetConnections(requests);
 
