@@ -10,7 +10,7 @@ namespace IxteMex.Api.Common
     internal static class PluginCallerDeterminator
     {
         private static readonly Lazy<CallerDeterminator> Lazy =
-            new Lazy<CallerDeterminator>(() => new CallerDeterminator(exactMatch: false));
+            new Lazy<CallerDeterminator>(() => new CallerDeterminator(userInteractive: false));
 
         public static CallerDeterminator Instance { get { return Lazy.Value; } }
     }

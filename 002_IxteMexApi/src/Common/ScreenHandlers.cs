@@ -7,11 +7,11 @@ using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.Common
 {
-    using CashServer.Services.Api;
-    using CashServer.Services.Data;
-    using CashServer.Services.Data.LockInfo;
-    using CashServer.Services.Data.Orders;
-    using DependencyInjection;
+    using Brarovo.CashServer.Services.Api;
+    using Brarovo.CashServer.Services.Data;
+    using Brarovo.CashServer.Services.Data.LockInfo;
+    using Brarovo.CashServer.Services.Data.Orders;
+    using Brarovo.Framework.Common.DependencyInjection;
 
     /// <summary>
     /// Обработчики действий API на различных экранах
@@ -76,13 +76,13 @@ namespace IxteMex.Api.Common
         }
 
         private Func<Func<IBaseOrderEntity, PaymentScreenUpdatedContext, ILockedObjectsToken, Action<string>,
-                IReadOnlyCollection<(Guid Id, decimal PaidSumm)>>,
+                IReadOnlyCollection<(Guid paymentTypeId, decimal sum)>>,
             Task> currentPaymentScreenEditHandler;
 
         /// <summary>
         /// Same single-slot and main-thread rules as the order edit handler.
         /// </summary>
-        public IDisposable RegisterCurrentPaymentScreenEditHandler(Func<Func<IBaseOrderEntity, PaymentScreenUpdatedContext, ILockedObjectsToken, Action<string>, IReadOnlyCollection<(Guid Id, decimal PaidSumm)>>, Task> handler)
+        public IDisposable RegisterCurrentPaymentScreenEditHandler(Func<Func<IBaseOrderEntity, PaymentScreenUpdatedContext, ILockedObjectsToken, Action<string>, IReadOnlyCollection<(Guid paymentTypeId, decimal sum)>>, Task> handler)
         {
             if (handler == null)
                 throw new ArgumentNullException(nameof(handler));
@@ -103,7 +103,7 @@ namespace IxteMex.Api.Common
         }
 
         public Task OnCurrentPaymentScreenEdit(
-            Func<IBaseOrderEntity, PaymentScreenUpdatedContext, ILockedObjectsToken, Action<string>, IReadOnlyCollection<(Guid Id, decimal PaidSumm)>> callback)
+            Func<IBaseOrderEntity, PaymentScreenUpdatedContext, ILockedObjectsToken, Action<string>, IReadOnlyCollection<(Guid paymentTypeId, decimal sum)>> callback)
         {
             if (callback == null)
                 throw new ArgumentNullException(nameof(callback));

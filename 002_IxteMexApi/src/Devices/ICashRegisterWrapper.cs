@@ -6,6 +6,13 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.Data;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
+using PrintTextTask = Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using CustomerDisplayTextTask = Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Api.Devices
 {

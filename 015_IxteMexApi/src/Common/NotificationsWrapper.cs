@@ -316,7 +316,7 @@ namespace IxteMex.Api.Common
 
         public bool HasCardScannedHandlers => providers.Any(p => p.HasCardScannedHandlers);
 
-        public bool OnCardScanned(string data, Framework.Common.CardProcessor.ReaderDeviceType deviceType)
+        public bool OnCardScanned(string data, Brarovo.Framework.Common.CardProcessor.ReaderDeviceType deviceType)
         {
             // Any stops at the first provider that reports the card as handled, so later providers
             // never see this scan. With no providers the result is false.
@@ -527,7 +527,7 @@ namespace IxteMex.Api.Common
 
         public bool HasPartialOrderItemsRemovalTypeSelectedHandlers => providers.Any(p => p.HasPartialOrderItemsRemovalTypeSelectedHandlers);
 
-        public IReadOnlyCollection<string> OnPartialOrderItemsRemovalTypeSelected(Guid orderId, IReadOnlyCollection<(Guid orderItemId, decimal amount)> returnOrderItemIdsWithAmounts, Guid removalTypeId)
+        public IReadOnlyCollection<string> OnPartialOrderItemsRemovalTypeSelected(Guid orderId, IReadOnlyCollection<(Guid orderItemId, decimal returnAmount)> returnOrderItemIdsWithAmounts, Guid removalTypeId)
         {
             return providers.SelectMany(p =>
                 p.OnPartialOrderItemsRemovalTypeSelected(orderId, returnOrderItemIdsWithAmounts, removalTypeId)).ToList();
