@@ -73,3 +73,7 @@ namespace IxteMex.Api.Data.Terminals
 namespace IxteMex.Api.Data.Users
 {
 }
+
+namespace IxteMex.Api.V7.Device.ChequeTaskProcessor
+{
+}
