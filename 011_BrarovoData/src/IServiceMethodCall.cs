@@ -29,5 +29,19 @@ namespace Brarovo.Data
         /// caller's default).
         /// </summary>
         T CallSync(System.TimeSpan? timeout);
+
+        /// <summary>
+        /// Starts the call on a worker thread; the result goes to <paramref name="handler"/>,
+        /// failures to <paramref name="errorHandler"/>.
+        /// </summary>
+        IAsyncCallResult CallAsync(AsyncResultHandler<T> handler, AsyncErrorHandler errorHandler,
+            IDeserializationContext context = null);
+
+        /// <summary>
+        /// As CallAsync(handler, errorHandler, context); a server warning goes to
+        /// <paramref name="warningHandler"/>, which decides whether the call is made once more.
+        /// </summary>
+        IAsyncCallResult CallAsync(AsyncResultHandler<T> handler, AsyncErrorHandler errorHandler,
+            AsyncWarningHandler warningHandler, IDeserializationContext context = null);
     }
 }
