@@ -4,10 +4,11 @@ namespace Brarovo.Data
 {
     /// <summary>
     /// An EGAIS balance request document (its lines are EgaisBalanceDocumentItem), saved as a new
-    /// balance request and counted by BRegId by the EGAIS services.
+    /// balance request and counted by BRegId by the EGAIS services. Its status is its own
+    /// (EgaisBalanceDocumentStatus), so it is an EGAIS document but not an internal one.
     /// </summary>
     [DataClass("EgaisBalanceDocument")]
-    public class EgaisBalanceDocument
+    public class EgaisBalanceDocument : EgaisAbstractDocument
     {
     }
 }
