@@ -1,3 +1,4 @@
+using Brarovo.Data.Properties;
 using Brarovo.Framework.Data;
 using sys=JetBrains.Annotations;
 
@@ -679,6 +680,35 @@ namespace Brarovo.Data
         {
         }
 
+        /// <summary>
+        /// Name and Description come from the localized resources; the agent knows the driver
+        /// by its model, the class name.
+        /// </summary>
+        public string Name
+        {
+            get { return Resources.PetrolControllerDriverName; }
+        }
+
+        public string Description
+        {
+            get { return Resources.PetrolControllerDriverDescription; }
+        }
+
+        public string AgentModel
+        {
+            get { return "PetrolControllerDriver"; }
+        }
+
+        public AgentDriverType DriverType
+        {
+            get { return AgentDriverType.Agent; }
+        }
+
+        public bool IsObsolete
+        {
+            get { return false; }
+        }
+
     }
 
     /// <summary>
@@ -813,6 +843,35 @@ namespace Brarovo.Data
     {
         protected PetrolLevelGaugeDriver() : base()
         {
+        }
+
+        /// <summary>
+        /// Name and Description come from the localized resources; the agent knows the driver
+        /// by its model, the class name.
+        /// </summary>
+        public string Name
+        {
+            get { return Resources.PetrolLevelGaugeDriverName; }
+        }
+
+        public string Description
+        {
+            get { return Resources.PetrolLevelGaugeDriverDescription; }
+        }
+
+        public string AgentModel
+        {
+            get { return "PetrolLevelGaugeDriver"; }
+        }
+
+        public AgentDriverType DriverType
+        {
+            get { return AgentDriverType.Agent; }
+        }
+
+        public bool IsObsolete
+        {
+            get { return false; }
         }
     }
 

@@ -334,6 +334,26 @@ namespace Brarovo.Data.Properties
             get { return GetString("OPOSRegisterDriverName"); }
         }
 
+        public static string PetrolControllerDriverDescription
+        {
+            get { return GetString("PetrolControllerDriverDescription"); }
+        }
+
+        public static string PetrolControllerDriverName
+        {
+            get { return GetString("PetrolControllerDriverName"); }
+        }
+
+        public static string PetrolLevelGaugeDriverDescription
+        {
+            get { return GetString("PetrolLevelGaugeDriverDescription"); }
+        }
+
+        public static string PetrolLevelGaugeDriverName
+        {
+            get { return GetString("PetrolLevelGaugeDriverName"); }
+        }
+
         public static string PilotFP410KDriverDescriptionFiscalRegistrar
         {
             get { return GetString("PilotFP410KDriverDescriptionFiscalRegistrar"); }
