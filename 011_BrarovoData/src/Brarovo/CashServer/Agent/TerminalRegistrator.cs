@@ -11,6 +11,25 @@ using log4net;
 namespace Brarovo.CashServer.Agent
 {
 	/// <summary>
+	/// Fields left null are left out of the request body. A login with password and a connection
+	/// code are both sent when both are set.
+	/// </summary>
+	public sealed class RegisterTerminalData
+	{
+		public string ServerUrl { get; set; }
+		public string UserName { get; set; }
+		public string UserPassword { get; set; }
+
+		public string Token { get; set; }
+
+		public Guid AgentId { get; set; }
+		public Guid TerminalId { get; set; }
+
+		public string TerminalName { get; set; }
+		public string ConnectionCode { get; set; }
+	}
+
+	/// <summary>
 	/// Posts an XML request to ServerUrl plus "/launcher" and turns the HTTP outcome and the
 	/// response body into a RegisterTerminalResult.
 	/// </summary>
