@@ -79,6 +79,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Linq;
+using IDiagnosticsService = Brarovo.CashServer.Services.IDiagnosticsService;
+using ServerState = Brarovo.CashServer.Services.Core.ServerState;
 
 #endregion
 

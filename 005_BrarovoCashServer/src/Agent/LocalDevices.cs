@@ -16,6 +16,10 @@ using System;
 using System.Collections.Generic; 
 using System.Diagnostics; 
 using System.Linq; 
+using AgentDevice = Brarovo.CashServer.Data.AgentDevice;
+using Group = Brarovo.CashServer.Data.Group;
+using RestaurantSection = Brarovo.CashServer.Data.RestaurantSection;
+using Terminal = Brarovo.CashServer.Data.Terminal;
 
 namespace Brarovo.CashServer.Agent
 {

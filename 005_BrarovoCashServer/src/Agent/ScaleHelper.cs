@@ -9,6 +9,7 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Localization.Resources;
+using SendPluTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.SendPluTask;
 
 namespace Brarovo.CashServer.Agent
 {

@@ -24,6 +24,8 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Barcodes;
 using IxteMex.PrintTemplates.Cheques.Razor;
 using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Cheques
 {

@@ -8,6 +8,7 @@ using Brarovo.Data;
 using IxteMex.Api.BaseData;
 using Brarovo.Framework.Common;
 using Brarovo.CashServer.Services.Data.Discounts;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Data{
 

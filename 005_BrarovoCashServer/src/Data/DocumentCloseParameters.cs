@@ -6,6 +6,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.Discounts;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Data
 {

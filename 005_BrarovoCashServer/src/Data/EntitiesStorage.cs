@@ -33,6 +33,9 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.XmlSerialization;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using IxteMex.Common.Core;
+using Customer = Brarovo.CashServer.Data.Entities.Common.Customer;
+using Reserve = Brarovo.CashServer.Data.Entities.Reserves.Reserve;
+using Street = Brarovo.CashServer.Data.Entities.Common.Street;
 
 namespace Brarovo.CashServer.Data {
     /// <summary>

@@ -18,6 +18,7 @@ using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Common.DependencyInjection;
 using IxteMex.Localization.Resources;
 using Account = Brarovo.CashServer.Data.Entities.CashServerEntities.Account;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Data
 {

@@ -31,6 +31,7 @@ using System.Runtime.CompilerServices;
 using PaymentInfo = Brarovo.CashServer.Services.Data.Payments.PaymentInfo;
 using OrderType = Brarovo.CashServer.Data.Entities.CashServerEntities.OrderType;
 using WaiterTeam = Brarovo.CashServer.Data.Entities.CashServerEntities.WaiterTeam;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Data
 {

@@ -15,6 +15,7 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.Framework.Common;
 using Brarovo.CashServer.Data.Trackers;
+using IDiscountService = Brarovo.CashServer.Services.IDiscountService;
 
 namespace Brarovo.CashServer.DiscountSystem {
 	internal sealed partial class DiscountService : ServiceBase, IDiscountService {

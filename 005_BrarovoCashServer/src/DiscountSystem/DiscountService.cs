@@ -54,6 +54,7 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Localization.Resources;
 using Brarovo.Licensing;
 using Brarovo.MobileServer;
+using IDiscountService = Brarovo.CashServer.Services.IDiscountService;
 
 namespace Brarovo.CashServer.DiscountSystem
 {

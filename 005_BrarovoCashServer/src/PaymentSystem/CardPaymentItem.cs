@@ -15,6 +15,7 @@ using Brarovo.CashServer.Services.Helpers.Access;
 using Brarovo.CashServer.Services.PaymentProcessors;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.PaymentSystem
 {

@@ -12,6 +12,8 @@ using Brarovo.CashServer.Services.Payment.Fiscalization;
 using Brarovo.CashServer.Services.ServerExtensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
+using CardTransaction = Brarovo.CashServer.Data.CardTransaction;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.PaymentSystem
 {

@@ -2,6 +2,7 @@ using Brarovo.CashServer.Services.Data.Reports;
 using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates.Reports;
 using Brarovo.Data;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace Brarovo.CashServer.Reports
 {

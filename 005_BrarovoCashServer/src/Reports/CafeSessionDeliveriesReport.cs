@@ -12,6 +12,7 @@ using IxteMex.PrintTemplates.Reports;
 using Brarovo.Data;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -12,6 +12,9 @@ using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Common;
 using IxteMex.PrintTemplates;
 using IxteMex.PrintTemplates.Reports.TemplateModels;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportType = Brarovo.CashServer.Services.Data.Reports.ReportType;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -1,6 +1,7 @@
 using Brarovo.CashServer.Services.Data.Reports;
 using Brarovo.Data;
 using IxteMex.Localization.Resources;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -22,6 +22,7 @@ using Brarovo.Framework.Common.Print;
 using Brarovo.Framework.Common.Print.Tags.Xml;
 using Brarovo.Framework.Data;
 using ReportSource = Brarovo.Data.ReportSource;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace Brarovo.CashServer.Reports {
 	internal sealed class ChequeTapeReport : RegularReport {

@@ -2,6 +2,7 @@ using Brarovo.Data;
 using Brarovo.CashServer.Services.Data.Reports;
 using IxteMex.PrintTemplates.Reports;
 using IxteMex.Localization.Resources;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace Brarovo.CashServer.Reports
 {

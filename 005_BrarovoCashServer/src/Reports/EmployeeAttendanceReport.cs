@@ -16,6 +16,7 @@ using IxteMex.Common.Ui.ValueConverters;
 using IxteMex.Controllers;
 using IxteMex.Controllers.Core;
 using IxteMex.Localization.Resources;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace Brarovo.CashServer.Reports
 {

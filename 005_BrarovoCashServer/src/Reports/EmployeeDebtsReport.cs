@@ -10,6 +10,7 @@ using Brarovo.Common.Extensions;
 using Brarovo.Data;
 using IxteMex.Controllers.Core;
 using IxteMex.PrintTemplates.Reports;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace Brarovo.CashServer.Reports
 {

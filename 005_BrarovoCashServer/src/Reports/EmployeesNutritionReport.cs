@@ -19,6 +19,7 @@ using IxteMex.Common.Ui.ValueConverters;
 using IxteMex.Controllers;
 using Brarovo.Framework.Common.Print.Tags.Xml;
 using PrintTemplates = IxteMex.PrintTemplates;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace Brarovo.CashServer.Reports
 {

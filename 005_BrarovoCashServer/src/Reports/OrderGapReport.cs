@@ -6,6 +6,7 @@ using Brarovo.Framework.Common.Print.Tags.Xml;
 using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates.Reports;
 using Doc = Brarovo.Framework.Common.Print.Tags.Xml.Doc;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -12,6 +12,7 @@ using Brarovo.Data;
 using IxteMex.Controllers.Core;
 using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates.Reports;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace Brarovo.CashServer.Reports
 {

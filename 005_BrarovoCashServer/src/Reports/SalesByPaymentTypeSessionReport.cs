@@ -2,6 +2,7 @@ using Brarovo.CashServer.Services.Data.Reports;
 using Brarovo.Data;
 using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates.Reports;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace Brarovo.CashServer.Reports
 {

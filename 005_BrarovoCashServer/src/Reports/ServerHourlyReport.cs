@@ -10,6 +10,7 @@ using IxteMex.Api;
 using IxteMex.Controllers.Core;
 using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates.Reports;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -23,6 +23,7 @@ using IxteMex.PrintTemplates.Reports.TemplateModels;
 using IxteMex.Stimulsoft;
 using Brarovo.Localization.Controls.Mvvm;
 using Brarovo.CashServer.Services.Data.Reports.Converter;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -18,6 +18,7 @@ using Brarovo.CashServer.Services.Data.Reports;
 using Fill = Brarovo.Framework.Common.Print.Tags.Xml.Fill;
 using Hr = Brarovo.Framework.Common.Print.Tags.Xml.Hr;
 using Tr = Brarovo.Framework.Common.Print.Tags.Xml.Tr;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace Brarovo.CashServer.Reports
 {

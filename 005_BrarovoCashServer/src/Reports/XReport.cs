@@ -19,6 +19,8 @@ using Brarovo.Framework.Common.Print.Tags.Xml;
 using Brarovo.Framework.Data;
 using Fill = Brarovo.Framework.Common.Print.Tags.Xml.Fill;
 using Hr = Brarovo.Framework.Common.Print.Tags.Xml.Hr;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportType = Brarovo.CashServer.Services.Data.Reports.ReportType;
 
 namespace Brarovo.CashServer.Reports
 {

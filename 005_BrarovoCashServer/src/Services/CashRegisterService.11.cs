@@ -15,6 +15,8 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.OperationVerifier;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
+using AgentMessage = Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessage;
+using CashRegisterTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
 
 namespace Brarovo.CashServer.Services
 {

@@ -45,6 +45,7 @@ namespace Brarovo.CashServer.Services
     using CustomerFields = Brarovo.Data.CustomerFields;
 
     using Brarovo.Data.Reporting;
+    using CashRegisterTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
     #endregion
 
     /// <summary>

@@ -55,6 +55,7 @@ using Brarovo.Framework.Serialization;
 using Brarovo.Licensing.Core.Planning;
 using Brarovo.Pseudofiscal;
 using Brarovo.Pseudofiscal.Helpers;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

@@ -15,6 +15,14 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Print.Tags.Xml;
+using AutosearchDeviceSettingsTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.AutosearchDeviceSettingsTask;
+using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask;
+using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ConfigureDeviceSettingsTask;
+using DirectIoTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask;
+using GetFiscalTagsTask = Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalTagsTask;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
 
 namespace Brarovo.CashServer.Services
 {

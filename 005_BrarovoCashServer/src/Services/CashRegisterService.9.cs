@@ -42,6 +42,7 @@ using Brarovo.CashServer.Services.Helpers.Upgrade;
 using Brarovo.Cti.Comet;
 using Brarovo.Cti.Contracts;
 using Brarovo.Cti.TapiMonitor;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

@@ -22,6 +22,9 @@ using Brarovo.CashServer.Services.Licensing;
 using Brarovo.CashServer.Services.MainCash;
 using Brarovo.Framework.Common;
 using Brarovo.Data;
+using Ffd10CorrectionTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.Ffd10CorrectionTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using PaymentTypeToRegisterIdMapping = Brarovo.CashServer.Data.PaymentTypeToRegisterIdMapping;
 
 namespace Brarovo.CashServer.Services
 {

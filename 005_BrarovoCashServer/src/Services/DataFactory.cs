@@ -28,6 +28,7 @@ using Brarovo.Framework.Localization;
 using Brarovo.Framework.Data;
 using Phone = Brarovo.CashServer.Services.Data.Phone;
 using BraratroCard51AuthData = Brarovo.CashServer.Services.Data.BraratroCard51.AuthorizationData;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 
 namespace Brarovo.CashServer.Services
 {

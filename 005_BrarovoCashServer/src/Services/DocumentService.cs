@@ -42,6 +42,7 @@ using Account = Brarovo.CashServer.Data.Account;
 using DocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
 using ProductSize = Brarovo.CashServer.Data.ProductSize;
 using User = Brarovo.CashServer.Data.User;
+using IDocumentService = Brarovo.CashServer.Services.Data.IDocumentService;
 
 namespace Brarovo.CashServer.Services
 {

@@ -28,6 +28,8 @@ using PaymentType = Brarovo.Data.PaymentType;
 using Printer = Brarovo.CashServer.Data.Printer;
 using ScaleDevice = Brarovo.CashServer.Data.ScaleDevice;
 using Terminal = Brarovo.Data.Terminal;
+using DriverType = Brarovo.CashServer.Services.Data.Hardware.DriverType;
+using TaxCategory = Brarovo.CashServer.Data.Entities.CashServerEntities.TaxCategory;
 
 namespace Brarovo.CashServer.Services
 {

@@ -28,6 +28,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using Brarovo.Input.Processors;
 using Brarovo.Input.Processors.Services.Pos;
 using IxteMex.Localization.Resources;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

@@ -34,6 +34,7 @@ using IxteMex.Localization.Resources;
 using DeliveryOrderStatus = Brarovo.CashServer.Services.Data.DeliveryOrderStatus;
 using DiscountSurchargeType = Brarovo.CashServer.Services.Data.DiscountSurchargeType;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

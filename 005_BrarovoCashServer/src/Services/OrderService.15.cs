@@ -20,6 +20,8 @@ using Brarovo.CashServer.PaymentSystem;
 using IxteMex.Common.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Localization.Resources;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

@@ -17,6 +17,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using Brarovo.CashServer.Services.Exceptions;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using static System.FormattableString;
 
 namespace Brarovo.CashServer.Services

@@ -27,6 +27,7 @@ using IxteMex.Localization.Resources;
 using Brarovo.PromotionsService.Api.Extensions;
 using Brarovo.Telemetry;
 using ITransactionExecutionInterceptorsRunner = Brarovo.CashServer.Services.Events.ITransactionExecutionInterceptorsRunner;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

@@ -40,6 +40,7 @@ using Brarovo.Framework;
 
 
 using Microsoft.Extensions.DependencyInjection;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 namespace Brarovo.CashServer.Services
 {
 	internal sealed partial class OrderService : ServiceBase, IOrderService

@@ -22,6 +22,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using IDiscountService = Brarovo.CashServer.Services.Core.IDiscountService;
 using ICashServer = Brarovo.CashServer.Services.Core.ICashServer;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services {
 	internal sealed partial class OrderService : ServiceBase, IOrderService {

@@ -49,6 +49,7 @@ using Brarovo.CashServer.Util;
 using CloseSessionEvent = Brarovo.Data.CloseSessionEvent;
 using ItemSaleEvent = Brarovo.CashServer.Data.ItemSaleEvent;
 using OrderPaymentEvent = Brarovo.CashServer.Data.OrderPaymentEvent;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

@@ -19,6 +19,7 @@ using Brarovo.CashServer.Services.MainCash;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Localization.Resources;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

@@ -96,6 +96,8 @@ using Brarovo.CashServer.Services.AggregatorDeliveryStatuses;
 using Brarovo.CashServer.CustomerCategories;
 using System.Reactive.Linq;
 using Brarovo.CashServer.Data.Contracts.Local.Response.Cashless;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ItemSaleEvent = Brarovo.CashServer.Data.ItemSaleEvent;
 
 namespace Brarovo.CashServer.Services
 {

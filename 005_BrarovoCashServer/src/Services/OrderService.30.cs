@@ -103,6 +103,7 @@ using Brarovo.CashServer.Services.Queries.DeliveryServices;
 
 using Newtonsoft.Json;
 using Brarovo.Common.Ui;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

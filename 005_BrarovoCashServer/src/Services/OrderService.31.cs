@@ -158,6 +158,7 @@ using Brarovo.Licensing.Core;
 using Brarovo.CashServer.Services.Interfaces.MobWaiterSettings;
 using Brarovo.CashServer.Services.RemoteController.BraraTro;
 using Brarovo.CashServer.Services.RemoteController.Ipc;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services {
     internal sealed partial class OrderService : ServiceBase, IOrderService {

@@ -121,6 +121,7 @@ using Brarovo.Data.Entities;
 using Brarovo.CashServer.Data.Loyalty.LoyaltyWallets;
 using IxteMex.Entities.CrossObjects;
 using Brarovo.CashServer.Services.GroupTransferOrders;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services {
     internal sealed partial class OrderService : ServiceBase, IOrderService {

@@ -63,6 +63,7 @@ namespace Brarovo.CashServer.Services
 	using Brarovo.CashServer.Data.Entities.Events.ItemSaleEvents;
 	using Brarovo.CashServer.Data.Entities.Filters;
 	using Brarovo.CashServer.Data.Entities.Filters.Orders;
+	using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 	#endregion
 

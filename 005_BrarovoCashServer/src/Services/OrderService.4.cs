@@ -43,6 +43,7 @@ using Brarovo.Framework.Data.Pagination;
 using Brarovo.CashServer.Services.Structures;
 using System.Reactive.Disposables;
 using Brarovo.CashServer.Services.Entities;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

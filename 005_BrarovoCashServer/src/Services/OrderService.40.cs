@@ -39,6 +39,7 @@ using EntityId = System.Guid;
 using Card = Brarovo.CashServer.Services.Economy.Card;
 using RestaurantSection = Brarovo.CashServer.Services.EntityBuilders.RestaurantSection;
 using Brarovo.CashServer.Services.Data.Configs;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 // ReSharper disable InconsistentNaming
 // ReSharper disable RedundantArgumentDefaultValue

@@ -34,6 +34,7 @@ using IxteMex.Common;
 using IxteMex.Common.Data;
 using IxteMex.Localization.Resources;
 using IxteMex.Stimulsoft;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services {
 	internal sealed partial class OrderService : ServiceBase, IOrderService {

@@ -116,6 +116,7 @@ using Brarovo.CashServer.Services.Extensions.Strings;
 using Brarovo.Data.Orders;
 using Brarovo.Data.View;
 using System.Runtime.Caching;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

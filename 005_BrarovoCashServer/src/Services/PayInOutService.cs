@@ -16,6 +16,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 
 namespace Brarovo.CashServer.Services

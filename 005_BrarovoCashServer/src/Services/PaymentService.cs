@@ -19,6 +19,7 @@ using Brarovo.Data;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
+using DocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
 
 namespace Brarovo.CashServer.Services
 {

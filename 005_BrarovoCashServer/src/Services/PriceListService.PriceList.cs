@@ -10,6 +10,8 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
+using PriceListItem = Brarovo.CashServer.Data.PriceList.PriceListItem;
+using PriceListItemKey = Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey;
 
 namespace Brarovo.CashServer.Services
 {

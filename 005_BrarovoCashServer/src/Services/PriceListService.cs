@@ -13,6 +13,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using IxteMex.Localization.Resources;
 using Brarovo.Data;
+using PriceListItemKey = Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey;
 
 namespace Brarovo.CashServer.Services
 {

@@ -25,6 +25,8 @@ using Brarovo.Framework.Common.Print.VirtualTape;
 using Brarovo.Framework.Common.Print.VirtualTape.Fonts;
 using IxteMex.Common;
 using IxteMex.Localization;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services {
   /// <summary>

@@ -19,6 +19,7 @@ using IxteMex.Api;
 using IxteMex.Api.Common;
 using Brarovo.Framework.Data;
 using IServiceProvider = System.IServiceProvider;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

@@ -9,6 +9,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
+using ItemSaleEvent = Brarovo.CashServer.Data.ItemSaleEvent;
 
 namespace Brarovo.CashServer.Util
 {

@@ -36,6 +36,7 @@ using Brarovo.CashServer.Data.Entities.Events.Server;
 using Brarovo.CashServer.Data.FrontEvents;
 using Brarovo.CashServer.Data.Orders;
 using JetBrains.Annotations;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Data
 {

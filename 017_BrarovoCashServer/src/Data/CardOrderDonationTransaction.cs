@@ -4,6 +4,7 @@ using Brarovo.CashServer.PaymentSystem;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Data
 {

@@ -4,6 +4,7 @@ using Brarovo.Data;
 using Brarovo.Framework.Common.XmlSerialization;
 using System;
 using Brarovo.CashServer.Services.Data;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Data
 {

@@ -3,6 +3,8 @@ using LinqToDB.Mapping;
 using Brarovo.CashServer.Services;
 using Brarovo.Data;
 using Brarovo.CashServer.Services.Data;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Data
 {

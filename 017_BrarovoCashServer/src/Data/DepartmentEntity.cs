@@ -6,6 +6,7 @@ using Brarovo.Data;
 using Brarovo.Data.Decimals;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using DayOfWeek = System.DayOfWeek;
+using CorporatedEntity = Brarovo.CashServer.Data.Entities.CashServerEntities.CorporatedEntity;
 
 namespace Brarovo.CashServer.Data
 {

@@ -8,6 +8,7 @@ using Brarovo.Common.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
+using LegalAddress = Brarovo.CashServer.Data.Entities.CashServerEntities.LegalAddress;
 
 namespace Brarovo.CashServer.Data
 {

@@ -13,6 +13,7 @@ using Brarovo.Framework.Data;
 using Brarovo.Framework.Data.Mapping.Conversion;
 using Brarovo.Framework.Data.Mapping.LinqToDB;
 using XmlMember = Brarovo.Framework.Common.XmlSerialization.XmlMemberAttribute;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Data
 {

@@ -16,6 +16,7 @@ using Brarovo.Framework.Data;
 using Brarovo.CashServer.Data.Entities;
 using Brarovo.CashServer.LinqToDB.AdoNetHelpers;
 using ProductSize = Brarovo.CashServer.Data.ProductSize;
+using RateSchedule = Brarovo.CashServer.Services.Data.RateSchedule;
 
 namespace Brarovo.CashServer.Data {
 	[ServerRootEntity]

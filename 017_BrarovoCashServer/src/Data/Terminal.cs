@@ -8,6 +8,7 @@ using Brarovo.CashServer.Services.Queries;
 using Brarovo.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
+using PbxAuthorizationSettings = Brarovo.CashServer.Data.VoIP.PbxAuthorizationSettings;
 
 namespace Brarovo.CashServer.Data
 {

@@ -15,6 +15,8 @@ using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using Brarovo.Data;
 using Brarovo.CashServer.Data.Account;
 using Brarovo.CashServer.PaymentSystem;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.PaymentSystem
 {

@@ -7,6 +7,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using CreditPaymentTypeEntity = Brarovo.Data.CreditPaymentType;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.PaymentSystem
 {

@@ -17,6 +17,7 @@ using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
 using IxteMex.Localization.Resources;
 using INonCashPaymentType = Brarovo.CashServer.Services.Data.INonCashPaymentType;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.PaymentSystem
 {

@@ -13,6 +13,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Localization.Resources;
 using log4net;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 #nullable enable
 namespace Brarovo.CashServer.PaymentSystem;

@@ -32,6 +32,8 @@ using Brarovo.Framework.Data;
 #endregion
 
 using CoreEntity = Brarovo.Data;
+using CashFlowCategory = Brarovo.CashServer.Data.CashFlowCategory;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.PaymentSystem
 {

@@ -4,6 +4,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.Data;
+using AgentMessage = Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessage;
 
 namespace Brarovo.CashServer.Agent.Print
 {

@@ -13,6 +13,14 @@ using Brarovo.Framework.Common;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Data;
 using IxteMex.Api;
+using AgentMessage = Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessage;
+using CustomerDisplayIdleTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CustomerDisplayIdleTask;
+using CustomerDisplayTextTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CustomerDisplayTextTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using PayInTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
+using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
+using ZReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask;
 
 namespace Brarovo.CashServer.Agent.Print
 {

@@ -22,6 +22,17 @@ using IxteMex.Api.UI;
 using IxteMex.Localization.Resources;
 using ChequeTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask;
 using Ffd11CorrectionTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.Ffd11CorrectionTask;
+using AutosearchDeviceSettingsTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.AutosearchDeviceSettingsTask;
+using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask;
+using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ConfigureDeviceSettingsTask;
+using DirectIoTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask;
+using Ffd10CorrectionTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.Ffd10CorrectionTask;
+using GetFiscalTagsTask = Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalTagsTask;
+using OpenSessionTask = Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
 
 namespace Brarovo.CashServer.Agent.Print
 {

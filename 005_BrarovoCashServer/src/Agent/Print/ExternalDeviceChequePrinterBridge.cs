@@ -13,6 +13,13 @@ using IxteMex.Common;
 using IxteMex.Localization;
 using IxteMex.Localization.Resources;
 using AgentTasks = Brarovo.CashServer.Services.Data.AgentTasks;
+using CustomerDisplayIdleTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CustomerDisplayIdleTask;
+using CustomerDisplayTextTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CustomerDisplayTextTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using PayInTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
+using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
+using ZReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask;
 
 namespace Brarovo.CashServer.Agent.Print
 {

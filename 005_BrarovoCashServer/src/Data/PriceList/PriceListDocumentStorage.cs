@@ -7,6 +7,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
+using PriceListItemKey = Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey;
 
 namespace Brarovo.CashServer.Data.PriceList
 {

@@ -5,6 +5,7 @@ using BLToolkit.EditableObjects;
 using BLToolkit.Mapping;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.Data;
+using PriceListItemKey = Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey;
 
 namespace Brarovo.CashServer.Data.PriceList
 {

@@ -7,6 +7,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
+using PayInOutEvent = Brarovo.CashServer.Data.PayInOutEvent;
 
 namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 {

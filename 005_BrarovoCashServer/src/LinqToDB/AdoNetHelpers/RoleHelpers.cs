@@ -4,6 +4,7 @@ using System.Data;
 using Brarovo.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.CashServer.Data;
+using Role = Brarovo.CashServer.Data.Role;
 
 namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers {
 	/// <summary>

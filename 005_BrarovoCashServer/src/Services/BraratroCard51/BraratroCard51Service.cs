@@ -45,6 +45,7 @@ using IxteMex.Localization.Resources;
 using Brarovo.Licensing.Core;
 using Brarovo.CashServer.Data;
 using CardContracts = Brarovo.CashServer.Services.Data.BraratroCard51.Contracts;
+using Gender = Brarovo.CashServer.Services.Data.Gender;
 
 namespace Brarovo.CashServer.Services.BraratroCard51
 {

@@ -6,6 +6,7 @@ using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using System;
+using CashRegisterTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
 
 namespace Brarovo.CashServer.Services.OperationVerifier
 {

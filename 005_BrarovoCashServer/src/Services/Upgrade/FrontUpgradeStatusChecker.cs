@@ -16,6 +16,7 @@ using Brarovo.Framework.Attributes.Debug;
 using Brarovo.Framework.Common;
 using IxteMex.Controllers.Core;
 using JetBrains.Annotations;
+using ServerUpgradeSettings = Brarovo.CashServer.Data.Upgrade.ServerUpgradeSettings;
 
 namespace Brarovo.CashServer.Services.Upgrade {
   internal sealed class FrontUpgradeStatusChecker {

@@ -15,6 +15,7 @@ using Brarovo.Data;
 using Brarovo.Deployment;
 using Brarovo.Deployment.Update;
 using Brarovo.Framework.Common;
+using ServerUpgradeSettings = Brarovo.CashServer.Data.Upgrade.ServerUpgradeSettings;
 
 namespace Brarovo.CashServer.Services.Upgrade
 {

@@ -2,6 +2,7 @@ using System;
 using Brarovo.CashServer.Data.Entities;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Data.Entities
 {

@@ -11,6 +11,7 @@ using IxteMex.Localization;
 using IxteMex.Localization.Resources;
 using Brarovo.CashServer.Services.Data.Orders;
 using FrontBalancesKey = Brarovo.CashServer.Services.Data.FrontBalancesKey;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Data.FrontEvents
 {

@@ -12,6 +12,7 @@ namespace Brarovo.CashServer.Data.LongRunningOperations
     using Data = Brarovo.CashServer.Data.FiscalDocument;
 #pragma warning disable 618
     using ServicesData = Brarovo.CashServer.Services.Data.LongRunningOperations;
+    using CashRegisterTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
 
     /// <summary>
     /// Построитель долгосрочной операции.

@@ -19,6 +19,7 @@ using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.XmlSerialization;
 using Brarovo.Framework.Data;
+using OrderType = Brarovo.CashServer.Data.Entities.CashServerEntities.OrderType;
 
 namespace Brarovo.CashServer.Data.Orders
 {

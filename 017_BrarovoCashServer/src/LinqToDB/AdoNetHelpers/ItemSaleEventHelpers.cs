@@ -6,6 +6,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
+using ItemSaleEvent = Brarovo.CashServer.Data.ItemSaleEvent;
 
 namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 {

@@ -4,6 +4,8 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using System;
 using RmsTransaction = Brarovo.Data.BraratroNetTransaction;
+using BrarovoEvent = Brarovo.CashServer.Data.BrarovoEvent;
+using CardTransaction = Brarovo.CashServer.Data.CardTransaction;
 
 namespace Brarovo.CashServer.PaymentSystem.BraratroNet
 {

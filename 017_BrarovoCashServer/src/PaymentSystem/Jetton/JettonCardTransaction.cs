@@ -5,6 +5,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using JettonCard = Brarovo.CashServer.PaymentSystem.Jetton.Cards.JettonCard;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
+using BrarovoEvent = Brarovo.CashServer.Data.BrarovoEvent;
 
 namespace Brarovo.CashServer.PaymentSystem.Jetton
 {

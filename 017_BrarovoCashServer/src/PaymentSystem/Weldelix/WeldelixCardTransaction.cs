@@ -6,6 +6,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Common.Extensions;
+using BrarovoEvent = Brarovo.CashServer.Data.BrarovoEvent;
 
 namespace Brarovo.CashServer.PaymentSystem.Weldelix
 {

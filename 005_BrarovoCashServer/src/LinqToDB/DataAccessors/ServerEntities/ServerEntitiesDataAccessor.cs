@@ -13,6 +13,14 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
+using DiscountCard = Brarovo.CashServer.Data.DiscountCard;
+using Product = Brarovo.CashServer.Data.Product;
+using ProductGroup = Brarovo.CashServer.Data.ProductGroup;
+using Rate = Brarovo.CashServer.Services.Data.Rate;
+using RateSchedule = Brarovo.CashServer.Services.Data.RateSchedule;
+using Role = Brarovo.CashServer.Data.Role;
+using SimplePermissionOwner = Brarovo.CashServer.Data.SimplePermissionOwner;
+using User = Brarovo.CashServer.Data.User;
 
 namespace Brarovo.CashServer.LinqToDB.DataAccessors.ServerEntities
 {

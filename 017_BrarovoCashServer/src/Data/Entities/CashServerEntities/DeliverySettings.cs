@@ -8,6 +8,7 @@ using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
 using System;
 using System.Collections.Generic;
+using DeliveryInvoiceFormat = Brarovo.CashServer.Services.Data.DeliveryInvoiceFormat;
 
 namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 {

@@ -9,6 +9,7 @@ using Brarovo.Framework.Attributes.DataAccess;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Common.Currency;
+using DepartmentProductCategoryKey = Brarovo.CashServer.Services.Data.DepartmentProductCategoryKey;
 
 namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 {

@@ -16,6 +16,8 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Localization.Resources;
+using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace Brarovo.CashServer.Data.Entities.Reserves
 {
