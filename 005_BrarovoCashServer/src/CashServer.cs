@@ -84,7 +84,7 @@ using ServerState = Brarovo.CashServer.Services.Core.ServerState;
 
 #endregion
 
-namespace Brarovo.CashServer
+namespace Brarovo.CashServer.Core
 {
     internal sealed class CashServer : ICashServer, IDisposable
     {

@@ -58,7 +58,7 @@ namespace Brarovo.CashServer
 	/// </summary>
 	public sealed class CashServerRemotingWrapper : MarshalByRefObject, ICashServerService
 	{
-		private static readonly ILog Log = LogFactory.Instance.GetLogger<CashServer>();
+		private static readonly ILog Log = LogFactory.Instance.GetLogger<Core.CashServer>();
 
 		private static IServiceFactory Services => ServiceFactory.Instance;
 

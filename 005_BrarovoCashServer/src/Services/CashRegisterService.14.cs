@@ -4,6 +4,7 @@ namespace Brarovo.CashServer.Services
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
+    using JetBrains.Annotations;
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;

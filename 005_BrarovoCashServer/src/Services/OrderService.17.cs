@@ -4,6 +4,7 @@ using IxteMex.Localization.Resources;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using System.Linq;
 using Brarovo.CashServer.Data.FrontEvents;
 using Brarovo.CashServer.Services.Data;
