@@ -789,3 +789,194 @@ namespace Brarovo.CashServer.Utils.Helpers
 namespace Brarovo.CashServer.ViewModels.UI
 {
 }
+
+// Namespaces of Brarovo.CashServer.Services (and two of Brarovo.CashServer) that only 005's service
+// pieces import, taking no type from them.
+
+namespace Brarovo.CashServer.Agent.CustomerDisplay
+{
+}
+
+namespace Brarovo.CashServer.BraratroCard51
+{
+}
+
+namespace Brarovo.CashServer.Services.ApiExtensions
+{
+}
+
+namespace Brarovo.CashServer.Services.Authorization
+{
+}
+
+namespace Brarovo.CashServer.Services.CashDrawers
+{
+}
+
+namespace Brarovo.CashServer.Services.CashRegisters
+{
+}
+
+namespace Brarovo.CashServer.Services.Contracts.Menu
+{
+}
+
+namespace Brarovo.CashServer.Services.Cti.OriginationCall
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Authorization
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.BraratroCard
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.BraratroCard5
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.CashDrawers
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.CashDrawers.External
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Default
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.LongRunningOperations.Operation
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Money
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Money.NetSystems
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Operations
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Phones
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Prepay
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Tables
+{
+}
+
+namespace Brarovo.CashServer.Services.Deliveries
+{
+}
+
+namespace Brarovo.CashServer.Services.Devices
+{
+}
+
+namespace Brarovo.CashServer.Services.Discounts
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Orders.Items
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Payments
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Tables
+{
+}
+
+namespace Brarovo.CashServer.Services.FrontEvents
+{
+}
+
+namespace Brarovo.CashServer.Services.KitchenOrders
+{
+}
+
+namespace Brarovo.CashServer.Services.MarkingCodes
+{
+}
+
+namespace Brarovo.CashServer.Services.Model.Front
+{
+}
+
+namespace Brarovo.CashServer.Services.Notification
+{
+}
+
+namespace Brarovo.CashServer.Services.Notifications
+{
+}
+
+namespace Brarovo.CashServer.Services.Operation
+{
+}
+
+namespace Brarovo.CashServer.Services.Orders
+{
+}
+
+namespace Brarovo.CashServer.Services.Orders.Discounts
+{
+}
+
+namespace Brarovo.CashServer.Services.Other
+{
+}
+
+namespace Brarovo.CashServer.Services.Processors
+{
+}
+
+namespace Brarovo.CashServer.Services.Processors.FiscalReceiptPrinters
+{
+}
+
+namespace Brarovo.CashServer.Services.Request
+{
+}
+
+namespace Brarovo.CashServer.Services.Scales
+{
+}
+
+namespace Brarovo.CashServer.Services.Settings
+{
+}
+
+namespace Brarovo.CashServer.Services.Tables
+{
+}
+
+namespace Brarovo.CashServer.Services.Tables.Halls
+{
+}
+
+namespace Brarovo.CashServer.Services.Terminals.TerminalDevices
+{
+}
+
+namespace Brarovo.CashServer.Services.Transport.FileReceiverService
+{
+}
+
+namespace Brarovo.CashServer.Services.Transport.FileSenderService
+{
+}

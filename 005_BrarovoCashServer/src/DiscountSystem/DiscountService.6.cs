@@ -29,6 +29,7 @@ using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Helpers;
 using IDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IDiscountItem;
+using Brarovo.CashServer.Services;
 
 namespace Brarovo.CashServer.DiscountSystem
 {

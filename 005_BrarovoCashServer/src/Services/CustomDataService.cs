@@ -17,6 +17,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.MainCash;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
+using IpcServiceFramework.Interfaces;
 
 namespace Brarovo.CashServer.Services
 {

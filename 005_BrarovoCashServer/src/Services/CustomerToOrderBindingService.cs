@@ -16,6 +16,8 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Phone;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Localization;
+using Brarovo.CashServer.Services.Data.BraratroCard51;
+using Brarovo.CashServer.Services.Data.BraratroCard51.Contracts;
 
 namespace Brarovo.CashServer.Services
 {

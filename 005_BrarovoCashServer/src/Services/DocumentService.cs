@@ -43,6 +43,7 @@ using DocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
 using ProductSize = Brarovo.CashServer.Data.ProductSize;
 using User = Brarovo.CashServer.Data.User;
 using IDocumentService = Brarovo.CashServer.Services.Data.IDocumentService;
+using IContainer = Brarovo.CashServer.Services.Data.IContainer;
 
 namespace Brarovo.CashServer.Services
 {

@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using Brarovo.CrossPlatformUtils;
 using Brarovo.Data;
+using Brarovo.CashServer.Agent;
 
 namespace Brarovo.CashServer.Services
 {

@@ -13,6 +13,8 @@ using System.Linq;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
+using Brarovo.CashServer.KeyProcessors;
+using Brarovo.CashServer.Services.KeyProcessor;
 
 namespace Brarovo.CashServer.Services
 {

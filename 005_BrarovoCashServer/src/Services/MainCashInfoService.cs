@@ -13,6 +13,7 @@ using Brarovo.CashServer.Services.Licensing;
 using Brarovo.CashServer.Services.MainCash;
 using IxteMex.Api.Data.CashSessions;
 using Brarovo.Framework.Data.Aspects.Dependencies;
+using IpcServiceFramework.Interfaces;
 
 namespace Brarovo.CashServer.Services {
     /// <summary>

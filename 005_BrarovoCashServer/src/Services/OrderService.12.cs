@@ -35,6 +35,7 @@ using Brarovo.Framework.Data;
 using Brarovo.Framework.Src;
 using IxteMex.Localization;
 using IxteMex.Api.Data.EInvoicing.IntegrationContext;
+using Brarovo.CashServer.Services.Data.PriceList;
 
 namespace Brarovo.CashServer.Services
 {

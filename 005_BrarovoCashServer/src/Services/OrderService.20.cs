@@ -28,6 +28,7 @@ using Brarovo.PromotionsService.Api.Extensions;
 using Brarovo.Telemetry;
 using ITransactionExecutionInterceptorsRunner = Brarovo.CashServer.Services.Events.ITransactionExecutionInterceptorsRunner;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using Brarovo.CashServer.Services.Data.Deliveries;
 
 namespace Brarovo.CashServer.Services
 {

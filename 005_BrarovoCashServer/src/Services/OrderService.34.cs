@@ -64,6 +64,7 @@ namespace Brarovo.CashServer.Services
 	using Brarovo.CashServer.Data.Entities.Filters;
 	using Brarovo.CashServer.Data.Entities.Filters.Orders;
 	using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+	using Brarovo.Framework.Common;
 
 	#endregion
 

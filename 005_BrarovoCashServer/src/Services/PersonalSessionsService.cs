@@ -18,6 +18,7 @@ using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Common;
 using IxteMex.Controllers.Core;
 using IxteMex.Localization.Resources;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace Brarovo.CashServer.Services
 {

@@ -18,6 +18,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using Brarovo.Data.V3;
 using Brarovo.Framework.Common;
+using Brarovo.CashServer.Data.Entities;
 
 namespace Brarovo.CashServer.Services
 {

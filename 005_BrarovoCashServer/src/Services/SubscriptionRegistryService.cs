@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Threading;
 using Brarovo.CashServer.Data;
 using Brarovo.CashServer.Services.Extensions;
+using IpcServiceFramework.Interfaces;
 
 namespace Brarovo.CashServer.Services {
     internal class SubscriptionRegistryService : ServiceBase, ISubscriptionRegistryService, IInitable, IDisposable, IRemoteSubscriptionRegistryService, IHostedRemoteService {

@@ -20,6 +20,7 @@ using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 using Brarovo.Framework.Data;
+using IpcServiceFramework.Interfaces;
 
 namespace Brarovo.CashServer.Services
 {

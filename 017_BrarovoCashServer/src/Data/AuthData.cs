@@ -1,6 +1,7 @@
 using System;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
+using Brarovo.Framework.Data;
 
 namespace Brarovo.CashServer.Data
 {

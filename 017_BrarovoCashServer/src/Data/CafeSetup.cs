@@ -13,6 +13,7 @@ using Brarovo.CashServer.Data.Entities.CashServerEntities;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Documents;
 using CafeSetupService = Brarovo.CashServer.Services.Data.ICafeSetup;
+using Brarovo.CashServer.Services;
 
 namespace Brarovo.CashServer.Data {
 	/// <summary>

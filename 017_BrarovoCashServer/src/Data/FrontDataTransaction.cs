@@ -2,6 +2,7 @@ using System;
 using LinqToDB.Mapping;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data.Rms.OrderPayment;
+using Brarovo.CashServer.Data.Entities;
 
 namespace Brarovo.CashServer.Data
 {

@@ -6,6 +6,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Data.Mapping.Conversion;
 using Brarovo.Framework.Data.Mapping.LinqToDB;
+using Brarovo.CashServer.Services;
 
 namespace Brarovo.CashServer.Data
 {

@@ -2,6 +2,7 @@ using System;
 using Brarovo.CashServer.Data.Entities.CashServerEntities;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
+using Brarovo.CashServer.Services;
 
 namespace Brarovo.CashServer.Data
 {

@@ -13,6 +13,7 @@ using PayInTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayInTask;
 using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
 using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
 using ZReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask;
+using Brarovo.CashServer.Services.Data.LockInfo;
 
 
 namespace Brarovo.CashServer.Agent.Print

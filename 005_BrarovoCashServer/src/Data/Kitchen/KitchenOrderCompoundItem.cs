@@ -8,6 +8,7 @@ using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
+using ExternalDataItem = Brarovo.CashServer.Services.Data.ExternalDataItem;
 
 namespace Brarovo.CashServer.Data.Kitchen
 {

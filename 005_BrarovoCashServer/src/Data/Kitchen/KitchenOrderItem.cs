@@ -6,6 +6,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.Framework.Data;
 using System.Collections.Generic;
+using ExternalDataItem = Brarovo.CashServer.Services.Data.ExternalDataItem;
  
 
 namespace Brarovo.CashServer.Data.Kitchen

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
 using Brarovo.CashServer.Data.Entities.Common;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 {

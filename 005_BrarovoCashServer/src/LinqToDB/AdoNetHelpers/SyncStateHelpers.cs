@@ -5,6 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Collections.Generic;
 using Brarovo.Framework.Data;
 using Brarovo.CashServer.Data.Entities.Common;
+using Brarovo.Framework.Attributes.JetBrains;
 
 namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
 {

@@ -8,6 +8,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 using IxteMex.PrintTemplates.Reports.TemplateModels;
 using Brarovo.CashServer.Reports.CashServerEntityRazorWrappers;
+using ICafeSession = IxteMex.PrintTemplates.Reports.TemplateModels.ICafeSession;
 
 namespace Brarovo.CashServer.Reports.TransactionRazorWrappers {
 	/// <summary>

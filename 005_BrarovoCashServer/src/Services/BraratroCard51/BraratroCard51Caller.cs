@@ -23,6 +23,7 @@ using Brarovo.CashServer.Services.BraratroCard51.Monitoring;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Localization.Resources;
+using Brarovo.CashServer.Control;
 namespace Brarovo.CashServer.Services.BraratroCard51
 {
     /// <summary>

@@ -15,6 +15,7 @@ using Brarovo.Framework.Common;
 namespace Brarovo.CashServer.Services.BraratroCard51
 {
 	using Contracts = Brarovo.CashServer.Services.Data.BraratroCard51.Contracts;
+	using Brarovo.CashServer.Control;
 
 	public static class BraratroCard51ResponseConverter
 	{

@@ -13,6 +13,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
 using BindCardToPhoneRequest = Quarimex.Pos.Contracts.Data.Guests.BindCardToPhoneRequest;
 using SetGuestFindFaceIdRequest = Quarimex.Pos.Contracts.Data.Guests.SetGuestFindFaceIdRequest;
+using Brarovo.CashServer.Control;
 
 namespace Brarovo.CashServer.Services.BraratroCard51
 {

@@ -3,6 +3,8 @@ using System.ServiceModel;
 using Brarovo.CashServer.Services.CommonEntities.ServiceContracts;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.RemoteServiceContracts;
+using IpcServiceFramework.Interfaces;
+using DatabaseIdMismatch = Brarovo.CashServer.Services.CommonEntities.ServiceContracts.DatabaseIdMismatch;
 
 namespace Brarovo.CashServer.Services.CommonEntities
 {

@@ -16,6 +16,7 @@ using IxteMex.Localization.Resources;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Config;
 using Brarovo.CashServer.Services.Data.Kitchen;
+using Brarovo.Deployment;
 
 namespace Brarovo.CashServer.Configs
 {

@@ -4,6 +4,7 @@ using System.ServiceModel;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.RemoteServiceContracts;
+using IpcServiceFramework.Interfaces;
 
 namespace Brarovo.CashServer.Services.Kitchen
 {

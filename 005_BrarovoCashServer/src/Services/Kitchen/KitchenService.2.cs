@@ -16,6 +16,8 @@ using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.RemoteServiceContracts;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Exceptions;
+using IpcServiceFramework.Interfaces;
+using Brarovo.CashServer.Data.Entities;
 
 namespace Brarovo.CashServer.Services.Kitchen
 {

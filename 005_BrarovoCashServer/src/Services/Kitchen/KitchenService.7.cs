@@ -25,6 +25,7 @@ namespace Brarovo.CashServer.Services.Kitchen
     using Brarovo.Data;
     using Brarovo.Framework.Common;
     using IxteMex.Controllers.Core;
+    using Brarovo.CashServer.EntityBuilders.Kitchen;
 
     /// <summary>
     /// Сервис кухни.

@@ -19,6 +19,7 @@ using System.ServiceModel;
 using System.Threading.Tasks;
 using Brarovo.CashServer.Data;
 using Brarovo.CashServer.Data.Kitchen;
+using Brarovo.CashServer.Data.Entities;
 
 namespace Brarovo.CashServer.Services.Kitchen
 {

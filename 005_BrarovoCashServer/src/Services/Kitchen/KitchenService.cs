@@ -19,6 +19,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Extensions;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Exceptions;
+using IpcServiceFramework.Interfaces;
 
 namespace Brarovo.CashServer.Services.Kitchen
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using Brarovo.CashServer.Data;
+using Brarovo.CashServer.Data.Entities;
 
 namespace Brarovo.CashServer.Services.Kitchen
 {

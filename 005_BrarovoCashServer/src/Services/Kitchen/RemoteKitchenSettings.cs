@@ -1,5 +1,6 @@
 using System.Runtime.Serialization;
 using Brarovo.CashServer.Data;
+using Brarovo.CashServer.Data.Entities;
 
 namespace Brarovo.CashServer.Services.Kitchen
 {

@@ -2,6 +2,7 @@ using System;
 using System.ServiceModel;
 using Brarovo.CashServer.Services.PreliminaryOrders.ServiceContracts;
 using Brarovo.CashServer.Services.RemoteServiceContracts;
+using IpcServiceFramework.Interfaces;
 
 namespace Brarovo.CashServer.Services.PreliminaryOrders
 {

@@ -1,6 +1,7 @@
 using System;
 using System.ServiceModel;
 using Brarovo.CashServer.Services.RemoteServiceContracts;
+using IpcServiceFramework.Interfaces;
 
 namespace Brarovo.CashServer.Services.Rms
 {

@@ -8,6 +8,7 @@ using Brarovo.CrossPlatformUtils;
 using Brarovo.Telemetry;
 using log4net;
 using Brarovo.Framework.Common;
+using Brarovo.CashServer.Agent;
 
 /// <summary>
 /// Gets telemetry settings from brarovo.properties (with a cached-settings fallback) and decides

@@ -18,6 +18,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.XmlSerialization;
 
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
+using ExternalDataItem = Brarovo.CashServer.Services.Data.ExternalDataItem;
 
 namespace Brarovo.CashServer.Data.Deliveries
 {

@@ -13,6 +13,7 @@ using Brarovo.Framework.Attributes;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Common.XmlSerialization;
+using Brarovo.CashServer.Services.Data;
 using IDocumentItem=Brarovo.CashServer.Services.Data.Orders.IDocumentItem;
 
 namespace Brarovo.CashServer.Data.Documents

@@ -3,6 +3,7 @@ using Brarovo.CashServer.EntityManager;
 using Brarovo.Common;
 using Brarovo.Framework.Data;
 using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Data;
 
 namespace Brarovo.CashServer.Data
 {

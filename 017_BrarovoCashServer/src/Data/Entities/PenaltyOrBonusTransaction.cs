@@ -5,6 +5,7 @@ using Brarovo.CashServer.EntityManager;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
+using Brarovo.Framework.Data.XmlSerialization.Configuration;
 
 namespace Brarovo.CashServer.Data.Entities
 {

@@ -4,6 +4,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Common;
 using Brarovo.Framework.Data;
+using Brarovo.Framework.Data.XmlSerialization.Configuration;
 
 namespace Brarovo.CashServer.Data
 {

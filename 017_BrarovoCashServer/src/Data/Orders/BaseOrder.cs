@@ -20,6 +20,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.XmlSerialization;
 using Brarovo.Framework.Data;
 using OrderType = Brarovo.CashServer.Data.Entities.CashServerEntities.OrderType;
+using ExternalDataItem = Brarovo.CashServer.Services.Data.ExternalDataItem;
 
 namespace Brarovo.CashServer.Data.Orders
 {

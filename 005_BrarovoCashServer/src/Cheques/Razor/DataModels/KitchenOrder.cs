@@ -8,6 +8,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
 using IxteMex.PrintTemplates.RmsEntityWrappers;
+using Brarovo.CashServer.Services.Data;
 
 namespace Brarovo.CashServer.Cheques.Razor.DataModels
 {

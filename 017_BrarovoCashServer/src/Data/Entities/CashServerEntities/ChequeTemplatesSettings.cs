@@ -3,6 +3,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
+using Brarovo.CashServer.Services;
 
 namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 {

@@ -12,6 +12,7 @@ using Brarovo.Framework.Common.Extensions;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
 using CommonDeliveryServices = Brarovo.Common.Services.DeliveryServices;
+using Brarovo.Data;
 
 namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 {
