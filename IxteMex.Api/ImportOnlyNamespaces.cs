@@ -73,3 +73,101 @@ namespace IxteMex.Api.Data.Terminals
 namespace IxteMex.Api.Data.Users
 {
 }
+
+// Imported (for no type) by cash server (005) files.
+
+namespace IxteMex.Api.Attributes.JetBrains
+{
+}
+
+namespace IxteMex.Api.BaseData
+{
+}
+
+namespace IxteMex.Api.Data.Base
+{
+}
+
+namespace IxteMex.Api.Data.CashSessions
+{
+}
+
+namespace IxteMex.Api.Data.Common.Schemes
+{
+}
+
+namespace IxteMex.Api.Data.Deliveries
+{
+}
+
+namespace IxteMex.Api.Data.EInvoicing.IntegrationContext
+{
+}
+
+namespace IxteMex.Api.Data.Fiscal
+{
+}
+
+namespace IxteMex.Api.Data.Orders.OrderRestrictions
+{
+}
+
+namespace IxteMex.Api.Data.Organization
+{
+}
+
+namespace IxteMex.Api.Data.PaymentSystems
+{
+}
+
+namespace IxteMex.Api.Data.Quik
+{
+}
+
+namespace IxteMex.Api.Data.Reporting
+{
+}
+
+namespace IxteMex.Api.Data.Rms
+{
+}
+
+namespace IxteMex.Api.Data.Transactions
+{
+}
+
+namespace IxteMex.Api.Data.View
+{
+}
+
+namespace IxteMex.Api.EntityServices.Discounts
+{
+}
+
+namespace IxteMex.Api.EntityServices.Orders
+{
+}
+
+namespace IxteMex.Api.Ffd12.IdentifiersCollecting
+{
+}
+
+namespace IxteMex.Api.Helpers
+{
+}
+
+namespace IxteMex.Api.Menu.Reassortment
+{
+}
+
+namespace IxteMex.Api.Payments
+{
+}
+
+namespace IxteMex.Api.Printing
+{
+}
+
+namespace IxteMex.Api.UI
+{
+}

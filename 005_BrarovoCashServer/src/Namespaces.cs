@@ -26,10 +26,6 @@ namespace Brarovo.CashServer.ChequeProcessing.TaskRepository
 {
 }
 
-namespace Brarovo.CashServer.Cheques.ChequeBase.Services.Config
-{
-}
-
 namespace Brarovo.CashServer.Commands.Discounts
 {
 }
@@ -515,14 +511,6 @@ namespace Brarovo.CashServer.Data.Sales
 }
 
 namespace Brarovo.CashServer.Data.Serializing.CashServerCacheTypes
-{
-}
-
-namespace Brarovo.CashServer.Data.ServerEntity.Extensions
-{
-}
-
-namespace Brarovo.CashServer.Data.ServerEntity.Services
 {
 }
 

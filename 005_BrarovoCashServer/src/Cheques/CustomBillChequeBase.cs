@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
-using Brarovo.CashServer.Cheques.ChequeBase.Services.Config;
+using Brarovo.CashServer.Services.Config;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
@@ -15,6 +15,7 @@ using Brarovo.Framework.Common.Print.Tags.Xml;
 using IxteMex.Api.UI;
 using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates;
+using Table = Brarovo.Framework.Common.Print.Tags.Xml.Table;
 
 namespace Brarovo.CashServer.Cheques
 {

@@ -6,7 +6,7 @@ namespace Brarovo.CashServer.LinqToDB
 	/// <summary>
 	/// Методы расширения среды выполнения команд БД
 	/// </summary>
-	internal static class DbCommandExtensions
+	public static partial class DbCommandExtensions
 	{
 		/// <summary>
 		/// Получение пути к файла БД по подключению

@@ -6,7 +6,7 @@ using Brarovo.Framework.Common;
 
 namespace Brarovo.CashServer.LinqToDB
 {
-	public static class DbCommandExtensions
+	public static partial class DbCommandExtensions
 	{
 		private static readonly ILog Log = LogFactory.Instance.GetLogger(typeof(DbCommandExtensions));
 

@@ -16,13 +16,13 @@ namespace Brarovo.CashServer.Reports.CashServerEntityRazorWrappers
 	/// </summary>
 	internal sealed class RecalculateInfo : IRecalculateInfo
 	{
-		private readonly WrapContext context;
+		private readonly Services.RmsEntityRazorWrappers.WrapContext context;
 		private readonly Data.IRecalculateInfo recalculateInfo;
 
 		/// <summary>
 		/// Both arguments are required, so the properties below can read them without null checks.
 		/// </summary>
-		public RecalculateInfo(WrapContext context, Data.IRecalculateInfo recalculateInfo)
+		public RecalculateInfo(Services.RmsEntityRazorWrappers.WrapContext context, Data.IRecalculateInfo recalculateInfo)
 		{
 			if (context == null)
 				throw new ArgumentNullException(nameof(context));

@@ -15,7 +15,7 @@ namespace Brarovo.CashServer.Reports.CashServerEntityRazorWrappers
 
 		private readonly decimal debt;
 
-		public WaiterDebtItem(WrapContext context, Data.IUser user, decimal debt)
+		public WaiterDebtItem(Services.RmsEntityRazorWrappers.WrapContext context, Data.IUser user, decimal debt)
 		{
 			// Goes through the context so the same user maps to one shared wrapper within a
 			// report.

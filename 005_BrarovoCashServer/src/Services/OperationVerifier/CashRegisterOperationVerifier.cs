@@ -105,7 +105,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
             // Otherwise its before and after snapshots would overlap with this one.
             var nonProcessedOperationBuilder = longRunningOperationsHelper.TryGetBuilder(
                 op => op.CashRegisterId == CashRegister.Id 
-                        && op.Status == OperationStatus.IN_PROCESS
+                        && op.Status == OperationStatus.InProgress
                         && op.Id != lroBuilder.Operation?.Id);
 
             if (nonProcessedOperationBuilder != null)
@@ -113,7 +113,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
                 var operationResult = GetOperationResult(cashier, nonProcessedOperationBuilder);
                 // If that other operation could not be settled, its result is returned and this
                 // action does not run.
-                if (nonProcessedOperationBuilder.Operation.Status != OperationStatus.COMPLETED)
+                if (nonProcessedOperationBuilder.Operation.Status != OperationStatus.Completed)
                 {
                     return operationResult;
                 }
@@ -124,7 +124,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
             if (skipDuplicateCheck)
             {
                 var result = cashRegisterAction();
-                lroBuilder.SetStatus(OperationStatus.COMPLETED).SetResponseData(result);
+                lroBuilder.SetStatus(OperationStatus.Completed).SetResponseData(result);
                 return result;
             }
 
@@ -132,10 +132,10 @@ namespace Brarovo.CashServer.Services.OperationVerifier
             {
                 // An earlier attempt was interrupted. A result proven successful is returned
                 // without printing again. A proven failure falls through to a new attempt.
-                case OperationStatus.IN_PROCESS:
+                case OperationStatus.InProgress:
                     var processedOperationResult = GetOperationResult(cashier, lroBuilder);
 
-                    if (lroBuilder.Operation.Status != OperationStatus.COMPLETED) return processedOperationResult;
+                    if (lroBuilder.Operation.Status != OperationStatus.Completed) return processedOperationResult;
 
                     if (processedOperationResult.Success)
                     {
@@ -143,7 +143,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
                     }
                     break;
 
-                case OperationStatus.COMPLETED:
+                case OperationStatus.Completed:
                     // A stored successful result is replayed. Any other stored result resets the
                     // operation to CREATED so that it can be run again.
                     var successfullyCompletedResponse = lroBuilder.Response?.Result;

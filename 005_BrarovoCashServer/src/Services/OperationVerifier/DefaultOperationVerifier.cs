@@ -23,7 +23,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
         {
             // Marks the operation IN_PROCESS, so that a crash during the action shows up as
             // interrupted on the next call.
-            lroBuilder.SetStatus(OperationStatus.IN_PROCESS).Save();
+            lroBuilder.SetStatus(OperationStatus.InProgress).Save();
             return BuildSuccessResult(null);
         }
 
@@ -35,7 +35,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
             var result = FailedIfNull(builder.Response?.Result,
                 IxteMex.Localization.Resources.CashServerLocalResources.CashRegisterStatusError);
 
-            builder.SetStatus(OperationStatus.COMPLETED)
+            builder.SetStatus(OperationStatus.Completed)
                 .SetResponseData(result)
                 .Save();
 

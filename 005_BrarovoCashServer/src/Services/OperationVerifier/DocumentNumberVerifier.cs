@@ -35,7 +35,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
         {
             var result = BuildSuccessResult(lastResponse);
 
-            builder.SetStatus(OperationStatus.COMPLETED).SetResponseData(result).Save();
+            builder.SetStatus(OperationStatus.Completed).SetResponseData(result).Save();
 
             return result;
         }
@@ -85,7 +85,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
             
             // The response is cleared so that a stale result from an earlier attempt cannot be
             // taken as this attempt's outcome.
-            lroBuilder.SetStatus(OperationStatus.IN_PROCESS)
+            lroBuilder.SetStatus(OperationStatus.InProgress)
                 .SetDefaultVerifierData(defaultVerifierData)
                 .SetResponseData(null)
                 .Save();
@@ -122,7 +122,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
             if (statusAfter == null)
             {
                 log.Warn("Cannot perform duplicate check. No data after operation");
-                builder.SetStatus(OperationStatus.COMPLETED).Save();
+                builder.SetStatus(OperationStatus.Completed).Save();
                 return result;
             }
 
@@ -130,7 +130,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
             if (verifierState == null)
             {
                 log.Warn("Cannot perform duplicate check. No data before operation");
-                builder.SetStatus(OperationStatus.COMPLETED).Save();
+                builder.SetStatus(OperationStatus.Completed).Save();
                 return result;
             }
 
@@ -222,7 +222,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
                     // The operation is completed with a failure, and DoCashRegisterAction will
                     // then attempt it again.
                     var noNumberChangedResult = BuildFailedResult(result, IxteMex.Localization.Resources.CashServerLocalResources.FnDocumentNumberNotChanged);
-                    builder.SetStatus(OperationStatus.COMPLETED).SetResponseData(noNumberChangedResult).Save();
+                    builder.SetStatus(OperationStatus.Completed).SetResponseData(noNumberChangedResult).Save();
                     return noNumberChangedResult;
                 }
             }
@@ -257,7 +257,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
 
             // No rule applied. The operation is completed with the stored response, or with a
             // status error if there is none.
-            builder.SetStatus(OperationStatus.COMPLETED).Save();
+            builder.SetStatus(OperationStatus.Completed).Save();
             return result;
         }
     }

@@ -7,6 +7,7 @@ using JetBrains.Annotations;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Phone;
 using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
+using IAddress = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IAddress;
 
 namespace Brarovo.CashServer.Cheques.Razor.DataModels
 {
