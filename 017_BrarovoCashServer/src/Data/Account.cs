@@ -8,7 +8,7 @@ using Brarovo.Framework.Data;
 namespace Brarovo.CashServer.Data
 {
 	[ServerRootEntity]
-	public class Account: ServerEntity, IRmsAssignable<Brarovo.Data.Account>, Brarovo.CashServer.Services.Data.IAccount
+	public class Account: ServerEntity, IRmsAssignable<Brarovo.Data.Account>, IRmsCompatible<Brarovo.Data.Account>, Brarovo.CashServer.Services.Data.IAccount
 	{
 		/// <summary>
 		/// Тип счета в плане счетов

@@ -9,7 +9,7 @@ namespace Brarovo.CashServer.Data
 	/// Статья бухгалтерского учета
 	/// </summary>
 	[ServerRootEntity]
-	public sealed class AccountingCategory: ServerEntity, IAccountingCategory, IRmsAssignable<Brarovo.Data.AccountingCategory>
+	public sealed class AccountingCategory: ServerEntity, IAccountingCategory, IRmsAssignable<Brarovo.Data.AccountingCategory>, IRmsCompatible<Brarovo.Data.AccountingCategory>
 	{
 		/// <summary>
 		/// Наименование статьи
