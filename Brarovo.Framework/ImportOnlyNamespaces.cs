@@ -1554,3 +1554,7 @@ namespace Brarovo.Framework.Wpf.Converters
 namespace Brarovo.Framework.Wpf.UI
 {
 }
+
+namespace Brarovo.Framework.Common.Validation
+{
+}

@@ -968,3 +968,230 @@ namespace Brarovo.CashServer.Services.Transport.FileReceiverService
 namespace Brarovo.CashServer.Services.Transport.FileSenderService
 {
 }
+
+// More Brarovo.CashServer.Services namespaces only 005's files import (no code under their parent
+// namespace uses their last name, so they hide nothing).
+
+namespace Brarovo.CashServer.Services.Actions
+{
+}
+
+namespace Brarovo.CashServer.Services.CollectibleCards.Exceptions
+{
+}
+
+namespace Brarovo.CashServer.Services.Config.CafeSetup
+{
+}
+
+namespace Brarovo.CashServer.Services.Configs.Cooking
+{
+}
+
+namespace Brarovo.CashServer.Services.Configuration
+{
+}
+
+namespace Brarovo.CashServer.Services.CourseDispatcher.Events.Models
+{
+}
+
+namespace Brarovo.CashServer.Services.CourseDispatcherPreparing.Events
+{
+}
+
+namespace Brarovo.CashServer.Services.CourseDispatcherPreparing.Events.OrderEvents
+{
+}
+
+namespace Brarovo.CashServer.Services.DAL
+{
+}
+
+namespace Brarovo.CashServer.Services.DAL.FlowTypes
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Cheques
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Configs
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Configuration
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Credentials
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.DeliveryRestrictions
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Egais
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Events.EventsData.Cheque
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Exceptions
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.IikoCard51
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.IikoCard51.Contracts
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.LongRunningOperations.Exceptions.ClientSide
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.MainCash
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.MainCash.Types
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.MoneyData.PayInOut
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Orders.Bill
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Orders.Documents
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Orders.Kitchen
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.PriceList.CookingPlaceType
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.ProcessingOrders.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Reports.Converter
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Restaurant
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Stimulsoft
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Stimulsoft.Cheque
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Users.Role
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Configs
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Payment
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.PriceList
+{
+}
+
+namespace Brarovo.CashServer.Services.Exceptions.DeliveryRestrictions
+{
+}
+
+namespace Brarovo.CashServer.Services.Exceptions.PriceList
+{
+}
+
+namespace Brarovo.CashServer.Services.Facades.Kiosks.Payment
+{
+}
+
+namespace Brarovo.CashServer.Services.FrontUpdate.FrontUpdateService
+{
+}
+
+namespace Brarovo.CashServer.Services.Helpers.Orders.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Services.Helpers.Upgrade
+{
+}
+
+namespace Brarovo.CashServer.Services.Hosting.Extensions.DependencyInjection
+{
+}
+
+namespace Brarovo.CashServer.Services.Integration.Loyalty.Payment
+{
+}
+
+namespace Brarovo.CashServer.Services.Jobs.Templates
+{
+}
+
+namespace Brarovo.CashServer.Services.Kitchen.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Services.Localization.Credentials
+{
+}
+
+namespace Brarovo.CashServer.Services.Lst.Client
+{
+}
+
+namespace Brarovo.CashServer.Services.Nomenclature.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Services.Psp.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Services.Psp.Util
+{
+}
+
+namespace Brarovo.CashServer.Services.RFID.Events
+{
+}
+
+namespace Brarovo.CashServer.Services.Statistics.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Services.Validator
+{
+}

@@ -19,6 +19,7 @@ using Brarovo.CashServer.Services.EventsJournal;
 using Brarovo.CashServer.Services.Extensions;
 using System.Collections.Generic;
 using System.Linq;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Data
 {
