@@ -11,6 +11,7 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMex.PrintTemplates.Cheques.Xslt.TemplateModels;
 using IxteMex.PrintTemplates.RmsEntityWrappers;
 using Brarovo.Framework.Common;
+using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 
 namespace Brarovo.CashServer.Cheques
 {

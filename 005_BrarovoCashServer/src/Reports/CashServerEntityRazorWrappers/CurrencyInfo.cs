@@ -3,6 +3,7 @@ using Brarovo.Data;
 using IxteMex.PrintTemplates.RmsEntityWrappers;
 using IxteMex.PrintTemplates.Reports.TemplateModels;
 using IxteMex.PrintTemplates;
+using IAdditionalCurrency = IxteMex.PrintTemplates.RmsEntityWrappers.IAdditionalCurrency;
 
 namespace Brarovo.CashServer.Reports.CashServerEntityRazorWrappers
 {

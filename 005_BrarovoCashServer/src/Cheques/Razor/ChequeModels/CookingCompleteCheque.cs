@@ -8,6 +8,7 @@ using Brarovo.Framework.Common;
 using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
 using IKitchenOrder = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IKitchenOrder;
 using IKitchenOrderItem = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IKitchenOrderItem;
+using IKitchenOrderProductItem = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IKitchenOrderProductItem;
 
 namespace Brarovo.CashServer.Cheques.Razor.ChequeModels
 {

@@ -8,6 +8,7 @@ using Brarovo.Framework.Common;
 using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
 using IKitchenOrder = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IKitchenOrder;
 using IKitchenOrderModifierItem = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IKitchenOrderModifierItem;
+using IKitchenOrderProductItem = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IKitchenOrderProductItem;
 
 namespace Brarovo.CashServer.Cheques.Razor.ChequeModels
 {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
+using IDelivery = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IDelivery;
 
 namespace Brarovo.CashServer.Cheques.Razor.ChequeModels
 {

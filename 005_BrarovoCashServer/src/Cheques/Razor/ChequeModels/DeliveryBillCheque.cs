@@ -4,6 +4,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Cheques.Razor.DataModels;
 using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
+using IDelivery = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IDelivery;
 
 namespace Brarovo.CashServer.Cheques.Razor.ChequeModels
 {

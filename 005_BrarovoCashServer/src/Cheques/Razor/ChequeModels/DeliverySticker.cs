@@ -6,6 +6,7 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Framework.Common;
 using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
+using IDelivery = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IDelivery;
 
 namespace Brarovo.CashServer.Cheques.Razor.ChequeModels
 {

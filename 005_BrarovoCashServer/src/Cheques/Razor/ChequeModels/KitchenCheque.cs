@@ -11,6 +11,7 @@ using IxteMex.PrintTemplates.RmsEntityWrappers;
 
 using IOrder = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IOrder;
 using ITable = Brarovo.CashServer.Services.Data.ITable;
+using IRestaurantSection = IxteMex.PrintTemplates.RmsEntityWrappers.IRestaurantSection;
 
 namespace Brarovo.CashServer.Cheques.Razor.ChequeModels
 {

@@ -22,6 +22,7 @@ using ITemplateRootModel = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.I
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using IDiscountItem = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IDiscountItem;
 
 /// <summary>
 /// Чек для фискальной машины
