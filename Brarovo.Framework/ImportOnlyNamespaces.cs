@@ -1550,3 +1550,7 @@ namespace Brarovo.Framework.Wpf.Converters
 namespace Brarovo.Framework.Wpf.UI
 {
 }
+
+namespace Brarovo.Framework.Common.Validation
+{
+}

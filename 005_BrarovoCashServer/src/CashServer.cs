@@ -79,10 +79,12 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Linq;
+using IDiagnosticsService = Brarovo.CashServer.Services.IDiagnosticsService;
+using ServerState = Brarovo.CashServer.Services.Core.ServerState;
 
 #endregion
 
-namespace Brarovo.CashServer
+namespace Brarovo.CashServer.Core
 {
     internal sealed class CashServer : ICashServer, IDisposable
     {

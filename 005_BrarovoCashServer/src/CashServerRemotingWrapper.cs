@@ -47,6 +47,7 @@ using IOrderTaxes = Brarovo.CashServer.Services.Data.PriceList.IOrderTaxes;
 using IOrderPrices = Brarovo.CashServer.Services.Data.PriceList.IOrderPrices;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 using ICashServerConfig = Brarovo.CashServer.Configs.ICashServerConfig;
+using ServerState = Brarovo.CashServer.Services.Core.ServerState;
 
 namespace Brarovo.CashServer
 {
@@ -57,7 +58,7 @@ namespace Brarovo.CashServer
 	/// </summary>
 	public sealed class CashServerRemotingWrapper : MarshalByRefObject, ICashServerService
 	{
-		private static readonly ILog Log = LogFactory.Instance.GetLogger<CashServer>();
+		private static readonly ILog Log = LogFactory.Instance.GetLogger<Core.CashServer>();
 
 		private static IServiceFactory Services => ServiceFactory.Instance;
 

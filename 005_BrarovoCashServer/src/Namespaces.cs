@@ -26,10 +26,6 @@ namespace Brarovo.CashServer.ChequeProcessing.TaskRepository
 {
 }
 
-namespace Brarovo.CashServer.Cheques.ChequeBase.Services.Config
-{
-}
-
 namespace Brarovo.CashServer.Commands.Discounts
 {
 }
@@ -518,14 +514,6 @@ namespace Brarovo.CashServer.Data.Serializing.CashServerCacheTypes
 {
 }
 
-namespace Brarovo.CashServer.Data.ServerEntity.Extensions
-{
-}
-
-namespace Brarovo.CashServer.Data.ServerEntity.Services
-{
-}
-
 namespace Brarovo.CashServer.Data.ServiceQueue
 {
 }
@@ -787,5 +775,423 @@ namespace Brarovo.CashServer.Utils.Helpers
 }
 
 namespace Brarovo.CashServer.ViewModels.UI
+{
+}
+
+// Namespaces of Brarovo.CashServer.Services (and two of Brarovo.CashServer) that only 005's service
+// pieces import, taking no type from them.
+
+namespace Brarovo.CashServer.Agent.CustomerDisplay
+{
+}
+
+namespace Brarovo.CashServer.BraratroCard51
+{
+}
+
+namespace Brarovo.CashServer.Services.ApiExtensions
+{
+}
+
+namespace Brarovo.CashServer.Services.Authorization
+{
+}
+
+namespace Brarovo.CashServer.Services.CashDrawers
+{
+}
+
+namespace Brarovo.CashServer.Services.CashRegisters
+{
+}
+
+namespace Brarovo.CashServer.Services.Contracts.Menu
+{
+}
+
+namespace Brarovo.CashServer.Services.Cti.OriginationCall
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Authorization
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.BraratroCard
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.BraratroCard5
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.CashDrawers
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.CashDrawers.External
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Default
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.LongRunningOperations.Operation
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Money
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Money.NetSystems
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Operations
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Phones
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Prepay
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Tables
+{
+}
+
+namespace Brarovo.CashServer.Services.Deliveries
+{
+}
+
+namespace Brarovo.CashServer.Services.Devices
+{
+}
+
+namespace Brarovo.CashServer.Services.Discounts
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Orders.Items
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Payments
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Tables
+{
+}
+
+namespace Brarovo.CashServer.Services.FrontEvents
+{
+}
+
+namespace Brarovo.CashServer.Services.KitchenOrders
+{
+}
+
+namespace Brarovo.CashServer.Services.MarkingCodes
+{
+}
+
+namespace Brarovo.CashServer.Services.Model.Front
+{
+}
+
+namespace Brarovo.CashServer.Services.Notification
+{
+}
+
+namespace Brarovo.CashServer.Services.Notifications
+{
+}
+
+namespace Brarovo.CashServer.Services.Operation
+{
+}
+
+namespace Brarovo.CashServer.Services.Orders
+{
+}
+
+namespace Brarovo.CashServer.Services.Orders.Discounts
+{
+}
+
+namespace Brarovo.CashServer.Services.Other
+{
+}
+
+namespace Brarovo.CashServer.Services.Processors
+{
+}
+
+namespace Brarovo.CashServer.Services.Processors.FiscalReceiptPrinters
+{
+}
+
+namespace Brarovo.CashServer.Services.Request
+{
+}
+
+namespace Brarovo.CashServer.Services.Scales
+{
+}
+
+namespace Brarovo.CashServer.Services.Settings
+{
+}
+
+namespace Brarovo.CashServer.Services.Tables
+{
+}
+
+namespace Brarovo.CashServer.Services.Tables.Halls
+{
+}
+
+namespace Brarovo.CashServer.Services.Terminals.TerminalDevices
+{
+}
+
+namespace Brarovo.CashServer.Services.Transport.FileReceiverService
+{
+}
+
+namespace Brarovo.CashServer.Services.Transport.FileSenderService
+{
+}
+
+// More Brarovo.CashServer.Services namespaces only 005's files import (no code under their parent
+// namespace uses their last name, so they hide nothing).
+
+namespace Brarovo.CashServer.Services.Actions
+{
+}
+
+namespace Brarovo.CashServer.Services.CollectibleCards.Exceptions
+{
+}
+
+namespace Brarovo.CashServer.Services.Config.CafeSetup
+{
+}
+
+namespace Brarovo.CashServer.Services.Configs.Cooking
+{
+}
+
+namespace Brarovo.CashServer.Services.Configuration
+{
+}
+
+namespace Brarovo.CashServer.Services.CourseDispatcher.Events.Models
+{
+}
+
+namespace Brarovo.CashServer.Services.CourseDispatcherPreparing.Events
+{
+}
+
+namespace Brarovo.CashServer.Services.CourseDispatcherPreparing.Events.OrderEvents
+{
+}
+
+namespace Brarovo.CashServer.Services.DAL
+{
+}
+
+namespace Brarovo.CashServer.Services.DAL.FlowTypes
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Cheques
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Configs
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Configuration
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Credentials
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.DeliveryRestrictions
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Egais
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Events.EventsData.Cheque
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Exceptions
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.IikoCard51
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.IikoCard51.Contracts
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.LongRunningOperations.Exceptions.ClientSide
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.MainCash
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.MainCash.Types
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.MoneyData.PayInOut
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Orders.Bill
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Orders.Documents
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Orders.Kitchen
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.PriceList.CookingPlaceType
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.ProcessingOrders.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Reports.Converter
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Restaurant
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Stimulsoft
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Stimulsoft.Cheque
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Users.Role
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Configs
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.Payment
+{
+}
+
+namespace Brarovo.CashServer.Services.EntityBuilders.PriceList
+{
+}
+
+namespace Brarovo.CashServer.Services.Exceptions.DeliveryRestrictions
+{
+}
+
+namespace Brarovo.CashServer.Services.Exceptions.PriceList
+{
+}
+
+namespace Brarovo.CashServer.Services.Facades.Kiosks.Payment
+{
+}
+
+namespace Brarovo.CashServer.Services.FrontUpdate.FrontUpdateService
+{
+}
+
+namespace Brarovo.CashServer.Services.Helpers.Orders.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Services.Helpers.Upgrade
+{
+}
+
+namespace Brarovo.CashServer.Services.Hosting.Extensions.DependencyInjection
+{
+}
+
+namespace Brarovo.CashServer.Services.Integration.Loyalty.Payment
+{
+}
+
+namespace Brarovo.CashServer.Services.Jobs.Templates
+{
+}
+
+namespace Brarovo.CashServer.Services.Kitchen.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Services.Localization.Credentials
+{
+}
+
+namespace Brarovo.CashServer.Services.Lst.Client
+{
+}
+
+namespace Brarovo.CashServer.Services.Nomenclature.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Services.Psp.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Services.Psp.Util
+{
+}
+
+namespace Brarovo.CashServer.Services.RFID.Events
+{
+}
+
+namespace Brarovo.CashServer.Services.Statistics.Extensions
+{
+}
+
+namespace Brarovo.CashServer.Services.Validator
 {
 }

@@ -42,6 +42,8 @@ using Account = Brarovo.CashServer.Data.Account;
 using DocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
 using ProductSize = Brarovo.CashServer.Data.ProductSize;
 using User = Brarovo.CashServer.Data.User;
+using IDocumentService = Brarovo.CashServer.Services.Data.IDocumentService;
+using IContainer = Brarovo.CashServer.Services.Data.IContainer;
 
 namespace Brarovo.CashServer.Services
 {

@@ -4,6 +4,7 @@ using IxteMex.Localization.Resources;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using System.Linq;
 using Brarovo.CashServer.Data.FrontEvents;
 using Brarovo.CashServer.Services.Data;
@@ -17,6 +18,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using Brarovo.CashServer.Services.Exceptions;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using static System.FormattableString;
 
 namespace Brarovo.CashServer.Services

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using System.Linq;
 using System.Linq.Expressions;
 using Brarovo.CashServer.Services.Data;
@@ -103,6 +104,7 @@ using Brarovo.CashServer.Services.Queries.DeliveryServices;
 
 using Newtonsoft.Json;
 using Brarovo.Common.Ui;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services
 {

@@ -19,6 +19,8 @@ using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.XmlSerialization;
 using Brarovo.Framework.Data;
+using OrderType = Brarovo.CashServer.Data.Entities.CashServerEntities.OrderType;
+using ExternalDataItem = Brarovo.CashServer.Services.Data.ExternalDataItem;
 
 namespace Brarovo.CashServer.Data.Orders
 {
