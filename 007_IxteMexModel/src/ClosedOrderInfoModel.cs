@@ -29,6 +29,7 @@ namespace IxteMex.Model
 	using Brarovo.Framework.Data;
 	using static Brarovo.CashServer.Services.Extensions.BaseOrderItemExtensions;
 	using static Brarovo.CashServer.Services.Extensions.DishOrderEntryExtensions;
+	using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 	[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "The class will be rewritten")]
 	[System.Diagnostics.DebuggerDisplay("{ToActionLogString()}")]

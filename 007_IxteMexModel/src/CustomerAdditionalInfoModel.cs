@@ -12,6 +12,8 @@ using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using Brarovo.CashServer.Services.Data;
+using Gender = Brarovo.CashServer.Services.Data.Gender;
+using PersonalDataStatus = Brarovo.CashServer.Services.Data.PersonalDataStatus;
 
 namespace IxteMex.Model
 {

@@ -121,6 +121,8 @@ using PermissionsCheckMode = Brarovo.CashServer.Services.PermissionsCheckMode;
 using IAddressModel = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.IAddressModel;
 using IEmailModel = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.IEmailModel;
 using IPhoneModel = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.IPhoneModel;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
 
 namespace IxteMex.Model
 {

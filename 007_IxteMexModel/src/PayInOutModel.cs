@@ -9,6 +9,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common.Currency;
 using JetBrains.Annotations;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Model
 {

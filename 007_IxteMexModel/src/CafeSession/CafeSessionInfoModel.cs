@@ -18,6 +18,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using Brarovo.Framework.Common;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Model.CafeSession {
     internal sealed class CafeSessionInfoModel : DisposableModelBase<CafeSessionInfoModel>, ICafeSessionInfoModel {

@@ -26,6 +26,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reactive.Disposables;
 using System.Windows;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Model.Deliveries
 {

@@ -22,6 +22,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using IxteMex.Model.Orders;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 #endregion
 

@@ -9,6 +9,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Egais;
 using IxteMex.Common.Ui.ValueConverters;
 using Brarovo.Framework.Common.Search;
 using Brarovo.Framework.Common.ObjectPaths;
+using Brarovo.Framework;
 
 namespace IxteMex.Model.Egais {
 

@@ -23,6 +23,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ClientCardBinding;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Sections;
 using IxteMex.Localization.Resources;
+using RateSchedule = Brarovo.CashServer.Services.Data.RateSchedule;
 
 namespace IxteMex.Model.Orders
 {

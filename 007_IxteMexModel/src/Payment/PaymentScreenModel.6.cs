@@ -33,6 +33,7 @@ using IxteMex.Localization.Resources;
 using IxteMex.Model.Ui.Discount;
 using Brarovo.Data;
 using IxteMex.Model.Ui.OrderScreen.Service.Command;
+using OrderInfo = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment.OrderInfo;
 
 namespace IxteMex.Model.Payment {
 	internal sealed partial class PaymentScreenModel : DisposableModelBase<PaymentScreenModel>, IPaymentScreenModel

@@ -23,6 +23,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
 using IxteMex.Localization.Resources;
 using OrdersPaymentInfo = Brarovo.CashServer.Services.OrdersPaymentInfo;
+using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
 
 namespace IxteMex.Model.Payment {
 

@@ -15,6 +15,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Prepay;
 using IxteMex.Model.ValueInput;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.ObjectPaths;
+using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
 
 namespace IxteMex.Model.Prepay {
 	/// <summary>

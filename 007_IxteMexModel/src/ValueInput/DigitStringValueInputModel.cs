@@ -3,7 +3,7 @@ namespace IxteMex.Model.ValueInput
     using Common.Ui;
     using Common.Ui.DependencyTracking;
     using Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
-    using Framework;
+    using Brarovo.Framework;
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Common.ObjectPaths;
     using System;

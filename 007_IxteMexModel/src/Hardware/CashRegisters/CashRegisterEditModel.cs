@@ -15,6 +15,9 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CustomSettings;
 using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
+using CashRegisterCloseEncashmentSetup = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CashRegisters.CashRegisterCloseEncashmentSetup;
+using RestaurantPrintOption = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CashRegisters.RestaurantPrintOption;
+using TaxationSystem = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CashRegisters.TaxationSystem;
 
 namespace IxteMex.Model.Hardware.CashRegisters
 {

@@ -11,6 +11,8 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Settings.CustomReports;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
 using Brarovo.Framework;
 using Brarovo.Framework.Common.Currency;
+using NumberReportParameter = Brarovo.CashServer.Services.Data.Reports.NumberReportParameter;
+using NumberReportParameterKind = Brarovo.CashServer.Services.Data.Reports.NumberReportParameterKind;
 
 namespace IxteMex.Model.Settings.CustomReports
 {
