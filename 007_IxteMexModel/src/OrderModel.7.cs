@@ -25,7 +25,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using Brarovo.Framework.Common;
-using IxteMex.Common.Ui.MvcFramework.View;
+using static IxteMex.Common.Ui.MvcFramework.View;
 using IxteMex.Localization.Resources;
 using Brarovo.CashServer.Services.Data.ProcessStatuses;
 using IxteMex.Common.Ui.InputDevices.Scanners;

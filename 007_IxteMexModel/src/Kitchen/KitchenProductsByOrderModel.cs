@@ -15,7 +15,7 @@ namespace IxteMex.Model.Kitchen
     using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
     using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen;
     using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen.ItemsChanges;
-    using IxteMex.Common.Ui.MvcFramework.View;
+    using static IxteMex.Common.Ui.MvcFramework.View;
     using IxteMex.Localization.Resources;
 
     using Action = System.Action;

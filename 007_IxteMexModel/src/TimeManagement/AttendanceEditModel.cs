@@ -6,7 +6,7 @@ using Brarovo.Framework.Common;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Common.Ui.MvcFramework.View;
+using static IxteMex.Common.Ui.MvcFramework.View;
 
 namespace IxteMex.Model.TimeManagement
 {

@@ -9,7 +9,7 @@ using Brarovo.Framework;
 using Brarovo.Framework.Common;
 using IxteMex.Common.Ui.CustomControls.Numpad;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
-using IxteMex.Common.Ui.MvcFramework.View;
+using static IxteMex.Common.Ui.MvcFramework.View;
 
 namespace IxteMex.Model.ValueInput
 {
