@@ -44,7 +44,7 @@ namespace IxteMex.Model
     {
         #region Methods
 
-        public void MoveSelectedProductsToOrder(IOrderModel targetOrder, ILockedObjectsToken token, IReadOnlyDictionary<IProduct, (IRestaurantSection to, IReadOnlyList<IRestaurantSection> others)> cookingPlaceDictionary)
+        public void MoveSelectedProductsToOrder(IOrderModel targetOrder, ILockedObjectsToken token, IReadOnlyDictionary<IProduct, (IRestaurantSection PreparationPlace, IReadOnlyList<IRestaurantSection> AlternativePreparationPlaces)> cookingPlaceDictionary)
         {
             // Delivery orders are rejected before any lock check or data access.
             if (IsDeliveryOrder)
@@ -225,7 +225,7 @@ namespace IxteMex.Model
             return summaryGuests <= 50;
         }
 
-        public void SetOrderAsTabAndMoveToDefaultTableIfNeed(ILockedObjectsToken token, TablesList targetTables, IReadOnlyDictionary<IProduct, (IRestaurantSection to, IReadOnlyList<IRestaurantSection> others)> cookingPlaceDictionary)
+        public void SetOrderAsTabAndMoveToDefaultTableIfNeed(ILockedObjectsToken token, TablesList targetTables, IReadOnlyDictionary<IProduct, (IRestaurantSection PreparationPlace, IReadOnlyList<IRestaurantSection> AlternativePreparationPlaces)> cookingPlaceDictionary)
         {
             var currentName = Builder.TabName ?? Builder.TryGetBoundCustomerName() ?? string.Empty;
             var newTabName = ViewManager.MessageBox.ShowKeyboardWithCancel(

@@ -115,7 +115,7 @@ namespace IxteMex.Model {
 		/// discounts and customers on this order, then saves both orders together. Both orders must
 		/// be locked by the token. The given order ends with a single new empty guest selected.
 		/// </summary>
-		public void MergeWith(IOrderModel order, ILockedObjectsToken token, IReadOnlyDictionary<IProduct, (IRestaurantSection cookingPlace, IReadOnlyList<IRestaurantSection> trainingCookingPlaces)> cookingPlaceDictionary)
+		public void MergeWith(IOrderModel order, ILockedObjectsToken token, IReadOnlyDictionary<IProduct, (IRestaurantSection PreparationPlace, IReadOnlyList<IRestaurantSection> AlternativePreparationPlaces)> cookingPlaceDictionary)
 		{
 			token.VerifyLock(this, order);
 

@@ -231,7 +231,7 @@ namespace IxteMex.Model {
             }
         }
 
-        [MustUseResult]
+        [MustUseReturnValue]
         private static decimal GetComboItemCost([NotNull] IRootOrderItemBuilder item, [NotNull] IOrderPrices prices) {
             var productItem = item as IProductOrderItemBuilder;
             if (productItem != null) {

@@ -352,7 +352,7 @@ namespace IxteMex.Model
             return currentIndex;
         }
 
-        public void MoveToTables(TableModelsList newTables, ILockedObjectsToken token, IReadOnlyDictionary<IProduct, (IRestaurantSection Stage, IReadOnlyList<IRestaurantSection> CookingPlaces)> cookingPlaceDictionary)
+        public void MoveToTables(TableModelsList newTables, ILockedObjectsToken token, IReadOnlyDictionary<IProduct, (IRestaurantSection PreparationPlace, IReadOnlyList<IRestaurantSection> AlternativePreparationPlaces)> cookingPlaceDictionary)
         {
             if (newTables == null)
             {
