@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Collections.ObjectModel;
 
 namespace Brarovo.Framework.Common
@@ -58,6 +59,20 @@ namespace Brarovo.Framework.Common
                 throw new ArgumentNullException(nameof(pairs));
             foreach (var pair in pairs)
                 target.Add(pair.Key, pair.Value);
+        }
+
+        /// <summary>
+        /// Removes the entries of the keys; keys not there are skipped. The keys are read first, so
+        /// they may come from the dictionary itself.
+        /// </summary>
+        public static void RemoveRange<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, IEnumerable<TKey> keys)
+        {
+            if (dictionary == null)
+                throw new ArgumentNullException(nameof(dictionary));
+            if (keys == null)
+                throw new ArgumentNullException(nameof(keys));
+            foreach (var key in keys.ToList())
+                dictionary.Remove(key);
         }
 
         /// <summary>The dictionary from values to keys; two keys with one value throw.</summary>

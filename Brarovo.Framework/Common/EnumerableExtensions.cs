@@ -108,45 +108,6 @@ namespace Brarovo.Framework.Common
         /// <summary>Whether the sequence has no more than <paramref name="count"/> items (reads one past it at most).</summary>
         public static bool AtMost<T>(this IEnumerable<T> items, int count) => items.Take(count + 1).Count() <= count;
 
-        /// <summary>The sequence without its last <paramref name="count"/> items.</summary>
-        public static IEnumerable<T> SkipLast<T>(this IEnumerable<T> items, int count)
-        {
-            var buffer = new Queue<T>();
-            foreach (var item in items)
-            {
-                buffer.Enqueue(item);
-                if (buffer.Count > count)
-                {
-                    yield return buffer.Dequeue();
-                }
-            }
-        }
-
-        /// <summary>All the items with the greatest key (every tie, in source order).</summary>
-        public static IEnumerable<T> MaxBy<T, TKey>(this IEnumerable<T> items, Func<T, TKey> keySelector)
-        {
-            var comparer = Comparer<TKey>.Default;
-            var maxima = new List<T>();
-            var maxKey = default(TKey);
-            foreach (var item in items)
-            {
-                var key = keySelector(item);
-                var order = maxima.Count == 0 ? 1 : comparer.Compare(key, maxKey);
-                if (order > 0)
-                {
-                    maxima.Clear();
-                    maxKey = key;
-                }
-
-                if (order >= 0)
-                {
-                    maxima.Add(item);
-                }
-            }
-
-            return maxima;
-        }
-
         /// <summary>
         /// The items in pages of pageSize items each, in source order; the last page may be
         /// shorter.

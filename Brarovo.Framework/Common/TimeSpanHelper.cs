@@ -7,5 +7,12 @@ namespace Brarovo.Framework.Common
         /// <summary>The time span rounded to the nearest whole minute (half a minute rounds away from zero).</summary>
         public static TimeSpan RoundToMinutes(this TimeSpan timeSpan) =>
             TimeSpan.FromMinutes(Math.Round(timeSpan.TotalMinutes, MidpointRounding.AwayFromZero));
+
+        /// <summary>The time span rounded up to a whole minute (10 min 20 s gives 11 min; a whole minute stays).</summary>
+        public static TimeSpan CeilToMinutes(this TimeSpan timeSpan)
+        {
+            var rest = timeSpan.Ticks % TimeSpan.TicksPerMinute;
+            return rest > 0 ? new TimeSpan(timeSpan.Ticks - rest + TimeSpan.TicksPerMinute) : new TimeSpan(timeSpan.Ticks - rest);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Brarovo.CashServer.Agent.PowerDevice;
 using Brarovo.CashServer.Data;
 using Brarovo.CashServer.Services.Data;

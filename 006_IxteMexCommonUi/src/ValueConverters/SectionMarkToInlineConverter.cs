@@ -34,26 +34,26 @@ namespace IxteMex.Common.Ui.ValueConverters
                 FontStretch = FontStretches.Expanded
             };
             // Strikeout is set on the outer span as a decoration, not as a nested element.
-            if ((markXmlDto.Font.Style & FontStyleValue.StrikeOut) > 0)
+            if ((markXmlDto.Font.Style & XmlFontStyle.Strikeout) > 0)
                 span.TextDecorations.Add(TextDecorations.Strikethrough);
 
             // Italic, bold and underline nest inside one another in this order, and the text goes
             // into the innermost one; the outer span is returned so its font and colour apply to
             // all of them.
             var sum = span;
-            if ((markXmlDto.Font.Style & FontStyleValue.Italic) > 0)
+            if ((markXmlDto.Font.Style & XmlFontStyle.Italic) > 0)
             {
                 Italic italic = new Italic();
                 sum.Inlines.Add(italic);
                 sum = italic;
             }
-            if ((markXmlDto.Font.Style & FontStyleValue.Bold) > 0)
+            if ((markXmlDto.Font.Style & XmlFontStyle.Bold) > 0)
             {
                 Bold bold = new Bold();
                 sum.Inlines.Add(bold);
                 sum = bold;
             }
-            if ((markXmlDto.Font.Style & FontStyleValue.Underline) > 0)
+            if ((markXmlDto.Font.Style & XmlFontStyle.Underlined) > 0)
             {
                 Underline underline = new Underline();
                 sum.Inlines.Add(underline);

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading.Tasks;
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Common;

@@ -62,6 +62,15 @@ namespace Brarovo.Framework.Common.XmlSerialization
         }
 
         /// <summary>
+        /// A copy of the value made by writing it and reading it back, the entities it refers to
+        /// copied too (a second reference to one entity stays one copy).
+        /// </summary>
+        public static T DeepClone<T>(this T value)
+        {
+            return SerializersManager.GetSerializer<T>().DeepClone(value, true, new DeserializationContext());
+        }
+
+        /// <summary>
         /// Reads the element the reader is on (or the document's root element) as a
         /// <paramref name="type"/>; entities are resolved through <paramref name="context"/>.
         /// </summary>

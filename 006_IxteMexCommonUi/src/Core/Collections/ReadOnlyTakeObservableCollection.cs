@@ -112,7 +112,7 @@ namespace IxteMex.Common.Ui.Core.Collections
             if (prevCount <= maxCount && newCount <= maxCount)
                 OnCollectionChanged(args);
             else
-                OnCollectionChanged(Brarovo.Framework.Common.NotifyCollectionChanged.Reset);
+                OnCollectionChanged(NotifyCollectionChanged.Reset);
         }
 
         protected override T GetItem(int index)

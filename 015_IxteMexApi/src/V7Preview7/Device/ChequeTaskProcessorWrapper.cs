@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using qs = Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using IxteMex.Api.V7Preview7.Data;

@@ -1,6 +1,7 @@
 #region
 
 using System;
+using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using IxteMex.Api.Data.Device;
