@@ -7,10 +7,33 @@ namespace Brarovo.Framework.Common
     public static class TaskUtils
     {
         /// <summary>A finished task with the result; <paramref name="state"/> is its AsyncState (for Begin/End methods).</summary>
-        public static Task<T> ToCompletedTask<T>(T result, object state = null)
+        public static Task<T> ToCompletedTask<T>(this T result, object state = null)
         {
             var source = new TaskCompletionSource<T>(state);
             source.SetResult(result);
+            return source.Task;
+        }
+
+        /// <summary>
+        /// A task that ends as <paramref name="task"/> ends (same result, fault or cancellation) and
+        /// carries <paramref name="state"/> as its AsyncState.
+        /// </summary>
+        public static Task<T> WrapWithState<T>(this Task<T> task, object state)
+        {
+            if (task == null)
+                throw new ArgumentNullException(nameof(task));
+            var source = new TaskCompletionSource<T>(state);
+            task.ContinueWith(
+                ended =>
+                {
+                    if (ended.IsFaulted)
+                        source.SetException(ended.Exception.InnerExceptions);
+                    else if (ended.IsCanceled)
+                        source.SetCanceled();
+                    else
+                        source.SetResult(ended.Result);
+                },
+                TaskContinuationOptions.ExecuteSynchronously);
             return source.Task;
         }
 
