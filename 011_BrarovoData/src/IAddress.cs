@@ -28,6 +28,12 @@ namespace Brarovo.Data
 
         string AdditionalInfo { get; }
 
+        /// <summary>Title shown for the address in search hints.</summary>
+        string HintTitle { get; }
+
+        /// <summary>Line shown under the hint title.</summary>
+        string HintSubtitle { get; }
+
         Street Street { get; }
     }
 }

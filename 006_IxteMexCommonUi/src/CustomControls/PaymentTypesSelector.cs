@@ -68,7 +68,7 @@ namespace IxteMex.Common.Ui.CustomControls {
             {
                 switch (externalFiscalPaymentTypeGroup)
                 {
-                    case ExternalFiscalPaymentTypeGroup.BankCard:
+                    case ExternalFiscalPaymentTypeGroup.Card:
                         CurrentPaymentGroup = PaymentGroup.CARD;
                         return;
                     case ExternalFiscalPaymentTypeGroup.NonCash:

@@ -178,19 +178,19 @@ namespace IxteMex.Common.Ui.ValueConverters
         {
             switch (key)
             {
-                case ChequeTransferType.FullPrepayment:
+                case ChequeTransferType.Advance100:
                     return CashPageLocalResources.CorrectionChequeTransferTypeFullPrepayment;
-                case ChequeTransferType.PatrialPrepayment:
+                case ChequeTransferType.AdvanceNo100:
                     return CashPageLocalResources.CorrectionChequeTransferTypePatrialPrepayment;
-                case ChequeTransferType.Advance:
+                case ChequeTransferType.PREPAY_PAYMENT:
                     return CashPageLocalResources.CorrectionChequeTransferTypeAdvance;
-                case ChequeTransferType.FullPayment:
+                case ChequeTransferType.PAYMENT:
                     return CashPageLocalResources.CorrectionChequeTransferTypeFullPayment;
-                case ChequeTransferType.PatrialCredit:
+                case ChequeTransferType.PostpayInSomeChequeSales:
                     return CashPageLocalResources.CorrectionChequeTransferTypePatrialCredit;
-                case ChequeTransferType.Credit:
+                case ChequeTransferType.PostpayInAllChequeSales:
                     return CashPageLocalResources.CorrectionChequeTransferTypeCredit;
-                case ChequeTransferType.RepaymentOfCredit:
+                case ChequeTransferType.PAYMENT_CREDIT:
                     return CashPageLocalResources.CorrectionChequeTransferTypeRepaymentOfCredit;
             }
 

@@ -22,9 +22,9 @@ namespace IxteMex.Common.Ui.ValueConverters
         {
             switch (key)
             {
-                case CorrectionReason.Independently:
+                case CorrectionReason.OwnInitiative:
                     return CashPageLocalResources.CorrectionChequeTypeIndependently;
-                case CorrectionReason.ByInstruction:
+                case CorrectionReason.Warrant:
                     return CashPageLocalResources.CorrectionChequeTypeByInstruction;
                 default:
                     throw new InvalidEnumArgumentException(String.Format("CorrectionChequeType.{0} has no converter option.", key));

@@ -16,9 +16,9 @@ namespace IxteMex.Common.Ui.ValueConverters {
 				case DeliveryStatus.New:
 				case DeliveryStatus.Unconfirmed:
 					return true;
-				case DeliveryStatus.WaitingTimeToCook:
-				case DeliveryStatus.TimeToCook:
-				case DeliveryStatus.TimeToCookExceeded:
+				case DeliveryStatus.Waiting:
+				case DeliveryStatus.OnWay:
+				case DeliveryStatus.Delivered:
 				case DeliveryStatus.Closed:
 				case DeliveryStatus.Cancelled:
 					return false;

@@ -17,11 +17,11 @@ namespace IxteMex.Common.Ui.ValueConverters {
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
 			var containerType = (InventoryMode)value;
 			switch (containerType) {
-				case InventoryMode.Waighing:
+				case InventoryMode.ContainerWeighting:
 					return DocumentsCirculationLocalResources.ContainerWeightingTypeName;
-				case InventoryMode.CountingContainers:
+				case InventoryMode.ContainersCounting:
 					return DocumentsCirculationLocalResources.ContainersCountingTypeName;
-				case InventoryMode.AmountAccounting:
+				case InventoryMode.UnitsCalculating:
 					return DocumentsCirculationLocalResources.UnitsCalculatingTypeName;
 				default:
 					throw new ArgumentOutOfRangeException();

@@ -41,7 +41,7 @@ namespace IxteMex.Common.Ui.ValueConverters {
 				// These two are real members but have no label and throw NotSupportedException.
 				// Values outside the enum throw ArgumentOutOfRangeException instead, so callers
 				// see two different exception types.
-				case DocumentType.OlapAssemblyCharge:
+				case DocumentType.Sale:
 				case DocumentType.Unknown:
 					throw new NotSupportedException($"Document of type {documentType} is not supported");
 				default:

@@ -21,7 +21,7 @@ namespace IxteMex.Common.Ui.ValueConverters
                     return BrdLocalResources.GenderFemale;
                 case Gender.Male:
                     return BrdLocalResources.GenderMale;
-                case Gender.Unknown:
+                case Gender.NotSelected:
                     return BrdLocalResources.GenderNotSelected;
                 default:
                     // Unlisted enum values throw, so adding a Gender member needs a case here.

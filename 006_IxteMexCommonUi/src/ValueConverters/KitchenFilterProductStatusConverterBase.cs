@@ -44,18 +44,19 @@ namespace IxteMex.Common.Ui.ValueConverters
 
         /// <summary>
         /// Filter values are translated to cooking statuses because resource keys are named after
-        /// the cooking status, for example ServedItem maps to Done.
+        /// the cooking status, for example ReadyForServing maps to CookingCompleted.
         /// </summary>
         private static readonly Dictionary<KitchenProductStatusFilter, KitchenProductCookingStatus> FilterStatusToCookingStatus = new Dictionary<KitchenProductStatusFilter, KitchenProductCookingStatus>
         {
-            { KitchenProductStatusFilter.TodoItem,     KitchenProductCookingStatus.Todo },
-            { KitchenProductStatusFilter.CookingItem,  KitchenProductCookingStatus.Cooking },
-            { KitchenProductStatusFilter.ReadyItem,    KitchenProductCookingStatus.Ready },
-            { KitchenProductStatusFilter.WaitingItem,  KitchenProductCookingStatus.Waiting },
-            { KitchenProductStatusFilter.ServedItem,   KitchenProductCookingStatus.Done },
-            { KitchenProductStatusFilter.VoidItem,     KitchenProductCookingStatus.Void },
-            { KitchenProductStatusFilter.ReturnedItem, KitchenProductCookingStatus.Returned },
-            { KitchenProductStatusFilter.ErrorItem,    KitchenProductCookingStatus.Error },
+            { KitchenProductStatusFilter.Queued,          KitchenProductCookingStatus.Queued },
+            { KitchenProductStatusFilter.ReadyForCooking, KitchenProductCookingStatus.ReadyForCooking },
+            { KitchenProductStatusFilter.Cooking1,        KitchenProductCookingStatus.Cooking1 },
+            { KitchenProductStatusFilter.Cooking2,        KitchenProductCookingStatus.Cooking2 },
+            { KitchenProductStatusFilter.Cooking3,        KitchenProductCookingStatus.Cooking3 },
+            { KitchenProductStatusFilter.Cooking4,        KitchenProductCookingStatus.Cooking4 },
+            { KitchenProductStatusFilter.ReadyForServing, KitchenProductCookingStatus.CookingCompleted },
+            { KitchenProductStatusFilter.Served,          KitchenProductCookingStatus.Served },
+            { KitchenProductStatusFilter.Cancelled,       KitchenProductCookingStatus.Cancelled },
         };
 
         /// <summary>

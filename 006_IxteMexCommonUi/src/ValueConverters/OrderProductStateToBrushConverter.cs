@@ -20,18 +20,18 @@ namespace IxteMex.Common.Ui.ValueConverters
             var orderProductState = (OrderProductState)value;
 
             switch (orderProductState) {
-                case OrderProductState.New:
+                case OrderProductState.Added:
                     return ThemeManager.TableStatus_New;
-                case OrderProductState.PrintedFiscal:
-                case OrderProductState.PrintedNonfiscal:
+                case OrderProductState.PrintedNotCooking:
                     return ThemeManager.TableStatus_HasPrintedDishes;
-                // Cooking and cooked both use the ready colour here.
-                case OrderProductState.Cooking:
-                case OrderProductState.Cooked:
+                // Cooking, cooked and packed all use the ready colour here.
+                case OrderProductState.CookingStarted:
+                case OrderProductState.CookingCompleted:
+                case OrderProductState.Packed:
                     return ThemeManager.TableStatus_HasReadyDishes;
-                // Served and HasNotCooked share one brush in this converter.
+                // Served and InBill share one brush in this converter.
                 case OrderProductState.Served:
-                case OrderProductState.HasNotCooked:
+                case OrderProductState.InBill:
                     return ThemeManager.TableStatus_HasServedDishes;
                 // An unknown state throws, so any new state needs a case here.
                 default:

@@ -15,7 +15,7 @@ namespace IxteMex.Common.Ui.ValueConverters
     internal sealed class OrderProductStateToTableBrushConverter : IValueConverter
     {
         /// <summary>
-        /// Same mapping as the dish-state brush converter except for HasNotCooked; the cast throws
+        /// Same mapping as the dish-state brush converter except for InBill; the cast throws
         /// on null or a non-enum value.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
@@ -23,19 +23,19 @@ namespace IxteMex.Common.Ui.ValueConverters
             var orderProductState = (OrderProductState)value;
 
             switch (orderProductState) {
-                case OrderProductState.New:
+                case OrderProductState.Added:
                     return ThemeManager.TableStatus_New;
-                case OrderProductState.PrintedFiscal:
-                case OrderProductState.PrintedNonfiscal:
+                case OrderProductState.PrintedNotCooking:
                     return ThemeManager.TableStatus_HasPrintedDishes;
-                case OrderProductState.Cooking:
-                case OrderProductState.Cooked:
+                case OrderProductState.CookingStarted:
+                case OrderProductState.CookingCompleted:
+                case OrderProductState.Packed:
                     return ThemeManager.TableStatus_HasReadyDishes;
                 case OrderProductState.Served:
                     return ThemeManager.TableStatus_HasServedDishes;
-                // Here HasNotCooked gets the precheque order colour rather than the served one,
+                // Here InBill gets the precheque order colour rather than the served one,
                 // which is how this converter tells the two apart.
-                case OrderProductState.HasNotCooked:
+                case OrderProductState.InBill:
                     return ThemeManager.TableStatus_OrderPrecheque;
                 // An unknown state throws, so any new state needs a case here.
                 default:

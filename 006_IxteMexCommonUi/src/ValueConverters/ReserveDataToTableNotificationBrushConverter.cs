@@ -65,7 +65,7 @@ namespace IxteMex.Common.Ui.ValueConverters
             var associatedOrder = values[3] as IOpenedOrderInfoModel;
 
             // A banquet not yet performed never shows an alert, whatever the time status.
-            if (type == ReserveType.Banquet && status == ReserveStatus.NotPerformed)
+            if (type == ReserveType.Banquet && status == ReserveStatus.New)
             {
                 return Brushes.Transparent;
             }

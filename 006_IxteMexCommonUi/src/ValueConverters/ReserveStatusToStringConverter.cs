@@ -46,16 +46,16 @@ namespace IxteMex.Common.Ui.ValueConverters
             // cause throws in every case.
             switch (reserveCancelCause)
             {
-                case ReserveCancelCause.GuestLeft:
+                case ReserveCancelCause.Left:
                     // Guest-left wording depends on whether this is a reserve or a banquet.
                     cancelCauseString = reserveType == ReserveType.Reserve
                         ? BrdLocalResources.ReserveGuestLeft
                         : BrdLocalResources.BanquetGuestLeft;
                     break;
-                case ReserveCancelCause.GuestNotArrived:
+                case ReserveCancelCause.NotArrived:
                     cancelCauseString = BrdLocalResources.GuestNotArrived;
                     break;
-                case ReserveCancelCause.GuestRefused:
+                case ReserveCancelCause.Refused:
                     cancelCauseString = BrdLocalResources.GuestRefused;
                     break;
                 case ReserveCancelCause.Other:
@@ -66,8 +66,8 @@ namespace IxteMex.Common.Ui.ValueConverters
             }
 
             // Each result starts with a space, so the text can follow other text directly.
-            if (status != ReserveStatus.Cancelled) return $" {reserveStatus}";
-            if (reserveCancelCause != ReserveCancelCause.GuestLeft)
+            if (status != ReserveStatus.Closed) return $" {reserveStatus}";
+            if (reserveCancelCause != ReserveCancelCause.Left)
             {
                 return $" {reserveStatus} ({cancelCauseString})";
             }

@@ -15,6 +15,7 @@ using IxteMex.Common.MvcFramework.ModelInterfaces;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using IDeliveryService = Brarovo.CashServer.Services.IDeliveryService;
 using IDiscountService = Brarovo.CashServer.Services.IDiscountService;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Common.MvcFramework
 {
@@ -161,7 +162,7 @@ namespace IxteMex.Common.MvcFramework
                 // reported as Paid.
                 if (delivery.SessionId == sessionId &&
                     delivery.Status == OrderStatus.CLOSED &&
-                    delivery.Delivery.Status.In(DeliveryStatus.SentForDelivery, DeliveryStatus.Delivered, DeliveryStatus.Closed))
+                    delivery.Delivery.Status.In(DeliveryStatus.OnWay, DeliveryStatus.Delivered, DeliveryStatus.Closed))
                 {
                     result.Add(new OrderDeliveryCloseInfoResult(OrderDeliveryCloseInfoStatus.Paid));
                     checkedOrdersIds.Add(delivery.Id);
@@ -175,7 +176,7 @@ namespace IxteMex.Common.MvcFramework
                     if (!checkedOrdersIds.Contains(delivery.Id) &&
                         delivery.Status.In(OrderStatus.NEW, OrderStatus.BILL))
                     {
-                        // True when any confirmed item, or any whose prepayment failed to be
+                        // True when any processed item, or any whose prepayment failed to be
                         // removed on storno, is of a type that prints a cheque and has a positive
                         // sum.
                         bool hasOnlyFiscalPrepayItems = delivery.GetPrepayItems()
@@ -183,7 +184,7 @@ namespace IxteMex.Common.MvcFramework
                             .Concat(delivery.GetPaymentItems())
                             .Any(p =>
                             {
-                                if (p.Status == PaymentItemStatus.Confirmed ||
+                                if (p.Status == PaymentItemStatus.Processed ||
                                     p.FailedToRemovePrepayOnStorno)
                                 {
                                     if (p.Type.PrintCheque)
@@ -239,11 +240,11 @@ namespace IxteMex.Common.MvcFramework
                 if ((!checkedOrdersIds.Contains(order.Id)) &&
                     order.Status.In(OrderStatus.NEW, OrderStatus.BILL))
                 {
-                    // A delivery needs a forced close once it is past Processing. While it is
+                    // A delivery needs a forced close once it is past New. While it is
                     // still processing, it needs one if its processing status is not a cooking
                     // status. With no processing status, a precheque time or any item at least
                     // partially cooked is enough.
-                    bool isForceCloseCouldBeRequired = order.Delivery.Status != DeliveryStatus.Processing ||
+                    bool isForceCloseCouldBeRequired = order.Delivery.Status != DeliveryStatus.New ||
                                                         (order.ProcessingStatus.HasValue ? !cookingStatuses.Contains(order.ProcessingStatus.Value) :
                                                             order.PrechequeTime.HasValue || orderService.GetIncludedItems(order)
                                                                 .Any(item => item.CalculateItemState(order.Status) >= OrderItemState.PARTIALLY_COOKED));

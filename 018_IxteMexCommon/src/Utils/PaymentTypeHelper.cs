@@ -14,7 +14,7 @@ namespace IxteMex.Common.Utils
         /// </summary>
         /// <param name="item">Тип оплаты.</param>
         /// <param name="targetGroup">Выбираемая группа типов оплат.</param>
-        public static bool IsEnabledPaymentType(IPaymentType item, PaymentGroup targetGroup)
+        public static bool IsEnabledPaymentType(this IPaymentType item, PaymentGroup targetGroup)
         {
             // Non-external types, or external ones that print no cheque, are allowed only in their
             // own payment group.
@@ -27,7 +27,7 @@ namespace IxteMex.Common.Utils
             // belong to CARD, non-cash ones to NON_CASH, whatever their own group.
             switch (item.GetExternalFiscalPaymentTypeGroup())
             {
-                case ExternalFiscalPaymentTypeGroup.Cash:
+                case ExternalFiscalPaymentTypeGroup.Default:
                     return item.PaymentGroup == targetGroup;
 
                 case ExternalFiscalPaymentTypeGroup.Card:

@@ -68,12 +68,12 @@ namespace IxteMex.Common.Ui.Core.AuthCardParser
             switch (usersToAuthorize.Count)
             {
                 case 0:
-                    throw new CardParserException(UserAuthorizationFailReason.NoUsersToAuthorize);
+                    throw new CardParserException(UserAuthorizationFailReason.CardNotFound);
                 case 1:
                     var userToAuthorize = usersToAuthorize.Single();
                     return new AuthCard(userToAuthorize);
                 default:
-                    throw new CardParserException(UserAuthorizationFailReason.TooManyUsersToAuthorize);
+                    throw new CardParserException(UserAuthorizationFailReason.AmbiguousCardNumber);
             }
         }
     }

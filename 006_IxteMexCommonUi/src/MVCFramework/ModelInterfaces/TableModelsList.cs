@@ -134,7 +134,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
 		{
 			return (from reserve in from table in this.tables
 			select table.NearestReserve into reserve
-			where reserve != null && reserve.Status == ReserveStatus.Confirmed && reserve.RemindTimeComes
+			where reserve != null && reserve.Status == ReserveStatus.New && reserve.RemindTimeComes
 			select reserve
 			orderby reserve.DateTime
 			select reserve).FirstOrDefault((IReserveModel reserve) => this.Equals(reserve.Tables) || this.tables.Any(new Func<ITableModel, bool>(reserve.Tables.Contains)));

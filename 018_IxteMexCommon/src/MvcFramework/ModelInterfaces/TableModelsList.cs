@@ -123,7 +123,7 @@ namespace IxteMex.Common.MVCFramework.ModelInterfaces
     {
       // Considers only confirmed bookings whose reminder time has come, earliest first, and keeps
       // the first that covers this whole set or shares any table with it.
-      return tables.Select(table => table.NearestReserve).Where(reserve => reserve != null && reserve.Status == ReserveStatus.Confirmed && reserve.RemindTimeComes).OrderBy(reserve => reserve.DateTime).FirstOrDefault(reserve => Equals(reserve.Tables) || tables.Any(reserve.Tables.Contains));
+      return tables.Select(table => table.NearestReserve).Where(reserve => reserve != null && reserve.Status == Reserves.ReserveStatus.New && reserve.RemindTimeComes).OrderBy(reserve => reserve.DateTime).FirstOrDefault(reserve => Equals(reserve.Tables) || tables.Any(reserve.Tables.Contains));
     }
 
     public bool Equals(IReadOnlyList<ITableModel> other)

@@ -91,9 +91,10 @@ namespace IxteMex.Common.Selectors
 				// Item types other than Rectangle and Ellipse fall through to the checks below.
 				switch (schemaItem.Type)
 				{
-					case ItemType.Rectangle:
+					case ItemType.RECATNGLE:
 						return RectangleStyle;
-					case ItemType.Ellipse:
+					case ItemType.ROUND:
+					case ItemType.OVAL:
 						return EllipseStyle;
 				}
 			}

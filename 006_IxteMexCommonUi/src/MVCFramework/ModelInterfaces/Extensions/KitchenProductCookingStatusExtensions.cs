@@ -15,31 +15,32 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions
     {
         #region ToKitchenProductStatusFilter
         /// <summary>
-        /// Maps each cooking status one-to-one onto the filter value of the same name; a status
+        /// Maps each cooking status one-to-one onto the filter value of the same name (CookingCompleted onto
+        /// ReadyForServing); a status
         /// added to the enum must be added here or it throws.
         /// </summary>
         public static KitchenProductStatusFilter ToKitchenProductStatusFilter(this KitchenProductCookingStatus kitchenProductStatus)
         {
             switch (kitchenProductStatus)
             {
-                case KitchenProductCookingStatus.NotConfirmed:
-                    return KitchenProductStatusFilter.NotConfirmed;
-                case KitchenProductCookingStatus.NotPrinted:
-                    return KitchenProductStatusFilter.NotPrinted;
-                case KitchenProductCookingStatus.WaitingForCooking:
-                    return KitchenProductStatusFilter.WaitingForCooking;
-                case KitchenProductCookingStatus.Cooking:
-                    return KitchenProductStatusFilter.Cooking;
-                case KitchenProductCookingStatus.ReadyForServing:
+                case KitchenProductCookingStatus.Queued:
+                    return KitchenProductStatusFilter.Queued;
+                case KitchenProductCookingStatus.ReadyForCooking:
+                    return KitchenProductStatusFilter.ReadyForCooking;
+                case KitchenProductCookingStatus.Cooking1:
+                    return KitchenProductStatusFilter.Cooking1;
+                case KitchenProductCookingStatus.Cooking2:
+                    return KitchenProductStatusFilter.Cooking2;
+                case KitchenProductCookingStatus.Cooking3:
+                    return KitchenProductStatusFilter.Cooking3;
+                case KitchenProductCookingStatus.Cooking4:
+                    return KitchenProductStatusFilter.Cooking4;
+                case KitchenProductCookingStatus.CookingCompleted:
                     return KitchenProductStatusFilter.ReadyForServing;
                 case KitchenProductCookingStatus.Served:
                     return KitchenProductStatusFilter.Served;
-                case KitchenProductCookingStatus.Removed:
-                    return KitchenProductStatusFilter.Removed;
-                case KitchenProductCookingStatus.Deleted:
-                    return KitchenProductStatusFilter.Deleted;
-                case KitchenProductCookingStatus.WrittenOff:
-                    return KitchenProductStatusFilter.WrittenOff;
+                case KitchenProductCookingStatus.Cancelled:
+                    return KitchenProductStatusFilter.Cancelled;
                 default:
                     // Unknown or new statuses fail loudly instead of falling into some filter
                     // silently.

@@ -13,10 +13,10 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions
     {
         public static string GetStatusString(this KitchenProductStatus kitchenProductStatus)
         {
-            // Deleted and written-off items, items without urgency, and the
+            // Cancelled items, items without urgency, and the
             // lateness-indication-disabled setting all give the bare cooking status; otherwise
             // urgency is appended, e.g. "Cooking_" followed by the urgency value.
-            return kitchenProductStatus.CookingStatus == KitchenProductCookingStatus.Deleted || kitchenProductStatus.CookingStatus == KitchenProductCookingStatus.WrittenOff 
+            return kitchenProductStatus.CookingStatus == KitchenProductCookingStatus.Cancelled
                      || !kitchenProductStatus.UrgencyStatus.HasValue || ServiceFactory.Instance.Config.KitchenSettings.DisableLatenessIndication
                 ? kitchenProductStatus.CookingStatus.ToString() 
                 : kitchenProductStatus.CookingStatus + "_" + kitchenProductStatus.UrgencyStatus;

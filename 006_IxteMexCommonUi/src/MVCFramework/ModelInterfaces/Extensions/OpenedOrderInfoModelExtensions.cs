@@ -44,7 +44,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions
 
             // In cafeteria routine or tab mode the list narrows further to the current user's own
             // orders that have no tab name.
-            if ((ModelFactoryBase.Instance.GroupSettings.Routine == CashServerRoutine.CafeteriaLogic)
+            if ((ModelFactoryBase.Instance.GroupSettings.Routine == CashServerRoutine.FastFood)
                 || (ModelFactoryBase.Instance.GroupSettings.IsTabMode))
             {
                 // Compares user references, so it depends on both sides holding the same user

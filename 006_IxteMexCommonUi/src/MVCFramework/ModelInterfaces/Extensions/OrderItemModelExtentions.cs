@@ -106,13 +106,13 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions
         }
 
         /// <summary>
-        /// Maps each kind of item to its state; null and unknown kinds give NotSet.
+        /// Maps each kind of item to its state; null and unknown kinds give Added.
         /// </summary>
         public static OrderProductState GetState(this IOrderItemModel item)
         {
             if (item == null)
             {
-                return OrderProductState.NotSet;
+                return OrderProductState.Added;
             }
 
             switch (item)
@@ -141,7 +141,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions
                 case IOrderItemZeroAmountModifierModelBase zeroAmountModifierModelBase:
                     return zeroAmountModifierModelBase.State;
                 default:
-                    return OrderProductState.NotSet;
+                    return OrderProductState.Added;
             }
         }
 
@@ -349,9 +349,9 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions
                     {
                         return false;
                     }
-                    // Splitting needs more than 0.001 of quantity, a state before Billed, and no
+                    // Splitting needs more than 0.001 of quantity, a state before InBill, and no
                     // per-unit marking; e.g. an amount of 0.001 is refused.
-                    return itemWithDish.Amount > 0.001m && itemWithDish.State < OrderProductState.Billed && !item.IsCommodityMarkableProductPerUnit();
+                    return itemWithDish.Amount > 0.001m && itemWithDish.State < OrderProductState.InBill && !item.IsCommodityMarkableProductPerUnit();
                 case IOrderItemCompoundModel compound:
                     // For a compound the mark check is made on the dish of its primary component.
                     if (ServiceFactory.Instance.License.IsMultiQtyMarksActive &&
@@ -359,7 +359,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions
                     {
                         return false;
                     }
-                    return compound.Amount > 0.001m && compound.State < OrderProductState.Billed && !compound.IsCommodityMarkSetPerUnit();
+                    return compound.Amount > 0.001m && compound.State < OrderProductState.InBill && !compound.IsCommodityMarkSetPerUnit();
             }
 
             return false;

@@ -23,7 +23,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions
 		{
 			// Only waiting, not-deleted products of exactly this course start a mix group.
 			var products = order.NotDeletedProducts.OfType<IOrderItemProductModel>()
-				.Where(p => p.State == OrderProductState.Waiting)
+				.Where(p => p.State == OrderProductState.Added)
 				.Where(p => p.Course == course);
 
 			// A mix group spanning several courses is emitted only for its lowest course, so it is
@@ -36,7 +36,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions
 								select singleProduct.ProductOrderItem;
 
 			var compounds = from product in order.NotDeletedProductsWithCompounds.OfType<IOrderItemCompoundModel>()
-							where product.State == OrderProductState.Waiting
+							where product.State == OrderProductState.Added
 							where product.Course == course
 							select product.CompoundOrderItem;
 

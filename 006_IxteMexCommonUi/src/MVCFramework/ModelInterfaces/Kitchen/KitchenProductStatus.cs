@@ -17,7 +17,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen
         /// <summary>
         /// Returns default status.
         /// </summary>
-        public static KitchenProductStatus Default => GetOrCreate(KitchenProductCookingStatus.NotStarted, null);
+        public static KitchenProductStatus Default => GetOrCreate(KitchenProductCookingStatus.Queued, null);
 
         /// <summary>
         /// Cooking status.
