@@ -298,7 +298,7 @@ namespace IxteMex.Controllers
                 throw new InvalidOperationException("Only banquet start can be cancelled");
             }
 
-            if (Reserve.Status != ReserveStatus.Arrived)
+            if (Reserve.Status != ReserveStatus.Eating)
             {
                 throw new InvalidOperationException($"Cannot cancel start of banquet in status {Reserve.Status}");
             }
@@ -792,9 +792,9 @@ namespace IxteMex.Controllers
 
         private void ReserveGuestCame(IUser authUser)
         {
-            // For a confirmed reserve, "guest came" instead restores the reserve to pending and
+            // For a closed reserve, "guest came" instead restores the reserve to new and
             // does not open an order.
-            if (Reserve.Type == ReserveType.Reserve && Reserve.Status == ReserveStatus.Confirmed)
+            if (Reserve.Type == ReserveType.Reserve && Reserve.Status == ReserveStatus.Closed)
             {
                 TryToRestoreReserve();
                 return;
@@ -940,7 +940,7 @@ namespace IxteMex.Controllers
                 }
             }
             
-            Reserve.Status = ReserveStatus.Pending;
+            Reserve.Status = ReserveStatus.New;
             Reserve.IsReserveRestored = true;
         }
 
@@ -1028,9 +1028,9 @@ namespace IxteMex.Controllers
 
         private bool CheckStartDate()
         {
-            // Only a pending reserve whose start time has passed asks for confirmation; arrived or
+            // Only a new reserve whose start time has passed asks for confirmation; eating or
             // other statuses always continue.
-            if (Reserve.Status == ReserveStatus.Pending && DateTime.Now > Reserve.DateTime)
+            if (Reserve.Status == ReserveStatus.New && DateTime.Now > Reserve.DateTime)
             {
                 if (!Controller.MessageBox.ShowOkCancel(BrdLocalResources.IncorrectStartDateMessage,
                     CommonUILocalResources.Attention))
@@ -1147,9 +1147,9 @@ namespace IxteMex.Controllers
 
                     order.SetReserveId(Reserve.Id, token);
 
-                    // A pending reserve should not have a served order yet, so any real waiter on
+                    // A new reserve should not have a served order yet, so any real waiter on
                     // the attached order is replaced with the null waiter and the user is told.
-                    if (Reserve.Status == ReserveStatus.Pending
+                    if (Reserve.Status == ReserveStatus.New
                         && oldReserveOrder.Waiter != Controller.ModelFactory.NullWaiter)
                     {
                         order.ChangeWaiter(

@@ -28,7 +28,7 @@ namespace IxteMex.Common.Ui.ValueConverters
             if (values.Length != 4)
             {
                 throw new InvalidOperationException(
-                    $"Arguments for {nameof(ReserveCancelCauseToStringConverter)}.{nameof(Convert)} must be: {nameof(ReserveModel)}.{nameof(ReserveModel.ReserveTypeStatusString)}, {nameof(ReserveModel)}.{nameof(ReserveModel.Type)}, {nameof(ReserveModel)}.{nameof(ReserveModel.CancelCause)}, {nameof(ReserveModel)}.{nameof(ReserveModel.Status)}");
+                    $"Arguments for {nameof(ReserveStatusToStringConverter)}.{nameof(Convert)} must be: {nameof(IReserveModel)}.{nameof(IReserveModel.ReserveTypeStatusString)}, {nameof(IReserveModel)}.{nameof(IReserveModel.Type)}, {nameof(IReserveModel)}.{nameof(IReserveModel.CancelCause)}, {nameof(IReserveModel)}.{nameof(IReserveModel.Status)}");
             }
             // Any unset input gives UnsetValue before the casts, which would throw on it.
             if (values.Any(v => Equals(v, DependencyProperty.UnsetValue)))

@@ -66,9 +66,9 @@ namespace IxteMex.Common.Ui.ValueConverters
                 case RideStatus.Accepted:
                     return BrdLocalResources.RideStatusAccepted;
 
-                // Pending shows the same text as PerformerLookup.
+                // PerformerDraft shows the same text as PerformerLookup.
                 case RideStatus.PerformerLookup:
-                case RideStatus.Pending:
+                case RideStatus.PerformerDraft:
                     return BrdLocalResources.RideStatusPerformerLookup;
 
                 case RideStatus.PerformerFound:
@@ -77,9 +77,9 @@ namespace IxteMex.Common.Ui.ValueConverters
                 case RideStatus.PerformerNotFound:
                     return BrdLocalResources.RideStatusPerformerNotFound;
 
-                // Arrived shows the same text as PickupArrived.
+                // ReadyForPickupConfirmation shows the same text as PickupArrived.
                 case RideStatus.PickupArrived:
-                case RideStatus.Arrived:
+                case RideStatus.ReadyForPickupConfirmation:
                     return BrdLocalResources.RideStatusPickupArrived;
 
                 case RideStatus.Pickuped:
@@ -88,23 +88,23 @@ namespace IxteMex.Common.Ui.ValueConverters
                 case RideStatus.PayWaiting:
                     return BrdLocalResources.RideStatusPayWaiting;
 
-                // ReturnArrivedPickup is grouped with the delivered statuses and shows the
+                // ReadyForDeliveryConfirmation is grouped with the delivered statuses and shows the
                 // delivered text.
                 case RideStatus.Delivered:
                 case RideStatus.DeliveredFinish:
-                case RideStatus.Finished:
-                case RideStatus.ReturnArrivedPickup:
+                case RideStatus.DeliveryArrived:
+                case RideStatus.ReadyForDeliveryConfirmation:
                     return BrdLocalResources.RideStatusDelivered;
 
-                // Delivery is grouped with the return statuses and shows the returning text.
-                case RideStatus.ReturnPending:
-                case RideStatus.ReturnInProgress:
-                case RideStatus.Delivery:
+                // ReturnArrived is grouped with the return statuses and shows the returning text.
+                case RideStatus.Returning:
+                case RideStatus.ReadyForReturnConfirmation:
+                case RideStatus.ReturnArrived:
                     return BrdLocalResources.RideStatusReturning;
 
-                // ReturnArrivedDelivery shows the returned text.
+                // ReturnedFinish shows the returned text.
                 case RideStatus.Returned:
-                case RideStatus.ReturnArrivedDelivery:
+                case RideStatus.ReturnedFinish:
                     return BrdLocalResources.RideStatusReturned;
 
                 case RideStatus.Cancelled:

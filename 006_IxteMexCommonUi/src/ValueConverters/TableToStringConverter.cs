@@ -28,9 +28,9 @@ namespace IxteMex.Common.Ui.ValueConverters
                 return DependencyProperty.UnsetValue;
             }
 
-            // In the HotelRestaurant routine no label is produced and the binding falls back to
+            // In the FastFood routine no label is produced and the binding falls back to
             // its default value.
-            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.HotelRestaurant)
+            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.FastFood)
             {
                 return DependencyProperty.UnsetValue;
             }

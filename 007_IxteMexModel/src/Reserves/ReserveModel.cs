@@ -72,7 +72,7 @@ namespace IxteMex.Model.Reserves {
                                                       EmptyAndNullStringsAreEqualCoerceValueHelper.CoerceString);
 
             CancelCauseProperty = Register<ReserveCancelCause>(o => o.CancelCause,
-                                                               ReserveCancelCause.GuestNotArrived,
+                                                               ReserveCancelCause.NotArrived,
                                                                CancelCauseChanged_UpdateCache);
 
             CommentsProperty = Register<string>(o => o.Comments,
@@ -518,7 +518,7 @@ namespace IxteMex.Model.Reserves {
                 case ReserveStatus.New:
                     return BrdLocalResources.StatusNew;
 
-                case ReserveStatus.Active:
+                case ReserveStatus.Eating:
                     return Type == ReserveType.Banquet
                                ? BrdLocalResources.BanquetStatusEating
                                : BrdLocalResources.ReserveStatusEating;
@@ -542,7 +542,7 @@ namespace IxteMex.Model.Reserves {
         /// status, 1500, (500).
         /// </summary>
         private string CalculateStatusMainStringView() {
-            if (Status == ReserveStatus.Closed && CancelCause == ReserveCancelCause.GuestsLeft) {
+            if (Status == ReserveStatus.Closed && CancelCause == ReserveCancelCause.Left) {
                 return Type != ReserveType.Normal ? BrdLocalResources.BanquetGuestLeft : BrdLocalResources.ReserveGuestLeft;
             }
 
@@ -583,16 +583,16 @@ namespace IxteMex.Model.Reserves {
 
             switch (CancelCause)
             {
-                case ReserveCancelCause.GuestsLeft:
+                case ReserveCancelCause.Left:
                     return string.Empty;
 
-                case ReserveCancelCause.GuestNotArrived:
+                case ReserveCancelCause.NotArrived:
                     return $"({BrdLocalResources.GuestNotArrived})";
 
-                case ReserveCancelCause.GuestRefused:
+                case ReserveCancelCause.Refused:
                     return $"({BrdLocalResources.GuestRefused})";
 
-                case ReserveCancelCause.OtherThenArrivedAndNo:
+                case ReserveCancelCause.Other:
                     return $"({BrdLocalResources.OtherReserveCancelCause})";
 
                 default:
@@ -755,29 +755,29 @@ namespace IxteMex.Model.Reserves {
         #region Actions
 
         /// <summary>
-        /// A normal reserve ends when the guests come (Closed with GuestsLeft). A banquet becomes
-        /// Active instead.
+        /// A normal reserve ends when the guests come (Closed with Left). A banquet becomes
+        /// Eating instead.
         /// </summary>
         public void GuestCame() {
             GuestComingTime = DateTime.Now;
             if (Type != ReserveType.Normal) {
-                Status = ReserveStatus.Active;
+                Status = ReserveStatus.Eating;
             }
             else {
                 Status = ReserveStatus.Closed;
-                CancelCause = ReserveCancelCause.GuestsLeft;
+                CancelCause = ReserveCancelCause.Left;
             }
         }
 
         /// <summary>
-        /// Only an Active banquet can go back to New. Any other type or status throws.
+        /// Only an Eating banquet can go back to New. Any other type or status throws.
         /// </summary>
         public void CancelBanquetStart() {
             if (Type != ReserveType.Banquet) {
                 throw new InvalidOperationException("Only banquet start can be cancelled");
             }
 
-            if (Status != ReserveStatus.Active) {
+            if (Status != ReserveStatus.Eating) {
                 throw new InvalidOperationException($"Cannot cancel start of banquet in status {Status}");
             }
 
@@ -997,7 +997,7 @@ namespace IxteMex.Model.Reserves {
             } else if (IsReserveRestored) {
                 Services.FrontEvents.FireReserveRestored(BaseReserve);
             } else if (previousStatus != ReserveStatus.Closed && Status == ReserveStatus.Closed) {
-                if (CancelCause != ReserveCancelCause.GuestsLeft) {
+                if (CancelCause != ReserveCancelCause.Left) {
                     Services.FrontEvents.FireReserveClosed(BaseReserve);
                 }
             } else if (!FireBanquetEventsIfRequired(previousStatus)) {
@@ -1013,12 +1013,12 @@ namespace IxteMex.Model.Reserves {
 
             switch (previousStatus) {
                 case ReserveStatus.New:
-                    if (Status == ReserveStatus.Active) {
+                    if (Status == ReserveStatus.Eating) {
                         Services.FrontEvents.FireBanquetStarted(BaseReserve);
                         return true;
                     }
                     break;
-                case ReserveStatus.Active:
+                case ReserveStatus.Eating:
                     if (Status == ReserveStatus.New) {
                         Services.FrontEvents.FireBanquetStartCancelled(BaseReserve);
                         return true;
@@ -1385,14 +1385,14 @@ namespace IxteMex.Model.Reserves {
         public bool CorruptedByCashCleaning => (bool) GetValue(CorruptedByCashCleaningProperty);
 
         /// <summary>
-        /// A banquet counts as corrupted when it still is New or Active and the reserve still has
+        /// A banquet counts as corrupted when it still is New or Eating and the reserve still has
         /// an OrderId, but no open order could be loaded for it.
         /// </summary>
         private bool CalculateCorruptionFlag() {
             return Type == ReserveType.Banquet
                    && Order == null //не удалось получить заказ (в т.ч. если он operationDeleted)
                    && HasOrder //Заказ был выставлен
-                   && (Status & (ReserveStatus.New | ReserveStatus.Active)) != 0
+                   && (Status & (ReserveStatus.New | ReserveStatus.Eating)) != 0
                    ;
         }
 
@@ -1407,7 +1407,7 @@ namespace IxteMex.Model.Reserves {
 
         /// <summary>
         /// Returns null unless tracking is on, there is at least one table and the status is New or
-        /// Active. The reserve's own Id is excluded from the search over the range DateTime to
+        /// Eating. The reserve's own Id is excluded from the search over the range DateTime to
         /// DateTime + Duration.
         /// </summary>
         private IReservesIntersectionInfoModel CalculateIntersectionInfo() {
@@ -1415,7 +1415,7 @@ namespace IxteMex.Model.Reserves {
                 return null;
             }
 
-            if (!Tables.Any() || (Status & (ReserveStatus.New | ReserveStatus.Active)) == 0) {
+            if (!Tables.Any() || (Status & (ReserveStatus.New | ReserveStatus.Eating)) == 0) {
                 return null;
             }
 

@@ -155,9 +155,9 @@ namespace IxteMex.Controllers.VoIP
 			}
 			if (authData.User.AllowedAny(ReservePermissions))
 			{
-				// Only confirmed bookings count. Ordering by IsBanquet puts ordinary reservations
+				// Only new bookings count. Ordering by IsBanquet puts ordinary reservations
 				// ahead of banquets, then the earliest one is taken.
-				var reserve = Services.FrontEntities.GetAll<IReserveEntity>(r => Equals(r.Phone, phoneNumber) && r.Status == ReserveStatus.Confirmed)
+				var reserve = Services.FrontEntities.GetAll<IReserveEntity>(r => Equals(r.Phone, phoneNumber) && r.Status == ReserveStatus.New)
 							.OrderBy(r => r.IsBanquet)
 							.ThenBy(r => r.DateTime)
 							.FirstOrDefault();

@@ -247,7 +247,7 @@ namespace IxteMex.Common.MvcFramework
                     bool isForceCloseCouldBeRequired = order.Delivery.Status != DeliveryStatus.New ||
                                                         (order.ProcessingStatus.HasValue ? !cookingStatuses.Contains(order.ProcessingStatus.Value) :
                                                             order.PrechequeTime.HasValue || orderService.GetIncludedItems(order)
-                                                                .Any(item => item.CalculateItemState(order.Status) >= OrderItemState.PARTIALLY_COOKED));
+                                                                .Any(item => item.CalculateItemState(order.Status) >= OrderProductState.CookingStarted));
                     if (isForceCloseCouldBeRequired)
                     {
                         result.Add(new OrderDeliveryCloseInfoResult(OrderDeliveryCloseInfoStatus.CookingStarted));
