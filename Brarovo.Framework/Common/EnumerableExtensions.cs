@@ -41,6 +41,19 @@ namespace Brarovo.Framework.Common
             return -1;
         }
 
+        /// <summary>The position of the first item that matches the predicate, or -1.</summary>
+        public static int IndexOf<T>(this IEnumerable<T> items, Func<T, bool> predicate)
+        {
+            var index = 0;
+            foreach (var item in items)
+            {
+                if (predicate(item))
+                    return index;
+                index++;
+            }
+            return -1;
+        }
+
         /// <summary>Disposes each item; all are disposed even when one throws, the errors thrown together after.</summary>
         public static void DisposeItems<T>(this IEnumerable<T> items)
             where T : IDisposable

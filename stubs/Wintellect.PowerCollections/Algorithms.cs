@@ -43,6 +43,14 @@ namespace Wintellect.PowerCollections
             return end - low;
         }
 
+        /// <inheritdoc cref="BinarySearch{T}(IList{T}, T, Comparison{T}, out int)"/>
+        public static int BinarySearch<T>(IList<T> list, T item, IComparer<T> comparer, out int index)
+        {
+            if (comparer == null)
+                throw new ArgumentNullException(nameof(comparer));
+            return BinarySearch(list, item, comparer.Compare, out index);
+        }
+
         /// <summary>Sorts the list in place, keeping the order of equal items.</summary>
         public static void SortInPlace<T>(IList<T> list, IComparer<T> comparer)
         {

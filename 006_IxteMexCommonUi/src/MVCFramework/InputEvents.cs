@@ -251,9 +251,7 @@ namespace IxteMex.Common.Ui.MvcFramework
             {
                 lock (syncHandlers)
                 {
-                    // Called with the whole array rather than one element, unlike the
-                    // single-handler overload.
-                    handlers[priority].Remove(cardHandlers);
+                    handlers[priority].RemoveAll(cardHandlers.Contains);
                 }
             });
         }

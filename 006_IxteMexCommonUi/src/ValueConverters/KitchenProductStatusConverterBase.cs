@@ -7,6 +7,7 @@ using log4net;
 
 using Brarovo.Framework.Common;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Common.Ui.Resources;
 
 namespace IxteMex.Common.Ui.ValueConverters

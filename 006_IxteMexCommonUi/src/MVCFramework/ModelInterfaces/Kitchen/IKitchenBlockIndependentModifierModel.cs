@@ -1,0 +1,11 @@
+using System;
+
+namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen
+{
+    /// <summary>
+    /// Independent modifier row of a block.
+    /// </summary>
+    public interface IKitchenBlockIndependentModifierModel : IKitchenBlockOrderItemModel, IKitchenBlockItemModel, IDisposable
+    {
+    }
+}
