@@ -829,7 +829,7 @@ internal sealed class ModelFactory : IModelFactory, IModelFactoryForApi, IDispos
         return chooser;
     }
 
-    public IQuantityChangerModel GetQuantityChanger(string title, string text, int minimalQuantity, int maximalQuantity, IReadOnlyCollection<(string Message, int Quantity, int RequiredQuantity, int MaxQuantity)> items, string okBtnText = null, string cancelBtnText = null)
+    public IQuantityChangerModel GetQuantityChanger(string title, string text, int minimalQuantity, int maximalQuantity, IReadOnlyCollection<(string Name, int Quantity, int Min, int Max)> items, string okBtnText = null, string cancelBtnText = null)
     {
         if (items == null) throw new ArgumentNullException(nameof(items));
         return new QuantityChangerModel(title, text, minimalQuantity, maximalQuantity, items, okBtnText, cancelBtnText);

@@ -16,8 +16,8 @@ namespace IxteMex.Model
 	using Common.Ui.Core.Collections;
 	using Common.Ui.MvcFramework.ModelInterfaces;
 	using Common.Ui.DependencyTracking;
-	using Data;
-	using Framework;
+	using Brarovo.Data;
+	using Brarovo.Framework;
 	using Brarovo.Framework.Common;
 	using Brarovo.Framework.Common.ObjectPaths;
 	using IObservable = System.IObservable<Brarovo.CashServer.Services.Data.IUser>;

@@ -7,7 +7,7 @@ namespace IxteMex.Model.TimeManagement {
   using Common.Ui.Core.Collections;
   using Brarovo.CashServer.Services.Data;
   using Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
-  using Framework;
+  using Brarovo.Framework;
   using Brarovo.Framework.Common;
   using Data;
 

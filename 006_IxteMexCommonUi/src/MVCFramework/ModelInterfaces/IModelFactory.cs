@@ -352,7 +352,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
         /// <param name="cancelBtnText">Текст на кнопке Отмены</param>
         /// <returns>Модель выбора количества предметов, указанных в items, готового для показа</returns>
         QuantityChanger.IQuantityChangerModel GetQuantityChanger(string name, string text, int minimalQuantity, int maximalQuantity, 
-            IReadOnlyCollection<(string name, int minimalQuantity, int maximalQuantity, int defaultQuantity)> items, string okBtnText = null, string cancelBtnText = null);
+            IReadOnlyCollection<(string Name, int Quantity, int Min, int Max)> items, string okBtnText = null, string cancelBtnText = null);
         
         /// <summary>
         /// A shared placeholder waiter that callers can use where no real waiter is assigned,
@@ -978,7 +978,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
         /// assemblyChart is a nullable tuple of a chart and a string, so it can be left out as one
         /// whole; selectedProductSize defaults to null.
         /// </summary>
-        IProductFullInfoModel GetProductFullInfoModel(IProduct product, (AssemblyChart, string)? assemblyChart, IProductSize selectedProductSize = null);
+        IProductFullInfoModel GetProductFullInfoModel(IProduct product, (AssemblyChart assemblyChart, string assemblyChartPhoto)? assemblyChart, IProductSize selectedProductSize = null);
         IProductFullInfoModel GetProductFullInfoModel(IOrderItemModel orderItemModel);
 
         /// <summary>

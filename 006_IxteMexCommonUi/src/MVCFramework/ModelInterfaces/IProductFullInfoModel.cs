@@ -16,7 +16,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
         IReadOnlyCollection<string> Allergens { get; }
         string WeightInfo { get; }
         BitmapImage Photo { get; set; }
-        (AssemblyChart AssemblyChart, string CodeName)? AssemblyChartData { get; }
+        (AssemblyChart assemblyChart, string imageUrl)? AssemblyChartData { get; }
         /// <summary>
         /// Food values per 100 units.
         /// </summary>
