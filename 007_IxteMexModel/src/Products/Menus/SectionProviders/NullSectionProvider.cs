@@ -1,8 +1,8 @@
 using System;
 using System.Reactive;
 using System.Reactive.Linq;
-using IxteMex.Common.MVCFramework.ModelInterfaces.Products.Menus;
-using IxteMex.Common.MVCFramework.ModelInterfaces.Sections;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Sections;
 
 namespace IxteMex.Model.Products.Menus.SectionProviders
 {
