@@ -15,7 +15,7 @@ namespace IxteMex.Common.Ui.ValueConverters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (!(value is IStringSearchModel<CashServer.Services.Data.ICourier, CourierSearchModel> searchModel))
+            if (!(value is IStringSearchModel<Brarovo.CashServer.Services.Data.ICourier, CourierSearchModel> searchModel))
             {
                 return value;
             }
@@ -24,7 +24,7 @@ namespace IxteMex.Common.Ui.ValueConverters
                 from courier in searchModel.SourceItems
                 where courier.IsExternalCourier
                 select new CourierSearchModel(
-                    new SearchMatches<CashServer.Services.Data.ICourier>(courier),
+                    new SearchMatches<Brarovo.CashServer.Services.Data.ICourier>(courier),
                     _ => 0);
         }
 
