@@ -41,7 +41,7 @@ namespace Brarovo.Framework.Common
             return -1;
         }
 
-        /// <summary>The position of the first item that matches the predicate, or -1.</summary>
+        /// <summary>The position of the first item that matches <paramref name="predicate"/>, or -1.</summary>
         public static int IndexOf<T>(this IEnumerable<T> items, Func<T, bool> predicate)
         {
             var index = 0;

@@ -43,7 +43,7 @@ namespace Wintellect.PowerCollections
             return end - low;
         }
 
-        /// <inheritdoc cref="BinarySearch{T}(IList{T}, T, Comparison{T}, out int)"/>
+        /// <summary>The same search over a list sorted by <paramref name="comparer"/>.</summary>
         public static int BinarySearch<T>(IList<T> list, T item, IComparer<T> comparer, out int index)
         {
             if (comparer == null)
