@@ -1,7 +1,6 @@
 using JetBrains.Annotations;
 using IxteMex.Common.MessageBox;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
-using static IxteMex.Common.Ui.MvcFramework.UiCommonToolsMvc;
 
 namespace IxteMex.Model
 {

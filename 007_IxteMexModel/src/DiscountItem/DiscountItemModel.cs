@@ -1,7 +1,6 @@
 using System;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Product.PriceComputers;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Discount;
 

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using IxteMex.Common.Reactive;
 using IxteMex.Common.Ui.MvcFramework.BusinessModels;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Clients;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Data;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Sections;
 using IxteMex.Model.Clients;
 using Brarovo.Framework.Common.AsyncExtensions;

@@ -5,7 +5,6 @@ using System.Reactive;
 using System.Reactive.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Products;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
