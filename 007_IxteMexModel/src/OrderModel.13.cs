@@ -8,23 +8,19 @@ using System.Reactive.Linq;
 using System.Windows.Threading;
 using Brarovo.Common;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Contracts.Remote;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.CustomSchedule;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Payments;
 using Brarovo.CashServer.Services.Data.Promotions;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.TablesLayout;
-using IxteMex.Common.Ui.Bindings;
 using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Common.Ui.Resources;
-using IxteMex.Common.Ui.Services;
 using IxteMex.Common.Ui.Utils;
 using IxteMex.Model.Accounting;
 using IxteMex.Model.ModificationActions;
@@ -37,7 +33,6 @@ namespace IxteMex.Model
 {
     using Brarovo.CashServer.Services.Data.LockInfo;
     using IxteMex.Model.Utils;
-    using RoleLogicPubRequest = Brarovo.CashServer.Services.Contracts.Remote.RoleWaiter.IRoleWaiterServicePublicationRequest;
 
     internal sealed partial class OrderModel
         : DisposableModelBase<OrderModel>, ILockableWithDependents,

@@ -10,10 +10,8 @@ using Brarovo.CashServer.Services.Collections.Processing;
 using Brarovo.Data;
 using Brarovo.Data.Dto;
 using IxteMex.Common.Ui.Core.Collections;
-using IxteMex.Common.Ui.KdsService.Client.KdsCommands;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.Views.ListCollapse;
-using IxteMex.Common.Ui.KdsService.Client.Mappings;
 using Brarovo.CashServer.Services.Barcode;
 using Brarovo.CashServer.Services.Combos;
 using Brarovo.CashServer.Services.Config;
@@ -22,11 +20,8 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.OrderActionInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.Events;
-using Brarovo.CashServer.Services.Events.Payment;
 using Brarovo.CashServer.Services.KDSExport;
 using Brarovo.CashServer.Services.KDSExport.Data;
-using Brarovo.CashServer.Services.LockInfo;
 using Brarovo.CashServer.Services.Orders;
 using Brarovo.CashServer.Services.Receipt;
 using Brarovo.CashServer.Services.Send;
@@ -62,13 +57,10 @@ using IxteMex.Common.Ui.MvcFramework.TemplateReceipts;
 using Brarovo.Data.Dto.Orders.Exceptions.Deliveries;
 using Brarovo.CashServer.Services.Logging;
 using Brarovo.CashServer.Services.Data.Payments;
-using DataException = Brarovo.Framework.Data.DataException;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.Data.Dto.Orders.Bonuses;
-using Brarovo.CashServer.Services.BraratroLabApi.Kitchen.OrderItemPicking.Events;
 using System.Reactive.Linq;
 using System.Runtime;
-using static Brarovo.CashServer.Services.FeaturesToggling.FeatureSwitches;
 
 namespace IxteMex.Model
 {

@@ -6,7 +6,6 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Organizations;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.Common.Ui.MvcFramework;
-using IxteMex.Common.Data;
 using IxteMex.Common.Ui;
 using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.Core.Collections.Specialized;
@@ -26,7 +25,6 @@ using System.Reactive;
 using Brarovo.CashServer.Services.Data.Clientele;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Orders;
-using Brarovo.CashServer.Services.Data.Products;
 using Brarovo.CashServer.Services.Data.Entities;
 using Brarovo.CashServer.Services.Data.OrderTypes;
 

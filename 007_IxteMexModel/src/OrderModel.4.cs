@@ -28,7 +28,6 @@ using IxteMex.Common.Ui.MvcFramework.ControllerInterfaces;
 using IxteMex.Model.Impl;
 using IxteMex.Model.Impl.Base;
 using Brarovo.Framework;
-using Brarovo.Framework.System;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Marking;
 using Brarovo.CashServer.Services.ModelExtensions.Data.Orders;

@@ -24,7 +24,6 @@ using Brarovo.Data.Model;
 using Brarovo.Data.Model.Layouts;
 using Brarovo.EKLZEmulation.Data.Models;
 using Brarovo.Framework.Autofac;
-using IxteMex.Common.Data;
 using IxteMex.Common.ExecutionStrategy;
 using IxteMex.Common.Remote;
 using IxteMex.Common.Ui.Core.Collections;
@@ -34,7 +33,6 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Localization;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Modularity;
-using IxteMex.Telemetry.API;
 using IxteMex.Common.Ui.DependencyTracking;
 
 namespace IxteMex.Model

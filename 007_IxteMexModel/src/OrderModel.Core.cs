@@ -18,7 +18,6 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using BrarovoOrderType = Brarovo.CashServer.Services.Data.OrderType;
 
 namespace IxteMex.Model {
     partial class OrderModel {

@@ -17,7 +17,6 @@ namespace IxteMex.Model
     using Brarovo.Common;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
-    using IxteMex.Common.Localization;
     using IxteMex.Common.Ui.Core.Collections;
     using IxteMex.Common.Ui.MvcFramework;
     using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
