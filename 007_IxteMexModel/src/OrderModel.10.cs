@@ -552,8 +552,8 @@ namespace IxteMex.Model
             Tracker.AddDependency(CanDeletePropertyKey,
                 o =>
                 {
-                    if (o.NotDeletedProducts.All(p => p.State == OrderProductState.NotCooking)
-                        && o.NotDeletedProductsWithCompounds.OfType<IOrderItemCompoundModel>().All(p => p.State == OrderProductState.NotCooking)
+                    if (o.NotDeletedProducts.All(p => p.State == OrderProductState.PrintedNotCooking)
+                        && o.NotDeletedProductsWithCompounds.OfType<IOrderItemCompoundModel>().All(p => p.State == OrderProductState.PrintedNotCooking)
                         && !o.HasPrepay
                         && !o.IsDonated)
                         return true;
@@ -640,7 +640,7 @@ namespace IxteMex.Model
             // SingleOrDefault throws if two time-pay-service items are started and neither
             // not-cooking nor delivered at once; the code relies on at most one being active.
             Tracker.AddDependency(StartedTimePayServicePropertyKey,
-                o => o.NotDeletedProducts.OfType<IOrderItemTimePayServiceModel>().SingleOrDefault(p => p.IsStarted && p.State != OrderProductState.NotCooking && !(p.State == OrderProductState.Delivered)),
+                o => o.NotDeletedProducts.OfType<IOrderItemTimePayServiceModel>().SingleOrDefault(p => p.IsStarted && p.State != OrderProductState.PrintedNotCooking && !(p.State == OrderProductState.Served)),
                 notDeletedProductsStateChangedPath,
                 notDeletedProductsWithCompoundsNotifier.Combine(OrderItemTimePayServiceModel.IsStartedProperty));
             // Hidden when every item in the order is deleted; shown for an empty order because
@@ -680,7 +680,7 @@ namespace IxteMex.Model
                     o.Section != null
                     && o.Section.OrderItemCommentEnabled
                     && o.Mode == OrderEditMode.Order
-                    && (o.CurrentProduct is IOrderItemProductModel && o.CurrentProduct.State == OrderProductState.NotCooking || o.CurrentCompound != null && o.CurrentCompound.State == OrderProductState.NotCooking),
+                    && (o.CurrentProduct is IOrderItemProductModel && o.CurrentProduct.State == OrderProductState.PrintedNotCooking || o.CurrentCompound != null && o.CurrentCompound.State == OrderProductState.PrintedNotCooking),
                 SectionProperty,
                 ModeProperty,
                 currentProductStatePath,
@@ -711,11 +711,11 @@ namespace IxteMex.Model
                 {
                     if (o.IsEditable && o.Mode == OrderEditMode.Order
                         && ((o.SelectedItem is IOrderItemWithDishModelBase && !(o.SelectedItem is IOrderItemGroupModifierModel || o.SelectedItem is IOrderItemTimePayServiceModel)
-                                    && o.CurrentProduct != null && o.CurrentProduct.State != OrderProductState.Delivered)
+                                    && o.CurrentProduct != null && o.CurrentProduct.State != OrderProductState.Served)
                             || (((o.SelectedItem as IOrderItemCompoundModel)?.Components.IsEmpty() == true
                                     || o.SelectedItem is IOrderItemComponentModel || o.SelectedItem is IOrderItemCompoundModifierModelBase)
                                 && o.CurrentCompound != null
-                                && !(o.CurrentCompound.State == OrderProductState.Delivered))))
+                                && !(o.CurrentCompound.State == OrderProductState.Served))))
                         return true;
                     return false;
                 },

@@ -35,7 +35,7 @@ namespace IxteMex.Model {
                 return false;
             }
 
-            if (CurrentProduct.State == OrderProductState.Cooked) {
+            if (CurrentProduct.State == OrderProductState.CookingCompleted) {
                 return false;
             }
 
@@ -64,7 +64,7 @@ namespace IxteMex.Model {
                    && !IsFastFoodOrder
                    && Mode == OrderEditMode.Active
                    && SelectedItem.CheckOrderItemIsMarkable().isMarkable
-                   && !(CurrentProduct.State == OrderProductState.Cooked);
+                   && !(CurrentProduct.State == OrderProductState.CookingCompleted);
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace IxteMex.Model {
                     return true;
             }
 
-            return ProductsWithCompounds.All(p => p.GetState() == OrderProductState.New);
+            return ProductsWithCompounds.All(p => p.GetState() == OrderProductState.Added);
         }
 
         /// <summary>
@@ -109,8 +109,8 @@ namespace IxteMex.Model {
                 return TableServiceState.Sending;
 
             // готовятся
-            if (Products.Any(p => p.State == OrderProductState.Cooking && !p.Deleted) ||
-                ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.Cooking && !p.Deleted))
+            if (Products.Any(p => p.State == OrderProductState.CookingStarted && !p.Deleted) ||
+                ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.CookingStarted && !p.Deleted))
                 return TableServiceState.Ordered;
 
             // приготовлены
@@ -124,14 +124,14 @@ namespace IxteMex.Model {
                 ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.PreCheque && !p.Deleted))
                 return TableServiceState.Cooked;
 
-            if (Products.Any(p => p.State == OrderProductState.New && !p.Deleted) ||
-                ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.New && !p.Deleted))
+            if (Products.Any(p => p.State == OrderProductState.Added && !p.Deleted) ||
+                ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.Added && !p.Deleted))
                 return TableServiceState.Free;
 
             // Unlike the other checks, plain products here are matched without the Deleted filter,
             // so a deleted cooked product still yields RequestedOrder.
-            if (Products.Any(p => p.State == OrderProductState.Cooked) ||
-                ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.Cooked && !p.Deleted))
+            if (Products.Any(p => p.State == OrderProductState.CookingCompleted) ||
+                ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.CookingCompleted && !p.Deleted))
             {
                 return TableServiceState.RequestedOrder;
             }

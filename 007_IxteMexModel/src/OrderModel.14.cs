@@ -94,13 +94,13 @@ namespace IxteMex.Model
             // New items and compound entries are checked together: if either list has a new item,
             // only new items decide the result and already ordered ones are ignored. For example,
             // two new products selected plus one printed product unselected still gives true.
-            bool hasNewProductModels = productModels.Any(p => p.State == OrderProductState.New);
-            bool hasNewCompoundModels = compoundModels.Any(p => p.State == OrderProductState.New);
+            bool hasNewProductModels = productModels.Any(p => p.State == OrderProductState.Added);
+            bool hasNewCompoundModels = compoundModels.Any(p => p.State == OrderProductState.Added);
             // When nothing is new, the selector flips to every non-new state, so a fully ordered
             // order is judged by its ordered items instead of by an empty set.
             Predicate<OrderProductState> stateSelector = hasNewProductModels || hasNewCompoundModels
-                                                             ? (OrderProductState s) => s == OrderProductState.New
-                                                             : (OrderProductState s) => s != OrderProductState.New;
+                                                             ? (OrderProductState s) => s == OrderProductState.Added
+                                                             : (OrderProductState s) => s != OrderProductState.Added;
 
             // All() on an empty filtered list is true, so when only compounds match the selector
             // the result rests on the compound check alone.
@@ -129,7 +129,7 @@ namespace IxteMex.Model
             }
 
             IOrderItemComboModel combo = orderModel.SelectedItem.GetCombo();
-            return combo != null && combo.State == OrderProductState.New;
+            return combo != null && combo.State == OrderProductState.Added;
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace IxteMex.Model
             }
 
             IOrderItemCompoundModel compound = o.SelectedItem.GetCompound();
-            return compound != null && compound.State == OrderProductState.New;
+            return compound != null && compound.State == OrderProductState.Added;
         }
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace IxteMex.Model
             // may be a time-pay service or a time-pay entry; otherwise the button is hidden.
             if (o.Mode == OrderEditMode.MultipleSelection)
             {
-                if (o.ItemsInMultipleSelection.Any(p => p.GetState() == OrderProductState.New))
+                if (o.ItemsInMultipleSelection.Any(p => p.GetState() == OrderProductState.Added))
                 {
                     return o.ItemsInMultipleSelection.All(
                         p => !(p is IOrderItemTimePayServiceModel || p is IOrderItemTimePayServiceEntryModel));
@@ -195,7 +195,7 @@ namespace IxteMex.Model
             // the selected item itself must still be new.
             return
                 !(o.SelectedItem is IOrderItemComboModel) &&
-                o.SelectedItem.GetState() == OrderProductState.New &&
+                o.SelectedItem.GetState() == OrderProductState.Added &&
                 !(o.SelectedItem is IOrderItemTimePayServiceModel || o.SelectedItem is IOrderItemTimePayServiceEntryModel);
         }
 

@@ -79,7 +79,7 @@ namespace IxteMex.Model
 			// updates and never for delivery. It resets the open time, moves the order in the
 			// opened-orders list and hands the order to the current user.
 			if (oldCount == 0 && NotDeletedProductsWithCompounds.Count > 0 && !IsUpdating && !IsDeliveryOrder &&
-			    (Routine == CashServerRoutine.Restaurant || IsFastFoodOrder))
+			    (Routine == CashServerRoutine.TableService || IsFastFoodOrder))
 			{
 				ClearOpenDate();
 				ModelFactory.AllOrders.UpdatePositionAtOpenedOrders(this);
@@ -273,7 +273,7 @@ namespace IxteMex.Model
 			// This is the same first-item transition as in AddProduct, triggered when a combo
 			// brings the first live items.
 			if (oldCount == 0 && NotDeletedProductsWithCompounds.Count > 0 && !IsUpdating && !IsDeliveryOrder &&
-			    (Routine == CashServerRoutine.Restaurant || IsFastFoodOrder))
+			    (Routine == CashServerRoutine.TableService || IsFastFoodOrder))
 			{
 				ClearOpenDate();
 				ModelFactory.AllOrders.UpdatePositionAtOpenedOrders(this);

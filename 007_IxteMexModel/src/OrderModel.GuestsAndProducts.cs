@@ -96,7 +96,7 @@ namespace IxteMex.Model
             {
                 // A new compound was never saved, so it is removed and disposed. A saved one is
                 // only marked deleted so the deletion is stored.
-                if (compound.State == OrderProductState.New)
+                if (compound.State == OrderProductState.Added)
                 {
                     this.RemoveCompound(compound, true);
                     compound.Dispose();
@@ -163,7 +163,7 @@ namespace IxteMex.Model
 
             token.VerifyLock(this);
 
-            if (productWithChildren.State == OrderProductState.New)
+            if (productWithChildren.State == OrderProductState.Added)
             {
                 Services.Orders.NewEntryDeleted(
                     uiOrder: this.Builder,
