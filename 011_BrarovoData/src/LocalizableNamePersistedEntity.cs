@@ -50,6 +50,8 @@ namespace Brarovo.Data
                 }
                 return Properties.Resources.GetString(name.ResourceId) ?? name.ResourceId;
             }
+            // A name set here is the entity's own text, no longer a resource id.
+            set { name = value == null ? null : new LocalizableValue(value); }
         }
 
         public override string ToString()

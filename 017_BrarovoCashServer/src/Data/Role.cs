@@ -161,7 +161,7 @@ namespace Brarovo.CashServer.Data
 
 		public global::Brarovo.Data.Role ConvertTo()
 		{
-			return this.CreatePersistedEntityWithCommonFields();
+			return this.CreatePersistedEntityWithCommonFields<global::Brarovo.Data.Role>();
 		}
 	}
 }

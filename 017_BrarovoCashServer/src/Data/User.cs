@@ -18,7 +18,7 @@ namespace Brarovo.CashServer.Data
 	[global::LinqToDB.Mapping.Table("Users")]
 	[GenerateAdoNetHelpers]
 	[ObjectFactory(typeof(ServerEntityObjectFactory<User>))]
-	public sealed class User : SimplePermissionOwner, IRmsAssignable<Brarovo.Data.User>, IUser
+	public sealed partial class User : SimplePermissionOwner, IRmsAssignable<Brarovo.Data.User>, IUser
 	{
 		/// <summary>
 		/// Отображаемое имя.
@@ -491,7 +491,7 @@ namespace Brarovo.CashServer.Data
 		public Brarovo.Data.User ConvertTo()
 		{
 			// Builds the RMS representation from the fields that the entities share.
-			return this.CreatePersistedEntityWithCommonFields();
+			return this.CreatePersistedEntityWithCommonFields<Brarovo.Data.User>();
 		}
 
 		public override string ToString()

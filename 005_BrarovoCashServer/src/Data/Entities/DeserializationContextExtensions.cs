@@ -1,6 +1,7 @@
 using System;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
+using Brarovo.CashServer.Data.EntityManager;
 
 namespace Brarovo.CashServer.Data.Entities
 {

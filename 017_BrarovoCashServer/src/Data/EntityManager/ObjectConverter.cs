@@ -97,8 +97,8 @@ namespace Brarovo.CashServer.Data.EntityManager
         {
             // Регистрируем фронтовые и серверные сущности
             var cs_entities = System.Reflection.Assembly.GetExecutingAssembly().GetTypes().Where(cashServerType =>
-                                                 cashServerType.IsSubclassOf(typeof(Entities.FrontEntity)) ||
-                                                 cashServerType.IsSubclassOf(typeof(Entities.ServerEntity)));
+                                                 cashServerType.IsSubclassOf(typeof(FrontEntity)) ||
+                                                 cashServerType.IsSubclassOf(typeof(ServerEntity)));
             foreach (var cs_entity in cs_entities)
             {
                 EntitiesRegistryBase.AddTypeWithFullName(cs_entity);

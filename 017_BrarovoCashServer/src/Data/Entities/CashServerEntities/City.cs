@@ -36,7 +36,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
         /// </summary>
         public Brarovo.Data.City ConvertTo()
         {
-            return this.CreatePersistedEntityWithCommonFields();
+            return this.CreatePersistedEntityWithCommonFields<Brarovo.Data.City>();
         }
     }
 }

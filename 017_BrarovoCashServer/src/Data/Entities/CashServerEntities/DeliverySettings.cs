@@ -17,7 +17,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
     /// self-service defaults.
     /// </summary>
     [ServerRootEntity]
-    public sealed class DeliverySettings : ServerEntity, IRmsAssignable<BrarovoData.DeliverySettings>
+    public sealed partial class DeliverySettings : ServerEntity, IRmsAssignable<BrarovoData.DeliverySettings>
         , CashServerData.IDeliverySettings
     {
         #region DeliverySettings Members
