@@ -34,7 +34,7 @@ namespace Brarovo.CashServer.Services
         /// <param name="cashRegister">Касса.</param>
         /// <param name="order">Заказ.</param>
         /// <param name="prepays">Внесения.</param>
-        XElement GetPrepayReturnCheque(DateTime date, IUser cashier, ICashRegister cashRegister, IBaseOrder order, IReadOnlyCollection<(decimal amount, IPaymentType paymentType, CurrencyInfo currency, string depositOperationId)> prepays);
+        XElement GetPrepayReturnCheque(DateTime date, IUser cashier, ICashRegister cashRegister, IBaseOrder order, IReadOnlyCollection<(decimal Sum, IPaymentType PaymentType, CurrencyInfo Currency, string RRNCode)> prepays);
 
         /// <summary>
         /// Возвращает приходная накладную.
@@ -44,7 +44,7 @@ namespace Brarovo.CashServer.Services
         /// <param name="cashRegister">Касса.</param>
         /// <param name="order">Заказ.</param>
         /// <param name="prepays">Внесения.</param>
-        XElement GetPrepayCheque(DateTime date, IUser cashier, ICashRegister cashRegister, IBaseOrder order, IReadOnlyCollection<(decimal amount, IPaymentType paymentType, CurrencyInfo currency, string depositOperationId)> prepays);
+        XElement GetPrepayCheque(DateTime date, IUser cashier, ICashRegister cashRegister, IBaseOrder order, IReadOnlyCollection<(decimal Sum, IPaymentType PaymentType, CurrencyInfo Currency, string RRNCode)> prepays);
 
         /// <summary>
         /// Получает чек.

@@ -15,10 +15,10 @@ namespace Brarovo.CashServer.Services
         /// Each tuple gives a product with its optional int, two strings and a decimal volume. All
         /// of them are recorded under one cheque and shift.
         /// </summary>
-        void AddEgaisSaleEventItems(IEnumerable<(Guid, int?, string, string, decimal)> productsAndVolumes, string fsRarId, DateTime date, EgaisSaleEventStatus status, IUser user, string cashRegisterName, string shift, string chequeNumber);
+        void AddEgaisSaleEventItems(IEnumerable<(Guid productId, int? quantity, string pdfString, string status, decimal vol)> productsAndVolumes, string fsRarId, DateTime date, EgaisSaleEventStatus status, IUser user, string cashRegisterName, string shift, string chequeNumber);
         /// <summary>
         /// Mark statuses are put in a queue.
         /// </summary>
-        void AddEgaisMarkStatusIntoQueue(IReadOnlyCollection<(string ean, string barcode, ExciseStatus status, DateTime date)> data);
+        void AddEgaisMarkStatusIntoQueue(IReadOnlyCollection<(string idQrCode, string aggregationCode, ExciseStatus status, DateTime date)> data);
     }
 }

@@ -105,7 +105,7 @@ namespace Brarovo.CashServer.Services {
     /// Each upgraded entity carries a corrupted and a restored backup string, so both states are
     /// stored side by side.
     /// </summary>
-    void SaveUpgradedEntities(IReadOnlyCollection<(Guid id, string corruptedBackup, string restoredBackup)> updatedFrontEntites, IReadOnlyCollection<Guid> deletedFrontEntityIds);
+    void SaveUpgradedEntities(IReadOnlyCollection<(Guid id, string type, string xmlContent)> updatedFrontEntites, IReadOnlyCollection<Guid> deletedFrontEntityIds);
     /// <summary>
     /// The batch saver is bound to one lock token; use it only for entities locked under that
     /// token.

@@ -53,6 +53,6 @@ namespace Brarovo.CashServer.Services
         /// Возвращает процессы плагинов с названиями подпроцессов,
         /// в которых они запущены.
         /// </summary>
-        IReadOnlyCollection<(Process HostProcess, string SubprocessName)> HostProcessesWithSubprocessName { get; }
+        IReadOnlyCollection<(Process process, string subprocess)> HostProcessesWithSubprocessName { get; }
     }
 }

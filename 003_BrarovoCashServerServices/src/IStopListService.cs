@@ -44,7 +44,7 @@ namespace Brarovo.CashServer.Services {
     void RemoveProductFromStopList(IProduct product, IProductSize productSize, bool generateFrontEvents = true);
 
     /// <summary> Убрать товары из стоп-листа</summary>
-    void RemoveProductsFromStopList(IReadOnlyList<(IProduct product, IProductSize productSize)> productsWithSizes);
+    void RemoveProductsFromStopList(IReadOnlyList<(IProduct Product, IProductSize ProductSize)> productsWithSizes);
 
     /// <summary> Изменить количества товара в стоп-листе </summary>
     /// <param name="product"> Товар </param>
@@ -59,7 +59,7 @@ namespace Brarovo.CashServer.Services {
     void SetProductAmount(IProduct product, decimal amount, IUser user, IProductSize productSize);
 
     /// <summary> Установить количество товарам в стоп-листе </summary>
-    void SetProductsAmounts(IReadOnlyList<(IProduct product, IProductSize productSize, decimal amount)> productsAndAmounts, IUser user);
+    void SetProductsAmounts(IReadOnlyList<(IProduct Product, IProductSize ProductSize, decimal Amount)> productsAndAmounts, IUser user);
 
     /// <summary> Изменить количества товара в стоп-листе </summary>
     void ChangeProductsAmount(IReadOnlyList<Triplet<IProduct, IProductSize, decimal>> productAndAmountDifferences);

@@ -67,7 +67,7 @@ namespace Brarovo.CashServer.Services
         /// <summary>
         /// Убрать товары из стоп-листа
         /// </summary>
-        void RemoveProductsFromStopList(IReadOnlyList<(IProduct product, IProductSize productSize)> productsWithSizes, bool generateFrontEvents);
+        void RemoveProductsFromStopList(IReadOnlyList<(IProduct Product, IProductSize ProductSize)> productsWithSizes, bool generateFrontEvents);
 
         /// <summary>
         /// Изменить количества товара в стоп-листе
@@ -86,12 +86,12 @@ namespace Brarovo.CashServer.Services
         /// <summary>
         /// Установить количество товаров в стоп-листе
         /// </summary>
-        void SetProductsAmounts(IReadOnlyList<(IProduct product, IProductSize productSize, decimal amount)> stopListItems, IUser user, bool generateFrontEvents);
+        void SetProductsAmounts(IReadOnlyList<(IProduct Product, IProductSize ProductSize, decimal amount)> stopListItems, IUser user, bool generateFrontEvents);
 
         /// <summary>
         /// Изменить количества товара в стоп-листе
         /// </summary>
-        void ChangeProductsAmount(IReadOnlyList<(IProduct product, IProductSize productSize, decimal amount)> productAndAmountDifferences);
+        void ChangeProductsAmount(IReadOnlyList<(IProduct Product, IProductSize ProductSize, decimal amount)> productAndAmountDifferences);
 
         /// <summary>
         /// Same delta query as on IStopListService; the service only proxies to the instance for

@@ -65,7 +65,7 @@ namespace Brarovo.CashServer.Services
             bool isEInvoice,
             ILockedObjectsToken token);
 
-        (string documentNumber, DateTime documentTime) GetDocumentNumberAndTime(
+        (string number, DateTime time) GetDocumentNumberAndTime(
             int orderNumber,
             ICafeSession cafeSession,
             DateTime? documentTime = null);
