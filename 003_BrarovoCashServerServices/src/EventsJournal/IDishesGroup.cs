@@ -8,7 +8,7 @@ namespace Brarovo.CashServer.Services.EventsJournal
     public interface IDishesGroup : IOrdersGroup
     {
         string Dishes { get; }
-        decimal? RowCount { get; }
+        int? RowCount { get; }
         string Reason { get; }
         string Comment { get; }
     }

@@ -9,6 +9,9 @@ using log4net;
 using Brarovo.Framework.Common;
 using System.Collections.Generic;
 using LinqToDB.Extensions;
+using LinqToDB.Internal.DataProvider.SqlCe;
+using LinqToDB.Internal.DataProvider.SQLite;
+using LinqToDB.Internal.Extensions;
 
 namespace Brarovo.CashServer.LinqToDB
 {

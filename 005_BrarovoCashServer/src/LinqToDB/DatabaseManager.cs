@@ -82,7 +82,7 @@ namespace Brarovo.CashServer.LinqToDB
 		{
 			if (connection is SQLiteConnection)
 			{
-				return global::LinqToDB.DataProvider.SQLite.SQLiteTools.GetDataProvider("SQLite.Classic");
+				return global::LinqToDB.DataProvider.SQLite.SQLiteTools.GetDataProvider(global::LinqToDB.DataProvider.SQLite.SQLiteProvider.System);
 			}
 			else
 			{
