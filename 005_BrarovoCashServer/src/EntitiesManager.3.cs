@@ -19,6 +19,7 @@ using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data.Base;
 using Brarovo.Serialization;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brarovo.CashServer {
 	internal sealed partial class EntitiesManager : IEntitiesManager {

@@ -36,6 +36,7 @@ using IxteMex.Common.Core;
 using Customer = Brarovo.CashServer.Data.Entities.Common.Customer;
 using Reserve = Brarovo.CashServer.Data.Entities.Reserves.Reserve;
 using Street = Brarovo.CashServer.Data.Entities.Common.Street;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brarovo.CashServer.Data {
     /// <summary>

@@ -43,6 +43,7 @@ namespace Brarovo.CashServer.Services
     using Brarovo.CashServer.Services.Shared;
     using Brarovo.Framework.Common;
     using Brarovo.Licensing.Common;
+    using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
     internal sealed partial class CashRegisterService : ServiceBase, ICashRegisterService, IDisposable
     {

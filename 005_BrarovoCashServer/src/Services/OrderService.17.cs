@@ -19,6 +19,7 @@ using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using Brarovo.CashServer.Services.Exceptions;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 using static System.FormattableString;
 
 namespace Brarovo.CashServer.Services

@@ -105,6 +105,7 @@ using Brarovo.CashServer.Services.Queries.DeliveryServices;
 using Newtonsoft.Json;
 using Brarovo.Common.Ui;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brarovo.CashServer.Services
 {

@@ -40,6 +40,7 @@ using Brarovo.Data.Discount;
 using Brarovo.Data.Discount.Components.Applying;
 using Brarovo.Data.Taxation;
 using JetBrains.Annotations;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brarovo.CashServer.Services {
     /// <summary>

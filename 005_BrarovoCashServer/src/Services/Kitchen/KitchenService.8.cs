@@ -43,6 +43,7 @@ using System.Reactive.Subjects;
 using Wintellect.PowerCollections;
 using ILog = log4net.ILog;
 using Brarovo.CashServer.Data.Kitchen;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brarovo.CashServer.Services.Kitchen
 {
