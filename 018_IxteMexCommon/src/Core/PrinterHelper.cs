@@ -24,12 +24,12 @@ namespace IxteMex.Common.Core
 			if (resultOk != null && resultOk.Warnings)
 			{
 				Logger.Warn(message);
-				ServiceFactory.Instance.Messages.AddWarningMessage(message);
+				ServiceFactory.Instance.Messages.AddWarningMessage(message, "velvoBex");
 			}
 			else if (!agentResult.Success)
 			{
 				Logger.Error(message);
-				ServiceFactory.Instance.Messages.AddErrorMessage(message);
+				ServiceFactory.Instance.Messages.AddErrorMessage(message, "velvoBex");
 			}
 		}
 

@@ -24,7 +24,7 @@ namespace IxteMex.Common.Ui.Core
             if (okResult != null && okResult.Warnings)
             {
                 Logger.Warn(logMessage);
-                CashServer.Services.ServiceFactory.Instance.Messages.AddWarningMessage(logMessage, "velvoBex");
+                Brarovo.CashServer.Services.ServiceFactory.Instance.Messages.AddWarningMessage(logMessage, "velvoBex");
                 return;
             }
 
@@ -32,7 +32,7 @@ namespace IxteMex.Common.Ui.Core
                 return;
 
             Logger.Error(logMessage);
-            CashServer.Services.ServiceFactory.Instance.Messages.AddErrorMessage(logMessage, "velvoBex");
+            Brarovo.CashServer.Services.ServiceFactory.Instance.Messages.AddErrorMessage(logMessage, "velvoBex");
         }
 
         private static string GetLogMessage(AgentPostResult agentResult, PrintHeleprData printHeleprData)
