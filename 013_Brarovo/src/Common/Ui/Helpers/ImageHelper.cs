@@ -86,7 +86,7 @@ namespace Brarovo.Common.Ui.Helpers
 		///<param name="size">Необходимый размер картинки.</param>
 		///<param name="margin">Необходимые поля в условных клетках-квадратиках штрих-кода.</param>
 		///<param name="destWidth">Ширина области отрисовки для выравнивания.</param>
-		public static MonoImage CreateQrCodeFromElement( QrCodeElement qrCodeElement, int size, int margin, int? destWidth )
+		public static MonoImage CreateQrCodeFromElement( QrCodeElement qrCodeElement, int size, int margin = 0, int? destWidth = null )
 		{
 			var writer = new BarcodeWriter { Format = BarcodeFormat.QR_CODE };
 			var options = new ZXing.QrCode.QrCodeEncodingOptions
@@ -245,7 +245,7 @@ namespace Brarovo.Common.Ui.Helpers
 		///<param name="addLeftWhitespace">Добавлять ли пробелы в случае нехватки ширины картинки.</param>
 		public static MonoImage CreateImageFromElement(ImageElement imageElement,
 			(int Width, int? Height) contentAreaSize,
-			bool addLeftWhitespace)
+			bool addLeftWhitespace = false)
 		{
 			try
 			{
