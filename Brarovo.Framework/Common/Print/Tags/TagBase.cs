@@ -3,7 +3,7 @@ using System.Xml.Linq;
 namespace Brarovo.Framework.Common.Print.Tags
 {
     /// <summary>A tag of the virtual tape markup, known by its element name.</summary>
-    public abstract class TagBase
+    public abstract class TagBase : ITag
     {
         protected TagBase(string name)
         {

@@ -1,23 +1,31 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Brarovo.Framework.Common.Print.Tags
 {
-    /// <summary>The tags a device understands; a tape prints the content of any other tag as plain text.</summary>
-    public sealed class TagSets
+    /// <summary>The sets of tags a device understands, by name; a tape prints the content of any other tag as plain text.</summary>
+    public static class TagSets
     {
         /// <summary>Every tag of the markup.</summary>
-        public static readonly TagSets Full = new TagSets(
-            "doc", "f0", "f1", "f2", "np", "br", "hr", "left", "center", "right", "justify", "split", "line", "fill",
-            "pair", "table", "columns", "column", "cells", "cell", "tr",
-            "barcode", "qrcode", "logo", "image", "pagecut", "pulse", "html");
+        public static readonly Dictionary<string, ITag> Full = new ITag[]
+            {
+                TagDoc.Instance, TagFont.F0, TagFont.F1, TagFont.F2, TagBarCode.Instance, TagQRCode.Instance,
+                TagLogo.Instance, TagImage.Instance, TagPagecut.Instance, TagPulse.Instance, TagHtml.Instance
+            }
+            .Concat(new[]
+            {
+                "np", "br", "hr", "left", "center", "right", "justify", "split", "line", "fill",
+                "pair", "table", "columns", "column", "cells", "cell", "tr"
+            }.Select(name => (ITag)new LayoutTag(name)))
+            .ToDictionary(tag => tag.Name);
 
-        private readonly HashSet<string> tags;
-
-        private TagSets(params string[] tags)
+        /// <summary>A tag that only shapes the layout of the text (blocks, rules, tables).</summary>
+        private sealed class LayoutTag : TagBase
         {
-            this.tags = new HashSet<string>(tags);
+            public LayoutTag(string name)
+                : base(name)
+            {
+            }
         }
-
-        public bool Contains(string tag) => tags.Contains(tag);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Xml.Linq;
 using Brarovo.Framework.Common.Print.Tags;
 using Brarovo.Framework.Common.Print.VirtualTape.Fonts;
@@ -10,7 +11,7 @@ namespace Brarovo.Framework.Common.Print.VirtualTape
         FontPack Fonts { get; }
 
         /// <summary>Lays the markup out into lines and records them on the tape.</summary>
-        void Print(XNode markup, TagSets tags);
+        void Print(XNode markup, IReadOnlyDictionary<string, ITag> tags);
 
         /// <summary>
         /// The recorded lines, each an element named after its font (f0, f1, f2) holding the line's

@@ -37,7 +37,7 @@ namespace Brarovo.Framework.Common.Print.VirtualTape
 
         public FontPack Fonts { get; }
 
-        public void Print(XNode markup, TagSets tags)
+        public void Print(XNode markup, IReadOnlyDictionary<string, ITag> tags)
         {
             if (markup == null)
                 throw new ArgumentNullException(nameof(markup));
@@ -86,11 +86,11 @@ namespace Brarovo.Framework.Common.Print.VirtualTape
         private sealed class Writer
         {
             private readonly Tape tape;
-            private readonly TagSets tags;
+            private readonly IReadOnlyDictionary<string, ITag> tags;
             private readonly StringBuilder paragraph = new StringBuilder();
             private Style paragraphStyle;
 
-            public Writer(Tape tape, TagSets tags)
+            public Writer(Tape tape, IReadOnlyDictionary<string, ITag> tags)
             {
                 this.tape = tape;
                 this.tags = tags;
@@ -115,7 +115,7 @@ namespace Brarovo.Framework.Common.Print.VirtualTape
 
                 style = WithFormatter(element, style);
                 var name = element.Name.LocalName;
-                if (!tags.Contains(name))
+                if (!tags.ContainsKey(name))
                 {
                     Children(element.Nodes(), style);
                     return;
