@@ -4,7 +4,7 @@ namespace Brarovo.Framework.Common.Print.VirtualTape.Fonts
 {
     /// <summary>
     /// The three text fonts of a device (f0 normal, f1 larger, f2 the largest), and whether it
-    /// prints barcodes and logos. The pack holds its own copies of the fonts it is given.
+    /// prints barcodes, QR codes and logos. The pack holds its own copies of the fonts it is given.
     /// </summary>
     public sealed class FontPack
     {
@@ -24,6 +24,8 @@ namespace Brarovo.Framework.Common.Print.VirtualTape.Fonts
         public BarCodeFont BarCode { get; set; }
 
         public LogoFont Logo { get; set; }
+
+        public QRCodeFont QRCode { get; set; }
 
         /// <summary>A pack with one width for all three fonts, barcodes and logos.</summary>
         public static FontPack CreateFullFontPack(int width) => CreateFullFontPack(width, width, width);
