@@ -14,6 +14,15 @@ namespace Brarovo.Framework.Common
         /// <summary>The longest preliminary order number, in characters.</summary>
         public const int MaxPreliminaryOrderNumberLength = 50;
 
+        /// <summary>The longest activity type of a reserve or banquet, in characters (the reserves table holds nvarchar(50)).</summary>
+        public const int MaxActivityTypeLength = 50;
+
+        /// <summary>
+        /// The forms a cash register's clock reading (RtcDateTime) is parsed in, invariant culture; the
+        /// register service reads the same clock in this form.
+        /// </summary>
+        public static readonly string[] CashRegisterRtcDateTimeFormats = { "yyyy-MM-dd HH:mm:ss" };
+
         /// <summary>The largest amount of an order item (three places after the point).</summary>
         public const decimal MaximumItemAmount = 999.999m;
 
