@@ -47,12 +47,9 @@ using Brarovo.CashServer.UpgradeTool.Core.UpgradeEngine;
 using Brarovo.CashServer.UpgradeTool.Core.VersionInfo;
 using Brarovo.CashServer.Util;
 using Brarovo.CrossPlatformUtils;
-using Brarovo.Cti.Comet;
 using Brarovo.Data;
 using IxteMex.Api;
 using IxteMex.Common.Core;
-using IxteMex.DeliveryRestrictions;
-using IxteMex.DeliveryRestrictions.Restrictions;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.XmlSerialization;
@@ -81,6 +78,7 @@ using System.Xml;
 using System.Xml.Linq;
 using IDiagnosticsService = Brarovo.CashServer.Services.IDiagnosticsService;
 using ServerState = Brarovo.CashServer.Services.Core.ServerState;
+using IAgentWrapper = Brarovo.CashServer.Services.IAgentWrapper;
 
 #endregion
 

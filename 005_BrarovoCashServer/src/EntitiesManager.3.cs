@@ -18,7 +18,6 @@ using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data.Base;
-using Brarovo.Serialization;
 using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 namespace Brarovo.CashServer {

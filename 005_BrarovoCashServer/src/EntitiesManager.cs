@@ -10,9 +10,7 @@ using log4net;
 using Brarovo.CashServer.Configs;
 using Brarovo.CashServer.Data;
 using Brarovo.CashServer.Data.Entities.Common;
-using Brarovo.CashServer.Properties;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Common;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Common;
 using Brarovo.Framework.Common;
@@ -27,10 +25,8 @@ using System.Reactive;
 using Brarovo.CashServer.EntityManager;
 using Brarovo.CashServer.UpgradeTool.Core.Services;
 using Brarovo.Framework.Common.Exceptions;
-using Brarovo.Telemetry.Common.PerformanceCounters;
 using IxteMex.Localization.Resources;
 using Microsoft.Extensions.Logging;
-using Brarovo.Common.Syncing.EntityContexts;
 
 namespace Brarovo.CashServer
 {

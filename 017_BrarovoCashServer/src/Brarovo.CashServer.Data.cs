@@ -1,5 +1,8 @@
 using Brarovo.CashServer;
 
+// Built in 005_BrarovoCashServer/src: FrontRootEntityAttribute.cs, ServerRootEntityAttribute.cs, CashServerDataClassAttribute.cs,
+// Sync/DataManager, Reports/FrontReport.cs, Plugins/PluginMetadata.Generated.cs.
+#if REPEAT_OF_005
 namespace Brarovo.CashServer {
   [System.AttributeUsage(System.AttributeTargets.Class)]
   public sealed class FrontRootEntityAttribute : System.Attribute {
@@ -129,6 +132,7 @@ namespace Brarovo.CashServer.Plugins {
     public PluginMetadata() {}
   }
 }
+#endif
 
 namespace Brarovo.CashServer.PaymentSystem {
   [ServerRootEntity]
@@ -212,6 +216,8 @@ namespace Brarovo.CashServer.PaymentSystem {
       InitiatedAt = initiatedAt ?? throw new System.ArgumentNullException(nameof(initiatedAt));
     }
   }
+  // Built in 005_BrarovoCashServer/src/PaymentSystem/CardPaymentItem.cs.
+#if REPEAT_OF_005_CARDPAYMENTITEM
   public abstract class CardPaymentItem : PaymentItem, Brarovo.CashServer.Services.Data.ICardPaymentItem, Brarovo.CashServer.Services.Data.IPaymentItem, Brarovo.Framework.Data.IEntity, Brarovo.Framework.Data.IWithId<System.Guid> {
     protected CardPaymentItem() {}
     protected CardPaymentItem(System.Guid id, Brarovo.CashServer.Services.Data.IPaymentType paymentType, System.Decimal sum, System.Nullable<System.Guid> guestId)
@@ -221,4 +227,5 @@ namespace Brarovo.CashServer.PaymentSystem {
     /// </summary>
     public Brarovo.CashServer.Services.Data.IPaymentSystem PaymentSystem => ((NonCashPaymentType)BaseType).PaymentSystem;
   }
+#endif
 }

@@ -37,7 +37,7 @@ namespace Brarovo.CashServer.Agent
     /// <summary>
     /// Wrapp class to invoke agent exe & get response
     /// </summary>
-    public sealed class AgentWrapper : MarshalByRefObject, IAgentWrapper, IDisposable
+    public sealed class AgentWrapper : MarshalByRefObject, Services.IAgentWrapper, IDisposable
     {
         private readonly LogWrapper logWrapper = new LogWrapper(typeof(AgentWrapper));
 

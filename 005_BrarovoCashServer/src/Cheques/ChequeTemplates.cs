@@ -26,6 +26,7 @@ using IxteMex.PrintTemplates.Cheques.Razor;
 using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ChequeTask = Brarovo.Data.ChequeTask;
 
 namespace Brarovo.CashServer.Cheques
 {

@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Payment.Fiscalization;
 using Brarovo.CashServer.Services.ServerExtensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;

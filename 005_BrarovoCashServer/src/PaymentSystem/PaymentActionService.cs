@@ -18,7 +18,6 @@ namespace Brarovo.CashServer.PaymentSystem
 	using Brarovo.CashServer.Services.Data.PaymentItemData;
 	using Brarovo.CashServer.Services.Data.Stop;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
-    using Brarovo.CashServer.Services.Events;
     using Brarovo.CashServer.Services.Extensions;
 
 	using Brarovo.Data;

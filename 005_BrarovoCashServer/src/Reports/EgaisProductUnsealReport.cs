@@ -4,7 +4,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.ReportSettings.CustomReports;
 using Brarovo.CashServer.Services.Data.ReportSettings.Interfaces;
 using Brarovo.CashServer.Services.Data.Reports;
-using Brarovo.CashServer.Services.Data.Service;
 using Brarovo.Common.Extensions;
 using Brarovo.Data;
 using IxteMex.Controllers.Core;

@@ -20,8 +20,6 @@ using IxteMex.Localization;
 using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates.Reports;
 using IxteMex.PrintTemplates.Reports.TemplateModels;
-using IxteMex.Stimulsoft;
-using Brarovo.Localization.Controls.Mvvm;
 using Brarovo.CashServer.Services.Data.Reports.Converter;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 

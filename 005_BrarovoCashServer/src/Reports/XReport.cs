@@ -13,7 +13,6 @@ using IxteMex.Localization;
 using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates.Reports;
 using Brarovo.Fiscal2;
-using Brarovo.Fiscal2.Simple;
 using Brarovo.Framework.Common.Helpers;
 using Brarovo.Framework.Common.Print.Tags.Xml;
 using Brarovo.Framework.Data;

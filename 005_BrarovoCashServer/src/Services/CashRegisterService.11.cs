@@ -17,6 +17,7 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using AgentMessage = Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessage;
 using CashRegisterTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
+using ChequeTask = Brarovo.Data.ChequeTask;
 
 namespace Brarovo.CashServer.Services
 {

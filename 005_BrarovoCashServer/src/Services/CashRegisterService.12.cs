@@ -37,8 +37,6 @@ namespace Brarovo.CashServer.Services
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Common.DateTimeToStringConvert;
     using Brarovo.Framework.Extensions;
-    using Brarovo.Position.BusinessLogic.OrderRoot.Services.Interfaces.Orders.Services;
-    using Brarovo.Cti.Comet;
 
     using DriverResources = IxteMex.Localization.Resources.CashServerLocalResources;
     using PaymentPageLocalResources = IxteMex.Localization.Resources.PaymentPageLocalResources;
@@ -46,6 +44,7 @@ namespace Brarovo.CashServer.Services
 
     using Brarovo.Data.Reporting;
     using CashRegisterTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
+    using ChequeTask = Brarovo.Data.ChequeTask;
     #endregion
 
     /// <summary>

@@ -20,13 +20,11 @@ using Brarovo.CashServer.Data.Entities.CashServerEntities;
 using Brarovo.CashServer.Data.BraratroCard;
 using Brarovo.CashServer.Data.Loyalty;
 using Brarovo.CashServer.Extensions;
-using Brarovo.CashServer.Services.Agent.Login;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Called;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Device;
-using Brarovo.CashServer.Services.Data.Entities.Common;
 using Brarovo.CashServer.Services.Data.ExternalPayment.HumoCard;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages.ClosingTask;
@@ -39,8 +37,6 @@ using Brarovo.CashServer.Services.Notifications;
 using Brarovo.Data;
 using Brarovo.Data.V3;
 using Brarovo.Framework.Data.Common;
-using IxteMex.Api.Common.ServiceProviderFactory;
-using IxteMex.Api.Common.ServiceProviderFactory.Extension;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
@@ -54,8 +50,8 @@ using Brarovo.Framework.IpcServiceFramework.Client.Wcf;
 using Brarovo.Framework.Serialization;
 using Brarovo.Licensing.Core.Planning;
 using Brarovo.Pseudofiscal;
-using Brarovo.Pseudofiscal.Helpers;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ChequeTask = Brarovo.Data.ChequeTask;
 
 namespace Brarovo.CashServer.Services
 {

@@ -44,6 +44,7 @@ namespace Brarovo.CashServer.Services
     using Brarovo.Framework.Common;
     using Brarovo.Licensing.Common;
     using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
+    using ChequeTask = Brarovo.Data.ChequeTask;
 
     internal sealed partial class CashRegisterService : ServiceBase, ICashRegisterService, IDisposable
     {

@@ -11,7 +11,6 @@ using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Data.Tax;
-using Brarovo.CashServer.Services.Events;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Finance;
@@ -22,9 +21,7 @@ using Brarovo.CashServer.Services.Logic;
 using Brarovo.CashServer.Services.Logic.Checks;
 using Brarovo.CashServer.Services.Logic.Internal;
 using Brarovo.CashServer.Services.Logic.Tax;
-using Brarovo.CashServer.Services.Printing;
 using Brarovo.CashServer.Services.Responses;
-using Brarovo.CashServer.Services.Utils;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.Diagnostics;
 using Brarovo.Framework.Common;
@@ -34,17 +31,14 @@ using Brarovo.Framework.Printing;
 using Brarovo.Framework.Printing.Commands.Printers.Fiscal.Result;
 using IxteMex.Localization.Resources;
 using Brarovo.Localization;
-using Brarovo.Localization.Printing.Resources;
 using PrepayItem = Brarovo.Data.PrepayItem;
 using Microsoft.Extensions.DependencyInjection;
 using Brarovo.CashServer.Data.Extensions;
-using Brarovo.CashServer.Data.Services;
 using Brarovo.CashServer.Services.Cloud.Processors;
 using Brarovo.CashServer.Services.Cloud.Tasks;
 using Brarovo.CashServer.Services.Finance.Writeoffs;
 using Brarovo.CashServer.Services.Helpers.Votl;
-using Brarovo.CashServer.Services.Printing.Helpers.Mobile_payments_app;
-using Brarovo.CashServer.Services.Printing.Templates;
+using ChequeTask = Brarovo.Data.ChequeTask;
 
 namespace Brarovo.CashServer.Services
 {

@@ -24,6 +24,8 @@ using Brarovo.Framework.Data;
 using IxteMex.Localization.Resources;
 using JetBrains.Annotations;
 using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
+using BillTask = Brarovo.CashServer.Services.Data.AgentTasks.BillTask;
+using ChequeTask = Brarovo.Data.ChequeTask;
 
 namespace Brarovo.CashServer.Services
 {

@@ -15,6 +15,7 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Licensing;
+using ChequeTask = Brarovo.Data.ChequeTask;
 
 namespace Brarovo.CashServer.Services
 {

@@ -15,7 +15,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Barcodes;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Ipc.Wcf;
-using Brarovo.Framework.Services.ServiceHosting;
 using IxteMex.Api;
 using IxteMex.Api.Attributes;
 using IxteMex.Api.Exceptions;
@@ -29,6 +28,7 @@ using FrontApi = IxteMex.Api;
 using ChequeLocalResources = IxteMex.Localization.Resources.ChequeLocalResources;
 using CashServerLocalResources = IxteMex.Localization.Resources.CashServerLocalResources;
 using ChequePrintingModuleLocalResources = IxteMex.Localization.Resources.ChequePrintingModuleLocalResources;
+using ChequeTask = Brarovo.Data.ChequeTask;
 
 namespace Brarovo.CashServer.Services
 {

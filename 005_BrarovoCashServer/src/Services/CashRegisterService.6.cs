@@ -34,14 +34,13 @@ using System.Reactive.Joins;
 using System.Reactive.Subjects;
 using System.Threading;
 using System.Threading.Tasks;
-using Brarovo.CashServer.Services.Data.AgentPostResult.Ffd105.OfdPackages.MarkingSummaryPackage;
 using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.CashServer.Services.Data.RephToFop;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api;
 using IxteMex.Api.Ffd12.IdentifiersCollecting;
-using IxteMex.Service.Interfaces.Api.Ffd12.IdentifiersCollecting;
 using PaymentType = Brarovo.Data.PaymentType;
+using ChequeTask = Brarovo.Data.ChequeTask;
 
 namespace Brarovo.CashServer.Services
 {

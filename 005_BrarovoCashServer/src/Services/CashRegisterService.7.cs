@@ -23,6 +23,7 @@ using GetFiscalTagsTask = Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalT
 using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
 using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
 using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using ChequeTask = Brarovo.Data.ChequeTask;
 
 namespace Brarovo.CashServer.Services
 {

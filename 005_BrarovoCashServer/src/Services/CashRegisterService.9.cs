@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Linq;
 
 using Brarovo.CashServer.Agent.Print;
-using Brarovo.CashServer.Services.CashRegister;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.ConnectionDial;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
@@ -19,10 +18,7 @@ using Brarovo.CashServer.Services.Drawer;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Http;
-using Brarovo.CashServer.Services.Ipc.Client;
 using Brarovo.CashServer.Services.MainCash;
-using Brarovo.CashServer.Services.System;
-using Brarovo.CashServer.Services.System.LongNotification;
 using Brarovo.Data;
 using Brarovo.Data.Api;
 using Brarovo.Framework;
@@ -39,9 +35,6 @@ using Brarovo.Framework.Common.Ext.Settings;
 using ClosedOrderTaxesExtensions = Brarovo.CashServer.Services.Extensions.ClosedOrderTaxesExtensions;
 using MainCashInfo = Brarovo.CashServer.Services.Data.MainCash.MainCashInfo;
 using Brarovo.CashServer.Services.Helpers.Upgrade;
-using Brarovo.Cti.Comet;
-using Brarovo.Cti.Contracts;
-using Brarovo.Cti.TapiMonitor;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services

@@ -25,6 +25,8 @@ using Brarovo.Data;
 using Ffd10CorrectionTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.Ffd10CorrectionTask;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using PaymentTypeToRegisterIdMapping = Brarovo.CashServer.Data.PaymentTypeToRegisterIdMapping;
+using ChequeTask = Brarovo.Data.ChequeTask;
+using Ffd11CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask;
 
 namespace Brarovo.CashServer.Services
 {

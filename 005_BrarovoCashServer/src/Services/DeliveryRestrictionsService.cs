@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.ServerFrontEntityDataAccess;
 using Brarovo.Common;
 using Brarovo.Common.Services.DeliveryServices.Restrictions;
 using Brarovo.Framework.Common;
-using IxteMex.DeliveryRestrictions.Restrictions;
 using Brarovo.Data;
 using IDeliveryRestrictions = Brarovo.CashServer.Services.Data.IDeliveryRestrictions;
 

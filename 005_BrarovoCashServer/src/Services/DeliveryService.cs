@@ -28,7 +28,6 @@ using Brarovo.Framework.Src;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Common.DependencyInjection;
 using IxteMex.Controllers.Core.Interfaces;
-using IxteMex.DeliveryRestrictions.Restrictions;
 using IxteMex.Localization.Resources;
 
 using TimeStamp = Brarovo.Framework.Src.TimeStamp;

@@ -33,7 +33,6 @@ using Brarovo.Framework.Common.Extensions;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Src;
-using IxteMex.Api.Common.ServiceProviderFactory.Extensions;
 using IxteMex.Common.Core;
 using IxteMex.Common.Extensions;
 using IxteMex.Localization.Resources;

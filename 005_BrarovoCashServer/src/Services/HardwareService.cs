@@ -4,7 +4,6 @@ using System.Linq;
 using Brarovo.CashServer.Data;
 using Brarovo.CashServer.Data.Entities.CashServerEntities;
 using Brarovo.CashServer.PaymentSystem;
-using Brarovo.CashServer.Products;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;

@@ -4,7 +4,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.CardProcessor;
-using Brarovo.Input.Processors.WaiterLockProcessor;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Localization.Resources;
 using System;

@@ -18,7 +18,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.ExchangeService;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Services;
 using Brarovo.CashServer.Services.StorageEntities;
 using Brarovo.CashServer.Services.Taxation;
 using Brarovo.CashServer.Services.Taxation.Nds;
@@ -28,13 +27,13 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Algorithms;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data.Common;
-using IxteMex.DeliveryRestrictions.Data.Records;
 using IxteMex.Localization;
 using IxteMex.Localization.Resources;
 using DeliveryOrderStatus = Brarovo.CashServer.Services.Data.DeliveryOrderStatus;
 using DiscountSurchargeType = Brarovo.CashServer.Services.Data.DiscountSurchargeType;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ChequeTask = Brarovo.Data.ChequeTask;
 
 namespace Brarovo.CashServer.Services
 {

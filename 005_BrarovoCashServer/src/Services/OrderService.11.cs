@@ -21,6 +21,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.IoC;
 using JetBrains.Annotations;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ChequeTask = Brarovo.Data.ChequeTask;
 
 namespace Brarovo.CashServer.Services
 {

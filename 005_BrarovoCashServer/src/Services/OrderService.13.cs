@@ -46,7 +46,6 @@ using Brarovo.CashServer.Services.Data.OrderCoursingItems.Preorders;
 using Brarovo.CashServer.Services.Data.QuickOrders;
 using Brarovo.CashServer.Services.EntityBuilders.Coursing;
 using IxteMex.Api.V8;
-using IxteMex.Api.V8.Utils;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.V9.Data.Orders;

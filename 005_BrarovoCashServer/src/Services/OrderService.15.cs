@@ -17,7 +17,6 @@ using Brarovo.CashServer.Services.Cookies;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Data;
 using Brarovo.CashServer.PaymentSystem;
-using IxteMex.Common.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Localization.Resources;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;

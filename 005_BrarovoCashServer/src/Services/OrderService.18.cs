@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts;
-using Brarovo.CashServer.Data.Entities.Discount;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Credentials;

@@ -43,7 +43,6 @@ using Brarovo.Threading;
 using log4net;
 using Microsoft.Extensions.DependencyInjection;
 using Brarovo.CashServer.Configs;
-using Brarovo.CashServer.Services.Updates.UpdateTasksQueue.Core;
 using Brarovo.CashServer.Util;
 
 using CloseSessionEvent = Brarovo.Data.CloseSessionEvent;

@@ -15,7 +15,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Helpers.RestrictionChecks;
 using Brarovo.CashServer.Services.OrderPlacingCore;
-using Brarovo.CashServer.Services.PriceList;
 using Brarovo.Data;
 using IxteMex;
 using Brarovo.Framework.Attributes.JetBrains;

@@ -34,7 +34,6 @@ using Brarovo.CashServer.Services.HumanReadableUpdatePriceLists;
 using Brarovo.CashServer.Services.Loyalty;
 using Brarovo.CashServer.Services.Notifications;
 using Brarovo.CashServer.Services.PosSales;
-using Brarovo.CashServer.Services.Printing;
 using Brarovo.CashServer.Services.RoundDiscounts;
 using Brarovo.CashServer.Services.Synchronization;
 using Brarovo.Data;

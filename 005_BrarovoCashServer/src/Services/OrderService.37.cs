@@ -11,9 +11,7 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Disount;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Restrictions;
-using Brarovo.CashServer.Services.Entities.FrontEntities.OrderItems;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.Events;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Helpers.Orders.Extensions;
@@ -30,8 +28,6 @@ using Brarovo.Framework.Common.Locale;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Utils.CustomerNotification;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Entities;
-using Brarovo.CashServer.Services.Entities.FrontEntities.Orders;
 using IxteMex.Api;
 using Brarovo.Framework.Notifications;
 

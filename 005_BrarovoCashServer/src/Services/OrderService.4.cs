@@ -17,7 +17,6 @@ using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Data.Users;
-using Brarovo.CashServer.Services.Entities.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EventDispatch;
 using Brarovo.CashServer.Services.Exceptions;
@@ -26,7 +25,6 @@ using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Integration;
 using Brarovo.CashServer.Services.Integration.DishKeeper;
 using Brarovo.CashServer.Services.OrderOperations;
-using Brarovo.CashServer.Services.Printing;
 using Brarovo.CashServer.Services.PrintTemplates;
 using Brarovo.CashServer.Services.Receipts;
 using Brarovo.CashServer.Services.Runtime;
@@ -37,12 +35,10 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
 using IxteMex.Common;
-using IxteMex.Common.Data;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Data.Pagination;
 using Brarovo.CashServer.Services.Structures;
 using System.Reactive.Disposables;
-using Brarovo.CashServer.Services.Entities;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services

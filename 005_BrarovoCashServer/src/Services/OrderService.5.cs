@@ -21,19 +21,15 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.DeliveryRestrictions;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reservations;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Providers;
 using Brarovo.CashServer.Services.Request;
-using Brarovo.CashServer.Services.Request.Responses.Views;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Common;
-using IxteMex.Common.Data;
 using IxteMex.Localization.Resources;
-using IxteMex.Stimulsoft;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Services {

@@ -21,22 +21,15 @@ using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.LegacyApi;
 using Brarovo.CashServer.Services.Migrations;
 using Brarovo.CashServer.Services.Processors.FiscalReceiptPrinters;
-using Brarovo.CashServer.Services.Processors.PaymentProcessors;
 using Brarovo.Common.Lib;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Ipc;
-using iikoCard5.Mobile.Contracts.Helpers;
 using Brarovo.CashServer.Services.Configs.Cooking;
 using Brarovo.Common;
 using Brarovo.Framework.Common.ApiExtensions;
-using IxteMex.DeliveryRestrictions;
 using IxteMex.Api.Extensions;
-using IxteMex.PrintTemplates.DataContexts.Wrappers.Factories;
-using IxteMex.PrintTemplates.DataContexts.Wrappers.SubWrappers;
-using IxteMex.PrintTemplates.Factories;
-using IxteMex.PrintTemplates.Helpers;
 
 namespace Brarovo.CashServer.Services
 {

@@ -19,7 +19,6 @@ using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Common.DependencyInjection;
 using Brarovo.Framework.Data;
 using IxteMex.Controllers.Core.Interfaces;
-using IxteMex.DeliveryRestrictions.Restrictions;
 using Brarovo.CashServer.Services.Data;
 
 using static Brarovo.CashServer.Data.Entities.CashServerEntities.LocalTaxContainer;

@@ -4,7 +4,6 @@ using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.LongRunningOperations;
-using Brarovo.CashServer.Services.Events;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Tx;
 using Brarovo.Common.Localization;

@@ -3,7 +3,6 @@ using System.Linq;
 using Brarovo.Framework.Common;
 using Brarovo.CashServer.Data.Entities.CashServerEntities;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Data.CashServer;
 using Brarovo.CashServer.Services.Data;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Extensions;

@@ -17,7 +17,6 @@ using System.Threading;
 using LinqToDB;
 using LinqToDB.DataProvider.SQLite;
 using Brarovo.Common.Extensions;
-using Brarovo.CrossPlatformUtils.Common.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Common;
 using IxteMex.Common;

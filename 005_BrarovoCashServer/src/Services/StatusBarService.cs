@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Entities;
 using Brarovo.CashServer.Services.Helpers;
 
 namespace Brarovo.CashServer.Services

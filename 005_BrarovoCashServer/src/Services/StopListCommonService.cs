@@ -1,7 +1,6 @@
 namespace Brarovo.CashServer.Services
 {
     using Data;
-    using CashServer.Services.StopList;
     using CashServer.Data;
     /// <summary>
     /// Helper that picks the group the stop list applies to and maps stop-list entries to product

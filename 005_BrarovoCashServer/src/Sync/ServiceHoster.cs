@@ -6,8 +6,6 @@ using IpcServiceFramework.Interfaces;
 using log4net;
 using ProtoBuf.Meta;
 using IxteMex.Common;
-using IxteMex.Common.DependencyInjection;
-using IxteMex.Stimulsoft;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 

@@ -1,6 +1,5 @@
 using System;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Entities;
 using Brarovo.Data;
 
 namespace Brarovo.CashServer.UpdateManager

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Entities;
 using Brarovo.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 

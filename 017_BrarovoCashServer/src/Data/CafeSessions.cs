@@ -14,7 +14,6 @@ using Brarovo.Data;
 using Brarovo.Framework.Data.Selection;
 using Brarovo.Framework.Data;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Terminal;
 using Brarovo.Data.V3;
 using Brarovo.Common.ServiceCommon;
 

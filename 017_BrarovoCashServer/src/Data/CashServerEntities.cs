@@ -37,7 +37,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 using Brarovo.Framework.Common.XmlSerialization;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
-using Brarovo.PrintTemplates.DataModels.Receipts;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common.Localization;
 using IxteMex.Api.Data.Orders;

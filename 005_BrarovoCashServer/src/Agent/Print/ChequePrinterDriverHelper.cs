@@ -33,6 +33,7 @@ using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
 using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
 using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
 using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using BillTask = Brarovo.CashServer.Services.Data.AgentTasks.BillTask;
 
 namespace Brarovo.CashServer.Agent.Print
 {

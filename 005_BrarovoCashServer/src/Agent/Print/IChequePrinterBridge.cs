@@ -14,6 +14,7 @@ using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTas
 using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
 using ZReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask;
 using Brarovo.CashServer.Services.Data.LockInfo;
+using ChequeTask = Brarovo.Data.ChequeTask;
 
 
 namespace Brarovo.CashServer.Agent.Print

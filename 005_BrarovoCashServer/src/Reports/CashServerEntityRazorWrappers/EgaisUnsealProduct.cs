@@ -2,7 +2,6 @@ using System;
 
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Egais;
-using Brarovo.CashServer.Services.Data.Products;
 using Brarovo.CashServer.Services.Data.Washing;
 using Brarovo.CashServer.Services.ServicesInterfaces;
 using Brarovo.Data;

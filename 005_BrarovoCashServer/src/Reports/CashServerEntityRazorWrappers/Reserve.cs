@@ -7,9 +7,7 @@ namespace Brarovo.CashServer.Reports.CashServerEntityRazorWrappers
 	using Brarovo.Framework.Localization.Exceptions;
 
 	using Services;
-	using Services.Data.DataConstants;
 	using Services.Extensions;
-	using Services.TraverseExtensions;
 
 	using WrapServices = Services.RmsEntityRazorWrappers;
 	using Rms = IxteMex.PrintTemplates.RmsEntityWrappers;

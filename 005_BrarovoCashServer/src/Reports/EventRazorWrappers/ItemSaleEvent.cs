@@ -7,6 +7,11 @@ using Brarovo.CashServer.Services.Data;
 using IxteMex.PrintTemplates.Reports.TemplateModels;
 using IxteMex.PrintTemplates.RmsEntityWrappers;
 using ItemSaleEventData = Brarovo.CashServer.Data.ItemSaleEvent;
+using ICookingPlaceType = IxteMex.PrintTemplates.RmsEntityWrappers.ICookingPlaceType;
+using IItemSaleEvent = IxteMex.PrintTemplates.Reports.TemplateModels.IItemSaleEvent;
+using IProduct = IxteMex.PrintTemplates.RmsEntityWrappers.IProduct;
+using IRemovalType = IxteMex.PrintTemplates.RmsEntityWrappers.IRemovalType;
+using IUser = IxteMex.PrintTemplates.RmsEntityWrappers.IUser;
 
 namespace Brarovo.CashServer.Reports.EventRazorWrappers
 {

@@ -4,6 +4,10 @@ using Brarovo.CashServer.Services.RmsEntityRazorWrappers;
 using IxteMex.PrintTemplates.Reports.TemplateModels;
 using IxteMex.PrintTemplates.RmsEntityWrappers;
 using IPayInOutEvent = IxteMex.PrintTemplates.Reports.TemplateModels.IPayInOutEvent;
+using IAccount = IxteMex.PrintTemplates.RmsEntityWrappers.IAccount;
+using IAuthData = IxteMex.PrintTemplates.RmsEntityWrappers.IAuthData;
+using IPayInOutType = IxteMex.PrintTemplates.RmsEntityWrappers.IPayInOutType;
+using IUser = IxteMex.PrintTemplates.RmsEntityWrappers.IUser;
 
 namespace Brarovo.CashServer.Reports.EventRazorWrappers
 {

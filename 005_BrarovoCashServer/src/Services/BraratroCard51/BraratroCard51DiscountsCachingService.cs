@@ -6,7 +6,6 @@ using System.Reactive.Subjects;
 using System.Reactive.Linq;
 using System.Reactive.Disposables;
 using System.Threading.Tasks;
-using Brarovo.CashServer.Framework;
 using Brarovo.CashServer.Data;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.CashServer.Data.Entities;
@@ -22,7 +21,6 @@ using Brarovo.CashServer.Data.Orders;
 using Brarovo.CashServer.Services.Data.BraratroCard51.Contracts;
 using Brarovo.Framework.Common;
 using Brarovo.CashServer.Services.BraratroCard51.Exceptions;
-using brarovo.framework.common;
 
 using Brarovo.Framework.Data.Interfaces;
 

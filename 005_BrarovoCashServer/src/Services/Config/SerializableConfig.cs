@@ -11,7 +11,6 @@ using Brarovo.Framework.Common.CardProcessor;
 using Brarovo.Framework.Common.Numeric;
 using Brarovo.Framework.Xml;
 using IxteMex.Common.Core;
-using IxteMex.Common.Resources.Theme;
 using IxteMex.Localization.Resources;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Config;

@@ -18,7 +18,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Kitchen.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using Brarovo.Framework.Entities;
 
 namespace Brarovo.CashServer.Services.Kitchen
 {

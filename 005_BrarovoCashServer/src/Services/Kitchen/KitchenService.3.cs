@@ -6,7 +6,6 @@ using Brarovo.CashServer.Data;
 using Brarovo.CashServer.Data.Kitchen;
 using Brarovo.CashServer.EntityBuilders.Kitchen;
 using Brarovo.CashServer.Errors;
-using Brarovo.CashServer.Services.Cache;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Branding;

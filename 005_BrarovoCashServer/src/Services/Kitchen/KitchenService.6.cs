@@ -9,8 +9,6 @@ using Brarovo.CashServer.Services.Data.Checks;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Print;
-using Brarovo.CashServer.Services.Print.PrintManagers;
 using Brarovo.CashServer.Services.ShiftItems;
 using Brarovo.CashServer.Services.StopLists;
 using Brarovo.Data;

@@ -13,7 +13,6 @@ using Brarovo.CashServer.Services.CodingService;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Replication;
-using Brarovo.CashServer.Services.DeliveryRestrictions;
 using Brarovo.CashServer.Services.Replication;
 using Brarovo.CashServer.Services.Replication.Entities;
 using Brarovo.CashServer.Services.RemoteServiceContracts;

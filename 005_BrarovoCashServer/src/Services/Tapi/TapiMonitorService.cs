@@ -4,8 +4,6 @@ using System.Reactive;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using log4net;
-using Brarovo.Cti.Comet;
-using Brarovo.Cti.Tapi;
 using Brarovo.CrossPlatformUtils.Extensions.LinqExtensions;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;

@@ -12,7 +12,6 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Upgrade;
 using Brarovo.CashServer.Util;
 using Brarovo.Data;
 using Brarovo.Framework.Common;

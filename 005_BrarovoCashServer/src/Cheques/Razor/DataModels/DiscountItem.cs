@@ -8,6 +8,8 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
 using Brarovo.Framework.Common;
+using DiscountSource = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.DiscountSource;
+using IDiscountItem = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IDiscountItem;
 
 namespace Brarovo.CashServer.Cheques.Razor.DataModels
 {

@@ -29,6 +29,18 @@ using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using ICreditPaymentItem = Brarovo.CashServer.Services.Data.ICreditPaymentItem;
 using IWriteoffPaymentItem = Brarovo.CashServer.Services.Data.IWriteoffPaymentItem;
 using IRateScheduleEntry = Brarovo.CashServer.Services.Data.Orders.IRateScheduleEntry;
+using IAuthData = IxteMex.PrintTemplates.RmsEntityWrappers.IAuthData;
+using ICookingPlaceType = IxteMex.PrintTemplates.RmsEntityWrappers.ICookingPlaceType;
+using ICustomer = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.ICustomer;
+using IDelivery = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IDelivery;
+using IDiscountItem = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IDiscountItem;
+using IDonationType = IxteMex.PrintTemplates.RmsEntityWrappers.IDonationType;
+using IOrderType = IxteMex.PrintTemplates.RmsEntityWrappers.IOrderType;
+using IPaymentType = IxteMex.PrintTemplates.RmsEntityWrappers.IPaymentType;
+using IProduct = IxteMex.PrintTemplates.RmsEntityWrappers.IProduct;
+using IProductCategory = IxteMex.PrintTemplates.RmsEntityWrappers.IProductCategory;
+using IProductGroup = IxteMex.PrintTemplates.RmsEntityWrappers.IProductGroup;
+using IRestaurantSection = IxteMex.PrintTemplates.RmsEntityWrappers.IRestaurantSection;
 
 namespace Brarovo.CashServer.Cheques.Razor.DataModels
 {

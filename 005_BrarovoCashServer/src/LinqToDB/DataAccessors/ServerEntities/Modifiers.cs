@@ -8,7 +8,6 @@ namespace Brarovo.CashServer.LinqToDB.DataAccessors.ServerEntities {
     using global::LinqToDB.DataProvider;
     using global::LinqToDB.Mapping;
 
-    using Services.Data.Products;
 
     /// <summary>
     /// Links one modifier product in a modifier group to the product that carries it. No primary

@@ -1,5 +1,4 @@
 using Brarovo.Data;
-using Brarovo.CashServer.Services.Corporation;
 using Brarovo.Framework.Attributes.DI;
 using Brarovo.Framework.Attributes.DataAccess;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;

@@ -1,6 +1,5 @@
 using Brarovo.Data;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Corporation;
 
 namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 {

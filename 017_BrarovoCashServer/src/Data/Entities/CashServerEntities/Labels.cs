@@ -4,7 +4,6 @@ using System.Linq;
 using Brarovo.Common;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using Brarovo.CashServer.Services.Corporation;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 

@@ -2,7 +2,6 @@ using System;
 using Brarovo.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
-using Brarovo.CashServer.Services.Corporation;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 

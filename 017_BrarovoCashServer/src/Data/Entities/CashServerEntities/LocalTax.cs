@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Brarovo.Data;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Corporation;
 using Brarovo.Framework.Common.XmlSerialization.DataContractDeserializer.Attributes;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Attributes.DataAccess;
