@@ -11,8 +11,7 @@ namespace Brarovo.Data
     /// <summary>
     /// Абстрактный класс-предок для всех драйверов чековых принтеров
     /// </summary>
-    [DataClass("ChequePrinterDriver")]
-    public abstract class ChequePrinterDriver : PrinterDriver
+    public abstract partial class ChequePrinterDriver : PrinterDriver
     {
         public override MarkupEncodingType MarkupEncodingType => MarkupEncodingType.None;
 

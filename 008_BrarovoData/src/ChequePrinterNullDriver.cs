@@ -5,8 +5,7 @@ namespace Brarovo.Data
     /// <summary>
     /// Placeholder driver: it prints nothing and supports no barcode, QR, logo or image.
     /// </summary>
-    [DataClass("ChequePrinterNullDriver")]
-    public class ChequePrinterNullDriver : ChequePrinterDriver, ICharCount
+    public partial class ChequePrinterNullDriver : ChequePrinterDriver, ICharCount
     {
         public override string Name
         {

@@ -1,6 +1,5 @@
 using JetBrains.Annotations;
 using log4net;
-using Brarovo.Data.Serializer;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Db;
 using Brarovo.Data.Properties;
@@ -11,8 +10,7 @@ namespace Brarovo.Data {
     /// <summary>
     /// Драйвер внешнего кассового аппарата
     /// </summary>
-    [DataClass("ExternalCashRegisterDriver")]
-    public class ExternalCashRegisterDriver : ChequePrinterDriver {
+    public partial class ExternalCashRegisterDriver : ChequePrinterDriver {
         /// <summary>
         /// The name and the description come from the same resource, so both show the same text.
         /// </summary>

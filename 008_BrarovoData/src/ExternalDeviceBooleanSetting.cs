@@ -2,39 +2,8 @@ using Brarovo.Framework.Data;
 
 namespace Brarovo.Data
 {
-    [DataClass("ExternalDeviceBooleanSetting")]
-    public sealed class ExternalDeviceBooleanSetting : ExternalDeviceSetting
+    public sealed partial class ExternalDeviceBooleanSetting : ExternalDeviceSetting
     {
-        [HasDefaultValue]
-        private bool value;
-
-        /// <summary>
-        /// Creates empty setting.
-        /// </summary>
-        [System.Obsolete(
-            "Although this constructor is public, it is advisable not to call it in C# code, because it is intended for RPC purposes only.")]
-        public ExternalDeviceBooleanSetting()
-        {}
-
-        /// <summary>
-        /// Creates the setting.
-        /// </summary>
-        /// <param name="name">Name.</param>
-        /// <param name="label">Label.</param>
-        public ExternalDeviceBooleanSetting(string name, string label)
-            : base(name, label)
-        {
-        }
-
-        /// <summary>
-        /// Gets or sets the value.
-        /// </summary>
-        public bool Value
-        {
-            get { return value; }
-            set { this.value = value; }
-        }
-
         /// <summary>
         /// Creates the setting.
         /// </summary>

@@ -4,49 +4,8 @@ using Brarovo.Framework.Data;
 
 namespace Brarovo.Data
 {
-    [DataClass("ExternalDeviceCustomEnumSetting")]
-    public sealed class ExternalDeviceCustomEnumSetting : ExternalDeviceSetting
+    public sealed partial class ExternalDeviceCustomEnumSetting : ExternalDeviceSetting
     {
-        /// <summary>
-        /// IsList only chooses how the value is edited, either from a list or in an edit field. The
-        /// merge carries it through unchanged.
-        /// </summary>
-        private bool isList;
-        private List<ExternalDeviceCustomEnumSettingValue> values;
-
-        /// <summary>
-        /// Creates empty setting.
-        /// </summary>
-        [System.Obsolete(
-            "Although this constructor is public, it is advisable not to call it in C# code, because it is intended for RPC purposes only.")]
-        public ExternalDeviceCustomEnumSetting()
-        {
-        }
-
-        /// <summary>
-        /// Creates the setting.
-        /// </summary>
-        /// <param name="name">Name.</param>
-        /// <param name="label">Label.</param>
-        /// <param name="isList">Flag value editable on list or in the edit field.</param>
-        public ExternalDeviceCustomEnumSetting(string name, string label, bool isList)
-            : base(name, label)
-        {
-            this.isList = isList;
-        }
-
-        public bool IsList
-        {
-            get { return isList; }
-            set { isList = value; }
-        }
-
-        public List<ExternalDeviceCustomEnumSettingValue> Values
-        {
-            get { return values; }
-            set { values = value; }
-        }
-
         /// <summary>
         /// The selection is whichever value has IsDefault set. It is matched by Name, so it
         /// survives only if a value with that name still exists. Example: old selection "B" with

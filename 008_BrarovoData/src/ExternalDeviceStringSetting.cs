@@ -2,54 +2,8 @@ using Brarovo.Framework.Data;
 
 namespace Brarovo.Data
 {
-    [DataClass("ExternalDeviceStringSetting")]
-    public sealed class ExternalDeviceStringSetting : ExternalDeviceSetting
+    public sealed partial class ExternalDeviceStringSetting : ExternalDeviceSetting
     {
-        private string value;
-        /// <summary>
-        /// The limit is 255 unless set otherwise. A value of zero or below means no limit.
-        /// </summary>
-        [HasDefaultValue]
-        private int maxLength = 255;
-
-        /// <summary>
-        /// Creates empty setting.
-        /// </summary>
-        [System.Obsolete(
-            "Although this constructor is public, it is advisable not to call it in C# code, because it is intended for RPC purposes only.")]
-        public ExternalDeviceStringSetting()
-        { }
-
-        /// <summary>
-        /// Creates the setting with default value.
-        /// </summary>
-        /// <param name="name">Name.</param>
-        /// <param name="label">Label.</param>
-        /// <param name="value">Default value.</param>
-        public ExternalDeviceStringSetting(string name, string label, string value)
-            : base(name, label)
-        {
-            this.value = value;
-        }
-
-        /// <summary>
-        /// Gets or sets the value.
-        /// </summary>
-        public string Value
-        {
-            get { return value; }
-            set { this.value = value; }
-        }
-
-        /// <summary>
-        /// Gets or sets the maximum length.
-        /// </summary>
-        public int MaxLength
-        {
-            get { return maxLength; }
-            set { maxLength = value; }
-        }
-
         /// <summary>
         /// Creates the setting with additional hint - maximum length.
         /// </summary>

@@ -20,8 +20,7 @@ using Brarovo.Framework.Data;
 
 namespace Brarovo.Data
 {
-	[DataClass( "PrinterDriver" )]
-	public abstract class PrinterDriver : AgentDriver, IByteStreamDriver
+	public abstract partial class PrinterDriver : AgentDriver, IByteStreamDriver
 	{
 		[Transient]
 		private static readonly LogWrapper LogWrapper = new LogWrapper( typeof( PrinterDriver ) );
@@ -75,10 +74,6 @@ namespace Brarovo.Data
 			{ "1200", "" },
 			{ "1201", "" },
 		};
-
-		protected PrinterDriver()
-		{
-		}						
 
 		public abstract string Name { get; }
 		public abstract string Description { get; }

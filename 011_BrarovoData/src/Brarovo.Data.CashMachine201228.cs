@@ -7,19 +7,11 @@ using Brarovo.Framework.Data.Updating;
 namespace Brarovo.Data
 {
 	/// <summary>
-	/// Common base for all printer driver kinds. Each driver names itself; a printer runs on an
-	/// agent unless its driver says otherwise.
+	/// Common base for all printer driver kinds; it has no members of its own.
 	/// </summary>
 	[DataClass("PrinterDriver")]
-	public abstract class PrinterDriver : AgentDriver
+	public abstract partial class PrinterDriver : AgentDriver
 	{
 		protected PrinterDriver() {}
-
-		public abstract string Name { get; }
-		public abstract string Description { get; }
-		public abstract string AgentModel { get; }
-
-		public virtual AgentDriverType DriverType => AgentDriverType.Agent;
-		public virtual bool IsObsolete => false;
 	}
 }

@@ -2264,7 +2264,6 @@ namespace Brarovo.Data
         }
     }
     
-#endif
     /// <summary>
     /// Contains printer raw command settings.
     /// </summary>
@@ -2395,8 +2394,6 @@ namespace Brarovo.Data
             }
         }
     }
-    // Built from 008's single-type files (same members or more): this copy stays out of the build.
-#if REPEAT_OF_008_SINGLE_TYPE_FILES
     
     /// <summary>
     /// Describe runtime information about the printer.

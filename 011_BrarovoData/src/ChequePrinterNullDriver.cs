@@ -6,7 +6,7 @@ namespace Brarovo.Data
   /// Cheque printer driver type with no settings.
   /// </summary>
   [DataClass("ChequePrinterNullDriver")]
-  public class ChequePrinterNullDriver : ChequePrinterDriver
+  public partial class ChequePrinterNullDriver : ChequePrinterDriver
   {
   }
 }

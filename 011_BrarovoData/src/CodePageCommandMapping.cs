@@ -6,7 +6,7 @@ namespace Brarovo.Data
     /// Pairs a code page name with the printer command string that selects it.
     /// </summary>
     [DataClass(RpcId = "CodePageCommandMapping")]
-    public class CodePageCommandMapping
+    public class CodePageCommandMapping : Brarovo.Framework.Common.Print.VirtualTape.Drivers.ICodePageCommandMapping
     {
         public CodePageCommandMapping()
         {

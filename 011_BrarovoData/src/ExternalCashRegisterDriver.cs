@@ -6,7 +6,7 @@ namespace Brarovo.Data
   /// Cheque printer driver marker type.
   /// </summary>
   [DataClass("ExternalCashRegisterDriver")]
-  public class ExternalCashRegisterDriver : ChequePrinterDriver
+  public partial class ExternalCashRegisterDriver : ChequePrinterDriver
   {
   }
 }

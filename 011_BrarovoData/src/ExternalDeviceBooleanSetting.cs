@@ -7,7 +7,7 @@ namespace Brarovo.Data
     /// Boolean setting; Value starts false, since that is the default for bool.
     /// </summary>
     [DataClass(RpcId = "ExternalDeviceBooleanSetting")]
-    public class ExternalDeviceBooleanSetting : ExternalDeviceSetting
+    public partial class ExternalDeviceBooleanSetting : ExternalDeviceSetting
     {
         [Obsolete("Although this constructor is public, it is advisable not to call it in C# code, because it is intended for RPC purposes only.")]
         public ExternalDeviceBooleanSetting()

@@ -8,7 +8,7 @@ namespace Brarovo.Data
     /// Values holds the allowed choices; IsList tells whether more than one may be chosen.
     /// </summary>
     [DataClass(RpcId = "ExternalDeviceCustomEnumSetting")]
-    public class ExternalDeviceCustomEnumSetting : ExternalDeviceSetting
+    public partial class ExternalDeviceCustomEnumSetting : ExternalDeviceSetting
     {
         [Obsolete("Although this constructor is public, it is advisable not to call it in C# code, because it is intended for RPC purposes only.")]
         public ExternalDeviceCustomEnumSetting()

@@ -7,7 +7,7 @@ namespace Brarovo.Data
     /// A numeric setting whose kind picks integer, decimal or amount, with optional bounds.
     /// </summary>
     [DataClass(RpcId = "ExternalDeviceNumberSetting")]
-    public class ExternalDeviceNumberSetting : ExternalDeviceSetting
+    public partial class ExternalDeviceNumberSetting : ExternalDeviceSetting
     {
         [Obsolete("Although this constructor is public, it is advisable not to call it in C# code, because it is intended for RPC purposes only.")]
         public ExternalDeviceNumberSetting()

@@ -33,5 +33,17 @@ namespace Brarovo.Data
             get { return label; }
             set { label = value; }
         }
+
+        /// <summary>
+        /// A new setting built from this one (the driver's default) that keeps the value of
+        /// <paramref name="oldSettingSrc"/> (the saved one, may be null) where that setting is of the
+        /// same kind and its value fits this one's limits; otherwise this one's value.
+        /// </summary>
+        public ExternalDeviceSetting TryMergeWith(ExternalDeviceSetting oldSettingSrc)
+        {
+            return TryMergeWithInternal(oldSettingSrc);
+        }
+
+        protected abstract ExternalDeviceSetting TryMergeWithInternal(ExternalDeviceSetting oldSettingSrc);
     }
 }

@@ -8,7 +8,7 @@ namespace Brarovo.Data
     /// against it.
     /// </summary>
     [DataClass(RpcId = "ExternalDeviceStringSetting")]
-    public class ExternalDeviceStringSetting : ExternalDeviceSetting
+    public partial class ExternalDeviceStringSetting : ExternalDeviceSetting
     {
         [Obsolete("Although this constructor is public, it is advisable not to call it in C# code, because it is intended for RPC purposes only.")]
         public ExternalDeviceStringSetting()

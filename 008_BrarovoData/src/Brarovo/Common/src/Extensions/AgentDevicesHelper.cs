@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Brarovo.Common.src.Extensions;
 using Brarovo.Data;
 

@@ -18,7 +18,7 @@ namespace Brarovo.Framework.Common.Print.VirtualTape.Drivers.RawCommands
         {
             Text = text;
             Barcode = barcode;
-            Qrcode = qrcode;
+            QrCode = qrcode;
             Logo = logo;
             Bell = bell;
             Pulse = pulse;
@@ -28,7 +28,7 @@ namespace Brarovo.Framework.Common.Print.VirtualTape.Drivers.RawCommands
 
         public IReadOnlyList<PrinterRawCommandOption> Barcode { get; }
 
-        public IReadOnlyList<PrinterRawCommandOption> Qrcode { get; }
+        public IReadOnlyList<PrinterRawCommandOption> QrCode { get; }
 
         public IReadOnlyList<PrinterRawCommandOption> Logo { get; }
 
