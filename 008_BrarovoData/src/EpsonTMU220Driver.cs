@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using JetBrains.Annotations;
 using log4net;
-using Brarovo.Data.Serializer;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 using Brarovo.Framework.Common.Print.Image;

@@ -2,7 +2,6 @@ using System;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Common.Print.VirtualTape.Drivers;
 using Brarovo.Data.Properties;
-using Brarovo.Data.Serializer;
 
 // ReSharper disable once CheckNamespace
 namespace Brarovo.Data

@@ -3,9 +3,7 @@ using System.ServiceModel.Description;
 using Brarovo.Framework.Attributes.Print;
 using Brarovo.Framework.Common.Print;
 using Brarovo.Framework.Common.Print.VirtualTape.Drivers;
-using Brarovo.Framework.Common.System;
 using Brarovo.Framework.Data;
-using Brarovo.Data.Common;
 
 namespace Brarovo.Data
 {
@@ -13,8 +11,7 @@ namespace Brarovo.Data
     /// Abstract base for drivers that write raw bytes to a port; only width in dots comes from the
     /// page settings.
     /// </summary>
-    [DataClass("PortWriterDriver")]
-    public abstract class PortWriterDriver : PrinterDriver
+    public abstract partial class PortWriterDriver : PrinterDriver
     {
         public override string AgentModel => "PortWriterDriver";
 
@@ -24,6 +21,8 @@ namespace Brarovo.Data
         public override int? EffectiveDpi => null;
     }
 
+    // Built from 011_BrarovoData/src/PortWriterDriverTask.cs (same members): this copy stays out of the build.
+#if REPEAT_OF_011_PORTWRITERDRIVERTASK
     /// <summary>
     /// Task carrying the encoded byte stream for one device, along with a flag that says whether to
     /// wait for completion.
@@ -64,4 +63,5 @@ namespace Brarovo.Data
             set { waitForCompletion = value; }
         }
     }
+#endif
 }

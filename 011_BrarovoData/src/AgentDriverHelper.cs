@@ -13,5 +13,14 @@ namespace Brarovo.Data
         {
             return driver != null && driver.DriverType == AgentDriverType.Virtual;
         }
+
+        /// <summary>
+        /// Characters a line holds in a double-width font: half the normal font's width (42 gives 21,
+        /// 48 gives 24), an odd width rounded down.
+        /// </summary>
+        public static int GetWideFontWidth(int fontWidth)
+        {
+            return fontWidth / 2;
+        }
     }
 }

@@ -6,7 +6,7 @@ namespace Brarovo.Data
   /// Драйвер для передачи последовательности байтов в порт.
   /// </summary>
   [DataClass("PortWriterDriver")]
-  public abstract class PortWriterDriver : PrinterDriver
+  public abstract partial class PortWriterDriver : PrinterDriver
   {
   }
 }

@@ -31,6 +31,86 @@ namespace Brarovo.Data.Properties
             get { return GetString("AgentMessageInvalidResultTypeObtained"); }
         }
 
+        public static string AlposAf01DriverDescriptionFiscalRegister
+        {
+            get { return GetString("AlposAf01DriverDescriptionFiscalRegister"); }
+        }
+
+        public static string AlposAf01DriverName
+        {
+            get { return GetString("AlposAf01DriverName"); }
+        }
+
+        public static string ArtSoftFiscalRegisterDriverDescription
+        {
+            get { return GetString("ArtSoftFiscalRegisterDriverDescription"); }
+        }
+
+        public static string ArtSoftFiscalRegisterDriverName
+        {
+            get { return GetString("ArtSoftFiscalRegisterDriverName"); }
+        }
+
+        public static string AtolDriverDescriptionFiscalRegistrar
+        {
+            get { return GetString("AtolDriverDescriptionFiscalRegistrar"); }
+        }
+
+        public static string AtolDriverName
+        {
+            get { return GetString("AtolDriverName"); }
+        }
+
+        public static string AtolPrinterDriverDescription
+        {
+            get { return GetString("AtolPrinterDriverDescription"); }
+        }
+
+        public static string AtolPrinterName
+        {
+            get { return GetString("AtolPrinterName"); }
+        }
+
+        public static string AzimuthFnPrimDriverDescriptionFiscalRegister
+        {
+            get { return GetString("AzimuthFnPrimDriverDescriptionFiscalRegister"); }
+        }
+
+        public static string AzimuthFnPrimDriverName
+        {
+            get { return GetString("AzimuthFnPrimDriverName"); }
+        }
+
+        public static string AzimuthPrimDriverDescriptionFiscalRegistrar
+        {
+            get { return GetString("AzimuthPrimDriverDescriptionFiscalRegistrar"); }
+        }
+
+        public static string AzimuthPrimDriverName
+        {
+            get { return GetString("AzimuthPrimDriverName"); }
+        }
+
+        public static string BP21DriverDescription
+        {
+            get { return GetString("BP21DriverDescription"); }
+        }
+
+        public static string BP21DriverName
+        {
+            get { return GetString("BP21DriverName"); }
+        }
+
+        public static string BP41DriverDescription
+        {
+            get { return GetString("BP41DriverDescription"); }
+        }
+
+        public static string BP41DriverName
+        {
+            get { return GetString("BP41DriverName"); }
+        }
+
         public static string BrioFisFm32DriverDescriptionFiscalRegister
         {
             get { return GetString("BrioFisFm32DriverDescriptionFiscalRegister"); }
@@ -584,6 +664,16 @@ namespace Brarovo.Data.Properties
             get { return GetString("TsplDriverName"); }
         }
 
+        public static string UnisystemDriverDescriptionFiscalRegistrarMIHI
+        {
+            get { return GetString("UnisystemDriverDescriptionFiscalRegistrarMIHI"); }
+        }
+
+        public static string UnisystemDriverNameMIHI
+        {
+            get { return GetString("UnisystemDriverNameMIHI"); }
+        }
+
         public static string UsePrinterCodepage
         {
             get { return GetString("UsePrinterCodepage"); }
@@ -602,6 +692,16 @@ namespace Brarovo.Data.Properties
         public static string ZenlarexDriverName
         {
             get { return GetString("ZenlarexDriverName"); }
+        }
+
+        public static string Zpl2DriverDescription
+        {
+            get { return GetString("Zpl2DriverDescription"); }
+        }
+
+        public static string Zpl2DriverName
+        {
+            get { return GetString("Zpl2DriverName"); }
         }
     }
 }
