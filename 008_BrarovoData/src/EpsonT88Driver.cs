@@ -55,24 +55,24 @@ namespace Brarovo.Data
         [NotNull]
         [Transient]
         public static readonly FontAttributesEsc FontAttributesEsc = new FontAttributesEsc(
-            boldFontOn: new byte[] { 0x1B, 0x45, 0x01 },
-            boldFontOff: new byte[] { 0x1B, 0x45, 0x00 },
-            italicFontOn: null,
-            italicFontOff: null,
-            underlinedFontOn: new byte[] { 0x1D, 0x42, 0x01 },
-            underlinedFontOff: new byte[] { 0x1D, 0x42, 0x00 },
-            smallFontOn: new byte[] { 0x1B, 0x2D, 0x01 },
-            smallFontOff: new byte[] { 0x1B, 0x2D, 0x00 }
+            boldSet: new byte[] { 0x1B, 0x45, 0x01 },
+            boldCancel: new byte[] { 0x1B, 0x45, 0x00 },
+            italicSet: null,
+            italicCancel: null,
+            reverseSet: new byte[] { 0x1D, 0x42, 0x01 },
+            reverseCancel: new byte[] { 0x1D, 0x42, 0x00 },
+            underlineSet: new byte[] { 0x1B, 0x2D, 0x01 },
+            underlineCancel: new byte[] { 0x1B, 0x2D, 0x00 }
             );
 
         [NotNull]
         private static IImageHelper ImageHelper =>
-            DependencyInjection.DiHelper.Container.Resolve<IImageHelper>();
+            Brarovo.Framework.Common.DependencyInjection.DiHelper.Container.Resolve<IImageHelper>();
 
         [NotNull]
         [Transient]
         public static readonly IPrinterPageSettings DefaultPageSettings =
-            new PrinterPageSettings(printableWidth: 576, defaultTextWidth: null, defaultBarcodeSize: null);
+            new PrinterPageSettings(printableWidth: 576, printableHeight: null, dpi: null, marginLeft: 0, marginRight: 0, marginTop: 0, marginBottom: 0);
 
         [NotNull]
 #if JETBRAINS_ANNOTATIONS

@@ -37,7 +37,7 @@ namespace Brarovo.Data
         /// Default page settings.
         /// </summary>
         [Transient]
-        public static readonly IPrinterPageSettings DefaultPageSettings = new PrinterPageSettings(printableWidth:576);
+        public static readonly IPrinterPageSettings DefaultPageSettings = new PrinterPageSettings(printableWidth: 576, printableHeight: null, dpi: null, marginLeft: 0, marginRight: 0, marginTop: 0, marginBottom: 0);
 
         #region Default device-bound settings (easy to override)
 

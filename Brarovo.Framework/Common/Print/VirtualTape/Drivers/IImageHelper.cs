@@ -30,6 +30,6 @@ namespace Brarovo.Framework.Common.Print.VirtualTape.Drivers
         RasterImageInfo GetImageInfo(byte[] imageBytes, int maxColorChannelDelta, int blackBrightnessThreshold, int whiteBrightnessThreshold);
 
         /// <summary>The dots of the image, row by row, eight a byte.</summary>
-        (byte[] Image, int BytesPerRow) ImageToByteArray(MonoImage image, bool inverse);
+        (byte[] Image, int BytesPerRow) ImageToByteArray(MonoImage image, bool invertColors = false);
     }
 }
