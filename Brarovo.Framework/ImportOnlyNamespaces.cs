@@ -355,10 +355,6 @@ namespace Brarovo.Framework.Common.Extensions.NotificationGarantee
 {
 }
 
-namespace Brarovo.Framework.Common.Fonts
-{
-}
-
 namespace Brarovo.Framework.Common.GlobalVariables
 {
 }

@@ -61,14 +61,14 @@ namespace Brarovo.Data
 		/// Italic is left null on purpose, because this printer has no italic command.
 		/// </summary>
 		[Transient]
-		private readonly FontAttributesEsc fontAttributesEsc = new FontAttributesEsc(boldOn:     new byte[] { 0x1B, 0x45 }, //X1 ON (Bold) 
-																					 boldOff:    new byte[] { 0x1B, 0x46 }, //X1 OFF (Cancel bold) 
-																					 italicOn:   null, //Italic isn't supported
-                                                                                     italicOff:  null, //Italic isn't supported
-    																				 doubleHOn:  new byte[] { 0x1B, 0x34 }, //X1 ON (horizontal double) https://cgi.samsung-printer.com/elcom/omr/elcom_onlinemanual/english/chapter_3_you_can_use_setting_for_printing_this_printer/manual_setting1/pitch.htm 
-    																				 doubleHOff: new byte[] { 0x1B, 0x35 }, //X1 OFF (horizontal double) 
-    																				 doubleWOn:  new byte[] { 0x1B, 0x2D, 0x01 }, //QQ ON (vertical double) 
-    																				 doubleWOff: new byte[] { 0x1B, 0x2D, 0x00 }); //QQ OFF (vertical double) 
+		private readonly FontAttributesEsc fontAttributesEsc = new FontAttributesEsc(boldSet:     new byte[] { 0x1B, 0x45 }, //X1 ON (Bold) 
+																					 boldCancel:    new byte[] { 0x1B, 0x46 }, //X1 OFF (Cancel bold) 
+																					 italicSet:   null, //Italic isn't supported
+                                                                                     italicCancel:  null, //Italic isn't supported
+    																				 reverseSet:  new byte[] { 0x1B, 0x34 }, //X1 ON (horizontal double) https://cgi.samsung-printer.com/elcom/omr/elcom_onlinemanual/english/chapter_3_you_can_use_setting_for_printing_this_printer/manual_setting1/pitch.htm 
+    																				 reverseCancel: new byte[] { 0x1B, 0x35 }, //X1 OFF (horizontal double) 
+    																				 underlineSet:  new byte[] { 0x1B, 0x2D, 0x01 }, //QQ ON (vertical double) 
+    																				 underlineCancel: new byte[] { 0x1B, 0x2D, 0x00 }); //QQ OFF (vertical double) 
 
 		#endregion
 

@@ -54,10 +54,10 @@ namespace Brarovo.Data {
         // Esc - 1 - inverted (белые символы на чёрном поле) Только при печати DOC.BMP.
 
         [Transient] private readonly FontAttributesEsc fontAttributesEsc =
-            new FontAttributesEsc(fontChange: null, defaultFontEsc: null,
-                underlineOnEsc: new byte[] { 0x1B, 0x34 }, underlineOffEsc: new byte[] { 0x1B, 0x35 },
-                boldOnEsc: null, boldOffEsc: null,
-                invertOnEsc: new byte[] { 0x1B, 0x2D, 0x01 }, invertOffEsc: new byte[] { 0x1B, 0x2D, 0x00 });
+            new FontAttributesEsc(italicSet: null, italicCancel: null,
+                underlineSet: new byte[] { 0x1B, 0x34 }, underlineCancel: new byte[] { 0x1B, 0x35 },
+                boldSet: null, boldCancel: null,
+                reverseSet: new byte[] { 0x1B, 0x2D, 0x01 }, reverseCancel: new byte[] { 0x1B, 0x2D, 0x00 });
 
 
         #region Поставление Ean13 штрих-кода

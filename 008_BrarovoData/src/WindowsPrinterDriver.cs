@@ -49,7 +49,7 @@ namespace Brarovo.Data
         public override IPrinterPageSettings GetDefaultPageSettings()
         {
             // Width 0 with AutoWidth lets the page width follow the printer.
-            return new PrinterPageSettings(0)
+            return new PrinterPageSettings(printableWidth: 0, printableHeight: null, dpi: null, marginLeft: 0, marginRight: 0, marginTop: 0, marginBottom: 0)
             {
                 AutoWidth = true
             }; 

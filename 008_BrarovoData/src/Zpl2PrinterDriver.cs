@@ -79,7 +79,7 @@ public class Zpl2PrinterDriver : PortWriterDriver
     public static readonly IPrinterPageSettings DefaultPageSettings = new PrinterPageSettings(
         printableWidth: 432, // 203 dpi -> 54 mm printable width
         printableHeight: 320, // 203 dpi -> 40 mm printable height
-        printableDpi: 203);
+        dpi: 203, marginLeft: 0, marginRight: 0, marginTop: 0, marginBottom: 0);
 
     [Transient]
     private readonly string lineBreak = "\n";

@@ -20,12 +20,12 @@ namespace Brarovo.Framework.Common.Print.VirtualTape.Drivers
         MonoImage CreateBarcodeImageFromElement(BarcodeElement barcodeElement, int? destWidth, int moduleWidth);
 
         /// <summary>The picture drawn in black and white to fit the content area.</summary>
-        MonoImage CreateImageFromElement(ImageElement imageElement, (int Width, int? Height) contentAreaSize, bool addLeftWhitespace);
+        MonoImage CreateImageFromElement(ImageElement imageElement, (int Width, int? Height) contentAreaSize, bool addLeftWhitespace = false);
 
         /// <summary>A test picture: a rectangle of the given size with its size written in it.</summary>
         ImageElement CreateLabeledRectangleImageElement(int width, int height, int marginTop);
 
-        MonoImage CreateQrCodeFromElement(QrCodeElement qrCodeElement, int size, int margin, int? destWidth);
+        MonoImage CreateQrCodeFromElement(QrCodeElement qrCodeElement, int size, int margin = 0, int? destWidth = null);
 
         RasterImageInfo GetImageInfo(byte[] imageBytes, int maxColorChannelDelta, int blackBrightnessThreshold, int whiteBrightnessThreshold);
 

@@ -9,7 +9,7 @@ namespace Brarovo.Common.Agent.Drivers.PrinterDrivers
         /// When addLeftWhitespace is set, it overrides align and the element always starts at the
         /// left margin.
         /// </summary>
-        public static int GetPositionX(IPrinterPageSettings pageSettings, int elementWidth, string align, bool addLeftWhitespace)
+        public static int GetPositionX(IPrinterPageSettings pageSettings, int elementWidth, string align, bool addLeftWhitespace = false)
         {
             if (addLeftWhitespace)
             {
