@@ -35,7 +35,7 @@ namespace IxteMex.Api
     /// The operations a plug-in calls. The host serves them through <c>IOperationServiceInternal</c>
     /// of the same names; the implementation names these members in its metrics and messages.
     /// </summary>
-    public interface IOperationService
+    public partial interface IOperationService
     {
         IDisposable AddButtonToClosedOrderScreen(string caption, RemotingHelpers.IRemotableAction<(UI.IViewManager, IOrder, ICashRegisterInfo)> callback, string iconGeometry);
         (Guid ButtonId, IDisposable Disposable) AddButtonToDeliveriesScreen(string caption, bool isChecked, bool isEnabled, IRemotableAction<(IViewManager ViewManager, (Guid ButtonId, string Caption, bool IsChecked, string IconGeometry) Parameters)> callback, string iconGeometry);

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface INewDeliveryOrderStub
+    public interface INewDeliveryOrderStub : IDeliveryOrderStub
     {
     }
 }

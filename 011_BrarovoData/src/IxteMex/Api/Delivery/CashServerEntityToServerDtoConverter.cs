@@ -11,6 +11,7 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
 using Brarovo.Framework.Common;
+using IAddress = IxteMex.Api.Data.Brd.IAddress;
 
 namespace IxteMex.Api.Delivery
 {

@@ -25,6 +25,7 @@ using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.UI;
+using IxteMex.Api.V10;
 using Brarovo.Framework.Localization;
 using IxteMex.Localization.Resources;
 using ValueTypeExtensions=Brarovo.Common.Extensions.ValueTypeExtensions;

@@ -2,10 +2,11 @@ using System.Collections.Generic;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Dto = Brarovo.Data;
-using Api = IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.Delivery
 {
+    using Api = IxteMex.Api.Data.Brd;
+
     /// <summary>
     /// Gender mapping backed by dictionaries; an unmapped value throws KeyNotFoundException.
     /// </summary>

@@ -5,8 +5,8 @@ namespace IxteMex.Api.Delivery
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
 
-    using Framework.Common;
-    using Data;
+    using Brarovo.Framework.Common;
+    using Brarovo.Data;
     using Data.Common;
     using Data.Orders;
     using DtoWrappers;

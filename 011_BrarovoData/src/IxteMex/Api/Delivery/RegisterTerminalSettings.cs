@@ -6,6 +6,7 @@ using IxteMex.Api.UI;
 using Brarovo.Framework.Common;
 using IxteMex.Localization.Resources;
 using IxteMex.Api.Delivery.ConnectionCode;
+using Brarovo.Common.Services.ConnectionCode;
 
 namespace IxteMex.Api.Delivery
 {

@@ -19,6 +19,7 @@ using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
 using PhoneDto = IxteMex.Api.Data.Brd.PhoneDto;
 using EmailDto = IxteMex.Api.Data.Brd.EmailDto;
 using Stubs = IxteMex.Api.Editors.Stubs;
+using IAddress = IxteMex.Api.Data.Brd.IAddress;
 
 namespace IxteMex.Api.Delivery
 {

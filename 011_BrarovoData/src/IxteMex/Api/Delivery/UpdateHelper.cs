@@ -24,6 +24,7 @@ using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Localization.Resources;
+using JetBrains.Annotations;
 
 namespace IxteMex.Api.Delivery
 {

@@ -11,6 +11,8 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.SDK.Extensions;
+using IxteMex.Api.Data.DataTransferObjects;
+using DeliverySettingsServiceType = IxteMex.Api.Data.Organization.DeliverySettingsServiceType;
 
 
 namespace IxteMex.Api.Delivery.Validation
