@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Common.MVCFramework.ModelInterfaces;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 
 namespace IxteMex.Controllers.Interfaces
 {

@@ -1,4 +1,4 @@
-using IxteMex.Common.MVCFramework;
+using IxteMex.Common.Ui.MvcFramework;
 
 namespace IxteMex.Common.Resources
 {
