@@ -75,7 +75,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions
         /// </summary>
         public static bool IsCommodityMarkSetPerUnit(this IOrderItemCompoundModel compound)
         {
-            var isRegionalRestriction = ServiceFactory.Instance.License.IsRegionalFeatureAllowed(Data.RegionalFeatureId.ENFORCE_UKRAINE_FISCALIZATION);
+            var isRegionalRestriction = ServiceFactory.Instance.License.IsRegionalFeatureAllowed(Brarovo.Data.RegionalFeatureId.ENFORCE_UKRAINE_FISCALIZATION);
             return compound.CommodityMark != null && !isRegionalRestriction;
         }
 
