@@ -256,7 +256,7 @@ namespace IxteMex.Common.Ui.CustomControls
 			if (remainingButtons.Count == 0)
 				throw new NotSupportedException("Buttons count is 0"); // at least groupButton would be shown
 
-			ViewManager.ShowButtonsPopup(
+			View.ViewManager.ShowButtonsPopup(
 				remainingButtons.ToList(),
 				buttonInfo =>
 				{

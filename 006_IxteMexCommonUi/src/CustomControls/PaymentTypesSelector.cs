@@ -40,7 +40,7 @@ namespace IxteMex.Common.Ui.CustomControls {
                                               CurrentPaymentTypeChanged);
 
         public static readonly DependencyProperty CurrentPaymentGroupProperty =
-            DependencyPropertyHelper<PaymentTypesSelector>.Register(o => o.CurrentPaymentGroup, null);
+            DependencyPropertyHelper<PaymentTypesSelector>.Register(o => o.CurrentPaymentGroup, (PaymentGroup)null);
 
         #endregion
 
@@ -109,7 +109,7 @@ namespace IxteMex.Common.Ui.CustomControls {
                         .OrderBy(t => t.PaymentType.Name)
                         .ThenBy(t => t.AdditionalCurrency != null);
                     // Cancelling the popup yields null, and then nothing is reported.
-                    selectedType = ViewManager.ShowChooserPopup(filtered, PaymentPageLocalResources.ChoosePaymentTypeTitle).GetValueOrDefault();
+                    selectedType = View.ViewManager.ShowChooserPopup(filtered, PaymentPageLocalResources.ChoosePaymentTypeTitle).GetValueOrDefault();
                     if (selectedType != null) {
                         FireSetCurrentPaymentType(selectedType);
                     }
