@@ -4,7 +4,8 @@ using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.Common;
 using Brarovo.Common.Applications;
-using IxteMex.Common.MVCFramework.ModelInterfaces;
+using IxteMex.Common.Ui.MvcFramework;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 
 namespace IxteMex.Common.MVCFramework
 {
@@ -83,7 +84,7 @@ namespace IxteMex.Common.MVCFramework
 
         protected static IModelFactory ModelFactory
         {
-            get { return Front.Model.ModelFactoryBase.Instance; }
+            get { return Model.ModelFactoryBase.Instance; }
         }
 
         protected static IServiceFactory Services

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using JetBrains.Annotations;
+using IxteMex.Common.Ui.MvcFramework;
 
 namespace IxteMex.Common.MVCFramework
 {
