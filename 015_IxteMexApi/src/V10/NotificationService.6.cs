@@ -23,6 +23,9 @@ using IxteMex.Api.RemotingHelpers;
 using CustomDataChangedEventArgs = IxteMex.Api.Data.Common.CustomDataChangedEventArgs;
 using Ride = IxteMex.Api.Data.Brd.Ride;
 using IUser = IxteMex.Api.Data.Security.IUser;
+using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using IPointOfSale = IxteMex.Api.Data.Organization.IPointOfSale;
+using IProduct = IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V10 {
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService {

@@ -18,6 +18,8 @@ using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 using IDeliveryCancelCause = IxteMex.Api.Data.Brd.IDeliveryCancelCause;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using IReserve = IxteMex.Api.Data.Brd.IReserve;
+using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
 
 namespace IxteMex.Api.V10
 {

@@ -46,6 +46,8 @@ using IxteMex.Api.V10.Data.Orders.Nomenclature;
 using Services = IxteMex.Api.V10.Extensions.Services;
 using SearchType = IxteMex.Api.Data.Search.SearchType;
 using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
+using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
+using IDiscountItem = IxteMex.Api.Data.Orders.IDiscountItem;
 
 namespace IxteMex.Api.V10
 {

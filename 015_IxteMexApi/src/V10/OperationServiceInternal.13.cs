@@ -24,6 +24,8 @@ using IxteMex.Api.V10.Extensions;
 using Brarovo.CashServer.Services.Expressions;
 using EntityEventType = Brarovo.CashServer.Services.EntityEventType;
 using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
+using IKitchenOrderCookingItem = IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem;
+using IKitchenOrderModifierItem = IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem;
 
 namespace IxteMex.Api.V10
 {

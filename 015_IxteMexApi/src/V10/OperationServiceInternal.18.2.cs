@@ -13,6 +13,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using IxteMex.Api.Exceptions;
 using Brarovo.Telemetry;
+using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
 
 namespace IxteMex.Api.V10
 {

@@ -1,3 +1,4 @@
+using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
 namespace IxteMex.Api.V10 {
 	using System;
 	using System.Collections.Generic;

@@ -48,6 +48,7 @@ using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
+using IPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
 
 namespace IxteMex.Api.V10 {
     /// <summary>

@@ -32,6 +32,7 @@ namespace IxteMex.Api.V10
     using ReserveStatus = Brarovo.Data.ReserveStatus;
     using ICookingPlaceType = Brarovo.CashServer.Services.Data.ICookingPlaceType;
     using ISurveyItem = Brarovo.CashServer.Services.Data.Survey.ISurveyItem;
+    using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 
     /// <summary>
     /// Internal implementation of the <see cref="IOperationService"/>.

@@ -13,6 +13,7 @@ using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Extensions;
 using IxteMex.Api.V10Preview2;
 using IPresoApplication = IxteMex.Api.V10.IPresoApplication;
+using IProduct = IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V10Preview1
 {

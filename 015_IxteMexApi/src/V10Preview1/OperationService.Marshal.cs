@@ -23,6 +23,7 @@ using IWaiterTeam = IxteMex.Api.Data.Device.IWaiterTeam;
 using PaymentSplitMode = IxteMex.Api.Data.Payments.PaymentSplitMode;
 using Ride = IxteMex.Api.Data.Brd.Ride;
 using VatInvoiceOrderItem = IxteMex.Api.UI.VatInvoiceOrderItem;
+using IProduct = IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V10Preview1
 {

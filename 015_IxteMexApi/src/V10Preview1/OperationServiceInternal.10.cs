@@ -22,6 +22,7 @@ using IxteMex.Api.Print;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
+using IPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -58,6 +58,7 @@ using IUser = Brarovo.CashServer.Services.Data.IUser;
 using IRemovalType = Brarovo.CashServer.Services.Data.IRemovalType;
 using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
 using ChequeTask = IxteMex.Api.Data.Device.Tasks.ChequeTask;
+using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -35,6 +35,8 @@ using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using IKitchenOrderCookingItem = IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem;
+using IKitchenOrderModifierItem = IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem;
 
 namespace IxteMex.Api.V10Preview1 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

@@ -29,6 +29,7 @@ using PrinterDriverParameters = IxteMex.Api.Data.Device.Settings.PrinterDriverPa
 using IDeliverySettings = Brarovo.CashServer.Services.Data.IDeliverySettings;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 using ITerminal = Brarovo.CashServer.Services.Data.ITerminal;
+using IPointOfSale = Brarovo.CashServer.Services.Data.IPointOfSale;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -16,6 +16,7 @@ using IxteMex.Api.V10Preview1.Data;
 using IxteMex.Api.V10Preview1.Helpers;
 using Brarovo.Telemetry;
 using Ride = IxteMex.Api.Data.Brd.Ride;
+using IProduct = IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V10Preview1
 {

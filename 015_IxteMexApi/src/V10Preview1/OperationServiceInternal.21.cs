@@ -39,6 +39,7 @@ using Brarovo.InternalPaymentSystems.ValidationTypes.Exceptions;
 using Brarovo.Telemetry;
 using PrintedReceipt=Brarovo.CashServer.Services.Data.PrintedReceipt;
 using PrintedReceiptItem=Brarovo.CashServer.Services.Data.PrintedReceiptItem;
+using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
 
 namespace IxteMex.Api.V10Preview1
 {

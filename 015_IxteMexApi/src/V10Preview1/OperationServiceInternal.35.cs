@@ -22,6 +22,8 @@ using Brarovo.Telemetry;
 using ILogger = log4net.ILog;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
+using IReserve = IxteMex.Api.Data.Brd.IReserve;
+using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -125,6 +125,7 @@ using Receipt = IxteMex.Api.V10Preview1.Terminals.Receipt;
 using Brarovo.CrossPlatformUtils.System;
 using Microsoft.Extensions.Logging;
 using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
+using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 
 namespace IxteMex.Api.V10Preview1
 {

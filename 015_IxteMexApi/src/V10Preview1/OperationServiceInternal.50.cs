@@ -66,6 +66,11 @@ using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSec
 using ITerminal = IxteMex.Api.Data.Organization.ITerminal;
 using ISurveyItem = IxteMex.Api.Data.Brd.ISurveyItem;
 using IDocument = IxteMex.Api.Data.Documents.IDocument;
+using IProduct = IxteMex.Api.Data.Assortment.IProduct;
+using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
+using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
+using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IReserve = IxteMex.Api.Data.Brd.IReserve;
 
 // ReSharper disable MemberHidesStaticFromOuterClass
 // ReSharper disable RedundantNameQualifier

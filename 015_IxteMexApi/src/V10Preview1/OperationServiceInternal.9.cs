@@ -52,6 +52,7 @@ using Brarovo.CashServer.Services.Integration.CRM;
 using Brarovo.CashServer.Services.Integration.CRM.SocialProjects;
 using SearchType = IxteMex.Api.Data.Search.SearchType;
 using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
+using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 
 namespace IxteMex.Api.V10Preview1
 {

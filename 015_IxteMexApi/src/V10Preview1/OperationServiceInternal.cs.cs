@@ -26,6 +26,11 @@ using Brarovo.Telemetry;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using IDeliveryCancelCause = IxteMex.Api.Data.Brd.IDeliveryCancelCause;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using IPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
+using IDonationType = IxteMex.Api.Data.Payments.IDonationType;
+using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
+using ICafeSession = IxteMex.Api.Data.Device.ICafeSession;
+using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
 
 namespace IxteMex.Api.V10Preview1 {
 	internal sealed partial class OperationServiceInternal: DisconnectableMarshalByRefObject, IOperationServiceInternal {

@@ -23,6 +23,8 @@ using IxteMex.Api.Data.Organization.Sections;
 using IFrontDeliverySettings = IxteMex.Api.Data.Orders.IFrontDeliverySettings;
 using Ride = IxteMex.Api.Data.Brd.Ride;
 using IUser = IxteMex.Api.Data.Security.IUser;
+using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using IProduct = IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V10Preview2
 {

@@ -46,6 +46,8 @@ using IxteMex.Api.V8;
 using IxteMex.Api.V8.UI;
 using IxteMex.Api.V9;
 using IxteMex.Localization;
+using IDocument = IxteMex.Api.Data.Documents.IDocument;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview2
 {

@@ -91,6 +91,7 @@ namespace IxteMex.Api.V10Preview2
 	using AutosearchDeviceSettingsTask = Brarovo.CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsTask;
 	using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsTask;
 	using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask;
+	using QueryInfoResult = IxteMex.Api.Data.Device.Results.QueryInfoResult;
 
 	internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{

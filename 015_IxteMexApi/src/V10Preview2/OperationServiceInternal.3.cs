@@ -30,6 +30,8 @@ namespace IxteMex.Api.V10Preview2
     using IxteMex.Api.V10Preview2.Data;
     using IxteMex.Api.V7.Data.Accounting;
     using IxteMex.Api.V7.Data.Calculations;
+    using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
+    using IReserve = IxteMex.Api.Data.Brd.IReserve;
 
     internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {

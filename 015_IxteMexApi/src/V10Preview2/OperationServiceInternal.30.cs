@@ -18,6 +18,8 @@ using Brarovo.Data;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Organization.Sections;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using IReserve = IxteMex.Api.Data.Brd.IReserve;
+using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
 
 namespace IxteMex.Api.V10Preview2
 {

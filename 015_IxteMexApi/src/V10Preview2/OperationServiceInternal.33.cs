@@ -14,6 +14,8 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
 using Brarovo.Telemetry;
 using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
+using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using IProduct = IxteMex.Api.Data.Assortment.IProduct;
 
 #endregion
 

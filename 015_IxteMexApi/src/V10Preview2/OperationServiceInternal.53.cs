@@ -51,6 +51,7 @@ using IxteMex.Api.UI;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Export;
 using IxteMex.Api.Exceptions.Export;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview2
 {

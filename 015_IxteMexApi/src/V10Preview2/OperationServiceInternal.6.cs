@@ -54,6 +54,9 @@ using ExternalCompanyInfo = Brarovo.CashServer.Services.Data.ExternalCompanyInfo
 using ExternalDeliveryServiceReservation = Brarovo.CashServer.Services.Data.ExternalDeliveryServiceReservation;
 using FrontServiceForCashServer = Brarovo.CashServer.Services.MainCash.MainCashService;
 using DeliveryStatus = Brarovo.Data.DeliveryStatus;
+using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
+using IOrderPrepayClosedTransaction = Brarovo.CashServer.Services.Data.IOrderPrepayClosedTransaction;
+using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 
 namespace IxteMex.Api.V10Preview2
 {

@@ -31,6 +31,7 @@ namespace IxteMex.Api.V10Preview2
 {
     using IEditSession = IxteMex.Api.Editors.IEditSession;
     using Services = CashServer.Services.Services;
+    using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 
     /// <summary>
     /// Front API OperationService implementation exclusive for plugin usage.

@@ -91,6 +91,7 @@ using Brarovo.CashServer.Services.Data.Entities;
 using Brarovo.CashServer.Services.EntityBuilders.Entity;
 using Brarovo.CashServer.Services.EntityBuilders.Loyalty;
 using Brarovo.CashServer.Services.EntityBuilders.UI.Controllers;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10.Data
 {

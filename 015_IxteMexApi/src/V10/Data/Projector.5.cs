@@ -16,6 +16,7 @@ using IxteMex.Api.V10.Extensions.CashServerEntities.Data;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.V10.System.Data;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10.Data
 {

@@ -51,6 +51,7 @@ using IPointOfSale = IxteMex.Api.Data.Organization.IPointOfSale;
 using IContainer = IxteMex.Api.Data.Assortment.IContainer;
 using ICurrency = IxteMex.Api.Data.Brd.ICurrency;
 using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10.Data
 {

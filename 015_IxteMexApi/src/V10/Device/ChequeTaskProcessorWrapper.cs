@@ -17,6 +17,7 @@ using CashRegisterChequeExtensions = Brarovo.CashServer.Services.Data.CashRegist
 using Ffd11CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask;
 using ChequeTask = Brarovo.Data.ChequeTask;
 using ChequeSale = IxteMex.Api.Data.Device.Tasks.ChequeSale;
+using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
 
 namespace IxteMex.Api.V10.Device
 {

@@ -20,6 +20,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.V10;
 using IOrderCombo = Brarovo.CashServer.Services.Data.Orders.IOrderCombo;
+using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
 
 namespace IxteMex.Api.V10.Editors
 {

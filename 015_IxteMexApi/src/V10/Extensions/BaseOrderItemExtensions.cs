@@ -11,6 +11,7 @@ using Brarovo.Data;
 using IxteMex.Api.Data.Orders;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10.Extensions
 {

@@ -22,6 +22,7 @@ using WeldelixPaymentItemAdditionalData = IxteMex.Api.Data.Payments.WeldelixPaym
 using VoucherPaymentItemAdditionalData = IxteMex.Api.Data.Payments.VoucherPaymentItemAdditionalData;
 using WriteoffPaymentItemAdditionalData = IxteMex.Api.Data.Payments.WriteoffPaymentItemAdditionalData;
 using IExternalPaymentItemAdditionalData = Brarovo.CashServer.Services.Data.Payment.IExternalPaymentItemAdditionalData;
+using IBraratroCard51PaymentType = Brarovo.CashServer.Services.Data.IBraratroCard51PaymentType;
 
 namespace IxteMex.Api.V10.Extensions
 {

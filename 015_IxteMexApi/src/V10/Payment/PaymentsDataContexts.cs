@@ -2,6 +2,7 @@ using System;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.V10.Extensions;
+using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 
 namespace IxteMex.Api.V10.Payment
 {

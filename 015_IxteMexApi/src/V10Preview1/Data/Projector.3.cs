@@ -15,6 +15,7 @@ using IxteMex.Api.Data.Payments;
 using IxteMex.Api.V10Preview1.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 // ReSharper disable TooManyArguments
 namespace IxteMex.Api.V10Preview1.Data

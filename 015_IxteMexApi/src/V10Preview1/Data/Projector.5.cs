@@ -37,6 +37,7 @@ using ILocalTaxInfo = IxteMex.Api.Data.Orders.ILocalTaxInfo;
 using LocalTaxInfo = IxteMex.Api.V10Preview1.Data.Orders.LocalTaxInfo;
 using ApiOrders = IxteMex.Api.Data.Orders;
 using ServiceOrders = Brarovo.CashServer.Services.Data.Orders;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview1.Data
 {

@@ -21,6 +21,7 @@ using IxteMex.Api.V10Preview1.Data.Loyalty;
 using IxteMex.Api.V10Preview1.Data.Orders;
 using IxteMex.Api.V10Preview1.Extensions;
 using GuestsCategory = IxteMex.Api.V10Preview1.Data.Presentation.Attributes.GuestsCategory;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview1.Data {
 

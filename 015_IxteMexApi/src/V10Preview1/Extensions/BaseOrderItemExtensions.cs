@@ -8,6 +8,7 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview1.Extensions
 {

@@ -12,6 +12,7 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.V10Preview2.Data.Orders;
 using IxteMex.Api.V10Preview2.Extensions;
 using Entity = IxteMex.Api.Data.Entity;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview2.Data
 {

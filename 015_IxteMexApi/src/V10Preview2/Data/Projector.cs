@@ -35,6 +35,7 @@ using IConception = IxteMex.Api.Data.Organization.IConception;
 using IPointOfSale = IxteMex.Api.Data.Organization.IPointOfSale;
 using IReserve = IxteMex.Api.Data.Brd.IReserve;
 using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview2.Data
 {

@@ -24,6 +24,7 @@ namespace IxteMex.Api.V10Preview2.Device
     using ChequeTask = Brarovo.Data.ChequeTask;
     using CashRegisterChequeExtensions = Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions;
     using Ffd11CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask;
+    using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
 
     /// <summary>
     /// Реализация обёртки процессора задач для кассовых аппаратов.

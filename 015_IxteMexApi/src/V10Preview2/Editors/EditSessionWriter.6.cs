@@ -51,6 +51,7 @@ using IxteMex.Api.V9.AccessPlugins.Analytics;
 using IxteMex.Api.V9.AccessPlugins.Loyalty;
 using Brarovo.Framework.Telemetry;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {

@@ -19,6 +19,8 @@ using Brarovo.CashServer.Services.Extensions;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 using IServicesOrderCombo = Brarovo.CashServer.Services.Data.Orders.IOrderCombo;
 using IStreet = IxteMex.Api.Data.Brd.IStreet;
+using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IReserve = IxteMex.Api.Data.Brd.IReserve;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {

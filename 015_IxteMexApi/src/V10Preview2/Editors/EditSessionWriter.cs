@@ -19,6 +19,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Data;
 using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
 using WriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
+using IDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IDiscountItem;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {

@@ -11,6 +11,9 @@ using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Editors;
 using IExternalPaymentItemAdditionalData = Brarovo.CashServer.Services.Data.Payment.IExternalPaymentItemAdditionalData;
+using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
+using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
+using IBraratroCard51PaymentType = Brarovo.CashServer.Services.Data.IBraratroCard51PaymentType;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {

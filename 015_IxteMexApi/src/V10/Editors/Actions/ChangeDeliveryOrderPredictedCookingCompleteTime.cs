@@ -18,6 +18,7 @@ using IxteMex.Api.V10.Editors.Actions.Data;
 using IxteMex.Api.Exceptions;
 
 using Brarovo.CashServer.Services.Data.Deliveries;
+using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
 
 #pragma warning disable 618    //  Ignore obsolete warnings.
 

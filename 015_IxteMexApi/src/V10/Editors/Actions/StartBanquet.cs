@@ -17,6 +17,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 using ReserveStatus = Brarovo.Data.ReserveStatus;
+using IReserve = IxteMex.Api.Data.Brd.IReserve;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -11,6 +11,7 @@ using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
+using IProduct = IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

@@ -16,6 +16,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IAdditionalCurrency = IxteMex.Api.Data.Payments.IAdditionalCurrency;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
+using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions {
     [Serializable]
