@@ -36,7 +36,7 @@ namespace IxteMex.Api.V10
             // Kitchen orders come from FrontEntities, while every other notification here reads
             // ServerEntities. Keep that source if this pipeline is copied or merged with the
             // others.
-            var observable = CashServer.Services.ServiceFactory.Instance.FrontEntities.GetObserverableFor<CashServer.Services.Data.Kitchen.IKitchenOrder>();
+            var observable = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>();
 
             // ExternalData is copied only when includeExternalData is true. Otherwise the plain
             // projection is sent, with no extra dictionary copy on each change.
@@ -75,7 +75,7 @@ namespace IxteMex.Api.V10
         ///     Событие изменения настроек доставки
         /// </summary>
         public IObservable<IFrontDeliverySettings> FrontDeliverySettingsChangedInternal =>
-            Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.IFrontDeliverySettings>()
+            Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IFrontDeliverySettings>()
                 .Select(e => new Data.Projector().CreateFrom(e.Entity));
 
         /// <inheritdoc/>
@@ -85,7 +85,7 @@ namespace IxteMex.Api.V10
             // independent subscriptions, each logged and registered with the add-on.
             get
             {
-                var observable = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRole>();
+                var observable = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRole>();
 
                 // ObserveOn comes before Select here, so projection runs on Scheduler.Default. In
                 // GetKitchenOrderChanged projection comes first and runs on the source's thread.
@@ -117,7 +117,7 @@ namespace IxteMex.Api.V10
             // Select and CatchToLog matters for the same reasons.
             get
             {
-                var observable = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITable>();
+                var observable = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITable>();
 
                 return observable
                     .ObserveOn(Scheduler.Default)
@@ -142,7 +142,7 @@ namespace IxteMex.Api.V10
             // Scheduler.Default.
             get
             {
-                var observable = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITerminal>();
+                var observable = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITerminal>();
 
                 return observable
                     .ObserveOn(Scheduler.Default)
@@ -167,7 +167,7 @@ namespace IxteMex.Api.V10
             // under this notification's name.
             get
             {
-                var observable = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IOrderType>();
+                var observable = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IOrderType>();
 
                 return observable
                     .ObserveOn(Scheduler.Default)
@@ -191,7 +191,7 @@ namespace IxteMex.Api.V10
             // A new pipeline is built on each read, following the same order as RoleChanged.
             get
             {
-                var observable = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductGroup>();
+                var observable = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductGroup>();
 
                 return observable
                     .ObserveOn(Scheduler.Default)
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V10
             // A new pipeline is built on each read, following the same order as RoleChanged.
             get
             {
-                var observable = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductCategory>();
+                var observable = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductCategory>();
 
                 return observable
                     .ObserveOn(Scheduler.Default)
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V10
             // A new pipeline is built on each read, following the same order as RoleChanged.
             get
             {
-                var observable = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductItemCategory>();
+                var observable = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductItemCategory>();
 
                 return observable
                     .ObserveOn(Scheduler.Default)

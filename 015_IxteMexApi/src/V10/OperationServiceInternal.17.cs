@@ -22,7 +22,7 @@ namespace IxteMex.Api.V10 {
         /// <param name="apiPastOrder">Сводка, по которой был выведен чек на печать.</param>
         /// <param name="printingDevice">Устройство печати на котором печатается чек</param>
         private void PrintCashMemoCheque(
-            CashServer.Services.Data.IUser user,
+            Brarovo.CashServer.Services.Data.IUser user,
             Api.Data.Orders.PastOrder apiPastOrder,
             IPrintingDevice printingDevice) {
             var pastOrder = apiPastOrder.ToPastOrderDto();
@@ -81,10 +81,10 @@ namespace IxteMex.Api.V10 {
             return section.Tables.ToList();
         }
 
-        private static IEnumerable<CashServer.Services.Data.IUser> GetUsers(bool fromAllDepartments) {
+        private static IEnumerable<Brarovo.CashServer.Services.Data.IUser> GetUsers(bool fromAllDepartments) {
             // With fromAllDepartments false only users assigned to the current department are
             // returned; deleted users are always excluded.
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IUser>(user => fromAllDepartments || user.AssignedToCurrentDepartment);
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IUser>(user => fromAllDepartments || user.AssignedToCurrentDepartment);
         }
 
         private void AddOrUpdateCustomData(string key, string value) {
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V10 {
             }
         }
 
-        private UserFullName GetUserFullName(CashServer.Services.Data.IUser user) {
+        private UserFullName GetUserFullName(Brarovo.CashServer.Services.Data.IUser user) {
             return user.CreateApiUserFullName();
         }
 
@@ -264,12 +264,12 @@ namespace IxteMex.Api.V10 {
                     order.Id,
                     orderExternalData?.ToDictionary(
                         externalData => externalData.Key,
-                        externalData => new CashServer.Services.Data.ExternalDataItem(externalData.Value.IsPublic, externalData.Value.Value)),
+                        externalData => new Brarovo.CashServer.Services.Data.ExternalDataItem(externalData.Value.IsPublic, externalData.Value.Value)),
                     itemsExternalData?.ToDictionary(
                         apiItemExternalData => apiItemExternalData.Key.BaseOrderItemId,
-                        apiItemExternalData => (IDictionary<string, CashServer.Services.Data.ExternalDataItem>)apiItemExternalData.Value.ToDictionary(
+                        apiItemExternalData => (IDictionary<string, Brarovo.CashServer.Services.Data.ExternalDataItem>)apiItemExternalData.Value.ToDictionary(
                             itemExternalData => itemExternalData.Key,
-                            itemExternalData => new CashServer.Services.Data.ExternalDataItem(itemExternalData.Value.IsPublic, itemExternalData.Value.Value))));
+                            itemExternalData => new Brarovo.CashServer.Services.Data.ExternalDataItem(itemExternalData.Value.IsPublic, itemExternalData.Value.Value))));
             }
             catch (Exception e) {
                 // Any failure inside the conversion or the kitchen service surfaces only as its

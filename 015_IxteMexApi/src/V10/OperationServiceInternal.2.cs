@@ -50,7 +50,7 @@ namespace IxteMex.Api.V10
             
             // A result must report Success and also be of the expected concrete type. Either
             // failing means the call throws instead of returning a partial result.
-            if (requestedFieldsAgentCashRegisterStatus.Success && requestedFieldsAgentCashRegisterStatus is CashServer.Services.Data.Device.CashRegisterStatus agentCashRegisterStatusResult)
+            if (requestedFieldsAgentCashRegisterStatus.Success && requestedFieldsAgentCashRegisterStatus is Brarovo.CashServer.Services.Data.Device.CashRegisterStatus agentCashRegisterStatusResult)
             {
                 var remoteCashRegisterStatus = agentCashRegisterStatusResult.ConvertToApi();
                 return remoteCashRegisterStatus;
@@ -85,7 +85,7 @@ namespace IxteMex.Api.V10
 
             var directIoResult = Services.CashRegister.DirectIo(cashRegister, agentTask, user, null);
 
-            if (directIoResult.Success && directIoResult is CashServer.Services.Data.AgentTasks.DirectIoResult apiDirectIoResult)
+            if (directIoResult.Success && directIoResult is Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult apiDirectIoResult)
             {
                 var remoteResult = apiDirectIoResult.ConvertToApi();
                 return remoteResult;
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V10
 
             var resultTask = Services.CashRegister.GetDocumentFiscalTags(cashRegister, task.ConvertToBrarovo(cashRegister.Id, user), user);
 
-            if (resultTask.Success && resultTask is CashServer.Services.Data.AgentTasks.FiscalTagsResult fiscalTagsResult)
+            if (resultTask.Success && resultTask is Brarovo.CashServer.Services.Data.AgentTasks.FiscalTagsResult fiscalTagsResult)
             {
                 var remoteResult = fiscalTagsResult.ConvertToApi();
                 return remoteResult;
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V10
 
             var result = Services.CashRegister.AutosearchSettings(cashRegister, task, user);
 
-            if (result.Success && result is CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsResult autoresult)
+            if (result.Success && result is Brarovo.CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsResult autoresult)
             {
                 var remoteResult = autoresult.ConvertToApi();
                 return remoteResult;
@@ -139,7 +139,7 @@ namespace IxteMex.Api.V10
 
             var result = Services.CashRegister.ConfigureSettings(cashRegister, task, user);
 
-            if (result.Success && result is CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsResult configureResult)
+            if (result.Success && result is Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsResult configureResult)
             {
                 return configureResult.ConvertToApi();
             }
@@ -196,7 +196,7 @@ namespace IxteMex.Api.V10
 
                 var result = Services.CashRegister.CheckFfd12Marking(cashRegister, task, user);
 
-                if (result.Success && result is CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult markingResult)
+                if (result.Success && result is Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult markingResult)
                 {
                     var remoteResult = markingResult.ConvertToApi();
                     return remoteResult;

@@ -13,7 +13,7 @@ namespace IxteMex.Api.V10 {
 		/// the server has no such record. A null argument still throws, so "try" only covers a
 		/// missing record and never a missing argument.
 		/// </summary>
-		internal CashServer.Services.Data.IGroup TryGetTerminalsGroupSource(ITerminalsGroup terminalsGroup) {
+		internal Brarovo.CashServer.Services.Data.IGroup TryGetTerminalsGroupSource(ITerminalsGroup terminalsGroup) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			// The correlation id is only generated when trace logging is on, so the lookup costs
 			// no Guid allocation otherwise. It tags the start and end lines so that interleaved
@@ -37,7 +37,7 @@ namespace IxteMex.Api.V10 {
 			// a record of another type is expected to yield null here rather than a cast failure,
 			// and that null is returned to the caller as it is.
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id);
+				.TryGet<Brarovo.CashServer.Services.Data.IGroup>(terminalsGroup.Id);
 
 			// No end line is written when the method throws, so a start line without a matching
 			// end line marks a failed call.
@@ -50,7 +50,7 @@ namespace IxteMex.Api.V10 {
 		/// Returns the server-side terminal for the plugin terminal. It never returns null: a
 		/// missing record raises EntityNotFoundException with the id and the plugin-facing type.
 		/// </summary>
-		internal CashServer.Services.Data.ITerminal GetTerminalSource(ITerminal terminal) {
+		internal Brarovo.CashServer.Services.Data.ITerminal GetTerminalSource(ITerminal terminal) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -66,7 +66,7 @@ namespace IxteMex.Api.V10 {
 			// The not-found exception reports the plugin interface type ITerminal rather than the
 			// server type, so the error names the entity the plugin passed in.
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id)
+				.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(terminal.Id)
 				?? throw new EntityNotFoundException(terminal.Id, typeof(ITerminal));
 
 			if (isTraceEnabled) {
@@ -79,7 +79,7 @@ namespace IxteMex.Api.V10 {
 		/// Same as GetTerminalSource, except that a missing record gives null instead of an
 		/// exception.
 		/// </summary>
-		internal CashServer.Services.Data.ITerminal TryGetTerminalSource(ITerminal terminal) {
+		internal Brarovo.CashServer.Services.Data.ITerminal TryGetTerminalSource(ITerminal terminal) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id);
+				.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(terminal.Id);
 
 			if (isTraceEnabled) {
 				Log.Trace(string.Format("End method TryGetTerminalSource from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
@@ -106,7 +106,7 @@ namespace IxteMex.Api.V10 {
 		/// EntityNotFoundException when it is missing. A null argument throws ArgumentNullException
 		/// after the start trace.
 		/// </summary>
-		internal CashServer.Services.Data.IConception GetConceptionSource(IConception conception) {
+		internal Brarovo.CashServer.Services.Data.IConception GetConceptionSource(IConception conception) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V10 {
 			// The result is never null past this point, so the end trace always logs a found
 			// record.
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IConception>(conception.Id)
+				.TryGet<Brarovo.CashServer.Services.Data.IConception>(conception.Id)
 				?? throw new EntityNotFoundException(conception.Id, typeof(IConception));
 
 			if (isTraceEnabled) {
@@ -134,7 +134,7 @@ namespace IxteMex.Api.V10 {
 		/// <summary>
 		/// Same as GetConceptionSource, except that a missing record gives null.
 		/// </summary>
-		internal CashServer.Services.Data.IConception TryGetConceptionSource(IConception conception) {
+		internal Brarovo.CashServer.Services.Data.IConception TryGetConceptionSource(IConception conception) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IConception>(conception.Id);
+				.TryGet<Brarovo.CashServer.Services.Data.IConception>(conception.Id);
 
 			if (isTraceEnabled) {
 				Log.Trace(string.Format("End method TryGetConceptionSource from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
@@ -160,7 +160,7 @@ namespace IxteMex.Api.V10 {
 		/// Returns the server-side point of sale for the plugin entity, or throws
 		/// EntityNotFoundException with its id when it is missing.
 		/// </summary>
-		internal CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(IPointOfSale pointOfSale) {
+		internal Brarovo.CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(IPointOfSale pointOfSale) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -174,7 +174,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id)
+				.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(pointOfSale.Id)
 				?? throw new EntityNotFoundException(pointOfSale.Id, typeof(IPointOfSale));
 
 			if (isTraceEnabled) {
@@ -186,7 +186,7 @@ namespace IxteMex.Api.V10 {
 		/// <summary>
 		/// Same as GetPointOfSaleSource, except that a missing record gives null.
 		/// </summary>
-		internal CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(IPointOfSale pointOfSale) {
+		internal Brarovo.CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(IPointOfSale pointOfSale) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -200,7 +200,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
+				.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
 
 			if (isTraceEnabled) {
 				Log.Trace(string.Format("End method TryGetPointOfSaleSource from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
@@ -212,7 +212,7 @@ namespace IxteMex.Api.V10 {
 		/// Returns the server-side order type for the plugin entity, or throws
 		/// EntityNotFoundException when the server has no record with that id.
 		/// </summary>
-		internal CashServer.Services.Data.IOrderType GetOrderTypeSource(IOrderType orderType) {
+		internal Brarovo.CashServer.Services.Data.IOrderType GetOrderTypeSource(IOrderType orderType) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -226,7 +226,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id)
+				.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(orderType.Id)
 				?? throw new EntityNotFoundException(orderType.Id, typeof(IOrderType));
 
 			if (isTraceEnabled) {
@@ -238,7 +238,7 @@ namespace IxteMex.Api.V10 {
 		/// <summary>
 		/// Same as GetOrderTypeSource, except that a missing record gives null.
 		/// </summary>
-		internal CashServer.Services.Data.IOrderType TryGetOrderTypeSource(IOrderType orderType) {
+		internal Brarovo.CashServer.Services.Data.IOrderType TryGetOrderTypeSource(IOrderType orderType) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -252,7 +252,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id);
+				.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(orderType.Id);
 
 			if (isTraceEnabled) {
 				Log.Trace(string.Format("End method TryGetOrderTypeSource from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
@@ -264,7 +264,7 @@ namespace IxteMex.Api.V10 {
 		/// Returns the server-side product for the plugin product, or throws
 		/// EntityNotFoundException when it is missing.
 		/// </summary>
-		internal CashServer.Services.Data.IProduct GetProductSource(IProduct product) {
+		internal Brarovo.CashServer.Services.Data.IProduct GetProductSource(IProduct product) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -278,7 +278,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IProduct>(product.Id)
+				.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.Id)
 				?? throw new EntityNotFoundException(product.Id, typeof(IProduct));
 
 			if (isTraceEnabled) {
@@ -290,7 +290,7 @@ namespace IxteMex.Api.V10 {
 		/// <summary>
 		/// Same as GetProductSource, except that a missing record gives null.
 		/// </summary>
-		internal CashServer.Services.Data.IProduct TryGetProductSource(IProduct product) {
+		internal Brarovo.CashServer.Services.Data.IProduct TryGetProductSource(IProduct product) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -304,7 +304,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IProduct>(product.Id);
+				.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.Id);
 
 			if (isTraceEnabled) {
 				Log.Trace(string.Format("End method TryGetProductSource from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
@@ -316,7 +316,7 @@ namespace IxteMex.Api.V10 {
 		/// Returns the server-side product group for the plugin entity, or throws
 		/// EntityNotFoundException when it is missing.
 		/// </summary>
-		internal CashServer.Services.Data.IProductGroup GetProductGroupSource(IProductGroup productGroup) {
+		internal Brarovo.CashServer.Services.Data.IProductGroup GetProductGroupSource(IProductGroup productGroup) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -330,7 +330,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id)
+				.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(productGroup.Id)
 				?? throw new EntityNotFoundException(productGroup.Id, typeof(IProductGroup));
 
 			if (isTraceEnabled) {
@@ -342,7 +342,7 @@ namespace IxteMex.Api.V10 {
 		/// <summary>
 		/// Same as GetProductGroupSource, except that a missing record gives null.
 		/// </summary>
-		internal CashServer.Services.Data.IProductGroup TryGetProductGroupSource(IProductGroup productGroup) {
+		internal Brarovo.CashServer.Services.Data.IProductGroup TryGetProductGroupSource(IProductGroup productGroup) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -356,7 +356,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
+				.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(productGroup.Id);
 
 			if (isTraceEnabled) {
 				Log.Trace(string.Format("End method TryGetProductGroupSource from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
@@ -368,7 +368,7 @@ namespace IxteMex.Api.V10 {
 		/// Returns the server-side product category for the plugin entity, or throws
 		/// EntityNotFoundException when it is missing.
 		/// </summary>
-		internal CashServer.Services.Data.IProductCategory GetProductCategorySource(IProductCategory productCategory) {
+		internal Brarovo.CashServer.Services.Data.IProductCategory GetProductCategorySource(IProductCategory productCategory) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -382,7 +382,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id)
+				.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(productCategory.Id)
 				?? throw new EntityNotFoundException(productCategory.Id, typeof(IProductCategory));
 
 			if (isTraceEnabled) {
@@ -394,7 +394,7 @@ namespace IxteMex.Api.V10 {
 		/// <summary>
 		/// Same as GetProductCategorySource, except that a missing record gives null.
 		/// </summary>
-		internal CashServer.Services.Data.IProductCategory TryGetProductCategorySource(IProductCategory productCategory) {
+		internal Brarovo.CashServer.Services.Data.IProductCategory TryGetProductCategorySource(IProductCategory productCategory) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -408,7 +408,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id);
+				.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(productCategory.Id);
 
 			if (isTraceEnabled) {
 				Log.Trace(string.Format("End method TryGetProductCategorySource from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
@@ -421,7 +421,7 @@ namespace IxteMex.Api.V10 {
 		/// and not as a product category. It throws EntityNotFoundException when the record is
 		/// missing.
 		/// </summary>
-		internal CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource(IProductItemCategory productItemCategory) {
+		internal Brarovo.CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource(IProductItemCategory productItemCategory) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -435,7 +435,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id)
+				.TryGet<Brarovo.CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id)
 				?? throw new EntityNotFoundException(productItemCategory.Id, typeof(IProductItemCategory));
 
 			if (isTraceEnabled) {
@@ -447,7 +447,7 @@ namespace IxteMex.Api.V10 {
 		/// <summary>
 		/// Same as GetProductItemCategorySource, except that a missing record gives null.
 		/// </summary>
-		internal CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource(IProductItemCategory productItemCategory) {
+		internal Brarovo.CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource(IProductItemCategory productItemCategory) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -461,7 +461,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id);
+				.TryGet<Brarovo.CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id);
 
 			if (isTraceEnabled) {
 				Log.Trace(string.Format("End method TryGetProductItemCategorySource from plugin “{0}” with {1} ({2})", plugin.Name, result, traceGuid));
@@ -474,7 +474,7 @@ namespace IxteMex.Api.V10 {
 		/// EntityNotFoundException when it is missing. Every Get method follows the same order:
 		/// start trace, null check, lookup, end trace.
 		/// </summary>
-		internal CashServer.Services.Data.IProductScale GetProductScaleSource(IProductScale productScale) {
+		internal Brarovo.CashServer.Services.Data.IProductScale GetProductScaleSource(IProductScale productScale) {
 			var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceGuid = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTraceEnabled) {
@@ -488,7 +488,7 @@ namespace IxteMex.Api.V10 {
 			}
 
 			var result = ServiceFactory.Instance.ServerEntities
-				.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id)
+				.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(productScale.Id)
 				?? throw new EntityNotFoundException(productScale.Id, typeof(IProductScale));
 
 			if (isTraceEnabled) {

@@ -17,7 +17,7 @@ namespace IxteMex.Api.V10
         /// <param name="productScale">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.IProductScale TryGetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
+        internal Brarovo.CashServer.Services.Data.IProductScale TryGetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
         {
             // The trace level is read once, so the start and end entries of one call are either
             // both written or both skipped, even if the logging level changes while the lookup
@@ -42,7 +42,7 @@ namespace IxteMex.Api.V10
             if (productScale == null) throw new ArgumentNullException(nameof(productScale));
             // This is the "try" form. A missing record comes back as null and is not an error, so
             // callers must check for null themselves.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(productScale.Id);
 
             // The end entry is reached only when the lookup returns. If the store lookup throws,
             // the start entry has no matching end entry under the same operation id.
@@ -63,7 +63,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.IMeasuringUnit GetMeasuringUnitSource(IxteMex.Api.Data.Assortment.IMeasuringUnit measuringUnit)
+        internal Brarovo.CashServer.Services.Data.IMeasuringUnit GetMeasuringUnitSource(IxteMex.Api.Data.Assortment.IMeasuringUnit measuringUnit)
         {
             // This is the same tracing pattern as the other lookups: one level check per call, and
             // one identifier shared by the start and end entries.
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V10
             // This is the "get" form. A missing record becomes an EntityNotFoundException instead
             // of a null result. The exception names the plugin API interface type, not the
             // internal record type, so the plugin sees its own type in the error.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id)
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id)
                          ?? throw new Exceptions.EntityNotFoundException(measuringUnit.Id, typeof(IxteMex.Api.Data.Assortment.IMeasuringUnit));
 
             // When the exception above is thrown, this end entry is skipped. The trace then shows
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V10
         /// <param name="measuringUnit">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.IMeasuringUnit TryGetMeasuringUnitSource(IxteMex.Api.Data.Assortment.IMeasuringUnit measuringUnit)
+        internal Brarovo.CashServer.Services.Data.IMeasuringUnit TryGetMeasuringUnitSource(IxteMex.Api.Data.Assortment.IMeasuringUnit measuringUnit)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -115,7 +115,7 @@ namespace IxteMex.Api.V10
             if (measuringUnit == null) throw new ArgumentNullException(nameof(measuringUnit));
             // The lookup is done by the plugin object's Id in the server entity store. A missing
             // unit returns null to the caller.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id);
 
             if (logTrace)
             {
@@ -132,7 +132,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.IProductSize GetProductSizeSource(IxteMex.Api.Data.Assortment.IProductSize productSize)
+        internal Brarovo.CashServer.Services.Data.IProductSize GetProductSizeSource(IxteMex.Api.Data.Assortment.IProductSize productSize)
         {
             // One trace level check per call keeps the start and end entries paired.
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V10
             if (productSize == null) throw new ArgumentNullException(nameof(productSize));
             // If no record is found, the exception carries the Id and the plugin-side size
             // interface type, not the internal type.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id)
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(productSize.Id)
                          ?? throw new Exceptions.EntityNotFoundException(productSize.Id, typeof(IxteMex.Api.Data.Assortment.IProductSize));
 
             if (logTrace)
@@ -165,7 +165,7 @@ namespace IxteMex.Api.V10
         /// <param name="productSize">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.IProductSize TryGetProductSizeSource(IxteMex.Api.Data.Assortment.IProductSize productSize)
+        internal Brarovo.CashServer.Services.Data.IProductSize TryGetProductSizeSource(IxteMex.Api.Data.Assortment.IProductSize productSize)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -178,7 +178,7 @@ namespace IxteMex.Api.V10
 
             if (productSize == null) throw new ArgumentNullException(nameof(productSize));
             // This "try" lookup returns null for an unknown size. Callers must handle that case.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(productSize.Id);
 
             if (logTrace)
             {
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.IProductTag GetProductTagSource(IxteMex.Api.Data.Assortment.IProductTag productTag)
+        internal Brarovo.CashServer.Services.Data.IProductTag GetProductTagSource(IxteMex.Api.Data.Assortment.IProductTag productTag)
         {
             // This follows the same tracing pattern: the level is read once, and the identifier is
             // created only while tracing.
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V10
             if (productTag == null) throw new ArgumentNullException(nameof(productTag));
             // A tag that is missing from the server store throws, reported with the plugin-side
             // tag interface type.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id)
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(productTag.Id)
                          ?? throw new Exceptions.EntityNotFoundException(productTag.Id, typeof(IxteMex.Api.Data.Assortment.IProductTag));
 
             if (logTrace)
@@ -228,7 +228,7 @@ namespace IxteMex.Api.V10
         /// <param name="productTag">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.IProductTag TryGetProductTagSource(IxteMex.Api.Data.Assortment.IProductTag productTag)
+        internal Brarovo.CashServer.Services.Data.IProductTag TryGetProductTagSource(IxteMex.Api.Data.Assortment.IProductTag productTag)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -241,7 +241,7 @@ namespace IxteMex.Api.V10
 
             if (productTag == null) throw new ArgumentNullException(nameof(productTag));
             // An unknown tag gives null here, not an exception.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(productTag.Id);
 
             if (logTrace)
             {
@@ -258,7 +258,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
+        internal Brarovo.CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
         {
             // The start and end trace entries for the tag group share one identifier.
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
@@ -273,7 +273,7 @@ namespace IxteMex.Api.V10
             if (productTagGroup == null) throw new ArgumentNullException(nameof(productTagGroup));
             // A missing tag group throws EntityNotFoundException, naming the plugin-side group
             // interface type.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id)
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id)
                          ?? throw new Exceptions.EntityNotFoundException(productTagGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductTagGroup));
 
             if (logTrace)
@@ -290,7 +290,7 @@ namespace IxteMex.Api.V10
         /// <param name="productTagGroup">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
+        internal Brarovo.CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -303,7 +303,7 @@ namespace IxteMex.Api.V10
 
             if (productTagGroup == null) throw new ArgumentNullException(nameof(productTagGroup));
             // An unknown tag group gives null.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
 
             if (logTrace)
             {
@@ -320,7 +320,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource(IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal Brarovo.CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource(IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             // This follows the same tracing pattern as the other lookups.
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
@@ -336,7 +336,7 @@ namespace IxteMex.Api.V10
             // The plugin template is matched by Id to an internal IModifierSchema record, so the
             // two type names differ. The error names the plugin type ICompoundItemTemplate, which
             // is the type the caller passed in.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id)
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id)
                          ?? throw new Exceptions.EntityNotFoundException(compoundItemTemplate.Id, typeof(IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
 
             if (logTrace)
@@ -353,7 +353,7 @@ namespace IxteMex.Api.V10
         /// <param name="compoundItemTemplate">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource(IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal Brarovo.CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource(IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -366,7 +366,7 @@ namespace IxteMex.Api.V10
 
             if (compoundItemTemplate == null) throw new ArgumentNullException(nameof(compoundItemTemplate));
             // The template Id is looked up as an IModifierSchema. A missing schema gives null.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
 
             if (logTrace)
             {
@@ -383,7 +383,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
+        internal Brarovo.CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
             // This follows the same tracing pattern: one level check, and one identifier shared by
             // the start and end entries.
@@ -399,7 +399,7 @@ namespace IxteMex.Api.V10
             if (removalType == null) throw new ArgumentNullException(nameof(removalType));
             // A missing removal type throws, naming the plugin-side IRemovalType from the Orders
             // namespace.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id)
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id)
                          ?? throw new Exceptions.EntityNotFoundException(removalType.Id, typeof(IxteMex.Api.Data.Orders.IRemovalType));
 
             if (logTrace)
@@ -416,7 +416,7 @@ namespace IxteMex.Api.V10
         /// <param name="removalType">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
+        internal Brarovo.CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -429,7 +429,7 @@ namespace IxteMex.Api.V10
 
             if (removalType == null) throw new ArgumentNullException(nameof(removalType));
             // An unknown removal type gives null.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id);
 
             if (logTrace)
             {
@@ -446,7 +446,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(IxteMex.Api.Data.Orders.IOrder order)
+        internal Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(IxteMex.Api.Data.Orders.IOrder order)
         {
             // Order lookups follow the same tracing pattern as the assortment lookups above.
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
@@ -462,7 +462,7 @@ namespace IxteMex.Api.V10
             // Orders are looked up in the front entity store, not the server entity store used for
             // assortment data. Moving this lookup to the other store would stop finding orders. A
             // missing order throws with the plugin IOrder type.
-            var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id) ??
+            var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id) ??
                          throw new Exceptions.EntityNotFoundException(order.Id, typeof(IxteMex.Api.Data.Orders.IOrder));
 
             if (logTrace)
@@ -479,7 +479,7 @@ namespace IxteMex.Api.V10
         /// <param name="order">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(IxteMex.Api.Data.Orders.IOrder order)
+        internal Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(IxteMex.Api.Data.Orders.IOrder order)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -492,7 +492,7 @@ namespace IxteMex.Api.V10
 
             if (order == null) throw new ArgumentNullException(nameof(order));
             // This is also read from the front entity store. A missing order gives null.
-            var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+            var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
 
             if (logTrace)
             {
@@ -509,7 +509,7 @@ namespace IxteMex.Api.V10
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
         /// <exception cref="Exceptions.EntityNotFoundException">Если для указанного объекта не удается найти внутренний связанный объект.</exception>
-        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
+        internal Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
         {
             // The delivery lookups share the same tracing pattern.
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
@@ -524,7 +524,7 @@ namespace IxteMex.Api.V10
             if (deliveryOrder == null) throw new ArgumentNullException(nameof(deliveryOrder));
             // Delivery orders come from the front entity store as IDeliveryOrderEntity. A missing
             // entry throws with the plugin IDeliveryOrder type.
-            var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id) ??
+            var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id) ??
                          throw new Exceptions.EntityNotFoundException(deliveryOrder.Id, typeof(IxteMex.Api.Data.Orders.IDeliveryOrder));
 
             if (logTrace)
@@ -541,7 +541,7 @@ namespace IxteMex.Api.V10
         /// <param name="deliveryOrder">Объект плагина API, для которого требуется получить внутренний связанный объект.</param>
         /// <returns>Внутренний объект, связанный с исходным объектом плагина API.</returns>
         /// <exception cref="ArgumentNullException">Если указанный объект равен <see langword="null"/>.</exception>
-        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
+        internal Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
         {
             var logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -555,7 +555,7 @@ namespace IxteMex.Api.V10
             if (deliveryOrder == null) throw new ArgumentNullException(nameof(deliveryOrder));
             // This front-store lookup returns null when the Id does not match a delivery order
             // entity.
-            var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
+            var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
 
             if (logTrace)
             {

@@ -166,7 +166,7 @@ namespace IxteMex.Api.V10
                 var projector = new Projector();
                 // Only combo definitions that are not deleted are listed, projected one by one
                 // into the plugin-facing type and materialised before leaving the guard.
-                var result = Services.EntitiesManager.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IComboDefinition>().AsEnumerable()
+                var result = Services.EntitiesManager.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IComboDefinition>().AsEnumerable()
                     .Select(e => projector.CreateFrom(e)).ToList();
                 Log.Trace($"End method GetComboDefinitions from plugin “{plugin.Name}” with {result.Count} items ({operationId})");
                 return result;

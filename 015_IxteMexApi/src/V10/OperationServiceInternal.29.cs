@@ -38,7 +38,7 @@ namespace IxteMex.Api.V10
             // Only entities not marked deleted are returned; an empty store yields an empty list,
             // never null.
             List<IRegion> result =
-                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRegion>()
+                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>()
                     .Select(e => projector.CreateFrom(e))
                     .ToList();
 
@@ -58,7 +58,7 @@ namespace IxteMex.Api.V10
 
             var projector = new Projector();
             List<ICity> result =
-                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICity>()
+                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICity>()
                     .Select(e => projector.CreateFrom(e))
                     .ToList();
 
@@ -76,7 +76,7 @@ namespace IxteMex.Api.V10
 
             var projector = new Projector();
             List<IMarketingSource> result =
-                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMarketingSource>()
+                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMarketingSource>()
                     .Select(e => projector.CreateFrom(e))
                     .ToList();
 
@@ -111,7 +111,7 @@ namespace IxteMex.Api.V10
                 Log.Trace($"Start method GetPaymentTypes from plugin “{plugin.Name}” ({lastRequestUID})");
             var projector = new Projector();
             List<IPaymentType> result =
-                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentType>()
+                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
                     .Select(e => projector.CreateFrom(e))
                     .ToList();
 
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V10
 
             var projector = new Projector();
             List<ITaxCategory> result =
-                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITaxCategory>()
+                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITaxCategory>()
                     .Select(e => projector.CreateFrom(e))
                     .ToList();
 
@@ -147,7 +147,7 @@ namespace IxteMex.Api.V10
 
             var projector = new Projector();
             List<ICashRegisterInfo> result =
-                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICashRegister>()
+                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICashRegister>()
                     .Select(e => projector.CreateFrom(e))
                     .ToList();
 
@@ -165,7 +165,7 @@ namespace IxteMex.Api.V10
 
             var projector = new Projector();
             List<IPrintingDeviceInfo> result =
-                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPrintingDevice>()
+                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPrintingDevice>()
                     .Select(e => projector.CreateFrom(e))
                     .ToList();
 
@@ -185,7 +185,7 @@ namespace IxteMex.Api.V10
             // Unlike the server reference lists, sessions come from the front store with GetAll,
             // so no deleted-filter is applied here.
             List<ICafeSession> result =
-                ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.ICafeSession>()
+                ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.ICafeSession>()
                     .Select(e => projector.CreateFrom(e))
                     .ToList();
 
@@ -203,7 +203,7 @@ namespace IxteMex.Api.V10
 
             var projector = new Projector();
             List<IWaiterTeam> result =
-                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IWaiterTeam>()
+                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IWaiterTeam>()
                     .Select(e => projector.CreateFrom(e))
                     .ToList();
 
@@ -222,7 +222,7 @@ namespace IxteMex.Api.V10
             var projector = new Projector();
             // Documents also come from the front store with GetAll rather than GetAllNotDeleted.
             List<IDocument> result =
-                ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.Documents.IDocumentEntity>()
+                ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Documents.IDocumentEntity>()
                     .Select(e => projector.CreateFrom(e))
                     .ToList();
 

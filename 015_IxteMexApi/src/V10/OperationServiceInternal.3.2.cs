@@ -7,7 +7,7 @@ namespace IxteMex.Api.V10 {
         /// Maps a plugin order to its internal order entity, or returns null when none exists. It
         /// throws only when the argument itself is null.
         /// </summary>
-        internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(IxteMex.Api.Data.Orders.IOrder order) {
+        internal Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(IxteMex.Api.Data.Orders.IOrder order) {
             // The Guid? cast lets the start trace run before the null check, so a null argument is
             // still logged (as an empty value) before the exception is thrown.
             Log.Trace("Start method TryGetOrder with " + ((order == null) ? ((System.Guid?)null) : ((System.Guid?)order.Id)));
@@ -22,7 +22,7 @@ namespace IxteMex.Api.V10 {
 
             // Orders are looked up in FrontEntities, not ServerEntities. TryGet returns null when
             // no order has this Id, and the null is passed back to the caller.
-            var res = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
 
             // The end trace concatenates the result, so a null result logs as an empty value. A
             // found entity logs through its own ToString.
@@ -34,7 +34,7 @@ namespace IxteMex.Api.V10 {
         /// Unlike TryGetDeliveryOrderSource, this throws EntityNotFoundException when the record is
         /// missing, so callers never receive null.
         /// </summary>
-        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder) {
+        internal Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder) {
             Log.Trace("Start method GetDeliveryOrder with " + ((deliveryOrder == null) ? ((System.Guid?)null) : ((System.Guid?)deliveryOrder.Id)));
 
             if (deliveryOrder == null) {
@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10 {
 
             // The exception carries the plugin-facing interface type, not the internal entity
             // type, so the error names the type the plugin passed in.
-            var res = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id)
+            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id)
                 ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(deliveryOrder.Id, typeof(IxteMex.Api.Data.Orders.IDeliveryOrder));
 
             // This trace is reached only when an entity was found, because a missing record throws
@@ -56,14 +56,14 @@ namespace IxteMex.Api.V10 {
         /// Same lookup as GetDeliveryOrderSource, but a missing record gives null instead of an
         /// exception. Callers must check the result.
         /// </summary>
-        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder) {
+        internal Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder) {
             Log.Trace("Start method TryGetDeliveryOrder with " + ((deliveryOrder == null) ? ((System.Guid?)null) : ((System.Guid?)deliveryOrder.Id)));
 
             if (deliveryOrder == null) {
                 throw new System.ArgumentNullException("deliveryOrder");
             }
 
-            var res = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
+            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
 
             Log.Trace("End method TryGetDeliveryOrder with " + res);
             return res;
@@ -73,7 +73,7 @@ namespace IxteMex.Api.V10 {
         /// Cooking place types are resolved from ServerEntities, unlike orders, which come from
         /// FrontEntities. Moving a type to the other store changes which records can be found.
         /// </summary>
-        internal CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType) {
+        internal Brarovo.CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType) {
             Log.Trace("Start method GetCookingPlaceType with " + ((cookingPlaceType == null) ? ((System.Guid?)null) : ((System.Guid?)cookingPlaceType.Id)));
 
             if (cookingPlaceType == null) {
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V10 {
 
             // Throws EntityNotFoundException with the plugin's ICookingPlaceType type and the
             // requested Id when the lookup returns null.
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id)
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id)
                 ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(cookingPlaceType.Id, typeof(IxteMex.Api.Data.Orders.ICookingPlaceType));
 
             Log.Trace("End method GetCookingPlaceType with " + res);
@@ -92,14 +92,14 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Returns null for an unknown Id. It throws only on a null argument.
         /// </summary>
-        internal CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType) {
+        internal Brarovo.CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType) {
             Log.Trace("Start method TryGetCookingPlaceType with " + ((cookingPlaceType == null) ? ((System.Guid?)null) : ((System.Guid?)cookingPlaceType.Id)));
 
             if (cookingPlaceType == null) {
                 throw new System.ArgumentNullException("cookingPlaceType");
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
 
             Log.Trace("End method TryGetCookingPlaceType with " + res);
             return res;
@@ -109,14 +109,14 @@ namespace IxteMex.Api.V10 {
         /// The plugin's IPriceCategory is resolved to IClientPriceCategory in ServerEntities. A
         /// record with this Id but of another type is not returned here.
         /// </summary>
-        internal CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory) {
+        internal Brarovo.CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory) {
             Log.Trace("Start method GetPriceCategory with " + ((priceCategory == null) ? ((System.Guid?)null) : ((System.Guid?)priceCategory.Id)));
 
             if (priceCategory == null) {
                 throw new System.ArgumentNullException("priceCategory");
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id)
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id)
                 ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(priceCategory.Id, typeof(IxteMex.Api.Data.Orders.IPriceCategory));
 
             Log.Trace("End method GetPriceCategory with " + res);
@@ -126,14 +126,14 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Returns null when no IClientPriceCategory has this Id.
         /// </summary>
-        internal CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory) {
+        internal Brarovo.CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory) {
             Log.Trace("Start method TryGetPriceCategory with " + ((priceCategory == null) ? ((System.Guid?)null) : ((System.Guid?)priceCategory.Id)));
 
             if (priceCategory == null) {
                 throw new System.ArgumentNullException("priceCategory");
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
 
             Log.Trace("End method TryGetPriceCategory with " + res);
             return res;
@@ -143,14 +143,14 @@ namespace IxteMex.Api.V10 {
         /// Discount types resolve to IBaseDiscountType, so any record assignable to that interface
         /// with this Id satisfies the lookup.
         /// </summary>
-        internal CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IxteMex.Api.Data.Orders.IDiscountType discountType) {
+        internal Brarovo.CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IxteMex.Api.Data.Orders.IDiscountType discountType) {
             Log.Trace("Start method GetDiscountType with " + ((discountType == null) ? ((System.Guid?)null) : ((System.Guid?)discountType.Id)));
 
             if (discountType == null) {
                 throw new System.ArgumentNullException("discountType");
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id)
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id)
                 ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(discountType.Id, typeof(IxteMex.Api.Data.Orders.IDiscountType));
 
             Log.Trace("End method GetDiscountType with " + res);
@@ -160,14 +160,14 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Null-returning variant of GetDiscountTypeSource.
         /// </summary>
-        internal CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IxteMex.Api.Data.Orders.IDiscountType discountType) {
+        internal Brarovo.CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IxteMex.Api.Data.Orders.IDiscountType discountType) {
             Log.Trace("Start method TryGetDiscountType with " + ((discountType == null) ? ((System.Guid?)null) : ((System.Guid?)discountType.Id)));
 
             if (discountType == null) {
                 throw new System.ArgumentNullException("discountType");
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
 
             Log.Trace("End method TryGetDiscountType with " + res);
             return res;
@@ -177,14 +177,14 @@ namespace IxteMex.Api.V10 {
         /// Discount cards come from ServerEntities. A missing card raises EntityNotFoundException
         /// carrying the plugin's IDiscountCard type.
         /// </summary>
-        internal CashServer.Services.Data.IDiscountCard GetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard) {
+        internal Brarovo.CashServer.Services.Data.IDiscountCard GetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard) {
             Log.Trace("Start method GetDiscountCard with " + ((discountCard == null) ? ((System.Guid?)null) : ((System.Guid?)discountCard.Id)));
 
             if (discountCard == null) {
                 throw new System.ArgumentNullException("discountCard");
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(discountCard.Id)
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(discountCard.Id)
                 ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(discountCard.Id, typeof(IxteMex.Api.Data.Orders.IDiscountCard));
 
             Log.Trace("End method GetDiscountCard with " + res);
@@ -194,14 +194,14 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Returns null for an unknown card Id, and throws only on a null argument.
         /// </summary>
-        internal CashServer.Services.Data.IDiscountCard TryGetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard) {
+        internal Brarovo.CashServer.Services.Data.IDiscountCard TryGetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard) {
             Log.Trace("Start method TryGetDiscountCard with " + ((discountCard == null) ? ((System.Guid?)null) : ((System.Guid?)discountCard.Id)));
 
             if (discountCard == null) {
                 throw new System.ArgumentNullException("discountCard");
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(discountCard.Id);
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(discountCard.Id);
 
             Log.Trace("End method TryGetDiscountCard with " + res);
             return res;
@@ -210,14 +210,14 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Kitchen orders are looked up in FrontEntities, like orders and deliveries.
         /// </summary>
-        internal CashServer.Services.Data.Kitchen.IKitchenOrder GetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder) {
+        internal Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder GetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder) {
             Log.Trace("Start method GetKitchenOrder with " + ((kitchenOrder == null) ? ((System.Guid?)null) : ((System.Guid?)kitchenOrder.Id)));
 
             if (kitchenOrder == null) {
                 throw new System.ArgumentNullException("kitchenOrder");
             }
 
-            var res = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Kitchen.IKitchenOrder>(kitchenOrder.Id)
+            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(kitchenOrder.Id)
                 ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(kitchenOrder.Id, typeof(IxteMex.Api.Data.Kitchen.IKitchenOrder));
 
             Log.Trace("End method GetKitchenOrder with " + res);
@@ -227,14 +227,14 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Null-returning variant of GetKitchenOrderSource.
         /// </summary>
-        internal CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder) {
+        internal Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder) {
             Log.Trace("Start method TryGetKitchenOrder with " + ((kitchenOrder == null) ? ((System.Guid?)null) : ((System.Guid?)kitchenOrder.Id)));
 
             if (kitchenOrder == null) {
                 throw new System.ArgumentNullException("kitchenOrder");
             }
 
-            var res = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Kitchen.IKitchenOrder>(kitchenOrder.Id);
+            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(kitchenOrder.Id);
 
             Log.Trace("End method TryGetKitchenOrder with " + res);
             return res;
@@ -244,14 +244,14 @@ namespace IxteMex.Api.V10 {
         /// The plugin's stock list maps to an IProductStocksContainer in FrontEntities. The
         /// not-found error names IProductStocksList, the type the plugin sees.
         /// </summary>
-        internal CashServer.Services.Data.ProductStocks.IProductStocksContainer GetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList) {
+        internal Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer GetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList) {
             Log.Trace("Start method GetProductStocksList with " + ((productStocksList == null) ? ((System.Guid?)null) : ((System.Guid?)productStocksList.Id)));
 
             if (productStocksList == null) {
                 throw new System.ArgumentNullException("productStocksList");
             }
 
-            var res = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ProductStocks.IProductStocksContainer>(productStocksList.Id)
+            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>(productStocksList.Id)
                 ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(productStocksList.Id, typeof(IxteMex.Api.Data.ProductStocks.IProductStocksList));
 
             Log.Trace("End method GetProductStocksList with " + res);
@@ -261,14 +261,14 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Returns null when no stock container has this Id.
         /// </summary>
-        internal CashServer.Services.Data.ProductStocks.IProductStocksContainer TryGetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList) {
+        internal Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer TryGetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList) {
             Log.Trace("Start method TryGetProductStocksList with " + ((productStocksList == null) ? ((System.Guid?)null) : ((System.Guid?)productStocksList.Id)));
 
             if (productStocksList == null) {
                 throw new System.ArgumentNullException("productStocksList");
             }
 
-            var res = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ProductStocks.IProductStocksContainer>(productStocksList.Id);
+            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>(productStocksList.Id);
 
             Log.Trace("End method TryGetProductStocksList with " + res);
             return res;
@@ -278,14 +278,14 @@ namespace IxteMex.Api.V10 {
         /// Delivery cancel causes come from ServerEntities, even though delivery orders come from
         /// FrontEntities.
         /// </summary>
-        internal CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause) {
+        internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause) {
             Log.Trace("Start method GetDeliveryCancelCause with " + ((deliveryCancelCause == null) ? ((System.Guid?)null) : ((System.Guid?)deliveryCancelCause.Id)));
 
             if (deliveryCancelCause == null) {
                 throw new System.ArgumentNullException("deliveryCancelCause");
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id)
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id)
                 ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(deliveryCancelCause.Id, typeof(IxteMex.Api.Data.Brd.IDeliveryCancelCause));
 
             Log.Trace("End method GetDeliveryCancelCause with " + res);
@@ -295,14 +295,14 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Null-returning variant of GetDeliveryCancelCauseSource.
         /// </summary>
-        internal CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause) {
+        internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause) {
             Log.Trace("Start method TryGetDeliveryCancelCause with " + ((deliveryCancelCause == null) ? ((System.Guid?)null) : ((System.Guid?)deliveryCancelCause.Id)));
 
             if (deliveryCancelCause == null) {
                 throw new System.ArgumentNullException("deliveryCancelCause");
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
 
             Log.Trace("End method TryGetDeliveryCancelCause with " + res);
             return res;
@@ -312,14 +312,14 @@ namespace IxteMex.Api.V10 {
         /// Reservations resolve to IReserveEntity in FrontEntities. A missing one raises
         /// EntityNotFoundException with the plugin's IReserve type.
         /// </summary>
-        internal CashServer.Services.Data.IReserveEntity GetReserveSource(IxteMex.Api.Data.Brd.IReserve reserve) {
+        internal Brarovo.CashServer.Services.Data.IReserveEntity GetReserveSource(IxteMex.Api.Data.Brd.IReserve reserve) {
             Log.Trace("Start method GetReserve with " + ((reserve == null) ? ((System.Guid?)null) : ((System.Guid?)reserve.Id)));
 
             if (reserve == null) {
                 throw new System.ArgumentNullException("reserve");
             }
 
-            var res = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.IReserveEntity>(reserve.Id)
+            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IReserveEntity>(reserve.Id)
                 ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(reserve.Id, typeof(IxteMex.Api.Data.Brd.IReserve));
 
             Log.Trace("End method GetReserve with " + res);
@@ -329,14 +329,14 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Returns null for an unknown reservation Id.
         /// </summary>
-        internal CashServer.Services.Data.IReserveEntity TryGetReserveSource(IxteMex.Api.Data.Brd.IReserve reserve) {
+        internal Brarovo.CashServer.Services.Data.IReserveEntity TryGetReserveSource(IxteMex.Api.Data.Brd.IReserve reserve) {
             Log.Trace("Start method TryGetReserve with " + ((reserve == null) ? ((System.Guid?)null) : ((System.Guid?)reserve.Id)));
 
             if (reserve == null) {
                 throw new System.ArgumentNullException("reserve");
             }
 
-            var res = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.IReserveEntity>(reserve.Id);
+            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IReserveEntity>(reserve.Id);
 
             Log.Trace("End method TryGetReserve with " + res);
             return res;
@@ -346,14 +346,14 @@ namespace IxteMex.Api.V10 {
         /// Regions resolve from ServerEntities. A missing region raises EntityNotFoundException
         /// with the plugin's IRegion type.
         /// </summary>
-        internal CashServer.Services.Data.IRegion GetRegionSource(IxteMex.Api.Data.Brd.IRegion region) {
+        internal Brarovo.CashServer.Services.Data.IRegion GetRegionSource(IxteMex.Api.Data.Brd.IRegion region) {
             Log.Trace("Start method GetRegion with " + ((region == null) ? ((System.Guid?)null) : ((System.Guid?)region.Id)));
 
             if (region == null) {
                 throw new System.ArgumentNullException("region");
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(region.Id)
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(region.Id)
                 ?? throw new IxteMex.Api.Exceptions.EntityNotFoundException(region.Id, typeof(IxteMex.Api.Data.Brd.IRegion));
 
             Log.Trace("End method GetRegion with " + res);
@@ -363,14 +363,14 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Null-returning variant of GetRegionSource.
         /// </summary>
-        internal CashServer.Services.Data.IRegion TryGetRegionSource(IxteMex.Api.Data.Brd.IRegion region) {
+        internal Brarovo.CashServer.Services.Data.IRegion TryGetRegionSource(IxteMex.Api.Data.Brd.IRegion region) {
             Log.Trace("Start method TryGetRegion with " + ((region == null) ? ((System.Guid?)null) : ((System.Guid?)region.Id)));
 
             if (region == null) {
                 throw new System.ArgumentNullException("region");
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(region.Id);
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(region.Id);
 
             Log.Trace("End method TryGetRegion with " + res);
             return res;

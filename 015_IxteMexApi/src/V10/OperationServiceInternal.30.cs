@@ -184,7 +184,7 @@ namespace IxteMex.Api.V10
             // Only direct children are returned: every non-deleted group is scanned and kept when
             // its Parent is this source, so grandchildren are excluded. The order is Position,
             // then Name.
-            var result = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>().Where(subGroup => (subGroup.Parent == source)).OrderBy(subGroup => subGroup.Position).ThenBy(subGroup => subGroup.Name).Select(e => projector.CreateFrom(e)).ToList();
+            var result = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>().Where(subGroup => (subGroup.Parent == source)).OrderBy(subGroup => subGroup.Position).ThenBy(subGroup => subGroup.Name).Select(e => projector.CreateFrom(e)).ToList();
             if (isTraced) Log.Trace($"End method GetChildGroupsByProductGroup from plugin “{plugin.Name}” with {result.Count} items ({callId})");
             return result;
         }
@@ -212,7 +212,7 @@ namespace IxteMex.Api.V10
             var projector = new Data.Projector();
             // This uses the same scan and order as GetChildGroupsByProductGroup; it differs only
             // by returning null when the group is not found.
-            var result = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>().Where(subGroup => (subGroup.Parent == source)).OrderBy(subGroup => subGroup.Position).ThenBy(subGroup => subGroup.Name).Select(e => projector.CreateFrom(e)).ToList();
+            var result = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>().Where(subGroup => (subGroup.Parent == source)).OrderBy(subGroup => subGroup.Position).ThenBy(subGroup => subGroup.Name).Select(e => projector.CreateFrom(e)).ToList();
             if (isTraced) Log.Trace($"End method TryGetChildGroupsByProductGroup from plugin “{plugin.Name}” with {result.Count} items ({callId})");
             return result;
         }

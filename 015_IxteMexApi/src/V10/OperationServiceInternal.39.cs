@@ -20,9 +20,9 @@ namespace IxteMex.Api.V10
     using Data.PreliminaryOrders;
     using Data.Security;
 
-    using CashServer.Services.Data;
-    using CashServer.Services.Data.Orders;
-    using CashServer.Services.Data.PreliminaryOrders;
+    using Brarovo.CashServer.Services.Data;
+    using Brarovo.CashServer.Services.Data.Orders;
+    using Brarovo.CashServer.Services.Data.PreliminaryOrders;
 
     using Framework.Common;
     using Framework.Common.Log;
@@ -195,8 +195,8 @@ namespace IxteMex.Api.V10
             }
             // Plugin-side product and payment type are mapped to cash server objects before
             // entering PreventDisposing.
-            CashServer.Services.Data.IProduct productSource = GetProductSource(product);
-            CashServer.Services.Data.IPaymentType paymentTypeSource = GetPaymentTypeSource(paymentType);
+            Brarovo.CashServer.Services.Data.IProduct productSource = GetProductSource(product);
+            Brarovo.CashServer.Services.Data.IPaymentType paymentTypeSource = GetPaymentTypeSource(paymentType);
             using (PreventDisposing())
             {
                 Log.DebugFormat("Plugin “{0}” is calling CanProductBePaidWithPaymentType operation", this.plugin.Name);
@@ -259,7 +259,7 @@ namespace IxteMex.Api.V10
             IBaseOrderEntity orderSource = GetOrderSource(order);
             using (PreventDisposing())
             {
-                CashServer.Services.Data.IUser userSource = GetUser(credentials);
+                Brarovo.CashServer.Services.Data.IUser userSource = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling DeleteOrder operation", this.plugin.Name);
                 // The user comes first in the forwarded call, matching the cash server signature
                 // rather than the plugin argument order.
@@ -319,7 +319,7 @@ namespace IxteMex.Api.V10
             IReserveEntity reserveSource = GetReserveSource(reserve);
             using (PreventDisposing())
             {
-                CashServer.Services.Data.IUser userSource = GetUser(credentials);
+                Brarovo.CashServer.Services.Data.IUser userSource = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling CancelReserve operation", this.plugin.Name);
                 // The reason is forwarded unchanged; it is not checked here.
                 CancelReserve(userSource, reserveSource, reason);

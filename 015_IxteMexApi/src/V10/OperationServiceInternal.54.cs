@@ -23,7 +23,7 @@ namespace IxteMex.Api.V10 {
         {
             // Both dictionaries and RevisionTo come from this single call, so the returned
             // revision matches the items returned with it.
-            CashServer.Services.Data.ChangedStopListItems changedStopListItems = Services.StopList.GetChangedStopListItems(revisionFrom);
+            Brarovo.CashServer.Services.Data.ChangedStopListItems changedStopListItems = Services.StopList.GetChangedStopListItems(revisionFrom);
 
             // One projector instance is shared by both maps, so every key in the result is
             // projected by the same instance.
@@ -43,12 +43,12 @@ namespace IxteMex.Api.V10 {
         /// EntityNotFoundException naming the plugin-side interface type, never a null return; use
         /// TryGetUserSource when absence is expected.
         /// </summary>
-        internal CashServer.Services.Data.IUser GetUserSource(IUser user) {
+        internal Brarovo.CashServer.Services.Data.IUser GetUserSource(IUser user) {
             // The trace line is written before the null check, which is why it uses ?. here; a
             // null argument still logs an empty Id before throwing.
             Log.Trace("Start method GetUser with " + user?.Id);
             if (user == null) { throw new ArgumentNullException(nameof(user)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(user.Id) ?? throw new EntityNotFoundException(user.Id, typeof(IUser));
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(user.Id) ?? throw new EntityNotFoundException(user.Id, typeof(IUser));
             Log.Trace("End method GetUser with " + result);
             return result;
         }
@@ -57,10 +57,10 @@ namespace IxteMex.Api.V10 {
         /// Lookup that returns null when the server has no user with this Id. A null argument still
         /// throws, so null input and "not found" stay distinguishable.
         /// </summary>
-        internal CashServer.Services.Data.IUser TryGetUserSource(IUser user) {
+        internal Brarovo.CashServer.Services.Data.IUser TryGetUserSource(IUser user) {
             Log.Trace("Start method TryGetUser with " + user?.Id);
             if (user == null) { throw new ArgumentNullException(nameof(user)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(user.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(user.Id);
             Log.Trace("End method TryGetUser with " + result);
             return result;
         }
@@ -68,10 +68,10 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Same contract as GetUserSource, for roles: throws on null input or an unknown Id.
         /// </summary>
-        internal CashServer.Services.Data.IRole GetRoleSource(IRole role) {
+        internal Brarovo.CashServer.Services.Data.IRole GetRoleSource(IRole role) {
             Log.Trace("Start method GetRole with " + role?.Id);
             if (role == null) { throw new ArgumentNullException(nameof(role)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(role.Id) ?? throw new EntityNotFoundException(role.Id, typeof(IRole));
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(role.Id) ?? throw new EntityNotFoundException(role.Id, typeof(IRole));
             Log.Trace("End method GetRole with " + result);
             return result;
         }
@@ -79,10 +79,10 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Same contract as TryGetUserSource, for roles: null when the Id is unknown.
         /// </summary>
-        internal CashServer.Services.Data.IRole TryGetRoleSource(IRole role) {
+        internal Brarovo.CashServer.Services.Data.IRole TryGetRoleSource(IRole role) {
             Log.Trace("Start method TryGetRole with " + role?.Id);
             if (role == null) { throw new ArgumentNullException(nameof(role)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(role.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(role.Id);
             Log.Trace("End method TryGetRole with " + result);
             return result;
         }
@@ -90,10 +90,10 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Same contract as GetUserSource, for tables.
         /// </summary>
-        internal CashServer.Services.Data.ITable GetTableSource(ITable table) {
+        internal Brarovo.CashServer.Services.Data.ITable GetTableSource(ITable table) {
             Log.Trace("Start method GetTable with " + table?.Id);
             if (table == null) { throw new ArgumentNullException(nameof(table)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(table.Id) ?? throw new EntityNotFoundException(table.Id, typeof(ITable));
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(table.Id) ?? throw new EntityNotFoundException(table.Id, typeof(ITable));
             Log.Trace("End method GetTable with " + result);
             return result;
         }
@@ -101,10 +101,10 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Same contract as TryGetUserSource, for tables.
         /// </summary>
-        internal CashServer.Services.Data.ITable TryGetTableSource(ITable table) {
+        internal Brarovo.CashServer.Services.Data.ITable TryGetTableSource(ITable table) {
             Log.Trace("Start method TryGetTable with " + table?.Id);
             if (table == null) { throw new ArgumentNullException(nameof(table)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(table.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(table.Id);
             Log.Trace("End method TryGetTable with " + result);
             return result;
         }
@@ -112,10 +112,10 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Same contract as GetUserSource, for restaurant sections.
         /// </summary>
-        internal CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource(IRestaurantSection restaurantSection) {
+        internal Brarovo.CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource(IRestaurantSection restaurantSection) {
             Log.Trace("Start method GetRestaurantSection with " + restaurantSection?.Id);
             if (restaurantSection == null) { throw new ArgumentNullException(nameof(restaurantSection)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id) ?? throw new EntityNotFoundException(restaurantSection.Id, typeof(IRestaurantSection));
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id) ?? throw new EntityNotFoundException(restaurantSection.Id, typeof(IRestaurantSection));
             Log.Trace("End method GetRestaurantSection with " + result);
             return result;
         }
@@ -123,10 +123,10 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Same contract as TryGetUserSource, for restaurant sections.
         /// </summary>
-        internal CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource(IRestaurantSection restaurantSection) {
+        internal Brarovo.CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource(IRestaurantSection restaurantSection) {
             Log.Trace("Start method TryGetRestaurantSection with " + restaurantSection?.Id);
             if (restaurantSection == null) { throw new ArgumentNullException(nameof(restaurantSection)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
             Log.Trace("End method TryGetRestaurantSection with " + result);
             return result;
         }
@@ -135,12 +135,12 @@ namespace IxteMex.Api.V10 {
         /// Terminal groups resolve to the server's generic IGroup type rather than a dedicated one,
         /// while the not-found exception still reports ITerminalsGroup.
         /// </summary>
-        internal CashServer.Services.Data.IGroup GetTerminalsGroupSource(ITerminalsGroup terminalsGroup) {
+        internal Brarovo.CashServer.Services.Data.IGroup GetTerminalsGroupSource(ITerminalsGroup terminalsGroup) {
             Log.Trace("Start method GetTerminalsGroup with " + terminalsGroup?.Id);
             if (terminalsGroup == null) { throw new ArgumentNullException(nameof(terminalsGroup)); }
             // An Id that belongs to a server entity of another type is reported as not found,
             // assuming TryGet<T> filters by T.
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id) ?? throw new EntityNotFoundException(terminalsGroup.Id, typeof(ITerminalsGroup));
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(terminalsGroup.Id) ?? throw new EntityNotFoundException(terminalsGroup.Id, typeof(ITerminalsGroup));
             Log.Trace("End method GetTerminalsGroup with " + result);
             return result;
         }
@@ -149,10 +149,10 @@ namespace IxteMex.Api.V10 {
         /// Same contract as TryGetUserSource, for terminal groups, returning the server IGroup or
         /// null.
         /// </summary>
-        internal CashServer.Services.Data.IGroup TryGetTerminalsGroupSource(ITerminalsGroup terminalsGroup) {
+        internal Brarovo.CashServer.Services.Data.IGroup TryGetTerminalsGroupSource(ITerminalsGroup terminalsGroup) {
             Log.Trace("Start method TryGetTerminalsGroup with " + terminalsGroup?.Id);
             if (terminalsGroup == null) { throw new ArgumentNullException(nameof(terminalsGroup)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(terminalsGroup.Id);
             Log.Trace("End method TryGetTerminalsGroup with " + result);
             return result;
         }
@@ -160,10 +160,10 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Same contract as GetUserSource, for terminals.
         /// </summary>
-        internal CashServer.Services.Data.ITerminal GetTerminalSource(ITerminal terminal) {
+        internal Brarovo.CashServer.Services.Data.ITerminal GetTerminalSource(ITerminal terminal) {
             Log.Trace("Start method GetTerminal with " + terminal?.Id);
             if (terminal == null) { throw new ArgumentNullException(nameof(terminal)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id) ?? throw new EntityNotFoundException(terminal.Id, typeof(ITerminal));
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(terminal.Id) ?? throw new EntityNotFoundException(terminal.Id, typeof(ITerminal));
             Log.Trace("End method GetTerminal with " + result);
             return result;
         }
@@ -171,10 +171,10 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Same contract as TryGetUserSource, for terminals.
         /// </summary>
-        internal CashServer.Services.Data.ITerminal TryGetTerminalSource(ITerminal terminal) {
+        internal Brarovo.CashServer.Services.Data.ITerminal TryGetTerminalSource(ITerminal terminal) {
             Log.Trace("Start method TryGetTerminal with " + terminal?.Id);
             if (terminal == null) { throw new ArgumentNullException(nameof(terminal)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(terminal.Id);
             Log.Trace("End method TryGetTerminal with " + result);
             return result;
         }
@@ -182,10 +182,10 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Same contract as GetUserSource, for concepts.
         /// </summary>
-        internal CashServer.Services.Data.IConception GetConceptionSource(IConception conception) {
+        internal Brarovo.CashServer.Services.Data.IConception GetConceptionSource(IConception conception) {
             Log.Trace("Start method GetConception with " + conception?.Id);
             if (conception == null) { throw new ArgumentNullException(nameof(conception)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id) ?? throw new EntityNotFoundException(conception.Id, typeof(IConception));
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(conception.Id) ?? throw new EntityNotFoundException(conception.Id, typeof(IConception));
             Log.Trace("End method GetConception with " + result);
             return result;
         }
@@ -193,10 +193,10 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Same contract as TryGetUserSource, for concepts.
         /// </summary>
-        internal CashServer.Services.Data.IConception TryGetConceptionSource(IConception conception) {
+        internal Brarovo.CashServer.Services.Data.IConception TryGetConceptionSource(IConception conception) {
             Log.Trace("Start method TryGetConception with " + conception?.Id);
             if (conception == null) { throw new ArgumentNullException(nameof(conception)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(conception.Id);
             Log.Trace("End method TryGetConception with " + result);
             return result;
         }
@@ -204,10 +204,10 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Same contract as GetUserSource, for points of sale.
         /// </summary>
-        internal CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(IPointOfSale pointOfSale) {
+        internal Brarovo.CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(IPointOfSale pointOfSale) {
             Log.Trace("Start method GetPointOfSale with " + pointOfSale?.Id);
             if (pointOfSale == null) { throw new ArgumentNullException(nameof(pointOfSale)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id) ?? throw new EntityNotFoundException(pointOfSale.Id, typeof(IPointOfSale));
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(pointOfSale.Id) ?? throw new EntityNotFoundException(pointOfSale.Id, typeof(IPointOfSale));
             Log.Trace("End method GetPointOfSale with " + result);
             return result;
         }
@@ -215,10 +215,10 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Same contract as TryGetUserSource, for points of sale.
         /// </summary>
-        internal CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(IPointOfSale pointOfSale) {
+        internal Brarovo.CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(IPointOfSale pointOfSale) {
             Log.Trace("Start method TryGetPointOfSale with " + pointOfSale?.Id);
             if (pointOfSale == null) { throw new ArgumentNullException(nameof(pointOfSale)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
             Log.Trace("End method TryGetPointOfSale with " + result);
             return result;
         }
@@ -226,10 +226,10 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Same contract as GetUserSource, for order types.
         /// </summary>
-        internal CashServer.Services.Data.IOrderType GetOrderTypeSource(IOrderType orderType) {
+        internal Brarovo.CashServer.Services.Data.IOrderType GetOrderTypeSource(IOrderType orderType) {
             Log.Trace("Start method GetOrderType with " + orderType?.Id);
             if (orderType == null) { throw new ArgumentNullException(nameof(orderType)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id) ?? throw new EntityNotFoundException(orderType.Id, typeof(IOrderType));
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(orderType.Id) ?? throw new EntityNotFoundException(orderType.Id, typeof(IOrderType));
             Log.Trace("End method GetOrderType with " + result);
             return result;
         }
@@ -237,10 +237,10 @@ namespace IxteMex.Api.V10 {
         /// <summary>
         /// Same contract as TryGetUserSource, for order types.
         /// </summary>
-        internal CashServer.Services.Data.IOrderType TryGetOrderTypeSource(IOrderType orderType) {
+        internal Brarovo.CashServer.Services.Data.IOrderType TryGetOrderTypeSource(IOrderType orderType) {
             Log.Trace("Start method TryGetOrderType with " + orderType?.Id);
             if (orderType == null) { throw new ArgumentNullException(nameof(orderType)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(orderType.Id);
             Log.Trace("End method TryGetOrderType with " + result);
             return result;
         }
@@ -249,10 +249,10 @@ namespace IxteMex.Api.V10 {
         /// Same contract as GetUserSource, for products; only this throwing form exists for
         /// products here.
         /// </summary>
-        internal CashServer.Services.Data.IProduct GetProductSource(IProduct product) {
+        internal Brarovo.CashServer.Services.Data.IProduct GetProductSource(IProduct product) {
             Log.Trace("Start method GetProduct with " + product?.Id);
             if (product == null) { throw new ArgumentNullException(nameof(product)); }
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id) ?? throw new EntityNotFoundException(product.Id, typeof(IProduct));
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.Id) ?? throw new EntityNotFoundException(product.Id, typeof(IProduct));
             Log.Trace("End method GetProduct with " + result);
             return result;
         }

@@ -28,7 +28,7 @@ namespace IxteMex.Api.V10
     using IxteMex.Api.V10.Editors;
     using IxteMex.Common.MvcFramework;
     using DeviceException = IxteMex.Api.Exceptions.DeviceException;
-    using OrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
+    using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
     using ReserveStatus = Brarovo.Data.ReserveStatus;
     using ICookingPlaceType = Brarovo.CashServer.Services.Data.ICookingPlaceType;
     using ISurveyItem = Brarovo.CashServer.Services.Data.Survey.ISurveyItem;
@@ -118,7 +118,7 @@ namespace IxteMex.Api.V10
         /// </summary>
         private static void CheckOrderCanBeDeleted(IBaseOrder order, IUser user, bool checkSession = true)
         {
-            if (order.Status == OrderStatus.Deleted)
+            if (order.Status == OrderStatus.DELETED)
             {
                 throw new EntityUsingException(order.Id, "Cannot delete already deleted order.");
             }

@@ -25,7 +25,7 @@ namespace IxteMex.Api.V10
             string newOriginName,
             IReadOnlyList<PreliminaryOrderItemProduct> newProducts)
         {
-            var order = Services.FrontEntities.TryGet<CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(orderId);
+            var order = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(orderId);
             // Deleted orders are reported the same way as missing ones.
             if (order == null || order.Deleted)
             {
@@ -41,15 +41,15 @@ namespace IxteMex.Api.V10
             {
                 Services.PreliminaryOrders.ChangeOrder(order, newNumber, newOriginName, newOrderItems);
             }
-            catch (CashServer.Services.Exceptions.PreliminaryOrders.OrderWasDeletedException)
+            catch (Brarovo.CashServer.Services.Exceptions.PreliminaryOrders.OrderWasDeletedException)
             {
                 throw new EntityNotFoundException(order.Id, typeof(Api.Data.PreliminaryOrders.IPreliminaryOrder));
             }
-            catch (CashServer.Services.Exceptions.PreliminaryOrders.ProductNotFoundException ex)
+            catch (Brarovo.CashServer.Services.Exceptions.PreliminaryOrders.ProductNotFoundException ex)
             {
                 throw new PreliminaryOrderEditTemporaryUnavailableException(ex.Message);
             }
-            catch (CashServer.Services.Exceptions.PreliminaryOrders.RemoteCallException ex)
+            catch (Brarovo.CashServer.Services.Exceptions.PreliminaryOrders.RemoteCallException ex)
             {
                 throw new PreliminaryOrderEditTemporaryUnavailableException(ex.Message);
             }
@@ -100,7 +100,7 @@ namespace IxteMex.Api.V10
         /// <summary>
         /// Keeps the input order; a null list throws, while an empty list yields an empty array.
         /// </summary>
-        private CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem[] ConvertPreliminaryOrderItems(
+        private Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem[] ConvertPreliminaryOrderItems(
             IReadOnlyList<PreliminaryOrderItemProduct> productsItems)
         {
             if (productsItems == null)
@@ -108,7 +108,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException(nameof(productsItems));
             }
 
-            var newItems = new CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem
+            var newItems = new Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem
                 [productsItems.Count];
             for (var i = 0; i < productsItems.Count; ++i)
             {
@@ -117,7 +117,7 @@ namespace IxteMex.Api.V10
             return newItems;
         }
 
-        private CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem
+        private Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem
             ConvertPreliminaryOrderProductItem(PreliminaryOrderItemProduct productItem)
         {
             if (productItem == null)
@@ -198,12 +198,12 @@ namespace IxteMex.Api.V10
                 throw new ArgumentException("Product item modifiers collection cannot be null.", nameof(productItem));
             }
 
-            var modifiers = new CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem
+            var modifiers = new Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem
                 [productItem.Modifiers.Count];
             // Child and simple modifiers are tracked in separate sets, so the same dish may appear
             // once as each kind but never twice as the same kind.
-            var simpleModifierProductSet = new HashSet<CashServer.Services.Data.IProduct>();
-            var childModifierProductSet = new HashSet<CashServer.Services.Data.IProduct>();
+            var simpleModifierProductSet = new HashSet<Brarovo.CashServer.Services.Data.IProduct>();
+            var childModifierProductSet = new HashSet<Brarovo.CashServer.Services.Data.IProduct>();
             for (var i = 0; i < productItem.Modifiers.Count; ++i)
             {
                 var modifier = ConvertPreliminaryOrderModifierItem(productItem.Modifiers[i]);
@@ -228,14 +228,14 @@ namespace IxteMex.Api.V10
                 modifiers[i] = modifier;
             }
 
-            return new CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem(
+            return new Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem(
                 productSource,
                 productItem.Amount,
                 productSizeSource,
                 modifiers);
         }
 
-        private CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem
+        private Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem
             ConvertPreliminaryOrderModifierItem(PreliminaryOrderItemModifier modifierItem)
         {
             if (modifierItem == null)
@@ -280,7 +280,7 @@ namespace IxteMex.Api.V10
                 }
             }
 
-            return new CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem(
+            return new Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem(
                 GetProductSource(modifierItem.Dish),
                 modifierItem.Amount,
                 modifierItem.IsChildModifier);
@@ -294,16 +294,16 @@ namespace IxteMex.Api.V10
         /// <summary>
         /// Returns null when the card info is not an IDiscountCard, as well as when none is found.
         /// </summary>
-        private static CashServer.Services.Data.IDiscountCard SearchDiscountCardByNumber(string cardNumber)
+        private static Brarovo.CashServer.Services.Data.IDiscountCard SearchDiscountCardByNumber(string cardNumber)
         {
-            return Services.Discounts.GetCardInfo(cardNumber) as CashServer.Services.Data.IDiscountCard;
+            return Services.Discounts.GetCardInfo(cardNumber) as Brarovo.CashServer.Services.Data.IDiscountCard;
         }
 
-        private static CashServer.Services.Data.IDiscountCard CreateDiscountCard(
+        private static Brarovo.CashServer.Services.Data.IDiscountCard CreateDiscountCard(
             string cardNumber,
             string ownerName,
-            CashServer.Services.Data.IClientPriceCategory priceCategory,
-            CashServer.Services.Data.IBaseDiscountType cardDiscountType)
+            Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory,
+            Brarovo.CashServer.Services.Data.IBaseDiscountType cardDiscountType)
         {
             if (cardNumber == null)
             {
@@ -333,7 +333,7 @@ namespace IxteMex.Api.V10
             EditSessionWriter.CheckCardNumber(cardNumber);
 
             // A number already in use is rejected instead of creating a second card with it.
-            var existingCard = Services.Discounts.GetCardInfo(cardNumber) as CashServer.Services.Data.IDiscountCard;
+            var existingCard = Services.Discounts.GetCardInfo(cardNumber) as Brarovo.CashServer.Services.Data.IDiscountCard;
             if (existingCard != null)
             {
                 throw new InvalidOperationException(
@@ -345,7 +345,7 @@ namespace IxteMex.Api.V10
                 cardNumber,
                 ownerName,
                 priceCategory,
-                cardDiscountType as CashServer.Services.Data.ICardDiscountType);
+                cardDiscountType as Brarovo.CashServer.Services.Data.ICardDiscountType);
 
             // The card is queued for the server after local creation; the return value does not
             // wait for the server.
@@ -353,11 +353,11 @@ namespace IxteMex.Api.V10
             return discountCard;
         }
 
-        private static CashServer.Services.Data.IDiscountCard UpdateDiscountCard(
+        private static Brarovo.CashServer.Services.Data.IDiscountCard UpdateDiscountCard(
             Guid id,
             string ownerName,
-            CashServer.Services.Data.IClientPriceCategory priceCategory,
-            CashServer.Services.Data.IBaseDiscountType cardDiscountType)
+            Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory,
+            Brarovo.CashServer.Services.Data.IBaseDiscountType cardDiscountType)
         {
             if (ownerName == null)
             {
@@ -376,7 +376,7 @@ namespace IxteMex.Api.V10
 
             // Only server entities are searched, so cards not known there are reported as not
             // existing.
-            var discountCard = Services.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(id);
+            var discountCard = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(id);
             if (discountCard == null)
             {
                 throw new ArgumentException($"Discount card with id {id} doesn't exist.", nameof(id));
@@ -384,14 +384,14 @@ namespace IxteMex.Api.V10
 
             discountCard.Update(
                 ownerName,
-                cardDiscountType as CashServer.Services.Data.ICardDiscountType,
+                cardDiscountType as Brarovo.CashServer.Services.Data.ICardDiscountType,
                 priceCategory);
 
             SendDiscountCardToServer(discountCard);
             return discountCard;
         }
 
-        private static void SendDiscountCardToServer(CashServer.Services.Data.IDiscountCard discountCard)
+        private static void SendDiscountCardToServer(Brarovo.CashServer.Services.Data.IDiscountCard discountCard)
         {
             // Each send gets a fresh task id, while the entity id ties all updates to the same
             // card.
@@ -404,21 +404,21 @@ namespace IxteMex.Api.V10
         }
 
         private static void AssignPriceCategory(
-            CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder orderBuilder, 
-            CashServer.Services.Data.IClientPriceCategory priceCategory, 
-            CashServer.Services.Data.IDiscountCardInfo discountCard, 
-            CashServer.Services.Data.CardParsers.AuthCard authCard, 
+            Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder orderBuilder, 
+            Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, 
+            Brarovo.CashServer.Services.Data.IDiscountCardInfo discountCard, 
+            Brarovo.CashServer.Services.Data.CardParsers.AuthCard authCard, 
             Guid clientId)
         {
             if (orderBuilder == null)
             {
                 throw new ArgumentNullException(nameof(orderBuilder));
             }
-            CashServer.Services.Data.IAppliedPriceCategory appliedPriceCategory = (priceCategory != null) ? Services.DataFactory.GetAppliedPriceCategory(priceCategory, discountCard, authCard, clientId) : null;
+            Brarovo.CashServer.Services.Data.IAppliedPriceCategory appliedPriceCategory = (priceCategory != null) ? Services.DataFactory.GetAppliedPriceCategory(priceCategory, discountCard, authCard, clientId) : null;
             Services.Orders.AssignPriceCategory(orderBuilder, appliedPriceCategory);
         }
 
-        private bool AddClientToOrder(CashServer.Services.Data.IUser user, CashServer.Services.Data.Orders.IBaseOrderEntity order, CashServer.Services.Data.ICustomer client)
+        private bool AddClientToOrder(Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order, Brarovo.CashServer.Services.Data.ICustomer client)
         {
             using (var lockHolder = GetLockSilent(order))
             {
@@ -435,7 +435,7 @@ namespace IxteMex.Api.V10
                 // A client without a card number is attached with no discount or price category.
                 var discountCard = string.IsNullOrWhiteSpace(client.CardNumber)
                     ? null
-                    : Services.Discounts.GetCardInfo(client.CardNumber) as CashServer.Services.Data.IDiscountCard;
+                    : Services.Discounts.GetCardInfo(client.CardNumber) as Brarovo.CashServer.Services.Data.IDiscountCard;
                 var builder = order.CreateBuilder();
 
                 // Runs before any builder change so a refused user leaves the order untouched.
@@ -460,7 +460,7 @@ namespace IxteMex.Api.V10
 
                         EditSessionWriter.CheckDiscountIsActiveAndApplicable(discountCard.Type, order);
                         EditSessionWriter.AddDiscountItem(builder, discountCard.CreateDiscountItem(
-                            CashServer.Services.Data.Discounts.DiscountSource.Api,
+                            Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Api,
                             authData,
                             client.Id));
                     }
@@ -496,7 +496,7 @@ namespace IxteMex.Api.V10
             }
         }
 
-        private bool RemoveOrderClient(CashServer.Services.Data.IUser user, CashServer.Services.Data.Orders.IBaseOrderEntity order, CashServer.Services.Data.ICustomer customer)
+        private bool RemoveOrderClient(Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order, Brarovo.CashServer.Services.Data.ICustomer customer)
         {
             using (var lockHolder = GetLockSilent(order))
             {
@@ -514,14 +514,14 @@ namespace IxteMex.Api.V10
                 // Only the card discount linked to this customer is removed; discounts of other
                 // customers on the same order stay.
                 var discountItem = builder.Discounts.Items
-                    .OfType<CashServer.Services.Data.Discounts.ICardDiscountItem>()
+                    .OfType<Brarovo.CashServer.Services.Data.Discounts.ICardDiscountItem>()
                     .FirstOrDefault(dc => dc.CustomerId == customer.Id);
                 if (discountItem != null)
                     Services.Discounts.RemoveOrderDiscountItem(builder, discountItem, user);
 
                 // The price category is cleared only when it came from this customer's discount
                 // card; a category set some other way is kept.
-                if (builder.AppliedPriceCategory is CashServer.Services.Data.IPriceCategoryByDiscountCard priceCategory
+                if (builder.AppliedPriceCategory is Brarovo.CashServer.Services.Data.IPriceCategoryByDiscountCard priceCategory
                     && priceCategory.CustomerId == customer.Id)
                     Services.Orders.AssignPriceCategory(builder, null);
 
@@ -534,7 +534,7 @@ namespace IxteMex.Api.V10
             }
         }
 
-        private void AddBraratroCardReferrerToOrder(CashServer.Services.Data.Orders.IBaseOrderEntity order, Guid referrerId)
+        private void AddBraratroCardReferrerToOrder(Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order, Guid referrerId)
         {
             // The referrer is recorded only when the order already has BraratroCard51 authorization
             // data.
@@ -557,12 +557,12 @@ namespace IxteMex.Api.V10
         /// payment system are skipped. The result is lazy and is evaluated each time it is
         /// enumerated.
         /// </summary>
-        private static IEnumerable<CashServer.Services.Data.IPaymentType> GetActivePaymentTypes(string paymentSystemKey)
+        private static IEnumerable<Brarovo.CashServer.Services.Data.IPaymentType> GetActivePaymentTypes(string paymentSystemKey)
         {
             if (paymentSystemKey == null)
                 throw new ArgumentNullException(nameof(paymentSystemKey));
             
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IExternalPaymentType>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IExternalPaymentType>()
                 .Where(pt => pt.PaymentSystem?.Name.Equals(paymentSystemKey) == true)
                 .Where(pt => Services.Payment.IsEnabled(pt));
         }

@@ -56,7 +56,7 @@ namespace IxteMex.Api.V10Preview1
         {
             // The source stream is taken from FrontEntities, while roles, tables, terminals, order
             // types and product groups and categories below come from ServerEntities.
-            IObservable<ServicesEntityChangedEventArgs> observable = ServiceFactory.Instance.FrontEntities.GetObserverableFor<CashServer.Services.Data.Kitchen.IKitchenOrder>();
+            IObservable<ServicesEntityChangedEventArgs> observable = ServiceFactory.Instance.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>();
 
             // The branch is picked once, when the method is called, not for each event, so
             // includeExternalData is fixed for the life of the returned sequence. Without external
@@ -89,7 +89,7 @@ namespace IxteMex.Api.V10Preview1
         /// <summary>
         /// Наблюдаемая последовательность, срабатывающая при изменении <see cref="IFrontDeliverySettings" />.
         /// </summary>
-        public IObservable<IFrontDeliverySettings> FrontDeliverySettingsChangedInternal => Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.IFrontDeliverySettings>()
+        public IObservable<IFrontDeliverySettings> FrontDeliverySettingsChangedInternal => Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IFrontDeliverySettings>()
             .Select(e => new Projector().CreateFrom(e.Entity));
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace IxteMex.Api.V10Preview1
                 // In GetKitchenOrderChanged projection runs first, on the thread that raised the
                 // change, and only delivery is moved. Swapping the order changes which thread pays
                 // for projection and where its exceptions are thrown.
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRole>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRole>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IRole>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IRole>, UnexpectedInternalException>(plugin.Name, nameof(RoleChanged), Log, CreateUnexpectedException)
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V10Preview1
                 // once the sequence ends or is disposed. ForEachSubscription hands each
                 // subscription to the plugin through AddResource before the subscribe message is
                 // logged.
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITable>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITable>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ITable>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<ITable>, UnexpectedInternalException>(plugin.Name, nameof(TableChanged), Log, CreateUnexpectedException)
@@ -152,7 +152,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 // Events are delivered on Scheduler.Default, so plugin handlers never run on the
                 // thread that raised the server change.
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITerminal>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITerminal>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ITerminal>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<ITerminal>, UnexpectedInternalException>(plugin.Name, nameof(TerminalChanged), Log, CreateUnexpectedException)
@@ -173,7 +173,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 // The operation name passed to CatchToLog and the log messages comes from nameof,
                 // so renaming the property renames these log entries as well.
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IOrderType>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IOrderType>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IOrderType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IOrderType>, UnexpectedInternalException>(plugin.Name, nameof(OrderTypeChanged), Log, CreateUnexpectedException)
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 // RemotableForever is the last step, so the object handed across to the plugin is
                 // the fully built pipeline with logging and resource tracking already in it.
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductGroup>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductGroup>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductGroup>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IProductGroup>, UnexpectedInternalException>(plugin.Name, nameof(ProductGroupChanged), Log, CreateUnexpectedException)
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 // Each event creates a new Projector, so no projection state is shared between
                 // events or subscriptions.
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductCategory>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductCategory>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IProductCategory>, UnexpectedInternalException>(plugin.Name, nameof(ProductCategoryChanged), Log, CreateUnexpectedException)
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 // The event type is converted with ToApi for each event, so plugins receive the
                 // API enum and not the server one.
-                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductItemCategory>()
+                return ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductItemCategory>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductItemCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog<EntityChangedEventArgs<IProductItemCategory>, UnexpectedInternalException>(plugin.Name, nameof(ProductItemCategoryChanged), Log, CreateUnexpectedException)

@@ -28,7 +28,7 @@ namespace IxteMex.Api.V10Preview1
 	    /// registration. Every notification below follows the same order, so keep them aligned when
 	    /// one changes.
 	    /// </summary>
-	    public IObservable<EntityChangedEventArgs<IMarketingSource>> MarketingSourceChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IMarketingSource>()
+	    public IObservable<EntityChangedEventArgs<IMarketingSource>> MarketingSourceChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IMarketingSource>()
 		                                                                                                 .ObserveOn(Scheduler.Default)
 		                                                                                                 .Select(e => new EntityChangedEventArgs<IMarketingSource>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi())).CatchToLog(plugin.Name, nameof(MarketingSourceChanged), Log, CreateUnexpectedException).Finally(() =>
 		                                                                                                                                                                                                                                                                                                                                                        {
@@ -58,7 +58,7 @@ namespace IxteMex.Api.V10Preview1
 	    /// server entity store. Scheduler hop, projection, error logging and lifetime tie-in happen
 	    /// in the same order.
 	    /// </summary>
-	    public IObservable<EntityChangedEventArgs<IPaymentType>> PaymentTypeChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IPaymentType>()
+	    public IObservable<EntityChangedEventArgs<IPaymentType>> PaymentTypeChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IPaymentType>()
 		                                                                                          .ObserveOn(Scheduler.Default)
 		                                                                                          .Select(e => new EntityChangedEventArgs<IPaymentType>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi())).CatchToLog(plugin.Name, nameof(PaymentTypeChanged), Log, CreateUnexpectedException).Finally(() =>
 		                                                                                                                                                                                                                                                                                                                                      {
@@ -80,7 +80,7 @@ namespace IxteMex.Api.V10Preview1
 	    /// Donation types also come from the server entity store. Projection runs after the hop to
 	    /// the default scheduler, so the publisher is not blocked.
 	    /// </summary>
-	    public IObservable<EntityChangedEventArgs<IDonationType>> DonationTypeChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDonationType>()
+	    public IObservable<EntityChangedEventArgs<IDonationType>> DonationTypeChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDonationType>()
 		                                                                                             .ObserveOn(Scheduler.Default)
 		                                                                                             .Select(e => new EntityChangedEventArgs<IDonationType>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi())).CatchToLog(plugin.Name, nameof(DonationTypeChanged), Log, CreateUnexpectedException).Finally(() =>
 		                                                                                                                                                                                                                                                                                                                                         {
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V10Preview1
 	    /// Tax categories use the same server-entity pipeline. Each event produces a freshly
 	    /// projected ITaxCategory together with the event type converted by ToApi.
 	    /// </summary>
-	    public IObservable<EntityChangedEventArgs<ITaxCategory>> TaxCategoryChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITaxCategory>()
+	    public IObservable<EntityChangedEventArgs<ITaxCategory>> TaxCategoryChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITaxCategory>()
 		                                                                                          .ObserveOn(Scheduler.Default)
 		                                                                                          .Select(e => new EntityChangedEventArgs<ITaxCategory>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi())).CatchToLog(plugin.Name, nameof(TaxCategoryChanged), Log, CreateUnexpectedException).Finally(() =>
 		                                                                                                                                                                                                                                                                                                                                      {
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V10Preview1
 	    /// changes here taken from the front-side store, so moving this to ServerEntities would
 	    /// change which store's events reach the add-on.
 	    /// </summary>
-	    public IObservable<EntityChangedEventArgs<ICafeSession>> CafeSessionChanged => ServiceFactory.Instance.FrontEntities.GetObserverableFor<CashServer.Services.Data.ICafeSession>()
+	    public IObservable<EntityChangedEventArgs<ICafeSession>> CafeSessionChanged => ServiceFactory.Instance.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ICafeSession>()
 		                                                                                            .ObserveOn(Scheduler.Default)
 		                                                                                            .Select(e => new EntityChangedEventArgs<ICafeSession>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi())).CatchToLog(plugin.Name, nameof(CafeSessionChanged), Log, CreateUnexpectedException).Finally(() =>
 		                                                                                                                                                                                                                                                                                                                                            {
@@ -142,7 +142,7 @@ namespace IxteMex.Api.V10Preview1
 	    /// Waiter teams come from the server entity store, with the same projection and ordering as
 	    /// the other entity notifications.
 	    /// </summary>
-	    public IObservable<EntityChangedEventArgs<IWaiterTeam>> WaiterTeamChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IWaiterTeam>()
+	    public IObservable<EntityChangedEventArgs<IWaiterTeam>> WaiterTeamChanged => ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IWaiterTeam>()
 		                                                                                           .ObserveOn(Scheduler.Default)
 		                                                                                           .Select(e => new EntityChangedEventArgs<IWaiterTeam>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi())).CatchToLog(plugin.Name, nameof(WaiterTeamChanged), Log, CreateUnexpectedException).Finally(() =>
 		                                                                                                                                                                                                                                                                                                                                        {

@@ -172,7 +172,7 @@ namespace IxteMex.Api.V10Preview1
                     .GetObserverableFor<IRestaurantSectionSchema>()
                     .SelectMany(sectionSchemaChange =>
                         Services.ServerEntities.GetAll<IRestaurantSection>(section => section.SectionSchema == sectionSchemaChange.Entity))
-                    .Select(section => new CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, CashServer.Services.EntityEventType.Updated));
+                    .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated));
 
                 return Services.ServerEntities
                     .GetObserverableFor<IRestaurantSection>()
@@ -196,7 +196,7 @@ namespace IxteMex.Api.V10Preview1
                 // The map is created once per property read, so each returned stream keeps its own
                 // remembered ride per order; a subscriber sees Created for the first ride it
                 // observes, even if the ride existed before it subscribed.
-                var orderIdToRide = new Dictionary<Guid, CashServer.Services.Data.Ride>();
+                var orderIdToRide = new Dictionary<Guid, Brarovo.CashServer.Services.Data.Ride>();
                 return ServiceFactory.Instance.FrontEntities.GetObserverableFor<IDeliveryOrderEntity>()
                     .Select(x => x.Entity)
                     .Select(x => (Id: x.Id, Ride: x.Delivery.CurrentRide, OldRide: orderIdToRide.GetOrDefault(x.Id), Revision: x.LocalRevision))
@@ -216,7 +216,7 @@ namespace IxteMex.Api.V10Preview1
                                                             || x.OldRide?.Status != x.Ride?.Status || x.OldRide?.StatusDetails != x.Ride?.StatusDetails)
                     .Select(x => (Id: x.Id, Ride: x.Ride ?? x.OldRide
                         //при добавлении OldRide = null, при изменении Ride != null, при удалении Ride = null
-                        , x.Revision, Event : x.OldRide == null ? CashServer.Services.EntityEventType.Created : x.Ride == null ? CashServer.Services.EntityEventType.Removed : CashServer.Services.EntityEventType.Updated))
+                        , x.Revision, Event : x.OldRide == null ? Brarovo.CashServer.Services.EntityEventType.Created : x.Ride == null ? Brarovo.CashServer.Services.EntityEventType.Removed : Brarovo.CashServer.Services.EntityEventType.Updated))
                     .Select(x => new EntityChangedEventArgs<Api.Data.Brd.Ride>(new Api.Data.Brd.Ride(x.Ride.Id) { OrderId = x.Id, EcsId = x.Ride.ExternalCourierServiceId
                         ,DeliveryOfferId = x.Ride.DeliveryOfferId, ExternalId = x.Ride.ExternalId, Status = x.Ride.Status.ToApiRideStatus()
                         ,StatusDetails = x.Ride.StatusDetails, Revision = x.Revision}, x.Event.ToApi()));

@@ -45,7 +45,7 @@ namespace IxteMex.Api.V10Preview1
             }
         }
 
-        public IReadOnlyCollection<string> OnBeforePaymentAdded(CashServer.Services.Data.IPaymentItem paymentItem, IBaseOrder order, Action<string> changeProgressBarMessage)
+        public IReadOnlyCollection<string> OnBeforePaymentAdded(Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, IBaseOrder order, Action<string> changeProgressBarMessage)
         {
             if (!HasBeforePaymentAddedHandlers)
             {

@@ -28,7 +28,7 @@ using IUser = IxteMex.Api.Data.Security.IUser;
 
 namespace IxteMex.Api.V10Preview1
 {
-    internal sealed partial class NotificationsProvider : CashServer.Services.Api.INotificationsProvider
+    internal sealed partial class NotificationsProvider : Brarovo.CashServer.Services.Api.INotificationsProvider
     {
         private readonly ISubject<bool> connectionToMainTerminalChanged;
 
@@ -228,7 +228,7 @@ namespace IxteMex.Api.V10Preview1
         public IObservable<(IOrder order, IUser user)> OrderBillCancelled => orderBillCancelled;
 
 
-        public void NotifyOrderBillCancelled(IBaseOrderEntity baseOrder, CashServer.Services.Data.IUser user)
+        public void NotifyOrderBillCancelled(IBaseOrderEntity baseOrder, Brarovo.CashServer.Services.Data.IUser user)
         {
             // Both arguments are checked before any projection, so a null never reaches
             // subscribers and nothing is published on bad input.
@@ -260,7 +260,7 @@ namespace IxteMex.Api.V10Preview1
 
         public IObservable<IxteMex.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => pastOrderStorned;
 
-        public void NotifyPastOrderStorned(CashServer.Services.Data.Orders.StornedPastOrderInfo order)
+        public void NotifyPastOrderStorned(Brarovo.CashServer.Services.Data.Orders.StornedPastOrderInfo order)
         {
             // The core record is converted to its API form before publishing, so subscribers never
             // receive the core type.
@@ -301,9 +301,9 @@ namespace IxteMex.Api.V10Preview1
         }
 
         public bool OnNavigatingToPaymentScreen(IBaseOrderEntity baseOrder,
-                                                CashServer.Services.Data.IPointOfSale pointOfSale,
-                                                CashServer.Services.Data.LockInfo.ILockedObjectsToken token,
-                                                Action<string> changeProgressBarMessage, CashServer.Services.Api.PaymentScreenContext context)
+                                                Brarovo.CashServer.Services.Data.IPointOfSale pointOfSale,
+                                                Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token,
+                                                Action<string> changeProgressBarMessage, Brarovo.CashServer.Services.Api.PaymentScreenContext context)
         {
             // Unlike the shift and kitchen ticket hooks, this always builds a view manager, with
             // unhandled set to false.
@@ -316,7 +316,7 @@ namespace IxteMex.Api.V10Preview1
                                                    contextWrapper)));
         }
 
-        public void OnPaymentScreenUpdated(IBaseOrderEntity baseOrder, CashServer.Services.Api.PaymentScreenUpdatedContext context, Action<string> changeProgressBarMessage)
+        public void OnPaymentScreenUpdated(IBaseOrderEntity baseOrder, Brarovo.CashServer.Services.Api.PaymentScreenUpdatedContext context, Action<string> changeProgressBarMessage)
         {
             // The context is projected once and the same instance goes to every handler, so one
             // handler's view of it is the same object the next handler sees.
@@ -337,7 +337,7 @@ namespace IxteMex.Api.V10Preview1
         public IReadOnlyCollection<string> OnBeforeServiceCheque(
             IBaseOrderEntity baseOrder,
             IReadOnlyCollection<Guid> orderItemsId,
-            CashServer.Services.Data.LockInfo.ILockedObjectsToken token,
+            Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token,
             Action<string> changeProgressBarMessage)
         {
             // With no subscribers this returns before any projection work, and the caller gets an
@@ -368,7 +368,7 @@ namespace IxteMex.Api.V10Preview1
         /// The handlers for this hook are registered under ExtensionPoints.ServiceCheque, not a
         /// separate printed point.
         /// </summary>
-        public void OnServiceChequePrinted(IBaseOrderEntity baseOrder, CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+        public void OnServiceChequePrinted(IBaseOrderEntity baseOrder, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage)
         {
             using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
                 CallHandlers(serviceChequePrintedSubscriptions, "ServiceChequePrinted",

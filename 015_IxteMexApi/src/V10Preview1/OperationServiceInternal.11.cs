@@ -179,7 +179,7 @@ namespace IxteMex.Api.V10Preview1
 
 			// A missing extension set is replaced by an empty one so the receipt builder always
 			// receives an instance.
-			var cashRegisterChequeExtensions = apiChequeExtensions?.ConvertToBrarovo() ?? new CashServer.Services.Data.CashRegisterChequeExtensions();
+			var cashRegisterChequeExtensions = apiChequeExtensions?.ConvertToBrarovo() ?? new Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions();
 
 			var crmEntity = Services.ServerEntities.Get<ICashRegister>(apiCashRegister.Id);
 			var fullCheque = crmEntity.FullCheque;

@@ -438,8 +438,8 @@ namespace IxteMex.Api.V10Preview1
 			}
 			// Plugin-side objects are resolved to the cash server's own entities before the call,
 			// and this happens outside the PreventDisposing scope.
-			CashServer.Services.Data.IProduct productSource = this.GetProductSource(product);
-			CashServer.Services.Data.IPaymentType paymentTypeSource = this.GetPaymentTypeSource(paymentType);
+			Brarovo.CashServer.Services.Data.IProduct productSource = this.GetProductSource(product);
+			Brarovo.CashServer.Services.Data.IPaymentType paymentTypeSource = this.GetPaymentTypeSource(paymentType);
 			bool @return;
 			using (this.PreventDisposing())
 			{
@@ -496,10 +496,10 @@ namespace IxteMex.Api.V10Preview1
 			}
 			// The order is resolved outside the PreventDisposing scope, while the user is resolved
 			// from credentials inside it, just before the deletion.
-			CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
+			Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
 			using (this.PreventDisposing())
 			{
-				CashServer.Services.Data.IUser user = this.GetUser(credentials);
+				Brarovo.CashServer.Services.Data.IUser user = this.GetUser(credentials);
 				OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling DeleteOrder operation", new object[]
 				{
 					this.plugin.Name
@@ -548,10 +548,10 @@ namespace IxteMex.Api.V10Preview1
 			{
 				throw new InvalidOperationException("Method “CancelReserve” cannot be called using operation service of notification event handler, use default operation service.");
 			}
-			CashServer.Services.Data.IReserveEntity reserveSource = this.GetReserveSource(reserve);
+			Brarovo.CashServer.Services.Data.IReserveEntity reserveSource = this.GetReserveSource(reserve);
 			using (this.PreventDisposing())
 			{
-				CashServer.Services.Data.IUser user = this.GetUser(credentials);
+				Brarovo.CashServer.Services.Data.IUser user = this.GetUser(credentials);
 				OperationServiceInternal.Log.DebugFormat("Plugin “{0}” is calling CancelReserve operation", new object[]
 				{
 					this.plugin.Name
@@ -725,7 +725,7 @@ namespace IxteMex.Api.V10Preview1
 			{
 				throw new ArgumentNullException("order");
 			}
-			CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
+			Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
 			IReadOnlyList<IReadOnlyList<IOrderCookingItem>> @return;
 			using (this.PreventDisposing())
 			{

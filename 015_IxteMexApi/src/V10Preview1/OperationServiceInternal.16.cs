@@ -215,10 +215,10 @@ namespace IxteMex.Api.V10Preview1
 				// surfaces as ExternalOperationFailedException.
 				ServiceFactory.Instance.Kitchen.ComplexAddOrUpdateKitchenOrderAndItemsExternalData(order.Id,
 					orderExternalData?.ToDictionary(externalData => externalData.Key,
-						externalData => new CashServer.Services.Data.ExternalDataItem(externalData.Value.IsPublic, externalData.Value.Value)),
+						externalData => new Brarovo.CashServer.Services.Data.ExternalDataItem(externalData.Value.IsPublic, externalData.Value.Value)),
 					itemsExternalData?.ToDictionary(apiItemExternalData => apiItemExternalData.Key.BaseOrderItemId,
-						apiItemExternalData => (IDictionary<string, CashServer.Services.Data.ExternalDataItem>)apiItemExternalData.Value.ToDictionary(itemExternalData => itemExternalData.Key,
-							itemExternalData => new CashServer.Services.Data.ExternalDataItem(itemExternalData.Value.IsPublic, itemExternalData.Value.Value))));
+						apiItemExternalData => (IDictionary<string, Brarovo.CashServer.Services.Data.ExternalDataItem>)apiItemExternalData.Value.ToDictionary(itemExternalData => itemExternalData.Key,
+							itemExternalData => new Brarovo.CashServer.Services.Data.ExternalDataItem(itemExternalData.Value.IsPublic, itemExternalData.Value.Value))));
 			}
 			catch (Exception ex)
 			{

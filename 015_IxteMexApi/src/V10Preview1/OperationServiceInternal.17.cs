@@ -51,12 +51,12 @@ namespace IxteMex.Api.V10Preview1
             // type.
             if (!includeExternalData)
                 return
-                    Services.FrontEntities.GetAll<CashServer.Services.Data.Kitchen.IKitchenOrder>()
+                    Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                         .Select(k => (IKitchenOrder)projector.CreateFrom(k))
                         .ToList();
 
             return
-                Services.FrontEntities.GetAll<CashServer.Services.Data.Kitchen.IKitchenOrder>()
+                Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                     .Select(k => Tuple.Create(projector.CreateFrom(k), k.ExternalData))
                     .Select(tuple =>
                     {
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10Preview1
                     .ToList();
         }
 
-        private static CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderByOrder(IOrder order)
+        private static Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderByOrder(IOrder order)
         {
             // A null order gives null. An order id that does not resolve to a base order entity
             // also gives null.
@@ -76,10 +76,10 @@ namespace IxteMex.Api.V10Preview1
             {
                 return null;
             }
-            var baseOrder = Services.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+            var baseOrder = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
             // If several kitchen orders point to the same base order, the first one returned wins.
             return baseOrder != null
-                ? Services.FrontEntities.GetAll<CashServer.Services.Data.Kitchen.IKitchenOrder>(k => k.BaseOrderId == baseOrder.Id).FirstOrDefault()
+                ? Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(k => k.BaseOrderId == baseOrder.Id).FirstOrDefault()
                 : null;
         }
 

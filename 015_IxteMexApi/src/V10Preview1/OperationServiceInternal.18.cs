@@ -281,7 +281,7 @@ namespace IxteMex.Api.V10Preview1
                 throw new ArgumentException("Egais mark status data can not be null or empty!");
             }
 
-            List<(String, String, CashServer.Services.Egais.ExciseStatus, DateTime)> egaisSignStatuses = data
+            List<(String, String, Brarovo.CashServer.Services.Egais.ExciseStatus, DateTime)> egaisSignStatuses = data
                 .Select(x => (x.Item1, x.Item2, x.Item3.FromApi(), x.Item4))
                 .ToList();
 

@@ -24,7 +24,7 @@ namespace IxteMex.Api.V10Preview1
         /// selling possibility for the user. Any amount outside the allowed range aborts the whole
         /// check.
         /// </summary>
-        private ProductsSellingRestrictions CheckStopListProductsSellingRestrictions(CashServer.Services.Data.IUser user, Dictionary<ProductAndSize, decimal> productsAndAmount)
+        private ProductsSellingRestrictions CheckStopListProductsSellingRestrictions(Brarovo.CashServer.Services.Data.IUser user, Dictionary<ProductAndSize, decimal> productsAndAmount)
         {
             // хотя бы одно значение не входит в границы разрешенных для ввода
             var invalidAmounts = productsAndAmount.Where(p => p.Value < MinStopListAmount || p.Value > MaxStopListAmount).ToList();
@@ -75,7 +75,7 @@ namespace IxteMex.Api.V10Preview1
         /// No overdraft means the sale goes ahead. With an overdraft, a user who can edit the menu
         /// is only asked to confirm, while anyone else needs permission.
         /// </summary>
-        private static ProductsSellingPossibility GetSellingPossibility(Dictionary<ProductAndSize, decimal> overdrafts, CashServer.Services.Data.IUser user)
+        private static ProductsSellingPossibility GetSellingPossibility(Dictionary<ProductAndSize, decimal> overdrafts, Brarovo.CashServer.Services.Data.IUser user)
         {
             if (overdrafts.Count == 0)
             {

@@ -5,7 +5,7 @@ namespace IxteMex.Api.V10Preview1 {
     internal sealed partial class OperationServiceInternal :
         Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        internal CashServer.Services.Data.ITerminal TryGetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal)
+        internal Brarovo.CashServer.Services.Data.ITerminal TryGetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal)
         {
             // The trace flag is read once per call, so the start and end lines are both written or
             // both skipped, even if the log level changes during the lookup.
@@ -26,7 +26,7 @@ namespace IxteMex.Api.V10Preview1 {
             
             // Only the Id of the plugin entity is used. The server-side record is looked up by
             // that key alone.
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(terminal.Id);
 
             // If the lookup returns null, the interpolated result is empty. An empty "with" part
             // here means no server record was found.
@@ -40,7 +40,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// Unlike the TryGet variant, this never returns null. A missing record becomes
         /// EntityNotFoundException.
         /// </summary>
-        internal CashServer.Services.Data.IConception GetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
+        internal Brarovo.CashServer.Services.Data.IConception GetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -54,7 +54,7 @@ namespace IxteMex.Api.V10Preview1 {
             // The exception names the plugin-facing interface type, not the server type, so the
             // plugin sees the type it passed in. On throw, no end line is traced and the start
             // line stays unpaired.
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(conception.Id)
                          ?? throw new Exceptions.EntityNotFoundException(conception.Id, typeof(IxteMex.Api.Data.Organization.IConception));
 
             // This is reached only with a non-null result.
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// Same lookup as GetConceptionSource, but a missing record gives null instead of an
         /// exception. A null argument still throws.
         /// </summary>
-        internal CashServer.Services.Data.IConception TryGetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
+        internal Brarovo.CashServer.Services.Data.IConception TryGetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -80,7 +80,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (conception == null)
                 throw new ArgumentNullException(nameof(conception));
             
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(conception.Id);
 
             if (trace)
                 Log.Trace($"End method TryGetConceptionSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. It throws ArgumentNullException for a null
         /// argument and EntityNotFoundException when no server record matches the Id.
         /// </summary>
-        internal CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
+        internal Brarovo.CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -105,7 +105,7 @@ namespace IxteMex.Api.V10Preview1 {
 
             // The not-found exception carries the plugin-side IPointOfSale type and the Id that
             // was searched for.
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(pointOfSale.Id)
                          ?? throw new Exceptions.EntityNotFoundException(pointOfSale.Id, typeof(IxteMex.Api.Data.Organization.IPointOfSale));
 
             if (trace)
@@ -117,7 +117,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null when no server record matches. Callers must check the result.
         /// </summary>
-        internal CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
+        internal Brarovo.CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -128,7 +128,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (pointOfSale == null)
                 throw new ArgumentNullException(nameof(pointOfSale));
             
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
 
             if (trace)
                 Log.Trace($"End method TryGetPointOfSaleSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -140,7 +140,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing order type raises
         /// EntityNotFoundException.
         /// </summary>
-        internal CashServer.Services.Data.IOrderType GetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
+        internal Brarovo.CashServer.Services.Data.IOrderType GetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -153,7 +153,7 @@ namespace IxteMex.Api.V10Preview1 {
 
             // The exception carries the plugin-side IOrderType type and the Id that was searched
             // for.
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(orderType.Id)
                          ?? throw new Exceptions.EntityNotFoundException(orderType.Id, typeof(IxteMex.Api.Data.Organization.IOrderType));
 
             if (trace)
@@ -165,7 +165,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown order type. Only a null argument throws.
         /// </summary>
-        internal CashServer.Services.Data.IOrderType TryGetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
+        internal Brarovo.CashServer.Services.Data.IOrderType TryGetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -176,7 +176,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (orderType == null)
                 throw new ArgumentNullException(nameof(orderType));
             
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(orderType.Id);
 
             if (trace)
                 Log.Trace($"End method TryGetOrderTypeSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -188,7 +188,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing product raises EntityNotFoundException
         /// typed as Data.Assortment.IProduct.
         /// </summary>
-        internal CashServer.Services.Data.IProduct GetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
+        internal Brarovo.CashServer.Services.Data.IProduct GetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -199,7 +199,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.Id)
                          ?? throw new Exceptions.EntityNotFoundException(product.Id, typeof(IxteMex.Api.Data.Assortment.IProduct));
 
             if (trace)
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product. Only a null argument throws.
         /// </summary>
-        internal CashServer.Services.Data.IProduct TryGetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
+        internal Brarovo.CashServer.Services.Data.IProduct TryGetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -222,7 +222,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
             
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.Id);
 
             if (trace)
                 Log.Trace($"End method TryGetProductSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -234,7 +234,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing group raises EntityNotFoundException
         /// typed as the plugin-side IProductGroup.
         /// </summary>
-        internal CashServer.Services.Data.IProductGroup GetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
+        internal Brarovo.CashServer.Services.Data.IProductGroup GetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -245,7 +245,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (productGroup == null)
                 throw new ArgumentNullException(nameof(productGroup));
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(productGroup.Id)
                          ?? throw new Exceptions.EntityNotFoundException(productGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductGroup));
 
             if (trace)
@@ -257,7 +257,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product group. Only a null argument throws.
         /// </summary>
-        internal CashServer.Services.Data.IProductGroup TryGetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
+        internal Brarovo.CashServer.Services.Data.IProductGroup TryGetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (productGroup == null)
                 throw new ArgumentNullException(nameof(productGroup));
             
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(productGroup.Id);
 
             if (trace)
                 Log.Trace($"End method TryGetProductGroupSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -280,7 +280,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing category raises
         /// EntityNotFoundException typed as the plugin-side IProductCategory.
         /// </summary>
-        internal CashServer.Services.Data.IProductCategory GetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
+        internal Brarovo.CashServer.Services.Data.IProductCategory GetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -291,7 +291,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (productCategory == null)
                 throw new ArgumentNullException(nameof(productCategory));
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(productCategory.Id)
                          ?? throw new Exceptions.EntityNotFoundException(productCategory.Id, typeof(IxteMex.Api.Data.Assortment.IProductCategory));
 
             if (trace)
@@ -303,7 +303,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product category. Only a null argument throws.
         /// </summary>
-        internal CashServer.Services.Data.IProductCategory TryGetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
+        internal Brarovo.CashServer.Services.Data.IProductCategory TryGetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -314,7 +314,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (productCategory == null)
                 throw new ArgumentNullException(nameof(productCategory));
             
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(productCategory.Id);
 
             if (trace)
                 Log.Trace($"End method TryGetProductCategorySource from plugin “{plugin.Name}” with {result} ({id})");
@@ -326,7 +326,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing item category raises
         /// EntityNotFoundException typed as the plugin-side IProductItemCategory.
         /// </summary>
-        internal CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource(IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
+        internal Brarovo.CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource(IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -337,7 +337,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (productItemCategory == null)
                 throw new ArgumentNullException(nameof(productItemCategory));
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id)
                          ?? throw new Exceptions.EntityNotFoundException(productItemCategory.Id, typeof(IxteMex.Api.Data.Assortment.IProductItemCategory));
 
             if (trace)
@@ -349,7 +349,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product item category. Only a null argument throws.
         /// </summary>
-        internal CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource(IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
+        internal Brarovo.CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource(IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -360,7 +360,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (productItemCategory == null)
                 throw new ArgumentNullException(nameof(productItemCategory));
             
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id);
 
             if (trace)
                 Log.Trace($"End method TryGetProductItemCategorySource from plugin “{plugin.Name}” with {result} ({id})");
@@ -372,7 +372,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// This always returns a record or throws. A missing scale raises EntityNotFoundException
         /// typed as the plugin-side IProductScale.
         /// </summary>
-        internal CashServer.Services.Data.IProductScale GetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
+        internal Brarovo.CashServer.Services.Data.IProductScale GetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -383,7 +383,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (productScale == null)
                 throw new ArgumentNullException(nameof(productScale));
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(productScale.Id)
                          ?? throw new Exceptions.EntityNotFoundException(productScale.Id, typeof(IxteMex.Api.Data.Assortment.IProductScale));
 
             if (trace)
@@ -395,7 +395,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// This returns null for an unknown product scale. Only a null argument throws.
         /// </summary>
-        internal CashServer.Services.Data.IProductScale TryGetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
+        internal Brarovo.CashServer.Services.Data.IProductScale TryGetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -406,7 +406,7 @@ namespace IxteMex.Api.V10Preview1 {
             if (productScale == null)
                 throw new ArgumentNullException(nameof(productScale));
             
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(productScale.Id);
 
             if (trace)
                 Log.Trace($"End method TryGetProductScaleSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -419,7 +419,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// typed as the plugin-side IMeasuringUnit. This file has no TryGet variant for measuring
         /// units.
         /// </summary>
-        internal CashServer.Services.Data.IMeasuringUnit GetMeasuringUnitSource(IxteMex.Api.Data.Assortment.IMeasuringUnit measuringUnit)
+        internal Brarovo.CashServer.Services.Data.IMeasuringUnit GetMeasuringUnitSource(IxteMex.Api.Data.Assortment.IMeasuringUnit measuringUnit)
         {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -432,7 +432,7 @@ namespace IxteMex.Api.V10Preview1 {
 
             // On throw, the end line is not traced, so the start line with this call's id stays
             // unpaired in the log.
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id)
                          ?? throw new Exceptions.EntityNotFoundException(measuringUnit.Id, typeof(IxteMex.Api.Data.Assortment.IMeasuringUnit));
 
             if (trace)

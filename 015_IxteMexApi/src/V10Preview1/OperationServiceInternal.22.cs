@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10Preview1
 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
-		internal CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IPriceCategory priceCategory)
+		internal Brarovo.CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IPriceCategory priceCategory)
 		{
 			// Probing the log level once and caching it keeps the Guid allocation and the string
 			// interpolation off the hot path when Trace is disabled; the start, end and id steps
@@ -30,7 +30,7 @@ namespace IxteMex.Api.V10Preview1
 			// The Get variants treat an unknown id as an error and throw EntityNotFoundException,
 			// naming the plugin-facing interface type rather than the internal one, so the plugin
 			// sees its own type in the error.
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id)
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id)
 				?? throw new EntityNotFoundException(priceCategory.Id, typeof(IPriceCategory));
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(GetPriceCategorySource)} from plugin “{plugin.Name}” with {result} ({id})");
@@ -41,7 +41,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Try variant of GetPriceCategorySource: a null argument still throws, but an unknown id
 		/// returns null instead of throwing. Callers must handle a null result.
 		/// </summary>
-		internal CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IPriceCategory priceCategory)
+		internal Brarovo.CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IPriceCategory priceCategory)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -54,7 +54,7 @@ namespace IxteMex.Api.V10Preview1
 
 			// No null-coalescing throw here; a missing entity flows through as null. The End trace
 			// then logs an empty result.
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(TryGetPriceCategorySource)} from plugin “{plugin.Name}” with {result} ({id})");
 			return result;
@@ -64,7 +64,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Resolves a plugin discount type to the server-side IBaseDiscountType via ServerEntities.
 		/// Throws when the argument is null or the id is unknown.
 		/// </summary>
-		internal CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IDiscountType discountType)
+		internal Brarovo.CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IDiscountType discountType)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -75,7 +75,7 @@ namespace IxteMex.Api.V10Preview1
 			if (discountType == null)
 				throw new ArgumentNullException(nameof(discountType));
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id)
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id)
 				?? throw new EntityNotFoundException(discountType.Id, typeof(IDiscountType));
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(GetDiscountTypeSource)} from plugin “{plugin.Name}” with {result} ({id})");
@@ -86,7 +86,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Like GetDiscountTypeSource, but returns null for an unknown id; a null argument still
 		/// throws.
 		/// </summary>
-		internal CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IDiscountType discountType)
+		internal Brarovo.CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IDiscountType discountType)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V10Preview1
 			if (discountType == null)
 				throw new ArgumentNullException(nameof(discountType));
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(TryGetDiscountTypeSource)} from plugin “{plugin.Name}” with {result} ({id})");
 			return result;
@@ -107,7 +107,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Resolves a plugin discount card to the server-side IDiscountCard from ServerEntities.
 		/// Throws on a null argument or an unknown id.
 		/// </summary>
-		internal CashServer.Services.Data.IDiscountCard GetDiscountCardSource(IDiscountCard discountCard)
+		internal Brarovo.CashServer.Services.Data.IDiscountCard GetDiscountCardSource(IDiscountCard discountCard)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -118,7 +118,7 @@ namespace IxteMex.Api.V10Preview1
 			if (discountCard == null)
 				throw new ArgumentNullException(nameof(discountCard));
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(discountCard.Id)
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(discountCard.Id)
 				?? throw new EntityNotFoundException(discountCard.Id, typeof(IDiscountCard));
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(GetDiscountCardSource)} from plugin “{plugin.Name}” with {result} ({id})");
@@ -128,7 +128,7 @@ namespace IxteMex.Api.V10Preview1
 		/// <summary>
 		/// Like GetDiscountCardSource, but returns null when the card id is not found.
 		/// </summary>
-		internal CashServer.Services.Data.IDiscountCard TryGetDiscountCardSource(IDiscountCard discountCard)
+		internal Brarovo.CashServer.Services.Data.IDiscountCard TryGetDiscountCardSource(IDiscountCard discountCard)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -139,7 +139,7 @@ namespace IxteMex.Api.V10Preview1
 			if (discountCard == null)
 				throw new ArgumentNullException(nameof(discountCard));
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(discountCard.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(discountCard.Id);
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(TryGetDiscountCardSource)} from plugin “{plugin.Name}” with {result} ({id})");
 			return result;
@@ -194,7 +194,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Stock lists are also looked up in FrontEntities. The plugin's IProductStocksList maps to
 		/// the internal IProductStocksContainer by the same id.
 		/// </summary>
-		internal CashServer.Services.Data.ProductStocks.IProductStocksContainer GetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
+		internal Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer GetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -205,7 +205,7 @@ namespace IxteMex.Api.V10Preview1
 			if (productStocksList == null)
 				throw new ArgumentNullException(nameof(productStocksList));
 
-			var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ProductStocks.IProductStocksContainer>(productStocksList.Id)
+			var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>(productStocksList.Id)
 				?? throw new EntityNotFoundException(productStocksList.Id, typeof(IxteMex.Api.Data.ProductStocks.IProductStocksList));
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(GetProductStocksListSource)} from plugin “{plugin.Name}” with {result} ({id})");
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V10Preview1
 		/// <summary>
 		/// Like GetProductStocksListSource, but returns null when no container matches the id.
 		/// </summary>
-		internal CashServer.Services.Data.ProductStocks.IProductStocksContainer TryGetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
+		internal Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer TryGetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -226,7 +226,7 @@ namespace IxteMex.Api.V10Preview1
 			if (productStocksList == null)
 				throw new ArgumentNullException(nameof(productStocksList));
 
-			var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ProductStocks.IProductStocksContainer>(productStocksList.Id);
+			var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>(productStocksList.Id);
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(TryGetProductStocksListSource)} from plugin “{plugin.Name}” with {result} ({id})");
 			return result;
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Delivery cancel causes come from ServerEntities. The error reports the plugin-side Brd
 		/// type.
 		/// </summary>
-		internal CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+		internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -247,7 +247,7 @@ namespace IxteMex.Api.V10Preview1
 			if (deliveryCancelCause == null)
 				throw new ArgumentNullException(nameof(deliveryCancelCause));
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id)
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id)
 				?? throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(IxteMex.Api.Data.Brd.IDeliveryCancelCause));
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(GetDeliveryCancelCauseSource)} from plugin “{plugin.Name}” with {result} ({id})");
@@ -257,7 +257,7 @@ namespace IxteMex.Api.V10Preview1
 		/// <summary>
 		/// Like GetDeliveryCancelCauseSource, but returns null for an unknown id.
 		/// </summary>
-		internal CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+		internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
 		{
 			var needTraceLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var id = needTraceLog
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V10Preview1
 			if (deliveryCancelCause == null)
 				throw new ArgumentNullException(nameof(deliveryCancelCause));
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
 			if (needTraceLog)
 				Log.Trace($"End method {nameof(TryGetDeliveryCancelCauseSource)} from plugin “{plugin.Name}” with {result} ({id})");
 			return result;

@@ -30,7 +30,7 @@ namespace IxteMex.Api.V10Preview1
 
             // When tracing is off, this lookup and the projection below are the only work the
             // method does.
-            var serverPointOfSale = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(id);
+            var serverPointOfSale = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(id);
             // Whatever the projector returns is logged and returned as it is. Nothing in this
             // method checks it for null or throws, so a missing record reaches the caller as
             // whatever the projector produces for it.
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace(string.Format("Start method TryGetOrderTypeById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, operationId));
             }
 
-            var serverOrderType = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(id);
+            var serverOrderType = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(id);
             var res = new Data.Projector().CreateFrom(serverOrderType);
             
             if (isTraceEnabled)
@@ -98,7 +98,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace(string.Format("Start method TryGetProductById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, operationId));
             }
 
-            var serverProduct = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(id);
+            var serverProduct = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(id);
             var res = new Data.Projector().CreateFrom(serverProduct);
 
             if (isTraceEnabled)
@@ -126,7 +126,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace(string.Format("Start method TryGetProductGroupById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, operationId));
             }
 
-            var serverProductGroup = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(id);
+            var serverProductGroup = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(id);
             var res = new Data.Projector().CreateFrom(serverProductGroup);
 
             if (isTraceEnabled)
@@ -154,7 +154,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace(string.Format("Start method TryGetProductCategoryById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, operationId));
             }
 
-            var serverProductCategory = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(id);
+            var serverProductCategory = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(id);
             var res = new Data.Projector().CreateFrom(serverProductCategory);
             
             if (isTraceEnabled)
@@ -182,7 +182,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace(string.Format("Start method TryGetProductItemCategoryById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, operationId));
             }
 
-            var serverProductItemCategory = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(id);
+            var serverProductItemCategory = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductItemCategory>(id);
             var res = new Data.Projector().CreateFrom(serverProductItemCategory);
             
             if (isTraceEnabled)
@@ -210,7 +210,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace(string.Format("Start method TryGetProductScaleById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, operationId));
             }
 
-            var serverProductScale = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(id);
+            var serverProductScale = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(id);
             var res = new Data.Projector().CreateFrom(serverProductScale);
             
             if (isTraceEnabled)
@@ -238,7 +238,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace(string.Format("Start method TryGetMeasuringUnitById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, operationId));
             }
 
-            var serverMeasuringUnit = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMeasuringUnit>(id);
+            var serverMeasuringUnit = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMeasuringUnit>(id);
             var res = new Data.Projector().CreateFrom(serverMeasuringUnit);
             
             if (isTraceEnabled)
@@ -267,7 +267,7 @@ namespace IxteMex.Api.V10Preview1
             }
 
             // The local is named after products, but the record requested here is a product size.
-            var serverProduct = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(id);
+            var serverProduct = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(id);
             var res = new Data.Projector().CreateFrom(serverProduct);
 
             if (isTraceEnabled)
@@ -299,7 +299,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace(string.Format("Start method TryGetProductTagById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, operationId));
             }
 
-            var serverProductTag = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(id);
+            var serverProductTag = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(id);
             var res = new Data.Projector().CreateFrom(serverProductTag);
             
             if (isTraceEnabled)
@@ -331,7 +331,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace(string.Format("Start method TryGetProductTagGroupById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, operationId));
             }
 
-            var serverProductTagGroup = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(id);
+            var serverProductTagGroup = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(id);
             var res = new Data.Projector().CreateFrom(serverProductTagGroup);
             
             if (isTraceEnabled)
@@ -364,7 +364,7 @@ namespace IxteMex.Api.V10Preview1
             // item templates, and the projector turns it into the plugin-facing compound item
             // template. Changing the generic argument to match the method name would ask the store
             // for a different record type.
-            var serverCusomizationSchema = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(id);
+            var serverCusomizationSchema = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(id);
             var res = new Data.Projector().CreateFrom(serverCusomizationSchema);
 
             if (isTraceEnabled)
@@ -395,7 +395,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace(string.Format("Start method TryGetRemovalTypeById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, operationId));
             }
 
-            var serverRemovalType = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(id);
+            var serverRemovalType = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(id);
             var res = new Data.Projector().CreateFrom(serverRemovalType);
             
             if (isTraceEnabled)
@@ -426,7 +426,7 @@ namespace IxteMex.Api.V10Preview1
             // Orders are read from FrontEntities, not ServerEntities like the catalogue and
             // organisation lookups above. The generic argument is the base order entity, so one
             // lookup covers every order entity that implements it.
-            var entity = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(id);
+            var entity = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(id);
             var res = new Data.Projector().CreateFrom(entity);
 
             if (isTraceEnabled)
@@ -458,11 +458,11 @@ namespace IxteMex.Api.V10Preview1
 
             // Delivery orders come from FrontEntities, like ordinary orders, but are requested as
             // delivery order entities rather than as the base order entity.
-            var entity = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(id);
+            var entity = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(id);
             // The second argument is an empty Maybe, so the projected delivery order is built
             // without a separately supplied customer entity. Any customer data in the result can
             // only come from what the projector reads from the delivery order entity itself.
-            var res = new Data.Projector().CreateFrom(entity, default(Framework.Common.Maybe<CashServer.Services.Data.ICustomerEntity>));
+            var res = new Data.Projector().CreateFrom(entity, default(Framework.Common.Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>));
 
             if (isTraceEnabled)
             {
@@ -490,7 +490,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace(string.Format("Start method TryGetCookingPlaceTypeById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, operationId));
             }
 
-            var serverCookingPlaceType = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(id);
+            var serverCookingPlaceType = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(id);
             var res = new Data.Projector().CreateFrom(serverCookingPlaceType);
             
             if (isTraceEnabled)
@@ -520,7 +520,7 @@ namespace IxteMex.Api.V10Preview1
 
             // The server record type is the client price category, and the projector maps it to
             // the plugin-facing price category.
-            var serverPriceCategory = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(id);
+            var serverPriceCategory = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(id);
             var res = new Data.Projector().CreateFrom(serverPriceCategory);
             
             if (isTraceEnabled)
@@ -550,7 +550,7 @@ namespace IxteMex.Api.V10Preview1
 
             // The lookup asks for the base discount type, so any server discount type that
             // implements it can be found by this identifier.
-            var serverDiscountType = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(id);
+            var serverDiscountType = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(id);
             var res = new Data.Projector().CreateFrom(serverDiscountType);
             
             if (isTraceEnabled)
@@ -578,7 +578,7 @@ namespace IxteMex.Api.V10Preview1
                 Log.Trace(string.Format("Start method TryGetDiscountCardById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, operationId));
             }
 
-            var serverDiscountCard = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(id);
+            var serverDiscountCard = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(id);
             var res = new Data.Projector().CreateFrom(serverDiscountCard);
             
             if (isTraceEnabled)
@@ -607,7 +607,7 @@ namespace IxteMex.Api.V10Preview1
             }
 
             // Kitchen orders are read from FrontEntities, not ServerEntities.
-            var entity = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Kitchen.IKitchenOrder>(id);
+            var entity = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(id);
             var res = new Data.Projector().CreateFrom(entity);
 
             if (isTraceEnabled)
@@ -639,7 +639,7 @@ namespace IxteMex.Api.V10Preview1
             // Stock lists are read from FrontEntities as product stocks containers, and the
             // projector turns the container into the plugin-facing stocks list.
             var serverProductStocksContainer =
-                CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ProductStocks.IProductStocksContainer>(id);
+                Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>(id);
             var res = new Data.Projector().CreateFrom(serverProductStocksContainer);
             
             if (isTraceEnabled)

@@ -49,7 +49,7 @@ namespace IxteMex.Api.V10Preview1
             // GetDeliveryCancelCauseById depends on that null to raise EntityNotFoundException, so
             // this method must keep returning null for a missing id. The lookup reads
             // ServerEntities.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(id));
 
             if (isTraceEnabled)
             {
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V10Preview1
 
             // Reserves are read from FrontEntities, not ServerEntities. A not-found result comes
             // back as null, which GetReserveById turns into an exception.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.IReserveEntity>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IReserveEntity>(id));
 
             if (isTraceEnabled)
             {
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V10Preview1
             }
 
             // Regions are read from ServerEntities. A missing id returns null instead of throwing.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(id));
 
             if (isTraceEnabled)
             {
@@ -170,7 +170,7 @@ namespace IxteMex.Api.V10Preview1
             }
 
             // Cities are read from ServerEntities. A missing id returns null instead of throwing.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICity>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(id));
 
             if (isTraceEnabled)
             {
@@ -209,7 +209,7 @@ namespace IxteMex.Api.V10Preview1
 
             // Streets come from CommonEntities, unlike regions and cities, which use
             // ServerEntities. Keep the store matched to the entity type when editing.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.IStreetEntity>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(id));
 
             if (isTraceEnabled)
             {
@@ -249,7 +249,7 @@ namespace IxteMex.Api.V10Preview1
 
             // The plugin-facing client is projected from the customer entity held in
             // CommonEntities. A missing id yields null for GetClientById to convert.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.ICustomerEntity>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(id));
 
             if (isTraceEnabled)
             {
@@ -288,7 +288,7 @@ namespace IxteMex.Api.V10Preview1
             }
 
             // Marketing sources are read from ServerEntities. A missing id returns null.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMarketingSource>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(id));
 
             if (isTraceEnabled)
             {
@@ -328,7 +328,7 @@ namespace IxteMex.Api.V10Preview1
 
             // Survey items come from the Survey sub-namespace of the server entities. A missing id
             // yields null, as with the other Try lookups.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.Survey.ISurveyItem>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(id));
 
             if (isTraceEnabled)
             {
@@ -367,7 +367,7 @@ namespace IxteMex.Api.V10Preview1
             }
 
             // Payment types are read from ServerEntities. A missing id returns null.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(id));
 
             if (isTraceEnabled)
             {
@@ -406,7 +406,7 @@ namespace IxteMex.Api.V10Preview1
             }
 
             // Tax categories are read from ServerEntities. A missing id returns null.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITaxCategory>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(id));
 
             if (isTraceEnabled)
             {
@@ -446,7 +446,7 @@ namespace IxteMex.Api.V10Preview1
 
             // The cash register description is projected from the ICashRegister server entity. The
             // returned type is the info interface, not the entity itself.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICashRegister>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(id));
 
             if (isTraceEnabled)
             {
@@ -486,7 +486,7 @@ namespace IxteMex.Api.V10Preview1
 
             // Printer info is projected from the IPrintingDevice server entity. A missing id
             // yields null.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPrintingDevice>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPrintingDevice>(id));
 
             if (isTraceEnabled)
             {
@@ -526,7 +526,7 @@ namespace IxteMex.Api.V10Preview1
 
             // Cafe sessions are read from FrontEntities. A null result means no session with this
             // id exists in that store.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ICafeSession>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(id));
 
             if (isTraceEnabled)
             {
@@ -565,7 +565,7 @@ namespace IxteMex.Api.V10Preview1
             }
 
             // Waiter teams are read from ServerEntities. A missing id returns null.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IWaiterTeam>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(id));
 
             if (isTraceEnabled)
             {
@@ -605,7 +605,7 @@ namespace IxteMex.Api.V10Preview1
 
             // Documents are read from FrontEntities, using the entity type from the Documents
             // namespace. A null result is what GetDocumentById turns into EntityNotFoundException.
-            var result = new Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Documents.IDocumentEntity>(id));
+            var result = new Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Documents.IDocumentEntity>(id));
 
             if (isTraceEnabled)
             {
@@ -653,7 +653,7 @@ namespace IxteMex.Api.V10Preview1
             // ToList runs the query once, here, so the count in the end trace matches what is
             // returned. The caller also gets a finished snapshot instead of a deferred query over
             // the entity store. Only roles not marked deleted are included.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRole>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRole>().Select(e => projector.CreateFrom(e)).ToList();
 
             if (isTraceEnabled)
             {
@@ -681,7 +681,7 @@ namespace IxteMex.Api.V10Preview1
             var projector = new Projector();
             // Only restaurant sections not marked deleted are returned. ToList fixes the result
             // before its count is logged.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRestaurantSection>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRestaurantSection>().Select(e => projector.CreateFrom(e)).ToList();
 
             if (isTraceEnabled)
             {
@@ -707,7 +707,7 @@ namespace IxteMex.Api.V10Preview1
             var projector = new Projector();
             // Terminal groups are projected from the IGroup server entity, skipping deleted ones.
             // The list is materialised before logging.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IGroup>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IGroup>().Select(e => projector.CreateFrom(e)).ToList();
 
             if (isTraceEnabled)
             {
@@ -733,7 +733,7 @@ namespace IxteMex.Api.V10Preview1
             var projector = new Projector();
             // Only order types not marked deleted are returned. Deleted ones are available
             // separately through GetDeletedOrderTypes.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IOrderType>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IOrderType>().Select(e => projector.CreateFrom(e)).ToList();
 
             if (isTraceEnabled)
             {
@@ -761,7 +761,7 @@ namespace IxteMex.Api.V10Preview1
             // this one takes GetAll and keeps only entries whose Deleted flag is set. Between
             // them, every order type appears in exactly one of the two lists. The filter must stay
             // on the server entity, before projection, because it reads the entity's Deleted flag.
-            var result = ServiceFactory.Instance.ServerEntities.GetAll<CashServer.Services.Data.IOrderType>().Where(e => e.Deleted).Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IOrderType>().Where(e => e.Deleted).Select(e => projector.CreateFrom(e)).ToList();
 
             if (isTraceEnabled)
             {

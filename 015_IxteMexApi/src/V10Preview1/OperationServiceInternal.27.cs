@@ -33,7 +33,7 @@ namespace IxteMex.Api.V10Preview1
             // ToList forces the query and the projection to run here, before the End line, so the
             // logged count is exact and the caller never gets a lazy sequence that reads the
             // entity store later.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>().Select(e => projector.CreateFrom(e)).ToList();
             // No End line is written if the read or the projection throws, so a Start without a
             // matching End in the log marks a failed call.
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetProductGroups)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
@@ -50,7 +50,7 @@ namespace IxteMex.Api.V10Preview1
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetProductCategories)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductCategory>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductCategory>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetProductCategories)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -61,7 +61,7 @@ namespace IxteMex.Api.V10Preview1
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetProductItemCategories)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductItemCategory>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductItemCategory>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetProductItemCategories)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -72,7 +72,7 @@ namespace IxteMex.Api.V10Preview1
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetProductScales)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductScale>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductScale>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetProductScales)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -83,7 +83,7 @@ namespace IxteMex.Api.V10Preview1
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetMeasuringUnits)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMeasuringUnit>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMeasuringUnit>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetMeasuringUnits)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V10Preview1
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetProductSizes)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductSize>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductSize>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetProductSizes)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -105,7 +105,7 @@ namespace IxteMex.Api.V10Preview1
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetProductTags)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductTag>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductTag>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetProductTags)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V10Preview1
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetProductTagGroups)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductTagGroup>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductTagGroup>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetProductTagGroups)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -134,7 +134,7 @@ namespace IxteMex.Api.V10Preview1
             // Only the source type differs from its neighbours here; which overload of CreateFrom
             // turns a modifier schema into a compound item template is picked by the compiler from
             // that type.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IModifierSchema>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IModifierSchema>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetCompoundItemTemplates)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -145,7 +145,7 @@ namespace IxteMex.Api.V10Preview1
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetCookingPlaceTypes)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICookingPlaceType>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICookingPlaceType>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetCookingPlaceTypes)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -162,7 +162,7 @@ namespace IxteMex.Api.V10Preview1
             var projector = new Projector();
             // Deleted client price categories are left out, in the same way as in the other
             // lookups.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IClientPriceCategory>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IClientPriceCategory>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetPriceCategories)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -177,7 +177,7 @@ namespace IxteMex.Api.V10Preview1
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetDiscountTypes)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IBaseDiscountType>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IBaseDiscountType>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetDiscountTypes)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -188,7 +188,7 @@ namespace IxteMex.Api.V10Preview1
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetDiscountCards)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDiscountCard>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDiscountCard>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetDiscountCards)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -206,7 +206,7 @@ namespace IxteMex.Api.V10Preview1
             var projector = new Projector();
             // Each stock container becomes one stock list, so the logged count is the number of
             // containers, not of products in them.
-            var result = ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.ProductStocks.IProductStocksContainer>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetProductStocksLists)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -221,7 +221,7 @@ namespace IxteMex.Api.V10Preview1
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetDeliveryCancelCauses)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDeliveryCancelCause>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetDeliveryCancelCauses)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V10Preview1
             var guid = log ? Guid.NewGuid().ToString() : string.Empty;
             if (log) Log.Trace($"Start method {nameof(IOperationServiceInternal.GetRegions)} from plugin “{plugin.Name}” ({guid})");
             var projector = new Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRegion>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetRegions)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }
@@ -251,7 +251,7 @@ namespace IxteMex.Api.V10Preview1
             var projector = new Projector();
             // A new Projector is made on every call, so nothing built by it is shared between
             // calls or between plugins.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICity>().Select(e => projector.CreateFrom(e)).ToList();
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICity>().Select(e => projector.CreateFrom(e)).ToList();
             if (log) Log.Trace($"End method {nameof(IOperationServiceInternal.GetCities)} from plugin “{plugin.Name}” with {result.Count} items ({guid})");
             return result;
         }

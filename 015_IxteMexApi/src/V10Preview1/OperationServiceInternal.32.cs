@@ -175,7 +175,7 @@ namespace IxteMex.Api.V10Preview1 {
 
             using (PreventDisposing()) {
                 Log.DebugFormat("Plugin “{0}” is calling GetFrontDeliverySettings operation", plugin.Name);
-                var result = new Projector().CreateFrom(Services.FrontEntities.GetSingleton<CashServer.Services.Data.IFrontDeliverySettings>());
+                var result = new Projector().CreateFrom(Services.FrontEntities.GetSingleton<Brarovo.CashServer.Services.Data.IFrontDeliverySettings>());
 
                 if (loggerIsTraceEnabled) {
                     Log.Trace($"End method {nameof(GetFrontDeliverySettings)} from plugin “{plugin.Name}” with {result} ({logRequestId})");

@@ -96,11 +96,11 @@ namespace IxteMex.Api.V10Preview1
             }
             // Plugin-side objects are mapped to their cash-server sources before the read lock is
             // taken. A mapping failure therefore throws without the lock ever being held.
-            CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
             // The read lock keeps the service from being disposed while the operation runs. The
             // finally below releases it on both success and exception.
             ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing();
-            CashServer.Services.Data.IUser user;
+            Brarovo.CashServer.Services.Data.IUser user;
             try
             {
                 // The user is resolved from the credentials inside the lock, so a credential
@@ -192,11 +192,11 @@ namespace IxteMex.Api.V10Preview1
             }
             // All three sources are resolved before locking, in the order order, donation type,
             // payment type. The first one that fails decides the exception.
-            CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
-            CashServer.Services.Data.IDonationType donationTypeSource = this.GetDonationTypeSource(donationType);
-            CashServer.Services.Data.IPaymentType paymentTypeSource = this.GetPaymentTypeSource(paymentType);
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
+            Brarovo.CashServer.Services.Data.IDonationType donationTypeSource = this.GetDonationTypeSource(donationType);
+            Brarovo.CashServer.Services.Data.IPaymentType paymentTypeSource = this.GetPaymentTypeSource(paymentType);
             ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing();
-            CashServer.Services.Data.IUser user;
+            Brarovo.CashServer.Services.Data.IUser user;
             IPaymentItem result;
             try
             {
@@ -280,9 +280,9 @@ namespace IxteMex.Api.V10Preview1
             {
                 throw new InvalidOperationException("Method “DeleteDonation” cannot be called using operation service of notification event handler, use default operation service.");
             }
-            CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
             ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing();
-            CashServer.Services.Data.IUser user;
+            Brarovo.CashServer.Services.Data.IUser user;
             try
             {
                 user = this.GetUser(credentials);
@@ -342,9 +342,9 @@ namespace IxteMex.Api.V10Preview1
             {
                 throw new InvalidOperationException("Method “DeleteOrderAndHideItemsFromOlap” cannot be called using operation service of notification event handler, use default operation service.");
             }
-            CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
             ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing();
-            CashServer.Services.Data.IUser user;
+            Brarovo.CashServer.Services.Data.IUser user;
             try
             {
                 user = this.GetUser(credentials);
@@ -415,10 +415,10 @@ namespace IxteMex.Api.V10Preview1
             }
             // If the delivery cannot be mapped, the cancel cause is never resolved, because the
             // delivery is mapped first.
-            CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource = this.GetDeliveryOrderSource(delivery);
-            CashServer.Services.Data.IDeliveryCancelCause deliveryCancelCauseSource = this.GetDeliveryCancelCauseSource(cancelCause);
+            Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource = this.GetDeliveryOrderSource(delivery);
+            Brarovo.CashServer.Services.Data.IDeliveryCancelCause deliveryCancelCauseSource = this.GetDeliveryCancelCauseSource(cancelCause);
             ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing();
-            CashServer.Services.Data.IUser user;
+            Brarovo.CashServer.Services.Data.IUser user;
             try
             {
                 user = this.GetUser(credentials);
@@ -480,7 +480,7 @@ namespace IxteMex.Api.V10Preview1
             // No source is resolved here. The lock is taken straight after the checks, and only
             // user resolution and the operation run under it.
             ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing();
-            CashServer.Services.Data.IUser user;
+            Brarovo.CashServer.Services.Data.IUser user;
             try
             {
                 user = this.GetUser(credentials);
@@ -540,7 +540,7 @@ namespace IxteMex.Api.V10Preview1
                 throw new InvalidOperationException("Method “CloseCafeSession” cannot be called using operation service of notification event handler, use default operation service.");
             }
             ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing();
-            CashServer.Services.Data.IUser user;
+            Brarovo.CashServer.Services.Data.IUser user;
             try
             {
                 user = this.GetUser(credentials);
@@ -601,7 +601,7 @@ namespace IxteMex.Api.V10Preview1
             }
             // The session is mapped before locking, so an unknown session fails without taking the
             // lock.
-            CashServer.Services.Data.ICafeSession cafeSessionSource = this.GetCafeSessionSource(cafeSession);
+            Brarovo.CashServer.Services.Data.ICafeSession cafeSessionSource = this.GetCafeSessionSource(cafeSession);
             ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing();
             decimal result;
             try
@@ -659,7 +659,7 @@ namespace IxteMex.Api.V10Preview1
             }
             // A null section stays null rather than being mapped, and the null is passed on
             // unchanged to the printer lookup.
-            CashServer.Services.Data.IRestaurantSection restaurantSectionSource = (section != null) ? this.GetRestaurantSectionSource(section) : null;
+            Brarovo.CashServer.Services.Data.IRestaurantSection restaurantSectionSource = (section != null) ? this.GetRestaurantSectionSource(section) : null;
             ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing();
             IPrinterQueueRef result;
             try
@@ -720,7 +720,7 @@ namespace IxteMex.Api.V10Preview1
             }
             // As for bill printers, a null section is passed through as null instead of being
             // mapped.
-            CashServer.Services.Data.IRestaurantSection restaurantSectionSource = (section != null) ? this.GetRestaurantSectionSource(section) : null;
+            Brarovo.CashServer.Services.Data.IRestaurantSection restaurantSectionSource = (section != null) ? this.GetRestaurantSectionSource(section) : null;
             ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing();
             IPrinterQueueRef result;
             try

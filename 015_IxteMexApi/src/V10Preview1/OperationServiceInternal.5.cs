@@ -233,7 +233,7 @@ namespace IxteMex.Api.V10Preview1
             }
         }
 
-        private void PrecheckBillOperation(CashServer.Services.Data.IUser user, IBaseOrderBuilder orderBuilder)
+        private void PrecheckBillOperation(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderBuilder orderBuilder)
         {
             EditSessionWriter.CheckOrderStatusIsOpen(orderBuilder.Status);
 
@@ -291,7 +291,7 @@ namespace IxteMex.Api.V10Preview1
                 orderBuilder, user);
         }
 
-        private void PrecheckCancelBillOperation(CashServer.Services.Data.IUser user, IBaseOrder orderBuilder, bool unconfirmedBillCancellation)
+        private void PrecheckCancelBillOperation(Brarovo.CashServer.Services.Data.IUser user, IBaseOrder orderBuilder, bool unconfirmedBillCancellation)
         {
             if (orderBuilder is IDeliveryOrderBuilder)
                 throw new ConstraintViolationException("Cannot cancel bill for delivery order.");

@@ -32,7 +32,7 @@ namespace IxteMex.Api.V10Preview1
 			Log.Trace($"Start method {nameof(TryGetCompoundItemTemplateById)} with {id}");
 			// The store type is the server-side modifier schema, and the projection turns it into
 			// the API compound item template.
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(id);
 			// A fresh Projector is made on every call, so no projection state is shared between
 			// lookups or threads.
 			var apiResult = new Data.Projector().CreateFrom(result);
@@ -52,7 +52,7 @@ namespace IxteMex.Api.V10Preview1
 		public IRemovalType TryGetRemovalTypeById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetRemovalTypeById)} with {id}");
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetRemovalTypeById)} with {apiResult}");
 			return apiResult;
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V10Preview1
 		public IOrder TryGetOrderById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetOrderById)} with {id}");
-			var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(id);
+			var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetOrderById)} with {apiResult}");
 			return apiResult;
@@ -86,10 +86,10 @@ namespace IxteMex.Api.V10Preview1
 		public IDeliveryOrder TryGetDeliveryOrderById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetDeliveryOrderById)} with {id}");
-			var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(id);
+			var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(id);
 			// The customer argument is left at its default Maybe, so this projection is given no
 			// customer entity.
-			var apiResult = new Data.Projector().CreateFrom(result, default(Maybe<CashServer.Services.Data.ICustomerEntity>));
+			var apiResult = new Data.Projector().CreateFrom(result, default(Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>));
 			Log.Trace($"End method {nameof(TryGetDeliveryOrderById)} with {apiResult}");
 			return apiResult;
 		}
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V10Preview1
 		public ICookingPlaceType TryGetCookingPlaceTypeById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetCookingPlaceTypeById)} with {id}");
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetCookingPlaceTypeById)} with {apiResult}");
 			return apiResult;
@@ -114,7 +114,7 @@ namespace IxteMex.Api.V10Preview1
 		public IPriceCategory TryGetPriceCategoryById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetPriceCategoryById)} with {id}");
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetPriceCategoryById)} with {apiResult}");
 			return apiResult;
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V10Preview1
 		public IDiscountType TryGetDiscountTypeById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetDiscountTypeById)} with {id}");
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetDiscountTypeById)} with {apiResult}");
 			return apiResult;
@@ -140,7 +140,7 @@ namespace IxteMex.Api.V10Preview1
 		public IDiscountCard TryGetDiscountCardById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetDiscountCardById)} with {id}");
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetDiscountCardById)} with {apiResult}");
 			return apiResult;
@@ -157,7 +157,7 @@ namespace IxteMex.Api.V10Preview1
 		public IKitchenOrder TryGetKitchenOrderById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetKitchenOrderById)} with {id}");
-			var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Kitchen.IKitchenOrder>(id);
+			var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetKitchenOrderById)} with {apiResult}");
 			return apiResult;
@@ -174,7 +174,7 @@ namespace IxteMex.Api.V10Preview1
 		public IProductStocksList TryGetProductStocksListById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetProductStocksListById)} with {id}");
-			var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ProductStocks.IProductStocksContainer>(id);
+			var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetProductStocksListById)} with {apiResult}");
 			return apiResult;
@@ -187,7 +187,7 @@ namespace IxteMex.Api.V10Preview1
 		public IDeliveryCancelCause TryGetDeliveryCancelCauseById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetDeliveryCancelCauseById)} with {id}");
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetDeliveryCancelCauseById)} with {apiResult}");
 			return apiResult;
@@ -203,7 +203,7 @@ namespace IxteMex.Api.V10Preview1
 		public IReserve TryGetReserveById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetReserveById)} with {id}");
-			var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.IReserveEntity>(id);
+			var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IReserveEntity>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetReserveById)} with {apiResult}");
 			return apiResult;
@@ -216,7 +216,7 @@ namespace IxteMex.Api.V10Preview1
 		public IRegion TryGetRegionById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetRegionById)} with {id}");
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetRegionById)} with {apiResult}");
 			return apiResult;
@@ -229,7 +229,7 @@ namespace IxteMex.Api.V10Preview1
 		public ICity TryGetCityById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetCityById)} with {id}");
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICity>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetCityById)} with {apiResult}");
 			return apiResult;
@@ -246,7 +246,7 @@ namespace IxteMex.Api.V10Preview1
 		public IStreet TryGetStreetById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetStreetById)} with {id}");
-			var result = ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.IStreetEntity>(id);
+			var result = ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetStreetById)} with {apiResult}");
 			return apiResult;
@@ -262,7 +262,7 @@ namespace IxteMex.Api.V10Preview1
 		public IClient TryGetClientById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetClientById)} with {id}");
-			var result = ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.ICustomerEntity>(id);
+			var result = ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetClientById)} with {apiResult}");
 			return apiResult;
@@ -275,7 +275,7 @@ namespace IxteMex.Api.V10Preview1
 		public IMarketingSource TryGetMarketingSourceById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetMarketingSourceById)} with {id}");
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMarketingSource>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetMarketingSourceById)} with {apiResult}");
 			return apiResult;
@@ -288,7 +288,7 @@ namespace IxteMex.Api.V10Preview1
 		public ISurveyItem TryGetSurveyItemById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetSurveyItemById)} with {id}");
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.Survey.ISurveyItem>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetSurveyItemById)} with {apiResult}");
 			return apiResult;
@@ -301,7 +301,7 @@ namespace IxteMex.Api.V10Preview1
 		public IPaymentType TryGetPaymentTypeById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetPaymentTypeById)} with {id}");
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetPaymentTypeById)} with {apiResult}");
 			return apiResult;
@@ -314,7 +314,7 @@ namespace IxteMex.Api.V10Preview1
 		public ITaxCategory TryGetTaxCategoryById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetTaxCategoryById)} with {id}");
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITaxCategory>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetTaxCategoryById)} with {apiResult}");
 			return apiResult;
@@ -330,7 +330,7 @@ namespace IxteMex.Api.V10Preview1
 		public ICashRegisterInfo TryGetCashRegisterInfoById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetCashRegisterInfoById)} with {id}");
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICashRegister>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetCashRegisterInfoById)} with {apiResult}");
 			return apiResult;
@@ -346,7 +346,7 @@ namespace IxteMex.Api.V10Preview1
 		public IPrintingDeviceInfo TryGetPrintingDeviceInfoById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetPrintingDeviceInfoById)} with {id}");
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPrintingDevice>(id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPrintingDevice>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetPrintingDeviceInfoById)} with {apiResult}");
 			return apiResult;
@@ -362,7 +362,7 @@ namespace IxteMex.Api.V10Preview1
 		public ICafeSession TryGetCafeSessionById(Guid id)
 		{
 			Log.Trace($"Start method {nameof(TryGetCafeSessionById)} with {id}");
-			var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ICafeSession>(id);
+			var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(id);
 			var apiResult = new Data.Projector().CreateFrom(result);
 			Log.Trace($"End method {nameof(TryGetCafeSessionById)} with {apiResult}");
 			return apiResult;

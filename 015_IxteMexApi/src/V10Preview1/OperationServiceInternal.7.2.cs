@@ -24,7 +24,7 @@ namespace IxteMex.Api.V10Preview1
         public IWaiterTeam TryGetWaiterTeamById(Guid id)
         {
             Log.Trace("Start method TryGetWaiterTeamById with " + id);
-            var dataObject = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IWaiterTeam>(id);
+            var dataObject = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(id);
             var apiObject = new Data.Projector().CreateFrom(dataObject);
             Log.Trace($"End method TryGetWaiterTeamById with {apiObject}");
             return apiObject;
@@ -70,7 +70,7 @@ namespace IxteMex.Api.V10Preview1
             // ToList runs the projection right away, so the trace below and the caller see a
             // finished list. Without it the query would run again on every enumeration and could
             // see changed server data.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRole>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRole>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             // Interpolating a List prints its type name, not its items, so this trace does not
             // show the returned entities.
@@ -82,7 +82,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetRestaurantSections");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRestaurantSection>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRestaurantSection>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetRestaurantSections with {result}");
             return result;
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetTerminalsGroups");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IGroup>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IGroup>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetTerminalsGroups with {result}");
             return result;
@@ -102,7 +102,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetOrderTypes");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IOrderType>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IOrderType>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetOrderTypes with {result}");
             return result;
@@ -119,8 +119,8 @@ namespace IxteMex.Api.V10Preview1
             var projector = new Data.Projector();
             // GetAll is used instead of GetAllNotDeleted because GetAllNotDeleted would already
             // have removed the entities this method wants.
-            var result = ServiceFactory.Instance.ServerEntities.GetAll<CashServer.Services.Data.IOrderType>()
-                .Where(e => ((CashServer.Services.Data.IServerEntity)e).Deleted)
+            var result = ServiceFactory.Instance.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IOrderType>()
+                .Where(e => ((Brarovo.CashServer.Services.Data.IServerEntity)e).Deleted)
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetDeletedOrderTypes with {result}");
             return result;
@@ -130,7 +130,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetProductGroups");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetProductGroups with {result}");
             return result;
@@ -140,7 +140,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetProductCategories");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductCategory>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductCategory>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetProductCategories with {result}");
             return result;
@@ -150,7 +150,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetProductItemCategories");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductItemCategory>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductItemCategory>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetProductItemCategories with {result}");
             return result;
@@ -160,7 +160,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetProductScales");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductScale>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductScale>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetProductScales with {result}");
             return result;
@@ -170,7 +170,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetMeasuringUnits");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMeasuringUnit>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMeasuringUnit>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetMeasuringUnits with {result}");
             return result;
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetProductSizes");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductSize>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductSize>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetProductSizes with {result}");
             return result;
@@ -190,7 +190,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetProductTags");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductTag>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductTag>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetProductTags with {result}");
             return result;
@@ -200,7 +200,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetProductTagGroups");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductTagGroup>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductTagGroup>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetProductTagGroups with {result}");
             return result;
@@ -215,7 +215,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetCompoundItemTemplates");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IModifierSchema>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IModifierSchema>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetCompoundItemTemplates with {result}");
             return result;
@@ -225,7 +225,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetCookingPlaceTypes");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICookingPlaceType>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICookingPlaceType>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetCookingPlaceTypes with {result}");
             return result;
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetPriceCategories");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IClientPriceCategory>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IClientPriceCategory>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetPriceCategories with {result}");
             return result;
@@ -253,7 +253,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetDiscountTypes");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IBaseDiscountType>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IBaseDiscountType>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetDiscountTypes with {result}");
             return result;
@@ -263,7 +263,7 @@ namespace IxteMex.Api.V10Preview1
         {
             Log.Trace("Start method GetDiscountCards");
             var projector = new Data.Projector();
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDiscountCard>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDiscountCard>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             Log.Trace($"End method GetDiscountCards with {result}");
             return result;

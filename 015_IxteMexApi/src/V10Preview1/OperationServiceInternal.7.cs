@@ -38,7 +38,7 @@ namespace IxteMex.Api.V10Preview1
             // reused as is; an existing non-external one is refused.
             var key = paymentProcessor.PaymentSystemKey;
             var name = paymentProcessor.PaymentSystemName;
-            var paymentSystem = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentSystem>().FirstOrDefault(p => p.Key == key);
+            var paymentSystem = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentSystem>().FirstOrDefault(p => p.Key == key);
             if (paymentSystem != null)
             {
                 if (!paymentSystem.IsExternal)
@@ -128,9 +128,9 @@ namespace IxteMex.Api.V10Preview1
                 var projector = new Projector();
                 // The order arrives either as a saved entity or as a builder; a builder is turned
                 // into a base order before projection, and any other type fails the cast.
-                var baseDeliveryOrder = deliveryOrder as CashServer.Services.Data.Deliveries.IDeliveryOrderEntity ?? ((CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder)deliveryOrder).ToBaseOrder();
+                var baseDeliveryOrder = deliveryOrder as Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity ?? ((Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder)deliveryOrder).ToBaseOrder();
                 // No customer is supplied for the projection.
-                var deliveryOrderModel = projector.CreateFrom(baseDeliveryOrder, default(Maybe<CashServer.Services.Data.ICustomerEntity>));
+                var deliveryOrderModel = projector.CreateFrom(baseDeliveryOrder, default(Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>));
                 return handler(deliveryOrderModel).ConvertFromApi();
             },
             plugin.Name);
@@ -173,7 +173,7 @@ namespace IxteMex.Api.V10Preview1
 
         #region Product-PaymentType
 
-        private static bool CanProductBePaidWithPaymentType(CashServer.Services.Data.IProduct product, CashServer.Services.Data.IPaymentType paymentType)
+        private static bool CanProductBePaidWithPaymentType(Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.Data.IPaymentType paymentType)
         {
             if (product == null)
             {
@@ -194,9 +194,9 @@ namespace IxteMex.Api.V10Preview1
 
         #region Order
 
-        private void DeleteOrder(CashServer.Services.Data.IUser user, CashServer.Services.Data.Orders.IBaseOrderEntity order)
+        private void DeleteOrder(Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order)
         {
-            if (order is CashServer.Services.Data.Deliveries.IDeliveryOrder)
+            if (order is Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder)
             {
                 throw new EntityUsingException(order.Id, "Delivery orders cannot be deleted. Use “{0}” method to cancel them.", "CancelNewDelivery");
             }
@@ -221,7 +221,7 @@ namespace IxteMex.Api.V10Preview1
             }
         }
 
-        private static void DeleteOrderImpl(CashServer.Services.Data.IUser user, IBaseOrderBuilder orderBuilder, ILockedObjectsToken token, DeliveryCancellationParams cancellationParams = null)
+        private static void DeleteOrderImpl(Brarovo.CashServer.Services.Data.IUser user, IBaseOrderBuilder orderBuilder, ILockedObjectsToken token, DeliveryCancellationParams cancellationParams = null)
         {
             // Only prepayments stay on the builder, so the delete call sees prepay lines and every
             // other payment is dropped first.
@@ -235,7 +235,7 @@ namespace IxteMex.Api.V10Preview1
                 // a null cancellationParams.
                 Services.Orders.DeleteOrder(orderBuilder, cancellationParams, token, user, permissionChecker, ServiceBackgroundRunner.Silent, null, PluginCallerDeterminator.Instance, true, false, null, true, null);
             }
-            catch (CashServer.Services.Exceptions.DeleteOperationException e)
+            catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException e)
             {
                 // The service-layer delete failure is rethrown as the plugin-facing exception
                 // type, with its message kept.
@@ -247,7 +247,7 @@ namespace IxteMex.Api.V10Preview1
 
         #region Reserve
 
-        private void CancelReserve(CashServer.Services.Data.IUser user, CashServer.Services.Data.IReserveEntity reserve, ReserveCancelReason reason)
+        private void CancelReserve(Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.IReserveEntity reserve, ReserveCancelReason reason)
         {
             using (var lockInfo = GetLockSilent(reserve))
             {
@@ -257,7 +257,7 @@ namespace IxteMex.Api.V10Preview1
 
                 // A zero OrderId means the reserve has no order, so only the reserve is cancelled;
                 // an id that resolves to nothing is handled the same way.
-                var order = reserve.OrderId != default ? Services.FrontEntities.Get<CashServer.Services.Data.Orders.IBaseOrderEntity>(reserve.OrderId) : null;
+                var order = reserve.OrderId != default ? Services.FrontEntities.Get<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(reserve.OrderId) : null;
                 if (order != null)
                 {
                     CheckOrderCanBeDeleted(order, user);
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V10Preview1
                 var reserveBuilder = reserve.CreateBuilder();
                 // The reserve is saved before the order is deleted, both under the same lock
                 // token; if DeleteOrderImpl then throws, the cancelled reserve is already saved.
-                reserveBuilder.Status = CashServer.Services.Data.ReserveStatus.Cancelled;
+                reserveBuilder.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Cancelled;
                 reserveBuilder.CancelCause = reason.ConvertCancelCause();
                 EditSessionWriter.UpdateReserveModificationInfo(reserveBuilder, user);
                 reserveBuilder.ToReserve().Save(lockInfo.LockedObjects);
@@ -280,14 +280,14 @@ namespace IxteMex.Api.V10Preview1
             }
         }
 
-        private CashServer.Services.Data.IReserveEntity TryGetReserveByExternalId(Guid externalId)
+        private Brarovo.CashServer.Services.Data.IReserveEntity TryGetReserveByExternalId(Guid externalId)
         {
             if (externalId == Guid.Empty)
             {
                 throw new ArgumentException("Cannot get reserve with empty external id. Specify external id other than Guid.Empty.", nameof(externalId));
             }
 
-            var reserves = Services.FrontEntities.GetAll<CashServer.Services.Data.IReserveEntity>(r => r.ExternalId == externalId);
+            var reserves = Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.IReserveEntity>(r => r.ExternalId == externalId);
 
             // Several reserves may share one external id; lookup succeeds only when exactly one
             // matches, otherwise the caller is sent to GetReserves.
@@ -303,9 +303,9 @@ namespace IxteMex.Api.V10Preview1
             }
         }
 
-        private static void CheckOrderCanBeDeleted(CashServer.Services.Data.Orders.IBaseOrder order, CashServer.Services.Data.IUser user, bool checkSession = true)
+        private static void CheckOrderCanBeDeleted(Brarovo.CashServer.Services.Data.Orders.IBaseOrder order, Brarovo.CashServer.Services.Data.IUser user, bool checkSession = true)
         {
-            if (order.Status == CashServer.Services.Data.OrderStatus.Deleted)
+            if (order.Status == Brarovo.CashServer.Services.Data.OrderStatus.Deleted)
             {
                 throw new EntityUsingException(order.Id, "Cannot delete already deleted order.");
             }
@@ -354,7 +354,7 @@ namespace IxteMex.Api.V10Preview1
             }
         }
 
-        private static bool NeedToCheckSession(CashServer.Services.Data.Orders.IBaseOrder order, bool checkSession)
+        private static bool NeedToCheckSession(Brarovo.CashServer.Services.Data.Orders.IBaseOrder order, bool checkSession)
         {
             if (!checkSession)
             {
@@ -372,45 +372,45 @@ namespace IxteMex.Api.V10Preview1
             return (order.Items.Count > 0 || order.RemovedOrderItems.Count > 0) && !Services.Orders.CanDeleteOutOfSession(order);
         }
 
-        private static IEnumerable<CashServer.Services.Data.IPaymentType> GetPaymentTypesToPayOutOnUser()
+        private static IEnumerable<Brarovo.CashServer.Services.Data.IPaymentType> GetPaymentTypesToPayOutOnUser()
         {
             // Only non-deleted payment types that allow paying on a waiter are returned; the false
             // argument is passed as it stands.
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentType>().Where(p => p.IsPayOnWaiterAllowed(false));
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>().Where(p => p.IsPayOnWaiterAllowed(false));
         }
 
         #endregion
 
         #region Catalog
 
-        private static decimal GetPrice(CashServer.Services.Data.IProduct product, CashServer.Services.Data.IProductSize productSize, CashServer.Services.Data.IClientPriceCategory priceCategory, DateTime pricingTime)
+        private static decimal GetPrice(Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.Data.IProductSize productSize, Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, DateTime pricingTime)
         {
             // No extra pricing argument is passed, so the price depends only on product, size,
             // price category and time.
             return Services.PriceList.GetPrice(product, productSize, priceCategory, null, pricingTime);
         }
 
-        private static bool GetIncludedInMenu(CashServer.Services.Data.IProduct product, CashServer.Services.Data.IProductSize productSize, CashServer.Services.Data.IRestaurantSection restaurantSection, CashServer.Services.Data.IClientPriceCategory priceCategory, DateTime pricingTime)
+        private static bool GetIncludedInMenu(Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.Data.IProductSize productSize, Brarovo.CashServer.Services.Data.IRestaurantSection restaurantSection, Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, DateTime pricingTime)
         {
             return Services.PriceList.GetIncludedInMenu(product, productSize, restaurantSection, priceCategory, null, pricingTime);
         }
 
-        private static IEnumerable<CashServer.Services.Data.IProductSize> GetProductScaleSizes(CashServer.Services.Data.IProductScale scale)
+        private static IEnumerable<Brarovo.CashServer.Services.Data.IProductSize> GetProductScaleSizes(Brarovo.CashServer.Services.Data.IProductScale scale)
         {
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductSize>(size => size.Scale == scale);
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductSize>(size => size.Scale == scale);
         }
 
         #endregion
 
         #region Fiscalization
 
-        private static List<List<IOrderCookingItem>> GetOrderItemProductGroups(CashServer.Services.Data.Orders.IBaseOrderEntity order)
+        private static List<List<IOrderCookingItem>> GetOrderItemProductGroups(Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order)
         {
             Projector projector = new Projector();
             // Items are grouped per guest first, so one mix group never spans two guests; each
             // group becomes its own list of projected cooking items.
             return order.Items.GroupBy(orderItem => orderItem.GuestId)
-                .SelectMany(itemsOfGuest => itemsOfGuest.GetMixGroups<CashServer.Services.Data.Orders.IRootOrderItem, CashServer.Services.Data.Orders.ICookingOrderItem>())
+                .SelectMany(itemsOfGuest => itemsOfGuest.GetMixGroups<Brarovo.CashServer.Services.Data.Orders.IRootOrderItem, Brarovo.CashServer.Services.Data.Orders.ICookingOrderItem>())
                 .Select(mixGroup => mixGroup.Select(orderItem => projector.CreateFrom(orderItem, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order])).ToList())
                 .ToList();
         }
@@ -419,7 +419,7 @@ namespace IxteMex.Api.V10Preview1
 
         #region Splitting
 
-        private IEnumerable<CashServer.Services.Data.Orders.IBaseOrderEntity> SplitOrderBetweenCashRegisters([NotNull] CashServer.Services.Data.IUser user, [NotNull] CashServer.Services.Data.Orders.IBaseOrderEntity order)
+        private IEnumerable<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity> SplitOrderBetweenCashRegisters([NotNull] Brarovo.CashServer.Services.Data.IUser user, [NotNull] Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order)
         {
             using (var lockInfo = GetLockSilent(order))
             {
@@ -428,7 +428,7 @@ namespace IxteMex.Api.V10Preview1
                 EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
                 EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
 
-                if (order is CashServer.Services.Data.Deliveries.IDeliveryOrder)
+                if (order is Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder)
                 {
                     throw new ConstraintViolationException("Cannot split delivery order.");
                 }
@@ -445,7 +445,7 @@ namespace IxteMex.Api.V10Preview1
                     return order.AsSequence();
                 }
 
-                var noneFiscalPaymentCashRegister = default(CashServer.Services.Data.ICashRegister);
+                var noneFiscalPaymentCashRegister = default(Brarovo.CashServer.Services.Data.ICashRegister);
                 // An order fiscalized before payment that needs splitting must have a register for
                 // the return cheque, else splitting stops here.
                 if (order.IsFiscalizedBeforePayment() && Services.MainCashOrderPayment.NeedToSplit(order.Id))
@@ -457,14 +457,14 @@ namespace IxteMex.Api.V10Preview1
                     }
                 }
 
-                IReadOnlyCollection<CashServer.Services.OrderPaymentInfo> ordersPaymentInfo;
+                IReadOnlyCollection<Brarovo.CashServer.Services.OrderPaymentInfo> ordersPaymentInfo;
                 try
                 {
                     // A register failure during the split is rethrown as a DeviceException naming
                     // the order.
                     ordersPaymentInfo = Services.Orders.GetOrdersList(orderBuilder, user, null, true, lockInfo.LockedObjects, PluginCallerDeterminator.Instance, noneFiscalPaymentCashRegister);
                 }
-                catch(CashServer.Services.Exceptions.CashRegisterOperationException exception)
+                catch(Brarovo.CashServer.Services.Exceptions.CashRegisterOperationException exception)
                 {
                     throw new DeviceException($"Fiscalized order {order.Id} cannot be splited. {exception.Message}");
                 }

@@ -31,7 +31,7 @@ using ProductType = IxteMex.Api.Data.Assortment.ProductType;
 
 namespace IxteMex.Api.V10Preview1 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
-        private CheckSplitResultDto NeedToSplitOrderBeforePayment(CashServer.Services.Data.Orders.IBaseOrder order) {
+        private CheckSplitResultDto NeedToSplitOrderBeforePayment(Brarovo.CashServer.Services.Data.Orders.IBaseOrder order) {
             // Both checks run before the early return, so a closed order or one with a
             // fiscalization error fails even on a waiter station.
             EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
@@ -106,11 +106,11 @@ namespace IxteMex.Api.V10Preview1 {
         /// Returns null when the current group has no point of sale mapped to this cooking place
         /// type; only a null argument throws.
         /// </summary>
-        private static IPointOfSale TryGetPointOfSaleByCookingPlaceType(CashServer.Services.Data.ICookingPlaceType cookingPlaceType) {
+        private static IPointOfSale TryGetPointOfSaleByCookingPlaceType(Brarovo.CashServer.Services.Data.ICookingPlaceType cookingPlaceType) {
             if (cookingPlaceType == null) {
                 throw new ArgumentNullException("cookingPlaceType");
             }
-            CashServer.Services.Data.IPointOfSale pointOfSale;
+            Brarovo.CashServer.Services.Data.IPointOfSale pointOfSale;
             return Services.Config.Group.Current.GetCookingPlaceTypeToPointOfSaleMapping().TryGetValue(cookingPlaceType, out pointOfSale)
                 ? new Projector().CreateFrom(pointOfSale)
                 : null;
@@ -246,8 +246,8 @@ namespace IxteMex.Api.V10Preview1 {
                 throw new ConstraintViolationException("Unsupported product type '{0}' of product item's dish. Only '{1}', '{2}' and '{3}' product types allowed.",
                     productItem.Dish.Type, ProductType.Goods, ProductType.Modifier, ProductType.Dish);
 
-            CashServer.Services.Data.IProduct product = GetProductSource(productItem.Dish);
-            CashServer.Services.Data.IProductSize productSize = productItem.ProductSize != null ? GetProductSizeSource(productItem.ProductSize) : null;
+            Brarovo.CashServer.Services.Data.IProduct product = GetProductSource(productItem.Dish);
+            Brarovo.CashServer.Services.Data.IProductSize productSize = productItem.ProductSize != null ? GetProductSizeSource(productItem.ProductSize) : null;
 
             // A size is required exactly when the product has a scale, and it must belong to that
             // same scale and not be among the product's disabled sizes.
@@ -268,9 +268,9 @@ namespace IxteMex.Api.V10Preview1 {
 			if (productItem.Modifiers == null)
 				throw new ArgumentException("Product item modifiers collection cannot be null.", "productItem");
 				
-			CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem[] modifiersData = new CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem[productItem.Modifiers.Count];
-            HashSet<CashServer.Services.Data.IProduct> modifiers = new HashSet<CashServer.Services.Data.IProduct>();
-            HashSet<CashServer.Services.Data.IProduct> childModifiers = new HashSet<CashServer.Services.Data.IProduct>();
+			Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem[] modifiersData = new Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem[productItem.Modifiers.Count];
+            HashSet<Brarovo.CashServer.Services.Data.IProduct> modifiers = new HashSet<Brarovo.CashServer.Services.Data.IProduct>();
+            HashSet<Brarovo.CashServer.Services.Data.IProduct> childModifiers = new HashSet<Brarovo.CashServer.Services.Data.IProduct>();
             // The same dish may appear once as a simple modifier and once as a child modifier,
             // because the two kinds are tracked in separate sets; a second occurrence within one
             // kind is rejected.
@@ -296,7 +296,7 @@ namespace IxteMex.Api.V10Preview1 {
             return new PreliminaryOrderProductItem(product, productItem.Amount, productSize, modifiersData);
         }
 
-        private CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem ConvertPreliminaryOrderModifierItem(PreliminaryOrderItemModifierV10 modifierItem) {
+        private Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem ConvertPreliminaryOrderModifierItem(PreliminaryOrderItemModifierV10 modifierItem) {
             if (modifierItem == null)
                 throw new ArgumentNullException("modifierItem");
 
@@ -322,20 +322,20 @@ namespace IxteMex.Api.V10Preview1 {
                         modifierItem.Dish.Type, ProductType.Goods, ProductType.Modifier, ProductType.Dish);
             }
 
-            return new CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem(GetProductSource(modifierItem.Dish), modifierItem.Amount, modifierItem.IsChildModifier);
+            return new Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem(GetProductSource(modifierItem.Dish), modifierItem.Amount, modifierItem.IsChildModifier);
         }
 
         private static void EnablePreliminaryOrdersScreen() {
             Services.PreliminaryOrders.EnablePreliminaryOrdersScreen();
         }
 
-	    private static CashServer.Services.Data.IDiscountCard SearchDiscountCardByNumber(string cardNumber) {
+	    private static Brarovo.CashServer.Services.Data.IDiscountCard SearchDiscountCardByNumber(string cardNumber) {
             // Returns null when no card info is found or when the found info is not a discount
             // card.
-            return Services.Discounts.GetCardInfo(cardNumber) as CashServer.Services.Data.IDiscountCard;
+            return Services.Discounts.GetCardInfo(cardNumber) as Brarovo.CashServer.Services.Data.IDiscountCard;
         }
 
-	    private static CashServer.Services.Data.IDiscountCard CreateDiscountCard(string cardNumber, string ownerName, CashServer.Services.Data.IClientPriceCategory priceCategory, CashServer.Services.Data.IBaseDiscountType cardDiscountType) {
+	    private static Brarovo.CashServer.Services.Data.IDiscountCard CreateDiscountCard(string cardNumber, string ownerName, Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, Brarovo.CashServer.Services.Data.IBaseDiscountType cardDiscountType) {
 			if (cardNumber == null)
 				throw new ArgumentNullException("cardNumber");
 			if (ownerName == null)
@@ -353,21 +353,21 @@ namespace IxteMex.Api.V10Preview1 {
 			EditSessionWriter.CheckCardNumber(cardNumber);
             // The uniqueness check follows format validation so a malformed number fails on its
             // format before any lookup.
-            var existedCard = Services.Discounts.GetCardInfo(cardNumber) as CashServer.Services.Data.IDiscountCard;
+            var existedCard = Services.Discounts.GetCardInfo(cardNumber) as Brarovo.CashServer.Services.Data.IDiscountCard;
 
             if (existedCard != null)
                 throw new InvalidOperationException($"Discount card with number {cardNumber} already exists: {existedCard.Id}");
 
 			// A discount type that is not a card discount type reaches the factory as null, even
 			// though it passed the either-or check above.
-			CashServer.Services.Data.IDiscountCard discountCard = Services.DataFactory.CreateDiscountCard(cardNumber, ownerName, priceCategory, cardDiscountType as CashServer.Services.Data.ICardDiscountType);
+			Brarovo.CashServer.Services.Data.IDiscountCard discountCard = Services.DataFactory.CreateDiscountCard(cardNumber, ownerName, priceCategory, cardDiscountType as Brarovo.CashServer.Services.Data.ICardDiscountType);
 
 			SendDiscountCardToServer(discountCard);
 
 			return discountCard;
 		}
 
-	    private static CashServer.Services.Data.IDiscountCard UpdateDiscountCard(Guid id, string ownerName, CashServer.Services.Data.IClientPriceCategory priceCategory, CashServer.Services.Data.IBaseDiscountType cardDiscountType) {
+	    private static Brarovo.CashServer.Services.Data.IDiscountCard UpdateDiscountCard(Guid id, string ownerName, Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, Brarovo.CashServer.Services.Data.IBaseDiscountType cardDiscountType) {
 			if (ownerName == null)
 				throw new ArgumentNullException("ownerName");
 
@@ -377,19 +377,19 @@ namespace IxteMex.Api.V10Preview1 {
 			if (priceCategory == null && cardDiscountType == null)
 				throw new InvalidOperationException("Discount card must have either a discount type or price category.");
 
-            var discountCard = Services.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(id);
+            var discountCard = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(id);
             if (discountCard == null)
                 throw new ArgumentException($"Discount card with id {id} doesn't exist.", "id");
 
             // Replaces the owner, discount type and price category together; as on creation, a
             // discount type that is not a card discount type is passed as null.
-            discountCard.Update(ownerName, cardDiscountType as CashServer.Services.Data.ICardDiscountType, priceCategory);
+            discountCard.Update(ownerName, cardDiscountType as Brarovo.CashServer.Services.Data.ICardDiscountType, priceCategory);
             SendDiscountCardToServer(discountCard);
 
             return discountCard;
         }
 
-        private static void SendDiscountCardToServer(CashServer.Services.Data.IDiscountCard discountCard)
+        private static void SendDiscountCardToServer(Brarovo.CashServer.Services.Data.IDiscountCard discountCard)
         {
             // Each send is queued with a fresh task id, while the card's own id identifies the
             // entity, so repeated sends of one card become separate update tasks.
@@ -401,7 +401,7 @@ namespace IxteMex.Api.V10Preview1 {
                     new ByValue<PersistedEntity>(discountCard.ConvertTo())));
         }
 
-		private static void AssignPriceCategory(IBaseOrderBuilder orderBuilder, CashServer.Services.Data.IClientPriceCategory priceCategory, CashServer.Services.Data.IDiscountCardInfo discountCard, AuthCard authCard, Guid clientId) {
+		private static void AssignPriceCategory(IBaseOrderBuilder orderBuilder, Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, Brarovo.CashServer.Services.Data.IDiscountCardInfo discountCard, AuthCard authCard, Guid clientId) {
 			if (orderBuilder == null)
 				throw new ArgumentNullException("orderBuilder");
 

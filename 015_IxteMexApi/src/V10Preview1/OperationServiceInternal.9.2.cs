@@ -250,7 +250,7 @@ namespace IxteMex.Api.V10Preview1
             {
                 // The server user is loaded before the debug line runs, so a lookup failure
                 // produces no "is calling" entry.
-                CashServer.Services.Data.IUser cacheServerUser = GetUser(credentials);
+                Brarovo.CashServer.Services.Data.IUser cacheServerUser = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling GetUser operation", plugin.Name);
                 IxteMex.Api.Data.Security.IUser result = new Data.Projector().CreateFrom(cacheServerUser);
                 Log.Trace($"End method GetUser from plugin “{plugin.Name}” with {result} ({operationId})");

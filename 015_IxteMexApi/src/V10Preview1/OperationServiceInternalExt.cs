@@ -118,7 +118,7 @@ namespace IxteMex.Api.V10Preview1 {
 
                 // AsEnumerable switches to in-memory LINQ, so the projection runs on the loaded
                 // entities instead of being translated by the entity query.
-                var result = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRemovalType>(x => x.IsAvailableForManualInFront)
+                var result = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRemovalType>(x => x.IsAvailableForManualInFront)
                     .AsEnumerable()
                     .Select(e => projector.CreateFrom(e))
                     .ToList();

@@ -90,7 +90,7 @@ namespace IxteMex.Api.V10Preview1
 					Api.Data.Settings.IPluginSettings pluginSettings = enumerator.Current;
 					// Deleted records are ignored, so settings whose stored record was deleted are
 					// saved under a fresh Id.
-					CashServer.Services.Data.IPluginSettings settings2 = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPluginSettings>().FirstOrDefault((CashServer.Services.Data.IPluginSettings ps) => ps.PluginKey == pluginSettings.PluginKey && ps.BoundEntityId == pluginSettings.BoundEntityId);
+					Brarovo.CashServer.Services.Data.IPluginSettings settings2 = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPluginSettings>().FirstOrDefault((Brarovo.CashServer.Services.Data.IPluginSettings ps) => ps.PluginKey == pluginSettings.PluginKey && ps.BoundEntityId == pluginSettings.BoundEntityId);
 					// Optimistic version check: an equal version is accepted and overwrites, and
 					// only a lower one is refused, so a stale copy cannot replace newer stored
 					// settings.
@@ -142,7 +142,7 @@ namespace IxteMex.Api.V10Preview1
 			}
 			// SingleOrDefault throws if two live external systems share the name, and a
 			// non-external system with the same name is never matched.
-			CashServer.Services.Data.IPaymentSystem paymentSystem = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentSystem>().SingleOrDefault((CashServer.Services.Data.IPaymentSystem ps) => ps.Name.Equals(processor.PaymentSystemKey) && ps.IsExternal);
+			Brarovo.CashServer.Services.Data.IPaymentSystem paymentSystem = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentSystem>().SingleOrDefault((Brarovo.CashServer.Services.Data.IPaymentSystem ps) => ps.Name.Equals(processor.PaymentSystemKey) && ps.IsExternal);
 			if (paymentSystem == null)
 			{
 				throw new ArgumentException("Payment processor is not registered.");

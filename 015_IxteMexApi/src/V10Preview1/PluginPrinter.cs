@@ -12,7 +12,7 @@ using Brarovo.Framework.Common.DependencyInjection;
 
 namespace IxteMex.Api.V10Preview1 {
     sealed partial class PluginPrinter : DisconnectableMarshalByRefObject, IReceiptPrinter {
-        static readonly CashServer.Services.ILogger Log = Framework.Common.ILoggingFactoryExtensions.GetLogger<PluginPrinter>(LogFactory.Instance);
+        static readonly Brarovo.CashServer.Services.ILogger Log = Framework.Common.ILoggingFactoryExtensions.GetLogger<PluginPrinter>(LogFactory.Instance);
 
         readonly ICashRegister cashRegister;
 
@@ -42,7 +42,7 @@ namespace IxteMex.Api.V10Preview1 {
                 imageElement.Value = $"Trimmed: {imageElement.Value.Substring(0, LogXmlLongMessageLimit)}";
             }
 
-            var debugXml = CashServer.Services.ServiceFactory.Instance.Serialization.ToXml(element);
+            var debugXml = Brarovo.CashServer.Services.ServiceFactory.Instance.Serialization.ToXml(element);
 
             // Without a cash register the markup is printed as a non-fiscal report instead of a
             // receipt.

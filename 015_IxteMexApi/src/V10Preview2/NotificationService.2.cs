@@ -46,7 +46,7 @@ namespace IxteMex.Api.V10Preview2
         public IObservable<EntityChangedEventArgs<IKitchenOrder>> GetKitchenOrderChanged(bool includeExternalData = true)
         {
 			var eventPattern =
-                ServiceFactory.Instance.FrontEntities.GetObserverableFor<CashServer.Services.Data.Kitchen.IKitchenOrder>();
+                ServiceFactory.Instance.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>();
             // With external data the projected order gets its ExternalData rebuilt as a fresh
             // dictionary of ExternalDataItem, copying each entry's Data and IsPublic under the
             // same key. Without it the projection is returned as is, with no ExternalData copied.
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V10Preview2
         {
             get
             {
-                var eventPattern = Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.IFrontDeliverySettings>();
+                var eventPattern = Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IFrontDeliverySettings>();
             
                 return eventPattern.Select(e => new Data.Projector().CreateFrom(e.Entity));
             }
@@ -99,7 +99,7 @@ namespace IxteMex.Api.V10Preview2
             get 
             {
                 var eventPattern =
-                    ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRole>();
+                    ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRole>();
                 // In the server-entity notifications ObserveOn comes before Select. The projection
                 // therefore runs on the default scheduler, off the thread that raised the change,
                 // and its failures are caught by CatchToLog below.
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V10Preview2
             get 
             {
                 var eventPattern =
-                    ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITable>();
+                    ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITable>();
                 return eventPattern
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ITable>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
@@ -142,7 +142,7 @@ namespace IxteMex.Api.V10Preview2
             get 
             {
                 var eventPattern =
-                    ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITerminal>();
+                    ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITerminal>();
                 return eventPattern
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ITerminal>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
@@ -162,7 +162,7 @@ namespace IxteMex.Api.V10Preview2
             get 
             {
                 var eventPattern =
-                    ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IOrderType>();
+                    ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IOrderType>();
                 return eventPattern
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IOrderType>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
@@ -182,7 +182,7 @@ namespace IxteMex.Api.V10Preview2
 		    get
 		    {
 			    var eventPattern =
-			        ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductGroup>();
+			        ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductGroup>();
                 return eventPattern
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductGroup>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
@@ -202,7 +202,7 @@ namespace IxteMex.Api.V10Preview2
 		    get
 		    {
 			    var eventPattern =
-			        ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductCategory>();
+			        ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductCategory>();
                 return eventPattern
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductCategory>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
@@ -222,7 +222,7 @@ namespace IxteMex.Api.V10Preview2
             get
             {
                 var eventPattern =
-                    ServiceFactory.Instance.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductItemCategory>();
+                    ServiceFactory.Instance.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductItemCategory>();
                 return eventPattern
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductItemCategory>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))

@@ -81,7 +81,7 @@ namespace IxteMex.Api.V10Preview2
 			{
 				// Same pipeline, but the source is front entities rather than server entities.
 				return Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities
-					.GetObserverableFor<CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
+					.GetObserverableFor<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
 					.ObserveOn(Scheduler.Default)
 					.Select(e => new EntityChangedEventArgs<IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
 					.CatchToLog(plugin.Name, "PreliminaryOrderChanged", Log, CreateUnexpectedException)
@@ -103,7 +103,7 @@ namespace IxteMex.Api.V10Preview2
 				// Front entities of stock containers are converted into the public stock list
 				// model.
 				return Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities
-					.GetObserverableFor<CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
+					.GetObserverableFor<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
 					.ObserveOn(Scheduler.Default)
 					.Select(e => new EntityChangedEventArgs<IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
 					.CatchToLog(plugin.Name, "ProductStocksListChanged", Log, CreateUnexpectedException)

@@ -51,7 +51,7 @@ namespace IxteMex.Api.V10Preview2
                     ServiceFactory
                         .Instance
                         .ServerEntities
-                        .GetObserverableFor<CashServer.Services.Data.IMarketingSource>()
+                        .GetObserverableFor<Brarovo.CashServer.Services.Data.IMarketingSource>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<IMarketingSource>(new Projector().CreateFrom(e.Entity),
                                                                                      e.EventType.ToApi()))
@@ -83,7 +83,7 @@ namespace IxteMex.Api.V10Preview2
                     ServiceFactory
                         .Instance
                         .ServerEntities
-                        .GetObserverableFor<CashServer.Services.Data.IPaymentType>()
+                        .GetObserverableFor<Brarovo.CashServer.Services.Data.IPaymentType>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<IPaymentType>(new Projector().CreateFrom(e.Entity),
                                                                                      e.EventType.ToApi()))
@@ -111,7 +111,7 @@ namespace IxteMex.Api.V10Preview2
                     ServiceFactory
                         .Instance
                         .ServerEntities
-                        .GetObserverableFor<CashServer.Services.Data.IDonationType>()
+                        .GetObserverableFor<Brarovo.CashServer.Services.Data.IDonationType>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<IDonationType>(new Projector().CreateFrom(e.Entity),
                                                                                      e.EventType.ToApi()))
@@ -139,7 +139,7 @@ namespace IxteMex.Api.V10Preview2
                     ServiceFactory
                         .Instance
                         .ServerEntities
-                        .GetObserverableFor<CashServer.Services.Data.ITaxCategory>()
+                        .GetObserverableFor<Brarovo.CashServer.Services.Data.ITaxCategory>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<ITaxCategory>(new Projector().CreateFrom(e.Entity),
                                                                                      e.EventType.ToApi()))
@@ -169,7 +169,7 @@ namespace IxteMex.Api.V10Preview2
                     ServiceFactory
                         .Instance
                         .FrontEntities
-                        .GetObserverableFor<CashServer.Services.Data.ICafeSession>()
+                        .GetObserverableFor<Brarovo.CashServer.Services.Data.ICafeSession>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<ICafeSession>(new Projector().CreateFrom(e.Entity),
                                                                                      e.EventType.ToApi()))
@@ -197,7 +197,7 @@ namespace IxteMex.Api.V10Preview2
                     ServiceFactory
                         .Instance
                         .ServerEntities
-                        .GetObserverableFor<CashServer.Services.Data.IWaiterTeam>()
+                        .GetObserverableFor<Brarovo.CashServer.Services.Data.IWaiterTeam>()
                         .ObserveOn(Scheduler.Default)
                         .Select(e => new EntityChangedEventArgs<IWaiterTeam>(new Projector().CreateFrom(e.Entity),
                                                                                      e.EventType.ToApi()))

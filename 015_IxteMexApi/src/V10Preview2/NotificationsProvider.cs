@@ -210,7 +210,7 @@ namespace IxteMex.Api.V10Preview2 {
 		}
 
 		public IObservable<IxteMex.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => pastOrderStorned;
-		public void NotifyPastOrderStorned(CashServer.Services.Data.Orders.StornedPastOrderInfo order)
+		public void NotifyPastOrderStorned(Brarovo.CashServer.Services.Data.Orders.StornedPastOrderInfo order)
 		{
 			pastOrderStorned.OnNext(order.ToApiStornedPastOrderInfo());
 		}
@@ -256,7 +256,7 @@ namespace IxteMex.Api.V10Preview2 {
 				return CallHandlers(navigatingToPaymentScreenSubscriptions, "NavigatingToPaymentScreen", ExtensionPoints.NavigatingToPaymentScreen, baseOrder.Id, pointOfSale, token, (s, order, apiPointOfSale, operationService) => s.Handler.Invoke((order, apiPointOfSale, operationService, viewManager, contextWrapper)));
 			}
 		}
-		public void OnPaymentScreenUpdated(IBaseOrderEntity baseOrder, CashServer.Services.Api.PaymentScreenUpdatedContext context, Action<string> changeProgressBarMessage)
+		public void OnPaymentScreenUpdated(IBaseOrderEntity baseOrder, Brarovo.CashServer.Services.Api.PaymentScreenUpdatedContext context, Action<string> changeProgressBarMessage)
 		{
 
 			// The payments are projected once, before any handler runs, so every handler sees the

@@ -117,7 +117,7 @@ namespace IxteMex.Api.V10Preview2 {
                 // front are returned. ToList builds the whole list inside the guarded block; a
                 // lazy query returned to the plugin would be enumerated after shutdown may already
                 // have begun.
-                GetActiveRemovalTypes_result = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRemovalType>(x => x.IsAvailableForManualInFront)
+                GetActiveRemovalTypes_result = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRemovalType>(x => x.IsAvailableForManualInFront)
                     .AsEnumerable().Select(e => projector.CreateFrom(e)).ToList();
                 Log.Trace(string.Format("End method GetActiveRemovalTypes from plugin “{0}” with {1} items ({2})", plugin.Name, GetActiveRemovalTypes_result.Count, methodCallId));
                 return GetActiveRemovalTypes_result;
@@ -228,9 +228,9 @@ namespace IxteMex.Api.V10Preview2 {
                 throw new ArgumentNullException("product");
             // The cast throws InvalidCastException if the resolved source is not a cash server
             // product. It runs before shutdown is held off.
-            var productFront = (CashServer.Services.Data.IProduct) GetProductSource(product);
+            var productFront = (Brarovo.CashServer.Services.Data.IProduct) GetProductSource(product);
             // A price category is optional; null is passed on as null rather than resolved.
-            var priceCategoryFront = priceCategory == null ? null : (CashServer.Services.Data.IClientPriceCategory)GetPriceCategorySource(priceCategory);
+            var priceCategoryFront = priceCategory == null ? null : (Brarovo.CashServer.Services.Data.IClientPriceCategory)GetPriceCategorySource(priceCategory);
             using (PreventDisposing())
             {
                 var projector = new V10Preview2.Data.Projector();
@@ -258,8 +258,8 @@ namespace IxteMex.Api.V10Preview2 {
                     methodCallId));
             if (product == null)
                 throw new ArgumentNullException("product");
-            var productFront = (CashServer.Services.Data.IProduct) GetProductSource(product);
-            var priceCategoryFront = priceCategory == null ? null : (CashServer.Services.Data.IClientPriceCategory)GetPriceCategorySource(priceCategory);
+            var productFront = (Brarovo.CashServer.Services.Data.IProduct) GetProductSource(product);
+            var priceCategoryFront = priceCategory == null ? null : (Brarovo.CashServer.Services.Data.IClientPriceCategory)GetPriceCategorySource(priceCategory);
             using (PreventDisposing())
             {
                 var projector = new V10Preview2.Data.Projector();
@@ -292,8 +292,8 @@ namespace IxteMex.Api.V10Preview2 {
                 throw new ArgumentNullException("compoundItemTemplate");
             // The cast throws InvalidCastException if the resolved template is not a modifier
             // schema. Like the other lookups, it runs outside the guarded block.
-            var compoundItemTemplateFront = (CashServer.Services.Data.IModifierSchema) GetCompoundItemTemplateSource(compoundItemTemplate);
-            var priceCategoryFront = priceCategory == null ? null : (CashServer.Services.Data.IClientPriceCategory)GetPriceCategorySource(priceCategory);
+            var compoundItemTemplateFront = (Brarovo.CashServer.Services.Data.IModifierSchema) GetCompoundItemTemplateSource(compoundItemTemplate);
+            var priceCategoryFront = priceCategory == null ? null : (Brarovo.CashServer.Services.Data.IClientPriceCategory)GetPriceCategorySource(priceCategory);
             using (PreventDisposing())
             {
                 var projector = new V10Preview2.Data.Projector();
@@ -323,8 +323,8 @@ namespace IxteMex.Api.V10Preview2 {
                     methodCallId));
             if (compoundItemTemplate == null)
                 throw new ArgumentNullException("compoundItemTemplate");
-            var compoundItemTemplateFront = (CashServer.Services.Data.IModifierSchema) GetCompoundItemTemplateSource(compoundItemTemplate);
-            var priceCategoryFront = priceCategory == null ? null : (CashServer.Services.Data.IClientPriceCategory)GetPriceCategorySource(priceCategory);
+            var compoundItemTemplateFront = (Brarovo.CashServer.Services.Data.IModifierSchema) GetCompoundItemTemplateSource(compoundItemTemplate);
+            var priceCategoryFront = priceCategory == null ? null : (Brarovo.CashServer.Services.Data.IClientPriceCategory)GetPriceCategorySource(priceCategory);
             using (PreventDisposing())
             {
                 var projector = new V10Preview2.Data.Projector();
@@ -354,8 +354,8 @@ namespace IxteMex.Api.V10Preview2 {
                     methodCallId));
             if (compoundItemTemplate == null)
                 throw new ArgumentNullException("compoundItemTemplate");
-            var compoundItemTemplateFront = (CashServer.Services.Data.IModifierSchema) GetCompoundItemTemplateSource(compoundItemTemplate);
-            var priceCategoryFront = priceCategory == null ? null : (CashServer.Services.Data.IClientPriceCategory)GetPriceCategorySource(priceCategory);
+            var compoundItemTemplateFront = (Brarovo.CashServer.Services.Data.IModifierSchema) GetCompoundItemTemplateSource(compoundItemTemplate);
+            var priceCategoryFront = priceCategory == null ? null : (Brarovo.CashServer.Services.Data.IClientPriceCategory)GetPriceCategorySource(priceCategory);
             using (PreventDisposing())
             {
                 var projector = new V10Preview2.Data.Projector();

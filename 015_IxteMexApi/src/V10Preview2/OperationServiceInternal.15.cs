@@ -464,7 +464,7 @@ namespace IxteMex.Api.V10Preview2
     private IDisposable RegisterBuildEInvoiceOrderItemsHandler(
       Func<(IOrder, Guid?, IxteMex.Api.Data.Payments.PaymentSplitMode, IReadOnlyCollection<(Guid?, Decimal, bool)>, IReadOnlyCollection<IxteMex.Api.UI.VatInvoiceOrderItem>), IReadOnlyCollection<IxteMex.Api.UI.VatInvoiceOrderItem>> handler)
     {
-      IDisposable registration = ServiceProviderFactory.Integrations.TryRegisterBuildEInvoiceOrderItemsHandler((Func<(IBaseOrderEntity, Guid?, CashServer.Services.Data.PaymentSplitMode, IReadOnlyCollection<(Guid?, Decimal, bool)>, IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>), IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>>) (x =>
+      IDisposable registration = ServiceProviderFactory.Integrations.TryRegisterBuildEInvoiceOrderItemsHandler((Func<(IBaseOrderEntity, Guid?, Brarovo.CashServer.Services.Data.PaymentSplitMode, IReadOnlyCollection<(Guid?, Decimal, bool)>, IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>), IReadOnlyCollection<Brarovo.CashServer.Services.Data.VatInvoiceOrderItem>>) (x =>
       {
         V10Preview2.Data.Projector projector = new V10Preview2.Data.Projector();
         IOrder order = (IOrder) projector.CreateFrom(x.Item1);

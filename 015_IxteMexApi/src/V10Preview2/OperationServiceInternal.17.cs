@@ -204,16 +204,16 @@ namespace IxteMex.Api.V10Preview2 {
             // and every item untouched. Any failure of the kitchen service is rethrown as
             // ExternalOperationFailedException carrying only the message.
             try {
-                CashServer.Services.ServiceFactory.Instance.Kitchen.ComplexAddOrUpdateKitchenOrderAndItemsExternalData(
+                Brarovo.CashServer.Services.ServiceFactory.Instance.Kitchen.ComplexAddOrUpdateKitchenOrderAndItemsExternalData(
                     order.Id,
                     orderExternalData?.ToDictionary(
                         externalData => externalData.Key,
-                        externalData => new CashServer.Services.Data.ExternalDataItem(externalData.Value.IsPublic, externalData.Value.Value)),
+                        externalData => new Brarovo.CashServer.Services.Data.ExternalDataItem(externalData.Value.IsPublic, externalData.Value.Value)),
                     itemsExternalData?.ToDictionary(
                         apiItemExternalData => apiItemExternalData.Key.BaseOrderItemId,
-                        apiItemExternalData => (IDictionary<string, CashServer.Services.Data.ExternalDataItem>)apiItemExternalData.Value.ToDictionary(
+                        apiItemExternalData => (IDictionary<string, Brarovo.CashServer.Services.Data.ExternalDataItem>)apiItemExternalData.Value.ToDictionary(
                             itemExternalData => itemExternalData.Key,
-                            itemExternalData => new CashServer.Services.Data.ExternalDataItem(itemExternalData.Value.IsPublic, itemExternalData.Value.Value))));
+                            itemExternalData => new Brarovo.CashServer.Services.Data.ExternalDataItem(itemExternalData.Value.IsPublic, itemExternalData.Value.Value))));
             } catch(Exception ex) {
                 throw new ExternalOperationFailedException($"Could not update external data of the kitchen order and its items : {ex.Message}");
             }
@@ -288,7 +288,7 @@ namespace IxteMex.Api.V10Preview2 {
             // Key sets are passed on as the same objects the caller supplied; only the item map is
             // rebuilt, keyed by BaseOrderItemId.
             try {
-                CashServer.Services.ServiceFactory.Instance.Kitchen.ComplexDeleteKitchenOrderAndItemsExternalData(
+                Brarovo.CashServer.Services.ServiceFactory.Instance.Kitchen.ComplexDeleteKitchenOrderAndItemsExternalData(
                     order.Id,
                     orderExternalDataKeys,
                     itemsExternalDataKeys?.ToDictionary(
@@ -366,7 +366,7 @@ namespace IxteMex.Api.V10Preview2 {
                 .ToDictionary(x => new Data.Projector().CreateFrom(x.Key), x => x.Value);
         }
 
-        private static Dictionary<IAdditionalCurrency, decimal> GetCurrentOrFixedCurrencyRates(CashServer.Services.Data.Orders.IBaseOrder order) {
+        private static Dictionary<IAdditionalCurrency, decimal> GetCurrentOrFixedCurrencyRates(Brarovo.CashServer.Services.Data.Orders.IBaseOrder order) {
             // Which rates are returned, current or fixed, is decided by the currency rate service
             // for the given order.
             return ServiceFactory.Instance.CurrencyRates.GetCurrentOrFixedCurrencyRates(order)

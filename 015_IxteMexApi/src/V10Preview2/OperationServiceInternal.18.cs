@@ -50,13 +50,13 @@ namespace IxteMex.Api.V10Preview2
             var projector = new Projector();
             if (!includeExternalData)
             {
-                return Services.FrontEntities.GetAll<CashServer.Services.Data.Kitchen.IKitchenOrder>()
+                return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                     .Select(k => projector.CreateFrom(k)).ToList();
             }
             // External data is attached by casting the projected object, so this relies on the
             // projector returning the V10Preview2 KitchenOrder type; any other type makes the cast
             // yield null and the assignment throw.
-            return Services.FrontEntities.GetAll<CashServer.Services.Data.Kitchen.IKitchenOrder>()
+            return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                 .Select(k =>
                 {
                     var kitchenOrder = projector.CreateFrom(k);
@@ -67,15 +67,15 @@ namespace IxteMex.Api.V10Preview2
                 }).ToList();
         }
 
-        private static CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderByOrder(Api.Data.Orders.IOrder order)
+        private static Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderByOrder(Api.Data.Orders.IOrder order)
         {
             if (order == null)
                 return null;
-            var baseOrder = Services.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+            var baseOrder = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
             // Returns null when the order is null or unknown. When several kitchen orders share
             // the base order, the first one is returned.
             return baseOrder != null
-                ? Services.FrontEntities.GetAll<CashServer.Services.Data.Kitchen.IKitchenOrder>(
+                ? Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(
                         k => k.BaseOrderId == baseOrder.Id)
                     .FirstOrDefault()
                 : null;

@@ -76,7 +76,7 @@ namespace IxteMex.Api.V10Preview2 {
             Services.StopList.SetProductsAmounts(stopListItemsSource, user);
         }
 
-        private static bool IsProductSizeInStopListApplicable(CashServer.Services.Data.IProduct product, CashServer.Services.Data.IProductSize productSize)
+        private static bool IsProductSizeInStopListApplicable(Brarovo.CashServer.Services.Data.IProduct product, Brarovo.CashServer.Services.Data.IProductSize productSize)
         {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
@@ -203,7 +203,7 @@ namespace IxteMex.Api.V10Preview2 {
 
             Projector projector = new Projector();
             // The date is null when the change carries no operation info.
-            ChangedStopListItem ConvertItem(KeyValuePair<FrontBalancesKey, CashServer.Services.Data.ChangedStopListItem> o) => new ChangedStopListItem(o.Value.Amount, o.Value.OperationInfo?.Date, o.Value.Revision);
+            ChangedStopListItem ConvertItem(KeyValuePair<FrontBalancesKey, Brarovo.CashServer.Services.Data.ChangedStopListItem> o) => new ChangedStopListItem(o.Value.Amount, o.Value.OperationInfo?.Date, o.Value.Revision);
 
             // Entries are keyed by product and size, so ToDictionary throws if the service returns
             // the same pair twice in one collection.

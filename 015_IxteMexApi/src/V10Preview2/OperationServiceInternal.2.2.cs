@@ -14,7 +14,7 @@ namespace IxteMex.Api.V10Preview2
 	{
 		// Пытается получить продукт кассового сервера по его id, если он не существует,
 		// то возвращает null
-		internal CashServer.Services.Data.IProduct TryGetProductSource(IProduct product)
+		internal Brarovo.CashServer.Services.Data.IProduct TryGetProductSource(IProduct product)
 		{
 			// The argument is read with ?. before the null check, so a null argument still writes
 			// a start entry with an empty id before ArgumentNullException is thrown. Moving the
@@ -30,7 +30,7 @@ namespace IxteMex.Api.V10Preview2
 			}
 
 			// The match uses the id alone; no other property of the plugin entity is compared.
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.Id);
 
 			// A null result interpolates as an empty string, so a missing product logs nothing
 			// after "with". If TryGet itself throws, no end entry is written.
@@ -41,7 +41,7 @@ namespace IxteMex.Api.V10Preview2
 
 		// Получает продуктовую группу кассового сервера по продуктовой группе,
 		// если нет, то кидает эксепшен
-		internal CashServer.Services.Data.IProductGroup GetProductGroupSource(IProductGroup productGroup)
+		internal Brarovo.CashServer.Services.Data.IProductGroup GetProductGroupSource(IProductGroup productGroup)
 		{
 			// The start entry is written even when the lookup later throws, so a lone start entry
 			// in the log marks a failed call.
@@ -55,7 +55,7 @@ namespace IxteMex.Api.V10Preview2
 			// The ?? throw turns an unknown id into EntityNotFoundException. The exception carries
 			// the plugin interface type, not the cash server type, and the end entry and return
 			// are then skipped.
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id) ??
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(productGroup.Id) ??
 			             throw new EntityNotFoundException(productGroup.Id, typeof(IProductGroup));
 
 			Log.Trace($"End method GetProductGroup with {result}");
@@ -64,7 +64,7 @@ namespace IxteMex.Api.V10Preview2
 		}
 		// Пытается получить продуктовую группу кассового сервера по продуктовой группе,
 		// если не сущесвует, то возвращает null
-		internal CashServer.Services.Data.IProductGroup TryGetProductGroupSource(IProductGroup productGroup)
+		internal Brarovo.CashServer.Services.Data.IProductGroup TryGetProductGroupSource(IProductGroup productGroup)
 		{
 			Log.Trace($"Start method TryGetProductGroup with {productGroup?.Id}");
 
@@ -75,7 +75,7 @@ namespace IxteMex.Api.V10Preview2
 
 			// Null here means the server has no group with this id. Callers must check the result
 			// before using it.
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(productGroup.Id);
 
 			Log.Trace($"End method TryGetProductGroup with {result}");
 
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V10Preview2
 
 		// Получает категорию продуктов кассового сервера по категории продуктов,
 		// если нет, то кидает эксепшен
-		internal CashServer.Services.Data.IProductCategory GetProductCategorySource(IProductCategory productCategory)
+		internal Brarovo.CashServer.Services.Data.IProductCategory GetProductCategorySource(IProductCategory productCategory)
 		{
 			Log.Trace($"Start method GetProductCategory with {productCategory?.Id}");
 
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(productCategory));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id) ??
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(productCategory.Id) ??
 			             throw new EntityNotFoundException(productCategory.Id, typeof(IProductCategory));
 
 			Log.Trace($"End method GetProductCategory with {result}");
@@ -102,7 +102,7 @@ namespace IxteMex.Api.V10Preview2
 		}
 		// Пытается получить категорию продуктов кассового сервера по категории продуктов,
 		// если не сущесвует, то возвращает null
-		internal CashServer.Services.Data.IProductCategory TryGetProductCategorySource(IProductCategory productCategory)
+		internal Brarovo.CashServer.Services.Data.IProductCategory TryGetProductCategorySource(IProductCategory productCategory)
 		{
 			Log.Trace($"Start method TryGetProductCategory with {productCategory?.Id}");
 
@@ -111,7 +111,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(productCategory));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(productCategory.Id);
 
 			Log.Trace($"End method TryGetProductCategory with {result}");
 
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V10Preview2
 
 		// Получает категорию позиции кассового сервера по категории позиции,
 		// если нет, то кидает эксепшен
-		internal CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource(IProductItemCategory productItemCategory)
+		internal Brarovo.CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource(IProductItemCategory productItemCategory)
 		{
 			Log.Trace($"Start method GetProductItemCategory with {productItemCategory?.Id}");
 
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(productItemCategory));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id) ??
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id) ??
 			             throw new EntityNotFoundException(productItemCategory.Id, typeof(IProductItemCategory));
 
 			Log.Trace($"End method GetProductItemCategory with {result}");
@@ -138,7 +138,7 @@ namespace IxteMex.Api.V10Preview2
 		}
 		// Пытается получить категорию позиции кассового сервера по категории позиции,
 		// если не сущесвует, то возвращает null
-		internal CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource(IProductItemCategory productItemCategory)
+		internal Brarovo.CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource(IProductItemCategory productItemCategory)
 		{
 			Log.Trace($"Start method TryGetProductItemCategory with {productItemCategory?.Id}");
 
@@ -147,7 +147,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(productItemCategory));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id);
 
 			Log.Trace($"End method TryGetProductItemCategory with {result}");
 
@@ -156,7 +156,7 @@ namespace IxteMex.Api.V10Preview2
 
 		// Получает шкалу размеров кассового сервера по шкале размеров,
 		// если нет, то кидает эксепшен
-		internal CashServer.Services.Data.IProductScale GetProductScaleSource(IProductScale productScale)
+		internal Brarovo.CashServer.Services.Data.IProductScale GetProductScaleSource(IProductScale productScale)
 		{
 			Log.Trace($"Start method GetProductScale with {productScale?.Id}");
 
@@ -165,7 +165,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(productScale));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id) ??
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(productScale.Id) ??
 			             throw new EntityNotFoundException(productScale.Id, typeof(IProductScale));
 
 			Log.Trace($"End method GetProductScale with {result}");
@@ -174,7 +174,7 @@ namespace IxteMex.Api.V10Preview2
 		}
 		// Пытается получить шкалу размеров кассового сервера по шкале размеров,
 		// если не сущесвует, то возвращает null
-		internal CashServer.Services.Data.IProductScale TryGetProductScaleSource(IProductScale productScale)
+		internal Brarovo.CashServer.Services.Data.IProductScale TryGetProductScaleSource(IProductScale productScale)
 		{
 			Log.Trace($"Start method TryGetProductScale with {productScale?.Id}");
 
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(productScale));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(productScale.Id);
 
 			Log.Trace($"End method TryGetProductScale with {result}");
 
@@ -192,7 +192,7 @@ namespace IxteMex.Api.V10Preview2
 
 		// Получает единицу измерения кассового сервера по единице измерения,
 		// если нет, то кидает эксепшен
-		internal CashServer.Services.Data.IMeasuringUnit GetMeasuringUnitSource(IMeasuringUnit measuringUnit)
+		internal Brarovo.CashServer.Services.Data.IMeasuringUnit GetMeasuringUnitSource(IMeasuringUnit measuringUnit)
 		{
 			Log.Trace($"Start method GetMeasuringUnit with {measuringUnit?.Id}");
 
@@ -201,7 +201,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(measuringUnit));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id) ??
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id) ??
 			             throw new EntityNotFoundException(measuringUnit.Id, typeof(IMeasuringUnit));
 
 			Log.Trace($"End method GetMeasuringUnit with {result}");
@@ -210,7 +210,7 @@ namespace IxteMex.Api.V10Preview2
 		}
 		// Пытается получить единицу измерения кассового сервера по единице измерения,
 		// если не сущесвует, то возвращает null
-		internal CashServer.Services.Data.IMeasuringUnit TryGetMeasuringUnitSource(IMeasuringUnit measuringUnit)
+		internal Brarovo.CashServer.Services.Data.IMeasuringUnit TryGetMeasuringUnitSource(IMeasuringUnit measuringUnit)
 		{
 			Log.Trace($"Start method TryGetMeasuringUnit with {measuringUnit?.Id}");
 
@@ -219,7 +219,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(measuringUnit));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id);
 
 			Log.Trace($"End method TryGetMeasuringUnit with {result}");
 
@@ -228,7 +228,7 @@ namespace IxteMex.Api.V10Preview2
 
 		// Получает размер продукта кассового сервера по размеру продукта,
 		// если нет, то кидает эксепшен
-		internal CashServer.Services.Data.IProductSize GetProductSizeSource(IProductSize productSize)
+		internal Brarovo.CashServer.Services.Data.IProductSize GetProductSizeSource(IProductSize productSize)
 		{
 			Log.Trace($"Start method GetProductSize with {productSize?.Id}");
 
@@ -237,7 +237,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(productSize));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id) ??
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(productSize.Id) ??
 			             throw new EntityNotFoundException(productSize.Id, typeof(IProductSize));
 
 			Log.Trace($"End method GetProductSize with {result}");
@@ -246,7 +246,7 @@ namespace IxteMex.Api.V10Preview2
 		}
 		// Пытается получить размер продукта кассового сервера по размеру продукта,
 		// если не сущесвует, то возвращает null
-		internal CashServer.Services.Data.IProductSize TryGetProductSizeSource(IProductSize productSize)
+		internal Brarovo.CashServer.Services.Data.IProductSize TryGetProductSizeSource(IProductSize productSize)
 		{
 			Log.Trace($"Start method TryGetProductSize with {productSize?.Id}");
 
@@ -255,7 +255,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(productSize));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(productSize.Id);
 
 			Log.Trace($"End method TryGetProductSize with {result}");
 
@@ -264,7 +264,7 @@ namespace IxteMex.Api.V10Preview2
 
 		// Получает метку продукта кассового сервера по метке продукта,
 		// если нет, то кидает эксепшен
-		internal CashServer.Services.Data.IProductTag GetProductTagSource(IProductTag productTag)
+		internal Brarovo.CashServer.Services.Data.IProductTag GetProductTagSource(IProductTag productTag)
 		{
 			Log.Trace($"Start method GetProductTag with {productTag?.Id}");
 
@@ -273,7 +273,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(productTag));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id) ??
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(productTag.Id) ??
 			             throw new EntityNotFoundException(productTag.Id, typeof(IProductTag));
 
 			Log.Trace($"End method GetProductTag with {result}");
@@ -282,7 +282,7 @@ namespace IxteMex.Api.V10Preview2
 		}
 		// Пытается получить метку продукта кассового сервера по метке продукта,
 		// если не сущесвует, то возвращает null
-		internal CashServer.Services.Data.IProductTag TryGetProductTagSource(IProductTag productTag)
+		internal Brarovo.CashServer.Services.Data.IProductTag TryGetProductTagSource(IProductTag productTag)
 		{
 			Log.Trace($"Start method TryGetProductTag with {productTag?.Id}");
 
@@ -291,7 +291,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(productTag));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(productTag.Id);
 
 			Log.Trace($"End method TryGetProductTag with {result}");
 
@@ -300,7 +300,7 @@ namespace IxteMex.Api.V10Preview2
 
 		// Получает группу меток продуктов кассового сервера по группе меток продуктов,
 		// если нет, то кидает эксепшен
-		internal CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(IProductTagGroup productTagGroup)
+		internal Brarovo.CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(IProductTagGroup productTagGroup)
 		{
 			Log.Trace($"Start method GetProductTagGroup with {productTagGroup?.Id}");
 
@@ -309,7 +309,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(productTagGroup));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id) ??
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id) ??
 			             throw new EntityNotFoundException(productTagGroup.Id, typeof(IProductTagGroup));
 
 			Log.Trace($"End method GetProductTagGroup with {result}");
@@ -318,7 +318,7 @@ namespace IxteMex.Api.V10Preview2
 		}
 		// Пытается получить группу меток продуктов кассового сервера по группе меток продуктов,
 		// если не сущесвует, то возвращает null
-		internal CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(IProductTagGroup productTagGroup)
+		internal Brarovo.CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(IProductTagGroup productTagGroup)
 		{
 			Log.Trace($"Start method TryGetProductTagGroup with {productTagGroup?.Id}");
 
@@ -327,7 +327,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(productTagGroup));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
 
 			Log.Trace($"End method TryGetProductTagGroup with {result}");
 
@@ -336,7 +336,7 @@ namespace IxteMex.Api.V10Preview2
 
 		// Получает тип составного блюда кассового сервера по типу составного блюда,
 		// если нет, то кидает эксепшен
-		internal CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource(ICompoundItemTemplate compoundItemTemplate)
+		internal Brarovo.CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource(ICompoundItemTemplate compoundItemTemplate)
 		{
 			Log.Trace($"Start method GetCompoundItemTemplate with {compoundItemTemplate?.Id}");
 
@@ -348,7 +348,7 @@ namespace IxteMex.Api.V10Preview2
 			// The plugin's compound item template maps to the server's IModifierSchema under the
 			// same id. The exception still names ICompoundItemTemplate, so callers see the
 			// plugin-side type.
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id) ??
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id) ??
 			             throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(ICompoundItemTemplate));
 
 			Log.Trace($"End method GetCompoundItemTemplate with {result}");
@@ -357,7 +357,7 @@ namespace IxteMex.Api.V10Preview2
 		}
 		// Пытается получить тип составного блюда кассового сервера по типу составного блюда,
 		// если не сущесвует, то возвращает null
-		internal CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource(ICompoundItemTemplate compoundItemTemplate)
+		internal Brarovo.CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource(ICompoundItemTemplate compoundItemTemplate)
 		{
 			Log.Trace($"Start method TryGetCompoundItemTemplate with {compoundItemTemplate?.Id}");
 
@@ -368,7 +368,7 @@ namespace IxteMex.Api.V10Preview2
 
 			// Same id mapping to IModifierSchema as the strict variant. The result is null when no
 			// schema has this id.
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
 
 			Log.Trace($"End method TryGetCompoundItemTemplate with {result}");
 
@@ -377,7 +377,7 @@ namespace IxteMex.Api.V10Preview2
 
 		// Получает тип удаления кассового сервера по типу удаления,
 		// если нет, то кидает эксепшен
-		internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IRemovalType removalType)
+		internal Brarovo.CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IRemovalType removalType)
 		{
 			Log.Trace($"Start method GetRemovalType with {removalType?.Id}");
 
@@ -386,7 +386,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(removalType));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id) ??
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id) ??
 			             throw new EntityNotFoundException(removalType.Id, typeof(IRemovalType));
 
 			Log.Trace($"End method GetRemovalType with {result}");
@@ -395,7 +395,7 @@ namespace IxteMex.Api.V10Preview2
 		}
 		// Пытается получить тип удаления кассового сервера по типу удаления,
 		// если не сущесвует, то возвращает null
-		internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IRemovalType removalType)
+		internal Brarovo.CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IRemovalType removalType)
 		{
 			Log.Trace($"Start method TryGetRemovalType with {removalType?.Id}");
 
@@ -404,7 +404,7 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException(nameof(removalType));
 			}
 
-			var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
+			var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id);
 
 			Log.Trace($"End method TryGetRemovalType with {result}");
 
@@ -412,7 +412,7 @@ namespace IxteMex.Api.V10Preview2
 		}
 
 		// Получает заказ по заказу, если его нет, то падает
-		internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(IOrder order)
+		internal Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(IOrder order)
 		{
 			// This class gives orders only the strict form, so an unknown order id always throws
 			// rather than returning null.
@@ -425,7 +425,7 @@ namespace IxteMex.Api.V10Preview2
 
 			// Orders come from FrontEntities, while every other entity here comes from
 			// ServerEntities. Keep each kind on its own store when adding lookups.
-			var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id) ??
+			var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id) ??
 			             throw new EntityNotFoundException(order.Id, typeof(IOrder));
 
 			Log.Trace($"End method GetOrder with {result}");

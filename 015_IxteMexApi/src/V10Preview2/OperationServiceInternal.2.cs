@@ -8,14 +8,14 @@ namespace IxteMex.Api.V10Preview2
 	using AdvancedRpcLib;
 
 	using CashServer.Services;
-	using CashServer.Services.Data;
-	using CashServer.Services.Data.AgentTasks;
-	using CashServer.Services.Data.Deliveries;
-	using CashServer.Services.Data.Device;
-	using CashServer.Services.Data.FrontAgentMessages;
-	using CashServer.Services.Data.LockInfo;
-	using CashServer.Services.Data.Orders;
-	using CashServer.Services.Data.Visits;
+	using Brarovo.CashServer.Services.Data;
+	using Brarovo.CashServer.Services.Data.AgentTasks;
+	using Brarovo.CashServer.Services.Data.Deliveries;
+	using Brarovo.CashServer.Services.Data.Device;
+	using Brarovo.CashServer.Services.Data.FrontAgentMessages;
+	using Brarovo.CashServer.Services.Data.LockInfo;
+	using Brarovo.CashServer.Services.Data.Orders;
+	using Brarovo.CashServer.Services.Data.Visits;
 
 	using Common;
 	using Common.Extensions;
@@ -92,6 +92,12 @@ namespace IxteMex.Api.V10Preview2
 	using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsTask;
 	using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask;
 	using QueryInfoResult = IxteMex.Api.Data.Device.Results.QueryInfoResult;
+	using CashRegisterStatus = IxteMex.Api.Data.Device.Results.CashRegisterStatus;
+	using DirectIoResult = IxteMex.Api.Data.Device.Results.DirectIoResult;
+	using FiscalTagsResult = IxteMex.Api.Data.Device.Results.FiscalTagsResult;
+	using AutosearchDeviceSettingsResult = IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult;
+	using ConfigureDeviceSettingsResult = IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult;
+	using CheckFfd12MarkingResult = IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
 
 	internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
@@ -110,7 +116,7 @@ namespace IxteMex.Api.V10Preview2
 			// The call counts as successful only when the result reports success and also has the
 			// expected concrete type. Otherwise the failure details from the result go into the
 			// exception.
-			if (result.Success && result is CashServer.Services.Data.Device.CashRegisterStatus status)
+			if (result.Success && result is Brarovo.CashServer.Services.Data.Device.CashRegisterStatus status)
 			{
 				return status.ConvertToApi();
 			}
@@ -139,7 +145,7 @@ namespace IxteMex.Api.V10Preview2
 			var brarovoTask = task.ConvertToBrarovo(cashRegister.Id);
 			var result = Services.CashRegister.DirectIo(cashRegister, brarovoTask, user);
 
-			if (result.Success && result is CashServer.Services.Data.AgentTasks.DirectIoResult ioresult)
+			if (result.Success && result is Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult ioresult)
 			{
 				return ioresult.ConvertToApi();
 			}
@@ -153,7 +159,7 @@ namespace IxteMex.Api.V10Preview2
 
 			var result = Services.CashRegister.GetDocumentFiscalTags(cashRegister, task.ConvertToBrarovo(cashRegister.Id, user), user);
 
-			if (result.Success && result is CashServer.Services.Data.AgentTasks.FiscalTagsResult ftresult)
+			if (result.Success && result is Brarovo.CashServer.Services.Data.AgentTasks.FiscalTagsResult ftresult)
 			{
 				return ftresult.ConvertToApi();
 			}
@@ -167,7 +173,7 @@ namespace IxteMex.Api.V10Preview2
 
 			var task = new AutosearchDeviceSettingsTask(cashRegister.Id, user);
 			var result = Services.CashRegister.AutosearchSettings(cashRegister, task, user);
-			if (result.Success && result is CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsResult autosearchResult)
+			if (result.Success && result is Brarovo.CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsResult autosearchResult)
 			{
 				return autosearchResult.ConvertToApi();
 			}
@@ -183,7 +189,7 @@ namespace IxteMex.Api.V10Preview2
 
 			var task = new ConfigureDeviceSettingsTask(cashRegister.Id, user, devicesettings);
 			var result = Services.CashRegister.ConfigureSettings(cashRegister, task, user);
-			if (result.Success && result is CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsResult configureResult)
+			if (result.Success && result is Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsResult configureResult)
 			{
 				return configureResult.ConvertToApi();
 			}
@@ -230,7 +236,7 @@ namespace IxteMex.Api.V10Preview2
 				var brarovoTask = new CheckFfd12MarkingTask(cashRegister.Id, user, chequeSale.ConvertToBrarovo());
 				var result = Services.CashRegister.CheckFfd12Marking(cashRegister, brarovoTask, user);
 
-				if(result.Success && result is CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult ffd1p2result)
+				if(result.Success && result is Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult ffd1p2result)
 				{
 					return ffd1p2result.ConvertToApi();
 				}
@@ -377,9 +383,9 @@ namespace IxteMex.Api.V10Preview2
 			if (terminal == null)
 				throw new ArgumentNullException(nameof(terminal));
 
-			var agent = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<IAgent>(terminal.AgentId);
+			var agent = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<IAgent>(terminal.AgentId);
 			// Returns null when the terminal's agent is not found, rather than throwing.
-			return agent != null ? CashServer.Services.ServiceFactory.Instance.Networking.GetAgentAddress(agent) : null;
+			return agent != null ? Brarovo.CashServer.Services.ServiceFactory.Instance.Networking.GetAgentAddress(agent) : null;
 		}
 
 		private static IFrontCorporatedProperties GetHostRestaurant() => Services.Config.CorporatedProps;

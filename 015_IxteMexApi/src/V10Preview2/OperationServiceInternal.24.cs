@@ -234,7 +234,7 @@ namespace IxteMex.Api.V10Preview2 {
 			if (isTraceEnabled) {
 				Log.Trace(string.Format("Start method TryGetUserById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, callId));
 			}
-            CashServer.Services.Data.IUser source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(id);
+            Brarovo.CashServer.Services.Data.IUser source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(id);
             // The server record is projected into a fresh API object for the plugin. The source
             // object itself is never handed out.
             Api.Data.Security.IUser result = new Data.Projector().CreateFrom(source);
@@ -262,7 +262,7 @@ namespace IxteMex.Api.V10Preview2 {
 				Log.Trace(string.Format("Start method TryGetRoleById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, callId));
 			}
             // Roles are read from ServerEntities, in the same way as users.
-            CashServer.Services.Data.IRole source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(id);
+            Brarovo.CashServer.Services.Data.IRole source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(id);
             Api.Data.Security.IRole result = new Data.Projector().CreateFrom(source);
 			if (isTraceEnabled) {
 				Log.Trace(string.Format("End method TryGetRoleById from plugin “{0}” with {1} ({2})", plugin.Name, result, callId));
@@ -284,7 +284,7 @@ namespace IxteMex.Api.V10Preview2 {
 			}
             // Tables are looked up in ServerEntities by the raw id. No existence check is made
             // before the projection.
-            CashServer.Services.Data.ITable source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(id);
+            Brarovo.CashServer.Services.Data.ITable source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(id);
             Api.Data.Organization.Sections.ITable result = new Data.Projector().CreateFrom(source);
 			if (isTraceEnabled) {
 				Log.Trace(string.Format("End method TryGetTableById from plugin “{0}” with {1} ({2})", plugin.Name, result, callId));
@@ -305,7 +305,7 @@ namespace IxteMex.Api.V10Preview2 {
 				Log.Trace(string.Format("Start method TryGetRestaurantSectionById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, callId));
 			}
             // Hall sections are looked up in ServerEntities through IRestaurantSection.
-            CashServer.Services.Data.IRestaurantSection source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(id);
+            Brarovo.CashServer.Services.Data.IRestaurantSection source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(id);
             Api.Data.Organization.Sections.IRestaurantSection result = new Data.Projector().CreateFrom(source);
 			if (isTraceEnabled) {
 				Log.Trace(string.Format("End method TryGetRestaurantSectionById from plugin “{0}” with {1} ({2})", plugin.Name, result, callId));
@@ -327,7 +327,7 @@ namespace IxteMex.Api.V10Preview2 {
 			}
             // The internal type is IGroup, while the plugin sees ITerminalsGroup. Both names refer
             // to the same record id.
-            CashServer.Services.Data.IGroup source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(id);
+            Brarovo.CashServer.Services.Data.IGroup source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(id);
             Api.Data.Organization.ITerminalsGroup result = new Data.Projector().CreateFrom(source);
 			if (isTraceEnabled) {
 				Log.Trace(string.Format("End method TryGetTerminalsGroupById from plugin “{0}” with {1} ({2})", plugin.Name, result, callId));

@@ -228,7 +228,7 @@ namespace IxteMex.Api.V10Preview2 {
 				var projector = new Projector();
 				// Deleted combo definitions are excluded. The list is materialized before the
 				// guard ends, and when no definitions exist it is returned empty rather than null.
-				var result = Services.EntitiesManager.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IComboDefinition>().AsEnumerable().Select(e => projector.CreateFrom(e)).ToList();
+				var result = Services.EntitiesManager.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IComboDefinition>().AsEnumerable().Select(e => projector.CreateFrom(e)).ToList();
 				Log.Trace($"End method {nameof(IOperationServiceInternal.GetComboDefinitions)} from plugin “{plugin.Name}” with {result.Count} items ({callGuid})");
 				return result;
 			}

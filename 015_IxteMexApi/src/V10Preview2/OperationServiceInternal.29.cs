@@ -205,7 +205,7 @@ namespace IxteMex.Api.V10Preview2
 			// whose Parent is this group, so the cost grows with the whole group table. The
 			// comparison is by reference, so it relies on the same source instance being returned
 			// for the same group.
-			var returnValue = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>().Where(subGroup => subGroup.Parent == source).OrderBy(subGroup => subGroup.Position).ThenBy(subGroup => subGroup.Name).Select(e => projector.CreateFrom(e)).ToList();
+			var returnValue = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>().Where(subGroup => subGroup.Parent == source).OrderBy(subGroup => subGroup.Position).ThenBy(subGroup => subGroup.Name).Select(e => projector.CreateFrom(e)).ToList();
 
             if (isLoggingEnabled)
                 OperationServiceInternal.Log.Trace(String.Format("End method GetChildGroupsByProductGroup from plugin “{0}” with {1} items ({2})", plugin.Name, returnValue.Count, methodCallId));
@@ -233,7 +233,7 @@ namespace IxteMex.Api.V10Preview2
 			var projector = new Projector();
 			// Same query as the non-Try version; null is returned only when the group itself
 			// cannot be resolved.
-			var returnValue = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>().Where(subGroup => subGroup.Parent == source).OrderBy(subGroup => subGroup.Position).ThenBy(subGroup => subGroup.Name).Select(e => projector.CreateFrom(e)).ToList();
+			var returnValue = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>().Where(subGroup => subGroup.Parent == source).OrderBy(subGroup => subGroup.Position).ThenBy(subGroup => subGroup.Name).Select(e => projector.CreateFrom(e)).ToList();
 
             if (isLoggingEnabled)
                 OperationServiceInternal.Log.Trace(String.Format("End method TryGetChildGroupsByProductGroup from plugin “{0}” with {1} items ({2})", plugin.Name, returnValue.Count, methodCallId));

@@ -81,7 +81,7 @@ namespace IxteMex.Api.V10Preview2
         /// are read from FrontEntities. A new method must use the store that holds its kind of
         /// entity, or every lookup misses.
         /// </summary>
-        internal CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
+        internal Brarovo.CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
             Log.Trace("Start method GetCookingPlaceType with " + cookingPlaceType?.Id);
             if (cookingPlaceType == null)
@@ -89,7 +89,7 @@ namespace IxteMex.Api.V10Preview2
             // The fully qualified names matter here, because both namespaces declare an
             // ICookingPlaceType. The generic argument must be the CashServer one and the exception
             // type must be the IxteMex.Api one.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id)
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id)
                      ?? throw new EntityNotFoundException(cookingPlaceType.Id, typeof(IxteMex.Api.Data.Orders.ICookingPlaceType));
             Log.Trace("End method GetCookingPlaceType with " + result?.ToString());
             return result;
@@ -98,13 +98,13 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Returns null for an unknown id. Only a null argument throws.
         /// </summary>
-        internal CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
+        internal Brarovo.CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
             Log.Trace("Start method TryGetCookingPlaceType with " + cookingPlaceType?.Id);
             if (cookingPlaceType == null)
             { throw new ArgumentNullException("cookingPlaceType"); }
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
             Log.Trace("End method TryGetCookingPlaceType with " + result?.ToString());
             return result;
         }
@@ -279,7 +279,7 @@ namespace IxteMex.Api.V10Preview2
 
         /// <summary>
         /// Reserves are read from FrontEntities as IReserveEntity, which the using alias takes from
-        /// CashServer.Services.Data.
+        /// Brarovo.CashServer.Services.Data.
         /// </summary>
         internal IReserveEntity GetReserveSource(IReserve reserve)
         {
@@ -309,12 +309,12 @@ namespace IxteMex.Api.V10Preview2
         /// The unqualified IRegion is the parameter type from the IxteMex.Api namespaces. The return
         /// type is qualified to the CashServer one.
         /// </summary>
-        internal CashServer.Services.Data.IRegion GetRegionSource(IRegion region)
+        internal Brarovo.CashServer.Services.Data.IRegion GetRegionSource(IRegion region)
         {
             Log.Trace("Start method GetRegion with " + region?.Id);
             if (region == null)
             { throw new ArgumentNullException("region"); }
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(region.Id)
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(region.Id)
                          ?? throw new EntityNotFoundException(region.Id, typeof(IRegion));
             Log.Trace("End method GetRegion with " + result?.ToString());
             return result;
@@ -323,12 +323,12 @@ namespace IxteMex.Api.V10Preview2
         /// <summary>
         /// Nullable-result variant of GetRegionSource.
         /// </summary>
-        internal CashServer.Services.Data.IRegion TryGetRegionSource(IRegion region)
+        internal Brarovo.CashServer.Services.Data.IRegion TryGetRegionSource(IRegion region)
         {
             Log.Trace("Start method TryGetRegion with " + region?.Id);
             if (region == null)
             { throw new ArgumentNullException("region"); }
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(region.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(region.Id);
             Log.Trace("End method TryGetRegion with " + result?.ToString());
             return result;
         }

@@ -48,13 +48,13 @@ namespace IxteMex.Api.V10Preview2
 			// The plugin-facing order is mapped to its CashServer counterpart before
 			// PreventDisposing is entered, so a failure in that mapping leaves the block without
 			// ever entering the guard.
-			CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
+			Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
 
 			using (PreventDisposing())
 			{
 				// The acting user is resolved from credentials inside the guard, and only after
 				// both arguments have passed their null checks.
-				CashServer.Services.Data.IUser user = GetUser(credentials);
+				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
 
 				Log.DebugFormat("Plugin “{0}” is calling SetKitchenOrderProcessingStatus operation", plugin.Name);
 				SetKitchenOrderProcessingStatus(user, orderSource, newStatus);
@@ -117,7 +117,7 @@ namespace IxteMex.Api.V10Preview2
 
 			using (PreventDisposing())
 			{
-				CashServer.Services.Data.IUser user = GetUser(credentials);
+				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
 
 				Log.DebugFormat("Plugin “{0}” is calling SetKitchenOrderProcessingStatus operation", plugin.Name);
 				SetKitchenOrderProcessingStatus(user, kitchenOrderId, newStatus);
@@ -156,7 +156,7 @@ namespace IxteMex.Api.V10Preview2
 
 			// The order is mapped outside the guard, after all list checks, so a null list is
 			// rejected before any mapping happens.
-			CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
+			Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
 
 			using (PreventDisposing())
 			{
@@ -199,11 +199,11 @@ namespace IxteMex.Api.V10Preview2
 			if (separateModifiers == null)
 				throw new ArgumentNullException("separateModifiers");
 
-			CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
+			Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = GetKitchenOrderSource(order);
 
 			using (PreventDisposing())
 			{
-				CashServer.Services.Data.IUser user = GetUser(credentials);
+				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
 
 				Log.DebugFormat("Plugin “{0}” is calling ChangeKitchenOrderItemsProcessingStatus operation", plugin.Name);
 				bool result = ChangeKitchenOrderItemsProcessingStatus(user, orderSource, cookingItems, separateModifiers, newStatus);
@@ -275,7 +275,7 @@ namespace IxteMex.Api.V10Preview2
 
 			using (PreventDisposing())
 			{
-				CashServer.Services.Data.IUser user = GetUser(credentials);
+				Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
 
 				Log.DebugFormat("Plugin “{0}” is calling ChangeKitchenOrderItemsProcessingStatus operation", plugin.Name);
 				bool result = ChangeKitchenOrderItemsProcessingStatus(user, kitchenOrderId, cookingItems, separateModifiers, newStatus);
@@ -308,7 +308,7 @@ namespace IxteMex.Api.V10Preview2
 
 			// The section is mapped to its CashServer counterpart after the null check and before
 			// the guard.
-			CashServer.Services.Data.IRestaurantSection restaurantSectionSource = GetRestaurantSectionSource(restaurantSection);
+			Brarovo.CashServer.Services.Data.IRestaurantSection restaurantSectionSource = GetRestaurantSectionSource(restaurantSection);
 
 			using (PreventDisposing())
 			{
@@ -344,14 +344,14 @@ namespace IxteMex.Api.V10Preview2
 
 			// A null role or user is passed on as null instead of being rejected. Only non-null
 			// values are mapped to their CashServer counterparts.
-			CashServer.Services.Data.IRole roleSource = role != null ? GetRoleSource(role) : null;
-			CashServer.Services.Data.IUser userSource = user != null ? GetUserSource(user) : null;
+			Brarovo.CashServer.Services.Data.IRole roleSource = role != null ? GetRoleSource(role) : null;
+			Brarovo.CashServer.Services.Data.IUser userSource = user != null ? GetUserSource(user) : null;
 
 			using (PreventDisposing())
 			{
 				// actingUser is the one performing the call. userSource, which may be null, is the
 				// one the session is opened for, so keep the two apart.
-				CashServer.Services.Data.IUser actingUser = GetUser(credentials);
+				Brarovo.CashServer.Services.Data.IUser actingUser = GetUser(credentials);
 
 				Log.DebugFormat("Plugin “{0}” is calling OpenPersonalSession operation", plugin.Name);
 				var result = OpenPersonalSession(actingUser, roleSource, userSource);
@@ -383,11 +383,11 @@ namespace IxteMex.Api.V10Preview2
 				throw new ArgumentNullException("credentials");
 
 			// A null user is passed through as null, the same way as in OpenPersonalSession.
-			CashServer.Services.Data.IUser userSource = user != null ? GetUserSource(user) : null;
+			Brarovo.CashServer.Services.Data.IUser userSource = user != null ? GetUserSource(user) : null;
 
 			using (PreventDisposing())
 			{
-				CashServer.Services.Data.IUser actingUser = GetUser(credentials);
+				Brarovo.CashServer.Services.Data.IUser actingUser = GetUser(credentials);
 
 				Log.DebugFormat("Plugin “{0}” is calling ClosePersonalSession operation", plugin.Name);
 				var result = ClosePersonalSession(actingUser, userSource);

@@ -324,7 +324,7 @@ namespace IxteMex.Api.V10Preview2
 
             // The plugin-side delivery order is resolved to its server entity before the
             // PreventDisposing scope, so a failed lookup throws without entering it.
-            CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource = GetDeliveryOrderSource(deliveryOrder);
+            Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource = GetDeliveryOrderSource(deliveryOrder);
 
             using (PreventDisposing())
             {
@@ -417,7 +417,7 @@ namespace IxteMex.Api.V10Preview2
 
             // As with delivery orders, the plugin's kitchen order is mapped to the server's
             // kitchen order before the scope is entered.
-            CashServer.Services.Data.Kitchen.IKitchenOrder kitchenOrderSource = GetKitchenOrderSource(kitchenOrder);
+            Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder kitchenOrderSource = GetKitchenOrderSource(kitchenOrder);
 
             using (PreventDisposing())
             {
@@ -483,7 +483,7 @@ namespace IxteMex.Api.V10Preview2
 
             // The plugin user is mapped to the server user outside the PreventDisposing scope, so
             // a mapping failure throws before the scope is entered.
-            CashServer.Services.Data.IUser userSource = GetUserSource(user);
+            Brarovo.CashServer.Services.Data.IUser userSource = GetUserSource(user);
 
             using (PreventDisposing())
             {
@@ -524,10 +524,10 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(permissionCode));
             }
 
-            CashServer.Services.Data.IUser userSource = GetUserSource(user);
+            Brarovo.CashServer.Services.Data.IUser userSource = GetUserSource(user);
             // Role is optional: a null role is passed as null to the check instead of being
             // resolved.
-            CashServer.Services.Data.IRole roleSource = role != null ? GetRoleSource(role) : null;
+            Brarovo.CashServer.Services.Data.IRole roleSource = role != null ? GetRoleSource(role) : null;
 
             using (PreventDisposing())
             {
@@ -570,10 +570,10 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(permissionCodes));
             }
 
-            CashServer.Services.Data.IUser userSource = GetUserSource(user);
+            Brarovo.CashServer.Services.Data.IUser userSource = GetUserSource(user);
             // The optional role follows the same rule as in CheckPermission: resolved only when
             // given, otherwise null.
-            CashServer.Services.Data.IRole roleSource = role != null ? GetRoleSource(role) : null;
+            Brarovo.CashServer.Services.Data.IRole roleSource = role != null ? GetRoleSource(role) : null;
 
             using (PreventDisposing())
             {

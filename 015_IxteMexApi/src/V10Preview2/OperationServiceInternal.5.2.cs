@@ -42,7 +42,7 @@ namespace IxteMex.Api.V10Preview2
 
             // Printing devices come from ServerEntities. Cafe sessions and documents come from
             // FrontEntities, so a new lookup must use the store its entity lives in.
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPrintingDevice>(printingDeviceInfo.Id);
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPrintingDevice>(printingDeviceInfo.Id);
             Log.Trace("End method TryGetPrintingDeviceInfo with " + res);
 
             return res;
@@ -52,7 +52,7 @@ namespace IxteMex.Api.V10Preview2
         /// Strict counterpart of TryGetCafeSessionSource. It uses the same FrontEntities store, but
         /// a missing session raises EntityNotFoundException instead of returning null.
         /// </summary>
-        internal CashServer.Services.Data.ICafeSession GetCafeSessionSource(IxteMex.Api.Data.Device.ICafeSession cafeSession)
+        internal Brarovo.CashServer.Services.Data.ICafeSession GetCafeSessionSource(IxteMex.Api.Data.Device.ICafeSession cafeSession)
         {
             Log.Trace("Start method GetCafeSession with " + cafeSession?.Id);
 
@@ -63,7 +63,7 @@ namespace IxteMex.Api.V10Preview2
 
             // The exception names the public ICafeSession type, not the internal one, so callers
             // see the entity in API terms.
-            var res = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ICafeSession>(cafeSession.Id)
+            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(cafeSession.Id)
                 ?? throw new EntityNotFoundException(cafeSession.Id, typeof(IxteMex.Api.Data.Device.ICafeSession));
             Log.Trace("End method GetCafeSession with " + res);
 
@@ -74,7 +74,7 @@ namespace IxteMex.Api.V10Preview2
         /// Returns null for an unknown session id. A null argument still throws, so null here
         /// always means the id was not found.
         /// </summary>
-        internal CashServer.Services.Data.ICafeSession TryGetCafeSessionSource(IxteMex.Api.Data.Device.ICafeSession cafeSession)
+        internal Brarovo.CashServer.Services.Data.ICafeSession TryGetCafeSessionSource(IxteMex.Api.Data.Device.ICafeSession cafeSession)
         {
             Log.Trace("Start method TryGetCafeSession with " + cafeSession?.Id);
 
@@ -83,7 +83,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(cafeSession));
             }
 
-            var res = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ICafeSession>(cafeSession.Id);
+            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(cafeSession.Id);
             Log.Trace("End method TryGetCafeSession with " + res);
 
             return res;
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V10Preview2
         /// Strict lookup in ServerEntities. Any change of store or type must be repeated in
         /// TryGetOuterEconomicActivityNomenclatureCodeSource so the pair keeps agreeing.
         /// </summary>
-        internal CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode GetOuterEconomicActivityNomenclatureCodeSource(
+        internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode GetOuterEconomicActivityNomenclatureCodeSource(
             IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
         {
             Log.Trace("Start method GetOuterEconomicActivityNomenclatureCode with " + outerEconomicActivityNomenclatureCode?.Id);
@@ -105,14 +105,14 @@ namespace IxteMex.Api.V10Preview2
 
             // Throws with the public interface type, so the message matches what the plug-in
             // passed in.
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id)
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id)
                 ?? throw new EntityNotFoundException(outerEconomicActivityNomenclatureCode.Id, typeof(IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode));
             Log.Trace("End method GetOuterEconomicActivityNomenclatureCode with " + res);
 
             return res;
         }
 
-        internal CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
+        internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
         {
             Log.Trace("Start method TryGetOuterEconomicActivityNomenclatureCode with " + outerEconomicActivityNomenclatureCode?.Id);
 
@@ -121,7 +121,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(outerEconomicActivityNomenclatureCode));
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id);
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id);
             Log.Trace("End method TryGetOuterEconomicActivityNomenclatureCode with " + res);
 
             return res;
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V10Preview2
         /// Strict form of TryGetWaiterTeamSource. A missing team throws EntityNotFoundException
         /// with the public IWaiterTeam type.
         /// </summary>
-        internal CashServer.Services.Data.IWaiterTeam GetWaiterTeamSource(IxteMex.Api.Data.Device.IWaiterTeam waiterTeam)
+        internal Brarovo.CashServer.Services.Data.IWaiterTeam GetWaiterTeamSource(IxteMex.Api.Data.Device.IWaiterTeam waiterTeam)
         {
             Log.Trace("Start method GetWaiterTeam with " + waiterTeam?.Id);
 
@@ -140,13 +140,13 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(waiterTeam));
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id) ?? throw new EntityNotFoundException(waiterTeam.Id, typeof(IxteMex.Api.Data.Device.IWaiterTeam));
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id) ?? throw new EntityNotFoundException(waiterTeam.Id, typeof(IxteMex.Api.Data.Device.IWaiterTeam));
             Log.Trace("End method GetWaiterTeam with " + res);
 
             return res;
         }
 
-        internal CashServer.Services.Data.IWaiterTeam TryGetWaiterTeamSource(IxteMex.Api.Data.Device.IWaiterTeam waiterTeam)
+        internal Brarovo.CashServer.Services.Data.IWaiterTeam TryGetWaiterTeamSource(IxteMex.Api.Data.Device.IWaiterTeam waiterTeam)
         {
             Log.Trace("Start method TryGetWaiterTeam with " + waiterTeam?.Id);
 
@@ -155,7 +155,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(waiterTeam));
             }
 
-            var res = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id);
+            var res = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id);
             Log.Trace("End method TryGetWaiterTeam with " + res);
 
             return res;
@@ -165,7 +165,7 @@ namespace IxteMex.Api.V10Preview2
         /// Documents are read from FrontEntities as IDocumentEntity. A missing document is reported
         /// under the public IDocument type.
         /// </summary>
-        internal CashServer.Services.Data.Documents.IDocumentEntity GetDocumentSource(IDocument document)
+        internal Brarovo.CashServer.Services.Data.Documents.IDocumentEntity GetDocumentSource(IDocument document)
         {
             Log.Trace("Start method GetDocument with " + document?.Id);
 
@@ -174,7 +174,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(document));
             }
 
-            var res = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Documents.IDocumentEntity>(document.Id) ?? throw new EntityNotFoundException(document.Id, typeof(IxteMex.Api.Data.Documents.IDocument));
+            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Documents.IDocumentEntity>(document.Id) ?? throw new EntityNotFoundException(document.Id, typeof(IxteMex.Api.Data.Documents.IDocument));
             Log.Trace("End method GetDocument with " + res);
 
             return res;
@@ -184,7 +184,7 @@ namespace IxteMex.Api.V10Preview2
         /// Same store and type as GetDocumentSource, but a missing document gives null instead of
         /// an exception.
         /// </summary>
-        internal CashServer.Services.Data.Documents.IDocumentEntity TryGetDocumentSource(IDocument document)
+        internal Brarovo.CashServer.Services.Data.Documents.IDocumentEntity TryGetDocumentSource(IDocument document)
         {
             Log.Trace("Start method TryGetDocument with " + document?.Id);
 
@@ -193,7 +193,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ArgumentNullException(nameof(document));
             }
 
-            var res = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Documents.IDocumentEntity>(document.Id);
+            var res = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Documents.IDocumentEntity>(document.Id);
             Log.Trace("End method TryGetDocument with " + res);
 
             return res;
@@ -207,7 +207,7 @@ namespace IxteMex.Api.V10Preview2
             Log.Trace("Start method TryGetUserById with " + id);
             // May be null when no user has this id. The result is passed to the projector
             // unchecked.
-            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(id);
+            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(id);
             // The projector turns the internal record into the public API object. A new projector
             // is made on every call, so no state is shared between lookups.
             IxteMex.Api.Data.Security.IUser res = new Data.Projector().CreateFrom(sourceResult);
@@ -233,7 +233,7 @@ namespace IxteMex.Api.V10Preview2
         public IxteMex.Api.Data.Security.IRole TryGetRoleById(Guid id)
         {
             Log.Trace("Start method TryGetRoleById with " + id);
-            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(id);
+            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(id);
             IxteMex.Api.Data.Security.IRole res = new Data.Projector().CreateFrom(sourceResult);
             Log.Trace("End method TryGetRoleById with " + res);
 
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V10Preview2
         public ITable TryGetTableById(Guid id)
         {
             Log.Trace("Start method TryGetTableById with " + id);
-            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(id);
+            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(id);
             ITable res = new Data.Projector().CreateFrom(sourceResult);
             Log.Trace("End method TryGetTableById with " + res);
 
@@ -275,7 +275,7 @@ namespace IxteMex.Api.V10Preview2
         public IRestaurantSection TryGetRestaurantSectionById(Guid id)
         {
             Log.Trace("Start method TryGetRestaurantSectionById with " + id);
-            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(id);
+            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(id);
             IRestaurantSection res = new Data.Projector().CreateFrom(sourceResult);
             Log.Trace("End method TryGetRestaurantSectionById with " + res);
 
@@ -297,7 +297,7 @@ namespace IxteMex.Api.V10Preview2
             Log.Trace("Start method TryGetTerminalsGroupById with " + id);
             // Terminal groups are stored as the internal IGroup type. The public result is
             // ITerminalsGroup.
-            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(id);
+            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(id);
             ITerminalsGroup res = new Data.Projector().CreateFrom(sourceResult);
             Log.Trace("End method TryGetTerminalsGroupById with " + res);
 
@@ -318,7 +318,7 @@ namespace IxteMex.Api.V10Preview2
         public ITerminal TryGetTerminalById(Guid id)
         {
             Log.Trace("Start method TryGetTerminalById with " + id);
-            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(id);
+            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(id);
             ITerminal res = new Data.Projector().CreateFrom(sourceResult);
             Log.Trace("End method TryGetTerminalById with " + res);
 
@@ -339,7 +339,7 @@ namespace IxteMex.Api.V10Preview2
         {
             Log.Trace("Start method TryGetConceptionById with " + id);
             // Concepts are read from ServerEntities like the other reference data in this file.
-            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(id);
+            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(id);
             IConception res = new Data.Projector().CreateFrom(sourceResult);
             Log.Trace("End method TryGetConceptionById with " + res);
 
@@ -359,7 +359,7 @@ namespace IxteMex.Api.V10Preview2
         public IPointOfSale TryGetPointOfSaleById(Guid id)
         {
             Log.Trace("Start method TryGetPointOfSaleById with " + id);
-            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(id);
+            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(id);
             IPointOfSale res = new Data.Projector().CreateFrom(sourceResult);
             Log.Trace("End method TryGetPointOfSaleById with " + res);
 
@@ -379,7 +379,7 @@ namespace IxteMex.Api.V10Preview2
         public IOrderType TryGetOrderTypeById(Guid id)
         {
             Log.Trace("Start method TryGetOrderTypeById with " + id);
-            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(id);
+            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(id);
             IOrderType res = new Data.Projector().CreateFrom(sourceResult);
             Log.Trace("End method TryGetOrderTypeById with " + res);
 
@@ -401,7 +401,7 @@ namespace IxteMex.Api.V10Preview2
             Log.Trace("Start method TryGetProductById with " + id);
             // Menu items, their groups and categories all follow the same pattern: a store lookup,
             // then projection, with null passed through.
-            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(id);
+            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(id);
             IProduct res = new Data.Projector().CreateFrom(sourceResult);
             Log.Trace("End method TryGetProductById with " + res);
 
@@ -423,7 +423,7 @@ namespace IxteMex.Api.V10Preview2
         public IProductGroup TryGetProductGroupById(Guid id)
         {
             Log.Trace("Start method TryGetProductGroupById with " + id);
-            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(id);
+            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(id);
             IProductGroup res = new Data.Projector().CreateFrom(sourceResult);
             Log.Trace("End method TryGetProductGroupById with " + res);
 
@@ -443,7 +443,7 @@ namespace IxteMex.Api.V10Preview2
         public IProductCategory TryGetProductCategoryById(Guid id)
         {
             Log.Trace("Start method TryGetProductCategoryById with " + id);
-            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(id);
+            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(id);
             IProductCategory res = new Data.Projector().CreateFrom(sourceResult);
             Log.Trace("End method TryGetProductCategoryById with " + res);
 
@@ -464,7 +464,7 @@ namespace IxteMex.Api.V10Preview2
         public IProductItemCategory TryGetProductItemCategoryById(Guid id)
         {
             Log.Trace("Start method TryGetProductItemCategoryById with " + id);
-            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(id);
+            var sourceResult = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductItemCategory>(id);
             IProductItemCategory res = new Data.Projector().CreateFrom(sourceResult);
             Log.Trace("End method TryGetProductItemCategoryById with " + res);
 

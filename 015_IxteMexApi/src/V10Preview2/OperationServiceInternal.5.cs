@@ -100,7 +100,7 @@ namespace IxteMex.Api.V10Preview2
 			// The main cash register always pays locally, even when the caller asked for remote
 			// payment.
 			bool paymentLocal = isPaymentLocal || localIsMain;
-			CashServer.Services.Data.ChequeAdditionalInfo chequeAdditionalInfo = apiChequeAdditionalInfo.ConvertFromApi();
+			Brarovo.CashServer.Services.Data.ChequeAdditionalInfo chequeAdditionalInfo = apiChequeAdditionalInfo.ConvertFromApi();
 			using (ILockHolder lockHolder = GetLockSilent(order))
 			{
 				CheckLock(lockHolder);
@@ -189,7 +189,7 @@ namespace IxteMex.Api.V10Preview2
 			bool needAskCashierForMultiCashRegisterPayment = Services.Config.Group.Current.AskCashierForMultiCashRegisterPayment;
 			bool localIsMain = ServiceFactory.Instance.MainCash.IsMainCash;
 			bool paymentLocal = isPaymentLocal || localIsMain;
-			CashServer.Services.Data.ChequeAdditionalInfo chequeAdditionalInfo = apiChequeAdditionalInfo.ConvertFromApi();
+			Brarovo.CashServer.Services.Data.ChequeAdditionalInfo chequeAdditionalInfo = apiChequeAdditionalInfo.ConvertFromApi();
 			bool needPrintBill = order.NeedPrintBillWithFiscalChequeBeforePayment();
 			using (ILockHolder lockHolder = GetLockSilent(order))
 			{

@@ -160,7 +160,7 @@ namespace IxteMex.Api.V10Preview2
             {
                 // The user is resolved inside the non-disposable block, so an invalid-credentials
                 // failure also leaves the service disposable again.
-                CashServer.Services.Data.IUser user = GetUser(credentials);
+                Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
                 // This debug line is written whatever the trace level, so plugin calls to the
                 // register stay visible at debug level without trace output.
                 Log.DebugFormat("Plugin “{0}” is calling CashRegisterDirectIO operation", plugin.Name);
@@ -207,7 +207,7 @@ namespace IxteMex.Api.V10Preview2
 
             using (PreventDisposing())
             {
-                CashServer.Services.Data.IUser user = GetUser(credentials);
+                Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling AutosearchSettings operation", plugin.Name);
                 AutosearchDeviceSettingsResult result = AutosearchSettings(user, cashRegisterInfoSource);
 
@@ -255,7 +255,7 @@ namespace IxteMex.Api.V10Preview2
 
             using (PreventDisposing())
             {
-                CashServer.Services.Data.IUser user = GetUser(credentials);
+                Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling GetDocumentFiscalTags operation", plugin.Name);
                 FiscalTagsResult result = GetDocumentFiscalTags(user, cashRegisterInfoSource, task);
 
@@ -305,7 +305,7 @@ namespace IxteMex.Api.V10Preview2
 
             using (PreventDisposing())
             {
-                CashServer.Services.Data.IUser user = GetUser(credentials);
+                Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling ConfigureSettings operation", plugin.Name);
                 ConfigureDeviceSettingsResult result = ConfigureSettings(user, cashRegisterInfoSource, settings);
 
@@ -350,7 +350,7 @@ namespace IxteMex.Api.V10Preview2
 
             using (PreventDisposing())
             {
-                CashServer.Services.Data.IUser user = GetUser(credentials);
+                Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling CashRegisterStart operation", plugin.Name);
                 CashRegisterStart(user, cashRegisterInfoSource);
 
@@ -391,7 +391,7 @@ namespace IxteMex.Api.V10Preview2
 
             using (PreventDisposing())
             {
-                CashServer.Services.Data.IUser user = GetUser(credentials);
+                Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling CashRegisterStop operation", plugin.Name);
                 CashRegisterStop(user, cashRegisterInfoSource);
 
@@ -437,7 +437,7 @@ namespace IxteMex.Api.V10Preview2
 
             using (PreventDisposing())
             {
-                CashServer.Services.Data.IUser user = GetUser(credentials);
+                Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling CheckFfd12Marking operation", plugin.Name);
                 CheckFfd12MarkingResult result = CheckFfd12Marking(user, cashRegisterInfoSource, chequeSale);
 
@@ -481,7 +481,7 @@ namespace IxteMex.Api.V10Preview2
 
             // The cooking place type is resolved to its host counterpart before disposal is
             // blocked, like the register in the other methods.
-            CashServer.Services.Data.ICookingPlaceType cookingPlaceTypeSource = GetCookingPlaceTypeSource(cookingPlaceType);
+            Brarovo.CashServer.Services.Data.ICookingPlaceType cookingPlaceTypeSource = GetCookingPlaceTypeSource(cookingPlaceType);
 
             using (PreventDisposing())
             {
@@ -526,7 +526,7 @@ namespace IxteMex.Api.V10Preview2
             // A null printer is not resolved and is passed on as a null source, so the inner call
             // decides what a missing printer means. A non-null printer must resolve to a host
             // device.
-            CashServer.Services.Data.IPrintingDevice printerSource = printer != null ? GetPrintingDeviceInfoSource(printer) : null;
+            Brarovo.CashServer.Services.Data.IPrintingDevice printerSource = printer != null ? GetPrintingDeviceInfoSource(printer) : null;
 
             using (PreventDisposing())
             {

@@ -38,7 +38,7 @@ namespace IxteMex.Api.V10Preview2 {
 			logger.Trace("Start method TryGetPaymentTypeById with " + id);
 			// Payment types are read from ServerEntities. Cafe sessions and documents are the only
 			// lookups here that use FrontEntities.
-			var entity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(id);
+			var entity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(id);
 			// The entity from TryGet goes straight to the projector with no null check. Whatever
 			// the projector returns for a missing entity becomes this method's result, so the Get
 			// wrapper depends on it staying null.
@@ -73,7 +73,7 @@ namespace IxteMex.Api.V10Preview2 {
 			log4net.ILog logger = Log;
 			logger.Trace("Start method TryGetTaxCategoryById with " + id);
 			// Tax categories come from ServerEntities, the same store as payment types.
-			var entity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITaxCategory>(id);
+			var entity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(id);
 			var result = new Data.Projector().CreateFrom(entity);
 			logger.Trace("End method TryGetTaxCategoryById with " + result);
 			return result;
@@ -104,7 +104,7 @@ namespace IxteMex.Api.V10Preview2 {
 			logger.Trace("Start method TryGetCashRegisterInfoById with " + id);
 			// The stored entity type is ICashRegister, but it is projected to the public
 			// ICashRegisterInfo.
-			var entity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICashRegister>(id);
+			var entity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(id);
 			var result = new Data.Projector().CreateFrom(entity);
 			logger.Trace("End method TryGetCashRegisterInfoById with " + result);
 			return result;
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V10Preview2 {
 		public IPrintingDeviceInfo TryGetPrintingDeviceInfoById(Guid id) {
 			log4net.ILog logger = Log;
 			logger.Trace("Start method TryGetPrintingDeviceInfoById with " + id);
-			var entity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPrintingDevice>(id);
+			var entity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPrintingDevice>(id);
 			// The stored IPrintingDevice is projected to IPrintingDeviceInfo, so callers get the
 			// projected shape and not the server entity.
 			var result = new Data.Projector().CreateFrom(entity);
@@ -154,7 +154,7 @@ namespace IxteMex.Api.V10Preview2 {
 			logger.Trace("Start method TryGetCafeSessionById with " + id);
 			// Cafe sessions are read from FrontEntities, not ServerEntities. Moving this lookup to
 			// the other store would change where sessions are looked up.
-			var entity = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ICafeSession>(id);
+			var entity = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(id);
 			var result = new Data.Projector().CreateFrom(entity);
 			logger.Trace("End method TryGetCafeSessionById with " + result);
 			return result;
@@ -179,7 +179,7 @@ namespace IxteMex.Api.V10Preview2 {
 			logger.Trace("Start method TryGetWaiterTeamById with " + id);
 			// Waiter teams are read from ServerEntities, even though they sit in the Device region
 			// next to the front-side cafe session lookup.
-			var entity = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IWaiterTeam>(id);
+			var entity = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(id);
 			var result = new Data.Projector().CreateFrom(entity);
 			logger.Trace("End method TryGetWaiterTeamById with " + result);
 			return result;
@@ -207,7 +207,7 @@ namespace IxteMex.Api.V10Preview2 {
 			logger.Trace("Start method TryGetDocumentById with " + id);
 			// Documents are read from FrontEntities as IDocumentEntity and projected to the public
 			// IDocument.
-			var entity = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Documents.IDocumentEntity>(id);
+			var entity = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Documents.IDocumentEntity>(id);
 			var result = new Data.Projector().CreateFrom(entity);
 			logger.Trace("End method TryGetDocumentById with " + result);
 			return result;
@@ -235,7 +235,7 @@ namespace IxteMex.Api.V10Preview2 {
 			Data.Projector projector = new Data.Projector();
 			// GetAllNotDeleted leaves out deleted roles. ToList runs the projection now, so the
 			// returned list is fixed and does not enumerate the store again later.
-			var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRole>().Select((e) => projector.CreateFrom(e)).ToList();
+			var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRole>().Select((e) => projector.CreateFrom(e)).ToList();
 			// Concatenating a List logs its type name, not its elements.
 			Log.Trace("End method GetRoles with " + result);
 			return result;
@@ -243,7 +243,7 @@ namespace IxteMex.Api.V10Preview2 {
 			IReadOnlyList<IRestaurantSection> IOperationServiceInternal.GetRestaurantSections() {
 			Log.Trace("Start method GetRestaurantSections");
 			Data.Projector projector = new Data.Projector();
-			var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRestaurantSection>().Select((e) => projector.CreateFrom(e)).ToList();
+			var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRestaurantSection>().Select((e) => projector.CreateFrom(e)).ToList();
 			Log.Trace("End method GetRestaurantSections with " + result);
 			return result;
 		}
@@ -251,7 +251,7 @@ namespace IxteMex.Api.V10Preview2 {
 			Log.Trace("Start method GetTerminalsGroups");
 			Data.Projector projector = new Data.Projector();
 			// Terminal groups are stored as IGroup and projected to ITerminalsGroup.
-			var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IGroup>().Select((e) => projector.CreateFrom(e)).ToList();
+			var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IGroup>().Select((e) => projector.CreateFrom(e)).ToList();
 			Log.Trace("End method GetTerminalsGroups with " + result);
 			return result;
 		}
@@ -260,7 +260,7 @@ namespace IxteMex.Api.V10Preview2 {
 			Data.Projector projector = new Data.Projector();
 			// Only order types that are not deleted are returned here. GetDeletedOrderTypes
 			// returns the complement.
-			var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IOrderType>().Select((e) => projector.CreateFrom(e)).ToList();
+			var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IOrderType>().Select((e) => projector.CreateFrom(e)).ToList();
 			Log.Trace("End method GetOrderTypes with " + result);
 			return result;
 		}
@@ -270,7 +270,7 @@ namespace IxteMex.Api.V10Preview2 {
 			// This method uses GetAll with a Deleted filter instead of GetAllNotDeleted. Together
 			// with GetOrderTypes it covers every stored order type exactly once. If nothing is
 			// deleted, the list is empty.
-			var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAll<CashServer.Services.Data.IOrderType>().Where((e) => e.Deleted).Select((e) => projector.CreateFrom(e)).ToList();
+			var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IOrderType>().Where((e) => e.Deleted).Select((e) => projector.CreateFrom(e)).ToList();
 			Log.Trace("End method GetDeletedOrderTypes with " + result);
 			return result;
 		}
@@ -279,56 +279,56 @@ namespace IxteMex.Api.V10Preview2 {
 			Data.Projector projector = new Data.Projector();
 			// Product catalogue lists, from here down to the measuring units, sizes and tags, all
 			// skip deleted entries and are projected eagerly with ToList.
-			var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>().Select((e) => projector.CreateFrom(e)).ToList();
+			var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>().Select((e) => projector.CreateFrom(e)).ToList();
 			Log.Trace("End method GetProductGroups with " + result);
 			return result;
 		}
 			IReadOnlyList<IProductCategory> IOperationServiceInternal.GetProductCategories() {
 			Log.Trace("Start method GetProductCategories");
 			Data.Projector projector = new Data.Projector();
-			var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductCategory>().Select((e) => projector.CreateFrom(e)).ToList();
+			var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductCategory>().Select((e) => projector.CreateFrom(e)).ToList();
 			Log.Trace("End method GetProductCategories with " + result);
 			return result;
 		}
 			IReadOnlyList<IProductItemCategory> IOperationServiceInternal.GetProductItemCategories() {
 			Log.Trace("Start method GetProductItemCategories");
 			Data.Projector projector = new Data.Projector();
-			var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductItemCategory>().Select((e) => projector.CreateFrom(e)).ToList();
+			var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductItemCategory>().Select((e) => projector.CreateFrom(e)).ToList();
 			Log.Trace("End method GetProductItemCategories with " + result);
 			return result;
 		}
 			IReadOnlyList<IProductScale> IOperationServiceInternal.GetProductScales() {
 			Log.Trace("Start method GetProductScales");
 			Data.Projector projector = new Data.Projector();
-			var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductScale>().Select((e) => projector.CreateFrom(e)).ToList();
+			var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductScale>().Select((e) => projector.CreateFrom(e)).ToList();
 			Log.Trace("End method GetProductScales with " + result);
 			return result;
 		}
 			IReadOnlyList<IMeasuringUnit> IOperationServiceInternal.GetMeasuringUnits() {
 			Log.Trace("Start method GetMeasuringUnits");
 			Data.Projector projector = new Data.Projector();
-			var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMeasuringUnit>().Select((e) => projector.CreateFrom(e)).ToList();
+			var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMeasuringUnit>().Select((e) => projector.CreateFrom(e)).ToList();
 			Log.Trace("End method GetMeasuringUnits with " + result);
 			return result;
 		}
 			IReadOnlyList<IProductSize> IOperationServiceInternal.GetProductSizes() {
 			Log.Trace("Start method GetProductSizes");
 			Data.Projector projector = new Data.Projector();
-			var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductSize>().Select((e) => projector.CreateFrom(e)).ToList();
+			var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductSize>().Select((e) => projector.CreateFrom(e)).ToList();
 			Log.Trace("End method GetProductSizes with " + result);
 			return result;
 		}
 			IReadOnlyList<IProductTag> IOperationServiceInternal.GetProductTags() {
 			Log.Trace("Start method GetProductTags");
 			Data.Projector projector = new Data.Projector();
-			var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductTag>().Select((e) => projector.CreateFrom(e)).ToList();
+			var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductTag>().Select((e) => projector.CreateFrom(e)).ToList();
 			Log.Trace("End method GetProductTags with " + result);
 			return result;
 		}
 			IReadOnlyList<IProductTagGroup> IOperationServiceInternal.GetProductTagGroups() {
 			Log.Trace("Start method GetProductTagGroups");
 			Data.Projector projector = new Data.Projector();
-			var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductTagGroup>().Select((e) => projector.CreateFrom(e)).ToList();
+			var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductTagGroup>().Select((e) => projector.CreateFrom(e)).ToList();
 			Log.Trace("End method GetProductTagGroups with " + result);
 			return result;
 		}
@@ -338,7 +338,7 @@ namespace IxteMex.Api.V10Preview2 {
 			// Compound item templates are projected from stored IModifierSchema entities. The
 			// public name and the stored type differ, and only schemas that are not deleted are
 			// included.
-			var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IModifierSchema>().Select((e) => projector.CreateFrom(e)).ToList();
+			var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IModifierSchema>().Select((e) => projector.CreateFrom(e)).ToList();
 			Log.Trace("End method GetCompoundItemTemplates with " + result);
 			return result;
 		}

@@ -292,7 +292,7 @@ namespace IxteMex.Api.V10Preview2
                     orders = Services.Orders.GetOrdersList(orderBuilder, user, lockedObjects: lockHolder.LockedObjects,
                         pluginCaller: PluginCallerDeterminator.Instance, returnCashRegister: returnFiscalChequeCashRegister);
                 }
-                catch (CashServer.Services.Exceptions.CashRegisterOperationException e)
+                catch (Brarovo.CashServer.Services.Exceptions.CashRegisterOperationException e)
                 {
                     throw new DeviceException($"Fiscalized order {order.Id} cannot be splited. {e.Message}");
                 }

@@ -196,7 +196,7 @@ namespace IxteMex.Api.V10Preview2 {
 
             // This scans every non-deleted group and keeps only those whose Parent is this source,
             // so only direct children are returned, not deeper descendants.
-            var result = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+            var result = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
                             .Where(subGroup => subGroup.Parent == productGroupSource)
                             .OrderBy(subGroup => subGroup.Position)
                             .ThenBy(subGroup => subGroup.Name)
@@ -223,7 +223,7 @@ namespace IxteMex.Api.V10Preview2 {
 
             var projector = new Data.Projector();
 
-            var result = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+            var result = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
                             .Where(subGroup => subGroup.Parent == productGroupSource)
                             .OrderBy(subGroup => subGroup.Position)
                             .ThenBy(subGroup => subGroup.Name)

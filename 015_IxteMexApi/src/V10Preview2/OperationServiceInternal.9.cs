@@ -30,7 +30,7 @@ using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalExc
 namespace IxteMex.Api.V10Preview2
 {
     using IEditSession = IxteMex.Api.Editors.IEditSession;
-    using Services = CashServer.Services.Services;
+    using Services = Brarovo.CashServer.Services.Services;
     using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 
     /// <summary>

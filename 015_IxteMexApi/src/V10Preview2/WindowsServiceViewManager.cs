@@ -14,7 +14,7 @@ namespace IxteMex.Api.V10Preview2
     using Processing;
     using IxteMex.Common;
     using Brarovo.Framework.Common.DependencyInjection;
-    using CashServer.Services.Core;
+    using Brarovo.CashServer.Services.Core;
     using UI;
 
     internal sealed partial class WindowsServiceViewManager : DisconnectableMarshalByRefObject, IViewManager

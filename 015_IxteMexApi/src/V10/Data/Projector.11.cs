@@ -15,7 +15,7 @@ namespace IxteMex.Api.V10.Data {
 		/// Not cached: each call builds a new item, though its product and modifiers come from the
 		/// cache.
 		/// </summary>
-		internal Api.Data.Combo.IComboStepItem CreateFrom(CashServer.Services.Data.IComboStepItem source) {
+		internal Api.Data.Combo.IComboStepItem CreateFrom(Brarovo.CashServer.Services.Data.IComboStepItem source) {
 			if (source == null)
 				return null;
 
@@ -30,7 +30,7 @@ namespace IxteMex.Api.V10.Data {
 			return comboStepItem;
 		}
 
-		internal Api.Data.Combo.IComboStep CreateFrom(CashServer.Services.Data.IComboStep source) {
+		internal Api.Data.Combo.IComboStep CreateFrom(Brarovo.CashServer.Services.Data.IComboStep source) {
 			if (source == null)
 				return null;
 
@@ -53,7 +53,7 @@ namespace IxteMex.Api.V10.Data {
 			return comboStep;
 		}
 
-		internal Api.Data.Combo.IComboDefinition CreateFrom(CashServer.Services.Data.IComboDefinition source) {
+		internal Api.Data.Combo.IComboDefinition CreateFrom(Brarovo.CashServer.Services.Data.IComboDefinition source) {
 			if (source == null)
 				return null;
 
@@ -78,7 +78,7 @@ namespace IxteMex.Api.V10.Data {
 			return comboDefinition;
 		}
 
-		internal Api.Data.Documents.IDocument CreateFrom(CashServer.Services.Data.Documents.IDocumentEntity source) {
+		internal Api.Data.Documents.IDocument CreateFrom(Brarovo.CashServer.Services.Data.Documents.IDocumentEntity source) {
 			if (source == null)
 				return null;
 
@@ -86,7 +86,7 @@ namespace IxteMex.Api.V10.Data {
 			if (cache.TryGetValue(source.Id, out cached))
 				return (Api.Data.Documents.IDocument) cached;
 
-			var t = source as CashServer.Services.Data.Documents.IDocumentEntity;
+			var t = source as Brarovo.CashServer.Services.Data.Documents.IDocumentEntity;
 			var document = new Documents.Document(t.Id);
 			cache.Add(document.Id, document);
 			document.Type = t.Type.DocumentType.ToApiDocumentType();

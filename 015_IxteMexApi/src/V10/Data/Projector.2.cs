@@ -19,7 +19,7 @@ namespace IxteMex.Api.V10.Data
         /// <summary>
         /// Returns one shared instance per order type identifier. Null input gives null.
         /// </summary>
-        internal IOrderType CreateFrom(CashServer.Services.Data.IOrderType source)
+        internal IOrderType CreateFrom(Brarovo.CashServer.Services.Data.IOrderType source)
         {
             if (source == null) return null;
 
@@ -51,7 +51,7 @@ namespace IxteMex.Api.V10.Data
         /// Not cached: every call builds a new object, so plugins cannot compare two results by
         /// reference.
         /// </summary>
-        internal Api.Data.Organization.ITransportSettings CreateFrom(CashServer.Services.Data.ITransportSettings source)
+        internal Api.Data.Organization.ITransportSettings CreateFrom(Brarovo.CashServer.Services.Data.ITransportSettings source)
         {
             if (source == null) return null;
 
@@ -66,7 +66,7 @@ namespace IxteMex.Api.V10.Data
         /// Builds the product and, through nested calls, its category, scale, template, unit, tags
         /// and containers. Each nested record with an identifier is shared through the cache.
         /// </summary>
-        internal Api.Data.Assortment.IProduct CreateFrom(CashServer.Services.Data.IProduct source)
+        internal Api.Data.Assortment.IProduct CreateFrom(Brarovo.CashServer.Services.Data.IProduct source)
         {
             if (source == null) return null;
 
@@ -134,21 +134,21 @@ namespace IxteMex.Api.V10.Data
         /// <summary>
         /// Not cached. The nested container is also rebuilt on every call.
         /// </summary>
-        internal Api.Data.Assortment.IBarcodeContainer CreateFrom(CashServer.Services.Data.BarcodeContainer source)
+        internal Api.Data.Assortment.IBarcodeContainer CreateFrom(Brarovo.CashServer.Services.Data.BarcodeContainer source)
         {
             if (source == null) return null;
 
             return new Assortment.BarcodeContainer {Barcode = source.Barcode, Container = CreateFrom(source.Container)};
         }
 
-        internal Api.Data.Assortment.IContainer CreateFrom(CashServer.Services.Data.IContainer source)
+        internal Api.Data.Assortment.IContainer CreateFrom(Brarovo.CashServer.Services.Data.IContainer source)
         {
             if (source == null) return null;
 
             return new Assortment.Container {Name = source.Name, Amount = source.Amount};
         }
 
-        internal Api.Data.Assortment.IProductGroup CreateFrom(CashServer.Services.Data.IProductGroup source)
+        internal Api.Data.Assortment.IProductGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductGroup source)
         {
             if (source == null) return null;
 
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V10.Data
             return productGroup;
         }
 
-        internal Api.Data.Assortment.IProductCategory CreateFrom(CashServer.Services.Data.IProductCategory source)
+        internal Api.Data.Assortment.IProductCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductCategory source)
         {
             if (source == null) return null;
 
@@ -188,7 +188,7 @@ namespace IxteMex.Api.V10.Data
             return productCategory;
         }
 
-        internal Api.Data.Assortment.IProductItemCategory CreateFrom(CashServer.Services.Data.IProductItemCategory source)
+        internal Api.Data.Assortment.IProductItemCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductItemCategory source)
         {
             if (source == null) return null;
 
@@ -209,7 +209,7 @@ namespace IxteMex.Api.V10.Data
         /// The default size is converted through the cache, so scales that share a size share one
         /// size instance.
         /// </summary>
-        internal Api.Data.Assortment.IProductScale CreateFrom(CashServer.Services.Data.IProductScale source)
+        internal Api.Data.Assortment.IProductScale CreateFrom(Brarovo.CashServer.Services.Data.IProductScale source)
         {
             if (source == null) return null;
 
@@ -227,7 +227,7 @@ namespace IxteMex.Api.V10.Data
             return productScale;
         }
 
-        internal Api.Data.Assortment.IMeasuringUnit CreateFrom(CashServer.Services.Data.IMeasuringUnit source)
+        internal Api.Data.Assortment.IMeasuringUnit CreateFrom(Brarovo.CashServer.Services.Data.IMeasuringUnit source)
         {
             if(source == null) return null;
 
@@ -246,7 +246,7 @@ namespace IxteMex.Api.V10.Data
             return measuringUnit;
         }
 
-        internal Api.Data.Assortment.IProductSize CreateFrom(CashServer.Services.Data.IProductSize source)
+        internal Api.Data.Assortment.IProductSize CreateFrom(Brarovo.CashServer.Services.Data.IProductSize source)
         {
             if (source == null) return null;
 
@@ -265,7 +265,7 @@ namespace IxteMex.Api.V10.Data
             return productSize;
         }
 
-        internal Api.Data.Assortment.IProductTag CreateFrom(CashServer.Services.Data.IProductTag source)
+        internal Api.Data.Assortment.IProductTag CreateFrom(Brarovo.CashServer.Services.Data.IProductTag source)
         {
             if (source == null) return null;
 
@@ -284,7 +284,7 @@ namespace IxteMex.Api.V10.Data
             return productTag;
         }
 
-        internal Api.Data.Assortment.IProductTagGroup CreateFrom(CashServer.Services.Data.IProductTagGroup source)
+        internal Api.Data.Assortment.IProductTagGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductTagGroup source)
         {
             if (source == null) return null;
 
@@ -305,7 +305,7 @@ namespace IxteMex.Api.V10.Data
         /// The modifier schema is exposed as a compound item template. IsSplittable maps to
         /// AllowProductsCombining.
         /// </summary>
-        internal Api.Data.Assortment.ICompoundItemTemplate CreateFrom(CashServer.Services.Data.IModifierSchema source)
+        internal Api.Data.Assortment.ICompoundItemTemplate CreateFrom(Brarovo.CashServer.Services.Data.IModifierSchema source)
         {
             if (source == null) return null;
 
@@ -328,7 +328,7 @@ namespace IxteMex.Api.V10.Data
         /// Not cached, because additions have no identifier here. The product and group inside it
         /// are still shared through the cache.
         /// </summary>
-        internal Api.Data.Assortment.ITemplatedModifierParams CreateFrom(CashServer.Services.Data.IModifierSchemaAddition source)
+        internal Api.Data.Assortment.ITemplatedModifierParams CreateFrom(Brarovo.CashServer.Services.Data.IModifierSchemaAddition source)
         {
             if (source == null) return null;
 
@@ -343,7 +343,7 @@ namespace IxteMex.Api.V10.Data
             };
         }
 
-        internal Api.Data.Assortment.ISimpleModifier CreateFrom(CashServer.Services.Data.ISimpleChoiceBinding source)
+        internal Api.Data.Assortment.ISimpleModifier CreateFrom(Brarovo.CashServer.Services.Data.ISimpleChoiceBinding source)
         {
             if (source == null) return null;
 
@@ -363,7 +363,7 @@ namespace IxteMex.Api.V10.Data
         /// The child items are resolved through the products service for the given price category
         /// at conversion time. Each call returns a fresh list.
         /// </summary>
-        internal Api.Data.Assortment.IGroupModifier CreateFrom(CashServer.Services.Data.IGroupChoiceBinding source, CashServer.Services.Data.IClientPriceCategory priceCategory)
+        internal Api.Data.Assortment.IGroupModifier CreateFrom(Brarovo.CashServer.Services.Data.IGroupChoiceBinding source, Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory)
         {
             if (source == null) return null;
 
@@ -382,7 +382,7 @@ namespace IxteMex.Api.V10.Data
         /// Not cached. Amount limits are copied as they stand, without checks between minimum,
         /// default and maximum.
         /// </summary>
-        internal Api.Data.Assortment.IChildModifier CreateFrom(CashServer.Services.Data.IChildChoiceBinding source)
+        internal Api.Data.Assortment.IChildModifier CreateFrom(Brarovo.CashServer.Services.Data.IChildChoiceBinding source)
         {
             if (source == null) return null;
 
@@ -418,7 +418,7 @@ namespace IxteMex.Api.V10.Data
             // The product is fetched again by identifier from the server entity store rather than
             // taken from the chart's own reference. The cached API product is therefore built from
             // the store's record.
-            assemblyChart.Product = this.CreateFrom(Services.ServerEntities.Get<CashServer.Services.Data.IProduct>(protoEntity.Product.Id));
+            assemblyChart.Product = this.CreateFrom(Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IProduct>(protoEntity.Product.Id));
             assemblyChart.DateFrom = protoEntity.DateFrom;
             assemblyChart.DateTo = protoEntity.DateTo;
             assemblyChart.AssembledAmount = protoEntity.AssembledAmount;
@@ -459,13 +459,13 @@ namespace IxteMex.Api.V10.Data
             {
                 var newItem = new Assortment.AssemblyChartItem(source.Id);
                 this.cache.Add(newItem.Id, newItem);
-                newItem.Product = this.CreateFrom(Services.ServerEntities.Get<CashServer.Services.Data.IProduct>(source.Product.Id));
+                newItem.Product = this.CreateFrom(Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IProduct>(source.Product.Id));
                 newItem.AmountIn = source.AmountIn;
                 newItem.AmountMiddle = source.AmountMiddle;
                 newItem.AmountOut = source.AmountOut;
                 // A missing size specification, or a size that TryGet cannot find, leaves
                 // ProductSize null.
-                newItem.ProductSize = this.CreateFrom(source.ProductSizeSpecification != null ? Services.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(source.ProductSizeSpecification.Id) : null);
+                newItem.ProductSize = this.CreateFrom(source.ProductSizeSpecification != null ? Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(source.ProductSizeSpecification.Id) : null);
                 // The sort weight is narrowed to Int32. A fractional part is dropped; for example,
                 // 2.9 becomes 2.
                 newItem.SortOrder = (Int32)source.SortWeight;
@@ -479,7 +479,7 @@ namespace IxteMex.Api.V10.Data
 
         #region Orders
 
-        internal Api.Data.Orders.IRemovalType CreateFrom(CashServer.Services.Data.IRemovalType source)
+        internal Api.Data.Orders.IRemovalType CreateFrom(Brarovo.CashServer.Services.Data.IRemovalType source)
         {
             if (source == null) return null;
 
@@ -503,14 +503,14 @@ namespace IxteMex.Api.V10.Data
         /// Not cached even though it carries an Id, so each call yields a new object. The removal
         /// type inside it is shared.
         /// </summary>
-        internal Api.Data.Orders.IDeletionMethod CreateFrom(CashServer.Services.Data.IOrderDeletionMethod source)
+        internal Api.Data.Orders.IDeletionMethod CreateFrom(Brarovo.CashServer.Services.Data.IOrderDeletionMethod source)
         {
             if (source == null) return null;
 
             return new Orders.DeletionMethod { Id = source.Id, RemovalType = this.CreateFrom(source.RemovalType), Comment = source.Comment };
         }
 
-        internal Api.Data.Orders.IOrderCookingItemComment CreateFrom(CashServer.Services.Data.IProductOrderItemComment source)
+        internal Api.Data.Orders.IOrderCookingItemComment CreateFrom(Brarovo.CashServer.Services.Data.IProductOrderItemComment source)
         {
             if (source == null) return null;
 
@@ -521,7 +521,7 @@ namespace IxteMex.Api.V10.Data
         /// Guests are cached by identifier. Name and rank are read only on first conversion and not
         /// refreshed on later calls.
         /// </summary>
-        internal Api.Data.Orders.IOrderGuestItem CreateFrom(CashServer.Services.Data.IBaseOrderGuest source)
+        internal Api.Data.Orders.IOrderGuestItem CreateFrom(Brarovo.CashServer.Services.Data.IBaseOrderGuest source)
         {
             if (source == null) return null;
 

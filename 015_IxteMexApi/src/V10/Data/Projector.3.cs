@@ -97,7 +97,7 @@ namespace IxteMex.Api.V10.Data
 {
 	internal sealed partial class Projector
 	{
-		internal IxteMex.Api.Data.Orders.IOrderCombo CreateFrom(CashServer.Services.Data.Orders.IOrderCombo source)
+		internal IxteMex.Api.Data.Orders.IOrderCombo CreateFrom(Brarovo.CashServer.Services.Data.Orders.IOrderCombo source)
 		{
 			if (source == null)
 				return null;
@@ -182,8 +182,8 @@ namespace IxteMex.Api.V10.Data
 		/// and taxes come from the order-wide tables passed in, not from the item itself.
 		/// </summary>
 		internal IOrderRootItem CreateFrom(
-			CashServer.Services.Data.Orders.IRootOrderItem source,
-			CashServer.Services.Data.Orders.IBaseOrderEntity sourceOrder,
+			Brarovo.CashServer.Services.Data.Orders.IRootOrderItem source,
+			Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity sourceOrder,
 			IOrderPrices orderPrices,
 			IReadOnlyCollection<IAppliedDiscountItem> orderDiscounts,
 			IOrderTaxes orderTaxes)
@@ -196,7 +196,7 @@ namespace IxteMex.Api.V10.Data
 			if (cache.TryGetValue(source.Id, out var cachedEntity))
 				return (IOrderRootItem)cachedEntity;
 
-			if (source is CashServer.Services.Data.Orders.IProductOrderItem orderProductItem)
+			if (source is Brarovo.CashServer.Services.Data.Orders.IProductOrderItem orderProductItem)
 			{
 				var result = new OrderProductItem(orderProductItem.Id);
 
@@ -252,7 +252,7 @@ namespace IxteMex.Api.V10.Data
 				return result;
 			}
 
-			if (source is CashServer.Services.Data.Orders.ICompoundOrderItem orderCompoundItem)
+			if (source is Brarovo.CashServer.Services.Data.Orders.ICompoundOrderItem orderCompoundItem)
 			{
 				var result = new OrderCompoundItem(orderCompoundItem.Id);
 
@@ -293,7 +293,7 @@ namespace IxteMex.Api.V10.Data
 
 			// Any root item that is neither a product nor a compound must be a time-billed
 			// service. This cast throws InvalidCastException for any other kind.
-			var orderServiceItem = (CashServer.Services.Data.Orders.ITimePayServiceOrderItem)source;
+			var orderServiceItem = (Brarovo.CashServer.Services.Data.Orders.ITimePayServiceOrderItem)source;
 			var service = new OrderServiceItem(orderServiceItem.Id);
 
 			cache.Add(service.Id, service);

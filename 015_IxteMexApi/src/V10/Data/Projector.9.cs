@@ -135,7 +135,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
 
-        internal IxteMex.Api.Data.Kitchen.ITimePeakInterval CreateFrom(CashServer.Services.ITimePeakInterval source)
+        internal IxteMex.Api.Data.Kitchen.ITimePeakInterval CreateFrom(Brarovo.CashServer.Services.ITimePeakInterval source)
         {
             return source == null
                 ? null
@@ -183,7 +183,7 @@ namespace IxteMex.Api.V10.Data
         /// Preliminary order lines carry no Id and are rebuilt on each conversion of an uncached
         /// order.
         /// </summary>
-        internal IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem CreateFrom(CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem source)
+        internal IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem CreateFrom(Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem source)
         {
             return source == null
                 ? null
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
         
-        internal IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem CreateFrom(CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem source)
+        internal IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem CreateFrom(Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem source)
         {
             return source == null
                 ? null
@@ -208,7 +208,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
         
-        internal IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom(CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
+        internal IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom(Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
         {
             if (source == null)
             {
@@ -229,7 +229,7 @@ namespace IxteMex.Api.V10.Data
             return v;
         }
 
-        internal IxteMex.Api.Data.ProductStocks.IProductBatch CreateFrom(CashServer.Services.Data.ProductStocks.ProductBatch source)
+        internal IxteMex.Api.Data.ProductStocks.IProductBatch CreateFrom(Brarovo.CashServer.Services.Data.ProductStocks.ProductBatch source)
         {
             return source == null
                 ? null
@@ -240,7 +240,7 @@ namespace IxteMex.Api.V10.Data
                 };
         }
         
-        internal IxteMex.Api.Data.ProductStocks.IProductStock CreateFrom(CashServer.Services.Data.ProductStocks.ProductStock source)
+        internal IxteMex.Api.Data.ProductStocks.IProductStock CreateFrom(Brarovo.CashServer.Services.Data.ProductStocks.ProductStock source)
         {
             return source == null
                 ? null
@@ -256,7 +256,7 @@ namespace IxteMex.Api.V10.Data
         /// A container seen before is returned from the cache as is, so later changes to its stocks
         /// are not reflected until the cache is cleared.
         /// </summary>
-        internal IxteMex.Api.Data.ProductStocks.IProductStocksList CreateFrom(CashServer.Services.Data.ProductStocks.IProductStocksContainer source)
+        internal IxteMex.Api.Data.ProductStocks.IProductStocksList CreateFrom(Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer source)
         {
             if (source == null)
             {
@@ -276,7 +276,7 @@ namespace IxteMex.Api.V10.Data
         #endregion
         
         #region Brd
-        internal IxteMex.Api.Data.Brd.IDeliveryCancelCause CreateFrom(CashServer.Services.Data.IDeliveryCancelCause source)
+        internal IxteMex.Api.Data.Brd.IDeliveryCancelCause CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryCancelCause source)
         {
             if (source == null)
             {
@@ -317,7 +317,7 @@ namespace IxteMex.Api.V10.Data
             v.CancelReason = source.CancelCause.ConvertCancelCause();
             // ReservedTables may be null; it falls back to an empty array so Tables is always a
             // list, empty rather than null, for plugins.
-            v.Tables = (source.ReservedTables?.ToArray() ?? Array.Empty<CashServer.Services.Data.ITable>())
+            v.Tables = (source.ReservedTables?.ToArray() ?? Array.Empty<Brarovo.CashServer.Services.Data.ITable>())
                        .Select(CreateFrom).ToList();
             v.GuestsCount = source.GuestsCount;
             v.Duration = source.Duration;
@@ -332,7 +332,7 @@ namespace IxteMex.Api.V10.Data
             return v;
         }
         
-        internal IxteMex.Api.Data.Brd.IRegion CreateFrom(CashServer.Services.Data.IRegion source)
+        internal IxteMex.Api.Data.Brd.IRegion CreateFrom(Brarovo.CashServer.Services.Data.IRegion source)
         {
             if (source == null)
             {
@@ -348,7 +348,7 @@ namespace IxteMex.Api.V10.Data
             return v;
         }
         
-        internal IxteMex.Api.Data.Brd.ICity CreateFrom(CashServer.Services.Data.ICity source)
+        internal IxteMex.Api.Data.Brd.ICity CreateFrom(Brarovo.CashServer.Services.Data.ICity source)
         {
             if (source == null)
             {
@@ -392,7 +392,7 @@ namespace IxteMex.Api.V10.Data
         /// Addresses have no Id and are never cached; each call builds a new object, while the
         /// nested region and street are shared through the cache.
         /// </summary>
-        internal IxteMex.Api.Data.Brd.IAddress CreateFrom(CashServer.Services.Data.Address source)
+        internal IxteMex.Api.Data.Brd.IAddress CreateFrom(Brarovo.CashServer.Services.Data.Address source)
         {
             return source == null
                 ? null
@@ -421,7 +421,7 @@ namespace IxteMex.Api.V10.Data
         /// Courier services are not cached even though they carry an Id, so every call yields a
         /// distinct instance with the same Id.
         /// </summary>
-        internal IxteMex.Api.Data.Brd.IExternalCourierService CreateFrom(CashServer.Services.Data.IExternalCourierService source)
+        internal IxteMex.Api.Data.Brd.IExternalCourierService CreateFrom(Brarovo.CashServer.Services.Data.IExternalCourierService source)
         {
             return source == null
                 ? null
@@ -437,7 +437,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
         
-        internal IxteMex.Api.Data.Brd.IExternalCourier CreateFrom(CashServer.Services.Data.Deliveries.ExternalCourier source)
+        internal IxteMex.Api.Data.Brd.IExternalCourier CreateFrom(Brarovo.CashServer.Services.Data.Deliveries.ExternalCourier source)
         {
             return source == null
                 ? null
@@ -449,7 +449,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
         
-        internal IxteMex.Api.Data.Brd.IExternalCourierServiceData CreateFrom(CashServer.Services.Data.IExternalCourierServiceData source)
+        internal IxteMex.Api.Data.Brd.IExternalCourierServiceData CreateFrom(Brarovo.CashServer.Services.Data.IExternalCourierServiceData source)
         {
             return source == null
                 ? null
@@ -460,7 +460,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
         
-        internal IxteMex.Api.Data.Brd.IPhone CreateFrom(CashServer.Services.Data.Phone source)
+        internal IxteMex.Api.Data.Brd.IPhone CreateFrom(Brarovo.CashServer.Services.Data.Phone source)
         {
             return source == null
                 ? null
@@ -471,7 +471,7 @@ namespace IxteMex.Api.V10.Data
                   };
         }
         
-        internal IxteMex.Api.Data.Brd.IEmail CreateFrom(CashServer.Services.Data.Email source)
+        internal IxteMex.Api.Data.Brd.IEmail CreateFrom(Brarovo.CashServer.Services.Data.Email source)
         {
             return source == null
                 ? null
@@ -489,7 +489,7 @@ namespace IxteMex.Api.V10.Data
         /// Counteragents are copied field for field without caching; the address here is passed as
         /// the source's own value, not converted into an API address.
         /// </summary>
-        internal IxteMex.Api.Data.Brd.ICounteragent CreateFrom(CashServer.Services.Data.Counteragent source)
+        internal IxteMex.Api.Data.Brd.ICounteragent CreateFrom(Brarovo.CashServer.Services.Data.Counteragent source)
         {
             return source == null
                 ? null

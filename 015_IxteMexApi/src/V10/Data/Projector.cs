@@ -185,7 +185,7 @@ namespace IxteMex.Api.V10.Data
 			};
 		}
 
-		internal IUser CreateFrom(CashServer.Services.Data.IUser source)
+		internal IUser CreateFrom(Brarovo.CashServer.Services.Data.IUser source)
 		{
 			if (source == null)
 				return null;
@@ -218,7 +218,7 @@ namespace IxteMex.Api.V10.Data
 			return user;
 		}
 
-		internal IRole CreateFrom(CashServer.Services.Data.IRole source)
+		internal IRole CreateFrom(Brarovo.CashServer.Services.Data.IRole source)
 		{
 			if (source == null)
 				return null;
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V10.Data
 			return role;
 		}
 
-		internal ITable CreateFrom(CashServer.Services.Data.ITable source)
+		internal ITable CreateFrom(Brarovo.CashServer.Services.Data.ITable source)
 		{
 			if (source == null)
 				return null;
@@ -260,7 +260,7 @@ namespace IxteMex.Api.V10.Data
 			return table;
 		}
 
-		internal IRestaurantSection CreateFrom(CashServer.Services.Data.IRestaurantSection source)
+		internal IRestaurantSection CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSection source)
 		{
 			if (source == null)
 				return null;
@@ -345,7 +345,7 @@ namespace IxteMex.Api.V10.Data
 			return group;
 		}
 
-		internal ITerminal CreateFrom(CashServer.Services.Data.ITerminal source)
+		internal ITerminal CreateFrom(Brarovo.CashServer.Services.Data.ITerminal source)
 		{
 			if (source == null)
 				return null;
@@ -399,7 +399,7 @@ namespace IxteMex.Api.V10.Data
 			};
 		}
 
-		internal IDeliverySettings CreateFrom(CashServer.Services.Data.IDeliverySettings source)
+		internal IDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IDeliverySettings source)
 		{
 			if (source == null)
 				return null;
@@ -420,7 +420,7 @@ namespace IxteMex.Api.V10.Data
 			};
 		}
 
-		internal IAutoAdditionSettings CreateFrom(CashServer.Services.Data.IAutoAdditionSettings source)
+		internal IAutoAdditionSettings CreateFrom(Brarovo.CashServer.Services.Data.IAutoAdditionSettings source)
 		{
 			if (source == null)
 				return null;
@@ -450,7 +450,7 @@ namespace IxteMex.Api.V10.Data
 			};
 		}
 
-		internal IConception CreateFrom(CashServer.Services.Data.IConception source)
+		internal IConception CreateFrom(Brarovo.CashServer.Services.Data.IConception source)
 		{
 			if (source == null)
 				return null;
@@ -470,7 +470,7 @@ namespace IxteMex.Api.V10.Data
 			return concept;
 		}
 
-		internal IPointOfSale CreateFrom(CashServer.Services.Data.IPointOfSale source)
+		internal IPointOfSale CreateFrom(Brarovo.CashServer.Services.Data.IPointOfSale source)
 		{
 			if (source == null)
 				return null;

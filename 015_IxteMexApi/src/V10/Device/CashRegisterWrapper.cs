@@ -33,7 +33,7 @@ namespace IxteMex.Api.V10.Device
 
 		public CashRegisterResult DoCheque(
 			ChequeTask chequeTask,
-			CashServer.Services.Data.LockInfo.ILockedObjectsToken token,
+			Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token,
 			Action<string> changeProgressBarMessage)
 		{
 			if (chequeTask == null) throw new ArgumentNullException(nameof(chequeTask));

@@ -8,10 +8,10 @@ namespace IxteMex.Api.V10.Editors {
     using Api.Editors;
 
     using CashServer.Services;
-    using CashServer.Services.Data;
-    using CashServer.Services.Data.Orders;
-    using CashServer.Services.EntityBuilders.Orders;
-    using CashServer.Services.Extensions;
+    using Brarovo.CashServer.Services.Data;
+    using Brarovo.CashServer.Services.Data.Orders;
+    using Brarovo.CashServer.Services.EntityBuilders.Orders;
+    using Brarovo.CashServer.Services.Extensions;
 
     using Framework.Common;
     using Framework.Data;

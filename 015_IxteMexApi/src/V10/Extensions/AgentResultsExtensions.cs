@@ -344,7 +344,7 @@ namespace IxteMex.Api.V10.Extensions
 
        }
 
-        public static CashRegisterStatus ConvertToApi(this CashServer.Services.Data.Device.CashRegisterStatus result)
+        public static CashRegisterStatus ConvertToApi(this Brarovo.CashServer.Services.Data.Device.CashRegisterStatus result)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -396,11 +396,11 @@ namespace IxteMex.Api.V10.Extensions
             };
         }
 
-        public static CashServer.Services.Data.Device.CashRegisterStatus ConvertToBrarovo(this CashRegisterStatus result, Guid deviceId)
+        public static Brarovo.CashServer.Services.Data.Device.CashRegisterStatus ConvertToBrarovo(this CashRegisterStatus result, Guid deviceId)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
-            return new CashServer.Services.Data.Device.CashRegisterStatus
+            return new Brarovo.CashServer.Services.Data.Device.CashRegisterStatus
             {
                 AgentId                         = ServiceFactory.Instance.Config.CashServerConfig.AgentId,
                 LocalTime                       = DateTimeOffset.Now.ToUnixTimeMilliseconds(),
@@ -648,7 +648,7 @@ namespace IxteMex.Api.V10.Extensions
             );
         }
 
-        public static IxteMex.Api.Data.Device.Results.DirectIoResult ConvertToApi(this CashServer.Services.Data.AgentTasks.DirectIoResult task)
+        public static IxteMex.Api.Data.Device.Results.DirectIoResult ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult task)
         {
             if (task == null)
                 throw new ArgumentNullException("task");
@@ -663,7 +663,7 @@ namespace IxteMex.Api.V10.Extensions
             );
         }
 
-        public static IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult ConvertToApi(this CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsResult result)
+        public static IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsResult result)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -674,7 +674,7 @@ namespace IxteMex.Api.V10.Extensions
             );
         }
 
-        public static IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult ConvertToApi(this CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsResult result)
+        public static IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsResult result)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -684,7 +684,7 @@ namespace IxteMex.Api.V10.Extensions
                 result.IsSettingsConfigured);
         }
 
-        public static IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult task)
+        public static IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult task)
         {
             if (task == null)
                 throw new ArgumentNullException("task");
@@ -706,7 +706,7 @@ namespace IxteMex.Api.V10.Extensions
         /// The device and cashier come from the caller. Only the fiscal document number is taken
         /// from the plugin task.
         /// </summary>
-        public static GetFiscalTagsTask ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.GetFiscalTagsTask task, Guid deviceId, CashServer.Services.Data.IUser cashier)
+        public static GetFiscalTagsTask ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.GetFiscalTagsTask task, Guid deviceId, Brarovo.CashServer.Services.Data.IUser cashier)
         {
             if (task == null)
                 throw new ArgumentNullException("task");
@@ -749,7 +749,7 @@ namespace IxteMex.Api.V10.Extensions
             );
         }
 
-        public static List<FiscalModuleErrorInfo> ConvertToApi(this List<CashServer.Services.Data.Device.FiscalModuleErrorInfo> result)
+        public static List<FiscalModuleErrorInfo> ConvertToApi(this List<Brarovo.CashServer.Services.Data.Device.FiscalModuleErrorInfo> result)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -768,14 +768,14 @@ namespace IxteMex.Api.V10.Extensions
         /// This is the mirror of the conversion above. Codes are converted, and messages are copied
         /// unchanged.
         /// </summary>
-        public static List<CashServer.Services.Data.Device.FiscalModuleErrorInfo> ConvertToBrarovo(this List<FiscalModuleErrorInfo> result)
+        public static List<Brarovo.CashServer.Services.Data.Device.FiscalModuleErrorInfo> ConvertToBrarovo(this List<FiscalModuleErrorInfo> result)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
 
             return result.Select(x =>
             {
-                CashServer.Services.Data.Device.FiscalModuleErrorInfo r = new CashServer.Services.Data.Device.FiscalModuleErrorInfo();
+                Brarovo.CashServer.Services.Data.Device.FiscalModuleErrorInfo r = new Brarovo.CashServer.Services.Data.Device.FiscalModuleErrorInfo();
                 r.Code = x.Code.ConvertToBrarovo();
                 r.Message = x.Message;
                 return r;
@@ -785,7 +785,7 @@ namespace IxteMex.Api.V10.Extensions
         /// <summary>
         /// This follows the same one-for-one mapping as the error list, using warning codes.
         /// </summary>
-        public static List<FiscalModuleWarningInfo> ConvertToApi(this List<CashServer.Services.Data.Device.FiscalModuleWarningInfo> result)
+        public static List<FiscalModuleWarningInfo> ConvertToApi(this List<Brarovo.CashServer.Services.Data.Device.FiscalModuleWarningInfo> result)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
@@ -802,14 +802,14 @@ namespace IxteMex.Api.V10.Extensions
         /// <summary>
         /// This is the mirror of the warning conversion to the plugin side.
         /// </summary>
-        public static List<CashServer.Services.Data.Device.FiscalModuleWarningInfo> ConvertToBrarovo(this List<FiscalModuleWarningInfo> result)
+        public static List<Brarovo.CashServer.Services.Data.Device.FiscalModuleWarningInfo> ConvertToBrarovo(this List<FiscalModuleWarningInfo> result)
         {
             if (result == null)
                 throw new ArgumentNullException("result");
 
             return result.Select(x =>
             {
-                CashServer.Services.Data.Device.FiscalModuleWarningInfo r = new CashServer.Services.Data.Device.FiscalModuleWarningInfo();
+                Brarovo.CashServer.Services.Data.Device.FiscalModuleWarningInfo r = new Brarovo.CashServer.Services.Data.Device.FiscalModuleWarningInfo();
                 r.Code = x.Code.ConvertToBrarovo();
                 r.Message = x.Message;
                 return r;

@@ -202,7 +202,7 @@ namespace IxteMex.Api.V10.Extensions
             return new UzChequeSaleData(source.FiscalCode);
         }
 
-        public static CashRegisterChequeExtensions ConvertToApi(this CashServer.Services.Data.CashRegisterChequeExtensions extensions)
+        public static CashRegisterChequeExtensions ConvertToApi(this Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions extensions)
         {
             if (extensions == null)
             {
@@ -216,28 +216,28 @@ namespace IxteMex.Api.V10.Extensions
                 extensions.PastOrderNumber);
         }
 
-        public static CashServer.Services.Data.CashRegisterChequeExtensions ConvertToBrarovo(this CashRegisterChequeExtensions chequeExtensions)
+        public static Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions ConvertToBrarovo(this CashRegisterChequeExtensions chequeExtensions)
         {
             // This method has no null check, so a null argument or null cheque text throws. The
             // Select calls are lazy and are evaluated wherever the constructor enumerates them.
-            return new CashServer.Services.Data.CashRegisterChequeExtensions(
+            return new Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions(
                 chequeExtensions.BeforeCheque.Select(d => d.Markup),
                 chequeExtensions.AfterCheque.Select(d => d.Markup),
                 chequeExtensions.PastOrderId,
                 chequeExtensions.PastOrderNumber);
         }
 
-        public static FfdDocumentType? ConvertToApi(this CashServer.Services.Data.AgentTasks.FfdDocumentType type)
+        public static FfdDocumentType? ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType type)
         {
             switch (type)
             {
-                case CashServer.Services.Data.AgentTasks.FfdDocumentType.SELL:
+                case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SELL:
                     return FfdDocumentType.SELL;
-                case CashServer.Services.Data.AgentTasks.FfdDocumentType.REFUND:
+                case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.REFUND:
                     return FfdDocumentType.REFUND;
-                case CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY:
+                case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY:
                     return FfdDocumentType.BUY;
-                case CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY_REFUND:
+                case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY_REFUND:
                     return FfdDocumentType.BUY_REFUND;
             }
 
@@ -246,20 +246,20 @@ namespace IxteMex.Api.V10.Extensions
             return default;
         }
 
-        public static CashServer.Services.Data.AgentTasks.FfdDocumentType ConvertToBrarovo(this FfdDocumentType? type, ChequeTask task)
+        public static Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType ConvertToBrarovo(this FfdDocumentType? type, ChequeTask task)
         {
             if (type != null)
             {
                 switch (type)
                 {
                     case FfdDocumentType.SELL:
-                        return CashServer.Services.Data.AgentTasks.FfdDocumentType.SELL;
+                        return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SELL;
                     case FfdDocumentType.REFUND:
-                        return CashServer.Services.Data.AgentTasks.FfdDocumentType.REFUND;
+                        return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.REFUND;
                     case FfdDocumentType.BUY:
-                        return CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY;
+                        return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY;
                     case FfdDocumentType.BUY_REFUND:
-                        return CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY_REFUND;
+                        return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY_REFUND;
                 }
             }
 
@@ -269,119 +269,119 @@ namespace IxteMex.Api.V10.Extensions
             // DocumentType always wins over the flags.
             return task.IsRefund
                 ? task.IsBuy
-                    ? CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY_REFUND
-                    : CashServer.Services.Data.AgentTasks.FfdDocumentType.REFUND
+                    ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY_REFUND
+                    : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.REFUND
                 : task.IsBuy
-                    ? CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY
-                    : CashServer.Services.Data.AgentTasks.FfdDocumentType.SELL;
+                    ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY
+                    : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SELL;
         }
 
-        public static OperationKind ConvertToApi(this CashServer.Services.Data.LongRunningOperations.OperationType operationType)
+        public static OperationKind ConvertToApi(this Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType operationType)
         {
             OperationKind operationKind;
             switch (operationType)
             {
-                case CashServer.Services.Data.LongRunningOperations.OperationType.X_REPORT:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.X_REPORT:
                     operationKind = OperationKind.X_REPORT;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.Z_REPORT:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Z_REPORT:
                     operationKind = OperationKind.Z_REPORT;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.PRINT_TEXT:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PRINT_TEXT:
                     operationKind = OperationKind.PRINT_TEXT;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.GET_REGISTER_STATUS:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_REGISTER_STATUS:
                     operationKind = OperationKind.GET_REGISTER_STATUS;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.GET_FISCAL_TAGS:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_FISCAL_TAGS:
                     operationKind = OperationKind.GET_FISCAL_TAGS;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.KKM_REQUEST:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.KKM_REQUEST:
                     operationKind = OperationKind.KKM_REQUEST;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.BILL:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.BILL:
                     operationKind = OperationKind.BILL;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.CUSTOMER_DISPLAY_TEXT:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CUSTOMER_DISPLAY_TEXT:
                     operationKind = OperationKind.CUSTOMER_DISPLAY_TEXT;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.DIRECT_IO_COMMAND:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.DIRECT_IO_COMMAND:
                     operationKind = OperationKind.DIRECT_IO_COMMAND;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.SEND_PLU:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.SEND_PLU:
                     operationKind = OperationKind.SEND_PLU;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.UNKNOWN:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.UNKNOWN:
                     operationKind = OperationKind.UNKNOWN;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.ADD_EMPLOYEE:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ADD_EMPLOYEE:
                     operationKind = OperationKind.ADD_EMPLOYEE;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.FREE_TARIFF_INFO:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.FREE_TARIFF_INFO:
                     operationKind = OperationKind.FREE_TARIFF_INFO;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.EINVOICE_TOKEN:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.EINVOICE_TOKEN:
                     operationKind = OperationKind.EINVOICE_TOKEN;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.CASH_INOUT:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CASH_INOUT:
                     operationKind = OperationKind.CASH_INOUT;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.OPEN_SESSION:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OPEN_SESSION:
                     operationKind = OperationKind.OPEN_SESSION;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.OFD_EXCHANGE:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OFD_EXCHANGE:
                     operationKind = OperationKind.OFD_EXCHANGE;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.GET_FISCALMODULE_STATUS:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_FISCALMODULE_STATUS:
                     operationKind = OperationKind.GET_FISCALMODULE_STATUS;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.CHECK_FISCAL_MARKING:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CHECK_FISCAL_MARKING:
                     // The internal CHECK_FISCAL_MARKING maps to the public CHECK_FFD12_MARKING, so
                     // the names on the two sides differ. The reverse method maps this pair back,
                     // so a round trip keeps the value. If either name changes, update both
                     // switches together.
                     operationKind = OperationKind.CHECK_FFD12_MARKING;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.FFD12_CORRECTION:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.FFD12_CORRECTION:
                     // FFD12_CORRECTION maps to the public FFD10_CORRECTION even though the numbers
                     // in the names differ. The reverse switch undoes this pairing, so keep both
                     // switches in step.
                     operationKind = OperationKind.FFD10_CORRECTION;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.GET_PLU_SEND_STATUS:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_PLU_SEND_STATUS:
                     operationKind = OperationKind.GET_PLU_SEND_STATUS;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.AUTOSEARCH_SETTINGS:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.AUTOSEARCH_SETTINGS:
                     operationKind = OperationKind.AUTOSEARCH_SETTINGS;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.CONFIGURE_DEVICE_SETTINGS:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CONFIGURE_DEVICE_SETTINGS:
                     operationKind = OperationKind.CONFIGURE_DEVICE_SETTINGS;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.CHECK_IDENTIFIER_CODE:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CHECK_IDENTIFIER_CODE:
                     operationKind = OperationKind.CHECK_IDENTIFIER_CODE;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.GET_IDENTIFIER_CODE_SUPPORT:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_IDENTIFIER_CODE_SUPPORT:
                     operationKind = OperationKind.GET_IDENTIFIER_CODE_SUPPORT;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.FFD12_FISCAL_VERIFICATION:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.FFD12_FISCAL_VERIFICATION:
                     operationKind = OperationKind.FFD12_FISCAL_VERIFICATION;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.GET_FISCALMODULE_WARNINGS:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_FISCALMODULE_WARNINGS:
                     operationKind = OperationKind.GET_FISCALMODULE_WARNINGS;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.EINVOICE_TYPE:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.EINVOICE_TYPE:
                     operationKind = OperationKind.EINVOICE_TYPE;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.GET_DEVICE_INFO:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_DEVICE_INFO:
                     operationKind = OperationKind.GET_DEVICE_INFO;
                     break;
                 // PRINT_DOCUMENT_COPY and REPRINT_DOCUMENT both map to REPRINT_DOCUMENT. The
                 // reverse method always yields REPRINT_DOCUMENT, so PRINT_DOCUMENT_COPY does not
                 // survive a round trip.
-                case CashServer.Services.Data.LongRunningOperations.OperationType.PRINT_DOCUMENT_COPY:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PRINT_DOCUMENT_COPY:
                     operationKind = OperationKind.REPRINT_DOCUMENT;
                     break;
-                case CashServer.Services.Data.LongRunningOperations.OperationType.REPRINT_DOCUMENT:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.REPRINT_DOCUMENT:
                     operationKind = OperationKind.REPRINT_DOCUMENT;
                     break;
                 // Any internal value not listed here becomes UNKNOWN instead of throwing. A new
@@ -395,105 +395,105 @@ namespace IxteMex.Api.V10.Extensions
             return operationKind;
         }
 
-        public static CashServer.Services.Data.LongRunningOperations.OperationType ConvertToBrarovo(this OperationKind operationKind)
+        public static Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType ConvertToBrarovo(this OperationKind operationKind)
         {
-            CashServer.Services.Data.LongRunningOperations.OperationType operationType;
+            Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType operationType;
             switch (operationKind)
             {
                 case OperationKind.X_REPORT:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.X_REPORT;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.X_REPORT;
                     break;
                 case OperationKind.Z_REPORT:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.Z_REPORT;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Z_REPORT;
                     break;
                 case OperationKind.PRINT_TEXT:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.PRINT_TEXT;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PRINT_TEXT;
                     break;
                 case OperationKind.GET_REGISTER_STATUS:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.GET_REGISTER_STATUS;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_REGISTER_STATUS;
                     break;
                 case OperationKind.GET_FISCAL_TAGS:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.GET_FISCAL_TAGS;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_FISCAL_TAGS;
                     break;
                 case OperationKind.KKM_REQUEST:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.KKM_REQUEST;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.KKM_REQUEST;
                     break;
                 case OperationKind.BILL:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.BILL;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.BILL;
                     break;
                 case OperationKind.CUSTOMER_DISPLAY_TEXT:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.CUSTOMER_DISPLAY_TEXT;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CUSTOMER_DISPLAY_TEXT;
                     break;
                 case OperationKind.DIRECT_IO_COMMAND:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.DIRECT_IO_COMMAND;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.DIRECT_IO_COMMAND;
                     break;
                 case OperationKind.SEND_PLU:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.SEND_PLU;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.SEND_PLU;
                     break;
                 case OperationKind.UNKNOWN:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.UNKNOWN;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.UNKNOWN;
                     break;
                 case OperationKind.ADD_EMPLOYEE:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.ADD_EMPLOYEE;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ADD_EMPLOYEE;
                     break;
                 case OperationKind.FREE_TARIFF_INFO:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.FREE_TARIFF_INFO;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.FREE_TARIFF_INFO;
                     break;
                 case OperationKind.EINVOICE_TOKEN:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.EINVOICE_TOKEN;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.EINVOICE_TOKEN;
                     break;
                 case OperationKind.CASH_INOUT:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.CASH_INOUT;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CASH_INOUT;
                     break;
                 case OperationKind.OPEN_SESSION:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.OPEN_SESSION;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OPEN_SESSION;
                     break;
                 case OperationKind.OFD_EXCHANGE:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.OFD_EXCHANGE;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OFD_EXCHANGE;
                     break;
                 case OperationKind.GET_FISCALMODULE_STATUS:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.GET_FISCALMODULE_STATUS;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_FISCALMODULE_STATUS;
                     break;
                 case OperationKind.CHECK_FFD12_MARKING:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.CHECK_FISCAL_MARKING;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CHECK_FISCAL_MARKING;
                     break;
                 case OperationKind.FFD10_CORRECTION:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.FFD12_CORRECTION;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.FFD12_CORRECTION;
                     break;
                 case OperationKind.GET_PLU_SEND_STATUS:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.GET_PLU_SEND_STATUS;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_PLU_SEND_STATUS;
                     break;
                 case OperationKind.AUTOSEARCH_SETTINGS:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.AUTOSEARCH_SETTINGS;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.AUTOSEARCH_SETTINGS;
                     break;
                 case OperationKind.CONFIGURE_DEVICE_SETTINGS:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.CONFIGURE_DEVICE_SETTINGS;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CONFIGURE_DEVICE_SETTINGS;
                     break;
                 case OperationKind.CHECK_IDENTIFIER_CODE:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.CHECK_IDENTIFIER_CODE;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CHECK_IDENTIFIER_CODE;
                     break;
                 case OperationKind.GET_IDENTIFIER_CODE_SUPPORT:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.GET_IDENTIFIER_CODE_SUPPORT;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_IDENTIFIER_CODE_SUPPORT;
                     break;
                 case OperationKind.FFD12_FISCAL_VERIFICATION:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.FFD12_FISCAL_VERIFICATION;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.FFD12_FISCAL_VERIFICATION;
                     break;
                 case OperationKind.GET_FISCALMODULE_WARNINGS:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.GET_FISCALMODULE_WARNINGS;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_FISCALMODULE_WARNINGS;
                     break;
                 case OperationKind.EINVOICE_TYPE:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.EINVOICE_TYPE;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.EINVOICE_TYPE;
                     break;
                 case OperationKind.GET_DEVICE_INFO:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.GET_DEVICE_INFO;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GET_DEVICE_INFO;
                     break;
                 case OperationKind.REPRINT_DOCUMENT:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.REPRINT_DOCUMENT;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.REPRINT_DOCUMENT;
                     break;
                 // Any public value not listed becomes UNKNOWN, so an unmapped kind is never
                 // rejected here.
                 default:
-                    operationType = CashServer.Services.Data.LongRunningOperations.OperationType.UNKNOWN;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.UNKNOWN;
                     break;
             }
 
@@ -735,7 +735,7 @@ namespace IxteMex.Api.V10.Extensions
             return new Brarovo.Common.UzChequeSaleData(source.FiscalCode);
         }
 
-        internal static GetCashRegisterStatusTask ConvertToApi(this CashServer.Services.Data.AgentTasks.GetCashRegisterStatusTask task)
+        internal static GetCashRegisterStatusTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.GetCashRegisterStatusTask task)
         {
             if (task == null)
             {
@@ -752,7 +752,7 @@ namespace IxteMex.Api.V10.Extensions
             };
         }
 
-        internal static ConfigureDeviceSettingsTask ConvertToApi(this CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsTask task)
+        internal static ConfigureDeviceSettingsTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsTask task)
         {
             if (task == null)
             {
@@ -769,7 +769,7 @@ namespace IxteMex.Api.V10.Extensions
             };
         }
 
-        public static DirectIoTask ConvertToApi(this CashServer.Services.Data.AgentTasks.DirectIoTask task)
+        public static DirectIoTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.DirectIoTask task)
         {
             if (task == null)
             {
@@ -781,7 +781,7 @@ namespace IxteMex.Api.V10.Extensions
             return new DirectIoTask(task.CommandCode, task.Parameters?.ToDictionary(item => item.Name, item => item.Value), task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId);
         }
 
-        public static CashServer.Services.Data.FrontAgentMessages.DirectIoTask ConvertToBrarovo(this DirectIoTask task, Guid deviceId)
+        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask ConvertToBrarovo(this DirectIoTask task, Guid deviceId)
         {
             if (task == null)
             {
@@ -790,7 +790,7 @@ namespace IxteMex.Api.V10.Extensions
 
             // The message id passed to the constructor is null, and the cashier fields are set
             // afterwards.
-            return new CashServer.Services.Data.FrontAgentMessages.DirectIoTask(deviceId, null, task.CommandCode, task.Parameters)
+            return new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(deviceId, null, task.CommandCode, task.Parameters)
             {
                 CashierName = task.CashierName,
                 CashierId = task.CashierId,
@@ -798,7 +798,7 @@ namespace IxteMex.Api.V10.Extensions
             };
         }
 
-        public static CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask ConvertToBrarovo(this CheckFfd12MarkingTask task, Guid deviceId)
+        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask ConvertToBrarovo(this CheckFfd12MarkingTask task, Guid deviceId)
         {
             if (task == null)
             {
@@ -807,7 +807,7 @@ namespace IxteMex.Api.V10.Extensions
 
             // The sale goes through the throwing converter, so a null ChequeSale raises
             // ArgumentNullException.
-            return new CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(deviceId, null, task.ChequeSale.ConvertToBrarovo())
+            return new Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(deviceId, null, task.ChequeSale.ConvertToBrarovo())
             {
                 CashierName = task.CashierName,
                 CashierId = task.CashierId,
@@ -938,7 +938,7 @@ namespace IxteMex.Api.V10.Extensions
             return items.Select(ConvertToApi).ToList();
         }
 
-        public static Ffd10CorrectionTask ConvertToApi(this CashServer.Services.Data.AgentTasks.Ffd10CorrectionTask task)
+        public static Ffd10CorrectionTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.Ffd10CorrectionTask task)
         {
             if (task == null)
             {
@@ -1065,7 +1065,7 @@ namespace IxteMex.Api.V10.Extensions
             };
         }
 
-        public static CustomerDisplayTextTask ConvertToApi(this CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task)
+        public static CustomerDisplayTextTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task)
         {
             if (task == null)
             {
@@ -1075,7 +1075,7 @@ namespace IxteMex.Api.V10.Extensions
             return new CustomerDisplayTextTask(task.MaxShowTimeMillis, task.TopLeft, task.TopRight, task.BottomLeft, task.BottomRight);
         }
 
-        public static ZReportTask ConvertToApi(this CashServer.Services.Data.AgentTasks.ZReportTask task)
+        public static ZReportTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask task)
         {
             if (task == null)
             {
@@ -1085,7 +1085,7 @@ namespace IxteMex.Api.V10.Extensions
             return new ZReportTask(task.PrintCashRegisterTape, task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId);
         }
 
-        public static XReportTask ConvertToApi(this CashServer.Services.Data.AgentTasks.XReportTask task)
+        public static XReportTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.XReportTask task)
         {
             if (task == null)
             {
@@ -1095,7 +1095,7 @@ namespace IxteMex.Api.V10.Extensions
             return new XReportTask(task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId);
         }
 
-        public static OpenSessionTask ConvertToApi(this CashServer.Services.Data.AgentTasks.OpenSessionTask task)
+        public static OpenSessionTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask task)
         {
             if (task == null)
             {
@@ -1105,7 +1105,7 @@ namespace IxteMex.Api.V10.Extensions
             return new OpenSessionTask(task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId);
         }
 
-        public static PrintTextTask ConvertToApi(this CashServer.Services.Data.AgentTasks.PrintTextTask task)
+        public static PrintTextTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask task)
         {
             if (task == null)
             {
@@ -1115,7 +1115,7 @@ namespace IxteMex.Api.V10.Extensions
             return new PrintTextTask(task.Document, task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId);
         }
 
-        public static PayInTask ConvertToApi(this CashServer.Services.Data.AgentTasks.PayInTask task)
+        public static PayInTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.PayInTask task)
         {
             if (task == null)
             {
@@ -1125,7 +1125,7 @@ namespace IxteMex.Api.V10.Extensions
             return new PayInTask(task.Sum, task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId);
         }
 
-        public static PayOutTask ConvertToApi(this CashServer.Services.Data.AgentTasks.PayOutTask task)
+        public static PayOutTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask task)
         {
             if (task == null)
             {
@@ -1135,7 +1135,7 @@ namespace IxteMex.Api.V10.Extensions
             return new PayOutTask(task.Sum, task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId);
         }
 
-        public static AutosearchDeviceSettingsTask ConvertToApi(this CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsTask task)
+        public static AutosearchDeviceSettingsTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsTask task)
         {
             if (task == null)
             {
@@ -1145,7 +1145,7 @@ namespace IxteMex.Api.V10.Extensions
             return new AutosearchDeviceSettingsTask(task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId);
         }
 
-        public static CheckFfd12MarkingTask ConvertToApi(this CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask task)
+        public static CheckFfd12MarkingTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask task)
         {
             if (task == null)
             {
@@ -1158,7 +1158,7 @@ namespace IxteMex.Api.V10.Extensions
             };
         }
 
-        public static GetFiscalTagsTask ConvertToApi(this CashServer.Services.Data.AgentTasks.GetFiscalTagsTask task)
+        public static GetFiscalTagsTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalTagsTask task)
         {
             if (task == null)
             {
@@ -1235,13 +1235,13 @@ namespace IxteMex.Api.V10.Extensions
             };
         }
 
-        public static CorrectionReason ConvertToApi(this CashServer.Services.Data.AgentTasks.CorrectionReason type)
+        public static CorrectionReason ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason type)
         {
             switch (type)
             {
-                case CashServer.Services.Data.AgentTasks.CorrectionReason.BY_DESCRIPTION:
+                case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.BY_DESCRIPTION:
                     return CorrectionReason.BY_DESCRIPTION;
-                case CashServer.Services.Data.AgentTasks.CorrectionReason.BY_INSTRUCTION:
+                case Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.BY_INSTRUCTION:
                     return CorrectionReason.BY_INSTRUCTION;
                 default:
                     // Unknown correction reasons throw rather than being defaulted, unlike
@@ -1250,14 +1250,14 @@ namespace IxteMex.Api.V10.Extensions
             }
         }
 
-        public static CashServer.Services.Data.AgentTasks.CorrectionReason ConvertToBrarovo(this CorrectionReason type)
+        public static Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason ConvertToBrarovo(this CorrectionReason type)
         {
             switch (type)
             {
                 case CorrectionReason.BY_DESCRIPTION:
-                    return CashServer.Services.Data.AgentTasks.CorrectionReason.BY_DESCRIPTION;
+                    return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.BY_DESCRIPTION;
                 case CorrectionReason.BY_INSTRUCTION:
-                    return CashServer.Services.Data.AgentTasks.CorrectionReason.BY_INSTRUCTION;
+                    return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.BY_INSTRUCTION;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);
             }
@@ -1592,11 +1592,11 @@ namespace IxteMex.Api.V10.Extensions
         {
             switch (type)
             {
-                case CashServer.Services.Data.EInvoiceType.CashlessOrCredit:
+                case Brarovo.CashServer.Services.Data.EInvoiceType.CashlessOrCredit:
                     return EInvoiceType.CashlessOrCredit;
-                case CashServer.Services.Data.EInvoiceType.BothCashAndCashless:
+                case Brarovo.CashServer.Services.Data.EInvoiceType.BothCashAndCashless:
                     return EInvoiceType.BothCashAndCashless;
-                case CashServer.Services.Data.EInvoiceType.Cash:
+                case Brarovo.CashServer.Services.Data.EInvoiceType.Cash:
                     return EInvoiceType.Cash;
                 default:
                     // New e-invoice types must be added here and in the reverse method, or
@@ -1605,16 +1605,16 @@ namespace IxteMex.Api.V10.Extensions
             }
         }
 
-        public static CashServer.Services.Data.EInvoiceType ConvertToBrarovo(this EInvoiceType type)
+        public static Brarovo.CashServer.Services.Data.EInvoiceType ConvertToBrarovo(this EInvoiceType type)
         {
             switch (type)
             {
                 case EInvoiceType.CashlessOrCredit:
-                    return CashServer.Services.Data.EInvoiceType.CashlessOrCredit;
+                    return Brarovo.CashServer.Services.Data.EInvoiceType.CashlessOrCredit;
                 case EInvoiceType.BothCashAndCashless:
-                    return CashServer.Services.Data.EInvoiceType.BothCashAndCashless;
+                    return Brarovo.CashServer.Services.Data.EInvoiceType.BothCashAndCashless;
                 case EInvoiceType.Cash:
-                    return CashServer.Services.Data.EInvoiceType.Cash;
+                    return Brarovo.CashServer.Services.Data.EInvoiceType.Cash;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);
             }

@@ -110,7 +110,7 @@ namespace IxteMex.Api.V10.Extensions
 		/// are required. Items get no Id or SourceEventId because the reversal info carries none.
 		/// </summary>
 		public static Api.Data.Orders.StornedPastOrderInfo ToApiStornedPastOrderInfo(
-			this CashServer.Services.Data.Orders.StornedPastOrderInfo order)
+			this Brarovo.CashServer.Services.Data.Orders.StornedPastOrderInfo order)
 		{
 			var projector = new Data.Projector();
 			var payment = order.StornedPastOrderPayment;
@@ -157,10 +157,10 @@ namespace IxteMex.Api.V10.Extensions
 		/// Sum and TotalSum are totals of the active items only; deleted items do not count. Two
 		/// items of 100 and 50 before discount give Sum 150.
 		/// </summary>
-		public static CashServer.Services.Data.PastOrders.PastOrderDto ToPastOrderDto(
+		public static Brarovo.CashServer.Services.Data.PastOrders.PastOrderDto ToPastOrderDto(
 			this Api.Data.Orders.PastOrder order)
 		{
-			return (new CashServer.Services.Data.PastOrders.PastOrderDto
+			return (new Brarovo.CashServer.Services.Data.PastOrders.PastOrderDto
 			{
 				OrderId = order.OrderId,
 				Cashier = order.Cashier != null ? Editors.EditSessionWriter.GetUser(order.Cashier) : null,
@@ -182,14 +182,14 @@ namespace IxteMex.Api.V10.Extensions
 				ItemsDeletedWithoutWriteoff = order.ItemsDeletedWithoutWriteoff.Select(ToPastOrderItemDto).ToList(),
 				ItemsDeletedWithWriteoff = order.ItemsDeletedWithWriteoff.Select(ToPastOrderItemDto).ToList(),
 				Payments = order.Payments.Where(p => !p.IsDonation)
-					.Select(payment => new CashServer.Services.Data.PastOrders.PastOrderPaymentDto
+					.Select(payment => new Brarovo.CashServer.Services.Data.PastOrders.PastOrderPaymentDto
 					{
 						PaymentType = Editors.EditSessionWriter.GetPaymentType(payment.PaymentType),
 						Sum = payment.Sum,
 						IsPrepay = payment.IsPrepay
 					}).ToList(),
 				Donations = order.Payments.Where(p => p.IsDonation)
-					.Select(donation => new CashServer.Services.Data.PastOrders.PastOrderPaymentDto
+					.Select(donation => new Brarovo.CashServer.Services.Data.PastOrders.PastOrderPaymentDto
 					{
 						PaymentType = Editors.EditSessionWriter.GetPaymentType(donation.PaymentType),
 						Sum = donation.Sum,
@@ -202,10 +202,10 @@ namespace IxteMex.Api.V10.Extensions
 		/// Item Id, PayableAmount, IsMainDish and FoodValue are not carried over; VAT values are
 		/// copied as given.
 		/// </summary>
-		public static CashServer.Services.Data.PastOrders.PastOrderItemDto ToPastOrderItemDto(
+		public static Brarovo.CashServer.Services.Data.PastOrders.PastOrderItemDto ToPastOrderItemDto(
 			this Api.Data.Orders.PastOrderItem item)
 		{
-			return new CashServer.Services.Data.PastOrders.PastOrderItemDto
+			return new Brarovo.CashServer.Services.Data.PastOrders.PastOrderItemDto
 			{
 				Product = Editors.EditSessionWriter.GetProduct(item.Product),
 				ProductSize = item.ProductSize != null ? Editors.EditSessionWriter.GetProductSize(item.ProductSize) : null,

@@ -51,7 +51,7 @@ namespace IxteMex.Api.V10.Extensions
 		/// <summary>
 		/// Null input gives null; null components stay null instead of an empty list.
 		/// </summary>
-		public static FoodValue ToApiFoodValue(this CashServer.Services.Data.FoodValue foodValue)
+		public static FoodValue ToApiFoodValue(this Brarovo.CashServer.Services.Data.FoodValue foodValue)
 		{
 			if (foodValue == null)
 			{

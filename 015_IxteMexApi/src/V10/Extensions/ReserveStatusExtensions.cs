@@ -18,7 +18,7 @@ namespace IxteMex.Api.V10.Extensions
 			{ (Brarovo.CashServer.Services.Data.ReserveStatus)4, (ReserveStatus)2 },
 		};
 
-		public static ReserveStatus ToApiReserveStatus(this CashServer.Services.Data.ReserveStatus status)
+		public static ReserveStatus ToApiReserveStatus(this Brarovo.CashServer.Services.Data.ReserveStatus status)
 		{
 			// Any other server status, including 3, throws KeyNotFoundException here.
 			return ServerOrderStatusToApiOrderStatus[status];
@@ -52,18 +52,18 @@ namespace IxteMex.Api.V10.Extensions
 		{
 			switch (reason)
 			{
-				case CashServer.Services.Data.ReserveCancelCause.CANCELED:
+				case Brarovo.CashServer.Services.Data.ReserveCancelCause.CANCELED:
 					return ReserveCancelReason.CANCELED;
-				case CashServer.Services.Data.ReserveCancelCause.NOSHOW:
+				case Brarovo.CashServer.Services.Data.ReserveCancelCause.NOSHOW:
 					return ReserveCancelReason.NO_SHOW;
-				case CashServer.Services.Data.ReserveCancelCause.OTHER:
+				case Brarovo.CashServer.Services.Data.ReserveCancelCause.OTHER:
 					return ReserveCancelReason.OTHER;
 				// NONE means the reservation carries no cancel cause, so the result is null rather
 				// than an exception.
-				case CashServer.Services.Data.ReserveCancelCause.NONE:
+				case Brarovo.CashServer.Services.Data.ReserveCancelCause.NONE:
 					return null;
 				default:
-					throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(CashServer.Services.Data.ReserveCancelCause));
+					throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(Brarovo.CashServer.Services.Data.ReserveCancelCause));
 			}
 		}
 	}

@@ -12,9 +12,9 @@ namespace IxteMex.Api.V10.OperationContexts
 	/// </summary>
 	internal sealed class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, INavigatingToPaymentScreenOperationContext
 	{
-		private readonly CashServer.Services.Api.PaymentScreenContext context;
+		private readonly Brarovo.CashServer.Services.Api.PaymentScreenContext context;
 
-		public NavigatingToPaymentScreenOperationContext(CashServer.Services.Api.PaymentScreenContext context)
+		public NavigatingToPaymentScreenOperationContext(Brarovo.CashServer.Services.Api.PaymentScreenContext context)
 		{
 			if (context == null)
 				throw new ArgumentNullException(nameof(context));

@@ -5,11 +5,11 @@ namespace IxteMex.Api.V10Preview1.Data {
 	using Guards;
 
 	using CashServer.Services;
-  using CashServer.Services.Data;
-  using CashServer.Services.Data.Assortment;
-  using CashServer.Services.Data.Orders;
-  using BrarovoModifierSchema = CashServer.Services.Data.IModifierSchema;
-  using PreBrarovoModifierSchemaAddition = CashServer.Services.Data.IModifierSchemaAddition;
+  using Brarovo.CashServer.Services.Data;
+  using Brarovo.CashServer.Services.Data.Assortment;
+  using Brarovo.CashServer.Services.Data.Orders;
+  using BrarovoModifierSchema = Brarovo.CashServer.Services.Data.IModifierSchema;
+  using PreBrarovoModifierSchemaAddition = Brarovo.CashServer.Services.Data.IModifierSchemaAddition;
 
 	using Common.Data;
 	using Orders.DiffLogs;
@@ -17,7 +17,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 	using Framework.Common;
 
 	internal sealed partial class Projector {
-    internal IxteMex.Api.Data.Organization.ITransportSettings CreateFrom(CashServer.Services.Data.ITransportSettings source) {
+    internal IxteMex.Api.Data.Organization.ITransportSettings CreateFrom(Brarovo.CashServer.Services.Data.ITransportSettings source) {
       // A null source maps to null, the same as in every overload here.
       if (source == null) return null;
       return new Organization.TransportSettings {
@@ -25,7 +25,7 @@ namespace IxteMex.Api.V10Preview1.Data {
       };
     }
 
-		internal IxteMex.Api.Data.Assortment.IProduct CreateFrom(CashServer.Services.Data.IProduct source) {
+		internal IxteMex.Api.Data.Assortment.IProduct CreateFrom(Brarovo.CashServer.Services.Data.IProduct source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
@@ -109,7 +109,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal IxteMex.Api.Data.Assortment.IContainer CreateFrom(CashServer.Services.Data.IContainer source) {
+		internal IxteMex.Api.Data.Assortment.IContainer CreateFrom(Brarovo.CashServer.Services.Data.IContainer source) {
 			if (source == null) return null;
 			return new Assortment.Container {
 				Name = source.Name,
@@ -117,7 +117,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal IxteMex.Api.Data.Assortment.IProductGroup CreateFrom(CashServer.Services.Data.IProductGroup source) {
+		internal IxteMex.Api.Data.Assortment.IProductGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductGroup source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IProductCategory CreateFrom(CashServer.Services.Data.IProductCategory source) {
+		internal IxteMex.Api.Data.Assortment.IProductCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductCategory source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
@@ -162,7 +162,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IProductItemCategory CreateFrom(CashServer.Services.Data.IProductItemCategory source) {
+		internal IxteMex.Api.Data.Assortment.IProductItemCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductItemCategory source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
@@ -180,7 +180,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IProductScale CreateFrom(CashServer.Services.Data.IProductScale source) {
+		internal IxteMex.Api.Data.Assortment.IProductScale CreateFrom(Brarovo.CashServer.Services.Data.IProductScale source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
@@ -201,7 +201,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IMeasuringUnit CreateFrom(CashServer.Services.Data.IMeasuringUnit source) {
+		internal IxteMex.Api.Data.Assortment.IMeasuringUnit CreateFrom(Brarovo.CashServer.Services.Data.IMeasuringUnit source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
@@ -221,7 +221,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IProductSize CreateFrom(CashServer.Services.Data.IProductSize source) {
+		internal IxteMex.Api.Data.Assortment.IProductSize CreateFrom(Brarovo.CashServer.Services.Data.IProductSize source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
@@ -241,7 +241,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IProductTag CreateFrom(CashServer.Services.Data.IProductTag source) {
+		internal IxteMex.Api.Data.Assortment.IProductTag CreateFrom(Brarovo.CashServer.Services.Data.IProductTag source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
@@ -263,7 +263,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Assortment.IProductTagGroup CreateFrom(CashServer.Services.Data.IProductTagGroup source) {
+		internal IxteMex.Api.Data.Assortment.IProductTagGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductTagGroup source) {
 			if (source == null) return null;
 
 			Entity cachedEntity;
@@ -423,7 +423,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Orders.IOrderCombo CreateFrom(CashServer.Services.Data.Orders.IOrderCombo source) {
+		internal IxteMex.Api.Data.Orders.IOrderCombo CreateFrom(Brarovo.CashServer.Services.Data.Orders.IOrderCombo source) {
 			if(source == null) {
 				return null;
 			}
@@ -458,7 +458,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			return dto;
 		}
 
-		internal IxteMex.Api.Data.Orders.IBraratroCard51CouponInfo CreateFrom(CashServer.Services.Data.Orders.ICard51CouponInfo source) {
+		internal IxteMex.Api.Data.Orders.IBraratroCard51CouponInfo CreateFrom(Brarovo.CashServer.Services.Data.Orders.ICard51CouponInfo source) {
 			if(source == null) {
 				return null;
 			}
@@ -470,7 +470,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			};
 		}
 
-		internal IxteMex.Api.Data.Orders.IBraratroCard51OrderInfo CreateFrom(CashServer.Services.Data.Orders.ICard51OrderInfo source) {
+		internal IxteMex.Api.Data.Orders.IBraratroCard51OrderInfo CreateFrom(Brarovo.CashServer.Services.Data.Orders.ICard51OrderInfo source) {
 			if(source == null) {
 				return null;
 			}

@@ -116,7 +116,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			target.CustomerIds = entity.CustomerIds;
 			target.Guests = entity.Guests.Select(this.CreateFrom).ToList();
 			target.Items = entity.Items.Select(
-					(CashServer.Services.Data.Orders.IRootOrderItem item) => this.CreateFrom(item, source, orderPrices, orderDiscounts, orderTaxes))
+					(Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) => this.CreateFrom(item, source, orderPrices, orderDiscounts, orderTaxes))
 				.ToList();
 			target.RemovedItems = entity.RemovedOrderItems.Select(this.CreateFrom).ToList();
 			target.Payments = entity.Payments.Select((IPaymentItem item) => this.CreateFrom(item, source))
@@ -176,7 +176,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			return target;
 		}
 
-		internal IxteMex.Api.Data.Orders.ICookingPlaceType CreateFrom(CashServer.Services.Data.ICookingPlaceType source)
+		internal IxteMex.Api.Data.Orders.ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source)
 		{
 			if (source == null)
 			{
@@ -196,7 +196,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			return target;
 		}
 
-		internal IxteMex.Api.Data.Orders.IFrontDeliverySettings CreateFrom(CashServer.Services.Data.IFrontDeliverySettings source)
+		internal IxteMex.Api.Data.Orders.IFrontDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IFrontDeliverySettings source)
 		{
 			if (source == null)
 			{
@@ -217,7 +217,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			return target;
 		}
 
-		internal IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload CreateFrom(CashServer.Services.Data.IDeliveryTerminalWorkload source)
+		internal IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source)
 		{
 			if (source == null)
 			{
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			};
 		}
 
-		internal IxteMex.Api.Data.Orders.IKitchenWorkload CreateFrom(CashServer.Services.Data.IKitchenWorkload source)
+		internal IxteMex.Api.Data.Orders.IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source)
 		{
 			if (source == null)
 			{
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			};
 		}
 
-		internal IxteMex.Api.Data.Orders.ICourierWorkload CreateFrom(CashServer.Services.Data.ICourierWorkload source)
+		internal IxteMex.Api.Data.Orders.ICourierWorkload CreateFrom(Brarovo.CashServer.Services.Data.ICourierWorkload source)
 		{
 			if (source == null)
 			{
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V10Preview1.Data
 			};
 		}
 
-		internal IxteMex.Api.Data.Orders.IPriceCategory CreateFrom(CashServer.Services.Data.IClientPriceCategory source)
+		internal IxteMex.Api.Data.Orders.IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source)
 		{
 			if (source == null)
 			{

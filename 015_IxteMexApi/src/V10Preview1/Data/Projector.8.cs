@@ -19,7 +19,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// projection that meets the same id.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.Kitchen.IKitchenOrderCompoundItemComponent CreateFrom([CanBeNull] CashServer.Services.Data.Kitchen.IKitchenCompoundItemComponent source, CashServer.Services.Data.IProductSize size)
+        internal Api.Data.Kitchen.IKitchenOrderCompoundItemComponent CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Kitchen.IKitchenCompoundItemComponent source, Brarovo.CashServer.Services.Data.IProductSize size)
         {
             if (source == null) return null;
 
@@ -58,7 +58,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// two distinct instances.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.Kitchen.IKitchenOrderCookingItemComment CreateFrom([CanBeNull] CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source)
+        internal Api.Data.Kitchen.IKitchenOrderCookingItemComment CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source)
         {
             if (source == null) return null;
 
@@ -76,7 +76,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// is, the size passed on a later call has no effect on its food value.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.Kitchen.IKitchenOrderModifierItem CreateFrom([CanBeNull] CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source, CashServer.Services.Data.IProductSize size)
+        internal Api.Data.Kitchen.IKitchenOrderModifierItem CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source, Brarovo.CashServer.Services.Data.IProductSize size)
         {
             if (source == null) return null;
 
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// through the cached product projection.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.Kitchen.IKitchenOrderZeroAmountModifierData CreateFrom(CashServer.Services.Data.Kitchen.IZeroAmountModifierData source)
+        internal Api.Data.Kitchen.IKitchenOrderZeroAmountModifierData CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IZeroAmountModifierData source)
         {
             if (source == null) return null;
 
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Kitchen.ITimePeakInterval CreateFrom([CanBeNull] CashServer.Services.ITimePeakInterval source)
+        internal Api.Data.Kitchen.ITimePeakInterval CreateFrom([CanBeNull] Brarovo.CashServer.Services.ITimePeakInterval source)
         {
             if (source == null) return null;
 
@@ -152,7 +152,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// result.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.Kitchen.IRestaurantKitchenSettings CreateFrom([CanBeNull] CashServer.Services.Data.IRestaurantKitchenSettings source)
+        internal Api.Data.Kitchen.IRestaurantKitchenSettings CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IRestaurantKitchenSettings source)
         {
             if (source == null) return null;
 
@@ -184,7 +184,7 @@ namespace IxteMex.Api.V10Preview1.Data
         #region Orders
 
         [CanBeNull]
-        internal Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem CreateFrom([CanBeNull] CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem source)
+        internal Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem source)
         {
             if (source == null) return null;
 
@@ -198,7 +198,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem CreateFrom([CanBeNull] CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem source)
+        internal Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem source)
         {
             if (source == null) return null;
 
@@ -217,7 +217,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// are rebuilt only when the order itself is first projected.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom([CanBeNull] CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
+        internal Api.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
         {
             if (source == null) return null;
 
@@ -241,7 +241,7 @@ namespace IxteMex.Api.V10Preview1.Data
         #region Product stocks
 
         [CanBeNull]
-        internal Api.Data.ProductStocks.IProductBatch CreateFrom([CanBeNull] CashServer.Services.Data.ProductStocks.ProductBatch source)
+        internal Api.Data.ProductStocks.IProductBatch CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ProductStocks.ProductBatch source)
         {
             if (source == null) return null;
 
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.ProductStocks.IProductStock CreateFrom([CanBeNull] CashServer.Services.Data.ProductStocks.ProductStock source)
+        internal Api.Data.ProductStocks.IProductStock CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ProductStocks.ProductStock source)
         {
             if (source == null) return null;
 
@@ -270,7 +270,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.ProductStocks.IProductStocksList CreateFrom([CanBeNull] CashServer.Services.Data.ProductStocks.IProductStocksContainer source)
+        internal Api.Data.ProductStocks.IProductStocksList CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer source)
         {
             if (source == null) return null;
 
@@ -293,7 +293,7 @@ namespace IxteMex.Api.V10Preview1.Data
         #region Brd
 
         [CanBeNull]
-        internal Api.Data.Brd.IDeliveryCancelCause CreateFrom([CanBeNull] CashServer.Services.Data.IDeliveryCancelCause source)
+        internal Api.Data.Brd.IDeliveryCancelCause CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IDeliveryCancelCause source)
         {
             if (source == null) return null;
 
@@ -315,7 +315,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// the client set then.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.Brd.IReserve CreateFrom([CanBeNull] CashServer.Services.Data.IReserveEntity source, [CanBeNull] CashServer.Services.Data.ICustomerEntity customer)
+        internal Api.Data.Brd.IReserve CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IReserveEntity source, [CanBeNull] Brarovo.CashServer.Services.Data.ICustomerEntity customer)
         {
             if (source == null) return null;
 
@@ -335,7 +335,7 @@ namespace IxteMex.Api.V10Preview1.Data
             result.CancelReason = s.CancelCause.ConvertCancelCause();
             // A null table collection becomes an empty list, so plugins always get a non-null
             // Tables list from a fresh projection.
-            result.Tables = (s.ReservedTables?.ToArray() ?? Array.Empty<CashServer.Services.Data.ITable>()).Select(CreateFrom).ToList();
+            result.Tables = (s.ReservedTables?.ToArray() ?? Array.Empty<Brarovo.CashServer.Services.Data.ITable>()).Select(CreateFrom).ToList();
             result.GuestsCount = s.GuestsCount;
             result.Duration = s.Duration;
             result.ShouldRemind = s.ShouldRemind;
@@ -349,7 +349,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
         
         [CanBeNull]
-        internal Api.Data.Brd.IRegion CreateFrom([CanBeNull] CashServer.Services.Data.IRegion source)
+        internal Api.Data.Brd.IRegion CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IRegion source)
         {
             if (source == null) return null;
 
@@ -366,7 +366,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.ICity CreateFrom([CanBeNull] CashServer.Services.Data.ICity source)
+        internal Api.Data.Brd.ICity CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ICity source)
         {
             if (source == null) return null;
 
@@ -386,7 +386,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.IStreet CreateFrom([CanBeNull] CashServer.Services.Data.IStreetEntity source)
+        internal Api.Data.Brd.IStreet CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IStreetEntity source)
         {
             if (source == null) return null;
 
@@ -412,7 +412,7 @@ namespace IxteMex.Api.V10Preview1.Data
         /// through the cached projections and so are shared between addresses.
         /// </summary>
         [CanBeNull]
-        internal Api.Data.Brd.IAddress CreateFrom([CanBeNull] CashServer.Services.Data.Address source)
+        internal Api.Data.Brd.IAddress CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Address source)
         {
             if (source == null)
             {
@@ -442,7 +442,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.IExternalCourierService CreateFrom([CanBeNull] CashServer.Services.Data.IExternalCourierService source)
+        internal Api.Data.Brd.IExternalCourierService CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IExternalCourierService source)
         {
             if (source == null) return null;
 
@@ -462,7 +462,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.IExternalCourier CreateFrom([CanBeNull] CashServer.Services.Data.Deliveries.ExternalCourier source)
+        internal Api.Data.Brd.IExternalCourier CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Deliveries.ExternalCourier source)
         {
             if (source == null) return null;
 
@@ -476,7 +476,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.IExternalCourierServiceData CreateFrom([CanBeNull] CashServer.Services.Data.IExternalCourierServiceData source)
+        internal Api.Data.Brd.IExternalCourierServiceData CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IExternalCourierServiceData source)
         {
             if (source == null) return null;
 
@@ -489,7 +489,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.IPhone CreateFrom([CanBeNull] CashServer.Services.Data.Phone source)
+        internal Api.Data.Brd.IPhone CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Phone source)
         {
             if (source == null) return null;
 
@@ -503,7 +503,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.IEmail CreateFrom([CanBeNull] CashServer.Services.Data.Email source)
+        internal Api.Data.Brd.IEmail CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Email source)
         {
             if (source == null) return null;
 
@@ -517,7 +517,7 @@ namespace IxteMex.Api.V10Preview1.Data
         }
 
         [CanBeNull]
-        internal Api.Data.Brd.ICounteragent CreateFrom([CanBeNull] CashServer.Services.Data.Counteragent source)
+        internal Api.Data.Brd.ICounteragent CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Counteragent source)
         {
             if (source == null) return null;
 

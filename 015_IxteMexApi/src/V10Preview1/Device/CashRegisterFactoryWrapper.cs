@@ -117,7 +117,7 @@ namespace IxteMex.Api.V10Preview1.Device
 			}
 		}
 
-		public Brarovo.CashServer.Services.Data.Device.CashRegisterStatus GetCashRegisterStatus(CashServer.Services.Data.AgentTasks.GetCashRegisterStatusTask task)
+		public Brarovo.CashServer.Services.Data.Device.CashRegisterStatus GetCashRegisterStatus(Brarovo.CashServer.Services.Data.AgentTasks.GetCashRegisterStatusTask task)
 		{
 			return SafeExecute(() => cashRegister.GetCashRegisterStatus(task.ConvertToApi()).ConvertToBrarovo(DeviceId));
 		}

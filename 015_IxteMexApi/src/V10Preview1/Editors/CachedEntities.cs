@@ -3,13 +3,13 @@ namespace IxteMex.Api.V10Preview1.Editors
 	using System;
 	using System.Collections.Generic;
     using System.Linq;
-    using CashServer.Services.Data;
-    using CashServer.Services.Data.Deliveries;
-    using CashServer.Services.Data.Orders;
-    using CashServer.Services.EntityBuilders.Common;
-    using CashServer.Services.EntityBuilders.Deliveries;
-    using CashServer.Services.EntityBuilders.Orders;
-    using CashServer.Services.EntityBuilders.Reserves;
+    using Brarovo.CashServer.Services.Data;
+    using Brarovo.CashServer.Services.Data.Deliveries;
+    using Brarovo.CashServer.Services.Data.Orders;
+    using Brarovo.CashServer.Services.EntityBuilders.Common;
+    using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
+    using Brarovo.CashServer.Services.EntityBuilders.Orders;
+    using Brarovo.CashServer.Services.EntityBuilders.Reserves;
     using Framework.Data;
 
     /// <summary>

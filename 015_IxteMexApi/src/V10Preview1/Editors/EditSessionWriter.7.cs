@@ -12,17 +12,19 @@ namespace IxteMex.Api.V10Preview1.Editors
     using IxteMex.Api.Exceptions;
     using Brarovo.Framework.Common;
     using CashServer.Services;
-    using CashServer.Services.Data;
-    using CashServer.Services.EntityBuilders.Common;
-    using CashServer.Services.EntityBuilders.Deliveries;
-    using CashServer.Services.EntityBuilders.Dish;
-    using CashServer.Services.EntityBuilders.Orders;
-    using CashServer.Services.EntityBuilders.Journal;
-    using CashServer.Services.EntityBuilders.Reserves;
-    using CashServer.Services.Extensions;
+    using Brarovo.CashServer.Services.Data;
+    using Brarovo.CashServer.Services.EntityBuilders.Common;
+    using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
+    using Brarovo.CashServer.Services.EntityBuilders.Dish;
+    using Brarovo.CashServer.Services.EntityBuilders.Orders;
+    using Brarovo.CashServer.Services.EntityBuilders.Journal;
+    using Brarovo.CashServer.Services.EntityBuilders.Reserves;
+    using Brarovo.CashServer.Services.Extensions;
 
     using IRateScheduleEntryBuilder =
-        CashServer.Services.EntityBuilders.Orders.IRateScheduleEntryBuilder;
+    using IReserve = IxteMex.Api.Data.Brd.IReserve;
+    using IStreet = IxteMex.Api.Data.Brd.IStreet;
+        Brarovo.CashServer.Services.EntityBuilders.Orders.IRateScheduleEntryBuilder;
 
     internal sealed partial class EditSessionWriter : IDisposable
     {
@@ -41,7 +43,7 @@ namespace IxteMex.Api.V10Preview1.Editors
                 .SingleOrDefault(c => c.Id == entityStub.Id);
         }
 
-        internal static CashServer.Services.Data.IPaymentItem ConvertPaymentItem(
+        internal static Brarovo.CashServer.Services.Data.IPaymentItem ConvertPaymentItem(
             IPaymentItemStub entityStub,
             IBaseOrderBuilder order)
         {
@@ -206,14 +208,14 @@ namespace IxteMex.Api.V10Preview1.Editors
             return guest;
         }
 
-        internal static CashServer.Services.Data.Orders.IOrderCombo GetOrderCombo(
+        internal static Brarovo.CashServer.Services.Data.Orders.IOrderCombo GetOrderCombo(
             IDictionary<int, object> entityStubs,
             IOrderComboStub entityStub,
-            Func<CashServer.Services.Data.Orders.IOrderCombo> convert)
+            Func<Brarovo.CashServer.Services.Data.Orders.IOrderCombo> convert)
         {
             if (entityStub is INewOrderComboStub)
             {
-                return (CashServer.Services.Data.Orders.IOrderCombo) entityStubs[((NewEntityStub)entityStub).ActionNumber];
+                return (Brarovo.CashServer.Services.Data.Orders.IOrderCombo) entityStubs[((NewEntityStub)entityStub).ActionNumber];
             }
 
             var orderCombo = convert();
@@ -416,7 +418,7 @@ namespace IxteMex.Api.V10Preview1.Editors
             }
 
             {
-                var order = Services.FrontEntities.Get<CashServer.Services.Data.Orders.IBaseOrderEntity>(entityId);
+                var order = Services.FrontEntities.Get<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(entityId);
                 if (order == null)
                 {
                     throw new EntityNotFoundException(entityId, typeof(IOrder));
@@ -425,9 +427,9 @@ namespace IxteMex.Api.V10Preview1.Editors
                 // A delivery order found here is cached under DeliveryOrders, not Orders, so a
                 // later GetDeliveryOrder call with the same id reuses this builder instead of
                 // loading the entity again.
-                if (order is CashServer.Services.Data.Deliveries.IDeliveryOrderEntity)
+                if (order is Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity)
                 {
-                    var deliveryOrderBuilder = ((CashServer.Services.Data.Deliveries.IDeliveryOrderEntity) order).CreateBuilder();
+                    var deliveryOrderBuilder = ((Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity) order).CreateBuilder();
                     // Dictionary.Add throws on a duplicate key; it is reached only after both
                     // cache lookups for this id have missed, so the id is absent at this point.
                     cache.DeliveryOrders.Add(entityId, deliveryOrderBuilder);
@@ -469,7 +471,7 @@ namespace IxteMex.Api.V10Preview1.Editors
             {
                 // Returns null when the id belongs to no delivery order, including when it names
                 // an ordinary order, and that case is reported as a missing delivery order.
-                var order = Services.FrontEntities.Get<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(entityId);
+                var order = Services.FrontEntities.Get<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(entityId);
                 if (order == null)
                 {
                     throw new EntityNotFoundException(entityId, typeof(IDeliveryOrder));

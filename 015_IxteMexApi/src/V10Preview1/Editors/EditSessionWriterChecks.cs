@@ -16,7 +16,7 @@ namespace IxteMex.Api.V10Preview1.Editors
   using Brarovo.Framework.Data;
   using Exceptions;
   using Extensions;
-  using CashServer.Services.EntityBuilders.Orders;
+  using Brarovo.CashServer.Services.EntityBuilders.Orders;
 
   internal sealed partial class EditSessionWriter
   {

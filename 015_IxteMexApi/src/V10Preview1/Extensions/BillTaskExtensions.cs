@@ -9,7 +9,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// <summary>
 		/// Конвертировать в АПИ
 		/// </summary>
-		public static BillTask ConvertToApi(this CashServer.Services.Data.AgentTasks.BillTask task)
+		public static BillTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.BillTask task)
 		{
 			if (task == null) throw new ArgumentNullException(nameof(task));
 

@@ -7,7 +7,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// <summary>
 		/// Конвертировать в АПИ
 		/// </summary>
-		public static ChequeAdditionalInfo ConvertToApi(this CashServer.Services.Data.ChequeAdditionalInfo info)
+		public static ChequeAdditionalInfo ConvertToApi(this Brarovo.CashServer.Services.Data.ChequeAdditionalInfo info)
 		{
 			// Null passes through as null in both directions, so an order without additional
 			// receipt info stays without it.
@@ -18,9 +18,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// <summary>
 		/// Конвертировать из АПИ
 		/// </summary>
-		public static CashServer.Services.Data.ChequeAdditionalInfo ConvertFromApi(this ChequeAdditionalInfo info)
+		public static Brarovo.CashServer.Services.Data.ChequeAdditionalInfo ConvertFromApi(this ChequeAdditionalInfo info)
 		{
-			if (info != null) return new CashServer.Services.Data.ChequeAdditionalInfo(info.NeedReceipt, info.Phone, info.Email, info.RetailAddress, info.SettlementPlace, info.IsInternetPayment);
+			if (info != null) return new Brarovo.CashServer.Services.Data.ChequeAdditionalInfo(info.NeedReceipt, info.Phone, info.Email, info.RetailAddress, info.SettlementPlace, info.IsInternetPayment);
 			return null;
 		}
 	}

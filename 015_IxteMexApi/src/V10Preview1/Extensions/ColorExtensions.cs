@@ -15,7 +15,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			Transparent = new Color(0, 255, 255, 255);
 		}
 
-		public static Color ToApiColor(this CashServer.Services.Data.RgbColor? source)
+		public static Color ToApiColor(this Brarovo.CashServer.Services.Data.RgbColor? source)
 		{
 			// A null server colour becomes transparent rather than black; a set colour is always
 			// fully opaque (alpha 255).
@@ -25,7 +25,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 			return Transparent;
 		}
 
-		public static Color ToApiColor(this CashServer.Services.Data.RgbColor source)
+		public static Color ToApiColor(this Brarovo.CashServer.Services.Data.RgbColor source)
 		{
 			return new Color(255, source.R, source.G, source.B);
 		}

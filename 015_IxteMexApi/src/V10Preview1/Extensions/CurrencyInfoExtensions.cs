@@ -4,7 +4,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 {
 	internal static class CurrencyInfoExtensions
 	{
-		public static CurrencyInfo ConvertToApi(this CashServer.Services.Data.CurrencyInfo info)
+		public static CurrencyInfo ConvertToApi(this Brarovo.CashServer.Services.Data.CurrencyInfo info)
 		{
 			var projector = new Data.Projector();
 			// A null info yields null; the projector is created either way.

@@ -15,12 +15,12 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// <summary>
 		/// Соответствия типов документов в типы из серверной модели
 		/// </summary>
-		private static readonly Dictionary<CashServer.Services.Data.Documents.DocumentType, IxteMex.Api.Data.Documents.DocumentType> ServerDocumentTypeToApiDocumentType;
+		private static readonly Dictionary<Brarovo.CashServer.Services.Data.Documents.DocumentType, IxteMex.Api.Data.Documents.DocumentType> ServerDocumentTypeToApiDocumentType;
 
 		/// <summary>
 		/// Конвертирует тип документа в тип, понятный API
 		/// </summary>
-		public static IxteMex.Api.Data.Documents.DocumentType ToApiDocumentType(this CashServer.Services.Data.Documents.DocumentType type)
+		public static IxteMex.Api.Data.Documents.DocumentType ToApiDocumentType(this Brarovo.CashServer.Services.Data.Documents.DocumentType type)
 		{
 			// The indexer throws KeyNotFoundException for a document type that is not listed in
 			// the table.
@@ -34,7 +34,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		{
 			// The server names differ in places: SALE becomes SalesReceipt and PREPAID becomes
 			// PrepaymentReceipt; a server type missing here makes the conversion throw.
-			ServerDocumentTypeToApiDocumentType = new Dictionary<CashServer.Services.Data.Documents.DocumentType, IxteMex.Api.Data.Documents.DocumentType>
+			ServerDocumentTypeToApiDocumentType = new Dictionary<Brarovo.CashServer.Services.Data.Documents.DocumentType, IxteMex.Api.Data.Documents.DocumentType>
 			{
 				{ DocumentType.EXTERNAL_EXPENDITURE, IxteMex.Api.Data.Documents.DocumentType.ORDER_ADDITION },
 				{ DocumentType.EXTERNAL_INCOME, IxteMex.Api.Data.Documents.DocumentType.ORDER_WRITEOFF },

@@ -6,19 +6,19 @@ using IxteMex.Api.Data.Common;
 namespace IxteMex.Api.V10Preview1.Extensions
 {
 	/// <summary>
-	/// Расширения для типа <see cref="CashServer.Services.EntityEventType"/>
+	/// Расширения для типа <see cref="Brarovo.CashServer.Services.EntityEventType"/>
 	/// </summary>
     internal static class EntityEventTypeExtensions
 	{
 		/// <summary>
 		/// Соответствия типов событий с ресторанными
 		/// </summary>
-		private static readonly Dictionary<CashServer.Services.EntityEventType, IxteMex.Api.Data.Common.EntityEventType> FrontEntityEventTypeToApiEntityEventType;
+		private static readonly Dictionary<Brarovo.CashServer.Services.EntityEventType, IxteMex.Api.Data.Common.EntityEventType> FrontEntityEventTypeToApiEntityEventType;
 
 		/// <summary>
 		/// Преобразует тип события ресторана в API-тип
 		/// </summary>
-		public static IxteMex.Api.Data.Common.EntityEventType ToApi(this CashServer.Services.EntityEventType entityEventType)
+		public static IxteMex.Api.Data.Common.EntityEventType ToApi(this Brarovo.CashServer.Services.EntityEventType entityEventType)
 		{
 			// The indexer throws KeyNotFoundException for an event type that has no entry in the
 			// table.
@@ -32,11 +32,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		{
 			// Server event names map to API meanings: PERSPECTIVE becomes Added and STORE becomes
 			// Modified.
-			FrontEntityEventTypeToApiEntityEventType = new Dictionary<CashServer.Services.EntityEventType, IxteMex.Api.Data.Common.EntityEventType>
+			FrontEntityEventTypeToApiEntityEventType = new Dictionary<Brarovo.CashServer.Services.EntityEventType, IxteMex.Api.Data.Common.EntityEventType>
 			{
-				{ CashServer.Services.EntityEventType.Created, IxteMex.Api.Data.Common.EntityEventType.Created },
-				{ CashServer.Services.EntityEventType.Updated, IxteMex.Api.Data.Common.EntityEventType.Updated },
-				{ CashServer.Services.EntityEventType.Removed, IxteMex.Api.Data.Common.EntityEventType.Deleted },
+				{ Brarovo.CashServer.Services.EntityEventType.Created, IxteMex.Api.Data.Common.EntityEventType.Created },
+				{ Brarovo.CashServer.Services.EntityEventType.Updated, IxteMex.Api.Data.Common.EntityEventType.Updated },
+				{ Brarovo.CashServer.Services.EntityEventType.Removed, IxteMex.Api.Data.Common.EntityEventType.Deleted },
 			};
 		}
 	}

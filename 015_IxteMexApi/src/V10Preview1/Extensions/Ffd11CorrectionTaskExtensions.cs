@@ -9,15 +9,15 @@ using IxteMex.Api.Data.Device.Tasks;
 namespace IxteMex.Api.V10Preview1.Extensions
 {
 	/// <summary>
-	/// Методы расширения для <see cref="CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask"/>
+	/// Методы расширения для <see cref="Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask"/>
 	/// </summary>
 	public static class Ffd11CorrectionTaskExtensions
 	{
 		/// <summary>
-		/// Конвертирует <see cref="CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask"/> в <see cref="Data.Device.Tasks.Ffd11CorrectionTask"/>
+		/// Конвертирует <see cref="Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask"/> в <see cref="Data.Device.Tasks.Ffd11CorrectionTask"/>
 		/// </summary>
-		/// <param name="task">Исходный <see cref="CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask"/></param>
-        public static IxteMex.Api.Data.Device.Tasks.Ffd11CorrectionTask ConvertToApi(this CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask task)
+		/// <param name="task">Исходный <see cref="Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask"/></param>
+        public static IxteMex.Api.Data.Device.Tasks.Ffd11CorrectionTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask task)
 		{
 			// Only the task itself is checked for null; its nested objects are passed on as they
 			// come.

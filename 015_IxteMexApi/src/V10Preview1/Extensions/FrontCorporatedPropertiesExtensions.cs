@@ -14,9 +14,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
 	internal static class FrontCorporatedPropertiesExtensions
 	{
 		/// <summary>
-		/// Таблица соответствия серверных типов <see cref= "CashServer.Services.Data.OrderTypeFillRequirements" /> типам API
+		/// Таблица соответствия серверных типов <see cref= "Brarovo.CashServer.Services.Data.OrderTypeFillRequirements" /> типам API
 		/// </summary>
-		private static readonly Dictionary<CashServer.Services.Data.OrderTypeFillRequirements, IxteMex.Api.Data.Organization.OrderTypeFillRequirements> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements;
+		private static readonly Dictionary<Brarovo.CashServer.Services.Data.OrderTypeFillRequirements, IxteMex.Api.Data.Organization.OrderTypeFillRequirements> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements;
 
         /// <summary>
         /// Таблица соответствия серверных настроек <see cref="CafeSessionCanDeleteOrdersOutOfSessionSetup"/> настройкам API <see cref="CanDeleteOrdersOutOfCafeSession"/>
@@ -30,12 +30,12 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		{
 			// Four fill-requirement levels are mapped; any server value missing here makes the
 			// lookup below throw.
-			CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements = new Dictionary<CashServer.Services.Data.OrderTypeFillRequirements, IxteMex.Api.Data.Organization.OrderTypeFillRequirements>
+			CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements = new Dictionary<Brarovo.CashServer.Services.Data.OrderTypeFillRequirements, IxteMex.Api.Data.Organization.OrderTypeFillRequirements>
 			{
-				{ CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_FULLY, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_HOME_DELIVERY },
-				{ CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_PARTIALLY, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_INSIDE },
-				{ CashServer.Services.Data.OrderTypeFillRequirements.OPTIONAL, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_OUTSIDE },
-				{ CashServer.Services.Data.OrderTypeFillRequirements.NONE, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_TAKEOUT }
+				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_FULLY, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_HOME_DELIVERY },
+				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.REQUIRED_PARTIALLY, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_INSIDE },
+				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.OPTIONAL, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_OUTSIDE },
+				{ Brarovo.CashServer.Services.Data.OrderTypeFillRequirements.NONE, IxteMex.Api.Data.Organization.OrderTypeFillRequirements.DESKTOP_TAKEOUT }
 			};
 
 	        // WITHOUT_WRITEOFF_ONLY becomes AllowedOnlyWithoutWriteoff and ALL becomes Allowed.
@@ -51,11 +51,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		/// Возвращает заполняемость полей API для типа заказа
 		/// </summary>
 		/// <param name="frontCorporatedProperties">Свойства корпоративной версии ресторана</param>
-		public static IxteMex.Api.Data.Organization.OrderTypeFillRequirements GetApiOrderTypeFillRequirements(this CashServer.Services.Data.IFrontCorporatedProperties frontCorporatedProperties)
+		public static IxteMex.Api.Data.Organization.OrderTypeFillRequirements GetApiOrderTypeFillRequirements(this Brarovo.CashServer.Services.Data.IFrontCorporatedProperties frontCorporatedProperties)
 		{
 			// The receiver is ignored; the value always comes from the global cafe setup read
 			// through ServiceFactory.Instance, not from frontCorporatedProperties.
-			var result = CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements[CashServer.Services.ServiceFactory.Instance.Config.CafeSetup.Instance.OrderTypeFillRequirements];
+			var result = CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements[Brarovo.CashServer.Services.ServiceFactory.Instance.Config.CafeSetup.Instance.OrderTypeFillRequirements];
 			return result;
 		}
 
@@ -63,18 +63,18 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Возвращает возможность анулирования заказов вне сессии
         /// </summary>
         /// <param name="frontCorporatedProperties">Свойства корпоративной версии ресторана</param>
-        public static CanDeleteOrdersOutOfCafeSession GetCanDeleteOrdersOutOfSession(this CashServer.Services.Data.IFrontCorporatedProperties frontCorporatedProperties)
+        public static CanDeleteOrdersOutOfCafeSession GetCanDeleteOrdersOutOfSession(this Brarovo.CashServer.Services.Data.IFrontCorporatedProperties frontCorporatedProperties)
 	    {
 	        // Like the method above, this reads the global configuration and ignores the argument,
 	        // so it returns the same result whatever receiver is passed.
-	        return CanDeleteOrdersWithoutSessionToApiEnum[CashServer.Services.ServiceFactory.Instance.Config.CafeSetup.Instance.CafeSessionSettings.CanDeleteOrdersOutOfSession];
+	        return CanDeleteOrdersWithoutSessionToApiEnum[Brarovo.CashServer.Services.ServiceFactory.Instance.Config.CafeSetup.Instance.CafeSessionSettings.CanDeleteOrdersOutOfSession];
 	    }
 
 		/// <summary>
 		/// Возвращает фактический адрес компании
 		/// </summary>
 		/// <param name="frontCorporatedProperties">Свойства корпоративной версии ресторана</param>
-	    public static LegalAddress GetLegalAddressDetailed(this CashServer.Services.Data.IFrontCorporatedProperties frontCorporatedProperties)
+	    public static LegalAddress GetLegalAddressDetailed(this Brarovo.CashServer.Services.Data.IFrontCorporatedProperties frontCorporatedProperties)
 	    {
 		    // A missing detailed address gives null, not an empty LegalAddress; a null receiver
 		    // throws NullReferenceException here.

@@ -6,20 +6,20 @@ using IxteMex.Api.Data.Brd;
 namespace IxteMex.Api.V10Preview1.Extensions
 {
 	/// <summary>
-	/// Содержит методы расширения для <see cref="CashServer.Services.Data.Gender"/>
+	/// Содержит методы расширения для <see cref="Brarovo.CashServer.Services.Data.Gender"/>
 	/// </summary>
 	internal static class GenderExtensions
 	{
 		/// <summary>
-		/// Таблица соответствия серверных типов <see cref="CashServer.Services.Data.Gender"/> типам API
+		/// Таблица соответствия серверных типов <see cref="Brarovo.CashServer.Services.Data.Gender"/> типам API
 		/// </summary>
-        private static readonly Dictionary<CashServer.Services.Data.Gender, IxteMex.Api.Data.Brd.Gender> CashServerGenderToApiGender;
+        private static readonly Dictionary<Brarovo.CashServer.Services.Data.Gender, IxteMex.Api.Data.Brd.Gender> CashServerGenderToApiGender;
 
 		/// <summary>
-		/// Конвертирует <see cref="CashServer.Services.Data.Gender"/> в API-тип <see cref="Data.Brd.Gender"/>
+		/// Конвертирует <see cref="Brarovo.CashServer.Services.Data.Gender"/> в API-тип <see cref="Data.Brd.Gender"/>
 		/// </summary>
-		/// <param name="gender">Исходный <see cref="CashServer.Services.Data.Gender"/></param>
-        public static IxteMex.Api.Data.Brd.Gender ToApiGender(this CashServer.Services.Data.Gender gender)
+		/// <param name="gender">Исходный <see cref="Brarovo.CashServer.Services.Data.Gender"/></param>
+        public static IxteMex.Api.Data.Brd.Gender ToApiGender(this Brarovo.CashServer.Services.Data.Gender gender)
 		{
 			// The indexer throws KeyNotFoundException for a gender missing from the table.
 			return CashServerGenderToApiGender[gender];
@@ -32,11 +32,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
 		{
             // UNKNOWN is mapped explicitly, so it converts like the other two values and never
             // falls through to an error.
-            CashServerGenderToApiGender = new Dictionary<CashServer.Services.Data.Gender, IxteMex.Api.Data.Brd.Gender>
+            CashServerGenderToApiGender = new Dictionary<Brarovo.CashServer.Services.Data.Gender, IxteMex.Api.Data.Brd.Gender>
 			{
-                { CashServer.Services.Data.Gender.UNKNOWN, IxteMex.Api.Data.Brd.Gender.NotSpecified },
-                { CashServer.Services.Data.Gender.MALE, IxteMex.Api.Data.Brd.Gender.Male },
-                { CashServer.Services.Data.Gender.FEMALE, IxteMex.Api.Data.Brd.Gender.Female }
+                { Brarovo.CashServer.Services.Data.Gender.UNKNOWN, IxteMex.Api.Data.Brd.Gender.NotSpecified },
+                { Brarovo.CashServer.Services.Data.Gender.MALE, IxteMex.Api.Data.Brd.Gender.Male },
+                { Brarovo.CashServer.Services.Data.Gender.FEMALE, IxteMex.Api.Data.Brd.Gender.Female }
 			};
 		}
 	}

@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Returns null when Codes is null; a null inner group becomes an empty read-only list,
         /// while null codes inside a group are passed to ConvertToApi, which throws on null.
         /// </summary>
-        public static IReadOnlyList<IReadOnlyList<OrderItemIdentifierCode>> CodesConvertToApi(this CashServer.Services.Data.Orders.IDishOrderEntry orderEntry)
+        public static IReadOnlyList<IReadOnlyList<OrderItemIdentifierCode>> CodesConvertToApi(this Brarovo.CashServer.Services.Data.Orders.IDishOrderEntry orderEntry)
         {
             return orderEntry.Codes?.Select(i => i?.Select(j => j.ConvertToApi()).ToList().AsReadOnly() ?? new List<OrderItemIdentifierCode>().AsReadOnly()).ToList().AsReadOnly();
         }

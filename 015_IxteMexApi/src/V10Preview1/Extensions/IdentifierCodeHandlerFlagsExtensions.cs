@@ -9,10 +9,10 @@ namespace IxteMex.Api.V10Preview1.Extensions
 	internal static class IdentifierCodeHandlerFlagsExtensions
     {
 		/// <summary>
-		/// Конвертирует <see cref="CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags"/> в <see cref="Data.Orders.IdentifierCodeHandlerFlags"/>
+		/// Конвертирует <see cref="Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags"/> в <see cref="Data.Orders.IdentifierCodeHandlerFlags"/>
 		/// </summary>
 		/// <param name="flags">Исходное значение флагов</param>
-	    public static IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags ConvertToApi(this CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags flags)
+	    public static IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags ConvertToApi(this Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags flags)
 		{
 			// The result starts from None, so a value with none of the three flags set converts to
 			// None.
@@ -20,11 +20,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // Each flag is tested on its own and the API flags are built bit by bit, so the
             // numeric values of the two enums never need to match; server flags not listed here
             // are dropped.
-            if (flags.HasFlag(CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.INTERESTING_NUMBERS))
+            if (flags.HasFlag(Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.INTERESTING_NUMBERS))
 				result = result | IdentifierCodeHandlerFlags.Range;
-            if (flags.HasFlag(CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.DISCOUNT_CARDS)) 
+            if (flags.HasFlag(Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.DISCOUNT_CARDS)) 
 				result = result | IdentifierCodeHandlerFlags.Index;
-            if (flags.HasFlag(CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.CLIENT_CARD))
+            if (flags.HasFlag(Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.CLIENT_CARD))
 				result = result | IdentifierCodeHandlerFlags.String;
 
             return result;

@@ -9,14 +9,14 @@ namespace IxteMex.Api.V10Preview1.Extensions
 	internal static class IdentifierCodeSupportResultExtensions
 	{
 		/// <summary>
-		/// Конвертирует <see cref="Data.Orders.IdentifierCodeSupportResult"/> в <see cref="CashServer.Services.Data.Orders.IdentifierCodeSupportResult"/>
+		/// Конвертирует <see cref="Data.Orders.IdentifierCodeSupportResult"/> в <see cref="Brarovo.CashServer.Services.Data.Orders.IdentifierCodeSupportResult"/>
 		/// </summary>
 		/// <param name="identifierCodeSupportResult">Исходный <see cref="Data.Orders.IdentifierCodeSupportResult"/></param>
-		public static CashServer.Services.Data.Orders.IdentifierCodeSupportResult ConvertFromApi(this IxteMex.Api.Data.Orders.IdentifierCodeSupportResult identifierCodeSupportResult)
+		public static Brarovo.CashServer.Services.Data.Orders.IdentifierCodeSupportResult ConvertFromApi(this IxteMex.Api.Data.Orders.IdentifierCodeSupportResult identifierCodeSupportResult)
 		{
 			// No null check on the argument. Handlers is always null, and CodeHandlerFlags is
 			// converted through a ConvertFromApi extension.
-			return new CashServer.Services.Data.Orders.IdentifierCodeSupportResult
+			return new Brarovo.CashServer.Services.Data.Orders.IdentifierCodeSupportResult
 			{
 				IsSupported = identifierCodeSupportResult.IsSupported,
 				CodeHandlerFlags = identifierCodeSupportResult.CodeHandlerFlags.ConvertFromApi(),

@@ -9,32 +9,32 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// The server and API enums share member names, but the lookup uses this table rather than
         /// a cast, so a server value missing from it fails.
         /// </summary>
-        private static readonly Dictionary<CashServer.Services.Data.Kitchen.CourseDishesCookingMode, CourseDishesCookingMode> ServerCookingModeToApiCookingMode =
-            new Dictionary<CashServer.Services.Data.Kitchen.CourseDishesCookingMode, CourseDishesCookingMode>
+        private static readonly Dictionary<Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode, CourseDishesCookingMode> ServerCookingModeToApiCookingMode =
+            new Dictionary<Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode, CourseDishesCookingMode>
                 {
-                    { CashServer.Services.Data.Kitchen.CourseDishesCookingMode.StartAllDishesTogether, CourseDishesCookingMode.BySchedule },
-                    { CashServer.Services.Data.Kitchen.CourseDishesCookingMode.StartDishesByCookingTime, CourseDishesCookingMode.AfterPreviousCourseInTable },
-                    { CashServer.Services.Data.Kitchen.CourseDishesCookingMode.EndDishesTogether, CourseDishesCookingMode.AtTheSameTime }
+                    { Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode.StartAllDishesTogether, CourseDishesCookingMode.BySchedule },
+                    { Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode.StartDishesByCookingTime, CourseDishesCookingMode.AfterPreviousCourseInTable },
+                    { Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode.EndDishesTogether, CourseDishesCookingMode.AtTheSameTime }
                 };
 
         /// <summary>
         /// Same rule as the cooking-mode table: only the three listed modes convert.
         /// </summary>
-        private static readonly Dictionary<CashServer.Services.Data.Kitchen.DishesSelectionMode, DishesSelectionMode> ServerSelectionModeToApiSelectionMode =
-            new Dictionary<CashServer.Services.Data.Kitchen.DishesSelectionMode, DishesSelectionMode>
+        private static readonly Dictionary<Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode, DishesSelectionMode> ServerSelectionModeToApiSelectionMode =
+            new Dictionary<Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode, DishesSelectionMode>
                 {
-                    { CashServer.Services.Data.Kitchen.DishesSelectionMode.LongCooking, DishesSelectionMode.Default },
-                    { CashServer.Services.Data.Kitchen.DishesSelectionMode.Substitute, DishesSelectionMode.Group },
-                    { CashServer.Services.Data.Kitchen.DishesSelectionMode.Simultaneously, DishesSelectionMode.Personal }
+                    { Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode.LongCooking, DishesSelectionMode.Default },
+                    { Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode.Substitute, DishesSelectionMode.Group },
+                    { Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode.Simultaneously, DishesSelectionMode.Personal }
                 };
 
-        public static CourseDishesCookingMode ToApiCourseDishesCookingMode(this CashServer.Services.Data.Kitchen.CourseDishesCookingMode mode)
+        public static CourseDishesCookingMode ToApiCourseDishesCookingMode(this Brarovo.CashServer.Services.Data.Kitchen.CourseDishesCookingMode mode)
         {
             // Throws KeyNotFoundException for any mode not in the table.
             return ServerCookingModeToApiCookingMode[mode];
         }
 
-        public static DishesSelectionMode ToApiDishesSelectionMode(this CashServer.Services.Data.Kitchen.DishesSelectionMode mode)
+        public static DishesSelectionMode ToApiDishesSelectionMode(this Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode mode)
         {
             // Throws KeyNotFoundException for any mode not in the table.
             return ServerSelectionModeToApiSelectionMode[mode];

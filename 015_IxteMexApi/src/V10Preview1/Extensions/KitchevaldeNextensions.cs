@@ -13,7 +13,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             get { return ServiceFactory.Instance; }
         }
 
-        public static KitchenOrderProcessingStatus GetKitchenOrderProcessingStatus(this CashServer.Services.Data.Kitchen.IKitchenOrder order)
+        public static KitchenOrderProcessingStatus GetKitchenOrderProcessingStatus(this Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder order)
         {
             // Reads the current status from the kitchen service by order id on every call; nothing
             // is cached here.

@@ -10,14 +10,14 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// The cast relies on both flag enums sharing the same underlying bit values. It never
         /// validates them, so unknown bits pass through unchanged.
         /// </summary>
-        public static Api.Data.Orders.IdentifierCodeFlags ConvertToApi(this CashServer.Services.Data.Orders.IdentifierCodeFlags source)
+        public static Api.Data.Orders.IdentifierCodeFlags ConvertToApi(this Brarovo.CashServer.Services.Data.Orders.IdentifierCodeFlags source)
         {
             return (Api.Data.Orders.IdentifierCodeFlags)source;
         }
 
-        public static CashServer.Services.Data.Orders.IdentifierCodeFlags ConvertToBrarovo(this Api.Data.Orders.IdentifierCodeFlags source)
+        public static Brarovo.CashServer.Services.Data.Orders.IdentifierCodeFlags ConvertToBrarovo(this Api.Data.Orders.IdentifierCodeFlags source)
         {
-            return (CashServer.Services.Data.Orders.IdentifierCodeFlags)source;
+            return (Brarovo.CashServer.Services.Data.Orders.IdentifierCodeFlags)source;
         }
 
         public static IdentifierCode ConvertToBrarovo(this Api.Data.Orders.IdentifierCode source)
@@ -59,9 +59,9 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// <summary>
         /// Throws NullReferenceException if identifierCode is null. A null Code stays null.
         /// </summary>
-        public static CashServer.Services.Data.Orders.OrderItemIdentifierCode ConvertToBrarovo(this Api.Data.Orders.OrderItemIdentifierCode identifierCode)
+        public static Brarovo.CashServer.Services.Data.Orders.OrderItemIdentifierCode ConvertToBrarovo(this Api.Data.Orders.OrderItemIdentifierCode identifierCode)
         {
-            return new CashServer.Services.Data.Orders.OrderItemIdentifierCode
+            return new Brarovo.CashServer.Services.Data.Orders.OrderItemIdentifierCode
 				{
 				    Id = identifierCode.Id,
 				    Flags = identifierCode.Flags.ConvertToBrarovo(),
@@ -70,7 +70,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 				};
         }
 
-        public static Api.Data.Orders.OrderItemIdentifierCode ConvertToApi(this CashServer.Services.Data.Orders.OrderItemIdentifierCode task)
+        public static Api.Data.Orders.OrderItemIdentifierCode ConvertToApi(this Brarovo.CashServer.Services.Data.Orders.OrderItemIdentifierCode task)
         {
             if (task == null)
             {

@@ -8,18 +8,18 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// Only the Delivery, DeliveryPickup and RoomService bits are copied. Any other server flag
         /// is dropped, and an input with none of them gives NotSet.
         /// </summary>
-        public static OrderServiceTypes ToApiOrderServiceTypes(this CashServer.Services.Data.OrderServiceTypes source)
+        public static OrderServiceTypes ToApiOrderServiceTypes(this Brarovo.CashServer.Services.Data.OrderServiceTypes source)
         {
             var result = OrderServiceTypes.NotSet;
-            if (source.HasFlag(CashServer.Services.Data.OrderServiceTypes.Delivery))
+            if (source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.Delivery))
             {
                 result |= OrderServiceTypes.Delivery;
             }
-            if (source.HasFlag(CashServer.Services.Data.OrderServiceTypes.DeliveryPickup))
+            if (source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryPickup))
             {
                 result |= OrderServiceTypes.DeliveryPickup;
             }
-            if (source.HasFlag(CashServer.Services.Data.OrderServiceTypes.RoomService))
+            if (source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.RoomService))
             {
                 result |= OrderServiceTypes.RoomService;
             }

@@ -9,7 +9,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// argument order must match on both sides.
         /// </summary>
         public static OrganizationDetailsInfo ConvertToApi(
-            this CashServer.Services.Data.OrganizationDetailsInfo info)
+            this Brarovo.CashServer.Services.Data.OrganizationDetailsInfo info)
         {
             return info != null
                 ? new OrganizationDetailsInfo(
@@ -31,11 +31,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// This is the inverse of ConvertToApi, with the same argument order and the same null-in,
         /// null-out rule.
         /// </summary>
-        public static CashServer.Services.Data.OrganizationDetailsInfo ConvertFromApi(
+        public static Brarovo.CashServer.Services.Data.OrganizationDetailsInfo ConvertFromApi(
             this OrganizationDetailsInfo info)
         {
             return info != null
-                ? new CashServer.Services.Data.OrganizationDetailsInfo(
+                ? new Brarovo.CashServer.Services.Data.OrganizationDetailsInfo(
                     info.CustomerId,
                     info.Name,
                     info.Code,

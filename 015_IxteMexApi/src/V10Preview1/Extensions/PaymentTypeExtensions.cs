@@ -271,19 +271,19 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// be added here or lookups for it fail.
         /// </summary>
         private static readonly Dictionary<IxteMex.Api.Data.Payments.BraratroCard51SearchScope,
-                CashServer.Services.Data.BraratroCard51.SearchScope>
-            BraratroCardSearchScopeMapping = new Dictionary<IxteMex.Api.Data.Payments.BraratroCard51SearchScope, CashServer.Services.Data.BraratroCard51.SearchScope>
+                Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope>
+            BraratroCardSearchScopeMapping = new Dictionary<IxteMex.Api.Data.Payments.BraratroCard51SearchScope, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope>
             {
                 { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Personnel,
-                    CashServer.Services.Data.BraratroCard51.SearchScope.Department },
+                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Department },
                 { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Discount,
-                    CashServer.Services.Data.BraratroCard51.SearchScope.UserGroup },
+                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.UserGroup },
                 { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.StoredValue,
-                    CashServer.Services.Data.BraratroCard51.SearchScope.User },
+                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.User },
                 { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Weldelix,
-                    CashServer.Services.Data.BraratroCard51.SearchScope.Global },
+                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Global },
                 { IxteMex.Api.Data.Payments.BraratroCard51SearchScope.ExternalIntegration,
-                    CashServer.Services.Data.BraratroCard51.SearchScope.Local }
+                    Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Local }
             };
     }
 }

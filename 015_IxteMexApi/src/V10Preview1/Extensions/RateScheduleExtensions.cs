@@ -14,7 +14,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
         /// A null schedule gives null, but a missing projector is always an error, even when the
         /// schedule is null.
         /// </summary>
-        public static RateSchedule ToApi(this CashServer.Services.Data.RateSchedule rateSchedule, Projector projector)
+        public static RateSchedule ToApi(this Brarovo.CashServer.Services.Data.RateSchedule rateSchedule, Projector projector)
         {
             if (projector == null)
             {
@@ -33,7 +33,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
             return new RateSchedule(serviceTimingMode, rateSchedule.MinimumDuration, rateSchedule.DurationStep, rateScheduleItems);
         }
 
-        private static RateScheduleItem ToApi(this CashServer.Services.Data.Rate rate, Projector projector)
+        private static RateScheduleItem ToApi(this Brarovo.CashServer.Services.Data.Rate rate, Projector projector)
         {
             if (rate == null)
             {

@@ -11,9 +11,9 @@ namespace IxteMex.Api.V10Preview2.Data
 
     using Api.Data;
     using CashServer.Services;
-    using CashServer.Services.Data;
-    using CashServer.Services.Data.Orders;
-    using CashServer.Services.Data.Survey;
+    using Brarovo.CashServer.Services.Data;
+    using Brarovo.CashServer.Services.Data.Orders;
+    using Brarovo.CashServer.Services.Data.Survey;
 
     using Extensions;
 

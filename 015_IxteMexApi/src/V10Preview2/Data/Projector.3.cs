@@ -19,7 +19,7 @@ namespace IxteMex.Api.V10Preview2.Data
 		/// Projects a combo and caches it by id. A null source returns null, and a cached id
 		/// returns the instance built earlier.
 		/// </summary>
-		internal Api.Data.Orders.IOrderCombo CreateFrom(CashServer.Services.Data.Orders.IOrderCombo source)
+		internal Api.Data.Orders.IOrderCombo CreateFrom(Brarovo.CashServer.Services.Data.Orders.IOrderCombo source)
 		{
 			if (source == null)
 				return null;

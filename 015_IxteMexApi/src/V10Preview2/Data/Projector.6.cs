@@ -31,7 +31,7 @@ namespace IxteMex.Api.V10Preview2.Data {
         /// Converts a cash-server local tax into the plugin-facing read-only view. A null source
         /// yields null rather than an empty object, so callers must null-check.
         /// </summary>
-        internal Api.Data.Orders.ILocalTaxInfo CreateFrom(CashServer.Services.Data.ILocalTaxInfo source) {
+        internal Api.Data.Orders.ILocalTaxInfo CreateFrom(Brarovo.CashServer.Services.Data.ILocalTaxInfo source) {
             if (source == null)
                 return null;
             // Sum falls back to zero when the source has no sum, but VatSum stays null. Callers
@@ -51,7 +51,7 @@ namespace IxteMex.Api.V10Preview2.Data {
         /// The order is passed through so the discount's payment item, if any, can be projected
         /// against the same order.
         /// </summary>
-        internal Api.Data.Orders.IDiscountItem CreateFrom(CashServer.Services.Data.Discounts.IDiscountItem source, CashServer.Services.Data.Orders.IBaseOrder order) {
+        internal Api.Data.Orders.IDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source, Brarovo.CashServer.Services.Data.Orders.IBaseOrder order) {
             if (source == null)
                 return null;
             return new DiscountItem {
@@ -66,8 +66,8 @@ namespace IxteMex.Api.V10Preview2.Data {
         /// rounding the total.
         /// </summary>
         internal Api.Data.Orders.IAppliedDiscountItem CreateFrom(
-            CashServer.Services.Data.Discounts.IAppliedDiscountItem source,
-            CashServer.Services.Data.Orders.IBaseOrder order) {
+            Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem source,
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrder order) {
             if (source == null)
                 return null;
             return new AppliedDiscountItem {

@@ -108,7 +108,7 @@ using OuterPriceList = Brarovo.Data.OuterPriceList;
 namespace IxteMex.Api.V10Preview2.Data
 {
     /// <summary>
-    /// Used to convert CashServer.Services.Data to Data
+    /// Used to convert Brarovo.CashServer.Services.Data to Data
     /// </summary>
     internal sealed partial class Projector
     {

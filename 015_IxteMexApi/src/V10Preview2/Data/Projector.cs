@@ -214,7 +214,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Returns null for null input; otherwise the same id always yields the same User instance
         /// within this projector.
         /// </summary>
-        internal IUser CreateFrom(CashServer.Services.Data.IUser source)
+        internal IUser CreateFrom(Brarovo.CashServer.Services.Data.IUser source)
         {
             if (source == null)
             {
@@ -229,7 +229,7 @@ namespace IxteMex.Api.V10Preview2.Data
                 return (IUser) get;
             }
 
-            CashServer.Services.Data.IUser local = source;
+            Brarovo.CashServer.Services.Data.IUser local = source;
             var result = new User(local.Id);
             // The new object is registered before its fields are filled, so references that lead
             // back to this id during the fill get this same instance rather than recursing
@@ -253,7 +253,7 @@ namespace IxteMex.Api.V10Preview2.Data
             return result;
         }
 
-        internal IRole CreateFrom(CashServer.Services.Data.IRole source)
+        internal IRole CreateFrom(Brarovo.CashServer.Services.Data.IRole source)
         {
             if (source == null)
             {
@@ -266,7 +266,7 @@ namespace IxteMex.Api.V10Preview2.Data
                 return (IRole) get;
             }
 
-            CashServer.Services.Data.IRole local = source;
+            Brarovo.CashServer.Services.Data.IRole local = source;
             var result = new Role(local.Id);
             cache.Add(result.Id, result);
 
@@ -275,7 +275,7 @@ namespace IxteMex.Api.V10Preview2.Data
             return result;
         }
 
-        internal ITable CreateFrom(CashServer.Services.Data.ITable source)
+        internal ITable CreateFrom(Brarovo.CashServer.Services.Data.ITable source)
         {
             if (source == null)
             {
@@ -288,7 +288,7 @@ namespace IxteMex.Api.V10Preview2.Data
                 return (ITable) get;
             }
 
-            CashServer.Services.Data.ITable local = source;
+            Brarovo.CashServer.Services.Data.ITable local = source;
             var result = new Data.Organization.Sections.Table(local.Id);
             cache.Add(result.Id, result);
 
@@ -304,7 +304,7 @@ namespace IxteMex.Api.V10Preview2.Data
             return result;
         }
 
-        internal IRestaurantSection CreateFrom(CashServer.Services.Data.IRestaurantSection source)
+        internal IRestaurantSection CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSection source)
         {
             if (source == null)
             {
@@ -317,7 +317,7 @@ namespace IxteMex.Api.V10Preview2.Data
                 return (IRestaurantSection) get;
             }
 
-            CashServer.Services.Data.IRestaurantSection local = source;
+            Brarovo.CashServer.Services.Data.IRestaurantSection local = source;
             var result = new RestaurantSection(local.Id);
             // Registered before Group and the default order type and price category are projected,
             // so any cycle back to this section reuses the partial object.
@@ -400,7 +400,7 @@ namespace IxteMex.Api.V10Preview2.Data
             return result;
         }
 
-        internal ITerminal CreateFrom(CashServer.Services.Data.ITerminal source)
+        internal ITerminal CreateFrom(Brarovo.CashServer.Services.Data.ITerminal source)
         {
             if (source == null)
             {
@@ -413,7 +413,7 @@ namespace IxteMex.Api.V10Preview2.Data
                 return (ITerminal) get;
             }
 
-            CashServer.Services.Data.ITerminal local = source;
+            Brarovo.CashServer.Services.Data.ITerminal local = source;
             var result = new Data.Organization.Terminal(local.Id);
             cache.Add(result.Id, result);
 
@@ -466,7 +466,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// Mixes values from the source with two values taken from the global config rather than
         /// from the source.
         /// </summary>
-        internal IDeliverySettings CreateFrom(CashServer.Services.Data.IDeliverySettings source)
+        internal IDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IDeliverySettings source)
         {
             if (source == null)
             {
@@ -487,7 +487,7 @@ namespace IxteMex.Api.V10Preview2.Data
             };
         }
 
-        internal IAutoAdditionSettings CreateFrom(CashServer.Services.Data.IAutoAdditionSettings source)
+        internal IAutoAdditionSettings CreateFrom(Brarovo.CashServer.Services.Data.IAutoAdditionSettings source)
         {
             if (source == null)
             {
@@ -524,7 +524,7 @@ namespace IxteMex.Api.V10Preview2.Data
             };
         }
 
-        internal IConception CreateFrom(CashServer.Services.Data.IConception source)
+        internal IConception CreateFrom(Brarovo.CashServer.Services.Data.IConception source)
         {
             if (source == null)
             {
@@ -537,7 +537,7 @@ namespace IxteMex.Api.V10Preview2.Data
                 return (IConception) get;
             }
 
-            CashServer.Services.Data.IConception local = source;
+            Brarovo.CashServer.Services.Data.IConception local = source;
             var result = new Data.Organization.Conception(local.Id);
             cache.Add(result.Id, result);
 
@@ -547,7 +547,7 @@ namespace IxteMex.Api.V10Preview2.Data
             return result;
         }
 
-        internal IPointOfSale CreateFrom(CashServer.Services.Data.IPointOfSale source)
+        internal IPointOfSale CreateFrom(Brarovo.CashServer.Services.Data.IPointOfSale source)
         {
             if (source == null)
             {
@@ -560,7 +560,7 @@ namespace IxteMex.Api.V10Preview2.Data
                 return (IPointOfSale) get;
             }
 
-            CashServer.Services.Data.IPointOfSale local = source;
+            Brarovo.CashServer.Services.Data.IPointOfSale local = source;
             var result = new PointOfSale(local.Id);
             cache.Add(result.Id, result);
 

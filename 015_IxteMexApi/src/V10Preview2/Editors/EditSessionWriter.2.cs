@@ -26,7 +26,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// </summary>
         private void CheckOrdersTypes() {
             if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements != OrderTypeFillRequirements.Always ||
-                Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IOrderType>(
+                Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IOrderType>(
                     orderType => orderType.OrderServiceType == OrderServiceTypes.Common).IsEmpty())
                 return;
 
@@ -51,7 +51,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             if (order is IDeliveryOrder || order.OrderType != null) return;
 
             if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements > requirements
-                || Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IOrderType>()
+                || Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IOrderType>()
                     .All(orderType => orderType.OrderServiceType != OrderServiceTypes.Common)) return;
 
             throw new OrderWithoutTypeException(order.Id, "Order type cannot be null.");

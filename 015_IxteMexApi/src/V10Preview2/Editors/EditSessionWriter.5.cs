@@ -124,8 +124,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <summary>
         /// Does check of order status is open.
         /// </summary>
-        /// <exception cref="ConstraintViolationException">If order has not “<see cref="CashServer.Services.Data.OrderStatus.Bill"/>”,
-        /// “<see cref="CashServer.Services.Data.OrderStatus.New"/>” status.</exception>
+        /// <exception cref="ConstraintViolationException">If order has not “<see cref="Brarovo.CashServer.Services.Data.OrderStatus.Bill"/>”,
+        /// “<see cref="Brarovo.CashServer.Services.Data.OrderStatus.New"/>” status.</exception>
         public static void CheckOrderStatusIsOpen(OrderStatus orderStatus)
         {
             if (orderStatus.NotIn(OrderStatus.Bill, OrderStatus.New))
@@ -138,8 +138,8 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <summary>
         /// Does check of order status is open or closed.
         /// </summary>
-        /// <exception cref="ConstraintViolationException">If order has not “<see cref="CashServer.Services.Data.OrderStatus.Bill"/>”,
-        /// “<see cref="CashServer.Services.Data.OrderStatus.New"/>” or “<see cref="CashServer.Services.Data.OrderStatus.Closed"/>” status.</exception>
+        /// <exception cref="ConstraintViolationException">If order has not “<see cref="Brarovo.CashServer.Services.Data.OrderStatus.Bill"/>”,
+        /// “<see cref="Brarovo.CashServer.Services.Data.OrderStatus.New"/>” or “<see cref="Brarovo.CashServer.Services.Data.OrderStatus.Closed"/>” status.</exception>
         public static void CheckOrderStatusIsOpenOrClosed(OrderStatus orderStatus)
         {
             if (orderStatus.NotIn(OrderStatus.Bill, OrderStatus.New, OrderStatus.Closed))

@@ -120,7 +120,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         }
 
         /// <exception cref="EntityUsingException">Table is deleted.</exception>
-        internal static void CheckTablesAreNotDeleted(IEnumerable<CashServer.Services.Data.ITable> tables, string operationName)
+        internal static void CheckTablesAreNotDeleted(IEnumerable<Brarovo.CashServer.Services.Data.ITable> tables, string operationName)
         {
             // Only the first deleted table is reported. Callers fix one table per attempt.
             var table = tables.FirstOrDefault(t => t.Deleted);
@@ -285,7 +285,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         }
 
         /// <exception cref="ConstraintViolationException">User doesn't have open personal session.</exception>
-        internal static void CheckPersonalSession(CashServer.Services.Data.IUser user)
+        internal static void CheckPersonalSession(Brarovo.CashServer.Services.Data.IUser user)
         {
             // Users marked OnlyForPlugins are exempt from the personal-session requirement.
             if (!user.OnlyForPlugins && !ServiceFactory.Instance.Users.HasPersonalSession(user))
@@ -365,7 +365,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             // Null per-unit entries are treated as empty, and a null Codes list yields an empty
             // set. In that case every requested id is reported missing.
             var existingCodeIds = orderItem.Codes?
-                .SelectMany(codesPerUnit => codesPerUnit ?? Array.Empty<CashServer.Services.Data.Orders.OrderItemIdentifierCode>())
+                .SelectMany(codesPerUnit => codesPerUnit ?? Array.Empty<Brarovo.CashServer.Services.Data.Orders.OrderItemIdentifierCode>())
                 .Select(code => code.Id)
                 .ToHashSetImplicit()
                 ?? new HashSet<Guid>();
@@ -419,7 +419,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             }
         }
 
-        public EditSessionWriter(CashServer.Services.Data.IUser user, EditSession editSession, LicensableOperations allowedOperations)
+        public EditSessionWriter(Brarovo.CashServer.Services.Data.IUser user, EditSession editSession, LicensableOperations allowedOperations)
         {
             if (user == null)
             {

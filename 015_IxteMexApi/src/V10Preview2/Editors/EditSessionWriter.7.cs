@@ -114,7 +114,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 			return new SubmittedEntities(actionResults, session.Number, changedEntityRevisions);
 		}
 
-		static CashServer.Services.IServiceFactory Services => CashServer.Services.ServiceFactory.Instance;
+		static Brarovo.CashServer.Services.IServiceFactory Services => Brarovo.CashServer.Services.ServiceFactory.Instance;
 
 		void PreCheckActionsPermissions()
 		{
@@ -174,7 +174,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 			{
 				// A new order whose cache update returns null is skipped with a warning, so its
 				// guests are not bound and the loop continues with the next order.
-				if (isNewOrder && CashServer.Services.ServiceFactory.Instance.BraratroCard51DiscountsCaching.UpdateOrderSilent(order).Result == null)
+				if (isNewOrder && Brarovo.CashServer.Services.ServiceFactory.Instance.BraratroCard51DiscountsCaching.UpdateOrderSilent(order).Result == null)
 				{
 					log.Warn($"Couldn't update order {order.ToLogString()} in braratroCard.");
 					continue;
@@ -190,7 +190,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 
 					// Waits synchronously on each binding, so guests are bound one at a time and
 					// in list order.
-					CashServer.Services.ServiceFactory.Instance.CustomerToOrderBinding.AddCustomerToOrder(order, client, false).Wait();
+					Brarovo.CashServer.Services.ServiceFactory.Instance.CustomerToOrderBinding.AddCustomerToOrder(order, client, false).Wait();
 				}
 
 				log.Debug($"Updated order {order.ToLogString()} in braratroCard.");
@@ -265,54 +265,54 @@ namespace IxteMex.Api.V10Preview2.Editors
 				$"distance: {address.Distance}");
 		}
 
-		internal static CashServer.Services.Data.IBaseOrderGuest ConvertOrderGuestItem(IOrderGuestItemStub guestStub, CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order)
+		internal static Brarovo.CashServer.Services.Data.IBaseOrderGuest ConvertOrderGuestItem(IOrderGuestItemStub guestStub, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order)
 		{
 			// The cast requires the stub to also implement the full guest interface. Returns null
 			// when no guest matches, and throws if more than one guest has the same id.
 			return order.Guests.SingleOrDefault(g => g.Id == ((IOrderGuestItem)guestStub).Id);
 		}
 
-		internal static CashServer.Services.Data.Orders.IOrderCombo ConvertOrderCombo(IOrderComboStub comboStub, CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order)
+		internal static Brarovo.CashServer.Services.Data.Orders.IOrderCombo ConvertOrderCombo(IOrderComboStub comboStub, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order)
 		{
 			return order.Combos.SingleOrDefault(c => c.Id == ((IOrderCombo)comboStub).Id);
 		}
 
-		internal static IRootOrderItemBuilder ConvertOrderRootItem(IOrderRootItemStub entityStub, CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order)
+		internal static IRootOrderItemBuilder ConvertOrderRootItem(IOrderRootItemStub entityStub, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order)
 		{
 			return order.Items.SingleOrDefault(i => i.Id == ((IOrderRootItem)entityStub).Id);
 		}
 
-		internal static CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder ConvertOrderProductItem(IOrderProductItemStub entityStub, CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order)
+		internal static Brarovo.CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder ConvertOrderProductItem(IOrderProductItemStub entityStub, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order)
 		{
 			// Only items of the product builder type are considered, so an id that belongs to
 			// another item type yields null.
-			return order.Items.OfType<CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder>().SingleOrDefault(i => i.Id == ((IOrderProductItem)entityStub).Id);
+			return order.Items.OfType<Brarovo.CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder>().SingleOrDefault(i => i.Id == ((IOrderProductItem)entityStub).Id);
 		}
 
-		internal static CashServer.Services.EntityBuilders.Orders.ICompoundOrderItemBuilder ConvertOrderCompoundItem(IOrderCompoundItemStub entityStub, CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order)
+		internal static Brarovo.CashServer.Services.EntityBuilders.Orders.ICompoundOrderItemBuilder ConvertOrderCompoundItem(IOrderCompoundItemStub entityStub, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order)
 		{
-			return order.Items.OfType<CashServer.Services.EntityBuilders.Orders.ICompoundOrderItemBuilder>().SingleOrDefault(i => i.Id == ((IOrderCompoundItem)entityStub).Id);
+			return order.Items.OfType<Brarovo.CashServer.Services.EntityBuilders.Orders.ICompoundOrderItemBuilder>().SingleOrDefault(i => i.Id == ((IOrderCompoundItem)entityStub).Id);
 		}
 
-		internal static CashServer.Services.EntityBuilders.Orders.ICookingOrderItemBuilder ConvertOrderCookingItem(IOrderCookingItemStub entityStub, CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order)
+		internal static Brarovo.CashServer.Services.EntityBuilders.Orders.ICookingOrderItemBuilder ConvertOrderCookingItem(IOrderCookingItemStub entityStub, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order)
 		{
-			return order.Items.OfType<CashServer.Services.EntityBuilders.Orders.ICookingOrderItemBuilder>().SingleOrDefault(i => i.Id == ((IOrderCookingItem)entityStub).Id);
+			return order.Items.OfType<Brarovo.CashServer.Services.EntityBuilders.Orders.ICookingOrderItemBuilder>().SingleOrDefault(i => i.Id == ((IOrderCookingItem)entityStub).Id);
 		}
 
-		internal static CashServer.Services.EntityBuilders.Orders.IChoiceBindingEntryBuilder ConvertOrderModifierItem(IOrderModifierItemStub entityStub, CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder orderItem)
+		internal static Brarovo.CashServer.Services.EntityBuilders.Orders.IChoiceBindingEntryBuilder ConvertOrderModifierItem(IOrderModifierItemStub entityStub, Brarovo.CashServer.Services.EntityBuilders.Orders.IProductOrderItemBuilder orderItem)
 		{
 			// Looks only in the item's own choice bindings, not in modifiers on nested components.
 			return orderItem.ChoiceBindingEntries.SingleOrDefault(c => c.Id == ((IOrderModifierItem)entityStub).Id);
 		}
 
-		internal static CashServer.Services.EntityBuilders.Orders.IChoiceBindingEntryBuilder ConvertOrderModifierItem(IOrderModifierItemStub entityStub, CashServer.Services.EntityBuilders.Orders.ICompoundOrderItemBuilder orderItem)
+		internal static Brarovo.CashServer.Services.EntityBuilders.Orders.IChoiceBindingEntryBuilder ConvertOrderModifierItem(IOrderModifierItemStub entityStub, Brarovo.CashServer.Services.EntityBuilders.Orders.ICompoundOrderItemBuilder orderItem)
 		{
 			// Looks only at the compound item's common modifiers; modifiers on individual
 			// components are resolved through the component overload.
 			return orderItem.CommonModifiers.SingleOrDefault(c => c.Id == ((IOrderModifierItem)entityStub).Id);
 		}
 
-		internal static CashServer.Services.EntityBuilders.Orders.IChoiceBindingEntryBuilder ConvertOrderModifierItem(IOrderModifierItemStub entityStub, CashServer.Services.EntityBuilders.Orders.ICompoundItemComponentBuilder component)
+		internal static Brarovo.CashServer.Services.EntityBuilders.Orders.IChoiceBindingEntryBuilder ConvertOrderModifierItem(IOrderModifierItemStub entityStub, Brarovo.CashServer.Services.EntityBuilders.Orders.ICompoundItemComponentBuilder component)
 		{
 			return component.Modifiers.SingleOrDefault(c => c.Id == ((IOrderModifierItem)entityStub).Id);
 		}

@@ -15,7 +15,7 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <summary>
         /// Creates a session context for the given user and operations.
         /// </summary>
-        public SessionContext(CashServer.Services.Data.IUser user, LicensableOperations allowedOperations)
+        public SessionContext(Brarovo.CashServer.Services.Data.IUser user, LicensableOperations allowedOperations)
         {
             // The null check comes first because the auth data below is built from the user and
             // every later session step reads User.
@@ -29,7 +29,7 @@ namespace IxteMex.Api.V10Preview2.Editors
             AllowedOperations = allowedOperations;
             // Auth data is created once per session from the user, so all actions in the session
             // share the same credentials object.
-            AuthData = CashServer.Services.ServiceFactory.Instance.DataFactory.CreateAuthData(user);
+            AuthData = Brarovo.CashServer.Services.ServiceFactory.Instance.DataFactory.CreateAuthData(user);
         }
         
         /// <summary>
@@ -45,17 +45,17 @@ namespace IxteMex.Api.V10Preview2.Editors
         /// <summary>
         /// The current user performing the editsession
         /// </summary>
-        public CashServer.Services.Data.IUser User { get; }
+        public Brarovo.CashServer.Services.Data.IUser User { get; }
         
         /// <summary>
         /// Authentication data of the current user
         /// </summary>
-        public CashServer.Services.Data.IAuthData AuthData { get; }
+        public Brarovo.CashServer.Services.Data.IAuthData AuthData { get; }
         
         /// <summary>
         /// List of user events to be sent as a result of editsession application
         /// </summary>
-        public List<CashServer.Services.IUserEventBuilder> UserEvents { get; } = new List<CashServer.Services.IUserEventBuilder>();
+        public List<Brarovo.CashServer.Services.IUserEventBuilder> UserEvents { get; } = new List<Brarovo.CashServer.Services.IUserEventBuilder>();
         
         /// <summary>
         /// Map of [order element id] -> [order containing this element] made from elements during this session. Not constant data.

@@ -5,9 +5,9 @@ namespace IxteMex.Api.V10Preview2.Extensions
 	using System.Linq;
 
 	using CashServer.Services;
-	using CashServer.Services.Data.AgentTasks;
-	using CashServer.Services.Data.Device;
-	using CashServer.Services.Data.FrontAgentMessages;
+	using Brarovo.CashServer.Services.Data.AgentTasks;
+	using Brarovo.CashServer.Services.Data.Device;
+	using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 
 	using IxteMex.Api.Data.Device.Settings;
 
@@ -709,7 +709,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// Сконвертировать задачу на получение фискальных тегов в задачу внутреннего протокола
 		/// </summary>
 		public static GetFiscalTagsTask ConvertToBrarovo(this Api.Data.Device.Tasks.GetFiscalTagsTask task,
-			Guid deviceId, CashServer.Services.Data.IUser cashier)
+			Guid deviceId, Brarovo.CashServer.Services.Data.IUser cashier)
 		{
 			if (task == null)
 			{

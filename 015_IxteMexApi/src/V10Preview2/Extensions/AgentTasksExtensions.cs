@@ -200,12 +200,12 @@ namespace IxteMex.Api.V10Preview2.Extensions
       return extensions != null ? new IxteMex.Api.Data.Device.CashRegisterChequeExtensions((IEnumerable<XElement>)extensions.BeforeCheque, (IEnumerable<XElement>)extensions.AfterCheque, extensions.PastOrderId, extensions.PastOrderNumber) : throw new ArgumentNullException(nameof(extensions));
     }
 
-    public static CashServer.Services.Data.CashRegisterChequeExtensions ConvertToBrarovo(
+    public static Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions ConvertToBrarovo(
       this IxteMex.Api.Data.Device.CashRegisterChequeExtensions chequeExtensions)
     {
       // Only the markup of each document is carried over. The document lists themselves must not
       // be null.
-      return new CashServer.Services.Data.CashRegisterChequeExtensions(chequeExtensions.BeforeCheque.Select<ApiDocument, XElement>((Func<ApiDocument, XElement>) (d => d.Markup)), chequeExtensions.AfterCheque.Select<ApiDocument, XElement>((Func<ApiDocument, XElement>) (d => d.Markup)), chequeExtensions.PastOrderId, chequeExtensions.PastOrderNumber);
+      return new Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions(chequeExtensions.BeforeCheque.Select<ApiDocument, XElement>((Func<ApiDocument, XElement>) (d => d.Markup)), chequeExtensions.AfterCheque.Select<ApiDocument, XElement>((Func<ApiDocument, XElement>) (d => d.Markup)), chequeExtensions.PastOrderId, chequeExtensions.PastOrderNumber);
     }
 
     /// <summary>
@@ -233,24 +233,24 @@ namespace IxteMex.Api.V10Preview2.Extensions
     /// Maps a nullable plugin document type back to the server enum. The task is needed only when
     /// the type is null or unrecognised, so the result is never left empty.
     /// </summary>
-    public static CashServer.Services.Data.AgentTasks.FfdDocumentType ConvertToBrarovo(
+    public static Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType ConvertToBrarovo(
       this FfdDocumentType? type,
       ChequeTask task)
     {
-      CashServer.Services.Data.AgentTasks.FfdDocumentType brarovo;
+      Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType brarovo;
       switch (type)
       {
         case FfdDocumentType.SellCheque:
-          brarovo = CashServer.Services.Data.AgentTasks.FfdDocumentType.SellCheque;
+          brarovo = Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SellCheque;
           break;
         case FfdDocumentType.ReturnOfSellCheque:
-          brarovo = CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnOfSellCheque;
+          brarovo = Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnOfSellCheque;
           break;
         case FfdDocumentType.BuyCheque:
-          brarovo = CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyCheque;
+          brarovo = Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyCheque;
           break;
         case FfdDocumentType.ReturnOfBuyCheque:
-          brarovo = CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnOfBuyCheque;
+          brarovo = Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnOfBuyCheque;
           break;
         default:
           // With no explicit document type, the type is derived from the task's flags: a refund
@@ -258,8 +258,8 @@ namespace IxteMex.Api.V10Preview2.Extensions
           // a non-refund becomes BuyCheque or SellCheque. An explicit type always wins over the
           // flags.
           brarovo = task.IsRefund
-            ? (task.IsBuy ? CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnOfBuyCheque : CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnOfSellCheque)
-            : (task.IsBuy ? CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyCheque : CashServer.Services.Data.AgentTasks.FfdDocumentType.SellCheque);
+            ? (task.IsBuy ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnOfBuyCheque : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.ReturnOfSellCheque)
+            : (task.IsBuy ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyCheque : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SellCheque);
           break;
       }
       return brarovo;
@@ -269,59 +269,59 @@ namespace IxteMex.Api.V10Preview2.Extensions
     /// Every known server operation type has a plugin counterpart. Unknown values fall back to None
     /// instead of throwing.
     /// </summary>
-    public static OperationKind ConvertToApi(this CashServer.Services.Data.LongRunningOperations.OperationType operationType)
+    public static OperationKind ConvertToApi(this Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType operationType)
     {
       switch (operationType)
       {
-        case CashServer.Services.Data.LongRunningOperations.OperationType.GetOfdDocumentsCount:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetOfdDocumentsCount:
           return OperationKind.GetOfdDocumentsCount;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.BillTask:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.BillTask:
           return OperationKind.BillTask;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.ConfigureDeviceSettings:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ConfigureDeviceSettings:
           return OperationKind.ConfigureDeviceSettings;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.XReport:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.XReport:
           return OperationKind.XReport;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.ZReport:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ZReport:
           return OperationKind.ZReport;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.DirectIo:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.DirectIo:
           return OperationKind.DirectIo;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.GetCashRegisterStatus:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetCashRegisterStatus:
           return OperationKind.GetCashRegisterStatus;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.PrintText:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PrintText:
           return OperationKind.PrintText;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.PayIn:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PayIn:
           return OperationKind.PayIn;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.PayOut:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PayOut:
           return OperationKind.PayOut;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.OpenSession:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OpenSession:
           return OperationKind.OpenSession;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.AutosearchDeviceSettings:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.AutosearchDeviceSettings:
           return OperationKind.AutoSearchDeviceSettings;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.Ffd10CorrectionTask:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Ffd10CorrectionTask:
           return OperationKind.Ffd10CorrectionTask;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.ReplenishFiscalStorage:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ReplenishFiscalStorage:
           return OperationKind.ReplenishFiscalStorage;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.ChangeOperationModeTask:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ChangeOperationModeTask:
           return OperationKind.ChangeOperationModeTask;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.BuyBillTask:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.BuyBillTask:
           return OperationKind.BuyBillTask;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.None:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.None:
           return OperationKind.None;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.GetAutonomousOfflineMode:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetAutonomousOfflineMode:
           return OperationKind.GetAutonomousOfflineMode;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.ActivateServiceMode:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ActivateServiceMode:
           return OperationKind.ActivateServiceMode;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.CustomerDisplayText:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CustomerDisplayText:
           return OperationKind.CustomerDisplayText;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.GetFiscalTags:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetFiscalTags:
           return OperationKind.GetFiscalTags;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.UploadPlu:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.UploadPlu:
           return OperationKind.UploadPlu;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.CheckPluStatus:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CheckPluStatus:
           return OperationKind.CheckPluStatus;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.CheckFfd12Marking:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CheckFfd12Marking:
           return OperationKind.CheckFfd12Marking;
-        case CashServer.Services.Data.LongRunningOperations.OperationType.GetCashDriverInfo:
+        case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetCashDriverInfo:
           return OperationKind.GetCashDriverInfo;
         default:
           return OperationKind.None;
@@ -331,62 +331,62 @@ namespace IxteMex.Api.V10Preview2.Extensions
     /// <summary>
     /// Unknown plugin kinds fall back to None, symmetric with the outbound mapping.
     /// </summary>
-    public static CashServer.Services.Data.LongRunningOperations.OperationType ConvertToBrarovo(this OperationKind operationKind)
+    public static Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType ConvertToBrarovo(this OperationKind operationKind)
     {
       switch (operationKind)
       {
         case OperationKind.GetOfdDocumentsCount:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.GetOfdDocumentsCount;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetOfdDocumentsCount;
         case OperationKind.BillTask:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.BillTask;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.BillTask;
         case OperationKind.ConfigureDeviceSettings:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.ConfigureDeviceSettings;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ConfigureDeviceSettings;
         case OperationKind.XReport:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.XReport;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.XReport;
         case OperationKind.ZReport:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.ZReport;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ZReport;
         case OperationKind.DirectIo:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.DirectIo;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.DirectIo;
         case OperationKind.GetCashRegisterStatus:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.GetCashRegisterStatus;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetCashRegisterStatus;
         case OperationKind.PrintText:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.PrintText;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PrintText;
         case OperationKind.PayIn:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.PayIn;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PayIn;
         case OperationKind.PayOut:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.PayOut;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PayOut;
         case OperationKind.OpenSession:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.OpenSession;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.OpenSession;
         case OperationKind.AutoSearchDeviceSettings:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.AutosearchDeviceSettings;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.AutosearchDeviceSettings;
         case OperationKind.Ffd10CorrectionTask:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.Ffd10CorrectionTask;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Ffd10CorrectionTask;
         case OperationKind.ReplenishFiscalStorage:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.ReplenishFiscalStorage;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ReplenishFiscalStorage;
         case OperationKind.ChangeOperationModeTask:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.ChangeOperationModeTask;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ChangeOperationModeTask;
         case OperationKind.BuyBillTask:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.BuyBillTask;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.BuyBillTask;
         case OperationKind.None:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.None;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.None;
         case OperationKind.GetAutonomousOfflineMode:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.GetAutonomousOfflineMode;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetAutonomousOfflineMode;
         case OperationKind.ActivateServiceMode:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.ActivateServiceMode;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ActivateServiceMode;
         case OperationKind.CustomerDisplayText:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.CustomerDisplayText;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CustomerDisplayText;
         case OperationKind.GetFiscalTags:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.GetFiscalTags;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetFiscalTags;
         case OperationKind.UploadPlu:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.UploadPlu;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.UploadPlu;
         case OperationKind.CheckPluStatus:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.CheckPluStatus;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CheckPluStatus;
         case OperationKind.CheckFfd12Marking:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.CheckFfd12Marking;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.CheckFfd12Marking;
         case OperationKind.GetCashDriverInfo:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.GetCashDriverInfo;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.GetCashDriverInfo;
         default:
-          return CashServer.Services.Data.LongRunningOperations.OperationType.None;
+          return Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.None;
       }
     }
 
@@ -458,7 +458,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       return fiscalTags == null ? (List<Brarovo.Data.FiscalTag>) null : (fiscalTags.Select<FiscalTag, Brarovo.Data.FiscalTag>(new Func<FiscalTag, Brarovo.Data.FiscalTag>(AgentTasksExtensions.ConvertToBrarovo))).ToList<Brarovo.Data.FiscalTag>();
     }
 
-    public static CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
+    public static Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
@@ -484,7 +484,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       // The constructor already receives IsRefund, IsCancellation and CashPayment, and the
       // initializer sets them again. Initializer values are applied after the constructor, so they
       // are the ones that remain.
-      CashServer.Services.Data.FrontAgentMessages.ChequeTask chequeTask = new CashServer.Services.Data.FrontAgentMessages.ChequeTask(task.Id, new Guid?(deviceId), (CashServer.Services.Data.IUser) null, task.IsRefund, task.IsCancellation, task.CashPayment, task.OrderId)
+      Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask chequeTask = new Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask(task.Id, new Guid?(deviceId), (Brarovo.CashServer.Services.Data.IUser) null, task.IsRefund, task.IsCancellation, task.CashPayment, task.OrderId)
       {
         CashPayment = task.CashPayment,
         SettlementAddress = task.SettlementAddress,
@@ -614,14 +614,14 @@ namespace IxteMex.Api.V10Preview2.Extensions
       return new DirectIoTask(commandCode, commandParameters, task.Id, task.CashierName, task.CashierId, task.CashierTaxpayerId);
     }
 
-    public static CashServer.Services.Data.FrontAgentMessages.DirectIoTask ConvertToBrarovo(
+    public static Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask ConvertToBrarovo(
       this DirectIoTask task,
       Guid deviceId)
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
       // The server task gets no user object. Only the cashier fields identify who ran it.
-      return new CashServer.Services.Data.FrontAgentMessages.DirectIoTask(deviceId, (CashServer.Services.Data.IUser) null, task.CommandCode, task.Parameters)
+      return new Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask(deviceId, (Brarovo.CashServer.Services.Data.IUser) null, task.CommandCode, task.Parameters)
       {
         CashierName = task.CashierName,
         CashierId = task.CashierId,
@@ -629,14 +629,14 @@ namespace IxteMex.Api.V10Preview2.Extensions
       };
     }
 
-    public static CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask ConvertToBrarovo(
+    public static Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask ConvertToBrarovo(
       this IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask task,
       Guid deviceId)
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
       // The sale must be present, because ConvertToBrarovo for a sale throws on null.
-      return new CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(deviceId, (CashServer.Services.Data.IUser) null, task.ChequeSale.ConvertToBrarovo())
+      return new Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(deviceId, (Brarovo.CashServer.Services.Data.IUser) null, task.ChequeSale.ConvertToBrarovo())
       {
         CashierName = task.CashierName,
         CashierId = task.CashierId,
@@ -653,7 +653,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       this Brarovo.CashServer.Services.Data.Device.IPrinterDriverParameters parameters)
     {
       PrinterDriverParameters printerDriverParameters;
-      if (!(parameters is CashServer.Services.Data.Device.ICashRegisterDriverParameters registerDriverParameters))
+      if (!(parameters is Brarovo.CashServer.Services.Data.Device.ICashRegisterDriverParameters registerDriverParameters))
       {
         printerDriverParameters = new PrinterDriverParameters();
       }
@@ -970,7 +970,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
       };
     }
 
-    public static CodeVerificationResult ConvertToApi(this CashServer.Services.Data.Orders.CodeVerificationResult task)
+    public static CodeVerificationResult ConvertToApi(this Brarovo.CashServer.Services.Data.Orders.CodeVerificationResult task)
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
@@ -983,7 +983,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     }
 
     public static IdentifierCodeSupportResult ConvertToApi(
-      this CashServer.Services.Data.Orders.IdentifierCodeSupportResult task)
+      this Brarovo.CashServer.Services.Data.Orders.IdentifierCodeSupportResult task)
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
@@ -996,7 +996,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     }
 
     public static Ffd12FiscalVerificationResult ConvertToApi(
-      this CashServer.Services.Data.Orders.Ffd12FiscalVerificationResult task)
+      this Brarovo.CashServer.Services.Data.Orders.Ffd12FiscalVerificationResult task)
     {
       if (task == null)
         throw new ArgumentNullException(nameof (task));
@@ -1023,14 +1023,14 @@ namespace IxteMex.Api.V10Preview2.Extensions
       }
     }
 
-    public static CashServer.Services.Data.AgentTasks.CorrectionReason ConvertToBrarovo(this CorrectionReason type)
+    public static Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason ConvertToBrarovo(this CorrectionReason type)
     {
       switch (type)
       {
         case CorrectionReason.Common:
-          return CashServer.Services.Data.AgentTasks.CorrectionReason.Common;
+          return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Common;
         case CorrectionReason.Instructed:
-          return CashServer.Services.Data.AgentTasks.CorrectionReason.Instructed;
+          return Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.Instructed;
         default:
           throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
       }
@@ -1358,31 +1358,31 @@ namespace IxteMex.Api.V10Preview2.Extensions
     /// <summary>
     /// A one-to-one mapping. An unknown value throws instead of falling back to None.
     /// </summary>
-    public static EInvoiceType ConvertToApi(this CashServer.Services.Data.EInvoiceType type)
+    public static EInvoiceType ConvertToApi(this Brarovo.CashServer.Services.Data.EInvoiceType type)
     {
       switch (type)
       {
-        case CashServer.Services.Data.EInvoiceType.None:
+        case Brarovo.CashServer.Services.Data.EInvoiceType.None:
           return EInvoiceType.CashlessOrCredit;
-        case CashServer.Services.Data.EInvoiceType.UpdateCustomerInfo:
+        case Brarovo.CashServer.Services.Data.EInvoiceType.UpdateCustomerInfo:
           return EInvoiceType.BothCashAndCashless;
-        case CashServer.Services.Data.EInvoiceType.CreateInvoice:
+        case Brarovo.CashServer.Services.Data.EInvoiceType.CreateInvoice:
           return EInvoiceType.Cash;
         default:
           throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
       }
     }
 
-    public static CashServer.Services.Data.EInvoiceType ConvertToBrarovo(this EInvoiceType type)
+    public static Brarovo.CashServer.Services.Data.EInvoiceType ConvertToBrarovo(this EInvoiceType type)
     {
       switch (type)
       {
         case EInvoiceType.CashlessOrCredit:
-          return CashServer.Services.Data.EInvoiceType.None;
+          return Brarovo.CashServer.Services.Data.EInvoiceType.None;
         case EInvoiceType.BothCashAndCashless:
-          return CashServer.Services.Data.EInvoiceType.UpdateCustomerInfo;
+          return Brarovo.CashServer.Services.Data.EInvoiceType.UpdateCustomerInfo;
         case EInvoiceType.Cash:
-          return CashServer.Services.Data.EInvoiceType.CreateInvoice;
+          return Brarovo.CashServer.Services.Data.EInvoiceType.CreateInvoice;
         default:
           throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
       }

@@ -7,7 +7,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     /// <summary>
     /// Copies the three card tracks and the secret as they are.
     /// </summary>
-    public static CardInputDialogResult ToApi(this CashServer.Services.Api.CardInputResult card)
+    public static CardInputDialogResult ToApi(this Brarovo.CashServer.Services.Api.CardInputResult card)
     {
       return new CardInputDialogResult(card.Track1, card.Track2, card.Track3, card.Secret);
     }

@@ -12,7 +12,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
     /// </summary>
     [CanBeNull]
     public static IxteMex.Api.Data.Payments.ChequeAdditionalInfo ConvertToApi(
-      [CanBeNull] this CashServer.Services.Data.ChequeAdditionalInfo info)
+      [CanBeNull] this Brarovo.CashServer.Services.Data.ChequeAdditionalInfo info)
     {
       if (info != null)
         return new IxteMex.Api.Data.Payments.ChequeAdditionalInfo(info.NeedReceipt, info.Phone, info.Email, info.RetailAddress, info.SettlementPlace, info.IsInternetPayment);
@@ -20,12 +20,12 @@ namespace IxteMex.Api.V10Preview2.Extensions
     }
 
     [CanBeNull]
-    public static CashServer.Services.Data.ChequeAdditionalInfo ConvertFromApi(
+    public static Brarovo.CashServer.Services.Data.ChequeAdditionalInfo ConvertFromApi(
       [CanBeNull] this IxteMex.Api.Data.Payments.ChequeAdditionalInfo info)
     {
       if (info != null)
-        return new CashServer.Services.Data.ChequeAdditionalInfo(info.NeedReceipt, info.Phone, info.Email, info.RetailAddress, info.SettlementPlace, info.IsInternetPayment);
-      return (CashServer.Services.Data.ChequeAdditionalInfo) null;
+        return new Brarovo.CashServer.Services.Data.ChequeAdditionalInfo(info.NeedReceipt, info.Phone, info.Email, info.RetailAddress, info.SettlementPlace, info.IsInternetPayment);
+      return (Brarovo.CashServer.Services.Data.ChequeAdditionalInfo) null;
     }
   }
 }

@@ -7,7 +7,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
   {
     [CanBeNull]
     public static IxteMex.Api.Data.Payments.CurrencyInfo ConvertToApi(
-      [CanBeNull] this CashServer.Services.Data.CurrencyInfo info)
+      [CanBeNull] this Brarovo.CashServer.Services.Data.CurrencyInfo info)
     {
       // The projector only converts the currency when info is present.
       V10Preview2.Data.Projector projector = new V10Preview2.Data.Projector();

@@ -11,7 +11,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Throws KeyNotFoundException for any server mode that is not in the table below.
 		/// </summary>
-		public static PaymentSplitMode ToApiPaymentSplitMode(this CashServer.Services.Data.PaymentSplitMode paymentSplitMode)
+		public static PaymentSplitMode ToApiPaymentSplitMode(this Brarovo.CashServer.Services.Data.PaymentSplitMode paymentSplitMode)
 		{
 			return ServerPaymentSplitModeToApiPaymentSplitMode[paymentSplitMode];
 		}
@@ -20,12 +20,12 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// Must be declared with every server mode that can occur. Static field initialisers run
 		/// before the first call, so a call never sees an empty table.
 		/// </summary>
-		private static readonly Dictionary<CashServer.Services.Data.PaymentSplitMode, PaymentSplitMode> ServerPaymentSplitModeToApiPaymentSplitMode =
-			new Dictionary<CashServer.Services.Data.PaymentSplitMode, PaymentSplitMode>
+		private static readonly Dictionary<Brarovo.CashServer.Services.Data.PaymentSplitMode, PaymentSplitMode> ServerPaymentSplitModeToApiPaymentSplitMode =
+			new Dictionary<Brarovo.CashServer.Services.Data.PaymentSplitMode, PaymentSplitMode>
 			{
-				{CashServer.Services.Data.PaymentSplitMode.None, PaymentSplitMode.Default},
-				{CashServer.Services.Data.PaymentSplitMode.Equal, PaymentSplitMode.CuisineType},
-				{CashServer.Services.Data.PaymentSplitMode.ByGuest, PaymentSplitMode.Guest}
+				{Brarovo.CashServer.Services.Data.PaymentSplitMode.None, PaymentSplitMode.Default},
+				{Brarovo.CashServer.Services.Data.PaymentSplitMode.Equal, PaymentSplitMode.CuisineType},
+				{Brarovo.CashServer.Services.Data.PaymentSplitMode.ByGuest, PaymentSplitMode.Guest}
 			};
 
 		/// <summary>

@@ -8,16 +8,16 @@ namespace IxteMex.Api.V10Preview2.Extensions
 		/// <summary>
 		/// Converts API type <see cref="PermissionsCheckMode"/> to <see cref="Brarovo.CashServer.Services.PermissionsCheckMode"/>.
 		/// </summary>
-		public static CashServer.Services.PermissionsCheckMode ToBrarovoType(this PermissionsCheckMode checkMode)
+		public static Brarovo.CashServer.Services.PermissionsCheckMode ToBrarovoType(this PermissionsCheckMode checkMode)
 		{
 			// Any value outside All and Any throws instead of being defaulted, so a new API mode
 			// must be added here.
 			switch (checkMode)
 			{
 				case PermissionsCheckMode.All:
-					return CashServer.Services.PermissionsCheckMode.All;
+					return Brarovo.CashServer.Services.PermissionsCheckMode.All;
 				case PermissionsCheckMode.Any:
-					return CashServer.Services.PermissionsCheckMode.Any;
+					return Brarovo.CashServer.Services.PermissionsCheckMode.Any;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(checkMode), (object) checkMode, null);
 			}

@@ -13,7 +13,7 @@ namespace IxteMex.Api.V10Preview2.OperationContexts
         /// Wraps the service-side payment screen context; every property reads and writes through
         /// to it.
         /// </summary>
-        public NavigatingToPaymentScreenOperationContext(CashServer.Services.Api.PaymentScreenContext context)
+        public NavigatingToPaymentScreenOperationContext(Brarovo.CashServer.Services.Api.PaymentScreenContext context)
         {
             if (context == null)
                 throw new ArgumentNullException(nameof(context));

@@ -3,7 +3,7 @@
 namespace IxteMex.Api.V10Preview2.Payment
 {
     using System;
-    using CashServer.Services.Data;
+    using Brarovo.CashServer.Services.Data;
     using Extensions;
     using IxteMex.Api.Data.Payments;
 

@@ -8,12 +8,12 @@ namespace IxteMex.Api.Data.Orders
         public DiscountForOrderItem(Guid orderItemId, decimal discountSum, decimal amount)
         {
             OrderItemId = orderItemId;
-            DiscountSum = discountSum;
+            Sum = discountSum;
             Amount = amount;
         }
 
         public Guid OrderItemId { get; }
-        public decimal DiscountSum { get; }
+        public decimal Sum { get; }
         public decimal Amount { get; }
     }
 }

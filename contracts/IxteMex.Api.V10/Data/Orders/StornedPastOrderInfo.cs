@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Devices;
+using IxteMex.Api.Data.Device;
 
 namespace IxteMex.Api.Data.Orders
 {
@@ -13,7 +13,7 @@ namespace IxteMex.Api.Data.Orders
         public PastOrderPayment Payment { get; set; }
         public IOrderType OrderType { get; set; }
         public IUser Cashier { get; set; }
-        public ICashRegister CashRegister { get; set; }
+        public ICashRegisterInfo CashRegister { get; set; }
         public IRestaurantSection RestaurantSection { get; set; }
         public OrderIdAndNum PastOrderInfo { get; set; }
         public OrderIdAndNum StornoOrderInfo { get; set; }

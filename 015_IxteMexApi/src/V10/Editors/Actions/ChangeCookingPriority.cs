@@ -97,7 +97,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 				// Anything that is not a new-entity stub is cast to IEntity and must resolve to an
 				// existing order entity.
 				var order = (IEntity) Order;
-				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>(order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order);
 			}
 		}
 

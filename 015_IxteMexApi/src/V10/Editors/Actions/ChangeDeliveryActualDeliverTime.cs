@@ -106,7 +106,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			else
 			{
 				var order = (IEntity) Order;
-				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(order);
 			}
 		}
 

@@ -62,7 +62,7 @@ namespace IxteMex.Api.V10.Editors.Actions
       banquetBuilder.ActivityType = activityType;
       EditSessionWriter.UpdateReserveModificationInfo(banquetBuilder, context.User, now);
 
-      return ActionResult.FromLockedEntity<IReserveBuilder, CashServer.Services.Data.IReserveEntity>(
+      return ActionResult.FromLockedEntity<IReserveBuilder, Brarovo.CashServer.Services.Data.IReserveEntity>(
         banquetBuilderLock.WrapWith(banquetBuilder),
         (p, e) => p.CreateFrom(e));
     }
@@ -165,7 +165,7 @@ namespace IxteMex.Api.V10.Editors.Actions
       if (newOrderStub != null)
         EditSessionWriter.CheckNewEntityStub((NewEntityStub)newOrderStub, sessionNumber, actionIndex);
       else
-        EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
     }
 
     public override string ToString()

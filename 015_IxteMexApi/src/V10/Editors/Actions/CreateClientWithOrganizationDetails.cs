@@ -56,7 +56,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
             client.Counteragent = counteragent;
             // A new client starts with an empty phone list instead of a null one. The second
             // argument is passed as null.
-            client.SetPhones(Array.Empty<CashServer.Services.Data.Phone>(), null);
+            client.SetPhones(Array.Empty<Brarovo.CashServer.Services.Data.Phone>(), null);
 
             // The API result is built lazily from the client's final state through ToCustomer, not
             // copied at this point.

@@ -93,7 +93,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         {
         }
 
-        private static CashServer.Services.IUserEventBuilder Apply(
+        private static Brarovo.CashServer.Services.IUserEventBuilder Apply(
             string sender, Severity severity, string eventType, DateTime? dateTime, SessionContext context) 
         {
             // A null dateTime is passed through unchanged; Severity is converted from the API enum

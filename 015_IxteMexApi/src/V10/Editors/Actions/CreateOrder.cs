@@ -29,25 +29,25 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 		#region --[EDIT SESSION ACTION COMPONENTS]-- APPLY methods
 
-		private static LockedActionResult<CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder> Apply(bool? isFastFoodOrder,
-			bool hasFixedBraratroCardDiscounts, IReadOnlyCollection<CashServer.Services.Data.ITable> tables, CashServer.Services.Data.IUser waiter, SessionContext context)
+		private static LockedActionResult<Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder> Apply(bool? isFastFoodOrder,
+			bool hasFixedBraratroCardDiscounts, IReadOnlyCollection<Brarovo.CashServer.Services.Data.ITable> tables, Brarovo.CashServer.Services.Data.IUser waiter, SessionContext context)
 		{
 			// A null flag passes a null routine to GetNewOrder instead of choosing one.
 			var routine = isFastFoodOrder.HasValue
-				? (isFastFoodOrder.Value ? CashServer.Services.Core.CashServerRoutine.Fastfood : CashServer.Services.Core.CashServerRoutine.TableService)
-				: (CashServer.Services.Core.CashServerRoutine?)null;
+				? (isFastFoodOrder.Value ? Brarovo.CashServer.Services.Core.CashServerRoutine.Fastfood : Brarovo.CashServer.Services.Core.CashServerRoutine.TableService)
+				: (Brarovo.CashServer.Services.Core.CashServerRoutine?)null;
 
 			// With tables, the default order type comes from the first table only; without tables,
 			// it is looked up for a null table.
 			var mayCreateOrder = !tables.IsNullOrEmpty()
 				? ServiceFactory.Instance.Orders.GetNewOrder(
 					waiter ?? context.User,
-					new CashServer.Services.Data.TablesList(tables),
+					new Brarovo.CashServer.Services.Data.TablesList(tables),
 					ServiceFactory.Instance.Orders.TryGetDefaultOrderType(tables.First()),
 					routine)
 				: ServiceFactory.Instance.Orders.GetNewOrder(
 					waiter ?? context.User,
-					ServiceFactory.Instance.Orders.TryGetDefaultOrderType((CashServer.Services.Data.ITable)null),
+					ServiceFactory.Instance.Orders.TryGetDefaultOrderType((Brarovo.CashServer.Services.Data.ITable)null),
 					routine);
 
 			// A failed lock means the order cannot be created, so nothing is returned and no lock
@@ -60,11 +60,11 @@ namespace IxteMex.Api.V10.Editors.Actions
 			// order.
 			mayCreateOrder.Target.BraratroCard51Info.HasFixedDiscounts = hasFixedBraratroCardDiscounts;
 
-			return ActionResult.FromLockedEntity<CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder, CashServer.Services.Data.Orders.IBaseOrderEntity>(
+			return ActionResult.FromLockedEntity<Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(
 				mayCreateOrder, (p, e) => p.CreateFrom(e));
 		}
 		
-		internal static LockedActionResult<CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder> Apply(CashServer.Services.Data.TablesList tables, SessionContext context)
+		internal static LockedActionResult<Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder> Apply(Brarovo.CashServer.Services.Data.TablesList tables, SessionContext context)
 		{
 			var mayCreateOrder = ServiceFactory.Instance.Orders.GetNewOrder(
 				context.User,
@@ -76,7 +76,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 				throw new CannotCreateEntityException();
 			}
 
-			return ActionResult.FromLockedEntity<CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder, CashServer.Services.Data.Orders.IBaseOrderEntity>(
+			return ActionResult.FromLockedEntity<Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(
 				mayCreateOrder, (p, e) => p.CreateFrom(e));
 		}
 
@@ -107,9 +107,9 @@ namespace IxteMex.Api.V10.Editors.Actions
 					$"{nameof(CreateOrder)}.{nameof(this.Tables)} contains duplicate items.");
 			}
 			// Only an explicit false is rejected in fast-food mode; null and true both pass.
-			if (isFastFoodOrder.HasValue && !isFastFoodOrder.Value && ServiceFactory.Instance.Config.Routine == CashServer.Services.Core.CashServerRoutine.Fastfood)
+			if (isFastFoodOrder.HasValue && !isFastFoodOrder.Value && ServiceFactory.Instance.Config.Routine == Brarovo.CashServer.Services.Core.CashServerRoutine.Fastfood)
 			{
-				throw new ArgumentException($"Cannot create TableService order in “{CashServer.Services.Core.CashServerRoutine.Fastfood}” terminals group service mode.", nameof(isFastFoodOrder));
+				throw new ArgumentException($"Cannot create TableService order in “{Brarovo.CashServer.Services.Core.CashServerRoutine.Fastfood}” terminals group service mode.", nameof(isFastFoodOrder));
 			}
 		}
 

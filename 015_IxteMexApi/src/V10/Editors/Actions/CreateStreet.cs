@@ -23,7 +23,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		/// No lock is taken here, so the result carries no lock holder and WriteChanges adds
 		/// nothing to the session locks.
 		/// </summary>
-		private static ActionResult<CashServer.Services.EntityBuilders.Common.IStreetBuilder> Apply(string name, SessionContext context)
+		private static ActionResult<Brarovo.CashServer.Services.EntityBuilders.Common.IStreetBuilder> Apply(string name, SessionContext context)
 		{
 			// Each call makes a fresh Guid, so two actions with the same name give two separate
 			// streets.

@@ -29,7 +29,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             var orderComboBuilder = order.Combos.Single(c => c.Id.Equals(combo.Id));
             // Removal goes through the combo service rather than the collection so related order
             // state is handled there.
-            CashServer.Services.ServiceFactory.Instance.Combo.RemoveCombo(order, orderComboBuilder);
+            Brarovo.CashServer.Services.ServiceFactory.Instance.Combo.RemoveCombo(order, orderComboBuilder);
         }
 
         #region Properties

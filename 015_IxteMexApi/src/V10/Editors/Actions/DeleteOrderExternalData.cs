@@ -22,7 +22,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             IBaseOrderBuilder order,
             SessionContext context)
         {
-            CashServer.Services.ServiceFactory.Instance.Orders.DeleteExternalData(order, key);
+            Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.DeleteExternalData(order, key);
         }
 
         #region Properties

@@ -19,22 +19,22 @@ namespace IxteMex.Api.V10.Editors.Actions
 [Serializable]
 internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 {
-	private static void Apply(IReadOnlyList<IRootOrderItemBuilder> orderItems, IBaseOrderBuilder sourceOrder, CashServer.Services.Data.IBaseOrderGuest destinationGuest, IBaseOrderBuilder destinationOrder, SessionContext context)
+	private static void Apply(IReadOnlyList<IRootOrderItemBuilder> orderItems, IBaseOrderBuilder sourceOrder, Brarovo.CashServer.Services.Data.IBaseOrderGuest destinationGuest, IBaseOrderBuilder destinationOrder, SessionContext context)
 	{
-		CashServer.Services.Data.IRestaurantSection restaurantSection = destinationOrder.RestaurantSection;
-		Dictionary<CashServer.Services.Data.IProduct, (CashServer.Services.Data.IRestaurantSection, IReadOnlyList<CashServer.Services.Data.IRestaurantSection>)> readOnlyDictionary = null;
+		Brarovo.CashServer.Services.Data.IRestaurantSection restaurantSection = destinationOrder.RestaurantSection;
+		Dictionary<Brarovo.CashServer.Services.Data.IProduct, (Brarovo.CashServer.Services.Data.IRestaurantSection, IReadOnlyList<Brarovo.CashServer.Services.Data.IRestaurantSection>)> readOnlyDictionary = null;
 		// Cooking places are resolved only when the destination order is in a different restaurant
 		// section, because the items must be routed to kitchens of that section.
 		if (!restaurantSection.Equals(sourceOrder.RestaurantSection))
 		{
-			readOnlyDictionary = new Dictionary<CashServer.Services.Data.IProduct, (CashServer.Services.Data.IRestaurantSection, IReadOnlyList<CashServer.Services.Data.IRestaurantSection>)>();
+			readOnlyDictionary = new Dictionary<Brarovo.CashServer.Services.Data.IProduct, (Brarovo.CashServer.Services.Data.IRestaurantSection, IReadOnlyList<Brarovo.CashServer.Services.Data.IRestaurantSection>)>();
 			foreach (IRootOrderItemBuilder order in orderItems)
 			{
 				try
 				{
-					foreach (KeyValuePair<CashServer.Services.Data.IProduct, (CashServer.Services.Data.IRestaurantSection, IReadOnlyList<CashServer.Services.Data.IRestaurantSection>)> item in ServiceFactory.Instance.Orders.CollectCookingPlaces(new CashServer.Services.Data.Orders.IRootOrderItem[1]
+					foreach (KeyValuePair<Brarovo.CashServer.Services.Data.IProduct, (Brarovo.CashServer.Services.Data.IRestaurantSection, IReadOnlyList<Brarovo.CashServer.Services.Data.IRestaurantSection>)> item in ServiceFactory.Instance.Orders.CollectCookingPlaces(new Brarovo.CashServer.Services.Data.Orders.IRootOrderItem[1]
 					{
-						(CashServer.Services.Data.Orders.IRootOrderItem)order
+						(Brarovo.CashServer.Services.Data.Orders.IRootOrderItem)order
 					}, restaurantSection))
 					{
 						// Indexing by product means the last item wins when several items share a
@@ -43,13 +43,13 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 						readOnlyDictionary[item.Key] = item.Value;
 					}
 				}
-				catch (CashServer.Services.Exceptions.CookingPlaceTypeNotConfiguredException ex)
+				catch (Brarovo.CashServer.Services.Exceptions.CookingPlaceTypeNotConfiguredException ex)
 				{
 					// A section lacking a configured cooking place type aborts the whole move
 					// before any order is changed, naming the item and the target section.
 					throw new EntityUsingException(order.Id, string.Format("Cannot move the order item \"{0}\" ({1}) to another restaurant section {2}. {3}", new object[]
 					{
-						CashServer.Services.Extensions.RootOrderItemExtensions.GetName((CashServer.Services.Data.Orders.IRootOrderItem)order),
+						Brarovo.CashServer.Services.Extensions.RootOrderItemExtensions.GetName((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem)order),
 						order.Id,
 						restaurantSection.Name,
 						((Exception)ex).Message
@@ -64,18 +64,18 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 		{
 			ServiceFactory.Instance.Orders.ResetConfirmedResultSums((IEnumerable<IRootOrderItemBuilder>)orderItems);
 		}
-		CashServer.Services.Data.IBaseOrderGuest[] destinationGuests = orderItems.Select((IRootOrderItemBuilder _) => destinationGuest).ToArray();
+		Brarovo.CashServer.Services.Data.IBaseOrderGuest[] destinationGuests = orderItems.Select((IRootOrderItemBuilder _) => destinationGuest).ToArray();
 		// Every moved item goes to the same destination guest, so the guest list is built
 		// one-to-one with the item array. The cooking-place map is null when both orders share a
 		// restaurant section.
-		ServiceFactory.Instance.Orders.MoveProductsToAnotherOrder(sourceOrder, destinationOrder, (IReadOnlyCollection<IRootOrderItemBuilder>)orderItems.ToArray(), (IReadOnlyList<CashServer.Services.Data.IBaseOrderGuest>)destinationGuests, (IReadOnlyDictionary<CashServer.Services.Data.IProduct, (CashServer.Services.Data.IRestaurantSection, IReadOnlyList<CashServer.Services.Data.IRestaurantSection>)>)readOnlyDictionary);
+		ServiceFactory.Instance.Orders.MoveProductsToAnotherOrder(sourceOrder, destinationOrder, (IReadOnlyCollection<IRootOrderItemBuilder>)orderItems.ToArray(), (IReadOnlyList<Brarovo.CashServer.Services.Data.IBaseOrderGuest>)destinationGuests, (IReadOnlyDictionary<Brarovo.CashServer.Services.Data.IProduct, (Brarovo.CashServer.Services.Data.IRestaurantSection, IReadOnlyList<Brarovo.CashServer.Services.Data.IRestaurantSection>)>)readOnlyDictionary);
 		foreach (IRootOrderItemBuilder orderItem in orderItems)
 		{
 			UpdateOrderElementToOrderReferences(orderItem, destinationOrder, context);
 		}
 		if (sourceOrder.BillCancelledWithoutConfirmation)
 		{
-			ServiceFactory.Instance.Orders.RecalculateConfirmedResultSums((CashServer.Services.Data.Orders.IBaseOrder)sourceOrder);
+			ServiceFactory.Instance.Orders.RecalculateConfirmedResultSums((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)sourceOrder);
 		}
 	}
 
@@ -155,7 +155,7 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 		}
 	}
 
-	private void CheckArguments([AutoGenerated] IReadOnlyList<IRootOrderItemBuilder> orderItems, [AutoGenerated] IBaseOrderBuilder sourceOrder, [AutoGenerated] CashServer.Services.Data.IBaseOrderGuest destinationGuest, [AutoGenerated] IBaseOrderBuilder destinationOrder, SessionContext context)
+	private void CheckArguments([AutoGenerated] IReadOnlyList<IRootOrderItemBuilder> orderItems, [AutoGenerated] IBaseOrderBuilder sourceOrder, [AutoGenerated] Brarovo.CashServer.Services.Data.IBaseOrderGuest destinationGuest, [AutoGenerated] IBaseOrderBuilder destinationOrder, SessionContext context)
 	{
 		// Moving items within one order is rejected outright.
 		if (destinationOrder.Equals(sourceOrder))
@@ -187,11 +187,11 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 				{
 					throw new ConstraintViolationException("Order item \"{0}\" ({1}) is time pay service and cannot be moved to order marked as a tab.", new object[]
 					{
-						CashServer.Services.Extensions.RootOrderItemExtensions.GetName((CashServer.Services.Data.Orders.IRootOrderItem)orderItem),
+						Brarovo.CashServer.Services.Extensions.RootOrderItemExtensions.GetName((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem)orderItem),
 						orderItem.Id
 					});
 				}
-				if (CashServer.Services.Extensions.BaseOrderExtensions.IsFastFoodOrder((CashServer.Services.Data.Orders.IBaseOrder)destinationOrder))
+				if (Brarovo.CashServer.Services.Extensions.BaseOrderExtensions.IsFastFoodOrder((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)destinationOrder))
 				{
 					throw new ConstraintViolationException("Order item \"{0}\" ({1}) is time pay service and cannot be moved to FastFood order.", new object[]
 					{
@@ -211,7 +211,7 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 		{
 			// Checked per item, since the bill-cancelled rule is evaluated for each item of the
 			// source order.
-			EditSessionWriter.CheckBillCancelledWithoutConfirmation(sourceOrder, context.User, Either<CashServer.Services.Data.Orders.IRootOrderItem, CashServer.Services.Data.Orders.IChoiceBindingEntry>.CreateLeft((CashServer.Services.Data.Orders.IRootOrderItem)orderItem2));
+			EditSessionWriter.CheckBillCancelledWithoutConfirmation(sourceOrder, context.User, Either<Brarovo.CashServer.Services.Data.Orders.IRootOrderItem, Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry>.CreateLeft((Brarovo.CashServer.Services.Data.Orders.IRootOrderItem)orderItem2));
 		}
 		// Moving any item that already has a print time needs an extra permission.
 		if (orderItems.Any((IRootOrderItemBuilder i) => i.PrintTime.HasValue))
@@ -232,7 +232,7 @@ internal sealed class MoveOrderItemsToAnotherOrder : IEditActionBase
 		IBaseOrderBuilder sourceOrder = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, SourceOrder);
 		List<IRootOrderItemBuilder> orderItems = OrderItems.Select((IOrderRootItemStub s) => EditSessionWriter.GetOrderRootItem(createdEntities, s, () => EditSessionWriter.ConvertOrderRootItem(s, sourceOrder))).ToList();
 		IBaseOrderBuilder destinationOrder = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, DestinationOrder);
-		CashServer.Services.Data.IBaseOrderGuest destinationGuest = EditSessionWriter.GetOrderGuestItem(createdEntities, DestinationGuest, () => EditSessionWriter.ConvertOrderGuestItem(DestinationGuest, destinationOrder));
+		Brarovo.CashServer.Services.Data.IBaseOrderGuest destinationGuest = EditSessionWriter.GetOrderGuestItem(createdEntities, DestinationGuest, () => EditSessionWriter.ConvertOrderGuestItem(DestinationGuest, destinationOrder));
 		// Validation runs on resolved builders before anything is applied, so a failed check
 		// leaves both orders untouched.
 		CheckArguments(orderItems, sourceOrder, destinationGuest, destinationOrder, context);

@@ -51,7 +51,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                     guest?.Id,
                     context.AuthData);
             }
-            catch (CashServer.Services.Exceptions.ExternalPaymentTypeConfigurationException e)
+            catch (Brarovo.CashServer.Services.Exceptions.ExternalPaymentTypeConfigurationException e)
             {
                 // A configuration failure from the payment type is rethrown as the API's own
                 // exception, carrying the payment type id and the original message.

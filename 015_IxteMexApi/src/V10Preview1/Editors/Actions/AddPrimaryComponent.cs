@@ -146,7 +146,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             if (Order is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
             else
-                EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
             if (CompoundItem is INewEntityStub)
                 EditSessionWriter.CheckNewEntityStub((NewEntityStub)CompoundItem, sessionNumber, actionIndex);
         }
@@ -164,11 +164,11 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         /// two separate components rather than updating one. Callers read the id from the returned
         /// result, never from this step.
         /// </summary>
-        private static ActionResult<CashServer.Services.EntityBuilders.Orders.ICompoundItemComponentBuilder> Apply(
+        private static ActionResult<Brarovo.CashServer.Services.EntityBuilders.Orders.ICompoundItemComponentBuilder> Apply(
             decimal? predefinedPrice,
-            CashServer.Services.Data.IProduct product,
-            CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order,
-            CashServer.Services.EntityBuilders.Orders.ICompoundOrderItemBuilder compoundItem,
+            Brarovo.CashServer.Services.Data.IProduct product,
+            Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder order,
+            Brarovo.CashServer.Services.EntityBuilders.Orders.ICompoundOrderItemBuilder compoundItem,
             SessionContext context
             )
             => AddPrimaryComponentWithPredefinedId.ApplyCore(Guid.NewGuid(), predefinedPrice, product, order, compoundItem, context);

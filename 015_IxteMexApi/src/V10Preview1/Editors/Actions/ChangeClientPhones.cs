@@ -62,7 +62,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             context.CachedEntities.AddChangedClient(client);
         }
 
-        private static void Apply(List<PhoneDto> phones, CashServer.Services.EntityBuilders.Common.ICustomerBuilder client, SessionContext context)
+        private static void Apply(List<PhoneDto> phones, Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder client, SessionContext context)
         {
             EditSessionWriter.SetClientPhones(phones, client);
         }

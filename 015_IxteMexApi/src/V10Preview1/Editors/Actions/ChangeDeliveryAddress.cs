@@ -21,7 +21,7 @@ using IxteMex.Api.V10Preview1.Editors.Actions;
 using IxteMex.Api.V7.Editors.Actions;
 using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
-using OrderServiceTypes = IxteMex.Api.Data.Organization.OrderServiceTypes;
+using OrderServiceTypes = Brarovo.CashServer.Services.Data.OrderServiceTypes;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
@@ -105,7 +105,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                 throw new ConstraintViolationException("Can not change address on delivery without type, id = {0}.", order.Id);
 
             // A self-service order must have no address, so any non-null value is refused.
-            if (order.OrderType.OrderServiceType == OrderServiceTypes.SelfService && address != null)
+            if (order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickup && address != null)
                 throw new ConstraintViolationException("Can not change address on delivery {0}. Self-service delivery should not have address.", order.Id);
 
             // A courier delivery must always have an address, so it cannot be cleared.

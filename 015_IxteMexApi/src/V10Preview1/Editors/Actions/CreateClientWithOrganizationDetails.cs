@@ -17,18 +17,18 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions {
 		/// counteragent and an empty phone list are set here; every counteragent and full-address
 		/// value goes into the single Counteragent object.
 		/// </summary>
-		static ActionResult<CashServer.Services.EntityBuilders.Common.ICustomerBuilder> Apply(Guid id, string name, string counteragentName, string counteragentCode, string counteragentAccountingReasonCode, string counteragentAddress, string counteragentRecipientCode, string publicOrganizationProjectCode, string publicOrganizationTenderCode, string fullAddressPostCode, string fullAddressCountry, string fullAddressRegion, string fullAddressCity, string fullAddressStreet, string fullAddressHouse, string financiallyResponsiblePerson, DateTime? dateCreated, SessionContext context) {
-			var client = CashServer.Services.ServiceFactory.Instance.DataFactory.CreateCustomer(id);
+		static ActionResult<Brarovo.CashServer.Services.EntityBuilders.Common.ICustomerBuilder> Apply(Guid id, string name, string counteragentName, string counteragentCode, string counteragentAccountingReasonCode, string counteragentAddress, string counteragentRecipientCode, string publicOrganizationProjectCode, string publicOrganizationTenderCode, string fullAddressPostCode, string fullAddressCountry, string fullAddressRegion, string fullAddressCity, string fullAddressStreet, string fullAddressHouse, string financiallyResponsiblePerson, DateTime? dateCreated, SessionContext context) {
+			var client = Brarovo.CashServer.Services.ServiceFactory.Instance.DataFactory.CreateCustomer(id);
 			client.Name = name;
 			client.DateCreated = dateCreated;
 			// Counteragent takes the legal address before the accounting reason code, so its
 			// argument order differs from this method's parameter order. Keep that order when
 			// adding or moving parameters, because all of them are strings and a swap would still
 			// compile.
-			client.Counteragent = new CashServer.Services.Data.Counteragent(counteragentName, counteragentCode, counteragentAddress, counteragentAccountingReasonCode, counteragentRecipientCode, publicOrganizationProjectCode, publicOrganizationTenderCode, fullAddressPostCode, fullAddressCountry, fullAddressRegion, fullAddressCity, fullAddressStreet, fullAddressHouse, financiallyResponsiblePerson);
+			client.Counteragent = new Brarovo.CashServer.Services.Data.Counteragent(counteragentName, counteragentCode, counteragentAddress, counteragentAccountingReasonCode, counteragentRecipientCode, publicOrganizationProjectCode, publicOrganizationTenderCode, fullAddressPostCode, fullAddressCountry, fullAddressRegion, fullAddressCity, fullAddressStreet, fullAddressHouse, financiallyResponsiblePerson);
 			// The new client starts with an empty phone array rather than being left unset. This
 			// action takes no phone input.
-			client.SetPhones(new CashServer.Services.Data.Phone[0]);
+			client.SetPhones(new Brarovo.CashServer.Services.Data.Phone[0]);
 			// The result carries both the builder and an API entity made from its customer view,
 			// and WriteChanges stores each of them separately.
 			return ActionResult.FromEntity(client, p => p.CreateFrom(client.ToCustomer()));

@@ -26,7 +26,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
         /// Builds the new order under a lock and hands back the lock holder with the entity; the
         /// caller owns the lock from then on and must register it with the session.
         /// </summary>
-        private static LockedActionResult<IBaseOrderBuilder> Apply(bool? isFastFoodOrder, bool hasFixedBraratroCardDiscounts, IReadOnlyCollection<CashServer.Services.Data.ITable> tables, CashServer.Services.Data.IUser waiter, SessionContext context)
+        private static LockedActionResult<IBaseOrderBuilder> Apply(bool? isFastFoodOrder, bool hasFixedBraratroCardDiscounts, IReadOnlyCollection<Brarovo.CashServer.Services.Data.ITable> tables, Brarovo.CashServer.Services.Data.IUser waiter, SessionContext context)
         {
             // Maps the three-state flag onto a routine: null passes no routine, true gives
             // FAST_FOOD, false gives TABLE_SERVICE.

@@ -13,7 +13,7 @@ using System;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions {
-    using IBaseOrderEntity = CashServer.Services.Data.Orders.IBaseOrderEntity;
+    using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 
     /// <summary>
     /// Edit action that sets whether loyalty-card discounts on the order are fixed; it runs no rule

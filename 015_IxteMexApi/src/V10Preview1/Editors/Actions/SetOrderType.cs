@@ -13,13 +13,13 @@ using IxteMex.Api.Exceptions;
 using Brarovo.Localization;
 using System;
 using System.Collections.Generic;
-using DeliverySettingsServiceType = IxteMex.Api.Data.Organization.DeliverySettingsServiceType;
-using OrderServiceTypes = IxteMex.Api.Data.Organization.OrderServiceTypes;
+using DeliverySettingsServiceType = Brarovo.Data.DeliverySettingsServiceType;
+using OrderServiceTypes = Brarovo.CashServer.Services.Data.OrderServiceTypes;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
-    using IBaseOrderEntity = CashServer.Services.Data.Orders.IBaseOrderEntity;
-    using IOrderType = CashServer.Services.Data.IOrderType;
+    using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
+    using IOrderType = Brarovo.CashServer.Services.Data.IOrderType;
     using ApiOrderType = IxteMex.Api.Data.Organization.IOrderType;
 
     /// <summary>
@@ -83,14 +83,14 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
             // An order that is not a delivery accepts only Common types, and a delivery accepts
             // only non-Common types. So setting a type never turns an order into a delivery or
             // back.
-            if (delivery == null && type.OrderServiceType != OrderServiceTypes.COMMON)
+            if (delivery == null && type.OrderServiceType != OrderServiceTypes.Common)
             {
                 throw new ConstraintViolationException(
                     "Can not change order type for order({0}). Order service type of order type must be 'Common'.",
                     order.Id);
             }
 
-            if (delivery != null && type.OrderServiceType == OrderServiceTypes.COMMON)
+            if (delivery != null && type.OrderServiceType == OrderServiceTypes.Common)
             {
                 throw new ConstraintViolationException(
                     "Can not change order type for delivery({0}). Order service type of order type must not be 'Common'.",
@@ -109,14 +109,14 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
                 var settings = ServiceFactory.Instance.Config.DeliverySettings;
                 // The global delivery mode may forbid the target service type. A mode that allows
                 // both passes both checks.
-                if (settings.ServiceType == DeliverySettingsServiceType.COURIER_ONLY && type.OrderServiceType == OrderServiceTypes.SELF_SERVICE)
+                if (settings.ServiceType == DeliverySettingsServiceType.COURIER_ONLY && type.OrderServiceType == OrderServiceTypes.DeliveryPickup)
                 {
                     throw new EntityUsingException(type.Id,
                         "Can not change order type for delivery({0}). Current delivery service mode is courier-service only.",
                         delivery.Id);
                 }
 
-                if (settings.ServiceType == DeliverySettingsServiceType.SELF_SERVICE_ONLY && type.OrderServiceType == OrderServiceTypes.DELIVERY)
+                if (settings.ServiceType == DeliverySettingsServiceType.SELF_SERVICE_ONLY && type.OrderServiceType == OrderServiceTypes.DeliveryByCourier)
                 {
                     throw new EntityUsingException(type.Id,
                         "Can not change order type for delivery({0}). Current delivery service mode is self-service only.",

@@ -119,7 +119,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 
             // A non-new Order is cast to an entity here, so an order stub that is neither new nor
             // an entity throws an InvalidCastException.
-            EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+            EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
         }
 
         public override string ToString()

@@ -34,13 +34,13 @@ internal sealed class ChangeClientGender : IEditActionBase
         switch (gender)
         {
             case Gender.Male:
-                client.Gender = CashServer.Services.Data.Gender.Male;
+                client.Gender = Brarovo.CashServer.Services.Data.Gender.Male;
                 return;
             case Gender.Female:
-                client.Gender = CashServer.Services.Data.Gender.Female;
+                client.Gender = Brarovo.CashServer.Services.Data.Gender.Female;
                 return;
             case Gender.NotSpecified:
-                client.Gender = CashServer.Services.Data.Gender.Other;
+                client.Gender = Brarovo.CashServer.Services.Data.Gender.Other;
                 return;
             default:
                 // Reaching this means the value escaped the precheck; the session fails instead of

@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if( Order is INewEntityStub )
         EditSessionWriter.CheckNewEntityStub( (NewEntityStub)Order, sessionNumber, actionIndex );
       else
-        EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>( (IEntity)Order );
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>( (IEntity)Order );
     }
 
     public override string ToString()

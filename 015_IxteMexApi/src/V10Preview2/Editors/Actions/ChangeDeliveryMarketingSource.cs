@@ -14,7 +14,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
   [Serializable]
   internal sealed class ChangeDeliveryMarketingSource: IEditActionBase
   {
-    private static void Apply(IDeliveryOrderBuilder order, CashServer.Services.Data.IMarketingSource marketingSource, SessionContext context)
+    private static void Apply(IDeliveryOrderBuilder order, Brarovo.CashServer.Services.Data.IMarketingSource marketingSource, SessionContext context)
     {
       order.Delivery.MarketingSource = marketingSource;
     }
@@ -53,7 +53,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         Order );
       // The API marketing source is mapped to the server type only when given; null skips the
       // lookup and is written through as null.
-      CashServer.Services.Data.IMarketingSource coreMarketingSource = MarketingSource == null ? null : EditSessionWriter.GetMarketingSource( MarketingSource );
+      Brarovo.CashServer.Services.Data.IMarketingSource coreMarketingSource = MarketingSource == null ? null : EditSessionWriter.GetMarketingSource( MarketingSource );
       // Resolving before Apply means a failed lookup throws before the order is changed.
       Apply( currentOrder, coreMarketingSource, context );
       // Registers the order so the change is saved with the session.
@@ -65,7 +65,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if( Order is INewEntityStub )
         EditSessionWriter.CheckNewEntityStub( (NewEntityStub)Order, sessionNumber, actionIndex );
       else
-        EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>( (IEntity)Order );
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>( (IEntity)Order );
     }
 
     public override string ToString()

@@ -14,7 +14,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
   [Serializable]
   internal sealed class ChangeDeliveryOperator: IEditActionBase
   {
-    private static void Apply( IDeliveryOrderBuilder order, CashServer.Services.Data.IUser deliveryOperator, SessionContext context )
+    private static void Apply( IDeliveryOrderBuilder order, Brarovo.CashServer.Services.Data.IUser deliveryOperator, SessionContext context )
     {
       order.Delivery.DeliveryOperator = deliveryOperator;
     }
@@ -56,7 +56,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       IDeliveryOrderBuilder currentOrder = EditSessionWriter.GetDeliveryOrder( createdEntities, context.CachedEntities,
         Order );
       // Mapping the API user before Apply means a failed lookup leaves the order unchanged.
-      CashServer.Services.Data.IUser coreDeliveryOperator = EditSessionWriter.GetUser( DeliveryOperator );
+      Brarovo.CashServer.Services.Data.IUser coreDeliveryOperator = EditSessionWriter.GetUser( DeliveryOperator );
       Apply( currentOrder, coreDeliveryOperator, context );
       // Registers the order so the new operator is saved with the session.
       context.CachedEntities.AddChangedDeliveryOrder( currentOrder );
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
       if( Order is INewEntityStub )
         EditSessionWriter.CheckNewEntityStub( (NewEntityStub)Order, sessionNumber, actionIndex );
       else
-        EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>( (IEntity)Order );
+        EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>( (IEntity)Order );
     }
 
     public override string ToString()

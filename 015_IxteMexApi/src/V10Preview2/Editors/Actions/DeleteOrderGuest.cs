@@ -6,10 +6,10 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using Api.Exceptions;
     using Api.Extensions;
     using CashServer.Services;
-    using CashServer.Services.Data;
-    using CashServer.Services.Data.Orders;
-    using CashServer.Services.EntityBuilders.Orders;
-    using CashServer.Services.Extensions;
+    using Brarovo.CashServer.Services.Data;
+    using Brarovo.CashServer.Services.Data.Orders;
+    using Brarovo.CashServer.Services.EntityBuilders.Orders;
+    using Brarovo.CashServer.Services.Extensions;
     using IxteMex.Api.Data.Orders;
     using IxteMex.Api.Editors.Stubs;
     using IEntity = Api.Data.Common.IEntity;

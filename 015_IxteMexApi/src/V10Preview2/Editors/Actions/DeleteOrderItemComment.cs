@@ -5,9 +5,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using Api.Exceptions;
     using Api.Extensions;
     using CashServer.Services;
-    using CashServer.Services.Data.Orders;
-    using CashServer.Services.EntityBuilders.Orders;
-    using CashServer.Services.Extensions;
+    using Brarovo.CashServer.Services.Data.Orders;
+    using Brarovo.CashServer.Services.EntityBuilders.Orders;
+    using Brarovo.CashServer.Services.Extensions;
     using IxteMex.Api.Editors.Stubs;
     using IEntity = Api.Data.Common.IEntity;
     using Permission = Brarovo.Data.Permission;

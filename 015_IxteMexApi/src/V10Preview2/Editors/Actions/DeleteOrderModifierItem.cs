@@ -126,7 +126,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
         // from being removed.
         ServiceFactory.Instance.ApiExtensions.ActionOnBeforeDeleteNonPrintedItem( order, new[] { modifier.Id }, context.User );
       }
-      catch( CashServer.Services.Exceptions.DeleteOperationException ex )
+      catch( Brarovo.CashServer.Services.Exceptions.DeleteOperationException ex )
       {
         // The hook's objection is rethrown as an entity-in-use error on the order, with the
         // modifier name in front of the hook message.

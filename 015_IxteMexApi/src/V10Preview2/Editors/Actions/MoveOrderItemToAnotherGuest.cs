@@ -20,7 +20,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 	{
 		private static void Apply(IRootOrderItemBuilder orderItem, IBaseOrderGuest destinationGuest, IBaseOrderBuilder order, SessionContext context)
 		{
-			CashServer.Services.ServiceFactory.Instance.Orders.MoveOrderItemToAnotherGuest(order, orderItem, destinationGuest);
+			Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.MoveOrderItemToAnotherGuest(order, orderItem, destinationGuest);
 		}
 		public IOrderRootItemStub Product { get; set; }
 		public IOrderGuestItemStub DestinationGuest { get; set; }

@@ -32,7 +32,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 				// type is rethrown as an error on the item that names the target section.
 				if (!newSection.Equals(sourceOrder.RestaurantSection))
 				{
-					cookingPlaceData = CashServer.Services.ServiceFactory.Instance.Orders.CollectCookingPlaces(orderItem.AsSequence(), newSection);
+					cookingPlaceData = Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.CollectCookingPlaces(orderItem.AsSequence(), newSection);
 				}
 			}
 			catch (CookingPlaceTypeNotConfiguredException ex)
@@ -44,9 +44,9 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			// no longer counts the moved item.
 			if (sourceOrder.BillCancelledWithoutConfirmation)
 			{
-				CashServer.Services.ServiceFactory.Instance.Orders.ResetConfirmedResultSums(orderItem.AsSequence());
+				Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.ResetConfirmedResultSums(orderItem.AsSequence());
 			}
-			CashServer.Services.ServiceFactory.Instance.Orders.MoveProductsToAnotherOrder(
+			Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.MoveProductsToAnotherOrder(
 					sourceOrder,
 					order,
 					new[] { orderItem },
@@ -57,7 +57,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
 			UpdateOrderElementToOrderReferences(orderItem, order, context);
 			if (sourceOrder.BillCancelledWithoutConfirmation)
 			{
-				CashServer.Services.ServiceFactory.Instance.Orders.RecalculateConfirmedResultSums(sourceOrder);
+				Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.RecalculateConfirmedResultSums(sourceOrder);
 			}
 		}
 

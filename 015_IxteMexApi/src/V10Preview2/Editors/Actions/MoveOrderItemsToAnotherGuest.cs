@@ -18,7 +18,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions {
     [Serializable]
     internal sealed class MoveOrderItemsToAnotherGuest : IEditActionBase {
 	    private static void Apply(IReadOnlyList<IRootOrderItemBuilder> products, IBaseOrderGuest destinationGuest, IBaseOrderBuilder order, SessionContext context) {
-            CashServer.Services.ServiceFactory.Instance.Orders.MoveProductsToAnotherGuest(order, products, destinationGuest);
+            Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.MoveProductsToAnotherGuest(order, products, destinationGuest);
         }
 
         public IReadOnlyList<IOrderRootItemStub> Products { get; set; }
