@@ -31,7 +31,7 @@ using ApiPrintData = IxteMex.Api.Data.Print;
 using EntryBuilders = Brarovo.CashServer.Services.EntityBuilders.Orders.Entry;
 using ApiOrders = IxteMex.Api.Data.Orders;
 using BuildersCommon = Brarovo.CashServer.Services.EntityBuilders.Common;
-using OrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
+using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 
 namespace IxteMex.Api.V10Preview2
 {
@@ -221,7 +221,7 @@ namespace IxteMex.Api.V10Preview2
 
                 // The status is read from the entity, not the builder, before billing. An order
                 // that was already billed skips Bill and is passed to PrintBill as a repeat print.
-                var alreadyBilled = order.Status == OrderStatus.Bill;
+                var alreadyBilled = order.Status == OrderStatus.BILL;
                 if (!alreadyBilled)
                 {
                     try
@@ -251,7 +251,7 @@ namespace IxteMex.Api.V10Preview2
 
                 // Unlike PrintBillCheque, this path calls Bill even for a billed order, so a
                 // repeat needs the reprint permission here.
-                if (orderBuilder.Status == OrderStatus.Bill && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
+                if (orderBuilder.Status == OrderStatus.BILL && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN))
                 {
                     throw new PermissionDeniedException($"Printing bill cheque for order in status {Api.Data.Orders.OrderStatus.Bill} requires permission {Permission.CAN_PRINT_BILL_AGAIN}", new[] { Permission.CAN_PRINT_BILL_AGAIN.Code }, new[] { Permission.CAN_PRINT_BILL_AGAIN.LocalName });
                 }
@@ -368,7 +368,7 @@ namespace IxteMex.Api.V10Preview2
                 throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
             }
 
-            if (orderBuilder.Status != OrderStatus.Bill)
+            if (orderBuilder.Status != OrderStatus.BILL)
             {
                 throw new ConstraintViolationException($"Cannot cancel bill for order in status {orderBuilder.Status}.");
             }

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
-using Data=Brarovo.CashServer.Services.Data;
 using OrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
+    using Data=Brarovo.CashServer.Services.Data;
+
     internal static class OrderStatusExtensions
     {
         /// <summary>
