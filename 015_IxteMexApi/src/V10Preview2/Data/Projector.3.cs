@@ -9,6 +9,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using CompoundOrderItem = IxteMex.Api.V10Preview2.Data.Orders.OrderCompoundItem;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10Preview2.Data
 {
@@ -18,7 +19,7 @@ namespace IxteMex.Api.V10Preview2.Data
 		/// Projects a combo and caches it by id. A null source returns null, and a cached id
 		/// returns the instance built earlier.
 		/// </summary>
-		internal Api.Data.Orders.IOrderCombo CreateFrom(CashServer.Services.Data.Orders.IOrderCombo source)
+		internal Api.Data.Orders.IOrderCombo CreateFrom(Brarovo.CashServer.Services.Data.Orders.IOrderCombo source)
 		{
 			if (source == null)
 				return null;
