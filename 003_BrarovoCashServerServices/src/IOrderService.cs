@@ -742,7 +742,7 @@ namespace Brarovo.CashServer.Services
 		/// </summary>
 		IOrderEntryLocalTax GetLocalTaxesData(IDishOrderEntry orderEntry, IBaseOrder order, ITaxCategory taxCategory, IOrderEntryPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> discounts, bool midpointRoundingTowardsZero);
 
-		(decimal beforeDishDiscounts, decimal addedByDishDiscount) GetDiscountSums(IBaseOrder order, IDishOrderEntry orderEntry, IReadOnlyCollection<IAppliedDiscountItem> discounts);
+		(decimal discountBeforeVat, decimal discountAfterVat) GetDiscountSums(IBaseOrder order, IDishOrderEntry orderEntry, IReadOnlyCollection<IAppliedDiscountItem> discounts);
 
 		/// <summary>
 		/// Whether this returns true or false, a result is given for every entry.
@@ -772,7 +772,7 @@ namespace Brarovo.CashServer.Services
 		/// <summary>
 		/// guestAndPayments lets a guest id be null, and selectedGuestId may be null too.
 		/// </summary>
-		IReadOnlyCollection<VatInvoiceOrderItem> BuildEInvoiceOrderItems(IBaseOrderEntity order, IReadOnlyCollection<(Guid? guestId, decimal sum)> guestAndPayments, Guid? selectedGuestId, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> discounts, IOrderTaxes orderTaxes);
+		IReadOnlyCollection<VatInvoiceOrderItem> BuildEInvoiceOrderItems(IBaseOrderEntity order, IReadOnlyCollection<(Guid? GuestId, decimal TotalGuestPaySum)> guestAndPayments, Guid? selectedGuestId, IOrderPrices orderPrices, IReadOnlyCollection<IAppliedDiscountItem> discounts, IOrderTaxes orderTaxes);
 
 		/// <summary>
 		/// preferredOrders is a separate argument from cashRegistersId, so the caller can name the
@@ -1037,7 +1037,7 @@ namespace Brarovo.CashServer.Services
 		/// <summary>
 		/// The cooking place dictionary has the same shape as the result of CollectCookingPlaces.
 		/// </summary>
-		void ChangeOrderTables(IBaseOrderBuilder orderBuilder, TablesList tablesList, IReadOnlyDictionary<IProduct, (IRestaurantSection, IReadOnlyList<IRestaurantSection> kitchens)> cookingPlaceDictionary);
+		void ChangeOrderTables(IBaseOrderBuilder orderBuilder, TablesList tablesList, IReadOnlyDictionary<IProduct, (IRestaurantSection CurrentSection, IReadOnlyList<IRestaurantSection> AvailibleSections)> cookingPlaceDictionary);
 
 		/// <summary>
 		/// ≈сли нужно, преобразовать заказ в стол-сервис
@@ -1052,7 +1052,7 @@ namespace Brarovo.CashServer.Services
 		/// <summary>
 		/// newGuests lists the guests created in the target order.
 		/// </summary>
-		void MoveProductsToAnotherOrder(IBaseOrderBuilder orderBuilderFrom, IBaseOrderBuilder orderBuilderTo, IReadOnlyCollection<IRootOrderItemBuilder> itemsToMove, IReadOnlyList<IBaseOrderGuest> newGuests, IReadOnlyDictionary<IProduct, (IRestaurantSection, IReadOnlyList<IRestaurantSection> kitchens)> cookingPlaceDictionary);
+		void MoveProductsToAnotherOrder(IBaseOrderBuilder orderBuilderFrom, IBaseOrderBuilder orderBuilderTo, IReadOnlyCollection<IRootOrderItemBuilder> itemsToMove, IReadOnlyList<IBaseOrderGuest> newGuests, IReadOnlyDictionary<IProduct, (IRestaurantSection Place, IReadOnlyList<IRestaurantSection> ReserveCookingPlaces)> cookingPlaceDictionary);
 
 		void PrintOrderMoveCheque(IBaseOrderBuilder orderFrom, IBaseOrderBuilder orderTo);
 
@@ -1074,7 +1074,7 @@ namespace Brarovo.CashServer.Services
 
 		void MarkOrderAsAdditional(IBaseOrderBuilder current, IBaseOrderBuilder parent);
 
-		(decimal parentOrderSum, decimal childOrderSum) GetSplitOrderItemsProportions(IBaseOrderBuilder orderBuilder, decimal childPaymentSum, IOrderPrices prices);
+		(decimal newSumDeltaForSourceOrder, decimal newSumDeltaForChildOrder) GetSplitOrderItemsProportions(IBaseOrderBuilder orderBuilder, decimal childPaymentSum, IOrderPrices prices);
 
 		/// <summary>
 		/// ѕереносит блюда выбранного гост€ в новый заказ, в котором создаетс€ один гость.
@@ -1098,10 +1098,10 @@ namespace Brarovo.CashServer.Services
 		/// guestAndSums lets a guest id be null.
 		/// </summary>
 		void ProcessVatInvoiceForGuest(IBaseOrderBuilder orderBuilder, ICafeSession session, Guid targetGuestId,
-			IReadOnlyCollection<(Guid? guestId, decimal sum)> guestAndSums, PaCompanyDetails paCompanyDetails);
+			IReadOnlyCollection<(Guid? GuestId, decimal Sum)> guestAndSums, PaCompanyDetails paCompanyDetails);
 
 		void PrintDetailedVatInvoiceReport(IBaseOrderBuilder orderBuilder, IOrderPrices orderPrices, IOrderTaxes orderTaxes,
-			IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts, ICafeSession cafeSession, IReadOnlyCollection<(Guid? guestId, decimal sum)> guestAndPayments, Guid targetGuestId);
+			IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts, ICafeSession cafeSession, IReadOnlyCollection<(Guid? PayGuestId, decimal Sum)> guestAndPayments, Guid targetGuestId);
 
 		/// <summary>
 		/// Both print flags are required.
@@ -1112,7 +1112,7 @@ namespace Brarovo.CashServer.Services
 		/// detailedItems and paymentItems are out parameters and are assigned before return.
 		/// </summary>
 		DetailedVatInvoice CreateDetailedVatInvoice(Guid id, IBaseOrderBuilder orderBuilder, ICafeSession session, 
-			IReadOnlyCollection<(Guid? guestId, decimal sum)> guestAndSums, Guid? selectedGuestId, VatInvoiceParameters vatInvoiceParameters, 
+			IReadOnlyCollection<(Guid? GuestId, decimal Sum)> guestAndSums, Guid? selectedGuestId, VatInvoiceParameters vatInvoiceParameters, 
 			PaCompanyDetails paCompanyDetails, out IReadOnlyList<DetailedVatInvoiceItem> detailedItems, out Dictionary<IPaymentType, decimal> paymentItems);
 		
 		#endregion

@@ -42,7 +42,6 @@ using Brarovo.Common.Localization;
 using IOrderTaxes = Brarovo.CashServer.Services.Data.PriceList.IOrderTaxes;
 using IOrderPrices = Brarovo.CashServer.Services.Data.PriceList.IOrderPrices;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
-using ICashServerConfig = Brarovo.CashServer.Configs.ICashServerConfig;
 using ServerState = Brarovo.CashServer.Services.Core.ServerState;
 
 namespace Brarovo.CashServer

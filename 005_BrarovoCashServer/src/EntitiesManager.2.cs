@@ -15,14 +15,12 @@ using log4net;
 using Brarovo.CashServer.Data.Orders;
 using Brarovo.CashServer.EntitiesCommands;
 using Brarovo.CashServer.Services.Data.Orders;
-using Calculations = IxteMex.Validation.Calculations;
 using Brarovo.CashServer.Services.FiscalDocument;
 using Brarovo.CashServer.Managers.Extensions;
 using Brarovo.CashServer.Services.Data.FiscalDocument;
 using Brarovo.CashServer.Services.Dto;
 using Brarovo.Data;
 using LockInfo = Brarovo.CashServer.Services.Data.LockInfo;
-using RequestData = Brarovo.CashServer.Services.Data.FiscalDocument.RequestData;
 using Brarovo.CashServer.Services.FrontSettings;
 using Brarovo.CashServer.Services.LongRunningOperations;
 

@@ -3,7 +3,6 @@ using Brarovo.CashServer.Data.Orders.DataObjects;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using ReutrnedOrderItemEntryRemovalReasons = Brarovo.CashServer.Services.Data.Kitchen.ReutrnedOrderItemEntryRemovalReasons;
 using Brarovo.Data;
 using IxteMex.Api.BaseData;
 using Brarovo.Framework.Common;

@@ -17,7 +17,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Common.DependencyInjection;
 using IxteMex.Localization.Resources;
-using Account = Brarovo.CashServer.Data.Entities.CashServerEntities.Account;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Data

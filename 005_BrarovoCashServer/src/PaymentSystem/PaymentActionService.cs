@@ -23,7 +23,6 @@ namespace Brarovo.CashServer.PaymentSystem
 	using Brarovo.Data;
 
 	using EntityBuilders = Services.EntityBuilders;
-	using Events = Services.Events;
 
 	/// <summary>
 	/// Relays events from registered payment actions and warns the cashier when session cash

@@ -40,7 +40,6 @@ namespace Brarovo.CashServer.Services
 
     using DriverResources = IxteMex.Localization.Resources.CashServerLocalResources;
     using PaymentPageLocalResources = IxteMex.Localization.Resources.PaymentPageLocalResources;
-    using CustomerFields = Brarovo.Data.CustomerFields;
 
     using Brarovo.Data.Reporting;
     using CashRegisterTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;

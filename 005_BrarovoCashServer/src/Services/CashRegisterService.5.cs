@@ -27,7 +27,6 @@ using System.Linq;
 using FrontApi = IxteMex.Api;
 using ChequeLocalResources = IxteMex.Localization.Resources.ChequeLocalResources;
 using CashServerLocalResources = IxteMex.Localization.Resources.CashServerLocalResources;
-using ChequePrintingModuleLocalResources = IxteMex.Localization.Resources.ChequePrintingModuleLocalResources;
 using ChequeTask = Brarovo.Data.ChequeTask;
 
 namespace Brarovo.CashServer.Services

@@ -16,8 +16,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Rms;
 using IxteMex.Api.Data.Transactions;
 using IxteMex.Api.Data.View;
-using PaymentCategory = Brarovo.CashServer.Services.Data.Orders.Payments.PaymentCategory;
-using PaymentSystemType = Brarovo.CashServer.Data.PaymentSystemType;
 using Brarovo.CashServer.Utils;
 using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
 using Brarovo.CashServer.Common;
@@ -40,7 +38,6 @@ using Brarovo.Framework.Common.Io;
 using ServiceBase = Brarovo.CashServer.Services.Services.ServiceBase;
 using Task = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
 using Package = Brarovo.Data.FiscalTag.Package;
-using AddOnType = Brarovo.CashServer.Services.Data.AddOnType;
 
 namespace Brarovo.CashServer.Services {
     internal sealed partial class CashRegisterService : ServiceBase, ICashRegisterService, IDisposable {

@@ -32,8 +32,6 @@ using IxteMex.Api.Common;
 using IxteMex.Localization.Resources;
 using PaymentMethod = Brarovo.Data.PaymentMethod;
 using Brarovo.Framework.Common.Ext.Settings;
-using ClosedOrderTaxesExtensions = Brarovo.CashServer.Services.Extensions.ClosedOrderTaxesExtensions;
-using MainCashInfo = Brarovo.CashServer.Services.Data.MainCash.MainCashInfo;
 using Brarovo.CashServer.Services.Helpers.Upgrade;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 

@@ -27,13 +27,13 @@ namespace Brarovo.CashServer.Services
     [SuppressMessage("ReSharper", "SuspiciousThisUsage")]
     internal sealed class CustomerToOrderBindingService : ServiceBase, ICustomerToOrderBindingService
     {
-        private IIikoCard51Service iikoCard51Service;
+        private IBraratroCard51Service iikoCard51Service;
         private ISearchService searchService;
         private IDataFactory dataFactory;
         private IMainThreadDispatcher mainThreadDispatcher;
 
         /// <inheritdoc />
-        public CustomerToOrderBindingService(IIikoCard51Service iikoCard51Service, ISearchService searchService,
+        public CustomerToOrderBindingService(IBraratroCard51Service iikoCard51Service, ISearchService searchService,
             IDataFactory dataFactory, IMainThreadDispatcher mainThreadDispatcher, IServiceProvider serviceProvider)
             : base(serviceProvider, null)
         {

@@ -29,8 +29,6 @@ using Brarovo.Framework.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Localization;
 using IxteMex.Localization.Resources;
-using DeliveryOrderStatus = Brarovo.CashServer.Services.Data.DeliveryOrderStatus;
-using DiscountSurchargeType = Brarovo.CashServer.Services.Data.DiscountSurchargeType;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using ChequeTask = Brarovo.Data.ChequeTask;

@@ -29,8 +29,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api;
 
-using DiscountType = Brarovo.CashServer.Services.Data.DiscountType;
-using StoreSaleType = Brarovo.CashServer.Services.Data.StoreSaleType;
 using FiscalGroupOverrideType=Brarovo.Data.FiscalGroupOverrideType;
 
 namespace Brarovo.CashServer.Services {

@@ -15,7 +15,6 @@ using Brarovo.Framework.Common.DependencyInjection;
 
 namespace Brarovo.CashServer.Services {
     
-    using IOrderService = Brarovo.CashServer.Services.API.Orders.IOrderService;
 
     /// <summary>
     /// Serivce for manage orders on CashServer side.

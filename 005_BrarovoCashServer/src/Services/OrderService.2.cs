@@ -43,8 +43,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Licensing.Client;
 using Brarovo.Licensing.Client.Attributes.Brarovo.Cashserver;
-using MenuContract = IxteMex.Api.Data.Common.Entities.Menu;
-using OfflineMenuContract = IxteMex.Api.Menu.Reassortment.Entities.Menu;
 
 
 namespace Brarovo.CashServer.Services

@@ -23,7 +23,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Common.Legacy;
 using IxteMex.Localization.Resources;
 using Brarovo.Telemetry;
-using ITransactionExecutionInterceptorsRunner = Brarovo.CashServer.Services.Events.ITransactionExecutionInterceptorsRunner;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using Brarovo.CashServer.Services.Data.Deliveries;
 

@@ -76,7 +76,6 @@ using Brarovo.CashServer.Services.SideEffects.Orders;
 using Brarovo.CashServer.Utilities.Organization;
 using Brarovo.CashServer.Data.Queries.EventLog;
 using Brarovo.CashServer.Data.Entities.Events.GlobalErrors;
-using Organizations = Brarovo.Data.Organizations;
 using Brarovo.CashServer.Services.FastPayment;
 using Brarovo.CashServer.Data.Entities.LocalEntities.LocalFiscalization;
 using Brarovo.Data.Fiscalization;

@@ -31,7 +31,7 @@ namespace Brarovo.CashServer.Services
 		/// таким вот обезбашенным извращением.
 		/// </summary>
 		private static void AddServiceItemSaleEventToLists(
-			[NotNull] Orders.IBaseOrder order,
+			[NotNull] Data.Orders.IBaseOrder order,
 			[NotNull] Data.IOrderPaymentEvent orderPaymentEvent,
 			bool storno,
 			[NotNull] ITimePayServiceOrderItemBuilder serviceItem,
@@ -66,7 +66,7 @@ namespace Brarovo.CashServer.Services
 		/// таким вот обезбашенным извращением.
 		/// </summary>
 		private static void AddCompoundItemSaleEventToLists(
-			[NotNull] Orders.IBaseOrder order,
+			[NotNull] Data.Orders.IBaseOrder order,
 			[NotNull] Data.IOrderPaymentEvent orderPaymentEvent,
 			bool storno,
 			ICompoundOrderItemBuilder compoundItem,
@@ -85,7 +85,7 @@ namespace Brarovo.CashServer.Services
 		}
 
 		private static void AddCompoundItemComponentSaleEventToLists(
-			[NotNull] Orders.IBaseOrder order,
+			[NotNull] Data.Orders.IBaseOrder order,
 			[NotNull] Data.IOrderPaymentEvent orderPaymentEvent,
 			bool storno,
 			ICompoundOrderItemBuilder compoundItem,
@@ -145,7 +145,7 @@ namespace Brarovo.CashServer.Services
 		}
 
 		private static void AddDiscountItemSaleEventToLists(
-			[NotNull] Orders.IBaseOrder order,
+			[NotNull] Data.Orders.IBaseOrder order,
 			[NotNull] Data.IOrderPaymentEvent orderPaymentEvent,
 			bool storno,
 			[NotNull] Action<bool, ItemSaleEvent, IDishOrderEntryBuilder> addEntryWithSaleEvent,
@@ -159,10 +159,10 @@ namespace Brarovo.CashServer.Services
 			addEntryWithSaleEvent(false, serviceFeeEvent, null);
 		}
 
-		private static bool ShouldGenerateItemSaleEvent(Orders.IRootOrderItem orderItem)
+		private static bool ShouldGenerateItemSaleEvent(Data.Orders.IRootOrderItem orderItem)
 		{
 			// Если позиция - сервисная (Таймовый платёж), то события продажи генерируются, только когда она проплаченная
-			var serviceOrderItem = orderItem as Orders.IServiceOrderItem;
+			var serviceOrderItem = orderItem as Data.Orders.IServiceOrderItem;
 			// Time-pay service items produce sales only once they are paid. Every other item kind
 			// always produces them.
 			return serviceOrderItem == null || serviceOrderItem.Status == Data.ServiceOrderItemState.Paid;
@@ -191,7 +191,7 @@ namespace Brarovo.CashServer.Services
 		/// <param name="originName">Имя источника данных</param>
 		/// <param name="bankTransactionDetails">Детали банковской транзакции</param>
 		/// <param name="counteragent">Контрагент для возврата оплаты через контрагента</param>
-		public void ProcessEvents(Data.ICafeSession session, Data.IPaymentType paymentType, Data.IRestaurantSection section, IReadOnlyCollection<Data.ReturnProductData> products, Data.IUser cashier, Data.IAuthData authData, Guid fakeOrderId, int orderNum, Orders.OrderIdAndNum sourceOrderInfo, Orders.OrderIdAndNum groupOrderInfo, decimal sum, Data.IPaymentTypeToRegisterIdMapping paymentMapping, Data.IRemovalType removalType, Data.IOrderType orderType, bool withWriteoff, Data.IConfigurablePaymentType documentPaymentType, string fiscalChequeNumber, string comment, string originName, Data.Payment.IBankTransactionDetails bankTransactionDetails = null, Data.IUser counteragent = null)
+		public void ProcessEvents(Data.ICafeSession session, Data.IPaymentType paymentType, Data.IRestaurantSection section, IReadOnlyCollection<Data.ReturnProductData> products, Data.IUser cashier, Data.IAuthData authData, Guid fakeOrderId, int orderNum, Data.Orders.OrderIdAndNum sourceOrderInfo, Data.Orders.OrderIdAndNum groupOrderInfo, decimal sum, Data.IPaymentTypeToRegisterIdMapping paymentMapping, Data.IRemovalType removalType, Data.IOrderType orderType, bool withWriteoff, Data.IConfigurablePaymentType documentPaymentType, string fiscalChequeNumber, string comment, string originName, Data.Payment.IBankTransactionDetails bankTransactionDetails = null, Data.IUser counteragent = null)
 		{
 			if (session == null) { throw new ArgumentNullException(nameof(session)); }
 			if (paymentType == null) { throw new ArgumentNullException(nameof(paymentType)); }
@@ -256,8 +256,8 @@ namespace Brarovo.CashServer.Services
 			[NotNull] Data.IAuthData authData,
 			Guid fakeOrderId,
 			int orderNum,
-			Orders.OrderIdAndNum sourceOrderInfo,
-			Orders.OrderIdAndNum groupOrderInfo,
+			Data.Orders.OrderIdAndNum sourceOrderInfo,
+			Data.Orders.OrderIdAndNum groupOrderInfo,
 			decimal sum,
 			[NotNull] Data.IOrderType orderType,
 			Data.IConfigurablePaymentType documentPaymentType,
@@ -289,7 +289,7 @@ namespace Brarovo.CashServer.Services
 				DiscountData = Array.Empty<Data.Discounts.IAppliedDiscountItem>(),
 				DiscountPercent = 0M,
 				IsDelivery = false,
-				GroupOrderInfo = groupOrderInfo ?? new Orders.OrderIdAndNum(fakeOrderId, orderNum),
+				GroupOrderInfo = groupOrderInfo ?? new Data.Orders.OrderIdAndNum(fakeOrderId, orderNum),
 				SourceOrderInfo = sourceOrderInfo,
 				VatInvoiceId = null,
 				OrderTypeId = orderType?.Id,
@@ -317,7 +317,7 @@ namespace Brarovo.CashServer.Services
 			[NotNull] Data.IPaymentType paymentType,
 			[NotNull] Data.IUser cashier,
 			Guid fakeOrderId,
-			Orders.OrderIdAndNum sourceOrderInfo,
+			Data.Orders.OrderIdAndNum sourceOrderInfo,
 			decimal sum,
 			[NotNull] Data.IPaymentTypeToRegisterIdMapping paymentMapping,
 			Data.IOrderPaymentEvent orderPaymentEvent,
@@ -487,7 +487,7 @@ namespace Brarovo.CashServer.Services
 			return itemSaleEvent;
 		}
 
-		private static Data.IOrderEntryLocalTax GetLocalTaxes(Orders.IClosedOrderItemLocalTaxes orderTaxes,
+		private static Data.IOrderEntryLocalTax GetLocalTaxes(Data.Orders.IClosedOrderItemLocalTaxes orderTaxes,
 			decimal itemPrice, decimal amount, decimal vat, bool isVatIncluded)
 		{
 			if (orderTaxes == null)

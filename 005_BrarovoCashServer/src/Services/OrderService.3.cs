@@ -66,8 +66,6 @@ using IxteMex.Common;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using Group = Brarovo.CashServer.Services.EntityBuilders.CrossPlatform.Group;
-using ListItem = Brarovo.CashServer.Data.Responses.ListItem;
 using System.Collections.Concurrent;
 using Brarovo.CrossPlatformUtils.Extensions;
 using Brarovo.CashServer.Services.CollectibleCards;

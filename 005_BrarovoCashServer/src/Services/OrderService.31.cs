@@ -70,7 +70,6 @@ using IxteMex.Controllers.Interfaces;
 using Brarovo.CashServer.Services.Data.Game;
 using Brarovo.CashServer.Services.Data.LegalEntities;
 using Brarovo.CashServer.Services.Results.Game;
-using Brarovo.Data.DeliveryRestrictions;
 using Brarovo.CashServer.Services.CommandProcessing;
 using Brarovo.CashServer.Services.Data.Complications.Fias;
 using Brarovo.CashServer.Services.WriteOff;

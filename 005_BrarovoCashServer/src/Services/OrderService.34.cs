@@ -38,9 +38,6 @@ namespace Brarovo.CashServer.Services
 	using Data.Versioning;
 	using Microsoft.Extensions.DependencyInjection;
 	using Timer = System.Threading.Timer;
-	using OrderDeliveryStage = Data.Orders.OrderDeliveryStage;
-	using ChainServiceFullInfo = IxteMex.Api.BraraTro.CashServer.BraratroCardOut.Models.Multicard.ChainServiceFullInfo;
-	using ChainServiceShortInfo = IxteMex.Api.BraraTro.CashServer.BraratroCardOut.Models.Multicard.ChainServiceShortInfo;
 	using Brarovo.CashServer.Data.Entities.Events.Transactions;
 	using Brarovo.CashServer.Data.Entities.Events;
 	using Brarovo.CashServer.Data.Entities.Events.ItemSaleEvents;

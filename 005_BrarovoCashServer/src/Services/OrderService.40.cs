@@ -29,10 +29,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.PrintTemplates;
-using DishEntity = Brarovo.CashServer.Services.EntityBuilders.DishEntity;
 using EntityId = System.Guid;
-using Card = Brarovo.CashServer.Services.Economy.Card;
-using RestaurantSection = Brarovo.CashServer.Services.EntityBuilders.RestaurantSection;
 using Brarovo.CashServer.Services.Data.Configs;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 

@@ -60,7 +60,6 @@ using IxteMex.Localization.Resources;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common.CodeDom;
 using Brarovo.Framework.Core;
-using Module = IxteMex.Api.CashServer.V8.Module;
 using Brarovo.CashServer.Services.Security;
 using System.Reflection;
 using Brarovo.CashServer.Services.QueryHelpers.OrderHistories;

@@ -13,8 +13,6 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Psp;
 using DateTime = System.DateTime;
-using LegacyOrderType = Brarovo.CashServer.Services.Data.Orders.OrderType;
-using DomainOrderData = Brarovo.Data.OrderData;
 using Brarovo.CashServer.Services.Extensions.Taxation;
 using Brarovo.CashServer.Services.Orders.Discounts;
 using Brarovo.CashServer.Services.Psp.ExternallyCalculatedPayments.TaxDescriptionExtensions;
@@ -34,7 +32,6 @@ using Brarovo.Framework.Data;
 using Brarovo.CashServer.Configs.V2;
 using Brarovo.Data.Discount;
 using Brarovo.Data.Discount.Components.Applying;
-using Brarovo.Data.Taxation;
 using JetBrains.Annotations;
 using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 

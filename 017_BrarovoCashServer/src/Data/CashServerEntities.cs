@@ -46,7 +46,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Fiscal;
 using IxteMex.Api.Data.Organization;
 using Brarovo.Data.Security;
-using Security = Brarovo.Data.Security.Security;
 using Brarovo.Framework.Data;
 
 namespace Brarovo.CashServer.Data

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 
 using Brarovo.CashServer.Data;
-using Brarovo.CashServer.Data.ServerEntity;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Config.CafeSetup;
 using Brarovo.CashServer.Services.Data;
@@ -13,7 +12,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using Brarovo.Data;
-using Brarovo.CashServer.Data.Account;
 using Brarovo.CashServer.PaymentSystem;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;

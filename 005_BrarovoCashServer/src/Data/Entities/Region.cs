@@ -4,7 +4,6 @@ using Brarovo.CashServer.Services.Data.Default;
 using Brarovo.CashServer.Services.EntityAuditing;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
-using ConfigConstants = Brarovo.CashServer.Configs.ConfigConstants;
 
 namespace Brarovo.CashServer.Data.Entities
 {

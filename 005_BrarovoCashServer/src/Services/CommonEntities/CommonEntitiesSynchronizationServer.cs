@@ -15,7 +15,6 @@ namespace Brarovo.CashServer.Services.CommonEntities
     using Microsoft.Extensions.Hosting;
 
     using Brarovo.CashServer.Data;
-    using Brarovo.CashServer.EntitiesManager;
     using Brarovo.CashServer.Services.CommonEntities.ServiceContracts;
     using Brarovo.CashServer.Services.Core;
     using Brarovo.CashServer.Services.RemoteServiceContracts;

@@ -27,7 +27,6 @@ using Brarovo.Framework.Common.Dms;
 using Brarovo.Framework.Common.Extensions;
 using IxteMex.Common.Core;
 using IxteMex.Common.Extensions;
-using DepartmentEntityExtensions = Brarovo.CashServer.Services.Config.DepartmentEntityExtensions;
 using IpcServiceFramework.Interfaces;
 
 namespace Brarovo.CashServer.Services.Egais

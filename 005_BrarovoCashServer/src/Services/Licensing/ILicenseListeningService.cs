@@ -2,6 +2,7 @@ using System;
 using System.ServiceModel;
 using Brarovo.CashServer.Services.Licensing.ServiceContracts;
 using Brarovo.CashServer.Services.RemoteServiceContracts;
+using IpcServiceFramework.Interfaces;
 
 namespace Brarovo.CashServer.Services.Licensing
 {

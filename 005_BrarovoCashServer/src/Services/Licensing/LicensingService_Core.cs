@@ -22,6 +22,7 @@ using Brarovo.Framework.Exceptions;
 using Brarovo.Licensing.Client;
 using Brarovo.Licensing.Core;
 using JetBrains.Annotations;
+using IpcServiceFramework.Interfaces;
 
 namespace Brarovo.CashServer.Services.Licensing
 {

@@ -8,7 +8,6 @@ using System.Reactive.Subjects;
 using System.Threading;
 using System.Threading.Tasks;
 using Brarovo.CashServer.Data;
-using Brarovo.CashServer.EntitiesManager;
 using Brarovo.CashServer.EntityManager;
 using Brarovo.CashServer.Extensions;
 using Brarovo.CashServer.Services.Core;

@@ -14,7 +14,6 @@ using ICustomer = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.ICustomer;
 using IDetailedVatInvoiceItem = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IDetailedVatInvoiceItem;
 using IOrder = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IOrder;
 using IOrganizationDetailsInfo = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IOrganizationDetailsInfo;
-using IOrganizationDetailsInfoInn = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IOrganizationDetailsInfoInn;
 using IPaCompanyDetails = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IPaCompanyDetails;
 using IPaymentType = IxteMex.PrintTemplates.RmsEntityWrappers.IPaymentType;
 using IProduct = IxteMex.PrintTemplates.RmsEntityWrappers.IProduct;
