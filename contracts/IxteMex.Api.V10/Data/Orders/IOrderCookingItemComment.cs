@@ -2,5 +2,7 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderCookingItemComment
     {
+        string Comment { get; }
+        bool Deleted { get; }
     }
 }

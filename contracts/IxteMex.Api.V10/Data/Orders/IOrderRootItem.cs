@@ -4,5 +4,6 @@ namespace IxteMex.Api.Data.Orders
 {
     public interface IOrderRootItem : IOrderRootItemStub
     {
+        IOrderGuestItem Guest { get; }
     }
 }

@@ -14,7 +14,7 @@ namespace IxteMex.Api.Delivery
             var revisionResult = PluginContext.Operations.GetChangedDeliveryOrders(revisionFrom);
             // Drops null entities and deleted orders, except deleted orders that are CANCELLED, so
             // cancellations still reach the update.
-            var changedDeliveryOrders = revisionResult.Entities.Where(x => x.Entity != null && (x.Entity.Status != OrderStatus.DELETED || x.Entity.DeliveryStatus == Data.Brd.DeliveryStatus.CANCELLED)).Select(e => e.Entity).ToList();
+            var changedDeliveryOrders = revisionResult.Entities.Where(x => x.Entity != null && (x.Entity.Status != OrderStatus.Deleted || x.Entity.DeliveryStatus == Data.Brd.DeliveryStatus.Cancelled)).Select(e => e.Entity).ToList();
 
             var net = new DeliveryUpdate() { Deliveries = changedDeliveryOrders };
 

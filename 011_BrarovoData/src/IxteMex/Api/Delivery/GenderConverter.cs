@@ -24,9 +24,9 @@ namespace IxteMex.Api.Delivery
 
         private static readonly Dictionary<Gender, Api.Gender> DtoToApiGenders = new Dictionary<Gender, Api.Gender>
         {
-            {Gender.NOT_SPECIFIED, Api.Gender.NOT_SPECIFIED},
-            {Gender.MALE, Api.Gender.MALE},
-            {Gender.FEMALE, Api.Gender.FEMALE}
+            {Gender.NOT_SPECIFIED, Api.Gender.NotSpecified},
+            {Gender.MALE, Api.Gender.Male},
+            {Gender.FEMALE, Api.Gender.Female}
         };
 
         /// <summary>

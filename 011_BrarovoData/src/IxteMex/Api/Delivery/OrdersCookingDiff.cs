@@ -33,11 +33,11 @@ namespace IxteMex.Api.Delivery
         private static readonly Dictionary<DeliveryOrderItemStatusDto, OrderItemStatus> DtoToApiStatuses =
             new Dictionary<DeliveryOrderItemStatusDto, OrderItemStatus>
             {
-                {DeliveryOrderItemStatusDto.ADDED, OrderItemStatus.ADDED},
-                {DeliveryOrderItemStatusDto.PRINTED_NOT_COOKING, OrderItemStatus.PRINTED_NOT_COOKING},
-                {DeliveryOrderItemStatusDto.COOKING_STARTED, OrderItemStatus.COOKING_STARTED},
-                {DeliveryOrderItemStatusDto.COOKING_COMPLETED, OrderItemStatus.COOKING_COMPLETED},
-                {DeliveryOrderItemStatusDto.SERVED, OrderItemStatus.SERVED}
+                {DeliveryOrderItemStatusDto.ADDED, OrderItemStatus.Added},
+                {DeliveryOrderItemStatusDto.PRINTED_NOT_COOKING, OrderItemStatus.Printed},
+                {DeliveryOrderItemStatusDto.COOKING_STARTED, OrderItemStatus.Cooking},
+                {DeliveryOrderItemStatusDto.COOKING_COMPLETED, OrderItemStatus.Cooked},
+                {DeliveryOrderItemStatusDto.SERVED, OrderItemStatus.Served}
             };
 
         /// <summary>

@@ -10,6 +10,7 @@ namespace IxteMex.Api.Delivery
     using Data.Common;
     using Data.Orders;
     using DtoWrappers;
+    using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
     internal static class OrdersDiffBuilder
     {
@@ -30,7 +31,7 @@ namespace IxteMex.Api.Delivery
 
             // Amount, comment, waiter and size are compared only for items not yet printed;
             // deleted state and modifiers below are compared for every common item.
-            var commonItems = itemsSplit.CommonItems.Where(i => i.First.Status == OrderItemStatus.NotPrinted)
+            var commonItems = itemsSplit.CommonItems.Where(i => i.First.Status == OrderItemStatus.Added)
                                                     .Memoize();
 
             var commonItemsWithChangedAmount = commonItems.Where(i => i.First.Amount != i.Second.Amount)
@@ -140,7 +141,7 @@ namespace IxteMex.Api.Delivery
                     IReadOnlyList<IOrderModifierItem> compoundModifiers = csCompoundItem.CommonModifiers;
                     List<OrderItemModifierWrapper> serverCompoundModifiers = serverCompoundItem.CommonModifiers;
 
-                    bool compoundItemPrinted = csCompoundItem.Status != OrderItemStatus.NotPrinted;
+                    bool compoundItemPrinted = csCompoundItem.Status != OrderItemStatus.Added;
                     decimal compoundItemAmount = csCompoundItem.Amount;
 
                     yield return new ModifiersAdditionalInfo
@@ -193,7 +194,7 @@ namespace IxteMex.Api.Delivery
                 Item = csProductItem,
                 CsModifiers = csProductItem.AssignedModifiers,
                 ServerModifiers = serverProductItem.Modifiers,
-                ItemPrinted = csProductItem.Status != OrderItemStatus.NotPrinted,
+                ItemPrinted = csProductItem.Status != OrderItemStatus.Added,
                 ItemAmount = csProductItem.Amount
             };
         }
