@@ -52,6 +52,8 @@ namespace IxteMex.Api
 
         IEditSession CreateEditSession();
 
+        bool IsActiveForDeliveries(IDiscountType discountType);
+
         void ExecuteContinuousOperation(IRemotableAction<IOperationService> continuousOperation);
 
         ChangedEntities<IDeliveryOrder> GetChangedDeliveryOrders(int revisionFrom);

@@ -28,6 +28,7 @@ using IxteMex.Api.UI;
 using IxteMex.Api.V10;
 using Brarovo.Framework.Localization;
 using IxteMex.Localization.Resources;
+using Brarovo.Common.Extensions;
 using ValueTypeExtensions=Brarovo.Common.Extensions.ValueTypeExtensions;
 
 namespace IxteMex.Api.Delivery
