@@ -32,17 +32,19 @@ using IxteMex.Api.UI;
 namespace IxteMex.Api
 {
     /// <summary>
-    /// The operations 011's delivery plug-in calls, with the internal interface's signatures.
+    /// The operations 011's delivery plug-in calls, with the internal interface's signatures but for
+    /// the optional message timeout, the continuous operation's delegate and result, and the
+    /// parameter name GetDeliveryOrders is called with.
     /// </summary>
     public partial interface IOperationService
     {
         void AddBraratroCardReferrerToOrder(IOrder order, Guid referrerId);
 
-        void AddErrorMessage(string message, string sender, TimeSpan? timeout);
+        void AddErrorMessage(string message, string sender, TimeSpan? timeout = null);
 
-        void AddNotificationMessage(string message, string sender, TimeSpan? timeout);
+        void AddNotificationMessage(string message, string sender, TimeSpan? timeout = null);
 
-        void AddWarningMessage(string message, string sender, TimeSpan? timeout);
+        void AddWarningMessage(string message, string sender, TimeSpan? timeout = null);
 
         IDeliveryTerminalWorkload CalculateDeliveryTerminalWorkload();
 
@@ -54,7 +56,7 @@ namespace IxteMex.Api
 
         bool IsActiveForDeliveries(IDiscountType discountType);
 
-        void ExecuteContinuousOperation(IRemotableAction<IOperationService> continuousOperation);
+        TResult ExecuteContinuousOperation<TResult>(Func<IOperationService, TResult> continuousOperation);
 
         ChangedEntities<IDeliveryOrder> GetChangedDeliveryOrders(int revisionFrom);
 
@@ -70,7 +72,7 @@ namespace IxteMex.Api
 
         IDeliveryCancelCause GetDeliveryCancelCauseById(Guid id);
 
-        IReadOnlyList<IDeliveryOrder> GetDeliveryOrders(bool includeDeleted);
+        IReadOnlyList<IDeliveryOrder> GetDeliveryOrders(bool includeCourierInfo);
 
         IRestaurantSection GetDeliverySection();
 

@@ -12,7 +12,7 @@ using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Editors
 {
-    public interface IEditSession
+    public partial interface IEditSession
     {
         bool HasChanges { get; }
         void SetJournalEventAttribute(String attributeName, String value, INewJournalEventStub journalEvent);

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface INewOrderCompoundItemStub
+    public interface INewOrderCompoundItemStub : IOrderCompoundItemStub
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface INewOrderGuestItemStub
+    public interface INewOrderGuestItemStub : IOrderGuestItemStub
     {
     }
 }

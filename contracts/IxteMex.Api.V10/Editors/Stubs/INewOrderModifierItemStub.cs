@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface INewOrderModifierItemStub
+    public interface INewOrderModifierItemStub : IOrderModifierItemStub
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface INewOrderProductItemStub
+    public interface INewOrderProductItemStub : IOrderProductItemStub
     {
     }
 }

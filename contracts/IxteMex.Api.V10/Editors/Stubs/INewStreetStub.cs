@@ -1,6 +1,6 @@
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface INewStreetStub
+    public interface INewStreetStub : IStreetStub
     {
     }
 }

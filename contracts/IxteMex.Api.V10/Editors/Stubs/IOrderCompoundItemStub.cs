@@ -2,7 +2,7 @@ using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderCompoundItemStub : IEntity
+    public interface IOrderCompoundItemStub : IOrderCookingItemStub, IOrderRootItemStub
     {
     }
 }

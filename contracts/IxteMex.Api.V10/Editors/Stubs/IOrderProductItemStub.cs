@@ -2,7 +2,7 @@ using IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.Editors.Stubs
 {
-    public interface IOrderProductItemStub : IEntity
+    public interface IOrderProductItemStub : IOrderCookingItemStub, IOrderRootItemStub
     {
     }
 }
