@@ -19,6 +19,7 @@ using Brarovo.Framework.Common;
 using CashRegisterCloseEncashmentSetup = IxteMex.Common.MVCFramework.ModelInterfaces.Hardware.CashRegisters.CashRegisterCloseEncashmentSetup;
 using RestaurantPrintOption = IxteMex.Common.MVCFramework.ModelInterfaces.Hardware.CashRegisters.RestaurantPrintOption;
 using TaxationSystem = IxteMex.Common.MVCFramework.ModelInterfaces.Hardware.CashRegisters.TaxationSystem;
+using IAttendanceModel = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement.IAttendanceModel;
 
 namespace IxteMex.Common.ValueConverters
 {
