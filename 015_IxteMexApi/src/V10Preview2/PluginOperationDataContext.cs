@@ -7,7 +7,7 @@ using Brarovo.Framework.Common.DependencyInjection;
 using IxteMex.Api.Devices;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
-using IOperationDataContext = IxteMex.Api.Devices.IOperationDataContext;
+using IOperationDataContext = Brarovo.CashServer.Services.IOperationDataContext;
 
 namespace IxteMex.Api.V10Preview2 {
     internal sealed class PluginOperationDataContext : DisconnectableMarshalByRefObject, IOperationDataContext {
