@@ -706,7 +706,7 @@ namespace IxteMex.Api.V10Preview1.Editors
         /// <param name="itemsIdWithSum">Список идентификаторов элементов заказа и их соответствующих сумм, которые участвуют в скидке.</param>
         /// <param name="order">Заказ.</param>
         /// <param name="discountType">Скидка.</param>
-        public void ChangeSelectiveDiscount(IReadOnlyList<(Guid id, decimal sum)> itemsIdWithSum, IOrderStub order, IDiscountType discountType)
+        public void ChangeSelectiveDiscount(IReadOnlyList<(Guid itemId, decimal sum)> itemsIdWithSum, IOrderStub order, IDiscountType discountType)
         {
             if (disposed) throw new ObjectDisposedException(DISPOSED_OBJECT_NAME);
             // This ChangeSelectiveDiscount overload queues a different action type from the
