@@ -14,6 +14,10 @@ using IxteMex.Common;
 using IxteMex.Common.Helpers;
 using Services = Brarovo.CashServer.Services;
 using ServerEntityEventType = Brarovo.CashServer.Services.EntityEventType;
+using IDonationType = IxteMex.Api.Data.Payments.IDonationType;
+using ITaxCategory = IxteMex.Api.Data.Taxes.ITaxCategory;
+using ICafeSession = IxteMex.Api.Data.Device.ICafeSession;
+using IWaiterTeam = IxteMex.Api.Data.Device.IWaiterTeam;
 
 namespace IxteMex.Api.V10Preview1
 {

@@ -1,4 +1,6 @@
-namespace IxteMex.Api.Data.Payments
+using IxteMex.Api.Data.Payments;
+
+namespace IxteMex.Api
 {
     public interface IPaymentDataContext
     {

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
+using IxteMex.Api.Data.Settings;
 
-namespace IxteMex.Api.Data.Settings
+namespace IxteMex.Api
 {
     public interface IPluginIntegrationService
     {
