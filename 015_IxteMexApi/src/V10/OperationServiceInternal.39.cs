@@ -24,8 +24,8 @@ namespace IxteMex.Api.V10
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.Data.PreliminaryOrders;
 
-    using Framework.Common;
-    using Framework.Common.Log;
+    using Brarovo.Framework.Common;
+    using Brarovo.Framework.Common.Log;
 
     using Brarovo.Telemetry;
 

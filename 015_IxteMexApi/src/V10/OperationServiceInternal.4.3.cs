@@ -60,6 +60,7 @@ namespace IxteMex.Api.V10 {
 	using Brarovo.Data.ReceiptText;
 	using IxteMex.Api.V10.ReservePreCheck;
 	using DeviceException = IxteMex.Api.Exceptions.DeviceException;
+	using ReserveCancelReason = IxteMex.Api.Data.Brd.ReserveCancelReason;
 
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		

@@ -26,7 +26,7 @@ namespace IxteMex.Api.V10
     using EntityBuilders;
     using Extensions.ExceptionsHelpers;
 
-    using Framework.Common;
+    using Brarovo.Framework.Common;
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {

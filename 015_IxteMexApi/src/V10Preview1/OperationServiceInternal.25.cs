@@ -462,7 +462,7 @@ namespace IxteMex.Api.V10Preview1
             // The second argument is an empty Maybe, so the projected delivery order is built
             // without a separately supplied customer entity. Any customer data in the result can
             // only come from what the projector reads from the delivery order entity itself.
-            var res = new Data.Projector().CreateFrom(entity, default(Framework.Common.Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>));
+            var res = new Data.Projector().CreateFrom(entity, default(Brarovo.Framework.Common.Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>));
 
             if (isTraceEnabled)
             {

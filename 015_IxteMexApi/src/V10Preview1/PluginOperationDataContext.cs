@@ -9,7 +9,7 @@ namespace IxteMex.Api.V10Preview1 {
         /// <summary>
         /// The helper is resolved from the container on every access rather than cached.
         /// </summary>
-        static Brarovo.CashServer.Services.ILongRunningOperationsHelper LongRunningOperationsHelper => Framework.Common.DependencyInjection.DiHelper.Container.Resolve<Brarovo.CashServer.Services.ILongRunningOperationsHelper>();
+        static Brarovo.CashServer.Services.ILongRunningOperationsHelper LongRunningOperationsHelper => Brarovo.Framework.Common.DependencyInjection.DiHelper.Container.Resolve<Brarovo.CashServer.Services.ILongRunningOperationsHelper>();
 
         readonly Guid brarovoOperationId;
 

@@ -12,7 +12,7 @@ using Brarovo.Framework.Common.DependencyInjection;
 
 namespace IxteMex.Api.V10Preview1 {
     sealed partial class PluginPrinter : DisconnectableMarshalByRefObject, IReceiptPrinter {
-        static readonly Brarovo.CashServer.Services.ILogger Log = Framework.Common.ILoggingFactoryExtensions.GetLogger<PluginPrinter>(LogFactory.Instance);
+        static readonly Brarovo.CashServer.Services.ILogger Log = Brarovo.Framework.Common.ILoggingFactoryExtensions.GetLogger<PluginPrinter>(LogFactory.Instance);
 
         readonly ICashRegister cashRegister;
 

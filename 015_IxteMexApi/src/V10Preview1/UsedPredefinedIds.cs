@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10Preview1
 {
     internal class UsedPredefinedIds
     {
-        private Dictionary<Guid, int> GuidByUsedCount { get; } = new Dictionary<Guid, int>(Framework.Common.GuidComparer.Default);
+        private Dictionary<Guid, int> GuidByUsedCount { get; } = new Dictionary<Guid, int>(Brarovo.Framework.Common.GuidComparer.Default);
 
         /// <summary>
         /// Only counts above zero are in use; keys at zero or below stay stored but are left out.

@@ -7,7 +7,7 @@ namespace IxteMex.Api.V10Preview2
 
 	using AdvancedRpcLib;
 
-	using CashServer.Services;
+	using Brarovo.CashServer.Services;
 	using Brarovo.CashServer.Services.Data;
 	using Brarovo.CashServer.Services.Data.AgentTasks;
 	using Brarovo.CashServer.Services.Data.Deliveries;
@@ -49,11 +49,11 @@ namespace IxteMex.Api.V10Preview2
 	using Extensions.ServerEntityExtensions;
 	using Extensions.StorageOperationInfoExtensions;
 
-	using Framework.Common;
-	using Framework.Data;
-	using Framework.Data.Common;
+	using Brarovo.Framework.Common;
+	using Brarovo.Framework.Data;
+	using Brarovo.Framework.Data.Common;
 	using Brarovo.Framework.Localization;
-	using Framework.Logging;
+	using Brarovo.Framework.Logging;
 
 	using Ipc;
 

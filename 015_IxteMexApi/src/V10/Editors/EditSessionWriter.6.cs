@@ -7,14 +7,14 @@ namespace IxteMex.Api.V10.Editors {
 
     using Api.Editors;
 
-    using CashServer.Services;
+    using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.Extensions;
 
-    using Framework.Common;
-    using Framework.Data;
+    using Brarovo.Framework.Common;
+    using Brarovo.Framework.Data;
 
     internal sealed partial class EditSessionWriter : IDisposable {
         public ISubmittedEntities Submit() {

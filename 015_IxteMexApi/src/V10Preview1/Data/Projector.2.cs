@@ -4,7 +4,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 	using Extensions;
 	using Guards;
 
-	using CashServer.Services;
+	using Brarovo.CashServer.Services;
   using Brarovo.CashServer.Services.Data;
   using Brarovo.CashServer.Services.Data.Assortment;
   using Brarovo.CashServer.Services.Data.Orders;
@@ -14,7 +14,8 @@ namespace IxteMex.Api.V10Preview1.Data {
 	using Common.Data;
 	using Orders.DiffLogs;
 
-	using Framework.Common;
+	using Brarovo.Framework.Common;
+	using OrderItemCourse = IxteMex.Api.Data.Orders.OrderItemCourse;
 
 	internal sealed partial class Projector {
     internal IxteMex.Api.Data.Organization.ITransportSettings CreateFrom(Brarovo.CashServer.Services.Data.ITransportSettings source) {
@@ -60,7 +61,7 @@ namespace IxteMex.Api.V10Preview1.Data {
 			dto.CanSetOpenPrice = source.CalculateCanSetOpenPrice();
 			// When the source has no default course, the null maps to CourseUnknown, so plugins
 			// never receive a null course.
-			dto.DefaultCourse = (OrderItemCourse?)s.DefaultCourse ?? OrderItemCourse.CourseUnknown;
+			dto.DefaultCourse = (OrderItemCourse?)s.DefaultCourse ?? OrderItemCourse.Unknown;
 			dto.Type = s.Type.ToApiProductType(source);
 			dto.Category = CreateFrom(s.Category);
 			dto.ItemCategory = CreateFrom(s.ItemCategory);

@@ -412,7 +412,7 @@ namespace IxteMex.Api.V10Preview1.Data
 				FormatInfo = source.ToNumberFormatInfo(),
 				MinimumDenomination = source.GetMinimumDenomination(),
 				ShowFractionalPart = source.ShowFractionalPart,
-				FractionalPartLength = Framework.Common.Currency.CurrencyHelper.FractionalPartLength(source),
+				FractionalPartLength = Brarovo.Framework.Common.Currency.CurrencyHelper.FractionalPartLength(source),
 				IsoName = source.IsoName,
 				ShortNameForGui = source.ShortNameForGui,
 				ShortName = source.ShortName,

@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10Preview1.Editors
     using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Reserves;
-    using Framework.Data;
+    using Brarovo.Framework.Data;
 
     /// <summary>
     /// Holds the session's cloned builders by id. The dictionaries are created on first access, and

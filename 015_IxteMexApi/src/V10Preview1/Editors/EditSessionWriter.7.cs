@@ -11,7 +11,7 @@ namespace IxteMex.Api.V10Preview1.Editors
     using IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Exceptions;
     using Brarovo.Framework.Common;
-    using CashServer.Services;
+    using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.EntityBuilders.Common;
     using Brarovo.CashServer.Services.EntityBuilders.Deliveries;

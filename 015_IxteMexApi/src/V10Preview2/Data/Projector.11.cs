@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10Preview2.Data
     using Brarovo.Framework.Common;
 
     using Api.Data;
-    using CashServer.Services;
+    using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.Data.Survey;

@@ -503,7 +503,7 @@ namespace IxteMex.Api.V10Preview2.Data
         /// <summary>
         /// Not cached; each call builds new currency settings from the given currency.
         /// </summary>
-        internal ICurrencySettings CreateFrom(Framework.Common.Currency.ICurrency source)
+        internal ICurrencySettings CreateFrom(Brarovo.Framework.Common.Currency.ICurrency source)
         {
             if (source == null)
             {
@@ -515,7 +515,7 @@ namespace IxteMex.Api.V10Preview2.Data
                 FormatInfo = source.ToNumberFormatInfo(),
                 MinimumDenomination = source.GetMinimumDenomination(),
                 ShowFractionalPart = source.ShowFractionalPart,
-                FractionalPartLength = Framework.Common.Currency.CurrencyHelper.FractionalPartLength(source),
+                FractionalPartLength = Brarovo.Framework.Common.Currency.CurrencyHelper.FractionalPartLength(source),
                 IsoName = source.IsoName,
                 ShortNameForGui = source.ShortNameForGui,
                 ShortName = source.ShortName,

@@ -167,7 +167,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 			// cache before guests can be bound to them.
 			var existingOrderIds = Services.FrontEntities.TryGetByIds<IBaseOrderEntity>(context.CachedEntities.OrderWithClientsToUpdateInBraratroCard.Keys.ToList()).Select(o => o.Id).ToHashSetImplicit();
 
-			var log = Framework.Common.LogFactory.Instance.GetLogger<EditSessionWriter>();
+			var log = Brarovo.Framework.Common.LogFactory.Instance.GetLogger<EditSessionWriter>();
 			log.Debug("Updating orders: " + clientlessChangedOrdersOnSubmit.Select(o => o.ToLogString()).Join(", ")+ " in braratroCard.");
 
 			foreach (var (order, isNewOrder) in clientlessChangedOrdersOnSubmit.Select(o => (o, !existingOrderIds.Contains(o.Id))))
@@ -245,7 +245,7 @@ namespace IxteMex.Api.V10Preview2.Editors
 		/// </summary>
 		static void LogAddress(Address address)
 		{
-			Framework.Common.LogFactory.Instance.GetLogger<EditSessionWriter>().Info("Sending following address data to Front:\r\n" +
+			Brarovo.Framework.Common.LogFactory.Instance.GetLogger<EditSessionWriter>().Info("Sending following address data to Front:\r\n" +
 				$"line1: {address.Line1},\r\n" +
 				$"line2: {address.Line2},\r\n" +
 				$"house: {address.House},\r\n" +

@@ -4,7 +4,7 @@ namespace IxteMex.Api.V10Preview2.Extensions
 	using System.Collections.Generic;
 	using System.Linq;
 
-	using CashServer.Services;
+	using Brarovo.CashServer.Services;
 	using Brarovo.CashServer.Services.Data.AgentTasks;
 	using Brarovo.CashServer.Services.Data.Device;
 	using Brarovo.CashServer.Services.Data.FrontAgentMessages;

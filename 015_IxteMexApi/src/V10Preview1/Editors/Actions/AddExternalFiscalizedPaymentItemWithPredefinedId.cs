@@ -49,7 +49,7 @@ namespace IxteMex.Api.V10Preview1.Editors.Actions
 					// paymentSum is in the additional currency. The item's Sum is set to the
 					// amount converted into the order's own currency, while currencyInfo.Sum keeps
 					// the original figure.
-					orderAmount = Framework.Common.Currency.CurrencyHelper.GetSumInCurrentCurrency(currencyInfo.Rate, paymentSum);
+					orderAmount = Brarovo.Framework.Common.Currency.CurrencyHelper.GetSumInCurrentCurrency(currencyInfo.Rate, paymentSum);
 				}
 			}
 

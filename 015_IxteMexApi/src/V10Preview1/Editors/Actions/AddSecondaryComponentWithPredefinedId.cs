@@ -8,6 +8,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10Preview1.Extensions;
+using CannotAddInactiveProductException = IxteMex.Api.Exceptions.CannotAddInactiveProductException;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

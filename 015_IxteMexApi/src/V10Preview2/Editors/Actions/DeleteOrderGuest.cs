@@ -5,7 +5,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using System.Linq;
     using Api.Exceptions;
     using Api.Extensions;
-    using CashServer.Services;
+    using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;

@@ -4,7 +4,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using System.Collections.Generic;
     using Api.Exceptions;
     using Api.Extensions;
-    using CashServer.Services;
+    using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.Extensions;

@@ -21,6 +21,7 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using IxteMex.Api.V10Preview2.Triggers;
     using Brarovo.Framework.Data;
     using IEntity = IxteMex.Api.Data.Common.IEntity;
+    using IReserveStub = IxteMex.Api.Editors.Stubs.IReserveStub;
 
     #endregion
 

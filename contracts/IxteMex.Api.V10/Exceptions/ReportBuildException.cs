@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 
-namespace IxteMex.Api.Data.Print
+namespace IxteMex.Api.Exceptions
 {
     [Serializable]
     public class ReportBuildException : Exception

@@ -1,6 +1,0 @@
-namespace IxteMex.Api.Data.Discounts
-{
-    public interface IServiceFeeDiscountType
-    {
-    }
-}
