@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using Res = Brarovo.Data;
-using Api = IxteMex.Api.Data.Assortment;
 
 // ReSharper disable once CheckNamespace
 
 namespace IxteMex.Api.V10.Extensions {
+	using Api = IxteMex.Api.Data.Assortment;
 	// ReSharper disable once InconsistentNaming
 	internal static class RestaurantProductAmountModeExtensions {
 		/// <summary>
