@@ -44,7 +44,7 @@ namespace IxteMex.Api.V10Preview2
             var option = Services.Config.DeliverySettings.DeliveryBillPrintTimeOption;
             if (option != DeliveryBillPrintTimeOption.MANUALLY)
             {
-                throw new InvalidOperationException($"Cannot print delivery bill manually, because delivery bill print time option is set to {option.ToApi()}. Use {nameof(IxteMex.Api.Data.Settings.DeliverySettings.DeliveryBillPrintTimeOption)} to check how should delivery bill be printed — manually or automatically.");
+                throw new InvalidOperationException($"Cannot print delivery bill manually, because delivery bill print time option is set to {option.ToApi()}. Use {nameof(IxteMex.Api.Data.Organization.IDeliverySettings.DeliveryBillPrintTimeOption)} to check how should delivery bill be printed — manually or automatically.");
             }
 
             using (ILockHolder lockHolder = GetLockSilent(order))
