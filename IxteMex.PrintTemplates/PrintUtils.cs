@@ -16,7 +16,7 @@ namespace IxteMex.PrintTemplates
         public static string FormatPrice(decimal price) => price.ToString("N2", CultureInfo.CurrentCulture);
 
         /// <summary>An amount of goods without trailing zeros, its integer part grouped ("1 234,25", "2").</summary>
-        public static string FormatAmount(decimal amount) =>
+        public static string FormatAmount(this decimal amount) =>
             DecimalUtils.GetFormattedIntegerAmountPart(amount) + DecimalUtils.GetFormattedFractionalAmountPart(amount);
 
         /// <summary>A percent with up to two places and its sign ("12,5%").</summary>

@@ -145,6 +145,25 @@ namespace Brarovo.Framework.Common
                 yield return page;
         }
 
+        /// <summary>
+        /// Each item selected, with the separator made from two neighbours between each pair of them
+        /// (n items give 2n - 1 results).
+        /// </summary>
+        public static IEnumerable<TResult> SelectWithSeparator<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector,
+            Func<T, T, TResult> separator)
+        {
+            var hasPrevious = false;
+            var previous = default(T);
+            foreach (var item in items)
+            {
+                if (hasPrevious)
+                    yield return separator(previous, item);
+                yield return selector(item);
+                previous = item;
+                hasPrevious = true;
+            }
+        }
+
         /// <summary>The items followed by the one item.</summary>
         public static IEnumerable<T> ContinueWith<T>(this IEnumerable<T> items, T item) => items.Concat(item.AsSequence());
 

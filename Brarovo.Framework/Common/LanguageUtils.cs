@@ -8,7 +8,7 @@ namespace Brarovo.Framework.Common
         /// The form of a word for the count by the Russian rule: the first for 1, 21, 31...; the
         /// second for 2-4, 22-24...; the third for the rest (0, 5-20, 25-30...).
         /// </summary>
-        public static string SelectWordFormAccordingToCount(int count, string one, string few, string many)
+        public static string SelectWordFormAccordingToCount(this int count, string one, string few, string many)
         {
             var lastTwo = Math.Abs(count % 100);
             var last = lastTwo % 10;
@@ -20,7 +20,7 @@ namespace Brarovo.Framework.Common
         }
 
         /// <summary>As the overload with three forms, the forms given in one text separated by semicolons; a missing form is the last one given.</summary>
-        public static string SelectWordFormAccordingToCount(int count, string forms)
+        public static string SelectWordFormAccordingToCount(this int count, string forms)
         {
             if (forms == null)
                 throw new ArgumentNullException(nameof(forms));

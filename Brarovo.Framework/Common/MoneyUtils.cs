@@ -21,7 +21,7 @@ namespace Brarovo.Framework.Common
         }
 
         /// <summary>A sum with its included VAT taken out: 120 at 20 percent gives 100.</summary>
-        public static decimal GetSumWithoutVat(decimal sumWithVat, decimal vatPercent)
+        public static decimal GetSumWithoutVat(this decimal sumWithVat, decimal vatPercent)
         {
             return sumWithVat - GetVatSum(sumWithVat, vatPercent);
         }

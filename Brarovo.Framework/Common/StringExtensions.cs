@@ -39,6 +39,16 @@ namespace Brarovo.Framework.Common
             return (trimmed.StartsWith("+", System.StringComparison.Ordinal) ? "+" : string.Empty) + trimmed.LeaveOnlyDigits();
         }
 
+        /// <summary>The text without leading and trailing white space; none stays none.</summary>
+        public static string TrimSafe(this string text) => text?.Trim();
+
+        /// <summary>The length of the text; 0 for none.</summary>
+        public static int NullSafeLength(this string text) => text?.Length ?? 0;
+
+        /// <summary>Appends the formatted text (current culture) and a line end.</summary>
+        public static StringBuilder AppendFormatLine(this StringBuilder builder, string format, params object[] args) =>
+            builder.AppendFormat(format, args).AppendLine();
+
         /// <summary>The text cut to <paramref name="maxLength"/> characters, an ellipsis ending it when it was cut.</summary>
         public static string TrimWithEllipsis(this string text, int maxLength)
         {
