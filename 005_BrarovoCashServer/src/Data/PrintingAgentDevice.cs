@@ -1,5 +1,6 @@
 using System.Runtime.Serialization;
 using log4net;
+using Brarovo.CashServer.Data.Entities;
 using Brarovo.CashServer.Data.Entities.CashServerEntities;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -42,7 +43,7 @@ namespace Brarovo.CashServer.Data
       // above.
       var printerDriver = source.Driver as PrinterDriver;
 
-      printerDriver?.InitPrintParams(source.Settings);
+      printerDriver?.InitPrintParams(source.Settings, null);
     }
 
     protected override T CreateAgentDeviceWithCommonFields<T>()

@@ -24,7 +24,7 @@ namespace Brarovo.CashServer.Data
     /// back-office register by ConvertTo, including drawers, payment and tax mappings, driver and
     /// runtime info.
     /// </summary>
-    public sealed class CashRegister: PrintingAgentDevice, IRmsAssignable<Brarovo.Data.CashRegister>, IRmsCompatible<Brarovo.Data.CashRegister>, ICashRegister
+    public sealed class CashRegister: PrintingAgentDevice, IRmsAssignable<Brarovo.Data.CashRegister>, IRmsCompatible<Brarovo.Data.CashRegister>, ICashRegister, IPrintingDevice
     {
         private LocalizableString name;
         private int number;
