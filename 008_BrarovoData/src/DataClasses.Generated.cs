@@ -10,9 +10,11 @@ namespace Brarovo.Data {
 			// A singleton, so every consumer resolved from this container shares one factory
 			// instance. Calling this twice adds a second registration, and a single resolve then
 			// returns the last one.
-			services.AddSingleton<Brarovo.Data.V3.IServiceClientFactory, Brarovo.Data.V3.ServiceClientFactoryInternal>();
+			services.AddSingleton<Brarovo.Data.IServiceClientFactory, Brarovo.Data.ServiceClientFactoryInternal>();
 		}
 	}
+	// Built from 011_BrarovoData/src/CachedEntityInfo.cs, DynamicBrarovoProperty.cs and Orders.cs (MissingReference), the same members: this copy stays out of the build.
+#if REPEAT_OF_011_SINGLE_TYPE_FILES
 	[DataClass("CachedEntityInfo")]
 	public class CachedEntityInfo {
 		private System.String className;
@@ -126,4 +128,5 @@ namespace Brarovo.Data {
 			set { referencingPath = value; }
 		}
 	}
+#endif
 }
