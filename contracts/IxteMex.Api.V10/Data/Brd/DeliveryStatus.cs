@@ -11,5 +11,12 @@ namespace IxteMex.Api.Data.Brd
         Cooking,
         Cooked,
         Packed,
+        // The delivery plug-in's statuses (011 DeliveryStatusConverter).
+        Unconfirmed,
+        Confirmed,
+        Printed,
+        Waiting,
+        OnWay,
+        ClosedWithProblem,
     }
 }

@@ -4,7 +4,7 @@ using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.Data.Orders
 {
-    public interface IOrderCookingItem : IOrderCookingItemStub
+    public interface IOrderCookingItem : IOrderCookingItemStub, IOrderRootItem
     {
         IOrderCookingItemComment Comment { get; }
         OrderItemStatus Status { get; }

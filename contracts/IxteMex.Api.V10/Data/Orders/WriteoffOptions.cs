@@ -19,5 +19,9 @@ namespace IxteMex.Api.Data.Orders
         public Type WriteoffType { get; set; }
         public IRemovalType RemovalType { get; set; }
         public IUser User { get; set; }
+
+        /// <summary>The write-off the removal type sets; <paramref name="user"/> for a manual one.</summary>
+        public static WriteoffOptions Auto(IRemovalType removalType, IUser user) =>
+            new WriteoffOptions { WriteoffType = Type.Default, RemovalType = removalType, User = user };
     }
 }

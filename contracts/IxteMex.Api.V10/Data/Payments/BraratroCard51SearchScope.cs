@@ -7,5 +7,10 @@ namespace IxteMex.Api.Data.Payments
         StoredValue,
         Weldelix,
         ExternalIntegration,
+        // What the delivery plug-in searches a card by (011 BraratroCard51SearchScopeConverter).
+        Phone,
+        CardNumber,
+        CardTrack,
+        PaymentToken,
     }
 }

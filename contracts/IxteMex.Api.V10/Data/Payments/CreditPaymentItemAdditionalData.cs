@@ -3,7 +3,7 @@ using System;
 namespace IxteMex.Api.Data.Payments
 {
     [Serializable]
-    public class CreditPaymentItemAdditionalData
+    public class CreditPaymentItemAdditionalData : IPaymentItemAdditionalData
     {
         public Guid CounteragentUserId { get; set; }
     }

@@ -5,6 +5,12 @@ namespace IxteMex.Api.Data.Payments
     [Serializable]
     public class OrganizationDetailsInfo
     {
+        /// <summary>Details with no full address.</summary>
+        public OrganizationDetailsInfo(Guid customerId, string name, string code, string accountingReasonCode, string address)
+            : this(customerId, name, code, accountingReasonCode, address, null, null, null, null, null, null)
+        {
+        }
+
         public OrganizationDetailsInfo(Guid customerId, string name, string code, string accountingReasonCode, string address, string fullAddressIndex, string fullAddressCountry, string fullAddressRegion, string fullAddressCity, string fullAddressStreet, string fullAddressHouse)
         {
             CustomerId = customerId;

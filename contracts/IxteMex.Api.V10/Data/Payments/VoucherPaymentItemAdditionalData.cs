@@ -3,7 +3,7 @@ using System;
 namespace IxteMex.Api.Data.Payments
 {
     [Serializable]
-    public class VoucherPaymentItemAdditionalData
+    public class VoucherPaymentItemAdditionalData : IPaymentItemAdditionalData
     {
         public int Count { get; set; }
     }

@@ -4,7 +4,7 @@ using IxteMex.Api.Data.Security;
 namespace IxteMex.Api.Data.Payments
 {
     [Serializable]
-    public class WriteoffPaymentItemAdditionalData
+    public class WriteoffPaymentItemAdditionalData : IPaymentItemAdditionalData
     {
         public string Reason { get; set; }
         public int? Ratio { get; set; }

@@ -25,10 +25,10 @@ namespace IxteMex.Api.Delivery
         /// </summary>
         private static readonly Dictionary<Dto.BraratroCard51SearchScopeDto, Data.Payments.BraratroCard51SearchScope> DtoToApi = new Dictionary<Dto.BraratroCard51SearchScopeDto, Data.Payments.BraratroCard51SearchScope>
         {
-            {Dto.BraratroCard51SearchScopeDto.PHONE, Data.Payments.BraratroCard51SearchScope.PHONE},
-            {Dto.BraratroCard51SearchScopeDto.CARD_NUMBER, Data.Payments.BraratroCard51SearchScope.CARD_NUMBER},
-            {Dto.BraratroCard51SearchScopeDto.CARD_TRACK, Data.Payments.BraratroCard51SearchScope.CARD_TRACK},
-            {Dto.BraratroCard51SearchScopeDto.PAYMENT_TOKEN, Data.Payments.BraratroCard51SearchScope.PAYMENT_TOKEN}
+            {Dto.BraratroCard51SearchScopeDto.PHONE, Data.Payments.BraratroCard51SearchScope.Phone},
+            {Dto.BraratroCard51SearchScopeDto.CARD_NUMBER, Data.Payments.BraratroCard51SearchScope.CardNumber},
+            {Dto.BraratroCard51SearchScopeDto.CARD_TRACK, Data.Payments.BraratroCard51SearchScope.CardTrack},
+            {Dto.BraratroCard51SearchScopeDto.PAYMENT_TOKEN, Data.Payments.BraratroCard51SearchScope.PaymentToken}
 
         };
 

@@ -18,19 +18,19 @@ namespace IxteMex.Api.Delivery
             switch (deliveryStatusDto)
             {
                 case Dto.DeliveryStatusDto.UNCONFIRMED:
-                    return DeliveryStatus.UNCONFIRMED;
+                    return DeliveryStatus.Unconfirmed;
                 case Dto.DeliveryStatusDto.NEW:
-                    return DeliveryStatus.NEW;
+                    return DeliveryStatus.New;
                 case Dto.DeliveryStatusDto.WAITING:
-                    return DeliveryStatus.WAITING;
+                    return DeliveryStatus.Waiting;
                 case Dto.DeliveryStatusDto.ON_WAY:
-                    return DeliveryStatus.ON_WAY;
+                    return DeliveryStatus.OnWay;
                 case Dto.DeliveryStatusDto.DELIVERED:
-                    return DeliveryStatus.DELIVERED;
+                    return DeliveryStatus.Delivered;
                 case Dto.DeliveryStatusDto.CLOSED:
-                    return DeliveryStatus.CLOSED;
+                    return DeliveryStatus.Closed;
                 case Dto.DeliveryStatusDto.CANCELLED:
-                    return DeliveryStatus.CANCELLED;
+                    return DeliveryStatus.Cancelled;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(deliveryStatusDto), deliveryStatusDto, null);
             }
@@ -44,23 +44,23 @@ namespace IxteMex.Api.Delivery
         {
             switch (deliveryStatus)
             {
-                case DeliveryStatus.UNCONFIRMED:
+                case DeliveryStatus.Unconfirmed:
                     return Dto.DeliveryStatusDto.UNCONFIRMED;
-                case DeliveryStatus.NEW:
+                case DeliveryStatus.New:
                 // CONFIRMED, PRINTED and COOKING have no DTO counterpart and are reported as NEW.
-                case DeliveryStatus.CONFIRMED:
-                case DeliveryStatus.PRINTED:
-                case DeliveryStatus.COOKING:
+                case DeliveryStatus.Confirmed:
+                case DeliveryStatus.Printed:
+                case DeliveryStatus.Cooking:
                     return Dto.DeliveryStatusDto.NEW;
-                case DeliveryStatus.WAITING:
+                case DeliveryStatus.Waiting:
                     return Dto.DeliveryStatusDto.WAITING;
-                case DeliveryStatus.ON_WAY:
+                case DeliveryStatus.OnWay:
                     return Dto.DeliveryStatusDto.ON_WAY;
-                case DeliveryStatus.DELIVERED:
+                case DeliveryStatus.Delivered:
                     return Dto.DeliveryStatusDto.DELIVERED;
-                case DeliveryStatus.CLOSED:
+                case DeliveryStatus.Closed:
                     return Dto.DeliveryStatusDto.CLOSED;
-                case DeliveryStatus.CANCELLED:
+                case DeliveryStatus.Cancelled:
                     return Dto.DeliveryStatusDto.CANCELLED;
                 // Unknown values throw instead of mapping to a default status.
                 default:

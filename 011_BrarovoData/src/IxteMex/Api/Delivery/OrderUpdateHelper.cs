@@ -10,8 +10,6 @@ using IxteMex.Api.Data.Security;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.UniversalOperations;
-using IxteMex.Api.Util;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Delivery.DtoWrappers;
 

@@ -190,7 +190,7 @@ namespace IxteMex.Api.Delivery
 					case DeliveryStatusDto.ON_WAY:
 						// ON_WAY is accepted only to reopen a delivery closed with a problem; from
 						// any other local status it throws.
-						if (existingDelivery.DeliveryStatus != DeliveryStatus.CLOSED_WITH_PROBLEM)
+						if (existingDelivery.DeliveryStatus != IxteMex.Api.Data.Brd.DeliveryStatus.ClosedWithProblem)
 							throw new InvalidOperationException(string.Format(
 								"Cannot set delivery status of type {0}, delivery id: {1}, number: {2}",
 								serverDeliveryOrderDto.DeliveryStatus, existingDelivery.Id, existingDelivery.Number));
@@ -905,9 +905,9 @@ namespace IxteMex.Api.Delivery
 						.ToDictionary(i => new ComboGroupIdAndName(i.ComboGroupId.Value, string.Empty), i => i.OrderItemsAggregationId ?? i.Id);
 				//Замена идентификатора позиции с сервера на созданный стаб позиции
 				var items = idNameMapping.ToDictionary(p => p.Key, p => itemsStub[p.Value]);
-				// Price, SourceId and ComboGroupId must be set; a missing ProgramId becomes 0. The
+				// Price, SourceId and ComboGroupId must be set; a missing ProgramId becomes Guid.Empty. The
 				// combo's guest must occur exactly once.
-				editSession.AddOrderCombo(combo.Id, combo.Name, combo.Amount, combo.Price.Value, combo.SourceId.Value, combo.ProgramId ?? default(int), items, order, itemGuestStubs.Single(g => g.Key == combo.GuestId).Value, null);
+				editSession.AddOrderCombo(combo.Id, combo.Name, combo.Amount, combo.Price.Value, combo.SourceId.Value, combo.ProgramId ?? default(Guid), items, order, itemGuestStubs.Single(g => g.Key == combo.GuestId).Value, null);
 			}
 
 			serverDeliveryOrderDto.Discounts.ForEach(d => AddDiscount(editSession, d, order));
@@ -1183,7 +1183,7 @@ namespace IxteMex.Api.Delivery
 			// determine it.
 			decimal? predefinedPrice = orderProductItem.IsPricePredefined ? orderProductItem.Price : (decimal?)null;
 
-			var itemStub = editSession.AddOrderProductItem(serverItemId, itemAmount, itemProduct, orderStub, guestStub, productSize, OrderItemCourse.NOT_SPECIFIED, predefinedPrice);
+			var itemStub = editSession.AddOrderProductItem(serverItemId, itemAmount, itemProduct, orderStub, guestStub, productSize, OrderItemCourse.NotSpecified, predefinedPrice);
 
 			if (!orderProductItem.Comment.IsNullOrEmpty())
 				editSession.ChangeOrderItemComment(orderProductItem.Comment, orderStub, itemStub);
@@ -1211,7 +1211,7 @@ namespace IxteMex.Api.Delivery
 
 			// The compound item is created without an amount; the amount is set at the end, after
 			// components and modifiers are added.
-			var compoundItemStub = editSession.AddOrderCompoundItem(compoundItemServerId, primaryProduct, orderStub, guestStub, productSize, OrderItemCourse.NOT_SPECIFIED);
+			var compoundItemStub = editSession.AddOrderCompoundItem(compoundItemServerId, primaryProduct, orderStub, guestStub, productSize, OrderItemCourse.NotSpecified);
 
 			var primaryComponentStub = editSession.AddPrimaryComponent(
 				serverCompoundItem.PrimaryComponent.Id, primaryProduct, orderStub,

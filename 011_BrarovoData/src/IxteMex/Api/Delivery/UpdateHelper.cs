@@ -15,8 +15,6 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Views.DeliveryFilters;
-using IxteMex.Api.Data.Visits;
 using IxteMex.Api.Delivery.Exceptions;
 using IxteMex.Api.Delivery.Validation;
 using IxteMex.Api.Delivery.Validation.Validators;
