@@ -19,5 +19,9 @@ namespace IxteMex.Api.Data.Payments
         TrPos,
         Card,
         SberBank,
+        // Kinds the delivery plug-in accepts in a preliminary payment (011 IncompatibilityDeliveryChecker).
+        Overheads,
+        MakeCall,
+        DebtRepay,
     }
 }

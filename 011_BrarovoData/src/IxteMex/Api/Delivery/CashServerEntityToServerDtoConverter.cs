@@ -123,7 +123,7 @@ namespace IxteMex.Api.Delivery
 
 			// Keep this list in step with the branches of the payment conversion below. A kind
 			// accepted here with no matching branch there ends in ArgumentOutOfRangeException.
-			if (paymentItem.Type.Kind.In(PaymentTypeKind.Cash, PaymentTypeKind.SmartSale, PaymentTypeKind.Sbrf, PaymentTypeKind.Trpos))
+			if (paymentItem.Type.Kind.In(PaymentTypeKind.Cash, PaymentTypeKind.SmartSale, PaymentTypeKind.Sberbank, PaymentTypeKind.TrPos))
 				return true;
 			if (paymentItem.AdditionalData is CreditPaymentItemAdditionalData)
 				return true;
@@ -183,7 +183,7 @@ namespace IxteMex.Api.Delivery
 					cardNumber: cardPaymentItemAdditionalData.CardNumber,
 					customData: cardPaymentItemAdditionalData.CustomData);
 			}
-			if (paymentItem.Type.Kind == PaymentTypeKind.Sbrf)
+			if (paymentItem.Type.Kind == PaymentTypeKind.Sberbank)
 			{
 				return new SbrfDeliveryPaymentItemDto(paymentItem.Id, paymentItem.Type.WriteFields(), paymentItem.Sum, paymentItem.IsPrepay, paymentItem.IsPreliminary, paymentItem.IsExternal, paymentItem.IsProcessedExternally, paymentItem.IsFiscalizedExternally,
 					chequeNumber: null,
@@ -197,7 +197,7 @@ namespace IxteMex.Api.Delivery
 					chequeAdditionalInfo: null,
 					organizationDetailsInfoDto: Convert(paymentItem.OrganizationDetailsInfo));
 			}
-			if (paymentItem.Type.Kind == PaymentTypeKind.Trpos)
+			if (paymentItem.Type.Kind == PaymentTypeKind.TrPos)
 			{
 				return new TrposDeliveryPaymentItemDto(paymentItem.Id, paymentItem.Type.WriteFields(), paymentItem.Sum, paymentItem.IsPrepay, paymentItem.IsPreliminary, paymentItem.IsExternal, paymentItem.IsProcessedExternally, paymentItem.IsFiscalizedExternally,
 					chequeNumber: null,

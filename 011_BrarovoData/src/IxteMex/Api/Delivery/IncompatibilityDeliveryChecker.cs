@@ -103,10 +103,10 @@ namespace IxteMex.Api.Delivery
             // First allowed by kind, then by the type of the additional data; anything else is
             // reported as a problem.
             if (paymentItem.Type.Kind.In(
-                PaymentTypeKind.CASH,
-                PaymentTypeKind.OVERHEADS,
-                PaymentTypeKind.MAKE_CALL,
-                PaymentTypeKind.DEBT_REPAY))
+                PaymentTypeKind.Cash,
+                PaymentTypeKind.Overheads,
+                PaymentTypeKind.MakeCall,
+                PaymentTypeKind.DebtRepay))
             {
                 return true;
             }
