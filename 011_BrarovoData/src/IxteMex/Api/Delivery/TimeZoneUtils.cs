@@ -26,9 +26,9 @@ namespace IxteMex.Api.Delivery
 				return null;
 			}
 
-			// MapTimeZoneId returns null when the source has no mapping for this zone, and the
+			// The result stays null when the source has no mapping for this zone, and the
 			// method then returns null.
-			string result = tzdbSource.MapTimeZoneId(winZone);
+			tzdbSource.WindowsMapping.PrimaryMapping.TryGetValue(winZone.Id, out string result);
 			if (result == null)
 			{
 				return null;
