@@ -7,7 +7,7 @@ namespace Brarovo.Data {
 	/// Драйвер платежной системы Пульсар
 	/// </summary>
 	[DataClass( "PulsarDriver" )]
-	public class PulsarDriver : CardProcessingDriver {
+	public partial class PulsarDriver : CardProcessingDriver {
 		/// <summary>
 		/// Заголовок чека для печати на бумаге банка
 		/// </summary>

@@ -12,7 +12,7 @@ namespace Brarovo.Data
 	/// Platform-specific driver type; it adds no fields of its own to CardProcessingDriver.
 	/// </summary>
 	[Brarovo.Framework.Data.DataClass("WeldelixDriver")]
-	public class WeldelixDriver : CardProcessingDriver
+	public partial class WeldelixDriver : CardProcessingDriver
 	{
         /// <summary>
         /// RPC-only constructor; the device is not set through it.

@@ -524,6 +524,11 @@ namespace Brarovo.Data.Properties
             get { return GetString("PrinterExternalPort1"); }
         }
 
+        public static string PulsarDriverName
+        {
+            get { return GetString("PulsarDriverName"); }
+        }
+
         public static string SMxxxDriverDescription
         {
             get { return GetString("SMxxxDriverDescription"); }
@@ -677,6 +682,11 @@ namespace Brarovo.Data.Properties
         public static string UsePrinterCodepage
         {
             get { return GetString("UsePrinterCodepage"); }
+        }
+
+        public static string WeldelixDriverName
+        {
+            get { return GetString("WeldelixDriverName"); }
         }
 
         public static string WindowsPrinterDriverDescription
