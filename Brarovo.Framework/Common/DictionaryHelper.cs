@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
@@ -9,6 +10,10 @@ namespace Brarovo.Framework.Common
     {
         /// <summary>The value of the key, or <paramref name="defaultValue"/> when the dictionary has no such key.</summary>
         public static TValue GetOrDefault<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue = default(TValue)) =>
+            dictionary.TryGetValue(key, out var value) ? value : defaultValue;
+
+        /// <inheritdoc cref="GetOrDefault{TKey,TValue}(Dictionary{TKey,TValue},TKey,TValue)"/>
+        public static TValue GetOrDefault<TKey, TValue>(this ConcurrentDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue = default(TValue)) =>
             dictionary.TryGetValue(key, out var value) ? value : defaultValue;
 
         /// <inheritdoc cref="GetOrDefault{TKey,TValue}(Dictionary{TKey,TValue},TKey,TValue)"/>

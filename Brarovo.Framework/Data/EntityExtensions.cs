@@ -5,6 +5,9 @@ namespace Brarovo.Framework.Data
 {
     public static class EntityExtensions
     {
+        /// <summary>The entity's id; <see cref="Guid.Empty"/> for no entity.</summary>
+        public static Guid IdOrDefault(this IEntity entity) => entity?.Id ?? Guid.Empty;
+
         /// <summary>
         /// A deep copy of the entity (see <see cref="Serializer.DeepClone{T}"/>) that carries
         /// <paramref name="id"/>: the same id for a working copy of it, a new one for a new entity.

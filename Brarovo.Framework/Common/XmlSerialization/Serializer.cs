@@ -71,6 +71,22 @@ namespace Brarovo.Framework.Common.XmlSerialization
         }
 
         /// <summary>
+        /// Gives <paramref name="to"/> the data of <paramref name="from"/>, an object of the same class:
+        /// each serialized field takes the other's value (the values themselves are shared, not copied);
+        /// the id stays. Instances already handed out see the new data.
+        /// </summary>
+        public static void ShallowCopy<T>(T from, T to) where T : class
+        {
+            if (from == null)
+                throw new ArgumentNullException(nameof(from));
+            if (to == null)
+                throw new ArgumentNullException(nameof(to));
+            if (from.GetType() != to.GetType())
+                throw new ArgumentException($"Cannot copy a {from.GetType()} to a {to.GetType()}.", nameof(to));
+            XmlValueSerializer.CopyFields(from, to);
+        }
+
+        /// <summary>
         /// Reads the element the reader is on (or the document's root element) as a
         /// <paramref name="type"/>; entities are resolved through <paramref name="context"/>.
         /// </summary>

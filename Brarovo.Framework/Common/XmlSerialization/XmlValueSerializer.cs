@@ -553,6 +553,13 @@ namespace Brarovo.Framework.Common.XmlSerialization
             return (arguments[0], arguments[1]);
         }
 
+        /// <summary>Sets every serialized field of <paramref name="to"/> to the value it has in <paramref name="from"/>.</summary>
+        internal static void CopyFields(object from, object to)
+        {
+            foreach (var field in GetFields(from.GetType()))
+                field.Field.SetValue(to, field.Field.GetValue(from));
+        }
+
         /// <summary>
         /// The serialized fields of a class, base class fields first: every instance field but the
         /// entity id (the "eid" attribute), delegates and the fields marked transient. An
