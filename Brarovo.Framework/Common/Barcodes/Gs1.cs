@@ -10,7 +10,7 @@ namespace Brarovo.Framework.Common.Barcodes
     /// </summary>
     internal static class Gs1
     {
-        public const char GroupSeparator = '\u001d';
+        public const char GroupSeparator = (char)BarcodeConstants.Gs1Mark;
 
         /// <summary>The application identifiers used here with the fixed length of their data (0: variable).</summary>
         private static readonly Dictionary<string, int> Identifiers = new Dictionary<string, int>
