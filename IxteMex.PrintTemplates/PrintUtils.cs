@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Xml.Linq;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Print.Tags.Xml;
 
@@ -48,7 +47,7 @@ namespace IxteMex.PrintTemplates
         public static Cell NewLineRow() => new Cell(new Line(), new ColSpanAttr(0));
 
         /// <summary>A line of '=' across the tape.</summary>
-        public static Line NewDoubleLine() => new Line(new XAttribute(Line.SymbolsAttribute, "="));
+        public static Line NewDoubleLine() => new Line("=");
 
         /// <summary>The column of codes: as wide as the longest code.</summary>
         public static Column NewCodeColumn() => new Column(AlignAttr.Left, new AutoWidthAttr());

@@ -1,3 +1,5 @@
+using System.Xml.Linq;
+
 namespace Brarovo.Framework.Common.Print.Tags.Xml
 {
     /// <summary>A line of repeated symbols across the width (the printer's own when no symbols are given).</summary>
@@ -8,6 +10,12 @@ namespace Brarovo.Framework.Common.Print.Tags.Xml
 
         public Line(params object[] content)
             : base("line", content)
+        {
+        }
+
+        /// <summary>A line of the given symbols (the markup's "symbols" attribute).</summary>
+        public Line(string symbols)
+            : base("line", new XAttribute(SymbolsAttribute, symbols))
         {
         }
     }
