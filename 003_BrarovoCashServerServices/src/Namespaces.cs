@@ -34,10 +34,6 @@ namespace Brarovo.CashServer.Services.AppConfigs
 {
 }
 
-namespace Brarovo.CashServer.Services.Attributes
-{
-}
-
 namespace Brarovo.CashServer.Services.Audit
 {
 }

@@ -43,6 +43,7 @@ using IOrderTaxes = Brarovo.CashServer.Services.Data.PriceList.IOrderTaxes;
 using IOrderPrices = Brarovo.CashServer.Services.Data.PriceList.IOrderPrices;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 using ServerState = Brarovo.CashServer.Services.Core.ServerState;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace Brarovo.CashServer
 {

@@ -5,6 +5,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.Data;
+using AgentMsgStart = Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMsgStart;
 
 namespace Brarovo.CashServer.Agent
 {

@@ -27,6 +27,11 @@ using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using ChequeTask = Brarovo.Data.ChequeTask;
+using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
+using IKitchenOrderItem = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem;
+using IKitchenOrderModifierItem = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem;
+using IReserve = Brarovo.CashServer.Services.Data.IReserve;
+using IPayInOutEvent = Brarovo.CashServer.Services.Data.IPayInOutEvent;
 
 namespace Brarovo.CashServer.Cheques
 {

@@ -25,6 +25,7 @@ using Brarovo.CashServer.Services.Extensions.CashPaymentExtensions;
 using Brarovo.CashServer.Data;
 using Brarovo.CashServer.Services.Repositories.MutableRepositoriesCreators.Orders;
 using Brarovo.CashServer.Configs.Classes.CashServerConfig;
+using ValidationException = Brarovo.CashServer.Data.ValidationException;
 
 namespace Brarovo.CashServer.DiscountSystem
 {

@@ -3,6 +3,7 @@ using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates.Reports;
 using Brarovo.Data;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportSource = Brarovo.Data.ReportSource;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -13,6 +13,7 @@ using Brarovo.Data;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportSource = Brarovo.Data.ReportSource;
 
 namespace Brarovo.CashServer.Reports
 {

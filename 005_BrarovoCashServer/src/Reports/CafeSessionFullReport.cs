@@ -15,6 +15,7 @@ using IxteMex.PrintTemplates.Reports.TemplateModels;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 using ReportType = Brarovo.CashServer.Services.Data.Reports.ReportType;
+using ReportSource = Brarovo.Data.ReportSource;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -2,6 +2,7 @@ using Brarovo.CashServer.Services.Data.Reports;
 using Brarovo.Data;
 using IxteMex.Localization.Resources;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportSource = Brarovo.Data.ReportSource;
 
 namespace Brarovo.CashServer.Reports
 {

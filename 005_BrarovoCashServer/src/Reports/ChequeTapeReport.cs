@@ -23,6 +23,8 @@ using Brarovo.Framework.Common.Print.Tags.Xml;
 using Brarovo.Framework.Data;
 using ReportSource = Brarovo.Data.ReportSource;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ChequeTask = Brarovo.Data.ChequeTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.Reports {
 	internal sealed class ChequeTapeReport : RegularReport {

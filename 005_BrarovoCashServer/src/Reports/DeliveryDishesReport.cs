@@ -10,6 +10,7 @@ using IxteMex.Controllers.Core;
 using IxteMex.PrintTemplates.Reports;
 using IxteMex.Localization.Resources;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportSource = Brarovo.Data.ReportSource;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -3,6 +3,7 @@ using Brarovo.CashServer.Services.Data.Reports;
 using IxteMex.PrintTemplates.Reports;
 using IxteMex.Localization.Resources;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportSource = Brarovo.Data.ReportSource;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -17,6 +17,7 @@ using IxteMex.Controllers;
 using IxteMex.Controllers.Core;
 using IxteMex.Localization.Resources;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportSource = Brarovo.Data.ReportSource;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -11,6 +11,7 @@ using Brarovo.Data;
 using IxteMex.Controllers.Core;
 using IxteMex.PrintTemplates.Reports;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportSource = Brarovo.Data.ReportSource;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -20,6 +20,9 @@ using IxteMex.Controllers;
 using Brarovo.Framework.Common.Print.Tags.Xml;
 using PrintTemplates = IxteMex.PrintTemplates;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ReportSource = Brarovo.Data.ReportSource;
+using WriteoffPaymentType = Brarovo.CashServer.PaymentSystem.WriteoffPaymentType;
 
 namespace Brarovo.CashServer.Reports
 {

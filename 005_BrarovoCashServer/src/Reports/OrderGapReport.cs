@@ -7,6 +7,7 @@ using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates.Reports;
 using Doc = Brarovo.Framework.Common.Print.Tags.Xml.Doc;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportSource = Brarovo.Data.ReportSource;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -3,6 +3,7 @@ using Brarovo.Data;
 using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates.Reports;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportSource = Brarovo.Data.ReportSource;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -11,6 +11,7 @@ using IxteMex.Controllers.Core;
 using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates.Reports;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportSource = Brarovo.Data.ReportSource;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -22,6 +22,7 @@ using IxteMex.PrintTemplates.Reports;
 using IxteMex.PrintTemplates.Reports.TemplateModels;
 using Brarovo.CashServer.Services.Data.Reports.Converter;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportSource = Brarovo.Data.ReportSource;
 
 namespace Brarovo.CashServer.Reports
 {

@@ -19,6 +19,7 @@ using Fill = Brarovo.Framework.Common.Print.Tags.Xml.Fill;
 using Hr = Brarovo.Framework.Common.Print.Tags.Xml.Hr;
 using Tr = Brarovo.Framework.Common.Print.Tags.Xml.Tr;
 using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
+using ReportSource = Brarovo.Data.ReportSource;
 
 namespace Brarovo.CashServer.Reports
 {

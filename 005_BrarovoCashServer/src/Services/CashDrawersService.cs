@@ -9,6 +9,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.MainCash;
 using Brarovo.Data;
+using CafeSetup = Brarovo.CashServer.Data.CafeSetup;
 
 namespace Brarovo.CashServer.Services
 {

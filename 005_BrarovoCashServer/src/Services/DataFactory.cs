@@ -29,6 +29,9 @@ using Brarovo.Framework.Data;
 using Phone = Brarovo.CashServer.Services.Data.Phone;
 using BraratroCard51AuthData = Brarovo.CashServer.Services.Data.BraratroCard51.AuthorizationData;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
+using AuthData = Brarovo.CashServer.Data.AuthData;
+using DiscountCard = Brarovo.CashServer.Data.DiscountCard;
+using FrontCorporatedProperties = Brarovo.CashServer.Data.FrontCorporatedProperties;
 
 namespace Brarovo.CashServer.Services
 {

@@ -29,6 +29,9 @@ using Brarovo.Input.Processors;
 using Brarovo.Input.Processors.Services.Pos;
 using IxteMex.Localization.Resources;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using CustomerDisplayDevice = Brarovo.CashServer.Data.CustomerDisplayDevice;
+using ServerState = Brarovo.CashServer.Services.Core.ServerState;
+using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
 
 namespace Brarovo.CashServer.Services
 {

@@ -10,6 +10,7 @@ using Brarovo.CashServer.Services.MainCash;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Localization.Resources;
+using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask;
 
 namespace Brarovo.CashServer.Services
 {

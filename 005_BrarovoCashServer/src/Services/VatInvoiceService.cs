@@ -20,6 +20,8 @@ using IxteMex.Api.Common;
 using Brarovo.Framework.Data;
 using IServiceProvider = System.IServiceProvider;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using FrontCorporatedProperties = Brarovo.CashServer.Data.FrontCorporatedProperties;
+using OrderPaymentEvent = Brarovo.CashServer.Data.OrderPaymentEvent;
 
 namespace Brarovo.CashServer.Services
 {

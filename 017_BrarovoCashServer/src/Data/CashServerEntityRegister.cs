@@ -17,6 +17,20 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Transactions;
 using Brarovo.CashServer.Services;
+using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask;
+using ChequeTask = Brarovo.Data.ChequeTask;
+using CustomerDisplayIdleTask = Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayIdleTask;
+using CustomerDisplayTextTask = Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask;
+using DirectIoTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask;
+using Ffd10CorrectionTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.Ffd10CorrectionTask;
+using GetFiscalTagsTask = Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalTagsTask;
+using OpenDrawerTask = Brarovo.CashServer.Services.Data.AgentTasks.OpenDrawerTask;
+using OpenSessionTask = Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask;
+using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
+using PrintTextTask = Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask;
+using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
+using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
 
 namespace Brarovo.CashServer.Data
 {

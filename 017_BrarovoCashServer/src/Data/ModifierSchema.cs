@@ -9,6 +9,8 @@ using Brarovo.Data;
 
 namespace Brarovo.CashServer.Data
 {
+    // Built in 005_BrarovoCashServer/src/Data/ModifiersAmountHelper.cs.
+#if REPEAT_OF_005_MODIFIERSAMOUNTHELPER
     /// <summary>
     /// Clamps modifier amounts into the range 0..99. A value out of range is never rejected; only
     /// an out-of-range bound passed by the caller throws.
@@ -83,6 +85,7 @@ namespace Brarovo.CashServer.Data
             return value > maximumAmount ? maximumAmount : value;
         }
     }
+#endif
 
     [ServerRootEntity]
     public sealed class ModifierSchema : ServerEntity, IRmsAssignable<Brarovo.Data.ModifierSchema>, IModifierSchema

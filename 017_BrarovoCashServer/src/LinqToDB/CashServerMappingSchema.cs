@@ -17,6 +17,10 @@ using Brarovo.CashServer.Services.Data.Survey;
 using Brarovo.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
+using ProductGroup = Brarovo.CashServer.Data.ProductGroup;
+using ReserveStatus = Brarovo.Data.ReserveStatus;
+using Role = Brarovo.CashServer.Data.Role;
+using User = Brarovo.CashServer.Data.User;
 
 namespace Brarovo.CashServer.LinqToDB
 {

@@ -8,6 +8,7 @@ using Brarovo.Data;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using CreditPaymentTypeEntity = Brarovo.Data.CreditPaymentType;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using User = Brarovo.CashServer.Data.User;
 
 namespace Brarovo.CashServer.PaymentSystem
 {

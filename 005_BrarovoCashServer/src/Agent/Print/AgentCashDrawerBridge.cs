@@ -5,6 +5,8 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.Data;
 using AgentMessage = Brarovo.CashServer.Services.Data.FrontAgentMessages.AgentMessage;
+using CheckCashDrawerTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckCashDrawerTask;
+using OpenCashDrawerTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.OpenCashDrawerTask;
 
 namespace Brarovo.CashServer.Agent.Print
 {

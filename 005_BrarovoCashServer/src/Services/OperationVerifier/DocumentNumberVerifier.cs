@@ -6,6 +6,9 @@ using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.Data;
+using ChequeTask = Brarovo.Data.ChequeTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
+using ZReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask;
 
 namespace Brarovo.CashServer.Services.OperationVerifier
 {

@@ -7,6 +7,9 @@ using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.Data;
 using Brarovo.Framework.Reflection;
 using IxteMex.Localization.Resources;
+using ChequeTask = Brarovo.Data.ChequeTask;
+using PayInTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
 
 namespace Brarovo.CashServer.Services.OperationVerifier
 {

@@ -9,6 +9,17 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
 using IxteMex.PrintTemplates.RmsEntityWrappers;
 using Brarovo.CashServer.Services.Data;
+using Kitchen = Brarovo.CashServer.Services.Data.Kitchen;
+using IKitchenOrder = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IKitchenOrder;
+using IKitchenOrderItem = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IKitchenOrderItem;
+using IKitchenOrderProductItem = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IKitchenOrderProductItem;
+using IKitchenOrderModifierItem = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IKitchenOrderModifierItem;
+using IKitchenOrderProductItemComment = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IKitchenOrderProductItemComment;
+using IProduct = IxteMex.PrintTemplates.RmsEntityWrappers.IProduct;
+using IRestaurantSection = IxteMex.PrintTemplates.RmsEntityWrappers.IRestaurantSection;
+using IOrderType = IxteMex.PrintTemplates.RmsEntityWrappers.IOrderType;
+using IUser = IxteMex.PrintTemplates.RmsEntityWrappers.IUser;
+using ITable = IxteMex.PrintTemplates.RmsEntityWrappers.ITable;
 
 namespace Brarovo.CashServer.Cheques.Razor.DataModels
 {
@@ -18,7 +29,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
         /// Copies the order into immutable data for a kitchen ticket. Only items listed in the
         /// dictionary have their amounts replaced. Every other item keeps its own amount.
         /// </summary>
-        internal KitchenOrder([NotNull] IKitchenOrder order, [NotNull] IReadOnlyDictionary<Guid, decimal> itemIdsWithAmountsForPrint, [NotNull] ConvertContext context)
+        internal KitchenOrder([NotNull] Kitchen.IKitchenOrder order, [NotNull] IReadOnlyDictionary<Guid, decimal> itemIdsWithAmountsForPrint, [NotNull] ConvertContext context)
         {
             if (order == null)
             {
@@ -87,7 +98,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
         /// </summary>
         private abstract class KitchenOrderItem : IKitchenOrderItem
         {
-            private KitchenOrderItem([NotNull] IKitchenOrderItem orderItem, [CanBeNull] IKitchenCompoundItemComponent compoundItemComponent, [NotNull] ConvertContext context, decimal? newProductAmount)
+            private KitchenOrderItem([NotNull] Kitchen.IKitchenOrderItem orderItem, [CanBeNull] IKitchenCompoundItemComponent compoundItemComponent, [NotNull] ConvertContext context, decimal? newProductAmount)
             {
                 if (orderItem == null)
                 {
@@ -103,7 +114,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
                 context.Register(compoundItemComponent?.Id ?? orderItem.Id, this);
                 {
                     // The blocks below keep each pattern variable scoped to its own check.
-                    if (orderItem is IKitchenOrderProductItem productItem)
+                    if (orderItem is Kitchen.IKitchenOrderProductItem productItem)
                     {
                         Product = context.WrapContext.WrapOrGetWrapped(productItem.Dish);
                         Amount = newProductAmount ?? productItem.Amount;
@@ -124,7 +135,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
                     }
                 }
                 {
-                    if (orderItem is IKitchenOrderModifierItem modifierItem)
+                    if (orderItem is Kitchen.IKitchenOrderModifierItem modifierItem)
                     {
                         Product = context.WrapContext.WrapOrGetWrapped(modifierItem.Dish);
                         Amount = newProductAmount ?? modifierItem.Amount;
@@ -187,7 +198,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
             /// </summary>
             internal static IEnumerable<IKitchenOrderProductItem> Create([NotNull] IKitchenOrderCookingItem cookingItem, [NotNull] ConvertContext context, decimal? newProductAmount)
             {
-                if (cookingItem is IKitchenOrderProductItem productItem)
+                if (cookingItem is Kitchen.IKitchenOrderProductItem productItem)
                 {
                     yield return new KitchenOrderProductItem(productItem, null, context, newProductAmount, null);
                     yield break;
@@ -232,7 +243,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
                     // split dish carry the same barcode.
                     ServiceChequeBarcode = cookingItem.BaseOrderItemId.CreateServiceChequeBarcodeEan13().ToString();
                     CompoundsInfo = compoundsInfo;                    
-                    if (cookingItem is IKitchenOrderProductItem singleProductItem)
+                    if (cookingItem is Kitchen.IKitchenOrderProductItem singleProductItem)
                     {
                         // When a partial amount is printed, modifiers that depend on the parent
                         // are rescaled from the dish's stored amount to the printed amount.
@@ -328,7 +339,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
 
                 private sealed class KitchenOrderProductItemComment : IKitchenOrderProductItemComment
                 {
-                    internal KitchenOrderProductItemComment([NotNull] IKitchenOrderProductItemComment comment)
+                    internal KitchenOrderProductItemComment([NotNull] Kitchen.IKitchenOrderProductItemComment comment)
                     {
                         if (comment == null)
                         {
@@ -351,7 +362,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
                 /// </summary>
                 private sealed class KitchenOrderModifierItem : KitchenOrderItem, IKitchenOrderModifierItem
                 {
-                    internal KitchenOrderModifierItem([NotNull] IKitchenOrderModifierItem modifierItem, [NotNull] ConvertContext context,
+                    internal KitchenOrderModifierItem([NotNull] Kitchen.IKitchenOrderModifierItem modifierItem, [NotNull] ConvertContext context,
                                                       decimal amount, [NotNull] IProductSize size, bool isCommon) : base(modifierItem, null, context, amount)
                     {
                         IsSeparate = modifierItem.IsSeparate;
