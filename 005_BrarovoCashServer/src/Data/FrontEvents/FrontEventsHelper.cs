@@ -434,7 +434,7 @@ namespace Brarovo.CashServer.Data.FrontEvents
         private static IUserEventBuilder AddCurrentUserName(this IUserEventBuilder eventBuilder)
         {
             string userName = string.Empty;
-            var userSession = ServiceFactory.Instance.Users.ActiveSession;
+            var userSession = ServiceFactory.Instance.CurrentUser.ActiveSession;
             if(userSession != null)
             {
                 userName = userSession.User.Name;

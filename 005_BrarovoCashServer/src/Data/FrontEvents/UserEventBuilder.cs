@@ -42,7 +42,7 @@ namespace Brarovo.CashServer.Data.FrontEvents
         {
             if (!usedAttributeNames.Contains("user"))
             {
-                var currentUserSession = Services.ServiceFactory.Instance.Users.ActiveSession;
+                var currentUserSession = Services.ServiceFactory.Instance.CurrentUser.ActiveSession;
                 if (currentUserSession != null)
                 {
                     SetAttribute("user", (Framework.Data.IRootEntity)currentUserSession.User);

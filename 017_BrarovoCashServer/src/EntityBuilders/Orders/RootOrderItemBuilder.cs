@@ -8,6 +8,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Data.Orders;
+using Brarovo.Framework.Data;
 
 namespace Brarovo.CashServer.EntityBuilders.Orders {
 	/// <summary>

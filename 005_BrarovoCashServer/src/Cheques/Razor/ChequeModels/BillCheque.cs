@@ -6,6 +6,7 @@ using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.CashServer.Services.Data.Orders;
 using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
 using IxteMex.Views.Cheques.Razor.DataModels;
+using BillChequeExtensions = Brarovo.CashServer.Cheques.Razor.DataModels.BillChequeExtensions;
 
 namespace Brarovo.CashServer.Cheques.Razor.ChequeModels
 {
