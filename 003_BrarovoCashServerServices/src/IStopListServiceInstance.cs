@@ -91,7 +91,7 @@ namespace Brarovo.CashServer.Services
         /// <summary>
         /// Изменить количества товара в стоп-листе
         /// </summary>
-        void ChangeProductsAmount(IReadOnlyList<(IProduct Product, IProductSize ProductSize, decimal amount)> productAndAmountDifferences);
+        void ChangeProductsAmount(IReadOnlyList<(IProduct Product, IProductSize ProductSize, decimal AmountDifference)> productAndAmountDifferences);
 
         /// <summary>
         /// Same delta query as on IStopListService; the service only proxies to the instance for

@@ -90,7 +90,7 @@ namespace Brarovo.CashServer.Services
         public abstract void RemoveProductsFromStopList(IReadOnlyList<(IProduct Product, IProductSize ProductSize)> productsWithSizes, bool generateFrontEvents);
         public abstract void SetProductAmount(IProduct product, IProductSize productSize, decimal amount, IUser user, bool generateFrontEvents);
         public abstract void SetProductsAmounts(IReadOnlyList<(IProduct Product, IProductSize ProductSize, decimal amount)> stopListItems, IUser user, bool generateFrontEvents);
-        public abstract void ChangeProductsAmount(IReadOnlyList<(IProduct Product, IProductSize ProductSize, decimal amount)> productAndAmountDifferences);
+        public abstract void ChangeProductsAmount(IReadOnlyList<(IProduct Product, IProductSize ProductSize, decimal AmountDifference)> productAndAmountDifferences);
         public abstract void Dispose();
 
         /// <summary>

@@ -119,7 +119,7 @@ namespace Brarovo.CashServer.Services {
             }
         }
 
-        public override void RemoveProductsFromStopList(IReadOnlyList<(IProduct, IProductSize size)> productsWithSizes, bool generateFrontEvents) {
+        public override void RemoveProductsFromStopList(IReadOnlyList<(IProduct Product, IProductSize ProductSize)> productsWithSizes, bool generateFrontEvents) {
             lock (Sync) {
                 EnsureNotDisposed();
 
@@ -127,11 +127,11 @@ namespace Brarovo.CashServer.Services {
                 var keysToLog = new List<FrontBalancesKey>();
 
                 foreach (var productWithSize in productsWithSizes) {
-                    var key = new FrontBalancesKey(productWithSize.Item1, productWithSize.size);
+                    var key = new FrontBalancesKey(productWithSize.Item1, productWithSize.ProductSize);
                     if (CalculatedStopListItems.Remove(key)) {
                         keysToLog.Add(key);
                         FrontEventsHelper.StopListItemRemoved(key);
-                        removeStopListItemDtos.Add(new RemoveStopListItemDto(productWithSize.Item1, productWithSize.size));
+                        removeStopListItemDtos.Add(new RemoveStopListItemDto(productWithSize.Item1, productWithSize.ProductSize));
                     }
                 }
 
@@ -202,7 +202,7 @@ namespace Brarovo.CashServer.Services {
         /// A difference is added to an existing amount and never creates a new entry. Products not
         /// on the stop list are skipped.
         /// </summary>
-        public override void ChangeProductsAmount(IReadOnlyList<(IProduct, IProductSize size, decimal amountDifference)> productAndAmountDifferences)
+        public override void ChangeProductsAmount(IReadOnlyList<(IProduct Product, IProductSize ProductSize, decimal AmountDifference)> productAndAmountDifferences)
         {
             var productIdAndAmountDifferences = new List<ProductIdAndAmountDifference>();
 
@@ -211,19 +211,19 @@ namespace Brarovo.CashServer.Services {
 
                 foreach (var productAndAmountDifference in productAndAmountDifferences) {
                     // A product with no size only adjusts its size-less entry.
-                    if (productAndAmountDifference.size == null)
+                    if (productAndAmountDifference.ProductSize == null)
                     {
                         var keyWithoutSize = new FrontBalancesKey(productAndAmountDifference.Item1, null);
                         if (CalculatedStopListItems.TryGetValue(keyWithoutSize, out var positionInfoProductWithoutSize))
                         {
                             productIdAndAmountDifferences.Add(new ProductIdAndAmountDifference(productAndAmountDifference));
-                            CalculatedStopListItems[keyWithoutSize] = new StopListItem(positionInfoProductWithoutSize.Amount + productAndAmountDifference.amountDifference,
+                            CalculatedStopListItems[keyWithoutSize] = new StopListItem(positionInfoProductWithoutSize.Amount + productAndAmountDifference.AmountDifference,
                                 positionInfoProductWithoutSize.OperationInfo);
                         }
                         continue;
                     }
                     
-                    var key = new FrontBalancesKey(productAndAmountDifference.Item1, productAndAmountDifference.size);
+                    var key = new FrontBalancesKey(productAndAmountDifference.Item1, productAndAmountDifference.ProductSize);
                     // A sized product adjusts both its own entry and the size-less entry for the
                     // same product, if each exists. The size-less one is reported remotely with a
                     // null size. For example, a difference of -1 on an item stored as 5 for the
@@ -242,16 +242,16 @@ namespace Brarovo.CashServer.Services {
                     {
                         productIdAndAmountDifferences.Add(new ProductIdAndAmountDifference(productAndAmountDifference));
                         CalculatedStopListItems[key] = new StopListItem(
-                            positionInfoProduct.Amount + productAndAmountDifference.amountDifference,
+                            positionInfoProduct.Amount + productAndAmountDifference.AmountDifference,
                             positionInfoProduct.OperationInfo);
                     }
 
                     if (positionInfoProductWithoutSizeGroup != null)
                     {
                         productIdAndAmountDifferences.Add(new ProductIdAndAmountDifference(
-                            (productAndAmountDifference.Item1, null, productAndAmountDifference.amountDifference)));
+                            (productAndAmountDifference.Item1, null, productAndAmountDifference.AmountDifference)));
                         CalculatedStopListItems[keyWithoutSizeGroup] = new StopListItem(
-                            positionInfoProductWithoutSizeGroup.Amount + productAndAmountDifference.amountDifference,
+                            positionInfoProductWithoutSizeGroup.Amount + productAndAmountDifference.AmountDifference,
                             positionInfoProductWithoutSizeGroup.OperationInfo);
                     }
                 }
