@@ -158,7 +158,7 @@ namespace IxteMex.Model
             }
 
             // Only Update events are accepted. Create or remove events for the single setup throw.
-            if (eventType != EntityEventType.Update)
+            if (eventType != EntityEventType.Updated)
             {
                 throw new NotSupportedException(
                     $"Event of type {eventType} is not supported for singleton instance of CafeSetup");

@@ -97,7 +97,7 @@ namespace IxteMex.Model
 			var valueForCheckAll = forEventLog ? CommonUILocalResources.PermissionNameSeparatorForEventLogCheckAll : CommonUILocalResources.PermissionNameSeparatorCheckAll;
 			var valueForCheckAny = forEventLog ? CommonUILocalResources.PermissionNameSeparatorForEventLogCheckAny : CommonUILocalResources.PermissionNameSeparatorCheckAny;
 			return string.Join(
-				CheckMode == PermissionsCheckMode.CheckAll
+				CheckMode == PermissionsCheckMode.All
 					? valueForCheckAll
 					: valueForCheckAny,
 				Permissions.Select(perm => perm.GetLocalName()).ToArray());

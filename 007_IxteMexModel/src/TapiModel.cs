@@ -56,7 +56,7 @@ namespace IxteMex.Model
 
 			// Only ringing calls pass; when SourceCall changes state, the filter collection
 			// rechecks the item because it watches SourceCallProperty.
-			return call.SourceCall.CallState == IncomingCallState.Ringing;
+			return call.SourceCall.CallState == IncomingCallState.Offering;
 		}
 
 		private void CurrentVisibleCallsOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs notifyCollectionChangedEventArgs)

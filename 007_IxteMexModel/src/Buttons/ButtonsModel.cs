@@ -33,7 +33,7 @@ namespace IxteMex.Model.Buttons
 		/// <summary>
 		/// Closing the dialog counts as a cancel.
 		/// </summary>
-		public override DialogResult CloseButtonResult => DialogResult.CANCEL;
+		public override DialogResult CloseButtonResult => DialogResult.Cancel;
 
 		#endregion
 

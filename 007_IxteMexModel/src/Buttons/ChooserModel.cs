@@ -52,7 +52,7 @@ namespace IxteMex.Model.Buttons
 		/// <summary>
 		/// Closing without a choice gives UNDEFINED rather than a cancel result.
 		/// </summary>
-		public override DialogResult CloseButtonResult => DialogResult.UNDEFINED;
+		public override DialogResult CloseButtonResult => DialogResult.None;
 
 		#endregion
 

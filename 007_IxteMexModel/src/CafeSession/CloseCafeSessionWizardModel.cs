@@ -54,8 +54,8 @@ namespace IxteMex.Model.CafeSession
 
             // Both numpads allow sums from 0 up to the shared pay in/out maximum, and they start
             // at 0.
-            RecalculateNumpadState = AddDisposable(ModelFactory.GetMoneyValueInput(CurrencyHelper.MaxPayInOutSum, 0, 0));
-            PayOutNumpadState = AddDisposable(ModelFactory.GetMoneyValueInput(CurrencyHelper.MaxPayInOutSum, 0, 0));
+            RecalculateNumpadState = AddDisposable(ModelFactory.GetMoneyValueInput(CurrencyHelper.MaxPayInOutSum, 0, 0, false));
+            PayOutNumpadState = AddDisposable(ModelFactory.GetMoneyValueInput(CurrencyHelper.MaxPayInOutSum, 0, 0, false));
 
             // The list is materialised once so that the several passes below all see the same
             // snapshot.

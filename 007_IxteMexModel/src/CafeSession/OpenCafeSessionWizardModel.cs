@@ -63,7 +63,7 @@ namespace IxteMex.Model.CafeSession
             StartBookCash = cashRegister.GetStartBookCash();
             // The pay-in limit comes from the configured opening pay-in type, and the numpad
             // starts at 0.
-            PayInNumpadState = AddDisposable(ModelFactory.GetMoneyValueInput(GetPayInMaxLimit(cafeSessionSettings), 0, 0));
+            PayInNumpadState = AddDisposable(ModelFactory.GetMoneyValueInput(GetPayInMaxLimit(cafeSessionSettings), 0, 0, false));
         }
 
         public IMoneyValueInputModel PayInNumpadState { get; }

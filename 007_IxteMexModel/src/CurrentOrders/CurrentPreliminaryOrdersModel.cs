@@ -77,7 +77,7 @@ namespace IxteMex.Model.CurrentOrders
         private void OnPreliminaryOrderChanged(IPreliminaryOrder preliminaryOrder, EntityEventType eventType)
         {
             var preliminaryOrderModel = preliminaryOrdersInternal.TryGetById(preliminaryOrder.Id);
-            if (eventType == EntityEventType.Remove || preliminaryOrder.Deleted)
+            if (eventType == EntityEventType.Removed || preliminaryOrder.Deleted)
             {
                 if (preliminaryOrderModel != null)
                     preliminaryOrdersInternal.Remove(preliminaryOrderModel);

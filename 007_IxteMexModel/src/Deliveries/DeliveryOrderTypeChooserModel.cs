@@ -66,7 +66,7 @@ namespace IxteMex.Model.Deliveries
             }
 
             // The predicate sends each type to exactly one list, so no item model is built twice.
-            availableOrderTypes.Split(t => t.OrderServiceType == OrderServiceTypes.Courier,
+            availableOrderTypes.Split(t => t.OrderServiceType == OrderServiceTypes.DeliveryByCourier,
                 out var courierOrderTypes, out var selfServiceOrderTypes);
 
             // An item starts selected only if its order type is among the preselected ones.

@@ -62,7 +62,7 @@ namespace IxteMex.Model.Kitchen
 
         public KitchenProductSortMode ProductSortMode
         {
-            get { return KitchenProductSortMode.None; }
+            get { return KitchenProductSortMode.Default; }
         }
 
         public TimeSpan TimeLeft

@@ -13,7 +13,7 @@ namespace IxteMex.Model.Orders
     /// </summary>
     internal class OrderInfoSimpleItem : ModelBase<OrderInfoSimpleItem>, IOrderInfoSimpleItem
 	{
-		private static readonly DependencyPropertyKey StatePropertyKey = RegisterReadOnly((Expression<Func<OrderInfoSimpleItem, OrderProductState>>)(o => o.State), OrderProductState.None);
+		private static readonly DependencyPropertyKey StatePropertyKey = RegisterReadOnly((Expression<Func<OrderInfoSimpleItem, OrderProductState>>)(o => o.State), OrderProductState.Added);
 		public static readonly DependencyProperty StateProperty = StatePropertyKey.DependencyProperty;
 		private static readonly DependencyPropertyKey NamePropertyKey = RegisterReadOnly((Expression<Func<OrderInfoSimpleItem, string>>)(o => o.Name));
 		public static readonly DependencyProperty NameProperty = NamePropertyKey.DependencyProperty;

@@ -53,7 +53,7 @@ namespace IxteMex.Model.PreliminaryOrders
         FrontEntityChanged<IPreliminaryOrder>.Observable
           .Where(args => args.Entity.Id == orderId)
           .Select(
-            args => (args.EventType == EntityEventType.Deleted || args.Entity.Deleted) ? null : args.Entity)
+            args => (args.EventType == EntityEventType.Removed || args.Entity.Deleted) ? null : args.Entity)
           .SkipAfter(obj => obj == null)
           .ObserveOn(UiDispatcher.DispatcherScheduler);
 

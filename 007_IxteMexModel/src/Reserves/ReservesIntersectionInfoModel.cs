@@ -50,7 +50,7 @@ namespace IxteMex.Model.Reserves
 			}
 
 			number = reserve.Number;
-			type = reserve.IsBanquet ? ReserveType.Banquet : ReserveType.Common;
+			type = reserve.IsBanquet ? ReserveType.Banquet : ReserveType.Reserve;
 			begin = reserve.DateTime;
 			// End is derived as start plus length, e.g. a 19:00 booking lasting 2:30 ends at
 			// 21:30.
