@@ -157,9 +157,9 @@ namespace IxteMex.Model
             writeoffTypes = new List<WriteoffTypeInfo>();
             // WriteoffType is a flag set, so the selected reason may allow several methods at
             // once. Each flag that is set adds one entry.
-            if (removalTypeChooseModel.SelectedOption.WriteoffType.HasFlag(WriteoffType.BraratroCafe))
+            if (removalTypeChooseModel.SelectedOption.WriteoffType.HasFlag(WriteoffType.Cafe))
             {
-                writeoffTypes.Add(new WriteoffTypeInfo(OrderScreenLocalResources.CafeDeletionMethod, WriteoffType.BraratroCafe));
+                writeoffTypes.Add(new WriteoffTypeInfo(OrderScreenLocalResources.CafeDeletionMethod, WriteoffType.Cafe));
             }
             if (removalTypeChooseModel.SelectedOption.WriteoffType.HasFlag(WriteoffType.Waiter))
             {
@@ -281,7 +281,7 @@ namespace IxteMex.Model
                 FirstRow = string.Empty;
                 SecondRow = OrderScreenLocalResources.SelectDeletionMethodWindowText;
             }
-            else if (SelectedWriteoffType.WriteoffType == WriteoffType.BraratroCafe)
+            else if (SelectedWriteoffType.WriteoffType == WriteoffType.Cafe)
             {
                 FirstRow = string.Empty;
                 SecondRow = OrderScreenLocalResources.CafeDeletionMethodWindowText;

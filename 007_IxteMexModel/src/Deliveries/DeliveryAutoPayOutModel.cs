@@ -9,6 +9,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.Data;
+using DeliveryStatus = Brarovo.Data.DeliveryStatus;
 using Brarovo.Framework.Common.ObjectPaths;
 using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.MvcFramework;

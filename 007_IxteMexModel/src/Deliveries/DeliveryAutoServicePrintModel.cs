@@ -70,7 +70,7 @@ namespace IxteMex.Model.Deliveries
                         .SingleOrDefault();
                     // Only a courier still on the way with his previous delivery delays cooking;
                     // otherwise cooking may start.
-                    if (delivery != null && delivery.Status == Brarovo.CashServer.Services.Data.DeliveryStatus.ON_WAY)
+                    if (delivery != null && delivery.Status == Brarovo.CashServer.Services.Data.DeliveryStatus.OnWay)
                     {
                         var estimatedServicePrintTime = deliveryInfoModel.BaseOrder.GetEstimatedCookingCompletedTime(false);
                         // Without an estimated cooking completion time the comparison is

@@ -43,17 +43,17 @@ namespace IxteMex.Model.Egais
             if (invoice == null)
                 throw new ArgumentNullException(nameof(invoice));
             if (markConfirm == null)
-                return EgaisInvoiceItemsConfirmStatus.NotConfirmed;
+                return EgaisInvoiceItemsConfirmStatus.New;
             var invoiceItems = invoice.Items.Cast<EgaisIncomingInvoiceItem>().ToList();
             var confirmItems = markConfirm.Items.Cast<EgaisMarkConfirmItem>().ToList();
             // This is an inner join, so items present on only one side are ignored, and an empty
-            // confirm list yields Correct; duplicate Num values are compared pairwise.
+            // confirm list yields Confirmed; duplicate Num values are compared pairwise.
             bool hasProblem = invoiceItems.Join(confirmItems, invoiceItem => invoiceItem.Num, confirmItem => confirmItem.Num,
                 (invoiceItem, confirmItem) => new { invoiceItem, confirmItem }
             ).Any(x => x.confirmItem.ActualAmount != x.invoiceItem.Amount);
             if (hasProblem)
-                return EgaisInvoiceItemsConfirmStatus.Problem;
-            return EgaisInvoiceItemsConfirmStatus.Correct;
+                return EgaisInvoiceItemsConfirmStatus.ConfirmedWithChanges;
+            return EgaisInvoiceItemsConfirmStatus.Confirmed;
         }
 
         public Guid Id { get; }

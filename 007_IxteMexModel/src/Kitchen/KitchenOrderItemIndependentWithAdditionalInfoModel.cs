@@ -42,7 +42,7 @@ namespace IxteMex.Model.Kitchen
 
         private void UpdateWaiterNameSettings() =>
             ShowWaiterNameInOrder = Services.Config.KitchenSettings.OrderDataFilter
-                .HasFlag(KitchenOrderDataFilter.ShowOrderWaiter);
+                .HasFlag(KitchenOrderDataFilter.WaiterName);
 
         private IObservable<KitchenSettingsChangesInfo> SubscribeToFilterChanges() =>
             Services.Config.KitchenSettings.SettingsChanged;

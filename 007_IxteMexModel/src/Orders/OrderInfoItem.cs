@@ -20,7 +20,7 @@ namespace IxteMex.Model.Orders
 		/// The change callback both refreshes the cached state and reports the change, so every
 		/// state write must go through StatePropertyKey.
 		/// </summary>
-		private static readonly DependencyPropertyKey StatePropertyKey = RegisterReadOnly((Expression<Func<OrderInfoItem, OrderProductState>>)(o => o.State), OrderProductState.None, StateChanged_UpdateCache);
+		private static readonly DependencyPropertyKey StatePropertyKey = RegisterReadOnly((Expression<Func<OrderInfoItem, OrderProductState>>)(o => o.State), OrderProductState.Added, StateChanged_UpdateCache);
 		public static readonly DependencyProperty StateProperty = StatePropertyKey.DependencyProperty;
 		private static readonly DependencyPropertyKey CookingStartTimePropertyKey = RegisterReadOnly((Expression<Func<OrderInfoItem, DateTime?>>)(o => o.CookingStartTime));
 		public static readonly DependencyProperty CookingStartTimeProperty = CookingStartTimePropertyKey.DependencyProperty;
@@ -97,9 +97,9 @@ namespace IxteMex.Model.Orders
 
 	    private void OnStateChanged(DpChangedEventArgs<OrderProductState> e)
         {
-            // Once an item leaves None it may never go back. The exception comes after the cache
+            // Once an item leaves Added it may never go back. The exception comes after the cache
             // is updated, so the caller sees a failure while the new value is already stored.
-            if (e.OldValue != OrderProductState.None && e.NewValue == OrderProductState.None)
+            if (e.OldValue != OrderProductState.Added && e.NewValue == OrderProductState.Added)
             {
                 throw new InvalidOperationException();
             }

@@ -109,7 +109,7 @@ namespace IxteMex.Model.PersonalInformation
         SetCashData(rows, allTransactions, programDescription, totals);
       }
 
-      ServerDataLoadingState = ServerDataLoadingState.Loaded;
+      ServerDataLoadingState = ServerDataLoadingState.DataLoaded;
       IsAnnouncementsVisible = Announcements.Count > 0;
     }
 
@@ -198,13 +198,13 @@ namespace IxteMex.Model.PersonalInformation
 
     public void SetDataLoadingState()
     {
-      ServerDataLoadingState = ServerDataLoadingState.Loading;
+      ServerDataLoadingState = ServerDataLoadingState.DataLoading;
       IsAnnouncementsVisible = false;
     }
 
     public void SetDataLoadErrorState()
     {
-      ServerDataLoadingState = ServerDataLoadingState.Error;
+      ServerDataLoadingState = ServerDataLoadingState.DataLoadError;
       IsAnnouncementsVisible = false;
     }
 

@@ -141,7 +141,7 @@ namespace IxteMex.Model.PreliminaryOrders
             // A change event may be a delete event or an update that sets Deleted; both remove the
             // entry, and removing an unknown Id is a no-op.
             var numberModel = preliminaryOrdersInternal.TryGetById(preliminaryOrder.Id);
-            if (eventType == EntityEventType.Deleted || preliminaryOrder.Deleted)
+            if (eventType == EntityEventType.Removed || preliminaryOrder.Deleted)
             {
                 if (numberModel != null)
                 {

@@ -240,7 +240,7 @@ namespace IxteMex.Model.Prepay
 			       !prepay.SelectedItem.IsExternal &&
 			       prepay.SelectedItem.TypeAndCurrency.PaymentType.PaymentProcessingType !=
 			       PaymentProcessingType.EXTERNAL &&
-			       prepay.SelectedItem.Status == PaymentItemStatus.NEW &&
+			       prepay.SelectedItem.Status == PaymentItemStatus.New &&
 			       prepay.SelectedItem.CashRegister == null;
 		}
 
@@ -254,8 +254,8 @@ namespace IxteMex.Model.Prepay
 				return true;
 			switch (prepay.SelectedItem.Status)
 			{
-				case PaymentItemStatus.NEW:
-				case PaymentItemStatus.PROCESSED:
+				case PaymentItemStatus.New:
+				case PaymentItemStatus.Processed:
 					return true;
 				default:
 					return false;
@@ -274,7 +274,7 @@ namespace IxteMex.Model.Prepay
 				return false;
 			if (!prepay.SelectedItem.IsProcessedExternally)
 				return false;
-			if (prepay.SelectedItem.Status != PaymentItemStatus.NEW)
+			if (prepay.SelectedItem.Status != PaymentItemStatus.New)
 				return false;
 			if (prepay.SelectedItem.TypeAndCurrency.PaymentType.PaymentProcessingType ==
 			    PaymentProcessingType.EXTERNAL)

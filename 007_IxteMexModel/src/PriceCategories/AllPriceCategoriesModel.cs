@@ -35,10 +35,10 @@ namespace IxteMex.Model.PriceCategories {
 			}
 
 			switch (entityEventType) {
-				case EntityEventType.Insert:
+				case EntityEventType.Created:
 					PriceCategoryCreated(clientPriceCategory);
 					break;
-				case EntityEventType.Update:
+				case EntityEventType.Updated:
 					PriceCategoryUpdated(clientPriceCategory);
 					break;
 				default:

@@ -52,7 +52,7 @@ namespace IxteMex.Model.ProductAssemblyChart {
 				// Piece units report the assembled amount itself. Calculated weight sums the
 				// items' net output. Otherwise it is unit weight times amount, e.g. 0.25 × 4 =
 				// 1.0.
-				if (measuringUnit.Kind == MeasuringUnitKind.UnitPiece) {
+				if (measuringUnit.Kind == MeasuringUnitKind.Piece) {
 					OutputWeight = assemblyChart.AssembledAmount;
 				} else if (currentProduct.IsCalculatedUnitWeight) {
 					// Items has already been built above, so the sum can use it here.

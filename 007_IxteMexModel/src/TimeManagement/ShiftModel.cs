@@ -11,6 +11,7 @@ namespace IxteMex.Model.TimeManagement {
   using Brarovo.Framework.Data;
   using Common.Ui.MvcFramework;
   using Brarovo.Data;
+  using DateInterval = Brarovo.CashServer.Services.Core.DateInterval;
 
   /// <summary>
   /// One scheduled shift with its computed schedule violations; instances are ordered by begin,

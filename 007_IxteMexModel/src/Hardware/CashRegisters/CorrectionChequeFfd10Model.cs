@@ -83,9 +83,9 @@ namespace IxteMex.Model.Hardware.CashRegisters
             // enum properties are registered without a default and take their type's default
             // value.
             TypeProperty =
-                Register<CorrectionReason>(o => o.Type, Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.OwnDesire);
+                Register<CorrectionReason>(o => o.Type, Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason.OwnInitiative);
             OperationProperty =
-                Register<FfdDocumentType>(o => o.Operation, FfdDocumentType.Receipt);
+                Register<FfdDocumentType>(o => o.Operation, FfdDocumentType.Sale);
             DocumentDateProperty = Register<DateTime>(o => o.DocumentDate);
             TaxRateProperty =
                 Register<CorrectionChequeTaxRate>(o => o.TaxRate);
