@@ -111,7 +111,7 @@ namespace IxteMex.Model
         /// </summary>
         private void OnStateChanged([NotNull] DpChangedEventArgs<OrderProductState> args)
         {
-            if (args.OldValue == OrderProductState.NoProcessed)
+            if (args.OldValue == OrderProductState.Added)
             {
                 OnFirstTimePrinted();
             }

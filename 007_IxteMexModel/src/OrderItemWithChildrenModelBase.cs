@@ -42,7 +42,7 @@ namespace IxteMex.Model
         public static readonly DependencyProperty FractionalAmountPartProperty = FractionalAmountPartPropertyKey.DependencyProperty;
 
         internal static readonly DependencyPropertyKey StatePropertyKey =
-            DependencyPropertyHelper<OrderItemWithChildrenModelBase>.RegisterReadOnly(o => o.State, OrderProductState.NotPrinted, StateChanged_UpdateCache);
+            DependencyPropertyHelper<OrderItemWithChildrenModelBase>.RegisterReadOnly(o => o.State, OrderProductState.Added, StateChanged_UpdateCache);
         public static readonly DependencyProperty StateProperty = StatePropertyKey.DependencyProperty;
 
         private static readonly DependencyPropertyKey AmountPropertyKey = DependencyPropertyHelper<OrderItemWithChildrenModelBase>.RegisterReadOnly(o => o.Amount, 0M);
@@ -176,7 +176,7 @@ namespace IxteMex.Model
 
         public bool IsPrinted
         {
-            get { return State != OrderProductState.NotPrinted; }
+            get { return State != OrderProductState.Added; }
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace IxteMex.Model
         /// </summary>
         internal static readonly DependencyPropertyKey StatePropertyKey
             = DependencyPropertyHelper<OrderItemZeroAmountModifierModelBase>.RegisterReadOnly(
-                m => m.State, OrderProductState.None);
+                m => m.State, OrderProductState.Added);
 
         public static readonly DependencyProperty StateProperty = StatePropertyKey.DependencyProperty;
 
@@ -89,7 +89,7 @@ namespace IxteMex.Model
                 int defaultAmount = GetDefaultAmount();
                 return ModifiersHelper.CalculateModifierAmountString(
                     decimal.Zero, defaultAmount, ChoiceBinding.HideIfDefaultAmount,
-                isPackage: false, ChoiceBinding.AmountIndependentOfParentAmount);
+                isPaid: false, ChoiceBinding.AmountIndependentOfParentAmount);
             }
         }
 

@@ -125,9 +125,9 @@ namespace IxteMex.Model.CafeSession {
 
             var deliveriesForFilter = new ObservableCollection<IOrderDeliveryCloseInfoModel>(deliveriesActual.OrderBy(d => d.Delivery.Number));
 
-            hasUrgentPaidDeliveries = deliveriesForFilter.Any(d => d.Status == OrderDeliveryCloseInfoStatus.URGENT_PAID);
-            hasUrgentPrepaidDeliveries = deliveriesForFilter.Any(d => d.Status == OrderDeliveryCloseInfoStatus.URGENT_PREPAID);
-            hasOutdatedDeliveries = deliveriesForFilter.Any(d => d.Status == OrderDeliveryCloseInfoStatus.OUTDATED);
+            hasUrgentPaidDeliveries = deliveriesForFilter.Any(d => d.Status == OrderDeliveryCloseInfoStatus.Paid);
+            hasUrgentPrepaidDeliveries = deliveriesForFilter.Any(d => d.Status == OrderDeliveryCloseInfoStatus.Prepaid);
+            hasOutdatedDeliveries = deliveriesForFilter.Any(d => d.Status == OrderDeliveryCloseInfoStatus.Outdated);
 
             // problemDeliveriesFilterInfo stays null when no delivery qualifies, and
             // HasUnclosedDeliveries reports false in that case.
@@ -135,7 +135,7 @@ namespace IxteMex.Model.CafeSession {
             {
                 if (hasUrgentPaidDeliveries)
                 {
-                    var deliveries = deliveriesForFilter.Where(d => d.Status == OrderDeliveryCloseInfoStatus.URGENT_PAID).ToList();
+                    var deliveries = deliveriesForFilter.Where(d => d.Status == OrderDeliveryCloseInfoStatus.Paid).ToList();
                     // When urgent paid deliveries exist, the filter covers only them. The range
                     // runs from their earliest to their latest delivery time, together with the
                     // distinct statuses among them. The list is not empty here, because
@@ -144,7 +144,7 @@ namespace IxteMex.Model.CafeSession {
                 }
                 else if (hasUrgentPrepaidDeliveries)
                 {
-                    var deliveries = deliveriesForFilter.Where(d => d.Status == OrderDeliveryCloseInfoStatus.URGENT_PREPAID).ToList();
+                    var deliveries = deliveriesForFilter.Where(d => d.Status == OrderDeliveryCloseInfoStatus.Prepaid).ToList();
                     // Urgent prepaid deliveries are used only when there are no urgent paid ones;
                     // paid takes priority over prepaid.
                     problemDeliveriesFilterInfo = new ProblemDeliveriesFilterInfo(deliveries.Max(d => d.Delivery.DateTime), deliveries.Min(d => d.Delivery.DateTime), deliveries.Select(d => d.Delivery.DeliveryOrderStatus).Distinct().ToList());

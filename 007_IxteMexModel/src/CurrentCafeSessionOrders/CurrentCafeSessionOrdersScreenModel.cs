@@ -93,11 +93,11 @@ namespace IxteMex.Model.CurrentCafeSessionOrders
             var orderModel = orderModels.TryGetById(order.Id);
             // A delete event or a Deleted status drops an existing row; the row is not updated
             // first.
-            if (orderModel != null && (eventType == EntityEventType.Delete || order.Status == OrderStatus.Deleted))
+            if (orderModel != null && (eventType == EntityEventType.Removed || order.Status == OrderStatus.DELETED))
                 orderModels.Remove(orderModel);
             // A still-visible order updates its row or gets a new one. An order that is no longer
             // visible but not deleted keeps its row.
-            if (eventType != EntityEventType.Delete && order.Status != OrderStatus.Deleted && ShowOrder(order))
+            if (eventType != EntityEventType.Removed && order.Status != OrderStatus.DELETED && ShowOrder(order))
             {
                 if (orderModel == null)
                     orderModels.Add(new CurrentCafeSessionOrderModel(order));
@@ -110,12 +110,12 @@ namespace IxteMex.Model.CurrentCafeSessionOrders
         {
             bool show = true;
             // A null order or one in Deleted status is never shown, whatever the permissions.
-            if (order == null || order.Status == OrderStatus.Deleted)
+            if (order == null || order.Status == OrderStatus.DELETED)
                 return false;
             show &= CheckPermissions(order);
             // An order with no session is shown only while New or Bill; with a session it passes
             // this check.
-            show &= (order.SessionId != Guid.Empty || (order.SessionId == Guid.Empty && (order.Status == OrderStatus.New || order.Status == OrderStatus.Bill)));
+            show &= (order.SessionId != Guid.Empty || (order.SessionId == Guid.Empty && (order.Status == OrderStatus.NEW || order.Status == OrderStatus.BILL)));
             return show;
         }
 

@@ -9,7 +9,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.Data;
-using DeliveryStatus = Brarovo.Data.DeliveryStatus;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using Brarovo.Framework.Common.ObjectPaths;
 using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.MvcFramework;
@@ -61,7 +61,7 @@ namespace IxteMex.Model.Deliveries
             if (!Services.Config.Group.Current.PointsOfSale.Any()) return false;
             if (!Services.Config.CafeSetup.Instance.WaiterDebtSettings.IsCourierDebtAllowed) return false;
             if (deliveryInfoModel.IsSelfService) return false;
-            if (deliveryInfoModel.BaseOrder.Delivery.Status != DeliveryStatus.ON_WAY) return false;
+            if (deliveryInfoModel.BaseOrder.Delivery.Status != DeliveryStatus.OnWay) return false;
             if (deliveryInfoModel.Courier.IsExternalCourier) return false;
             // A nonzero debt means the cash was already handed out, so the delivery leaves this
             // list.
@@ -79,7 +79,7 @@ namespace IxteMex.Model.Deliveries
             if(!Services.Config.Group.Current.PointsOfSale.Any()) return false;
             if (!Services.Config.CafeSetup.Instance.WaiterDebtSettings.IsCourierDebtAllowed) return false;
             if(deliveryInfoModel.IsSelfService) return false;
-            if(deliveryInfoModel.BaseOrder.Delivery.Status != DeliveryStatus.DELIVERED) return false;
+            if(deliveryInfoModel.BaseOrder.Delivery.Status != DeliveryStatus.Delivered) return false;
             if(deliveryInfoModel.Courier.IsExternalCourier) return false;
             if(deliveryInfoModel.CourierDebtSum == decimal.Zero) return false;
             return true;

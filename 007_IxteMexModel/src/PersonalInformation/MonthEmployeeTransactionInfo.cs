@@ -49,16 +49,16 @@ namespace IxteMex.Model.PersonalInformation
 
             // Each kind of sum appears in DetailSums only when non-zero, so consumers must treat a
             // missing key as zero.
-            AddNotZeroSum(DetailSumType.Incentive, totals.IncentiveSum.GetValueOrFakeDefault());
-            AddNotZeroSum(DetailSumType.Salary, totals.SchedulePayments.GetValueOrFakeDefault());
-            AddNotZeroSum(DetailSumType.Penalty, totals.PenaltySum.GetValueOrFakeDefault());
-            AddNotZeroSum(DetailSumType.Bonus, totals.BonusesSum.GetValueOrFakeDefault());
-            AddNotZeroSum(DetailSumType.Deduction, totals.DeductionSum.GetValueOrFakeDefault());
-            AddNotZeroSum(DetailSumType.Addiction, totals.AddictionsSum.GetValueOrFakeDefault());
-            AddNotZeroSum(DetailSumType.Cash, totals.CashSum.GetValueOrFakeDefault());
+            AddNotZeroSum(DetailSumType.IncentiveSum, totals.IncentiveSum.GetValueOrFakeDefault());
+            AddNotZeroSum(DetailSumType.HourlyPaySum, totals.SchedulePayments.GetValueOrFakeDefault());
+            AddNotZeroSum(DetailSumType.PenaltySum, totals.PenaltySum.GetValueOrFakeDefault());
+            AddNotZeroSum(DetailSumType.BonusSum, totals.BonusesSum.GetValueOrFakeDefault());
+            AddNotZeroSum(DetailSumType.DeductionsSum, totals.DeductionSum.GetValueOrFakeDefault());
+            AddNotZeroSum(DetailSumType.AddictionsSum, totals.AddictionsSum.GetValueOrFakeDefault());
+            AddNotZeroSum(DetailSumType.CashSum, totals.CashSum.GetValueOrFakeDefault());
             // Total comes from TotalSum, passed in from the constructor, not from adding the sums
             // above.
-            AddNotZeroSum(DetailSumType.Total, totalSales);
+            AddNotZeroSum(DetailSumType.PersonalTotalSum, totalSales);
         }
 
         private void AddNotZeroSum(DetailSumType description, decimal sumToAdd)

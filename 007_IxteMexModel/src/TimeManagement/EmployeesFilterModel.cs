@@ -19,21 +19,21 @@ namespace IxteMex.Model.TimeManagement
 		/// </summary>
 		public static readonly DependencyProperty ShiftsCriterionProperty = 
 			DependencyPropertyHelper<EmployeesFilterModel>.Register<EmployeeShiftsFilterCriterion>(
-				o => o.ShiftsCriterion, EmployeeShiftsFilterCriterion.Ignore, ShiftsCriterionChanged_UpdateCache);
+				o => o.ShiftsCriterion, EmployeeShiftsFilterCriterion.All, ShiftsCriterionChanged_UpdateCache);
 
 		/// <summary>
 		/// Фильтр по посещениям
 		/// </summary>
 		public static readonly DependencyProperty AttendancesCriterionProperty = 
 			DependencyPropertyHelper<EmployeesFilterModel>.Register<EmployeeAttendancesFilterCriterion>(
-				o => o.AttendancesCriterion, EmployeeAttendancesFilterCriterion.Ignore, AttendancesCriterionChanged_UpdateCache);
+				o => o.AttendancesCriterion, EmployeeAttendancesFilterCriterion.All, AttendancesCriterionChanged_UpdateCache);
 
 		/// <summary>
 		/// Фильтр по текущему подразделению
 		/// </summary>
 		public static readonly DependencyProperty DepartmentCriterionProperty = 
 			DependencyPropertyHelper<EmployeesFilterModel>.Register<EmployeeDepartmentFilterCriterion>(
-				o => o.DepartmentCriterion, EmployeeDepartmentFilterCriterion.IgnoreOtherDepartment,
+				o => o.DepartmentCriterion, EmployeeDepartmentFilterCriterion.CurrentDepartment,
 				DepartmentCriterionChanged_UpdateCache);
 
 		#endregion
@@ -82,21 +82,21 @@ namespace IxteMex.Model.TimeManagement
 			}
 
 			// Фильтр по графику
-			if (ShiftsCriterion == EmployeeShiftsFilterCriterion.OnlyWithShifts &&
+			if (ShiftsCriterion == EmployeeShiftsFilterCriterion.WithShifts &&
 			    employee.Schedule.Count == 0)
 			{
 				return false;
 			}
 			
 			// Фильтр по посещениям
-			if (AttendancesCriterion == EmployeeAttendancesFilterCriterion.OnlyWithAttendances &&
+			if (AttendancesCriterion == EmployeeAttendancesFilterCriterion.WithAttendances &&
 			    !employee.HaveVisibleAttendances)
 			{
 				return false;
 			}
 
 			// Фильтр по текущему подразделению
-			if (DepartmentCriterion == EmployeeDepartmentFilterCriterion.IgnoreOtherDepartment
+			if (DepartmentCriterion == EmployeeDepartmentFilterCriterion.CurrentDepartment
 			    && !employee.FromCurrentDepartment)
 			{
 				return false;
