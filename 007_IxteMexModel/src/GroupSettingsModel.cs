@@ -18,7 +18,7 @@ namespace IxteMex.Model
     internal sealed class GroupSettingsModel : DisposableModelBase<GroupSettingsModel>, IGroupSettingsModel
     {
         internal static readonly DependencyPropertyKey RoutinePropertyKey =
-            RegisterReadOnly(o => o.Routine, CashServerRoutine.Restaurant);
+            RegisterReadOnly(o => o.Routine, CashServerRoutine.TableService);
         /// <summary>
         /// Режим работы технологической точки
         /// </summary>

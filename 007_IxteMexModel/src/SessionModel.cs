@@ -321,7 +321,7 @@ namespace IxteMex.Model
 			return
 				!Services.LocalDevices.LocalTerminal.IsKdsTerminal &&
 				model.IsPersonalSessionOpened &&
-				ModelFactory.GroupSettings.Routine == CashServerRoutine.Cashier &&
+				ModelFactory.GroupSettings.Routine == CashServerRoutine.FastFood &&
 				HasAnyPermission(model, OpenOrdersScreenSet);
 		}
 
@@ -331,7 +331,7 @@ namespace IxteMex.Model
 			return
 				!Services.LocalDevices.LocalTerminal.IsKdsTerminal &&
 				model.IsPersonalSessionOpened &&
-				ModelFactory.GroupSettings.Routine == CashServerRoutine.Waiter &&
+				ModelFactory.GroupSettings.Routine == CashServerRoutine.TableService &&
 				HasPermission(model, Permission.CAN_HAVE_ORDERS);
 		}
 
@@ -345,7 +345,7 @@ namespace IxteMex.Model
 
 			// In waiter routine only CAN_HAVE_ORDERS counts; any other routine uses the orders
 			// screen set.
-			Permission[] permissions = ModelFactory.GroupSettings.Routine == CashServerRoutine.Waiter ? new[] { Permission.CAN_HAVE_ORDERS } : OpenOrdersScreenSet;
+			Permission[] permissions = ModelFactory.GroupSettings.Routine == CashServerRoutine.TableService ? new[] { Permission.CAN_HAVE_ORDERS } : OpenOrdersScreenSet;
 			return HasAnyPermission(model, permissions);
 		}
 

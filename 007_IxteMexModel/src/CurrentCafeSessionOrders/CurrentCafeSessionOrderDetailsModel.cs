@@ -51,7 +51,7 @@ namespace IxteMex.Model.CurrentCafeSessionOrders
 			}
 
 			GuestsAmount = order.InitialGuestsAmount.ToString();
-			IsTableService = ModelFactoryBase.Instance.GroupSettings.Routine == CashServerRoutine.Hotel;
+			IsTableService = ModelFactoryBase.Instance.GroupSettings.Routine == CashServerRoutine.TableService;
 			Type = order.OrderType?.Name ?? OrderScreenLocalResources.UnspecifiedOrderTypeLabel;
 
 			// An order with an empty session id is shown under the current shift number. Otherwise

@@ -57,7 +57,7 @@ namespace IxteMex.Model.CurrentCafeSessionOrders
                 .ToList();
             // The order shows its least advanced item state, taking Min over the enum values; an
             // order with no live items counts as Completed.
-            ProductState = productStates.Any() ? productStates.Min() : OrderProductState.Completed;
+            ProductState = productStates.Any() ? productStates.Min() : OrderProductState.CookingCompleted;
         }
 
         public int Number

@@ -122,7 +122,7 @@ namespace IxteMex.Model.CurrentOrders
         .AddProperty(o => o.ExternalNumber, PropertySearchMode.CleanFuzzy);
       // Routine is checked only on the first build. Table, section and card-track search exist
       // only when the first instance ran in restaurant mode.
-      if (Routine == CashServerRoutine.Restaurant)
+      if (Routine == CashServerRoutine.TableService)
       {
         searchAlgorithm
           .AddProperty(o => o.TableNumber, PropertySearchMode.BeginningWithYield)

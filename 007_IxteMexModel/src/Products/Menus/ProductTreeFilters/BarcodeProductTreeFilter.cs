@@ -59,7 +59,7 @@ namespace IxteMex.Model.Products.Menus.ProductTreeFilters
 			if (product.CookingPlaceType == null)
 				return false;
 
-			return ServiceFactory.Instance.Products.IsIncludedInSectionMenu(product.BaseProduct, section.RestaurantSection, section.RestaurantSection.DefaultPriceCategory);
+			return ServiceFactory.Instance.Products.IsIncludedInSectionMenu(product.BaseProduct, section.RestaurantSection, section.RestaurantSection.DefaultPriceCategory, null, null);
 		}
 
 		#endregion

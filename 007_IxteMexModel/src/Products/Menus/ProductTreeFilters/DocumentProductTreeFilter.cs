@@ -51,7 +51,7 @@ namespace IxteMex.Model.Products.Menus.ProductTreeFilters
 				if (product.CookingPlaceType == null)
 					return false;
 
-				if (!ServiceFactory.Instance.Products.IsIncludedInSectionMenu(product.BaseProduct, documentEdit.Document.Section.RestaurantSection, documentEdit.Document.Section.RestaurantSection.DefaultPriceCategory))
+				if (!ServiceFactory.Instance.Products.IsIncludedInSectionMenu(product.BaseProduct, documentEdit.Document.Section.RestaurantSection, documentEdit.Document.Section.RestaurantSection.DefaultPriceCategory, null, null))
 					return false;
 			}
 

@@ -68,7 +68,7 @@ namespace IxteMex.Model.Products.Menus.ProductTreeFilters
                 .IsIncludedInSectionMenu(
                     product.BaseProduct, 
                     model.Section.RestaurantSection, 
-                    model.Section.RestaurantSection.DefaultPriceCategory);
+                    model.Section.RestaurantSection.DefaultPriceCategory, null, null);
         }
     }
 }

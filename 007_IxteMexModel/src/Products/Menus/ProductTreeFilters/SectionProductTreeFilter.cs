@@ -35,7 +35,7 @@ namespace IxteMex.Model.Products.Menus.ProductTreeFilters
             // Time-paid services are hidden unless the group routine is restaurant.
             if (product.BaseProduct.Type == ProductType.SERVICE &&
                 product.BaseProduct.IsTimePayProduct &&
-                ModelFactoryBase.Instance.GroupSettings.Routine != CashServerRoutine.RESTAURANT)
+                ModelFactoryBase.Instance.GroupSettings.Routine != CashServerRoutine.TableService)
                 return false;
 
             if (product.BaseProduct.Type == ProductType.PETROL)
@@ -48,7 +48,7 @@ namespace IxteMex.Model.Products.Menus.ProductTreeFilters
             if (product.CookingPlaceType == null)
                 return false;
 
-            return ServiceFactory.Instance.Products.IsIncludedInSectionMenu(product.BaseProduct, section, section.DefaultPriceCategory);
+            return ServiceFactory.Instance.Products.IsIncludedInSectionMenu(product.BaseProduct, section, section.DefaultPriceCategory, null, null);
         }
     }
 }
