@@ -161,8 +161,8 @@ internal class EmployeesAttendancesModel : DisposableModelBase<EmployeesAttendan
     public void ClearAndSetFilters(EmployeeAttendancesFilterCriterion attendancesCriterion, AttendanceStateFilterCriterion attendanceStateCriterion)
     {
         EmployeesFilter.AttendancesCriterion            = attendancesCriterion;
-        EmployeesFilter.DepartmentCriterion             = EmployeeDepartmentFilterCriterion.None;
-        EmployeesFilter.ShiftsCriterion                 = EmployeeShiftsFilterCriterion.None;
+        EmployeesFilter.DepartmentCriterion             = EmployeeDepartmentFilterCriterion.All;
+        EmployeesFilter.ShiftsCriterion                 = EmployeeShiftsFilterCriterion.All;
         // Re-supplying the current positions brings the positions filter back in line with the
         // loaded data, together with the other criteria reset here.
         EmployeesByPositionsFilter.UpdateEmployeePositionCollection(employeePositions);

@@ -58,7 +58,7 @@ namespace IxteMex.Model.ValueInput
         private static readonly DependencyPropertyKey IsResetPropertyKey = DependencyPropertyHelper<BaseDecimalValueInputModel>.RegisterReadOnly(o => o.IsReset, true);
         public static readonly DependencyProperty IsResetProperty = IsResetPropertyKey.DependencyProperty;
 
-        private static readonly DependencyPropertyKey ValueSourcePropertyKey = DependencyPropertyHelper<BaseDecimalValueInputModel>.RegisterReadOnly(o => o.ValueSource, DecimalValueInputModelSource.Default);
+        private static readonly DependencyPropertyKey ValueSourcePropertyKey = DependencyPropertyHelper<BaseDecimalValueInputModel>.RegisterReadOnly(o => o.ValueSource, DecimalValueInputModelSource.None);
         public static readonly DependencyProperty ValueSourceProperty = ValueSourcePropertyKey.DependencyProperty;
 
         private static readonly DependencyPropertyKey DecimalSeparatorSupportedPropertyKey = DependencyPropertyHelper<BaseDecimalValueInputModel>.RegisterReadOnly(o => o.DecimalSeparatorSupported);
@@ -75,7 +75,7 @@ namespace IxteMex.Model.ValueInput
             // whenever ValueSource changes, so neither has a public setter.
             Tracker
                 .AddDependency(IsValidPropertyKey, m => m.DecimalValue >= m.MinValue, DecimalValueProperty, MinValueProperty)
-                .AddDependency(IsResetPropertyKey, m => m.ValueSource == DecimalValueInputModelSource.Default, ValueSourceProperty);
+                .AddDependency(IsResetPropertyKey, m => m.ValueSource == DecimalValueInputModelSource.None, ValueSourceProperty);
         }
 
         #region Protected buffer definitions
@@ -188,7 +188,7 @@ namespace IxteMex.Model.ValueInput
 
         /// <summary>
         /// Accepts only values in the range 0 to MaxValue, otherwise throws. Clears both buffers
-        /// and marks the source as Program, so the next integer digit press is not dropped as a
+        /// and marks the source as Other, so the next integer digit press is not dropped as a
         /// leading zero.
         /// </summary>
         public void SetValue(decimal value)
@@ -207,7 +207,7 @@ namespace IxteMex.Model.ValueInput
             FractionalBuffer.Reset();
             IsDecimalSeparatorPressed = false;
 
-            ValueSource = DecimalValueInputModelSource.Program;
+            ValueSource = DecimalValueInputModelSource.Other;
             // Assigning DecimalValue raises PreviewValueChanged and then ValueChanged through the
             // change handler, but only when the rounded value differs from the current one.
             DecimalValue = Round(value);
@@ -269,7 +269,7 @@ namespace IxteMex.Model.ValueInput
             FractionalBuffer.Reset();
             IsDecimalSeparatorPressed = false;
 
-            ValueSource = DecimalValueInputModelSource.Default;
+            ValueSource = DecimalValueInputModelSource.None;
             DecimalValue = GetDecimalValue();
         }
 
@@ -277,7 +277,7 @@ namespace IxteMex.Model.ValueInput
         {
             // A zero typed while the integer part is still zero adds nothing. A value set by
             // SetValue is exempt, so for example 0 can be followed by more digits.
-            if (digit == 0 && decimal.Truncate(DecimalValue) == decimal.Zero && ValueSource != DecimalValueInputModelSource.Program)
+            if (digit == 0 && decimal.Truncate(DecimalValue) == decimal.Zero && ValueSource != DecimalValueInputModelSource.Other)
             {
                 return; /* незначимый ноль */
             }
@@ -321,7 +321,7 @@ namespace IxteMex.Model.ValueInput
 
         protected decimal GetDecimalValue()
         {
-            // While the source is Default, the value shown is DefaultValue rather than the
+            // While the source is None, the value shown is DefaultValue rather than the
             // contents of the buffers.
             return !IsReset ? IntegerBuffer.ToDecimal() + FractionalBuffer.ToDecimal() : DefaultValue;
         }

@@ -101,7 +101,7 @@ namespace IxteMex.Model.ValueInput
 
             if (tempValue <= MaxValue)
             {
-                ValueSource = DecimalValueInputModelSource.Denomination;
+                ValueSource = DecimalValueInputModelSource.Other;
                 integerPartBuffer.AddDenominator(nominal);
                 DecimalValue = tempValue;
             }
@@ -212,7 +212,7 @@ namespace IxteMex.Model.ValueInput
             {
                 // This marks the value source as Denomination even though it comes from typed
                 // digits.
-                this.ValueSource = DecimalValueInputModelSource.Denomination;
+                this.ValueSource = DecimalValueInputModelSource.Other;
                 FractionalBuffer.SetNextDigitWithShift(digit);
                 this.DecimalValue = this.GetDecimalValue();
             }

@@ -263,10 +263,10 @@ namespace IxteMex.Model.ValueInput
         {
             switch (Mode)
             {
-                case NumberValueInputModelMode.Integer:
+                case NumberValueInputModelMode.Count:
                     Precision = 0;
                     break;
-                case NumberValueInputModelMode.ThreeDecimalDigits:
+                case NumberValueInputModelMode.Weight:
                     Precision = 3;
                     break;
             }
@@ -292,12 +292,12 @@ namespace IxteMex.Model.ValueInput
             {
                 case NumberValueInputModelMode.Custom:
                     break;
-                case NumberValueInputModelMode.Integer:
+                case NumberValueInputModelMode.Count:
                     if (Precision == 0)
                         break;
                     Mode = NumberValueInputModelMode.Custom;
                     break;
-                case NumberValueInputModelMode.ThreeDecimalDigits:
+                case NumberValueInputModelMode.Weight:
                     if (Precision == 3)
                         break;
                     Mode = NumberValueInputModelMode.Custom;

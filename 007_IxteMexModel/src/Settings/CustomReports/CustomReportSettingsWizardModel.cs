@@ -7,6 +7,7 @@ using JetBrains.Annotations;
 using Brarovo.CashServer.Services.Data.ReportSettings.CustomReports;
 using Brarovo.CashServer.Services.Data.Reports;
 using Brarovo.Data;
+using DateTimePeriodReportParameter = Brarovo.CashServer.Services.Data.Reports.DateTimePeriodReportParameter;
 using Brarovo.Framework.Data;
 using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Common.Ui.MvcFramework;
