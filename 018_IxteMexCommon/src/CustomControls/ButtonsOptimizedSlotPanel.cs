@@ -6,6 +6,7 @@ using Brarovo.Framework;
 using Brarovo.Framework.Common;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Buttons;
 using IxteMex.Common.Selectors;
+using IxteMex.Common.Ui.CustomControls;
 
 namespace IxteMex.Common.CustomControls
 {
