@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using IxteMex.Common.Ui.CustomControls.Keyboard;
 using IxteMex.Common.Ui.MvcFramework;
 
 namespace IxteMex.Views

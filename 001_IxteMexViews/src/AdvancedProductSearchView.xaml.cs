@@ -5,9 +5,6 @@ using System.Windows.Media.Animation;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.CustomControls;
 using IxteMex.Common.Ui.UserControls;
-using IxteMex.Events;
-using IxteMex.Ui;
-using IxteMex.Common.Ui.EventArgs;
 
 namespace IxteMex.Views
 {

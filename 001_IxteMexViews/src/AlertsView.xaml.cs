@@ -1,7 +1,6 @@
 #region
 
 using System.Windows.Controls;
-using IxteMex.Common.Ui.Common;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using FrameworkElement = System.Windows.FrameworkElement;

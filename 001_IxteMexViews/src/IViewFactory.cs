@@ -1,5 +1,5 @@
 using JetBrains.Annotations;
-using IxteMex.Common.MVCFramework;
+using IxteMex.Common.Ui.MvcFramework;
 
 namespace IxteMex.Views {
     /// <summary>

@@ -1,5 +1,5 @@
 using System.Windows;
-using IxteMex.Common.MVCFramework;
+using IxteMex.Common.Ui.MvcFramework;
 
 namespace IxteMex.Views
 {

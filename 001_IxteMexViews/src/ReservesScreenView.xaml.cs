@@ -16,7 +16,7 @@ namespace IxteMex.Views
     using IxteMex.Common.Ui.MvcFramework.Controllers;
     using IxteMex.Common.Ui.MvcFramework.ViewSectionsLocation;
     using IxteMex.Common.Ui.ValueConverters;
-    using CashServer;    
+    using Brarovo.CashServer;
 
     /// <summary>
     /// Логика взаимодействия для ReservesScreenView.xaml

@@ -9,7 +9,7 @@ namespace IxteMex.Views
   using Brarovo.Common.Deployment;
   using IxteMex.Controllers.Core;
   using IxteMex.Localization.Resources;
-  using View = IxteMex.Common.MVCFramework.View;
+  using View = IxteMex.Common.Ui.MvcFramework.View;
 
   /// <summary>
   /// Interaction logic for UpdateProgressView.xaml

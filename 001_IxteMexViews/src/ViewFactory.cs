@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 
 using IxteMex.Common;
-using IxteMex.Common.Data.Operational.Localization;
 using IxteMex.Common.Ui.MvcFramework;
 
 namespace IxteMex.Views

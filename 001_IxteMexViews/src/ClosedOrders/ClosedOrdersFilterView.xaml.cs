@@ -3,8 +3,6 @@ using System.Windows;
 using Brarovo.Data;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
-using IxteMex.Localization.Translation;
-using IxteMex.Views.Interfaces;
 
 namespace IxteMex.Views.ClosedOrders {
     /// <summary>

@@ -7,7 +7,7 @@ namespace IxteMex.Views.CurrentOrders
     /// <summary>
     /// Interaction logic for CurrentDocumentsView.xaml
     /// </summary>
-    public sealed partial class CurrentDocumentsView : MvcFramework.View
+    public sealed partial class CurrentDocumentsView : Common.Ui.MvcFramework.View
     {
         public CurrentDocumentsView()
         {
