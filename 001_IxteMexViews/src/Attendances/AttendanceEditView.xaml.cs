@@ -30,8 +30,8 @@ namespace IxteMex.Views.Attendances
             // The current digit is reset only when it is None, so reselecting an editor keeps its
             // cursor position.
             timeEditor.CurrentDigit = timeEditor.CurrentDigit ==
-                                      HourMinuteDigit.None
-                                          ? HourMinuteDigit.Hour
+                                      HourMinuteDigit.NotSelected
+                                          ? HourMinuteDigit.HourHi
                                           : timeEditor.CurrentDigit;
         }
 
@@ -40,7 +40,7 @@ namespace IxteMex.Views.Attendances
             var timeEditor = GetTimeEditor(sender);
             // The cursor is cleared on an unselected editor so that only the selected editor
             // accepts digits.
-            timeEditor.CurrentDigit = HourMinuteDigit.None;
+            timeEditor.CurrentDigit = HourMinuteDigit.NotSelected;
         }
 
         private static BaseTimeEditor GetTimeEditor(object sender)
