@@ -21,7 +21,7 @@ namespace IxteMex.Views.Cheques
     public abstract class CustomBillChequeBase : ChequeBase
     {
         private readonly Bill billData;
-        private readonly CashServer.Services.Data.IRestaurantSection section;
+        private readonly Brarovo.CashServer.Services.Data.IRestaurantSection section;
         private readonly string chequeNumber;
         private readonly string roomNumber;
         private readonly string guestName;

@@ -109,15 +109,15 @@ namespace IxteMex.Views.Cheques.Razor
         /// <summary>
         /// One-to-one mapping; only order, item and delivery-charge sources are accepted.
         /// </summary>
-        internal static DiscountSource Convert(this CashServer.Services.Data.Discounts.DiscountSource discountSource)
+        internal static DiscountSource Convert(this Brarovo.CashServer.Services.Data.Discounts.DiscountSource discountSource)
         {
             switch (discountSource)
             {
-                case CashServer.Services.Data.Discounts.DiscountSource.Order:
+                case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Order:
                     return DiscountSource.Order;
-                case CashServer.Services.Data.Discounts.DiscountSource.Item:
+                case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Item:
                     return DiscountSource.Item;
-                case CashServer.Services.Data.Discounts.DiscountSource.DeliveryCharge:
+                case Brarovo.CashServer.Services.Data.Discounts.DiscountSource.DeliveryCharge:
                     return DiscountSource.DeliveryCharge;
                 default:
                     throw new ArgumentOutOfRangeException("discountSource", discountSource, "Invalid discount source");
@@ -128,23 +128,23 @@ namespace IxteMex.Views.Cheques.Razor
         /// Конвертирует статус доставки
         /// </summary>
         /// <param name="deliveryStatus">Статус</param>
-        internal static TemplateModels.DeliveryStatus Convert(this CashServer.Services.Data.DeliveryStatus deliveryStatus)
+        internal static TemplateModels.DeliveryStatus Convert(this Brarovo.CashServer.Services.Data.DeliveryStatus deliveryStatus)
         {
             switch (deliveryStatus)
             {
-                case CashServer.Services.Data.DeliveryStatus.AwaitingPayment:
+                case Brarovo.CashServer.Services.Data.DeliveryStatus.AwaitingPayment:
                     return TemplateModels.DeliveryStatus.AwaitingPayment;
-                case CashServer.Services.Data.DeliveryStatus.AwaitingConfirmation:
+                case Brarovo.CashServer.Services.Data.DeliveryStatus.AwaitingConfirmation:
                     return TemplateModels.DeliveryStatus.AwaitingConfirmation;
-                case CashServer.Services.Data.DeliveryStatus.Confirmed:
+                case Brarovo.CashServer.Services.Data.DeliveryStatus.Confirmed:
                     return TemplateModels.DeliveryStatus.Confirmed;
-                case CashServer.Services.Data.DeliveryStatus.OnWay:
+                case Brarovo.CashServer.Services.Data.DeliveryStatus.OnWay:
                     return TemplateModels.DeliveryStatus.OnWay;
-                case CashServer.Services.Data.DeliveryStatus.Canceled:
+                case Brarovo.CashServer.Services.Data.DeliveryStatus.Canceled:
                     return TemplateModels.DeliveryStatus.Canceled;
-                case CashServer.Services.Data.DeliveryStatus.Delivered:
+                case Brarovo.CashServer.Services.Data.DeliveryStatus.Delivered:
                     return TemplateModels.DeliveryStatus.Delivered;
-                case CashServer.Services.Data.DeliveryStatus.Disagree:
+                case Brarovo.CashServer.Services.Data.DeliveryStatus.Disagree:
                     return TemplateModels.DeliveryStatus.Disagree;
                 default:
                     throw new ArgumentOutOfRangeException("deliveryStatus", deliveryStatus, "Invalid delivery status");
@@ -156,15 +156,15 @@ namespace IxteMex.Views.Cheques.Razor
         /// </summary>
         /// <param name="deletionMethodType">Тип удаления номенклатуры</param>
         /// <returns>Тип удаления номенклатуры для шаблонов</returns>
-        internal static OrderEntryDeletionType Convert(this CashServer.Services.Data.DeletionMethodType deletionMethodType)
+        internal static OrderEntryDeletionType Convert(this Brarovo.CashServer.Services.Data.DeletionMethodType deletionMethodType)
         {
             switch (deletionMethodType)
             {
-                case CashServer.Services.Data.DeletionMethodType.Deleted:
+                case Brarovo.CashServer.Services.Data.DeletionMethodType.Deleted:
                     return OrderEntryDeletionType.Deleted;
-                case CashServer.Services.Data.DeletionMethodType.Temporary:
+                case Brarovo.CashServer.Services.Data.DeletionMethodType.Temporary:
                     return OrderEntryDeletionType.Temporary;
-                case CashServer.Services.Data.DeletionMethodType.Isolated:
+                case Brarovo.CashServer.Services.Data.DeletionMethodType.Isolated:
                     return OrderEntryDeletionType.Isolated;
                 default:
                     throw new ArgumentOutOfRangeException("deletionMethodType", deletionMethodType, "Invalid deletion method type");

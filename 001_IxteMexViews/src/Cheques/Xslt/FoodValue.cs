@@ -35,7 +35,7 @@ namespace IxteMex.Views.Cheques.Xslt
         #endregion
 
         #region Fields
-        private readonly CashServer.Services.Data.FoodValue foodValue;
+        private readonly Brarovo.CashServer.Services.Data.FoodValue foodValue;
         #endregion
     }
 }

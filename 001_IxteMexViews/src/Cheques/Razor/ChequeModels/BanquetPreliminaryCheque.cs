@@ -10,7 +10,7 @@ namespace IxteMex.Views.Cheques.Razor.ChequeModels
 	{
 		#region Construction
 
-		private BanquetPreliminaryCheque(ConvertContext context, IChequeCommonInfo commonInfo, CashServer.Services.Data.IReserve banquet) : base(commonInfo)
+		private BanquetPreliminaryCheque(ConvertContext context, IChequeCommonInfo commonInfo, Brarovo.CashServer.Services.Data.IReserve banquet) : base(commonInfo)
 		{
 			if (context == null)
 				throw new ArgumentNullException("context");
@@ -29,7 +29,7 @@ namespace IxteMex.Views.Cheques.Razor.ChequeModels
 		/// <summary>
 		/// Each cheque gets a fresh convert context, so wrappers are shared within one cheque only.
 		/// </summary>
-		internal static IBanquetPreliminaryCheque Create(ChequeCommonData data, CashServer.Services.Data.IReserve banquet)
+		internal static IBanquetPreliminaryCheque Create(ChequeCommonData data, Brarovo.CashServer.Services.Data.IReserve banquet)
 		{
 			if (data == null)
 				throw new ArgumentNullException("data");

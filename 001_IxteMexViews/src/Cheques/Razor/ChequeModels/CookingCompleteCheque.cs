@@ -29,7 +29,7 @@ namespace IxteMex.Views.Cheques.Razor.ChequeModels
 			IChequeCommonInfo commonInfo,
 			IKitchenOrder order,
 			IReadOnlyCollection<KitchenDelayedPrintingItem> items,
-			CashServer.Services.Data.IRestaurantSection cookingPlace)
+			Brarovo.CashServer.Services.Data.IRestaurantSection cookingPlace)
 			: base(commonInfo)
 		{
 			this.cookingPlace = context.WrapContext.WrapOrGetWrapped(cookingPlace);
@@ -124,7 +124,7 @@ namespace IxteMex.Views.Cheques.Razor.ChequeModels
 			ChequeCommonData data,
 			IKitchenOrder order,
 			IReadOnlyCollection<KitchenDelayedPrintingItem> items,
-			CashServer.Services.Data.IRestaurantSection cookingPlace)
+			Brarovo.CashServer.Services.Data.IRestaurantSection cookingPlace)
 		{
 			if (data == null)
 				throw new ArgumentNullException("data");

@@ -15,7 +15,7 @@ namespace IxteMex.Views.Cheques.Razor.ChequeModels
 		private readonly IUser courier;
 		private readonly IEnumerable<IDelivery> deliveries;
 
-		private CourierRouteList(ConvertContext context, IChequeCommonInfo commonInfo, CashServer.Services.Data.CourierRouteList routeList)
+		private CourierRouteList(ConvertContext context, IChequeCommonInfo commonInfo, Brarovo.CashServer.Services.Data.CourierRouteList routeList)
 			: base(commonInfo)
 		{
 			if (context == null) throw new ArgumentNullException(nameof(context));
@@ -37,7 +37,7 @@ namespace IxteMex.Views.Cheques.Razor.ChequeModels
 		/// Both arguments are required. A new ConvertContext keeps cached conversions local to this
 		/// route list.
 		/// </summary>
-		internal static ICourierRouteList Create(ChequeCommonData data, CashServer.Services.Data.CourierRouteList routeList)
+		internal static ICourierRouteList Create(ChequeCommonData data, Brarovo.CashServer.Services.Data.CourierRouteList routeList)
 		{
 			if (data == null) throw new ArgumentNullException(nameof(data));
 			if (routeList == null) throw new ArgumentNullException(nameof(routeList));

@@ -28,7 +28,7 @@ namespace IxteMex.Views.Cheques.Razor.ChequeModels {
             ICashChequeInfo chequeInfo,
             bool isReturn,
             IBaseOrder order,
-            IReadOnlyCollection<(decimal sum, CashServer.Services.Data.IPaymentType paymentType, CashServer.Services.Data.CurrencyInfo currencyInfo, string comment)> prepays) : base(commonInfo, chequeInfo) {
+            IReadOnlyCollection<(decimal sum, Brarovo.CashServer.Services.Data.IPaymentType paymentType, Brarovo.CashServer.Services.Data.CurrencyInfo currencyInfo, string comment)> prepays) : base(commonInfo, chequeInfo) {
             IsReturn = isReturn;
             Order = context.ConvertOrGetConverted(order);
             // ToList runs the projection once. A lazy Select would build new PrepayInfo objects
@@ -61,7 +61,7 @@ namespace IxteMex.Views.Cheques.Razor.ChequeModels {
             CashChequeData cashChequeData,
             bool isReturn,
             IBaseOrder order,
-            IReadOnlyCollection<(decimal sum, CashServer.Services.Data.IPaymentType paymentType, CashServer.Services.Data.CurrencyInfo currencyInfo, string comment)> prepays) {
+            IReadOnlyCollection<(decimal sum, Brarovo.CashServer.Services.Data.IPaymentType paymentType, Brarovo.CashServer.Services.Data.CurrencyInfo currencyInfo, string comment)> prepays) {
             if (chequeCommonData == null) throw new ArgumentNullException(nameof(chequeCommonData));
             if (cashChequeData == null) throw new ArgumentNullException(nameof(cashChequeData));
             if (order == null) throw new ArgumentNullException(nameof(order));

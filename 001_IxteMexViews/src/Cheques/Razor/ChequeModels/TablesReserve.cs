@@ -15,7 +15,7 @@ namespace IxteMex.Views.Cheques.Razor.ChequeModels {
 
         private readonly IReserve reserve;
 
-        private TablesReserve(ConvertContext context, IChequeCommonInfo commonInfo, CashServer.Services.Data.IReserve reserve) : base(commonInfo) { 
+        private TablesReserve(ConvertContext context, IChequeCommonInfo commonInfo, Brarovo.CashServer.Services.Data.IReserve reserve) : base(commonInfo) { 
             this.reserve = context.ConvertOrGetConverted(reserve);
 
         }
@@ -24,7 +24,7 @@ namespace IxteMex.Views.Cheques.Razor.ChequeModels {
         /// Both arguments are required. The reserve and the common info are converted in the same
         /// context.
         /// </summary>
-        internal static ITablesReserve Create(ChequeCommonData data, CashServer.Services.Data.IReserve reserve) {
+        internal static ITablesReserve Create(ChequeCommonData data, Brarovo.CashServer.Services.Data.IReserve reserve) {
             if (data == null) throw new ArgumentNullException(nameof(data));
             if (reserve == null) throw new ArgumentNullException(nameof(reserve));
 

@@ -47,7 +47,7 @@ namespace IxteMex.Views.Cheques.Razor.ChequeModels {
             IBaseOrder order, 
             VatInvoiceParameters vatInvoiceParameters,
             IReadOnlyCollection<AbstractVatInvoiceItem> vatInvoiceItems,
-            IReadOnlyDictionary<CashServer.Services.Data.IPaymentType, decimal> vatPayments) : base(commonInfo, chequeInfo) {
+            IReadOnlyDictionary<Brarovo.CashServer.Services.Data.IPaymentType, decimal> vatPayments) : base(commonInfo, chequeInfo) {
             Number = vatInvoiceParameters.Number;
             DocumentTime = vatInvoiceParameters.DocumentTime;
             CashRegisterNumber = vatInvoiceParameters.FiscalRegisterNumber;
@@ -87,7 +87,7 @@ namespace IxteMex.Views.Cheques.Razor.ChequeModels {
 
             // The customer is read through the global ServiceFactory by CustomerId. Name and
             // Counteragent are then read from the result directly.
-            var customerEntity = CashServer.Services.ServiceFactory.Instance.CommonEntities.Get<ICustomerEntity>(vatInvoiceParameters.CustomerId);
+            var customerEntity = Brarovo.CashServer.Services.ServiceFactory.Instance.CommonEntities.Get<ICustomerEntity>(vatInvoiceParameters.CustomerId);
             Customer = new DataModels.Customer(customerEntity, null);
 
             OrganizationDetails = new OrganizationDetailsInfo(customerEntity.Name, customerEntity.Counteragent);
@@ -102,7 +102,7 @@ namespace IxteMex.Views.Cheques.Razor.ChequeModels {
             IBaseOrder order,
             VatInvoiceParameters vatInvoiceParameters,
             IReadOnlyCollection<AbstractVatInvoiceItem> vatInvoiceItems, 
-            IReadOnlyDictionary<CashServer.Services.Data.IPaymentType, decimal> vatPayments) {
+            IReadOnlyDictionary<Brarovo.CashServer.Services.Data.IPaymentType, decimal> vatPayments) {
 
             if (chequeCommonData == null) throw new ArgumentNullException(nameof(chequeCommonData));
             if (cashChequeData == null) throw new ArgumentNullException(nameof(cashChequeData));

@@ -9,7 +9,7 @@ namespace IxteMex.Views.Cheques.Razor.DataModels
     /// </summary>
     internal sealed class Address : IAddress
     {
-        internal Address(CashServer.Services.Data.Address address)
+        internal Address(Brarovo.CashServer.Services.Data.Address address)
         {
             if (address == null)
                 throw new ArgumentNullException("address");

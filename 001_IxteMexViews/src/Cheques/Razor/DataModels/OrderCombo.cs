@@ -24,7 +24,7 @@ namespace IxteMex.Views.Cheques.Razor.DataModels
 		/// <summary>
 		/// The argument is not checked for null; a null combo fails on the first property read.
 		/// </summary>
-		public OrderCombo(CashServer.Services.Data.Orders.IOrderCombo combo)
+		public OrderCombo(Brarovo.CashServer.Services.Data.Orders.IOrderCombo combo)
 		{
 			id = combo.Id;
 			name = combo.Name;

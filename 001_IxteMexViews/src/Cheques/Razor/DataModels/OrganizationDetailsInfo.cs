@@ -16,7 +16,7 @@ namespace IxteMex.Views.Cheques.Razor.DataModels
 		/// This overload leaves RecipientCode and the split address fields null; only the single
 		/// Address line is filled.
 		/// </summary>
-		internal OrganizationDetailsInfo(CashServer.Services.Data.OrganizationDetailsInfo organizationDetails)
+		internal OrganizationDetailsInfo(Brarovo.CashServer.Services.Data.OrganizationDetailsInfo organizationDetails)
 		{
 			Name = organizationDetails.Name;
 			Code = organizationDetails.Code;

@@ -13,14 +13,14 @@ namespace IxteMex.Views.Cheques.Razor.DataModels
 	{
 		#region Fields (2)
 
-		private readonly CashServer.Services.Data.IPayInOutEvent payInOutEvent;
+		private readonly Brarovo.CashServer.Services.Data.IPayInOutEvent payInOutEvent;
 		private readonly WrapContext context;
 
 		#endregion Fields
 
 		#region Construction
 
-		public PayInOutEvent(CashServer.Services.Data.IPayInOutEvent payInOutEvent, WrapContext context)
+		public PayInOutEvent(Brarovo.CashServer.Services.Data.IPayInOutEvent payInOutEvent, WrapContext context)
 		{
 			if (payInOutEvent == null) throw new ArgumentNullException("payInOutEvent");
 			if (context == null) throw new ArgumentNullException("context");

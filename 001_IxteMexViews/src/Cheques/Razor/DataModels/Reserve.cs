@@ -17,7 +17,7 @@ namespace IxteMex.Views.Cheques.Razor.DataModels
 	{
 		#region Construction
 
-		internal Reserve(CashServer.Services.Data.IReserve reserve, ConvertContext context)
+		internal Reserve(Brarovo.CashServer.Services.Data.IReserve reserve, ConvertContext context)
 		{
 			if (reserve == null)
 				throw new ArgumentNullException("reserve");
@@ -26,7 +26,7 @@ namespace IxteMex.Views.Cheques.Razor.DataModels
 
 			// The customer is loaded by id from the common entity store before anything else is
 			// copied.
-			var customer = ServiceFactory.Instance.CommonEntities.Get<CashServer.Services.Data.ICustomerEntity>(reserve.CustomerId);
+			var customer = ServiceFactory.Instance.CommonEntities.Get<Brarovo.CashServer.Services.Data.ICustomerEntity>(reserve.CustomerId);
 			// Registered with the context before the order is converted, so that a conversion
 			// coming back to this reserve can find this instance.
 			context.Register(reserve, this);
