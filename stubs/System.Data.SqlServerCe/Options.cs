@@ -25,6 +25,13 @@ namespace System.Data.SqlServerCe
         Before = 6
     }
 
+    /// <summary>When a commit is flushed to the database file.</summary>
+    public enum CommitMode
+    {
+        Deferred = 0,
+        Immediate = 1
+    }
+
     public enum VerifyOption
     {
         Default = 0,

@@ -33,6 +33,9 @@ namespace System.Data.SqlServerCe
             return parameter;
         }
 
+        /// <summary>Adds a parameter of this name and value, its type taken from the value.</summary>
+        public SqlCeParameter AddWithValue(string parameterName, object value) => Add(parameterName, value);
+
         public override int Add(object value)
         {
             items.Add((SqlCeParameter)value);

@@ -29,6 +29,12 @@ namespace System.Data.SqlServerCe
             Connection = null;
         }
 
+        /// <summary>
+        /// Commits; SQLite writes every commit to disk before it returns, so a deferred commit is
+        /// flushed at once too.
+        /// </summary>
+        public void Commit(CommitMode mode) => Commit();
+
         public override void Rollback()
         {
             Inner.Rollback();
