@@ -12,6 +12,7 @@ using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
 using Brarovo.Framework.Common;
 using IAddress = IxteMex.Api.Data.Brd.IAddress;
+using AddressDto = Brarovo.Data.AddressDto;
 
 namespace IxteMex.Api.Delivery
 {
@@ -34,7 +35,7 @@ namespace IxteMex.Api.Delivery
 				MovedToTerminalGroupId = delivery.MovedToTerminalGroupId,
 				MovedFromTerminalGroupId = delivery.MovedFromTerminalGroupId,
 				IsAsap = delivery.IsAsap,
-				IsSelfService = delivery.OrderType.OrderServiceType == OrderServiceTypes.DELIVERY_SELF_SERVICE,
+				IsSelfService = delivery.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickup,
 				OrderType = new OrderTypeDto(delivery.OrderType.Id) {Name = delivery.OrderType.Name},
 				Customer = delivery.Client?.WriteFields(),
 				CustomerName = delivery.ClientName,
@@ -153,17 +154,17 @@ namespace IxteMex.Api.Delivery
 			if (paymentItem.Type.Kind == PaymentTypeKind.Cash)
 			{
 				return new CashDeliveryPaymentItemDto(paymentItem.Id, paymentItem.Type.WriteFields(), paymentItem.Sum, paymentItem.IsPrepay, paymentItem.IsPreliminary, paymentItem.IsExternal, paymentItem.IsProcessedExternally, paymentItem.IsFiscalizedExternally,
-					chequeNumber: null,
+					additionalData: null,
 					chequeAdditionalInfo: null,
-					organizationDetailsInfoDto: Convert(paymentItem.OrganizationDetailsInfo));
+					organizationDetailsInfo: Convert(paymentItem.OrganizationDetailsInfo));
 			}
 			var creditPaymentItemAdditionalData = paymentItem.AdditionalData as CreditPaymentItemAdditionalData;
 			if (creditPaymentItemAdditionalData != null)
 			{
 				return new CreditDeliveryPaymentItemDto(paymentItem.Id, paymentItem.Type.WriteFields(), paymentItem.Sum, paymentItem.IsPrepay, paymentItem.IsPreliminary, paymentItem.IsExternal, paymentItem.IsProcessedExternally, paymentItem.IsFiscalizedExternally,
-					chequeNumber: null,
+					additionalData: null,
 					chequeAdditionalInfo: null,
-					organizationDetailsInfoDto: Convert(paymentItem.OrganizationDetailsInfo),
+					organizationDetailsInfo: Convert(paymentItem.OrganizationDetailsInfo),
 					counteragent: new UserDto((creditPaymentItemAdditionalData).CounteragentUserId));
 			}
 			var weldelixPaymentItemAdditionalData = paymentItem.AdditionalData as WeldelixPaymentItemAdditionalData;
@@ -177,68 +178,68 @@ namespace IxteMex.Api.Delivery
 			if (cardPaymentItemAdditionalData != null)
 			{
 				return new CardDeliveryPaymentItemDto(paymentItem.Id, paymentItem.Type.WriteFields(), paymentItem.Sum, paymentItem.IsPrepay, paymentItem.IsPreliminary, paymentItem.IsExternal, paymentItem.IsProcessedExternally, paymentItem.IsFiscalizedExternally,
-					chequeNumber: null,
+					additionalData: null,
 					chequeAdditionalInfo: null,
-					organizationDetailsInfoDto: Convert(paymentItem.OrganizationDetailsInfo),
+					organizationDetailsInfo: Convert(paymentItem.OrganizationDetailsInfo),
 					cardNumber: cardPaymentItemAdditionalData.CardNumber,
 					customData: cardPaymentItemAdditionalData.CustomData);
 			}
 			if (paymentItem.Type.Kind == PaymentTypeKind.Sberbank)
 			{
 				return new SbrfDeliveryPaymentItemDto(paymentItem.Id, paymentItem.Type.WriteFields(), paymentItem.Sum, paymentItem.IsPrepay, paymentItem.IsPreliminary, paymentItem.IsExternal, paymentItem.IsProcessedExternally, paymentItem.IsFiscalizedExternally,
-					chequeNumber: null,
+					additionalData: null,
 					chequeAdditionalInfo: null,
-					organizationDetailsInfoDto: Convert(paymentItem.OrganizationDetailsInfo));
+					organizationDetailsInfo: Convert(paymentItem.OrganizationDetailsInfo));
 			}
 			if (paymentItem.Type.Kind == PaymentTypeKind.SmartSale)
 			{
 				return new SmartSaleDeliveryPaymentItemDto(paymentItem.Id, paymentItem.Type.WriteFields(), paymentItem.Sum, paymentItem.IsPrepay, paymentItem.IsPreliminary, paymentItem.IsExternal, paymentItem.IsProcessedExternally, paymentItem.IsFiscalizedExternally,
-					chequeNumber: null,
+					additionalData: null,
 					chequeAdditionalInfo: null,
-					organizationDetailsInfoDto: Convert(paymentItem.OrganizationDetailsInfo));
+					organizationDetailsInfo: Convert(paymentItem.OrganizationDetailsInfo));
 			}
 			if (paymentItem.Type.Kind == PaymentTypeKind.TrPos)
 			{
 				return new TrposDeliveryPaymentItemDto(paymentItem.Id, paymentItem.Type.WriteFields(), paymentItem.Sum, paymentItem.IsPrepay, paymentItem.IsPreliminary, paymentItem.IsExternal, paymentItem.IsProcessedExternally, paymentItem.IsFiscalizedExternally,
-					chequeNumber: null,
+					additionalData: null,
 					chequeAdditionalInfo: null,
-					organizationDetailsInfoDto: Convert(paymentItem.OrganizationDetailsInfo));
+					organizationDetailsInfo: Convert(paymentItem.OrganizationDetailsInfo));
 			}
 			var externalPaymentItemAdditionalData = paymentItem.AdditionalData as ExternalPaymentItemAdditionalData;
 			if (externalPaymentItemAdditionalData != null)
 			{
 				return new ExternalApiDeliveryPaymentItemDto(paymentItem.Id, paymentItem.Type.WriteFields(), paymentItem.Sum, paymentItem.IsPrepay, paymentItem.IsPreliminary, paymentItem.IsExternal, paymentItem.IsProcessedExternally, paymentItem.IsFiscalizedExternally,
-					chequeNumber: null,
+					additionalData: null,
 					chequeAdditionalInfo: null,
-					organizationDetailsInfoDto: Convert(paymentItem.OrganizationDetailsInfo),
+					organizationDetailsInfo: Convert(paymentItem.OrganizationDetailsInfo),
 					customData: externalPaymentItemAdditionalData.CustomData);
 			}
 			var writeoffPaymentItemAdditionalData = paymentItem.AdditionalData as WriteoffPaymentItemAdditionalData;
 			if (writeoffPaymentItemAdditionalData != null)
 			{
 				return new WriteoffDeliveryPaymentItemDto(paymentItem.Id, paymentItem.Type.WriteFields(), paymentItem.Sum, paymentItem.IsPrepay, paymentItem.IsPreliminary, paymentItem.IsExternal, paymentItem.IsProcessedExternally, paymentItem.IsFiscalizedExternally,
-					chequeNumber: null,
+					additionalData: null,
 					chequeAdditionalInfo: null,
-					organizationDetailsInfoDto: Convert(paymentItem.OrganizationDetailsInfo),
-					writeoffReason: writeoffPaymentItemAdditionalData.Reason,
-					writeoffRatio: writeoffPaymentItemAdditionalData.Ratio);
+					organizationDetailsInfo: Convert(paymentItem.OrganizationDetailsInfo),
+					reason: writeoffPaymentItemAdditionalData.Reason,
+					ratio: writeoffPaymentItemAdditionalData.Ratio);
 			}
 			var voucherAdditionalData = paymentItem.AdditionalData as VoucherPaymentItemAdditionalData;
 			if (voucherAdditionalData != null)
 			{
 				return new VoucherDeliveryPaymentItemDto(paymentItem.Id, paymentItem.Type.WriteFields(), paymentItem.Sum, paymentItem.IsPrepay, paymentItem.IsPreliminary, paymentItem.IsExternal, paymentItem.IsProcessedExternally, paymentItem.IsFiscalizedExternally,
-					chequeNumber: null,
+					additionalData: null,
 					chequeAdditionalInfo: null,
-					organizationDetailsInfoDto: Convert(paymentItem.OrganizationDetailsInfo),
-					voucherCount: voucherAdditionalData.Count);
+					organizationDetailsInfo: Convert(paymentItem.OrganizationDetailsInfo),
+					count: voucherAdditionalData.Count);
 			}
 			var braratroCard51PaymentItemAdditionalData = paymentItem.AdditionalData as BraratroCard51PaymentItemAdditionalData;
 			if (braratroCard51PaymentItemAdditionalData != null)
 			{
 				return new BraratroCard51DeliveryPaymentItemDto(paymentItem.Id, paymentItem.Type.WriteFields(), paymentItem.Sum, paymentItem.IsPrepay, paymentItem.IsPreliminary, paymentItem.IsExternal, paymentItem.IsProcessedExternally, paymentItem.IsFiscalizedExternally,
-					chequeNumber: null,
+					additionalData: null,
 					chequeAdditionalInfo: null,
-					organizationDetailsInfoDto: Convert(paymentItem.OrganizationDetailsInfo),
+					organizationDetailsInfo: Convert(paymentItem.OrganizationDetailsInfo),
 					credential: braratroCard51PaymentItemAdditionalData.Credential,
 					searchScope: BraratroCard51SearchScopeConverter.ToDto(braratroCard51PaymentItemAdditionalData.SearchScope));
 			}
@@ -496,7 +497,7 @@ namespace IxteMex.Api.Delivery
 		{
 			if (phone == null) throw new ArgumentNullException("phone");
 
-			return new CustomerPhoneDto(phone.Value, type: null, isMain: phone.IsMain);
+			return new CustomerPhoneDto(phone.Value, comment: null, isMain: phone.IsMain);
 		}
 
 		[NotNull]
@@ -538,7 +539,7 @@ namespace IxteMex.Api.Delivery
 			if (stopList == null) throw new ArgumentNullException("stopList");
 
 			// A full list replaces the stop list on the server, so nothing is excluded.
-			return new StopListDto(isFullList: true)
+			return new StopListDto(isFullUpdate: true)
 			{
 				ExcludedProducts = new HashSet<ProductDto>(),
 				Items = new HashSet<StopListItemDto>(stopList.Select(i => new StopListItemDto(i.Key.WriteFields(), i.Value)))
@@ -552,7 +553,7 @@ namespace IxteMex.Api.Delivery
 
 			// A diff sends removed products as exclusions and added or changed ones as items;
 			// products absent from both are left unchanged.
-			return new StopListDto(isFullList: false)
+			return new StopListDto(isFullUpdate: false)
 			{
 				ExcludedProducts = new HashSet<ProductDto>(stopListDiff.RemovedItems.Select(i => i.WriteFields())),
 				Items = new HashSet<StopListItemDto>(stopListDiff.AddedOrChangedItems.Select(i => new StopListItemDto(i.Key.WriteFields(), i.Value)))

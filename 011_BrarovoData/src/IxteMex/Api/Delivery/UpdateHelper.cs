@@ -295,7 +295,7 @@ namespace IxteMex.Api.Delivery
                 return;
             }
 
-            bool canDeliveryBeInCorrectState = delivery.DeliveryOrderItems.Any(i => i.Status != DeliveryOrderItemStateDto.TODO);
+            bool canDeliveryBeInCorrectState = delivery.DeliveryOrderItems.Any(i => i.Status != DeliveryOrderItemStatusDto.ADDED);
 
             IEnumerable<string> warnings = Enumerable.Empty<string>();
             IEnumerable<string> errors = Enumerable.Empty<string>();

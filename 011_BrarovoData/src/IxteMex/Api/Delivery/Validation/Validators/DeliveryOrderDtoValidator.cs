@@ -1,6 +1,7 @@
 using System.Linq;
 using Brarovo.Common.Extensions;
 using Brarovo.Data;
+using IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Localization.Resources;
@@ -18,7 +19,7 @@ namespace IxteMex.Api.Delivery.Validation.Validators
             var order = validationContext.OperationService.TryGetDeliveryOrderById(objectToValidate.OrderId.GetValueOrFakeDefault());
             if (order == null ||
                 objectToValidate.DeliveryStatus != DeliveryStatusDto.CANCELLED ||
-                order.DeliveryStatus == Front.Api.Data.Brd.DeliveryStatus.CANCELLED)
+                order.DeliveryStatus == Data.Brd.DeliveryStatus.Cancelled)
             {
                 return null;
             }
@@ -29,13 +30,13 @@ namespace IxteMex.Api.Delivery.Validation.Validators
 
             // A prepaid order, or any payment that was processed or handled externally, blocks
             // cancelling whatever the setting.
-            if (order.WasPrepaid || order.Payments.Any(p => p.Status != PaymentStatus.NOT_PROCESSED || p.IsProcessedExternally))
+            if (order.WasPrepaid || order.Payments.Any(p => p.Status != PaymentStatus.ReadyForPay || p.IsProcessedExternally))
                 return GetClosedCafeSessionErrorMesssage(validationContext);
 
             var canDeleteOrdersOutOfCafeSession = validationContext.OperationService.GetCanDeleteOrdersWithoutCafeSession();
             // Under this setting the order may be cancelled when every item is either deleted or
             // still only added.
-            if (canDeleteOrdersOutOfCafeSession == CanDeleteOrdersOutOfCafeSession.CreatedNotReallyOrderAndPrintedWithWriteoff)
+            if (canDeleteOrdersOutOfCafeSession == CanDeleteOrdersOutOfCafeSession.ALL)
             {
                 if (objectToValidate.DeliveryOrderItems.All(i => i.Deleted || i.Status == DeliveryOrderItemStatusDto.ADDED))
                     return null;
@@ -43,7 +44,7 @@ namespace IxteMex.Api.Delivery.Validation.Validators
 
             // Under this setting the order may be cancelled unless some item was printed and then
             // kept or removed with a write-off.
-            if (canDeleteOrdersOutOfCafeSession == CanDeleteOrdersOutOfCafeSession.CreatedNotReallyOrder &&
+            if (canDeleteOrdersOutOfCafeSession == CanDeleteOrdersOutOfCafeSession.WITHOUT_WRITEOFF_ONLY &&
                 !objectToValidate.DeliveryOrderItems.Any(i => PrintedOrDeletedWithWriteoff(i, validationContext.OperationService)))
                 return null;
 
@@ -64,6 +65,6 @@ namespace IxteMex.Api.Delivery.Validation.Validators
             item.Status != DeliveryOrderItemStatusDto.ADDED &&
             (item.DeletionMethod == null ||
              item.DeletionMethod.RemovalType != null &&
-             operationService.GetRemovalTypeById(item.DeletionMethod.RemovalType.Id).WriteoffType != Front.Api.Data.Discounts.WriteoffType.NotSet);
+             operationService.GetRemovalTypeById(item.DeletionMethod.RemovalType.Id).WriteoffType != Data.Orders.WriteoffType.None);
     }
 }
