@@ -116,10 +116,26 @@ namespace System.Data.SqlServerCe
         private static string ToSqlite(string commandText)
         {
             var top = TopClause.Match(commandText ?? string.Empty);
-            return top.Success
+            var text = top.Success
                 ? commandText.Remove(top.Groups[1].Index, top.Groups[1].Length).TrimEnd().TrimEnd(';') + " LIMIT " + top.Groups[2].Value
                 : commandText;
+            return text == null ? null : SchemaView.Replace(text, m =>
+                string.Equals(m.Groups[1].Value, "tables", StringComparison.OrdinalIgnoreCase) ? SchemaTables : SchemaColumns);
         }
+
+        /// <summary>
+        /// SQL Server Compact's schema views, information_schema.tables and .columns, read from
+        /// SQLite's catalogue; names compare without case, as in SQL Server Compact.
+        /// </summary>
+        private static readonly Text.RegularExpressions.Regex SchemaView = new Text.RegularExpressions.Regex(
+            @"\binformation_schema\.(tables|columns)\b", Text.RegularExpressions.RegexOptions.IgnoreCase);
+
+        private const string SchemaTables =
+            "(SELECT name COLLATE NOCASE AS table_name FROM sqlite_master WHERE type = 'table')";
+
+        private const string SchemaColumns =
+            "(SELECT t.name COLLATE NOCASE AS table_name, c.name COLLATE NOCASE AS column_name " +
+            "FROM sqlite_master t, pragma_table_info(t.name) c WHERE t.type = 'table')";
 
         private static readonly Text.RegularExpressions.Regex TopClause = new Text.RegularExpressions.Regex(
             @"^\s*SELECT\s+(TOP\s*\(?\s*(\d+|@\w+)\s*\)?\s)", Text.RegularExpressions.RegexOptions.IgnoreCase);
