@@ -101,7 +101,7 @@ namespace Brarovo.Data
 
         /// <inheritdoc />
         [Transient]
-        public static readonly IPrinterPageSettings DefaultPageSettings = new PrinterPageSettings(printableWidth:160);
+        public static readonly IPrinterPageSettings DefaultPageSettings = new PrinterPageSettings(printableWidth: 160, printableHeight: null, dpi: null, marginLeft: 0, marginRight: 0, marginTop: 0, marginBottom: 0);
 
         #endregion
 
@@ -258,7 +258,7 @@ namespace Brarovo.Data
             // return identical metrics.
             if (!context.Cache.IsSet)
             {
-                context.Cache.Set(ImageHelper.CalcEan13BarcodeSizeWithHri(barcodeElement, font0Height, HriFont.Font0));
+                context.Cache.Set(ImageHelper.CalcEan13BarcodeSizeWithHri(barcodeElement, font0Height));
             }
 
             var metrics = context.Cache.Metrics;
