@@ -91,7 +91,7 @@ namespace Brarovo.Data
 
         /// <inheritdoc />
         [Transient]
-        public static readonly IPrinterPageSettings DefaultPageSettings = new PrinterPageSettings(20, 20);
+        public static readonly IPrinterPageSettings DefaultPageSettings = new PrinterPageSettings(20, 20, PrintOrientation.DEFAULT);
 
         #endregion
 
