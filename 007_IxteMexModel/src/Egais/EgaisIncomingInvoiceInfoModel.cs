@@ -35,8 +35,8 @@ namespace IxteMex.Model.Egais
         }
 
         /// <summary>
-        /// No mark confirm means NotConfirmed; otherwise Problem if any item matched by Num has an
-        /// actual amount that differs from the invoice amount, and Correct otherwise.
+        /// No mark confirm means New; otherwise ConfirmedWithChanges if any item matched by Num has an
+        /// actual amount that differs from the invoice amount, and Confirmed otherwise.
         /// </summary>
         private static EgaisInvoiceItemsConfirmStatus CalculateItemsConfirmStatus(EgaisIncomingInvoice invoice, EgaisMarkConfirm markConfirm)
         {
