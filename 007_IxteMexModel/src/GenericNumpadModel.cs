@@ -34,7 +34,7 @@ namespace IxteMex.Model
             // 0.
             NumberValueInput =
                 AddDisposable(ModelFactory.GetNumberValueInput(
-                NumberValueInputModelMode.Entering, maxValue ?? 99999999999999999999.99999m,
+                NumberValueInputModelMode.Custom, maxValue ?? 99999999999999999999.99999m,
                 minValue ?? 0, minValue ?? 0, allowZeroValue));
         }
         /// <summary>

@@ -19,7 +19,7 @@ namespace IxteMex.Model
         {
             // The maximum is passed at creation, while the minimum and precision are set
             // afterwards on the same instance.
-            this.numberInputModel = ModelFactoryBase.Instance.GetNumberValueInput(NumberValueInputModelMode.KeyboardWithClickableDisplay, MaxSearchNumber);
+            this.numberInputModel = ModelFactoryBase.Instance.GetNumberValueInput(NumberValueInputModelMode.Count, MaxSearchNumber);
             this.numberInputModel.MinValue = MinSearchNumber;
             // A precision of zero allows only integers, so an order number cannot take a
             // fractional part.

@@ -18,7 +18,7 @@ namespace IxteMex.Model
             // The count must be from 1 to 999 and starts at 1, so zero stickers cannot be entered.
             StickersAmount = new ValueInput.NumberValueInputModel
             {
-                Mode = NumberValueInputModelMode.DigitButEndSymbolKeyboard,
+                Mode = NumberValueInputModelMode.Count,
                 MaxValue = 999,
                 MinValue = 1,
                 DefaultValue = 1,

@@ -56,7 +56,7 @@ namespace IxteMex.Model
         {
             var amount = Services.StopList.GetAmount(Product, SelectedProductSize);
             
-            AmountInput = AddDisposable(ModelFactory.GetNumberValueInput(NumberValueInputModelMode.NumberDecimalPart, 1000m));
+            AmountInput = AddDisposable(ModelFactory.GetNumberValueInput(NumberValueInputModelMode.Weight, 1000m));
             AmountInput.Precision = 3;
             // A missing, zero or negative amount is shown as 0. The input accepts up to 1000 with
             // three decimal places.

@@ -196,6 +196,6 @@ namespace IxteMex.Model.ProductAssemblyChart {
 		}
 
 		public static readonly DependencyProperty CurrentPageProperty =
-			Register((ProductAssemblyChartModel o) => o.CurrentPage, ProductAssemblyChartPage.Info);
+			Register((ProductAssemblyChartModel o) => o.CurrentPage, ProductAssemblyChartPage.AssemblyChartPage);
 	}
 }
