@@ -69,7 +69,7 @@ namespace IxteMex.Model
             TotalVatSum = TotalSum - ServiceFactory.Instance.Orders.GetResultSumWithoutExcludedVat(baseOrder);
 
             PrepaySum = baseOrder.GetPrepaySum();
-            IsVatIncluded = baseOrder.IsTaxIncluded(OrderTaxTypeIncluded.Included);
+            IsVatIncluded = baseOrder.IsTaxIncluded(OrderTaxTypeIncluded.Vat);
 
             // This needs the totals and percents computed above, so it must stay after them.
             DiscountItems = ClosedOrderInfoModel.GetDiscountItemsStringView(baseOrder, TotalSum, TotalVatSum, Sum,

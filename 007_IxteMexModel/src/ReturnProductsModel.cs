@@ -171,7 +171,7 @@ namespace IxteMex.Model
             = IsBuyChequeModePropertyKey.DependencyProperty;
 
         public static readonly DependencyProperty BuyChequeTypeProperty
-            = Register(o => o.BuyChequeType, FfdDocumentType.ExpensesReceipt);
+            = Register(o => o.BuyChequeType, FfdDocumentType.Buy);
 
         /// <summary>
         /// Тип чека в режиме покупки.
@@ -321,7 +321,7 @@ namespace IxteMex.Model
                                            && vatInvoiceService.IsEInvoiceEnabled == false;
             CashRegister = cashRegister;
             IsBuyChequeMode = isBuyChequeMode;
-            BuyChequeType = FfdDocumentType.ExpensesReceipt;
+            BuyChequeType = FfdDocumentType.Buy;
             IRestaurantSection section = null;
             if (order != null)
             {
@@ -533,7 +533,7 @@ namespace IxteMex.Model
                         // every GetDiscountSums call below.
                         var discounts = ServiceFactory.Instance.Discounts.ApplyOrGetFixedDiscounts(closedOrderModel.BaseOrder, orderPrices).ToList(); //dont remove ToList
                         var orderTaxes = ServiceFactory.Instance.PriceList.GetFixedOrderTaxes(closedOrderModel.BaseOrder, orderPrices, discounts);
-                        isVatIncluded = closedOrderModel.BaseOrder.IsTaxIncluded(OrderTaxTypeIncluded.Included);
+                        isVatIncluded = closedOrderModel.BaseOrder.IsTaxIncluded(OrderTaxTypeIncluded.Vat);
 
                         var closedPayments = closedOrderModel.BaseOrder.Payments.GroupBy(x => new { x.Type, x.BaseType }).ToList();
                         if (closedPayments.Count == 1)
