@@ -1282,16 +1282,16 @@ namespace Brarovo.CashServer.Core
             {
                 switch (obj.EventType)
                 {
-                    case EntityEventType.Insert:
+                    case EntityEventType.Created:
                         devicesService.Add(device);
                         break;
-                    case EntityEventType.Update:
+                    case EntityEventType.Updated:
                         if (device.Deleted)
                             devicesService.Remove(device.Id);
                         else
                             devicesService.Setup(device);
                         break;
-                    case EntityEventType.Remove:
+                    case EntityEventType.Removed:
                         devicesService.Remove(device.Id);
                         break;
                 }

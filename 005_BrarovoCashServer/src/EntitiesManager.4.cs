@@ -362,7 +362,7 @@ namespace Brarovo.CashServer
 
 				EntityEventsObserver.OnNext(() =>
 				                            {
-					                            entitiesBySyncRevision.ForEach(entity => CallEntityEvent(entity.First, EntityEventType.CREATE, entity.Second));
+					                            entitiesBySyncRevision.ForEach(entity => CallEntityEvent(entity.First, EntityEventType.Created, entity.Second));
 				                            });
 			}
 

@@ -172,9 +172,9 @@ namespace Brarovo.CashServer
 				// OnUpdateFinished.
 				EntityEventsObserver.OnNext(() =>
 				{
-					createdEntities.ForEach(createdEntity => CallEntityEvent(createdEntity, EntityEventType.EntityCreated));
-					updatedEntities.ForEach(x => CallEntityEvent(x.OldEntity, EntityEventType.EntityUpdated));
-					deletedEntities.ForEach(deletedEntity => CallEntityEvent(deletedEntity, EntityEventType.EntityDeleted));
+					createdEntities.ForEach(createdEntity => CallEntityEvent(createdEntity, EntityEventType.Created));
+					updatedEntities.ForEach(x => CallEntityEvent(x.OldEntity, EntityEventType.Updated));
+					deletedEntities.ForEach(deletedEntity => CallEntityEvent(deletedEntity, EntityEventType.Removed));
 					rmsUpdateService.OnUpdateFinished();
 					entitiesUpdateRevisionSubject.OnNext(newRevision);
 				});

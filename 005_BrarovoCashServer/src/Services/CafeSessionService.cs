@@ -157,7 +157,7 @@ namespace Brarovo.CashServer.Services
         {
             // A deleted session makes previously deleted entities eligible for purging, so they
             // are purged here.
-            if (sessionEventArgs.EventType == EntityEventType.Delete)
+            if (sessionEventArgs.EventType == EntityEventType.Removed)
             {
                 dax.FrontEntities.DeleteOldDeletedEntities();
             }
@@ -173,7 +173,7 @@ namespace Brarovo.CashServer.Services
             // its own config flag.
             switch (cafeSessionArgs.EventType)
             {
-                case EntityEventType.Delete:
+                case EntityEventType.Removed:
                     if (IsAllCafeSessionsClosed && dbe.CashServerConfig.ClearStopListOnClosingCashRegisterShifts)
                     {
                         Log.Info("ClearStopList when AllCafeSessionsClosed is started");
@@ -182,7 +182,7 @@ namespace Brarovo.CashServer.Services
                         Log.Info("ClearStopList when AllCafeSessionsClosed is finished");
                     }
                     break;
-                case EntityEventType.Insert:
+                case EntityEventType.Created:
                     // The id check makes sure the single active session is the one just inserted,
                     // so only the first session opened clears the list.
                     if (ActiveCafeSessions.Count == 1 && ActiveCafeSessions.First().Id == cafeSessionArgs.Entity.Id && dbe.CashServerConfig.ClearStopListOnOpeningCashRegisterShifts)

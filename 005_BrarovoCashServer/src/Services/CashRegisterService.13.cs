@@ -264,7 +264,7 @@ namespace Brarovo.CashServer.Services
                 this.removeCafeSessionSubscription =
                     this.dfu.FrontEntities
                         .GetObserverableFor<ICafeSession>()
-                        .Where(e => e.EventType == EntityEventType.REMOVE)
+                        .Where(e => e.EventType == EntityEventType.Removed)
                         .Subscribe(e =>
                         {
                             lock (this.syncCafeSessions)

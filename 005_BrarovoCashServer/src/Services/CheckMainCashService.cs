@@ -68,7 +68,7 @@ namespace Brarovo.CashServer.Services
                 // Only deletions of sessions count, and only while the config option is on; the
                 // option is read on each event, so changing it takes effect without
                 // re-subscribing.
-                resetOrderNumberSubscription = entitiesManager.FrontEntities.GetObserverableFor<ICafeSession>().Where(e => e.EventType == EntityEventType.Delete && configService.ResetOrdersCounterAfterCafeSessionClose).Subscribe(deletedSession =>
+                resetOrderNumberSubscription = entitiesManager.FrontEntities.GetObserverableFor<ICafeSession>().Where(e => e.EventType == EntityEventType.Removed && configService.ResetOrdersCounterAfterCafeSessionClose).Subscribe(deletedSession =>
                 {
                     var sessions = entitiesManager.FrontEntities.GetAll<ICafeSession>();
                     var anySession = sessions.Any();

@@ -262,21 +262,21 @@ namespace Brarovo.CashServer.Services
 					// This must be computed before customDataMap is updated, because it compares
 					// against the previous value. An Updated event with no local entry is stored
 					// but not announced.
-					var shouldNotify = e.EventType == EntityEventType.New ||
-						e.EventType == EntityEventType.Deleted ||
+					var shouldNotify = e.EventType == EntityEventType.Created ||
+						e.EventType == EntityEventType.Removed ||
 						e.EventType == EntityEventType.Updated &&
 						customDataMap.TryGetValue(key, out var localCustomData) &&
 						localCustomData.Value != e.Entity.Value;
 
 					switch (e.EventType)
 					{
-						case EntityEventType.New:
+						case EntityEventType.Created:
 						case EntityEventType.Updated:
 							// On a terminal, the map changes only through these entity events.
 							// Local writes go to the main register and come back here.
 							customDataMap[key] = e.Entity;
 							break;
-						case EntityEventType.Deleted:
+						case EntityEventType.Removed:
 							customDataMap.Remove(key);
 							break;
 					}
@@ -488,7 +488,7 @@ namespace Brarovo.CashServer.Services
 						// The entry goes into the map before it is saved. If the save throws, the
 						// entry stays cached but no event is raised.
 						newCustomData.Save(false, LockedObjectsTokenExtensions.Empty);
-						customDataChanged.OnNext(new CustomDataChangedEventArgs(moduleId, key, value, EntityEventType.New));
+						customDataChanged.OnNext(new CustomDataChangedEventArgs(moduleId, key, value, EntityEventType.Created));
 					}
 				}
 			}
@@ -513,7 +513,7 @@ namespace Brarovo.CashServer.Services
 					// last known value.
 					customDataMap.Remove(cacheKey);
 					frontEntitiesManager.Delete(customData);
-					customDataChanged.OnNext(new CustomDataChangedEventArgs(moduleId, key, customData.Value, EntityEventType.Deleted));
+					customDataChanged.OnNext(new CustomDataChangedEventArgs(moduleId, key, customData.Value, EntityEventType.Removed));
 					return true;
 				}
 			}
@@ -573,7 +573,7 @@ namespace Brarovo.CashServer.Services
 
 					customDataToRemove.ForEach(
 						c => customDataChanged.OnNext(new CustomDataChangedEventArgs(moduleId, c.Value.Key, c.Value.Value,
-							EntityEventType.Deleted)));
+							EntityEventType.Removed)));
 				}
 			}
 
@@ -608,7 +608,7 @@ namespace Brarovo.CashServer.Services
 
 					frontEntitiesManager.Delete(result);
 
-					result.ForEach(c => customDataChanged.OnNext(new CustomDataChangedEventArgs(c.ModuleId, c.Key, c.Value, EntityEventType.Deleted)));
+					result.ForEach(c => customDataChanged.OnNext(new CustomDataChangedEventArgs(c.ModuleId, c.Key, c.Value, EntityEventType.Removed)));
 				}
 			}
 

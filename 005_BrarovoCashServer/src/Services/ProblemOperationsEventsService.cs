@@ -110,7 +110,7 @@ namespace Brarovo.CashServer.Services
                 // session entity is deleted. Pruning runs on the default scheduler, off the thread
                 // that raised the entity event.
                 subscription = entitiesManager.FrontEntities.GetObserverableFor<ICafeSession>()
-                    .Where(e => e.EventType == EntityEventType.Deleted)
+                    .Where(e => e.EventType == EntityEventType.Removed)
                     .ObserveOn(DefaultScheduler.Instance)
                     .Subscribe(_ => DeleteOutdatedProblemOperations());
             }

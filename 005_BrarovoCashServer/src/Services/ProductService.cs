@@ -61,7 +61,7 @@ namespace Brarovo.CashServer.Services
             var group = product.Parent as CashServerData.ProductGroup;
             switch (e.EventType)
             {
-                case EntityEventType.INSERT:
+                case EntityEventType.Created:
                     if (groupOfModifier.ContainsKey(productId))
                     {
                         Log.Warn($"Product '{productId}' has already been added groupOfModifier will be overwritten");
@@ -69,7 +69,7 @@ namespace Brarovo.CashServer.Services
                     groupOfModifier[productId] = group;
                     TryAddToParent(product, group);
                     break;
-                case EntityEventType.UPDATE:
+                case EntityEventType.Updated:
                     CashServerData.ProductGroup oldGroup;
                     // The previous group must be read before the entry is overwritten below; a
                     // product never seen before counts as having no group, so removal is skipped.
@@ -87,7 +87,7 @@ namespace Brarovo.CashServer.Services
                         }
                     }
                     break;
-                case EntityEventType.DELETE:
+                case EntityEventType.Removed:
                     // The product is removed from its group only if it was tracked; an unknown id
                     // is a no-op.
                     if (groupOfModifier.TryGetValue(productId, out var oldProductGroup))

@@ -51,8 +51,8 @@ namespace Brarovo.CashServer.Services
                 ServerEntityChanged<IProduct>.Observable
                     .Where(
                         eventArgs =>
-                            eventArgs.EventType == EntityEventType.Deleted && eventArgs.Entity?.Deleted == true ||
-                            eventArgs.EventType == EntityEventType.Insert)
+                            eventArgs.EventType == EntityEventType.Removed && eventArgs.Entity?.Deleted == true ||
+                            eventArgs.EventType == EntityEventType.Created)
                     .Subscribe(OnProductDeleted);
         }
 

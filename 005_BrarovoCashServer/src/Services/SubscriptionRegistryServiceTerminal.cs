@@ -92,7 +92,7 @@ namespace Brarovo.CashServer.Services
         {
             switch (ctx.EventType)
             {
-                case EntityEventType.Added:
+                case EntityEventType.Created:
                 case EntityEventType.Updated:
                     lock (gate)
                     {
@@ -100,7 +100,7 @@ namespace Brarovo.CashServer.Services
                     }
                     break;
 
-                case EntityEventType.Deleted:
+                case EntityEventType.Removed:
                     lock (gate)
                     {
                         CleanupByNameCache(ctx.Entity.NotificationName, ctx.Entity.Id);

@@ -540,7 +540,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     var observable = frontEntitiesManager.GetObserverableFor<IKitchenOrder>();
                     // Отслеживаем изменения в записях, которые были созданы в этом ресторане
                     subscription = observable.Where(eventArgs => !eventArgs.Entity.IsRemote)
-                                             .Subscribe(eventArgs => OnKitchenOrdersUpdated(eventArgs.Entity, eventArgs.EventType == EntityEventType.Delete, eventArgs.SyncRevision));
+                                             .Subscribe(eventArgs => OnKitchenOrdersUpdated(eventArgs.Entity, eventArgs.EventType == EntityEventType.Removed, eventArgs.SyncRevision));
 
                     Log.DebugFormat("Started synchronization session {0}, server id {1}", sessionId, serverId);
                 }

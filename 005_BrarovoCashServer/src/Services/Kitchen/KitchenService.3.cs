@@ -239,7 +239,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     // revived, and the outdated sweep below removes what is left of them.
                     foreach (IBaseOrderEntity item in nonStornedBaseOrdersWithKp.Where(order => !IsObsoleteOrder(order, now)))
                     {
-                        ApplyChanges(item, EntityEventType.Update);
+                        ApplyChanges(item, EntityEventType.Updated);
                     }
 
                     DeleteOutdatedKitchenOrders(now);
@@ -366,8 +366,8 @@ namespace Brarovo.CashServer.Services.Kitchen
                     {
                         switch (eventType)
                         {
-                            case EntityEventType.Create:
-                            case EntityEventType.Update:
+                            case EntityEventType.Created:
+                            case EntityEventType.Updated:
                                 // An update that arrives after a storno leaves the existing
                                 // kitchen order untouched. Removal happens only through the Remove
                                 // event or the outdated sweep.
@@ -380,7 +380,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                                 // A Create event for an order that is already linked means the
                                 // event stream is out of order, so this throws instead of building
                                 // a duplicate kitchen order.
-                                if (orderExists && eventType == EntityEventType.Create)
+                                if (orderExists && eventType == EntityEventType.Created)
                                 {
                                     throw new InvalidOperationException($"Previously existing order {baseOrder.Id} cannot be newly created.");
                                 }
@@ -395,7 +395,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                                 }
 
                                 break;
-                            case EntityEventType.Remove:
+                            case EntityEventType.Removed:
                                 ProcessRemove(baseOrder);
                                 break;
                         }

@@ -807,7 +807,7 @@ namespace Brarovo.CashServer.Services.PreliminaryOrders
                 {
                     // The swap happens under the lock so that every waiting request is answered
                     // exactly once. Requests that arrive after the swap wait for the next change.
-                    preliminaryOrderDto = eventType == EntityEventType.Delete
+                    preliminaryOrderDto = eventType == EntityEventType.Removed
                         ? ordersData.Delete(order)
                         : ordersData.AddOrUpdate(order);
 

@@ -62,7 +62,7 @@ namespace Brarovo.CashServer.Services.Upgrade
             this.frontStatusChecker = new FrontUpgradeStatusChecker(installerDownloader);
 
             var processingPersonObservable = Services.FrontEntities.GetObserverableFor<ICafeSession>()
-                .Where(e => e.EventType.In(EntityEventType.Added, EntityEventType.Changed))
+                .Where(e => e.EventType.In(EntityEventType.Created, EntityEventType.Updated))
                 .Where(e => e.Entity.CashRegister.IsLocal())
                 .Select(_ => Unit.Default);
 

@@ -104,7 +104,7 @@ namespace Brarovo.CashServer.Services.Upgrade
 				.Defer(() => Observable.Return(this.HasLocalCafeSessions()))
 				.Concat(
 					from e in this.entitiesManager.FrontEntities.GetObserverableFor<ICafeSession>()
-					where e.EventType.In(EntityEventType.Added, EntityEventType.Updated) && e.Entity.CashRegister.IsLocal()
+					where e.EventType.In(EntityEventType.Created, EntityEventType.Updated) && e.Entity.CashRegister.IsLocal()
 					select this.HasLocalCafeSessions());
 
 			// A conflicting operation is shown as waiting for session stop while any local cash
