@@ -149,7 +149,11 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// Заказ был стерн и его состояние закрепилось. Выставляется тольо после успешного окончания сторнирования
 		/// </summary>
-		DELETED
+		DELETED,
+		/// <summary>
+		/// Новый заказ, созданный гостем
+		/// </summary>
+		NewByGuest
 	}
 
 	#endregion

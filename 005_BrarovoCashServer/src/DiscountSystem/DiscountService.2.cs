@@ -372,7 +372,7 @@ namespace Brarovo.CashServer.DiscountSystem
             }
             // A flyer discount cannot be removed from a new order or from a deleted order that was
             // not reversed, so no deletion method is offered.
-            if (order.Status == OrderStatus.New || (order.Status == OrderStatus.Deleted && !order.IsStorned()))
+            if (order.Status == OrderStatus.NEW || (order.Status == OrderStatus.DELETED && !order.IsStorned()))
             {
                 //Can't remove in New or Deleted orders
                 return null;

@@ -144,7 +144,7 @@ namespace Brarovo.CashServer.DiscountSystem
             }
             // Discounts are recalculated only for New or Prechecked orders; others must use the
             // fixed discounts.
-            if (order.Status.NotIn(OrderStatus.New, OrderStatus.Prechecked))
+            if (order.Status.NotIn(OrderStatus.NEW, OrderStatus.BILL))
             {
                 throw new ArgumentException($"Order status is {order.Status}");
             }
@@ -312,7 +312,7 @@ namespace Brarovo.CashServer.DiscountSystem
 
             // New orders, and Prechecked orders that are not storned, are recalculated; every
             // other order returns its stored fixed discounts unchanged.
-            if ((order.Status == OrderStatus.New) || (order.Status == OrderStatus.Prechecked && !order.IsStorned()))
+            if ((order.Status == OrderStatus.NEW) || (order.Status == OrderStatus.BILL && !order.IsStorned()))
             {
                 return RebuildRoundDiscounts(order, orderDiscounts, orderPrices);
             }
@@ -327,7 +327,7 @@ namespace Brarovo.CashServer.DiscountSystem
                 throw new ArgumentNullException(nameof(order));
             }
 
-            if ((order.Status == OrderStatus.New) || (order.Status == OrderStatus.Prechecked && !order.IsStorned()))
+            if ((order.Status == OrderStatus.NEW) || (order.Status == OrderStatus.BILL && !order.IsStorned()))
             {
                 return ApplyDiscounts(order, orderPrices);
             }
@@ -342,7 +342,7 @@ namespace Brarovo.CashServer.DiscountSystem
                 throw new ArgumentNullException(nameof(order));
             }
 
-            if ((order.Status == OrderStatus.New) || (order.Status == OrderStatus.Prechecked && !order.IsStorned()))
+            if ((order.Status == OrderStatus.NEW) || (order.Status == OrderStatus.BILL && !order.IsStorned()))
             {
                 var availableDiscounts = ApplyDiscounts(order, orderPrices).ToList();
                 // Discounts on the order that produced no applied item are added with an empty

@@ -374,7 +374,7 @@ namespace Brarovo.CashServer.Services
             {
                 return;
             }
-            var orders = dax.FrontEntities.GetAll<IBaseOrderEntity>(o => o.Status == OrderStatus.Deleted && o.DelayedDeletionInfo != null && o.DelayedDeletionInfo.CashRegister == cashRegister);
+            var orders = dax.FrontEntities.GetAll<IBaseOrderEntity>(o => o.Status == OrderStatus.DELETED && o.DelayedDeletionInfo != null && o.DelayedDeletionInfo.CashRegister == cashRegister);
             if (orders.Count == 0)
             {
                 return;
@@ -503,7 +503,7 @@ namespace Brarovo.CashServer.Services
             // Storned orders are removed from the deleted set so the same order is not listed
             // twice.
             var deletedOrders = dax.FrontEntities.GetAll<IBaseOrderEntity>(
-                    o => o.Status == OrderStatus.Deleted && !otherCafeSessionIds.Contains(o.SessionId))
+                    o => o.Status == OrderStatus.DELETED && !otherCafeSessionIds.Contains(o.SessionId))
                 .Except(stornedOrders).ToArray();
 
             var closedReserveIds = (closedOrders.Concat(deletedOrders).Select(i => i.ReserveId))
@@ -1003,7 +1003,7 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         public string ListOfOrdersWithWrongPaymentStatusBeforeSessionClose(ICafeSession session = null)
         {
-            string[] orderNumbers = dax.FrontEntities.GetAll<IBaseOrderEntity>(e => e.Status == OrderStatus.Closed
+            string[] orderNumbers = dax.FrontEntities.GetAll<IBaseOrderEntity>(e => e.Status == OrderStatus.CLOSED
                                                                && e.Payments.Any(p => p.Status != Brarovo.Data.PaymentItemStatus.Confirmed)
                                                                && (session == null || e.SessionId == session.Id))
                 .Select(o => o.Number.ToString())

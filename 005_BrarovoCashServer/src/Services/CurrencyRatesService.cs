@@ -70,7 +70,7 @@ namespace Brarovo.CashServer.Services
 			if (order == null) throw new ArgumentNullException(nameof(order));
 			// && binds tighter than ||, so this reads New || (Bill && not storned). Those orders
 			// get live rates; every other order gets its fixed rates.
-			return order.Status == OrderStatus.New || order.Status == OrderStatus.Bill && !order.IsStorned() ?
+			return order.Status == OrderStatus.NEW || order.Status == OrderStatus.BILL && !order.IsStorned() ?
 				GetCurrencyRates(DateTime.Now) :
 				GetFixedCurrencyRates(order);
 		}
@@ -88,7 +88,7 @@ namespace Brarovo.CashServer.Services
 		private IDictionary<IAdditionalCurrency, decimal> GetFixedCurrencyRates(IBaseOrder order)
 		{
 			if (order == null) throw new ArgumentNullException(nameof(order));
-			if (order.Status == OrderStatus.New) throw new ArgumentException("Cannot get fixed currency rates from the new order.");
+			if (order.Status == OrderStatus.NEW) throw new ArgumentException("Cannot get fixed currency rates from the new order.");
 
 			return order.FixedCurrencyRates;
 		}

@@ -88,7 +88,7 @@ namespace Brarovo.CashServer.Services
             // delivery is due rather than the time it was created.
             var builder = new DeliveryOrderBuilder(predefinedOrderId ?? Guid.NewGuid())
             {
-                Status = OrderStatus.New,
+                Status = OrderStatus.NEW,
                 OpenTime = DateTime.Now,
                 RestaurantSection = defaultSection,
                 Tables = new TablesList(defaultTable),

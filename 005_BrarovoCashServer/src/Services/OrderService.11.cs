@@ -380,7 +380,7 @@ namespace Brarovo.CashServer.Services
         {
             // Only orders waiting for a lock or still new can be closed. Any other status throws,
             // with the status included in the message.
-            if (status.NotIn(OrderStatus.LockWaiting, OrderStatus.New))
+            if (status.NotIn(OrderStatus.LockWaiting, OrderStatus.NEW))
                 throw new BrarovoException(IxteMex.Localization.Resources.CashServerLocalResources.CannotCloseOrderWrongOrderStatus + ": " + status.ToString());
         }
 

@@ -96,7 +96,7 @@ namespace Brarovo.CashServer.Services
         {
             var builder = new CommonOrderBuilder(Guid.NewGuid())
                           {
-                              Status = OrderStatus.New,
+                              Status = OrderStatus.NEW,
                               Number = Services.MainCashInfo.GetNextOrderNumber(),
                               OpenTime = DateTime.Now,
                               Waiter = user,
@@ -119,7 +119,7 @@ namespace Brarovo.CashServer.Services
             var positionInWaiterOrders = user != null ? GetFreeWaiterPosition(user) : -1;
             var builder = new CommonOrderBuilder(Guid.NewGuid())
                           {
-                              Status = OrderStatus.New,
+                              Status = OrderStatus.NEW,
                               Number = Services.MainCashInfo.GetNextOrderNumber(),
                               OpenTime = DateTime.Now,
                               Waiter = user,
@@ -167,7 +167,7 @@ namespace Brarovo.CashServer.Services
                 return;
             }
 
-            if (destination.Status == OrderStatus.New)
+            if (destination.Status == OrderStatus.NEW)
                 Services.BraratroCard51DiscountsCaching.UpdateOrderSilent(destination).Wait();
         }
 
@@ -331,7 +331,7 @@ namespace Brarovo.CashServer.Services
         {
             // Only New orders can be billed. Any other status is treated as a caller error and
             // throws instead of returning false.
-            if (orderBuilder.Status != OrderStatus.New)
+            if (orderBuilder.Status != OrderStatus.NEW)
             {
                 throw new InvalidOperationException(
                     $"Cannot bill order #{orderBuilder.Number} ({orderBuilder.Id}) in status {orderBuilder.Status}.");

@@ -223,7 +223,7 @@ namespace Brarovo.CashServer.Services
 
         private static void ReturnOrderStatusToNew(IBaseOrderBuilder order)
         {
-            order.Status = OrderStatus.New;
+            order.Status = OrderStatus.NEW;
             // Each return to New counts as another bill repeat.
             order.RepeatBillNumber++;
 
@@ -239,13 +239,13 @@ namespace Brarovo.CashServer.Services
         {
             // A repeated precheque on an already billed order only bumps the repeat counter and
             // keeps the status.
-            if (order.Status == OrderStatus.Billed)
+            if (order.Status == OrderStatus.BILL)
             {
                 order.RepeatBillNumber++;
             }
             else
             {
-                order.Status = OrderStatus.Billed;
+                order.Status = OrderStatus.BILL;
             }
 
             // если это доставка - меняем её статус на отправлен
@@ -263,7 +263,7 @@ namespace Brarovo.CashServer.Services
         private static void ChangeOrderStatusToClosed(IBaseOrderBuilder order, DeliveryCancellationParams deliveryCancellation, 
                                                       IUser authUser, IServiceProvider serviceProvider)
         {
-            order.Status = OrderStatus.Closed;
+            order.Status = OrderStatus.CLOSED;
 
             // если это доставка - меняем её статус на доставлен или отказ
             var deliveryOrder = order as IDeliveryOrderBuilder;
@@ -294,7 +294,7 @@ namespace Brarovo.CashServer.Services
         private static void ChangeOrderStatusToDeleted(IBaseOrderBuilder order, DeliveryCancellationParams deliveryCancellation, 
                                                        IUser authUser, IServiceProvider serviceProvider)
         {
-            order.Status = OrderStatus.Deleted;
+            order.Status = OrderStatus.DELETED;
 
             // если это доставка - меняем её статус на отказ
             var deliveryOrder = order as IDeliveryOrderBuilder;
@@ -371,7 +371,7 @@ namespace Brarovo.CashServer.Services
             var discounts = (DiscountsContainer) orderBuilder.Discounts;
             // A billed order has its fixed discounts unfixed and then refixed with no extra items.
             // Any other order simply gets its current discounts fixed.
-            if (orderBuilder.Status == OrderStatus.Billed)
+            if (orderBuilder.Status == OrderStatus.BILL)
             {
                 // предчек - откатываем фиксированные скидки
                 if (orderBuilder.Discounts.FixedAppliedDiscounts.Any())

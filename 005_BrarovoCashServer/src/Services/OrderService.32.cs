@@ -66,7 +66,7 @@ namespace Brarovo.CashServer.Services
                     // Discounts are applied as for an order still in New status, so the status is
                     // switched only on the builder for the time of ApplyDiscounts and restored
                     // before saving.
-                    orderBuilder.Status = OrderStatus.New; // не сохранится
+                    orderBuilder.Status = OrderStatus.NEW; // не сохранится
 
                     // Old applied items are moved back first so that ApplyDiscounts works on the
                     // full set; FixAppliedDiscounts then records what it returned.
@@ -90,7 +90,7 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         private void FixVatForUpgradedOrders()
         {
-            foreach (IBaseOrderEntity entity in Services.FrontEntities.GetAll<IBaseOrderEntity>(order => order.Status != OrderStatus.New && order.Items.WithAllChildren().Any(entry => entry.FixedVat == null)))
+            foreach (IBaseOrderEntity entity in Services.FrontEntities.GetAll<IBaseOrderEntity>(order => order.Status != OrderStatus.NEW && order.Items.WithAllChildren().Any(entry => entry.FixedVat == null)))
             {
                 Log.Warn(string.Format("Items of order {0} require fixing vat.", entity.ToLogString()));
                 using (var orderLock = entity.GetNewLockSilent())
@@ -103,7 +103,7 @@ namespace Brarovo.CashServer.Services
 
                     // The status is checked again under the lock, because an order that became New
                     // since the query must not get fixed VAT.
-                    if (entity.Status == OrderStatus.New)
+                    if (entity.Status == OrderStatus.NEW)
                         continue;
                     // необходимо зафиксировать ндс и локальные налоги заново.
 
@@ -152,7 +152,7 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         private void ResetVatInvoiceParametersForUnclosedOrders()
         {
-            foreach (IBaseOrderEntity entity in Services.FrontEntities.GetAll<IBaseOrderEntity>(order => order.Status != OrderStatus.Closed && order.VatInvoiceParameters != null))
+            foreach (IBaseOrderEntity entity in Services.FrontEntities.GetAll<IBaseOrderEntity>(order => order.Status != OrderStatus.CLOSED && order.VatInvoiceParameters != null))
             {
                 Log.Warn(string.Format("Order {0} requires reseting vatInvoice parameters.", entity.ToLogString()));
                 using (var orderLock = entity.GetNewLockSilent())
@@ -165,7 +165,7 @@ namespace Brarovo.CashServer.Services
 
                     // An order closed since the query keeps its invoice parameters, because the
                     // close operation will send them.
-                    if (entity.Status == OrderStatus.Closed)
+                    if (entity.Status == OrderStatus.CLOSED)
                         continue;
 
                     var orderBuilder = entity.CreateBuilder();
@@ -188,7 +188,7 @@ namespace Brarovo.CashServer.Services
             // Only New orders are looked at, and the guest discount check runs in memory after the
             // load.
             var ordersToUpgrade = Services.FrontEntities.GetAll<IBaseOrderEntity>(
-                    order => order.Status == OrderStatus.New)
+                    order => order.Status == OrderStatus.NEW)
                 .Where(o => o.NeedClearGuestDiscounts())
                 .ToList();
 

@@ -199,7 +199,7 @@ namespace Brarovo.CashServer.Services
 			orderBuilder.IsShutdownOnClosing = false;
 			// Clearing the reserve id releases the reservation link on the reversed order.
 			orderBuilder.ReserveId = Guid.Empty;
-			orderBuilder.Status = OrderStatus.Closed;
+			orderBuilder.Status = OrderStatus.CLOSED;
 
 			orderBuilder.ToBaseOrder().Save(false, lockHolder.LockedObjects);
 		}

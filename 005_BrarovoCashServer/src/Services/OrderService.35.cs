@@ -408,7 +408,7 @@ namespace Brarovo.CashServer.Services
 							var oldPaymentId = paymentItem.Id;
 							((Entity)paymentItem).Id = Guid.NewGuid();
 							lastOrder.Payments.Add(paymentItem);
-							if (lastOrder.Status == OrderStatus.Bill)
+							if (lastOrder.Status == OrderStatus.BILL)
 							{
 								lastOrder.Discounts.RefixRoundDiscounts(lastOrder);
 							}
@@ -489,7 +489,7 @@ namespace Brarovo.CashServer.Services
 
 				// The source is deleted only after the new orders are saved and the move events
 				// are raised.
-				sourceOrderBuilder.Status = OrderStatus.Deleted;
+				sourceOrderBuilder.Status = OrderStatus.DELETED;
 				Services.FrontEntities.Delete(
 					Services.FrontEntities.Get<IBaseOrderEntity>(sourceOrderBuilder.Id),
 					lockTokenForSourceOrder.LockedObjects);

@@ -224,7 +224,7 @@ namespace Brarovo.CashServer.Services
         {
             // A closed order is not repriced; only fixed discounts for its present entries are
             // kept and the rounding discounts are fixed again.
-            if (orderBuilder.Status == OrderStatus.Closed)
+            if (orderBuilder.Status == OrderStatus.CLOSED)
             {
                 //не рассчитываем уже закрытые заказы, может произойти пересчет со старыми ценами
                 orderBuilder.Discounts.ClearFixedDiscountsExceptOfEntries(orderBuilder.Items.WithIncludedChildren());

@@ -166,7 +166,7 @@ namespace Brarovo.CashServer.Services
         {
             // An order that already has a printed bill or is closed is left untouched, and false
             // is reported.
-            if (orderBuilder.Status.In(OrderStatus.BILL_PRINTED, OrderStatus.CLOSED)) return false;
+            if (orderBuilder.Status.In(OrderStatus.BILL, OrderStatus.CLOSED)) return false;
             Log.Debug(string.Format("Printing fiscal cheque before payment fast. Order {0} in status {1}.", orderBuilder.ToLogString(), orderBuilder.Status));
             // Without a default cash register the order is split across registers, and each part
             // is then handled with its own register and lock token.
@@ -182,7 +182,7 @@ namespace Brarovo.CashServer.Services
                     var subOrderBuilder = orderInfo.OrderBuilder;
                     // Open parts are billed first, because fiscal printing and closing below
                     // operate on billed orders.
-                    if (subOrderBuilder.Status == OrderStatus.OPEN)
+                    if (subOrderBuilder.Status == OrderStatus.NEW)
                         Bill(
                             subOrderBuilder,
                             cashier,
@@ -260,7 +260,7 @@ namespace Brarovo.CashServer.Services
         {
             // Same guard as for fast printing: orders with a printed bill or closed orders are not
             // closed again, and false is returned.
-            if (orderBuilder.Status.In(OrderStatus.BILL_PRINTED, OrderStatus.CLOSED)) return false;
+            if (orderBuilder.Status.In(OrderStatus.BILL, OrderStatus.CLOSED)) return false;
 
             Log.Debug(string.Format("Closing order fast. Order {0} in status {1}.", orderBuilder.ToLogString(), orderBuilder.Status));
             var orderInfos = GetOrdersList(
@@ -271,7 +271,7 @@ namespace Brarovo.CashServer.Services
                 foreach (var orderInfo in orderInfos)
                 {
                     var subOrderBuilder = orderInfo.OrderBuilder;
-                    if (subOrderBuilder.Status == OrderStatus.OPEN)
+                    if (subOrderBuilder.Status == OrderStatus.NEW)
                         Bill(
                             subOrderBuilder,
                             cashier,

@@ -34,7 +34,7 @@ namespace Brarovo.CashServer.Services
 		/// <typeparam name="T">Тип заказов.</typeparam>
 		public IReadOnlyCollection<T> GetAllNotDeletedOrders<T>() where T : class, IBaseOrderEntity
 		{
-			return Services.FrontEntities.GetAll<T>(order => order.Status != OrderStatus.Deleted);
+			return Services.FrontEntities.GetAll<T>(order => order.Status != OrderStatus.DELETED);
 		}
 
 		/// <summary>

@@ -136,7 +136,7 @@ namespace Brarovo.CashServer.Services
                     // The Closed status is set before the closing operation is registered and
                     // before the changes are queued, so the saved state and the operation record
                     // both reflect the close.
-                    order.Status = OrderStatus.Closed;
+                    order.Status = OrderStatus.CLOSED;
                     var operationEntity = RegisterClosingOrder(order);
 
                     delayedSaver.AddChanges(order, token);

@@ -29,10 +29,10 @@ namespace Brarovo.CashServer.Services
 				throw new ArgumentNullException("order");
 			}
 
-			if (order.Status != OrderStatus.Bill)
+			if (order.Status != OrderStatus.BILL)
 			{
 				throw new InvalidOperationException(string.Format("Order {0} status must be {1}. Current status is {2}.",
-					order.ToLogString(), OrderStatus.Bill, order.Status));
+					order.ToLogString(), OrderStatus.BILL, order.Status));
 			}
 
 			var orderCafeSessionId = order.SessionId;
@@ -358,7 +358,7 @@ namespace Brarovo.CashServer.Services
 				throw new ArgumentNullException(nameof(value));
 			}
 
-			if (orderBuilder.Status == OrderStatus.Deleted)
+			if (orderBuilder.Status == OrderStatus.DELETED)
 			{
 				throw new InvalidOperationException(string.Format("Cannot change external data of deleted order {0}.", orderBuilder.Id));
 			}
@@ -379,7 +379,7 @@ namespace Brarovo.CashServer.Services
 				throw new ArgumentNullException(nameof(key));
 			}
 
-			if (orderBuilder.Status == OrderStatus.Deleted)
+			if (orderBuilder.Status == OrderStatus.DELETED)
 			{
 				throw new InvalidOperationException(string.Format("Cannot change external data of deleted order {0}.", orderBuilder.Id));
 			}
@@ -459,7 +459,7 @@ namespace Brarovo.CashServer.Services
 			orderItem.OrderRank = GetNextOrderItemOrderRank(orderBuilder, orderItem.GuestId);
 			orderBuilder.Items.Add(orderItem);
 			// Prices and VAT are fixed only for orders still in New status.
-			if (orderBuilder.Status == OrderStatus.New)
+			if (orderBuilder.Status == OrderStatus.NEW)
 			{
 				FixPricesAndVatForNewItem(orderBuilder, orderItem);
 			}

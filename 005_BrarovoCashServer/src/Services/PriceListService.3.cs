@@ -88,7 +88,7 @@ namespace Brarovo.CashServer.Services
             // New orders, and closed orders that were not storned, are priced again from the price
             // list. In any other case the prices already fixed on the entries are used, mixed with
             // calculated ones when only some entries are fixed.
-            var calculateOnTheFly = order.Status == OrderStatus.New || order.Status == OrderStatus.Closed && !order.IsStorned();
+            var calculateOnTheFly = order.Status == OrderStatus.NEW || order.Status == OrderStatus.CLOSED && !order.IsStorned();
             if (calculateOnTheFly)
             {
                 orderEntryPrices = CalculateOrderEntryPrices(order.Items, order);

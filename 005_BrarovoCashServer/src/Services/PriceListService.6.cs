@@ -41,7 +41,7 @@ namespace Brarovo.CashServer.Services
 
 			// A new order has no fixed taxes on its lines yet, so fixed amounts can only be read
 			// once the order has left the New status.
-			if (order.Status == OrderStatus.New)
+			if (order.Status == OrderStatus.NEW)
 				throw new ArgumentException("Cannot get fixed prices from the new order.");
 
 			var currentGroup = Services.Config.Group.Current;

@@ -774,7 +774,7 @@ namespace Brarovo.CashServer.Services
                 if (tokens.Count == 0)
                     return null;
 
-                var query = GetSearchQuery(tokens, SearchMode.Exact, SearchCustomerFields.Address);
+                var query = GetSearchQuery(tokens, SearchMode.Equals, SearchCustomerFields.Address);
 
                 if (inBlackList.HasValue)
                 {
@@ -802,7 +802,7 @@ namespace Brarovo.CashServer.Services
         }
 
         public IReadOnlyCollection<ICustomerEntity> SearchCustomers(
-            string query, SearchMode mode = SearchMode.Contains, SearchCustomerFields fields = SearchCustomerFields.All, int limit = -1, SearchCustomersType searchCustomersType = SearchCustomersType.All)
+            string query, SearchMode mode = SearchMode.PrefixAllAndPhoneContains, SearchCustomerFields fields = SearchCustomerFields.All, int limit = -1, SearchCustomersType searchCustomersType = SearchCustomersType.All)
         {
             if (query == null)
                 throw new ArgumentNullException(nameof(query));
@@ -864,8 +864,8 @@ namespace Brarovo.CashServer.Services
         private static SearchQuery<SearchCustomer> GetCharacterTokenProposition(string token, SearchMode mode, SearchCustomerFields fields)
         {
             var searchPropertyNames = GetSearchPropertyNames(fields);
-            // Every mode except Exact matches word tokens by prefix.
-            var useSuffix = mode != SearchMode.Exact;
+            // Every mode except Equals matches word tokens by prefix.
+            var useSuffix = mode != SearchMode.Equals;
 
             return SearchQuery.CreateQuery<SearchCustomer>(token, useSuffix, searchPropertyNames);
         }
@@ -873,7 +873,7 @@ namespace Brarovo.CashServer.Services
         private static SearchQuery<SearchCustomer> GetNumericTokenProposition(string token, SearchMode mode, SearchCustomerFields fields)
         {
             var searchPropertyNames = GetSearchPropertyNames(fields);
-            var usePrefix = mode == SearchMode.Contains || mode == SearchMode.Prefix;
+            var usePrefix = mode == SearchMode.PrefixAllAndPhoneContains || mode == SearchMode.Prefix;
 
             var propositions = new List<SearchQuery<SearchCustomer>>();
             // A numeric token also searches the non-phone fields when any field other than Phone
@@ -885,7 +885,7 @@ namespace Brarovo.CashServer.Services
             {
                 var normalized = PhoneUtils.TryNormalizeUncompletedPhone(token, CultureInfo.CurrentUICulture.Name);
 
-                // Prefix and Contains search the spaced-out phone column, so the digits can match
+                // Prefix and PrefixAllAndPhoneContains search the spaced-out phone column, so the digits can match
                 // anywhere in the number. Exact mode matches whole numbers in the exact-match
                 // column.
                 if (usePrefix)
@@ -1059,7 +1059,7 @@ namespace Brarovo.CashServer.Services
         }
 
         public IReadOnlyCollection<IStreetEntity> SearchStreets(
-            string query, IReadOnlyCollection<ICity> cities = null, SearchMode mode = SearchMode.Contains, SearchStreetFields fields = SearchStreetFields.Name, int limit = -1)
+            string query, IReadOnlyCollection<ICity> cities = null, SearchMode mode = SearchMode.PrefixAllAndPhoneContains, SearchStreetFields fields = SearchStreetFields.Name, int limit = -1)
         {
             query = query ?? string.Empty;
 
@@ -1087,7 +1087,7 @@ namespace Brarovo.CashServer.Services
 
                     // Exact mode also compares the whole value. Index columns are stored in lower
                     // case, so the input is trimmed and lowered to match.
-                    if (mode == SearchMode.Exact)
+                    if (mode == SearchMode.Equals)
                     {
                         sourceQuery = sourceQuery.Trim().ToLower();
                         if (fields == SearchStreetFields.Name)
@@ -1108,7 +1108,7 @@ namespace Brarovo.CashServer.Services
         private static SearchQuery<SearchStreet> GetSearchQuery(IReadOnlyCollection<string> tokens, SearchMode mode, SearchStreetFields fields, IReadOnlyCollection<ICity> cities)
         {
             var searchProperties = GetSearchPropertyNames(fields);
-            var useSuffix = mode != SearchMode.Exact;
+            var useSuffix = mode != SearchMode.Equals;
 
             var parts = tokens.Select(token => SearchQuery.CreateQuery<SearchStreet>(
                 token, useSuffix, searchProperties)).ToList();

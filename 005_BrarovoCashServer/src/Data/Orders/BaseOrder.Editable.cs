@@ -229,9 +229,9 @@ namespace Brarovo.CashServer.Data.Orders
         {
             // A closed order must carry its close information. Other statuses may keep closeInfo
             // as null.
-            if (status == OrderStatus.Closed && closeInfo == null)
+            if (status == OrderStatus.CLOSED && closeInfo == null)
                 throw new InvalidOperationException(string.Format(
-                    "Order is in {0} {1} but {2} is null.", OrderStatus.Closed, "status",
+                    "Order is in {0} {1} but {2} is null.", OrderStatus.CLOSED, "status",
                     "closeInfo"));
 
             // A payment item may appear only once in the payment list.
@@ -263,7 +263,7 @@ namespace Brarovo.CashServer.Data.Orders
         /// </summary>
         private void CheckComboInvariants()
         {
-            if (Status == OrderStatus.Deleted || combos.IsEmpty())
+            if (Status == OrderStatus.DELETED || combos.IsEmpty())
             {
                 return;
             }

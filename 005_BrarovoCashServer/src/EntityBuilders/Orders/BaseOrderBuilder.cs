@@ -979,7 +979,7 @@ namespace Brarovo.CashServer.EntityBuilders.Orders
         /// </summary>
         protected void UpdateFlyersBeforeSave()
         {
-            if (Status != OrderStatus.New)
+            if (Status != OrderStatus.NEW)
                 return;
 
             foreach (var flyer in Discounts.Items.OfType<IFlyerDiscountItem>())

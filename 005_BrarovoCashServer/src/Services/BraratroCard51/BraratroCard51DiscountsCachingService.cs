@@ -122,7 +122,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51
             }
 
             // Only orders with status New get discount items, even if a cached result exists.
-            if (order.Status != OrderStatus.New)
+            if (order.Status != OrderStatus.NEW)
                 return Array.Empty<IBraratroCardDiscountItem>();
 
             LoyaltyResult loyaltyResult;
@@ -163,7 +163,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51
             {
                 // Disabled, disposed, or non-new orders all get the same shared completed task
                 // with a null result.
-                if (!enabled || disposed || order.Status.NotIn(OrderStatus.New, OrderStatus.NewByGuest))
+                if (!enabled || disposed || order.Status.NotIn(OrderStatus.NEW, OrderStatus.NewByGuest))
                     return completedTask ?? (completedTask = Task.FromResult<LoyaltyResult>(null));
 
                 // Guest-created orders are only forwarded to the loyalty service. Nothing is
@@ -431,13 +431,13 @@ namespace Brarovo.CashServer.Services.BraratroCard51
                 // Only changes to orders in status New trigger a recalculation.
                 orderChangedSubscription = entitiesManager.FrontEntities
                                                           .GetObserverableFor<IBaseOrderEntity>()
-                                                          .Where(o => o.Entity.Status == OrderStatus.New)
+                                                          .Where(o => o.Entity.Status == OrderStatus.NEW)
                                                           .Subscribe(OrdersChanged);
                 // The task collection is created before the existing orders are queued, because
                 // UpdateOrder schedules through it.
                 taskStack = new TaskCollection(GetType().Name, TaskCollectionBehaviour.Stack);
 
-                var activeOrders = entitiesManager.FrontEntities.GetAll<IBaseOrderEntity>(o => o.Status == OrderStatus.New);
+                var activeOrders = entitiesManager.FrontEntities.GetAll<IBaseOrderEntity>(o => o.Status == OrderStatus.NEW);
                 Log.InfoFormat("{0} new orders found.", activeOrders.Count);
                 foreach (var order in activeOrders)
                 {

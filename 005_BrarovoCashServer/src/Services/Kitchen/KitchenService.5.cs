@@ -232,7 +232,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                                         // Amounts may change only while the order is New.
                                         // ChangeOrderItemAmount checks this again and would throw
                                         // otherwise.
-                                        if (baseOrderById.Status == OrderStatus.New)
+                                        if (baseOrderById.Status == OrderStatus.NEW)
                                         {
                                             IBaseOrderBuilder builder = baseOrderById.CreateBuilder();
                                             List<Guid> guidList = new List<Guid>();
@@ -298,7 +298,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     if (user == null) throw new ArgumentNullException(nameof (user));
                     if (!orderItemProduct.CanChangeCookedDishAmount)
                         throw new InvalidOperationException(string.Format("Product “{0}” ({1}) cannot change amount after cooking.", (object) orderItemProduct.GetName(), (object) orderItemProduct.Dish.Id));
-                    if (order.Status != OrderStatus.New)
+                    if (order.Status != OrderStatus.NEW)
                         throw new ArgumentException("Order status is " + order.Status.ToString());
                     Decimal num1 = orderItemProduct.Amount;
                     // The order's cost sum is taken before and after the change, so the event

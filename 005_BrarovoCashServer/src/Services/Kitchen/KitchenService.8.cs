@@ -275,7 +275,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                             // ids that no longer resolve to a cooking item are dropped without
                             // error.
                             if (baseOrder != null &&
-                                baseOrder.Status == OrderStatus.New)
+                                baseOrder.Status == OrderStatus.NEW)
                             {
                                 pair.Value.Select(orderItemId => orderService.GetIncludedItems(baseOrder).SingleOrDefault(item => item.Id == orderItemId) as ICookingOrderItem)
                                           .Where(orderItem => orderItem != null)

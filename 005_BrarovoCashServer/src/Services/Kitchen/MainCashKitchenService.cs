@@ -24,7 +24,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         var order = frontEntitiesManager.TryGet<IBaseOrderEntity>(orderClone.Id);
                         // Marks are applied only to orders that are still new. Cashed or closed
                         // orders have their marks dropped, with nothing queued.
-                        if (order == null || order.Status != OrderStatus.New)
+                        if (order == null || order.Status != OrderStatus.NEW)
                         {
                             // если такого заказа не существует или он уже закешан/закрыт, просто игнорируем
                             // по-хорошему такое не должно произойти, но обработаем
@@ -140,7 +140,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                             // Reaching this point means the lock was taken but the order is no
                             // longer new. Returning true makes callers drop the pending marks as
                             // settled, rather than retrying them forever.
-                            if (order.Status != OrderStatus.New)
+                            if (order.Status != OrderStatus.NEW)
                             {
                                 // вдруг состояние изменилось, пока стояли в очереди на применение 
                                 return true;
@@ -325,7 +325,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                                 return false;
                             }
 
-                            if (order.Status != OrderStatus.New)
+                            if (order.Status != OrderStatus.NEW)
                             {
                                 // вдруг состояние изменилось, пока стояли в очереди на применение 
                                 return true;

@@ -502,9 +502,9 @@ namespace Brarovo.CashServer.Data.Orders
 		private void CheckInvariants()
 		{
 			// A closed order must always carry its close info; other statuses may have null.
-			if (Status == OrderStatus.Closed && CloseInfo == null)
+			if (Status == OrderStatus.CLOSED && CloseInfo == null)
 			{
-				throw new InvalidOperationException($"Order is in {OrderStatus.Closed} {nameof(Status)} but {nameof(CloseInfo)} is null.");
+				throw new InvalidOperationException($"Order is in {OrderStatus.CLOSED} {nameof(Status)} but {nameof(CloseInfo)} is null.");
 			}
 
 			// Equality here is whatever HasDuplicates and the payment items define, so one payment
@@ -546,7 +546,7 @@ namespace Brarovo.CashServer.Data.Orders
 		private void CheckComboInvariants()
 		{
 			// Deleted orders, and orders without combos, skip the combo checks.
-			if (Status == OrderStatus.Deleted || Combos.IsEmpty()) return;
+			if (Status == OrderStatus.DELETED || Combos.IsEmpty()) return;
 
 			// ToDictionary throws ArgumentException if two items share an Id, so duplicate item
 			// ids fail construction whenever combo checks run.

@@ -90,7 +90,7 @@ namespace Brarovo.CashServer.EntityBuilders.Orders
 		{
 			// Flyer discounts are recalculated only while the order is New. In any other status
 			// the discounts are left as they are.
-			if (Status != OrderStatus.New)
+			if (Status != OrderStatus.NEW)
 				return;
 
 			// This iterates Discounts.Items directly, so Discounts must be set before saving. The
