@@ -361,7 +361,7 @@ namespace Brarovo.CashServer.Core
                          try
                          {
                              reportService.CreateSystemReport(
-                                              ReportType.CafeSessionFull,
+                                              ReportType.CafeSessionFullReport,
                                               () => fullReport)
                                           .Calculate();
                          }

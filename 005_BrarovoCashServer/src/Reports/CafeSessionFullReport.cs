@@ -61,7 +61,7 @@ namespace Brarovo.CashServer.Reports
 
         public override ReportRequirements Requirements => ReportRequirements.CurrentCafeSessionRequired;
 
-        public override ReportType Type => ReportType.Cafe;
+        public override ReportType Type => ReportType.CafeSessionFullReport;
 
         private ICafeSession CafeSession
         {

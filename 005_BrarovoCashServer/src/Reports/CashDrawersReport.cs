@@ -141,7 +141,7 @@ namespace Brarovo.CashServer.Reports
 
         public override ReportRequirements Requirements => ReportRequirements.CurrentCafeSessionRequired;
 
-        public override ReportType Type => ReportType.Terminal;
+        public override ReportType Type => ReportType.Regular;
 
         public override string Category => ReportCategories.CashRegister;
     }

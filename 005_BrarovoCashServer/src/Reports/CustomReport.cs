@@ -125,7 +125,7 @@ namespace Brarovo.CashServer.Reports {
 			if(properties == null) {
 				throw new ArgumentNullException("properties");
 			}
-			if(properties.ReportSource != ReportSource.CustomReport) {
+			if(properties.ReportSource != ReportSource.CustomTemplateReport) {
 				throw new ArgumentException("Invalid report source", "properties");
 			}
 			if(string.IsNullOrWhiteSpace(properties.Template)) {
@@ -187,7 +187,7 @@ namespace Brarovo.CashServer.Reports {
 		/// Only valid for X-type reports; the flag is read on the next parameterless Calculate.
 		/// </summary>
 		internal void SetXReportSettings(bool isZReport) {
-			if(properties.ReportType != ReportType.X) {
+			if(properties.ReportType != ReportType.XReport) {
 				throw new InvalidOperationException();
 			}
 			isXReportFinal = isZReport;

@@ -8,7 +8,7 @@ namespace Brarovo.CashServer.Reports
 	/// </summary>
 	public abstract class RegularReport : Report
 	{
-		public sealed override ReportType Type => ReportType.None;
+		public sealed override ReportType Type => ReportType.Regular;
 
 		protected RegularReport()
 		{

@@ -65,7 +65,7 @@ namespace Brarovo.CashServer.Reports
 
         public override ReportRequirements Requirements { get { return ReportRequirements.CurrentSession; } }
 
-        public override ReportType Type { get { return ReportType.CashRegister; } }
+        public override ReportType Type { get { return ReportType.XReport; } }
         public override string Category { get { return ReportCategories.CashRegister; } }
     }
 }

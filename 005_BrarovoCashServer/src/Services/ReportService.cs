@@ -151,9 +151,9 @@ namespace Brarovo.CashServer.Services
 		/// </returns>
 		public IReport GetCafeSessionClosingSummaryReport()
 		{
-			// SingleOrDefault throws if more than one report has the summary-by-operations source.
+			// SingleOrDefault throws if more than one report has the closing summary source.
 			return
-				GetReports().SingleOrDefault( r => r.Properties != null && r.Properties.ReportSource == ReportSource.SummaryByOperations );
+				GetReports().SingleOrDefault( r => r.Properties != null && r.Properties.ReportSource == ReportSource.CafeSessionClosingSummaryReport );
 		}
 
 		/// <summary>
@@ -166,11 +166,11 @@ namespace Brarovo.CashServer.Services
 		{
 			// The system X report is excluded from the list; it is built only through
 			// CreateXReport.
-			frontReports = frontReports.Where( r => r.Properties.ReportType != ReportType.SystemX );
+			frontReports = frontReports.Where( r => r.Properties.ReportType != ReportType.XReport );
 			foreach( var frontReport in frontReports )
 			{
 				// Еcли отчет произвольного типа
-				if( frontReport.Properties.ReportSource == ReportSource.CustomTemplate )
+				if( frontReport.Properties.ReportSource == ReportSource.CustomTemplateReport )
 				{
 					// Создаём экземпляр произвольного отчёта
 					if( frontReport.Deleted )
@@ -231,7 +231,7 @@ namespace Brarovo.CashServer.Services
 			// The flag is cleared only when the standard factory runs; custom or wrapped reports
 			// still need the cash register set afterwards.
 			var shouldSetCashRegister = true; // Just an optimization -- no need to set CashRegister if it is already being set in the constructor.
-			var report = CreateSystemReport( ReportType.SystemFull, () =>
+			var report = CreateSystemReport( ReportType.CafeSessionFullReport, () =>
 				{
 					shouldSetCashRegister = false;
 					return new CafeSessionFullReport( cafeSession );
@@ -285,7 +285,7 @@ namespace Brarovo.CashServer.Services
 				return xReport;
 			}
 
-			var report = CreateSystemReport( ReportType.SystemX, () => new XReport( isZReport ) );
+			var report = CreateSystemReport( ReportType.XReport, () => new XReport( isZReport ) );
 			report.CashRegister = cashRegister;
 			// Only a custom template report needs to be told whether it is acting as an X or a Z
 			// report.
@@ -333,7 +333,7 @@ namespace Brarovo.CashServer.Services
 				return standardReportFactory();
 			}
 
-			if( properties.ReportSource == ReportSource.CustomTemplate )
+			if( properties.ReportSource == ReportSource.CustomTemplateReport )
 			{
 				if( string.IsNullOrWhiteSpace( properties.Template ) )
 				{
@@ -365,10 +365,10 @@ namespace Brarovo.CashServer.Services
 		{
 			switch( systemReportType )
 			{
-				case ReportType.SystemX:
+				case ReportType.XReport:
 					return ReportSource.XReport;
-				case ReportType.SystemFull:
-					return ReportSource.SomeReport;
+				case ReportType.CafeSessionFullReport:
+					return ReportSource.CafeSessionFullReport;
 				default:
 					// Only the X and full system types have a built-in source; any other type
 					// throws here.

@@ -155,5 +155,7 @@ namespace Brarovo.CashServer.Services.Data.Reports {
         /// CafeSessionClosingSummaryReport
         /// </summary>
 		CafeSessionClosingSummaryReport,
+		/// <summary>No source: a report wrapper rejects it.</summary>
+		None,
 	}
 }
