@@ -423,9 +423,9 @@ namespace Brarovo.CashServer.Services.Kitchen
         public static ProductProcessingStatus SetProcessingStatus(this KitchenOrderItemBuilder item, decimal amount, ProductProcessingStatus currentStatus, ProductProcessingStatus newStatus, DateTime? newStatusTimestamp)
         {
             if (item == null) throw new ArgumentNullException(nameof(item));
-            if (newStatus == ProductProcessingStatus.NotReady && newStatusTimestamp.HasValue)
+            if (newStatus == ProductProcessingStatus.Idle && newStatusTimestamp.HasValue)
                 throw new ArgumentException("newStatusTimestamp must be null", nameof(newStatusTimestamp));
-            if (newStatus != ProductProcessingStatus.NotReady && !newStatusTimestamp.HasValue)
+            if (newStatus != ProductProcessingStatus.Idle && !newStatusTimestamp.HasValue)
                 throw new ArgumentException("newStatusTimestamp cannot be null", nameof(newStatusTimestamp));
 
             newStatus = item.SetEarlyProcessingAmounts(amount, currentStatus, newStatus, newStatusTimestamp);
@@ -551,7 +551,7 @@ namespace Brarovo.CashServer.Services.Kitchen
             // takes a null timestamp, because SetProcessingStatus requires that.
             cookingItem.ForEachDependentModifier(modifier =>
                 modifier.SetProcessingStatus(modifier.Amount, modifier.ProcessingStatus, newStatus,
-                    newStatus != ProductProcessingStatus.NotReady ? newStatusTimestamp : null));
+                    newStatus != ProductProcessingStatus.Idle ? newStatusTimestamp : null));
             
             return newStatus;
         }
@@ -588,7 +588,7 @@ namespace Brarovo.CashServer.Services.Kitchen
             item.Processing2BeginTime = processingData.Processing2BeginTime ?? (item.ProcessingStatus >= ProductProcessingStatus.Processing2 ? item.Processing1BeginTime : null);
             item.Processing3BeginTime = processingData.Processing3BeginTime ?? (item.ProcessingStatus >= ProductProcessingStatus.Processing3 ? item.Processing2BeginTime : null);
             item.Processing4BeginTime = processingData.Processing4BeginTime ?? (item.ProcessingStatus >= ProductProcessingStatus.Processing4 ? item.Processing3BeginTime : null);
-            item.ProcessingCompletedTime = processingData.ProcessingCompletedTime ?? (item.ProcessingStatus >= ProductProcessingStatus.ProcessingCompleted ? item.Processing4BeginTime : null);
+            item.ProcessingCompletedTime = processingData.ProcessingCompletedTime ?? (item.ProcessingStatus >= ProductProcessingStatus.Processed ? item.Processing4BeginTime : null);
             item.ServeTime = processingData.ServeTime ?? (item.ProcessingStatus >= ProductProcessingStatus.Served ? item.ProcessingCompletedTime : null);
 
             item.Revision++;
@@ -648,7 +648,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                 case ProductProcessingStatus.Processing4:
                     item.Processing4BeginTime = newStatusTimestamp;
                     break;
-                case ProductProcessingStatus.ProcessingCompleted:
+                case ProductProcessingStatus.Processed:
                     item.ProcessingCompletedTime = newStatusTimestamp;
                     break;
                 case ProductProcessingStatus.Served:
@@ -673,7 +673,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                 case ProductProcessingStatus.Served:
                     item.ServeTime = null;
                     break;
-                case ProductProcessingStatus.ProcessingCompleted:
+                case ProductProcessingStatus.Processed:
                     item.ProcessingCompletedTime = null;
                     break;
                 case ProductProcessingStatus.Processing1:
@@ -725,7 +725,7 @@ namespace Brarovo.CashServer.Services.Kitchen
             if (item == null) throw new ArgumentNullException(nameof(item));
             switch (item.ProcessingStatus)
             {
-                case ProductProcessingStatus.NotReady:
+                case ProductProcessingStatus.Idle:
                     return item.EstimatedCookingBeginTime;
                 case ProductProcessingStatus.Processing1:
                     return item.Processing1BeginTime;
@@ -735,7 +735,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     return item.Processing3BeginTime;
                 case ProductProcessingStatus.Processing4:
                     return item.Processing4BeginTime;
-                case ProductProcessingStatus.ProcessingCompleted:
+                case ProductProcessingStatus.Processed:
                     return item.ProcessingCompletedTime;
                 case ProductProcessingStatus.Served:
                     return item.ServeTime;

@@ -73,7 +73,7 @@ namespace Brarovo.CashServer.Services.Kitchen
 					// Автоматическое отправление на готовку активных в кухне позиций.
 					serveGroupItems
 						.Where(item =>
-								item.ProcessingStatus == Data.Kitchen.ProductProcessingStatus.BeforeProcessing &&
+								item.ProcessingStatus == Data.Kitchen.ProductProcessingStatus.Idle &&
 								item.EstimatedCookingBeginTime.HasValue &&
 								!item.Kitchen.CookingScenario.ReadyForCookingSettings.IsActive
 						)

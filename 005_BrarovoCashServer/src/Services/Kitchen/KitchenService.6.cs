@@ -57,7 +57,7 @@ namespace Brarovo.CashServer.Services.Kitchen
 					var ordered = itemsWithOrders.OrderBy(i => i.OldStatus).ToList();
 					// Returning an item to NotCooked stores no change time; every other target
 					// status is stamped with the current local time.
-					var timeChange = (newStatusForItems == ProductProcessingStatus.NotCooked) ? (DateTime?)null : DateTime.Now;
+					var timeChange = (newStatusForItems == ProductProcessingStatus.Idle) ? (DateTime?)null : DateTime.Now;
 		
 					var cookingStatuses = this.kitchenService.ProcessingStatusesForCooking;
 					var cookedStatuses = this.kitchenService.ProcessingStatusesForCooked;

@@ -61,7 +61,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     // again.
                     var separateKitchenOrderItems = GetSeparateItemsFrom(order)
                         .Where(orderItem => !orderItem.Deleted &&
-                                            orderItem.ProcessingStatus != ProductProcessingStatus.ServedToClient)
+                                            orderItem.ProcessingStatus != ProductProcessingStatus.Served)
                         .ToList();
 
                     if (separateKitchenOrderItems.Count == 0)
@@ -76,8 +76,8 @@ namespace Brarovo.CashServer.Services.Kitchen
                     {
                         if (orderItem.Kitchen.IsCookingAutoComplete
                             && orderItem.EstimatedCookingBeginTime != null
-                            && !orderItem.ProcessingStatus.In(ProductProcessingStatus.FinishedCooking
-                                                             , ProductProcessingStatus.ServedToClient))
+                            && !orderItem.ProcessingStatus.In(ProductProcessingStatus.Processed
+                                                             , ProductProcessingStatus.Served))
                         {
                             // Estimated end time is begin time plus cooking time, which
                             // GetCookingTime works out with the peak flag. For example, a begin
@@ -89,8 +89,8 @@ namespace Brarovo.CashServer.Services.Kitchen
                                 // When the scenario's completed step is inactive, the item skips
                                 // FinishedCooking and goes straight to ServedToClient.
                                 var newStatus = orderItem.Kitchen.CookingScenario.CompletedSettings.IsActive
-                                                    ? ProductProcessingStatus.FinishedCooking
-                                                    : ProductProcessingStatus.ServedToClient;
+                                                    ? ProductProcessingStatus.Processed
+                                                    : ProductProcessingStatus.Served;
                                 separateItemsToChangeStatus.Add(newStatus, orderItem);
                             }
                         }
@@ -137,7 +137,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                         foreach (var solidItem in items.ToList())
                         {
                             var cookingItem = solidItem as KitchenOrderCookingItemBuilder;
-                            if (cookingItem != null && newStatus.In(ProductProcessingStatus.FinishedCooking, ProductProcessingStatus.ServedToClient))
+                            if (cookingItem != null && newStatus.In(ProductProcessingStatus.Processed, ProductProcessingStatus.Served))
                             {
                                 var parentModifierSolidItems = cookingItem.WithSeparateChildren()
                                                                           .OfType<KitchenOrderModifierItemBuilder>()
@@ -235,7 +235,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     if (IsStornedFromObsoleteOrder(baseOrder, now))
                     {
                         GetSeparateItemsFrom(newKitchenOrder)
-                            .ForEach(item => item.SetProcessingStatus(item.GetAmount(), item.ProcessingStatus, ProductProcessingStatus.ServedToClient, now));
+                            .ForEach(item => item.SetProcessingStatus(item.GetAmount(), item.ProcessingStatus, ProductProcessingStatus.Served, now));
                     }
                     Save(newKitchenOrder);
 
@@ -295,7 +295,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     // result can report only items that became served or whose served amount
                     // changed.
                     var servedSeparateItemIdsToAmountBeforeUpdate = GetSeparateItemsFrom(kitchenOrder)
-                                                                         .Where(item => !item.Deleted && item.ProcessingStatus == ProductProcessingStatus.ServedToClient)
+                                                                         .Where(item => !item.Deleted && item.ProcessingStatus == ProductProcessingStatus.Served)
                                                                          .ToDictionary(item => item.BaseOrderItemId, item => item.GetAmount());
 
                     // Stored statuses for items moving in from another order are popped, meaning
@@ -324,7 +324,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     // before the update.
                     return GetSeparateItemsFrom(kitchenOrder)
                            .Where(item => !item.Deleted &&
-                                          item.ProcessingStatus == ProductProcessingStatus.ServedToClient &&
+                                          item.ProcessingStatus == ProductProcessingStatus.Served &&
                                           (!servedSeparateItemIdsToAmountBeforeUpdate.ContainsKey(item.BaseOrderItemId) ||
                                            servedSeparateItemIdsToAmountBeforeUpdate[item.BaseOrderItemId] != item.GetAmount()));
                 }

@@ -51,7 +51,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     {
                         var notCookedProducts = kitchenOrderItemsByBaseOrderItemId
                             .Where(x => (x.KitchenOrderItem.ProcessingStatus == ProductProcessingStatus.Cooking ||
-                                         x.KitchenOrderItem.ProcessingStatus == ProductProcessingStatus.Ready)
+                                         x.KitchenOrderItem.ProcessingStatus == ProductProcessingStatus.Processed)
                                         && !x.ProductOrderItem.CookingFinishTime.HasValue)
                             .Select(x => x.ProductOrderItem)
                             .ToList();
@@ -70,7 +70,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                             .ToList();
 
                         var notServedProducts = kitchenOrderItemsByBaseOrderItemId
-                            .Where(x => x.KitchenOrderItem.ProcessingStatus == ProductProcessingStatus.Ready &&
+                            .Where(x => x.KitchenOrderItem.ProcessingStatus == ProductProcessingStatus.Processed &&
                                         !x.ProductOrderItem.ServeTime.HasValue)
                             .Select(x => x.ProductOrderItem)
                             .ToList();
@@ -173,7 +173,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     var itemsToProcess = movedProducts
                         .Where(p => !p.Deleted)
                         .SelectMany(i => i.WithIncludedSeparateChildren())
-                        .Where(item => item.ProcessingStatus == ProductProcessingStatus.Ready);
+                        .Where(item => item.ProcessingStatus == ProductProcessingStatus.Processed);
                     GenerateItemCookingEvents(itemsToProcess);
                 }
 
@@ -182,7 +182,7 @@ namespace Brarovo.CashServer.Services.Kitchen
                     // Events are built only for separate items that are not deleted, are Ready and
                     // already have a ServeTime.
                     var readyForServingSeparateItems = kitchenOrderCookingItems
-                        .Where(x => x.IsSeparate && !x.Deleted && x.ProcessingStatus == ProductProcessingStatus.Ready && x.ServeTime.HasValue)
+                        .Where(x => x.IsSeparate && !x.Deleted && x.ProcessingStatus == ProductProcessingStatus.Processed && x.ServeTime.HasValue)
                         .ToList();
 
                     if (readyForServingSeparateItems.Count > 0)

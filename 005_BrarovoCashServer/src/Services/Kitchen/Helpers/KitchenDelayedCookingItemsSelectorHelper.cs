@@ -29,7 +29,7 @@ namespace Brarovo.CashServer.Services.Kitchen.Helpers
             // 25 minute cooking time gives 18:35, so at 18:35 or later this returns true and at
             // 18:34 it returns false.
             return !estimatedCookingBeginTime.HasValue
-                   && !processingStatus.In(ProductProcessingStatus.Ready, ProductProcessingStatus.Cooked)
+                   && !processingStatus.In(ProductProcessingStatus.Processed, ProductProcessingStatus.Processed)
                    && (estimatedCompleteTime - cookingTime <= now);
         }
     }

@@ -68,7 +68,7 @@ namespace Brarovo.CashServer.Data.Entities.Events.Server
 
 			// Status is checked before the timestamps, so an item that is not ready fails with the
 			// status message even if its times are also missing.
-			if (item.ProcessingStatus != ProductProcessingStatus.Ready)
+			if (item.ProcessingStatus != ProductProcessingStatus.Processed)
 				throw new ArgumentException(String.Format("Cannot item in processing status {0}", item.ProcessingStatus));
 
 			if (item.Processing1BeginTime == null)
