@@ -86,7 +86,7 @@ namespace Brarovo.CashServer.DiscountSystem
 					var modifiers = nof.GetIncludedItems(order).WithIncludedChildren().Where(x => selectedItemsGuids.Contains(x.Id)).ToList();
 					return activeDiscountTypes.Select(discountType =>
 					{
-						var discountItem = discountType.CreateDiscountItem(DiscountSource.Program);
+						var discountItem = discountType.CreateDiscountItem(DiscountSource.Auto);
 						return discountItem.Apply(GetDiscountSums(modifiers, discountItem, printTime ?? now,
 							now, orderPrices));
 					});
@@ -94,7 +94,7 @@ namespace Brarovo.CashServer.DiscountSystem
 			}
 
 			return activeDiscountTypes
-				.Select(discountType => ApplyDiscount(orderItems, discountType.CreateDiscountItem(DiscountSource.Program),
+				.Select(discountType => ApplyDiscount(orderItems, discountType.CreateDiscountItem(DiscountSource.Auto),
 					printTime, now, orderPrices, isAppliedToEntireOrder));
 		}
 

@@ -63,7 +63,7 @@ namespace Brarovo.CashServer.DiscountSystem
             }
 
             //RMS-86560: Material-Restrictions. Автоматически примененный запрет нельзя убрать
-            if (discountItem.Source == DiscountSource.Automatic)
+            if (discountItem.Source == DiscountSource.Auto)
             {
                 orderBuilder.Discounts.Disable(discountItem.Type);
             }
