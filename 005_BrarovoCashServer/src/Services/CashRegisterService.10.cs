@@ -176,7 +176,7 @@ namespace Brarovo.CashServer.Services
                     }
 
                     var dataForLog = dge.CreateBuilder(
-                        documentType == FfdDocumentType.Buy ? Data.LongRunningOperations.OperationType.Buy : Data.LongRunningOperations.OperationType.BuyRefund,
+                        documentType == FfdDocumentType.Buy ? Data.LongRunningOperations.OperationType.ProductsBuy : Data.LongRunningOperations.OperationType.ProductsBuyRefund,
                         cashRegisterId: cashRegister.Id,
                         agentId: cashRegister.AgentId,
                         cashRegisterTask: bill);

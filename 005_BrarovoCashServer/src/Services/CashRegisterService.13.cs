@@ -629,7 +629,7 @@ namespace Brarovo.CashServer.Services
             }
 
             var builder = this.dge.CreateBuilder(
-                OperationType.OPEN_SESSION,
+                OperationType.OpenSession,
                 cashRegisterId: device.Id,
                 agentId: device.AgentId,
                 task: task);

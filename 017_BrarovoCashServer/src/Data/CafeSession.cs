@@ -266,7 +266,7 @@ namespace Brarovo.CashServer.Data
             var payIn = 0m;
             foreach (var closedOrder in GetClosedOrders())
             {
-                var operation = FrontEntity.Services.LongRunningOperationsHelper.TryGetCompleted(closedOrder.Id, OperationType.PayInCorrection);
+                var operation = FrontEntity.Services.LongRunningOperationsHelper.TryGetCompleted(closedOrder.Id, OperationType.PayInCorrectionFfd11);
                 var translatedPayIn = operation?.Request?.Task as PayInTask;
                 if (translatedPayIn != null)
                     payIn += translatedPayIn.Sum;
@@ -283,7 +283,7 @@ namespace Brarovo.CashServer.Data
             var payOut = 0m;
             foreach (var closedOrder in GetClosedOrders())
             {
-                var operation = FrontEntity.Services.LongRunningOperationsHelper.TryGetCompleted(closedOrder.Id, OperationType.PayOutCorrection);
+                var operation = FrontEntity.Services.LongRunningOperationsHelper.TryGetCompleted(closedOrder.Id, OperationType.PayOutCorrectionFfd11);
                 var translatedPayOut = operation?.Request?.Task as PayOutTask;
                 if (translatedPayOut != null)
                     payOut += translatedPayOut.Sum;
@@ -634,12 +634,12 @@ namespace Brarovo.CashServer.Data
                 {
                     var cafeSession = FrontEntity.Services.CafeSessions[CashRegister];
                     var cashier = (cafeSession != null ? FrontEntity.Services.CashRegister.TryGetCashier(cafeSession) : null) ?? authData.User;
-                    var payOut = new PayOutTask(CashRegister.Id, cashSum, cashier) { OperationKind = (int)OperationType.PayOutOnClose };
+                    var payOut = new PayOutTask(CashRegister.Id, cashSum, cashier) { OperationKind = (int)OperationType.PayOutOnSessionClose };
                     // GetOrCreateBuilder reuses an existing operation of this type for this shift,
                     // so a retry continues the same long-running operation instead of starting a
                     // second one.
                     var operationBuilder = FrontEntity.Services.LongRunningOperationsHelper.GetOrCreateBuilder(
-                        OperationType.PayOutOnClose,
+                        OperationType.PayOutOnSessionClose,
                         orderId: Id,
                         groupId: null,
                         cashRegisterId: CashRegister.Id,
@@ -679,9 +679,9 @@ namespace Brarovo.CashServer.Data
                 var cafeSession = FrontEntity.Services.CafeSessions[CashRegister];
                 var cashier = (cafeSession != null ? FrontEntity.Services.CashRegister.TryGetCashier(cafeSession) : null) ?? loggedUser;
                 Log.DebugFormat("Executing pay in: payInSum={0}, rounded={1}", payInSum, payInSumRound);
-                var payIn = new PayInTask(CashRegister.Id, payInSum, cashier) { OperationKind = (int)OperationType.PayInOnClose };
+                var payIn = new PayInTask(CashRegister.Id, payInSum, cashier) { OperationKind = (int)OperationType.PayInOnSessionClose };
                 var operationBuilder = FrontEntity.Services.LongRunningOperationsHelper.GetOrCreateBuilder(
-                    OperationType.PayInOnClose,
+                    OperationType.PayInOnSessionClose,
                     orderId: Id,
                     groupId: null,
                     cashRegisterId: CashRegister.Id,
@@ -1549,7 +1549,7 @@ namespace Brarovo.CashServer.Data
                     PayInOutSessionCloseComment,
                     user, FrontEntity.Services.DataFactory.CreateAuthData(user), this, true, externalCashDrawer);
 
-                var operationType = evt.IsFiscalPayIn ? OperationType.PayInOnClose : OperationType.PayOutOnClose;
+                var operationType = evt.IsFiscalPayIn ? OperationType.PayInOnSessionClose : OperationType.PayOutOnSessionClose;
                 var operationBuilder = FrontEntity.Services.LongRunningOperationsHelper.GetOrCreateBuilder(
                     operationType,
                     orderId: Id,

@@ -231,7 +231,7 @@ namespace Brarovo.CashServer.Services.OperationVerifier
             }
 
             // Займы и внесения
-            if (task is PayOutTask payOutTask && builder.Operation.OperationType == OperationType.PAY_OUT)
+            if (task is PayOutTask payOutTask && builder.Operation.OperationType == OperationType.PayOut)
             {
                 var cashSumBefore = verifierState.CashSumBefore;
 
