@@ -171,7 +171,7 @@ namespace Brarovo.CashServer.Services
                 throw new ArgumentNullException(nameof(paymentItem));
             // Only unprocessed preliminary payments may be added; external payments go through
             // AddExternalPaymentItem instead.
-            if (!paymentItem.IsPreliminary || paymentItem.Status != PaymentItemStatus.Unprocessed)
+            if (!paymentItem.IsPreliminary || paymentItem.Status != PaymentItemStatus.New)
                 throw new InvalidOperationException();
             if (paymentItem.IsExternal)
                 throw new InvalidOperationException();
@@ -226,7 +226,7 @@ namespace Brarovo.CashServer.Services
                 throw new ArgumentNullException(nameof(orderBuilder));
             if (paymentItem == null)
                 throw new ArgumentNullException(nameof(paymentItem));
-            if (!paymentItem.IsPreliminary || paymentItem.Status != PaymentItemStatus.Unprocessed)
+            if (!paymentItem.IsPreliminary || paymentItem.Status != PaymentItemStatus.New)
                 throw new InvalidOperationException();
 
             orderBuilder.Payments.Remove(paymentItem);
@@ -249,7 +249,7 @@ namespace Brarovo.CashServer.Services
                 throw new ArgumentNullException(nameof(orderBuilder));
             if (paymentItem == null)
                 throw new ArgumentNullException(nameof(paymentItem));
-            if (!paymentItem.IsExternal || paymentItem.Status != PaymentItemStatus.Unprocessed)
+            if (!paymentItem.IsExternal || paymentItem.Status != PaymentItemStatus.New)
                 throw new InvalidOperationException();
             if (paymentItem.IsPreliminary)
                 throw new InvalidOperationException();
@@ -326,7 +326,7 @@ namespace Brarovo.CashServer.Services
                 throw new ArgumentNullException(nameof(orderBuilder));
             if (paymentItem == null)
                 throw new ArgumentNullException(nameof(paymentItem));
-            if (!paymentItem.IsExternal || paymentItem.Status != PaymentItemStatus.Unprocessed)
+            if (!paymentItem.IsExternal || paymentItem.Status != PaymentItemStatus.New)
                 throw new InvalidOperationException();
 
             var responsible = permissionChecker.User;
@@ -362,7 +362,7 @@ namespace Brarovo.CashServer.Services
                 throw new ArgumentNullException(nameof(orderBuilder));
             if (paymentItem == null)
                 throw new ArgumentNullException(nameof(paymentItem));
-            if (!paymentItem.IsExternal || paymentItem.Status != PaymentItemStatus.Unprocessed)
+            if (!paymentItem.IsExternal || paymentItem.Status != PaymentItemStatus.New)
                 throw new InvalidOperationException();
 
             // Unlike RemoveExternalPaymentItem, this path skips the permission check and fires no

@@ -438,7 +438,7 @@ namespace Brarovo.CashServer.Services
                 // Payments that are deleted or processed externally are ignored.
                 notSilentPaymentItem = order.Payments
                     .FirstOrDefault(i => !i.IsProcessedExternally
-                                         && i.Status != PaymentItemStatus.Deleted
+                                         && i.Status != PaymentItemStatus.Removed
                                          && !i.CanPaySilently(order));
                 notProcessedSilentPaymentsSum = order.NotProcessedSilentPaymentsSum(true);
             }

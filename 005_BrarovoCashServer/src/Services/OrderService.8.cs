@@ -364,7 +364,7 @@ namespace Brarovo.CashServer.Services
 			List<IPaymentItem> paymentItems = order.GetPaymentItems().ToList();
 			// An order with no payment items returns false here, so this is not the negation of
 			// DoesOrderHaveProcessedPayments.
-			return paymentItems.Count > 0 && paymentItems.All(pi => pi.Status == PaymentItemStatus.Unprocessed);
+			return paymentItems.Count > 0 && paymentItems.All(pi => pi.Status == PaymentItemStatus.New);
 		}
 
 		private bool TryPrintFiscalChequeBeforePaymentForSingleOrder(IBaseOrderBuilder order, ICashRegister cashRegister, IUser cashier,

@@ -232,7 +232,7 @@ namespace Brarovo.CashServer.Services
             var prepaySum = orderBuilder.GetPrepaySum();
 
             var notDeletedPaymenItemsSum = orderBuilder.GetPaymentItems()
-                                                  .Where(pi => pi.Status.NotIn(PaymentItemStatus.DELETED, PaymentItemStatus.WRONG))
+                                                  .Where(pi => pi.Status.NotIn(PaymentItemStatus.Removed, PaymentItemStatus.WRONG))
                                                   .Sum(pi => pi.Sum);
 
             // Change handed back is subtracted so that overpayment in cash does not count toward
@@ -342,7 +342,7 @@ namespace Brarovo.CashServer.Services
             // The list is copied because a failing item that ends up DELETED is removed from
             // Payments inside the loop. Items already processed stay processed when a later one
             // throws.
-            foreach (var pi in orderBuilder.GetPaymentItems().Where(pi => pi.Status != PaymentItemStatus.DELETED).ToList())
+            foreach (var pi in orderBuilder.GetPaymentItems().Where(pi => pi.Status != PaymentItemStatus.Removed).ToList())
             {
                 try
                 {
@@ -353,7 +353,7 @@ namespace Brarovo.CashServer.Services
                 {
                     Log.Warn(string.Format("Processing payment item [{0}], type [{1}] ({2}), sum '{3}' for order [{4}] failed.", pi.Id, pi.Type.Name, pi.Type.Id, pi.Sum, orderBuilder.Id));
 
-                    if (pi.Status == PaymentItemStatus.DELETED)
+                    if (pi.Status == PaymentItemStatus.Removed)
                     {
                         orderBuilder.Payments.Remove(pi);
                     }

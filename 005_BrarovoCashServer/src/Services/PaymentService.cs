@@ -594,7 +594,7 @@ namespace Brarovo.CashServer.Services
 				throw new ArgumentNullException(nameof(paymentItem));
 			}
 			// Only NEW payment items may be added. Processed items cannot be attached again.
-			if (paymentItem.Status != PaymentItemStatus.NEW)
+			if (paymentItem.Status != PaymentItemStatus.New)
 			{
 				throw new InvalidOperationException($"Can`t add payment item with status \"{paymentItem.Status}\"");
 			}
