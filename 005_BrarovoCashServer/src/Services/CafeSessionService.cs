@@ -157,7 +157,7 @@ namespace Brarovo.CashServer.Services
         {
             // A deleted session makes previously deleted entities eligible for purging, so they
             // are purged here.
-            if (sessionEventArgs.EventType == EntityEventType.Delete)
+            if (sessionEventArgs.EventType == EntityEventType.Removed)
             {
                 dax.FrontEntities.DeleteOldDeletedEntities();
             }
@@ -173,7 +173,7 @@ namespace Brarovo.CashServer.Services
             // its own config flag.
             switch (cafeSessionArgs.EventType)
             {
-                case EntityEventType.Delete:
+                case EntityEventType.Removed:
                     if (IsAllCafeSessionsClosed && dbe.CashServerConfig.ClearStopListOnClosingCashRegisterShifts)
                     {
                         Log.Info("ClearStopList when AllCafeSessionsClosed is started");
@@ -182,7 +182,7 @@ namespace Brarovo.CashServer.Services
                         Log.Info("ClearStopList when AllCafeSessionsClosed is finished");
                     }
                     break;
-                case EntityEventType.Insert:
+                case EntityEventType.Created:
                     // The id check makes sure the single active session is the one just inserted,
                     // so only the first session opened clears the list.
                     if (ActiveCafeSessions.Count == 1 && ActiveCafeSessions.First().Id == cafeSessionArgs.Entity.Id && dbe.CashServerConfig.ClearStopListOnOpeningCashRegisterShifts)
@@ -374,7 +374,7 @@ namespace Brarovo.CashServer.Services
             {
                 return;
             }
-            var orders = dax.FrontEntities.GetAll<IBaseOrderEntity>(o => o.Status == OrderStatus.Deleted && o.DelayedDeletionInfo != null && o.DelayedDeletionInfo.CashRegister == cashRegister);
+            var orders = dax.FrontEntities.GetAll<IBaseOrderEntity>(o => o.Status == OrderStatus.DELETED && o.DelayedDeletionInfo != null && o.DelayedDeletionInfo.CashRegister == cashRegister);
             if (orders.Count == 0)
             {
                 return;
@@ -503,7 +503,7 @@ namespace Brarovo.CashServer.Services
             // Storned orders are removed from the deleted set so the same order is not listed
             // twice.
             var deletedOrders = dax.FrontEntities.GetAll<IBaseOrderEntity>(
-                    o => o.Status == OrderStatus.Deleted && !otherCafeSessionIds.Contains(o.SessionId))
+                    o => o.Status == OrderStatus.DELETED && !otherCafeSessionIds.Contains(o.SessionId))
                 .Except(stornedOrders).ToArray();
 
             var closedReserveIds = (closedOrders.Concat(deletedOrders).Select(i => i.ReserveId))
@@ -1003,7 +1003,7 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         public string ListOfOrdersWithWrongPaymentStatusBeforeSessionClose(ICafeSession session = null)
         {
-            string[] orderNumbers = dax.FrontEntities.GetAll<IBaseOrderEntity>(e => e.Status == OrderStatus.Closed
+            string[] orderNumbers = dax.FrontEntities.GetAll<IBaseOrderEntity>(e => e.Status == OrderStatus.CLOSED
                                                                && e.Payments.Any(p => p.Status != Brarovo.Data.PaymentItemStatus.Confirmed)
                                                                && (session == null || e.SessionId == session.Id))
                 .Select(o => o.Number.ToString())

@@ -264,7 +264,7 @@ namespace Brarovo.CashServer.Services
                 this.removeCafeSessionSubscription =
                     this.dfu.FrontEntities
                         .GetObserverableFor<ICafeSession>()
-                        .Where(e => e.EventType == EntityEventType.REMOVE)
+                        .Where(e => e.EventType == EntityEventType.Removed)
                         .Subscribe(e =>
                         {
                             lock (this.syncCafeSessions)
@@ -629,7 +629,7 @@ namespace Brarovo.CashServer.Services
             }
 
             var builder = this.dge.CreateBuilder(
-                OperationType.OPEN_SESSION,
+                OperationType.OpenSession,
                 cashRegisterId: device.Id,
                 agentId: device.AgentId,
                 task: task);
