@@ -270,11 +270,11 @@ namespace Brarovo.CashServer.Agent
 					{
 						switch (authFailureReasonCode)
 						{
-							case LauncherServletAuthFailureReasonCode.TERMINAL_LOCK:
+							case LauncherServletAuthFailureReasonCode.TERMINAL_LOCKED:
 								return RegisterTerminalResult.TerminalLocked;
-							case LauncherServletAuthFailureReasonCode.BO_AUTH_FAILURE:
+							case LauncherServletAuthFailureReasonCode.LOGIN_OR_PASSWORD_INCORRECT:
 								return RegisterTerminalResult.LoginPasswordIncorrect;
-							case LauncherServletAuthFailureReasonCode.BAD_TOKEN:
+							case LauncherServletAuthFailureReasonCode.TERMINAL_TOKEN_INVALID:
 								return RegisterTerminalResult.InvalidToken;
 						}
 					}
