@@ -37,6 +37,7 @@ using Brarovo.Data.Devices;
 using Brarovo.ExternalAuthDevices;
 using IxteMex.Localization.Resources;
 using IxteMex.Common.Ui.AttachedServices;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers
 {

@@ -84,6 +84,7 @@ using Brarovo.Data;
 using Brarovo.Framework;
 using Brarovo.Framework.Attributes.JetBrains;
 using IxteMex.Controllers.FrontStatus;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers
 {

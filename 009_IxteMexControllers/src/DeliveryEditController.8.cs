@@ -61,6 +61,7 @@ using Brarovo.Function.ApiModels.OperationPermissions;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using System.Windows;
 using IDeliveryMethodProvider = IxteMex.Controllers.Interfaces.IDeliveryMethodProvider;
+using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
 
 namespace IxteMex.Controllers
 {

@@ -12,6 +12,7 @@ using IxteMex.Localization.Resources;
 
 using Microsoft.Extensions.DependencyInjection;
 using System.Threading;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers
 {

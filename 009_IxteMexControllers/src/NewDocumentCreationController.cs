@@ -11,6 +11,7 @@ using Brarovo.CashServer.Services.Data.Documents;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Localization.Resources;
+using DocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
 
 namespace IxteMex.Controllers
 {

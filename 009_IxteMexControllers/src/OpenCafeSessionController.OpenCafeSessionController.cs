@@ -23,6 +23,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers
 {

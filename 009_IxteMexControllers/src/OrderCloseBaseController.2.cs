@@ -23,6 +23,7 @@ namespace IxteMex.Controllers
     using IxteMex.Controllers.Core;
     using Brarovo.Framework.Common;
     using IxteMex.Localization.Resources;
+    using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
     internal sealed partial class PaymentScreenController
     {

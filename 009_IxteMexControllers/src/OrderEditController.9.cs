@@ -32,6 +32,8 @@ using IxteMex.Common.Ui.Core;
 using IxteMex.Common.Data;
 using IxteMex.Common.DataObjects;
 using IxteMex.Api;
+using ItemNotNullAttribute = Brarovo.Framework.Attributes.JetBrains.ItemNotNullAttribute;
+using NotNullAttribute = Brarovo.Framework.Attributes.JetBrains.NotNullAttribute;
 
 namespace IxteMex.Controllers
 {

@@ -20,6 +20,8 @@ using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Extensions;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
 
 #endregion
 

@@ -99,6 +99,7 @@ using Brarovo.CashServer.Services.Data.Orders.Bills;
 using Brarovo.CashServer.Services.Data.LongRunningOperations.RecipeOperations;
 using IxteMex.Core.Data.LongRunningOperations;
 using Brarovo.CashServer.Services.Data.Orders.ElectronicPayments;
+using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
 
 namespace IxteMex.Controllers
 {

@@ -20,6 +20,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.CardProcessor;
+using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
 
 namespace IxteMex.Controllers
 {

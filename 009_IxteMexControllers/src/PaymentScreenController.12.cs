@@ -42,6 +42,7 @@ using Brarovo.BraratroPay.PaymentsController.Core;
 using Brarovo.Input.Processors;
 using Brarovo.ModernDelivery.Common;
 using Brarovo.Telemetry;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers
 {

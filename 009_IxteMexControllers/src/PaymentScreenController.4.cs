@@ -136,6 +136,7 @@ using IxteMex.Controllers.Core.ExceptionsDescriptionLocalization;
 using IxteMex.Controllers.Helpers.Orders.BillPrinting;
 using IxteMex.Controllers.Services.Fiscalization.DomainServices;
 using Brarovo.Licensing.Core.Licensing;
+using VatInvoiceParameters = Brarovo.CashServer.Services.Data.VatInvoiceParameters;
 
 namespace IxteMex.Controllers
 {

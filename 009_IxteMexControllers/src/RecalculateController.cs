@@ -11,6 +11,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 // ReSharper disable ArrangeAccessorOwnerBody
 

@@ -10,6 +10,7 @@ using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Localization;
 using Brarovo.Framework.Common;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers {
   /// <summary>

@@ -7,6 +7,7 @@ using Brarovo.CashServer.Services.Data.Hardware;
 using Brarovo.Data;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware;
 using IxteMex.Localization.Resources;
+using DriverType = Brarovo.CashServer.Services.Data.Hardware.DriverType;
 
 namespace IxteMex.Controllers.Hardware
 {

@@ -67,6 +67,7 @@ using IxteMex.Controllers.Interfaces.TimeManagement;
 using IxteMex.Controllers.Interfaces.VoIP;
 using Brarovo.Framework.Common;
 using IxteMex.Controllers.Kitchen;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers.Interfaces
 {

@@ -15,6 +15,10 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Reserves;
+using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
 
 namespace IxteMex.Controllers.Interfaces
 {

@@ -8,6 +8,7 @@ using Brarovo.Framework.Common.CardProcessor;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
+using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
 
 namespace IxteMex.Controllers.Interfaces
 {

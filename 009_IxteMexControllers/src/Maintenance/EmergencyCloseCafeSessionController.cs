@@ -14,6 +14,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Maintenance;
 using IxteMex.Controllers.Core;
 using IxteMex.Localization.Resources;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers.Maintenance
 {

@@ -18,6 +18,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces.Prepay;
 using IxteMex.Localization.Resources;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers.Prepay
 {

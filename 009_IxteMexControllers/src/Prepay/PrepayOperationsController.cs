@@ -23,6 +23,7 @@ using Brarovo.Framework.Common.Aop;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Security;
 using IxteMex.Localization.Resources;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers.Prepay
 {

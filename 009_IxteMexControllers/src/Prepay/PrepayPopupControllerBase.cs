@@ -29,6 +29,7 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.EntityBuilders.Discounts;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
+using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
 
 namespace IxteMex.Controllers.Prepay
 {

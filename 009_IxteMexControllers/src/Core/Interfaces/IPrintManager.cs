@@ -12,6 +12,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
 using System.Collections.Generic;
 using System.Xml.Linq;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers.Core.Interfaces
 {

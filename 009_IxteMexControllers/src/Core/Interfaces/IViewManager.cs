@@ -109,6 +109,14 @@ using Brarovo.CashServer.Services.Data.ClosedOrdersFilter;
 using Brarovo.Common.Ui.MvcFramework.ModelInterfaces.ClosedOrdersFilter;
 using Brarovo.Common.Ui.MvcFramework.Popups;
 using JetBrains.Annotations;
+using CashRegister = Brarovo.Data.CashRegister;
+using CashRegisterCloseEncashmentSetup = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CashRegisters.CashRegisterCloseEncashmentSetup;
+using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
+using Gender = Brarovo.CashServer.Services.Data.Gender;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
+using RestaurantPrintOption = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CashRegisters.RestaurantPrintOption;
+using Terminal = Brarovo.Data.Terminal;
 
 namespace IxteMex.Controllers.Core.Interfaces
 {

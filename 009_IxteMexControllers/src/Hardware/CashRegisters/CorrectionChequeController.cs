@@ -24,6 +24,8 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
 using IxteMex.Controllers.Core;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
+using Ffd11CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers.Hardware.CashRegisters
 {
