@@ -5,10 +5,8 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
-using Brarovo.CashServer.Services.ServiceInvocation.Data;
 using Brarovo.Common.Services.DeliveryServices.Restrictions;
 using Brarovo.Data;
-using Brarovo.Data.Common.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.ObjectPaths;
 using Brarovo.Framework.Common.Search;
@@ -20,7 +18,6 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Search;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
-using IxteMex.Controllers.Factories.ModelFactories;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
 

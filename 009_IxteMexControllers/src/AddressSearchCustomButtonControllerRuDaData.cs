@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Common;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
-using Brarovo.CashServer.Services.ServiceInvocation.Data;
 using Brarovo.Common.Services.DeliveryServices.Restrictions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;

@@ -2,7 +2,6 @@ using Brarovo.CashServer.Services.Data;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Search;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.Core.Dao;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Localization.Resources;
 

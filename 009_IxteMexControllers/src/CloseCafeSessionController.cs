@@ -49,7 +49,6 @@ using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.Access;
 using Brarovo.Common.Logging;
 using Brarovo.CashServer.Services.Data.Orders;
-using IxteMex.Controllers.Core.Services;
 
 namespace IxteMex.Controllers
 {

@@ -75,8 +75,6 @@ using IxteMex.Localization;
 using IxteMex.Controllers;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Controllers.Interfaces.Kitchen;
-using IxteMex.Controllers.Interfaces.ProductAssemblyChart;
-using IxteMex.Controllers.Interfaces.Prepay;
 using IxteMex.Controllers.Interfaces.VoIP;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Model;

@@ -4,7 +4,6 @@ namespace IxteMex.Controllers
 	using System.Linq;
 	using System.Windows;
 
-	using Brarovo.CashServer.Model;
 	using Brarovo.CashServer.Services.Data;
 	using Brarovo.CashServer.Services.Data.Cooking;
 	using Brarovo.CashServer.Services.Data.Deliveries;

@@ -15,19 +15,15 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Logics;
-using Brarovo.CashServer.Services.Logics.Factory;
 using Brarovo.CashServer.Services.Search;
 using Brarovo.Common.Primitives;
 using Brarovo.Common.Services.AccessControl;
 using Brarovo.Common.Services.DeliveryServices.DeliveryDelayPrediction;
 using Brarovo.Data;
 using Brarovo.Data.Properties;
-using Brarovo.Domain.Data.Statuses;
-using Brarovo.Domain.SplitDelivery.Logic;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Database;
-using Brarovo.Framework.Common.Disposable;
 using Brarovo.Framework.Common.DependencyPropertyWrappers;
 using Brarovo.Framework.Common.Extensions.NotificationGarantee;
 using Brarovo.Framework.Common.Lifetime;
@@ -51,10 +47,8 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen.Search;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Controllers.Orders;
 using IxteMex.Localization;
 using IxteMex.Localization.Resources;
-using IxteMex.PrintTemplates.Orders;
 
 namespace IxteMex.Controllers
 {

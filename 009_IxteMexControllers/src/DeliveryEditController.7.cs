@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.StopListSources;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
-using Brarovo.CashServer.Services.Events;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Common;
@@ -22,9 +21,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelEventArgs;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.Helpers;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Controllers.BrarovoEvents.OperationEvents;
 using IxteMex.Localization.Resources;
 
 namespace IxteMex.Controllers

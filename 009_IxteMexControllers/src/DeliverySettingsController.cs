@@ -3,7 +3,6 @@ using Brarovo.CashServer.Services.Config;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Common.Data;
 using IxteMex.Common.MessageBox;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.Definitions.Deliveries;

@@ -26,7 +26,6 @@ using Brarovo.CashServer.Services.Data.LuckyTickets;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Discount;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.PriceCategories;
-using IxteMex.Media.Interaction;
 using Brarovo.Deployment;
 
 /// <summary>

@@ -23,7 +23,6 @@ using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Discount;
-using IxteMex.Common.Ui.ViewManager;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Controllers.Interfaces;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using log4net;
-using Brarovo.CashServer.Data.DomainEntities;
 using Brarovo.CashServer.Services.Config;
 using Brarovo.CashServer.Services.ConnectionManager;
 using Brarovo.CashServer.Services.Core;

@@ -4,7 +4,6 @@ using Brarovo.Common.Ui;
 using Brarovo.Framework.Common;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using Brarovo.Localization.Resources;
-using Brarovo.Resources;
 
 namespace IxteMex.Controllers
 {

@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Data.MarketingSources.Events;
 using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Common.Ui.MvcFramework.Model;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Search;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;

@@ -4,7 +4,6 @@ using Brarovo.Framework.Common;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
-using Brarovo.Resources;
 
 namespace IxteMex.Controllers
 {

@@ -38,26 +38,15 @@ using IxteMex.Common.Ui.MVCFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MocksFramework;
 using IxteMex.Common.WpfHelpers.Input.Events;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.Core.Attributes;
 using IxteMex.Controllers.Core.Interfaces;
-using IxteMex.Controllers.Core.PrintRecords;
-using IxteMex.Controllers.Core.Restrictions;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Controllers.Interfaces.Printing;
 using IxteMex.Localization.Resources;
 using Brarovo.Telemetry;
-using IxteMex.DeliveryRestrictions;
 using IxteMex.PrintTemplates;
 using Brarovo.Input;
-using Brarovo.Input.UI;
 using Brarovo.Data;
 using Brarovo.CashServer.Data;
-using Brarovo.CashServer.Services.Data.Products;
-using IxteMex.Controllers.Core.Caches;
-using IxteMex.Caching;
 using IxteMex.Common.Ui.MvcFramework.Interfaces;
-using IxteMex.Controllers.Core.Helpers;
-using IxteMex.Controllers.Core.SessionState;
 
 namespace IxteMex.Controllers
 {

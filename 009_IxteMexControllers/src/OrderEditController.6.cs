@@ -25,11 +25,8 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Barcodes;
 using Brarovo.Framework.Data;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.Targets;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Controllers.Targets.OrderEdit;
 using Brarovo.Telemetry;
-using IxteMex.Controllers.Containers;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Api;
 using Brarovo.CashServer.Services.Data;
@@ -40,13 +37,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
-using IxteMex.Controllers.Targets.Extensions;
-using IxteMex.Controllers.Targets.OrderEdit.BottomOperations;
-using IxteMex.Controllers.Targets.OrderEdit.ModelInterfaces;
 using IxteMex.Localization;
-using IxteMex.Controllers.Util;
-using IxteMex.DeliveryRestrictions;
-using IxteMex.DeliveryRestrictions.Validation;
 using OrderInfo = IxteMex.Controllers.Containers.OrderInfo;
 
 namespace IxteMex.Controllers

@@ -12,19 +12,15 @@ using Brarovo.Framework.Data;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
-using IxteMex.Controllers.Requery;
-using IxteMex.Controllers.Mvc;
 using IxteMex.Localization.Resources;
 using Brarovo.Telemetry;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Controllers.Dictionaries;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Common.Ui.MvcFramework.Contexts;
 using Brarovo.CashServer.Services.Enums.Orders;
-using IxteMex.Controllers.Core.Collections;
 
 namespace IxteMex.Controllers {
     internal partial class OrderEditController : ControllerWithLocks, IOrderEditController {

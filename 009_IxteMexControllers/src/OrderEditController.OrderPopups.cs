@@ -27,10 +27,7 @@ using Brarovo.Framework.Common.Barcodes;
 using Brarovo.Framework.Common.CardProcessor;
 using IxteMex.Localization.Resources;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.Helpers;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Controllers.Interfaces.DiscountCards;
-using IxteMex.Controllers.Interfaces.RmsLk;
 
 
 namespace IxteMex.Controllers {

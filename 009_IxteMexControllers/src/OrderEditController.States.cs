@@ -23,15 +23,12 @@ namespace IxteMex.Controllers
     using Brarovo.CashServer.Services.EntityBuilders.Suppliers;
     using Brarovo.CashServer.Services.ExceptionInterfaces;
     using Brarovo.CashServer.Services.ExternalOrders;
-    using Brarovo.CashServer.Services.Subscriptions;
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
-    using IxteMex.Common.Data;
     using IxteMex.Common.Shuffle;
     using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
     using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
     using IxteMex.Controllers.Core;
-    using IxteMex.Controllers.ViewModels.OrderScreen;
     using IxteMex.Localization.Resources;
     using Brarovo.Framework.Common;
 

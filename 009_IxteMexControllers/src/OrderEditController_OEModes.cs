@@ -14,17 +14,11 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Common.Persistence;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Controllers.Core;
-using IxteMex.Entry;
-using IxteMex.ExtensionMethods;
 using IxteMex.Localization.Resources;
 using Brarovo.CashServer.Services.Data.Discounts;
-using IxteMex.Api.Extensions.Orders;
 using IxteMex.Api.UI;
 using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Controllers.Core.Orders;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Controllers.OP;
-using IxteMex.Extensions;
 using Brarovo.Localization;
 using Guid = System.Guid;
 

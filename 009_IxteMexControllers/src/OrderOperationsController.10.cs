@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.Orders;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Controllers.Combo;
@@ -19,7 +18,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.ComponentModel;
 using Brarovo.Framework.Data;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
-using IxteMex.Controllers.Helpers.Orders;
 using IxteMex.Localization.Resources;
 
 namespace IxteMex.Controllers

@@ -9,7 +9,6 @@ using Brarovo.Data;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Controllers.Interfaces.ViewModels.JointCashRegisters;
 using IxteMex.Localization.Resources;
 
 namespace IxteMex.Controllers

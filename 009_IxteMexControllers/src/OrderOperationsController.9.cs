@@ -14,7 +14,6 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
-using Brarovo.Log;
 
 namespace IxteMex.Controllers
 {

@@ -11,7 +11,6 @@ namespace IxteMex.Controllers
   using Brarovo.CashServer.Services.Data.Deliveries;
   using Brarovo.CashServer.Services.Data.LockInfo;
   using Brarovo.CashServer.Services.Data.Orders;
-  using Brarovo.CashServer.Services.DeliveryRestrictions.Exceptions;
   using Brarovo.CashServer.Services.Exceptions;
   using Brarovo.CashServer.Services.EntityBuilders.Orders;
   using Brarovo.Common;
@@ -23,7 +22,6 @@ namespace IxteMex.Controllers
   using IxteMex.Controllers.Core;
   using IxteMex.Controllers.Core.Interfaces;
   using IxteMex.Controllers.Interfaces;
-  using IxteMex.Controllers.Types.Core;
   using IxteMex.Localization.Resources;
   using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
   using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;

@@ -2,7 +2,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Search;
 using Brarovo.Framework.Common.Search;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Filter;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 

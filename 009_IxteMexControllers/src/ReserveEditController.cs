@@ -28,7 +28,6 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Reserves;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.Core.Extensions;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
 

@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Search;
 using Brarovo.Common;
 using Brarovo.Data;
-using Brarovo.Debug.Store;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Common;
 using IxteMex.Common.Ui.Core;

@@ -2,7 +2,6 @@ using System;
 using Brarovo.CashServer.Data;
 using Brarovo.Framework.Data;
 using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Common.Ui.MvcFramework.MessageBox;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;

@@ -5,7 +5,6 @@ using Brarovo.CashServer.Services.Search;
 using Brarovo.Data;
 using Brarovo.Data.Properties;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Search;
-using IxteMex.Common.Ui.MvcFramework.MessageBox;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Localization.Resources;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Dto.User.DTO;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Common.MessageBox;

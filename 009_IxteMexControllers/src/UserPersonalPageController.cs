@@ -11,7 +11,6 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Attributes.DI;
 using Brarovo.Framework.Data.DataTable;
-using IxteMex.Common.Data;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Buttons;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.PersonalInformation;

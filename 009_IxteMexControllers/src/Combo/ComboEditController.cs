@@ -28,7 +28,6 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Combos;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.CompoundOrderItems;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
-using IxteMex.Common.Ui.Models;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Controllers.Interfaces;

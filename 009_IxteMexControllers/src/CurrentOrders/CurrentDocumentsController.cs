@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using log4net;
 using Brarovo.Data;
-using IxteMex.Common.Data;
 using IxteMex.Common.Ui;
 using IxteMex.Controllers.Core;
 using IxteMex.Common.Ui.MvcFramework;

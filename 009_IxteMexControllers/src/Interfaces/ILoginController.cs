@@ -1,5 +1,4 @@
 using System;
-using Brarovo.CashServer.Services.Login;
 
 namespace IxteMex.Controllers.Interfaces
 {

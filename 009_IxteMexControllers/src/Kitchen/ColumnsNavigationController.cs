@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using Brarovo.Collections;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;

@@ -16,7 +16,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.Interfaces.Prepay;
 using IxteMex.Localization.Resources;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 

@@ -16,8 +16,6 @@ using Brarovo.Common;
 using Brarovo.Data;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Prepay;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.Interfaces.Cooking;
-using IxteMex.Controllers.Interfaces.Prepay;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Aop;
 using Brarovo.Framework.Data;

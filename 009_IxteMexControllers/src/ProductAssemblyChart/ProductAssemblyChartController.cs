@@ -7,7 +7,6 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.ProductAssemblyCharts;
 using Events = IxteMex.Common.Ui.MvcFramework.Events;
 using JetBrains.Annotations;
 

@@ -7,7 +7,6 @@ using JetBrains.Annotations;
 
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Exceptions;
-using Brarovo.CashServer.Services.Exceptions.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Data.API.Products;
@@ -17,7 +16,6 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ProductAssemblyChart;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.Interfaces.ProductAssemblyChart;
 using Brarovo.Framework.Common.Currency;
 using IxteMex.Localization.Resources;
 

@@ -20,7 +20,6 @@ using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Controllers.Interfaces.VoIP;
 using IxteMex.Localization.Resources;
 using Brarovo.Softphone.Shared;
-using Brarovo.Softphone.Shared.Exceptions;
 
 namespace IxteMex.Controllers.VoIP
 {

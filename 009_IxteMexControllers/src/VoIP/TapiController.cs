@@ -13,7 +13,6 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Controllers.Interfaces.Deliveries;
 using IxteMex.Localization;
 
 using IxteMex.Localization.Resources;

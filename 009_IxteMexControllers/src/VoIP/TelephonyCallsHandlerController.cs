@@ -11,8 +11,6 @@ using Brarovo.Data;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Controllers.Interfaces.Deliveries;
-using IxteMex.Controllers.Resources;
 using IxteMex.Localization;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
