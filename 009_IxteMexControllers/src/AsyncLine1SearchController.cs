@@ -9,7 +9,7 @@ using Brarovo.Framework.Common.Search;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Search;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
-using static Brarovo.ApplicationLogging;
+using Brarovo.ApplicationLogging;
 
 namespace IxteMex.Controllers
 {

@@ -44,7 +44,6 @@ using Brarovo.Framework.Data;
 using Brarovo.CashServer.Services.Extensions;
 using static Brarovo.CashServer.Services.PermissionsCheckMode;
 using static Brarovo.CashServer.Services.Core.CashServerRoutine;
-using static Brarovo.CashServer.Services.Data.PaymentItemLevel;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.Access;
 using Brarovo.Common.Logging;

@@ -22,7 +22,6 @@ namespace IxteMex.Controllers
 	using IxteMex.Controllers.Interfaces;
 	using IxteMex.Localization.Resources;
 
-	using IModelFactory = IxteMex.Controllers.Core.IModelFactory;
 	using Controller = IxteMex.Controllers.Core.Controller;
 	using Brarovo.Framework.Common.DependencyPropertyWrappers;
 	using global::Brarovo.CashServer.Services.Extensions;

@@ -17,7 +17,7 @@ using Brarovo.Framework.Common.Delivery;
 using Brarovo.Framework.Common.DependencyPropertyWrappers;
 using Brarovo.Framework.Data;
 using IxteMex.Common.MessageBox;
-using IxteMex.Common.Ui.MvcFramework.ModelEventArgs;
+using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Controllers.Core;

@@ -22,9 +22,6 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using OperationContext = Brarovo.CashServer.Services.Data.Logging.OperationContext;
-using IOrderReferenceContext = Brarovo.CashServer.Services.Data.IOrderReferenceContext;
-using IReason = Brarovo.CashServer.Services.Data.Reasons.IReason;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders.Payment;
 using Brarovo.CashServer.Services.Extensions;
@@ -46,7 +43,6 @@ using IxteMex.Common.Ui.MvcFramework.Dialogs.Payments;
 using IOrder = Brarovo.Data.Orders.IOrder;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using System.Windows;
-using IDeliveryMethodProvider = IxteMex.Controllers.Interfaces.IDeliveryMethodProvider;
 using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
 
 namespace IxteMex.Controllers

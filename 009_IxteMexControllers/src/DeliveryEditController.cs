@@ -19,7 +19,7 @@ using Brarovo.Framework.HelpEntities;
 using Brarovo.Framework.Localization;
 using Brarovo.Framework.ViewModel.Common;
 using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Common.Ui.MvcFramework.Events;
+using static IxteMex.Common.Ui.MvcFramework.Events;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Controllers.Core;

@@ -31,8 +31,6 @@ using Brarovo.Framework.Phoning;
 using Brarovo.Telemetry;
 using Mode = Brarovo.Data.Permission;
 using IxteMex.Common.Ui.NotificationCenter;
-using ContentType = Brarovo.Data.ContentType;
-using DataExtensions = Brarovo.Framework.Data.Extensions;
 
 namespace IxteMex.Controllers
 {

@@ -7,7 +7,7 @@ using Brarovo.Framework.Common.Barcodes;
 using Brarovo.Framework.Common.CardProcessor;
 using IxteMex.Common.MessageBox;
 using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Common.Ui.MvcFramework.Events;
+using static IxteMex.Common.Ui.MvcFramework.Events;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
 using IxteMex.Controllers.Core;

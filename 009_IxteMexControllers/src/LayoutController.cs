@@ -11,7 +11,7 @@ using System.Windows.Input;
 using Brarovo.CashServer.Services;
 using IxteMex.Common.Ui.AttachedServices;
 using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Common.Ui.MvcFramework.Events;
+using static IxteMex.Common.Ui.MvcFramework.Events;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Keyboard;
 using IxteMex.Controllers.Core;

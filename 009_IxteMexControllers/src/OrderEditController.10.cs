@@ -50,12 +50,9 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data.Deterioration;
-using EmployeeExtensions = IxteMex.Api.Extensions.EmployeeExtensions;
 using IOrderApi = IxteMex.Api.Data.Orders.IOrder;
 
 using Marker = System.Object;
-using ModifiersGroup = Brarovo.CashServer.Services.EntityBuilders.Orders.IOrderItemModifiersGroupBuilder;
-using Order = Brarovo.CashServer.Services.Data.Orders.IOrder;
 using Brarovo.Localization.OrderFlow;
 using Brarovo.Licensing;
 

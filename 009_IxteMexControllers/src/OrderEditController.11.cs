@@ -25,7 +25,6 @@ using IxteMex.Controllers.Interfaces;
 using Brarovo.Localization;
 using IxteMex.Localization.Resources;
 using Brarovo.Telemetry;
-using LocalizationRCDResources = IxteMex.Localization.RCD.Resources;
 
 namespace IxteMex.Controllers
 {

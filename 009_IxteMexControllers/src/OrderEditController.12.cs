@@ -35,7 +35,6 @@ using IxteMex.Localization.Resources;
 using Brarovo.CashServer.Data.Users;
 using Brarovo.Deployment;
 using Brarovo.Framework.Common.OperationManager;
-using Localizer = IxteMex.Localization.Localizer;
 
 namespace IxteMex.Controllers
 {

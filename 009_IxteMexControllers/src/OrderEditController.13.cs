@@ -52,7 +52,6 @@ using EventHandler=System.EventHandler;
 using System.Media;
 using IxteMex.PrintTemplates;
 using Environment = System.Environment;
-using ProductSearchResult = Brarovo.Data.ProductSearchResult;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Controllers.Interfaces;
 using Brarovo.Framework;
@@ -67,7 +66,6 @@ using System.Numerics;
 #endregion
 namespace IxteMex.Controllers
 {
-    using CommodityMark = Brarovo.CashServer.Services.Data.CommodityMark;
     using CommodityMarkInfo = Brarovo.CashServer.Services.Data.CommodityMarkInfo;
 
     internal partial class OrderEditController

@@ -26,7 +26,6 @@ using Brarovo.CashServer.Services.PrintOptions;
 using Brarovo.CashServer.Services.Settings;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using OrderItemState = IxteMex.Common.Ui.MvcFramework.Enums.OrderItemState;
 
 namespace IxteMex.Controllers
 {

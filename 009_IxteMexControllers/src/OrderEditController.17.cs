@@ -41,10 +41,7 @@ using IxteMex.Common.Api;
 using IxteMex.Common.Ui.MvcFramework.Internal;
 using IxteMex.Common.Ui.QRReader.Extensions;
 using IxteMex.Api.UI;
-using ITransactionScopeWithLock = IxteMex.Controllers.Utility.Monads.ITransactionScopeWithLock;
-using TransactionScopeWithLock = IxteMex.Controllers.Utility.Monads.TransactionScopeWithLock;
 using IxteMex.Common.Ui.MvcFramework.Internal.Templates;
-using VacDataContract = Brarovo.CashServer.Data.VacDataContract;
 
 namespace IxteMex.Controllers
 {

@@ -60,8 +60,6 @@ using Brarovo.CashServer.Services.Api;
 using IxteMex.Common.Ui.Dialogs;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ConsistencyCheck;
 using IxteMex.PrintTemplates;
-using OrderTabRestore = IxteMex.Controllers.Interfaces.OrderTabRestore;
-using Strings = IxteMex.Controllers.ControllersResources.Strings;
 
 namespace IxteMex.Controllers
 {

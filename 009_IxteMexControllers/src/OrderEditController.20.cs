@@ -36,7 +36,6 @@ using Brarovo.Framework.Data;
 using Brarovo.Framework.Data.Helpers;
 using Brarovo.Telemetry;
 using Brarovo.Deployment;
-using Contents = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Contents;
 using Extensions = Brarovo.CashServer.Services.Extensions;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.LtoModifiers.Extensions;
 

@@ -19,7 +19,6 @@ using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates;
 using Brarovo.Softphone.Shared;
 using Brarovo.Telemetry;
-using ExecutionEnvironment = Brarovo.Deployment.ExecutionEnvironment;
 
 namespace IxteMex.Controllers
 {

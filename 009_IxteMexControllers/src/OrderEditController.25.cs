@@ -42,7 +42,6 @@ using Brarovo.Common.Extensions;
 using Brarovo.Common.Ui.MvcFramework;
 using IxteMex.Common.Utils;
 using Brarovo.Telemetry;
-using InteractionEnvironment = Brarovo.Interactions.StepProcessor.InteractionEnvironment;
 
 namespace IxteMex.Controllers
 {

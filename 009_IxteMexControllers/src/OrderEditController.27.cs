@@ -10,7 +10,7 @@ using IxteMex.Common.Ui.BackgroundNotificationService;
 using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.Extensions.Controllers;
-using IxteMex.Common.Ui.MvcFramework.InputEvents;
+using static IxteMex.Common.Ui.MvcFramework.InputEvents;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Controllers.Core;
@@ -27,7 +27,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Loyalty.BonusCard.CheckExprimental;
 using Brarovo.CashServer.Services.PriceListFilterServer;
-using OrderExtensions = Brarovo.CashServer.Services.EntityBuilders.Orders.OrderExtensions;
 using IOrderComboBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.IOrderComboBuilder;
 
 namespace IxteMex.Controllers

@@ -31,8 +31,6 @@ using IxteMex.Api.Printing;
 using IxteMex.Common;
 using Brarovo.Input.Processors;
 using Brarovo.Licensing.Core;
-using ValueType = Brarovo.CashServer.Repackaged.Properties.ValueType;
-using ValueTypeNames = Brarovo.CashServer.Repackaged.Properties.ValueTypeNames;
 
 namespace IxteMex.Controllers
 {

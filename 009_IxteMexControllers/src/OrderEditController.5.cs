@@ -30,9 +30,7 @@ using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.PrintTemplates;
 using Brarovo.Telemetry;
-using EntityExtensions = Brarovo.CashServer.Services.Entities.Extensions.EntityExtensions;
 using Enumerable = System.Linq.Enumerable;
-using BarcodeExtension = Brarovo.CashServer.Services.Services.Commodities.BarcodeExtension;
 
 namespace IxteMex.Controllers
 {

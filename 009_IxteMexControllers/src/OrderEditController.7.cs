@@ -43,9 +43,7 @@ using IxteMex.Localization.Resources;
 using Brarovo.Input.Processors;
 using Brarovo.Licensing.Core;
 using Brarovo.Telemetry;
-using BasePriceListItemType = Brarovo.CashServer.Services.Data.PriceList.BasePriceListItemType;
 using Decimal = System.Decimal;
-using IForClient = Brarovo.CashServer.Services.Data.Creditings.IForClient;
 
 namespace IxteMex.Controllers
 {

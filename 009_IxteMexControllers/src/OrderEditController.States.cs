@@ -33,8 +33,6 @@ namespace IxteMex.Controllers
     using Brarovo.Framework.Common;
 
     using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
-    using IOrder = Brarovo.CashServer.Services.Data.Orders.IOrder;
-    using IOrderItem = Brarovo.CashServer.Services.Data.Orders.IOrderItem;
 
     // ReSharper disable PossibleInvalidOperationException
     // ReSharper disable AccessToModifiedClosure

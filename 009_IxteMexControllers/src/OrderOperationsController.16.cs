@@ -41,8 +41,6 @@ using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization;
 using IxteMex.Localization.Resources;
 using Brarovo.Telemetry;
-using Order = IxteMex.Controllers.Models.Order;
-using Table = IxteMex.Controllers.Models.Table;
 
 namespace IxteMex.Controllers
 {

@@ -19,13 +19,10 @@ using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
-using DCVisit = Brarovo.CashServer.Services.Data.DataContractConversions.Bridge.DCVisit;
 using MessageBox = IxteMex.Common.Ui.MessagesDialogs.MessageBox;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
-using ResourceMenu = IxteMex.Localization.Resources.MenuLocalResources;
 using ResourceTableViews = IxteMex.Localization.Resources.TableViewsLocalResources;
-using ResourceTypes = IxteMex.Localization.Resources.TypesLocalResources;
 using Brarovo.CashServer.Services.Data.PrintingDocuments;
 using IxteMex.Common.BusinessObjectsExport;
 using IxteMex.Common.Printing.Processing;
@@ -35,7 +32,6 @@ using Brarovo.HotkeySettings;
 using Brarovo.Licensing;
 using Brarovo.PermissionSettings;
 using Brarovo.TempStorages;
-using Unit = IxteMex.Common.Unit;
 
 namespace IxteMex.Controllers
 {

@@ -20,7 +20,6 @@ using IxteMex.Controllers.Core;
 using IxteMex.Localization.Resources;
 using Brarovo.Telemetry;
 using IxteMex.Controllers.Extensions;
-using Order = IxteMex.Controllers.Models.Order;
 
 namespace IxteMex.Controllers
 {

@@ -47,7 +47,6 @@ using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.Data.Management;
 using IxteMex.Common.Ui.MvcFramework.ModelBases;
 using BaseBonusItem = Brarovo.CashServer.Services.Data.BaseBonusItem;
-using ProcessingPaymentResult = IxteMex.Common.Payment.ProcessingPaymentResult;
 using Brarovo.CashServer.Services.Data.ConfigurationData.PaymentTypes;
 using TValue = System.Double;
 

@@ -23,7 +23,6 @@ using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates;
 using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
-using CashMemo = Brarovo.CashServer.Services.Data.Orders.CashMemo;
 
 namespace IxteMex.Controllers {
     internal sealed partial class PaymentScreenController {

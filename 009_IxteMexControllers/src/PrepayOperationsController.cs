@@ -27,11 +27,7 @@ using IxteMex.Common.MVCFramework.ModelInterfaces.Search;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
-using ControlsFactory = IxteMex.Common.MVCFramework.ControlsFactory;
 using Events = IxteMex.Common.MVCFramework.Events;
-using ModelEventArgs = IxteMex.Common.MVCFramework.ModelEventArgs;
-using ModelState = IxteMex.Common.MVCFramework.ModelState;
-using UiConstants = IxteMex.Common.UiConstants;
 
 namespace IxteMex.Controllers
 {

@@ -19,7 +19,7 @@ using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Exceptions;
 using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Common.Ui.MvcFramework.Events;
+using static IxteMex.Common.Ui.MvcFramework.Events;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;

@@ -11,9 +11,7 @@ namespace IxteMex.Controllers
 	using ModelInterfaces = IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 	using Resolver;
 
-	using IMessageBoxBase = IxteMex.Common.Ui.MvcFramework.IMessageBoxBase;
 	using FrameworkLegacy = Brarovo.Framework.Common;
-	using ResourcesLocal = Localization.Resources.TechSupportLocalResources;
 
 	/// <summary>
 	/// Контроллер окна техподдержки в Front

@@ -12,7 +12,7 @@ using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces.Kitchen;
 using IxteMex.Localization.Resources;
 using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Common.Ui.MvcFramework.Events;
+using static IxteMex.Common.Ui.MvcFramework.Events;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using Brarovo.CashServer.Services;

@@ -6,7 +6,6 @@ namespace IxteMex.Controllers.Prepay
     using System.Linq;
     using System.Windows;
     using Core;
-    using Core.Entities;
     using Core.Interfaces;
     using Brarovo.Framework.Common.Currency;
     using Brarovo.CashServer.Services.Data.LockInfo;

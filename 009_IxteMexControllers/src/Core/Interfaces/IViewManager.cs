@@ -40,7 +40,7 @@ using Brarovo.CashServer.Services.Search;
 using Brarovo.CashServer.Services.StopListManagement;
 using Brarovo.Common;
 using Brarovo.Data;
-using Brarovo.Data.ChequeSale;
+using static Brarovo.Data.ChequeSale;
 using Brarovo.Data.OrderRecall;
 using Brarovo.Deployment;
 using IxteMex.Common;
