@@ -1,7 +1,7 @@
 namespace IxteMex.Controllers
 {
-    using IxteMex.Common.MVCFramework.ModelInterfaces;
-    using IxteMex.Common.MVCFramework.ModelInterfaces.Search;
+    using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
+    using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Search;
     using IxteMex.Controllers.Core;
     using IxteMex.Controllers.Core.Interfaces;
 

@@ -24,7 +24,7 @@ namespace IxteMex.Controllers
         private CancellationTokenSource cancellationTokenSource;
         private Task<IReadOnlyCollection<SearchMatches<TSource>>> lastSearchTask;
 
-        public AsyncStringSearchController(IStringSearchModel<TSource, TResult> model, IPopup popup, SearchCustomersType searchCustomersType = SearchCustomersType.DEFAULT)
+        public AsyncStringSearchController(IStringSearchModel<TSource, TResult> model, IPopup popup, SearchCustomersType searchCustomersType = SearchCustomersType.All)
             : base(model, popup)
         {
             // Captured in the constructor so that continuations later update the model on the
@@ -79,7 +79,7 @@ namespace IxteMex.Controllers
                     tasksScheduler);
         }
 
-        private IAsyncSearcher CreateAsyncSearcher(SearchAlgorithm<TSource> searchAlgorithm, IReadOnlyList<TSource> sourceItems, int maxSearchResultsCount, SearchCustomersType searchCustomersType = SearchCustomersType.DEFAULT)
+        private IAsyncSearcher CreateAsyncSearcher(SearchAlgorithm<TSource> searchAlgorithm, IReadOnlyList<TSource> sourceItems, int maxSearchResultsCount, SearchCustomersType searchCustomersType = SearchCustomersType.All)
         {
             if (Model.IsFullTextSearch)
                 return new FullTextSearcher(searchAlgorithm, sourceItems, maxSearchResultsCount, searchCustomersType);
@@ -312,7 +312,7 @@ namespace IxteMex.Controllers
             private readonly int maxSearchResultsCount;
             private readonly SearchCustomersType searchCustomersType;
 
-            public FullTextSearcher(SearchAlgorithm<TSource> algorithm, IReadOnlyList<TSource> sourceItems, int maxSearchResultsCount, SearchCustomersType searchCustomersType = SearchCustomersType.DEFAULT)
+            public FullTextSearcher(SearchAlgorithm<TSource> algorithm, IReadOnlyList<TSource> sourceItems, int maxSearchResultsCount, SearchCustomersType searchCustomersType = SearchCustomersType.All)
             {
                 if (maxSearchResultsCount <= 0)
                 {
@@ -367,7 +367,7 @@ namespace IxteMex.Controllers
                     {
                         var discountCardProviders = Controller.Services.Discounts.GetDiscountCardProviders().ToList();
 
-                        var customers = Controller.Services.Search.SearchCustomers(searchString, maxSearchResultsCount, SearchCustomersType.CARDS_ONLY);
+                        var customers = Controller.Services.Search.SearchCustomers(searchString, maxSearchResultsCount, SearchCustomersType.Customers);
                         cancellationToken.ThrowIfCancellationRequested();
 
                         var discountCustomerCards = customers

@@ -127,7 +127,7 @@ namespace IxteMex.Controllers
             }
             // Starts a new token even while a mark is being checked, so the reading indicator is
             // shown in either case.
-            ShowMessage(CommodityMarkLocalResources.ReadingBarcode, MessageType.Normal, true, true);
+            ShowMessage(CommodityMarkLocalResources.ReadingBarcode, MessageType.Notification, true, true);
             this.Log.Info("Start reading the barcode.");
         }
 
@@ -139,7 +139,7 @@ namespace IxteMex.Controllers
             {
                 // The clear runs after 600 ms only if no other message cancels the token first, so
                 // a result shown within that window is not wiped by the delayed blank message.
-                Task.Delay(ClearMessageDelay, cardRollingCts.Token).ContinueWith(_ => ShowMessage(null, MessageType.Normal, false, true), TaskContinuationOptions.NotOnCanceled);
+                Task.Delay(ClearMessageDelay, cardRollingCts.Token).ContinueWith(_ => ShowMessage(null, MessageType.Notification, false, true), TaskContinuationOptions.NotOnCanceled);
                 model.CanScanAgain = true;
                 model.IsMarkProcessing = false;
                 this.Log.Info("Completed reading the barcode.");
@@ -194,7 +194,7 @@ namespace IxteMex.Controllers
             this.model.CanScanAgain = false;
             this.model.IsMarkProcessing = false;
             
-            ShowMessage(null, MessageType.Normal);
+            ShowMessage(null, MessageType.Notification);
             
             this.Log.Info("Mark info was cleared.");
         }
@@ -266,7 +266,7 @@ namespace IxteMex.Controllers
                 }
                 else
                 {
-                    ShowMessage(null, MessageType.Normal);
+                    ShowMessage(null, MessageType.Notification);
                 }
                 return result;
             }
@@ -601,7 +601,7 @@ namespace IxteMex.Controllers
                             UpdateCanSaveStatusOnError();
                             model.CanScanAgain = false;
                             model.IsMarkProcessing = false;
-                            ShowMessage(null, MessageType.Normal);
+                            ShowMessage(null, MessageType.Notification);
                             return false;
                         }
                     }
@@ -614,7 +614,7 @@ namespace IxteMex.Controllers
                         UpdateCanSaveStatusOnError();
                         model.CanScanAgain = false;
                         model.IsMarkProcessing = false;
-                        ShowMessage(null, MessageType.Normal);
+                        ShowMessage(null, MessageType.Notification);
                         return false;
                     }
                 }
@@ -1269,7 +1269,7 @@ namespace IxteMex.Controllers
         /// and opens a new token. showOnlyIfCardRollInProgress drops the message unless a roll
         /// token is still live.
         /// </summary>
-        private void ShowMessage(string message, MessageType type = MessageType.Normal, bool newCardRollStarted = false, bool showOnlyIfCardRollInProgress = false)
+        private void ShowMessage(string message, MessageType type = MessageType.Notification, bool newCardRollStarted = false, bool showOnlyIfCardRollInProgress = false)
         {
             UiDispatcher.Execute(() =>
             {

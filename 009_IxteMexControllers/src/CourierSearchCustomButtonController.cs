@@ -1,7 +1,7 @@
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Search;
-using IxteMex.Common.MVCFramework.ModelInterfaces.Search;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Search;
 using IxteMex.Controllers.Core.Interfaces;
 
 namespace IxteMex.Controllers

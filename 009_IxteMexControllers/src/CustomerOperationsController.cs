@@ -93,7 +93,7 @@ namespace IxteMex.Controllers
 
 		/// <inheritdoc />
 		public ICustomerEntity SearchOrGetNewCustomer(string searchString = null, bool searchWithEdit = false, bool needGetNewCustomer = true,
-			SearchCustomersType searchCustomersType = SearchCustomersType.Full)
+			SearchCustomersType searchCustomersType = SearchCustomersType.All)
 		{
 			return SearchOrGetNewCustomer(EmptyHighlightedCustomers, searchString, searchWithEdit, needGetNewCustomer, searchCustomersType);
 		}
@@ -101,7 +101,7 @@ namespace IxteMex.Controllers
 		/// <inheritdoc />
 		public ICustomerEntity SearchOrGetNewOrganization(string searchString = null, bool searchWithEdit = false, bool needGetNewCustomer = true, bool isEInvoice = false)
 		{
-			return SearchOrGetNewCustomer(EmptyHighlightedCustomers, searchString, searchWithEdit, needGetNewCustomer, SearchCustomersType.Organization, isEInvoice);
+			return SearchOrGetNewCustomer(EmptyHighlightedCustomers, searchString, searchWithEdit, needGetNewCustomer, SearchCustomersType.Counteragents, isEInvoice);
 		}
 
 		/// <inheritdoc />
@@ -115,7 +115,7 @@ namespace IxteMex.Controllers
 			}
 
 			string searchString = null;
-			var customerMatch = GetCustomerSearchMatches(EmptyHighlightedCustomers, searchString, false, false, SearchCustomersType.Organization, true);
+			var customerMatch = GetCustomerSearchMatches(EmptyHighlightedCustomers, searchString, false, false, SearchCustomersType.Counteragents, true);
 
 			if (customerMatch == null)
 			{
@@ -141,7 +141,7 @@ namespace IxteMex.Controllers
 				return new Pair<ICustomerEntity, bool>(Services.DataFactory.CreateCustomer(Guid.NewGuid(), searchString).ToCustomer(), true);
 			}
 
-			var customerMatch = GetCustomerSearchMatches(EmptyHighlightedCustomers, searchString, false, isVisibleSkipButton, SearchCustomersType.Full, isEInvoice);
+			var customerMatch = GetCustomerSearchMatches(EmptyHighlightedCustomers, searchString, false, isVisibleSkipButton, SearchCustomersType.All, isEInvoice);
 
 			// A null popup result gives false as the pair's second value; every other outcome
 			// below gives true.
@@ -166,7 +166,7 @@ namespace IxteMex.Controllers
 
 		/// <inheritdoc />
 		public ICustomerEntity SearchOrGetNewCustomer(ISet<Guid> highlightedCustomerIds, string searchString = null, bool searchWithEdit = false,
-			bool needGetNewCustomer = true, SearchCustomersType searchCustomersType = SearchCustomersType.Full, bool isEInvoice = false)
+			bool needGetNewCustomer = true, SearchCustomersType searchCustomersType = SearchCustomersType.All, bool isEInvoice = false)
 		{
 			// Callers with nothing to highlight use the public overloads, which pass the shared
 			// empty set.
@@ -198,9 +198,9 @@ namespace IxteMex.Controllers
 		}
 
 		private SearchMatches<ICustomerEntity> GetCustomerSearchMatches(ISet<Guid> highlightedCustomerIds, string searchString = null, bool searchWithEdit = false,
-			bool isVisibleSkipButton = false,  SearchCustomersType searchCustomersType = SearchCustomersType.Full, bool isEInvoice = false)
+			bool isVisibleSkipButton = false,  SearchCustomersType searchCustomersType = SearchCustomersType.All, bool isEInvoice = false)
 		{
-			if (searchCustomersType == SearchCustomersType.Organization)
+			if (searchCustomersType == SearchCustomersType.Counteragents)
 			{
 				var customerMatchesFilter = GetWhereFuncForOrganizationSearch(isEInvoice);
 

@@ -1,7 +1,7 @@
 using System;
-using IxteMex.Common.MVCFramework;
-using IxteMex.Common.MVCFramework.ModelInterfaces.Products;
-using IxteMex.Common.MVCFramework.ModelInterfaces.Products.Menus;
+using IxteMex.Common.Ui.MvcFramework;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
 using IxteMex.Controllers.Core;
 
 namespace IxteMex.Controllers

@@ -43,7 +43,7 @@ namespace IxteMex.Controllers
             // operations and may come back null; without it a new customer is built with a fresh
             // Guid and the search text.
             var customer = allowSearch
-                ? Controllers.GetCustomersOperations().SearchOrGetNewCustomer(search, false, true, SearchCustomersType.Own)
+                ? Controllers.GetCustomersOperations().SearchOrGetNewCustomer(search, false, true, SearchCustomersType.Customers)
                 : Services.DataFactory.CreateCustomer(Guid.NewGuid(), search).ToCustomer();
 
             // A null customer means the search was abandoned, so no reserve is created.
@@ -87,7 +87,7 @@ namespace IxteMex.Controllers
                 return;
 
             var customer = allowSearch
-                ? Controllers.GetCustomersOperations().SearchOrGetNewCustomer(search, false, true, SearchCustomersType.Own)
+                ? Controllers.GetCustomersOperations().SearchOrGetNewCustomer(search, false, true, SearchCustomersType.Customers)
                 : Services.DataFactory.CreateCustomer(Guid.NewGuid(), search).ToCustomer();
 
             if (customer == null)

@@ -1,7 +1,7 @@
 using IxteMex.Controllers.Core;
 using Brarovo.Framework.Common;
 using IxteMex.Controllers.Core.Interfaces;
-using IxteMex.Common.MVCFramework;
+using IxteMex.Common.Ui.MvcFramework;
 
 namespace IxteMex.Controllers
 {

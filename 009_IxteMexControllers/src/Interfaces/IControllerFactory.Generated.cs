@@ -1442,7 +1442,7 @@ namespace IxteMex.Controllers.Interfaces
         /// <param name="popup"></param>
         /// <param name="searchCustomersType">Критерий поиска клиентов (по имени или телефону).</param>
         /// <returns>Контроллер поиска по строке (телефону).</returns>
-        IStringSearchController GetAsyncStringSearch<TSource, TResult>(IStringSearchModel<TSource, TResult> model, IPopup popup, SearchCustomersType searchCustomersType = SearchCustomersType.ByQueryAutoDetect)
+        IStringSearchController GetAsyncStringSearch<TSource, TResult>(IStringSearchModel<TSource, TResult> model, IPopup popup, SearchCustomersType searchCustomersType = SearchCustomersType.All)
             where TResult : StringSearchModel<TSource>;
 
         /// <summary>

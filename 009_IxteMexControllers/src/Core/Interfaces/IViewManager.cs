@@ -1434,7 +1434,7 @@ namespace IxteMex.Controllers.Core.Interfaces
         SearchMatches<ICustomerEntity> ShowCustomerSearchPopup(
             SearchAlgorithm<ICustomerEntity> searchAlgorithmFreezed, Func<StringSearchModel<ICustomerEntity>, string> getStringSearchDetailedInfo,
             string searchString, ISet<Guid> highlightedCustomerIds, string title, string newCustomerButtonTitle, bool isVisibleSkipButton = false,
-            Func<StringSearchModel<ICustomerEntity>, bool> whereFunc = null, SearchCustomersType searchCustomersType = SearchCustomersType.Everything);
+            Func<StringSearchModel<ICustomerEntity>, bool> whereFunc = null, SearchCustomersType searchCustomersType = SearchCustomersType.All);
 
         /// <summary>
         /// Показать окно поиска и создания клиента-покупателя

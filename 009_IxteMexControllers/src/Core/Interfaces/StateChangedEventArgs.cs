@@ -1,5 +1,5 @@
 using System;
-using IxteMex.Common.MVCFramework;
+using IxteMex.Common.Ui.MvcFramework;
 
 namespace IxteMex.Controllers.Core.Interfaces
 {
