@@ -1,8 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Buttons;
+using IxteMex.Common.MVCFramework;
+using IxteMex.Common.MVCFramework.ModelInterfaces.Buttons;
 using IxteMex.Common.Utils;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;

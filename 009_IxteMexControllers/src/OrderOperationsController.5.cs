@@ -19,7 +19,6 @@ using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
-using MessageBox = IxteMex.Common.Ui.MessagesDialogs.MessageBox;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using ResourceTableViews = IxteMex.Localization.Resources.TableViewsLocalResources;

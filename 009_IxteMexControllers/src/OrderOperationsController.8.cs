@@ -36,7 +36,6 @@ using Brarovo.Data.Filters;
 using Brarovo.ExciseStamps;
 using IxteMex.Common.Ui;
 using IxteMex.Common.Ui.UiFramework;
-using Menu.BusinessLogic.Filters;
 
 namespace IxteMex.Controllers
 {

@@ -1,7 +1,7 @@
 using System.Windows;
-using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
+using IxteMex.Common.MVCFramework;
+using IxteMex.Common.MVCFramework.ModelInterfaces;
+using IxteMex.Common.MVCFramework.ModelInterfaces.ValueInput;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
 

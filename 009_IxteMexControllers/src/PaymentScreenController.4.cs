@@ -34,8 +34,6 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Fiscalization;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
 using static IxteMex.Localization.Resources.PaymentPageLocalResources;
 using Microsoft.Extensions.DependencyInjection;
-using Dependency_IOrderSystemService = IxteMex.Controllers.Core.Controller.System;
-using Dependencies_ISettingsService = IxteMex.Controllers.Core.Controller.Settings;
 using Brarovo.CashServer.Services.ExternalThird;
 using Brarovo.CashServer.Services.Data.Username;
 using IxteMex.Common.Api;

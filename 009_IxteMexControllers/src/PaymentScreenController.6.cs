@@ -27,7 +27,6 @@ namespace IxteMex.Controllers
   using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
   using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
   using Brarovo.CashServer.Services;
-  using DeliveryRestrictions.Exceptions;
 
 
   using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;

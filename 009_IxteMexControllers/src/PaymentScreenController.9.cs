@@ -14,6 +14,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
+using LockInfo = Brarovo.CashServer.Services.Data.LockInfo;
 
 namespace IxteMex.Controllers
 {

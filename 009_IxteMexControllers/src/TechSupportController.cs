@@ -9,7 +9,6 @@ namespace IxteMex.Controllers
 	using Core.Interfaces;
 
 	using ModelInterfaces = IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
-	using Resolver;
 
 	using FrameworkLegacy = Brarovo.Framework.Common;
 

@@ -1,10 +1,10 @@
 using System;
 using System.Reactive.Disposables;
 using JetBrains.Annotations;
-using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
+using IxteMex.Common.MVCFramework;
+using IxteMex.Common.MVCFramework.ModelInterfaces;
+using IxteMex.Common.MVCFramework.ModelInterfaces.Products;
+using IxteMex.Common.MVCFramework.ModelInterfaces.Products.Menus;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 
