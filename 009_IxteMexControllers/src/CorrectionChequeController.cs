@@ -6,7 +6,7 @@ using System.Windows;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
+using IxteMex.Common.MVCFramework.ModelInterfaces;
 using IxteMex.Controllers.Core;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;

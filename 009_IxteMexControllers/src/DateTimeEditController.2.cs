@@ -1,7 +1,7 @@
 using System.Windows;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
+using IxteMex.Common.MVCFramework.ModelInterfaces;
+using IxteMex.Common.MVCFramework.ModelInterfaces.TimeManagement;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
 

@@ -11,7 +11,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Common.Core.Collections;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
+using IxteMex.Common.MVCFramework.ModelInterfaces.Deliveries;
 using IxteMex.Controllers.Core;
 
 namespace IxteMex.Controllers

@@ -7,7 +7,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
+using IxteMex.Common.MVCFramework.ModelInterfaces.Deliveries;
 using JetBrains.Annotations;
 using IxteMex.Controllers.Core;
 using Brarovo.Framework.Common;

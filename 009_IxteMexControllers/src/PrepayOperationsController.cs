@@ -19,15 +19,23 @@ using Brarovo.Framework.Common.CardProcessor;
 using Brarovo.Framework.Common.Printing;
 using Brarovo.Framework.Data;
 using IxteMex.Common.MessageBox;
-using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
+using IxteMex.Common.MVCFramework;
+using IxteMex.Common.MVCFramework.ModelInterfaces;
+using IxteMex.Common.MVCFramework.ModelInterfaces.Administration.CardReaderConfigurationPage;
+using IxteMex.Common.MVCFramework.ModelInterfaces.Core;
 using IxteMex.Common.MVCFramework.ModelInterfaces.OrderDetails.Payments;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Search;
+using IxteMex.Common.MVCFramework.ModelInterfaces.OrderModificationDetails.Payments;
+using IxteMex.Common.MVCFramework.ModelInterfaces.Products;
+using IxteMex.Common.MVCFramework.ModelInterfaces.Search;
 using IxteMex.Controllers.Core;
+using IxteMex.Controllers.Core.Attributes;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
+using ControlsFactory = IxteMex.Common.MVCFramework.ControlsFactory;
 using Events = IxteMex.Common.MVCFramework.Events;
+using ModelEventArgs = IxteMex.Common.MVCFramework.ModelEventArgs;
+using ModelState = IxteMex.Common.MVCFramework.ModelState;
+using UiConstants = IxteMex.Common.UiConstants;
 
 namespace IxteMex.Controllers
 {
