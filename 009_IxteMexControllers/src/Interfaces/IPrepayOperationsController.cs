@@ -10,6 +10,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.CardProcessor;
 using IxteMex.Common.MVCFramework.ModelInterfaces;
 using IxteMex.Common.MVCFramework.ModelInterfaces.OrderDetails.Payments;
+using FiscalTag = Brarovo.Data.FiscalTag;
 
 namespace IxteMex.Controllers.Interfaces
 {
@@ -17,7 +18,7 @@ namespace IxteMex.Controllers.Interfaces
     {
         void DeletePrepayInternal(IBaseOrderBuilder orderBuilder, IPrepayModelBase prepayModel,
             ICafeSession cafeSession, IAuthData authData, ILockedObjectsToken token, IPaymentItem prepaymentItem, bool isPrepayReturnFiscal,
-            bool prepaidInClosedCafeSession, decimal sum, ICashDrawer externalCashDrawer, ChequeAdditionalInfo chequeAdditionalInfo,
+            bool prepaidInClosedCafeSession, decimal sum, ICashDrawer externalCashDrawer, ChequeAdditionalInfo chequeAdditionalInfo, IReadOnlyCollection<FiscalTag> fiscalTags,
             bool isCancellation, System.Action<string> changeProgressBarMessage = null);
 
         /// <summary>

@@ -16,6 +16,7 @@ using Brarovo.Common;
 using Brarovo.Data;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Prepay;
 using IxteMex.Controllers.Core;
+using IxteMex.Controllers.Interfaces;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Aop;
 using Brarovo.Framework.Data;
@@ -31,7 +32,7 @@ namespace IxteMex.Controllers.Prepay
     // ReSharper disable once ClassNeverInstantiated.Global
     internal sealed class PrepayOperationsController : OperationsController, IPrepayOperationsController
     {
-        public void DeletePrepayInternal(IBaseOrderBuilder orderBuilder, IPrepayModelBase prepayModel, ICafeSession cafeSession, Services.Data.IAuthData authData, ILockedObjectsToken token, IPaymentItem prepaymentItem, bool isPrepayReturnFiscal, bool prepaidInClosedCafeSession, decimal sum, ICashDrawer externalCashDrawer,
+        public void DeletePrepayInternal(IBaseOrderBuilder orderBuilder, IPrepayModelBase prepayModel, ICafeSession cafeSession, IAuthData authData, ILockedObjectsToken token, IPaymentItem prepaymentItem, bool isPrepayReturnFiscal, bool prepaidInClosedCafeSession, decimal sum, ICashDrawer externalCashDrawer,
             ChequeAdditionalInfo chequeAdditionalInfo, IReadOnlyCollection<FiscalTag> fiscalTags, bool isCancellation, Action<string> changeProgressBarMessage = null)
         {
             // Prices are taken before the prepay is deleted, so DeletePrepay gets the order's
