@@ -43,7 +43,7 @@ namespace IxteMex.Controllers {
             if (Services.Orders.IsPrepaid(order)) {
                 // CheckCanReturnAllPrepay fills the register-to-prepayment map that
                 // GetInfoForDeletingPrePaymentItems later consumes.
-                if (!Controllers.GetPrepayOperations().CheckCanReturnAllPrepay(order, out prePaymentItemsWithReturnInfo)) {
+                if (!Controllers.GetPrepayOperations().CheckCanReturnAllPrepay(order, ref prePaymentItemsWithReturnInfo)) {
                     return null;
                 }
             }
@@ -204,7 +204,7 @@ namespace IxteMex.Controllers {
             // Проверяем авансы на возврат
             var prePaymentItemsWithReturnInfo = new Dictionary<ICashRegister, List<ReturnPrePaymentInfo>>();
             if (Services.Orders.IsPrepaid(baseOrder)) {
-                if (!Controllers.GetPrepayOperations().CheckCanReturnAllPrepay(baseOrder, out prePaymentItemsWithReturnInfo)) {
+                if (!Controllers.GetPrepayOperations().CheckCanReturnAllPrepay(baseOrder, ref prePaymentItemsWithReturnInfo)) {
                     return null;
                 }
             }

@@ -11,6 +11,7 @@ using Brarovo.Framework.Common.CardProcessor;
 using IxteMex.Common.MVCFramework.ModelInterfaces;
 using IxteMex.Common.MVCFramework.ModelInterfaces.OrderDetails.Payments;
 using FiscalTag = Brarovo.Data.FiscalTag;
+using IPrepayModelBase = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Prepay.IPrepayModelBase;
 
 namespace IxteMex.Controllers.Interfaces
 {
@@ -22,15 +23,17 @@ namespace IxteMex.Controllers.Interfaces
             bool isCancellation, System.Action<string> changeProgressBarMessage = null);
 
         /// <summary>
-        /// Checks one prepay against its status and session; it may ask the user and can set
+        /// Checks one prepay against its status; it may ask the user and can set
         /// isPrepayReturnFiscal to true.
         /// </summary>
-        bool CheckCanReturnPrepayOnCurrentTerminal(IPaymentItem prepayItem, Pair<PrepayStatus, ICafeSession> statusAndSession, bool isDeliveryOrder, ref bool isPrepayReturnFiscal);
+        bool CheckCanReturnPrepayOnCurrentTerminal(IPaymentItem prepayItem, PrepayStatus prepayStatus, bool isDeliveryOrder, ref bool isPrepayReturnFiscal);
         /// <summary>
         /// Checks every visible prepay on the order grouped by terminal; false means stop, and the
         /// dictionary may already hold some entries.
         /// </summary>
-        bool CheckCanReturnAllPrepay(IBaseOrder baseOrder, bool isDeliveryOrder,
+        bool CheckCanReturnAllPrepay(IBaseOrder baseOrder,
             ref Dictionary<ICashRegister, List<ReturnPrePaymentInfo>> prePaymentItemsWithReturnInfo);
+        void CancelPaymentItemUntilSuccess(IBaseOrderBuilder orderBuilder, IPaymentItem paymentItem, ICafeSession cafeSession, ILockedObjectsToken token,
+            IUser cashier, System.Action<string> changeProgressBarMessage, bool silentMode = false);
     }
 }
