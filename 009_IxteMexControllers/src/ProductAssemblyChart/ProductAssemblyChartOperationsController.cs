@@ -18,6 +18,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ProductAssemblyChart;
 using IxteMex.Controllers.Core;
 using Brarovo.Framework.Common.Currency;
 using IxteMex.Localization.Resources;
+using IEntity = Brarovo.Framework.Data.IEntity;
 
 // ReSharper disable ImplicitlyCapturedClosure
 
