@@ -18,15 +18,12 @@ using Brarovo.Data;
 using IxteMex.Common.MvcFramework.Exceptions;
 using IxteMex.Common.Ui;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Dish;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using IxteMex.Common.Ui.Core;
 using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.Core.Commands;
 using IxteMex.Controllers.Interfaces;
 using Brarovo.Framework.Common;
-using IxteMex.Controllers.Core.Collections;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders.ClosedOrders;
@@ -37,6 +34,7 @@ using Brarovo.Data.Devices;
 using Brarovo.ExternalAuthDevices;
 using IxteMex.Localization.Resources;
 using IxteMex.Common.Ui.AttachedServices;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers
 {

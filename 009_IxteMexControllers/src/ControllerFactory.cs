@@ -75,8 +75,6 @@ using IxteMex.Localization;
 using IxteMex.Controllers;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Controllers.Interfaces.Kitchen;
-using IxteMex.Controllers.Interfaces.ProductAssemblyChart;
-using IxteMex.Controllers.Interfaces.Prepay;
 using IxteMex.Controllers.Interfaces.VoIP;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Model;
@@ -84,6 +82,7 @@ using Brarovo.Data;
 using Brarovo.Framework;
 using Brarovo.Framework.Attributes.JetBrains;
 using IxteMex.Controllers.FrontStatus;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers
 {

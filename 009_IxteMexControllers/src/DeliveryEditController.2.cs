@@ -4,7 +4,6 @@ namespace IxteMex.Controllers
 	using System.Linq;
 	using System.Windows;
 
-	using Brarovo.CashServer.Model;
 	using Brarovo.CashServer.Services.Data;
 	using Brarovo.CashServer.Services.Data.Cooking;
 	using Brarovo.CashServer.Services.Data.Deliveries;
@@ -23,7 +22,6 @@ namespace IxteMex.Controllers
 	using IxteMex.Controllers.Interfaces;
 	using IxteMex.Localization.Resources;
 
-	using IModelFactory = IxteMex.Controllers.Core.IModelFactory;
 	using Controller = IxteMex.Controllers.Core.Controller;
 	using Brarovo.Framework.Common.DependencyPropertyWrappers;
 	using global::Brarovo.CashServer.Services.Extensions;

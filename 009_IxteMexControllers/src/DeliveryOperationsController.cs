@@ -18,7 +18,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Phone;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Localization;
-using IxteMex.Api.V8.UI;
 using IxteMex.Common.MessageBox;
 using IxteMex.Common.Ui;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
@@ -27,14 +26,11 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TakeAways;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.DeliveryRestrictions.Plugin;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Phoning;
 using Brarovo.Telemetry;
 using Mode = Brarovo.Data.Permission;
 using IxteMex.Common.Ui.NotificationCenter;
-using ContentType = Brarovo.Data.ContentType;
-using DataExtensions = Brarovo.Framework.Data.Extensions;
 
 namespace IxteMex.Controllers
 {

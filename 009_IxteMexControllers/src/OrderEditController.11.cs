@@ -10,32 +10,21 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.Events.Orders.Args.TimePaymentArgs;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Common;
 using Brarovo.Data;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
-using IxteMex.Common.Data.Clients.Coupons;
-using IxteMex.Common.Data.Orders;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Combos;
 using IxteMex.Common.Ui.ViewModelInterfaces;
-using IxteMex.Controllers.Clients;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.Core.DependencyInjection.Attributes;
-using IxteMex.Controllers.Core.DependencyInjection.Enums;
-using IxteMex.Controllers.Events.Args;
-using IxteMex.Controllers.Helpers;
 using IxteMex.Controllers.Interfaces;
-using Brarovo.Interop.Core.Scales;
-using Brarovo.Interop.Events.Configuration;
 using Brarovo.Localization;
 using IxteMex.Localization.Resources;
 using Brarovo.Telemetry;
-using LocalizationRCDResources = IxteMex.Localization.RCD.Resources;
 
 namespace IxteMex.Controllers
 {

@@ -8,23 +8,17 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Serialization;
-using Brarovo.Controls.OperationServices.Models.Order;
 using Brarovo.Deployment;
 using Brarovo.Framework.Attributes.JetBrains;
-using IxteMex.Common.Async;
 using IxteMex.Common.MessageBox;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Controllers.OrderEditHelperClasses;
-using IxteMex.Controllers.OrderEditHelperClasses.FlowProcessorStates;
-using IxteMex.DeliveryRestrictions.Models.Events;
 using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates;
 using Brarovo.Softphone.Shared;
 using Brarovo.Telemetry;
-using ExecutionEnvironment = Brarovo.Deployment.ExecutionEnvironment;
 
 namespace IxteMex.Controllers
 {

@@ -15,38 +15,22 @@ using Brarovo.CashServer.Services.Data.Discounts.Policies;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Data.PrintWriting.Codes;
-using Brarovo.CashServer.Services.Entities;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.Events.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Extensions.BalancingOperations;
 using Brarovo.CashServer.Services.Extensions.Commodity;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.History;
-using Brarovo.CashServer.Services.Printing.Contexts;
-using Brarovo.CashServer.Services.Services.Balancing;
-using Brarovo.CashServer.Services.Services.Balancing.Operations;
-using Brarovo.CashServer.Services.Services.Commodities;
-using Brarovo.CashServer.Services.Services.Discounts;
-using Brarovo.CashServer.Services.Services.History;
-using Brarovo.CashServer.Services.Services.Orders.Operations;
-using Brarovo.CashServer.Services.Utils.Printing;
 using Brarovo.CashServer.Services.Validators.Orders;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.V7Adapter;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.Core.Attribute;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Controllers.Utils;
-using IxteMex.DeliveryRestrictions;
 using IxteMex.PrintTemplates;
 using Brarovo.Telemetry;
-using EntityExtensions = Brarovo.CashServer.Services.Entities.Extensions.EntityExtensions;
 using Enumerable = System.Linq.Enumerable;
-using BarcodeExtension = Brarovo.CashServer.Services.Services.Commodities.BarcodeExtension;
 
 namespace IxteMex.Controllers
 {

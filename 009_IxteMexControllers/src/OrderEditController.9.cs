@@ -7,31 +7,23 @@ using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using IxteMex.Common;
-using IxteMex.Common.Controllers.Attributes;
 using IxteMex.Common.Controls;
-using IxteMex.Common.Data.Command;
-using IxteMex.Common.Data.Id;
 using IxteMex.Common.DeliveryRestrictions;
-using IxteMex.Common.Messages;
 using IxteMex.Common.Support;
-using IxteMex.Common.Ui.Keyboard;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Common.Webview;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.EPayment;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Controllers.DataObjects;
-using IxteMex.Core.Synchronization.Settings;
-using IxteMex.IntegrationService.ManagementCommands;
 using IxteMex.Localization.Resources;
 using IxteMex.Api.Attributes.JetBrains;
 using Brarovo.Framework.Attributes.JetBrains;
 using IxteMex.Common.Ui.Core;
-using IxteMex.Common.Data;
 using IxteMex.Common.DataObjects;
 using IxteMex.Api;
+using ItemNotNullAttribute = Brarovo.Framework.Attributes.JetBrains.ItemNotNullAttribute;
+using NotNullAttribute = Brarovo.Framework.Attributes.JetBrains.NotNullAttribute;
 
 namespace IxteMex.Controllers
 {

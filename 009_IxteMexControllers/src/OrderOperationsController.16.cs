@@ -9,8 +9,6 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.MarketingCampaign;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.PaymentInfo;
-using Brarovo.CashServer.Services.Data.PaymentInfo.Visitor;
 using Brarovo.CashServer.Services.Data.Requests;
 using Brarovo.CashServer.Services.EntityBuilders.Applications;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
@@ -21,10 +19,6 @@ using Brarovo.CashServer.Services.Seriailizable;
 using Brarovo.Common;
 using Brarovo.Common.Ui;
 using Brarovo.Data;
-using IxteMex.Common.Data;
-using IxteMex.Common.Data.OrderRestrictions;
-using IxteMex.Common.Services.Base.OrderValidation;
-using IxteMex.Common.Ui.Events;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.BindingListBase;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Modes.BanquetMode;
@@ -44,14 +38,9 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Templates;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Extensions;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Controllers.Models;
-using IxteMex.DeliveryRestrictions;
-using IxteMex.DeliveryRestrictions.Helpers;
 using IxteMex.Localization;
 using IxteMex.Localization.Resources;
 using Brarovo.Telemetry;
-using Order = IxteMex.Controllers.Models.Order;
-using Table = IxteMex.Controllers.Models.Table;
 
 namespace IxteMex.Controllers
 {

@@ -7,24 +7,19 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Applications;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.PaymentInfo;
 using Brarovo.CashServer.Services.Data.Requests;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Framework;
 using Brarovo.CashServer.Services.Launchers;
 using Brarovo.CashServer.Services.Seriailizable;
 using Brarovo.Data;
-using IxteMex.Common.Data;
 using IxteMex.Common.Ui.Helpers;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using IxteMex.Controllers.Core;
-using IxteMex.Controllers.Models;
 using IxteMex.Localization.Resources;
 using Brarovo.Telemetry;
 using IxteMex.Controllers.Extensions;
-using Order = IxteMex.Controllers.Models.Order;
 
 namespace IxteMex.Controllers
 {

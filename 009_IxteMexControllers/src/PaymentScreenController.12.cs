@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using Brarovo.CashServer.Data.LockInfo;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Cashdrawers;
 using Brarovo.CashServer.Services.Data;
@@ -20,28 +19,15 @@ using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Common.Localization;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.Arguments;
-using IxteMex.Common.Ui.MvcFramework.Model;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
-using IxteMex.Common.Ui.MvcFramework.Services;
-using IxteMex.Common.Ui.MvcFramework.Services.Data;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Core;
-using IxteMex.GiftCard;
 using IxteMex.Localization.Resources;
-using IxteMex.Modeling;
 using IxteMex.Model;
-using IxteMex.Services;
-using IxteMex.Interfaces.Models.Delivery;
-using Brarovo.BraratroPay.Common;
-using Brarovo.BraratroPay.Common.Model;
-using Brarovo.BraratroPay.Common.Model.ReturnedTransactionResult;
-using Brarovo.BraratroPay.Common.ModelInterfaces;
-using Brarovo.BraratroPay.PaymentsController.Core;
 using Brarovo.Input.Processors;
-using Brarovo.ModernDelivery.Common;
 using Brarovo.Telemetry;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers
 {

@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Search;
 using Brarovo.Common;
 using Brarovo.Data;
-using Brarovo.Debug.Store;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Common;
 using IxteMex.Common.Ui.Core;
@@ -44,7 +43,7 @@ namespace IxteMex.Controllers
             // operations and may come back null; without it a new customer is built with a fresh
             // Guid and the search text.
             var customer = allowSearch
-                ? Controllers.GetCustomersOperations().SearchOrGetNewCustomer(search, false, true, SearchCustomersType.Own)
+                ? Controllers.GetCustomersOperations().SearchOrGetNewCustomer(search, false, true, SearchCustomersType.Customers)
                 : Services.DataFactory.CreateCustomer(Guid.NewGuid(), search).ToCustomer();
 
             // A null customer means the search was abandoned, so no reserve is created.
@@ -88,7 +87,7 @@ namespace IxteMex.Controllers
                 return;
 
             var customer = allowSearch
-                ? Controllers.GetCustomersOperations().SearchOrGetNewCustomer(search, false, true, SearchCustomersType.Own)
+                ? Controllers.GetCustomersOperations().SearchOrGetNewCustomer(search, false, true, SearchCustomersType.Customers)
                 : Services.DataFactory.CreateCustomer(Guid.NewGuid(), search).ToCustomer();
 
             if (customer == null)

@@ -28,11 +28,11 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Combos;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.CompoundOrderItems;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
-using IxteMex.Common.Ui.Models;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
+using ComboGroup = Brarovo.CashServer.Services.Data.BraratroCard51.Contracts.ComboGroup;
 
 namespace IxteMex.Controllers.Combo
 {

@@ -59,14 +59,11 @@ using IxteMex.Common.Ui.MvcFramework.SearchStringAdapters;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Controllers.Interfaces.Kitchen;
-using IxteMex.Controllers.Interfaces.Prepay;
-using IxteMex.Controllers.Interfaces.ProductAssemblyChart;
-using IxteMex.Controllers.Interfaces.Reserves;
 using IxteMex.Controllers.Interfaces.Settings;
-using IxteMex.Controllers.Interfaces.TimeManagement;
 using IxteMex.Controllers.Interfaces.VoIP;
 using Brarovo.Framework.Common;
 using IxteMex.Controllers.Kitchen;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers.Interfaces
 {
@@ -1445,7 +1442,7 @@ namespace IxteMex.Controllers.Interfaces
         /// <param name="popup"></param>
         /// <param name="searchCustomersType">Критерий поиска клиентов (по имени или телефону).</param>
         /// <returns>Контроллер поиска по строке (телефону).</returns>
-        IStringSearchController GetAsyncStringSearch<TSource, TResult>(IStringSearchModel<TSource, TResult> model, IPopup popup, SearchCustomersType searchCustomersType = SearchCustomersType.ByQueryAutoDetect)
+        IStringSearchController GetAsyncStringSearch<TSource, TResult>(IStringSearchModel<TSource, TResult> model, IPopup popup, SearchCustomersType searchCustomersType = SearchCustomersType.All)
             where TResult : StringSearchModel<TSource>;
 
         /// <summary>

@@ -20,15 +20,13 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Prepay;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Localization.Resources;
-using IxteMex.Controllers.Prepay.Interfaces;
 using System.Windows;
-using IxteMex.Controllers.CommonDialogs;
-using IxteMex.Controllers.CommonDialogs.Interfaces;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.EntityBuilders.Discounts;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
+using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
 
 namespace IxteMex.Controllers.Prepay
 {

@@ -13,7 +13,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.CertificateOfConformity;
 using Brarovo.CashServer.Services.Data.CompoundItems;
-using Brarovo.CashServer.Services.Data.Courier;
 using Brarovo.CashServer.Services.Data.CustomerCrm;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Discounts;
@@ -29,7 +28,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PreliminaryOrders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Data.PriceList.Products;
-using Brarovo.CashServer.Services.Data.Products;
 using Brarovo.CashServer.Services.Data.ProductTunning;
 using Brarovo.CashServer.Services.Data.ReportSettings;
 using Brarovo.CashServer.Services.Data.ReportSettings.CustomReports;
@@ -42,7 +40,7 @@ using Brarovo.CashServer.Services.Search;
 using Brarovo.CashServer.Services.StopListManagement;
 using Brarovo.Common;
 using Brarovo.Data;
-using Brarovo.Data.ChequeSale;
+using static Brarovo.Data.ChequeSale;
 using Brarovo.Data.OrderRecall;
 using Brarovo.Deployment;
 using IxteMex.Common;
@@ -55,11 +53,9 @@ using Brarovo.Framework.Common.CardProcessor;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.Search;
 using Brarovo.Framework.Common.Text;
-using IxteMex.Common.Localization;
 using IxteMex.Common.MessageBox;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.AdditionalCommandsOperationsMenu;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.AdditionalOperations;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Buttons;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.CheckWriteOff;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.CheckWriteOff.ProductRecalls;
@@ -85,30 +81,29 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ProductAssemblyChart;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ProductStocks;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
-using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Reports;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Search;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Settings;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Settings.CustomReports;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Tables;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.WaitersDebts;
-using IxteMex.Controllers.Core.Sales;
 using IxteMex.Controllers.Interfaces;
-using IxteMex.Controllers.Interfaces.BarcodeMarkEditService;
 using IxteMex.Controllers.Interfaces.Kitchen;
 using Brarovo.Input.Processors;
-using Brarovo.Core.Data;
-using Brarovo.CashServer.Services.Data.Api;
 using Brarovo.CashServer.Services.Data.Orders.SplitOrders;
 using Brarovo.CashServer.Services.Data.QRCode;
-using Brarovo.Common.Ui.MvcFramework.ModelInterfaces.AdditionalCommandsOperationsMenu;
 using Brarovo.CashServer.Services.Api.Sales;
-using Brarovo.Common.Ui.MvcFramework.ModelInterfaces.Buttons;
-using Brarovo.CashServer.Services.CorrectionCheque.CorrectionChequeFfd105.Data;
 using Brarovo.CashServer.Services.Data.ClosedOrdersFilter;
-using Brarovo.Common.Ui.MvcFramework.ModelInterfaces.ClosedOrdersFilter;
 using Brarovo.Common.Ui.MvcFramework.Popups;
 using JetBrains.Annotations;
+using CashRegister = Brarovo.Data.CashRegister;
+using CashRegisterCloseEncashmentSetup = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CashRegisters.CashRegisterCloseEncashmentSetup;
+using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
+using Gender = Brarovo.CashServer.Services.Data.Gender;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
+using RestaurantPrintOption = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CashRegisters.RestaurantPrintOption;
+using Terminal = Brarovo.Data.Terminal;
 
 namespace IxteMex.Controllers.Core.Interfaces
 {
@@ -1439,7 +1434,7 @@ namespace IxteMex.Controllers.Core.Interfaces
         SearchMatches<ICustomerEntity> ShowCustomerSearchPopup(
             SearchAlgorithm<ICustomerEntity> searchAlgorithmFreezed, Func<StringSearchModel<ICustomerEntity>, string> getStringSearchDetailedInfo,
             string searchString, ISet<Guid> highlightedCustomerIds, string title, string newCustomerButtonTitle, bool isVisibleSkipButton = false,
-            Func<StringSearchModel<ICustomerEntity>, bool> whereFunc = null, SearchCustomersType searchCustomersType = SearchCustomersType.Everything);
+            Func<StringSearchModel<ICustomerEntity>, bool> whereFunc = null, SearchCustomersType searchCustomersType = SearchCustomersType.All);
 
         /// <summary>
         /// Показать окно поиска и создания клиента-покупателя

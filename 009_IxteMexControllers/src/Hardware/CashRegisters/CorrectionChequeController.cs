@@ -11,11 +11,11 @@ using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using Brarovo.Data.ChequeSale;
+using static Brarovo.Data.ChequeSale;
 using Brarovo.Framework.Common.Barcodes;
 using Brarovo.Framework.Common.Currency;
 using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Common.Ui.MvcFramework.Events;
+using static IxteMex.Common.Ui.MvcFramework.Events;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.DynamicRegion;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CashRegisters;
@@ -24,6 +24,8 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
 using IxteMex.Controllers.Core;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
+using Ffd11CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers.Hardware.CashRegisters
 {
