@@ -1831,6 +1831,10 @@ namespace IxteMex.Common.Ui.MvcFramework
 
         protected void OnCorrectionChequeEditTaxRateVat10To110(object sender, RoutedEventArgs e) => Events.OnCorrectionChequeEditTaxRateVat10To110(sender, e);
 
+        protected void OnCorrectionChequeEditTaxRateVat18(object sender, RoutedEventArgs e) => Events.OnCorrectionChequeEditTaxRateVat18(sender, e);
+
+        protected void OnCorrectionChequeEditTaxRateVat18To118(object sender, RoutedEventArgs e) => Events.OnCorrectionChequeEditTaxRateVat18To118(sender, e);
+
         protected void OnCorrectionChequeEditTaxRateVat20(object sender, RoutedEventArgs e) => Events.OnCorrectionChequeEditTaxRateVat20(sender, e);
 
         protected void OnCorrectionChequeEditTaxRateVat20To120(object sender, RoutedEventArgs e) => Events.OnCorrectionChequeEditTaxRateVat20To120(sender, e);
