@@ -1530,6 +1530,8 @@ namespace IxteMex.Common.Ui.MvcFramework
 
         protected void OnPastOrderSelected(object sender, RoutedEventArgs e) => Events.OnPastOrderSelected(sender, e);
 
+        protected void OnPastOrderFiscalChequeNumberSelected(object sender, RoutedEventArgs e) => Events.OnPastOrderFiscalChequeNumberSelected(sender, e);
+
         protected void OnStopListProductAmountEditPopupAddToStopList(object sender, RoutedEventArgs e) => Events.OnStopListProductAmountEditPopupAddToStopList(sender, e);
 
         protected void OnStopListProductAmountEditPopupRemoveFromStopList(object sender, RoutedEventArgs e) =>
