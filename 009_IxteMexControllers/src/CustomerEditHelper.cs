@@ -55,7 +55,7 @@ namespace IxteMex.Controllers {
 				phoneNumber => 
 					PhoneUtils.Normalize(phoneNumber, Localizer.Culture.Name, customer.CityPhoneCode, CountryPhoneCode),
 				true,
-				KeyboardStyle.Numeric,
+				KeyboardStyle.Phone,
 				false,
 				100);
 		}
@@ -138,7 +138,7 @@ namespace IxteMex.Controllers {
 			string selectedValue, int itemMaxLength, string newItemTemplate, Action<IEnumerable<ICustomerMultiPropertyValueEditModel>> setResult,
 			string title, string addItemTitle, string editItemTitle, Func<string, bool> validator, string validatorErrTitle,
 			string validatorErrMsg, Func<string, string> normalizator = null, bool canEditRecords = true,
-			KeyboardStyle keyboardStyle = KeyboardStyle.Numeric, bool isHasResetValue = false, int? maxItemsCount = null) {
+			KeyboardStyle keyboardStyle = KeyboardStyle.Phone, bool isHasResetValue = false, int? maxItemsCount = null) {
 			if (setResult == null) throw new ArgumentNullException("setResult");
 			IList<ICustomerMultiPropertyValueEditModel> r;
 			using (var editModel = ModelFactoryBase.Instance.GetStringListEdit(items, selectedValue, itemMaxLength, canEditRecords, keyboardStyle, isHasResetValue)) {

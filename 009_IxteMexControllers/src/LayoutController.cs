@@ -100,7 +100,7 @@ namespace IxteMex.Controllers
                     string? newText;
                     switch (type)
                     {
-                        case KeyboardStyle.Common:
+                        case KeyboardStyle.Default:
                         {
                             var capitalizeWords = Texts.GetCapitalizeWords(textBox);
                             newText = ViewManager.MessageBox.ShowKeyboard(

@@ -59,18 +59,18 @@ namespace IxteMex.Controllers
         {
             switch (model.KeyboardStyle)
             {
-                case KeyboardStyle.AlphaNumeric:
+                case KeyboardStyle.Default:
                     return Controller.MessageBox.ShowKeyboardWithCancel(
                         model.AddValueTitle,
                         false,
                         value ?? model.NewItemTemplate,
                         model.ItemMaxLength);
-                case KeyboardStyle.PhoneBook:
+                case KeyboardStyle.Phone:
                     return Controller.MessageBox.ShowPhoneKeyboard(
                         model.AddValueTitle,
                         value ?? model.NewItemTemplate);
                 default:
-                    // Only the AlphaNumeric and PhoneBook keyboard styles are supported.
+                    // Only the Default and Phone keyboard styles are supported.
                     throw new ArgumentOutOfRangeException();
             }
         }
@@ -79,13 +79,13 @@ namespace IxteMex.Controllers
         {
             switch (model.KeyboardStyle)
             {
-                case KeyboardStyle.AlphaNumeric:
+                case KeyboardStyle.Default:
                     return Controller.MessageBox.ShowKeyboardWithCancel(
                         model.EditValueTitle,
                         false,
                         value,
                         model.ItemMaxLength);
-                case KeyboardStyle.PhoneBook:
+                case KeyboardStyle.Phone:
                     return Controller.MessageBox.ShowPhoneKeyboard(
                         model.EditValueTitle,
                         value);
