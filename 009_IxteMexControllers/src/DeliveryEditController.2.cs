@@ -361,11 +361,11 @@ namespace IxteMex.Controllers
 		{
 			// проверяем, не собираются ли удалить распечатанную позицию
 			IOrderItemModel modelToCheck = null;
-			if (delivery.Order.Mode == OrderEditMode.ItemsList)
+			if (delivery.Order.Mode == OrderEditMode.SingleSelection)
 			{
 				modelToCheck = delivery.Order.SelectedItem;
 			}
-			else if (delivery.Order.Mode == OrderEditMode.MultipleItemsSelection)
+			else if (delivery.Order.Mode == OrderEditMode.MultipleSelection)
 			{
 				// Only the first selected item is checked in multiple selection mode; this assumes
 				// the selection is non-empty.

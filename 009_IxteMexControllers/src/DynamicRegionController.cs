@@ -296,12 +296,12 @@ namespace IxteMex.Controllers
         }
 
         /// <summary>
-        /// Extended edit mode turns loyalty off and forces the hierarchical menu. Any other mode
+        /// Stop-list editing turns loyalty off and forces the hierarchical menu. Any other mode
         /// turns loyalty back on without changing the view.
         /// </summary>
         private void OrderEditModeChanged(IxteMex.Common.Ui.MvcFramework.ModelInterfaces.OrderEditMode mode)
         {
-            if (mode == IxteMex.Common.Ui.MvcFramework.ModelInterfaces.OrderEditMode.Extended)
+            if (mode == IxteMex.Common.Ui.MvcFramework.ModelInterfaces.OrderEditMode.StopListEdit)
             {
                 model.Loyalty.IsEnabled = false;
                 if (model.CurrentView != DynamicRegionViewType.HierarchicalMenu)

@@ -224,15 +224,15 @@ namespace IxteMex.Controllers
             Events.EInvoiceOrganizationDetailsEdit += Events_EInvoiceOrganizationDetailsEdit;
             Events.ExitNoPrintClick += Events_ExitNoPrintClick;
 
-            // Barcode scans are dropped while the order is read-only. The mode is checked on each
+            // Barcode scans are dropped while the stop list is edited. The mode is checked on each
             // scan rather than once, so switching the mode later takes effect at once.
-            AddDisposable(inputEvents.ProductBarcodeScanned.Where(_ => order.Mode != OrderEditMode.ReadOnly)
+            AddDisposable(inputEvents.ProductBarcodeScanned.Where(_ => order.Mode != OrderEditMode.StopListEdit)
                         .Subscribe(ProductBarcodeScanned));
 
-            AddDisposable(inputEvents.ProductDataMatrixBarcodeScanned.Where(_ => order.Mode != OrderEditMode.ReadOnly)
+            AddDisposable(inputEvents.ProductDataMatrixBarcodeScanned.Where(_ => order.Mode != OrderEditMode.StopListEdit)
                         .Subscribe(ProductDataMatrixBarcodeScanned));
 
-            AddDisposable(inputEvents.ProductWithAmountBarcodeScanned.Where(_ => order.Mode != OrderEditMode.ReadOnly)
+            AddDisposable(inputEvents.ProductWithAmountBarcodeScanned.Where(_ => order.Mode != OrderEditMode.StopListEdit)
                         .Subscribe(ProductWithAmountBarcodeScanned));
 
             // When discount settings or the discount period change, the loyalty cache is refreshed

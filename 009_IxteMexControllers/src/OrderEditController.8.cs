@@ -411,7 +411,7 @@ namespace IxteMex.Controllers
                 CustomerDisplayHelper.ShowInfoAboutDiscountIncreaseChangedIfNecessary(oldDiscountPercent, oldIncreasePercent, 
                     Order.AverageDiscountPercent, Order.AverageIncreasePercent, Order.TotalSum);
 
-                Order.SetMode(OrderEditMode.Create);
+                Order.SetMode(OrderEditMode.SingleSelection);
             }
 
             public override void ShowCustomerInfo()

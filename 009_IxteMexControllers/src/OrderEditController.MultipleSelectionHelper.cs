@@ -158,10 +158,10 @@ namespace IxteMex.Controllers {
                 }
 
                 // The mode always follows the actual selection. If the last selected line was
-                // cleared, the screen returns to Simple mode.
+                // cleared, the screen returns to single selection.
                 Order.SetMode(Order.Linear.Any(oi => oi.InMultipleSelection)
                     ? OrderEditMode.MultipleSelection
-                    : OrderEditMode.Simple);
+                    : OrderEditMode.SingleSelection);
             }
 
             private void ItemChildWithDishMultipleSelectionAreaClick<TChild>(IOrderItemChildWithDishModelBase child,
@@ -230,8 +230,8 @@ namespace IxteMex.Controllers {
                 // переходим в режим мультивыделения, если что-то выделено (иначе результат такой же как и при Esc)
                 List<IOrderItemModel> inSelection = Order.Linear.Where(oi => oi.InMultipleSelection).ToList();
                 // Nothing selectable, for example when every dish is deleted, leaves the order in
-                // Simple mode, just like Esc.
-                Order.SetMode(inSelection.Count > 0 ? OrderEditMode.MultipleSelection : OrderEditMode.Simple);
+                // single selection, just like Esc.
+                Order.SetMode(inSelection.Count > 0 ? OrderEditMode.MultipleSelection : OrderEditMode.SingleSelection);
                 // The current item is moved into the selection only when it is not already part of
                 // it, so an already-selected focus is kept.
                 if (inSelection.Count > 0 && !inSelection.Contains(Order.SelectedItem)) {

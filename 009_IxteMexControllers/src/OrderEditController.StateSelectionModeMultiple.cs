@@ -116,7 +116,7 @@ namespace IxteMex.Controllers
             /// </summary>
             public override void ResetMultipleSelection()
             {
-                Order.SetMode(OrderEditMode.Normal);
+                Order.SetMode(OrderEditMode.SingleSelection);
             }
 
             /// <summary>

@@ -25,7 +25,7 @@ namespace IxteMex.Controllers
     {
         #region virtual states
 
-        private OrderEditMode orderEditModeBeforeStopListEditing = OrderEditMode.SelectionModeSingle;
+        private OrderEditMode orderEditModeBeforeStopListEditing = OrderEditMode.SingleSelection;
         private StateOrderEditControllerBase singleSelectionState;
         private StateOrderEditControllerBase multipleSelectionState;
         private StateOrderEditControllerBase stopListEditState;
@@ -63,10 +63,10 @@ namespace IxteMex.Controllers
             {
                 switch (order.Mode)
                 {
-                    case OrderEditMode.SelectionModeSingle:
+                    case OrderEditMode.SingleSelection:
                         return singleSelectionState ??
                                (singleSelectionState = new StateSelectionModeSingle(this));
-                    case OrderEditMode.SelectionModeMultiple:
+                    case OrderEditMode.MultipleSelection:
                         return multipleSelectionState ??
                                (multipleSelectionState = new StateSelectionModeMultiple(this));
                     case OrderEditMode.StopListEdit:

@@ -162,10 +162,10 @@ namespace IxteMex.Controllers
 				if (newOrder == null) return null;
 
 				// No discounts to copy and no waiter change: the split is complete. The source
-				// order is switched to read mode.
+				// order is switched back to single selection.
 				if (!copyDiscounts && !isWaiterChanged)
 				{
-					order.SetMode(OrderEditMode.Read);
+					order.SetMode(OrderEditMode.SingleSelection);
 					return newWaiter;
 				}
 
@@ -186,7 +186,7 @@ namespace IxteMex.Controllers
 					}
 
 					if (isWaiterChanged)
-						order.SetMode(OrderEditMode.Read);
+						order.SetMode(OrderEditMode.SingleSelection);
 				}
 			}
 
@@ -340,7 +340,7 @@ namespace IxteMex.Controllers
 				{
 					ModelFactory.AllOrders.NeedActionOnNewOrder.Add(newOrder.Id);
 					Events.OnOrderTableChanged(null, fromSelfServiceTerminal);
-					order.SetMode(OrderEditMode.Read);
+					order.SetMode(OrderEditMode.SingleSelection);
 				}
 				return newOrder;
 			}

@@ -282,8 +282,8 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions
                 throw new ArgumentNullException("item");
             }
 
-            // No tooltip for items without an order, in a new order, deleted or not selected.
-            if ((item.Order == null) || (item.Order.Mode == OrderMode.New) || (item.Deleted) || (!item.Selected))
+            // No tooltip for items without an order, outside single selection, deleted or not selected.
+            if ((item.Order == null) || (item.Order.Mode != OrderEditMode.SingleSelection) || (item.Deleted) || (!item.Selected))
             {
                 return false;
             }
