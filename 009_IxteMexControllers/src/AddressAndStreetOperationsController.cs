@@ -176,6 +176,25 @@ namespace IxteMex.Controllers {
     }
 
     /// <summary>
+    /// Поиск привязки зоны доставки среди доступных привязок адресов (зоны заданы вручную).
+    /// </summary>
+    /// <returns>Выбранная привязка или null, если выбор отменен.</returns>
+    public IDeliveryZoneAddressBindingModel SearchDeliveryZone(Brarovo.CashServer.Services.Data.IDeliveryRestrictions deliveryRestrictions, string initialSearchString) {
+      // Each available binding is shown with its street, taken from the common entities by id.
+      var bindings = Services.DeliveryRestrictions.GetAvailableAddressBindings(deliveryRestrictions)
+        .Select(b => ModelFactory.GetZoneAddressBindingModel(b, Services.CommonEntities.TryGet<IStreetEntity>(b.StreetId)))
+        .ToList();
+
+      StringSearchModel<IDeliveryZoneAddressBindingModel> model = ViewManager.ShowDeliveryZoneSearchPopup(
+        bindings,
+        DeliveryZoneSearchAlgorithm,
+        a => a.Matches.Object.StringView,
+        initialSearchString);
+
+      return model?.Object;
+    }
+
+    /// <summary>
     /// Free-text fields such as city, street, index and additional info match by prefix or by
     /// subword. House, building, flat, entrance, floor and doorphone must match in full, so typing
     /// "1" does not hit house "12". Street is null-conditional because a saved address may have no

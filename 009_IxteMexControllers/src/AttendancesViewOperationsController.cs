@@ -102,6 +102,22 @@ namespace IxteMex.Controllers
                 string.Format(AttendanceLocalResources.ConfirmEmployeeAttendancesClose, employee.Name));
         }
 
+        public void CloseAllOpenPersonalSessions()
+        {
+            // Every listed employee with a personal session is closed at the same moment in one
+            // call; with none open, nothing is asked.
+            DateTime now = DateTime.Now;
+            List<IEmployeeModel> employees = employeesAttendances.Employees
+                .Where(e => Services.Users.HasPersonalSession(Services.ServerEntities.Get<IUser>(e.Id)))
+                .ToList();
+            if (employees.Count == 0)
+                return;
+            Dictionary<IUser, DateTime> sessionsToClose = employees.ToDictionary(e => Services.ServerEntities.Get<IUser>(e.Id), e => now);
+            DoClosePersonalSessions(
+                () => Services.Users.ClosePersonalSession(sessionsToClose, true),
+                string.Format(AttendanceLocalResources.ConfirmEmployeeAttendancesClose, string.Join(", ", employees.Select(e => e.Name))));
+        }
+
         private void DoClosePersonalSessions(Func<bool> personalSessionsCloseMethod, string confirmMessage)
         {
             // The order is server check, then permission prompt, then confirmation, so the user is

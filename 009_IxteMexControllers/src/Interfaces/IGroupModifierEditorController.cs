@@ -1,0 +1,11 @@
+using System;
+
+namespace IxteMex.Controllers.Interfaces
+{
+    /// <summary>
+    /// Контроллер окна редактирования группового модификатора позиции заказа.
+    /// </summary>
+    public interface IGroupModifierEditorController : IDisposable
+    {
+    }
+}
