@@ -1530,6 +1530,8 @@ namespace IxteMex.Common.Ui.MvcFramework
 
         protected void OnPastOrderSelected(object sender, RoutedEventArgs e) => Events.OnPastOrderSelected(sender, e);
 
+        protected void OnPastOrderFiscalChequeNumberSelected(object sender, RoutedEventArgs e) => Events.OnPastOrderFiscalChequeNumberSelected(sender, e);
+
         protected void OnStopListProductAmountEditPopupAddToStopList(object sender, RoutedEventArgs e) => Events.OnStopListProductAmountEditPopupAddToStopList(sender, e);
 
         protected void OnStopListProductAmountEditPopupRemoveFromStopList(object sender, RoutedEventArgs e) =>
@@ -1830,6 +1832,10 @@ namespace IxteMex.Common.Ui.MvcFramework
         protected void OnCorrectionChequeEditTaxRateVat10(object sender, RoutedEventArgs e) => Events.OnCorrectionChequeEditTaxRateVat10(sender, e);
 
         protected void OnCorrectionChequeEditTaxRateVat10To110(object sender, RoutedEventArgs e) => Events.OnCorrectionChequeEditTaxRateVat10To110(sender, e);
+
+        protected void OnCorrectionChequeEditTaxRateVat18(object sender, RoutedEventArgs e) => Events.OnCorrectionChequeEditTaxRateVat18(sender, e);
+
+        protected void OnCorrectionChequeEditTaxRateVat18To118(object sender, RoutedEventArgs e) => Events.OnCorrectionChequeEditTaxRateVat18To118(sender, e);
 
         protected void OnCorrectionChequeEditTaxRateVat20(object sender, RoutedEventArgs e) => Events.OnCorrectionChequeEditTaxRateVat20(sender, e);
 
