@@ -57,7 +57,7 @@ namespace IxteMex.Controllers {
       // The customer's name goes into the popup title, so customer must be non-null here. The last
       // two flags are both false, which separates this list search from the entry call in
       // GetNewAddressNewRuDaData.
-      StringSearchModel<IAddressModel> model = ViewManager.ShowAddressSearchRuDaData(
+      SearchMatches<IAddressModel> model = ViewManager.ShowAddressSearchRuDaData(
         addresses,
         AddressSearchAlgorithm,
         (s) => s.Matches.Object.StringView,
@@ -124,7 +124,7 @@ namespace IxteMex.Controllers {
       }
 
       // This popup lists results by Line1 only. The RuDaData variant lists them by StringView.
-      StringSearchModel<IAddressModel> model = ViewManager.ShowAddressSearchPopup(
+      SearchMatches<IAddressModel> model = ViewManager.ShowAddressSearchPopup(
         addresses,
         AddressSearchAlgorithm,
         (a) => a.Matches.Object.Line1);
@@ -144,7 +144,7 @@ namespace IxteMex.Controllers {
 
       // The last argument comes from cities.AtLeast(2), so it depends on there being two or more
       // cities. With a single city the popup is told it has fewer than two to choose from.
-      StringSearchModel<IStreet> model = ViewManager.ShowStreetSearchPopup(
+      SearchMatches<IStreet> model = ViewManager.ShowStreetSearchPopup(
         StreetSearchAlgorithm,
         s => s.Matches.Object.Name,
         initialSearchString,
@@ -185,7 +185,7 @@ namespace IxteMex.Controllers {
         .Select(b => ModelFactory.GetZoneAddressBindingModel(b, Services.CommonEntities.TryGet<IStreetEntity>(b.StreetId)))
         .ToList();
 
-      StringSearchModel<IDeliveryZoneAddressBindingModel> model = ViewManager.ShowDeliveryZoneSearchPopup(
+      SearchMatches<IDeliveryZoneAddressBindingModel> model = ViewManager.ShowDeliveryZoneSearchPopup(
         bindings,
         DeliveryZoneSearchAlgorithm,
         a => a.Matches.Object.StringView,
