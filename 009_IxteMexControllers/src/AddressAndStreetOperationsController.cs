@@ -57,7 +57,7 @@ namespace IxteMex.Controllers {
       // The customer's name goes into the popup title, so customer must be non-null here. The last
       // two flags are both false, which separates this list search from the entry call in
       // GetNewAddressNewRuDaData.
-      StringSearchModel<IAddressModel> model = ViewManager.ShowAddressSearchRuDaData(
+      SearchMatches<IAddressModel> model = ViewManager.ShowAddressSearchRuDaData(
         addresses,
         AddressSearchAlgorithm,
         (s) => s.Matches.Object.StringView,
@@ -124,7 +124,7 @@ namespace IxteMex.Controllers {
       }
 
       // This popup lists results by Line1 only. The RuDaData variant lists them by StringView.
-      StringSearchModel<IAddressModel> model = ViewManager.ShowAddressSearchPopup(
+      SearchMatches<IAddressModel> model = ViewManager.ShowAddressSearchPopup(
         addresses,
         AddressSearchAlgorithm,
         (a) => a.Matches.Object.Line1);
@@ -144,7 +144,7 @@ namespace IxteMex.Controllers {
 
       // The last argument comes from cities.AtLeast(2), so it depends on there being two or more
       // cities. With a single city the popup is told it has fewer than two to choose from.
-      StringSearchModel<IStreet> model = ViewManager.ShowStreetSearchPopup(
+      SearchMatches<IStreet> model = ViewManager.ShowStreetSearchPopup(
         StreetSearchAlgorithm,
         s => s.Matches.Object.Name,
         initialSearchString,
@@ -173,6 +173,25 @@ namespace IxteMex.Controllers {
       // whoever edits the returned model.
       address.Line1 = street.Name;
       return address;
+    }
+
+    /// <summary>
+    /// Поиск привязки зоны доставки среди доступных привязок адресов (зоны заданы вручную).
+    /// </summary>
+    /// <returns>Выбранная привязка или null, если выбор отменен.</returns>
+    public IDeliveryZoneAddressBindingModel SearchDeliveryZone(Brarovo.CashServer.Services.Data.IDeliveryRestrictions deliveryRestrictions, string initialSearchString) {
+      // Each available binding is shown with its street, taken from the common entities by id.
+      var bindings = Services.DeliveryRestrictions.GetAvailableAddressBindings(deliveryRestrictions)
+        .Select(b => ModelFactory.GetZoneAddressBindingModel(b, Services.CommonEntities.TryGet<IStreetEntity>(b.StreetId)))
+        .ToList();
+
+      SearchMatches<IDeliveryZoneAddressBindingModel> model = ViewManager.ShowDeliveryZoneSearchPopup(
+        bindings,
+        DeliveryZoneSearchAlgorithm,
+        a => a.Matches.Object.StringView,
+        initialSearchString);
+
+      return model?.Object;
     }
 
     /// <summary>
