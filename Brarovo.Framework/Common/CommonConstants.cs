@@ -34,5 +34,11 @@ namespace Brarovo.Framework.Common
 
         /// <summary>The longest elapsed time of one time pay entry: its amount counts the started minutes.</summary>
         public static readonly TimeSpan MaximumTimePayServiceDuration = TimeSpan.FromMinutes((double)MaximumTimePayProductAmount);
+
+        /// <summary>
+        /// How long the front's message tooltip stays before it hides itself: as long as a WPF tooltip
+        /// stays by default (ToolTipService.ShowDuration, 5 s).
+        /// </summary>
+        public static readonly TimeSpan TooltipVisibilityDuration = TimeSpan.FromSeconds(5);
     }
 }
