@@ -7,6 +7,15 @@ namespace Brarovo.Common
         /// <summary>The date with its time of day cut off (midnight of the same day, same Kind).</summary>
         public static DateTime TruncateTime(this DateTime dateTime) => dateTime.Date;
 
+        /// <summary>Midnight that starts the day of <paramref name="dateTime"/> (same Kind).</summary>
+        public static DateTime StartOfDay(this DateTime dateTime) => dateTime.Date;
+
+        /// <summary>The last instant (tick) of the day of <paramref name="dateTime"/>, so that <see cref="InRange"/> from <see cref="StartOfDay"/> to it takes in the whole day.</summary>
+        public static DateTime EndOfDay(this DateTime dateTime) => dateTime.Date.AddDays(1).AddTicks(-1);
+
+        /// <summary>True when <paramref name="dateTime"/> lies between <paramref name="from"/> and <paramref name="to"/>, both ends included.</summary>
+        public static bool InRange(this DateTime dateTime, DateTime from, DateTime to) => dateTime >= from && dateTime <= to;
+
         /// <summary>The time one tick earlier: the last instant before <paramref name="dateTime"/>, e.g. the end of the previous day from a midnight.</summary>
         public static DateTime NudgeDown(this DateTime dateTime) => dateTime.AddTicks(-1);
 

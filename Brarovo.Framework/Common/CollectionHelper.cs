@@ -55,6 +55,22 @@ namespace Brarovo.Framework.Common
             return removed;
         }
 
+        /// <summary>Takes each of the items out of the collection (the first equal one each time); returns how many were taken out.</summary>
+        public static int RemoveAll<T>(this ICollection<T> target, IEnumerable<T> items)
+        {
+            if (target == null)
+                throw new ArgumentNullException(nameof(target));
+            if (items == null)
+                throw new ArgumentNullException(nameof(items));
+            var removed = 0;
+            foreach (var item in new List<T>(items))
+            {
+                if (target.Remove(item))
+                    removed++;
+            }
+            return removed;
+        }
+
         /// <summary>Takes each of the items out of the collection (the first equal one each time).</summary>
         public static void Remove<TItem>(ICollection<TItem> target, IEnumerable<TItem> items)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Brarovo.Framework.Common.Currency;
 
@@ -24,6 +25,38 @@ namespace Brarovo.Framework.Common
         public static decimal GetSumWithoutVat(this decimal sumWithVat, decimal vatPercent)
         {
             return sumWithVat - GetVatSum(sumWithVat, vatPercent);
+        }
+
+        /// <summary>
+        /// A sum rounded to <paramref name="precision"/> fractional digits and, when
+        /// <paramref name="minimumDenomination"/> is above zero, to a whole number of it; a midpoint
+        /// goes away from zero (1.005 to 2 digits gives 1.01; 12.30 with 0.50 gives 12.50).
+        /// </summary>
+        public static decimal MoneyRound(this decimal sum, int precision, decimal minimumDenomination)
+        {
+            var rounded = Math.Round(sum, Math.Max(precision, 0), MidpointRounding.AwayFromZero);
+            return minimumDenomination > 0m
+                ? Math.Round(rounded / minimumDenomination, MidpointRounding.AwayFromZero) * minimumDenomination
+                : rounded;
+        }
+
+        /// <summary>A sum, rounded by <see cref="MoneyRound"/>, with <paramref name="precision"/> fractional digits and the group separators of the current culture.</summary>
+        public static string MoneyToString(this decimal sum, int precision, decimal minimumDenomination)
+        {
+            var digits = Math.Max(precision, 0);
+            return sum.MoneyRound(digits, minimumDenomination).ToString("N" + digits, CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        /// As <see cref="MoneyToString(decimal, int, decimal)"/>, with the currency sign before the sum, or after
+        /// it when <paramref name="currencyAfterSum"/>; no sign when it is empty.
+        /// </summary>
+        public static string MoneyToStringWithCulture(this decimal sum, int precision, decimal minimumDenomination, string currencySign, bool currencyAfterSum)
+        {
+            var text = sum.MoneyToString(precision, minimumDenomination);
+            if (string.IsNullOrEmpty(currencySign))
+                return text;
+            return currencyAfterSum ? text + " " + currencySign : currencySign + " " + text;
         }
 
         /// <summary>

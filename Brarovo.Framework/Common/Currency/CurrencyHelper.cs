@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text;
+using Humanizer;
 using Brarovo.Framework.Properties;
 
 namespace Brarovo.Framework.Common.Currency
@@ -217,6 +219,49 @@ namespace Brarovo.Framework.Common.Currency
             var currency = CurrencyProvider.Currency;
             return CurrencyResources.GetName(currency.IsoName, nameCase.ToString()) ?? currency.ShortName;
         }
+
+        /// <summary>
+        /// A sum written out for the Russian forms (invoice, consignment note): the whole units in
+        /// Russian words with a capital first letter, the currency's unit in the form the count takes,
+        /// then the fractional part in digits with its unit: 1234.56 roubles gives
+        /// "Одна тысяча двести тридцать четыре рубля 56 копеек". A currency whose unit words are not
+        /// known here has its short name after the words and the fractional digits after it.
+        /// </summary>
+        public static string CreateCurrencyStr(decimal sum)
+        {
+            var currency = CurrencyProvider.Currency;
+            var digits = Math.Max(FractionalPartLength(currency), 0);
+            var scale = Step(-digits);
+            var whole = decimal.Truncate(Math.Abs(sum));
+            var fraction = Math.Round((Math.Abs(sum) - whole) * scale, MidpointRounding.AwayFromZero);
+            if (fraction == scale)
+            {
+                whole++;
+                fraction = 0m;
+            }
+
+            var words = ((long)whole).ToWords(RussianCulture);
+            var text = new StringBuilder(sum < 0m ? "минус " + words : words);
+            text[0] = char.ToUpper(text[0], RussianCulture);
+            RussianUnitForms.TryGetValue(currency.IsoName ?? string.Empty, out var forms);
+            text.Append(' ').Append(forms.Whole == null ? currency.ShortName : ((int)(whole % 100m)).SelectWordFormAccordingToCount(forms.Whole));
+            if (digits > 0)
+            {
+                text.Append(' ').Append(((int)fraction).ToString("D" + digits, CultureInfo.InvariantCulture));
+                if (forms.Fraction != null)
+                    text.Append(' ').Append(((int)fraction).SelectWordFormAccordingToCount(forms.Fraction));
+            }
+            return text.ToString();
+        }
+
+        private static readonly CultureInfo RussianCulture = CultureInfo.GetCultureInfo("ru-RU");
+
+        /// <summary>The Russian forms (after 1; 2-4; 5 and more) of the whole and the fractional unit, by ISO name.</summary>
+        private static readonly Dictionary<string, (string Whole, string Fraction)> RussianUnitForms =
+            new Dictionary<string, (string Whole, string Fraction)>
+            {
+                ["RUB"] = ("рубль;рубля;рублей", "копейка;копейки;копеек")
+            };
 
         /// <summary>The full name of a currency: its short name and, when it differs, its ISO name.</summary>
         public static string GetFullName(ICurrency currency)

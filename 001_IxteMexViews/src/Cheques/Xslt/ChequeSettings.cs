@@ -62,7 +62,7 @@ namespace IxteMex.Views.Cheques.Xslt
             [SuppressMessage("ReSharper", "PossibleNullReferenceException")]
             get
             {
-                return CurrencyHelper.GetCurrencyNameType(CurrencyHelper.Case.NOMN_SING).ToUpper();
+                return CurrencyHelper.GetCurrencyNameType(CurrencyHelper.Case.Nominative).ToUpper();
             }
         }
 
