@@ -7,7 +7,7 @@ namespace Brarovo.Data
 	/// Драйвер карты
 	/// </summary>
 	[DataClass("DiscountCardDriver")]
-	public class DiscountCardDriver : DiscountDriver
+	public partial class DiscountCardDriver : DiscountDriver
 	{
 		/// <summary>Конструктор для RPC</summary>
 		[Obsolete("Although this constructor is public, it is advisable not to call it in C# code, because it is intended for RPC purposes only.", false)]

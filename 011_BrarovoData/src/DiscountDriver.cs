@@ -6,7 +6,7 @@ namespace Brarovo.Data
 	/// Драйвер скидки
 	/// </summary>
 	[DataClass("DiscountDriver")]
-	public abstract class DiscountDriver : AgentDriver
+	public abstract partial class DiscountDriver : AgentDriver
 	{
 		/// <summary>
 		/// Public although the class is abstract, so only subclasses can call it.

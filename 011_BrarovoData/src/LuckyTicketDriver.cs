@@ -7,7 +7,7 @@ namespace Brarovo.Data {
 	/// device constructor, or later through its setter.
 	/// </summary>
 	[Brarovo.Framework.Data.DataClassAttribute("LuckyTicketDriver")]
-	public class LuckyTicketDriver : Brarovo.Data.DiscountDriver {
+	public partial class LuckyTicketDriver : Brarovo.Data.DiscountDriver {
 		/// <summary>
 		/// This field has no default-value attribute, unlike the others. It stays null when the RPC
 		/// constructor is used.

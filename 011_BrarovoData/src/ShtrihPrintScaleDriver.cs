@@ -28,6 +28,6 @@ namespace Brarovo.Data {
   /// Driver type for ShtrihPrint scales. It has no members of its own.
   /// </summary>
   [DataClass("ShtrihPrintScaleDriver")]
-  public class ShtrihPrintScaleDriver : ScaleDeviceDriver {
+  public partial class ShtrihPrintScaleDriver : ScaleDeviceDriver {
   }
 }

@@ -28,6 +28,6 @@ namespace Brarovo.Data {
   /// Driver type for Shtrih scales. It has no members of its own.
   /// </summary>
   [DataClass("ShtrihScaleDriver")]
-  public class ShtrihScaleDriver : ScaleDeviceDriver {
+  public partial class ShtrihScaleDriver : ScaleDeviceDriver {
   }
 }

@@ -214,6 +214,11 @@ namespace Brarovo.Data.Properties
             get { return GetString("DigiScaleDriverDescription"); }
         }
 
+        public static string DiscountCardDriverName
+        {
+            get { return GetString("DiscountCardDriverName"); }
+        }
+
         public static string EdelweissDriverName
         {
             get { return GetString("EdelweissDriverName"); }
@@ -322,6 +327,11 @@ namespace Brarovo.Data.Properties
         public static string InternalCashDrawerName
         {
             get { return GetString("InternalCashDrawerName"); }
+        }
+
+        public static string LuckyTicketDriverName
+        {
+            get { return GetString("LuckyTicketDriverName"); }
         }
 
         public static string Maria301DriverDescriptionFiscalRegistrar
@@ -612,6 +622,26 @@ namespace Brarovo.Data.Properties
         public static string ShtrihMDriverName
         {
             get { return GetString("ShtrihMDriverName"); }
+        }
+
+        public static string ShtrihPrintScaleDriverDescription
+        {
+            get { return GetString("ShtrihPrintScaleDriverDescription"); }
+        }
+
+        public static string ShtrihPrintScaleDriverName
+        {
+            get { return GetString("ShtrihPrintScaleDriverName"); }
+        }
+
+        public static string ShtrihScaleDriverDescription
+        {
+            get { return GetString("ShtrihScaleDriverDescription"); }
+        }
+
+        public static string ShtrihScaleDriverName
+        {
+            get { return GetString("ShtrihScaleDriverName"); }
         }
 
         public static string SmartSaleDriverName
