@@ -137,12 +137,13 @@ namespace Brarovo.Data
 				throw new ArgumentOutOfRangeException(nameof(qrCodeElement));
 			if (!context.Cache.IsSet)
 			{
-				var metrics = ImageHelper.CalcQrCodeSizeWithMargins(qrCodeElement, moduleSize);
+				// A one-module quiet zone, as the label printer drivers (Tspl, Zpl2) keep around a code of normal size.
+				var metrics = ImageHelper.CalcQrCodeSizeWithMargins(qrCodeElement, moduleSize, 1);
 				MonoImage qrImage = ImageHelper.CreateQrCodeFromElement(qrCodeElement, metrics.Width);
 				// Two units are added above and below the QR image, so the reserved height is more
 				// than the bare code.
-				var withMargins = qrImage.Metrics.AddMarginsVert(2, 2);
-				context.Cache.Set(withMargins, qrImage);
+				qrImage.Metrics = qrImage.Metrics.AddMarginsVert(2, 2);
+				context.Cache.Set(qrImage);
 			}
 			ElementMetrics metrics2 = context.Cache.Metrics;
 

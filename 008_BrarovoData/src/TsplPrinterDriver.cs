@@ -197,7 +197,7 @@ namespace Brarovo.Data
         public static
         readonly
         IPrinterPageSettings DefaultPageSettings
-            = new PrinterPageSettings (baseWidth: 432, paperHeight: 320, dpi: 203, leftMargin: 1, rightMargin: 1);
+            = new PrinterPageSettings (printableWidth: 432, printableHeight: 320, dpi: 203, marginLeft: 1, marginRight: 1, marginTop: 0, marginBottom: 0);
 
         public override void InitPrintParams(DeviceSettings settings, int? baseWidth)
         {
@@ -428,7 +428,8 @@ namespace Brarovo.Data
                     marginTop: margin,
                     marginBottom: margin);
 
-                context. Cache. Set (qrCodeMetrics, qrCode);
+                qrCode. Metrics = qrCodeMetrics;
+                context. Cache. Set (qrCode);
             }
 
             // A QR code that could not be rendered takes no space and emits nothing.
@@ -476,19 +477,19 @@ namespace Brarovo.Data
                                         string lineBreak, string align)
         {
             var x = PrinterDriverHelper.GetPositionX (pageSettings, image. Width, align);
-            // Bitmap rows are sent zlib-compressed. The header reports the width in bytes per row
-            // and the height in dots.
-            var imageData = ImageHelper.ImageToByteArray (image, useZlib: true);
+            // Bitmap rows are sent uncompressed, a set bit for a white dot (the command prints the
+            // dots whose bit is 0). The header reports the width in bytes per row and the height in dots.
+            var imageData = ImageHelper.ImageToByteArray (image, invertColors: true);
 
             // Mode 0 in the header is followed directly by raw image bytes, then a line break. For
             // that reason, the header, the data and the terminator must be appended in this order.
             var header = string. Format (System. Globalization. CultureInfo. InvariantCulture,
                                             "BITMAP {0},{1},{2},{3},0,",
                                             x, context. PosY,
-                                            imageData. byteLineWidth, image. Height);
+                                            imageData. BytesPerRow, image. Height);
 
             context. Buffer. AddRange (context. Encoding. GetBytes (header));
-            context. Buffer. AddRange (imageData. byteImage);
+            context. Buffer. AddRange (imageData. Image);
             context. Buffer. AddRange (context. Encoding. GetBytes (lineBreak));
         }
 
@@ -579,7 +580,7 @@ namespace Brarovo.Data
         public static void WriteRectangle(IPrintingLayoutContext context, int x1, int y1, int x2,
                                             int y2, string lineBreak)
         {
-            var font = Tags.TagFont.F0.Name;
+            var font = Brarovo.Framework.Common.Print.Tags.TagFont.F0.Name;
             var cmdFont = FontsEsc[font];
 
             // Each corner is labelled with its coordinates, inset 5 dots from the frame. The

@@ -10,7 +10,7 @@ namespace Brarovo.Data
 	/// Port writer driver kind with no members of its own.
 	/// </summary>
 	[DataClass("ZebraEplDriver")]
-	public class ZebraEplDriver : PortWriterDriver
+	public partial class ZebraEplDriver : PortWriterDriver
 	{
 		public ZebraEplDriver()
 		{

@@ -724,6 +724,16 @@ namespace Brarovo.Data.Properties
             get { return GetString("WindowsPrinterDriverDescription"); }
         }
 
+        public static string ZebraEplDriverDescription
+        {
+            get { return GetString("ZebraEplDriverDescription"); }
+        }
+
+        public static string ZebraEplDriverName
+        {
+            get { return GetString("ZebraEplDriverName"); }
+        }
+
         public static string ZenlarexDriverDescription
         {
             get { return GetString("ZenlarexDriverDescription"); }
