@@ -1,5 +1,7 @@
 using Brarovo.Common;
+#if OLDER_SETTINGS_API
 using Brarovo.Configuration;
+#endif
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 
@@ -39,6 +41,8 @@ namespace Brarovo.Data
             set { baudRate = value; }
         }
 
+#if OLDER_SETTINGS_API
+        // The older settings API of 008's DeviceSettings (another version of 011's, which nothing calls).
         public override void Store(DeviceSettingsVisitor visitor)
         {
             visitor.Store(this);
@@ -63,5 +67,6 @@ namespace Brarovo.Data
         {
             return configPageCreator.Create(this, previousDeviceSettings);
         }
+#endif
     }
 }

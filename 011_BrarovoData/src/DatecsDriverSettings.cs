@@ -1,0 +1,32 @@
+using Brarovo.Framework.Data;
+
+namespace Brarovo.Data
+{
+    /// <summary>
+    /// The serial port a Datecs fiscal register is connected to, as the other serial registers' settings
+    /// (Pirit, Posnet thermal) hold it.
+    /// </summary>
+    [DataClass("DatecsDriverSettings")]
+    public class DatecsDriverSettings : DeviceSettings
+    {
+        private int portNumber;
+
+        private int baudRate;
+
+        protected DatecsDriverSettings()
+        {
+        }
+
+        public int PortNumber
+        {
+            get { return portNumber; }
+            set { portNumber = value; }
+        }
+
+        public int BaudRate
+        {
+            get { return baudRate; }
+            set { baudRate = value; }
+        }
+    }
+}
