@@ -62,7 +62,7 @@ namespace Brarovo.CashServer.Data
         /// Copies the cashier and auth into the back-office record after the base fields; a
         /// destination of another type keeps only the base fields.
         /// </summary>
-        protected override void WriteFields(BrarovoEvent destination)
+        protected override void WriteFields(Brarovo.Data.BrarovoEvent destination)
         {
             base.WriteFields(destination);
             var dstCast = destination as Brarovo.Data.CafeSessionTransaction;

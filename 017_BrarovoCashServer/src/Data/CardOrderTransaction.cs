@@ -126,7 +126,7 @@ namespace Brarovo.CashServer.Data
         /// Bank transaction details are not copied; only the card number, type, approval code and
         /// owner company reach the back-office record.
         /// </summary>
-        protected override void WriteFields(BrarovoEvent destination)
+        protected override void WriteFields(Brarovo.Data.BrarovoEvent destination)
         {
             base.WriteFields(destination);
             var dstCast = destination as Brarovo.Data.CardOrderTransaction;

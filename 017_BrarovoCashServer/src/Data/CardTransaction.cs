@@ -97,7 +97,7 @@ namespace Brarovo.CashServer.Data
             SessionId = sessionId;
         }
 
-        protected override void WriteFields(BrarovoEvent destination)
+        protected override void WriteFields(Brarovo.Data.BrarovoEvent destination)
         {
             base.WriteFields(destination);
             // A direct cast: unlike the session transactions, a destination of any other type

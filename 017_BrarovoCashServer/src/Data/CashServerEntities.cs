@@ -47,6 +47,10 @@ using IxteMex.Api.Data.Fiscal;
 using IxteMex.Api.Data.Organization;
 using Brarovo.Data.Security;
 using Brarovo.Framework.Data;
+using ICookingPlaceType = Brarovo.CashServer.Services.Data.ICookingPlaceType;
+using IOrderType = Brarovo.CashServer.Services.Data.IOrderType;
+using IPointOfSale = Brarovo.CashServer.Services.Data.IPointOfSale;
+using ITerminal = Brarovo.CashServer.Services.Data.ITerminal;
 
 namespace Brarovo.CashServer.Data
 {
@@ -55,7 +59,7 @@ namespace Brarovo.CashServer.Data
     ///  Implements the <see cref="IGroup"/> interface.
     /// </summary>
     [ServerRootEntity]
-    public sealed class Group : ServerEntity, IRmsAssignable<Brarovo.Data.Group>, IRmsCompatible<Brarovo.Data.Group>, IGroup
+    public sealed partial class Group : ServerEntity, IRmsAssignable<Brarovo.Data.Group>, IRmsCompatible<Brarovo.Data.Group>, IGroup
     {
         /// <summary>
         /// Instances are filled by deserialization; every property setter is private.

@@ -23,7 +23,7 @@ namespace Brarovo.CashServer.Data
         {
         }
 
-        protected override void WriteFields(BrarovoEvent destination)
+        protected override void WriteFields(Brarovo.Data.BrarovoEvent destination)
         {
             base.WriteFields(destination);
             var dstCast = destination as Brarovo.Data.CounteragentTransaction;

@@ -23,7 +23,7 @@ namespace Brarovo.CashServer.Data {
 	[Table(Name = "Products")]
 	[GenerateAdoNetHelpers]
     [global::LinqToDB.Reflection.ObjectFactory(typeof(ServerEntityObjectFactory<Product>))]
-	public sealed class Product : ProductTreeEntity, IRmsAssignable<Brarovo.Data.Product>, IRmsCompatible<Brarovo.Data.Product>, IProduct {
+	public sealed partial class Product : ProductTreeEntity, IRmsAssignable<Brarovo.Data.Product>, IRmsCompatible<Brarovo.Data.Product>, IProduct {
 		private IReadOnlyCollection<ISimpleChoiceBinding> simpleModifiers;
 		private IReadOnlyCollection<IGroupChoiceBinding> groupModifiers;
 		private IReadOnlyCollection<IModifierSchemaAddition> modifierSchemaAdditions;

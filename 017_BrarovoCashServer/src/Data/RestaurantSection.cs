@@ -19,7 +19,7 @@ namespace Brarovo.CashServer.Data
 	/// and cheque settings, tables and terminals.
 	/// </summary>
 	[ServerRootEntity]
-	public sealed class RestaurantSection : ServerEntity, IRmsAssignable<global::Brarovo.Data.RestaurantSection>, IRmsCompatible<global::Brarovo.Data.RestaurantSection>, Services.Data.IRestaurantSection
+	public sealed partial class RestaurantSection : ServerEntity, IRmsAssignable<global::Brarovo.Data.RestaurantSection>, IRmsCompatible<global::Brarovo.Data.RestaurantSection>, Services.Data.IRestaurantSection
 	{
 		LocalizableString name;
 		[DefaultType(typeof(Printer))]

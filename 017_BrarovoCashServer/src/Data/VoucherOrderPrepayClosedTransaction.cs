@@ -12,7 +12,7 @@ namespace Brarovo.CashServer.Data
 	/// Транзакция гашения предоплаты, выполненной ваучером.
 	/// </summary>
 	[Table(Name = "FrontDataTransaction")]
-	public sealed class VoucherOrderPrepayClosedTransaction : VoucherOrderTransaction, IOrderPrepayClosedTransaction
+	public sealed class VoucherOrderPrepayClosedTransaction : Entities.VoucherOrderTransaction, IOrderPrepayClosedTransaction
 	{
 		/// <summary>
 		/// Код транзакции в БД.

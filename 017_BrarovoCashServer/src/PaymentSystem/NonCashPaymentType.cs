@@ -21,6 +21,8 @@ using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.PaymentSystem
 {
+    using IExternalNonCashPaymentType = Brarovo.CashServer.Services.Data.Payment.IExternalNonCashPaymentType;
+
     public class NonCashPaymentType : PaymentType, Data.IRmsAssignable<Brarovo.Data.NonCashPaymentType>, INonCashPaymentType
     {
         #region Overrides of PaymentType

@@ -5,6 +5,7 @@ using Brarovo.CashServer.Data.Entities;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.Framework.Data;
+using CashServerEntities = Brarovo.CashServer.Data.Entities.CashServerEntities;
 
 namespace Brarovo.CashServer.Data.Kitchen
 {

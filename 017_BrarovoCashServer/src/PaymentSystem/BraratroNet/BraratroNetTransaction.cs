@@ -51,7 +51,7 @@ namespace Brarovo.CashServer.PaymentSystem.BraratroNet
             return result;
         }
 
-        protected override void WriteFields(BrarovoEvent destination)
+        protected override void WriteFields(Brarovo.Data.BrarovoEvent destination)
         {
             // The base fields are written first, and then the fields specific to this type are
             // added on top.

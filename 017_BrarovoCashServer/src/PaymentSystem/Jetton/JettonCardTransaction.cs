@@ -77,7 +77,7 @@ namespace Brarovo.CashServer.PaymentSystem.Jetton
 
 		#region IRmsCompatible
 
-		protected override void WriteFields(BrarovoEvent destination) {
+		protected override void WriteFields(Brarovo.Data.BrarovoEvent destination) {
 			base.WriteFields(destination);
 
 			var rmsEvent = (Brarovo.Data.JettonCardTransaction) destination;

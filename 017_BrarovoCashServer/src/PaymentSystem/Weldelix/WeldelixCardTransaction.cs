@@ -111,7 +111,7 @@ namespace Brarovo.CashServer.PaymentSystem.Weldelix
 			PtTransactionId = transactionId;
 		}
 
-		protected override void WriteFields(BrarovoEvent destination) {
+		protected override void WriteFields(Brarovo.Data.BrarovoEvent destination) {
 			base.WriteFields(destination);
 
 			var rmsEvent = (Brarovo.Data.WeldelixCardTransaction) destination;

@@ -7,7 +7,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
     /// Main and extra cooking places for a cooking place type. It has only a private constructor
     /// and private setters, so it is filled in by reflection or from inside.
     /// </summary>
-    internal sealed class CookingPlaceTypeSettings : ICookingPlaceTypeSettings
+    internal sealed partial class CookingPlaceTypeSettings : ICookingPlaceTypeSettings
     {
         private CookingPlaceTypeSettings()
         {

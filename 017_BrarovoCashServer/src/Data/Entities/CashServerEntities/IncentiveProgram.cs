@@ -13,7 +13,7 @@ using Brarovo.CashServer.Services.Data;
 namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 {
     [ServerRootEntity]
-    public sealed class IncentiveProgram : ServerEntity, IRmsAssignable<Brarovo.Data.IncentiveProgram>, IIncentiveProgram
+    public sealed partial class IncentiveProgram : ServerEntity, IRmsAssignable<Brarovo.Data.IncentiveProgram>, IIncentiveProgram
     {
         private readonly System.Collections.Generic.IList<ProductCategory> productCategories = new System.Collections.Generic.List<ProductCategory>();
 

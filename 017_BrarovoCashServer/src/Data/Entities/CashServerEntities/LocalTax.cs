@@ -13,7 +13,7 @@ using DepartmentProductCategoryKey = Brarovo.CashServer.Services.Data.Department
 namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 {
     [ServerRootEntity]
-    public sealed class LocalTax : ServerEntity, IRmsAssignable<Brarovo.Data.LocalTax>, IRmsCompatible<Brarovo.Data.LocalTax>, ILocalTax
+    public sealed partial class LocalTax : ServerEntity, IRmsAssignable<Brarovo.Data.LocalTax>, IRmsCompatible<Brarovo.Data.LocalTax>, ILocalTax
     {
         private LocalizableString name;
 

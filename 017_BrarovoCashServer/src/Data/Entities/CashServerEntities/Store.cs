@@ -7,7 +7,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
     /// <summary>
     /// Склад.
     /// </summary>
-    public sealed class Store : Account, IRmsCompatible<Brarovo.Data.Store>, IStore
+    public sealed class Store : Account, IRmsAssignable<Brarovo.Data.Store>, IRmsCompatible<Brarovo.Data.Store>, IStore
     {
         /// <summary>
         /// Поставщик-представитель склада.

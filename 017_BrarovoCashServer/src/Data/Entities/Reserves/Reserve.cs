@@ -28,7 +28,7 @@ namespace Brarovo.CashServer.Data.Entities.Reserves
     [FrontRootEntity(IsImmutable = true)]
     [Table("Reserves")]
     [GenerateAdoNetHelpers(UseBuilder = true)]
-    public sealed class Reserve : SynchronizedFrontEntity, IReserveEntity, IReserve
+    public sealed class Reserve : SynchronizedFrontEntity, IReserveEntity, IReserve, IFriendlyLockable
     {
         private readonly DateTime created;
         private readonly int revision;
