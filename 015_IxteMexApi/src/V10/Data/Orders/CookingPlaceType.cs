@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10.Data.Orders
     /// same name and type here, or deserialization throws.
     /// </summary>
     [Serializable]
-    sealed class CookingPlaceType: Data.Entity, IxteMex.Api.Data.Orders.ICookingPlaceType
+    sealed class CookingPlaceType: IxteMex.Api.Data.Entity, IxteMex.Api.Data.Orders.ICookingPlaceType
     {
         public CookingPlaceType(Guid id)
             : base(id)

@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10.Data.Orders
     /// serialized as nested objects.
     /// </summary>
     [Serializable]
-    sealed class DiscountCard: Data.Entity, IxteMex.Api.Data.Orders.IDiscountCard
+    sealed class DiscountCard: IxteMex.Api.Data.Entity, IxteMex.Api.Data.Orders.IDiscountCard
     {
         
         /// <summary>

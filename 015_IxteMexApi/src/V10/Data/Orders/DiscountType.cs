@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10.Data.Orders
     /// property name.
     /// </summary>
     [Serializable]
-    sealed class DiscountType: Data.Entity, IxteMex.Api.Data.Orders.IDiscountType
+    sealed class DiscountType: IxteMex.Api.Data.Entity, IxteMex.Api.Data.Orders.IDiscountType
     {
         public DiscountType (Guid id):
             base(id)

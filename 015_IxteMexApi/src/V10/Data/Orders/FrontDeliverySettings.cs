@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10.Data.Orders
     /// sides use TimeSpan?.
     /// </summary>
     [Serializable]
-    sealed class FrontDeliverySettings: Data.Entity, IxteMex.Api.Data.Orders.IFrontDeliverySettings
+    sealed class FrontDeliverySettings: IxteMex.Api.Data.Entity, IxteMex.Api.Data.Orders.IFrontDeliverySettings
     {
         public FrontDeliverySettings(Guid id)
             : base(id)

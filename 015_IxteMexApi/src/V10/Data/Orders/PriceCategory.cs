@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10.Data.Orders
     /// below.
     /// </summary>
     [Serializable]
-    sealed class PriceCategory: Data.Entity, IxteMex.Api.Data.Orders.IPriceCategory
+    sealed class PriceCategory: IxteMex.Api.Data.Entity, IxteMex.Api.Data.Orders.IPriceCategory
     {
         public PriceCategory (Guid id):
             base(id)
