@@ -48,11 +48,11 @@ namespace IxteMex.Controllers.Core
         }
 
         /// <summary>
-        /// Availability here means the connection status is Ok.
+        /// Availability here means the connection status is Connected.
         /// </summary>
         protected static bool IsServerAvailable
         {
-            get { return Services.RmsConnection.ConnectionStatus == ConnectionStatus.Ok; }
+            get { return Services.RmsConnection.ConnectionStatus == ConnectionStatus.Connected; }
         }
 
         /// <summary>
