@@ -16,3 +16,23 @@ namespace IxteMex.Common.ModelHelpers
 namespace IxteMex.Common.MvcFramework.SessionState
 {
 }
+
+namespace IxteMex.Common.Plugins.API
+{
+}
+
+namespace IxteMex.Common.Ui.MvcFramework.Services
+{
+}
+
+namespace IxteMex.Common.Ui.MvcFramework.Services.Localization
+{
+}
+
+namespace IxteMex.Common.Ui.MvcFramework.Services.Logging
+{
+}
+
+namespace IxteMex.Common.Ui.MvcFramework.Services.Warning
+{
+}
