@@ -322,7 +322,7 @@ namespace Brarovo.CashServer.Services {
     /// <summary>
     /// Сервис для работы плагинов для Api
     /// </summary>
-    IApiExtensionsService ApiExtensions { get; }
+    Api.IApiExtensionsService ApiExtensions { get; }
 
     /// <summary>
     /// Сервис для исполнения api операций на удаленном сервере

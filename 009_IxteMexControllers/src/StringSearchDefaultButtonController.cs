@@ -1,3 +1,4 @@
+using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Search;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Search;

@@ -9,7 +9,7 @@ namespace Brarovo.Framework.Common
     {
         private readonly T value;
 
-        private Maybe(T value)
+        public Maybe(T value)
         {
             this.value = value;
             HasValue = true;

@@ -8,6 +8,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen;
 using Brarovo.Framework.Common;
 using IxteMex.Controllers.Core;
 using IxteMex.Localization;
+using Resources = IxteMex.Localization.Resources;
 
 namespace IxteMex.Controllers.Kitchen
 {
