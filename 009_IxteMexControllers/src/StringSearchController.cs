@@ -160,7 +160,7 @@ namespace IxteMex.Controllers {
 				BrdLocalResources.GettingExternalCourierOfferMessage);
 
 			switch (externalCourierOfferResult.DialogResult) {
-				case ChooserDialogResult.OfferReceived:
+				case ChooserDialogResult.Ok:
 					// A new courier item is built with the received offer id, so the selection
 					// carries that offer; its score function always returns 0.
 					ICourier externalCourierModel =
@@ -179,10 +179,10 @@ namespace IxteMex.Controllers {
 
 					Model.SelectedItem = (TResult)externalCourierModel;
 					break;
-				case ChooserDialogResult.DialogCancelled:
-				// A cancelled dialog and a contractor with no cars both clear the selection; any
+				case ChooserDialogResult.Cancel:
+				// A cancelled dialog and one left without a choice both clear the selection; any
 				// other result throws.
-				case ChooserDialogResult.ContractorHasNoCars:
+				case ChooserDialogResult.NotChosen:
 					Model.SelectedItem = null;
 					break;
 				default:
