@@ -13,6 +13,12 @@ namespace Brarovo.Common
         /// <summary>The last instant (tick) of the day of <paramref name="dateTime"/>, so that <see cref="InRange"/> from <see cref="StartOfDay"/> to it takes in the whole day.</summary>
         public static DateTime EndOfDay(this DateTime dateTime) => dateTime.Date.AddDays(1).AddTicks(-1);
 
+        /// <summary>Midnight that starts the first day of the month of <paramref name="dateTime"/> (same Kind).</summary>
+        public static DateTime MonthBegin(this DateTime dateTime) => new DateTime(dateTime.Year, dateTime.Month, 1, 0, 0, 0, dateTime.Kind);
+
+        /// <summary>The last instant (tick) of the month of <paramref name="dateTime"/>, as <see cref="EndOfDay"/> is of a day.</summary>
+        public static DateTime MonthEnd(this DateTime dateTime) => dateTime.MonthBegin().AddMonths(1).AddTicks(-1);
+
         /// <summary>True when <paramref name="dateTime"/> lies between <paramref name="from"/> and <paramref name="to"/>, both ends included.</summary>
         public static bool InRange(this DateTime dateTime, DateTime from, DateTime to) => dateTime >= from && dateTime <= to;
 

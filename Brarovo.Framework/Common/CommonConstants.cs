@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Brarovo.Framework.Common
 {
@@ -34,6 +35,22 @@ namespace Brarovo.Framework.Common
 
         /// <summary>The longest elapsed time of one time pay entry: its amount counts the started minutes.</summary>
         public static readonly TimeSpan MaximumTimePayServiceDuration = TimeSpan.FromMinutes((double)MaximumTimePayProductAmount);
+
+        /// <summary>
+        /// How long a warning about the operation at hand stays among the messages before it is taken
+        /// out: as long as the API reckons such a message can matter (its MessagesHelper's 5 minutes),
+        /// so it is not kept over a restart.
+        /// </summary>
+        public static readonly TimeSpan RemoveWarningMessagesInterval = TimeSpan.FromMinutes(5);
+
+        /// <summary>How long a ready dish may wait before it counts as stale (the 10 minutes the kitchen model names).</summary>
+        public static readonly TimeSpan CookedProductDeadDuration = TimeSpan.FromMinutes(10);
+
+        /// <summary>
+        /// The speeds a serial device (cash register, scales) can be set to: the standard RS-232 rates,
+        /// up to the 115200 the port settings take by default.
+        /// </summary>
+        public static readonly IList<int> DeviceBaudRates = Array.AsReadOnly(new[] { 1200, 2400, 4800, 9600, 14400, 19200, 38400, 57600, 115200 });
 
         /// <summary>
         /// How long the front's message tooltip stays before it hides itself: as long as a WPF tooltip

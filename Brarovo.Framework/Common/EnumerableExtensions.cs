@@ -30,13 +30,15 @@ namespace Brarovo.Framework.Common
         public static string JoinWithComma(this IEnumerable<string> items) => string.Join(", ", items);
 
         /// <summary>The position of the first item equal to <paramref name="item"/>, or -1.</summary>
-        public static int IndexOf<T>(this IReadOnlyList<T> items, T item)
+        public static int IndexOf<T>(this IEnumerable<T> items, T item)
         {
             var comparer = EqualityComparer<T>.Default;
-            for (var i = 0; i < items.Count; i++)
+            var index = 0;
+            foreach (var current in items)
             {
-                if (comparer.Equals(items[i], item))
-                    return i;
+                if (comparer.Equals(current, item))
+                    return index;
+                index++;
             }
             return -1;
         }
@@ -52,6 +54,36 @@ namespace Brarovo.Framework.Common
                 index++;
             }
             return -1;
+        }
+
+        /// <summary>The items, or none when the sequence is null.</summary>
+        public static IEnumerable<T> EmptyIfNull<T>(this IEnumerable<T> items) => items ?? Enumerable.Empty<T>();
+
+        /// <summary>
+        /// The items whose key is false first, then those whose key is true, each part in its own
+        /// order. The false ones are given as they are read, so a caller that stops early reads no further.
+        /// </summary>
+        public static IEnumerable<T> BinaryOrderBy<T>(this IEnumerable<T> items, Func<T, bool> key)
+        {
+            if (items == null)
+                throw new ArgumentNullException(nameof(items));
+            if (key == null)
+                throw new ArgumentNullException(nameof(key));
+            return BinaryOrderByIterator(items, key);
+        }
+
+        private static IEnumerable<T> BinaryOrderByIterator<T>(IEnumerable<T> items, Func<T, bool> key)
+        {
+            var keyedTrue = new List<T>();
+            foreach (var item in items)
+            {
+                if (key(item))
+                    keyedTrue.Add(item);
+                else
+                    yield return item;
+            }
+            foreach (var item in keyedTrue)
+                yield return item;
         }
 
         /// <summary>Disposes each item; all are disposed even when one throws, the errors thrown together after.</summary>

@@ -25,5 +25,31 @@ namespace Brarovo.Framework.Common
 
             return exception;
         }
+
+        /// <summary>
+        /// The exception itself or the first exception it wraps (inner exceptions, and each of an
+        /// aggregate's) that is a <typeparamref name="T"/>; null when none is.
+        /// </summary>
+        public static T GetException<T>(this Exception exception)
+            where T : Exception
+        {
+            switch (exception)
+            {
+                case null:
+                    return null;
+                case T found:
+                    return found;
+                case AggregateException aggregate:
+                    foreach (var inner in aggregate.InnerExceptions)
+                    {
+                        var result = inner.GetException<T>();
+                        if (result != null)
+                            return result;
+                    }
+                    return null;
+                default:
+                    return exception.InnerException.GetException<T>();
+            }
+        }
     }
 }
