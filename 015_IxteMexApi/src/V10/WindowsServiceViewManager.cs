@@ -51,7 +51,7 @@ namespace IxteMex.Api.V10
 		/// operator. Returns null for an empty item list.
 		/// </summary>
 		public IReadOnlyCollection<int> ShowQuantityChangerPopup(string title, string text, int minimalQuantity, int maximalQuantity,
-			IReadOnlyCollection<(string name, int initialQuantity, int minimalQuantity, int maximalQuantity)> items, string okBtnText = null, string cancelBtnText = null)
+			IReadOnlyCollection<(string name, int quantity, int minimalQuantity, int maximalQuantity)> items, string okBtnText = null, string cancelBtnText = null)
 		{
 			if (string.IsNullOrWhiteSpace(title))
 				throw new ArgumentOutOfRangeException(nameof(title), title, "Title cannot be null, empty or whitespace.");
