@@ -3,7 +3,7 @@ using System;
 namespace IxteMex.Api.Data.View
 {
     [Serializable]
-    public class Color
+    public struct Color
     {
         public Color(int a, int r, int g, int b)
         {
