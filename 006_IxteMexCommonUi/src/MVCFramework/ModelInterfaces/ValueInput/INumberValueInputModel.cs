@@ -19,6 +19,8 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput
     {
         Custom,
         Count,
-        Weight
+        Weight,
+        /// <summary>A duration, which the amount editor shows without its extra buttons.</summary>
+        TimeSpan
     }
 }
