@@ -170,7 +170,7 @@ namespace IxteMex.Controllers
 
             model.Result = true;
 
-            ClosePopup(MessageBox.DialogResult.OK);
+            ClosePopup(Common.MessageBox.DialogResult.Ok);
         }
 
         private void OnSelectContainer(object sender, RoutedEventArgs e)
@@ -224,7 +224,7 @@ namespace IxteMex.Controllers
 
             model.Result = true;
 
-            ClosePopup(MessageBox.DialogResult.OK);
+            ClosePopup(Common.MessageBox.DialogResult.Ok);
         }
 
         private bool ValidateCurrentAmount()

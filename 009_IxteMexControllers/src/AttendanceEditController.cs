@@ -37,7 +37,7 @@ namespace IxteMex.Controllers
         {
             // The popup stays open on any failed check so the user can correct the times.
             if (!CheckAttendaceTimeInterval()) return;
-            ClosePopup(MessageBox.DialogResult.OK);
+            ClosePopup(Common.MessageBox.DialogResult.Ok);
         }
 
         private void Events_AttendanceDeleteClick(object sender, ModelEventArgs<IAttendanceModel> a) 
@@ -48,7 +48,7 @@ namespace IxteMex.Controllers
             if (MessageBox.ShowOkCancel(AttendanceLocalResources.AttendanceDeletionConfirmation, AttendanceLocalResources.DeleteAttendance)) 
             {
                 model.Deleted = true;
-                ClosePopup(MessageBox.DialogResult.OK);
+                ClosePopup(Common.MessageBox.DialogResult.Ok);
             }
         }
 

@@ -96,7 +96,7 @@ namespace IxteMex.Controllers
                 // All fields, including Configured, are set before Save so the stored
                 // configuration is complete; the popup closes only after saving.
                 Controller.Services.Config.CardReaderConfig.Save();
-                ClosePopup(DialogResult.OK);
+                ClosePopup(DialogResult.Ok);
             }
             else
             {

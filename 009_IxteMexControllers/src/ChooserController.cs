@@ -30,7 +30,7 @@ namespace IxteMex.Controllers
 			model.SelectedItem = itemModel;
 			// The selection is stored and the popup closed before the action runs, so the action
 			// sees the result already committed.
-			ClosePopup(DialogResult.OK);
+			ClosePopup(DialogResult.Ok);
 
 			if (itemModel.Action != null)
 			{

@@ -391,7 +391,7 @@ namespace IxteMex.Controllers
                 // A removal needs just one mark, so the dialog closes as soon as it is accepted.
                 if (this.model.IsDeleteMark)
                 {
-                    this.ClosePopup(DialogResult.OK);
+                    this.ClosePopup(DialogResult.Ok);
                 }
             }
         }
@@ -708,7 +708,7 @@ namespace IxteMex.Controllers
                 // open for further marks.
                 if (this.model.IsSingleScanMode)
                 {
-                    this.ClosePopup(DialogResult.OK);
+                    this.ClosePopup(DialogResult.Ok);
                 }
                 
                 return true;

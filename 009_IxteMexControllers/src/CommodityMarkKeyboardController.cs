@@ -27,7 +27,7 @@ namespace IxteMex.Controllers
                     // stays open and the key goes no further.
                     if (model.CanSave)
                     {
-                        ClosePopup(DialogResult.OK);
+                        ClosePopup(DialogResult.Ok);
                     }
 
                     e.Handled = true;

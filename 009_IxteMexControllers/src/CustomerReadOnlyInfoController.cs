@@ -55,7 +55,7 @@ namespace IxteMex.Controllers
 				Controller.Controllers.GetCustomerToOrderBindingController().RemoveCustomerFromOrder(model.OrderBuilder, model.Customer.Id);
 			}
 			
-			ClosePopup(MessageBox.DialogResult.Ok);
+			ClosePopup(Common.MessageBox.DialogResult.Ok);
 		}
 	}
 }

@@ -34,7 +34,7 @@ namespace IxteMex.Controllers
         private void Events_DateNumpadValueSelected(object sender, RoutedEventArgs e)
 		{
 			model.DateSelected = model.ValueInput.DateValue;
-			this.ClosePopup(DialogResult.OK);
+			this.ClosePopup(DialogResult.Ok);
         }
 
         #endregion Event handling methods

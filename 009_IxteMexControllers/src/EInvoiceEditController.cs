@@ -92,7 +92,7 @@ namespace IxteMex.Controllers
                 model.Customer.EmailEditValue = model.Email;
 
             model.Customer.SaveChanges();
-            ClosePopup(MessageBox.DialogResult.OK);
+            ClosePopup(Common.MessageBox.DialogResult.Ok);
         }
 
         /// <summary>

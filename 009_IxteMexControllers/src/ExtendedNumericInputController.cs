@@ -30,7 +30,7 @@ namespace IxteMex.Controllers
             {
                 // Card swipes are listened to only when the model enables the card slider. The
                 // subscription is disposed together with the controller.
-                AddDisposable(inputEvents.SubscribeToCardRolled(OnCardRolledEvent));
+                AddDisposable(inputEvents.SubscribeToCardRolled(OnCardRolledEvent, "general", 100));
             }
             Events.PluginBarcodeReceived += Events_PluginBarcodeReceived;
             Events.ExtendedNumericViewOk += Events_ExtendedNumericViewOk;

@@ -58,7 +58,7 @@ namespace IxteMex.Controllers
             // Closes with OK and asks the caller to open the full numpad instead of taking an
             // amount.
             model.ShowNumpad = true;
-            ClosePopup(MessageBox.DialogResult.OK);
+            ClosePopup(Common.MessageBox.DialogResult.Ok);
         }
 
         private void Events_GenericNumpadAmountSelected(object sender, ModelEventArgs<decimal> e)
@@ -71,7 +71,7 @@ namespace IxteMex.Controllers
             // and it is the decimal amount that was validated, not the stored integer.
             model.AmountSelected = (int)e.Model;
             model.ShowNumpad = false;
-            ClosePopup(MessageBox.DialogResult.OK);
+            ClosePopup(Common.MessageBox.DialogResult.Ok);
         }
     }
 }

@@ -58,7 +58,7 @@ namespace IxteMex.Controllers
                 case Key.Return:
                     if (model.CanConfirmSelection)
                     {
-                        ClosePopup(DialogResult.OK);
+                        ClosePopup(DialogResult.Ok);
                         e.Handled = true;
                     }
 

@@ -63,7 +63,7 @@ namespace IxteMex.Controllers
                     {
                         switch (ViewManager.ShowGroupModifierEditorPopup(proxy, barcodeProductSearchController))
                         {
-                            case DialogResult.OK:
+                            case DialogResult.Ok:
                                 newGroupModifier.ApplyProxy(proxy);
                                 break;
                             // Alternative cancels the whole addition, so the product is reported

@@ -49,7 +49,7 @@ namespace IxteMex.Controllers
             // amount or cancel.
             if (payInOutOperationsController.MakePayInOrOut(PayInOutModel, isWaiterDebt, limitSum))
             {
-                ClosePopup(DialogResult.OK);
+                ClosePopup(DialogResult.Ok);
             }
         }
     }

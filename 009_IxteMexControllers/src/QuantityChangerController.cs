@@ -103,13 +103,13 @@ namespace IxteMex.Controllers
             // unhandled.
             if (e.Key == Key.Return && model.IsValid)
             {
-                ClosePopup(MessageBox.DialogResult.Yes);
+                ClosePopup(Common.MessageBox.DialogResult.Yes);
                 e.Handled = true;
             }
 
             if (e.Key == Key.Escape)
             {
-                ClosePopup(MessageBox.DialogResult.No);
+                ClosePopup(Common.MessageBox.DialogResult.No);
                 e.Handled = true;
             }
         }

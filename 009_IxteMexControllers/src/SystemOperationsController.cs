@@ -6,6 +6,7 @@ using IxteMex.Controllers.Core;
 using IxteMex.Common.Ui;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
+using MainControllerInstance = IxteMex.Common.MainControllerInstance;
 
 namespace IxteMex.Controllers
 {

@@ -63,5 +63,13 @@ namespace IxteMex.Controllers
             timer.Start();
             return task.Task;
         }
+
+        /// <summary>
+        /// A hold that a touch started waits for the finger; any other waits for the mouse button.
+        /// </summary>
+        public static Task<bool> TouchHold(FrameworkElement element, TimeSpan duration, RoutedEventArgs startEventArgs)
+        {
+            return startEventArgs is TouchEventArgs ? TouchHold(element, duration) : MouseHold(element, duration);
+        }
     }
 }

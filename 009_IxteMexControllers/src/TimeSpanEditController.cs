@@ -43,7 +43,7 @@ namespace IxteMex.Controllers
             var result = this.timeSpanModel.Validate();
             if (result.Success)
             {
-                this.ClosePopup((IxteMex.Common.MessageBox.DialogResult?)IxteMex.Common.MessageBox.DialogResult.OK);
+                this.ClosePopup((IxteMex.Common.MessageBox.DialogResult?)IxteMex.Common.MessageBox.DialogResult.Ok);
             }
             else
             {

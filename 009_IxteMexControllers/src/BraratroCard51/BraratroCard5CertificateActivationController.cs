@@ -33,7 +33,7 @@ namespace IxteMex.Controllers.BraratroCard51 {
 
             this.model = model;
 
-            AddDisposable(inputEvents.SubscribeToCardRolled(OnCardRolledEvent));
+            AddDisposable(inputEvents.SubscribeToCardRolled(OnCardRolledEvent, "general", 100));
             Events.BraratroCard5ActivateCertificate += Events_BraratroCard5ActivateCertificate;
             Events.BraratroCard5SetCetificateGuest += Events_BraratroCard5SetCetificateGuest;
             Events.BraratroCard5ChangeKeyboard += Events_BraratroCard5ChangeKeyboard;

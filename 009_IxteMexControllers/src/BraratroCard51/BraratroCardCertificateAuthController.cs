@@ -30,7 +30,7 @@ namespace IxteMex.Controllers.BraratroCard51
 
             this.model = model;
 
-            AddDisposable(inputEvents.SubscribeToCardRolled(OnCardRolledEvent));
+            AddDisposable(inputEvents.SubscribeToCardRolled(OnCardRolledEvent, "general", 100));
 
             Events.BraratroCard51AuthOk += Events_BraratroCard51AuthOk;
             Events.BraratroCard5ChangeKeyboard += Events_BraratroCard5ChangeKeyboard;

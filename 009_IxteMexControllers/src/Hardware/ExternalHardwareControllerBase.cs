@@ -36,8 +36,8 @@ namespace IxteMex.Controllers.Hardware {
 				case NumberCustomSettingKind.IntegerNumber:
 					value = Controller.ViewManager.ShowIntegerPopup(
                         HardwareSetupLocalResources.CashRegisterEnterValue,
-					maximum: (int?) setting.MaxValue,
-					minimum: (int?) setting.MinValue);
+					maxValue: (int?) setting.MaxValue,
+					minValue: (int?) setting.MinValue);
 					break;
 				case NumberCustomSettingKind.DecimalNumber:
 				value = Controller.ViewManager.ShowDecimalPopup(HardwareSetupLocalResources.CashRegisterEnterValue, 9);

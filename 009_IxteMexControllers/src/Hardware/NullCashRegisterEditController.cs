@@ -31,7 +31,7 @@ namespace IxteMex.Controllers.Hardware
 		private void EventsOnCashRegisterEditCashNumber(object sender, RoutedEventArgs args)
 		{
 			var value = Controller.ViewManager.ShowIntegerPopup(
-				HardwareSetupLocalResources.CashRegisterCashNumber, maximum: 255, minimum: 1, isPositiveValue: false);
+				HardwareSetupLocalResources.CashRegisterCashNumber, maxValue: 255, minValue: 1, allowZeroValue: true);
 			if (value.HasValue)
 				model.CashNumber = value.Value;
 		}

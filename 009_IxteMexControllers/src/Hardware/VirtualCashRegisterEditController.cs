@@ -35,7 +35,7 @@ namespace IxteMex.Controllers.Hardware {
 
 		private void EventsOnCashRegisterEditCashNumber(object sender, RoutedEventArgs args) {
 			var value = Controller.ViewManager.ShowIntegerPopup(
-				HardwareSetupLocalResources.CashRegisterCashNumber, maximum: 999, minimum: 0, isPositiveValue: true);
+				HardwareSetupLocalResources.CashRegisterCashNumber, maxValue: 999, minValue: 0, allowZeroValue: false);
 			if(value.HasValue) {
 				model.CashNumber = value.Value;
 			}

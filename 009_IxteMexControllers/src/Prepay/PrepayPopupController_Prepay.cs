@@ -183,7 +183,7 @@ namespace IxteMex.Controllers.Prepay {
                 Services.PaymentActions.SubscribeToCardSlide(Model.Order);
 
                 if (Services.Config.CloseWindowAfterPrepay)
-                    ClosePopup(DialogResult.OK);
+                    ClosePopup(DialogResult.Ok);
             }
         }
     }

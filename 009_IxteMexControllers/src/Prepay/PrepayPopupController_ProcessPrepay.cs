@@ -243,7 +243,7 @@ namespace IxteMex.Controllers.Prepay
                 Services.PaymentActions.SubscribeToCardSlide(Model.Order);
 
                 if (Services.Config.CloseWindowAfterPrepay)
-                    ClosePopup(DialogResult.OK);
+                    ClosePopup(DialogResult.Ok);
 
                 return success;
             }

@@ -48,7 +48,7 @@ namespace IxteMex.Controllers.Settings
             // Every property of every step gets ApplyChanges here, so edits made on any step stay
             // pending until Complete; closing another way does not apply them.
             args.Model.Steps.SelectMany(step => step.Properties).ForEach(property => property.ApplyChanges());
-            ClosePopup(Common.MessageBox.DialogResult.OK);
+            ClosePopup(Common.MessageBox.DialogResult.Ok);
         }
 
         private void ChangeBeginDate(object sender, ModelEventArgs<IDateTimePeriodReportSettingsPropertyModel> args)
