@@ -48,6 +48,10 @@ using Brarovo.CashServer.Services.Data.FrontAgentMessages;
 using Brarovo.CashServer.Services.Data.Access;
 using Brarovo.Common.Logging;
 using Brarovo.CashServer.Services.Data.Orders;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
+using ReportType = Brarovo.CashServer.Services.Data.Reports.ReportType;
 
 namespace IxteMex.Controllers
 {
@@ -821,7 +825,7 @@ namespace IxteMex.Controllers
                 if(ordersToClose.Any(order => order.BillCancelledWithoutConfirmation && order.Items.WithIncludedChildren().Any(e => e.BillCancelledWithoutConfirmation())))
                     requiredPermissions.Add(Permission.CAN_CANCEL_BILL);
 
-                var authData = MessageBox.ShowCheckPermissions(requiredPermissions);
+                var authData = MessageBox.ShowCheckPermissions(requiredPermissions, false);
                 if (authData == null)
                     return false;
                 

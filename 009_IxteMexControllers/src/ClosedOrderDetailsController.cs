@@ -652,7 +652,7 @@ namespace IxteMex.Controllers
 					}
 
 					//Проверка "Разрешения"
-					var authData = Controller.MessageBox.ShowCheckPermissions(new[] { Permission.CAN_STORN_CLOSED_ORDERS, Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL });
+					var authData = Controller.MessageBox.ShowCheckPermissions(new[] { Permission.CAN_STORN_CLOSED_ORDERS, Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL }, false);
 					if (authData == null)
 						return;
 

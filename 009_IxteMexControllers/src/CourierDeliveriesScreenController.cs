@@ -12,6 +12,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Controllers.Core;
 using IxteMex.Localization.Resources;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Controllers {
     /// <summary>
@@ -55,7 +56,7 @@ namespace IxteMex.Controllers {
                     if (!lh.IsSuccessLock)
                         return;
 
-                    var authData = MessageBox.ShowCheckPermissions(new[] { Permission.CAN_APPROVE_DELIVERY, Permission.CAN_ASSIGN_COURIERS, Permission.CAN_ASSIGN_COURIER_MYSELF });
+                    var authData = MessageBox.ShowCheckPermissions(new[] { Permission.CAN_APPROVE_DELIVERY, Permission.CAN_ASSIGN_COURIERS, Permission.CAN_ASSIGN_COURIER_MYSELF }, false);
                     if (authData == null)
                         return;
 

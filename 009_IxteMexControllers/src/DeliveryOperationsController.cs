@@ -31,6 +31,8 @@ using Brarovo.Framework.Phoning;
 using Brarovo.Telemetry;
 using Mode = Brarovo.Data.Permission;
 using IxteMex.Common.Ui.NotificationCenter;
+using Address = Brarovo.CashServer.Services.Data.Address;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Controllers
 {

@@ -698,7 +698,7 @@ namespace IxteMex.Controllers
                 case PriceCategoryAssignWay.ByCardNumberInput:
                     return MessageBox.ShowCheckPermissions(new[] {
                         Permission.CAN_INCREASE_AND_DISCOUNT_BY_GUEST_CARD,  
-                        Permission.CAN_INCREASE_AND_DISCOUNT_BY_CARD_NUMBER}) != null;
+                        Permission.CAN_INCREASE_AND_DISCOUNT_BY_CARD_NUMBER}, false) != null;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(assignWay), assignWay,
                         "Invalid value of PriceCategoryAssignWay enum");

@@ -1,3 +1,4 @@
+using DocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
 namespace IxteMex.Controllers
 {
     using System;

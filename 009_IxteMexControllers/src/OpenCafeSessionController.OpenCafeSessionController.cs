@@ -24,6 +24,9 @@ using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ChequeTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask;
+using MainControllerInstance = IxteMex.Common.MainControllerInstance;
+using PayInTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayInTask;
 
 namespace IxteMex.Controllers
 {

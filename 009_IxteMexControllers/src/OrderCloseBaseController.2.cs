@@ -1,3 +1,4 @@
+using MainControllerInstance = IxteMex.Common.MainControllerInstance;
 namespace IxteMex.Controllers
 {
     using System;

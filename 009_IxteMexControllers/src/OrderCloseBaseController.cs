@@ -16,6 +16,8 @@ using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Telemetry;
+using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Controllers
 {

@@ -21,6 +21,7 @@ using IxteMex.Controllers.Interfaces;
 using Brarovo.Framework.Common;
 using IxteMex.Localization.Resources;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Controllers
 {

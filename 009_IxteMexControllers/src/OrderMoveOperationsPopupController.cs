@@ -29,6 +29,8 @@ using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Localization.Resources;
 using TableModelsList = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TableModelsList;
+using ActionAfterPrintType = Brarovo.CashServer.Services.Core.ActionAfterPrintType;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 #nullable enable
 namespace IxteMex.Controllers
 {
@@ -289,7 +291,7 @@ namespace IxteMex.Controllers
                 }
             }
 
-            if (requiredPermissions.Count > 0 && MessageBox.ShowCheckPermissions(requiredPermissions) == null)
+            if (requiredPermissions.Count > 0 && MessageBox.ShowCheckPermissions(requiredPermissions, false) == null)
             {
                 return;
             }
@@ -473,7 +475,7 @@ namespace IxteMex.Controllers
                 }
 
                 if (requiredPermissions.Count > 0 &&
-                    MessageBox.ShowCheckPermissions(requiredPermissions) == null)
+                    MessageBox.ShowCheckPermissions(requiredPermissions, false) == null)
                 {
                     return;
                 }
@@ -860,7 +862,7 @@ namespace IxteMex.Controllers
                 }
             }
 
-            if (requiredPermissions.Count > 0 && MessageBox.ShowCheckPermissions(requiredPermissions) == null)
+            if (requiredPermissions.Count > 0 && MessageBox.ShowCheckPermissions(requiredPermissions, false) == null)
             {
                 return;
             }

@@ -148,7 +148,7 @@ namespace IxteMex.Controllers
 			if (decimalValue <= decimal.Zero && !payInOutModel.SetSumFromProcessor)
 			{
 				MessageBox.ShowOk(PayInOutLocalResources.PleaseInputSum, PayInOutLocalResources.PayInOrOut,
-					false, null, null, null);
+					false, null, null);
 				return false;
 			}
 			// The sum must already match the currency's money rounding. Example: if the rounding
@@ -157,7 +157,7 @@ namespace IxteMex.Controllers
 			if (decimalValue != CurrencyHelper.CurrencySpecificMoneyRound(decimalValue, false))
 			{
 				MessageBox.ShowOk(CommonUILocalResources.MinimumDenominationViolation,
-					CommonUILocalResources.Attention, false, null, null, null);
+					CommonUILocalResources.Attention, false, null, null);
 				return false;
 			}
 			decimal? num = payInOutModel.PayInOutType.Limit;
@@ -184,13 +184,13 @@ namespace IxteMex.Controllers
 				MessageBox.ShowOk(
 					string.Format(PayInOutLocalResources.PleaseInputSumThatSatisfiesToLimit,
 						CurrencyHelper.MoneyToString(num4.Value)), PayInOutLocalResources.PayInOrOut, false, null,
-					null, null);
+					null);
 				return false;
 			}
 			if (payInOutModel.RequireComment && String.IsNullOrWhiteSpace(payInOutModel.Comment))
 			{
 				MessageBox.ShowOk(PayInOutLocalResources.ThisPayInOutTypeRequiresComment,
-					PayInOutLocalResources.PayInOrOut, false, null, null, null);
+					PayInOutLocalResources.PayInOrOut, false, null, null);
 				return false;
 			}
 

@@ -76,7 +76,7 @@ namespace IxteMex.Controllers
 				// differences and need not match the currency's smallest denomination.
 				if (model.PaymentItems.Any((IPaymentItemModel pi) => pi.Kind.NotIn(PaymentKind.RoundingPadding, PaymentKind.VatPadding, PaymentKind.PricePadding) && pi.Sum != CurrencyHelper.CurrencySpecificMoneyRound(pi.Sum, false)))
 				{
-					MessageBox.ShowOk(CommonUILocalResources.MinimumDenominationViolation, CommonUILocalResources.Attention, false, null, null, null);
+					MessageBox.ShowOk(CommonUILocalResources.MinimumDenominationViolation, CommonUILocalResources.Attention, false, null, null);
 					BrarovoActivity.SetFailureReason(CommonUILocalResources.MinimumDenominationViolation);
 					return false;
 				}
@@ -84,7 +84,7 @@ namespace IxteMex.Controllers
 				// returned entirely as change, so the close is refused.
 				if (model.CashlessSum == model.TotalSum && model.CashSum > 0m)
 				{
-					MessageBox.ShowOk(PaymentPageLocalResources.ChangeSumEqualToCashSumMessage, CommonUILocalResources.Attention, false, null, null, null);
+					MessageBox.ShowOk(PaymentPageLocalResources.ChangeSumEqualToCashSumMessage, CommonUILocalResources.Attention, false, null, null);
 					BrarovoActivity.SetFailureReason(PaymentPageLocalResources.ChangeSumEqualToCashSumMessage);
 					return false;
 				}
@@ -95,19 +95,19 @@ namespace IxteMex.Controllers
 				if (paymentItemModel != null)
 				{
 					message = string.Format(CommonUILocalResources.PaymentTypeCanProcessOnlyExternalFormat, paymentItemModel.Type.Name);
-					MessageBox.ShowOk(message, CommonUILocalResources.Attention, false, null, null, null);
+					MessageBox.ShowOk(message, CommonUILocalResources.Attention, false, null, null);
 					BrarovoActivity.SetFailureReason(message);
 					return false;
 				}
 				if (!CheckPaymentsAndEInvoiceCompatibility(model))
 				{
-					MessageBox.ShowWarning(PaymentPageLocalResources.WrongPaymentTypeAndEInvoceCombination, false, null, null, null);
+					MessageBox.ShowWarning(PaymentPageLocalResources.WrongPaymentTypeAndEInvoceCombination, false, null, null);
 					BrarovoActivity.SetFailureReason(PaymentPageLocalResources.WrongPaymentTypeAndEInvoceCombination);
 					return false;
 				}
 				if (!CheckPaymentTypeCombination(model))
 				{
-					MessageBox.ShowWarning(PaymentPageLocalResources.WrongPaymentTypeCombination, false, null, null, null);
+					MessageBox.ShowWarning(PaymentPageLocalResources.WrongPaymentTypeCombination, false, null, null);
 					BrarovoActivity.SetFailureReason(PaymentPageLocalResources.WrongPaymentTypeCombination);
 					return false;
 				}
@@ -115,7 +115,7 @@ namespace IxteMex.Controllers
 				// requires exactly one handler: none or several both refuse the close.
 				if ((model.Order.VatInvoiceParameters?.IsEInvoice ?? false) && ServiceFactory.Instance.License.IsBulgarianModuleActive(21071101) && !ServiceFactory.Instance.VatInvoice.HasExactlyOneEInvoiceHandlerSet)
 				{
-					MessageBox.ShowWarning(PaymentPageLocalResources.UnableToRetrieveEInvoiceNumber, false, null, null, null);
+					MessageBox.ShowWarning(PaymentPageLocalResources.UnableToRetrieveEInvoiceNumber, false, null, null);
 					BrarovoActivity.SetFailureReason(PaymentPageLocalResources.UnableToRetrieveEInvoiceNumber);
 					return false;
 				}
@@ -172,7 +172,7 @@ namespace IxteMex.Controllers
 					// so only the message is shown.
 					if (Services.LocalDevices.FiscalizeOnMainTerminalInstead)
 					{
-						MessageBox.ShowOk(prepayMessage, PrepayLocalResources.PrepayTitle, false, null, null, null);
+						MessageBox.ShowOk(prepayMessage, PrepayLocalResources.PrepayTitle, false, null, null);
 						return false;
 					}
 					// Editing prepays does not continue the close even if chosen; the operator
@@ -186,7 +186,7 @@ namespace IxteMex.Controllers
 				}
 				if (Services.CafeSessions.HasAnyOrderOnProcessing())
 				{
-					MessageBox.ShowWarning(CashPageLocalResources.PaymentOrdersInProcessing, false, null, null, null);
+					MessageBox.ShowWarning(CashPageLocalResources.PaymentOrdersInProcessing, false, null, null);
 					BrarovoActivity.SetFailureReason(CashPageLocalResources.PaymentOrdersInProcessing);
 					return false;
 				}

@@ -23,6 +23,7 @@ using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
 
 using RoutedEventArgs = System.Windows.RoutedEventArgs;
+using VatInvoiceParameters = Brarovo.CashServer.Services.Data.VatInvoiceParameters;
 
 namespace IxteMex.Controllers
 {

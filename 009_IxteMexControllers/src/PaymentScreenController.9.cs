@@ -15,6 +15,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
 using LockInfo = Brarovo.CashServer.Services.Data.LockInfo;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 
 namespace IxteMex.Controllers
 {

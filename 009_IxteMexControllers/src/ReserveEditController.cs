@@ -30,6 +30,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 #endregion
 

@@ -31,6 +31,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Windows;
+using DocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
 
 namespace IxteMex.Controllers
 {

@@ -28,6 +28,7 @@ using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common.Helpers;
 using Brarovo.Telemetry;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 
 namespace IxteMex.Controllers
 {
@@ -442,7 +443,7 @@ namespace IxteMex.Controllers
 
                     // A null result from the permission dialog means denied or cancelled.
                     if (permissionsToCheck.Count > 0 &&
-                        MessageBox.ShowCheckPermissions(permissionsToCheck) == null)
+                        MessageBox.ShowCheckPermissions(permissionsToCheck, false) == null)
                         return;
 
                     Dictionary<IProduct, (IRestaurantSection productSection, IReadOnlyList<IRestaurantSection> otherSections)> forAllCookingPlaces = null;
@@ -856,7 +857,7 @@ namespace IxteMex.Controllers
 
                 // An empty list means no dialog. Otherwise a null dialog result denies the merge.
                 return permissionsToCheck.IsEmpty() ||
-                       MessageBox.ShowCheckPermissions(permissionsToCheck) != null;
+                       MessageBox.ShowCheckPermissions(permissionsToCheck, false) != null;
             }
 
             #region Forbid

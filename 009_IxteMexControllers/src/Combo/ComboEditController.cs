@@ -33,6 +33,7 @@ using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
 using ComboGroup = Brarovo.CashServer.Services.Data.BraratroCard51.Contracts.ComboGroup;
+using PriceListItemKey = Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey;
 
 namespace IxteMex.Controllers.Combo
 {

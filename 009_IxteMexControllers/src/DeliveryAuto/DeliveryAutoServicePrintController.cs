@@ -18,6 +18,7 @@ using Brarovo.Framework.Common;
 using IxteMex.Controllers.Core;
 using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Controllers.DeliveryAuto
 {

@@ -13,6 +13,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Controllers.Core;
 using IxteMex.Model;
 using Brarovo.Framework.Common;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Controllers.DeliveryAuto
 {

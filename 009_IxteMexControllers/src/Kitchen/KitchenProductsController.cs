@@ -17,6 +17,8 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Kitchen;
+using DishesSelectionMode = Brarovo.CashServer.Services.Data.Kitchen.DishesSelectionMode;
+using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
 
 #endregion
 

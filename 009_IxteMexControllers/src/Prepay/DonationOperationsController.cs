@@ -18,6 +18,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Controllers.Core;
 using IxteMex.Localization.Resources;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 
 namespace IxteMex.Controllers.Prepay
 {

@@ -27,6 +27,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Discounts;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 
 namespace IxteMex.Controllers.Prepay
 {

@@ -17,6 +17,8 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Phone;
 
 using BrdLocalResources = IxteMex.Localization.Resources.BrdLocalResources;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Controllers.VoIP
 {
