@@ -8,6 +8,16 @@ namespace Brarovo.Framework.Common
 {
     public static class DictionaryHelper
     {
+        /// <summary>Puts the value under the key, or, when the key is there, the merge of the value there and the new one (old, new).</summary>
+        public static void AddOrUpdate<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value, Func<TValue, TValue, TValue> merge)
+        {
+            if (dictionary == null)
+                throw new ArgumentNullException(nameof(dictionary));
+            if (merge == null)
+                throw new ArgumentNullException(nameof(merge));
+            dictionary[key] = dictionary.TryGetValue(key, out var old) ? merge(old, value) : value;
+        }
+
         /// <summary>The value of the key, or <paramref name="defaultValue"/> when the dictionary has no such key.</summary>
         public static TValue GetOrDefault<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue = default(TValue)) =>
             dictionary.TryGetValue(key, out var value) ? value : defaultValue;

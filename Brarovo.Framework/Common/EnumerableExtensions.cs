@@ -56,6 +56,9 @@ namespace Brarovo.Framework.Common
             return -1;
         }
 
+        /// <summary>The total of the time spans (zero for none).</summary>
+        public static TimeSpan Sum(this IEnumerable<TimeSpan> spans) => new TimeSpan(spans.Sum(span => span.Ticks));
+
         /// <summary>The items, or none when the sequence is null.</summary>
         public static IEnumerable<T> EmptyIfNull<T>(this IEnumerable<T> items) => items ?? Enumerable.Empty<T>();
 

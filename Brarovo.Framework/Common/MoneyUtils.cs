@@ -10,13 +10,13 @@ namespace Brarovo.Framework.Common
     public static class MoneyUtils
     {
         /// <summary>The given percent of a sum: 20 percent of 100 is 20.</summary>
-        public static decimal GetPercentOfSum(decimal sum, decimal percent)
+        public static decimal GetPercentOfSum(this decimal sum, decimal percent)
         {
             return sum * percent / 100m;
         }
 
         /// <summary>The VAT included in a sum: 120 at 20 percent holds 20.</summary>
-        public static decimal GetVatSum(decimal sumWithVat, decimal vatPercent)
+        public static decimal GetVatSum(this decimal sumWithVat, decimal vatPercent)
         {
             return sumWithVat * vatPercent / (100m + vatPercent);
         }

@@ -10,6 +10,27 @@ namespace Brarovo.Framework.Common
     {
         public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);
 
+        /// <summary>The text without the characters an XML document cannot hold (control characters, lone surrogates); null stays null.</summary>
+        public static string RemoveInvalidXmlChars(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+            var result = new StringBuilder(text.Length);
+            for (var i = 0; i < text.Length; i++)
+            {
+                if (i + 1 < text.Length && System.Xml.XmlConvert.IsXmlSurrogatePair(text[i + 1], text[i]))
+                {
+                    result.Append(text[i]).Append(text[i + 1]);
+                    i++;
+                }
+                else if (System.Xml.XmlConvert.IsXmlChar(text[i]))
+                {
+                    result.Append(text[i]);
+                }
+            }
+            return result.ToString();
+        }
+
         public static bool IsNullOrWhiteSpace(this string text) => string.IsNullOrWhiteSpace(text);
 
         /// <summary>True when the whole text (not only a part of it) matches the pattern.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Brarovo.Framework.Common
@@ -51,18 +52,27 @@ namespace Brarovo.Framework.Common
             return Task.WhenAll(tasks).ContinueWith(all => combine(all.Result), TaskContinuationOptions.ExecuteSynchronously);
         }
 
-        /// <summary>Hands the exception of the task, if it faults, to the handler.</summary>
-        public static Task HandleExceptions(Task task, Action<Exception> handler)
+        /// <summary>Hands the exception of the task, if it faults, to the handler (run as the task ends, on the current scheduler).</summary>
+        public static Task HandleExceptions(this Task task, Action<AggregateException> handler) =>
+            HandleExceptions(task, handler, TaskScheduler.Current);
+
+        /// <summary>Hands the exception of the task, if it faults, to the handler, run on <paramref name="scheduler"/>.</summary>
+        public static Task HandleExceptions(this Task task, Action<AggregateException> handler, TaskScheduler scheduler)
+        {
+            if (task == null)
+                throw new ArgumentNullException(nameof(task));
+            if (handler == null)
+                throw new ArgumentNullException(nameof(handler));
+            return task.ContinueWith(faulted => handler(faulted.Exception), CancellationToken.None,
+                TaskContinuationOptions.OnlyOnFaulted | TaskContinuationOptions.ExecuteSynchronously, scheduler);
+        }
+
+        /// <summary>As <see cref="HandleExceptions(Task, Action{AggregateException})"/>, the task's AsyncState handed on too.</summary>
+        public static Task HandleExceptions(this Task task, Action<AggregateException, object> handler)
         {
             if (handler == null)
                 throw new ArgumentNullException(nameof(handler));
-            return task.ContinueWith(
-                faulted =>
-                {
-                    var exception = faulted.Exception.Flatten();
-                    handler(exception.InnerExceptions.Count == 1 ? exception.InnerExceptions.Single() : exception);
-                },
-                TaskContinuationOptions.OnlyOnFaulted | TaskContinuationOptions.ExecuteSynchronously);
+            return HandleExceptions(task, exception => handler(exception, task.AsyncState));
         }
     }
 }
