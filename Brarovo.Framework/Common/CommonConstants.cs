@@ -43,6 +43,9 @@ namespace Brarovo.Framework.Common
         /// </summary>
         public static readonly TimeSpan RemoveWarningMessagesInterval = TimeSpan.FromMinutes(5);
 
+        /// <summary>How long a warning about the mark just scanned stays: a warning about the operation at hand, as <see cref="RemoveWarningMessagesInterval"/>.</summary>
+        public static readonly TimeSpan MarkScanWarningMessageShowInterval = RemoveWarningMessagesInterval;
+
         /// <summary>How long a ready dish may wait before it counts as stale (the 10 minutes the kitchen model names).</summary>
         public static readonly TimeSpan CookedProductDeadDuration = TimeSpan.FromMinutes(10);
 
