@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Bonuses;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Cooking;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
@@ -12,7 +10,6 @@ using IxteMex.Api.Data.Security;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.UI;
-using IxteMex.Api.Utils;
 
 using IOrderSIP = IxteMex.Api.Data.Orders.IOrder;
 using IDiscountItemSIP = IxteMex.Api.Data.Orders.IDiscountItem;
