@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Brarovo.CashServer.Services.Api.LongRunningOperations;
 using Brarovo.Data;
 using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.V8.Data.Fiscal;
-using LongRunningOperation = Brarovo.CashServer.Services.Data.LongRunningOperations.LongRunningOperation;
 using OperationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType;
 
 namespace IxteMex.Api.V10.Extensions
