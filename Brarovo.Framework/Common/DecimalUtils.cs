@@ -16,10 +16,6 @@ namespace Brarovo.Framework.Common
         /// <summary>The number as a decimal (100.ToDecimal() is 100m).</summary>
         public static decimal ToDecimal(this int value) => value;
 
-        /// <summary>The value of a nullable, or <paramref name="fakeDefault"/> standing in for a missing one.</summary>
-        public static T GetValueOrFakeDefault<T>(this T? value, T fakeDefault = default(T))
-            where T : struct => value ?? fakeDefault;
-
         public static bool IsIntegral(this decimal value) => decimal.Truncate(value) == value;
 
         /// <summary>The value rounded to grams, a midpoint away from zero.</summary>
