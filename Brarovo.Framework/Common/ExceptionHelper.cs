@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.ExceptionServices;
-using log4net;
 
 namespace Brarovo.Framework.Common
 {
@@ -53,19 +52,5 @@ namespace Brarovo.Framework.Common
             }
         }
 
-        /// <summary>
-        /// The one exception a faulted task's aggregate holds (nested aggregates flattened). Holding
-        /// several, the aggregate is logged as an error and thrown: the caller handles one cause only.
-        /// </summary>
-        public static Exception GetSingleInnerExceptionOrThrow(this AggregateException exception, ILog log)
-        {
-            if (exception == null)
-                throw new ArgumentNullException(nameof(exception));
-            var flattened = exception.Flatten();
-            if (flattened.InnerExceptions.Count == 1)
-                return flattened.InnerExceptions[0];
-            log?.Error("A task failed with several exceptions where one was expected.", flattened);
-            throw flattened;
-        }
     }
 }
