@@ -51,6 +51,5 @@ namespace Brarovo.Framework.Common
                     return exception.InnerException.GetException<T>();
             }
         }
-
     }
 }
