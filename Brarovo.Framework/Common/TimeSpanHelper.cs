@@ -1,4 +1,7 @@
 using System;
+using Brarovo.Framework.Localization;
+using Humanizer;
+using Humanizer.Localisation;
 
 namespace Brarovo.Framework.Common
 {
@@ -7,6 +10,13 @@ namespace Brarovo.Framework.Common
         /// <summary>The time span rounded to the nearest whole minute (half a minute rounds away from zero).</summary>
         public static TimeSpan RoundToMinutes(this TimeSpan timeSpan) =>
             TimeSpan.FromMinutes(Math.Round(timeSpan.TotalMinutes, MidpointRounding.AwayFromZero));
+
+        /// <summary>
+        /// The time span in words for a message, its two largest units down to minutes, in the culture
+        /// the texts are shown in (Humanizer's wording: "1 hour, 5 minutes").
+        /// </summary>
+        public static string ToFriendlyText(this TimeSpan timeSpan) =>
+            timeSpan.Humanize(2, Localizer.Culture, minUnit: TimeUnit.Minute);
 
         /// <summary>The time span rounded up to a whole minute (10 min 20 s gives 11 min; a whole minute stays).</summary>
         public static TimeSpan CeilToMinutes(this TimeSpan timeSpan)
