@@ -7,6 +7,9 @@ namespace Brarovo.Common
         /// <summary>The date with its time of day cut off (midnight of the same day, same Kind).</summary>
         public static DateTime TruncateTime(this DateTime dateTime) => dateTime.Date;
 
+        /// <summary>A date in the culture's short form (the date a document or report shows).</summary>
+        public static string FormatDate(this DateTime date) => date.ToString("d", System.Globalization.CultureInfo.CurrentCulture);
+
         /// <summary>Midnight that starts the day of <paramref name="dateTime"/> (same Kind).</summary>
         public static DateTime StartOfDay(this DateTime dateTime) => dateTime.Date;
 

@@ -25,7 +25,7 @@ namespace IxteMex.PrintTemplates
         public static string FormatFoodValueItem(decimal value) => value.ToString("0.##", CultureInfo.CurrentCulture);
 
         /// <summary>A date in the culture's short form.</summary>
-        public static string FormatDate(DateTime date) => date.ToString("d", CultureInfo.CurrentCulture);
+        public static string FormatDate(DateTime date) => Brarovo.Common.DateTimeHelper.FormatDate(date);
 
         /// <summary>A date with the time to the second, in the culture's form.</summary>
         public static string FormatLongDateTime(DateTime dateTime) => dateTime.ToString("G", CultureInfo.CurrentCulture);
