@@ -92,7 +92,7 @@ namespace IxteMex.Controllers
             }
 
             // SHOW dialog with simple product search
-            ClosePopup( ProductSearchResult.SwitchTo( ProductSearchDialogResult.ProductSearchSimplePopup, String.Empty ) );
+            ClosePopup( ProductSearchResult.SwitchTo( ProductSearchDialogResult.SwitchToSimpleDialog, String.Empty ) );
         }
 
         public void HandleKeyPress( KeyEventArgs e )

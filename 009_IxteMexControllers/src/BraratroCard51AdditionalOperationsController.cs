@@ -132,7 +132,7 @@ namespace IxteMex.Controllers
             {
                 // The same phone step either binds a card or, for a face-id credential, attaches
                 // the guest photo found by that phone.
-                if (auth.SearchScope == SearchScope.GuestFaceId) // добавление фотографии гостя на основе ГУИДа его лица
+                if (auth.SearchScope == SearchScope.FindFaceId) // добавление фотографии гостя на основе ГУИДа его лица
                 {
                     ViewManager.ExecuteWithProgressBar(
                         Controller.Services.BraratroCard51.SetGuestFindFaceId(

@@ -221,10 +221,10 @@ namespace IxteMex.Controllers
 				return;
 			// The fast cancel goes through confirmation, a user check and pre-cancel info in that
 			// order. A null or false result at any step stops it.
-			if (!orderOperations.ConfirmFastCancelOrder(closedOrder.BaseOrder))
+			if (!orderOperations.ConfirmFastCancelOrder(closedOrder.BaseOrder, false))
 				return;
 
-			var user = orderOperations.CanUserFastCancelOrder(closedOrder.BaseOrder);
+			var user = orderOperations.CanUserFastCancelOrder(closedOrder.BaseOrder, false);
 			if (user == null)
 				return;
 
@@ -461,10 +461,10 @@ namespace IxteMex.Controllers
 			if (!orderOperations.CheckCanStornoOrderOnCurrentTerminal(closedOrderInfoModel.BaseOrder))
 				return;
 
-			if (!orderOperations.ConfirmFastCancelOrder(closedOrderInfoModel.BaseOrder))
+			if (!orderOperations.ConfirmFastCancelOrder(closedOrderInfoModel.BaseOrder, false))
 				return;
 
-			var user = orderOperations.CanUserFastCancelOrder(closedOrderInfoModel.BaseOrder);
+			var user = orderOperations.CanUserFastCancelOrder(closedOrderInfoModel.BaseOrder, false);
 			if (user == null)
 				return;
 

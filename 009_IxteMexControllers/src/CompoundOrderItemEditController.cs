@@ -529,7 +529,7 @@ namespace IxteMex.Controllers
             // permission to sell stop-listed items; only the primary dish is checked, for an
             // amount of 1.
             if (!Controller.ModelFactory.ActiveSession.CurrentUserPermissions.Contains(Permission.CAN_SELL_STOP_LIST) &&
-                Controller.Services.FrontEntities.GetSingleton<FrontGroupSettings>().HideOutOfStockItemsFromPos)
+                Controller.Services.FrontEntities.GetSingleton<IFrontGroupSettings>().HideOutOfStockItemsFromPos)
             {
                 allowedSizes = allowedSizes.Where(size => !ServiceFactory.Instance.StopList.IsInStopList(builder.PrimaryComponent.Dish, size, 1)).ToList();
             }

@@ -4,6 +4,7 @@ using IxteMex.Common.MVCFramework.ModelInterfaces;
 using IxteMex.Common.MVCFramework.ModelInterfaces.ValueInput;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Core.Interfaces;
+using Events = IxteMex.Common.Ui.MvcFramework.Events;
 
 namespace IxteMex.Controllers
 {

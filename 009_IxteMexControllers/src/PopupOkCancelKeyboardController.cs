@@ -29,7 +29,7 @@ namespace IxteMex.Controllers
                     break;
 
                 case Key.Return:
-                    ClosePopup(DialogResult.OkAnswer);
+                    ClosePopup(DialogResult.Ok);
                     e.Handled = true;
                     break;
             }

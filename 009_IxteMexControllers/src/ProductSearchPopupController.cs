@@ -90,7 +90,7 @@ namespace IxteMex.Controllers
         private void OnSwitchToAdvancedProductSearch(object sender, RoutedEventArgs e)
         {
             // Carries the typed barcode text into the advanced search so input is not lost.
-            ClosePopup(ProductSearchResult.SwitchTo(ProductSearchDialogResult.Advanced, model.BarcodeNumpadState.StringValue));
+            ClosePopup(ProductSearchResult.SwitchTo(ProductSearchDialogResult.SwitchToAdvancedDialog, model.BarcodeNumpadState.StringValue));
         }
 
         private void CloseDialog(IProductItemSearchModel item)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows;
 using static Brarovo.Framework.Common.Tuples;
+using Brarovo.Framework.Common;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Sections;

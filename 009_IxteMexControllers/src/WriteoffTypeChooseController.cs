@@ -53,10 +53,10 @@ namespace IxteMex.Controllers
         private void Events_WriteoffTypeChanged(object sender, ModelEventArgs<WriteoffTypeInfo> modelEventArgs)
         {
             writeoffTypeChooseModel.SelectedWriteoffType = modelEventArgs.Model;
-            // A write-off charged to a client is incomplete without one, so picking that type
-            // immediately asks for a customer, filtered by condition.
+            // A write-off charged to a user is incomplete without one, so picking that type
+            // immediately asks for the user, filtered by condition.
             if (writeoffTypeChooseModel.SelectedWriteoffType != null
-                && writeoffTypeChooseModel.SelectedWriteoffType.WriteoffType == WriteoffType.Client)
+                && writeoffTypeChooseModel.SelectedWriteoffType.WriteoffType == WriteoffType.User)
             {
                 var searchUserResult = Controllers.GetUserOperation().SearchUser(condition, title, null);
                 if (searchUserResult == null)

@@ -57,7 +57,7 @@ namespace IxteMex.Controllers.BraratroCard51 {
 			if(string.IsNullOrEmpty(findFaceId)) {
 				Controller.ViewManager.MessageBox.ShowOk(BrdLocalResources.GuestPhotoAdditionFailed, BrdLocalResources.Error, false);
 			} else {
-				ClosePopup(new AuthorizationData(findFaceId, SearchScope.FindFace, false, false));
+				ClosePopup(new AuthorizationData(findFaceId, SearchScope.FindFaceId, false, false));
 			}
 
 		}

@@ -71,7 +71,7 @@ namespace IxteMex.Controllers.BraratroCard51 {
                         case SearchScope.CardNumber:
                             messageBoxFormat = BrarovoCard5LocalResources.GuestByCardNumberNotFoundFormat;
                             break;
-                        case SearchScope.Track:
+                        case SearchScope.CardTrack:
                             messageBoxFormat = BrarovoCard5LocalResources.GuestByTrackNotFoundFormat;
                             break;
                         default:

@@ -156,11 +156,11 @@ namespace IxteMex.Controllers.Combo
 			var isRmsCombo = model.IsRmsCombo;
 
 			var availableSizes = Services.Combo.GetAvailableSizes(
-				product: model.ProductBuilder,
-				restrictions: restrictions,
-				baseOrder: model.BaseOrder,
+				productBuilder: model.ProductBuilder,
+				comboGroupResrictions: restrictions,
+				order: model.BaseOrder,
 				isRmsCombo: isRmsCombo,
-				productScaleId: model.GroupSpecification.ComboSize,
+				comboSize: model.GroupSpecification.ComboSize,
 				priceList: isRmsCombo ? Services.PriceList : null);
 
 			model.Update(availableSizes, forbiddenModifiers);

@@ -78,7 +78,7 @@ namespace IxteMex.Controllers.CurrentOrders
                     {
                         return;
                     }
-                    if (!orderOperations.ConfirmFastCancelOrder(order))
+                    if (!orderOperations.ConfirmFastCancelOrder(order, false))
                     {
                         return;
                     }

@@ -57,7 +57,7 @@ namespace IxteMex.Controllers.VoIP
 			var result = ReservePermissions;
 			if (Services.License.IsDeliveryEnabled)
 			{
-				result = result.Concat(DeliveryPermissions);
+				result = result.Concat(DeliveryPermissions).ToArray();
 			}
 			return result;
 		}
