@@ -15,6 +15,7 @@ using IxteMex.Common.Ui;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Controllers.Core;
+using MainControllerInstance = IxteMex.Common.MainControllerInstance;
 
 namespace IxteMex.Controllers
 {
@@ -199,7 +200,7 @@ namespace IxteMex.Controllers
 
               if (cancel.IsCancellationRequested) return;
 
-              Controllers.CreateBackgroundDeliveryControllers(isSalesManagerInPhoneOrderMode: false);
+              Controllers.CreateBackgroundDeliveryControllers(isNoUI: false);
 
               if (cancel.IsCancellationRequested) return;
 

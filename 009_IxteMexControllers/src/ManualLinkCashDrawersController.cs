@@ -32,9 +32,9 @@ namespace IxteMex.Controllers
 
             this.model = model;
 
-            MvcFramework.Events.RefreshCashDrawersList += (s, e) => Update();
-            MvcFramework.Events.CashDrawerToUserBind += Events_CashDrawerToUserBind;
-            MvcFramework.Events.CashDrawerToUserUnBind += Events_CashDrawerToUserUnBind;
+            Common.Ui.MvcFramework.Events.RefreshCashDrawersList += (s, e) => Update();
+            Common.Ui.MvcFramework.Events.CashDrawerToUserBind += Events_CashDrawerToUserBind;
+            Common.Ui.MvcFramework.Events.CashDrawerToUserUnBind += Events_CashDrawerToUserUnBind;
 
             AddDisposable(System.Reactive.Disposables.Disposable.Create(() => cancellationToken.Cancel()));
 

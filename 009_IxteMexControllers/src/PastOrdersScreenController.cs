@@ -37,12 +37,12 @@ namespace IxteMex.Controllers
             // subscribed.
             if (!model.SelectionMode)
             {
-                MvcFramework.Events.PastOrderCashMemoChequePrint += OnPastOrderCashMemoChequePrint;
-                MvcFramework.Events.PastOrderReturn += OnPastOrderReturn;
+                Common.Ui.MvcFramework.Events.PastOrderCashMemoChequePrint += OnPastOrderCashMemoChequePrint;
+                Common.Ui.MvcFramework.Events.PastOrderReturn += OnPastOrderReturn;
             }
 
-            MvcFramework.Events.PastOrderSelected += OnPastOrderSelected;
-            MvcFramework.Events.SearchAnotherPastOrder += OnSearchAnotherPastOrder;
+            Common.Ui.MvcFramework.Events.PastOrderSelected += OnPastOrderSelected;
+            Common.Ui.MvcFramework.Events.SearchAnotherPastOrder += OnSearchAnotherPastOrder;
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace IxteMex.Controllers
             // not opened from inside the closing one.
             ClosePopup();
 
-            UiDispatcher.ExecuteAsync(() => MvcFramework.Events.OnShowPastOrders(null));
+            UiDispatcher.ExecuteAsync(() => Common.Ui.MvcFramework.Events.OnShowPastOrders(null));
         }
 
         private void OnPastOrderCashMemoChequePrint(Object sender, EventArgs e)
@@ -151,7 +151,7 @@ namespace IxteMex.Controllers
                 // The storno event is queued after navigation so it runs once the details view is
                 // shown.
                 Controller.ViewManager.NavigateToClosedOrderDetails(closeOrder, true, true);
-                UiDispatcher.ExecuteAsync(() => { MvcFramework.Events.OnOrderStorno(null, closeOrder); });
+                UiDispatcher.ExecuteAsync(() => { Common.Ui.MvcFramework.Events.OnOrderStorno(null, closeOrder); });
                 return;
             }
 
@@ -171,7 +171,7 @@ namespace IxteMex.Controllers
                 // Closes before raising the return screen event, the same order as starting a new
                 // search.
                 ClosePopup();
-                UiDispatcher.ExecuteAsync(() => MvcFramework.Events.OnShowReturnProductsWithClosedOrder(null, pastOrder));
+                UiDispatcher.ExecuteAsync(() => Common.Ui.MvcFramework.Events.OnShowReturnProductsWithClosedOrder(null, pastOrder));
                 return;
             }
 

@@ -33,8 +33,8 @@ namespace IxteMex.Controllers
             // Fetched once per popup and reused for every OK press.
             payInOutOperationsController = Controllers.GetPayInOutOperations();
 
-            MvcFramework.Events.PayInOutOk += OnPayInOutOk;
-            MvcFramework.Events.PayInOutExactSum += Events_PayInOutExactSum;
+            Common.Ui.MvcFramework.Events.PayInOutOk += OnPayInOutOk;
+            Common.Ui.MvcFramework.Events.PayInOutExactSum += Events_PayInOutExactSum;
         }
 
         private void Events_PayInOutExactSum(Object sender, EventArgs routedEventArgs)

@@ -42,7 +42,7 @@ namespace IxteMex.Controllers
             }
             // The stored value is read from the FrontGroupSettings singleton. The call that sets
             // it runs under a progress bar, and only when the value differs.
-            var isHideProductsFromPosNeedToBeChanged = e.Model.IsHideOutOfStockItemsFromPos != Services.FrontEntities.GetSingleton<IFrontGroupSettings>().HideOutOfStockItemsFromPos;
+            var isHideProductsFromPosNeedToBeChanged = e.Model.IsHideOutOfStockItemsFromPos != Services.FrontEntities.GetSingleton<Brarovo.CashServer.Services.Data.IFrontGroupSettings>().HideOutOfStockItemsFromPos;
             if (isHideProductsFromPosNeedToBeChanged)
             {
                 // The value is copied before the lambda, so the call uses the value shown when
