@@ -19,6 +19,7 @@ using IxteMex.Common;
 using IxteMex.Controllers.Core;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Attributes.JetBrains;
+using CanBeNullAttribute = Brarovo.Framework.Attributes.JetBrains.CanBeNullAttribute;
 
 namespace Brarovo.CashServer.Services
 {
