@@ -15,6 +15,7 @@ namespace IxteMex.Api.V10.Editors {
 
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Data;
+    using Stubs = IxteMex.Api.Editors.Stubs;
 
     internal sealed partial class EditSessionWriter : IDisposable {
         public ISubmittedEntities Submit() {

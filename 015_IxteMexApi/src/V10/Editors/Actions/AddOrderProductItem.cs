@@ -12,6 +12,7 @@ using Brarovo.Framework.Data;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using Stubs = IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

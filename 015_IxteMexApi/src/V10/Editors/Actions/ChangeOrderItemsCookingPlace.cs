@@ -10,6 +10,7 @@ using Brarovo.Framework.Data;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using Stubs = IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

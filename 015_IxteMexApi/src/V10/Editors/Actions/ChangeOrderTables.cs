@@ -12,6 +12,7 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using Stubs = IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -8,6 +8,7 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
+using Stubs = IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

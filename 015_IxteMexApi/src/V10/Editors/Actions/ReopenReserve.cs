@@ -7,6 +7,7 @@ using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Exceptions;
+using Stubs = IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

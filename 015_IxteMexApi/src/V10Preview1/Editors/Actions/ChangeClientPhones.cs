@@ -4,6 +4,7 @@ using System.Linq;
 using Brarovo.Data;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Extensions;
+using Stubs = IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
+using Stubs = IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {
