@@ -6,12 +6,12 @@ namespace IxteMex.Api.Data.Orders
     [Serializable]
     public class RateSchedule
     {
-        public RateSchedule(ServiceTimingMode serviceTimingMode, TimeSpan? minimumDuration, TimeSpan durationStep, IReadOnlyList<RateScheduleItem> rates)
+        public RateSchedule(ServiceTimingMode mode, TimeSpan? minimumDuration, TimeSpan durationStep, IReadOnlyList<RateScheduleItem> items)
         {
-            ServiceTimingMode = serviceTimingMode;
+            ServiceTimingMode = mode;
             MinimumDuration = minimumDuration;
             DurationStep = durationStep;
-            Rates = rates;
+            Rates = items;
         }
 
         public ServiceTimingMode ServiceTimingMode { get; }
