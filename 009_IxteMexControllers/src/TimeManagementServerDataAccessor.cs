@@ -97,6 +97,32 @@ namespace IxteMex.Controllers
 			}
 		}
 
+		/// <summary>
+		/// Loads the attendances that intersect the interval and the schedule items in it: every
+		/// employee's when userId is empty, otherwise the one employee's.
+		/// </summary>
+		private static Pair<IList<EmployeeAttendanceEntry>, IList<EmployeeScheduleItem>> GetTimeManagementData(
+			IAttendancesTimeIntervalModel timeInterval,
+			Guid userId)
+		{
+			var employeesService = ServiceClientFactory.EmployeesService;
+			ICollection<EmployeeAttendanceEntry> attendances;
+			ICollection<EmployeeScheduleItem> schedule;
+			if (userId == Guid.Empty)
+			{
+				attendances = employeesService.GetAllAttendanceEntriesByIntersection(timeInterval.Begin, timeInterval.End).CallSync(GetEntitiesCache());
+				schedule = employeesService.GetAllScheduleItems(timeInterval.Begin, timeInterval.End).CallSync(GetEntitiesCache());
+			}
+			else
+			{
+				var employee = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.Get<SrvServices.IUser>(userId).ConvertTo();
+				attendances = employeesService.GetEmployeeAttendanceEntriesByIntersection(timeInterval.Begin, timeInterval.End, employee).CallSync(GetEntitiesCache());
+				schedule = employeesService.GetAllScheduleItemsByEmployee(timeInterval.Begin, timeInterval.End, employee).CallSync(GetEntitiesCache());
+			}
+
+			return new Pair<IList<EmployeeAttendanceEntry>, IList<EmployeeScheduleItem>>(attendances.ToList(), schedule.ToList());
+		}
+
 		public void SendAttendances(
 			IEnumerable<IAttendanceModel> createAttendances,
 			IEnumerable<IAttendanceModel> deleteAttendances,
