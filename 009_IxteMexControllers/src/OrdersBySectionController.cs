@@ -68,18 +68,18 @@ namespace IxteMex.Controllers
 		{
 			// Switching between floor views does not add to navigation history, so back skips
 			// these toggles.
-			ViewManager.NavigateToOrdersByAllTables(addToHistory: false);
+			ViewManager.NavigateToOrdersByAllTables(keepCurrentStateInHistory: false);
 		}
 
 		private void Events_SwitchToByWaiterClick(object sender, RoutedEventArgs e)
 		{
 			// NOTE: переключение Section слева / заказы по официанту / заказы по официанту с вкладками
-			ViewManager.NavigateToOrdersByWaiter(addToHistory: false);
+			ViewManager.NavigateToOrdersByWaiter(keepCurrentStateInHistory: false);
 		}
 
 		private void Events_SwitchToTabsByWaiterClick(object sender, RoutedEventArgs e)
 		{
-			ViewManager.NavigateToTabsByWaiter(addToHistory: false);
+			ViewManager.NavigateToTabsByWaiter(keepCurrentStateInHistory: false);
 		}
 
 		private void Events_ShowReservesClick(object sender, RoutedEventArgs args)

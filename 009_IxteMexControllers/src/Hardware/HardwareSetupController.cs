@@ -166,7 +166,7 @@ namespace IxteMex.Controllers.Hardware
                                 : errorMessage;
                         }
                     },
-                    progressBarMessage: HardwareSetupLocalResources.HardwareStoppingMessage);
+                    message: HardwareSetupLocalResources.HardwareStoppingMessage);
             }
             else
             {
@@ -181,7 +181,7 @@ namespace IxteMex.Controllers.Hardware
                                 : errorMessage;
                         }
                     },
-                    progressBarMessage: HardwareSetupLocalResources.HardwareStartingMessage);
+                    message: HardwareSetupLocalResources.HardwareStartingMessage);
             }
             if (error != String.Empty)
             {
@@ -267,7 +267,7 @@ namespace IxteMex.Controllers.Hardware
                             : resultMessage;
                     }
                 },
-                progressBarMessage: HardwareSetupLocalResources.HardwareTestingMessage,
+                message: HardwareSetupLocalResources.HardwareTestingMessage,
                 closeProgressBar: false);
             if (success)
             {
