@@ -12,7 +12,7 @@ using Survey = Brarovo.CashServer.Services.Data.Survey;
 // ReSharper disable HeuristicUnresolvedReference
 
 namespace IxteMex.Api.V10 {
-    internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal {
+    internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal {
         /// <summary>
         /// Lenient lookup. A null argument throws ArgumentNullException, but an unknown id returns
         /// null.

@@ -267,7 +267,7 @@ namespace IxteMex.Api.V10
                 plugin.AddResource(disposable);
                 // The inner disposable is wrapped so it can be handed back across the remoting
                 // boundary to the plugin.
-                var result = new Extensions.RemotableDisposable(disposable);
+                var result = new IxteMex.Api.Extensions.RemotableDisposable(disposable);
                 if (logIsTraceEnabled)
                     Log.Trace(string.Format("End method RegisterPaymentSystem from plugin “{0}” with {1} ({2})", plugin.Name, result, callID));
                 return result;
@@ -295,7 +295,7 @@ namespace IxteMex.Api.V10
                 // The registration is added to the plugin's resources before the wrapper is
                 // returned, as in the other Register methods.
                 plugin.AddResource(disposable);
-                var result = new Extensions.RemotableDisposable(disposable);
+                var result = new IxteMex.Api.Extensions.RemotableDisposable(disposable);
                 if (logIsTraceEnabled)
                     Log.Trace(string.Format("End method RegisterCashRegisterFactory from plugin “{0}” with {1} ({2})", plugin.Name, result, callID));
                 return result;
@@ -323,7 +323,7 @@ namespace IxteMex.Api.V10
                 // The registration is added to the plugin's resources before the wrapper is
                 // returned.
                 plugin.AddResource(disposable);
-                var result = new Extensions.RemotableDisposable(disposable);
+                var result = new IxteMex.Api.Extensions.RemotableDisposable(disposable);
                 if (logIsTraceEnabled)
                     Log.Trace(string.Format("End method RegisterScaleFactory from plugin “{0}” with {1} ({2})", plugin.Name, result, callID));
                 return result;
@@ -350,7 +350,7 @@ namespace IxteMex.Api.V10
                 // The registration is added to the plugin's resources before the wrapper is
                 // returned.
                 plugin.AddResource(disposable);
-                var result = new Extensions.RemotableDisposable(disposable);
+                var result = new IxteMex.Api.Extensions.RemotableDisposable(disposable);
                 if (logIsTraceEnabled)
                     Log.Trace(string.Format("End method RegisterChequeTaskProcessor from plugin “{0}” with {1} ({2})", plugin.Name, result, callID));
                 return result;
@@ -382,7 +382,7 @@ namespace IxteMex.Api.V10
                 // inner registration.
                 var disposable = RegisterExternalCourierServicesProvider(providerId, RemotableCallbackHelper.InvokeRemotable(getServicesCallback));
                 plugin.AddResource(disposable);
-                var result = new Extensions.RemotableDisposable(disposable);
+                var result = new IxteMex.Api.Extensions.RemotableDisposable(disposable);
                 if (logIsTraceEnabled)
                     Log.Trace(string.Format("End method RegisterExternalCourierServicesProvider from plugin “{0}” with {1} ({2})", plugin.Name, result, callID));
                 return result;
@@ -414,7 +414,7 @@ namespace IxteMex.Api.V10
                 // The registration is added to the plugin's resources before the wrapper is
                 // returned.
                 plugin.AddResource(disposable);
-                var result = new Extensions.RemotableDisposable(disposable);
+                var result = new IxteMex.Api.Extensions.RemotableDisposable(disposable);
                 if (logIsTraceEnabled)
                     Log.Trace(string.Format("End method RegisterExternalCourierServicesProvider from plugin “{0}” with {1} ({2})", plugin.Name, result, callID));
                 return result;
@@ -444,7 +444,7 @@ namespace IxteMex.Api.V10
                 // The registration is added to the plugin's resources before the wrapper is
                 // returned.
                 plugin.AddResource(disposable);
-                var result = new Extensions.RemotableDisposable(disposable);
+                var result = new IxteMex.Api.Extensions.RemotableDisposable(disposable);
                 if (logIsTraceEnabled)
                     Log.Trace(string.Format("End method RegisterExternalAddressSearchProvider from plugin “{0}” with {1} ({2})", plugin.Name, result, callID));
                 return result;

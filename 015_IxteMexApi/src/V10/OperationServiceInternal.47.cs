@@ -5,7 +5,7 @@ using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10
 {
-    internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Добавление кнопки в меню плагинов
 
@@ -66,7 +66,7 @@ namespace IxteMex.Api.V10
                 plugin.AddResource(result);
                 // The plugin receives the RemotableDisposable wrapper, not the handle registered
                 // above. The wrapper is what crosses the remoting boundary back to the plugin.
-                var actualResult = new Extensions.RemotableDisposable(result);
+                var actualResult = new IxteMex.Api.Extensions.RemotableDisposable(result);
 
                 if (isTraceLogEnabled)
                 {
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V10
                 // Registering before wrapping keeps the button owned by the plugin's lifetime,
                 // whatever the plugin later does with the returned wrapper.
                 plugin.AddResource(result);
-                var actualResult = new Extensions.RemotableDisposable(result);
+                var actualResult = new IxteMex.Api.Extensions.RemotableDisposable(result);
 
                 if (isTraceLogEnabled)
                 {
@@ -196,7 +196,7 @@ namespace IxteMex.Api.V10
                 // The plugin owns the raw handle, so unloading the plugin can remove this button
                 // without the caller's cooperation.
                 plugin.AddResource(result);
-                var actualResult = new Extensions.RemotableDisposable(result);
+                var actualResult = new IxteMex.Api.Extensions.RemotableDisposable(result);
 
                 if (isTraceLogEnabled)
                 {
@@ -255,7 +255,7 @@ namespace IxteMex.Api.V10
                 // Registration happens before wrapping. If the screen-level call throws, nothing
                 // is registered.
                 plugin.AddResource(result);
-                var actualResult = new Extensions.RemotableDisposable(result);
+                var actualResult = new IxteMex.Api.Extensions.RemotableDisposable(result);
 
                 if (isTraceLogEnabled)
                 {
@@ -317,7 +317,7 @@ namespace IxteMex.Api.V10
                     Helpers.RemotableCallbackHelper.InvokeRemotable(callback), iconGeometry);
                 // The raw handle goes to the plugin's resources. The plugin gets only the wrapper.
                 plugin.AddResource(result);
-                var actualResult = new Extensions.RemotableDisposable(result);
+                var actualResult = new IxteMex.Api.Extensions.RemotableDisposable(result);
 
                 if (isTraceLogEnabled)
                 {
@@ -379,7 +379,7 @@ namespace IxteMex.Api.V10
                     Helpers.RemotableCallbackHelper.InvokeRemotable(callback), iconGeometry);
                 // The raw handle goes to the plugin's resources. The plugin gets only the wrapper.
                 plugin.AddResource(result);
-                var actualResult = new Extensions.RemotableDisposable(result);
+                var actualResult = new IxteMex.Api.Extensions.RemotableDisposable(result);
 
                 if (isTraceLogEnabled)
                 {
@@ -448,7 +448,7 @@ namespace IxteMex.Api.V10
                 plugin.AddResource(result.Item2);
                 // The Guid is returned as is, and only the disposable is wrapped for remoting. The
                 // trace entry below formats this whole tuple.
-                var actualResult = (result.Item1, new Extensions.RemotableDisposable(result.Item2));
+                var actualResult = (result.Item1, new IxteMex.Api.Extensions.RemotableDisposable(result.Item2));
 
                 if (isTraceLogEnabled)
                 {
@@ -507,7 +507,7 @@ namespace IxteMex.Api.V10
                     Helpers.RemotableCallbackHelper.InvokeRemotable(callback));
                 // The raw handle goes to the plugin's resources. The plugin gets only the wrapper.
                 plugin.AddResource(result);
-                var actualResult = new Extensions.RemotableDisposable(result);
+                var actualResult = new IxteMex.Api.Extensions.RemotableDisposable(result);
 
                 if (isTraceLogEnabled)
                 {
@@ -576,7 +576,7 @@ namespace IxteMex.Api.V10
                 plugin.AddResource(result.Item2);
                 // The Guid passes through unchanged, and only the disposable is wrapped for
                 // remoting.
-                var actualResult = (result.Item1, new Extensions.RemotableDisposable(result.Item2));
+                var actualResult = (result.Item1, new IxteMex.Api.Extensions.RemotableDisposable(result.Item2));
 
                 if (isTraceLogEnabled)
                 {
@@ -768,7 +768,7 @@ namespace IxteMex.Api.V10
                 plugin.AddResource(result.Item2);
                 // The Guid passes through unchanged, and only the disposable is wrapped for
                 // remoting.
-                var actualResult = (result.Item1, new Extensions.RemotableDisposable(result.Item2));
+                var actualResult = (result.Item1, new IxteMex.Api.Extensions.RemotableDisposable(result.Item2));
 
                 if (isTraceLogEnabled)
                 {

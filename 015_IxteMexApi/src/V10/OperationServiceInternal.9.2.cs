@@ -13,7 +13,7 @@ using Extensions = IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10
 {
-    internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Common
 

@@ -3,7 +3,7 @@ using Brarovo.Framework.Common.Log;
 
 namespace IxteMex.Api.V10Preview1 {
     internal sealed partial class OperationServiceInternal :
-        Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+        IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         internal Brarovo.CashServer.Services.Data.ITerminal TryGetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal)
         {

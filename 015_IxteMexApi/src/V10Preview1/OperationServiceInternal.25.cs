@@ -6,7 +6,7 @@ namespace IxteMex.Api.V10Preview1
     /// <summary>
     /// Внутренние операции API с сервером.
     /// </summary>
-    internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <inheritdoc/>
         public IxteMex.Api.Data.Organization.IPointOfSale TryGetPointOfSaleById(Guid id)

@@ -8,7 +8,7 @@ namespace IxteMex.Api.V10Preview1
     using Brarovo.Framework.Common.Log;
     using Telemetry = Brarovo.Telemetry;
 
-    internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region ЗАДАЧА #483515. exp() ОПЕРАЦИИ ДЛЯ МОДИФИКАТОРОВ СО СХЕМАМИ
 

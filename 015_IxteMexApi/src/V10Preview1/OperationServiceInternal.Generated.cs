@@ -9,7 +9,7 @@ namespace IxteMex.Api.V10Preview1
 /// <summary>
 /// Операции с данными системы (заказы, интеграционные счета, задолженности, журнал операций и т. д.).
 /// </summary>
-internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject , IOperationServiceInternal
+internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject , IOperationServiceInternal
 {
 	#region Implementation of IxteMex.Api.V10Preview1.IOperationServiceInternal
 

@@ -12,7 +12,7 @@ using Brarovo.Telemetry;
 namespace IxteMex.Api.V10Preview2
 {
 	// For internal use.
-	internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+	internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		#region IOperationServiceInternal Members
 		

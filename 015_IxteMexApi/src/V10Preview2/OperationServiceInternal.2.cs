@@ -99,7 +99,7 @@ namespace IxteMex.Api.V10Preview2
 	using ConfigureDeviceSettingsResult = IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult;
 	using CheckFfd12MarkingResult = IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
 
-	internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+	internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		private static CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields)
 		{

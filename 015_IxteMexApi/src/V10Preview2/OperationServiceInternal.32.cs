@@ -9,7 +9,7 @@ using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V10Preview2
 {
-    internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
         /// Partial of the plugin-facing operation service: each explicit interface member records a

@@ -8,7 +8,7 @@ using CashDataStore = Brarovo.CashServer.Services.DataStore;
 
 namespace IxteMex.Api.V10Preview2
 {
-    internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
         /// Each explicit interface method follows the same order. It records telemetry, writes the

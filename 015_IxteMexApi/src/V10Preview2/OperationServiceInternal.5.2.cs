@@ -22,7 +22,7 @@ namespace IxteMex.Api.V10Preview2
     /// <summary>
     /// Реализация внутренного API для работы с Front-сервером.
     /// </summary>
-    internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+    internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
         /// Reads by the id of the public printing-device object and returns the matching record
