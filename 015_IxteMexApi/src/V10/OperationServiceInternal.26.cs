@@ -12,8 +12,6 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Data.Extensions;
 using IxteMex.Api.V10.Data;
-using IxteMex.Api.Data.Customers;
-using IxteMex.Api.Data.Events;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Security;
 using ITerminal = IxteMex.Api.Data.Organization.ITerminal;

@@ -12,17 +12,9 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Images;
-using IxteMex.Api.V10.Designations;
-using IxteMex.Api.V10.Device.Settings;
-using IxteMex.Api.V10.DirectoryData;
-using IxteMex.Api.V10.Kitchen;
-using IxteMex.Api.V10.Orders;
-using IxteMex.Api.Visualization;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
-using IxteMex.Api.V10.Device.Results;
 using Brarovo.Data;
 using ChequeSale = IxteMex.Api.Data.Device.Tasks.ChequeSale;
 

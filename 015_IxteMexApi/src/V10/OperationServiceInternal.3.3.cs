@@ -33,7 +33,6 @@ using IxteMex.Api.Payment;
 using IxteMex.Api.Print;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
-using IxteMex.Api.Utils;
 using IxteMex.Api.V10.Data;
 using IxteMex.Api.V10.Editors;
 using IxteMex.Api.V10.Extensions;

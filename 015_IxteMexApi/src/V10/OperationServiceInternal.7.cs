@@ -22,7 +22,6 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.Payment;
 using IxteMex.Api.UI;
 using IxteMex.Api.V10.Data;
-using IxteMex.Api.V10.Data.Orders.Updater;
 using IxteMex.Api.V10.Device;
 using IxteMex.Api.V10.Editors;
 using IxteMex.Api.V10.Extensions;

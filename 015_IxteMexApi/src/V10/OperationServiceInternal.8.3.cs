@@ -14,7 +14,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Common.Events;
 using IxteMex.Api.Data.Users;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;

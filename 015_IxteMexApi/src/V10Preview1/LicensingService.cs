@@ -6,7 +6,6 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Extensions.Diagnostics;
 using InsufficientLicenseException = IxteMex.Api.Exceptions.InsufficientLicenseException;
 
 namespace IxteMex.Api.V10Preview1

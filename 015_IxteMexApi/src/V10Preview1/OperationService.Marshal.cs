@@ -8,7 +8,6 @@ using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Pricing;
 using IxteMex.Api.Data.Print;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Data.View;

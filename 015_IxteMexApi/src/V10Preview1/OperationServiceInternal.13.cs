@@ -11,7 +11,6 @@ using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Editing;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Editors;

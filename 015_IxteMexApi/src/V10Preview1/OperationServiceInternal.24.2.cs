@@ -10,7 +10,6 @@ using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.InternalExtensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

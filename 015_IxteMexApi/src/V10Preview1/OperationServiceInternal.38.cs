@@ -17,7 +17,6 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Data.View;
-using IxteMex.Api.Data.WorkSchedule;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview1.Data;

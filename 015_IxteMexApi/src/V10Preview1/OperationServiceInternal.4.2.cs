@@ -13,14 +13,11 @@ using IxteMex.Api.Attributes;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Discounts;
-using IxteMex.Api.Data.Display;
 using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.Terminal;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.UI;
 using Brarovo.Framework.Common.Log;
@@ -37,7 +34,6 @@ using Brarovo.CashServer.Services.Data.Settings;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Data.Security;
 using Brarovo.Data;
-using IxteMex.Api.Data.Events;
 using IxteMex.Api.Data.Cheques;
 
 namespace IxteMex.Api.V10Preview1

@@ -7,7 +7,6 @@ using Brarovo.Framework.Common.Reflection;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Discounts;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Security;

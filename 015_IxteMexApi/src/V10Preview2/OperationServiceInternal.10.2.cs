@@ -4,7 +4,6 @@ using System.Linq;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Models;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;

@@ -4,7 +4,6 @@ using System.Linq;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.ResourceManagment;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.Rpc;

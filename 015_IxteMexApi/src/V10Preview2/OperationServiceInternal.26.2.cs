@@ -14,7 +14,6 @@ using IxteMex.Api.Data.Licensing;
 using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Reports;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common.Log;

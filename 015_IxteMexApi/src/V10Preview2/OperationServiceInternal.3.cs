@@ -23,13 +23,8 @@ namespace IxteMex.Api.V10Preview2
     using IxteMex.Api.Data.Kitchen;
     using IxteMex.Api.Data.Orders;
     using IxteMex.Api.Extensions;
-    using IxteMex.Api.Utils;
-    using IxteMex.Api.Utils.OperationAccessor;
     using IxteMex.Api.V10Preview2;
-    using IxteMex.Api.V10Preview2.Brd;
     using IxteMex.Api.V10Preview2.Data;
-    using IxteMex.Api.V7.Data.Accounting;
-    using IxteMex.Api.V7.Data.Calculations;
     using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
     using IReserve = IxteMex.Api.Data.Brd.IReserve;
 

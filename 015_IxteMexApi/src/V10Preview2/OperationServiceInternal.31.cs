@@ -15,7 +15,6 @@ using V9 = IxteMex.Api.V9;
 using V9Data = IxteMex.Api.V9.Data;
 using V9Security = IxteMex.Api.V9.Data.Security;
 using V9Organization = IxteMex.Api.V9.Data.Organization;
-using IxteMex.Api.V9.Exceptions;
 using Brarovo.Telemetry;
 
 

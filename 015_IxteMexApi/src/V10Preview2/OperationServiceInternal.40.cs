@@ -13,7 +13,6 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
-using IxteMex.Api.V10Preview2.Exceptions;
 using IxteMex.Api.V10Preview2.Extensions;
 using Brarovo.Telemetry;
 

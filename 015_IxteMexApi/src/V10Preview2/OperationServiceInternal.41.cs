@@ -8,7 +8,6 @@ using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Print;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Terminal;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Telemetry;

@@ -9,7 +9,6 @@ using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Device.Results;
 using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Operations;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 

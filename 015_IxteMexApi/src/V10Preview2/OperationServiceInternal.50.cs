@@ -14,10 +14,6 @@ using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Extensions.Refunds;
-using IxteMex.Api.Data.Refunds;
-using IxteMex.Api.InternalUtils;
-using IxteMex.Api.Localization;
 using IxteMex.Api.V10;
 using IxteMex.Api.V9;
 using Brarovo.Telemetry;
@@ -38,7 +34,6 @@ using ILoyaltyTransactionStatus = IxteMex.Api.Data.Loyalty.ILoyaltyTransactionSt
 using IPrintingDeviceInfo = IxteMex.Api.Data.Device.IPrintingDeviceInfo;
 using IPrintingDevice = Brarovo.CashServer.Services.Data.IPrintingDevice;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Remote;
 using IxteMex.Api.Data.View;
 using ICookingPlaceType = IxteMex.Api.Data.Orders.ICookingPlaceType;
 using ITableArea = Brarovo.CashServer.Services.Data.ITableArea;

@@ -11,16 +11,13 @@ using Brarovo.Data.V3;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Data.Settings;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.Exceptions.InternalExceptions;
 using IxteMex.Api.V10Preview2.Extensions;
 using Brarovo.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.JsonSerialization;
 using Brarovo.Data.LoyaltySystem.Dto;
-using IxteMex.Api.Data.Admin;
 using Brarovo.Framework.Common.AssemblyLoading;
 using IxteMex.Api.V6;
-using IxteMex.Api.V8.TransportModel.Admin;
 
 namespace IxteMex.Api.V10Preview2 {
     /// <summary>

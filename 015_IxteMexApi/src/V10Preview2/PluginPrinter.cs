@@ -6,7 +6,6 @@ using Brarovo.CashServer.Agent.Print;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Common;
 using Brarovo.CashServer.Services.Helper.Menu;
-using IxteMex.Api.Common.Extensions.Data.ChequeReports;
 using IxteMex.Api.Data.Cheques;
 using IxteMex.Api.Print;
 using IxteMex.Common.Core;

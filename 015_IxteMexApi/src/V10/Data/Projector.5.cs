@@ -12,10 +12,8 @@ using IxteMex.Api.Data;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.V10.Data.Orders;
 using IxteMex.Api.V10.Extensions;
-using IxteMex.Api.V10.Extensions.CashServerEntities.Data;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.V10.System.Data;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace IxteMex.Api.V10.Data

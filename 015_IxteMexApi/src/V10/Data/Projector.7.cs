@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Services.Clouds;
 using IxteMex.Api.V10.Data.Orders;
 using IxteMex.Api.V10.Extensions;
 using Brarovo.Framework.Data;

@@ -11,7 +11,6 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DeliveryOrders;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Exceptions;
 using Brarovo.Framework.Attributes.JetBrains;

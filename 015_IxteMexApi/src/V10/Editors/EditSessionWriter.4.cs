@@ -11,13 +11,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Client.Editors;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.V10.Extensions;
-using IxteMex.Api.V10.Validators;
 using IEntity=IxteMex.Api.Data.Common.IEntity;
 using DeliveryStatus = Brarovo.Data.DeliveryStatus;
 

@@ -17,19 +17,14 @@ using Brarovo.Common.Localization;
 using Brarovo.Framework.Common;
 
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Discounts;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Reserves;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V8.Data.Common;
 using IxteMex.Api.V8.Data.Orders;
 using IxteMex.Api.V8.Data.Payments;
-using IxteMex.Api.V8.Data.Reserves;
 using IxteMex.Api.V8.Extensions;
 using IxteMex.Api.Data.View;
-using IxteMex.Api.V10.Editors.EditActions;
 using IxteMex.Api.V10.Extensions;
 using Brarovo.Framework.Data;
 

@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.V10.Editors;
-using IxteMex.Api.V10.Entities;
 using CardPaymentItemAdditionalData = IxteMex.Api.Data.Payments.CardPaymentItemAdditionalData;
 using CreditPaymentItemAdditionalData = IxteMex.Api.Data.Payments.CreditPaymentItemAdditionalData;
 using ExternalPaymentItemAdditionalData = IxteMex.Api.Data.Payments.ExternalPaymentItemAdditionalData;

@@ -17,7 +17,6 @@ using IxteMex.Api.Data;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.V10Preview1.Data.Loyalty;
 using IxteMex.Api.V10Preview1.Data.Orders;
 using IxteMex.Api.V10Preview1.Extensions;
 using GuestsCategory = IxteMex.Api.V10Preview1.Data.Presentation.Attributes.GuestsCategory;

@@ -5,7 +5,6 @@ namespace IxteMex.Api.V10Preview1.Data
 
     using Brarovo.CashServer.Services.Extensions;
     using IxteMex.Api.V10Preview1.Extensions;
-    using IxteMex.Api.V10Preview1.UI;
 
     using KitchenData = IxteMex.Api.V10Preview1.Data.Kitchen;
 

@@ -21,7 +21,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.V10Preview1.Common;
 using IxteMex.Api.V10Preview1.Data.Orders;
 
 using Brarovo.Framework.Common;

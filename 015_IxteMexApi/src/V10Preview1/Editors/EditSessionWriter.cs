@@ -29,15 +29,10 @@ namespace IxteMex.Api.V10Preview1.Editors
     using Brarovo.Framework.Common.Math;
     using Brarovo.Framework.Data;
 
-    using IxteMex.Api.Data.Before;
     using IxteMex.Api.Data.Brd;
     using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Conversation;
     using IxteMex.Api.Data.Deliveries;
     using IxteMex.Api.Exceptions;
-    using IxteMex.Api.Infrastructure;
-    using IxteMex.Api.Infrastructure.AdvancedRPC;
-    using IxteMex.Api.OrderRevision;
 
     using DeliveryChangeAction = IxteMex.Api.Data.Deliveries.DeliveryChangeAction;
     using EmptyRemovalType = IxteMex.Api.Data.Masters.EmptyRemovalType;

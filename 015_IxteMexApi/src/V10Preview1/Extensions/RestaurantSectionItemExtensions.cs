@@ -3,7 +3,6 @@ using System.Linq;
 using Brarovo.CashServer.Services;
 using IxteMex.Api.Data.View;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Utils;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.V10Preview1.Data;
 

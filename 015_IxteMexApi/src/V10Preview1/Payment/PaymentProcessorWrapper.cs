@@ -13,8 +13,6 @@ using IxteMex.Api.Ipc;
 using IxteMex.Api.Payment;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V10Preview1.Data;
-using IxteMex.Api.V8PlUi;
-using IxteMex.Api.V9PlUi;
 
 namespace IxteMex.Api.V10Preview1.Payment
 {

@@ -13,9 +13,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Concurrent;
-using IxteMex.Api.Data.Discounts;
 using IxteMex.Api.V10Preview2.Data.Orders;
-using IxteMex.Api.V10Preview2.Exceptions;
 using IxteMex.Api.V10Preview2.Extensions;
 
 using DiscountItemAppliedNew = Brarovo.CashServer.Services.Data.Discounts.AppliedDiscountItem;

@@ -19,7 +19,6 @@ using Brarovo.Data.Deliveries.DeliveryCancelCauses;
 using Brarovo.Data.BraratroCard;
 using Brarovo.Data.Orders;
 using Brarovo.Data.PriceList;
-using IxteMex.Api.Data.Moysklad;
 using IxteMex.Api.V10Preview2.Extensions;
 using Services.Config;
 using Brarovo.CashServer.Services.Data.PriceList;

@@ -7,7 +7,6 @@ using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.ServiceProviders;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Security;
 

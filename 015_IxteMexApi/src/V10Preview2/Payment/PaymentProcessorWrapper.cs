@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Exceptions;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payment;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Extensions;
 using IxteMex.Api.Ipc;

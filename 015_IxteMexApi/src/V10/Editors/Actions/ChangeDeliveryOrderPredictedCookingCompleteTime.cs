@@ -14,7 +14,6 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V10.Editors.Actions.Data;
 using IxteMex.Api.Exceptions;
 
 using Brarovo.CashServer.Services.Data.Deliveries;

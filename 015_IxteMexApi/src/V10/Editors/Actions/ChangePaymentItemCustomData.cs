@@ -12,7 +12,6 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Helpers;
-using IxteMex.Api.V7.Editors.Stubs;
 
 using IBaseOrderBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder;
 

@@ -8,7 +8,6 @@ using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Internal;
 using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10.Editors.Actions

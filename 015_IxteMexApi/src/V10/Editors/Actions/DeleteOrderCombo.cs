@@ -7,7 +7,6 @@ using Brarovo.Data;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Internal;
 using IxteMex.Api.Editors.Stubs;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 

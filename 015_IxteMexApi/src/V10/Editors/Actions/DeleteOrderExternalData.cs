@@ -5,7 +5,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Internal;
 using IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10.Editors.Actions

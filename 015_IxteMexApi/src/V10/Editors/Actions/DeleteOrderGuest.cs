@@ -5,7 +5,6 @@ using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Extensions;
 using IxteMex.Api.V10.Extensions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Data.Orders;

@@ -15,7 +15,6 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.UI;
 using IxteMex.Api.V10.Data;
-using IxteMex.Api.V10.Server;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;

@@ -11,9 +11,7 @@ using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V10.Config;
 using IxteMex.Api.V10.Data.Orders;
-using IxteMex.Api.V9.Config;
 using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
 
 namespace IxteMex.Api.V10.Editors.Actions

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Security;
-using IxteMex.Api.Interop.Odinjector;
 using Brarovo.Data;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -11,16 +10,11 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Caches;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Devices;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10;
-using IxteMex.Api.V10.Editors.Exceptions;
-using IxteMex.Api.V10Preview1.Editors.Exceptions;
 using IxteMex.Api.V9.Editors;
-using IxteMex.Api.V8.Editors.Data;
 using IxteMex.Api.V10Preview1.Helpers;
-using IxteMex.Api.Localization;
 using IxteMex.Api;
 using IxteMex.Api.V8;
 

@@ -25,9 +25,7 @@ using Brarovo.Framework.ServerFramework.Logging;
 using Brarovo.Framework.Utility;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Curier;
 using IxteMex.Api.Data.Delivery;
-using IxteMex.Api.Data.Fiscalization;
 using IxteMex.Api.Data.Options;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
@@ -42,11 +40,9 @@ using IxteMex.Localization;
 using IxteMex.Api.Print;
 using OrderCombo = IxteMex.Api.V10Preview1.Data.Orders.OrderCombo;
 using Brarovo.Data.Cl.Orders.Orders.Bills;
-using IxteMex.Api.V10Preview1.Print;
 using IxteMex.Api.V10.Data.Orders;
 using Brarovo.Framework.External.Common;
 using IxteMex.Api.UI;
-using IxteMex.Api.Util;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 

@@ -11,7 +11,6 @@ using IxteMex.Api.Data.Security;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V10Preview1.Editors.Editor;
 using Brarovo.Framework.Data;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 

@@ -8,7 +8,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V10Preview1.Editors.Actions.Exceptions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions
 {

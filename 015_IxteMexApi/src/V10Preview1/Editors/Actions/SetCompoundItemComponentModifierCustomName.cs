@@ -19,7 +19,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Menu;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Stubs;
 using Brarovo.Resources;
 using Brarovo.Localization.Data;
 using Brarovo.Localization;

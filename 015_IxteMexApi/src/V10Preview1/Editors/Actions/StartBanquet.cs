@@ -1,24 +1,14 @@
 using System;
 using System.Linq;
-using IxteMex.Api.Data.Cs;
-using IxteMex.Api.Data.Bar;
-using IxteMex.Api.Data.Visits;
-using IxteMex.Api.Data.Returns;
-using IxteMex.Api.Data.Api;
 using IxteMex.Api.Data.Common;
 using Brarovo.Framework.Serialization.StableNames;
 using IxteMex.Api.Data.Kitchen;
 using Brarovo.Framework.Serialization;
 using IxteMex.Api.Data.Notifications;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Promos;
-using IxteMex.Api.Data.Sales;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Shifts;
 using IxteMex.Api.Data.View;
 using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Ccm;
-using IxteMex.Api.Runtime;
 using Brarovo.CashServer.Services.Extensions;
 
 namespace IxteMex.Api.V10Preview1.Editors.Actions

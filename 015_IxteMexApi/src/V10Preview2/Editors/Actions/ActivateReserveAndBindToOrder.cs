@@ -13,7 +13,6 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using Brarovo.Data;
     using IxteMex.Api.Data.Common;
     using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.Tables;
     using IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;

@@ -11,7 +11,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Deliveries.Enums;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Editors.Stubs;

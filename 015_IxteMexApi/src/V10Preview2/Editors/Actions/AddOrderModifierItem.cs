@@ -6,12 +6,8 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.UI;
 using Brarovo.Data;
-using IxteMex.Api.Errors;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.Data.Prepayments;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Validation;
-using IxteMex.Api.Validation.Assortment;
 using IxteMex.Api.Editors.Stubs;
 
 using SessionClosers = IxteMex.Api.Editors.SessionClosers;

@@ -8,7 +8,6 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10Preview2.Data;
-using IxteMex.Api.V8.Editors.Exceptions;
 
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;

@@ -2,7 +2,6 @@ using JetBrains.Annotations;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.Data;
-using IxteMex.Api.Data.LocksManagement;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using System;

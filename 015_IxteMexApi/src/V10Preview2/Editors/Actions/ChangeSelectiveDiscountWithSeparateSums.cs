@@ -10,7 +10,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Extensions.EditableSource;
 using IxteMex.Api.UI;
 using Brarovo.Framework.Common;
 using System;

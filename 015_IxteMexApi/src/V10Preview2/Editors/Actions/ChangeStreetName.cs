@@ -9,7 +9,6 @@ using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Extensions.EditableSource;
 using IxteMex.Api.UI;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Common;

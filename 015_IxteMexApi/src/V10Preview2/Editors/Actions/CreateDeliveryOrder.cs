@@ -7,7 +7,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.UI;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10Preview2.Data;
-using IxteMex.Api.V10Preview2.UI;
 using Brarovo.Framework;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;

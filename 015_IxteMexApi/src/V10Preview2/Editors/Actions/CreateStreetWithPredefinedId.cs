@@ -15,8 +15,6 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.UI;
-using IxteMex.Api.V9.Data.Common;
-using IxteMex.Api.V9.EventArguments;
 using IxteMex.Api.V10Preview2.Data;
 using IxteMex.Api.Data.Menu;
 using IxteMex.Api.V10Preview2.Extensions;

@@ -18,7 +18,6 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Modifications;
 using IxteMex.Api.Print;
 using IxteMex.Localization;
 using IxteMex.Localization.Resources;

@@ -9,7 +9,6 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.UI;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.System;
 using IxteMex.Api.Data.Localization;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;

@@ -15,7 +15,6 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
-    using IxteMex.Api.V10Preview2.Triggers;
     using Brarovo.Framework.Data;
     using IEntity = IxteMex.Api.Data.Common.IEntity;
 

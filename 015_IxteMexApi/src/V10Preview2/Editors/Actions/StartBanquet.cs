@@ -18,7 +18,6 @@ namespace IxteMex.Api.V10Preview2.Editors.Actions
     using IxteMex.Api.Data.Security;
     using IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
-    using IxteMex.Api.V10Preview2.Triggers;
     using Brarovo.Framework.Data;
     using IEntity = IxteMex.Api.Data.Common.IEntity;
     using IReserveStub = IxteMex.Api.Editors.Stubs.IReserveStub;
