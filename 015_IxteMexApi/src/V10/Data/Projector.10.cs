@@ -54,7 +54,6 @@ using API10DataPlanning = IxteMex.Api.V10.Data.Planning;
 using API10DataPayments = IxteMex.Api.V10.Data.Payments;
 using API10DataPrint = IxteMex.Api.V10.Data.Print;
 using API10DataTaxes = IxteMex.Api.V10.Data.Taxes;
-using API10DataTerminal = IxteMex.Api.V10.Data.Terminal;
 using API10DataCombo = IxteMex.Api.V10.Data.Combo;
 using API10DataAdministration = IxteMex.Api.V10.Data.Administration;
 

@@ -11,7 +11,7 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Data;
 using Brarovo.Framework.Data;
-using SessionContext = IxteMex.Api.V10.Editors.Actions.SessionContext;
+using SessionContext = IxteMex.Api.V10.Editors.SessionContext;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10.Editors.Actions

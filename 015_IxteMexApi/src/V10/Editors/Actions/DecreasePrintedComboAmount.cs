@@ -20,7 +20,7 @@ using IxteMex.Api.V10.Data;
 using IxteMex.Api.V10.Extensions;
 using IxteMex.Localization.Resources;
 using Brarovo.Framework.Common;
-using SessionContext = IxteMex.Api.V10.Editors.Actions.SessionContext;
+using SessionContext = IxteMex.Api.V10.Editors.SessionContext;
 using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V10.Editors.Actions

@@ -13,7 +13,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Data.Common;
 using Brarovo.Framework.Common.Currency;
-using static IxteMex.Api.V10Preview2.EditSessionWriter;
+using static IxteMex.Api.V10Preview2.Editors.EditSessionWriter;
 using PaymentTypeExtensions = IxteMex.Api.V10Preview2.Extensions.PaymentTypeExtensions;
 using OrganizationDetailsInfoExtensions = IxteMex.Api.V10Preview2.Extensions.OrganizationDetailsInfoExtensions;
 
