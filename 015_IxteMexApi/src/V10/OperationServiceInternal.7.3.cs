@@ -285,7 +285,7 @@ namespace IxteMex.Api.V10
                 var builder = order.CreateBuilder();
                 // The service is converted against the builder so that the start applies to the
                 // builder's copy of the order.
-                var orderService = sourceService.ConvertOrderServiceItem(builder);
+                var orderService = EditSessionWriter.ConvertOrderServiceItem(sourceService, builder);
                 if (orderService.IsStarted())
                 {
                     throw new InvalidOperationException(string.Format("Service “{0}” ({1}) in order #{2} ({3}) is already started.",
@@ -308,7 +308,7 @@ namespace IxteMex.Api.V10
                 EditSessionWriter.CheckOrderStatusIsNew(order.Status);
                 EditSessionWriter.CheckOrderAccessPermissions(order, user);
                 var builder = order.CreateBuilder();
-                var orderService = sourceService.ConvertOrderServiceItem(builder);
+                var orderService = EditSessionWriter.ConvertOrderServiceItem(sourceService, builder);
                 // Stopping a service that is not running is an error, just as starting one twice
                 // is.
                 if (!orderService.IsStarted())
