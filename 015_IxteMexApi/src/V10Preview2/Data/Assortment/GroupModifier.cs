@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using IxteMex.Api.Data.Assortment;
 using System.Security.Permissions;
+using JetBrains.Annotations;
 
 #endregion
 

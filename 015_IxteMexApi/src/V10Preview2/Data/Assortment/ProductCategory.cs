@@ -6,6 +6,7 @@ using IxteMex.Api.Data;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
 using System.Security.Permissions;
+using JetBrains.Annotations;
 
 #endregion
 

@@ -7,6 +7,7 @@ using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.View;
 using System.Security.Permissions;
+using JetBrains.Annotations;
 
 #endregion
 

@@ -4,6 +4,7 @@ using System;
 using System.Runtime.Serialization;
 using IxteMex.Api.Data.Assortment;
 using System.Security.Permissions;
+using JetBrains.Annotations;
 
 #endregion
 
