@@ -72,19 +72,8 @@ namespace IxteMex.Api.V10Preview2
 	using Brarovo.Extensions.DeliverySettingsExtensions;
 	using Brarovo.Data.Visits;
 	using Brarovo.Common;
-	using IxteMex.Api.V10Extensions;
 	using IxteMex.Api.Common;
-	using IxteMex.Api.Data.General;
-	using IxteMex.Api.Exceptions.Aggregator;
-	using IxteMex.Api.V10Editors;
-	using IxteMex.Api.V10Editors.Delivery;
-	using IxteMex.Api.V10Editors.Orders;
-	using IxteMex.Api.V10Editors.Payment;
-	using IxteMex.Api.V7Data.Printing;
-	using IxteMex.Api.V8Data.Payments;
 	using IxteMex.Api.V10Preview2.Data.Organization;
-	using IxteMex.Api.V7Data.Organization;
-	using IxteMex.Api.CommonExtensions;
 	using Brarovo.Framework;
 	using Brarovo.Localization;
 	using ChequeSale = IxteMex.Api.Data.Device.Tasks.ChequeSale;
@@ -99,7 +88,7 @@ namespace IxteMex.Api.V10Preview2
 	using ConfigureDeviceSettingsResult = IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult;
 	using CheckFfd12MarkingResult = IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
 
-	internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
+	internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		private static CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields)
 		{

@@ -22,13 +22,9 @@ using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Discounts;
-using IxteMex.Api.Data.Marketing;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Terminal;
 using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.Administration;
 using IxteMex.Api.Data.Combo;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
@@ -58,7 +54,6 @@ using API10DataPlanning = IxteMex.Api.V10.Data.Planning;
 using API10DataPayments = IxteMex.Api.V10.Data.Payments;
 using API10DataPrint = IxteMex.Api.V10.Data.Print;
 using API10DataTaxes = IxteMex.Api.V10.Data.Taxes;
-using API10DataTerminal = IxteMex.Api.V10.Data.Terminal;
 using API10DataCombo = IxteMex.Api.V10.Data.Combo;
 using API10DataAdministration = IxteMex.Api.V10.Data.Administration;
 
@@ -68,15 +63,10 @@ using IxteMex.Api.V9;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Data.Assortment;
 using IxteMex.Api.V9.Data.Brd;
-using IxteMex.Api.V9.Data.Common;
-using IxteMex.Api.V9.Data.Combo;
 using IxteMex.Api.V9.Data.Device;
-using IxteMex.Api.V9.Data.Marketing;
 using IxteMex.Api.V9.Data.Orders;
 using IxteMex.Api.V9.Data.Payments;
-using IxteMex.Api.V9.Data.Terminal;
 using IxteMex.Api.V9.Data.Taxes;
-using IxteMex.Api.V9.OrderUtils;
 
 using Order = Brarovo.Data.Order;
 
