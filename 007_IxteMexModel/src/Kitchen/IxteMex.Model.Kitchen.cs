@@ -228,7 +228,7 @@ namespace IxteMex.Model.Kitchen
                 .DistinctUntilChanged();
 
         public void UpdateItemsStatusesPreview(
-            IEnumerable<(IKitchenOrderItemModel Item, int? Revision, ProductProcessingStatus Status)> items)
+            IEnumerable<(IKitchenOrderItemModel item, int? revision, ProductProcessingStatus status)> items)
         {
             if (items == null)
                 throw new ArgumentNullException(nameof(items));
@@ -239,8 +239,8 @@ namespace IxteMex.Model.Kitchen
             var changesCollector = KitchenOrderItemChangeInfo.GetCollector(KitchenOrderItemsChangeReason.Preview);
             // Entries whose requested status equals the current one are skipped; the rest are
             // grouped so each order applies its preview once with one shared timestamp.
-            items.Where(itemAndRevision => itemAndRevision.Item.ProcessingStatus != itemAndRevision.Status)
-                 .GroupBy(itemAndRevision => itemAndRevision.Item.Order)
+            items.Where(itemAndRevision => itemAndRevision.item.ProcessingStatus != itemAndRevision.status)
+                 .GroupBy(itemAndRevision => itemAndRevision.item.Order)
                  .ForEach(group => group.Key.UpdateItemsStatusPreview(changesCollector, group, now, nowForMonoTime, isTimePeakNow));
             // Timer changes are pushed before the preview changes so that time-based statuses are
             // current when the preview statuses arrive, matching the order used in

@@ -23,7 +23,7 @@ namespace IxteMex.Model.Kitchen
             NotificationSettingType = notificationType;
             switch (notificationType)
             {
-                case NotificationType.KitchenDeletedDishPopUpDuration:
+                case NotificationType.KitchenCloseDeletedDishPopUpDuration:
                     NotificationName = Localization.Resources.KitchenDisplayLocalResources.ProductDeletedSettingsTitle;
                     // Duration starts from the current config value; edits stay local until
                     // SaveToConfig is called.

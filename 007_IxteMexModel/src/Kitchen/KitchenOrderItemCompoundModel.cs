@@ -94,7 +94,7 @@ namespace IxteMex.Model.Kitchen {
         if (modifierIdsToRemove.Remove(modifier.BaseOrderItemId)) {
           commonModifiers.OfType<KitchenOrderItemModifierModel>().Single(m => m.Id == modifier.BaseOrderItemId).Update(modifier, changesCollector, now, amount);
         } else {
-          var newModifierModel = new KitchenOrderItemModifierModel(modifier, ownerItem: this, parentComponent: null);
+          var newModifierModel = new KitchenOrderItemModifierModel(modifier, owner: this, ownerComponent: null);
           // A new modifier is filled in silently, since its add is registered as a whole right
           // after.
           newModifierModel.Update(modifier, KitchenOrderItemChangeInfo.GetIgnoringCollector(), now, amount);
@@ -132,7 +132,7 @@ namespace IxteMex.Model.Kitchen {
         // A list rather than a set keeps duplicate product ids, so two entries for one product
         // match two existing models.
         if (!allZeroAmountModifiersIdsToDelete.Remove(zeroAmountModifier.Product.Id)) {
-          commonModifiers.Add(new KitchenOrderItemModifierWithZeroAmountModel(ownerItem: this, parentComponent: null, zeroAmountModifierData: zeroAmountModifier));
+          commonModifiers.Add(new KitchenOrderItemModifierWithZeroAmountModel(owner: this, ownerComponent: null, zeroAmountModifierData: zeroAmountModifier));
         }
       }
 

@@ -172,18 +172,18 @@ namespace IxteMex.Model.Kitchen
             var cookingStatus = ProcessingStatus.CalculateCookingStatus(EstimatedCookingBeginTime);
 
             // Order of checks sets precedence: assembled dishes get no urgency, then overdue
-            // beyond DishesOverdueInterval is Strike, then zero or negative time is Red, then
-            // course 0 or a top-priority order is Top. E.g. interval 10 min, TimeLeft -12 min
-            // gives Strike; -3 min gives Red.
+            // beyond DishesOverdueInterval is HardOverdue, then zero or negative time is SoftOverdue,
+            // then course 0 or a top-priority order is Vip. E.g. interval 10 min, TimeLeft -12 min
+            // gives HardOverdue; -3 min gives SoftOverdue.
             var urgencyStatus =
-                cookingStatus == KitchenProductCookingStatus.Assembled
+                cookingStatus == KitchenProductCookingStatus.CookingCompleted
                 ? (KitchenProductUrgencyStatus?)null
                 : TimeLeft <= -ServiceFactory.Instance.Config.DishesOverdueInterval
-                    ? KitchenProductUrgencyStatus.Strike
+                    ? KitchenProductUrgencyStatus.HardOverdue
                     : TimeLeft <= TimeSpan.Zero
-                        ? KitchenProductUrgencyStatus.Red
+                        ? KitchenProductUrgencyStatus.SoftOverdue
                         : Course == 0 || Order.IsTopCookingPriority
-                            ? KitchenProductUrgencyStatus.Top
+                            ? KitchenProductUrgencyStatus.Vip
                             : (KitchenProductUrgencyStatus?)null;
 
             Status = KitchenProductStatus.GetOrCreate(cookingStatus, urgencyStatus);
@@ -291,12 +291,12 @@ namespace IxteMex.Model.Kitchen
         public static readonly DependencyProperty DeletedProperty = DeletedPropertyKey.DependencyProperty;
 
         /// <summary>
-        /// NotStarted is the default, so an item never updated reports NotStarted.
+        /// Idle is the default, so an item never updated reports Idle.
         /// </summary>
         private static readonly DependencyPropertyKey ProcessingStatusPropertyKey =
             RegisterReadOnly(
                 o => o.ProcessingStatus,
-                ProductProcessingStatus.NotStarted,
+                ProductProcessingStatus.Idle,
                 ProcessingStatusChanged_UpdateCache);
 
         public static readonly DependencyProperty ProcessingStatusProperty =

@@ -33,7 +33,7 @@ namespace IxteMex.Model.Kitchen {
         public static readonly DependencyProperty DeletedProperty = DeletedPropertyKey.DependencyProperty;
 
         private static readonly DependencyPropertyKey ProcessingStatusPropertyKey =
-            RegisterReadOnly(o => o.ProcessingStatus, ProductProcessingStatus.Queued, ProcessingStatusChanged_UpdateCache);
+            RegisterReadOnly(o => o.ProcessingStatus, ProductProcessingStatus.Idle, ProcessingStatusChanged_UpdateCache);
 
         public static readonly DependencyProperty ProcessingStatusProperty = ProcessingStatusPropertyKey.DependencyProperty;
 

@@ -191,7 +191,7 @@ namespace IxteMex.Model.Kitchen
 
         public void UpdateItemsStatusPreview(
             IKitchenOrderItemsChangesCollector changesCollector,
-            IEnumerable<(IKitchenOrderItemModel item, int? newRevision, ProductProcessingStatus newStatus)> items,
+            IEnumerable<(IKitchenOrderItemModel item, int? revision, ProductProcessingStatus status)> items,
             DateTime dateTimeNow,
             TimeStamp timeStampNow,
             bool isTimePeak)
@@ -691,15 +691,15 @@ namespace IxteMex.Model.Kitchen
                     // estimated-begin-time logic below rather than returning.
                     switch (ServiceFactory.Instance.Config.CourseDishesCookingMode)
                     {
-                        case CourseDishesCookingMode.DoNotPrepare:
+                        case CourseDishesCookingMode.ByServeCheque:
                             return DateTime.MaxValue;
-                        case CourseDishesCookingMode.PrepareByProduct:
+                        case CourseDishesCookingMode.StartCookingAfterDelay:
                             var delayForCourse = settings.GetPrintToCookingDelayFor(course);
                             // Example: printed at 12:00 with a 5 minute course delay and the
                             // longest item taking 15 minutes gives 12:20; the delay and the
                             // cooking add up.
                             return printTime + delayForCourse + items.Max(item => item.GetCookingTime(isTimePeak)); // это даёт минимальное значение, когда все подпозиции будут готовы.
-                        case CourseDishesCookingMode.PrepareByCourse:
+                        case CourseDishesCookingMode.FinishCookingAfterDelay:
                             var delayForCourseItems = settings.GetPrintToCookingDelayFor(course);
                             var maxCookingTimePrintedItemsIncluded = items.Max(item => item.GetCookingTime(isTimePeak));
                             // Here the course delay and the cooking overlap: with a 5 minute delay

@@ -5,6 +5,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 namespace IxteMex.Model.Payment
 {

@@ -4,6 +4,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
+using NotNullAttribute = JetBrains.Annotations.NotNullAttribute;
 
 namespace IxteMex.Model.Payment
 {
