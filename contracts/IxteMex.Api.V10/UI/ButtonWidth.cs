@@ -3,6 +3,7 @@ namespace IxteMex.Api.UI
     public enum ButtonWidth
     {
         Auto,
-        OneThird
+        OneThird,
+        ExtraLong
     }
 }

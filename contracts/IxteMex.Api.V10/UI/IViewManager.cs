@@ -28,5 +28,6 @@ namespace IxteMex.Api.UI
         void ChangeProgressBarMessage(string message);
         void NavigateToOrderAfterOperation(IOrder order);
         IInputDialogResult ShowInputDialog(string title, InputDialogTypes type, int? initialValue, string okBtnText, string cancelBtnText);
+        IInputDialogResult ShowExtendedKeyboardDialog(string title, string initialText = "", bool isMultiline = true, int maxLength = int.MaxValue, bool capitalize = false, bool isPassword = false, bool enableCardSlider = false, bool enableBarcode = false, string okBtnText = null, string cancelBtnText = null);
     }
 }

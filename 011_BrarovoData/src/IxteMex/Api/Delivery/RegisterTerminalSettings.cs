@@ -42,7 +42,7 @@ namespace IxteMex.Api.Delivery
         {
             // The menu callback receives a tuple whose first item is the view manager used for
             // every popup.
-            subscription = PluginContext.Operations.AddButtonToPluginsMenu(DeliveryLocalResources.RegisterDeliveryTerminal, x => ShowRegisterDeliveryTerminalPopup(x.Item1));
+            subscription = PluginContext.Operations.AddButtonToPluginsMenu(DeliveryLocalResources.RegisterDeliveryTerminal, new RemotingHelpers.RemotableAction<(IViewManager, IReceiptPrinter)>(x => ShowRegisterDeliveryTerminalPopup(x.Item1)));
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace IxteMex.Api.Delivery
                     return;
                 }
             }
-            var result = viewManager.ShowCheckPermissionPopup("F_SAP");
+            var result = viewManager.ShowCheckPermissionPopup("F_SAP", false, null);
             // A null result means the permission check was cancelled or denied, so nothing
             // changes.
             if (result is null)
@@ -79,7 +79,7 @@ namespace IxteMex.Api.Delivery
             };
             // Index 0 and 1 follow the order of items above; any other value, such as a cancelled
             // chooser, does nothing.
-            var index = viewManager.ShowChooserPopup(DeliveryLocalResources.SelectTerminalRegistrationType, items, -1, ButtonWidth.ExtraLong);
+            var index = viewManager.ShowChooserPopup(DeliveryLocalResources.SelectTerminalRegistrationType, items, -1, ButtonWidth.ExtraLong, null);
             switch (index)
             {
                 case 0:
@@ -125,7 +125,7 @@ namespace IxteMex.Api.Delivery
 
         private void ShowInputRegisterTerminalSettingsByCode(IViewManager viewManager)
         {
-            if (!(viewManager.ShowInputDialog(DeliveryLocalResources.InputConnectionCode, InputDialogTypes.ConnectionCode)
+            if (!(viewManager.ShowInputDialog(DeliveryLocalResources.InputConnectionCode, InputDialogTypes.Number, null, null, null)
                 is NumberInputDialogResult codeResult))
                 return;
 
