@@ -432,15 +432,15 @@ namespace Brarovo.CashServer.Services
       {         
          switch (error)
          {
-            case ConnectionCodeServiceFailReason.NoError:
+            case ConnectionCodeServiceFailReason.None:
                return null;
-            case ConnectionCodeServiceFailReason.ConnectionCodeNotExists:
+            case ConnectionCodeServiceFailReason.CodeNotFound:
                return CommonUILocalResources.CodeNotFound;
-            case ConnectionCodeServiceFailReason.ConnectionCodeWasUsed:
+            case ConnectionCodeServiceFailReason.CodeWasUsed:
                return CommonUILocalResources.CodeWasUsed;
-            case ConnectionCodeServiceFailReason.ConnectionCodeServiceInternalError:
+            case ConnectionCodeServiceFailReason.InternalServiceError:
                return string.Format(CommonUILocalResources.InternalConnectionCodeServiceErrorFormat, "code-service.example");
-            case ConnectionCodeServiceFailReason.ConnectionCodeServiceUnavailable:
+            case ConnectionCodeServiceFailReason.ServiceUnavailable:
                return string.Format(CommonUILocalResources.ConnectionCodeServiceUnavailableErrorFormat, "code-service.example");
             default:
                return CommonUILocalResources.ConnectionCodeServiceUnexpectedError;
