@@ -15,6 +15,7 @@ using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates;
 using Column = Brarovo.Framework.Common.Print.Tags.Xml.Column;
 using StringExtensions = Brarovo.Framework.Common.StringExtensions;
+using Pair = Brarovo.Framework.Common.Print.Tags.Xml.Pair;
 
 namespace IxteMex.Views.Cheques
 {
@@ -506,7 +507,7 @@ namespace IxteMex.Views.Cheques
                 totalWithoutDiscounts =
                     Services.Orders.GetResultSumWithoutExcludedVat(order, appliedDiscountInfoProviders, orderPrices);
                 prepay = order.GetPrepaySum();
-                decimal orderResultSum = Services.Orders.GetResultSum(order, appliedDiscountInfoProviders, orderPrices);
+                decimal orderResultSum = Services.Orders.GetResultSum(order, orderPrices, appliedDiscountInfoProviders);
                 
                 // The total after prepayment is clamped at zero, so a prepayment larger than the
                 // result never prints a negative total.

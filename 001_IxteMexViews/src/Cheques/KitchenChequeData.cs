@@ -4,6 +4,7 @@ using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using IxteMex.Views.Cheques.Xslt;
+using Brarovo.CashServer.Cheques;
 
 namespace IxteMex.Views.Cheques
 {

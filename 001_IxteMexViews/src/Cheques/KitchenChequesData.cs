@@ -9,6 +9,7 @@ using Brarovo.Framework.Common;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Sections;
 using IxteMex.Model;
 using IxteMex.Views.Cheques.Xslt;
+using Brarovo.CashServer.Cheques;
 
 namespace IxteMex.Views.Cheques
 {

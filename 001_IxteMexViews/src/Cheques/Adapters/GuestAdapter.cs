@@ -1,5 +1,6 @@
 using System;
 using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Cheques.Adapters;
 
 namespace IxteMex.Views.Cheques.Adapters {
     /// <summary>

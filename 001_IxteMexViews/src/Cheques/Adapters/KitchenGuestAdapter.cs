@@ -1,4 +1,5 @@
 using System;
+using Brarovo.CashServer.Cheques.Adapters;
 
 namespace IxteMex.Views.Cheques.Adapters {
     /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
+using Brarovo.CashServer.Cheques.Adapters;
 
 namespace IxteMex.Views.Cheques.Adapters {
     /// <summary>

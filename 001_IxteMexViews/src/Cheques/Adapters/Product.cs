@@ -5,6 +5,8 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Data;
+using Brarovo.CashServer.Cheques.Adapters;
+using Brarovo.Framework.Common;
 
 namespace IxteMex.Views.Cheques.Adapters {
     /// <summary>

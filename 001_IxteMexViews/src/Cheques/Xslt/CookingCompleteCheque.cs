@@ -9,6 +9,10 @@ using Brarovo.Framework.Common;
 using IxteMex.PrintTemplates.Cheques.Xslt.TemplateModels;
 using IxteMex.Views.Cheques.Adapters;
 using Brarovo.CashServer.Services.Extensions;
+using Brarovo.CashServer.Cheques;
+using Brarovo.CashServer.Cheques.Adapters;
+using IProduct = Brarovo.CashServer.Services.Data.IProduct;
+using KitchenGuestAdapter = IxteMex.Views.Cheques.Adapters.KitchenGuestAdapter;
 
 namespace IxteMex.Views.Cheques.Xslt
 {

@@ -10,6 +10,9 @@ using IxteMex.PrintTemplates.RmsEntityWrappers;
 using IxteMex.Views.Cheques.Adapters;
 using Brarovo.Framework;
 using Brarovo.Framework.Data;
+using Brarovo.CashServer.Cheques;
+using Brarovo.CashServer.Cheques.Adapters;
+using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 
 namespace IxteMex.Views.Cheques.Xslt
 {
@@ -568,7 +571,7 @@ namespace IxteMex.Views.Cheques.Xslt
         {
             // Mix groups are computed over all of a guest's root items, not only the ones being
             // printed. This lets a partly printed mix be detected by comparing counts below.
-            var guestProducts = order.RootItems
+            var guestProducts = order.Items
                                      .GroupBy(item => item.GuestId)
                                      .GroupJoin(products,
                                            allGuestProducts => allGuestProducts.Key,

@@ -14,6 +14,7 @@ using IxteMex.Views.Cheques.Helper;
 using IxteMex.Views.Cheques.Reports.DataModels;
 using IxteMex.Views.Properties;
 using JetBrains.Annotations;
+using Brarovo.Framework.Common;
 
 namespace IxteMex.Views.Cheques.Reports.ReportModels
 {
@@ -72,10 +73,10 @@ namespace IxteMex.Views.Cheques.Reports.ReportModels
 					                     // The VAT sum comes from a different call depending on
 					                     // whether tax is included in the entry price. In both
 					                     // cases it is subtracted from endSum below.
-					                     var vatAmount = orderItem.IsTaxIncluded(order)
+					                     var vatAmount = orderItem.IsTaxIncluded(order, OrderTaxTypeIncluded.Vat)
 							                                     ? ServiceFactory.Instance.Orders.GetIncludedVatSumForOrderEntry(orderItem, order, orderPrices, appliedDiscounts,
 							                                                                                                     orderTaxes)
-							                                     : ServiceFactory.Instance.Orders.GetExcludedTaxSumForOrderEntry(orderItem, order, orderPrices, orderTaxes);
+							                                     : ServiceFactory.Instance.Orders.GetExcludedTaxSumForOrderEntry(orderItem, order, orderPrices, orderTaxes, false);
 					                     // Если налоги включены, то это конечная сумма
 					                     // Если налоги не включены, то это сумма контроля
 					                     var endSum = ServiceFactory.Instance.Orders.GetOrderEntryResultSum(orderItem, order, orderPrices, appliedDiscounts, orderTaxes);
