@@ -17,6 +17,7 @@ namespace IxteMex.Views.Cheques.Xslt
     using IxteMex.PrintTemplates;
     using IxteMex.PrintTemplates.Cheques.Xslt;
     using IxteMex.PrintTemplates.Cheques.Xslt.TemplateModels;
+    using IProduct = IxteMex.PrintTemplates.Cheques.Xslt.TemplateModels.IProduct;
 	using IxteMex.Localization.Resources;
 
     #endregion

@@ -10,6 +10,8 @@ using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Common.Phone;
 using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates.Cheques.Xslt.TemplateModels;
+using Brarovo.CashServer.Services.Data.PriceList;
+using ICustomer = Brarovo.CashServer.Services.Data.ICustomer;
 
 namespace IxteMex.Views.Cheques.Xslt
 {

@@ -8,6 +8,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Localization.Resources;
 using IxteMex.PrintTemplates.Cheques.Xslt.TemplateModels;
+using ICustomer = Brarovo.CashServer.Services.Data.ICustomer;
 
 namespace IxteMex.Views.Cheques.Xslt
 {

@@ -3,6 +3,7 @@ using IxteMex.PrintTemplates.Cheques.Xslt.TemplateModels;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common.Barcodes;
 using Brarovo.Framework.Common.Currency;
+using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 
 namespace IxteMex.Views.Cheques.Xslt
 {
