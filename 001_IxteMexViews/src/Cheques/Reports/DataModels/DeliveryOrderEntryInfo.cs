@@ -138,7 +138,7 @@ namespace IxteMex.Views.Cheques.Reports.DataModels
 						                                                                                       Math
 						                                                                                       	.
 						                                                                                       	Round(
-						                                                                                       		cd.CalculateDiscountPercent(
+						                                                                                       		DiscountHelper.CalculateDiscountPercent(
 						                                                                                       			orderPrices[
 						                                                                                       				orderItem
 						                                                                                       				]

@@ -4,9 +4,7 @@ using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
-using Brarovo.CashServer.Services.Data.Modification;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.OrderWorkflow;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
@@ -100,20 +98,20 @@ namespace IxteMex.Views.Cheques.Reports.DataModels
             // several VatInfo rows. Entries at 0 percent are dropped. orderTaxes must hold an
             // entry for every included child as well as the root.
             Vats = includedItems.SelectMany(item => from orderEntry in item.WithIncludedChildren()
-                                                    where !orderEntry.IsTaxIncluded(order)
+                                                    where !orderEntry.IsTaxIncluded(order, OrderTaxTypeIncluded.Vat)
                                                     group orderEntry by orderTaxes[orderEntry].VatPercent
                                                 into e
                                                     where e.Key > decimal.Zero
                                                     select new VatInfo(
                                                         e.Key,
                                                         e.Sum(orderEntry =>
-                                                            ServiceFactory.Instance.Orders.GetExcludedTaxSumForOrderEntry(orderEntry, order, orderPrices, orderTaxes))
+                                                            ServiceFactory.Instance.Orders.GetExcludedTaxSumForOrderEntry(orderEntry, order, orderPrices, orderTaxes, false))
                                        )).ToList();
 
             // Same grouping as Vats, but only for entries whose tax is already included in the
             // price.
             IncludedVats = includedItems.SelectMany(item => from orderEntry in item.WithIncludedChildren()
-                                                            where orderEntry.IsTaxIncluded(order)
+                                                            where orderEntry.IsTaxIncluded(order, OrderTaxTypeIncluded.Vat)
                                                             group orderEntry by orderTaxes[orderEntry].VatPercent
                                                             into e
                                                             where e.Key > decimal.Zero

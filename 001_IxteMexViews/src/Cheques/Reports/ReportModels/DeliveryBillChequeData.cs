@@ -2,6 +2,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Views.Cheques.Reports.DataModels;
+using Address = IxteMex.Views.Cheques.Reports.DataModels.Address;
 
 namespace IxteMex.Views.Cheques.Reports.ReportModels
 {

@@ -79,7 +79,7 @@ namespace IxteMex.Views.Cheques.Reports.ReportModels
                 // When the tax is included in the total, the included VAT part is extracted from
                 // the sum. Otherwise the excluded tax sum is computed, so the row total and the
                 // tax are taken from different calculations.
-                var taxVatSum = orderItem.IsTaxIncluded(order, OrderTaxTypeIncluded.IncludedInTotal)
+                var taxVatSum = orderItem.IsTaxIncluded(order, OrderTaxTypeIncluded.Vat)
                     ? ServiceFactory.Instance.Orders.GetIncludedVatSumForOrderEntry(orderItem, order, orderPrices, appliedDiscountItems, orderTaxes)
                     : ServiceFactory.Instance.Orders.GetExcludedTaxSumForOrderEntry(orderItem, order, orderPrices, orderTaxes, false);
                 var priceResult = ServiceFactory.Instance.Orders.GetOrderEntryResultSum(orderItem, order, orderPrices, appliedDiscountItems, orderTaxes);
