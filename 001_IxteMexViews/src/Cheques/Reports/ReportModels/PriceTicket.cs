@@ -28,9 +28,9 @@ namespace IxteMex.Views.Cheques.Reports.ReportModels
 		{
 			// Price and tax category are looked up with every optional filter null: no size,
 			// category, hour, date, order type or taxation system.
-			var price = ServiceFactory.Instance.PriceList.GetPrice(product, productSize: null, category: null, hour: null,
-				date: null);
-			var taxCategory = ServiceFactory.Instance.PriceList.GetTaxCategory(product, size: null, orderType: null,
+			var price = ServiceFactory.Instance.PriceList.GetPrice(product, productSize: null, priceCategory: null,
+				pricingTime: null);
+			var taxCategory = ServiceFactory.Instance.PriceList.GetTaxCategory(product, productSize: null, orderType: null,
 				taxationSystem: null);
 			string allergenNamesString = product.GetAllergenNamesString();
 			string allergenCodesString = product.GetAllergenCodesString();
@@ -55,7 +55,7 @@ namespace IxteMex.Views.Cheques.Reports.ReportModels
 											 price,
 											 product.CanSetOpenPrice,
 											 product.CanChangeCookedDishAmount,
-											 product.Type.Value,
+											 product.Type._Value,
 											 product.PrechequePrintable,
 											 product.ChequePrintable,
 											 product.IsTimePayProduct,
@@ -101,7 +101,7 @@ namespace IxteMex.Views.Cheques.Reports.ReportModels
 											 product.Scale?.Name ?? "",
 											 allergenNamesString,
 											 allergenCodesString,
-											 product.DefaultFoodValue.GetNutritionsInString());
+											 ReportsHelper.GetNutritionsInString(product.DefaultFoodValue));
 		}
 	}
 }
