@@ -1,6 +1,7 @@
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Model {
     using Brarovo.CashServer.Services.Data;
+    using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 
     /// <summary>
     /// Модель долга официанта.
