@@ -321,8 +321,8 @@ namespace IxteMex.Controllers
                 return;
 
             // After a manual entry, saving also depends on the register check returning
-            // OfflineCheck.
-            model.CanSave = CheckMark().HasFlag(CommodityMarkCheckResultFlags.OfflineCheck);            
+            // CanSave.
+            model.CanSave = CheckMark().HasFlag(CommodityMarkCheckResultFlags.CanSave);            
             var message = model.PackagingAmount == null
                 ? CommodityMarkLocalResources.MarkIsManuallySet
                 : string.Format(CommodityMarkLocalResources.MarkIsManuallySetFor, model.PackagingAmount, model.SelectedContainer?.Amount);
@@ -654,21 +654,21 @@ namespace IxteMex.Controllers
                     this.model.CanSave = model.MinMarkCount == 0 || model.ScannedMarksCount >= model.MinMarkCount;
                 }
 
-                CommodityMarkCheckResultFlags commodityMarkCheckResult = CommodityMarkCheckResultFlags.NotChecked;
+                CommodityMarkCheckResultFlags commodityMarkCheckResult = CommodityMarkCheckResultFlags.None;
                 // Removals skip the fiscal register check; commodityMarkCheckResult stays
-                // NotChecked, so CanSave keeps the value set above.
+                // None, so CanSave keeps the value set above.
                 if (!model.IsDeleteMark)
                 {
                     commodityMarkCheckResult = this.CheckMark();
                     if (model.IsSingleScanMode)
                     {
-                        this.model.CanSave = commodityMarkCheckResult.HasFlag(CommodityMarkCheckResultFlags.OfflineCheck);
+                        this.model.CanSave = commodityMarkCheckResult.HasFlag(CommodityMarkCheckResultFlags.CanSave);
                     }
                     else
                     {
-                        // Saving needs the OfflineCheck flag; CheckMark returns NotChecked when
+                        // Saving needs the CanSave flag; CheckMark returns None when
                         // the main cash is unreachable or its cafe session is closed.
-                        this.model.CanSave = commodityMarkCheckResult.HasFlag(CommodityMarkCheckResultFlags.OfflineCheck) &&
+                        this.model.CanSave = commodityMarkCheckResult.HasFlag(CommodityMarkCheckResultFlags.CanSave) &&
                                              (model.MinMarkCount == 0 || model.ScannedMarksCount >= model.MinMarkCount);
                     }
                 }
@@ -679,17 +679,17 @@ namespace IxteMex.Controllers
                     return false;
                 }
 
-                // OfflineCheckFailure is checked before CredentialsNotFound. The main-cash path
-                // without an FFD 1.2 register sets OfflineCheck plus OfflineCheckFailure, and a
-                // successful main-cash check sets CredentialsNotFound.
-                if (commodityMarkCheckResult.HasFlag(CommodityMarkCheckResultFlags.OfflineCheckFailure))
+                // Ffd12NotFound is checked before MainCashMarkCheckSuccessful. The main-cash path
+                // without an FFD 1.2 register sets CanSave plus Ffd12NotFound, and a
+                // successful main-cash check sets MainCashMarkCheckSuccessful.
+                if (commodityMarkCheckResult.HasFlag(CommodityMarkCheckResultFlags.Ffd12NotFound))
                 {
                     ServiceFactory.Instance.Messages.AddWarningMessage(
                         CommodityMarkLocalResources.WarningFfd12NotSupported,
                         CommodityMarkLocalResources.Scanner,
                         CommonConstants.MarkScanWarningMessageShowInterval);
                 }
-                else if (commodityMarkCheckResult.HasFlag(CommodityMarkCheckResultFlags.CredentialsNotFound))
+                else if (commodityMarkCheckResult.HasFlag(CommodityMarkCheckResultFlags.MainCashMarkCheckSuccessful))
                 {
                     ServiceFactory.Instance.Messages.AddWarningMessage(
                         CommodityMarkLocalResources.WarningMainCashMarkCheckSuccessful,
@@ -783,14 +783,14 @@ namespace IxteMex.Controllers
 
         /// <summary>
         /// Picks where the mark is verified: skipped under Ukraine fiscalization, then the local
-        /// FFD 1.2 register, then the main cash. NotChecked is returned only when verification
+        /// FFD 1.2 register, then the main cash. None is returned only when verification
         /// cannot run at all, and it blocks saving.
         /// </summary>
         private CommodityMarkCheckResultFlags CheckMark()
         {
             if (Controller.Services.License.IsRegionalFeatureAllowed(RegionalFeatureId.ENFORCE_UKRAINE_FISCALIZATION))
             {
-                return CommodityMarkCheckResultFlags.OfflineCheck;
+                return CommodityMarkCheckResultFlags.CanSave;
             }
             var cashRegisterFfd12ForLocalTerminal = Controller.Services.LocalDevices.GetCashRegisterFfd12ForLocalTerminal();
             if (cashRegisterFfd12ForLocalTerminal != null)
@@ -806,27 +806,27 @@ namespace IxteMex.Controllers
             if (Controller.Services.MainCash.IsMainCash)
             {
                 Log.Info("This main cash register does not have any fiscal registrar with FFD 1.2 or higher");
-                return CommodityMarkCheckResultFlags.OfflineCheck | CommodityMarkCheckResultFlags.OfflineCheckFailure;
+                return CommodityMarkCheckResultFlags.CanSave | CommodityMarkCheckResultFlags.Ffd12NotFound;
             }
 
             if (!Controller.Services.MainCash.IsInitialized || !Controller.Services.MainCash.IsConnected)
             {
                 Log.Info("The main cash is not connected");
                 ShowMessage(CommodityMarkLocalResources.MainCashNotConnected, MessageType.Error);
-                return CommodityMarkCheckResultFlags.NotChecked;
+                return CommodityMarkCheckResultFlags.None;
             }
 
             if (!Controller.Services.MainCashRegister.HasFfd12CashRegister)
             {
                 Log.Info("There is no fiscal registrar with FFD 1.2 or higher on the main cash register");
-                return CommodityMarkCheckResultFlags.OfflineCheck | CommodityMarkCheckResultFlags.OfflineCheckFailure;
+                return CommodityMarkCheckResultFlags.CanSave | CommodityMarkCheckResultFlags.Ffd12NotFound;
             }
 
             if (!Controller.Services.MainCashRegister.IsFfd12CafeSessionOpen)
             {
                 Log.Info("Cafe sessions on main cash is closed");
                 ShowMessage(CommodityMarkLocalResources.MainCashCafeSessionClosed, MessageType.Error);
-                return CommodityMarkCheckResultFlags.NotChecked;
+                return CommodityMarkCheckResultFlags.None;
             }
 
             return this.CheckFfd12Mark(null);
@@ -834,32 +834,32 @@ namespace IxteMex.Controllers
 
         /// <summary>
         /// A null cashRegister means the check goes to the main cash register. Each early exit
-        /// returns OfflineCheck, so the mark is accepted without online verification, except when
-        /// the order context is missing, which returns NotChecked.
+        /// returns CanSave, so the mark is accepted without online verification, except when
+        /// the order context is missing, which returns None.
         /// </summary>
         private CommodityMarkCheckResultFlags CheckFfd12Mark(ICashRegister cashRegister)
         {
             if (cashRegister != null && !cashRegister.IsOfdVersion12OrHigher)
             {
                 Log.Warn("CashRegister is not support check mark, ffd12.");
-                return CommodityMarkCheckResultFlags.OfflineCheck;
+                return CommodityMarkCheckResultFlags.CanSave;
             }
 
             if (cashRegister == null && !Controller.Services.MainCashRegister.HasFfd12CashRegister)
             {
                 Log.Warn("Main CashRegister is not support check mark, ffd12");
-                return CommodityMarkCheckResultFlags.OfflineCheck;
+                return CommodityMarkCheckResultFlags.CanSave;
             }
 
             if(model.IsCorrectionCheque)
             {
-                return CommodityMarkCheckResultFlags.OfflineCheck;
+                return CommodityMarkCheckResultFlags.CanSave;
             }
 
             if (model.DishOrderEntry == null || model.Order == null || model.ParentOrderItem == null)
             {
                 Log.Warn($"CheckFfd12Mark can't be executed: model.DishOrderEntry = {model.DishOrderEntry}, model.Order = {model.Order}, model.ParentOrderItem = {model.ParentOrderItem}");
-                return CommodityMarkCheckResultFlags.NotChecked;
+                return CommodityMarkCheckResultFlags.None;
             }
 
             try
@@ -895,13 +895,13 @@ namespace IxteMex.Controllers
             catch (Exception ex)
             {
                 Log.Error("Can't check mark: " + ex.Message + " " + (cashRegister == null ? " on main cash register" : ""));
-                return CommodityMarkCheckResultFlags.OfflineCheck;
+                return CommodityMarkCheckResultFlags.CanSave;
             }
         }
 
         /// <summary>
         /// The result of the local check is shown to the user but never changes the returned flag.
-        /// Every path returns OfflineCheck, so saving is allowed even for a negative status.
+        /// Every path returns CanSave, so saving is allowed even for a negative status.
         /// </summary>
         private CommodityMarkCheckResultFlags CheckFfd12MarkLocal(ICashRegister cashRegister, ChequeSale chequeSale)
         {
@@ -924,7 +924,7 @@ namespace IxteMex.Controllers
                             CommodityMarkLocalResources.UnknownError),
                         MessageType.Error);
                     Log.Error("Can't check mark: result checkFfd12Marking is null ");
-                    return CommodityMarkCheckResultFlags.OfflineCheck;
+                    return CommodityMarkCheckResultFlags.CanSave;
                 }
 
                 if (!(result is CheckFfd12MarkingResult checkFfd12MarkingResult))
@@ -935,18 +935,18 @@ namespace IxteMex.Controllers
                         : string.Format(CommodityMarkLocalResources.ErrorCheckMarkFormat, CommodityMarkLocalResources.UnknownError),
                         MessageType.Error);
                     Log.Error("Can't check mark: " + result.Message);
-                    return CommodityMarkCheckResultFlags.OfflineCheck;
+                    return CommodityMarkCheckResultFlags.CanSave;
                 }
 
                 Log.Info("Result of check mark local cash register: " + Controller.Services.Serialization.ToXml(checkFfd12MarkingResult));
                 CheckFfd12MarkingResultAndShowMessage(checkFfd12MarkingResult);
-                return CommodityMarkCheckResultFlags.OfflineCheck;
+                return CommodityMarkCheckResultFlags.CanSave;
             }
             catch (Exception ex)
             {
                 ShowMessage(string.Format(CommodityMarkLocalResources.ErrorCheckMarkFormat, ex.Message), MessageType.Error);
                 Log.Error($"Can't check mark: {ex.Message} on local cash register");
-                return CommodityMarkCheckResultFlags.OfflineCheck;
+                return CommodityMarkCheckResultFlags.CanSave;
             }
         }
 
@@ -960,9 +960,9 @@ namespace IxteMex.Controllers
                 var result = Controller.Services.MainCashRegister.CheckFfd12Mark(CurrentUser.Id, chequeSale);
                 Log.Info("Result of check mark on main cash register: " + Controller.Services.Serialization.ToXml(result));
 
-                // CredentialsNotFound is added on every successful main-cash call. The caller uses
+                // MainCashMarkCheckSuccessful is added on every successful main-cash call. The caller uses
                 // it to show the "checked on main cash" warning instead of the success message.
-                return CommodityMarkCheckResultFlags.OfflineCheck | CommodityMarkCheckResultFlags.CredentialsNotFound;
+                return CommodityMarkCheckResultFlags.CanSave | CommodityMarkCheckResultFlags.MainCashMarkCheckSuccessful;
             }
             catch (Exception ex)
             {
@@ -1007,7 +1007,7 @@ namespace IxteMex.Controllers
                         MessageType.Error);
                 }
                 Log.Error("Can't check mark: " + messageFromResult + " on main cash register");
-                return CommodityMarkCheckResultFlags.OfflineCheck;
+                return CommodityMarkCheckResultFlags.CanSave;
             }
         }
 

@@ -150,7 +150,7 @@ namespace IxteMex.Model.CurrentOrders
       SelectedExternalNumberProperty = DependencyPropertyHelper<CurrentClosedOrdersModel>.Register<string>(o => o.SelectedExternalNumber);
       SelectedFilterTextPropertyKey = DependencyPropertyHelper<CurrentClosedOrdersModel>.RegisterReadOnly<string>(o => o.SelectedFilterText);
       SelectedFilterTextProperty = SelectedFilterTextPropertyKey.DependencyProperty;
-      SearchModeProperty = DependencyPropertyHelper<CurrentClosedOrdersModel>.Register<ClosedOrdersSearchMode>(o => o.SearchMode, ClosedOrdersSearchMode.Filter);
+      SearchModeProperty = DependencyPropertyHelper<CurrentClosedOrdersModel>.Register<ClosedOrdersSearchMode>(o => o.SearchMode, ClosedOrdersSearchMode.DefaultByDate);
 
       // The hint is shown only in storno mode. The empty-result flag is set only when a search
       // string is present and nothing matches.

@@ -42,7 +42,7 @@ namespace IxteMex.Controllers.CurrentOrders
         {
             // Default is left out of the choices because it is never picked directly; it is
             // reached only through a date that is already listed.
-            var searchMode = ViewManager.ShowChooserPopup(Enum.GetValues(typeof(ClosedOrdersSearchMode)).Cast<ClosedOrdersSearchMode>().Where(t => t != ClosedOrdersSearchMode.Default), GetClosedOrdersSearchModeName, CurrentOrdersLocalResources.ChooserSearchTypeClosedOrdersTitlePopup);
+            var searchMode = ViewManager.ShowChooserPopup(Enum.GetValues(typeof(ClosedOrdersSearchMode)).Cast<ClosedOrdersSearchMode>().Where(t => t != ClosedOrdersSearchMode.DefaultByDate), GetClosedOrdersSearchModeName, CurrentOrdersLocalResources.ChooserSearchTypeClosedOrdersTitlePopup);
             if (!searchMode.HasValue)
             {
                 return;
@@ -55,7 +55,7 @@ namespace IxteMex.Controllers.CurrentOrders
 
             switch (searchMode.Value)
             {
-                case ClosedOrdersSearchMode.Date:
+                case ClosedOrdersSearchMode.AdvancedByDate:
                     // The date picker starts at today and allows only the last three months up to
                     // today.
                     var date = ViewManager.ShowDatePopup(DateTime.Today, DateTime.Today.AddMonths(-3), DateTime.Today);
@@ -65,27 +65,27 @@ namespace IxteMex.Controllers.CurrentOrders
                     }
                     // A date that is already among the model's Dates counts as the default view;
                     // any other date switches to explicit date search.
-                    model.SearchMode = model.Dates.Contains(date.Value) ? ClosedOrdersSearchMode.Default : ClosedOrdersSearchMode.Date;
+                    model.SearchMode = model.Dates.Contains(date.Value) ? ClosedOrdersSearchMode.DefaultByDate : ClosedOrdersSearchMode.AdvancedByDate;
                     model.SelectedDate = date.Value;
                     UpdateOrders();
                     break;
-                case ClosedOrdersSearchMode.Number:
+                case ClosedOrdersSearchMode.AdvancedByNumber:
                     var number = ViewManager.ShowPastOrderSearchPopup();
                     if (!number.HasValue)
                     {
                         return;
                     }
-                    model.SearchMode = ClosedOrdersSearchMode.Number;
+                    model.SearchMode = ClosedOrdersSearchMode.AdvancedByNumber;
                     model.SelectedNumber = number.Value;
                     UpdateOrders();
                     break;
-                case ClosedOrdersSearchMode.ExternalNumber:
+                case ClosedOrdersSearchMode.AdvancedByExternalNumber:
                     var externalNumber = ViewManager.MessageBox.ShowKeyboard(PastOrdersLocalResources.SearchPastOrderByExNumberWindowHint, false);
                     if (externalNumber.IsNullOrEmpty())
                     {
                         return;
                     }
-                    model.SearchMode = ClosedOrdersSearchMode.ExternalNumber;
+                    model.SearchMode = ClosedOrdersSearchMode.AdvancedByExternalNumber;
                     model.SelectedExternalNumber = externalNumber;
                     UpdateOrders();
                     break;
@@ -121,7 +121,7 @@ namespace IxteMex.Controllers.CurrentOrders
         void Events_OnChangeDateSearch(object sender, ModelEventArgs<DateTime> e)
         {
             model.SelectedDate = e.Model;
-            model.SearchMode = model.Dates.Contains(e.Model) ? ClosedOrdersSearchMode.Default : ClosedOrdersSearchMode.Date;
+            model.SearchMode = model.Dates.Contains(e.Model) ? ClosedOrdersSearchMode.DefaultByDate : ClosedOrdersSearchMode.AdvancedByDate;
             UpdateOrders();
         }
 
@@ -146,10 +146,10 @@ namespace IxteMex.Controllers.CurrentOrders
             // reached, so the picker can tell a listed date from one chosen outside the list.
             var orders = model.SearchMode switch
             {
-                ClosedOrdersSearchMode.Default => LoadOrdersByDate(model.SelectedDate),
-                ClosedOrdersSearchMode.Date => LoadOrdersByDate(model.SelectedDate),
-                ClosedOrdersSearchMode.Number => LoadOrdersByNumber(model.SelectedNumber),
-                ClosedOrdersSearchMode.ExternalNumber => LoadOrdersByExternalNumber(model.SelectedExternalNumber),
+                ClosedOrdersSearchMode.DefaultByDate => LoadOrdersByDate(model.SelectedDate),
+                ClosedOrdersSearchMode.AdvancedByDate => LoadOrdersByDate(model.SelectedDate),
+                ClosedOrdersSearchMode.AdvancedByNumber => LoadOrdersByNumber(model.SelectedNumber),
+                ClosedOrdersSearchMode.AdvancedByExternalNumber => LoadOrdersByExternalNumber(model.SelectedExternalNumber),
                 _ => throw new InvalidEnumArgumentException(nameof(model.SearchMode))
             };
             // A null result empties the visible list rather than keeping stale rows from the
@@ -217,13 +217,13 @@ namespace IxteMex.Controllers.CurrentOrders
         {
             switch (searchMode)
             {
-                case ClosedOrdersSearchMode.Default:
+                case ClosedOrdersSearchMode.DefaultByDate:
                     return CurrentOrdersLocalResources.SearchByDefaultClosedOrder;
-                case ClosedOrdersSearchMode.Date:
+                case ClosedOrdersSearchMode.AdvancedByDate:
                     return CurrentOrdersLocalResources.SearchByDateClosedOrder;
-                case ClosedOrdersSearchMode.Number:
+                case ClosedOrdersSearchMode.AdvancedByNumber:
                     return CurrentOrdersLocalResources.SearchByNumberClosedOrder;
-                case ClosedOrdersSearchMode.ExternalNumber:
+                case ClosedOrdersSearchMode.AdvancedByExternalNumber:
                     return CurrentOrdersLocalResources.SearchByExternalNumberClosedOrder;
                 default:
                     throw new InvalidEnumArgumentException(nameof(searchMode), (int)searchMode, typeof(ClosedOrdersSearchMode));
