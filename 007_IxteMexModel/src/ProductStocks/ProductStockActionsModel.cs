@@ -53,7 +53,7 @@ namespace IxteMex.Model.ProductStocks
     /// once the change callback runs.
     /// </summary>
     public static readonly DependencyProperty ActionProperty
-      = Register(o => o.Action, ProductStockAction.RequestAmountForCook, ActionChanged_UpdateCache);
+      = Register(o => o.Action, ProductStockAction.Cook, ActionChanged_UpdateCache);
 
     public static readonly DependencyProperty WriteoffEnabledProperty
       = WriteoffEnabledPropertyKey.DependencyProperty;
@@ -153,12 +153,12 @@ namespace IxteMex.Model.ProductStocks
         // entered amount has a fraction, so the limit depends on both; for example 2.5 entered for
         // a piece product still takes the fractional limit.
         var maxAmount = BarcodeCode128.GetMaxAmount(ProductStockModel.Product.BaseProduct.UseBalanceForSell || ValueInput.DecimalValue != Math.Round(ValueInput.DecimalValue));
-        // Plain amount requests and write-off edits print no price ticket, so they never show a
+        // Write-offs and write-off edits print no price ticket, so they never show a
         // barcode error; zero is rejected only when editing a cook, before the article and amount
         // checks run.
-        BarcodeErrorString = Action == ProductStockAction.RequestAmount || Action == ProductStockAction.EditAmountForWriteoff
+        BarcodeErrorString = Action == ProductStockAction.Writeoff || Action == ProductStockAction.EditWriteoff
           ? null
-          : Action == ProductStockAction.EditAmountForCook && ValueInput.DecimalValue == 0
+          : Action == ProductStockAction.EditCook && ValueInput.DecimalValue == 0
             ? ProductStocksLocalResources.NoPriceTicketForZeroAmount
             : !ProductStockModel.Product.BaseProduct.IsValidForBarcode
               ? string.Format(CultureInfo.CurrentCulture, ProductStocksLocalResources.InvalidArticleToPrintBarcode, 12)
@@ -201,16 +201,16 @@ namespace IxteMex.Model.ProductStocks
     {
       switch (Action)
       {
-        case ProductStockAction.RequestAmount:
-        case ProductStockAction.RequestAmountForCook:
+        case ProductStockAction.Writeoff:
+        case ProductStockAction.Cook:
           ValueInput.DefaultValue = 0;
           break;
-        case ProductStockAction.EditAmountForCook:
+        case ProductStockAction.EditCook:
           // The cast assumes this action is chosen only while the last edit is a cooking edit,
           // which EditCookEnabled reports; any other last edit throws here.
           ValueInput.DefaultValue = ((ProductStockCookingEditInfo)ProductStock.LastEditInfo).Amount;
           break;
-        case ProductStockAction.EditAmountForWriteoff:
+        case ProductStockAction.EditWriteoff:
           // Same rule as above for write-off edits, guarded by EditWriteoffEnabled.
           ValueInput.DefaultValue = ((ProductStockWriteoffEditInfo)ProductStock.LastEditInfo).TotalAmount;
           break;

@@ -148,13 +148,13 @@ namespace IxteMex.Controllers.ProductStocks
                 case ProductStockAction.Cook:
                     action = Cook;
                     break;
-                case ProductStockAction.EditLastCook:
+                case ProductStockAction.EditCook:
                     action = EditCook;
                     break;
                 case ProductStockAction.Writeoff:
                     action = Writeoff;
                     break;
-                case ProductStockAction.EditLastWriteoff:
+                case ProductStockAction.EditWriteoff:
                     action = EditWriteoff;
                     break;
 
@@ -493,13 +493,13 @@ namespace IxteMex.Controllers.ProductStocks
         {
             switch (model.Action)
             {
-                case ProductStockAction.EditLastCook:
+                case ProductStockAction.EditCook:
                     if (model.WriteoffEnabled)
                         return ProductStockAction.Writeoff;
                     break;
-                case ProductStockAction.EditLastWriteoff:
+                case ProductStockAction.EditWriteoff:
                     if (model.EditCookEnabled)
-                        return ProductStockAction.EditLastCook;
+                        return ProductStockAction.EditCook;
                     if (model.WriteoffEnabled)
                         return ProductStockAction.Writeoff;
                     break;
@@ -520,19 +520,19 @@ namespace IxteMex.Controllers.ProductStocks
                     if (model.WriteoffEnabled)
                         return ProductStockAction.Writeoff;
                     if (model.EditCookEnabled)
-                        return ProductStockAction.EditLastCook;
+                        return ProductStockAction.EditCook;
                     if (model.EditWriteoffEnabled)
-                        return ProductStockAction.EditLastWriteoff;
+                        return ProductStockAction.EditWriteoff;
                     break;
                 case ProductStockAction.Writeoff:
                     if (model.EditCookEnabled)
-                        return ProductStockAction.EditLastCook;
+                        return ProductStockAction.EditCook;
                     if (model.EditWriteoffEnabled)
-                        return ProductStockAction.EditLastWriteoff;
+                        return ProductStockAction.EditWriteoff;
                     break;
-                case ProductStockAction.EditLastCook:
+                case ProductStockAction.EditCook:
                     if (model.EditWriteoffEnabled)
-                        return ProductStockAction.EditLastWriteoff;
+                        return ProductStockAction.EditWriteoff;
                     break;
             }
 
@@ -543,7 +543,7 @@ namespace IxteMex.Controllers.ProductStocks
         {
             // Ticket printing applies only to cooking, so P does nothing while a writeoff action
             // is selected.
-            if (model.Action.In(ProductStockAction.Writeoff, ProductStockAction.EditLastWriteoff))
+            if (model.Action.In(ProductStockAction.Writeoff, ProductStockAction.EditWriteoff))
                 return;
 
             model.ProductStockModel.PrintPriceTicketOnCook = !model.ProductStockModel.PrintPriceTicketOnCook;
