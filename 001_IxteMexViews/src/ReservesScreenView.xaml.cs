@@ -97,13 +97,13 @@ namespace IxteMex.Views
             }
 
             // Within open reserves the time status decides the order.
-            if (rowData1.Status == ReserveStatus.Opened)
+            if (rowData1.Status == ReserveStatus.New)
             {
                 return rowData1.TimeStatus.CompareTo(rowData2.TimeStatus);
             }
-            else if (rowData1.Status == ReserveStatus.Deleted)
+            else if (rowData1.Status == ReserveStatus.Closed)
             {
-                // Deleted reserves have no further sort key and stay equal.
+                // Closed reserves have no further sort key and stay equal.
                 return 0;
             }
             else

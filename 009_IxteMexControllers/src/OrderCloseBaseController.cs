@@ -260,9 +260,9 @@ namespace IxteMex.Controllers
 			private static bool GetReserveCancelCause(IPaymentScreenModel model, ILockedObjectsToken token)
 			{
 				var reserve = Services.FrontEntities.TryGet<IReserveEntity>(model.Order.ReserveId);
-				// A reserve still in RESERVED status, or no reserve at all, needs no cancel
+				// A reserve still in New status, or no reserve at all, needs no cancel
 				// reason.
-				if (reserve == null || reserve.Status == ReserveStatus.RESERVED)
+				if (reserve == null || reserve.Status == ReserveStatus.New)
 					return true;
 
 				using (var reserveLock = reserve.GetLock(token))

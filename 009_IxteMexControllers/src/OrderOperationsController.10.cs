@@ -226,7 +226,7 @@ namespace IxteMex.Controllers
 		public bool EnsureBanquetIsStarted(IOrderModel order, ILockedObjectsToken token)
 		{
 			var reserveEntity = Services.FrontEntities.Get<IReserveEntity>(order.ReserveId);
-			if (reserveEntity.Status != ReserveStatus.Planned)
+			if (reserveEntity.Status != ReserveStatus.New)
 			{
 				return true;
 			}

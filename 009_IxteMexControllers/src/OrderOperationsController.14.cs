@@ -308,12 +308,12 @@ namespace IxteMex.Controllers
 				}
 				OperationsController.ViewManager.MessageBox.ShowOk(OrderScreenLocalResources.KitchenProductSelected, OrderScreenLocalResources.ExitNoPrintRejected, false, null, null, null);
 			}
-			// Banquet orders print only once their reserve has been sent. Other orders skip
+			// Banquet orders print only once their banquet has started (Eating). Other orders skip
 			// printing when exiting to a reserve.
 			if (orderBuilder.IsBanquetOrder())
 			{
 				IReserve reserve = OperationsController.Services.FrontEntities.Get<IReserveEntity>(orderBuilder.ReserveId);
-				if (reserve.Status != ReserveStatus.Sent)
+				if (reserve.Status != ReserveStatus.Eating)
 				{
 					return;
 				}

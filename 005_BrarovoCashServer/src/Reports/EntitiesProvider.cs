@@ -67,7 +67,7 @@ namespace Brarovo.CashServer.Reports {
                 throw new ArgumentNullException(nameof(session));
             // Collected into a HashSet once so the per-order Contains check below costs constant
             // time instead of rescanning all reserves for each order.
-            var reserveIDsFromFuture = new HashSet<Guid>(ServiceFactory.Instance.FrontEntities.GetAll<IReserveEntity>().Where(r => r.Status == ReserveStatus.IsInFuture).Select(r => r.Id));
+            var reserveIDsFromFuture = new HashSet<Guid>(ServiceFactory.Instance.FrontEntities.GetAll<IReserveEntity>().Where(r => r.Status == ReserveStatus.New).Select(r => r.Id));
             // The cast to CafeSession means the session passed in must be that concrete type; any
             // other ICafeSession implementation throws InvalidCastException when the sequence is
             // enumerated.

@@ -527,7 +527,7 @@ namespace Brarovo.CashServer.Services
                 var futureReserves =
                     dax.FrontEntities.GetAll<IReserveEntity>(
                         r =>
-                            !r.IsBanquet && r.Status == ReserveStatus.Sheduled &&
+                            !r.IsBanquet && r.Status == ReserveStatus.New &&
                             closedReserves.All(x => x.Id != r.Id) && ordersToDelete.Any(o => o == r.Id));
 
                 if (futureReserves.Any())

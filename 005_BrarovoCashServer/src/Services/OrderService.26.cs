@@ -182,7 +182,7 @@ namespace Brarovo.CashServer.Services
                     var serverReserveBuilder = serverReserve.CreateBuilder();
                     serverReserveBuilder.OrderId = clonedOrderBuilder.Id;
                     // The reserve now points at the clone and is closed by it, not by the source.
-                    serverReserveBuilder.Status = ReserveStatus.ClosedByOrder;
+                    serverReserveBuilder.Status = ReserveStatus.Closed;
                     serverReserveBuilder.ToReserve().Save(token);
                 }
             }

@@ -168,12 +168,12 @@ namespace Brarovo.CashServer.Services
 			// cancel cause, which marks it as fulfilled rather than cancelled.
 			if (builder.IsBanquet)
 			{
-				if (builder.Status == ReserveStatus.GuestCame)
+				if (builder.Status == ReserveStatus.Eating)
 				{
 					return;
 				}
 
-				builder.Status = ReserveStatus.GuestCame;
+				builder.Status = ReserveStatus.Eating;
 				// Keeps the first arrival time if one was already recorded.
 				builder.GuestComing ??= DateTime.Now;
 			}

@@ -355,7 +355,7 @@ namespace IxteMex.Api.V6
                 // The reserve is saved as deleted before its order is deleted, both under the same
                 // lock. If the order deletion then throws, the reserve stays deleted.
                 var builder = reserve.CreateBuilder();
-                builder.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Deleted;
+                builder.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Closed;
                 builder.CancelCause = reason.ConvertCancelCause();
 
                 EditSessionWriter.UpdateReserveModificationInfo(builder, user);

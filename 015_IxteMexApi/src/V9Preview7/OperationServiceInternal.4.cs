@@ -134,7 +134,7 @@ namespace IxteMex.Api.V9Preview7 {
 					CheckOrderCanBeDeleted(order, user);
 
 				var builder = reserve.CreateBuilder();
-				builder.Status = ReserveStatus.Deleted;
+				builder.Status = ReserveStatus.Closed;
 				builder.CancelCause = reason.ConvertCancelCause();
 				EditSessionWriter.UpdateReserveModificationInfo(builder, user);
 				// The reserve is saved before the order is deleted, and both use this one reserve
