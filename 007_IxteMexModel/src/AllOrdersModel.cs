@@ -415,8 +415,8 @@ namespace IxteMex.Model {
       using(Tracker.WithoutTrackingOf(this)) {
         // New and bill orders go to the opened list and closed orders to the closed list; other
         // statuses appear in neither.
-        UpdateOpenedOrders(openBaseOrders.Where(o => o.Status.In(OrderStatus.New, OrderStatus.Bill)).ToList());
-        UpdateClosedOrders(openBaseOrders.Where(o => o.Status == OrderStatus.Closed).ToList());
+        UpdateOpenedOrders(openBaseOrders.Where(o => o.Status.In(OrderStatus.NEW, OrderStatus.BILL)).ToList());
+        UpdateClosedOrders(openBaseOrders.Where(o => o.Status == OrderStatus.CLOSED).ToList());
         UpdateDocuments(Services.FrontEntities.GetAll<IDocumentEntity>());
       }
     }

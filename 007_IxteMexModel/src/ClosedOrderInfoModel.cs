@@ -272,7 +272,7 @@ namespace IxteMex.Model
 			{
 				throw new ArgumentNullException(nameof(orderPrices));
 			}
-			if (order.Status == OrderStatus.New)
+			if (order.Status == OrderStatus.NEW)
 			{
 				throw new InvalidOperationException("Invalid order status for getting discount items: " + order.Status);
 			}
@@ -923,7 +923,7 @@ namespace IxteMex.Model
 					// A new order has no fixed discounts yet, so discounts are worked out live
 					// from calculated prices. Any other status uses the fixed ones.
 					this.fixedAppliedDiscounts = 
-						order.Status != OrderStatus.New
+						order.Status != OrderStatus.NEW
 							? order.Discounts.FixedAppliedDiscounts
 							: Services.Discounts.ApplyDiscounts(
 								order,

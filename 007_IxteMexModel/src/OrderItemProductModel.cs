@@ -953,7 +953,7 @@ namespace IxteMex.Model
             if (serviceOrderItemBuilder == null || serviceOrderItemBuilder.Status == ServiceOrderItemState.Active) {
                 if (ProductOrderItem.ServeTime != null)
                 {
-                    State = baseOrderStatus == OrderStatus.Closed
+                    State = baseOrderStatus == OrderStatus.CLOSED
                         ? OrderProductState.Archived
                         : OrderProductState.Served;
                 }
@@ -988,7 +988,7 @@ namespace IxteMex.Model
                     State = OrderProductState.Archived;
                     break;
                 case ServiceOrderItemState.Printed:
-                    State = baseOrderStatus == OrderStatus.Closed
+                    State = baseOrderStatus == OrderStatus.CLOSED
                         ? OrderProductState.Archived
                         : OrderProductState.Served;
                     break;
@@ -1000,7 +1000,7 @@ namespace IxteMex.Model
                 }
             }
 
-            if (baseOrderStatus == OrderStatus.Closed)
+            if (baseOrderStatus == OrderStatus.CLOSED)
             {
                 if (State == OrderProductState.Cooked || State == OrderProductState.Cooking)
                 {

@@ -266,7 +266,7 @@ namespace IxteMex.Model
                 ? OrderProductState.NotStarted
                 : OrderProductState.Finished;
 
-            if (baseOrderStatus == OrderStatus.Removed && State != OrderProductState.NotStarted)
+            if (baseOrderStatus == OrderStatus.DELETED && State != OrderProductState.NotStarted)
             {
                 State = OrderProductState.Removed;
             }

@@ -82,7 +82,7 @@ namespace IxteMex.Model
 
 		private bool CalculateIsEditable()
 		{
-			if (Builder.Status == OrderStatus.Closed || Builder.IsPaymentSystemServiceOrder())
+			if (Builder.Status == OrderStatus.CLOSED || Builder.IsPaymentSystemServiceOrder())
 				return false;
 
 			var prepayItems = Builder.GetPrepayItems();

@@ -288,7 +288,7 @@ namespace IxteMex.Model {
 		/// guest. A deleted order may have zero guests.
 		/// </summary>
 		private void CheckConsistency() {
-			if (Builder.Status != OrderStatus.Deleted && Guests.Count == 0) {
+			if (Builder.Status != OrderStatus.DELETED && Guests.Count == 0) {
 				throw new InvalidOperationException("Cannot save order while it is in inconsistent state: non-deleted order must have at least one guest.");
 			}
 		}

@@ -693,7 +693,7 @@ namespace IxteMex.Controllers
 				// After the change, exactly one non-deleted delivery order is expected for the
 				// delivery. SingleOrDefault throws if there are more.
 				var newDeliveryOrder = Controller.Services.FrontEntities.GetAll<IDeliveryOrderEntity>()
-					.Where(d => d.Delivery.Id == deliveryId && d.Status != OrderStatus.Deleted).SingleOrDefault();
+					.Where(d => d.Delivery.Id == deliveryId && d.Status != OrderStatus.DELETED).SingleOrDefault();
 				if (newDeliveryOrder == null)
 					throw new ArgumentNullException("newDeliveryOrder");
 				Controller.ViewManager.NavigateToDeliveryEdit(newDeliveryOrder, newDeliveryOrder.Delivery.GetCustomer(), false, LockedObjectsToken, deliveryEditMode: DeliveryEditMode.Normal);

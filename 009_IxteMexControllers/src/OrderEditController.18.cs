@@ -77,7 +77,7 @@ internal partial class OrderEditController : ControllerWithLocks, IOrderEditCont
                                                                                                             token,
                                                                                                             CopyProductAdditionalActions,
                                                                                                             true,
-                                                                                                            OrderStatus.New,
+                                                                                                            OrderStatus.NEW,
                                                                                                             selectedGuest.Id);
                                                                       break;
                                                                   case IOrderItemCompoundModel compoundModel:
@@ -90,7 +90,7 @@ internal partial class OrderEditController : ControllerWithLocks, IOrderEditCont
                                                                                                             token,
                                                                                                             CopyCompoundAdditionalActions,
                                                                                                             true,
-                                                                                                            OrderStatus.New,
+                                                                                                            OrderStatus.NEW,
                                                                                                             selectedGuest.Id);
                                                                       break;
                                                                   case IOrderItemComboModel comboOrderItem:

@@ -114,7 +114,7 @@ namespace IxteMex.Controllers
                     // A bill counts if the order is at bill status now, or if a bill was cancelled
                     // without confirmation and some item, including included children, still
                     // carries that flag.
-                    if (order.Status == OrderStatus.Bill
+                    if (order.Status == OrderStatus.BILL
                         || order.BillCancelledWithoutConfirmation && order.Items.WithIncludedChildren().Any(e => e.BillCancelledWithoutConfirmation()))
                     {
                         permissions.Add(Permission.CAN_CANCEL_BILL);

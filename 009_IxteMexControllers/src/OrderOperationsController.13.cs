@@ -29,9 +29,9 @@ namespace IxteMex.Controllers {
             if (order == null) throw new ArgumentNullException(nameof(order));
 
             // Проверяем статус заказа. Нам нужен такой, чтобы с заказом ничего нельзя было сделать, но печатать чеки на него можно было
-            if (order.Status != OrderStatus.Closed) {
+            if (order.Status != OrderStatus.CLOSED) {
                 throw new InvalidOperationException(string.Format("Order #{0} ({1}) status must be {2}. Current status is {3}.",
-                    order.Number, order.Id, OrderStatus.Closed, order.Status));
+                    order.Number, order.Id, OrderStatus.CLOSED, order.Status));
             }
             // Empty fast-cheque orders skip the client-card edit permission check.
             if (!Services.Orders.IsEmptyFastChequeOrder(order) && !CheckClientCardBoundOrderEditPermissions(order, true)) {
@@ -152,7 +152,7 @@ namespace IxteMex.Controllers {
             // are neither deleted nor cancelled.
             var hasNotCanceledSplitDeliveryOrders = Services.Deliveries.GetSplitDeliveryOrders(deliveryOrder)
                 .Where(order => order.Delivery.Id != deliveryOrder.Delivery.Id)
-                .Where(order => order.Status != OrderStatus.Deleted && order.Delivery.Status != DeliveryStatus.Cancelled)
+                .Where(order => order.Status != OrderStatus.DELETED && order.Delivery.Status != DeliveryStatus.Cancelled)
                 .ToList().Count > 0;
 
             if (hasNotCanceledSplitDeliveryOrders) {

@@ -105,7 +105,7 @@ namespace IxteMex.Controllers
 					return false;
 				}
 			}
-			if (orderBuilder.Status == OrderStatus.Bill)
+			if (orderBuilder.Status == OrderStatus.BILL)
 			{
 				// The bill is printed on the cash register before it is cancelled; the async print
 				// is not awaited.

@@ -405,9 +405,9 @@ namespace IxteMex.Controllers
 				throw new ArgumentNullException(nameof(order));
 			}
 			// Only closed orders are accepted. Any other status throws.
-			if (order.Status != OrderStatus.Closed)
+			if (order.Status != OrderStatus.CLOSED)
 			{
-				throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) status must be {OrderStatus.Closed}. Current status is {order.Status}.");
+				throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) status must be {OrderStatus.CLOSED}. Current status is {order.Status}.");
 			}
 
 			// When collecting receipt details is requested, this always reports that there are

@@ -50,7 +50,7 @@ namespace IxteMex.Controllers
 				externalCashDrawer = null;
 				// Discount recalculation from the card service applies only while the order is
 				// still New; for any later status the cached discounts are left untouched.
-				if (model.OrderBuilder.Status == OrderStatus.New)
+				if (model.OrderBuilder.Status == OrderStatus.NEW)
 				{
 					try
 					{
@@ -333,7 +333,7 @@ namespace IxteMex.Controllers
 				{
 					// Status is read again from the order, since earlier steps can have changed
 					// it; billing runs only for a still-New order.
-					if (model.Order.Status == OrderStatus.New)
+					if (model.Order.Status == OrderStatus.NEW)
 					{
 						// Negative stock errors are allowed unless printing happens after payment.
 						bool allowNegativeErr = printOption != AutoServicePrintTimeOption.AFTER_PAY;

@@ -89,7 +89,7 @@ namespace IxteMex.Controllers
                 }
                 // The bill is printed only for orders still in the New status, and before the
                 // fiscal cheque is started.
-                if (needPrintBillWithFiscalChequeBeforePayment && Model.Order.Status == OrderStatus.New)
+                if (needPrintBillWithFiscalChequeBeforePayment && Model.Order.Status == OrderStatus.NEW)
                     PrintManager.PrintBill(Model.Order, currentUser, false, true);
                 ProcessPrintFiscalChequeBeforePayment(lockingEntities, token, profiler, changeProccessBarMessageSubject.OnNext);
                 return true;

@@ -43,7 +43,7 @@ namespace IxteMex.Controllers
       
       // A deleted order cannot be paid again, so it leaves the open list and the cashier is moved
       // on before the message is shown.
-      if (baseOrder.Status == OrderStatus.Deleted)
+      if (baseOrder.Status == OrderStatus.DELETED)
       {
         ModelFactory.AllOrders.RemoveOpenedOrder(baseOrder.Id);
         NavigateToAfterPaymentPage(this.model, CanNavigateFrom(currentUser), token);

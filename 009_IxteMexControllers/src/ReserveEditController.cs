@@ -926,11 +926,11 @@ namespace IxteMex.Controllers
 
                 switch (order.Status)
                 {
-                    case OrderStatus.Bill:
+                    case OrderStatus.BILL:
                         Controller.MessageBox.ShowWarning(string.Format(BrdLocalResources.ReserveRecoveryIsNotAvailableForBilledOrder, order.Number));
                         return;
-                    case OrderStatus.Deleted:
-                    case OrderStatus.Closed:
+                    case OrderStatus.DELETED:
+                    case OrderStatus.CLOSED:
                         Controller.MessageBox.ShowWarning(string.Format(BrdLocalResources.ReserveRecoveryIsNotAvailable, order.Number));
                         return;
                     default:

@@ -263,7 +263,7 @@ namespace Brarovo.CashServer.Services
                 // ones.
                 return deliveryOrders
                     .Where(o =>
-                        o.Status != OrderStatus.CompletelyDeleted &&
+                        o.Status != OrderStatus.DELETED &&
                         o.Delivery.Status.In(DeliveryStatus.WaitingConfirmation, DeliveryStatus.WaitingCooking, DeliveryStatus.ReadyForDelivery) &&
                         o.Delivery.ExternalCourierServiceData?.Service.Id != commonCourier.ExternalCourier?.Service.Id &&
                         o.Delivery.ExternalCourierServiceData?.Courier?.Name != commonCourier.ExternalCourier?.Courier?.Name)
@@ -276,7 +276,7 @@ namespace Brarovo.CashServer.Services
             {
                 return deliveryOrders
                     .Where(o =>
-                        o.Status != OrderStatus.CompletelyDeleted &&
+                        o.Status != OrderStatus.DELETED &&
                         o.Delivery.Status.In(DeliveryStatus.WaitingConfirmation, DeliveryStatus.WaitingCooking, DeliveryStatus.ReadyForDelivery) &&
                         o.Delivery.Courier != commonCourier.User)
                     .Select(o => o.Id == order.Id ? order : o.CreateBuilder())

@@ -96,7 +96,7 @@ namespace Brarovo.CashServer.Services {
             // A new order is billed through the private overload with prices, discounts and taxes
             // resolved first; any other status only reprints the bill and bumps the repeat
             // counter, leaving the fixed values untouched.
-            if (orderBuilder.Status == OrderStatus.New) {
+            if (orderBuilder.Status == OrderStatus.NEW) {
                 // Prices are resolved on the caller's thread so the background job and the private
                 // overload both see the same price set.
                 orderPrices = orderPrices ?? Services.PriceList.CalculateOrGetFixedPriceInfos(orderBuilder);
@@ -194,7 +194,7 @@ namespace Brarovo.CashServer.Services {
             }
             // Only a new order is prechequed here; for any other status this method does nothing
             // and raises no error.
-            if (orderBuilder.Status == OrderStatus.New) {
+            if (orderBuilder.Status == OrderStatus.NEW) {
                 // Запускаем работу в фоновом потоке
                 backgroundRunner.Run((changeMessage, isBackground) => {
                                      var orderEntity = orderBuilder.ToBaseOrder();
@@ -244,7 +244,7 @@ namespace Brarovo.CashServer.Services {
             }
             // This overload runs only for New orders; reprints go through the public method
             // instead.
-            if (orderBuilder.Status != OrderStatus.New) {
+            if (orderBuilder.Status != OrderStatus.NEW) {
                 throw new InvalidOperationException($"Cannot bill order #{orderBuilder.Number} ({orderBuilder.Id}) in status {orderBuilder.Status}.");
             }
 
@@ -375,7 +375,7 @@ namespace Brarovo.CashServer.Services {
             if (token == null) {
                 throw new ArgumentNullException(nameof(token));
             }
-            if (orderBuilder.Status != OrderStatus.Bill) {
+            if (orderBuilder.Status != OrderStatus.BILL) {
                 throw new InvalidOperationException($"Cannot cancel bill order #{orderBuilder.Number} ({orderBuilder.Id}) in status {orderBuilder.Status}.");
             }
             // A closed order with any recorded payment cannot be un-billed; with no close info,

@@ -209,7 +209,7 @@ namespace Brarovo.CashServer.Services
             orderBuilder.Payments.Add(paymentItem);
             // A discount-type payment changes the amount that round discounts work from, so they
             // are fixed again, but only while the order is open.
-            if (orderBuilder.Status == OrderStatus.Open && paymentItem.Type.IsDiscount())
+            if (orderBuilder.Status == OrderStatus.NEW && paymentItem.Type.IsDiscount())
             {
                 orderBuilder.Discounts.RefixRoundDiscounts(orderBuilder);
             }
@@ -231,7 +231,7 @@ namespace Brarovo.CashServer.Services
 
             orderBuilder.Payments.Remove(paymentItem);
 
-            if (orderBuilder.Status == OrderStatus.Open && paymentItem.Type.IsDiscount())
+            if (orderBuilder.Status == OrderStatus.NEW && paymentItem.Type.IsDiscount())
                 orderBuilder.Discounts.RefixRoundDiscounts(orderBuilder);
         }
         #endregion
@@ -269,7 +269,7 @@ namespace Brarovo.CashServer.Services
             }
 
             orderBuilder.Payments.Add(paymentItem);
-            if (orderBuilder.Status == OrderStatus.Open && paymentItem.Type.IsDiscount())
+            if (orderBuilder.Status == OrderStatus.NEW && paymentItem.Type.IsDiscount())
             {
                 orderBuilder.Discounts.RefixRoundDiscounts(orderBuilder);
             }
@@ -345,7 +345,7 @@ namespace Brarovo.CashServer.Services
 
             orderBuilder.Payments.Remove(paymentItem);
 
-            if (orderBuilder.Status == OrderStatus.Open && paymentItem.Type.IsDiscount())
+            if (orderBuilder.Status == OrderStatus.NEW && paymentItem.Type.IsDiscount())
                 orderBuilder.Discounts.RefixRoundDiscounts(orderBuilder);
 
             Services.FrontEvents.FireDeletedExternalPayment(orderBuilder, paymentItem, responsible);
@@ -369,7 +369,7 @@ namespace Brarovo.CashServer.Services
             // deletion event.
             orderBuilder.Payments.Remove(paymentItem);
 
-            if (orderBuilder.Status == OrderStatus.Open && paymentItem.Type.IsDiscount())
+            if (orderBuilder.Status == OrderStatus.NEW && paymentItem.Type.IsDiscount())
                 orderBuilder.Discounts.RefixRoundDiscounts(orderBuilder);
         }
 

@@ -256,7 +256,7 @@ namespace Brarovo.CashServer.Services {
 			orderBuilder.IsShutdownOnClosing = false;
 			orderBuilder.BillInProgress = false;
 			orderBuilder.ReserveId = Guid.Empty;
-			orderBuilder.Status = OrderStatus.STORNED;
+			orderBuilder.Status = OrderStatus.DELETED;
 			if (save) {
 				orderBuilder.ToBaseOrder().Save(token);
 			}

@@ -532,7 +532,7 @@ namespace Brarovo.CashServer.Services {
         private void RollbackUnstornedOrder(IBaseOrderBuilder orderBuilder, IBaseOrder copyOfStorned, ILockedObjectsToken token) {
             Log.Warn("Rolled back wrong order status for order " + orderBuilder.ToLogString() + ", OrderStatus = " + orderBuilder.Status + ".");
             if (copyOfStorned != null) {
-                orderBuilder.Status = OrderStatus.STORNED;
+                orderBuilder.Status = OrderStatus.DELETED;
                 orderBuilder.ToBaseOrder().Save(token);
                 Log.Warn("Order " + orderBuilder.ToLogString() + " was deleted, copy of storned order was created. New order Id = " + copyOfStorned.Id + ".");
             } else {

@@ -274,7 +274,7 @@ namespace Brarovo.CashServer.Services {
                                                 ? orderBuilder.AsSequence().ToArray<IBaseOrder>()
                                                 : ServiceBase.Services.FrontEntities
                                                         .GetAll<IBaseOrderEntity>()
-                                                        .Where(o => o.Status != OrderStatus.PAID &&
+                                                        .Where(o => o.Status != OrderStatus.CLOSED &&
                                                                 (o.GroupOrderInfo ?? new OrderIdAndNum(o.Id, o.Number)) == (orderBuilder.GroupOrderInfo ?? new OrderIdAndNum(orderBuilder.Id, orderBuilder.Number)))
                                                         .ToArray<IBaseOrder>();
                 // The guest count passed to the event is the number of orders in the group, not
@@ -395,7 +395,7 @@ namespace Brarovo.CashServer.Services {
                     }
 
                 // CashRegisterIdPaymentFailed = 00000000-0000-0000-0000-000000000000 is a correct status for the paid order.
-                if (order.Status == OrderStatus.PAID || order.Status.IsOpenStatus()) {
+                if (order.Status == OrderStatus.CLOSED || order.Status.IsOpenStatus()) {
                     if (order.CashRegisterIdPaymentFailed != Guid.Empty) {
                         Log.Warn($"Wrong validated order {order.ToLogString()}, OrderStatus = {order.Status}, " +
                                  $"CashRegisterIdPaymentFailed = {order.CashRegisterIdPaymentFailed}, IsShutdownOnClosing = {order.IsShutdownOnClosing}.");

@@ -1100,7 +1100,7 @@ namespace IxteMex.Model.Deliveries
                     break;
                 case DeliveryStatus.Closed:
                 case DeliveryStatus.Canceled:
-                    if (order.Status == OrderStatus.Deleted)
+                    if (order.Status == OrderStatus.DELETED)
                     {
                         UpdateOrder(null, (ILockedOrderInfoModel)null);
                         break;
@@ -1158,7 +1158,7 @@ namespace IxteMex.Model.Deliveries
             {
                 return Services.Config.DeliveryPaymentTimeOption == DeliveryPaymentTimeOption.AT_DELIVERY_SEND;
             }
-            return orderStatus == OrderStatus.Closed;
+            return orderStatus == OrderStatus.CLOSED;
         }
 
         private void IsSelfServicePropertyChanged()

@@ -67,7 +67,7 @@ namespace IxteMex.Model.Deliveries
 				case DeliveryStatus.CANCELLED:
 					{
 						// A cancelled order gets no locked info, so only the lazy builder stays.
-						if (order.Status != OrderStatus.CANCELLED)
+						if (order.Status != OrderStatus.DELETED)
 						{
 							UpdateOrder(null, new LockedOrderInfoModel(order, ModelFactory.AllOrders.NeedDisplayGuests(order)), order);
 						}

@@ -280,7 +280,7 @@ namespace IxteMex.Model.Orders
                 // once. When none is started, the displayed time is null.
                 var timePayStartedItem = baseOrder.Items.OfType<ITimePayServiceOrderItem>().SingleOrDefault(i => i.IsStarted());
                 StartedTimePayServiceTimeToShow = CalculateTimeToShow(timePayStartedItem);
-                IsBill = baseOrder.Status == OrderStatus.Closed;
+                IsBill = baseOrder.Status == OrderStatus.CLOSED;
                 // Requires the order to have at least one table. Section is taken from this first
                 // table, and RecalcAlerts reads its alert thresholds from that section.
                 FirstTable = tables[0];

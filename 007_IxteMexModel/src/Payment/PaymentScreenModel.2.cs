@@ -354,8 +354,8 @@ namespace IxteMex.Model.Payment
 					AppliedDiscounts,
 					OrderTaxes);
 			IsChequeSendVisible = orderCashRegister.IsChequeSendingSupported() && !IsFiscalizedBeforePayment;
-			CanPrintCheque = OrderBuilder.Status.NotIn(OrderStatus.Closed, OrderStatus.Deleted);
-			CanRepeatCheque = OrderBuilder.Status.In(OrderStatus.Closed, OrderStatus.Deleted);
+			CanPrintCheque = OrderBuilder.Status.NotIn(OrderStatus.CLOSED, OrderStatus.DELETED);
+			CanRepeatCheque = OrderBuilder.Status.In(OrderStatus.CLOSED, OrderStatus.DELETED);
 
 			CanGoToOrderEdit = ModelFactory.GroupSettings.Routine == CashServerRoutine.FoodCourt &&
 				(!IsFastFoodOrder || OrderBuilder.IsFiscalizedBeforePayment()) &&
@@ -382,7 +382,7 @@ namespace IxteMex.Model.Payment
 							&& (IsDeliveryOrder ||
 							   (!IsFastFoodOrder && PaymentItems.Any(i => i.Kind == PaymentKind.System && !i.Item.GuestId.HasValue)));
 			IsPaymentSplitEnabled = IsPaymentSplitModesEnabled();
-			IsBill = OrderBuilder.Status == OrderStatus.New;
+			IsBill = OrderBuilder.Status == OrderStatus.NEW;
 			cashRegisters.Set(GetAdditionalInfo());
 		}
 
@@ -402,7 +402,7 @@ namespace IxteMex.Model.Payment
 		private void UpdateRoundDiscounts()
 		{
 			// Round discounts are re-fixed only while the order is still new.
-			if (OrderBuilder.Status == OrderStatus.New)
+			if (OrderBuilder.Status == OrderStatus.NEW)
 			{
 				OrderBuilder.Discounts.RefixRoundDiscounts(OrderBuilder);
 			}

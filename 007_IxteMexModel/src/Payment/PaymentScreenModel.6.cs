@@ -186,7 +186,7 @@ namespace IxteMex.Model.Payment {
 
 			// The checks run in order, and the first match decides. Prepays bound to guests block
 			// editing only when no split is open.
-			if (model.OrderBuilder.Status == OrderStatus.Closed || model.OrderBuilder.IsPaymentSystemServiceOrder())
+			if (model.OrderBuilder.Status == OrderStatus.CLOSED || model.OrderBuilder.IsPaymentSystemServiceOrder())
 				return false; // закрыта служебным платежом - скидка не меняется
 			//Если есть предоплата только для мобильной версии (т.е. если кол-во предоплат больше 0 и нет выбранного гостя)
 			if (model.OrderBuilder.GetPrepayItems().Any(i => i.GuestId.HasValue))

@@ -34,7 +34,7 @@ namespace IxteMex.Views.Cheques.Razor
                 // or cooking times are unset; while the order is still open it shows as
                 // ServedPaid.
                 if (orderItem.ServeTime != null)
-                    return order.Status != OrderStatus.Closed ? ProductItemState.ServedPaid : ProductItemState.Served;
+                    return order.Status != OrderStatus.CLOSED ? ProductItemState.ServedPaid : ProductItemState.Served;
 
                 // An item never printed is None regardless of the later timestamps.
                 if (orderItem.PrintTime == null)
@@ -44,7 +44,7 @@ namespace IxteMex.Views.Cheques.Razor
 
                 // Once the order is closed, a printed item that has started cooking counts as
                 // served even without a finish or serve time.
-                if (order.Status == OrderStatus.Closed)
+                if (order.Status == OrderStatus.CLOSED)
                     return ProductItemState.Served;
 
                 // Started but not finished means still cooking; a finish time without a serve time
@@ -66,7 +66,7 @@ namespace IxteMex.Views.Cheques.Razor
 
                 // Same open/closed rule as for a served item without a service status.
                 case ServiceOrderItemState.CompletedOrPaid:
-                    return order.Status != OrderStatus.Closed ? ProductItemState.ServedPaid : ProductItemState.Served;
+                    return order.Status != OrderStatus.CLOSED ? ProductItemState.ServedPaid : ProductItemState.Served;
 
                 default:
                     throw new ArgumentException(string.Format("Invalid service order item status: '{0}'", orderItemServiceInfo.Status));

@@ -228,7 +228,7 @@ namespace IxteMex.Views.Cheques.Xslt
             _changeSum = order.GetPaymentItems().Sum(x => x.Sum) + order.GetPrepaySum() - ResultSum;
 
             List<IPaymentItem> notPrepayItems;
-            if (order.Status == OrderStatus.Closed)
+            if (order.Status == OrderStatus.CLOSED)
             {
                 // On a closed order, payments processed as discounts are moved into the discount
                 // list and taken off the result sum, so they print as discounts and not as

@@ -77,7 +77,7 @@ namespace IxteMex.Views.Cheques.Xslt
 
                 // An order that is not closed prints every payment and prepayment as a payment and
                 // takes no payment discounts into account.
-                if (order.Status != OrderStatus.Closed)
+                if (order.Status != OrderStatus.CLOSED)
                 {
                     prepays = order.GetPrepayItems()
                         .Select(x => new PaymentInfo(x))

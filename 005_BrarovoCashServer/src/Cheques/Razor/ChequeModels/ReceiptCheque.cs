@@ -44,7 +44,7 @@ sealed class ReceiptCheque: CashChequeBase, IReceiptCheque, ITemplateRootModel
             this.Order = context.ConvertOrGetConverted(order);
             // Payments treated as discounts are listed only for closed orders; any other status
             // yields an empty array, never null.
-            this.DiscountItemsForPaymentsAsDiscount = order.Status == OrderStatus.Closed ?
+            this.DiscountItemsForPaymentsAsDiscount = order.Status == OrderStatus.CLOSED ?
                                                           CreateDiscountItemsForPaymentsAsDiscount(order, orderPrices, orderTaxes, context) :
                                                           Array.Empty<IDiscountItem>();
             // Parent order and kitchen order are optional and stay null when absent; they are only

@@ -190,7 +190,7 @@ namespace Brarovo.CashServer.Cheques.Razor.DataModels
             // Fiscal numbers are exposed only when present and the order is neither deleted nor
             // storned. Otherwise the property stays null rather than empty.
             var fiscalChequeNumbers = order.FiscalChequeNumbers;
-            if (fiscalChequeNumbers != null && fiscalChequeNumbers.Count > 0 && order.Status != OrderStatus.Deleted && order.Status != OrderStatus.Storned)
+            if (fiscalChequeNumbers != null && fiscalChequeNumbers.Count > 0 && order.Status != OrderStatus.DELETED && order.Status != OrderStatus.STORNING)
                 FiscalChequeNumbers = order.FiscalChequeNumbers.Select(x => x.ToString()).ToList();
         }
 
