@@ -101,7 +101,7 @@ namespace IxteMex.Controllers
                     {
                         qp.Sum = sumToPay;
                         if (!Controller.Services.Payment.CheckPaymentsAndProductCategoriesCompatibility(
-                            builder.Payments.Where(p => p.Status != PaymentItemStatus.DELETED)
+                            builder.Payments.Where(p => p.Status != PaymentItemStatus.Removed)
                                 .Append(qp).ToList(),
                             builder.Items, appliedDiscounts, change, builder,
                             orderPrices, orderTaxes))

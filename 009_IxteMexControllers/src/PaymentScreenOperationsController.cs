@@ -199,7 +199,7 @@ namespace IxteMex.Controllers
         {
             var order = model.OrderBuilder;
 
-            var isActive = item.Status.In(PaymentItemStatus.New, PaymentItemStatus.Processed, PaymentItemStatus.Confirmed);
+            var isActive = item.Status.In(PaymentItemStatus.New, PaymentItemStatus.Processed, PaymentItemStatus.ProcessedExternally);
 
             // The linked discount is removed only when this is the last payment of its type in the
             // order; for example, with two card payments of one type, removing one keeps the

@@ -1004,7 +1004,7 @@ namespace Brarovo.CashServer.Services
         public string ListOfOrdersWithWrongPaymentStatusBeforeSessionClose(ICafeSession session = null)
         {
             string[] orderNumbers = dax.FrontEntities.GetAll<IBaseOrderEntity>(e => e.Status == OrderStatus.CLOSED
-                                                               && e.Payments.Any(p => p.Status != Brarovo.Data.PaymentItemStatus.Confirmed)
+                                                               && e.Payments.Any(p => p.Status != Brarovo.Data.PaymentItemStatus.Processed)
                                                                && (session == null || e.SessionId == session.Id))
                 .Select(o => o.Number.ToString())
                 .ToArray();

@@ -314,7 +314,7 @@ namespace IxteMex.Model.Orders
                 // removal failed on storno, and its type prints a cheque and its sum is above
                 // zero. Any other item contributes false.
                 HasProcessedFiscalPayments = prepayItems.Concat(baseOrder.GetPaymentItems())
-                        .Any(p => p.Status == PaymentItemStatus.Deleted || p.FailedToRemovePrepayOnStorno
+                        .Any(p => p.Status == PaymentItemStatus.Removed || p.FailedToRemovePrepayOnStorno
                             ? p.Type.PrintCheque && p.Sum > 0
                             : false);
 

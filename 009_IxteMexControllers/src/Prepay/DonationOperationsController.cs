@@ -201,7 +201,7 @@ namespace IxteMex.Controllers.Prepay
             Action<string> changeProgressBarMessage,
             ILockedObjectsToken token)
         {
-            if (item.Status.In(PaymentItemStatus.Cancelled, PaymentItemStatus.Deleted))
+            if (item.Status.In(PaymentItemStatus.RemovedWithoutPrinting, PaymentItemStatus.Removed))
             {
                 Log.InfoFormat($"Payment item {item} status is {item.Status}. No need to unprocess.");
             }

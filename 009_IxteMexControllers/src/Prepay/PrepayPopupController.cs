@@ -126,7 +126,7 @@ namespace IxteMex.Controllers.Prepay
             }
 
             // удаление не предпоплаты делаем через БД и обновления сущностей на клиенте иначе физически состояние рассинхроном
-            if (orderPaymentItem.Status == PaymentItemStatus.NOT_PROCESSED) {
+            if (orderPaymentItem.Status == PaymentItemStatus.New) {
                 // A not-processed item must be exactly one of preliminary or external. Both or
                 // neither is treated as an invalid state.
                 if (orderPaymentItem.IsPreliminary == orderPaymentItem.IsExternal)
@@ -195,7 +195,7 @@ namespace IxteMex.Controllers.Prepay
                 throw new InvalidOperationException($"Cannot find payment item, id {paymentItemModel.Id}.");
             if (paymentItem.Prepay)
                 throw new InvalidOperationException("Cannot process prepay.");
-            if (paymentItem.Status != PaymentItemStatus.NOT_PROCESSED)
+            if (paymentItem.Status != PaymentItemStatus.New)
                 throw new InvalidOperationException($"Cannot process payment item in status {paymentItem.Status}.");
             if (paymentItem.Type.PaymentProcessingType == PaymentProcessingType.EXTERNAL)
                 throw new InvalidOperationException($"Cannot process payment item of type '{paymentItem.Type.Name}' with processing type EXTERNAL.");
