@@ -474,7 +474,7 @@ namespace IxteMex.Controllers
             // Changing the courier of an already sent delivery means printing the bill again, so
             // it is guarded by the reprint permission. Callers that have already checked pass
             // false.
-            var isSend = delivery.Status == DeliveryStatus.SENT;
+            var isSend = delivery.Status == DeliveryStatus.OnWay;
             if (isSend && isCheckPermission && MessageBox.ShowCheckPermission(
                     Permission.CAN_PRINT_BILL_AGAIN, true, false, null) == null)
             {
@@ -552,7 +552,7 @@ namespace IxteMex.Controllers
 
             // Kitchen items are sent to print only while the delivery is still NEW. Items that are
             // already printed are skipped.
-            if (orderBuilder.Delivery.Status == DeliveryStatus.NEW)
+            if (orderBuilder.Delivery.Status == DeliveryStatus.New)
             {
                 var notPrintedItems = Services.Orders.GetNotPrintedItems(orderBuilder).ToList();
                 if (notPrintedItems.Any())
@@ -684,7 +684,7 @@ namespace IxteMex.Controllers
 
             // Only a WAITING delivery is sent after payment. Any other status is treated as ready
             // to close.
-            if (delivery.Status == DeliveryStatus.WAITING)
+            if (delivery.Status == DeliveryStatus.Waiting)
             {
                 return SendDeliveryAfterOrderClose(delivery, externalCashDrawer, isLastOrderPaid, token);
             }
@@ -806,7 +806,7 @@ namespace IxteMex.Controllers
             // loop.
             foreach (var splitDeliveryOrder in Services.Deliveries.GetSplitDeliveryOrders(delivery.Builder.ToBaseOrder())
                 .Where(order => order.Id != delivery.Builder.Id)
-                .Where(o => o.Status != OrderStatus.CLOSED && o.Delivery.Status == DeliveryStatus.WAITING)
+                .Where(o => o.Status != OrderStatus.CLOSED && o.Delivery.Status == DeliveryStatus.Waiting)
                 .ToArray())
             {
                 using (var deliveryModel = ModelFactory.CreateDelivery(splitDeliveryOrder, splitDeliveryOrder.Delivery.GetCustomer()))
@@ -1027,7 +1027,7 @@ namespace IxteMex.Controllers
             // ignored.
             return Services.FrontEntities.GetAll<IDeliveryOrderEntity>(o =>
                 o.Id != order.Id && !o.Delivery.IsCourierSelectedManually && order.Delivery.Courier.Equals(o.Delivery.Courier)
-                && o.Delivery.Status.In(DeliveryStatus.NEW, DeliveryStatus.WAITING));
+                && o.Delivery.Status.In(DeliveryStatus.New, DeliveryStatus.Waiting));
         }
 
         /// <summary>
@@ -1203,7 +1203,7 @@ namespace IxteMex.Controllers
 
             // Unconfirming is allowed only while both the delivery is NEW and the order is not
             // processed.
-            if (delivery.Status != DeliveryStatus.NEW || delivery.Builder.Status != OrderStatus.NOT_PROCESSED)
+            if (delivery.Status != DeliveryStatus.New || delivery.Builder.Status != OrderStatus.NOT_PROCESSED)
             {
                 MessageBox.ShowOk(
                     BrdLocalResources.DeliveryOrderIsNotNew, BrdLocalResources.DeliveryMessagesCaption);
@@ -1301,7 +1301,7 @@ namespace IxteMex.Controllers
             }
 
             // If delivery is already delivered, it just need to be closed.
-            if (delivery.Status == DeliveryStatus.SENT && !DeliverDelivery(delivery))
+            if (delivery.Status == DeliveryStatus.OnWay && !DeliverDelivery(delivery))
             {
                 return false;
             }

@@ -117,7 +117,7 @@ namespace Brarovo.CashServer.Services
             {
                 CreateTime = createTime,
                 DeliverTime = deliverTime,
-                Status = isConfirmationEnabled ? DeliveryStatus.WaitingConfirmation : DeliveryStatus.WaitingCooking,
+                Status = isConfirmationEnabled ? DeliveryStatus.Unconfirmed : DeliveryStatus.New,
                 ConfirmTime = !isConfirmationEnabled ? createTime : default(DateTime?),
                 DeliveryOperator = deliveryOperator,
                 Address = null
@@ -162,7 +162,7 @@ namespace Brarovo.CashServer.Services
             }
 
             // Service printing is allowed only while the delivery is in WaitingCooking.
-            if (orderBuilder.Delivery.Status != DeliveryStatus.WaitingCooking)
+            if (orderBuilder.Delivery.Status != DeliveryStatus.New)
             {
                 throw new InvalidOperationException("Can not service print delivery that is not new.");
             }
@@ -264,7 +264,7 @@ namespace Brarovo.CashServer.Services
                 return deliveryOrders
                     .Where(o =>
                         o.Status != OrderStatus.DELETED &&
-                        o.Delivery.Status.In(DeliveryStatus.WaitingConfirmation, DeliveryStatus.WaitingCooking, DeliveryStatus.ReadyForDelivery) &&
+                        o.Delivery.Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.New, DeliveryStatus.Waiting) &&
                         o.Delivery.ExternalCourierServiceData?.Service.Id != commonCourier.ExternalCourier?.Service.Id &&
                         o.Delivery.ExternalCourierServiceData?.Courier?.Name != commonCourier.ExternalCourier?.Courier?.Name)
                     .Select(o => o.Id == order.Id ? order : o.CreateBuilder())
@@ -277,7 +277,7 @@ namespace Brarovo.CashServer.Services
                 return deliveryOrders
                     .Where(o =>
                         o.Status != OrderStatus.DELETED &&
-                        o.Delivery.Status.In(DeliveryStatus.WaitingConfirmation, DeliveryStatus.WaitingCooking, DeliveryStatus.ReadyForDelivery) &&
+                        o.Delivery.Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.New, DeliveryStatus.Waiting) &&
                         o.Delivery.Courier != commonCourier.User)
                     .Select(o => o.Id == order.Id ? order : o.CreateBuilder())
                     .ToArray();
@@ -923,7 +923,7 @@ namespace Brarovo.CashServer.Services
 
             // Auto-additions are handled only before cooking starts, that is while waiting for
             // confirmation or cooking.
-            if (order.Delivery.Status.NotIn(DeliveryStatus.WaitingConfirmation, DeliveryStatus.WaitingCooking))
+            if (order.Delivery.Status.NotIn(DeliveryStatus.Unconfirmed, DeliveryStatus.New))
             {
                 return false;
             }
@@ -1058,7 +1058,7 @@ namespace Brarovo.CashServer.Services
                 throw new ArgumentNullException(nameof(checkProductCookingPlace));
             }
 
-            if (order.Delivery.Status.NotIn(DeliveryStatus.WaitingConfirmation, DeliveryStatus.WaitingCooking))
+            if (order.Delivery.Status.NotIn(DeliveryStatus.Unconfirmed, DeliveryStatus.New))
             {
                 return false;
             }
@@ -1241,7 +1241,7 @@ namespace Brarovo.CashServer.Services
                 throw new InvalidOperationException("Can cancel close only non self-service delivery");
             }
 
-            if (order.Status.NotIn(DeliveryStatus.ReadyForDelivery, DeliveryStatus.OnWay, DeliveryStatus.Delivered))
+            if (order.Status.NotIn(DeliveryStatus.Waiting, DeliveryStatus.OnWay, DeliveryStatus.Delivered))
             {
                 throw new InvalidOperationException("Can cancel close only waiting, on-way or delivered delivery");
             }

@@ -342,12 +342,12 @@ namespace Brarovo.CashServer.Services {
 
         private void RollbackUnclosedStatus(IBaseOrderBuilder orderBuilder) {
             var newStatus = GetPayBillFailedOrderStatus(orderBuilder);
-            // Only a transition into WAIT_FOR_PAYMENT from another status reopens the bill for
+            // Only a transition into NEW from another status reopens the bill for
             // editing. Precheque time, fixed prices, currency rates, VAT and applied discounts are
             // all cleared so the next bill is recalculated. RepeatBillNumber is bumped so the
             // reissued bill is numbered apart from the failed one. If the order is already
-            // waiting, or goes to NOT_PAID, the fixed data is kept.
-            if(orderBuilder.Status != OrderStatus.WAIT_FOR_PAYMENT && newStatus == OrderStatus.WAIT_FOR_PAYMENT) {
+            // waiting, or goes to BILL, the fixed data is kept.
+            if(orderBuilder.Status != OrderStatus.NEW && newStatus == OrderStatus.NEW) {
                 orderBuilder.PrechequeTime = null;
                 orderBuilder.RepeatBillNumber++;
                 UnfixPrices(orderBuilder);
@@ -362,24 +362,24 @@ namespace Brarovo.CashServer.Services {
                 orderBuilder.UpdateDiscountsApplicableEntries();
             }
             // The status is always assigned, even when the rollback branch was skipped, so
-            // NOT_PAID is still stored.
+            // BILL is still stored.
             orderBuilder.Status = newStatus;
         }
 
         private OrderStatus GetPayBillFailedOrderStatus(IBaseOrder order) {
             var deliveryOrder = order as IDeliveryOrder;
             if (deliveryOrder != null) {
-                // Only a NEW delivery can go back to waiting for payment. COOKED, EN_ROUTE and
-                // CONFIRM always fall to NOT_PAID, and any other status throws.
+                // Only a New delivery can go back to waiting for payment. Waiting, OnWay and
+                // Delivered always fall to BILL, and any other status throws.
                 switch (deliveryOrder.Delivery.Status) {
-                    case DeliveryStatus.NEW:
+                    case DeliveryStatus.New:
                         return GetPayBillFailedOrderStatusByFiscalizationErrorSetting(order);
-                    case DeliveryStatus.COOKED:
-                        return OrderStatus.NOT_PAID;
-                    case DeliveryStatus.EN_ROUTE:
-                        return OrderStatus.NOT_PAID;
-                    case DeliveryStatus.CONFIRM:
-                        return OrderStatus.NOT_PAID;
+                    case DeliveryStatus.Waiting:
+                        return OrderStatus.BILL;
+                    case DeliveryStatus.OnWay:
+                        return OrderStatus.BILL;
+                    case DeliveryStatus.Delivered:
+                        return OrderStatus.BILL;
                     default:
                         throw new InvalidOperationException($"Delivery can not be being paid in status {deliveryOrder.Delivery.Status}.");
                 }
@@ -393,7 +393,7 @@ namespace Brarovo.CashServer.Services {
                     case CashServerRoutine.ONE_TO_ONE:
                         return GetPayBillFailedOrderStatusByFiscalizationErrorSetting(order);
                     case CashServerRoutine.RESTAURANT:
-                        return OrderStatus.NOT_PAID;
+                        return OrderStatus.BILL;
                     default:
                         // This reports the configured routine, not the fast-food override. It is
                         // only reached when that routine is neither ONE_TO_ONE nor RESTAURANT.
@@ -405,11 +405,11 @@ namespace Brarovo.CashServer.Services {
         private OrderStatus GetPayBillFailedOrderStatusByFiscalizationErrorSetting(IBaseOrder order) {
             if(order == null)
                 throw new ArgumentNullException("order");
-            // An order that cannot be edited after a fiscalization error stays NOT_PAID rather
+            // An order that cannot be edited after a fiscalization error stays BILL rather
             // than returning to editable waiting.
             if(!CanEditOrderWithFiscalizationError(order))
-                return OrderStatus.NOT_PAID;
-            return OrderStatus.WAIT_FOR_PAYMENT;
+                return OrderStatus.BILL;
+            return OrderStatus.NEW;
         }
 
         #endregion

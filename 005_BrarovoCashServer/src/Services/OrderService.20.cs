@@ -232,7 +232,7 @@ namespace Brarovo.CashServer.Services
             if (deliveryOrder == null)
                 return;
 
-            deliveryOrder.Delivery.Status = DeliveryStatus.Sended;
+            deliveryOrder.Delivery.Status = DeliveryStatus.OnWay;
         }
 
         private static void ChangeOrderStatusToBilled(IBaseOrderBuilder order)
@@ -252,11 +252,11 @@ namespace Brarovo.CashServer.Services
             var deliveryOrder = order as IDeliveryOrderBuilder;
             // Only a delivery that is still waiting for confirmation is confirmed here. Its
             // confirm time is taken from the precheque time.
-            if (deliveryOrder == null || deliveryOrder.Delivery.Status != DeliveryStatus.WaitingForConfirmation)
+            if (deliveryOrder == null || deliveryOrder.Delivery.Status != DeliveryStatus.Unconfirmed)
                 return;
 
             deliveryOrder.Delivery.ConfirmTime = deliveryOrder.PrechequeTime;
-            deliveryOrder.Delivery.Status = DeliveryStatus.Sended;
+            deliveryOrder.Delivery.Status = DeliveryStatus.OnWay;
         }
 
         /// <remarks>В случае необходимости порядок изменения статуса доставки зависит от статуса</remarks>
@@ -272,7 +272,7 @@ namespace Brarovo.CashServer.Services
 
             // An unconfirmed delivery must never close. This throws after the order status is
             // already set to Closed on the builder.
-            if (deliveryOrder.Delivery.Status == DeliveryStatus.WaitingForConfirmation)
+            if (deliveryOrder.Delivery.Status == DeliveryStatus.Unconfirmed)
                 throw new InvalidOperationException(
                     String.Format("Cannot close unconfirmed delivery order #{0} ({1}).",
                                   order.Number, order.Id));
@@ -286,7 +286,7 @@ namespace Brarovo.CashServer.Services
             }
 
             // успешное закрытие доставки выполняется не в ней, а в курьерской службе
-            if (deliveryOrder.Delivery.Status == DeliveryStatus.Sended)
+            if (deliveryOrder.Delivery.Status == DeliveryStatus.OnWay)
                 deliveryOrder.Delivery.Status = DeliveryStatus.Delivered;
         }
 

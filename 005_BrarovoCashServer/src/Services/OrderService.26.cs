@@ -191,7 +191,7 @@ namespace Brarovo.CashServer.Services
             // the delivery as it was.
             if (needCancelBill && clonedOrderBuilder is IDeliveryOrderBuilder deliveryOrderBuilder)
             {
-                deliveryOrderBuilder.Delivery.Status = DeliveryStatus.NotConfirmed;
+                deliveryOrderBuilder.Delivery.Status = DeliveryStatus.Unconfirmed;
                 deliveryOrderBuilder.Delivery.ActualTime = null;
                 deliveryOrderBuilder.Delivery.CloseTime = null;
             }

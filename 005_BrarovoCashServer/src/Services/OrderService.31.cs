@@ -155,7 +155,7 @@ namespace Brarovo.CashServer.Services {
 			// Нельзя оплачивать по доставке, если она не подтверждена, или она содержит блюда для покупки.
             var deliveryOrder = order as IDeliveryOrder;
             if (deliveryOrder != null) {
-                if (deliveryOrder.Delivery.Status == DeliveryStatus.NOT_CONFIRMED) {
+                if (deliveryOrder.Delivery.Status == DeliveryStatus.Unconfirmed) {
                     return RemotePaymentState.DeliveryIsNotConfirmed;
                 }
                 if (order.Items.WithIncludedChildren().Any(entry => entry.Dish.IsForPurchase)) {

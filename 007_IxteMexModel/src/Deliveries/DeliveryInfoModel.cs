@@ -666,7 +666,7 @@ namespace IxteMex.Model.Deliveries
             if (!ModelFactory.GroupSettings.IsWaiterStation &&
                 Status != DeliveryStatus.Unconfirmed &&
                 Status != DeliveryStatus.Closed &&
-                Status != DeliveryStatus.Canceled)
+                Status != DeliveryStatus.Cancelled)
             {
                 if (Status == DeliveryStatus.Delivered ||
                     (IsSelfService && DeliveryOrderStatus == DeliveryOrderStatus.WaitingForPackage))
@@ -872,7 +872,7 @@ namespace IxteMex.Model.Deliveries
                         : DeliveryOrderStatus.Delivered;
                 case DeliveryStatus.Closed:
                     return DeliveryOrderStatus.Closed;
-                case DeliveryStatus.Canceled:
+                case DeliveryStatus.Cancelled:
                     return DeliveryOrderStatus.Cancelled;
                 default:
                     throw new NotSupportedException();
@@ -1099,7 +1099,7 @@ namespace IxteMex.Model.Deliveries
                     UpdateOrder(order, new LockedOrderInfoModel(order, AllOrdersModel.NeedDisplayGuests(order)));
                     break;
                 case DeliveryStatus.Closed:
-                case DeliveryStatus.Canceled:
+                case DeliveryStatus.Cancelled:
                     if (order.Status == OrderStatus.DELETED)
                     {
                         UpdateOrder(null, (ILockedOrderInfoModel)null);
@@ -1150,7 +1150,7 @@ namespace IxteMex.Model.Deliveries
             {
                 return true;
             }
-            if (deliveryStatus.In(DeliveryStatus.Closed, DeliveryStatus.Canceled))
+            if (deliveryStatus.In(DeliveryStatus.Closed, DeliveryStatus.Cancelled))
             {
                 return true;
             }
@@ -1233,7 +1233,7 @@ namespace IxteMex.Model.Deliveries
         /// </summary>
         private static bool CalculateIsPaid(DeliveryInfoModel model)
         {
-            if (model.Status == DeliveryStatus.Canceled)
+            if (model.Status == DeliveryStatus.Cancelled)
                 return false;
             if (model.LockedOrderInfo != null && model.LockedOrderInfo.IsClosedOrder)
                 return true;

@@ -80,21 +80,21 @@ namespace IxteMex.Model.Deliveries
             // Номера, которые в пути
             onWayDeliveries = AddDisposable(ReadOnlyFilterCollection<IDeliveryInfoModel>.Create(
                 allDeliveries,
-                d => !d.IsSelfService && d.Status == DeliveryStatus.ONWAY,
+                d => !d.IsSelfService && d.Status == DeliveryStatus.OnWay,
                 DeliveryInfoModel.IsSelfServiceProperty,
                 DeliveryInfoModel.StatusProperty));
 
             // Номера, которым доставили
             deliveredDeliveries = AddDisposable(ReadOnlyFilterCollection<IDeliveryInfoModel>.Create(
                 allDeliveries,
-                d => !d.IsSelfService && d.Status == DeliveryStatus.DELIVERED,
+                d => !d.IsSelfService && d.Status == DeliveryStatus.Delivered,
                 DeliveryInfoModel.IsSelfServiceProperty,
                 DeliveryInfoModel.StatusProperty));
 
             // Номера, которые отменены или закрыты
             closedOrCancelledClosedOrCancelledDeliveries = AddDisposable(ReadOnlyFilterCollection<IDeliveryInfoModel>.Create(
                 allDeliveries,
-                d => !d.IsSelfService && d.Status.In(DeliveryStatus.CLOSED, DeliveryStatus.CANCELLED),
+                d => !d.IsSelfService && d.Status.In(DeliveryStatus.Closed, DeliveryStatus.Cancelled),
                 DeliveryInfoModel.IsSelfServiceProperty,
                 DeliveryInfoModel.StatusProperty));
 
@@ -160,7 +160,7 @@ namespace IxteMex.Model.Deliveries
             // Reference comparison through ==, unlike IsCourierComeBack, which uses Equals. The
             // two methods can disagree when user instances differ but compare equal.
             return allDeliveries.Any(d => d.Courier?.User != null && d.Courier.User == courier &&
-                                          d.Status.In(DeliveryStatus.NEW, DeliveryStatus.APPROVED, DeliveryStatus.COOKING));
+                                          d.Status.In(DeliveryStatus.New, DeliveryStatus.APPROVED, DeliveryStatus.COOKING));
         }
 
         private bool IsTimeToCookDeliveryAndAllSettingsValidForDistribution(IDeliveryInfoModel deliveryModel)
@@ -215,8 +215,8 @@ namespace IxteMex.Model.Deliveries
             // Materialised once so that both checks below scan the same snapshot, not
             // allDeliveries twice.
             var courierAllDeliveries = allDeliveries.Where(d => d.Courier?.User != null && courier.Equals(d.Courier.User)).ToList();
-            var anyDeliveredDeliveries = courierAllDeliveries.Any(d => d.Status == DeliveryStatus.DELIVERED);
-            var anyOnWayDeliveries = courierAllDeliveries.Any(d => d.Status == DeliveryStatus.ONWAY);
+            var anyDeliveredDeliveries = courierAllDeliveries.Any(d => d.Status == DeliveryStatus.Delivered);
+            var anyOnWayDeliveries = courierAllDeliveries.Any(d => d.Status == DeliveryStatus.OnWay);
             // Example: one DELIVERED and one ONWAY gives false, and two DELIVERED gives true. A
             // courier with no deliveries at all gives false.
             return anyDeliveredDeliveries && !anyOnWayDeliveries;
@@ -229,7 +229,7 @@ namespace IxteMex.Model.Deliveries
             // The courier argument is dereferenced without a null check and throws
             // NullReferenceException on null. Ties in ActualTime keep source order, because
             // OrderBy is stable.
-            return allDeliveries.Where(d => d.Courier?.User != null && courier.Equals(d.Courier.User) && d.Status == DeliveryStatus.DELIVERED).OrderBy(d => d.ActualTime).Last();
+            return allDeliveries.Where(d => d.Courier?.User != null && courier.Equals(d.Courier.User) && d.Status == DeliveryStatus.Delivered).OrderBy(d => d.ActualTime).Last();
         }
     }
 }

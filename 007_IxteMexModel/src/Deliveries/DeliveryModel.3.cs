@@ -166,21 +166,21 @@ namespace IxteMex.Model.Deliveries {
             if (IsOrderHasProductsWithOpenPriceConflict())
                 return false;
 
-            return IsValidDeliveryDataInput && Status.In(DeliveryStatus.CLOSED, DeliveryStatus.DELIVERED, DeliveryStatus.ON_WAY, DeliveryStatus.READY);
+            return IsValidDeliveryDataInput && Status.In(DeliveryStatus.Closed, DeliveryStatus.Delivered, DeliveryStatus.OnWay, DeliveryStatus.Waiting);
         }
 
         private bool CalculateCanCancelSend() {
             var isClosedOrder = LockedOrderInfo?.IsClosedOrder ?? false;
             // Sending can be undone only when payment is taken at delivery close, and only while
             // the linked order is not closed yet.
-            return IsValidDeliveryDataInput && Services.Config.DeliverySettings.DeliveryPaymentTimeOption == DeliveryPaymentTimeOption.AT_DELIVERY_CLOSE && Status.In(DeliveryStatus.READY, DeliveryStatus.ON_WAY, DeliveryStatus.DELIVERED) && !isClosedOrder;
+            return IsValidDeliveryDataInput && Services.Config.DeliverySettings.DeliveryPaymentTimeOption == DeliveryPaymentTimeOption.AT_DELIVERY_CLOSE && Status.In(DeliveryStatus.Waiting, DeliveryStatus.OnWay, DeliveryStatus.Delivered) && !isClosedOrder;
         }
 
         private bool CalculateCanCancelDelivery() {
             if (IsOrderHasProductsWithOpenPriceConflict())
                 return false;
 
-            return !IsNew && IsValidDeliveryDataInput && Status.In(DeliveryStatus.NOT_SENT, DeliveryStatus.NOT_CONFIRMED);
+            return !IsNew && IsValidDeliveryDataInput && Status.In(DeliveryStatus.NOT_SENT, DeliveryStatus.Unconfirmed);
         }
 
         private bool CalculateIsValidMarketingSource() {
@@ -246,7 +246,7 @@ namespace IxteMex.Model.Deliveries {
             if (IsPrintedBillActual)
                 return true;
 
-            if (Status == DeliveryStatus.CANCELLED || !ModelFactory.ActiveSession.CurrentUserPermissions.Self.Contains(Permission.CAN_APPROVE_DELIVERY))
+            if (Status == DeliveryStatus.Cancelled || !ModelFactory.ActiveSession.CurrentUserPermissions.Self.Contains(Permission.CAN_APPROVE_DELIVERY))
                 return false;
 
             // Once the printed bill is current, a reprint needs no further checks. Otherwise,
@@ -255,7 +255,7 @@ namespace IxteMex.Model.Deliveries {
             return (!IsNewOrUnconfirmed && Courier != null) || Services.Config.DeliverySettings.DeliveryBillPrintTimeOption == DeliveryBillPrintTimeOption.MANUALLY;
         }
 
-        private bool CalculateCanSelectDeliveryServiceType() => Status.In(DeliveryStatus.NOT_CONFIRMED, DeliveryStatus.NOT_SENT);
+        private bool CalculateCanSelectDeliveryServiceType() => Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.NOT_SENT);
 
         /// <summary>
         /// Строка с составом заказа (для чека)
@@ -467,7 +467,7 @@ namespace IxteMex.Model.Deliveries {
         private bool CalculateIsValidInput() {
             // Order contents are checked only before sending. Later statuses are validated on
             // delivery data alone.
-            return IsValidDeliveryDataInput && (this.Status.NotIn(DeliveryStatus.NOT_CONFIRMED, DeliveryStatus.NOT_SENT) || IsValidDeliveryOrderInput);
+            return IsValidDeliveryDataInput && (this.Status.NotIn(DeliveryStatus.Unconfirmed, DeliveryStatus.NOT_SENT) || IsValidDeliveryOrderInput);
         }
 
         /// <summary>
@@ -477,7 +477,7 @@ namespace IxteMex.Model.Deliveries {
         private bool CalculateIsValidDeliveryOrderInput() => Order == null || Order.ProductsWithCompounds.Count > 0;
 
         private TimeSpan? CalculateOnWayStatusesTimeline() {
-            return Status == DeliveryStatus.ON_WAY ? (ModelFactory.CurrentTime.CurrentTime - DateTime).RoundToMinutes() : (TimeSpan?)null;
+            return Status == DeliveryStatus.OnWay ? (ModelFactory.CurrentTime.CurrentTime - DateTime).RoundToMinutes() : (TimeSpan?)null;
         }
 
         private TimeSpan? CalculateDeliveredStatusesTimeline() {
@@ -485,7 +485,7 @@ namespace IxteMex.Model.Deliveries {
             // LastSendTime), so it is time since the courier should be back. Example: sent 12:00,
             // delivered 12:30, now 13:10 gives 13:10 minus 13:00, so 10 minutes. Throws if either
             // time is missing while the status is DELIVERED.
-            return Status != DeliveryStatus.DELIVERED ? (TimeSpan?)null : (ModelFactory.CurrentTime.CurrentTime - (ActualTime!.Value + (ActualTime!.Value - LastSendTime!.Value))).RoundToMinutes();
+            return Status != DeliveryStatus.Delivered ? (TimeSpan?)null : (ModelFactory.CurrentTime.CurrentTime - (ActualTime!.Value + (ActualTime!.Value - LastSendTime!.Value))).RoundToMinutes();
         }
 
         private decimal CalculateTotalSum() {
@@ -503,8 +503,8 @@ namespace IxteMex.Model.Deliveries {
             // Self-service orders are never sent. READY orders can always be sent once input is
             // valid. Unconfirmed or not-sent orders also need an order that can be paid.
             return !IsSelfService && IsValidInput && (
-                Status == DeliveryStatus.READY
-                || (Status.In(DeliveryStatus.NOT_CONFIRMED, DeliveryStatus.NOT_SENT) && Order != null && Order.CanPay)) && isCurierExternal;
+                Status == DeliveryStatus.Waiting
+                || (Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.NOT_SENT) && Order != null && Order.CanPay)) && isCurierExternal;
         }
 
         private bool CalculateCanUnconfirmDelivery() {
@@ -525,16 +525,16 @@ namespace IxteMex.Model.Deliveries {
             if (ModelFactory.GroupSettings.IsWaiterStation)
                 return false;
             
-            if (Status == DeliveryStatus.DELIVERED)
+            if (Status == DeliveryStatus.Delivered)
                 return true;
 
             // Pickup orders skip the on-way step, so they close from the same states a courier
             // delivery would be sent from.
             if (IsSelfService && IsValidInput) {
-                if (Status == DeliveryStatus.READY || (Status.In(DeliveryStatus.NOT_CONFIRMED, DeliveryStatus.NOT_SENT) && Order != null && Order.CanPay))
+                if (Status == DeliveryStatus.Waiting || (Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.NOT_SENT) && Order != null && Order.CanPay))
                     return true;
             }
-            return Status == DeliveryStatus.ON_WAY;
+            return Status == DeliveryStatus.OnWay;
         }
 
         private DateTime? CalculateLastServicePrintTime() {

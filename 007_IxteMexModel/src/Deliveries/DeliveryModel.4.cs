@@ -61,11 +61,11 @@ namespace IxteMex.Model.Deliveries
                 // With confirmation off, or no confirmation settings, NOT_CONFIRMED is treated as
                 // NEW for UpdateOrder only. Status below still gets the raw server value, so
                 // CalculateDeliveryOrderStatus can still return LookingForCourier.
-                if (orderDeliveryStatus == DeliveryStatus.NOT_CONFIRMED
+                if (orderDeliveryStatus == DeliveryStatus.Unconfirmed
                     && (deliveryConfirmationSettings == null
                         || !deliveryConfirmationSettings.IsConfirmationEnabled))
                 {
-                    orderDeliveryStatus = DeliveryStatus.NEW;
+                    orderDeliveryStatus = DeliveryStatus.New;
                 }
 
                 // A null customer leaves the current customer model untouched.
@@ -99,10 +99,10 @@ namespace IxteMex.Model.Deliveries
                 // The payment type can be changed only while the delivery is in progress: never
                 // when it is new, unconfirmed, closed or cancelled.
                 ShowChangePaymentTypeButton = Services.Config.CashServerConfig.EnableChangePaymentTypeForDelivery 
-                    && order.Delivery.Status != DeliveryStatus.CLOSED
-                    && order.Delivery.Status != DeliveryStatus.CANCELLED
-                    && order.Delivery.Status != DeliveryStatus.NEW
-                    && order.Delivery.Status != DeliveryStatus.NOT_CONFIRMED;
+                    && order.Delivery.Status != DeliveryStatus.Closed
+                    && order.Delivery.Status != DeliveryStatus.Cancelled
+                    && order.Delivery.Status != DeliveryStatus.New
+                    && order.Delivery.Status != DeliveryStatus.Unconfirmed;
                 Number = order.Number;
                 Comment = order.Delivery.Comment;
                 Courier = order.Delivery.GetDeliveryCourier();
@@ -158,9 +158,9 @@ namespace IxteMex.Model.Deliveries
         private DeliveryOrderStatus CalculateDeliveryOrderStatus()
         {
             switch (Status) {
-                case DeliveryStatus.NOT_CONFIRMED:
+                case DeliveryStatus.Unconfirmed:
                     return DeliveryOrderStatus.LookingForCourier;
-                case DeliveryStatus.NEW:
+                case DeliveryStatus.New:
                     // With no order or no remaining items there is nothing to track in the
                     // kitchen, so only the time-based status applies.
                     if (Order == null || Order.NotDeletedProductsWithCompounds.Count == 0)
@@ -199,9 +199,9 @@ namespace IxteMex.Model.Deliveries
 
                         return CalculateCookingStatus(orderItemsProductStates);
                     }
-                case DeliveryStatus.READY_TO_DELIVERY:
+                case DeliveryStatus.Waiting:
                     return DeliveryOrderStatus.FulltimeCourierExpectation;
-                case DeliveryStatus.SENT:
+                case DeliveryStatus.OnWay:
                     // A missing or non-positive on-way timeline reports the order as in progress,
                     // not on the way.
                     if (OnWayStatusesTimeline == null || OnWayStatusesTimeline <= TimeSpan.Zero)
@@ -210,7 +210,7 @@ namespace IxteMex.Model.Deliveries
                     }
                     
                     return DeliveryOrderStatus.OrderOnTheWay;
-                case DeliveryStatus.DELIVERED:
+                case DeliveryStatus.Delivered:
                     // The same rule as SENT: the review stage is reached only with a positive
                     // delivered timeline.
                     if (DeliveredStatusesTimeline == null || DeliveredStatusesTimeline <= TimeSpan.Zero)
@@ -219,9 +219,9 @@ namespace IxteMex.Model.Deliveries
                     }
                     
                     return DeliveryOrderStatus.AvailableForReview;
-                case DeliveryStatus.CLOSED:
+                case DeliveryStatus.Closed:
                     return DeliveryOrderStatus.Closed;
-                case DeliveryStatus.CANCELLED:
+                case DeliveryStatus.Cancelled:
                     return DeliveryOrderStatus.Canceled;
                 default:
                     // Any delivery status not listed here throws.

@@ -42,29 +42,29 @@ namespace IxteMex.Model.Deliveries
 			switch (status)
 			{
 				#region deliveryStatus
-				case DeliveryStatus.UNCONFIRMED:
+				case DeliveryStatus.Unconfirmed:
 					UpdateOrder(order, null, order);
 					Order.DisplayGuests = Builder.Delivery.SplitBetweenPersons;
 
 					return;
-				case DeliveryStatus.NEW:
+				case DeliveryStatus.New:
 					UpdateOrder(order, null, order);
 					Order.DisplayGuests = Builder.Delivery.SplitBetweenPersons;
 					return;
-				case DeliveryStatus.WAITING:
-				case DeliveryStatus.ONWAY:
-				case DeliveryStatus.DELIVERED:
+				case DeliveryStatus.Waiting:
+				case DeliveryStatus.OnWay:
+				case DeliveryStatus.Delivered:
 					{
 						// When payment comes before sending and the order is already in payment,
 						// the order is shown locked with no editable model, the same as a closed
 						// delivery.
 						if (IsPaymentBeforeSendDelivery(order.Status, status))
-							goto case DeliveryStatus.CLOSED;
+							goto case DeliveryStatus.Closed;
 						UpdateOrder(order, new LockedOrderInfoModel(order, ModelFactory.AllOrders.NeedDisplayGuests(order)), order);
 						return;
 					}
-				case DeliveryStatus.CLOSED:
-				case DeliveryStatus.CANCELLED:
+				case DeliveryStatus.Closed:
+				case DeliveryStatus.Cancelled:
 					{
 						// A cancelled order gets no locked info, so only the lazy builder stays.
 						if (order.Status != OrderStatus.DELETED)
@@ -120,37 +120,37 @@ namespace IxteMex.Model.Deliveries
 
 		public void SetConfirmed(DateTime dateTime)
 		{
-			if (Status != DeliveryStatus.UNCONFIRMED) throw new InvalidOperationException("Can deliver only unconfirmed delivery");
+			if (Status != DeliveryStatus.Unconfirmed) throw new InvalidOperationException("Can deliver only unconfirmed delivery");
 
 			ConfirmTime = dateTime;
-			Status = DeliveryStatus.NEW;
+			Status = DeliveryStatus.New;
 		}
 
 		public void SetUnconfirmed()
 		{
-			if (Status != DeliveryStatus.NEW) throw new InvalidOperationException("Can unconfirm only new delivery");
+			if (Status != DeliveryStatus.New) throw new InvalidOperationException("Can unconfirm only new delivery");
 
 			ConfirmTime = null;
-			Status = DeliveryStatus.UNCONFIRMED;
+			Status = DeliveryStatus.Unconfirmed;
 		}
 
 		public void SetDelivered(DateTime dateTime)
 		{
-			if (Status != DeliveryStatus.ONWAY) throw new InvalidOperationException("Can deliver only OnWay delivery");
+			if (Status != DeliveryStatus.OnWay) throw new InvalidOperationException("Can deliver only OnWay delivery");
 			// The delivery time may equal the send time but must not be earlier.
 			if (!LastSendTime.HasValue) throw new InvalidOperationException("Delivery send time was not set");
 			if (LastSendTime.Value > dateTime) throw new InvalidOperationException("Deliver time should be greater than send time");
 
 			ActualTime = dateTime;
-			Status = DeliveryStatus.DELIVERED;
+			Status = DeliveryStatus.Delivered;
 		}
 
 		public void SetNotDelivered()
 		{
-			if (Status != DeliveryStatus.DELIVERED) throw new InvalidOperationException("Can cancel deliver only Delivered delivery");
+			if (Status != DeliveryStatus.Delivered) throw new InvalidOperationException("Can cancel deliver only Delivered delivery");
 
 			ActualTime = null;
-			Status = DeliveryStatus.ONWAY;
+			Status = DeliveryStatus.OnWay;
 		}
 		
 		/// <summary>
@@ -228,10 +228,10 @@ namespace IxteMex.Model.Deliveries
 
 		public void Close()
 		{
-			if (Status != DeliveryStatus.DELIVERED) throw new InvalidOperationException("Can close only Delivered delivery");
+			if (Status != DeliveryStatus.Delivered) throw new InvalidOperationException("Can close only Delivered delivery");
 
 			CloseTime = DateTime.Now;
-			Status = DeliveryStatus.CLOSED;
+			Status = DeliveryStatus.Closed;
 
 			if (Customer != null)
 			{
@@ -243,10 +243,10 @@ namespace IxteMex.Model.Deliveries
 		{
 			// Self-service deliveries cannot be reopened after closing.
 			if (IsSelfService) throw new InvalidOperationException("Can cancel close only non self-service delivery");
-			if (Status != DeliveryStatus.CLOSED) throw new InvalidOperationException("Can cancel close only Closed delivery");
+			if (Status != DeliveryStatus.Closed) throw new InvalidOperationException("Can cancel close only Closed delivery");
 
 			CloseTime = null;
-			Status = DeliveryStatus.DELIVERED;
+			Status = DeliveryStatus.Delivered;
 		}
 
 		/// <summary>
@@ -263,12 +263,12 @@ namespace IxteMex.Model.Deliveries
 
 		public void BeginWait()
 		{
-			if (Status != DeliveryStatus.NEW)
+			if (Status != DeliveryStatus.New)
 			{
 				throw new InvalidOperationException("deliveryModel status is not New");
 			}
 
-			Status = DeliveryStatus.WAITING;
+			Status = DeliveryStatus.Waiting;
 		}
 
 		public bool PaymentBeforeSendDelivery => IsPaymentBeforeSendDelivery(Builder.Status, Status);
@@ -285,12 +285,12 @@ namespace IxteMex.Model.Deliveries
 				return true;
 			}
 
-			if (deliveryStatus.In(DeliveryStatus.CLOSED, DeliveryStatus.CANCELLED))
+			if (deliveryStatus.In(DeliveryStatus.Closed, DeliveryStatus.Cancelled))
 			{
 				return true;
 			}
 
-			if (deliveryStatus.In(DeliveryStatus.NEW, DeliveryStatus.UNCONFIRMED))
+			if (deliveryStatus.In(DeliveryStatus.New, DeliveryStatus.Unconfirmed))
 			{
 				return Services.Config.DeliveryPaymentTimeOption == DeliveryPaymentTimeOption.AT_DELIVERY_SEND;
 			}
@@ -300,7 +300,7 @@ namespace IxteMex.Model.Deliveries
 
 		public void SendDelivery()
 		{
-			if (Status != DeliveryStatus.WAITING)
+			if (Status != DeliveryStatus.Waiting)
 			{
 				throw new InvalidOperationException("Can send only waiting delivery");
 			}
@@ -311,7 +311,7 @@ namespace IxteMex.Model.Deliveries
 			}
 
 			LastSendTime = DateTime.Now;
-			Status = DeliveryStatus.ONWAY;
+			Status = DeliveryStatus.OnWay;
 		}
 
 		private void IsSelfServicePropertyChanged()
@@ -680,7 +680,7 @@ namespace IxteMex.Model.Deliveries
 			if (HasProblem ^ BaseDelivery.HasProblem)
 				updateType |= DeliveryUpdateType.DeliveryProblemChanged;
 
-			if (Status == DeliveryStatus.CANCELLED && BaseDelivery.Status != DeliveryStatus.CANCELLED)
+			if (Status == DeliveryStatus.Cancelled && BaseDelivery.Status != DeliveryStatus.Cancelled)
 				updateType |= DeliveryUpdateType.DeliveryCancelled;
 
 			return updateType;

@@ -265,7 +265,7 @@ namespace IxteMex.Model.Deliveries
             // Closed or cancelled deliveries count only if they ended after the session opened.
             // Deliveries still on the way or processed always count.
             var deliveriesByCourier = allDeliveries.Where(
-                d => d.Status.In(DeliveryStatus.Closed, DeliveryStatus.Canceled, DeliveryStatus.OnWay, DeliveryStatus.Processed) &&
+                d => d.Status.In(DeliveryStatus.Closed, DeliveryStatus.Cancelled, DeliveryStatus.OnWay, DeliveryStatus.Processed) &&
                      d.Courier?.User != null && 
                      d.Courier.User == courier &&
                      d.LastSendTime != null &&
@@ -324,7 +324,7 @@ namespace IxteMex.Model.Deliveries
                     (minSendDeliveryTimeByCourierWithOnWayStatus == null ||
                      d.LastSendTime < minSendDeliveryTimeByCourierWithOnWayStatus && d.CloseTime < minSendDeliveryTimeByCourierWithOnWayStatus));
             var intervals = deliveriesByCourierWithoutWaitingStatus
-                    .Where(d => d.Status == DeliveryStatus.Canceled && d.CancelTime != null && 
+                    .Where(d => d.Status == DeliveryStatus.Cancelled && d.CancelTime != null && 
                                 (minSendDeliveryTimeByCourierWithOnWayStatus == null || d.LastSendTime < minSendDeliveryTimeByCourierWithOnWayStatus && 
                                   d.CancelTime < minSendDeliveryTimeByCourierWithOnWayStatus)).
                     Select(d => new Interval(d.LastSendTime.Value, d.CancelTime.Value))

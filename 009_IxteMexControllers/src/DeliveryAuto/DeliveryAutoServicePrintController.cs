@@ -125,7 +125,7 @@ namespace IxteMex.Controllers.DeliveryAuto
 
 			// Orders that are not in progress count as handled and return true, so they are never
 			// queued for a lock retry.
-			if (order.Delivery.Status != DeliveryStatus.IN_PROGRESS)
+			if (order.Delivery.Status != DeliveryStatus.New)
 				return true;
 
 			if (Services.Orders.GetIncludedItems(order)

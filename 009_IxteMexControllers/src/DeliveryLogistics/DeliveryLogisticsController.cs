@@ -158,7 +158,7 @@ namespace IxteMex.Controllers.DeliveryLogistics
             var delivery = e.NewItems.Cast<IDeliveryInfoModel>().Single();
 
             // Check for subject to print route list, when courier takes an order
-            if (delivery.Status == DeliveryStatus.ON_WAY
+            if (delivery.Status == DeliveryStatus.OnWay
                 && delivery.Courier?.User != null)
             {
                 PrintCourierRouteListIfNeeded(delivery.Courier.User);
@@ -190,7 +190,7 @@ namespace IxteMex.Controllers.DeliveryLogistics
             if (delivery.Courier?.User == null) { return; }
 
             // Cancelled order of a courier who is coming back
-            if (delivery.Status == DeliveryStatus.CANCELLED
+            if (delivery.Status == DeliveryStatus.Cancelled
                 && IsCourierComeBack(delivery.Courier.User))
             {
                 calculateCourierComeBackTimeSubject.OnNext(Unit.Default);
@@ -236,7 +236,7 @@ namespace IxteMex.Controllers.DeliveryLogistics
         /// </summary>
         private bool IsNewAndNotCookingStartDelivery(IDeliveryInfoModel delivery)
         {
-            return delivery.Status == DeliveryStatus.WAIT_COOKING
+            return delivery.Status == DeliveryStatus.New
                    && (int)delivery.DeliveryOrderStatus < (int)OrderStatus.COOK_ACCEPTED;
         }
 
@@ -253,8 +253,8 @@ namespace IxteMex.Controllers.DeliveryLogistics
 
             // Only orders not yet sent, without a courier or waiting for cooking, may be changed
             // by logistics.
-            return order.Delivery.Status.In(DeliveryStatus.WITHOUT_COURIER,
-                DeliveryStatus.WAIT_COOKING);
+            return order.Delivery.Status.In(DeliveryStatus.Waiting,
+                DeliveryStatus.New);
         }
 
         /// <summary>
@@ -640,7 +640,7 @@ namespace IxteMex.Controllers.DeliveryLogistics
             // because that courier has left.
             if (couriersRouteLists.SelectMany(route =>
                     Services.FrontEntities.GetAll<IDeliveryOrderEntity>(
-                        order => order.Delivery.Status == DeliveryStatus.ON_WAY &&
+                        order => order.Delivery.Status == DeliveryStatus.OnWay &&
                                  route.Courier.Equals(order.Delivery.Courier))).Any())
             {
                 return DeliveryLogisticLogHelper.CourierNowOnWay();
@@ -650,7 +650,7 @@ namespace IxteMex.Controllers.DeliveryLogistics
             // the way or delivered.
             if (GetDeliveriesWithCouriers(response.Routes).Any(delivery =>
                     Services.Deliveries.GetSplitDeliveryOrders(delivery).Any(order => 
-                        order.Delivery.Status.In(DeliveryStatus.ON_WAY, DeliveryStatus.DELIVERED))))
+                        order.Delivery.Status.In(DeliveryStatus.OnWay, DeliveryStatus.Delivered))))
             {
                 return DeliveryLogisticLogHelper.OneOfSplitDeliveriesNowOnWay();
             }
@@ -1029,7 +1029,7 @@ namespace IxteMex.Controllers.DeliveryLogistics
             {
                 IReadOnlyList<IDeliveryOrderEntity> closedCourierDeliveries =
                     Services.FrontEntities.GetAll<IDeliveryOrderEntity>(order =>
-                        order.Delivery.Status == DeliveryStatus.CLOSED &&
+                        order.Delivery.Status == DeliveryStatus.Closed &&
                         order.Delivery.CloseTime.HasValue &&
                         !order.IsSelfService());
 
