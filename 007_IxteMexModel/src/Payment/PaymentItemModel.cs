@@ -24,11 +24,11 @@ namespace IxteMex.Model.Payment
         private static readonly IDictionary<PaymentKind, string> StringFormatMap = new Dictionary<PaymentKind, string>
         {
             { PaymentKind.Automatic, PaymentPageLocalResources.AutomaticPaymentItemWrapperFormat },
-            { PaymentKind.External, PaymentPageLocalResources.ExternalPaymentItemWrapperFormat },
+            { PaymentKind.ExternalNonProcessed, PaymentPageLocalResources.ExternalPaymentItemWrapperFormat },
             { PaymentKind.ExternalProcessed, PaymentPageLocalResources.ExternalProcessedPaymentItemWrapperFormat },
-            { PaymentKind.Usual, PaymentPageLocalResources.PaymentItemWrapperFormat },
+            { PaymentKind.Payment, PaymentPageLocalResources.PaymentItemWrapperFormat },
             { PaymentKind.Preliminary, PaymentPageLocalResources.PreliminaryPaymentItemWrapperFormat },
-            { PaymentKind.Prepayment, PaymentPageLocalResources.PrepaymentItemWrapperFormat },
+            { PaymentKind.Prepay, PaymentPageLocalResources.PrepaymentItemWrapperFormat },
             { PaymentKind.Donation, PaymentPageLocalResources.DonationItemWrapperFormat },
         };
 
@@ -73,9 +73,9 @@ namespace IxteMex.Model.Payment
             if (item.IsPreliminary) { return PaymentKind.Preliminary; }
             if (item.DonationInfo != null) { return PaymentKind.Donation; }
             if (item.IsExternal)
-                return item.IsProcessedExternally ? PaymentKind.ExternalProcessed : PaymentKind.External;
+                return item.IsProcessedExternally ? PaymentKind.ExternalProcessed : PaymentKind.ExternalNonProcessed;
             if (item.IsAutomatic) { return PaymentKind.Automatic; }
-            return item.Prepay ? PaymentKind.Prepayment : PaymentKind.Usual;
+            return item.Prepay ? PaymentKind.Prepay : PaymentKind.Payment;
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace IxteMex.Model.Payment
                     break;
                 // External, externally processed and usual payments keep the delete right of the
                 // underlying item and can never be edited.
-                case PaymentKind.External:
+                case PaymentKind.ExternalNonProcessed:
                     AllowDelete = Item.AllowDelete;
                     AllowEdit = false;
                     break;
@@ -178,7 +178,7 @@ namespace IxteMex.Model.Payment
                     AllowDelete = Item.AllowDelete;
                     AllowEdit = false;
                     break;
-                case PaymentKind.Usual:
+                case PaymentKind.Payment:
                     AllowDelete = Item.AllowDelete;
                     AllowEdit = false;
                     break;
@@ -187,7 +187,7 @@ namespace IxteMex.Model.Payment
                     AllowEdit = true;
                     break;
                 // A prepayment can always be deleted, whatever the item says.
-                case PaymentKind.Prepayment:
+                case PaymentKind.Prepay:
                     AllowDelete = true;
                     AllowEdit = false;
                     break;
