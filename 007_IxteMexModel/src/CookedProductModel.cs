@@ -61,7 +61,7 @@ namespace IxteMex.Model {
         private bool CalculateIsDead() {
             // Only a ready dish with a known finish time can go stale; any other state or a
             // missing finish time gives false.
-            if (State != OrderProductState.Ready || !CookingFinishTime.HasValue) {
+            if (State != OrderProductState.CookingCompleted || !CookingFinishTime.HasValue) {
                 return false;
             }
 

@@ -95,7 +95,7 @@ namespace IxteMex.Model
             // NotCooking is the state an item reports when it moves out of the cooked-by-mistake
             // list into the main list.
             ModelFactory.AllOrders.CookingItemStateChanges
-                    .Where(p => p.Value == OrderProductState.NotCooking) //статус при переходе из cookedByMistakeProducts в cookedProducts
+                    .Where(p => p.Value == OrderProductState.PrintedNotCooking) //статус при переходе из cookedByMistakeProducts в cookedProducts
                     .Subscribe(p => MoveProductToVisibleCollection(p.Sender));
 
             // The same delete event feeds both of these pipelines, because a ready item may be in

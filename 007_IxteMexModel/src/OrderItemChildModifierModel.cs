@@ -39,9 +39,9 @@ namespace IxteMex.Model
 			// change only while the modifier is NotPrinted, so they re-evaluate when State
 			// changes.
 			Tracker = OrderItemModel.GetWrapperFor<OrderItemChildModifierModel>()
-				.OverrideDependency(CanChangeAmountPropertyKey, (m, baseEvaluator) => m.State == OrderProductState.NotPrinted && baseEvaluator(), OrderItemModifierModelBase.StateProperty)
-				.OverrideDependency(CanAddOnePropertyKey, (m, baseEvaluator) => m.State == OrderProductState.NotPrinted && baseEvaluator(), OrderItemModifierModelBase.StateProperty)
-				.OverrideDependency(CanRemoveOnePropertyKey, (m, baseEvaluator) => m.State == OrderProductState.NotPrinted && baseEvaluator(), OrderItemModifierModelBase.StateProperty)
+				.OverrideDependency(CanChangeAmountPropertyKey, (m, baseEvaluator) => m.State == OrderProductState.Added && baseEvaluator(), OrderItemModifierModelBase.StateProperty)
+				.OverrideDependency(CanAddOnePropertyKey, (m, baseEvaluator) => m.State == OrderProductState.Added && baseEvaluator(), OrderItemModifierModelBase.StateProperty)
+				.OverrideDependency(CanRemoveOnePropertyKey, (m, baseEvaluator) => m.State == OrderProductState.Added && baseEvaluator(), OrderItemModifierModelBase.StateProperty)
 				.OverrideDependency(
 					CanDeletePropertyKey,
 					(m, _) => m.ParentProduct.CanDelete && m.GroupModifier.CanDelete && !m.Deleted,

@@ -31,7 +31,7 @@ namespace IxteMex.Model
                     var parent = model.Parent;
                     return parent?.CanCopyOne == true && parent.InMultipleSelection;
                 }, Compound.Combine(CanCopyOneProperty), StateProperty)
-                .OverrideDependency(CanDeletePropertyKey, (m, baseEvaluator) => m.Parent.CanDelete && m.State == OrderProductState.Cooking && baseEvaluator(), Compound.Combine(CanDeleteProperty), StateProperty);
+                .OverrideDependency(CanDeletePropertyKey, (m, baseEvaluator) => m.Parent.CanDelete && m.State == OrderProductState.CookingStarted && baseEvaluator(), Compound.Combine(CanDeleteProperty), StateProperty);
         }
 
         internal OrderItemCompoundCommentModel(IOrderItemCompoundModel orderItemCompoundModel, IOrderModel order)

@@ -177,7 +177,7 @@ namespace IxteMex.Model
                 var productModel = child as IOrderItemProductModel;
                 if (productModel != null)
                 {
-                    if (productModel.State == OrderProductState.DONE && !productModel.Deleted)
+                    if (productModel.State == OrderProductState.CookingCompleted && !productModel.Deleted)
                     {
                         return true;
                     }
@@ -185,7 +185,7 @@ namespace IxteMex.Model
                 else
                 {
                     var compoundModel = child as IOrderItemCompoundModel;
-                    if (compoundModel != null && compoundModel.State == OrderProductState.DONE && !compoundModel.Deleted)
+                    if (compoundModel != null && compoundModel.State == OrderProductState.CookingCompleted && !compoundModel.Deleted)
                     {
                         return true;
                     }

@@ -181,9 +181,9 @@ namespace IxteMex.Model
                         m.Order.IsFastFoodOrder ||
                         ((m.Course == 1 && !m.Order.IsCourseViewMode) ||
                         (m.Order.Guests.Count == 1 && m.Order.IsCourseViewMode) ||
-                        (m.State > OrderProductState.Printed)) &&
-                        (m.State != OrderProductState.Cooking) &&
-                        (m.State != OrderProductState.Cooked) &&
+                        (m.State > OrderProductState.PrintedNotCooking)) &&
+                        (m.State != OrderProductState.CookingStarted) &&
+                        (m.State != OrderProductState.CookingCompleted) &&
                         (m.State != OrderProductState.Packed)) &&
                         (m.Combo == null) &&
                         (!m.Deleted)),
@@ -196,7 +196,7 @@ namespace IxteMex.Model
                 .AddDependency(ShowCourseButtonPropertyKey,
                     (m => (!m.Deleted) &&
                         (m.Course != 1 && !m.Order.IsCourseViewMode) &&
-                        (m.State < OrderProductState.Cooking)),
+                        (m.State < OrderProductState.CookingStarted)),
                         ObjectPath.CreatePath(OrderItemModel.DeletedProperty),
                         ObjectPath.CreatePath(StateProperty),
                         ObjectPath.CreatePath(OrderItemProductModel.CourseProperty),
@@ -204,7 +204,7 @@ namespace IxteMex.Model
                 .AddDependency(ShowGuestButtonPropertyKey,
                     (m => (!m.Deleted) &&
                         (m.Order.IsCourseViewMode && m.Order.Guests.Count > 1) &&
-                        (m.State < OrderProductState.Cooking)),
+                        (m.State < OrderProductState.CookingStarted)),
                         ObjectPath.CreatePath(OrderItemModel.DeletedProperty),
                         ObjectPath.CreatePath(StateProperty),
                         orderPath.Combine(OrderModel.IsCourseViewModeProperty),
@@ -214,8 +214,8 @@ namespace IxteMex.Model
                         !m.Order.IsDeliveryOrder &&
                         Services.Config.Routine != CashServerRoutine.KitchenPrinter &&
                         !m.Order.IsFastFoodOrder &&
-                        (m.State == OrderProductState.Cooking ||
-                        m.State == OrderProductState.Cooked ||
+                        (m.State == OrderProductState.CookingStarted ||
+                        m.State == OrderProductState.CookingCompleted ||
                         m.State == OrderProductState.Packed) &&
                         !m.Deleted),
                         ObjectPath.CreatePath(StateProperty),
@@ -225,7 +225,7 @@ namespace IxteMex.Model
                         Services.Config.PackedStatusOnCookingEnabled &&
                         Services.Config.Routine != CashServerRoutine.KitchenPrinter &&
                         !m.Order.IsFastFoodOrder &&
-                        m.State == OrderProductState.Cooked &&
+                        m.State == OrderProductState.CookingCompleted &&
                         !m.Deleted),
                         ObjectPath.CreatePath(StateProperty),
                         ObjectPath.CreatePath(OrderItemModel.DeletedProperty))
@@ -614,7 +614,7 @@ namespace IxteMex.Model
                 CookingFinishTime = DateTime.Now;
                 ProductOrderItem.CookingFinishTime = CookingFinishTime.Value;
             }
-            State = OrderProductState.Cooked;
+            State = OrderProductState.CookingCompleted;
         }
 
         private void SetCookingNotCompleted()
@@ -624,7 +624,7 @@ namespace IxteMex.Model
                 CookingFinishTime = null;
                 ProductOrderItem.CookingFinishTime = null;
             }
-            State = OrderProductState.Cooking;
+            State = OrderProductState.CookingStarted;
         }
 
         public void Packed()
@@ -636,7 +636,7 @@ namespace IxteMex.Model
         public void UnPacked()
         {
             Services.Orders.SetPackedTime(ProductOrderItem, null);
-            State = OrderProductState.Cooked;
+            State = OrderProductState.CookingCompleted;
         }
 
         public void Serve()
@@ -965,11 +965,11 @@ namespace IxteMex.Model
                     }
                     else if (CookingStartTime != null)
                     {
-                        State = CookingFinishTime != null ? OrderProductState.Cooked : OrderProductState.Cooking;
+                        State = CookingFinishTime != null ? OrderProductState.CookingCompleted : OrderProductState.CookingStarted;
                     }
                     else
                     {
-                        State = OrderProductState.Printed;
+                        State = OrderProductState.PrintedNotCooking;
                     }
                 }
                 else
@@ -1002,7 +1002,7 @@ namespace IxteMex.Model
 
             if (baseOrderStatus == OrderStatus.CLOSED)
             {
-                if (State == OrderProductState.Cooked || State == OrderProductState.Cooking)
+                if (State == OrderProductState.CookingCompleted || State == OrderProductState.CookingStarted)
                 {
                     State = OrderProductState.Archived;
                 }
@@ -1260,7 +1260,7 @@ namespace IxteMex.Model
                     .AppendFormat(OrderScreenLocalResources.CourseFormat, Course);
             }
 
-            if(State == OrderProductState.Cooking && !Order.IsDeliveryOrder)
+            if(State == OrderProductState.CookingStarted && !Order.IsDeliveryOrder)
             {
                 if (this.CookingStartTime != null)
                 {

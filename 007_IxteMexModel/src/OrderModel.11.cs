@@ -114,14 +114,14 @@ namespace IxteMex.Model {
                 return TableServiceState.Ordered;
 
             // приготовлены
-            if (Products.Any(p => p.State == OrderProductState.PrintedCook && !p.Deleted) ||
-                ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.PrintedCook && !p.Deleted))
+            if (Products.Any(p => p.State == OrderProductState.PrintedNotCooking && !p.Deleted) ||
+                ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.PrintedNotCooking && !p.Deleted))
                 return TableServiceState.Cooked;
 
             // Items at the precheque stage are reported as Cooked, the same table state as
             // PrintedCook.
-            if (Products.Any(p => p.State == OrderProductState.PreCheque && !p.Deleted) ||
-                ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.PreCheque && !p.Deleted))
+            if (Products.Any(p => p.State == OrderProductState.InBill && !p.Deleted) ||
+                ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.InBill && !p.Deleted))
                 return TableServiceState.Cooked;
 
             if (Products.Any(p => p.State == OrderProductState.Added && !p.Deleted) ||

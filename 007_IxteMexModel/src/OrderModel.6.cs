@@ -208,7 +208,7 @@ namespace IxteMex.Model
 			{
 				// An unprinted item never reached the kitchen. It is reported as a deleted new
 				// entry with its included children, removed outright and disposed.
-				if (productModel.State == OrderProductState.NotPrint)
+				if (productModel.State == OrderProductState.Added)
 				{
 					var orderPrices = OrderPrices;
 					productModel.BaseOrderItem.WithIncludedChildren()

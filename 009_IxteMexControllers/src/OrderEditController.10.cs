@@ -199,7 +199,7 @@ namespace IxteMex.Controllers
                     if (markDeletionsCount > 0 && Services.License.IsMultiQtyMarksActive)
                     {
                         var markedProduct = item as IOrderItemProductModel;
-                        if (markedProduct != null && markedProduct.Dish.CanSetMark() && markedProduct.State == OrderProductState.NotPrinted)
+                        if (markedProduct != null && markedProduct.Dish.CanSetMark() && markedProduct.State == OrderProductState.Added)
                         {
                             var markedDish = markedProduct.ProductOrderItem.Codes
                                                ?.SelectMany(unit => unit ?? Enumerable.Empty<OrderItemIdentifierCode>())
@@ -246,8 +246,8 @@ namespace IxteMex.Controllers
                 // All items must be either not printed or printed. The first item sets the
                 // expected group and a mix throws. The two groups need different permission and
                 // extension paths.
-                var firstItemIsNew = productItems.First().GetState() == OrderProductState.NotPrinted;
-                if (productItems.Skip(1).Any(item => firstItemIsNew ? item.GetState() != OrderProductState.NotPrinted : item.GetState() == OrderProductState.NotPrinted))
+                var firstItemIsNew = productItems.First().GetState() == OrderProductState.Added;
+                if (productItems.Skip(1).Any(item => firstItemIsNew ? item.GetState() != OrderProductState.Added : item.GetState() == OrderProductState.Added))
                 {
                     throw new ArgumentException("Products collection contains products in different states.", nameof(productItems));
                 }

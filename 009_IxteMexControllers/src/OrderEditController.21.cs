@@ -300,7 +300,7 @@ namespace IxteMex.Controllers
 					}
 					// Removing from a not-printed item may need permission; a refusal stops the
 					// action.
-					if (Order.SelectedItem?.GetState() == OrderProductState.NotPrinted)
+					if (Order.SelectedItem?.GetState() == OrderProductState.Added)
 					{
 						if (!CanDeleteNotPrintedItems(Order.SelectedItem.AsSingleBox())) return;
 					}
@@ -396,7 +396,7 @@ namespace IxteMex.Controllers
 			{
 				// Only not-printed items of dishes that support several marks are checked, so
 				// printed items never reach the mark deletion flow.
-				if (!dish.SupportsMultiQtyMarks() || Order.SelectedItem?.GetState() != OrderProductState.NotPrinted)
+				if (!dish.SupportsMultiQtyMarks() || Order.SelectedItem?.GetState() != OrderProductState.Added)
 					return false;
 
 				// Null unit lists count as empty, so a missing or partly filled code list never

@@ -243,7 +243,7 @@ namespace IxteMex.Controllers
 
 				// A mix of a new product is removed outright; for any other state it is only
 				// marked deleted and the product records that its mix was deleted.
-				if (mix.ParentProduct.State == OrderProductState.New)
+				if (mix.ParentProduct.State == OrderProductState.Added)
 				{
 					mix.ParentProduct.RemoveMix();
 				}

@@ -406,7 +406,7 @@ namespace IxteMex.Controllers
                     }
                     // Comments can be edited only before printing. Any other state, not only
                     // billed, throws.
-                    if (product.State != OrderProductState.NotPrinted)
+                    if (product.State != OrderProductState.Added)
                     {
                         throw new InvalidOperationException("Product is printed");
                     }
@@ -423,7 +423,7 @@ namespace IxteMex.Controllers
                     {
                         throw new InvalidOperationException("Compound is null");
                     }
-                    if (compoundModel.State != OrderProductState.NotPrinted)
+                    if (compoundModel.State != OrderProductState.Added)
                     {
                         throw new InvalidOperationException("Compound is printed");
                     }
@@ -441,7 +441,7 @@ namespace IxteMex.Controllers
                 }
                 // Unlike comments, an open price can still be edited after printing, as long as
                 // the product is not billed.
-                if (productModel.State == OrderProductState.Billed)
+                if (productModel.State == OrderProductState.InBill)
                 {
                     throw new InvalidOperationException("Product is in bill");
                 }
@@ -466,7 +466,7 @@ namespace IxteMex.Controllers
                     throw new InvalidOperationException("Compound item is null");
                 }
 
-                if (compoundModel.State == OrderProductState.Billed)
+                if (compoundModel.State == OrderProductState.InBill)
                 {
                     throw new InvalidOperationException("Compound item is in bill");
                 }                

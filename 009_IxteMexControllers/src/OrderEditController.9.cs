@@ -53,14 +53,14 @@ namespace IxteMex.Controllers
                 var comboModifiersAndProductModifiers =
                     nonDeletedProductsWithCompoundsAndCombos.Concat(combos.SelectMany(c => c.Children)).OfType<IOrderItemCompoundModel>().ToList();
 
-                var hasCompoundsAndProductsWithPreparingState = compoundsAndProducts.Any(p => p.State == OrderProductState.Preparing);
-                var combosAndComboModifiersHasPreparingState = comboModifiersAndProductModifiers.Any(p => p.State == OrderProductState.Preparing);
+                var hasCompoundsAndProductsWithPreparingState = compoundsAndProducts.Any(p => p.State == OrderProductState.CookingStarted);
+                var combosAndComboModifiersHasPreparingState = comboModifiersAndProductModifiers.Any(p => p.State == OrderProductState.CookingStarted);
                 // A Preparing item anywhere among the items or combo children makes the whole
                 // selection Preparing-only; otherwise only non-Preparing items are kept. This
                 // keeps every selected item in one cooking state.
                 var selectorWithPreparingState = hasCompoundsAndProductsWithPreparingState || combosAndComboModifiersHasPreparingState
-                    ? (Predicate<OrderProductState>)(s => s == OrderProductState.Preparing)
-                    : (Predicate<OrderProductState>)(s => s != OrderProductState.Preparing);
+                    ? (Predicate<OrderProductState>)(s => s == OrderProductState.CookingStarted)
+                    : (Predicate<OrderProductState>)(s => s != OrderProductState.CookingStarted);
 
                 if (compoundsAndProducts.Count > 0)
                 {
@@ -99,9 +99,9 @@ namespace IxteMex.Controllers
                 {
                     // The clicked combo's own state decides which state the rest of the selection
                     // must share.
-                    Predicate<OrderProductState> selector = combo.State == OrderProductState.Preparing
-                        ? (Predicate<OrderProductState>) (s => s == OrderProductState.Preparing)
-                        : (s => s != OrderProductState.Preparing);
+                    Predicate<OrderProductState> selector = combo.State == OrderProductState.CookingStarted
+                        ? (Predicate<OrderProductState>) (s => s == OrderProductState.CookingStarted)
+                        : (s => s != OrderProductState.CookingStarted);
                     combo.SelectWithChildren();
 
                     UnselectCompoundsWithOtherStateAndSelectedModifiersOfNonselectedCompounds(selector);
@@ -190,9 +190,9 @@ namespace IxteMex.Controllers
 
                 // The clicked product's state sets the rule; selected items in the other state are
                 // then dropped.
-                Predicate<OrderProductState> selector = product.State == OrderProductState.Preparing
-                    ? (Predicate<OrderProductState>) (s => s == OrderProductState.Preparing)
-                    : (s => s != OrderProductState.Preparing);
+                Predicate<OrderProductState> selector = product.State == OrderProductState.CookingStarted
+                    ? (Predicate<OrderProductState>) (s => s == OrderProductState.CookingStarted)
+                    : (s => s != OrderProductState.CookingStarted);
 
                 UnselectCompoundsWithOtherStateAndSelectedModifiersOfNonselectedCompounds(selector);
             }
@@ -202,9 +202,9 @@ namespace IxteMex.Controllers
             {
                 compound.SelectWithChildren();
 
-                Predicate<OrderProductState> selector = compound.State == OrderProductState.Preparing
-                    ? (Predicate<OrderProductState>) (s => s == OrderProductState.Preparing)
-                    : (s => s != OrderProductState.Preparing);
+                Predicate<OrderProductState> selector = compound.State == OrderProductState.CookingStarted
+                    ? (Predicate<OrderProductState>) (s => s == OrderProductState.CookingStarted)
+                    : (s => s != OrderProductState.CookingStarted);
 
                 UnselectCompoundsWithOtherStateAndSelectedModifiersOfNonselectedCompounds(selector);
             }

@@ -31,7 +31,7 @@ namespace IxteMex.Controllers
 
                 // Only dishes that are still cooking get a serving ticket. For any other state the
                 // click does nothing and the selection is kept.
-                if (state != OrderProductState.Cooking)
+                if (state != OrderProductState.CookingStarted)
                     return;
 
                 // Clicking an item outside the selection ends multiple selection and prints just
@@ -47,8 +47,8 @@ namespace IxteMex.Controllers
                 Order.SelectedItem = orderItemModel;
                 // Both plain products and compounds in the selection are gathered, each filtered
                 // to the Cooking state.
-                var itemsForServe = Order.ItemsInMultipleSelection.OfType<IOrderItemProductModel>().Where(p => p.State == OrderProductState.Cooking).Select(p => p.ProductOrderItem)
-                    .Concat<ICookingOrderItemBuilder>(Order.ItemsInMultipleSelection.OfType<IOrderItemCompoundModel>().Where(p => p.State == OrderProductState.Cooking).Select(p => p.CompoundOrderItem))
+                var itemsForServe = Order.ItemsInMultipleSelection.OfType<IOrderItemProductModel>().Where(p => p.State == OrderProductState.CookingStarted).Select(p => p.ProductOrderItem)
+                    .Concat<ICookingOrderItemBuilder>(Order.ItemsInMultipleSelection.OfType<IOrderItemCompoundModel>().Where(p => p.State == OrderProductState.CookingStarted).Select(p => p.CompoundOrderItem))
                     .ToList();
                 // The selection is kept if printing fails or is refused, so the user can retry.
                 if (PrintProductsServeCheque(itemsForServe, token))

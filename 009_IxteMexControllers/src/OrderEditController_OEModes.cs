@@ -54,9 +54,9 @@ namespace IxteMex.Controllers
                 // Only the first selected item of each kind is checked for print state, so the
                 // whole selection of that kind is treated as sharing that item's state.
                 if (
-                    (products.Any() && products[0].State != OrderProductState.NotPrinted)
-                    || (compounds.Any() && compounds[0].State != OrderProductState.NotPrinted)
-                    || (combos.Any() && combos[0].State != OrderProductState.NotPrinted))
+                    (products.Any() && products[0].State != OrderProductState.Added)
+                    || (compounds.Any() && compounds[0].State != OrderProductState.Added)
+                    || (combos.Any() && combos[0].State != OrderProductState.Added))
                 {
                     throw new InvalidOperationException("Can't increase quantity of printed products");
                 }
@@ -240,9 +240,9 @@ namespace IxteMex.Controllers
                 // Deleting not-printed items needs a permission check; as with the increase, only
                 // the first item of each kind decides whether the check runs.
                 if (
-                    (products.Any() && products[0].State == OrderProductState.NotPrinted)
-                    || (compounds.Any() && compounds[0].State == OrderProductState.NotPrinted)
-                    || (combos.Any() && combos[0].State == OrderProductState.NotPrinted))
+                    (products.Any() && products[0].State == OrderProductState.Added)
+                    || (compounds.Any() && compounds[0].State == OrderProductState.Added)
+                    || (combos.Any() && combos[0].State == OrderProductState.Added))
                 {
                     // The check receives every selected item of all kinds together, and a refusal
                     // leaves the order unchanged.

@@ -473,7 +473,7 @@ namespace IxteMex.Controllers
             var reserveOrder = Reserve.Order;
             var printedItemExist = reserveOrder.HasPrintedNotDeletedProducts;
             var notPrintedItemExist =
-                reserveOrder.NotDeletedProductsWithCompounds.Any(i => i.State == OrderProductState.NotPrinted);
+                reserveOrder.NotDeletedProductsWithCompounds.Any(i => i.State == OrderProductState.Added);
             // With both printed and unprinted items the user chooses between a full bill and a
             // service bill for new items only; null means cancel, true means a full bill.
             if (printedItemExist && notPrintedItemExist)

@@ -912,16 +912,16 @@ namespace IxteMex.Model.Deliveries
             var minState = productStates.Min();
             switch (minState)
             {
-                case OrderProductState.NotCooking:
+                case OrderProductState.PrintedNotCooking:
                     return CalculateTimeToCookStatus();
                 case OrderProductState.FirstCooking:
                 case OrderProductState.SecondCooking:
                     return DeliveryOrderStatus.Cooking;
-                case OrderProductState.Cooked:
+                case OrderProductState.CookingCompleted:
                     return DeliveryOrderStatus.Cooked;
                 case OrderProductState.Served:
                     return DeliveryOrderStatus.WaitingForPackage;
-                case OrderProductState.Billed:
+                case OrderProductState.InBill:
                 case OrderProductState.Closed:
                     return DeliveryOrderStatus.WaitingForPackage;
                 default:

@@ -269,13 +269,13 @@ namespace IxteMex.Model.Deliveries
                 case OrderProductState.PRE_COOKING:
                     return CalculateTimeToCookStatus();
                 case OrderProductState.COOKING_START_REQUESTED:
-                case OrderProductState.COOKING_STARTED:
+                case OrderProductState.CookingStarted:
                     return DeliveryOrderStatus.Preparing;
-                case OrderProductState.COOK_COMPLETE:
+                case OrderProductState.CookingCompleted:
                     return DeliveryOrderStatus.AllCooked;
                 case OrderProductState.READY_TO_SERVE:
                     return DeliveryOrderStatus.Packed;
-                case OrderProductState.SERVED:
+                case OrderProductState.Served:
                 case OrderProductState.REMOVED:
                     return DeliveryOrderStatus.Packed;
             }

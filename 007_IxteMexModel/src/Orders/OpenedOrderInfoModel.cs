@@ -633,9 +633,9 @@ namespace IxteMex.Model.Orders
                     ? TableServiceState.WaitingForServing
                     : currentItems.Any(i => i.State == OrderProductState.WaitingForCooking)
                         ? TableServiceState.WaitingForCooking
-                        : currentItems.Any(i => i.State == OrderProductState.Cooking)
+                        : currentItems.Any(i => i.State == OrderProductState.CookingStarted)
                             ? TableServiceState.Eating
-                            : currentItems.Any(i => i.State == OrderProductState.New)
+                            : currentItems.Any(i => i.State == OrderProductState.Added)
                                 ? TableServiceState.Eating
                                 : currentItems.Any(i => i.State == OrderProductState.Served)
                                     ? TableServiceState.Served
