@@ -438,8 +438,8 @@ namespace IxteMex.Model.Kitchen
                         return compareRes;
                     // Not reversed: items that are not yet Cooking (false) sort before those
                     // already Cooking.
-                    compareRes = (x.Status.CookingStatus == KitchenProductCookingStatus.Cooking).CompareTo(
-                        y.Status.CookingStatus == KitchenProductCookingStatus.Cooking);
+                    compareRes = (x.Status.CookingStatus == KitchenProductCookingStatus.Cooking1).CompareTo(
+                        y.Status.CookingStatus == KitchenProductCookingStatus.Cooking1);
                     if (compareRes != 0)
                         return compareRes;
                     // Less time left sorts earlier.

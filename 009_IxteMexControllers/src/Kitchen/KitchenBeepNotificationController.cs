@@ -52,27 +52,27 @@ namespace IxteMex.Controllers.Kitchen
     {
       if (kitchenOrderItemsChangesInfo.Reason == KitchenOrderItemsChangeReason.CookingStatusChanged)
       {
-        // New or Cooking items entering a cooking status beep here; the block further down can
-        // beep again for the same change when items are New, and the second request is ignored
+        // Queued or Cooking1 items entering a cooking status beep here; the block further down can
+        // beep again for the same change when items are Queued, and the second request is ignored
         // while the first is still playing.
-        if (kitchenOrderItemsChangesInfo.AddedToCookingStatusIndependentItems.Any(kv => kv.First.In(KitchenProductCookingStatus.New, KitchenProductCookingStatus.Cooking)))
+        if (kitchenOrderItemsChangesInfo.AddedToCookingStatusIndependentItems.Any(kv => kv.First.In(KitchenProductCookingStatus.Queued, KitchenProductCookingStatus.Cooking1)))
           soundManager.PlayNotification();
       }
 
-      // Cancellations of items already Cooked stay silent; the cancellation sound is requested
+      // Cancellations of items already CookingCompleted stay silent; the cancellation sound is requested
       // regardless of Reason.
-      if (kitchenOrderItemsChangesInfo.CancelledItems.Any(kv => kv.First.NotIn(KitchenProductCookingStatus.Cooked)))
+      if (kitchenOrderItemsChangesInfo.CancelledItems.Any(kv => kv.First.NotIn(KitchenProductCookingStatus.CookingCompleted)))
         soundManager.PlayCancellation();
       if (kitchenOrderItemsChangesInfo.Reason == KitchenOrderItemsChangeReason.AddedToCook)
       {
-        if (kitchenOrderItemsChangesInfo.AddedToCookingStatusIndependentItems.Any(kv => kv.First == KitchenProductCookingStatus.New))
+        if (kitchenOrderItemsChangesInfo.AddedToCookingStatusIndependentItems.Any(kv => kv.First == KitchenProductCookingStatus.Queued))
           soundManager.PlayNotification();
       }
 
       if (kitchenOrderItemsChangesInfo.Reason == KitchenOrderItemsChangeReason.CookingStatusChanged)
       {
-        if (kitchenOrderItemsChangesInfo.AddedToCookingStatusIndependentItems.Any(kv => kv.First == KitchenProductCookingStatus.New) ||
-          kitchenOrderItemsChangesInfo.AddedToCookingStatusDependentItems.Any(kv => kv.First == KitchenProductCookingStatus.New))
+        if (kitchenOrderItemsChangesInfo.AddedToCookingStatusIndependentItems.Any(kv => kv.First == KitchenProductCookingStatus.Queued) ||
+          kitchenOrderItemsChangesInfo.AddedToCookingStatusDependentItems.Any(kv => kv.First == KitchenProductCookingStatus.Queued))
           soundManager.PlayNotification();
 
         if (kitchenOrderItemsChangesInfo.AddedIndependentItems.Concat(kitchenOrderItemsChangesInfo.AddedDependentItems).OfType<IKitchenOrderItemModifierModel>().Any())
@@ -87,12 +87,12 @@ namespace IxteMex.Controllers.Kitchen
 
         (from cancelInfo in kitchenOrderItemsChangesInfo.CancelledItems.Select(kv => new Pair<KitchenProductCookingStatus, object>(kv.First, kv.Second))
            .Concat(kitchenOrderItemsChangesInfo.UpdatedComments.Where(c => c.Second.Deleted).Select(kv => new Pair<KitchenProductCookingStatus, object>(kv.First, kv.Second)))
-         where cancelInfo.First != KitchenProductCookingStatus.Cooked
+         where cancelInfo.First != KitchenProductCookingStatus.CookingCompleted
          group cancelInfo by GetOwner(cancelInfo.Second))
           .SelectMany(group => GetDeletedKitchenItemNotifications(group.Key, group.ToList()))
           .ForEach(updatedItemsToShow.Enqueue);
         (from cancelInfo in kitchenOrderItemsChangesInfo.UpdatedComments.Where(c => !c.Second.Deleted).Select(kv => new Pair<KitchenProductCookingStatus, object>(kv.First, kv.Second))
-         where cancelInfo.First != KitchenProductCookingStatus.Cooked
+         where cancelInfo.First != KitchenProductCookingStatus.CookingCompleted
          group cancelInfo by GetOwner(cancelInfo.Second))
           .SelectMany(group => GetUpdatedKitchenCommentNotifications(group.Key, group.ToList()))
           .ForEach(updatedItemsToShow.Enqueue);

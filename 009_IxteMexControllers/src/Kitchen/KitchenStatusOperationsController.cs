@@ -379,13 +379,13 @@ namespace IxteMex.Controllers.Kitchen
                 case ProductProcessingStatus.Idle:
                     return KitchenDisplayLocalResources.ProcessingStatusIdleName;
                 case ProductProcessingStatus.Ordered:
-                    return KitchenProductCookingStatus.Waiting.GetCookingStatusName(kitchens);
+                    return KitchenProductCookingStatus.Queued.GetCookingStatusName(kitchens);
                 case ProductProcessingStatus.Cooking:
-                    return KitchenProductCookingStatus.Cooking.GetCookingStatusName(kitchens);
+                    return KitchenProductCookingStatus.Cooking1.GetCookingStatusName(kitchens);
                 case ProductProcessingStatus.Cooked:
-                    return KitchenProductCookingStatus.Ready.GetCookingStatusName(kitchens);
+                    return KitchenProductCookingStatus.CookingCompleted.GetCookingStatusName(kitchens);
                 case ProductProcessingStatus.Completed:
-                    return KitchenProductCookingStatus.Completed.GetCookingStatusName(kitchens);
+                    return KitchenProductCookingStatus.Served.GetCookingStatusName(kitchens);
                 case ProductProcessingStatus.Processed:
                     // The name for Processed depends on whether the packed-status-on-cooking
                     // option is on.
