@@ -193,7 +193,7 @@ namespace IxteMex.Controllers
 
                 // The container is attached before the item joins the document, and the label
                 // prints only once the item is in the document.
-                var documentItemContainerModel = documentItemModel.AddContainer(measurementInfo.Container, InventoryMode.Positive, amount);
+                var documentItemContainerModel = documentItemModel.AddContainer(measurementInfo.Container, InventoryMode.UnitsCalculating, amount);
                 documentModel.AddItem(documentItemModel);
                 if (needPrintBarcode)
                 {
@@ -435,11 +435,11 @@ namespace IxteMex.Controllers
             /// </summary>
             private bool TrySelectItemAmountAndAddDocumentItem(IDocumentItemModel documentItem, ContainerMeasurementInfo measurementInfo, bool hasBarcodeWithWeight)
             {
-                // Weighed barcodes skip the popup and always add a Positive container with the
+                // Weighed barcodes skip the popup and always add a UnitsCalculating container with the
                 // scanned amount.
                 if (hasBarcodeWithWeight)
                 {
-                    documentItem.AddContainer(measurementInfo.Container, InventoryMode.Positive, measurementInfo.Amount);
+                    documentItem.AddContainer(measurementInfo.Container, InventoryMode.UnitsCalculating, measurementInfo.Amount);
                     return true;
                 }
 
@@ -578,9 +578,9 @@ namespace IxteMex.Controllers
             /// </summary>
             public void FastProductSelected(IProduct product)
             {
-                // Products without containers are counted as Positive. Products with containers
-                // start in Inventory mode.
-                var expectedMode = product.Containers.Count == 0 ? InventoryMode.Positive : InventoryMode.Inventory;
+                // Products without containers are counted as UnitsCalculating. Products with containers
+                // start in ContainersCounting mode.
+                var expectedMode = product.Containers.Count == 0 ? InventoryMode.UnitsCalculating : InventoryMode.ContainersCounting;
                 TryAddDocumentItem(product, new ContainerMeasurementInfo(product.MeasuringUnitContainer, expectedMode, GetInitialItemAmount()), false);
             }
 
@@ -589,12 +589,12 @@ namespace IxteMex.Controllers
             /// </summary>
             public void ProductWithContainerSelected(IProductModel product, BarcodeContainer barcodeContainer)
             {
-                // An implicit container, or a product with no containers, gives Positive mode.
-                // Otherwise the mode is Move when the product uses balance for inventory, and
-                // Inventory when it does not.
+                // An implicit container, or a product with no containers, gives UnitsCalculating mode.
+                // Otherwise the mode is ContainerWeighting when the product uses balance for inventory, and
+                // ContainersCounting when it does not.
                 var expectedMode = product.BaseProduct.Containers.Count == 0 || barcodeContainer.Container.IsImplicit
-                    ? InventoryMode.Positive : product.BaseProduct.UseBalanceForInventory
-                        ? InventoryMode.Move : InventoryMode.Inventory;
+                    ? InventoryMode.UnitsCalculating : product.BaseProduct.UseBalanceForInventory
+                        ? InventoryMode.ContainerWeighting : InventoryMode.ContainersCounting;
                 TryAddDocumentItem(product.BaseProduct, new ContainerMeasurementInfo(barcodeContainer.Container, expectedMode, barcodeContainer.Container.Amount), false);
             }
 
@@ -603,9 +603,9 @@ namespace IxteMex.Controllers
             /// </summary>
             public void WeightingProductSelected(IProductModel product, decimal amount)
             {
-                // Weighed products always use the measuring unit container in Move mode, and the
+                // Weighed products always use the measuring unit container in ContainerWeighting mode, and the
                 // weight read from the barcode becomes the amount.
-                TryAddDocumentItem(product.BaseProduct, new ContainerMeasurementInfo(product.BaseProduct.MeasuringUnitContainer, InventoryMode.Move, amount), true);
+                TryAddDocumentItem(product.BaseProduct, new ContainerMeasurementInfo(product.BaseProduct.MeasuringUnitContainer, InventoryMode.ContainerWeighting, amount), true);
             }
 
             /// <summary>

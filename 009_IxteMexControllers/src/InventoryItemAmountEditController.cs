@@ -125,9 +125,9 @@ namespace IxteMex.Controllers
 
         private void AcceptDialog()
         {
-            // In remainder mode the entered amount includes the container. Example: a container
+            // In ContainerWeighting mode the entered amount includes the container. Example: a container
             // weighing 0.5 with a gross of 3 accepts entries from 0.5 to 3.
-            if (model.Mode == InventoryMode.Remainder)
+            if (model.Mode == InventoryMode.ContainerWeighting)
             {
                 if (model.CurrentContainer.Weight > model.InputValue.DecimalValue)
                 {

@@ -125,9 +125,9 @@ namespace IxteMex.Controllers
 
                     var product = model.Product;
                     // A product with no containers is counted in its basic unit, otherwise in an
-                    // additional unit; the item itself is still added below with BasicMeasureUnit
+                    // additional unit; the item itself is still added below with UnitsCalculating
                     // and the raw amount.
-                    var inventoryMode = product.Containers.Count == 0 ? InventoryMode.BasicMeasureUnit : InventoryMode.AdditionalMeasureUnit;
+                    var inventoryMode = product.Containers.Count == 0 ? InventoryMode.UnitsCalculating : InventoryMode.ContainersCounting;
                     var amount = model.Amount;
                     var measurementInfo = new ContainerMeasurementInfo(product.MeasuringUnitContainer, inventoryMode, amount);
 
@@ -155,7 +155,7 @@ namespace IxteMex.Controllers
                                                                                                pointOfDocumentCreation,
                                                                                                document.SourceStoreDefinedByCookingPlaceType);
                     var documentItem = Controller.ModelFactory.GetDocumentItem(documentItemBuilder);
-                    documentItem.AddContainer(measurementInfo.Container, InventoryMode.BasicMeasureUnit, amount);
+                    documentItem.AddContainer(measurementInfo.Container, InventoryMode.UnitsCalculating, amount);
                     document.AddItem(documentItem);
                     documentBuilder.SavedTime = DateTime.Now;
                     Controller.Services.Documents.UpdateItems(documentBuilder, document.Items.Select(item => item.Save()));

@@ -278,13 +278,13 @@ namespace Brarovo.CashServer.Reports
 		{
 			switch (containerType)
 			{
-				case InventoryMode.Wights:
+				case InventoryMode.ContainerWeighting:
 					return DocumentPrintLocalResources.WieghtingContainer;
 
-				case InventoryMode.Units:
+				case InventoryMode.ContainersCounting:
 					return DocumentPrintLocalResources.CountingContainer;
 
-				case InventoryMode.Volume:
+				case InventoryMode.UnitsCalculating:
 					return DocumentPrintLocalResources.UnitsContainer;
 
 				default:
@@ -297,14 +297,14 @@ namespace Brarovo.CashServer.Reports
 		{
 			switch (container.Mode)
 			{
-				// The weight format is given the kilogram unit name and the container name. Units
-				// and Volume share the counting format, which has the container name only.
-				case InventoryMode.Wights:
+				// The weight format is given the kilogram unit name and the container name. ContainersCounting
+				// and UnitsCalculating share the counting format, which has the container name only.
+				case InventoryMode.ContainerWeighting:
 					return string.Format(DocumentPrintLocalResources.WeightingContainerAmountFormat,
 						DocumentsCirculationLocalResources.KilogramUnitName, container.Container.Name);
 
-				case InventoryMode.Units:
-				case InventoryMode.Volume:
+				case InventoryMode.ContainersCounting:
+				case InventoryMode.UnitsCalculating:
 					return string.Format(DocumentPrintLocalResources.CountingContainerAmountFormat,
 						container.Container.Name);
 

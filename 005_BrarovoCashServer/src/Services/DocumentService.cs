@@ -776,15 +776,15 @@ namespace Brarovo.CashServer.Services
             // depending on the mode. In weight mode neither is sent, and only the converted amount
             // below is used.
             switch (documentItemContainer.Mode) {
-                case InventoryMode.Default:
+                case InventoryMode.UnitsCalculating:
                     amount = documentItemContainer.Amount;
                     accountingAmount = null;
                     break;
-                case InventoryMode.ByAccountingAmount:
+                case InventoryMode.ContainersCounting:
                     amount = null;
                     accountingAmount = documentItemContainer.Amount;
                     break;
-                case InventoryMode.WeightProduct:
+                case InventoryMode.ContainerWeighting:
                     amount = null;
                     accountingAmount = null;
                     break;
