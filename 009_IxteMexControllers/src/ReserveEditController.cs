@@ -473,7 +473,7 @@ namespace IxteMex.Controllers
             var reserveOrder = Reserve.Order;
             var printedItemExist = reserveOrder.HasPrintedNotDeletedProducts;
             var notPrintedItemExist =
-                reserveOrder.NotDeletedProductsWithCompounds.Any(i => i.State == OrderProductState.NotPrinted);
+                reserveOrder.NotDeletedProductsWithCompounds.Any(i => i.State == OrderProductState.Added);
             // With both printed and unprinted items the user chooses between a full bill and a
             // service bill for new items only; null means cancel, true means a full bill.
             if (printedItemExist && notPrintedItemExist)
@@ -926,11 +926,11 @@ namespace IxteMex.Controllers
 
                 switch (order.Status)
                 {
-                    case OrderStatus.Bill:
+                    case OrderStatus.BILL:
                         Controller.MessageBox.ShowWarning(string.Format(BrdLocalResources.ReserveRecoveryIsNotAvailableForBilledOrder, order.Number));
                         return;
-                    case OrderStatus.Deleted:
-                    case OrderStatus.Closed:
+                    case OrderStatus.DELETED:
+                    case OrderStatus.CLOSED:
                         Controller.MessageBox.ShowWarning(string.Format(BrdLocalResources.ReserveRecoveryIsNotAvailable, order.Number));
                         return;
                     default:

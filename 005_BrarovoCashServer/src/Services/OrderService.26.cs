@@ -182,7 +182,7 @@ namespace Brarovo.CashServer.Services
                     var serverReserveBuilder = serverReserve.CreateBuilder();
                     serverReserveBuilder.OrderId = clonedOrderBuilder.Id;
                     // The reserve now points at the clone and is closed by it, not by the source.
-                    serverReserveBuilder.Status = ReserveStatus.ClosedByOrder;
+                    serverReserveBuilder.Status = ReserveStatus.Closed;
                     serverReserveBuilder.ToReserve().Save(token);
                 }
             }
@@ -191,7 +191,7 @@ namespace Brarovo.CashServer.Services
             // the delivery as it was.
             if (needCancelBill && clonedOrderBuilder is IDeliveryOrderBuilder deliveryOrderBuilder)
             {
-                deliveryOrderBuilder.Delivery.Status = DeliveryStatus.NotConfirmed;
+                deliveryOrderBuilder.Delivery.Status = DeliveryStatus.Unconfirmed;
                 deliveryOrderBuilder.Delivery.ActualTime = null;
                 deliveryOrderBuilder.Delivery.CloseTime = null;
             }

@@ -155,7 +155,7 @@ namespace Brarovo.CashServer.Services {
 			// Нельзя оплачивать по доставке, если она не подтверждена, или она содержит блюда для покупки.
             var deliveryOrder = order as IDeliveryOrder;
             if (deliveryOrder != null) {
-                if (deliveryOrder.Delivery.Status == DeliveryStatus.NOT_CONFIRMED) {
+                if (deliveryOrder.Delivery.Status == DeliveryStatus.Unconfirmed) {
                     return RemotePaymentState.DeliveryIsNotConfirmed;
                 }
                 if (order.Items.WithIncludedChildren().Any(entry => entry.Dish.IsForPurchase)) {
@@ -532,7 +532,7 @@ namespace Brarovo.CashServer.Services {
         private void RollbackUnstornedOrder(IBaseOrderBuilder orderBuilder, IBaseOrder copyOfStorned, ILockedObjectsToken token) {
             Log.Warn("Rolled back wrong order status for order " + orderBuilder.ToLogString() + ", OrderStatus = " + orderBuilder.Status + ".");
             if (copyOfStorned != null) {
-                orderBuilder.Status = OrderStatus.STORNED;
+                orderBuilder.Status = OrderStatus.DELETED;
                 orderBuilder.ToBaseOrder().Save(token);
                 Log.Warn("Order " + orderBuilder.ToLogString() + " was deleted, copy of storned order was created. New order Id = " + copyOfStorned.Id + ".");
             } else {

@@ -666,7 +666,7 @@ namespace IxteMex.Model.Deliveries
             if (!ModelFactory.GroupSettings.IsWaiterStation &&
                 Status != DeliveryStatus.Unconfirmed &&
                 Status != DeliveryStatus.Closed &&
-                Status != DeliveryStatus.Canceled)
+                Status != DeliveryStatus.Cancelled)
             {
                 if (Status == DeliveryStatus.Delivered ||
                     (IsSelfService && DeliveryOrderStatus == DeliveryOrderStatus.WaitingForPackage))
@@ -872,7 +872,7 @@ namespace IxteMex.Model.Deliveries
                         : DeliveryOrderStatus.Delivered;
                 case DeliveryStatus.Closed:
                     return DeliveryOrderStatus.Closed;
-                case DeliveryStatus.Canceled:
+                case DeliveryStatus.Cancelled:
                     return DeliveryOrderStatus.Cancelled;
                 default:
                     throw new NotSupportedException();
@@ -912,16 +912,16 @@ namespace IxteMex.Model.Deliveries
             var minState = productStates.Min();
             switch (minState)
             {
-                case OrderProductState.NotCooking:
+                case OrderProductState.PrintedNotCooking:
                     return CalculateTimeToCookStatus();
                 case OrderProductState.FirstCooking:
                 case OrderProductState.SecondCooking:
                     return DeliveryOrderStatus.Cooking;
-                case OrderProductState.Cooked:
+                case OrderProductState.CookingCompleted:
                     return DeliveryOrderStatus.Cooked;
                 case OrderProductState.Served:
                     return DeliveryOrderStatus.WaitingForPackage;
-                case OrderProductState.Billed:
+                case OrderProductState.InBill:
                 case OrderProductState.Closed:
                     return DeliveryOrderStatus.WaitingForPackage;
                 default:
@@ -1099,8 +1099,8 @@ namespace IxteMex.Model.Deliveries
                     UpdateOrder(order, new LockedOrderInfoModel(order, AllOrdersModel.NeedDisplayGuests(order)));
                     break;
                 case DeliveryStatus.Closed:
-                case DeliveryStatus.Canceled:
-                    if (order.Status == OrderStatus.Deleted)
+                case DeliveryStatus.Cancelled:
+                    if (order.Status == OrderStatus.DELETED)
                     {
                         UpdateOrder(null, (ILockedOrderInfoModel)null);
                         break;
@@ -1150,7 +1150,7 @@ namespace IxteMex.Model.Deliveries
             {
                 return true;
             }
-            if (deliveryStatus.In(DeliveryStatus.Closed, DeliveryStatus.Canceled))
+            if (deliveryStatus.In(DeliveryStatus.Closed, DeliveryStatus.Cancelled))
             {
                 return true;
             }
@@ -1158,7 +1158,7 @@ namespace IxteMex.Model.Deliveries
             {
                 return Services.Config.DeliveryPaymentTimeOption == DeliveryPaymentTimeOption.AT_DELIVERY_SEND;
             }
-            return orderStatus == OrderStatus.Closed;
+            return orderStatus == OrderStatus.CLOSED;
         }
 
         private void IsSelfServicePropertyChanged()
@@ -1233,7 +1233,7 @@ namespace IxteMex.Model.Deliveries
         /// </summary>
         private static bool CalculateIsPaid(DeliveryInfoModel model)
         {
-            if (model.Status == DeliveryStatus.Canceled)
+            if (model.Status == DeliveryStatus.Cancelled)
                 return false;
             if (model.LockedOrderInfo != null && model.LockedOrderInfo.IsClosedOrder)
                 return true;

@@ -280,7 +280,7 @@ namespace IxteMex.Model.Orders
                 // once. When none is started, the displayed time is null.
                 var timePayStartedItem = baseOrder.Items.OfType<ITimePayServiceOrderItem>().SingleOrDefault(i => i.IsStarted());
                 StartedTimePayServiceTimeToShow = CalculateTimeToShow(timePayStartedItem);
-                IsBill = baseOrder.Status == OrderStatus.Closed;
+                IsBill = baseOrder.Status == OrderStatus.CLOSED;
                 // Requires the order to have at least one table. Section is taken from this first
                 // table, and RecalcAlerts reads its alert thresholds from that section.
                 FirstTable = tables[0];
@@ -314,7 +314,7 @@ namespace IxteMex.Model.Orders
                 // removal failed on storno, and its type prints a cheque and its sum is above
                 // zero. Any other item contributes false.
                 HasProcessedFiscalPayments = prepayItems.Concat(baseOrder.GetPaymentItems())
-                        .Any(p => p.Status == PaymentItemStatus.Deleted || p.FailedToRemovePrepayOnStorno
+                        .Any(p => p.Status == PaymentItemStatus.Removed || p.FailedToRemovePrepayOnStorno
                             ? p.Type.PrintCheque && p.Sum > 0
                             : false);
 
@@ -633,9 +633,9 @@ namespace IxteMex.Model.Orders
                     ? TableServiceState.WaitingForServing
                     : currentItems.Any(i => i.State == OrderProductState.WaitingForCooking)
                         ? TableServiceState.WaitingForCooking
-                        : currentItems.Any(i => i.State == OrderProductState.Cooking)
+                        : currentItems.Any(i => i.State == OrderProductState.CookingStarted)
                             ? TableServiceState.Eating
-                            : currentItems.Any(i => i.State == OrderProductState.New)
+                            : currentItems.Any(i => i.State == OrderProductState.Added)
                                 ? TableServiceState.Eating
                                 : currentItems.Any(i => i.State == OrderProductState.Served)
                                     ? TableServiceState.Served
