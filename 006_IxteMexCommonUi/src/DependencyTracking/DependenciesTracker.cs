@@ -4,6 +4,7 @@ namespace IxteMex.Common.Ui.DependencyTracking
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Linq.Expressions;
     using System.Windows;
 
     using Brarovo.Framework.Common;
@@ -79,6 +80,29 @@ namespace IxteMex.Common.Ui.DependencyTracking
             // Pausing is reported only for completely registered objects, even though the pause
             // count is kept for any object.
             return pausedObjects.Contains(dependencyObject) && completelyRegisteredObjects.Contains(dependencyObject);
+        }
+
+        /// <summary>
+        /// Registers on <typeparamref name="T"/> the dependency property that the expression names.
+        /// </summary>
+        public DependencyProperty Register<TProp>(Expression<Func<T, TProp>> expression)
+        {
+            if (expression == null)
+                throw new ArgumentNullException("expression");
+
+            return DependencyPropertyHelper<T>.Register(expression);
+        }
+
+        /// <summary>
+        /// Registers on <typeparamref name="T"/> the read-only dependency property that the expression
+        /// names; its key is then given to <see cref="AddDependency{TProp}"/> for the value to be evaluated.
+        /// </summary>
+        public DependencyPropertyKey RegisterReadOnly<TProp>(Expression<Func<T, TProp>> expression)
+        {
+            if (expression == null)
+                throw new ArgumentNullException("expression");
+
+            return DependencyPropertyHelper<T>.RegisterReadOnly(expression);
         }
 
         public DependenciesTracker<T> AddDependency<TProp>(DependencyPropertyKey dependentProperty, Func<T, TProp> evaluator, ObjectPath.Path path,

@@ -1,0 +1,9 @@
+namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Settings.CustomReports
+{
+    /// <summary>
+    /// Time-only period property of a custom report: the view picks its editor by this interface.
+    /// </summary>
+    public interface ITimePeriodReportSettingsPropertyModel : IDateTimePeriodReportSettingsPropertyModel
+    {
+    }
+}
