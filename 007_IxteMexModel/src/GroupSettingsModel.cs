@@ -176,7 +176,7 @@ namespace IxteMex.Model
         /// <summary>
         /// Включен ли вход по карте доступа на кассе.
         /// </summary>
-        public bool EntryCardEnabled => EntryCardMode.In(EntryCardMode.CanSelect, EntryCardMode.CardRequired, EntryCardMode.BraratroCardOnly);
+        public bool EntryCardEnabled => EntryCardMode.In(EntryCardMode.Rms, EntryCardMode.OldBraratroCard, EntryCardMode.BraratroCard5);
 
         private static readonly DependencyPropertyKey CoursesCountPropertyKey =
             RegisterReadOnly(o => o.CoursesCount);
@@ -263,15 +263,15 @@ namespace IxteMex.Model
             }
             else if (Services.BraratroCard51.IsEnabled)
             {
-                EntryCardMode = EntryCardMode.BraratroCardOnly;
+                EntryCardMode = EntryCardMode.BraratroCard5;
             }
             else if (ServiceFactory.Instance.License.IsModulePresent(Module.LoyaltyGuestDB))
             {
-                EntryCardMode = EntryCardMode.CanSelect;
+                EntryCardMode = EntryCardMode.Rms;
             }
             else
             {
-                EntryCardMode = EntryCardMode.CardRequired;
+                EntryCardMode = EntryCardMode.OldBraratroCard;
             }
 
             // MaxCourseNumber counts from zero, so a maximum of 2 gives 3 courses.

@@ -252,8 +252,8 @@ namespace IxteMex.Model
                 var mode = ModelFactory.GroupSettings.EntryCardMode;
                 // && binds tighter than ||, so this reads as: either a connected mode with a
                 // customer bound, or the printed-cards mode with a card binding present.
-                return mode.In(EntryCardMode.OnlyIfConnected, EntryCardMode.OnlyIfConnectedAndCallCenter)
-                    && CustomerBinded || mode == EntryCardMode.OnlyIfCardsPrinted && ClientCardBinding != null;
+                return mode.In(EntryCardMode.Rms, EntryCardMode.BraratroCard5)
+                    && CustomerBinded || mode == EntryCardMode.OldBraratroCard && ClientCardBinding != null;
             }
         }
 

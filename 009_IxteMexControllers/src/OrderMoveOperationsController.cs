@@ -443,7 +443,7 @@ namespace IxteMex.Controllers
 
 			// These two card modes identify a customer instead of a card track, so binding goes
 			// through the customer controller.
-			if (ModelFactory.GroupSettings.EntryCardMode.In(EntryCardMode.BraratroCard5, EntryCardMode.BraratroCard5WithoutCardReading))
+			if (ModelFactory.GroupSettings.EntryCardMode.In(EntryCardMode.BraratroCard5, EntryCardMode.Rms))
 			{
 				var customer = ViewManager.ShowBraratroCard5ClientCardInputPopup();
 				if (customer == null)

@@ -602,7 +602,7 @@ namespace IxteMex.Controllers
                 return MessageBox.ShowCheckPermission(Permission.CAN_EDIT_ORDER_WITHOUT_CLIENT_CARD) != null;
             }
 
-            if (ModelFactory.GroupSettings.EntryCardMode.In(EntryCardMode.PlayerBraratroCard5, EntryCardMode.PlayerAndBraratroCard5))
+            if (ModelFactory.GroupSettings.EntryCardMode.In(EntryCardMode.Rms, EntryCardMode.BraratroCard5))
             {
                 // In these card modes a shared customer is enough. Otherwise the target's first
                 // customer card has to be entered.

@@ -114,7 +114,7 @@ namespace IxteMex.Controllers
                 return true;
             // In the two Braratro modes an attached customer counts as the card; in other modes the
             // order's card number does.
-            var isClientCardAttached = ModelFactory.GroupSettings.EntryCardMode.In(EntryCardMode.Braratro, EntryCardMode.BraratroCard5)
+            var isClientCardAttached = ModelFactory.GroupSettings.EntryCardMode.In(EntryCardMode.Rms, EntryCardMode.BraratroCard5)
                 ? order.CustomerIds.Any()
                 : commonOrder.ClientCardNumber != null;
             // An order without a card needs CAN_EDIT_ORDER_WITHOUT_CLIENT_CARD, which may be
@@ -128,7 +128,7 @@ namespace IxteMex.Controllers
                 if (CurrentUser.Allowed(Permission.CAN_EDIT_ORDER_WITHOUT_CLIENT_CARD))
                     return true;
 
-                if (ModelFactory.GroupSettings.EntryCardMode.In(EntryCardMode.Braratro, EntryCardMode.BraratroCard5))
+                if (ModelFactory.GroupSettings.EntryCardMode.In(EntryCardMode.Rms, EntryCardMode.BraratroCard5))
                 {
                     // First() cannot fail here, because in this mode isClientCardAttached means
                     // CustomerIds is not empty.

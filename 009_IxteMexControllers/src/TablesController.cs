@@ -800,7 +800,7 @@ namespace IxteMex.Controllers
                     //карта на заказе, в который сливаем, уже привязана
                     if (targetOrder.EntryCardBinded)
                     {
-                        if (ModelFactory.GroupSettings.EntryCardMode.In(EntryCardMode.BraratroCardWithUnified, EntryCardMode.BraratroCardOnly))
+                        if (ModelFactory.GroupSettings.EntryCardMode.In(EntryCardMode.Rms, EntryCardMode.BraratroCard5))
                         {
                             // Takes the first customer id of the target order; a missing customer
                             // or a cancelled popup blocks the merge.

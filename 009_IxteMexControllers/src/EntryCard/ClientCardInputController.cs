@@ -41,7 +41,7 @@ namespace IxteMex.Controllers.EntryCard
 
             // Mode decides which authorization events arrive: RMS mode raises guest events with a
             // card track, other modes raise customer events with a card number.
-            if (Controller.ModelFactory.GroupSettings.EntryCardMode == EntryCardMode.BraratroCard5WithRms)
+            if (Controller.ModelFactory.GroupSettings.EntryCardMode == EntryCardMode.Rms)
             {
                 Events.GuestAuthorized += Events_GuestAuthorized;
                 Events.GuestAuthorizationFailed += Events_GuestAuthorizationFailed;

@@ -15,7 +15,7 @@ namespace IxteMex.Controllers.EntryCard
         {
             // Both Braratro card modes use the entry card pipeline; all other modes use the generic
             // guest authorization and order search.
-            if (Controller.ModelFactory.GroupSettings.EntryCardMode.In(EntryCardMode.BraratroCard5Only, EntryCardMode.BraratroCard5WithRms))
+            if (Controller.ModelFactory.GroupSettings.EntryCardMode.In(EntryCardMode.BraratroCard5, EntryCardMode.Rms))
             {
                 AddDisposable(Controllers.GetEntryCardGuestAuthorization(inputEvents));
                 AddDisposable(Controllers.GetEntryCardBoundOrderSearch());

@@ -18,8 +18,8 @@ namespace IxteMex.Controllers.EntryCard.OldBraratroCard
 
         public OrderToClientCardBindingController(IOrderModel order, ILockedObjectsToken token) : base(token)
         {
-            // The constructor throws unless the group is in AnyTrackCard mode.
-            if (ModelFactory.GroupSettings.EntryCardMode != EntryCardMode.AnyTrackCard)
+            // The constructor throws unless the group is in OldBraratroCard mode.
+            if (ModelFactory.GroupSettings.EntryCardMode != EntryCardMode.OldBraratroCard)
             {
                 throw new InvalidOperationException("OrderToClientCardBindingController available only for old braratroCard");
             }

@@ -80,11 +80,11 @@ namespace IxteMex.Controllers.EntryCard.RmsAndBraratroCard5
                 CommonUILocalResources.SearchProcessing);
 
             // When the local search finds nothing, the old braratroCard lookup is tried as a
-            // fallback, except in RfidCard51 mode, where the swipe is simply dropped.
+            // fallback, except in Rms mode, where the swipe is simply dropped.
             if (customerEntity == null)
             {
                 Log.Info("Customer with rolled card is not found in braratro.");
-                if (ModelFactory.GroupSettings.EntryCardMode == EntryCardMode.RfidCard51)
+                if (ModelFactory.GroupSettings.EntryCardMode == EntryCardMode.Rms)
                     return;
 
                 Log.Info("Trying to find customer in braratroCard (old).");
