@@ -84,9 +84,9 @@ namespace IxteMex.Controllers
                 {
                     case DynamicRegionViewType.HierarchicalMenu:
                         return stateHierarchicalMenu ?? (stateHierarchicalMenu = new StateHierarchicalMenu(this));
-                    case DynamicRegionViewType.LoyaltyActions:
+                    case DynamicRegionViewType.LoyaltyActionsMenu:
                         return stateLoyaltyActions ?? (stateLoyaltyActions = new StateLoyaltyActions(this));
-                    case DynamicRegionViewType.Combos:
+                    case DynamicRegionViewType.ComboMenu:
                         return stateCombos ?? (stateCombos = new StateComboMenu(this));
                     default:
                         throw new NotSupportedException($"Not supported view type: {model.CurrentView}");
@@ -107,17 +107,17 @@ namespace IxteMex.Controllers
         private void ShowLoyaltyActionsMenu(object sender, RoutedEventArgs routedEventArgs)
         {
             // The view is changed only when it differs from the current one.
-            if (model.CurrentView != DynamicRegionViewType.LoyaltyActions)
+            if (model.CurrentView != DynamicRegionViewType.LoyaltyActionsMenu)
             {
-                model.ChangeCurrentView(DynamicRegionViewType.LoyaltyActions);
+                model.ChangeCurrentView(DynamicRegionViewType.LoyaltyActionsMenu);
             }
         }
 
         private void ShowCombos(object sender, RoutedEventArgs routedEventArgs)
         {
-            if (model.CurrentView != DynamicRegionViewType.Combos)
+            if (model.CurrentView != DynamicRegionViewType.ComboMenu)
             {
-                model.ChangeCurrentView(DynamicRegionViewType.Combos);
+                model.ChangeCurrentView(DynamicRegionViewType.ComboMenu);
             }
         }
 
@@ -146,12 +146,12 @@ namespace IxteMex.Controllers
 
             // A non-empty offers menu pulls the view to loyalty actions. An empty menu for the
             // current loyalty or combo view falls back to the hierarchical menu.
-            if (model.CurrentView != DynamicRegionViewType.LoyaltyActions && !model.Loyalty.LoyaltyActionsMenu.IsEmpty)
+            if (model.CurrentView != DynamicRegionViewType.LoyaltyActionsMenu && !model.Loyalty.LoyaltyActionsMenu.IsEmpty)
             {
-                model.ChangeCurrentView(DynamicRegionViewType.LoyaltyActions);
+                model.ChangeCurrentView(DynamicRegionViewType.LoyaltyActionsMenu);
             }
-            else if ((model.CurrentView == DynamicRegionViewType.LoyaltyActions && model.Loyalty.LoyaltyActionsMenu.IsEmpty)
-                || (model.CurrentView == DynamicRegionViewType.Combos && model.Loyalty.ComboMenu.IsEmpty))
+            else if ((model.CurrentView == DynamicRegionViewType.LoyaltyActionsMenu && model.Loyalty.LoyaltyActionsMenu.IsEmpty)
+                || (model.CurrentView == DynamicRegionViewType.ComboMenu && model.Loyalty.ComboMenu.IsEmpty))
             {
                 model.ChangeCurrentView(DynamicRegionViewType.HierarchicalMenu);
             }
@@ -175,11 +175,11 @@ namespace IxteMex.Controllers
 
             // Same switching rule as for loyalty changes, except that an empty combo view is not
             // sent back to the menu here.
-            if (model.CurrentView != DynamicRegionViewType.LoyaltyActions && !model.Loyalty.LoyaltyActionsMenu.IsEmpty)
+            if (model.CurrentView != DynamicRegionViewType.LoyaltyActionsMenu && !model.Loyalty.LoyaltyActionsMenu.IsEmpty)
             {
-                model.ChangeCurrentView(DynamicRegionViewType.LoyaltyActions);
+                model.ChangeCurrentView(DynamicRegionViewType.LoyaltyActionsMenu);
             }
-            else if (model.CurrentView == DynamicRegionViewType.LoyaltyActions && model.Loyalty.LoyaltyActionsMenu.IsEmpty)
+            else if (model.CurrentView == DynamicRegionViewType.LoyaltyActionsMenu && model.Loyalty.LoyaltyActionsMenu.IsEmpty)
             {
                 model.ChangeCurrentView(DynamicRegionViewType.HierarchicalMenu);
             }

@@ -95,7 +95,7 @@ internal sealed class DynamicRegionModel : DisposableModelBase<DynamicRegionMode
 		{
 		case DynamicRegionViewType.HasNoLoyaltyMenu:
 			return model.HierarchicalMenu.CanDrillUp;
-		case DynamicRegionViewType.LoyaltyActions:
+		case DynamicRegionViewType.LoyaltyActionsMenu:
 			return model.Loyalty.LoyaltyActionsMenu.CanDrillUp;
 		case DynamicRegionViewType.LoyaltyCombo:
 			return model.Loyalty.ComboMenu.CanDrillUp;

@@ -42,5 +42,10 @@ namespace IxteMex.Common.MessageBox
         /// Возвращаемое значение DialogResult.Ignore -функции в диалоговом окне как правило выбирает кнопку  "игнорировать".
         /// </summary>
         Ignore = 0x20,
+
+        /// <summary>
+        /// The user chose the default value instead of entering one.
+        /// </summary>
+        ByDefault = 0x40,
     }
 }

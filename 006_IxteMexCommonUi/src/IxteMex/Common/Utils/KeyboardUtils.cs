@@ -11,7 +11,7 @@ namespace IxteMex.Common.Utils
         /// <summary>
         /// Получает значение из последовательности по индексу на клавиатуре.
         /// </summary>
-        public static T GetValueByKeyIndex<T>(IReadOnlyList<T> values, Key key)
+        public static T GetValueByKeyIndex<T>(this IReadOnlyList<T> values, Key key)
         {
             // A list of ten or more entries never maps to a key; every key then yields default.
             if (values.Count >= 10)
