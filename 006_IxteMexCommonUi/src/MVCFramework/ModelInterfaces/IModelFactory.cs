@@ -900,9 +900,9 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
 
         ICommodityMarkEditModel GetCommodityMarkEditModel(IClosedOrderBaseModel order, IProduct returnProduct);
         Egais.IEgaisIncomingInvoicesListModel GetEgaisIncomingInvoices();
-        Egais.IEgaisIncomingInvoiceInfoModel GetEgaisIncomingInvoiceInfo(Data.EgaisIncomingInvoice invoice, Data.EgaisMarkConfirm markConfirm);
-        Egais.IEgaisIncomingInvoiceEditModel GetEgaisIncomingInvoiceEdit(Data.EgaisIncomingInvoice invoice, Data.EgaisMarkConfirm markConfirm);
-        Egais.IEgaisIncomingInvoiceItemEditModel GetEgaisIncomingInvoiceItemEdit(Egais.IEgaisIncomingInvoiceItemInfoModel item, Data.EgaisMarkConfirm markConfirm);
+        Egais.IEgaisIncomingInvoiceInfoModel GetEgaisIncomingInvoiceInfo(Brarovo.Data.EgaisIncomingInvoice invoice, Brarovo.Data.EgaisMarkConfirm markConfirm);
+        Egais.IEgaisIncomingInvoiceEditModel GetEgaisIncomingInvoiceEdit(Brarovo.Data.EgaisIncomingInvoice invoice, Brarovo.Data.EgaisMarkConfirm markConfirm);
+        Egais.IEgaisIncomingInvoiceItemEditModel GetEgaisIncomingInvoiceItemEdit(Egais.IEgaisIncomingInvoiceItemInfoModel item, Brarovo.Data.EgaisMarkConfirm markConfirm);
         IChequeAdditionalInfoViewModel GetChequeAdditionalInfo(ChequeReceiveType chequeOptions, string chequeDefaultEmail, ChequeAdditionalInfo chequeInfo, bool isVirtualCashRegister, bool needPrintReceipt);
         IStatusBarModel StatusBar { get; }
         Hardware.CashRegisters.ICorrectionChequeModel GetCorrectionChequeModel(ICashRegister cashRegister);
