@@ -308,6 +308,34 @@ public class Product: ProductTreeEntity
     /// Скрытые расширенные поля товара во фронте 
     /// </summary>
     private HashSet<ProductDisabledField> disabledFields;
+    /// <summary>
+    /// Налоговая категория товара.
+    /// </summary>
+    private TaxCategory taxCategory;
+    /// <summary>
+    /// Пользовательская категория товара.
+    /// </summary>
+    private ProductCategory category;
+    /// <summary>
+    /// Бухгалтерская категория товара.
+    /// </summary>
+    private AccountingCategory accountingCategory;
+    /// <summary>
+    /// Курс подачи блюда по умолчанию; null, если не задан.
+    /// </summary>
+    private int? defaultCourse;
+    /// <summary>
+    /// Код ТН ВЭД товара.
+    /// </summary>
+    private OuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode;
+    /// <summary>
+    /// Фискальный код товара (ИКПУ) для Узбекистана.
+    /// </summary>
+    private string uzFiscalCode;
+    /// <summary>
+    /// Шаблон модификаторов товара; null, если товар к шаблону не привязан.
+    /// </summary>
+    private ModifierSchema modifierSchema;
 
     /// <summary>
     /// Constructor to create product
@@ -1159,6 +1187,83 @@ public class Product: ProductTreeEntity
         set
         {
             this.disabledFields = value;
+        }
+    }
+    public TaxCategory TaxCategory
+    {
+        get
+        {
+            return this.taxCategory;
+        }
+        set
+        {
+            this.taxCategory = value;
+        }
+    }
+    public ProductCategory Category
+    {
+        get
+        {
+            return this.category;
+        }
+        set
+        {
+            this.category = value;
+        }
+    }
+    public AccountingCategory AccountingCategory
+    {
+        get
+        {
+            return this.accountingCategory;
+        }
+        set
+        {
+            this.accountingCategory = value;
+        }
+    }
+    public int? DefaultCourse
+    {
+        get
+        {
+            return this.defaultCourse;
+        }
+        set
+        {
+            this.defaultCourse = value;
+        }
+    }
+    public OuterEconomicActivityNomenclatureCode OuterEconomicActivityNomenclatureCode
+    {
+        get
+        {
+            return this.outerEconomicActivityNomenclatureCode;
+        }
+        set
+        {
+            this.outerEconomicActivityNomenclatureCode = value;
+        }
+    }
+    public string UzFiscalCode
+    {
+        get
+        {
+            return this.uzFiscalCode;
+        }
+        set
+        {
+            this.uzFiscalCode = value;
+        }
+    }
+    public ModifierSchema ModifierSchema
+    {
+        get
+        {
+            return this.modifierSchema;
+        }
+        set
+        {
+            this.modifierSchema = value;
         }
     }
 }

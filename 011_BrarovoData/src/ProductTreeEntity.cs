@@ -14,6 +14,10 @@ namespace Brarovo.Data
         private string num;
         private ProductGroup parent;
         private string code;
+        private int? position;
+        private RGBColor color;
+        private RGBColor fontColor;
+        private SavedImageInfo frontImage;
 
         protected ProductTreeEntity()
         {
@@ -63,6 +67,42 @@ namespace Brarovo.Data
         {
             get { return code; }
             set { code = value; }
+        }
+
+        /// <summary>
+        /// The place among the group's children on the front; null when none is set.
+        /// </summary>
+        public int? Position
+        {
+            get { return position; }
+            set { position = value; }
+        }
+
+        /// <summary>
+        /// The button's background on the front; null for the default.
+        /// </summary>
+        public RGBColor Color
+        {
+            get { return color; }
+            set { color = value; }
+        }
+
+        /// <summary>
+        /// The button's text colour on the front; null for the default.
+        /// </summary>
+        public RGBColor FontColor
+        {
+            get { return fontColor; }
+            set { fontColor = value; }
+        }
+
+        /// <summary>
+        /// The image shown on the front's button; null when there is none.
+        /// </summary>
+        public SavedImageInfo FrontImage
+        {
+            get { return frontImage; }
+            set { frontImage = value; }
         }
 
         private static LocalizableValue CheckName(LocalizableValue name)

@@ -506,7 +506,7 @@ namespace Brarovo.CashServer.Data {
 		/// Common fields are filled by the shared helper. The flyer flag is set here separately.
 		/// </summary>
 		public Brarovo.Data.Product ConvertTo() {
-			Brarovo.Data.Product rmsProduct = this.CreatePersistedEntityWithCommonFields();
+			Brarovo.Data.Product rmsProduct = this.CreatePersistedEntityWithCommonFields<Brarovo.Data.Product>();
 			rmsProduct.IsFlyerProgram = IsFlyerProgram;
 			return rmsProduct;
 		}
