@@ -224,7 +224,7 @@ namespace Brarovo.CashServer.Data
 		/// <summary>
 		/// запись из CashServerEntities
 		/// </summary>
-		static void WriteCashServerSectionProfile(RestaurantSection section, IDeserializationContext cache, global::Brarovo.Data.RestaurantSectionProfile sectionProfile)
+		static void WriteCashServerSectionProfile(RestaurantSection section, IDeserializationContext cache, global::Brarovo.Data.RestaurantSection sectionProfile)
 		{
 			// Entries with null settings are dropped, so lookups fall through to the group.
 			// ToDictionary throws if two source keys resolve to the same server entity.
