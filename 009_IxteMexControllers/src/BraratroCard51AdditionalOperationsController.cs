@@ -307,7 +307,7 @@ namespace IxteMex.Controllers
         /// </summary>
         private static void ActivateCertificate()
         {
-            ViewManager.ShowBraratroCard5CertificateActivationPopup();
+            ViewManager.ShowBraratroCard5CertificateActivationPopup(null);
         }
 
         #endregion

@@ -272,8 +272,7 @@ namespace IxteMex.Controllers
             if (!visibleResultQuestion.HasValue) return null;
             if (visibleResultQuestion.Value == false) return false;
 
-            var deletionInfo = orderOperations.CollectDeletionInfo(printedItems, cancel: false,
-                showCancelAuthorizer: true);
+            var deletionInfo = orderOperations.CollectDeletionInfo(printedItems);
             if (deletionInfo == null || !deletionInfo.Result) return null;
 
             // New cooking items are built from the printed ones before deletion, because the

@@ -135,7 +135,7 @@ namespace IxteMex.Controllers
                 switch (
                     Controller.MessageBox.Show(
                         model.ValidationErrorMessage,
-                        model.ValidationErrorTitle))
+                        model.ValidationErrorTitle, MessageBoxButtons.RetryCancel))
                 {
                     case DialogResult.Cancel:
                         return;
@@ -181,7 +181,7 @@ namespace IxteMex.Controllers
                 switch (
                     Controller.MessageBox.Show(
                         model.ValidationErrorMessage,
-                        model.ValidationErrorTitle))
+                        model.ValidationErrorTitle, MessageBoxButtons.RetryCancel))
                 {
                     case DialogResult.Cancel:
                         return;

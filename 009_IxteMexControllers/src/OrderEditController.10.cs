@@ -290,7 +290,7 @@ namespace IxteMex.Controllers
                     var orderProductItems = productItems.ToArray<IOrderItemModel>();
                     // Printed items need deletion details (method, reason) from the user. A false
                     // Result means the user cancelled or was refused.
-                    info = OrderOperationsController.CollectDeletionInfo(orderProductItems, dishTypes: null, isOrderDeletion: false);
+                    info = OrderOperationsController.CollectDeletionInfo(orderProductItems);
 
                     if (!info.Result)
                     {

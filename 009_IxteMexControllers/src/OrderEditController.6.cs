@@ -152,9 +152,8 @@ namespace IxteMex.Controllers
                     info.DeleteOrderItemInfo ??=
                         orderOperations.CollectDeletionInfo(
                             order.NotDeletedProductsWithCompounds,
-                            modifiersToDelete: null,
-                            fromCancelOrder: true,
-                            isManager: info.AuthData.User.Allowed(Permission.CAN_DELETE_PRINTED));
+                            isFastCancel: true,
+                            canCancel: info.AuthData.User.Allowed(Permission.CAN_DELETE_PRINTED));
                     // If the user cancels or deletion info cannot be obtained, the order stays
                     // open and the screen does not navigate back.
                     if (info.DeleteOrderItemInfo == null || !info.DeleteOrderItemInfo.Result)

@@ -79,9 +79,9 @@ namespace IxteMex.Controllers.BraratroCard51 {
 				// В сервисе предусмотрен лимит SMS-сообщений в час,
 				// при переборе гостю присылается спам
 				// Запретим пользоваться верификацией чаще раза в минуту
-				model.StartSendVerificationCodeButtonTimeout(timeoutLenghtSeconds: 60);
+				model.StartSendVerificationCodeButtonTimeout(timeoutSec: 60);
 			}
-			catch (BraratroCard51Exception e) {
+			catch (BraratroCard51Exception ex) {
                 if (!Controller.Services.BraratroCard51.IsDenyAuthorizationOnVerificationFail && model.Order != null)
                 {
                     Log.Info($"Guest ({model.PhoneNumber}) verified in order ({model.Order.Id}) in unexisting connection/zero sms balance.");
@@ -90,7 +90,7 @@ namespace IxteMex.Controllers.BraratroCard51 {
                     return;
                 }
 
-                Controller.MessageBox.ShowError(e.Message);
+                Controller.MessageBox.ShowError(ex.Message);
                 ClosePopup(false);
             }
 		}
