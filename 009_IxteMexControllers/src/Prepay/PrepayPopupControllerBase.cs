@@ -241,8 +241,8 @@ namespace IxteMex.Controllers.Prepay
                 // Only cash types carry an additional currency; any other type is created in the
                 // base currency even if a currency was chosen.
                 paymentItem = cashPaymentType != null && paymentTypeAndCurrency.AdditionalCurrency != null
-                    ? Services.Orders.CreatePaymentItem(cashPaymentType, new CurrencyInfo(paymentTypeAndCurrency.AdditionalCurrency, Model.CurrencyRates[paymentTypeAndCurrency.AdditionalCurrency]))
-                    : Services.Orders.CreatePaymentItem(paymentTypeAndCurrency.PaymentType);
+                    ? Services.Orders.CreatePaymentItem(cashPaymentType, new CurrencyInfo(paymentTypeAndCurrency.AdditionalCurrency, Model.CurrencyRates[paymentTypeAndCurrency.AdditionalCurrency]), null)
+                    : Services.Orders.CreatePaymentItem(paymentTypeAndCurrency.PaymentType, null);
             }
             catch (ExternalPaymentTypeConfigurationException e)
             {
@@ -389,7 +389,7 @@ namespace IxteMex.Controllers.Prepay
 
             // The final step processes the payment and prints cheques, so everything before it
             // must have succeeded.
-            return paymentInitializationController.ProcessInitializablePayment(paymentItem, Model.Order, paymentCreationPath, printCheques: true, emitEvents: true, card);
+            return paymentInitializationController.ProcessInitializablePayment(paymentItem, Model.Order, paymentCreationPath, force: false, interactive: true, card);
         }
 
         private bool CheckIsPaymentCombinableWithDiscounts(IPaymentType paymentType)
