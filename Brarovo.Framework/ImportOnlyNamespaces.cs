@@ -123,10 +123,6 @@ namespace Brarovo.Framework.Common.Algorithms
 {
 }
 
-namespace Brarovo.Framework.Common.Aop
-{
-}
-
 namespace Brarovo.Framework.Common.Api
 {
 }
