@@ -102,7 +102,7 @@ namespace IxteMex.Model
             // either collection; only the one that holds it acts.
             AddDisposable(
                 readyItems
-                    .Where(e => e.EventType == EntityEventType.Deleted)
+                    .Where(e => e.EventType == EntityEventType.Removed)
                     .Select(e => e.Entity)
                     .ObserveOn(UiDispatcher.DispatcherScheduler)
                     .Select(TryGetCookedProductToRemove)
@@ -116,7 +116,7 @@ namespace IxteMex.Model
 
             AddDisposable(
                 readyItems
-                    .Where(e => e.EventType == EntityEventType.Deleted)
+                    .Where(e => e.EventType == EntityEventType.Removed)
                     .Select(e => e.Entity)
                     .ObserveOn(UiDispatcher.DispatcherScheduler)
                     .Select(TryGetCookedByMistakeProductToRemove)

@@ -43,9 +43,9 @@ namespace IxteMex.Controllers
                 throw new InvalidOperationException("Payment type not selected");
             // A store is required only when the payment type says it must be specified; other
             // selection modes allow a null store here.
-            if (model.SelectedSourceStore == null && model.SelectedPaymentType.SourceStoreSelectionSettings.SelectionMode == StoreSelectionMode.SpecifyStore)
+            if (model.SelectedSourceStore == null && model.SelectedPaymentType.SourceStoreSelectionSettings.SelectionMode == StoreSelectionMode.FromList)
                 throw new InvalidOperationException("Source store not selected");
-            if (model.SelectedTargetStore == null && model.SelectedPaymentType.DestinationStoreSelectionSettings.SelectionMode == StoreSelectionMode.SpecifyStore)
+            if (model.SelectedTargetStore == null && model.SelectedPaymentType.DestinationStoreSelectionSettings.SelectionMode == StoreSelectionMode.FromList)
                 throw new InvalidOperationException("Target store not selected");
 
             var pointOfDocumentCreation = Controller.Services.Documents.GetPointOfDocumentCreationForLocalTerminal();
@@ -211,7 +211,7 @@ namespace IxteMex.Controllers
             // For a transformation whose destination is chosen by cooking-place kind, the target
             // store comes from the cooking place of the transformation result instead of the
             // user's choice.
-            if (documentType == DocumentType.Transformation && paymentType.DestinationStoreSelectionSettings.SelectionMode == StoreSelectionMode.SelectByCookingPlaceKind)
+            if (documentType == DocumentType.Transformation && paymentType.DestinationStoreSelectionSettings.SelectionMode == StoreSelectionMode.FromCookingPlaceType)
             {
                 // Assumes a transformation document type always carries
                 // ITransformationDocumentTypeSettings; any other settings type makes this cast

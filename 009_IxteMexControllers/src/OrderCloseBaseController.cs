@@ -273,11 +273,11 @@ namespace IxteMex.Controllers
 						return false;
 					}
 
-					// An order with at least one item that is not deleted closes with NormalClose.
+					// An order with at least one item that is not deleted closes with cancel cause None.
 					// An empty or fully deleted order asks the user for a reason, and cancelling
 					// that popup aborts the close.
 					var reserveCancelCauseNullable = model.Order.Items.Count != 0 && !model.Order.Items.All(oi => oi.IsDeleted())
-						? ReserveCancelCause.NormalClose
+						? ReserveCancelCause.None
 						: ViewManager.ShowBanquetCancelCauseOnEmptyOrderPopup(BrdLocalResources.ChooseBanquetCloseReason, banquet: reserve.IsBanquet);
 
 					if (!reserveCancelCauseNullable.HasValue)

@@ -351,7 +351,11 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// Прочая причина
 		/// </summary>
-		Other
+		Other,
+		/// <summary>
+		/// No cancel cause: the reserve was fulfilled (closed by its order), not cancelled.
+		/// </summary>
+		None
 	}
 
 	#endregion

@@ -712,7 +712,7 @@ namespace IxteMex.Model.Deliveries
 
             deliveryConfirmationSettings = Services.ServerEntities.TryGetSingleton<IDeliveryConfirmationSettings>();
             // Deleted settings are stored as null, which disables confirmation checks.
-            SubscribeOnServerEntityChange<IDeliveryConfirmationSettings>((settings, eventType) => deliveryConfirmationSettings = eventType == EntityEventType.Deleted ? null : settings);
+            SubscribeOnServerEntityChange<IDeliveryConfirmationSettings>((settings, eventType) => deliveryConfirmationSettings = eventType == EntityEventType.Removed ? null : settings);
 
             Update(order);
             if (customer != null)

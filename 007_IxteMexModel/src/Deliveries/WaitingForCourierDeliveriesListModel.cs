@@ -138,13 +138,13 @@ namespace IxteMex.Model.Deliveries
             var user = obj.Entity;
             switch (obj.EventType)
             {
-                case EntityEventType.Delete:
+                case EntityEventType.Removed:
                     RemoveCourierIfNeeded(user);
                     break;
-                case EntityEventType.Insert:
+                case EntityEventType.Created:
                     AddCourierIfNeeded(user);
                     break;
-                case EntityEventType.Update:
+                case EntityEventType.Updated:
                     // If the user still has the courier permission, add them when missing. If they
                     // lost it, remove them. The add is also tried when nothing was removed, but it
                     // returns early without the permission.

@@ -378,14 +378,14 @@ namespace IxteMex.Controllers.Kitchen
             {
                 case ProductProcessingStatus.Idle:
                     return KitchenDisplayLocalResources.ProcessingStatusIdleName;
-                case ProductProcessingStatus.Ordered:
-                    return KitchenProductCookingStatus.Queued.GetCookingStatusName(kitchens);
-                case ProductProcessingStatus.Cooking:
+                case ProductProcessingStatus.Processing1:
                     return KitchenProductCookingStatus.Cooking1.GetCookingStatusName(kitchens);
-                case ProductProcessingStatus.Cooked:
-                    return KitchenProductCookingStatus.CookingCompleted.GetCookingStatusName(kitchens);
-                case ProductProcessingStatus.Completed:
-                    return KitchenProductCookingStatus.Served.GetCookingStatusName(kitchens);
+                case ProductProcessingStatus.Processing2:
+                    return KitchenProductCookingStatus.Cooking2.GetCookingStatusName(kitchens);
+                case ProductProcessingStatus.Processing3:
+                    return KitchenProductCookingStatus.Cooking3.GetCookingStatusName(kitchens);
+                case ProductProcessingStatus.Processing4:
+                    return KitchenProductCookingStatus.Cooking4.GetCookingStatusName(kitchens);
                 case ProductProcessingStatus.Processed:
                     // The name for Processed depends on whether the packed-status-on-cooking
                     // option is on.
@@ -407,22 +407,22 @@ namespace IxteMex.Controllers.Kitchen
             switch (newStatus)
             {
                 case ProductProcessingStatus.Idle:
-                    return (filter & KitchenProductStatusFilter.Idle) == 0;
+                    return (filter & KitchenProductStatusFilter.Queued) == 0;
 
-                case ProductProcessingStatus.Ordered:
-                    return (filter & KitchenProductStatusFilter.Ordered) == 0;
+                case ProductProcessingStatus.Processing1:
+                    return (filter & KitchenProductStatusFilter.Cooking1) == 0;
 
-                case ProductProcessingStatus.Cooking:
-                    return (filter & KitchenProductStatusFilter.Cooking) == 0;
+                case ProductProcessingStatus.Processing2:
+                    return (filter & KitchenProductStatusFilter.Cooking2) == 0;
 
-                case ProductProcessingStatus.Cooked:
-                    return (filter & KitchenProductStatusFilter.Cooked) == 0;
+                case ProductProcessingStatus.Processing3:
+                    return (filter & KitchenProductStatusFilter.Cooking3) == 0;
 
-                case ProductProcessingStatus.Completed:
-                    return (filter & KitchenProductStatusFilter.Completed) == 0;
+                case ProductProcessingStatus.Processing4:
+                    return (filter & KitchenProductStatusFilter.Cooking4) == 0;
 
                 case ProductProcessingStatus.Processed:
-                    return (filter & KitchenProductStatusFilter.Processed) == 0;
+                    return (filter & KitchenProductStatusFilter.ReadyForServing) == 0;
 
                 case ProductProcessingStatus.Served:
                     return (filter & KitchenProductStatusFilter.Served) == 0;
