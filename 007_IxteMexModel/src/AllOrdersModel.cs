@@ -235,7 +235,7 @@ namespace IxteMex.Model {
       // Устанавливаем значение свойства AnyOrderTypeForRegularOrdersExists после обновления типов заказа.
       AnyOrderTypeForRegularOrdersExists = Services.ServerEntities.GetAllNotDeleted<IOrderType>().Any(
         ot => !ServiceFactory.Instance.Config.Group.Current.ExcludedOrderTypes.Contains(ot) &&
-              ot.OrderServiceType == OrderServiceTypes.Regular);
+              ot.OrderServiceType == OrderServiceTypes.Common);
 
       // Recomputed from scratch on each order type change because an added, deleted or excluded
       // type can change the answer.
@@ -243,7 +243,7 @@ namespace IxteMex.Model {
         .Where(_ => !IsDisposed)
         .Subscribe(_ => AnyOrderTypeForRegularOrdersExists = Services.ServerEntities.GetAllNotDeleted<IOrderType>(
         ot => !ServiceFactory.Instance.Config.Group.Current.ExcludedOrderTypes.Contains(ot) &&
-              ot.OrderServiceType == OrderServiceTypes.Regular).Any()));
+              ot.OrderServiceType == OrderServiceTypes.Common).Any()));
 
       //Обновляем заказы при изменении ТабМод
       AddDisposable(UiServerEntityChanged<IGroup>.UiDispatcherObservable
