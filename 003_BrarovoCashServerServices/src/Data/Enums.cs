@@ -114,19 +114,7 @@ namespace Brarovo.CashServer.Services.Data
 		DeliveryByCourier = 2,
 
 		/// <summary>Доставка самовывоз.</summary>
-		DeliveryPickup = 4,
-
-		/// <summary>In the hall: the name the cash server's order types use for <see cref="Common"/>.</summary>
-		DineIn = Common,
-
-		/// <summary>Courier delivery: the name the cash server's order types use for <see cref="DeliveryByCourier"/>.</summary>
-		Delivery = DeliveryByCourier,
-
-		/// <summary>Pickup: the name the cash server's order types use for <see cref="DeliveryPickup"/>.</summary>
-		Takeaway = DeliveryPickup,
-
-		/// <summary>Self service (the guest picks the order up): <see cref="DeliveryPickup"/>.</summary>
-		SelfService = DeliveryPickup
+		DeliveryPickup = 4
 	}
 
 	#endregion
