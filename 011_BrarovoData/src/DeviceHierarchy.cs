@@ -56,7 +56,10 @@ namespace Brarovo.Data
             {
                 Model(() => new ScaleNullDriver(), null),
             }),
-            new CardProcessingDeviceType(new DriverSettingsItem[0]),
+            new CardProcessingDeviceType(new[]
+            {
+                Model(() => new HoistDriver(), () => new HoistSettings(DeviceType.CARD_PROCESSING.DeviceTypeName)),
+            }),
             new CustomerDisplayDeviceType(new DriverSettingsItem[0]),
             new PowerDeviceType(new DriverSettingsItem[0]),
             new CashDrawerDeviceType(new DriverSettingsItem[0]),
