@@ -52,7 +52,7 @@ namespace IxteMex.Controllers
 		public void HandleKeyPress(KeyEventArgs e)
 		{
 			// A key mapped to an item index selects that item directly, as if clicked.
-			var buttonItemModel = model.Items.GetValueByKeyIndex(e.Key);
+			var buttonItemModel = KeyboardUtils.GetValueByKeyIndex(model.Items, e.Key);
 			if (buttonItemModel != null)
 			{
 				Events.OnPopupButtonItemClick(null, buttonItemModel);

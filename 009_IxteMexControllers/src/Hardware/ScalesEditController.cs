@@ -73,7 +73,7 @@ namespace IxteMex.Controllers.Hardware
             {
                 // A driver without TCP support is refused while the port type is TCP and the
                 // driver choice is shown; the warning appears and the previous driver is kept.
-                if (this.model.DriverTypeVisible && this.model.PortType == ScalesType.Tcp && !result.Value.SupportsTcp)
+                if (this.model.DriverTypeVisible && this.model.PortType == ScalesType.Tcpip && !result.Value.SupportsTcp)
                 {
                     Controller.ViewManager.MessageBox.ShowWarning(HardwareSetupLocalResources.ScalesInvalidDriverType);
                     return;
@@ -132,7 +132,7 @@ namespace IxteMex.Controllers.Hardware
         {
             // Offers only COM and TCP, with an empty title.
             var result = Controller.ViewManager.ShowChooserPopup(
-                new[] {ScalesType.Com, ScalesType.Tcp},
+                new[] {ScalesType.Com, ScalesType.Tcpip},
                 string.Empty);
             if (result.HasValue)
             {
