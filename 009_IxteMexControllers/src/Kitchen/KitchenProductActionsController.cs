@@ -116,7 +116,7 @@ namespace IxteMex.Controllers.Kitchen
 		private void Events_SaveKitchenProductIdleStatus(object sender,
 		                                                 Common.Ui.MvcFramework.ModelEventArgs<IKitchenProductActionModel> e)
 		{
-			SaveKitchenProductStatus(e.Model, ProductProcessingStatus.NotStarted);
+			SaveKitchenProductStatus(e.Model, ProductProcessingStatus.Idle);
 		}
 
 		private void Events_SaveKitchenProductProcessing1Status(object sender,
@@ -225,7 +225,7 @@ namespace IxteMex.Controllers.Kitchen
 					break;
 
 				case Key.Q:
-					SaveKitchenProductStatus(model, ProductProcessingStatus.NotStarted);
+					SaveKitchenProductStatus(model, ProductProcessingStatus.Idle);
 					break;
 				case Key.W:
 					SaveKitchenProductStatus(model, ProductProcessingStatus.Processing1);
