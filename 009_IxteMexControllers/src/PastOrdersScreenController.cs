@@ -116,7 +116,7 @@ namespace IxteMex.Controllers
                             var pastOrder = order as IPastOrderModel;
                             if (pastOrder != null)
                             {
-                                Controller.PrintManager.PrintCashMemo(pastOrder.PastOrderDto, deliverySourceDevice: null);
+                                Controller.PrintManager.PrintCashMemo(pastOrder.PastOrderDto, agentDevice: null);
                                 
                                 ServiceFactory.Instance.FrontEvents.FireOrderCashMemoPrinted(pastOrder.PastOrderDto,
                                     Controller.CurrentUser);
