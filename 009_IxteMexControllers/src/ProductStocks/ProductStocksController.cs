@@ -45,7 +45,7 @@ namespace IxteMex.Controllers.ProductStocks
 		/// </summary>
 		private void WriteoffAllProductStocks()
 		{
-			if (!MessageBox.ShowOkCancel(ProductStocksLocalResources.WriteoffAllConfirmationMessage))
+			if (!MessageBox.ShowOkCancel(ProductStocksLocalResources.WriteoffAllConfirmationMessage, ProductStocksLocalResources.WriteoffActionMessageTitle))
 			{
 				return;
 			}
@@ -115,7 +115,7 @@ namespace IxteMex.Controllers.ProductStocks
 			switch (e.Key)
 			{
 				case Key.Escape:
-					Events.OnLockUI();
+					Events.OnLockUI(null);
 					break;
 
 				case Key.Return:
@@ -128,7 +128,7 @@ namespace IxteMex.Controllers.ProductStocks
 					break;
 
 				case Key.Pause:
-					Events.OnSwitchToAdditionalOperations();
+					Events.OnSwitchToAdditionalOperations(null);
 					break;
 
 				case Key.Up:
