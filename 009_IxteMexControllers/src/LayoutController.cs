@@ -119,13 +119,13 @@ namespace IxteMex.Controllers
                             // for the country is replaced with just "+code", or with an empty
                             // string when no country code is set, so the user does not edit the
                             // placeholder.
-                            var text = (textBox.GetOverridedEditableText() ?? textBox.Text)
+                            var text = (AdditionalProps.GetOverridedEditableText(textBox) ?? textBox.Text)
                                 .Replace("-", string.Empty).Replace(" ", string.Empty);
 
                             if (text.Equals(PhoneUtils.GetFakePhoneNumber(countryPhoneCode)))
                                 text = string.IsNullOrEmpty(countryPhoneCode) ? string.Empty : "+" + countryPhoneCode;
 
-                            newText = ViewManager.MessageBox.ShowPhoneKeyboard(title, text, countryPhoneCode, cityPhoneCode, maxLength, textBox.GetIsCanSaveWithoutChanges());
+                            newText = ViewManager.MessageBox.ShowPhoneKeyboard(title, text, countryPhoneCode, cityPhoneCode, maxLength, AdditionalProps.GetIsCanSaveWithoutChanges(textBox));
                             break;
                         }
                         default:
