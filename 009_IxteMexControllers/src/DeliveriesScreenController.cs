@@ -74,12 +74,12 @@ namespace IxteMex.Controllers
 
         private void Events_DeliveryEdit(object sender, ModelEventArgs<IDeliveryInfoModel> e)
         {
-            Controllers.GetDeliveryOperations().EditDelivery(e.Model, isFastClose: false);
+            Controllers.GetDeliveryOperations().EditDelivery(e.Model, fastClose: false);
         }
 
         private void Events_DeliveryFastClose(object sender, ModelEventArgs<IDeliveryInfoModel> e)
         {
-            Controllers.GetDeliveryOperations().EditDelivery(e.Model, isFastClose: true);
+            Controllers.GetDeliveryOperations().EditDelivery(e.Model, fastClose: true);
         }
 
         private void Events_CreateCourierDelivery(object sender, RoutedEventArgs e)
@@ -126,7 +126,7 @@ namespace IxteMex.Controllers
                     case DateTimeEditDialogResultType.Cancel:
                         _?.SetStatus(System.Diagnostics.ActivityStatusCode.Ok, "Canceled");
                         return;
-                    case DateTimeEditDialogResultType.Success:
+                    case DateTimeEditDialogResultType.Ok:
                         deliveryTime = dateTimeEditModel.Date;
                         // The dialog can switch between courier and pickup, so its choice
                         // overrides the button that was pressed.
@@ -198,8 +198,7 @@ namespace IxteMex.Controllers
                 Log.DebugFormat("Calling plugin {0}", button.Caption);
                 ViewManager.ExecuteWithProgressBar(
                     changeMessage => button.OnClick(System.Reactive.Unit.Default, changeMessage),
-                    AdditionalOperationsLocalResources.PerformPluginAction,
-                    canBreak: false);
+                    AdditionalOperationsLocalResources.PerformPluginAction);
 
                 Log.DebugFormat("Plugin {0} call executed.", button.Caption);
             }
