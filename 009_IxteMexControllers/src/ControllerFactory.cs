@@ -267,14 +267,14 @@ namespace IxteMex.Controllers
         public IDisposable GetDateTimeEdit(IDateTimeEditModel model, IPopup control) {
             // The first lambda builds the result from the confirmed model value; the second builds
             // the result returned when the edit is cancelled.
-            return new DateTimeEditController<IDateTimeEditModel, DateTimeEditDialogResult>(model, control, m => new DateTimeEditDialogResult(m.Result), () => new DateTimeEditDialogResult(DateTimeEditDialogResultType.Canceled));
+            return new DateTimeEditController<IDateTimeEditModel, DateTimeEditDialogResult>(model, control, m => new DateTimeEditDialogResult(m.Result), () => new DateTimeEditDialogResult(DateTimeEditDialogResultType.Cancel));
         }
 
         public IDisposable GetDeliveryDateTimeEdit(IDeliveryIntervalsDateTimeEditModel model, IPopup control)
         {
             // Besides the chosen date and time, the result keeps the model's self-service flag; a
             // cancel returns only the cancelled result type.
-            return new DateTimeEditController<IDeliveryIntervalsDateTimeEditModel, DeliveryDateTimeEditDialogResult>(model, control, m => new DeliveryDateTimeEditDialogResult(m.Result, m.IsSelfService), () => new DeliveryDateTimeEditDialogResult(DateTimeEditDialogResultType.Canceled));
+            return new DateTimeEditController<IDeliveryIntervalsDateTimeEditModel, DeliveryDateTimeEditDialogResult>(model, control, m => new DeliveryDateTimeEditDialogResult(m.Result, m.IsSelfService), () => new DeliveryDateTimeEditDialogResult(DateTimeEditDialogResultType.Cancel));
         }
 
         public IDisposable GetTimeSpanEdit(ITimeSpanEditModel model, IPopup popup) {

@@ -64,7 +64,7 @@ namespace IxteMex.Controllers
 
             // The list filter is switched to reserves so the new reserve is visible when the user
             // returns to the list.
-            ModelFactory.SelectedDateReserves.SelectedOrderTypeFilter = ReserveFilterCriterion.Reserve;
+            ModelFactory.SelectedDateReserves.SelectedOrderTypeFilter = ReserveFilterCriterion.TypeReserve;
             // The start time comes from the list's selected day, corrected by
             // GetNearestSuitableDateTime. The lock holder is disposed when the block ends.
             using (var reserveLockHolder = Services.Reserves.CreateReserve(customer, GetNearestSuitableDateTime(ModelFactory.SelectedDateReserves.DateFrom)))
@@ -102,7 +102,7 @@ namespace IxteMex.Controllers
                 return;
 
             // The list filter is switched to banquets so the new banquet is visible on return.
-            ModelFactory.SelectedDateReserves.SelectedOrderTypeFilter = ReserveFilterCriterion.Banquet;
+            ModelFactory.SelectedDateReserves.SelectedOrderTypeFilter = ReserveFilterCriterion.TypeBanquet;
             using (var reserveLockHolder = Services.Reserves.CreateBanquet(customer, GetNearestSuitableDateTime(ModelFactory.SelectedDateReserves.DateFrom)))
             {
                 if (!reserveLockHolder.IsSuccessLock)
@@ -211,7 +211,7 @@ namespace IxteMex.Controllers
         {
             // A reserve that has already passed may keep its past date; any other reserve can only
             // be moved to now or later.
-            var minDate = reserve.TimeStatus == ReserveTimeStatus.Passed ? reserve.DateTime : DateTime.Now;
+            var minDate = reserve.TimeStatus == ReserveTimeStatus.Overtime ? reserve.DateTime : DateTime.Now;
             var result = ViewManager.ShowReservesSectionSchema(reserve.DateTime, minDate, reserve.Tables);
 
             if(result == null)

@@ -72,7 +72,7 @@ namespace IxteMex.Controllers
         /// </summary>
         private void EventsOnShowAllOrders(object sender, RoutedEventArgs e)
         {
-            reserves.SelectedOrderTypeFilter = ReserveFilterCriterion.Both;
+            reserves.SelectedOrderTypeFilter = ReserveFilterCriterion.AllTypes;
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace IxteMex.Controllers
         /// </summary>
         private void EventsOnShowOnlyBanquets(object sender, RoutedEventArgs e)
         {
-            reserves.SelectedOrderTypeFilter = ReserveFilterCriterion.Banquet;
+            reserves.SelectedOrderTypeFilter = ReserveFilterCriterion.TypeBanquet;
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace IxteMex.Controllers
         /// </summary>
         private void EventsOnShowOnlyReserves(object sender, RoutedEventArgs e)
         {
-            reserves.SelectedOrderTypeFilter = ReserveFilterCriterion.Reserve;
+            reserves.SelectedOrderTypeFilter = ReserveFilterCriterion.TypeReserve;
         }
 
         private void Events_ReservesListChangeDay(object sender, RoutedEventArgs e)
