@@ -8,6 +8,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.CardProcessor;
+using Brarovo.Common.Helpers;
 using Brarovo.Framework.Common.Helpers;
 using IxteMex.Common.Ui.CustomControls.Numpad;
 using IxteMex.Common.Ui.MvcFramework;
@@ -86,12 +87,12 @@ namespace IxteMex.Controllers
             string message;
             // A value that is not a UserAuthorizationFailReason counts as an unknown card; any
             // other reason throws.
-            switch (e.Value as UserAuthorizationFailReason? ?? UserAuthorizationFailReason.UnknownCard)
+            switch (e.Value as UserAuthorizationFailReason? ?? UserAuthorizationFailReason.CardNotFound)
             {
-                case UserAuthorizationFailReason.UnknownCard:
+                case UserAuthorizationFailReason.CardNotFound:
                     message = OrderScreenLocalResources.UnknownCard;
                     break;
-                case UserAuthorizationFailReason.AmbiguousCard:
+                case UserAuthorizationFailReason.AmbiguousCardNumber:
                     message = OrderScreenLocalResources.AmbiguousCard;
                     break;
                 default:
