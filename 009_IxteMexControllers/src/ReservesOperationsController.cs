@@ -211,7 +211,7 @@ namespace IxteMex.Controllers
         {
             // A reserve that has already passed may keep its past date; any other reserve can only
             // be moved to now or later.
-            var minDate = reserve.TimeStatus == ReserveTimeStatus.Passed ? reserve.DateTime : DateTime.Now;
+            var minDate = reserve.TimeStatus == ReserveTimeStatus.Overtime ? reserve.DateTime : DateTime.Now;
             var result = ViewManager.ShowReservesSectionSchema(reserve.DateTime, minDate, reserve.Tables);
 
             if(result == null)
