@@ -183,7 +183,7 @@ namespace Brarovo.CashServer.Data
 
 		public global::Brarovo.Data.RestaurantSection ConvertTo()
 		{
-			return this.CreatePersistedEntityWithCommonFields();
+			return this.CreatePersistedEntityWithCommonFields<global::Brarovo.Data.RestaurantSection>();
 		}
 
 		/// <summary>

@@ -65,16 +65,16 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 			// reused, because its keys must also be resolved. ToDictionary throws if two source
 			// keys resolve to the same entity.
 			taxSystemsByOrderTypeAndCookingPlaceType = source.TaxSystemsByOrderTypeAndCookingPlaceType.ToDictionary (
-				kvp => (ICookingPlaceType)cache.GetServerEntityFor<CookingPlaceType, Data.CookingPlaceType> (kvp.Key),
-				kvp => kvp.Value.ToDictionary (pair => (IOrderType)cache.GetServerEntityFor<OrderType, Data.OrderType> (pair.Key), pair => pair.Value)
+				kvp => (ICookingPlaceType)cache.GetServerEntityFor<CookingPlaceType, Brarovo.Data.CookingPlaceType> (kvp.Key),
+				kvp => kvp.Value.ToDictionary (pair => (IOrderType)cache.GetServerEntityFor<OrderType, Brarovo.Data.OrderType> (pair.Key), pair => pair.Value)
 			);
 			// The values are TaxationSystem values and are copied as they are. Only the keys go
 			// through the cache.
-			taxSystemsByOrderType = source.TaxSystemsByOrderType.ToDictionary (pair => (IOrderType)cache.GetServerEntityFor<OrderType, Data.OrderType> (pair.Key), pair => pair.Value);
-			taxSystemsByCookingPlaceType = source.TaxSystemsByCookingPlaceType.ToDictionary (pair => (ICookingPlaceType)cache.GetServerEntityFor<CookingPlaceType, Data.CookingPlaceType> (pair.Key), pair => pair.Value);
+			taxSystemsByOrderType = source.TaxSystemsByOrderType.ToDictionary (pair => (IOrderType)cache.GetServerEntityFor<OrderType, Brarovo.Data.OrderType> (pair.Key), pair => pair.Value);
+			taxSystemsByCookingPlaceType = source.TaxSystemsByCookingPlaceType.ToDictionary (pair => (ICookingPlaceType)cache.GetServerEntityFor<CookingPlaceType, Brarovo.Data.CookingPlaceType> (pair.Key), pair => pair.Value);
 			// The prepay map is kept apart from the main order type map, so prepay cheques can use
 			// a different system for the same order type.
-			taxSystemsByOrderTypeForPrepay = source.TaxSystemsByOrderTypeForPrepay.ToDictionary (pair => (IOrderType)cache.GetServerEntityFor<OrderType, Data.OrderType> (pair.Key), pair => pair.Value);
+			taxSystemsByOrderTypeForPrepay = source.TaxSystemsByOrderTypeForPrepay.ToDictionary (pair => (IOrderType)cache.GetServerEntityFor<OrderType, Brarovo.Data.OrderType> (pair.Key), pair => pair.Value);
 			// These single values are read only from the source, so their order relative to the
 			// dictionary conversions does not matter.
 			taxationSystem = source.TaxationSystem;
