@@ -10,7 +10,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 	/// Группа классов алкоголя.
 	/// </summary>
 	[ServerRootEntity]
-	public sealed class AlcoholClassGroup : ServerEntity, IRmsAssignable<Brarovo.Data.AlcoholClassGroup>, IRmsCompatible<Brarovo.Data.AlcoholClassGroup>
+	public sealed class AlcoholClassGroup : ServerEntity, IRmsAssignable<Brarovo.Data.AlcoholClassGroup>, IRmsCompatible<Brarovo.Data.AlcoholClassGroup>, IAlcoholClassGroup
 	{
 		private LocalizableString name;
 		/// <summary>
