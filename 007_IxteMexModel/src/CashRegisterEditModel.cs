@@ -10,7 +10,7 @@ using System.Windows;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
-using IxteMex.Common.DependencyTracking;
+using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Common.MVCFramework;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Hardware;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Hardware.CustomSettings;

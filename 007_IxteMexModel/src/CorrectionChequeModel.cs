@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Common.DependencyTracking;
+using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Common.MVCFramework;
 using IxteMex.Common.MVCFramework.ModelInterfaces;
 using Brarovo.Framework.Common;

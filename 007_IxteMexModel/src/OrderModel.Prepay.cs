@@ -17,7 +17,7 @@ using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Common.ObjectPaths;
 using IxteMex.Common;
 using IxteMex.Common.Core.Collections;
-using IxteMex.Common.DependencyTracking;
+using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Common.Extensions;
 using IxteMex.Common.MVCFramework;
 using IxteMex.Common.MVCFramework.ModelInterfaces;

@@ -10,7 +10,7 @@ using Brarovo.Framework.Common.ObjectPaths;
 using IxteMex.Common.MVCFramework;
 using Brarovo.Framework.POS;
 using IxteMex.Common.MVCFramework.ModelInterfaces;
-using IxteMex.Common.DependencyTracking;
+using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Localization.Resources;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 

@@ -9,7 +9,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Common.DependencyTracking;
+using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Common.MVCFramework.ModelInterfaces;
 using IxteMex.Common.MVCFramework.ModelInterfaces.ValueInput;
 using IxteMex.Model.ValueInput;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.ObjectPaths;
-using IxteMex.Common.DependencyTracking;
+using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Common.MVCFramework.ModelInterfaces.Chooser;
 
 namespace IxteMex.Model.Chooser
