@@ -65,8 +65,11 @@ namespace IxteMex.Api.V10
         #endregion
         #region PreliminaryOrders
 
+        // A repeat of PreliminaryOrderChanged: the copy in NotificationService.4.cs is built.
+#if REPEAT_OF_NOTIFICATIONSERVICE_4
         [UsedImplicitly]
         public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>> PreliminaryOrderChanged => service_.Subscribe<IPreliminaryOrder>().Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+#endif
 
         #endregion
         #region ProductStocks
@@ -147,10 +150,13 @@ namespace IxteMex.Api.V10
         /// </summary>
         [UsedImplicitly]
         public IObservable<VoidValue> FrontBalancesUpToDateChanged => service_.Subscribe<IReadOnlyDictionary<FrontBalancesKey, StopListItem>>().Select(_ => VoidValue.Default);
+        // A repeat of AutoAdditionSettingsChanged, DeliverySettingsChanged: the copy in NotificationService.5.cs is built.
+#if REPEAT_OF_NOTIFICATIONSERVICE_5
         [UsedImplicitly]
         public IObservable<Api.Data.Organization.IDeliverySettings> DeliverySettingsChanged => service_.Subscribe<IDeliverySettings>().Select(e => new Projector().CreateFrom(e));
         [UsedImplicitly]
         public IObservable<Api.Data.Organization.IAutoAdditionSettings> AutoAdditionSettingsChanged => service_.Subscribe<IAutoAdditionSettings>().Select(e => new Projector().CreateFrom(e));
+#endif
         /// <summary>
         /// Same pattern: the quick labels payload is dropped and only the fact of a change is sent.
         /// </summary>
@@ -162,12 +168,15 @@ namespace IxteMex.Api.V10
         /// </summary>
         [UsedImplicitly]
         public IObservable<Api.Data.Organization.ITerminalsGroup> TerminalGroupsListChanged => service_.Subscribe<IGroup>().Select(e => new Projector().CreateFrom(e.Entity));
+        // A repeat of RestaurantChanged: the copy in NotificationService.6.cs is built.
+#if REPEAT_OF_NOTIFICATIONSERVICE_6
         /// <summary>
         /// As with terminal groups, the change kind is dropped and only the current restaurant
         /// properties are sent.
         /// </summary>
         [UsedImplicitly]
         public IObservable<Api.Data.Organization.IRestaurant> RestaurantChanged => service_.Subscribe<IFrontCorporatedProperties>().Select(e => new Projector().CreateFrom(e.Entity));
+#endif
 
         #endregion
         #region Deliveries

@@ -210,6 +210,8 @@ namespace IxteMex.Api.V10
             }
         }
 
+        // A repeat of GetCommonGroupModifiers, GetCommonSimpleModifiers, GetGroupModifiers and 4 more: the copy in OperationServiceInternal.34.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_34
         /// <summary>
         /// Gives a product's simple modifiers. Product is required. Price category is optional, and
         /// null is passed through as null rather than resolved.
@@ -472,6 +474,7 @@ namespace IxteMex.Api.V10
                 return rs;
             }
         }
+#endif
 
         #endregion
     }

@@ -28,6 +28,8 @@ namespace IxteMex.Api.V10
     {
         #region IOperationServiceInternal members
 
+        // A repeat of CheckCanEditOrder, CheckStopListProductsSellingRestrictions, GetPaymentTypesToPayOutOnUser and 7 more: the copy in OperationServiceInternal.38.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_38
         CheckSplitResultDto IOperationServiceInternal.NeedToSplitOrderBeforePayment(IOrder order)
         {
             // The guid only pairs this call's Start and End trace lines in the log. Interleaved
@@ -324,6 +326,7 @@ namespace IxteMex.Api.V10
                 return remotable;
             }
         }
+#endif
 
         /// <summary>
         /// Registers an external company info search provider.

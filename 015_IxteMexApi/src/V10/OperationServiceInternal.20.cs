@@ -199,6 +199,8 @@ namespace IxteMex.Api.V10
 			return result;
 		}
 
+		// A repeat of GetChangedStopListItems: the copy in OperationServiceInternal.54.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_54
 		/// <summary>
 		/// Converts the stop list changes since revisionFrom into API objects and passes through
 		/// the revision reached. ToDictionary throws if two entries project to the same
@@ -211,6 +213,7 @@ namespace IxteMex.Api.V10
 			// An item without operation info gets a null date instead of failing.
 			return new ChangedStopListItemsDto(Enumerable.ToDictionary<KeyValuePair<Brarovo.CashServer.Services.Data.FrontBalancesKey, Brarovo.CashServer.Services.Data.ChangedStopListItem>, ProductAndSize, IxteMex.Api.Data.Common.ChangedStopListItem>(business.CurrentStopListItems, (KeyValuePair<Brarovo.CashServer.Services.Data.FrontBalancesKey, Brarovo.CashServer.Services.Data.ChangedStopListItem> o) => new ProductAndSize(projector.CreateFrom(o.Key.Product), projector.CreateFrom(o.Key.ProductSize)), (KeyValuePair<Brarovo.CashServer.Services.Data.FrontBalancesKey, Brarovo.CashServer.Services.Data.ChangedStopListItem> o) => new IxteMex.Api.Data.Common.ChangedStopListItem(o.Value.Amount, (o.Value.OperationInfo != null) ? new DateTime?(o.Value.OperationInfo.Date) : null, o.Value.Revision)), Enumerable.ToDictionary<KeyValuePair<Brarovo.CashServer.Services.Data.FrontBalancesKey, Brarovo.CashServer.Services.Data.ChangedStopListItem>, ProductAndSize, IxteMex.Api.Data.Common.ChangedStopListItem>(business.DeletedStopListItems, (KeyValuePair<Brarovo.CashServer.Services.Data.FrontBalancesKey, Brarovo.CashServer.Services.Data.ChangedStopListItem> o) => new ProductAndSize(projector.CreateFrom(o.Key.Product), projector.CreateFrom(o.Key.ProductSize)), (KeyValuePair<Brarovo.CashServer.Services.Data.FrontBalancesKey, Brarovo.CashServer.Services.Data.ChangedStopListItem> o) => new IxteMex.Api.Data.Common.ChangedStopListItem(o.Value.Amount, (o.Value.OperationInfo != null) ? new DateTime?(o.Value.OperationInfo.Date) : null, o.Value.Revision)), business.RevisionTo);
 		}
+#endif
 
 		/// <summary>
 		/// Maps an API user to the server entity. Throws ArgumentNullException for null and

@@ -284,6 +284,8 @@ namespace IxteMex.Api.V10 {
             }
         }
         
+        // A repeat of SetKitchenOrderProcessingStatus: the copy in OperationServiceInternal.45.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_45
         /// <summary>
         /// This overload checks credentials before the order. A call with both null reports the
         /// credentials.
@@ -340,5 +342,6 @@ namespace IxteMex.Api.V10 {
                 Log.Trace(string.Format("End method SetKitchenOrderProcessingStatus from plugin “{0}” ({1})", plugin.Name, traceId));
             }
         }
+#endif
     }
 }

@@ -38,6 +38,8 @@ namespace IxteMex.Api.V10 {
                 revisionTo: changedStopListItems.RevisionTo);
         }
 
+        // A repeat of GetRestaurantSectionSource, GetRoleSource, GetTableSource and 6 more: the copy in OperationServiceInternal.20.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_20
         /// <summary>
         /// Resolves a plugin-side user to its server record by Id. A missing record raises
         /// EntityNotFoundException naming the plugin-side interface type, never a null return; use
@@ -144,6 +146,7 @@ namespace IxteMex.Api.V10 {
             Log.Trace("End method GetTerminalsGroup with " + result);
             return result;
         }
+#endif
         
         /// <summary>
         /// Same contract as TryGetUserSource, for terminal groups, returning the server IGroup or

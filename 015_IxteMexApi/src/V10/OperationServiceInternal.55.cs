@@ -30,6 +30,8 @@ namespace IxteMex.Api.V10
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+        // A repeat of CancelNewDelivery, CancelSend, CheckDeliveryCanBeCanceled and 5 more: the copy in OperationServiceInternal.4.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_4
         private static bool IsOrderHasVatInvoice(Guid orderId)
         {
             var order = Services.FrontEntities.TryGet<IBaseOrderEntity>(orderId);
@@ -242,6 +244,7 @@ namespace IxteMex.Api.V10
                 Services.Deliveries.CancelSend(order.CreateBuilder(), user, lockHolder.LockedObjects);
             }
         }
+#endif
 
         private void PrintDeliveryBill(IUser user, IDeliveryOrderEntity order)
         {

@@ -253,6 +253,8 @@ namespace IxteMex.Api.V10
 
 	    #region Operations: Order Types
 
+	    // A repeat of GetDeletedOrderTypes, GetOrderTypes: the copy in OperationServiceInternal.28.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    /// <summary>
 	    /// Lists only order types that are not deleted; see GetDeletedOrderTypes for the rest.
 	    /// </summary>
@@ -276,11 +278,14 @@ namespace IxteMex.Api.V10
 		    Log.Trace($"End method GetDeletedOrderTypes with {value}");
 		    return value;
 		}
+#endif
 
 	    #endregion
 
 	    #region Operations: Product Groups
 
+	    // A repeat of GetProductGroups: the copy in OperationServiceInternal.28.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    IReadOnlyList<IProductGroup> IOperationServiceInternal.GetProductGroups()
 	    {
 		    Log.Trace("Start method GetProductGroups");
@@ -289,11 +294,14 @@ namespace IxteMex.Api.V10
 		    Log.Trace($"End method GetProductGroups with {value}");
 		    return value;
 	    }
+#endif
 
 	    #endregion
 
 	    #region Operations: Product Categories
 
+	    // A repeat of GetProductCategories: the copy in OperationServiceInternal.28.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    IReadOnlyList<IProductCategory> IOperationServiceInternal.GetProductCategories()
 	    {
 		    Log.Trace("Start method GetProductCategories");
@@ -302,11 +310,14 @@ namespace IxteMex.Api.V10
 		    Log.Trace($"End method GetProductCategories with {value}");
 		    return value;
 	    }
+#endif
 
 	    #endregion
 
 	    #region Operations: Product Item Categories
 
+	    // A repeat of GetProductItemCategories: the copy in OperationServiceInternal.28.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    IReadOnlyList<IProductItemCategory> IOperationServiceInternal.GetProductItemCategories()
 	    {
 		    Log.Trace("Start method GetProductItemCategories");
@@ -315,11 +326,14 @@ namespace IxteMex.Api.V10
 		    Log.Trace($"End method GetProductItemCategories with {value}");
 		    return value;
 	    }
+#endif
 
 	    #endregion
 
 		#region Operations: Product Values
 
+	    // A repeat of GetMeasuringUnits, GetProductScales, GetProductSizes: the copy in OperationServiceInternal.28.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    /// <summary>
 	    /// Product scales, measuring units and sizes below all follow the same rule: deleted
 	    /// entries are left out.
@@ -350,11 +364,14 @@ namespace IxteMex.Api.V10
 		    Log.Trace($"End method GetProductSizes with {value}");
 		    return value;
 		}
+#endif
 
 	    #endregion
 
 		#region Operations: Product Tags
 
+	    // A repeat of GetProductTagGroups, GetProductTags: the copy in OperationServiceInternal.28.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    IReadOnlyList<IProductTag> IOperationServiceInternal.GetProductTags()
 	    {
 		    Log.Trace("Start method GetProductTags");
@@ -372,11 +389,14 @@ namespace IxteMex.Api.V10
 		    Log.Trace($"End method GetProductTagGroups with {value}");
 		    return value;
 	    }
+#endif
 
 	    #endregion
 
 	    #region Operations: Compound Products
 
+	    // A repeat of GetCompoundItemTemplates: the copy in OperationServiceInternal.28.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    IReadOnlyList<ICompoundItemTemplate> IOperationServiceInternal.GetCompoundItemTemplates()
 	    {
 		    Log.Trace("Start method GetCompoundItemTemplates");
@@ -387,11 +407,14 @@ namespace IxteMex.Api.V10
 		    Log.Trace($"End method GetCompoundItemTemplates with {value}");
 		    return value;
 	    }
+#endif
 
 	    #endregion
 
 		#region Operations: Cooking Places
 
+	    // A repeat of GetCookingPlaceTypes: the copy in OperationServiceInternal.28.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_28
 	    IReadOnlyList<ICookingPlaceType> IOperationServiceInternal.GetCookingPlaceTypes()
 	    {
 		    Log.Trace("Start method GetCookingPlaceTypes");
@@ -400,6 +423,7 @@ namespace IxteMex.Api.V10
 		    Log.Trace($"End method GetCookingPlaceTypes with {value}");
 		    return value;
 		}
+#endif
 
 	    #endregion
 	}

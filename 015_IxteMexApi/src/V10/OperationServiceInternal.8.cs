@@ -41,6 +41,8 @@ namespace IxteMex.Api.V10
     {       
         #region Private operation helpers
 
+        // A repeat of CancelReserve, CheckOrderCanBeDeleted, GetPaymentTypesToPayOutOnUser and 2 more: the copy in OperationServiceInternal.4.3.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_4_3
         private void CancelReserve(IUser user, IReserveEntity reserve, ReserveCancelReason reason)
         {
             // The lock is taken silently and then verified by CheckLock, so a failed lock surfaces
@@ -198,9 +200,12 @@ namespace IxteMex.Api.V10
                 .GetAllNotDeleted<IPaymentType>()
                 .Where(p => p.IsPayOnWaiterAllowed());
         }
+#endif
 
         #region Price list
 
+        // A repeat of GetPrice: the copy in OperationServiceInternal.4.3.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_4_3
         /// <summary>
         /// The null argument is passed through to the price list in the same position for both
         /// price and menu inclusion lookups here.
@@ -209,6 +214,7 @@ namespace IxteMex.Api.V10
         {
             return Services.PriceList.GetPrice(product, productSize, priceCategory, null, pricingTime);
         }
+#endif
 
         /// <summary>
         /// A null comboSize builds the key with a null size id; the nullable result lets callers
@@ -241,13 +247,18 @@ namespace IxteMex.Api.V10
                 pricingTime);
         }
 
+        // A repeat of GetIncludedInMenu: the copy in OperationServiceInternal.4.3.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_4_3
         private static bool GetIncludedInMenu(IProduct product, IProductSize productSize, IRestaurantSection restaurantSection, IClientPriceCategory priceCategory, DateTime pricingTime)
         {
             return Services.PriceList.GetIncludedInMenu(product, productSize, restaurantSection, priceCategory, null, pricingTime);
         }
+#endif
 
         #endregion
 
+        // A repeat of ChangeDeliveryOpinion, GetOrderItemProductGroups, GetProductScaleSizes and 3 more: the copy in OperationServiceInternal.4.3.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_4_3
         private static IEnumerable<IProductSize> GetProductScaleSizes(IProductScale scale)
         {
             return Services
@@ -448,6 +459,7 @@ namespace IxteMex.Api.V10
             var projector = new Projector();
             return projector.CreateFrom(posResult);
         }
+#endif
 
         #endregion
         

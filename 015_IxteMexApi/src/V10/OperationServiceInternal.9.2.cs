@@ -17,6 +17,8 @@ namespace IxteMex.Api.V10
     {
         #region Common
 
+        // A repeat of GetDisabledSizesByProduct: the copy in OperationServiceInternal.29.cs is built.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_29
         /// <summary>
         /// Returns the sizes disabled for the product, each projected into the plugin-facing size
         /// type.
@@ -36,6 +38,7 @@ namespace IxteMex.Api.V10
             Log.Trace("End method GetDisabledSizesByProduct with " + result);
             return result;
         }
+#endif
 
         /// <summary>
         /// Try form: returns null when the product cannot be resolved, and an empty list when it
