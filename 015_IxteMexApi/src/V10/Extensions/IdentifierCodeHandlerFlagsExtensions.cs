@@ -2,7 +2,7 @@ using ServerIdentifierCodeHandlerFlags = Brarovo.CashServer.Services.Data.Orders
 
 namespace IxteMex.Api.V10.Extensions
 {
-    internal static class IdentifierCodeHandlerFlagsExtensions
+    internal static partial class IdentifierCodeHandlerFlagsExtensions
     {
         /// <summary>
         /// Copies flags bit by bit rather than casting, so the two enums don't need the same
@@ -12,13 +12,13 @@ namespace IxteMex.Api.V10.Extensions
         {
             // With no matching bits the result stays None.
             var apiFlags = IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags.None;
-            if (flags.HasFlag(ServerIdentifierCodeHandlerFlags.Range))
+            if (flags.HasFlag(ServerIdentifierCodeHandlerFlags.RequiresSendToFiscal))
                 apiFlags |= IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags.Range;
 
-            if (flags.HasFlag(ServerIdentifierCodeHandlerFlags.Index))
+            if (flags.HasFlag(ServerIdentifierCodeHandlerFlags.RequiresVerification))
                 apiFlags |= IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags.Index;
 
-            if (flags.HasFlag(ServerIdentifierCodeHandlerFlags.String))
+            if (flags.HasFlag(ServerIdentifierCodeHandlerFlags.RequiresUniqueCode))
                 apiFlags |= IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags.String;
             return apiFlags;
         }
