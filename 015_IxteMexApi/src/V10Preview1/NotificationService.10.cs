@@ -154,6 +154,8 @@ namespace IxteMex.Api.V10Preview1
   		}
   	}
 
+    // OrderBillCancelled, ConnectionToMainTerminalChanged and StopListProductsRemainingAmountsChanged are built from NotificationService.5.cs (the provider's streams, the shapes of every other version's interface): this copy stays out of the build.
+#if REPEAT_OF_NOTIFICATION_SERVICE_5
     /// <inheritdoc/>
 		public IObservable<EntityChangedEventArgs<IOrderBill>> OrderBillCancelled
     {
@@ -206,6 +208,7 @@ namespace IxteMex.Api.V10Preview1
       			.RefCount();
   		}
   	}
+#endif
 
     /// <inheritdoc/>
     public IObservable<EntityChangedEventArgs<IDeliverySettings>> DeliverySettingsChanged

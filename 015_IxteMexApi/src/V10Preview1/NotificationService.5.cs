@@ -76,6 +76,8 @@ namespace IxteMex.Api.V10Preview1
 		                                                                                                                                                                                                                                                                                                                                                                  Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(PaymentTypeChanged)}”");
 		                                                                                                                                                                                                                                                                                                                                                              })).RemotableForever();
 
+	    // DonationTypeChanged, TaxCategoryChanged, CafeSessionChanged, WaiterTeamChanged and ChangeSumChanged are built from NotificationService.10.cs (the shapes INotificationService declares): this copy stays out of the build.
+#if REPEAT_OF_NOTIFICATION_SERVICE_10
 	    /// <summary>
 	    /// Donation types also come from the server entity store. Projection runs after the hop to
 	    /// the default scheduler, so the publisher is not blocked.
@@ -173,6 +175,7 @@ namespace IxteMex.Api.V10Preview1
 		                                                                     plugin.AddResource(subscription);
 		                                                                     Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(ChangeSumChanged)}”");
 	                                                                     }).RemotableForever();
+#endif
         /// <summary>
         /// Screen values from the provider are forwarded as they are, without a Projector step.
         /// Whatever IScreen instance the provider emits reaches the add-on after the hop to the
@@ -232,6 +235,8 @@ namespace IxteMex.Api.V10Preview1
 		                                                                                                          Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(StopListProductsRemainingAmountsChanged)}”");
 	                                                                                                          }).RemotableForever();
 
+	    // DeliverySettingsChanged and AutoAdditionSettingsChanged are built from NotificationService.10.cs (the shapes INotificationService declares): this copy stays out of the build.
+#if REPEAT_OF_NOTIFICATION_SERVICE_10
 	    /// <summary>
 	    /// The projection runs before ObserveOn, so each delivery-settings value is converted on
 	    /// the thread that raised it. Only the projected object crosses to the default scheduler.
@@ -262,5 +267,6 @@ namespace IxteMex.Api.V10Preview1
 		                                                                                                      plugin.AddResource(subscription);
 		                                                                                                      Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(AutoAdditionSettingsChanged)}”");
 	                                                                                                      }).RemotableForever();
+#endif
 	}
 }

@@ -20,6 +20,8 @@ namespace IxteMex.Api.V10Preview1
     [NotificationProvider]
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
+        // FrontDeliverySettingsChanged, QuickMenuUpdated, ProductChanged, UserSessionChanged, CurrentUserChanged, UserChanged, ExternalOperationChanged and RestaurantSectionChanged are built from NotificationService.10.cs (the shapes INotificationService declares): this copy stays out of the build.
+#if REPEAT_OF_NOTIFICATION_SERVICE_10
         /// <summary>
         /// Each notification property builds the same pipeline: events are moved to the default
         /// scheduler so plugin handlers never run on the thread that raised the change, then errors
@@ -188,6 +190,7 @@ namespace IxteMex.Api.V10Preview1
                     Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(RestaurantSectionChanged)}”");
                 })
             .RemotableForever();
+#endif
 
         /// <summary>
         /// A new Projector is created for each event to convert the server IGroup entity into the
@@ -213,6 +216,8 @@ namespace IxteMex.Api.V10Preview1
                 })
             .RemotableForever();
 
+        // RestaurantChanged, DeliveryRideChanged, PastOrderStorned, CustomDataChanged and OrderChanged are built from NotificationService.10.cs (the shapes INotificationService declares): this copy stays out of the build.
+#if REPEAT_OF_NOTIFICATION_SERVICE_10
         /// <summary>
         /// Restaurant changes come from the front entity store rather than the server one, and each
         /// IFrontCorporatedProperties change is projected to IRestaurant before being handed over.
@@ -311,6 +316,7 @@ namespace IxteMex.Api.V10Preview1
                     Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(OrderChanged)}”");
                 })
             .RemotableForever();
+#endif
 
         /// <summary>
         /// The notification object is created on first access and cached in cafeSessionOpening, so

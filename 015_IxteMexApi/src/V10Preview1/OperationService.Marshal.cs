@@ -28,6 +28,8 @@ namespace IxteMex.Api.V10Preview1
 {
 	sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
+		// These members are built from OperationServiceInternal.21.2.cs (TryGetWaiterTeamForUser from .22.2.cs), whose tuple names are the interface's: this copy stays out of the build.
+#if REPEAT_OF_OPERATION_SERVICE_INTERNAL_21_2
 		void IOperationServiceInternal.UpdatePaymentScreenButtonState(Guid buttonId, string caption, bool? isChecked, bool? isEnabled, string iconGeometry)
 		{
 			// The id is created only when trace logging is on; otherwise it stays empty. Its one
@@ -353,6 +355,7 @@ namespace IxteMex.Api.V10Preview1
         return result;
       }
     }
+#endif
 
     IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(IRemotableFunc<(IOrder source, Guid? methodId, PaymentSplitMode paymentSplitMode, IReadOnlyCollection<(Guid? groupId, decimal paySum, bool isPrintFiscal)> groups, IReadOnlyCollection<VatInvoiceOrderItem> defaultItems), IReadOnlyCollection<VatInvoiceOrderItem>> callback)
     {

@@ -397,6 +397,8 @@ namespace IxteMex.Api.V10Preview1 {
 			}
 		}
 		
+		// GetExternalOperations and GetTransportSettings are built from OperationServiceInternal.41.cs: this copy stays out of the build.
+#if REPEAT_OF_OPERATION_SERVICE_INTERNAL_41
 		/// <summary>
 		/// Each item has the same shape as the first three arguments of CallExternalOperation: an
 		/// int followed by two strings.
@@ -439,6 +441,7 @@ namespace IxteMex.Api.V10Preview1 {
 				return result;
 			}
 		}
+#endif
 
 #endregion
 	}

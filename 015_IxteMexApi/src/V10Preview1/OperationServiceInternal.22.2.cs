@@ -49,6 +49,8 @@ namespace IxteMex.Api.V10Preview1 {
             }
         }
 
+        // RegisterBuildEInvoiceOrderItemsHandler is built from OperationService.Marshal.cs, whose tuple names are the interface's: this copy stays out of the build.
+#if REPEAT_OF_OPERATION_SERVICE_MARSHAL
         /// <summary>
         /// The add-on passes a remotable function that receives the order, delivery client, split
         /// mode, per-item dynamic quantities and the default items, and returns the items to use
@@ -77,6 +79,7 @@ namespace IxteMex.Api.V10Preview1 {
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// This overload works on an order object that the add-on already holds. The key and the

@@ -336,6 +336,8 @@ namespace IxteMex.Api.V10Preview1
 			}
 		}
 
+		// GetCashRegisterStatus and GetQueryInfo are built from OperationServiceInternal.47.cs: this copy stays out of the build.
+#if REPEAT_OF_OPERATION_SERVICE_INTERNAL_47
 		CashRegisterStatus IOperationServiceInternal.GetCashRegisterStatus(ICashRegisterInfo cashRegister, IReadOnlyList<CashRegisterStatusField> statusFields, ICredentials credentials)
 		{
 			var id = Guid.NewGuid();
@@ -381,5 +383,6 @@ namespace IxteMex.Api.V10Preview1
 				return result;
 			}
 		}
+#endif
 	}
 }
