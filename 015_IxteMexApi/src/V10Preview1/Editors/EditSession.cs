@@ -2181,5 +2181,179 @@ namespace IxteMex.Api.V10Preview1.Editors
             var action = new ChangeModifierItemVerificationResult {IdentifierCodeId = identifierCodeId, SourceKey = sourceKey, VerificationResult = verificationResult, Order = order, ModifierItem = modifierItem};
             editActions.Add(action);
         }
+
+        // The creating members with server ids (IEditSession.2 of the contract; 011's delivery plug-in
+        // calls them): each queues its action like the members above and returns the stub of the entity
+        // that action will create (this session's number and the action's index in the queue).
+        private TStub Record<TStub>(IEditActionBase action) where TStub : NewEntityStub, new()
+        {
+            if (disposed) throw new ObjectDisposedException(DISPOSED_OBJECT_NAME);
+            editActions.Add(action);
+            return new TStub { SessionNumber = number, ActionNumber = editActions.Count - 1 };
+        }
+
+        public INewStreetStub CreateStreet(Guid id, string name, ICity city)
+        {
+            return Record<NewStreetStub>(new CreateStreetWithPredefinedId { Id = id, Name = name, City = city });
+        }
+
+        public INewClientStub CreateClient(Guid id, string name, List<PhoneDto> phones, string cardNumber, DateTime? dateCreated)
+        {
+            return Record<NewClientStub>(new CreateClient { Id = id, Name = name, Phones = phones, CardNumber = cardNumber, DateCreated = dateCreated });
+        }
+
+        public INewClientStub CreateClientWithOrganizationDetails(Guid id, string name, string counteragentName, string counteragentCode,
+            string counteragentAccountingReasonCode, string counteragentAddress, string counteragentRecipientCode,
+            string publicOrganizationProjectCode, string publicOrganizationTenderCode, string fullAddressPostCode,
+            string fullAddressCountry, string fullAddressRegion, string fullAddressCity, string fullAddressStreet,
+            string fullAddressHouse, string financiallyResponsiblePerson, DateTime? dateCreated)
+        {
+            return Record<NewClientStub>(new CreateClientWithOrganizationDetails
+            {
+                Id = id, Name = name, CounteragentName = counteragentName, CounteragentCode = counteragentCode,
+                CounteragentAccountingReasonCode = counteragentAccountingReasonCode, CounteragentAddress = counteragentAddress,
+                CounteragentRecipientCode = counteragentRecipientCode, PublicOrganizationProjectCode = publicOrganizationProjectCode,
+                PublicOrganizationTenderCode = publicOrganizationTenderCode, FullAddressPostCode = fullAddressPostCode,
+                FullAddressCountry = fullAddressCountry, FullAddressRegion = fullAddressRegion, FullAddressCity = fullAddressCity,
+                FullAddressStreet = fullAddressStreet, FullAddressHouse = fullAddressHouse,
+                FinanciallyResponsiblePerson = financiallyResponsiblePerson, DateCreated = dateCreated
+            });
+        }
+
+        public INewDeliveryOrderStub CreateDeliveryOrder(Guid id, Guid deliveryId, int? number, DateTime creationTime, string phone,
+            AddressDto address, DateTime? expectedDeliverTime, IOrderType type, IClientStub client, IUser deliveryOperator,
+            TimeSpan? duration, string zone, bool fixedRestrictions, bool hasFixedBraratroCardDiscounts, string phoneExtension)
+        {
+            // number is the order's number; the stub takes the session's (Record reads the field).
+            return Record<NewDeliveryOrderStub>(new CreateDeliveryOrderWithPredefinedId
+            {
+                Id = id, DeliveryId = deliveryId, Number = number, CreationTime = creationTime, Phone = phone, Address = address,
+                ExpectedDeliverTime = expectedDeliverTime, Type = type, Client = client, DeliveryOperator = deliveryOperator,
+                Duration = duration, Zone = zone, FixedRestrictions = fixedRestrictions,
+                HasFixedBraratroCardDiscounts = hasFixedBraratroCardDiscounts, PhoneExtension = phoneExtension
+            });
+        }
+
+        public INewOrderGuestItemStub AddOrderGuest(string name, IOrderStub order)
+        {
+            return Record<NewOrderGuestItemStub>(new AddOrderGuest { Name = name, Order = order });
+        }
+
+        public INewOrderGuestItemStub AddOrderGuest(Guid id, string name, IOrderStub order)
+        {
+            return Record<NewOrderGuestItemStub>(new AddOrderGuestWithId { Id = id, Name = name, Order = order });
+        }
+
+        public INewOrderProductItemStub AddOrderProductItem(Guid id, decimal amount, IProduct product, IOrderStub order,
+            IOrderGuestItemStub guest, IProductSize size, OrderItemCourse course, decimal? predefinedPrice = null)
+        {
+            return Record<NewOrderProductItemStub>(new AddOrderProductItemWithPredefinedId
+            {
+                Id = id, Amount = amount, Course = course, PredefinedPrice = predefinedPrice, Product = product, Order = order,
+                Guest = guest, Size = size
+            });
+        }
+
+        public INewOrderCompoundItemStub AddOrderCompoundItem(Guid id, IProduct product, IOrderStub order, IOrderGuestItemStub guest,
+            IProductSize size, OrderItemCourse course)
+        {
+            return Record<NewOrderCompoundItemStub>(new AddOrderCompoundItemWithPredefinedId
+            {
+                Id = id, Course = course, Product = product, Order = order, Guest = guest, Size = size
+            });
+        }
+
+        public INewOrderCompoundItemComponentStub AddPrimaryComponent(Guid id, IProduct product, IOrderStub order,
+            IOrderCompoundItemStub compoundItem, decimal? predefinedPrice = null)
+        {
+            return Record<NewOrderCompoundItemComponentStub>(new AddPrimaryComponentWithPredefinedId
+            {
+                Id = id, PredefinedPrice = predefinedPrice, Product = product, Order = order, CompoundItem = compoundItem
+            });
+        }
+
+        public INewOrderCompoundItemComponentStub AddSecondaryComponent(Guid id, IProduct product, IOrderStub order,
+            IOrderCompoundItemStub compoundItem, decimal? predefinedPrice = null)
+        {
+            return Record<NewOrderCompoundItemComponentStub>(new AddSecondaryComponentWithPredefinedId
+            {
+                Id = id, PredefinedPrice = predefinedPrice, Product = product, Order = order, CompoundItem = compoundItem
+            });
+        }
+
+        public INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
+            IOrderStub order, IOrderProductItemStub productItem, int? payableAmount = null, decimal? predefinedPrice = null)
+        {
+            return Record<NewOrderModifierItemStub>(new AddOrderModifierItemWithPredefinedId
+            {
+                Id = id, Amount = amount, PayableAmount = payableAmount, PredefinedPrice = predefinedPrice, Modifier = modifier,
+                ParentGroup = parentGroup, Order = order, ProductItem = productItem
+            });
+        }
+
+        public INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
+            IOrderStub order, IOrderCompoundItemStub compoundItem, int? payableAmount = null, decimal? predefinedPrice = null)
+        {
+            return Record<NewOrderModifierItemStub>(new AddOrderModifierItemToCompoundItemWithPredefinedId
+            {
+                Id = id, Amount = amount, PayableAmount = payableAmount, PredefinedPrice = predefinedPrice, Modifier = modifier,
+                ParentGroup = parentGroup, Order = order, CompoundItem = compoundItem
+            });
+        }
+
+        public INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
+            IOrderStub order, IOrderCompoundItemComponentStub compoundItemComponent, int? payableAmount = null,
+            decimal? predefinedPrice = null)
+        {
+            return Record<NewOrderModifierItemStub>(new AddOrderModifierItemToCompoundItemComponentWithPredefinedId
+            {
+                Id = id, Amount = amount, PayableAmount = payableAmount, PredefinedPrice = predefinedPrice, Modifier = modifier,
+                ParentGroup = parentGroup, Order = order, Component = compoundItemComponent
+            });
+        }
+
+        public INewOrderComboStub AddOrderCombo(Guid id, string name, int amount, decimal price, Guid sourceActionId, Guid programId,
+            IDictionary<ComboGroupIdAndName, IOrderCookingItemStub> items, IOrderStub order, IOrderGuestItemStub guest,
+            IProductSize size)
+        {
+            // The action reads the items as a read-only map; a null map is left to its argument check.
+            return Record<NewOrderComboStub>(new AddOrderCombo
+            {
+                Id = id, Name = name, Amount = amount, Price = price, SourceActionId = sourceActionId, ProgramId = programId,
+                ComboItems = items == null ? null : new Dictionary<ComboGroupIdAndName, IOrderCookingItemStub>(items),
+                Order = order, Guest = guest, Size = size
+            });
+        }
+
+        public INewPaymentItemStub AddPreliminaryPaymentItem(Guid id, decimal paymentSum, IPaymentItemAdditionalData additionalData,
+            IPaymentType paymentType, IDeliveryOrderStub order, IOrderGuestItemStub guest)
+        {
+            return Record<NewPaymentItemStub>(new AddPreliminaryPaymentItemWithPredefinedId
+            {
+                Id = id, PaymentSum = paymentSum, AdditionalData = additionalData, PaymentType = paymentType, Order = order, Guest = guest
+            });
+        }
+
+        public INewPaymentItemStub AddExternalPaymentItem(Guid id, decimal paymentSum, bool isProcessed,
+            IPaymentItemAdditionalData additionalData, OrganizationDetailsInfo organizationDetailsInfo, IPaymentType paymentType,
+            IOrderStub order, IOrderGuestItemStub guest, IAdditionalCurrency currency)
+        {
+            return Record<NewPaymentItemStub>(new AddExternalPaymentItemWithPredefinedId
+            {
+                Id = id, PaymentSum = paymentSum, IsProcessed = isProcessed, AdditionalData = additionalData,
+                OrganizationDetailsInfo = organizationDetailsInfo, PaymentType = paymentType, Order = order, Guest = guest,
+                Currency = currency
+            });
+        }
+
+        public INewPaymentItemStub AddExternalFiscalizedPaymentItem(Guid id, decimal paymentSum, IPaymentItemAdditionalData additionalData,
+            IPaymentType paymentType, IOrderStub order, IOrderGuestItemStub guest, IAdditionalCurrency currency)
+        {
+            return Record<NewPaymentItemStub>(new AddExternalFiscalizedPaymentItemWithPredefinedId
+            {
+                Id = id, PaymentSum = paymentSum, AdditionalData = additionalData, PaymentType = paymentType, Order = order,
+                Guest = guest, Currency = currency
+            });
+        }
     }
 }
