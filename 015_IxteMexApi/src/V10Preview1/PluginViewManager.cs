@@ -216,7 +216,7 @@ namespace IxteMex.Api.V10Preview1
             string text,
             int minimalQuantity,
             int maximalQuantity,
-            IReadOnlyCollection<(string Name, int CurrentValue, int MinimalQuantity, int MaximalQuantity)> items,
+            IReadOnlyCollection<(string name, int quantity, int minimalQuantity, int maximalQuantity)> items,
             string okBtnText,
             string cancelBtnText)
         {
@@ -269,31 +269,31 @@ namespace IxteMex.Api.V10Preview1
 
             foreach (var item in items)
             {
-                if (string.IsNullOrWhiteSpace(item.Name))
+                if (string.IsNullOrWhiteSpace(item.name))
                 {
-                    throw new ArgumentOutOfRangeException(nameof(items), item.Name, "Item name cannot be null or empty.");
+                    throw new ArgumentOutOfRangeException(nameof(items), item.name, "Item name cannot be null or empty.");
                 }
 
-                if (item.Name.Length > 255)
+                if (item.name.Length > 255)
                 {
-                    throw new ArgumentOutOfRangeException(nameof(items), item.Name, $"Item name length must be less or equal to {255}.");
+                    throw new ArgumentOutOfRangeException(nameof(items), item.name, $"Item name length must be less or equal to {255}.");
                 }
 
                 // Each item's range must lie within 0..maximalQuantity and be ordered; for
                 // example, with maximalQuantity 10 an item range 2..12 fails on its maximum.
-                if (item.MinimalQuantity < 0 || item.MinimalQuantity > maximalQuantity)
+                if (item.minimalQuantity < 0 || item.minimalQuantity > maximalQuantity)
                 {
-                    throw new ArgumentOutOfRangeException(nameof(items), item.MinimalQuantity, $"Minimal quantity value of item '{item.Name}' must be >= 0 and <= {maximalQuantity}.");
+                    throw new ArgumentOutOfRangeException(nameof(items), item.minimalQuantity, $"Minimal quantity value of item '{item.name}' must be >= 0 and <= {maximalQuantity}.");
                 }
 
-                if (item.MaximalQuantity < 0 || item.MaximalQuantity > maximalQuantity)
+                if (item.maximalQuantity < 0 || item.maximalQuantity > maximalQuantity)
                 {
-                    throw new ArgumentOutOfRangeException(nameof(items), item.MaximalQuantity, $"Maximal quantity value of item '{item.Name}' must be >= 0 and <= {maximalQuantity}.");
+                    throw new ArgumentOutOfRangeException(nameof(items), item.maximalQuantity, $"Maximal quantity value of item '{item.name}' must be >= 0 and <= {maximalQuantity}.");
                 }
 
-                if (item.MinimalQuantity > item.MaximalQuantity)
+                if (item.minimalQuantity > item.maximalQuantity)
                 {
-                    throw new ArgumentOutOfRangeException(nameof(items), item.MinimalQuantity, $"Minimal quantity value of item '{item.Name}' must be <= {item.MaximalQuantity}.");
+                    throw new ArgumentOutOfRangeException(nameof(items), item.minimalQuantity, $"Minimal quantity value of item '{item.name}' must be <= {item.maximalQuantity}.");
                 }
             }
 

@@ -5,6 +5,7 @@ using Brarovo.CashServer.Services.Api;
 using Brarovo.CashServer.Services.Core;
 using IxteMex.Api.Data.View;
 using IxteMex.Api.Extensions;
+using IxteMex.Api.UI;
 using IxteMex.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 
@@ -64,7 +65,7 @@ namespace IxteMex.Api.V10Preview1
 		/// Item bounds are checked against the popup's maximalQuantity, not against the 1000 cap;
 		/// with maximalQuantity 10, an item allowing 0..12 is rejected.
 		/// </summary>
-		public IReadOnlyCollection<int> ShowQuantityChangerPopup(string title, string text, int minimalQuantity, int maximalQuantity, IReadOnlyCollection<(string Name, int Quantity, int MinimalQuantity, int MaximalQuantity)> items, string okBtnText = null, string cancelBtnText = null)
+		public IReadOnlyCollection<int> ShowQuantityChangerPopup(string title, string text, int minimalQuantity, int maximalQuantity, IReadOnlyCollection<(string name, int quantity, int minimalQuantity, int maximalQuantity)> items, string okBtnText = null, string cancelBtnText = null)
 		{
 			if (string.IsNullOrWhiteSpace(title))
 				throw new ArgumentOutOfRangeException("title", title, "Title cannot be null, empty or whitespace.");
@@ -88,16 +89,16 @@ namespace IxteMex.Api.V10Preview1
 			// call and nothing is displayed.
 			foreach (var item in items)
 			{
-				if (string.IsNullOrWhiteSpace(item.Name))
-					throw new ArgumentOutOfRangeException("items", item.Name, "Item name cannot be null or empty.");
-				if (item.Name.Length > 255)
-					throw new ArgumentOutOfRangeException("items", item.Name, $"Item name length must be less or equal to {255}.");
-				if (item.MinimalQuantity < 0 || item.MinimalQuantity > maximalQuantity)
-					throw new ArgumentOutOfRangeException("items", item.MinimalQuantity, $"Minimal quantity value of item '{item.Name}' must be >= 0 and <= {maximalQuantity}.");
-				if (item.MaximalQuantity < 0 || item.MaximalQuantity > maximalQuantity)
-					throw new ArgumentOutOfRangeException("items", item.MaximalQuantity, $"Maximal quantity value of item '{item.Name}' must be >= 0 and <= {maximalQuantity}.");
-				if (item.MinimalQuantity > item.MaximalQuantity)
-					throw new ArgumentOutOfRangeException("items", item.MinimalQuantity, $"Minimal quantity value of item '{item.Name}' must be <= {item.MaximalQuantity}.");
+				if (string.IsNullOrWhiteSpace(item.name))
+					throw new ArgumentOutOfRangeException("items", item.name, "Item name cannot be null or empty.");
+				if (item.name.Length > 255)
+					throw new ArgumentOutOfRangeException("items", item.name, $"Item name length must be less or equal to {255}.");
+				if (item.minimalQuantity < 0 || item.minimalQuantity > maximalQuantity)
+					throw new ArgumentOutOfRangeException("items", item.minimalQuantity, $"Minimal quantity value of item '{item.name}' must be >= 0 and <= {maximalQuantity}.");
+				if (item.maximalQuantity < 0 || item.maximalQuantity > maximalQuantity)
+					throw new ArgumentOutOfRangeException("items", item.maximalQuantity, $"Maximal quantity value of item '{item.name}' must be >= 0 and <= {maximalQuantity}.");
+				if (item.minimalQuantity > item.maximalQuantity)
+					throw new ArgumentOutOfRangeException("items", item.minimalQuantity, $"Minimal quantity value of item '{item.name}' must be <= {item.maximalQuantity}.");
 			}
 
 
@@ -109,6 +110,27 @@ namespace IxteMex.Api.V10Preview1
 			// The hint and settings are not passed on; only the title and button texts reach the
 			// dialog.
 			return ShowInputDialog(title, InputDialogTypes.Extended, default(int?), okBtnText, cancelBtnText);
+		}
+
+		/// <summary>
+		/// The callback service reads a number typed by staff: every type but a card alone gets its
+		/// number dialog (Extended is how ShowExtendedInputDialog asks). It takes no initial value.
+		/// </summary>
+		public IInputDialogResult ShowInputDialog(string title, InputDialogTypes type, int? initialValue, string okBtnText, string cancelBtnText)
+		{
+			if (type == InputDialogTypes.Card)
+				throw new NotSupportedException("Card input dialog is not supported in braratro Agent");
+			return new NumberInputDialogResult(CallbackService.ShowInputDialog(title, okBtnText, cancelBtnText));
+		}
+
+		/// <summary>
+		/// The callback service's keyboard; no card slider or barcode scanner reaches it. A cancelled
+		/// keyboard (null text) gives no result.
+		/// </summary>
+		public IInputDialogResult ShowExtendedKeyboardDialog(string title, string initialText = "", bool isMultiline = true, int maxLength = int.MaxValue, bool capitalize = false, bool isPassword = false, bool enableCardSlider = false, bool enableBarcode = false, string okBtnText = null, string cancelBtnText = null)
+		{
+			var text = CallbackService.ShowKeyboard(title, initialText, isMultiline, maxLength, capitalize, isPassword, okBtnText, cancelBtnText);
+			return text == null ? null : new StringInputDialogResult(text);
 		}
 
 		public void ShowOkPopup(string title, string message, string okBtnText = null)
