@@ -6,7 +6,7 @@ namespace IxteMex.Api.V10Preview1.Extensions
 	/// <summary>
 	/// Методы расширения для <see cref="IdentifierCodeHandlerFlags"/>
 	/// </summary>
-	internal static class IdentifierCodeHandlerFlagsExtensions
+	internal static partial class IdentifierCodeHandlerFlagsExtensions
     {
 		/// <summary>
 		/// Конвертирует <see cref="Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags"/> в <see cref="Data.Orders.IdentifierCodeHandlerFlags"/>
@@ -20,11 +20,11 @@ namespace IxteMex.Api.V10Preview1.Extensions
             // Each flag is tested on its own and the API flags are built bit by bit, so the
             // numeric values of the two enums never need to match; server flags not listed here
             // are dropped.
-            if (flags.HasFlag(Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.INTERESTING_NUMBERS))
+            if (flags.HasFlag(Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.RequiresSendToFiscal))
 				result = result | IdentifierCodeHandlerFlags.Range;
-            if (flags.HasFlag(Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.DISCOUNT_CARDS)) 
+            if (flags.HasFlag(Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.RequiresVerification)) 
 				result = result | IdentifierCodeHandlerFlags.Index;
-            if (flags.HasFlag(Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.CLIENT_CARD))
+            if (flags.HasFlag(Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags.RequiresUniqueCode))
 				result = result | IdentifierCodeHandlerFlags.String;
 
             return result;
