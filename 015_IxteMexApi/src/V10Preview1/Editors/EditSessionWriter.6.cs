@@ -31,10 +31,13 @@ namespace IxteMex.Api.V10Preview1.Editors
     /// </summary>
     internal sealed partial class EditSessionWriter : IDisposable
     {
+        // Services is built from EditSessionWriter.cs (its Fields region): this copy stays out of the build.
+#if REPEAT_OF_EDIT_SESSION_WRITER
         private static IServiceFactory Services
         {
             get { return ServiceFactory.Instance; }
         }
+#endif
 
         private void PreCheckActionsPermissions()
         {
