@@ -2278,5 +2278,217 @@ namespace IxteMex.Api.V10.Editors
 
             editActions.Add(a);
         }
+
+        /// <inheritdoc />
+        public INewStreetStub CreateStreet(Guid id, string name, ICity city)
+        {
+            return Record<NewStreetStub>(new CreateStreetWithPredefinedId { Id = id, Name = name, City = city });
+        }
+
+        /// <inheritdoc />
+        public INewClientStub CreateClient(Guid id, string name, List<PhoneDto> phones, string cardNumber, DateTime? dateCreated)
+        {
+            return Record<NewClientStub>(new CreateClient { Id = id, Name = name, Phones = phones, CardNumber = cardNumber, DateCreated = dateCreated });
+        }
+
+        /// <inheritdoc />
+        public INewClientStub CreateClientWithOrganizationDetails(Guid id, string name, string counteragentName, string counteragentCode,
+            string counteragentAccountingReasonCode, string counteragentAddress, string counteragentRecipientCode,
+            string publicOrganizationProjectCode, string publicOrganizationTenderCode, string fullAddressPostCode,
+            string fullAddressCountry, string fullAddressRegion, string fullAddressCity, string fullAddressStreet,
+            string fullAddressHouse, string financiallyResponsiblePerson, DateTime? dateCreated)
+        {
+            return Record<NewClientStub>(new CreateClientWithOrganizationDetails
+            {
+                Id = id,
+                Name = name,
+                CounteragentName = counteragentName,
+                CounteragentCode = counteragentCode,
+                CounteragentAccountingReasonCode = counteragentAccountingReasonCode,
+                CounteragentAddress = counteragentAddress,
+                CounteragentRecipientCode = counteragentRecipientCode,
+                PublicOrganizationProjectCode = publicOrganizationProjectCode,
+                PublicOrganizationTenderCode = publicOrganizationTenderCode,
+                FullAddressPostCode = fullAddressPostCode,
+                FullAddressCountry = fullAddressCountry,
+                FullAddressRegion = fullAddressRegion,
+                FullAddressCity = fullAddressCity,
+                FullAddressStreet = fullAddressStreet,
+                FullAddressHouse = fullAddressHouse,
+                FinanciallyResponsiblePerson = financiallyResponsiblePerson,
+                DateCreated = dateCreated
+            });
+        }
+
+        /// <inheritdoc />
+        public INewDeliveryOrderStub CreateDeliveryOrder(Guid id, Guid deliveryId, int? number, DateTime creationTime, string phone,
+            AddressDto address, DateTime? expectedDeliverTime, IOrderType type, IClientStub client, IUser deliveryOperator,
+            TimeSpan? duration, string zone, bool fixedRestrictions, bool hasFixedBraratroCardDiscounts, string phoneExtension)
+        {
+            // number is the order's number; the stub takes the session's (this.number).
+            return Record<NewDeliveryOrderStub>(new CreateDeliveryOrderWithPredefinedId
+            {
+                Id = id,
+                DeliveryId = deliveryId,
+                Number = number,
+                CreationTime = creationTime,
+                Phone = phone,
+                Address = address,
+                ExpectedDeliverTime = expectedDeliverTime,
+                Type = type,
+                Client = client,
+                DeliveryOperator = deliveryOperator,
+                Duration = duration,
+                Zone = zone,
+                FixedRestrictions = fixedRestrictions,
+                HasFixedBraratroCardDiscounts = hasFixedBraratroCardDiscounts,
+                PhoneExtension = phoneExtension
+            });
+        }
+
+        /// <inheritdoc />
+        public INewOrderGuestItemStub AddOrderGuest(string name, IOrderStub order)
+        {
+            return Record<NewOrderGuestItemStub>(new AddOrderGuest { Name = name, Order = order });
+        }
+
+        /// <inheritdoc />
+        public INewOrderGuestItemStub AddOrderGuest(Guid id, string name, IOrderStub order)
+        {
+            return Record<NewOrderGuestItemStub>(new AddOrderGuestWithId { Id = id, Name = name, Order = order });
+        }
+
+        /// <inheritdoc />
+        public INewOrderProductItemStub AddOrderProductItem(Guid id, decimal amount, IProduct product, IOrderStub order,
+            IOrderGuestItemStub guest, IProductSize size, OrderItemCourse course, decimal? predefinedPrice = null)
+        {
+            return Record<NewOrderProductItemStub>(new AddOrderProductItemWithPredefinedId
+            {
+                Id = id, Amount = amount, Product = product, Order = order, Guest = guest, Size = size, Course = course, PredefinedPrice = predefinedPrice
+            });
+        }
+
+        /// <inheritdoc />
+        public INewOrderCompoundItemStub AddOrderCompoundItem(Guid id, IProduct product, IOrderStub order, IOrderGuestItemStub guest,
+            IProductSize size, OrderItemCourse course)
+        {
+            return Record<NewOrderCompoundItemStub>(new AddOrderCompoundItemWithPredefinedId
+            {
+                Id = id, Product = product, Order = order, Guest = guest, Size = size, Course = course
+            });
+        }
+
+        /// <inheritdoc />
+        public INewOrderCompoundItemComponentStub AddPrimaryComponent(Guid id, IProduct product, IOrderStub order,
+            IOrderCompoundItemStub compoundItem, decimal? predefinedPrice = null)
+        {
+            return Record<NewOrderCompoundItemComponentStub>(new AddPrimaryComponentWithPredefinedId
+            {
+                Id = id, Product = product, Order = order, CompoundItem = compoundItem, PredefinedPrice = predefinedPrice
+            });
+        }
+
+        /// <inheritdoc />
+        public INewOrderCompoundItemComponentStub AddSecondaryComponent(Guid id, IProduct product, IOrderStub order,
+            IOrderCompoundItemStub compoundItem, decimal? predefinedPrice = null)
+        {
+            return Record<NewOrderCompoundItemComponentStub>(new AddSecondaryComponentWithPredefinedId
+            {
+                Id = id, Product = product, Order = order, CompoundItem = compoundItem, PredefinedPrice = predefinedPrice
+            });
+        }
+
+        /// <inheritdoc />
+        public INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
+            IOrderStub order, IOrderProductItemStub productItem, int? payableAmount = null, decimal? predefinedPrice = null)
+        {
+            return Record<NewOrderModifierItemStub>(new AddOrderModifierItemWithPredefinedId
+            {
+                Id = id, Amount = amount, Modifier = modifier, ParentGroup = parentGroup, Order = order, ProductItem = productItem,
+                PayableAmount = payableAmount, PredefinedPrice = predefinedPrice
+            });
+        }
+
+        /// <inheritdoc />
+        public INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
+            IOrderStub order, IOrderCompoundItemStub compoundItem, int? payableAmount = null, decimal? predefinedPrice = null)
+        {
+            return Record<NewOrderModifierItemStub>(new AddOrderModifierItemToCompoundItemWithPredefinedId
+            {
+                Id = id, Amount = amount, Modifier = modifier, ParentGroup = parentGroup, Order = order, CompoundItem = compoundItem,
+                PayableAmount = payableAmount, PredefinedPrice = predefinedPrice
+            });
+        }
+
+        /// <inheritdoc />
+        public INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
+            IOrderStub order, IOrderCompoundItemComponentStub compoundItemComponent, int? payableAmount = null,
+            decimal? predefinedPrice = null)
+        {
+            return Record<NewOrderModifierItemStub>(new AddOrderModifierItemToCompoundItemComponentWithPredefinedId
+            {
+                Id = id, Amount = amount, Modifier = modifier, ParentGroup = parentGroup, Order = order, Component = compoundItemComponent,
+                PayableAmount = payableAmount, PredefinedPrice = predefinedPrice
+            });
+        }
+
+        /// <inheritdoc />
+        public INewOrderComboStub AddOrderCombo(Guid id, string name, int amount, decimal price, Guid sourceActionId, Guid programId,
+            IDictionary<ComboGroupIdAndName, IOrderCookingItemStub> items, IOrderStub order, IOrderGuestItemStub guest,
+            IProductSize size)
+        {
+            // The action keeps a read-only view of the items, copied here so that later changes of
+            // the caller's dictionary don't reach the recorded action.
+            return Record<NewOrderComboStub>(new AddOrderCombo
+            {
+                Id = id, Name = name, Amount = amount, Price = price, SourceActionId = sourceActionId, ProgramId = programId,
+                ComboItems = items == null ? null : new Dictionary<ComboGroupIdAndName, IOrderCookingItemStub>(items),
+                Order = order, Guest = guest, Size = size
+            });
+        }
+
+        /// <inheritdoc />
+        public INewPaymentItemStub AddPreliminaryPaymentItem(Guid id, decimal paymentSum, IPaymentItemAdditionalData additionalData,
+            IPaymentType paymentType, IDeliveryOrderStub order, IOrderGuestItemStub guest)
+        {
+            return Record<NewPaymentItemStub>(new AddPreliminaryPaymentItemWithPredefinedId
+            {
+                Id = id, PaymentSum = paymentSum, AdditionalData = additionalData, PaymentType = paymentType, Order = order, Guest = guest
+            });
+        }
+
+        /// <inheritdoc />
+        public INewPaymentItemStub AddExternalPaymentItem(Guid id, decimal paymentSum, bool isProcessed,
+            IPaymentItemAdditionalData additionalData, OrganizationDetailsInfo organizationDetailsInfo, IPaymentType paymentType,
+            IOrderStub order, IOrderGuestItemStub guest, IAdditionalCurrency currency)
+        {
+            return Record<NewPaymentItemStub>(new AddExternalPaymentItemWithPredefinedId
+            {
+                Id = id, PaymentSum = paymentSum, IsProcessed = isProcessed, AdditionalData = additionalData,
+                OrganizationDetailsInfo = organizationDetailsInfo, PaymentType = paymentType, Order = order, Guest = guest, Currency = currency
+            });
+        }
+
+        /// <inheritdoc />
+        public INewPaymentItemStub AddExternalFiscalizedPaymentItem(Guid id, decimal paymentSum, IPaymentItemAdditionalData additionalData,
+            IPaymentType paymentType, IOrderStub order, IOrderGuestItemStub guest, IAdditionalCurrency currency)
+        {
+            return Record<NewPaymentItemStub>(new AddExternalFiscalizedPaymentItemWithPredefinedId
+            {
+                Id = id, PaymentSum = paymentSum, AdditionalData = additionalData, PaymentType = paymentType, Order = order, Guest = guest,
+                Currency = currency
+            });
+        }
+
+        /// <summary>
+        /// Appends the action, as every recording member does (a disposed session gains none), and
+        /// returns the stub of what it creates: this session's number and the action's index.
+        /// </summary>
+        private TStub Record<TStub>(IEditActionBase action) where TStub : NewEntityStub, new()
+        {
+            if (disposed) throw new ObjectDisposedException("Edit session");
+            editActions.Add(action);
+            return new TStub { SessionNumber = number, ActionNumber = editActions.Count - 1 };
+        }
     }
 }
