@@ -37,6 +37,21 @@ namespace Brarovo.Framework.Windows
             RIDI_DEVICENAME = 0x20000007
         }
 
+        public const int WM_INPUT_DEVICE_CHANGE = 0x00FE;
+        public const int WM_INPUT = 0x00FF;
+        public const uint RID_INPUT = 0x10000003;
+        public const int VK_CAPITAL = 0x14;
+
+        /// <summary>
+        /// The Flags of a RAWINPUTDEVICE record.
+        /// </summary>
+        [Flags]
+        public enum RawInputDeviceFlags : uint
+        {
+            RIDEV_INPUTSINK = 0x00000100,
+            RIDEV_DEVNOTIFY = 0x00002000
+        }
+
         /// <summary>
         /// The Flags of a RAWKEYBOARD record.
         /// </summary>
@@ -64,6 +79,56 @@ namespace Brarovo.Framework.Windows
             public IntPtr Device;
             public RawInputDeviceType Type;
         }
+
+        /// <summary>
+        /// RAWINPUTDEVICE: a device class (HID usage page and usage) a window takes raw input of.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
+        public struct RawInputDevice
+        {
+            public ushort UsagePage;
+            public ushort Usage;
+            public RawInputDeviceFlags Flags;
+            public IntPtr Target;
+        }
+
+        /// <summary>
+        /// RAWINPUTHEADER.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
+        public struct RawInputHeader
+        {
+            public RawInputDeviceType Type;
+            public uint Size;
+            public IntPtr Device;
+            public IntPtr WParam;
+        }
+
+        /// <summary>
+        /// RAWKEYBOARD, which follows the header of a keyboard's raw input.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
+        public struct RawKeyboard
+        {
+            public ushort MakeCode;
+            public RawInputScanCodeFlags Flags;
+            public ushort Reserved;
+            public ushort VKey;
+            public uint Message;
+            public uint ExtraInformation;
+        }
+
+        [DllImport("user32.dll", SetLastError = true)]
+        public static extern bool RegisterRawInputDevices(RawInputDevice[] devices, uint numberOfDevices, uint size);
+
+        [DllImport("user32.dll")]
+        public static extern uint GetRawInputData(IntPtr rawInput, uint command, IntPtr data, ref uint size, uint headerSize);
+
+        [DllImport("user32.dll")]
+        public static extern short GetKeyState(int virtualKey);
+
+        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+        public static extern IntPtr LoadKeyboardLayout(string layoutId, uint flags);
 
         [DllImport("user32.dll")]
         public static extern uint MapVirtualKey(uint code, MapType mapType);
