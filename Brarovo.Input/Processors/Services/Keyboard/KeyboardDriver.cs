@@ -158,6 +158,8 @@ namespace Brarovo.Input.Processors.Services.Keyboard
             if (read.Reader == null)
             {
                 // A standard swipe from a keyboard no reader is bound to, while readers are searched for.
+                if (SearchMode == ReaderDeviceSearchMode.None)
+                    return;
                 var found = KeyboardInputService.Instance.AddFoundReader(device);
                 if (found == null)
                     return;

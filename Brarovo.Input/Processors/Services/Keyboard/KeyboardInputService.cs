@@ -234,7 +234,8 @@ namespace Brarovo.Input.Processors.Services.Keyboard
             }
             var item = Translate(device, keyboard, isKeyDown, readerDevice);
             KeyPressed?.Invoke(this, new EventArgs<IRawInputItem>(item));
-            if (!IsModifier(item.Key))
+            // Key.None: the fake keys (VKey 0xFF) some key sequences come with.
+            if (!IsModifier(item.Key) && item.Key != Key.None)
                 KeyboardDriver.Instance.Process(device, keyboardReader, item);
         }
 
@@ -262,7 +263,7 @@ namespace Brarovo.Input.Processors.Services.Keyboard
         private static bool IsModifier(Key key)
         {
             return key == Key.LeftShift || key == Key.RightShift || key == Key.LeftCtrl || key == Key.RightCtrl
-                || key == Key.LeftAlt || key == Key.RightAlt || key == Key.System || key == Key.CapsLock;
+                || key == Key.LeftAlt || key == Key.RightAlt || key == Key.CapsLock;
         }
     }
 }
