@@ -20,13 +20,13 @@ namespace Brarovo.Input.Processors.Services.Keyboard
         }
 
         /// <summary>A key that typed the character.</summary>
-        public static string Serialize(char character)
+        internal static string Serialize(char character)
         {
             return character == '{' ? "{{" : character == '}' ? "}}" : character.ToString();
         }
 
         /// <summary>A key that typed no character.</summary>
-        public static string Serialize(Key key)
+        internal static string Serialize(Key key)
         {
             return "{" + key + "}";
         }
@@ -36,7 +36,7 @@ namespace Brarovo.Input.Processors.Services.Keyboard
         /// names as the Key enumeration spells them), so that what a reader typed and what was set
         /// compare as strings.
         /// </summary>
-        public static string Normalize(string keys)
+        internal static string Normalize(string keys)
         {
             var result = new StringBuilder();
             for (var i = 0; i < (keys ?? string.Empty).Length; i++)
