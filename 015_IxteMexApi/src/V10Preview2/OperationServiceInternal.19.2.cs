@@ -16,6 +16,8 @@ namespace IxteMex.Api.V10Preview2
 	// Internal implementation of operation service.
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
+		// Built from OperationServiceInternal.41 (OpenCashDrawer): this copy stays out of the build.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_41
 		/// <summary>
 		/// Opens the drawer of the given printer queue. The argument is checked before the queue
 		/// reference is resolved, so a null printer fails with ArgumentNullException and never
@@ -50,6 +52,7 @@ namespace IxteMex.Api.V10Preview2
 				Log.Trace($"End method {nameof(OpenCashDrawer)} from plugin “{plugin.Name}” ({mainActivityId})");
 			}
 		}
+#endif
 
 		/// <summary>
 		/// All three arguments are required; each null is rejected separately so the exception
@@ -413,6 +416,8 @@ namespace IxteMex.Api.V10Preview2
 			}
 		}
 
+		// Built from OperationServiceInternal.43 (GetPastOrdersBySum, GetPastOrdersByExternalNumber): this copy stays out of the build.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_43
 		/// <summary>
 		/// The sums are not checked against each other here, so a minimum above the maximum reaches
 		/// the lookup unchanged.
@@ -451,5 +456,6 @@ namespace IxteMex.Api.V10Preview2
 				return operationResult;
 			}
 		}
+#endif
 	}
 }

@@ -10,6 +10,8 @@ namespace IxteMex.Api.V10Preview2
 
 internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 {
+	// Built from OperationServiceInternal.23 (GetCitySource ... GetTaxCategorySource): this copy stays out of the build.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_23
 	/// <summary>
 	/// Strict lookup: maps a plugin-facing city reference to the server city with the same Id. A
 	/// null argument throws ArgumentNullException; an Id with no server entity throws
@@ -208,6 +210,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 		Log.Trace("End method GetTaxCategory with " + result);
 		return result;
 	}
+#endif
 	internal ITaxCategory TryGetTaxCategorySource(IxteMex.Api.Data.Taxes.ITaxCategory taxCategory)
 	{
 		Log.Trace("Start method TryGetTaxCategory with " + (taxCategory?.Id));

@@ -75,7 +75,10 @@ namespace IxteMex.Api.V10Preview2
 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+        // Built from OperationServiceInternal.52 (Log): this copy stays out of the build.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_52
         private static readonly ILog Log = LogManager.GetLogger(typeof(OperationServiceInternal));
+#endif
 
         public override object InitializeLifetimeService()
         {

@@ -255,6 +255,8 @@ namespace IxteMex.Api.V10Preview2 {
 			Log.Trace("End method GetTerminalsGroups with " + result);
 			return result;
 		}
+		// Built from OperationServiceInternal.27 (GetOrderTypes ... GetCompoundItemTemplates): this copy stays out of the build.
+#if REPEAT_OF_OPERATIONSERVICEINTERNAL_27
 			IReadOnlyList<IOrderType> IOperationServiceInternal.GetOrderTypes() {
 			Log.Trace("Start method GetOrderTypes");
 			Data.Projector projector = new Data.Projector();
@@ -342,5 +344,6 @@ namespace IxteMex.Api.V10Preview2 {
 			Log.Trace("End method GetCompoundItemTemplates with " + result);
 			return result;
 		}
+#endif
 	}
 }
