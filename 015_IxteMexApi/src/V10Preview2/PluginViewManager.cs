@@ -171,7 +171,7 @@ namespace IxteMex.Api.V10Preview2
                                                                        string text,
                                                                        int minimalQuantity,
                                                                        int maximalQuantity,
-                                                                       IReadOnlyCollection<(string Name, int InitialQuantity, int MinimalQuantity, int MaximalQuantity)> items,
+                                                                       IReadOnlyCollection<(string name, int quantity, int minimalQuantity, int maximalQuantity)> items,
                                                                        string okBtnText,
                                                                        string cancelBtnText)
         {

@@ -70,7 +70,7 @@ namespace IxteMex.Api.V10Preview2
             string text,
             int minimalQuantity,
             int maximalQuantity,
-            IReadOnlyCollection<(string item, int quantity, int minimalQuantity, int maximalQuantity)> items,
+            IReadOnlyCollection<(string name, int quantity, int minimalQuantity, int maximalQuantity)> items,
             string okBtnText = null,
             string cancelBtnText = null
             )
@@ -104,23 +104,23 @@ namespace IxteMex.Api.V10Preview2
 
             foreach (var i in items)
             {
-                if (String.IsNullOrWhiteSpace(i.item))
-                    throw new ArgumentOutOfRangeException("items", i.item, $"Item name cannot be null or empty.");
+                if (String.IsNullOrWhiteSpace(i.name))
+                    throw new ArgumentOutOfRangeException("items", i.name, $"Item name cannot be null or empty.");
 
-                if (i.item.Length > 255)
-                    throw new ArgumentOutOfRangeException("items", i.item, "Item name length must be less or equal to 255.");
+                if (i.name.Length > 255)
+                    throw new ArgumentOutOfRangeException("items", i.name, "Item name length must be less or equal to 255.");
 
                 // Each item's own range must fit inside 0..maximalQuantity. The item minimum is
                 // not checked against the popup's minimalQuantity, so an item range of 0..3 is
                 // accepted when minimalQuantity is 5.
                 if (i.minimalQuantity < 0 || i.minimalQuantity > maximalQuantity)
-                    throw new ArgumentOutOfRangeException("items", i.minimalQuantity, $"Minimal quantity value of item '{i.item}' must be >= 0 and <= {maximalQuantity}.");
+                    throw new ArgumentOutOfRangeException("items", i.minimalQuantity, $"Minimal quantity value of item '{i.name}' must be >= 0 and <= {maximalQuantity}.");
 
                 if (i.maximalQuantity < 0 || i.maximalQuantity > maximalQuantity)
-                    throw new ArgumentOutOfRangeException("items", i.maximalQuantity, $"Maximal quantity value of item '{i.item}' must be >= 0 and <= {maximalQuantity}.");
+                    throw new ArgumentOutOfRangeException("items", i.maximalQuantity, $"Maximal quantity value of item '{i.name}' must be >= 0 and <= {maximalQuantity}.");
 
                 if (i.minimalQuantity > i.maximalQuantity)
-                    throw new ArgumentOutOfRangeException("items", i.minimalQuantity, $"Minimal quantity value of item '{i.item}' must be <= {i.maximalQuantity}.");
+                    throw new ArgumentOutOfRangeException("items", i.minimalQuantity, $"Minimal quantity value of item '{i.name}' must be <= {i.maximalQuantity}.");
             }
 
             var result = CallbackService.ShowQuantityChangerPopup(title, text, minimalQuantity, maximalQuantity, items, okBtnText, cancelBtnText);

@@ -3425,3 +3425,231 @@ namespace IxteMex.Api.V10Preview2.Editors
         #endregion
     }
 }
+
+namespace IxteMex.Api.V10Preview2.Editors
+{
+    /// <summary>
+    /// The session's state, and the entities the delivery plug-in creates with the ids the server
+    /// gave them (IEditSession.2): each member queues its *WithPredefinedId action and returns the
+    /// stub of the entity that action creates.
+    /// </summary>
+    public sealed partial class EditSession
+    {
+        private readonly List<IEditActionBase> editActions;
+        private readonly int number;
+        private bool disposed;
+
+        /// <summary>
+        /// Queues the action; its stub names this session and the action's index in it.
+        /// </summary>
+        private TStub AddCreatingAction<TStub>(IEditActionBase action) where TStub : Api.Editors.Stubs.NewEntityStub, new()
+        {
+            editActions.Add(action);
+            return new TStub { SessionNumber = number, ActionNumber = editActions.Count - 1 };
+        }
+
+        public Api.Editors.Stubs.INewStreetStub CreateStreet(Guid id, string name, ICity city)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewStreetStub>(new CreateStreetWithPredefinedId { Id = id, Name = name, City = city });
+        }
+
+        public Api.Editors.Stubs.INewClientStub CreateClient(Guid id, string name, List<PhoneDto> phones, string cardNumber, DateTime? dateCreated)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewClientStub>(new CreateClient { Id = id, Name = name, Phones = phones, CardNumber = cardNumber, DateCreated = dateCreated });
+        }
+
+        public Api.Editors.Stubs.INewClientStub CreateClientWithOrganizationDetails(Guid id, string name, string counteragentName, string counteragentCode,
+            string counteragentAccountingReasonCode, string counteragentAddress, string counteragentRecipientCode,
+            string publicOrganizationProjectCode, string publicOrganizationTenderCode, string fullAddressPostCode,
+            string fullAddressCountry, string fullAddressRegion, string fullAddressCity, string fullAddressStreet,
+            string fullAddressHouse, string financiallyResponsiblePerson, DateTime? dateCreated)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewClientStub>(new CreateClientWithOrganizationDetails
+            {
+                Id = id,
+                Name = name,
+                CounteragentName = counteragentName,
+                CounteragentCode = counteragentCode,
+                CounteragentAccountingReasonCode = counteragentAccountingReasonCode,
+                CounteragentAddress = counteragentAddress,
+                CounteragentRecipientCode = counteragentRecipientCode,
+                PublicOrganizationProjectCode = publicOrganizationProjectCode,
+                PublicOrganizationTenderCode = publicOrganizationTenderCode,
+                FullAddressPostCode = fullAddressPostCode,
+                FullAddressCountry = fullAddressCountry,
+                FullAddressRegion = fullAddressRegion,
+                FullAddressCity = fullAddressCity,
+                FullAddressStreet = fullAddressStreet,
+                FullAddressHouse = fullAddressHouse,
+                FinanciallyResponsiblePerson = financiallyResponsiblePerson,
+                DateCreated = dateCreated
+            });
+        }
+
+        public Api.Editors.Stubs.INewDeliveryOrderStub CreateDeliveryOrder(Guid id, Guid deliveryId, int? number, DateTime creationTime, string phone,
+            AddressDto address, DateTime? expectedDeliverTime, IOrderType type, Api.Editors.Stubs.IClientStub client, IUser deliveryOperator,
+            TimeSpan? duration, string zone, bool fixedRestrictions, bool hasFixedBraratroCardDiscounts, string phoneExtension)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            // number is the order's number here; the stub takes the session's (this.number).
+            return AddCreatingAction<Api.Editors.Stubs.NewDeliveryOrderStub>(new CreateDeliveryOrderWithPredefinedId
+            {
+                Id = id,
+                DeliveryId = deliveryId,
+                Number = number,
+                CreationTime = creationTime,
+                Phone = phone,
+                Address = address,
+                ExpectedDeliverTime = expectedDeliverTime,
+                Type = type,
+                Client = client,
+                DeliveryOperator = deliveryOperator,
+                Duration = duration,
+                Zone = zone,
+                FixedRestrictions = fixedRestrictions,
+                HasFixedBraratroCardDiscounts = hasFixedBraratroCardDiscounts,
+                PhoneExtension = phoneExtension
+            });
+        }
+
+        public Api.Editors.Stubs.INewOrderGuestItemStub AddOrderGuest(string name, Api.Editors.Stubs.IOrderStub order)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewOrderGuestItemStub>(new AddOrderGuest { Name = name, Order = order });
+        }
+
+        public Api.Editors.Stubs.INewOrderGuestItemStub AddOrderGuest(Guid id, string name, Api.Editors.Stubs.IOrderStub order)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewOrderGuestItemStub>(new AddOrderGuestWithId { Id = id, Name = name, Order = order });
+        }
+
+        public Api.Editors.Stubs.INewOrderProductItemStub AddOrderProductItem(Guid id, decimal amount, IProduct product, Api.Editors.Stubs.IOrderStub order,
+            Api.Editors.Stubs.IOrderGuestItemStub guest, IProductSize size, OrderItemCourse course, decimal? predefinedPrice = null)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewOrderProductItemStub>(new AddOrderProductItemWithPredefinedId
+            {
+                Id = id, Amount = amount, Course = course, PredefinedPrice = predefinedPrice, Product = product, Order = order, Guest = guest, Size = size
+            });
+        }
+
+        public Api.Editors.Stubs.INewOrderCompoundItemStub AddOrderCompoundItem(Guid id, IProduct product, Api.Editors.Stubs.IOrderStub order,
+            Api.Editors.Stubs.IOrderGuestItemStub guest, IProductSize size, OrderItemCourse course)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewOrderCompoundItemStub>(new AddOrderCompoundItemWithPredefinedId
+            {
+                Id = id, Course = course, Product = product, Order = order, Guest = guest, Size = size
+            });
+        }
+
+        public Api.Editors.Stubs.INewOrderCompoundItemComponentStub AddPrimaryComponent(Guid id, IProduct product, Api.Editors.Stubs.IOrderStub order,
+            Api.Editors.Stubs.IOrderCompoundItemStub compoundItem, decimal? predefinedPrice = null)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewOrderCompoundItemComponentStub>(new AddPrimaryComponentWithPredefinedId
+            {
+                Id = id, PredefinedPrice = predefinedPrice, Product = product, Order = order, CompoundItem = compoundItem
+            });
+        }
+
+        public Api.Editors.Stubs.INewOrderCompoundItemComponentStub AddSecondaryComponent(Guid id, IProduct product, Api.Editors.Stubs.IOrderStub order,
+            Api.Editors.Stubs.IOrderCompoundItemStub compoundItem, decimal? predefinedPrice = null)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewOrderCompoundItemComponentStub>(new AddSecondaryComponentWithPredefinedId
+            {
+                Id = id, PredefinedPrice = predefinedPrice, Product = product, Order = order, CompoundItem = compoundItem
+            });
+        }
+
+        public Api.Editors.Stubs.INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
+            Api.Editors.Stubs.IOrderStub order, Api.Editors.Stubs.IOrderProductItemStub productItem, int? payableAmount = null, decimal? predefinedPrice = null)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewOrderModifierItemStub>(new AddOrderModifierItemWithPredefinedId
+            {
+                Id = id, Amount = amount, PayableAmount = payableAmount, PredefinedPrice = predefinedPrice, Modifier = modifier,
+                ParentGroup = parentGroup, Order = order, ProductItem = productItem
+            });
+        }
+
+        public Api.Editors.Stubs.INewOrderComboStub AddOrderCombo(Guid id, string name, int amount, decimal price, Guid sourceActionId, Guid programId,
+            IDictionary<ComboGroupIdAndName, Api.Editors.Stubs.IOrderCookingItemStub> items, Api.Editors.Stubs.IOrderStub order,
+            Api.Editors.Stubs.IOrderGuestItemStub guest, IProductSize size)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewOrderComboStub>(new AddOrderCombo
+            {
+                Id = id, Name = name, Amount = amount, Price = price, SourceActionId = sourceActionId, ProgramId = programId,
+                ComboItems = items?.ToDictionary(e => e.Key, e => e.Value), Order = order, Guest = guest, Size = size
+            });
+        }
+
+        public Api.Editors.Stubs.INewPaymentItemStub AddPreliminaryPaymentItem(Guid id, decimal paymentSum, IPaymentItemAdditionalData additionalData,
+            IPaymentType paymentType, Api.Editors.Stubs.IDeliveryOrderStub order, Api.Editors.Stubs.IOrderGuestItemStub guest)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewPaymentItemStub>(new AddPreliminaryPaymentItemWithPredefinedId
+            {
+                Id = id, PaymentSum = paymentSum, AdditionalData = additionalData, PaymentType = paymentType, Order = order, Guest = guest
+            });
+        }
+
+        public Api.Editors.Stubs.INewPaymentItemStub AddExternalPaymentItem(Guid id, decimal paymentSum, bool isProcessed,
+            IPaymentItemAdditionalData additionalData, OrganizationDetailsInfo organizationDetailsInfo, IPaymentType paymentType,
+            Api.Editors.Stubs.IOrderStub order, Api.Editors.Stubs.IOrderGuestItemStub guest, IAdditionalCurrency currency)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewPaymentItemStub>(new AddExternalPaymentItemWithPredefinedId
+            {
+                Id = id, PaymentSum = paymentSum, IsProcessed = isProcessed, AdditionalData = additionalData,
+                OrganizationDetailsInfo = organizationDetailsInfo, PaymentType = paymentType, Order = order, Guest = guest, Currency = currency
+            });
+        }
+
+        public Api.Editors.Stubs.INewPaymentItemStub AddExternalFiscalizedPaymentItem(Guid id, decimal paymentSum, IPaymentItemAdditionalData additionalData,
+            IPaymentType paymentType, Api.Editors.Stubs.IOrderStub order, Api.Editors.Stubs.IOrderGuestItemStub guest, IAdditionalCurrency currency)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewPaymentItemStub>(new AddExternalFiscalizedPaymentItemWithPredefinedId
+            {
+                Id = id, PaymentSum = paymentSum, AdditionalData = additionalData, PaymentType = paymentType, Order = order, Guest = guest, Currency = currency
+            });
+        }
+    }
+}
