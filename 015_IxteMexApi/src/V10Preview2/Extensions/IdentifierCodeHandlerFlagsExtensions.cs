@@ -3,7 +3,7 @@ using InternalIdentifierCodeHandlerFlags = Brarovo.CashServer.Services.Data.Orde
 
 namespace IxteMex.Api.V10Preview2.Extensions
 {
-	internal static class IdentifierCodeHandlerFlagsExtensions
+	internal static partial class IdentifierCodeHandlerFlagsExtensions
 	{
 		/// <summary>
 		/// Each internal flag is checked on its own, so a value with several bits set maps to the
@@ -14,15 +14,15 @@ namespace IxteMex.Api.V10Preview2.Extensions
 			// Starting from NONE means an input with none of the three known flags converts to
 			// NONE.
 			var result = IdentifierCodeHandlerFlags.None;
-			if (flags.HasFlag(InternalIdentifierCodeHandlerFlags.ITEM_SEARCH))
+			if (flags.HasFlag(InternalIdentifierCodeHandlerFlags.RequiresSendToFiscal))
 			{
 				result |= IdentifierCodeHandlerFlags.Range;
 			}
-			if (flags.HasFlag(InternalIdentifierCodeHandlerFlags.MARKING_CODE))
+			if (flags.HasFlag(InternalIdentifierCodeHandlerFlags.RequiresVerification))
 			{
 				result |= IdentifierCodeHandlerFlags.Index;
 			}
-			if (flags.HasFlag(InternalIdentifierCodeHandlerFlags.MARK_OF_ORDER))
+			if (flags.HasFlag(InternalIdentifierCodeHandlerFlags.RequiresUniqueCode))
 			{
 				result |= IdentifierCodeHandlerFlags.String;
 			}
