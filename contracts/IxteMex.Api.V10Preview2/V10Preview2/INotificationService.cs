@@ -33,7 +33,7 @@ namespace IxteMex.Api.V10Preview2
     public interface INotificationService
     {
         IObservable<EntityChangedEventArgs<IRole>> RoleChanged { get; }
-        IObservable<IUser> UserChanged { get; }
+        IObservable<EntityChangedEventArgs<IUser>> UserChanged { get; }
         IObservable<EntityChangedEventArgs<ITable>> TableChanged { get; }
         IObservable<EntityChangedEventArgs<ITerminal>> TerminalChanged { get; }
         IObservable<EntityChangedEventArgs<IOrderType>> OrderTypeChanged { get; }
@@ -45,31 +45,26 @@ namespace IxteMex.Api.V10Preview2
         IObservable<EntityChangedEventArgs<IProductSize>> ProductSizeChanged { get; }
         IObservable<EntityChangedEventArgs<IProductTag>> ProductTagChanged { get; }
         IObservable<EntityChangedEventArgs<IProductTagGroup>> ProductTagGroupChanged { get; }
-        IObservable<EntityChangedEventArgs<ICompoundItemTemplate>> ModifierSchemaChanged { get; }
         IObservable<EntityChangedEventArgs<IRemovalType>> RemovalTypeChanged { get; }
         IObservable<EntityChangedEventArgs<IDeliveryOrder>> DeliveryOrderChanged { get; }
         IObservable<EntityChangedEventArgs<IPriceCategory>> PriceCategoryChanged { get; }
         IObservable<EntityChangedEventArgs<IDiscountType>> DiscountTypeChanged { get; }
         IObservable<EntityChangedEventArgs<IDiscountCard>> DiscountCardChanged { get; }
         IObservable<EntityChangedEventArgs<IPreliminaryOrder>> PreliminaryOrderChanged { get; }
-        IObservable<EntityChangedEventArgs<IProductStocksList>> ProductStocksChanged { get; }
         IObservable<EntityChangedEventArgs<IDeliveryCancelCause>> DeliveryCancelCauseChanged { get; }
         IObservable<EntityChangedEventArgs<IReserve>> ReserveChanged { get; }
         IObservable<EntityChangedEventArgs<IRegion>> RegionChanged { get; }
         IObservable<EntityChangedEventArgs<ICity>> CityChanged { get; }
-        IObservable<IEnumerable<IStreet>> StreetChanged { get; }
-        IObservable<IEnumerable<IClient>> ClientChanged { get; }
+        IObservable<IStreet> StreetChanged { get; }
+        IObservable<IClient> ClientChanged { get; }
         IObservable<EntityChangedEventArgs<IMarketingSource>> MarketingSourceChanged { get; }
         IObservable<EntityChangedEventArgs<IPaymentType>> PaymentTypeChanged { get; }
         IObservable<EntityChangedEventArgs<IDonationType>> DonationTypeChanged { get; }
         IObservable<EntityChangedEventArgs<ITaxCategory>> TaxCategoryChanged { get; }
         IObservable<EntityChangedEventArgs<ICafeSession>> CafeSessionChanged { get; }
         IObservable<EntityChangedEventArgs<IWaiterTeam>> WaiterTeamChanged { get; }
-        IObservable<VoidValue> StoplistChanged { get; }
         IObservable<IDeliverySettings> DeliverySettingsChanged { get; }
         IObservable<IAutoAdditionSettings> AutoAdditionSettingsChanged { get; }
-        IObservable<VoidValue> QuickLabelsChanged { get; }
-        IObservable<ITerminalsGroup> TerminalGroupChanged { get; }
         IObservable<IRestaurant> RestaurantChanged { get; }
         object InitializeLifetimeService();
         IObservable<decimal> ChangeSumChangedInternal { get; }
