@@ -4,6 +4,7 @@ using System.Data.SqlTypes;
 using System.Linq;
 
 using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.GuestCards;
@@ -20,6 +21,7 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.V10Preview2.Extensions;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V10Preview2.Editors
 {
