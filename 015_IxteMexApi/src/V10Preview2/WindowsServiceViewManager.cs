@@ -70,7 +70,7 @@ namespace IxteMex.Api.V10Preview2
             string text,
             int minimalQuantity,
             int maximalQuantity,
-            IReadOnlyCollection<(string item, int quantity, int minimalQuantity, int maximalQuantity)> items,
+            IReadOnlyCollection<(string name, int quantity, int minimalQuantity, int maximalQuantity)> items,
             string okBtnText = null,
             string cancelBtnText = null
             )
@@ -104,23 +104,23 @@ namespace IxteMex.Api.V10Preview2
 
             foreach (var i in items)
             {
-                if (String.IsNullOrWhiteSpace(i.item))
-                    throw new ArgumentOutOfRangeException("items", i.item, $"Item name cannot be null or empty.");
+                if (String.IsNullOrWhiteSpace(i.name))
+                    throw new ArgumentOutOfRangeException("items", i.name, $"Item name cannot be null or empty.");
 
-                if (i.item.Length > 255)
-                    throw new ArgumentOutOfRangeException("items", i.item, "Item name length must be less or equal to 255.");
+                if (i.name.Length > 255)
+                    throw new ArgumentOutOfRangeException("items", i.name, "Item name length must be less or equal to 255.");
 
                 // Each item's own range must fit inside 0..maximalQuantity. The item minimum is
                 // not checked against the popup's minimalQuantity, so an item range of 0..3 is
                 // accepted when minimalQuantity is 5.
                 if (i.minimalQuantity < 0 || i.minimalQuantity > maximalQuantity)
-                    throw new ArgumentOutOfRangeException("items", i.minimalQuantity, $"Minimal quantity value of item '{i.item}' must be >= 0 and <= {maximalQuantity}.");
+                    throw new ArgumentOutOfRangeException("items", i.minimalQuantity, $"Minimal quantity value of item '{i.name}' must be >= 0 and <= {maximalQuantity}.");
 
                 if (i.maximalQuantity < 0 || i.maximalQuantity > maximalQuantity)
-                    throw new ArgumentOutOfRangeException("items", i.maximalQuantity, $"Maximal quantity value of item '{i.item}' must be >= 0 and <= {maximalQuantity}.");
+                    throw new ArgumentOutOfRangeException("items", i.maximalQuantity, $"Maximal quantity value of item '{i.name}' must be >= 0 and <= {maximalQuantity}.");
 
                 if (i.minimalQuantity > i.maximalQuantity)
-                    throw new ArgumentOutOfRangeException("items", i.minimalQuantity, $"Minimal quantity value of item '{i.item}' must be <= {i.maximalQuantity}.");
+                    throw new ArgumentOutOfRangeException("items", i.minimalQuantity, $"Minimal quantity value of item '{i.name}' must be <= {i.maximalQuantity}.");
             }
 
             var result = CallbackService.ShowQuantityChangerPopup(title, text, minimalQuantity, maximalQuantity, items, okBtnText, cancelBtnText);
@@ -225,5 +225,43 @@ namespace IxteMex.Api.V10Preview2
         /// Lazy caches the first lookup, including a null result, for the life of this instance.
         /// </summary>
         private ICashServerCallbackService CallbackService => lazy.Value;
+    }
+}
+
+namespace IxteMex.Api.V10Preview2
+{
+    using System;
+    using IxteMex.Api.Data.View;
+    using UI;
+
+    /// <summary>
+    /// The input dialogs of <see cref="IViewManager"/> that the callback service can show: it reads a
+    /// number or a text typed by staff, and no card or barcode.
+    /// </summary>
+    internal sealed partial class WindowsServiceViewManager
+    {
+        /// <summary>
+        /// A number dialog for every type but a card alone (<see cref="InputDialogTypes.Extended"/>
+        /// is how <see cref="ShowExtendedInputDialog"/> asks for it). The callback service takes no
+        /// initial value.
+        /// </summary>
+        public IInputDialogResult ShowInputDialog(string title, InputDialogTypes type, int? initialValue, string okBtnText, string cancelBtnText)
+        {
+            if (type == InputDialogTypes.Card)
+                throw new NotSupportedException("Card input dialog is not supported in braratro Agent");
+
+            return new NumberInputDialogResult(CallbackService.ShowInputDialog(title, okBtnText, cancelBtnText));
+        }
+
+        /// <summary>
+        /// The callback service's keyboard; no card slider or barcode scanner reaches it. A cancelled
+        /// keyboard (null text) gives no result.
+        /// </summary>
+        public IInputDialogResult ShowExtendedKeyboardDialog(string title, string initialText = "", bool isMultiline = true, int maxLength = int.MaxValue,
+            bool capitalize = false, bool isPassword = false, bool enableCardSlider = false, bool enableBarcode = false, string okBtnText = null, string cancelBtnText = null)
+        {
+            var text = CallbackService.ShowKeyboard(title, initialText, isMultiline, maxLength, capitalize, isPassword, okBtnText, cancelBtnText);
+            return text == null ? null : new StringInputDialogResult(text);
+        }
     }
 }
