@@ -94,7 +94,8 @@ namespace IxteMex.Api.V10
 
 			// Items are passed as they are, so their order matches the order of the returned
 			// quantities.
-			return CallbackService.ShowQuantityChangerPopup(title, text, minimalQuantity, maximalQuantity, items, okBtnText, cancelBtnText);
+			return CallbackService.ShowQuantityChangerPopup(title, text, minimalQuantity, maximalQuantity,
+				items.Select(i => (i.name, i.minimalQuantity, i.maximalQuantity, i.quantity)).ToList(), okBtnText, cancelBtnText);
 		}
 
 		public IInputDialogResult ShowExtendedInputDialog(string title, string hint, ExtendedInputDialogSettings settings, string okBtnText = null, string cancelBtnText = null)

@@ -102,7 +102,8 @@ namespace IxteMex.Api.V10Preview1
 			}
 
 
-			return CallbackService.ShowQuantityChangerPopup(title, text, minimalQuantity, maximalQuantity, items, okBtnText, cancelBtnText);
+			return CallbackService.ShowQuantityChangerPopup(title, text, minimalQuantity, maximalQuantity,
+				items.Select(i => (i.name, i.minimalQuantity, i.maximalQuantity, i.quantity)).ToList(), okBtnText, cancelBtnText);
 		}
 
 		public IxteMex.Api.Data.View.IInputDialogResult ShowExtendedInputDialog(string title, string hint, IxteMex.Api.UI.ExtendedInputDialogSettings settings, string okBtnText = null, string cancelBtnText = null)

@@ -123,7 +123,8 @@ namespace IxteMex.Api.V10Preview2
                     throw new ArgumentOutOfRangeException("items", i.minimalQuantity, $"Minimal quantity value of item '{i.name}' must be <= {i.maximalQuantity}.");
             }
 
-            var result = CallbackService.ShowQuantityChangerPopup(title, text, minimalQuantity, maximalQuantity, items, okBtnText, cancelBtnText);
+            var result = CallbackService.ShowQuantityChangerPopup(title, text, minimalQuantity, maximalQuantity,
+                items.Select(i => (i.name, i.minimalQuantity, i.maximalQuantity, i.quantity)).ToList(), okBtnText, cancelBtnText);
             return result;
         }
 
