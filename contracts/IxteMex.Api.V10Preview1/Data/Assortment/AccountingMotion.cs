@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Assortment
+{
+    [Serializable]
+    public class AccountingMotion
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace IxteMex.Api.Data.Assortment
+{
+    public enum FractionalProductAmountMode
+    {
+        DENIED,
+        WEIGHT_ONLY,
+        Allowed,
+        Denied,
+        WeightOnly,
+        ALLOWED,
+    }
+}

@@ -1,0 +1,8 @@
+namespace IxteMex.Api.Data.Assortment
+{
+    public interface IContainer
+    {
+        string Name { get; }
+        decimal Amount { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Assortment
+{
+    public interface IPresetCell
+    {
+    }
+}

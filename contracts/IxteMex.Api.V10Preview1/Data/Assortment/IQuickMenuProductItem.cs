@@ -1,0 +1,7 @@
+namespace IxteMex.Api.Data.Assortment
+{
+    public interface IQuickMenuProductItem : IQuickMenuItem
+    {
+        IProduct Product { get; }
+    }
+}

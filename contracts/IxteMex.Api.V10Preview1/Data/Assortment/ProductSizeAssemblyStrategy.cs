@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Assortment
+{
+    public enum ProductSizeAssemblyStrategy
+    {
+        ON_SUM,
+        SEPARATELY,
+        NormalStrategy,
+        AlwaysBigSize,
+    }
+}

@@ -1,0 +1,15 @@
+namespace IxteMex.Api.Data.Assortment
+{
+    public enum ProductType
+    {
+        Dish,
+        Goods,
+        Modifier,
+        Service,
+        Rate,
+        Semifinished,
+        ExternalMenuItem,
+        Fuel,
+        Package,
+    }
+}

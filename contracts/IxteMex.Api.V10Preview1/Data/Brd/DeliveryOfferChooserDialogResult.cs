@@ -1,0 +1,11 @@
+using System;
+
+namespace IxteMex.Api.Data.Brd
+{
+    [Serializable]
+    public class DeliveryOfferChooserDialogResult
+    {
+        public ChooserDialogResult DialogResult { get; set; }
+        public string OfferId { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Brd
+{
+    public interface IEmail
+    {
+        string Value { get; }
+        string Comment { get; }
+        bool IsMain { get; }
+    }
+}

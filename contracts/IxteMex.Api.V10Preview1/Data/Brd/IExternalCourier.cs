@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Brd
+{
+    public interface IExternalCourier
+    {
+        string Name { get; }
+        string Phone { get; }
+        string Comment { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.Data.Brd
+{
+    public interface IMarketingSource : IEntity
+    {
+        string Name { get; }
+    }
+}

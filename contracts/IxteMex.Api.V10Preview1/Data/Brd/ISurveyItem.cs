@@ -1,0 +1,10 @@
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.Data.Brd
+{
+    public interface ISurveyItem : IEntity
+    {
+        SurveyType Type { get; }
+        string Question { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Brd
+{
+    public enum ReserveCancelReason
+    {
+        CANCELED,
+        NO_SHOW,
+        OTHER,
+    }
+}

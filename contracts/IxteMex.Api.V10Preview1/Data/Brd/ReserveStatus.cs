@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Brd
+{
+    public enum ReserveStatus
+    {
+        External,
+        Confirmed,
+        Cancelled,
+    }
+}

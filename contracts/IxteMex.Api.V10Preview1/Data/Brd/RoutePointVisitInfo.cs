@@ -1,0 +1,11 @@
+using System;
+
+namespace IxteMex.Api.Data.Brd
+{
+    [Serializable]
+    public class RoutePointVisitInfo
+    {
+        public PointVisitTime VisitedAt { get; set; }
+        public ExpectedVisitInterval ExpectedVisitInterval { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Brd.WebDeliveryRestrictions
+{
+    [Serializable]
+    public class OrderLocation
+    {
+    }
+}

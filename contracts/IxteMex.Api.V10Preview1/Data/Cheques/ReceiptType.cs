@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Cheques
+{
+    [Serializable]
+    public class ReceiptType
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Xml.Linq;
+
+namespace IxteMex.Api.Data.Cheques
+{
+    [Serializable]
+    public class ShortenedChequeExtensions
+    {
+        public XElement BeforeCheque { get; set; }
+        public XElement AfterCheque { get; set; }
+    }
+}

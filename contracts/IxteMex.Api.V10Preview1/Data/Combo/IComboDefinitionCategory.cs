@@ -1,0 +1,8 @@
+namespace IxteMex.Api.Data.Combo
+{
+    public interface IComboDefinitionCategory
+    {
+        string Name { get; }
+        int Position { get; }
+    }
+}

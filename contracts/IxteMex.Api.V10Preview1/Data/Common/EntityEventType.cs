@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Common
+{
+    public enum EntityEventType
+    {
+        Created,
+        Updated,
+        Deleted,
+    }
+}

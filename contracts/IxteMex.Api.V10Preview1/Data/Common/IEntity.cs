@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Common
+{
+    public interface IEntity
+    {
+        Guid Id { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.DataTransferObjects
+{
+    [Serializable]
+    public class GetEInvoiceNumberResult
+    {
+    }
+}

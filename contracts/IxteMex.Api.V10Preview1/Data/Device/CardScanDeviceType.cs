@@ -1,0 +1,11 @@
+namespace IxteMex.Api.Data.Device
+{
+    public enum CardScanDeviceType
+    {
+        Mandatory,
+        Optional,
+        Virtual,
+        CommonUsing,
+        Undefined,
+    }
+}

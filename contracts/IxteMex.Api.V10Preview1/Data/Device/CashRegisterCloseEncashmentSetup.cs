@@ -1,0 +1,12 @@
+namespace IxteMex.Api.Data.Device
+{
+    public enum CashRegisterCloseEncashmentSetup
+    {
+        AUTOANDPAYIN,
+        FULLANDPAYIN,
+        PARTIAL,
+        AutoAndPayIn,
+        FullAndPayIn,
+        Partial,
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace IxteMex.Api.Data.Device
+{
+    public interface ITaxCategoryToFiscalRegisterTaxItem
+    {
+        Guid? TaxCategoryId { get; }
+        decimal TaxPercent { get; }
+        string TaxId { get; }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace IxteMex.Api.Data.Device.Results
+{
+    [Serializable]
+    public class ErrorResult
+    {
+        public ErrorResult(string details)
+        {
+            Details = details;
+        }
+
+        public string Message { get; set; }
+        public bool Success { get; set; }
+        public string Details { get; }
+    }
+}

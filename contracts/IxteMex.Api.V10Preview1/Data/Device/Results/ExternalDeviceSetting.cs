@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Device.Results
+{
+    [Serializable]
+    public class ExternalDeviceSetting
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using IxteMex.Api.Data.Device.Results;
+
+namespace IxteMex.Api.Data.Device.Settings
+{
+    [Serializable]
+    public class CashRegisterSettings : DeviceSettings
+    {
+        public IEnumerable<FiscalRegisterPaymentType> FiscalRegisterPaymentTypes { get; set; }
+        public IEnumerable<FiscalRegisterTaxItem> FiscalRegisterTaxItems { get; set; }
+        public string FriendlyName { get; set; }
+        public string FactoryCode { get; set; }
+        public string Description { get; set; }
+        public DeviceNumberSetting Font0Width { get; set; }
+        public DeviceCustomEnumSetting OfdProtocolVersion { get; set; }
+        public bool Autorun { get; set; }
+    }
+}

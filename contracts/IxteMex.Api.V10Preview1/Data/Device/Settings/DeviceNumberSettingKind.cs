@@ -1,0 +1,12 @@
+namespace IxteMex.Api.Data.Device.Settings
+{
+    public enum DeviceNumberSettingKind
+    {
+        AMOUNT,
+        DECIMAL,
+        INTEGER,
+        Amount,
+        Integer,
+        Decimal,
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Device.Settings
+{
+    [Serializable]
+    public class DeviceSetting
+    {
+    }
+}

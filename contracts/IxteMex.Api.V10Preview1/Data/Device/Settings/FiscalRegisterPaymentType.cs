@@ -1,0 +1,11 @@
+using System;
+
+namespace IxteMex.Api.Data.Device.Settings
+{
+    [Serializable]
+    public class FiscalRegisterPaymentType
+    {
+        public Guid Id { get; set; }
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    [Serializable]
+    public class ChequePayment
+    {
+        public ChequePayment(string name, decimal sum, string paymentRegisterId, bool isDefaultNonCash, string comment)
+        {
+            Name = name;
+            Sum = sum;
+            PaymentRegisterId = paymentRegisterId;
+            IsDefaultNonCash = isDefaultNonCash;
+            Comment = comment;
+        }
+
+        public string Name { get; set; }
+        public decimal Sum { get; set; }
+        public string Comment { get; set; }
+        public string PaymentRegisterId { get; set; }
+        public bool IsDefaultNonCash { get; set; }
+        public List<FiscalTag> FiscalTags { get; set; }
+    }
+}

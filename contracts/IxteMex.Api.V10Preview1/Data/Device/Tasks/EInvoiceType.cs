@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    public enum EInvoiceType
+    {
+        CashlessOrCredit,
+        BothCashAndCashless,
+        Cash,
+    }
+}

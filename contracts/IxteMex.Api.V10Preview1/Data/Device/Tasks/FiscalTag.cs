@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    [Serializable]
+    public class FiscalTag
+    {
+        public string Code { get; set; }
+        public List<FiscalTag> ChildTags { get; set; }
+        public string Value { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Device.Tasks
+{
+    [Serializable]
+    public class RequiredParameter
+    {
+    }
+}

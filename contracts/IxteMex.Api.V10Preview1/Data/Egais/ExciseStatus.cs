@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Egais
+{
+    public enum ExciseStatus
+    {
+        ReceivedAlreadyRegistered,
+        ReceivedNew,
+        Consumed,
+        SendingToCheque,
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.JournalEvents
+{
+    public enum Severity
+    {
+        High,
+        Low,
+        Middle,
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Kitchen
+{
+    public enum CourseDishesCookingMode
+    {
+        BySchedule,
+        AfterPreviousCourseInTable,
+        AtTheSameTime,
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Kitchen
+{
+    public interface IKitchenOrderCookingItemDto
+    {
+    }
+}

@@ -1,0 +1,36 @@
+namespace IxteMex.Api.Data.Kitchen
+{
+    public enum KitchenOrderItemProcessingStatus
+    {
+        BATCH,
+        BATCHED,
+        COOKED,
+        COOKING,
+        Delivered,
+        DeliveryWait,
+        FREE,
+        ForProcessing,
+        New,
+        PACKED,
+        PRINTED,
+        Packed,
+        Packing,
+        Waiting,
+        NotCooked,
+        Sent,
+        Confirmed,
+        Cooking,
+        Cooked,
+        Finished,
+        None,
+        Interrupted,
+        Done,
+        Served,
+        NotStarted,
+        Routing,
+        Started,
+        Ready,
+        PreServed,
+        Closed,
+    }
+}

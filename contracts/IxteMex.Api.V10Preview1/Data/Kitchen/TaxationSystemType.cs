@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Kitchen
+{
+    [Serializable]
+    public class TaxationSystemType
+    {
+    }
+}

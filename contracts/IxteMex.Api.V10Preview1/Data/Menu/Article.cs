@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Menu
+{
+    [Serializable]
+    public class Article
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public enum CheckSplitRequiredResult
+    {
+        NotRequired,
+        Required,
+        RequiredWithAsk,
+    }
+}

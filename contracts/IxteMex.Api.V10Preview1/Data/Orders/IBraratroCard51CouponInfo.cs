@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public interface IBraratroCard51CouponInfo
+    {
+        string Series { get; }
+        string Number { get; }
+        bool Applied { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public interface IDiscountReason
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using IxteMex.Api.Editors.Stubs;
+
+namespace IxteMex.Api.Data.Orders
+{
+    public interface IOrderGuestItem : IOrderGuestItemStub
+    {
+        string Name { get; }
+        int Rank { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using IxteMex.Api.Editors.Stubs;
+
+namespace IxteMex.Api.Data.Orders
+{
+    public interface IOrderRootItem : IOrderRootItemStub
+    {
+        IOrderGuestItem Guest { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public enum OrderStatus
+    {
+        New,
+        Bill,
+        Closed,
+        Deleted,
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Orders
+{
+    [Serializable]
+    public class PackagingType
+    {
+    }
+}

@@ -1,0 +1,17 @@
+namespace IxteMex.Api.Data.Orders
+{
+    public enum PaymentStatus
+    {
+        Checked,
+        Paid,
+        ReadyForPay,
+        Fiscalization,
+        Added,
+        Success,
+        Cancelled,
+        Error,
+        NotPaidYet,
+        WaitingForPaymentCommit,
+        CurrentlyPaid,
+    }
+}

@@ -1,0 +1,11 @@
+using System.Globalization;
+
+namespace IxteMex.Api.Data.Organization
+{
+    public interface IHostTerminalSettings
+    {
+        bool IsMainTerminal { get; }
+        CultureInfo Culture { get; }
+        CultureInfo UICulture { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Organization
+{
+    public interface ITransportSettings
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace IxteMex.Api.Data.Organization
+{
+    public enum ServiceMode
+    {
+        Serving,
+        QuickSales,
+        Sedent,
+        Delivery,
+        Cafe,
+        Restaurant,
+    }
+}

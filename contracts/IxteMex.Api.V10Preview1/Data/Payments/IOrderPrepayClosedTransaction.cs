@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Payments
+{
+    public interface IOrderPrepayClosedTransaction
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxteMex.Api.Data.Payments
+{
+    public enum PaymentSplitMode
+    {
+        Default,
+        CuisineType,
+        Guest,
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Payments
+{
+    [Serializable]
+    public class PaymentTransactionStateTransition
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Print
+{
+    public enum PrinterSelectionMode
+    {
+        ASK,
+        DirectCashiers,
+        CURRENT_STATION,
+        CURRENT_KKM,
+    }
+}

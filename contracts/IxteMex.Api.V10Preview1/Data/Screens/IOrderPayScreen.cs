@@ -1,0 +1,11 @@
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Payments;
+
+namespace IxteMex.Api.Data.Screens
+{
+    public interface IOrderPayScreen
+    {
+        PaymentSplitMode PaymentSplitMode { get; }
+        IOrder Order { get; }
+    }
+}

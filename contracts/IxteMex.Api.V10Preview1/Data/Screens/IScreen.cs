@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Screens
+{
+    public interface IScreen
+    {
+    }
+}

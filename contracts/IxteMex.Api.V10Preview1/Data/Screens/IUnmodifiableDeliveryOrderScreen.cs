@@ -1,0 +1,9 @@
+using IxteMex.Api.Data.Orders;
+
+namespace IxteMex.Api.Data.Screens
+{
+    public interface IUnmodifiableDeliveryOrderScreen : IScreenWithOrder
+    {
+        IDeliveryOrder Order { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace IxteMex.Api.Data.Search
+{
+    public enum SearchType
+    {
+        ByStartsWithAnyTokenInAnyOrder,
+        ByExactWords,
+        PartialMatch,
+        Online,
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Security
+{
+    public interface ILegalEntity
+    {
+    }
+}

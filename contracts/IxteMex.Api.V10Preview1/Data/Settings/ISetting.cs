@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.Settings
+{
+    public interface ISetting
+    {
+    }
+}

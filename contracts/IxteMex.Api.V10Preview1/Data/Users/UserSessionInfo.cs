@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.Users
+{
+    [Serializable]
+    public class UserSessionInfo
+    {
+    }
+}

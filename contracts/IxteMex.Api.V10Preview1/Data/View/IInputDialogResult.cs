@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Data.View
+{
+    public interface IInputDialogResult
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Data.View
+{
+    [Serializable]
+    public class OrderNotificationType
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Devices
+{
+    public interface IDevice
+    {
+    }
+}

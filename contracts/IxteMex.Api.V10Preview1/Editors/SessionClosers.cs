@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Editors
+{
+    [Serializable]
+    public class SessionClosers
+    {
+    }
+}

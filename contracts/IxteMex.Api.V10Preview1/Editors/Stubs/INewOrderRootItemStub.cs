@@ -1,0 +1,6 @@
+namespace IxteMex.Api.Editors.Stubs
+{
+    public interface INewOrderRootItemStub
+    {
+    }
+}

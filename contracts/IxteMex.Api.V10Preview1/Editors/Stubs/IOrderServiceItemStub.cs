@@ -1,0 +1,8 @@
+using IxteMex.Api.Data.Common;
+
+namespace IxteMex.Api.Editors.Stubs
+{
+    public interface IOrderServiceItemStub : IEntity
+    {
+    }
+}

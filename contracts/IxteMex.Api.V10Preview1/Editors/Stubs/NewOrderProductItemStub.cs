@@ -1,0 +1,12 @@
+using System;
+
+namespace IxteMex.Api.Editors.Stubs
+{
+    /// <summary>
+    /// Stub of the order product item created by action number ActionNumber of edit session SessionNumber.
+    /// </summary>
+    [Serializable]
+    public sealed class NewOrderProductItemStub : NewEntityStub, INewOrderProductItemStub
+    {
+    }
+}

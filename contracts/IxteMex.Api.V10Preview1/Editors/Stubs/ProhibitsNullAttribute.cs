@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.Editors.Stubs
+{
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class ProhibitsNullAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api.House
+{
+    [Serializable]
+    public class RemotableScaleFactory
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace IxteMex.Api
+{
+    public interface INotification<T>
+    {
+        IDisposable Subscribe(Action<T> handler);
+    }
+}

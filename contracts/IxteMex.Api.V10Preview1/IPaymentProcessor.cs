@@ -1,0 +1,7 @@
+namespace IxteMex.Api
+{
+    public interface IPaymentProcessor
+    {
+        string PaymentSystemKey { get; }
+    }
+}

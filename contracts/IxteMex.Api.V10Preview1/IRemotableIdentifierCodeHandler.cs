@@ -1,0 +1,8 @@
+namespace IxteMex.Api
+{
+    public interface IRemotableIdentifierCodeHandler
+    {
+        string SourceKey { get; }
+        string Description { get; }
+    }
+}

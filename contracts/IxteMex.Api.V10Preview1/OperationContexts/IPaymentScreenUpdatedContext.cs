@@ -1,0 +1,6 @@
+namespace IxteMex.Api.OperationContexts
+{
+    public interface IPaymentScreenUpdatedContext
+    {
+    }
+}

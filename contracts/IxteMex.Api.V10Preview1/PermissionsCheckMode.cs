@@ -1,0 +1,8 @@
+namespace IxteMex.Api
+{
+    public enum PermissionsCheckMode
+    {
+        All,
+        Any,
+    }
+}

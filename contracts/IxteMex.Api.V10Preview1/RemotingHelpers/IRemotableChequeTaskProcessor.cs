@@ -1,0 +1,7 @@
+namespace IxteMex.Api.RemotingHelpers
+{
+    public interface IRemotableChequeTaskProcessor
+    {
+        bool IsPrimary { get; }
+    }
+}

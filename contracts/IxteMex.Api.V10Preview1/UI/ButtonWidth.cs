@@ -1,0 +1,9 @@
+namespace IxteMex.Api.UI
+{
+    public enum ButtonWidth
+    {
+        Auto,
+        OneThird,
+        ExtraLong
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace IxteMex.Api.UI
+{
+    [Serializable]
+    public class ExtendedInputDialogSettings
+    {
+        public NumericInputMode NumericInputMode { get; set; }
+        public string TabTitleNumericString { get; set; }
+        public bool EnableBarcode { get; set; }
+        public string TabTitleBarcode { get; set; }
+        public bool EnablePhone { get; set; }
+        public string TabTitlePhone { get; set; }
+        public bool EnableCardSlider { get; set; }
+        public decimal MaxDecimalValue { get; set; }
+        public decimal MinDecimalValue { get; set; }
+        public decimal DefaultDecimalValue { get; set; }
+    }
+}

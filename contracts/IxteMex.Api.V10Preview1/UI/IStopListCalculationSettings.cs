@@ -1,0 +1,6 @@
+namespace IxteMex.Api.UI
+{
+    public interface IStopListCalculationSettings
+    {
+    }
+}
