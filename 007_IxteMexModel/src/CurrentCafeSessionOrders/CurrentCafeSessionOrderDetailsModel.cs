@@ -7,6 +7,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
+using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Common.Core.Modules;
 using IxteMex.Common.Ui.MvcFramework;

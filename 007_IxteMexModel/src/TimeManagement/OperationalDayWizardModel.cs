@@ -9,7 +9,7 @@ namespace IxteMex.Model.TimeManagement {
   using Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
   using Brarovo.Framework;
   using Brarovo.Framework.Common;
-  using Data;
+  using Brarovo.Data;
 
   /// <summary>
   /// Модель "Выгнать всех" для создания операционного дня.

@@ -7,7 +7,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Common;
-using Brarovo.Data.ChequeSale;
+using static Brarovo.Data.ChequeSale;
 using Brarovo.Framework;
 using IxteMex.Common.App.ModelFactory;
 using IxteMex.Common.Ui.DependencyTracking;
