@@ -86,7 +86,7 @@ namespace IxteMex.Model.Products.Menus
 
             children = AddDisposable(ReadOnlyFilterCollection<IProductTreeNodeModel>.Create(CurrentGroup.Children, filter.Check));
 
-            scrollProxyListForChildren = AddDisposable(ScrollProxyList<IProductTreeNodeModel>.Create(children, useCache: true));
+            scrollProxyListForChildren = AddDisposable(ScrollProxyList<IProductTreeNodeModel>.Create(children, resetItemOffsetOnSourceChange: true));
 
             SetPrices();
 
