@@ -460,7 +460,7 @@ namespace IxteMex.Model.LoyaltyActionsMenu
             }
             AddSimpleLabelIfNeeded(loyaltyActionsRoot, simpleLabelText, comboType);
             var pairs = comboActionInMenu.FullOuterJoin(availableComboWithSpecification,
-                i => i.Spec.SourceActionId,
+                i => i.ComboSpecification.SourceActionId,
                 i => i.Value.spec.SourceActionId);
             foreach (var pair in pairs)
             {

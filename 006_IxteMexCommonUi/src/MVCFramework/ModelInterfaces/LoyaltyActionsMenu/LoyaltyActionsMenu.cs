@@ -51,6 +51,8 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.LoyaltyActionsMenu
 	/// </summary>
 	public interface ILoyaltyActionTreeNodeModel : IBaseMenuTreeNodeModel
 	{
+		Guid Id { get; }
+
 		ILoyaltyActionGroupModel Parent { get; }
 	}
 
