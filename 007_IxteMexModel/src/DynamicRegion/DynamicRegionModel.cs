@@ -25,7 +25,7 @@ internal sealed class DynamicRegionModel : DisposableModelBase<DynamicRegionMode
 
 	public static readonly DependencyProperty LoyaltyProperty = LoyaltyPropertyKey.DependencyProperty;
 
-	private static readonly DependencyPropertyKey CurrentViewPropertyKey = DependencyPropertyHelper<DynamicRegionModel>.RegisterReadOnly<DynamicRegionViewType>(o => o.CurrentView, DynamicRegionViewType.HasNoLoyaltyMenu);
+	private static readonly DependencyPropertyKey CurrentViewPropertyKey = DependencyPropertyHelper<DynamicRegionModel>.RegisterReadOnly<DynamicRegionViewType>(o => o.CurrentView, DynamicRegionViewType.HierarchicalMenu);
 
 	public static readonly DependencyProperty CurrentViewProperty = CurrentViewPropertyKey.DependencyProperty;
 
@@ -93,11 +93,11 @@ internal sealed class DynamicRegionModel : DisposableModelBase<DynamicRegionMode
 		// known ones throws.
 		switch (model.CurrentView)
 		{
-		case DynamicRegionViewType.HasNoLoyaltyMenu:
+		case DynamicRegionViewType.HierarchicalMenu:
 			return model.HierarchicalMenu.CanDrillUp;
 		case DynamicRegionViewType.LoyaltyActionsMenu:
 			return model.Loyalty.LoyaltyActionsMenu.CanDrillUp;
-		case DynamicRegionViewType.LoyaltyCombo:
+		case DynamicRegionViewType.ComboMenu:
 			return model.Loyalty.ComboMenu.CanDrillUp;
 		default:
 			// The message shows the enum's type name, not the offending value.
