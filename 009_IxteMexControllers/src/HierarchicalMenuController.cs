@@ -29,7 +29,7 @@ namespace IxteMex.Controllers
 
         private void ProductSelected(object sender, ModelEventArgs<IProductModel> e)
         {
-            Events.OnProductSelected(sender, e);
+            Events.OnProductSelected(sender, e.Model);
         }
         
         private void ShowDynamicRegion(object sender, System.Windows.RoutedEventArgs routedEventArgs)

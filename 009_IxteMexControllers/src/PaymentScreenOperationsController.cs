@@ -214,7 +214,7 @@ namespace IxteMex.Controllers
 
                     if (discountItem != null)
                     {
-                        Services.Discounts.RemoveOrderDiscountItem(order, discountItem);
+                        Services.Discounts.RemoveOrderDiscountItem(order, discountItem, null);
                     }
                     model.InvalidateAppliedDiscounts();
                 }

@@ -36,8 +36,8 @@ namespace IxteMex.Controllers.EntryCard
             // Card-bound order search is paused while this popup reads the card, so the same swipe
             // does not also open an order; the disposable resumes it when the controller is
             // disposed.
-            Events.OnSuspendClientCardBoundOrderSearch();
-            this.AddDisposable(Disposable.Create(() => Events.OnResumeClientCardBoundOrderSearch()));
+            Events.OnSuspendClientCardBoundOrderSearch(this);
+            this.AddDisposable(Disposable.Create(() => Events.OnResumeClientCardBoundOrderSearch(this)));
 
             // Mode decides which authorization events arrive: RMS mode raises guest events with a
             // card track, other modes raise customer events with a card number.

@@ -27,8 +27,8 @@ using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 namespace IxteMex.Controllers.Prepay
 {
     [PreferredHandler(typeof(IPrepayOperationsController))]
-    [Descriptor(Description = PrepayLocalResources.PrepayControllerDescription,
-         DisplayName = PrepayLocalResources.PrepayControllerName)]
+    [Descriptor(Description = nameof(PrepayLocalResources.PrepayControllerDescription),
+         DisplayName = nameof(PrepayLocalResources.PrepayControllerName))]
     // ReSharper disable once ClassNeverInstantiated.Global
     internal sealed class PrepayOperationsController : OperationsController, IPrepayOperationsController
     {
@@ -85,7 +85,7 @@ namespace IxteMex.Controllers.Prepay
 
             switch (prepayStatus)
             {
-                case PrepayStatus.CafeSessionIsClosed:
+                case PrepayStatus.PrepaidInClosedCafeSession:
                     if (isStrictPrepayCheck)
                     {
                         MessageBox.ShowOk(PrepayLocalResources.StrictPrepaidInClosedCafeSession, PrepayLocalResources.UndepositingCaption);
@@ -104,7 +104,7 @@ namespace IxteMex.Controllers.Prepay
                         return false;
                     }
                     break;
-                case PrepayStatus.CafeSessionIsActiveOtherTerminal:
+                case PrepayStatus.PrepaidInActiveCafeSessionOnAnotherTerminal:
                     if (isStrictPrepayCheck)
                     {
                         MessageBox.ShowOk(string.Format(PrepayLocalResources.StrictPrepaidInActiveCafeSessionOnAnotherTerminal, prepayItem.CashRegister.Number, prepayItem.CashRegister.FriendlyName), PrepayLocalResources.UndepositingCaption);
@@ -121,7 +121,7 @@ namespace IxteMex.Controllers.Prepay
                     }
                     break;
                 // Same session on this terminal is always a fiscal return with no prompt.
-                case PrepayStatus.CafeSessionIsActiveCurrentTerminal:
+                case PrepayStatus.PrepaidInActiveCafeSessionOnLocalTerminal:
                     isPrepayReturnFiscal = true;
                     break;
                 // Any new PrepayStatus value must get its own case here, or the check throws
@@ -182,18 +182,18 @@ namespace IxteMex.Controllers.Prepay
                                     return false;
                                 }
                                 statusInfos.Add((prepayStatus, cafeSession), isPrepayReturnFiscal);
-                                returnPrePaymentInfos.Add(new ReturnPrePaymentInfo(cafeSession, prepayItem, isPrepayReturnFiscal, prepayStatus == PrepayStatus.CafeSessionIsClosed));
+                                returnPrePaymentInfos.Add(new ReturnPrePaymentInfo(cafeSession, prepayItem, isPrepayReturnFiscal, prepayStatus == PrepayStatus.PrepaidInClosedCafeSession));
                             }
                             else
                             {
-                                returnPrePaymentInfos.Add(new ReturnPrePaymentInfo(cafeSession, prepayItem, statusInfos[(prepayStatus, cafeSession)], prepayStatus == PrepayStatus.CafeSessionIsClosed));
+                                returnPrePaymentInfos.Add(new ReturnPrePaymentInfo(cafeSession, prepayItem, statusInfos[(prepayStatus, cafeSession)], prepayStatus == PrepayStatus.PrepaidInClosedCafeSession));
                             }
                         }
                         else
                         {
                             // Non-cheque prepayments are never fiscal returns, but the
                             // closed-session flag is still recorded.
-                            returnPrePaymentInfos.Add(new ReturnPrePaymentInfo(cafeSession, prepayItem, false, prepayStatus == PrepayStatus.CafeSessionIsClosed));
+                            returnPrePaymentInfos.Add(new ReturnPrePaymentInfo(cafeSession, prepayItem, false, prepayStatus == PrepayStatus.PrepaidInClosedCafeSession));
                         }
                     }
 

@@ -269,7 +269,7 @@ namespace IxteMex.Controllers.Prepay
                             changeProgressBarMessage: messages.OnNext),
                         PrepayLocalResources.Depositing,
                         //перекрывает сообщения со старта, но нам они не нужны
-                        operationMessages: messages
+                        messages: messages
                     );
                     if (success) {
                         // The change amount is shown only after a successful preliminary payment.

@@ -171,7 +171,7 @@ namespace IxteMex.Controllers.Prepay {
                         LockedObjectsToken,
                         prepayItem,
                         isPrepayReturnFiscal,
-                        prepayStatus == PrepayStatus.IsPrepaid,
+                        prepayStatus == PrepayStatus.PrepaidInClosedCafeSession,
                         prepaySum,
                         externalCashDrawer,
                         chequeAdditionalInfo,

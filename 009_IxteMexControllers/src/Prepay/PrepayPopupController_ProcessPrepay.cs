@@ -227,7 +227,7 @@ namespace IxteMex.Controllers.Prepay
                             organizationDetails: organizationDetails),
                         PrepayLocalResources.Depositing,
                         //перекрывает сообщения со старта, но нам они не нужны
-                        operationMessages: messages
+                        messages: messages
                     );
 
                     if (success)
