@@ -40,7 +40,7 @@ using IxteMex.Common.Ui.MvcFramework.Dialogs.Main;
 using IxteMex.Common.Ui.MvcFramework.Dialogs.OrderItems;
 using IxteMex.Common.Ui.MvcFramework.Dialogs.Orders;
 using IxteMex.Common.Ui.MvcFramework.Dialogs.Payments;
-using IOrder = Brarovo.Data.Orders.IOrder;
+using IOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using System.Windows;
 using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;

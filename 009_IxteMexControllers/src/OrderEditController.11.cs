@@ -93,7 +93,7 @@ namespace IxteMex.Controllers
                     {
                         // Both services return the entries they did not handle themselves. Only
                         // those entries are removed from the model below.
-                        var unprocessedItems = Controller.Services.Orders.DeletePrintedModifiers(Order.Builder, productItems.Select(i => ((IOrderItemWithDishModelBase)i).BaseOrderEntry).Cast<IChoiceBindingEntryBuilder>(), parent, info.DeletionMethod, Controller.Services.CurrentUser.ActiveSession.User, info.AuthData, info.DeleteReason, 0, info.Comment);
+                        var unprocessedItems = Services.Orders.DeletePrintedModifiers(Order.Builder, productItems.Select(i => ((IOrderItemWithDishModelBase)i).BaseOrderEntry).Cast<IChoiceBindingEntryBuilder>(), parent, info.DeletionMethod, Services.CurrentUser.ActiveSession.User, info.AuthData, info.DeleteReason, 0, info.Comment);
                         // Items whose entry was handled by the service are excluded here, so they
                         // are never passed to deleteFromOrder.
                         itemsNeedToBeDeleted = productItems.Where(p => unprocessedItems.Contains((IDishOrderEntry)((IOrderItemWithDishModelBase)p).BaseOrderEntry))
@@ -107,8 +107,8 @@ namespace IxteMex.Controllers
                             .ToList();
                         // The error callback only records the message. It is shown after the batch
                         // is saved, so the partial deletion is still persisted.
-                        var unprocessedItems = Controller.Services.Orders.DeletePrintedRootItems(Order.Builder, rootOrderItems, info.DeletionMethod,
-                            Controller.Services.CurrentUser.ActiveSession.User, info.AuthData, info.DeleteReason, 0,
+                        var unprocessedItems = Services.Orders.DeletePrintedRootItems(Order.Builder, rootOrderItems, info.DeletionMethod,
+                            Services.CurrentUser.ActiveSession.User, info.AuthData, info.DeleteReason, 0,
                             message => { errorMessage = message; }, info.Comment, token);
                         // Dish items and compound items are matched separately because a compound
                         // is identified by its compound order item, not its base entry.
@@ -133,9 +133,9 @@ namespace IxteMex.Controllers
                             productItems.OfType<IOrderItemWithDishModelBase>()
                                 .SelectMany(
                                     item =>
-                                        Controller.Services.FrontEvents.GetEventEntry(
+                                        Services.FrontEvents.GetEventEntry(
                                             (IDishOrderEntry) item.BaseOrderEntry, item.Order.OrderPrices))
-                                .Concat(productItems.OfType<IOrderItemCompoundModel>().SelectMany(item => Controller.Services.FrontEvents.GetEventEntry((IRootOrderItem) item.CompoundOrderItem, item.Order.OrderPrices))
+                                .Concat(productItems.OfType<IOrderItemCompoundModel>().SelectMany(item => Services.FrontEvents.GetEventEntry((IRootOrderItem) item.CompoundOrderItem, item.Order.OrderPrices))
                         ).ToList();
                     }
 
@@ -160,11 +160,11 @@ namespace IxteMex.Controllers
                     // are recorded through the services above instead.
                     if (serviceItemsNeedToBeDeleted)
                     {
-                        Controller.Services.FrontEvents.FireDeletedNewItems(Order.Builder, deletedBaseOrderEntryForEvents, Controller.lastDecreasedAuthUser);
+                        Services.FrontEvents.FireDeletedNewItems(Order.Builder, deletedBaseOrderEntryForEvents, Controller.lastDecreasedAuthUser);
                     }
                     else if (Order.Builder.BillCancelledWithoutConfirmation)
                     {
-                        Controller.Services.Orders.RecalculateConfirmedResultSums(Order.Builder);
+                        Services.Orders.RecalculateConfirmedResultSums(Order.Builder);
                     }
 
                     // Item relations are saved only for printed deletions, and discounts are
@@ -180,7 +180,7 @@ namespace IxteMex.Controllers
                 }
                 if (!string.IsNullOrEmpty(errorMessage))
                 {
-                    Controller.MessageBox.ShowError(string.Format(OrderScreenLocalResources.ItemDeletionErrorPattern, errorMessage));
+                    MessageBox.ShowError(string.Format(OrderScreenLocalResources.ItemDeletionErrorPattern, errorMessage));
                 }
             }
 
@@ -197,7 +197,7 @@ namespace IxteMex.Controllers
                     return true;
                 }
 
-                if (!Controller.MessageBox.ShowOkCancel(OrderScreenLocalResources.ItemDeletionErrorServiceIsNotStopped, OrderScreenLocalResources.ItemDeletionErrorServiceIsNotStoppedTitle))
+                if (!MessageBox.ShowOkCancel(OrderScreenLocalResources.ItemDeletionErrorServiceIsNotStopped, OrderScreenLocalResources.ItemDeletionErrorServiceIsNotStoppedTitle))
                 {
                     return false;
                 }
@@ -206,10 +206,10 @@ namespace IxteMex.Controllers
                 // not stopped twice. The manual-stop event is still fired either way.
                 if (startedService.IsStarted)
                 {
-                    Controller.Services.Orders.StopTimePayService(startedService.TimePayServiceOrderItem, startedService.Order.Builder);
+                    Services.Orders.StopTimePayService(startedService.TimePayServiceOrderItem, startedService.Order.Builder);
                 }
 
-                Controller.Services.FrontEvents.FireServiceManualStopped(startedService.Order.Builder, startedService.TimePayServiceOrderItem);
+                Services.FrontEvents.FireServiceManualStopped(startedService.Order.Builder, startedService.TimePayServiceOrderItem);
 
                 return true;
             }
@@ -299,7 +299,7 @@ namespace IxteMex.Controllers
                     return spec.Sizes.First();
                 }
 
-                return Controller.ViewManager.ShowComboSizeChooser(spec.Sizes);
+                return ViewManager.ShowComboSizeChooser(spec.Sizes);
             }
 
             /// <summary>
@@ -325,13 +325,13 @@ namespace IxteMex.Controllers
                 }
                 if (!Order.IsEditable)
                 {
-                    Controller.MessageBox.ShowError(CommonUILocalResources.ComboNotEditable);
+                    MessageBox.ShowError(CommonUILocalResources.ComboNotEditable);
                     return;
                 }
 
                 // Delivery orders without the edit-delivery permission are left unchanged, and no
                 // message is shown.
-                if (Order.IsDeliveryOrder && !Controller.CurrentUser.Allowed(Permission.CAN_EDIT_DELIVERY))
+                if (Order.IsDeliveryOrder && !CurrentUser.Allowed(Permission.CAN_EDIT_DELIVERY))
                 {
                     return;
                 }
@@ -349,7 +349,7 @@ namespace IxteMex.Controllers
                 {
                     using (Controller.SuspendExternalOrderEdit())
                     {
-                        var maybeEditedCombo = Controller.ViewManager.ShowComboEditPopup(inputParams, Controller.Menu.DynamicRegion.Filter);
+                        var maybeEditedCombo = ViewManager.ShowComboEditPopup(inputParams, Controller.Menu.DynamicRegion.Filter);
                         if (maybeEditedCombo == null)
                         {
                             // A null result means the popup was cancelled and nothing is saved.
@@ -376,18 +376,18 @@ namespace IxteMex.Controllers
                                         // dish has no default course and the current course does
                                         // not exceed the configured maximum. Otherwise the service
                                         // picks the default course.
-                                        simpleProduct.Course = Order.IsCourseViewMode && !simpleProduct.Dish.DefaultCourse.HasValue && Order.CurrentCourse <= Controller.Services.Config.Group.Current.MaxCourseNumber
+                                        simpleProduct.Course = Order.IsCourseViewMode && !simpleProduct.Dish.DefaultCourse.HasValue && Order.CurrentCourse <= Services.Config.Group.Current.MaxCourseNumber
                                             ? Order.CurrentCourse
-                                            : Controller.Services.Products.GetDefaultCourseFor(simpleProduct.Dish, builder);
+                                            : Services.Products.GetDefaultCourseFor(simpleProduct.Dish, builder);
                                     }
                                 }
                                 else if (child is IOrderItemCompoundModel compoundProduct)
                                 {
                                     if (!builder.IsFastFoodOrder())
                                     {
-                                        compoundProduct.Course = Order.IsCourseViewMode && !compoundProduct.CompoundOrderItem.PrimaryComponent.Dish.DefaultCourse.HasValue && Order.CurrentCourse <= Controller.Services.Config.Group.Current.MaxCourseNumber
+                                        compoundProduct.Course = Order.IsCourseViewMode && !compoundProduct.CompoundOrderItem.PrimaryComponent.Dish.DefaultCourse.HasValue && Order.CurrentCourse <= Services.Config.Group.Current.MaxCourseNumber
                                             ? Order.CurrentCourse
-                                            : Controller.Services.Products.GetDefaultCourseFor(compoundProduct.CompoundOrderItem.PrimaryComponent.Dish, builder);
+                                            : Services.Products.GetDefaultCourseFor(compoundProduct.CompoundOrderItem.PrimaryComponent.Dish, builder);
                                     }
                                 }
                             }
@@ -404,7 +404,7 @@ namespace IxteMex.Controllers
             {
                 // With Belarus fiscalisation enforced, a mark is never reported as already
                 // present, so duplicates are allowed.
-                if (Controller.Services.License.IsRegionalFeatureAllowed(RegionalFeatureId.ENFORCE_BELARUS_FISCALIZATION))
+                if (Services.License.IsRegionalFeatureAllowed(RegionalFeatureId.ENFORCE_BELARUS_FISCALIZATION))
                 {
                     return false;
                 }

@@ -328,7 +328,7 @@ namespace IxteMex.Controllers
 
 				// Splitting the selection into a second order on the same table needs this
 				// permission. A refused check leaves the order unchanged.
-				var accessProfile = Controller.MessageBox.ShowCheckPermission(Permission.OPEN_MULTIPLE_ORDERS_ON_TABLE);
+				var accessProfile = MessageBox.ShowCheckPermission(Permission.OPEN_MULTIPLE_ORDERS_ON_TABLE);
 				if (accessProfile == null)
 				{
 					return;
@@ -366,7 +366,7 @@ namespace IxteMex.Controllers
 						var doMoveFliers = false;
 
 						if (Order.DiscountItems.OfType<IFlyerDiscountItem>().Any())
-							doMoveFliers = Controller.MessageBox.ShowYesNo(OrderScreenLocalResources.DoMoveFliers,
+							doMoveFliers = MessageBox.ShowYesNo(OrderScreenLocalResources.DoMoveFliers,
 							OrderScreenLocalResources.Fliers);
 
 						// The staff member's answer decides whether flyer discounts go with the

@@ -222,7 +222,7 @@ namespace IxteMex.Controllers
 						throw new InvalidEnumArgumentException(nameof(mode), (int)mode, typeof(ReselectMode));
 				}
 
-				var (messageBoxVariant, barcode) = Controller.ViewManager.MessageBox.ShowBarcode(message, cancelButtonCaption, skipButtonCaption);
+				var (messageBoxVariant, barcode) = ViewManager.MessageBox.ShowBarcode(message, cancelButtonCaption, skipButtonCaption);
 
 				if (messageBoxVariant == BarcodeMessageBoxVariants.WithoutBarcode)
 				{
@@ -254,7 +254,7 @@ namespace IxteMex.Controllers
 						return true;
 					}
 
-					Controller.ViewManager.MessageBox.ShowError(
+					ViewManager.MessageBox.ShowError(
 						string.Format(OrderScreenLocalResources.NoProductWithBarcodeFormat, selectedItem.Name));
 
 					// A barcode that matches no candidate line stops the action after an error
@@ -314,7 +314,7 @@ namespace IxteMex.Controllers
 
 						// The current user becomes the waiter of the parent item, and its
 						// auto-service print delay restarts after the change.
-						selectedModifier.ParentProduct.BaseOrderItem.Waiter = Controller.CurrentUser;
+						selectedModifier.ParentProduct.BaseOrderItem.Waiter = CurrentUser;
 
 						selectedModifier.ParentProduct.ResetAutoServicePrintDelayStart();
 						CustomerDisplay.ShowTotalSum(Order.TotalSum);
@@ -327,7 +327,7 @@ namespace IxteMex.Controllers
 							if (!ChangeGroupModifier(selectedZeroModifier.GroupModifier, 0))
 								return;
 
-							selectedZeroModifier.Parent.BaseOrderItem.Waiter = Controller.CurrentUser;
+							selectedZeroModifier.Parent.BaseOrderItem.Waiter = CurrentUser;
 
 							selectedZeroModifier.Parent.ResetAutoServicePrintDelayStart();
 							CustomerDisplay.ShowTotalSum(Order.TotalSum);

@@ -40,7 +40,7 @@ namespace IxteMex.Controllers {
                         }
                         // The current user is recorded as the waiter on the parent product, and
                         // the parent's price is recalculated because its modifiers changed.
-                        childModifier.ParentProduct.BaseOrderItem.Waiter = Controller.CurrentUser;
+                        childModifier.ParentProduct.BaseOrderItem.Waiter = CurrentUser;
                         childModifier.ParentProduct.ResetAutoServicePrintDelayStart();
                         childModifier.ParentProduct.UpdateSalePrice();
                         CustomerDisplay.ShowTotalSum(orderModel.TotalSum);
@@ -49,7 +49,7 @@ namespace IxteMex.Controllers {
                         if (!ChangeGroupModifier(zeroAmountModifier.GroupModifier, 0m)) {
                             return;
                         }
-                        zeroAmountModifier.Parent.BaseOrderItem.Waiter = Controller.CurrentUser;
+                        zeroAmountModifier.Parent.BaseOrderItem.Waiter = CurrentUser;
                         zeroAmountModifier.Parent.ResetAutoServicePrintDelayStart();
                         zeroAmountModifier.Parent.UpdateSalePrice();
                         CustomerDisplay.ShowTotalSum(orderModel.TotalSum);
@@ -63,7 +63,7 @@ namespace IxteMex.Controllers {
                         using (Controller.SuspendExternalOrderEdit()) {
                             // The minimum offered in the popup is never below 1, even if the
                             // binding allows 0.
-                            var showPopupResult = Controller.ViewManager.ShowAmountEditPopup(modifier.ChoiceBindingEntry.Dish, modifier.Amount,
+                            var showPopupResult = ViewManager.ShowAmountEditPopup(modifier.ChoiceBindingEntry.Dish, modifier.Amount,
                                 Math.Max(1, (decimal)modifier.ChoiceBinding.MinimumAmount),
                                 (decimal)modifier.ChoiceBinding.MaximumAmount, true);
                             if (!showPopupResult.HasValue)
@@ -97,7 +97,7 @@ namespace IxteMex.Controllers {
                         IContainer container;
                         using (Controller.SuspendDelayedPrinting(orderItemProduct.CookingItem))
                         using (Controller.SuspendExternalOrderEdit()) {
-                            var showPopupResult = Controller.ViewManager.ShowAmountEditPopup(orderItemProduct);
+                            var showPopupResult = ViewManager.ShowAmountEditPopup(orderItemProduct);
                             if (!showPopupResult.HasValue)
                                 return;
                             newAmount = showPopupResult.Value.First;
@@ -268,7 +268,7 @@ namespace IxteMex.Controllers {
                         decimal newAmount;
                         using (Controller.SuspendDelayedPrinting(orderItemCompound.CompoundOrderItem))
                         using (Controller.SuspendExternalOrderEdit()) {
-                            var showPopupResult = Controller.ViewManager.ShowAmountEditPopup(orderItemCompound);
+                            var showPopupResult = ViewManager.ShowAmountEditPopup(orderItemCompound);
                             if (!showPopupResult.HasValue)
                                 return;
                             newAmount = showPopupResult.Value.First;
@@ -280,15 +280,15 @@ namespace IxteMex.Controllers {
                         // extra amount is created as a new line instead.
                         if (currentSalePriceWithoutExternalPrice != currentPrice && newAmount > orderItemCompound.Amount)
                         {
-                            var compoundWithIncreasedAmount = Controller.Services.Orders.GetCopyOfOrderItem(
+                            var compoundWithIncreasedAmount = Services.Orders.GetCopyOfOrderItem(
                                 orderItemCompound.CompoundOrderItem.ToCompoundOrderItem(), isServing: false);
-                            Controller.Services.Orders.ChangeCookingItemAmount(compoundWithIncreasedAmount, newAmount - orderItemCompound.Amount);
+                            Services.Orders.ChangeCookingItemAmount(compoundWithIncreasedAmount, newAmount - orderItemCompound.Amount);
                             // The print time is cleared so the copy is treated as not yet printed.
                             compoundWithIncreasedAmount.PrintTime = null;
                             // The order sum is taken before and after the addition, so the
                             // new-item event reports only the sum that was added.
                             var oldOrderSum = Order.OrderPrices.GetCostSum();
-                            var createdOrderItemBuilder = Controller.Services.Orders.GetNewCompoundOrderItem(compoundWithIncreasedAmount.ToCompoundOrderItem());
+                            var createdOrderItemBuilder = Services.Orders.GetNewCompoundOrderItem(compoundWithIncreasedAmount.ToCompoundOrderItem());
                             IOrderItemCompoundModel createdOrderItemModel = null;
                             TryToExecuteAddItemOrSugestCreateNewOrder(
                                 () => createdOrderItemModel = (IOrderItemCompoundModel)Order.CreateCompound(createdOrderItemBuilder,
@@ -305,7 +305,7 @@ namespace IxteMex.Controllers {
                             // item and amount from the selection.
                             Order.SelectedItem = createdOrderItemModel;
                             var newOrderSum = Order.OrderPrices.GetCostSum();
-                            Controller.Services.FrontEvents.FireNewItemAddedToOrder(Order.Builder,
+                            Services.FrontEvents.FireNewItemAddedToOrder(Order.Builder,
                                 Either<IRootOrderItem, IDishOrderEntry>.CreateLeft(((IOrderItemCompoundModel)Order.SelectedItem).CompoundOrderItem),
                                 ((IOrderItemCompoundModel)Order.SelectedItem)
                                     .CompoundOrderItem.GetAmount(), newOrderSum - oldOrderSum);
@@ -324,7 +324,7 @@ namespace IxteMex.Controllers {
                         // the combo itself is not a cooking item.
                         using (Controller.SuspendDelayedPrinting(orderItemCombo.Children.OfType<IOrderItemCookingModel>().Select(i => i.CookingItem)))
                         using (Controller.SuspendExternalOrderEdit()) {
-                            var showPopupResult = Controller.ViewManager.ShowAmountEditPopup(orderItemCombo);
+                            var showPopupResult = ViewManager.ShowAmountEditPopup(orderItemCombo);
                             if (!showPopupResult.HasValue)
                                 return;
                             newAmount = showPopupResult.Value;

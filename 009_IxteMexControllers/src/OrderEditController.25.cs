@@ -352,7 +352,7 @@ namespace IxteMex.Controllers
                     throw new InvalidOperationException();
                 }
                 var timePayService = GetSelectedTimePayService();
-                var popupResult = Controller.ViewManager.ShowTimePayServiceTimeLimitEditPopup(timePayService);
+                var popupResult = ViewManager.ShowTimePayServiceTimeLimitEditPopup(timePayService);
                 // The first value tells whether the popup was confirmed, and the second holds the
                 // new limit. A null limit means the limit is removed, which skips the validation
                 // below and is still applied.
@@ -372,7 +372,7 @@ namespace IxteMex.Controllers
                                                       TimePayServiceTimeLimitLessThanActualTimeMessageTemplate,
                                                                                   totalElapsedTime.Hours,
                                                                                   totalElapsedTime.Minutes);
-                        Controller.MessageBox.ShowOk(error, OrderScreenLocalResources.TimePayServiceTimeLimitViewTitle);
+                        MessageBox.ShowOk(error, OrderScreenLocalResources.TimePayServiceTimeLimitViewTitle);
                         return;
                     }
                     // Only the increase over the current price is checked against the client
@@ -488,7 +488,7 @@ namespace IxteMex.Controllers
                     var error = string.Format(OrderScreenLocalResources.CannotAddScaledProductWithoutCompatibleSizesMessageFormat,
                         compoundBuilder.PrimaryComponent.GetEntryName(),
                         productScale.Name);
-                    Controller.MessageBox.ShowError(error);
+                    MessageBox.ShowError(error);
                     return;
                 }
 
@@ -498,7 +498,7 @@ namespace IxteMex.Controllers
                 using (Controller.SuspendDelayedPrinting(compoundBuilder))
                 using (Controller.SuspendExternalOrderEdit())
                 {
-                    var changedCompoundItem = Controller.ViewManager.ShowCompoundOrderItemEditPopup(
+                    var changedCompoundItem = ViewManager.ShowCompoundOrderItemEditPopup(
                         Either<ICompoundOrderItem, CompoundItemCreateParams>.CreateLeft(compoundBuilder),
                         Controller.Menu.DynamicRegion.Filter,
                         Order.Builder.ToBaseOrder());

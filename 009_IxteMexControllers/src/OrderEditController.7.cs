@@ -384,7 +384,7 @@ namespace IxteMex.Controllers
 
                 // Delivery orders need the delivery edit permission; without it the edit is
                 // silently skipped.
-                if (Order.IsDeliveryOrder && !Controller.CurrentUser.Allowed(Permission.CAN_EDIT_DELIVERY))
+                if (Order.IsDeliveryOrder && !CurrentUser.Allowed(Permission.CAN_EDIT_DELIVERY))
                     return;
 
                 var baseCombo = combo.BaseOrderCombo;

@@ -37,9 +37,9 @@ namespace IxteMex.Controllers
             {
                 // Orders with items for purchase on a register that supports buy cheques must be
                 // paid on the payment screen, so quick payment stops here.
-                if (Controller.Services.Config.Group.Current.GetCashRegisterByOrderType(Order.OrderType).IsBuyChequeSupported() && Order.Builder.Items.Any(i => i.IsForPurchase()))
+                if (Services.Config.Group.Current.GetCashRegisterByOrderType(Order.OrderType).IsBuyChequeSupported() && Order.Builder.Items.Any(i => i.IsForPurchase()))
                 {
-                    Controller.MessageBox.ShowInfo(CommonUILocalResources.BuyOnPaymentScreen);
+                    MessageBox.ShowInfo(CommonUILocalResources.BuyOnPaymentScreen);
                     return;
                 }
 
@@ -48,7 +48,7 @@ namespace IxteMex.Controllers
                 using (Controller.SuspendUpdatesByTimer())
                 using (Controller.SuspendExternalOrderEdit())
                 {
-                    if (Controller.MessageBox.ShowCheckPermission(Permission.CAN_AUTH_PAYMENT, checkExtendedPermission : false) == null)
+                    if (MessageBox.ShowCheckPermission(Permission.CAN_AUTH_PAYMENT, checkExtendedPermission : false) == null)
                         return;
                     if (!Controller.OrderOperationsController.CheckIfCafeSessionOpenAndNavigateToOpenWizardIfNot())
                         return;
@@ -57,16 +57,16 @@ namespace IxteMex.Controllers
                     ICashDrawerHolder cashDrawerHolder = null;
                     // With drawer mapping on, the current user must be linked to a drawer on the
                     // default register, or payment is refused before anything is charged.
-                    if (Controller.Services.CashDrawers.UseCashDrawersMapping)
+                    if (Services.CashDrawers.UseCashDrawersMapping)
                     {
-                        cashDrawerHolder = Controller.Services.CashDrawers.GetFirstCashDrawer(
-                            Controller.Services.LocalDevices.DefaultCashRegister,
-                            Controller.Services.CurrentUser.ActiveSession.User);
+                        cashDrawerHolder = Services.CashDrawers.GetFirstCashDrawer(
+                            Services.LocalDevices.DefaultCashRegister,
+                            Services.CurrentUser.ActiveSession.User);
                         if (cashDrawerHolder == null)
                         {
-                            Controller.MessageBox.ShowOk(
+                            MessageBox.ShowOk(
                                 string.Format(CommonLocalResources.NotFoundLinkUserWithCashDrawer,
-                                    Controller.Services.LocalDevices.DefaultCashRegister),
+                                    Services.LocalDevices.DefaultCashRegister),
                                 CommonUILocalResources.Attention);
                             return;
                         }
@@ -88,7 +88,7 @@ namespace IxteMex.Controllers
                     // existing payments, never below zero. Example: total 100, prepay 20, paid 30
                     // gives 50.
                     decimal sumToPay = sum ?? Math.Max(total - prepay - pay, 0.0m);
-                    IPaymentItem qp = Controller.Services.Orders.CreatePaymentItem(paymentType);
+                    IPaymentItem qp = Services.Orders.CreatePaymentItem(paymentType);
 
                     // Change is what exceeds the total once this payment is added; for types that
                     // cannot give change it is forced to zero, and an overpayment is then rejected
@@ -100,17 +100,17 @@ namespace IxteMex.Controllers
                     if (sumToPay > 0)
                     {
                         qp.Sum = sumToPay;
-                        if (!Controller.Services.Payment.CheckPaymentsAndProductCategoriesCompatibility(
+                        if (!Services.Payment.CheckPaymentsAndProductCategoriesCompatibility(
                             builder.Payments.Where(p => p.Status != PaymentItemStatus.Removed)
                                 .Append(qp).ToList(),
                             builder.Items, appliedDiscounts, change, builder,
                             orderPrices, orderTaxes))
                         {
-                            Controller.MessageBox.ShowInfo(OrderScreenLocalResources.IncompatiblePaymentType);
+                            MessageBox.ShowInfo(OrderScreenLocalResources.IncompatiblePaymentType);
                             return;
                         }
 
-                        Controller.Services.Payment.AddPaymentItem(builder, qp);
+                        Services.Payment.AddPaymentItem(builder, qp);
 
                         // Adding the payment can change prices, discounts and taxes that depend on
                         // payment type, so everything is recalculated before the amount is
@@ -120,7 +120,7 @@ namespace IxteMex.Controllers
                         orderPrices = calculatedInfo2.orderPrices;
                         orderTaxes = calculatedInfo2.orderTaxes;
                         total = calculatedInfo2.sum;
-                        total = Controller.Services.Orders.GetResultSum(builder, orderPrices, appliedDiscounts,
+                        total = Services.Orders.GetResultSum(builder, orderPrices, appliedDiscounts,
                             orderTaxes);
 
                         // The remainder is recomputed against the new total; pay still holds the
@@ -135,7 +135,7 @@ namespace IxteMex.Controllers
                         if (sumToPay != qp.Sum)
                         {
                             if (!sum.HasValue)
-                                Controller.MessageBox.ShowOk(CurrencyHelper.MoneyToString(sumToPay), OrderScreenLocalResources.PaymentSum );
+                                MessageBox.ShowOk(CurrencyHelper.MoneyToString(sumToPay), OrderScreenLocalResources.PaymentSum );
                             qp.Sum = sumToPay;
                         }
                     }
@@ -173,18 +173,18 @@ namespace IxteMex.Controllers
                         if (change > 0.0m)
                             UiDispatcher.ExecuteAsync(() =>
                             {
-                                Controller.ViewManager.ShowChangePopup(CurrencyHelper.MoneyToString(change), "");
+                                ViewManager.ShowChangePopup(CurrencyHelper.MoneyToString(change), "");
                             });
-                        ICashRegister register = Controller.Services.LocalDevices.DefaultCashRegister;
-                        ICafeSession session = Controller.Services.CafeSessions[register];
-                        IUser cashier = Controller.Services.LocalDevices.TryGetChequeCashier(session, register, Controller.CurrentUser);
-                        if (!Controller.ViewManager.ExecuteWithProgressBar(changeMessage =>
+                        ICashRegister register = Services.LocalDevices.DefaultCashRegister;
+                        ICafeSession session = Services.CafeSessions[register];
+                        IUser cashier = Services.LocalDevices.TryGetChequeCashier(session, register, CurrentUser);
+                        if (!ViewManager.ExecuteWithProgressBar(changeMessage =>
                             {
                                 // The drawer is opened before closing only with fast drawer
                                 // opening enabled, when a manual, non-prepay, non-donation payment
                                 // asks for it, the order is not a delivery, and at least one item
                                 // is not deleted.
-                                if (Controller.Services.Config.CashServerConfig.FastDrawerOpen)
+                                if (Services.Config.CashServerConfig.FastDrawerOpen)
                                     if (Order.PaymentItems
                                                 .Where(p => !p.IsAutomatic && !p.Prepay && p.DonationInfo == null)
                                                 .Any(payment => payment.Type.OpenCashDrawerOnPay) &&
@@ -194,46 +194,46 @@ namespace IxteMex.Controllers
 
                             // The result of FastOrderClose decides success; a false result shows
                             // the payment error and leaves the screen unchanged.
-                            return Controller.Services.Orders.FastOrderClose(builder, cashier,
-                                Controller.ViewManager.PermissionChecker, Controller.ViewManager.BackgroundRunner,
+                            return Services.Orders.FastOrderClose(builder, cashier,
+                                ViewManager.PermissionChecker, ViewManager.BackgroundRunner,
                                 token: token,
                                 cashDrawer: cashDrawerHolder?.CashDrawer,
-                                cashRegister: Controller.Services.LocalDevices.DefaultCashRegister,
-                                callerDeterminator: Controller.ViewManager.CallerDeterminator,
+                                cashRegister: Services.LocalDevices.DefaultCashRegister,
+                                callerDeterminator: ViewManager.CallerDeterminator,
                                 messageBeforeOpenDrawer: changeMessage);
                             }, CommonUILocalResources.PleaseWait, false))
                         {
-                            UiDispatcher.ExecuteAsync(() => Controller.MessageBox.ShowError(CashServerLocalResources.OrderPaymentError));
+                            UiDispatcher.ExecuteAsync(() => MessageBox.ShowError(CashServerLocalResources.OrderPaymentError));
                             return;
                         }
 
                         // With tables shown after payment, the UI is locked instead of moving to
                         // the next order screen; an operative user whose start page is the last
                         // order page and whose order has no tab is first sent to the orders view.
-                        if (Controller.Services.Config.ActionAfterPayment == ActionAfterPaymentType.ShowTables)
+                        if (Services.Config.ActionAfterPayment == ActionAfterPaymentType.ShowTables)
                         {
-                            if (Order.TabName is null && Controller.Services.Users.StartPage == UserStartPage.LastOrderPage &&
-                                Controller.Routine == CashServerRoutine.Operative)
+                            if (Order.TabName is null && Services.Users.StartPage == UserStartPage.LastOrderPage &&
+                                Routine == CashServerRoutine.Operative)
                             {
-                                Controller.ViewManager.NavigateToOrdersLastView();
+                                ViewManager.NavigateToOrdersLastView();
                             }
-                            Controller.ViewManager.LockUI();
+                            ViewManager.LockUI();
                             return;
                         }
-                        switch (Controller.Routine)
+                        switch (Routine)
                         {
                             // If the next screen cannot be opened, additional operations is the
                             // fallback for both routines.
                             case CashServerRoutine.FastFood:
-                                if (!Controller.ViewManager.NavigateToOrderEditFastFood())
-                                    Controller.ViewManager.NavigateToAdditionalOperations();
+                                if (!ViewManager.NavigateToOrderEditFastFood())
+                                    ViewManager.NavigateToAdditionalOperations();
                                 break;
                             case CashServerRoutine.Operative:
-                                if (!Controller.ViewManager.NavigateToOrdersLastView())
-                                    Controller.ViewManager.NavigateToAdditionalOperations();
+                                if (!ViewManager.NavigateToOrdersLastView())
+                                    ViewManager.NavigateToAdditionalOperations();
                                 break;
                             default:
-                                throw new UnsupportedEnumValueException<CashServerRoutine>("Routine", Controller.Routine);
+                                throw new UnsupportedEnumValueException<CashServerRoutine>("Routine", Routine);
                         }
                     }
                     catch (Exception ex)
@@ -247,13 +247,13 @@ namespace IxteMex.Controllers
                             // screen to finish it by hand.
                             if (builder.HasFailedPayments())
                             {
-                                Controller.MessageBox.ShowError(string.Format(OrderScreenLocalResources.QuickPaymentFailure, ex.Message));
+                                MessageBox.ShowError(string.Format(OrderScreenLocalResources.QuickPaymentFailure, ex.Message));
                                 OrderPayment(token);
                                 return;
                             }
                             else
                             {
-                                Controller.MessageBox.ShowError(ex.Message);
+                                MessageBox.ShowError(ex.Message);
                                 // Without failed payments the model is reloaded from the builder
                                 // so the screen matches the order's current state.
                                 Order.Update(Order.Builder.ToBaseOrder());
@@ -269,10 +269,10 @@ namespace IxteMex.Controllers
             /// </summary>
             private (List<IAppliedDiscountItem> appliedDiscounts, IOrderPrices orderPrices, IOrderTaxes orderTaxes, decimal sum) CalculateOrderData(IBaseOrderBuilder builder)
             {
-                IOrderPrices orderPrices = Controller.Services.PriceList.CalculateOrGetFixedPriceInfos(builder);
-                List<IAppliedDiscountItem> appliedDiscounts = Controller.Services.Discounts.ApplyOrGetFixedDiscounts(builder, orderPrices).ToList();
-                IOrderTaxes orderTaxes = Controller.Services.PriceList.CalculateOrGetFixedTaxInfos(builder, orderPrices, appliedDiscounts);
-                decimal sum = Controller.Services.Orders.GetResultSum(builder, orderPrices, appliedDiscounts, orderTaxes);
+                IOrderPrices orderPrices = Services.PriceList.CalculateOrGetFixedPriceInfos(builder);
+                List<IAppliedDiscountItem> appliedDiscounts = Services.Discounts.ApplyOrGetFixedDiscounts(builder, orderPrices).ToList();
+                IOrderTaxes orderTaxes = Services.PriceList.CalculateOrGetFixedTaxInfos(builder, orderPrices, appliedDiscounts);
+                decimal sum = Services.Orders.GetResultSum(builder, orderPrices, appliedDiscounts, orderTaxes);
                 return (appliedDiscounts, orderPrices, orderTaxes, sum);
             }
 
@@ -287,13 +287,13 @@ namespace IxteMex.Controllers
 
                 if (sum > total && !canGiveChange)
                 {
-                    Controller.MessageBox.ShowInfo(string.Format(PaymentPageLocalResources.NoPaymentsWithAllowedChange));
+                    MessageBox.ShowInfo(string.Format(PaymentPageLocalResources.NoPaymentsWithAllowedChange));
                     return true;
                 }
 
                 if (sum < total)
                 {
-                    Controller.MessageBox.ShowInfo(string.Format(OrderScreenLocalResources.QuickPayNotSufficientFunds, total.MoneyToString(), prepay.MoneyToString(), sumToPay.MoneyToString(), pay.MoneyToString()));
+                    MessageBox.ShowInfo(string.Format(OrderScreenLocalResources.QuickPayNotSufficientFunds, total.MoneyToString(), prepay.MoneyToString(), sumToPay.MoneyToString(), pay.MoneyToString()));
 
                     return true;
                 }
@@ -339,24 +339,24 @@ namespace IxteMex.Controllers
 
                 // A fast-food order always opens in the fast-food editor, whatever the current
                 // routine.
-                switch (orderModel.IsFastFoodOrder ? CashServerRoutine.FastFood : Controller.Routine)
+                switch (orderModel.IsFastFoodOrder ? CashServerRoutine.FastFood : Routine)
                 {
                     case CashServerRoutine.FastFood:
-                        Controller.ViewManager.NavigateToOrderEditFastFood(orderModel);
+                        ViewManager.NavigateToOrderEditFastFood(orderModel);
                         break;
                     case CashServerRoutine.Operative:
                         // Another waiter's order opens only if the section allows it, the user is
                         // in the same waiter team, or the user passes the permission check.
                         if (!orderModel.Waiter.IsCurrentUser && !orderModel.Section.RestaurantSection.WaiterCanOpenOthersOrders &&
-                            !WaiterTeamHelper.IsSameWaiterTeam(Controller.CurrentUserWaiterTeam, orderModel.Waiter.User) &&
-                            Controller.MessageBox.ShowCheckPermission(Permission.CAN_ACCESS_OTHERS_TABLES, checkExtendedPermission : false) == null)
+                            !WaiterTeamHelper.IsSameWaiterTeam(CurrentUserWaiterTeam, orderModel.Waiter.User) &&
+                            MessageBox.ShowCheckPermission(Permission.CAN_ACCESS_OTHERS_TABLES, checkExtendedPermission : false) == null)
                         {
                             return;
                         }
-                        Controller.ViewManager.NavigateToOrderEdit(orderModel.Id, true, false);
+                        ViewManager.NavigateToOrderEdit(orderModel.Id, true, false);
                         break;
                     default:
-                        throw new UnsupportedEnumValueException<CashServerRoutine>("Routine", Controller.Routine);
+                        throw new UnsupportedEnumValueException<CashServerRoutine>("Routine", Routine);
                 }
             }
 
@@ -371,7 +371,7 @@ namespace IxteMex.Controllers
                 // for this move alone.
                 Order.IgnoreServicePrintOvaldeNexit = true;
 
-                Controller.ViewManager.NavigateToOrderEditFastFood();
+                ViewManager.NavigateToOrderEditFastFood();
 
                 Order.IgnoreServicePrintOvaldeNexit = false;
             }
@@ -385,13 +385,13 @@ namespace IxteMex.Controllers
                         throw new InvalidOperationException("GoBackFromOrder event is not supported for delivery orders");
                     }
 
-                    if (Controller.ViewManager.TryNavigateBack())
+                    if (ViewManager.TryNavigateBack())
                         return;
 
-                    if (Controller.Routine == CashServerRoutine.FastFood)
-                        Controller.ViewManager.NavigateToAdditionalOperations();
+                    if (Routine == CashServerRoutine.FastFood)
+                        ViewManager.NavigateToAdditionalOperations();
                     else
-                        Controller.ViewManager.NavigateToOrdersByWaiter();
+                        ViewManager.NavigateToOrdersByWaiter();
                 }
                 catch (Exception)
                 {
@@ -405,7 +405,7 @@ namespace IxteMex.Controllers
                 // once the popup is confirmed.
                 decimal oldDiscountPercent = Order.AverageDiscountPercent;
                 decimal oldIncreasePercent = Order.AverageIncreasePercent;
-                if (!Controller.ViewManager.ShowDiscountPopup(Order, Delivery, DynamicRegion.Loyalty, token))
+                if (!ViewManager.ShowDiscountPopup(Order, Delivery, DynamicRegion.Loyalty, token))
                     return;
 
                 CustomerDisplayHelper.ShowInfoAboutDiscountIncreaseChangedIfNecessary(oldDiscountPercent, oldIncreasePercent, 
@@ -420,7 +420,7 @@ namespace IxteMex.Controllers
                 // when one is attached.
                 Guid customerId = Order.Builder.CustomerIds.First();
                 ICustomerEntity customer = ServiceFactory.Instance.CommonEntities.Get<ICustomerEntity>(customerId);
-                Controller.ViewManager.ShowCustomerReadOnlyInfoPopup(customer, Permission.CAN_ACCESS_GUEST, Order.Builder, Order.IsEditable);
+                ViewManager.ShowCustomerReadOnlyInfoPopup(customer, Permission.CAN_ACCESS_GUEST, Order.Builder, Order.IsEditable);
             }
 
             public sealed override void OrderItemServed(IOrderItemModel orderItem, ILockedObjectsToken token)
@@ -431,14 +431,14 @@ namespace IxteMex.Controllers
                 {
                     productModel.Serve();
                     Order.Save(token);
-                    Controller.Services.FrontEvents.FireDishServed(Order.Builder, productModel.ProductOrderItem);
+                    Services.FrontEvents.FireDishServed(Order.Builder, productModel.ProductOrderItem);
                 }
 
                 if (orderItem is IOrderItemCompoundModel compModel)
                 {
                     compModel.Serve();
                     Order.Save(token);
-                    Controller.Services.FrontEvents.FireDishServed(Order.Builder, compModel.CompoundOrderItem);
+                    Services.FrontEvents.FireDishServed(Order.Builder, compModel.CompoundOrderItem);
                 }
             }
 
@@ -451,13 +451,13 @@ namespace IxteMex.Controllers
                 {
                     productItemModel.UnServe();
                     Order.Save(token);
-                    Controller.Services.FrontEvents.FireDishServedCancelled(Order.Builder, productItemModel.ProductOrderItem);
+                    Services.FrontEvents.FireDishServedCancelled(Order.Builder, productItemModel.ProductOrderItem);
                 }
                 if (orderItem is IOrderItemCompoundModel compoundModel)
                 {
                     compoundModel.UnServe();
                     Order.Save(token);
-                    Controller.Services.FrontEvents.FireDishServedCancelled(Order.Builder, compoundModel.CompoundOrderItem);
+                    Services.FrontEvents.FireDishServedCancelled(Order.Builder, compoundModel.CompoundOrderItem);
                 }
             }
 
@@ -475,7 +475,7 @@ namespace IxteMex.Controllers
                     var cookingItem = orderItem.CookingItem;
                     // The status event goes only to kitchen cooking places.
                     if (cookingItem.CookingPlace.IsKitchen)
-                        Controller.Services.FrontEvents.FireStatusChangedToNext(builder, cookingItem, KitchenDisplayLocalResources.ProcessingStatusPackedName);
+                        Services.FrontEvents.FireStatusChangedToNext(builder, cookingItem, KitchenDisplayLocalResources.ProcessingStatusPackedName);
                     Order.Save(token, true, true);
                 }
             }

@@ -44,7 +44,7 @@ namespace IxteMex.Controllers
             {
                 if (!this.Order.IsEditable)
                 {
-                    Controller.MessageBox.ShowError(CommonUILocalResources.CantSplitProdurt);
+                    MessageBox.ShowError(CommonUILocalResources.CantSplitProdurt);
                     return;
                 }
 
@@ -57,7 +57,7 @@ namespace IxteMex.Controllers
 
                 var popupArguments = this.GetSplitPopupArguments(product.Amount, product.BaseOrderEntry);
 
-                var result = Controller.ViewManager.ShowSplitProductPopup(
+                var result = ViewManager.ShowSplitProductPopup(
                     popupArguments.Amount,
                     popupArguments.GuestsCount,
                     popupArguments.DisplayGuests,
@@ -80,7 +80,7 @@ namespace IxteMex.Controllers
                         this.GetSplitPopupArguments(product.Amount, product.BaseOrderEntry)))
                 {
                     // Translation: Operation cancelled due to unexpected changes in the order.
-                    Controller.MessageBox.ShowInfo(OrderScreenLocalResources.OperationCanceledDueToConflictingChanges);
+                    MessageBox.ShowInfo(OrderScreenLocalResources.OperationCanceledDueToConflictingChanges);
                     return;
                 }
 
@@ -98,12 +98,12 @@ namespace IxteMex.Controllers
                 // loop, and the remaining entries are not checked.
                 if (this.Order.Builder.BillCancelledWithoutConfirmation)
                 {
-                    var orderPrices = Controller.Services.PriceList.CalculateOrGetFixedPriceInfos(this.Order.Builder);
-                    var discounts = Controller.Services.Discounts.ApplyOrGetFixedDiscounts(this.Order.Builder, orderPrices).ToList();
-                    var orderTaxes = Controller.Services.PriceList.CalculateOrGetFixedTaxInfos(this.Order.Builder, orderPrices, discounts);
-                    foreach (var entry in Controller.Services.Orders.GetIncludedEntries(this.Order.Builder).Where(e => e.BillCancelledWithoutConfirmation()))
+                    var orderPrices = Services.PriceList.CalculateOrGetFixedPriceInfos(this.Order.Builder);
+                    var discounts = Services.Discounts.ApplyOrGetFixedDiscounts(this.Order.Builder, orderPrices).ToList();
+                    var orderTaxes = Services.PriceList.CalculateOrGetFixedTaxInfos(this.Order.Builder, orderPrices, discounts);
+                    foreach (var entry in Services.Orders.GetIncludedEntries(this.Order.Builder).Where(e => e.BillCancelledWithoutConfirmation()))
                     {
-                        var resultSum = Controller.Services.Orders.GetOrderEntryResultSum(
+                        var resultSum = Services.Orders.GetOrderEntryResultSum(
                             entry,
                             this.Order.Builder,
                             orderPrices,
@@ -111,7 +111,7 @@ namespace IxteMex.Controllers
                             orderTaxes);
                         if (entry.ConfirmedResultSum != resultSum)
                         {
-                            if (Controller.ViewManager.MessageBox.ShowCheckPermission(
+                            if (ViewManager.MessageBox.ShowCheckPermission(
                                     Permission.CAN_CANCEL_BILL,
                                     true) == null)
                             {
@@ -132,7 +132,7 @@ namespace IxteMex.Controllers
             {
                 if (!this.Order.IsEditable)
                 {
-                    Controller.MessageBox.ShowError(CommonUILocalResources.CantSplitProdurt);
+                    MessageBox.ShowError(CommonUILocalResources.CantSplitProdurt);
                     return;
                 }
 
@@ -146,7 +146,7 @@ namespace IxteMex.Controllers
                 // rule is taken from both components.
                 var popupArguments =
                     this.GetSplitPopupArguments(compound.Amount, product.PrimaryComponent, product.SecondaryComponent);
-                var result = Controller.ViewManager.ShowSplitProductPopup(
+                var result = ViewManager.ShowSplitProductPopup(
                     popupArguments.Amount,
                     popupArguments.GuestsCount,
                     popupArguments.DisplayGuests,
@@ -170,7 +170,7 @@ namespace IxteMex.Controllers
                         product.SecondaryComponent)))
                 {
                     // Translation: Operation cancelled due to unexpected changes in the order.
-                    Controller.MessageBox.ShowInfo(OrderScreenLocalResources.OperationCanceledDueToConflictingChanges);
+                    MessageBox.ShowInfo(OrderScreenLocalResources.OperationCanceledDueToConflictingChanges);
                     return;
                 }
 
@@ -185,12 +185,12 @@ namespace IxteMex.Controllers
                 // first mismatching entry triggers a prompt.
                 if (this.Order.Builder.BillCancelledWithoutConfirmation)
                 {
-                    var orderPrices = Controller.Services.PriceList.CalculateOrGetFixedPriceInfos(this.Order.Builder);
-                    var discounts = Controller.Services.Discounts.ApplyOrGetFixedDiscounts(this.Order.Builder, orderPrices).ToList();
-                    var orderTaxes = Controller.Services.PriceList.CalculateOrGetFixedTaxInfos(this.Order.Builder, orderPrices, discounts);
-                    foreach (var entry in Controller.Services.Orders.GetIncludedEntries(this.Order.Builder).Where(e => e.BillCancelledWithoutConfirmation()))
+                    var orderPrices = Services.PriceList.CalculateOrGetFixedPriceInfos(this.Order.Builder);
+                    var discounts = Services.Discounts.ApplyOrGetFixedDiscounts(this.Order.Builder, orderPrices).ToList();
+                    var orderTaxes = Services.PriceList.CalculateOrGetFixedTaxInfos(this.Order.Builder, orderPrices, discounts);
+                    foreach (var entry in Services.Orders.GetIncludedEntries(this.Order.Builder).Where(e => e.BillCancelledWithoutConfirmation()))
                     {
-                        var resultSum = Controller.Services.Orders.GetOrderEntryResultSum(
+                        var resultSum = Services.Orders.GetOrderEntryResultSum(
                             entry,
                             this.Order.Builder,
                             orderPrices,
@@ -198,7 +198,7 @@ namespace IxteMex.Controllers
                             orderTaxes);
                         if (entry.ConfirmedResultSum != resultSum)
                         {
-                            if (Controller.ViewManager.MessageBox.ShowCheckPermission(
+                            if (ViewManager.MessageBox.ShowCheckPermission(
                                     Permission.CAN_CANCEL_BILL,
                                     true) == null)
                             {
@@ -240,8 +240,8 @@ namespace IxteMex.Controllers
                 return (amount,
                     Order.Guests.Count(),
                     Order.DisplayGuests,
-                    primaryProduct.Dish.FractionAmountForbidden(Controller.CurrentUser)
-                    && (secondaryProduct == null || secondaryProduct.Dish.FractionAmountForbidden(Controller.CurrentUser)));
+                    primaryProduct.Dish.FractionAmountForbidden(CurrentUser)
+                    && (secondaryProduct == null || secondaryProduct.Dish.FractionAmountForbidden(CurrentUser)));
             }
 
             /// <summary>
@@ -287,12 +287,12 @@ namespace IxteMex.Controllers
 
                 // When the stop list is not strict, or the user already holds CAN_SELL_STOP_LIST,
                 // nothing is checked and permissionForced stays false.
-                if (!Controller.Services.Config.StopListIsStrict)
+                if (!Services.Config.StopListIsStrict)
                 {
                     return true;
                 }
 
-                if (Controller.CurrentUser.Allowed(Permission.CAN_SELL_STOP_LIST))
+                if (CurrentUser.Allowed(Permission.CAN_SELL_STOP_LIST))
                 {
                     return true;
                 }
@@ -315,7 +315,7 @@ namespace IxteMex.Controllers
                     {
                         continue;
                     }
-                    var amount = Controller.Services.StopList.GetAmount(i.Key.First, i.Key.Second);
+                    var amount = Services.StopList.GetAmount(i.Key.First, i.Key.Second);
                     // A missing stop-list amount for this product and size means no limit applies
                     // to it.
                     if (!amount.HasValue)
@@ -333,7 +333,7 @@ namespace IxteMex.Controllers
                     // One prompt settles the whole check: the first size-level overrun returns the
                     // permission outcome, so later entries and the product-level pass are skipped
                     // even when permission is granted.
-                    return permissionForced = Controller.MessageBox.ShowCheckPermission(Permission.CAN_SELL_STOP_LIST) != null;
+                    return permissionForced = MessageBox.ShowCheckPermission(Permission.CAN_SELL_STOP_LIST) != null;
                 }
 
                 var grouppedProductAdditionalAmounts =
@@ -349,7 +349,7 @@ namespace IxteMex.Controllers
                 {
                     var product = i.Key;
                     var productAdditionalAmount = i.Sum(g => g.Value);
-                    var productAmount = Controller.Services.StopList.GetAmount(product, null);
+                    var productAmount = Services.StopList.GetAmount(product, null);
                     if (!productAmount.HasValue)
                     {
                         continue;
@@ -362,7 +362,7 @@ namespace IxteMex.Controllers
                     // Same rule at product level: the first product whose summed amount across all
                     // sizes exceeds its size-less stop-list amount decides the result through a
                     // single permission prompt.
-                    return permissionForced = Controller.MessageBox.ShowCheckPermission(Permission.CAN_SELL_STOP_LIST) != null;
+                    return permissionForced = MessageBox.ShowCheckPermission(Permission.CAN_SELL_STOP_LIST) != null;
                 }
 
                 return true;

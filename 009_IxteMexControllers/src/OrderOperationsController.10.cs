@@ -14,6 +14,7 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Common;
 using Brarovo.Data;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.ComponentModel;
 using Brarovo.Framework.Data;

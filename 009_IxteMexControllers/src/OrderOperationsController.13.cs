@@ -10,6 +10,8 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
+using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using IxteMex.Controllers.Core;

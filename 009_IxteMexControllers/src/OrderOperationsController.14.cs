@@ -8,6 +8,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Common.MvcFramework.ModelInterfaces;

@@ -11,6 +11,7 @@ using Brarovo.CashServer.Services.Data.Orders.Promotions;
 using Brarovo.CashServer.Services.Data.Streams;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 using Brarovo.Framework.ConfigFiles.ExtensionsSettings.AdvanceOrder;
 using Brarovo.Framework.ConfigFiles.ExtensionsSettings.AdvanceOrder.Conditions.Operators;
 using Brarovo.Framework.ConfigFiles.ExtensionsSettings.AdvanceOrder.Conditions.Selectors;

@@ -176,7 +176,7 @@ namespace IxteMex.Controllers
             // A missing or deleted section default falls back to the common type with no fill
             // requirement.
             if (section?.DefaultOrderType == null || section.DefaultOrderType.Deleted)
-                return GetCommonOrderTypeForRequirements(OrderTypeFillRequirements.Off);
+                return GetCommonOrderTypeForRequirements(OrderTypeFillRequirements.FillOnOrderCreate);
             return new Maybe<IOrderType>(section.DefaultOrderType);
         }
         public bool TryFillCommonOrderTypeIfRequired(IBaseOrderBuilder orderBuilder, OrderTypeFillRequirements requirements, ILockedObjectsToken token,
@@ -185,7 +185,7 @@ namespace IxteMex.Controllers
             if (orderBuilder == null) throw new ArgumentNullException(nameof(orderBuilder));
             if (token == null) throw new ArgumentNullException(nameof(token));
 
-            if (requirements == OrderTypeFillRequirements.Selection)
+            if (requirements == OrderTypeFillRequirements.NotRequired)
                 throw new ArgumentOutOfRangeException(nameof(requirements), requirements, "Invalid requirements");
             // Delivery orders and orders that already have a type are left unchanged.
             if (orderBuilder is IDeliveryOrderBuilder || orderBuilder.OrderType != null)
@@ -210,7 +210,7 @@ namespace IxteMex.Controllers
 
         public Maybe<IOrderType> GetCommonOrderTypeForRequirements(OrderTypeFillRequirements requirements, bool silentMode = false)
         {
-            if (requirements == OrderTypeFillRequirements.Selection)
+            if (requirements == OrderTypeFillRequirements.NotRequired)
                 throw new ArgumentOutOfRangeException(nameof(requirements), requirements, "Invalid requirements");
 
             var orderTypes = Services.ServerEntities
@@ -253,7 +253,7 @@ namespace IxteMex.Controllers
             ILockedObjectsToken token, IPermissionChecker permissionChecker,
             IBackgroundRunner backgroundRunner, IUser user = null, bool needToPrintItems = true)
         {
-            if (!TryFillCommonOrderTypeIfRequired(orderBuilder, OrderTypeFillRequirements.PrintCheck, token, permissionChecker.IsSilent))
+            if (!TryFillCommonOrderTypeIfRequired(orderBuilder, OrderTypeFillRequirements.FillOnServicePrint, token, permissionChecker.IsSilent))
                 return false;
             // The menu check is skipped in silent mode.
             if (!permissionChecker.IsSilent &&

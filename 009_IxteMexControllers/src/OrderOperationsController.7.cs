@@ -11,6 +11,7 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Controllers.Core;
@@ -113,7 +114,7 @@ namespace IxteMex.Controllers
                 }
             }
 
-            if (!TryFillCommonOrderTypeIfRequired(order.Builder, OrderTypeFillRequirements.OnPrecheque, token))
+            if (!TryFillCommonOrderTypeIfRequired(order.Builder, OrderTypeFillRequirements.FillOnPrecheque, token))
             {
                 return false;
             }

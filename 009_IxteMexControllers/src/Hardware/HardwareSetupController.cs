@@ -185,7 +185,7 @@ namespace IxteMex.Controllers.Hardware
             }
             if (error != String.Empty)
             {
-                this.ViewManager.MessageBox.ShowError(error);
+                ViewManager.MessageBox.ShowError(error);
             }
             else
             {
@@ -249,7 +249,7 @@ namespace IxteMex.Controllers.Hardware
             }
             // closeProgressBar is false and the action receives a callback, so the test can update
             // the progress message while it runs.
-            this.ViewManager.ExecuteWithProgressBar(
+            ViewManager.ExecuteWithProgressBar(
                 action: (changeProgressBarMessage) =>
                 {
                     string resultMessage;
@@ -271,11 +271,11 @@ namespace IxteMex.Controllers.Hardware
                 closeProgressBar: false);
             if (success)
             {
-                this.ViewManager.MessageBox.ShowInfo(message);
+                ViewManager.MessageBox.ShowInfo(message);
             }
             else
             {
-                this.ViewManager.MessageBox.ShowError(message);
+                ViewManager.MessageBox.ShowError(message);
             }
         }
 
