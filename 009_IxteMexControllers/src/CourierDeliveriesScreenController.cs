@@ -61,7 +61,7 @@ namespace IxteMex.Controllers {
                         return;
 
                     // Deliveries that are ready or on the way count as arrived.
-                    var statusArrived = deliveryModel.Status == DeliveryStatus.Ready || deliveryModel.Status == DeliveryStatus.OnWay;
+                    var statusArrived = deliveryModel.Status == DeliveryStatus.Waiting || deliveryModel.Status == DeliveryStatus.OnWay;
 
                     // Only a user who may deliver and assign themselves but may not assign other
                     // couriers is bound to take the delivery personally.

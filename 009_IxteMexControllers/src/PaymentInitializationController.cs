@@ -81,8 +81,8 @@ namespace IxteMex.Controllers
 
             // Split-by-dish and split-by-price orders are refused unless the matching cash server
             // setting enables splitting for that mode.
-            if ((order.PaymentSplitMode == PaymentSplitMode.SPLIT_BY_DISH && !ServiceFactory.Instance.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment)
-                || (order.PaymentSplitMode == PaymentSplitMode.SPLIT_BY_PRICE && !ServiceFactory.Instance.Config.CashServerConfig.EnableSplitOrderForSplitByPricePayment))
+            if ((order.PaymentSplitMode == PaymentSplitMode.SplitByDish && !ServiceFactory.Instance.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment)
+                || (order.PaymentSplitMode == PaymentSplitMode.SplitByPrice && !ServiceFactory.Instance.Config.CashServerConfig.EnableSplitOrderForSplitByPricePayment))
             {
                 MessageBox.ShowInfo(BrarovoCard5LocalResources.SplitBillNotSupported);
                 return false;
@@ -421,7 +421,7 @@ namespace IxteMex.Controllers
                 // Ratio
                 var saleToProductionAction = PaymentPageLocalResources.MovingFromSaleToProduction;
                 var chooserItems = new List<string> { PaymentPageLocalResources.MovingFromProductionToSale, saleToProductionAction };
-                var choosen = ViewManager.ShowChooserPopup(chooserItems, PaymentPageLocalResources.OperationTypeTitle);
+                var choosen = ViewManager.ShowChooserPopup(chooserItems, PaymentPageLocalResources.OperationTypeTitle).GetValueOrDefault();
                 if (choosen == null)
                     return false;
                 // Ratio is -1 when moving from sale to production and 1 when moving from

@@ -19,7 +19,7 @@ namespace IxteMex.Controllers.Interfaces
 		/// Card login for a user already found from the card; the callbacks report errors and
 		/// success to the UI.
 		/// </summary>
-		bool LoginByCard(IUser user, Action<string, bool> setErrorText, Action<string, bool> setSuccessText);
+		bool LoginByCard(IUser user, Action<string, bool> setErrorText, Action<string, bool> setSuccessText = null);
 
 		/// <summary>
 		/// Key login for a user already found from the key; it reports through the same callbacks

@@ -44,22 +44,22 @@ namespace IxteMex.Controllers.Kitchen
                     // by-serve screen, the same targets as Z and X.
                     if (KeyboardHelper.IsShiftPressed)
                     {
-                        Events.OnShowKitchenProductsByOrderScreen();
+                        Events.OnShowKitchenProductsByOrderScreen(this);
                     }
                     else
                     {
-                        Events.OnShowKitchenProductsByServeScreen();
+                        Events.OnShowKitchenProductsByServeScreen(this);
                     }
                     e.Handled = true;
                     break;
 
                 case Key.X:
-                    Events.OnShowKitchenProductsByServeScreen();
+                    Events.OnShowKitchenProductsByServeScreen(this);
                     e.Handled = true;
                     break;
 
                 case Key.Z:
-                    Events.OnShowKitchenProductsByOrderScreen();
+                    Events.OnShowKitchenProductsByOrderScreen(this);
                     e.Handled = true;
                     break;
                     
@@ -84,7 +84,7 @@ namespace IxteMex.Controllers.Kitchen
                     break;
 
                 case Key.Home:
-                    Events.OnResetKitchenDisplayScrollPosition();
+                    Events.OnResetKitchenDisplayScrollPosition(this);
                     e.Handled = true;
                     break;
 

@@ -34,9 +34,9 @@ namespace IxteMex.Controllers.ProductAssemblyChart
 					if (currentProductAssemblyChartModel.Photo != null)
 					{
 						currentProductAssemblyChartModel.CurrentPage = currentProductAssemblyChartModel.CurrentPage ==
-						                                               ProductAssemblyChartPage.Photo
-							? ProductAssemblyChartPage.Schema
-							: ProductAssemblyChartPage.Photo;
+						                                               ProductAssemblyChartPage.PhotoPage
+							? ProductAssemblyChartPage.AssemblyChartPage
+							: ProductAssemblyChartPage.PhotoPage;
 					}
 					e.Handled = true;
 					return;
@@ -60,9 +60,9 @@ namespace IxteMex.Controllers.ProductAssemblyChart
 				case Key.Escape:
 					// Escape from the photo returns to the scheme first, so it takes two presses
 					// to close from there.
-					if (currentProductAssemblyChartModel.CurrentPage == ProductAssemblyChartPage.Photo)
+					if (currentProductAssemblyChartModel.CurrentPage == ProductAssemblyChartPage.PhotoPage)
 					{
-						currentProductAssemblyChartModel.CurrentPage = ProductAssemblyChartPage.Schema;
+						currentProductAssemblyChartModel.CurrentPage = ProductAssemblyChartPage.AssemblyChartPage;
 					}
 					else
 					{
