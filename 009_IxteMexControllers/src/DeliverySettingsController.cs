@@ -65,7 +65,7 @@ namespace IxteMex.Controllers
 
             // Onsite orders have no terminal delivery duration, so only Courier and SelfService go
             // further.
-            if (orderServiceType == ServicesContractData.OrderServiceTypes.Onsite)
+            if (orderServiceType == ServicesContractData.OrderServiceTypes.Common)
             {
                 //Don't change TerminalDeliveryDuration for OrderServiceTypes.OnSite
                 return;
@@ -83,7 +83,7 @@ namespace IxteMex.Controllers
                 }
 
                 string localizedFriendlyName = orderServiceType.GetLocalizedFriendlyName();
-                bool isCourier = (orderServiceType == ServicesContractData.OrderServiceTypes.Courier);
+                bool isCourier = (orderServiceType == ServicesContractData.OrderServiceTypes.DeliveryByCourier);
                 // The editor opens at the current or default minutes, limited to zero through the
                 // maximum terminal duration, and validates on each change against the other type's
                 // duration.
@@ -107,7 +107,7 @@ namespace IxteMex.Controllers
                     TimeSpan timerValueTimeSpan = timerValue.Value.Item2;
                     switch (orderServiceType)
                     {
-                        case ServicesContractData.OrderServiceTypes.Courier:
+                        case ServicesContractData.OrderServiceTypes.DeliveryByCourier:
                             {
                                 // An unchanged value returns before the event, log and save.
                                 if (frontDeliverySettings.CourierDeliveryDuration == timerValueTimeSpan) return;
@@ -116,7 +116,7 @@ namespace IxteMex.Controllers
                                 Services.FrontEvents.FireTerminalDeliveryDurationChanged(message);
                             }
                             break;
-                        case ServicesContractData.OrderServiceTypes.SelfService:
+                        case ServicesContractData.OrderServiceTypes.DeliveryPickup:
                             {
                                 if (frontDeliverySettings.SelfServiceDeliveryDuration == timerValueTimeSpan) return;
                                 frontDeliverySettings.SelfServiceDeliveryDuration = timerValueTimeSpan;
@@ -155,12 +155,12 @@ namespace IxteMex.Controllers
             long pickupDeliveryDuration;
             switch (orderServiceType)
             {
-                case ServicesContractData.OrderServiceTypes.Courier:
+                case ServicesContractData.OrderServiceTypes.DeliveryByCourier:
                     pickupDeliveryDuration = duration.GetTerminalDeliveryDurationOrDefault(false);
                     // Minutes are truncated toward zero, so 29.9 minutes compares as 29.
                     courierDeliveryDuration = (long)model.Time.TotalMinutes;
                     break;
-                case ServicesContractData.OrderServiceTypes.SelfService:
+                case ServicesContractData.OrderServiceTypes.DeliveryPickup:
                     courierDeliveryDuration = duration.GetTerminalDeliveryDurationOrDefault(true);
                     pickupDeliveryDuration = (long)model.Time.TotalMinutes;
                     break;

@@ -214,7 +214,7 @@ namespace IxteMex.Controllers
                 throw new ArgumentOutOfRangeException(nameof(requirements), requirements, "Invalid requirements");
 
             var orderTypes = Services.ServerEntities
-                .GetAllNotDeleted<IOrderType>(orderType => orderType.OrderServiceType == OrderServiceTypes.RestaurantOrder);
+                .GetAllNotDeleted<IOrderType>(orderType => orderType.OrderServiceType == OrderServiceTypes.Common);
 
             // A type marked as default for restaurant service is used without asking.
             var firstOrderType = orderTypes.FirstOrDefault(orderType => orderType.DefaultForServiceType);

@@ -54,7 +54,7 @@ namespace IxteMex.Controllers
         {
             // Printing is allowed only after a successful calculation, so a placeholder or error
             // body is never printed.
-            if (model.SelectedReportItem == null || model.CalculationState != CalculationState.Ready)
+            if (model.SelectedReportItem == null || model.CalculationState != CalculationState.Done)
                 return;
 
             var report = model.SelectedReportItem.Report;
@@ -123,7 +123,7 @@ namespace IxteMex.Controllers
         {
             // The state is reset before the early returns, so a placeholder body never leaves the
             // previous report printable.
-            model.CalculationState = CalculationState.NotLoaded;
+            model.CalculationState = CalculationState.NotStarted;
 
             // External reports skip the server and shift checks and are always calculated.
             if (!report.IsExternalReport)
@@ -158,7 +158,7 @@ namespace IxteMex.Controllers
             // even if the calculation fails.
             report.SaveSettings();
             
-            model.CalculationState = CalculationState.NotLoaded;
+            model.CalculationState = CalculationState.NotStarted;
             try
             {
                 ViewManager.ExecuteWithProgressBar(report.Calculate, ReportLocalResources.CreatingProgressText, null);
@@ -166,12 +166,12 @@ namespace IxteMex.Controllers
             catch (Exception ex)
             {
                 Log.Error("Error while report loading.", ex);
-                model.CalculationState = CalculationState.Error;
+                model.CalculationState = CalculationState.Failed;
                 model.SelectedReportBody = GetCalcErrorReport();
                 return;
             }
 
-            model.CalculationState = CalculationState.Ready;
+            model.CalculationState = CalculationState.Done;
 
             model.SelectedReportBody = report.GetMarkup();
             // This runs only after the markup is shown, never on a failed calculation.

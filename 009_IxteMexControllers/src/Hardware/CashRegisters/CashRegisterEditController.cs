@@ -308,9 +308,9 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
             var cashRegisterPortTypes = new List<CashRegisterPortType>();
 
             if (this.model.PortTypeComEnabled)
-                cashRegisterPortTypes.Add(CashRegisterPortType.COM);
+                cashRegisterPortTypes.Add(CashRegisterPortType.Com);
             if (this.model.PortTypeTcpipEnabled)
-                cashRegisterPortTypes.Add(CashRegisterPortType.TCPIP);
+                cashRegisterPortTypes.Add(CashRegisterPortType.Tcpip);
 
             var cashRegisterPortType = Core.Controller.ViewManager.ShowChooserPopup(cashRegisterPortTypes);
             if (cashRegisterPortType.HasValue)
