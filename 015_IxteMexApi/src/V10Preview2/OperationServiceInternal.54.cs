@@ -25,7 +25,6 @@ using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Processing;
 using IxteMex.Api.Data.Processing.Kitchen;
 using IxteMex.Api.Data.Quiks;
-using IxteMex.Api.Data.Organization.WorkShifts;
 using IxteMex.Api.Data.View;
 using IxteMex.Api.Events;
 using IxteMex.Api.Exceptions;
@@ -70,6 +69,7 @@ using ICafeSession = IxteMex.Api.Data.CafeSession.ICafeSession;
 using ModelFactory = IxteMex.Common.MvcFramework.ModelFactoryForApi;
 using DeliveryStatus = Brarovo.Data.DeliveryStatus;
 using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
+using IMenuGroup = Brarovo.CashServer.Services.PriceList.IMenuGroup;
 
 namespace IxteMex.Api.V10Preview2
 {
