@@ -1,8 +1,8 @@
-namespace IxteMex.Api.V10Preview2
+namespace IxteMex.Api.Data.Device.Tasks
 {
     /// <summary>
-    /// The kind of cash register operation of a cheque task, as this preview names it: another member set
-    /// than V10's IxteMex.Api.Data.Device.Tasks.OperationKind, found first from the preview's namespaces.
+    /// The kind of cash register operation a cheque task runs as, as this preview names it (its converter
+    /// maps the server's operation types to these 25): another member set than V10's.
     /// </summary>
     public enum OperationKind
     {
