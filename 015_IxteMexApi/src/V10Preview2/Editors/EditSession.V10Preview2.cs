@@ -3600,6 +3600,33 @@ namespace IxteMex.Api.V10Preview2.Editors
             });
         }
 
+        public Api.Editors.Stubs.INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
+            Api.Editors.Stubs.IOrderStub order, Api.Editors.Stubs.IOrderCompoundItemStub compoundItem, int? payableAmount = null, decimal? predefinedPrice = null)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewOrderModifierItemStub>(new AddOrderModifierItemToCompoundItemWithPredefinedId
+            {
+                Id = id, Amount = amount, PayableAmount = payableAmount, PredefinedPrice = predefinedPrice, Modifier = modifier,
+                ParentGroup = parentGroup, Order = order, CompoundItem = compoundItem
+            });
+        }
+
+        public Api.Editors.Stubs.INewOrderModifierItemStub AddOrderModifierItem(Guid id, int amount, IProduct modifier, IProductGroup parentGroup,
+            Api.Editors.Stubs.IOrderStub order, Api.Editors.Stubs.IOrderCompoundItemComponentStub compoundItemComponent, int? payableAmount = null,
+            decimal? predefinedPrice = null)
+        {
+            if (disposed)
+                throw new ObjectDisposedException("Edit session");
+
+            return AddCreatingAction<Api.Editors.Stubs.NewOrderModifierItemStub>(new AddOrderModifierItemToCompoundItemComponentWithPredefinedId
+            {
+                Id = id, Amount = amount, PayableAmount = payableAmount, PredefinedPrice = predefinedPrice, Modifier = modifier,
+                ParentGroup = parentGroup, Order = order, Component = compoundItemComponent
+            });
+        }
+
         public Api.Editors.Stubs.INewOrderComboStub AddOrderCombo(Guid id, string name, int amount, decimal price, Guid sourceActionId, Guid programId,
             IDictionary<ComboGroupIdAndName, Api.Editors.Stubs.IOrderCookingItemStub> items, Api.Editors.Stubs.IOrderStub order,
             Api.Editors.Stubs.IOrderGuestItemStub guest, IProductSize size)
