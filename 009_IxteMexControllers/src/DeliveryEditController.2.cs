@@ -24,6 +24,7 @@ namespace IxteMex.Controllers
 
 	using Controller = IxteMex.Controllers.Core.Controller;
 	using Brarovo.Framework.Common.DependencyPropertyWrappers;
+	using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 	using global::Brarovo.CashServer.Services.Extensions;
 
 	/// <summary>

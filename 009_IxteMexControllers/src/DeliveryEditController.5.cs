@@ -22,6 +22,7 @@ using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
 using Brarovo.Telemetry;
 using UIEvents = IxteMex.Common.Ui.MvcFramework.Events;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Controllers {
 	internal sealed partial class DeliveryEditController : ControllerWithLocks, IDeliveryEditController {

@@ -44,6 +44,7 @@ using IOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using System.Windows;
 using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers
 {

@@ -1,4 +1,3 @@
-using DocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
 namespace IxteMex.Controllers
 {
     using System;
@@ -28,6 +27,7 @@ namespace IxteMex.Controllers
     using Brarovo.Framework.Common;
     using IxteMex.Localization.Resources;
     using Brarovo.Telemetry;
+    using DocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
 
     /// <summary>
     /// Контроллер страницы редактирования или создания документа.

@@ -1,4 +1,3 @@
-using MainControllerInstance = IxteMex.Common.MainControllerInstance;
 namespace IxteMex.Controllers
 {
     using System;
@@ -25,6 +24,7 @@ namespace IxteMex.Controllers
     using Brarovo.Framework.Common;
     using IxteMex.Localization.Resources;
     using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+    using MainControllerInstance = IxteMex.Common.MainControllerInstance;
 
     internal sealed partial class PaymentScreenController
     {

@@ -35,6 +35,7 @@ using IxteMex.Localization.Resources;
 using Brarovo.CashServer.Data.Users;
 using Brarovo.Deployment;
 using Brarovo.Framework.Common.OperationManager;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 
 namespace IxteMex.Controllers
 {

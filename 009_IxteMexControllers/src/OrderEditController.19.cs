@@ -28,6 +28,7 @@ using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
 using Brarovo.Licensing.Core;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 
 namespace IxteMex.Controllers
 {

@@ -24,6 +24,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers
 {

@@ -675,7 +675,7 @@ namespace IxteMex.Controllers
                     throw new UnsupportedEnumValueException<OrdersViewMode>("OrdersView", Services.Users.OrdersView);
             }
 
-            Events.OnCarryOverOrderOperation();
+            Events.OnCarryOverOrderOperation(this);
 
             using var modelPositionWaiter = ModelFactory.GetPositionOrderWaiter(position, waiter);
             modelPositionWaiter.Order = ModelFactory.AllOrders.TryGetOpenedOrderInfoById(orderId);

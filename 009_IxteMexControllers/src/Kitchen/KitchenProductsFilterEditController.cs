@@ -126,7 +126,7 @@ namespace IxteMex.Controllers.Kitchen
 
                 case Key.Pause:
                     ClosePopup();
-                    Events.OnSwitchToAdditionalOperations();
+                    Events.OnSwitchToAdditionalOperations(this);
                     break;
 
                 case Key.Tab:
