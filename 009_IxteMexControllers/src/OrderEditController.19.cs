@@ -381,7 +381,7 @@ namespace IxteMex.Controllers
 
 						if (!result)
 						{
-							Log.ErrorFormat("Fail while precheque new order with id={0} at multiple selection", newOrder.Id);
+							Controller.Log.ErrorFormat("Fail while precheque new order with id={0} at multiple selection", newOrder.Id);
 						}
 
 						if (result)

@@ -52,7 +52,7 @@ namespace IxteMex.Controllers
                     (oldItem.SecondaryComponent != null && newItem.SecondaryComponent != null &&
                      oldItem.SecondaryComponent.Dish.Id != newItem.SecondaryComponent.Dish.Id))
                 {
-                    Services.FrontEvents.FireDeletedNewItems(order, Services.FrontEvents.GetEventEntry(oldItem, oldPrices).ToList(), lastDecreasedAuthUser);
+                    Services.FrontEvents.FireDeletedNewItems(order, Services.FrontEvents.GetEventEntry(oldItem, oldPrices).ToList(), Controller.lastDecreasedAuthUser);
                     Services.FrontEvents.FireNewItemAddedToOrder(order, Services.FrontEvents.GetEventEntry(newItem, newPrices).ToList());
                     return;
                 }
@@ -117,7 +117,7 @@ namespace IxteMex.Controllers
                 // Deletions are fired before additions, and each event fires only when its list is
                 // non-empty.
                 if (deleted.Count > 0)
-                    Services.FrontEvents.FireDeletedNewItems(order, deleted, lastDecreasedAuthUser);
+                    Services.FrontEvents.FireDeletedNewItems(order, deleted, Controller.lastDecreasedAuthUser);
                 if (added.Count > 0)
                     Services.FrontEvents.FireNewItemAddedToOrder(order, added);
 
@@ -359,7 +359,7 @@ namespace IxteMex.Controllers
                 // Delayed printing and external order edits are suspended while the user chooses,
                 // and stay suspended until the split decision is made.
                 using (SuspendDelayedPrinting(product.ProductOrderItem))
-                using (SuspendExternalOrderEdit())
+                using (Controller.SuspendExternalOrderEdit())
                 {
                     newProductSize = ViewManager.ShowProductSizeWithStopListChooser(
                         product.Product,

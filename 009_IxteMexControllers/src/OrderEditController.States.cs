@@ -87,7 +87,7 @@ namespace IxteMex.Controllers
                 // The stop list is checked only after the popup, against the item's current
                 // amounts, so a change made while the popup was open is already caught by the
                 // conflict check above.
-                if (!this.CheckStopList(this.GetAllProductAmounts(product.ProductOrderItem)))
+                if (!this.CheckStopList(GetAllProductAmounts(product.ProductOrderItem)))
                 {
                     return;
                 }
@@ -176,7 +176,7 @@ namespace IxteMex.Controllers
 
                 // The stop list is checked for the whole compound item, which covers both
                 // components.
-                if (!this.CheckStopList(this.GetAllProductAmounts(product)))
+                if (!this.CheckStopList(GetAllProductAmounts(product)))
                 {
                     return;
                 }
@@ -301,7 +301,7 @@ namespace IxteMex.Controllers
                 // expands each one into its product and size amounts.
                 var orderProductAmounts =
                     Order.GetAddedProducts().OfType<IOrderItemProductModel>().SelectMany(product =>
-                            this.GetAllProductAmounts(product.ProductOrderItem)).ToList();
+                            GetAllProductAmounts(product.ProductOrderItem)).ToList();
 
                 var orderAmounts = orderProductAmounts
                     .GroupBy(productAmount => productAmount.Key)

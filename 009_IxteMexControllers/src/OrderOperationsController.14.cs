@@ -86,7 +86,7 @@ namespace IxteMex.Controllers
 				// prepayment, since the refund needs them.
 				if (orderCancelInfo.ReturnPaymentInfos == null || orderCancelInfo.ReturnPaymentInfos.Count == 0 || orderCancelInfo.ReturnPaymentInfos.All((ReturnPaymentInfo returnPaymentInfo) => returnPaymentInfo.PrePaymentItemsWithReturnInfo == null))
 				{
-					OrderOperationsController.Log.Warn("Failed delete prepayment: prePaymentItemsWithReturnInfo must be not null");
+					Log.Warn("Failed delete prepayment: prePaymentItemsWithReturnInfo must be not null");
 					return false;
 				}
 				IEnumerable<ReturnPaymentInfo> source2 = from returnPaymentInfo in orderCancelInfo.ReturnPaymentInfos
@@ -94,7 +94,7 @@ namespace IxteMex.Controllers
 				select returnPaymentInfo;
 				// Any returns a failure on the first refund that fails, so later return infos are
 				// not attempted.
-				if (source2.Any((ReturnPaymentInfo returnPaymentInfo) => !OrderOperationsController.TryFastDeleteAllPrepays(orderBuilder, token, returnPaymentInfo, orderCancelInfo.AuthData)))
+				if (source2.Any((ReturnPaymentInfo returnPaymentInfo) => !TryFastDeleteAllPrepays(orderBuilder, token, returnPaymentInfo, orderCancelInfo.AuthData)))
 				{
 					return false;
 				}
@@ -102,7 +102,7 @@ namespace IxteMex.Controllers
 				// order must not be deleted while one remains.
 				if (OperationsController.Services.Orders.IsPrepaid(orderBuilder))
 				{
-					OrderOperationsController.Log.Warn("Cannot delete order: exist prepay.");
+					Log.Warn("Cannot delete order: exist prepay.");
 					return false;
 				}
 			}
@@ -113,13 +113,13 @@ namespace IxteMex.Controllers
 				OperationsController.Services.CashRegister.PrintBillOnCashRegisterAsync(orderBuilder, orderCancelInfo.AuthData.User, false, true);
 				OperationsController.Services.Orders.CancelBill(orderBuilder, orderCancelInfo.AuthData.User, false, token);
 			}
-			if (!OrderOperationsController.TryFastDeleteOrderItems(orderBuilder, orderCancelInfo.DeleteOrderItemInfo, orderCancelInfo.AuthData, token))
+			if (!TryFastDeleteOrderItems(orderBuilder, orderCancelInfo.DeleteOrderItemInfo, orderCancelInfo.AuthData, token))
 			{
 				return false;
 			}
 			IBaseOrderEntity baseOrderEntity = OperationsController.Services.FrontEntities.TryGet<IBaseOrderEntity>(orderBuilder.Id);
 			// The entity may already be gone after item deletion; that counts as success.
-			return baseOrderEntity == null || OrderOperationsController.DeleteOrder(baseOrderEntity, false, orderCancelInfo.DeliveryCancellationParams, token, orderCancelInfo.CashRegisterForReturnChequeBeforePayment, orderCancelInfo.ReserveCancelCause);
+			return baseOrderEntity == null || DeleteOrder(baseOrderEntity, false, orderCancelInfo.DeliveryCancellationParams, token, orderCancelInfo.CashRegisterForReturnChequeBeforePayment, orderCancelInfo.ReserveCancelCause);
 		}
 
 		/// <summary>
@@ -304,7 +304,7 @@ namespace IxteMex.Controllers
 			{
 				if (!orderBuilder.Items.Any((IRootOrderItemBuilder x) => x.CookingPlace.IsKitchen))
 				{
-					OrderOperationsController.Log.Info(string.Format("Выход без печати. Заказ: {0}, пользователь: {1}.", orderBuilder.Id, OperationsController.CurrentUser.Id));
+					Log.Info(string.Format("Выход без печати. Заказ: {0}, пользователь: {1}.", orderBuilder.Id, OperationsController.CurrentUser.Id));
 					return;
 				}
 				OperationsController.ViewManager.MessageBox.ShowOk(OrderScreenLocalResources.KitchenProductSelected, OrderScreenLocalResources.ExitNoPrintRejected, false, null, null, null);
@@ -326,7 +326,7 @@ namespace IxteMex.Controllers
 			List<IRootOrderItemBuilder> items = OperationsController.Services.Orders.GetNotPrintedItems(orderBuilder).ToList<IRootOrderItemBuilder>();
 			if (items.Count > 0)
 			{
-				OrderOperationsController.CheckAndPrint(orderBuilder, items, lockedObjectsToken, OperationsController.ViewManager.PermissionChecker, OperationsController.ViewManager.BackgroundRunner, null, true);
+				CheckAndPrint(orderBuilder, items, lockedObjectsToken, OperationsController.ViewManager.PermissionChecker, OperationsController.ViewManager.BackgroundRunner, null, true);
 			}
 		}
 

@@ -176,7 +176,7 @@ namespace IxteMex.Controllers
 					}
 				}
 
-				if (!this.CheckClientCardBoundOrderEditPermissions(order.BaseOrder, true))
+				if (!CheckClientCardBoundOrderEditPermissions(order.BaseOrder, true))
 				{
 					return failedStornoResult;
 				}
