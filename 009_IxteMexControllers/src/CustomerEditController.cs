@@ -59,14 +59,14 @@ namespace IxteMex.Controllers
 
             customerCardNumberPropertyWrapper =
                 DependencyPropertyWrapper.GetWrapperFor(ModelProperties.GetCustomer().CardNumber);
-            customerCardNumberPropertyWrapper.AddValueChanged(model.Customer, Customer_CardNumberChanged);
+            customerCardNumberPropertyWrapper.AddValueChanged((DependencyObject)model.Customer, Customer_CardNumberChanged);
             // Reset after subscribing so that only edits made after the popup opens count as
             // changes; the card number subscription above does not depend on the dirty flag.
             model.Customer.SetDirty(false);
 
             customerIsDirtyPropertyWrapper =
                 DependencyPropertyWrapper.GetWrapperFor(ModelProperties.GetCustomer().IsDirty);
-            customerIsDirtyPropertyWrapper.AddValueChanged(model.Customer, Customer_IsDirtyChanged);
+            customerIsDirtyPropertyWrapper.AddValueChanged((DependencyObject)model.Customer, Customer_IsDirtyChanged);
 
             // The discount handler is registered with false and the general one with the default;
             // the trailing 10 is passed through as given.
@@ -409,8 +409,8 @@ namespace IxteMex.Controllers
         /// </summary>
         protected override void DisposeCore()
         {
-            customerCardNumberPropertyWrapper.RemoveValueChanged(model.Customer, Customer_CardNumberChanged);
-            customerIsDirtyPropertyWrapper.RemoveValueChanged(model.Customer, Customer_IsDirtyChanged);
+            customerCardNumberPropertyWrapper.RemoveValueChanged((DependencyObject)model.Customer, Customer_CardNumberChanged);
+            customerIsDirtyPropertyWrapper.RemoveValueChanged((DependencyObject)model.Customer, Customer_IsDirtyChanged);
             
             base.DisposeCore();
         }

@@ -291,13 +291,13 @@ namespace IxteMex.Controllers
 
 		private void UnsubscribeFromIsDirtyPropertyChanges()
 		{
-			deliveryIsDirtyPropertyWrapper?.RemoveValueChanged(delivery, DeliveryOrCustomerIsDirtyChanged);
+			deliveryIsDirtyPropertyWrapper?.RemoveValueChanged((DependencyObject)delivery, DeliveryOrCustomerIsDirtyChanged);
 			// No null-conditional here, unlike the other two, so calling this a second time would
 			// throw.
-			deliveryOrderIsDirtyPropertyWrapper.RemoveValueChanged(delivery, DeliveryOrderIsDirtyChanged);
+			deliveryOrderIsDirtyPropertyWrapper.RemoveValueChanged((DependencyObject)delivery, DeliveryOrderIsDirtyChanged);
 			if (delivery.Customer != null)
 			{
-				customerIsDirtyPropertyWrapper?.RemoveValueChanged(delivery.Customer, DeliveryOrCustomerIsDirtyChanged);
+				customerIsDirtyPropertyWrapper?.RemoveValueChanged((DependencyObject)delivery.Customer, DeliveryOrCustomerIsDirtyChanged);
 			}
 			deliveryIsDirtyPropertyWrapper = null;
 			customerIsDirtyPropertyWrapper = null;

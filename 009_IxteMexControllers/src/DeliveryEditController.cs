@@ -63,7 +63,7 @@ namespace IxteMex.Controllers
 
                 deliveryIsDirtyPropertyWrapper = Brarovo.Framework.Common.DependencyPropertyWrappers.DependencyPropertyWrapper.GetWrapperFor(
                     ModelProperties.GetDelivery().IsDirty);
-                deliveryIsDirtyPropertyWrapper.AddValueChanged(delivery, DeliveryOrCustomerIsDirtyChanged);
+                deliveryIsDirtyPropertyWrapper.AddValueChanged((DependencyObject)delivery, DeliveryOrCustomerIsDirtyChanged);
 
                 // A new delivery may have no customer yet; the customer dirty wrapper is only
                 // attached when one exists, so it can stay null.
@@ -71,12 +71,12 @@ namespace IxteMex.Controllers
                 {
                     customerIsDirtyPropertyWrapper = Brarovo.Framework.Common.DependencyPropertyWrappers.DependencyPropertyWrapper.GetWrapperFor(
                         ModelProperties.GetCustomer().IsDirty);
-                    customerIsDirtyPropertyWrapper.AddValueChanged(delivery.Customer, DeliveryOrCustomerIsDirtyChanged);
+                    customerIsDirtyPropertyWrapper.AddValueChanged((DependencyObject)delivery.Customer, DeliveryOrCustomerIsDirtyChanged);
                 }
 
                 deliveryOrderIsDirtyPropertyWrapper = Brarovo.Framework.Common.DependencyPropertyWrappers.DependencyPropertyWrapper.GetWrapperFor(
                     ModelProperties.GetDelivery().OrderIsDirty);
-                deliveryOrderIsDirtyPropertyWrapper.AddValueChanged(delivery, DeliveryOrderIsDirtyChanged);
+                deliveryOrderIsDirtyPropertyWrapper.AddValueChanged((DependencyObject)delivery, DeliveryOrderIsDirtyChanged);
             }
 
             Events.DeliverySelectDate += Events_DeliverySelectDate;

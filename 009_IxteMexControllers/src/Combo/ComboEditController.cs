@@ -97,7 +97,7 @@ namespace IxteMex.Controllers.Combo
             UpdateInfo();
 
             selectedStepPropertyWrapper = DependencyPropertyWrapper.GetWrapperFor(ModelProperties.GetComboEdit().SelectedStep);
-            selectedStepPropertyWrapper.AddValueChanged(model, SelectedStepChanged);
+            selectedStepPropertyWrapper.AddValueChanged((DependencyObject)model, SelectedStepChanged);
             Events.ComboSave += Events_ComboSave;
             Events.ComboNextStep += Events_ComboNextStep;
             Events.ComboSkipAllSteps += Events_ComboSkipAllSteps;
@@ -665,7 +665,7 @@ namespace IxteMex.Controllers.Combo
             DisposeCurrentStepState();
 
             if (selectedStepPropertyWrapper != null)
-                selectedStepPropertyWrapper.RemoveValueChanged(Model, SelectedStepChanged);
+                selectedStepPropertyWrapper.RemoveValueChanged((DependencyObject)Model, SelectedStepChanged);
             selectedStepPropertyWrapper = null;
         }
 
