@@ -28,6 +28,7 @@ using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
 using Brarovo.Licensing.Core;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 
 namespace IxteMex.Controllers
 {
@@ -380,7 +381,7 @@ namespace IxteMex.Controllers
 
 						if (!result)
 						{
-							Log.ErrorFormat("Fail while precheque new order with id={0} at multiple selection", newOrder.Id);
+							Controller.Log.ErrorFormat("Fail while precheque new order with id={0} at multiple selection", newOrder.Id);
 						}
 
 						if (result)
