@@ -1,5 +1,7 @@
 namespace Brarovo.CashServer.Services.Data
 {
+    // An older form of the class built from 017_BrarovoCashServer/src/Services/Data/CashRegisterDriverParameters.cs.
+#if OLDER_CASH_REGISTER_DRIVER_PARAMETERS
     /// <summary>
 	/// Возможности драйвера фискального регистратора
 	/// </summary>
@@ -125,4 +127,5 @@ namespace Brarovo.CashServer.Services.Data
             set { isBillTaskSupported = value; }
         }
     }
+#endif
 }

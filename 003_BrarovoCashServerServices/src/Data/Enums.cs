@@ -45,7 +45,8 @@ namespace Brarovo.CashServer.Services.Data
 	{
 		WholeOrder,
 		SplitByPrice,
-		SplitByDish
+		SplitByDish,
+		ByGuests
 	}
 
 	#endregion

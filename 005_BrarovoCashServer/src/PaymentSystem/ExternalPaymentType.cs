@@ -26,7 +26,7 @@ namespace Brarovo.CashServer.PaymentSystem
         /// Creates a bare persisted entity with only the common fields; plugin-specific data such
         /// as the receipt account is not written back.
         /// </summary>
-        public override PaymentType GetRmsPaymentType()
+        public override Brarovo.Data.PaymentType GetRmsPaymentType()
         {
             return this.CreatePersistedEntityWithCommonFields<ExternalApiPaymentType>();
         }
@@ -116,14 +116,14 @@ namespace Brarovo.CashServer.PaymentSystem
             return ServiceFactory.Instance.ApiExtensions.GetExternalFiscalPaymentTypeGroup(PaymentSystem.Name);
         }
 
-        public override void ProcessReturnWithoutOrder(decimal sum, Guid? orderId, ICashRegister cashRegister, IUser cashier, Action<string> changeProgressBarMessage)
+        public override void ProcessReturnWithoutOrder(decimal sum, Guid? orderId, ICashRegister cashRegister, IUser cashier, Action<string> changeProgressBarMessage, out IBankTransactionDetails bankTransactionDetails)
         {
             // The base processing runs before the plugin refund, so if it throws, the plugin is
             // never called.
-            base.ProcessReturnWithoutOrder(sum, orderId, cashRegister, cashier, changeProgressBarMessage);
+            base.ProcessReturnWithoutOrder(sum, orderId, cashRegister, cashier, changeProgressBarMessage, out bankTransactionDetails);
             // The plugin decides itself whether a return without an order is allowed;
             // CanProcessReturnWithoutOrder asks it the same way.
-            ServiceFactory.Instance.ApiExtensions.ReturnPaymentWithoutOrder(this, PaymentSystem.Name, sum, orderId, cashRegister, cashier, changeProgressBarMessage);
+            ServiceFactory.Instance.ApiExtensions.ReturnPaymentWithoutOrder(this, PaymentSystem.Name, sum, orderId, cashRegister, cashier, changeProgressBarMessage, out bankTransactionDetails);
         }
     }
 }

@@ -3,6 +3,9 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Data;
 
 namespace Brarovo.CashServer.PaymentSystem {
+	// An older form of the interface built from 003_BrarovoCashServerServices/src/Data/Payment/IExternalNonCashPaymentType.cs,
+	// which 017's NonCashPaymentType implements against; nothing calls this one.
+#if OLDER_EXTERNAL_PAYMENT_TYPE_API
 	/// <summary>
 	/// Вид формы оплаты, создаваемой с помощью внешнего модуля (плагина)
 	/// </summary>
@@ -59,4 +62,5 @@ namespace Brarovo.CashServer.PaymentSystem {
 		/// </summary>
 		object GetAdditionalDataV6(IPaymentItem paymentItem);
 	}
+#endif
 }

@@ -180,18 +180,18 @@ namespace Brarovo.CashServer.Data
 
             // Aggregate without a seed throws InvalidOperationException on an empty set, so at
             // least one service type is required. Example: a set of COMMON and DELIVERY_PICKUP
-            // gives DineIn | Takeaway.
+            // gives Common | DeliveryPickup.
             return source.Select(ConvertOrderServiceType).Aggregate((x, y) => x | y);
         }
 
         public static OrderServiceTypes ConvertOrderServiceType(OrderServiceType source)
         {
             if (source == OrderServiceType.COMMON)
-                return OrderServiceTypes.DineIn;
+                return OrderServiceTypes.Common;
             if (source == OrderServiceType.DELIVERY_BY_COURIER)
-                return OrderServiceTypes.Delivery;
+                return OrderServiceTypes.DeliveryByCourier;
             if (source == OrderServiceType.DELIVERY_PICKUP)
-                return OrderServiceTypes.Takeaway;
+                return OrderServiceTypes.DeliveryPickup;
 
             // Any service type other than the three mapped above fails the whole conversion rather
             // than being dropped.

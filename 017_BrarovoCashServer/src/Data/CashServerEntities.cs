@@ -249,15 +249,15 @@ namespace Brarovo.CashServer.Data
         /// <returns> <see cref="CashServerRoutine"/> corresponding to specified <paramref name="serviceMode"/>.</returns>
         private static CashServerRoutine ConvertFrom(GroupServiceMode serviceMode)
         {
-            // Only Common and Pizzeria are mapped. Any other service mode stops conversion with an
+            // Only fast food and table service are mapped. Any other service mode stops conversion with an
             // exception rather than falling back to a default.
             switch (serviceMode)
             {
-                case GroupServiceMode.Common:
-                    return CashServerRoutine.Common;
+                case GroupServiceMode.FAST_FOOD:
+                    return CashServerRoutine.FastFood;
 
-                case GroupServiceMode.Pizzeria:
-                    return CashServerRoutine.Pizzeria;
+                case GroupServiceMode.TABLE_SERVICE:
+                    return CashServerRoutine.TableService;
 
                 default:
                     throw new UnsupportedEnumValueException<GroupServiceMode>("serviceMode", serviceMode);

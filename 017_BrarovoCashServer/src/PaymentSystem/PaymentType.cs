@@ -504,7 +504,7 @@ namespace Brarovo.CashServer.PaymentSystem
         /// </summary>
         public virtual ExternalFiscalPaymentTypeGroup GetExternalFiscalPaymentTypeGroup()
         {
-            return ExternalFiscalPaymentTypeGroup.Unknown;
+            return ExternalFiscalPaymentTypeGroup.Default;
         }
 
         /// <summary>Обработать возврат, в заказе которого данный способ оплаты не использовался.</summary>
