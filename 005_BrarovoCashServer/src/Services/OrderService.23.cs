@@ -20,7 +20,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IDiscountService = Brarovo.CashServer.Services.Core.IDiscountService;
+using IDiscountService = Brarovo.CashServer.Services.IDiscountService;
 using ICashServer = Brarovo.CashServer.Services.Core.ICashServer;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 

@@ -35,7 +35,10 @@ namespace Brarovo.CashServer.Services
 {
 	internal sealed partial class OrderService : ServiceBase, IOrderService
 	{
+		// Built from OrderService.cs (the local devices' default cash register).
+#if REPEAT_OF_ORDERSERVICE_DEFAULTCASHREGISTER
 		private static ICashRegister DefaultCashRegister => ServiceBase.Services.MainCash.DefaultCashRegister;
+#endif
 
 		public IReadOnlyCollection<IChoiceBindingEntry> DeletePrintedModifiers(IBaseOrderBuilder orderBuilder,
 		                                                                       IEnumerable<IChoiceBindingEntryBuilder> modifiers,

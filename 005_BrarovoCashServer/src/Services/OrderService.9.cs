@@ -74,7 +74,10 @@ namespace Brarovo.CashServer.Services
 {
     internal sealed partial class OrderService : ServiceBase, IOrderService
     {
+        // Built from OrderService.cs (resolved from the container).
+#if REPEAT_OF_ORDERSERVICE_PRINTMANAGER
         private static IPrintManager PrintManager { get { return ServiceFactory.Instance.PrintManager; } }
+#endif
 
         private bool TryFastSingleOrderClose(IBaseOrderBuilder order,
                                              ICashRegister cashRegister,

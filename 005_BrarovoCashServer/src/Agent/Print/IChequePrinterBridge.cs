@@ -32,7 +32,7 @@ namespace Brarovo.CashServer.Agent.Print
         AgentPostResult DoCheque(ICashRegister device, ChequeTask chequeTask,
             CashRegisterChequeExtensions chequeExtensions, ChequeAdditionalInfo chequeAdditionalInfo,
             IOrderPrices orderPrices, IOrderTaxes orderTaxes,
-            LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage);
+            ILockedObjectsToken token, Action<string> changeProgressBarMessage);
 
         AgentPostResult GetCashRegisterData(ICashRegister device);
 

@@ -150,7 +150,7 @@ namespace Brarovo.CashServer.Plugins.BindingValidation
             }
         }
 
-        private static bool IsPluginLicenseModuleIdAttribute(MetadataReader reader, CustomAttribute attr)
+        private static bool IsPluginLicenseModuleIdAttribute(System.Reflection.Metadata.MetadataReader reader, CustomAttribute attr)
         {
             if (attr.Constructor.Kind != HandleKind.MemberReference)
             {

@@ -21,7 +21,7 @@ namespace Brarovo.CashServer.Services.CommonEntities
     using Brarovo.CashServer.Sync;
     using Brarovo.Framework.Common;
 
-    using IConfigService = Brarovo.CashServer.Services.Core.IConfigService;
+    using IConfigService = Brarovo.CashServer.Services.IConfigService;
     using DataStreet = Brarovo.CashServer.Data.Entities.Common.Street;
     using DataCustomer = Brarovo.CashServer.Data.Entities.Common.Customer;
 

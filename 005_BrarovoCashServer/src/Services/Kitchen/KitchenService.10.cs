@@ -24,8 +24,11 @@ namespace Brarovo.CashServer.Services.Kitchen
 		{
 			private sealed partial class KitchenData
 			{
+				// Built from KitchenService.3.cs, whose constructor sets them.
+#if REPEAT_OF_KITCHENDATA_FIELDS
 				private readonly IConfigService configService;
 				private readonly ICookingTimeService cookingTimeService;
+#endif
 
 				private Dictionary<int, DateTime> GetEstimatedServeTime(IKitchenOrder order, IEnumerable<int> serveGroupNumbers)
 				{
