@@ -48,6 +48,8 @@ using IxteMex.Localization.Resources;
 using Brarovo.Licensing;
 using Brarovo.MobileServer;
 using IDiscountService = Brarovo.CashServer.Services.IDiscountService;
+using IDiscountCard = Brarovo.CashServer.Services.Data.IDiscountCard;
+using IDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IDiscountItem;
 
 namespace Brarovo.CashServer.DiscountSystem
 {

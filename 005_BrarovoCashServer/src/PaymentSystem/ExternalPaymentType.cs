@@ -26,7 +26,7 @@ namespace Brarovo.CashServer.PaymentSystem
         /// Creates a bare persisted entity with only the common fields; plugin-specific data such
         /// as the receipt account is not written back.
         /// </summary>
-        public override PaymentType GetRmsPaymentType()
+        public override Brarovo.Data.PaymentType GetRmsPaymentType()
         {
             return this.CreatePersistedEntityWithCommonFields<ExternalApiPaymentType>();
         }

@@ -114,7 +114,7 @@ namespace Brarovo.CashServer.Reports {
 				// Operation time is set before markup is built so the receipt shows the close
 				// time, not the time this report runs.
 				task.OperationTime = order.CloseInfo.CloseTime;
-				XElement fiscalCheckMarkup = Report.Services.ReportCashCheques.GetReceiptMarkup(task, new CashRegisterChequeExtensions(), isFiscalized: true, cashRegister: CashRegister,
+				XElement fiscalCheckMarkup = Report.Services.ReportCashCheques.GetReceiptMarkup(task, new CashRegisterChequeExtensions(), fullCheque: true, cashRegister: CashRegister,
 				                                                                                orderPrices: orderPrice, orderTaxes: taxes);
 				chequesMarkups.Add(order.CloseInfo.CloseTime, fiscalCheckMarkup.Nodes());
 
@@ -125,7 +125,7 @@ namespace Brarovo.CashServer.Reports {
 				// non-fiscal copy at storno time. The two different timestamps keep them as
 				// separate dictionary keys.
 				nonFiscalTask.OperationTime = orderStornoEvent.Date;
-				XElement ordinaryCheckMarkup = Report.Services.ReportCashCheques.GetReceiptMarkup(nonFiscalTask, new CashRegisterChequeExtensions(), isFiscalized: true, cashRegister: CashRegister,
+				XElement ordinaryCheckMarkup = Report.Services.ReportCashCheques.GetReceiptMarkup(nonFiscalTask, new CashRegisterChequeExtensions(), fullCheque: true, cashRegister: CashRegister,
 				                                                                                  orderPrices: orderPrice, orderTaxes: taxes);
 				chequesMarkups.Add(orderStornoEvent.Date, ordinaryCheckMarkup.Nodes());
 			}
@@ -149,7 +149,7 @@ namespace Brarovo.CashServer.Reports {
 				                                                                             orderPrices: orderPrice, orderTaxes: taxes, discounts: paymentDiscounts);
 				fiscalTask.OperationTime = order.CloseInfo.CloseTime;
 				XElement fiscalCheckMarkup = Report.Services.ReportCashCheques.GetReceiptMarkup(fiscalTask, new CashRegisterChequeExtensions(),
-				                                                                                isFiscalized: true, cashRegister: CashRegister, orderPrices: orderPrice, orderTaxes: taxes);
+				                                                                                fullCheque: true, cashRegister: CashRegister, orderPrices: orderPrice, orderTaxes: taxes);
 				chequesMarkups.Add(order.CloseInfo.CloseTime, fiscalCheckMarkup.Nodes());
 			}
 		}

@@ -21,8 +21,6 @@ using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.PaymentSystem
 {
-    using IExternalNonCashPaymentType = Brarovo.CashServer.Services.Data.Payment.IExternalNonCashPaymentType;
-
     public class NonCashPaymentType : PaymentType, Data.IRmsAssignable<Brarovo.Data.NonCashPaymentType>, INonCashPaymentType
     {
         #region Overrides of PaymentType
@@ -311,8 +309,8 @@ namespace Brarovo.CashServer.PaymentSystem
 
         private static readonly object syncObj = new object();
 
-        private static readonly Dictionary<string, IExternalNonCashPaymentType> ExternalPaymentTypes =
-            new Dictionary<string, IExternalNonCashPaymentType>();
+        private static readonly Dictionary<string, Brarovo.CashServer.Services.Data.Payment.IExternalNonCashPaymentType> ExternalPaymentTypes =
+            new Dictionary<string, Brarovo.CashServer.Services.Data.Payment.IExternalNonCashPaymentType>();
 
         /// <summary>
         /// Register an external payment type.
@@ -324,7 +322,7 @@ namespace Brarovo.CashServer.PaymentSystem
         /// </exception>
         public static void RegisterExternalPaymentType(
             string paymentSystemName,
-            IExternalNonCashPaymentType externalPaymentType)
+            Brarovo.CashServer.Services.Data.Payment.IExternalNonCashPaymentType externalPaymentType)
         {
             if (paymentSystemName == null)
                 throw new ArgumentNullException("paymentSystemName");
@@ -341,7 +339,7 @@ namespace Brarovo.CashServer.PaymentSystem
         /// Try to get external payment type.
         /// </summary>
         /// <returns>Returns an external payment system, or null if payment type is not external.</returns>
-        public IExternalNonCashPaymentType TryGetExternalPaymentType()
+        public Brarovo.CashServer.Services.Data.Payment.IExternalNonCashPaymentType TryGetExternalPaymentType()
         {
             // Throws when paymentSystem is null, so callers must check paymentSystem first, as
             // TransactionType and CanProcessReturnWithoutOrder do. A payment system whose name was
@@ -356,7 +354,7 @@ namespace Brarovo.CashServer.PaymentSystem
         /// <exception cref="ExternalPaymentTypeConfigurationException">
         /// Thrown if payment type is not external.
         /// </exception>
-        public IExternalNonCashPaymentType GetExternalPaymentType()
+        public Brarovo.CashServer.Services.Data.Payment.IExternalNonCashPaymentType GetExternalPaymentType()
         {
             var externalPaymentType = TryGetExternalPaymentType();
             if (externalPaymentType == null)

@@ -13,6 +13,7 @@ using Brarovo.Framework.Data;
 using Brarovo.CashServer.Cheques;
 using Brarovo.CashServer.Cheques.Adapters;
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
+using Product = IxteMex.Views.Cheques.Adapters.Product;
 
 namespace IxteMex.Views.Cheques.Xslt
 {

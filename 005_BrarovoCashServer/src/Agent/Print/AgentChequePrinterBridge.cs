@@ -21,7 +21,7 @@ using PayInTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayInTask;
 using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
 using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
 using ZReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask;
-using ChequeTask = Brarovo.Data.ChequeTask;
+using ChequeTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask;
 
 namespace Brarovo.CashServer.Agent.Print
 {

@@ -14,7 +14,7 @@ using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTas
 using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
 using ZReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask;
 using Brarovo.CashServer.Services.Data.LockInfo;
-using ChequeTask = Brarovo.Data.ChequeTask;
+using ChequeTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask;
 
 
 namespace Brarovo.CashServer.Agent.Print
@@ -32,7 +32,7 @@ namespace Brarovo.CashServer.Agent.Print
         AgentPostResult DoCheque(ICashRegister device, ChequeTask chequeTask,
             CashRegisterChequeExtensions chequeExtensions, ChequeAdditionalInfo chequeAdditionalInfo,
             IOrderPrices orderPrices, IOrderTaxes orderTaxes,
-            LockInfo.ILockedObjectsToken token, Action<string> changeProgressBarMessage);
+            ILockedObjectsToken token, Action<string> changeProgressBarMessage);
 
         AgentPostResult GetCashRegisterData(ICashRegister device);
 

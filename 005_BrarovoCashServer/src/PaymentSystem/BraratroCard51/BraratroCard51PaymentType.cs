@@ -18,7 +18,7 @@ namespace Brarovo.CashServer.PaymentSystem.BraratroCard51
         /// Получить объекс для базы данных RMS. Необходим при сохранении в базу банных типа оплаты.
         /// </summary>
         /// <returns>Объект для базы данных RMS.</returns>
-        public override PaymentType GetRmsPaymentType()
+        public override Brarovo.Data.PaymentType GetRmsPaymentType()
         {
             // Only the common persisted fields are written; this type adds no fields of its own.
             return this.CreatePersistedEntityWithCommonFields<Brarovo.Data.BraratroCard51PaymentType>();

@@ -12,6 +12,7 @@ using Brarovo.Data.V3;
 using IxteMex.PrintTemplates.Reports.TemplateModels;
 using IxteMex.PrintTemplates.Reports.OlapReports;
 using IxteMex.PrintTemplates.RmsEntityWrappers;
+using PaymentGroup = IxteMex.PrintTemplates.RmsEntityWrappers.PaymentGroup;
 
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
@@ -247,8 +248,8 @@ namespace Brarovo.CashServer.Reports.OlapReports
 					switch (value)
 					{
 						case "CASH": return PaymentGroup.Cash;
-						case "CARD": return PaymentGroup.Card;
-						case "WRITEOFF": return PaymentGroup.WriteOff;
+						case "CARD": return PaymentGroup.CreditCard;
+						case "WRITEOFF": return PaymentGroup.Credit;
 						case "NON_CASH": return PaymentGroup.NonCash;
 					}
 

@@ -9,6 +9,7 @@ using Brarovo.Framework.Common.Barcodes;
 using System;
 using System.Collections.Generic;
 using IChequeCommonInfo = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IChequeCommonInfo;
+using ICashChequeInfo = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.ICashChequeInfo;
 using ICurrencyInfo = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.ICurrencyInfo;
 using ICustomer = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.ICustomer;
 using IDetailedVatInvoiceItem = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IDetailedVatInvoiceItem;
