@@ -21,7 +21,7 @@ namespace Brarovo.CashServer.PaymentSystem
         {
         }
 
-        public override PaymentType GetRmsPaymentType()
+        public override Brarovo.Data.PaymentType GetRmsPaymentType()
         {
             return this.CreatePersistedEntityWithCommonFields<ExternalApiPaymentType>();
         }

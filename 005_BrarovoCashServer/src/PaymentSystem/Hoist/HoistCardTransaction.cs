@@ -7,7 +7,7 @@ using Brarovo.Data;
 using Brarovo.Data.Attributes;
 using CardTransactionType = Brarovo.Data.CardTransactionType;
 using HoistCard = Brarovo.CashServer.PaymentSystem.Hoist.HoistCard;
-using BrarovoEvent = Brarovo.CashServer.Data.BrarovoEvent;
+using BrarovoEvent = Brarovo.Data.BrarovoEvent;
 
 namespace Brarovo.CashServer.PaymentSystem.Hoist
 {
