@@ -19,7 +19,7 @@ namespace Brarovo.CashServer.Agent
     /// autorun, the device is started and the task is run a second time; otherwise the first result
     /// is returned.
     /// </summary>
-    public static AgentPostResult ExecuteWithStartIfRequired(IAgentDevice device, Func<AgentPostResult> func)
+    public static AgentPostResult ExecuteWithStartIfRequired(this IAgentDevice device, Func<AgentPostResult> func)
     {
       // попытаемся выполнить задачу с текущими настройками
       AgentPostResult res = func();

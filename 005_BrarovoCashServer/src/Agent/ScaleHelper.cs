@@ -9,7 +9,9 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Localization.Resources;
-using SendPluTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.SendPluTask;
+using SendPluTask = Brarovo.Data.SendPluTask;
+using GetWeightTask = Brarovo.Data.GetWeightTask;
+using ClearPluTask = Brarovo.Data.ClearPluTask;
 
 namespace Brarovo.CashServer.Agent
 {
