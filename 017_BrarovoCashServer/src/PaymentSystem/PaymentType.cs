@@ -34,6 +34,7 @@ using Brarovo.Framework.Data;
 using CoreEntity = Brarovo.Data;
 using CashFlowCategory = Brarovo.CashServer.Data.CashFlowCategory;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using BraratroCard51PaymentType = Brarovo.CashServer.PaymentSystem.BraratroCard51.BraratroCard51PaymentType;
 
 namespace Brarovo.CashServer.PaymentSystem
 {
@@ -504,7 +505,7 @@ namespace Brarovo.CashServer.PaymentSystem
         /// </summary>
         public virtual ExternalFiscalPaymentTypeGroup GetExternalFiscalPaymentTypeGroup()
         {
-            return ExternalFiscalPaymentTypeGroup.Unknown;
+            return ExternalFiscalPaymentTypeGroup.Default;
         }
 
         /// <summary>Обработать возврат, в заказе которого данный способ оплаты не использовался.</summary>
