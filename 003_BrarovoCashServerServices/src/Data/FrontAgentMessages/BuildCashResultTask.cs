@@ -9,5 +9,9 @@ namespace Brarovo.CashServer.Services.Data.FrontAgentMessages
         private BuildCashResultTask()
         {
         }
+
+        public BuildCashResultTask(bool success, System.Guid? id, System.Guid? deviceId) : base(success, id, deviceId)
+        {
+        }
     }
 }

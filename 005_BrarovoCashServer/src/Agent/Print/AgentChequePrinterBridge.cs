@@ -22,6 +22,11 @@ using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTas
 using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
 using ZReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask;
 using ChequeTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask;
+using OpenDrawerTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.OpenDrawerTask;
+using OpenCashDrawerTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.OpenCashDrawerTask;
+using CheckCashDrawerTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckCashDrawerTask;
+using QueryInfoTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.QueryInfoTask;
+using BuildCashResultTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.BuildCashResultTask;
 
 namespace Brarovo.CashServer.Agent.Print
 {

@@ -27,13 +27,16 @@ using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.FrontAgentMessage
 using ConfigureDeviceSettingsTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ConfigureDeviceSettingsTask;
 using DirectIoTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask;
 using Ffd10CorrectionTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.Ffd10CorrectionTask;
-using GetFiscalTagsTask = Brarovo.CashServer.Services.Data.AgentTasks.GetFiscalTagsTask;
-using OpenSessionTask = Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask;
-using PayInTask = Brarovo.CashServer.Services.Data.AgentTasks.PayInTask;
-using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
-using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
-using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
-using BillTask = Brarovo.CashServer.Services.Data.AgentTasks.BillTask;
+using GetFiscalTagsTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.GetFiscalTagsTask;
+using OpenSessionTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.OpenSessionTask;
+using PayInTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayInTask;
+using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
+using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
+using ZReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask;
+using BillTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.BillTask;
+using CustomerDisplayIdleTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CustomerDisplayIdleTask;
+using CustomerDisplayTextTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CustomerDisplayTextTask;
+using GetCashRegisterStatusTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.GetCashRegisterStatusTask;
 
 namespace Brarovo.CashServer.Agent.Print
 {

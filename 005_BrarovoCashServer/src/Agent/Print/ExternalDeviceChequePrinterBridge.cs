@@ -20,6 +20,7 @@ using PayInTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayInTask;
 using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
 using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
 using ZReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask;
+using OpenCashDrawerTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.OpenCashDrawerTask;
 
 namespace Brarovo.CashServer.Agent.Print
 {
@@ -67,7 +68,7 @@ namespace Brarovo.CashServer.Agent.Print
             using (var doChequeProfiler = Profiler.Start(
                        "Payment.PrintCheque",
                        chequeTask.OrderId.ToString(),
-                       logIfLongRunning: false))
+                       logIfTraceLevelEnabled: false))
             {
                 // Only the device id, the converted task and the lock token reach the device
                 // service. The extensions, additional info, prices and taxes are not used on this
@@ -255,17 +256,17 @@ namespace Brarovo.CashServer.Agent.Print
         }
 
         /// <summary>
-        /// The drawer is queued as an agent task rather than opened directly. The task has no
-        /// cheque, a new random session id on every call, and the drawer's own id as caller.
+        /// The drawer is queued as an agent task rather than opened directly. The task has a new
+        /// random id on every call and the drawer's own id as its device.
         /// </summary>
         private static void OpenDrawerExternal(ICashDrawer сashDrawer)
         {
             if (сashDrawer == null) throw new ArgumentNullException(nameof(сashDrawer));
             AgentChequePrinterBridge.PutTask(сashDrawer,
                 new OpenCashDrawerTask(
-                    withoutCheque: true,
-                    cashSessionId: Guid.NewGuid(),
-                    caller: сashDrawer.Id));
+                    success: true,
+                    id: Guid.NewGuid(),
+                    deviceId: сashDrawer.Id));
         }
 
         public bool IsDrawerOpened(ICashRegister device, ICashDrawer cashDrawer)

@@ -24,6 +24,9 @@ using ITaxCategoryInfo = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.ITa
 using ITemplateRootModel = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.ITemplateRootModel;
 using IVatInvoice = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IVatInvoice;
 using System.Linq;
+using Customer = Brarovo.CashServer.Cheques.Razor.DataModels.Customer;
+using DetailedVatInvoiceItem = Brarovo.CashServer.Cheques.Razor.DataModels.DetailedVatInvoiceItem;
+using OrganizationDetailsInfo = Brarovo.CashServer.Cheques.Razor.DataModels.OrganizationDetailsInfo;
 using IxteMex.PrintTemplates.RmsEntityWrappers;
 
 /// <summary>
