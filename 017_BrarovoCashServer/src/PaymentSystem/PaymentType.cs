@@ -34,6 +34,7 @@ using Brarovo.Framework.Data;
 using CoreEntity = Brarovo.Data;
 using CashFlowCategory = Brarovo.CashServer.Data.CashFlowCategory;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using BraratroCard51PaymentType = Brarovo.CashServer.PaymentSystem.BraratroCard51.BraratroCard51PaymentType;
 
 namespace Brarovo.CashServer.PaymentSystem
 {

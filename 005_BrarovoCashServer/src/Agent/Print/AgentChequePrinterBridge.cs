@@ -21,7 +21,12 @@ using PayInTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayInTask;
 using PayOutTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.PayOutTask;
 using XReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.XReportTask;
 using ZReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask;
-using ChequeTask = Brarovo.Data.ChequeTask;
+using ChequeTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask;
+using OpenDrawerTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.OpenDrawerTask;
+using OpenCashDrawerTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.OpenCashDrawerTask;
+using CheckCashDrawerTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckCashDrawerTask;
+using QueryInfoTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.QueryInfoTask;
+using BuildCashResultTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.BuildCashResultTask;
 
 namespace Brarovo.CashServer.Agent.Print
 {

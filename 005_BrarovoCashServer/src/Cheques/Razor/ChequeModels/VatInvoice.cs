@@ -9,6 +9,7 @@ using Brarovo.Framework.Common.Barcodes;
 using System;
 using System.Collections.Generic;
 using IChequeCommonInfo = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IChequeCommonInfo;
+using ICashChequeInfo = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.ICashChequeInfo;
 using ICurrencyInfo = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.ICurrencyInfo;
 using ICustomer = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.ICustomer;
 using IDetailedVatInvoiceItem = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IDetailedVatInvoiceItem;
@@ -23,6 +24,9 @@ using ITaxCategoryInfo = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.ITa
 using ITemplateRootModel = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.ITemplateRootModel;
 using IVatInvoice = IxteMex.PrintTemplates.Cheques.Razor.TemplateModels.IVatInvoice;
 using System.Linq;
+using Customer = Brarovo.CashServer.Cheques.Razor.DataModels.Customer;
+using DetailedVatInvoiceItem = Brarovo.CashServer.Cheques.Razor.DataModels.DetailedVatInvoiceItem;
+using OrganizationDetailsInfo = Brarovo.CashServer.Cheques.Razor.DataModels.OrganizationDetailsInfo;
 using IxteMex.PrintTemplates.RmsEntityWrappers;
 
 /// <summary>
