@@ -736,7 +736,7 @@ namespace IxteMex.Model
             // When the user has no stop-list permission and the setting asks for it, simple
             // modifiers in the stop list are hidden. Group modifiers are not filtered here.
             if (!ModelFactory.ActiveSession.CurrentUserPermissions.Contains(Permission.CAN_SELL_STOP_LIST)
-                && Services.FrontEntities.GetSingleton<FrontGroupSettings>().HideOutOfStockItemsFromPos) {
+                && Services.FrontEntities.GetSingleton<Brarovo.CashServer.Services.Data.IFrontGroupSettings>().HideOutOfStockItemsFromPos) {
                 availableSimpleModifiers = availableSimpleModifiers.Where(modifier =>
                     !ServiceFactory.Instance.StopList.IsInStopList(modifier.Product.BaseProduct)).ToList();
             }

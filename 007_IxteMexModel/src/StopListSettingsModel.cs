@@ -21,7 +21,7 @@ namespace IxteMex.Model
         {
             IsClearStopListOnClosingShifts = Services.Config.CashServerConfig.ClearStopListOnClosingCashRegisterShifts;
             IsClearStopListOnOpeningShifts = Services.Config.CashServerConfig.ClearStopListOnOpeningCashRegisterShifts;
-            IsHideOutOfStockItemsFromPos = Services.FrontEntities.GetSingleton<FrontGroupSettings>().HideOutOfStockItemsFromPos;
+            IsHideOutOfStockItemsFromPos = Services.FrontEntities.GetSingleton<Brarovo.CashServer.Services.Data.IFrontGroupSettings>().HideOutOfStockItemsFromPos;
         }
 
         public bool IsClearStopListOnClosingShifts
