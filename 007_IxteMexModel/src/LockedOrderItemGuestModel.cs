@@ -5,7 +5,7 @@ namespace IxteMex.Model
     /// <summary>
     /// Guest header row. It carries only the display name.
     /// </summary>
-    public sealed class LockedOrderItemGuestModel : ILockedOrderItemGuestModel
+    public sealed class LockedOrderItemGuestModel : ILockedOrderItemGuestModel, ILockedOrderItemModel
     {
         public string Name
         {
