@@ -804,7 +804,7 @@ internal sealed class ModelFactory : IModelFactory, IModelFactoryForApi, IDispos
 
         var chooser = new ChooserModel<T>(Enumerable.Empty<IButtonItemModel<T>>()) {ColumnsCount = maxColumns};
         foreach (var item in items)
-            chooser.AddItem(item, button: null, isOneTouchItem: true, name: stringReprSelector(item), isSelectedInitially: false);
+            chooser.AddItem(item, name: stringReprSelector(item), isChecked: false);
         return chooser;
     }
 
@@ -825,7 +825,7 @@ internal sealed class ModelFactory : IModelFactory, IModelFactoryForApi, IDispos
 
         var chooser = new MultipleChooserModel<T>(minSelectedItemsCount, maxSelectedItemsCount) { ColumnsCount = maxColumns };
         foreach (var item in items)
-            chooser.AddItem(item, button: null, isOneTouchItem: true, name: stringReprSelector(item), isSelectedInitially: false);
+            chooser.AddItem(item, name: stringReprSelector(item), isChecked: false);
         return chooser;
     }
 
