@@ -273,5 +273,13 @@ namespace IxteMex.Common.Ui.MvcFramework
         {
             SetValue(key, value.ToBoxedBool());
         }
+
+        /// <summary>
+        /// Reads a dependency property as the type it was registered with.
+        /// </summary>
+        protected TValue GetValue<TValue>(DependencyProperty dp)
+        {
+            return (TValue)GetValue(dp);
+        }
     }
 }
