@@ -65,8 +65,7 @@ namespace IxteMex.Model.MoveDishesToAnotherGuest
             dishId = entry.Dish.Id;
             name = entry.GetEntryLocalizedName();
             amount = entry.Amount;
-            // .Value throws if CalculateRelativeAmount gives no value for this parent amount.
-            relativeAmount = entry.CalculateRelativeAmount(parentAmount).Value;
+            relativeAmount = entry.CalculateRelativeAmount(parentAmount);
             // The cost is spread per unit of parent: a cost of 30 with a parent amount of 3 gives
             // 10. A parentAmount of 0 throws DivideByZeroException.
             relativeCost = itemPrice.Cost / parentAmount;
