@@ -19,7 +19,7 @@ namespace IxteMex.Model.Products
         /// Buffers group and product changes until the server update finishes. It then applies
         /// groups before products in one transaction, refreshes stop-list flags, and signals menus.
         /// </summary>
-        AllProductsModel(Session session) : base(session)
+        public AllProductsModel()
         {
             var productTreeUpdateCompletedObservable = new Subject<Unit>();
             // Zip pairs the buffers from the same update boundary, because both buffers close on
