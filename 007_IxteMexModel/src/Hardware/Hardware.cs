@@ -80,12 +80,12 @@ namespace IxteMex.Model.Hardware
         {
             if (source == ConnectionInterface.COM)
             {
-                return CashRegisterPortType.Serial;
+                return CashRegisterPortType.Com;
             }
 
             if (source == ConnectionInterface.ETHERNET)
             {
-                return CashRegisterPortType.Tcp;
+                return CashRegisterPortType.Tcpip;
             }
 
             throw new NotSupportedException();
@@ -99,33 +99,33 @@ namespace IxteMex.Model.Hardware
         {
             if (source == Brarovo.Data.RestaurantPrintOption.NONE)
             {
-                return RestaurantPrintOption.NONE;
+                return RestaurantPrintOption.None;
             }
 
             if (source == Brarovo.Data.RestaurantPrintOption.TAPE)
             {
-                return RestaurantPrintOption.TAPE;
+                return RestaurantPrintOption.Tape;
             }
 
             if (source == Brarovo.Data.RestaurantPrintOption.TAPE_AND_CR)
             {
-                return RestaurantPrintOption.TAPE_AND_CR;
+                return RestaurantPrintOption.TapeAndCr;
             }
 
             throw new NotSupportedException();
         }
 
         /// <summary>
-        /// Inverse of ToPortType: Serial maps back to COM and Tcp back to ETHERNET.
+        /// Inverse of ToPortType: Com maps back to COM and Tcpip back to ETHERNET.
         /// </summary>
         public static ConnectionInterface ToConnectionInterface(this CashRegisterPortType source)
         {
-            if (source == CashRegisterPortType.Serial)
+            if (source == CashRegisterPortType.Com)
             {
                 return ConnectionInterface.COM;
             }
 
-            if (source == CashRegisterPortType.Tcp)
+            if (source == CashRegisterPortType.Tcpip)
             {
                 return ConnectionInterface.ETHERNET;
             }
@@ -137,17 +137,17 @@ namespace IxteMex.Model.Hardware
         {
             if (source == Brarovo.Data.CashRegisterCloseEncashmentSetup.AUTOANDPAYIN)
             {
-                return CashRegisterCloseEncashmentSetup.AUTOANDPAYIN;
+                return CashRegisterCloseEncashmentSetup.AutoAndPayIn;
             }
 
             if (source == Brarovo.Data.CashRegisterCloseEncashmentSetup.FULLANDPAYIN)
             {
-                return CashRegisterCloseEncashmentSetup.FULLANDPAYIN;
+                return CashRegisterCloseEncashmentSetup.FullAndPayIn;
             }
 
             if (source == Brarovo.Data.CashRegisterCloseEncashmentSetup.PARTIAL)
             {
-                return CashRegisterCloseEncashmentSetup.PARTIAL;
+                return CashRegisterCloseEncashmentSetup.Partial;
             }
 
             throw new NotSupportedException();
@@ -159,17 +159,17 @@ namespace IxteMex.Model.Hardware
         /// </summary>
         public static Brarovo.Data.CashRegisterCloseEncashmentSetup ConvertTo(this CashRegisterCloseEncashmentSetup source)
         {
-            if (source == CashRegisterCloseEncashmentSetup.AUTOANDPAYIN)
+            if (source == CashRegisterCloseEncashmentSetup.AutoAndPayIn)
             {
                 return Brarovo.Data.CashRegisterCloseEncashmentSetup.AUTOANDPAYIN;
             }
 
-            if (source == CashRegisterCloseEncashmentSetup.FULLANDPAYIN)
+            if (source == CashRegisterCloseEncashmentSetup.FullAndPayIn)
             {
                 return Brarovo.Data.CashRegisterCloseEncashmentSetup.FULLANDPAYIN;
             }
 
-            if (source == CashRegisterCloseEncashmentSetup.PARTIAL)
+            if (source == CashRegisterCloseEncashmentSetup.Partial)
             {
                 return Brarovo.Data.CashRegisterCloseEncashmentSetup.PARTIAL;
             }
