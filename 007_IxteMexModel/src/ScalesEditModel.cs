@@ -62,8 +62,8 @@ namespace IxteMex.Model {
 			// the TCP string means TCP. Anything else, including null, falls back to COM.
 			// ReadSettings repeats this from Device.Settings.
 			PortType = settings.PortType == IxteMex.Localization.Resources.HardwareSetupLocalResources.DevicePortType_TCP
-				? ScalesType.TCP
-				: ScalesType.COM;
+				? ScalesType.Tcpip
+				: ScalesType.Com;
 
 			if (isCasDriver) {
 				DriversMap = new System.Collections.Generic.List<IScaleItem> 
@@ -146,8 +146,8 @@ namespace IxteMex.Model {
 				PriceFormat = s.PriceFormat;
 
 				PortType = s.PortType == IxteMex.Localization.Resources.HardwareSetupLocalResources.DevicePortType_TCP
-					? ScalesType.TCP
-					: ScalesType.COM;
+					? ScalesType.Tcpip
+					: ScalesType.Com;
 
 				Address = s.Address;
 				RemoteTcpPort = s.RemoteTcpPort;
@@ -516,7 +516,7 @@ namespace IxteMex.Model {
 				// Writes back the same resource strings the constructor and ReadSettings compare
 				// against. Both sides must keep using the same resources, or a saved TCP device
 				// reloads as COM.
-				s.PortType = PortType == ScalesType.COM
+				s.PortType = PortType == ScalesType.Com
 					? IxteMex.Localization.Resources.HardwareSetupLocalResources.DevicePortType_COM
 					: IxteMex.Localization.Resources.HardwareSetupLocalResources.DevicePortType_TCP;
 
@@ -541,7 +541,7 @@ namespace IxteMex.Model {
 		/// constructor and again on every PortType change.
 		/// </summary>
 		private void TypePropertyChanged() {
-			if (PortType == ScalesType.TCP) {
+			if (PortType == ScalesType.Tcpip) {
 				AddressVisible = true;
 				BaudVisible = false;
 				PortNumberVisible = false;
