@@ -126,7 +126,7 @@ namespace IxteMex.Model
 			// && binds tighter than ||, so this is true when the split is ByPrice and the
 			// split-order option for ByPrice is off, or when the split is ByDish and the ByDish
 			// option is off. In those modes the screen is narrowed to one guest.
-			IsForGuest = PaymentSplitMode == Services.Data.PaymentSplitMode.ByPrice &&
+			IsForGuest = PaymentSplitMode == Services.Data.PaymentSplitMode.SplitByPrice &&
 				        !Services.Config.CashServerConfig.EnableSplitOrderForSplitByPricePayment ||
 				        PaymentSplitMode == Services.Data.PaymentSplitMode.ByDish &&
 				        !Services.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment;
@@ -162,7 +162,7 @@ namespace IxteMex.Model
 						orderEntriesSumWithoutDiscount = SplitByDishInfo.Entries.Sum(item => item.Cost);
 						break;
 						
-					case Services.Data.PaymentSplitMode.ByPrice:
+					case Services.Data.PaymentSplitMode.SplitByPrice:
 						orderEntriesSumWithoutDiscount = Services.Orders.GetFullSum(Order.Builder);
 						break;
 						
@@ -380,7 +380,7 @@ namespace IxteMex.Model
 				                                                                          appliedDiscounts.GetDiscountSumFor(item.OrderEntryId));
 
 				        break;
-			        case Services.Data.PaymentSplitMode.ByPrice:
+			        case Services.Data.PaymentSplitMode.SplitByPrice:
 				        orderEntriesSumWithDiscount = Services.Orders.GetResultSum(Order.Builder,
 				            orderPrices,
 				            appliedDiscounts,
@@ -403,7 +403,7 @@ namespace IxteMex.Model
 		{
 			switch (PaymentSplitMode)
 			{
-				case Services.Data.PaymentSplitMode.ByPrice:
+				case Services.Data.PaymentSplitMode.SplitByPrice:
 					// In ByPrice mode, discounts are worked out again on the order, and the one
 					// with the same discount type id is taken. If none matches, the result is
 					// null.

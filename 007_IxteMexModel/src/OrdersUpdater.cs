@@ -80,7 +80,7 @@ namespace IxteMex.Model
             }
 
             var orderId = order.Id;
-            if (eventType == EntityEventType.Deleted)
+            if (eventType == EntityEventType.Removed)
             {
                 // On deletion the order is removed from whichever list holds it, checking the
                 // closed list first.
@@ -133,7 +133,7 @@ namespace IxteMex.Model
             }
 
             // Any event other than deletion is treated as an add or update of the document.
-            if (eventType != EntityEventType.Deleted)
+            if (eventType != EntityEventType.Removed)
             {
                 allOrdersModel.AddOrUpdateDocument(document);
             }

@@ -89,7 +89,7 @@ namespace IxteMex.Model
 
         private bool CalculateCanPrint()
         {
-            return CalculateCanRefresh() && CalculationState == CalculationState.Calculated;
+            return CalculateCanRefresh() && CalculationState == CalculationState.Done;
         }
 
         private bool CalculateCanShowSettings()

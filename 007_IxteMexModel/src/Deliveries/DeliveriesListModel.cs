@@ -709,11 +709,11 @@ namespace IxteMex.Model.Deliveries {
                 // Two selected types here means both types are selected.
                 if (this.selectedInFilterOrderTypes.Count == 2)
                 {
-                    SelectedSingleOrderTypeMode = SingleCourierAndSelfServiceFilterMode.CourierAndSelfService;
+                    SelectedSingleOrderTypeMode = SingleCourierAndSelfServiceFilterMode.ByCourierAndSelfService;
                 }
                 else if (this.selectedInFilterOrderTypes.Any(t => t.OrderServiceType == OrderServiceTypes.Courier))
                 {
-                    SelectedSingleOrderTypeMode = SingleCourierAndSelfServiceFilterMode.Courier;
+                    SelectedSingleOrderTypeMode = SingleCourierAndSelfServiceFilterMode.ByCourier;
                 }
                 else
                 {
@@ -735,13 +735,13 @@ namespace IxteMex.Model.Deliveries {
         }
 
         public void ShowCourierDeliveriesIfNeeded() {
-            if (this.SelectedSingleOrderTypeMode == SingleCourierAndSelfServiceFilterMode.Courier) {
+            if (this.SelectedSingleOrderTypeMode == SingleCourierAndSelfServiceFilterMode.ByCourier) {
                 return;
             }
             if (this.CurrentFilterType != DeliveriesScreenFilterType.SingleCourierOrSelfService) {
                 throw new InvalidOperationException($"Unexpected {nameof(CurrentFilterType)} for showing courier deliveries: {this.CurrentFilterType}");
             }
-            this.SelectedSingleOrderTypeMode = SingleCourierAndSelfServiceFilterMode.Courier;
+            this.SelectedSingleOrderTypeMode = SingleCourierAndSelfServiceFilterMode.ByCourier;
             // Single throws unless exactly one courier type is available, which the
             // SingleCourierOrSelfService mode allows for.
             this.selectedInFilterOrderTypes.Set(this.availableOrderTypes.Single(t => t.OrderServiceType == OrderServiceTypes.Courier).AsSequence());
@@ -762,14 +762,14 @@ namespace IxteMex.Model.Deliveries {
         }
 
         public void ShowCourierAndSelfServiceDeliveriesIfNeeded() {
-            if (this.SelectedSingleOrderTypeMode == SingleCourierAndSelfServiceFilterMode.CourierAndSelfService) {
+            if (this.SelectedSingleOrderTypeMode == SingleCourierAndSelfServiceFilterMode.ByCourierAndSelfService) {
                 return;
             }
             if (this.CurrentFilterType != DeliveriesScreenFilterType.SingleCourierOrSelfService)
             {
                 throw new InvalidOperationException($"Unexpected {nameof(CurrentFilterType)} for showing courier and self service deliveries: {this.CurrentFilterType}");
             }
-            this.SelectedSingleOrderTypeMode = SingleCourierAndSelfServiceFilterMode.CourierAndSelfService;
+            this.SelectedSingleOrderTypeMode = SingleCourierAndSelfServiceFilterMode.ByCourierAndSelfService;
             this.selectedInFilterOrderTypes.Set((IEnumerable<IOrderType>)this.availableOrderTypes);
             SaveOrderTypeFilterAndRefilterCollection();
         }

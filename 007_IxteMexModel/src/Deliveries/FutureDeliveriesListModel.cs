@@ -273,7 +273,7 @@ namespace IxteMex.Model.Deliveries
             switch (eventType)
             {
                 case EntityEventType.Updated:
-                case EntityEventType.Inserted:
+                case EntityEventType.Created:
                     // Если новый заказ или был добавлен в ожидания, сразу обновляем полность информацию.
                     if (IsHasNewFutureOrdersItems || order.Delivery.Status == DeliveryStatus.Pending)
                     {
@@ -285,7 +285,7 @@ namespace IxteMex.Model.Deliveries
                     }
                     break;
 
-                case EntityEventType.Deleted:
+                case EntityEventType.Removed:
                 default:
                     // A deleted order can only take items out of the list, so there is nothing to
                     // flag.

@@ -82,12 +82,12 @@ namespace IxteMex.Model.DocumentsCirculation
             // is false.
             Tracker.AddDependency(
                 IsSourceStoreDefinedByCookingPlaceTypePropertyKey,
-                m => m.SelectedPaymentType?.SourceStoreSelectionSettings.SelectionMode == StoreSelectionMode.CookingPlaceType,
+                m => m.SelectedPaymentType?.SourceStoreSelectionSettings.SelectionMode == StoreSelectionMode.FromCookingPlaceType,
                 selectedPaymentTypePathEvents);
 
             Tracker.AddDependency(
                 IsTargetStoreDefinedByCookingPlaceTypePropertyKey,
-                m => m.SelectedPaymentType?.DestinationStoreSelectionSettings.SelectionMode == StoreSelectionMode.CookingPlaceType,
+                m => m.SelectedPaymentType?.DestinationStoreSelectionSettings.SelectionMode == StoreSelectionMode.FromCookingPlaceType,
                 selectedPaymentTypePathEvents);
 
             // Configuration is required when the type takes its source store from configuration

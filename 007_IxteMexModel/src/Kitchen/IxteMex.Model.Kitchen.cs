@@ -124,10 +124,10 @@ namespace IxteMex.Model.Kitchen
             var orderExists = orders.ContainsKey(order.Id);
             switch (eventType)
             {
-                case EntityEventType.Inserted:
+                case EntityEventType.Created:
                 case EntityEventType.Updated:
                     return Update(orderExists ? OrderUpdateType.Updated : OrderUpdateType.Created);
-                case EntityEventType.Deleted:
+                case EntityEventType.Removed:
                     if (!orderExists)
                         return Enumerable.Empty<Pair<IKitchenOrder, OrderUpdateType>>();
                     return Update(OrderUpdateType.Removed);

@@ -259,7 +259,7 @@ namespace IxteMex.Model.Kitchen
       // First() blocks until the observable yields a value, so construction waits for the current
       // setting.
       var cookingTimeDisplayMode = Services.Config.KitchenSettings.CookingTimeDisplayModeChanged.First();
-      DisplayRemainingCookingTime = cookingTimeDisplayMode == CookingTimeDisplayMode.RemainingTimeInMinutes;
+      DisplayRemainingCookingTime = cookingTimeDisplayMode == CookingTimeDisplayMode.RemainingTime;
 
       var latenessIndication = Services.Config.KitchenSettings.LatenessIndicationChanged.First();
       Lateness = latenessIndication;

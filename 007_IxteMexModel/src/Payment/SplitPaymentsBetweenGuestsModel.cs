@@ -28,7 +28,7 @@ namespace IxteMex.Model.Payment
 		private ObservableCollectionEx<ISplitByPriceInfo> ItemsInternal { get; }
 		public override IReadOnlyObservableCollection<ISplitInfoBase> Items { get; }
 
-		public override PaymentSplitMode SplitMode => PaymentSplitMode.ByPrice;
+		public override PaymentSplitMode SplitMode => PaymentSplitMode.SplitByPrice;
 
 		public override void Update(bool reset = false)
 		{

@@ -52,7 +52,7 @@ namespace IxteMex.Model.Search
 
                 if (NeedSearchByNumber)
                 {
-                    result |= ProductSearchScopes.Num;
+                    result |= ProductSearchScopes.Number;
                 }
 
                 return result;
@@ -109,7 +109,7 @@ namespace IxteMex.Model.Search
             // Products with the current numpad text.
             NeedSearchByBarcode = (searchScopes & ProductSearchScopes.Barcode) == ProductSearchScopes.Barcode;
             NeedSearchByFastCode = (searchScopes & ProductSearchScopes.FastCode) == ProductSearchScopes.FastCode;
-            NeedSearchByNumber = (searchScopes & ProductSearchScopes.Num) == ProductSearchScopes.Num;
+            NeedSearchByNumber = (searchScopes & ProductSearchScopes.Number) == ProductSearchScopes.Number;
 
             SelectProductFunc = selectProductFunc;
         }
@@ -384,7 +384,7 @@ namespace IxteMex.Model.Search
                     Resources.ProductSearchResources.FoundByFastCodeTemplate);
             }
 
-            if ((searchScopes & ProductSearchScopes.Num) > 0)
+            if ((searchScopes & ProductSearchScopes.Number) > 0)
             {
                 searchOptions.AddProperty(
                     o => o.BaseProduct.Num,

@@ -22,15 +22,15 @@ namespace IxteMex.Model.Sections
 		{
 			switch (eventType)
 			{
-				case EntityEventType.INSERT:
-				case EntityEventType.UPDATE:
-					// The indexer creates the model if missing, so INSERT and UPDATE share a path.
+				case EntityEventType.Created:
+				case EntityEventType.Updated:
+					// The indexer creates the model if missing, so Created and Updated share a path.
 					this[group].Update();
 					// Seating plans follow only the current group; changes to other groups leave
 					// them alone.
 					if (Services.Config.Group.Current == group) UpdateSectionSchemas();
 					break;
-				case EntityEventType.DELETE:
+				case EntityEventType.Removed:
 					// Removing an unknown Id does nothing.
 					groups.Remove(group.Id);
 					break;
@@ -93,7 +93,7 @@ namespace IxteMex.Model.Sections
 			// Treats every non-deleted group as updated; groups deleted earlier are not removed
 			// here.
 			Services.ServerEntities.GetAllNotDeleted<IGroup>()
-				.ForEach(group => UpdateGroup(group, EntityEventType.UPDATE));
+				.ForEach(group => UpdateGroup(group, EntityEventType.Updated));
 		}
 
 		/// <summary>
