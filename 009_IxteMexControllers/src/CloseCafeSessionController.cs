@@ -1785,7 +1785,7 @@ namespace IxteMex.Controllers
             if (cafeSessionInfoModel == null)
                 throw new ArgumentNullException("cafeSessionInfoModel");
 
-            if (Controller.ModelFactory.GroupSettings.Routine != CashServerRoutine.FoodCourt && !Controller.Services.Config.ResetOrdersCounterAfterCafeSessionClose)
+            if (Controller.ModelFactory.GroupSettings.Routine != CashServerRoutine.FastFood && !Controller.Services.Config.ResetOrdersCounterAfterCafeSessionClose)
                 return;
 
             var orderIds = Controller.ModelFactory.AllOrders.OpenedOrders

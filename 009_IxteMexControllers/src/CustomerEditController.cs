@@ -183,7 +183,7 @@ namespace IxteMex.Controllers
                 model.Save();
             }
 
-            ClosePopup(IxteMex.Common.MessageBox.DialogResult.Submitted);
+            ClosePopup(IxteMex.Common.MessageBox.DialogResult.Ok);
         }
 
         /// <summary>

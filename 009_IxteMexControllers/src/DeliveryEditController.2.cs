@@ -96,7 +96,7 @@ namespace IxteMex.Controllers
 			UpdateDeliveryConfirmation(false);
 			// Status None after updating the confirmation means the delivery still needs
 			// confirming within the allowed interval, so printing is refused.
-			if (delivery.Status == DeliveryStatus.None)
+			if (delivery.Status == DeliveryStatus.Unconfirmed)
 			{
 				var confirmationSettings = delivery.DeliveryConfirmationSettings;
 				var message = string.Format(
@@ -251,7 +251,7 @@ namespace IxteMex.Controllers
 				return;
 
 			if (!delivery.IsValidPhone || delivery.Order == null ||
-				!delivery.Status.In(DeliveryStatus.New, DeliveryStatus.None) ||
+				!delivery.Status.In(DeliveryStatus.New, DeliveryStatus.Unconfirmed) ||
 				delivery.Customer == null || !delivery.Customer.IsValidName || !delivery.Customer.IsValidSurname)
 			{
 				return;
@@ -308,7 +308,7 @@ namespace IxteMex.Controllers
 		{
 			// Only new or unconfirmed deliveries get their order refreshed, an operator assigned
 			// and delayed saving attached.
-			if (delivery.Status.In(DeliveryStatus.None, DeliveryStatus.New))
+			if (delivery.Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.New))
 			{
 				var builder = (IDeliveryOrderEntity)delivery.Order.Builder.ToBaseOrder();
 				delivery.Order.Update(builder);
@@ -554,7 +554,7 @@ namespace IxteMex.Controllers
 			using (delivery.BatchUpdate())
 			{
 				SaveChanges();
-				if (delivery.Status.In(DeliveryStatus.New, DeliveryStatus.None))
+				if (delivery.Status.In(DeliveryStatus.New, DeliveryStatus.Unconfirmed))
 				{
 					delivery.Order.Update(delivery.Order.Builder.ToBaseOrder());
 				}

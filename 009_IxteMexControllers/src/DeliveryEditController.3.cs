@@ -141,7 +141,7 @@ namespace IxteMex.Controllers {
             // status, and only when the stored order entity, found by the builder id, has a
             // current ride.
             var isYandexDeliveryDelivery =
-                delivery.Order?.OrderType.OrderServiceType == OrderServiceTypes.DELIVERY &&
+                delivery.Order?.OrderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier &&
                 delivery.Courier != null && delivery.Courier.IsExternalCourier &&
                 delivery.RideStatus != null;
             var order = Services.FrontEntities.TryGet<IDeliveryOrderEntity>(delivery.Builder.Id);

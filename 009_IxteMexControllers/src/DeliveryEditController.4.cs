@@ -85,7 +85,7 @@ namespace IxteMex.Controllers
 
             // The ride check applies only to saved deliveries moving to delivery service;
             // confirming the dialog does not cancel the ride here.
-            if (!delivery.IsNew && newOrderType.OrderServiceType == OrderServiceTypes.DELIVERY_SERVICE)
+            if (!delivery.IsNew && newOrderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier)
             {
                 var orderWithCurrentRide = Controller.Services.FrontEntities.TryGet<IDeliveryOrderEntity>(delivery.Builder.Id);
                 var currentRide = orderWithCurrentRide?.Delivery.CurrentRide;

@@ -72,7 +72,7 @@ namespace IxteMex.Controllers {
 			// A delivery subtracts the default self-service duration from the full duration, so
 			// the cooking time is not counted twice. For example, a 60-minute duration with a
 			// 20-minute default gives now + 40 minutes.
-			if(delivery.DeliveryOrderStatus.In(DeliveryOrderStatus.ReadyToDelivery, DeliveryOrderStatus.SelfServiceReady)) {
+			if(delivery.DeliveryOrderStatus.In(DeliveryOrderStatus.Waiting, DeliveryOrderStatus.Packed)) {
 				return delivery.IsSelfService
 					? currentTime.Add(WarnInterval)
 					: currentTime.AddMinutes(deliveryDuration - Controller.Services.Config.DeliverySettings.DefaultSelfServiceDeliveryDuration.TotalMinutes);
@@ -502,7 +502,7 @@ namespace IxteMex.Controllers {
 			delivery.DeliveryDurationInMinutes = deliveryDuration;
 
 			var isDelayPredictionOn = delivery.PredictedDeliveryTime.HasValue &&
-				Controller.Services.RmsConfig.DeliveryDelayPredictionEnabled.Value == DeliveryDelayPredictionServiceMode.RealizeTimeEqualsPromisedTime;
+				Controller.Services.RmsConfig.DeliveryDelayPredictionEnabled.Value == DeliveryDelayPredictionServiceMode.Enable;
 
 			//Если в RMS - Предсказание времени доставки включено - система не будет пересчитывать - время позже - чтобы не мешать предсказывать время Deliverydelayprediction
 			//Если в RMS - Предсказание времени доставки выключено - если мы подтверждаем - проводим расчет на всякий случай

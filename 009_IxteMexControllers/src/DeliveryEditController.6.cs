@@ -154,7 +154,7 @@ namespace IxteMex.Controllers
 				return true;
 
 			// Prediction applies only to new or unsaved deliveries; any other status skips it.
-			if (delivery.Status.NotIn(DeliveryStatus.None, DeliveryStatus.New))
+			if (delivery.Status.NotIn(DeliveryStatus.Unconfirmed, DeliveryStatus.New))
 				return true;
 
 			// The prediction is repeated only after a related property changed since the last
@@ -163,10 +163,10 @@ namespace IxteMex.Controllers
 				return true;
 
 			var mode = Services.RmsConfig.DeliveryDelayPredictionEnabled.Value;
-			if (mode == DeliveryDelayPredictionServiceMode.Disabled)
+			if (mode == DeliveryDelayPredictionServiceMode.Disable)
 				return true;
 
-			var showDialogIfNeeded = mode == DeliveryDelayPredictionServiceMode.EnabledWithDialog;
+			var showDialogIfNeeded = mode == DeliveryDelayPredictionServiceMode.Enable;
 
 			var deliveryDelayPredictionResult = Services.DeliveryDelayPrediction.CalculateDeliveryDelayPrediction(
 				delivery.Order.Builder,
@@ -237,7 +237,7 @@ namespace IxteMex.Controllers
 			{
 				// Closed or later orders are not warned about a customer already marked as
 				// blacklisted.
-				if (delivery.DeliveryOrderStatus >= OrderStatus.Closed)
+				if (delivery.DeliveryOrderStatus >= DeliveryOrderStatus.Closed)
 					return true;
 
 				// Warns only when the stored customer is already blacklisted, so marking the
@@ -502,7 +502,7 @@ namespace IxteMex.Controllers
 			// An existing closed delivery whose phones are all already on the stored customer is
 			// not checked again.
 			if (!delivery.IsNew && customerClonePhones.All(deliveryCustomerPhones.Contains)
-				&& delivery.DeliveryOrderStatus >= OrderStatus.Closed)
+				&& delivery.DeliveryOrderStatus >= DeliveryOrderStatus.Closed)
 				return null;
 
 			var customerId = delivery.Customer.Id;

@@ -124,7 +124,7 @@ namespace IxteMex.Controllers
             // bad.
             if (!delivery.IsValidDeliveryOrderInput && !delivery.IsValidDeliveryDataInput)
             {
-                if (delivery.CurrentEditMode == DeliveryEditMode.Order || delivery.IsValidPhone)
+                if (delivery.CurrentEditMode == DeliveryEditMode.OrderData || delivery.IsValidPhone)
                 {
                     MessageBox.ShowOk(BrdLocalResources.DeliveryAndOrderAreInvalidBeforeSave, BrdLocalResources.DeliveryMessagesCaption);
                 }
@@ -161,13 +161,13 @@ namespace IxteMex.Controllers
 
             switch (delivery.CurrentEditMode)
             {
-                case DeliveryEditMode.Order:
+                case DeliveryEditMode.OrderData:
                     MessageBox.ShowOk(
                         isValidPaymentSum ? BrdLocalResources.DeliveryOrderIsInvalidBeforeSave
                         : String.Format(BrdLocalResources.DeliveryOrderExternalPaymentsAreInvalidBeforeSaveFormat, externalPaymentTotalSum),
                         BrdLocalResources.DeliveryOrderMessagesCaption);
                     return false;
-                case DeliveryEditMode.Delivery:
+                case DeliveryEditMode.DeliveryData:
                     if (!isValidPaymentSum)
                     {
                         string message = String.Format(BrdLocalResources.DeliveryOrderExternalPaymentsAreInvalidBeforeSaveFormat, externalPaymentTotalSum);
@@ -175,12 +175,12 @@ namespace IxteMex.Controllers
                         // in both branches.
                         if (MessageBox.ShowOkCancel($"{message} {BrdLocalResources.GoToOrderToFixQuestion}", BrdLocalResources.DeliveryOrderMessagesCaption))
                         {
-                            delivery.CurrentEditMode = DeliveryEditMode.Order;
+                            delivery.CurrentEditMode = DeliveryEditMode.OrderData;
                         }
                     }
                     else if (MessageBox.ShowOkCancel($"{BrdLocalResources.DeliveryOrderIsInvalidBeforeSave} {BrdLocalResources.GoToOrderToFixQuestion}", BrdLocalResources.DeliveryOrderMessagesCaption))
                     {
-                        delivery.CurrentEditMode = DeliveryEditMode.Order;
+                        delivery.CurrentEditMode = DeliveryEditMode.OrderData;
                     }
 
                     return false;
@@ -198,7 +198,7 @@ namespace IxteMex.Controllers
 
             switch (delivery.CurrentEditMode)
             {
-                case DeliveryEditMode.Order:
+                case DeliveryEditMode.OrderData:
                     // Field-length problems are reported before the marketing source, which comes
                     // before the generic message. The Delivery tab branch below keeps the same
                     // priority, after the phone check.
@@ -207,23 +207,23 @@ namespace IxteMex.Controllers
                         if (MessageBox.ShowOkCancel($"{BrdLocalResources.DeliveryAddressLengthExceededBeforeSave} {BrdLocalResources.GoToDeliveryToFixQuestion}",
                             BrdLocalResources.DeliveryMessagesCaption))
                         {
-                            delivery.CurrentEditMode = DeliveryEditMode.Delivery;
+                            delivery.CurrentEditMode = DeliveryEditMode.DeliveryData;
                         }
                     }
                     else if (!delivery.IsValidMarketingSource)
                     {
                         if (MessageBox.ShowOkCancel($"{BrdLocalResources.InputMarketingSource} {BrdLocalResources.GoToDeliveryToFixQuestion}", BrdLocalResources.DeliveryMessagesCaption))
                         {
-                            delivery.CurrentEditMode = DeliveryEditMode.Delivery;
+                            delivery.CurrentEditMode = DeliveryEditMode.DeliveryData;
                         }
                     }
                     else if (MessageBox.ShowOkCancel($"{BrdLocalResources.DeliveryIsInvalidBeforeSave} {BrdLocalResources.GoToDeliveryToFixQuestion}", BrdLocalResources.DeliveryMessagesCaption))
                     {
-                        delivery.CurrentEditMode = DeliveryEditMode.Delivery;
+                        delivery.CurrentEditMode = DeliveryEditMode.DeliveryData;
                     }
 
                     return false;
-                case DeliveryEditMode.Delivery:
+                case DeliveryEditMode.DeliveryData:
                     if (!delivery.IsValidPhone)
                     {
                         MessageBox.ShowOk(BrdLocalResources.DeliveryPhoneIsInvalidBeforeSave, BrdLocalResources.DeliveryMessagesCaption);
@@ -260,7 +260,7 @@ namespace IxteMex.Controllers
 
             // Once a delivery has left Created/Confirmed and was paid before sending, cancelling
             // needs a storno. Otherwise the order is still open and is cancelled directly.
-            if (delivery.Status.NotIn(DeliveryStatus.Confirmed, DeliveryStatus.Created) && delivery.PaymentBeforeSendDelivery)
+            if (delivery.Status.NotIn(DeliveryStatus.New, DeliveryStatus.Unconfirmed) && delivery.PaymentBeforeSendDelivery)
             {
                 CancelDeliveryWithStorno(isConfirm);
             }
@@ -277,7 +277,7 @@ namespace IxteMex.Controllers
             // with the local time.
             if (confirmationSettings == null || !confirmationSettings.IsConfirmationEnabled)
             {
-                if (delivery.Status == DeliveryStatus.Created)
+                if (delivery.Status == DeliveryStatus.Unconfirmed)
                 {
                     delivery.SetConfirmed(DateTime.Now);
                 }
@@ -295,7 +295,7 @@ namespace IxteMex.Controllers
             {
                 // The message appears only when a confirmed delivery was actually unconfirmed and
                 // the caller asked for information.
-                if (delivery.Status == DeliveryStatus.Confirmed && deliveryOperationsController.UnconfirmDelivery(delivery) && showInformation)
+                if (delivery.Status == DeliveryStatus.New && deliveryOperationsController.UnconfirmDelivery(delivery) && showInformation)
                 {
                     var duration = confirmationSettings.ConfirmAllowedIntervalDuration;
                     MessageBox.ShowOk(String.Format(BrdLocalResources.DeliveryIsSavedAsUnconfirmedDueToEarlyTimeFormat, TimeConverter.TimeSpanFormat(duration)),
@@ -308,12 +308,12 @@ namespace IxteMex.Controllers
                 // Created delivery is confirmed.
                 if (confirmationSettings.ConfirmAllowedIntervalDuration.Equals(TimeSpan.Zero))
                 {
-                    if (delivery.Status != DeliveryStatus.Created)
+                    if (delivery.Status != DeliveryStatus.Unconfirmed)
                     {
                         deliveryOperationsController.UnconfirmDelivery(delivery);
                     }
                 }
-                else if (delivery.Status == DeliveryStatus.Created)
+                else if (delivery.Status == DeliveryStatus.Unconfirmed)
                 {
                     deliveryOperationsController.ConfirmDelivery(delivery);
                 }
@@ -508,7 +508,7 @@ namespace IxteMex.Controllers
                 delivery.DiscardUnappliedChanges();
                 delivery.Customer?.DiscardUnappliedChanges();
                 delivery.OrderIsDirty = false;
-                if (delivery.Status.In(DeliveryStatus.Created, DeliveryStatus.Confirmed))
+                if (delivery.Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.New))
                 {
                     // Only orders still in Created/Confirmed are reloaded from the stored entity.
                     delivery.Order.Update(Services.FrontEntities.Get<IDeliveryOrderEntity>(delivery.Id));

@@ -504,7 +504,7 @@ namespace IxteMex.Controllers
         /// </summary>
         public static void RemovePaymentItemWithoutChecks(IBaseOrderBuilder orderBuilder, IPaymentItem item)
         {
-            var needRemoveFromDiscount = item.Status.In(PaymentItemStatus.Closed, PaymentItemStatus.Deleted, PaymentItemStatus.Debit);
+            var needRemoveFromDiscount = item.Status.In(PaymentItemStatus.Processed, PaymentItemStatus.Removed, PaymentItemStatus.Debit);
             // The linked discount is removed only when this is the last payment item of its type,
             // so other items of the same type keep the discount.
             if (needRemoveFromDiscount && item.Type?.Discount != null && orderBuilder.GetPaymentItems().Count(i => i.Type == item.Type) == 1)

@@ -299,7 +299,7 @@ namespace IxteMex.Controllers
 								Controller.ViewManager.NavigateToAdditionalOperations();
 							}
 							break;
-						case CashServerRoutine.Restaurant:
+						case CashServerRoutine.TableService:
 							Controller.ViewManager.NavigateToStartPage();
 							break;
 						default:

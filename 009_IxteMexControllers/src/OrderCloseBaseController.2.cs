@@ -170,7 +170,7 @@ namespace IxteMex.Controllers
                 // Organization details come from the model when the payment is not split. When it
                 // is split, they come only from a single split item, and only with the split-bill
                 // license. Otherwise they are null.
-                var organizationDetailsInfo = Model.Order.PaymentSplitMode == PaymentSplitMode.NoSplit
+                var organizationDetailsInfo = Model.Order.PaymentSplitMode == PaymentSplitMode.WholeOrder
                                                   ? Model.OrganizationDetailsInfo
                                                   : Model.CurrentSplitInfo?.Items.Count == 1 && Services.License.IsSplitBillBetweenGuestsActive()
                                                       ? Model.CurrentSplitInfo.Items.First().OrganizationDetailsInfo

@@ -238,11 +238,11 @@ namespace IxteMex.Controllers
 
                 switch (Routine)
                 {
-                    case CashServerRoutine.Cashier:
+                    case CashServerRoutine.FastFood:
                     {
                         break;
                     }
-                    case CashServerRoutine.TakeAway:
+                    case CashServerRoutine.TableService:
                     {
                         if (Order.IsBill)
                         {

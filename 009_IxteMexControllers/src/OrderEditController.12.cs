@@ -249,7 +249,7 @@ namespace IxteMex.Controllers
                             replacingOrderItemId: 0,
                             replacingCommodityMarkId: 0);
 
-                        if (receivedMark == CommodityMarkState.Declined)
+                        if (receivedMark == CommodityMarkState.Canceled)
                         {
                             return false;
                         }
@@ -260,7 +260,7 @@ namespace IxteMex.Controllers
                         {
                             var newIdentifierCodes = gsToNoDigits
                                 .Select(codeValue => new OrderItemIdentifierCode(Guid.NewGuid(), new IdentifierCode(codeValue),
-                                    IdentifierCodeFlags.Edited | IdentifierCodeFlags.Scanned | IdentifierCodeFlags.MarkingRequired)).ToArray();
+                                    IdentifierCodeFlags.Edited | IdentifierCodeFlags.Scanned | IdentifierCodeFlags.MarkingCode)).ToArray();
                             // Codes are attached before the limit and stop-list checks, so they
                             // stay on the line even if those checks reject the add.
                             existingItem.ProductOrderItem.AddIdentifierCodesToUnit(newIdentifierCodes);
@@ -529,7 +529,7 @@ namespace IxteMex.Controllers
                                 // order type is only filled in if required, and printing is left
                                 // to the delay. Other items are printed right away.
                                 var isOperationSuccessful = cookingModel.CookingItem.AutoServicePrintDelayStart.HasValue
-                                    ? OrderOperationsController.TryFillCommonOrderTypeIfRequired(Order.Builder, OrderTypeFillRequirements.CreateNewOrderOnSave, token, false)
+                                    ? OrderOperationsController.TryFillCommonOrderTypeIfRequired(Order.Builder, OrderTypeFillRequirements.FillOnOrderCreate, token, false)
                                     : OrderOperationsController.CheckAndPrint(Order.Builder, new List<IRootOrderItemBuilder>()
                                     {
                                         cookingModel.CookingItem

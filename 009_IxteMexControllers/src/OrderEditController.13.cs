@@ -102,7 +102,7 @@ namespace IxteMex.Controllers
                         .ToList());
                 switch (commodityMarkState)
                 {
-                    case CommodityMarkState.UserCanceled:
+                    case CommodityMarkState.Canceled:
                         tempModifier.Dispose();
                         return CreateProductAddedAdditionalActionsResult.Finish;
                     case CommodityMarkState.NotAlcoholMark:
@@ -138,7 +138,7 @@ namespace IxteMex.Controllers
                             var codes = alcoCodes.Select(codeValue => new OrderItemIdentifierCode(
                                 Guid.NewGuid(),
                                 new IdentifierCode(codeValue),
-                                IdentifierCodeFlags.IsAlcoholCode | IdentifierCodeFlags.IsMultiMark |
+                                IdentifierCodeFlags.Egais | IdentifierCodeFlags.IsMultiMark |
                                 IdentifierCodeFlags.RequestedDeclaration
                             )).ToArray();
 
@@ -171,7 +171,7 @@ namespace IxteMex.Controllers
                             .Where(m => m.CommodityMark?.MarkBarcode != null)
                             .Select(m => m.CommodityMark.MarkBarcode)
                             .ToList());
-                    if (commodityMarkState == CommodityMarkState.UserCanceled)
+                    if (commodityMarkState == CommodityMarkState.Canceled)
                     {
                         tempModifier.Dispose();
                         return CreateProductAddedAdditionalActionsResult.Finish;

@@ -106,7 +106,7 @@ namespace IxteMex.Controllers
                     }
                 }
 
-                result = CreateProductAddedAdditionalActionsResult.Success;
+                result = CreateProductAddedAdditionalActionsResult.True;
                 return true;
             }
 

@@ -66,7 +66,7 @@ namespace IxteMex.Controllers
 
                     switch (dialogResult)
                     {
-                        case DialogResult.Confirmed:
+                        case DialogResult.Ok:
                             // A confirmed dialog with no real change returns false, so no price,
                             // limit or stop-list check runs.
                             if (!groupModifier.HasDifferencesWith(proxy))
@@ -182,8 +182,8 @@ namespace IxteMex.Controllers
 
                             return true;
 
-                        case DialogResult.Canceled:
-                        case DialogResult.Deny:
+                        case DialogResult.Cancel:
+                        case DialogResult.No:
                             return false;
 
                         default:

@@ -67,7 +67,7 @@ namespace IxteMex.Controllers
 							token,
 							CopyProductAdditionalActions,
 							true,
-							OrderStatus.Opened,
+							OrderStatus.NEW,
 							selectedGuest.Id
 						);
 						break;
@@ -81,7 +81,7 @@ namespace IxteMex.Controllers
 							token,
 							CopyCompoundAdditionalActions,
 							true,
-							OrderStatus.Opened,
+							OrderStatus.NEW,
 							selectedGuest.Id
 						);
 						break;
@@ -244,7 +244,7 @@ namespace IxteMex.Controllers
 				// price and current price, which is zero when no predefined price applies.
 				if (!Controller.CheckClientPaymentsLimit(orderItem.PriceWithChildren / orderItem.Amount + salePriceIgnoringPredefined - priceWithChildren))
 					return;
-				if (orderItem.State == OrderProductState.Opened && orderItem.GetCombo() == null && priceWithChildren == salePriceIgnoringPredefined)
+				if (orderItem.State == OrderProductState.Added && orderItem.GetCombo() == null && priceWithChildren == salePriceIgnoringPredefined)
 				{
 					ChangeOrderItemCompoundAmount(orderItem, decimal.One);
 					ShowOrderItemOnCustomerDisplay(orderItem);
@@ -323,7 +323,7 @@ namespace IxteMex.Controllers
 					);
 				
 					// ClearAll means the mark request was cancelled, so nothing is added.
-					if (resultCommodityMarkState == CommodityMarkState.ClearAll)
+					if (resultCommodityMarkState == CommodityMarkState.Canceled)
 						return;
 						
 					needWrite = resultCommodityMarkState == CommodityMarkState.WriteOut;
@@ -355,7 +355,7 @@ namespace IxteMex.Controllers
 				// multi-quantity-mark dishes that are open, outside a combo, have both an old and
 				// a new mark, carry no price override and need no code clearing.
 				if (selecteItem.Dish.SupportsMultiQtyMarks() &&
-					selecteItem.State == OrderProductState.Opened && 
+					selecteItem.State == OrderProductState.Added && 
 					selecteItem.GetCombo() == null && 
 					commodityMark != null && 
 					productCommodityMark != null &&
@@ -375,7 +375,7 @@ namespace IxteMex.Controllers
 					// Unmarked or capacity-ready items also grow in place under the same open,
 					// no-combo and price conditions; every other case adds a separate product
 					// line.
-					if (selecteItem.State == OrderProductState.Opened &&
+					if (selecteItem.State == OrderProductState.Added &&
 						selecteItem.GetCombo() == null &&
 						commodityMark == null &&
 						!needWrite

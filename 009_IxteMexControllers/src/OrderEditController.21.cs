@@ -48,7 +48,7 @@ namespace IxteMex.Controllers
 					item.ParentProduct.ProductOrderItem, false, null, canCreateNew: false);
 				// A cancelled mark prompt counts as handled, so the caller does not fall back to
 				// adding a modifier without a mark.
-				if (markState == CommodityMarkState.SuccessCancellation)
+				if (markState == CommodityMarkState.Canceled)
 					return true;
 				// No scanned codes means this path did not handle the item, and false lets the
 				// caller use another path.
@@ -60,7 +60,7 @@ namespace IxteMex.Controllers
 				// added equals the number of codes.
 				var units = identifierCodes
 					.Select(codeValue => new OrderItemIdentifierCode(Guid.NewGuid(),
-						new IdentifierCode(codeValue), IdentifierCodeFlags.MarkOrConfiguration, null))
+						new IdentifierCode(codeValue), IdentifierCodeFlags.MarkingCode, null))
 					.ToArray();
 
 				item.ChoiceBindingEntry.AddIdentifierCodesToUnit(units);
@@ -98,13 +98,13 @@ namespace IxteMex.Controllers
 
 					var (markState, commodityMarkInfo, identifierCodes) = OrderOperationsController.GetCommodityMarkForDish(Order, item.ChoiceBindingEntry,
 						item.ParentProduct.ProductOrderItem, false, null, canCreateNew: true);
-					if (markState == CommodityMarkState.SuccessCancellation)
+					if (markState == CommodityMarkState.Canceled)
 					{
 						item.Dispose();
 						return;
 					}
 					item.ChoiceBindingEntry.SetMark(commodityMarkInfo, identifierCodes);
-					if (markState == CommodityMarkState.SuccessWithSkipping)
+					if (markState == CommodityMarkState.Skipped)
 					{
 						// A skipped scan may reuse an existing modifier of the same product that
 						// needs no mark, so unmarked units are merged instead of creating a second

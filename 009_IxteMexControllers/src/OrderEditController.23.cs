@@ -162,7 +162,7 @@ namespace IxteMex.Controllers {
                                         barcode: orderItemProduct.ProductOrderItem.Barcode,
                                         token,
                                         markInfo: markInfo,
-                                        checkCommodityMark: markState != CommodityMarkState.NotNeeded,
+                                        checkCommodityMark: markState != CommodityMarkState.NotRequired,
                                         declineCommodityMark: markState == CommodityMarkState.OrderItemDeclined);
 
                                     currentAmount -= modifierAmount;
@@ -233,7 +233,7 @@ namespace IxteMex.Controllers {
                                     ResetAndSave(token);
                                     return;
                                 }
-                                else if (markState != CommodityMarkState.NA && markErrors != null && markErrors.Count > 0)
+                                else if (markState != CommodityMarkState.NotRequired && markErrors != null && markErrors.Count > 0)
                                 {
                                     orderItemProduct.ProductOrderItem.SetMark(markInfo, markErrors);
                                 }

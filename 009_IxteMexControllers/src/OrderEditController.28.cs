@@ -55,7 +55,7 @@ namespace IxteMex.Controllers
 
                 var childModifier = selectedItem as IOrderItemChildModifierModel;
 
-                if(childModifier != null && childModifier.State == OrderProductState.Normal &&
+                if(childModifier != null && childModifier.State == OrderProductState.Added &&
                     childModifier.ChoiceBinding.DefaultAmount > 0 && childModifier.ChoiceBinding.HideIfDefaultAmount)
                 {
                     // A hidden default-amount modifier is not removed but reset, so its line stays

@@ -99,7 +99,7 @@ namespace IxteMex.Controllers
                 var (state, info, codes) = this.OrderOperationsController.GetCommodityMarkForDish(Order, modifier.ChoiceBindingEntry, modifier.ParentProduct.ProductOrderItem);
                 // No marks scanned, or marking not needed: a freshly created modifier is disposed
                 // so it does not linger, but an existing one is left untouched.
-                if (state == CommodityMarkState.NotNecessary || codes == null || codes.Count <= 0)
+                if (state == CommodityMarkState.NotRequired || codes == null || codes.Count <= 0)
                 {
                     if (existingModifier == null)
                     {
@@ -141,7 +141,7 @@ namespace IxteMex.Controllers
                 var (state, commodityMarkInfo, codes) = this.OrderOperationsController.GetCommodityMarkForDish(Order, singleModifier.ChoiceBindingEntry, singleModifier.ParentProduct.ProductOrderItem, required: false, null, isDish: true);
                 // A new modifier that needs no mark is discarded; returning null leaves the caller
                 // to take another path.
-                if (state == CommodityMarkState.NotNecessary && !requireMarkingForEverySimpleModifier)
+                if (state == CommodityMarkState.NotRequired && !requireMarkingForEverySimpleModifier)
                 {
                     singleModifier.Dispose();
                     return null;
@@ -152,7 +152,7 @@ namespace IxteMex.Controllers
                 // A skipped scan sets the skip flag on the new entry; if a modifier for the same
                 // product without required marking already exists, that one is used and the new
                 // one is disposed, so no second unmarked line appears.
-                if (state == CommodityMarkState.Missed)
+                if (state == CommodityMarkState.Skipped)
                 {
                     singleModifier.ChoiceBindingEntry.IsCommodityMarkScanningSkipped = true;
                     var notMarkedOrder = availableModifier.Owner.Modifiers.OfType<IOrderItemSimpleModifierModel>().FirstOrDefault(m =>

@@ -250,7 +250,7 @@ namespace IxteMex.Controllers
             // kitchen-side statuses. In these cases the warning is only shown.
             if (order.IsBill
 				|| order.Builder.Items.Any(i => i.Printed())
-				|| order.IsDeliveryOrder && delivery != null && !delivery.DeliveryOrderStatus.In(DeliveryOrderStatus.Confirmed, DeliveryOrderStatus.Verified, DeliveryOrderStatus.OnKitchen, DeliveryOrderStatus.Cooked))
+				|| order.IsDeliveryOrder && delivery != null && !delivery.DeliveryOrderStatus.In(DeliveryOrderStatus.WaitingTimeToCook, DeliveryOrderStatus.TimeToCook, DeliveryOrderStatus.CookingStarted, DeliveryOrderStatus.CookingCompleted))
             {
                 MessageBox.ShowOk(msg, CommonUILocalResources.Attention);
             }

@@ -417,14 +417,14 @@ namespace IxteMex.Controllers
 
             switch (Services.Config.ActionAfterPrint)
             {
-                case ActionAfterPrintType.ToOrderEdit:
+                case ActionAfterPrintType.OrderPage:
                     // Ничего не делаем
                     break;
-                case ActionAfterPrintType.ToTablesAndHalls:
+                case ActionAfterPrintType.BlockPage:
                     // "Tables and halls" is reached by locking the UI, not by direct navigation.
                     ViewManager.LockUI();
                     break;
-                case ActionAfterPrintType.ToLastAction:
+                case ActionAfterPrintType.PreviosPage:
                     ViewManager.NavigateToOrdersLastView();
                     break;
                 // Unknown settings fall back to the last orders view.

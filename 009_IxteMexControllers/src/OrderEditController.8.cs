@@ -214,7 +214,7 @@ namespace IxteMex.Controllers
                         if (Services.Config.ActionAfterPayment == ActionAfterPaymentType.ShowTables)
                         {
                             if (Order.TabName is null && Services.Users.StartPage == UserStartPage.LastOrderPage &&
-                                Routine == CashServerRoutine.Operative)
+                                Routine == CashServerRoutine.TableService)
                             {
                                 ViewManager.NavigateToOrdersLastView();
                             }
@@ -229,7 +229,7 @@ namespace IxteMex.Controllers
                                 if (!ViewManager.NavigateToOrderEditFastFood())
                                     ViewManager.NavigateToAdditionalOperations();
                                 break;
-                            case CashServerRoutine.Operative:
+                            case CashServerRoutine.TableService:
                                 if (!ViewManager.NavigateToOrdersLastView())
                                     ViewManager.NavigateToAdditionalOperations();
                                 break;
@@ -345,7 +345,7 @@ namespace IxteMex.Controllers
                     case CashServerRoutine.FastFood:
                         ViewManager.NavigateToOrderEditFastFood(orderModel);
                         break;
-                    case CashServerRoutine.Operative:
+                    case CashServerRoutine.TableService:
                         // Another waiter's order opens only if the section allows it, the user is
                         // in the same waiter team, or the user passes the permission check.
                         if (!orderModel.Waiter.IsCurrentUser && !orderModel.Section.RestaurantSection.WaiterCanOpenOthersOrders &&

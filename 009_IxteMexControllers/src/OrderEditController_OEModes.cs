@@ -94,7 +94,7 @@ namespace IxteMex.Controllers
                             // Resign returns from inside the batch, so products already handled in
                             // earlier iterations keep their increase, and the order is not saved
                             // by this method.
-                            if (markState == CommodityMarkState.Resign)
+                            if (markState == CommodityMarkState.Canceled)
                             {
                                 return;
                             }

@@ -205,7 +205,7 @@ namespace IxteMex.Controllers
                     return;
                 }
 
-                if (!((Routine == CashServerRoutine.Waiter && !Order.IsFastFoodOrder) || Order.IsDeliveryOrder))
+                if (!((Routine == CashServerRoutine.TableService && !Order.IsFastFoodOrder) || Order.IsDeliveryOrder))
                 {
                     return;
                 }

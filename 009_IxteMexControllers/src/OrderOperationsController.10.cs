@@ -46,10 +46,10 @@ namespace IxteMex.Controllers
 				barcodeProductSearchController,
 				needScanMark: true);
 			// The operator cancelled the dialog without scanning, so the removal is refused.
-			if (commodityMarkState == CommodityMarkState.NothingDone && commodityMarkInfo == null) return false;
+			if (commodityMarkState == CommodityMarkState.Canceled && commodityMarkInfo == null) return false;
 			// The dialog reported a result but returned no info, so the mark already stored on the
 			// modifier is used.
-			if (commodityMarkState != CommodityMarkState.NothingDone && commodityMarkInfo == null)
+			if (commodityMarkState != CommodityMarkState.Canceled && commodityMarkInfo == null)
 			{
 				commodityMarkInfo = choiceBindingEntryBuilder.CommodityMark;
 			}
@@ -158,9 +158,9 @@ namespace IxteMex.Controllers
 			// later, lets it proceed.
 			switch (commodityMarkState)
 			{
-				case CommodityMarkState.NothingDone:
+				case CommodityMarkState.Canceled:
 					return false;
-				case CommodityMarkState.Done:
+				case CommodityMarkState.Scanned:
 				case CommodityMarkState.DoneFromCache:
 					return true;
 				default:

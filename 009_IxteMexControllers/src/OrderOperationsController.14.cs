@@ -48,7 +48,7 @@ namespace IxteMex.Controllers
 				list = orderBuilder.GetPaymentItems().ToList<IPaymentItem>();
 				foreach (IPaymentItem kvp2 in list.ToList<IPaymentItem>())
 				{
-					if (kvp2.Status == PaymentItemStatus.Success)
+					if (kvp2.Status == PaymentItemStatus.Processed)
 					{
 						// A successful payment left here must be exactly one of preliminary or
 						// external; both or neither means the filter above let through something

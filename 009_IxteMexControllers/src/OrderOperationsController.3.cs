@@ -281,7 +281,7 @@ namespace IxteMex.Controllers
 										 ViewManager.NavigateToOrderEditIfPossible(newOrder.Target, true, false, newOrder.LockedObjects, fastCancel, orderCancelInfo);
 
 							//publish after storno order on customer display
-							if (result && Routine == Brarovo.CashServer.Services.Core.CashServerRoutine.FOOD_SERVICE)
+							if (result && Routine == Brarovo.CashServer.Services.Core.CashServerRoutine.FastFood)
 							{
 								// The amount shown on the customer display is the new order's sum
 								// without excluded VAT, plus its excluded tax.
@@ -419,7 +419,7 @@ namespace IxteMex.Controllers
 
 			// Approved payments decide the answer whenever there are any. Prepays are looked at
 			// only when there are none, and externally fiscalized prepays do not count.
-			var paymentItems = order.GetPaymentItems().Where(p => p.Status.In(PaymentItemStatus.Approved, PaymentItemStatus.ApprovedReturnPrintOnSite)).ToList();
+			var paymentItems = order.GetPaymentItems().Where(p => p.Status.In(PaymentItemStatus.Processed, PaymentItemStatus.Processed)).ToList();
 			if (paymentItems.Count > 0)
 			{
 				return paymentItems.Any(p => p.Sum > 0 && p.Type.PrintCheque);

@@ -162,7 +162,7 @@ namespace IxteMex.Controllers
                 case CashServerRoutine.FastFood:
                     ViewManager.NavigateToOrderEditFastFood(order.Id, token: token, ignoreSameGuest: true);
                     break;
-                case CashServerRoutine.Restaurant:
+                case CashServerRoutine.TableService:
                     ViewManager.NavigateToOrderEdit(order.Id, showOrderSelectPanel, token: token);
                     break;
                 default:

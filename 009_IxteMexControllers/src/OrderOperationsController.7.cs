@@ -303,7 +303,7 @@ namespace IxteMex.Controllers
                 {
                     // Cancelling the dialog aborts the operation. Skipping it records that the
                     // scan was skipped, and SetMark still runs with whatever result came back.
-                    case CommodityMarkState.Cancelled:
+                    case CommodityMarkState.Canceled:
                         return false;
                     case CommodityMarkState.Skipped:
                         productItem.IsCommodityMarkScanningSkipped = true;
@@ -340,7 +340,7 @@ namespace IxteMex.Controllers
                 var result = GetCommodityMarkForDish(order, modifier, parentOrderItem, forceMarking, barcodeParts, isSingleScanMode, minMarksCount);
                 switch (result.state)
                 {
-                    case CommodityMarkState.Cancelled:
+                    case CommodityMarkState.Canceled:
                         return false;
                     case CommodityMarkState.Skipped:
                         modifier.IsCommodityMarkScanningSkipped = true;
@@ -358,14 +358,14 @@ namespace IxteMex.Controllers
         {
             if (!dish.Dish.CanSetMark())
             {
-                return (CommodityMarkState.NotFoundCommodityForTheDish, default, default);
+                return (CommodityMarkState.CannotSetMark, default, default);
             }
 
             // With delayed scanning set for the section, marking is postponed unless the caller
             // forces it. The marks are then collected at bill time by MarkDelayedCommodities.
             if (!forceMarking && order.Builder.RestaurantSection.CommodityMarkDelayedScan)
             {
-                return (CommodityMarkState.Postponed, default, default);
+                return (CommodityMarkState.DelayedScan, default, default);
             }
 
             return ViewManager.ShowCommodityMarkEdit(order.Builder, dish, parentOrderItem,

@@ -60,13 +60,13 @@ namespace IxteMex.Controllers
             var (markState, scannedMark, scannedMarks) = ViewManager.ShowCommodityMarkEdit(order.Builder, modifierModel, productOrderItem, ModelFactory.GetProductFilter(order), canSkipScan: canSkipScanMark, allowEventualIncompatible: true, barcodeProductSearchController: barcodeProductSearchController,
                 isSingleScanMode: isModifierScanned, markedPositionsCount: markedCountLimit, markedPositionsCountLimit: markedCountLimit);
             // NoScan with no mark means the cashier backed out, so the removal is cancelled.
-            if (markState == CommodityMarkState.NoScan && scannedMark == null)
+            if (markState == CommodityMarkState.Canceled && scannedMark == null)
             {
                 return MarkDeletionResult.Canceled();
             }
             // If the scan is skipped but the state is not NoScan, the modifier's own mark stands
             // in for the scanned one.
-            if (markState != CommodityMarkState.NoScan && scannedMark == null)
+            if (markState != CommodityMarkState.Canceled && scannedMark == null)
             {
                 scannedMark = orderItemLeafModifier.CommodityMark;
             }
@@ -232,14 +232,14 @@ namespace IxteMex.Controllers
             var scannedMark = barcodeToDelete.Item2;
             var scannedMarks = barcodeToDelete.Item3;
 
-            if (markState == CommodityMarkState.NoScan && scannedMark == null)
+            if (markState == CommodityMarkState.Canceled && scannedMark == null)
             {
                 return new Pair<bool, string>(first: false, second: null);
             }
 
             // If the scan is skipped, the first code of the entry is returned, or no barcode if
             // the entry has none; either way the deletion may proceed.
-            if (markState != CommodityMarkState.NoScan && scannedMark == null)
+            if (markState != CommodityMarkState.Canceled && scannedMark == null)
             {
                 var markCode = choiceBindingEntryBuilder.Codes?
                     .SelectMany(unit => unit ?? Enumerable.Empty<OrderItemIdentifierCode>())
@@ -286,13 +286,13 @@ namespace IxteMex.Controllers
             var markState = barcodeToDelete.Item1;
             var scannedMark = barcodeToDelete.Item2;
 
-            if (markState == CommodityMarkState.NoScan && scannedMark == null)
+            if (markState == CommodityMarkState.Canceled && scannedMark == null)
             {
                 return new Pair<bool, string>(first: false, second: null);
             }
 
             // If the scan is skipped, the entry's own mark is checked instead.
-            if (markState != CommodityMarkState.NoScan && scannedMark == null)
+            if (markState != CommodityMarkState.Canceled && scannedMark == null)
             {
                 scannedMark = choiceBindingEntryBuilder.CommodityMark;
             }

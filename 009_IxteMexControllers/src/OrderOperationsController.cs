@@ -437,7 +437,7 @@ namespace IxteMex.Controllers
             // table-service orders in quick service, and it uses the first table.
             var text = order.WasPrepaid ?
                                             TableViewsLocalResources.DeleteOrderWithPrepayConfirm :
-                                            Routine == CashServerRoutine.QuickService && order.IsTableServiceOrder()
+                                            Routine == CashServerRoutine.FastFood && order.IsTableServiceOrder()
                                                 ? string.Format(TableViewsLocalResources.ConfirmDeleteOrderMessagePattern, order.Tables.First.Num)
                                                 : TableViewsLocalResources.ConfirmDeleteOrderMessage;
             return MessageBox.ShowOkCancel(text, TableViewsLocalResources.ConfirmDeleteOrderTitle);

@@ -116,7 +116,7 @@ namespace IxteMex.Controllers
             {
                 ViewManager.NavigateToOrderEditFastFood(orderId, LockedObjectsToken, forceGotoOrder: true);
             }
-            else if (Routine == CashServerRoutine.Banquets)
+            else if (Routine == CashServerRoutine.TableService)
             {
                 // More than one order on the first table tells the editor to open in multi-table
                 // mode.
@@ -506,8 +506,8 @@ namespace IxteMex.Controllers
                     if (model.CurrentSplitInfo != null)
                         throw new InvalidOperationException($"Payment split mode is {model.PaymentSplitMode} but {nameof(model.CurrentSplitInfo)} is not null.");
                     break;
-                case PaymentSplitMode.SplitOrderByProceduralAmount:
-                case PaymentSplitMode.SplitOrderByPrice:
+                case PaymentSplitMode.SplitByDish:
+                case PaymentSplitMode.SplitByPrice:
                     if (model.CurrentSplitInfo == null)
                         throw new InvalidOperationException($"Payment split mode is {model.PaymentSplitMode} but {nameof(model.CurrentSplitInfo)} is null.");
                     if (!model.CurrentSplitInfo.Items.Any())

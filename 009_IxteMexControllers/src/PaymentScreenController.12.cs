@@ -131,7 +131,7 @@ namespace IxteMex.Controllers
 				if (model.IsDeliveryOrder && Services.PayInOut.IsDebtServiceConfigured(false) == RemotePaymentState.NotConfigured && Services.Config.CafeSetup.Instance.WaiterDebtSettings.IsCourierDebtAllowed)
 				{
 					(from p in model.PaymentItems.Where((IPaymentItemModel p) => p.Kind.NotIn(PaymentKind.RoundingPadding, PaymentKind.VatPadding, PaymentKind.PricePadding)).Select((IPaymentItemModel p) => p.Item)
-					where p.Status == PaymentItemStatus.Input && p.IsCanDebt()
+					where p.Status == PaymentItemStatus.New && p.IsCanDebt()
 					select p).ForEach(delegate(IPaymentItem p)
 					{
 						p.IsWaiterDebt = true;
@@ -265,7 +265,7 @@ namespace IxteMex.Controllers
 				}
 				// The screen's own payment-enabled state is checked only when payments are not
 				// split; an existing pay auth also lets it through.
-				if (model.PaymentSplitMode == PaymentSplitMode.DontSplit && !model.IsPaymentEnabled && !model.CanPayAuth)
+				if (model.PaymentSplitMode == PaymentSplitMode.WholeOrder && !model.IsPaymentEnabled && !model.CanPayAuth)
 				{
 					MessageBox.ShowError(PaymentPageLocalResources.UnableToCloseOrder, null);
 					BrarovoActivity.SetFailureReason(PaymentPageLocalResources.UnableToCloseOrder);

@@ -71,9 +71,9 @@ namespace IxteMex.Controllers
 				// of the method is skipped.
 				if (
 					(ServiceFactory.Instance.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment &&
-					 requestedSplitMode == PaymentSplitMode.DISH) ||
+					 requestedSplitMode == PaymentSplitMode.SplitByDish) ||
 					(ServiceFactory.Instance.Config.CashServerConfig.EnableSplitOrderForSplitByPricePayment &&
-					 requestedSplitMode == PaymentSplitMode.PRICE)
+					 requestedSplitMode == PaymentSplitMode.SplitByPrice)
 				)
 				{
 					// The split mode is saved and flushed before any child order is created or a
@@ -90,7 +90,7 @@ namespace IxteMex.Controllers
 						var guestSum = guestAndSums.Single(x => x.Item1 == selectedGuestId).Item2;
 						// A price split needs every order item to be divisible at the guest's sum.
 						// Otherwise the user sees the items that block it and nothing changes.
-						if (requestedSplitMode == PaymentSplitMode.PRICE &&
+						if (requestedSplitMode == PaymentSplitMode.SplitByPrice &&
 							!Services.Orders.CanSplitAllOrderItems(orderBuilder, guestSum, model.OrderPrices,
 								model.OrderTaxes, model.AppliedDiscounts, out var orderItemsThatNeedToBeSplit))
 						{
@@ -129,7 +129,7 @@ namespace IxteMex.Controllers
 
 				var hasLoyaltyItems = model.PaymentItems
 					.Where(p => !p.IsDiscount())
-					.Where(p => p.Kind == PaymentKind.LOYALTY)
+					.Where(p => p.Kind == PaymentKind.Loyalty)
 					.Sum(p => p.Sum);
 
 				var currentSum = paymentItems.Sum(p => p.Sum);
@@ -470,13 +470,13 @@ namespace IxteMex.Controllers
 
 			// Only plain payment items become current. Other kinds pass the selection check but
 			// are not selected.
-			if (selected.Kind != PaymentKind.PAYMENT_ITEM)
+			if (selected.Kind != PaymentKind.Payment)
 				return;
 
 			var cpi = model.CurrentPaymentItem;
 			// Leaving a zero-sum payment item removes it, so empty placeholders do not pile up in
 			// the order.
-			if (cpi?.Kind == PaymentKind.PAYMENT_ITEM && cpi.Sum == 0)
+			if (cpi?.Kind == PaymentKind.Payment && cpi.Sum == 0)
 			{
 				paymentOperationsController.RemovePaymentItemWithoutChecks(model, model.CurrentPaymentItem.Item);
 				ModelUpdate();

@@ -84,7 +84,7 @@ namespace IxteMex.Controllers
                 // server allows splitting orders for dish payments.
                 var isEnabledSplitVatWhenSplitByDish = model.CurrentSplitInfo == null ||
                                                        ServiceFactory.Instance.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment &&
-                                                       model.CurrentSplitInfo.SplitMode == PaymentSplitMode.SPLIT_BY_DISH_VALUE;
+                                                       model.CurrentSplitInfo.SplitMode == PaymentSplitMode.SplitByDish;
                 var customerEntity = currentOrganizationDetailsInfo == null
                                          ? null
                                          : ServiceFactory.Instance.CommonEntities.TryGet<ICustomerEntity>(currentOrganizationDetailsInfo.CustomerId);
@@ -387,7 +387,7 @@ namespace IxteMex.Controllers
             // Each distinct per-guest amount must be splittable across all order items before the
             // mode changes. Example: 100 among 3 guests gives amounts that differ only by
             // rounding, and each is checked once.
-            if (mode == PaymentSplitMode.SPLIT_BY_PRICE_VALUE && ServiceFactory.Instance.Config.CashServerConfig.EnableSplitOrderForSplitByPricePayment)
+            if (mode == PaymentSplitMode.SplitByPrice && ServiceFactory.Instance.Config.CashServerConfig.EnableSplitOrderForSplitByPricePayment)
             {
                 foreach (var amount in model.TotalSum.SplitWithMoneyRound(model.OrderBuilder.Guests.Count).Distinct())
                 {
@@ -427,9 +427,9 @@ namespace IxteMex.Controllers
                 {
                     var warningMessage = mode switch
                     {
-                        PaymentSplitMode.NO_VALUE => PaymentPageLocalResources.EInvoiceDeletionSwitchToPaymentSplitModeNoneWarning,
-                        PaymentSplitMode.SPLIT_BY_PRICE_VALUE => PaymentPageLocalResources.EInvoiceDeletionSwitchToPaymentSplitModeByPriceWarning,
-                        PaymentSplitMode.SPLIT_BY_DISH_VALUE => PaymentPageLocalResources.EInvoiceDeletionSwitchToPaymentSplitModeByDishWarning,
+                        PaymentSplitMode.WholeOrder => PaymentPageLocalResources.EInvoiceDeletionSwitchToPaymentSplitModeNoneWarning,
+                        PaymentSplitMode.SplitByPrice => PaymentPageLocalResources.EInvoiceDeletionSwitchToPaymentSplitModeByPriceWarning,
+                        PaymentSplitMode.SplitByDish => PaymentPageLocalResources.EInvoiceDeletionSwitchToPaymentSplitModeByDishWarning,
                         _ => throw new UnsupportedEnumValueException<PaymentSplitMode>(mode)
                     };
 
@@ -461,7 +461,7 @@ namespace IxteMex.Controllers
 
                     // Automatic payments are re-added only when returning to no split, and the
                     // model is reloaded from the rebuilt order when any were added.
-                    if (mode == PaymentSplitMode.NO_VALUE && TryAddAutomaticPayments(model.OrderBuilder))
+                    if (mode == PaymentSplitMode.WholeOrder && TryAddAutomaticPayments(model.OrderBuilder))
                     {
                         model.Update(model.OrderBuilder.ToBaseOrder(), false);
                     }
@@ -496,7 +496,7 @@ namespace IxteMex.Controllers
             {
                 isSplitVat = true;
             }
-            else if (model?.CurrentSplitInfo?.SplitMode == PaymentSplitMode.SPLIT_BY_DISH_VALUE &&
+            else if (model?.CurrentSplitInfo?.SplitMode == PaymentSplitMode.SplitByDish &&
                      model.Order.DetailedVatInvoiceParameters?.TryGetValue(model.CurrentSplitInfo.SelectedItem.Guest.Id, out var invoice) == true &&
                      invoice?.IsSplitVat == true)
             {

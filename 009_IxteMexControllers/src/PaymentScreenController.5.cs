@@ -210,7 +210,7 @@ namespace IxteMex.Controllers
                 // Payments already approved or processed by the vendor cannot be undone. Leaving
                 // is allowed after a notice, and the order is not deleted.
                 if (model.Order.GetPaymentItems().Any(
-                    p => p.Status.In(PaymentItemStatus.AprovedByVendor, PaymentItemStatus.ProcessedByVendor)))
+                    p => p.Status.In(PaymentItemStatus.ProcessedExternally, PaymentItemStatus.ProcessedExternally)))
                 {
                     MessageBox.ShowOk(PaymentPageLocalResources.NotEditableOrderCantBeDeleted, CommonUILocalResources.Warning);
                     return true;

@@ -66,7 +66,7 @@ namespace IxteMex.Controllers
       var paymentItemsToDelete = model.PaymentItems
         .Where(p => p.Kind.NotIn(PaymentKind.MoneyCard, PaymentKind.Change, PaymentKind.DisplayChange))
         .Select(p => p.Item)
-        .Where(item => item.Status.In(PaymentItemStatus.NotProcessed, PaymentItemStatus.Processed)).ToList();
+        .Where(item => item.Status.In(PaymentItemStatus.New, PaymentItemStatus.Processed)).ToList();
       if (isSyncPayment)
       {
         if (baseOrder.Status.IsOpenStatus())

@@ -246,7 +246,7 @@ namespace IxteMex.Controllers
 					var text = string.Format(PaymentPageLocalResources.AreYouSureDeletePaymentFormat, itemInfo.Name, CurrencyHelper.MoneyToString(paymentSum));
 					// A payment stuck in error or still at the pin pad is always confirmed, and it
 					// is removed under a progress bar.
-					if (paymentItem.Status.In(PaymentItemStatus.Error, PaymentItemStatus.PinPadWorking, PaymentItemStatus.PinPadSentForAuthorization))
+					if (paymentItem.Status.In(PaymentItemStatus.Problem, PaymentItemStatus.Proceed, PaymentItemStatus.Proceed))
 					{
 						if (!ViewManager.MessageBox.ShowYesNo(text, PaymentPageLocalResources.AreYouSureDeletePaymentTitle))
 						{
@@ -360,7 +360,7 @@ namespace IxteMex.Controllers
 
 			UiDispatcher.VerifyAccess();
 
-			if (model.PaymentSplitMode != PaymentSplitMode.ByCustomPrice)
+			if (model.PaymentSplitMode != PaymentSplitMode.SplitByPrice)
 				throw new InvalidOperationException($"Cannot update guests sums in {nameof(PaymentSplitMode)}.{model.PaymentSplitMode}.");
 
 			decimal sumBefore = 0;

@@ -136,7 +136,7 @@ namespace IxteMex.Controllers
 		private void ClearGuestsDiscounts()
 		{
 			// Guest discounts are cleared only while the order is still unconfirmed.
-			if (model.OrderBuilder.Status == OrderStatus.UNCONFIRMED)
+			if (model.OrderBuilder.Status == OrderStatus.NEW)
 				model.OrderBuilder.ClearGuestDiscountsIfNeedAndSave(LockedObjectsToken);
 		}
 
@@ -164,7 +164,7 @@ namespace IxteMex.Controllers
 		private void OnExactSumClick()
 		{
 			// Exact sum does not apply when no item is selected or to split items.
-			if (model.CurrentPaymentItem == null || model.CurrentPaymentItem.Kind == PaymentKind.SPLIT_ITEM)
+			if (model.CurrentPaymentItem == null || model.CurrentPaymentItem.Kind == PaymentKind.SplitItem)
 				return;
 
 			// Equal change is preferred only for cash in a multi-order payment where this order is
@@ -236,7 +236,7 @@ namespace IxteMex.Controllers
 			// The previously selected item is removed only when it holds a zero sum and is not a
 			// split item, so switching type does not leave empty payments on the order.
 			if (model.CurrentPaymentItem != null
-				&& model.CurrentPaymentItem.Kind != PaymentKind.SPLIT_ITEM
+				&& model.CurrentPaymentItem.Kind != PaymentKind.SplitItem
 				&& model.CurrentPaymentItem.Sum == 0)
 			{
 				paymentOperationsController.RemovePaymentItemWithoutChecks(model, model.CurrentPaymentItem.Item);

@@ -57,7 +57,7 @@ namespace IxteMex.Controllers
 			var writeOffPaymentItems = model
 				.PaymentItems
 				.Where(p => !p.Type.IsDiscount()
-							&& p.Kind != PaymentKind.DONATION
+							&& p.Kind != PaymentKind.Donation
 							&& p.Sum > decimal.Zero)
 				.ToArray();
 
@@ -66,7 +66,7 @@ namespace IxteMex.Controllers
 			// exists when either side is not combinable.
 			var paymentItems =
 				writeOffPaymentItems
-					.Where(item => item.Kind.NotIn(PaymentKind.PREPAY, PaymentKind.DONATION)
+					.Where(item => item.Kind.NotIn(PaymentKind.Prepay, PaymentKind.Donation)
 									&& item.Type != paymentType
 									&& item.Sum > decimal.Zero
 									&& (!item.Type.Combinable || !paymentType.Combinable))
@@ -82,7 +82,7 @@ namespace IxteMex.Controllers
 			{
 				// When any positive simple payment is present, the whole conflict is refused
 				// outright rather than offered to the cashier for removal.
-				if (writeOffPaymentItems.Any(p => p.Kind == PaymentKind.SIMPLE))
+				if (writeOffPaymentItems.Any(p => p.Kind == PaymentKind.Payment))
 				{
 					ViewManager.MessageBox.ShowError(string.Format(PaymentPageLocalResources.UnableToAddPaymentToOrderWithAutomaticPayments, paymentType.Name));
 					return false;
@@ -113,14 +113,14 @@ namespace IxteMex.Controllers
 
 			// These prepay and donation checks read the refreshed model.PaymentItems rather than
 			// writeOffPaymentItems, because that set never contains prepayments or donations.
-			if (model.PaymentItems.Any(p => p.Kind == PaymentKind.PREPAY) &&
+			if (model.PaymentItems.Any(p => p.Kind == PaymentKind.Prepay) &&
 				paymentType.PaymentGroup == PaymentGroup.WRITEOFF)
 			{
 				ViewManager.MessageBox.ShowError(string.Format(PrepayLocalResources.UnableToAddPaymentToOrderWithPrepay, paymentType.Name));
 				return false;
 			}
 
-			if (model.PaymentItems.Any(p => p.Kind == PaymentKind.DONATION) &&
+			if (model.PaymentItems.Any(p => p.Kind == PaymentKind.Donation) &&
 				paymentType.PaymentGroup == PaymentGroup.WRITEOFF)
 			{
 				ViewManager.MessageBox.ShowError(string.Format(PrepayLocalResources.UnableToAddPaymentToOrderWithDonation, paymentType.Name));
@@ -131,7 +131,7 @@ namespace IxteMex.Controllers
 			// one per type and currency is expected.
 			var preliminaryPaymentItem = model
 				.PaymentItems
-				.SingleOrDefault(p => p.Kind == PaymentKind.PRELIMINARY
+				.SingleOrDefault(p => p.Kind == PaymentKind.Preliminary
 									  && !p.Type.IsMultipleItemsSupported()
 									  && p.Item.IsSameTypeAndCurrency(paymentType, additionalCurrency));
 
@@ -156,7 +156,7 @@ namespace IxteMex.Controllers
 			// item.
 			var externalPaymentItem = model
 				.PaymentItems
-				.SingleOrDefault(p => p.Kind.In(PaymentKind.EXTERNAL, PaymentKind.BANK_TERMINAL_EXTERNAL)
+				.SingleOrDefault(p => p.Kind.In(PaymentKind.External, PaymentKind.ExternalTerminal)
 									  && !p.Type.IsMultipleItemsSupported()
 									  && p.Item.IsSameTypeAndCurrency(paymentType, additionalCurrency));
 
@@ -181,7 +181,7 @@ namespace IxteMex.Controllers
 
 			// Simple items with negative sums add up to a positive value here. With such items
 			// present, adding is refused when the order total is zero or less.
-			if (model.PaymentItems.Where(p => p.Kind == PaymentKind.SIMPLE).Sum(i => -i.Sum) > decimal.Zero &&
+			if (model.PaymentItems.Where(p => p.Kind == PaymentKind.Payment).Sum(i => -i.Sum) > decimal.Zero &&
 				model.TotalSum <= decimal.Zero)
 			{
 				return false;
@@ -349,7 +349,7 @@ namespace IxteMex.Controllers
 		/// </summary>
 		private static bool NeedProcessToRemove(ServiceOrderItemState status)
 		{
-			return status == ServiceOrderItemState.Paid || status == ServiceOrderItemState.Printed;
+			return status == ServiceOrderItemState.Processed || status == ServiceOrderItemState.Processed;
 		}
 
 		/// <summary>

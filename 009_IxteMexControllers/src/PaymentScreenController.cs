@@ -205,8 +205,8 @@ namespace IxteMex.Controllers
 			Events.SplitByPriceItemSelected += Events_SplitByPriceGuestSelected;
 			Events.GuestChangePriceAmount += Events_GuestChangePriceAmount;
 			Events.PaymentSplitModeWholeOrderSelected += (sender, args) => UpdatePaymentSplitMode(PaymentSplitMode.WholeOrder);
-			Events.PaymentSplitModeByDishSelected += (sender, args) => UpdatePaymentSplitMode(PaymentSplitMode.ByDish);
-			Events.PaymentSplitModeByPriceSelected += (sender, args) => UpdatePaymentSplitMode(PaymentSplitMode.ByPrice);
+			Events.PaymentSplitModeByDishSelected += (sender, args) => UpdatePaymentSplitMode(PaymentSplitMode.SplitByDish);
+			Events.PaymentSplitModeByPriceSelected += (sender, args) => UpdatePaymentSplitMode(PaymentSplitMode.SplitByPrice);
 			Events.PaymentScreenAddGuestClick += Events_PaymentScreenAddGuestClick;
 			Events.PaymentScreenRemoveGuestClick += Events_PaymentScreenRemoveGuestClick;
 			Events.SplitDishesBetweenGuests += Events_SplitDishesBetweenGuests;
@@ -336,7 +336,7 @@ namespace IxteMex.Controllers
 			// With Italian e-invoicing and a by-dish split, the guest who last received dishes is
 			// selected, if that guest is still in the split.
 			if (Services.License.IsRegionalFeatureAllowed(RegionalFeatureId.IT_EINVOICE) &&
-				model.OrderBuilder.PaymentSplitMode == PaymentSplitMode.ByDish)
+				model.OrderBuilder.PaymentSplitMode == PaymentSplitMode.SplitByDish)
 			{
 				var lastGuest = model.CurrentSplitInfo.Items.FirstOrDefault(i => i.Guest.Id == result.LastGuestIdWithTransferredItems);
 				if (lastGuest != null)
@@ -473,7 +473,7 @@ namespace IxteMex.Controllers
 						ModelUpdate(GetOrder(), false);
 					}
 					break;
-				case CashServerRoutine.Restaurant:
+				case CashServerRoutine.TableService:
 					if (!ViewManager.NavigateToOrdersLastView())
 					{
 						ModelUpdate(GetOrder(), false);

@@ -220,13 +220,13 @@ namespace IxteMex.Controllers
                     {
                         // The middle element of the returned tuple is not used here.
                         var (arg, _, list) = orderOperations.GetCommodityMarkForDishReturn(model.Order, item2.Dish);
-                        string arg2 = ((arg == CommodityMarkState.OK) ? (" Codes: " + string.Join(", ", list)) : string.Empty);
+                        string arg2 = ((arg == CommodityMarkState.Scanned) ? (" Codes: " + string.Join(", ", list)) : string.Empty);
                         Log.Info(string.Format("Commodity mark scanning for product ({0}) finished with state {1}.{2}", item2.Id.Value, arg, arg2));
-                        if (arg == CommodityMarkState.FAILED_CANCELLED)
+                        if (arg == CommodityMarkState.Canceled)
                         {
                             return;
                         }
-                        if (arg == CommodityMarkState.OK)
+                        if (arg == CommodityMarkState.Scanned)
                         {
                             GetUkraineMarkInfo(item2.Id.Value, list, item2.Dish);
                         }

@@ -39,7 +39,8 @@ namespace Brarovo.CashServer.Services.Core
     {
         FastFood = 0x1,
         TableService = 0x2,
-        All = FastFood | TableService
+        All = FastFood | TableService,
+        Online = 0x4
     }
 
     public enum CashServerSetupStatus

@@ -10,6 +10,15 @@ namespace Brarovo.CashServer.Services.Data
 		Skipped,
 		CannotSetMark,
 		WeightDish,
-		DelayedScan
+		DelayedScan,
+		DoneFromCache,
+		NotRequired,
+		Disabled,
+		ReceiptDeclined,
+		OrderItemDeclined,
+		NotAlcoholMark,
+		LowAlcoholMark,
+		WriteOut,
+		ExtraCashItemRequired
 	}
 }

@@ -45,7 +45,9 @@ namespace Brarovo.CashServer.Services.Data
 	{
 		WholeOrder,
 		SplitByPrice,
-		SplitByDish
+		SplitByDish,
+		Invoice,
+		Voucher
 	}
 
 	#endregion

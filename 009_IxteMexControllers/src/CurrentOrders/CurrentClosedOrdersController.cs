@@ -184,13 +184,13 @@ namespace IxteMex.Controllers.CurrentOrders
             {
                 case OrderServiceTypes.Undefined:
                     return x => true;
-                case OrderServiceTypes.DineIn:
+                case OrderServiceTypes.Common:
                     // Orders with no order type count as dine-in.
-                    return x => x.OrderType == null || x.OrderType.OrderServiceType == OrderServiceTypes.DineIn;
+                    return x => x.OrderType == null || x.OrderType.OrderServiceType == OrderServiceTypes.Common;
                 case OrderServiceTypes.DeliveryPickup:
                     return x => x.OrderType?.OrderServiceType == OrderServiceTypes.DeliveryPickup;
-                case OrderServiceTypes.Delivery:
-                    return x => x.OrderType?.OrderServiceType == OrderServiceTypes.Delivery;
+                case OrderServiceTypes.DeliveryByCourier:
+                    return x => x.OrderType?.OrderServiceType == OrderServiceTypes.DeliveryByCourier;
                 default:
                     // An unknown value does not fail here; it throws the first time the returned
                     // predicate runs on an order, and only if the list is not empty.

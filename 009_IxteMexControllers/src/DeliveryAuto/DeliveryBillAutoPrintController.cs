@@ -226,11 +226,11 @@ namespace IxteMex.Controllers.DeliveryAuto
 			// onward.
 			if (Services.Config.DeliverySettings.DeliveryBillPrintTimeOption == DeliveryBillPrintTimeOption.AT_COOKING_STARTED)
 				return deliveryInfoModel.DeliveryOrderStatus.In(
-					DeliveryOrderStatus.KITCHEN_PRINTED, DeliveryOrderStatus.COOKING_STARTED, DeliveryOrderStatus.COOKING_COMPLETED);
+					DeliveryOrderStatus.Printed, DeliveryOrderStatus.CookingStarted, DeliveryOrderStatus.CookingCompleted);
 
 			if (Services.Config.DeliverySettings.DeliveryBillPrintTimeOption == DeliveryBillPrintTimeOption.AT_COOKING_COMPLETED)
 				return deliveryInfoModel.DeliveryOrderStatus.In(
-					DeliveryOrderStatus.COOKING_STARTED, DeliveryOrderStatus.COOKING_COMPLETED);
+					DeliveryOrderStatus.CookingStarted, DeliveryOrderStatus.CookingCompleted);
 
 			// Any other print-time option prints whenever the status check passes and the bill is
 			// not yet printed or is out of date.

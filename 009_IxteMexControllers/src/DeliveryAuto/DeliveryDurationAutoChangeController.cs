@@ -198,9 +198,9 @@ namespace IxteMex.Controllers.DeliveryAuto
             }
         }
 
-        bool IsDeliveryWaitingToCook(IDeliveryInfoModel delivery)=> (delivery.Status.In(DeliveryStatus.CreatedConfirmed, DeliveryStatus.CreatedExpected) &&
-                                                                     delivery.DeliveryOrderStatus.In(IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.Confirmed, IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.InProgress,
-                                                                         IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.OnWay, IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.Ready));
+        bool IsDeliveryWaitingToCook(IDeliveryInfoModel delivery)=> (delivery.Status.In(DeliveryStatus.New, DeliveryStatus.Unconfirmed) &&
+                                                                     delivery.DeliveryOrderStatus.In(IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.WaitingTimeToCook, IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.InProgress,
+                                                                         IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.OnWayGoesToClient, IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.Packed));
 
         void ResendLocked()
         {

@@ -254,7 +254,7 @@ namespace IxteMex.Controllers.Prepay
         {
             // Unprocessed items were never charged, so there is nothing to reverse and this counts
             // as success.
-            if (paymentItem.Status.In(PaymentItemStatus.Unprocessed, PaymentItemStatus.DeferredUnprocessed))
+            if (paymentItem.Status.In(PaymentItemStatus.New, PaymentItemStatus.New))
             {
                 Log.Info($"Payment item {paymentItem} status is {paymentItem.Status}. No need to unprocess.");
                 return null;

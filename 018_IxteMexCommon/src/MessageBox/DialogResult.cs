@@ -47,5 +47,7 @@ namespace IxteMex.Common.MessageBox
         /// The user chose the default value instead of entering one.
         /// </summary>
         ByDefault = 0x40,
+        No2 = 0x80,
+        Alternative = 0x100
     }
 }

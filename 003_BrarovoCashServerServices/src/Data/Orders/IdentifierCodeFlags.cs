@@ -19,5 +19,15 @@ namespace Brarovo.CashServer.Services.Data.Orders
         Egais = 8,
         Osu = 16,
         Gtin = 32,
+        Edited = 64,
+        Scanned = 128,
+        IsMultiMark = 256,
+        RequestedDeclaration = 512,
+        Processed = 1024,
+        Valid = 2048,
+        CreatedInOrder = 4096,
+        RewriteAttemptAllowed = 8192,
+        Reusable = 16384,
+        CorrectCodeScanned = 32768
     }
 }

@@ -61,6 +61,10 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces {
 		False,
 		True,
 		Interrupted,
-		RequestOpenCafeSession
+		RequestOpenCafeSession,
+		CancelAll,
+		CancelPrevious,
+		Continue,
+		Finish
 	}
 }

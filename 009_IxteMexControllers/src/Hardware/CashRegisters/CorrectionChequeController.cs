@@ -95,7 +95,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
                     item,
                     null,
                     model.Items);
-                if (markState == CommodityMarkState.Cancelled)
+                if (markState == CommodityMarkState.Canceled)
                     return;
 
                 // A skipped scan adds a separate one-unit item flagged as skipped rather than
@@ -157,7 +157,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
                 null,
                 model.Items,
                 true);
-            if (markState == CommodityMarkState.Cancelled || markInfo == null)
+            if (markState == CommodityMarkState.Canceled || markInfo == null)
                 return;
 
             var codeIndex = FindCodeIndexByBarcode(SelectedItem.Codes, markInfo.MarkBarcode);
@@ -211,7 +211,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
                     model.Items,
                     false,
                     newTotal);
-                if (state == CommodityMarkState.Cancelled)
+                if (state == CommodityMarkState.Canceled)
                     return;
 
                 if (state == CommodityMarkState.Skipped)
@@ -273,7 +273,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
                     true,
                     removeCount,
                     removeCount);
-                if (state == CommodityMarkState.Cancelled || markInfo == null)
+                if (state == CommodityMarkState.Canceled || markInfo == null)
                     return;
 
                 // If the dialog returned no list, only the single mark it shows is removed.
@@ -451,7 +451,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
                 item,
                 null,
                 model.Items);
-            if (markState == CommodityMarkState.Cancelled)
+            if (markState == CommodityMarkState.Canceled)
                 return;
 
             item.CommodityMark = markInfo;
@@ -537,7 +537,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
                     item,
                     null,
                     model.Items, false);
-                cancelled = (markState == CommodityMarkState.Cancelled);
+                cancelled = (markState == CommodityMarkState.Canceled);
 
                 if (markState == CommodityMarkState.Skipped)
                     item.IsCommodityMarkScanningSkipped = true;
@@ -901,7 +901,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
             {
                 // Only identifiers flagged as marks are compared; any other codes in the same
                 // group are ignored.
-                if (codes[i].Any(c => c.Flags.HasFlag(IdentifierCodeFlags.Mark)
+                if (codes[i].Any(c => c.Flags.HasFlag(IdentifierCodeFlags.MarkingCode)
                                       && c.Code.Value == barcode))
                     return i;
             }
@@ -954,13 +954,13 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
                 new OrderItemIdentifierCode(
                     Guid.NewGuid(),
                     new IdentifierCode(markBarcode),
-                    IdentifierCodeFlags.Mark),
+                    IdentifierCodeFlags.MarkingCode),
             };
         }
 
         private static string GetCommodityMarkFromCode(IReadOnlyList<OrderItemIdentifierCode> markCodes)
         {
-            return markCodes.FirstOrDefault(c => c.Flags.HasFlag(IdentifierCodeFlags.Mark))?.Code.Value;
+            return markCodes.FirstOrDefault(c => c.Flags.HasFlag(IdentifierCodeFlags.MarkingCode))?.Code.Value;
         }
 
         private static ICommodityMarkInfo GetCommodityMarkInfoFromCode(
@@ -982,7 +982,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
             IReadOnlyList<OrderItemIdentifierCode> markCodes)
         {
             var codes = markCodes
-                .Where(c => c.Flags.HasFlag(IdentifierCodeFlags.Mark))
+                .Where(c => c.Flags.HasFlag(IdentifierCodeFlags.MarkingCode))
                 .Select(c => new ChequeSaleIdentifierCode(c.Id, c.Code.Value))
                 .ToList()
                 .AsReadOnly();

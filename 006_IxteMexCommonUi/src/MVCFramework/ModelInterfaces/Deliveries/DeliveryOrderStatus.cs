@@ -73,6 +73,8 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries
 		/// <summary>
 		/// Отменено.
 		/// </summary>
-		Cancelled = 13
+		Cancelled = 13,
+		Printed = 14,
+		PrintedCashCheck = 15
 	}
 }
