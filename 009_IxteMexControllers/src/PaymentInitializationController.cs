@@ -452,7 +452,7 @@ namespace IxteMex.Controllers
             if (baseType.IsReasonRequired.HasValue && baseType.IsReasonRequired.Value)
             {
                 var comment = MessageBox.ShowKeyboard(
-                    PaymentPageLocalResources.EnterWriteoffReason, true, string.Empty, maxTextLength: 255);
+                    PaymentPageLocalResources.EnterWriteoffReason, true, string.Empty, maxLength: 255);
 
                 // Null means the keyboard was cancelled; an empty string means the operator
                 // confirmed with no text, which is reported as an error.

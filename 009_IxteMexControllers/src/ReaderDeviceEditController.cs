@@ -102,6 +102,13 @@ namespace IxteMex.Controllers
             }
         }
 
+        private void Events_OnReaderDeviceSelectKeyboardType(object sender, RoutedEventArgs routedEventArgs)
+        {
+            // The type popup for keyboard readers offers every type but the native POS one.
+            ReaderDeviceType[] availableTypes = { ReaderDeviceType.KeyboardPos, ReaderDeviceType.BarcodeScanner, ReaderDeviceType.WaiterLockPort };
+            this.ShowReaderDeviceTypeSelectPopup(availableTypes);
+        }
+
         private void Events_OnReaderDeviceSelectPosType(object sender, RoutedEventArgs routedEventArgs)
         {
             // The type popup for POS readers offers only these two types.

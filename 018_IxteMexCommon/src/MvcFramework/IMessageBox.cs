@@ -100,7 +100,7 @@ namespace IxteMex.Common.Ui.MvcFramework
 
         string ShowKeyboard(string title, bool acceptsReturn, string text, int maxLength, bool capitalize);
 
-        string ShowKeyboard(string title, bool acceptsReturn, string text, int maxLength, bool capitalize, bool isPassword, [CanBeNull] string okBtnText = null, [CanBeNull] string cancelBtnText = null);
+        string ShowKeyboard(string title, bool acceptsReturn, string text = "", int maxLength = int.MaxValue, bool capitalize = false, bool isPassword = false, [CanBeNull] string okBtnText = null, [CanBeNull] string cancelBtnText = null);
 
         /// <summary>
         /// Extended keyboard that can also accept card swipes and barcodes when enabled, so its
@@ -119,8 +119,9 @@ namespace IxteMex.Common.Ui.MvcFramework
 
         /// <summary>
         /// maxLength defaults to 15 characters. The country and city codes are optional.
+        /// isCanSaveWithoutChanges lets the unchanged number be confirmed.
         /// </summary>
-        string ShowPhoneKeyboard(string title, string phone, string countyPhoneCode = null, string cityPhoneCode = null, int maxLength = 15);
+        string ShowPhoneKeyboard(string title, string phone, string countyPhoneCode = null, string cityPhoneCode = null, int maxLength = 15, bool isCanSaveWithoutChanges = true);
 
         /// <summary>
         /// Passes when the user holds the permissions or is the allowedUser.
