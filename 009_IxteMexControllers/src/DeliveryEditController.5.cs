@@ -307,7 +307,7 @@ namespace IxteMex.Controllers {
 		}
 
 		private void Events_DeliveryLockUI(object sender, RoutedEventArgs e) {
-			if(Controller.Services.CurrentUser.ActiveSession.AuthType == AuthType.ByPin) {
+			if(Controller.Services.CurrentUser.ActiveSession.AuthType == AuthType.Pin) {
 				UIEvents.OnLockUIWithCheckAuthType(sender, e);
 			} else {
 				if(BeforeExit()) {

@@ -390,7 +390,7 @@ namespace IxteMex.Controllers
 				{
 					var doneOperation = Services.LongRunningOperationsHelper.TryGet(
 							op => op.OrderId == order.Id && op.OperationType == OperationType.ReceiptPrint &&
-								op.CashRegisterId == cashRegister.Id && op.Status == OperationStatus.Done);
+								op.CashRegisterId == cashRegister.Id && op.Status == OperationStatus.Completed);
 					// Only receipt print operations that finished with a successful response add
 					// cash; failed or unknown results are skipped.
 					if (!(doneOperation?.Response?.Result?.Success ?? false))

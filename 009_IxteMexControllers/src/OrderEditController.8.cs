@@ -213,7 +213,7 @@ namespace IxteMex.Controllers
                         // order page and whose order has no tab is first sent to the orders view.
                         if (Services.Config.ActionAfterPayment == ActionAfterPaymentType.ShowTables)
                         {
-                            if (Order.TabName is null && Services.Users.StartPage == UserStartPage.LastOrderPage &&
+                            if (Order.TabName is null && Services.Users.StartPage == UserStartPage.Order &&
                                 Routine == CashServerRoutine.TableService)
                             {
                                 ViewManager.NavigateToOrdersLastView();

@@ -462,7 +462,7 @@ namespace IxteMex.Controllers {
             // For kilogram or cubic-metre products the mark's weight field is read as an integer
             // and divided by 1000, e.g. "1250" gives 1.25; an unparsable or other-unit mark keeps
             // amount 1.
-            if (e.Model.BaseProduct.MeasuringUnit?.Kind is MeasuringUnitKind.Kilogram or MeasuringUnitKind.CUBIC_METR && 
+            if (e.Model.BaseProduct.MeasuringUnit?.Kind is MeasuringUnitKind.Kilogram or MeasuringUnitKind.Litre && 
                 int.TryParse(e.Value.Weight, out var weGram))
             {
                 amount = weGram / 1000m;

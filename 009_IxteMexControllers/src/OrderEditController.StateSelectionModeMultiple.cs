@@ -20,6 +20,17 @@ namespace IxteMex.Controllers
         private sealed partial class StateSelectionModeMultiple : StateBaseSelectionMode
         {
             /// <summary>
+            /// A mark is scanned for the one selected line, so, like the other single-line
+            /// actions, it is refused while several lines are selected.
+            /// </summary>
+            /// <param name="token">Токен блокировки объектов</param>
+            [Trace]
+            public override void ScanMarkCode(ILockedObjectsToken token)
+            {
+                throw new InvalidOperationException();
+            }
+
+            /// <summary>
             /// Печать курса
             /// </summary>
             [Trace]

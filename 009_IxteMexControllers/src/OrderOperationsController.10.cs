@@ -26,6 +26,40 @@ namespace IxteMex.Controllers
 	internal partial class OrderOperationsController : OperationsController, IOrderOperationsController
 	{
 		/// <summary>
+		/// Asks for the removal type (and, when it writes off, whom to charge) of the items being
+		/// deleted. A closed or refused dialog gives <see cref="DeletionInfo.CancelDelete"/>.
+		/// </summary>
+		public IDeletionInfo CollectDeletionInfo(
+			IReadOnlyCollection<IOrderItemModel> orderItems,
+			string comment = null,
+			bool isFastCancel = false,
+			bool canCancel = true)
+		{
+			var anyItemsForPurchase = orderItems.OfType<IOrderItemProductModel>()
+				.Any(item => item.ProductOrderItem.IsForPurchase());
+			var removalModel = ViewManager.ShowRemovalTypeChoosePopup(anyItemsForPurchase, canCancel, comment, isFastCancel);
+			if (removalModel == null || !removalModel.Result || removalModel.SelectedOption == null)
+				return DeletionInfo.CancelDelete;
+
+			var removalType = removalModel.SelectedOption.RemovalType;
+			var authData = Services.DataFactory.CreateAuthData(Services.CurrentUser.ActiveSession.User);
+			if (removalType.Account == null)
+				return new DeletionInfo(Services.Orders.CreateNowriteoffDeletionMethod(removalType, removalModel.Comment), authData, removalModel.Comment);
+
+			// A write-off charges either the restaurant or the user picked in the write-off dialog.
+			var waiterName = orderItems.FirstOrDefault()?.Order?.Builder?.Waiter?.Name;
+			var writeoff = ViewManager.ShowWriteoffTypeChoosePopup(removalModel, orderItems, waiterName,
+				OrderScreenLocalResources.RemovalTypeChooseWindowTitle, user => true);
+			if (writeoff.Canceled)
+				return DeletionInfo.CancelDelete;
+
+			var deletionMethod = writeoff.BlameType == WriteoffType.Cafe
+				? Services.Orders.CreateCafeDeletionMethod(removalType, removalModel.Comment)
+				: Services.Orders.CreateUserDeletionMethod(removalType, removalModel.Comment, Services.Config.Group.Current, writeoff.Waiter);
+			return new DeletionInfo(deletionMethod, authData, removalModel.Comment);
+		}
+
+		/// <summary>
 		/// Asks the operator to scan the mark of the modifier being removed and accepts the removal
 		/// only if that mark belongs to this modifier on this dish. Every failed check warns the
 		/// operator and returns false; it throws only when no barcode can be resolved at all.

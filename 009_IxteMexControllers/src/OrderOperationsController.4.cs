@@ -224,7 +224,7 @@ namespace IxteMex.Controllers {
             }
 
             var reserveEntity = Services.FrontEntities.Get<IReserveEntity>(order.ReserveId);
-            if (reserveEntity.Status.In(ReserveStatus.New, ReserveStatus.Processed)) {
+            if (reserveEntity.Status.In(ReserveStatus.New, ReserveStatus.Eating)) {
                 reserveEntity.CreateBuilder().ToReserve().Save(token);
             }
             order.NeedToSaveReserve = false;

@@ -263,7 +263,7 @@ namespace IxteMex.Controllers
                 return false;
             // Any subscriber result other than Print cancels printing. Subscribers are notified
             // even when the item list is empty.
-            if (Services.Orders.NotifyBeforeServiceChequeSubscribers(orderBuilder, itemsToPrint, backgroundRunner, token).ResultType != ServicePrintResultType.Print)
+            if (Services.Orders.NotifyBeforeServiceChequeSubscribers(orderBuilder, itemsToPrint, backgroundRunner, token).ResultType != ServicePrintResultType.Success)
                 return false;
             if (itemsToPrint.Count == 0)
                 return true;
@@ -282,7 +282,7 @@ namespace IxteMex.Controllers
                     return true;
                 if (printResult.ShowError && !permissionChecker.IsSilent)
                     MessageBox.ShowError(printResult.ErrorMessage);
-                return printResult.ResultType == ServicePrintResultType.Print;
+                return printResult.ResultType == ServicePrintResultType.Success;
             }
             catch (CookingPlaceTypeNotConfiguredException e)
             {

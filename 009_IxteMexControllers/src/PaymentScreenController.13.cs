@@ -114,7 +114,7 @@ namespace IxteMex.Controllers
                 // operation already recorded for this register and order before this attempt.
                 var fiscalizedBeforePaymentOperation = Services.LongRunningOperationsHelper.TryGet(op => op.CashRegisterId == CafeSession.CashRegister.Id &&
                                                                                                           op.OrderId == Model.Order.Id && 
-                                                                                                          op.OperationType == OperationType.PrintFiscalizedBeforePaymentCheck);
+                                                                                                          op.OperationType == OperationType.FiscalizedBeforePaymentFull);
                 var processPrintFiscalChequeBeforePayment = Task.Run(() => 
                 {
                     Services.Orders.ProcessOrderCloseValidating(Model.OrderBuilder, orderCloseParams, LockedEntities.LockedObjects);

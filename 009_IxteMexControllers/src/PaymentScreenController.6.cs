@@ -461,7 +461,7 @@ namespace IxteMex.Controllers
         return;
       }
 
-      if (Services.Config.ActionAfterPayment == ActionAfterPaymentType.ShowOrders)
+      if (Services.Config.ActionAfterPayment == ActionAfterPaymentType.PreviosPage)
       {
         if (model.Order.TabName == null && Services.Users.StartPage == UserStartPage.Orders &&
             Routine == CashServerRoutine.FullService)

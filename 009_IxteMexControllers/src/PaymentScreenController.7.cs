@@ -229,7 +229,7 @@ namespace IxteMex.Controllers
 						}
 
 						ViewManager.ExecuteWithProgressBar(changeMessage => {
-							Controller.Controllers.GetPrepayOperations().DeletePrepayInternal(orderBuilder, null, cafeSession, authData, LockedObjectsToken, paymentItem, isPrepayReturnFiscal, prepayStatus == PrepayStatus.Activated, paymentSum, externalCashDrawer, chequeAdditionalInfo, fiscalTags, isCancellation, changeMessage);
+							Controller.Controllers.GetPrepayOperations().DeletePrepayInternal(orderBuilder, null, cafeSession, authData, LockedObjectsToken, paymentItem, isPrepayReturnFiscal, prepayStatus == PrepayStatus.PrepaidInClosedCafeSession, paymentSum, externalCashDrawer, chequeAdditionalInfo, fiscalTags, isCancellation, changeMessage);
 
 							// The VAT invoice storno runs only if the guest has an invoice or a
 							// storned invoice was built. It runs in the same progress-bar action,

@@ -311,7 +311,7 @@ namespace IxteMex.Controllers
 					return true;
 				}
 				if (!paymentInitializationController.ProcessInitializablePayment(
-					paymentItem, orderBuilder, PaymentCreationPath.UI, force: false, interactive: true))
+					paymentItem, orderBuilder, PaymentCreationPath.PaymentPage, force: false, interactive: true))
 					return false;
 				Controller.Services.Payment.AddPaymentItem(orderBuilder, paymentItem);
 				model.InvalidateOrderPrices();

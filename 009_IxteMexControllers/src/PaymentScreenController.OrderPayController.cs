@@ -198,7 +198,7 @@ namespace IxteMex.Controllers {
                 });
                 // The closing operation is marked Done and saved only on the success path. Locks
                 // are released after the UI work has been dispatched.
-                orderClosingOperation.Status = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationStatus.Done;
+                orderClosingOperation.Status = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationStatus.Completed;
                 orderClosingOperation.Save();
                 LockedEntities.Dispose();
                 ClearState();

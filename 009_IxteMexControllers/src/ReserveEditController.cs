@@ -96,7 +96,7 @@ namespace IxteMex.Controllers
         {
             // A PIN session uses its own lock routine; other sessions settle unsaved changes first
             // and lock only if the user does not cancel.
-            if (Controller.Services.CurrentUser.ActiveSession.AuthType == AuthType.Pin4)
+            if (Controller.Services.CurrentUser.ActiveSession.AuthType == AuthType.Pin)
             {
                 Common.Ui.MvcFramework.Events.OnLockUIWithCheckAuthType(sender, args);
             }

@@ -457,7 +457,7 @@ namespace IxteMex.Controllers
             }
 
             // Если сессия сотрудника открыта по ПИН-коду, то текущий пользователь обязан иметь такой же или более высокий допуск
-            if (Services.CurrentUser.ActiveSession.AuthType == AuthType.BY_PINCODE)
+            if (Services.CurrentUser.ActiveSession.AuthType == AuthType.Pin)
             {
                 // A session opened by PIN needs a user allowed to open a personal session by PIN
                 // for this role. Otherwise another user must confirm.

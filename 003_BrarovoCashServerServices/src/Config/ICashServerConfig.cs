@@ -345,7 +345,8 @@ namespace Brarovo.CashServer.Services.Config
     {
         MainOperations,
         Orders,
-        Order
+        Order,
+        Delivery
     }
 
     /// <summary>

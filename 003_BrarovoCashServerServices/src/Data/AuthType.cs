@@ -8,6 +8,9 @@ namespace Brarovo.CashServer.Services.Data
         Card,
         Pin,
         Key,
-        KDSTerminal
+        KDSTerminal,
+        FingerPrint,
+        Password,
+        Office
     }
 }

@@ -371,7 +371,7 @@ namespace IxteMex.Controllers.Prepay
             // checks run again.
             if (paymentItem is IVoucherPaymentItem)
             {
-                if (!TryToInitPaymentItem(paymentItem.Type, paymentItem, newSum, PaymentCreationPath.Cashier, null, PaymentModel.AdditionalPaymentData))
+                if (!TryToInitPaymentItem(paymentItem.Type, paymentItem, newSum, PaymentCreationPath.Preliminary, null, PaymentModel.AdditionalPaymentData))
                 {
                     return;
                 }
@@ -415,7 +415,7 @@ namespace IxteMex.Controllers.Prepay
             var paymentItem = CreatePaymentItem(
                 paymentTypeAndCurrency,
                 Model.Numpad.DecimalValue,
-                PaymentCreationPath.Cashier,
+                PaymentCreationPath.Preliminary,
                 card,
                 PaymentModel.AdditionalPaymentData);
 

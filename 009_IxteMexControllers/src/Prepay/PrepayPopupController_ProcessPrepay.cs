@@ -117,7 +117,7 @@ namespace IxteMex.Controllers.Prepay
             // CreatePaymentItem may return null, for example when input is rejected, and then
             // nothing is added.
             var paymentItem = CreatePaymentItem(Model.CurrentPaymentTypeAndCurrency, Model.Numpad.DecimalValue,
-                PaymentCreationPath.Selected);
+                PaymentCreationPath.Prepay);
             if (paymentItem == null)
                 return;
 

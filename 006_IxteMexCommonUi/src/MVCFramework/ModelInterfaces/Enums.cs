@@ -37,7 +37,10 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
         AdditionalOperations,
         OrderEdit,
         Payment,
-        DeliveryEdit
+        DeliveryEdit,
+        MainOrders,
+        Hall,
+        Service
     }
     
     public enum ProductSearchDialogResult
