@@ -134,7 +134,7 @@ namespace IxteMex.Controllers
 				// here, so only a warning is shown.
 				if (!OperationsController.Services.CafeSessions.IsAllCafeSessionsOpen)
 				{
-					OperationsController.MessageBox.ShowOk(OrderScreenLocalResources.MainCafeSessionClosedWarning, OrderScreenLocalResources.CafeSessionClosedTitle, false, null, null, null);
+					OperationsController.MessageBox.ShowOk(OrderScreenLocalResources.MainCafeSessionClosedWarning, OrderScreenLocalResources.CafeSessionClosedTitle, false, null, null);
 					return false;
 				}
 			}
@@ -307,7 +307,7 @@ namespace IxteMex.Controllers
 					Log.Info(string.Format("Выход без печати. Заказ: {0}, пользователь: {1}.", orderBuilder.Id, OperationsController.CurrentUser.Id));
 					return;
 				}
-				OperationsController.ViewManager.MessageBox.ShowOk(OrderScreenLocalResources.KitchenProductSelected, OrderScreenLocalResources.ExitNoPrintRejected, false, null, null, null);
+				OperationsController.ViewManager.MessageBox.ShowOk(OrderScreenLocalResources.KitchenProductSelected, OrderScreenLocalResources.ExitNoPrintRejected, false, null, null);
 			}
 			// Banquet orders print only once their banquet has started (Eating). Other orders skip
 			// printing when exiting to a reserve.

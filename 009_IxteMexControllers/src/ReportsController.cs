@@ -131,7 +131,7 @@ namespace IxteMex.Controllers
                 // A report with no requirements still needs the server; when it is unreachable, an
                 // "unaccessible" page is shown instead of calculating.
                 if (
-                    report.Requirements == ReportRequirements.None &&
+                    report.Requirements == ReportRequirements.RequiresServer &&
                     !ModelFactory.EnvironmentInfo.IsServerAvailable)
                 {
                     model.SelectedReportBody = GetEmptyReport();

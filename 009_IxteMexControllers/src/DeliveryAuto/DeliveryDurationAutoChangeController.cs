@@ -199,7 +199,7 @@ namespace IxteMex.Controllers.DeliveryAuto
         }
 
         bool IsDeliveryWaitingToCook(IDeliveryInfoModel delivery)=> (delivery.Status.In(DeliveryStatus.New, DeliveryStatus.Unconfirmed) &&
-                                                                     delivery.DeliveryOrderStatus.In(IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.WaitingTimeToCook, IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.InProgress,
+                                                                     delivery.DeliveryOrderStatus.In(IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.WaitingTimeToCook, IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.CookingStarted,
                                                                          IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.OnWayGoesToClient, IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryOrderStatus.Packed));
 
         void ResendLocked()

@@ -30,14 +30,14 @@ namespace IxteMex.Common.Ui.MvcFramework
         /// <summary>
         /// Returns true for OK and false for Cancel.
         /// </summary>
-        bool ShowOkCancel(string message, string title, [CanBeNull] string okBtnText = null, [CanBeNull] string cancelBtnText = null);
+        bool ShowOkCancel(string message, string title = null, [CanBeNull] string okBtnText = null, [CanBeNull] string cancelBtnText = null);
 
         /// <summary>
         /// Nullable result, so a third outcome is possible beyond yes and no.
         /// </summary>
         bool? ShowConfirmSignature();
 
-        bool ShowYesNo(string text, string title, [CanBeNull] string yesBtnText = null, [CanBeNull] string noBtnText = null);
+        bool ShowYesNo(string text, string title = null, [CanBeNull] string yesBtnText = null, [CanBeNull] string noBtnText = null);
 
         bool ShowRetryIgnore(string text, string title, [CanBeNull] string retryBtnText = null, [CanBeNull] string ignoreBtnText = null);
 
@@ -68,7 +68,7 @@ namespace IxteMex.Common.Ui.MvcFramework
         /// prompt even when the current user could already pass, and checkMode controls how the set
         /// of permissions is evaluated.
         /// </summary>
-        IAuthData ShowCheckPermissions(IEnumerable<Permission> permissions, bool showConfirmPopupAnyway, PermissionsCheckMode checkMode = PermissionsCheckMode.All, [CanBeNull] string cancelBtnText = null);
+        IAuthData ShowCheckPermissions(IEnumerable<Permission> permissions, bool showConfirmPopupAnyway = false, PermissionsCheckMode checkMode = PermissionsCheckMode.All, [CanBeNull] string cancelBtnText = null);
 
         IAuthData ShowCheckPermissions(IEnumerable<Permission> permissions, [CanBeNull] string description, PermissionsCheckMode checkMode = PermissionsCheckMode.All);
 

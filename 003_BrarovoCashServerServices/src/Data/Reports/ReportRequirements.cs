@@ -15,5 +15,6 @@ namespace Brarovo.CashServer.Services.Data.Reports {
 		///RequireEvents
 		///</summary>
 		RequiresEvents,
+		CafeSessionIsOpen
 	}
 }

@@ -105,7 +105,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
             // to this list.
             var cashDrawerCrPorts = Enum.GetValues(typeof(CashDrawerCrPort)).Cast<CashDrawerCrPort>();
 
-            var resourceCrPort = Core.Controller.ViewManager.ShowChooserPopup(cashDrawerCrPorts);
+            var resourceCrPort = Core.Controller.ViewManager.ShowChooserPopup(cashDrawerCrPorts, string.Empty);
 
             if (resourceCrPort.HasValue)
                 this.model.CashDrawerCrPort = resourceCrPort.Value;
@@ -312,7 +312,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
             if (this.model.PortTypeTcpipEnabled)
                 cashRegisterPortTypes.Add(CashRegisterPortType.Tcpip);
 
-            var cashRegisterPortType = Core.Controller.ViewManager.ShowChooserPopup(cashRegisterPortTypes);
+            var cashRegisterPortType = Core.Controller.ViewManager.ShowChooserPopup(cashRegisterPortTypes, string.Empty);
             if (cashRegisterPortType.HasValue)
                 this.model.PortType = cashRegisterPortType.Value;
         }
