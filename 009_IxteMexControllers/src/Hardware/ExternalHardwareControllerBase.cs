@@ -24,7 +24,7 @@ namespace IxteMex.Controllers.Hardware {
 				.ShowChooserPopup(setting.Values, HardwareSetupLocalResources.CashRegisterChooseValue);
 			if(newSelectedItem.HasValue) {
 				setting.SelectedItem = newSelectedItem.Value;
-				setting.Values.ForEach(v => { v.IsDefault = v == newSelectedItem; });
+				setting.Values.ForEach(v => { v.IsDefault = v == newSelectedItem.Value; });
 			}
 		}
 
@@ -33,13 +33,13 @@ namespace IxteMex.Controllers.Hardware {
 			var setting = (NumberCustomSetting) ((FrameworkElement) args.Source).Tag;
 			decimal? value;
 			switch(setting.SettingKind) {
-				case NumberCustomSettingKind.IntegerNumber:
+				case NumberCustomSettingKind.Integer:
 					value = Controller.ViewManager.ShowIntegerPopup(
                         HardwareSetupLocalResources.CashRegisterEnterValue,
 					maxValue: (int?) setting.MaxValue,
 					minValue: (int?) setting.MinValue);
 					break;
-				case NumberCustomSettingKind.DecimalNumber:
+				case NumberCustomSettingKind.Decimal:
 				value = Controller.ViewManager.ShowDecimalPopup(HardwareSetupLocalResources.CashRegisterEnterValue, 9);
 					break;
 				case NumberCustomSettingKind.TimeSpan:

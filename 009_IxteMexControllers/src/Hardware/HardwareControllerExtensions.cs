@@ -67,7 +67,7 @@ namespace IxteMex.Controllers.Hardware
                                var settings = item.CreateDriverSettingsDelegate();
                                // The listed device gets a stub wrapper around the driver, so the
                                // virtual and obsolete filters below test the stub's properties.
-                               driver = ServiceFactory.Instance.Hardware.CreateStubDriver(driver);
+                               driver = ServiceFactory.Instance.Hardware.CreateStubDriver(driver, null);
                                return new DeviceItem(CreateDevice(deviceType, driver, settings), title);
                            }).
                 Where(deviceItem => !(deviceItem.Device.Driver is ChequePrinterStub driver && driver.IsVirtual)).
@@ -121,15 +121,15 @@ namespace IxteMex.Controllers.Hardware
         /// <returns>Тип драйвера.</returns>
         public static DriverType GetDriverType(this AgentDriver driver)
         {
-            // The placeholder drivers map to Type1C, and sub drivers map to CashserverSub. Every
-            // other driver falls back to CashserverMain.
+            // The placeholder drivers map to Null, and sub drivers map to Virtual. Every
+            // other driver falls back to Generic.
             var driverType = driver switch
             {
-                ChequePrinterNullDriver _ => DriverType.Type1C,
-                PrinterNullDriver _ => DriverType.Type1C,
-                ScaleNullDriver _ => DriverType.Type1C,
-                ICashServerDriverSub _ => DriverType.CashserverSub,
-                _ => DriverType.CashserverMain
+                ChequePrinterNullDriver _ => DriverType.Null,
+                PrinterNullDriver _ => DriverType.Null,
+                ScaleNullDriver _ => DriverType.Null,
+                ICashServerDriverSub _ => DriverType.Virtual,
+                _ => DriverType.Generic
             };
 
             return driverType;

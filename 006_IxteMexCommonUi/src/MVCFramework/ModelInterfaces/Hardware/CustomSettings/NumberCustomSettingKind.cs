@@ -7,6 +7,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Hardware.CustomSettings
     {
         Integer,
         Decimal,
-        Amount
+        Amount,
+        TimeSpan
     }
 }
