@@ -48,7 +48,7 @@ namespace IxteMex.Controllers
 				list = orderBuilder.GetPaymentItems().ToList<IPaymentItem>();
 				foreach (IPaymentItem kvp2 in list.ToList<IPaymentItem>())
 				{
-					if (kvp2.Status == PaymentItemStatus.Success)
+					if (kvp2.Status == PaymentItemStatus.Processed)
 					{
 						// A successful payment left here must be exactly one of preliminary or
 						// external; both or neither means the filter above let through something
@@ -134,7 +134,7 @@ namespace IxteMex.Controllers
 				// here, so only a warning is shown.
 				if (!OperationsController.Services.CafeSessions.IsAllCafeSessionsOpen)
 				{
-					OperationsController.MessageBox.ShowOk(OrderScreenLocalResources.MainCafeSessionClosedWarning, OrderScreenLocalResources.CafeSessionClosedTitle, false, null, null, null);
+					OperationsController.MessageBox.ShowOk(OrderScreenLocalResources.MainCafeSessionClosedWarning, OrderScreenLocalResources.CafeSessionClosedTitle, false, null, null);
 					return false;
 				}
 			}
@@ -307,7 +307,7 @@ namespace IxteMex.Controllers
 					Log.Info(string.Format("Выход без печати. Заказ: {0}, пользователь: {1}.", orderBuilder.Id, OperationsController.CurrentUser.Id));
 					return;
 				}
-				OperationsController.ViewManager.MessageBox.ShowOk(OrderScreenLocalResources.KitchenProductSelected, OrderScreenLocalResources.ExitNoPrintRejected, false, null, null, null);
+				OperationsController.ViewManager.MessageBox.ShowOk(OrderScreenLocalResources.KitchenProductSelected, OrderScreenLocalResources.ExitNoPrintRejected, false, null, null);
 			}
 			// Banquet orders print only once their banquet has started (Eating). Other orders skip
 			// printing when exiting to a reserve.

@@ -46,7 +46,9 @@ namespace Brarovo.CashServer.Services.Data
 		WholeOrder,
 		SplitByPrice,
 		SplitByDish,
-		ByGuests
+		ByGuests,
+		Invoice,
+		Voucher
 	}
 
 	#endregion

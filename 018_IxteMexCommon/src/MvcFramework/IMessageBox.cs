@@ -30,14 +30,14 @@ namespace IxteMex.Common.Ui.MvcFramework
         /// <summary>
         /// Returns true for OK and false for Cancel.
         /// </summary>
-        bool ShowOkCancel(string message, string title, [CanBeNull] string okBtnText = null, [CanBeNull] string cancelBtnText = null);
+        bool ShowOkCancel(string message, string title = null, [CanBeNull] string okBtnText = null, [CanBeNull] string cancelBtnText = null);
 
         /// <summary>
         /// Nullable result, so a third outcome is possible beyond yes and no.
         /// </summary>
         bool? ShowConfirmSignature();
 
-        bool ShowYesNo(string text, string title, [CanBeNull] string yesBtnText = null, [CanBeNull] string noBtnText = null);
+        bool ShowYesNo(string text, string title = null, [CanBeNull] string yesBtnText = null, [CanBeNull] string noBtnText = null);
 
         bool ShowRetryIgnore(string text, string title, [CanBeNull] string retryBtnText = null, [CanBeNull] string ignoreBtnText = null);
 
@@ -68,7 +68,7 @@ namespace IxteMex.Common.Ui.MvcFramework
         /// prompt even when the current user could already pass, and checkMode controls how the set
         /// of permissions is evaluated.
         /// </summary>
-        IAuthData ShowCheckPermissions(IEnumerable<Permission> permissions, bool showConfirmPopupAnyway, PermissionsCheckMode checkMode = PermissionsCheckMode.All, [CanBeNull] string cancelBtnText = null);
+        IAuthData ShowCheckPermissions(IEnumerable<Permission> permissions, bool showConfirmPopupAnyway = false, PermissionsCheckMode checkMode = PermissionsCheckMode.All, [CanBeNull] string cancelBtnText = null);
 
         IAuthData ShowCheckPermissions(IEnumerable<Permission> permissions, [CanBeNull] string description, PermissionsCheckMode checkMode = PermissionsCheckMode.All);
 
@@ -100,7 +100,7 @@ namespace IxteMex.Common.Ui.MvcFramework
 
         string ShowKeyboard(string title, bool acceptsReturn, string text, int maxLength, bool capitalize);
 
-        string ShowKeyboard(string title, bool acceptsReturn, string text, int maxLength, bool capitalize, bool isPassword, [CanBeNull] string okBtnText = null, [CanBeNull] string cancelBtnText = null);
+        string ShowKeyboard(string title, bool acceptsReturn, string text = "", int maxLength = int.MaxValue, bool capitalize = false, bool isPassword = false, [CanBeNull] string okBtnText = null, [CanBeNull] string cancelBtnText = null);
 
         /// <summary>
         /// Extended keyboard that can also accept card swipes and barcodes when enabled, so its
@@ -119,8 +119,9 @@ namespace IxteMex.Common.Ui.MvcFramework
 
         /// <summary>
         /// maxLength defaults to 15 characters. The country and city codes are optional.
+        /// isCanSaveWithoutChanges lets the unchanged number be confirmed.
         /// </summary>
-        string ShowPhoneKeyboard(string title, string phone, string countyPhoneCode = null, string cityPhoneCode = null, int maxLength = 15);
+        string ShowPhoneKeyboard(string title, string phone, string countyPhoneCode = null, string cityPhoneCode = null, int maxLength = 15, bool isCanSaveWithoutChanges = true);
 
         /// <summary>
         /// Passes when the user holds the permissions or is the allowedUser.
