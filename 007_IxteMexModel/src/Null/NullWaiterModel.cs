@@ -75,7 +75,7 @@ namespace IxteMex.Model.Null
 
 		public bool IncludeInLinearList => false;
 
-		public LockInfo.ILockHolder<IBaseOrderEntity> CreateCashServerOrder(
+		public Brarovo.CashServer.Services.Data.LockInfo.ILockHolder<IBaseOrderEntity> CreateCashServerOrder(
 			TablesList tables,
 			int position,
 			int guestCount,
