@@ -91,7 +91,7 @@ namespace Brarovo.CashServer.Cheques.Adapters
             var cookWithMainDish = modifier.Dish.CookWithMainDish || modifier.Dish.CookingPlaceType == parentProduct.CookingPlaceType;
             
             var mustBeHidden = modifier.IsModifierThatMustBeHidden(
-                parentContainerAmount: parentProduct.Amount, 
+                parentAmount: parentProduct.Amount, 
                 defaultAmount: modifier.GetDefaultAmount(parentProduct));
 
             // A grouped modifier is dropped only when it is both cooked with the main dish and
@@ -112,7 +112,7 @@ namespace Brarovo.CashServer.Cheques.Adapters
             // For a compound dish the hiding check measures against the primary component's
             // amount, not the sum of both halves.
             var mustBeHidden = modifier.IsModifierThatMustBeHidden(
-                parentContainerAmount: parentProduct.PrimaryComponent.Amount,
+                parentAmount: parentProduct.PrimaryComponent.Amount,
                 defaultAmount: modifier.GetDefaultAmount(parentProduct));
 
             return !cookWithMainDish || !mustBeHidden;
@@ -132,7 +132,7 @@ namespace Brarovo.CashServer.Cheques.Adapters
             var cookWithMainDish = modifier.Dish.CookWithMainDish || modifier.Dish.CookingPlaceType == parentCookingPlaceType;
             
             var mustBeHidden = modifier.IsModifierThatMustBeHidden(
-                parentContainerAmount: parentProduct.Amount,
+                parentAmount: parentProduct.Amount,
                 defaultAmount: modifier.GetDefaultAmount(parentProduct));
 
             return !cookWithMainDish || !mustBeHidden;
