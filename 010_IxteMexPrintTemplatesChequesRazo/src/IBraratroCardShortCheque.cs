@@ -1,5 +1,5 @@
 namespace IxteMex.PrintTemplates.Cheques.Razor.TemplateModels {
     /// <summary>Short Braratro card cheque (RazorChequeType.BraratroCardShort) as print templates see it.</summary>
-    public interface IBraratroCardShortCheque : IChequeBase, ITemplateRootModel {
+    public interface IBraratroCardShortCheque : ITemplateRootModel {
     }
 }
