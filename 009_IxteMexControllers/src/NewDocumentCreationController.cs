@@ -81,7 +81,7 @@ namespace IxteMex.Controllers
                 }
             }
 
-            Permission permission = Controller.Services.Documents.GetPermissionFor(documentType, DocumentAction.Create);
+            Permission permission = Controller.Services.Documents.GetPermissionFor(documentType, DocumentAction.CreateAndEdit);
             var authDataResult = Controller.MessageBox.ShowCheckPermission(permission);
             // A null result means the permission check was cancelled or refused; nothing has been
             // created yet, so returning here has no side effects.
@@ -241,7 +241,7 @@ namespace IxteMex.Controllers
                 if (!documentLock.IsSuccessLock)
                     return;
 
-                Controller.ViewManager.NavigateToDocumentEdit(Controller.ModelFactory.GetDocument(documentLock.Target), lockedObjects: documentLock.LockedObjects);
+                Controller.ViewManager.NavigateToDocumentEdit(Controller.ModelFactory.GetDocument(documentLock.Target), false, documentLock.LockedObjects);
             }
         }
 

@@ -50,7 +50,7 @@ namespace IxteMex.Controllers.Kitchen
 
     private void OnNotificationProductsChanged(KitchenOrderItemsChangesInfo kitchenOrderItemsChangesInfo)
     {
-      if (kitchenOrderItemsChangesInfo.Reason == KitchenOrderItemsChangeReason.CookingStatusChanged)
+      if (kitchenOrderItemsChangesInfo.Reason == KitchenOrderItemsChangeReason.StatusChanged)
       {
         // Queued or Cooking1 items entering a cooking status beep here; the block further down can
         // beep again for the same change when items are Queued, and the second request is ignored
@@ -63,13 +63,13 @@ namespace IxteMex.Controllers.Kitchen
       // regardless of Reason.
       if (kitchenOrderItemsChangesInfo.CancelledItems.Any(kv => kv.First.NotIn(KitchenProductCookingStatus.CookingCompleted)))
         soundManager.PlayCancellation();
-      if (kitchenOrderItemsChangesInfo.Reason == KitchenOrderItemsChangeReason.AddedToCook)
+      if (kitchenOrderItemsChangesInfo.Reason == KitchenOrderItemsChangeReason.OrderChanged)
       {
         if (kitchenOrderItemsChangesInfo.AddedToCookingStatusIndependentItems.Any(kv => kv.First == KitchenProductCookingStatus.Queued))
           soundManager.PlayNotification();
       }
 
-      if (kitchenOrderItemsChangesInfo.Reason == KitchenOrderItemsChangeReason.CookingStatusChanged)
+      if (kitchenOrderItemsChangesInfo.Reason == KitchenOrderItemsChangeReason.StatusChanged)
       {
         if (kitchenOrderItemsChangesInfo.AddedToCookingStatusIndependentItems.Any(kv => kv.First == KitchenProductCookingStatus.Queued) ||
           kitchenOrderItemsChangesInfo.AddedToCookingStatusDependentItems.Any(kv => kv.First == KitchenProductCookingStatus.Queued))

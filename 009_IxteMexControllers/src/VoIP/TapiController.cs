@@ -79,13 +79,13 @@ namespace IxteMex.Controllers.VoIP
                         var callInfo = args.CallInfo;
                         switch (callInfo.CallState)
                         {
-                            case IncomingCallState.Notification:
+                            case IncomingCallState.Offering:
                                 HandleNewCallAdded(callInfo);
                                 break;
                             case IncomingCallState.Connected:
                                 HandleSomeoneAcceptCall(callInfo);
                                 break;
-                            case IncomingCallState.Disconnected:
+                            case IncomingCallState.Idle:
                                 HandleCallTerminated(callInfo);
                                 break;
                         }
@@ -189,7 +189,7 @@ namespace IxteMex.Controllers.VoIP
             var requiredPermissions = telephonyCallsHandlerController.GetPermissionsRequiredForCallAccept();
             // A null result means the permission check was cancelled or failed, and nothing is
             // opened.
-            var authData = MessageBox.ShowCheckPermissions(requiredPermissions: requiredPermissions);
+            var authData = MessageBox.ShowCheckPermissions(permissions: requiredPermissions);
             if (authData == null)
             {
                 return;
