@@ -241,5 +241,6 @@ namespace Brarovo.CashServer.Services
         /// Искомый заказ на доставку находится в статусе "Отменен".
         /// </summary>
         DeliveryOrderStatusIsCanceled,
+        NotConfigured
     }
 }

@@ -336,7 +336,7 @@ namespace IxteMex.Controllers
 				}
 
 				if(!Controllers.GetOrderOperations().TryFillCommonOrderTypeIfRequired(Order.Builder,
-						 OrderTypeFillRequirements.MakesDifference, token, false))
+						 OrderTypeFillRequirements.FillOnPrecheque, token, false))
 				{
 					return;
 				}

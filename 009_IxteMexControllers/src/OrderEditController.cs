@@ -103,7 +103,7 @@ namespace IxteMex.Controllers
             AddDisposable(ModelFactoryBase.Instance.CurrentTime.OneSecondNotifications.Merge(
                     immediatelyCheckTimeDependentChanges.Select(_ => ModelFactoryBase.Instance.CurrentTime.CurrentTime))
                 .Where(_ => !Disposed && !UpdatesByTimerSuspended)
-                .Where(_ => order.State != TableServiceState.Completed)
+                .Where(_ => order.State != TableServiceState.BillPrinted)
                 .Subscribe(DoTimeDependedChanges));
 
             // The barcode subscription is made only when some add-on handles order-edit scans, so

@@ -110,7 +110,7 @@ namespace IxteMex.Controllers {
                     Services.LongRunningOperationsHelper.TryGet(op =>
                         op.CashRegisterId == CafeSession.CashRegister.Id &&
                         op.OrderId == Model.Order.Id &&
-                        op.OperationType == OperationType.Fiscalization);
+                        op.OperationType == OperationType.FiscalizedBeforePaymentFull);
 
                 var closeTask = Task.Run(() => {
                     Services.Orders.ProcessOrderCloseValidating(Model.OrderBuilder, orderCloseParams, LockedEntities.LockedObjects, orderClosingOperation);
