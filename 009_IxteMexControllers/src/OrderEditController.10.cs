@@ -51,6 +51,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data.Deterioration;
 using IOrderApi = IxteMex.Api.Data.Orders.IOrder;
+using OrderItemIdentifierCode = Brarovo.CashServer.Services.Data.Orders.OrderItemIdentifierCode;
 
 using Marker = System.Object;
 using Brarovo.Localization.OrderFlow;

@@ -48,6 +48,7 @@ using Brarovo.Framework.Data;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Controllers.Core;
 using IxteMex.Localization;
+using IxteMex.Localization.Resources;
 using EventHandler=System.EventHandler;
 using System.Media;
 using IxteMex.PrintTemplates;

@@ -39,6 +39,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using IxteMex.Localization;
 using OrderInfo = IxteMex.Controllers.Containers.OrderInfo;
+using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask;
 
 namespace IxteMex.Controllers
 {

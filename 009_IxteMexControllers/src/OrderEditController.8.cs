@@ -25,6 +25,7 @@ using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ActionAfterPaymentType = Brarovo.CashServer.Services.Core.ActionAfterPaymentType;
 
 namespace IxteMex.Controllers
 {
@@ -211,7 +212,7 @@ namespace IxteMex.Controllers
                         // With tables shown after payment, the UI is locked instead of moving to
                         // the next order screen; an operative user whose start page is the last
                         // order page and whose order has no tab is first sent to the orders view.
-                        if (Services.Config.ActionAfterPayment == ActionAfterPaymentType.ShowTables)
+                        if (Services.Config.ActionAfterPayment == ActionAfterPaymentType.BlockPage)
                         {
                             if (Order.TabName is null && Services.Users.StartPage == UserStartPage.Order &&
                                 Routine == CashServerRoutine.TableService)

@@ -28,6 +28,7 @@ using Brarovo.Framework.Common.CardProcessor;
 using IxteMex.Localization.Resources;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
+using ActionAfterPrintType = Brarovo.CashServer.Services.Core.ActionAfterPrintType;
 
 
 namespace IxteMex.Controllers {
@@ -35,13 +36,13 @@ namespace IxteMex.Controllers {
 
         private static void NavigateAfterBill(IOrderModel order, bool isNewOrder, ILockedObjectsToken token) {
             switch (Services.Config.ActionAfterBill) {
-                case ActionAfterPrintType.QuestionAboutPrint:
+                case ActionAfterPrintType.BlockPage:
                     ViewManager.LockUI();
                     break;
-                case ActionAfterPrintType.ChangeState:
+                case ActionAfterPrintType.PreviosPage:
                     ViewManager.NavigateToOrdersLastView();
                     break;
-                case ActionAfterPrintType.PayCurrentBill: {
+                case ActionAfterPrintType.CashPage: {
                     if (Services.LocalDevices.IsWaiterStation) {
                         ViewManager.NavigateToOrdersLastView();
                         break;
@@ -53,7 +54,7 @@ namespace IxteMex.Controllers {
                     }
                     break;
                 }
-                case ActionAfterPrintType.NewCurrentBill:
+                case ActionAfterPrintType.OrderPage:
                     if (isNewOrder) {
                         ViewManager.NavigateToOrderEditIfPossible(order.Builder, false, true, token);
                     }

@@ -7,6 +7,7 @@ namespace IxteMex.Controllers
   using log4net;
 
   using Brarovo.CashServer.Services.Config;
+  using Brarovo.CashServer.Services.Core;
   using Brarovo.CashServer.Services.Data;
   using Brarovo.CashServer.Services.Data.Deliveries;
   using Brarovo.CashServer.Services.Data.LockInfo;
@@ -464,7 +465,7 @@ namespace IxteMex.Controllers
       if (Services.Config.ActionAfterPayment == ActionAfterPaymentType.PreviosPage)
       {
         if (model.Order.TabName == null && Services.Users.StartPage == UserStartPage.Orders &&
-            Routine == CashServerRoutine.FullService)
+            Routine == CashServerRoutine.TableService)
         {
           //Если заказ подали и он записан в tab0, то переходим на экран ORDERS,как ведет себя ССА без запуска плагинов.
           ViewManager.NavigateToOrdersLastView();
@@ -485,7 +486,7 @@ namespace IxteMex.Controllers
             ViewManager.NavigateToAdditionalOperations();
           }
           break;
-        case CashServerRoutine.FullService:
+        case CashServerRoutine.TableService:
           if (!ViewManager.NavigateToOrdersLastView())
           {
             ViewManager.NavigateToAdditionalOperations();
