@@ -270,7 +270,7 @@ namespace IxteMex.Controllers
                 {
                     throw new InvalidOperationException();
                 }
-                Order.CurrentProduct.AddMix();
+                ((IOrderItemProductModel)Order.CurrentProduct).AddMix();
                 Order.Save(token);
             }
 
@@ -283,7 +283,7 @@ namespace IxteMex.Controllers
                     return;
                 }
 
-                var product = Order.CurrentProduct;
+                var product = (IOrderItemProductModel)Order.CurrentProduct;
 
                 if (product == null)
                 {

@@ -71,7 +71,7 @@ namespace IxteMex.Controllers
                 var permission = Brarovo.Data.Permission.CAN_EXIT_NO_PRINT;
                 if (!CurrentUser.Allowed(permission))
                 {
-                    var allowed = MessageBox.ShowCheckPermission(permission, permission.LocalName);
+                    var allowed = MessageBox.ShowCheckPermission(permission, permission.GetLocalName());
                     // A null answer means the permission was not granted, so the order is left
                     // unchanged and nothing is saved.
                     if (allowed == null) 

@@ -131,7 +131,7 @@ namespace IxteMex.Controllers
 				// null.
 				return MessageBox.ShowCheckPermission(Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL,
 				                                      String.Format(PaymentPageLocalResources.CheckPermissionToSkipFailedPaymentDurationFormat,
-				                                                    Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.LocalName)) == null;
+				                                                    Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.GetLocalName())) == null;
 			}
 		}
 		
@@ -176,7 +176,7 @@ namespace IxteMex.Controllers
 
 				return MessageBox.ShowCheckPermission(Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL,
 				                                      String.Format(PaymentPageLocalResources.CheckPermissionToSkipFailedPaymentDurationFormat,
-				                                                    Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.LocalName)) == null;
+				                                                    Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.GetLocalName())) == null;
 			}
 		}
 
@@ -228,7 +228,7 @@ namespace IxteMex.Controllers
 					Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL,
 					string.Format(
 						PaymentPageLocalResources.CheckPermissionToSkipFailedPaymentDurationFormat,
-						Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.LocalName)) == null;
+						Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.GetLocalName())) == null;
 			}
 		}
 

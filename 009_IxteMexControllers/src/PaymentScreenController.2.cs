@@ -159,7 +159,7 @@ namespace IxteMex.Controllers
 				// after emergency-cancel permission is granted.
 				if (orderBuilder.CashRegisterIdPrepayFailed != Guid.Empty && orderBuilder.CashRegisterIdPrepayFailed != cashRegister.Id)
 				{
-					if (MessageBox.ShowCheckPermission(Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL, string.Format(PrepayLocalResources.CheckPermissionToPrepayFailedOrderOnOtherCR, Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.LocalName)) == null) return;
+					if (MessageBox.ShowCheckPermission(Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL, string.Format(PrepayLocalResources.CheckPermissionToPrepayFailedOrderOnOtherCR, Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.GetLocalName())) == null) return;
 				}
 
 				string chequeAdditionalInfo = null;

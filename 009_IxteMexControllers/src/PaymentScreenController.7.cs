@@ -224,7 +224,7 @@ namespace IxteMex.Controllers
 						if (cafeSession.CashRegister.IsOfdVersionWebkassa && isPrepayReturnFiscal)
 						{
 							var kzRefundChequeInfoModelMaybe = ViewManager.ShowKzRefundForm();
-							if (kzRefundChequeInfoModelMaybe.HasNoValue) return;
+							if (!kzRefundChequeInfoModelMaybe.HasValue) return;
 							fiscalTags = kzRefundChequeInfoModelMaybe.Value.ToFiscalTags();
 						}
 
@@ -373,7 +373,7 @@ namespace IxteMex.Controllers
 			            .LeftOuterJoin(model.CurrentSplitInfo.Items.Cast<ISplitByPriceInfo>(), guestToChange => guestToChange.GuestId, splitInfo => splitInfo.Guest.Id)
 			            .Select(pair =>
 			                    {
-				                    if (pair.Second.HasNoValue)
+				                    if (!pair.Second.HasValue)
 					                    throw new ArgumentOutOfRangeException(nameof(guestsToChange), pair.First.GuestId, "Guest's id doesn't contain in current split info.");
 				                    if (pair.First.Sum < 0)
 					                    throw new ArgumentOutOfRangeException(nameof(guestsToChange), pair.First.Sum, "Guest's sum must be greater than or equal to 0.");

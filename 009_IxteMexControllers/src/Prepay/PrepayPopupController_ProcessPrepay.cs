@@ -160,7 +160,7 @@ namespace IxteMex.Controllers.Prepay
                     Model.Order.CashRegisterIdPrepayFailed != cashRegister.Id &&
                     MessageBox.ShowCheckPermission(Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL,
                         string.Format(PrepayLocalResources.CheckPermissionToPrepayFailedOrderOnOtherCR,
-                            Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.LocalName)) == null)
+                            Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.GetLocalName())) == null)
                 {
                     return false;
                 }
