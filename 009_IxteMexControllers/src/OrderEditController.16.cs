@@ -116,7 +116,7 @@ namespace IxteMex.Controllers
 
                 foreach (var bindingEntry in product.ChoiceBindingEntries)
                 {
-                    amounts.AddOrUpdate(new Pair<IProduct, IProductSize>(bindingEntry.Dish, null), bindingEntry.Amount, p => p + bindingEntry.Amount);
+                    amounts.AddOrUpdate(new Pair<IProduct, IProductSize>(bindingEntry.Dish, null), bindingEntry.Amount, (p, _) => p + bindingEntry.Amount);
                 }
 
                 return amounts;
@@ -136,7 +136,7 @@ namespace IxteMex.Controllers
 
                 foreach (var bindingEntry in product.ChoiceBindingEntries)
                     amounts.AddOrUpdate(new Pair<IProduct, IProductSize>(bindingEntry.Dish, null), bindingEntry.Amount,
-                                        p => p + bindingEntry.Amount);
+                                        (p, _) => p + bindingEntry.Amount);
 
                 return amounts;
             }
@@ -152,26 +152,26 @@ namespace IxteMex.Controllers
 
                 foreach (var bindingEntry in compound.CommonModifiers)
                 {
-                    amounts.AddOrUpdate(new Pair<IProduct, IProductSize>(bindingEntry.Dish, null), bindingEntry.Amount, p => p + bindingEntry.Amount);
+                    amounts.AddOrUpdate(new Pair<IProduct, IProductSize>(bindingEntry.Dish, null), bindingEntry.Amount, (p, _) => p + bindingEntry.Amount);
                 }
 
                 amounts.AddOrUpdate(new Pair<IProduct, IProductSize>(compound.PrimaryComponent.Dish, compound.ProductSize),
-                                    compound.PrimaryComponent.Amount, p => p + compound.PrimaryComponent.Amount);
+                                    compound.PrimaryComponent.Amount, (p, _) => p + compound.PrimaryComponent.Amount);
 
                 foreach (var bindingEntry in compound.PrimaryComponent.Modifiers)
                 {
-                    amounts.AddOrUpdate(new Pair<IProduct, IProductSize>(bindingEntry.Dish, null), bindingEntry.Amount, p => p + bindingEntry.Amount);
+                    amounts.AddOrUpdate(new Pair<IProduct, IProductSize>(bindingEntry.Dish, null), bindingEntry.Amount, (p, _) => p + bindingEntry.Amount);
                 }
 
                 // A compound may have only a primary component.
                 if (compound.SecondaryComponent != null)
                 {
                     amounts.AddOrUpdate(new Pair<IProduct, IProductSize>(compound.SecondaryComponent.Dish, compound.ProductSize),
-                                    compound.SecondaryComponent.Amount, p => p + compound.SecondaryComponent.Amount);
+                                    compound.SecondaryComponent.Amount, (p, _) => p + compound.SecondaryComponent.Amount);
 
                     foreach (var bindingEntry in compound.SecondaryComponent.Modifiers)
                     {
-                        amounts.AddOrUpdate(new Pair<IProduct, IProductSize>(bindingEntry.Dish, null), bindingEntry.Amount, p => p + bindingEntry.Amount);
+                        amounts.AddOrUpdate(new Pair<IProduct, IProductSize>(bindingEntry.Dish, null), bindingEntry.Amount, (p, _) => p + bindingEntry.Amount);
                     }
                 }
 

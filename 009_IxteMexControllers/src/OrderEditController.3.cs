@@ -47,6 +47,7 @@ using Brarovo.Input;
 using Brarovo.Data;
 using Brarovo.CashServer.Data;
 using IxteMex.Common.Ui.MvcFramework.Interfaces;
+using Brarovo.Common.Localization;
 
 namespace IxteMex.Controllers
 {

@@ -19,6 +19,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
 using IxteMex.Localization.Resources;
 using IxteMex.Model;
+using Brarovo.Common.Localization;
 
 namespace IxteMex.Controllers
 {

@@ -15,6 +15,7 @@ using System.Reactive.Subjects;
 using System.Linq;
 
 using CashServerCommonServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
+using Brarovo.Common.Localization;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers.Prepay
