@@ -356,7 +356,7 @@ namespace IxteMex.Controllers
 			model.SubstitutionCard = null;
 			model.IsNextStepAvailable = false;
 
-			if (arg.UserAuthorizationFailReason == UserAuthorizationFailReason.KeyLockDeviceAlreadyInUse)
+			if (arg.UserAuthorizationFailReason == UserAuthorizationFailReason.KeyLockFailed)
 			{
 				MessageBox.ShowError(OrderScreenLocalResources.ErrorKeyLockDevice);
 				return;
