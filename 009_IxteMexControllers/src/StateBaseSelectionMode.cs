@@ -328,7 +328,7 @@ namespace IxteMex.Controllers
 							{
 								brarovoActivity.SetStatus(ActivityStatusCode.Error, string.Format(CommonLocalResources.NotFoundLinkUserWithCashDrawer, Core.Controller.Services.LocalDevices.DefaultCashRegister));
 							}
-							Core.Controller.MessageBox.ShowOk(string.Format(CommonLocalResources.NotFoundLinkUserWithCashDrawer, Core.Controller.Services.LocalDevices.DefaultCashRegister), CommonUILocalResources.Attention, false, null, null, null);
+							Core.Controller.MessageBox.ShowOk(string.Format(CommonLocalResources.NotFoundLinkUserWithCashDrawer, Core.Controller.Services.LocalDevices.DefaultCashRegister), CommonUILocalResources.Attention, false, null, null);
 						}
 						else
 						{

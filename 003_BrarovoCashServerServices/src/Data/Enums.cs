@@ -194,7 +194,8 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// Блюдо печатано в чек.
 		/// </summary>
-		InBill = 6
+		InBill = 6,
+		NotServed = 7
 	}
 
 	#endregion
