@@ -93,7 +93,7 @@ namespace IxteMex.Controllers
         {
             // Weighing is skipped without a scale, in hand input mode, or when the product is not
             // sold by weight.
-            if (Services.LocalDevices.Scale == null || model.InputValue.Mode == NumberValueInputModelMode.HandMode ||
+            if (Services.LocalDevices.Scale == null || model.InputValue.Mode == NumberValueInputModelMode.Custom ||
                 !model.UseBalanceForSell)
             {
                 return;

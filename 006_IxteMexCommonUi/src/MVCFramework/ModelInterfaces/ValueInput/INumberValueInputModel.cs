@@ -10,6 +10,11 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput
         /// </summary>
         NumberValueInputModelMode Mode { get; set; }
         int Precision { get; set; }
+
+        /// <summary>
+        /// Asks once for the permission the input needs; false when it is refused.
+        /// </summary>
+        bool ConfirmPermission();
     }
 
     /// <summary>
