@@ -22,6 +22,7 @@ using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
 using DeliveryAdditionalPaymentData = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.DeliveryAdditionalPaymentData;
+using Brarovo.Common.Localization;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers
@@ -131,7 +132,7 @@ namespace IxteMex.Controllers
 				// null.
 				return MessageBox.ShowCheckPermission(Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL,
 				                                      String.Format(PaymentPageLocalResources.CheckPermissionToSkipFailedPaymentDurationFormat,
-				                                                    Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.LocalName)) == null;
+				                                                    Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.GetLocalName())) == null;
 			}
 		}
 		
@@ -176,7 +177,7 @@ namespace IxteMex.Controllers
 
 				return MessageBox.ShowCheckPermission(Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL,
 				                                      String.Format(PaymentPageLocalResources.CheckPermissionToSkipFailedPaymentDurationFormat,
-				                                                    Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.LocalName)) == null;
+				                                                    Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.GetLocalName())) == null;
 			}
 		}
 
@@ -228,7 +229,7 @@ namespace IxteMex.Controllers
 					Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL,
 					string.Format(
 						PaymentPageLocalResources.CheckPermissionToSkipFailedPaymentDurationFormat,
-						Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.LocalName)) == null;
+						Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.GetLocalName())) == null;
 			}
 		}
 

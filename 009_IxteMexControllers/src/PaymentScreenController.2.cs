@@ -19,6 +19,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
 using IxteMex.Localization.Resources;
 using IxteMex.Model;
+using Brarovo.Common.Localization;
 
 namespace IxteMex.Controllers
 {
@@ -159,7 +160,7 @@ namespace IxteMex.Controllers
 				// after emergency-cancel permission is granted.
 				if (orderBuilder.CashRegisterIdPrepayFailed != Guid.Empty && orderBuilder.CashRegisterIdPrepayFailed != cashRegister.Id)
 				{
-					if (MessageBox.ShowCheckPermission(Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL, string.Format(PrepayLocalResources.CheckPermissionToPrepayFailedOrderOnOtherCR, Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.LocalName)) == null) return;
+					if (MessageBox.ShowCheckPermission(Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL, string.Format(PrepayLocalResources.CheckPermissionToPrepayFailedOrderOnOtherCR, Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.GetLocalName())) == null) return;
 				}
 
 				string chequeAdditionalInfo = null;

@@ -15,6 +15,7 @@ using System.Reactive.Subjects;
 using System.Linq;
 
 using CashServerCommonServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
+using Brarovo.Common.Localization;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Controllers.Prepay
@@ -160,7 +161,7 @@ namespace IxteMex.Controllers.Prepay
                     Model.Order.CashRegisterIdPrepayFailed != cashRegister.Id &&
                     MessageBox.ShowCheckPermission(Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL,
                         string.Format(PrepayLocalResources.CheckPermissionToPrepayFailedOrderOnOtherCR,
-                            Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.LocalName)) == null)
+                            Permission.CAN_AUTHORIZE_EMERGENCY_CANCEL.GetLocalName())) == null)
                 {
                     return false;
                 }
