@@ -9,6 +9,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.Localization.Core;
 using ILockHolder = Brarovo.CashServer.Services.Data.LockInfo.ILockHolder;
+using UsedPredefinedIds = IxteMex.Api.V10Preview2.UsedPredefinedIds;
 
 namespace IxteMex.Api.V10.Editors
 {
