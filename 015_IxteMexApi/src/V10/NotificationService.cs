@@ -33,6 +33,13 @@ namespace IxteMex.Api.V10
 	{
 		private static IServiceFactory Services => ServiceFactory.Instance;
 
+		private static readonly ILog Log;
+
+		/// <summary>The subscribing plug-in: its subscriptions, its name in the log.</summary>
+		private readonly IPluginHost plugin;
+
+		private readonly NotificationsProvider provider;
+
 		public NotificationService(IPluginHost plugin, NotificationsProvider provider)
 		{
 			if (plugin == null) throw new ArgumentNullException(nameof(plugin));

@@ -229,6 +229,25 @@ namespace IxteMex.Api.V10
             EditSessionWriter.CheckPermission(user, "perform cash register operation", Permission.CAN_EXECUTE_FISCAL_REGISTER_COMMANDS);
         }
 
+        /// <summary>The plug-in this service serves; its name goes into traces and errors.</summary>
+        private readonly IPluginHost plugin;
+
+        private readonly ExtensionPoints extensionPoint;
+
+        private readonly ILockedObjectsToken lockedObjectsToken;
+
+        /// <summary>Held for reading by the calls, for writing by Dispose.</summary>
+        private readonly ReaderWriterLockSlim disposingLock;
+
+        /// <summary>
+        /// The locks a continuous service keeps until it is disposed; null when the service is not
+        /// continuous.
+        /// </summary>
+        private volatile CompositeDisposable continuousLocks;
+
+        /// <summary>The number of the last edit session handed out.</summary>
+        private int editSessionCounter;
+
         public OperationServiceInternal(IPluginHost plugin, ExtensionPoints extensionPoint, ILockedObjectsToken lockedObjectsToken, bool isContinuous = false)
         {
             editSessionCounter = int.MinValue;

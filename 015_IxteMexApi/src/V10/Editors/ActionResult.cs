@@ -11,6 +11,15 @@ using OrderBuilders = Brarovo.CashServer.Services.EntityBuilders.Orders;
 
 namespace IxteMex.Api.V10.Editors
 {
+    /// <summary>
+    /// What an edit action produced, built into its API entity once the session's changes are
+    /// written (from the changed front and common entities).
+    /// </summary>
+    internal interface IActionResult
+    {
+        IEntity GetResult(Projector projector, IEnumerable<IFrontEntity> changedFrontEntities, IEnumerable<ICommonEntity> changedCommonEntities);
+    }
+
     internal partial class ActionResult<TEntity> : IActionResult
         where TEntity : class
     {

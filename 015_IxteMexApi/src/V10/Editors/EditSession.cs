@@ -26,6 +26,14 @@ namespace IxteMex.Api.V10.Editors
     public sealed partial class EditSession : IEditSession, IDisposable
     {
         /// <summary>
+        /// The recorded actions in call order; the session's number goes into every stub it hands
+        /// out; once disposed, it records and shows nothing.
+        /// </summary>
+        private readonly List<IEditActionBase> editActions;
+        private readonly int number;
+        private bool disposed;
+
+        /// <summary>
         /// Indicates whether the current edit session has any changes.
         /// </summary>
         public bool HasChanges => Actions.Any();
@@ -2490,5 +2498,34 @@ namespace IxteMex.Api.V10.Editors
             editActions.Add(action);
             return new TStub { SessionNumber = number, ActionNumber = editActions.Count - 1 };
         }
+    }
+
+    /// <summary>
+    /// An edit action the session records: the host checks its arguments, locks what it names,
+    /// asks for its permissions, checks its stubs, then writes its changes (the order of the
+    /// explicit members every action class implements).
+    /// </summary>
+    internal interface IEditActionBase
+    {
+        /// <summary>The action's name in logs and errors.</summary>
+        string Description { get; }
+
+        /// <summary>Ids of the existing entities the action edits (they are locked first).</summary>
+        IEnumerable<Guid> GetLockableEntitiesIds();
+
+        /// <summary>The permissions the action needs.</summary>
+        IEnumerable<Brarovo.Data.Permission> GetRequiredPermissions();
+
+        /// <summary>Checks the arguments before any entity is locked or resolved; throws when one is wrong.</summary>
+        void PreCheckArguments(SessionContext context);
+
+        /// <summary>Checks the stubs the action names against the session and the actions before it.</summary>
+        void CheckEntityStubs(int sessionNumber, int actionIndex);
+
+        /// <summary>
+        /// Applies the changes: entities created by earlier actions by their index, and the
+        /// results by action number.
+        /// </summary>
+        void WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int actionIndex);
     }
 }
