@@ -1,6 +1,7 @@
 namespace IxteMex.Api.V10.Data
 {
 	using System;
+	using JetBrains.Annotations;
 	using System.Collections.Generic;
 	using System.Linq;
 

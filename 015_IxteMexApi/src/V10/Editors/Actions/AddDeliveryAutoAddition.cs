@@ -8,6 +8,7 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
+using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -18,6 +18,7 @@ namespace IxteMex.Api.V10.Editors.Actions
     using IxteMex.Api.Editors;
     using IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Exceptions;
+    using IxteMex.Api.Extensions;
     using IxteMex.Api.UI;
 
     using IEntity = IxteMex.Api.Data.Common.IEntity;

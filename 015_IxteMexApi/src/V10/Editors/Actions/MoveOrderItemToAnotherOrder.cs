@@ -17,6 +17,7 @@ namespace IxteMex.Api.V10.Editors.Actions
     using IxteMex.Api.Editors;
     using IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Exceptions;
+    using IxteMex.Api.Extensions;
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Data;
 
