@@ -8,13 +8,13 @@ namespace Brarovo.Deployment
     /// </summary>
     public sealed class DeploymentUpdateContext
     {
-        public DeploymentUpdateContext(string serverUrl, IDeploymentUpdateConfig config)
+        public DeploymentUpdateContext(Uri serverUrl, IDeploymentUpdateConfig config)
         {
             ServerUrl = serverUrl;
             Config = config;
         }
 
-        public string ServerUrl { get; }
+        public Uri ServerUrl { get; }
 
         public IDeploymentUpdateConfig Config { get; }
 
@@ -30,8 +30,8 @@ namespace Brarovo.Deployment
                 return new Uri(downloadUrl);
             }
 
-            var server = ServerUrl.EndsWith("/") ? ServerUrl : ServerUrl + "/";
-            return new Uri(new Uri(server), downloadUrl.TrimStart('/'));
+            var server = ServerUrl.AbsoluteUri.EndsWith("/") ? ServerUrl : new Uri(ServerUrl.AbsoluteUri + "/");
+            return new Uri(server, downloadUrl.TrimStart('/'));
         }
     }
 }

@@ -34,6 +34,8 @@ using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Brarovo.Data;
 using Brarovo.Telemetry;
+using ServerState = Brarovo.CashServer.Services.Core.ServerState;
+using FrontConfigFilePaths = Brarovo.CashServer.Util.FrontConfigFilePaths;
 
 namespace Brarovo.CashServer.Console
 {
@@ -110,7 +112,7 @@ namespace Brarovo.CashServer.Console
                 {
                     // Hack: here and throughout the codebase we sometimes call HomePathHelper.Instance.Init,
                     // but only if the app was previously initialized with -overrideHomePath argument, hence this line.
-                    HomePathHelper.InitOverridedHomePath(isRunningInService: true);
+                    HomePathHelper.InitOverridedHomePath(createDataFolder: true);
 
                     (config, _) = ConfigUtils.PreloadConfig(logWrapper);
                     var enableExperimentalInternalApi =

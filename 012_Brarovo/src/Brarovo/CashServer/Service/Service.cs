@@ -44,6 +44,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 using Brarovo.Framework.Common.Helpers;
 using Brarovo.Framework.Common.Log;
+using FrontConfigFilePaths = Brarovo.CashServer.Util.FrontConfigFilePaths;
 
 #pragma warning disable RCS1110 // Declare type inside namespace
 
