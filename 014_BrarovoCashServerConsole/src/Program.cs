@@ -36,6 +36,7 @@ using Brarovo.Data;
 using Brarovo.Telemetry;
 using ServerState = Brarovo.CashServer.Services.Core.ServerState;
 using FrontConfigFilePaths = Brarovo.CashServer.Util.FrontConfigFilePaths;
+using FrontCorporatedProperties = Brarovo.CashServer.Data.FrontCorporatedProperties;
 
 namespace Brarovo.CashServer.Console
 {

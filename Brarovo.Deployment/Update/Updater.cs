@@ -195,6 +195,42 @@ namespace Brarovo.Deployment.Update
             }
         }
 
+        /// <summary>
+        /// Puts the newest release newer than the running one on storage, where the update service
+        /// (see <see cref="IsAutoUpdatePossible"/>) installs it once the component has stopped. True
+        /// when such a release is stored; false when there is none or the check or download failed
+        /// (<see cref="Status"/> and <see cref="InternalError"/> tell which).
+        /// </summary>
+        public async Task<bool> UpdateAsync(DeploymentUpdateContext context)
+        {
+            UpdateInfo info;
+            try
+            {
+                info = await GetUpdateInfoAsync(context).ConfigureAwait(false);
+            }
+            catch (Exception)
+            {
+                // GetUpdateInfoAsync has put the updater into Error with the cause.
+                return false;
+            }
+
+            var release = info.ApplicableUpdates.LastOrDefault();
+            if (release == null)
+            {
+                SetStatus(UpdaterStatusType.Idle);
+                return false;
+            }
+
+            await EnsureUpdateOnStorage(context, release).ConfigureAwait(false);
+            if (status != UpdaterStatusType.CheckingForUpdates || !IsUpdateReady(release))
+            {
+                return false;
+            }
+
+            SetStatus(UpdaterStatusType.Updating);
+            return true;
+        }
+
         /// <summary>Stops a running download (its partial file stays for no one: it is written under a temporary name).</summary>
         public void Cancel()
         {

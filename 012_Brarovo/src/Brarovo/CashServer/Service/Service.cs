@@ -45,6 +45,7 @@ using Brarovo.Framework.Common.DependencyInjection;
 using Brarovo.Framework.Common.Helpers;
 using Brarovo.Framework.Common.Log;
 using FrontConfigFilePaths = Brarovo.CashServer.Util.FrontConfigFilePaths;
+using FrontCorporatedProperties = Brarovo.CashServer.Data.FrontCorporatedProperties;
 
 #pragma warning disable RCS1110 // Declare type inside namespace
 
