@@ -73,7 +73,8 @@ namespace Brarovo.CashServer.Services.Core
 
 	/// <summary>
 	/// WaitForTerminalRegister is entered when the terminal still has to be registered with the
-	/// server.
+	/// server. TerminalRegistering, Initializing, Initialized and Running are the names 005's
+	/// CashServer and 014's console use.
 	/// </summary>
 	public enum ServerState
 	{
@@ -81,6 +82,10 @@ namespace Brarovo.CashServer.Services.Core
 		Started,
 		Stopping,
 		Stopped,
-		WaitForTerminalRegister
+		WaitForTerminalRegister,
+		TerminalRegistering,
+		Initializing,
+		Initialized,
+		Running
 	}
 }
