@@ -575,7 +575,7 @@ namespace IxteMex.Model
             // Reserves are tied to the Banquet routine; any other routine hides them even with the
             // permissions.
             return HasAnyPermission(Permission.CAN_VIEW_RESERVES, Permission.CAN_EDIT_RESERVES) &&
-                   ModelFactory.GroupSettings.Routine == CashServerRoutine.Banquet &&
+                   ModelFactory.GroupSettings.Routine == CashServerRoutine.TableService &&
                    model.PersonalInformation.IsPersonalSessionOpened;
         }
 

@@ -280,7 +280,7 @@ namespace IxteMex.Model
         public IOrderItemGroupModifierProxy GetProxy(bool isNew)
         {
             // Drafts exist only while the item is pending.
-            if (State != OrderProductState.Pending)
+            if (State != OrderProductState.Added)
                 throw new InvalidOperationException();
             return new OrderItemGroupModifierProxy(availableModifier, isNew);
         }
@@ -289,7 +289,7 @@ namespace IxteMex.Model
         {
             if (ReferenceEquals(proxy, null))
                 throw new ArgumentNullException("proxy");
-            if (State != OrderProductState.Pending)
+            if (State != OrderProductState.Added)
                 throw new InvalidOperationException();
 
             // Proxy entries pair with available modifiers by position, so both lists must keep the
@@ -611,7 +611,7 @@ namespace IxteMex.Model
 
         public bool HasDifferencesWith([NotNull] IOrderItemGroupModifierProxy proxy)
         {
-            if (State != OrderProductState.Pending)
+            if (State != OrderProductState.Added)
                 throw new InvalidOperationException();
             // Only the total and the per-row amounts are compared, and the rows are paired by
             // position.

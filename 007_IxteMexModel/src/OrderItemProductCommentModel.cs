@@ -46,7 +46,7 @@ namespace IxteMex.Model
                         SelectedProperty)
                     .OverrideDependency(
                         CanDeletePropertyKey,
-                        (m, baseEvaluator) =>  m.Parent.CanDelete && m.State == OrderProductState.NotCodeReceived && baseEvaluator(),
+                        (m, baseEvaluator) =>  m.Parent.CanDelete && m.State == OrderProductState.Added && baseEvaluator(),
                         productPath.Combine(CanDeleteProperty),
                         StateProperty);
         }

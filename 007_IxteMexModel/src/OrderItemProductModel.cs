@@ -170,7 +170,7 @@ namespace IxteMex.Model
                     (m, baseEvaluator) =>
                         baseEvaluator() &&
                         m.Amount > 1m &&
-                        m.State == OrderProductState.Regular && !m.Dish.UseBalanceForSell && m.Combo == null,
+                        m.State == OrderProductState.Added && !m.Dish.UseBalanceForSell && m.Combo == null,
                         ObjectPath.CreatePath(StateProperty),
                         ObjectPath.CreatePath(AmountProperty),
                         ObjectPath.CreatePath(ComboProperty))
@@ -717,7 +717,7 @@ namespace IxteMex.Model
             if (AvailableModifiers != null)
                 return;
 
-            if (State != OrderProductState.Regular)
+            if (State != OrderProductState.Added)
             {
                 AvailableModifiers = new IAvailableModifierModelBase[0];
                 return;
@@ -786,7 +786,7 @@ namespace IxteMex.Model
         /// </summary>
         private void AddModifier(IChoiceBindingEntryBuilder choiceBindingEntry, IOrderPrices orderPrices)
         {
-            if (this.State == OrderProductState.Regular) {
+            if (this.State == OrderProductState.Added) {
                 if (choiceBindingEntry.ParentGroupModifer == null) {   // simple modifier
                     var availableSimpleModifier = AvailableModifiers.OfType<IAvailableSimpleModifierModel>()
                         .Single(am => am.ChoiceBinding.Product == choiceBindingEntry.SimpleChoiceBinding.Product);
@@ -839,7 +839,7 @@ namespace IxteMex.Model
 
         private void AddGroupModifier(IFixedGroupChoiceBinding choiceBinding)
         {
-            if (this.State == OrderProductState.Regular)
+            if (this.State == OrderProductState.Added)
             {
                 var availableGroupModifier = AvailableModifiers.OfType<IAvailableGroupModifierModel>()
                     .Single(am => am.ProductTreeNode.Id == choiceBinding.ProductGroup.Id);
@@ -863,7 +863,7 @@ namespace IxteMex.Model
             if (groupPartModifier == null)
             {
                 var availableSimpleModifier =
-                    State == OrderProductState.Regular
+                    State == OrderProductState.Added
                         ? this.AvailableModifiers.OfType<IAvailableSimpleModifierModel>()
                             .Single(m => m.ChoiceBinding.Product == modifier.ChoiceBindingEntry.SimpleChoiceBinding.Product)
                         : null;
@@ -881,7 +881,7 @@ namespace IxteMex.Model
                 var parent = groupPartModifier.GroupModifier;
 
                 var availableChildModifier =
-                    State == OrderProductState.Regular
+                    State == OrderProductState.Added
                         ? this.AvailableModifiers.OfType<IAvailableGroupModifierModel>()
                             .Single(m => m.ChoiceBinding.ProductGroup == parent.ModifierProductGroup)
                             .AvailableModifiers.Single(m => m.ChoiceBinding.Product == groupPartModifier.ChoiceBinding.Product)
@@ -912,7 +912,7 @@ namespace IxteMex.Model
         /// </summary>
         protected override void OnStateChanged(DpChangedEventArgs<OrderProductState> e)
         {
-            if (!Order.IsUpdating && e.OldValue != OrderProductState.Regular && e.NewValue == OrderProductState.Regular)
+            if (!Order.IsUpdating && e.OldValue != OrderProductState.Added && e.NewValue == OrderProductState.Added)
             {
                 throw new InvalidOperationException(string.Format("Item '{0}' ({1}). Old status '{2}'; new status '{3}'",
                     this.Name,
@@ -920,8 +920,8 @@ namespace IxteMex.Model
                     e.OldValue,
                     e.NewValue));
             }
-            if (e.OldValue == OrderProductState.Regular
-                && e.NewValue != OrderProductState.Regular
+            if (e.OldValue == OrderProductState.Added
+                && e.NewValue != OrderProductState.Added
                 && AvailableModifiers != null) {
                 this.availableSimpleModifiers.DisposeItemsAndClear();
                 AvailableModifiers = new IAvailableModifierModelBase[0];
@@ -974,7 +974,7 @@ namespace IxteMex.Model
                 }
                 else
                 {
-                    State = OrderProductState.Regular;
+                    State = OrderProductState.Added;
                 }
             }
             else
@@ -1021,7 +1021,7 @@ namespace IxteMex.Model
             if (availableModifier.Amount == 0)
                 throw new ArgumentException("Modifier for available modifier not exists", "availableModifier");
 
-            if (State != OrderProductState.Regular)
+            if (State != OrderProductState.Added)
                 throw new InvalidOperationException();
 
             return this.modifiers.OfType<IOrderItemSimpleModifierModel>().Single(m => m.ChoiceBinding.Product == availableModifier.ChoiceBinding.Product);
@@ -1040,7 +1040,7 @@ namespace IxteMex.Model
             if ((availableModifier.Amount > 0) && !availableModifier.Product.BaseProduct.CanSetMark())
                 throw new ArgumentException("Modifier for available modifier already exists", "availableModifier");
 
-            if (State != OrderProductState.Regular)
+            if (State != OrderProductState.Added)
                 throw new InvalidOperationException();
 
             return new OrderItemSimpleModifierModel(Guid.NewGuid(), this, this.Order, availableModifier);
@@ -1058,7 +1058,7 @@ namespace IxteMex.Model
             if (availableModifier.AvailableModifiers.All(m => m.Amount == 0 && (m.DefaultAmount == 0 || !m.HideIfDefaultAmount)))
                 throw new ArgumentException("Modifier for available modifier not exists", "availableModifier");
 
-            if (State != OrderProductState.Regular)
+            if (State != OrderProductState.Added)
                 throw new InvalidOperationException();
 
             return this.modifiers.OfType<IOrderItemGroupModifierModel>().Single(m => m.Id == availableModifier.ProductTreeNode.Id);
@@ -1075,7 +1075,7 @@ namespace IxteMex.Model
             if (availableModifier.AvailableModifiers.Any(m => m.Amount > 0))
                 throw new ArgumentException("Modifier for available modifier already exists", "availableModifier");
 
-            if (State != OrderProductState.Regular)
+            if (State != OrderProductState.Added)
                 throw new InvalidOperationException();
 
             return new OrderItemGroupModifierModel(availableModifier.ProductTreeNode.Id, this, Order, availableModifier);
@@ -1093,7 +1093,7 @@ namespace IxteMex.Model
             if (modifier.Amount == decimal.Zero)
                 throw new ArgumentException("Modifier with zero amount", "modifier");
 
-            if (State != OrderProductState.Regular)
+            if (State != OrderProductState.Added)
                 throw new InvalidOperationException();
 
             this.modifiers.Add(modifier);

@@ -34,7 +34,7 @@ namespace IxteMex.Model {
             // Each override still calls the base evaluator, so the base rules apply on top of
             // these.
             Tracker = GetWrapperFor<OrderItemSimpleModifierModel>()
-                .OverrideDependency(CanChangeAmountPropertyKey, (m, baseEvaluator) => m.State == OrderProductState.None &&
+                .OverrideDependency(CanChangeAmountPropertyKey, (m, baseEvaluator) => m.State == OrderProductState.Added &&
                                                                                        m.ChoiceBinding.MaximumAmount !=
                                                                                        Math.Max(1, m.ChoiceBinding.MinimumAmount) &&
                                                                                        !m.BaseOrderEntry.Dish
@@ -49,7 +49,7 @@ namespace IxteMex.Model {
                     parentPath.Combine(CanDeleteProperty),
                     parentPath.Combine(OrderItemModifierModelBase.StateProperty))
                 .OverrideDependency(CanAddOnePropertyKey,
-                    (m, baseEvaluator) => m.State == OrderProductState.None &&
+                    (m, baseEvaluator) => m.State == OrderProductState.Added &&
                                           m.Amount + 1 <= Math.Min(m.ChoiceBinding.MaximumAmount,
                                               999.999m) &&
                                           m.AvailableModifier?.Amount + 1 <=
@@ -58,7 +58,7 @@ namespace IxteMex.Model {
                     baseEvaluatorPath,
                     parentModifiers.Combine(AmountProperty))
                 .OverrideDependency(CanRemoveOnePropertyKey,
-                    (m, baseEvaluator) => m.State == OrderProductState.None &&
+                    (m, baseEvaluator) => m.State == OrderProductState.Added &&
                                           m.Amount > 1 &&
                                           m.Amount >= m.ChoiceBinding.MinimumAmount + 1 &&
                                           baseEvaluator(),

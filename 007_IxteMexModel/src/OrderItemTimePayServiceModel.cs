@@ -68,7 +68,7 @@ namespace IxteMex.Model
             // property here, or the value goes stale.
             Tracker = GetWrapperFor<OrderItemTimePayServiceModel>()
                 .OverrideDependency(CanDeletePropertyKey, (m, baseEvaluator) =>
-                        m.State != OrderProductState.Removed && baseEvaluator(),
+                        m.State != OrderProductState.Deleted && baseEvaluator(),
                     StateProperty)
                 .OverrideDependency(CanChangeAmountPropertyKey, (m, baseEvaluator) => false)
                 .OverrideDependency(CanAddOnePropertyKey, (m, baseEvaluator) => false)
@@ -79,10 +79,10 @@ namespace IxteMex.Model
                     m => m.timePayServiceEntriesInternal.Any(rateEntry => rateEntry.StartTime != null),
                     childStartTimePath)
                 .AddDependency(CanStartTimePayServicePropertyKey,
-                    m => m.State < OrderProductState.Removed
+                    m => m.State < OrderProductState.Deleted
                          && !m.Deleted
                          && m.Order != null
-                         && m.Order.Mode == OrderEditMode.Edit
+                         && m.Order.Mode == OrderEditMode.SingleSelection
                          && m.Order.StartedTimePayService == null
                          && m.TotalElapsedTime < CommonConstants.MaximumTimePayServiceDuration
                          && (m.TimeLimit == null ||
@@ -96,15 +96,15 @@ namespace IxteMex.Model
                 .AddDependency(CanStopTimePayServicePropertyKey,
                     m => m.IsStarted
                          && m.Order != null
-                         && m.Order.Mode == OrderEditMode.Edit,
+                         && m.Order.Mode == OrderEditMode.SingleSelection,
                     IsStartedProperty,
                     orderModePath)
                 .AddDependency(CanChangeTimePayServiceTimeLimitPropertyKey,
                     m =>
                         !m.Deleted
                         && m.Order != null
-                        && m.Order.Mode == OrderEditMode.Edit
-                        && m.State < OrderProductState.Removed
+                        && m.Order.Mode == OrderEditMode.SingleSelection
+                        && m.State < OrderProductState.Deleted
                         && (m.IsStarted
                             || m.TotalElapsedTime < CommonConstants.MaximumTimePayServiceDuration),
                     StateProperty,
@@ -263,12 +263,12 @@ namespace IxteMex.Model
             // State comes from print time alone. An unprinted item stays NotStarted even when the
             // order is removed, and only a printed item becomes Removed.
             State = BaseOrderItem.PrintTime == null
-                ? OrderProductState.NotStarted
-                : OrderProductState.Finished;
+                ? OrderProductState.Added
+                : OrderProductState.PrintedNotCooking;
 
-            if (baseOrderStatus == OrderStatus.DELETED && State != OrderProductState.NotStarted)
+            if (baseOrderStatus == OrderStatus.DELETED && State != OrderProductState.Added)
             {
-                State = OrderProductState.Removed;
+                State = OrderProductState.Deleted;
             }
         }
 

@@ -40,7 +40,7 @@ namespace IxteMex.Model
                     parentPath.Combine(DeletedProperty))
                 .OverrideDependency(
                     CanChangeAmountPropertyKey,
-                    (m, _) => m.State == OrderProductState.None && m.Parent.CanChangeAmount,
+                    (m, _) => m.State == OrderProductState.Added && m.Parent.CanChangeAmount,
                     parentCanChangeAmountPath,
                     StateProperty)
                 .OverrideDependency(

@@ -212,7 +212,7 @@ namespace IxteMex.Model
         /// <summary>
         /// An order starts as NotServed until CalculateState runs.
         /// </summary>
-        internal static readonly ReadOnlyDependencyPropertyKey StatePropertyKey = RegisterReadOnly(o => o.State, TableServiceState.NotServed);
+        internal static readonly ReadOnlyDependencyPropertyKey StatePropertyKey = RegisterReadOnly(o => o.State, TableServiceState.New);
         internal static readonly DependencyProperty StateProperty = StatePropertyKey.DependencyProperty;
 
         internal static readonly ReadOnlyDependencyPropertyKey ModePropertyKey = RegisterReadOnly(o => o.Mode);
@@ -679,7 +679,7 @@ namespace IxteMex.Model
                 o =>
                     o.Section != null
                     && o.Section.OrderItemCommentEnabled
-                    && o.Mode == OrderEditMode.Order
+                    && o.Mode == OrderEditMode.SingleSelection
                     && (o.CurrentProduct is IOrderItemProductModel && o.CurrentProduct.State == OrderProductState.PrintedNotCooking || o.CurrentCompound != null && o.CurrentCompound.State == OrderProductState.PrintedNotCooking),
                 SectionProperty,
                 ModeProperty,
@@ -709,7 +709,7 @@ namespace IxteMex.Model
             Tracker.AddDependency(ShowChangePriceListDocumentButtonPropertyKey,
                 o =>
                 {
-                    if (o.IsEditable && o.Mode == OrderEditMode.Order
+                    if (o.IsEditable && o.Mode == OrderEditMode.SingleSelection
                         && ((o.SelectedItem is IOrderItemWithDishModelBase && !(o.SelectedItem is IOrderItemGroupModifierModel || o.SelectedItem is IOrderItemTimePayServiceModel)
                                     && o.CurrentProduct != null && o.CurrentProduct.State != OrderProductState.Served)
                             || (((o.SelectedItem as IOrderItemCompoundModel)?.Components.IsEmpty() == true

@@ -23,7 +23,7 @@ namespace IxteMex.Model {
                 return false;
             }
 
-            if (Routine != CashServerRoutine.ServerRch) {
+            if (Routine != CashServerRoutine.TableService) {
                 return false;
             }
 
@@ -31,7 +31,7 @@ namespace IxteMex.Model {
                 return false;
             }
 
-            if (Mode != OrderEditMode.Active) {
+            if (Mode != OrderEditMode.SingleSelection) {
                 return false;
             }
 
@@ -60,9 +60,9 @@ namespace IxteMex.Model {
         /// </summary>
         private bool CalculateIsScanMarkButtonVisible() {
             return SelectedItem != null
-                   && Routine == CashServerRoutine.ServerRch
+                   && Routine == CashServerRoutine.TableService
                    && !IsFastFoodOrder
-                   && Mode == OrderEditMode.Active
+                   && Mode == OrderEditMode.SingleSelection
                    && SelectedItem.CheckOrderItemIsMarkable().isMarkable
                    && !(CurrentProduct.State == OrderProductState.CookingCompleted);
         }
@@ -101,49 +101,49 @@ namespace IxteMex.Model {
         /// </summary>
         private TableServiceState CalculateState() {
             if (PrechequeTime.HasValue)
-                return TableServiceState.RequestedOrder;
+                return TableServiceState.BillPrinted;
 
             // новые и печатаются
-            if (Products.Any(p => p.State == OrderProductState.Sending && !p.Deleted) ||
-                ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.Sending && !p.Deleted))
-                return TableServiceState.Sending;
+            if (Products.Any(p => p.State == OrderProductState.Added && !p.Deleted) ||
+                ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.Added && !p.Deleted))
+                return TableServiceState.New;
 
             // готовятся
             if (Products.Any(p => p.State == OrderProductState.CookingStarted && !p.Deleted) ||
                 ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.CookingStarted && !p.Deleted))
-                return TableServiceState.Ordered;
+                return TableServiceState.CookingStarted;
 
             // приготовлены
             if (Products.Any(p => p.State == OrderProductState.PrintedNotCooking && !p.Deleted) ||
                 ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.PrintedNotCooking && !p.Deleted))
-                return TableServiceState.Cooked;
+                return TableServiceState.CookingCompleted;
 
             // Items at the precheque stage are reported as Cooked, the same table state as
             // PrintedCook.
             if (Products.Any(p => p.State == OrderProductState.InBill && !p.Deleted) ||
                 ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.InBill && !p.Deleted))
-                return TableServiceState.Cooked;
+                return TableServiceState.CookingCompleted;
 
             if (Products.Any(p => p.State == OrderProductState.Added && !p.Deleted) ||
                 ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.Added && !p.Deleted))
-                return TableServiceState.Free;
+                return TableServiceState.New;
 
             // Unlike the other checks, plain products here are matched without the Deleted filter,
             // so a deleted cooked product still yields RequestedOrder.
             if (Products.Any(p => p.State == OrderProductState.CookingCompleted) ||
                 ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.CookingCompleted && !p.Deleted))
             {
-                return TableServiceState.RequestedOrder;
+                return TableServiceState.BillPrinted;
             }
 
-            if (Products.Any(p => p.State == OrderProductState.Saved && !p.Deleted) ||
-                ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.Saved && !p.Deleted))
+            if (Products.Any(p => p.State == OrderProductState.Added && !p.Deleted) ||
+                ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(p => p.State == OrderProductState.Added && !p.Deleted))
             {
-                return TableServiceState.Saved;
+                return TableServiceState.New;
             }
 
             // Reached with no products, or when every product is deleted.
-            return TableServiceState.Free;
+            return TableServiceState.New;
         }
         
         /// <summary>
@@ -216,7 +216,7 @@ namespace IxteMex.Model {
                 return ProductsWithCompounds.Any(p => !p.Deleted);
             }
 
-            if (Routine == CashServerRoutine.Server || IsFastFoodOrder)
+            if (Routine == CashServerRoutine.TableService || IsFastFoodOrder)
             {
                 return ProductsWithCompounds.Count > 0;
             }

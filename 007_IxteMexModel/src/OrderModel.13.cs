@@ -136,7 +136,7 @@ namespace IxteMex.Model
             // запрет переноса комбо
             switch (Mode)
             {
-                case OrderEditMode.Edit:
+                case OrderEditMode.SingleSelection:
                     var comboItem = CurrentProduct?.BaseOrderItem as ICookingOrderItem;
                     // In edit mode moving is refused only when the current product is a combo
                     // part; no current product allows the move.
@@ -176,7 +176,7 @@ namespace IxteMex.Model
 
             switch (Mode)
             {
-                case OrderEditMode.Edit:
+                case OrderEditMode.SingleSelection:
                 {
                     // A product takes precedence over a compound when both are current.
                     var item = CurrentProduct ?? (IOrderItemModel)CurrentCompound;
@@ -259,7 +259,7 @@ namespace IxteMex.Model
 
         private IProductSize CalcCurrentProductSize()
         {
-            if (Mode != OrderEditMode.Edit)
+            if (Mode != OrderEditMode.SingleSelection)
             {
                 return null;
             }
@@ -280,13 +280,13 @@ namespace IxteMex.Model
             // Every condition must hold, including a product waiting to be cooked and no combo
             // edit button, so the drink-to-dish button never shows beside the combo editor.
             return
-                Routine == CashServerRoutine.FrontFull &&
+                Routine == CashServerRoutine.TableService &&
                 !IsFastFoodOrder &&
                 Section != null &&
                 Section.MixEnabled &&
-                Mode == OrderEditMode.Edit &&
+                Mode == OrderEditMode.SingleSelection &&
                 CurrentProduct is IOrderItemProductModel &&
-                CurrentProduct.State == OrderProductState.ToBeCooked &&
+                CurrentProduct.State == OrderProductState.Added &&
                 !ShowEditComboButton;
         }
 

@@ -123,7 +123,7 @@ namespace IxteMex.Model
                 return false;
             }
 
-            if (orderModel.Mode != OrderEditMode.Edit)
+            if (orderModel.Mode != OrderEditMode.SingleSelection)
             {
                 return false;
             }
@@ -143,7 +143,7 @@ namespace IxteMex.Model
                 return false;
             }
 
-            if (o.Mode != OrderEditMode.Edit)
+            if (o.Mode != OrderEditMode.SingleSelection)
             {
                 return false;
             }
@@ -208,10 +208,10 @@ namespace IxteMex.Model
         {
             return
                 o.IsEditable &&
-                o.Mode == OrderEditMode.Edit &&
+                o.Mode == OrderEditMode.SingleSelection &&
                 !o.CalculateContainsInCombo(o.CurrentProduct) &&
                 o.CurrentProduct is IOrderItemProductModel &&
-                o.CurrentProduct.State != OrderProductState.PrintedAsDeleted &&
+                o.CurrentProduct.State != OrderProductState.Deleted &&
                 ((IOrderItemProductModel)o.CurrentProduct).ProductOrderItem.CanSetOpenPrice &&
                 !o.CurrentProduct.Deleted;
         }
@@ -223,7 +223,7 @@ namespace IxteMex.Model
         /// </summary>
         private static bool CalcShowSelectSizeButton(OrderModel o)
         {
-            if (o.IsEditable && o.Mode == OrderEditMode.Edit)
+            if (o.IsEditable && o.Mode == OrderEditMode.SingleSelection)
             {
                 var combo = o.SelectedItem as IOrderItemComboModel;
                 return combo == null ? o.CurrentProductSize != null : IsComboSizeChangeAvailable(o, combo);
@@ -316,8 +316,7 @@ namespace IxteMex.Model
                     return Services.Config.HidePrintedDeletedProducts
                                ? (IReadOnlyObservableCollection<IOrderItemModel>) notDeletedLinearProducts
                                : linearProducts;
-                case CashServerRoutine.Cafe:
-                case CashServerRoutine.Quik:
+                case CashServerRoutine.TableService:
                     // Guest and course groupings are both returned, but exactly one is expanded,
                     // driven by IsCourseViewMode. Each call builds a new composite over the same
                     // two collections.

@@ -65,9 +65,9 @@ namespace IxteMex.Model
         {
             // Turning this filter on while paying for selected items drops back to Edit mode,
             // because some of the chosen items may become hidden.
-            if (ShowOnlyNotDeletedNotDeliveredOrPrechequedItems && Mode == OrderEditMode.PaySelected)
+            if (ShowOnlyNotDeletedNotDeliveredOrPrechequedItems && Mode == OrderEditMode.MultipleSelection)
             {
-                Mode = OrderEditMode.Edit;
+                Mode = OrderEditMode.SingleSelection;
             }
             // The filter is re-run first so the visibility check below sees the new filter result.
             currentVisibleOrderItemsRefilterObserver.OnNext(Unit.Default);

@@ -216,7 +216,7 @@ namespace IxteMex.Model
 					RemoveProduct(productModel, true);
 					productModel.Dispose();
 				}
-				else if (productModel.State != OrderProductState.Paid)
+				else if (productModel.State != OrderProductState.InBill)
 				{
 					foreach (var modifierModel in productModel.LinearChildrenWithDish.Where(m => !m.Deleted))
 					{

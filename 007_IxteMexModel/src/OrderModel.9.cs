@@ -80,7 +80,7 @@ namespace IxteMex.Model {
                 return;
             }
 
-            if (mode == OrderEditMode.View) {
+            if (mode == OrderEditMode.SingleSelection) {
                 this.ClearMultipleSelection();
             }
 

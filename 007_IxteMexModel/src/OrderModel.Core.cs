@@ -86,7 +86,7 @@ namespace IxteMex.Model {
         private static bool IsNotServedOrDeleted(IOrderItemModel orderItem) {
             if (orderItem.Deleted) return false;
 
-            OrderProductState state = OrderProductState.None;
+            OrderProductState state = OrderProductState.Added;
             // A combo line's state may be overwritten by the chain below when the item also
             // implements one of those interfaces.
             if (orderItem is IOrderItemComboModel) {
@@ -113,7 +113,7 @@ namespace IxteMex.Model {
             }
 
             // Only cancelled lines are hidden; other states pass.
-            return state != OrderProductState.CANCELLED;
+            return state != OrderProductState.Deleted;
         }
 
         protected override void DisposeCore() {

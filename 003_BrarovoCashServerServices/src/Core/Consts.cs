@@ -40,7 +40,13 @@ namespace Brarovo.CashServer.Services.Core
         FastFood = 0x1,
         TableService = 0x2,
         All = FastFood | TableService,
-        Online = 0x4
+        Online = 0x4,
+        /// <summary>A bar.</summary>
+        Bar = 0x8,
+        /// <summary>The kitchen works from printed tickets.</summary>
+        KitchenPrinter = 0x10,
+        /// <summary>A delivery point.</summary>
+        Delivery = 0x20
     }
 
     public enum CashServerSetupStatus

@@ -117,7 +117,10 @@ namespace Brarovo.CashServer.Services.Data
 		DeliveryByCourier = 2,
 
 		/// <summary>Доставка самовывоз.</summary>
-		DeliveryPickup = 4
+		DeliveryPickup = 4,
+
+		/// <summary>No type: as a filter, every order passes.</summary>
+		Undefined = 0
 	}
 
 	#endregion
@@ -195,7 +198,15 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// Блюдо печатано в чек.
 		/// </summary>
-		InBill = 6
+		InBill = 6,
+		/// <summary>
+		/// The item was deleted after it was printed (the front keeps it, struck out).
+		/// </summary>
+		Deleted = 7,
+		/// <summary>
+		/// An item of a closed order.
+		/// </summary>
+		Archived = 8
 	}
 
 	#endregion

@@ -72,10 +72,10 @@ namespace IxteMex.Model.CurrentOrders
         // Both filters are read from and written to shared config, so the choice carries over to
         // every instance of this screen.
         var orderServiceTypes = ServiceFactory.Instance.Config.CurrentClosedOrdersViewOrderTypeFilterSelected;
-        // An Unknown config value is turned into AllOrderServiceTypes and written back through the
-        // setter, so the next read skips this branch.
-        return orderServiceTypes == OrderServiceTypes.Unknown
-        ? OrderTypeFilter = OrderServiceTypes.AllOrderServiceTypes
+        // An unset config value reads as Undefined (every order type passes) and is written
+        // back through the setter.
+        return orderServiceTypes == OrderServiceTypes.Undefined
+        ? OrderTypeFilter = OrderServiceTypes.Undefined
         : orderServiceTypes;
       }
       set { ServiceFactory.Instance.Config.CurrentClosedOrdersViewOrderTypeFilterSelected = value; }

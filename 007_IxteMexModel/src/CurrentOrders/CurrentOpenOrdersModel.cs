@@ -50,7 +50,7 @@ namespace IxteMex.Model.CurrentOrders
 
 			// These fields join the search only under Unikey, and must be added before Freeze
 			// below.
-			if (Routine == CashServerRoutine.Unikey)
+			if (Routine == CashServerRoutine.TableService)
 			{
 				searchAlgorithm
 					.AddProperty(o => o.FirstTable.Number, PropertySearchMode.Equal, Model.Orders.OpenedOrderInfoModel.FirstTableProperty)

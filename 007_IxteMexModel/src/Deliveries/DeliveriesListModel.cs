@@ -545,7 +545,7 @@ namespace IxteMex.Model.Deliveries {
             // while it has a problem and is not yet closed or cancelled, so unresolved orders stay
             // visible whatever dates are picked.
             return new Interval<DateTime>(this.DateFrom, this.DateTo).Includes(delivery.DateTime) ||
-                   delivery.DeliveryOrderStatus == DeliveryOrderStatus.ProcessingProblem ||
+                   delivery.DeliveryOrderStatus == DeliveryOrderStatus.TimeToCookExceeded ||
                    (delivery.HasProblem && !delivery.IsClosedOrCancelled);
         }
 
@@ -564,7 +564,7 @@ namespace IxteMex.Model.Deliveries {
             // type filter.
             var foundByOtherConditions =
                 ((delivery.HasProblem && !delivery.IsClosedOrCancelled)
-                 || delivery.DeliveryOrderStatus == DeliveryOrderStatus.ProcessingProblem);
+                 || delivery.DeliveryOrderStatus == DeliveryOrderStatus.TimeToCookExceeded);
 
             // The search filter runs over the date filtered collection, so a delivery must pass
             // both the date rule and these status and type rules.
@@ -654,8 +654,8 @@ namespace IxteMex.Model.Deliveries {
 		}
 
         public void InitOrderTypeButtons() {
-            this.ShowCreateNewCourierDelivery = this.availableOrderTypes.Exists(t => t.OrderServiceType == OrderServiceTypes.Courier);
-            this.ShowCreateNewSelfServiceDelivery = this.availableOrderTypes.Exists(t => t.OrderServiceType == OrderServiceTypes.SelfService);;
+            this.ShowCreateNewCourierDelivery = this.availableOrderTypes.Exists(t => t.OrderServiceType == OrderServiceTypes.DeliveryByCourier);
+            this.ShowCreateNewSelfServiceDelivery = this.availableOrderTypes.Exists(t => t.OrderServiceType == OrderServiceTypes.DeliveryPickup);;
         }
 
         public void InitOrderTypeFilter() {
@@ -677,12 +677,12 @@ namespace IxteMex.Model.Deliveries {
             // The "show all" flags add types of that service kind that were created after the
             // filter was saved.
             if (filterConfig.ShowAllCourierDeliveries) {
-                var notSelectedCourierOrderTypes = this.availableOrderTypes.Where(t => t.OrderServiceType == OrderServiceTypes.Courier && t.NotIn(selectedOrderTypes.ToArray()));
+                var notSelectedCourierOrderTypes = this.availableOrderTypes.Where(t => t.OrderServiceType == OrderServiceTypes.DeliveryByCourier && t.NotIn(selectedOrderTypes.ToArray()));
                 selectedOrderTypes.AddRange(notSelectedCourierOrderTypes);
             }
 
             if (filterConfig.ShowAllSelfServiceDeliveries) {
-                var notSelectedSelfServiceOrderTypes = this.availableOrderTypes.Where(t => t.OrderServiceType == OrderServiceTypes.SelfService && t.NotIn(selectedOrderTypes.ToArray()));
+                var notSelectedSelfServiceOrderTypes = this.availableOrderTypes.Where(t => t.OrderServiceType == OrderServiceTypes.DeliveryPickup && t.NotIn(selectedOrderTypes.ToArray()));
                 selectedOrderTypes.AddRange(notSelectedSelfServiceOrderTypes);
             }
 
@@ -698,7 +698,7 @@ namespace IxteMex.Model.Deliveries {
             }
 
             List<IOrderType> courierOrderTypes, selfServiceOrderTypes;
-            this.availableOrderTypes.Split(t => t.OrderServiceType == OrderServiceTypes.Courier, out courierOrderTypes, out selfServiceOrderTypes);
+            this.availableOrderTypes.Split(t => t.OrderServiceType == OrderServiceTypes.DeliveryByCourier, out courierOrderTypes, out selfServiceOrderTypes);
 
             // Exactly one courier type and one self service type gives a three way switch. Any
             // other mix uses the multi-select popup.
@@ -711,7 +711,7 @@ namespace IxteMex.Model.Deliveries {
                 {
                     SelectedSingleOrderTypeMode = SingleCourierAndSelfServiceFilterMode.ByCourierAndSelfService;
                 }
-                else if (this.selectedInFilterOrderTypes.Any(t => t.OrderServiceType == OrderServiceTypes.Courier))
+                else if (this.selectedInFilterOrderTypes.Any(t => t.OrderServiceType == OrderServiceTypes.DeliveryByCourier))
                 {
                     SelectedSingleOrderTypeMode = SingleCourierAndSelfServiceFilterMode.ByCourier;
                 }
@@ -744,7 +744,7 @@ namespace IxteMex.Model.Deliveries {
             this.SelectedSingleOrderTypeMode = SingleCourierAndSelfServiceFilterMode.ByCourier;
             // Single throws unless exactly one courier type is available, which the
             // SingleCourierOrSelfService mode allows for.
-            this.selectedInFilterOrderTypes.Set(this.availableOrderTypes.Single(t => t.OrderServiceType == OrderServiceTypes.Courier).AsSequence());
+            this.selectedInFilterOrderTypes.Set(this.availableOrderTypes.Single(t => t.OrderServiceType == OrderServiceTypes.DeliveryByCourier).AsSequence());
             SaveOrderTypeFilterAndRefilterCollection();
         }
 
@@ -757,7 +757,7 @@ namespace IxteMex.Model.Deliveries {
                 throw new InvalidOperationException($"Unexpected {nameof(CurrentFilterType)} for showing self service deliveries: {this.CurrentFilterType}");
             }
             this.SelectedSingleOrderTypeMode = SingleCourierAndSelfServiceFilterMode.SelfService;
-            this.selectedInFilterOrderTypes.Set(this.availableOrderTypes.Single(t => t.OrderServiceType == OrderServiceTypes.SelfService).AsSequence());
+            this.selectedInFilterOrderTypes.Set(this.availableOrderTypes.Single(t => t.OrderServiceType == OrderServiceTypes.DeliveryPickup).AsSequence());
             SaveOrderTypeFilterAndRefilterCollection();
         }
 
@@ -794,8 +794,8 @@ namespace IxteMex.Model.Deliveries {
             var filterConfig = Services.CashServer.ServerInfo.DeliveriesScreenFilterConfig;
 
             filterConfig.SelectedOrderTypesInFilter = new List<Guid>(this.selectedInFilterOrderTypes.Select(t => t.Id));
-            filterConfig.ShowAllCourierDeliveries = this.availableOrderTypes.Count(t => t.OrderServiceType == OrderServiceTypes.Courier) == this.selectedInFilterOrderTypes.Count(t => t.OrderServiceType == OrderServiceTypes.Courier);
-            filterConfig.ShowAllSelfServiceDeliveries = this.availableOrderTypes.Count(t => t.OrderServiceType == OrderServiceTypes.SelfService) == this.selectedInFilterOrderTypes.Count(t => t.OrderServiceType == OrderServiceTypes.SelfService);
+            filterConfig.ShowAllCourierDeliveries = this.availableOrderTypes.Count(t => t.OrderServiceType == OrderServiceTypes.DeliveryByCourier) == this.selectedInFilterOrderTypes.Count(t => t.OrderServiceType == OrderServiceTypes.DeliveryByCourier);
+            filterConfig.ShowAllSelfServiceDeliveries = this.availableOrderTypes.Count(t => t.OrderServiceType == OrderServiceTypes.DeliveryPickup) == this.selectedInFilterOrderTypes.Count(t => t.OrderServiceType == OrderServiceTypes.DeliveryPickup);
 
             Services.CashServer.SaveServerInfo();
         }
@@ -804,7 +804,7 @@ namespace IxteMex.Model.Deliveries {
         public IEnumerable<IDeliveryInfoModel> GetWaitingToCookDeliveries() {
 			return AllDeliveryInfos.Where(d =>
 					d.Status.In(DeliveryStatus.New, DeliveryStatus.Unknown)
-					&& d.DeliveryOrderStatus.In(DeliveryOrderStatus.Saved, DeliveryOrderStatus.New, DeliveryOrderStatus.WaitingProcessing, DeliveryOrderStatus.ProcessingProblem));
+					&& d.DeliveryOrderStatus.In(DeliveryOrderStatus.WaitingTimeToCook, DeliveryOrderStatus.Unconfirmed, DeliveryOrderStatus.TimeToCook, DeliveryOrderStatus.TimeToCookExceeded));
 		}
 
 		// возвращает все заявки, ожидающие или ежидавшие выполнения

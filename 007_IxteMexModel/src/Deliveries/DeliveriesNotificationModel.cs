@@ -40,7 +40,7 @@ namespace IxteMex.Model.Deliveries
 
 			confirmNeededDeliveries = ReadOnlyFilterCollection<IDeliveryInfoModel>.Create(
 				allDeliveryInfos,
-				d => d.DeliveryOrderStatus == DeliveryOrderStatus.IN_PROGRESS && d.ConfirmNeededByTime,
+				d => d.DeliveryOrderStatus == DeliveryOrderStatus.Unconfirmed && d.ConfirmNeededByTime,
 				DeliveryInfoModel.DeliveryOrderStatusProperty,
 				DeliveryInfoModel.ConfirmNeededByTimeProperty);
 

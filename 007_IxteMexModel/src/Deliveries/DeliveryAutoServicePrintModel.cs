@@ -50,7 +50,7 @@ namespace IxteMex.Model.Deliveries
         private static bool CalculateCanStartOrderCooking(IDeliveryInfoModel deliveryInfoModel)
         {
             if (deliveryInfoModel == null) throw new ArgumentNullException("deliveryInfoModel");
-            if(deliveryInfoModel.DeliveryOrderStatus.NotIn(DeliveryOrderStatus.NotConfirmed, DeliveryOrderStatus.NotCooked) || deliveryInfoModel.HasProblem || deliveryInfoModel.OrderInfo == null) return false;
+            if(deliveryInfoModel.DeliveryOrderStatus.NotIn(DeliveryOrderStatus.Unconfirmed, DeliveryOrderStatus.TimeToCook) || deliveryInfoModel.HasProblem || deliveryInfoModel.OrderInfo == null) return false;
             if(deliveryInfoModel.IsSelfService) return true; // самовывоз всегда можно готовить, не ждем стояния в очереди курьером
 
             // With the free-courier restriction on and logistics enabled, a delivery without a

@@ -50,13 +50,13 @@ namespace IxteMex.Model.Deliveries
             {
                 // Statuses after cooking start also qualify, so an order that skipped ahead still
                 // gets its bill.
-                return deliveryInfoModel.DeliveryOrderStatus.In(DeliveryOrderStatus.Cooking, DeliveryOrderStatus.CookingCompleted,
-                    DeliveryOrderStatus.Sent);
+                return deliveryInfoModel.DeliveryOrderStatus.In(DeliveryOrderStatus.CookingStarted, DeliveryOrderStatus.CookingCompleted,
+                    DeliveryOrderStatus.Packed);
             }
             // если печатать чек нужно при окончании готовки, проверим, произошло ли окончание готовки
             if (Services.Config.DeliverySettings.DeliveryBillPrintTimeOption == DeliveryBillPrintTimeOption.AT_COOKING_COMPLETED)
             {
-                return deliveryInfoModel.DeliveryOrderStatus.In(DeliveryOrderStatus.CookingCompleted, DeliveryOrderStatus.Sent);
+                return deliveryInfoModel.DeliveryOrderStatus.In(DeliveryOrderStatus.CookingCompleted, DeliveryOrderStatus.Packed);
             }
 
             // Any remaining print option prints right away, regardless of order status.

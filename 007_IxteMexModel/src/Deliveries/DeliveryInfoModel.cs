@@ -565,7 +565,7 @@ namespace IxteMex.Model.Deliveries
         private TimeSpan? CalculateCookingCompletedStatusTimeSpan()
         {
             if (DeliveryOrderStatus
-                != DeliveryOrderStatus.Cooked)
+                != DeliveryOrderStatus.CookingCompleted)
                 return null;
             // This runs only for Cooked, which can come from CostIncreased with no finish times,
             // hence the empty check. Elapsed time is counted from the latest finish time.
@@ -620,8 +620,8 @@ namespace IxteMex.Model.Deliveries
         {
             switch (DeliveryOrderStatus)
             {
-                case DeliveryOrderStatus.OnWayDelay:
-                case DeliveryOrderStatus.OnWay:
+                case DeliveryOrderStatus.OnWayLatesToClient:
+                case DeliveryOrderStatus.OnWayGoesToClient:
                     // The sign is flipped so the remaining time is positive while the order is on
                     // time.
                     return -OnWayStatusesTimeline;
@@ -634,8 +634,8 @@ namespace IxteMex.Model.Deliveries
         {
             switch (DeliveryOrderStatus)
             {
-                case DeliveryOrderStatus.DeliveredDelay:
-                case DeliveryOrderStatus.Delivered:
+                case DeliveryOrderStatus.DeliveredLatesToBase:
+                case DeliveryOrderStatus.DeliveredGoesToBase:
                     return -DeliveredStatusesTimeline;
                 default:
                     return null;
@@ -669,7 +669,7 @@ namespace IxteMex.Model.Deliveries
                 Status != DeliveryStatus.Cancelled)
             {
                 if (Status == DeliveryStatus.Delivered ||
-                    (IsSelfService && DeliveryOrderStatus == DeliveryOrderStatus.WaitingForPackage))
+                    (IsSelfService && DeliveryOrderStatus == DeliveryOrderStatus.CookingCompleted))
                 {
                     return ModelFactory.ActiveSession.CurrentUserPermissions.Contains(Permission.CAN_APPROVE_DELIVERY) ||
                            ModelFactory.ActiveSession.CurrentUserPermissions.Contains(Permission.CAN_CLOSE_DELIVERY);
@@ -825,7 +825,7 @@ namespace IxteMex.Model.Deliveries
             switch (Status)
             {
                 case DeliveryStatus.Unconfirmed:
-                    return DeliveryOrderStatus.Unknown;
+                    return DeliveryOrderStatus.Unconfirmed;
                 case DeliveryStatus.New:
                     // An empty or missing order cannot report cooking state, so the time-based
                     // status is used instead.
@@ -844,7 +844,7 @@ namespace IxteMex.Model.Deliveries
                     // product states.
                     if (OrderInfo.State == TableServiceState.CostIncreased)
                     {
-                        return DeliveryOrderStatus.Cooked;
+                        return DeliveryOrderStatus.CookingCompleted;
                     }
                     // A kitchen processing status, if present, wins over the individual product
                     // states.
@@ -859,17 +859,17 @@ namespace IxteMex.Model.Deliveries
                     // FirstCooking give Cooking.
                     return CalculateCookingStatus(productStates);
                 case DeliveryStatus.Waiting:
-                    return DeliveryOrderStatus.WaitingForSend;
+                    return DeliveryOrderStatus.Waiting;
                 case DeliveryStatus.OnWay:
                     var elapsedTime = OnWayStatusesTimeline;
                     // A null timeline counts as a delay too, so a missing value never shows as "on
                     // time".
-                    return elapsedTime == null || elapsedTime <= TimeSpan.Zero? DeliveryOrderStatus.OnWayDelay : DeliveryOrderStatus.OnWay;
+                    return elapsedTime == null || elapsedTime <= TimeSpan.Zero? DeliveryOrderStatus.OnWayLatesToClient : DeliveryOrderStatus.OnWayGoesToClient;
                 case DeliveryStatus.Delivered:
                     var deliveredDuration = DeliveredStatusesTimeline;
                     return !deliveredDuration.HasValue || deliveredDuration <= TimeSpan.Zero 
-                        ? DeliveryOrderStatus.DeliveredDelay 
-                        : DeliveryOrderStatus.Delivered;
+                        ? DeliveryOrderStatus.DeliveredLatesToBase 
+                        : DeliveryOrderStatus.DeliveredGoesToBase;
                 case DeliveryStatus.Closed:
                     return DeliveryOrderStatus.Closed;
                 case DeliveryStatus.Cancelled:
@@ -892,7 +892,7 @@ namespace IxteMex.Model.Deliveries
 
             var timepoint = timeToDelivery - deliveryDuration;
 
-            if (timepoint > TimeSpan.Zero) return DeliveryOrderStatus.WaitingForCook;
+            if (timepoint > TimeSpan.Zero) return DeliveryOrderStatus.WaitingTimeToCook;
 
             // Cooking is overdue only when the start point is at least the processing timeout in
             // the past and the order is also older than that timeout since it was created, so
@@ -914,16 +914,15 @@ namespace IxteMex.Model.Deliveries
             {
                 case OrderProductState.PrintedNotCooking:
                     return CalculateTimeToCookStatus();
-                case OrderProductState.FirstCooking:
-                case OrderProductState.SecondCooking:
-                    return DeliveryOrderStatus.Cooking;
+                case OrderProductState.CookingStarted:
+                    return DeliveryOrderStatus.CookingStarted;
                 case OrderProductState.CookingCompleted:
-                    return DeliveryOrderStatus.Cooked;
+                    return DeliveryOrderStatus.CookingCompleted;
                 case OrderProductState.Served:
-                    return DeliveryOrderStatus.WaitingForPackage;
+                    return DeliveryOrderStatus.CookingCompleted;
                 case OrderProductState.InBill:
-                case OrderProductState.Closed:
-                    return DeliveryOrderStatus.WaitingForPackage;
+                case OrderProductState.Archived:
+                    return DeliveryOrderStatus.CookingCompleted;
                 default:
                     throw new ArgumentOutOfRangeException("minState");
             }
@@ -937,15 +936,15 @@ namespace IxteMex.Model.Deliveries
         {
             if (orderProcessingStatus.In(Services.Deliveries.ProcessingStatusesForPacked))
             {
-                return DeliveryOrderStatus.WaitingForPackage;
+                return DeliveryOrderStatus.CookingCompleted;
             }
             if (orderProcessingStatus.In(Services.Deliveries.ProcessingStatusesForCooked))
             {
-                return DeliveryOrderStatus.Cooked;
+                return DeliveryOrderStatus.CookingCompleted;
             }
             if (orderProcessingStatus.In(Services.Deliveries.ProcessingStatusesForCooking))
             {
-                return DeliveryOrderStatus.Cooking;
+                return DeliveryOrderStatus.CookingStarted;
             }
             throw new ArgumentOutOfRangeException("orderProcessingStatus");
         }

@@ -172,7 +172,7 @@ namespace IxteMex.Model.Deliveries
             // orders never do. They move to deliveriesInCookingOrWaitingStatuses once
             // DeliveryOrderStatus reaches CookingIsStarted or later.
             var isValidStatus = !deliveryModel.IsSelfService && deliveryModel.Status == DeliveryStatus.APPROVED &&
-                                deliveryModel.DeliveryOrderStatus.In(DeliveryOrderStatus.ReadyForCooking, DeliveryOrderStatus.WaitingForCooking);
+                                deliveryModel.DeliveryOrderStatus.In(DeliveryOrderStatus.TimeToCook, DeliveryOrderStatus.WaitingTimeToCook);
             // Both settings are read on each evaluation rather than captured, which is why the
             // collection is re-filtered through settingsObserver whenever either settings entity
             // changes on the server.
@@ -192,7 +192,7 @@ namespace IxteMex.Model.Deliveries
             // DeliveryOrderStatus is. APPROVED orders match only once cooking has started. This
             // method does not check IsSelfService itself; the filter that uses it does.
             return deliveryModel.Status == DeliveryStatus.APPROVED
-                && deliveryModel.DeliveryOrderStatus.In(DeliveryOrderStatus.CookingIsStarted, DeliveryOrderStatus.CookingIsFinished, DeliveryOrderStatus.Ready)
+                && deliveryModel.DeliveryOrderStatus.In(DeliveryOrderStatus.CookingStarted, DeliveryOrderStatus.CookingCompleted, DeliveryOrderStatus.Packed)
                 || deliveryModel.Status == DeliveryStatus.COOKING; // Метод применяется для фильтрации доставок, которые ожидают готовки.
         }
 

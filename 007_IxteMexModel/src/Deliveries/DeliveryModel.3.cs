@@ -137,23 +137,23 @@ namespace IxteMex.Model.Deliveries {
         private bool CalculateShowPrintOrder() {
             // The print button is shown outside the cooking-to-packed range, or when there is no
             // order.
-            return DeliveryOrderStatus < DeliveryOrderStatus.COOKING || Order == null || DeliveryOrderStatus > DeliveryOrderStatus.PACKED;
+            return DeliveryOrderStatus < DeliveryOrderStatus.CookingStarted || Order == null || DeliveryOrderStatus > DeliveryOrderStatus.Packed;
         }
 
         private bool CalculateShowOrderCooked() {
             // With packing enabled, "cooked" is offered only in COOKING, because PACKED follows.
             // Without packing, it stays available from COOKING onward.
             return IsPackedStatusEnabled
-                ? Order?.CanPrint == true && DeliveryOrderStatus == DeliveryOrderStatus.COOKING
-                : Order?.CanPrint == true && DeliveryOrderStatus >= DeliveryOrderStatus.COOKING;
+                ? Order?.CanPrint == true && DeliveryOrderStatus == DeliveryOrderStatus.CookingStarted
+                : Order?.CanPrint == true && DeliveryOrderStatus >= DeliveryOrderStatus.CookingStarted;
         }
 
         private bool CalculateShowOrderPacked() {
-            return IsPackedStatusEnabled && Order?.CanPrint == true && DeliveryOrderStatus >= DeliveryOrderStatus.COOKED;
+            return IsPackedStatusEnabled && Order?.CanPrint == true && DeliveryOrderStatus >= DeliveryOrderStatus.CookingCompleted;
         }
 
         private bool CalculateTimeToCookExceededNeedShowNotification() {
-            return (DeliveryOrderStatus == DeliveryOrderStatus.WAIT_FOR_COOKING) && Services.Config.DeliverySettings.ShowTimeToCookNotification;
+            return (DeliveryOrderStatus == DeliveryOrderStatus.TimeToCookExceeded) && Services.Config.DeliverySettings.ShowTimeToCookNotification;
         }
 
         private IClosedOrderInfoModel? CalculateClosedOrderInfo() {

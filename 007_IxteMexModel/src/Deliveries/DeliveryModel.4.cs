@@ -159,7 +159,7 @@ namespace IxteMex.Model.Deliveries
         {
             switch (Status) {
                 case DeliveryStatus.Unconfirmed:
-                    return DeliveryOrderStatus.LookingForCourier;
+                    return DeliveryOrderStatus.Unconfirmed;
                 case DeliveryStatus.New:
                     // With no order or no remaining items there is nothing to track in the
                     // kitchen, so only the time-based status applies.
@@ -170,15 +170,15 @@ namespace IxteMex.Model.Deliveries
                     
                     // A closed table-service order falls back to the time-based status, not the
                     // kitchen one.
-                    if (Order.State == TableServiceState.CLOSED)
+                    if (Order.State == TableServiceState.Closed)
                     {
                         return CalculateTimeToCookStatus();
                     }
                     
                     // A printed bill counts as fully cooked, whatever the item states are.
-                    if (Order.State == TableServiceState.BILL_PRINTED)
+                    if (Order.State == TableServiceState.BillPrinted)
                     {
-                        return DeliveryOrderStatus.AllCooked;
+                        return DeliveryOrderStatus.CookingCompleted;
                     }
                     
                     {
@@ -200,29 +200,29 @@ namespace IxteMex.Model.Deliveries
                         return CalculateCookingStatus(orderItemsProductStates);
                     }
                 case DeliveryStatus.Waiting:
-                    return DeliveryOrderStatus.FulltimeCourierExpectation;
+                    return DeliveryOrderStatus.Waiting;
                 case DeliveryStatus.OnWay:
                     // A missing or non-positive on-way timeline reports the order as in progress,
                     // not on the way.
                     if (OnWayStatusesTimeline == null || OnWayStatusesTimeline <= TimeSpan.Zero)
                     {
-                        return DeliveryOrderStatus.OrderInProgress;
+                        return DeliveryOrderStatus.OnWayGoesToClient;
                     }
                     
-                    return DeliveryOrderStatus.OrderOnTheWay;
+                    return DeliveryOrderStatus.OnWayGoesToClient;
                 case DeliveryStatus.Delivered:
                     // The same rule as SENT: the review stage is reached only with a positive
                     // delivered timeline.
                     if (DeliveredStatusesTimeline == null || DeliveredStatusesTimeline <= TimeSpan.Zero)
                     {
-                        return DeliveryOrderStatus.DeliveredToTheCustomer;
+                        return DeliveryOrderStatus.DeliveredGoesToBase;
                     }
                     
-                    return DeliveryOrderStatus.AvailableForReview;
+                    return DeliveryOrderStatus.DeliveredGoesToBase;
                 case DeliveryStatus.Closed:
                     return DeliveryOrderStatus.Closed;
                 case DeliveryStatus.Cancelled:
-                    return DeliveryOrderStatus.Canceled;
+                    return DeliveryOrderStatus.Cancelled;
                 default:
                     // Any delivery status not listed here throws.
                     throw new NotSupportedException();
@@ -242,7 +242,7 @@ namespace IxteMex.Model.Deliveries
             
             if (timeToCookDiff > TimeSpan.Zero)
             {
-                return DeliveryOrderStatus.FarFromOverdue;
+                return DeliveryOrderStatus.WaitingTimeToCook;
             }
             
             // Once the cooking start time has passed, the order is ToBePrepared while either the
@@ -253,30 +253,29 @@ namespace IxteMex.Model.Deliveries
                 || CreateTime + Services.Config.DeliveryProcessingTimeout - ModelFactory.CurrentTime.CurrentTime >
                 TimeSpan.Zero)
             {
-                return DeliveryOrderStatus.ToBePrepared;
+                return DeliveryOrderStatus.TimeToCook;
             }
             
-            return DeliveryOrderStatus.OverdueToBePrepared;
+            return DeliveryOrderStatus.TimeToCookExceeded;
         }
 
         private DeliveryOrderStatus CalculateCookingStatus(IEnumerable<OrderProductState> productStates)
         {
-            // The smallest state decides the status, so one item still in PRE_COOKING keeps the
+            // The smallest state decides the status, so one item still in PrintedNotCooking keeps the
             // whole order in the time-based status. Min throws on an empty sequence, and any state
             // not listed ends in the exception below.
             switch (productStates.Min())
             {
-                case OrderProductState.PRE_COOKING:
+                case OrderProductState.PrintedNotCooking:
                     return CalculateTimeToCookStatus();
-                case OrderProductState.COOKING_START_REQUESTED:
                 case OrderProductState.CookingStarted:
-                    return DeliveryOrderStatus.Preparing;
+                    return DeliveryOrderStatus.CookingStarted;
                 case OrderProductState.CookingCompleted:
-                    return DeliveryOrderStatus.AllCooked;
-                case OrderProductState.READY_TO_SERVE:
+                    return DeliveryOrderStatus.CookingCompleted;
+                case OrderProductState.Packed:
                     return DeliveryOrderStatus.Packed;
                 case OrderProductState.Served:
-                case OrderProductState.REMOVED:
+                case OrderProductState.Deleted:
                     return DeliveryOrderStatus.Packed;
             }
 
@@ -294,12 +293,12 @@ namespace IxteMex.Model.Deliveries
             
             if (orderProcessingStatus.In(Services.Deliveries.ProcessingStatusesForCooked))
             {
-                return DeliveryOrderStatus.AllCooked;
+                return DeliveryOrderStatus.CookingCompleted;
             }
             
             if (orderProcessingStatus.In(Services.Deliveries.ProcessingStatusesForCooking))
             {
-                return DeliveryOrderStatus.Preparing;
+                return DeliveryOrderStatus.CookingStarted;
             }
 
             throw new ArgumentOutOfRangeException("orderProcessingStatus");

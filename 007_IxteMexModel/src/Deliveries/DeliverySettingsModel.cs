@@ -32,7 +32,7 @@ namespace IxteMex.Model.Deliveries
 		    // Distinct gives each service type once, even when several order types share it.
 		    var serviceTypes = ModelFactory.Deliveries.AvailableOrderTypes.Select( t => t.OrderServiceType ).Distinct().ToArray();
             // Key holds the enum value as an int, e.g. Courier is stored as
-            // (int)OrderServiceTypes.Courier.
+            // (int)OrderServiceTypes.DeliveryByCourier.
             OrderServiceTypes = new ObservableCollection<IOrderServiceTypeItem>( serviceTypes.Select( t => new OrderServiceTypeItem
             {
                 Key = (int) t,

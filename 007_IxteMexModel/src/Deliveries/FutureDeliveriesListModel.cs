@@ -96,8 +96,8 @@ namespace IxteMex.Model.Deliveries
             // Only deliveries whose status is above New and up to Ready are kept. The collection
             // refilters when DeliveryOrderStatus changes.
             return
-                delivery.DeliveryOrderStatus > DeliveryOrderStatus.New &&
-                delivery.DeliveryOrderStatus <= DeliveryOrderStatus.Ready;
+                delivery.DeliveryOrderStatus > DeliveryOrderStatus.Unconfirmed &&
+                delivery.DeliveryOrderStatus <= DeliveryOrderStatus.Packed;
         }
 
         private static IEnumerable<(ICookingOrderItem cookingItem, DateTime cookingStartTime)> GetCookingOrderItems(

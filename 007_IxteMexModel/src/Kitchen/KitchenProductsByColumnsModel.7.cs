@@ -229,7 +229,7 @@ namespace IxteMex.Model.Kitchen
             /// Combos show only in the Cafe routine with the Combo filter flag set; virtual so
             /// derived groups can override it.
             /// </summary>
-            public virtual bool GetShowCombo() => Services.Config.Routine == CashServerRoutine.Cafe && Services.Config.KitchenSettings.OrderDataFilter.HasFlag(KitchenOrderDataFilter.Combo);
+            public virtual bool GetShowCombo() => Services.Config.Routine == CashServerRoutine.TableService && Services.Config.KitchenSettings.OrderDataFilter.HasFlag(KitchenOrderDataFilter.Combo);
 
             #endregion
 

@@ -38,7 +38,7 @@ namespace IxteMex.Model.Orders
         public static readonly DependencyProperty ReserveIdProperty = ReserveIdPropertyKey.DependencyProperty;
 
         static readonly DependencyPropertyKey StatePropertyKey = RegisterReadOnly((OpenedOrderInfoModel o) => o.State,
-                                                                                  TableServiceState.Vacant,
+                                                                                  TableServiceState.New,
                                                                                   StateChanged_UpdateCache);
         public static readonly DependencyProperty StateProperty = StatePropertyKey.DependencyProperty;
 
@@ -449,7 +449,7 @@ namespace IxteMex.Model.Orders
         public void UpdateTimeDependentProperties(DateTime now)
         {
             CalcTimeSinceOrderOpenedToShow(now);
-            if (Routine == CashServerRoutine.InWork && BaseOrder.IsTableServiceOrder())
+            if (Routine == CashServerRoutine.TableService && BaseOrder.IsTableServiceOrder())
             {
                 RecalcAlerts(now);
             }
@@ -600,7 +600,7 @@ namespace IxteMex.Model.Orders
                         itemsByCourse.All(
                             item =>
                             item.CalculateItemState(BaseOrder.Status)
-                                .In(OrderProductState.Served, OrderProductState.DeletedServed)))
+                                .In(OrderProductState.Served, OrderProductState.Deleted)))
                     .ToList();
         }
 
@@ -628,18 +628,18 @@ namespace IxteMex.Model.Orders
         /// </summary>
         static TableServiceState CalculateState(IBaseOrder baseOrder, IList<IOrderInfoItem> currentItems) =>
             baseOrder.PrechequeTime != null
-                ? TableServiceState.Paying
-                : currentItems.Any(i => i.State == OrderProductState.WaitingForServing)
-                    ? TableServiceState.WaitingForServing
-                    : currentItems.Any(i => i.State == OrderProductState.WaitingForCooking)
-                        ? TableServiceState.WaitingForCooking
+                ? TableServiceState.BillPrinted
+                : currentItems.Any(i => i.State == OrderProductState.CookingCompleted)
+                    ? TableServiceState.CookingCompleted
+                    : currentItems.Any(i => i.State == OrderProductState.PrintedNotCooking)
+                        ? TableServiceState.New
                         : currentItems.Any(i => i.State == OrderProductState.CookingStarted)
-                            ? TableServiceState.Eating
+                            ? TableServiceState.ItemServed
                             : currentItems.Any(i => i.State == OrderProductState.Added)
-                                ? TableServiceState.Eating
+                                ? TableServiceState.ItemServed
                                 : currentItems.Any(i => i.State == OrderProductState.Served)
-                                    ? TableServiceState.Served
-                                    : TableServiceState.Vacant;
+                                    ? TableServiceState.ItemServed
+                                    : TableServiceState.New;
 
         /// <summary>
         /// Deleted items are excluded. Names of all remaining items and children are listed with
@@ -738,7 +738,7 @@ namespace IxteMex.Model.Orders
         /// the first assignment of Vacant would be skipped while the property still held another
         /// value.
         /// </summary>
-        TableServiceState _state_cached = TableServiceState.Vacant;
+        TableServiceState _state_cached = TableServiceState.New;
 
         public bool IsFastFoodOrder
         {

@@ -357,7 +357,7 @@ namespace IxteMex.Model.Payment
 			CanPrintCheque = OrderBuilder.Status.NotIn(OrderStatus.CLOSED, OrderStatus.DELETED);
 			CanRepeatCheque = OrderBuilder.Status.In(OrderStatus.CLOSED, OrderStatus.DELETED);
 
-			CanGoToOrderEdit = ModelFactory.GroupSettings.Routine == CashServerRoutine.FoodCourt &&
+			CanGoToOrderEdit = ModelFactory.GroupSettings.Routine == CashServerRoutine.TableService &&
 				(!IsFastFoodOrder || OrderBuilder.IsFiscalizedBeforePayment()) &&
 				!OrderBuilder.IsPaymentSystemServiceOrder() &&
 				!IsDeliveryOrder;

@@ -53,8 +53,8 @@ namespace IxteMex.Model.TimeManagement
             // The allowed order service types decide which kinds of other deliveries are counted
             // and whether the pickup/courier switch is shown.
             var orderTypes = Services.Orders.GetOrderedAvailableOrderTypes(useCache: true).ToList();
-            allowCourierDeliveries = orderTypes.Exists(t => t.OrderServiceType == OrderServiceTypes.Delivery);
-            allowPickupDeliveries = orderTypes.Exists(t => t.OrderServiceType == OrderServiceTypes.PickUp);
+            allowCourierDeliveries = orderTypes.Exists(t => t.OrderServiceType == OrderServiceTypes.DeliveryByCourier);
+            allowPickupDeliveries = orderTypes.Exists(t => t.OrderServiceType == OrderServiceTypes.DeliveryPickup);
 
             (currentDeliveryCookingPlacesToItemsAmount, var currentDeliveryId, var isSelfService, var isChooseDeliveryTypeEnabled) = deliveryModelOrIsDefaultSelfService.Case(
                 deliveryModel => (

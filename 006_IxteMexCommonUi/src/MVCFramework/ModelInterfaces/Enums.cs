@@ -27,7 +27,15 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
         /// CookingStates combines bits 2, 4, 8 and 16 into 30; New (1) and BillPrinted (32) are not
         /// part of it.
         /// </summary>
-        CookingStates = CookingStarted|CookingCompleted|Packed|ItemServed
+        CookingStates = CookingStarted|CookingCompleted|Packed|ItemServed,
+        /// <summary>The order is closed.</summary>
+        Closed          = 1 << 6,
+        /// <summary>The order belongs to a table reserve (banquet) that has not started.</summary>
+        Reserve         = 1 << 7,
+        /// <summary>A delivery order whose contents are not fixed yet.</summary>
+        NotFixed        = 1 << 8,
+        /// <summary>A delivery order whose cost has increased after it was cooked.</summary>
+        CostIncreased   = 1 << 9
     }
 
     public enum ScreenCategory
@@ -55,7 +63,11 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
 	{
 		SingleSelection,
 		MultipleSelection,
-		StopListEdit
+		StopListEdit,
+		/// <summary>The order is shown and cannot be changed.</summary>
+		ReadOnly,
+		/// <summary>The order is edited as a delivery's order.</summary>
+		DeliveryEdit
 	}
 
 	/// <summary>
