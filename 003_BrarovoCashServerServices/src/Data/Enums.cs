@@ -117,7 +117,10 @@ namespace Brarovo.CashServer.Services.Data
 		DeliveryByCourier = 2,
 
 		/// <summary>Доставка самовывоз.</summary>
-		DeliveryPickup = 4
+		DeliveryPickup = 4,
+
+		/// <summary>No type: as a filter, every order passes.</summary>
+		Undefined = 0
 	}
 
 	#endregion
@@ -196,7 +199,15 @@ namespace Brarovo.CashServer.Services.Data
 		/// Блюдо печатано в чек.
 		/// </summary>
 		InBill = 6,
-		NotServed = 7
+		NotServed = 7,
+		/// <summary>
+		/// The item was deleted after it was printed (the front keeps it, struck out).
+		/// </summary>
+		Deleted = 8,
+		/// <summary>
+		/// An item of a closed order.
+		/// </summary>
+		Archived = 9
 	}
 
 	#endregion
