@@ -23,6 +23,25 @@ namespace IxteMex.Api.V10
 {
     internal sealed partial class NotificationsProvider : INotificationsProvider
     {
+        /// <summary>
+        /// A plug-in's handler with the plug-in that registered it, so a notification can be traced
+        /// to its source and the subscription removed with its plug-in.
+        /// </summary>
+        private sealed class Subscription<THandler>
+        {
+            public THandler Handler { get; }
+
+            public Ipc.IPluginHost Plugin { get; }
+
+            public Subscription(THandler handler, Ipc.IPluginHost plugin)
+            {
+                if (handler == null)
+                    throw new ArgumentNullException(nameof(handler));
+                Handler = handler;
+                Plugin = plugin ?? throw new ArgumentNullException(nameof(plugin));
+            }
+        }
+
         [NotNull]
         public IReadOnlyCollection<string> OnBeforeOrderBill([NotNull] IBaseOrderEntity baseOrder, [NotNull] IUser user, [NotNull] ILockedObjectsToken token, [NotNull] Action<string> changeProgressBarMessage)
         {

@@ -45,7 +45,7 @@ using IxteMex.Api.UI;
 using IxteMex.Api.V10.Data.Organization;
 using IxteMex.Api.V10.Editors;
 using IxteMex.Api.V10.Extensions;
-using IxteMex.Api.V7.Data.Orders;
+using IxteMex.Api.V10.Data.Orders;
 using Brarovo.ServiceClient;
 using CashServicesEntities = Brarovo.CashServer.Services;
 using FrontApiEntities = IxteMex.Api.Data.Organization;

@@ -13,7 +13,7 @@ using Brarovo.CashServer.Services.Data.DisposableData;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.V10.Editors;
-using IxteMex.Api.V9.Data.Payments;
+using IxteMex.Api.V10.Data.Payments;
 using Brarovo.Framework.Common.Localization;
 using IxteMex.Api.V10.Extensions;
 

@@ -16,7 +16,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Editors;
 using IxteMex.Api.V10.Extensions;
 using IxteMex.Api.V9;
-using IxteMex.Api.V9.Data.Print;
+using IxteMex.Api.V10.Data.Print;
 using Brarovo.Framework.Common.Barcodes;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductSize = Brarovo.CashServer.Services.Data.IProductSize;

@@ -28,7 +28,7 @@ using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Terminals;
-using IxteMex.Api.V8.Data.Orders;
+using IxteMex.Api.V10.Data.Orders;
 using ExternalDataItem = IxteMex.Api.Data.Common.ExternalDataItem;
 using IMenuGroup = IxteMex.Api.Data.View.IMenuGroup;
 using ProductGroup = IxteMex.Api.V9.Data.View.ProductGroup;

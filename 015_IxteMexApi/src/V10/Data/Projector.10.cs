@@ -60,13 +60,13 @@ using API10DataAdministration = IxteMex.Api.V10.Data.Administration;
 using IxteMex.Api.V10.Extensions;
 
 using IxteMex.Api.V9;
-using IxteMex.Api.V9.Data;
-using IxteMex.Api.V9.Data.Assortment;
-using IxteMex.Api.V9.Data.Brd;
-using IxteMex.Api.V9.Data.Device;
-using IxteMex.Api.V9.Data.Orders;
-using IxteMex.Api.V9.Data.Payments;
-using IxteMex.Api.V9.Data.Taxes;
+using IxteMex.Api.V10.Data;
+using IxteMex.Api.V10.Data.Assortment;
+using IxteMex.Api.V10.Data.Brd;
+using IxteMex.Api.V10.Data.Device;
+using IxteMex.Api.V10.Data.Orders;
+using IxteMex.Api.V10.Data.Payments;
+using IxteMex.Api.V10.Data.Taxes;
 
 using Order = Brarovo.Data.Order;
 

@@ -11,6 +11,7 @@ using IxteMex.Api.Data.Payments;
 using IxteMex.Api.V10.Editors;
 using CardPaymentItemAdditionalData = IxteMex.Api.Data.Payments.CardPaymentItemAdditionalData;
 using CreditPaymentItemAdditionalData = IxteMex.Api.Data.Payments.CreditPaymentItemAdditionalData;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using ExternalPaymentItemAdditionalData = IxteMex.Api.Data.Payments.ExternalPaymentItemAdditionalData;
 using BraratroCard51PaymentItemAdditionalData = IxteMex.Api.Data.Payments.BraratroCard51PaymentItemAdditionalData;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;

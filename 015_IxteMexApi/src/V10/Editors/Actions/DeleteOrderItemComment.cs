@@ -7,7 +7,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Extensions;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V10.Data.Orders;
-using IxteMex.Api.V7.Data.Orders;
+using IxteMex.Api.V10.Data.Orders;
 using IxteMex.Api.V10.Editors;
 using IxteMex.Api.V10.Editors.Actions;
 using Brarovo.CashServer.Services;
