@@ -43,7 +43,7 @@ using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
 using IDonationType = Brarovo.CashServer.Services.Data.IDonationType;
 
 namespace IxteMex.Api.V10 {
-	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		#region Api-методы
 
 		/// <summary>

@@ -62,7 +62,7 @@ namespace IxteMex.Api.V10 {
 	using DeviceException = IxteMex.Api.Exceptions.DeviceException;
 	using ReserveCancelReason = IxteMex.Api.Data.Brd.ReserveCancelReason;
 
-	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
+	internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		
 		private static IDisposable RegisterDeviceFactory<T>(T deviceFactory, IxteMex.Api.Devices.IDeviceFactoryWrapper deviceFactoryWrapper) where T : RemotableDeviceFactory {
 			return ServiceProviderFactory.DevicesIntegrations.RegisterDeviceFactory(deviceFactory.FactoryCode, deviceFactory.Description, deviceFactoryWrapper, ExceptionFactory);

@@ -23,7 +23,7 @@ namespace IxteMex.Api.V10
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.CashServer.Services.Helpers;
     using Editors;
-    using EntityBuilders;
+    using Brarovo.CashServer.Services.EntityBuilders;
     using Extensions.ExceptionsHelpers;
 
     using Brarovo.Framework.Common;

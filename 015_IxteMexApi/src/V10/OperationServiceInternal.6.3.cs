@@ -49,6 +49,8 @@ using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInf
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 using IPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
+using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Api.V10 {
     /// <summary>

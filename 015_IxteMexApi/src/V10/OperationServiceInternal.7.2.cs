@@ -26,7 +26,7 @@ namespace IxteMex.Api.V10
 	/// EntityNotFoundException instead. Every list method projects server entities into the plug-in
 	/// API types with a fresh Projector per call and returns a materialized list.
 	/// </summary>
-	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
 	    #region Taxes
 

@@ -18,6 +18,7 @@ using IxteMex.Api.V10.Editors;
 using IxteMex.Api.V10.Extensions;
 using IxteMex.Common.MvcFramework;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Api.V10
 {

@@ -52,6 +52,7 @@ using IContainer = IxteMex.Api.Data.Assortment.IContainer;
 using ICurrency = IxteMex.Api.Data.Brd.ICurrency;
 using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+using BarcodeContainer = IxteMex.Api.V10.Data.Assortment.BarcodeContainer;
 
 namespace IxteMex.Api.V10.Data
 {

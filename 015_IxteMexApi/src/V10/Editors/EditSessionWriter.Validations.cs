@@ -40,7 +40,7 @@ using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IApplied
 
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using Extensions;
+using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using SubPaymentItemData = IxteMex.Api.Data.Payments.SubPaymentItemData;
