@@ -11,6 +11,9 @@ namespace IxteMex.Api.V10.Device
 {
     internal abstract partial class DeviceFactoryWrapper : IDeviceFactoryWrapper
     {
+        /// <summary>The plug-in factory: its code, description and default settings.</summary>
+        private readonly IRemotableDeviceFactory deviceFactory;
+
         /// <summary>
         /// FactoryInfo is taken once from the plugin factory's code and description when the
         /// wrapper is built.

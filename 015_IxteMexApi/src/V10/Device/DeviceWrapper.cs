@@ -11,6 +11,9 @@ namespace IxteMex.Api.V10.Device
 {
     internal abstract partial class DeviceWrapper : IDeviceWrapper
     {
+        /// <summary>The plug-in device every call goes to, under TransactionOperationLock.</summary>
+        private readonly IDevice device;
+
         /// <summary>
         /// Passed into every settings and result conversion, so converted data carries the host's
         /// id for this device.

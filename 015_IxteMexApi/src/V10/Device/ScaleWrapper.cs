@@ -8,6 +8,8 @@ namespace IxteMex.Api.V10.Device
 {
     internal sealed partial class ScaleWrapper : DeviceWrapper, IScaleWrapper
     {
+        private readonly IScale scale;
+
         /// <summary>
         /// The base constructor already rejects a null device, so this check never sees a null
         /// scale. The typed field gives access to the scale-specific calls.
