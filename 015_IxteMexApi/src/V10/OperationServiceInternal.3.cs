@@ -31,7 +31,7 @@ using IxteMex.Api.Data.Terminals;
 using IxteMex.Api.V10.Data.Orders;
 using ExternalDataItem = IxteMex.Api.Data.Common.ExternalDataItem;
 using IMenuGroup = IxteMex.Api.Data.View.IMenuGroup;
-using ProductGroup = IxteMex.Api.V9.Data.View.ProductGroup;
+using ProductGroup = IxteMex.Api.V10.Data.Assortment.ProductGroup;
 using OperationExecutionStatus = Brarovo.CashServer.Services.Operations.OperationExecutionStatus;
 using IServerConfiguration = IxteMex.Api.Data.Terminals.IServerConfiguration;
 using OperationNotifications = Brarovo.Data.OperationNotifications;

@@ -68,7 +68,7 @@ using IxteMex.Api.V10.Data.Orders;
 using IxteMex.Api.V10.Data.Payments;
 using IxteMex.Api.V10.Data.Taxes;
 
-using Order = Brarovo.Data.Order;
+using Order = IxteMex.Api.V10.Data.Orders.Order;
 
 namespace IxteMex.Api.V10.Data
 {

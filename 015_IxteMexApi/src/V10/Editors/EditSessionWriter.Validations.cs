@@ -34,7 +34,7 @@ using ICookingOrderItemBuilder = Brarovo.CashServer.Services.EntityBuilders.Orde
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using ApiOrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
-using ApiReserveStatus = IxteMex.Api.V8.Data.Reserves.ReserveStatus;
+using ApiReserveStatus = IxteMex.Api.Data.Brd.ReserveStatus;
 using OrderStatusExtensions = IxteMex.Api.V10.Extensions.OrderStatusExtensions;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
