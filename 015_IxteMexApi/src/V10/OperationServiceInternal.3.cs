@@ -28,10 +28,10 @@ using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Terminals;
-using IxteMex.Api.V8.Data.Orders;
+using IxteMex.Api.V10.Data.Orders;
 using ExternalDataItem = IxteMex.Api.Data.Common.ExternalDataItem;
 using IMenuGroup = IxteMex.Api.Data.View.IMenuGroup;
-using ProductGroup = IxteMex.Api.V9.Data.View.ProductGroup;
+using ProductGroup = IxteMex.Api.V10.Data.Assortment.ProductGroup;
 using OperationExecutionStatus = Brarovo.CashServer.Services.Operations.OperationExecutionStatus;
 using IServerConfiguration = IxteMex.Api.Data.Terminals.IServerConfiguration;
 using OperationNotifications = Brarovo.Data.OperationNotifications;
@@ -43,7 +43,7 @@ using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
 using IDonationType = Brarovo.CashServer.Services.Data.IDonationType;
 
 namespace IxteMex.Api.V10 {
-	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		#region Api-методы
 
 		/// <summary>

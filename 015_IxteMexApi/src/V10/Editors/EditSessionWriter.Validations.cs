@@ -21,8 +21,8 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V8.Data.Orders;
-using IxteMex.Api.V8.Data.Payments;
+using IxteMex.Api.V10.Data.Orders;
+using IxteMex.Api.V10.Data.Payments;
 using IxteMex.Api.V8.Extensions;
 using IxteMex.Api.Data.View;
 using IxteMex.Api.V10.Extensions;
@@ -34,13 +34,13 @@ using ICookingOrderItemBuilder = Brarovo.CashServer.Services.EntityBuilders.Orde
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using ApiOrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
-using ApiReserveStatus = IxteMex.Api.V8.Data.Reserves.ReserveStatus;
+using ApiReserveStatus = IxteMex.Api.Data.Brd.ReserveStatus;
 using OrderStatusExtensions = IxteMex.Api.V10.Extensions.OrderStatusExtensions;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using Extensions;
+using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using SubPaymentItemData = IxteMex.Api.Data.Payments.SubPaymentItemData;
