@@ -56,7 +56,7 @@ namespace IxteMex.Controllers
             if (CurrentUser == null)
             {
                 var orderWaiter = orderModel.Waiter.User;
-                if (MessageBox.ShowRollUpForPermissionCheckOrAllowedUser(new[] { Permission.CAN_ACCESS_OTHERS_TABLES}, PermissionsCheckMode.ConfirmationOrPermissionsCheck, orderWaiter, UserType.Waiter,
+                if (MessageBox.ShowRollUpForPermissionCheckOrAllowedUser(new[] { Permission.CAN_ACCESS_OTHERS_TABLES}, PermissionsCheckMode.Any, orderWaiter, UserType.EMPLOYEE,
                     OrderScreenLocalResources.ProductServed, string.Format(OrderScreenLocalResources.CardRollToServeProductFormat, cookedProduct.Name, orderModel.Waiter.Name)) == null)
                     return;
 

@@ -126,7 +126,7 @@ namespace IxteMex.Common.Ui.MvcFramework
         /// <summary>
         /// Passes when the user holds the permissions or is the allowedUser.
         /// </summary>
-        IAuthData ShowRollUpForPermissionCheckOrAllowedUser(IEnumerable<Permission> permissions, PermissionsCheckMode permissionsCheckMode, IUser allowedUser, UserType userType, string title, string action, [CanBeNull] string description);
+        IAuthData ShowRollUpForPermissionCheckOrAllowedUser(IEnumerable<Permission> permissions, PermissionsCheckMode permissionsCheckMode, IUser allowedUser, UserType userType, string title, string action, [CanBeNull] string description = null);
 
         IAuthData ShowRollUpForPermissionCheckOrAllowedUser(Permission permission, IUser user, string title, string action, [CanBeNull] string description);
 
