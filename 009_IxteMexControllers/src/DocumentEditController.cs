@@ -650,7 +650,7 @@ namespace IxteMex.Controllers
 
                 // A transfer needs two different stores. The message names whichever side was
                 // taken from the cooking place type.
-                if (Document.Document.DocumentType == DocumentType.Move && sourceStore == destinationStore)
+                if (Document.Document.DocumentType == DocumentType.InternalTransfer && sourceStore == destinationStore)
                 {
                     var messageFormat = Document.SourceStoreDefinedByCookingPlaceType
                         ? DocumentsCirculationLocalResources.CannotTransferProductToTheSameStore
@@ -662,7 +662,7 @@ namespace IxteMex.Controllers
 
                 // A delivery is refused when the product's store and the supplier's representative
                 // store belong to the same department.
-                if (Document.Document.DocumentType == DocumentType.Delivery && Document.SourceStoreDefinedByCookingPlaceType)
+                if (Document.Document.DocumentType == DocumentType.OutgoingInvoice && Document.SourceStoreDefinedByCookingPlaceType)
                 {
                     var customer = Document.DestinationCustomer;
                     var storeByRepresentativeSupplier = Controller.Services.Documents.TryGetStoreByRepresentativeSupplier(customer);
@@ -963,8 +963,8 @@ namespace IxteMex.Controllers
             {
                 switch (document.SelectionMode)
                 {
-                    case DocumentEditSelectionMode.Single: return singleSelectionState;
-                    case DocumentEditSelectionMode.Multiple: return multipleSelectionState;
+                    case DocumentEditSelectionMode.SingleSelection: return singleSelectionState;
+                    case DocumentEditSelectionMode.MultipleSelection: return multipleSelectionState;
                     default: throw new NotSupportedException($"Selection mode {document.SelectionMode} is not supported");
                 }
             }

@@ -66,9 +66,9 @@ namespace IxteMex.Controllers
                 return;
             }
 
-            // For an inventory operation the source store and the store represented by the target
+            // For an outgoing invoice the source store and the store represented by the target
             // customer must not belong to the same department.
-            if ((DocumentType.InventoryOperation == documentType) && (model.SelectedSourceStore != null))
+            if ((DocumentType.OutgoingInvoice == documentType) && (model.SelectedSourceStore != null))
             {
                 var targetCustomer = model.SelectedTargetCustomer;
                 var storeForTargetCustomer = Controller.Services.Documents.TryGetStoreByRepresentativeSupplier(targetCustomer);

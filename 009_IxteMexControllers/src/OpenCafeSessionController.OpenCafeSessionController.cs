@@ -389,7 +389,7 @@ namespace IxteMex.Controllers
 				foreach (var order in fiscalizedBeforePaymentOrders)
 				{
 					var doneOperation = Services.LongRunningOperationsHelper.TryGet(
-							op => op.OrderId == order.Id && op.OperationType == OperationType.ReceiptPrint &&
+							op => op.OrderId == order.Id && op.OperationType == OperationType.FiscalizedBeforePaymentFull &&
 								op.CashRegisterId == cashRegister.Id && op.Status == OperationStatus.Completed);
 					// Only receipt print operations that finished with a successful response add
 					// cash; failed or unknown results are skipped.
@@ -412,7 +412,7 @@ namespace IxteMex.Controllers
 				{
 					var payInTask = new PayInTask(cashRegister.Id, payInSum, controller.Model.AuthReportUser)
 					{ OperationKind = 25 };
-					var lroBuilder = Services.LongRunningOperationsHelper.GetOrCreateBuilder(OperationType.PayInWhenTransportError,
+					var lroBuilder = Services.LongRunningOperationsHelper.GetOrCreateBuilder(OperationType.PayInOnSessionOpen,
 						cashRegisterId: cashRegister.Id,
 						agentId: cashRegister.AgentId, task: payInTask);
 					Controller.ViewManager.ExecuteWithProgressBar(
@@ -551,7 +551,7 @@ namespace IxteMex.Controllers
 				}
 				var userActionEventType = Services.PayInOut.GetUserActionTypeByTransactionType(payInType.Type);
 
-                var lroBuilder = Services.LongRunningOperationsHelper.CreateBuilder(OperationType.PayInOut, cafeSession.Id, cashRegisterId: cafeSession.CashRegister.Id, agentId: cafeSession.CashRegister.AgentId);
+                var lroBuilder = Services.LongRunningOperationsHelper.CreateBuilder(OperationType.PayIn, cafeSession.Id, cashRegisterId: cafeSession.CashRegister.Id, agentId: cafeSession.CashRegister.AgentId);
 				var result = Controller.ViewManager.ExecuteWithProgressBar(
 					changeProgressBarMessage => cafeSession.ProcessPayInOrOut(lroBuilder, DateTime.Now, userActionEventType, CurrentUser,
 						enteredSum, null, CurrentUser, auth, cafeSession, payInType, externalCashDrawer, false, Controller.ViewManager.CallerDeterminator, changeProgressBarMessage,

@@ -59,7 +59,7 @@ namespace IxteMex.Common.Ui.MvcFramework
         /// General form of the dialog: buttons selects which buttons appear, and the btnText
         /// arguments relabel only those.
         /// </summary>
-        DialogResult Show(string text, string caption, MessageBoxButtons buttons, bool canShowAtShutdown = false, TimeSpan? autoCloseTimeout = null,
+        DialogResult Show(string text, string caption, MessageBoxButtons buttons = MessageBoxButtons.Ok, bool canShowAtShutdown = false, TimeSpan? autoCloseTimeout = null,
             [CanBeNull] string okBtnText = null, [CanBeNull] string cancelBtnText = null, [CanBeNull] string retryBtnText = null, [CanBeNull] string ignoreBtnText = null,
             [CanBeNull] string yesBtnText = null, [CanBeNull] string noBtnText = null, [CanBeNull] string closeBtnText = null);
 
