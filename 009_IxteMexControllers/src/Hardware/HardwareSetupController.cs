@@ -95,7 +95,7 @@ namespace IxteMex.Controllers.Hardware
             string errorMsg = String.Empty;
             // The false argument saves the device as an existing one. The error is shown only when
             // the progress-bar call reports failure.
-            if (!ViewManager.ExecuteWithProgressBar(() => Services.Hardware.Upsert(newDeviceItem.Device, false, ref errorMsg),
+            if (!ViewManager.ExecuteWithProgressBar(() => Services.Hardware.Upsert(newDeviceItem.Device, false, out errorMsg),
                 HardwareSetupLocalResources.HardwareSavingMessage))
             {
                ViewManager.MessageBox.ShowError(errorMsg);
@@ -131,7 +131,7 @@ namespace IxteMex.Controllers.Hardware
             string error = String.Empty;
             // A device whose Id the server does not already hold is saved as new.
             var isNewDevice = !Services.ServerEntities.Contains(args.Model.Device.Id);
-            ViewManager.ExecuteWithProgressBar(() => Services.Hardware.Upsert(args.Model.Device, isNewDevice, ref error), 
+            ViewManager.ExecuteWithProgressBar(() => Services.Hardware.Upsert(args.Model.Device, isNewDevice, out error), 
                 HardwareSetupLocalResources.HardwareSavingMessage);
             // Failure is detected only by a non-empty error string, not by the result of the
             // progress-bar call.
@@ -156,7 +156,7 @@ namespace IxteMex.Controllers.Hardware
                     action: () =>
                     {
                         string errorMessage;
-                        if (!Services.Hardware.Stop(args.Model.Id, out errorMessage, silent: true))
+                        if (!Services.Hardware.Stop(args.Model.Id, out errorMessage))
                         {
                             // If the service fails without a message, a generic localized start or
                             // stop error is used, so that the failure still gives a non-empty
@@ -174,7 +174,7 @@ namespace IxteMex.Controllers.Hardware
                     action: () =>
                     {
                         string errorMessage;
-                        if (!Services.Hardware.Start(args.Model.Id, out errorMessage, silent: true))
+                        if (!Services.Hardware.Start(args.Model.Id, out errorMessage))
                         {
                             error = string.IsNullOrEmpty(errorMessage)
                                 ? HardwareSetupLocalResources.HardwareStartErrorMessage
@@ -227,7 +227,7 @@ namespace IxteMex.Controllers.Hardware
             bool success = false;
             var testKind = DeviceTestKind.DEFAULT;
             // Only printers can choose a test kind. Every other device type runs the default test.
-            if (args.Model.Type == HardwareType.PRINTER)
+            if (args.Model.Type == HardwareType.Printer)
             {
                 var supportedTestKinds = DeviceTestKind.VALUES
                     .Where(value => IsTestSupported(args.Model, value)).ToList();
