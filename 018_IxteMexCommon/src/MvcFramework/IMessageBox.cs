@@ -59,7 +59,7 @@ namespace IxteMex.Common.Ui.MvcFramework
         /// General form of the dialog: buttons selects which buttons appear, and the btnText
         /// arguments relabel only those.
         /// </summary>
-        DialogResult Show(string text, string caption, MessageBoxButtons buttons, bool canShowAtShutdown = false, TimeSpan? autoCloseTimeout = null,
+        DialogResult Show(string text, string caption, MessageBoxButtons buttons = MessageBoxButtons.Ok, bool canShowAtShutdown = false, TimeSpan? autoCloseTimeout = null,
             [CanBeNull] string okBtnText = null, [CanBeNull] string cancelBtnText = null, [CanBeNull] string retryBtnText = null, [CanBeNull] string ignoreBtnText = null,
             [CanBeNull] string yesBtnText = null, [CanBeNull] string noBtnText = null, [CanBeNull] string closeBtnText = null);
 
@@ -126,7 +126,7 @@ namespace IxteMex.Common.Ui.MvcFramework
         /// <summary>
         /// Passes when the user holds the permissions or is the allowedUser.
         /// </summary>
-        IAuthData ShowRollUpForPermissionCheckOrAllowedUser(IEnumerable<Permission> permissions, PermissionsCheckMode permissionsCheckMode, IUser allowedUser, UserType userType, string title, string action, [CanBeNull] string description);
+        IAuthData ShowRollUpForPermissionCheckOrAllowedUser(IEnumerable<Permission> permissions, PermissionsCheckMode permissionsCheckMode, IUser allowedUser, UserType userType, string title, string action, [CanBeNull] string description = null);
 
         IAuthData ShowRollUpForPermissionCheckOrAllowedUser(Permission permission, IUser user, string title, string action, [CanBeNull] string description);
 
