@@ -282,7 +282,7 @@ namespace IxteMex.Model {
       }
 
       var documentService = Services.Documents;
-      var viewPermission = documentService.GetPermissionFor(document.Document.DocumentType, DocumentAction.Read);
+      var viewPermission = documentService.GetPermissionFor(document.Document.DocumentType, DocumentAction.View);
       var removePermission = documentService.GetPermissionFor(document.Document.DocumentType, DocumentAction.Delete);
 
       // Either read or delete permission on the document type is enough to see the document.

@@ -132,8 +132,8 @@ namespace IxteMex.Model
 			IsValidForBarcode = isValidForBarcode;
 			UseBalanceForSell = useBalanceForSell;
 			MeasuringUnit = measuringUnit;
-			var inputMode = integralValuesOnly ? NumberValueInputModelMode.IntegerOnly : NumberValueInputModelMode.FractionalAllowed;
-			var inputModeIsFractional = inputMode == NumberValueInputModelMode.FractionalAllowed;
+			var inputMode = integralValuesOnly ? NumberValueInputModelMode.Count : NumberValueInputModelMode.Weight;
+			var inputModeIsFractional = inputMode == NumberValueInputModelMode.Weight;
 			// The weight-change permission is requested only for fractional input on a weighed
 			// product; piece items and integer-only items need none.
 			InputValue = AddDisposable(ModelFactory.GetNumberValueInput(inputMode, maxAmount, minAmount, initialAmount,

@@ -119,17 +119,17 @@ namespace IxteMex.Model
             }
 
             switch (additionalAction(result)) {
-                case CreateProductAddedAdditionalActionsResult.Cancel:
-                // Cancel and ReplaceItem dispose only the model and leave the item added; only
-                // Undo removes it from the order.
-                case CreateProductAddedAdditionalActionsResult.ReplaceItem:
+                case CreateProductAddedAdditionalActionsResult.CancelPrevious:
+                // CancelPrevious and False dispose only the model and leave the item added; only
+                // CancelAll removes it from the order.
+                case CreateProductAddedAdditionalActionsResult.False:
                     result.Dispose();
                     return null;
-                case CreateProductAddedAdditionalActionsResult.Undo:
+                case CreateProductAddedAdditionalActionsResult.CancelAll:
                     Services.Orders.RemoveItem(Builder, result.BaseOrderItem);
                     result.Dispose();
                     return null;
-                case CreateProductAddedAdditionalActionsResult.Success:
+                case CreateProductAddedAdditionalActionsResult.True:
                     var product = (result as IOrderItemProductModel);
                     // The print delay is set only for product lines and only when the current user
                     // is not in the exit-without-print list.

@@ -29,7 +29,7 @@ namespace IxteMex.Model
 		/// </summary>
 		private static readonly DependencyPropertyKey StatePropertyKey =
 			DependencyPropertyHelper<RemovalTypeChooseModel>.RegisterAttachedReadOnly(m => m.State,
-				new HandleChangesPropertyMetadata(RemovalTypeChooseModelState.NotSelected, StatePropertyChanged));
+				new HandleChangesPropertyMetadata(RemovalTypeChooseModelState.NeedToSelectType, StatePropertyChanged));
 
 		// ReSharper disable once UnusedMember.Global
 		public static readonly DependencyProperty StateProperty = StatePropertyKey.DependencyProperty;
@@ -171,7 +171,7 @@ namespace IxteMex.Model
 		{
 			var self = (RemovalTypeChooseModel)d;
 			var state = (RemovalTypeChooseModelState)e.NewValue;
-			self.IsReady = state == RemovalTypeChooseModelState.Valid;
+			self.IsReady = state == RemovalTypeChooseModelState.Ready;
 		}
 
 		/// <summary>
@@ -182,20 +182,20 @@ namespace IxteMex.Model
 		{
 			if (SelectedOption == null)
 			{
-				State = RemovalTypeChooseModelState.NotSelected;
+				State = RemovalTypeChooseModelState.NeedToSelectType;
 				ValidationResult = string.Empty;
 				return;
 			}
 
 			State = SelectedOption.ReasonRequired
-				? IsRequiredCommentSpecified(Comment, SelectedOption.Comment) ? RemovalTypeChooseModelState.Valid : RemovalTypeChooseModelState.CommentRequired
-				: RemovalTypeChooseModelState.Valid;
-			ValidationResult = State == RemovalTypeChooseModelState.CommentRequired ?
+				? IsRequiredCommentSpecified(Comment, SelectedOption.Comment) ? RemovalTypeChooseModelState.Ready : RemovalTypeChooseModelState.NeedToSpecifyComment
+				: RemovalTypeChooseModelState.Ready;
+			ValidationResult = State == RemovalTypeChooseModelState.NeedToSpecifyComment ?
 				TableViewsLocalResources.RemovalTypePleaseSpecifyComment : string.Empty;
 			// The field is flagged only when a comment is required and the comment is completely
 			// empty. A comment that merely repeats the default keeps State at CommentRequired
 			// without flagging the field.
-			IsValidComment = State != RemovalTypeChooseModelState.CommentRequired || !string.IsNullOrEmpty(Comment);
+			IsValidComment = State != RemovalTypeChooseModelState.NeedToSpecifyComment || !string.IsNullOrEmpty(Comment);
 		}
 
 		/// <summary>

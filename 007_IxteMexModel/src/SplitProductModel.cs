@@ -221,8 +221,8 @@ namespace IxteMex.Model
 			NumpadInputValue = AddDisposable(
 				ModelFactory.GetNumberValueInput(
 					SplitUpIntoTwoUnequalParts && !fractionAmountForbidden
-						? NumberValueInputModelMode.Numpad
-						: NumberValueInputModelMode.Integers,
+						? NumberValueInputModelMode.Weight
+						: NumberValueInputModelMode.Count,
 					FormulaFirstArgumentMaxValue,
 					FormulaFirstArgumentMinValue, DefaultFormulaFirstArgument));
 			// Auto-reset is on only in equal mode.

@@ -52,12 +52,12 @@ namespace IxteMex.Model {
 			// Every mode must be listed here. A mode with no case throws NotSupportedException
 			// while the value is being recomputed.
 			switch(ModelFactory.AllWaiters.Mode) {
-				case ManageOrdersMode.AddSlot:
-				case ManageOrdersMode.ChangeGroup:
-				case ManageOrdersMode.FastSend:
-				case ManageOrdersMode.PayDifferentAccounts:
+				case ManageOrdersMode.Normal:
+				case ManageOrdersMode.Delete:
+				case ManageOrdersMode.PrintBill:
+				case ManageOrdersMode.PayOrderOnWaiter:
 					return default(Boolean);
-				case ManageOrdersMode.CarryOverSelectWaiter:
+				case ManageOrdersMode.CarryOver:
 					// The null check keeps an empty slot from matching when no order is selected,
 					// since null would equal null.
 					return Order != null && Order == ModelFactory.AllOrders.SelectedOrderInfo;

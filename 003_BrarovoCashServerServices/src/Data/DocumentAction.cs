@@ -7,6 +7,8 @@ namespace Brarovo.CashServer.Services.Data
 	{
 		CreateAndEdit,
 		View,
-		Process
+		Process,
+		/// <summary>The document is deleted.</summary>
+		Delete
 	}
 }

@@ -693,7 +693,7 @@ namespace IxteMex.Model.Deliveries {
             // With one order type or none there is nothing to choose, so the mode and toggle
             // properties are left unchanged.
             if (this.availableOrderTypes.Count <= 1) {
-                CurrentFilterType = DeliveriesScreenFilterType.NoFilter; // если только один тип заказа, фильтрации не требуется
+                CurrentFilterType = DeliveriesScreenFilterType.Empty; // если только один тип заказа, фильтрации не требуется
                 return;
             }
 
@@ -704,7 +704,7 @@ namespace IxteMex.Model.Deliveries {
             // other mix uses the multi-select popup.
             if (courierOrderTypes.Count == 1 && selfServiceOrderTypes.Count == 1)
             {
-                CurrentFilterType = DeliveriesScreenFilterType.SingleCourierOrSelfService;
+                CurrentFilterType = DeliveriesScreenFilterType.CourierOrSelfServiceDeliveries;
 
                 // Two selected types here means both types are selected.
                 if (this.selectedInFilterOrderTypes.Count == 2)
@@ -722,7 +722,7 @@ namespace IxteMex.Model.Deliveries {
             }
             else
             {
-                CurrentFilterType = DeliveriesScreenFilterType.MultipleCouriersAndSelfServices;
+                CurrentFilterType = DeliveriesScreenFilterType.PopupFilter;
                 UpdateOrderTypeSelectorButtonToggled();
             }
         }
@@ -738,7 +738,7 @@ namespace IxteMex.Model.Deliveries {
             if (this.SelectedSingleOrderTypeMode == SingleCourierAndSelfServiceFilterMode.ByCourier) {
                 return;
             }
-            if (this.CurrentFilterType != DeliveriesScreenFilterType.SingleCourierOrSelfService) {
+            if (this.CurrentFilterType != DeliveriesScreenFilterType.CourierOrSelfServiceDeliveries) {
                 throw new InvalidOperationException($"Unexpected {nameof(CurrentFilterType)} for showing courier deliveries: {this.CurrentFilterType}");
             }
             this.SelectedSingleOrderTypeMode = SingleCourierAndSelfServiceFilterMode.ByCourier;
@@ -752,7 +752,7 @@ namespace IxteMex.Model.Deliveries {
             if (this.SelectedSingleOrderTypeMode == SingleCourierAndSelfServiceFilterMode.SelfService) {
                 return;
             }
-            if (this.CurrentFilterType != DeliveriesScreenFilterType.SingleCourierOrSelfService)
+            if (this.CurrentFilterType != DeliveriesScreenFilterType.CourierOrSelfServiceDeliveries)
             {
                 throw new InvalidOperationException($"Unexpected {nameof(CurrentFilterType)} for showing self service deliveries: {this.CurrentFilterType}");
             }
@@ -765,7 +765,7 @@ namespace IxteMex.Model.Deliveries {
             if (this.SelectedSingleOrderTypeMode == SingleCourierAndSelfServiceFilterMode.ByCourierAndSelfService) {
                 return;
             }
-            if (this.CurrentFilterType != DeliveriesScreenFilterType.SingleCourierOrSelfService)
+            if (this.CurrentFilterType != DeliveriesScreenFilterType.CourierOrSelfServiceDeliveries)
             {
                 throw new InvalidOperationException($"Unexpected {nameof(CurrentFilterType)} for showing courier and self service deliveries: {this.CurrentFilterType}");
             }
@@ -775,7 +775,7 @@ namespace IxteMex.Model.Deliveries {
         }
 
         public void SetFilterPopupResult(IEnumerable<IOrderType> newFilterOrderTypes) {
-            if (this.CurrentFilterType != DeliveriesScreenFilterType.MultipleCouriersAndSelfServices) {
+            if (this.CurrentFilterType != DeliveriesScreenFilterType.PopupFilter) {
                 throw new InvalidOperationException($"Unexpected {nameof(CurrentFilterType)} for set new filter order types: {this.CurrentFilterType}");
             }
             this.selectedInFilterOrderTypes.Set(newFilterOrderTypes);

@@ -114,7 +114,7 @@ namespace IxteMex.Model.DocumentsCirculation
             // form still cannot be completed.
             Tracker.AddDependency(IsPaymentTypeConfigurationForTargetCustomerRequiredPropertyKey,
                 m => m.SelectedPaymentType != null
-                    && m.SelectedPaymentType.DestinationCustomerSelectionSettings.SelectionMode != CustomerSelectionMode.None
+                    && m.SelectedPaymentType.DestinationCustomerSelectionSettings.SelectionMode != CustomerSelectionMode.NotApplicable
                     && !m.SelectedPaymentType.DestinationCustomerSelectionSettings.Customers.Any(),
                 selectedPaymentTypePathEvents,
                 ObjectPath.Create<NewDocumentCreationModel>(m => m.visibleTargetCustomers));
@@ -147,7 +147,7 @@ namespace IxteMex.Model.DocumentsCirculation
             }
 
             // Any customer mode other than None requires a customer.
-            if (SelectedPaymentType.DestinationCustomerSelectionSettings.SelectionMode != CustomerSelectionMode.None
+            if (SelectedPaymentType.DestinationCustomerSelectionSettings.SelectionMode != CustomerSelectionMode.NotApplicable
                 && SelectedTargetCustomer == null)
             {
                 return false;
@@ -267,7 +267,7 @@ namespace IxteMex.Model.DocumentsCirculation
                     this.targetStoresInternal.AddRange(paymentType.DestinationStoreSelectionSettings.Stores);
                 }
 
-                if (paymentType.DestinationCustomerSelectionSettings.SelectionMode != CustomerSelectionMode.None)
+                if (paymentType.DestinationCustomerSelectionSettings.SelectionMode != CustomerSelectionMode.NotApplicable)
                 {
                     this.targetCustomersInternal.AddRange(paymentType.DestinationCustomerSelectionSettings.Customers);
                 }

@@ -393,7 +393,7 @@ namespace IxteMex.Model.Kitchen
                 // matching status active; Processing1 maps to WillCookLater, then Cooking1 to
                 // Cooking3 and Cooking4 for the later buttons.
                 return
-                    ((VisibleStatuses & KitchenProductStatusFilter.Processing2) > 0)
+                    ((VisibleStatuses & KitchenProductStatusFilter.Cooking2) > 0)
                     &&
                     (IsActiveStatus(KitchenProductCookingStatus.WillCookLater));
             }
@@ -407,7 +407,7 @@ namespace IxteMex.Model.Kitchen
             get
             {
                 return
-                    ((VisibleStatuses & KitchenProductStatusFilter.Processing3) > 0)
+                    ((VisibleStatuses & KitchenProductStatusFilter.Cooking3) > 0)
                     &&
                     (IsActiveStatus(KitchenProductCookingStatus.Cooking1));
             }
@@ -421,7 +421,7 @@ namespace IxteMex.Model.Kitchen
             get
             {
                 return
-                    ((VisibleStatuses & KitchenProductStatusFilter.Processing4) > 0)
+                    ((VisibleStatuses & KitchenProductStatusFilter.Cooking4) > 0)
                     &&
                     (IsActiveStatus(KitchenProductCookingStatus.Cooking2));
             }

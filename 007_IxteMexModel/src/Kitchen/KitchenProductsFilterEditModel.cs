@@ -162,7 +162,7 @@ namespace IxteMex.Model.Kitchen
         AddDisposable(new KitchenStatusFilterModel(KitchenProductStatusFilter.Cooking3, false)),
         AddDisposable(new KitchenStatusFilterModel(KitchenProductStatusFilter.Cooking4, false)),
         AddDisposable(new KitchenStatusFilterModel(KitchenProductStatusFilter.Completed, false)),
-        AddDisposable(new KitchenStatusFilterModel(KitchenProductStatusFilter.ReadyToServe, false)),
+        AddDisposable(new KitchenStatusFilterModel(KitchenProductStatusFilter.ReadyForServing, false)),
         AddDisposable(new KitchenStatusFilterModel(KitchenProductStatusFilter.ReadyToCourse, true)),
         AddDisposable(new KitchenStatusFilterModel(KitchenProductStatusFilter.Served, true))
       };
@@ -170,7 +170,7 @@ namespace IxteMex.Model.Kitchen
       var serviceTypeModels = new ObservableCollection<IKitchenServiceTypeFilterModel>
       {
         AddDisposable(new KitchenServiceTypeFilterModel(KitchenServiceTypeFilter.Common)),
-        AddDisposable(new KitchenServiceTypeFilterModel(KitchenServiceTypeFilter.Delivery)),
+        AddDisposable(new KitchenServiceTypeFilterModel(KitchenServiceTypeFilter.DeliveryByCourier)),
         AddDisposable(new KitchenServiceTypeFilterModel(KitchenServiceTypeFilter.DeliveryPickup))
       };
       // Each service type is checked when its flag is set in the saved filter.
@@ -309,7 +309,7 @@ namespace IxteMex.Model.Kitchen
     {
       IsAllRecallsChecked = VisibleStatusModels.All(status => status.StatusMode == KitchenStatusFilterMode.Recall);
       IsAllStatusesChecked = VisibleStatusModels.Where(model => !model.AlwaysInRecall)
-        .All(status => status.StatusMode != KitchenStatusFilterMode.NotChecked);
+        .All(status => status.StatusMode != KitchenStatusFilterMode.None);
       UpdateSectionsProductsCount();
     }
 
@@ -320,7 +320,7 @@ namespace IxteMex.Model.Kitchen
     private void UpdateSectionsProductsCount()
     {
       var checkedStatuses = VisibleStatusModels
-        .Where(statusModel => statusModel.StatusMode != KitchenStatusFilterMode.NotChecked)
+        .Where(statusModel => statusModel.StatusMode != KitchenStatusFilterMode.None)
         .Select(statusModel => itemsInSectionCountByStatuses[statusModel.Status])
         .ToList();
 
@@ -338,17 +338,17 @@ namespace IxteMex.Model.Kitchen
       if (IsAllStatusesChecked)
       {
         visibleStatuses
-          .Where(model => model.StatusMode == KitchenStatusFilterMode.NotChecked)
+          .Where(model => model.StatusMode == KitchenStatusFilterMode.None)
           .ForEach(model => model.StatusMode = KitchenStatusFilterMode.Regular);
         return;
       }
 
-      var visibleCheckedModels = visibleStatuses.All(model => model.StatusMode != KitchenStatusFilterMode.NotChecked);
+      var visibleCheckedModels = visibleStatuses.All(model => model.StatusMode != KitchenStatusFilterMode.None);
 
       if (visibleCheckedModels)
       {
         visibleStatuses
-          .ForEach(model => model.StatusMode = KitchenStatusFilterMode.NotChecked);
+          .ForEach(model => model.StatusMode = KitchenStatusFilterMode.None);
       }
     }
 
@@ -390,7 +390,7 @@ namespace IxteMex.Model.Kitchen
           KitchenProductStatusFilter.Cooking3        => sections.Any(k => k.CookingScenario.Cooking2Settings.IsActive),
           KitchenProductStatusFilter.Cooking4        => sections.Any(k => k.CookingScenario.Cooking3Settings.IsActive),
           KitchenProductStatusFilter.Completed       => sections.Any(k => k.CookingScenario.Cooking4Settings.IsActive),
-          KitchenProductStatusFilter.ReadyToServe    => sections.Any(k => k.CookingScenario.CompletedSettings.IsActive),
+          KitchenProductStatusFilter.ReadyForServing    => sections.Any(k => k.CookingScenario.CompletedSettings.IsActive),
           KitchenProductStatusFilter.ReadyToCourse   => !sections.IsEmpty(),
           _ => false
         };
@@ -441,7 +441,7 @@ namespace IxteMex.Model.Kitchen
         foreach (var model in VisibleStatusModels)
         {
           model.StatusMode = model.AlwaysInRecall
-            ? KitchenStatusFilterMode.NotChecked
+            ? KitchenStatusFilterMode.None
             : KitchenStatusFilterMode.Regular;
         }
       }
@@ -462,7 +462,7 @@ namespace IxteMex.Model.Kitchen
     public void SetAggregatedStatus(KitchenProductStatusFilter aggregatedStatus) =>
       this.StatusModels.ForEach(statusModel =>
         statusModel.StatusMode =
-          (statusModel.Status & aggregatedStatus) > 0 ? KitchenStatusFilterMode.Regular : KitchenStatusFilterMode.NotChecked);
+          (statusModel.Status & aggregatedStatus) > 0 ? KitchenStatusFilterMode.Regular : KitchenStatusFilterMode.None);
 
     /// <summary>
     /// With the all flag set, every section is returned whatever its own IsChecked value.
@@ -522,16 +522,16 @@ namespace IxteMex.Model.Kitchen
     /// ORs together the bits of every Regular stage; with none, the result is Disabled.
     /// </summary>
     public KitchenProductStatusFilter AggregatedRegularStatus => this.StatusModels.Where(statusModel => statusModel.StatusMode == KitchenStatusFilterMode.Regular)
-      .Aggregate(KitchenProductStatusFilter.Disabled, (current, statusModel) => current | statusModel.Status);
+      .Aggregate(KitchenProductStatusFilter.None, (current, statusModel) => current | statusModel.Status);
 
     public KitchenProductStatusFilter AggregatedRecallStatus => this.StatusModels.Where(statusModel => statusModel.StatusMode == KitchenStatusFilterMode.Recall)
-      .Aggregate(KitchenProductStatusFilter.Disabled, (current, statusModel) => current | statusModel.Status);
+      .Aggregate(KitchenProductStatusFilter.None, (current, statusModel) => current | statusModel.Status);
 
     public KitchenServiceTypeFilter AggregatedServiceType => this.serviceTypeFilters.Where(serviceType => serviceType.IsChecked)
-      .Aggregate(KitchenServiceTypeFilter.Disabled, (current, serviceType) => current | serviceType.ServiceType);
+      .Aggregate(KitchenServiceTypeFilter.None, (current, serviceType) => current | serviceType.ServiceType);
 
     public KitchenOrderDataFilter AggregatedOrderData => this.orderDataFilters.Where(orderData => orderData.IsChecked)
-      .Aggregate(KitchenOrderDataFilter.Disabled, (current, orderData) => current | orderData.OrderData);
+      .Aggregate(KitchenOrderDataFilter.None, (current, orderData) => current | orderData.OrderData);
 
     public IKitchenSectionFilterModel SelectedSection
     {

@@ -51,7 +51,7 @@ namespace IxteMex.Model.Payment
 						return 3;
 					case PaymentKind.Credit:
 						return 4;
-					case PaymentKind.Writeoff:
+					case PaymentKind.WriteOff:
 						return 6;
 					case PaymentKind.External:
 						return 7;
@@ -507,7 +507,7 @@ namespace IxteMex.Model.Payment
 			}
 			// Other, writeoff and external kinds, and types that support multiple items, never
 			// match, so each selection of them adds a new item.
-			return Enumerable.FirstOrDefault<IPaymentItemModel>(this.PaymentItems, (IPaymentItemModel p) => p.Kind.NotIn(PaymentKind.Other, PaymentKind.Writeoff, PaymentKind.External) && !p.Type.IsMultipleItemsSupported() && p.Item.IsSameTypeAndCurrency(paymentType, currency));
+			return Enumerable.FirstOrDefault<IPaymentItemModel>(this.PaymentItems, (IPaymentItemModel p) => p.Kind.NotIn(PaymentKind.Other, PaymentKind.WriteOff, PaymentKind.External) && !p.Type.IsMultipleItemsSupported() && p.Item.IsSameTypeAndCurrency(paymentType, currency));
 		}
 
 		/// <summary>

@@ -111,7 +111,7 @@ namespace IxteMex.Model.ProductStocks
 
       ProductStockModel = productStockModel;
       // The input is owned and disposed with this model; amounts are capped at 999.999.
-      ValueInput = AddDisposable(ModelFactory.GetNumberValueInput(NumberValueInputModelMode.AdvancedDecimalMode, 999.999M));
+      ValueInput = AddDisposable(ModelFactory.GetNumberValueInput(NumberValueInputModelMode.Weight, 999.999M));
       // Must run before tracking starts, so that ProductStock and the enabled flags are set before
       // the first dependency update.
       UpdateProductStock();

@@ -139,7 +139,7 @@ namespace IxteMex.Model.Reserves {
                                                   ShouldRemindChanged_UpdateCache);
 
             TimeStatusPropertyKey = RegisterReadOnly<ReserveTimeStatus>(o => o.TimeStatus,
-                                                                        ReserveTimeStatus.Normal);
+                                                                        ReserveTimeStatus.EnoughTime);
 
             TimeStatusProperty = TimeStatusPropertyKey.DependencyProperty;
 
@@ -147,7 +147,7 @@ namespace IxteMex.Model.Reserves {
                                                        false);
 
             TypeProperty = Register<ReserveType>(o => o.Type,
-                                                 ReserveType.Normal,
+                                                 ReserveType.Reserve,
                                                  TypeChanged_UpdateCache);
 
             CanDeletePropertyKey = RegisterReadOnly<bool>(o => o.CanDelete,
@@ -419,7 +419,7 @@ namespace IxteMex.Model.Reserves {
             IsDirty = true;
         }
 
-        public bool RemindTimeComes => TimeStatus.In(ReserveTimeStatus.GuestsLate, ReserveTimeStatus.TimePrepare);
+        public bool RemindTimeComes => TimeStatus.In(ReserveTimeStatus.Overtime, ReserveTimeStatus.TimeToPrepareTable);
 
         public ISynchronizedFrontEntity AsSynchronizedLockable() {
             return ((ILockable)BaseReserve).AsSynchronizedLockable();
@@ -532,7 +532,7 @@ namespace IxteMex.Model.Reserves {
         }
 
         private bool CalculateIsGuestLate() {
-            return TimeStatus == ReserveTimeStatus.GuestsLate && Status == ReserveStatus.New;
+            return TimeStatus == ReserveTimeStatus.Overtime && Status == ReserveStatus.New;
         }
 
         /// <summary>
@@ -543,18 +543,18 @@ namespace IxteMex.Model.Reserves {
         /// </summary>
         private string CalculateStatusMainStringView() {
             if (Status == ReserveStatus.Closed && CancelCause == ReserveCancelCause.Left) {
-                return Type != ReserveType.Normal ? BrdLocalResources.BanquetGuestLeft : BrdLocalResources.ReserveGuestLeft;
+                return Type != ReserveType.Reserve ? BrdLocalResources.BanquetGuestLeft : BrdLocalResources.ReserveGuestLeft;
             }
 
-            if (Status == ReserveStatus.New && TimeStatus != ReserveTimeStatus.Normal) {
+            if (Status == ReserveStatus.New && TimeStatus != ReserveTimeStatus.EnoughTime) {
                 switch (TimeStatus) {
-                    case ReserveTimeStatus.Warning:
+                    case ReserveTimeStatus.NotMuchTime:
                         return BrdLocalResources.TimeIsComing;
 
-                    case ReserveTimeStatus.TimePrepare:
+                    case ReserveTimeStatus.TimeToPrepareTable:
                         return BrdLocalResources.TimeToPrepareTable;
 
-                    case ReserveTimeStatus.GuestsLate:
+                    case ReserveTimeStatus.Overtime:
                         return string.Format(BrdLocalResources.GuestsLateNotificationTemplate, LateLengthString);
                 }
             }
@@ -636,7 +636,7 @@ namespace IxteMex.Model.Reserves {
                     // loaded. CalculateCorruptionFlag relies on that difference between HasOrder
                     // and Order.
                     HasOrder = BaseReserve.OrderId != Guid.Empty;
-                    Type = reserve.IsBanquet ? ReserveType.Banquet : ReserveType.Normal;
+                    Type = reserve.IsBanquet ? ReserveType.Banquet : ReserveType.Reserve;
                     DateTime = reserve.DateTime;
                     ActivityType = reserve.ActivityType;
                     Duration = reserve.Duration;
@@ -717,20 +717,20 @@ namespace IxteMex.Model.Reserves {
         /// </summary>
         private ReserveTimeStatus CalculateTimeStatus() {
             if (TimeBeforeStart <= TimeSpan.Zero) {
-                return ReserveTimeStatus.GuestsLate;
+                return ReserveTimeStatus.Overtime;
             }
 
             if (TimeBeforeStart <= ModelFactory.CafeSetup.ReserveTablePrepareTime) {
-                return ReserveTimeStatus.TimePrepare;
+                return ReserveTimeStatus.TimeToPrepareTable;
             }
 
-            var reserveWarningTime = Type == ReserveType.Normal ? CommonConstants.ReserveWarningTime : CommonConstants.BanquetWarningTime;
+            var reserveWarningTime = Type == ReserveType.Reserve ? CommonConstants.ReserveWarningTime : CommonConstants.BanquetWarningTime;
 
             if (TimeBeforeStart <= reserveWarningTime) {
-                return ReserveTimeStatus.Warning;
+                return ReserveTimeStatus.NotMuchTime;
             }
 
-            return ReserveTimeStatus.Normal;
+            return ReserveTimeStatus.EnoughTime;
         }
 
         /// <summary>
@@ -760,7 +760,7 @@ namespace IxteMex.Model.Reserves {
         /// </summary>
         public void GuestCame() {
             GuestComingTime = DateTime.Now;
-            if (Type != ReserveType.Normal) {
+            if (Type != ReserveType.Reserve) {
                 Status = ReserveStatus.Eating;
             }
             else {

@@ -291,7 +291,7 @@ namespace IxteMex.Model.Search
 
             if (matchedProducts.Count == 0)
             {
-                SearchStatus = ProductSearchStatus.ProductNotFound;
+                SearchStatus = ProductSearchStatus.NothingFound;
                 // Этот путь выполняется только если в фильтре товаров используются другие данные, чем поиск.
                 // В штатном варианте интерфейса товаров этот путь не срабатывает.
                 // Так что опираемся что при этих условиях селекция сбрасывается в SetFoundProducts
@@ -300,7 +300,7 @@ namespace IxteMex.Model.Search
             }
 
             // OneProductFound needs one product matched by exactly one property. One product
-            // matched by, for example, both fast code and barcode falls through to ProductsFound.
+            // matched by, for example, both fast code and barcode falls through to FewProductsFound.
             if (matchedProducts.Count == 1 && matchedProducts[0].Matches.Count == 1)
             {
                 SearchStatus = ProductSearchStatus.OneProductFound;
@@ -313,8 +313,8 @@ namespace IxteMex.Model.Search
             // More than FewProductsCount matches means the list is cut, unless showWholeList is
             // set.
             SearchStatus = matchedProducts.Count > FewProductsCount
-                ? ProductSearchStatus.FewProductsFound
-                : ProductSearchStatus.ProductsFound;
+                ? ProductSearchStatus.ManyProductsFound
+                : ProductSearchStatus.FewProductsFound;
         }
 
         private void BarcodeNumpadState_ValueChanged(object sender, EventArgs eventArgs)
@@ -334,7 +334,6 @@ namespace IxteMex.Model.Search
 
             // Можем сменить раскладку, только если ничего не нашли или нашли не слишком много товаров и единичные(не сгруппированные)
             CanChangeNumpad = SearchStatus == ProductSearchStatus.FewProductsFound
-                              || SearchStatus == ProductSearchStatus.ProductsFound
                               || SearchStatus == ProductSearchStatus.NothingFound;
         }
 

@@ -713,10 +713,10 @@ namespace IxteMex.Model.TimeManagement
 
                 switch (ServiceFactory.Instance.Config.CourseDishesCookingMode)
                 {
-                    case (CourseDishesCookingMode.Disabled):
+                    case (CourseDishesCookingMode.ByServeCheque):
                         return DateTime.MaxValue;
  
-                    case (CourseDishesCookingMode.ModeNew):
+                    case (CourseDishesCookingMode.StartCookingAfterDelay):
                         return printTime + settings.GetPrintToCookingDelayFor(course) + items.Max(item => item.GetCookingTime(isTimePeak));
 
                     default:
@@ -725,7 +725,7 @@ namespace IxteMex.Model.TimeManagement
 
                         // Default mode takes the longer of the delay and the cooking time, not
                         // their sum; e.g. print 12:00, delay 15 min, cooking 10 min gives 12:15,
-                        // where ModeNew gives 12:25.
+                        // where StartCookingAfterDelay gives 12:25.
                         return printToCookingDelay > orderItemCookingTime
                                 ? printTime + printToCookingDelay
                                 : printTime + orderItemCookingTime;

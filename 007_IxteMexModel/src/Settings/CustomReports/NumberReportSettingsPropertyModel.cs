@@ -87,10 +87,10 @@ namespace IxteMex.Model.Settings.CustomReports
 			switch (this.Parameter.ParameterKind)
 			{
 				case NumberReportParameterKind.Integer:
-					return ModelFactory.GetNumberValueInput(NumberValueInputModelMode.IntegerValue, this.Parameter.MaxValue,
+					return ModelFactory.GetNumberValueInput(NumberValueInputModelMode.Count, this.Parameter.MaxValue,
 						this.Parameter.MinValue, this.Value, false);
 				case NumberReportParameterKind.FixedPoint:
-					return ModelFactory.GetNumberValueInput(NumberValueInputModelMode.FixedPoint, this.Parameter.MaxValue,
+					return ModelFactory.GetNumberValueInput(NumberValueInputModelMode.Weight, this.Parameter.MaxValue,
 						this.Parameter.MinValue, this.Value, false);
 				case NumberReportParameterKind.Money:
 					return ModelFactory.GetMoneyValueInput(this.Parameter.MaxValue, this.Parameter.MinValue, this.Value);
