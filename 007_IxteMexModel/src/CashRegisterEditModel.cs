@@ -793,12 +793,12 @@ namespace IxteMex.Model {
 
             if (Device.DeliveryByCourierSettlementPlace != null) {
                 CourierSettlementAddress = Device.DeliveryByCourierSettlementPlace.Address.IsNullOrEmpty()
-                                               ? CourierSettlementType.Postcode
-                                               : CourierSettlementType.City;
+                                               ? CourierSettlementType.FromCashRegister
+                                               : CourierSettlementType.ActualAddress;
 
                 CourierSettlementPlace = Device.DeliveryByCourierSettlementPlace.Place.IsNullOrEmpty()
-                                             ? CourierSettlementType.Postcode
-                                             : CourierSettlementType.City;
+                                             ? CourierSettlementType.FromCashRegister
+                                             : CourierSettlementType.ActualAddress;
             }
 
             // Tracking starts only after every property has been loaded. The IsValid* values are
@@ -1617,10 +1617,10 @@ namespace IxteMex.Model {
 			// A courier place is always written. Postcode is stored as null, and on load a null or
 			// empty value reads back as Postcode.
 			Device.DeliveryByCourierSettlementPlace = new SettlementPlace {
-				Address = CourierSettlementAddress == CourierSettlementType.Postcode
+				Address = CourierSettlementAddress == CourierSettlementType.FromCashRegister
 					          ? null
 					          : CourierSettlementAddress.ConvertToString(),
-				Place = CourierSettlementPlace == CourierSettlementType.Postcode
+				Place = CourierSettlementPlace == CourierSettlementType.FromCashRegister
 					        ? null
 					        : CourierSettlementPlace.ConvertToString()
 			};

@@ -104,7 +104,7 @@ namespace IxteMex.Model
 			this.PrepaySum = baseOrder.GetPrepaySum();
 			this.IsDeliveryOrder = baseOrder is IDeliveryOrder;
 			this.IsFastFoodOrder = baseOrder.IsFastFoodOrder();
-			this.IsVatIncluded = baseOrder.IsTaxIncluded(OrderTaxTypeIncluded.IncludedTax);
+			this.IsVatIncluded = baseOrder.IsTaxIncluded(OrderTaxTypeIncluded.Vat);
 			this.CustomerBinded = baseOrder.CustomerIds.Any();
 
 

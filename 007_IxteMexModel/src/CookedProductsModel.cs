@@ -186,7 +186,7 @@ namespace IxteMex.Model
             // order changes are ignored.
             AddDisposable(
                 Services.FrontEntities.GetObserverableFor<IBaseOrderEntity>()
-                    .Where(e => e.Entity.Status == OrderStatus.Opened)
+                    .Where(e => e.Entity.Status == OrderStatus.NEW)
                     .ObserveOn(UiDispatcher.DispatcherScheduler)
                     .Where(e => e.Entity.Items.Any(i => FilterItemsUpdate(i, e.Entity)))
                     .Subscribe(e =>

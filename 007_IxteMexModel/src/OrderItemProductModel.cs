@@ -950,7 +950,7 @@ namespace IxteMex.Model
         private void SetOrderItemTableServiceState(OrderStatus baseOrderStatus)
         {
             var serviceOrderItemBuilder = ProductOrderItem as IServiceOrderItemBuilder;
-            if (serviceOrderItemBuilder == null || serviceOrderItemBuilder.Status == ServiceOrderItemState.Active) {
+            if (serviceOrderItemBuilder == null || serviceOrderItemBuilder.Status == ServiceOrderItemState.New) {
                 if (ProductOrderItem.ServeTime != null)
                 {
                     State = baseOrderStatus == OrderStatus.CLOSED
@@ -983,16 +983,16 @@ namespace IxteMex.Model
                 // status throws.
                 switch (serviceOrderItemBuilder.Status)
                 {
-                case ServiceOrderItemState.PaidOrClosed:
-                case ServiceOrderItemState.WrittenOff:
+                case ServiceOrderItemState.Processed:
+                case ServiceOrderItemState.Cancelling:
                     State = OrderProductState.Archived;
                     break;
-                case ServiceOrderItemState.Printed:
+                case ServiceOrderItemState.Processing:
                     State = baseOrderStatus == OrderStatus.CLOSED
                         ? OrderProductState.Archived
                         : OrderProductState.Served;
                     break;
-                case ServiceOrderItemState.Planned:
+                case ServiceOrderItemState.NeedApprove:
                     State = OrderProductState.Archived;
                     break;
                 default:

@@ -211,7 +211,7 @@ namespace IxteMex.Model
 
                     IsEditable = CalculateIsEditable();
 
-                    AreTaxesIncluded = newBaseOrder.IsTaxIncluded(OrderTaxTypeIncluded.INCLUDED);
+                    AreTaxesIncluded = newBaseOrder.IsTaxIncluded(OrderTaxTypeIncluded.Any);
                     ShowRePrintButton = IsDeliveryOrder && newBaseOrder.Items.Any(x => x.Printed() && !x.IsDeleted());
 
                     this.UpdateCourseView();

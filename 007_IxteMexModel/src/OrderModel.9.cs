@@ -188,7 +188,7 @@ namespace IxteMex.Model {
             if (IsUpdating) {
                 return;
             }
-            AreTaxesIncluded = BaseOrder.IsTaxIncluded(OrderTaxTypeIncluded.TaxSubsystem);
+            AreTaxesIncluded = BaseOrder.IsTaxIncluded(OrderTaxTypeIncluded.Any);
 
             var prices = OrderPrices;
             // Product and compound prices are refreshed before combos, because combo prices are

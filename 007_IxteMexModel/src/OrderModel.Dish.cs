@@ -206,7 +206,7 @@ namespace IxteMex.Model
                 }
             }
             else
-                productOrderItem = Services.Orders.GetCopyOfOrderItem(oldItem.ProductOrderItem.ToProductOrderItem(), orderStatus == OrderStatus.NOT_PRINTED);
+                productOrderItem = Services.Orders.GetCopyOfOrderItem(oldItem.ProductOrderItem.ToProductOrderItem(), orderStatus == OrderStatus.NEW);
 
             if (selectedGuestId != default(Guid))
                 productOrderItem.GuestId = selectedGuestId;

@@ -70,15 +70,15 @@ namespace IxteMex.Model
                 return false;
             }
 
-            // Time-based reports need the server, while reports that are both session-related and
-            // time-based need an open session instead; the server is not checked for them here.
-            if (SelectedReportItem.Report.Requirements == ReportRequirements.Timebased
+            // RequiresServer reports need the server, while CafeSessionIsOpen reports
+            // need an open session instead; the server is not checked for them here.
+            if (SelectedReportItem.Report.Requirements == ReportRequirements.RequiresServer
                 && !ModelFactory.EnvironmentInfo.IsServerAvailable)
             {
                 return false;
             }
 
-            if (SelectedReportItem.Report.Requirements == ReportRequirements.CafeSessionRelatedAndTimebased
+            if (SelectedReportItem.Report.Requirements == ReportRequirements.CafeSessionIsOpen
                 && !IsCafeSessionOpen)
             {
                 return false;
@@ -135,7 +135,7 @@ namespace IxteMex.Model
                 return false;
             }
 
-            if (report.Requirements == ReportRequirements.CafeSessionRelatedAndTimebased
+            if (report.Requirements == ReportRequirements.CafeSessionIsOpen
                 && isWaiterStation)
             {
                 return false;

@@ -177,7 +177,7 @@ namespace IxteMex.Model.CafeSession {
                     var printOnCloseSettings = report.Properties.PrintOnCafeSessionClose;
                     // A report set to print on close can be toggled only when it has no
                     // requirements; a report not set to print on close is always selectable.
-                    var canPrintOnClose = !printOnCloseSettings || report.Requirements == ReportRequirements.NONE;
+                    var canPrintOnClose = !printOnCloseSettings || report.Requirements == ReportRequirements.None;
                     yield return ModelFactory.GetReportCloseInfo(report, printOnCloseSettings, canPrintOnClose);
                 }
             }

@@ -803,14 +803,14 @@ namespace IxteMex.Model.Deliveries {
 		// возвращает новые и неактивированные заявки для кухни
         public IEnumerable<IDeliveryInfoModel> GetWaitingToCookDeliveries() {
 			return AllDeliveryInfos.Where(d =>
-					d.Status.In(DeliveryStatus.New, DeliveryStatus.Unknown)
+					d.Status.In(DeliveryStatus.New, DeliveryStatus.Unconfirmed)
 					&& d.DeliveryOrderStatus.In(DeliveryOrderStatus.WaitingTimeToCook, DeliveryOrderStatus.Unconfirmed, DeliveryOrderStatus.TimeToCook, DeliveryOrderStatus.TimeToCookExceeded));
 		}
 
 		// возвращает все заявки, ожидающие или ежидавшие выполнения
 		public IEnumerable<IDeliveryInfoModel> GetWaitingAndOnWayDeliveries() {
 			return AllDeliveryInfos.Where(d =>
-				d.Status.In(DeliveryStatus.NotActivated, DeliveryStatus.Activation, DeliveryStatus.Activated));
+				d.Status.In(DeliveryStatus.Waiting, DeliveryStatus.OnWay, DeliveryStatus.Delivered));
 		}
 
 		// возвращает все заявки, еще не ожидающия выполнения и не выполенные

@@ -160,7 +160,7 @@ namespace IxteMex.Model.Deliveries
             // Reference comparison through ==, unlike IsCourierComeBack, which uses Equals. The
             // two methods can disagree when user instances differ but compare equal.
             return allDeliveries.Any(d => d.Courier?.User != null && d.Courier.User == courier &&
-                                          d.Status.In(DeliveryStatus.New, DeliveryStatus.APPROVED, DeliveryStatus.COOKING));
+                                          d.Status.In(DeliveryStatus.New, DeliveryStatus.New, DeliveryStatus.New));
         }
 
         private bool IsTimeToCookDeliveryAndAllSettingsValidForDistribution(IDeliveryInfoModel deliveryModel)
@@ -171,7 +171,7 @@ namespace IxteMex.Model.Deliveries
             // APPROVED orders waiting for or ready for cooking qualify here, and self-service
             // orders never do. They move to deliveriesInCookingOrWaitingStatuses once
             // DeliveryOrderStatus reaches CookingIsStarted or later.
-            var isValidStatus = !deliveryModel.IsSelfService && deliveryModel.Status == DeliveryStatus.APPROVED &&
+            var isValidStatus = !deliveryModel.IsSelfService && deliveryModel.Status == DeliveryStatus.New &&
                                 deliveryModel.DeliveryOrderStatus.In(DeliveryOrderStatus.TimeToCook, DeliveryOrderStatus.WaitingTimeToCook);
             // Both settings are read on each evaluation rather than captured, which is why the
             // collection is re-filtered through settingsObserver whenever either settings entity
@@ -191,9 +191,9 @@ namespace IxteMex.Model.Deliveries
             // The && binds tighter than ||, so COOKING orders match whatever their
             // DeliveryOrderStatus is. APPROVED orders match only once cooking has started. This
             // method does not check IsSelfService itself; the filter that uses it does.
-            return deliveryModel.Status == DeliveryStatus.APPROVED
+            return deliveryModel.Status == DeliveryStatus.New
                 && deliveryModel.DeliveryOrderStatus.In(DeliveryOrderStatus.CookingStarted, DeliveryOrderStatus.CookingCompleted, DeliveryOrderStatus.Packed)
-                || deliveryModel.Status == DeliveryStatus.COOKING; // Метод применяется для фильтрации доставок, которые ожидают готовки.
+                || deliveryModel.Status == DeliveryStatus.New; // Метод применяется для фильтрации доставок, которые ожидают готовки.
         }
 
         public IEnumerable<IDeliveryInfoModel> GetSplitDeliveriesBySourceId(Guid sourceId)

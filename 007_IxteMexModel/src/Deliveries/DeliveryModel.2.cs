@@ -211,7 +211,7 @@ namespace IxteMex.Model.Deliveries {
             Register(o => o.LockedOrderInfo);
 
         public static readonly ReadOnlyPropertyKey<DeliveryStatus> StatusPropertyKey =
-            RegisterReadOnly(o => o.Status, DeliveryStatus.JustCreated, StatusChanged_UpdateCache);
+            RegisterReadOnly(o => o.Status, DeliveryStatus.Unconfirmed, StatusChanged_UpdateCache);
 
         public static readonly DependencyProperty StatusProperty =
             StatusPropertyKey.DependencyProperty;
@@ -702,7 +702,7 @@ namespace IxteMex.Model.Deliveries {
                     ObjectPath.CreatePath(OrderProperty).Combine<OrderModel>(o => o.ProductsWithCompounds))
                 .AddDependency(IsValidInputPropertyKey, d => d.CalculateIsValidInput(),
                     IsValidDeliveryDataInputProperty, IsValidDeliveryOrderInputProperty)
-                .AddDependency(IsValidOrderInputPropertyKey, o => o.Status > DeliveryStatus.JustCreated || o.Order != null,
+                .AddDependency(IsValidOrderInputPropertyKey, o => o.Status > DeliveryStatus.Unconfirmed || o.Order != null,
                     StatusProperty, OrderProperty)
                 .AddDependency(IsClosedOrCancelledPropertyKey, o => o.Status >= DeliveryStatus.Closed, StatusProperty)
                 .AddDependency(IsClosedPropertyKey, o => o.Status == DeliveryStatus.Closed, StatusProperty)
@@ -714,8 +714,8 @@ namespace IxteMex.Model.Deliveries {
                     IsValidInputProperty, StatusProperty, ObjectPath.CreatePath(OrderProperty).Combine(OrderModel.CanPayProperty))
                 .AddDependency(CanCloseDeliveryPropertyKey, d => d.CalculateCanCloseDelivery(), IsSelfServiceProperty,
                     IsValidInputProperty, StatusProperty, pathToSessionPermission, pathToIsWayterStation, ObjectPath.CreatePath(OrderProperty).Combine(OrderModel.CanPayProperty))
-                .AddDependency(BeforeDeliverySendPropertyKey, d => d.Status.In(DeliveryStatus.NotSet, DeliveryStatus.JustCreated, DeliveryStatus.Unconfirmed), StatusProperty)
-                .AddDependency(BeforeDeliveryDeliveredPropertyKey, d => d.Status.In(DeliveryStatus.NotSet, DeliveryStatus.JustCreated, DeliveryStatus.Unconfirmed, DeliveryStatus.OnWay), StatusProperty)
+                .AddDependency(BeforeDeliverySendPropertyKey, d => d.Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.Unconfirmed, DeliveryStatus.Unconfirmed), StatusProperty)
+                .AddDependency(BeforeDeliveryDeliveredPropertyKey, d => d.Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.Unconfirmed, DeliveryStatus.Unconfirmed, DeliveryStatus.OnWay), StatusProperty)
                 .AddDependency(LastServicePrintTimePropertyKey, d => d.CalculateLastServicePrintTime(),
                     ObjectPath.CreatePath(OrderProperty)
                         .Combine(OrderModel.LastPrintTimeProperty),

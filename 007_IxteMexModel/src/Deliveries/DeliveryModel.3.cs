@@ -180,7 +180,7 @@ namespace IxteMex.Model.Deliveries {
             if (IsOrderHasProductsWithOpenPriceConflict())
                 return false;
 
-            return !IsNew && IsValidDeliveryDataInput && Status.In(DeliveryStatus.NOT_SENT, DeliveryStatus.Unconfirmed);
+            return !IsNew && IsValidDeliveryDataInput && Status.In(DeliveryStatus.New, DeliveryStatus.Unconfirmed);
         }
 
         private bool CalculateIsValidMarketingSource() {
@@ -255,7 +255,7 @@ namespace IxteMex.Model.Deliveries {
             return (!IsNewOrUnconfirmed && Courier != null) || Services.Config.DeliverySettings.DeliveryBillPrintTimeOption == DeliveryBillPrintTimeOption.MANUALLY;
         }
 
-        private bool CalculateCanSelectDeliveryServiceType() => Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.NOT_SENT);
+        private bool CalculateCanSelectDeliveryServiceType() => Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.New);
 
         /// <summary>
         /// Строка с составом заказа (для чека)
@@ -455,7 +455,7 @@ namespace IxteMex.Model.Deliveries {
 
         private bool CalculateChangePaymentTypeButtonEnabled() {
             var builder = Order == null ? LockedOrderInfo?.BaseOrder : Order.Builder;
-            return builder?.Payments.Any(p => !p.Prepay && p.Status == PaymentItemStatus.EXTERNAL) == true;
+            return builder?.Payments.Any(p => !p.Prepay && p.Status == PaymentItemStatus.ProcessedExternally) == true;
         }
 
         private bool CalculateIsValidDeliveryDataInput() {
@@ -467,7 +467,7 @@ namespace IxteMex.Model.Deliveries {
         private bool CalculateIsValidInput() {
             // Order contents are checked only before sending. Later statuses are validated on
             // delivery data alone.
-            return IsValidDeliveryDataInput && (this.Status.NotIn(DeliveryStatus.Unconfirmed, DeliveryStatus.NOT_SENT) || IsValidDeliveryOrderInput);
+            return IsValidDeliveryDataInput && (this.Status.NotIn(DeliveryStatus.Unconfirmed, DeliveryStatus.New) || IsValidDeliveryOrderInput);
         }
 
         /// <summary>
@@ -504,14 +504,14 @@ namespace IxteMex.Model.Deliveries {
             // valid. Unconfirmed or not-sent orders also need an order that can be paid.
             return !IsSelfService && IsValidInput && (
                 Status == DeliveryStatus.Waiting
-                || (Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.NOT_SENT) && Order != null && Order.CanPay)) && isCurierExternal;
+                || (Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.New) && Order != null && Order.CanPay)) && isCurierExternal;
         }
 
         private bool CalculateCanUnconfirmDelivery() {
             if (IsOrderHasProductsWithOpenPriceConflict())
                 return false;
 
-            return Status == DeliveryStatus.NOT_SENT && Order != null;
+            return Status == DeliveryStatus.New && Order != null;
         }
         private bool CalculateCanCloseDelivery() {
             if (IsOrderHasProductsWithOpenPriceConflict())
@@ -531,7 +531,7 @@ namespace IxteMex.Model.Deliveries {
             // Pickup orders skip the on-way step, so they close from the same states a courier
             // delivery would be sent from.
             if (IsSelfService && IsValidInput) {
-                if (Status == DeliveryStatus.Waiting || (Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.NOT_SENT) && Order != null && Order.CanPay))
+                if (Status == DeliveryStatus.Waiting || (Status.In(DeliveryStatus.Unconfirmed, DeliveryStatus.New) && Order != null && Order.CanPay))
                     return true;
             }
             return Status == DeliveryStatus.OnWay;
@@ -552,7 +552,7 @@ namespace IxteMex.Model.Deliveries {
             return BillTime;
         }
 
-        private bool CalculateCanGoToNewOrExistingOrder() => IsValidInput && (Status == DeliveryStatus.NOT_SENT || LockedOrderInfo != null);
+        private bool CalculateCanGoToNewOrExistingOrder() => IsValidInput && (Status == DeliveryStatus.New || LockedOrderInfo != null);
 
         private bool CalculateIsConfirmTimeVisible()  => ConfirmTime != null || (deliveryConfirmationSettings != null && deliveryConfirmationSettings.IsConfirmationEnabled);
         

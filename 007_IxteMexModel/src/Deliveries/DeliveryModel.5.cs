@@ -295,7 +295,7 @@ namespace IxteMex.Model.Deliveries
 				return Services.Config.DeliveryPaymentTimeOption == DeliveryPaymentTimeOption.AT_DELIVERY_SEND;
 			}
 
-			return orderStatus == OrderStatus.IN_PAYMENT;
+			return orderStatus == OrderStatus.CLOSING;
 		}
 
 		public void SendDelivery()

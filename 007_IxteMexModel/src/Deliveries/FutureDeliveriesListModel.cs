@@ -275,7 +275,7 @@ namespace IxteMex.Model.Deliveries
                 case EntityEventType.Updated:
                 case EntityEventType.Created:
                     // Если новый заказ или был добавлен в ожидания, сразу обновляем полность информацию.
-                    if (IsHasNewFutureOrdersItems || order.Delivery.Status == DeliveryStatus.Pending)
+                    if (IsHasNewFutureOrdersItems || order.Delivery.Status == DeliveryStatus.Unconfirmed)
                     {
                         UpdateFutureOrdersItems();
                     }

@@ -103,7 +103,7 @@ namespace IxteMex.Model.Deliveries
             var deliveriesWithDeliveredStatus =
                 ReadOnlyFilterCollection<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries.IDeliveryInfoModel>.Create(
                     allDeliveries,
-                    d => !d.IsSelfService && d.Status == DeliveryStatus.Processed && d.ActualTime != null && d.LastSendTime != null,
+                    d => !d.IsSelfService && d.Status == DeliveryStatus.Delivered && d.ActualTime != null && d.LastSendTime != null,
                     DeliveryInfoModel.IsSelfServiceProperty, DeliveryInfoModel.StatusProperty, DeliveryInfoModel.ActualTimeProperty, DeliveryInfoModel.LastSendTimeProperty);
 
             var currentUiCulture = CultureInfo.CurrentUICulture;
@@ -265,7 +265,7 @@ namespace IxteMex.Model.Deliveries
             // Closed or cancelled deliveries count only if they ended after the session opened.
             // Deliveries still on the way or processed always count.
             var deliveriesByCourier = allDeliveries.Where(
-                d => d.Status.In(DeliveryStatus.Closed, DeliveryStatus.Cancelled, DeliveryStatus.OnWay, DeliveryStatus.Processed) &&
+                d => d.Status.In(DeliveryStatus.Closed, DeliveryStatus.Cancelled, DeliveryStatus.OnWay, DeliveryStatus.Delivered) &&
                      d.Courier?.User != null && 
                      d.Courier.User == courier &&
                      d.LastSendTime != null &&
@@ -285,7 +285,7 @@ namespace IxteMex.Model.Deliveries
                 courierModel.IsOnWay = true;
                 return courierModel;
             }
-            var processedDeliveriesByCourier = deliveriesByCourier.Where(d => d.Status == DeliveryStatus.Processed).ToList();
+            var processedDeliveriesByCourier = deliveriesByCourier.Where(d => d.Status == DeliveryStatus.Delivered).ToList();
             if (processedDeliveriesByCourier.Count != 0)
             {
                 courierModel.MaxEstimatedTime = processedDeliveriesByCourier.Max(d => d.ActualTime.Value);
@@ -313,7 +313,7 @@ namespace IxteMex.Model.Deliveries
             // would make the waiting time go negative.
             var deliveriesByCourierWithoutWaitingStatus = deliveriesByCourier.Where(d => d.LastSendTime != null && d.LastSendTime > sessionOpenTime).ToList();
 
-            var notClosedDeliveriesByCourier = deliveriesByCourierWithoutWaitingStatus.Where(d => d.Status.In(DeliveryStatus.OnWay, DeliveryStatus.Processed) && d.LastSendTime != null).ToList();
+            var notClosedDeliveriesByCourier = deliveriesByCourierWithoutWaitingStatus.Where(d => d.Status.In(DeliveryStatus.OnWay, DeliveryStatus.Delivered) && d.LastSendTime != null).ToList();
             var minSendDeliveryTimeByCourierWithOnWayStatus = notClosedDeliveriesByCourier.Min(d => d.LastSendTime);
 
             // Finished runs count only if they were sent and closed before the earliest run still
@@ -457,7 +457,7 @@ namespace IxteMex.Model.Deliveries
                     courierModel = allCouriers.Single(c => c.Courier == oldItem.Courier.User);
                     // The courier stays on the way while any delivery of theirs is still OnWay or
                     // Processed. The wait clock restarts only when the last one is gone.
-                    if (allDeliveries.Any(d => d.Courier?.User != null && d.Courier.User == courierModel.Courier && d.Status.In(DeliveryStatus.OnWay, DeliveryStatus.Processed)))
+                    if (allDeliveries.Any(d => d.Courier?.User != null && d.Courier.User == courierModel.Courier && d.Status.In(DeliveryStatus.OnWay, DeliveryStatus.Delivered)))
                     {
                         break;
                     }
@@ -487,7 +487,7 @@ namespace IxteMex.Model.Deliveries
                     courierModel.MaxEstimatedTime = newItem.ActualTime.Value;
                     // т.к. здесь доставка переходит в статус "Доставлено", то надо пересчитать время минимальное время
                     courierModel.MinEstimatedTime = allDeliveries.Where(d =>
-                        d.Courier?.User != null && d.Courier.User == courierModel.Courier && d.Status == DeliveryStatus.Processed &&
+                        d.Courier?.User != null && d.Courier.User == courierModel.Courier && d.Status == DeliveryStatus.Delivered &&
                         d.ActualTime != null).Min(d => d.ActualTime.Value);
                     break;
                 case NotifyCollectionChangedAction.Remove:
@@ -498,7 +498,7 @@ namespace IxteMex.Model.Deliveries
                     if (allCouriers.All(c => c.Courier != oldItem.Courier.User))
                         break;
                     courierModel = allCouriers.Single(c => c.Courier == oldItem.Courier.User);
-                    if (allDeliveries.Any(d => d.Courier?.User != null && d.Courier.User == courierModel.Courier && d.Status.In(DeliveryStatus.OnWay, DeliveryStatus.Processed)))
+                    if (allDeliveries.Any(d => d.Courier?.User != null && d.Courier.User == courierModel.Courier && d.Status.In(DeliveryStatus.OnWay, DeliveryStatus.Delivered)))
                     {
                         break;
                     }

@@ -369,7 +369,7 @@ namespace IxteMex.Model.Payment
 			// minus its prepayment.
 			OtherOrdersSum = Orders.Skip(1).Sum(order => Services.Orders.GetResultSum(order) - order.GetPrepaySum());
 			SubTotalSum = Services.Orders.GetFullSum(OrderBuilder, OrderPrices);
-			AreTaxesIncluded = OrderBuilder.IsTaxIncluded(OrderTaxTypeIncluded.InPrice);
+			AreTaxesIncluded = OrderBuilder.IsTaxIncluded(OrderTaxTypeIncluded.Any);
 
 			UpdatePaymentSum();
 

@@ -15,6 +15,10 @@ namespace Brarovo.CashServer.Services.Data.Reports {
 		///RequireEvents
 		///</summary>
 		RequiresEvents,
-		CafeSessionIsOpen
+		CafeSessionIsOpen,
+		///<summary>
+		///No requirement
+		///</summary>
+		None
 	}
 }

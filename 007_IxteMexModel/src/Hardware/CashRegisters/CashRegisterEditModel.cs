@@ -101,11 +101,11 @@ namespace IxteMex.Model.Hardware.CashRegisters
                 // NotNull, and saving writes back CourierSettlementType.ConvertToString(), not the
                 // original text.
                 CourierSettlementAddress = Device.DeliveryByCourierSettlementPlace.Address.IsNullOrEmpty()
-                    ? CourierSettlementType.Null
-                    : CourierSettlementType.NotNull;
+                    ? CourierSettlementType.FromCashRegister
+                    : CourierSettlementType.ActualAddress;
                 CourierSettlementPlace = Device.DeliveryByCourierSettlementPlace.Place.IsNullOrEmpty()
-                    ? CourierSettlementType.Null
-                    : CourierSettlementType.NotNull;
+                    ? CourierSettlementType.FromCashRegister
+                    : CourierSettlementType.ActualAddress;
             }
 
             // Tracking starts last, after all properties are set, so the validity flags are
@@ -1407,10 +1407,10 @@ namespace IxteMex.Model.Hardware.CashRegisters
             // The courier place is always replaced, even when both parts are Null.
             Device.DeliveryByCourierSettlementPlace = new SettlementPlace
             {
-                Address = CourierSettlementAddress == CourierSettlementType.Null
+                Address = CourierSettlementAddress == CourierSettlementType.FromCashRegister
                     ? null
                     : CourierSettlementAddress.ConvertToString(),
-                Place = CourierSettlementPlace == CourierSettlementType.Null
+                Place = CourierSettlementPlace == CourierSettlementType.FromCashRegister
                     ? null
                     : CourierSettlementPlace.ConvertToString()
             };
