@@ -72,7 +72,7 @@ namespace Brarovo.Framework.Common
         }
 
         /// <summary>Takes each of the items out of the collection (the first equal one each time).</summary>
-        public static void Remove<TItem>(ICollection<TItem> target, IEnumerable<TItem> items)
+        public static void Remove<TItem>(this ICollection<TItem> target, IEnumerable<TItem> items)
         {
             if (target == null)
                 throw new ArgumentNullException(nameof(target));
@@ -80,6 +80,16 @@ namespace Brarovo.Framework.Common
                 throw new ArgumentNullException(nameof(items));
             foreach (var item in new List<TItem>(items))
                 target.Remove(item);
+        }
+
+        /// <summary>Disposes every item that is disposable, then empties the collection.</summary>
+        public static void DisposeItemsAndClear<T>(this ICollection<T> collection)
+        {
+            if (collection == null)
+                throw new ArgumentNullException(nameof(collection));
+            foreach (var item in new List<T>(collection))
+                (item as IDisposable)?.Dispose();
+            collection.Clear();
         }
     }
 }

@@ -12,7 +12,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.DynamicRegion
         ComboMenu
     }
 
-    public interface IBaseDynamicRegionMenuModel
+    public interface IBaseDynamicRegionMenuModel : IDisposable
     {
         /// <summary>
         /// True when a higher menu level exists to go back to.
