@@ -3,6 +3,8 @@ using System.Xml.Linq;
 using Brarovo.CashServer.Cheques;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.FrontAgentMessages;
+using ChequeTask = Brarovo.Data.ChequeTask;
+using Ffd11CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.Common;

@@ -27,6 +27,7 @@ using IxteMex.PrintTemplates.Cheques.Razor.TemplateModels;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using ChequeTask = Brarovo.Data.ChequeTask;
+using Ffd11CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask;
 using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
 using IKitchenOrderItem = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderItem;
 using IKitchenOrderModifierItem = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem;
