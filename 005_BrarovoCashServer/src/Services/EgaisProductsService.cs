@@ -193,7 +193,7 @@ namespace Brarovo.CashServer.Services
         }
 
         [NotNull]
-        public ReadOnlyCollection<string> GetAlcCodesByProduct(Guid productId)
+        public IReadOnlyCollection<string> GetAlcCodesByProduct(Guid productId)
         {
             lock (syncObj)
             {

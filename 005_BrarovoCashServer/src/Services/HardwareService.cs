@@ -28,7 +28,7 @@ using Printer = Brarovo.CashServer.Data.Printer;
 using ScaleDevice = Brarovo.CashServer.Data.ScaleDevice;
 using Terminal = Brarovo.Data.Terminal;
 using DriverType = Brarovo.CashServer.Services.Data.Hardware.DriverType;
-using TaxCategory = Brarovo.CashServer.Data.Entities.CashServerEntities.TaxCategory;
+using TaxCategory = Brarovo.Data.TaxCategory;
 
 namespace Brarovo.CashServer.Services
 {
