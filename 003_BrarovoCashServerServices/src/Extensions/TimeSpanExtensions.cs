@@ -9,6 +9,15 @@ namespace Brarovo.CashServer.Services.Extensions
     public static class TimeSpanExtensions
     {
         /// <summary>
+        /// The duration taken the given number of times, e.g. a 4-minute dish ordered 3 times
+        /// gives 12 minutes.
+        /// </summary>
+        public static TimeSpan Multiply(this TimeSpan timeSpan, int factor)
+        {
+            return TimeSpan.FromTicks(timeSpan.Ticks * factor);
+        }
+
+        /// <summary>
         /// Возвращает время в формате "X ч. Y м."
         /// Если количество часов 0, то результат "Y м."
         /// </summary>

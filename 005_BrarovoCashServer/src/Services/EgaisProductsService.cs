@@ -203,7 +203,7 @@ namespace Brarovo.CashServer.Services
 
         public void InsertOrUpdateEgaisProductsInfo(
             [NotNull] ICollection<EgaisProductEntity> egaisProducts, 
-            [NotNull] Dictionary<Guid, ReadOnlyCollection<string>> alcCodeByProduct, 
+            [NotNull] IReadOnlyDictionary<Guid, HashSet<string>> alcCodeByProduct, 
             int revision,
             DateTime? dateTo)
         {

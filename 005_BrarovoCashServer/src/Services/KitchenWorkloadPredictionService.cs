@@ -15,7 +15,7 @@ namespace Brarovo.CashServer.Services
 	using Framework.Data;
 	using Framework.Common;
 
-    internal sealed class KitchenWorkloadPredictionService : ServiceBase, IKitchenWorkloadPredictionService
+    internal sealed partial class KitchenWorkloadPredictionService : ServiceBase, IKitchenWorkloadPredictionService
     {
         #region Constants
 
