@@ -193,7 +193,7 @@ namespace Brarovo.CashServer.Services
         }
 
         [NotNull]
-        public ReadOnlyCollection<string> GetAlcCodesByProduct(Guid productId)
+        public IReadOnlyCollection<string> GetAlcCodesByProduct(Guid productId)
         {
             lock (syncObj)
             {
@@ -203,7 +203,7 @@ namespace Brarovo.CashServer.Services
 
         public void InsertOrUpdateEgaisProductsInfo(
             [NotNull] ICollection<EgaisProductEntity> egaisProducts, 
-            [NotNull] Dictionary<Guid, ReadOnlyCollection<string>> alcCodeByProduct, 
+            [NotNull] IReadOnlyDictionary<Guid, HashSet<string>> alcCodeByProduct, 
             int revision,
             DateTime? dateTo)
         {
