@@ -16,6 +16,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Config;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.Deployment;
+using IxteMex.Common.Ui.Resources.Theme;
 
 namespace Brarovo.CashServer.Configs
 {
@@ -26,7 +27,7 @@ namespace Brarovo.CashServer.Configs
     [XmlRoot("config")]
     [XmlInclude(typeof(FastMenuConfig))]
     [XmlInclude(typeof(DeploymentUpdateConfig))]
-    public sealed class SerializableConfig : ICashServerConfig, ICardReaderConfig, IPOSCardReaderConfig, INonPOSCardReaderConfig
+    public sealed partial class SerializableConfig : ICashServerConfig, ICardReaderConfig, IPOSCardReaderConfig, INonPOSCardReaderConfig
     {
         #region Fields
 
@@ -158,7 +159,7 @@ namespace Brarovo.CashServer.Configs
             KodosSuffix = String.Empty;
             ProximusPortName = String.Empty;
 
-            WaiterLockHidMode = WaiterLockHidMode.FullOpen;
+            WaiterLockHidMode = WaiterLockHidMode.Auto;
             // Lists start empty, not null. Elements read from the file are added to them, so saved
             // values are appended to these empty defaults.
             OPOSBarcodeScanerName = new List<string>();
@@ -171,21 +172,21 @@ namespace Brarovo.CashServer.Configs
             EnableAutomaticCookingCompleteCalculation = true;
             DeliveryTerminalAddress = String.Empty;
             Use2DEffects = true;
-            UiThemeName = ThemeManager.DefaultThemeName;
+            UiThemeName = ThemeManager.DefaultDarkTheme.Name;
             ServerTimeShiftThresholdInSeconds = 3;
             ShowAllProductsInDocumentEditor = true;
 
             // Empty list by default. Elements read from the file are added to it.
             KitchenSectionsFilter = new List<Guid>();
-            KitchenProductRegularStatusesFilter = KitchenProductStatusFilter.RegularNotMade;
-            KitchenProductRecallStatusesFilter = KitchenProductStatusFilter.RecallAll;
-            DefaultKitchenScreen = KitchenProductsScreen.AllOrders;
+            KitchenProductRegularStatusesFilter = KitchenProductStatusFilter.AllActive;
+            KitchenProductRecallStatusesFilter = KitchenProductStatusFilter.DefaultRecall;
+            DefaultKitchenScreen = KitchenProductsScreen.ByOrder;
 
-            ProductSearchFilter = ProductSearchScopes.AllCategories;
+            ProductSearchFilter = ProductSearchScopes.All;
 
             PrintXReportOnOpenCashSession = true;
             ValidateEmptyDeliveryAddress = true;
-            NewDeliveryInitialEditMode = DeliveryEditMode.Detailed;
+            NewDeliveryInitialEditMode = DeliveryEditMode.DeliveryData;
 
             AllowPrepayPreliminaryPayments = true;
 
@@ -1148,7 +1149,7 @@ namespace Brarovo.CashServer.Configs
         public bool? A4DeliveryInvoiceFormat
         {
             get { return null; /*НЕ ИСПОЛЬЗ. ПО НАЗНАЧЕНИЮ*/ }
-            // Legacy migration: the old bool maps to A4 (true) or Thermal38 (false). An
+            // Legacy migration: the old bool maps to A4 (true) or Roll (false). An
             // already-set deliveryInvoiceFormat wins, so when both elements are present the one
             // read first takes effect. Null is ignored. The getter returns null, so only
             // deliveryInvoiceFormat is written back.
@@ -1160,7 +1161,7 @@ namespace Brarovo.CashServer.Configs
                 if (value == null)
                     return;
 
-                deliveryInvoiceFormat = value.Value ? DeliveryInvoiceFormat.A4 : DeliveryInvoiceFormat.Thermal38;
+                deliveryInvoiceFormat = value.Value ? DeliveryInvoiceFormat.A4 : DeliveryInvoiceFormat.Roll;
             }
         }
 
@@ -1170,8 +1171,8 @@ namespace Brarovo.CashServer.Configs
         [XmlElement(ElementName = "deliveryInvoiceFormat")]
         public DeliveryInvoiceFormat DeliveryInvoiceFormat
         {
-            // With neither element in the file, the format falls back to Thermal38.
-            get { return deliveryInvoiceFormat ?? DeliveryInvoiceFormat.Thermal38; }
+            // With neither element in the file, the format falls back to Roll.
+            get { return deliveryInvoiceFormat ?? DeliveryInvoiceFormat.Roll; }
             set { deliveryInvoiceFormat = value; }
         }
 
@@ -1289,7 +1290,7 @@ namespace Brarovo.CashServer.Configs
         public string LoginScreenVideoPath { get; set; }
 
         [XmlElement("enableAppliedIikoCard5CampaignsToItemSaleEventFlush")]
-        public bool EnableAppliedIikoCard5CampaignsToItemSaleEventFlush { get; set; }
+        public bool EnableAppliedBraratroCard5CampaignsToItemSaleEventFlush { get; set; }
 
         [XmlElement("enableWpfTabletSupport")]
         public bool EnableWpfTabletSupport { get; set; }
@@ -1326,7 +1327,7 @@ namespace Brarovo.CashServer.Configs
         /// false - они полностью идентичны                 
         /// </summary>
         [XmlElement("calculateInternalAndIikoCard51DiscountsIndependent")]
-        public bool CalculateInternalAndIikoCard51DiscountsIndependent { get; set; }
+        public bool CalculateInternalAndBraratroCard51DiscountsIndependent { get; set; }
 
         /// <summary>
         /// Работает ли сторно на нитке в режиме по позиции
