@@ -736,11 +736,11 @@ namespace Brarovo.CashServer.Core
                         break;
                     // For these connection failures the connection error text is more useful to
                     // show than the generic setup status.
-                    string msg = rmsConnectionService.ConnectionResult == ConnectionResult.CanNotConnectToServer
+                    string msg = rmsConnectionService.ConnectionResult == ConnectionResult.CONNECTION_ERROR
                                  || rmsConnectionService.ConnectionResult
                                  == ConnectionResult.ConfiguredBrarovoIdDoesntMatchWithCurrent
                                  || rmsConnectionService.ConnectionResult
-                                 == ConnectionResult.ServerVersionIsTooLow
+                                 == ConnectionResult.INCORRECT_SERVER_VERSION
                         ? rmsConnectionService.ConnectionError
                         : setupStatus.GetTextDescription();
 
@@ -1058,7 +1058,7 @@ namespace Brarovo.CashServer.Core
                 cancel.ThrowIfCancellationRequested();
                 FireStateChanged(CommonLocalResources.ServerDataRequest, 500);
 
-                if (rmsConnectionService.ConnectionResult == ConnectionResult.ServerVersionIsTooLow)
+                if (rmsConnectionService.ConnectionResult == ConnectionResult.INCORRECT_SERVER_VERSION)
                 {
                     ShowErrorMessage(
                         CommonLocalResources.ServerVersionIsOutOfDate);

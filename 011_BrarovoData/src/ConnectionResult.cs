@@ -20,5 +20,13 @@ namespace Brarovo.Data {
         SERVER_STARTING_UP,
         DB_UPGRADING,
         VALIDATION_ERROR,
+        /// <summary>
+        /// The server id in the config is not the id of the server that answered.
+        /// </summary>
+        ConfiguredBrarovoIdDoesntMatchWithCurrent,
+        /// <summary>
+        /// A new version is to be installed: the programs stop for the update service.
+        /// </summary>
+        UpdateServiceRequested,
     }
 }

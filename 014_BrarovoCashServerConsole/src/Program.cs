@@ -432,7 +432,7 @@ namespace Brarovo.CashServer.Console
         {
             // Only a new-version result prints a message; other results are ignored before the
             // null check.
-            if (result != ConnectionResult.NewVersion)
+            if (result != ConnectionResult.UpdateServiceRequested)
                 return;
 
             if (fireMessage == null)

@@ -53,7 +53,7 @@ namespace Brarovo.CashServer.Services
       /// initial value before any connection attempt has finished.
       /// </summary>
       private readonly BehaviorSubject<(ConnectionStatus, ConnectionResult, string)> state =
-         new BehaviorSubject<(ConnectionStatus, ConnectionResult, string)>((ConnectionStatus.None, ConnectionResult.ConnectionError, string.Empty));
+         new BehaviorSubject<(ConnectionStatus, ConnectionResult, string)>((ConnectionStatus.None, ConnectionResult.CONNECTION_ERROR, string.Empty));
       /// <summary>
       /// Serializes the compare-and-publish in UpdateConnectionState, which runs on both the
       /// connect thread and the update service's status callback.
@@ -105,35 +105,35 @@ namespace Brarovo.CashServer.Services
       {
          switch (result)
          {
-            case ConnectionResult.WrongUsernameOrPassword:
+            case ConnectionResult.AUTH_FAILED:
                return CommonLocalResources.WrongUsernameOrPassword;
 
-            case ConnectionResult.ConnectionError:
+            case ConnectionResult.CONNECTION_ERROR:
                return CommonLocalResources.ConnectionError;
 
-            case ConnectionResult.LicenceExpired:
+            case ConnectionResult.LICENSE_EXPIRED:
                return CommonLocalResources.ServerLicenseIsExpired;
 
-            case ConnectionResult.LicenceWaiting:
+            case ConnectionResult.WAITING_LICENSE:
                return CommonLocalResources.ServerIsWaitingForALicence;
 
-            case ConnectionResult.ClientVersionIsOutOfDate:
+            case ConnectionResult.INCORRECT_BACK_VERSION:
                return CommonLocalResources.SoftwareVersionIsOutOfDate;
 
-            case ConnectionResult.ServerVersionIsOutOfDate:
+            case ConnectionResult.INCORRECT_SERVER_VERSION:
                return CommonLocalResources.ServerVersionIsOutOfDate;
 
-            case ConnectionResult.InternalError:
+            case ConnectionResult.INTERNAL_ERROR:
                return CommonLocalResources.SoftwareInternalError;
 
-            case ConnectionResult.UnregisteredTerminal:
+            case ConnectionResult.TERMINAL_NOT_REGISTERED:
                return CommonLocalResources.TerminalNotRegistered;
 
-            case ConnectionResult.WrongEdition:
+            case ConnectionResult.WRONG_EDITION:
                return CommonLocalResources.WrongEdition;
-            case ConnectionResult.ServerIsStartingUp:
+            case ConnectionResult.SERVER_STARTING_UP:
                return CommonLocalResources.ServerStartingUp;
-            case ConnectionResult.DbUpgrading:
+            case ConnectionResult.DB_UPGRADING:
                return CommonLocalResources.DbUpgrading;
             default:
                return CommonLocalResources.UnknownErrorOcured;
@@ -172,7 +172,7 @@ namespace Brarovo.CashServer.Services
                ServiceClientFactory.AuthorizationService.Authorize().CallSync();
 
                ct.ThrowIfCancellationRequested();
-               UpdateConnectionState(ConnectionStatus.Connected, ConnectionResult.Success, string.Empty);
+               UpdateConnectionState(ConnectionStatus.Connected, ConnectionResult.SUCCESS, string.Empty);
 
                changeStateCallback(CommonLocalResources.ServerDataRequest);
                Log.Debug("Connected");
@@ -187,19 +187,19 @@ namespace Brarovo.CashServer.Services
             catch (BrarovoServiceInternalException e)
             {
                Log.Warn("BrarovoServiceInternalException occurred: " + e);
-               UpdateConnectionState(ConnectionStatus.Offline, ConnectionResult.InternalError, CommonLocalResources.ServerError);
+               UpdateConnectionState(ConnectionStatus.Offline, ConnectionResult.INTERNAL_ERROR, CommonLocalResources.ServerError);
                changeStateCallback(ConnectionError);
             }
             catch (OperationCanceledException)
             {
                Log.Debug("Establish connection process canceled");
-               UpdateConnectionState(ConnectionStatus.Offline, ConnectionResult.ConnectionError, CommonLocalResources.OperationCanceled);
+               UpdateConnectionState(ConnectionStatus.Offline, ConnectionResult.CONNECTION_ERROR, CommonLocalResources.OperationCanceled);
                break;
             }
             catch (Exception e)
             {
                Log.Warn("Undefined exception occurred on connect: " + e);
-               UpdateConnectionState(ConnectionStatus.None, ConnectionResult.InternalError, e.Message);
+               UpdateConnectionState(ConnectionStatus.None, ConnectionResult.INTERNAL_ERROR, e.Message);
                changeStateCallback(e.Message);
             }
 
@@ -234,12 +234,12 @@ namespace Brarovo.CashServer.Services
          Log.DebugFormat("Connection status changed. Has errors: {0}", error);
          if (error)
          {
-            var result = e is BrarovoServiceConnectionException re ? re.Result : ConnectionResult.ConnectionError;
+            var result = e is BrarovoServiceConnectionException re ? re.Result : ConnectionResult.CONNECTION_ERROR;
             UpdateConnectionState(ConnectionStatus.Offline, result, ConnectionResultToString(result));
          }
          else
          {
-            UpdateConnectionState(ConnectionStatus.Connected, ConnectionResult.Success, string.Empty);
+            UpdateConnectionState(ConnectionStatus.Connected, ConnectionResult.SUCCESS, string.Empty);
          }
       }
       #endregion
