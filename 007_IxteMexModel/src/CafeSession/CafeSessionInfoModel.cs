@@ -19,6 +19,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using Brarovo.Framework.Common;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace IxteMex.Model.CafeSession {
     internal sealed class CafeSessionInfoModel : DisposableModelBase<CafeSessionInfoModel>, ICafeSessionInfoModel {

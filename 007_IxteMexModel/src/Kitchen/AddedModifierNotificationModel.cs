@@ -34,7 +34,7 @@ namespace IxteMex.Model.Kitchen
             // The old status is always taken from the None cooking status, because a newly added
             // modifier had no earlier status; it is worked out once and cached.
             oldStatusName = modifier.Kitchen.RestaurantSection.CookingScenario
-                            .GetStatusName(KitchenProductCookingStatus.None);
+                            .GetStatusName(KitchenProductCookingStatus.Queued);
         }
         /// <summary>
         /// обновленное блюдо

@@ -395,7 +395,7 @@ namespace IxteMex.Model.Kitchen
                 return
                     ((VisibleStatuses & KitchenProductStatusFilter.Cooking2) > 0)
                     &&
-                    (IsActiveStatus(KitchenProductCookingStatus.WillCookLater));
+                    (IsActiveStatus(KitchenProductCookingStatus.ReadyForCooking));
             }
         }
 
@@ -524,7 +524,7 @@ namespace IxteMex.Model.Kitchen
         {
             // Only the four processing stages get scenario-based names; the names come from the
             // sections of all acted-on products together.
-            Processing1StatusName = KitchenProductCookingStatus.WillCookLater.GetCookingStatusName(this.ProductModels.Select(p => p.Kitchen.RestaurantSection));
+            Processing1StatusName = KitchenProductCookingStatus.ReadyForCooking.GetCookingStatusName(this.ProductModels.Select(p => p.Kitchen.RestaurantSection));
             Processing2StatusName = KitchenProductCookingStatus.Cooking1.GetCookingStatusName(this.ProductModels.Select(p => p.Kitchen.RestaurantSection));
             Processing3StatusName = KitchenProductCookingStatus.Cooking2.GetCookingStatusName(this.ProductModels.Select(p => p.Kitchen.RestaurantSection));
             Processing4StatusName = KitchenProductCookingStatus.Cooking3.GetCookingStatusName(this.ProductModels.Select(p => p.Kitchen.RestaurantSection));

@@ -47,7 +47,7 @@ namespace IxteMex.Model.Kitchen
                     var removedItems = e.RemovedIndependentItems.ToList();
                     // When deleted products stay on display, a removal that marks an item deleted
                     // must leave it in its group.
-                    if (e.Reason == KitchenOrderItemsChangeReason.Remove && AllKitchenProducts.IsShowDeletedProducts)
+                    if (e.Reason == KitchenOrderItemsChangeReason.OrderChanged && AllKitchenProducts.IsShowDeletedProducts)
                     {
                         removedItems.RemoveAll(item => item.Deleted);
                     }

@@ -117,7 +117,7 @@ namespace IxteMex.Model.Kitchen
 
             // When deleted products are shown, a removal that only marks an item deleted must
             // leave it on screen.
-            if (AllKitchenProducts.IsShowDeletedProducts && e.Reason == KitchenOrderItemsChangeReason.Remove)
+            if (AllKitchenProducts.IsShowDeletedProducts && e.Reason == KitchenOrderItemsChangeReason.OrderChanged)
                 removedIndependentItems.RemoveAll(item => item.Deleted);
 
             // Outside recall mode, every order whose items are all in a recall status or outside

@@ -37,7 +37,7 @@ namespace IxteMex.Model.ProductAssemblyChart {
 				// size specification. Items are numbered from 1 in SortWeight order.
 				Items =
 					assemblyChart.Items.Where(
-							item => assemblyChart.ProductSizeAssemblyStrategy == ProductSizeAssemblyStrategy.All ||
+							item => assemblyChart.ProductSizeAssemblyStrategy == ProductSizeAssemblyStrategy.ImpossibleToReceive ||
 									item.ProductSizeSpecification?.Id == size?.Id)
 								.OrderBy(item => item.SortWeight)
 								.Select((item, index) => new ProductAssemblyChartItem(item, index + 1))
