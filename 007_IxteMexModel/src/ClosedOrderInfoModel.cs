@@ -90,7 +90,7 @@ namespace IxteMex.Model
 				this.TotalSum = this.TotalSum - this.SplitVatSum;
 				this.TotalVatSum = this.TotalVatSum - this.SplitVatSum;
 			}
-			else if (baseOrder.PaymentSplitMode == PaymentSplitMode.GuestsSplit)
+			else if (baseOrder.PaymentSplitMode == PaymentSplitMode.ByGuests)
 			{
 				var vatInvoiceParameters = baseOrder.DetailedVatInvoiceParameters;
 				var splitVatSum = vatInvoiceParameters == null

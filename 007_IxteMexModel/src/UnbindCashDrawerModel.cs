@@ -38,7 +38,7 @@ namespace IxteMex.Model
             CafeSession = cafeSession;
             RecalculateNumpadState = AddDisposable(ModelFactory.GetMoneyValueInput(CurrencyHelper.MaxPayInOutSum));
             PayOutNumpadState = AddDisposable(ModelFactory.GetMoneyValueInput(CurrencyHelper.MaxPayInOutSum));
-            CurrentStep = UnbindCashDrawerStep.StandardUnbind;
+            CurrentStep = UnbindCashDrawerStep.Recalculate;
             // A virtual register, or one set to leave zero cash on close, always takes the full
             // encashment; otherwise the cafe setting decides.
             var encashmentSetup = cashDrawerHolder.CashRegister.IsVirtual()

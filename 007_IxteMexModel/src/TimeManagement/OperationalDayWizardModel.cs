@@ -251,7 +251,7 @@ namespace IxteMex.Model.TimeManagement {
       AttendancesFilterEnabled = false;
       // Steps 1 and 2 show only open attendances of employees who worked today, with the
       // attendance filter locked.
-      ClearAndSetFilters(EmployeeAttendancesFilterCriterion.OperatedToday, AttendanceStateFilterCriterion.Open);
+      ClearAndSetFilters(EmployeeAttendancesFilterCriterion.WithAttendances, AttendanceStateFilterCriterion.Open);
     }
 
     private void SetSecondStepState() {
@@ -260,7 +260,7 @@ namespace IxteMex.Model.TimeManagement {
       ShowAddEditButton = false;
       ShowFilterArea = false;
       AttendancesFilterEnabled = false;
-      ClearAndSetFilters(EmployeeAttendancesFilterCriterion.OperatedToday, AttendanceStateFilterCriterion.Open);
+      ClearAndSetFilters(EmployeeAttendancesFilterCriterion.WithAttendances, AttendanceStateFilterCriterion.Open);
     }
 
     private void SetThirdStepState() {
@@ -270,7 +270,7 @@ namespace IxteMex.Model.TimeManagement {
       ShowFilterArea = true;
       AttendancesFilterEnabled = true;
       // Step 3 shows every attendance state and unlocks the filter for editing.
-      ClearAndSetFilters(EmployeeAttendancesFilterCriterion.OperatedToday, AttendanceStateFilterCriterion.All);
+      ClearAndSetFilters(EmployeeAttendancesFilterCriterion.WithAttendances, AttendanceStateFilterCriterion.All);
     }
 
     /// <summary>

@@ -167,7 +167,7 @@ namespace IxteMex.Model.Hardware.CashRegisters {
 		#endregion
 
 		#region DocumentType Property
-		public static readonly DependencyProperty DocumentTypeProperty = Register<FfdDocumentType>(o => o.DocumentType, FfdDocumentType.CorrectionIncome);
+		public static readonly DependencyProperty DocumentTypeProperty = Register<FfdDocumentType>(o => o.DocumentType, FfdDocumentType.Sale);
 
 		public FfdDocumentType DocumentType {
 			get => (FfdDocumentType)GetValue(DocumentTypeProperty);

@@ -51,7 +51,7 @@ namespace IxteMex.Model.Settings.CustomReports
 			{
 				case NumberReportParameterKind.Integer:
 					return this.Value.ToString("n0", CultureInfo.CurrentCulture);
-				case NumberReportParameterKind.FixedPoint:
+				case NumberReportParameterKind.Amount:
 					return this.Value.ToString("n3", CultureInfo.CurrentCulture);
 				case NumberReportParameterKind.Money:
 					return CurrencyHelper.MoneyToString(this.Value, false, true);
@@ -89,7 +89,7 @@ namespace IxteMex.Model.Settings.CustomReports
 				case NumberReportParameterKind.Integer:
 					return ModelFactory.GetNumberValueInput(NumberValueInputModelMode.Count, this.Parameter.MaxValue,
 						this.Parameter.MinValue, this.Value, false);
-				case NumberReportParameterKind.FixedPoint:
+				case NumberReportParameterKind.Amount:
 					return ModelFactory.GetNumberValueInput(NumberValueInputModelMode.Weight, this.Parameter.MaxValue,
 						this.Parameter.MinValue, this.Value, false);
 				case NumberReportParameterKind.Money:
