@@ -377,7 +377,7 @@ namespace IxteMex.Model {
         // A blank tab name is replaced by the formatted order number; a null tab name leaves the
         // name untouched.
         lockedOrderBuilder.Target.TabName = tabName.IsNullOrWhiteSpace() ?
-          string.Format(Resources.ReportLocalResources.OrderNumberFormat, lockedOrderBuilder.Target.Number) : tabName;
+          string.Format(IxteMex.Localization.Resources.ReportLocalResources.OrderNumberFormat, lockedOrderBuilder.Target.Number) : tabName;
       }
 
       var order = lockedOrderBuilder.Target.ToBaseOrder();
