@@ -55,7 +55,7 @@ namespace IxteMex.Model.Orders
         public static readonly DependencyProperty OpenTimeProperty = OpenTimePropertyKey.DependencyProperty;
 
         static readonly DependencyPropertyKey StartedTimePayServiceTimeToShowPropertyKey =
-            RegisterReadOnly((OpenedOrderInfoModel o) => o.StartedTimePayServiceTimeToShow, null);
+            RegisterReadOnly((OpenedOrderInfoModel o) => o.StartedTimePayServiceTimeToShow, (TimeSpan?) null);
 
         public static readonly DependencyProperty StartedTimePayServiceTimeToShowProperty =
             StartedTimePayServiceTimeToShowPropertyKey.DependencyProperty;
