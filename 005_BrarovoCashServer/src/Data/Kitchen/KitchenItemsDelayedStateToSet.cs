@@ -6,7 +6,7 @@ namespace Brarovo.CashServer.Data.Kitchen
 {
 	[Serializable]
 	[SuppressMessage("Microsoft.Performance", "CA1812:AvoidUninstantiatedInternalClasses", Justification = "Используется сериализатором")]
-	internal sealed class KitchenItemsDelayedStateToSet
+	public sealed class KitchenItemsDelayedStateToSet
 	{
 		private readonly Guid orderId;
 		private readonly Guid orderItemId;

@@ -16,7 +16,7 @@ namespace Brarovo.CashServer.Data.Kitchen
 	/// and revision.
 	/// </summary>
 	[CashServerDataClass]
-	internal abstract class KitchenOrderItem : IKitchenOrderItem
+	public abstract class KitchenOrderItem : IKitchenOrderItem
 	{
 		private readonly Guid id;
 
