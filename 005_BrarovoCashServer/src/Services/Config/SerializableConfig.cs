@@ -172,7 +172,7 @@ namespace Brarovo.CashServer.Configs
             EnableAutomaticCookingCompleteCalculation = true;
             DeliveryTerminalAddress = String.Empty;
             Use2DEffects = true;
-            UiThemeName = ThemeManager.DefaultDarkTheme.Name;
+            UiThemeName = ThemeManager.DefaultThemeName;
             ServerTimeShiftThresholdInSeconds = 3;
             ShowAllProductsInDocumentEditor = true;
 

@@ -409,6 +409,9 @@ namespace IxteMex.Common.Ui.Resources.Theme
             object GetValue(IReadOnlyDictionary<string, IThemeResource> resources);
         }
 
+        /// <summary>The name of <see cref="DefaultDarkTheme"/>, the theme a new config names.</summary>
+        public const string DefaultThemeName = "DefaultTheme.Dark";
+
         public static readonly Theme DefaultDarkTheme;
 
         public static readonly Theme DefaultLightTheme;
@@ -445,7 +448,7 @@ namespace IxteMex.Common.Ui.Resources.Theme
             // reference and follows that key, including any override of it.
             DefaultDarkTheme = new Theme
             {
-                Name = "DefaultTheme.Dark",
+                Name = DefaultThemeName,
                 Resources = new List<Resource>(293)
                 {
                     new FontFamily(FontFamily_BoldKey, "Segoe UI Regular"),
