@@ -141,7 +141,7 @@ namespace Brarovo.CashServer.Services.Config
 
             try
             {
-                var rawProperty = await serviceClientFactory.BrarovoSetupService.GetServerProperty(property.Name);
+                var rawProperty = await serviceClientFactory.BrarovoSetupService.GetServerProperty(property.Name, null);
 
                 property.Set(rawProperty);
                 Log.DebugFormat("Set rms property {0} = {1}", property.Name, rawProperty);
@@ -170,7 +170,7 @@ namespace Brarovo.CashServer.Services.Config
                 // on reconnection.
                 connectionSubscription.Disposable = rmsConnectionService
                     .CurrentState
-                    .Where(x => x.Status == ConnectionStatus.Connected)
+                    .Where(x => x.Item1 == ConnectionStatus.Connected)
                     .Take(1)
                     .Subscribe(_ =>
                     {
