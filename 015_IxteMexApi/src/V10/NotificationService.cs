@@ -5,7 +5,6 @@ using System.Reactive.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using Brarovo.CashServer.Services.Data.FrontEntities;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using IxteMex.Api.Attributes;

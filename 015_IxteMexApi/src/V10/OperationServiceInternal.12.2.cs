@@ -5,8 +5,6 @@ namespace IxteMex.Api.V10
     using System.Linq;
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
-    using Brarovo.CashServer.Services.Data.CompoundItem;
-    using Brarovo.CashServer.Services.Data.DataTransferObjects;
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.Data.Payments;
     using Brarovo.Framework.Common;

@@ -8,8 +8,6 @@ using IxteMex.Api.Extensions;
 using Data = Brarovo.CashServer.Services.Data;
 using CsData = Brarovo.CashServer.Services.Data.Deliveries;
 using FrontApiData = IxteMex.Api.Data;
-using FrontApiEntities = IxteMex.Api.V10.Entities;
-using Brarovo.CashServer.Services.Data.DisposableData;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.V10.Editors;

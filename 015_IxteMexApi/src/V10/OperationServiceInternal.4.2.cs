@@ -1,6 +1,5 @@
 using System;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.DbUpdates;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Data.Brd;

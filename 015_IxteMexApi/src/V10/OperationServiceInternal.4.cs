@@ -51,10 +51,8 @@ using Brarovo.Reftables;
 using DayOfWeek = System.DayOfWeek;
 using Brarovo.Framework.Maintenance;
 using Brarovo.CashServer.Services.Data.BrarovoNetwork;
-using IPayment = Brarovo.CashServer.Services.Data.IPayment;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
-using GroupChoiceBinding = Brarovo.CashServer.Services.Data.GroupChoiceBinding;
 using BaseDiscountTypeExtensions = Brarovo.CashServer.Services.Extensions.BaseDiscountTypeExtensions;
 
 namespace IxteMex.Api.V10 {

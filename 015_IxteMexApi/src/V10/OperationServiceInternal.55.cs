@@ -10,7 +10,6 @@ namespace IxteMex.Api.V10
     using Exceptions;
     using Extensions;
     using IxteMex.Api.Extensions;
-    using Common.Data;
     using Brarovo.Data;
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.Deliveries;
@@ -24,7 +23,6 @@ namespace IxteMex.Api.V10
     using Brarovo.CashServer.Services.Helpers;
     using Editors;
     using Brarovo.CashServer.Services.EntityBuilders;
-    using Extensions.ExceptionsHelpers;
 
     using Brarovo.Framework.Common;
 

@@ -9,13 +9,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payment;
-using Brarovo.CashServer.Services.Data.Sales;
-using Brarovo.CashServer.Services.Data.Sales.SalesPoints;
-using Brarovo.CashServer.Services.Data.ServiceCharges;
 using Brarovo.CashServer.Services.Data.Survey;
-using Brarovo.CashServer.Services.Data.TakeoutOrders;
-using Brarovo.CashServer.Services.Data.DeliveryOrders;
-using Brarovo.CashServer.Services.Data.ReservationOrders;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Data;
 using IxteMex.Api.Data.Assortment;
@@ -33,29 +27,21 @@ using Brarovo.Framework.Data;
 
 using IDonationType = IxteMex.Api.Data.Payments.IDonationType;
 using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
-using IKitchenPrintersGroup = IxteMex.Api.Data.Terminal.IKitchenPrintersGroup;
 
-using AccountTransactionType = IxteMex.Api.Data.Accounts.AccountTransactionType;
 
 using API10 = IxteMex.Api.V10;
 using API10Asm = IxteMex.Api.V10.Data.Assortment;
 
-using API10OrderUtils = IxteMex.Api.V10.OrderUtils;
 
 using API10Data = IxteMex.Api.V10.Data;
-using API10DataAccounts = IxteMex.Api.V10.Data.Accounts;
 using API10DataOrders = IxteMex.Api.V10.Data.Orders;
 using API10DataBrd = IxteMex.Api.V10.Data.Brd;
 using API10DataCommon = IxteMex.Api.Data.Common;
-using API10DataCooking = IxteMex.Api.V10.Data.Cooking;
 using API10DataDevice = IxteMex.Api.V10.Data.Device;
-using API10DataMarketing = IxteMex.Api.V10.Data.Marketing;
-using API10DataPlanning = IxteMex.Api.V10.Data.Planning;
 using API10DataPayments = IxteMex.Api.V10.Data.Payments;
 using API10DataPrint = IxteMex.Api.V10.Data.Print;
 using API10DataTaxes = IxteMex.Api.V10.Data.Taxes;
 using API10DataCombo = IxteMex.Api.V10.Data.Combo;
-using API10DataAdministration = IxteMex.Api.V10.Data.Administration;
 
 using IxteMex.Api.V10.Extensions;
 

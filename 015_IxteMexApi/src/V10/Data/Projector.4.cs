@@ -6,9 +6,7 @@ namespace IxteMex.Api.V10.Data
 	using System.Linq;
 
 	using Brarovo.CashServer.Services;
-	using Brarovo.CashServer.Services.Data.DealItems;
 	using Brarovo.CashServer.Services.Data.Discounts;
-	using Brarovo.CashServer.Services.Data.Lookups;
 	using Brarovo.CashServer.Services.Data.Orders;
 	using Brarovo.CashServer.Services.Data.PriceList;
 	using Brarovo.CashServer.Services.Extensions;

@@ -5,7 +5,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.EntityBuilders.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Data;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using System.Linq;
-using Brarovo.CashServer.Services.Data.CookingPlaceCounter;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Menu;
 using Brarovo.CashServer.Services.Data.Orders;

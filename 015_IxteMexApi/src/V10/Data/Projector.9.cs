@@ -3,27 +3,19 @@ using System.Linq;
 using AdvancedRpcLib.Extra.Serialization;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Indirect;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.PreliminaryOrders;
 using Brarovo.CashServer.Services.Data.ProductStocks;
-using Brarovo.CashServer.Services.Data.Queues;
-using Brarovo.CashServer.Services.Data.RestaurantTerminalPrinting;
-using Brarovo.CashServer.Services.Data.Sales;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Data.Printing;
-using Brarovo.Types;
 using IxteMex.Api.V10.Extensions;
-using AmountCompositions = Brarovo.Data.AmountCompositions;
 using IKitchenOrder = IxteMex.Api.Data.Kitchen.IKitchenOrder;
 using IPredefinedCancelCause = IxteMex.Api.Data.IPredefinedCancelCause;
 using ITransaction = IxteMex.Api.Data.Payments.ITransaction;
 using PaymentTransactionState = IxteMex.Api.Data.Payments.PaymentTransactionState;
 using PaymentTransactionStateTransition = IxteMex.Api.Data.Payments.PaymentTransactionStateTransition;
-using RestaurantTerminalPrintedCheckType = Brarovo.Types.RestaurantTerminalPrintedCheckType;
 #pragma warning disable 618
-using AmountExceedType = Brarovo.CashServer.Services.Data.Queues.AmountExceedType;
 
 namespace IxteMex.Api.V10.Data
 {

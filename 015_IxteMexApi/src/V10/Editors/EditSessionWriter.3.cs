@@ -17,8 +17,6 @@ using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 
-using ChoiceBindingEntry = Brarovo.CashServer.Services.Data.Orders.ChoiceBindingEntry;
-using ProductOrderItem = Brarovo.CashServer.Services.Data.Orders.ProductOrderItem;
 
 namespace IxteMex.Api.V10.Editors
 {

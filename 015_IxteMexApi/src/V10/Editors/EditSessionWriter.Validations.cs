@@ -28,8 +28,6 @@ using IxteMex.Api.Data.View;
 using IxteMex.Api.V10.Extensions;
 using Brarovo.Framework.Data;
 
-using EditAction = IxteMex.Api.V8.EditActions.EditAction;
-using EditActionBase = IxteMex.Api.V8.EditActions.EditActionBase;
 using ICookingOrderItemBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.ICookingOrderItemBuilder;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using ApiOrderStatus = IxteMex.Api.Data.Orders.OrderStatus;

@@ -9,8 +9,6 @@ using Brarovo.Data.Services.Dto.Reservations;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using Brarovo.Licenses.License;
-using Brarovo.Licenses.LicenseServices;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.NetCore.Common.Protocol;
 using IxteMex.Api.Licensing;

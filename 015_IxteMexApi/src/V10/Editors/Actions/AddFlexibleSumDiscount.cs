@@ -11,7 +11,6 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.Validation.Orders;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Brarovo.CashServer.Services.Data.Attributes;
-using Brarovo.CashServer.Services.Data.Dish;
 using Brarovo.CashServer.Services.Data.Orders;
 using IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
@@ -12,9 +10,6 @@ using Brarovo.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IDataProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IDataProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
-using IDataOrderEntity = Brarovo.CashServer.Services.Data.Orders.IOrderEntity;
-using IDataOrderProductItemEntity = Brarovo.CashServer.Services.Data.Orders.IOrderProductItemEntity;
-using IDataOrderCompoundItemEntity = Brarovo.CashServer.Services.Data.Orders.IOrderCompoundItemEntity;
 using IDataBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 
 namespace IxteMex.Api.V10.Editors.Actions

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Brarovo.CashServer.Services.Data.Attributes;
-using Brarovo.CashServer.Services.Data.Dish;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
@@ -13,8 +11,6 @@ using IxteMex.Api.V10.Extensions;
 using Brarovo.Data;
 using IDataProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IDataProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
-using IDataOrderEntity = Brarovo.CashServer.Services.Data.Orders.IOrderEntity;
-using IDataOrderCompoundItemEntity = Brarovo.CashServer.Services.Data.Orders.IOrderCompoundItemEntity;
 using IDataBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 
 namespace IxteMex.Api.V10.Editors.Actions

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Assortment;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using ServerDataContracts = Brarovo.Data;
 using ServicesServerDataContracts = Brarovo.CashServer.Services.Data;
-using ServicesRemoteControl = Brarovo.CashServer.Services.RemoteControl;
 using ServicesEntityBuilders = Brarovo.CashServer.Services.EntityBuilders;
 using IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Brarovo.CashServer.Services.CookingPlaces;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Orders;
-using Brarovo.CashServer.Services.Orders.LocalOrders;
 using Brarovo.Data;
 using Brarovo.Data.Printing.Designer;
 using Brarovo.Data.Printing.Designer.Query;

@@ -8,7 +8,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.View;
 using IxteMex.Api.Extensions;
-using IxteMex.Features.Release;
 using IxteMex.Api.Data.Deliveries;
 using IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Kitchen;
@@ -18,7 +17,6 @@ using Brarovo.Data.Migrations.V7800.Trail;
 using IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
 using Brarovo.Data.Migrations.V8600.Company.Trail;
-using IxteMex.Core.Dynamics;
 using System.ComponentModel;
 
 namespace IxteMex.Api.V10.Editors.Actions {

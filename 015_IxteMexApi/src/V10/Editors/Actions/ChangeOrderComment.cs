@@ -7,7 +7,6 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMex.Api.Extensions;
-using CachedEntityCollectionAddExtensions = Brarovo.CashServer.Services.Extensions.CachedEntityCollectionAddExtensions;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V10.Editors.Actions

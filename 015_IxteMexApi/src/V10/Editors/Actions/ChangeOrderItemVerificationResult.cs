@@ -1,5 +1,4 @@
 using System;
-using Brarovo.Container;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders;

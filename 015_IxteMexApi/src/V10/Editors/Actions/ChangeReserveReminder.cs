@@ -6,7 +6,6 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.V8.Editors.Actions;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -10,7 +10,6 @@ using IxteMex.Api.Data.Organization;
 using IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.V8.Editors.Actions;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V10.Editors.Actions

@@ -12,7 +12,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Wrappers;
 using Brarovo.Framework.Common;
 using ApiTable = IxteMex.Api.Data.Organization.Sections.ITable;
 

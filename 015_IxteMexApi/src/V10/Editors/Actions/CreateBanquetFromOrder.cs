@@ -12,7 +12,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Wrappers;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V10.Editors.Actions

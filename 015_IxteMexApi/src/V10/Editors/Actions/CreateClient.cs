@@ -8,7 +8,6 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Data;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
-using Brarovo.CashServer.Services.Wrappers;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

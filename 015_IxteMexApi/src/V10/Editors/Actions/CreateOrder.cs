@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Comparers;
 using Brarovo.Data;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;

@@ -11,7 +11,6 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.V10.Editors;
 using IxteMex.Api.V10.Editors.Actions;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.EntityBuilders.Ids;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.Catalog;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;

@@ -20,7 +20,6 @@ using Brarovo.CashServer.Services.EntityBuilders.ReserveInformation;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Extensions.Specification;
 using Brarovo.CashServer.Services.Locks;
-using ActionServices = Brarovo.CashServer.Services.ActionServices;
 
 namespace IxteMex.Api.V10.Editors.Actions {
 	/// <summary>

@@ -8,7 +8,6 @@ using Brarovo.Data;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.V8.Editors.Actions;
 using Stubs = IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V10.Editors.Actions

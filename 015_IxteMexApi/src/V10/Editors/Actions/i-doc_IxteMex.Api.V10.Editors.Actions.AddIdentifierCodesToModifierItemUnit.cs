@@ -12,7 +12,6 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Data.Orders;
 using IxteMex.Api.V10.Extensions;
-using CommoditySubgroupMapping = Brarovo.CashServer.Services.Data.Orders.CommoditySubgroupMapping;
 using IOrderItemIdentifierCode = IxteMex.Api.Data.Orders.IOrderItemIdentifierCode;
 using OrderItemIdentifierCode = IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
 using PackagingType = IxteMex.Api.Data.Orders.PackagingType;
