@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reactive.Linq;
 
 using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.PreliminaryOrders;

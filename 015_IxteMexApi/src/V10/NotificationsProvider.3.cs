@@ -80,7 +80,7 @@ namespace IxteMex.Api.V10
 			{
 			}
 
-			internal ag<int, IReadOnlyCollection<string>> ProcessCustomData(NotificationsProvider.Subscription<IxteMex.Api.RemotingHelpers.IRemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>>> s)
+			internal Tuple<int, IReadOnlyCollection<string>> ProcessCustomData(NotificationsProvider.Subscription<IxteMex.Api.RemotingHelpers.IRemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>>> s)
 			{
 				// A null or empty moduleIds means no filter: every subscribed add-in is asked;
 				// otherwise only add-ins whose ModuleId is listed are processed.
@@ -112,7 +112,7 @@ namespace IxteMex.Api.V10
 				{
 					return null;
 				}
-				return new ag<int, IReadOnlyCollection<string>>(s.Plugin.ModuleId, readOnlyCollection);
+				return new Tuple<int, IReadOnlyCollection<string>>(s.Plugin.ModuleId, readOnlyCollection);
 			}
 		}
 

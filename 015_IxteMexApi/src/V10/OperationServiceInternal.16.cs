@@ -5,7 +5,6 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using Data = Brarovo.CashServer.Services.Data;
 using CsData = Brarovo.CashServer.Services.Data.Deliveries;
 using FrontApiData = IxteMex.Api.Data;
 using IxteMex.Api.Data.Brd;
@@ -27,9 +26,9 @@ namespace IxteMex.Api.V10
         /// </summary>
         private bool SetExternalCourierServiceData(
             Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder orderBuilder,
-            string courierName, string courierPhone, string courierComment, Data.IUser authUser)
+            string courierName, string courierPhone, string courierComment, Brarovo.CashServer.Services.Data.IUser authUser)
         {
-            Data.Deliveries.ExternalCourier newEcsCourier;
+            Brarovo.CashServer.Services.Data.Deliveries.ExternalCourier newEcsCourier;
             // Blank input in all three fields means "no courier". Null is passed on, so the
             // current courier is removed instead of being set to an empty one.
             if (courierName.IsNullOrWhiteSpace() && courierPhone.IsNullOrWhiteSpace() && courierComment.IsNullOrWhiteSpace())
@@ -38,7 +37,7 @@ namespace IxteMex.Api.V10
             }
             else
             {
-                newEcsCourier = new Data.Deliveries.ExternalCourier(courierName, courierPhone, courierComment);
+                newEcsCourier = new Brarovo.CashServer.Services.Data.Deliveries.ExternalCourier(courierName, courierPhone, courierComment);
             }
 
             return SetExternalCourierServiceData(orderBuilder, newEcsCourier, authUser);
@@ -50,7 +49,7 @@ namespace IxteMex.Api.V10
         /// </summary>
         private bool SetExternalCourierServiceData(
             Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder orderBuilder,
-            Data.Deliveries.ExternalCourier newCourier, Data.IUser authUser)
+            Brarovo.CashServer.Services.Data.Deliveries.ExternalCourier newCourier, Brarovo.CashServer.Services.Data.IUser authUser)
         {
             // Получаем рейс доставки и данные ECS.
             var ride = orderBuilder.Delivery.CurrentRide;
@@ -75,8 +74,8 @@ namespace IxteMex.Api.V10
             // Only the service id and name are carried over from the current data. Every other
             // service field is passed as null or true, and the whole ECS data object is replaced
             // rather than edited.
-            var newEcsData = new Data.Deliveries.ExternalCourierServiceData(
-                new Data.Deliveries.ExternalCourierService(ecsService.Id, ecsService.Name, null, null, true, null, null),
+            var newEcsData = new Brarovo.CashServer.Services.Data.Deliveries.ExternalCourierServiceData(
+                new Brarovo.CashServer.Services.Data.Deliveries.ExternalCourierService(ecsService.Id, ecsService.Name, null, null, true, null, null),
                 newCourier);
 
             // Если всё в порядке, то сохраняем обновлённые данные курьера в ECS.
@@ -213,7 +212,7 @@ namespace IxteMex.Api.V10
             try
             {
                 Services.Kitchen.AddOrUpdateKitchevaldeNexternalData(order.Id, key,
-                    new Data.ExternalDataItem(externalDataItem.IsPublic, externalDataItem.Value));
+                    new Brarovo.CashServer.Services.Data.ExternalDataItem(externalDataItem.IsPublic, externalDataItem.Value));
             }
             catch (Exception e)
             {
@@ -306,7 +305,7 @@ namespace IxteMex.Api.V10
             try
             {
                 Services.Kitchen.AddOrUpdateKitchenOrderItemExternalData(order.Id, baseOrderItemId, key,
-                    new Data.ExternalDataItem(externalDataItem.IsPublic, externalDataItem.Value));
+                    new Brarovo.CashServer.Services.Data.ExternalDataItem(externalDataItem.IsPublic, externalDataItem.Value));
             }
             catch (Exception e)
             {
@@ -412,7 +411,7 @@ namespace IxteMex.Api.V10
             return order.ExternalData.Where(i => i.Value.IsPublic).ToDictionary(k => k.Key, v => v.Value.Data);
         }
 
-        private static Data.IWaiterTeam TryGetWaiterTeamForUser(Data.IUser user)
+        private static Brarovo.CashServer.Services.Data.IWaiterTeam TryGetWaiterTeamForUser(Brarovo.CashServer.Services.Data.IUser user)
         {
             return user.TryGetWaiterTeam();
         }
@@ -484,7 +483,7 @@ namespace IxteMex.Api.V10
             }
         }
 
-        private static void ChangeGroupMainTerminal(Data.IUser user, Data.ITerminal newMainTerminal)
+        private static void ChangeGroupMainTerminal(Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.ITerminal newMainTerminal)
         {
             // The standby terminals license is checked first, so an unlicensed group gets the
             // license error whatever terminal is passed.
@@ -516,7 +515,7 @@ namespace IxteMex.Api.V10
             Services.MainCash.ChangeMainTerminal(group.ConvertTo(), group.MainTerminal, newMainTerminal, user);
         }
 
-        private static IReadOnlyList<Data.IRestaurantSection> GetHostTerminalRestaurantSections()
+        private static IReadOnlyList<Brarovo.CashServer.Services.Data.IRestaurantSection> GetHostTerminalRestaurantSections()
         {
             // ToList takes a snapshot of the sections, so the returned list does not change if the
             // local devices change later.

@@ -8,67 +8,44 @@ namespace IxteMex.Api.V10 {
 	using System.Reactive.Linq;
 	using System.Runtime.Remoting.Lifetime;
 	using Common;
-	using Common.Logging;
 	using Brarovo.CrossPlatformUtils;
 	using Data;
 	using Data.Brd;
 	using IxteMex.Api.Data.DataTransferObjects;
-	using Data.Infrastructure.Driver;
-	using Data.InternalDataTransferObjects;
-	using Data.Management.Indicators;
-	using Data.Management.Reports;
-	using Data.Management.Statistics;
 	using Data.Orders;
-	using Data.Restaurant;
 	using Devices;
 	using Devices.ChequeTaskProcessor;
-	using Devices.CustomerDevice.Pooling;
 	using Editors;
 	using Exceptions;
 	using Extensions;
-	using Helpers.IxteMexWrappers.Orders;
-	using Impl.Entities.Indicators;
-	using Impl.Helpers.ServicesHelpers;
-	using Impl.ServiceManagement;
-	using IntegrationServices.Pickers;
-	using IntegrationServices.Unified;
-	using Common.Localization;
 	using Device;
-	using Device.ExtensionHelpers;
 	using RemotingHelpers;
 	using Brarovo.Common;
 	using Brarovo.CashServer.Services;
 	using Brarovo.CashServer.Services.Data;
 	using Brarovo.CashServer.Services.Data.Deliveries;
 	using Brarovo.CashServer.Services.Data.Events;
-	using Brarovo.CashServer.Services.Data.Events.Internal;
     using Brarovo.CashServer.Services.Data.LockInfo;
     using Brarovo.CashServer.Services.Data.Orders;
-	using Brarovo.CashServer.Services.Data.Orders.Advances;
-	using Brarovo.CashServer.Services.Data.Orders.Journal;
-	using Brarovo.CashServer.Services.Data.States.OrderItems;
 	using Brarovo.CashServer.Services.Data.Survey;
 	using Brarovo.CashServer.Services.EntityBuilders;
+	using Brarovo.CashServer.Services.EntityBuilders.Orders;
 	using Brarovo.CashServer.Services.Exceptions;
 	using Brarovo.CashServer.Services.Extensions;
 	using Brarovo.CashServer.Services.Helpers;
-	using Brarovo.CashServer.Services.Helpers.OperationStatistics;
-	using Brarovo.CashServer.Services.Helpers.OperationStatistics.Orders;
-	using Brarovo.CashServer.Services.States.RemovalCause;
 	using Brarovo.Data.Helpers.ReserveCheckerSpace.Indicator;
 	using Brarovo.Data.PersonNotification;
 	using Brarovo.Data.ReceiptText;
-	using IxteMex.Api.V10.ReservePreCheck;
 	using DeviceException = IxteMex.Api.Exceptions.DeviceException;
 	using ReserveCancelReason = IxteMex.Api.Data.Brd.ReserveCancelReason;
 
 	internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		
-		private static IDisposable RegisterDeviceFactory<T>(T deviceFactory, IxteMex.Api.Devices.IDeviceFactoryWrapper deviceFactoryWrapper) where T : RemotableDeviceFactory {
+		private static IDisposable RegisterDeviceFactory<T>(T deviceFactory, IxteMex.Api.Devices.IDeviceFactoryWrapper deviceFactoryWrapper) where T : IRemotableDeviceFactory {
 			return ServiceProviderFactory.DevicesIntegrations.RegisterDeviceFactory(deviceFactory.FactoryCode, deviceFactory.Description, deviceFactoryWrapper, ExceptionFactory);
 		}
 		
-		private IDisposable RegisterChequeTaskProcessor(RemotableChequeTaskProcessor chequeTaskProcessor) {
+		private IDisposable RegisterChequeTaskProcessor(IRemotableChequeTaskProcessor chequeTaskProcessor) {
 			if (chequeTaskProcessor == null)
 				throw new ArgumentNullException("chequeTaskProcessor");
 			return ServiceProviderFactory.DevicesIntegrations.RegisterChequeTaskProcessor(new ChequeTaskProcessorWrapper(plugin.Name, chequeTaskProcessor, Log, plugin));

@@ -21,7 +21,7 @@ namespace IxteMex.Api.V10
         /// Iterator: nothing runs, including the empty and main-dish checks, until the result is
         /// enumerated, so the exceptions surface at enumeration time, not at the call.
         /// </summary>
-        private IEnumerable<ReturnProductData> ReturnByItems(IEnumerable<PastOrderItem> items, PastOrder pastOrder, IRestaurantSection section, ICashRegister cashRegister, IPaymentType paymentType, bool withWriteoff, OrderType orderType, Maybe<TaxationSystemType> taxationSystem)
+        private IEnumerable<ReturnProductData> ReturnByItems(IEnumerable<PastOrderItem> items, PastOrder pastOrder, IRestaurantSection section, ICashRegister cashRegister, IPaymentType paymentType, bool withWriteoff, IOrderType orderType, Maybe<TaxationSystemType> taxationSystem)
         {
             // items is enumerated twice, here and in Skip(1), so a lazy source runs twice.
             var firstItem = items.FirstOrDefault();
@@ -54,7 +54,7 @@ namespace IxteMex.Api.V10
             }
         }
 
-        public IEnumerable<KitchenProductCookingStatus> GetActiveCookingProductStatuses(CookingScenario scenario)
+        public IEnumerable<KitchenProductCookingStatus> GetActiveCookingProductStatuses(IProductCookingScenario scenario)
         {
             // Regular and recall filters are combined, so a status counts as active if either
             // setting enables it for the scenario.

@@ -7,7 +7,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Payment;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
-using Brarovo.CashServer.Services.Helpers.Braratro;
 using Brarovo.Framework;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;

@@ -135,7 +135,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         yield return e.Id;
     }
 
-    IEnumerable<Data.Permission> IEditActionBase.GetRequiredPermissions()
+    IEnumerable<Brarovo.Data.Permission> IEditActionBase.GetRequiredPermissions()
     {
       // This action requires no extra permissions up front; access and stop-list permissions are
       // checked against the resolved order in CheckArgumentsCore.

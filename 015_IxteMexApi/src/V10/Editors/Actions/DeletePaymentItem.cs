@@ -6,20 +6,12 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Access;
-using Brarovo.CashServer.Services.Audit.Events.Orders;
-using Brarovo.CashServer.Services.AuditInfo;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Licensing;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Orders.Specifications;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.ReserveInformation;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Extensions.Specification;
-using Brarovo.CashServer.Services.Locks;
 
 namespace IxteMex.Api.V10.Editors.Actions {
 	/// <summary>
