@@ -213,10 +213,10 @@ namespace IxteMex.Api.V10
                 pos => pos != null);
         }
         /// <summary>
-        /// The culture pair is passed through unchanged, so handlers see both the old and the new
+        /// The culture pair is passed through unchanged, so handlers see both the culture and the UI
         /// culture.
         /// </summary>
-        public void OnCurrentCultureChanged((System.Globalization.CultureInfo OldCurrentCulture, System.Globalization.CultureInfo NewCurrentCulture) culture)
+        public void OnCurrentCultureChanged((System.Globalization.CultureInfo currentCulture, System.Globalization.CultureInfo currentUICulture) culture)
         {
             if (!HasCurrentCultureChangedHandlers)
                 return;

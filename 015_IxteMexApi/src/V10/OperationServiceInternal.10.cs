@@ -34,7 +34,6 @@ using IxteMex.Api.V10.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Collections;
 using IxteMex.Api.Data.Common;
-using Services = IxteMex.Api.V10.Extensions.Services;
 using SearchType = IxteMex.Api.Data.Search.SearchType;
 using UnexpectedInternalException = IxteMex.Api.Exceptions.UnexpectedInternalException;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;

@@ -45,7 +45,7 @@ using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
 using BaseDiscountTypeExtensions = Brarovo.CashServer.Services.Extensions.BaseDiscountTypeExtensions;
 
 namespace IxteMex.Api.V10 {
-	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, Editors.IntegrationXInternals.IOperationServiceInternal {
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		private static IEnumerable<ISimpleChoiceBinding> GetSplittableSimpleModifiers(IModifierSchema modifierSchema, IClientPriceCategory priceCategory) {
 			if (modifierSchema == null)
 				throw new ArgumentNullException(nameof(modifierSchema));

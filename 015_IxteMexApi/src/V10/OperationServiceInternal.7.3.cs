@@ -250,9 +250,9 @@ namespace IxteMex.Api.V10
             return lockHolder;
         }
 
-        private static PrinterInfo GetPrinterQueueRefSource(IPrinterQueueRef printer)
+        private static IxteMex.Api.Print.PrinterInfo GetPrinterQueueRefSource(IPrinterQueueRef printer)
         {
-            return new PrinterInfo(printer.Id, () => printer.CheckIsConfigured());
+            return new IxteMex.Api.Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
         }
 
         private static PrinterService PrinterService

@@ -8,7 +8,6 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Data;
 using Brarovo.Framework.Common;
 using Telemetry = Brarovo.Telemetry;
-using Services = Brarovo.CashServer.Services.Services;
 using Extensions = IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V10
