@@ -5,10 +5,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Printing;
-using Brarovo.CashServer.Services.Data.PayableElements;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.Data.Session;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
@@ -28,37 +25,27 @@ using IxteMex.Api.V10.Extensions;
 using Brarovo.Framework.Exceptions;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using Brarovo.CashServer.Services.Data.NoSql;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
-using Brarovo.Internal.Data.OrderInfo;
-using Brarovo.Internal.Data.PaymentInfo;
 using Brarovo.Data.Deliveries;
 using IxteMex.Api.Data.Common;
-using Brarovo.Commands;
 using IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Menu;
 using IxteMex.Api.UI;
 using IxteMex.Api.V10.Data.Kitchen;
 using IxteMex.Api.Data.Menu;
 using IxteMex.Api.V9.Extensions;
-using Brarovo.CashServer.Services.Data.PriceList.LoyaltyIntegration;
 using Brarovo.Data.HallModels;
-using Brarovo.Extensions.CashServer.Services;
 using Brarovo.Common.CertServices;
-using Brarovo.Internal.Data.NoPersistance;
 using Brarovo.Jobs;
 using Brarovo.Reftables;
 using DayOfWeek = System.DayOfWeek;
 using Brarovo.Framework.Maintenance;
-using Brarovo.CashServer.Services.Data.BrarovoNetwork;
-using IPayment = Brarovo.CashServer.Services.Data.IPayment;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductGroup = Brarovo.CashServer.Services.Data.IProductGroup;
-using GroupChoiceBinding = Brarovo.CashServer.Services.Data.GroupChoiceBinding;
 using BaseDiscountTypeExtensions = Brarovo.CashServer.Services.Extensions.BaseDiscountTypeExtensions;
 
 namespace IxteMex.Api.V10 {
-	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, Editors.IntegrationXInternals.IOperationServiceInternal {
+	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		private static IEnumerable<ISimpleChoiceBinding> GetSplittableSimpleModifiers(IModifierSchema modifierSchema, IClientPriceCategory priceCategory) {
 			if (modifierSchema == null)
 				throw new ArgumentNullException(nameof(modifierSchema));
