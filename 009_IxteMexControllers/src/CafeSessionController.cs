@@ -137,7 +137,7 @@ namespace IxteMex.Controllers {
             // If the substitute page is already the start page, the backup becomes NotSet. This
             // way, nesting or repeating the substitution never restores the substitute page as if
             // it were the original.
-            var backupStartPage = Services.CashServer.ServerInfo.StartPage == substitutePage ? TerminalStartPage.NotSet
+            var backupStartPage = Services.CashServer.ServerInfo.StartPage == substitutePage ? TerminalStartPage.Default
                 : Services.CashServer.ServerInfo.StartPage;
             Services.CashServer.ServerInfo.StartPage = substitutePage;
             Services.CashServer.ServerInfo.StartPageCashRegisterId = cashRegisterId;
@@ -431,7 +431,7 @@ namespace IxteMex.Controllers {
                 var closeController = controller as CloseCafeSessionController;
                 // Guid.Empty means no register is bound, so the start page is left unchanged.
                 if (closeController != null && cashRegisterId != Guid.Empty) {
-                    closeController.StartPageSubstitute = SubstituteStartPageFor(TerminalStartPage.AttendancesClosing, cashRegisterId);
+                    closeController.StartPageSubstitute = SubstituteStartPageFor(TerminalStartPage.EmployeeAttendances, cashRegisterId);
                 }
 
                 IxteMex.Common.Ui.MvcFramework.Events.UpdateAttendancesFromServer += Events_UpdateAttendancesFromServer;

@@ -1138,13 +1138,13 @@ namespace IxteMex.Controllers
                 Events.CloseCafeSessionPrint += Events_CloseCafeSessionPrint;
 
                 closeCafeSessionWizardModel.CanGoBackOnReports = CafeSessionWizardModel.StepNumber > 1;
-                if(Controller.Services.CashServer.ServerInfo.StartPage == TerminalStartPage.Common || hasPrintAttempt)
+                if(Controller.Services.CashServer.ServerInfo.StartPage == TerminalStartPage.Default || hasPrintAttempt)
                     closeCafeSessionWizardModel.CanCancelOnReports = closeCafeSessionWizardModel.CanGoBackOnReports = false;
 
                 if (closeCafeSessionWizardModel.CanCancelOnReports || closeCafeSessionWizardModel.CanGoBackOnReports)
                     return;
 
-                startPageSubstitute = SubstituteStartPageFor(TerminalStartPage.Common, cafeSessionInfoModel.CafeSession.CashRegister.Id);
+                startPageSubstitute = SubstituteStartPageFor(TerminalStartPage.Default, cafeSessionInfoModel.CafeSession.CashRegister.Id);
             }
 
             protected override void OnExit()

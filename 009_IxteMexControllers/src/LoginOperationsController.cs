@@ -78,8 +78,8 @@ namespace IxteMex.Controllers
 					if (!TryNavigateTo(TerminalStartPage.AcceptCash))
 						return false;
 					break;
-				case TerminalStartPage.CloseAttendance:
-					if (!TryNavigateTo(TerminalStartPage.CloseAttendance))
+				case TerminalStartPage.EmployeeAttendances:
+					if (!TryNavigateTo(TerminalStartPage.EmployeeAttendances))
 						return false;
 					break;
 				default:
@@ -90,8 +90,8 @@ namespace IxteMex.Controllers
 						ViewManager.NavigateToUserPersonalPage(CurrentUser, true);
 						return false;
 					}
-					if (Services.CashServer.ServerInfo.StartPage == TerminalStartPage.StepReports
-						&& !TryNavigateTo(TerminalStartPage.StepReports))
+					if (Services.CashServer.ServerInfo.StartPage == TerminalStartPage.CloseSessionReports
+						&& !TryNavigateTo(TerminalStartPage.CloseSessionReports))
 						return false;
 					break;
 			}
@@ -115,13 +115,13 @@ namespace IxteMex.Controllers
 
 			switch (terminalStartPage)
 			{
-				case TerminalStartPage.StepReports:
+				case TerminalStartPage.CloseSessionReports:
 					ViewManager.NavigateToCafeSessionStepReports(cashRegister);
 					break;
 				case TerminalStartPage.AcceptCash:
 					ViewManager.NavigateToCafeSessionCloseZReport(cashRegister);
 					break;
-				case TerminalStartPage.CloseAttendance:
+				case TerminalStartPage.EmployeeAttendances:
 					ViewManager.NavigateToCafeSessionStepCloseEmployeeAttendances(cashRegister);
 					break;
 			}
