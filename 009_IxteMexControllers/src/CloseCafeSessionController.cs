@@ -819,7 +819,7 @@ namespace IxteMex.Controllers
                 if (ordersToClose.Any(order => Controller.Services.Orders.HasNonPrintedNotDeletedProducts(order)))
                     requiredPermissions.Add(Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
 
-                if (ordersToClose.Any(order => order.Status != OrderStatus.NOT_CONFIRMED || !Controller.Services.Orders.CanDelete(order) || order.Payments.Any()))
+                if (ordersToClose.Any(order => order.Status != OrderStatus.NEW || !Controller.Services.Orders.CanDelete(order) || order.Payments.Any()))
                     requiredPermissions.Add(Permission.AUTO_CLOSE_ORDERS_IN_CREDIT);
 
                 if(ordersToClose.Any(order => order.BillCancelledWithoutConfirmation && order.Items.WithIncludedChildren().Any(e => e.BillCancelledWithoutConfirmation())))

@@ -1203,7 +1203,7 @@ namespace IxteMex.Controllers
 
             // Unconfirming is allowed only while both the delivery is NEW and the order is not
             // processed.
-            if (delivery.Status != DeliveryStatus.New || delivery.Builder.Status != OrderStatus.NOT_PROCESSED)
+            if (delivery.Status != DeliveryStatus.New || delivery.Builder.Status != OrderStatus.NEW)
             {
                 MessageBox.ShowOk(
                     BrdLocalResources.DeliveryOrderIsNotNew, BrdLocalResources.DeliveryMessagesCaption);

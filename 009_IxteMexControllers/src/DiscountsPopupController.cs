@@ -336,10 +336,10 @@ namespace IxteMex.Controllers
                     var reason = (UserAuthorizationFailReason)authFailInfo;
                     switch (reason)
                     {
-                        case UserAuthorizationFailReason.UserNotFound:
+                        case UserAuthorizationFailReason.CardNotFound:
                             Controller.Services.Messages.AddWarningMessage(OrderScreenLocalResources.UnknownCard, "velvoBex", CommonConstants.RemoveWarningMessagesInterval);
                             break;
-                        case UserAuthorizationFailReason.UserCardBarcodeNotFound:
+                        case UserAuthorizationFailReason.AmbiguousCardNumber:
                             Controller.Services.Messages.AddWarningMessage(DiscountCardLocalResources.AmbiguousCard, "velvoBex", CommonConstants.RemoveWarningMessagesInterval);
                             break;
                         default:

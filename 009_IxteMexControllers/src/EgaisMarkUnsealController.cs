@@ -417,7 +417,7 @@ namespace IxteMex.Controllers
                     }
                 }
 
-                ShowMessage(EgaisLocalResources.EgaisMarkUnsealSuccessful, MessageType.Message, false, false);
+                ShowMessage(EgaisLocalResources.EgaisMarkUnsealSuccessful, MessageType.Notification, false, false);
             }
             else
             {
@@ -440,7 +440,7 @@ namespace IxteMex.Controllers
                     }
                 }
 
-                ShowMessage(EgaisLocalResources.EgaisMarkCancelSuccessful, MessageType.Message, false, false);
+                ShowMessage(EgaisLocalResources.EgaisMarkCancelSuccessful, MessageType.Notification, false, false);
             }
         }
 
@@ -559,7 +559,7 @@ namespace IxteMex.Controllers
             model.SelectedRmsProduct = rmsProduct;
             // The success message is shown before the cancel check. A rejected cancel then
             // overwrites it with its own warning.
-            ShowMessage(EgaisLocalResources.EgaisMarkUnsealSuccessful, MessageType.Message, false, false);
+            ShowMessage(EgaisLocalResources.EgaisMarkUnsealSuccessful, MessageType.Notification, false, false);
 
             var egaisUnsealProduct = new EgaisUnsealProduct(rmsProduct, null, null, productBarcode,
                                                             model.SelectedWriteoffType, model.SelectedOrganization.FsRarId,
@@ -581,7 +581,7 @@ namespace IxteMex.Controllers
 
         private void CardSlideStartedHandler(object sender, EventArgs e)
         {
-            ShowMessage(EgaisLocalResources.ReadingBarCode, MessageType.Message, true, true);
+            ShowMessage(EgaisLocalResources.ReadingBarCode, MessageType.Notification, true, true);
             Log.Info("Start reading the barcode.");
         }
 
@@ -596,7 +596,7 @@ namespace IxteMex.Controllers
                 {
                     // Ставим задержку, чтобы сообщение висело немного дольше при отсутствии ответной обработки.
                     Task.Delay(ClearMessageDelay, cardRollingCts.Token)
-                        .ContinueWith(_ => ShowMessage(String.Empty, MessageType.Message, false, true), TaskContinuationOptions.NotOnCanceled);
+                        .ContinueWith(_ => ShowMessage(String.Empty, MessageType.Notification, false, true), TaskContinuationOptions.NotOnCanceled);
                 }
             });
 

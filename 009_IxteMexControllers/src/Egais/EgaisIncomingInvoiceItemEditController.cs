@@ -59,7 +59,7 @@ namespace IxteMex.Controllers.Egais
 
         private void CardSlideStartedHandler(object sender, EventArgs e)
         {
-            ShowMessage(EgaisLocalResources.ReadingBarCode, MessageType.INFO, true, true);
+            ShowMessage(EgaisLocalResources.ReadingBarCode, MessageType.Notification, true, true);
             Log.Info("Start reading the barcode.");
         }
 
@@ -74,7 +74,7 @@ namespace IxteMex.Controllers.Egais
 
                 // Clears the reading message after a short pause. If a newer message cancels the
                 // token first, the continuation does not run, so that message is not wiped.
-                Task.Delay(ClearMessageDelay, cardRollingCts.Token).ContinueWith(_ => ShowMessage(string.Empty, MessageType.INFO, false, true),
+                Task.Delay(ClearMessageDelay, cardRollingCts.Token).ContinueWith(_ => ShowMessage(string.Empty, MessageType.Notification, false, true),
                     TaskContinuationOptions.NotOnCanceled);
             });
 
@@ -88,7 +88,7 @@ namespace IxteMex.Controllers.Egais
             var barcode = ((string)args.Value).ToLower(CultureInfo.InvariantCulture);
             var message = barcode.IsNullOrEmpty() ? String.Empty : String.Format(EgaisLocalResources.ErrorReadBarcodeFormat, barcode);
 
-            ShowMessage(message, MessageType.ERR, false);
+            ShowMessage(message, MessageType.Error, false);
 
             if (!barcode.IsNullOrEmpty())
                 Log.Info("Error when reading the barcode: " + barcode);
@@ -240,16 +240,16 @@ namespace IxteMex.Controllers.Egais
             var mark = model.Marks.SingleOrDefault(m => string.Equals(m.Mark, egaisMarkBarcode, StringComparison.InvariantCulture));
             if (mark == null)
             {
-                ShowMessage(string.Format(EgaisLocalResources.MarkConfirmNotFoundFormat, egaisMarkBarcode), MessageType.ERR, false);
+                ShowMessage(string.Format(EgaisLocalResources.MarkConfirmNotFoundFormat, egaisMarkBarcode), MessageType.Error, false);
                 return;
             }
 
             // Scanning a mark again still confirms it again, but the message is a warning instead
             // of a success.
             if (mark.ConfirmCount == 0)
-                ShowMessage(string.Format(EgaisLocalResources.MarkConfirmSuccessFormat, egaisMarkBarcode), MessageType.INFO, false);
+                ShowMessage(string.Format(EgaisLocalResources.MarkConfirmSuccessFormat, egaisMarkBarcode), MessageType.Notification, false);
             else
-                ShowMessage(string.Format(EgaisLocalResources.MarkConfirmRepeatedFormat, egaisMarkBarcode), MessageType.WARN, false);
+                ShowMessage(string.Format(EgaisLocalResources.MarkConfirmRepeatedFormat, egaisMarkBarcode), MessageType.Warning, false);
 
             mark.Confirm();
             // After scanning, the actual amount always follows the confirmed mark count, replacing
