@@ -819,7 +819,7 @@ namespace IxteMex.Controllers
                 if (ordersToClose.Any(order => Controller.Services.Orders.HasNonPrintedNotDeletedProducts(order)))
                     requiredPermissions.Add(Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
 
-                if (ordersToClose.Any(order => order.Status != OrderStatus.NOT_CONFIRMED || !Controller.Services.Orders.CanDelete(order) || order.Payments.Any()))
+                if (ordersToClose.Any(order => order.Status != OrderStatus.NEW || !Controller.Services.Orders.CanDelete(order) || order.Payments.Any()))
                     requiredPermissions.Add(Permission.AUTO_CLOSE_ORDERS_IN_CREDIT);
 
                 if(ordersToClose.Any(order => order.BillCancelledWithoutConfirmation && order.Items.WithIncludedChildren().Any(e => e.BillCancelledWithoutConfirmation())))
@@ -1138,13 +1138,13 @@ namespace IxteMex.Controllers
                 Events.CloseCafeSessionPrint += Events_CloseCafeSessionPrint;
 
                 closeCafeSessionWizardModel.CanGoBackOnReports = CafeSessionWizardModel.StepNumber > 1;
-                if(Controller.Services.CashServer.ServerInfo.StartPage == TerminalStartPage.Common || hasPrintAttempt)
+                if(Controller.Services.CashServer.ServerInfo.StartPage == TerminalStartPage.Default || hasPrintAttempt)
                     closeCafeSessionWizardModel.CanCancelOnReports = closeCafeSessionWizardModel.CanGoBackOnReports = false;
 
                 if (closeCafeSessionWizardModel.CanCancelOnReports || closeCafeSessionWizardModel.CanGoBackOnReports)
                     return;
 
-                startPageSubstitute = SubstituteStartPageFor(TerminalStartPage.Common, cafeSessionInfoModel.CafeSession.CashRegister.Id);
+                startPageSubstitute = SubstituteStartPageFor(TerminalStartPage.Default, cafeSessionInfoModel.CafeSession.CashRegister.Id);
             }
 
             protected override void OnExit()
