@@ -221,7 +221,7 @@ namespace IxteMex.Controllers
 			var changedOrder = orderBuilder.ToBaseOrder();
 			// With per-guest payment, combos may change discounts once dishes move, so the order
 			// is recalculated before returning.
-			if (changedOrder.PaymentSplitMode == PaymentSplitMode.SplitByPrice &&
+			if (changedOrder.PaymentSplitMode == PaymentSplitMode.ByGuests &&
 				changedOrder.Combos.Any())
 			{
 				await Services.BraratroCard51DiscountsCaching.UpdateOrderSilent(changedOrder);

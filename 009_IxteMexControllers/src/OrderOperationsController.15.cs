@@ -343,7 +343,7 @@ namespace IxteMex.Controllers
 					$"Some of {nameof(orderBuilder.DetailedVatInvoiceParameters)} for order {orderBuilder.ToLogString()} has invalid {nameof(VatInvoiceParameters.IsEInvoice)} property value ({false}).");
 			}
 
-			if (orderBuilder.PaymentSplitMode.NotIn(Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByPrice, Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByDish))
+			if (orderBuilder.PaymentSplitMode.NotIn(Brarovo.CashServer.Services.Data.PaymentSplitMode.ByGuests, Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByDish))
 			{
 				throw new InvalidOperationException(
 					$"Order {orderBuilder.ToLogString()} has invalid {nameof(IBaseOrderBuilder.PaymentSplitMode)} value ({orderBuilder.PaymentSplitMode}).");

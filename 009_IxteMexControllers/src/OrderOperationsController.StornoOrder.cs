@@ -146,7 +146,7 @@ namespace IxteMex.Controllers
                 throw new InvalidOperationException($"Some of {nameof(orderBuilder.DetailedVatInvoiceParameters)} for order {orderBuilder.ToLogString()} has invalid {nameof(VatInvoiceParameters.IsEInvoice)} property value ({false}).");
             }
 
-            if (orderBuilder.PaymentSplitMode.NotIn(PaymentSplitMode.SplitByPrice, PaymentSplitMode.SplitByDish))
+            if (orderBuilder.PaymentSplitMode.NotIn(PaymentSplitMode.ByGuests, PaymentSplitMode.SplitByDish))
             {
                 throw new InvalidOperationException($"Order {orderBuilder.ToLogString()} has invalid {nameof(orderBuilder.PaymentSplitMode)} value ({orderBuilder.PaymentSplitMode}).");
             }
