@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 
+using Brarovo.CashServer.Services.Core;
+using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.AnalyticsModel.Sales;
 using Brarovo.CashServer.Services.Data.Guests;
 using Brarovo.CashServer.Services.Data.LockInfo;
