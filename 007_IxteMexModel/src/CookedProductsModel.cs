@@ -62,7 +62,7 @@ namespace IxteMex.Model
                 .Where(order => order != null)
                 .Concat(ModelFactory.AllOrders.OpenedOrders)
                 .SelectMany(o => o.NotDeletedProductsWithCompounds)
-                .Where(p => p.State < RestaurantItemState.DeletedWithWriteoff)
+                .Where(p => p.State < OrderProductState.Deleted)
                 .Distinct(EntityEqualityComparer.Default)
                 .Join(
                     Services.FrontEntities.GetAll<IReadyOrderItem>(),
@@ -201,7 +201,7 @@ namespace IxteMex.Model
         /// current status, and is already in one of the two collections.
         /// </summary>
         private bool FilterItemsUpdate(IRootOrderItem orderItem, IBaseOrder baseOrder) =>
-            !orderItem.IsDeleted() && orderItem.CalculateItemState(baseOrder.Status) < RestaurantItemState.DeletedWithWriteoff &&
+            !orderItem.IsDeleted() && orderItem.CalculateItemState(baseOrder.Status) < OrderProductState.Deleted &&
             (cookedProducts.Any(p => p.OrderItemId == orderItem.Id) || cookedByMistakeProducts.Any(p => p.OrderItemId == orderItem.Id));
 
         private void Update(IBaseOrder baseOrder, IEnumerable<Guid> itemIds)

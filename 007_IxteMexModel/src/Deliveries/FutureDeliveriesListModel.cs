@@ -106,7 +106,7 @@ namespace IxteMex.Model.Deliveries
         {
             return order.Items.OfType<ICookingOrderItem>()
                 .WhereNotDeleted()
-                .Where(item => item.CalculateItemState(order.Status) < OrderItemState.Cooked)
+                .Where(item => item.CalculateItemState(order.Status) < OrderProductState.CookingCompleted)
                 .Select(item => (item, CalculateCookingStartTime(delivery)))
                 .Where(item => item.Item2.InRange(currentHour, currentHour.AddHours(MaxCountCookingIntervals)));
         }
