@@ -87,7 +87,7 @@ namespace IxteMex.Model.Payment
 		private static bool CalcIsProcessed(SplitInfoBase model)
 		{
 			return model.paymentScreenModel.PaymentItems
-				.Where(i => i.Kind == PaymentKind.Guest && i.Item.GuestId == model.Guest.Id)
+				.Where(i => i.Kind == PaymentKind.SplitItem && i.Item.GuestId == model.Guest.Id)
 				.Sum(i => i.Sum) >= model.Sum;
 		}
 
