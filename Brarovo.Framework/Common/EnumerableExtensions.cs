@@ -26,6 +26,9 @@ namespace Brarovo.Framework.Common
         /// <summary>True when the value equals none of the values.</summary>
         public static bool NotIn<T>(this T value, params T[] values) => !value.In(values);
 
+        /// <summary>The function applied to the value (after <c>?.</c> it runs only for a value that is not null).</summary>
+        public static TResult Let<T, TResult>(this T value, Func<T, TResult> func) => func(value);
+
         /// <summary>The strings joined with ", ".</summary>
         public static string JoinWithComma(this IEnumerable<string> items) => string.Join(", ", items);
 
