@@ -102,10 +102,9 @@ namespace IxteMex.Controllers.CurrentOrders
             {
                 { undefinedValue, undefinedValue.GetLocalizedFriendlyName() }
             };
-            // The loop covers every enum value, Undefined included, so Add would throw on the
-            // duplicate key unless the enum lacks that member.
+            // The loop covers every enum value, Undefined included, which keeps its first place.
             foreach (OrderServiceTypes value in Enum.GetValues(typeof(OrderServiceTypes)))
-                items.Add(value, value.GetLocalizedFriendlyName());
+                items[value] = value.GetLocalizedFriendlyName();
 
             var filterResult = ViewManager.ShowClosedOrdersFilterPopup(
                 model.SelectedFilterMode == ClosedOrdersFilterMode.Current, model.OrderTypeFilter, items);
