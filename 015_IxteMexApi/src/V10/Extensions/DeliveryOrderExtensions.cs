@@ -38,15 +38,15 @@ namespace IxteMex.Api.V10.Extensions
 					if (processingStatus != null)
 						return KitchenOrderStatusToDeliveryOrderStatus(processingStatus.Value);
 					return CalculateNewStatus(productStates);
-				case CashServerDeliveryStatus.ON_WAY:
+				case CashServerDeliveryStatus.OnWay:
 					return DeliveryStatus.Courier;
 				case CashServerDeliveryStatus.COURIER_DELIVERED:
 					return DeliveryStatus.COURIER_DELIVERED;
-				case CashServerDeliveryStatus.DELIVERED:
+				case CashServerDeliveryStatus.Delivered:
 					return DeliveryStatus.Delivered;
-				case CashServerDeliveryStatus.CLOSED:
+				case CashServerDeliveryStatus.Closed:
 					return DeliveryStatus.Closed;
-				case CashServerDeliveryStatus.CANCELLED:
+				case CashServerDeliveryStatus.Cancelled:
 					return DeliveryStatus.Cancelled;
 				default: 
 					throw new ArgumentOutOfRangeException();
@@ -68,16 +68,16 @@ namespace IxteMex.Api.V10.Extensions
 			{
 				case OrderProductState.NEW: return DeliveryStatus.New;
 
-				case OrderProductState.PRINTED:
-				case OrderProductState.COOKING:
+				case OrderProductState.PrintedNotCooking:
+				case OrderProductState.CookingStarted:
 					return DeliveryStatus.Cooking;
 
-				case OrderProductState.COOKED: return DeliveryStatus.Cooked;
+				case OrderProductState.CookingCompleted: return DeliveryStatus.Cooked;
 
 				// Served items report PACKED, as do packed and just-added ones.
-				case OrderProductState.SERVED: return DeliveryStatus.Packed;
+				case OrderProductState.Served: return DeliveryStatus.Packed;
 
-				case OrderProductState.PACKED:
+				case OrderProductState.Packed:
 				case OrderProductState.JUST_ADDED:
 					return DeliveryStatus.Packed;
 

@@ -27,7 +27,7 @@ namespace IxteMex.Api.V10.Extensions
                 { Brarovo.CashServer.Services.Data.Documents.DocumentType.MONEY_INTAKE, DocumentType.MONEY_INTAKE },
                 { Brarovo.CashServer.Services.Data.Documents.DocumentType.CAFE_SETUP_PUTTING, DocumentType.CAFE_SETUP_PUTTING },
                 { Brarovo.CashServer.Services.Data.Documents.DocumentType.CAFE_SETUP_REMOVAL, DocumentType.CAFE_SETUP_REMOVAL },
-                { Brarovo.CashServer.Services.Data.Documents.DocumentType.INVENTORY, DocumentType.INVENTORY },
+                { Brarovo.CashServer.Services.Data.Documents.DocumentType.Inventory, DocumentType.INVENTORY },
                 { Brarovo.CashServer.Services.Data.Documents.DocumentType.MONEY_OUTCOME, DocumentType.MONEY_OUTCOME },
                 { Brarovo.CashServer.Services.Data.Documents.DocumentType.INCOMING_INVOICE, DocumentType.INCOMING_INVOICE }
             };

@@ -16,9 +16,9 @@ namespace IxteMex.Api.V10.Extensions
 
         private static readonly IDictionary<Brarovo.CashServer.Services.Data.Gender, Gender> CashServerGenderToApiGender = new Dictionary<Brarovo.CashServer.Services.Data.Gender, Gender>
         {
-            { Brarovo.CashServer.Services.Data.Gender.UNDEFINED, Gender.NotSpecified },
-            { Brarovo.CashServer.Services.Data.Gender.MALE, Gender.Male },
-            { Brarovo.CashServer.Services.Data.Gender.FEMALE, Gender.Female }
+            { Brarovo.CashServer.Services.Data.Gender.NotSelected, Gender.NotSpecified },
+            { Brarovo.CashServer.Services.Data.Gender.Male, Gender.Male },
+            { Brarovo.CashServer.Services.Data.Gender.Female, Gender.Female }
         };
     }
 }

@@ -14,10 +14,10 @@ namespace IxteMex.Api.V10.Extensions
         private static Dictionary<OrderStatus, IxteMex.Api.Data.Orders.OrderStatus> ServerOrderStatusToApiOrderStatus =
             new Dictionary<OrderStatus, IxteMex.Api.Data.Orders.OrderStatus>
             {
-                { OrderStatus.New, IxteMex.Api.Data.Orders.OrderStatus.New },
-                { OrderStatus.Bill, IxteMex.Api.Data.Orders.OrderStatus.Bill },
-                { OrderStatus.Closed, IxteMex.Api.Data.Orders.OrderStatus.Closed },
-                { OrderStatus.Deleted, IxteMex.Api.Data.Orders.OrderStatus.Deleted },
+                { OrderStatus.NEW, IxteMex.Api.Data.Orders.OrderStatus.New },
+                { OrderStatus.BILL, IxteMex.Api.Data.Orders.OrderStatus.Bill },
+                { OrderStatus.CLOSED, IxteMex.Api.Data.Orders.OrderStatus.Closed },
+                { OrderStatus.DELETED, IxteMex.Api.Data.Orders.OrderStatus.Deleted },
                 { OrderStatus.Processed, IxteMex.Api.Data.Orders.OrderStatus.Closed },
                 { OrderStatus.Prebill, IxteMex.Api.Data.Orders.OrderStatus.Bill }
             };

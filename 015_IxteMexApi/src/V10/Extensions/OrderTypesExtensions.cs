@@ -13,7 +13,7 @@ namespace IxteMex.Api.V10.Extensions
             // Only the three known flags are copied; any other server bits are dropped, and no
             // flags gives 0.
             OrderServiceTypes result = 0;
-            if (source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.CommonOrder))
+            if (source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.Common))
             {
                 result |= OrderServiceTypes.CommonOrder;
             }

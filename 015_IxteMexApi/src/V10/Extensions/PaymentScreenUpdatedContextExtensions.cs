@@ -17,7 +17,7 @@ namespace IxteMex.Api.V10.Extensions
 			{
 				{PaymentSplitMode.CuisineType, Api.Data.Payments.PaymentSplitMode.CuisineType},
 				{PaymentSplitMode.Default, Api.Data.Payments.PaymentSplitMode.Default},
-				{PaymentSplitMode.Guest, Api.Data.Payments.PaymentSplitMode.Guest}
+				{PaymentSplitMode.ByGuests, Api.Data.Payments.PaymentSplitMode.Guest}
 			};
 
 		public static Api.Data.Payments.PaymentSplitMode ToApiPaymentSplitMode(this PaymentSplitMode paymentSplitMode)

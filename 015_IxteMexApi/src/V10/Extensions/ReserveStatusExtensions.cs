@@ -35,9 +35,9 @@ namespace IxteMex.Api.V10.Extensions
 				case ReserveCancelReason.CANCELED:
 					return Brarovo.CashServer.Services.Data.ReserveCancelCause.CANCELED;
 				case ReserveCancelReason.NO_SHOW:
-					return Brarovo.CashServer.Services.Data.ReserveCancelCause.NOSHOW;
+					return Brarovo.CashServer.Services.Data.ReserveCancelCause.NotArrived;
 				case ReserveCancelReason.OTHER:
-					return Brarovo.CashServer.Services.Data.ReserveCancelCause.OTHER;
+					return Brarovo.CashServer.Services.Data.ReserveCancelCause.Other;
 				// Reports the raw integer of the unknown value in InvalidEnumArgumentException.
 				default:
 					throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(ReserveCancelReason));
@@ -54,13 +54,13 @@ namespace IxteMex.Api.V10.Extensions
 			{
 				case Brarovo.CashServer.Services.Data.ReserveCancelCause.CANCELED:
 					return ReserveCancelReason.CANCELED;
-				case Brarovo.CashServer.Services.Data.ReserveCancelCause.NOSHOW:
+				case Brarovo.CashServer.Services.Data.ReserveCancelCause.NotArrived:
 					return ReserveCancelReason.NO_SHOW;
-				case Brarovo.CashServer.Services.Data.ReserveCancelCause.OTHER:
+				case Brarovo.CashServer.Services.Data.ReserveCancelCause.Other:
 					return ReserveCancelReason.OTHER;
 				// NONE means the reservation carries no cancel cause, so the result is null rather
 				// than an exception.
-				case Brarovo.CashServer.Services.Data.ReserveCancelCause.NONE:
+				case Brarovo.CashServer.Services.Data.ReserveCancelCause.None:
 					return null;
 				default:
 					throw new InvalidEnumArgumentException(nameof(reason), (int)reason, typeof(Brarovo.CashServer.Services.Data.ReserveCancelCause));

@@ -45,12 +45,12 @@ namespace IxteMex.Api.V10.Extensions
         {
             // Only items of type Rect become rectangles; ellipses are taken by the next method,
             // and items of any other type appear in neither.
-            return items.OfType<IRestaurantSectionItem>().Where(item => item.Type == Brarovo.Data.ItemType.Rect).Select(item => new Api.Data.View.RestaurantSectionRectangle(item.Color.ToApiColor(), item.X, item.Y, item.Z, item.Angle, item.Width, item.Height)).ToList();
+            return items.OfType<IRestaurantSectionItem>().Where(item => item.Type == Brarovo.Data.ItemType.RECATNGLE).Select(item => new Api.Data.View.RestaurantSectionRectangle(item.Color.ToApiColor(), item.X, item.Y, item.Z, item.Angle, item.Width, item.Height)).ToList();
         }
 
         public static IReadOnlyList<Api.Data.View.RestaurantSectionEllipse> ItemElementsToApiEllipseElements(this IEnumerable<IRestaurantSectionObject> items)
         {
-            return items.OfType<IRestaurantSectionItem>().Where(item => item.Type == Brarovo.Data.ItemType.Ellipse).Select(item => new Api.Data.View.RestaurantSectionEllipse(item.Color.ToApiColor(), item.X, item.Y, item.Z, item.Angle, item.Width, item.Height)).ToList();
+            return items.OfType<IRestaurantSectionItem>().Where(item => item.Type == Brarovo.Data.ItemType.OVAL).Select(item => new Api.Data.View.RestaurantSectionEllipse(item.Color.ToApiColor(), item.X, item.Y, item.Z, item.Angle, item.Width, item.Height)).ToList();
         }
     }
 }

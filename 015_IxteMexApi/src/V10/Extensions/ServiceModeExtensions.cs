@@ -13,9 +13,9 @@ namespace IxteMex.Api.V10.Extensions
         {
             switch (source)
             {
-                case CashServerRoutine.Serving:
+                case CashServerRoutine.TableService:
                     return ApiServiceMode.Serving;
-                case CashServerRoutine.QuickSales:
+                case CashServerRoutine.FastFood:
                     return ApiServiceMode.QuickSales;
                 default:
                     // Routines with no API counterpart throw InvalidEnumArgumentException carrying
