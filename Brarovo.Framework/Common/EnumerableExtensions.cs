@@ -16,6 +16,10 @@ namespace Brarovo.Framework.Common
         public static HashSet<T> ToHashSetImplicit<T>(this IEnumerable<T> items, IEqualityComparer<T> comparer = null) =>
             new HashSet<T>(items, comparer ?? EqualityComparer<T>.Default);
 
+        /// <summary>A new set of the keys the selector takes from the items.</summary>
+        public static HashSet<TKey> ToHashSet<T, TKey>(this IEnumerable<T> items, Func<T, TKey> keySelector, IEqualityComparer<TKey> comparer = null) =>
+            new HashSet<TKey>(items.Select(keySelector), comparer ?? EqualityComparer<TKey>.Default);
+
         /// <summary>True when the value equals one of the values.</summary>
         public static bool In<T>(this T value, params T[] values) =>
             values != null && values.Contains(value, EqualityComparer<T>.Default);
