@@ -23,6 +23,8 @@ namespace IxteMex.Api.V10.Editors
     internal partial class ActionResult<TEntity> : IActionResult
         where TEntity : class
     {
+        private readonly Func<Projector, IEnumerable<IFrontEntity>, IEnumerable<ICommonEntity>, IEntity> getResult;
+
         /// <summary>
         /// Holds an edited entity together with a delegate that later builds its API view from the
         /// entities changed by the edit. Both arguments are required.
