@@ -163,7 +163,7 @@ namespace IxteMex.Controllers {
 				case ChooserDialogResult.Ok:
 					// A new courier item is built with the received offer id, so the selection
 					// carries that offer; its score function always returns 0.
-					ICourier externalCourierModel =
+					CourierSearchModel externalCourierModel =
 						new CourierSearchModel(
 							new SearchMatches<ICourier>(
 								new Courier(
@@ -177,7 +177,7 @@ namespace IxteMex.Controllers {
 											externalCourier.Service.Image,
 											externalCourier.Service.AdditionalInfo)))), _ => 0);
 
-					Model.SelectedItem = (TResult)externalCourierModel;
+					Model.SelectedItem = (TResult)(object)externalCourierModel;
 					break;
 				case ChooserDialogResult.Cancel:
 				// A cancelled dialog and one left without a choice both clear the selection; any
