@@ -17,6 +17,60 @@ namespace IxteMex.Model.CompoundOrderItems
     [DebuggerDisplay("{ToActionLogString()}")]
     internal sealed class CompoundItemModifierModel : ICompoundItemModifierModel, IActionLogDisplayable
     {
+        /// <summary>
+        /// A child modifier of a modifier group: the group's maximum applies, and its limits are the
+        /// binding's unless the schema addition overrides them.
+        /// </summary>
+        public CompoundItemModifierModel(
+            IFixedChildChoiceBinding binding,
+            IChoiceBindingEntry existingModifier,
+            ICompoundItemModifierGroupModel group,
+            int amount,
+            int groupMaximumAmount,
+            bool isGroupMaxLimitReached,
+            ModifierAdditionCostCalculator modifierAdditionCostCalculator,
+            ModifierLocation location,
+            decimal parentAmount,
+            IModifierSchemaAddition addition,
+            IProductSize selectedParentSize)
+            : this(binding.Product, existingModifier, group, amount,
+                addition?.MinimumAmount ?? binding.MinimumAmount, addition?.MaximumAmount ?? binding.MaximumAmount,
+                groupMaximumAmount, isGroupMaxLimitReached, modifierAdditionCostCalculator, location, selectedParentSize)
+        {
+            Binding = Either<IFixedChildChoiceBinding, IFixedSimpleChoiceBinding>.CreateLeft(binding);
+            NextAdditionCost = NullIfZero(existingModifier != null
+                ? modifierAdditionCostCalculator.CalculateAdditionCostOfExistingModifier(existingModifier, location, parentAmount)
+                : modifierAdditionCostCalculator.CalculateAdditionCostOfNewChildModifier(
+                    binding, group.ProductGroup, group.Rank, location, parentAmount, IsSingular));
+        }
+
+        /// <summary>
+        /// A simple modifier: it stands in no group limit, so it is never singular and never
+        /// blocked by a group maximum.
+        /// </summary>
+        public CompoundItemModifierModel(
+            IFixedSimpleChoiceBinding binding,
+            IChoiceBindingEntry existingModifier,
+            ICompoundItemModifierGroupModel group,
+            int amount,
+            ModifierAdditionCostCalculator modifierAdditionCostCalculator,
+            ModifierLocation location,
+            decimal parentAmount,
+            IModifierSchemaAddition addition,
+            IProductSize selectedParentSize)
+            : this(binding.Product, existingModifier, group, amount,
+                addition?.MinimumAmount ?? binding.MinimumAmount, addition?.MaximumAmount ?? binding.MaximumAmount,
+                int.MaxValue, false, modifierAdditionCostCalculator, location, selectedParentSize)
+        {
+            Binding = Either<IFixedChildChoiceBinding, IFixedSimpleChoiceBinding>.CreateRight(binding);
+            NextAdditionCost = NullIfZero(existingModifier != null
+                ? modifierAdditionCostCalculator.CalculateAdditionCostOfExistingModifier(existingModifier, location, parentAmount)
+                : modifierAdditionCostCalculator.CalculateAdditionCostOfNewSimpleModifier(binding, location, parentAmount));
+        }
+
+        // NextAdditionCost is null for a modifier that adds nothing to the price.
+        private static decimal? NullIfZero(decimal cost) => cost == 0 ? (decimal?)null : cost;
+
         private CompoundItemModifierModel(
             IProduct product,
             IChoiceBindingEntry existingModifier,

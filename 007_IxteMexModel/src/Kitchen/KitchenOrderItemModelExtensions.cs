@@ -90,7 +90,7 @@ namespace IxteMex.Model.Kitchen
 
             // The stub copy takes only the name, amount and main flag, not the component model
             // itself.
-            return isStub ? (IKitchenBlockCompoundComponentModel)
+            return isStub ? (IKitchenBlockCompoundComponentCopyModel)
                    new KitchenBlockCompoundComponentCopyModel(compound, component.Product.KitchenName,
                        component.Amount, isMain)
                 : new KitchenBlockCompoundComponentModel(component, compound, isMain);
@@ -282,7 +282,7 @@ namespace IxteMex.Model.Kitchen
                 .StartWith(kitchenOrderItemModel.PrintTime).Max();
         }
 
-        internal static Run CreateRunWithStatus(string orderItemRunText, KitchenProductStatus productStatus)
+        internal static Run CreateRunWithStatus(this string orderItemRunText, KitchenProductStatus productStatus)
         {
             var run = new Run(orderItemRunText);
             RunProperties.SetKitchenProductStatus(run, productStatus);
@@ -539,12 +539,12 @@ namespace IxteMex.Model.Kitchen
                 // adjacent. A run of adjacent items is marked once.
                 var isNextAdjacent = productModel.IsFromAdjacentSection && !isPreviousAdjacent;
                 return new Chunk(
-                    cookingItem: productModel,
+                    cooking: productModel,
                     modifiers: GetModifiers(orderedItems, startIndex, productModel),
-                    needsToDisplayCourseHeader:
+                    startsWithStubCooking:
                     false, // для продуктов номер курса будет напечатан около его названия
-                    needsSeparator: isNextAdjacent || productModel.Course != previousCourse,
-                    needsToDisplayComboHeader: productModel.ComboInfo?.Combo?.Id != previousCombo?.Combo?.Id,
+                    startsWithCourse: isNextAdjacent || productModel.Course != previousCourse,
+                    startsWithCombo: productModel.ComboInfo?.Combo?.Id != previousCombo?.Combo?.Id,
                     isAdjacent: isNextAdjacent
                 );
             }
@@ -556,12 +556,12 @@ namespace IxteMex.Model.Kitchen
                 var primaryComponentIndex =
                     modifiers.Count != 0 ? GetPrimaryComponentIndex(modifiers, compoundModel.PrimaryComponent) : 0;
                 return new Chunk(
-                    cookingItem: compoundModel,
+                    cooking: compoundModel,
                     modifiers: modifiers,
-                    needsToDisplayCourseHeader:
+                    startsWithStubCooking:
                     false, // для комбо-блюд номер курса будет напечатан около его названия
-                    needsSeparator: compoundModel.Course != previousCourse,
-                    needsToDisplayComboHeader: compoundModel.ComboInfo?.Combo?.Id != previousCombo?.Combo?.Id,
+                    startsWithCourse: compoundModel.Course != previousCourse,
+                    startsWithCombo: compoundModel.ComboInfo?.Combo?.Id != previousCombo?.Combo?.Id,
                     primaryComponentIndex: primaryComponentIndex,
                     secondaryComponentIndex:
                     compoundModel.SecondaryComponent == null
@@ -583,12 +583,12 @@ namespace IxteMex.Model.Kitchen
                 {
                     var isNextAdjacent = modifierModel.IsFromAdjacentSection && !isPreviousAdjacent;
                     return new Chunk(
-                        cookingItem: modifierModel,
+                        cooking: modifierModel,
                         modifiers: Enumerable.Empty<IKitchenOrderItemModifierModel>(),
-                        needsToDisplayCourseHeader:
+                        startsWithStubCooking:
                         false, // для продуктов номер курса будет напечатан около его названия
-                        needsSeparator: modifierModel.Owner.Course != previousCourse,
-                        needsToDisplayComboHeader: modifierModel.Owner.ComboInfo?.Combo?.Id != previousCombo?.Combo?.Id,
+                        startsWithCourse: modifierModel.Owner.Course != previousCourse,
+                        startsWithCombo: modifierModel.Owner.ComboInfo?.Combo?.Id != previousCombo?.Combo?.Id,
                         isAdjacent: isNextAdjacent
                     );
                 }
@@ -596,11 +596,11 @@ namespace IxteMex.Model.Kitchen
                 // A chunk starting at a dish modifier reuses the owner dish as the cooking item.
                 // It collects the consecutive modifiers from this index.
                 return new Chunk(
-                    cookingItem: productOwnerModel,
+                    cooking: productOwnerModel,
                     modifiers: GetModifiers(orderedItems, startIndex, modifierModel.Owner),
-                    needsToDisplayCourseHeader: !modifierModel.IsFromAdjacentSection,
-                    needsSeparator: modifierModel.Owner.Course != previousCourse,
-                    needsToDisplayComboHeader: modifierModel.Owner.ComboInfo?.Combo?.Id != previousCombo?.Combo?.Id,
+                    startsWithStubCooking: !modifierModel.IsFromAdjacentSection,
+                    startsWithCourse: modifierModel.Owner.Course != previousCourse,
+                    startsWithCombo: modifierModel.Owner.ComboInfo?.Combo?.Id != previousCombo?.Combo?.Id,
                     isAdjacent: productOwnerModel.IsFromAdjacentSection && !isPreviousAdjacent
                 );
             }
@@ -612,20 +612,20 @@ namespace IxteMex.Model.Kitchen
             // differs. The starting modifier is then shown alone.
             if (!compoundModifiers.Any())
                 return new Chunk(
-                    cookingItem: modifierModel,
+                    cooking: modifierModel,
                     modifiers: Enumerable.Empty<IKitchenOrderItemModifierModel>(),
-                    needsToDisplayCourseHeader: startItemModel.IsFromAdjacentSection == false,
-                    needsSeparator: modifierModel.Owner.Course != previousCourse,
-                    needsToDisplayComboHeader:
+                    startsWithStubCooking: startItemModel.IsFromAdjacentSection == false,
+                    startsWithCourse: modifierModel.Owner.Course != previousCourse,
+                    startsWithCombo:
                     modifierModel.Owner.ComboInfo?.Combo?.Id != previousCombo?.Combo?.Id,
                     isAdjacent: modifierModel.IsFromAdjacentSection && !isPreviousAdjacent
                 );
             return new Chunk(
-                cookingItem: compoundOwnerModel,
+                cooking: compoundOwnerModel,
                 modifiers: compoundModifiers,
-                needsToDisplayCourseHeader: startItemModel.IsFromAdjacentSection == false,
-                needsSeparator: compoundOwnerModel.Course != previousCourse,
-                needsToDisplayComboHeader: compoundOwnerModel.ComboInfo?.Combo?.Id != previousCombo?.Combo?.Id,
+                startsWithStubCooking: startItemModel.IsFromAdjacentSection == false,
+                startsWithCourse: compoundOwnerModel.Course != previousCourse,
+                startsWithCombo: compoundOwnerModel.ComboInfo?.Combo?.Id != previousCombo?.Combo?.Id,
                 primaryComponentIndex: GetPrimaryComponentIndex(compoundModifiers, compoundOwnerModel.PrimaryComponent),
                 secondaryComponentIndex:
                 compoundOwnerModel.SecondaryComponent == null
