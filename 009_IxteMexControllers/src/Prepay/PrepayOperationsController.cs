@@ -41,7 +41,7 @@ namespace IxteMex.Controllers.Prepay
             try
             {
                 Services.Orders.DeletePrepay(orderBuilder, cafeSession, prepaymentItem, authData, token, externalCashDrawer, changeProgressBarMessage, chequeAdditionalInfo, fiscalTags,
-                    isCancellation, isPrepayReturnFiscal, prepaidInClosedCafeSession, orderPrices, ViewManager.CallerDeterminator, notify: true);
+                    isCancellation, isPrepayReturnFiscal, prepaidInClosedCafeSession, orderPrices, ViewManager.CallerDeterminator, suggestRepeatOnError: true);
 
                 //просим обновить оплаты по заказу
                 if (prepayModel != null)
