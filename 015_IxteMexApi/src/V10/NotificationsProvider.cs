@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Concurrency;
+using System.Reactive.Subjects;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services.Api;
 using Brarovo.CashServer.Services.Data;
@@ -12,6 +14,12 @@ using IxteMex.Api.Data.Orders;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
 using IxteMex.Api.V10.Data;
+using IxteMex.Api.V10.Extensions;
+using IxteMex.Api.V10.OperationContexts;
+using IxteMex.Api.Data.Screens;
+using IxteMex.Api.OperationContexts;
+using Brarovo.CashServer.Services.Data.Deliveries;
+using EntityId = System.Guid;
 using Brarovo.Framework;
 using Brarovo.Framework.Extensions;
 using ChequeExtensions = Brarovo.CashServer.Services.Data.ChequeExtensions;
@@ -319,6 +327,638 @@ namespace IxteMex.Api.V10
                      // ReSharper disable once RedundantNameQualifier
                      (IxteMex.Api.UI.IViewManager)viewManager)),
                 projector);
+        }
+
+        // The members of INotificationsProvider that no V10 piece holds, written as V10Preview2's provider has them.
+        public bool HasBeforeAddOrderItemsHandlers => beforeAddOrderItemsSubscriptions.Count > 0;
+        public bool HasBeforeDeleteNonPrintedItemsHandlers => beforeDeleteNonPrintedItemsSubscriptions.Count > 0;
+        public bool HasBeforeDeletePrintedItemsHandlers => beforeDeletePrintedItemsSubscriptions.Count > 0;
+        public bool HasBeforeDeliverySendHandlers => beforeDeliverySendSubscriptions.Count > 0;
+        public bool HasBeforeDoChequeHandlers => beforeDoChequeSubscriptions.Count > 0;
+        public bool HasBeforeOrderBillHandlers => beforeOrderBillSubscriptions.Count > 0;
+        public bool HasBeforeOrderBillWithOrderIdHandlers => beforeOrderBillWithOrderIdSubscriptions.Count > 0;
+        public bool HasBeforeOrganizationDetailsEditedHandlers => beforeOrganizationDetailsEditedSubscriptions.Count > 0;
+        public bool HasBeforePaymentAddedHandlers => beforePaymentAddedSubscriptions.Count > 0;
+        public bool HasBeforeProceedOrderPaymentHandlers => beforeProceedOrderPaymentSubscriptions.Count > 0;
+        public bool HasBillChequePosResolvingHandlers => billChequePosResolvingSubscriptions.Count > 0;
+        public bool HasCardScannedHandlers => cardScannedSubscriptions.Count > 0;
+        public bool HasCardScanningFailedHandlers => cardScanningFailedSubscriptions.Count > 0;
+        public bool HasCardScanningHandlers => cardScanningSubscriptions.Count > 0;
+        public bool HasCashChequePrintingHandlers => cashChequePrintingSubscriptions.Count > 0;
+        public bool HasChildOrderCreatedHandlers => childOrderCreatedSubscriptions.Count > 0;
+        public bool HasConfirmEInvoiceNumberProcessedHandlers => confirmEInvoiceNumberProcessedSubscriptions.Count > 0;
+        public bool HasGetEInvoiceNumberHandlers => getEInvoiceNumberSubscriptions.Count > 0;
+        public bool HasNavigatingToPaymentScreenHandlers => navigatingToPaymentScreenSubscriptions.Count > 0;
+        public bool HasOrderEditBarcodeScannedHandlers => orderEditBarcodeScannedSubscriptions.Count > 0;
+        public bool HasOrderEditCardSlidedHandlers => orderEditCardSlidedSubscriptions.Count > 0;
+        public bool HasPartialOrderItemsRemovalTypeSelectedHandlers => partialOrderItemsRemovalTypeSelectedSubscriptions.Count > 0;
+        public bool HasPaymentScreenUpdatedHandlers => paymentScreenUpdatedSubscriptions.Count > 0;
+        public bool HasRemovalTypeSelectedHandlers => removalTypeSelectedSubscriptions.Count > 0;
+        public bool HasServiceChequePrintedHandlers => serviceChequePrintedSubscriptions.Count > 0;
+
+        public IObservable<IScreen> ScreenChanged => screenChanged;
+        /// <summary>
+        /// Synchronize serializes OnNext calls made from different threads, so a subscriber never
+        /// gets two connection notifications at once. The immediate scheduler delivers each value
+        /// on the calling thread before NotifyConnectionToMainTerminalChanged returns.
+        /// </summary>
+        private readonly ISubject<bool> connectionToMainTerminalChanged = Subject.Synchronize(new Subject<bool>(), Scheduler.Immediate);
+
+        public void NotifyOnUnknownScreenChanged()
+        {
+            // When no plugin is subscribed, this returns before any screen object or projection is
+            // built. Every screen notification below follows the same rule.
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.UnknownScreen());
+        }
+        public void NotifyOnAdditionalOperationsScreenChanged()
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.AdditionalOperationsScreen());
+        }
+        public void NotifyOnOrderEditScreenChanged(ICommonOrderEntity order)
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.OrderEditScreen()
+            {
+                Order = new Data.Projector().CreateFrom(order),
+            });
+        }
+        public void NotifyOnClosedOrderScreenChanged(ICommonOrderEntity order)
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.ClosedOrderScreen()
+            {
+                Order = new Data.Projector().CreateFrom(order),
+            });
+        }
+        public void NotifyOnDeliveryOrderEditScreenChanged(IDeliveryOrderEntity order, ICustomerEntity customer)
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.DeliveryOrderEditScreen()
+            {
+                Order = new Data.Projector().CreateFrom(order, customer),
+            });
+        }
+        public void NotifyOnDeliveryClientEditScreenChanged(IDeliveryOrderEntity order, ICustomerEntity customer)
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.DeliveryClientEditScreen()
+            {
+                Order = new Data.Projector().CreateFrom(order, customer),
+            });
+        }
+        public void NotifyOnUnmodifiableDeliveryOrderScreenChanged(IDeliveryOrderEntity order, ICustomerEntity customer)
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.UnmodifiableDeliveryOrderScreen()
+            {
+                Order = new Data.Projector().CreateFrom(order, customer),
+            });
+        }
+        public void NotifyOnReserveEditScreenChanged(IReserveEntity reserve, ICustomerEntity customer)
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.ReserveEditScreen()
+            {
+                Reserve = new Data.Projector().CreateFrom(reserve, customer),
+            });
+        }
+        public void NotifyOnOrderPayScreenChanged(IBaseOrderEntity order, PaymentSplitMode paymentSplitMode)
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.OrderPayScreen
+            {
+                Order = new Data.Projector().CreateFrom(order),
+                PaymentSplitMode = paymentSplitMode.ToApiPaymentSplitMode(),
+            });
+        }
+        public void NotifyOnOpenCafeSessionScreenChanged(ICashRegister cashRegister)
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.OpenCafeSessionScreen()
+            {
+                CashRegister = new Data.Projector().CreateFrom(cashRegister),
+            });
+        }
+        public void NotifyOnCloseCafeSessionScreenChanged(ICashRegister cashRegister)
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.CloseCafeSessionScreen()
+            {
+                CashRegister = new Data.Projector().CreateFrom(cashRegister),
+            });
+        }
+        public void NotifyOnLockScreenChanged()
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.LockScreen());
+        }
+        public void NotifyOnOpenOrdersScreenChanged()
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.OpenOrdersScreen());
+        }
+        public void NotifyOnClosedOrdersScreenChanged()
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.ClosedOrdersScreen());
+        }
+        public void NotifyOnPreliminaryOrdersScreenChanged()
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.PreliminaryOrdersScreen());
+        }
+        public void NotifyOnDocumentsScreenChanged()
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.DocumentsScreen());
+        }
+        public void NotifyOnSectionSchemaScreenChanged()
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.SectionSchemaScreen());
+        }
+        public void NotifyOnOrdersByTablesScreenChanged()
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.OrdersByTablesScreen());
+        }
+        public void NotifyOnOrdersByWaiterScreenChanged()
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.OrdersByWaiterScreen());
+        }
+        public void NotifyOnTabsByWaiterScreenChanged()
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.TabsByWaiterScreen());
+        }
+        public void NotifyOnDeliveriesScreenChanged()
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.DeliveriesScreen());
+        }
+        public void NotifyOnReservesScreenChanged()
+        {
+            if (!screenChanged.HasObservers)
+            {
+                return;
+            }
+            screenChanged.OnNext(new V10.Data.Screens.ReservesScreen());
+        }
+        public IObservable<(IOrder order, IxteMex.Api.Data.Security.IUser user)> OrderBillCancelled => orderBillCancelled;
+        /// <summary>
+        /// Unlike the screen notifications, this always projects the order and user even when
+        /// nobody listens. A null argument throws before anything is published.
+        /// </summary>
+        public void NotifyOrderBillCancelled(IBaseOrderEntity baseOrder, IUser user)
+        {
+            if (baseOrder == null) throw new ArgumentNullException(nameof(baseOrder));
+            if (user == null) throw new ArgumentNullException(nameof(user));
+            // The order and the user come from one projector instance so both parts of the tuple
+            // are built the same way.
+            var projector = new Data.Projector();
+            orderBillCancelled.OnNext((projector.CreateFrom(baseOrder), projector.CreateFrom(user)));
+        }
+
+        public IObservable<bool> ConnectionToMainTerminalChanged => connectionToMainTerminalChanged;
+        public void NotifyConnectionToMainTerminalChanged(bool isConnected)
+        {
+            // There is no comparison with the previous state, so reporting the same value twice
+            // delivers it twice.
+            connectionToMainTerminalChanged.OnNext(isConnected);
+        }
+
+        public IObservable<IxteMex.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => pastOrderStorned;
+        public void NotifyPastOrderStorned(Brarovo.CashServer.Services.Data.Orders.StornedPastOrderInfo order)
+        {
+            pastOrderStorned.OnNext(order.ToApiStornedPastOrderInfo());
+        }
+
+        /// <summary>
+        /// This is true only for a single subscription. Zero handlers and two or more handlers both
+        /// give false.
+        /// </summary>
+        public bool HasExactlyOneGetEInvoiceNumberHandler => getEInvoiceNumberSubscriptions.Count == 1;
+        public bool HasExactlyOneConfirmEInvoiceNumberProcessedHandler => confirmEInvoiceNumberProcessedSubscriptions.Count == 1;
+
+        /// <summary>
+        /// The printer and view manager are disposed as soon as every handler has returned, so a
+        /// handler must not keep them for later use. GetViewManagerOrNull may give null; a using
+        /// block accepts that, but handlers then receive a null view manager.
+        /// </summary>
+        public void OnCafeSessionOpening(ICashRegister cashRegister, Action<string> changeProgressBarMessage)
+        {
+            using (var printer = new PluginPrinter(cashRegister))
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+            {
+                CallHandlers(cafeSessionOpeningSubscriptions, "CafeSessionOpening", s => s.Handler.Invoke((printer, viewManager)));
+            }
+        }
+        public void OnCafeSessionClosing(ICashRegister cashRegister, Action<string> changeProgressBarMessage)
+        {
+            using (var printer = new PluginPrinter(cashRegister))
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+            {
+                CallHandlers(cafeSessionClosingSubscriptions, "CafeSessionClosing", s => s.Handler.Invoke((printer, viewManager)));
+            }
+        }
+        public bool OnNavigatingToPaymentScreen(IBaseOrderEntity baseOrder, IPointOfSale pointOfSale, ILockedObjectsToken token, Action<string> changeProgressBarMessage, PaymentScreenContext context)
+        {
+            // This always creates a view manager and never goes through GetViewManagerOrNull, so
+            // payment-screen handlers always get a non-null one.
+            using (var viewManager = new PluginViewManager(changeProgressBarMessage))
+            using (var contextWrapper = new NavigatingToPaymentScreenOperationContext(context))
+            {
+                // The bool from CallHandlers is passed straight back to the caller, which decides
+                // from it whether navigation to the payment screen continues.
+                return CallHandlers(navigatingToPaymentScreenSubscriptions, "NavigatingToPaymentScreen", ExtensionPoints.NavigatingToPaymentScreen, baseOrder.Id, pointOfSale, token, (s, order, apiPointOfSale, operationService) => s.Handler.Invoke((order, apiPointOfSale, operationService, viewManager, contextWrapper)));
+            }
+        }
+        public void OnPaymentScreenUpdated(IBaseOrderEntity baseOrder, Brarovo.CashServer.Services.Api.PaymentScreenUpdatedContext context, Action<string> changeProgressBarMessage)
+        {
+
+            // The payments are projected once, before any handler runs, so every handler sees the
+            // same context instance.
+            var p = new Data.Projector();
+            // Payments are projected against baseOrder, so each payment item is built in the
+            // context of this order.
+            var apiContext = new IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(baseOrder.Id,
+                context.Payments.Select(item => p.CreateFrom(item, baseOrder)).ToList(),
+                context.PaymentSplitMode.ToApiPaymentSplitMode(),
+                context.PaymentSplitGuestInfos.ToApiPaymentScreenGuestInfo(),
+                context.PaymentSplitSelectedGuestId);
+
+            using (var viewManager = new PluginViewManager(changeProgressBarMessage))
+            {
+                CallHandlers(paymentScreenUpdatedSubscriptions, "PaymentScreenUpdated", s => s.Handler.Invoke((apiContext, viewManager)));
+            }
+        }
+        public IReadOnlyCollection<string> OnBeforeServiceCheque(IBaseOrderEntity baseOrder, IReadOnlyCollection<EntityId> orderItemsId, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+        {
+            // With no subscribers this returns an empty collection and skips projecting the order
+            // items entirely.
+            if (beforeServiceChequeSubscriptions.Count == 0)
+            {
+                return Array.Empty<string>();
+            }
+            var projector = new Data.Projector();
+            // Only items whose Id appears in orderItemsId are kept; ids with no matching item are
+            // ignored. The cast to IRootOrderItem throws if a selected item is not a root item.
+            // OfType then silently drops projections that are not cooking items, so the array can
+            // be shorter than orderItemsId, or empty.
+            var rootItems = baseOrder.Items
+                .Where(i => orderItemsId.Contains(i.Id))
+                .Select(i => projector.CreateFrom((IRootOrderItem)i, baseOrder, projector.OrdersPrices[baseOrder], projector.OrdersDiscounts[baseOrder], projector.OrdersTaxes[baseOrder]))
+                .OfType<IxteMex.Api.Data.Orders.IOrderCookingItem>()
+                .ToArray();
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+            {
+                // The same projector that built rootItems is handed to CallHandlers, so the order
+                // and the items are projected by one instance.
+                return CallHandlers(beforeServiceChequeSubscriptions, "BeforeServiceCheque", ExtensionPoints.BeforeServiceCheque, baseOrder.Id, token, (s, order, operationService) => s.Handler.Invoke((order, rootItems, operationService, viewManager)), projector);
+            }
+        }
+        public void OnServiceChequePrinted(IBaseOrderEntity baseOrder, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+        {
+            // The view manager here may be null, as in the cash-shift handlers, and is disposed
+            // once the handlers finish.
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+            {
+                CallHandlers(serviceChequePrintedSubscriptions, "ServiceChequePrinted", ExtensionPoints.ServiceChequePrinted, baseOrder.Id, token, (s, apiOrder, operationService) => s.Handler.Invoke((apiOrder, operationService, viewManager)));
+            }
+        }
+
+
+        /// <summary>
+        /// Returns true when at least one plugin cancelled. Handler exceptions other than
+        /// cancellation do not count as errors, because those plugins are unsubscribed instead.
+        /// </summary>
+        public bool OnBeforeOrganizationDetailsEditedHasErrors(
+            IBaseOrderEntity baseOrder,
+            Action<string> changeProgressBarMessage
+            )
+        {
+            if (!HasBeforeOrganizationDetailsEditedHandlers)
+                return false;
+
+            var projector = new Projector();
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+            {
+                return CallHandlers(
+                    beforeOrganizationDetailsEditedSubscriptions,
+                    nameof(IBrarovoPluginV9.BeforeOrganizationDetailsEdited),
+                    baseOrder,
+                    (s, order) => s.Handler.Invoke((order, viewManager)),
+                    projector)
+                    .Any(); // any error
+            }
+        }
+
+        public IReadOnlyCollection<string> OnBeforePaymentAdded(
+            IPaymentItem paymentItem,
+            IBaseOrder order,
+            Action<string> changeProgressBarMessage)
+        {
+            if (!HasBeforePaymentAddedHandlers)
+                return Array.Empty<string>();
+
+            var projector = new Projector();
+
+            // Accepts either a built entity or a builder, which is converted first. Any other
+            // order type throws before any handler is called.
+            var baseOrderEntity = order as IBaseOrderEntity
+                                  ?? (order as IBaseOrderBuilder)?.ToBaseOrder()
+                                  ?? throw new NotSupportedException(
+                                      $"Order of type {order.GetType()} is not supported.");
+
+            // Uses the same projector as the order so the payment item and the order projections
+            // come from one instance.
+            var apiPaymentItem = projector.CreateFrom(paymentItem, baseOrderEntity);
+
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+            {
+                return CallHandlers(
+                    beforePaymentAddedSubscriptions,
+                    nameof(IBrarovoPluginV9.BeforePaymentAdded),
+                    baseOrderEntity,
+                    (s, o) => s.Handler.Invoke((apiPaymentItem, o, viewManager)),
+                    projector);
+            }
+        }
+
+        public bool OnBeforeProceedOrderPaymentHasErrors(
+            Guid baseOrderId,
+            ILockedObjectsToken token,
+            Action<string> changeProgressBarMessage
+            )
+        {
+            if (!HasBeforeProceedOrderPaymentHandlers)
+                return false;
+
+            var projector = new Projector();
+
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+            {
+                return CallHandlers(
+                    beforeProceedOrderPaymentSubscriptions,
+                    nameof(IExtendedBrarovoPluginV9.BeforeProceedOrderPayment),
+                    ExtensionPoints.Payments,
+                    baseOrderId,
+                    token,
+                    (s, order, os) => s.Handler.Invoke((order, viewManager, os)),
+                    projector)
+                    .Any(); // any error
+            }
+        }
+
+        public IReadOnlyCollection<string> OnPartialOrderItemsRemovalTypeSelected(
+            Guid orderId,
+            IReadOnlyCollection<ValueTuple<Guid, decimal>> returnOrderItemIdsWithAmounts,
+            Guid removalTypeId)
+        {
+            if (!HasPartialOrderItemsRemovalTypeSelectedHandlers)
+                return Array.Empty<string>();
+            // The null check comes after the handler check, so a null list is accepted silently
+            // when nobody is subscribed.
+            if (returnOrderItemIdsWithAmounts == null)
+                throw new ArgumentNullException("returnOrderItemIdsWithAmounts");
+
+            return CallHandlers(
+                partialOrderItemsRemovalTypeSelectedSubscriptions,
+                nameof(IOrderItemsRemover.PartialOrderItemsRemovalTypeSelected),
+                orderId,
+                (s, orderId_) => s.Handler.Invoke((orderId_, returnOrderItemIdsWithAmounts, removalTypeId)));
+        }
+
+        public IReadOnlyCollection<string> OnRemovalTypeSelected(Guid orderId, Guid removalTypeId)
+        {
+            if (!HasRemovalTypeSelectedHandlers)
+                return Array.Empty<string>();
+
+            return CallHandlers(
+                removalTypeSelectedSubscriptions,
+                nameof(IOrderItemsRemover.RemovalTypeSelected),
+                orderId,
+                (s, orderId_) => s.Handler.Invoke((orderId_, removalTypeId)));
+        }
+
+        public IReadOnlyCollection<string> OnBeforeDeliverySend(IDeliveryOrderEntity order, Action<string> changeProgressBarMessage)
+        {
+            // Unlike the other notifications, a null order throws even when there are no handlers.
+            if (order == null)
+                throw new ArgumentNullException(nameof(order));
+
+            if (!HasBeforeDeliverySendHandlers)
+                return Array.Empty<string>();
+
+            var projector = new Projector();
+            // The order is projected without a customer.
+            var apiOrder = projector.CreateFrom(order, default(Maybe<ICustomerEntity>));
+
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+            {
+                return CallHandlers(
+                    beforeDeliverySendSubscriptions,
+                    nameof(IBrarovoPluginV9.BeforeDeliverySend),
+                    subscription =>
+                    {
+                        try
+                        {
+                            subscription.Handler.Invoke((apiOrder, viewManager));
+                            return null;
+                        }
+                        catch (OperationCanceledException ex)
+                        {
+                            Log.DebugFormat("Plugin \"{0}\" has cancelled BeforeDeliverySend: {1}", subscription.Plugin.Name, ex.Message);
+                            return ex.Message;
+                        }
+                    },
+                    cancellationMessage => !string.IsNullOrEmpty(cancellationMessage));
+            }
+        }
+
+        public IReadOnlyCollection<string> OnChildOrderCreated(
+            Guid parentOrderId,
+            Guid childOrderId,
+            ILockedObjectsToken token,
+            Action<string> changeProgressBarMessage)
+        {
+            // There is no handler-presence shortcut here; a view manager is created even when
+            // nobody is subscribed.
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+            {
+                return CallHandlers(
+                    childOrderCreatedSubscriptions,
+                    nameof(IExtendedBrarovoPluginV9.ChildOrderCreated),
+                    ExtensionPoints.ChildOrderCreate,
+                    parentOrderId,
+                    childOrderId,
+                    token,
+                    (s, apiParentOrder, apiChildOrder, operationService) =>
+                        s.Handler.Invoke((apiParentOrder, apiChildOrder, operationService, viewManager)),
+                    new Projector());
+            }
+        }
+
+        /// <summary>
+        /// Each plugin receives its module's custom data older than threshold and returns keys. The
+        /// collected keys are then passed to UpdateAccessDate for each module. A null or empty
+        /// moduleIds means all modules.
+        /// </summary>
+        public void OnBeforeCustomDataClear(DateTime threshold, IReadOnlyCollection<int> moduleIds)
+        {
+            var keysToRemove = CallHandlers(
+                beforeCustomDataClearSubscriptions,
+                nameof(ICustomDataSource.BeforeCustomDataClear),
+                s =>
+                {
+                    // When this handler's module is not in a non-empty moduleIds list, it is
+                    // skipped.
+                    if ((moduleIds != null) && (moduleIds.Count > 0) && !moduleIds.Contains(s.Plugin.ModuleId))
+                        return null; // this handler is not subscribed for current module
+
+                    IDictionary<string, string> value = null;
+
+                    try
+                    {
+                        value = ServiceFactory.Instance.CustomData.GetAll(s.Plugin.ModuleId, threshold);
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error($"Could not get all custom data for plugin “{s.Plugin.Name}”, module id {s.Plugin.ModuleId}.", ex);
+                    }
+
+                    if ((value == null) || (value.Count == 0))
+                        return null; // we do the check, maybe it can be thrown inside the ServiceFactory
+
+                    var keys = s.Handler.Invoke(value);
+
+                    if ((keys == null) || (keys.Count == 0))
+                        return null;
+
+                    return new
+                    {
+                        moduleId = s.Plugin.ModuleId,
+                        keys,
+                    };
+                },
+                a => a != null)
+                .ToDictionary(a => a.moduleId, a => a.keys);
+
+            // Skips the service call when no plugin returned any key.
+            if (keysToRemove.Count > 0)
+                ServiceFactory.Instance.CustomData.UpdateAccessDate(keysToRemove);
+        }
+
+        public IReadOnlyCollection<GetEInvoiceNumberResult> OnGetEInvoiceNumber(
+            Guid orderId, 
+            Action<string> changeProgressBarMessage)
+        {
+            // Both the get and the confirm handler must be registered exactly once, so that a
+            // number which is handed out can also be confirmed.
+            if (!HasExactlyOneGetEInvoiceNumberHandler || !HasExactlyOneConfirmEInvoiceNumberProcessedHandler)
+            {
+                Log.Info($"Cannot retrieve EInvoice number for orderId: {orderId} in OnGetEInvoiceNumber. Incorrect handlers.");
+                
+                // On an incorrect setup the caller gets a single unsuccessful result rather than
+                // an empty collection, so callers can always read a first element.
+                return new []
+                {
+                    new GetEInvoiceNumberResult(null, false, null)
+                };
+            }
+
+            using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+            {
+                return CallHandlers(
+                        getEInvoiceNumberSubscriptions,
+                        nameof(IAggregatorBrarovoPluginForMelvalin.GetEInvoiceNumber),
+                        subscription => subscription.Handler.Invoke((orderId, viewManager)),
+                        result => result != null)
+                    .Select(x => new GetEInvoiceNumberResult(x.EInvoiceNumber, x.Succeeded, x.Message))
+                    .ToList();
+            }
+        }
+
+        public bool OnConfirmEInvoiceNumberProcessed(Guid orderId, bool isEInvoiceNumberSuccessfullyProcessed)
+        {
+            // Uses the same pairing rule as OnGetEInvoiceNumber; if either handler count is not
+            // exactly one, this reports false without calling anything.
+            if (!HasExactlyOneGetEInvoiceNumberHandler || !HasExactlyOneConfirmEInvoiceNumberProcessedHandler)
+            {
+                return false;
+            }
+            
+            return CallHandlers(
+                    confirmEInvoiceNumberProcessedSubscriptions,
+                    nameof(IAggregatorBrarovoPluginForMelvalin.ConfirmEInvoiceNumberProcessed),
+                    s => s.Handler.Invoke((orderId, isEInvoiceNumberSuccessfullyProcessed)))
+                .Any(x => x);
         }
     }
 }
