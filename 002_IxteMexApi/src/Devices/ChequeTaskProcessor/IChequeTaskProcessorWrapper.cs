@@ -7,6 +7,8 @@ using ChequeTask = Brarovo.Data.ChequeTask;
 
 namespace IxteMex.Api.Devices.ChequeTaskProcessor
 {
+    using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
+
     /// <summary>
     /// A plug-in's cheque task processor as the devices service runs it: hooks before and after
     /// each fiscal operation. Primary processors run first where the order matters (pay in/out).
