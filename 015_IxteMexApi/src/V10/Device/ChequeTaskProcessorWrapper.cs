@@ -3,6 +3,7 @@ using System.Linq;
 using log4net;
 using Brarovo.Data;
 using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Device.Tasks;
@@ -245,6 +246,23 @@ namespace IxteMex.Api.V10.Device
             {
                 chequeTaskProcessor.AfterOpenSession(new Projector().CreateFrom(device), result.ConvertToApi(), viewManager);
             }
+        }
+
+        /// <summary>
+        /// V10's cheque task processor has no hook after a cheque (as V9's and the previews'): a printed
+        /// cheque is not passed to the plugin, as V8 does not pass FFD 1.1 corrections.
+        /// </summary>
+        public void AfterDoCheckAction(ChequeTask chequeTask, AgentPostResult result, ICashRegister device, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+        {
+            // ignore
+        }
+
+        /// <summary>
+        /// FFD 1.1 corrections are not passed to the plugin after printing either.
+        /// </summary>
+        public void AfterDoFfd11CorrectionAction(Ffd11CorrectionTask correctionTask, AgentPostResult result, ICashRegister device, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+        {
+            // ignore
         }
         #endregion
 
