@@ -58,5 +58,32 @@ namespace IxteMex.Api.V10.Device
                 code, isDeleteMark)
                 .ConvertFromApi();
         }
+
+        /// <summary>
+        /// The stored code goes to the plugin as the API's code; its verdict comes back as the server's
+        /// result (OrderItemIdentifierCodeExtensions convert both ways).
+        /// </summary>
+        public CodeVerificationResult VerifyIdentifierCode(IBaseOrderEntity order, IProductOrderItem orderItem, OrderItemIdentifierCode code)
+        {
+            var projector = new Projector();
+            return identifierCodeHandler.VerifyIdentifierCode(
+                projector.CreateFrom(order),
+                projector.CreateFrom(orderItem, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]),
+                code.ConvertToApi())
+                .ConvertToBrarovo();
+        }
+
+        public CodeVerificationResult VerifyIdentifierCode(IBaseOrderEntity order, IChoiceBindingEntry modifierItem, IProductOrderItem parentOrderItem, OrderItemIdentifierCode code)
+        {
+            var projector = new Projector();
+            return identifierCodeHandler.VerifyIdentifierCode(
+                projector.CreateFrom(order),
+                projector.CreateFrom(modifierItem,
+                    parentOrderItem?.ProductSize,
+                    order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]),
+                projector.CreateFrom(parentOrderItem, order, projector.OrdersPrices[order], projector.OrdersDiscounts[order], projector.OrdersTaxes[order]),
+                code.ConvertToApi())
+                .ConvertToBrarovo();
+        }
     }
 }
