@@ -3,6 +3,7 @@ using System;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.Device;
+using IxteMex.Api.Devices;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
@@ -265,6 +266,22 @@ namespace IxteMex.Api.V10.Device
 				return cashRegister.GetDocumentFiscalTags(task.ConvertToApi(), new Projector().CreateFrom(cashier))
 					.ConvertToBrarovo(DeviceId);
 			});
+		}
+
+		/// <param name="existingDriverParametersId">May be null: the data factory then makes a new id.</param>
+		public ICashRegisterDriverParameters GetCashRegisterDriverParameters(Guid? existingDriverParametersId)
+		{
+			// The plugin reports its capabilities (the fields ConvertToApi sends the other way);
+			// the device id and the parameters id are supplied here.
+			var p = SafeExecute(() => cashRegister.GetCashRegisterDriverParameters());
+			return Brarovo.CashServer.Services.ServiceFactory.Instance.DataFactory.CreateCashRegisterDriverParameters(
+				DeviceId, p.Font0Width, p.Font1Width, p.Font2Width, p.PageWidth, p.PageHeight, p.Dpi,
+				p.MarginLeft, p.MarginRight, p.MarginTop, p.MarginBottom,
+				p.CanPrintText, p.CanPrintBarcode, p.CanPrintLogo, p.CanPrintQRCode, p.CanPrintImage, p.CanUseFontSizes,
+				p.ZeroCashOnClose, p.IsCancellationSupported, p.IsBillTaskSupported, p.NeedToCheckBillNumber,
+				p.IsRegisterStatusSupported, p.PrintNonFiscalPrepayCheque, p.PrintDetailedChequeWithPrepay,
+				p.IsCustomDuplicateCheckSupported, existingDriverParametersId,
+				p.IsBuyChequeSupported, p.IsMultipleMarkingCodesPerUnitSupported);
 		}
 	}
 }
