@@ -26,6 +26,7 @@ namespace IxteMex.Api.V10.Device
     {
         private readonly ILog log;
         private readonly IPluginHost plugin;
+        private readonly IRemotableChequeTaskProcessor chequeTaskProcessor;
 
         /// <summary>
         /// Adapts a plugin's cheque processor to the host's interface, converting host objects to

@@ -12,6 +12,7 @@ namespace IxteMex.Api.V10.Device
     {
         private readonly ILog log;
         private readonly IPluginHost plugin;
+        private readonly IRemotableIdentifierCodeHandler identifierCodeHandler;
 
         /// <summary>
         /// Adapts a plugin's identifier code handler. SourceKey and Description are read once from
