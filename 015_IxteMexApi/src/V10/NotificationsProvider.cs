@@ -364,6 +364,18 @@ namespace IxteMex.Api.V10
         /// </summary>
         private readonly ISubject<bool> connectionToMainTerminalChanged = Subject.Synchronize(new Subject<bool>(), Scheduler.Immediate);
 
+        /// <summary>
+        /// One logger shared by every instance. The subjects serve the push-style events exposed as
+        /// observables (V10Preview2 creates the same in its constructor).
+        /// </summary>
+        private static readonly log4net.ILog Log = Brarovo.Framework.Common.LogFactory.Instance.GetLogger<NotificationsProvider>();
+
+        private readonly Subject<IScreen> screenChanged = new Subject<IScreen>();
+
+        private readonly Subject<(IOrder order, IxteMex.Api.Data.Security.IUser user)> orderBillCancelled = new Subject<(IOrder order, IxteMex.Api.Data.Security.IUser user)>();
+
+        private readonly Subject<IxteMex.Api.Data.Orders.StornedPastOrderInfo> pastOrderStorned = new Subject<IxteMex.Api.Data.Orders.StornedPastOrderInfo>();
+
         public void NotifyOnUnknownScreenChanged()
         {
             // When no plugin is subscribed, this returns before any screen object or projection is
