@@ -370,6 +370,15 @@ namespace IxteMex.Api.V10
         /// </summary>
         private static readonly log4net.ILog Log = Brarovo.Framework.Common.LogFactory.Instance.GetLogger<NotificationsProvider>();
 
+        /// <summary>
+        /// Null when the caller gives no progress callback: handlers then get no view manager.
+        /// </summary>
+        private static PluginViewManager GetViewManagerOrNull(Action<string> changeProgressBarMessage)
+        {
+            return changeProgressBarMessage == null ?
+                null : new PluginViewManager(changeProgressBarMessage, false);
+        }
+
         private readonly Subject<IScreen> screenChanged = new Subject<IScreen>();
 
         private readonly Subject<(IOrder order, IxteMex.Api.Data.Security.IUser user)> orderBillCancelled = new Subject<(IOrder order, IxteMex.Api.Data.Security.IUser user)>();
