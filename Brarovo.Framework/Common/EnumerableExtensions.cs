@@ -66,6 +66,13 @@ namespace Brarovo.Framework.Common
         /// <summary>The total of the time spans (zero for none).</summary>
         public static TimeSpan Sum(this IEnumerable<TimeSpan> spans) => new TimeSpan(spans.Sum(span => span.Ticks));
 
+        /// <summary>The mean of the values, or 0 when there are none.</summary>
+        public static double AverageOrDefault(this IEnumerable<double> values)
+        {
+            var list = values.ToList();
+            return list.Count == 0 ? 0 : list.Average();
+        }
+
         /// <summary>The items, or none when the sequence is null.</summary>
         public static IEnumerable<T> EmptyIfNull<T>(this IEnumerable<T> items) => items ?? Enumerable.Empty<T>();
 

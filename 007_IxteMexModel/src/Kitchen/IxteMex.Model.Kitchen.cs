@@ -236,7 +236,7 @@ namespace IxteMex.Model.Kitchen
             var now = DateTime.Now;
             var nowForMonoTime = TimeStamp.Now();
             var isTimePeakNow = Services.CookingTime.IsTimePeakNow();
-            var changesCollector = KitchenOrderItemChangeInfo.GetCollector(KitchenOrderItemsChangeReason.Preview);
+            var changesCollector = KitchenOrderItemChangeInfo.GetCollector(KitchenOrderItemsChangeReason.StatusChangedByCook);
             // Entries whose requested status equals the current one are skipped; the rest are
             // grouped so each order applies its preview once with one shared timestamp.
             items.Where(itemAndRevision => itemAndRevision.item.ProcessingStatus != itemAndRevision.status)
@@ -267,7 +267,7 @@ namespace IxteMex.Model.Kitchen
                  .SelectMany(p => p.WithSeparates())
                  .Where(item => productsFilter.IsMatch(item, IsShowDeletedProducts, showOnlyNotifications: false))
                  .ToList(),
-                 KitchenOrderItemsChangeReason.ModelSet);
+                 KitchenOrderItemsChangeReason.Initialization);
 
             // An empty sequence, not an empty change set, is returned when nothing matches, so
             // subscribers get no empty notification.
@@ -284,7 +284,7 @@ namespace IxteMex.Model.Kitchen
                 model.Products
                     .SelectMany(p => p.WithSeparates())
                     .Where(item => productsFilter.IsMatch(item, IsShowDeletedProducts, showOnlyNotifications: false)),
-                KitchenOrderItemsChangeReason.MonitoringStatusesChanged));
+                KitchenOrderItemsChangeReason.OrderChanged));
         }
 
         private IKitchenOrderItemsChangesContainer ProcessOrderRemoved(IKitchenOrder order)
@@ -297,7 +297,7 @@ namespace IxteMex.Model.Kitchen
                      .SelectMany(x => x.WithSeparates())
                      .Where(item => productsFilter.IsMatch(item, IsShowDeletedProducts, showOnlyNotifications: false))
                      .Select(item => new Pair<KitchenProductCookingStatus, IKitchenOrderItemModel>(item.Status.CookingStatus, item)),
-                KitchenOrderItemsChangeReason.MonitoringStatusesChanged));
+                KitchenOrderItemsChangeReason.OrderChanged));
             // Paired with each dish's cooking status at the moment of removal, so subscribers can
             // tell which status the dish leaves.
             orders.Remove(model.Id);
@@ -315,7 +315,7 @@ namespace IxteMex.Model.Kitchen
             var deletedProducts = new List<IKitchenOrderItemModel>();
             if (IsShowDeletedProducts)
                 deletedProducts.AddRange(orders[order.Id].Products.Where(p => productsFilter.IsCancelled(p)));
-            var changesCollector = KitchenOrderItemChangeInfo.GetCollector(KitchenOrderItemsChangeReason.MonitoringStatusesChanged);
+            var changesCollector = KitchenOrderItemChangeInfo.GetCollector(KitchenOrderItemsChangeReason.OrderChanged);
             orderModel.Update(changesCollector, order, now, TimeStamp.Now(), isTimePeakNow);
             // Сначала изменения по таймеру
             yield return ProcessTimerTicks(now, isTimePeakNow);
@@ -325,7 +325,7 @@ namespace IxteMex.Model.Kitchen
             // Если показывать удаленные блюда, то в режиме отзыва они не должны появиться
             if (!deletedProducts.IsEmpty() && !changesCollector.GetChangesInfo(productsFilter).AddedIndependentItems.IsEmpty())
             {
-                var removedProducts = new ItemsChanges.KitchenOrderItemsChangesInfo(deletedProducts.WithSeparates(), KitchenOrderItemsChangeReason.MonitoringStatusesChanged);
+                var removedProducts = new ItemsChanges.KitchenOrderItemsChangesInfo(deletedProducts.WithSeparates(), KitchenOrderItemsChangeReason.OrderChanged);
                 yield return KitchenOrderItemChangeInfo.GetChangeContainer(removedProducts);
             }
         }
@@ -380,7 +380,7 @@ namespace IxteMex.Model.Kitchen
 
         private IKitchenOrderItemsChangesContainer ProcessTimerTicks(DateTime now, bool isTimePeak)
         {
-            var changesCollector = KitchenOrderItemChangeInfo.GetCollector(KitchenOrderItemsChangeReason.Timer);
+            var changesCollector = KitchenOrderItemChangeInfo.GetCollector(KitchenOrderItemsChangeReason.StatusChanged);
             orders.Values.ForEach(order => order.ProcessTimerTicks(changesCollector, now, isTimePeak));
             // Each tick recalculates the average deviation, so it refreshes once a second even
             // when no order changes.
@@ -389,7 +389,7 @@ namespace IxteMex.Model.Kitchen
         }
 
         /// <summary>
-        /// Only serve groups whose dishes are all still Orderable and where at least one dish has a
+        /// Only serve groups whose dishes are all Served and where at least one dish has a
         /// serve time in the last 15 minutes count. Each group adds the smallest TimeLeft of its
         /// dishes, and the mean is rounded to whole seconds away from zero: values of 10 s, -3 s
         /// and 4 s average to 3.67 s, giving 4 s. With no group the default from AverageOrDefault
@@ -404,7 +404,7 @@ namespace IxteMex.Model.Kitchen
                 orders.Values
                     .SelectMany(order => order.Products.Where(p => !p.PrintedOnly && !p.Deleted).GroupBy(p => p.ServeGroupNumber))
                     .Select(group => group.SelectMany(p => p.WithSeparates().Where(item => !item.Deleted)))
-                    .Where(serve => serve.All(item => item.ProcessingStatus == ProductProcessingStatus.Orderable))
+                    .Where(serve => serve.All(item => item.ProcessingStatus == ProductProcessingStatus.Served))
                     .Where(serve => serve.Any(item => item.ServeTime >= begin && item.ServeTime <= end))
                     .Select(serve => serve.Min(item => item.TimeLeft).TotalSeconds)
                     .AverageOrDefault();

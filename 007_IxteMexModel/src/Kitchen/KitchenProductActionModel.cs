@@ -377,9 +377,9 @@ namespace IxteMex.Model.Kitchen
         public bool ShowIdleStatusButton
         {
             // Each stage button is gated by the filter bit of the following stage: Idle by
-            // IdleOrProcessing1, Processing1 by Processing2 and so on, up to Served gated by
-            // Packed.
-            get { return ((VisibleStatuses & KitchenProductStatusFilter.IdleOrProcessing1) > 0); }
+            // ReadyForCooking, Processing1 by Cooking2 and so on, up to Served gated by
+            // ReadyForServing.
+            get { return ((VisibleStatuses & KitchenProductStatusFilter.ReadyForCooking) > 0); }
         }
 
         /// <summary>
@@ -435,7 +435,7 @@ namespace IxteMex.Model.Kitchen
             get
             {
                 return
-                    ((VisibleStatuses & KitchenProductStatusFilter.Processed) > 0)
+                    ((VisibleStatuses & KitchenProductStatusFilter.Completed) > 0)
                     &&
                     (IsActiveStatus(KitchenProductCookingStatus.Cooking3));
             }
@@ -460,7 +460,7 @@ namespace IxteMex.Model.Kitchen
         /// </summary>
         public bool ShowServedStatusButton
         {
-            get { return ((VisibleStatuses & KitchenProductStatusFilter.Packed) > 0); }
+            get { return ((VisibleStatuses & KitchenProductStatusFilter.ReadyForServing) > 0); }
         }
 
         /// <summary>

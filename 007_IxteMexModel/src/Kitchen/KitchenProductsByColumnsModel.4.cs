@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Data.Kitchen;
 using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen;
-using IxteMex.Model.Common;
 using Brarovo.Framework;
 
 namespace IxteMex.Model.Kitchen

@@ -76,7 +76,7 @@ namespace IxteMex.Model.Kitchen
                 // is lazy and is enumerated again when materialized below.
                 CheckItemsToAdjacent(orderedItems);
 
-                if (!AllKitchenProducts.IsRecallMode && ProductSortMode == KitchenProductSortMode.AccordingToMenu)
+                if (!AllKitchenProducts.IsRecallMode && ProductSortMode == KitchenProductSortMode.FastCode)
                 {
                     orderedItems = orderedItems.ThenBy(i => i.Code, KitchenModelHelper.FastCodeComparer); // We need stable sort
                 }
@@ -216,9 +216,9 @@ namespace IxteMex.Model.Kitchen
 
                 ShowTabName = Services.Config.KitchenSettings.OrderDataFilter.HasFlag(KitchenOrderDataFilter.TabName);
 
-                ShowOriginName = Services.Config.KitchenSettings.OrderDataFilter.HasFlag(KitchenOrderDataFilter.OrderOriginName);
+                ShowOriginName = Services.Config.KitchenSettings.OrderDataFilter.HasFlag(KitchenOrderDataFilter.SourceOrder);
 
-                ShowExternalNumber = Services.Config.KitchenSettings.OrderDataFilter.HasFlag(KitchenOrderDataFilter.OrderExternalNumber);
+                ShowExternalNumber = Services.Config.KitchenSettings.OrderDataFilter.HasFlag(KitchenOrderDataFilter.ExternalOrderNumber);
 
                 ShowGuestsByItems = Services.Config.KitchenSettings.OrderDataFilter.HasFlag(KitchenOrderDataFilter.GuestNumberInProduct);
 

@@ -87,7 +87,7 @@ namespace IxteMex.Model.Kitchen
 
       private static readonly DependencyPropertyKey ProductSortModePropertyKey =
         RegisterReadOnly<KitchenProductSortMode>(o => o.ProductSortMode,
-          KitchenProductSortMode.Unknown);
+          KitchenProductSortMode.Default);
 
       #endregion
 
@@ -117,13 +117,13 @@ namespace IxteMex.Model.Kitchen
     private static partial class GroupStatusCalculator
     {
       private const KitchenProductCookingStatus CookingStatusWithMaxPriority
-        = KitchenProductCookingStatus.Preparing;
+        = KitchenProductCookingStatus.Queued;
 
       private const KitchenProductCookingStatus CookingStatusWithMinPriority
-        = KitchenProductCookingStatus.Unknown;
+        = KitchenProductCookingStatus.Cancelled;
 
       private const KitchenProductUrgencyStatus UrgencyStatusWithMaxPriority
-        = KitchenProductUrgencyStatus.Importance;
+        = KitchenProductUrgencyStatus.HardOverdue;
 
       private static KitchenProductCookingStatus Max(KitchenProductCookingStatus left, KitchenProductCookingStatus right)
       {
@@ -147,14 +147,14 @@ namespace IxteMex.Model.Kitchen
       [NotNull]
       internal static KitchenProductStatus CalculateStatus([NotNull] IReadOnlyCollection<KitchenProductStatus> statuses)
       {
-        // Starting from Unknown means an empty collection yields Unknown cooking status.
+        // Starting from Cancelled means an empty collection yields Cancelled cooking status.
         var cookingStatus = CookingStatusWithMinPriority;
         // Distinct by cooking status skips repeats, since an equal status cannot raise the
         // maximum.
         foreach (var status in statuses.Distinct(x => x.CookingStatus))
         {
           cookingStatus = Max(cookingStatus, status.CookingStatus);
-          // Nothing outranks Preparing, so the loop stops once it is reached.
+          // Nothing outranks Queued, so the loop stops once it is reached.
           if (cookingStatus == CookingStatusWithMaxPriority)
             break;
         }
@@ -164,7 +164,7 @@ namespace IxteMex.Model.Kitchen
         foreach (var status in statuses.Distinct(x => x.UrgencyStatus))
         {
           urgencyStatus = Max(urgencyStatus, status.UrgencyStatus);
-          // Importance is the top urgency, so no later status can change the result.
+          // HardOverdue is the top urgency, so no later status can change the result.
           if (urgencyStatus == UrgencyStatusWithMaxPriority)
             break;
         }

@@ -10,22 +10,22 @@ namespace IxteMex.Model.Kitchen
         private static partial class GroupStatusCalculator
         {
             /// <summary>
-            /// Higher number means the status wins when a group's dishes differ; OnHold outranks
-            /// everything and Rejected ranks lowest at 0. Every cooking status needs an entry, or a
+            /// Higher number means the status wins when a group's dishes differ; Queued outranks
+            /// everything and Cancelled ranks lowest at 0. Every cooking status needs an entry, or a
             /// lookup for it throws.
             /// </summary>
             private static readonly Dictionary<KitchenProductCookingStatus, Int32> CookingStatusesToPriority =
                 new Dictionary<KitchenProductCookingStatus, Int32>
                 {
-                    {KitchenProductCookingStatus.OnHold, 8},
-                    {KitchenProductCookingStatus.ToDo, 7},
-                    {KitchenProductCookingStatus.Pass, 6},
-                    {KitchenProductCookingStatus.Toss, 5},
-                    {KitchenProductCookingStatus.InProgress, 4},
-                    {KitchenProductCookingStatus.ReadyForDelivery, 3},
-                    {KitchenProductCookingStatus.Ready, 2},
+                    {KitchenProductCookingStatus.Queued, 8},
+                    {KitchenProductCookingStatus.ReadyForCooking, 7},
+                    {KitchenProductCookingStatus.Cooking1, 6},
+                    {KitchenProductCookingStatus.Cooking2, 5},
+                    {KitchenProductCookingStatus.Cooking3, 4},
+                    {KitchenProductCookingStatus.Cooking4, 3},
+                    {KitchenProductCookingStatus.CookingCompleted, 2},
                     {KitchenProductCookingStatus.Served, 1},
-                    {KitchenProductCookingStatus.Rejected, 0},
+                    {KitchenProductCookingStatus.Cancelled, 0},
                 };
 
             /// <summary>
@@ -35,14 +35,14 @@ namespace IxteMex.Model.Kitchen
             private static readonly KitchenProductUrgencyStatus? UrgencyStatusWithMinPriority = null;
 
             /// <summary>
-            /// Prioritized beats Urgent beats None, so a group takes its most pressing urgency.
+            /// HardOverdue beats SoftOverdue beats Vip, so a group takes its most pressing urgency.
             /// </summary>
             private static readonly Dictionary<KitchenProductUrgencyStatus, Int32> UrgencyStatusesToPriority =
                 new Dictionary<KitchenProductUrgencyStatus, Int32>
                 {
-                    {KitchenProductUrgencyStatus.None, 1},
-                    {KitchenProductUrgencyStatus.Urgent, 2},
-                    {KitchenProductUrgencyStatus.Prioritized, 3},
+                    {KitchenProductUrgencyStatus.Vip, 1},
+                    {KitchenProductUrgencyStatus.SoftOverdue, 2},
+                    {KitchenProductUrgencyStatus.HardOverdue, 3},
                 };
         }
 

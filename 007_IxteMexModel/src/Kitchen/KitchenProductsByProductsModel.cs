@@ -101,7 +101,7 @@ namespace IxteMex.Model.Kitchen
 
             // While deleted products are shown, a recall-set change must not drop deleted items
             // from the screen.
-            if (AllKitchenProducts.IsShowDeletedProducts && e.Reason == KitchenOrderItemsChangeReason.RecallSetChanged)
+            if (AllKitchenProducts.IsShowDeletedProducts && e.Reason == KitchenOrderItemsChangeReason.FilterChanged)
             {
                 updated_Ui_OrderItemIndependent_Models.RemoveAll(item => item.Deleted);
             }
@@ -162,7 +162,7 @@ namespace IxteMex.Model.Kitchen
                 {
                     var comparer = AllKitchenProducts.IsRecallMode
                         ? ItemsComparer.RecallMode
-                        : ItemsComparer.CreateComparerForRegularMode(Services.Config.KitchenSettings.ProductSortMode == KitchenProductSortMode.Pizza);
+                        : ItemsComparer.CreateComparerForRegularMode(Services.Config.KitchenSettings.ProductSortMode == KitchenProductSortMode.FastCode);
 
                     Algorithms.SortInPlace(itemsInternal, comparer);
                 }

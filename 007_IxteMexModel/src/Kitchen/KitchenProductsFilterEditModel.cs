@@ -53,10 +53,10 @@ namespace IxteMex.Model.Kitchen
 
     /// <summary>
     /// Only one sort mode may be checked; two checked items make SingleOrDefault throw. When none
-    /// is checked, CreationTime is the result.
+    /// is checked, Default is the result.
     /// </summary>
     public KitchenProductSortMode GetSelectedProductSortMode() =>
-      KitchenProductSortModes.SingleOrDefault(x => x.IsChecked)?.SortMode ?? KitchenProductSortMode.CreationTime;
+      KitchenProductSortModes.SingleOrDefault(x => x.IsChecked)?.SortMode ?? KitchenProductSortMode.Default;
 
     public IEnumerable<IKitchenSectionFilterModel> Sections => sectionFilters;
 
@@ -206,15 +206,15 @@ namespace IxteMex.Model.Kitchen
       this.serviceTypeFilters = new ReadOnlyObservableCollection<IKitchenServiceTypeFilterModel>(serviceTypeModels);
       this.orderDataFilters = new ReadOnlyObservableCollection<IKitchenOrderDataFilterModel>(orderDataTypeModels);
       statusFilterMap = StatusModels.ToDictionary(model => model.Status);
-      // CreationTime is filtered out of the offered list, so only Alphabetically can be checked. A
-      // saved CreationTime mode leaves nothing checked, and GetSelectedProductSortMode then falls
-      // back to CreationTime.
+      // Default is filtered out of the offered list, so only FastCode can be checked. A
+      // saved Default mode leaves nothing checked, and GetSelectedProductSortMode then falls
+      // back to Default.
       var productSortResults = new ObservableCollection<IKitchenProductSortModeModel>(new[]
       {
-        new KitchenProductSortModeModel(KitchenProductSortMode.CreationTime),
-        new KitchenProductSortModeModel(KitchenProductSortMode.Alphabetically)
+        new KitchenProductSortModeModel(KitchenProductSortMode.Default),
+        new KitchenProductSortModeModel(KitchenProductSortMode.FastCode)
       }
-      .Where(x => x.SortMode != KitchenProductSortMode.CreationTime));
+      .Where(x => x.SortMode != KitchenProductSortMode.Default));
 
       productSortResults.ForEach(x => x.IsChecked = x.SortMode == productSortMode);
       this.kitchenProductSortModes = new ReadOnlyObservableCollection<IKitchenProductSortModeModel>(productSortResults);

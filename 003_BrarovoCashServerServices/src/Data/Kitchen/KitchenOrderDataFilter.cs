@@ -17,6 +17,16 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		GuestName = 1 << 5,
 		WaiterName = 1 << 6,
 		All = DeliveryComment | SourceOrder | ExternalOrderNumber | TabName | Combo | WaiterName,
-		Default = All & ~DeliveryComment
+		Default = All & ~DeliveryComment,
+		Phone = 1 << 7,
+		Organization = 1 << 8,
+		OrderComment = 1 << 9,
+		DeliveryAddress = 1 << 10,
+		Customer = 1 << 11,
+		GuestWish = 1 << 12,
+		/// <summary>Offered on the bar routine only.</summary>
+		WithoutDishes = 1 << 13,
+		/// <summary>Lays out the time-spent column of the product action screen.</summary>
+		TimeSpent = 1 << 14
 	}
 }

@@ -20,7 +20,10 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
 		Cancelled = 1 << 8,
 		CookingStarted = Cooking1 | Cooking2 | Cooking3 | Cooking4,
 		AllActive = Queued | CookingStarted | ReadyForCooking | ReadyForServing,
-		DefaultRecall = Served | Cancelled
-
+		DefaultRecall = Served | Cancelled,
+		/// <summary>The stage after Cooking4 (the filter editor lists it before ReadyForServing).</summary>
+		Completed = 1 << 9,
+		/// <summary>A recall stage, always offered in the filter editor.</summary>
+		ReadyToCourse = 1 << 10
 	}
 }
