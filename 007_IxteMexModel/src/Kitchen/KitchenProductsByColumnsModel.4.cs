@@ -192,9 +192,9 @@ namespace IxteMex.Model.Kitchen
         {
             // A single selected item takes precedence over any selected blocks.
             if (SelectedItem != null)
-                return KitchenProductsSelectionMode.SingleItem;
+                return KitchenProductsSelectionMode.Item;
             if (SelectedBlocks.Any())
-                return KitchenProductsSelectionMode.Blocks;
+                return KitchenProductsSelectionMode.Block;
 
             return KitchenProductsSelectionMode.None;
         }

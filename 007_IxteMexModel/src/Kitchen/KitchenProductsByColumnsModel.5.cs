@@ -50,11 +50,11 @@ namespace IxteMex.Model.Kitchen
 
                 switch (sortingStatus)
                 {
-                    // For NotCooking the earliest PrintTime is compared directly. Min throws on a
+                    // For Idle the earliest PrintTime is compared directly. Min throws on a
                     // group with no items, so every group is assumed non-empty here.
-                    case ProductProcessingStatus.NotCooking:
+                    case ProductProcessingStatus.Idle:
                         return xItems.Min(x1 => x1.PrintTime).CompareTo(yItems.Min(y1 => y1.PrintTime));
-                    case ProductProcessingStatus.Cooking1:
+                    case ProductProcessingStatus.Processing1:
                         // Any guards the .Value call: Min over nullable times skips nulls and
                         // returns null only when no item has a value.
                         if (xItems.Any(x1 => x1.Processing1BeginTime.HasValue))
@@ -62,25 +62,25 @@ namespace IxteMex.Model.Kitchen
                         if (yItems.Any(y1 => y1.Processing1BeginTime.HasValue))
                             yTimeOfTransitionToStatus = yItems.Min(y1 => y1.Processing1BeginTime).Value;
                         return xTimeOfTransitionToStatus.CompareTo(yTimeOfTransitionToStatus);
-                    case ProductProcessingStatus.Cooking2:
+                    case ProductProcessingStatus.Processing2:
                         if (xItems.Any(x1 => x1.Processing2BeginTime.HasValue))
                             xTimeOfTransitionToStatus = xItems.Min(x1 => x1.Processing2BeginTime).Value;
                         if (yItems.Any(y1 => y1.Processing2BeginTime.HasValue))
                             yTimeOfTransitionToStatus = yItems.Min(y1 => y1.Processing2BeginTime).Value;
                         return xTimeOfTransitionToStatus.CompareTo(yTimeOfTransitionToStatus);
-                    case ProductProcessingStatus.Cooking3:
+                    case ProductProcessingStatus.Processing3:
                         if (xItems.Any(x1 => x1.Processing3BeginTime.HasValue))
                             xTimeOfTransitionToStatus = xItems.Min(x1 => x1.Processing3BeginTime).Value;
                         if (yItems.Any(y1 => y1.Processing3BeginTime.HasValue))
                             yTimeOfTransitionToStatus = yItems.Min(y1 => y1.Processing3BeginTime).Value;
                         return xTimeOfTransitionToStatus.CompareTo(yTimeOfTransitionToStatus);
-                    case ProductProcessingStatus.Cooking4:
+                    case ProductProcessingStatus.Processing4:
                         if (xItems.Any(x1 => x1.Processing4BeginTime.HasValue))
                             xTimeOfTransitionToStatus = xItems.Min(x1 => x1.Processing4BeginTime).Value;
                         if (yItems.Any(y1 => y1.Processing4BeginTime.HasValue))
                             yTimeOfTransitionToStatus = yItems.Min(y1 => y1.Processing4BeginTime).Value;
                         return xTimeOfTransitionToStatus.CompareTo(yTimeOfTransitionToStatus);
-                    case ProductProcessingStatus.Cooked:
+                    case ProductProcessingStatus.Processed:
                         if (xItems.Any(x1 => x1.ProcessingCompletedTime.HasValue))
                             xTimeOfTransitionToStatus = xItems.Min(x1 => x1.ProcessingCompletedTime).Value;
                         if (yItems.Any(y1 => y1.ProcessingCompletedTime.HasValue))

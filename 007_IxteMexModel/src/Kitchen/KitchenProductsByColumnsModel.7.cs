@@ -220,7 +220,7 @@ namespace IxteMex.Model.Kitchen
 
                 ShowExternalNumber = Services.Config.KitchenSettings.OrderDataFilter.HasFlag(KitchenOrderDataFilter.ExternalOrderNumber);
 
-                ShowGuestsByItems = Services.Config.KitchenSettings.OrderDataFilter.HasFlag(KitchenOrderDataFilter.GuestNumberInProduct);
+                ShowGuestsByItems = Services.Config.KitchenSettings.OrderDataFilter.HasFlag(KitchenOrderDataFilter.GuestName);
 
                 ShowCombo = GetShowCombo();
             }

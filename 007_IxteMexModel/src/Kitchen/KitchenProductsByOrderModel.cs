@@ -10,6 +10,7 @@ namespace IxteMex.Model.Kitchen
     using Brarovo.CashServer.Services.Data.Kitchen;
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
+    using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
     using Brarovo.Framework.Common;
     using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
     using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
@@ -177,14 +178,14 @@ namespace IxteMex.Model.Kitchen
                     // length of the saved list.
                     Services.Config.CashServerConfig.CountedKitchenProductsIds[itemModel.Index] = chooserSearchResult.Item.Id;
                     break;
-                case ChooserSearchDialogResult.Clear:
+                case ChooserSearchDialogResult.NotChosen:
                     itemModel.Dish = null;
                     itemModel.Name = null;
                     itemModel.Amount = 0;
                     Services.Config.CashServerConfig.CountedKitchenProductsIds[itemModel.Index] = null;
                     break;
                 // Cancel returns before saving, so the settings are written only after Ok or
-                // Clear.
+                // NotChosen.
                 case ChooserSearchDialogResult.Cancel:
                     return;
             }
@@ -225,15 +226,15 @@ namespace IxteMex.Model.Kitchen
                 return 0;
             }
 
-            // Only items that are Flying or NotCooking are summed, so portions in other cooking
+            // Only items that are ReadyForCooking or Queued are summed, so portions in other cooking
             // states do not count. Items are taken from the blocks laid out in the columns, and
             // only the focusable items returned by GetFocusableBlockItems.
             return this.Columns
                 .SelectMany(column => column.Blocks)
                 .SelectMany(block => block.Items.GetFocusableBlockItems())
                 .Where(item =>
-                    (item.OrderItem.Status.CookingStatus == KitchenProductCookingStatus.Flying
-                    || item.OrderItem.Status.CookingStatus == KitchenProductCookingStatus.NotCooking)
+                    (item.OrderItem.Status.CookingStatus == KitchenProductCookingStatus.ReadyForCooking
+                    || item.OrderItem.Status.CookingStatus == KitchenProductCookingStatus.Queued)
                     && GetDish(item.OrderItem.KitchenOrderItem)?.Id == dish.Id)
                 .Sum(item => GetOrderItemAmount(item.OrderItem));
         }
