@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Data.Kitchen;
 using IxteMex.Common.Ui.Core.Collections;
 using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Kitchen;
-using IxteMex.Model.Common;
 using Brarovo.Framework;
 
 namespace IxteMex.Model.Kitchen
@@ -193,9 +192,9 @@ namespace IxteMex.Model.Kitchen
         {
             // A single selected item takes precedence over any selected blocks.
             if (SelectedItem != null)
-                return KitchenProductsSelectionMode.SingleItem;
+                return KitchenProductsSelectionMode.Item;
             if (SelectedBlocks.Any())
-                return KitchenProductsSelectionMode.Blocks;
+                return KitchenProductsSelectionMode.Block;
 
             return KitchenProductsSelectionMode.None;
         }
