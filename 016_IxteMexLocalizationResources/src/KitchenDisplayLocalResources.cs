@@ -17,6 +17,62 @@ namespace IxteMex.Localization.Resources
                 return Localizer.GetStringFromResources("ComboDataFilterLabel");
             }
         }
+        public static string PhoneDataFilterLabel
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("PhoneDataFilterLabel");
+            }
+        }
+        public static string OrganizationDataFilterLabel
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("OrganizationDataFilterLabel");
+            }
+        }
+        public static string OrderCommentDataFilterLabel
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("OrderCommentDataFilterLabel");
+            }
+        }
+        public static string DeliveryAddressDataFilterLabel
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("DeliveryAddressDataFilterLabel");
+            }
+        }
+        public static string CustomerDataFilterLabel
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("CustomerDataFilterLabel");
+            }
+        }
+        public static string GuestWishDataFilterLabel
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("GuestWishDataFilterLabel");
+            }
+        }
+        public static string WithoutDishesDataFilterLabel
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("WithoutDishesDataFilterLabel");
+            }
+        }
+        public static string TimeSpentDataFilterLabel
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("TimeSpentDataFilterLabel");
+            }
+        }
         public static string CommonServiceTypeFilterLabel
         {
             get

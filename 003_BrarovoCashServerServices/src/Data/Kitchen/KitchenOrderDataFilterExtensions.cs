@@ -29,6 +29,22 @@ namespace Brarovo.CashServer.Services.Data.Kitchen
                     return KitchenDisplayLocalResources.GuestNameByOrderItem;
                 case KitchenOrderDataFilter.WaiterName:
                     return KitchenDisplayLocalResources.ShowWaiterNameInOrder;
+                case KitchenOrderDataFilter.Phone:
+                    return KitchenDisplayLocalResources.PhoneDataFilterLabel;
+                case KitchenOrderDataFilter.Organization:
+                    return KitchenDisplayLocalResources.OrganizationDataFilterLabel;
+                case KitchenOrderDataFilter.OrderComment:
+                    return KitchenDisplayLocalResources.OrderCommentDataFilterLabel;
+                case KitchenOrderDataFilter.DeliveryAddress:
+                    return KitchenDisplayLocalResources.DeliveryAddressDataFilterLabel;
+                case KitchenOrderDataFilter.Customer:
+                    return KitchenDisplayLocalResources.CustomerDataFilterLabel;
+                case KitchenOrderDataFilter.GuestWish:
+                    return KitchenDisplayLocalResources.GuestWishDataFilterLabel;
+                case KitchenOrderDataFilter.WithoutDishes:
+                    return KitchenDisplayLocalResources.WithoutDishesDataFilterLabel;
+                case KitchenOrderDataFilter.TimeSpent:
+                    return KitchenDisplayLocalResources.TimeSpentDataFilterLabel;
                 default:
                     throw new ArgumentOutOfRangeException(
                         nameof(orderDataFilter),
