@@ -1,5 +1,6 @@
 using IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Device.Results;
+using IxteMex.Api.Data.Device.Tasks;
 using IxteMex.Api.Data.Security;
 using IxteMex.Api.UI;
 
@@ -7,11 +8,15 @@ namespace IxteMex.Api.RemotingHelpers
 {
     /// <summary>
     /// A plug-in hook around the cash register's operations, as the front reaches it across the
-    /// process boundary: called before and after reports, sessions and cash deposits and withdrawals.
+    /// process boundary: called before cheques and corrections, and before and after reports, sessions and cash deposits and withdrawals.
     /// </summary>
     public interface IRemotableChequeTaskProcessor
     {
         bool IsPrimary { get; }
+
+        BeforeDoChequeActionResult BeforeDoChequeAction(ChequeTask chequeTask, ICashRegisterInfo device, CashRegisterChequeExtensions chequeExtensions, IViewManager viewManager);
+
+        BeforeDoChequeActionResult BeforeDoFfd11CorrectionAction(Ffd11CorrectionTask correctionTask, ICashRegisterInfo device, CashRegisterChequeExtensions chequeExtensions, IViewManager viewManager);
 
         void BeforePayIn(ICashRegisterInfo device, decimal sumToPayIn, bool isCloseSession, IUser cashier, IViewManager viewManager);
 
