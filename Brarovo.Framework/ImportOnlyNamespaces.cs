@@ -1523,10 +1523,6 @@ namespace Brarovo.Framework.Windows.Extensions
 {
 }
 
-namespace Brarovo.Framework.Windows.PortableExecutable
-{
-}
-
 namespace Brarovo.Framework.Wiring
 {
 }

@@ -311,6 +311,11 @@ namespace Brarovo.CashServer.Services {
     IKeyboardInputService KeyboardInputService { get; }
 
     /// <summary>
+    /// Монитор клавиатурных сообщений UI и сырого ввода клавиатур
+    /// </summary>
+    IKeyboardEventMonitorService KeyboardEventMonitor { get; }
+
+    /// <summary>
     /// Coordinates object exchange between Agent and CashServer; notified with the remote revision
     /// an Agent has reached.
     /// </summary>

@@ -533,6 +533,8 @@ namespace Brarovo.CashServer.Core
 
             servicesProvider.GetRequiredService<IKeyboardInputService>().Configurate(configService.ReaderDevicesConfig, true);
             disposables.Push(KeyboardDriver.Instance);
+            KeyboardEventMonitorService.Instance.Init();
+            disposables.Push(KeyboardEventMonitorService.Instance);
         }
 
         /// <summary>Common migration wrapper for different case of orders fix after database errors</summary>

@@ -192,6 +192,9 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         public Input.Processors.Services.Keyboard.IKeyboardInputService KeyboardInputService => Input.Processors.Services.Keyboard.KeyboardInputService.Instance;
 
+        /// <summary>One a process, as the raw input it takes from KeyboardInputService is.</summary>
+        public IKeyboardEventMonitorService KeyboardEventMonitor => KeyboardEventMonitorService.Instance;
+
         public IRmsEntitiesExchangeService RmsEntitiesExchange => DiHelper.Container.Resolve<IRmsEntitiesExchangeService>();
 
         public IStopListService StopList => DiHelper.Container.Resolve<IStopListService>();

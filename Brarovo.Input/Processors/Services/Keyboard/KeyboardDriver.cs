@@ -28,6 +28,9 @@ namespace Brarovo.Input.Processors.Services.Keyboard
         private readonly object sync = new object();
         private readonly Dictionary<IntPtr, Read> reads = new Dictionary<IntPtr, Read>();
 
+        /// <summary>Until when the keys the UI gets are a reader's: the pause after its last key.</summary>
+        private DateTime readerTypingUntil;
+
         private KeyboardDriver()
         {
         }
@@ -36,6 +39,21 @@ namespace Brarovo.Input.Processors.Services.Keyboard
 
         /// <summary>Which readers beyond the configured, enabled ones the driver takes swipes from.</summary>
         public ReaderDeviceSearchMode SearchMode { get; set; }
+
+        /// <summary>
+        /// Whether a reader is typing a read now (its last key came within the pause that ends a
+        /// read): the keys the UI gets now are not the user's typing and are kept from it.
+        /// </summary>
+        public bool IsReaderTyping
+        {
+            get
+            {
+                lock (sync)
+                {
+                    return DateTime.UtcNow < readerTypingUntil;
+                }
+            }
+        }
 
         /// <summary>Stops reading: the keyboards are no longer listened to and reads under way are dropped.</summary>
         public void Dispose()
@@ -80,8 +98,11 @@ namespace Brarovo.Input.Processors.Services.Keyboard
                     swipe = MatchPrefixSuffix(read, ref started);
                 else if (reader != null && read.Keys.Count == 1)
                     started = read.Started = true;
+                var pause = reader == null || reader.IntercharacterTimeout == 0 ? DefaultIntercharacterTimeout : TimeSpan.FromMilliseconds(reader.IntercharacterTimeout);
+                if (read.Started || swipe != null)
+                    readerTypingUntil = DateTime.UtcNow + pause;
                 if (swipe == null)
-                    read.Timer.Change(reader == null || reader.IntercharacterTimeout == 0 ? DefaultIntercharacterTimeout : TimeSpan.FromMilliseconds(reader.IntercharacterTimeout), Timeout.InfiniteTimeSpan);
+                    read.Timer.Change(pause, Timeout.InfiniteTimeSpan);
                 else
                     Reset(read);
             }

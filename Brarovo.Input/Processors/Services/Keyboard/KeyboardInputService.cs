@@ -49,6 +49,12 @@ namespace Brarovo.Input.Processors.Services.Keyboard
 
         public event EventHandler<EventArgs<IRawInputItem>> KeyPressed;
 
+        /// <summary>
+        /// Every raw keyboard input as Windows gives it (the device and its RAWKEYBOARD), on the
+        /// listening thread: the one raw input registration of the process, shared.
+        /// </summary>
+        internal event Action<IntPtr, WinApi.RawKeyboard> RawKeyboardInput;
+
         public void Configurate(IReaderDevicesConfig config, bool save)
         {
             if (config == null)
@@ -212,6 +218,7 @@ namespace Brarovo.Input.Processors.Services.Keyboard
                 if (header.Type != WinApi.RawInputDeviceType.RIM_TYPEKEYBOARD)
                     return;
                 var keyboard = (WinApi.RawKeyboard)Marshal.PtrToStructure(buffer + (int)headerSize, typeof(WinApi.RawKeyboard));
+                RawKeyboardInput?.Invoke(header.Device, keyboard);
                 OnKey(header.Device, keyboard);
             }
             finally
