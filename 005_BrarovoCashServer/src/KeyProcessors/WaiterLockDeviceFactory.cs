@@ -17,7 +17,7 @@ namespace Brarovo.CashServer.KeyProcessors
     /// </summary>
     internal static class WaiterLockDeviceFactory
     {
-        public static IWaiterLockDevice GetWaiterLockDevice(IConfigService config)
+        public static IWaiterLockDevice GetWaiterLockDevice(Services.Config.ICashServerConfig config)
         {
             // A configured serial port name takes priority over every HID setting.
             if (!IsNullOrEmpty(config.WaiterLockPortName))
@@ -25,7 +25,7 @@ namespace Brarovo.CashServer.KeyProcessors
                 return new WaiterLockSerialDevice(config.WaiterLockPortName);
             }
 
-            if (config.WaiterLockHidMode == WaiterLockHidMode.None)
+            if (config.WaiterLockHidMode == WaiterLockHidMode.Disabled)
             {
                 return null;
             }

@@ -59,7 +59,7 @@ namespace Brarovo.CashServer.Services
         {
             try
             {
-                this.waiterLockDevice = WaiterLockDeviceFactory.GetWaiterLockDevice(this.configService.ReaderDevicesConfig);
+                this.waiterLockDevice = WaiterLockDeviceFactory.GetWaiterLockDevice(this.configService.CashServerConfig);
             }
             catch (ArgumentException)
             {
