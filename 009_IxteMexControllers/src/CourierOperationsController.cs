@@ -14,7 +14,7 @@ namespace IxteMex.Controllers
     /// <summary>
     /// Courier lookups for the current user, with name search matched by prefix.
     /// </summary>
-    public sealed class CourierOperationsController : OperationsController, ICourierOperationsController
+    public sealed partial class CourierOperationsController : OperationsController, ICourierOperationsController
     {
         private readonly SearchAlgorithm<ICourier> courierSearchAlgorithm = new SearchAlgorithm<ICourier>()
             .AddProperty(o => o.Name, PropertySearchMode.StartsWith)
@@ -33,16 +33,14 @@ namespace IxteMex.Controllers
         /// <summary>
         /// Wraps an external courier service tuple as a courier and logs its id and name.
         /// </summary>
-        private Courier ParseExternalCourierService((Guid Id, string ServiceName, string WebsiteUrl, bool HasDeliveryManagement, byte[] LogoBinary, string ContentType) ecs)
+        private Courier ParseExternalCourierService((Guid Id, string ServiceName, string ProviderId, bool RequestableInThePast, byte[] LogoBinary, string ImageUrl) ecs)
         {
             Log.Info($"ECS with Id = {ecs.Id} name = {ecs.ServiceName}) will be added to а list of couriers.");
             return new Courier(new ExternalCourierServiceData(new ExternalCourierService(
                 ecs.Id,
                 ecs.ServiceName,
-                logoBinary: ecs.LogoBinary,
-                logoContentType: ecs.ContentType,
-                websiteUrl: ecs.WebsiteUrl,
-                hasDeliveryManagement: ecs.HasDeliveryManagement
+                providerId: ecs.ProviderId,
+                image: ecs.LogoBinary
             )));
         }
     }

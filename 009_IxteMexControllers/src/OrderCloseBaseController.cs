@@ -278,7 +278,7 @@ namespace IxteMex.Controllers
 					// that popup aborts the close.
 					var reserveCancelCauseNullable = model.Order.Items.Count != 0 && !model.Order.Items.All(oi => oi.IsDeleted())
 						? ReserveCancelCause.None
-						: ViewManager.ShowBanquetCancelCauseOnEmptyOrderPopup(BrdLocalResources.ChooseBanquetCloseReason, banquet: reserve.IsBanquet);
+						: ViewManager.ShowBanquetCancelCauseOnEmptyOrderPopup(BrdLocalResources.ChooseBanquetCloseReason, isBanquet: reserve.IsBanquet);
 
 					if (!reserveCancelCauseNullable.HasValue)
 					{

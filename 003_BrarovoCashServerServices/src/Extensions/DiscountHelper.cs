@@ -36,7 +36,7 @@ namespace Brarovo.CashServer.Services.Extensions
         }
 
         public static IReadOnlyCollection<IAppliedDiscountItem> GetPaymentDiscountsForOrder(
-            IBaseOrder order, IReadOnlyCollection<IPaymentItem> paymentItems, Func<IPaymentItem, bool> discountPaymentsFilter,
+            this IBaseOrder order, IReadOnlyCollection<IPaymentItem> paymentItems, Func<IPaymentItem, bool> discountPaymentsFilter,
             IReadOnlyCollection<IAppliedDiscountItem> discounts, IOrderPrices orderPrices, bool applySilently = false)
         {
             if(order == null)

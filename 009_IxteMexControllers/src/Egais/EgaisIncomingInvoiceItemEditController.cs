@@ -101,7 +101,7 @@ namespace IxteMex.Controllers.Egais
             // The range is zero to the invoice Amount with whole numbers only. A null result means
             // the popup was dismissed and nothing changes.
             var decimalData = ViewManager.ShowSimpleAmountEditPopup(EgaisLocalResources.EditBeerActualAmountHeaderText,
-                model.EgaisProductFullName, null, model.ActualAmount, decimal.Zero, model.Amount, isDecimal: false, restrictionMessageString: restrictionMessage);
+                model.EgaisProductFullName, null, model.ActualAmount, decimal.Zero, model.Amount, integralValuesOnly: true, hint: restrictionMessage);
             if (decimalData == null)
                 return;
 

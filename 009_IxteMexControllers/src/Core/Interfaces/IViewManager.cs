@@ -1561,9 +1561,13 @@ namespace IxteMex.Controllers.Core.Interfaces
 
         /// <summary>
         /// selectProductFunc, when it is not null, decides whether a found product can be picked.
-        /// switchBetweenSearches lets the user move between search modes.
+        /// switchBetweenSearches lets the user move between search modes. onProductSelected, when it is
+        /// not null, is called with each product picked (null when none) and keeps the popup open while
+        /// needAdding is set; showModifiers offers modifiers too, priced by productPriceProvider when
+        /// useProductPriceProviderModifierPrices is set.
         /// </summary>
-        FoundProductInfo ShowProductSearchPopup( IProductTreeFilter filter, IProductPriceProvider productPriceProvider, bool advancedSearch = false, bool switchBetweenSearches = true, bool needBarcodeProductSearch = false, Func<IProductModel, bool> selectProductFunc = null );
+        FoundProductInfo ShowProductSearchPopup( IProductTreeFilter filter, IProductPriceProvider productPriceProvider, bool advancedSearch = false, bool switchBetweenSearches = true, bool needBarcodeProductSearch = false, Func<IProductModel, bool> selectProductFunc = null,
+            bool showModifiers = false, bool needAdding = false, bool useProductPriceProviderModifierPrices = false, Func<IProductModel, bool> onProductSelected = null );
 
         /// <summary>
         /// excludeCustomerIds keeps the cards of these customers out of the results.
