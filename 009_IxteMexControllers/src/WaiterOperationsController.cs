@@ -159,7 +159,7 @@ namespace IxteMex.Controllers
 			var otherOrdersRootsDeleted = false;
 			if (emptyFastFoodOrders.Count > 0)
 			{
-				otherOrdersRootsDeleted = Controllers.GetOrderOperations().DeleteOrders(emptyFastFoodOrders.ToArray(), showMessage: false);
+				otherOrdersRootsDeleted = Controllers.GetOrderOperations().DeleteOrders(emptyFastFoodOrders.ToArray(), showConfirmation: false);
 				// The session may close with no prompt only when the silent deletion succeeded and
 				// no other open orders remain.
 				if (otherOrdersRootsDeleted && otherOrders.Count == 0)
@@ -245,7 +245,7 @@ namespace IxteMex.Controllers
 				// Orders that are all empty and were not fiscalized before payment are deleted
 				// without asking. The result of the deletion decides whether the session closes.
 				if (orders.All(order => order.IsEmpty && !order.IsFiscalizedBeforePayment))
-					return Controllers.GetOrderOperations().DeleteOrders(orders.ToArray(), showMessage: false);
+					return Controllers.GetOrderOperations().DeleteOrders(orders.ToArray(), showConfirmation: false);
 
 				var message = FormatUnclosedOrdersInfoDeleteOrdersFastFood(orders);
 				if (Services.Config.CafeSetup.Instance.ClosePersonalSessionWithOrdersForbidden)
@@ -266,7 +266,7 @@ namespace IxteMex.Controllers
 
 				// The order info is looked up again by Id just before deletion, rather than
 				// passing the instances shown in the message.
-				return Controllers.GetOrderOperations().DeleteOrders(orders.Select(i => ModelFactory.AllOrders.TryGetOpenedOrderInfoById(i.Id)).ToArray(), showMessage: false);
+				return Controllers.GetOrderOperations().DeleteOrders(orders.Select(i => ModelFactory.AllOrders.TryGetOpenedOrderInfoById(i.Id)).ToArray(), showConfirmation: false);
 			}
 
 			if (MessageBox.ShowVariant1Variant2(FormatUnclosedOrdersInfoGoToOrderFastFood(orders), CommonUILocalResources.Attention, CommonUILocalResources.GoToOrder, CommonUILocalResources.CANCEL))

@@ -750,7 +750,8 @@ namespace IxteMex.Controllers.Core.Interfaces
         /// <summary>
         /// Показать список открытых заказов по всем столикам
         /// </summary>
-        void NavigateToCurrentOrdersScreen(bool keepCurrentStateInHistory = true);
+        /// <param name="showAllOrders">Показать заказы всех официантов, а не только текущего</param>
+        void NavigateToCurrentOrdersScreen(bool keepCurrentStateInHistory = true, bool showAllOrders = false);
 
         /// <summary>
         /// Показать список закрытых заказов по всем столикам
