@@ -10,6 +10,15 @@ namespace Brarovo.Common
         /// <summary>A date in the culture's short form (the date a document or report shows).</summary>
         public static string FormatDate(this DateTime date) => date.ToString("d", System.Globalization.CultureInfo.CurrentCulture);
 
+        /// <summary>A moment in the culture's short date and short time (the close time a comment or message shows).</summary>
+        public static string FormatDateTime(this DateTime dateTime) => dateTime.ToString("g", System.Globalization.CultureInfo.CurrentCulture);
+
+        /// <summary>The same day at the given time of day (same Kind).</summary>
+        public static DateTime ChangeTime(this DateTime dateTime, TimeSpan timeOfDay) => dateTime.Date + timeOfDay;
+
+        /// <summary>The moment the given number of days earlier (the start of what a store keeps for that many days).</summary>
+        public static DateTime SubstractDays(this DateTime dateTime, int days) => dateTime.AddDays(-days);
+
         /// <summary>Midnight that starts the day of <paramref name="dateTime"/> (same Kind).</summary>
         public static DateTime StartOfDay(this DateTime dateTime) => dateTime.Date;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Quarimex.Pos.Contracts;
 
 namespace Brarovo.Framework.Common
 {
@@ -60,5 +61,62 @@ namespace Brarovo.Framework.Common
         /// stays by default (ToolTipService.ShowDuration, 5 s).
         /// </summary>
         public static readonly TimeSpan TooltipVisibilityDuration = TimeSpan.FromSeconds(5);
+
+        // No file shows the values below; each is our choice, kept within what the callers' texts and rules admit.
+
+        /// <summary>
+        /// The longest guest or tab name, in characters (the front's keyboard dialog and the API's checks).
+        /// Our choice: as long as the server's other short texts (activity type, preliminary order number).
+        /// </summary>
+        public const int MaxGuestNameLength = 50;
+
+        /// <summary>
+        /// The longest name of an order combo, in characters. Our choice: a combo's name stands on an
+        /// order line as a product's does, and the front lets its own objects' names be 100 long.
+        /// </summary>
+        public const int MaxComboNameLength = 100;
+
+        /// <summary>The shortest reserve (whole minutes; the reserve editor's "too small" text shows it in minutes). Our choice.</summary>
+        public static readonly TimeSpan MinReserveDuration = TimeSpan.FromMinutes(15);
+
+        /// <summary>The longest reserve (its "too long" text shows hours and minutes). Our choice: half a day.</summary>
+        public static readonly TimeSpan MaxReserveDuration = TimeSpan.FromHours(12);
+
+        /// <summary>The duration a new reserve gets. Our choice: two hours, within the reserve bounds.</summary>
+        public static readonly TimeSpan DefaultReserveDuration = TimeSpan.FromHours(2);
+
+        /// <summary>The shortest banquet. Our choice: banquets' bounds differ from reserves' (the reserve editor says so).</summary>
+        public static readonly TimeSpan MinBanquetDuration = TimeSpan.FromHours(1);
+
+        /// <summary>The longest banquet. Our choice: a whole day.</summary>
+        public static readonly TimeSpan MaxBanquetDuration = TimeSpan.FromHours(24);
+
+        /// <summary>The duration a new banquet gets. Our choice: four hours, within the banquet bounds.</summary>
+        public static readonly TimeSpan DefaultBanquetDuration = TimeSpan.FromHours(4);
+
+        /// <summary>
+        /// How long before its start a reserve shows as "not much time". Our choice: longer than a
+        /// table's usual preparing time, which the reserve model checks first.
+        /// </summary>
+        public static readonly TimeSpan ReserveWarningTime = TimeSpan.FromMinutes(30);
+
+        /// <summary>The same for a banquet: larger than a reserve's, as the reserve model says. Our choice.</summary>
+        public static readonly TimeSpan BanquetWarningTime = TimeSpan.FromHours(1);
+
+        /// <summary>The upper bound of a delivery terminal's delivery duration in its settings editor. Our choice: a day.</summary>
+        public static readonly TimeSpan MaxTerminalDeliveryDuration = TimeSpan.FromHours(24);
+
+        /// <summary>
+        /// How old a diagnostic message must be before the server issues it again with new receive and
+        /// expire times. Our choice: well under the messages' default 12-hour expiry, so a standing
+        /// problem's message does not expire while it lasts.
+        /// </summary>
+        public static readonly TimeSpan RepeatDiagnosticMessagesInterval = TimeSpan.FromHours(1);
+
+        /// <summary>
+        /// The card server protocol this client speaks, sent with its access token request: the version
+        /// its settings name too (ClientProtocol.V1).
+        /// </summary>
+        public const ClientProtocol CurrentClientProtocol = ClientProtocol.V1;
     }
 }

@@ -44,7 +44,7 @@ namespace Brarovo.Framework.Common
         }
 
         /// <summary>A weight split into <paramref name="parts"/> parts to grams that add up to it, the first parts taking the remainder.</summary>
-        public static decimal[] SplitWeight(decimal weight, int parts)
+        public static decimal[] SplitWeight(this decimal weight, int parts)
         {
             if (parts <= 0)
                 throw new ArgumentOutOfRangeException(nameof(parts), parts, "The count of parts must be positive.");

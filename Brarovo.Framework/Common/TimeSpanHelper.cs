@@ -18,6 +18,10 @@ namespace Brarovo.Framework.Common
         public static string ToFriendlyText(this TimeSpan timeSpan) =>
             timeSpan.Humanize(2, Localizer.Culture, minUnit: TimeUnit.Minute);
 
+        /// <summary>The time span with its seconds and smaller parts cut off (10 min 50 s gives 10 min).</summary>
+        public static TimeSpan TruncateToMinutes(this TimeSpan timeSpan) =>
+            new TimeSpan(timeSpan.Ticks - timeSpan.Ticks % TimeSpan.TicksPerMinute);
+
         /// <summary>The time span rounded up to a whole minute (10 min 20 s gives 11 min; a whole minute stays).</summary>
         public static TimeSpan CeilToMinutes(this TimeSpan timeSpan)
         {
