@@ -22,6 +22,36 @@ namespace Brarovo.Framework.Common
         public static TValue GetOrDefault<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue = default(TValue)) =>
             dictionary.TryGetValue(key, out var value) ? value : defaultValue;
 
+        /// <summary>The value of the key as a nullable, or <paramref name="defaultValue"/> (e.g. null: "not set") when the dictionary has no such key.</summary>
+        public static TValue? GetOrDefault<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key, TValue? defaultValue) where TValue : struct =>
+            dictionary.TryGetValue(key, out var value) ? value : defaultValue;
+
+        /// <summary>
+        /// A row's field (a report row of field name to value) as <typeparamref name="T"/>: the default
+        /// when the row has no such field or holds null there; enums and Guids also from their text,
+        /// numbers converted in the invariant culture.
+        /// </summary>
+        public static T GetValue<T>(this IDictionary<string, object> row, string field)
+        {
+            if (row == null)
+                throw new ArgumentNullException(nameof(row));
+            if (!row.TryGetValue(field, out var value) || value == null || value is DBNull)
+                return default(T);
+            if (value is T typed)
+                return typed;
+            var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+            if (value is string text)
+            {
+                if (type.IsEnum)
+                    return (T)Enum.Parse(type, text, true);
+                if (type == typeof(Guid))
+                    return (T)(object)Guid.Parse(text);
+            }
+            if (type.IsEnum)
+                return (T)Enum.ToObject(type, value);
+            return (T)Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         /// <inheritdoc cref="GetOrDefault{TKey,TValue}(Dictionary{TKey,TValue},TKey,TValue)"/>
         public static TValue GetOrDefault<TKey, TValue>(this ConcurrentDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue = default(TValue)) =>
             dictionary.TryGetValue(key, out var value) ? value : defaultValue;
