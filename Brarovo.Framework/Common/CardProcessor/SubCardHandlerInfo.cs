@@ -15,10 +15,10 @@ namespace Brarovo.Framework.Common.CardProcessor
 
         public bool Mandatory { get; }
 
-        /// <summary>A list written as <c>{ { "general", false }, ... }</c>.</summary>
+        /// <summary>A list written as <c>{ { "discount", false }, "general" }</c>: a kind written alone is mandatory.</summary>
         public sealed class List : List<SubCardHandlerInfo>
         {
-            public void Add(string cardType, bool mandatory) => Add(new SubCardHandlerInfo(cardType, mandatory));
+            public void Add(string cardType, bool mandatory = true) => Add(new SubCardHandlerInfo(cardType, mandatory));
         }
     }
 }
