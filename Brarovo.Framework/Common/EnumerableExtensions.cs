@@ -20,19 +20,6 @@ namespace Brarovo.Framework.Common
         public static HashSet<TKey> ToHashSet<T, TKey>(this IEnumerable<T> items, Func<T, TKey> keySelector, IEqualityComparer<TKey> comparer = null) =>
             new HashSet<TKey>(items.Select(keySelector), comparer ?? EqualityComparer<TKey>.Default);
 
-        /// <summary>True when the value equals one of the values.</summary>
-        public static bool In<T>(this T value, params T[] values) =>
-            values != null && values.Contains(value, EqualityComparer<T>.Default);
-
-        /// <inheritdoc cref="In{T}"/>
-        public static bool IsAnyOf<T>(this T value, params T[] values) => value.In(values);
-
-        /// <summary>True when the value equals none of the values.</summary>
-        public static bool NotIn<T>(this T value, params T[] values) => !value.In(values);
-
-        /// <summary>The function applied to the value (after <c>?.</c> it runs only for a value that is not null).</summary>
-        public static TResult Let<T, TResult>(this T value, Func<T, TResult> func) => func(value);
-
         /// <summary>The strings joined with ", ".</summary>
         public static string JoinWithComma(this IEnumerable<string> items) => string.Join(", ", items);
 
