@@ -8,6 +8,9 @@ namespace Brarovo.Framework.Common
 {
     public static class StringExtensions
     {
+        /// <summary>The format with the arguments put in, as <see cref="string.Format(string, object[])"/> (the current culture).</summary>
+        public static string FormatWith(this string format, params object[] args) => string.Format(format, args);
+
         public static bool IsNullOrEmpty(this string text) => string.IsNullOrEmpty(text);
 
         /// <summary>The text without the characters an XML document cannot hold (control characters, lone surrogates); null stays null.</summary>
