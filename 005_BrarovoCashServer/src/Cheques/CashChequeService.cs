@@ -9,8 +9,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.Common;
 using Brarovo.CashServer.Services;
-using ChequeTask = Brarovo.Data.ChequeTask;
-using Ffd11CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask;
 
 namespace Brarovo.CashServer.Cheques
 {

@@ -8,6 +8,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Licensing;
+using ILicensingService = Brarovo.CashServer.Services.Licensing.ILicensingService;
 using Brarovo.CashServer.UpgradeTool.Core.Extensions;
 using Brarovo.Common;
 using Brarovo.Data;

@@ -23,6 +23,7 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Licensing;
+using ILicensingService = Brarovo.CashServer.Services.Licensing.ILicensingService;
 using Brarovo.CashServer.Services.MainCash;
 using Brarovo.Data;
 using IxteMex.Common.Core;

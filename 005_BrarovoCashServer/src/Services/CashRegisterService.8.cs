@@ -21,7 +21,6 @@ using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
 using Brarovo.CashServer.Common;
 using Brarovo.Framework.Common;
 using Brarovo.CashServer.Utils.Helpers;
-using static Brarovo.CashServer.Utils.Consts.GiftCertificateDataFormat;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using IxteMex.Api;
 using IxteMex.Api.Common;
@@ -35,9 +34,8 @@ using Brarovo.CashServer.Services.Config;
 using Brarovo.CashServer.Services.Security;
 using IxteMex.Common.Core;
 using Brarovo.Framework.Common.Io;
-using ServiceBase = Brarovo.CashServer.Services.Services.ServiceBase;
+using ServiceBase = Brarovo.CashServer.Services.ServiceBase;
 using Task = Brarovo.CashServer.Services.Data.FrontAgentMessages.CashRegisterTask;
-using Package = Brarovo.Data.FiscalTag.Package;
 
 namespace Brarovo.CashServer.Services {
     internal sealed partial class CashRegisterService : ServiceBase, ICashRegisterService, IDisposable {

@@ -6,6 +6,7 @@ using JetBrains.Annotations;
 using Brarovo.CashServer.Data.Entities.Events;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Licensing;
+using ILicensingService = Brarovo.CashServer.Services.Licensing.ILicensingService;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
