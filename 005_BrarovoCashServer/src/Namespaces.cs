@@ -142,10 +142,6 @@ namespace Brarovo.CashServer.Data.Conversion
 {
 }
 
-namespace Brarovo.CashServer.Data.CurrencyRates
-{
-}
-
 namespace Brarovo.CashServer.Data.CurrentState
 {
 }

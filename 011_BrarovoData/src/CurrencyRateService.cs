@@ -18,6 +18,7 @@ namespace Brarovo.Data
 		/// </summary>
 		[NotNull] private readonly RemoteMethodCaller applyChangesCaller;
 		[NotNull] private readonly RemoteMethodCaller getRatesCaller;
+		[NotNull] private readonly RemoteMethodCaller getRatesForFrontCaller;
 
 		internal CurrencyRateService()
 		{
@@ -35,6 +36,8 @@ namespace Brarovo.Data
 			getRatesCaller.AddArg("dateFrom", typeof(DateTime?));
 			getRatesCaller.AddArg("dateTo", typeof(DateTime?));
 			getRatesCaller.AddArg("currency", typeof(CurrencyEntity));
+
+			getRatesForFrontCaller = new RemoteMethodCaller("currencyRate", "getRatesForFront");
 		}
 
 		/// <summary>
@@ -49,6 +52,14 @@ namespace Brarovo.Data
 		public IServiceMethodCall<System.Collections.Generic.ICollection<CurrencyRate>> GetRates(DateTime? dateFrom, DateTime? dateTo, CurrencyEntity currency)
 		{
 			return getRatesCaller.CreateCall<System.Collections.Generic.ICollection<CurrencyRate>>(new object[] { dateFrom, dateTo, currency });
+		}
+
+		/// <summary>
+		/// The rates of the additional currencies that the front keeps.
+		/// </summary>
+		public IServiceMethodCall<ICollection<CurrencyRateDto>> GetRatesForFront()
+		{
+			return getRatesForFrontCaller.CreateCall<ICollection<CurrencyRateDto>>(new object[0]);
 		}
 
 		public void ApplyChanges(List<CurrencyRate> ratesToInsert, List<CurrencyRate> ratesToUpdate, List<CurrencyRate> ratesToDelete, AsyncErrorHandler errorHandler, Action resultHandler)

@@ -110,6 +110,10 @@ namespace Brarovo.Data
 			deleteScheduleItemsCaller.AddArg("delete", typeof(ICollection<Guid>));
 			deleteSessionTimetableCaller = new RemoteMethodCaller("employees", "deleteSessionTimetable");
 			deleteSessionTimetableCaller.AddArg("timetable", typeof(ScheduleType));
+			getScheduleItemsForDepartmentCaller = new RemoteMethodCaller("employees", "getScheduleItemsForDepartment");
+			getScheduleItemsForDepartmentCaller.AddArg("department", typeof(DepartmentEntity));
+			getScheduleItemsForDepartmentCaller.AddArg("dateFrom", typeof(DateTime?));
+			getScheduleItemsForDepartmentCaller.AddArg("dateTo", typeof(DateTime?));
 			getAllAttendanceEntriesCaller = new RemoteMethodCaller("employees", "getAllAttendanceEntries");
 			getAllAttendanceEntriesCaller.AddArg("dateFrom", typeof(DateTime?));
 			getAllAttendanceEntriesCaller.AddArg("dateTo", typeof(DateTime?));
@@ -391,6 +395,11 @@ namespace Brarovo.Data
 		/// Returns a collection of attendance entries for the range. includeAll is forwarded
 		/// unchanged, null included.
 		/// </summary>
+		public IServiceMethodCall<ICollection<EmployeeScheduleItem>> GetScheduleItemsForDepartment(DepartmentEntity department, DateTime? dateFrom, DateTime? dateTo)
+		{
+			return getScheduleItemsForDepartmentCaller.CreateCall<ICollection<EmployeeScheduleItem>>(new object[] { department, dateFrom, dateTo });
+		}
+
 		public IServiceMethodCall<ICollection<EmployeeAttendanceEntry>> GetAllAttendanceEntries(DateTime? dateFrom, DateTime? dateTo, bool? includeAll)
 		{
 			return getAllAttendanceEntriesCaller.CreateCall<ICollection<EmployeeAttendanceEntry>>(new object[] { dateFrom, dateTo, includeAll });
@@ -1274,6 +1283,7 @@ namespace Brarovo.Data
 		private readonly RemoteMethodCaller deleteSessionTimetableCaller;
 
 		private readonly RemoteMethodCaller getAllAttendanceEntriesCaller;
+		private readonly RemoteMethodCaller getScheduleItemsForDepartmentCaller;
 
 		private readonly RemoteMethodCaller getAllAttendanceEntriesByEmployeeCaller;
 

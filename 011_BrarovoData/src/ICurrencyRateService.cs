@@ -15,6 +15,7 @@ namespace Brarovo.Data
         /// The rates are read for one currency between two nullable dates.
         /// </summary>
         IServiceMethodCall<System.Collections.Generic.ICollection<CurrencyRate>> GetRates( DateTime? dateFrom, DateTime? dateTo, CurrencyEntity currency );
+        IServiceMethodCall<System.Collections.Generic.ICollection<CurrencyRateDto>> GetRatesForFront();
         void ApplyChanges( System.Collections.Generic.List<CurrencyRate> ratesToInsert, System.Collections.Generic.List<CurrencyRate> ratesToUpdate, System.Collections.Generic.List<CurrencyRate> ratesToDelete, AsyncErrorHandler errorHandler, Action resultHandler );
         void GetRates( DateTime? dateFrom, DateTime? dateTo, CurrencyEntity currency, AsyncErrorHandler errorHandler, Action<System.Collections.Generic.ICollection<CurrencyRate>> resultHandler );
         Task<Object> ApplyChanges( System.Collections.Generic.List<CurrencyRate> ratesToInsert, System.Collections.Generic.List<CurrencyRate> ratesToUpdate, System.Collections.Generic.List<CurrencyRate> ratesToDelete, object asyncState, TimeSpan? requestTimeout = null );

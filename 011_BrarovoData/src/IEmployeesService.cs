@@ -112,6 +112,11 @@ namespace Brarovo.Data
         IServiceMethodCall<ICollection<EmployeeAttendanceEntry>> GetAllAttendanceEntries(DateTime? dateFrom, DateTime? dateTo, bool? includeAll);
 
         /// <summary>
+        /// The department's employee schedule items between the two dates.
+        /// </summary>
+        IServiceMethodCall<ICollection<EmployeeScheduleItem>> GetScheduleItemsForDepartment(DepartmentEntity department, DateTime? dateFrom, DateTime? dateTo);
+
+        /// <summary>
         /// Возвращает все записи о посещаемости для интервала времени
         /// </summary>
         /// <param name="dateFrom">Дата начала периода</param>

@@ -95,6 +95,7 @@ namespace Brarovo.Data
     #region AllergenGroups
     
     IServiceMethodCall<Dictionary<Product, HashSet<AllergenGroup>>> GetAllergenGroups(DepartmentEntity department, List<Product> products, DateTime? date);
+    IServiceMethodCall<AllergenGroupsFrontDto> GetAllProductsWithAllergenGroups(DepartmentEntity department);
     void GetAllergenGroups(DepartmentEntity department, List<Product> products, DateTime? date,
       AsyncErrorHandler errorHandler, Action<Dictionary<Product, HashSet<AllergenGroup>>> resultHandler);
     Task<Dictionary<Product, HashSet<AllergenGroup>>> GetAllergenGroups(DepartmentEntity department,

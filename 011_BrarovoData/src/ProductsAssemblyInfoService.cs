@@ -6,6 +6,7 @@ namespace Brarovo.Data {
 	/// </summary>
 	internal class ProductsAssemblyInfoService : IProductsAssemblyInfoService {
 		private readonly RemoteMethodCaller getAllergenGroupsCaller;
+		private readonly RemoteMethodCaller getAllProductsWithAllergenGroupsCaller;
 
 		private readonly RemoteMethodCaller getDisassembledAmountsCaller;
 
@@ -31,6 +32,8 @@ namespace Brarovo.Data {
 			getAllergenGroupsCaller.AddArg("department", typeof(DepartmentEntity));
 			getAllergenGroupsCaller.AddArg("products", typeof(System.Collections.Generic.List<Product>));
 			getAllergenGroupsCaller.AddArg("date", typeof(System.Nullable<System.DateTime>));
+			getAllProductsWithAllergenGroupsCaller = new RemoteMethodCaller("productsInfo", "getAllProductsWithAllergenGroups");
+			getAllProductsWithAllergenGroupsCaller.AddArg("department", typeof(DepartmentEntity));
 
 			getDisassembledAmountsCaller = new RemoteMethodCaller("productsInfo", "getDisassembledAmounts");
 			// The first argument is a dictionary from ProductSizeKey to decimal. The result is
@@ -80,6 +83,13 @@ namespace Brarovo.Data {
 			// The values go in the order {department, products, date}, matching the unusual
 			// registration order above. The result maps each product to a set of allergen groups.
 			return getAllergenGroupsCaller.CreateCall<System.Collections.Generic.Dictionary<Product, System.Collections.Generic.HashSet<AllergenGroup>>>(new object[]{department, products, date});
+		}
+
+		/// <summary>
+		/// The department's products with their allergen groups, as the front keeps them.
+		/// </summary>
+		public IServiceMethodCall<AllergenGroupsFrontDto> GetAllProductsWithAllergenGroups(DepartmentEntity department) {
+			return getAllProductsWithAllergenGroupsCaller.CreateCall<AllergenGroupsFrontDto>(new object[]{department});
 		}
 
 		/// <summary>

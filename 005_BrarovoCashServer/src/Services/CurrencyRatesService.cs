@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Brarovo.CashServer.Data.CurrencyRates;
+using CurrencyRate = Brarovo.CashServer.Data.CurrencyRates.CurrencyRate;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;

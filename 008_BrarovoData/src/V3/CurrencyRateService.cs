@@ -23,6 +23,7 @@ namespace Brarovo.Data.V3
     {
         private readonly RemoteMethodCaller applyChangesCaller;
         private readonly RemoteMethodCaller getRatesCaller;
+        private readonly RemoteMethodCaller getRatesForFrontCaller;
 
         internal CurrencyRateService()
         {
@@ -39,6 +40,7 @@ namespace Brarovo.Data.V3
             this.getRatesCaller.AddArg("dateFrom", typeof(Nullable<DateTime>));
             this.getRatesCaller.AddArg("dateTo", typeof(Nullable<DateTime>));
             this.getRatesCaller.AddArg("currency", typeof(CurrencyEntity));
+            this.getRatesForFrontCaller = new RemoteMethodCaller("CurrencyRateService", "getRatesForFront");
         }
 
         public IServiceMethodCall<object> ApplyChanges(List<CurrencyRate> ratesToInsert, List<CurrencyRate> ratesToUpdate, List<CurrencyRate> ratesToDelete)
@@ -46,6 +48,11 @@ namespace Brarovo.Data.V3
             // The insert, update and delete lists all travel in a single request, so they reach
             // the server together.
             return this.applyChangesCaller.CreateCall<object>(new object[] { ratesToInsert, ratesToUpdate, ratesToDelete });
+        }
+
+        public IServiceMethodCall<ICollection<CurrencyRateDto>> GetRatesForFront()
+        {
+            return this.getRatesForFrontCaller.CreateCall<ICollection<CurrencyRateDto>>(new object[0]);
         }
 
         public IServiceMethodCall<ICollection<CurrencyRate>> GetRates(Nullable<DateTime> dateFrom, Nullable<DateTime> dateTo, CurrencyEntity currency)

@@ -34,6 +34,7 @@ namespace Brarovo.Data.V3
 		private readonly RemoteMethodCaller deleteScheduleItemsCaller;
 		private readonly RemoteMethodCaller deleteSessionTimetableCaller;
 		private readonly RemoteMethodCaller getAllAttendanceEntriesCaller;
+		private readonly RemoteMethodCaller getScheduleItemsForDepartmentCaller;
 		private readonly RemoteMethodCaller getAllAttendanceEntriesByEmployeeCaller;
 		private readonly RemoteMethodCaller getAllAttendanceEntriesByIntersectionCaller;
 		private readonly RemoteMethodCaller getAllScheduleItemsCaller;
@@ -171,6 +172,10 @@ namespace Brarovo.Data.V3
 			deleteScheduleItemsCaller.AddArg("delete", typeof(ICollection<Guid>));
 			deleteSessionTimetableCaller = new RemoteMethodCaller("EmployeesService", "deleteSessionTimetable");
 			deleteSessionTimetableCaller.AddArg("timetable", typeof(ScheduleType));
+			getScheduleItemsForDepartmentCaller = new RemoteMethodCaller("EmployeesService", "getScheduleItemsForDepartment");
+			getScheduleItemsForDepartmentCaller.AddArg("department", typeof(DepartmentEntity));
+			getScheduleItemsForDepartmentCaller.AddArg("dateFrom", typeof(DateTime?));
+			getScheduleItemsForDepartmentCaller.AddArg("dateTo", typeof(DateTime?));
 			getAllAttendanceEntriesCaller = new RemoteMethodCaller("EmployeesService", "getAllAttendanceEntries");
 			getAllAttendanceEntriesCaller.AddArg("dateFrom", typeof(DateTime?));
 			getAllAttendanceEntriesCaller.AddArg("dateTo", typeof(DateTime?));
@@ -435,6 +440,11 @@ namespace Brarovo.Data.V3
 		/// <summary>
 		/// Deferred query. Null bounds and a null includeAll are passed through unchanged.
 		/// </summary>
+		public IServiceMethodCall<ICollection<EmployeeScheduleItem>> GetScheduleItemsForDepartment(DepartmentEntity department, DateTime? dateFrom, DateTime? dateTo)
+		{
+			return getScheduleItemsForDepartmentCaller.CreateCall<ICollection<EmployeeScheduleItem>>(new object[]{department, dateFrom, dateTo});
+		}
+
 		public IServiceMethodCall<ICollection<EmployeeAttendanceEntry>> GetAllAttendanceEntries(DateTime? dateFrom, DateTime? dateTo, bool? includeAll)
 		{
 			return getAllAttendanceEntriesCaller.CreateCall<ICollection<EmployeeAttendanceEntry>>(new object[]{dateFrom, dateTo, includeAll});

@@ -5,6 +5,7 @@ namespace Brarovo.Data.V3 {
 
     internal class ProductsAssemblyInfoService : IProductsAssemblyInfoService {
         private readonly RemoteMethodCaller getAllergenGroupsCaller;
+        private readonly RemoteMethodCaller getAllProductsWithAllergenGroupsCaller;
 
         private readonly RemoteMethodCaller getDisassembledAmountsCaller;
 
@@ -29,6 +30,8 @@ namespace Brarovo.Data.V3 {
             getAllergenGroupsCaller.AddArg("department", typeof(DepartmentEntity));
             getAllergenGroupsCaller.AddArg("products", typeof(System.Collections.Generic.List<Product>));
             getAllergenGroupsCaller.AddArg("date", typeof(System.Nullable<System.DateTime>));
+            getAllProductsWithAllergenGroupsCaller = new RemoteMethodCaller("ProductsAssemblyInfoService", "getAllProductsWithAllergenGroups");
+            getAllProductsWithAllergenGroupsCaller.AddArg("department", typeof(DepartmentEntity));
             getDisassembledAmountsCaller = new RemoteMethodCaller("ProductsAssemblyInfoService", "getDisassembledAmounts");
             // Registered as a dictionary type with ProductSizeKey keys and decimal values. A
             // caller passing another dictionary shape, or swapping it for a list, no longer
@@ -68,6 +71,10 @@ namespace Brarovo.Data.V3 {
         /// </summary>
         public IServiceMethodCall<System.Collections.Generic.Dictionary<Product, System.Collections.Generic.HashSet<AllergenGroup>>> GetAllergenGroups(DepartmentEntity department, System.Collections.Generic.List<Product> products, System.Nullable<System.DateTime> date) {
             return getAllergenGroupsCaller.CreateCall<System.Collections.Generic.Dictionary<Product, System.Collections.Generic.HashSet<AllergenGroup>>>(new object[] { department, products, date });
+        }
+
+        public IServiceMethodCall<AllergenGroupsFrontDto> GetAllProductsWithAllergenGroups(DepartmentEntity department) {
+            return getAllProductsWithAllergenGroupsCaller.CreateCall<AllergenGroupsFrontDto>(new object[] { department });
         }
 
         /// <summary>

@@ -13,6 +13,14 @@ namespace Brarovo.Common.Localization
             return name.NameResId.GetLocalResourceOrDefault();
         }
 
+        /// <summary>
+        /// The text of the resource id (e.g. "EventType_" + an event type), or the id itself.
+        /// </summary>
+        public static string GetLocalName(this string resourceId)
+        {
+            return resourceId.GetLocalResourceOrDefault();
+        }
+
         public static string GetLocalShortName(this ILocalizableShortName name)
         {
             return name.ShortNameResId.GetLocalResourceOrDefault();
