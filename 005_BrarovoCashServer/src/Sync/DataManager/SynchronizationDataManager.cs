@@ -142,7 +142,7 @@ namespace Brarovo.CashServer.Sync.DataManager
 					dbConnection.Close();
 				}
 
-				DatabaseManager.ShrinkDb(dbConnection.ConnectionString, log, sqlCeMode: false);
+				DatabaseManager.ShrinkDb(dbConnection.ConnectionString, log, writeDebugLog: false);
 
 				dbConnection.Open();
 

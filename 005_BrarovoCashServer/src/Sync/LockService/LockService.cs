@@ -308,8 +308,8 @@ namespace Brarovo.CashServer.Sync.LockService
                     return entity.GetAlreadyLockedMessage(lockedTerminal?.FriendlyName, lockedUser?.Name);
                 case LockResultType.TooSmallRevision: return entity.GetTooSmallRevisionMessage();
                 case LockResultType.ObjectNotFound: return entity.GetObjectNotFoundMessage();
-                case LockResultType.NewObjectExists:
-                case LockResultType.NewObjectWasDeleted: return entity.GetNewObjectIsFoundMessage();
+                case LockResultType.NewObjectIsFound:
+                case LockResultType.NewObjectIsDeleted: return entity.GetNewObjectIsFoundMessage();
                 case LockResultType.ConnectionFailed: return LockServiceLocalResources.ConnectionFailed;
                 case LockResultType.MainCashIsNotReady: return LockServiceLocalResources.MainCashIsNotReady;
                 default: throw new NotSupportedException();
@@ -906,14 +906,14 @@ namespace Brarovo.CashServer.Sync.LockService
                 {
                     foreach (var existingEntityOnMainCash in ServiceBase.Services.FrontEntities.TryGetByIds<ISynchronizedFrontEntity>(newLockingObjectsId))
                     {
-                        Log.LogDebug($"GetLock failed on {existingEntityOnMainCash.Id} with reason {LockResultType.NewObjectExists}: main cash contains existing object of type {existingEntityOnMainCash.GetType()} with the same id");
-                        return new LockResult { ResultType = LockResultType.NewObjectExists, LockedObjectId = existingEntityOnMainCash.Id };
+                        Log.LogDebug($"GetLock failed on {existingEntityOnMainCash.Id} with reason {LockResultType.NewObjectIsFound}: main cash contains existing object of type {existingEntityOnMainCash.GetType()} with the same id");
+                        return new LockResult { ResultType = LockResultType.NewObjectIsFound, LockedObjectId = existingEntityOnMainCash.Id };
                     }
                     Guid? firstAlreadyDeletedObject = ServiceBase.Services.FrontEntities.GetFirstOrDefaultDeletedEntityId(newLockingObjectsId);
                     if (firstAlreadyDeletedObject != null)
                     {
-                        Log.LogDebug($"GetLock failed on {firstAlreadyDeletedObject} with reason {LockResultType.NewObjectWasDeleted}: main cash contains deleted object with the same id");
-                        return new LockResult { ResultType = LockResultType.NewObjectWasDeleted, LockedObjectId = firstAlreadyDeletedObject.Value };
+                        Log.LogDebug($"GetLock failed on {firstAlreadyDeletedObject} with reason {LockResultType.NewObjectIsDeleted}: main cash contains deleted object with the same id");
+                        return new LockResult { ResultType = LockResultType.NewObjectIsDeleted, LockedObjectId = firstAlreadyDeletedObject.Value };
                     }
                 }
 
