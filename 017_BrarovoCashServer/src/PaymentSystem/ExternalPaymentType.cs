@@ -6,7 +6,6 @@ namespace Brarovo.CashServer.PaymentSystem
     using Brarovo.CashServer.Services.Data.Payment;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.MoneyBox.PaymentRegistrationInfo;
-    using Brarovo.CashServer.Data.ServerEntity.Services;
     using Brarovo.Data;
     using System;
     using Framework.Common.XmlSerialization.DeserializationContexts;
@@ -94,7 +93,7 @@ namespace Brarovo.CashServer.PaymentSystem
         }
 
         public override IPaymentItem GetPaymentItem(Guid? guestId) =>
-            DataFactory.CreateExternalPaymentItem(Guid.NewGuid(), this, guestId);
+            Services.DataFactory.CreateExternalPaymentItem(Guid.NewGuid(), this, guestId);
 
         /// <summary>
         /// Whether a return without an order is possible is decided only by the plug-in.
