@@ -18,6 +18,7 @@ using IxteMex.Common.Ui.CustomControls.Implementation;
 using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.ObjectPaths;
 using Brarovo.Framework.Data;

@@ -29,6 +29,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Sections;
+using LocalTaxInfo = Brarovo.Data.LocalTaxInfo;
 
 namespace IxteMex.Model
 {

@@ -28,6 +28,10 @@ namespace Brarovo.Framework.Common
 
         public T GetValueOrDefault(T defaultValue = default(T)) => HasValue ? value : defaultValue;
 
+        /// <summary>The selector's result of the value; empty stays empty.</summary>
+        public Maybe<TResult> Select<TResult>(Func<T, TResult> selector) =>
+            HasValue ? new Maybe<TResult>(selector(value)) : Maybe<TResult>.Empty;
+
         public bool Equals(Maybe<T> other) =>
             HasValue == other.HasValue && (!HasValue || EqualityComparer<T>.Default.Equals(value, other.value));
 

@@ -2,6 +2,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Common;
 using Brarovo.Common.Localization;
+using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
@@ -220,6 +221,15 @@ namespace IxteMex.Model.Payment
                                                                          showCurrency: null,
                                                                          includeCurrencyName: true) + ")"
                                     : null;
+        }
+
+        /// <summary>
+        /// A payment not processed yet (still New) whose line allows deletion goes without a
+        /// processing (storno) step.
+        /// </summary>
+        public bool CanDeleteWithoutProcessing()
+        {
+            return AllowDelete && Item.Status == PaymentItemStatus.New;
         }
 
         #endregion IPaymentItemModel methods

@@ -48,16 +48,16 @@ namespace IxteMex.Model.Payment
         /// <param name="paymentScreenModel"></param>
         /// <param name="guest">Гость</param>
         /// <param name="sum">Сумма платежа</param>
-        /// <param name="isSumSpecifiedManually">Сумма была указана явно или равна общей сумме.</param>
+        /// <param name="isSpecifiedManually">Сумма была указана явно или равна общей сумме.</param>
         public SplitByPriceInfo([NotNull] IPaymentScreenModel paymentScreenModel,
                                 [NotNull] IBaseOrderGuest guest,
                                 decimal sum,
-                                bool isSumSpecifiedManually)
+                                bool isSpecifiedManually)
             : base(guest, paymentScreenModel)
         {
             // Goes through SetSum so construction and later edits set the flag and the sum the
             // same way.
-            SetSum(sum, isSumSpecifiedManually);
+            SetSum(sum, isSpecifiedManually);
         }
 
         /// <summary>

@@ -129,7 +129,7 @@ namespace IxteMex.Model.Payment
 					for (int i = 0; i < portions.Length; i++)
 					{
 						var portion = portions[i];
-						toSplit[i].SetSum(portion);
+						toSplit[i].SetSum(portion, false);
 					}
 				}
 			}

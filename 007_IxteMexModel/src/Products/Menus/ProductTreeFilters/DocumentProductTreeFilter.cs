@@ -14,6 +14,7 @@ namespace IxteMex.Model.Products.Menus.ProductTreeFilters
 	using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
 	using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
 	using IxteMex.Model.DocumentsCirculation;
+	using DocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
 
 	/// <summary>
 	/// Продуктовый фильтр для документа.
@@ -65,13 +66,13 @@ namespace IxteMex.Model.Products.Menus.ProductTreeFilters
 			switch (documentEdit.Document.Document.DocumentType)
 			{
 			case DocumentType.OutgoingInvoice:
-			case DocumentType.Defect:
-			case DocumentType.ComingInvoice:
-			case DocumentType.AssemblyChart:
-			case DocumentType.WriteOff:
-			case DocumentType.ReturnFromGuest:
+			case DocumentType.Transformation:
+			case DocumentType.IncomingInventory:
+			case DocumentType.Production:
+			case DocumentType.Writeoff:
+			case DocumentType.IncomingReturnedInvoice:
 				return product.BaseProduct.Type != ProductType.PETROL;
-			case DocumentType.InventoryWriteOffDishes:
+			case DocumentType.Inventory:
 				return true;
 			default:
 				throw new NotSupportedException();
