@@ -1005,11 +1005,11 @@ namespace IxteMex.Model
 
             switch (markState)
             {
-                case CommodityMarkState.Failed:
+                case CommodityMarkState.CannotSetMark:
                     return false;
                 // With a cancelled or not-required mark, the full default amount goes into one
                 // unmarked-state row.
-                case CommodityMarkState.Cancelled or CommodityMarkState.NotRequired:
+                case CommodityMarkState.Canceled or CommodityMarkState.NotRequired:
                     groupModifiers.Add(
                         new OrderItemChildModifierModel(
                             tempChoiceBindingEntry.Id,
@@ -1029,7 +1029,7 @@ namespace IxteMex.Model
                             new OrderItemIdentifierCode(
                                 Guid.NewGuid(), 
                                 new IdentifierCode(codeValue),
-                                IdentifierCodeFlags.Banned | IdentifierCodeFlags.ManualInput | IdentifierCodeFlags.SkipValidation))
+                                IdentifierCodeFlags.Egais | IdentifierCodeFlags.IsMultiMark | IdentifierCodeFlags.RequestedDeclaration))
                             .ToArray();
 
                         tempChoiceBindingEntry.AddIdentifierCodesToUnit(ids);
@@ -1102,12 +1102,12 @@ namespace IxteMex.Model
                     false,
                     groupModifiers.Where(m => m.CommodityMark?.MarkBarcode != null).Select(m => m.CommodityMark.MarkBarcode).ToList());
 
-                if (markState == CommodityMarkState.Failed)
+                if (markState == CommodityMarkState.CannotSetMark)
                     return false;
 
                 // Cancel stops the loop and adds one row with the full default amount, even if
                 // some units were already added before it.
-                if (markState == CommodityMarkState.Cancelled)
+                if (markState == CommodityMarkState.Canceled)
                 {
                     groupModifiers.Add(
                         new OrderItemChildModifierModel(

@@ -1267,7 +1267,7 @@ namespace IxteMex.Model
                     var cookingStartTime = CookingStartTime.Value;
                     // The difference is a TimeSpan, and the cast cuts TotalMinutes down to whole
                     // minutes. For example 7 min 50 s shows as 7.
-                    var elapsedMinutes = this.ModelFactory.CurrentTime.CurrentTime - cookingStartTime;
+                    var elapsedMinutes = ModelFactory.CurrentTime.CurrentTime - cookingStartTime;
 
                     tooltipContent
                         .Append(Environment.NewLine)
@@ -1282,7 +1282,7 @@ namespace IxteMex.Model
                 {
                     // The same truncation applies here. A clock behind the serve time gives a
                     // negative TimeSpan, which shows as a negative count.
-                    var elapsedMinutes = this.ModelFactory.CurrentTime.CurrentTime - this.CookingServeTime.Value;
+                    var elapsedMinutes = ModelFactory.CurrentTime.CurrentTime - this.CookingServeTime.Value;
 
                     tooltipContent
                         .Append(Environment.NewLine)

@@ -40,7 +40,7 @@ namespace IxteMex.Model {
 			this.DefaultPrice = Services.PriceList.GetPriceIgnoringOpenPrice(product.ProductOrderItem, priceCategory, orderPricingTime);
 			// The numpad starts from the item's current price; with no pricing time given, the
 			// item's print time is used instead.
-			var itemPrice = Services.PriceList.GetPriceWithCategory(product.BaseOrderItem, product.ProductSize, priceCategory, orderPricingTime ?? product.BaseOrderItem.PrintTime);
+			var itemPrice = Services.PriceList.GetPriceWithCategory(product.BaseOrderEntry, product.ProductSize, priceCategory, orderPricingTime ?? product.BaseOrderItem.PrintTime);
 			// With no configured maximum, a very large cap stands in so the entry is effectively
 			// unbounded; a negative price is shown as its absolute value.
 			this.priceNumpadState = AddDisposable(ModelFactory.GetMoneyValueInput(Services.Config.CafeSetup.Instance.MaxOpenPriceLimit ?? 9999999999.999999999m,

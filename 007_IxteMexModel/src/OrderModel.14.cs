@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using JetBrains.Annotations;
 using log4net;
+using Brarovo.Framework.Common;
 using Brarovo.Common;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Collections.Processing;

@@ -1,4 +1,5 @@
 using System;
+using Brarovo.CashServer.Services;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -172,10 +173,10 @@ namespace IxteMex.Model {
 					// keeping their relative order.
 					guestsForAdd
 						.Do(guest => Services.Orders.RemoveGuest(sourceOrder.Builder, guest.BaseOrderGuest))
-						.Do(guest => sourceOrder.RemoveGuest(guest))
+						.Do(guest => sourceOrder.RemoveGuest(guest, false))
 						.SelectMany(
 							guest =>
-								guest.Products.OfType<IOrderItemProductModel>().Select(product => product.ProductOrderItem).Concat(
+								guest.Products.OfType<IOrderItemProductModel>().Select(product => product.ProductOrderItem).Concat<ICookingOrderItemBuilder>(
 									guest.ProductsWithCompounds.OfType<IOrderItemCompoundModel>().Select(compound => compound.CompoundOrderItem)))
 						.Where(orderItem => orderItem.ServeGroupNumber != 0)
 						.GroupBy(orderItem => orderItem.ServeGroupNumber)
@@ -249,7 +250,7 @@ namespace IxteMex.Model {
 			// undoing.
 			if (!additionalAction(newProduct)) {
 				Log.DebugFormat("SplitProduct: additionalAction cancelled for item {0}, rolling back", newProductOrderItem.Id);
-				Services.Orders.RemoveItem(Builder, newProductOrderItem);
+				Services.Orders.RemoveItem(Builder, newProductOrderItem, false);
 				newProduct.Dispose();
 				return null;
 			}

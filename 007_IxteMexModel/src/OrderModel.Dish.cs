@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services;
+using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
@@ -25,7 +26,7 @@ namespace IxteMex.Model
             newGuest.FirstOrderNumber = Number;
             var result = new OrderItemGuestModel(newGuest.Id, this);
             result.Update(newGuest);
-            AddGuest(result, token);
+            AddGuest(result, token, new Dictionary<IProduct, (IRestaurantSection section, IReadOnlyList<IRestaurantSection> neighbours)>());
             // Saving comes last, after the guest model has joined the order.
             Save(token);
             return result;
@@ -126,7 +127,7 @@ namespace IxteMex.Model
                     result.Dispose();
                     return null;
                 case CreateProductAddedAdditionalActionsResult.CancelAll:
-                    Services.Orders.RemoveItem(Builder, result.BaseOrderItem);
+                    Services.Orders.RemoveItem(Builder, result.BaseOrderItem, false);
                     result.Dispose();
                     return null;
                 case CreateProductAddedAdditionalActionsResult.True:
@@ -170,7 +171,7 @@ namespace IxteMex.Model
             Services.Orders.AddItem(Builder, compoundOrderItem);
             // When the callback returns false, the compound is removed again and nothing is saved.
             if (!additionalAction(compoundOrderItem)) {
-                Services.Orders.RemoveItem(Builder, compoundOrderItem);
+                Services.Orders.RemoveItem(Builder, compoundOrderItem, false);
                 return null;
             }
 
@@ -198,8 +199,8 @@ namespace IxteMex.Model
             if (copySelectedOnly) {
                 productOrderItem =
                     Services.Orders.GetCopyOfSelectedOrderItem(oldItem.ProductOrderItem.ToProductOrderItem(),
-                        oldItem.LinearChildrenWithDish.Where(modifier => modifier.InMultipleSelection).Select(modifier => modifier.Id), copySselectedModifiers: true,
-                        copySelectedComment: oldItem.Comment?.InMultipleSelection == false);
+                        oldItem.LinearChildrenWithDish.Where(modifier => modifier.InMultipleSelection).Select(modifier => modifier.Id), resetCookingParameters: true,
+                        resetComment: oldItem.Comment?.InMultipleSelection == false);
                 var mix = oldItem.Mix;
                 if (mix != null && !mix.InMultipleSelection) {
                     productOrderItem.HasMix = false;
@@ -219,7 +220,7 @@ namespace IxteMex.Model
 
             // With no callback the copy is kept; a false result removes it again.
             if (!(actionBeforeAdd?.Invoke(productOrderItem) ?? true)) {
-                Services.Orders.RemoveItem(Builder, productOrderItem);
+                Services.Orders.RemoveItem(Builder, productOrderItem, false);
                 return null;
             }
 

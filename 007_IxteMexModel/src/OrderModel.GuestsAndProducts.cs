@@ -166,8 +166,8 @@ namespace IxteMex.Model
             if (productWithChildren.State == OrderProductState.Added)
             {
                 Services.Orders.NewEntryDeleted(
-                    uiOrder: this.Builder,
-                    orderItemRelationship: modifierModel.BaseOrderEntry,
+                    orderBuilder: this.Builder,
+                    orderEntry: modifierModel.BaseOrderEntry,
                     orderPrices: this.OrderPrices);
                 // The amount is zeroed first because the removal below only drops modifiers whose
                 // amount is zero.

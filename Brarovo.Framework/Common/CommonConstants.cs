@@ -60,5 +60,13 @@ namespace Brarovo.Framework.Common
         /// stays by default (ToolTipService.ShowDuration, 5 s).
         /// </summary>
         public static readonly TimeSpan TooltipVisibilityDuration = TimeSpan.FromSeconds(5);
+
+        // No file shows the values below; each is our choice, kept within what the callers' texts and rules admit.
+
+        /// <summary>
+        /// The longest guest or tab name, in characters (the front's keyboard dialog and the API's checks).
+        /// Our choice: as long as the server's other short texts (activity type, preliminary order number).
+        /// </summary>
+        public const int MaxGuestNameLength = 50;
     }
 }

@@ -15,7 +15,7 @@ namespace Brarovo.CashServer.Services.Data.Orders
         /// <summary>
         /// The handlers list is stored as passed in, without a copy.
         /// </summary>
-        public OrderItemIdentifierCode(Guid id, IdentifierCode code, IdentifierCodeFlags flags, IList<OrderItemCodeHandler> handlers)
+        public OrderItemIdentifierCode(Guid id, IdentifierCode code, IdentifierCodeFlags flags, IList<OrderItemCodeHandler> handlers = null)
         {
             Id = id;
             Code = code;

@@ -372,7 +372,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions
         /// <returns>
         /// ValueTuple состоящий из признаков, необходимости ввода метки маркировки и установки метки
         /// </returns>
-        public static ValueTuple<bool, bool> CheckOrderItemIsMarkable(this IOrderItemModel item)
+        public static (bool isMarkable, bool isMarkConfirmed) CheckOrderItemIsMarkable(this IOrderItemModel item)
         {
             if (item == null)
             {
