@@ -108,7 +108,7 @@ namespace IxteMex.Model
 			// Selection fallback order: the previously selected Id, then the current user, then
 			// the first visible waiter, else null.
 			SelectedWaiter = VisibleWaiters.FirstOrDefault(waiter => waiter.Id == oldSelectedWaiterId) ?? VisibleWaiters.FirstOrDefault(waiter => waiter.IsCurrentUser) ?? VisibleWaiters.FirstOrDefault();
-			IsPayOnWaiterConfigured = Services.PayInOut.IsDebtServiceConfigured(true) == RemotePaymentState.Configured;
+			IsPayOnWaiterConfigured = Services.PayInOut.IsDebtServiceConfigured(true) == RemotePaymentState.Ok;
 		}
 
 		private void UpdateUser(IUser user, EntityEventType eventType)

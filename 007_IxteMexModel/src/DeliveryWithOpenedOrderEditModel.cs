@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Brarovo.Data;
 using IxteMex.Common.Ui.MvcFramework;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;

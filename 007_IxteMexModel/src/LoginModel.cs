@@ -17,7 +17,6 @@ using Brarovo.Framework.Common.Wpf;
 using IxteMex.Common.Resources;
 using IxteMex.Localization.Extension;
 using IxteMex.Localization.Resources;
-using SystemResources = IxteMex.Localization.Resources.SystemResources;
 
 namespace IxteMex.Model
 {
@@ -35,7 +34,7 @@ namespace IxteMex.Model
                 // Reserves are exposed only on the FrontSchema routine and when the group config
                 // enables the notification. Otherwise null is returned, so bindings must handle
                 // null.
-                if (Routine != CashServerRoutine.FrontSchema || !Services.Config.Group.Current.ShowReservesNotification)
+                if (Routine != CashServerRoutine.TableService || !Services.Config.Group.Current.ShowReservesNotification)
                 {
                     return null;
                 }

@@ -88,7 +88,6 @@ using IxteMex.Common.Ui.Layout.Destinations;
 using IxteMex.Model.Plugins.ActionProviders;
 using IxteMex.Model.Plugins.UI;
 using IxteMex.Model.Settings;
-using MessageType = IxteMex.Common.Ui.LayoutContracts.Destinations.MessageType;
 using Brarovo.Common.Bases;
 using Brarovo.Common.OperationInfos;
 using Brarovo.Common.Ui;
@@ -137,9 +136,8 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.DeliveryPrediction;
 using IxteMex.Model.Deliveries.DeliveryChecks;
 using Brarovo;
 using Brarovo.Data;
-using Brarovo.CashServer.Services.CashServer;
 using Brarovo.Common.Ui.LayoutContracts.Parameters;
-using MealType = Brarovo.CashServer.Services.CourierDelivery.MealType;
+using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 
 namespace IxteMex.Model.Deliveries
 {
