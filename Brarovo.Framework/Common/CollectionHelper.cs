@@ -82,6 +82,24 @@ namespace Brarovo.Framework.Common
                 target.Remove(item);
         }
 
+        /// <summary>Takes the item out of the collection and disposes it (if it is disposable).</summary>
+        public static void RemoveAndDispose<T>(this ICollection<T> collection, T item)
+        {
+            if (collection == null)
+                throw new ArgumentNullException(nameof(collection));
+            collection.Remove(item);
+            (item as IDisposable)?.Dispose();
+        }
+
+        /// <summary>Takes each of the items out of the collection and disposes it.</summary>
+        public static void RemoveAndDispose<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            if (items == null)
+                throw new ArgumentNullException(nameof(items));
+            foreach (var item in new List<T>(items))
+                collection.RemoveAndDispose(item);
+        }
+
         /// <summary>Disposes every item that is disposable, then empties the collection.</summary>
         public static void DisposeItemsAndClear<T>(this ICollection<T> collection)
         {

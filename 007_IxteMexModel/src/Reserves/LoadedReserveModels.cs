@@ -216,7 +216,7 @@ namespace IxteMex.Model.Reserves
       /// <remarks>Вызывается после события изменения сущности на агрегаторе событий уровня UI</remarks>
       internal void ReserveChanged(IReserveEntity reserve, EntityEventType eventType)
       {
-        if (eventType == EntityEventType.Remove)
+        if (eventType == EntityEventType.Removed)
         {
           // The interval is dropped as well, so a later period change does not load the reserve
           // again.
