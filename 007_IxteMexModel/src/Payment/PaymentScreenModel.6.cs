@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using JetBrains.Annotations;
 using Brarovo.Common.Data;
-using IxteMex.Common.Data;
 using IxteMex.Common.OrderTasks;
 using IxteMex.Common.Plugins.API;
 using Brarovo.Framework;
