@@ -264,11 +264,11 @@ namespace IxteMex.Model.TimeManagement
             // attendance reports OutsideOfSchedule.
             if (schedule.Any(s => s.Violations.Count > 0))
             {
-                return AttendancesState.OutsideOfSchedule;
+                return AttendancesState.ScheduleViolations;
             }
             if (attendances.Count > 0)
             {
-                return attendances.Any(a => a.IsOpen) ? AttendancesState.HasOpenAttendance : AttendancesState.OnlyClosedAttendances;
+                return attendances.Any(a => a.IsOpen) ? AttendancesState.OpenAttendances : AttendancesState.ClosedAttendances;
             }
             return AttendancesState.NoAttendances;
         }
