@@ -17,6 +17,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
 using Brarovo.Framework.Common.ObjectPaths;
 using Brarovo.Framework.Data;
+using DateInterval = Brarovo.CashServer.Services.Core.DateInterval;
 
 namespace IxteMex.Model.TimeManagement
 {
