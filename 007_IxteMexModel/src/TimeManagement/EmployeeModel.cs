@@ -17,6 +17,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
 using Brarovo.Framework.Common.ObjectPaths;
 using Brarovo.Framework.Data;
+using DateInterval = Brarovo.CashServer.Services.Core.DateInterval;
 
 namespace IxteMex.Model.TimeManagement
 {
@@ -264,11 +265,11 @@ namespace IxteMex.Model.TimeManagement
             // attendance reports OutsideOfSchedule.
             if (schedule.Any(s => s.Violations.Count > 0))
             {
-                return AttendancesState.OutsideOfSchedule;
+                return AttendancesState.ScheduleViolations;
             }
             if (attendances.Count > 0)
             {
-                return attendances.Any(a => a.IsOpen) ? AttendancesState.HasOpenAttendance : AttendancesState.OnlyClosedAttendances;
+                return attendances.Any(a => a.IsOpen) ? AttendancesState.OpenAttendances : AttendancesState.ClosedAttendances;
             }
             return AttendancesState.NoAttendances;
         }
