@@ -47,5 +47,20 @@ namespace IxteMex.Api.V10.Device
         }
 
         #endregion
+
+        /// <summary>
+        /// A plug-in scale has no settings search in this API (only the cash register is an
+        /// autosearch device), so both settings operations are refused as the cash register's are
+        /// when its plug-in lacks the interface.
+        /// </summary>
+        public override AgentPostResult SearchSettings(AgentTask task)
+        {
+            throw new NotSupportedException("Interface IAutosearchDevice not supported");
+        }
+
+        public override AgentPostResult ConfigureSettings(AgentTask task)
+        {
+            throw new NotSupportedException("Interface IAutosearchDevice not supported");
+        }
     }
 }

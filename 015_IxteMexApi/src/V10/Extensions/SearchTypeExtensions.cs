@@ -1,5 +1,5 @@
 using ApiSearchType = IxteMex.Api.Data.Search.SearchType;
-using CashServerSearchMode = Brarovo.CashServer.Services.Search.SearchMode;
+using CashServerSearchMode = Brarovo.CashServer.Services.SearchMode;
 
 namespace IxteMex.Api.V10.Extensions
 {
@@ -7,20 +7,20 @@ namespace IxteMex.Api.V10.Extensions
     {
         /// <summary>
         /// Any search type other than the prefix mode, including ones added later, falls back to
-        /// WithAllTokens.
+        /// Equals.
         /// </summary>
         public static CashServerSearchMode FromApi(this ApiSearchType searchType)
         {
             switch (searchType)
             {
                 case ApiSearchType.ByStartsWithAnyTokenInAnyOrder:
-                    return CashServerSearchMode.WithAnyToken;
+                    return CashServerSearchMode.Prefix;
 
                 case ApiSearchType.ByExactWords:
-                    return CashServerSearchMode.WithAllTokens;
+                    return CashServerSearchMode.Equals;
 
                 default:
-                    return CashServerSearchMode.WithAllTokens;
+                    return CashServerSearchMode.Equals;
             }
         }
     }

@@ -79,6 +79,19 @@ namespace IxteMex.Api.V10.Editors.Actions
 			Apply(order, journalEvent, context);
 		}
 
+		/// <summary>
+		/// The order is new in this session or an existing one; the journal event stub is always new.
+		/// </summary>
+		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
+		{
+			if (Order is INewEntityStub)
+				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
+			else
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+
+			EditSessionWriter.CheckNewEntityStub((NewEntityStub)JournalEvent, sessionNumber, actionIndex);
+		}
+
 		private static void Apply(IBaseOrderBuilder order, IUserEventBuilder journalEvent, SessionContext context)
 		{
 			// Links the event by filling its common attributes from the order. The order itself is

@@ -88,6 +88,12 @@ namespace IxteMex.Api.V10.Editors.Actions {
             // already held among the created entities.
             Apply(attributeName, value, journalEvent, context);
         }
+        /// <summary>
+        /// The journal event stub is always new: it must come from an earlier action of this session.
+        /// </summary>
+        void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
+            EditSessionWriter.CheckNewEntityStub((NewEntityStub)JournalEvent, sessionNumber, actionIndex);
+        }
         private static void Apply(string attributeName, string value, IUserEventBuilder journalEvent, SessionContext context) {
             journalEvent.SetAttribute(attributeName, value);
         }
