@@ -34,6 +34,7 @@ namespace IxteMex.Api
         /// Flag values may be stored or exchanged; append new points at the next free bit and never
         /// renumber existing ones.
         /// </summary>
-        BeforeOrderBillWithOrderId = 1ul << 16
+        BeforeOrderBillWithOrderId = 1ul << 16,
+        ChildOrderCreated = 1ul << 17
     }
 }

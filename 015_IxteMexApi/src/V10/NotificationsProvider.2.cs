@@ -164,13 +164,13 @@ namespace IxteMex.Api.V10
         {
             // baseOrder is dereferenced without a null check, so a null order throws
             // NullReferenceException here.
-            return CallHandlersUntilHandled(orderEditBarcodeScannedSubscriptions, "OrderEditBarcodeScanned", baseOrder.Id, ExtensionPoints.OrderEdit, token, changeProgressBarMessage,
+            return CallHandlersUntilHandled(orderEditBarcodeScannedSubscriptions, "OrderEditBarcodeScanned", baseOrder.Id, ExtensionPoints.OrderEditor, token, changeProgressBarMessage,
                 (s, order, os, vm) => s.Handler.Invoke((barcode, order, os, vm)));
         }
 
         public bool OnOrderEditCardSlided(CardInputResult card, IBaseOrder baseOrder, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
         {
-            return CallHandlersUntilHandled(orderEditCardSlidedSubscriptions, "OrderEditCardSlided", baseOrder.Id, ExtensionPoints.OrderEdit, token, changeProgressBarMessage,
+            return CallHandlersUntilHandled(orderEditCardSlidedSubscriptions, "OrderEditCardSlided", baseOrder.Id, ExtensionPoints.OrderEditor, token, changeProgressBarMessage,
                 (s, order, os, vm) => s.Handler.Invoke((card.ToApi(), order, os, vm)));
         }
 
@@ -184,7 +184,7 @@ namespace IxteMex.Api.V10
 
             using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
             {
-                return CallHandlers(beforeDoChequeSubscriptions, "BeforeDoCheque", ExtensionPoints.EditOptions, orderId, token,
+                return CallHandlers(beforeDoChequeSubscriptions, "BeforeDoCheque", ExtensionPoints.BeforeDoCheque, orderId, token,
                     (s, apiOrder, operationService) => s.Handler.Invoke((apiOrder, apiPaymentItems, operationService, viewManager)), projector);
             }
         }

@@ -788,7 +788,7 @@ namespace IxteMex.Api.V10
                 return CallHandlers(
                     beforeProceedOrderPaymentSubscriptions,
                     nameof(IExtendedBrarovoPluginV9.BeforeProceedOrderPayment),
-                    ExtensionPoints.Payments,
+                    ExtensionPoints.BeforeProceedOrderPayment,
                     baseOrderId,
                     token,
                     (s, order, os) => s.Handler.Invoke((order, viewManager, os)),
@@ -876,7 +876,7 @@ namespace IxteMex.Api.V10
                 return CallHandlers(
                     childOrderCreatedSubscriptions,
                     nameof(IExtendedBrarovoPluginV9.ChildOrderCreated),
-                    ExtensionPoints.ChildOrderCreate,
+                    ExtensionPoints.ChildOrderCreated,
                     parentOrderId,
                     childOrderId,
                     token,

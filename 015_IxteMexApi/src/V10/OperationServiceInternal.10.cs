@@ -32,6 +32,7 @@ using IxteMex.Api.V10.Data.Orders;
 using IxteMex.Api.V10.Editors;
 using IxteMex.Api.V10.Extensions;
 using Brarovo.Framework.Common;
+using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.Collections;
 using IxteMex.Api.Data.Common;
 using SearchType = IxteMex.Api.Data.Search.SearchType;

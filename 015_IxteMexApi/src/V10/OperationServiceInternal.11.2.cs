@@ -34,7 +34,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("delivery");
             // Printing is refused on a service handed to a notification event handler; only the
             // service whose extension point is NotDefined may run it.
-            if (extensionPoint != ExtensionPoints.NotDefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “PrintDeliveryBill” cannot be called using operation service of notification event handler, use default operation service.");
             // The add-on's delivery view is resolved to its host-side source outside the shutdown
             // guard, so a lookup failure surfaces before any user is resolved.
@@ -352,7 +352,7 @@ namespace IxteMex.Api.V10
             var invocationId = Guid.NewGuid();
             BrarovoMetrics.RecordWithTags("RegisterDeliveryTerminal", new Dictionary<string, object> { { "ApiVersion", "V10" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace(string.Format("Start method RegisterDeliveryTerminal from plugin “{0}” with argument(s) deliveryTerminalId=\"{1}\" ({2})", plugin.Name, deliveryTerminalId, invocationId));
-            if (extensionPoint != ExtensionPoints.NotDefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “RegisterDeliveryTerminal” cannot be called using operation service of notification event handler, use default operation service.");
             using (PreventDisposing())
             {

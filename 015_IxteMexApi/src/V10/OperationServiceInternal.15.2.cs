@@ -45,7 +45,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 		// The operation is allowed from the default service (None) or from a handler whose
 		// extension point includes the PrinterPreparingEvent flag. Any other event handler's
 		// service is rejected before the order is resolved.
-		if(extensionPoint != ExtensionPoints.None && ((ExtensionPoints.PrinterPreparingEvent & extensionPoint) == 0)) {
+		if(extensionPoint != ExtensionPoints.None && ((ExtensionPoints.OrderEditor & extensionPoint) == 0)) {
 			throw new global::System.InvalidOperationException(global::System.String.Format("Method “PrintBillCheque” cannot be called using operation service of {0} event handler.", extensionPoint));
 		}
 		// The order is resolved before the guard is taken, so a lookup failure leaves the guard
@@ -96,7 +96,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 		if (order == null) {
 			throw new global::System.ArgumentNullException("order");
 		}
-		if(extensionPoint != ExtensionPoints.None && ((ExtensionPoints.PrinterPreparingEvent & extensionPoint) == 0)) {
+		if(extensionPoint != ExtensionPoints.None && ((ExtensionPoints.OrderEditor & extensionPoint) == 0)) {
 			throw new global::System.InvalidOperationException(global::System.String.Format("Method “BillOrder” cannot be called using operation service of {0} event handler.", extensionPoint));
 		}
 		var orderInternal = GetOrderSource(order);
@@ -141,7 +141,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 		if (order == null) {
 			throw new global::System.ArgumentNullException("order");
 		}
-		if(extensionPoint != ExtensionPoints.None && ((ExtensionPoints.PrinterPreparingEvent & extensionPoint) == 0)) {
+		if(extensionPoint != ExtensionPoints.None && ((ExtensionPoints.OrderEditor & extensionPoint) == 0)) {
 			throw new global::System.InvalidOperationException(global::System.String.Format("Method “CancelBill” cannot be called using operation service of {0} event handler.", extensionPoint));
 		}
 		var orderInternal = GetOrderSource(order);
@@ -185,7 +185,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 		if (order == null) {
 			throw new global::System.ArgumentNullException("order");
 		}
-		if(extensionPoint != ExtensionPoints.None && ((ExtensionPoints.PrinterPreparingEvent & extensionPoint) == 0)) {
+		if(extensionPoint != ExtensionPoints.None && ((ExtensionPoints.OrderEditor & extensionPoint) == 0)) {
 			throw new global::System.InvalidOperationException(global::System.String.Format("Method “StartCourseCooking” cannot be called using operation service of {0} event handler.", extensionPoint));
 		}
 		var orderInternal = GetOrderSource(order);
@@ -232,7 +232,7 @@ internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.
 		if (products == null) {
 			throw new global::System.ArgumentNullException("products");
 		}
-		if(extensionPoint != ExtensionPoints.None && ((ExtensionPoints.PrinterPreparingEvent & extensionPoint) == 0)) {
+		if(extensionPoint != ExtensionPoints.None && ((ExtensionPoints.OrderEditor & extensionPoint) == 0)) {
 			throw new global::System.InvalidOperationException(global::System.String.Format("Method “StartProductsCooking” cannot be called using operation service of {0} event handler.", extensionPoint));
 		}
 		var orderInternal = GetOrderSource(order);

@@ -49,7 +49,7 @@ namespace IxteMex.Api.V10
             // Only the default operation service may ask about splitting before payment. An
             // instance created for a notification event handler throws here, after the metric and
             // the start trace are already recorded.
-            if (extensionPoint != ExtensionPoints.Default)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “NeedToSplitOrderBeforePayment” cannot be called using operation service of notification event handler, use default operation service.");
 
             var orderSource = GetOrderSource(order);
@@ -435,7 +435,7 @@ namespace IxteMex.Api.V10
             // Deleting an order is refused on a notification handler's operation service, as in
             // NeedToSplitOrderBeforePayment. The check comes after both null checks, so a null
             // argument is reported first.
-            if (extensionPoint != ExtensionPoints.Default)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “DeleteOrder” cannot be called using operation service of notification event handler, use default operation service.");
 
             var orderSource = GetOrderSource(order);

@@ -292,7 +292,7 @@ namespace IxteMex.Api.V10
 			// Unlike the other mutating calls, this one is also allowed from a handler whose
 			// extension point includes the ChequeUpdated flag; any context with that bit set
 			// passes, while other non-None contexts are rejected.
-			if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.ChequeUpdated) == 0)
+			if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.ProcessPayment) == 0)
 				throw new InvalidOperationException($"Method “AddDonation” cannot be called using operation service of {extensionPoint} event handler.");
 			var orderEntity = GetOrderSource(order);
 			// The order, donation type and payment type are all resolved before the guarded scope,

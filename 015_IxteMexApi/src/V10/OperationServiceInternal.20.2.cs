@@ -311,7 +311,7 @@ namespace IxteMex.Api.V10
             // ExtensionPoints.None is accepted; any other extension point must include the
             // IndependentWorkspace flag, or the call is rejected before any work or debug logging
             // happens.
-            if (extensionPoint != ExtensionPoints.None && !extensionPoint.HasFlag(ExtensionPoints.IndependentWorkspace))
+            if (extensionPoint != ExtensionPoints.None && !extensionPoint.HasFlag(ExtensionPoints.OrderEditor))
                 throw new InvalidOperationException($"Method “ExecuteContinuousOperation” cannot be called using operation service of {extensionPoint} event handler.");
 
             using (PreventDisposing())

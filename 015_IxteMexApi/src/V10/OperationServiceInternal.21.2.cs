@@ -201,7 +201,7 @@ namespace IxteMex.Api.V10 {
             // call is allowed. Otherwise the handler's flags must include CommandHandler, or the
             // call is rejected before any order lookup or user resolution.
             if (((this.extensionPoint != ExtensionPoints.None) 
-                        && ((long)(this.extensionPoint & ExtensionPoints.CommandHandler) == 0))) {
+                        && ((long)(this.extensionPoint & ExtensionPoints.OrderEditor) == 0))) {
                 throw new System.InvalidOperationException(string.Format("Method “StartService” cannot be called using operation service of {0} event handler.", this.extensionPoint));
             }
             // The plugin order is mapped to its server entity before the lock is taken. A lookup
@@ -234,7 +234,7 @@ namespace IxteMex.Api.V10 {
             // This uses the same handler rule as StartService. A service may only be stopped from
             // outside an event handler or from a command handler.
             if (((this.extensionPoint != ExtensionPoints.None) 
-                        && ((long)(this.extensionPoint & ExtensionPoints.CommandHandler) == 0))) {
+                        && ((long)(this.extensionPoint & ExtensionPoints.OrderEditor) == 0))) {
                 throw new System.InvalidOperationException(string.Format("Method “StopService” cannot be called using operation service of {0} event handler.", this.extensionPoint));
             }
             // The order is resolved outside the lock, the same as in StartService.

@@ -322,7 +322,7 @@ namespace IxteMex.Api.V10 {
       // UI and current-order callbacks are refused for services handed to notification event
       // handlers. Only the default extension point may use them, and the call is rejected before
       // anything is invoked.
-      if (extensionPoint != ExtensionPoints.Default)
+      if (extensionPoint != ExtensionPoints.None)
         throw new InvalidOperationException(string.Format("Method “{0}” cannot be called using operation service of notification event handler, use default operation service.", "TryEditCurrentOrder"));
 
       using (PreventDisposing()) {
@@ -347,7 +347,7 @@ namespace IxteMex.Api.V10 {
         throw new ArgumentNullException("callback");
 
       // Same extension-point restriction as TryEditCurrentOrder.
-      if (extensionPoint != ExtensionPoints.Default)
+      if (extensionPoint != ExtensionPoints.None)
         throw new InvalidOperationException(string.Format("Method “{0}” cannot be called using operation service of notification event handler, use default operation service.", "TryEditCurrentPaymentScreen"));
 
       using (PreventDisposing()) {
@@ -369,7 +369,7 @@ namespace IxteMex.Api.V10 {
         throw new ArgumentNullException("callback");
 
       // Same extension-point restriction as the other callback methods.
-      if (extensionPoint != ExtensionPoints.Default)
+      if (extensionPoint != ExtensionPoints.None)
         throw new InvalidOperationException(string.Format("Method “{0}” cannot be called using operation service of notification event handler, use default operation service.", "TryExecuteUiOperation"));
 
       using (PreventDisposing()) {

@@ -54,7 +54,7 @@ namespace IxteMex.Api.V10
             // Only the default operation service, whose extension point is Undefined, may run this
             // operation. A service handed to a notification event handler is rejected before any
             // device work starts.
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “CashRegisterDirectIO” cannot be called using operation service of notification event " +
                     "handler, use default operation service.");
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V10
             Log.Trace(string.Format("Start method AutosearchSettings from plugin “{0}” with argument(s) cashRegister=\"{1}\" ({2})", plugin.Name, cashRegister?.Id, actionId));
             if (credentials == null)
                 throw new ArgumentNullException("credentials");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “AutosearchSettings” cannot be called using operation service of notification event handler, use default operation service.");
             var cashRegisterSource = GetCashRegisterInfoSource(cashRegister);
@@ -125,7 +125,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("credentials");
             if (task == null)
                 throw new ArgumentNullException("task");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “GetDocumentFiscalTags” cannot be called using operation service of notification event " +
                     "handler, use default operation service.");
@@ -161,7 +161,7 @@ namespace IxteMex.Api.V10
             // An empty list gets past this check. Only a null list is refused.
             if (settings == null)
                 throw new ArgumentNullException("settings");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “ConfigureSettings” cannot be called using operation service of notification event " +
                     "handler, use default operation service.");
@@ -189,7 +189,7 @@ namespace IxteMex.Api.V10
             Log.Trace(string.Format("Start method CashRegisterStart from plugin “{0}” with argument(s) cashRegister=\"{1}\" ({2})", plugin.Name, cashRegister?.Id, actionId));
             if (credentials == null)
                 throw new ArgumentNullException("credentials");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “CashRegisterStart” cannot be called using operation service of notification event " +
                     "handler, use default operation service.");
@@ -216,7 +216,7 @@ namespace IxteMex.Api.V10
             Log.Trace(string.Format("Start method CashRegisterStop from plugin “{0}” with argument(s) cashRegister=\"{1}\" ({2})", plugin.Name, cashRegister?.Id, actionId));
             if (credentials == null)
                 throw new ArgumentNullException("credentials");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “CashRegisterStop” cannot be called using operation service of notification event " +
                     "handler, use default operation service.");
@@ -245,7 +245,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("credentials");
             if (chequeSale == null)
                 throw new ArgumentNullException("chequeSale");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “CheckFfd12Marking” cannot be called using operation service of notification event " +
                     "handler, use default operation service.");
@@ -278,7 +278,7 @@ namespace IxteMex.Api.V10
             // reported even from a notification handler's service.
             if (cookingPlaceType == null)
                 throw new ArgumentNullException("cookingPlaceType");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “TryGetPointOfSaleByCookingPlaceType” cannot be called using operation service of notification event " +
                     "handler, use default operation service.");
@@ -305,7 +305,7 @@ namespace IxteMex.Api.V10
             });
             Log.Trace(string.Format("Start method GetPrinterDriverParameters from plugin “{0}” with argument(s) printer=\"{1}\" ({2})", plugin.Name, printer?.Id, actionId));
             // There is no null check on printer here.
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “GetPrinterDriverParameters” cannot be called using operation service of notification event " +
                     "handler, use default operation service.");
@@ -335,7 +335,7 @@ namespace IxteMex.Api.V10
                 { "Plugin.version",  plugin.Version}
             });
             Log.Trace(string.Format("Start method IsConnectedToMainTerminal from plugin “{0}” ({1})", plugin.Name, actionId));
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “IsConnectedToMainTerminal” cannot be called using operation service of notification event " +
                     "handler, use default operation service.");
@@ -424,7 +424,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("credentials");
             if (pastOrder == null)
                 throw new ArgumentNullException("pastOrder");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(
                     "Method “PrintCashMemoCheque” cannot be called using operation service of notification event " +
                     "handler, use default operation service.");

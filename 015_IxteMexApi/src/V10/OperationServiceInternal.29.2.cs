@@ -46,7 +46,7 @@ namespace IxteMex.Api.V10
             // Queuing is refused for services handed to notification handlers; only the default
             // extension point may call it. The check runs after the null check, so a null list is
             // reported first.
-            if (extensionPoint != ExtensionPoints.Default)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “AddEgaisMarkStatusIntoQueue” cannot be called using operation service of notification event handler, use default operation service.");
 
             // Keeps the service from being disposed while the queue call runs; all work and the

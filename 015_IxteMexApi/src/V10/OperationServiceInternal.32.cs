@@ -46,7 +46,7 @@ namespace IxteMex.Api.V10 {
                 throw new ArgumentNullException(nameof(cancelCause));
             // Only the default operation service may cancel. An instance created for a
             // notification handler rejects the call after the null checks pass.
-            if (extensionPoint != ExtensionPoints.Default)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “CancelNewDelivery” cannot be called using operation service of notification event handler, use default operation service.");
             // Both sources are resolved before entering the PreventDisposing scope and before the
             // user lookup. A failure here leaves the user unresolved and writes no Debug line.
@@ -91,7 +91,7 @@ namespace IxteMex.Api.V10 {
                 throw new ArgumentNullException(nameof(delivery));
             // As with cancelling, preparing a delivery is allowed only through the default
             // operation service.
-            if (extensionPoint != ExtensionPoints.Default)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “PrepareDeliveryForSending” cannot be called using operation service of notification event handler, use default operation service.");
             Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource = GetDeliveryOrderSource(delivery);
             using (PreventDisposing()) {
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V10 {
                 throw new ArgumentNullException(nameof(delivery));
             // Sending is restricted to the default operation service. The delivery is resolved
             // only after that check passes.
-            if (extensionPoint != ExtensionPoints.Default)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “SendDelivery” cannot be called using operation service of notification event handler, use default operation service.");
             Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource = GetDeliveryOrderSource(delivery);
             using (PreventDisposing()) {
@@ -153,7 +153,7 @@ namespace IxteMex.Api.V10 {
                 throw new ArgumentNullException(nameof(delivery));
             // CancelSend follows the same order as SendDelivery: null checks, then the extension
             // point check, then source lookup, then user lookup inside the scope.
-            if (extensionPoint != ExtensionPoints.Default)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “CancelSend” cannot be called using operation service of notification event handler, use default operation service.");
             Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource = GetDeliveryOrderSource(delivery);
             using (PreventDisposing()) {
@@ -184,7 +184,7 @@ namespace IxteMex.Api.V10 {
                 throw new ArgumentNullException(nameof(delivery));
             // Printing the bill is likewise refused from a notification handler's operation
             // service.
-            if (extensionPoint != ExtensionPoints.Default)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “PrintDeliveryBill” cannot be called using operation service of notification event handler, use default operation service.");
             Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource = GetDeliveryOrderSource(delivery);
             using (PreventDisposing()) {

@@ -1,4 +1,5 @@
 using System.Linq;
+using Brarovo.Framework.Common.Log;
 
 namespace IxteMex.Api.V10
 {

@@ -62,7 +62,7 @@ namespace IxteMex.Api.V10
             // IntegrationNotification flag to get past this check. For a combined value, any set
             // IntegrationNotification bit lets the call through, even when other flags are set
             // too.
-            if(this.extensionPoint != ExtensionPoints.Default && (this.extensionPoint & ExtensionPoints.IntegrationNotification) == 0)
+            if(this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == 0)
                 throw new InvalidOperationException(string.Format(@"Method “PrintOrderItems” cannot be called using operation service of {0} event handler.", extensionPoint));
             
             // Order conversion happens outside the read lock. A lookup failure here throws before
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V10
             
             // This is the same context rule as the other non-payment calls: Default, or any value
             // carrying the IntegrationNotification flag.
-            if(this.extensionPoint != ExtensionPoints.Default && (this.extensionPoint & ExtensionPoints.IntegrationNotification) == 0)
+            if(this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == 0)
                 throw new InvalidOperationException(string.Format(@"Method “PrintBillCheque” cannot be called using operation service of {0} event handler.", extensionPoint));
             
             // The order is resolved before the lock, so a bad order never holds the lock.
@@ -199,7 +199,7 @@ namespace IxteMex.Api.V10
             if(order == null)
                 throw new ArgumentNullException("order");
             
-            if(this.extensionPoint != ExtensionPoints.Default && (this.extensionPoint & ExtensionPoints.IntegrationNotification) == 0)
+            if(this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == 0)
                 throw new InvalidOperationException(string.Format(@"Method “BillOrder” cannot be called using operation service of {0} event handler.", extensionPoint));
             
             // The order is resolved outside the lock, as in the other order-based calls.
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V10
             
             // Cancelling a bill follows the print and cooking context rule, not the stricter
             // payment rule. It is allowed from IntegrationNotification handlers.
-            if(this.extensionPoint != ExtensionPoints.Default && (this.extensionPoint & ExtensionPoints.IntegrationNotification) == 0)
+            if(this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == 0)
                 throw new InvalidOperationException(string.Format(@"Method “CancelBill” cannot be called using operation service of {0} event handler.", extensionPoint));
             
             orderSource = GetOrderSource(order);
@@ -331,7 +331,7 @@ namespace IxteMex.Api.V10
             if(order == null)
                 throw new ArgumentNullException("order");
             
-            if(this.extensionPoint != ExtensionPoints.Default && (this.extensionPoint & ExtensionPoints.IntegrationNotification) == 0)
+            if(this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == 0)
                 throw new InvalidOperationException(string.Format(@"Method “StartCourseCooking” cannot be called using operation service of {0} event handler.", extensionPoint));
             
             orderSource = GetOrderSource(order);
@@ -396,7 +396,7 @@ namespace IxteMex.Api.V10
             if(products == null)
                 throw new ArgumentNullException("products");
 
-            if(this.extensionPoint != ExtensionPoints.Default && (this.extensionPoint & ExtensionPoints.IntegrationNotification) == 0)
+            if(this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == 0)
                 throw new InvalidOperationException(string.Format(@"Method “StartProductsCooking” cannot be called using operation service of {0} event handler.", extensionPoint));
             
             // The order is resolved before the lock is taken.
@@ -598,7 +598,7 @@ namespace IxteMex.Api.V10
             // Payment calls are stricter than the print, bill and cooking calls. They accept only
             // the Default extension point, so even an IntegrationNotification handler is refused
             // here.
-            if(this.extensionPoint != ExtensionPoints.Default)
+            if(this.extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(@"Method “PayOrderAndPayOutOnUser” cannot be called using operation service of notification event handler, use default operation service.");
             
             orderSource = GetOrderSource(order);
@@ -669,7 +669,7 @@ namespace IxteMex.Api.V10
             
             // Only the Default operation service may take payment. Notification handlers must use
             // the default service instead.
-            if(this.extensionPoint != ExtensionPoints.Default)
+            if(this.extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(@"Method “PayOrder” cannot be called using operation service of notification event handler, use default operation service.");
             
             orderSource = GetOrderSource(order);
@@ -737,7 +737,7 @@ namespace IxteMex.Api.V10
                 throw new IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “PrintFiscalChequeBeforePaymentOrder” isn't licensed.");
             
             // This call follows the payment context rule: the Default extension point only.
-            if(this.extensionPoint != ExtensionPoints.Default)
+            if(this.extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(@"Method “PrintFiscalChequeBeforePaymentOrder” cannot be called using operation service of notification event handler, use default operation service.");
             
             orderSource = GetOrderSource(order);

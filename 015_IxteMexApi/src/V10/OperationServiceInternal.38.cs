@@ -58,7 +58,7 @@ namespace IxteMex.Api.V10
                 throw new LicenseRestrictionException("Method “StornoOrder” isn't licensed.");
             // Only the default operation service may cancel orders. An instance created for a
             // notification event handler is rejected.
-            if (extensionPoint != ExtensionPoints.Default)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “StornoOrder” cannot be called using operation service of notification event handler, use default operation service.");
             // The order is resolved before entering the PreventDisposing scope, so a failed lookup
             // throws without opening that scope.
@@ -94,7 +94,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("credentials");
             if (order == null)
                 throw new ArgumentNullException("order");
-            if (extensionPoint != ExtensionPoints.Default)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “SplitOrderBetweenCashRegisters” cannot be called using operation service of notification event handler, use default operation service.");
             // The order is resolved outside the PreventDisposing scope, the same as in
             // StornoOrder.
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V10
                 Log.Trace(string.Format("Start method NeedToSplitOrderBeforePayment from plugin “{0}” with argument(s) order=\"{1}\" ({2})", plugin.Name, order?.Id, callID));
             if (order == null)
                 throw new ArgumentNullException("order");
-            if (extensionPoint != ExtensionPoints.Default)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “NeedToSplitOrderBeforePayment” cannot be called using operation service of notification event handler, use default operation service.");
             var orderSource = GetOrderSource(order);
             using (PreventDisposing())

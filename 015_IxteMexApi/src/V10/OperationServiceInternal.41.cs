@@ -128,7 +128,7 @@ namespace IxteMex.Api.V10
 
             // Only the default service may run this. A service handed to a notification event
             // handler has another extension point and is refused.
-            if (extensionPoint != ExtensionPoints.Default) 
+            if (extensionPoint != ExtensionPoints.None) 
             {
                 throw new InvalidOperationException($"Method “ProcessPrepay” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -187,7 +187,7 @@ namespace IxteMex.Api.V10
             }
 
             // Like ProcessPrepay, this is refused from any non-default extension point.
-            if (extensionPoint != ExtensionPoints.Default) 
+            if (extensionPoint != ExtensionPoints.None) 
             {
                 throw new InvalidOperationException($"Method “UnprocessPayment” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -250,7 +250,7 @@ namespace IxteMex.Api.V10
             // Unlike the other order operations, this is also allowed from a handler whose
             // extension point includes the CalculationsChanged flag. Any other non-default point
             // is refused, and its name appears in the message.
-            if (extensionPoint != ExtensionPoints.Default && (extensionPoint & ExtensionPoints.CalculationsChanged) == 0)
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.ProcessPayment) == 0)
             {
                 throw new InvalidOperationException(
                     $"Method “AddDonation” cannot be called using operation service of {extensionPoint} event handler.");
@@ -316,7 +316,7 @@ namespace IxteMex.Api.V10
                 throw new LicenseRestrictionException(string.Format("Method “DeleteDonation” isn't licensed."));
             }
 
-            if (extensionPoint != ExtensionPoints.Default) 
+            if (extensionPoint != ExtensionPoints.None) 
             {
                 throw new InvalidOperationException($"Method “DeleteDonation” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -365,7 +365,7 @@ namespace IxteMex.Api.V10
             }
 
             // Only the default operation service may delete the order.
-            if (extensionPoint != ExtensionPoints.Default) 
+            if (extensionPoint != ExtensionPoints.None) 
             {
                 throw new InvalidOperationException($"Method “DeleteOrderAndHideItemsFromOlap” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -414,7 +414,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("cancelCause");
             }
 
-            if (extensionPoint != ExtensionPoints.Default) 
+            if (extensionPoint != ExtensionPoints.None) 
             {
                 throw new InvalidOperationException($"Method “CancelNewDeliveryAndHideItemsFromOlap” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -464,7 +464,7 @@ namespace IxteMex.Api.V10
                 throw new LicenseRestrictionException(string.Format("Method “OpenCafeSession” isn't licensed."));
             }
 
-            if (extensionPoint != ExtensionPoints.Default) 
+            if (extensionPoint != ExtensionPoints.None) 
             {
                 throw new InvalidOperationException($"Method “OpenCafeSession” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -512,7 +512,7 @@ namespace IxteMex.Api.V10
                 throw new LicenseRestrictionException(string.Format("Method “OpenCafeSession” isn't licensed."));
             }
 
-            if (extensionPoint != ExtensionPoints.Default) 
+            if (extensionPoint != ExtensionPoints.None) 
             {
                 throw new InvalidOperationException($"Method “OpenCafeSession” cannot be called using operation service of notification event handler, use default operation service.");
             }
@@ -561,7 +561,7 @@ namespace IxteMex.Api.V10
                 throw new LicenseRestrictionException(string.Format("Method “CloseCafeSession” isn't licensed."));
             }
 
-            if (extensionPoint != ExtensionPoints.Default) 
+            if (extensionPoint != ExtensionPoints.None) 
             {
                 throw new InvalidOperationException($"Method “CloseCafeSession” cannot be called using operation service of notification event handler, use default operation service.");
             }

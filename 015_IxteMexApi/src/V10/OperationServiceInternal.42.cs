@@ -45,7 +45,7 @@ namespace IxteMex.Api.V10
                 throw new LicenseRestrictionException("Method “CloseCafeSession” isn't licensed.");
             // Only the default operation service may run this. A service handed to a notification
             // handler has a different extensionPoint and is rejected before any state is touched.
-            if (extensionPoint != ExtensionPoints.OperationService)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “CloseCafeSession” cannot be called using operation service of notification event handler, use default operation service.");
             // The register's source is resolved before PreventDisposing is entered. A failure here
             // happens outside that scope.
@@ -81,7 +81,7 @@ namespace IxteMex.Api.V10
             // ArgumentNullException even for an unlicensed plugin.
             if ((plugin.AllowedOperations & AllowedOperations.CashDrawer) != AllowedOperations.CashDrawer)
                 throw new LicenseRestrictionException("Method “GetHostTerminalCafeSessionCashSum” isn't licensed.");
-            if (extensionPoint != ExtensionPoints.OperationService)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “GetHostTerminalCafeSessionCashSum” cannot be called using operation service of notification event handler, use default operation service.");
             var service = GetCafeSessionSource(cafeSession);
             using (PreventDisposing())
@@ -108,7 +108,7 @@ namespace IxteMex.Api.V10
             RecordApiCall(methodName);
             if (isTraceEnabled)
                 Log.TraceStart(methodName, plugin.Name, ("section", section?.Id), ("checkIsConfigured", checkIsConfigured), transactionId);
-            if (extensionPoint != ExtensionPoints.OperationService)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “TryGetBillPrinter” cannot be called using operation service of notification event handler, use default operation service.");
             // The section is resolved only when it is given. Null goes through as null and does
             // not throw.
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V10
             RecordApiCall(methodName);
             if (isTraceEnabled)
                 Log.TraceStart(methodName, plugin.Name, ("section", section?.Id), ("checkIsConfigured", checkIsConfigured), transactionId);
-            if (extensionPoint != ExtensionPoints.OperationService)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “TryGetDocumentPrinter” cannot be called using operation service of notification event handler, use default operation service.");
             var service = section != null ? GetRestaurantSectionSource(section) : null;
             using (PreventDisposing())
@@ -154,7 +154,7 @@ namespace IxteMex.Api.V10
             RecordApiCall(methodName);
             if (isTraceEnabled)
                 Log.TraceStart(methodName, plugin.Name, ("section", section?.Id), ("checkIsConfigured", checkIsConfigured), transactionId);
-            if (extensionPoint != ExtensionPoints.OperationService)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “TryGetStickerPrinter” cannot be called using operation service of notification event handler, use default operation service.");
             var service = section != null ? GetRestaurantSectionSource(section) : null;
             using (PreventDisposing())
@@ -178,7 +178,7 @@ namespace IxteMex.Api.V10
             RecordApiCall(methodName);
             if (isTraceEnabled)
                 Log.TraceStart(methodName, plugin.Name, ("checkIsConfigured", checkIsConfigured), transactionId);
-            if (extensionPoint != ExtensionPoints.OperationService)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “TryGetReceiptChequePrinter” cannot be called using operation service of notification event handler, use default operation service.");
             using (PreventDisposing())
             {
@@ -201,7 +201,7 @@ namespace IxteMex.Api.V10
             RecordApiCall(methodName);
             if (isTraceEnabled)
                 Log.TraceStart(methodName, plugin.Name, transactionId);
-            if (extensionPoint != ExtensionPoints.OperationService)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “GetReportPrinter” cannot be called using operation service of notification event handler, use default operation service.");
             using (PreventDisposing())
             {
@@ -224,7 +224,7 @@ namespace IxteMex.Api.V10
             RecordApiCall(methodName);
             if (isTraceEnabled)
                 Log.TraceStart(methodName, plugin.Name, ("section", section?.Id), ("checkIsConfigured", checkIsConfigured), transactionId);
-            if (extensionPoint != ExtensionPoints.OperationService)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “TryGetDishPrinter” cannot be called using operation service of notification event handler, use default operation service.");
             var service = section != null ? GetRestaurantSectionSource(section) : null;
             using (PreventDisposing())

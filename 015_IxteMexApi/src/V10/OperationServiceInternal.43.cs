@@ -275,7 +275,7 @@ namespace IxteMex.Api.V10 {
 			// always run this. A service created for a handler may run it only if that handler's
 			// flags include AllowSchedulerApi. For example, a point of AllowSchedulerApi combined
 			// with other flags passes, while a point that carries other flags but lacks it throws.
-			if(extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.AllowSchedulerApi) == ExtensionPoints.None) {
+			if(extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == ExtensionPoints.None) {
 				throw new InvalidOperationException($"Method “ExecuteContinuousOperation” cannot be called using operation service of {extensionPoint} event handler.");
 			}
 			using (PreventDisposing()) {

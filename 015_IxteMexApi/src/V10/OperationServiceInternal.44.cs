@@ -275,11 +275,11 @@ namespace IxteMex.Api.V10 {
             if (credentials == null) throw new ArgumentNullException(nameof(credentials));
             if (order == null) throw new ArgumentNullException(nameof(order));
             if (service == null) throw new ArgumentNullException(nameof(service));
-            // NoExtensionPoints means the service was not handed to an event handler, so any
+            // None means the service was not handed to an event handler, so any
             // caller passes. A handler's service passes only when its extension point includes the
-            // Service flag. Any other handler gets InvalidOperationException before the order is
+            // OrderEditor flag. Any other handler gets InvalidOperationException before the order is
             // resolved.
-            if (extensionPoint != ExtensionPoints.NoExtensionPoints && (extensionPoint & ExtensionPoints.Service) == 0)
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == 0)
                 throw new InvalidOperationException($"Method “{methodName}” cannot be called using operation service of {extensionPoint} event handler.");
 
             var orderSource = GetOrderSource(order);
@@ -317,7 +317,7 @@ namespace IxteMex.Api.V10 {
             if (service == null) throw new ArgumentNullException(nameof(service));
             // Same extension point rule as StartService: outside handlers always allowed, inside
             // handlers only with the Service flag set.
-            if (extensionPoint != ExtensionPoints.NoExtensionPoints && (extensionPoint & ExtensionPoints.Service) == 0)
+            if (extensionPoint != ExtensionPoints.None && (extensionPoint & ExtensionPoints.OrderEditor) == 0)
                 throw new InvalidOperationException($"Method “{methodName}” cannot be called using operation service of {extensionPoint} event handler.");
 
             var orderSource = GetOrderSource(order);

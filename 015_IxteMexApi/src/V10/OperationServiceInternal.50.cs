@@ -49,7 +49,7 @@ namespace IxteMex.Api.V10
             // Only the default operation service, whose extensionPoint is Undefined, may drive
             // devices. A service handed to a notification event handler has a defined extension
             // point and is refused before any device or user lookup.
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “CashRegisterDirectIO” cannot be called using operation service of notification event handler, use default operation service.");
 
             // The cash register is resolved outside the PreventDisposing scope and is not
@@ -91,7 +91,7 @@ namespace IxteMex.Api.V10
                 Log.Trace(String.Format("Start method AutosearchSettings from plugin “{0}” with argument(s) cashRegister=\"{1}\" ({2})", plugin.Name, cashRegister?.Id, traceId));
 
             if (credentials == null) throw new ArgumentNullException("credentials");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “AutosearchSettings” cannot be called using operation service of notification event handler, use default operation service.");
 
             var cashRegisterInfoSDTO = GetCashRegisterInfoSource(cashRegister);
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V10
 
             if (credentials == null) throw new ArgumentNullException("credentials");
             if (task == null) throw new ArgumentNullException("task");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “GetDocumentFiscalTags” cannot be called using operation service of notification event handler, use default operation service.");
 
             var cashRegisterInfoSDTO = GetCashRegisterInfoSource(cashRegister);
@@ -166,7 +166,7 @@ namespace IxteMex.Api.V10
 
             if (credentials == null) throw new ArgumentNullException("credentials");
             if (settings == null) throw new ArgumentNullException("settings");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “ConfigureSettings” cannot be called using operation service of notification event handler, use default operation service.");
 
             var cashRegisterInfoSDTO = GetCashRegisterInfoSource(cashRegister);
@@ -201,7 +201,7 @@ namespace IxteMex.Api.V10
                 Log.Trace(String.Format("Start method CashRegisterStart from plugin “{0}” with argument(s) cashRegister=\"{1}\" ({2})", plugin.Name, cashRegister?.Id, traceId));
 
             if (credentials == null) throw new ArgumentNullException("credentials");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “CashRegisterStart” cannot be called using operation service of notification event handler, use default operation service.");
 
             var cashRegisterInfoSDTO = GetCashRegisterInfoSource(cashRegister);
@@ -234,7 +234,7 @@ namespace IxteMex.Api.V10
                 Log.Trace(String.Format("Start method CashRegisterStop from plugin “{0}” with argument(s) cashRegister=\"{1}\" ({2})", plugin.Name, cashRegister?.Id, traceId));
 
             if (credentials == null) throw new ArgumentNullException("credentials");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “CashRegisterStop” cannot be called using operation service of notification event handler, use default operation service.");
 
             var cashRegisterInfoSDTO = GetCashRegisterInfoSource(cashRegister);
@@ -269,7 +269,7 @@ namespace IxteMex.Api.V10
 
             if (credentials == null) throw new ArgumentNullException("credentials");
             if (chequeSale == null) throw new ArgumentNullException("chequeSale");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “CheckFfd12Marking” cannot be called using operation service of notification event handler, use default operation service.");
 
             var cashRegisterInfoSDTO = GetCashRegisterInfoSource(cashRegister);
@@ -307,7 +307,7 @@ namespace IxteMex.Api.V10
             // from a notification handler therefore fails with ArgumentNullException, not
             // InvalidOperationException.
             if (cookingPlaceType == null) throw new ArgumentNullException("cookingPlaceType");
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “TryGetPointOfSaleByCookingPlaceType” cannot be called using operation service of notification event handler, use default operation service.");
 
             // The cooking place type is resolved outside PreventDisposing, like the cash register
@@ -340,7 +340,7 @@ namespace IxteMex.Api.V10
             if (traceRequested)
                 Log.Trace(String.Format("Start method GetPrinterDriverParameters from plugin “{0}” with argument(s) printer=\"{1}\" ({2})", plugin.Name, printer?.Id, traceId));
 
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “GetPrinterDriverParameters” cannot be called using operation service of notification event handler, use default operation service.");
 
             // GetPrintingDeviceInfoSource is called only for a non-null printer, so null is never
@@ -374,7 +374,7 @@ namespace IxteMex.Api.V10
             if (traceRequested)
                 Log.Trace(String.Format("Start method IsConnectedToMainTerminal from plugin “{0}” ({1})", plugin.Name, traceId));
 
-            if (extensionPoint != ExtensionPoints.Undefined)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “IsConnectedToMainTerminal” cannot be called using operation service of notification event handler, use default operation service.");
 
             using (PreventDisposing())

@@ -51,7 +51,7 @@ namespace IxteMex.Api.V10
 			// Only the default operation service may print. An instance created for a notification
 			// event handler has a different extension point and is rejected here, before any user
 			// lookup or printing starts.
-			if (extensionPoint != ExtensionPoints.OperationService) throw new InvalidOperationException("Method “PrintCashMemoCheque” cannot be called using operation service of notification event handler, use default operation service.");
+			if (extensionPoint != ExtensionPoints.None) throw new InvalidOperationException("Method “PrintCashMemoCheque” cannot be called using operation service of notification event handler, use default operation service.");
 			// The printer is resolved to its source object before entering the PreventDisposing
 			// block, so a failure here is raised outside the guard. A null printer is passed on as
 			// a null source rather than rejected.
@@ -98,7 +98,7 @@ namespace IxteMex.Api.V10
 			if (tracingEnabled) Log.Trace($"Start method ResetOrderCounter from plugin “{plugin.Name}” ({commandId})");
 			// Resetting the counter is limited to the default operation service, in the same way
 			// as printing.
-			if (extensionPoint != ExtensionPoints.OperationService) throw new InvalidOperationException("Method “ResetOrderCounter” cannot be called using operation service of notification event handler, use default operation service.");
+			if (extensionPoint != ExtensionPoints.None) throw new InvalidOperationException("Method “ResetOrderCounter” cannot be called using operation service of notification event handler, use default operation service.");
 			using (PreventDisposing())
 			{
 				Log.DebugFormat("Plugin “{0}” is calling ResetOrderCounter operation", plugin.Name);
@@ -198,7 +198,7 @@ namespace IxteMex.Api.V10
 			// The user is required, but the section is optional. A null section reaches the inner
 			// call as a null source.
 			if (user == null) throw new ArgumentNullException(nameof(user));
-			if (extensionPoint != ExtensionPoints.OperationService) throw new InvalidOperationException("Method “AddEgaisMarkEventForCocktailsVolume” cannot be called using operation service of notification event handler, use default operation service.");
+			if (extensionPoint != ExtensionPoints.None) throw new InvalidOperationException("Method “AddEgaisMarkEventForCocktailsVolume” cannot be called using operation service of notification event handler, use default operation service.");
 			// The user and section are converted to their sources before the guarded block, after
 			// the null and extension-point checks.
 			var userSource = GetUserSource(user);
@@ -220,7 +220,7 @@ namespace IxteMex.Api.V10
 			// The same rules as for the cocktails method apply here: user required, section
 			// optional, default operation service only.
 			if (user == null) throw new ArgumentNullException(nameof(user));
-			if (extensionPoint != ExtensionPoints.OperationService) throw new InvalidOperationException("Method “AddEgaisMarkEventForBeer” cannot be called using operation service of notification event handler, use default operation service.");
+			if (extensionPoint != ExtensionPoints.None) throw new InvalidOperationException("Method “AddEgaisMarkEventForBeer” cannot be called using operation service of notification event handler, use default operation service.");
 			var userSource = GetUserSource(user);
 			var sectionSource = section != null ? GetRestaurantSectionSource(section) : null;
 			using (PreventDisposing())
@@ -239,7 +239,7 @@ namespace IxteMex.Api.V10
 			if (tracingEnabled) Log.Trace($"Start method GetAlcoholMarkingPluginNomenclature from plugin “{plugin.Name}” ({commandId})");
 			// Reading the alcohol-marking product list is restricted to the default operation
 			// service, even though it changes nothing.
-			if (extensionPoint != ExtensionPoints.OperationService) throw new InvalidOperationException("Method “GetAlcoholMarkingPluginNomenclature” cannot be called using operation service of notification event handler, use default operation service.");
+			if (extensionPoint != ExtensionPoints.None) throw new InvalidOperationException("Method “GetAlcoholMarkingPluginNomenclature” cannot be called using operation service of notification event handler, use default operation service.");
 			using (PreventDisposing())
 			{
 				Log.DebugFormat("Plugin “{0}” is calling GetAlcoholMarkingPluginNomenclature operation", plugin.Name);
@@ -265,7 +265,7 @@ namespace IxteMex.Api.V10
 			if (cashRegisterNumber == null) throw new ArgumentNullException(nameof(cashRegisterNumber));
 			if (shift == null) throw new ArgumentNullException(nameof(shift));
 			if (chequeNumber == null) throw new ArgumentNullException(nameof(chequeNumber));
-			if (extensionPoint != ExtensionPoints.OperationService) throw new InvalidOperationException("Method “AddEventToProcessProductDatasIntoClosed” cannot be called using operation service of notification event handler, use default operation service.");
+			if (extensionPoint != ExtensionPoints.None) throw new InvalidOperationException("Method “AddEventToProcessProductDatasIntoClosed” cannot be called using operation service of notification event handler, use default operation service.");
 			// Only the user is converted to a source. The string arguments and the product tuples
 			// are passed through unchanged.
 			var userSource = GetUserSource(user);

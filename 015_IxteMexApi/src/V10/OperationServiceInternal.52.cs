@@ -43,7 +43,7 @@ namespace IxteMex.Api.V10 {
 
             // Only the default operation service may run this. Instances given to notification
             // event handlers throw here, before any work is done.
-            if (extensionPoint != ExtensionPoints.DefaultOperationService)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “ExistsEgaisMarkInfo” cannot be called using operation service of notification event handler, use default operation service.");
 
             // The work runs inside the PreventDisposing scope. The using block ends that scope
@@ -71,7 +71,7 @@ namespace IxteMex.Api.V10 {
             if (isTraceEnabled)
                 Log.Trace($"Start method IsMainCashConnected from plugin “{plugin.Name}” ({id})");
 
-            if (extensionPoint != ExtensionPoints.DefaultOperationService)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “IsMainCashConnected” cannot be called using operation service of notification event handler, use default operation service.");
 
             using (PreventDisposing()) {
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V10 {
             if (isTraceEnabled)
                 Log.Trace($"Start method IsMainCashPresent from plugin “{plugin.Name}” ({id})");
 
-            if (extensionPoint != ExtensionPoints.DefaultOperationService)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “IsMainCashPresent” cannot be called using operation service of notification event handler, use default operation service.");
 
             using (PreventDisposing()) {
@@ -118,7 +118,7 @@ namespace IxteMex.Api.V10 {
             if (isTraceEnabled)
                 Log.Trace($"Start method GetEgaisProductPackageVolumes from plugin “{plugin.Name}” with argument(s) exciseStamp=\"{exciseStamp}\" fsRarId=\"{fsRarId}\" ({id})");
 
-            if (extensionPoint != ExtensionPoints.DefaultOperationService)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “GetEgaisProductPackageVolumes” cannot be called using operation service of notification event handler, use default operation service.");
 
             using (PreventDisposing()) {
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V10 {
             if (isTraceEnabled)
                 Log.Trace($"Start method GetEgaisProductPackageVolumes from plugin “{plugin.Name}” with argument(s) productId=\"{productId}\" ({id})");
 
-            if (extensionPoint != ExtensionPoints.DefaultOperationService)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “GetEgaisProductPackageVolumes” cannot be called using operation service of notification event handler, use default operation service.");
 
             using (PreventDisposing()) {
@@ -177,7 +177,7 @@ namespace IxteMex.Api.V10 {
             if (data == null)
                 throw new ArgumentNullException(nameof(data));
 
-            if (extensionPoint != ExtensionPoints.DefaultOperationService)
+            if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “AddEgaisMarkStatusIntoQueue” cannot be called using operation service of notification event handler, use default operation service.");
 
             using (PreventDisposing()) {

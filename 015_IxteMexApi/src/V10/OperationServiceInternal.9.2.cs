@@ -7,6 +7,7 @@ using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10.Data;
 using Brarovo.Framework.Common;
+using Brarovo.Framework.Common.Log;
 using Telemetry = Brarovo.Telemetry;
 using Extensions = IxteMex.Api.Extensions;
 

@@ -52,7 +52,7 @@ namespace IxteMex.Api.V10 {
             // Only the default operation service, whose extensionPoint is NoExtension, may delete
             // kitchen order items. A service handed to a notification event handler has some other
             // extension point and is refused here.
-            if(extensionPoint != ExtensionPoints.NoExtension) {
+            if(extensionPoint != ExtensionPoints.None) {
                 throw new InvalidOperationException("Method “DeleteKitchenOrderItems” cannot be called using operation service of notification event handler, use default operation service.");
             }
 

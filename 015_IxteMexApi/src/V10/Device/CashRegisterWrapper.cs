@@ -57,7 +57,7 @@ namespace IxteMex.Api.V10.Device
 			// throws.
 			using (var viewManager = new PluginViewManager(changeProgressBarMessage))
 			using (var apiContext = PluginOperationDataContext.CreateInObsoleteWay(chequeTask.OperationId.Value))
-			using (var operationService = new OperationServiceInternal(plugin, ExtensionPoints.CashRegistersFiscalization, token))
+			using (var operationService = new OperationServiceInternal(plugin, ExtensionPoints.DoCheque, token))
 				return SafeExecute(() =>
 					cashRegister.DoCheque(apiTask, viewManager).ConvertToBrarovo(DeviceId));
 		}
