@@ -31,6 +31,7 @@ using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
 namespace IxteMex.Api.V10
 {
     using IxteMex.Api.V10.Extensions;
+    using DocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
 
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{

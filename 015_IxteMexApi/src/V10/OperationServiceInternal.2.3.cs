@@ -24,6 +24,8 @@ using IxteMex.Api.Print;
 using IxteMex.Api.V10.Editors;
 using IxteMex.Api.V10.Extensions;
 using IOrderCookingItem = IxteMex.Api.Data.Orders.IOrderCookingItem;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 
 namespace IxteMex.Api.V10 {
 internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal

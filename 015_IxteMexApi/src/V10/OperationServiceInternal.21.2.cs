@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10 {
                 // The user is resolved from the credentials only inside the lock, immediately
                 // before the reversal.
                 Brarovo.CashServer.Services.Data.IUser user = this.GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling StornoPastOrder operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling StornoPastOrder operation", plugin.Name);
                 this.StornoPastOrder(user, pastOrder, @paymentTypeSource, @removalTypeSource, @restaurantSectionSource, @orderTypeSource, chequeAdditionalInfo, taxationSystem, organizationDetailsInfo);
                 Log.Trace(string.Format("End method StornoPastOrder from plugin “{0}” ({1})", plugin.Name, traceId));
             }
@@ -112,7 +112,7 @@ namespace IxteMex.Api.V10 {
             Brarovo.CashServer.Services.Data.IOrderType @orderTypeSource = ((orderType != null) ? this.GetOrderTypeSource(orderType) : null);
             using (Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                 Brarovo.CashServer.Services.Data.IUser user = this.GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling StornoPastOrderItems operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling StornoPastOrderItems operation", plugin.Name);
                 this.StornoPastOrderItems(user, items, @paymentTypeSource, @removalTypeSource, @restaurantSectionSource, @orderTypeSource, chequeAdditionalInfo, taxationSystem, organizationDetailsInfo);
                 Log.Trace(string.Format("End method StornoPastOrderItems from plugin “{0}” ({1})", plugin.Name, traceId));
             }
@@ -128,7 +128,7 @@ namespace IxteMex.Api.V10 {
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("GetRemovalTypesToStornoPastOrderItems", new Dictionary<string, object>(){{ "ApiVersion", "V10" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version }});
             Log.Trace(string.Format("Start method GetRemovalTypesToStornoPastOrderItems from plugin “{0}” ({1})", plugin.Name, traceId));
             using (Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
-                this.Log.DebugFormat("Plugin “{0}” is calling GetRemovalTypesToStornoPastOrderItems operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling GetRemovalTypesToStornoPastOrderItems operation", plugin.Name);
                 // The projector turns server-side objects into plugin API objects. ToList forces
                 // the projection to run while the read lock is still held, not later when the
                 // caller enumerates.
@@ -151,7 +151,7 @@ namespace IxteMex.Api.V10 {
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("GetPaymentTypesToStornoPastOrderItems", new Dictionary<string, object>(){{ "ApiVersion", "V10" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version }});
             Log.Trace(string.Format("Start method GetPaymentTypesToStornoPastOrderItems from plugin “{0}” ({1})", plugin.Name, traceId));
             using (Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
-                this.Log.DebugFormat("Plugin “{0}” is calling GetPaymentTypesToStornoPastOrderItems operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling GetPaymentTypesToStornoPastOrderItems operation", plugin.Name);
                 // As with removal types, the list is materialised inside the lock, so every
                 // payment type is projected before the lock is released.
                 r = new IxteMex.Api.V10.Data.Projector();
@@ -172,7 +172,7 @@ namespace IxteMex.Api.V10 {
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("GetTaxationSystemsToStornoPastOrderItems", new Dictionary<string, object>(){{ "ApiVersion", "V10" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version }});
             Log.Trace(string.Format("Start method GetTaxationSystemsToStornoPastOrderItems from plugin “{0}” ({1})", plugin.Name, traceId));
             using (Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
-                this.Log.DebugFormat("Plugin “{0}” is calling GetTaxationSystemsToStornoPastOrderItems operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling GetTaxationSystemsToStornoPastOrderItems operation", plugin.Name);
                 System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Device.Tasks.TaxationSystem> result = this.GetTaxationSystemsToStornoPastOrderItems();
                 // The list object itself is formatted into the message, not its count or its
                 // elements.
@@ -209,7 +209,7 @@ namespace IxteMex.Api.V10 {
             Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
             using (Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                 Brarovo.CashServer.Services.Data.IUser user = this.GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling StartService operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling StartService operation", plugin.Name);
                 this.StartService(user, orderSource, service);
                 Log.Trace(string.Format("End method StartService from plugin “{0}” ({1})", plugin.Name, traceId));
             }
@@ -241,7 +241,7 @@ namespace IxteMex.Api.V10 {
             Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
             using (Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                 Brarovo.CashServer.Services.Data.IUser user = this.GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling StopService operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling StopService operation", plugin.Name);
                 this.StopService(user, orderSource, service);
                 Log.Trace(string.Format("End method StopService from plugin “{0}” ({1})", plugin.Name, traceId));
             }
@@ -256,7 +256,7 @@ namespace IxteMex.Api.V10 {
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("GetOrganizationFingerprint", new Dictionary<string, object>(){{ "ApiVersion", "V10" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version }});
             Log.Trace(string.Format("Start method GetOrganizationFingerprint from plugin “{0}” ({1})", plugin.Name, traceId));
             using (Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
-                this.Log.DebugFormat("Plugin “{0}” is calling GetOrganizationFingerprint operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling GetOrganizationFingerprint operation", plugin.Name);
                 byte[] result = this.GetOrganizationFingerprint();
                 // The array object itself is formatted into the message, not its bytes.
                 Log.Trace(string.Format("End method GetOrganizationFingerprint from plugin “{0}” with {1} ({2})", plugin.Name, result, traceId));
@@ -278,7 +278,7 @@ namespace IxteMex.Api.V10 {
             // The kitchen order is mapped to its server counterpart before the read lock is taken.
             Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = this.GetKitchenOrderSource(order);
             using (Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
-                this.Log.DebugFormat("Plugin “{0}” is calling SetKitchenOrderProcessingStatus operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling SetKitchenOrderProcessingStatus operation", plugin.Name);
                 this.SetKitchenOrderProcessingStatus(orderSource, newStatus);
                 Log.Trace(string.Format("End method SetKitchenOrderProcessingStatus from plugin “{0}” ({1})", plugin.Name, traceId));
             }
@@ -303,7 +303,7 @@ namespace IxteMex.Api.V10 {
             Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = this.GetKitchenOrderSource(order);
             using (Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                 Brarovo.CashServer.Services.Data.IUser user = this.GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling SetKitchenOrderProcessingStatus operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling SetKitchenOrderProcessingStatus operation", plugin.Name);
                 this.SetKitchenOrderProcessingStatus(user, orderSource, newStatus);
                 Log.Trace(string.Format("End method SetKitchenOrderProcessingStatus from plugin “{0}” ({1})", plugin.Name, traceId));
             }
@@ -318,7 +318,7 @@ namespace IxteMex.Api.V10 {
             Brarovo.Telemetry.BrarovoMetrics.RecordWithTags("SetKitchenOrderProcessingStatus", new Dictionary<string, object>(){{ "ApiVersion", "V10" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version }});
             Log.Trace(string.Format("Start method SetKitchenOrderProcessingStatus from plugin “{0}” with argument(s) kitchenOrderId=\"{1}\" newStatus=\"{2}\" ({3})", plugin.Name, kitchenOrderId, newStatus, traceId));
             using (Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
-                this.Log.DebugFormat("Plugin “{0}” is calling SetKitchenOrderProcessingStatus operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling SetKitchenOrderProcessingStatus operation", plugin.Name);
                 this.SetKitchenOrderProcessingStatus(kitchenOrderId, newStatus);
                 Log.Trace(string.Format("End method SetKitchenOrderProcessingStatus from plugin “{0}” ({1})", plugin.Name, traceId));
             }
@@ -337,7 +337,7 @@ namespace IxteMex.Api.V10 {
             }
             using (Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                 Brarovo.CashServer.Services.Data.IUser user = this.GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling SetKitchenOrderProcessingStatus operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling SetKitchenOrderProcessingStatus operation", plugin.Name);
                 this.SetKitchenOrderProcessingStatus(user, kitchenOrderId, newStatus);
                 Log.Trace(string.Format("End method SetKitchenOrderProcessingStatus from plugin “{0}” ({1})", plugin.Name, traceId));
             }

@@ -38,6 +38,9 @@ using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
 using ILegalEntity = IxteMex.Api.Data.Security.ILegalEntity;
 using IStopListCalculationSettings = IxteMex.Api.UI.IStopListCalculationSettings;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace IxteMex.Api.V10
 {

@@ -14,7 +14,7 @@ namespace IxteMex.Api.V10
             // Reading the trace level once keeps the start and end trace lines consistent for the
             // whole call. The correlation id is generated only when tracing is on, so untraced
             // calls pay nothing for a Guid.
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             // When tracing is off, id stays empty and is never written, because every use of it
             // sits behind traceEnabled.
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -99,7 +99,7 @@ namespace IxteMex.Api.V10
         }
         void IxteMex.Api.V10.IOperationServiceInternal.PrintBillCheque(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Print.PrinterSelectionMode printerSelectionMode)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.print_bill_cheque",
@@ -167,7 +167,7 @@ namespace IxteMex.Api.V10
         /// </summary>
         string IxteMex.Api.V10.IOperationServiceInternal.BillOrder(IxteMex.Api.Data.Orders.IOrder order, int tapeWidth, IxteMex.Api.Data.Security.ICredentials credentials)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.bill_order",
@@ -235,7 +235,7 @@ namespace IxteMex.Api.V10
         }
         void IxteMex.Api.V10.IOperationServiceInternal.CancelBill(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Security.ICredentials credentials)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.cancel_bill",
@@ -299,7 +299,7 @@ namespace IxteMex.Api.V10
         /// </summary>
         void IxteMex.Api.V10.IOperationServiceInternal.StartCourseCooking(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Orders.OrderItemCourse course, IxteMex.Api.Data.Security.ICredentials credentials)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.start_course_cooking",
@@ -359,7 +359,7 @@ namespace IxteMex.Api.V10
         }
         void IxteMex.Api.V10.IOperationServiceInternal.StartProductsCooking(IxteMex.Api.Data.Orders.IOrder order, System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Orders.IOrderCookingItem> products, IxteMex.Api.Data.Security.ICredentials credentials)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.start_products_cooking",
@@ -428,7 +428,7 @@ namespace IxteMex.Api.V10
         /// </summary>
         void IxteMex.Api.V10.IOperationServiceInternal.PrintBanquet(IxteMex.Api.Data.Brd.IReserve banquet, IxteMex.Api.Data.Security.ICredentials credentials)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.print_banquet",
@@ -484,7 +484,7 @@ namespace IxteMex.Api.V10
         }
         void IxteMex.Api.V10.IOperationServiceInternal.PrintTableReservedCheque(IxteMex.Api.Data.Brd.IReserve reserve, IxteMex.Api.Data.Security.ICredentials credentials)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.print_table_reserved_cheque",
@@ -546,7 +546,7 @@ namespace IxteMex.Api.V10
         /// </summary>
         void IxteMex.Api.V10.IOperationServiceInternal.PayOrderAndPayOutOnUser(IxteMex.Api.Data.Orders.IOrder order, bool isPaymentLocal, IxteMex.Api.Data.Payments.IPaymentType paymentType, decimal sum, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.pay_order_and_pay_out_on_user",
@@ -630,7 +630,7 @@ namespace IxteMex.Api.V10
         }
         void IxteMex.Api.V10.IOperationServiceInternal.PayOrder(IxteMex.Api.Data.Orders.IOrder order, bool isPaymentLocal, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.pay_order",
@@ -698,7 +698,7 @@ namespace IxteMex.Api.V10
         }
         void IxteMex.Api.V10.IOperationServiceInternal.PrintFiscalChequeBeforePaymentOrder(IxteMex.Api.Data.Orders.IOrder order, bool doLocal, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.print_fiscal_cheque_before_payment_order",

@@ -68,7 +68,7 @@ namespace IxteMex.Api.V10
             using (PreventDisposing())
             {
                 var user = GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling StornoOrder operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling StornoOrder operation", plugin.Name);
                 // The internal cancellation result is turned into the plugin-facing order by a
                 // fresh Projector.
                 var result = new Projector().CreateFrom(StornoOrder(user, orderSource, chequeAdditionalInfo));
@@ -102,7 +102,7 @@ namespace IxteMex.Api.V10
             using (PreventDisposing())
             {
                 var user = GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling SplitOrderBetweenCashRegisters operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling SplitOrderBetweenCashRegisters operation", plugin.Name);
                 // One Projector serves every part of the split instead of one per element.
                 var projector = new Projector();
                 // ToList materializes the parts here, so the count in the end trace and the list
@@ -134,7 +134,7 @@ namespace IxteMex.Api.V10
             var orderSource = GetOrderSource(order);
             using (PreventDisposing())
             {
-                this.Log.DebugFormat("Plugin “{0}” is calling NeedToSplitOrderBeforePayment operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling NeedToSplitOrderBeforePayment operation", plugin.Name);
                 // The result is returned as produced, with no Projector step, unlike the
                 // order-returning methods.
                 var result = NeedToSplitOrderBeforePayment(orderSource);
@@ -159,7 +159,7 @@ namespace IxteMex.Api.V10
                 Log.Trace(string.Format("Start method GetPaymentTypesToPayOutOnUser from plugin “{0}” ({1})", plugin.Name, callID));
             using (PreventDisposing())
             {
-                this.Log.DebugFormat("Plugin “{0}” is calling GetPaymentTypesToPayOutOnUser operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling GetPaymentTypesToPayOutOnUser operation", plugin.Name);
                 // One Projector is shared across the payment types.
                 var projector = new Projector();
                 // Materialized so the item count is traced and the plugin gets a fixed list.
@@ -192,7 +192,7 @@ namespace IxteMex.Api.V10
             using (PreventDisposing())
             {
                 var user = GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling CheckCanEditOrder operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling CheckCanEditOrder operation", plugin.Name);
                 var result = CheckCanEditOrder(user, orderSource);
                 if (logIsTraceEnabled)
                     Log.Trace(string.Format("End method CheckCanEditOrder from plugin “{0}” with {1} ({2})", plugin.Name, result, callID));
@@ -225,7 +225,7 @@ namespace IxteMex.Api.V10
             using (PreventDisposing())
             {
                 var user = GetUser(credentials);
-                this.Log.DebugFormat("Plugin “{0}” is calling CheckStopListProductsSellingRestrictions operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling CheckStopListProductsSellingRestrictions operation", plugin.Name);
                 var result = CheckStopListProductsSellingRestrictions(user, productsAndAmount);
                 if (logIsTraceEnabled)
                     Log.Trace(string.Format("End method CheckStopListProductsSellingRestrictions from plugin “{0}” with {1} ({2})", plugin.Name, result, callID));
@@ -260,7 +260,7 @@ namespace IxteMex.Api.V10
                 throw new LicenseRestrictionException("Method “RegisterPaymentSystem” isn't licensed.");
             using (PreventDisposing())
             {
-                this.Log.DebugFormat("Plugin “{0}” is calling RegisterPaymentSystem operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling RegisterPaymentSystem operation", plugin.Name);
                 var disposable = RegisterPaymentSystem(paymentProcessor, canProcessPaymentReturnWithoutOrder, fiscalPaymentTypeGroup);
                 // The registration is added to the plugin's resources before it is wrapped, so the
                 // plugin keeps the same disposable that the caller gets a wrapper for.
@@ -290,7 +290,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("cashRegisterFactory");
             using (PreventDisposing())
             {
-                this.Log.DebugFormat("Plugin “{0}” is calling RegisterCashRegisterFactory operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling RegisterCashRegisterFactory operation", plugin.Name);
                 var disposable = RegisterCashRegisterFactory(cashRegisterFactory);
                 // The registration is added to the plugin's resources before the wrapper is
                 // returned, as in the other Register methods.
@@ -318,7 +318,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("scaleFactory");
             using (PreventDisposing())
             {
-                this.Log.DebugFormat("Plugin “{0}” is calling RegisterScaleFactory operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling RegisterScaleFactory operation", plugin.Name);
                 var disposable = RegisterScaleFactory(scaleFactory);
                 // The registration is added to the plugin's resources before the wrapper is
                 // returned.
@@ -345,7 +345,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("chequeTaskProcessor");
             using (PreventDisposing())
             {
-                this.Log.DebugFormat("Plugin “{0}” is calling RegisterChequeTaskProcessor operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling RegisterChequeTaskProcessor operation", plugin.Name);
                 var disposable = RegisterChequeTaskProcessor(chequeTaskProcessor);
                 // The registration is added to the plugin's resources before the wrapper is
                 // returned.
@@ -377,7 +377,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("getServicesCallback");
             using (PreventDisposing())
             {
-                this.Log.DebugFormat("Plugin “{0}” is calling RegisterExternalCourierServicesProvider operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling RegisterExternalCourierServicesProvider operation", plugin.Name);
                 // The remotable callback is adapted by InvokeRemotable before it is passed to the
                 // inner registration.
                 var disposable = RegisterExternalCourierServicesProvider(providerId, RemotableCallbackHelper.InvokeRemotable(getServicesCallback));
@@ -408,7 +408,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("getOfferCallback");
             using (PreventDisposing())
             {
-                this.Log.DebugFormat("Plugin “{0}” is calling RegisterExternalCourierServicesProvider operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling RegisterExternalCourierServicesProvider operation", plugin.Name);
                 // Both callbacks are adapted by InvokeRemotable before registration.
                 var disposable = RegisterExternalCourierServicesProvider(providerId, RemotableCallbackHelper.InvokeRemotable(getServicesCallback), RemotableCallbackHelper.InvokeRemotable(getOfferCallback));
                 // The registration is added to the plugin's resources before the wrapper is
@@ -437,7 +437,7 @@ namespace IxteMex.Api.V10
                 throw new ArgumentNullException("getAddressesCallback");
             using (PreventDisposing())
             {
-                this.Log.DebugFormat("Plugin “{0}” is calling RegisterExternalAddressSearchProvider operation", plugin.Name);
+                Log.DebugFormat("Plugin “{0}” is calling RegisterExternalAddressSearchProvider operation", plugin.Name);
                 // The callback is adapted by InvokeRemotable before it is passed to the inner
                 // registration.
                 var disposable = RegisterExternalAddressSearchProvider(RemotableCallbackHelper.InvokeRemotable(getAddressesCallback));

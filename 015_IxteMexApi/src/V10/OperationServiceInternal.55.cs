@@ -25,6 +25,8 @@ namespace IxteMex.Api.V10
     using Brarovo.CashServer.Services.EntityBuilders;
 
     using Brarovo.Framework.Common;
+    using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+    using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {

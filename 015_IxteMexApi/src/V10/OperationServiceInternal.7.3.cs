@@ -43,6 +43,7 @@ using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 using IOrderType = Brarovo.CashServer.Services.Data.IOrderType;
 using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using ReportRequirements = Brarovo.CashServer.Services.Data.Reports.ReportRequirements;
 
 namespace IxteMex.Api.V10
 {

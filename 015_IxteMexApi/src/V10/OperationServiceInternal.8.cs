@@ -33,6 +33,7 @@ namespace IxteMex.Api.V10
     using ICookingPlaceType = Brarovo.CashServer.Services.Data.ICookingPlaceType;
     using ISurveyItem = Brarovo.CashServer.Services.Data.Survey.ISurveyItem;
     using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
+    using PriceListItemKey = Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey;
 
     /// <summary>
     /// Internal implementation of the <see cref="IOperationService"/>.

@@ -19,6 +19,7 @@ using IxteMex.Api.V10.Extensions;
 using IxteMex.Common.MvcFramework;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using ZReportTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.ZReportTask;
 
 namespace IxteMex.Api.V10
 {

@@ -19,6 +19,7 @@ namespace IxteMex.Api.V10.Data
 	using IxteMex.Api.V10.Extensions;
 	using IxteMex.Api.Exceptions;
 	using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
+	using Entity = IxteMex.Api.Data.Entity;
 
 	/// <summary>
 	/// Orders projector.

@@ -48,6 +48,7 @@ using ICurrency = IxteMex.Api.Data.Brd.ICurrency;
 using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 using BarcodeContainer = IxteMex.Api.V10.Data.Assortment.BarcodeContainer;
+using Entity = IxteMex.Api.Data.Entity;
 
 namespace IxteMex.Api.V10.Data
 {

@@ -16,6 +16,7 @@ using IxteMex.Api.Exceptions;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
+using PriceListItemKey = Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey;
 
 
 namespace IxteMex.Api.V10.Editors

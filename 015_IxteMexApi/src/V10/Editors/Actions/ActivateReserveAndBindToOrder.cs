@@ -14,6 +14,8 @@ using Brarovo.Framework.NetCore.Common.Protocol;
 using IxteMex.Api.Licensing;
 using Brarovo.Localization.Core;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
+using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -18,6 +18,7 @@ using IAdditionalCurrency = IxteMex.Api.Data.Payments.IAdditionalCurrency;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 
 #pragma warning disable 618
 

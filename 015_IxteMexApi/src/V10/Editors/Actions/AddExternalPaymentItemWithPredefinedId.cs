@@ -20,6 +20,7 @@ using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
 using IAdditionalCurrency = IxteMex.Api.Data.Payments.IAdditionalCurrency;
 using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -20,6 +20,7 @@ using IxteMex.Api.V10.Extensions;
 using ComboGroupIdAndName = IxteMex.Api.Data.Orders.ComboGroupIdAndName;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 using IProductSize = Brarovo.CashServer.Services.Data.IProductSize;
+using PriceListItemKey = Brarovo.CashServer.Services.Data.PriceList.PriceListItemKey;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

@@ -7,6 +7,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10.Editors.Actions {
 	/// <summary>

@@ -11,6 +11,7 @@ using IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Data;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {

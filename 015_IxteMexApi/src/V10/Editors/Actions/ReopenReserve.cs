@@ -8,6 +8,7 @@ using IxteMex.Api.Data.Common;
 using IxteMex.Api.Editors;
 using IxteMex.Api.Exceptions;
 using Stubs = IxteMex.Api.Editors.Stubs;
+using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {
