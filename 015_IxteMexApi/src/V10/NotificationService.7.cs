@@ -198,5 +198,33 @@ namespace IxteMex.Api.V10 {
         {
             return provider.SubscribeOnBeforeDeletePrintedItems(handler, plugin);
         }
+    
+
+        // The wrappers of the other notifications, built on the first read of their property
+        // as the ones above.
+        private INotification<IDictionary<string, string>, IReadOnlyCollection<string>> beforeCustomDataClear;
+        private INotification<(IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)> beforeDeleteNonPrintedItems;
+        private INotification<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Security.IUser, IxteMex.Api.UI.IViewManager)> beforeDeleteOrder;
+        private INotification<(IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMex.Api.Data.Payments.IPaymentItem>, IOperationService, IxteMex.Api.UI.IViewManager)> beforeDoCheque;
+        private INotification<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.UI.IViewManager)> beforeOrganizationDetailsEdited;
+        private INotification<(IxteMex.Api.Data.Payments.IPaymentItem, IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.UI.IViewManager)> beforePaymentAdded;
+        private INotification<(IxteMex.Api.Data.Orders.IOrder, bool), IxteMex.Api.Data.Organization.IPointOfSale> billChequePosResolving;
+        private INotification<IxteMex.Api.Data.Device.CardScannedEventArgs, bool> cardScanned;
+        private INotification<VoidValue> cardScanning;
+        private INotification<VoidValue> cardScanningFailed;
+        private INotification<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager)> childOrderCreated;
+        private INotification<(System.Globalization.CultureInfo, System.Globalization.CultureInfo)> currentCultureChanged;
+        private INotification<(string, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager), bool> orderEditBarcodeScanned;
+        private INotification<(IxteMex.Api.Data.View.CardInputDialogResult, IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMex.Api.UI.IViewManager), bool> orderEditCardSlided;
+        private INotification<(IDeliveryOrder, IxteMex.Api.UI.IViewManager)> beforeDeliverySend;
+        private INotification<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.UI.IViewManager, IOperationService)> beforeProceedOrderPayment;
+        private INotification<(IReceiptPrinter, IxteMex.Api.UI.IViewManager)> cafeSessionClosing;
+        private INotification<(IReceiptPrinter, IxteMex.Api.UI.IViewManager)> cafeSessionOpening;
+        private INotification<(Guid, bool), bool> confirmEInvoiceNumberProcessed;
+        private INotification<(Guid, IxteMex.Api.UI.IViewManager), IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult> getEInvoiceNumber;
+        private INotification<(IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.Data.Organization.IPointOfSale, IOperationService, IxteMex.Api.UI.IViewManager, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext)> navigatingToPaymentScreen;
+        private INotification<(Guid, IReadOnlyCollection<(Guid, decimal)>, Guid)> partialOrderItemsRemovalTypeSelected;
+        private INotification<(IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IxteMex.Api.UI.IViewManager)> paymentScreenUpdated;
+        private INotification<(Guid, Guid)> removalTypeSelected;
     }
 }

@@ -26,6 +26,17 @@ using ChequeExtensions = Brarovo.CashServer.Services.Data.ChequeExtensions;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using IDocument = Brarovo.CashServer.Services.Data.Documents.IDocument;
 using IOrder = IxteMex.Api.Data.Orders.IOrder;
+using System.Globalization;
+using System.Reactive;
+using System.Reactive.Disposables;
+using Brarovo.CashServer.Services;
+using Brarovo.CashServer.Services.EntityBuilders.Orders;
+using Brarovo.Framework.Common;
+using ApiUser = IxteMex.Api.Data.Security.IUser;
+using ApiPointOfSale = IxteMex.Api.Data.Organization.IPointOfSale;
+using ApiPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
+using ApiChequeExtensions = IxteMex.Api.Data.Cheques.ChequeExtensions;
+using ApiDocument = IxteMex.Api.Data.Documents.IDocument;
 
 namespace IxteMex.Api.V10
 {
@@ -368,7 +379,7 @@ namespace IxteMex.Api.V10
         /// One logger shared by every instance. The subjects serve the push-style events exposed as
         /// observables (V10Preview2 creates the same in its constructor).
         /// </summary>
-        private static readonly log4net.ILog Log = Brarovo.Framework.Common.LogFactory.Instance.GetLogger<NotificationsProvider>();
+        private static readonly log4net.ILog Log = Brarovo.Framework.Common.LogFactory.Instance.GetLogger(typeof(NotificationsProvider));
 
         /// <summary>
         /// Null when the caller gives no progress callback: handlers then get no view manager.
@@ -732,7 +743,7 @@ namespace IxteMex.Api.V10
             {
                 return CallHandlers(
                     beforeOrganizationDetailsEditedSubscriptions,
-                    nameof(IBrarovoPluginV9.BeforeOrganizationDetailsEdited),
+                    "BeforeOrganizationDetailsEdited",
                     baseOrder,
                     (s, order) => s.Handler.Invoke((order, viewManager)),
                     projector)
@@ -765,7 +776,7 @@ namespace IxteMex.Api.V10
             {
                 return CallHandlers(
                     beforePaymentAddedSubscriptions,
-                    nameof(IBrarovoPluginV9.BeforePaymentAdded),
+                    "BeforePaymentAdded",
                     baseOrderEntity,
                     (s, o) => s.Handler.Invoke((apiPaymentItem, o, viewManager)),
                     projector);
@@ -787,7 +798,7 @@ namespace IxteMex.Api.V10
             {
                 return CallHandlers(
                     beforeProceedOrderPaymentSubscriptions,
-                    nameof(IExtendedBrarovoPluginV9.BeforeProceedOrderPayment),
+                    "BeforeProceedOrderPayment",
                     ExtensionPoints.BeforeProceedOrderPayment,
                     baseOrderId,
                     token,
@@ -811,7 +822,7 @@ namespace IxteMex.Api.V10
 
             return CallHandlers(
                 partialOrderItemsRemovalTypeSelectedSubscriptions,
-                nameof(IOrderItemsRemover.PartialOrderItemsRemovalTypeSelected),
+                "PartialOrderItemsRemovalTypeSelected",
                 orderId,
                 (s, orderId_) => s.Handler.Invoke((orderId_, returnOrderItemIdsWithAmounts, removalTypeId)));
         }
@@ -823,7 +834,7 @@ namespace IxteMex.Api.V10
 
             return CallHandlers(
                 removalTypeSelectedSubscriptions,
-                nameof(IOrderItemsRemover.RemovalTypeSelected),
+                "RemovalTypeSelected",
                 orderId,
                 (s, orderId_) => s.Handler.Invoke((orderId_, removalTypeId)));
         }
@@ -845,7 +856,7 @@ namespace IxteMex.Api.V10
             {
                 return CallHandlers(
                     beforeDeliverySendSubscriptions,
-                    nameof(IBrarovoPluginV9.BeforeDeliverySend),
+                    "BeforeDeliverySend",
                     subscription =>
                     {
                         try
@@ -875,7 +886,7 @@ namespace IxteMex.Api.V10
             {
                 return CallHandlers(
                     childOrderCreatedSubscriptions,
-                    nameof(IExtendedBrarovoPluginV9.ChildOrderCreated),
+                    "ChildOrderCreated",
                     ExtensionPoints.ChildOrderCreated,
                     parentOrderId,
                     childOrderId,
@@ -895,7 +906,7 @@ namespace IxteMex.Api.V10
         {
             var keysToRemove = CallHandlers(
                 beforeCustomDataClearSubscriptions,
-                nameof(ICustomDataSource.BeforeCustomDataClear),
+                "BeforeCustomDataClear",
                 s =>
                 {
                     // When this handler's module is not in a non-empty moduleIds list, it is
@@ -958,7 +969,7 @@ namespace IxteMex.Api.V10
             {
                 return CallHandlers(
                         getEInvoiceNumberSubscriptions,
-                        nameof(IAggregatorBrarovoPluginForMelvalin.GetEInvoiceNumber),
+                        "GetEInvoiceNumber",
                         subscription => subscription.Handler.Invoke((orderId, viewManager)),
                         result => result != null)
                     .Select(x => new GetEInvoiceNumberResult(x.EInvoiceNumber, x.Succeeded, x.Message))
@@ -977,9 +988,386 @@ namespace IxteMex.Api.V10
             
             return CallHandlers(
                     confirmEInvoiceNumberProcessedSubscriptions,
-                    nameof(IAggregatorBrarovoPluginForMelvalin.ConfirmEInvoiceNumberProcessed),
+                    "ConfirmEInvoiceNumberProcessed",
                     s => s.Handler.Invoke((orderId, isEInvoiceNumberSuccessfullyProcessed)))
                 .Any(x => x);
         }
+            #region Subscriptions (as V10Preview2's provider holds them)
+
+        // One collection for each notification, read far more often than plug-ins subscribe or
+        // unsubscribe, from several threads.
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter, IViewManager)>>> cafeSessionOpeningSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter, IViewManager)>>> cafeSessionClosingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, ApiPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>>> navigatingToPaymentScreenSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, ApiPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IPaymentScreenUpdatedContext, IViewManager)>>> paymentScreenUpdatedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IPaymentScreenUpdatedContext, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager)>>> beforeServiceChequeSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IOperationService, IViewManager)>>> serviceChequePrintedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IOperationService, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, ApiUser, IOperationService, IViewManager)>>> beforeOrderBillSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, ApiUser, IOperationService, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid, ApiUser, IOperationService, IViewManager)>>> beforeOrderBillWithOrderIdSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid, ApiUser, IOperationService, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, ApiChequeExtensions>>> billChequePrintingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, ApiChequeExtensions>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions>>> cashChequePrintingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<ApiDocument, ApiChequeExtensions>>> documentInvoicePrintingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<ApiDocument, ApiChequeExtensions>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, Guid, ApiUser)>>> orderStornedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, Guid, ApiUser)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMex.Api.Data.Brd.IReserve, Guid)>>> reserveRestoredSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMex.Api.Data.Brd.IReserve, Guid)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, Guid[], ApiUser)>>> orderSplittedByCashRegistersSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, Guid[], ApiUser)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, ApiUser, IViewManager)>>> beforeAddOrderItemsSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, ApiUser, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, ApiUser, IViewManager)>>> beforeDeletePrintedItemsSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, ApiUser, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, ApiUser, IViewManager)>>> beforeDeleteNonPrintedItemsSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, ApiUser, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, ApiUser, IViewManager)>>> beforeDeleteOrderSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, ApiUser, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<VoidValue>>> cardScanningSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<VoidValue>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<VoidValue>>> cardScanningFailedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<VoidValue>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IxteMex.Api.Data.Device.CardScannedEventArgs, bool>>> cardScannedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IxteMex.Api.Data.Device.CardScannedEventArgs, bool>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(string, IOrder, IOperationService, IViewManager), bool>>> orderEditBarcodeScannedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(string, IOrder, IOperationService, IViewManager), bool>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(IxteMex.Api.Data.View.CardInputDialogResult, IOrder, IOperationService, IViewManager), bool>>> orderEditCardSlidedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(IxteMex.Api.Data.View.CardInputDialogResult, IOrder, IOperationService, IViewManager), bool>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(IOrder, bool), ApiPointOfSale>>> billChequePosResolvingSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(IOrder, bool), ApiPointOfSale>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IReadOnlyCollection<ApiPaymentItem>, IOperationService, IViewManager)>>> beforeDoChequeSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IReadOnlyCollection<ApiPaymentItem>, IOperationService, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IViewManager)>>> beforeOrganizationDetailsEditedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(CultureInfo, CultureInfo)>>> currentCultureChangedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(CultureInfo, CultureInfo)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(ApiPaymentItem, IOrder, IViewManager)>>> beforePaymentAddedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(ApiPaymentItem, IOrder, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IOrder, IOperationService, IViewManager)>>> childOrderCreatedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IOrder, IOperationService, IViewManager)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>>>> beforeCustomDataClearSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IViewManager, IOperationService)>>> beforeProceedOrderPaymentSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IOrder, IViewManager, IOperationService)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Guid, IViewManager), IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult>>> getEInvoiceNumberSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Guid, IViewManager), IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Guid, bool), bool>>> confirmEInvoiceNumberProcessedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Guid, bool), bool>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid, IReadOnlyCollection<(Guid, decimal)>, Guid)>>> partialOrderItemsRemovalTypeSelectedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid, IReadOnlyCollection<(Guid, decimal)>, Guid)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid, Guid)>>> removalTypeSelectedSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Guid, Guid)>>>();
+        private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMex.Api.Data.Orders.IDeliveryOrder, IViewManager)>>> beforeDeliverySendSubscriptions = new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMex.Api.Data.Orders.IDeliveryOrder, IViewManager)>>>();
+
+        internal IDisposable SubscribeOnCafeSessionOpening(IRemotableAction<(IReceiptPrinter, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(cafeSessionOpeningSubscriptions, handler, plugin, "CafeSessionOpening");
+        internal IDisposable SubscribeOnCafeSessionClosing(IRemotableAction<(IReceiptPrinter, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(cafeSessionClosingSubscriptions, handler, plugin, "CafeSessionClosing");
+        internal IDisposable SubscribeOnNavigatingToPaymentScreen(IRemotableAction<(IOrder, ApiPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)> handler, Ipc.IPluginHost plugin) => Subscribe(navigatingToPaymentScreenSubscriptions, handler, plugin, "NavigatingToPaymentScreen");
+        internal IDisposable SubscribeOnPaymentScreenUpdated(IRemotableAction<(IPaymentScreenUpdatedContext, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(paymentScreenUpdatedSubscriptions, handler, plugin, "PaymentScreenUpdated");
+        internal IDisposable SubscribeOnBeforeServiceCheque(IRemotableAction<(IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(beforeServiceChequeSubscriptions, handler, plugin, "BeforeServiceCheque");
+        internal IDisposable SubscribeOnServiceChequePrinted(IRemotableAction<(IOrder, IOperationService, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(serviceChequePrintedSubscriptions, handler, plugin, "ServiceChequePrinted");
+        internal IDisposable SubscribeOnBeforeOrderBill(IRemotableAction<(IOrder, ApiUser, IOperationService, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(beforeOrderBillSubscriptions, handler, plugin, "BeforeOrderBill");
+        internal IDisposable SubscribeOnBeforeOrderBillWithOrderId(IRemotableAction<(Guid, ApiUser, IOperationService, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(beforeOrderBillWithOrderIdSubscriptions, handler, plugin, "BeforeOrderBillWithOrderId");
+        internal IDisposable SubscribeOnBillChequePrinting(IRemotableFunc<Guid, ApiChequeExtensions> handler, Ipc.IPluginHost plugin) => Subscribe(billChequePrintingSubscriptions, handler, plugin, "BillChequePrinting");
+        internal IDisposable SubscribeOnCashChequePrinting(IRemotableFunc<Guid, IxteMex.Api.Data.Cheques.ShortenedChequeExtensions> handler, Ipc.IPluginHost plugin) => Subscribe(cashChequePrintingSubscriptions, handler, plugin, "CashChequePrinting");
+        internal IDisposable SubscribeOnDocumentInvoicePrinting(IRemotableFunc<ApiDocument, ApiChequeExtensions> handler, Ipc.IPluginHost plugin) => Subscribe(documentInvoicePrintingSubscriptions, handler, plugin, "DocumentInvoicePrinting");
+        internal IDisposable SubscribeOnOrderStorned(IRemotableAction<(IOrder, Guid, ApiUser)> handler, Ipc.IPluginHost plugin) => Subscribe(orderStornedSubscriptions, handler, plugin, "OrderStorned");
+        internal IDisposable SubscribeOnReserveRestored(IRemotableAction<(IxteMex.Api.Data.Brd.IReserve, Guid)> handler, Ipc.IPluginHost plugin) => Subscribe(reserveRestoredSubscriptions, handler, plugin, "ReserveRestored");
+        internal IDisposable SubscribeOnOrderSplittedByCashRegisters(IRemotableAction<(IOrder, Guid[], ApiUser)> handler, Ipc.IPluginHost plugin) => Subscribe(orderSplittedByCashRegistersSubscriptions, handler, plugin, "OrderSplittedByCashRegisters");
+        internal IDisposable SubscribeOnBeforeAddOrderItems(IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, ApiUser, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(beforeAddOrderItemsSubscriptions, handler, plugin, "BeforeAddOrderItems");
+        internal IDisposable SubscribeOnBeforeDeletePrintedItems(IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, ApiUser, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(beforeDeletePrintedItemsSubscriptions, handler, plugin, "BeforeDeletePrintedItems");
+        internal IDisposable SubscribeOnBeforeDeleteNonPrintedItems(IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, ApiUser, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(beforeDeleteNonPrintedItemsSubscriptions, handler, plugin, "BeforeDeleteNonPrintedItems");
+        internal IDisposable SubscribeOnBeforeDeleteOrder(IRemotableAction<(IOrder, ApiUser, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(beforeDeleteOrderSubscriptions, handler, plugin, "BeforeDeleteOrder");
+        internal IDisposable SubscribeOnCardScanning(IRemotableAction<VoidValue> handler, Ipc.IPluginHost plugin) => Subscribe(cardScanningSubscriptions, handler, plugin, "CardScanning");
+        internal IDisposable SubscribeOnCardScanningFailed(IRemotableAction<VoidValue> handler, Ipc.IPluginHost plugin) => Subscribe(cardScanningFailedSubscriptions, handler, plugin, "CardScanningFailed");
+        internal IDisposable SubscribeOnCardScanned(IRemotableFunc<IxteMex.Api.Data.Device.CardScannedEventArgs, bool> handler, Ipc.IPluginHost plugin) => Subscribe(cardScannedSubscriptions, handler, plugin, "CardScanned");
+        internal IDisposable SubscribeOnOrderEditBarcodeScanned(IRemotableFunc<(string, IOrder, IOperationService, IViewManager), bool> handler, Ipc.IPluginHost plugin) => Subscribe(orderEditBarcodeScannedSubscriptions, handler, plugin, "OrderEditBarcodeScanned");
+        internal IDisposable SubscribeOnOrderEditCardSlided(IRemotableFunc<(IxteMex.Api.Data.View.CardInputDialogResult, IOrder, IOperationService, IViewManager), bool> handler, Ipc.IPluginHost plugin) => Subscribe(orderEditCardSlidedSubscriptions, handler, plugin, "OrderEditCardSlided");
+        internal IDisposable SubscribeOnBillChequePosResolving(IRemotableFunc<(IOrder, bool), ApiPointOfSale> handler, Ipc.IPluginHost plugin) => Subscribe(billChequePosResolvingSubscriptions, handler, plugin, "BillChequePosResolving");
+        internal IDisposable SubscribeOnBeforeDoCheque(IRemotableAction<(IOrder, IReadOnlyCollection<ApiPaymentItem>, IOperationService, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(beforeDoChequeSubscriptions, handler, plugin, "BeforeDoCheque");
+        internal IDisposable SubscribeOnBeforeOrganizationDetailsEdited(IRemotableAction<(IOrder, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(beforeOrganizationDetailsEditedSubscriptions, handler, plugin, "BeforeOrganizationDetailsEdited");
+        internal IDisposable SubscribeOnCurrentCultureChanged(IRemotableAction<(CultureInfo, CultureInfo)> handler, Ipc.IPluginHost plugin) => Subscribe(currentCultureChangedSubscriptions, handler, plugin, "CurrentCultureChanged");
+        internal IDisposable SubscribeOnBeforePaymentAdded(IRemotableAction<(ApiPaymentItem, IOrder, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(beforePaymentAddedSubscriptions, handler, plugin, "BeforePaymentAdded");
+        internal IDisposable SubscribeOnChildOrderCreated(IRemotableAction<(IOrder, IOrder, IOperationService, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(childOrderCreatedSubscriptions, handler, plugin, "ChildOrderCreated");
+        internal IDisposable SubscribeOnBeforeProceedOrderPayment(IRemotableAction<(IOrder, IViewManager, IOperationService)> handler, Ipc.IPluginHost plugin) => Subscribe(beforeProceedOrderPaymentSubscriptions, handler, plugin, "BeforeProceedOrderPayment");
+        internal IDisposable SubscribeOnGetEInvoiceNumber(IRemotableFunc<(Guid, IViewManager), IxteMex.Api.Data.DataTransferObjects.GetEInvoiceNumberResult> handler, Ipc.IPluginHost plugin) => Subscribe(getEInvoiceNumberSubscriptions, handler, plugin, "GetEInvoiceNumber");
+        internal IDisposable SubscribeOnConfirmEInvoiceNumberProcessed(IRemotableFunc<(Guid, bool), bool> handler, Ipc.IPluginHost plugin) => Subscribe(confirmEInvoiceNumberProcessedSubscriptions, handler, plugin, "ConfirmEInvoiceNumberProcessed");
+        internal IDisposable SubscribeOnPartialOrderItemsRemovalTypeSelected(IRemotableAction<(Guid, IReadOnlyCollection<(Guid, decimal)>, Guid)> handler, Ipc.IPluginHost plugin) => Subscribe(partialOrderItemsRemovalTypeSelectedSubscriptions, handler, plugin, "PartialOrderItemsRemovalTypeSelected");
+        internal IDisposable SubscribeOnRemovalTypeSelected(IRemotableAction<(Guid, Guid)> handler, Ipc.IPluginHost plugin) => Subscribe(removalTypeSelectedSubscriptions, handler, plugin, "RemovalTypeSelected");
+        internal IDisposable SubscribeOnBeforeDeliverySend(IRemotableAction<(IxteMex.Api.Data.Orders.IDeliveryOrder, IViewManager)> handler, Ipc.IPluginHost plugin) => Subscribe(beforeDeliverySendSubscriptions, handler, plugin, "BeforeDeliverySend");
+
+        /// <summary>
+        /// The custom-data service is told of the new subscriber after its handler is registered.
+        /// </summary>
+        internal IDisposable SubscribeOnBeforeCustomDataClear(IRemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>> handler, Ipc.IPluginHost plugin)
+        {
+            var disposable = Subscribe(beforeCustomDataClearSubscriptions, handler, plugin, "BeforeCustomDataClear");
+            ServiceFactory.Instance.CustomData.OnBeforeCustomDataClearSubscriberRegistered(plugin.ModuleId);
+            return disposable;
+        }
+
+        public bool HasBeforeDeleteOrderHandlers => beforeDeleteOrderSubscriptions.Count > 0;
+        public bool HasBeforeServiceChequeHandlers => beforeServiceChequeSubscriptions.Count > 0;
+        public bool HasCafeSessionOpeningHandlers => cafeSessionOpeningSubscriptions.Count > 0;
+        public bool HasCafeSessionClosingHandlers => cafeSessionClosingSubscriptions.Count > 0;
+        public bool HasBeforeCustomDataClearHandlers => beforeCustomDataClearSubscriptions.Count > 0;
+        public bool HasCurrentCultureChangedHandlers => currentCultureChangedSubscriptions.Count > 0;
+        public bool HasReserveRestoredHandlers => reserveRestoredSubscriptions.Count > 0;
+
+        /// <summary>
+        /// Adds the handler and returns a remotable handle whose disposal unsubscribes; the same
+        /// disposable is a resource of the plug-in, so the subscription goes when the plug-in is
+        /// unloaded even if it never disposes the handle. The same handler subscribed twice is
+        /// called twice.
+        /// </summary>
+        private static IDisposable Subscribe<THandler>(ReadOptimizedConcurrentCollection<Subscription<THandler>> handlers, THandler handler, Ipc.IPluginHost plugin, string notificationName)
+            where THandler : class
+        {
+            if (handler == null)
+                throw new ArgumentNullException(nameof(handler));
+
+            var subscription = new Subscription<THandler>(handler, plugin);
+            handlers.Add(subscription);
+            var disposable = Disposable.Create(() =>
+            {
+                handlers.Remove(subscription);
+                Log.Debug($"Plugin “{plugin.Name}” unsubscribed from notification “{notificationName}”");
+            });
+            plugin.AddResource(disposable);
+            Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{notificationName}”");
+
+            return new IxteMex.Api.Extensions.RemotableDisposable(disposable);
+        }
+
+        #endregion
+
+        #region CallHandlers
+
+        /// <summary>
+        /// Core loop every overload ends in. Handlers run one by one in subscription order on the
+        /// caller's thread; a handler that throws is logged and its subscription removed, so it is
+        /// not called again for this notification. Results pass the filter (none: all kept); the
+        /// loop stops after the first result that meets stopCondition.
+        /// </summary>
+        private static IReadOnlyCollection<TResult> CallHandlers<THandler, TResult>(
+            ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions,
+            string eventName,
+            Func<Subscription<THandler>, TResult> invoke,
+            Func<TResult, bool> filter = null,
+            Func<TResult, bool> stopCondition = null)
+            where THandler : class
+        {
+            if (subscriptions == null)
+                throw new ArgumentNullException(nameof(subscriptions));
+            if (eventName == null)
+                throw new ArgumentNullException(nameof(eventName));
+            if (invoke == null)
+                throw new ArgumentNullException(nameof(invoke));
+
+            var results = new List<TResult>();
+            foreach (var subscription in subscriptions)
+            {
+                try
+                {
+                    Log.DebugFormat("Begin calling “{0}” plugin's handler for {1}", subscription.Plugin.Name, eventName);
+                    var result = invoke(subscription);
+                    Log.DebugFormat("End calling “{0}” plugin's handler for {1}", subscription.Plugin.Name, eventName);
+
+                    if (filter == null || filter(result))
+                        results.Add(result);
+                    if (stopCondition != null && stopCondition(result))
+                        break;
+                }
+                catch (Exception e)
+                {
+                    Log.WarnFormat("Exception in “{0}” plugin's handler for “{1}”: {2}", subscription.Plugin.Name, eventName, e);
+                    subscriptions.Remove(subscription);
+                }
+            }
+
+            return results;
+        }
+
+        /// <summary>Handlers with no result.</summary>
+        private static void CallHandlers<THandler>(
+            ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions,
+            string eventName,
+            Action<Subscription<THandler>> invoke)
+            where THandler : class
+        {
+            CallHandlers(subscriptions, eventName, subscription =>
+            {
+                invoke(subscription);
+                return Unit.Default;
+            });
+        }
+
+        /// <summary>
+        /// Runs a handler that may cancel the operation by throwing OperationCanceledException:
+        /// null when it lets the operation go on, else its message (an empty message does not
+        /// cancel: the callers' filter drops it).
+        /// </summary>
+        private static string InvokeCancellable<THandler>(Subscription<THandler> subscription, string eventName, Action invoke)
+            where THandler : class
+        {
+            try
+            {
+                invoke();
+                return null;
+            }
+            catch (OperationCanceledException ex)
+            {
+                Log.DebugFormat("Plugin “{0}” has cancelled {1}: {2}", subscription.Plugin.Name, eventName, ex.Message);
+                return ex.Message;
+            }
+        }
+
+        /// <summary>
+        /// The order is projected once and the same object goes to every handler. Returns the
+        /// cancellation messages; empty when every handler let the operation go on.
+        /// </summary>
+        private static IReadOnlyCollection<string> CallHandlers<THandler>(
+            ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions,
+            string eventName,
+            IBaseOrderEntity baseOrder,
+            Action<Subscription<THandler>, IOrder> invoke,
+            Projector projector = null)
+            where THandler : class
+        {
+            if (subscriptions.Count == 0)
+                return Array.Empty<string>();
+
+            var order = (projector ?? new Projector()).CreateFrom(baseOrder);
+            return CallHandlers(
+                subscriptions,
+                eventName,
+                subscription => InvokeCancellable(subscription, eventName, () => invoke(subscription, order)),
+                cancellationMessage => !string.IsNullOrEmpty(cancellationMessage));
+        }
+
+        /// <summary>The order id goes to the handlers as it is: no projection, no lock token.</summary>
+        private static IReadOnlyCollection<string> CallHandlers<THandler>(
+            ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions,
+            string eventName,
+            Guid orderId,
+            Action<Subscription<THandler>, Guid> invoke)
+            where THandler : class
+        {
+            if (subscriptions.Count == 0)
+                return Array.Empty<string>();
+
+            return CallHandlers(
+                subscriptions,
+                eventName,
+                subscription => InvokeCancellable(subscription, eventName, () => invoke(subscription, orderId)),
+                cancellationMessage => !string.IsNullOrEmpty(cancellationMessage));
+        }
+
+        /// <summary>
+        /// Each handler gets the order as it stands after the handlers before it ran (read again
+        /// for each one) and an operation service of its own plug-in for this extension point,
+        /// valid under the caller's lock token for the call only.
+        /// </summary>
+        private static IReadOnlyCollection<string> CallHandlers<THandler>(
+            ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions,
+            string eventName,
+            ExtensionPoints extensionPoints,
+            Guid orderId,
+            ILockedObjectsToken token,
+            Action<Subscription<THandler>, IOrder, IOperationService> invoke,
+            Projector projector = null)
+            where THandler : class
+        {
+            if (subscriptions.Count == 0)
+                return Array.Empty<string>();
+
+            return CallHandlers(
+                subscriptions,
+                eventName,
+                subscription =>
+                {
+                    using (var operationService = new OperationServiceInternal(subscription.Plugin, extensionPoints, token))
+                    {
+                        var apiOrder = (projector ?? new Projector()).CreateFrom(GetOrder(orderId));
+                        return InvokeCancellable(subscription, eventName, () => invoke(subscription, apiOrder, operationService));
+                    }
+                },
+                cancellationMessage => !string.IsNullOrEmpty(cancellationMessage));
+        }
+
+        /// <summary>
+        /// The point-of-sale form: true when no handler cancelled (also with no subscriber).
+        /// </summary>
+        private static bool CallHandlers<THandler>(
+            ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions,
+            string eventName,
+            ExtensionPoints extensionPoints,
+            Guid orderId,
+            IPointOfSale pointOfSale,
+            ILockedObjectsToken token,
+            Action<Subscription<THandler>, IOrder, ApiPointOfSale, IOperationService> invoke)
+            where THandler : class
+        {
+            if (subscriptions.Count == 0)
+                return true;
+
+            return CallHandlers(
+                    subscriptions,
+                    eventName,
+                    subscription =>
+                    {
+                        using (var operationService = new OperationServiceInternal(subscription.Plugin, extensionPoints, token))
+                        {
+                            var projector = new Projector();
+                            var apiOrder = projector.CreateFrom(GetOrder(orderId));
+                            var apiPointOfSale = projector.CreateFrom(pointOfSale);
+                            return InvokeCancellable(subscription, eventName, () => invoke(subscription, apiOrder, apiPointOfSale, operationService)) == null;
+                        }
+                    })
+                .All(proceed => proceed);
+        }
+
+        /// <summary>
+        /// The parent and the new child order: the child may not be readable yet, then handlers get
+        /// null for it.
+        /// </summary>
+        private static IReadOnlyCollection<string> CallHandlers<THandler>(
+            ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions,
+            string eventName,
+            ExtensionPoints extensionPoints,
+            Guid parentOrderId,
+            Guid childOrderId,
+            ILockedObjectsToken token,
+            Action<Subscription<THandler>, IOrder, IOrder, IOperationService> invoke,
+            Projector projector = null)
+            where THandler : class
+        {
+            return CallHandlers(
+                subscriptions,
+                eventName,
+                subscription =>
+                {
+                    using (var operationService = new OperationServiceInternal(subscription.Plugin, extensionPoints, token))
+                    {
+                        var apiProjector = projector ?? new Projector();
+                        var apiParentOrder = apiProjector.CreateFrom(GetOrder(parentOrderId));
+                        var childOrder = ServiceFactory.Instance.FrontEntities.TryGet<IBaseOrderEntity>(childOrderId);
+                        var apiChildOrder = childOrder != null ? apiProjector.CreateFrom(childOrder) : null;
+                        return InvokeCancellable(subscription, eventName, () => invoke(subscription, apiParentOrder, apiChildOrder, operationService));
+                    }
+                },
+                cancellationMessage => !string.IsNullOrEmpty(cancellationMessage));
+        }
+
+        /// <summary>
+        /// Offers the event to the handlers until one returns true (handled); false when none did,
+        /// all threw, or nobody is subscribed.
+        /// </summary>
+        private static bool CallHandlersUntilHandled<THandler>(
+            ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions,
+            string eventName,
+            Guid orderId,
+            ExtensionPoints extensionPoints,
+            ILockedObjectsToken token,
+            Action<string> changeProgressBarMessage,
+            Func<Subscription<THandler>, IOrder, IOperationService, IViewManager, bool> invoke)
+            where THandler : class
+        {
+            return CallHandlers(
+                    subscriptions,
+                    eventName,
+                    subscription =>
+                    {
+                        using (var viewManager = GetViewManagerOrNull(changeProgressBarMessage))
+                        using (var operationService = new OperationServiceInternal(subscription.Plugin, extensionPoints, token))
+                        {
+                            var apiOrder = new Projector().CreateFrom(GetOrder(orderId));
+                            return invoke(subscription, apiOrder, operationService, viewManager);
+                        }
+                    },
+                    handled => handled,
+                    handled => handled)
+                .SingleOrDefault();
+        }
+
+        private static IBaseOrderEntity GetOrder(Guid orderId)
+        {
+            return ServiceFactory.Instance.FrontEntities.Get<IBaseOrderEntity>(orderId);
+        }
+
+        #endregion
     }
 }
