@@ -42,7 +42,7 @@ namespace IxteMex.Api.V10 {
                 // source or by scheduling are logged with the plugin name and notification key.
                 // Finally comes next, so it runs when the stream ends or the plugin disposes the
                 // subscription.
-                return this.ProductChangedInternal
+                return ProductChangedInternal
                     .ObserveOn(Scheduler.Default)
                     .CatchToLog(plugin.Name, "ProductChanged", Log, CreateUnexpectedException)
                     .Finally(() => {
@@ -63,7 +63,7 @@ namespace IxteMex.Api.V10 {
 
         public IObservable<IReadOnlyList<IUser>> UserSessionChanged {
             get {
-                return this.UserSessionChangedInternal
+                return UserSessionChangedInternal
                     .ObserveOn(Scheduler.Default)
                     .CatchToLog(plugin.Name, "UserSessionChanged", Log, CreateUnexpectedException)
                     .Finally(() => {
@@ -79,7 +79,7 @@ namespace IxteMex.Api.V10 {
 
         public IObservable<IUser> CurrentUserChanged {
             get {
-                return this.CurrentUserChangedInternal
+                return CurrentUserChangedInternal
                     .ObserveOn(Scheduler.Default)
                     .CatchToLog(plugin.Name, "CurrentUserChanged", Log, CreateUnexpectedException)
                     .Finally(() => {
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V10 {
         /// Expression-bodied form of the same pipeline: a new chain is built on every access.
         /// </summary>
         public IObservable<IxteMex.Api.Data.Common.EntityChangedEventArgs<IUser>> UserChanged =>
-            this.UserChangedInternal
+            UserChangedInternal
                 .ObserveOn(Scheduler.Default)
                 .CatchToLog(plugin.Name, "UserChanged", Log, CreateUnexpectedException)
                 .Finally(() => {
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V10 {
                 .RemotableForever();
 
         public IObservable<ExternalOperationChangedEventArgs> ExternalOperationChanged =>
-            this.ExternalOperationChangedInternal
+            ExternalOperationChangedInternal
                 .ObserveOn(Scheduler.Default)
                 .CatchToLog(plugin.Name, "ExternalOperationChanged", Log, CreateUnexpectedException)
                 .Finally(() => {
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V10 {
                 .RemotableForever();
 
         public IObservable<IxteMex.Api.Data.Common.EntityChangedEventArgs<IRestaurantSection>> RestaurantSectionChanged =>
-            this.RestaurantSectionChangedInternal
+            RestaurantSectionChangedInternal
                 .ObserveOn(Scheduler.Default)
                 .CatchToLog(plugin.Name, "RestaurantSectionChanged", Log, CreateUnexpectedException)
                 .Finally(() => {
@@ -174,7 +174,7 @@ namespace IxteMex.Api.V10 {
                     .RemotableForever();
 
         public IObservable<IxteMex.Api.Data.Common.EntityChangedEventArgs<Ride>> DeliveryRideChanged =>
-            this.DeliveryRideChangedInternal
+            DeliveryRideChangedInternal
                 .ObserveOn(Scheduler.Default)
                 .CatchToLog(plugin.Name, nameof(DeliveryRideChanged), Log, CreateUnexpectedException)
                 .Finally(() => {
@@ -220,7 +220,7 @@ namespace IxteMex.Api.V10 {
         /// resources and logged on subscribe and unsubscribe.
         /// </summary>
         public IObservable<IxteMex.Api.Data.Common.EntityChangedEventArgs<IOrder>> OrderChanged => 
-            this.OrderChangedInternal
+            OrderChangedInternal
                 .ObserveOn(Scheduler.Default)
                 .CatchToLog(plugin.Name, nameof(OrderChanged), Log, CreateUnexpectedException)
                 .Finally(() => {

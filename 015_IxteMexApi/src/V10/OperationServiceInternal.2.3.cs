@@ -37,7 +37,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			order
 		}))
 		{
-			this.CheckLock(lockHolder);
+			CheckLock(lockHolder);
 			IBaseOrderBuilder baseOrderBuilder;
 			this.PrecheckBillOperation(user, baseOrderBuilder = order.CreateBuilder());
 			// An order already in Bill status is not billed again, only printed. The flag tells
@@ -67,7 +67,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			order
 		}))
 		{
-			this.CheckLock(lockHolder);
+			CheckLock(lockHolder);
 			IBaseOrderBuilder baseOrderBuilder = order.CreateBuilder();
 			this.PrecheckBillOperation(user, baseOrderBuilder);
 			// Unlike PrintBillCheque, this method bills the order even when it is already in Bill
@@ -108,7 +108,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			order
 		}))
 		{
-			this.CheckLock(lockHolder);
+			CheckLock(lockHolder);
 			IBaseOrderBuilder baseOrderBuilder = order.CreateBuilder();
 			// The same config value both skips the CAN_CANCEL_BILL permission check and is passed
 			// to the cancel itself as the unconfirmed flag.
@@ -258,7 +258,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			order
 		}))
 		{
-			this.CheckLock(lockHolder);
+			CheckLock(lockHolder);
 			EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
 			IBaseOrderBuilder orderBuilder = order.CreateBuilder();
 			// The emptiness check runs after conversion, so input items that convert to nothing
@@ -310,7 +310,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			reserve
 		}))
 		{
-			this.CheckLock(lockHolder);
+			CheckLock(lockHolder);
 			// Only Active reserves that are banquets with a linked, non-empty order can print a
 			// banquet cheque.
 			bool flag = reserve.Status != ReserveStatus.Active;
@@ -404,7 +404,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			order
 		}))
 		{
-			this.CheckLock(lockHolder);
+			CheckLock(lockHolder);
 			// These checks run only when a payment type is given. PayOrder passes null, so
 			// delivery orders can reach payment only through that path.
 			bool flag3 = paymentType != null;

@@ -8,6 +8,8 @@ namespace IxteMex.Api.V10.Device
 {
     internal sealed partial class ScaleFactoryWrapper : DeviceFactoryWrapper, IScaleFactoryWrapper
     {
+        private readonly IRemotableScaleFactory scaleFactory;
+
         public ScaleFactoryWrapper(IRemotableScaleFactory scaleFactory) : base(scaleFactory)
         {
             this.scaleFactory = scaleFactory;

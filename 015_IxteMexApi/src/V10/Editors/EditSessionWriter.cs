@@ -30,6 +30,8 @@ namespace IxteMex.Api.V10.Editors
     internal sealed partial class EditSessionWriter : IDisposable
     {
         private readonly SessionContext context;
+        /// <summary>The session whose recorded actions this writer applies.</summary>
+        private readonly EditSession session;
         private readonly Dictionary<int, IActionResult> actionNumbersToCreatedApiEntities;
 
         internal static void AddDiscountItem(

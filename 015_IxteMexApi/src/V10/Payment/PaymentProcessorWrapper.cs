@@ -24,6 +24,7 @@ namespace IxteMex.Api.V10.Payment
 		/// Held only so the OperationServiceInternal instances created in Pay, OnPaymentAdded,
 		/// OnPreliminaryPaymentEditing and OnPaymentDeleting can reach the plugin host.
 		/// </summary>
+		private readonly IRemotablePaymentProcessor paymentProcessor;
 		private readonly IPluginHost plugin;
 
 		/// <summary>

@@ -10,7 +10,7 @@ namespace IxteMex.Api.V10.Payment
 	/// Payment context used when there is no order item behind the payment. Only bank transaction
 	/// details are kept, in memory. Every other operation throws.
 	/// </summary>
-	internal sealed class NoOrderPaymentDataContext : MarshalByRefObject, IPaymentDataContext
+	internal sealed class NoOrderPaymentDataContext : MarshalByRefObject, IPaymentDataContext, IDisposable
 	{
 		private bool disposed;
 		private BankTransactionDetails bankTransactionDetails;
@@ -77,7 +77,7 @@ namespace IxteMex.Api.V10.Payment
 	/// <summary>
 	/// API для работы с платежом в транзакции. Не может использоваться повторно.
 	/// </summary>
-	internal sealed class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext
+	internal sealed class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext, IDisposable
 	{
 		private readonly IExternalPaymentItem item;
 		private bool disposed;
