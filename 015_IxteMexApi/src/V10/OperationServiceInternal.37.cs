@@ -14,7 +14,7 @@ namespace IxteMex.Api.V10
             // Reading the trace level once keeps the start and end trace lines consistent for the
             // whole call. The correlation id is generated only when tracing is on, so untraced
             // calls pay nothing for a Guid.
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             // When tracing is off, id stays empty and is never written, because every use of it
             // sits behind traceEnabled.
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -62,7 +62,7 @@ namespace IxteMex.Api.V10
             // IntegrationNotification flag to get past this check. For a combined value, any set
             // IntegrationNotification bit lets the call through, even when other flags are set
             // too.
-            if(this.extensionPoint != ExtensionPoints.Default && (this.extensionPoint & ExtensionPoints.IntegrationNotification) == 0)
+            if(this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == 0)
                 throw new InvalidOperationException(string.Format(@"Method “PrintOrderItems” cannot be called using operation service of {0} event handler.", extensionPoint));
             
             // Order conversion happens outside the read lock. A lookup failure here throws before
@@ -99,7 +99,7 @@ namespace IxteMex.Api.V10
         }
         void IxteMex.Api.V10.IOperationServiceInternal.PrintBillCheque(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Print.PrinterSelectionMode printerSelectionMode)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.print_bill_cheque",
@@ -133,7 +133,7 @@ namespace IxteMex.Api.V10
             
             // This is the same context rule as the other non-payment calls: Default, or any value
             // carrying the IntegrationNotification flag.
-            if(this.extensionPoint != ExtensionPoints.Default && (this.extensionPoint & ExtensionPoints.IntegrationNotification) == 0)
+            if(this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == 0)
                 throw new InvalidOperationException(string.Format(@"Method “PrintBillCheque” cannot be called using operation service of {0} event handler.", extensionPoint));
             
             // The order is resolved before the lock, so a bad order never holds the lock.
@@ -167,7 +167,7 @@ namespace IxteMex.Api.V10
         /// </summary>
         string IxteMex.Api.V10.IOperationServiceInternal.BillOrder(IxteMex.Api.Data.Orders.IOrder order, int tapeWidth, IxteMex.Api.Data.Security.ICredentials credentials)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.bill_order",
@@ -199,7 +199,7 @@ namespace IxteMex.Api.V10
             if(order == null)
                 throw new ArgumentNullException("order");
             
-            if(this.extensionPoint != ExtensionPoints.Default && (this.extensionPoint & ExtensionPoints.IntegrationNotification) == 0)
+            if(this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == 0)
                 throw new InvalidOperationException(string.Format(@"Method “BillOrder” cannot be called using operation service of {0} event handler.", extensionPoint));
             
             // The order is resolved outside the lock, as in the other order-based calls.
@@ -235,7 +235,7 @@ namespace IxteMex.Api.V10
         }
         void IxteMex.Api.V10.IOperationServiceInternal.CancelBill(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Security.ICredentials credentials)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.cancel_bill",
@@ -268,7 +268,7 @@ namespace IxteMex.Api.V10
             
             // Cancelling a bill follows the print and cooking context rule, not the stricter
             // payment rule. It is allowed from IntegrationNotification handlers.
-            if(this.extensionPoint != ExtensionPoints.Default && (this.extensionPoint & ExtensionPoints.IntegrationNotification) == 0)
+            if(this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == 0)
                 throw new InvalidOperationException(string.Format(@"Method “CancelBill” cannot be called using operation service of {0} event handler.", extensionPoint));
             
             orderSource = GetOrderSource(order);
@@ -299,7 +299,7 @@ namespace IxteMex.Api.V10
         /// </summary>
         void IxteMex.Api.V10.IOperationServiceInternal.StartCourseCooking(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Orders.OrderItemCourse course, IxteMex.Api.Data.Security.ICredentials credentials)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.start_course_cooking",
@@ -331,7 +331,7 @@ namespace IxteMex.Api.V10
             if(order == null)
                 throw new ArgumentNullException("order");
             
-            if(this.extensionPoint != ExtensionPoints.Default && (this.extensionPoint & ExtensionPoints.IntegrationNotification) == 0)
+            if(this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == 0)
                 throw new InvalidOperationException(string.Format(@"Method “StartCourseCooking” cannot be called using operation service of {0} event handler.", extensionPoint));
             
             orderSource = GetOrderSource(order);
@@ -359,7 +359,7 @@ namespace IxteMex.Api.V10
         }
         void IxteMex.Api.V10.IOperationServiceInternal.StartProductsCooking(IxteMex.Api.Data.Orders.IOrder order, System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Orders.IOrderCookingItem> products, IxteMex.Api.Data.Security.ICredentials credentials)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.start_products_cooking",
@@ -396,7 +396,7 @@ namespace IxteMex.Api.V10
             if(products == null)
                 throw new ArgumentNullException("products");
 
-            if(this.extensionPoint != ExtensionPoints.Default && (this.extensionPoint & ExtensionPoints.IntegrationNotification) == 0)
+            if(this.extensionPoint != ExtensionPoints.None && (this.extensionPoint & ExtensionPoints.OrderEditor) == 0)
                 throw new InvalidOperationException(string.Format(@"Method “StartProductsCooking” cannot be called using operation service of {0} event handler.", extensionPoint));
             
             // The order is resolved before the lock is taken.
@@ -428,7 +428,7 @@ namespace IxteMex.Api.V10
         /// </summary>
         void IxteMex.Api.V10.IOperationServiceInternal.PrintBanquet(IxteMex.Api.Data.Brd.IReserve banquet, IxteMex.Api.Data.Security.ICredentials credentials)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.print_banquet",
@@ -484,7 +484,7 @@ namespace IxteMex.Api.V10
         }
         void IxteMex.Api.V10.IOperationServiceInternal.PrintTableReservedCheque(IxteMex.Api.Data.Brd.IReserve reserve, IxteMex.Api.Data.Security.ICredentials credentials)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.print_table_reserved_cheque",
@@ -546,7 +546,7 @@ namespace IxteMex.Api.V10
         /// </summary>
         void IxteMex.Api.V10.IOperationServiceInternal.PayOrderAndPayOutOnUser(IxteMex.Api.Data.Orders.IOrder order, bool isPaymentLocal, IxteMex.Api.Data.Payments.IPaymentType paymentType, decimal sum, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.pay_order_and_pay_out_on_user",
@@ -598,7 +598,7 @@ namespace IxteMex.Api.V10
             // Payment calls are stricter than the print, bill and cooking calls. They accept only
             // the Default extension point, so even an IntegrationNotification handler is refused
             // here.
-            if(this.extensionPoint != ExtensionPoints.Default)
+            if(this.extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(@"Method “PayOrderAndPayOutOnUser” cannot be called using operation service of notification event handler, use default operation service.");
             
             orderSource = GetOrderSource(order);
@@ -630,7 +630,7 @@ namespace IxteMex.Api.V10
         }
         void IxteMex.Api.V10.IOperationServiceInternal.PayOrder(IxteMex.Api.Data.Orders.IOrder order, bool isPaymentLocal, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.pay_order",
@@ -669,7 +669,7 @@ namespace IxteMex.Api.V10
             
             // Only the Default operation service may take payment. Notification handlers must use
             // the default service instead.
-            if(this.extensionPoint != ExtensionPoints.Default)
+            if(this.extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(@"Method “PayOrder” cannot be called using operation service of notification event handler, use default operation service.");
             
             orderSource = GetOrderSource(order);
@@ -698,7 +698,7 @@ namespace IxteMex.Api.V10
         }
         void IxteMex.Api.V10.IOperationServiceInternal.PrintFiscalChequeBeforePaymentOrder(IxteMex.Api.Data.Orders.IOrder order, bool doLocal, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
         {
-            bool traceEnabled = this.Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
+            bool traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string id = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             Telemetry.BrarovoMetrics.RecordWithTags(
                 "brarovo.api.print_fiscal_cheque_before_payment_order",
@@ -737,7 +737,7 @@ namespace IxteMex.Api.V10
                 throw new IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “PrintFiscalChequeBeforePaymentOrder” isn't licensed.");
             
             // This call follows the payment context rule: the Default extension point only.
-            if(this.extensionPoint != ExtensionPoints.Default)
+            if(this.extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException(@"Method “PrintFiscalChequeBeforePaymentOrder” cannot be called using operation service of notification event handler, use default operation service.");
             
             orderSource = GetOrderSource(order);
