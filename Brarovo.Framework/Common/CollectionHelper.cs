@@ -109,25 +109,5 @@ namespace Brarovo.Framework.Common
                 (item as IDisposable)?.Dispose();
             collection.Clear();
         }
-
-        /// <summary>Removes the item and disposes it.</summary>
-        public static void RemoveAndDispose<T>(this ICollection<T> collection, T item) where T : IDisposable
-        {
-            RemoveAndDispose(collection, new[] { item });
-        }
-
-        /// <summary>Removes the items and disposes them.</summary>
-        public static void RemoveAndDispose<T>(this ICollection<T> collection, IEnumerable<T> items) where T : IDisposable
-        {
-            if (collection == null)
-                throw new ArgumentNullException(nameof(collection));
-            if (items == null)
-                throw new ArgumentNullException(nameof(items));
-            foreach (var item in new List<T>(items))
-            {
-                collection.Remove(item);
-                item?.Dispose();
-            }
-        }
     }
 }
