@@ -51,13 +51,13 @@ namespace IxteMex.Model
             {
                 // Returning early leaves the encashment setup unused, so with more than one linked
                 // user only the shift is closed.
-                PayOutMode = PayOutMode.OnlyCloseShift;
+                PayOutMode = PayOutMode.None;
                 return;
             }
 
             PayOutMode = encashmentSetup == CafeSessionCloseEncashmentSetup.CUSTOM
                              ? PayOutMode.Custom
-                             : PayOutMode.CompleteAndClose;
+                             : PayOutMode.Full;
         }
 
         public UnbindCashDrawerStep CurrentStep

@@ -463,7 +463,7 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces
         /// </summary>
         ValueInput.INumberValueInputModel GetNumberValueInput(ValueInput.NumberValueInputModelMode mode, decimal maxValue, decimal minValue, decimal defaultValue, bool allowZeroValue = false, Permission permission = null);
 
-        ValueInput.IMoneyValueInputModel GetMoneyValueInput(decimal maxValue, decimal minValue, decimal defaultValue, bool showCurrency);
+        ValueInput.IMoneyValueInputModel GetMoneyValueInput(decimal maxValue, decimal minValue = 0, decimal defaultValue = 0, bool showCurrency = false);
 
         IMenuModel GetMenuForDocumentEditor(DocumentsCirculation.IDocumentEditModel documentEdit);
 
