@@ -22,9 +22,9 @@ namespace IxteMex.Model.CafeSession
 		#region Public properties
 
 		/// <summary>
-		/// Only the CheckNotPaid status lets the shift close; every other status blocks it.
+		/// Only the Unpaid status lets the shift close; every other status blocks it.
 		/// </summary>
-		public bool CanCloseCafeSession { get { return Status == OrderDeliveryCloseInfoStatus.CheckNotPaid; } }
+		public bool CanCloseCafeSession { get { return Status == OrderDeliveryCloseInfoStatus.Unpaid; } }
 
 		#endregion
 	}

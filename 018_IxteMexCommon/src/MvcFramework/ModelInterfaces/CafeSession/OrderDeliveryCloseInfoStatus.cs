@@ -8,6 +8,12 @@ namespace IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession
         Paid,
         Prepaid,
         Outdated,
-        CookingStarted
+        CookingStarted,
+        /// <summary>Not paid; it does not keep the shift from closing.</summary>
+        Unpaid,
+        /// <summary>Not paid, but with fiscal or external payments processed.</summary>
+        UnpaidWithFiscalPayments,
+        /// <summary>Not paid, with its promised time in the operational day being closed.</summary>
+        UnpaidWithPromisedTime
     }
 }
