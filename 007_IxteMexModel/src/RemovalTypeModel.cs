@@ -21,10 +21,10 @@ namespace IxteMex.Model
 		public IRemovalType RemovalType { get; }
 
 		/// <summary>
-		/// A type whose WriteoffType is Disabled always reports enabled. For other types, the
+		/// A type whose WriteoffType is None always reports enabled. For other types, the
 		/// result depends on isWriteOffAvailable.
 		/// </summary>
-		public bool IsWriteOffEnabled => RemovalType.WriteoffType == WriteoffType.Disabled || isWriteOffAvailable;
+		public bool IsWriteOffEnabled => RemovalType.WriteoffType == WriteoffType.None || isWriteOffAvailable;
 
 		public string Comment => RemovalType.Comment;
 

@@ -95,7 +95,7 @@ namespace IxteMex.Model.DocumentsCirculation
             Tracker.AddDependency(
                 IsPaymentTypeConfigurationForSourceStoreRequiredPropertyKey,
                 m =>
-                    m.SelectedPaymentType?.SourceStoreSelectionSettings.SelectionMode == StoreSelectionMode.Configuration
+                    m.SelectedPaymentType?.SourceStoreSelectionSettings.SelectionMode == StoreSelectionMode.FromList
                     && m.visibleSourceStores.Count == 0,
                 selectedPaymentTypePathEvents,
                 ObjectPath.Create<NewDocumentCreationModel>(m => m.visibleSourceStores));
@@ -104,7 +104,7 @@ namespace IxteMex.Model.DocumentsCirculation
             Tracker.AddDependency(
                 IsPaymentTypeConfigurationForTargetStoreRequiredPropertyKey,
                 m =>
-                    m.SelectedPaymentType?.DestinationStoreSelectionSettings.SelectionMode == StoreSelectionMode.Configuration
+                    m.SelectedPaymentType?.DestinationStoreSelectionSettings.SelectionMode == StoreSelectionMode.FromList
                     && m.visibleTargetStores.Count == 0,
                 selectedPaymentTypePathEvents,
                 ObjectPath.Create<NewDocumentCreationModel>(m => m.visibleTargetStores));
@@ -134,13 +134,13 @@ namespace IxteMex.Model.DocumentsCirculation
             }
 
             // ReSharper disable once InvertIf
-            if (SelectedPaymentType.SourceStoreSelectionSettings.SelectionMode == StoreSelectionMode.Configuration
+            if (SelectedPaymentType.SourceStoreSelectionSettings.SelectionMode == StoreSelectionMode.FromList
                 && SelectedSourceStore == null)
             {
                 return false;
             }
 
-            if (SelectedPaymentType.DestinationStoreSelectionSettings.SelectionMode == StoreSelectionMode.Configuration
+            if (SelectedPaymentType.DestinationStoreSelectionSettings.SelectionMode == StoreSelectionMode.FromList
                 && SelectedTargetStore == null)
             {
                 return false;
@@ -155,7 +155,7 @@ namespace IxteMex.Model.DocumentsCirculation
 
             // An internal document may not move stock from a store to itself; the check is by
             // reference, so two distinct objects for the same store are not caught here.
-            return SelectedPaymentType.DocumentType != DocumentType.Internal
+            return SelectedPaymentType.DocumentType != DocumentType.InternalTransfer
                 || SelectedSourceStore == null
                 || !ReferenceEquals(SelectedSourceStore, SelectedTargetStore);
         }
@@ -257,12 +257,12 @@ namespace IxteMex.Model.DocumentsCirculation
             // With no type selected, all three lists stay empty and every selection becomes null.
             if (paymentType != null)
             {
-                if (paymentType.SourceStoreSelectionSettings.SelectionMode == StoreSelectionMode.Configuration)
+                if (paymentType.SourceStoreSelectionSettings.SelectionMode == StoreSelectionMode.FromList)
                 {
                     this.sourceStoresInternal.AddRange(paymentType.SourceStoreSelectionSettings.Stores);
                 }
 
-                if (paymentType.DestinationStoreSelectionSettings.SelectionMode == StoreSelectionMode.Configuration)
+                if (paymentType.DestinationStoreSelectionSettings.SelectionMode == StoreSelectionMode.FromList)
                 {
                     this.targetStoresInternal.AddRange(paymentType.DestinationStoreSelectionSettings.Stores);
                 }
