@@ -167,7 +167,7 @@ namespace IxteMex.Model
         /// </summary>
         private void ReadSettings()
         {
-            Name = Device.Name.Local;
+            Name = Device.Name.Value;
             // Missing settings read as autorun off, and on save the flag is written back only when
             // settings exist.
             Autorun = Device.Settings?.Autorun ?? false;

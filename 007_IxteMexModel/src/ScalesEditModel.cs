@@ -57,7 +57,7 @@ namespace IxteMex.Model {
 			RemoveButtonVisible = !isNewDevice;
 			ChangeModelVisible = !isNewDevice;
 
-			Name = Device.Name.Local;
+			Name = Device.Name.Value;
 			// The stored port type is a localized resource string, and only an exact match with
 			// the TCP string means TCP. Anything else, including null, falls back to COM.
 			// ReadSettings repeats this from Device.Settings.
@@ -129,7 +129,7 @@ namespace IxteMex.Model {
 		/// ScaleDriverSettings, only Name, Terminal and PortNumberVisible are set.
 		/// </summary>
 		private void ReadSettings() {
-			Name = Device.Name.Local;
+			Name = Device.Name.Value;
 
 			var s = Device.Settings as Brarovo.Data.ScaleDriverSettings;
 
