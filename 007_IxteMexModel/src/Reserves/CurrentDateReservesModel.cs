@@ -32,13 +32,13 @@ namespace IxteMex.Model.Reserves
         internal CurrentDateReservesModel(IReadOnlyObservableCollection<IReserveModel> allReserves)
             : base(allReserves)
         {
-            // Rechecked when a reserve's status or time status changes and each time the window
-            // moves (every minute).
+            // Rechecked when a reserve's status or time status (RemindTimeComes follows it)
+            // changes, and each time the window moves (every minute).
             reservesForNotification = AddDisposable(ReadOnlyFilterCollection<IReserveModel>.Create(Reserves,
                 reserve => reserve.Status == ReserveStatus.New && reserve.RemindTimeComes,
                 PeriodChangedObservable.Select(_ => Unit.Default),
                 ObjectPath.Create<IReserveModel>(reserve => reserve.Status),
-                ObjectPath.Create<IReserveModel>(reserve => reserve.RemindTimeComes)));
+                ObjectPath.Create<IReserveModel>(reserve => reserve.TimeStatus)));
             StartTracking(Tracker);
         }
 
