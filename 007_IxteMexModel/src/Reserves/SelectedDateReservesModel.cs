@@ -90,7 +90,9 @@ namespace IxteMex.Model.Reserves
                 filterChanged.Merge(PeriodChangedObservable.Select(_ => Unit.Default)),
                 ReserveStatePath,
                 ObjectPath.Create<IReserveModel>(reserve => reserve.Type),
-                ObjectPath.Create<IReserveModel>(reserve => reserve.ClientStringView)));
+                ObjectPath.Create<IReserveModel>(reserve => reserve.ClientStringView),
+                ObjectPath.Create<IReserveModel>(reserve => reserve.Number),
+                ObjectPath.Create<IReserveModel>(reserve => reserve.Comments)));
             StartTracking(Tracker);
         }
 
