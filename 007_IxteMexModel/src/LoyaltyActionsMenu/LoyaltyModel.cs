@@ -62,7 +62,7 @@ namespace IxteMex.Model.LoyaltyActionsMenu
 
             // Tracking has to start after the observable is built; otherwise no PathDataChanged
             // events fire for the mode path.
-            StartTracking(pathToOrderMode, order);
+            StartTracking(pathToOrderMode, (DependencyObject)order);
         }
 
         #endregion

@@ -24,8 +24,8 @@ namespace IxteMex.Model.Products
             var productTreeUpdateCompletedObservable = new Subject<Unit>();
             // Zip pairs the buffers from the same update boundary, because both buffers close on
             // the same notification.
-            FrontEntityChanged<IProductGroup>.Observable.Buffer(() => ServerEntitiesUpdateFinished.Observable)
-                .Zip(FrontEntityChanged<IProduct>.Observable.Where(e => !e.Entity.IsOuter()).Buffer(() => ServerEntitiesUpdateFinished.Observable),
+            ServerEntityChanged<IProductGroup>.Observable.Buffer(() => ServerEntitiesUpdateFinished.Observable)
+                .Zip(ServerEntityChanged<IProduct>.Observable.Where(e => !e.Entity.IsOuter()).Buffer(() => ServerEntitiesUpdateFinished.Observable),
                      (productGroups, products) => new { ProductGroups = productGroups, Products = products })
                 .Where(groupsAndProducts => groupsAndProducts.ProductGroups.Count > 0 || groupsAndProducts.Products.Count > 0)
                 .TakeWhile(groupsAndProducts => !IsDisposed)
@@ -46,7 +46,7 @@ namespace IxteMex.Model.Products
                 productTreeUpdateCompletedObservable,
                 from _ in PriceListChanged.GetObservable()
                 select Unit.Default,
-                from _ in Entity<IAutoAdditionSettings>.ChangesObservable
+                from _ in ServerEntityChanged<IAutoAdditionSettings>.Observable
                 select Unit.Default);
 
             root = new ProductGroupModel();

@@ -15,6 +15,7 @@ namespace IxteMex.Model.Products.Menus.ProductTreeFilters
 	using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
 	using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
 	using IxteMex.Model.Deliveries;
+	using IAutoAdditionSettings = Brarovo.CashServer.Services.Data.IAutoAdditionSettings;
 
 	/// <summary>
 	/// Продуктовый фильтр для меню доставки.
