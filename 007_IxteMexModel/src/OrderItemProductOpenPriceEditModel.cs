@@ -46,7 +46,7 @@ namespace IxteMex.Model {
 			this.priceNumpadState = AddDisposable(ModelFactory.GetMoneyValueInput(Services.Config.CafeSetup.Instance.MaxOpenPriceLimit ?? 9999999999.999999999m,
 				                                                                Services.Config.CafeSetup.Instance.MinOpenPriceLimit,
 				                                                                Math.Abs(itemPrice),
-				                                                                autoSelect: true));
+				                                                                showCurrency: true));
 			this.isReadOnlyComment = isReadOnlyComment;
 			this.isForPurchase = isForPurchase;
 			Comment = comment;
