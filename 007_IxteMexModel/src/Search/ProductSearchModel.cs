@@ -532,7 +532,7 @@ namespace IxteMex.Model.Search
                 // Every read of this property creates a new proxy and registers it for disposal
                 // with this model.
                 return AddDisposable(
-                    ScrollProxyList<IProductItemSearchModel>.Create(foundProducts.ReadOnlyView));
+                    ScrollProxyList<IProductItemSearchModel>.Create(foundProducts.ReadOnlyView, true));
             }
         }
 
