@@ -89,6 +89,12 @@ namespace IxteMex.Model
 
         private bool inUpdate;
 
+        /// <summary>
+        /// The halves' ids with their modifiers' ids and amounts as last built: a half's model is
+        /// rebuilt when its modifiers change (the component model reads them once).
+        /// </summary>
+        private string componentsSignature;
+
         static OrderItemCompoundModel()
         {
             var orderPath = ObjectPath.CreatePath(OrderProperty);
@@ -417,14 +423,18 @@ namespace IxteMex.Model
         }
 
         /// <summary>
-        /// The halves are rebuilt when the order item's halves changed (a new schema or a new
-        /// second half); a model of the same half is kept.
+        /// The halves are rebuilt when the order item's halves or their modifiers changed; else
+        /// the models are kept (their prices follow UpdateSalePrice).
         /// </summary>
         private void UpdateComponents(IOrderPrices prices)
         {
             var expected = new[] { CompoundOrderItem.PrimaryComponent, CompoundOrderItem.SecondaryComponent }.Where(c => c != null).ToList();
-            if (components.Select(c => c.Id).SequenceEqual(expected.Select(c => c.Id)))
+            var signature = string.Join(";", expected.Select(c => c.Id + ":" + c.Amount + ":" +
+                string.Join(",", c.Modifiers.Select(m => m.Id + "=" + m.Amount))));
+            if (signature == componentsSignature)
                 return;
+
+            componentsSignature = signature;
 
             components.DisposeItemsAndClear();
             for (var i = 0; i < expected.Count; i++)

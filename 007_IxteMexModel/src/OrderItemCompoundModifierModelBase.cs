@@ -28,11 +28,11 @@ namespace IxteMex.Model
         public static readonly DependencyProperty StateProperty = StatePropertyKey.DependencyProperty;
 
         private static readonly DependencyPropertyKey AmountPropertyKey =
-            DependencyPropertyHelper<OrderItemCompoundModifierModelBase>.RegisterReadOnly(o => o.Amount, decimal.Zero);
+            DependencyPropertyHelper<OrderItemCompoundModifierModelBase>.RegisterReadOnly(o => o.Amount, decimal.Zero, (self, e) => self.UpdateAmountString());
         public static readonly DependencyProperty AmountProperty = AmountPropertyKey.DependencyProperty;
 
         private static readonly DependencyPropertyKey PricePropertyKey =
-            DependencyPropertyHelper<OrderItemCompoundModifierModelBase>.RegisterReadOnly(o => o.Price, decimal.Zero);
+            DependencyPropertyHelper<OrderItemCompoundModifierModelBase>.RegisterReadOnly(o => o.Price, decimal.Zero, (self, e) => self.UpdateAmountString());
         public static readonly DependencyProperty PriceProperty = PricePropertyKey.DependencyProperty;
 
         private static readonly DependencyPropertyKey PriceListDocumentNamePropertyKey =
@@ -55,11 +55,6 @@ namespace IxteMex.Model
             // A compound's modifiers change with the compound only: no amount actions and no
             // deletion of their own.
             Tracker = GetWrapperFor<OrderItemCompoundModifierModelBase>()
-                .AddDependency(AmountStringPropertyKey,
-                               m => ModifiersHelper.CalculateModifierAmountString(
-                                   m.Amount, m.GetDefaultAmount(), m.ChoiceBindingEntry.IsHideIfDefaultAmountEnabled(),
-                                   m.Price > 0, m.ChoiceBindingEntry.IsAmountIndependentOfParentAmount()),
-                               AmountProperty, PriceProperty)
                 .AddDependency(SelectivelyAppliedDiscountsPropertyKey,
                                m => m.Order != null
                                    ? SelectivelyAppliedDiscountsStringViewBuilder.CalculateFor(m.Order.Discounts, new[] { (IDishOrderEntry)m.ChoiceBindingEntry })
@@ -174,5 +169,16 @@ namespace IxteMex.Model
         /// The binding's default amount for the parent (what the amount text compares with).
         /// </summary>
         protected abstract int GetDefaultAmount();
+
+        /// <summary>
+        /// Runs when the amount or price changes; the subclass sets them once its parent is known
+        /// (GetDefaultAmount reads the parent).
+        /// </summary>
+        private void UpdateAmountString()
+        {
+            SetValue(AmountStringPropertyKey, ModifiersHelper.CalculateModifierAmountString(
+                Amount, GetDefaultAmount(), ChoiceBindingEntry.IsHideIfDefaultAmountEnabled(),
+                Price > 0, ChoiceBindingEntry.IsAmountIndependentOfParentAmount()));
+        }
     }
 }
