@@ -306,7 +306,8 @@ namespace IxteMex.Model
         {
             Services.Orders.ChangeCookingItemAmount(CompoundOrderItem, amount);
             Amount = CompoundOrderItem.GetAmount();
-            modifiers.ForEach(m => m.Update(CompoundOrderItem.CommonModifiers.Single(e => e.Id == m.Id), Order.OrderPrices));
+            UpdateComponents(Order.OrderPrices);
+            UpdateModifiers(Order.OrderPrices);
             UpdateSalePrice();
         }
 
