@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Brarovo.Framework.Common.Barcodes
 {
@@ -9,6 +10,7 @@ namespace Brarovo.Framework.Common.Barcodes
     /// A GS1-128 barcode. One made in the restaurant has a restricted-circulation GTIN (01) of "02",
     /// a 0 and the 10-digit product article, then the net weight in kilograms with 3 decimals
     /// (3103) or the count of pieces (30), and may have the expiry date (17) and the batch (10).
+    /// The Code 128 of a Ukrainian excise stamp holds the stamp's series and number instead.
     /// </summary>
     public sealed class BarcodeCode128 : IBarcode
     {
@@ -16,6 +18,9 @@ namespace Brarovo.Framework.Common.Barcodes
         private const int ArticleLength = 10;
         private const decimal ProductWeightMax = 999.999m;
         private const int ProductCountMax = 99999999;
+
+        /// <summary>A Ukrainian excise stamp: its series of 4 letters and its number of 6 digits.</summary>
+        private static readonly Regex UkraineMark = new Regex("^[A-Z]{4}[0-9]{6}$", RegexOptions.CultureInvariant);
 
         private readonly IReadOnlyDictionary<string, string> elements;
 
@@ -46,6 +51,9 @@ namespace Brarovo.Framework.Common.Barcodes
             elements.TryGetValue("30", out var count) && Gs1.IsDigits(count) && count.Length <= 8
                 ? int.Parse(count, CultureInfo.InvariantCulture)
                 : (int?)null;
+
+        /// <summary>True for the code of a Ukrainian excise stamp (series and number, "ABCD123456").</summary>
+        public bool IsUkraineMark() => UkraineMark.IsMatch(BarcodeString);
 
         /// <summary>The largest amount a barcode holds: kilograms with <paramref name="needDecimalEncode"/>, else pieces.</summary>
         public static decimal GetMaxAmount(bool needDecimalEncode) => needDecimalEncode ? ProductWeightMax : ProductCountMax;

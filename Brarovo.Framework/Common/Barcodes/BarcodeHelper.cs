@@ -6,8 +6,8 @@ namespace Brarovo.Framework.Common.Barcodes
     {
         /// <summary>
         /// The barcode of the text, by its form: EAN-13, EAN-8, a GS1 marking code or excise stamp
-        /// (DataMatrix), another GS1 element string (GS1-128), an alcohol stamp (PDF417), else an
-        /// arbitrary barcode.
+        /// (DataMatrix), another GS1 element string or a Ukrainian excise stamp (Code 128), an alcohol
+        /// stamp (PDF417), else an arbitrary barcode.
         /// </summary>
         public static IBarcode Parse(string barcode)
         {
@@ -20,8 +20,9 @@ namespace Brarovo.Framework.Common.Barcodes
             var dataMatrix = new BarcodeDataMatrix(barcode);
             if (dataMatrix.IsMark() || dataMatrix.IsEgaisMark())
                 return dataMatrix;
-            if (dataMatrix.Gtin != null)
-                return new BarcodeCode128(barcode);
+            var code128 = new BarcodeCode128(barcode);
+            if (dataMatrix.Gtin != null || code128.IsUkraineMark())
+                return code128;
             if (BarcodePdf417.IsValid(barcode))
                 return new BarcodePdf417(barcode);
             return new ArbitraryBarcode(barcode);
