@@ -1542,3 +1542,30 @@ namespace Brarovo.Framework.Wpf.UI
 namespace Brarovo.Framework.Common.Validation
 {
 }
+
+// Imported by 015 files that are still out (V6, V9Preview5, V9, V10Preview1); declared so their
+// directives resolve. Any type those files take from them shows when they come in.
+
+namespace Brarovo.Framework.Services.ExternalServices.FNMarkingService.FNMark46
+{
+}
+
+namespace Brarovo.Framework.Services.IntermediateFunctional.Employees.Accounty
+{
+}
+
+namespace Brarovo.Framework.Services.IntermediateFunctional.FiscalizationRequisites
+{
+}
+
+namespace Brarovo.Framework.Services.Macros
+{
+}
+
+namespace Brarovo.Framework.Services.Payment.Printing
+{
+}
+
+namespace Brarovo.Framework.Services.Server.ApiExtensions
+{
+}

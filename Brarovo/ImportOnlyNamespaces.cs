@@ -320,3 +320,14 @@ namespace Brarovo.Wcf
 namespace Brarovo.Workflows
 {
 }
+
+// Imported by 015 files that are still out (V7, V9, V9Preview2, V10Preview2); declared so their
+// directives resolve. Any type those files take from them shows when they come in.
+
+namespace Brarovo.Logging
+{
+}
+
+namespace Brarovo.Logging.Audit
+{
+}

@@ -16,6 +16,8 @@ namespace Brarovo.Framework.Common.XmlSerialization.DeserializationContexts
         private readonly bool checkNestedEntitiesUniqueness;
         private readonly bool doNotCreateEntities;
         private readonly bool allowNullEntities;
+        private readonly bool readOnly;
+        private readonly bool cache;
         private readonly Dictionary<Guid, Entity> entities = new Dictionary<Guid, Entity>();
         private readonly Dictionary<Guid, IRootEntity> uninitializedEntities = new Dictionary<Guid, IRootEntity>();
         private readonly HashSet<Guid> createdIds = new HashSet<Guid>();
@@ -39,11 +41,19 @@ namespace Brarovo.Framework.Common.XmlSerialization.DeserializationContexts
 
         /// <param name="doNotCreateEntities">When true, a reference to an unknown entity is not made as an uninitialized instance.</param>
         /// <param name="allowNullEntities">With <paramref name="doNotCreateEntities"/>, a reference to an unknown entity gives null instead of throwing.</param>
-        public DeserializationContext(IEntitiesProvider entitiesProvider, bool doNotCreateEntities, bool allowNullEntities)
+        /// <param name="readOnly">When true, the context only looks entities up: reading an entity's own data in it throws.</param>
+        /// <param name="cache">
+        /// When true, an entity found in the entities provider is kept in the context, so later
+        /// references give it without asking the provider again (nor seeing the provider's later changes).
+        /// </param>
+        public DeserializationContext(IEntitiesProvider entitiesProvider, bool doNotCreateEntities = false, bool allowNullEntities = false,
+            bool readOnly = false, bool cache = false)
         {
             this.entitiesProvider = entitiesProvider ?? throw new ArgumentNullException(nameof(entitiesProvider));
             this.doNotCreateEntities = doNotCreateEntities;
             this.allowNullEntities = allowNullEntities;
+            this.readOnly = readOnly;
+            this.cache = cache;
         }
 
         /// <summary>The entities referenced but not read yet.</summary>
@@ -60,7 +70,11 @@ namespace Brarovo.Framework.Common.XmlSerialization.DeserializationContexts
                 return (TRootEntityBaseType)known;
             var loaded = entitiesProvider?.GetEntities<TRootEntityBaseType>().TryGet(id);
             if (loaded != null)
+            {
+                if (cache)
+                    entities[id] = loaded;
                 return loaded;
+            }
             if (doNotCreateEntities)
             {
                 if (allowNullEntities)
@@ -76,6 +90,8 @@ namespace Brarovo.Framework.Common.XmlSerialization.DeserializationContexts
         {
             if (type == null)
                 throw new ArgumentNullException(nameof(type));
+            if (readOnly)
+                throw new InvalidOperationException($"Entity of type {type} with id {id} cannot be read in a read-only context.");
             if (!createdIds.Add(id) && checkNestedEntitiesUniqueness)
                 throw new InvalidOperationException($"Entity of type {type} with id {id} is read twice.");
             if (entities.TryGetValue(id, out var known))
