@@ -68,3 +68,10 @@ namespace Brarovo.CrossPlatformUtils.System
 namespace Brarovo.CrossPlatformUtils.UsageStatistics
 {
 }
+
+// Imported by 015 V9Preview7 OperationServiceInternal.7 (still out); any type it takes from them
+// shows when it comes in.
+
+namespace Brarovo.CrossPlatformUtils.Printers.Text.WordWrap
+{
+}

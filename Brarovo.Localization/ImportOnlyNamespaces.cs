@@ -44,3 +44,9 @@ namespace Brarovo.Localization.Texts
 namespace Brarovo.Localization.Wpf
 {
 }
+
+// Imported by 015 V7 Data/Projector.7 (still out); any type it takes from it shows when it comes in.
+
+namespace Brarovo.Localization.Dictionaries.BaseCurrency
+{
+}

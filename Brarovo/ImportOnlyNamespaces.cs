@@ -331,3 +331,18 @@ namespace Brarovo.Logging
 namespace Brarovo.Logging.Audit
 {
 }
+
+// Imported by 015 V9 OperationServiceInternal.6 and .17 (still out); declared so their directives
+// resolve. Any type those files take from them shows when they come in.
+
+namespace Brarovo.CrossPlatform.Utils
+{
+}
+
+namespace Brarovo.Payment.Types.Fiscal
+{
+}
+
+namespace Brarovo.Tasks.Printing.Fiscal
+{
+}
