@@ -320,3 +320,29 @@ namespace Brarovo.Wcf
 namespace Brarovo.Workflows
 {
 }
+
+// Imported by 015 files that are still out (V7, V9, V9Preview2, V10Preview2); declared so their
+// directives resolve. Any type those files take from them shows when they come in.
+
+namespace Brarovo.Logging
+{
+}
+
+namespace Brarovo.Logging.Audit
+{
+}
+
+// Imported by 015 V9 OperationServiceInternal.6 and .17 (still out); declared so their directives
+// resolve. Any type those files take from them shows when they come in.
+
+namespace Brarovo.CrossPlatform.Utils
+{
+}
+
+namespace Brarovo.Payment.Types.Fiscal
+{
+}
+
+namespace Brarovo.Tasks.Printing.Fiscal
+{
+}
