@@ -68,9 +68,9 @@ namespace Brarovo.CashServer.Services
         /// the operation runs.
         /// </summary>
         bool PayOutOnCourierIfNeed(IDeliveryOrderBuilder deliveryOrder, IUser courier, CallerDeterminator determinator,
-            bool isAutoPayOut, Action<string> changeProgressBarMessage);
+            bool isAutoPayOut = false, Action<string> changeProgressBarMessage = null);
 
-        bool PayInOnCourierIfNeed(IDeliveryOrderBuilder deliveryOrder, IUser courier, CallerDeterminator determinator, bool isAutoPayOut, Action<string> changeProgressBarMessage);
+        bool PayInOnCourierIfNeed(IDeliveryOrderBuilder deliveryOrder, IUser courier, CallerDeterminator determinator, bool isAutoPayOut = false, Action<string> changeProgressBarMessage = null);
 
         #endregion
 

@@ -53,15 +53,15 @@ namespace Brarovo.CashServer.Services
 
 		ILongRunningOperationBuilder CreateBuilder(OperationType operationType, Guid? orderId = null);
 		ILongRunningOperationBuilder CreateBuilder(OperationType operationType,
-		                                           Guid? sessionId, Guid? orderId, Guid? cashRegisterId,
-		                                           Guid agentId, CashRegisterTask task);
+		                                           Guid? sessionId, Guid? orderId = null, Guid? cashRegisterId = null,
+		                                           Guid agentId = default, CashRegisterTask task = null);
 		/// <summary>
 		/// Reuses the builder of a matching operation when one exists, otherwise behaves like
 		/// CreateBuilder.
 		/// </summary>
 		ILongRunningOperationBuilder GetOrCreateBuilder(OperationType operationType,
-		                                                Guid? sessionId, Guid? orderId, Guid? cashRegisterId,
-		                                                Guid agentId, CashRegisterTask task);
+		                                                Guid? sessionId = null, Guid? orderId = null, Guid? cashRegisterId = null,
+		                                                Guid agentId = default, CashRegisterTask task = null);
 		ILongRunningOperationBuilder TryGetBuilder(Predicate<ILongRunningOperation> predicate);
 
 		void Clean();

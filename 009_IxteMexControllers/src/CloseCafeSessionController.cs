@@ -37,6 +37,7 @@ using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.CafeSession;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Extensions;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.TimeManagement;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
 using Brarovo.Data.Utils;
@@ -180,17 +181,17 @@ namespace IxteMex.Controllers
 
                 var isAnyReportChecked = CafeSessionInfoModel.Reports.Any(r => r.IsChecked);
                 CloseCafeSessionWizardModel.CanGoBackOnEncashment = CafeSessionWizardModel.StepNumber > 1
-                                                                    && Controller.Services.CashServer.ServerInfo.StartPage != TerminalStartPage.ObligatoryReceipts && !isActiveVerifyAttendances;
+                                                                    && Controller.Services.CashServer.ServerInfo.StartPage != TerminalStartPage.CloseSessionZReport && !isActiveVerifyAttendances;
                 CloseCafeSessionWizardModel.CanCancelOnEncashment = !isAnyReportChecked
                                                                     && CloseCafeSessionWizardModel.CanCancelOnReports
-                                                                    && Controller.Services.CashServer.ServerInfo.StartPage != TerminalStartPage.ObligatoryReceipts
+                                                                    && Controller.Services.CashServer.ServerInfo.StartPage != TerminalStartPage.CloseSessionZReport
                                                                     && !isActiveVerifyAttendances;
 
                 Log.Debug("Calculating session cash");
                 SessionCash = ViewManager.ExecuteWithProgressBar(CafeSessionInfoModel.CafeSession.GetCash, CashPageLocalResources.Step3TakingCash);
 
-                if(Controller.Services.CashServer.ServerInfo.StartPage == TerminalStartPage.ObligatoryReceipts || isAnyReportChecked)
-                    startPageSubstitute = SubstituteStartPageFor(TerminalStartPage.ObligatoryReceipts, CafeSessionInfoModel.CafeSession.CashRegister.Id);
+                if(Controller.Services.CashServer.ServerInfo.StartPage == TerminalStartPage.CloseSessionZReport || isAnyReportChecked)
+                    startPageSubstitute = SubstituteStartPageFor(TerminalStartPage.CloseSessionZReport, CafeSessionInfoModel.CafeSession.CashRegister.Id);
 
                 FillZReportMarkup();
             }
@@ -364,7 +365,7 @@ namespace IxteMex.Controllers
 
            public override CafeSessionWizardStep StepType
             {
-                get { return CafeSessionWizardStep.Encashment; }
+                get { return CafeSessionWizardStep.CloseSession; }
             }
             protected override string AbortMessage
             {
@@ -424,7 +425,7 @@ namespace IxteMex.Controllers
                 if (authPayInOut == null)
                     authPayInOut = Controller.Services.DataFactory.CreateAuthData(CurrentUser);
 
-                var cashRegisterClosingAuthData = MessageBox.ShowCheckPermission(Permission.CAN_CLOSE_SESSION, mustApprove:true);
+                var cashRegisterClosingAuthData = MessageBox.ShowCheckPermission(Permission.CAN_CLOSE_SESSION, showConfirmPopupAnyway: true);
                 
                 return cashRegisterClosingAuthData;
             }
@@ -579,7 +580,7 @@ namespace IxteMex.Controllers
                     else
                     {
                         Log.Debug("Executing pay out.");
-                        agentResult = CafeSessionInfoModel.CafeSession.DoPayOutOnClose(authPayInOut, CurrentUser, ref sum, CafeSessionInfoModel.CafeSession.CashRegister.GetZeroCashOnClose(), ref isPaidOut, ViewManager.CallerDeterminator, changeProgressBarMessage);
+                        agentResult = CafeSessionInfoModel.CafeSession.DoPayOutOnClose(authPayInOut, CurrentUser, ref sum, CafeSessionInfoModel.CafeSession.CashRegister.GetZeroCashOnClose(), out isPaidOut, ViewManager.CallerDeterminator, changeProgressBarMessage);
                         performedPayOut = isPaidOut;
                     }
 
@@ -662,7 +663,7 @@ namespace IxteMex.Controllers
 
             public override CafeSessionWizardStep StepType
             {
-                get { return CafeSessionWizardStep.EncashmentPathAlternative; }
+                get { return CafeSessionWizardStep.CloseSessionWithoutPayOut; }
             }
 
             protected override string AbortMessage
@@ -672,7 +673,7 @@ namespace IxteMex.Controllers
 
             protected override IAuthData BeforeComplete()
             {
-                var cashRegisterClosingAuthData = MessageBox.ShowCheckPermission(Permission.CAN_CLOSE_SESSION, mustApprove: true);
+                var cashRegisterClosingAuthData = MessageBox.ShowCheckPermission(Permission.CAN_CLOSE_SESSION, showConfirmPopupAnyway: true);
                 
                 return cashRegisterClosingAuthData;
             }
@@ -774,7 +775,7 @@ namespace IxteMex.Controllers
                                     ? Enumerable.Empty<IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders.IOpenedOrderInfoModel>()
                                     : cafeSessionInfoModel.UnclosedOrders.Where(o => !o.IsToClose).Select(o => o.Order).ToList();
 
-                    IOpenedOrderInfoModel[] orderInfosToProceed = openOrders.Where(order => order.State >= OrderState.LoyaltyCreated).ToArray();
+                    IOpenedOrderInfoModel[] orderInfosToProceed = openOrders.Where(order => order.State >= TableServiceState.BillPrinted).ToArray();
                     if (openOrders.IsEmpty())
                         return true;
 
@@ -870,7 +871,7 @@ namespace IxteMex.Controllers
                     {
                         ViewManager.ExecuteWithProgressBar(
                             changeMessage => orderBuildersToClose.ForEach(order =>
-                                Controller.Services.Orders.CloseAtWaiterExpense(order, cafeSession, authData, lockHolder.LockedObjects, changeMessage, ViewManager.PermissionChecker, ViewManager.BackgroundRunner, ViewManager.CallerDeterminator, silentModeOnly: true)),
+                                Controller.Services.Orders.CloseAtWaiterExpense(order, cafeSession, authData, lockHolder.LockedObjects, changeMessage, ViewManager.PermissionChecker, ViewManager.BackgroundRunner, ViewManager.CallerDeterminator, suggestRepeatOnError: false)),
                             CloseCafeSessionLocalResources.ProcessOrdersClosing);
                     }
                     catch (BillOperationException e)
@@ -913,7 +914,7 @@ namespace IxteMex.Controllers
                     return true;
                 }
 
-                var commonOrderTypeMaybe = Controller.Controllers.GetOrderOperations().GetCommonOrderTypeForRequirements(OrderTypeFillRequirements.ForPay, showMessageBoxIfNecessary: false);
+                var commonOrderTypeMaybe = Controller.Controllers.GetOrderOperations().GetCommonOrderTypeForRequirements(OrderTypeFillRequirements.FillOnPrecheque, silentMode: true);
                 if(commonOrderTypeMaybe.IsEmpty)
                     return false;
 
@@ -999,7 +1000,7 @@ namespace IxteMex.Controllers
 
             public override CafeSessionWizardStep StepType
             {
-                get { return CafeSessionWizardStep.Recalculation; }
+                get { return CafeSessionWizardStep.Recalculate; }
             }
 
             protected override void OnEnter()
@@ -1308,14 +1309,14 @@ namespace IxteMex.Controllers
             {
                 var reportMarkup = report.GetMarkup();
 
-                var postResults = report.Type == ReportType.X
+                var postResults = report.Type == ReportType.XReport
                     ? cafeSessionInfoModel.CafeSession.CashRegister.IsVirtual()
                                      ? PrintManager.PrintReceiptCheque(cafeSessionInfoModel.CafeSession.CashRegister, reportMarkup, false).Result
                                      : new[] { Controller.Services.LocalDevices.PrintXReport(cafeSessionInfoModel.CafeSession.CashRegister, reportMarkup, CurrentUser, changeProgressBarMessage) }
                     : PrintManager.PrintReport(reportMarkup);
 
                 // Notify sever that x report was printed
-                if (postResults.Any(r => r.Success) && report.Type == ReportType.X)
+                if (postResults.Any(r => r.Success) && report.Type == ReportType.XReport)
                     Controller.Services.FrontEvents.FireXReportPrinted();
 
                 return postResults;
@@ -1349,7 +1350,7 @@ namespace IxteMex.Controllers
 
             public override CafeSessionWizardStep StepType
             {
-                get { return CafeSessionWizardStep.PayOut; }
+                get { return CafeSessionWizardStep.PayOutCashDrawer; }
             }
 
             protected override void OnEnter()
@@ -1434,7 +1435,7 @@ namespace IxteMex.Controllers
 
             public override CafeSessionWizardStep StepType
             {
-                get { return CafeSessionWizardStep.RecalculationCashDrawer; }
+                get { return CafeSessionWizardStep.RecalculateCashDrawer; }
             }
 
             protected override void OnEnter()
@@ -1577,7 +1578,7 @@ namespace IxteMex.Controllers
                 var employeeAttendances = ModelFactory.GetEmployeesAttendances();
                 var users = closeCafeSessionWizardModel.PersonalSessions.Select(s => s.User).Where(u => u.IsEmployee).ToList();
                 IAttendancesTimeIntervalModel timeInterval = ModelFactory.GetArbitraryAttendancesTimeInterval(now.AddDays(-2), now.AddDays(1));
-                employeeAttendances.ClearAndSetFilters(EmployeeAttendancesFilterCriterion.LocalOperatingDay, AttendanceStateFilterCriterion.Any);
+                employeeAttendances.ClearAndSetFilters(EmployeeAttendancesFilterCriterion.All, AttendanceStateFilterCriterion.All);
 
                 new TimeManagementServerDataAccessor()
                     .GetAllTimeManagementData(timeInterval,
@@ -1755,13 +1756,13 @@ namespace IxteMex.Controllers
                 case ForceCloseCafeSessionMode.None:
                     firstStepCandidate = steps.OfType<StepWaiterDebt>().Single();
                     break;
-                case ForceCloseCafeSessionMode.Reports:
+                case ForceCloseCafeSessionMode.StepReports:
                     firstStepCandidate = steps.OfType<StepReports>().Single();
                     break;
-                case ForceCloseCafeSessionMode.Encashment:
+                case ForceCloseCafeSessionMode.StepZReport:
                     firstStepCandidate = steps.OfType<StepCloseSession>().Single();
                     break;
-                case ForceCloseCafeSessionMode.CloseAttendances:
+                case ForceCloseCafeSessionMode.StepCloseEmployeeAttendances:
                     firstStepCandidate = steps.OfType<StepCloseEmployeeAttendances>().Single();
                     break;
                 default:
@@ -1817,7 +1818,7 @@ namespace IxteMex.Controllers
                 case FastFood:
                     Controller.ViewManager.NavigateToOrderEditFastFood(true);
                     break;
-                case FoodCourt:
+                case TableService:
                     Controller.ViewManager.NavigateToOrdersByAllTables(true);
                     break;
                 default:

@@ -423,8 +423,8 @@ namespace IxteMex.Controllers
 
             }
 
-            // The search is limited to drivers, whatever state came back from the previous checks.
-            var state = ChooseCourier(delivery, SearchCourierViewMode.DRIVERS);
+            // The popup offers "do not assign" as its custom button, whatever state came back from the previous checks.
+            var state = ChooseCourier(delivery, SearchCourierViewMode.ShowOnlyDoNotAssignButton);
 
             // This check always runs with needCheckDebt true, and it receives the initial courier.
             // When there was no initial courier it passes at once.
@@ -482,7 +482,7 @@ namespace IxteMex.Controllers
             }
 
             var oldCourier = delivery.Courier?.User;
-            var state = ChooseCourier(delivery, isSend ? SearchCourierViewMode.DRIVERS_AND_OPERATORS : SearchCourierViewMode.DEFAULT);
+            var state = ChooseCourier(delivery, isSend ? SearchCourierViewMode.ShowOnlyCancelButton : SearchCourierViewMode.ShowResetCourierButton);
 
             // Search courier successfully.
             if (state == SearchCourierState.Selected)

@@ -496,7 +496,7 @@ namespace IxteMex.Controllers
 
             // The ticket's number, secret and percent go into the item so that InitializeDiscount
             // can build the same ticket again.
-            return luckyTicketType.CreateDiscountItem(DiscountSource.FromSection, null, luckyTicketCard.CardNumber, luckyTicketCard.CardSecret, luckyTicketCard.DiscountPercent);
+            return luckyTicketType.CreateDiscountItem(DiscountSource.User, null, luckyTicketCard.CardNumber, luckyTicketCard.CardSecret, luckyTicketCard.DiscountPercent);
         }
 
         [AllowNull]
@@ -526,7 +526,7 @@ namespace IxteMex.Controllers
                 return null;
             }
 
-            return discountCardInfo.CreateDiscountItem(DiscountSource.FromSection, customerId: customer?.Id);
+            return discountCardInfo.CreateDiscountItem(DiscountSource.User, customerId: customer?.Id);
         }
 
         private static bool CheckDiscountTypeByCardIsActive(IOrderModel orderModel, IBaseDiscountType discountType, string cardNumber)
@@ -566,7 +566,7 @@ namespace IxteMex.Controllers
             var isAtomicOperation = !isDiscountRemoving && !byCardRolling;
 
             var requestedPermissions = new List<Permission>();
-            var checkMode = PermissionsCheckMode.RequestToSetNewAuthData;
+            var checkMode = PermissionsCheckMode.All;
 
             if (discountItem is ICardDiscountItem || discountItem is ILuckyTicketDiscountItem) // Card discount or lucky ticket
             {
@@ -589,9 +589,8 @@ namespace IxteMex.Controllers
             }
             else //Simple discount item
             {
-                // Simple discounts only check the current user's rights instead of asking for new
-                // credentials.
-                checkMode = PermissionsCheckMode.CheckOnly;
+                // Simple discounts need any one of the listed permissions.
+                checkMode = PermissionsCheckMode.Any;
 
                 requestedPermissions.Add(Permission.CAN_INCREASE_AND_DISCOUNT_NON_CRITICAL);
                 requestedPermissions.Add(Permission.CAN_INCREASE_AND_DISCOUNT);
@@ -636,7 +635,7 @@ namespace IxteMex.Controllers
 	                throw new BrarovoException(OrderScreenLocalResources.FliersCountNotSelected);
 	            }
 
-                return flyerItemDiscountType.CreateDiscountItem(DiscountSource.FromSection, authData, amount.Value);
+                return flyerItemDiscountType.CreateDiscountItem(DiscountSource.User, authData, amount.Value);
 	        }
 
 	        if (discountItem is ILuckyTicketDiscountItem luckyTicketDiscountItem)
@@ -649,7 +648,7 @@ namespace IxteMex.Controllers
 	        // Card discounts are built from the card so that its source and customer id are kept;
 	        // other discounts always use the FromSection source.
 	        var abstractDiscountItem = cardDiscountItem == null
-                ? discountItem.Type.CreateDiscountItem(DiscountSource.FromSection, authData)
+                ? discountItem.Type.CreateDiscountItem(DiscountSource.User, authData)
                 : cardDiscountItem.Card.CreateDiscountItem(discountItem.Source, authData, cardDiscountItem.CustomerId);
 
             if (!(abstractDiscountItem is ISimpleDiscountItem simpleDiscountItem))

@@ -148,7 +148,7 @@ namespace IxteMex.Controllers
             if (cardNumber == null)
                 return;
             var cardInfo = Controller.Services.Discounts.GetCardInfo(cardNumber);
-            var customerWithDiscountCard = Controller.Controllers.GetCustomerToOrderBindingController().TryFindCustomer(cardNumber, SearchScope.Card);
+            var customerWithDiscountCard = Controller.Controllers.GetCustomerToOrderBindingController().TryFindCustomer(cardNumber, SearchScope.Both);
             // The number is rejected only when it matches neither a discount card nor a customer.
             if (cardInfo == null && customerWithDiscountCard == null)
             {
@@ -325,7 +325,7 @@ namespace IxteMex.Controllers
                     //не дисконтная, не юзер
                     var customer = deliveryCustomerCardNumber == cardNumber
                         ? discountsEditModel.Delivery?.Customer?.BaseCustomer
-                        : TryFindCustomer(cardNumber, SearchScope.Card);
+                        : TryFindCustomer(cardNumber, SearchScope.Both);
                     if (customer != null)
                     {
                         TryAddCustomerToOrder(customer, true);

@@ -74,8 +74,8 @@ namespace IxteMex.Controllers
 			// opened here or sign-in failed.
 			switch (Services.CashServer.ServerInfo.StartPage)
 			{
-				case TerminalStartPage.AcceptCash:
-					if (!TryNavigateTo(TerminalStartPage.AcceptCash))
+				case TerminalStartPage.CloseSessionZReport:
+					if (!TryNavigateTo(TerminalStartPage.CloseSessionZReport))
 						return false;
 					break;
 				case TerminalStartPage.EmployeeAttendances:
@@ -118,7 +118,7 @@ namespace IxteMex.Controllers
 				case TerminalStartPage.CloseSessionReports:
 					ViewManager.NavigateToCafeSessionStepReports(cashRegister);
 					break;
-				case TerminalStartPage.AcceptCash:
+				case TerminalStartPage.CloseSessionZReport:
 					ViewManager.NavigateToCafeSessionCloseZReport(cashRegister);
 					break;
 				case TerminalStartPage.EmployeeAttendances:

@@ -363,7 +363,7 @@ namespace IxteMex.Controllers {
                 customer = delivery.Customer.BaseCustomer;
             } else {
                 // The lookup is restricted to online search.
-                customer = Controllers.GetCustomerToOrderBindingController().TryFindCustomer(cardNumber, SearchScope.OnlyOnline);
+                customer = Controllers.GetCustomerToOrderBindingController().TryFindCustomer(cardNumber, SearchScope.CardNumber);
             }
             if (customer != null) {
                 appliedCustomer = Controllers.GetCustomerToOrderBindingController().TryAddCustomerToOrder(order.Builder, customer);

@@ -628,7 +628,7 @@ namespace IxteMex.Controllers
                         }
 
                         var result = Controller.MessageBox.ShowCheckPermissions(requiredPermissions,
-                            false, PermissionsCheckMode.OrAll);
+                            false, PermissionsCheckMode.Any);
                         if (result == null)
                         {
                             Log.Trace(

@@ -324,7 +324,7 @@ namespace IxteMex.Controllers
                     AgentPostResult agentPostResult;
                     if (model.IsBuyChequeMode)
                     {
-                        agentPostResult = ViewManager.ExecuteWithProgressBar(() => CashRegisterAgent.PrintBuyCheque(cashRegister, cashDrawer, authData, organizationDetailsInfo, products, section.ChequeReceiveType, chequeAdditionalInfo, section.Store, fiscalTags, buyChequeType, section.QueueId, comment, Guid.Empty, messages), (buyChequeType == FfdDocumentType.BUYING) ? BuyChequeLocalResources.PrintBuyChequeInProgress : BuyChequeLocalResources.PrintBuyRefundChequeInProgress, messages);
+                        agentPostResult = ViewManager.ExecuteWithProgressBar(() => CashRegisterAgent.PrintBuyCheque(cashRegister, cashDrawer, authData, organizationDetailsInfo, products, section.ChequeReceiveType, chequeAdditionalInfo, section.Store, fiscalTags, buyChequeType, section.QueueId, comment, Guid.Empty, messages), (buyChequeType == FfdDocumentType.Buy) ? BuyChequeLocalResources.PrintBuyChequeInProgress : BuyChequeLocalResources.PrintBuyRefundChequeInProgress, messages);
                     }
                     else
                     {
@@ -336,7 +336,7 @@ namespace IxteMex.Controllers
                     }
                     if (!agentPostResult.Success)
                     {
-                        string format = (model.IsBuyChequeMode ? ((model.BuyChequeType == FfdDocumentType.BUYING) ? PastOrdersLocalResources.BuyProductError : PastOrdersLocalResources.BuyRefundProductError) : PastOrdersLocalResources.ReturnProductsError);
+                        string format = (model.IsBuyChequeMode ? ((model.BuyChequeType == FfdDocumentType.Buy) ? PastOrdersLocalResources.BuyProductError : PastOrdersLocalResources.BuyRefundProductError) : PastOrdersLocalResources.ReturnProductsError);
                         MessageBox.ShowError(string.Format(format, agentPostResult.Message));
                         return;
                     }
@@ -730,12 +730,12 @@ namespace IxteMex.Controllers
             {
                 new
                 {
-                    Type = FfdDocumentType.BUYING,
+                    Type = FfdDocumentType.Buy,
                     Name = BuyChequeLocalResources.ChequeTypeBuy
                 },
                 new
                 {
-                    Type = FfdDocumentType.BUY_RETURN,
+                    Type = FfdDocumentType.BuyRefund,
                     Name = BuyChequeLocalResources.ChequeTypeBuyRefund
                 }
             };

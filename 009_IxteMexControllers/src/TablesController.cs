@@ -560,7 +560,7 @@ namespace IxteMex.Controllers
                     // Collects the automatic discount type ids present on the target before the
                     // merge, for comparison afterwards.
                     var sourceOrderAutomaticDiscounts = targetOrder.Discounts
-                        .Where(d => d.Discount.Source == DiscountSource.BRARATRO_DISCOUNT)
+                        .Where(d => d.Discount.Source == DiscountSource.Auto)
                         .Select(d => d.Discount.Type.Id)
                         .ToList();
 
@@ -579,7 +579,7 @@ namespace IxteMex.Controllers
                     // set warns the cashier.
                     var automaticDiscountsChanged = !sourceOrderAutomaticDiscounts.SetEqual(
                         targetOrder.Discounts
-                            .Where(d => d.Discount.Source == DiscountSource.BRARATRO_DISCOUNT)
+                            .Where(d => d.Discount.Source == DiscountSource.Auto)
                             .Select(d => d.Discount.Type.Id)
                             .ToList());
 

@@ -24,7 +24,7 @@ namespace IxteMex.Views.Comparers
         public static int CompareOpenOrderTables(object obj1, object obj2)
         {
             // сортировка по столам в режиме самомойки не требуется
-            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.DeliveryService)
+            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.Delivery)
             {
                 // Every pair compares equal in the delivery routine, so the table sort does
                 // nothing there.
@@ -49,7 +49,7 @@ namespace IxteMex.Views.Comparers
         public static int CompareClosedOrderTables(object obj1, object obj2)
         {
             // сортировка по столам в режиме самомойки не требуется
-            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.DeliveryService)
+            if (ServiceFactory.Instance.Config.Routine == CashServerRoutine.Delivery)
             {
                 return 0;
             }

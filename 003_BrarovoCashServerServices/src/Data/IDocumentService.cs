@@ -95,7 +95,7 @@ namespace Brarovo.CashServer.Services.Data
         /// Печатает документ, если это возможно при данных настройках.
         /// </summary>
         /// <param name="document">Документ для печати.</param>
-        void Print(IDocument document, int copiesCount);
+        void Print(IDocument document, int copiesCount = 1);
 
         /// <summary>
         /// Обновление списка элементов документа.

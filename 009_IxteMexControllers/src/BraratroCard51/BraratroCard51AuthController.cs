@@ -59,7 +59,7 @@ namespace IxteMex.Controllers.BraratroCard51 {
 				return;
 			}
 			// Swiped and typed numbers search the same scope; only the swipe flag differs.
-			ProcessByCardNumber(cardNumber, SearchScope.User, true);
+			ProcessByCardNumber(cardNumber, SearchScope.CardNumber, true);
 		}
 
 		private void OnCardRollFailEvent(object sender, EventArgs<object> e) {
@@ -67,7 +67,7 @@ namespace IxteMex.Controllers.BraratroCard51 {
 		}
 
 		private void Events_BraratroCard51AuthOk(object sender, RoutedEventArgs e) {
-			ProcessByCardNumber(model.CardNumberNumpadState.StringValue, SearchScope.User, false);
+			ProcessByCardNumber(model.CardNumberNumpadState.StringValue, SearchScope.CardNumber, false);
 		}
 
 		private void Events_BraratroCard51AuthByPhoto(object sender, RoutedEventArgs e) {

@@ -71,7 +71,7 @@ namespace IxteMex.Controllers.DeliveryAuto
             var deliveriesToMakePayIn = ModelFactory.GetDeliveryAutoPayOut().DeliveriesToMakePayIn;
 
             // Пере пытаемся совершить выплаты курьеру, которые из-за блокировки нет возможности выполнить.
-            AddDisposable(ModelFactory.Instance.CurrentTime.MinuteNotifications.Subscribe(_ => 
+            AddDisposable(ModelFactory.CurrentTime.MinuteNotifications.Subscribe(_ => 
             {
                 ResendLocked();
             }));

@@ -30,6 +30,13 @@ namespace Brarovo.Framework.Common.Log
                 log.Logger.Log(DeclaringType, Level.Trace, new SystemStringFormat(CultureInfo.InvariantCulture, format, args), null);
         }
 
+        /// <summary>An Error with a formatted message and the exception that caused it.</summary>
+        public static void ErrorFormat(this ILog log, Exception exception, string format, params object[] args)
+        {
+            if (log.IsErrorEnabled)
+                log.Logger.Log(DeclaringType, Level.Error, new SystemStringFormat(CultureInfo.InvariantCulture, format, args), exception);
+        }
+
         /// <summary>
         /// Writes the start of a plug-in call: the method, the plug-in, its named arguments given as
         /// (name, value) tuples, and last the transaction id that pairs it with <see cref="TraceEnd"/>.

@@ -14,6 +14,10 @@ namespace Brarovo.CashServer.Services.Data.BraratroCard51
 		CardTrack = 1 << 2,
 		PaymentToken = 1 << 4,
 		FindFaceId = 1 << 5,
-		Email = 1 << 7
+		Email = 1 << 7,
+		/// <summary>Also searches the local (RMS) guests first, as 009 CustomerToOrderBindingController.TryFindCustomer does.</summary>
+		Rms = 1 << 8,
+		/// <summary>A card number searched among the local guests, then on the card server.</summary>
+		Both = Rms | CardNumber
 	};
 }

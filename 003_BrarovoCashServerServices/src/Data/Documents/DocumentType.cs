@@ -15,6 +15,8 @@ namespace Brarovo.CashServer.Services.Data.Documents
 		Writeoff,
 		Transformation,
 		IncomingReturnedInvoice,
-		Inventory
+		Inventory,
+		/// <summary>A pre-cheque (bill) printed for an order; reprinted without the reprint-bill permission.</summary>
+		PreCheque
 	}
 }

@@ -28,8 +28,8 @@ namespace IxteMex.Controllers.EntryCard.OldBraratroCard
                     OnGuestCardFailed,
                     new SubCardHandlerInfo.List
                         {
-                            MagneticCardParsersRegistry.GuestAuthCardParserName,
-                            { MagneticCardParsersRegistry.DiscountCardParserName, false }
+                            CardTypes.AuthGuest,
+                            { CardTypes.Discount, false }
                         },
                     -100));
         }

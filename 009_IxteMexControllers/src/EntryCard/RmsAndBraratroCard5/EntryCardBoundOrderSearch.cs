@@ -95,7 +95,7 @@ namespace IxteMex.Controllers.EntryCard.RmsAndBraratroCard5
             if (ModelFactory.GetTable(table).Orders.Count > 0)
                 requiredPermissions = requiredPermissions.ContinueWith(Permission.OPEN_MULTIPLE_ORDERS_ON_TABLE);
             // Null means the permission check failed or was cancelled, and no order is created.
-            if (MessageBox.ShowCheckPermissions(requiredPermissions, false, PermissionsCheckMode.AllAllowed) == null)
+            if (MessageBox.ShowCheckPermissions(requiredPermissions, false, PermissionsCheckMode.All) == null)
                 return;
 
             IOrderOperationsController orderOperations = Controllers.GetOrderOperations();
@@ -152,7 +152,7 @@ namespace IxteMex.Controllers.EntryCard.RmsAndBraratroCard5
                                 {
                                     // A discount already present is logged and ignored rather than
                                     // aborting the order.
-                                    Services.Discounts.AddOrderDiscountItem(orderBuilder, discountCard.CreateDiscountItem(DiscountSource.INITIAL, authData, customer.Id), true);
+                                    Services.Discounts.AddOrderDiscountItem(orderBuilder, discountCard.CreateDiscountItem(DiscountSource.User, authData, customer.Id), true);
                                 }
                                 catch (Brarovo.CashServer.Services.Exceptions.DiscountOrIncreaseAlreadyExistsException)
                                 {

@@ -35,9 +35,9 @@ namespace IxteMex.Controllers.EntryCard.RmsAndBraratroCard5
                     null,
                     new SubCardHandlerInfo.List
                         {
-                            { MagneticCardParsersRegistry.GeneralCardParserName },
-                            { MagneticCardParsersRegistry.DiscountCardParserName, false },
-                            { MagneticCardParsersRegistry.BraratroCard5ParserName, false }
+                            { CardTypes.General },
+                            { CardTypes.Discount, false },
+                            { CardTypes.BraratroCard5, false }
                         },
                     -100));
         }
@@ -88,7 +88,7 @@ namespace IxteMex.Controllers.EntryCard.RmsAndBraratroCard5
                     return;
 
                 Log.Info("Trying to find customer in braratroCard (old).");
-                var authData = new Brarovo.CashServer.Services.Data.BraratroCard51.AuthorizationData(cardNumber, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.Server, false, false);
+                var authData = new Brarovo.CashServer.Services.Data.BraratroCard51.AuthorizationData(cardNumber, Brarovo.CashServer.Services.Data.BraratroCard51.SearchScope.CardNumber, false, false);
                 // This blocks on the task's Result while the progress bar is shown.
                 customerEntity = ViewManager.ExecuteWithProgressBar(
                     () => Services.CustomerToOrderBinding.TryFindOrCreateNewCustomerInRmsByBraratroCard51Customer(authData).Result,

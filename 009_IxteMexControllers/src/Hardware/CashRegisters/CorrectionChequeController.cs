@@ -683,7 +683,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
         {
             // Both return document types count as refunds for the task. CreateSaleItems passes a
             // refund flag to the FFD 1.2 data only for SellReturn.
-            var isRefund = model.DocumentType.In(FfdDocumentType.SellReturn, FfdDocumentType.BuyReturn);
+            var isRefund = model.DocumentType.In(FfdDocumentType.SaleRefund, FfdDocumentType.BuyRefund);
             var settlementPlace = model.CashRegister.CommonSettlementPlace;
             var task = new Ffd11CorrectionTask(
                 model.CashRegister.Id,
@@ -703,7 +703,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
                 ConsiderationSum = model.ConsiderationSum,
                 Sales = CreateSaleItems().ToList(),
                 Detailed = true,
-                IsBuy = model.DocumentType.In(FfdDocumentType.Buy, FfdDocumentType.BuyReturn),
+                IsBuy = model.DocumentType.In(FfdDocumentType.Buy, FfdDocumentType.BuyRefund),
                 PrintNds = model.CashRegister.PrintNds,
                 ResultSum = model.FullSum,
                 RoundSum = model.FullSum - model.PaymentsSum,
@@ -730,7 +730,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
 
         private IEnumerable<ChequeSale> CreateSaleItems()
         {
-            var isRefund = model.DocumentType == FfdDocumentType.SellReturn;
+            var isRefund = model.DocumentType == FfdDocumentType.SaleRefund;
 
             foreach (var item in model.Items)
             {

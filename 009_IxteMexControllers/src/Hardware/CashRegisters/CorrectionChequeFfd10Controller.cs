@@ -333,7 +333,7 @@ namespace IxteMex.Controllers.Hardware.CashRegisters
             // The operation choice is limited to the income and expense correction document types.
             // No other FfdDocumentType can be set from this screen.
             var newValue = ViewManager.ShowFfdDocumentTypeSelectPopup(model.Operation,
-                FfdDocumentType.IncomeCorrectionCheck, FfdDocumentType.ExpenseCorrectionCheck);
+                FfdDocumentType.Sale, FfdDocumentType.Buy);
             if (newValue.HasValue)
                 model.Operation = newValue.Value;
         }

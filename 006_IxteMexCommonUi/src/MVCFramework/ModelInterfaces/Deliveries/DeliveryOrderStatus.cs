@@ -75,6 +75,16 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries
 		/// </summary>
 		Cancelled = 13,
 		Printed = 14,
-		PrintedCashCheck = 15
+		PrintedCashCheck = 15,
+
+		/// <summary>
+		/// Отменено курьерской службой.
+		/// </summary>
+		CourierCancelled = 16,
+
+		/// <summary>
+		/// Не доставлено.
+		/// </summary>
+		Undelivered = 17
 	}
 }

@@ -17,5 +17,8 @@ namespace IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput {
         void SetValue(string value);
 
         bool IsNotEmptyInput { get; }
+
+        /// <summary>Shows the full on-screen keyboard instead of the numpad.</summary>
+        bool ShowFullKeyboard { get; set; }
     }
 }
