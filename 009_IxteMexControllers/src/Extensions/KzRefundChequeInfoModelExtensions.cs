@@ -44,11 +44,11 @@ namespace IxteMex.Controllers.Extensions
             // FiscalSign and RegistrationNumber are passed as they are, without a null check.
             return new List<FiscalTag>(5)
             {
-                new FiscalTag(398001, model.FiscalSign),
-                new FiscalTag(398002, model.RegistrationNumber),
-                new FiscalTag(398003, dateString),
-                new FiscalTag(398004, sumString),
-                new FiscalTag(398005, offlineString),
+                new FiscalTag(398001, model.FiscalSign, null),
+                new FiscalTag(398002, model.RegistrationNumber, null),
+                new FiscalTag(398003, dateString, null),
+                new FiscalTag(398004, sumString, null),
+                new FiscalTag(398005, offlineString, null),
             };
         }
     }

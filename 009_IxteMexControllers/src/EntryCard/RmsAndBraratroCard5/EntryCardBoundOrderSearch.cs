@@ -103,7 +103,7 @@ namespace IxteMex.Controllers.EntryCard.RmsAndBraratroCard5
             // An empty order type means none was chosen, so creation is abandoned.
             if (orderType.IsEmpty)
                 return;
-            var lockableOrder = ModelFactory.AllOrders.CreateOrder(waiter, new TablesList(new[] { table }), orderType: orderType.Value);
+            var lockableOrder = ModelFactory.AllOrders.CreateOrder(waiter, new TablesList(new[] { table }), -1, 1, orderType.Value);
             // If the new order cannot be locked, nothing is saved or opened.
             if (!lockableOrder.IsSuccessLock)
                 return;
@@ -181,7 +181,7 @@ namespace IxteMex.Controllers.EntryCard.RmsAndBraratroCard5
                                     MessageBox.ShowCheckPermission(Permission.CAN_INCREASE_AND_DISCOUNT_BY_GUEST_CARD, false);
                                 if (authData != null)
                                 {
-                                    Services.Orders.AssignPriceCategory(orderBuilder, Services.DataFactory.GetAppliedPriceCategory(discountCard.PriceCategory, discountCard, customerId: customer.Id));
+                                    Services.Orders.AssignPriceCategory(orderBuilder, Services.DataFactory.GetAppliedPriceCategory(discountCard.PriceCategory, discountCard, null, customer.Id));
                                 }
                             }
                         }
