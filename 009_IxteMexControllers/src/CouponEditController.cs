@@ -165,15 +165,15 @@ namespace IxteMex.Controllers {
                         continue;
 
                     switch (bindCouponInfo.FaultResult) {
-                        case CouponValidationFaultResult.Expired:
-                        case CouponValidationFaultResult.Unattached:
-                        case CouponValidationFaultResult.UsedWithExclusion:
+                        case CouponValidationFaultResult.Deleted:
+                        case CouponValidationFaultResult.BoundToAnotherOrder:
+                        case CouponValidationFaultResult.AlreadyActivated:
                             MessageBox.ShowInfo(string.Format(BrarovoCard5LocalResources.CouponInvalidOrUnappliedFormat, bindCouponInfo.CouponNumber));
                             continue;
-                        case CouponValidationFaultResult.Invalid:
+                        case CouponValidationFaultResult.InvalidFormat:
                             MessageBox.ShowInfo(string.Format(BrarovoCard5LocalResources.CouponInvalidFormat, bindCouponInfo.CouponNumber));
                             continue;
-                        case CouponValidationFaultResult.Unapplyed:
+                        case CouponValidationFaultResult.OtherInvalidReason:
                             MessageBox.ShowInfo(string.Format(BrarovoCard5LocalResources.CouponUnappliedFormat, bindCouponInfo.CouponNumber));
                             continue;
                         default:

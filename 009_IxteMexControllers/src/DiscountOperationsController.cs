@@ -504,20 +504,20 @@ namespace IxteMex.Controllers
         {
             if (discountCardInfo.Type == null)
             {
-                MessageBox.ShowOk(string.Format(CardIsInactive, discountCardInfo.Card), Card);
+                MessageBox.ShowOk(string.Format(CardIsInactive, discountCardInfo.Card), DiscountCardLocalResources.Card);
                 return null;
             }
 
             if (!discountCardInfo.Type.IsCard)
             {
-                MessageBox.ShowOk(string.Format(IsNotCardDiscountType, discountCardInfo.Type.Name), Card);
+                MessageBox.ShowOk(string.Format(IsNotCardDiscountType, discountCardInfo.Type.Name), DiscountCardLocalResources.Card);
                 return null;
             }
 
             // Without a roll, the card number was typed, which the type must allow.
             if (!byCardRolling && !discountCardInfo.Type.CanApplyByCardNumber)
             {
-                MessageBox.ShowOk(DiscountCannotBeAppliedByCardNumber, Discount);
+                MessageBox.ShowOk(DiscountCannotBeAppliedByCardNumber, DiscountCardLocalResources.Discount);
                 return null;
             }
 
@@ -526,34 +526,34 @@ namespace IxteMex.Controllers
                 return null;
             }
 
-            return discountCardInfo.CreateDiscountItem(DiscountSource.User, customerId: customer?.Id);
+            return discountCardInfo.CreateDiscountItem(DiscountSource.User, null, customer?.Id);
         }
 
         private static bool CheckDiscountTypeByCardIsActive(IOrderModel orderModel, IBaseDiscountType discountType, string cardNumber)
         {
             if (discountType == null)
             {
-                MessageBox.ShowOk(string.Format(DiscountWithCardNumberIsNotConfigured, cardNumber), Discount);
+                MessageBox.ShowOk(string.Format(DiscountWithCardNumberIsNotConfigured, cardNumber), DiscountCardLocalResources.Discount);
                 return false;
             }
 
             if (!discountType.IsActive())
             {
-                MessageBox.ShowOk(string.Format(DiscountWithNameIsInactive, discountType.PrintableName), Discount);
+                MessageBox.ShowOk(string.Format(DiscountWithNameIsInactive, discountType.PrintableName), DiscountCardLocalResources.Discount);
                 return false;
             }
 
             var section = orderModel.Section.RestaurantSection;
             if (!discountType.CanApplyFor(section))
             {
-                MessageBox.ShowOk(string.Format(DiscountWithNameIsInactiveAtSection, discountType.PrintableName, section.Name), Discount);
+                MessageBox.ShowOk(string.Format(DiscountWithNameIsInactiveAtSection, discountType.PrintableName, section.Name), DiscountCardLocalResources.Discount);
                 return false;
             }
 
             var orderServiceType = orderModel.Builder.GetOrderServiceType();
             if (!discountType.CanApplyFor(orderServiceType))
             {
-                MessageBox.ShowOk(string.Format(DiscountWithNameIsInactiveForOrderServiceType, discountType.PrintableName, orderServiceType.GetLocalizedFriendlyName()), Discount);
+                MessageBox.ShowOk(string.Format(DiscountWithNameIsInactiveForOrderServiceType, discountType.PrintableName, orderServiceType.GetLocalizedFriendlyName()), DiscountCardLocalResources.Discount);
                 return false;
             }
             return true;

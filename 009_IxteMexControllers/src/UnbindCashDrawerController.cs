@@ -11,6 +11,7 @@ using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Localization;
 using Brarovo.Framework.Common;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using Resources = IxteMex.Localization.Resources;
 
 namespace IxteMex.Controllers {
   /// <summary>
@@ -84,7 +85,7 @@ namespace IxteMex.Controllers {
       // Reached either on a matching first count or on the retry; in both cases the popup then
       // moves on to paying out.
       Controller.Controllers.GetRecalculate().FinalizeRecalculate(value, e.Model.CafeSession, e.Model.CashDrawerHolder, CurrentUser, uncompleteRecalculateInfo);
-      e.Model.CurrentStep = UnbindCashDrawerStep.PayingOut;
+      e.Model.CurrentStep = UnbindCashDrawerStep.PayOut;
     }
 
     /// <summary>
@@ -101,7 +102,7 @@ namespace IxteMex.Controllers {
 
       // In manual mode the entered sum is paid out; otherwise it is the whole expected book cash
       // of this drawer.
-      var enteredSum = e.Model.PayOutMode == PayOutMode.Manually ? UiDispatcher.Execute(() => e.Model.PayOutNumpadState.DecimalValue) : e.Model.CafeSession.GetCalculatedBookCash(e.Model.CashDrawerHolder);
+      var enteredSum = e.Model.PayOutMode == PayOutMode.Custom ? UiDispatcher.Execute(() => e.Model.PayOutNumpadState.DecimalValue) : e.Model.CafeSession.GetCalculatedBookCash(e.Model.CashDrawerHolder);
 
       IAuthData authPayInOut = null;
       // Rights are asked for only when money leaves the drawer; a zero or negative sum goes to

@@ -289,7 +289,7 @@ namespace IxteMex.Controllers.Combo
             // cancelled) aborts the save.
             if (Controller.Services.Config.StopListIsStrict && HasStopListedComboItems(model.Steps))
             {
-                if (Controller.MessageBox.ShowCheckPermission(Permission.CAN_SELL_STOP_LIST, showAlterName: false) == null)
+                if (Controller.MessageBox.ShowCheckPermission(Permission.CAN_SELL_STOP_LIST) == null)
                     return;
             }
 
@@ -825,7 +825,7 @@ namespace IxteMex.Controllers.Combo
             // CAN_SELL_STOP_LIST, and the group setting hides out-of-stock items.
             if (user != null
                 && !user.Allowed(Permission.CAN_SELL_STOP_LIST)
-                && Controller.Services.FrontEntities.GetSingleton<FrontGroupSettings>().HideOutOfStockItemsFromPos)
+                && Controller.Services.FrontEntities.GetSingleton<IFrontGroupSettings>().HideOutOfStockItemsFromPos)
             {
                 if (ServiceFactory.Instance.StopList.IsInStopList(baseProduct))
                 {
