@@ -273,7 +273,7 @@ namespace IxteMex.Controllers
 					listPermission.Add(Permission.OPEN_MULTIPLE_ORDERS_ON_TABLE);
 				// Any item past the New state (for example, already printed) requires
 				// CAN_MOVE_PRINTED.
-				if (order.NotDeletedProductsWithCompounds.Any(p => p.GetState() != OrderItemState.New))
+				if (order.NotDeletedProductsWithCompounds.Any(p => p.GetState() != OrderProductState.Added))
 					listPermission.Add(Permission.CAN_MOVE_PRINTED);
 
 				if (listPermission.Any() && 
@@ -316,7 +316,7 @@ namespace IxteMex.Controllers
 				var permissions = new List<Permission>();
 				if (newTables.SelectMany(t => t.Orders).Any())
 					permissions.Add(Permission.OPEN_MULTIPLE_ORDERS_ON_TABLE);
-				if (order.ProductsWithCompoundsInMultipleSelection().Any(p => p.GetState() != OrderItemState.New))
+				if (order.ProductsWithCompoundsInMultipleSelection().Any(p => p.GetState() != OrderProductState.Added))
 					permissions.Add(Permission.CAN_MOVE_PRINTED);
 				if (order.Builder.BillCancelledWithoutConfirmation && order.ProductsWithCompoundsInMultipleSelection().Any(p=>p.GetBillCancelledWithoutConfirmation()))
 					permissions.Add(Permission.CAN_CANCEL_BILL);
@@ -403,7 +403,7 @@ namespace IxteMex.Controllers
 			if (applyQrTablesBinding == null) return null;
 
 			var orderHolder = ModelFactory.AllOrders.CreateOrder(waiter, tables.ToTablesList(), position, 1, order.Builder.OrderType,
-			                                                     relatedOrderId: order.Id);
+			                                                     parentOrderId: order.Id);
 			// If the new order cannot be locked, nothing is moved.
 			if (!orderHolder.IsSuccessLock)
 				return null;
@@ -417,7 +417,7 @@ namespace IxteMex.Controllers
 
 				using (var newOrderModel = ModelFactory.AllOrders.GetOrderDisposable(orderHolder.Target))
 				{
-					order.MoveSelectedProductsToOrder(newOrderModel, lockedTokens, cookingPlaces: cookingPlaceDictionary);
+					order.MoveSelectedProductsToOrder(newOrderModel, lockedTokens, cookingPlaceDictionary: cookingPlaceDictionary);
 					return Services.FrontEntities.TryGet<IBaseOrderEntity>(orderHolder.Target.Id);
 				}
 			}

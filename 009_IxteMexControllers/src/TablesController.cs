@@ -358,10 +358,10 @@ namespace IxteMex.Controllers
 
             private static bool IsAnyOfOrdersPrinted(IOrderModel order1, IOrderModel order2 )
             {
-                return order1.NotDeletedProducts.Any(i => i.State != OrderItemState.NOT_PRINTED) ||
-                       order1.NotDeletedProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(i => i.State != OrderItemState.NOT_PRINTED) ||
-                       order2.NotDeletedProducts.Any(i => i.State != OrderItemState.NOT_PRINTED) ||
-                       order2.NotDeletedProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(i => i.State != OrderItemState.NOT_PRINTED);
+                return order1.NotDeletedProducts.Any(i => i.State != OrderProductState.Added) ||
+                       order1.NotDeletedProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(i => i.State != OrderProductState.Added) ||
+                       order2.NotDeletedProducts.Any(i => i.State != OrderProductState.Added) ||
+                       order2.NotDeletedProductsWithCompounds.OfType<IOrderItemCompoundModel>().Any(i => i.State != OrderProductState.Added);
             }
 
             /// <summary>
@@ -437,7 +437,7 @@ namespace IxteMex.Controllers
 
                     if (tabMoving || tabCreating)
                     {
-                        if (order.NotDeletedProductsWithCompounds.Any(p => p.GetState() != OrderItemState.NOT_PRINTED))
+                        if (order.NotDeletedProductsWithCompounds.Any(p => p.GetState() != OrderProductState.Added))
                             permissionsToCheck.Add(Permission.CAN_MOVE_PRINTED);
                     }
 
@@ -1072,7 +1072,7 @@ namespace IxteMex.Controllers
 
             public override void PrintBillClick()
             {
-                ChangeState(ManageOrdersMode.Print);
+                ChangeState(ManageOrdersMode.PrintBill);
             }
 
             public override void PayOrderOnWaiterClick()
@@ -1324,7 +1324,7 @@ namespace IxteMex.Controllers
                         // be filled, the payment is dropped.
                         if (!Controllers.GetOrderOperations().TryFillCommonOrderTypeIfRequired(
                             orderModel.Builder,
-                            OrderTypeFillRequirements.Remote,
+                            OrderTypeFillRequirements.FillOnPrecheque,
                             sourceOrderLock.LockedObjects))
                             return;
 
@@ -1759,7 +1759,7 @@ namespace IxteMex.Controllers
                     break;
                 case ManageOrdersMode.CarryOver: newState = CarryOverState;
                     break;
-                case ManageOrdersMode.Print: newState = PrintBillState;
+                case ManageOrdersMode.PrintBill: newState = PrintBillState;
                     break;
                 case ManageOrdersMode.PayOrderOnWaiter: newState = PayOrderOnWaiterState;
                     break;
