@@ -86,7 +86,8 @@ namespace IxteMex.Controllers
             }
 
             //Если настроен braratroCard, ищем в нём
-            var authData = new AuthorizationData(credential, searchScope, false);
+            // Rms only says where to search; the card server gets the credential's kind.
+            var authData = new AuthorizationData(credential, searchScope & ~SearchScope.Rms, false);
             var resultCustomer =
                 ViewManager.ExecuteWithProgressBar(
                     () => Services.CustomerToOrderBinding.TryFindOrCreateNewCustomerInRmsByBraratroCard51Customer(authData).Result,

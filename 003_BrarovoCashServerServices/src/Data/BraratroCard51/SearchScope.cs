@@ -15,7 +15,10 @@ namespace Brarovo.CashServer.Services.Data.BraratroCard51
 		PaymentToken = 1 << 4,
 		FindFaceId = 1 << 5,
 		Email = 1 << 7,
-		/// <summary>Also searches the local (RMS) guests first, as 009 CustomerToOrderBindingController.TryFindCustomer does.</summary>
+		/// <summary>
+		/// Also searches the local (RMS) guests first (009 CustomerToOrderBindingController.TryFindCustomer);
+		/// the card server is asked with the scope without this flag.
+		/// </summary>
 		Rms = 1 << 8,
 		/// <summary>A card number searched among the local guests, then on the card server.</summary>
 		Both = Rms | CardNumber
