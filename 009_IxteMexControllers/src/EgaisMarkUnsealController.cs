@@ -234,7 +234,7 @@ namespace IxteMex.Controllers
 
             var egaisUnsealProduct = new EgaisUnsealProduct(rmsProduct, model.SelectedProduct.AlcCode, egaisMarkBarcode, null,
                                                             model.SelectedWriteoffType, model.SelectedOrganization.FsRarId,
-                                                            enteredUnpackedAmount, DateTime.Now);
+                                                            enteredUnpackedAmount, DateTime.Now, null);
 
             // The cancel check runs before anything is queued, so a rejected cancel leaves the
             // lists and CountOperations as they were.
@@ -382,7 +382,7 @@ namespace IxteMex.Controllers
             // The first non-deleted weightable unit is used for display. It may be null if there
             // is none.
             IMeasuringUnit measuringUnit = Services.ServerEntities.GetAllNotDeleted<IMeasuringUnit>()
-                                                            .FirstOrDefault(u => u.Kind == MeasuringUnitKind.Weightable);
+                                                            .FirstOrDefault(u => u.Kind == MeasuringUnitKind.Kilogram);
 
             return
                 ViewManager.ShowSimpleAmountEditPopup(EgaisLocalResources.EditUnpeackedAmountHeaderText,
@@ -390,7 +390,8 @@ namespace IxteMex.Controllers
                                                       measuringUnit,
                                                       Decimal.One,
                                                       MinAmount,
-                                                      MaxAmount);
+                                                      MaxAmount,
+                                                      false);
         }
 
         private void AddProductInCollection(EgaisUnsealProduct egaisUnsealProduct)
@@ -563,7 +564,7 @@ namespace IxteMex.Controllers
 
             var egaisUnsealProduct = new EgaisUnsealProduct(rmsProduct, null, null, productBarcode,
                                                             model.SelectedWriteoffType, model.SelectedOrganization.FsRarId,
-                                                            null, DateTime.Now);
+                                                            null, DateTime.Now, null);
 
             if (model.SelectedAction == EgaisUnsealEventAction.CANCEL
                 && !CanCancel(egaisUnsealProduct, false, false, null)) { return; }
