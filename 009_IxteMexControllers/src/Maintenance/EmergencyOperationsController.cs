@@ -57,12 +57,12 @@ namespace IxteMex.Controllers.Maintenance
                 case EmergencyOperation.EnableAttendancesAccounting:
                     SwitchSendAttendancesAccounting(true,
                                                     EmergencyOperationsLocalResources.
-                                                                                     SwitchSendAttendancesInfoToServerOnMessage);
+                                                                                     SwitchSendAttendancesInfoToServerFlagOnButtonText);
                     break;
                 case EmergencyOperation.DisableAttendancesAccounting:
                     SwitchSendAttendancesAccounting(false,
                                                     EmergencyOperationsLocalResources.
-                                                                                     SwitchSendAttendancesInfoToServerOffMessage);
+                                                                                     SwitchSendAttendancesInfoToServerFlagOffButtonText);
                     break;
                 case EmergencyOperation.EnableEditOrderWithFiscalizationError:
                     SwitchSetCanEditOrderWithFiscalizationError(true);
