@@ -58,7 +58,7 @@ namespace IxteMex.Controllers {
         // For manually defined zones, an address with every text field empty and only the
         // placeholder street set is returned.
         Address addressManuallySearch = new Address(
-          isMain: false,
+          isMainAddress: false,
           line1: string.Empty,
           line2: string.Empty,
           house: string.Empty,
@@ -98,7 +98,7 @@ namespace IxteMex.Controllers {
       // Region is always null and the street is always the placeholder. Hint texts and distance
       // are carried over from the form.
       var result = new Address(
-        isMain: newAddressData.IsMain,
+        isMainAddress: newAddressData.IsMain,
         line1: line1,
         line2: line2,
         house: newAddressData.House,
