@@ -40,7 +40,7 @@ namespace IxteMex.Controllers
         private void Events_ShowOrganization(object sender, System.Windows.RoutedEventArgs e)
         {
             var customer = Controllers.GetCustomersOperations()
-                                      .SearchOrGetNewOrganization(filterByName: null, filterByEmptyInn: false, useScanner: true, showEmptyOrgOnCreate: false);
+                                      .SearchOrGetNewOrganization();
             // The new customer model is registered for disposal with this controller. A cancelled
             // search leaves the current customer in place.
             if (customer != null)

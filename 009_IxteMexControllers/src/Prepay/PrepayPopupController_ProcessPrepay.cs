@@ -316,8 +316,8 @@ namespace IxteMex.Controllers.Prepay
                 var taxChangeInfos = Services.PriceList.CalculateOrGetFixedTaxInfos(Model.Order, priceChangeInfos, discounts);
                 Services.Orders.AddPrepays(Model.Order, cafeSession, new[] { paymentItem }, authData, LockedObjectsToken, externalCashDrawer,
                     changeProgressBarMessage, chequeAdditionalInfo, paymentItem.TaxationSystem, organizationDetails,
-                    discountsIncludingInactive: discounts, totalPriceChangeInfo: priceChangeInfos, totalTaxChangeInfo: taxChangeInfos,
-                    callerDeterminator: ViewManager.CallerDeterminator
+                    guestId: null, preferDetailed: false, discounts: discounts, orderPrices: priceChangeInfos, orderTaxes: taxChangeInfos,
+                    determinator: ViewManager.CallerDeterminator, suggestRepeatOnError: true
                 );
                 // The model is updated on the UI thread because this method runs under the
                 // progress bar.
@@ -330,7 +330,7 @@ namespace IxteMex.Controllers.Prepay
                 // printed and only a warning is added.
                 if (!mustPrintCashMemoCheque && shouldPrintCashMemoCheque)
                 {
-                    Services.Messages.AddWarningMessage(PrepayLocalResources.CannotPrintMemoMessage);
+                    Services.Messages.AddWarningMessage(PrepayLocalResources.CannotPrintMemoMessage, "velvoBex");
                 }
                 
                 Services.PaymentActions.CheckEncashmentSumReached(ViewManager.CallerDeterminator);
