@@ -496,7 +496,7 @@ namespace IxteMex.Controllers
 
             // The ticket's number, secret and percent go into the item so that InitializeDiscount
             // can build the same ticket again.
-            return luckyTicketType.CreateDiscountItem(DiscountSource.FromSection, null, luckyTicketCard.CardNumber, luckyTicketCard.CardSecret, luckyTicketCard.DiscountPercent);
+            return luckyTicketType.CreateDiscountItem(DiscountSource.User, null, luckyTicketCard.CardNumber, luckyTicketCard.CardSecret, luckyTicketCard.DiscountPercent);
         }
 
         [AllowNull]
@@ -504,20 +504,20 @@ namespace IxteMex.Controllers
         {
             if (discountCardInfo.Type == null)
             {
-                MessageBox.ShowOk(string.Format(CardIsInactive, discountCardInfo.Card), Card);
+                MessageBox.ShowOk(string.Format(CardIsInactive, discountCardInfo.Card), DiscountCardLocalResources.Card);
                 return null;
             }
 
             if (!discountCardInfo.Type.IsCard)
             {
-                MessageBox.ShowOk(string.Format(IsNotCardDiscountType, discountCardInfo.Type.Name), Card);
+                MessageBox.ShowOk(string.Format(IsNotCardDiscountType, discountCardInfo.Type.Name), DiscountCardLocalResources.Card);
                 return null;
             }
 
             // Without a roll, the card number was typed, which the type must allow.
             if (!byCardRolling && !discountCardInfo.Type.CanApplyByCardNumber)
             {
-                MessageBox.ShowOk(DiscountCannotBeAppliedByCardNumber, Discount);
+                MessageBox.ShowOk(DiscountCannotBeAppliedByCardNumber, DiscountCardLocalResources.Discount);
                 return null;
             }
 
@@ -526,34 +526,34 @@ namespace IxteMex.Controllers
                 return null;
             }
 
-            return discountCardInfo.CreateDiscountItem(DiscountSource.FromSection, customerId: customer?.Id);
+            return discountCardInfo.CreateDiscountItem(DiscountSource.User, null, customer?.Id);
         }
 
         private static bool CheckDiscountTypeByCardIsActive(IOrderModel orderModel, IBaseDiscountType discountType, string cardNumber)
         {
             if (discountType == null)
             {
-                MessageBox.ShowOk(string.Format(DiscountWithCardNumberIsNotConfigured, cardNumber), Discount);
+                MessageBox.ShowOk(string.Format(DiscountWithCardNumberIsNotConfigured, cardNumber), DiscountCardLocalResources.Discount);
                 return false;
             }
 
             if (!discountType.IsActive())
             {
-                MessageBox.ShowOk(string.Format(DiscountWithNameIsInactive, discountType.PrintableName), Discount);
+                MessageBox.ShowOk(string.Format(DiscountWithNameIsInactive, discountType.PrintableName), DiscountCardLocalResources.Discount);
                 return false;
             }
 
             var section = orderModel.Section.RestaurantSection;
             if (!discountType.CanApplyFor(section))
             {
-                MessageBox.ShowOk(string.Format(DiscountWithNameIsInactiveAtSection, discountType.PrintableName, section.Name), Discount);
+                MessageBox.ShowOk(string.Format(DiscountWithNameIsInactiveAtSection, discountType.PrintableName, section.Name), DiscountCardLocalResources.Discount);
                 return false;
             }
 
             var orderServiceType = orderModel.Builder.GetOrderServiceType();
             if (!discountType.CanApplyFor(orderServiceType))
             {
-                MessageBox.ShowOk(string.Format(DiscountWithNameIsInactiveForOrderServiceType, discountType.PrintableName, orderServiceType.GetLocalizedFriendlyName()), Discount);
+                MessageBox.ShowOk(string.Format(DiscountWithNameIsInactiveForOrderServiceType, discountType.PrintableName, orderServiceType.GetLocalizedFriendlyName()), DiscountCardLocalResources.Discount);
                 return false;
             }
             return true;
@@ -566,7 +566,7 @@ namespace IxteMex.Controllers
             var isAtomicOperation = !isDiscountRemoving && !byCardRolling;
 
             var requestedPermissions = new List<Permission>();
-            var checkMode = PermissionsCheckMode.RequestToSetNewAuthData;
+            var checkMode = PermissionsCheckMode.All;
 
             if (discountItem is ICardDiscountItem || discountItem is ILuckyTicketDiscountItem) // Card discount or lucky ticket
             {
@@ -589,9 +589,8 @@ namespace IxteMex.Controllers
             }
             else //Simple discount item
             {
-                // Simple discounts only check the current user's rights instead of asking for new
-                // credentials.
-                checkMode = PermissionsCheckMode.CheckOnly;
+                // Simple discounts need any one of the listed permissions.
+                checkMode = PermissionsCheckMode.Any;
 
                 requestedPermissions.Add(Permission.CAN_INCREASE_AND_DISCOUNT_NON_CRITICAL);
                 requestedPermissions.Add(Permission.CAN_INCREASE_AND_DISCOUNT);
@@ -636,7 +635,7 @@ namespace IxteMex.Controllers
 	                throw new BrarovoException(OrderScreenLocalResources.FliersCountNotSelected);
 	            }
 
-                return flyerItemDiscountType.CreateDiscountItem(DiscountSource.FromSection, authData, amount.Value);
+                return flyerItemDiscountType.CreateDiscountItem(DiscountSource.User, authData, amount.Value);
 	        }
 
 	        if (discountItem is ILuckyTicketDiscountItem luckyTicketDiscountItem)
@@ -649,7 +648,7 @@ namespace IxteMex.Controllers
 	        // Card discounts are built from the card so that its source and customer id are kept;
 	        // other discounts always use the FromSection source.
 	        var abstractDiscountItem = cardDiscountItem == null
-                ? discountItem.Type.CreateDiscountItem(DiscountSource.FromSection, authData)
+                ? discountItem.Type.CreateDiscountItem(DiscountSource.User, authData)
                 : cardDiscountItem.Card.CreateDiscountItem(discountItem.Source, authData, cardDiscountItem.CustomerId);
 
             if (!(abstractDiscountItem is ISimpleDiscountItem simpleDiscountItem))

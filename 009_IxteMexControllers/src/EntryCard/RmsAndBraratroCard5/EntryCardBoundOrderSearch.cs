@@ -95,7 +95,7 @@ namespace IxteMex.Controllers.EntryCard.RmsAndBraratroCard5
             if (ModelFactory.GetTable(table).Orders.Count > 0)
                 requiredPermissions = requiredPermissions.ContinueWith(Permission.OPEN_MULTIPLE_ORDERS_ON_TABLE);
             // Null means the permission check failed or was cancelled, and no order is created.
-            if (MessageBox.ShowCheckPermissions(requiredPermissions, false, PermissionsCheckMode.AllAllowed) == null)
+            if (MessageBox.ShowCheckPermissions(requiredPermissions, false, PermissionsCheckMode.All) == null)
                 return;
 
             IOrderOperationsController orderOperations = Controllers.GetOrderOperations();
@@ -103,7 +103,7 @@ namespace IxteMex.Controllers.EntryCard.RmsAndBraratroCard5
             // An empty order type means none was chosen, so creation is abandoned.
             if (orderType.IsEmpty)
                 return;
-            var lockableOrder = ModelFactory.AllOrders.CreateOrder(waiter, new TablesList(new[] { table }), orderType: orderType.Value);
+            var lockableOrder = ModelFactory.AllOrders.CreateOrder(waiter, new TablesList(new[] { table }), -1, 1, orderType.Value);
             // If the new order cannot be locked, nothing is saved or opened.
             if (!lockableOrder.IsSuccessLock)
                 return;
@@ -152,7 +152,7 @@ namespace IxteMex.Controllers.EntryCard.RmsAndBraratroCard5
                                 {
                                     // A discount already present is logged and ignored rather than
                                     // aborting the order.
-                                    Services.Discounts.AddOrderDiscountItem(orderBuilder, discountCard.CreateDiscountItem(DiscountSource.INITIAL, authData, customer.Id), true);
+                                    Services.Discounts.AddOrderDiscountItem(orderBuilder, discountCard.CreateDiscountItem(DiscountSource.User, authData, customer.Id), true);
                                 }
                                 catch (Brarovo.CashServer.Services.Exceptions.DiscountOrIncreaseAlreadyExistsException)
                                 {
@@ -181,7 +181,7 @@ namespace IxteMex.Controllers.EntryCard.RmsAndBraratroCard5
                                     MessageBox.ShowCheckPermission(Permission.CAN_INCREASE_AND_DISCOUNT_BY_GUEST_CARD, false);
                                 if (authData != null)
                                 {
-                                    Services.Orders.AssignPriceCategory(orderBuilder, Services.DataFactory.GetAppliedPriceCategory(discountCard.PriceCategory, discountCard, customerId: customer.Id));
+                                    Services.Orders.AssignPriceCategory(orderBuilder, Services.DataFactory.GetAppliedPriceCategory(discountCard.PriceCategory, discountCard, null, customer.Id));
                                 }
                             }
                         }
