@@ -37,10 +37,10 @@ namespace IxteMex.Model.CafeSession
             DependencyPropertyHelper<CloseCafeSessionWizardModel>.Register<bool>(o => o.CanGoBackOnEncashment);
 
         public static readonly DependencyProperty CashDrawerHolderProperty =
-            DependencyPropertyHelper<CloseCafeSessionWizardModel>.Register<ICashDrawerHolder>(o => o.CashDrawerHolder, null);
+            DependencyPropertyHelper<CloseCafeSessionWizardModel>.Register<ICashDrawerHolder>(o => o.CashDrawerHolder, (ICashDrawerHolder)null);
 
         public static readonly DependencyProperty WaiterNamesProperty =
-            DependencyPropertyHelper<CloseCafeSessionWizardModel>.Register<string>(o => o.WaiterNames, null);
+            DependencyPropertyHelper<CloseCafeSessionWizardModel>.Register<string>(o => o.WaiterNames, (string)null);
 
         public static readonly DependencyProperty PrintCashRegisterTapeProperty =
             DependencyPropertyHelper<CloseCafeSessionWizardModel>.Register<bool>(o => o.PrintCashRegisterTape);
