@@ -8,8 +8,6 @@ namespace Brarovo.CashServer.Services.Kitchen
     using Data.Kitchen;
     using Data.Orders;
 
-    using EntityBuilders.Kitchen;
-
     using Extensions;
 
     using Helpers;

@@ -228,7 +228,7 @@ namespace Brarovo.CashServer.Services.Rms {
                 // Both the start revision and the peer's revision are passed so that the entities
                 // manager can apply the update.
                 Log.DebugFormat("Apply {0} created and {1} updated rms entities...", entitiesToCreate.Count, entitiesToUpdate.Count);
-                ((ServerEntitiesManager)EntitiesManager.ServerEntities).TryUpdateEntities(
+                ((Brarovo.CashServer.EntitiesManager.ServerEntitiesManager)EntitiesManager.ServerEntities).TryUpdateEntities(
                     rmsUpdateService,
                     entitiesToCreate,
                     entitiesToUpdate,

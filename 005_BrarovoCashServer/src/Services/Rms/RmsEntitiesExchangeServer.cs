@@ -163,6 +163,6 @@ namespace Brarovo.CashServer.Services.Rms {
             };
         }
 
-        private static ServerEntitiesManager ServerEntities => (ServerEntitiesManager)ServiceFactory.Instance.ServerEntities;
+        private static Brarovo.CashServer.EntitiesManager.ServerEntitiesManager ServerEntities => (Brarovo.CashServer.EntitiesManager.ServerEntitiesManager)ServiceFactory.Instance.ServerEntities;
 	}
 }
