@@ -53,7 +53,7 @@ namespace Brarovo.CashServer.Reports.TransactionRazorWrappers
 
             // The order of checks matters: the prepay and closed-prepay data types are tested
             // before their plain base types so that the most specific wrapper wins.
-            var creditOrderPrepayTransaction = transaction as CashServer.Data.CreditOrderPrepayTransaction;
+            var creditOrderPrepayTransaction = transaction as CashServer.Data.Entities.CreditOrderPrepayTransaction;
             if (creditOrderPrepayTransaction != null)
                 return new CreditOrderPrepayTransaction(context, creditOrderPrepayTransaction);
 
@@ -77,7 +77,7 @@ namespace Brarovo.CashServer.Reports.TransactionRazorWrappers
             if (cashOrderTransaction != null)
                 return new CashOrderTransaction(context, cashOrderTransaction);
 
-            var voucherOrderPrepayTransaction = transaction as CashServer.Data.VoucherOrderPrepayTransaction;
+            var voucherOrderPrepayTransaction = transaction as CashServer.Data.Entities.VoucherOrderPrepayTransaction;
             if (voucherOrderPrepayTransaction != null)
                 return new VoucherOrderPrepayTransaction(context, voucherOrderPrepayTransaction);
 
@@ -85,7 +85,7 @@ namespace Brarovo.CashServer.Reports.TransactionRazorWrappers
             if (voucherOrderPrepayClosedTransaction != null)
                 return new VoucherOrderPrepayClosedTransaction(context, voucherOrderPrepayClosedTransaction);
 
-            var voucherOrderTransaction = transaction as CashServer.Data.VoucherOrderTransaction;
+            var voucherOrderTransaction = transaction as CashServer.Data.Entities.VoucherOrderTransaction;
             if (voucherOrderTransaction != null)
                 return new VoucherOrderTransaction(context, voucherOrderTransaction);
 
@@ -163,7 +163,7 @@ namespace Brarovo.CashServer.Reports.TransactionRazorWrappers
 
         private class VoucherOrderTransaction : OrderPaymentTransaction, IVoucherPaymentTransaction
         {
-            internal VoucherOrderTransaction(WrapContext context, CashServer.Data.VoucherOrderTransaction transaction)
+            internal VoucherOrderTransaction(WrapContext context, CashServer.Data.Entities.VoucherOrderTransaction transaction)
                 : base(context, transaction)
             {
                 // Missing values read as 0.
@@ -177,7 +177,7 @@ namespace Brarovo.CashServer.Reports.TransactionRazorWrappers
 
         private sealed class VoucherOrderPrepayTransaction : VoucherOrderTransaction, IOrderPrepayTransaction
         {
-            internal VoucherOrderPrepayTransaction(WrapContext context, CashServer.Data.VoucherOrderPrepayTransaction transaction)
+            internal VoucherOrderPrepayTransaction(WrapContext context, CashServer.Data.Entities.VoucherOrderPrepayTransaction transaction)
                 : base(context, transaction)
             {
             }
@@ -208,7 +208,7 @@ namespace Brarovo.CashServer.Reports.TransactionRazorWrappers
 
         private sealed class CreditOrderPrepayTransaction : CreditOrderTransaction, IOrderPrepayTransaction
         {
-            internal CreditOrderPrepayTransaction(WrapContext context, CashServer.Data.CreditOrderPrepayTransaction transaction)
+            internal CreditOrderPrepayTransaction(WrapContext context, CashServer.Data.Entities.CreditOrderPrepayTransaction transaction)
                 : base(context, transaction)
             {
             }
