@@ -46,18 +46,18 @@ internal static class CallInfoConterter
             ConnectedLine = callInfo.ConnectedLine
         };
 
-        // Each Tapi state is mapped by name. A state not listed here leaves CallState at its
-        // default value.
+        // Each Tapi state is mapped to the service's (Calling to Offering, Disconnected to Idle). A
+        // state not listed here leaves CallState at its default value.
         switch (callInfo.CallState)
         {
             case Cti.Tapi.IncomingCallState.Calling:
-                serviceCallInfo.CallState = IncomingCallState.Calling;
+                serviceCallInfo.CallState = IncomingCallState.Offering;
                 break;
             case Cti.Tapi.IncomingCallState.Connected:
                 serviceCallInfo.CallState = IncomingCallState.Connected;
                 break;
             case Cti.Tapi.IncomingCallState.Disconnected:
-                serviceCallInfo.CallState = IncomingCallState.Disconnected;
+                serviceCallInfo.CallState = IncomingCallState.Idle;
                 break;
         }
         return serviceCallInfo;

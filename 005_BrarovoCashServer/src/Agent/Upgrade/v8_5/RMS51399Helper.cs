@@ -23,7 +23,7 @@ namespace Brarovo.CashServer.Agent.Upgrade.v8_5
 	{
 		private static readonly string DevicesFilePath = Path.Combine(HomePathHelper.HomePath, "devices.xml");
 
-		private static readonly ILog Log = LogFactory.Instance.GetLogger<CashServer>();
+		private static readonly ILog Log = LogFactory.Instance.GetLogger<Brarovo.CashServer.Core.CashServer>();
 
 		/// <summary>
 		/// Reads old device settings from devices.xml and from the stored entities, then backs up
