@@ -69,7 +69,7 @@ namespace Brarovo.CashServer.Sync
             {
                 var serviceHost = new ServiceHost(
                     serviceInstance,
-                    new[] { ServiceCaller.BaseAddress }
+                    new[] { ServiceCallerLegacy.BaseAddress }
                 );
                 // Find returns the ServiceBehaviorAttribute that ServiceHost adds for its
                 // description; singleton mode is required because a ready instance is passed in.
