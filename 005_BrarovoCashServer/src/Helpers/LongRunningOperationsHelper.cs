@@ -135,7 +135,7 @@ namespace Brarovo.CashServer.Helpers
                 OrderId = orderId,
                 AgentId = agentId,
                 CashRegisterId = deviceId,
-                Status = OperationStatus.Pending
+                Status = OperationStatus.New
             };
             // The operation is saved first so that its Id exists before it is copied into the
             // request.
@@ -191,7 +191,7 @@ namespace Brarovo.CashServer.Helpers
                 return null;
             }
 
-            return new LongRunningOperationBuilder(operationSet);
+            return new LongRunningOperationBuilder(operationSet.Operation, operationSet.Request, operationSet.Response);
         }
 
         /// <summary>
