@@ -30,6 +30,6 @@ namespace Brarovo.CashServer.Data
         /// </summary>
         public override bool ShouldWriteoff => true;
 
-        public override DeletionMethodType DeletionMethodType => DeletionMethodType.Cafe;
+        public override DeletionMethodType DeletionMethodType => DeletionMethodType.WriteoffToCafe;
     }
 }

@@ -22,8 +22,8 @@ namespace Brarovo.CashServer.Data
         public override bool ShouldWriteoff => false;
 
         /// <summary>
-        /// This method maps to the Unknown deletion type.
+        /// This method maps to the NonWriteoff deletion type.
         /// </summary>
-        public override DeletionMethodType DeletionMethodType => DeletionMethodType.Unknown;
+        public override DeletionMethodType DeletionMethodType => DeletionMethodType.NonWriteoff;
     }
 }

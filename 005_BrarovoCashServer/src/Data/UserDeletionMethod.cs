@@ -27,7 +27,7 @@ namespace Brarovo.CashServer.Data
 		public IUser User => user;
 
 		/// <inheritdoc />
-		public override DeletionMethodType DeletionMethodType => DeletionMethodType.UserDeletionMethod;
+		public override DeletionMethodType DeletionMethodType => DeletionMethodType.WriteoffToEmployee;
 
 		/// <inheritdoc />
 		public override bool ShouldWriteoff => true;
