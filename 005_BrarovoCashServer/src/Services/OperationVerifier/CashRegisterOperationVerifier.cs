@@ -145,14 +145,14 @@ namespace Brarovo.CashServer.Services.OperationVerifier
 
                 case OperationStatus.Completed:
                     // A stored successful result is replayed. Any other stored result resets the
-                    // operation to CREATED so that it can be run again.
+                    // operation to New so that it can be run again.
                     var successfullyCompletedResponse = lroBuilder.Response?.Result;
                     if (successfullyCompletedResponse != null && successfullyCompletedResponse.Success)
                     {
                         return lroBuilder.Response.Result;
                     }
 
-                    lroBuilder.SetStatus(OperationStatus.CREATED).SetResponseData(null).Save();
+                    lroBuilder.SetStatus(OperationStatus.New).SetResponseData(null).Save();
                     break;
             }
 
