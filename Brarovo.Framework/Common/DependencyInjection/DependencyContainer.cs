@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.DependencyInjection;
 using Unity;
 
 namespace Brarovo.Framework.Common.DependencyInjection
@@ -28,6 +29,21 @@ namespace Brarovo.Framework.Common.DependencyInjection
                     return service;
             }
             return unityContainer.Resolve(type);
+        }
+
+        /// <summary>
+        /// The service registered under a name: the factory container's named registration, else the
+        /// host's keyed one (what AddKeyedSingleton registers).
+        /// </summary>
+        public T Resolve<T>(string name)
+        {
+            if (!unityContainer.IsRegistered(typeof(T), name) && RuntimeProxyContainer.Services is IKeyedServiceProvider keyed)
+            {
+                var service = keyed.GetKeyedService(typeof(T), name);
+                if (service != null)
+                    return (T)service;
+            }
+            return (T)unityContainer.Resolve(typeof(T), name);
         }
 
         /// <summary>Maps a contract to a class; each resolve makes a new instance.</summary>
