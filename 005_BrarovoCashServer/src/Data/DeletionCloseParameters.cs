@@ -19,15 +19,14 @@ internal sealed class DeletionCloseParameters : OrderCloseParameters
     public DeletionCloseParameters(IBaseOrder order, IUser cashier, ICafeSession cafeSession, IOrderPrices orderPrices, IOrderTaxes orderTaxes) :
         base( cashier: cashier,
                 order: order,
-                authData: null,
+                closeAuth: null,
                 cafeSession: cafeSession,
-                drawer: null,
+                externalCashDrawer: null,
                 orderPrices: orderPrices,
                 orderTaxes: orderTaxes,
-                appliedDiscounts: Array.Empty<IAppliedDiscountItem>(),
+                paymentDiscounts: Array.Empty<IAppliedDiscountItem>(),
                 taxationSystem: null,
-                closeTime: DateTime.Now,
-                changeSum: decimal.Zero){}
+                closeTime: DateTime.Now){}
 
     /// <summary>
     /// Rebuilds the payment event for an order closed by deletion: change is forced to zero, no

@@ -22,13 +22,13 @@ namespace Brarovo.CashServer.Data
             ICafeSession cafeSession,
             IOrderPrices orderPrices
 	        )
-            : base(closeAuth.User, document, closeAuth, cafeSession, null, orderPrices, null)
+            : base(closeAuth.User, document, closeAuth, cafeSession, null, orderPrices, null, System.Array.Empty<IAppliedDiscountItem>(), null, System.DateTime.Now)
 	    {
             // The document's destination customer becomes the counteragent of the payment event.
             PaymentEvent.SetCounteragent(document.DestinationCustomer);
 	    }
 
-        public override IOrderPaymentEvent BuildEvent(IBaseOrderBuilder baseOrderBuilder)
+        public override IOrderPaymentEvent BuildPaymentEvent(IBaseOrder order)
         {
             // Change is always zero for a document, and it is written both to the event and to
             // ChangeSum.
@@ -36,7 +36,7 @@ namespace Brarovo.CashServer.Data
             PaymentEvent.SetPaymentByType(PaymentByType);
             // A fresh empty discount list means no discounts are recorded on the event.
             PaymentEvent.DiscountData = new List<IAppliedDiscountItem>();
-            PaymentEvent.SetCloseTime();
+            PaymentEvent.SetCloseTime(System.DateTime.Now);
             return PaymentEvent;
         }
 	}

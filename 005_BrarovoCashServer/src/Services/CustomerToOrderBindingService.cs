@@ -4,8 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.IikoCard51;
-using Brarovo.CashServer.Services.Data.IikoCard51.Contracts;
 using Brarovo.CashServer.Services.Data.Phones;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
@@ -82,7 +80,7 @@ namespace Brarovo.CashServer.Services
                 // The check-in result is not used. The guest stays linked locally and true is
                 // returned even when the loyalty service could not check the guest in or register
                 // them.
-                await CheckinOrRegisterCustomerInIikoCard51ByRmsCustomer(orderBuilder, customer, phoneNumberVerified);
+                await CheckinOrRegisterCustomerInBraratroCard51ByRmsCustomer(orderBuilder, customer, phoneNumberVerified);
             }
 
             return true;
@@ -218,7 +216,7 @@ namespace Brarovo.CashServer.Services
         /// It also returns null when a new guest would have neither phone nor card. An existing
         /// local guest found by phone is preferred over creating one.
         /// </summary>
-        public async Task<ICustomerEntity> TryFindOrCreateNewCustomerInRmsByIikoCard51Customer(
+        public async Task<ICustomerEntity> TryFindOrCreateNewCustomerInRmsByBraratroCard51Customer(
             AuthorizationData authData)
         {
             if (authData == null)
@@ -264,7 +262,7 @@ namespace Brarovo.CashServer.Services
                     // The card number is copied onto the local guest only when the search was by
                     // card or by phone and card. A phone-only search returns the stored guest
                     // unchanged.
-                    if (authData.SearchScope.In(SearchScope.Card, SearchScope.PhoneAndCard))
+                    if (authData.SearchScope.In(SearchScope.CardNumber, SearchScope.Phone | SearchScope.CardNumber))
                     {
                         var customerWithPhone = existingCustomer.CreateBuilder();
                         var mainPhone = customerWithPhone.GetMainPhone();
@@ -335,7 +333,7 @@ namespace Brarovo.CashServer.Services
         /// True - если удалось привязать существующего пользователя
         /// False - если не привязно
         /// </returns>
-        public async Task<bool> CheckinOrRegisterCustomerInIikoCard51ByRmsCustomer(IBaseOrderBuilder order,
+        public async Task<bool> CheckinOrRegisterCustomerInBraratroCard51ByRmsCustomer(IBaseOrderBuilder order,
             ICustomer customer, bool phoneNumberVerified = false)
         {
             if (order == null)
@@ -411,7 +409,7 @@ namespace Brarovo.CashServer.Services
 
             // An order that was never authorized in the loyalty service has nothing to unbind, so
             // no external call is made.
-            if (order.IikoCard51Info.AuthorizationData == null)
+            if (order.BraratroCard51Info.AuthorizationData == null)
             {
                 return;
             }
@@ -420,7 +418,7 @@ namespace Brarovo.CashServer.Services
             {
                 await iikoCard51Service.UnbindGuestFromOrder(order);
             }
-            catch (IikoCard51Exception)
+            catch (BraratroCard51Exception)
             {
                 Log.WarnFormat($"Can not unbind guest from order (Id={order.Id}, Number={order.Number})");
                 return;
@@ -428,13 +426,13 @@ namespace Brarovo.CashServer.Services
 
             // This is cleared only after the external unbind succeeded. When it throws, the order
             // keeps its authorization data, so a later call tries to unbind again.
-            order.IikoCard51Info.AuthorizationData = null;
+            order.BraratroCard51Info.AuthorizationData = null;
         }
 
         private async Task<UserData> CheckinInIikoCard51AndSetAuthData(IBaseOrderBuilder order, string phoneNumber,
             string cardNumber, bool phoneNumberVerified = false)
         {
-            var iikocard51OrderInfo = order.IikoCard51Info;
+            var iikocard51OrderInfo = order.BraratroCard51Info;
             AuthorizationData authData;
             UserData result;
 
@@ -442,7 +440,7 @@ namespace Brarovo.CashServer.Services
             // card when the service knows that card. The phone is a fallback only.
             if (!cardNumber.IsNullOrWhiteSpace())
             {
-                authData = new AuthorizationData(cardNumber, SearchScope.Card, phoneNumberVerified);
+                authData = new AuthorizationData(cardNumber, SearchScope.CardNumber, phoneNumberVerified);
                 result = (await iikoCard51Service.Authorize(authData, order, true))?.UserData;
 
                 if (result != null)
@@ -482,11 +480,11 @@ namespace Brarovo.CashServer.Services
             var mainPhone = customer.GetMainPhone();
             var email = customer.GetMainEmail();
 
-            // forceRegistration is always true here. The call blocks until registration completes,
+            // The call blocks until registration completes,
             // so the retry check-in sees the new guest.
             iikoCard51Service.RegisterGuest(customer.Name, customer.Surname, mainPhone?.Number,
                 customer.CardNumber, email?.Value, customer.Comment, customer.BirthDate, customer.Gender,
-                forceRegistration: true).Wait();
+                silent: false).Wait();
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace Brarovo.CashServer.Data.PriceList
             // combo group and combo size, so the item list must hold at most one row per key.
             Items = items.ToDictionary(
                 item => new PriceListItemKey(item.Product, item.ProductSize, item.ComboGroupId, item.ComboSizeId),
-                item => new PriceListItem(
+                item => new Services.Data.PriceList.PriceListItem(
                     item.Id,
                     item.IsIncludedInMenu,
                     item.Price,
@@ -54,7 +54,7 @@ namespace Brarovo.CashServer.Data.PriceList
             // with several sizes or combo slots gets all of them in one collection.
             ItemsByProduct = Items
                 .GroupBy(kvp => kvp.Key.Product, kvp => kvp.Value)
-                .ToDictionary(group => group.Key, group => (IReadOnlyCollection<PriceListItem>)group.ToList());
+                .ToDictionary(group => group.Key, group => (IReadOnlyCollection<Services.Data.PriceList.PriceListItem>)group.ToList());
         }
 
         public Guid Id { get; }
@@ -62,7 +62,7 @@ namespace Brarovo.CashServer.Data.PriceList
         public DateTime DateFrom { get; }
         public DateTime DateTo { get; }
         public IReadOnlyDictionary<ITimeInterval, IReadOnlyCollection<DayOfWeek>> Intervals { get; }
-        public IReadOnlyDictionary<PriceListItemKey, PriceListItem> Items { get; }
-        public IReadOnlyDictionary<IProduct, IReadOnlyCollection<PriceListItem>> ItemsByProduct { get; }
+        public IReadOnlyDictionary<PriceListItemKey, Services.Data.PriceList.PriceListItem> Items { get; }
+        public IReadOnlyDictionary<IProduct, IReadOnlyCollection<Services.Data.PriceList.PriceListItem>> ItemsByProduct { get; }
     }
 }
