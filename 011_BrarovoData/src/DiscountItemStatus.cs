@@ -13,5 +13,9 @@ namespace Brarovo.Data {
         /// </summary>
         NEW,
         PROCESSED,
+        /// <summary>The discount is applied to the order (the cash server's card discounts).</summary>
+        Applied,
+        /// <summary>The discount was taken off the order.</summary>
+        Removed,
     }
 }

@@ -24,5 +24,37 @@ namespace Brarovo.Data
         Removed,
         /// <summary>Removed with no cheque printed for the removal.</summary>
         RemovedWithoutPrinting,
+        // The statuses below are those the cash server's payment items (card, voucher, hotel and
+        // loyalty payments, prepays) and the printed cheques use.
+        /// <summary>Being processed: saved before the external operation runs.</summary>
+        Preliminary,
+        NotInit,
+        WaitingForProcessing,
+        Processing,
+        ProcessingProblem,
+        ProcessingFailed,
+        Approved,
+        Declined,
+        Refused,
+        Paid,
+        Pending,
+        Indefinite,
+        Error,
+        Recorded,
+        Reproduced,
+        WaitingForCancellation,
+        Cancelling,
+        CancellationProblem,
+        Cancelled,
+        Refunding,
+        RollbackNeeded,
+        /// <summary>Reversed on the cash register (storno).</summary>
+        Storno,
+        StornoStarted,
+        StornoProblem,
+        StornoResolved,
+        /// <summary>Being cancelled: saved before the cancel operation runs.</summary>
+        Bailed,
+        Deleted,
     }
 }

@@ -15,14 +15,22 @@ namespace Brarovo.CashServer.EntityBuilders
         private readonly List<T> items;
         private readonly IEntityBuilder owner;
         private readonly bool itemCanBeNull;
+        private readonly bool raiseParentInvalidated;
+        private readonly bool initializeChildren;
 
-        public NotifyChangesList(IEntityBuilder owner, bool itemCanBeNull)
+        /// <summary>
+        /// raiseParentInvalidated: false keeps the owner from being invalidated by the list's changes;
+        /// initializeChildren: false leaves the Parent of builder items as it is.
+        /// </summary>
+        public NotifyChangesList(IEntityBuilder owner, bool itemCanBeNull = false, bool raiseParentInvalidated = true, bool initializeChildren = true)
         {
             if (owner == null)
                 throw new ArgumentNullException("owner");
 
             this.owner = owner;
             this.itemCanBeNull = itemCanBeNull;
+            this.raiseParentInvalidated = raiseParentInvalidated;
+            this.initializeChildren = initializeChildren;
             this.items = new List<T>();
         }
 
@@ -30,8 +38,8 @@ namespace Brarovo.CashServer.EntityBuilders
         /// The chained constructor checks owner and creates an empty list. This body then replaces
         /// that list with a copy of initialItems.
         /// </summary>
-        public NotifyChangesList(IEntityBuilder owner, IEnumerable<T> initialItems, bool itemCanBeNull) :
-            this(owner, itemCanBeNull)
+        public NotifyChangesList(IEntityBuilder owner, IEnumerable<T> initialItems, bool itemCanBeNull = false, bool raiseParentInvalidated = true, bool initializeChildren = true) :
+            this(owner, itemCanBeNull, raiseParentInvalidated, initializeChildren)
         {
             // Initial items skip the null check that Add makes, so nulls in initialItems are kept
             // even when itemCanBeNull is false.
@@ -92,7 +100,7 @@ namespace Brarovo.CashServer.EntityBuilders
 
             this.items.Add(item);
             TryBindParentBuilder(item);
-            this.owner.Invalidate();
+            InvalidateOwner();
         }
 
         /// <summary>
@@ -101,7 +109,7 @@ namespace Brarovo.CashServer.EntityBuilders
         public void Clear()
         {
             this.items.Clear();
-            this.owner.Invalidate();
+            InvalidateOwner();
         }
 
         /// <summary>
@@ -110,7 +118,7 @@ namespace Brarovo.CashServer.EntityBuilders
         public bool Remove(T item)
         {
             bool result = this.items.Remove(item);
-            this.owner.Invalidate();
+            InvalidateOwner();
             return result;
         }
 
@@ -121,13 +129,13 @@ namespace Brarovo.CashServer.EntityBuilders
 
             this.items.Insert(index, item);
             TryBindParentBuilder(item);
-            this.owner.Invalidate();
+            InvalidateOwner();
         }
 
         public void RemoveAt(int index)
         {
             this.items.RemoveAt(index);
-            this.owner.Invalidate();
+            InvalidateOwner();
         }
 
         public T this[int index]
@@ -143,7 +151,7 @@ namespace Brarovo.CashServer.EntityBuilders
 
                 this.items[index] = value;
                 TryBindParentBuilder(value);
-                this.owner.Invalidate();
+                InvalidateOwner();
             }
         }
 
@@ -153,8 +161,14 @@ namespace Brarovo.CashServer.EntityBuilders
         /// </summary>
         private void TryBindParentBuilder(T item)
         {
-            if (item is IEntityBuilder itemAsEntityBuilder)
+            if (initializeChildren && item is IEntityBuilder itemAsEntityBuilder)
                 itemAsEntityBuilder.Parent = this.owner;
+        }
+
+        private void InvalidateOwner()
+        {
+            if (raiseParentInvalidated)
+                this.owner.Invalidate();
         }
     }
 
