@@ -22,6 +22,11 @@ namespace Brarovo.CashServer.Data {
 	/// </summary>
 	[ServerRootEntity]
 	public sealed class CafeSetup : ServerEntity, IRmsAssignable<Brarovo.Data.CafeSetup>, CafeSetupService {
+		/// <summary>
+		/// The cash server's current setup, as the config service holds it.
+		/// </summary>
+		public static CafeSetupService Instance => ServiceFactory.Instance.Config.CafeSetup.Instance;
+
 		public ActionAfterPrintType AfterPrecheckTack { get; private set; }
 		public ActionAfterPaymentType AfterPaymentTack { get; private set; }
 		public int PrefixBarcodeWeightGoods { get; private set; }

@@ -334,6 +334,39 @@ namespace Brarovo.CashServer.PaymentSystem
             result.CanBeCreatedExternallyFromBiz = CanBeCreatedExternally;
         }
 
+        /// <summary>
+        /// Reads the fields every payment type takes from the office server's one (what
+        /// <see cref="WriteFields"/> writes back, plus the method, card discount, cash flow category,
+        /// product categories and departments, resolved through the registered server types).
+        /// </summary>
+        protected void ReadPaymentTypeFields(CoreEntity.PaymentType source, IDeserializationContext cache)
+        {
+            ReadPersistedEntityFields(source);
+            name = LocalizableString.FromLocalizableValue(source.Name);
+            printCheque = source.PrintCheque;
+            printNonFiscalCheque = source.PrintNonFiscalCheque;
+            CashMemoChequeCopiesCount = source.CashMemoChequeCopiesCount;
+            OpenCashDrawerOnPay = source.OpenCashDrawerOnPay;
+            ChequeCaption = source.ChequeCaption;
+            combinable = source.Combinable;
+            paymentGroup = source.PaymentGroup;
+            HideInFront = source.HideInFront;
+            setExactSum = source.SetExactPrice;
+            PaymentProcessingType = source.PaymentProcessingType;
+            CanBeCreatedExternally = source.CanBeCreatedExternallyFromBiz;
+            paymentMethod = cache.GetServerEntityForIfNotNull<PaymentMethod, CoreEntity.PaymentMethod>(source.PaymentMethod);
+            Discount = cache.GetServerEntityForIfNotNull<CardDiscountType, DiscountCardType>(source.Discount);
+            CashFlowCategory = cache.GetServerEntityForIfNotNull<CashFlowCategory, CoreEntity.CashFlowCategory>(source.CashFlowCategory);
+            compatibleCategories = source.CompatibleCategories == null
+                ? new List<IProductCategory>()
+                : source.CompatibleCategories
+                    .Select(category => (IProductCategory)cache.GetServerEntityFor<Data.ProductCategory, CoreEntity.ProductCategory>(category))
+                    .ToList();
+            DepartmentIds = source.Departments == null
+                ? new HashSet<Guid>()
+                : new HashSet<Guid>(source.Departments.Select(department => department.Id));
+        }
+
         #endregion
 
         /// <summary>
