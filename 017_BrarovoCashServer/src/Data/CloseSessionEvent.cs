@@ -271,7 +271,7 @@ namespace Brarovo.CashServer.Data
 			// The group is read from the current configuration at conversion time, so converting
 			// the same stored event under another group gives a different session. Session number
 			// is carried both here and in SessionNumber below.
-			converted.Session = new CafeSessionProperties(((Group)ServiceFactory.Instance.Config.Group.Current).ConvertTo(), SessionId)
+			converted.Session = new Brarovo.Data.CafeSessionProperties(((Group)ServiceFactory.Instance.Config.Group.Current).ConvertTo(), SessionId)
 			{
 				Number = SessionNumber
 			};

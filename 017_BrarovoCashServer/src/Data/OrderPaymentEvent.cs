@@ -619,7 +619,7 @@ namespace Brarovo.CashServer.Data
             evt.SumCredit = SumCredit;
             // The session is sent together with the group currently configured on this server, not
             // a stored one.
-            evt.Session = new CafeSessionProperties(IRmsCompatibleExtensions.NullSafeConvertTo<Brarovo.Data.Group>((Group) ServiceFactory.Instance.Config.Group.Current), SessionId)
+            evt.Session = new Brarovo.Data.CafeSessionProperties(IRmsCompatibleExtensions.NullSafeConvertTo<Brarovo.Data.Group>((Group) ServiceFactory.Instance.Config.Group.Current), SessionId)
             {
                 Number = SessionNum
             };

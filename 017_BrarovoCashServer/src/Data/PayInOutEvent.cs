@@ -325,7 +325,7 @@ namespace Brarovo.CashServer.Data
 
 			if (IsFiscal && SessionId != null && SessionNum != null)
 			{
-				payInOutEvent.Session = new CafeSessionProperties(
+				payInOutEvent.Session = new Brarovo.Data.CafeSessionProperties(
 					((Group)ServiceFactory.Instance.Config.Group.Current).NullSafeConvertTo<Brarovo.Data.Group>(),
 					SessionId.Value)
 				{

@@ -18,7 +18,7 @@ namespace Brarovo.CashServer.Data
 	[global::LinqToDB.Mapping.Table("Users")]
 	[GenerateAdoNetHelpers]
 	[ObjectFactory(typeof(ServerEntityObjectFactory<User>))]
-	public sealed partial class User : SimplePermissionOwner, IRmsAssignable<Brarovo.Data.User>, IUser
+	public sealed partial class User : SimplePermissionOwner, IRmsAssignable<Brarovo.Data.User>, IRmsCompatible<Brarovo.Data.User>, IUser
 	{
 		/// <summary>
 		/// Отображаемое имя.
