@@ -1230,6 +1230,10 @@ namespace Brarovo.CashServer.Services.Data.PrintingDocuments
 {
 }
 
+namespace Brarovo.CashServer.Services.Data.Processing
+{
+}
+
 namespace Brarovo.CashServer.Services.Data.ProcessingOrders
 {
 }
@@ -1386,6 +1390,10 @@ namespace Brarovo.CashServer.Services.Data.ServiceChequeSchemes.Models
 {
 }
 
+namespace Brarovo.CashServer.Services.Data.Services
+{
+}
+
 namespace Brarovo.CashServer.Services.Data.StatusBar
 {
 }
@@ -1479,6 +1487,10 @@ namespace Brarovo.CashServer.Services.Data.Username
 }
 
 namespace Brarovo.CashServer.Services.Data.Users
+{
+}
+
+namespace Brarovo.CashServer.Services.Data.Versioning
 {
 }
 

@@ -48,8 +48,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Coursing;
 using IxteMex.Api.V8;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.V9.Data.Orders;
+using IxteMex.Api.Data.Orders;
 using Brarovo.Telemetry;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 namespace Brarovo.CashServer.Services {
 

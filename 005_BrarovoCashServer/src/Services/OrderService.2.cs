@@ -43,6 +43,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Licensing.Client;
 using Brarovo.Licensing.Client.Attributes.Brarovo.Cashserver;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 
 
 namespace Brarovo.CashServer.Services

@@ -35,6 +35,7 @@ using Brarovo.Framework;
 
 using Microsoft.Extensions.DependencyInjection;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 namespace Brarovo.CashServer.Services
 {
 	internal sealed partial class OrderService : ServiceBase, IOrderService
