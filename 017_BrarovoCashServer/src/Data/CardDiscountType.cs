@@ -17,6 +17,7 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
+using DiscountCardDriver = Brarovo.CashServer.DiscountSystem.DiscountCardDriver;
 
 namespace Brarovo.CashServer.Data
 {

@@ -51,6 +51,7 @@ using ICookingPlaceType = Brarovo.CashServer.Services.Data.ICookingPlaceType;
 using IOrderType = Brarovo.CashServer.Services.Data.IOrderType;
 using IPointOfSale = Brarovo.CashServer.Services.Data.IPointOfSale;
 using ITerminal = Brarovo.CashServer.Services.Data.ITerminal;
+using WriteoffPaymentItem = Brarovo.CashServer.PaymentSystem.WriteoffPaymentItem;
 
 namespace Brarovo.CashServer.Data
 {

@@ -7,6 +7,7 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common.XmlSerialization;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
+using PaymentType = Brarovo.CashServer.PaymentSystem.PaymentType;
 
 namespace Brarovo.CashServer.Data
 {

@@ -21,6 +21,7 @@ using ProductGroup = Brarovo.CashServer.Data.ProductGroup;
 using ReserveStatus = Brarovo.Data.ReserveStatus;
 using Role = Brarovo.CashServer.Data.Role;
 using User = Brarovo.CashServer.Data.User;
+using PayInOutType = Brarovo.CashServer.Data.PayInOutType;
 
 namespace Brarovo.CashServer.LinqToDB
 {

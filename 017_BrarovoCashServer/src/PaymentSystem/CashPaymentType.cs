@@ -15,6 +15,7 @@ using Brarovo.Data;
 using Brarovo.CashServer.PaymentSystem;
 using CurrencyInfo = Brarovo.CashServer.Services.Data.CurrencyInfo;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using CashOrderTransaction = Brarovo.CashServer.Data.CashOrderTransaction;
 
 namespace Brarovo.CashServer.PaymentSystem
 {

@@ -9,6 +9,7 @@ using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using CreditPaymentTypeEntity = Brarovo.Data.CreditPaymentType;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using User = Brarovo.CashServer.Data.User;
+using CreditOrderTransaction = Brarovo.CashServer.Data.CreditOrderTransaction;
 
 namespace Brarovo.CashServer.PaymentSystem
 {

@@ -9,6 +9,7 @@ namespace Brarovo.CashServer.PaymentSystem
     using Brarovo.Data;
     using System;
     using Framework.Common.XmlSerialization.DeserializationContexts;
+    using CardOrderTransaction = Brarovo.CashServer.Data.CardOrderTransaction;
 
     /// <summary>
     /// Non-cash payment type backed by an external plug-in, whose behaviour is delegated to it by

@@ -18,6 +18,7 @@ using Brarovo.Framework.Data;
 using IxteMex.Localization.Resources;
 using INonCashPaymentType = Brarovo.CashServer.Services.Data.INonCashPaymentType;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using CardOrderTransaction = Brarovo.CashServer.Data.CardOrderTransaction;
 
 namespace Brarovo.CashServer.PaymentSystem
 {
