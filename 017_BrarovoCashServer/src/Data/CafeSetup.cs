@@ -331,16 +331,16 @@ namespace Brarovo.CashServer.Data {
 		/// </summary>
 		static CashServer.Services.Data.OrderTypeFillRequirements ConvertOrderTypeFillRequirement(Brarovo.Data.OrderTypeFillRequirements requirement) {
 			if (ReferenceEquals(requirement, Brarovo.Data.OrderTypeFillRequirements.NOT_REQUIRED)) {
-				return CashServer.Services.Data.OrderTypeFillRequirements.NOT_REQUIRED;
+				return CashServer.Services.Data.OrderTypeFillRequirements.NotRequired;
 			}
 			if (ReferenceEquals(requirement, Brarovo.Data.OrderTypeFillRequirements.FILL_ON_ORDER_CREATE)) {
-				return CashServer.Services.Data.OrderTypeFillRequirements.FILL_ON_ORDER_CREATE;
+				return CashServer.Services.Data.OrderTypeFillRequirements.FillOnOrderCreate;
 			}
 			if (ReferenceEquals(requirement, Brarovo.Data.OrderTypeFillRequirements.FILL_ON_SERVICE_PRINT)) {
-				return CashServer.Services.Data.OrderTypeFillRequirements.FILL_ON_SERVICE_PRINT;
+				return CashServer.Services.Data.OrderTypeFillRequirements.FillOnServicePrint;
 			}
 			if (ReferenceEquals(requirement, Brarovo.Data.OrderTypeFillRequirements.FILL_ON_PRECHEQUE)) {
-				return CashServer.Services.Data.OrderTypeFillRequirements.FILL_ON_PRECHEQUE;
+				return CashServer.Services.Data.OrderTypeFillRequirements.FillOnPrecheque;
 			}
 			// Null, or any instance other than the four above, ends up here.
 			throw new ArgumentOutOfRangeException(nameof(requirement), requirement, "Value not supported");

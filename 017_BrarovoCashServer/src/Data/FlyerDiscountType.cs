@@ -1,5 +1,6 @@
 using Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts;
 using Brarovo.CashServer.Data.Entities.CashServerEntities;
+using Brarovo.CashServer.Data.Entities;
 using Brarovo.CashServer.DiscountSystem;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;

@@ -10,6 +10,8 @@ namespace Brarovo.CashServer.PaymentSystem
     using System;
     using Framework.Common.XmlSerialization.DeserializationContexts;
     using CardOrderTransaction = Brarovo.CashServer.Data.CardOrderTransaction;
+    using Brarovo.CashServer.Services.Extensions;
+    using Brarovo.CashServer.Data.Entities;
 
     /// <summary>
     /// Non-cash payment type backed by an external plug-in, whose behaviour is delegated to it by

@@ -78,7 +78,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
             WriteoffType type = 0;
             if (writeoffToCafe)
             {
-                type |= WriteoffType.Storehouse;
+                type |= WriteoffType.Cafe;
             }
 
             if (writeoffToWaiter)
@@ -103,10 +103,10 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
         {
             // Storehouse counts even when combined with Waiter or User, because HasFlag tests only
             // that bit.
-            var hasStorehouseWriteOff = WriteoffType.HasFlag(WriteoffType.Storehouse);
+            var hasStorehouseWriteOff = WriteoffType.HasFlag(WriteoffType.Cafe);
             // This compares the whole value, so it is true only when nothing else is set; with all
             // source flags false the result is zero from GetWriteoffType.
-            var isNonWriteOff = WriteoffType == WriteoffType.NonWriteOff;
+            var isNonWriteOff = WriteoffType == WriteoffType.None;
             
             // Without a preference, a type qualifies if it either writes off to the storehouse or
             // writes off nothing.
