@@ -57,22 +57,22 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 
             public string BillCheque
             {
-                get { return GetChequeMarkup(XsltChequeType.Bill); }
+                get { return GetChequeMarkup(XsltChequeType.BillCheque); }
             }
 
             public string ServiceCheque
             {
-                get { return GetChequeMarkup(XsltChequeType.Service); }
+                get { return GetChequeMarkup(XsltChequeType.ServiceCheque); }
             }
 
             public string CashCheque
             {
-                get { return GetChequeMarkup(XsltChequeType.Cash); }
+                get { return GetChequeMarkup(XsltChequeType.CashCheque); }
             }
 
             public string CashMemoCheque
             {
-                get { return GetChequeMarkup(XsltChequeType.CashMemo); }
+                get { return GetChequeMarkup(XsltChequeType.CashMemoCheque); }
             }
 
             public string PriceTicket
@@ -82,7 +82,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 
             public string TablesReserveInfo
             {
-                get { return GetChequeMarkup(XsltChequeType.TablesReserve); }
+                get { return GetChequeMarkup(XsltChequeType.TablesReserveInfo); }
             }
 
             public string DeliveryBill
@@ -131,22 +131,22 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 
             public string BillCheque
             {
-                get { return GetChequeMarkup(RazorChequeType.Bill); }
+                get { return GetChequeMarkup(RazorChequeType.BillCheque); }
             }
 
             public string CashMemoCheque
             {
-                get { return GetChequeMarkup(RazorChequeType.CashMemo); }
+                get { return GetChequeMarkup(RazorChequeType.CashMemoCheque); }
             }
 
             public string CookingCompleteCheque
             {
-                get { return GetChequeMarkup(RazorChequeType.CookingComplete); }
+                get { return GetChequeMarkup(RazorChequeType.CookingCompleteCheque); }
             }
 
             public string DeliveryBillCheque
             {
-                get { return GetChequeMarkup(RazorChequeType.DeliveryBill); }
+                get { return GetChequeMarkup(RazorChequeType.DeliveryBillCheque); }
             }
 
             public string DeliverySticker
@@ -176,7 +176,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 
             public string PastOrderCashMemoCheque
             {
-                get { return GetChequeMarkup(RazorChequeType.PastOrderCashMemo); }
+                get { return GetChequeMarkup(RazorChequeType.PastOrderCashMemoCheque); }
             }
 
             public string PayInOut
@@ -186,7 +186,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 
             public string PrepayCheque
             {
-                get { return GetChequeMarkup(RazorChequeType.Prepay); }
+                get { return GetChequeMarkup(RazorChequeType.PrepayCheque); }
             }
 
             public string PriceTicket
@@ -196,12 +196,12 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 
             public string ReceiptCheque
             {
-                get { return GetChequeMarkup(RazorChequeType.Receipt); }
+                get { return GetChequeMarkup(RazorChequeType.ReceiptCheque); }
             }
 
             public string ServiceCheque
             {
-                get { return GetChequeMarkup(RazorChequeType.Service); }
+                get { return GetChequeMarkup(RazorChequeType.ServiceCheque); }
             }
 
             public string TablesReserve
@@ -216,7 +216,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 
             public string BanquetPreliminaryCheque
             {
-                get { return GetChequeMarkup(RazorChequeType.BanquetPreliminary); }
+                get { return GetChequeMarkup(RazorChequeType.BanquetPreliminaryCheque); }
             }
 
             public string CashRegisterChequeAddition

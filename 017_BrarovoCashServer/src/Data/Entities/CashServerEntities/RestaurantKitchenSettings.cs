@@ -384,15 +384,15 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
         {
             if (dishesSelectionMode == Brarovo.Data.DishesSelectionMode.SHORT_CLICK_WITH_POPUP)
             {
-                return DishesSelectionMode.SHORT_CLICK_WITH_POPUP;
+                return DishesSelectionMode.ShortClickWithPopup;
             }
             if (dishesSelectionMode == Brarovo.Data.DishesSelectionMode.LONG_CLICK_WITH_POPUP)
             {
-                return DishesSelectionMode.LONG_CLICK_WITH_POPUP;
+                return DishesSelectionMode.LongClickWithPopup;
             }
             if (dishesSelectionMode == Brarovo.Data.DishesSelectionMode.SHORT_CLICK_NO_POPUP)
             {
-                return DishesSelectionMode.SHORT_CLICK_NO_POPUP;
+                return DishesSelectionMode.ShortClickNoPopup;
             }
 
             throw new NotSupportedException(string.Format("The mode of dishes selection {0} is not supported.", dishesSelectionMode));

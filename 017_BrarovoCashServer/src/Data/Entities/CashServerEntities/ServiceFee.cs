@@ -74,17 +74,17 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
         {
             if (serviceFeeStrategy == Brarovo.Data.ServiceFeeStrategy.ROUNDING_DOWN)
             {
-                return ServiceFeeStrategyMode.ADD;
+                return ServiceFeeStrategyMode.RoundingDownOrderSum;
             }
 
             if (serviceFeeStrategy == Brarovo.Data.ServiceFeeStrategy.SERVICE_CHARGE)
             {
-                return ServiceFeeStrategyMode.ADD_WITH_PRE_TAX;
+                return ServiceFeeStrategyMode.ServiceCharge;
             }
 
             if (serviceFeeStrategy == Brarovo.Data.ServiceFeeStrategy.ROUNDING_PRICE_PER_UNIT)
             {
-                return ServiceFeeStrategyMode.DO_NOTHING;
+                return ServiceFeeStrategyMode.RoundingPricePerUnit;
             }
 
             throw new ArgumentOutOfRangeException(nameof(serviceFeeStrategy), serviceFeeStrategy, "Value not supported.");
