@@ -26,6 +26,7 @@ using IxteMex.Api.V10.Extensions;
 using IOrderCookingItem = IxteMex.Api.Data.Orders.IOrderCookingItem;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
+using Brarovo.Common.Localization;
 
 namespace IxteMex.Api.V10 {
 internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
@@ -42,7 +43,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			this.PrecheckBillOperation(user, baseOrderBuilder = order.CreateBuilder());
 			// An order already in Bill status is not billed again, only printed. The flag tells
 			// the print manager that the order was billed before this call.
-			bool flag = order.Status == OrderStatus.Bill;
+			bool flag = order.Status == OrderStatus.BILL;
 			if (!flag)
 			{
 				try
@@ -73,7 +74,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			// Unlike PrintBillCheque, this method bills the order even when it is already in Bill
 			// status. A repeat print then needs CAN_PRINT_BILL_AGAIN on top of the usual bill
 			// checks.
-			bool flag = baseOrderBuilder.Status == OrderStatus.Bill;
+			bool flag = baseOrderBuilder.Status == OrderStatus.BILL;
 			if (flag)
 			{
 				bool flag2 = !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN);
@@ -84,7 +85,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 						Permission.CAN_PRINT_BILL_AGAIN.Code
 					}, new string[]
 					{
-						Permission.CAN_PRINT_BILL_AGAIN.LocalName
+						Permission.CAN_PRINT_BILL_AGAIN.GetLocalName()
 					});
 				}
 			}
@@ -134,23 +135,23 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 		bool flag2 = user != orderBuilder.Waiter && !WaiterTeamHelper.IsSameWaiterTeam(user, orderBuilder.Waiter) && !user.Allowed(Permission.CAN_PRINT_OTHERS_TABLES_BILL);
 		if (flag2)
 		{
-			throw new PermissionDeniedException("Access denied. User must have " + Permission.CAN_PRINT_OTHERS_TABLES_BILL.LocalName + " permission to bill others orders.", new string[]
+			throw new PermissionDeniedException("Access denied. User must have " + Permission.CAN_PRINT_OTHERS_TABLES_BILL.GetLocalName() + " permission to bill others orders.", new string[]
 			{
 				Permission.CAN_PRINT_OTHERS_TABLES_BILL.Code
 			}, new string[]
 			{
-				Permission.CAN_PRINT_OTHERS_TABLES_BILL.LocalName
+				Permission.CAN_PRINT_OTHERS_TABLES_BILL.GetLocalName()
 			});
 		}
 		bool flag3 = !user.Allowed(Permission.CAN_PRINT_BILL);
 		if (flag3)
 		{
-			throw new PermissionDeniedException("Access denied. User must have " + Permission.CAN_PRINT_BILL.LocalName + " permission to bill order.", new string[]
+			throw new PermissionDeniedException("Access denied. User must have " + Permission.CAN_PRINT_BILL.GetLocalName() + " permission to bill order.", new string[]
 			{
 				Permission.CAN_PRINT_BILL.Code
 			}, new string[]
 			{
-				Permission.CAN_PRINT_BILL.LocalName
+				Permission.CAN_PRINT_BILL.GetLocalName()
 			});
 		}
 		// Order access permissions are checked only when the user is the order's own waiter.
@@ -215,7 +216,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 		{
 			throw new ConstraintViolationException("Cannot cancel bill for delivery order.");
 		}
-		bool flag2 = orderBuilder.Status != OrderStatus.Bill;
+		bool flag2 = orderBuilder.Status != OrderStatus.BILL;
 		if (flag2)
 		{
 			throw new ConstraintViolationException(string.Format("Cannot cancel bill for order in status {0}.", orderBuilder.Status));
@@ -223,12 +224,12 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 		bool flag3 = !unconfirmedBillCancellation && !user.Allowed(Permission.CAN_CANCEL_BILL);
 		if (flag3)
 		{
-			throw new PermissionDeniedException("Access denied. User must have " + Permission.CAN_CANCEL_BILL.LocalName + " permission to cancel bill.", new string[]
+			throw new PermissionDeniedException("Access denied. User must have " + Permission.CAN_CANCEL_BILL.GetLocalName() + " permission to cancel bill.", new string[]
 			{
 				Permission.CAN_CANCEL_BILL.Code
 			}, new string[]
 			{
-				Permission.CAN_CANCEL_BILL.LocalName
+				Permission.CAN_CANCEL_BILL.GetLocalName()
 			});
 		}
 		EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);

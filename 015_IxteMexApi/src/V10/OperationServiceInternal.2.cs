@@ -431,10 +431,10 @@ namespace IxteMex.Api.V10
                 // Delivery orders are dropped here even if their delivery completed. The
                 // completed-delivery exception applies only when both flags are false.
                 if (excludeDeliveryOrders)
-                    return order.Status != OrderStatus.Deleted && order is ICommonOrderEntity;
+                    return order.Status != OrderStatus.DELETED && order is ICommonOrderEntity;
                 // A deleted order is kept only when it is a delivery order whose delivery has
                 // completed. Every non-deleted order, delivery or not, passes this last branch.
-                return order.Status != OrderStatus.Deleted || (order is IDeliveryOrderEntity deliveryOrder && deliveryOrder.Delivery.Status == DeliveryStatus.Completed);
+                return order.Status != OrderStatus.DELETED || (order is IDeliveryOrderEntity deliveryOrder && deliveryOrder.Delivery.Status == DeliveryStatus.Completed);
             };
             return Services.FrontEntities.GetAll(predicate);
         }
@@ -443,7 +443,7 @@ namespace IxteMex.Api.V10
         {
             // Deleted delivery orders still pass when their delivery is completed, matching the
             // default branch of GetOrders. includeDeleted admits every delivery order.
-            Func<IDeliveryOrderEntity, bool> predicate = order => includeDeleted || order.Status != OrderStatus.Deleted || order.Delivery.Status == DeliveryStatus.Completed;
+            Func<IDeliveryOrderEntity, bool> predicate = order => includeDeleted || order.Status != OrderStatus.DELETED || order.Delivery.Status == DeliveryStatus.Completed;
             return Services.FrontEntities.GetAll(predicate);
         }
 

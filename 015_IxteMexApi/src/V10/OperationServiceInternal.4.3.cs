@@ -128,7 +128,7 @@ namespace IxteMex.Api.V10 {
 		}
 		
 		private static void CheckOrderCanBeDeleted(IBaseOrder order, IUser user, bool checkSession = true) {
-			if (order.Status == OrderStatus.Deleted)
+			if (order.Status == OrderStatus.DELETED)
 				throw new EntityUsingException(order.Id, "Cannot delete already deleted order.");
 			EditSessionWriter.CheckOrderAccessPermissions(order, user);
 			// Printed items must have been deleted from the order first, since they are what

@@ -181,7 +181,7 @@ namespace IxteMex.Api.V10 {
 			// products or by seats, counts even when VAT invoice printing is turned off. An
 			// unknown orderId gives null, and the method then returns false.
 			if (order?.VatInvoiceInfo != null ||
-				((order?.PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.BY_PRODUCTS || order?.PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.BY_SEATS) &&
+				((order?.PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByDish || order?.PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.ByGuests) &&
 				order.Guests.Any(g => order.DetailedVatInvoiceInfo?.ContainsKey(g.Id) ?? false)))
 				return true;
 
@@ -190,7 +190,7 @@ namespace IxteMex.Api.V10 {
 			if (!Services.VatInvoice.IsNeedPrintVatInvoice)
 				return false;
 			
-			if ((order?.PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.BY_PRODUCTS || order?.PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.BY_SEATS) &&
+			if ((order?.PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByDish || order?.PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.ByGuests) &&
 				order.Guests.Any(g => order.DetailedVatInvoiceParameters?.ContainsKey(g.Id) ?? false))
 				return true;
 
@@ -289,7 +289,7 @@ namespace IxteMex.Api.V10 {
 				}
 				// The status becomes WAITING only after Bill succeeds. If billing throws, nothing
 				// is saved here, so the delivery stays NEW and can be prepared again.
-				builder.Delivery.Status=DeliveryStatus.WAITING;
+				builder.Delivery.Status=DeliveryStatus.Waiting;
 
 				builder.ToBaseOrder().Save(lockHolder.LockedObjects);
 				Log.Debug($"Order #{order.Number} ({order.Id}) is now waiting for sending");
@@ -305,7 +305,7 @@ namespace IxteMex.Api.V10 {
 				if(order.IsSelfService())
 					throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) type is pick up ({order.OrderType.Name}). Only courier orders can be sent.");
 
-				if(order.Delivery.Status!=DeliveryStatus.WAITING)
+				if(order.Delivery.Status!=DeliveryStatus.Waiting)
 					throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Only waiting deliveries can be sent.");
 
 				EditSessionWriter.CheckDeliveryCourierAssigned(order);
@@ -326,7 +326,7 @@ namespace IxteMex.Api.V10 {
 				// LastSendTime and the SENT status are saved together in one Save call under the
 				// same lock.
 				builder.Delivery.LastSendTime=DateTime.Now;
-				builder.Delivery.Status=DeliveryStatus.SENT;
+				builder.Delivery.Status=DeliveryStatus.OnWay;
 				builder.ToBaseOrder().Save(lockHolder.LockedObjects);
 			}
 		}
@@ -347,8 +347,8 @@ namespace IxteMex.Api.V10 {
 
 				// Sending can be recalled from WAITING, SENT or ASSIGNED. Any other status is
 				// rejected before the delivery service is called.
-				if(order.Delivery.Status.NotIn(DeliveryStatus.WAITING, DeliveryStatus.SENT, DeliveryStatus.ASSIGNED))
-					throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Can cancel only in statuses: {DeliveryStatus.WAITING}, {DeliveryStatus.SENT} or {DeliveryStatus.ASSIGNED}.");
+				if(order.Delivery.Status.NotIn(DeliveryStatus.Waiting, DeliveryStatus.OnWay, DeliveryStatus.ASSIGNED))
+					throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Can cancel only in statuses: {DeliveryStatus.Waiting}, {DeliveryStatus.OnWay} or {DeliveryStatus.ASSIGNED}.");
 
 				Services.Deliveries.CancelSend(order.CreateBuilder(), user, lockHolder.LockedObjects);
 			}

@@ -79,7 +79,7 @@ namespace IxteMex.Api.V10 {
                     throw new ArgumentException($"Order №{order.Number} ({order.Id}) doesn't contain payment item ({apiPaymentItem.Id}).");
                 }
 
-                if (paymentItem.Status != PaymentItemStatus.NEW)
+                if (paymentItem.Status != PaymentItemStatus.New)
                 {
                     throw new ConstraintViolationException($"Cannot process payment item in status {paymentItem.Status}.");
                 }
@@ -178,9 +178,9 @@ namespace IxteMex.Api.V10 {
                 var paymentSum = order
                     .GetPaymentItems()
                     .Where(pi =>
-                        pi.Status == PaymentItemStatus.PROCESSED ||
-                        pi.Status == PaymentItemStatus.NEW)
-                    .Concat(order.GetPrepayItems().Where(pi => pi.Status == PaymentItemStatus.PROCESSED))
+                        pi.Status == PaymentItemStatus.Processed ||
+                        pi.Status == PaymentItemStatus.New)
+                    .Concat(order.GetPrepayItems().Where(pi => pi.Status == PaymentItemStatus.Processed))
                     .Sum(pi => pi.Sum);
                 // The cash memo is printed only when this prepay completes full payment. The
                 // comparison runs before the item is converted, so NEW items, including this one,
@@ -486,7 +486,7 @@ namespace IxteMex.Api.V10 {
                         throw new ArgumentException($"Order {order.ToLogString()} doesn't contain payment ({apiPaymentItem.Id}).");
                     }
 
-                    if (paymentItem.Status != PaymentItemStatus.PROCESSED)
+                    if (paymentItem.Status != PaymentItemStatus.Processed)
                     {
                         throw new ConstraintViolationException($"Cannot unprocess payment in status {paymentItem.Status}.");
                     }

@@ -78,7 +78,7 @@ namespace IxteMex.Api.V10
                 if (brarovoPaymentItem == null)
                     throw new ArgumentException(string.Format("Order {0} doesn't contain donation ({1}).", orderFront.ToLogString(), apiPaymentItem.Id));
 
-                if (brarovoPaymentItem.Status != Brarovo.Data.PaymentItemStatus.PROCESSED)
+                if (brarovoPaymentItem.Status != Brarovo.Data.PaymentItemStatus.Processed)
                 {
                     const string template = "Cannot unprocess donation in status “{0}”.";
                     throw new ConstraintViolationException(template, brarovoPaymentItem.Status);

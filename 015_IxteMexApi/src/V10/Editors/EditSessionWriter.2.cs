@@ -26,7 +26,7 @@ namespace IxteMex.Api.V10.Editors
                 OrderTypeFillRequirements.NoRequirementAndAssignedAutomatically
                 || Services.ServerEntities
                     .GetAllNotDeleted((IOrderType orderType) =>
-                        orderType.OrderServiceType == OrderServiceTypes.DeliveryPickUp).IsEmpty())
+                        orderType.OrderServiceType == OrderServiceTypes.DeliveryPickup).IsEmpty())
             {
                 return;
             }
@@ -59,7 +59,7 @@ namespace IxteMex.Api.V10.Editors
             // type.
             if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements <= requirements ||
                 Services.ServerEntities.GetAllNotDeleted().All(orderType =>
-                    orderType.OrderServiceType != OrderServiceTypes.DeliveryPickUp))
+                    orderType.OrderServiceType != OrderServiceTypes.DeliveryPickup))
             {
                 return;
             }
@@ -81,7 +81,7 @@ namespace IxteMex.Api.V10.Editors
             // Saved orders are restricted to open, non-delivery ones with the same reserve/waiter
             // rule, so closed or deleted orders never block a table.
             var allOpenSavedOrdersWithRealTables = ServiceFactory.Instance.Orders.GetAllNotDeletedOrders().Where((IBaseOrderEntity order) =>
-                order.Status.NotIn(OrderStatus.Closed, OrderStatus.Deleted) && !(order is IDeliveryOrder) &&
+                order.Status.NotIn(OrderStatus.CLOSED, OrderStatus.DELETED) && !(order is IDeliveryOrder) &&
                 (order.ReserveId == Guid.Empty || order.Waiter != null)).ToList();
             // Only tables gained in this session count as newly occupied: for a changed order that
             // is already saved, its saved tables are subtracted, so keeping an order on a shared

@@ -402,12 +402,12 @@ namespace IxteMex.Api.V10.Editors
 			}
 			// The account and the write-off type must agree: both are set, or there is no account
 			// and NONE.
-			if (removalType.Account == null && removalType.WriteoffType != WriteoffType.NONE)
+			if (removalType.Account == null && removalType.WriteoffType != WriteoffType.None)
 			{
 				throw new EntityUsingException(removalType.Id,
 					"Removal type “{0}” fields are inconsistent: account is null, but some write-off types are available.", removalType.Name);
 			}
-			if (removalType.Account != null && removalType.WriteoffType == WriteoffType.NONE)
+			if (removalType.Account != null && removalType.WriteoffType == WriteoffType.None)
 			{
 				throw new EntityUsingException(removalType.Id,
 					"Removal type “{0}” fields are inconsistent: account is not null, but there is no available write-off type.", removalType.Name);
@@ -435,7 +435,7 @@ namespace IxteMex.Api.V10.Editors
 					break;
 				// NoWriteoff is accepted only when the removal type allows no write-off.
 				case IxteMex.Api.Data.Orders.WriteoffOptions.Type.NoWriteoff:
-					if (removalType.WriteoffType != WriteoffType.NONE)
+					if (removalType.WriteoffType != WriteoffType.None)
 					{
 						throw new ConstraintViolationException("Removal type “{0}” doesn't allow such write-off type “{1}”.",
 							removalType.Name, writeoffOptions.WriteoffType);

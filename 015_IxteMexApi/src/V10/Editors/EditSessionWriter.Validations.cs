@@ -154,7 +154,7 @@ namespace IxteMex.Api.V10.Editors
         public static void CheckOrderStatusIsOpen(OrderStatus orderStatus) {
             // Only New and Bill count as open. Closed and Deleted orders are refused here.
             // CheckOrderStatusIsOpenOrClosed is the variant that also lets Closed through.
-            if (orderStatus.NotIn(OrderStatus.New, OrderStatus.Bill)) {
+            if (orderStatus.NotIn(OrderStatus.NEW, OrderStatus.BILL)) {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}” or “{2}”.", orderStatus.ToApiOrderStatus(), ApiOrderStatus.New, ApiOrderStatus.Bill);
             }
@@ -164,7 +164,7 @@ namespace IxteMex.Api.V10.Editors
         /// Проверка статуса заказа на доступность редактирования c опциональной возможности редактирования закрытого заказа.
         /// </summary>
         public static void CheckOrderStatusIsOpenOrClosed(OrderStatus orderStatus) {
-            if (orderStatus.NotIn(OrderStatus.New, OrderStatus.Bill, OrderStatus.Closed)) {
+            if (orderStatus.NotIn(OrderStatus.NEW, OrderStatus.BILL, OrderStatus.CLOSED)) {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”, “{2}”or “{3}”.", orderStatus.ToApiOrderStatus(), ApiOrderStatus.New, ApiOrderStatus.Bill, ApiOrderStatus.Closed);
             }
@@ -175,7 +175,7 @@ namespace IxteMex.Api.V10.Editors
 		/// </summary>
 		public static void CheckOrderStatusIsNotDeleted(OrderStatus orderStatus) {
 			// Every status except Deleted passes, Closed included.
-			if (orderStatus == OrderStatus.Deleted) {
+			if (orderStatus == OrderStatus.DELETED) {
 				throw new ConstraintViolationException(
 						"Cannot apply changes to order with “{0}” status.", orderStatus.ToApiOrderStatus());
 			}
@@ -277,10 +277,10 @@ namespace IxteMex.Api.V10.Editors
 							user.Name,
 							user.Id,
 							checkMode == PermissionsCheckMode.All ? "all" : "any",
-							string.Join(", ", permissions.Select(p => p.LocalName)),
+							string.Join(", ", permissions.Select(p => p.GetLocalName())),
 							actionPermissionsNeededFor),
 						permissions.Select(p => p.Code).ToArray(),
-						permissions.Select(p => p.LocalName).ToArray());
+						permissions.Select(p => p.GetLocalName()).ToArray());
 			}
 		}
 
@@ -302,7 +302,7 @@ namespace IxteMex.Api.V10.Editors
 						string.Format("User {0} ({1}) require permission {2} to perform actions {3}.",
 							user.Name,
 							user.Id,
-							permission.LocalName,
+							permission.GetLocalName(),
 							actions),
 						null,
 						null);

@@ -231,13 +231,13 @@ namespace IxteMex.Api.V10.Extensions
         {
             switch (type)
             {
-                case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SELL:
+                case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Sale:
                     return FfdDocumentType.SELL;
-                case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.REFUND:
+                case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SaleRefund:
                     return FfdDocumentType.REFUND;
-                case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY:
+                case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Buy:
                     return FfdDocumentType.BUY;
-                case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY_REFUND:
+                case Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyRefund:
                     return FfdDocumentType.BUY_REFUND;
             }
 
@@ -253,13 +253,13 @@ namespace IxteMex.Api.V10.Extensions
                 switch (type)
                 {
                     case FfdDocumentType.SELL:
-                        return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SELL;
+                        return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Sale;
                     case FfdDocumentType.REFUND:
-                        return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.REFUND;
+                        return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SaleRefund;
                     case FfdDocumentType.BUY:
-                        return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY;
+                        return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Buy;
                     case FfdDocumentType.BUY_REFUND:
-                        return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY_REFUND;
+                        return Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyRefund;
                 }
             }
 
@@ -269,11 +269,11 @@ namespace IxteMex.Api.V10.Extensions
             // DocumentType always wins over the flags.
             return task.IsRefund
                 ? task.IsBuy
-                    ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY_REFUND
-                    : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.REFUND
+                    ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BuyRefund
+                    : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SaleRefund
                 : task.IsBuy
-                    ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.BUY
-                    : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.SELL;
+                    ? Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Buy
+                    : Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType.Sale;
         }
 
         public static OperationKind ConvertToApi(this Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType operationType)
@@ -311,7 +311,7 @@ namespace IxteMex.Api.V10.Extensions
                 case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.SEND_PLU:
                     operationKind = OperationKind.SEND_PLU;
                     break;
-                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.UNKNOWN:
+                case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Other:
                     operationKind = OperationKind.UNKNOWN;
                     break;
                 case Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ADD_EMPLOYEE:
@@ -431,7 +431,7 @@ namespace IxteMex.Api.V10.Extensions
                     operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.SEND_PLU;
                     break;
                 case OperationKind.UNKNOWN:
-                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.UNKNOWN;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Other;
                     break;
                 case OperationKind.ADD_EMPLOYEE:
                     operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.ADD_EMPLOYEE;
@@ -493,7 +493,7 @@ namespace IxteMex.Api.V10.Extensions
                 // Any public value not listed becomes UNKNOWN, so an unmapped kind is never
                 // rejected here.
                 default:
-                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.UNKNOWN;
+                    operationType = Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.Other;
                     break;
             }
 

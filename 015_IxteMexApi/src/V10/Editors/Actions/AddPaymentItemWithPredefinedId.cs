@@ -181,7 +181,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
 			// On an order already at Bill status, adding a discount-type payment changes the
 			// totals, so the rounding discounts are fixed again.
-			if (order.Status == OrderStatus.Bill && paymentItem.Type.IsDiscount())
+			if (order.Status == OrderStatus.BILL && paymentItem.Type.IsDiscount())
 				order.Discounts.RefixRoundDiscounts(order);
 
 			return ActionResult.FromEntity(paymentItem, (p) => p.CreateFrom(paymentItem, order));

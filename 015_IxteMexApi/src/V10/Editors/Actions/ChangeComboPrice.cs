@@ -75,10 +75,10 @@ namespace IxteMex.Api.V10.Editors.Actions
 			EditSessionWriter.CheckOrderContainsCombo(combo, order);
 			// The price change is refused when the order is in Bill or Deleted status. Every other
 			// order status is allowed.
-			if (order.Status.In(OrderStatus.Bill, OrderStatus.Deleted))
+			if (order.Status.In(OrderStatus.BILL, OrderStatus.DELETED))
 			{
 				throw new ConstraintViolationException("Order {0} ({1}) is in {2} status. Combo`s price can be changed only for {3}, {4} statuses.",
-					order.Number, order.Id, order.Status, OrderStatus.Bill, OrderStatus.Deleted);
+					order.Number, order.Id, order.Status, OrderStatus.BILL, OrderStatus.DELETED);
 			}
 		}
 		

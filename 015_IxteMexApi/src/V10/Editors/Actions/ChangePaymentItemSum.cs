@@ -56,7 +56,7 @@ namespace IxteMex.Api.V10.Editors.Actions
  
             // On a billed order, changing a discount payment changes the totals, so discount
             // rounding is fixed again.
-            if (order.Status == OrderStatus.Bill && paymentItem.Type.IsDiscount())
+            if (order.Status == OrderStatus.BILL && paymentItem.Type.IsDiscount())
                 order.Discounts.RefixRoundDiscounts(order);
         }
  

@@ -128,7 +128,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			paymentItem.Sum = paymentSum;
 			// Only for a new order with a discount-type payment item are round discounts refixed
 			// after the sum changes; other orders keep their discounts as they are.
-			if (order.Status == OrderStatus.New && paymentItem.Type.IsDiscount())
+			if (order.Status == OrderStatus.NEW && paymentItem.Type.IsDiscount())
 			{
 				order.Discounts.RefixRoundDiscounts(order);
 			}

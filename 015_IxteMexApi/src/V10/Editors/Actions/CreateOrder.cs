@@ -33,7 +33,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 		{
 			// A null flag passes a null routine to GetNewOrder instead of choosing one.
 			var routine = isFastFoodOrder.HasValue
-				? (isFastFoodOrder.Value ? Brarovo.CashServer.Services.Core.CashServerRoutine.Fastfood : Brarovo.CashServer.Services.Core.CashServerRoutine.TableService)
+				? (isFastFoodOrder.Value ? Brarovo.CashServer.Services.Core.CashServerRoutine.FastFood : Brarovo.CashServer.Services.Core.CashServerRoutine.TableService)
 				: (Brarovo.CashServer.Services.Core.CashServerRoutine?)null;
 
 			// With tables, the default order type comes from the first table only; without tables,
@@ -106,9 +106,9 @@ namespace IxteMex.Api.V10.Editors.Actions
 					$"{nameof(CreateOrder)}.{nameof(this.Tables)} contains duplicate items.");
 			}
 			// Only an explicit false is rejected in fast-food mode; null and true both pass.
-			if (isFastFoodOrder.HasValue && !isFastFoodOrder.Value && ServiceFactory.Instance.Config.Routine == Brarovo.CashServer.Services.Core.CashServerRoutine.Fastfood)
+			if (isFastFoodOrder.HasValue && !isFastFoodOrder.Value && ServiceFactory.Instance.Config.Routine == Brarovo.CashServer.Services.Core.CashServerRoutine.FastFood)
 			{
-				throw new ArgumentException($"Cannot create TableService order in “{Brarovo.CashServer.Services.Core.CashServerRoutine.Fastfood}” terminals group service mode.", nameof(isFastFoodOrder));
+				throw new ArgumentException($"Cannot create TableService order in “{Brarovo.CashServer.Services.Core.CashServerRoutine.FastFood}” terminals group service mode.", nameof(isFastFoodOrder));
 			}
 		}
 

@@ -29,7 +29,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 			order.Payments.Remove(paymentItem);
 			// Only a new order with a discount-type payment has its rounding discounts refixed;
 			// other deletions leave discounts as they are.
-			if (order.Status == Brarovo.CashServer.Services.Data.OrderStatus.New && paymentItem.Type.IsDiscount()) {
+			if (order.Status == Brarovo.CashServer.Services.Data.OrderStatus.NEW && paymentItem.Type.IsDiscount()) {
 				order.Discounts.RefixRoundDiscounts(order);
 			}
 		}

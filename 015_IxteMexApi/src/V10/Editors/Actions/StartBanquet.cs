@@ -18,6 +18,7 @@ using IxteMex.Api.Extensions;
 using IEntity = IxteMex.Api.Data.Common.IEntity;
 using ReserveStatus = Brarovo.Data.ReserveStatus;
 using IReserve = IxteMex.Api.Data.Brd.IReserve;
+using Brarovo.Common.Localization;
 
 namespace IxteMex.Api.V10.Editors.Actions
 {
@@ -110,7 +111,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 
             if (!waiter.Allowed(Permission.CAN_HAVE_ORDERS))
             {
-                throw new ArgumentException($"Waiter must have {Permission.CAN_HAVE_ORDERS.LocalName} permission.", nameof(waiter));
+                throw new ArgumentException($"Waiter must have {Permission.CAN_HAVE_ORDERS.GetLocalName()} permission.", nameof(waiter));
             }
         }
 
