@@ -4,7 +4,7 @@ using System.Linq;
 namespace IxteMex.Api.V10 {
     internal sealed partial class OperationServiceInternal: IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IxteMex.Api.V10.IOperationServiceInternal {
         private static System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Orders.CardLoyaltyDiscount> GetCardLoyaltyDiscounts(System.Guid orderId) {
-            var loyaltyResult = IxteMex.Api.V10.Services.BraratroCard51DiscountsCaching.TryGetOrderLoyalty(orderId);
+            var loyaltyResult = Services.BraratroCard51DiscountsCaching.TryGetOrderLoyalty(orderId);
         
             // With no cached loyalty for the order, the result is an empty array and not null.
             // Programs that have no per-item operations are left out.
@@ -25,10 +25,10 @@ namespace IxteMex.Api.V10 {
             // entity.
             if (!includeExternalData)
             {
-                return IxteMex.Api.V10.Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>().Select((Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder k) => (IxteMex.Api.Data.Kitchen.IKitchenOrder)projector.CreateFrom(k)).ToList();
+                return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>().Select((Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder k) => (IxteMex.Api.Data.Kitchen.IKitchenOrder)projector.CreateFrom(k)).ToList();
             }
 
-            return IxteMex.Api.V10.Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>().Select(delegate (Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder k)
+            return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>().Select(delegate (Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder k)
             {
                 var kitchenOrder = (IxteMex.Api.V10.Data.Kitchen.KitchenOrder)projector.CreateFrom(k);
                 // ToDictionary throws on duplicate keys. Each item keeps its Data and IsPublic
@@ -45,12 +45,12 @@ namespace IxteMex.Api.V10 {
                 return null;
             }
 
-            var baseOrder = IxteMex.Api.V10.Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+            var baseOrder = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
             if (baseOrder != null)
             {
                 // If several kitchen orders share this base order, only the first one found is
                 // returned.
-                return IxteMex.Api.V10.Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>((Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder k) => k.BaseOrderId == baseOrder.Id).FirstOrDefault();
+                return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>((Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder k) => k.BaseOrderId == baseOrder.Id).FirstOrDefault();
             }
 
             return null;
@@ -78,7 +78,7 @@ namespace IxteMex.Api.V10 {
             }
 
             // Every event is written with status NEW.
-            IxteMex.Api.V10.Services.EgaisMarkSaleService.AddEgaisSaleEventItems((System.Collections.Generic.IEnumerable<(System.Guid ProductId, System.Nullable<System.Int32> Volume, System.String AlcCode, System.String AlcCodeB, System.Decimal Amount)>)productDatas, fsRarId, date, Brarovo.Data.EgaisSaleEventStatus.NEW, user, cashRegisterNumber, shift, chequeNumber);
+            Services.EgaisMarkSaleService.AddEgaisSaleEventItems((System.Collections.Generic.IEnumerable<(System.Guid ProductId, System.Nullable<System.Int32> Volume, System.String AlcCode, System.String AlcCodeB, System.Decimal Amount)>)productDatas, fsRarId, date, Brarovo.Data.EgaisSaleEventStatus.NEW, user, cashRegisterNumber, shift, chequeNumber);
         }
 
         private void AddEgaisMarkEventForCocktailsVolume(System.Collections.Generic.IReadOnlyCollection<(System.String ExciseStamp, System.Nullable<System.Int32> Count)> egaisUnsealProductData, System.String fsRarId, System.DateTime openTime, Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.IRestaurantSection section) {
@@ -123,7 +123,7 @@ namespace IxteMex.Api.V10 {
             
             // Unseal is skipped when nothing is left, so a call where every stamp was rejected
             // still ends with the EgaisDataException below and not with an internal error.
-            if (egaisUnsealProductDataList.Any() && !IxteMex.Api.V10.Services.EgaisMarkUnsealService.Unseal(this.GetEgaisUnsealProducts(egaisUnsealProductDataList, fsRarId, openTime), user, section)) {
+            if (egaisUnsealProductDataList.Any() && !Services.EgaisMarkUnsealService.Unseal(this.GetEgaisUnsealProducts(egaisUnsealProductDataList, fsRarId, openTime), user, section)) {
                 throw new IxteMex.Api.Exceptions.UnexpectedInternalException("Unexpected internal exception while adding egais event under fsRarId: " + (fsRarId) + "!");
             }
 
@@ -150,7 +150,7 @@ namespace IxteMex.Api.V10 {
             // valid ones can still be unsealed in the same call.
             var (beerDataNotFound, egaisUnsealProducts) = GetEgaisUnsealProductsBeer(egaisUnsealProductData, fsRarId, openTime);
             
-            if (egaisUnsealProducts.Any() && !IxteMex.Api.V10.Services.EgaisMarkUnsealService.Unseal(egaisUnsealProducts, user, section)) {
+            if (egaisUnsealProducts.Any() && !Services.EgaisMarkUnsealService.Unseal(egaisUnsealProducts, user, section)) {
                 throw new IxteMex.Api.Exceptions.UnexpectedInternalException("Unexpected internal exception while adding egais event under fsRarId: " + fsRarId + "!");
             }
                 
@@ -203,7 +203,7 @@ namespace IxteMex.Api.V10 {
             var egaisUnsealProducts = new System.Collections.Generic.List<Brarovo.CashServer.Services.Data.IEgaisUnsealProduct>();
             // Products are loaded once before the loop, and each requested id is then looked up in
             // this list.
-            var products = IxteMex.Api.V10.Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IProduct>();
+            var products = Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IProduct>();
             foreach (var egaisUnsealProduct in egaisUnsealProductData) {
                 var product = products.FirstOrDefault(p => p.Id == egaisUnsealProduct.ProductId);
                 
@@ -227,20 +227,20 @@ namespace IxteMex.Api.V10 {
 
             var productNotFoundcount = 0;
             Log.Info("Start call server method GetAlcoholMarkingPluginNomenclature.");
-            var nomenclature = IxteMex.Api.V10.Services.AlcoholMarkingPluginService.GetNomenclature();
+            var nomenclature = Services.AlcoholMarkingPluginService.GetNomenclature();
             Log.Info ($"End call server method {nameof(GetAlcoholMarkingPluginNomenclature)}. Count got products: {nomenclature.Count}");
             foreach (var item in nomenclature)
             {
                 // Entries whose raw or sale product is not known to the front are skipped and only
                 // counted in the log, so the result may be shorter than the server list.
-                var rowProduct = IxteMex.Api.V10.Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(item.RawProduct.Id);
+                var rowProduct = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(item.RawProduct.Id);
                 if (rowProduct == null)
                 {
                     productNotFoundcount++;
                     continue;
                 }
 
-                var productForSale = IxteMex.Api.V10.Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(item.SaleProduct.Id);
+                var productForSale = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(item.SaleProduct.Id);
                 if (productForSale == null)
                 {
                     productNotFoundcount++;
@@ -272,7 +272,7 @@ namespace IxteMex.Api.V10 {
                 return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITable>();
             }
 
-            var list = IxteMex.Api.V10.Services.Config.Group.Current.RestaurantSections.SelectMany((Brarovo.CashServer.Services.Data.IRestaurantSection s) => s.Tables.Where((Brarovo.CashServer.Services.Data.ITable t) => !t.Deleted)).ToList();
+            var list = Services.Config.Group.Current.RestaurantSections.SelectMany((Brarovo.CashServer.Services.Data.IRestaurantSection s) => s.Tables.Where((Brarovo.CashServer.Services.Data.ITable t) => !t.Deleted)).ToList();
             return list;
         }
     }

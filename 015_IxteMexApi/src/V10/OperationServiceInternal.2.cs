@@ -476,5 +476,18 @@ namespace IxteMex.Api.V10
                 customer.Counteragent?.FullAddressStreet,
                 customer.Counteragent?.FullAddressHouse);
         }
+    
+
+        /// <summary>
+        /// The agent's failed result as the plug-in's exception: "message. result message", plus
+        /// ": details" for an error result whose details are not empty (as V8Preview7's host).
+        /// </summary>
+        private static IxteMex.Api.Exceptions.ExternalOperationFailedException GetExternalOperationFailedException(Brarovo.Data.AgentPostResult result, string message)
+        {
+            var exceptionDetails = message + ". " + result.Message;
+            if (result is Brarovo.Data.AgentErrorResult errorResult && !string.IsNullOrEmpty(errorResult.Details))
+                exceptionDetails += ": " + errorResult.Details;
+            return new IxteMex.Api.Exceptions.ExternalOperationFailedException(exceptionDetails);
+        }
     }
 }
