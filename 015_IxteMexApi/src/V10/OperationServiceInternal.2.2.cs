@@ -25,7 +25,7 @@ namespace IxteMex.Api.V10 {
         internal IProduct TryGetProductSource(Api.Data.Assortment.IProduct product) {
             // The start trace uses a null-conditional on the id, so a null argument is still
             // logged before the guard throws.
-            Log.Trace($"Start method {nameof(TryGetProduct)} with {product?.Id}");
+            Log.Trace($"Start method TryGetProduct with {product?.Id}");
             if(product == null) {
                 throw new ArgumentNullException(nameof(product));
             }
@@ -34,7 +34,7 @@ namespace IxteMex.Api.V10 {
             // id unknown to ServerEntities yields null here and is returned as is.
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProduct>(product.Id);
 
-            Log.Trace($"End method {nameof(TryGetProduct)} with {server}");
+            Log.Trace($"End method TryGetProduct with {server}");
 
             return server;
         }
@@ -45,7 +45,7 @@ namespace IxteMex.Api.V10 {
         /// type, not the terminal type.
         /// </summary>
         internal IProductGroup GetProductGroupSource(Api.Data.Assortment.IProductGroup productGroup) {
-            Log.Trace($"Start method {nameof(GetProductGroup)} with {productGroup?.Id}");
+            Log.Trace($"Start method GetProductGroup with {productGroup?.Id}");
             if(productGroup == null) {
                 throw new ArgumentNullException(nameof(productGroup));
             }
@@ -55,7 +55,7 @@ namespace IxteMex.Api.V10 {
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProductGroup>(productGroup.Id)
                 ?? throw new EntityNotFoundException(productGroup.Id, typeof(Api.Data.Assortment.IProductGroup));
 
-            Log.Trace($"End method {nameof(GetProductGroup)} with {server}");
+            Log.Trace($"End method GetProductGroup with {server}");
 
             return server;
         }
@@ -65,14 +65,14 @@ namespace IxteMex.Api.V10 {
         /// itself must still be non-null.
         /// </summary>
         internal IProductGroup TryGetProductGroupSource(Api.Data.Assortment.IProductGroup productGroup) {
-            Log.Trace($"Start method {nameof(TryGetProductGroup)} with {productGroup?.Id}");
+            Log.Trace($"Start method TryGetProductGroup with {productGroup?.Id}");
             if(productGroup == null) {
                 throw new ArgumentNullException(nameof(productGroup));
             }
 
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProductGroup>(productGroup.Id);
 
-            Log.Trace($"End method {nameof(TryGetProductGroup)} with {server}");
+            Log.Trace($"End method TryGetProductGroup with {server}");
 
             return server;
         }
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V10 {
         /// other.
         /// </summary>
         internal IProductCategory GetProductCategorySource(Api.Data.Assortment.IProductCategory productCategory) {
-            Log.Trace($"Start method {nameof(GetProductCategory)} with {productCategory?.Id}");
+            Log.Trace($"Start method GetProductCategory with {productCategory?.Id}");
             if(productCategory == null) {
                 throw new ArgumentNullException(nameof(productCategory));
             }
@@ -92,20 +92,20 @@ namespace IxteMex.Api.V10 {
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProductCategory>(productCategory.Id)
                          ?? throw new EntityNotFoundException(productCategory.Id, typeof(Api.Data.Assortment.IProductCategory));
 
-            Log.Trace($"End method {nameof(GetProductCategory)} with {server}");
+            Log.Trace($"End method GetProductCategory with {server}");
 
             return server;
         }
 
         internal IProductCategory TryGetProductCategorySource(Api.Data.Assortment.IProductCategory productCategory) {
-            Log.Trace($"Start method {nameof(TryGetProductCategory)} with {productCategory?.Id}");
+            Log.Trace($"Start method TryGetProductCategory with {productCategory?.Id}");
             if(productCategory == null) {
                 throw new ArgumentNullException(nameof(productCategory));
             }
 
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProductCategory>(productCategory.Id);
 
-            Log.Trace($"End method {nameof(TryGetProductCategory)} with {server}");
+            Log.Trace($"End method TryGetProductCategory with {server}");
 
             return server;
         }
@@ -115,7 +115,7 @@ namespace IxteMex.Api.V10 {
         /// categories. An id valid for one kind is not assumed to resolve in the other.
         /// </summary>
         internal IProductItemCategory GetProductItemCategorySource(Api.Data.Assortment.IProductItemCategory productItemCategory) {
-            Log.Trace($"Start method {nameof(GetProductItemCategory)} with {productItemCategory?.Id}");
+            Log.Trace($"Start method GetProductItemCategory with {productItemCategory?.Id}");
             if(productItemCategory == null) {
                 throw new ArgumentNullException(nameof(productItemCategory));
             }
@@ -123,26 +123,26 @@ namespace IxteMex.Api.V10 {
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProductItemCategory>(productItemCategory.Id)
                          ?? throw new EntityNotFoundException(productItemCategory.Id, typeof(Api.Data.Assortment.IProductItemCategory));
 
-            Log.Trace($"End method {nameof(GetProductItemCategory)} with {server}");
+            Log.Trace($"End method GetProductItemCategory with {server}");
 
             return server;
         }
 
         internal IProductItemCategory TryGetProductItemCategorySource(Api.Data.Assortment.IProductItemCategory productItemCategory) {
-            Log.Trace($"Start method {nameof(TryGetProductItemCategory)} with {productItemCategory?.Id}");
+            Log.Trace($"Start method TryGetProductItemCategory with {productItemCategory?.Id}");
             if(productItemCategory == null) {
                 throw new ArgumentNullException(nameof(productItemCategory));
             }
 
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProductItemCategory>(productItemCategory.Id);
 
-            Log.Trace($"End method {nameof(TryGetProductItemCategory)} with {server}");
+            Log.Trace($"End method TryGetProductItemCategory with {server}");
 
             return server;
         }
 
         internal IProductScale GetProductScaleSource(Api.Data.Assortment.IProductScale productScale) {
-            Log.Trace($"Start method {nameof(GetProductScale)} with {productScale?.Id}");
+            Log.Trace($"Start method GetProductScale with {productScale?.Id}");
             if(productScale == null) {
                 throw new ArgumentNullException(nameof(productScale));
             }
@@ -150,20 +150,20 @@ namespace IxteMex.Api.V10 {
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProductScale>(productScale.Id)
                          ?? throw new EntityNotFoundException(productScale.Id, typeof(Api.Data.Assortment.IProductScale));
 
-            Log.Trace($"End method {nameof(GetProductScale)} with {server}");
+            Log.Trace($"End method GetProductScale with {server}");
 
             return server;
         }
 
         internal IProductScale TryGetProductScaleSource(Api.Data.Assortment.IProductScale productScale) {
-            Log.Trace($"Start method {nameof(TryGetProductScale)} with {productScale?.Id}");
+            Log.Trace($"Start method TryGetProductScale with {productScale?.Id}");
             if(productScale == null) {
                 throw new ArgumentNullException(nameof(productScale));
             }
 
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProductScale>(productScale.Id);
 
-            Log.Trace($"End method {nameof(TryGetProductScale)} with {server}");
+            Log.Trace($"End method TryGetProductScale with {server}");
 
             return server;
         }
@@ -172,7 +172,7 @@ namespace IxteMex.Api.V10 {
         /// reported with the plugin-facing IMeasuringUnit type.
         /// </summary>
         internal IMeasuringUnit GetMeasuringUnitSource(Api.Data.Assortment.IMeasuringUnit measuringUnit) {
-            Log.Trace($"Start method {nameof(GetMeasuringUnit)} with {measuringUnit?.Id}");
+            Log.Trace($"Start method GetMeasuringUnit with {measuringUnit?.Id}");
             if(measuringUnit == null) {
                 throw new ArgumentNullException(nameof(measuringUnit));
             }
@@ -180,25 +180,25 @@ namespace IxteMex.Api.V10 {
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IMeasuringUnit>(measuringUnit.Id)
                          ?? throw new EntityNotFoundException(measuringUnit.Id, typeof(Api.Data.Assortment.IMeasuringUnit));
 
-            Log.Trace($"End method {nameof(GetMeasuringUnit)} with {server}");
+            Log.Trace($"End method GetMeasuringUnit with {server}");
 
             return server;
         }
 
         internal IMeasuringUnit TryGetMeasuringUnitSource(Api.Data.Assortment.IMeasuringUnit measuringUnit) {
-            Log.Trace($"Start method {nameof(TryGetMeasuringUnit)} with {measuringUnit?.Id}");
+            Log.Trace($"Start method TryGetMeasuringUnit with {measuringUnit?.Id}");
             if(measuringUnit == null) {
                 throw new ArgumentNullException(nameof(measuringUnit));
             }
 
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IMeasuringUnit>(measuringUnit.Id);
 
-            Log.Trace($"End method {nameof(TryGetMeasuringUnit)} with {server}");
+            Log.Trace($"End method TryGetMeasuringUnit with {server}");
 
             return server;
         }
         internal IProductSize GetProductSizeSource(Api.Data.Assortment.IProductSize productSize) {
-            Log.Trace($"Start method {nameof(GetProductSize)} with {productSize?.Id}");
+            Log.Trace($"Start method GetProductSize with {productSize?.Id}");
             if(productSize == null) {
                 throw new ArgumentNullException(nameof(productSize));
             }
@@ -206,26 +206,26 @@ namespace IxteMex.Api.V10 {
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProductSize>(productSize.Id)
                          ?? throw new EntityNotFoundException(productSize.Id, typeof(Api.Data.Assortment.IProductSize));
 
-            Log.Trace($"End method {nameof(GetProductSize)} with {server}");
+            Log.Trace($"End method GetProductSize with {server}");
 
             return server;
         }
 
         internal IProductSize TryGetProductSizeSource(Api.Data.Assortment.IProductSize productSize) {
-            Log.Trace($"Start method {nameof(TryGetProductSize)} with {productSize?.Id}");
+            Log.Trace($"Start method TryGetProductSize with {productSize?.Id}");
             if(productSize == null) {
                 throw new ArgumentNullException(nameof(productSize));
             }
 
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProductSize>(productSize.Id);
 
-            Log.Trace($"End method {nameof(TryGetProductSize)} with {server}");
+            Log.Trace($"End method TryGetProductSize with {server}");
 
             return server;
         }
 
         internal IProductTag GetProductTagSource(Api.Data.Assortment.IProductTag productTag) {
-            Log.Trace($"Start method {nameof(GetProductTag)} with {productTag?.Id}");
+            Log.Trace($"Start method GetProductTag with {productTag?.Id}");
             if(productTag == null) {
                 throw new ArgumentNullException(nameof(productTag));
             }
@@ -233,26 +233,26 @@ namespace IxteMex.Api.V10 {
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProductTag>(productTag.Id)
                          ?? throw new EntityNotFoundException(productTag.Id, typeof(Api.Data.Assortment.IProductTag));
 
-            Log.Trace($"End method {nameof(GetProductTag)} with {server}");
+            Log.Trace($"End method GetProductTag with {server}");
 
             return server;
         }
 
         internal IProductTag TryGetProductTagSource(Api.Data.Assortment.IProductTag productTag) {
-            Log.Trace($"Start method {nameof(TryGetProductTag)} with {productTag?.Id}");
+            Log.Trace($"Start method TryGetProductTag with {productTag?.Id}");
             if(productTag == null) {
                 throw new ArgumentNullException(nameof(productTag));
             }
 
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProductTag>(productTag.Id);
 
-            Log.Trace($"End method {nameof(TryGetProductTag)} with {server}");
+            Log.Trace($"End method TryGetProductTag with {server}");
 
             return server;
         }
 
         internal IProductTagGroup GetProductTagGroupSource(Api.Data.Assortment.IProductTagGroup productTagGroup) {
-            Log.Trace($"Start method {nameof(GetProductTagGroup)} with {productTagGroup?.Id}");
+            Log.Trace($"Start method GetProductTagGroup with {productTagGroup?.Id}");
             if(productTagGroup == null) {
                 throw new ArgumentNullException(nameof(productTagGroup));
             }
@@ -260,20 +260,20 @@ namespace IxteMex.Api.V10 {
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProductTagGroup>(productTagGroup.Id)
                          ?? throw new EntityNotFoundException(productTagGroup.Id, typeof(Api.Data.Assortment.IProductTagGroup));
 
-            Log.Trace($"End method {nameof(GetProductTagGroup)} with {server}");
+            Log.Trace($"End method GetProductTagGroup with {server}");
 
             return server;
         }
 
         internal IProductTagGroup TryGetProductTagGroupSource(Api.Data.Assortment.IProductTagGroup productTagGroup) {
-            Log.Trace($"Start method {nameof(TryGetProductTagGroup)} with {productTagGroup?.Id}");
+            Log.Trace($"Start method TryGetProductTagGroup with {productTagGroup?.Id}");
             if(productTagGroup == null) {
                 throw new ArgumentNullException(nameof(productTagGroup));
             }
 
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IProductTagGroup>(productTagGroup.Id);
 
-            Log.Trace($"End method {nameof(TryGetProductTagGroup)} with {server}");
+            Log.Trace($"End method TryGetProductTagGroup with {server}");
 
             return server;
         }
@@ -284,7 +284,7 @@ namespace IxteMex.Api.V10 {
         /// type the plugin passed in.
         /// </summary>
         internal IModifierSchema GetCompoundItemTemplateSource(Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate) {
-            Log.Trace($"Start method {nameof(GetCompoundItemTemplate)} with {compoundItemTemplate?.Id}");
+            Log.Trace($"Start method GetCompoundItemTemplate with {compoundItemTemplate?.Id}");
             if(compoundItemTemplate == null) {
                 throw new ArgumentNullException(nameof(compoundItemTemplate));
             }
@@ -292,7 +292,7 @@ namespace IxteMex.Api.V10 {
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IModifierSchema>(compoundItemTemplate.Id)
                          ?? throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(Api.Data.Assortment.ICompoundItemTemplate));
 
-            Log.Trace($"End method {nameof(GetCompoundItemTemplate)} with {server}");
+            Log.Trace($"End method GetCompoundItemTemplate with {server}");
 
             return server;
         }
@@ -302,14 +302,14 @@ namespace IxteMex.Api.V10 {
         /// IModifierSchema under the same id.
         /// </summary>
         internal IModifierSchema TryGetCompoundItemTemplateSource(Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate) {
-            Log.Trace($"Start method {nameof(TryGetCompoundItemTemplate)} with {compoundItemTemplate?.Id}");
+            Log.Trace($"Start method TryGetCompoundItemTemplate with {compoundItemTemplate?.Id}");
             if(compoundItemTemplate == null) {
                 throw new ArgumentNullException(nameof(compoundItemTemplate));
             }
 
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IModifierSchema>(compoundItemTemplate.Id);
 
-            Log.Trace($"End method {nameof(TryGetCompoundItemTemplate)} with {server}");
+            Log.Trace($"End method TryGetCompoundItemTemplate with {server}");
 
             return server;
         }
@@ -319,7 +319,7 @@ namespace IxteMex.Api.V10 {
         /// ServerEntities, the same as the assortment records above.
         /// </summary>
         internal IRemovalType GetRemovalTypeSource(Api.Data.Orders.IRemovalType removalType) {
-            Log.Trace($"Start method {nameof(GetRemovalType)} with {removalType?.Id}");
+            Log.Trace($"Start method GetRemovalType with {removalType?.Id}");
             if(removalType == null) {
                 throw new ArgumentNullException(nameof(removalType));
             }
@@ -327,20 +327,20 @@ namespace IxteMex.Api.V10 {
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IRemovalType>(removalType.Id)
                          ?? throw new EntityNotFoundException(removalType.Id, typeof(Api.Data.Orders.IRemovalType));
 
-            Log.Trace($"End method {nameof(GetRemovalType)} with {server}");
+            Log.Trace($"End method GetRemovalType with {server}");
 
             return server;
         }
 
         internal IRemovalType TryGetRemovalTypeSource(Api.Data.Orders.IRemovalType removalType) {
-            Log.Trace($"Start method {nameof(TryGetRemovalType)} with {removalType?.Id}");
+            Log.Trace($"Start method TryGetRemovalType with {removalType?.Id}");
             if(removalType == null) {
                 throw new ArgumentNullException(nameof(removalType));
             }
 
             var server = ServiceFactory.Instance.ServerEntities.TryGet<IRemovalType>(removalType.Id);
 
-            Log.Trace($"End method {nameof(TryGetRemovalType)} with {server}");
+            Log.Trace($"End method TryGetRemovalType with {server}");
 
             return server;
         }
@@ -351,7 +351,7 @@ namespace IxteMex.Api.V10 {
         /// IOrder type. No null-returning variant appears alongside it.
         /// </summary>
         internal IBaseOrderEntity GetOrderSource(Api.Data.Orders.IOrder order) {
-            Log.Trace($"Start method {nameof(GetOrder)} with {order?.Id}");
+            Log.Trace($"Start method GetOrder with {order?.Id}");
             if(order == null) {
                 throw new ArgumentNullException(nameof(order));
             }
@@ -362,7 +362,7 @@ namespace IxteMex.Api.V10 {
             var server = ServiceFactory.Instance.FrontEntities.TryGet<IBaseOrderEntity>(order.Id)
                          ?? throw new EntityNotFoundException(order.Id, typeof(Api.Data.Orders.IOrder));
 
-            Log.Trace($"End method {nameof(GetOrder)} with {server}");
+            Log.Trace($"End method GetOrder with {server}");
 
             return server;
         }

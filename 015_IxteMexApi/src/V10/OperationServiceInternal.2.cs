@@ -234,7 +234,8 @@ namespace IxteMex.Api.V10
 
         private readonly ExtensionPoints extensionPoint;
 
-        private readonly ILockedObjectsToken lockedObjectsToken;
+        /// <summary>The caller's locks; calls that lock more objects (storno, bill) add theirs to it.</summary>
+        private ILockedObjectsToken lockedObjectsToken;
 
         /// <summary>Held for reading by the calls, for writing by Dispose.</summary>
         private readonly ReaderWriterLockSlim disposingLock;

@@ -419,7 +419,7 @@ namespace IxteMex.Api.V10
         /// Otherwise it asks the server to register it, and either a false reply or a service error
         /// ends in a registration exception.
         /// </summary>
-        private IDisposable RegisterPaymentSystem(RemotablePaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder, FiscalPaymentTypeGroup externalFiscalPaymentTypeGroup)
+        private IDisposable RegisterPaymentSystem(IRemotablePaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder, FiscalPaymentTypeGroup externalFiscalPaymentTypeGroup)
         {
             var key = paymentProcessor.PaymentSystemKey;
             var name = paymentProcessor.PaymentSystemName;
@@ -528,14 +528,14 @@ namespace IxteMex.Api.V10
             return webRestrictionsHandler;
         }
 
-        private IDisposable RegisterCashRegisterFactory(RemotableCashRegisterFactory cashRegisterFactory)
+        private IDisposable RegisterCashRegisterFactory(IRemotableCashRegisterFactory cashRegisterFactory)
         {
             // Cash registers and scales share one device registration path and differ only in the
             // wrapper; only the cash register wrapper gets the plugin.
             return RegisterDeviceFactory(cashRegisterFactory, new Device.CashRegisterFactoryWrapper(cashRegisterFactory, plugin));
         }
 
-        private IDisposable RegisterScaleFactory(RemotableScaleFactory scaleFactory)
+        private IDisposable RegisterScaleFactory(IRemotableScaleFactory scaleFactory)
         {
             return RegisterDeviceFactory(scaleFactory, new Device.ScaleFactoryWrapper(scaleFactory));
         }
