@@ -19,6 +19,11 @@ namespace IxteMex.Api.Data.Print
             return markup == null ? null : new Document { Markup = XElement.Parse(markup) };
         }
 
+        public static implicit operator XElement(Document document)
+        {
+            return document?.Markup;
+        }
+
         public override string ToString()
         {
             return Markup?.ToString();
