@@ -1,0 +1,11 @@
+using System;
+using IxteMex.Api.Data.Screens;
+
+namespace IxteMex.Api.V10.Data.Screens
+{
+    /// <summary>Экран дополнительных операций: the screen alone, no data (what the provider's screen notification sends).</summary>
+    [Serializable]
+    internal sealed class AdditionalOperationsScreen : IScreen
+    {
+    }
+}

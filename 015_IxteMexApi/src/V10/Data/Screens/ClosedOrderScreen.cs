@@ -1,0 +1,13 @@
+using System;
+using IxteMex.Api.Data.Orders;
+using IxteMex.Api.Data.Screens;
+
+namespace IxteMex.Api.V10.Data.Screens
+{
+    /// <summary>Экран закрытого заказа with its order.</summary>
+    [Serializable]
+    internal sealed class ClosedOrderScreen : IScreenWithOrder
+    {
+        public IOrder Order { get; set; }
+    }
+}

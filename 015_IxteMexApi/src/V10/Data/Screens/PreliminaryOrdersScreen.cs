@@ -1,0 +1,11 @@
+using System;
+using IxteMex.Api.Data.Screens;
+
+namespace IxteMex.Api.V10.Data.Screens
+{
+    /// <summary>Экран предварительных заказов: the screen alone, no data (what the provider's screen notification sends).</summary>
+    [Serializable]
+    internal sealed class PreliminaryOrdersScreen : IScreen
+    {
+    }
+}
