@@ -37,6 +37,9 @@ namespace IxteMex.Api.V10
             get { return DiHelper.Container.Resolve<IMainThreadDispatcher>(); }
         }
 
+        /// <summary>The caller's progress callback; null for a background manager.</summary>
+        private readonly Action<string> changeProgressBarMessage;
+
         private bool IsBackground { get; }
 
         private bool CanNavigateAfterOperation { get; }
@@ -280,27 +283,27 @@ namespace IxteMex.Api.V10
 
             // Maps each enabled input type to its tab title. Each type is added at most once, so
             // Add cannot hit a duplicate key.
-            var inputTypeHints = new Dictionary<Common.MvcFramework.ModelInterfaces.InputTypes, string>();
+            var inputTypeHints = new Dictionary<IxteMex.Common.MvcFramework.ModelInterfaces.InputTypes, string>();
 
             // Numeric input modes other than Decimal and Cost add no numeric tab.
             switch (settings.NumericInputMode)
             {
                 case NumericInputMode.Decimal:
-                    inputTypeHints.Add(Common.MvcFramework.ModelInterfaces.InputTypes.Number, settings.TabTitleNumericString);
+                    inputTypeHints.Add(IxteMex.Common.MvcFramework.ModelInterfaces.InputTypes.Number, settings.TabTitleNumericString);
                     break;
                 case NumericInputMode.Cost:
-                    inputTypeHints.Add(Common.MvcFramework.ModelInterfaces.InputTypes.Cost, settings.TabTitleNumericString);
+                    inputTypeHints.Add(IxteMex.Common.MvcFramework.ModelInterfaces.InputTypes.Cost, settings.TabTitleNumericString);
                     break;
             }
 
             if (settings.EnableBarcode)
             {
-                inputTypeHints.Add(Common.MvcFramework.ModelInterfaces.InputTypes.Barcode, settings.TabTitleBarcode);
+                inputTypeHints.Add(IxteMex.Common.MvcFramework.ModelInterfaces.InputTypes.Barcode, settings.TabTitleBarcode);
             }
 
             if (settings.EnablePhone)
             {
-                inputTypeHints.Add(Common.MvcFramework.ModelInterfaces.InputTypes.Phone, settings.TabTitlePhone);
+                inputTypeHints.Add(IxteMex.Common.MvcFramework.ModelInterfaces.InputTypes.Phone, settings.TabTitlePhone);
             }
 
             // Allow Card mode only if other modes disabled.
@@ -520,5 +523,30 @@ namespace IxteMex.Api.V10
             }
         }
         #endregion
+    
+
+        /// <summary>
+        /// The dialog's result as the plug-in sees it: a number, a card, or the entered text (text,
+        /// phone and barcode tabs: V10's API has one text result); nothing (cancelled) or an
+        /// unknown result is null.
+        /// </summary>
+        private static IInputDialogResult ConvertToV10InputResult(IInputResult result)
+        {
+            switch (result)
+            {
+                case NumberInputResult number:
+                    return new NumberInputDialogResult(number.Number);
+                case CardInputResult card:
+                    return card.ToApi();
+                case StringInputResult text:
+                    return new StringInputDialogResult(text.Result);
+                case PhoneInputResult phone:
+                    return new StringInputDialogResult(phone.PhoneNumber);
+                case BarcodeInputResult barcode:
+                    return new StringInputDialogResult(barcode.Barcode);
+                default:
+                    return null;
+            }
+        }
     }
 }
