@@ -12,6 +12,10 @@ namespace IxteMex.Api.V10
 	{
 		private sealed partial class ReturnOrderItemsClosure
 		{
+			public IReadOnlyCollection<ValueTuple<Guid, decimal>> returnOrderItemIdsWithAmounts;
+
+			public Guid removalTypeId;
+
 			internal void InvokeHandler(NotificationsProvider.Subscription<IxteMex.Api.RemotingHelpers.IRemotableAction<ValueTuple<Guid, IReadOnlyCollection<ValueTuple<Guid, decimal>>, Guid>>> s, Guid orderGuid)
 			{
 				s.Handler.Invoke(new ValueTuple<Guid, IReadOnlyCollection<ValueTuple<Guid, decimal>>, Guid>(orderGuid, this.returnOrderItemIdsWithAmounts, this.removalTypeId));
@@ -34,6 +38,10 @@ namespace IxteMex.Api.V10
 
 		private sealed partial class BeforeDeliverySendClosure
 		{
+			public IxteMex.Api.Data.Orders.IDeliveryOrder apiOrder;
+
+			public IxteMex.Api.UI.IViewManager viewManager;
+
 			public BeforeDeliverySendClosure()
 			{
 			}
@@ -60,6 +68,8 @@ namespace IxteMex.Api.V10
 
 		private sealed partial class OrderSplitClosure
 		{
+			public IxteMex.Api.UI.IViewManager viewManager;
+
 			public OrderSplitClosure()
 			{
 			}
@@ -118,6 +128,8 @@ namespace IxteMex.Api.V10
 
 		private sealed partial class GetEInvoiceNumberClosure
 		{
+			public IxteMex.Api.UI.IViewManager viewManager;
+
 			public Guid orderId;
 
 			public GetEInvoiceNumberClosure()
@@ -217,6 +229,10 @@ namespace IxteMex.Api.V10
 		private sealed partial class CancellableOrderClosure<THandler>
 		where THandler : class
 		{
+			public Action<NotificationsProvider.Subscription<THandler>, IxteMex.Api.Data.Orders.IOrder> invoke;
+
+			public IxteMex.Api.Data.Orders.IOrder order;
+
 			public string eventName;
 
 			public CancellableOrderClosure()

@@ -14,7 +14,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 using Brarovo.Framework.Data;
 using IPluginSettings = IxteMex.Api.Data.Settings.IPluginSettings;
-using RO = Brarovo.Data.V3;
+using RO = Brarovo.Data;
 
 namespace IxteMex.Api.V10 {
 	internal sealed partial class PluginIntegrationService : MarshalByRefObject, IPluginIntegrationService {
@@ -23,6 +23,10 @@ namespace IxteMex.Api.V10 {
 		/// lose it to lease expiry.
 		/// </summary>
 		public override object InitializeLifetimeService() => null;
+
+		/// <summary>The plug-in's configuration and data folders.</summary>
+		private readonly string configsDirectory;
+		private readonly string storageDirectory;
 
 		public PluginIntegrationService(string configsDirectory, string storageDirectory) {
 			if (configsDirectory == null)
