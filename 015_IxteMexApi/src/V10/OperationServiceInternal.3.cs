@@ -78,7 +78,7 @@ namespace IxteMex.Api.V10 {
 			// starts from the same point. Otherwise it is the highest revision in the result,
 			// deletions included. For example, changes at 12 and 15 plus a deletion at 17 give 17.
 			return result.Count == 0
-				? new ChangedEntities<IOrder>(EmptyArray<ChangedEntity<IOrder>>.Instance, revisionFrom)
+				? new ChangedEntities<IOrder>(Array.Empty<ChangedEntity<IOrder>>(), revisionFrom)
 				: new ChangedEntities<IOrder>(result, result.Max(e => e.Revision));
 		}
 
@@ -101,7 +101,7 @@ namespace IxteMex.Api.V10 {
 				.ToList();
 
 			return result.Count == 0
-				? new ChangedEntities<IDeliveryOrder>(EmptyArray<ChangedEntity<IDeliveryOrder>>.Instance, revisionFrom)
+				? new ChangedEntities<IDeliveryOrder>(Array.Empty<ChangedEntity<IDeliveryOrder>>(), revisionFrom)
 				: new ChangedEntities<IDeliveryOrder>(result, result.Max(e => e.Revision));
 		}
 
@@ -124,7 +124,7 @@ namespace IxteMex.Api.V10 {
 				.ToList();
 
 			return result.Count == 0
-				? new ChangedEntities<IKitchenOrder>(EmptyArray<ChangedEntity<IKitchenOrder>>.Instance, revisionFrom)
+				? new ChangedEntities<IKitchenOrder>(Array.Empty<ChangedEntity<IKitchenOrder>>(), revisionFrom)
 				: new ChangedEntities<IKitchenOrder>(result, result.Max(e => e.Revision));
 		}
 
@@ -147,7 +147,7 @@ namespace IxteMex.Api.V10 {
 				.ToList();
 
 			return result.Count == 0
-				? new ChangedEntities<IReserve>(EmptyArray<ChangedEntity<IReserve>>.Instance, revisionFrom)
+				? new ChangedEntities<IReserve>(Array.Empty<ChangedEntity<IReserve>>(), revisionFrom)
 				: new ChangedEntities<IReserve>(result, result.Max(e => e.Revision));
 		}
 
