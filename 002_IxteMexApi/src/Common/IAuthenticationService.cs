@@ -22,8 +22,11 @@ namespace IxteMex.Api.Common
         IUser GetUser(Guid credentialsId, Func<Exception> createUserSessionInvalidException);
     }
 
-    internal interface ICredentials
+    /// <summary>
+    /// The host's credentials are the plug-in API's: a plug-in gets them and hands them back to its
+    /// operations, which resolve the user by their id.
+    /// </summary>
+    internal interface ICredentials : IxteMex.Api.Data.Security.ICredentials
     {
-        Guid Id { get; }
     }
 }
