@@ -234,7 +234,8 @@ namespace IxteMex.Api.V10
 
         private readonly ExtensionPoints extensionPoint;
 
-        private readonly ILockedObjectsToken lockedObjectsToken;
+        /// <summary>The caller's locks; calls that lock more objects (storno, bill) add theirs to it.</summary>
+        private ILockedObjectsToken lockedObjectsToken;
 
         /// <summary>Held for reading by the calls, for writing by Dispose.</summary>
         private readonly ReaderWriterLockSlim disposingLock;
@@ -431,10 +432,10 @@ namespace IxteMex.Api.V10
                 // Delivery orders are dropped here even if their delivery completed. The
                 // completed-delivery exception applies only when both flags are false.
                 if (excludeDeliveryOrders)
-                    return order.Status != OrderStatus.Deleted && order is ICommonOrderEntity;
+                    return order.Status != OrderStatus.DELETED && order is ICommonOrderEntity;
                 // A deleted order is kept only when it is a delivery order whose delivery has
                 // completed. Every non-deleted order, delivery or not, passes this last branch.
-                return order.Status != OrderStatus.Deleted || (order is IDeliveryOrderEntity deliveryOrder && deliveryOrder.Delivery.Status == DeliveryStatus.Completed);
+                return order.Status != OrderStatus.DELETED || (order is IDeliveryOrderEntity deliveryOrder && deliveryOrder.Delivery.Status == DeliveryStatus.Completed);
             };
             return Services.FrontEntities.GetAll(predicate);
         }
@@ -443,7 +444,7 @@ namespace IxteMex.Api.V10
         {
             // Deleted delivery orders still pass when their delivery is completed, matching the
             // default branch of GetOrders. includeDeleted admits every delivery order.
-            Func<IDeliveryOrderEntity, bool> predicate = order => includeDeleted || order.Status != OrderStatus.Deleted || order.Delivery.Status == DeliveryStatus.Completed;
+            Func<IDeliveryOrderEntity, bool> predicate = order => includeDeleted || order.Status != OrderStatus.DELETED || order.Delivery.Status == DeliveryStatus.Completed;
             return Services.FrontEntities.GetAll(predicate);
         }
 
@@ -475,6 +476,19 @@ namespace IxteMex.Api.V10
                 customer.Counteragent?.FullAddressCity,
                 customer.Counteragent?.FullAddressStreet,
                 customer.Counteragent?.FullAddressHouse);
+        }
+    
+
+        /// <summary>
+        /// The agent's failed result as the plug-in's exception: "message. result message", plus
+        /// ": details" for an error result whose details are not empty (as V8Preview7's host).
+        /// </summary>
+        private static IxteMex.Api.Exceptions.ExternalOperationFailedException GetExternalOperationFailedException(Brarovo.Data.AgentPostResult result, string message)
+        {
+            var exceptionDetails = message + ". " + result.Message;
+            if (result is Brarovo.Data.AgentErrorResult errorResult && !string.IsNullOrEmpty(errorResult.Details))
+                exceptionDetails += ": " + errorResult.Details;
+            return new IxteMex.Api.Exceptions.ExternalOperationFailedException(exceptionDetails);
         }
     }
 }
