@@ -150,7 +150,7 @@ namespace IxteMex.Model
             // region, the region name comes first, then the delimiter, then StringView. Without a
             // region it is StringView alone.
             Tracker.AddDependency(StringViewWithRegionPropertyKey,
-                                  address => address.Region == null ? address.StringView : address.Region.Name + Resources.AddressPartsDelimiter + address.StringView,
+                                  address => address.Region == null ? address.StringView : address.Region.Name + Brarovo.Framework.Properties.Resources.AddressPartsDelimiter + address.StringView,
                                   RegionProperty,
                                   StringViewProperty);
             Tracker.AddDependency(IsValidCityPropertyKey, (d) => d.CalculateIsValidCity(), CityNameProperty);
@@ -273,7 +273,7 @@ namespace IxteMex.Model
             Line1 = address.GetOrCalculateLine1();
             Line2 = address.CalculateLine2();
             CityName = Street?.City?.Name ?? string.Empty;
-            StringView = address.StringView(withZipIndex: false);
+            StringView = address.StringView();
             // The StringView setter goes through a read-only dependency property key, so this
             // raises the INotifyPropertyChanged event by hand. The event fires even when
             // StringView kept its old value.
@@ -376,7 +376,7 @@ namespace IxteMex.Model
                 index: Index,
                 externalCartographyId: ExternalCartographyId,
                 additionalInfo: AdditionalInfo.TrimSafe(),
-                streetid: Street?.Id ?? Guid.Empty,
+                streetId: Street?.Id ?? Guid.Empty,
                 region: Region,
                 isMain: IsMain);
         }
