@@ -239,7 +239,7 @@ namespace IxteMex.Api.V10
 			bool tryMode = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string callGuid = tryMode ? Guid.NewGuid().ToString() : string.Empty;
 			if (tryMode)
-				Log.Trace($"Start method {nameof(TryGetProductMenuImage)} from plugin “{plugin.Name}” with argument(s) {nameof(product)}=\"{product?.Id}\" ({callGuid})");
+				Log.Trace($"Start method TryGetProductMenuImage from plugin “{plugin.Name}” with argument(s) {nameof(product)}=\"{product?.Id}\" ({callGuid})");
 			if (product == null)
 				throw new ArgumentNullException(nameof(product));
 			var productSource = GetProductSource(product);
@@ -250,7 +250,7 @@ namespace IxteMex.Api.V10
 				// overload resolution picks by the source type.
 				var result = GetProductMenuImage(productSource);
 				if (tryMode)
-					Log.Trace($"End method {nameof(TryGetProductMenuImage)} from plugin “{plugin.Name}” with {result} ({callGuid})");
+					Log.Trace($"End method TryGetProductMenuImage from plugin “{plugin.Name}” with {result} ({callGuid})");
 				return result;
 			}
 		}
@@ -261,7 +261,7 @@ namespace IxteMex.Api.V10
 			bool tryMode = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string callGuid = tryMode ? Guid.NewGuid().ToString() : string.Empty;
 			if (tryMode)
-				Log.Trace($"Start method {nameof(TryGetProductGroupMenuImage)} from plugin “{plugin.Name}” with argument(s) {nameof(productGroup)}=\"{productGroup?.Id}\" ({callGuid})");
+				Log.Trace($"Start method TryGetProductGroupMenuImage from plugin “{plugin.Name}” with argument(s) {nameof(productGroup)}=\"{productGroup?.Id}\" ({callGuid})");
 			if (productGroup == null)
 				throw new ArgumentNullException(nameof(productGroup));
 			var productGroupSource = GetProductGroupSource(productGroup);
@@ -270,7 +270,7 @@ namespace IxteMex.Api.V10
 				Log.DebugFormat("Plugin “{0}” is calling TryGetProductGroupMenuImage operation", plugin.Name);
 				var result = GetProductMenuImage(productGroupSource);
 				if (tryMode)
-					Log.Trace($"End method {nameof(TryGetProductGroupMenuImage)} from plugin “{plugin.Name}” with {result} ({callGuid})");
+					Log.Trace($"End method TryGetProductGroupMenuImage from plugin “{plugin.Name}” with {result} ({callGuid})");
 				return result;
 			}
 		}

@@ -240,7 +240,7 @@ namespace IxteMex.Api.V10 {
 			var group = Services.Config.Group.Current;
 			var cookingPlaceTypeToCashRegister = group.GetCookingPlaceTypeToCashRegisterMapping();
 			var productsWithCashRegisters = Services.Orders.GetIncludedItems(order).SelectMany(product => product.GetCashRegistersWithOrderEntry(cookingPlaceTypeToCashRegister));
-			var multiCashRegistersPaymentMode = Front.Common.MvcFramework.ModelFactoryForApi.Instance.GetMultiCashRegistersPaymentModeSelectionForApi(group, productsWithCashRegisters, order);
+			var multiCashRegistersPaymentMode = IxteMex.Common.MvcFramework.ModelFactoryForApi.Instance.GetMultiCashRegistersPaymentModeSelectionForApi(group, productsWithCashRegisters, order);
 			// Two or more payment infos mean the items go to several cash registers. The cashier
 			// is asked only when the group allows it, otherwise the mode cannot be chosen, and no
 			// point of sale is returned either way.
