@@ -28,6 +28,9 @@ namespace Brarovo.Framework.Common
 
         public T GetValueOrDefault(T defaultValue = default(T)) => HasValue ? value : defaultValue;
 
+        /// <summary>The value, or what the factory makes when there is none (it is called only then).</summary>
+        public T GetValueOrDefault(Func<T> defaultValueFactory) => HasValue ? value : defaultValueFactory();
+
         /// <summary>The selector's result of the value; empty stays empty.</summary>
         public Maybe<TResult> Select<TResult>(Func<T, TResult> selector) =>
             HasValue ? new Maybe<TResult>(selector(value)) : Maybe<TResult>.Empty;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -45,6 +46,10 @@ namespace Brarovo.Framework.Common
 
         /// <summary>The items written out with the separator between them.</summary>
         public static string Join<T>(this IEnumerable<T> items, string separator) => string.Join(separator, items);
+
+        /// <summary>Each item's text by the selector, written out with the separator between them.</summary>
+        public static string Join<T>(this IEnumerable<T> items, string separator, Func<T, string> selector) =>
+            string.Join(separator, items.Select(selector));
 
         /// <summary>The number written in the text, or 0 when it holds none.</summary>
         public static int IntParseOrDefault(this string text) =>
