@@ -12,16 +12,15 @@ using Brarovo.Data;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.ObjectPaths;
-using IxteMex.Common.Ui.ApiFramework;
 using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.Commands;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
-using IxteMex.Common.Ultimo;
 using IxteMex.Model.Data;
 using IxteMex.Model.Utils;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 // ReSharper disable RedundantNameQualifier
 

@@ -65,7 +65,7 @@ namespace IxteMex.Model.Deliveries {
             // A tombstone event means the settings were deleted, so the cached copy is cleared
             // instead of keeping the stale entity.
             SubscribeOnServerEntityChange<IDeliveryConfirmationSettings>((confirmationSettings, eventType) =>
-                deliveryConfirmationSettings = eventType == EntityEventType.TOMBSTONE ? null : confirmationSettings);
+                deliveryConfirmationSettings = eventType == EntityEventType.Removed ? null : confirmationSettings);
 
             SubscribeOnServerEntityChange<IMarketingSource>(() => {
                 HasAvailableMarketingSource = Services.ServerEntities.GetAllNotDeleted<IMarketingSource>().Any();
@@ -213,10 +213,10 @@ namespace IxteMex.Model.Deliveries {
 
         private bool CalculateIsSelfService() {
             if (Order != null)
-                return Order.OrderType.OrderServiceType == OrderServiceTypes.DELIVERY_PICKUP;
+                return Order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickup;
 
             if (LockedOrderInfo != null)
-                return LockedOrderInfo.OrderType.OrderServiceType == OrderServiceTypes.DELIVERY_PICKUP;
+                return LockedOrderInfo.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickup;
 
             return Builder != null && Builder.IsSelfService();
         }
@@ -275,7 +275,7 @@ namespace IxteMex.Model.Deliveries {
         /// </summary>
         private string CalculateProductListHierarchicalStringView() {
             return (Order == null
-                    ? LockedOrderInfo?.BaseOrder
+                    ? (Brarovo.CashServer.Services.Data.Orders.IBaseOrder)LockedOrderInfo?.BaseOrder
                     : Order.Builder
                 )
                 ?.GetHierarchicalStringView() 
@@ -454,7 +454,7 @@ namespace IxteMex.Model.Deliveries {
         }
 
         private bool CalculateChangePaymentTypeButtonEnabled() {
-            var builder = Order == null ? LockedOrderInfo?.BaseOrder : Order.Builder;
+            var builder = Order == null ? (Brarovo.CashServer.Services.Data.Orders.IBaseOrder)LockedOrderInfo?.BaseOrder : Order.Builder;
             return builder?.Payments.Any(p => !p.Prepay && p.Status == PaymentItemStatus.ProcessedExternally) == true;
         }
 

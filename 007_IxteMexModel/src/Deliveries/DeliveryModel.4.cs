@@ -19,6 +19,7 @@ using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Helpers;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Locks;
 using Brarovo.Data.Settings;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Model.Deliveries
 {

@@ -23,6 +23,7 @@ using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Deliveries;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Orders;
 using IxteMex.Model.Orders;
 using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
+using Address = Brarovo.CashServer.Services.Data.Address;
 
 #endregion
 
@@ -434,7 +435,7 @@ namespace IxteMex.Model.Deliveries
 
 			var customerEntity = BaseDelivery?.TryGetCustomer();
 
-			if (dpChangedEventArgs.NewValue == DeliveryEditMode.CLIENT)
+			if (dpChangedEventArgs.NewValue == DeliveryEditMode.DeliveryData)
 				Services.ApiExtensions.Notifications.NotifyOnDeliveryClientEditScreenChanged(deliveryOrderEntity, customerEntity);
 			else
 				Services.ApiExtensions.Notifications.NotifyOnDeliveryOrderEditScreenChanged(deliveryOrderEntity, customerEntity);
@@ -465,7 +466,7 @@ namespace IxteMex.Model.Deliveries
 			}
 
 			Log.DebugFormat("Saving delivery #{0}({1}): phone {2}, customer phones {3}", Builder.Number, Builder.Delivery.Id,
-				Builder.Delivery.Phone.MaskCardTrack(), Customer?.Phones.Select(i => i.Number.MaskCardTrack()).Join(", "));
+				CardUtils.MaskCardTrack(Builder.Delivery.Phone), Customer?.Phones.Select(i => CardUtils.MaskCardTrack(i.Number)).Join(", "));
 
 			var deliveryEntity = Builder.ToBaseOrder();
 			deliveryEntity.Save(token);
