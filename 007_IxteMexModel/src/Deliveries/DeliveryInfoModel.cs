@@ -542,7 +542,7 @@ namespace IxteMex.Model.Deliveries
             // the number is shown in invariant culture.
             if (BaseOrder.Delivery.SourceId.HasValue)
             {
-                return string.Format(Resources.DeliverySplitByCashRegistersNumberFormat, Number);
+                return string.Format(Brarovo.Data.Properties.Resources.DeliverySplitByCashRegistersNumberFormat, Number);
             }
             return Number.ToString(CultureInfo.InvariantCulture);
         }

@@ -26,6 +26,7 @@ namespace IxteMex.Model.Deliveries
     using System.Reactive.Linq;
     using System.Reactive;
     using System.Reactive.Disposables;
+    using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
     /// <summary>
     /// Splits the shared delivery set into live, filtered views by stage. Each view watches the
