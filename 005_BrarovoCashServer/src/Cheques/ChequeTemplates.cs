@@ -231,7 +231,7 @@ namespace Brarovo.CashServer.Cheques
                 throw new ArgumentException("Route list must include delivery.");
 
             var chequeCommonData = new ChequeCommonData();
-            var chequeSettings = CafeSetup.Instance.ChequeTemplatesSettings;
+            var chequeSettings = Brarovo.CashServer.Data.CafeSetup.Instance.ChequeTemplatesSettings;
             return new PrintItem(GetDocument(
                 ChequeModels.CourierRouteList.Create(chequeCommonData, routeList),
                 Templates.CourierRouteList,
@@ -262,7 +262,7 @@ namespace Brarovo.CashServer.Cheques
             var operationTime = order.CloseInfo?.CloseTime ?? chequeCommonData.CurrentTime;
             var cashChequeData = new CashChequeData(false, cashier, operationTime, session);
 
-            var chequeSettings = CafeSetup.Instance.ChequeTemplatesSettings;
+            var chequeSettings = Brarovo.CashServer.Data.CafeSetup.Instance.ChequeTemplatesSettings;
             // The VAT invoice is always printed in two copies of one rendered document.
             return Enumerable.Repeat(new PrintItem(
                 GetDocument(ChequeModels.VatInvoice.Create(chequeCommonData, cashChequeData, order, vatInvoiceParameters, vatInvoiceItems, vatPayments),
@@ -295,7 +295,7 @@ namespace Brarovo.CashServer.Cheques
                 throw new ArgumentException("reserve is not banquet", nameof(reserve));
 
             var chequeCommonData = new ChequeCommonData();
-            var chequeSettings = CafeSetup.Instance.ChequeTemplatesSettings;
+            var chequeSettings = Brarovo.CashServer.Data.CafeSetup.Instance.ChequeTemplatesSettings;
             return new PrintItem(GetDocument(ChequeModels.BanquetPreliminaryCheque.Create(chequeCommonData, reserve),
                 Templates.BanquetPreliminaryCheque,
                 chequeSettings.RazorTemplates.BanquetPreliminaryCheque,
@@ -445,7 +445,7 @@ namespace Brarovo.CashServer.Cheques
 				? Services.CafeSessions[cashRegister] ?? Services.FrontEntities.Get<ICafeSession>(order.SessionId)
 				: Services.FrontEntities.Get<ICafeSession>(order.SessionId);
             var cashChequeData = new CashChequeData(isForReport, Services.ServerEntities.TryGet<IUser>(chequeTask.CashierId), chequeTask.OperationTime, cafeSession);
-            var chequeSettings = CafeSetup.Instance.ChequeTemplatesSettings;
+            var chequeSettings = Brarovo.CashServer.Data.CafeSetup.Instance.ChequeTemplatesSettings;
             var markup = GetDocument(
                 ChequeModels.CashRegisterChequeAddition.Create(chequeCommonData, cashChequeData, order, chequeTask, organizationDetails),
                 Templates.CashRegisterChequeAddition,
@@ -461,7 +461,7 @@ namespace Brarovo.CashServer.Cheques
         /// fallback check here.
         /// </summary>
         internal static bool HasCashRegisterChequeAdditionMarkup() =>
-	        !CafeSetup.Instance.ChequeTemplatesSettings.RazorTemplates.CashRegisterChequeAddition.IsNullOrWhiteSpace();
+	        !Brarovo.CashServer.Data.CafeSetup.Instance.ChequeTemplatesSettings.RazorTemplates.CashRegisterChequeAddition.IsNullOrWhiteSpace();
 
 		internal static XElement GetCashRegisterCorrectionChequeAdditionMarkup(Ffd11CorrectionTask correctionTask, bool isForReport,
 			ICashRegister cashRegister, OrganizationDetailsInfo organizationDetails)
@@ -478,7 +478,7 @@ namespace Brarovo.CashServer.Cheques
 			    ? Services.CafeSessions[cashRegister]
 			    : Services.FrontEntities.Get<ICafeSession>(order.SessionId);
 			var cashChequeData = new CashChequeData(isForReport, Services.ServerEntities.TryGet<IUser>(correctionTask.CashierId), correctionTask.OperationTime, cafeSession);
-			var chequeSettings = CafeSetup.Instance.ChequeTemplatesSettings;
+			var chequeSettings = Brarovo.CashServer.Data.CafeSetup.Instance.ChequeTemplatesSettings;
 			var markup = GetDocument(
 					ChequeModels.CashRegisterCorrectionChequeAddition.Create(chequeCommonData, cashChequeData, order, correctionTask, organizationDetails),
 					Templates.CashRegisterCorrectionChequeAddition,
@@ -490,7 +490,7 @@ namespace Brarovo.CashServer.Cheques
 		}
 
 		internal static bool HasCashRegisterCorrectionChequeAdditionMarkup() =>
-			!CafeSetup.Instance.ChequeTemplatesSettings.RazorTemplates.CashRegisterCorrectionChequeAddition.IsNullOrWhiteSpace();
+			!Brarovo.CashServer.Data.CafeSetup.Instance.ChequeTemplatesSettings.RazorTemplates.CashRegisterCorrectionChequeAddition.IsNullOrWhiteSpace();
 
 		public static PrintItem GetCookingCompleteChequePrintItem(IKitchenOrder order, IReadOnlyCollection<KitchenDelayedPrintingItem> cookingItems)
         {
@@ -867,7 +867,7 @@ namespace Brarovo.CashServer.Cheques
 		/// </summary>
 		private static CustomTemplates GetCustomTemplatesFor(RazorChequeType chequeType)
 		{
-			var chequeSettings = CafeSetup.Instance.ChequeTemplatesSettings;
+			var chequeSettings = Brarovo.CashServer.Data.CafeSetup.Instance.ChequeTemplatesSettings;
 			var engineVersion = chequeSettings.RazorTemplates.GetEngineVersion(chequeType);
 
 			switch(chequeType)

@@ -643,7 +643,7 @@ namespace Brarovo.CashServer.Cheques
 
 		private IEnumerable<object> GetHeader(Bill bill)
 		{
-			yield return new Split(CafeSetup.Instance.BillHeader);
+			yield return new Split(Brarovo.CashServer.Data.CafeSetup.Instance.BillHeader);
 			yield return new Center(ChequeLocalResources.BillHeaderTitle);
 			yield return new Pair(string.Format(ChequeLocalResources.BillHeaderSectionPattern, bill.SectionName), string.Format(ChequeLocalResources.BillHeaderTablePattern, bill.TableNumber));
 			yield return new Pair(string.Format(CultureInfo.CurrentCulture, ChequeLocalResources.BillHeaderOrderOpenPattern, bill.OrderOpenTime), string.Format(ChequeLocalResources.BillHeaderOrderNumberPattern, bill.OrderNumber));
@@ -658,7 +658,7 @@ namespace Brarovo.CashServer.Cheques
 		private static IEnumerable<object> GetFooter()
 		{
 			yield return new Np();
-			yield return new Center(new Split(CafeSetup.Instance.BillFooter));
+			yield return new Center(new Split(Brarovo.CashServer.Data.CafeSetup.Instance.BillFooter));
 			yield return new Np();
 			yield return new Np();
 			yield return new Np();

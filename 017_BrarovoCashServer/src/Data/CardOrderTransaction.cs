@@ -5,6 +5,7 @@ using Brarovo.Framework.Common.XmlSerialization;
 using System;
 using Brarovo.CashServer.Services.Data;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using Brarovo.CashServer.Services;
 
 namespace Brarovo.CashServer.Data
 {

@@ -48,11 +48,11 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 
 		public WaiterDebtSettings(Brarovo.Data.WaiterDebtSettings waiterDebtSettings, IDeserializationContext cache)
 		{
-			payInType = cache.GetServerEntityForIfNotNull<PayInOutType, Data.PayInOutType>(waiterDebtSettings.PayInType);
-			payOutType = cache.GetServerEntityForIfNotNull<PayInOutType, Data.PayInOutType>(waiterDebtSettings.PayOutType);
+			payInType = cache.GetServerEntityForIfNotNull<PayInOutType, Brarovo.Data.PayInOutType>(waiterDebtSettings.PayInType);
+			payOutType = cache.GetServerEntityForIfNotNull<PayInOutType, Brarovo.Data.PayInOutType>(waiterDebtSettings.PayOutType);
 			// The source property is named PayOutForCourierChangeType, while the field drops the
 			// Type suffix.
-			payOutForCourierChange = cache.GetServerEntityForIfNotNull<PayInOutType, Data.PayInOutType>(waiterDebtSettings.PayOutForCourierChangeType);
+			payOutForCourierChange = cache.GetServerEntityForIfNotNull<PayInOutType, Brarovo.Data.PayInOutType>(waiterDebtSettings.PayOutForCourierChangeType);
 			needPrintServiceChequeOnPayOut = waiterDebtSettings.NeedPrintServiceChequeOnPayOut;
 			isExactSumAllowed = waiterDebtSettings.IsExactSumAllowed;
 			isGreaterThanDebtSumAllowed = waiterDebtSettings.IsGreaterThanDebtSumAllowed;

@@ -23,7 +23,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 			// ToDictionary throws if two entries resolve to the same user, so each user can belong
 			// to at most one team.
 			Assignments = source.Assignments.ToDictionary(
-				x => (IUser)cache.GetServerEntityFor<User, Data.User>(x.Key), 
+				x => (IUser)cache.GetServerEntityFor<User, Brarovo.Data.User>(x.Key), 
 				x => (IWaiterTeam)cache.GetServerEntityFor<WaiterTeam, Brarovo.Data.WaiterTeam>(x.Value)
 			);
 		}
