@@ -10,7 +10,7 @@ namespace Brarovo.CashServer.Services
 	/// <summary>
 	/// Cross-terminal entity locking exposed over IPC.
 	/// </summary>
-	public interface ILockService : IInitable, IDisposable, IExternalIpcService
+	public interface ILockService : IInitable, IDisposable, IExternalIpcService, ILockServiceDebugInfoProvider
 	{
 		Guid GetLockedTerminalId(Guid lockedObjectId);
 

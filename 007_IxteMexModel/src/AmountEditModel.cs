@@ -137,7 +137,7 @@ namespace IxteMex.Model
 			// The weight-change permission is requested only for fractional input on a weighed
 			// product; piece items and integer-only items need none.
 			InputValue = AddDisposable(ModelFactory.GetNumberValueInput(inputMode, maxAmount, minAmount, initialAmount,
-				roundByDecimals: false, acceptableAccessToken: inputModeIsFractional && useBalanceForSell ? Permission.CAN_CHANGE_WEIGHT : null));
+				permission: inputModeIsFractional && useBalanceForSell ? Permission.CAN_CHANGE_WEIGHT : null));
 			MaximumAmount = maxAmount;
 			MinimumAmount = minAmount;
 			CanPrintBarcodeLabel = canPrintBarcodeLabel;

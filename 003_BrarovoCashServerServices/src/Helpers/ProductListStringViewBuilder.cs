@@ -131,6 +131,24 @@ namespace Brarovo.CashServer.Services.Helpers
             return this;
         }
 
+        /// <summary>
+        /// Adds a modifier of an order that keeps no default amount (past and preliminary orders):
+        /// its amount is shown as a product's is, "+ 2" when independent of the parent amount.
+        /// </summary>
+        public ProductListStringViewBuilder AddModifier(string name, decimal amount, bool amountIndependentOfParentAmount = false)
+        {
+            if (name == null)
+                throw new ArgumentNullException(nameof(name));
+            if (!CanAdd(ItemType.Modifier))
+                throw new InvalidOperationException(GetErrorDescription(ItemType.Modifier));
+
+            BeginChildItem();
+            AppendName(name);
+            AppendAmountIfRequired(amount, amountIndependentOfParentAmount);
+            lastAddedItemType = ItemType.Modifier;
+            return this;
+        }
+
         /// <summary>Добавить метку "Оплата за время"</summary>
         /// <param name="name">Имя</param>
         /// <returns>Текущий строитель для дальнейших добавлений</returns>
