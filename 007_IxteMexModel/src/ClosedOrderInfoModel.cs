@@ -354,7 +354,7 @@ namespace IxteMex.Model
 			// Both locks are taken before anything is checked, and the using blocks release them
 			// whichever way the method leaves. If either lock fails, the method returns null
 			// instead of throwing, so callers must handle a null result.
-			using (var currentOrderLock = this.BaseOrder.GetLock(token, lockForUpdate: true))
+			using (var currentOrderLock = this.BaseOrder.GetLock(token))
 			using (var newOrderLock = ServiceFactory.Instance.Orders.CreateClonedOrderForStorning(this.BaseOrder, currentOrderLock.LockedObjects))
 			{
 				if (!currentOrderLock.IsSuccessLock || !newOrderLock.IsSuccessLock)
@@ -389,8 +389,8 @@ namespace IxteMex.Model
 					// with a builder. These locks are taken on the widened token and outlive the
 					// using blocks above, so the caller owns them and must dispose them.
 					return new StornoResult(
-						this.BaseOrder.GetLock(token, lockForUpdate: true).WrapWith(oldOrderBuilder),
-						newOrder.GetLock(token, lockForUpdate: true).WrapWith(newOrder.CreateBuilder()),
+						this.BaseOrder.GetLock(token).WrapWith(oldOrderBuilder),
+						newOrder.GetLock(token).WrapWith(newOrder.CreateBuilder()),
 						result);
 				}
 				catch (Exception e)
@@ -942,7 +942,7 @@ namespace IxteMex.Model
 					IOrderPrices orderPrices,
 					IEnumerable<IItemSaleEvent> itemSaleEvents)
 				{
-					var selectivelyAppliedDiscountsStringView = fixedAppliedDiscounts.CalculateFor(productItem);
+					var selectivelyAppliedDiscountsStringView = fixedAppliedDiscounts.CalculateFor((IDishOrderEntry)productItem);
 
 					Add(new ClosedOrderItemRootModel(
 						productItem.Id,
@@ -969,7 +969,7 @@ namespace IxteMex.Model
 					IOrderPrices orderPrices,
 					IEnumerable<IItemSaleEvent> itemSaleEvents)
 				{
-					var selectivelyAppliedDiscountsStringView = fixedAppliedDiscounts.CalculateFor(timePayServiceItem);
+					var selectivelyAppliedDiscountsStringView = fixedAppliedDiscounts.CalculateFor((IDishOrderEntry)timePayServiceItem);
 
 					Add(new ClosedOrderItemRootModel(
 						timePayServiceItem.Id,
@@ -1007,8 +1007,8 @@ namespace IxteMex.Model
 						compoundItem.IsDeleted(),
 						selectivelyAppliedDiscountsStringView,
 						compoundItem.ProductSize,
-						isSecondary: compoundItem.SecondaryComponent != null,
-						compoundItem.SecondaryComponent == null ? compoundItem.PrimaryComponent.Dish.Id : Guid.Empty,
+						isSplitted: compoundItem.SecondaryComponent != null,
+						compoundItem.SecondaryComponent == null ? compoundItem.PrimaryComponent.Dish.Id : Guid.Empty, Guid.Empty,
 						itemSaleEvents: itemSaleEvents));
 					if (compoundItem.Comment != null)
 					{

@@ -20,7 +20,7 @@ namespace IxteMex.Model.Orders
         /// An item that is not a dish entry is cast to ICompoundOrderItem. Any other item type
         /// throws InvalidCastException.
         /// </summary>
-        public static string CalculateFor(IEnumerable<IAppliedDiscountItem> appliedDiscountItems, IRootOrderItem orderItem)
+        public static string CalculateFor(this IEnumerable<IAppliedDiscountItem> appliedDiscountItems, IRootOrderItem orderItem)
         {
             if (orderItem is IDishOrderEntry dishOrderEntry)
             {
@@ -35,7 +35,7 @@ namespace IxteMex.Model.Orders
                 : CalculateFor(appliedDiscountItems, compoundOrderItem.PrimaryComponent);
         }
 
-        public static string CalculateFor(IEnumerable<IAppliedDiscountItem> appliedDiscountItems, params IDishOrderEntry[] orderEntries)
+        public static string CalculateFor(this IEnumerable<IAppliedDiscountItem> appliedDiscountItems, params IDishOrderEntry[] orderEntries)
         {
             if (appliedDiscountItems == null)
             {
