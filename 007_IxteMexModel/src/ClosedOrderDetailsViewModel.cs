@@ -155,7 +155,7 @@ namespace IxteMex.Model
             {
                 // True only for service types ordered after DELIVERY_BY_COURIER; a null order type
                 // gives false, and then the button stays visible.
-                var isDelivered = Order.OrderType?.OrderServiceType > OrderServiceType.DELIVERY_BY_COURIER;
+                var isDelivered = Order.OrderType?.OrderServiceType > OrderServiceTypes.DeliveryByCourier;
                 // The button is hidden only for such delivered orders from a session that is still
                 // active.
                 return isDelivered && CurrentSessionCheck()
