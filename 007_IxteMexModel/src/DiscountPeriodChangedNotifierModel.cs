@@ -83,7 +83,7 @@ namespace IxteMex.Model
 							discountPeriod.Intervals
 								.Select(interval => new
 								{
-									DayOffsets = interval.Value.Select(dayOfWeek => dayOfWeek.CalculateDayOfWeekOffset()),
+									DayOffsets = interval.Value.Select(Brarovo.CashServer.Services.Extensions.DayOfWeekExtensions.CalculateDayOfWeekOffset),
 									Periods = new[] { interval.Key.From, interval.Key.To }
 								}))
 					.SelectMany(periodsOfDay => periodsOfDay.DayOffsets.SelectMany(day => periodsOfDay.Periods.Select(day.Add)))
