@@ -126,9 +126,9 @@ namespace IxteMex.Model
 			// && binds tighter than ||, so this is true when the split is ByPrice and the
 			// split-order option for ByPrice is off, or when the split is ByDish and the ByDish
 			// option is off. In those modes the screen is narrowed to one guest.
-			IsForGuest = PaymentSplitMode == Services.Data.PaymentSplitMode.SplitByPrice &&
+			IsForGuest = PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByPrice &&
 				        !Services.Config.CashServerConfig.EnableSplitOrderForSplitByPricePayment ||
-				        PaymentSplitMode == Services.Data.PaymentSplitMode.ByDish &&
+				        PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByDish &&
 				        !Services.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment;
 		}
 		
@@ -158,15 +158,15 @@ namespace IxteMex.Model
 			{
 				switch (PaymentSplitMode)
 				{
-					case Services.Data.PaymentSplitMode.ByDish:
+					case Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByDish:
 						orderEntriesSumWithoutDiscount = SplitByDishInfo.Entries.Sum(item => item.Cost);
 						break;
 						
-					case Services.Data.PaymentSplitMode.SplitByPrice:
+					case Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByPrice:
 						orderEntriesSumWithoutDiscount = Services.Orders.GetFullSum(Order.Builder);
 						break;
 						
-					case Services.Data.PaymentSplitMode.None:
+					case Brarovo.CashServer.Services.Data.PaymentSplitMode.WholeOrder:
 						orderEntriesSumWithoutDiscount = Order.Sum;
 						break;
 						
@@ -372,7 +372,7 @@ namespace IxteMex.Model
 		    {
 		        switch (PaymentSplitMode)
 		        {
-			        case Services.Data.PaymentSplitMode.ByDish:
+			        case Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByDish:
 				        // Each guest entry contributes its cost minus the discount applied to it.
 				        // For example, entries costing 100 and 50 with discounts of 10 and 0 give
 				        // 140.
@@ -380,14 +380,14 @@ namespace IxteMex.Model
 				                                                                          appliedDiscounts.GetDiscountSumFor(item.OrderEntryId));
 
 				        break;
-			        case Services.Data.PaymentSplitMode.SplitByPrice:
+			        case Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByPrice:
 				        orderEntriesSumWithDiscount = Services.Orders.GetResultSum(Order.Builder,
 				            orderPrices,
 				            appliedDiscounts,
 				            null);
 
 				        break;
-			        case Services.Data.PaymentSplitMode.None:
+			        case Brarovo.CashServer.Services.Data.PaymentSplitMode.WholeOrder:
 				        orderEntriesSumWithDiscount = Order.TotalSum;
 
 				        break;
@@ -403,7 +403,7 @@ namespace IxteMex.Model
 		{
 			switch (PaymentSplitMode)
 			{
-				case Services.Data.PaymentSplitMode.SplitByPrice:
+				case Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByPrice:
 					// In ByPrice mode, discounts are worked out again on the order, and the one
 					// with the same discount type id is taken. If none matches, the result is
 					// null.
@@ -412,7 +412,7 @@ namespace IxteMex.Model
 						.FirstOrDefault(item => item.Discount.Type.Id == appliedDiscountItem.Discount.Type.Id)?
 						.GetDiscountSum();
 				
-				case Services.Data.PaymentSplitMode.ByDish:
+				case Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByDish:
 					// In ByDish mode, the result is this discount's share over the guest's entries
 					// only.
 					return SplitByDishInfo.Entries.Sum(item => appliedDiscountItem.GetDiscountSumFor(item.OrderEntryId));
@@ -427,7 +427,7 @@ namespace IxteMex.Model
 			// Outside ByDish splitting without split-order, every item is read-only. Inside it, an
 			// item is editable when it is not a simple discount, or when it is restricted to
 			// entries. An active item with no guest restriction is also editable.
-			if (PaymentSplitMode == Services.Data.PaymentSplitMode.ByDish
+			if (PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByDish
 			     && !Services.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment)
 			{
 				var simpleItem = discountItem as ISimpleDiscountItem;
@@ -459,7 +459,7 @@ namespace IxteMex.Model
 			// In ByDish splitting without split-order, entry-restricted and non-simple discounts
 			// cannot be deleted. An active discount can be deleted only if every guest it applies
 			// to is this guest.
-			if (PaymentSplitMode == Services.Data.PaymentSplitMode.ByDish
+			if (PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.SplitByDish
 				&& !Services.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment)
 			{
 				var simpleItem = discountItem as ISimpleDiscountItem;
@@ -501,7 +501,7 @@ namespace IxteMex.Model
 					// Outside the order, only conditions allowed on the cashier screen are shown,
 					// and only when the payment is not split.
 					return a.manualCondition.IsApplicableOnCashierScreen
-						   && PaymentSplitMode == Services.Data.PaymentSplitMode.None;
+						   && PaymentSplitMode == Brarovo.CashServer.Services.Data.PaymentSplitMode.WholeOrder;
 				})
 				.Select(a => new ManualConditionItemModel(
 					a.manualCondition.Id,
