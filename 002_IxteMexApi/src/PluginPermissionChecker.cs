@@ -3,6 +3,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
+using Brarovo.Common.Localization;
 using Brarovo.Data;
 
 namespace IxteMex.Api
@@ -42,7 +43,7 @@ namespace IxteMex.Api
 
             // A denied check throws whatever exceptionFunc builds, so a checker built with a null
             // exceptionFunc fails here with NullReferenceException instead.
-            throw exceptionFunc!($"Permission denied: “{permission.LocalName}” permission is required.");
+            throw exceptionFunc!($"Permission denied: “{permission.GetLocalName()}” permission is required.");
         }
 
         /// <summary>
