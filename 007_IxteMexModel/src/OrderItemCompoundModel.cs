@@ -197,9 +197,9 @@ namespace IxteMex.Model
         public IOrderItemCommentModelBase Comment => (IOrderItemCommentModelBase)GetValue(CommentProperty);
 
         /// <summary>
-        /// A compound is never marked (its halves' dishes carry no marks of their own here).
+        /// A compound's mark is its primary component's (the one the order's mark search compares).
         /// </summary>
-        public ICommodityMarkInfo CommodityMark => null;
+        public ICommodityMarkInfo CommodityMark => CompoundOrderItem.PrimaryComponent.CommodityMark;
 
         public decimal Amount { get => (decimal)GetValue(AmountProperty); private set => SetValue(AmountPropertyKey, value); }
         public OrderProductState State { get => (OrderProductState)GetValue(StateProperty); private set => SetValue(StatePropertyKey, value); }

@@ -1,5 +1,6 @@
 using System;
 using Brarovo.Common.Localization;
+using Brarovo.Data.Properties;
 using Brarovo.Framework.Data;
 
 namespace Brarovo.Data {
@@ -19,7 +20,7 @@ namespace Brarovo.Data {
 		/// </summary>
 		public string AgentModel { get { return GetType().Name; } }
 		public string Name { get { return AgentModel; } }
-		public string Description { get { return string.Empty; } }
+		public string Description { get { return Resources.CustomerDisplayDriverDescription; } }
 		public AgentDriverType DriverType { get { return AgentDriverType.Agent; } }
 		public bool IsObsolete { get { return false; } }
 	}

@@ -17,6 +17,12 @@ namespace Brarovo.Data
         {
         }
 
+        public DatecsDriverSettings(string javaDevice, int portNumber, int baudRate) : base(javaDevice)
+        {
+            this.portNumber = portNumber;
+            this.baudRate = baudRate;
+        }
+
         public int PortNumber
         {
             get { return portNumber; }

@@ -12,7 +12,7 @@ namespace Brarovo.Deployment.Update
 {
     /// <summary>
     /// Client side of a component's update: asks the registered release providers for releases newer
-    /// than the running one, and puts a release's files on local storage (downloaded from where the
+    /// than the installed one, and puts a release's files on local storage (downloaded from where the
     /// release says, checked by SHA-256), reporting status and progress.
     /// </summary>
     public sealed class Updater
@@ -21,14 +21,19 @@ namespace Brarovo.Deployment.Update
         private const string UpdateServiceName = "braratroTroubleshooter";
 
         private readonly RmsComponentType component;
+        private readonly Version installedVersion;
         private readonly List<IReleaseInfoProvider> providers = new List<IReleaseInfoProvider>();
         private readonly object syncObj = new object();
         private CancellationTokenSource downloadCancellation;
         private UpdaterStatusType status = UpdaterStatusType.Idle;
 
-        public Updater(RmsComponentType component)
+        /// <param name="component">The component to update.</param>
+        /// <param name="installedVersion">The component's version installed here (its main version); a
+        /// developer build, which has none, takes every release as newer.</param>
+        public Updater(RmsComponentType component, string installedVersion)
         {
             this.component = component;
+            this.installedVersion = Version.TryParse(installedVersion, out var version) ? version : new Version();
         }
 
         public event EventHandler<UpdaterProgressChangedEventArgs> UpdaterProgressChanged;
@@ -94,7 +99,7 @@ namespace Brarovo.Deployment.Update
         }
 
         /// <summary>
-        /// The releases newer than the running version, oldest first. With no release provider
+        /// The releases newer than the installed version, oldest first. With no release provider
         /// registered the updater knows no update location, which is an error, not "no update".
         /// </summary>
         public Task<UpdateInfo> GetUpdateInfoAsync(DeploymentUpdateContext context)
@@ -115,10 +120,9 @@ namespace Brarovo.Deployment.Update
                         throw new InvalidOperationException("No update location is registered for " + component + ".");
                     }
 
-                    var running = typeof(Updater).Assembly.GetName().Version;
                     var releases = sources
                         .SelectMany(source => source.GetReleases(context, this))
-                        .Where(release => release.Version != null && release.Version > running)
+                        .Where(release => release.Version != null && release.Version > installedVersion)
                         .OrderBy(release => release.Version)
                         .ToList();
                     return new UpdateInfo(releases);
@@ -196,7 +200,7 @@ namespace Brarovo.Deployment.Update
         }
 
         /// <summary>
-        /// Puts the newest release newer than the running one on storage, where the update service
+        /// Puts the newest release newer than the installed one on storage, where the update service
         /// (see <see cref="IsAutoUpdatePossible"/>) installs it once the component has stopped. True
         /// when such a release is stored; false when there is none or the check or download failed
         /// (<see cref="Status"/> and <see cref="InternalError"/> tell which).

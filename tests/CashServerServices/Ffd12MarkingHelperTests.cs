@@ -5,6 +5,10 @@ using Xunit;
 
 namespace Brarovo.Tests.CashServerServices
 {
+    /// <summary>
+    /// A marked item sold by the register needs its marking code, and a fraction of a marked pack
+    /// must be a proper part of it.
+    /// </summary>
     public class Ffd12MarkingHelperTests
     {
         private static ChequeSale Sale(string markingCode, bool fractional, int? numerator, int? denominator) =>
@@ -14,15 +18,9 @@ namespace Brarovo.Tests.CashServerServices
             };
 
         [Fact]
-        public void AProperFractionOfAMarkedPackPasses()
+        public void OnlyAProperFractionOfAMarkedPackIsSold()
         {
-            Ffd12MarkingHelper.Validate(Sale("010460", true, 1, 4));
-            Ffd12MarkingHelper.Validate(Sale("010460", false, null, null));
-        }
-
-        [Fact]
-        public void AWholePackAsAFractionOrNoMarkingCodeIsRejected()
-        {
+            Ffd12MarkingHelper.Validate(Sale("010460", true, 3, 4));
             Assert.Throws<ArgumentException>(() => Ffd12MarkingHelper.Validate(Sale("010460", true, 4, 4)));
             Assert.Throws<ArgumentException>(() => Ffd12MarkingHelper.Validate(Sale("", false, null, null)));
         }

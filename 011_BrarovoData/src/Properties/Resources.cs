@@ -194,6 +194,11 @@ namespace Brarovo.Data.Properties
             get { return GetString("CustomValue"); }
         }
 
+        public static string CustomerDisplayDriverDescription
+        {
+            get { return GetString("CustomerDisplayDriverDescription"); }
+        }
+
         public static string DatecsDriverDescriptionFiscalRegistrar
         {
             get { return GetString("DatecsDriverDescriptionFiscalRegistrar"); }
