@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.ServiceProcess;
 using System.Threading;
@@ -27,13 +28,20 @@ namespace Brarovo.Deployment.Update
         private CancellationTokenSource downloadCancellation;
         private UpdaterStatusType status = UpdaterStatusType.Idle;
 
-        /// <param name="component">The component to update.</param>
-        /// <param name="installedVersion">The component's version installed here (its main version); a
-        /// developer build, which has none, takes every release as newer.</param>
-        public Updater(RmsComponentType component, string installedVersion)
+        /// <summary>
+        /// The updater of the component this program runs (the cash server's own service, the front's
+        /// view): its installed version is the program's own, the entry assembly's; a developer build,
+        /// which has none (0.0.0.0), takes every release as newer.
+        /// </summary>
+        public Updater(RmsComponentType component)
+            : this(component, Assembly.GetEntryAssembly()?.GetName().Version ?? new Version())
+        {
+        }
+
+        public Updater(RmsComponentType component, Version installedVersion)
         {
             this.component = component;
-            this.installedVersion = Version.TryParse(installedVersion, out var version) ? version : new Version();
+            this.installedVersion = installedVersion;
         }
 
         public event EventHandler<UpdaterProgressChangedEventArgs> UpdaterProgressChanged;

@@ -14,7 +14,7 @@ namespace Brarovo.Tests.Deployment
         [Fact]
         public void OnlyAReleaseNewerThanTheInstalledVersionApplies()
         {
-            var updater = new Updater(RmsComponentType.CashServer, "5.5.0.0");
+            var updater = new Updater(RmsComponentType.CashServer, new Version(5, 5, 0, 0));
             foreach (var version in new[] { "5.4.0.0", "5.5.0.0", "5.6.0.0" })
                 updater.RegisterReleaseProvider(new DelegatedSingleReleaseInfoProvider(
                     (context, manager) => ReleaseInfo.Create(version, 0, new (Uri, string, string)[0])));

@@ -11,7 +11,6 @@ using log4net;
 
 using Brarovo.CashServer.Data.Upgrade;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Deployment;
 using Brarovo.Deployment.Update;
@@ -32,7 +31,7 @@ namespace Brarovo.CashServer.Services.Upgrade
 		#endregion
 
 		#region Private fields
-		private readonly Updater updater = new Updater(RmsComponentType.CashServer, EnvironmentHelper.GetMainVersion());
+		private readonly Updater updater = new Updater(RmsComponentType.CashServer);
 		private readonly Subject<Unit> downloadStatusChangedSignal = new Subject<Unit>();
 
 		private readonly object syncObj = new object();

@@ -244,7 +244,7 @@ namespace Brarovo.CashServer.Service
                 return;
             }
 
-            var updater = new Updater(RmsComponentType.CashServer, Brarovo.CashServer.Services.Extensions.EnvironmentHelper.GetMainVersion());
+            var updater = new Updater(RmsComponentType.CashServer);
             // Progress is reported only when it passes the border, and each report raises the
             // border by 25. For example, 0, 30, 40, 60 and 100 give messages at 0, 30, 60 and 100,
             // with the border going -1, 24, 49, 74, 99. That is at most 5 messages up to 100%.
