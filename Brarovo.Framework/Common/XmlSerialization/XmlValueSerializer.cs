@@ -478,6 +478,9 @@ namespace Brarovo.Framework.Common.XmlSerialization
                     return number.ToString("R", CultureInfo.InvariantCulture);
                 case IFormattable formattable when !(value is Enum):
                     return formattable.ToString(null, CultureInfo.InvariantCulture);
+                // An enum class travels as its constant (what its Parse reads), not as its display name.
+                case object constant when constant.GetType().IsDefined(typeof(EnumClassAttribute), false):
+                    return (string)constant.GetType().GetProperty("_Value")?.GetValue(constant) ?? constant.ToString();
                 default:
                     return value.ToString();
             }
