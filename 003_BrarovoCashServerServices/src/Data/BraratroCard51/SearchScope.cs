@@ -21,6 +21,11 @@ namespace Brarovo.CashServer.Services.Data.BraratroCard51
 		/// </summary>
 		Rms = 1 << 8,
 		/// <summary>A card number searched among the local guests, then on the card server.</summary>
-		Both = Rms | CardNumber
+		Both = Rms | CardNumber,
+		// The card server's other scopes (005 UserSearchScopeConverter); their bits are a choice, above Rms.
+		GuestCardNumber = 1 << 9,
+		Code = 1 << 10,
+		Login = 1 << 11,
+		Name = 1 << 12
 	};
 }

@@ -142,8 +142,8 @@ namespace Brarovo.CashServer.Services.BraratroCard51
                 isOfflineNotSupported: pingResult.IsOfflineNotSupported,
                 lastExchangeDate: pingResult.LastExchangeDate,
                 isProblemProcessingRequest: pingResult.IsProblemProcessingRequest ?? default,
-                isRabbitMqAvailable: pingResult.IsRabbitMqAvailable ?? !pingResult.IsOffline,
-                isLatestVersion: pingResult.IsLatestVersion ?? true,
+                rabbitMqAvailable: pingResult.IsRabbitMqAvailable ?? !pingResult.IsOffline,
+                isLastVersion: pingResult.IsLatestVersion ?? true,
                 lastSyncError: pingResult.LastSyncError,
                 isDataExchangeEnabled: dataExchangeEnabled);
         }

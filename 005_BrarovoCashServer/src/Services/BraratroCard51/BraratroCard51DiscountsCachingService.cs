@@ -225,12 +225,12 @@ namespace Brarovo.CashServer.Services.BraratroCard51
                 var loyaltyResult = await UpdateOrder(orderBuilder.ToBaseOrder());
                 // Coupons still on the builder but missing from the result are reported as
                 // invalid. For example, 3 coupons sent and 2 returned gives one extra
-                // InvalidCoupon entry.
+                // OtherInvalidReason entry.
                 if (loyaltyResult.Coupons.Count != orderBuilder.BraratroCard51Info.Coupons.Count)
                 {
                     var invalidCouponsNumberResult = orderBuilder.BraratroCard51Info.Coupons.Select(c => c.Number)
                         .Except(loyaltyResult.Coupons.Select(c => c.Number))
-                        .Select(number => new CouponValidationStatusResult(number, false, CouponValidationFaultResult.InvalidCoupon));
+                        .Select(number => new CouponValidationStatusResult(number, false, CouponValidationFaultResult.OtherInvalidReason));
                     invalidCouponsResult.AddRange(invalidCouponsNumberResult);
                 }
                 // The builder's coupons are replaced by what the loyalty result returned,

@@ -347,7 +347,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51
 				case Quarimex.Pos.Contracts.Data.Sex.Female:
 					return Gender.Female;
 				case Quarimex.Pos.Contracts.Data.Sex.Unspecified:
-					return Gender.Unspecified;
+					return Gender.NotSelected;
 				default:
 					throw new ArgumentOutOfRangeException("sex", sex, null);
 			}
@@ -455,11 +455,11 @@ namespace Brarovo.CashServer.Services.BraratroCard51
 			return productSize;
 		}
 
-		public static Payment PaymentFromApi(Quarimex.Pos.Contracts.Data.ApplicableMarketingCampaignInfo amc)
+		public static Contracts.Payment PaymentFromApi(Quarimex.Pos.Contracts.Data.ApplicableMarketingCampaignInfo amc)
 		{
 			// Only wallets with a payment limit can be paid from; wallets without one are left
 			// out.
-			return new Payment(amc.MarketingCampaignId, amc.WalletInfos.Where(wi => wi.PaymentLimit != null).Select(PaymentFromApi).ToArray());
+			return new Contracts.Payment(amc.MarketingCampaignId, amc.WalletInfos.Where(wi => wi.PaymentLimit != null).Select(PaymentFromApi).ToArray());
 		}
 
 		public static Refill RefillFromApi(Quarimex.Pos.Contracts.Data.ApplicableMarketingCampaignInfo amc)
@@ -486,7 +486,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51
 						? CouponBindingResult.UnknownSeries
 						: (coupon.Id == Guid.Empty
 							? CouponBindingResult.UnknownCoupon
-							: CouponBindingResult.Ok);
+							: CouponBindingResult.Applied);
 				result.Add(new Coupon(coupon.Number, coupon.SeriesName, bindingResult));
 			}
 
@@ -575,7 +575,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51
 		{
 			// Fault reasons map by name pairs that are not one-to-one in wording (an invalid
 			// coupon becomes Expired, an expired one becomes Overdue); any reason not listed
-			// becomes UnexpectedError.
+			// becomes OtherInvalidReason.
 			return
 				faultReason == null
 					? (CouponValidationFaultResult?)null
@@ -587,7 +587,7 @@ namespace Brarovo.CashServer.Services.BraratroCard51
 								? CouponValidationFaultResult.PurchaseForbidden
 								: (faultReason == QuarimexFaultReason.CouponIsNotAvailableForPurchase
 									? CouponValidationFaultResult.NotAvilableForPurchase
-									: CouponValidationFaultResult.UnexpectedError))));
+									: CouponValidationFaultResult.OtherInvalidReason))));
 		}
 	}
 }

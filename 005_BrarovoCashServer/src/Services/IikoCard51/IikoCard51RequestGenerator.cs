@@ -7,12 +7,12 @@ using log4net;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Discounts;
-using Brarovo.CashServer.Services.Data.IikoCard51;
-using Brarovo.CashServer.Services.Data.IikoCard51.Contracts;
+using Brarovo.CashServer.Services.Data.BraratroCard51;
+using Brarovo.CashServer.Services.Data.BraratroCard51.Contracts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.IikoCard51.Converters;
+using Brarovo.CashServer.Services.BraratroCard51.Converters;
 using Brarovo.Framework.Common;
 using Address = Quarimex.Pos.Contracts.Data.Deliveries.Address;
 using City = Quarimex.Pos.Contracts.Data.Deliveries.City;
@@ -21,16 +21,16 @@ using DeliveryType = Quarimex.Pos.Contracts.Data.Deliveries.DeliveryType;
 using Region = Quarimex.Pos.Contracts.Data.Deliveries.Region;
 using Street = Quarimex.Pos.Contracts.Data.Deliveries.Street;
 
-namespace Brarovo.CashServer.Services.IikoCard51
+namespace Brarovo.CashServer.Services.BraratroCard51
 {
     /// <summary>
     /// Static builder of every request sent to the loyalty service. Order-bearing requests share
     /// CreateOrder and TryGetDeliveryDto so that the update, close and combo requests describe an
     /// order the same way.
     /// </summary>
-    public static class IikoCard51RequestGenerator
+    public static class BraratroCard51RequestGenerator
     {
-        private static readonly ILog Log = LogFactory.Instance.GetLogger(typeof (IikoCard51RequestGenerator));
+        private static readonly ILog Log = LogFactory.Instance.GetLogger(typeof (BraratroCard51RequestGenerator));
 
         public static GetOptimalCombosRequest CreateGetOptimalCombosRequest(IBaseOrder order,
                                                                             Guid[] applicableProgramIds,
@@ -47,7 +47,7 @@ namespace Brarovo.CashServer.Services.IikoCard51
             // Delivery data is null for orders that are not delivery orders; the manual conditions
             // are copied into a new array when the request is built.
             return new GetOptimalCombosRequest(order.Id, TryGetDeliveryDto(order), discountsMode, chequeGenerationMode, applicableProgramIds,
-                                               order.IikoCard51Info.AppliedManualConditions.ToArray(),
+                                               order.BraratroCard51Info.AppliedManualConditions.ToArray(),
                                                timeout);
         }
 
@@ -73,16 +73,16 @@ namespace Brarovo.CashServer.Services.IikoCard51
             if (applicableProgramIds == null)
                 throw new ArgumentNullException("applicableProgramIds");
             // The order is converted in full here, with prices, taxes and discounts taken from a
-            // fresh IikoCard51CommonOrderConverter built for this call.
+            // fresh BraratroCard51CommonOrderConverter built for this call.
             return new UpdateOrderRequest(CreateOrder(order),
                                           TryGetDeliveryDto(order),
                                           applicableProgramIds,
-                                          order.IikoCard51Info.Coupons.Select(coupon => coupon.Number).ToArray(),
-                                          order.IikoCard51Info.AppliedManualConditions.ToArray(),
+                                          order.BraratroCard51Info.Coupons.Select(coupon => coupon.Number).ToArray(),
+                                          order.BraratroCard51Info.AppliedManualConditions.ToArray(),
                                           chequeGenerationMode,
                                           discountsMode,
-                                          order.IikoCard51Info.HasFixedDiscounts,
-                                          order.IikoCard51Info.DynamicDiscounts?.Select(dd =>
+                                          order.BraratroCard51Info.HasFixedDiscounts,
+                                          order.BraratroCard51Info.DynamicDiscounts?.Select(dd =>
                                                                                              new DynamicDiscount
                                                                                              {
                                                                                                  ManualConditionId =
@@ -125,7 +125,7 @@ namespace Brarovo.CashServer.Services.IikoCard51
                 throw new ArgumentNullException("order");
             // The converter supplies the discounts, prices and taxes that every item sum in this
             // order is computed from, so the whole order is priced from one snapshot.
-            var converter = new IikoCard51CommonOrderConverter(order);
+            var converter = new BraratroCard51CommonOrderConverter(order);
             var orderDto = new Order(order.GetOrderItems(converter.AppliedDiscounts, converter.OrderPrices, converter.OrderTaxes))
                            {
                                Id = order.Id,
@@ -136,7 +136,7 @@ namespace Brarovo.CashServer.Services.IikoCard51
                                CloseTime = order.CloseInfo?.CloseTime,
                                OrderTypeId = order.OrderType?.Id,
                                OrderTypeName = order.OrderType?.Name ?? string.Empty,
-                               IsSplitBill = order.IikoCard51Info.OrderSplit,
+                               IsSplitBill = order.BraratroCard51Info.OrderSplit,
                                PriceCategoryId = order.AppliedPriceCategory?.PriceCategory.Id
                            };
             return orderDto;
@@ -356,7 +356,7 @@ namespace Brarovo.CashServer.Services.IikoCard51
         }
 
         /// <summary>
-        /// Builds one request row. The three sums come from IikoCard51OrderItemConverter; Sum is
+        /// Builds one request row. The three sums come from BraratroCard51OrderItemConverter; Sum is
         /// requested with its last flag false, and all three use the same prices, taxes and applied
         /// discounts so they stay consistent with each other.
         /// </summary>
@@ -388,20 +388,20 @@ namespace Brarovo.CashServer.Services.IikoCard51
                        ItemType = type,
                        ComboInformation = comboItemInformation,
                        Sum =
-                           IikoCard51OrderItemConverter.GetItemSum(orderEntry, orderPrices, orderTaxes, appliedDiscounts, order, false),
+                           BraratroCard51OrderItemConverter.GetItemSum(orderEntry, orderPrices, orderTaxes, appliedDiscounts, order, false),
                        SumAfterDiscount =
-                           IikoCard51OrderItemConverter.GetItemSumAfterDiscount(orderEntry,
+                           BraratroCard51OrderItemConverter.GetItemSumAfterDiscount(orderEntry,
                                                                                 orderPrices,
                                                                                 orderTaxes,
                                                                                 appliedDiscounts,
                                                                                 order),
                        SumAfterAllDiscounts =
-                           IikoCard51OrderItemConverter.GetItemSumAfterAllDiscount(orderEntry,
+                           BraratroCard51OrderItemConverter.GetItemSumAfterAllDiscount(orderEntry,
                                                                                    orderPrices,
                                                                                    orderTaxes,
                                                                                    appliedDiscounts,
                                                                                    order),
-                       IsSplitBill = order.IikoCard51Info.SplitComboItems.Contains(orderEntry.Id)
+                       IsSplitBill = order.BraratroCard51Info.SplitComboItems.Contains(orderEntry.Id)
                    };
         }
 

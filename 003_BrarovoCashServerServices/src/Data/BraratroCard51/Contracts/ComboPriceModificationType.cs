@@ -13,6 +13,14 @@ namespace Brarovo.CashServer.Services.Data.BraratroCard51.Contracts
 		FixedCustomPositionPrice,
 
 		/// <summary>No price change of the combo's own (RMS combos).</summary>
-		Unknown
+		Unknown,
+
+		// The card server's kinds (005 BraratroCard51ResponseConverter).
+		ToAmount,
+		ToPercentage,
+		PerMinuteToAmount,
+		PerMinuteToPercentage,
+		ReplaceAmount,
+		ReplacePerMinuteAmount
 	}
 }

@@ -7,6 +7,8 @@ namespace Brarovo.CashServer.Services.Data.BraratroCard51.Contracts
 	{
 		Applied,
 		Invalid,
-		Unapplied
+		Unapplied,
+		UnknownSeries,
+		UnknownCoupon
 	}
 }

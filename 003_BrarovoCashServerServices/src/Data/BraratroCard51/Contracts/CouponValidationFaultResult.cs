@@ -9,6 +9,10 @@ namespace Brarovo.CashServer.Services.Data.BraratroCard51.Contracts
 		AlreadyActivated,
 		BoundToAnotherOrder,
 		Deleted,
-		OtherInvalidReason
+		OtherInvalidReason,
+		Expired,
+		Overdue,
+		PurchaseForbidden,
+		NotAvilableForPurchase
 	}
 }

@@ -8,6 +8,8 @@ namespace Brarovo.CashServer.Services.Data.BraratroCard51.Contracts
 		Money,
 		Bonus,
 		Product,
-		Discount
+		Discount,
+		AdvertisingCampaign,
+		Yandex
 	}
 }
