@@ -105,8 +105,8 @@ namespace Brarovo.CashServer.Services
 				// Only the terminal recorded as first gets the first-confirmation result; a
 				// repeated Open from it keeps that result.
 				var verifyAttendanceResult = cashRegister.Equals(cafeSessions.FirstCashRegister)
-					? VerifyAttendanceResult.AtTimeOfVerification
-					: VerifyAttendanceResult.BeforeTimeOfVerification;
+					? VerifyAttendanceResult.Verify
+					: VerifyAttendanceResult.NotVerify;
 
 				var currentCafeSessionsWithStatus = cafeSessions.CafeSessionsWithStatus;
 				// Names of the other tracked terminals, whatever their state, returned to the
@@ -130,7 +130,7 @@ namespace Brarovo.CashServer.Services
 					// The first terminal is chosen only when nothing is tracked, including
 					// terminals still closing.
 					cafeSessions.FirstCashRegister = cashRegister;
-					verifyAttendanceResult = VerifyAttendanceResult.AtTimeOfVerification;
+					verifyAttendanceResult = VerifyAttendanceResult.Verify;
 				}
 
 				// Открываем кафе-сессию - устанавливаем состояние "Открывается".
@@ -163,8 +163,8 @@ namespace Brarovo.CashServer.Services
 				// The last-confirmation result is given to the last terminal only until its Close
 				// has happened.
 				var verifyAttendanceResult = !cafeSessions.LastVerificationHasBeen && cashRegister.Equals(cafeSessions.LastCashRegister)
-					? VerifyAttendanceResult.AtTimeOfVerification
-					: VerifyAttendanceResult.BeforeTimeOfVerification;
+					? VerifyAttendanceResult.Verify
+					: VerifyAttendanceResult.NotVerify;
 
 				var currentCafeSessionsWithStatus = cafeSessions.CafeSessionsWithStatus;
 				var otherCashRegisters = currentCafeSessionsWithStatus.Keys
@@ -192,7 +192,7 @@ namespace Brarovo.CashServer.Services
 				if (cafeSessions.LastCashRegister == null && openedCafeSessions.Count == 1 && openedCafeSessions.Contains(cashRegister))
 				{
 					cafeSessions.LastCashRegister = cashRegister;
-					verifyAttendanceResult = VerifyAttendanceResult.AtTimeOfVerification;
+					verifyAttendanceResult = VerifyAttendanceResult.Verify;
 				}
 
 				// Сбрасываем первую кассу, если закрывается именно она.

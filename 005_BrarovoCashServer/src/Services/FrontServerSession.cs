@@ -31,9 +31,9 @@ namespace Brarovo.CashServer.Services
 		protected override void SetCustomHeaders(HttpWebRequest request)
 		{
 			base.SetCustomHeaders(request);
-			// Any routine other than TerminalServer reports the same auth type as the name passed
+			// Any routine other than TableService reports the same auth type as the name passed
 			// to the base session.
-			var authType = configService.Routine == Core.CashServerRoutine.TerminalServer
+			var authType = configService.Routine == Core.CashServerRoutine.TableService
 				? "FRONT_TS"
 				: "FRONT_FF";
 			request.Headers[RPCHeaders.AUTH_TYPE.Name] = authType;

@@ -53,7 +53,7 @@ namespace Brarovo.CashServer.Services
       /// initial value before any connection attempt has finished.
       /// </summary>
       private readonly BehaviorSubject<(ConnectionStatus, ConnectionResult, string)> state =
-         new BehaviorSubject<(ConnectionStatus, ConnectionResult, string)>((ConnectionStatus.None, ConnectionResult.CONNECTION_ERROR, string.Empty));
+         new BehaviorSubject<(ConnectionStatus, ConnectionResult, string)>((ConnectionStatus.Disconnected, ConnectionResult.CONNECTION_ERROR, string.Empty));
       /// <summary>
       /// Serializes the compare-and-publish in UpdateConnectionState, which runs on both the
       /// connect thread and the update service's status callback.
@@ -144,7 +144,7 @@ namespace Brarovo.CashServer.Services
       #region Connecting thread
       /// <summary>
       /// Loops until one attempt succeeds or the token is cancelled; each failure publishes an
-      /// Offline (or None) state, then waits ReconnectDelay before building a new session from the
+      /// Disconnected (or Error) state, then waits ReconnectDelay before building a new session from the
       /// current config URL.
       /// </summary>
       private void ConnectThreadEntry(object connectParamsObj)
@@ -181,25 +181,25 @@ namespace Brarovo.CashServer.Services
             catch (BrarovoServiceConnectionException e)
             {
                Log.Warn("ConnectionException occurred: " + e);
-               UpdateConnectionState(ConnectionStatus.Offline, e.Result, ConnectionResultToString(e.Result));
+               UpdateConnectionState(ConnectionStatus.Disconnected, e.Result, ConnectionResultToString(e.Result));
                changeStateCallback(ConnectionError);
             }
             catch (BrarovoServiceInternalException e)
             {
                Log.Warn("BrarovoServiceInternalException occurred: " + e);
-               UpdateConnectionState(ConnectionStatus.Offline, ConnectionResult.INTERNAL_ERROR, CommonLocalResources.ServerError);
+               UpdateConnectionState(ConnectionStatus.Disconnected, ConnectionResult.INTERNAL_ERROR, CommonLocalResources.ServerError);
                changeStateCallback(ConnectionError);
             }
             catch (OperationCanceledException)
             {
                Log.Debug("Establish connection process canceled");
-               UpdateConnectionState(ConnectionStatus.Offline, ConnectionResult.CONNECTION_ERROR, CommonLocalResources.OperationCanceled);
+               UpdateConnectionState(ConnectionStatus.Disconnected, ConnectionResult.CONNECTION_ERROR, CommonLocalResources.OperationCanceled);
                break;
             }
             catch (Exception e)
             {
                Log.Warn("Undefined exception occurred on connect: " + e);
-               UpdateConnectionState(ConnectionStatus.None, ConnectionResult.INTERNAL_ERROR, e.Message);
+               UpdateConnectionState(ConnectionStatus.Error, ConnectionResult.INTERNAL_ERROR, e.Message);
                changeStateCallback(e.Message);
             }
 
@@ -235,7 +235,7 @@ namespace Brarovo.CashServer.Services
          if (error)
          {
             var result = e is BrarovoServiceConnectionException re ? re.Result : ConnectionResult.CONNECTION_ERROR;
-            UpdateConnectionState(ConnectionStatus.Offline, result, ConnectionResultToString(result));
+            UpdateConnectionState(ConnectionStatus.Disconnected, result, ConnectionResultToString(result));
          }
          else
          {
@@ -322,7 +322,7 @@ namespace Brarovo.CashServer.Services
             return new RegistrationResult(false, registrationResult.GetErrorDescription());
          }
 
-         if (registrationResult == RegisterTerminalResult.Success)
+         if (registrationResult == RegisterTerminalResult.Ok)
          {
             Log.InfoFormat("Terminal registration is valid.");
          }
@@ -361,7 +361,7 @@ namespace Brarovo.CashServer.Services
          };
          var result = TerminalRegistrator.RegisterTerminal(serverParams, out var token);
 
-         if (result != RegisterTerminalResult.Success)
+         if (result != RegisterTerminalResult.Ok)
          {
             return new RegistrationResult(false, result.GetErrorDescription());
          }

@@ -1,5 +1,6 @@
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
+using Brarovo.Common.Extensions;
 using Brarovo.Data.V3;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using System;
@@ -22,7 +23,7 @@ namespace Brarovo.CashServer.Services
 
       public IList<EmployeeTransactionInfo> GetLastUserTransactions(IUser user, int maximum)
       {
-         return serviceClientFactory.EmployeesReportsService.GetLastUserTransactionsInfo(user.ConvertTo(), maximum).CallSync<IList<EmployeeTransactionInfo>>(GetEntitiesCache());
+         return serviceClientFactory.EmployeesReportsService.GetLastUserTransactionsInfo(user.ConvertTo(), maximum).CallSync(GetEntitiesCache());
       }
 
       public Dictionary<DateTime, List<ProgramDescription>> GetProgramDescription(IUser user, Dictionary<DateTime, DateTime> periods)
@@ -63,7 +64,7 @@ namespace Brarovo.CashServer.Services
 
       public List<Announcement> SelectPersonalAnnouncements(IUser user)
       {
-         return serviceClientFactory.AnnouncementService.GetAnnouncementsFront(user.ConvertTo()).CallSync<List<Announcement>>(GetEntitiesCache());
+         return serviceClientFactory.AnnouncementService.GetAnnouncementsFront(user.ConvertTo()).CallSync(GetEntitiesCache());
       }
 
       /// <summary>

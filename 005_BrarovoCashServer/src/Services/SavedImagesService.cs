@@ -209,7 +209,7 @@ namespace Brarovo.CashServer.Services
             var imageId = downloadQueue.First();
             Log.DebugFormat($"Start task to download image - Id:'{imageId}'");
             var downloadImageTask = serviceClientFactory.ImageService.TryLoadImageByIdRevisionCheckSum(
-                    imageId: imageId,
+                    imageID: imageId, revision: -1, checkSum: null,
                     asyncState: imageId);
 
             // Only successful downloads get here. Faulted tasks go to ProcessDownloadError below.
@@ -268,7 +268,7 @@ namespace Brarovo.CashServer.Services
 
                 // Server-side and network errors are expected while offline and logged as
                 // warnings. Anything else is logged in full as an error.
-                var innerException = aggregateException.GetSingleInnerExceptionOrThrow(Log);
+                var innerException = RemoteServiceBase.GetSingleInnerExceptionOrThrow(aggregateException, Log);
 
                 switch (innerException)
                 {
@@ -299,7 +299,7 @@ namespace Brarovo.CashServer.Services
 
             // Take(1) makes each wait fire once. A later failure subscribes again.
             rmsConnectionService.CurrentState
-                .Where(x => x.status == ConnectionStatus.Connected)
+                .Where(x => x.Item1 == ConnectionStatus.Connected)
                 .Take(1)
                 .Subscribe(_ =>
                 {

@@ -28,7 +28,7 @@ namespace Brarovo.CashServer.Services.Diagnostics
 
             // Определяем, необходимо ли производить проверку размера БД
             if (thresholdSize == 0)
-                return DiagnosticCheckerModel.CreateDatabaseSizeChecker(MessageType.None, 0);
+                return DiagnosticCheckerModel.CreateDatabaseSizeChecker(MessageType.Notification, 0);
 
             // The size is compared directly with the value from the setting named in megabytes, so
             // both must be in the same unit.
@@ -38,10 +38,10 @@ namespace Brarovo.CashServer.Services.Diagnostics
 
             // Размер БД не превышает установленное ограничение
             if (!thresholdIsExceeded)
-                return DiagnosticCheckerModel.CreateDatabaseSizeChecker(MessageType.None, 0);
+                return DiagnosticCheckerModel.CreateDatabaseSizeChecker(MessageType.Notification, 0);
 
             // Размер БД превышает установленное ограничение
-            return DiagnosticCheckerModel.CreateDatabaseSizeChecker(MessageType.Error, databaseSize);
+            return DiagnosticCheckerModel.CreateDatabaseSizeChecker(MessageType.Warning, databaseSize);
         }
     }
 }

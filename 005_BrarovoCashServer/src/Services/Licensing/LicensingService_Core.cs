@@ -376,7 +376,7 @@ namespace Brarovo.CashServer.Services.Licensing
 
                 // In case of crash connections could be left in service and Rms would not be able to obtain them.
                 // So try to release only if there is connection to Rms.
-                if (rmsConnectionService.ConnectionStatus == ConnectionStatus.Online)
+                if (rmsConnectionService.ConnectionStatus == ConnectionStatus.Connected)
                 {
                     licenseClient.TryReleaseObtainedConnections();
                 }

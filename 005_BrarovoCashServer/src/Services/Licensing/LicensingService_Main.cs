@@ -134,7 +134,7 @@ namespace Brarovo.CashServer.Services.Licensing
                     var connectionId = Guid.NewGuid();
                     // The limit check counts neighbours' seats first. When the RMS is not online,
                     // the last argument is true.
-                    var response = ExecuteWithLimitCheck(() => licenseClient.GetPluralConnection(moduleId, connectionId, rmsConnectionService.ConnectionStatus != ConnectionStatus.Online), moduleId);
+                    var response = ExecuteWithLimitCheck(() => licenseClient.GetPluralConnection(moduleId, connectionId, rmsConnectionService.ConnectionStatus != ConnectionStatus.Connected), moduleId);
                     if (response.Status != GetConnectionsResponse.ResponseStatus.Obtained)
                     {
                         throw InsufficientLicenseException(response);

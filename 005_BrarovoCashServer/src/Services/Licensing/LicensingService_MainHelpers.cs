@@ -89,9 +89,9 @@ namespace Brarovo.CashServer.Services.Licensing
 
                 switch (configService.Routine)
                 {
-                    case CashServerRoutine.ChainCafe:
+                    case CashServerRoutine.FastFood:
                         return BlockPageType.PRE_ORDER;
-                    case CashServerRoutine.OldSchoolCafe:
+                    case CashServerRoutine.TableService:
                         if (Equals(configService.CafeSetup.Instance.BlockPageType, Brarovo.Data.BlockPageType.TABLES))
                         {
                             return BlockPageType.TABLE_LIST;
@@ -215,7 +215,7 @@ namespace Brarovo.CashServer.Services.Licensing
         {
             CheckRemoteCallConditions();
 
-            var task = listeningServer.GetCurrentState(clientRevision, requestProperties);
+            var task = (Task<LicenseUsageInfo>)listeningServer.GetCurrentState(clientRevision, requestProperties);
 
             try
             {

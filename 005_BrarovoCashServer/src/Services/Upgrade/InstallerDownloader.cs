@@ -16,6 +16,7 @@ using Brarovo.Deployment;
 using Brarovo.Deployment.Update;
 using Brarovo.Framework.Common;
 using ServerUpgradeSettings = Brarovo.CashServer.Data.Upgrade.ServerUpgradeSettings;
+using LocalTimeInterval = Brarovo.CashServer.Services.Data.LocalTimeInterval;
 
 namespace Brarovo.CashServer.Services.Upgrade
 {
