@@ -39,25 +39,25 @@ namespace Brarovo.CashServer.Services
 
 		public void PayOrderAndPayOutOnUser(Guid orderId, Guid userId, Guid paymentTypeId, decimal paySum, bool defaultCashRegisterIfAmbiguity, Data.ChequeAdditionalInfo chequeAdditionalInfo, Data.CallerDeterminator determinator, bool suggestRepeatOnError)
 		{
-            Model.IBaseOrderEntity order = entitiesManager.FrontEntities.TryGet<Model.IBaseOrderEntity>(orderId);
+            Data.Orders.IBaseOrderEntity order = entitiesManager.FrontEntities.TryGet<Data.Orders.IBaseOrderEntity>(orderId);
             if (order == null)
-                throw CreatePaymentException(RemotePaymentState.ORDER_NOT_FOUND, String.Format("Payment of order {0} failed.", orderId));
+                throw CreatePaymentException(RemotePaymentState.OrderNotFound, String.Format("Payment of order {0} failed.", orderId));
 
             Data.IUser user = entitiesManager.ServerEntities.TryGet<Data.IUser>(userId);
             if (user == null)
-                throw CreatePaymentException(RemotePaymentState.USER_NOT_FOUND, String.Format("Payment of order {0} by user {1} failed.", order.ToLogString(), userId));
+                throw CreatePaymentException(RemotePaymentState.UserNotFound, String.Format("Payment of order {0} by user {1} failed.", order.ToLogString(), userId));
 
             // Unlike the order and user, a missing payment type is not rejected here and a null
             // value is passed on to the order service.
             Data.IPaymentType paymentType = entitiesManager.ServerEntities.TryGet<Data.IPaymentType>(paymentTypeId);
 
             // The order is locked for the whole payment; if the lock cannot be taken the call
-            // fails with ORDER_LOCK_FAILED instead of waiting, and the lock is released when the
+            // fails with CannotLockOrder instead of waiting, and the lock is released when the
             // block ends even on failure.
-            using (Data.LockInfo.ILockHolder<Model.IBaseOrderEntity> orderLockHolder = order.GetNewLockSilent())
+            using (Data.LockInfo.ILockHolder<Data.Orders.IBaseOrderEntity> orderLockHolder = order.GetNewLockSilent())
 			{
                 if (!orderLockHolder.IsSuccessLock)
-                    throw CreatePaymentException(RemotePaymentState.ORDER_LOCK_FAILED, "Payment of order " + order.ToLogString() + " failed.");
+                    throw CreatePaymentException(RemotePaymentState.CannotLockOrder, "Payment of order " + order.ToLogString() + " failed.");
 
                 try
 				{
@@ -80,18 +80,18 @@ namespace Brarovo.CashServer.Services
         /// </summary>
         public void PrintFiscalChequeBeforePaymentOrder(Guid orderId, Guid userId, bool defaultCashRegisterIfAmbiguity, Data.ChequeAdditionalInfo chequeAdditionalInfo, Data.CallerDeterminator determinator, bool suggestRepeatOnError)
         {
-            Model.IBaseOrderEntity order = entitiesManager.FrontEntities.TryGet<Model.IBaseOrderEntity>(orderId);
+            Data.Orders.IBaseOrderEntity order = entitiesManager.FrontEntities.TryGet<Data.Orders.IBaseOrderEntity>(orderId);
             if (order == null)
-                throw CreatePaymentException(RemotePaymentState.ORDER_NOT_FOUND, String.Format("Print fiscal cheque before payment for order {0} failed.", orderId));
+                throw CreatePaymentException(RemotePaymentState.OrderNotFound, String.Format("Print fiscal cheque before payment for order {0} failed.", orderId));
 
             Data.IUser user = entitiesManager.ServerEntities.TryGet<Data.IUser>(userId);
             if (user == null)
-                throw CreatePaymentException(RemotePaymentState.USER_NOT_FOUND, String.Format("Print fiscal cheque before payment for order {0} by user {1} failed.", order.ToLogString(), userId));
+                throw CreatePaymentException(RemotePaymentState.UserNotFound, String.Format("Print fiscal cheque before payment for order {0} by user {1} failed.", order.ToLogString(), userId));
 
-            using (Data.LockInfo.ILockHolder<Model.IBaseOrderEntity> orderLockHolder = order.GetNewLockSilent())
+            using (Data.LockInfo.ILockHolder<Data.Orders.IBaseOrderEntity> orderLockHolder = order.GetNewLockSilent())
             {
                 if (!orderLockHolder.IsSuccessLock)
-                    throw CreatePaymentException(RemotePaymentState.ORDER_LOCK_FAILED, "Print fiscal cheque before payment for order " + order.ToLogString() + " failed.");
+                    throw CreatePaymentException(RemotePaymentState.CannotLockOrder, "Print fiscal cheque before payment for order " + order.ToLogString() + " failed.");
 
                 try
                 {
@@ -111,9 +111,9 @@ namespace Brarovo.CashServer.Services
 		/// </summary>
 		public bool NeedToSplit(Guid orderId)
 		{
-            Model.IBaseOrderEntity order = entitiesManager.FrontEntities.TryGet<Model.IBaseOrderEntity>(orderId);
+            Data.Orders.IBaseOrderEntity order = entitiesManager.FrontEntities.TryGet<Data.Orders.IBaseOrderEntity>(orderId);
             if (order == null)
-                throw CreatePaymentException(RemotePaymentState.ORDER_NOT_FOUND, String.Format("Split of order {0} failed.", orderId));
+                throw CreatePaymentException(RemotePaymentState.OrderNotFound, String.Format("Split of order {0} failed.", orderId));
 
 		    var group = configService.Group.Current;
 
@@ -135,17 +135,17 @@ namespace Brarovo.CashServer.Services
 
 	    public void SplitOrder(Guid orderId, Guid userId, Data.CallerDeterminator determinator, CashRegister cashRegisterForReturnCheque)
 	    {
-	        Model.IBaseOrderEntity order = entitiesManager.FrontEntities.TryGet<Model.IBaseOrderEntity>(orderId);
+	        Data.Orders.IBaseOrderEntity order = entitiesManager.FrontEntities.TryGet<Data.Orders.IBaseOrderEntity>(orderId);
 	        if (order == null)
-	            throw CreatePaymentException(RemotePaymentState.ORDER_NOT_FOUND, String.Format("Split of order {0} failed.", orderId));
+	            throw CreatePaymentException(RemotePaymentState.OrderNotFound, String.Format("Split of order {0} failed.", orderId));
 	        Data.IUser user = entitiesManager.ServerEntities.TryGet<Data.IUser>(userId);
             if (user == null)
-	            throw CreatePaymentException(RemotePaymentState.USER_NOT_FOUND, String.Format("Split of order {0} by user {1} failed.", order.ToLogString(), userId));
+	            throw CreatePaymentException(RemotePaymentState.UserNotFound, String.Format("Split of order {0} by user {1} failed.", order.ToLogString(), userId));
 
-	        using (Data.LockInfo.ILockHolder<Model.IBaseOrderEntity> orderLockHolder = order.GetNewLockSilent())
+	        using (Data.LockInfo.ILockHolder<Data.Orders.IBaseOrderEntity> orderLockHolder = order.GetNewLockSilent())
 	        {
 	            if (!orderLockHolder.IsSuccessLock)
-	                throw CreatePaymentException(RemotePaymentState.ORDER_LOCK_FAILED, "Split of order " + order.ToLogString() + " failed.");
+	                throw CreatePaymentException(RemotePaymentState.CannotLockOrder, "Split of order " + order.ToLogString() + " failed.");
 	            
 	            // The orders built here are only disposed, so the split is done for its side
 	            // effects while the order lock is held; the true argument and the return-cheque

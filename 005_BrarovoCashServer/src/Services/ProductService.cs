@@ -399,7 +399,7 @@ namespace Brarovo.CashServer.Services
                     (a, childBindings) => new { a, childBindings })
                 .SelectMany(
                     a => a.childBindings.DefaultIfEmpty(),
-                    (a, childBinding) => childBinding ?? new CashServerData.ChildChoiceBinding(a.a.product, 0, groupChoiceBinding.MaximumAmount))
+                    (a, childBinding) => childBinding ?? new CashServerData.ChildChoiceBinding(a.a.product, 0, groupChoiceBinding.MaximumAmount, 0, 0, false))
                 .Where(childBinding => childBinding.MaximumAmount > 0)
                 .ToList();
         }
@@ -441,7 +441,7 @@ namespace Brarovo.CashServer.Services
             }
             // Time-paid services are not offered in fast-food mode or in fast-food orders.
             if (product.Type == BusinessData.ProductType.SERVICE && product.IsTimePayProduct &&
-                (Services.Config.Routine == Core.CashServerRoutine.FASTFOOD || isFastFoodOrder))
+                (Services.Config.Routine == Core.CashServerRoutine.FastFood || isFastFoodOrder))
             {
                 return false;
             }
@@ -466,7 +466,7 @@ namespace Brarovo.CashServer.Services
             if (currentUser != null)
             {
                 if (!currentUser.Allowed(BusinessData.Permission.CAN_SELL_STOP_LIST) &&
-                    Services.FrontEntities.GetSingleton<CashServerData.FrontGroupSettings>().HideOutOfStockItemsFromPos &&
+                    Services.FrontEntities.GetSingleton<CashServerData.Entities.FrontGroupSettings>().HideOutOfStockItemsFromPos &&
                     ServiceFactory.Instance.StopList.IsInStopList(product))
                 {
                     var scale = product.Scale ?? product.ModifierSchema?.Scale;
@@ -515,7 +515,7 @@ namespace Brarovo.CashServer.Services
             {
                 return FirstCourse;
             }
-            if (Services.Config.Routine == Core.CashServerRoutine.FASTFOOD || order.IsFastFoodOrder())
+            if (Services.Config.Routine == Core.CashServerRoutine.FastFood || order.IsFastFoodOrder())
             {
                 return FirstCourse;
             }

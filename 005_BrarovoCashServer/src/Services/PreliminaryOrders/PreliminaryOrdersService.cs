@@ -48,7 +48,7 @@ namespace Brarovo.CashServer.Services.PreliminaryOrders
             ILocalDevicesService localDevicesService,
             IMainThreadDispatcher mainThreadDispatcher,
             IServiceProvider serviceProvider,
-            IHostApplicationLifetime hostApplicationLifetime) : base(serviceProvider, logger: null)
+            IHostApplicationLifetime hostApplicationLifetime) : base(serviceProvider, customLog: null)
         {
             this.networkingService = networkingService;
             this.configService = configService;
@@ -107,10 +107,10 @@ namespace Brarovo.CashServer.Services.PreliminaryOrders
                 settingsServer = new StateSynchronizationServer<Unit, bool>(
                     Unit.Default,
                     false,
-                    behaviour: new SettingsServerBehaviour(),
-                    logger: Log,
+                    serverBehaviour: new SettingsServerBehaviour(),
+                    log: Log,
                     serverEntitiesManager: entitiesManager.ServerEntities,
-                    localConfigService: configService,
+                    configService: configService,
                     cancellationToken: hostApplicationLifetime.ApplicationStopping);
 
                 resources.Push(settingsServer);
@@ -124,15 +124,15 @@ namespace Brarovo.CashServer.Services.PreliminaryOrders
                 if (!IsPreliminaryOrdersScreenEnabled)
                 {
                     var settingsClient = new StateSynchronizationClient<IRemotePreliminaryOrdersService, Unit, bool>(
-                        agentsChangesObservable: networkingService.AdjacentAgentsChangesWhenAgentOrGroupChanged,
-                        behaviour: new SettingsClientBehaviour(this),
-                        logger: Log,
+                        availableServers: networkingService.AdjacentAgentsChangesWhenAgentOrGroupChanged,
+                        clientBehaviour: new SettingsClientBehaviour(this),
+                        log: Log,
                         networkingService: networkingService,
                         serviceCaller: serviceCaller,
                         localDevicesService: localDevicesService,
                         rmsEntitiesExchangeService: rmsEntitiesExchangeService,
                         serverEntitiesManager: entitiesManager.ServerEntities,
-                        hostApplicationLifetime: hostApplicationLifetime);
+                        applicationLifetime: hostApplicationLifetime);
 
                     resources.Push(settingsClient);
 
@@ -885,7 +885,7 @@ namespace Brarovo.CashServer.Services.PreliminaryOrders
 
                 public OrdersData(IReadOnlyCollection<PreliminaryOrder> orders)
                 {
-                    this.orders = orders.Select(order => PreliminaryOrderDto.CreateFrom(order)).ToDictionary(order => order.Id);
+                    this.orders = orders.Select(order => PreliminaryOrderDto.CreateFrom(order, false)).ToDictionary(order => order.Id);
 
                     // With no local orders CurrentRevision stays 0, which matches the start
                     // revision of LocalOrdersOperations.
@@ -897,7 +897,7 @@ namespace Brarovo.CashServer.Services.PreliminaryOrders
 
                 public PreliminaryOrderDto AddOrUpdate(PreliminaryOrder order)
                 {
-                    var orderDto = PreliminaryOrderDto.CreateFrom(order);
+                    var orderDto = PreliminaryOrderDto.CreateFrom(order, false);
                     // The revision only moves forward because LocalOrdersOperations hands out
                     // increasing revisions under its own lock.
                     CurrentRevision = order.Revision;
@@ -1274,10 +1274,10 @@ namespace Brarovo.CashServer.Services.PreliminaryOrders
 
                     // A continuation runs only on success; failures go to the handler below. Both
                     // pass unexpected exceptions to the main thread.
-                    _ = task.ContinueWith(t => ExecuteIfNotDisposed(() => onSuccess(t.Result)), CancellationToken, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default)
+                    task.ContinueWith(t => ExecuteIfNotDisposed(() => onSuccess(t.Result)), CancellationToken, TaskContinuationOptions.OnlyOnRanToCompletion, TaskScheduler.Default)
                         .RethrowExceptionToMainThread(mainThreadDispatcher);
 
-                    _ = task
+                    task
                         .HandleExceptions(e =>
                         {
                             var exception = GetSingleInnerExceptionOrThrow(e, Log);
@@ -1401,7 +1401,7 @@ namespace Brarovo.CashServer.Services.PreliminaryOrders
 
                 private void RemotelyDeleteOrdersInBackground(string serverAddress, params Guid[] orderIds)
                 {
-                    _ = serviceCaller.CallRemoteService<IRemotePreliminaryOrdersService>(serverAddress, service => service.RemotelyDeleteOrders(orderIds), CancellationToken)
+                    serviceCaller.CallRemoteService<IRemotePreliminaryOrdersService>(serverAddress, service => service.RemotelyDeleteOrders(orderIds), CancellationToken)
                         .HandleExceptions(e =>
                     {
                         var exception = GetSingleInnerExceptionOrThrow(e, Log);
