@@ -129,6 +129,22 @@ namespace Brarovo.CashServer.Services
             return true;
         }
 
+        /// <summary>
+        /// Deletes the order as DeleteOrder does but saves no session events for it (the plug-ins'
+        /// deletion that hides the items from OLAP): the deletion that follows a failed service
+        /// order item processing is the one that skips them. No one is asked for permissions.
+        /// </summary>
+        public void DeleteOrderWithoutEvents(IBaseOrderEntity order, ILockedObjectsToken lockedObjects, IUser user,
+            CallerDeterminator determinator, DeliveryCancellationParams deliveryCancellation = null)
+        {
+            if (order == null)
+                throw new ArgumentNullException("order");
+
+            DeleteOrder(order.CreateBuilder(), deliveryCancellation, lockedObjects, user, new SilentPermissionChecker(user),
+                ServiceBackgroundRunner.Silent, ServiceBackgroundRunner.SilentAction, determinator, suggestRepeatOnError: false,
+                deletingAfterServiceOrderItemProcessingFailed: true);
+        }
+
         public IEnumerable<IRootOrderItem> GetIncludedItems([NotNull] IBaseOrder order)
         {
             if (order == null)

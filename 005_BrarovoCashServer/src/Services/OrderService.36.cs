@@ -292,6 +292,39 @@ namespace Brarovo.CashServer.Services
             }
         }
         
+        /// <summary>
+        /// Moves the dishes, combos, payments and the guest <paramref name="childOrderGuestId"/>
+        /// into a new (child) order of <paramref name="childSum"/> and returns it locked. In the
+        /// split by price every item is first cut between that guest and the others by the sums.
+        /// </summary>
+        public ILockHolder<IBaseOrderBuilder> CreateChildOrderForGuest(IBaseOrderEntity sourceOrder, Guid childOrderGuestId, decimal childSum,
+            ILockedObjectsToken token, Action<string> changeProgressBarMessage)
+        {
+            if (sourceOrder == null)
+                throw new ArgumentNullException(nameof(sourceOrder));
+            if (token == null)
+                throw new ArgumentNullException(nameof(token));
+
+            var sourceOrderBuilder = sourceOrder.CreateBuilder();
+            var prices = Services.PriceList.CalculateOrGetFixedPriceInfos(sourceOrderBuilder);
+            var deltas = GetSplitOrderItemsProportions(sourceOrderBuilder, childSum, prices);
+
+            if (sourceOrderBuilder.PaymentSplitMode == PaymentSplitMode.SplitByPrice)
+                SplitOrderItemsPropotrionally(sourceOrderBuilder, childOrderGuestId, deltas.newSumDeltaForChildOrder, deltas.newSumDeltaForSourceOrder);
+
+            var childOrderBuilder = CreateNewOrderBasedOn(sourceOrderBuilder, childOrderGuestId);
+            var childLockHolder = childOrderBuilder.ToBaseOrder().GetNewLockSilent();
+            if (!childLockHolder.IsSuccessLock)
+                return LockableExtensions.GetFailedLock<IBaseOrderBuilder>();
+
+            Log.Info($"Order {sourceOrderBuilder.ToLogString()} is split, child order {childOrderBuilder.ToLogString()} is created for guest {childOrderGuestId}.");
+            ProcessParentAndChildOrdersAndSave(sourceOrderBuilder, childOrderBuilder, deltas,
+                token.Concat(childLockHolder.LockedObjects), changeProgressBarMessage);
+
+            // The child is read back: the child order created handlers may have changed it.
+            return childLockHolder.WrapWith(Services.FrontEntities.Get<IBaseOrderEntity>(childOrderBuilder.Id).CreateBuilder());
+        }
+
         public (decimal newSumDeltaForSourceOrder, decimal newSumDeltaForChildOrder) GetSplitOrderItemsProportions(
             IBaseOrderBuilder orderBuilder, decimal childPaymentSum, IOrderPrices prices)
         {

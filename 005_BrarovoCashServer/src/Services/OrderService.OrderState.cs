@@ -3,6 +3,7 @@ using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
+using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 
@@ -90,6 +91,63 @@ namespace Brarovo.CashServer.Services
                 throw new ArgumentNullException(nameof(baseOrder));
 
             return baseOrder.ProcessedPaymentsSum();
+        }
+
+        /// <summary>
+        /// What DeleteOrder accepts: no printed item that is still in the order, no prepay sum,
+        /// and (as the front's order model asks) no donation.
+        /// </summary>
+        public bool CanDelete(IBaseOrder order)
+        {
+            if (order == null)
+                throw new ArgumentNullException(nameof(order));
+
+            return !order.Items.Any(item => item.PrintTime.HasValue && !item.IsDeleted())
+                   && order.GetPrepaySum() == 0
+                   && !IsDonated(order);
+        }
+
+        /// <summary>
+        /// The cafe session setting CanDeleteOrdersOutOfSession: all orders, none, or only those
+        /// whose deletion writes nothing off (no item removed with a write-off, no removed
+        /// cooked item).
+        /// </summary>
+        public bool CanDeleteOutOfSession(IBaseOrder order)
+        {
+            if (order == null)
+                throw new ArgumentNullException(nameof(order));
+
+            var setup = ServiceFactory.Instance.Config.CafeSetup.Instance.CafeSessionSettings.CanDeleteOrdersOutOfSession;
+            if (setup == CafeSessionCanDeleteOrdersOutOfSessionSetup.ALL)
+                return true;
+            if (setup != CafeSessionCanDeleteOrdersOutOfSessionSetup.WITHOUT_WRITEOFF_ONLY)
+                return false;
+
+            return !order.Items.Any(item => item.DeletionMethod?.ShouldWriteoff == true) && order.RemovedOrderItems.Count == 0;
+        }
+
+        /// <summary>
+        /// The user's own order needs CAN_HAVE_ORDERS; another waiter's order is open to the
+        /// user when the section lets waiters open others' orders, the waiter is of the user's
+        /// team, or the user may access others' tables; a reserve's order with no waiter needs
+        /// CAN_EDIT_RESERVES (the permissions 009's ReserveEditController asks when this says no).
+        /// </summary>
+        public bool HasEditPermissions(IBaseOrder order, IUser currentUser)
+        {
+            if (order == null)
+                throw new ArgumentNullException(nameof(order));
+            if (currentUser == null)
+                throw new ArgumentNullException(nameof(currentUser));
+
+            if (order.Waiter == null)
+                return order.ReserveId == Guid.Empty || currentUser.Allowed(Permission.CAN_EDIT_RESERVES);
+
+            if (currentUser.Equals(order.Waiter))
+                return currentUser.Allowed(Permission.CAN_HAVE_ORDERS);
+
+            return order.RestaurantSection.WaiterCanOpenOthersOrders
+                   || WaiterTeamHelper.IsSameWaiterTeam(currentUser, order.Waiter)
+                   || currentUser.Allowed(Permission.CAN_ACCESS_OTHERS_TABLES);
         }
     }
 }
