@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Data.FrontEvents;
 using Brarovo.CashServer.Services.Data;
@@ -292,6 +293,51 @@ namespace Brarovo.CashServer.Services
             }
         }
         
+        /// <summary>
+        /// Copies the discounts (<paramref name="discountItemsToCopy"/>, else the source's own;
+        /// flyer discounts only with <paramref name="moveFliers"/>) to the target order. A sum
+        /// discount on the whole order is shared as <see cref="SplitDiscounts"/> shares it: the
+        /// target gets <paramref name="guestDiscountRatio"/> of it, the source keeps the rest, and
+        /// at a ratio of 1 the source is left as it is (the front saves it only otherwise).
+        /// </summary>
+        public void CopyAndSplitDiscounts(IBaseOrderBuilder sourceOrder, IBaseOrderBuilder targetOrder, bool moveFliers,
+            ILockedObjectsToken token, IEnumerable<IDiscountItem> discountItemsToCopy, decimal guestDiscountRatio)
+        {
+            if (sourceOrder == null)
+                throw new ArgumentNullException(nameof(sourceOrder));
+            if (targetOrder == null)
+                throw new ArgumentNullException(nameof(targetOrder));
+
+            foreach (var discount in (discountItemsToCopy ?? sourceOrder.Discounts.Items).ToList())
+            {
+                if (discount is IFlyerDiscountItem && !moveFliers)
+                    continue;
+
+                var copy = (IDiscountItem)discount.Clone();
+                if (copy is ISimpleDiscountItem simpleCopy && simpleCopy.ApplicableEntryIds == null && simpleCopy.ApplicableGuestIds == null
+                    && (simpleCopy.Type.DiscountByFlexibleSum() || simpleCopy.Type.DiscountBySum()))
+                {
+                    var sourceDiscount = guestDiscountRatio == decimal.One
+                        ? null
+                        : sourceOrder.Discounts.Items.OfType<ISimpleDiscountItem>().FirstOrDefault(d => d.Equals(discount));
+                    if (copy is IBraratroCardDiscountItem braratroCardDiscountItem && sourceOrder.BraratroCard51Info.OrderSplit)
+                    {
+                        braratroCardDiscountItem.DecreaseDiscountItemsSum(decimal.One, decimal.One - guestDiscountRatio);
+                        (sourceDiscount as IBraratroCardDiscountItem)?.DecreaseDiscountItemsSum(decimal.One, guestDiscountRatio);
+                    }
+                    else
+                    {
+                        var distributedSums = new[] { guestDiscountRatio, decimal.One - guestDiscountRatio }
+                            .CurrencySpecificDistributeUniformly(simpleCopy.GetDiscountSum());
+                        simpleCopy.SetSumForcibly(distributedSums[0]);
+                        sourceDiscount?.SetSumForcibly(distributedSums[1]);
+                    }
+                }
+
+                targetOrder.Discounts.Add(copy);
+            }
+        }
+
         /// <summary>
         /// Moves the dishes, combos, payments and the guest <paramref name="childOrderGuestId"/>
         /// into a new (child) order of <paramref name="childSum"/> and returns it locked. In the
