@@ -265,6 +265,17 @@ namespace Brarovo.Data
 		private decimal? sum = 0;
 		[HasDefaultValue]
 		private bool isBraratroCard51Discount;
+		/// <summary>
+		/// For a flexible sum card: true when the entered sum is a discount, false when it is an increase.
+		/// </summary>
+		[HasDefaultValue]
+		private bool isDiscount = true;
+
+		public bool IsDiscount
+		{
+			get { return isDiscount; }
+			set { isDiscount = value; }
+		}
 
 		[Obsolete("Although this constructor is public, it is advisable not to call it in C# code, because it is intended for RPC purposes only.")]
 		public DiscountCardType()

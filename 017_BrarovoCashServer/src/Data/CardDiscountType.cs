@@ -74,7 +74,7 @@ namespace Brarovo.CashServer.Data
                 serviceFee != null ? serviceFee.DiscountTypeToService[this] : null);
         }
 
-        public override DiscountType RmsDiscountType { get { return new DiscountCardType(Id, Name); } }
+        public override DiscountType RmsDiscountType { get { return new DiscountCardType { Id = Id, NameLocal = Name }; } }
 
         public bool PrintDetailedInPrecheque { get { return printDetailedInPrecheque; } }
 
@@ -93,7 +93,7 @@ namespace Brarovo.CashServer.Data
 
         DiscountCardType IRmsCompatible<DiscountCardType>.ConvertTo()
         {
-            return new DiscountCardType(Id, Name);
+            return new DiscountCardType { Id = Id, NameLocal = Name };
         }
 
         /// <summary>

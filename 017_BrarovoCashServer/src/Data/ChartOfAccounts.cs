@@ -1,3 +1,4 @@
+using Brarovo.CashServer.Data.Entities;
 using Brarovo.CashServer.Data.XmlSerialization;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
@@ -58,5 +59,27 @@ namespace Brarovo.CashServer.Data
 
         [DefaultType(typeof(Account))]
         public IAccount DiscountsAccount { get; private set; }
+
+        /// <summary>
+        /// Takes the named accounts from the office server's chart of accounts; an account it does
+        /// not name reads as null.
+        /// </summary>
+        public void ConvertFrom(Brarovo.Data.ChartOfAccounts source, IDeserializationContext cache)
+        {
+            CashRegistersAccount = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.CashRegistersAccount);
+            CashInTheWay = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.CashInTheWay);
+            MoneyGivenOnAccount = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.MoneyGivenOnAccount);
+            CashTakenOnAccount = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.CashTakenOnAccount);
+            PrepayAccount = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.PrepayAccount);
+            EmployeeCurrentLiabilities = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.EmployeeCurrentLiabilities);
+            SuppliersAccount = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.SuppliersAccount);
+            SuppliersAdvancePaymentAccount = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.SuppliersAdvancePaymentAccount);
+            RevenueIncoming = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.RevenueIncoming);
+            SalaryExpense = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.SalaryExpense);
+            EmployeesFreeFood = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.EmployeesFreeFood);
+            ClientDeposits = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.ClientDeposits);
+            RevenuesWithoutDiscountsAccount = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.RevenuesWithoutDiscountsAccount);
+            DiscountsAccount = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.DiscountsAccount);
+        }
     }
 }

@@ -283,7 +283,7 @@ namespace Brarovo.CashServer.Data
         {
             return new Brarovo.Data.DiscountCard(Id, new Brarovo.Data.LocalizableValue(OwnerName), new Brarovo.Data.Card(Card))
             {
-                Type = type == null ? null : new Brarovo.Data.DiscountCardType(type.Id, type.Name),
+                Type = type == null ? null : new Brarovo.Data.DiscountCardType { Id = type.Id, NameLocal = type.Name },
                 PriceCategory = priceCategory == null ? null : new Brarovo.Data.ClientPriceCategory(priceCategory.Id,
                     new Brarovo.Data.LocalizableValue(priceCategory.Name), priceCategory.Code, priceCategory.AssignableManually,
                     null)

@@ -541,11 +541,11 @@ namespace Brarovo.CashServer.Data
             if (discountType == null)
                 return null;
 
-            var source = discount.Manual ? DiscountSource.Type : DiscountSource.SingleCard;
+            var source = discount.Manual ? DiscountSource.User : DiscountSource.Auto;
             var user = discount.Manual ? TryGetEntity<IUser>(discount.AuthData.User.Id) : null;
             var authData = user != null ? new AuthData(user, discount.AuthData.Card) : null;
 
-            var simpleDiscount = new SimpleDiscountItem(discountType, source, authData, product: null);
+            var simpleDiscount = new SimpleDiscountItem(discountType, source, authData, service: null);
 
             // Items without DiscountSums are skipped. Each remaining item contributes its sum for
             // this discount type, keyed by item id.
@@ -556,7 +556,7 @@ namespace Brarovo.CashServer.Data
                     .Select(ds => new Pair<Guid, decimal>(item.Id, ds.Value))
                 );
 
-            return new AppliedSimpleDiscountItem(simpleDiscount, itemSums);
+            return new AppliedSimpleDiscountItem(simpleDiscount, itemSums, null);
         }
 
         /// <summary>

@@ -21,9 +21,7 @@ namespace Brarovo.CashServer.Data
 
 		DomainEntities.ServiceFeeDiscountType IRmsCompatible<DomainEntities.ServiceFeeDiscountType>.ConvertTo()
 		{
-			// ConvertTo wraps the short name in a new LocalizableValue, whereas RmsDiscountType
-			// below passes the stored instance as is.
-			return new DomainEntities.ServiceFeeDiscountType(Id, new LocalizableValue(Name), new LocalizableValue(shortNameValue));
+			return new DomainEntities.ServiceFeeDiscountType(Id, new LocalizableValue(Name), shortNameValue);
 		}
 
 		#endregion

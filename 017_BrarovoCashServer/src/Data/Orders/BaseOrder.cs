@@ -499,7 +499,7 @@ namespace Brarovo.CashServer.Data.Orders
 			CheckInvariants();
 		}
 
-		private void CheckInvariants()
+		protected void CheckInvariants()
 		{
 			// A closed order must always carry its close info; other statuses may have null.
 			if (Status == OrderStatus.CLOSED && CloseInfo == null)

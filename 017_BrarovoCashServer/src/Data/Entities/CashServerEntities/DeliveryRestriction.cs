@@ -77,7 +77,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
             zone = source.Zone;
             weekMap = source.WeekMap;
             priority = source.Priority;
-            deliveryServiceProductId = source.DeliveryServiceProductId;
+            deliveryServiceProductId = source.DeliveryServiceProduct?.Id;
         }
 	}
 
@@ -179,7 +179,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
             OrderTypesToAddDeliveryServiceCost = source.OrderTypesToAddDeliveryServiceCost;
             // Stays null when the source has no account.
             AccountDeliveryServiceProduct = cache.GetServerEntityForIfNotNull<Account, BrarovoData.Account>(source.AccountDeliveryServiceProduct);
-            DefaultDeliveryServiceProductId = source.DefaultDeliveryServiceProductId != null
+            DefaultDeliveryServiceProductId = source.DefaultDeliveryServiceProduct != null
                 ? source.DefaultDeliveryServiceProduct.Id
                 : (Guid?)null;
             UseExternalAssignationService = source.UseExternalAssignationService;

@@ -4,6 +4,7 @@ using System.Linq;
 using Brarovo.Common;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
+using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 

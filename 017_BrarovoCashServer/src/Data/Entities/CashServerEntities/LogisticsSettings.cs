@@ -35,19 +35,17 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities {
             ReadPersistedEntityFields(source);
 
             IsEnabled = source.IsEnabled;
-            // A missing value in the source record reads as false rather than failing the
-            // conversion.
-            PrintCourierRouteList = source.PrintCourierRouteList.GetValueOrFakeDefault(false);
+            PrintCourierRouteList = source.PrintCourierRouteList;
             // Items are wrapped eagerly with ToArray so later enumeration does not rerun the
             // conversion against the cache.
             LogisticsSettingsItems = source.LogisticsSettingsItems.Select(
                     (RmsLogisticsSettingsItem i) => new LogisitcsSettingsItem(i, cache))
                 .ToArray();
-            ForbidAutoServicePrintIfNoFreeCouriers = source.ForbidAutoServicePrintIfNoFreeCouriers.GetValueOrFakeDefault(false);
+            ForbidAutoServicePrintIfNoFreeCouriers = source.ForbidAutoServicePrintIfNoFreeCouriers;
             // When the source has no excluded users, the property keeps its previous value, which
             // starts as an empty array, so callers never see null.
             if (source.UsersExcludedFromDistribution != null) {
-                UsersExcludedFromDistribution = source.UsersExcludedFromDistribution.Select(cache.GetAssignableObject<User, Brarovo.Data.User>).ToArray();
+                UsersExcludedFromDistribution = source.UsersExcludedFromDistribution.Select(cache.GetServerEntityFor<User, Brarovo.Data.User>).ToArray();
             }
         }
     }

@@ -17,7 +17,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
 		}
 
 		public CorrectionDiscountItem(IServiceFeeDiscountType type, decimal correctionValue)
-			: base(type, DiscountSource.Created, null, null)
+			: base(type, DiscountSource.Auto, null, null)
 		{
 			// The sum is fixed here rather than computed per entry, since Calculate always returns
 			// zero for corrections.

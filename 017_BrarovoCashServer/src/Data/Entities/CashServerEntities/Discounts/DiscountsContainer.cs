@@ -175,11 +175,11 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
 			if (fixedAppliedDiscounts == null)
 				throw new InvalidOperationException("Discounts haven't been fixed yet.");
 
-			// Discounts with Server source are dropped on unfixing, so only the other sources
+			// Discounts with Auto source are dropped on unfixing, so only the other sources
 			// return as editable items.
 			items = fixedAppliedDiscounts
 				.Select(appliedDiscountItem => appliedDiscountItem.Discount)
-				.Where(discountItem => discountItem.Source != DiscountSource.Server)
+				.Where(discountItem => discountItem.Source != DiscountSource.Auto)
 				.ToCloneSafeList();
 
 			fixedAppliedDiscounts = null;

@@ -87,7 +87,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
 
         public IBaseDiscountType Type => discountType;
 
-        public DiscountSource Source => DiscountSource.Admin;
+        public DiscountSource Source => DiscountSource.Auto;
 
         public IAuthData AuthData => null;
 

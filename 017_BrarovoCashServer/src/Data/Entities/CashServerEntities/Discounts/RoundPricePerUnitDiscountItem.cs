@@ -29,7 +29,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
         /// <summary>
         /// One shared flexible-sum kind serves every instance.
         /// </summary>
-        private static readonly IDiscountKind discountKind = new DiscountByFlexibleSum(true);
+        private static readonly IDiscountKind discountKind = new DiscountByFlexibleSum(true, null);
 
         private RoundPricePerUnitDiscountItem()
         {

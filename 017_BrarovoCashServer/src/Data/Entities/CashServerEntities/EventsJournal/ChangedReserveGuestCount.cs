@@ -15,7 +15,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.EventsJournal
 		/// </summary>
 		public const string EventType = "changedReserveGuestCount";
 
-		public override string DisplayName { get { return BrarovoServerJournalEventsResourcesExtensions.GetLocalName("EventType_changedReserveGuestCount"); } }
+		public override string DisplayName { get { return "EventType_changedReserveGuestCount".GetLocalName(); } }
 
 		public string Comment { get { return comment; } }
 

@@ -6,6 +6,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.ProductStocks;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
+using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 
 namespace Brarovo.CashServer.Data.Entities.CashServerEntities.ProductStocks
 {
@@ -25,6 +26,18 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.ProductStocks
     private readonly System.Collections.Generic.List<IProduct> products;
 
     private ProductStocksSettings() { }
+
+    /// <summary>
+    /// Takes the settings from the office server's preliminary cooked products settings; the
+    /// write-off account is the account they move cooked products to.
+    /// </summary>
+    internal ProductStocksSettings(Brarovo.Data.PreliminaryCookedProductsSettings source, IDeserializationContext cache)
+    {
+      columnsCount = source.ProductsGridColumnsCount;
+      showCookedProductsCountForCashier = source.ShowCookedProductsCountForCashier;
+      writeoffAccount = cache.GetServerEntityForIfNotNull<Account, Brarovo.Data.Account>(source.AccountTo);
+      products = source.Products.Select(p => (IProduct)cache.GetServerEntityFor<Product, Brarovo.Data.Product>(p)).ToList();
+    }
 
     public int RowsCount
     {
