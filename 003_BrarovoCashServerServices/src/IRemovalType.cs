@@ -24,6 +24,8 @@ namespace Brarovo.CashServer.Services.Data
 		/// A null withWriteOff passes no writeoff preference.
 		/// </summary>
 		bool IsValidForReturnProducts(bool? withWriteOff = null);
+
+		void AfterDeserialization();
 	}
 
 }

@@ -63,7 +63,7 @@ namespace IxteMex.Model
                 .Concat(ModelFactory.AllOrders.OpenedOrders)
                 .SelectMany(o => o.NotDeletedProductsWithCompounds)
                 .Where(p => p.State < OrderProductState.Deleted)
-                .Distinct(EntityEqualityComparer.Default)
+                .Distinct<IOrderInfoItem>(EntityEqualityComparer.Default)
                 .Join(
                     Services.FrontEntities.GetAll<IReadyOrderItem>(),
                     orderItem => orderItem.Id,
@@ -136,7 +136,7 @@ namespace IxteMex.Model
                 .Where(newTerminalSectionsSet => !terminalSections.SetEquals(newTerminalSectionsSet))
                 .Do(newTerminalSectionsSet => terminalSections.Set(newTerminalSectionsSet));
 
-            var orderPath = ObjectPath.Create(CookedProductModel.OrderProperty);
+            var orderPath = ObjectPath.CreatePath(CookedProductModel.OrderProperty);
             var waiterPath = orderPath.Combine(OpenedOrderInfoModel.WaiterProperty).Combine(WaiterModel.IsCurrentUserProperty);
             var sectionPath = orderPath.Combine(OpenedOrderInfoModel.FirstTableProperty).Combine(TableModel.SectionProperty);
 

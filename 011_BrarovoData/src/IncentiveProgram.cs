@@ -64,6 +64,11 @@ namespace Brarovo.Data
         /// own one-time flag.
         /// </summary>
         private bool revenuePayOnce;
+        /// <summary>
+        /// The program's last modification time in the head office; records stored without it load as the default.
+        /// </summary>
+        [HasDefaultValue]
+        private DateTime modified;
         private DateTime? revenueStartDate;
         private DateTime? revenueEndDate;
         /// <summary>
@@ -177,6 +182,12 @@ namespace Brarovo.Data
         {
             get { return comment; }
             set { comment = value; }
+        }
+
+        public DateTime Modified
+        {
+            get { return modified; }
+            set { modified = value; }
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace IxteMex.Model.Deliveries {
         private readonly ObservableCollection<IOrderType> selectedInFilterOrderTypes = new ObservableCollection<IOrderType>();
 
         private readonly MultiDictionary<Guid, DeliveryInfoModel> deliveryInfoByCustomerIds =
-			new MultiDictionary<Guid, DeliveryInfoModel>(superSet: false);
+			new MultiDictionary<Guid, DeliveryInfoModel>(allowDuplicateValues: false);
 
         public bool CanEditOrderWithFiscalizationErrorSetting { get; set; }
 
@@ -125,13 +125,13 @@ namespace IxteMex.Model.Deliveries {
 
         static DeliveriesListModel() {
             ShowDeliveriesForPeriodProperty = Register<bool>(o => o.ShowDeliveriesForPeriod, ShowDeliveriesForPeriodChanged_UpdateCache);
-            ShowUnconfirmedProperty = Register<bool>(o => o.ShowUnconfirmed, defaultValue: true, commonCacheAction: ShowUnconfirmedChanged_UpdateCache);
-            ShowNewProperty = Register<bool>(o => o.ShowNew, defaultValue: true, commonCacheAction: ShowNewChanged_UpdateCache);
-            ShowCookingStartedProperty = Register<bool>(o => o.ShowCookingStarted, defaultValue: true, commonCacheAction: ShowCookingStartedChanged_UpdateCache);
-            ShowCookingCompletedProperty = Register<bool>(o => o.ShowCookingCompleted, defaultValue: true, commonCacheAction: ShowCookingCompletedChanged_UpdateCache);
-            ShowOnWayProperty = Register<bool>(o => o.ShowOnWay, defaultValue: true, commonCacheAction: ShowOnWayChanged_UpdateCache);
-            ShowClosedProperty = Register<bool>(o => o.ShowClosed, defaultValue: false, commonCacheAction: ShowClosedChanged_UpdateCache);
-            ShowCancelledProperty = Register<bool>(o => o.ShowCancelled, defaultValue: false, commonCacheAction: ShowCancelledChanged_UpdateCache);
+            ShowUnconfirmedProperty = Register<bool>(o => o.ShowUnconfirmed, defaultValue: true, propertyChangedCallback: ShowUnconfirmedChanged_UpdateCache);
+            ShowNewProperty = Register<bool>(o => o.ShowNew, defaultValue: true, propertyChangedCallback: ShowNewChanged_UpdateCache);
+            ShowCookingStartedProperty = Register<bool>(o => o.ShowCookingStarted, defaultValue: true, propertyChangedCallback: ShowCookingStartedChanged_UpdateCache);
+            ShowCookingCompletedProperty = Register<bool>(o => o.ShowCookingCompleted, defaultValue: true, propertyChangedCallback: ShowCookingCompletedChanged_UpdateCache);
+            ShowOnWayProperty = Register<bool>(o => o.ShowOnWay, defaultValue: true, propertyChangedCallback: ShowOnWayChanged_UpdateCache);
+            ShowClosedProperty = Register<bool>(o => o.ShowClosed, defaultValue: false, propertyChangedCallback: ShowClosedChanged_UpdateCache);
+            ShowCancelledProperty = Register<bool>(o => o.ShowCancelled, defaultValue: false, propertyChangedCallback: ShowCancelledChanged_UpdateCache);
 
             ShowCreateNewCourierDeliveryPropertyKey = RegisterReadOnly(o => o.ShowCreateNewCourierDelivery, false);
 			ShowCreateNewCourierDeliveryProperty = ShowCreateNewCourierDeliveryPropertyKey.DependencyProperty;
@@ -163,7 +163,7 @@ namespace IxteMex.Model.Deliveries {
             SelectedTimeIntervalDeliveriesFilterSearchStringProperty = Register<string>(
                 o => o.SelectedTimeIntervalDeliveriesFilterSearchString, 
                 string.Empty, 
-                commonCacheAction: SelectedTimeIntervalDeliveriesFilterSearchStringChanged_UpdateCache);
+                propertyChangedCallback: SelectedTimeIntervalDeliveriesFilterSearchStringChanged_UpdateCache);
 
             UnconfirmedDeliveriesCountPropertyKey = RegisterReadOnly(o => o.UnconfirmedDeliveriesCount, 0);
 			UnconfirmedDeliveriesCountProperty = UnconfirmedDeliveriesCountPropertyKey.DependencyProperty;
@@ -488,7 +488,7 @@ namespace IxteMex.Model.Deliveries {
 						delivery =>
 						// skip all closed and cancelled deliveries, because they cannot stuck in processing
 						!delivery.IsClosedOrCancelled &&
-						(delivery.BaseOrder.Delivery.CurrentRide?.Status == RideStatus.Unknown))
+						(delivery.BaseOrder.Delivery.CurrentRide?.Status == RideStatus.ClaimDraft))
 					.ForEach(o => o.CheckClaimDraftRideIsHandledExternally(now))));
 			// Fast transition to deliveries is switched on for good the first time any delivery
 			// order exists. It is saved to config either at once or on the first delivery event,
@@ -529,7 +529,7 @@ namespace IxteMex.Model.Deliveries {
 				ShowOnWay,
 				ShowClosed,
 				ShowCancelled
-			}.AtLeast(2, b => b);
+			}.Where(b => b).AtLeast(2);
 		}
 
         private bool DeliveryOrderTypeFilter(IDeliveryInfoModel delivery) {
@@ -659,9 +659,8 @@ namespace IxteMex.Model.Deliveries {
         }
 
         public void InitOrderTypeFilter() {
-            // Passing anyIfNothingFound: true asks the service for a non-empty list even when
-            // nothing matches.
-            this.availableOrderTypes.Set(Services.Orders.GetOrderedAvailableOrderTypes(anyIfNothingFound: true));
+            // The deliveries screen filters by the delivery order types.
+            this.availableOrderTypes.Set(Services.Orders.GetOrderedAvailableOrderTypes(isDeliveryOrder: true));
 
             var filterConfig = Services.CashServer.ServerInfo.DeliveriesScreenFilterConfig;
             var selectedOrderTypeIds = filterConfig.SelectedOrderTypesInFilter.ToArray();

@@ -45,8 +45,8 @@ namespace IxteMex.Model.PersonalInformation
 
       // Missing minute counts are treated as zero, so the text shows zero hours instead of
       // failing.
-      var workedMinutes = TimeSpan.FromMinutes(program.WorkedMinutes ?? 0);
-      var workedMinutesTotal = TimeSpan.FromMinutes(program.WorkedMinutesTotal ?? 0);
+      var workedMinutes = TimeSpan.FromMinutes((double)(program.WorkedMinutes ?? 0));
+      var workedMinutesTotal = TimeSpan.FromMinutes((double)(program.WorkedMinutesTotal ?? 0));
 
       WorkedHoursFormated = IncentiveProgram.RevenueKpiType == RevenueKpiType.REVENUE_PER_HOUR
         ? string.Format(UserPersonalPageLocalResources.WorkedHoursFormat, GetTimeString(workedMinutesTotal), GetTimeString(workedMinutes))

@@ -204,6 +204,11 @@ namespace Brarovo.Data.Properties
             get { return GetString("DatecsDriverName"); }
         }
 
+        public static string DeliverySplitByCashRegistersNumberFormat
+        {
+            get { return GetString("DeliverySplitByCashRegistersNumberFormat"); }
+        }
+
         public static string DeviceHierarchyBuildHierarchyWelcome
         {
             get { return GetString("DeviceHierarchyBuildHierarchyWelcome"); }

@@ -203,7 +203,7 @@ namespace IxteMex.Model.Products.Menus.ProductPriceProviders {
     internal class ReserveOrderProductPriceProvider : OrderProductPriceProvider {
         public ReserveOrderProductPriceProvider(IReserveModel reserve, IOrderModel order) : base(order) {
             var reserveDateChangeObservable = ObjectPath
-                .Create(ReserveModel.DateTimeProperty)
+                .CreatePath(ReserveModel.DateTimeProperty)
                 .CreateObservableFor(reserve)
                 .StartWith(reserve)
                 .Select(d => d.DateTime)
