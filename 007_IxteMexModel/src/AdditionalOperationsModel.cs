@@ -647,6 +647,14 @@ namespace IxteMex.Model
                    model.PersonalInformation.IsPersonalSessionOpened;
         }
 
+        private static bool CalcPrintCafeSessionSummaryReport(AdditionalOperationsModel model)
+        {
+            // The cafe session's summary report is printed on the registers as the X report is.
+            return HasPermission(Permission.CAN_RECALCULATE_AND_X_REPORT)
+                   && model.IsAllCafeSessionsOpen && !ModelFactory.GroupSettings.IsWaiterStation &&
+                   model.PersonalInformation.IsPersonalSessionOpened;
+        }
+
         private static bool CalcCanPayIn(AdditionalOperationsModel model)
         {
             // Allowed as long as at least one session is not closed.
@@ -696,6 +704,20 @@ namespace IxteMex.Model
                    && model.PersonalInformation.IsPersonalSessionOpened;
         }
 
+        private static bool CalcCorrectionCheque(AdditionalOperationsModel model)
+        {
+            return HasPermission(Permission.CAN_EXECUTE_FISCAL_REGISTER_COMMANDS)
+                   && !ModelFactory.GroupSettings.IsWaiterStation
+                   && model.PersonalInformation.IsPersonalSessionOpened;
+        }
+
+        private static bool CalcExpenseCheque(AdditionalOperationsModel model)
+        {
+            return HasPermission(Permission.CAN_FISCALIZE_BUY_RECEIPT)
+                   && !ModelFactory.GroupSettings.IsWaiterStation
+                   && model.PersonalInformation.IsPersonalSessionOpened;
+        }
+
         private static bool CalcCanRunOffice()
         {
             return Services.Config.IsBackOfficeInstalled && HasPermission(Permission.CAN_RUN_OFFICE);
@@ -717,10 +739,9 @@ namespace IxteMex.Model
 
         private static bool CalcCanViewWaitersDebts(AdditionalOperationsModel model)
         {
-            // Besides the permissions and open sessions, this needs the remote payment state to be
-            // exactly Unknown.
+            // Besides the permissions and open sessions, this needs remote payment to be possible.
             return HasAnyPermission(Permission.CAN_VIEW_PERSONAL_SALARY_DATA, Permission.CAN_SEE_WAITERS_DEBT) &&
-                   model.IsAllCafeSessionsOpen && model.PersonalInformation.IsPersonalSessionOpened && Services.PayInOut.IsRemotePaymentPossible() == RemotePaymentState.Unknown;
+                   model.IsAllCafeSessionsOpen && model.PersonalInformation.IsPersonalSessionOpened && Services.PayInOut.IsRemotePaymentPossible() == RemotePaymentState.Ok;
         }
 
         private static bool CalcCanViewCreateDocumentButton()
@@ -975,7 +996,7 @@ namespace IxteMex.Model
 
             // Added to the disposables so the personal information model is released together with
             // this model. The isPersonalSessionOpened dependency path goes through this property.
-            PersonalInformation = AddDisposable(ModelFactory.GetPersonalInformation(CurrentUser, isPopup: false));
+            PersonalInformation = AddDisposable(ModelFactory.GetPersonalInformation(CurrentUser, mustLogoutOnBack: false));
 
             // Must run after PersonalInformation is assigned and before StartTracking, so the
             // session counts and the all-open and all-closed flags are in place when the tracker
@@ -1020,6 +1041,21 @@ namespace IxteMex.Model
 
             // The single-register info block is shown only while its session is open.
             ShowSingleCashRegisterInfo = isCafeSessionOpen;
+        }
+
+        private void SetMultipleCafeSessionInfo()
+        {
+            // Each register whose session is open gets an info row; the counts add up to the
+            // number of registers.
+            MultipleCashRegisters = CashRegisters
+                .Where(cashRegister => Services.CafeSessions.IsCafeSessionOpen(cashRegister))
+                .Select(cashRegister => (ICashRegisterInfoModel)new CashRegisterInfoModel(cashRegister))
+                .ToList();
+            OpenSessionsCount = MultipleCashRegisters.Count;
+            ClosedSessionsCount = CashRegistersCount - OpenSessionsCount;
+
+            // The multiple-register info block is shown while any of their sessions is open.
+            ShowMultipleCashRegistersInfo = OpenSessionsCount > 0;
         }
 
         public void UpdateCafeSessionsProperties()

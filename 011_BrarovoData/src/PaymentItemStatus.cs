@@ -56,5 +56,7 @@ namespace Brarovo.Data
         /// <summary>Being cancelled: saved before the cancel operation runs.</summary>
         Bailed,
         Deleted,
+        /// <summary>A deposit paid ahead, listed with the preliminary payments of an order.</summary>
+        DEPOSIT,
     }
 }

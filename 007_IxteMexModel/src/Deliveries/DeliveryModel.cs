@@ -138,6 +138,7 @@ using Brarovo;
 using Brarovo.Data;
 using Brarovo.Common.Ui.LayoutContracts.Parameters;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Model.Deliveries
 {
@@ -199,6 +200,8 @@ namespace IxteMex.Model.Deliveries
         public IDeliveryConfirmationSettings DeliveryConfirmationSettings =>
             deliveryConfirmationSettings;
 
+#if REPEAT_OF_DELIVERYMODEL_2
+        // Another version of the four paths; DeliveryModel.2.cs's static constructor sets the built ones.
         /// <summary>
         /// This path points at the active transaction of the card controller. Dependent properties
         /// keyed on it are recalculated when that transaction changes.
@@ -230,7 +233,14 @@ namespace IxteMex.Model.Deliveries
         private static readonly ObjectPath.Path PathToCustomerNameEditValue =
             ObjectPath.Create((IDeliveryModel m) => m.CurrentEditMode).Create((EditMode em) => em.CustomerNameEdit)
                 .Create((IEntityEditValue<string> ev) => ev.Value);
+#else
+        private static readonly ObjectPath.Path PathToBraratroCard5DependentProperties, PathToDeliveryDelayPredictionProperties,
+            PathToCustomerPhoneEditValue, PathToCustomerNameEditValue;
+#endif
 
+#if REPEAT_OF_DELIVERYMODEL_2
+        // The property block below repeats DeliveryModel.2.cs's, which is the one built (its typed
+        // properties and *Changed_UpdateCache callbacks are those of .3-.7).
         #region Source
         /// <summary>
         /// The registered name is SourceId but the stored type is IRestaurantDeliverySource.
@@ -1321,5 +1331,6 @@ namespace IxteMex.Model.Deliveries
         public static readonly DependencyProperty IsPreliminaryPaymentEnabledProperty = IsPreliminaryPaymentEnabledPropertyKey.DependencyProperty;
 
         #endregion
+#endif
     }
 }

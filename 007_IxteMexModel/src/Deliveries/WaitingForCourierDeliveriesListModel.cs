@@ -26,6 +26,7 @@ using IxteMex.Common.Ui.Templates.ModelItemsAndTypes;
 using IxteMex.Common.Ui.Templates.ModelItemsAndTypes.ServicePartsSearch;
 using IxteMex.Localization.Resources;
 using IxteMex.Model.Deliveries.Construction;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Model.Deliveries
 {
@@ -330,7 +331,7 @@ namespace IxteMex.Model.Deliveries
                     Select(d => new Interval(d.LastSendTime.Value, d.CancelTime.Value))
                 .Concat(closedDeliveriesByCourier.Select(d => new Interval(d.LastSendTime.Value, d.CloseTime.Value))).ToList();
             // Sorting by Begin lets the merge treat interval i as the earlier one in most pairs.
-            intervals.Sort((d => d.Begin));
+            intervals.Sort((x, y) => x.Begin.CompareTo(y.Begin));
 
             // Merges overlapping or nested runs so that time on the road is not counted twice.
             // When an item is removed, j stays put, because the next item has shifted into its

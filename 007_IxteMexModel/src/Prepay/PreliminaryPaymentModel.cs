@@ -116,7 +116,7 @@ namespace IxteMex.Model.Prepay {
 			base.Update(resetCurrentSum);
 			// Preliminary, externally handled and deposit payments come first, followed by visible
 			// prepay items; guest prepays appear only when ShowGuestPrepays is set.
-			var prepays = Order.GetPaymentItems().Where(p => p.IsPreliminary || p.IsExternalNonProcessedInternally() || p.Status == PaymentItemStatus.DEPOSIT).Select(item => (IPrepayItemModel)PrepayItemModel.Create(item, (IBaseCashRegister)null));
+			var prepays = Order.GetPaymentItems().Where(p => p.IsPreliminary || p.IsExternalNonProcessedInternally() || p.Status == PaymentItemStatus.DEPOSIT).Select(item => (IPrepayItemModel)PrepayItemModel.Create(item, (ICashRegister)null));
 			var prepayments = Order.GetPrepayItems().Where(item => item.IsVisibleInPrepayments() && (ShowGuestPrepays || !item.GuestId.HasValue)).Select(item => (IPrepayItemModel)PrepayItemModel.Create(item, item.CashRegister));
 			// Leaving edit mode and clearing the numpad before the list is set makes
 			// recalculations start from a non-editing state.

@@ -110,9 +110,9 @@ namespace IxteMex.Model.Hardware.CashRegisters {
 		}
 
 		private bool CalcIsDocumentNumberValid() {
-			// A document number is optional only when the reason is NoReceipt, which is also the
-			// default reason, so a fresh model passes this check with an empty number.
-			return !string.IsNullOrEmpty(DocumentNumber) || CorrectionReason == CorrectionReason.NoReceipt;
+			// A document number is optional only when the correction is of the operator's own
+			// initiative, which is also the default reason, so a fresh model passes this check with an empty number.
+			return !string.IsNullOrEmpty(DocumentNumber) || CorrectionReason == CorrectionReason.OwnInitiative;
 		}
 
 		#region Dependency Properties
@@ -176,7 +176,7 @@ namespace IxteMex.Model.Hardware.CashRegisters {
 		#endregion
 
 		#region TransferType Property
-		public static readonly DependencyProperty TransferTypeProperty = Register<ChequeTransferType>(o => o.TransferType, ChequeTransferType.NoTransfer);
+		public static readonly DependencyProperty TransferTypeProperty = Register<ChequeTransferType>(o => o.TransferType, ChequeTransferType.Sale);
 
 		public ChequeTransferType TransferType {
 			get { return (ChequeTransferType)GetValue(TransferTypeProperty); }
@@ -186,9 +186,9 @@ namespace IxteMex.Model.Hardware.CashRegisters {
 
 		#region CorrectionReason Property
 		/// <summary>
-		/// The default reason is NoReceipt, which makes the document number optional.
+		/// The default reason is OwnInitiative, which makes the document number optional.
 		/// </summary>
-		public static readonly DependencyProperty CorrectionReasonProperty = Register<CorrectionReason>(o => o.CorrectionReason, CorrectionReason.NoReceipt);
+		public static readonly DependencyProperty CorrectionReasonProperty = Register<CorrectionReason>(o => o.CorrectionReason, CorrectionReason.OwnInitiative);
 
 		public CorrectionReason CorrectionReason {
 			get => (CorrectionReason)GetValue(CorrectionReasonProperty);
@@ -398,7 +398,7 @@ namespace IxteMex.Model.Hardware.CashRegisters {
 					 && m.Items.Any()
 					 && !m.Items.Any(i => i.TaxCategory.IsEmpty),
 				DocumentDateProperty,
-				new[] {
+				new ObjectPath.Path[] {
 					DocumentNumberProperty,
 					IsPaymentsSumValidProperty,
 					CorrectionReasonProperty,

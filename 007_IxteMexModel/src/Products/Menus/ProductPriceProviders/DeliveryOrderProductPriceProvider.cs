@@ -15,7 +15,7 @@ namespace IxteMex.Model.Products.Menus.ProductPriceProviders
         {
             // StartWith applies the current delivery time at once, and DistinctUntilChanged skips
             // repricing when the time is unchanged.
-            subscriptions.Add(ObjectPath.CreateObservableFor(ObjectPath.Create(DeliveryModel.DateTimeProperty), delivery)
+            subscriptions.Add(ObjectPath.CreateObservableFor(ObjectPath.CreatePath(DeliveryModel.DateTimeProperty), delivery)
                 .StartWith(delivery)
                 .Select(d => d.DateTime)
                 .DistinctUntilChanged()
