@@ -150,13 +150,14 @@ namespace IxteMex.Model
                 return;
             }
 
-            // Collects delivery orders and opened orders whose state has a monitoring-warning,
-            // monitoring-delayed or urgent flag set. Deliveries without order info are skipped.
+            // Collects delivery orders and opened orders not billed yet (new or cooking items: delayed
+            // prints, cooking to complete, running time services). Deliveries without order info are
+            // skipped.
             List<Guid> ordersIds = ((DeliveriesListModel)ModelFactoryBase.Instance.Deliveries).AllDeliveryInfos
                 .Select(delivery => delivery.OrderInfo)
                 .Where(order => order != null)
                 .Concat(allOrdersModel.OpenedOrders)
-                .Where(order => (order.State & (OpenedOrderState.MonitoringWarning | OpenedOrderState.MonitoringDelayed | OpenedOrderState.Urgent)) > 0)
+                .Where(order => (order.State & (TableServiceState.New | TableServiceState.CookingStates)) > 0)
                 .Select(order => order.Id)
                 .ToList();
 

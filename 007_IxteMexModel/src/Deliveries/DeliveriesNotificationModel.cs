@@ -201,13 +201,13 @@ namespace IxteMex.Model.Deliveries
 					duration.CourierDeliveryDuration?.ToString(@"hh\:mm") ?? CommonUILocalResources.ByDefault,
 					duration.SelfServiceDeliveryDuration?.ToString(@"hh\:mm") ?? CommonUILocalResources.ByDefault
 				);
-				Services.Messages.AddWarningMessage(message, MessagesResources.Delivery, playSound: true);
+				Services.Messages.AddWarningMessage(message, MessagesResources.Delivery);
 			}
 			else
 			{
 				Services.Messages.AddNotificationMessage(
 					BrdLocalResources.DeliveryDurationResetToDefault,
-					MessagesResources.Delivery, playSound: true);
+					MessagesResources.Delivery);
 			}
 		}
 
