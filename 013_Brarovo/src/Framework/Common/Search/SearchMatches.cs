@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Brarovo.Framework.Common.Search
 {
@@ -44,5 +45,8 @@ namespace Brarovo.Framework.Common.Search
 
         /// <summary>The property values that matched, in the order the properties were added.</summary>
         public IReadOnlyList<SearchMatch<T>> Matches { get; }
+
+        /// <summary>The matched values, each in its property's result format, joined by ", ".</summary>
+        public string FormattedMatchesStringView => string.Join(", ", Matches.Select(m => m.FormattedValue));
     }
 }
