@@ -25,6 +25,8 @@ namespace Brarovo.Deployment.Update
         private readonly object syncObj = new object();
         private CancellationTokenSource downloadCancellation;
         private UpdaterStatusType status = UpdaterStatusType.Idle;
+        /// <summary>Reset while paused: the download does not go on to its next file or to its end.</summary>
+        private readonly ManualResetEventSlim resumed = new ManualResetEventSlim(true);
 
         public Updater(RmsComponentType component)
         {
@@ -36,6 +38,9 @@ namespace Brarovo.Deployment.Update
         public event EventHandler<UpdaterStatusChangedEventArgs> UpdaterStatusChanged;
 
         public UpdaterStatusType Status => status;
+
+        /// <summary>The version of the release <see cref="UpdateAsync"/> puts on storage (see <see cref="UpdaterStatusType.SetVersion"/>).</summary>
+        public string Version { get; private set; }
 
         /// <summary>A release is being downloaded or installed.</summary>
         public bool IsUpdating => status == UpdaterStatusType.Downloading || status == UpdaterStatusType.DownloadingFinished
@@ -159,6 +164,7 @@ namespace Brarovo.Deployment.Update
                 foreach (var file in release.Files)
                 {
                     var path = Path.Combine(directory, file.LocalFileName);
+                    await WaitWhilePausedAsync(cancellation.Token).ConfigureAwait(false);
                     if (!IsStored(path, file.Sha256))
                     {
                         var before = done;
@@ -170,6 +176,7 @@ namespace Brarovo.Deployment.Update
                     ReportProgress(done, total);
                 }
 
+                await WaitWhilePausedAsync(cancellation.Token).ConfigureAwait(false);
                 SetStatus(UpdaterStatusType.DownloadingFinished);
                 SetStatus(UpdaterStatusType.CheckingForUpdates);
             }
@@ -189,6 +196,9 @@ namespace Brarovo.Deployment.Update
                     {
                         downloadCancellation = null;
                     }
+
+                    // A download canceled while paused leaves no pause behind for the next one.
+                    resumed.Set();
                 }
 
                 cancellation.Dispose();
@@ -221,6 +231,8 @@ namespace Brarovo.Deployment.Update
                 return false;
             }
 
+            Version = release.Version.ToString();
+            SetStatus(UpdaterStatusType.SetVersion);
             await EnsureUpdateOnStorage(context, release).ConfigureAwait(false);
             if (status != UpdaterStatusType.CheckingForUpdates || !IsUpdateReady(release))
             {
@@ -239,6 +251,43 @@ namespace Brarovo.Deployment.Update
                 downloadCancellation?.Cancel();
             }
         }
+
+        /// <summary>
+        /// Holds a running download (it goes on to no next file and does not finish) until
+        /// <see cref="Resume"/> or <see cref="Cancel"/>. False when no download runs.
+        /// </summary>
+        public bool TryPause()
+        {
+            lock (syncObj)
+            {
+                if (status != UpdaterStatusType.Downloading)
+                {
+                    return false;
+                }
+
+                resumed.Reset();
+                SetStatus(UpdaterStatusType.Paused);
+                return true;
+            }
+        }
+
+        /// <summary>Lets a paused download go on; does nothing when not paused.</summary>
+        public void Resume()
+        {
+            lock (syncObj)
+            {
+                if (status != UpdaterStatusType.Paused)
+                {
+                    return;
+                }
+
+                SetStatus(UpdaterStatusType.Downloading);
+                resumed.Set();
+            }
+        }
+
+        private Task WaitWhilePausedAsync(CancellationToken token) =>
+            resumed.IsSet ? Task.CompletedTask : Task.Run(() => resumed.Wait(token), token);
 
         private static async Task DownloadAsync(Uri location, string path, string sha256, Action<long> progress, CancellationToken token)
         {

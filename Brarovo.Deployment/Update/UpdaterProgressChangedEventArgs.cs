@@ -10,5 +10,11 @@ namespace Brarovo.Deployment.Update
         }
 
         public DownloadProgressInfo ProgressInfo { get; }
+
+        /// <summary>The updater reports progress only while it fetches a release's files.</summary>
+        public UpdaterOperationType UpdaterOperation => ProgressInfo == null ? UpdaterOperationType.None : UpdaterOperationType.InstallingUpdate;
+
+        /// <summary>No total to measure against.</summary>
+        public bool IsIndeterminate => ProgressInfo == null || ProgressInfo.TotalBytesToDownload <= 0;
     }
 }

@@ -10,6 +10,8 @@ namespace Brarovo.Deployment.Update
         Updating,
         Paused,
         Canceled,
-        Error
+        Error,
+        /// <summary><see cref="Updater.UpdateAsync"/> has chosen the release (<see cref="Updater.Version"/>); only that path reports it.</summary>
+        SetVersion
     }
 }

@@ -58,27 +58,28 @@ namespace IxteMex.Views.Upgrade {
         /// </summary>
         private void Updater_UpdaterStatusChanged(object sender, UpdaterStatusChangedEventArgs e) {
             switch (e.UpdaterStatus) {
-                case UpdaterStatusType.None:
+                case UpdaterStatusType.Idle:
+                case UpdaterStatusType.DownloadingFinished:
                     break;
                 case UpdaterStatusType.Paused:
                     SetOperationName(UpdateProgressLocalResources.PauseOperation);
                     break;
-                case UpdaterStatusType.Cancelled:
+                case UpdaterStatusType.Canceled:
                     ShowWarning(UpdateProgressLocalResources.UpdateProcedureCanceled);
                     break;
                 case UpdaterStatusType.Error:
                     ShowError(UpdateProgressLocalResources.ErrorDownloadingInstllerExecutable);
                     break;
-                case UpdaterStatusType.InstallingUpdate:
+                case UpdaterStatusType.Updating:
                     SetOperationName(UpdateProgressLocalResources.ExecutingInstaller);
                     break;
-                case UpdaterStatusType.RetrievingVersionInfo:
+                case UpdaterStatusType.CheckingForUpdates:
                     SetOperationName(UpdateProgressLocalResources.RetrievingVersionInfo);
                     break;
                 case UpdaterStatusType.SetVersion:
                     SetVersion(Updater.Version);
                     break;
-                case UpdaterStatusType.SettingUpUpdate:
+                case UpdaterStatusType.Downloading:
                     SetOperationName(UpdateProgressLocalResources.DownloadingExecutable);
                     break;
                 default:
@@ -187,9 +188,9 @@ namespace IxteMex.Views.Upgrade {
             StartTime = DateTime.Now;
             TimerElapsed.Start();
 
-            // A false result with status None means no update was found. Cancel and error statuses
+            // A false result with status Idle means no update was found. Cancel and error statuses
             // already showed their own message, so they are not reported again.
-            if (!(await Updater.UpdateAsync(UpdateContext)) && Updater.Status == UpdaterStatusType.None) {
+            if (!(await Updater.UpdateAsync(UpdateContext)) && Updater.Status == UpdaterStatusType.Idle) {
                 ShowError(UpdateProgressLocalResources.UpdateVersionNotFound);
             }
 
