@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Search;
 using Brarovo.Data;

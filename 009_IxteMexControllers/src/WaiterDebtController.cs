@@ -95,15 +95,15 @@ namespace IxteMex.Controllers
             // amount.
             var actualSum = Services.Config.CafeSetup.Instance.WaiterDebtSettings.IsExactSumAllowed
                 ? (Services.Config.CafeSetup.Instance.WaiterDebtSettings.IsGreaterThanDebtSumAllowed
-                    ? ViewManager.ShowPayInOutPopup(isDebt ? model.PayInType : model.PayOutType, cafeSession, waiter, blockExchanges: false,
-                        useAutomaticWithdrawal: true, exactSum: exactAbsSum, exactSumReason: commentRequired) // без максимальной суммы
-                    : ViewManager.ShowPayInOutPopup(isDebt ? model.PayInType : model.PayOutType, cafeSession, waiter, blockExchanges: false,
-                        useAutomaticWithdrawal: true, exactSum: exactAbsSum, exactSumReason: commentRequired, maxSum: exactAbsSum) /* с максимальной суммой, как есть в долге */)
+                    ? ViewManager.ShowPayInOutPopup(isDebt ? model.PayInType : model.PayOutType, cafeSession, waiter, needCounteragentApprove: false,
+                        isWaiterDebt: true, exactSum: exactAbsSum, infoText: commentRequired) // без максимальной суммы
+                    : ViewManager.ShowPayInOutPopup(isDebt ? model.PayInType : model.PayOutType, cafeSession, waiter, needCounteragentApprove: false,
+                        isWaiterDebt: true, exactSum: exactAbsSum, infoText: commentRequired, limitSum: exactAbsSum) /* с максимальной суммой, как есть в долге */)
                 : (Services.Config.CafeSetup.Instance.WaiterDebtSettings.IsGreaterThanDebtSumAllowed
-                    ? ViewManager.ShowPayInOutPopup(isDebt ? model.PayInType : model.PayOutType, cafeSession, waiter, blockExchanges: false,
-                        useAutomaticWithdrawal: true, exactSum: 0, exactSumReason: null) // полностью свободная операция, без суммы
-                    : ViewManager.ShowPayInOutPopup(isDebt ? model.PayInType : model.PayOutType, cafeSession, waiter, blockExchanges: false,
-                        useAutomaticWithdrawal: true, exactSum: 0, exactSumReason: null, maxSum: exactAbsSum) /* с максимальной суммой, как есть в долге */);
+                    ? ViewManager.ShowPayInOutPopup(isDebt ? model.PayInType : model.PayOutType, cafeSession, waiter, needCounteragentApprove: false,
+                        isWaiterDebt: true, exactSum: 0, infoText: null) // полностью свободная операция, без суммы
+                    : ViewManager.ShowPayInOutPopup(isDebt ? model.PayInType : model.PayOutType, cafeSession, waiter, needCounteragentApprove: false,
+                        isWaiterDebt: true, exactSum: 0, infoText: null, limitSum: exactAbsSum) /* с максимальной суммой, как есть в долге */);
 
             // A null result means the popup was cancelled, and the debt is left unchanged.
             if (actualSum.HasValue == true)

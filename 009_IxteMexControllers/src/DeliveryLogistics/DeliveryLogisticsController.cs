@@ -237,7 +237,7 @@ namespace IxteMex.Controllers.DeliveryLogistics
         private bool IsNewAndNotCookingStartDelivery(IDeliveryInfoModel delivery)
         {
             return delivery.Status == DeliveryStatus.New
-                   && (int)delivery.DeliveryOrderStatus < (int)OrderStatus.COOK_ACCEPTED;
+                   && (int)delivery.DeliveryOrderStatus < (int)DeliveryOrderStatus.CookingStarted;
         }
 
         /// <returns>
@@ -1015,7 +1015,7 @@ namespace IxteMex.Controllers.DeliveryLogistics
                     var logisticAddress = new LogisticAddressDto(street.City.Name, street.Name, d.Address.House,
                         d.Address.Building);
 
-                    var order = new OrderDto(d.Number, d.Id, logisticAddress, workingTime: now);
+                    var order = new OrderDto(d.Id, logisticAddress, now) { Number = d.Number };
 
                     request.CouriersWithOrder.Add(courier, order);
                 });
@@ -1084,7 +1084,7 @@ namespace IxteMex.Controllers.DeliveryLogistics
                 {
                     Number = order.Number,
                     Weight = DefaultDeliveryWeight,
-                    PredictedTime = order.GetEstimatedCookingCompletedTime()
+                    PredictedTime = order.GetEstimatedCookingCompletedTime(false)
                 };
 
                 // A manually chosen courier is sent with the order, so the service keeps that

@@ -81,31 +81,31 @@ namespace IxteMex.Controllers.Kitchen
 					break;
 
 				case Key.Q:
-					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.New);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Idle);
 					break;
 
 				case Key.W:
-					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Cooking);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Processing1);
 					break;
 
 				case Key.T:
-					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.WaitingSend);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Processing2);
 					break;
 
 				case Key.Y:
-					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Cooked);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Processing3);
 					break;
 
 				case Key.U:
-					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Ready);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Processing4);
 					break;
 
 				case Key.E:
-					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Closed);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Processed);
 					break;
 
 				case Key.R:
-					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Recalled);
+					CurrentState.ChangeStatus(Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.Served);
 					break;
 
 				case Key.Add:
@@ -268,7 +268,7 @@ namespace IxteMex.Controllers.Kitchen
 				var selectionMode = model.SelectionMode;
 				switch (selectionMode)
 				{
-					case KitchenProductsSelectionMode.Empty:
+					case KitchenProductsSelectionMode.None:
 						return emptySelection;
 					case KitchenProductsSelectionMode.Block:
 						return blockSelection;

@@ -753,5 +753,10 @@ namespace Brarovo.Data.Properties
         {
             get { return GetString("Zpl2DriverName"); }
         }
+
+        public static string KladrNewStreetForSynchronizedCityWarning
+        {
+            get { return GetString("KladrNewStreetForSynchronizedCityWarning"); }
+        }
     }
 }
