@@ -50,9 +50,7 @@ namespace IxteMex.Controllers
 			// With a single eligible type there is no chooser. A cancelled chooser yields null,
 			// which ends the operation below.
 			IPayInOutType payInOutType = (list.Count == 1) ? list[0] : ViewManager.ShowChooserPopup<IPayInOutType>(
-				from item in list
-				orderby item.Name
-				select item, StringComparer.Create(CultureInfo.CurrentUICulture, false),
+				list.OrderBy(item => item.Name, StringComparer.Create(CultureInfo.CurrentUICulture, false)),
 				CommonLocalResources.ChoosePayInOutType).GetValueOrDefault();
 			if (payInOutType == null)
 			{
@@ -266,8 +264,8 @@ namespace IxteMex.Controllers
 			ILongRunningOperationBuilder longRunningOperationBuilder =
 				Services.LongRunningOperationsHelper.CreateBuilder(
 					(type.Type == TransactionType.PAYIN)
-						? LongRunningOperations.OperationType.ProcessPayIn
-						: LongRunningOperations.OperationType.ProcessPayOut, new Guid?(session.Id), null,
+						? Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PayIn
+						: Brarovo.CashServer.Services.Data.LongRunningOperations.OperationType.PayOut, new Guid?(session.Id), null,
 					new Guid?(session.CashRegister.Id), session.CashRegister.AgentId, null);
 			AgentPostResult agentPostResult =
 				session.ProcessPayInOrOut(longRunningOperationBuilder, DateTime.Now,
