@@ -42,19 +42,19 @@ namespace IxteMex.Controllers.Kitchen
 
             switch (ServiceFactory.Instance.Config.DishesSelectionMode)
             {
-                case DishesSelectionMode.ShortClick:
+                case DishesSelectionMode.ShortClickWithPopup:
                     Events.ShowKitchenItemsGroupActionsPopup += Events_ShowKitchenServeActionsPopup;
                     Events.KitchenProductItemClick += Events_KitchenProductItemClick;
                     Events.KitchenProductItemAmountClick += Events_KitchenProductItemClick;
                     break;
-                case DishesSelectionMode.LongClick:
+                case DishesSelectionMode.LongClickWithPopup:
                     Events.ShowKitchenItemsGroupActionsPopup += Events_ShowKitchenServeActionsPopup;
                     Events.KitchenProductItemMouseUp += Events_KitchenProductItemLongClickModeMouseUp;
                     Events.KitchenProductItemClick += Events_KitchenProductItemLongClick;
                     Events.KitchenProductItemAmountMouseUp += Events_KitchenProductItemLongClickModeMouseUp;
                     Events.KitchenProductItemAmountClick += Events_KitchenProductItemLongClick;
                     break;
-                case DishesSelectionMode.SilentClick:
+                case DishesSelectionMode.ShortClickNoPopup:
                     Events.KitchenItemsGroupHeaderMouseUp += Events_KitchenItemsGroupHeaderSilentClickModeMouseUp;
                     Events.ShowKitchenItemsGroupActionsPopup += Events_KitchenItemsGroupHeaderLongClick;
                     Events.KitchenProductItemMouseUp += Events_KitchenProductItemSilentClickModeMouseUp;
@@ -272,14 +272,14 @@ namespace IxteMex.Controllers.Kitchen
         {
             Log.Debug(item.Order.ToLogString() + ": trying to manually change " + item.ToLogString() + " to next status with a silent click");
             Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToNext(item.Order, item.AsSequence(), 
-                                                                                                               model.AllKitchenProducts, this, isSkipPopup: true);
+                                                                                                               model.AllKitchenProducts, this, isChangeRelativeToMinStatus: true);
         }
 
         void OnChangeKitchenBlockItemsStatus(IKitchenBlock block, bool isChangeToNextStatusWithoutPopup = false, int? course = null)
         {
             var itemsGroup = block.ItemsGroup;
-            // Returned groups are never changed or shown here, whatever the click mode.
-            if (itemsGroup.Status.CookingStatus == KitchenProductCookingStatus.Returned)
+            // Cancelled (returned) groups are never changed or shown here, whatever the click mode.
+            if (itemsGroup.Status.CookingStatus == KitchenProductCookingStatus.Cancelled)
             {
                 return;
             }
@@ -294,10 +294,10 @@ namespace IxteMex.Controllers.Kitchen
                 var nextSectionItems = block.ItemsGroup.Items.Where(i => !i.IsFromAdjacentSection
                                                                          && (!course.HasValue || i.Course == course)).ToList();
                 Log.Debug(block.ItemsGroup.Order.ToLogString() + ": trying to manually change items " + String.Join(", ", nextSectionItems.Select(x => x.ToLogString())) + " to next status with a silent click");
-                // isSkipPopup is false here, while the single-item path passes true. The status
-                // operation may still ask the user about block-wide changes.
+                // False here, while the single-item path passes true: the block steps on from its
+                // furthest item until every item can move.
                 Controller.Controllers.GetKitchenStatusOperations().ChangeKitchenProductsStatusToNext(block.ItemsGroup.Order, nextSectionItems,
-                                                                                                                  model.AllKitchenProducts, this, isSkipPopup: false);
+                                                                                                                  model.AllKitchenProducts, this, isChangeRelativeToMinStatus: false);
             }
             else
                 Controller.ViewManager.ShowKitchenProductActionsPopup(model.AllKitchenProducts, itemsGroup, this);
