@@ -181,7 +181,7 @@ namespace IxteMex.Controllers
 
         private void Events_SearchCustomerDiscountCard(object sender, RoutedEventArgs e)
         {
-            const string searchInPermission = Permission.CAN_ACCESS_GUEST;
+            var searchInPermission = Permission.CAN_ACCESS_GUEST;
             var checkPermissionResult = Controller.MessageBox.ShowCheckPermission(searchInPermission);
             if (checkPermissionResult == null)
             {
@@ -581,7 +581,7 @@ namespace IxteMex.Controllers
 
             var customerIsFoundAndAdded =
                 Controller.Controllers.GetCustomerToOrderBindingController()
-                .TryFindAndAddCustomerToOrder(discountsEditModel.Order.Builder, authData.Credential, authData.SearchScope);
+                .TryFindAndAddCustomerToOrder(discountsEditModel.Order.Builder, authData.Credential, authData.SearchScope, false);
 
             // The guest wasn't found by photo message is shown for any failure, including a found
             // guest that could not be added.
@@ -745,7 +745,7 @@ namespace IxteMex.Controllers
             }
             else if (
                 discountsOperations.AssignPriceCategory(discountsEditModel.Order,
-                    Controller.ModelFactory.AllPriceCategories.PriceCategories[priceCategoryItemModel.Id], PriceCategoryAssignWay.Manually))
+                    Controller.ModelFactory.AllPriceCategories.PriceCategories[priceCategoryItemModel.Id], PriceCategoryAssignWay.Manually, null, null, null))
             {
                 discountsEditModel.Order.Save(LockedObjectsToken);
                 discountsEditModel.Update();
@@ -786,7 +786,7 @@ namespace IxteMex.Controllers
             var simpleDiscountItem = (ISimpleDiscountItem)discountItemModel.AppliedDiscountItem.Discount;
             if (!discountItemModel.IsActive)
             {
-                return discountsOperations.AddDiscountToGuest(order, guestId.Value, simpleDiscountItem);
+                return discountsOperations.AddDiscountToGuest(order, guestId.Value, simpleDiscountItem, false);
             }
             return discountsOperations.RemoveDiscountForGuest(order, guestId.Value, simpleDiscountItem);
         }

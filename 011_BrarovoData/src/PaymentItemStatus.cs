@@ -56,5 +56,7 @@ namespace Brarovo.Data
         /// <summary>Being cancelled: saved before the cancel operation runs.</summary>
         Bailed,
         Deleted,
+        /// <summary>Charged (debited) to the payer; the discounts popup drops a discount of its type with it.</summary>
+        Debit,
     }
 }

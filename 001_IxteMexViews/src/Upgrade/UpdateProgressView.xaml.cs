@@ -23,8 +23,9 @@ namespace IxteMex.Views.Upgrade {
             progressBar.Value = 0;
             Loaded += UpdateProgressView_Loaded;
 
-            Updater.UpdaterProgressChanged += Updater_UpdaterProgressChanged;
-            Updater.UpdaterStatusChanged += Updater_UpdaterStatusChanged;
+            // The updater reports from its download's threads; the handlers set the view's controls.
+            Updater.UpdaterProgressChanged += (sender, e) => Dispatcher.Invoke(() => Updater_UpdaterProgressChanged(sender, e));
+            Updater.UpdaterStatusChanged += (sender, e) => Dispatcher.Invoke(() => Updater_UpdaterStatusChanged(sender, e));
 
             // Ticks once a second on the UI dispatcher, so the elapsed-time text can be set
             // directly from the tick handler.
