@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Brarovo.Framework.Data;
 
 namespace Brarovo.Data
@@ -33,6 +34,20 @@ namespace Brarovo.Data
 		{
 			get { return settings; }
             set { settings = value; }
+        }
+
+        /// <summary>
+        /// The settings take the shape the driver's defaults give: each default setting keeps the
+        /// saved value of the setting of its name (of <paramref name="currentSettings"/> when given,
+        /// else of these settings) where that value fits it (<see cref="ExternalDeviceSetting.TryMergeWith"/>);
+        /// a saved setting the defaults no longer hold is dropped.
+        /// </summary>
+        public virtual void MergeWithDefaultSettings(ExternalDeviceSettings defaultSettings, ExternalDeviceSettings currentSettings = null)
+        {
+            var saved = (currentSettings ?? this).Settings ?? new List<ExternalDeviceSetting>();
+            Settings = defaultSettings.Settings?
+                .Select(setting => setting.TryMergeWith(saved.FirstOrDefault(old => old.Name == setting.Name)))
+                .ToList();
         }
     }
 }

@@ -36,7 +36,7 @@ namespace IxteMex.Controllers.Hardware
         /// </summary>
         /// <param name="deviceType">Тип устройства.</param>
         /// <returns>Список моделей на кассе или подчиненной кассе для указанного устройства.</returns>
-        public static IEnumerable<DeviceItem> GetAvailableModels(DeviceTypeBase deviceType)
+        public static IEnumerable<DeviceItem> GetAvailableModels(this DeviceTypeBase deviceType)
         {
             var models = deviceType.DriverSettings.
                 Select(item =>
@@ -176,7 +176,7 @@ namespace IxteMex.Controllers.Hardware
         /// </summary>
         /// <param name="driver">Драйвер.</param>
         /// <returns>Сгенерированное имя.</returns>
-        public static string GenerateName(AgentDriver driver)
+        public static string GenerateName(this AgentDriver driver)
         {
             var existingDevices = ServiceFactory.Instance.Hardware.GetExistingDevices();
             var name = driver.Description;

@@ -286,7 +286,7 @@ namespace IxteMex.Controllers.Hardware
         private void EventsOnHardwareDeviceAdd(object sender, RoutedEventArgs e)
         {
             var selectedType = ViewManager.ShowChooserPopup(HardwareControllerExtensions.GetAvailableDeviceTypes(), 
-                (deviceType) => deviceType.DeviceTypeName, HardwareSetupLocalResources.SelectDeviceType);
+                (deviceType) => deviceType.JavaDevice, HardwareSetupLocalResources.SelectDeviceType);
             if (selectedType.IsEmpty)
             {
                 return;

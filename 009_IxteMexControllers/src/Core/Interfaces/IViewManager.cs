@@ -1079,9 +1079,10 @@ namespace IxteMex.Controllers.Core.Interfaces
 
         /// <summary>
         /// The action receives a callback that replaces the progress-bar text while the action
-        /// runs. canShowAtShutdown allows the progress bar to appear during shutdown.
+        /// runs. canShowAtShutdown allows the progress bar to appear during shutdown; with
+        /// closeProgressBar false it stays up when the action ends, for what the caller shows next.
         /// </summary>
-        void ExecuteWithProgressBar(Action<Action<string>> action, string message, bool canShowAtShutdown = false);
+        void ExecuteWithProgressBar(Action<Action<string>> action, string message, bool canShowAtShutdown = false, bool closeProgressBar = true);
 
         /// <summary>
         /// Выполняет указанную функцию с отображением прогрессбара
