@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Brarovo.Framework.Data;
 
 namespace Brarovo.Data
@@ -37,17 +36,16 @@ namespace Brarovo.Data
         }
 
         /// <summary>
-        /// The settings take the shape the driver's defaults give: each default setting keeps the
-        /// saved value of the setting of its name (of <paramref name="currentSettings"/> when given,
-        /// else of these settings) where that value fits it (<see cref="ExternalDeviceSetting.TryMergeWith"/>);
-        /// a saved setting the defaults no longer hold is dropped.
+        /// The settings take the shape the driver's defaults give, keeping the saved values (of
+        /// <paramref name="currentSettings"/> when given, else of these settings) that still fit
+        /// (<see cref="Brarovo.Common.src.Extensions.AgentDevicesHelper.MergeSettings"/>).
         /// </summary>
         public virtual void MergeWithDefaultSettings(ExternalDeviceSettings defaultSettings, ExternalDeviceSettings currentSettings = null)
         {
-            var saved = (currentSettings ?? this).Settings ?? new List<ExternalDeviceSetting>();
-            Settings = defaultSettings.Settings?
-                .Select(setting => setting.TryMergeWith(saved.FirstOrDefault(old => old.Name == setting.Name)))
-                .ToList();
+            if (defaultSettings.Settings != null)
+            {
+                Settings = Brarovo.Common.src.Extensions.AgentDevicesHelper.MergeSettings((currentSettings ?? this).Settings, defaultSettings.Settings);
+            }
         }
     }
 }
