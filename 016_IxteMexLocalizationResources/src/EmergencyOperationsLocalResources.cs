@@ -38,6 +38,27 @@ namespace IxteMex.Localization.Resources
                 return Localizer.GetStringFromResources("ForCloseCafeSessionNeedClosePaidDeliveries");
             }
         }
+        public static string ForCloseCafeSessionNeedClosePrepaidDeliveries
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("ForCloseCafeSessionNeedClosePrepaidDeliveries");
+            }
+        }
+        public static string ForCloseCafeSessionNeedCloseOutdatedYesterdayDeliveries
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("ForCloseCafeSessionNeedCloseOutdatedYesterdayDeliveries");
+            }
+        }
+        public static string ForCloseCafeSessionNeedCloseOutdatedTodayDeliveries
+        {
+            get
+            {
+                return Localizer.GetStringFromResources("ForCloseCafeSessionNeedCloseOutdatedTodayDeliveries");
+            }
+        }
         public static string LockedBanquetDescriptionFormat
         {
             get

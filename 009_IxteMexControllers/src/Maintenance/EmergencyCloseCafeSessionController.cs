@@ -131,14 +131,15 @@ namespace IxteMex.Controllers.Maintenance
                         ViewManager.ExecuteWithProgressBar(() =>
                         {
                             // Closes with zero actual cash and the calculated book cash used for
-                            // both book-cash arguments.
+                            // both book-cash arguments, printing no cash register tape.
                             var calculatedBookCash = cafeSession.GetCalculatedBookCash();
                             var closeParams = Services.CafeSessions.GetSessionCloseParameters(
                                 0m,
                                 calculatedBookCash,
                                 calculatedBookCash,
                                 auth,
-                                currentUser);
+                                currentUser,
+                                false);
                             // The session is closed before its related data is removed under the
                             // held token; a failure in either is shown as an error and reported as
                             // not closed.

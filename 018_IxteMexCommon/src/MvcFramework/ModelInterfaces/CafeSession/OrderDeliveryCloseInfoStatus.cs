@@ -14,6 +14,8 @@ namespace IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession
         /// <summary>Not paid, but with fiscal or external payments processed.</summary>
         UnpaidWithFiscalPayments,
         /// <summary>Not paid, with its promised time in the operational day being closed.</summary>
-        UnpaidWithPromisedTime
+        UnpaidWithPromisedTime,
+        /// <summary>Prepaid, with its promised time not passed yet; it keeps an emergency close from running.</summary>
+        PrepaidNotExpired
     }
 }
