@@ -34,5 +34,18 @@ namespace Brarovo.Data
 			get { return settings; }
             set { settings = value; }
         }
+
+        /// <summary>
+        /// The settings take the shape the driver's defaults give, keeping the saved values (of
+        /// <paramref name="currentSettings"/> when given, else of these settings) that still fit
+        /// (<see cref="Brarovo.Common.src.Extensions.AgentDevicesHelper.MergeSettings"/>).
+        /// </summary>
+        public virtual void MergeWithDefaultSettings(ExternalDeviceSettings defaultSettings, ExternalDeviceSettings currentSettings = null)
+        {
+            if (defaultSettings.Settings != null)
+            {
+                Settings = Brarovo.Common.src.Extensions.AgentDevicesHelper.MergeSettings((currentSettings ?? this).Settings, defaultSettings.Settings);
+            }
+        }
     }
 }

@@ -58,5 +58,7 @@ namespace Brarovo.Data
         Deleted,
         /// <summary>A deposit paid ahead, listed with the preliminary payments of an order.</summary>
         DEPOSIT,
+        /// <summary>Charged (debited) to the payer; the discounts popup drops a discount of its type with it.</summary>
+        Debit,
     }
 }
