@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Brarovo.Framework.Data;
 
 namespace Brarovo.Data
@@ -33,6 +34,21 @@ namespace Brarovo.Data
 		{
 			get { return settings; }
             set { settings = value; }
+        }
+
+        /// <summary>
+        /// Takes the driver's default settings as the list, each keeping the value of the setting of
+        /// the same name that <paramref name="currentSettings"/> (may be null) or else these settings
+        /// hold, where it fits (<see cref="ExternalDeviceSetting.TryMergeWith"/>).
+        /// </summary>
+        public void MergeWithDefaultSettings(ExternalDeviceSettings defaultSettings, ExternalDeviceSettings currentSettings)
+        {
+            var savedSettings = settings;
+            settings = defaultSettings.Settings?
+                .Select(defaultSetting => defaultSetting.TryMergeWith(
+                    currentSettings?.Settings?.FirstOrDefault(s => s.Name == defaultSetting.Name)
+                    ?? savedSettings?.FirstOrDefault(s => s.Name == defaultSetting.Name)))
+                .ToList();
         }
     }
 }

@@ -198,6 +198,15 @@ namespace Brarovo.Data
 			this.nCode = nCode;
 			this.details = details;
 		}
+
+		/// <summary>
+		/// An error result that carries only the message (as 008's version builds it).
+		/// </summary>
+		public static AgentErrorResult Create(string message)
+		{
+			var errorInformation = new AgentErrorResult { Message = message };
+			return errorInformation;
+		}
 	}
 
 	[DataClass("AgentErrorDeviceResult")]

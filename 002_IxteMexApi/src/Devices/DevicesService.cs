@@ -101,7 +101,7 @@ namespace IxteMex.Api.Devices
 
         public bool BeforeDoChequeAction(
             ChequeTask chequeTask,
-            ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             CashRegisterChequeExtensions chequeExtensions,
             Action<string> changeProgressBarMessage)
         {
@@ -147,7 +147,7 @@ namespace IxteMex.Api.Devices
         public void AfterDoChequeAction(
             ChequeTask chequeTask,
             Result result,
-            ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             ILockedObjectsToken token,
             Action<string> changeProgressBarMessage)
         {
@@ -165,7 +165,7 @@ namespace IxteMex.Api.Devices
         }
 
         public void BeforeXReport(
-            ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             IUser authUser,
             Action<string> changeProgressBarMessage)
         {
@@ -181,7 +181,7 @@ namespace IxteMex.Api.Devices
         }
 
         public void AfterXReport(
-            ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             Result result,
             Action<string> changeProgressBarMessage)
         {
@@ -197,7 +197,7 @@ namespace IxteMex.Api.Devices
         }
 
         public void BeforeOpenSession(
-            ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             IUser authUser,
             Action<string> changeProgressBarMessage)
         {
@@ -213,7 +213,7 @@ namespace IxteMex.Api.Devices
         }
 
         public void AfterOpenSession(
-            ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             Result result,
             Action<string> changeProgressBarMessage)
         {
@@ -229,7 +229,7 @@ namespace IxteMex.Api.Devices
         }
 
         public void BeforeZReport(
-            ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             decimal cashRest,
             IUser authUser,
             Action<string> changeProgressBarMessage)
@@ -255,7 +255,7 @@ namespace IxteMex.Api.Devices
         }
 
         public void AfterZReport(
-          ICashRegister device,
+          Brarovo.CashServer.Services.Data.ICashRegister device,
           Result result,
           IUser authUser,
           Action<string> changeProgressBarMessage)
@@ -279,7 +279,7 @@ namespace IxteMex.Api.Devices
         }
 
         public void BeforePayIn(
-            ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             ref decimal sum,
             bool isCloseSession,
             IUser cashier,
@@ -308,7 +308,7 @@ namespace IxteMex.Api.Devices
         }
 
         public void AfterPayIn(
-            ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             decimal sum,
             Result result,
             Action<string> changeProgressBarMessage)
@@ -325,7 +325,7 @@ namespace IxteMex.Api.Devices
         }
 
         public decimal BeforePayOut(
-            ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             decimal cashSum,
             decimal sum,
             bool isCloseSession,
@@ -370,7 +370,7 @@ namespace IxteMex.Api.Devices
         }
 
         public void AfterPayOut(
-            ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             decimal sum,
             Result result,
             Action<string> changeProgressBarMessage)
@@ -388,7 +388,7 @@ namespace IxteMex.Api.Devices
 
         public bool BeforeDoFfd11CorrectionAction(
             Ffd11CorrectionTask correctionTask,
-            ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             CashRegisterChequeExtensions chequeExtensions,
             Action<string> changeProgressBarMessage)
         {
@@ -433,7 +433,7 @@ namespace IxteMex.Api.Devices
         public void AfterDoFfd11CorrectionAction(
             Ffd11CorrectionTask correctionTask,
             Result result,
-            ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             ILockedObjectsToken token,
             Action<string> changeProgressBarMessage)
         {
@@ -583,7 +583,7 @@ namespace IxteMex.Api.Devices
                 switch (deviceFactoryWrapper)
                 {
                     case ICashRegisterFactoryWrapper cashRegisterFactoryWrapper:
-                        return GetDevices<ICashRegisterFactoryWrapper, ICashRegisterWrapper, ICashRegister>(cashRegisterFactoryWrapper, (device, settings) => cashRegisterFactoryWrapper.Create(device.Id, (ExternalDeviceSettings)settings));
+                        return GetDevices<ICashRegisterFactoryWrapper, ICashRegisterWrapper, Brarovo.CashServer.Services.Data.ICashRegister>(cashRegisterFactoryWrapper, (device, settings) => cashRegisterFactoryWrapper.Create(device.Id, (ExternalDeviceSettings)settings));
 
                     case IScaleFactoryWrapper scaleFactoryWrapper:
                         return GetDevices<IScaleFactoryWrapper, IScaleWrapper, IScaleDevice>(scaleFactoryWrapper, (device, settings) => scaleFactoryWrapper.Create(device.Id, settings));
@@ -688,7 +688,7 @@ namespace IxteMex.Api.Devices
             {
                 AutorunIfRequired(deviceWrapper, device.Id, device.Settings.Autorun);
 
-                if (device is ICashRegister)
+                if (device is Brarovo.CashServer.Services.Data.ICashRegister)
                 {
                     UpdateCashRegisterRuntimeInfoIfRequired(device.Id, device.FriendlyName);
                     UpdateCashRegisterDriverParameters(device.Id, device.FriendlyName);
@@ -789,7 +789,7 @@ namespace IxteMex.Api.Devices
                 .ToArray();
 
             // Problem and template entries come first, followed by the live devices.
-            return corruptedDevicesArray.Concat(devicesArray);
+            return corruptedDevicesArray.Concat(devicesArray).ToArray();
         }
 
         private static AgentDeviceInfo UseSavedListsIfNotRunning(
@@ -798,7 +798,7 @@ namespace IxteMex.Api.Devices
         {
             // The lists are replaced only for cash registers that are not started, where the
             // driver may not have reported them.
-            if (deviceInfo.StateCode == (int)DeviceStateCode.Started ||
+            if (deviceInfo.StateCode == (int)DeviceStateCode.Running ||
                 !(deviceInfo.Settings is ExternalCashRegisterSettings externalCashRegisterInfo))
             {
                 return deviceInfo;
@@ -1272,7 +1272,7 @@ namespace IxteMex.Api.Devices
 
             // Starting an already started device is reported as success without calling Start
             // again.
-            if (device.State == DeviceStateCode.Started)
+            if (device.State == DeviceStateCode.Running)
             {
                 return CreateSuccessResult(deviceId);
             }
@@ -1569,7 +1569,7 @@ namespace IxteMex.Api.Devices
 
             try
             {
-                var savedDevice = ServiceFactory.Instance.ServerEntities.TryGet<ICashRegister>(deviceId);
+                var savedDevice = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(deviceId);
 
                 // Only devices saved on the server get their runtime info pushed.
                 if (savedDevice == null)
@@ -1634,7 +1634,7 @@ namespace IxteMex.Api.Devices
                     return;
                 }
 
-                var runtimeInfo = new CashRegisterRuntimeInfo(
+                var runtimeInfo = new Brarovo.Data.CashRegisterRuntimeInfo(
                     newSerialNumber,
                     newRegistrationNumber,
                     newFiscalModuleSerialNumber,
@@ -1664,7 +1664,7 @@ namespace IxteMex.Api.Devices
             // update device state
             GetDeviceInfo(deviceId, device);
 
-            if (device.State == DeviceStateCode.Started)
+            if (device.State == DeviceStateCode.Running)
             {
                 return;
             }
@@ -1756,7 +1756,7 @@ namespace IxteMex.Api.Devices
             var deviceTuple = devices[deviceId];
             var deviceWrapper = deviceTuple.device;
             // This is true when the device is not in the Started state.
-            var deviceStateIsSuitable = deviceWrapper.State != DeviceStateCode.Started;
+            var deviceStateIsSuitable = deviceWrapper.State != DeviceStateCode.Running;
             // The autorun flag comes from the saved entity, not from the device's live settings.
             var savedDevice = ServiceFactory.Instance.ServerEntities.TryGet<IAgentDevice>(deviceId);
 
@@ -2089,6 +2089,64 @@ namespace IxteMex.Api.Devices
 
             result.Message = messageBuilder.Length > 0 ? messageBuilder.ToString() : null;
 
+            return result;
+        }
+
+        public CodeVerificationResult VerifyIdentifierCode(IBaseOrderEntity order, IProductOrderItem orderItem, OrderItemIdentifierCode code)
+        {
+            return VerifyIdentifierCode(code, handler => handler.VerifyIdentifierCode(order, orderItem, code));
+        }
+
+        public CodeVerificationResult VerifyIdentifierCode(IBaseOrderEntity order, IChoiceBindingEntry modifierItem, IProductOrderItem parentOrderItem, OrderItemIdentifierCode code)
+        {
+            return VerifyIdentifierCode(code, handler => handler.VerifyIdentifierCode(order, modifierItem, parentOrderItem, code));
+        }
+
+        /// <summary>
+        /// Asks the registered handlers that the support check listed on the code as requiring
+        /// verification. The code is allowed only when every one of them allows it; parameters are
+        /// merged and messages joined line by line, as in CheckIdentifierCodeSupport.
+        /// </summary>
+        private CodeVerificationResult VerifyIdentifierCode(OrderItemIdentifierCode code, Func<IIdentifierCodeHandlerWrapper, CodeVerificationResult> verify)
+        {
+            if (code == null)
+            {
+                throw new ArgumentNullException(nameof(code));
+            }
+
+            List<IIdentifierCodeHandlerWrapper> handlers;
+            lock (SyncIdentifierCodeHandler)
+            {
+                handlers = identifierCodeHandlers.ToList();
+            }
+
+            var sourceKeys = (code.Handlers ?? new List<OrderItemCodeHandler>())
+                .Where(h => (h.Flags & IdentifierCodeHandlerFlags.RequiresVerification) != 0)
+                .Select(h => h.SourceKey)
+                .ToList();
+            var result = new CodeVerificationResult { IsAllowed = true, Parameters = new Dictionary<string, string>() };
+            var messageBuilder = new StringBuilder();
+            foreach (var handler in handlers.Where(h => sourceKeys.Contains(h.SourceKey)))
+            {
+                Log.Info($"Begin calling VerifyIdentifierCode with SourceKey = {handler.SourceKey}");
+                var handlerResult = verify(handler);
+                result.IsAllowed &= handlerResult.IsAllowed;
+                foreach (var parameter in handlerResult.Parameters ?? new Dictionary<string, string>())
+                {
+                    result.Parameters[parameter.Key] = parameter.Value;
+                }
+                if (!string.IsNullOrWhiteSpace(handlerResult.UserMessage))
+                {
+                    if (messageBuilder.Length > 0)
+                    {
+                        messageBuilder.AppendLine();
+                    }
+                    messageBuilder.Append(handlerResult.UserMessage);
+                }
+                Log.Info($"End calling VerifyIdentifierCode with SourceKey = {handler.SourceKey}");
+            }
+
+            result.UserMessage = messageBuilder.Length > 0 ? messageBuilder.ToString() : null;
             return result;
         }
 

@@ -31,7 +31,7 @@ namespace IxteMex.Api.Extensions
                 restaurantSection => ServiceFactory.Instance.Products.IsIncludedInSectionMenu(
                     product,
                     restaurantSection,
-                    restaurantSection.DefaultPriceCategory));
+                    restaurantSection.DefaultPriceCategory, null, null));
             return includedSections;
         }
 

@@ -14,5 +14,9 @@ namespace Brarovo.CashServer.Services.Data
 		Stopping,
 		Shutdown,
 		RuntimeSetup,
+		/// <summary>A device the host could not start or keep running.</summary>
+		Failed,
+		/// <summary>A device whose plug-in (factory) is not loaded or whose settings are corrupted.</summary>
+		NotInstalled,
 	}
 }

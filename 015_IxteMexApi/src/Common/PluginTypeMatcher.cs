@@ -1,8 +1,9 @@
+extern alias IxteMexApiV5;
 using System;
 using System.Reflection;
 using System.Linq;
 using System.Collections.Generic;
-using IxteMex.Api.V5.Attributes;
+using IxteMexApiV5::IxteMex.Api.V5.Attributes;
 
 namespace IxteMex.Api.Common
 {
@@ -23,7 +24,7 @@ namespace IxteMex.Api.Common
         {
             // Compared by full interface name rather than by type identity, so the match holds
             // even when the interface is loaded from a different assembly copy.
-            if (pluginType.GetInterface(typeof(V5.IFrontPlugin).FullName) != null)
+            if (pluginType.GetInterface(typeof(IxteMexApiV5::IxteMex.Api.V5.IFrontPlugin).FullName) != null)
             {
                 // Attribute metadata is read without constructing attribute instances.
                 var attributes = CustomAttributeData.GetCustomAttributes(pluginType);

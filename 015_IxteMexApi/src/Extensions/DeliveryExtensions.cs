@@ -139,7 +139,7 @@ namespace IxteMex.Api.Extensions
             public DateTime? DateCreated => DateTime.Now;
             public DateTime? LastOrderDate => null;
             public DateTime? BirthDate => null;
-            public Gender Gender => Gender.None;
+            public Gender Gender => Gender.NotSelected;
             public bool ReceivesOrderStatusNotifications => false;
             public bool ReceivesLoyaltySystemNotifications => false;
             public bool ReceivesPromotionalNotifications => false;
@@ -161,6 +161,18 @@ namespace IxteMex.Api.Extensions
             }
 
             public PersonalDataStatus PersonalDataStatus => throw new NotSupportedException();
+
+            /// <summary>
+            /// Never stored, so it has no timestamp, the back office has never seen it, and like
+            /// the builder its revision and timestamp cannot be updated.
+            /// </summary>
+            public long Timestamp => 0;
+            public Guid TimestampId => Guid.Empty;
+            public bool IsKnownToRms => false;
+            public CommonEntityRevision CommonRevision => new CommonEntityRevision(Timestamp, TimestampId);
+            public void UpdateLocalRevision(int revision) => throw new NotSupportedException();
+            public void UpdateTimestamp(long timestamp, Guid timestampId) => throw new NotSupportedException();
+            public void ResetIsKnownToRmsFlag() => throw new NotSupportedException();
         }
         
         #endregion

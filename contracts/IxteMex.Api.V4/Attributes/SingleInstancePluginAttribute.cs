@@ -1,0 +1,13 @@
+using System;
+
+namespace IxteMex.Api.V4.Attributes
+{
+    /// <summary>
+    /// Marks a plug-in that runs on one terminal of the group only; the host reads it from the
+    /// plug-in type's metadata.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
+    public sealed class SingleInstancePluginAttribute : Attribute
+    {
+    }
+}
