@@ -1,7 +1,9 @@
+extern alias IxteMexApiV4;
+extern alias IxteMexApiV5;
+extern alias IxteMexApiV6;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.V6;
 
 namespace IxteMex.Api
 {
@@ -9,7 +11,7 @@ namespace IxteMex.Api
     /// Remoting object handed to plugins so they can attach card and payment data to one external
     /// payment item; it implements the payment data interfaces of every version.
     /// </summary>
-    public sealed class PluginPaymentDataContext : MarshalByRefObject, IDisposable, IPluginPaymentDataContext, V4.IPaymentDataContext, V5.Payment.IPaymentDataContext, IPaymentDataContext
+    public sealed class PluginPaymentDataContext : MarshalByRefObject, IDisposable, IPluginPaymentDataContext, IxteMexApiV4::IxteMex.Api.V4.IPaymentDataContext, IxteMexApiV5::IxteMex.Api.V5.Payment.IPaymentDataContext, IxteMexApiV6::IxteMex.Api.V6.IPaymentDataContext
     {
         // with an infinite initial lease time
         public override Object InitializeLifetimeService()

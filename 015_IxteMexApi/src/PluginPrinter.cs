@@ -1,9 +1,11 @@
+extern alias IxteMexApiV4;
+extern alias IxteMexApiV5;
+extern alias IxteMexApiV6;
 using System;
 using System.Xml.Linq;
 
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.V6;
 using IxteMex.Controllers.Core;
 using IxteMex.Common.Core;
 
@@ -13,7 +15,7 @@ namespace IxteMex.Api
     /// Remoting printer given to plugins; each version's Print calls the same private method with
     /// the slip's markup.
     /// </summary>
-    internal sealed class PluginPrinter : MarshalByRefObject, IPluginPrinter, V4.IReceiptPrinter, V5.IReceiptPrinter, V6.IReceiptPrinter
+    internal sealed class PluginPrinter : MarshalByRefObject, IPluginPrinter, IxteMexApiV4::IxteMex.Api.V4.IReceiptPrinter, IxteMexApiV5::IxteMex.Api.V5.IReceiptPrinter, IxteMexApiV6::IxteMex.Api.V6.IReceiptPrinter
     {
         // with an infinite initial lease time
         public override Object InitializeLifetimeService()
@@ -30,17 +32,17 @@ namespace IxteMex.Api
             this.cashRegister = cashRegister;
         }
 
-        void V4.IReceiptPrinter.Print(V4.Data.Cheques.ReceiptSlip slip)
+        void IxteMexApiV4::IxteMex.Api.V4.IReceiptPrinter.Print(IxteMexApiV4::IxteMex.Api.V4.Data.Cheques.ReceiptSlip slip)
         {
             Print(slip.Doc);
         }
 
-        void V5.IReceiptPrinter.Print(V5.Data.Cheques.ReceiptSlip slip)
+        void IxteMexApiV5::IxteMex.Api.V5.IReceiptPrinter.Print(IxteMexApiV5::IxteMex.Api.V5.Data.Cheques.ReceiptSlip slip)
         {
             Print(slip.Doc);
         }
 
-        void Front.Api.V6.IReceiptPrinter.Print(Front.Api.V6.Data.Cheques.ReceiptSlip slip)
+        void IxteMexApiV6::IxteMex.Api.V6.IReceiptPrinter.Print(IxteMexApiV6::IxteMex.Api.Data.Cheques.ReceiptSlip slip)
         {
             Print(slip.Doc);
         }

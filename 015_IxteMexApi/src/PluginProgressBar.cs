@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+extern alias IxteMexApiV5;
+extern alias IxteMexApiV6;
 using System;
 
 using Brarovo.CashServer.Services;
@@ -7,7 +10,7 @@ namespace IxteMex.Api
     /// <summary>
     /// Remoting wrapper through which plugins update the progress message shown by the host.
     /// </summary>
-    internal sealed class PluginProgressBar : MarshalByRefObject, IPluginProgressBar, V4.UI.IProgressBar, V5.UI.IProgressBar, UI.IProgressBar
+    internal sealed class PluginProgressBar : MarshalByRefObject, IPluginProgressBar, IxteMexApiV4::IxteMex.Api.V4.UI.IProgressBar, IxteMexApiV5::IxteMex.Api.V5.UI.IProgressBar, IxteMexApiV6::IxteMex.Api.UI.IProgressBar
     {
         // with an infinite initial lease time
         public override Object InitializeLifetimeService()

@@ -1,9 +1,13 @@
+using IxteMex.Api.V5.Data.Cheques;
+
 namespace IxteMex.Api.V5
 {
     /// <summary>
-    /// The receipt printer a plug-in may print on (the host's PluginPrinter implements it).
+    /// The host's printer a plug-in gets: prints a slip on the cash register (or as a report
+    /// without one).
     /// </summary>
     public interface IReceiptPrinter
     {
+        void Print(ReceiptSlip slip);
     }
 }
