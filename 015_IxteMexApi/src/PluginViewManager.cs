@@ -1,18 +1,22 @@
+extern alias IxteMexApiV4;
+extern alias IxteMexApiV5;
+extern alias IxteMexApiV6;
 using System;
 using System.Collections.Generic;
+using Brarovo.CashServer.Services.Api;
 using Brarovo.Framework.Common;
 using IxteMex.Controllers.Core;
-using IxteMex.Common.MVCFramework.ModelInterfaces;
-using V4Data = IxteMex.Api.V4.Data.View;
-using V4UI = IxteMex.Api.V4.UI;
-using V5Data = IxteMex.Api.V5.Data.View;
-using V5UI = IxteMex.Api.V5.UI;
-using V6Data = IxteMex.Api.Data.View;
-using V6UI = IxteMex.Api.UI;
+using IxteMex.Common.MvcFramework.ModelInterfaces;
+using V4Data = IxteMexApiV4::IxteMex.Api.V4.Data.View;
+using V4UI = IxteMexApiV4::IxteMex.Api.V4.UI;
+using V5Data = IxteMexApiV5::IxteMex.Api.V5.Data.View;
+using V5UI = IxteMexApiV5::IxteMex.Api.V5.UI;
+using V6Data = IxteMexApiV6::IxteMex.Api.Data.View;
+using V6UI = IxteMexApiV6::IxteMex.Api.UI;
 
 namespace IxteMex.Api
 {
-	internal sealed partial class PluginViewManager : MarshalByRefObject, IDisposable, IxteMex.Api.V4.UI.IViewManager, IxteMex.Api.V5.UI.IViewManager, IxteMex.Api.UI.IViewManager
+	internal sealed partial class PluginViewManager : MarshalByRefObject, IDisposable, IxteMexApiV4::IxteMex.Api.V4.UI.IViewManager, IxteMexApiV5::IxteMex.Api.V5.UI.IViewManager, IxteMexApiV6::IxteMex.Api.UI.IViewManager
 	{
 		#region Lifetime Control
 
@@ -88,7 +92,7 @@ namespace IxteMex.Api
 			var inputTypeHints = new Dictionary<InputTypes, string>();
 			if (settings.EnableNumericString)
 			{
-				inputTypeHints.Add(InputTypes.NumericString, settings.TabTitleNumericString);
+				inputTypeHints.Add(InputTypes.String, settings.TabTitleNumericString);
 			}
 			if (settings.EnableBarcode)
 			{
@@ -112,6 +116,19 @@ namespace IxteMex.Api
 			// Card reading is passed as a separate flag because it has no tab of its own.
 			var inputResult = UiDispatcher.Execute(() => Controller.ViewManager.ShowExtendedNumericInputPopup(title, hint, inputTypeHints, settings.EnableCardSlider));
 			return ConvertToV4InputResult(inputResult);
+		}
+
+		/// <summary>
+		/// The front's plain input popup; CardTrack, the one kind V4 names, is its card input.
+		/// </summary>
+		public V4Data.IInputResult ShowInputPopup(string title, V4Data.InputTypes type)
+		{
+			if (_disposed)
+			{
+				throw new ObjectDisposedException("PluginViewManager");
+			}
+
+			return ConvertToV4InputResult(UiDispatcher.Execute(() => Controller.ViewManager.ShowInputPopup(title, "Card", null)));
 		}
 
 		/// <summary>
@@ -176,7 +193,7 @@ namespace IxteMex.Api
 			var inputTypeHints = new Dictionary<InputTypes, string>();
 			if (settings.EnableNumericString)
 			{
-				inputTypeHints.Add(InputTypes.NumericString, settings.TabTitleNumericString);
+				inputTypeHints.Add(InputTypes.String, settings.TabTitleNumericString);
 			}
 			if (settings.EnableBarcode)
 			{
@@ -197,6 +214,16 @@ namespace IxteMex.Api
 
 			var inputResult = UiDispatcher.Execute(() => Controller.ViewManager.ShowExtendedNumericInputPopup(title, hint, inputTypeHints, settings.EnableCardSlider));
 			return ConvertToV5InputResult(inputResult);
+		}
+
+		public V5Data.IInputResult ShowInputPopup(string title, V5Data.InputTypes type)
+		{
+			if (_disposed)
+			{
+				throw new ObjectDisposedException("PluginViewManager");
+			}
+
+			return ConvertToV5InputResult(UiDispatcher.Execute(() => Controller.ViewManager.ShowInputPopup(title, "Card", null)));
 		}
 
 		private static V5Data.IInputResult ConvertToV5InputResult(IInputResult result)
@@ -259,7 +286,7 @@ namespace IxteMex.Api
 			var inputTypeHints = new Dictionary<InputTypes, string>();
 			if (settings.EnableNumericString)
 			{
-				inputTypeHints.Add(InputTypes.NumericString, settings.TabTitleNumericString);
+				inputTypeHints.Add(InputTypes.String, settings.TabTitleNumericString);
 			}
 			if (settings.EnableBarcode)
 			{
@@ -302,6 +329,16 @@ namespace IxteMex.Api
 				default:
 					return null;
 			}
+		}
+
+		public V6Data.IInputDialogResult ShowInputDialog(string title, V6Data.InputDialogTypes type)
+		{
+			if (_disposed)
+			{
+				throw new ObjectDisposedException("PluginViewManager");
+			}
+
+			return ConvertToV6InputResult(UiDispatcher.Execute(() => Controller.ViewManager.ShowInputPopup(title, "Card", null)));
 		}
 
 		public bool ShowYesNoPopup(string title, string message)

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using IxteMex.Api.V5.Data.View;
+
 namespace IxteMex.Api.V5.UI
 {
     /// <summary>
@@ -5,5 +8,13 @@ namespace IxteMex.Api.V5.UI
     /// </summary>
     public interface IViewManager
     {
+        /// <summary>
+        /// The index of the chosen item, or -1 when nothing was chosen.
+        /// </summary>
+        int ShowChooserPopup(string title, IList<string> input, int selectedItemindex, ButtonWidth buttonWidth = ButtonWidth.Single);
+
+        IInputResult ShowExtendedNumericInputPopup(string title, string hint, ExtendedInputSettings settings);
+
+        IInputResult ShowInputPopup(string title, InputTypes type);
     }
 }

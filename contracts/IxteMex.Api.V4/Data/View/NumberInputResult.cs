@@ -1,0 +1,13 @@
+using System;
+
+namespace IxteMex.Api.V4.Data.View
+{
+    /// <summary>
+    /// A number entered.
+    /// </summary>
+    [Serializable]
+    public sealed class NumberInputResult : IInputResult
+    {
+        public int Number { get; set; }
+    }
+}

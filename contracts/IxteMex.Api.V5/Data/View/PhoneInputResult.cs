@@ -1,0 +1,13 @@
+using System;
+
+namespace IxteMex.Api.V5.Data.View
+{
+    /// <summary>
+    /// A phone number entered.
+    /// </summary>
+    [Serializable]
+    public sealed class PhoneInputResult : IInputResult
+    {
+        public string PhoneNumber { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace IxteMex.Api.V5.UI
+{
+    /// <summary>
+    /// The width of the buttons of a chooser popup.
+    /// </summary>
+    public enum ButtonWidth
+    {
+        Single
+    }
+}
