@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,7 +7,8 @@ using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.V4.Data.Security;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 
 namespace IxteMex.Api.V4

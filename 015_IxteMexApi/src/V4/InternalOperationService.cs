@@ -1,12 +1,14 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using System;
 using System.Globalization;
 
 using Brarovo.CashServer.Services;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Data.DataTransferObjects;
-using IxteMex.Api.V4.Exceptions;
-using SmsSendingResultDto = IxteMex.Api.V4.Data.DataTransferObjects.SmsSendingResultDto;
+using IxteMexApiV4::IxteMex.Api.V4.Data.DataTransferObjects;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
+using SmsSendingResultDto = IxteMexApiV4::IxteMex.Api.V4.Data.DataTransferObjects.SmsSendingResultDto;
 
 namespace IxteMex.Api.V4
 {

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using System;
 using System.Reactive.Disposables;
 

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using System;
 using System.Collections.Generic;
 using System.Reactive;
@@ -8,12 +10,12 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using IxteMex.Api.V4.Data;
-using IxteMex.Api.V4.Data.Screens;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Screens;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Licensing;
-using IxteMex.Api.V4.RemotingHelpers;
-using IxteMex.Api.V4.UI;
-using IOrder = IxteMex.Api.V4.Data.Orders.IOrder;
+using IxteMexApiV4::IxteMex.Api.V4.RemotingHelpers;
+using IxteMexApiV4::IxteMex.Api.V4.UI;
+using IOrder = IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder;
 using log4net;
 using Brarovo.Framework.Common;
 

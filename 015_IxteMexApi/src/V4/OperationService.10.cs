@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,17 +30,21 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data.Synchronization;
-using IxteMex.Api.V4.Data.Assortment;
-using IxteMex.Api.V4.Data.Common;
-using IxteMex.Api.V4.Data.DataTransferObjects;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Assortment;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Common;
+using IxteMexApiV4::IxteMex.Api.V4.Data.DataTransferObjects;
 using IxteMex.Api.V4.Data.Migration;
 using IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
 using IxteMex.Api.V4.Data.Payments;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Payments;
 using IxteMex.Api.V4.Data.Schedule;
 using IxteMex.Api.V4.Data.Statistics;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Editors;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using IxteMex.Api.V4.Data.Security;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
 using IxteMex.Api.V4.Data.Cards;
 using IxteMex.Api.V4.Migration;
 using IxteMex.Api.V4.MigrationHelpers.Extensions;
@@ -164,7 +170,7 @@ namespace IxteMex.Api.V4 {
         private static IPreliminaryOrder GetPreliminaryOrderById(Guid id) {
             var order = TryGetPreliminaryOrderById(id);
             if(order == null) {
-                throw new EntityNotFoundException(id, typeof(IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder));
             }
             return order;
         }
@@ -202,7 +208,7 @@ namespace IxteMex.Api.V4 {
             var order = Services.FrontEntities.TryGet<IPreliminaryOrder>(orderId);
 
             if(order == null || order.Deleted) {
-                throw new EntityNotFoundException(orderId, typeof(IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(orderId, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder));
             }
 
             CheckPreliminaryOrderNumber(newNumber);
@@ -215,7 +221,7 @@ namespace IxteMex.Api.V4 {
             try {
                 Services.PreliminaryOrders.ChangeOrder(order, newNumber, newOriginName, newProductsItems);
             } catch(OrderWasDeletedException) {
-                throw new EntityNotFoundException(order.Id, typeof(IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder));
+                throw new EntityNotFoundException(order.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder));
             } catch(ProductNotFoundException e) {
                 throw new PreliminaryOrderEditTemporaryUnavailableException(e.Message);
             } catch(RemoteCallException e) {
@@ -223,7 +229,7 @@ namespace IxteMex.Api.V4 {
             }
         }
 
-        private static Guid GetPreliminaryOrderSource(IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder order) {
+        private static Guid GetPreliminaryOrderSource(IxteMexApiV4::IxteMex.Api.V4.Data.PreliminaryOrders.IPreliminaryOrder order) {
             return order.Id;
         }
 

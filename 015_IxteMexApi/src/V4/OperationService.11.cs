@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,8 +14,10 @@ using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
 using IxteMex.Api.V4.Editors;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
 using ICardDiscountItem = Brarovo.CashServer.Services.Data.Discounts.ICardDiscountItem;

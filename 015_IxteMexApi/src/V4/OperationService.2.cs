@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 #region Using Directives
 
 using System;
@@ -6,7 +8,7 @@ using System.Linq;
 using IxteMex.Api.Data;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Data;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
@@ -32,7 +34,7 @@ namespace IxteMex.Api.V4
             // Cities resolve through ServerEntities, while streets and clients resolve through
             // CommonEntities; moving a lookup to the other store changes which records it can
             // find.
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICity>(city.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(city.Id);
             if (source == null) throw new EntityNotFoundException(city.Id, typeof(V4.Data.Brd.ICity));
             return source;
         }
@@ -42,7 +44,7 @@ namespace IxteMex.Api.V4
         {
             if (city == null) throw new ArgumentNullException("city");
 
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICity>(city.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(city.Id);
         }
 
         internal IStreetEntity GetStreetSource([NotNull] V4.Data.Brd.IStreet street)
@@ -251,7 +253,7 @@ namespace IxteMex.Api.V4
         /// </summary>
         public V4.Data.Security.IUser TryGetUserById(Guid id)
         {
-            return Projector.CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(id));
+            return Projector.CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(id));
         }
 
         /// <summary>
@@ -268,7 +270,7 @@ namespace IxteMex.Api.V4
 
         public V4.Data.Organization.Sections.ITable TryGetTableById(Guid id)
         {
-            return Projector.CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(id));
+            return Projector.CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(id));
         }
 
         public V4.Data.Organization.Sections.ITable GetTableById(Guid id)
@@ -368,7 +370,7 @@ namespace IxteMex.Api.V4
         {
             // Delivery orders are the only By-Id lookup that reads FrontEntities; the other By-Id
             // lookups read ServerEntities.
-            return Projector.CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(id));
+            return Projector.CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(id));
         }
 
         public V4.Data.Orders.IDeliveryOrder GetDeliveryOrderById(Guid id)

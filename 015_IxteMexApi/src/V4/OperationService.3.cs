@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,33 +10,41 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.ProductStocks;
 using IxteMex.Api.V4.Data;
-using IxteMex.Api.V4.Data.Assortment;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Assortment;
 using IxteMex.Api.V4.Data.Brd;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Brd;
 using IxteMex.Api.V4.Data.Kitchen;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen;
 using IxteMex.Api.V4.Data.Organization;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization;
 using IxteMex.Api.V4.Data.Organization.Sections;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections;
 using IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
 using IxteMex.Api.V4.Data.Payments;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Payments;
 using IxteMex.Api.V4.Data.ProductStocks;
+using IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks;
 using IxteMex.Api.V4.Data.Security;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 
 using Server = Brarovo.CashServer.Services.Data.Survey;
 
-using IDiscountCard = IxteMex.Api.V4.Data.Orders.IDiscountCard;
-using IKitchenOrder = IxteMex.Api.V4.Data.Kitchen.IKitchenOrder;
-using IDeliveryCancelCause = IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause;
-using IRegion = IxteMex.Api.V4.Data.Brd.IRegion;
-using ICity = IxteMex.Api.V4.Data.Brd.ICity;
-using IMarketingSource = IxteMex.Api.V4.Data.Brd.IMarketingSource;
-using IPaymentType = IxteMex.Api.V4.Data.Payments.IPaymentType;
-using IUser = IxteMex.Api.V4.Data.Security.IUser;
-using ITable = IxteMex.Api.V4.Data.Organization.Sections.ITable;
-using IConception = IxteMex.Api.V4.Data.Organization.IConception;
-using IOrderType = IxteMex.Api.V4.Data.Organization.IOrderType;
-using IProductGroup = IxteMex.Api.V4.Data.Assortment.IProductGroup;
-using IProductCategory = IxteMex.Api.V4.Data.Assortment.IProductCategory;
-using IRestaurantSection = IxteMex.Api.V4.Data.Organization.Sections.IRestaurantSection;
+using IDiscountCard = IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountCard;
+using IKitchenOrder = IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrder;
+using IDeliveryCancelCause = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause;
+using IRegion = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IRegion;
+using ICity = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.ICity;
+using IMarketingSource = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IMarketingSource;
+using IPaymentType = IxteMexApiV4::IxteMex.Api.V4.Data.Payments.IPaymentType;
+using IUser = IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser;
+using ITable = IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ITable;
+using IConception = IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IConception;
+using IOrderType = IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType;
+using IProductGroup = IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductGroup;
+using IProductCategory = IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductCategory;
+using IRestaurantSection = IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.IRestaurantSection;
 
 namespace IxteMex.Api.V4
 {
@@ -96,7 +106,7 @@ namespace IxteMex.Api.V4
         /// </summary>
         public IDiscountCard TryGetDiscountCardById(Guid id)
         {
-            return Projector.CreateFrom(Services.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(id));
+            return Projector.CreateFrom(Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(id));
         }
 
         public IDiscountCard GetDiscountCardById(Guid id)
@@ -117,7 +127,7 @@ namespace IxteMex.Api.V4
         /// </summary>
         public IKitchenOrder TryGetKitchenOrderById(Guid id)
         {
-            return Projector.CreateFrom(Services.FrontEntities.TryGet<CashServer.Services.Data.Kitchen.IKitchenOrder>(id));
+            return Projector.CreateFrom(Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(id));
         }
 
         public IKitchenOrder GetKitchenOrderById(Guid id)
@@ -159,7 +169,7 @@ namespace IxteMex.Api.V4
         /// </summary>
         public IDeliveryCancelCause TryGetDeliveryCancelCauseById(Guid id)
         {
-            return Projector.CreateFrom(Services.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(id));
+            return Projector.CreateFrom(Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(id));
         }
 
         public IDeliveryCancelCause GetDeliveryCancelCauseById(Guid id)
@@ -199,7 +209,7 @@ namespace IxteMex.Api.V4
         /// </summary>
         public IRegion TryGetRegionById(Guid id)
         {
-            return Projector.CreateFrom(Services.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(id));
+            return Projector.CreateFrom(Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(id));
         }
 
         public IRegion GetRegionById(Guid id)
@@ -219,7 +229,7 @@ namespace IxteMex.Api.V4
         /// </summary>
         public ICity TryGetCityById(Guid id)
         {
-            return Projector.CreateFrom(Services.ServerEntities.TryGet<CashServer.Services.Data.ICity>(id));
+            return Projector.CreateFrom(Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(id));
         }
 
         public ICity GetCityById(Guid id)
@@ -280,7 +290,7 @@ namespace IxteMex.Api.V4
         /// </summary>
         public IMarketingSource TryGetMarketingSourceById(Guid id)
         {
-            return Projector.CreateFrom(Services.ServerEntities.TryGet<CashServer.Services.Data.IMarketingSource>(id));
+            return Projector.CreateFrom(Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(id));
         }
 
         public IMarketingSource GetMarketingSourceById(Guid id)
@@ -321,7 +331,7 @@ namespace IxteMex.Api.V4
         /// </summary>
         public IPaymentType TryGetPaymentTypeById(Guid id)
         {
-            return Projector.CreateFrom(Services.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(id));
+            return Projector.CreateFrom(Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(id));
         }
 
         public IPaymentType GetPaymentTypeById(Guid id)
@@ -344,13 +354,13 @@ namespace IxteMex.Api.V4
         /// </summary>
         public List<IUser> GetUsers()
         {
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IUser>().Select(
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IUser>().Select(
                 e => Projector.CreateFrom(e)).ToList();
         }
 
         public List<ITable> GetTables()
         {
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITable>().Select(
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITable>().Select(
                 e => Projector.CreateFrom(e)).ToList();
         }
 
@@ -362,13 +372,13 @@ namespace IxteMex.Api.V4
 
         public List<IConception> GetConceptions()
         {
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IConception>().Select(
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IConception>().Select(
                 e => Projector.CreateFrom(e)).ToList();
         }
 
         public List<IOrderType> GetOrderTypes()
         {
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IOrderType>().Select(
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IOrderType>().Select(
                 e => Projector.CreateFrom(e)).ToList();
         }
 
@@ -379,19 +389,19 @@ namespace IxteMex.Api.V4
         /// </summary>
         public List<IOrderType> GetDeletedOrderTypes()
         {
-            return Services.ServerEntities.GetAll<CashServer.Services.Data.IOrderType>().Where(e => e.Deleted).Select(
+            return Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IOrderType>().Where(e => e.Deleted).Select(
                 e => Projector.CreateFrom(e)).ToList();
         }
 
         public List<IProductGroup> GetProductGroups()
         {
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>().Select(
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>().Select(
                 e => Projector.CreateFrom(e)).ToList();
         }
 
         public List<IProductCategory> GetProductCategories()
         {
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductCategory>().Select(
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductCategory>().Select(
                 e => Projector.CreateFrom(e)).ToList();
         }
 
@@ -419,7 +429,7 @@ namespace IxteMex.Api.V4
 
         public List<IDiscountCard> GetDiscountCards()
         {
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDiscountCard>().Select(
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDiscountCard>().Select(
                 e => Projector.CreateFrom(e)).ToList();
         }
 
@@ -429,7 +439,7 @@ namespace IxteMex.Api.V4
         /// </summary>
         public List<IKitchenOrder> GetKitchenOrders()
         {
-            return Services.FrontEntities.GetAll<CashServer.Services.Data.Kitchen.IKitchenOrder>().Select(
+            return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>().Select(
                 e => Projector.CreateFrom(e)).ToList();
         }
 
@@ -445,7 +455,7 @@ namespace IxteMex.Api.V4
 
         public List<IDeliveryCancelCause> GetDeliveryCancelCauses()
         {
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDeliveryCancelCause>().Select(
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>().Select(
                 e => Projector.CreateFrom(e)).ToList();
         }
 
@@ -460,13 +470,13 @@ namespace IxteMex.Api.V4
 
         public List<IRegion> GetRegions()
         {
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRegion>().Select(
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>().Select(
                 e => Projector.CreateFrom(e)).ToList();
         }
 
         public List<IMarketingSource> GetMarketingSources()
         {
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMarketingSource>().Select(
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMarketingSource>().Select(
                 e => Projector.CreateFrom(e)).ToList();
         }
 
@@ -478,7 +488,7 @@ namespace IxteMex.Api.V4
 
         public List<IPaymentType> GetPaymentTypes()
         {
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentType>().Select(
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>().Select(
                 e => Projector.CreateFrom(e)).ToList();
         }
 
@@ -510,7 +520,7 @@ namespace IxteMex.Api.V4
                 throw new ArgumentNullException("restaurantSection");
             }
 
-            CashServer.Services.Data.IRestaurantSection restaurantSectionSource =
+            Brarovo.CashServer.Services.Data.IRestaurantSection restaurantSectionSource =
                 TryGetRestaurantSectionSource(restaurantSection);
 
             // Returning early keeps SectionSchema from being read on a missing source.

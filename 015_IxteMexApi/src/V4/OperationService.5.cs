@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,20 +8,26 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Data;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Data;
-using IxteMex.Api.V4.Data.Common;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Common;
 using IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
 using IxteMex.Api.V4.Data.Payments;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Payments;
 using IxteMex.Api.V4.Data.Security;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
 using IxteMex.Api.V4.Data.Brd;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Brd;
 using IxteMex.Api.V4.Data.Organization;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization;
 using IxteMex.Api.V4.Data.Organization.Sections;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections;
 using System.Globalization;
-using IDelivery = IxteMex.Api.V4.Data.Brd.IDelivery;
+using IDelivery = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDelivery;
 using PaymentType = IxteMex.Api.V4.Data.Orders.PaymentType;
-using IDeliverySettings = IxteMex.Api.V4.Data.Organization.IDeliverySettings;
+using IDeliverySettings = IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IDeliverySettings;
 
 namespace IxteMex.Api.V4
 {

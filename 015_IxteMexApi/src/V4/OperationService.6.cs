@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 #pragma warning disable 1591
 
 #region
@@ -7,15 +9,21 @@ using System.Collections.Generic;
 using System.Linq;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.V4.Data;
-using IxteMex.Api.V4.Data.Assortment;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Assortment;
 using IxteMex.Api.V4.Data.Brd;
-using IxteMex.Api.V4.Data.DataTransferObjects;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Brd;
+using IxteMexApiV4::IxteMex.Api.V4.Data.DataTransferObjects;
 using IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
 using IxteMex.Api.V4.Data.Organization.Sections;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections;
 using IxteMex.Api.V4.Data.Payments;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Payments;
 using IxteMex.Api.V4.Data.Security;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
 using IxteMex.Api.V4.Editors;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 #endregion
 
 namespace IxteMex.Api.V4 {
@@ -392,7 +400,7 @@ namespace IxteMex.Api.V4 {
         }
 
         /// <inheritdoc/>
-        List<IxteMex.Api.V4.Data.Orders.IOrder> IOperationService.SplitOrderBetweenCashRegisters(ICredentials credentials, IxteMex.Api.V4.Data.Orders.IOrder order) {
+        List<IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder> IOperationService.SplitOrderBetweenCashRegisters(ICredentials credentials, IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder order) {
             if(credentials == null) throw new ArgumentNullException("credentials");
             if(order == null) throw new ArgumentNullException("order");
             if(extensionPoint != ExtensionPoints.DefaultPoint)
@@ -409,7 +417,7 @@ namespace IxteMex.Api.V4 {
         }
 
         /// <inheritdoc/>
-        CheckSplitRequiredResult IOperationService.NeedToSplitOrderBeforePayment(IxteMex.Api.V4.Data.Orders.IOrder order) {
+        CheckSplitRequiredResult IOperationService.NeedToSplitOrderBeforePayment(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder order) {
             if(order == null) throw new ArgumentNullException("order");
             if(extensionPoint != ExtensionPoints.DefaultPoint)
                 throw new InvalidOperationException(string.Format("Method “NeedToSplitOrderBeforePayment” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using System;
 
 using Brarovo.CashServer.Services;
@@ -5,9 +7,12 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.ProductStocks;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.V4.Data.Organization;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization;
 using IxteMex.Api.V4.Data.Organization.Sections;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections;
 using IxteMex.Api.V4.Data.Security;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 
 namespace IxteMex.Api.V4
 {
@@ -35,7 +40,7 @@ namespace IxteMex.Api.V4
 		/// ArgumentNullException. Get throws EntityNotFoundException when the id is unknown, while
 		/// TryGet returns null instead. Keep both halves in step when changing a lookup.
 		/// </summary>
-		internal CashServer.Services.Data.IUser GetUserSource(IUser user)
+		internal Brarovo.CashServer.Services.Data.IUser GetUserSource(IUser user)
 		{
 			// Checking before reading Id turns a null argument into ArgumentNullException naming
 			// the parameter, rather than a NullReferenceException from the property access.
@@ -44,7 +49,7 @@ namespace IxteMex.Api.V4
 
 			// Only the Id of the plugin object is read. Any other state it carries plays no part,
 			// and the entity returned is whatever the store holds for that id.
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(user.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(user.Id);
 			if (ent == null)
 				throw new EntityNotFoundException(user.Id, typeof(IUser));
 
@@ -55,20 +60,20 @@ namespace IxteMex.Api.V4
 		/// Callers must handle a null result for an unknown id. A null argument still throws; it
 		/// does not yield null.
 		/// </summary>
-		internal CashServer.Services.Data.IUser TryGetUserSource(IUser user)
+		internal Brarovo.CashServer.Services.Data.IUser TryGetUserSource(IUser user)
 		{
 			if (user == null)
 				throw new ArgumentNullException("user");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(user.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(user.Id);
 		}
 
-		internal CashServer.Services.Data.ITable GetTableSource(ITable table)
+		internal Brarovo.CashServer.Services.Data.ITable GetTableSource(ITable table)
 		{
 			if (table == null)
 				throw new ArgumentNullException("table");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(table.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(table.Id);
 			if (ent == null)
 				throw new EntityNotFoundException(table.Id, typeof(ITable));
 
@@ -78,32 +83,32 @@ namespace IxteMex.Api.V4
 		/// <summary>
 		/// Returns null for an unknown table; the caller decides whether that is an error.
 		/// </summary>
-		internal CashServer.Services.Data.ITable TryGetTableSource(ITable table)
+		internal Brarovo.CashServer.Services.Data.ITable TryGetTableSource(ITable table)
 		{
 			if (table == null)
 				throw new ArgumentNullException("table");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(table.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(table.Id);
 		}
 
-		internal CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource(IRestaurantSection restaurantSection)
+		internal Brarovo.CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource(IRestaurantSection restaurantSection)
 		{
 			if (restaurantSection == null)
 				throw new ArgumentNullException("restaurantSection");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
 			if (ent == null)
 				throw new EntityNotFoundException(restaurantSection.Id, typeof(IRestaurantSection));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource(IRestaurantSection restaurantSection)
+		internal Brarovo.CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource(IRestaurantSection restaurantSection)
 		{
 			if (restaurantSection == null)
 				throw new ArgumentNullException("restaurantSection");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
 		}
 
 		/// <summary>
@@ -112,54 +117,54 @@ namespace IxteMex.Api.V4
 		/// (IFrontCorporatedProperties), price categories (IClientPriceCategory), discount types
 		/// (IBaseDiscountType) and stock lists (IProductStocksContainer).
 		/// </summary>
-		internal CashServer.Services.Data.IRestaurantSectionSchema GetSectionSchemaSource(ISectionSchema sectionSchema)
+		internal Brarovo.CashServer.Services.Data.IRestaurantSectionSchema GetSectionSchemaSource(ISectionSchema sectionSchema)
 		{
 			if (sectionSchema == null)
 				throw new ArgumentNullException("sectionSchema");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSectionSchema>(sectionSchema.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSectionSchema>(sectionSchema.Id);
 			if (ent == null)
 				throw new EntityNotFoundException(sectionSchema.Id, typeof(ISectionSchema));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IRestaurantSectionSchema TryGetSectionSchemaSource(ISectionSchema sectionSchema)
+		internal Brarovo.CashServer.Services.Data.IRestaurantSectionSchema TryGetSectionSchemaSource(ISectionSchema sectionSchema)
 		{
 			if (sectionSchema == null)
 				throw new ArgumentNullException("sectionSchema");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSectionSchema>(sectionSchema.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSectionSchema>(sectionSchema.Id);
 		}
 
 		/// <summary>
 		/// A terminals group is looked up as the internal IGroup type.
 		/// </summary>
-		internal CashServer.Services.Data.IGroup GetTerminalsGroupSource(ITerminalsGroup terminalsGroup)
+		internal Brarovo.CashServer.Services.Data.IGroup GetTerminalsGroupSource(ITerminalsGroup terminalsGroup)
 		{
 			if (terminalsGroup == null)
 				throw new ArgumentNullException("terminalsGroup");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(terminalsGroup.Id);
 			if (ent == null)
 				throw new EntityNotFoundException(terminalsGroup.Id, typeof(ITerminalsGroup));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IGroup TryGetTerminalsGroupSource(ITerminalsGroup terminalsGroup)
+		internal Brarovo.CashServer.Services.Data.IGroup TryGetTerminalsGroupSource(ITerminalsGroup terminalsGroup)
 		{
 			if (terminalsGroup == null)
 				throw new ArgumentNullException("terminalsGroup");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(terminalsGroup.Id);
 		}
 
 		/// <summary>
 		/// A restaurant is looked up as IFrontCorporatedProperties, and from FrontEntities, not
 		/// ServerEntities.
 		/// </summary>
-		internal CashServer.Services.Data.IFrontCorporatedProperties GetRestaurantSource(IRestaurant restaurant)
+		internal Brarovo.CashServer.Services.Data.IFrontCorporatedProperties GetRestaurantSource(IRestaurant restaurant)
 		{
 			if (restaurant == null)
 				throw new ArgumentNullException("restaurant");
@@ -167,312 +172,312 @@ namespace IxteMex.Api.V4
 			// Restaurants are resolved from FrontEntities, as are orders, delivery orders, kitchen
 			// orders, stock lists and reserves. All other kinds here use ServerEntities. Pointing
 			// a lookup at the other store changes which ids can be found.
-			var ent = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.IFrontCorporatedProperties>(restaurant.Id);
+			var ent = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IFrontCorporatedProperties>(restaurant.Id);
 			if (ent == null)
 				throw new EntityNotFoundException(restaurant.Id, typeof(IRestaurant));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IFrontCorporatedProperties TryGetRestaurantSource(IRestaurant restaurant)
+		internal Brarovo.CashServer.Services.Data.IFrontCorporatedProperties TryGetRestaurantSource(IRestaurant restaurant)
 		{
 			if (restaurant == null)
 				throw new ArgumentNullException("restaurant");
 
-			return ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.IFrontCorporatedProperties>(restaurant.Id);
+			return ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IFrontCorporatedProperties>(restaurant.Id);
 		}
 
 		/// <summary>
 		/// The plugin's IConception maps directly to the internal IConception by id.
 		/// </summary>
-		internal CashServer.Services.Data.IConception GetConceptionSource(IConception conception)
+		internal Brarovo.CashServer.Services.Data.IConception GetConceptionSource(IConception conception)
 		{
 			if (conception == null)
 				throw new ArgumentNullException("conception");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(conception.Id);
 			if (ent == null)
 				throw new EntityNotFoundException(conception.Id, typeof(IConception));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IConception TryGetConceptionSource(IConception conception)
+		internal Brarovo.CashServer.Services.Data.IConception TryGetConceptionSource(IConception conception)
 		{
 			if (conception == null)
 				throw new ArgumentNullException("conception");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(conception.Id);
 		}
 
-		internal CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(IPointOfSale pointOfSale)
+		internal Brarovo.CashServer.Services.Data.IPointOfSale GetPointOfSaleSource(IPointOfSale pointOfSale)
 		{
 			if (pointOfSale == null)
 				throw new ArgumentNullException("pointOfSale");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
 			if (ent == null)
 				throw new EntityNotFoundException(pointOfSale.Id, typeof(IPointOfSale));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(IPointOfSale pointOfSale)
+		internal Brarovo.CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource(IPointOfSale pointOfSale)
 		{
 			if (pointOfSale == null)
 				throw new ArgumentNullException("pointOfSale");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
 		}
 
-		internal CashServer.Services.Data.IOrderType GetOrderTypeSource(IOrderType orderType)
+		internal Brarovo.CashServer.Services.Data.IOrderType GetOrderTypeSource(IOrderType orderType)
 		{
 			if (orderType == null)
 				throw new ArgumentNullException("orderType");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(orderType.Id);
 			if (ent == null)
 				throw new EntityNotFoundException(orderType.Id, typeof(IOrderType));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IOrderType TryGetOrderTypeSource(IOrderType orderType)
+		internal Brarovo.CashServer.Services.Data.IOrderType TryGetOrderTypeSource(IOrderType orderType)
 		{
 			if (orderType == null)
 				throw new ArgumentNullException("orderType");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(orderType.Id);
 		}
 
 		/// <summary>
 		/// The plugin-side product types are written with their full namespace. The internal types
-		/// of the same short names are in CashServer.Services.Data, so a short name here would be
+		/// of the same short names are in Brarovo.CashServer.Services.Data, so a short name here would be
 		/// ambiguous or bind to the wrong one.
 		/// </summary>
-		internal CashServer.Services.Data.IProduct GetProductSource(IxteMex.Api.V4.Data.Assortment.IProduct product)
+		internal Brarovo.CashServer.Services.Data.IProduct GetProductSource(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct product)
 		{
 			if (product == null)
 				throw new ArgumentNullException("product");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(product.Id, typeof(IxteMex.Api.V4.Data.Assortment.IProduct));
+				throw new EntityNotFoundException(product.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IProduct TryGetProductSource(IxteMex.Api.V4.Data.Assortment.IProduct product)
+		internal Brarovo.CashServer.Services.Data.IProduct TryGetProductSource(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProduct product)
 		{
 			if (product == null)
 				throw new ArgumentNullException("product");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.Id);
 		}
 
-		internal CashServer.Services.Data.IProductGroup GetProductGroupSource(IxteMex.Api.V4.Data.Assortment.IProductGroup productGroup)
+		internal Brarovo.CashServer.Services.Data.IProductGroup GetProductGroupSource(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductGroup productGroup)
 		{
 			if (productGroup == null)
 				throw new ArgumentNullException("productGroup");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(productGroup.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(productGroup.Id, typeof(IxteMex.Api.V4.Data.Assortment.IProductGroup));
+				throw new EntityNotFoundException(productGroup.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductGroup));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IProductGroup TryGetProductGroupSource(IxteMex.Api.V4.Data.Assortment.IProductGroup productGroup)
+		internal Brarovo.CashServer.Services.Data.IProductGroup TryGetProductGroupSource(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductGroup productGroup)
 		{
 			if (productGroup == null)
 				throw new ArgumentNullException("productGroup");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(productGroup.Id);
 		}
 
-		internal CashServer.Services.Data.IProductCategory GetProductCategorySource(IxteMex.Api.V4.Data.Assortment.IProductCategory productCategory)
+		internal Brarovo.CashServer.Services.Data.IProductCategory GetProductCategorySource(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductCategory productCategory)
 		{
 			if (productCategory == null)
 				throw new ArgumentNullException("productCategory");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(productCategory.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(productCategory.Id, typeof(IxteMex.Api.V4.Data.Assortment.IProductCategory));
+				throw new EntityNotFoundException(productCategory.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductCategory));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IProductCategory TryGetProductCategorySource(IxteMex.Api.V4.Data.Assortment.IProductCategory productCategory)
+		internal Brarovo.CashServer.Services.Data.IProductCategory TryGetProductCategorySource(IxteMexApiV4::IxteMex.Api.V4.Data.Assortment.IProductCategory productCategory)
 		{
 			if (productCategory == null)
 				throw new ArgumentNullException("productCategory");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(productCategory.Id);
 		}
 
 		/// <summary>
 		/// Removal types are taken from ServerEntities under the internal IRemovalType type.
 		/// </summary>
-		internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IxteMex.Api.V4.Data.Orders.IRemovalType removalType)
+		internal Brarovo.CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IRemovalType removalType)
 		{
 			if (removalType == null)
 				throw new ArgumentNullException("removalType");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(removalType.Id, typeof(IxteMex.Api.V4.Data.Orders.IRemovalType));
+				throw new EntityNotFoundException(removalType.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IRemovalType));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IxteMex.Api.V4.Data.Orders.IRemovalType removalType)
+		internal Brarovo.CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IRemovalType removalType)
 		{
 			if (removalType == null)
 				throw new ArgumentNullException("removalType");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id);
 		}
 
 		/// <summary>
 		/// The result is typed as the base order entity, so callers needing delivery-specific
 		/// members must use the delivery lookup.
 		/// </summary>
-		internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(IxteMex.Api.V4.Data.Orders.IOrder order)
+		internal Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder order)
 		{
 			if (order == null)
 				throw new ArgumentNullException("order");
 
 			// Orders come from FrontEntities as IBaseOrderEntity. Delivery orders are resolved
 			// separately, by GetDeliveryOrderSource, as IDeliveryOrderEntity.
-			var ent = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+			var ent = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(order.Id, typeof(IxteMex.Api.V4.Data.Orders.IOrder));
+				throw new EntityNotFoundException(order.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(IxteMex.Api.V4.Data.Orders.IOrder order)
+		internal Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IOrder order)
 		{
 			if (order == null)
 				throw new ArgumentNullException("order");
 
-			return ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+			return ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
 		}
 
-		internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(IxteMex.Api.V4.Data.Orders.IDeliveryOrder deliveryOrder)
+		internal Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder deliveryOrder)
 		{
 			if (deliveryOrder == null)
 				throw new ArgumentNullException("deliveryOrder");
 
 			// Delivery orders live in FrontEntities, like ordinary orders, but are fetched under
 			// their own interface type.
-			var ent = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
+			var ent = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(deliveryOrder.Id, typeof(IxteMex.Api.V4.Data.Orders.IDeliveryOrder));
+				throw new EntityNotFoundException(deliveryOrder.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMex.Api.V4.Data.Orders.IDeliveryOrder deliveryOrder)
+		internal Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDeliveryOrder deliveryOrder)
 		{
 			if (deliveryOrder == null)
 				throw new ArgumentNullException("deliveryOrder");
 
-			return ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
+			return ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
 		}
 
 		/// <summary>
 		/// The plugin's price category maps to the internal client price category type.
 		/// </summary>
-		internal CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IxteMex.Api.V4.Data.Orders.IPriceCategory priceCategory)
+		internal Brarovo.CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IPriceCategory priceCategory)
 		{
 			if (priceCategory == null)
 				throw new ArgumentNullException("priceCategory");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(priceCategory.Id, typeof(IxteMex.Api.V4.Data.Orders.IPriceCategory));
+				throw new EntityNotFoundException(priceCategory.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IPriceCategory));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IxteMex.Api.V4.Data.Orders.IPriceCategory priceCategory)
+		internal Brarovo.CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IPriceCategory priceCategory)
 		{
 			if (priceCategory == null)
 				throw new ArgumentNullException("priceCategory");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
 		}
 
 		/// <summary>
 		/// Discount types resolve to the base discount type, not to any concrete discount kind.
 		/// </summary>
-		internal CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IxteMex.Api.V4.Data.Orders.IDiscountType discountType)
+		internal Brarovo.CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountType discountType)
 		{
 			if (discountType == null)
 				throw new ArgumentNullException("discountType");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(discountType.Id, typeof(IxteMex.Api.V4.Data.Orders.IDiscountType));
+				throw new EntityNotFoundException(discountType.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountType));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IxteMex.Api.V4.Data.Orders.IDiscountType discountType)
+		internal Brarovo.CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountType discountType)
 		{
 			if (discountType == null)
 				throw new ArgumentNullException("discountType");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
 		}
 
-		internal CashServer.Services.Data.IDiscountCard GetDiscountCardSource(IxteMex.Api.V4.Data.Orders.IDiscountCard discountCard)
+		internal Brarovo.CashServer.Services.Data.IDiscountCard GetDiscountCardSource(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountCard discountCard)
 		{
 			if (discountCard == null)
 				throw new ArgumentNullException("discountCard");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(discountCard.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(discountCard.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(discountCard.Id, typeof(IxteMex.Api.V4.Data.Orders.IDiscountCard));
+				throw new EntityNotFoundException(discountCard.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountCard));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IDiscountCard TryGetDiscountCardSource(IxteMex.Api.V4.Data.Orders.IDiscountCard discountCard)
+		internal Brarovo.CashServer.Services.Data.IDiscountCard TryGetDiscountCardSource(IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountCard discountCard)
 		{
 			if (discountCard == null)
 				throw new ArgumentNullException("discountCard");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(discountCard.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(discountCard.Id);
 		}
 
-		internal CashServer.Services.Data.Kitchen.IKitchenOrder GetKitchenOrderSource(IxteMex.Api.V4.Data.Kitchen.IKitchenOrder kitchenOrder)
+		internal Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder GetKitchenOrderSource(IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrder kitchenOrder)
 		{
 			if (kitchenOrder == null)
 				throw new ArgumentNullException("kitchenOrder");
 
 			// Kitchen orders are resolved from FrontEntities.
-			var ent = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Kitchen.IKitchenOrder>(kitchenOrder.Id);
+			var ent = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(kitchenOrder.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(kitchenOrder.Id, typeof(IxteMex.Api.V4.Data.Kitchen.IKitchenOrder));
+				throw new EntityNotFoundException(kitchenOrder.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrder));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderSource(IxteMex.Api.V4.Data.Kitchen.IKitchenOrder kitchenOrder)
+		internal Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderSource(IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen.IKitchenOrder kitchenOrder)
 		{
 			if (kitchenOrder == null)
 				throw new ArgumentNullException("kitchenOrder");
 
-			return ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Kitchen.IKitchenOrder>(kitchenOrder.Id);
+			return ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(kitchenOrder.Id);
 		}
 
 		/// <summary>
 		/// A plugin stock list corresponds to an IProductStocksContainer from FrontEntities. The
 		/// types differ in name as well as namespace.
 		/// </summary>
-		internal IProductStocksContainer GetProductStocksListSource(IxteMex.Api.V4.Data.ProductStocks.IProductStocksList productStocksList)
+		internal IProductStocksContainer GetProductStocksListSource(IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStocksList productStocksList)
 		{
 			if (productStocksList == null)
 				throw new ArgumentNullException("productStocksList");
@@ -481,12 +486,12 @@ namespace IxteMex.Api.V4
 			// was stored under in FrontEntities.
 			var ent = ServiceFactory.Instance.FrontEntities.TryGet<IProductStocksContainer>(productStocksList.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(productStocksList.Id, typeof(IxteMex.Api.V4.Data.ProductStocks.IProductStocksList));
+				throw new EntityNotFoundException(productStocksList.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStocksList));
 
 			return ent;
 		}
 
-		internal IProductStocksContainer TryGetProductStocksListSource(IxteMex.Api.V4.Data.ProductStocks.IProductStocksList productStocksList)
+		internal IProductStocksContainer TryGetProductStocksListSource(IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks.IProductStocksList productStocksList)
 		{
 			if (productStocksList == null)
 				throw new ArgumentNullException("productStocksList");
@@ -497,69 +502,69 @@ namespace IxteMex.Api.V4
 		/// <summary>
 		/// Delivery cancel causes are looked up in ServerEntities, unlike delivery orders.
 		/// </summary>
-		internal CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+		internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
 		{
 			if (deliveryCancelCause == null)
 				throw new ArgumentNullException("deliveryCancelCause");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause));
+				throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
+		internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IDeliveryCancelCause deliveryCancelCause)
 		{
 			if (deliveryCancelCause == null)
 				throw new ArgumentNullException("deliveryCancelCause");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
 		}
 
-		internal CashServer.Services.Data.IReserveEntity GetReserveSource(IxteMex.Api.V4.Data.Brd.IReserve reserve)
+		internal Brarovo.CashServer.Services.Data.IReserveEntity GetReserveSource(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve reserve)
 		{
 			if (reserve == null)
 				throw new ArgumentNullException("reserve");
 
 			// Reserves come from FrontEntities, while regions and delivery cancel causes in the
 			// same plugin namespace come from ServerEntities.
-			var ent = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.IReserveEntity>(reserve.Id);
+			var ent = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IReserveEntity>(reserve.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(reserve.Id, typeof(IxteMex.Api.V4.Data.Brd.IReserve));
+				throw new EntityNotFoundException(reserve.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IReserveEntity TryGetReserveSource(IxteMex.Api.V4.Data.Brd.IReserve reserve)
+		internal Brarovo.CashServer.Services.Data.IReserveEntity TryGetReserveSource(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IReserve reserve)
 		{
 			if (reserve == null)
 				throw new ArgumentNullException("reserve");
 
-			return ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.IReserveEntity>(reserve.Id);
+			return ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IReserveEntity>(reserve.Id);
 		}
 
 		/// <summary>
 		/// Regions are looked up in ServerEntities by the plugin region's Id.
 		/// </summary>
-		internal CashServer.Services.Data.IRegion GetRegionSource(IxteMex.Api.V4.Data.Brd.IRegion region)
+		internal Brarovo.CashServer.Services.Data.IRegion GetRegionSource(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IRegion region)
 		{
 			if (region == null)
 				throw new ArgumentNullException("region");
 
-			var ent = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(region.Id);
+			var ent = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(region.Id);
 			if (ent == null)
-				throw new EntityNotFoundException(region.Id, typeof(IxteMex.Api.V4.Data.Brd.IRegion));
+				throw new EntityNotFoundException(region.Id, typeof(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IRegion));
 
 			return ent;
 		}
 
-		internal CashServer.Services.Data.IRegion TryGetRegionSource(IxteMex.Api.V4.Data.Brd.IRegion region)
+		internal Brarovo.CashServer.Services.Data.IRegion TryGetRegionSource(IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IRegion region)
 		{
 			if (region == null)
 				throw new ArgumentNullException("region");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(region.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(region.Id);
 		}
 		#endregion
 	}

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,14 +7,15 @@ using Brarovo.Common.Plugins;
 using Brarovo.CashServer.Services;
 using Brarovo.Data;
 using IxteMex.Api;
-using IPluginSettings = IxteMex.Api.V4.Data.Settings.IPluginSettings;
+using IPluginSettings = IxteMexApiV4::IxteMex.Api.V4.Data.Settings.IPluginSettings;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.V4.Data.Orders;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
-using IxteMex.Api.V4.UI;
+using IxteMexApiV4::IxteMex.Api.V4.UI;
 using IServerPluginSettings = Brarovo.CashServer.Services.Data.IPluginSettings;
 
 namespace IxteMex.Api.V4
@@ -21,7 +24,7 @@ namespace IxteMex.Api.V4
     /// Derives from MarshalByRefObject so add-ons in another application domain call it through a
     /// proxy.
     /// </summary>
-    public sealed class PluginIntegrationService : MarshalByRefObject, IxteMex.Api.V4.IPluginIntegrationService
+    public sealed class PluginIntegrationService : MarshalByRefObject, IxteMexApiV4::IxteMex.Api.V4.IPluginIntegrationService
     {
         private readonly string currentPluginConfigsDirectory;
         private readonly string currentPluginStorageDirectory;

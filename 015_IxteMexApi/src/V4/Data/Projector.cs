@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,16 +34,16 @@ namespace IxteMex.Api.V4.Data
 		/// The service factory is read on every access, so projections always use the current
 		/// singleton instance.
 		/// </summary>
-		private static CashServer.Services.IServiceFactory Services
+		private static Brarovo.CashServer.Services.IServiceFactory Services
 		{
-			get { return CashServer.Services.ServiceFactory.Instance; }
+			get { return Brarovo.CashServer.Services.ServiceFactory.Instance; }
 		}
 
 		/// <summary>
 		/// Null input returns null. Otherwise a new cache is created, so repeated calls never share
 		/// users.
 		/// </summary>
-		internal static Security.IUser CreateFrom(CashServer.Services.Data.IUser source)
+		internal static Security.IUser CreateFrom(Brarovo.CashServer.Services.Data.IUser source)
 		{
 			if (source == null)
 			{
@@ -55,7 +57,7 @@ namespace IxteMex.Api.V4.Data
 		/// filling it that refers back to the same Id gets this instance instead of recursing. The
 		/// cast on a hit assumes no other entity type was cached under this Id.
 		/// </summary>
-		internal static Security.IUser CreateFrom(CashServer.Services.Data.IUser source, IDictionary<Guid, Entity> cache)
+		internal static Security.IUser CreateFrom(Brarovo.CashServer.Services.Data.IUser source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -79,7 +81,7 @@ namespace IxteMex.Api.V4.Data
 			return user;
 		}
 
-		internal static Organization.Sections.ITable CreateFrom(CashServer.Services.Data.ITable source)
+		internal static Organization.Sections.ITable CreateFrom(Brarovo.CashServer.Services.Data.ITable source)
 		{
 			if (source == null)
 			{
@@ -92,7 +94,7 @@ namespace IxteMex.Api.V4.Data
 		/// Table Ids share one cache with every other entity type. If another entity with the same
 		/// Id is cached first, the cast throws InvalidCastException.
 		/// </summary>
-		internal static Organization.Sections.ITable CreateFrom(CashServer.Services.Data.ITable source, IDictionary<Guid, Entity> cache)
+		internal static Organization.Sections.ITable CreateFrom(Brarovo.CashServer.Services.Data.ITable source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -112,7 +114,7 @@ namespace IxteMex.Api.V4.Data
 			return table;
 		}
 
-		internal static Organization.Sections.IRestaurantSection CreateFrom(CashServer.Services.Data.IRestaurantSection source)
+		internal static Organization.Sections.IRestaurantSection CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSection source)
 		{
 			if (source == null)
 			{
@@ -125,7 +127,7 @@ namespace IxteMex.Api.V4.Data
 		/// The section is cached before its tables are projected, so a table that leads back to
 		/// this section reuses it. Tables are added in the source's order.
 		/// </summary>
-		internal static Organization.Sections.IRestaurantSection CreateFrom(CashServer.Services.Data.IRestaurantSection source, IDictionary<Guid, Entity> cache)
+		internal static Organization.Sections.IRestaurantSection CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSection source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -155,7 +157,7 @@ namespace IxteMex.Api.V4.Data
 			return section;
 		}
 
-		internal static Organization.Sections.ISectionSchema CreateFrom(CashServer.Services.Data.IRestaurantSectionSchema source)
+		internal static Organization.Sections.ISectionSchema CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSectionSchema source)
 		{
 			if (source == null)
 			{
@@ -168,7 +170,7 @@ namespace IxteMex.Api.V4.Data
 		/// Schema elements are split by kind through extension methods over the same source object
 		/// collection. Each call makes its own pass over that collection.
 		/// </summary>
-		internal static Organization.Sections.ISectionSchema CreateFrom(CashServer.Services.Data.IRestaurantSectionSchema source, IDictionary<Guid, Entity> cache)
+		internal static Organization.Sections.ISectionSchema CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSectionSchema source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -195,7 +197,7 @@ namespace IxteMex.Api.V4.Data
 			return sectionSchema;
 		}
 
-		internal static Organization.ITerminalsGroup CreateFrom(CashServer.Services.Data.IGroup source)
+		internal static Organization.ITerminalsGroup CreateFrom(Brarovo.CashServer.Services.Data.IGroup source)
 		{
 			if (source == null)
 			{
@@ -208,7 +210,7 @@ namespace IxteMex.Api.V4.Data
 		/// The client price category is taken from the section of the group's default table. A null
 		/// default table or section is not handled here.
 		/// </summary>
-		internal static Organization.ITerminalsGroup CreateFrom(CashServer.Services.Data.IGroup source, IDictionary<Guid, Entity> cache)
+		internal static Organization.ITerminalsGroup CreateFrom(Brarovo.CashServer.Services.Data.IGroup source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -235,7 +237,7 @@ namespace IxteMex.Api.V4.Data
 			return terminalsGroup;
 		}
 
-		internal static Organization.IRestaurant CreateFrom(CashServer.Services.Data.IFrontCorporatedProperties source)
+		internal static Organization.IRestaurant CreateFrom(Brarovo.CashServer.Services.Data.IFrontCorporatedProperties source)
 		{
 			if (source == null)
 			{
@@ -244,7 +246,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Organization.IRestaurant CreateFrom(CashServer.Services.Data.IFrontCorporatedProperties source, IDictionary<Guid, Entity> cache)
+		internal static Organization.IRestaurant CreateFrom(Brarovo.CashServer.Services.Data.IFrontCorporatedProperties source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -270,7 +272,7 @@ namespace IxteMex.Api.V4.Data
 		/// There is no null guard here. Null is handled by the overload below, which then returns
 		/// null.
 		/// </summary>
-		internal static Organization.IDeliverySettings CreateFrom(CashServer.Services.Data.IDeliverySettings source)
+		internal static Organization.IDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IDeliverySettings source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -279,7 +281,7 @@ namespace IxteMex.Api.V4.Data
 		/// Delivery settings have no Id, so they are never cached. Each call builds a new object,
 		/// and the cache parameter is not used.
 		/// </summary>
-		internal static Organization.IDeliverySettings CreateFrom(CashServer.Services.Data.IDeliverySettings source, IDictionary<Guid, Entity> cache)
+		internal static Organization.IDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IDeliverySettings source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -320,7 +322,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Organization.IConception CreateFrom(CashServer.Services.Data.IConception source)
+		internal static Organization.IConception CreateFrom(Brarovo.CashServer.Services.Data.IConception source)
 		{
 			if (source == null)
 			{
@@ -333,7 +335,7 @@ namespace IxteMex.Api.V4.Data
 		/// The conception is cached before its fields are set, so point-of-sale objects that share
 		/// a conception reference the same instance.
 		/// </summary>
-		internal static Organization.IConception CreateFrom(CashServer.Services.Data.IConception source, IDictionary<Guid, Entity> cache)
+		internal static Organization.IConception CreateFrom(Brarovo.CashServer.Services.Data.IConception source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -354,7 +356,7 @@ namespace IxteMex.Api.V4.Data
 			return conception;
 		}
 
-		internal static Organization.IPointOfSale CreateFrom(CashServer.Services.Data.IPointOfSale source)
+		internal static Organization.IPointOfSale CreateFrom(Brarovo.CashServer.Services.Data.IPointOfSale source)
 		{
 			if (source == null)
 			{
@@ -363,7 +365,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Organization.IPointOfSale CreateFrom(CashServer.Services.Data.IPointOfSale source, IDictionary<Guid, Entity> cache)
+		internal static Organization.IPointOfSale CreateFrom(Brarovo.CashServer.Services.Data.IPointOfSale source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -384,7 +386,7 @@ namespace IxteMex.Api.V4.Data
 			return pos;
 		}
 
-		internal static Organization.IOrderType CreateFrom(CashServer.Services.Data.IOrderType source)
+		internal static Organization.IOrderType CreateFrom(Brarovo.CashServer.Services.Data.IOrderType source)
 		{
 			if (source == null)
 			{
@@ -396,7 +398,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// IsActive is the inverse of the source's Deleted flag.
 		/// </summary>
-		internal static Organization.IOrderType CreateFrom(CashServer.Services.Data.IOrderType source, IDictionary<Guid, Entity> cache)
+		internal static Organization.IOrderType CreateFrom(Brarovo.CashServer.Services.Data.IOrderType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -419,7 +421,7 @@ namespace IxteMex.Api.V4.Data
 			return orderType;
 		}
 
-		internal static Assortment.IProduct CreateFrom(CashServer.Services.Data.IProduct source)
+		internal static Assortment.IProduct CreateFrom(Brarovo.CashServer.Services.Data.IProduct source)
 		{
 			if (source == null)
 			{
@@ -432,7 +434,7 @@ namespace IxteMex.Api.V4.Data
 		/// The product is cached before its category is projected. The price comes from the price
 		/// list service at call time, not from the product record.
 		/// </summary>
-		internal static Assortment.IProduct CreateFrom(CashServer.Services.Data.IProduct source, IDictionary<Guid, Entity> cache)
+		internal static Assortment.IProduct CreateFrom(Brarovo.CashServer.Services.Data.IProduct source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -473,7 +475,7 @@ namespace IxteMex.Api.V4.Data
 			return product;
 		}
 
-		internal static Assortment.IProductGroup CreateFrom(CashServer.Services.Data.IProductGroup source)
+		internal static Assortment.IProductGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductGroup source)
 		{
 			if (source == null)
 			{
@@ -482,7 +484,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Assortment.IProductGroup CreateFrom(CashServer.Services.Data.IProductGroup source, IDictionary<Guid, Entity> cache)
+		internal static Assortment.IProductGroup CreateFrom(Brarovo.CashServer.Services.Data.IProductGroup source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -504,7 +506,7 @@ namespace IxteMex.Api.V4.Data
 			return productGroup;
 		}
 
-		internal static Assortment.IProductCategory CreateFrom(CashServer.Services.Data.IProductCategory source)
+		internal static Assortment.IProductCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductCategory source)
 		{
 			if (source == null)
 			{
@@ -513,7 +515,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Assortment.IProductCategory CreateFrom(CashServer.Services.Data.IProductCategory source, IDictionary<Guid, Entity> cache)
+		internal static Assortment.IProductCategory CreateFrom(Brarovo.CashServer.Services.Data.IProductCategory source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -533,7 +535,7 @@ namespace IxteMex.Api.V4.Data
 			return productCategory;
 		}
 
-		internal static Assortment.ISimpleModifier CreateFrom(CashServer.Services.Data.ISimpleChoiceBinding source)
+		internal static Assortment.ISimpleModifier CreateFrom(Brarovo.CashServer.Services.Data.ISimpleChoiceBinding source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -542,7 +544,7 @@ namespace IxteMex.Api.V4.Data
 		/// Modifiers have no Id and are rebuilt each call. Only the products inside them go through
 		/// the cache.
 		/// </summary>
-		internal static Assortment.ISimpleModifier CreateFrom(CashServer.Services.Data.ISimpleChoiceBinding source, IDictionary<Guid, Entity> cache)
+		internal static Assortment.ISimpleModifier CreateFrom(Brarovo.CashServer.Services.Data.ISimpleChoiceBinding source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -559,7 +561,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Assortment.IGroupModifier CreateFrom(CashServer.Services.Data.IGroupChoiceBinding source)
+		internal static Assortment.IGroupModifier CreateFrom(Brarovo.CashServer.Services.Data.IGroupChoiceBinding source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -568,7 +570,7 @@ namespace IxteMex.Api.V4.Data
 		/// Items come from the products service rather than straight from the binding. The three
 		/// trailing arguments are passed as they stand.
 		/// </summary>
-		internal static Assortment.IGroupModifier CreateFrom(CashServer.Services.Data.IGroupChoiceBinding source, IDictionary<Guid, Entity> cache)
+		internal static Assortment.IGroupModifier CreateFrom(Brarovo.CashServer.Services.Data.IGroupChoiceBinding source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -586,7 +588,7 @@ namespace IxteMex.Api.V4.Data
 			return result;
 		}
 
-		internal static Assortment.IChildModifier CreateFrom(CashServer.Services.Data.IChildChoiceBinding source)
+		internal static Assortment.IChildModifier CreateFrom(Brarovo.CashServer.Services.Data.IChildChoiceBinding source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -595,7 +597,7 @@ namespace IxteMex.Api.V4.Data
 		/// AmountIndependentOfParentAmount is read from the product before it is projected, so
 		/// Product must not be null.
 		/// </summary>
-		internal static Assortment.IChildModifier CreateFrom(CashServer.Services.Data.IChildChoiceBinding source, IDictionary<Guid, Entity> cache)
+		internal static Assortment.IChildModifier CreateFrom(Brarovo.CashServer.Services.Data.IChildChoiceBinding source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -613,7 +615,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Orders.IRemovalType CreateFrom(CashServer.Services.Data.IRemovalType source)
+		internal static Orders.IRemovalType CreateFrom(Brarovo.CashServer.Services.Data.IRemovalType source)
 		{
 			if (source == null)
 			{
@@ -625,7 +627,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// The server's ReasonRequired flag maps to CommentRequired.
 		/// </summary>
-		internal static Orders.IRemovalType CreateFrom(CashServer.Services.Data.IRemovalType source, IDictionary<Guid, Entity> cache)
+		internal static Orders.IRemovalType CreateFrom(Brarovo.CashServer.Services.Data.IRemovalType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -656,7 +658,7 @@ namespace IxteMex.Api.V4.Data
 		/// Deletion methods are not cached. A new object is built each time, and only the removal
 		/// type inside it is shared.
 		/// </summary>
-		internal static Orders.IDeletionMethod CreateFrom(CashServer.Services.Data.IOrderDeletionMethod source, IDictionary<Guid, Entity> cache)
+		internal static Orders.IDeletionMethod CreateFrom(Brarovo.CashServer.Services.Data.IOrderDeletionMethod source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -671,7 +673,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Orders.IOrderItemProductComment CreateFrom(CashServer.Services.Data.IProductOrderItemComment source)
+		internal static Orders.IOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.IProductOrderItemComment source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -679,7 +681,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// Comments are copied by value and never cached.
 		/// </summary>
-		internal static Orders.IOrderItemProductComment CreateFrom(CashServer.Services.Data.IProductOrderItemComment source, IDictionary<Guid, Entity> cache)
+		internal static Orders.IOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.IProductOrderItemComment source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -922,7 +924,7 @@ namespace IxteMex.Api.V4.Data
 			return item;
 		}
 
-		internal static Orders.IDiscountItem CreateFrom(CashServer.Services.Data.Discounts.IDiscountItem source)
+		internal static Orders.IDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -931,7 +933,7 @@ namespace IxteMex.Api.V4.Data
 		/// Discount items are not cached. The discount type inside them is shared through the
 		/// cache.
 		/// </summary>
-		internal static Orders.IDiscountItem CreateFrom(CashServer.Services.Data.Discounts.IDiscountItem source, System.Collections.Generic.IDictionary<Guid, Entity> cache)
+		internal static Orders.IDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source, System.Collections.Generic.IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1121,7 +1123,7 @@ namespace IxteMex.Api.V4.Data
 			return order;
 		}
 
-		internal static Orders.ICookingPlaceType CreateFrom(CashServer.Services.Data.ICookingPlaceType source)
+		internal static Orders.ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -1130,7 +1132,7 @@ namespace IxteMex.Api.V4.Data
 		/// Cooking place types are not cached, so each reference gets its own copy with the same
 		/// Id.
 		/// </summary>
-		internal static Orders.ICookingPlaceType CreateFrom(CashServer.Services.Data.ICookingPlaceType source, IDictionary<Guid, Entity> cache)
+		internal static Orders.ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1144,7 +1146,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Orders.IDeliveryTerminalWorkload CreateFrom(CashServer.Services.Data.IDeliveryTerminalWorkload source)
+		internal static Orders.IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
@@ -1152,7 +1154,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// Only the number of courier workload entries is exposed, not the entries themselves.
 		/// </summary>
-		internal static Orders.IDeliveryTerminalWorkload CreateFrom(CashServer.Services.Data.IDeliveryTerminalWorkload source, IDictionary<Guid, Entity> cache)
+		internal static Orders.IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1170,12 +1172,12 @@ namespace IxteMex.Api.V4.Data
 			return result;
 		}
 
-		internal static Orders.IKitchenWorkload CreateFrom(CashServer.Services.Data.IKitchenWorkload source)
+		internal static Orders.IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Orders.IKitchenWorkload CreateFrom(CashServer.Services.Data.IKitchenWorkload source, IDictionary<Guid, Entity> cache)
+		internal static Orders.IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1190,7 +1192,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Orders.IPriceCategory CreateFrom(CashServer.Services.Data.IClientPriceCategory source)
+		internal static Orders.IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source)
 		{
 			if (source == null)
 			{
@@ -1199,7 +1201,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Orders.IPriceCategory CreateFrom(CashServer.Services.Data.IClientPriceCategory source, IDictionary<Guid, Entity> cache)
+		internal static Orders.IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1222,7 +1224,7 @@ namespace IxteMex.Api.V4.Data
 			return priceCategory;
 		}
 
-		internal static Orders.IDiscountType CreateFrom(CashServer.Services.Data.IBaseDiscountType source)
+		internal static Orders.IDiscountType CreateFrom(Brarovo.CashServer.Services.Data.IBaseDiscountType source)
 		{
 			if (source == null)
 			{
@@ -1231,7 +1233,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Orders.IDiscountType CreateFrom(CashServer.Services.Data.IBaseDiscountType source, IDictionary<Guid, Entity> cache)
+		internal static Orders.IDiscountType CreateFrom(Brarovo.CashServer.Services.Data.IBaseDiscountType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1260,7 +1262,7 @@ namespace IxteMex.Api.V4.Data
 			return discountType;
 		}
 
-		internal static Orders.IDiscountCard CreateFrom(CashServer.Services.Data.IDiscountCard source)
+		internal static Orders.IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source)
 		{
 			if (source == null)
 			{
@@ -1269,7 +1271,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Orders.IDiscountCard CreateFrom(CashServer.Services.Data.IDiscountCard source, IDictionary<Guid, Entity> cache)
+		internal static Orders.IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1289,7 +1291,7 @@ namespace IxteMex.Api.V4.Data
 			return discountCard;
 		}
 
-		internal static Kitchen.IKitchenOrder CreateFrom(CashServer.Services.Data.Kitchen.IKitchenOrder source)
+		internal static Kitchen.IKitchenOrder CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder source)
 		{
 			if (source == null)
 			{
@@ -1302,7 +1304,7 @@ namespace IxteMex.Api.V4.Data
 		/// The kitchen order is cached before its items are added. Items are first converted to
 		/// product order items by the extension method.
 		/// </summary>
-		internal static Kitchen.IKitchenOrder CreateFrom(CashServer.Services.Data.Kitchen.IKitchenOrder source, IDictionary<Guid, Entity> cache)
+		internal static Kitchen.IKitchenOrder CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1326,7 +1328,7 @@ namespace IxteMex.Api.V4.Data
 			return kitchenOrder;
 		}
 
-		internal static Kitchen.IKitchenOrderItemProduct CreateFrom(CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source)
+		internal static Kitchen.IKitchenOrderItemProduct CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source)
 		{
 			if (source == null)
 			{
@@ -1335,7 +1337,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Kitchen.IKitchenOrderItemProduct CreateFrom(CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source, IDictionary<Guid, Entity> cache)
+		internal static Kitchen.IKitchenOrderItemProduct CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1375,12 +1377,12 @@ namespace IxteMex.Api.V4.Data
 			return kitchenItem;
 		}
 
-		internal static Kitchen.IKitchenOrderItemProductComment CreateFrom(CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source)
+		internal static Kitchen.IKitchenOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source)
 		{
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Kitchen.IKitchenOrderItemProductComment CreateFrom(CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source, IDictionary<Guid, Entity> cache)
+		internal static Kitchen.IKitchenOrderItemProductComment CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItemComment source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1394,7 +1396,7 @@ namespace IxteMex.Api.V4.Data
 			};
 		}
 
-		internal static Kitchen.IKitchenOrderItemModifier CreateFrom(CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source)
+		internal static Kitchen.IKitchenOrderItemModifier CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source)
 		{
 			if (source == null)
 			{
@@ -1407,7 +1409,7 @@ namespace IxteMex.Api.V4.Data
 		/// Cooking time is reported only for modifiers that are cooked separately. For any other
 		/// modifier it is null.
 		/// </summary>
-		internal static Kitchen.IKitchenOrderItemModifier CreateFrom(CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source, IDictionary<Guid, Entity> cache)
+		internal static Kitchen.IKitchenOrderItemModifier CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1486,7 +1488,7 @@ namespace IxteMex.Api.V4.Data
 			return preliminaryOrderItemProduct;
 		}
 
-		internal static PreliminaryOrders.IPreliminaryOrder CreateFrom(CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
+		internal static PreliminaryOrders.IPreliminaryOrder CreateFrom(Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
 		{
 			if (source == null)
 			{
@@ -1495,7 +1497,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static PreliminaryOrders.IPreliminaryOrder CreateFrom(CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source, IDictionary<Guid, Entity> cache)
+		internal static PreliminaryOrders.IPreliminaryOrder CreateFrom(Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1602,7 +1604,7 @@ namespace IxteMex.Api.V4.Data
 			return productStocksList;
 		}
 
-		internal static Brd.IDelivery CreateFrom(CashServer.Services.Data.IDelivery source)
+		internal static Brd.IDelivery CreateFrom(Brarovo.CashServer.Services.Data.IDelivery source)
 		{
 			if (source == null)
 			{
@@ -1615,7 +1617,7 @@ namespace IxteMex.Api.V4.Data
 		/// The delivery is cached before its order and client are projected, so references that
 		/// point back to it resolve to this instance.
 		/// </summary>
-		internal static Brd.IDelivery CreateFrom(CashServer.Services.Data.IDelivery source, IDictionary<Guid, Entity> cache)
+		internal static Brd.IDelivery CreateFrom(Brarovo.CashServer.Services.Data.IDelivery source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1677,7 +1679,7 @@ namespace IxteMex.Api.V4.Data
 			return delivery;
 		}
 
-		internal static Brd.IDeliveryCancelCause CreateFrom(CashServer.Services.Data.IDeliveryCancelCause source)
+		internal static Brd.IDeliveryCancelCause CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryCancelCause source)
 		{
 			if (source == null)
 			{
@@ -1686,7 +1688,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Brd.IDeliveryCancelCause CreateFrom(CashServer.Services.Data.IDeliveryCancelCause source, IDictionary<Guid, Entity> cache)
+		internal static Brd.IDeliveryCancelCause CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryCancelCause source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1706,7 +1708,7 @@ namespace IxteMex.Api.V4.Data
 			return deliveryCancelCause;
 		}
 
-		internal static Brd.IReserve CreateFrom(CashServer.Services.Data.IReserveEntity source)
+		internal static Brd.IReserve CreateFrom(Brarovo.CashServer.Services.Data.IReserveEntity source)
 		{
 			if (source == null)
 			{
@@ -1715,7 +1717,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Brd.IReserve CreateFrom(CashServer.Services.Data.IReserveEntity source, IDictionary<Guid, Entity> cache)
+		internal static Brd.IReserve CreateFrom(Brarovo.CashServer.Services.Data.IReserveEntity source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1748,7 +1750,7 @@ namespace IxteMex.Api.V4.Data
 			return reserve;
 		}
 
-		internal static Brd.IRegion CreateFrom(CashServer.Services.Data.IRegion source)
+		internal static Brd.IRegion CreateFrom(Brarovo.CashServer.Services.Data.IRegion source)
 		{
 			if (source == null)
 			{
@@ -1757,7 +1759,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Brd.IRegion CreateFrom(CashServer.Services.Data.IRegion source, IDictionary<Guid, Entity> cache)
+		internal static Brd.IRegion CreateFrom(Brarovo.CashServer.Services.Data.IRegion source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1777,7 +1779,7 @@ namespace IxteMex.Api.V4.Data
 			return region;
 		}
 
-		internal static Brd.ICity CreateFrom(CashServer.Services.Data.ICity source)
+		internal static Brd.ICity CreateFrom(Brarovo.CashServer.Services.Data.ICity source)
 		{
 			if (source == null)
 			{
@@ -1786,7 +1788,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Brd.ICity CreateFrom(CashServer.Services.Data.ICity source, IDictionary<Guid, Entity> cache)
+		internal static Brd.ICity CreateFrom(Brarovo.CashServer.Services.Data.ICity source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -1974,7 +1976,7 @@ namespace IxteMex.Api.V4.Data
 			return client;
 		}
 
-		internal static Brd.IMarketingSource CreateFrom(CashServer.Services.Data.IMarketingSource source)
+		internal static Brd.IMarketingSource CreateFrom(Brarovo.CashServer.Services.Data.IMarketingSource source)
 		{
 			if (source == null)
 			{
@@ -1983,7 +1985,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Brd.IMarketingSource CreateFrom(CashServer.Services.Data.IMarketingSource source, IDictionary<Guid, Entity> cache)
+		internal static Brd.IMarketingSource CreateFrom(Brarovo.CashServer.Services.Data.IMarketingSource source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -2003,7 +2005,7 @@ namespace IxteMex.Api.V4.Data
 			return marketingSource;
 		}
 
-		internal static Brd.ISurveyItem CreateFrom(CashServer.Services.Data.Survey.ISurveyItem source)
+		internal static Brd.ISurveyItem CreateFrom(Brarovo.CashServer.Services.Data.Survey.ISurveyItem source)
 		{
 			if (source == null)
 			{
@@ -2012,7 +2014,7 @@ namespace IxteMex.Api.V4.Data
 			return CreateFrom(source, new Dictionary<Guid, Entity>());
 		}
 
-		internal static Brd.ISurveyItem CreateFrom(CashServer.Services.Data.Survey.ISurveyItem source, IDictionary<Guid, Entity> cache)
+		internal static Brd.ISurveyItem CreateFrom(Brarovo.CashServer.Services.Data.Survey.ISurveyItem source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -2033,7 +2035,7 @@ namespace IxteMex.Api.V4.Data
 			return surveyItem;
 		}
 
-		internal static Payments.IPaymentType CreateFrom(CashServer.Services.Data.IPaymentType source)
+		internal static Payments.IPaymentType CreateFrom(Brarovo.CashServer.Services.Data.IPaymentType source)
 		{
 			if (source == null)
 			{
@@ -2045,7 +2047,7 @@ namespace IxteMex.Api.V4.Data
 		/// <summary>
 		/// IsEnabled is asked of the payment service live, with a false flag passed as it stands.
 		/// </summary>
-		internal static Payments.IPaymentType CreateFrom(CashServer.Services.Data.IPaymentType source, IDictionary<Guid, Entity> cache)
+		internal static Payments.IPaymentType CreateFrom(Brarovo.CashServer.Services.Data.IPaymentType source, IDictionary<Guid, Entity> cache)
 		{
 			if (source == null)
 			{
@@ -2075,7 +2077,7 @@ namespace IxteMex.Api.V4.Data
 		/// The payment item is cached under its own Id with the first parent passed in. Later calls
 		/// with a different parent return that cached item unchanged.
 		/// </summary>
-		internal static Payments.IPaymentItem CreateFrom(CashServer.Services.Data.IPaymentItem source, IDictionary<Guid, Entity> cache, Orders.IOrder parent, IBaseOrderEntity sourceOrder)
+		internal static Payments.IPaymentItem CreateFrom(Brarovo.CashServer.Services.Data.IPaymentItem source, IDictionary<Guid, Entity> cache, Orders.IOrder parent, IBaseOrderEntity sourceOrder)
 		{
 			if (source == null)
 			{

@@ -1,15 +1,24 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.V4.Data.Assortment;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Assortment;
 using IxteMex.Api.V4.Data.Brd;
-using IxteMex.Api.V4.Data.DataTransferObjects;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Brd;
+using IxteMexApiV4::IxteMex.Api.V4.Data.DataTransferObjects;
 using IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
 using IxteMex.Api.V4.Data.Organization;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization;
 using IxteMex.Api.V4.Data.Organization.Sections;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections;
 using IxteMex.Api.V4.Data.Payments;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Payments;
 using IxteMex.Api.V4.Data.Security;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
 using IxteMex.Api.V4.Editors.Actions;
-using IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using Guid = System.Guid;
 
 namespace IxteMex.Api.V4.Editors

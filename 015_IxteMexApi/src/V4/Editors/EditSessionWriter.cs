@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 #region Using directives
 
 using System;
@@ -29,20 +31,23 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.Data;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Data.Brd;
-using IxteMex.Api.V4.Data.Common;
-using IxteMex.Api.V4.Data.DataTransferObjects;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Brd;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Common;
+using IxteMexApiV4::IxteMex.Api.V4.Data.DataTransferObjects;
 using IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
 using IxteMex.Api.V4.Editors;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using IxteMex.Api.V4.Editors.Actions;
-using IxteMex.Api.V4.Editors.Stubs;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
 using IxteMex.Api.Licensing;
 using IxteMex.Common.UniversalReceiverService.ContentProvider;
 using IxteMex.Controllers.Core.Interfaces;
-using PermissionDeniedException = IxteMex.Api.V4.Exceptions.PermissionDeniedException;
+using PermissionDeniedException = IxteMexApiV4::IxteMex.Api.V4.Exceptions.PermissionDeniedException;
 using Projector = IxteMex.Api.V4.Data.Projector;
-using IEntity = IxteMex.Api.V4.Data.Common.IEntity;
+using IEntity = IxteMexApiV4::IxteMex.Api.V4.Data.Common.IEntity;
 using IDelivery = Brarovo.CashServer.Services.Data.IDelivery;
 using IReserve = Brarovo.CashServer.Services.Data.IReserve;
 using IDiscountCard = Brarovo.CashServer.Services.Data.IDiscountCard;
@@ -1248,12 +1253,12 @@ namespace IxteMex.Api.V4.Editors
             return cachedEntity;
         }
 
-        internal static Brarovo.CashServer.Services.Data.ITable GetTable(IxteMex.Api.V4.Data.Organization.Sections.ITable entity)
+        internal static Brarovo.CashServer.Services.Data.ITable GetTable(IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections.ITable entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.ITable>(entity.Id);
         }
 
-        internal static Brarovo.CashServer.Services.Data.IOrderType GetOrderType(IxteMex.Api.V4.Data.Organization.IOrderType entity)
+        internal static Brarovo.CashServer.Services.Data.IOrderType GetOrderType(IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IOrderType>(entity.Id);
         }

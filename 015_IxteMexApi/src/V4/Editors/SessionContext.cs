@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 
 using Brarovo.CashServer.Services;
@@ -12,17 +15,17 @@ namespace IxteMex.Api.V4.Editors
 	/// </summary>
 	internal sealed class SessionContext
 	{
-		private readonly CashServer.Services.Data.IUser user;
+		private readonly Brarovo.CashServer.Services.Data.IUser user;
 
 		private readonly LicensableOperations allowedOperations;
 
-		private readonly CashServer.Services.Data.IAuthData authData;
+		private readonly Brarovo.CashServer.Services.Data.IAuthData authData;
 
 		private readonly CachedEntities cachedEntities = new CachedEntities();
 
 		private readonly System.Reactive.Disposables.CompositeDisposable locksOnEntities = new System.Reactive.Disposables.CompositeDisposable();
 
-		public SessionContext(CashServer.Services.Data.IUser user, LicensableOperations allowedOperations)
+		public SessionContext(Brarovo.CashServer.Services.Data.IUser user, LicensableOperations allowedOperations)
 		{
 			// User is mandatory because auth data is built from it right away and access checks
 			// later read it.
@@ -33,12 +36,12 @@ namespace IxteMex.Api.V4.Editors
 			authData = ServiceFactory.Instance.DataFactory.CreateAuthData(user);
 		}
 
-		public CashServer.Services.Data.IUser User
+		public Brarovo.CashServer.Services.Data.IUser User
 		{
 			get { return user; }
 		}
 
-		public CashServer.Services.Data.IAuthData AuthData
+		public Brarovo.CashServer.Services.Data.IAuthData AuthData
 		{
 			get { return authData; }
 		}

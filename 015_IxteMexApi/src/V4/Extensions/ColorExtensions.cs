@@ -1,5 +1,7 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using WpfColor = System.Windows.Media.Color;
-using ApiColor = IxteMex.Api.V4.Data.View.Color;
+using ApiColor = IxteMexApiV4::IxteMex.Api.V4.Data.View.Color;
 
 namespace IxteMex.Api.V4.Extensions
 {

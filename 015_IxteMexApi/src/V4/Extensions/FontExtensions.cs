@@ -1,6 +1,8 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using System.Drawing;
 using Brarovo.Common;
-using ApiFont = IxteMex.Api.V4.Data.View.Font;
+using ApiFont = IxteMexApiV4::IxteMex.Api.V4.Data.View.Font;
 
 namespace IxteMex.Api.V4.Extensions
 {

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using System.Collections.Generic;
 using System.Drawing;
 using Brarovo.Common;
-using ApiFont = IxteMex.Api.V4.Data.View.Font;
-using ApiFontStyle = IxteMex.Api.V4.Data.View.FontStyle;
+using ApiFont = IxteMexApiV4::IxteMex.Api.V4.Data.View.Font;
+using ApiFontStyle = IxteMexApiV4::IxteMex.Api.V4.Data.View.FontStyle;
 
 namespace IxteMex.Api.V4.Extensions
 {

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -7,9 +9,11 @@ using IxteMex.Api.V4.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using IxteMex.Api.V4.Extensions;
 using IxteMex.Api.V4.Payment;
-using IxteMex.Api.V4.UI;
+using IxteMexApiV4::IxteMex.Api.V4.UI;
 using IxteMex.Api.V4.Data.Payments;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Payments;
 using IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
 using OrderType = Brarovo.CashServer.Services.Data.Orders.OrderType;
 using IxteMex.Api.Licensing;
 using Entity = IxteMex.Api.Data.Entity;

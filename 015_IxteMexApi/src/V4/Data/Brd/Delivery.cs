@@ -1,13 +1,20 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Brd;
 namespace IxteMex.Api.V4.Data.Brd
 {
   using System;
   using System.Runtime.Serialization;
   using System.Security.Permissions;
   using IxteMex.Api.V4.Data.Organization;
+  using IxteMexApiV4::IxteMex.Api.V4.Data.Organization;
   using IxteMex.Api.V4.Data.Orders;
+  using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
   using IxteMex.Api.V4.Data.Security;
+  using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
   using IxteMex.Api.Data;
   using IxteMex.Api.V4.Data.Organization.Sections;
+  using IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections;
 
   /// <summary>
   /// <para>Доставка</para>

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Brd;
 namespace IxteMex.Api.V4.Data.Brd
 {
   using System;
@@ -6,9 +9,12 @@ namespace IxteMex.Api.V4.Data.Brd
   using System.Security.Permissions;
 
   using IxteMex.Api.V4.Data.Organization;
+  using IxteMexApiV4::IxteMex.Api.V4.Data.Organization;
   using IxteMex.Api.V4.Data.Orders;
+  using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
   using IxteMex.Api.Data;
   using IxteMex.Api.V4.Data.Organization.Sections;
+  using IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections;
 
   /// <summary>
   /// <para>Бронь столов</para>

@@ -1,8 +1,13 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using IxteMex.Api.V4.Data.Organization.Sections;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections;
 using IxteMex.Api.V4.Data.Security;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
 
 namespace IxteMex.Api.V4.Data.Kitchen
 {

@@ -1,9 +1,14 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Kitchen;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.V4.Data.Assortment;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Assortment;
 using IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
 using IxteMex.Api.V4.Data.Organization.Sections;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections;
 
 namespace IxteMex.Api.V4.Data.Kitchen
 {

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

@@ -1,13 +1,20 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
 using IxteMex.Api.V4.Data.Brd;
-using IxteMex.Api.V4.Data.Common;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Brd;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Common;
 using IxteMex.Api.V4.Data.Organization;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization;
 using IxteMex.Api.V4.Data.Organization.Sections;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections;
 using IxteMex.Api.V4.Data.Security;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
 
 namespace IxteMex.Api.V4.Data.Orders
 {

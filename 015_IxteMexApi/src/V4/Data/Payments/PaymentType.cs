@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Payments;
 namespace IxteMex.Api.V4.Data.Payments
 {
   using System;
@@ -5,6 +8,7 @@ namespace IxteMex.Api.V4.Data.Payments
   using System.Security.Permissions;
 
   using IxteMex.Api.V4.Data.Orders;
+  using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
   using IxteMex.Api.Data;
 
   /// <summary>

@@ -1,5 +1,8 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Data.ProductStocks;
 using System;
-using IxteMex.Api.V4.Data.Assortment;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Assortment;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 

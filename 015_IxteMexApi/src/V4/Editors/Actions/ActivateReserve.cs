@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -9,9 +12,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Data.Clients;
-using IxteMex.Api.V4.Data.Common;
-using IxteMex.Api.V4.Editors.Stubs;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Common;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 
 namespace IxteMex.Api.V4.Editors.Actions {
     /// <summary>

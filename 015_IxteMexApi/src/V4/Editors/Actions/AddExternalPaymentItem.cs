@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 #region
 
 using System;
@@ -13,11 +15,11 @@ using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Data;
 
-using V4 = IxteMex.Api.V4;
+using V4 = IxteMexApiV4::IxteMex.Api.V4;
 using Brarovo.CashServer.Services.Data.Orders.Builders;
 using Brarovo.CashServer.Services.Licensing;
 using IxteMex.Api.Editors;
-using IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMex.Api.Licensing;
 
 #endregion

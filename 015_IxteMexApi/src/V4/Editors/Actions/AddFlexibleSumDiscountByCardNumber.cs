@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 #region
 
 using System;
@@ -12,13 +14,13 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Data;
 
-using V4 = IxteMex.Api.V4;
+using V4 = IxteMexApiV4::IxteMex.Api.V4;
 using Brarovo.CashServer.Services.Data.Orders.Builders;
 using Brarovo.CashServer.Services.Data.Discounts.Builders;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Licensing;
 using Brarovo.CashServer.Services.Licensing;
-using IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using Brarovo.CashServer.Services.Data.Customers;
 
 #endregion

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 #region
 
 using System;
@@ -10,11 +12,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 
-using V4 = IxteMex.Api.V4;
+using V4 = IxteMexApiV4::IxteMex.Api.V4;
 using Brarovo.CashServer.Services.Data.Orders.Builders;
 using CashServerServices = Brarovo.CashServer.Services.ServiceFactory;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 
 #endregion
 

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 #region
 
 using System;
@@ -8,11 +10,11 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 
-using V4 = IxteMex.Api.V4;
+using V4 = IxteMexApiV4::IxteMex.Api.V4;
 using Brarovo.Framework.Data.Stubs;
 using Brarovo.CashServer.Services.Data.Orders.Builders;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 
 #endregion
 

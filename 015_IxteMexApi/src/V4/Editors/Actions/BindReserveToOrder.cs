@@ -1,13 +1,16 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Reserves.Enums;
-using IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Data;
 

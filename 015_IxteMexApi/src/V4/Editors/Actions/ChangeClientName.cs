@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 namespace IxteMex.Api.V4.Editors.Actions
 {
     using System;
@@ -6,7 +9,7 @@ namespace IxteMex.Api.V4.Editors.Actions
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.EntityBuilders.Common;
     using IxteMex.Api.Extensions;
-    using IxteMex.Api.V4.Editors.Stubs;
+    using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 
     /// <summary>
     /// Сменить имя клиента.

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 namespace IxteMex.Api.V4.Editors.Actions
 {
     using System;
@@ -8,9 +11,9 @@ namespace IxteMex.Api.V4.Editors.Actions
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.EntityBuilders.Common;
     using IxteMex.Api.Extensions;
-    using IxteMex.Api.V4.Data.DataTransferObjects;
-    using IxteMex.Api.V4.Editors.Stubs;
-    using IxteMex.Api.V4.Exceptions;
+    using IxteMexApiV4::IxteMex.Api.V4.Data.DataTransferObjects;
+    using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+    using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 
     /// <summary>
     /// Сменить список телефонов клиента.

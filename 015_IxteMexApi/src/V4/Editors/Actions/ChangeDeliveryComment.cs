@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -10,8 +13,8 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Editors.Session;
-using IxteMex.Api.V4.Editors.Stubs;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
 using Brarovo.Framework.Common;
 using SessionContext = IxteMex.Api.V4.Editors.Session.EditSessionWriter.SessionContext;

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -9,11 +12,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Editors.Session;
-using IxteMex.Api.V4.Editors.Stubs;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
 using SessionContext = IxteMex.Api.V4.Editors.Session.EditSessionWriter.SessionContext;
-using IUser = IxteMex.Api.V4.Data.Security.IUser;
+using IUser = IxteMexApiV4::IxteMex.Api.V4.Data.Security.IUser;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {

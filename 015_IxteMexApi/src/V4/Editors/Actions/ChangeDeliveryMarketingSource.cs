@@ -1,11 +1,15 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using IxteMex.Api.V4.Data.Brd;
-using IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Brd;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using IxteMex.Api.V4.Extensions;
-using IMarketingSource = IxteMex.Api.V4.Data.Brd.IMarketingSource;
+using IMarketingSource = IxteMexApiV4::IxteMex.Api.V4.Data.Brd.IMarketingSource;
 
 namespace IxteMex.Api.V4.Editors.Actions {
 
@@ -14,7 +18,7 @@ namespace IxteMex.Api.V4.Editors.Actions {
     /// </summary>
     [Serializable]
     internal sealed class ChangeDeliveryMarketingSource : IEditActionBase {
-        private static void Apply(IDelivery delivery, CashServer.Services.Data.IMarketingSource marketingSource,
+        private static void Apply(IDelivery delivery, Brarovo.CashServer.Services.Data.IMarketingSource marketingSource,
             IDeliveryOrderBuilder order, SessionContext context) {
             delivery.MarketingSource = marketingSource;
         }

@@ -1,11 +1,15 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Data.Security;
-using IxteMex.Api.V4.Editors.Stubs;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Security;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
 
 namespace IxteMex.Api.V4.Editors.Actions {
@@ -16,7 +20,7 @@ namespace IxteMex.Api.V4.Editors.Actions {
     /// </summary>
     [Serializable]
     internal sealed class ChangeDeliveryOperator : IEditActionBase {
-        private static void Apply(IDelivery delivery, CashServer.Services.Data.IUser deliveryOperator,
+        private static void Apply(IDelivery delivery, Brarovo.CashServer.Services.Data.IUser deliveryOperator,
             IDeliveryOrderBuilder order, SessionContext context) {
             delivery.DeliveryOperator = deliveryOperator;
         }
@@ -46,7 +50,7 @@ namespace IxteMex.Api.V4.Editors.Actions {
         /// only after the delivery is resolved.
         /// </summary>
         private void CheckArguments([Primitive, NotNull] IDelivery delivery,
-            [NotNull] CashServer.Services.Data.IUser deliveryOperator, IDeliveryOrderBuilder order, SessionContext context) {
+            [NotNull] Brarovo.CashServer.Services.Data.IUser deliveryOperator, IDeliveryOrderBuilder order, SessionContext context) {
             // Any operator already set, even the same user, makes the action fail.
             if (delivery.DeliveryOperator != null) {
                 throw new EntityUsingException(delivery.Id, "Can change operator only if it was not set.");

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 
@@ -6,7 +9,7 @@ using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Editors.EntityStates;
-using IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,8 +12,8 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Editors.EntityStates;
-using IxteMex.Api.V4.Editors.Stubs;
-using ApiV4 = IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+using ApiV4 = IxteMexApiV4::IxteMex.Api.V4;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
@@ -11,8 +14,8 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Editors.Stubs;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {

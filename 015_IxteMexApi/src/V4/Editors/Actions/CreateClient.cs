@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -8,13 +11,13 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Data.Common;
-using IxteMex.Api.V4.Data.DataTransferObjects;
-using IxteMex.Api.V4.Editors.Stubs;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Common;
+using IxteMexApiV4::IxteMex.Api.V4.Data.DataTransferObjects;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
-using IDiscountType = IxteMex.Api.V4.Data.Orders.IDiscountType;
-using IPriceCategory = IxteMex.Api.V4.Data.Orders.IPriceCategory;
+using IDiscountType = IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IDiscountType;
+using IPriceCategory = IxteMexApiV4::IxteMex.Api.V4.Data.Orders.IPriceCategory;
 
 namespace IxteMex.Api.V4.Editors.Actions {
 	/// <summary>Представляет действие редактирования, создание нового клиента.</summary>

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -5,9 +8,10 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Data.Common;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Common;
 using IxteMex.Api.V4.Data.Organization;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V4.Editors.Actions
@@ -41,7 +45,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 				throw new ConstraintViolationException("Order service type of order type cannot be 'Common'.");
 		}
 
-		private static ILockHolder<IDeliveryOrderBuilder> Apply(CashServer.Services.Data.IOrderType orderType, SessionContext context)
+		private static ILockHolder<IDeliveryOrderBuilder> Apply(Brarovo.CashServer.Services.Data.IOrderType orderType, SessionContext context)
 		{
 			// Times, customer, id and the other arguments are left as defaults or null, so the
 			// service assigns the id itself.

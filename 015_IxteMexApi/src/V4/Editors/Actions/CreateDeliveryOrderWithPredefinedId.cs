@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -5,9 +8,10 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Data.Common;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Common;
 using IxteMex.Api.V4.Data.Organization;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V4.Editors.Actions
@@ -43,7 +47,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 				throw new ConstraintViolationException("Order service type of order type cannot be 'Common'.");
 		}
 
-		private static ILockHolder<IDeliveryOrderBuilder> Apply(Guid id, CashServer.Services.Data.IOrderType orderType, SessionContext context)
+		private static ILockHolder<IDeliveryOrderBuilder> Apply(Guid id, Brarovo.CashServer.Services.Data.IOrderType orderType, SessionContext context)
 		{
 			// The caller's id is passed where CreateDeliveryOrder passes null.
 			var result = ServiceFactory.Instance.Deliveries.CreateDelivery(default(DateTime), default(DateTime), null, orderType, null, id, null);

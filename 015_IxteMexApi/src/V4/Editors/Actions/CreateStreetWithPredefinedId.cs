@@ -1,9 +1,13 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Data.Brd;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Brd;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {
@@ -44,7 +48,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 			EditSessionWriter.PrecheckStringPropertyConstraints(name, "name", true, 60);
 		}
 
-		private static IStreetBuilder Apply(Guid id, string name, CashServer.Services.Data.ICity city, SessionContext context)
+		private static IStreetBuilder Apply(Guid id, string name, Brarovo.CashServer.Services.Data.ICity city, SessionContext context)
 		{
 			return ServiceFactory.Instance.Streets.CreateStreet(id, name, city);
 		}

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,10 +10,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Payments;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Data.Common;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Common;
 using IxteMex.Api.V4.Data.Orders;
-using IxteMex.Api.V4.Editors.Stubs;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V4.Editors.Actions

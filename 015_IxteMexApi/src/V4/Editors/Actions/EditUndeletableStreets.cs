@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.Common;
@@ -6,8 +9,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Data.Orders;
-using IxteMex.Api.V4.Editors.Stubs;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 using IxteMex.Api.V4.Extensions;
 using Brarovo.Data;
 using Brarovo.CashServer.Services;

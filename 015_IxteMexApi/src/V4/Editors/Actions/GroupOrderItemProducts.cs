@@ -1,7 +1,10 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Key = IxteMex.Api.V4.Editors.Stubs.ExistingEntityStub;
+using Key = IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs.ExistingEntityStub;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data.Orders;
@@ -12,8 +15,9 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Data.Orders;
-using IxteMex.Api.V4.Editors.Stubs;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -10,9 +13,10 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V4.Data.Orders;
-using IxteMex.Api.V4.Editors.Stubs;
-using IxteMex.Api.V4.Exceptions;
-using Key = IxteMex.Api.V4.Editors.Stubs.ExistingEntityStub;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Orders;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
+using Key = IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs.ExistingEntityStub;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {

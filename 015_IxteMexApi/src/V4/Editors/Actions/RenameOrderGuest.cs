@@ -1,7 +1,10 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Framework.Common;
@@ -79,7 +82,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 		{
 			// An order stub must be either existing or new, so any other stub type fails the cast.
 			if (Order is ExistingEntityStub)
-				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((ExistingEntityStub)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((ExistingEntityStub)Order);
 			else
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)Order, sessionNumber, actionIndex);
 		}

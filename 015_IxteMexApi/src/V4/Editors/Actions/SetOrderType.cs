@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -5,9 +8,9 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.V4.Data.Common;
-using IxteMex.Api.V4.Editors.Stubs;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Common;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {
@@ -79,7 +82,7 @@ namespace IxteMex.Api.V4.Editors.Actions
             order.OrderType = orderType;
         }
 
-        private void PreCheckArguments(IxteMex.Api.V4.Data.Organization.IOrderType type, IOrderStub order)
+        private void PreCheckArguments(IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType type, IOrderStub order)
         {
             if (!type.IsActive)
                 throw new EntityUsingException(
@@ -98,7 +101,7 @@ namespace IxteMex.Api.V4.Editors.Actions
 
         #region Properties
 
-        public IxteMex.Api.V4.Data.Organization.IOrderType Type { get; set; }
+        public IxteMexApiV4::IxteMex.Api.V4.Data.Organization.IOrderType Type { get; set; }
 
         public IOrderStub Order { get; set; }
 

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Editors;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -5,9 +8,9 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Data;
-using IxteMex.Api.V4.Data.Common;
-using IxteMex.Api.V4.Editors.Stubs;
-using IxteMex.Api.V4.Exceptions;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Common;
+using IxteMexApiV4::IxteMex.Api.V4.Editors.Stubs;
+using IxteMexApiV4::IxteMex.Api.V4.Exceptions;
 
 namespace IxteMex.Api.V4.Editors.Actions
 {

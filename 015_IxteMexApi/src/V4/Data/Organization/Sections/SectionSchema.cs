@@ -1,3 +1,7 @@
+extern alias IxteMexApiV4;
+using IxteMexApiV4::IxteMex.Api.V4;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization;
+using IxteMexApiV4::IxteMex.Api.V4.Data.Organization.Sections;
 namespace IxteMex.Api.V4.Data.Organization.Sections
 {
     using System;
