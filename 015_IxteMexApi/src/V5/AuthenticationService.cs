@@ -1,3 +1,5 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,7 +7,8 @@ using log4net;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.V5.Data.Security;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
 namespace IxteMex.Api.V5
 {

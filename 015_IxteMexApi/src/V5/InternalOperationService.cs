@@ -1,14 +1,17 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using System.Globalization;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.V5.Data.DataTransferObjects;
+using IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects;
 using IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.Extensions;
-using SmsSendingResultDto = IxteMex.Api.V5.Data.DataTransferObjects.SmsSendingResultDto;
+using SmsSendingResultDto = IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects.SmsSendingResultDto;
 
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
 namespace IxteMex.Api.V5
 {

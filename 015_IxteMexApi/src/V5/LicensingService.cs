@@ -1,3 +1,5 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Licensing;

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using System.Linq;
 using System.Reactive.Concurrency;
@@ -9,10 +11,10 @@ using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.ProductStocks;
 using Brarovo.Common;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V5.RemotingHelpers;
+using IxteMexApiV5::IxteMex.Api.V5.RemotingHelpers;
 using Services = Brarovo.CashServer.Services;
-using IOrder = IxteMex.Api.V5.Data.Orders.IOrder;
-using ITable = IxteMex.Api.V5.Data.Organization.Sections.ITable;
+using IOrder = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder;
+using ITable = IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.ITable;
 
 namespace IxteMex.Api.V5
 {
@@ -52,34 +54,34 @@ namespace IxteMex.Api.V5
         /// The subscription is owned by the caller through the returned IDisposable. The provider
         /// receives the plugin name and allowed operations with every request.
         /// </summary>
-        public IDisposable SubscribeOnCafeSessionOpening(RemotableAction<IReceiptPrinter, IxteMex.Api.V5.UI.IProgressBar> callback)
+        public IDisposable SubscribeOnCafeSessionOpening(RemotableAction<IReceiptPrinter, IxteMexApiV5::IxteMex.Api.V5.UI.IProgressBar> callback)
         {
             return provider.SubscribeOnCafeSessionOpening(callback, allowedOperations, pluginName);
         }
 
-        public IDisposable SubscribeOnCafeSessionClosing(RemotableAction<IReceiptPrinter, IxteMex.Api.V5.UI.IProgressBar> callback)
+        public IDisposable SubscribeOnCafeSessionClosing(RemotableAction<IReceiptPrinter, IxteMexApiV5::IxteMex.Api.V5.UI.IProgressBar> callback)
         {
             return provider.SubscribeOnCafeSessionClosing(callback, allowedOperations, pluginName);
         }
 
         public IDisposable SubscribeOnNavigatingToPaymentScreen(
-            RemotableAction<IOrder, IOperationService, IxteMex.Api.V5.UI.IProgressBar> callback)
+            RemotableAction<IOrder, IOperationService, IxteMexApiV5::IxteMex.Api.V5.UI.IProgressBar> callback)
         {
             return provider.SubscribeOnNavigatingToPaymentScreen(callback, allowedOperations, pluginName);
         }
 
-        public IDisposable SubscribeOnBeforeServiceCheque(RemotableAction<IOrder, IxteMex.Api.V5.UI.IProgressBar> callback)
+        public IDisposable SubscribeOnBeforeServiceCheque(RemotableAction<IOrder, IxteMexApiV5::IxteMex.Api.V5.UI.IProgressBar> callback)
         {
             return provider.SubscribeOnBeforeServiceCheque(callback, allowedOperations, pluginName);
         }
 
         public IDisposable SubscribeOnServiceChequePrinted(
-            RemotableAction<IOrder, IOperationService, IxteMex.Api.V5.UI.IProgressBar> callback)
+            RemotableAction<IOrder, IOperationService, IxteMexApiV5::IxteMex.Api.V5.UI.IProgressBar> callback)
         {
             return provider.SubscribeOnServiceChequePrinted(callback, allowedOperations, pluginName);
         }
 
-        public IDisposable SubscribeOnBeforeOrderBill(RemotableAction<IOrder, IxteMex.Api.V5.UI.IProgressBar> callback)
+        public IDisposable SubscribeOnBeforeOrderBill(RemotableAction<IOrder, IxteMexApiV5::IxteMex.Api.V5.UI.IProgressBar> callback)
         {
             return provider.SubscribeOnBeforeOrderBill(callback, allowedOperations, pluginName);
         }
@@ -88,7 +90,7 @@ namespace IxteMex.Api.V5
         /// Unlike the action hooks, this callback returns a value built from the Guid it is given.
         /// </summary>
         public IDisposable SubscribeOnBillChequePrinting(
-            RemotableFunc<Guid, IxteMex.Api.V5.Data.Cheques.BillCheque> callback)
+            RemotableFunc<Guid, IxteMexApiV5::IxteMex.Api.V5.Data.Cheques.BillCheque> callback)
         {
             return provider.SubscribeOnBillChequePrinting(callback, allowedOperations, pluginName);
         }
@@ -97,7 +99,7 @@ namespace IxteMex.Api.V5
         /// Like the bill hook, this callback returns a cheque built from the Guid it is given.
         /// </summary>
         public IDisposable SubscribeOnCashChequePrinting(
-            RemotableFunc<Guid, IxteMex.Api.V5.Data.Cheques.CashCheque> callback)
+            RemotableFunc<Guid, IxteMexApiV5::IxteMex.Api.V5.Data.Cheques.CashCheque> callback)
         {
             return provider.SubscribeOnCashChequePrinting(callback, allowedOperations, pluginName);
         }
@@ -115,7 +117,7 @@ namespace IxteMex.Api.V5
             return provider.SubscribeOnOrderSplitByCashRegisters(callback, allowedOperations, pluginName);
         }
 
-        public IDisposable SubscribeOnBeforeDeletePrintedItem(RemotableAction<IOrder, IxteMex.Api.V5.UI.IProgressBar> callback)
+        public IDisposable SubscribeOnBeforeDeletePrintedItem(RemotableAction<IOrder, IxteMexApiV5::IxteMex.Api.V5.UI.IProgressBar> callback)
         {
             return provider.SubscribeOnBeforeDeletePrintedItem(callback, allowedOperations, pluginName);
         }

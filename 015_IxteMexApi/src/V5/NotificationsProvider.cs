@@ -1,3 +1,5 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using System.Collections.Generic;
 using System.Reactive;
@@ -12,11 +14,12 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.V5.Data;
-using IxteMex.Api.V5.Data.Cheques;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Cheques;
 using IxteMex.Api.V5.Data.Orders;
-using IxteMex.Api.V5.Data.Screens;
-using IxteMex.Api.V5.RemotingHelpers;
-using IxteMex.Api.V5.UI;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Screens;
+using IxteMexApiV5::IxteMex.Api.V5.RemotingHelpers;
+using IxteMexApiV5::IxteMex.Api.V5.UI;
 
 namespace IxteMex.Api.V5
 {

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 namespace IxteMex.Api.V5
 {
     using System;
@@ -10,15 +12,24 @@ namespace IxteMex.Api.V5
     using CashServerDataSurvey = Brarovo.CashServer.Services.Data.Survey;
     using IxteMex.Api.V5.Data;
     using IxteMex.Api.V5.Data.Brd;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Brd;
     using IxteMex.Api.V5.Data.Kitchen;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen;
     using IxteMex.Api.V5.Data.Orders;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
     using IxteMex.Api.V5.Data.Organization;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Organization;
     using IxteMex.Api.V5.Data.Organization.Sections;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections;
     using IxteMex.Api.V5.Data.Assortment;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
     using IxteMex.Api.V5.Data.ProductStocks;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.ProductStocks;
     using IxteMex.Api.V5.Data.Payments;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Payments;
     using IxteMex.Api.V5.Data.Security;
-    using IxteMex.Api.V5.Exceptions;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
+    using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
     /// <summary>
     /// Object for interacting with operational part of Front.
@@ -41,7 +52,7 @@ namespace IxteMex.Api.V5
         {
             // Customers are read from CommonEntities, whereas the other id lookups in this class
             // read ServerEntities.
-            var customer = Services.CommonEntities.TryGet<CashServer.Services.Data.ICustomerEntity>(id);
+            var customer = Services.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(id);
             return new Projector().CreateFrom(customer);
         }
 
@@ -67,7 +78,7 @@ namespace IxteMex.Api.V5
         /// </summary>
         public IMarketingSource TryGetMarketingSourceById(Guid id)
         {
-            var marketingSource = Services.ServerEntities.TryGet<CashServer.Services.Data.IMarketingSource>(id);
+            var marketingSource = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(id);
             return new Projector().CreateFrom(marketingSource);
         }
 
@@ -116,7 +127,7 @@ namespace IxteMex.Api.V5
         /// </summary>
         public IPaymentType TryGetPaymentTypeById(Guid id)
         {
-            var paymentType = Services.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(id);
+            var paymentType = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(id);
             return new Projector().CreateFrom(paymentType);
         }
 
@@ -148,7 +159,7 @@ namespace IxteMex.Api.V5
         {
             var projector = new Projector();
             // GetAllNotDeleted leaves out soft-deleted users.
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IUser>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IUser>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -159,28 +170,28 @@ namespace IxteMex.Api.V5
         public IReadOnlyList<ITable> GetTables()
         {
             var projector = new Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITable>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITable>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<ISectionSchema> GetSectionSchemas()
         {
             var projector = new Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRestaurantSectionSchema>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRestaurantSectionSchema>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IConception> GetConceptions()
         {
             var projector = new Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IConception>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IConception>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IOrderType> GetOrderTypes()
         {
             var projector = new Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IOrderType>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IOrderType>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -226,7 +237,7 @@ namespace IxteMex.Api.V5
             // GetAll is used here, not GetAllNotDeleted, because the filter keeps exactly the
             // entities that GetOrderTypes leaves out. Together the two methods cover every order
             // type once.
-            return Services.ServerEntities.GetAll<CashServer.Services.Data.IOrderType>()
+            return Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IOrderType>()
                 .Where(e => e.Deleted)
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
@@ -240,28 +251,28 @@ namespace IxteMex.Api.V5
         public IReadOnlyList<IProductGroup> GetProductGroups()
         {
             var projector = new Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IProductCategory> GetProductCategories()
         {
             var projector = new Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductCategory>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductCategory>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IProductScale> GetProductScales()
         {
             var projector = new Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductScale>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductScale>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IProductSize> GetProductSizes()
         {
             var projector = new Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductSize>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductSize>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -271,7 +282,7 @@ namespace IxteMex.Api.V5
         {
             var projector = new Projector();
             // Compound item templates are projected from the server's modifier schemas.
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IModifierSchema>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IModifierSchema>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -331,21 +342,21 @@ namespace IxteMex.Api.V5
         public IReadOnlyList<IPriceCategory> GetPriceCategories()
         {
             var projector = new Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IClientPriceCategory>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IClientPriceCategory>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IDiscountType> GetDiscountTypes()
         {
             var projector = new Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IBaseDiscountType>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IBaseDiscountType>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IDiscountCard> GetDiscountCards()
         {
             var projector = new Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDiscountCard>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDiscountCard>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -358,7 +369,7 @@ namespace IxteMex.Api.V5
             var projector = new Projector();
             // The server kitchen order type is fully qualified because the plug-in IKitchenOrder
             // from Data.Kitchen has the same name.
-            return Services.FrontEntities.GetAll<CashServer.Services.Data.Kitchen.IKitchenOrder>()
+            return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -382,7 +393,7 @@ namespace IxteMex.Api.V5
         {
             var projector = new Projector();
             // Only cancel causes that are not deleted are listed.
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDeliveryCancelCause>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -390,14 +401,14 @@ namespace IxteMex.Api.V5
         {
             var projector = new Projector();
             // Reserves are read unfiltered from FrontEntities.
-            return Services.FrontEntities.GetAll<CashServer.Services.Data.IReserveEntity>()
+            return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.IReserveEntity>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IRegion> GetRegions()
         {
             var projector = new Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRegion>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -406,7 +417,7 @@ namespace IxteMex.Api.V5
             var projector = new Projector();
             // Listing excludes deleted sources, while TryGetMarketingSourceById reads by id
             // without that filter.
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMarketingSource>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMarketingSource>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -428,7 +439,7 @@ namespace IxteMex.Api.V5
             var projector = new Projector();
             // Listing excludes deleted payment types, while TryGetPaymentTypeById reads by id
             // without that filter.
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentType>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 

@@ -1,8 +1,11 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using IxteMex.Api.V5.Editors;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using Projector = IxteMex.Api.V5.Data.Projector;
 
 namespace IxteMex.Api.V5 {

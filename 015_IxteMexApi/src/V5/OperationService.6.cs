@@ -1,3 +1,5 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using log4net;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -15,20 +17,24 @@ using IxteMex.Api.Common;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.V5.Editors;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using IxteMex.Api.V5.Extensions;
 using IxteMex.Api.V5.Payment;
+using IxteMexApiV5::IxteMex.Api.V5.Payment;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Remoting;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Data.Exceptions;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMex.Controllers.Core.Interfaces;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using IxteMex.Api.V5.Data.Assortment;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
 using IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 
 namespace IxteMex.Api.V5 {
     /// <summary>
@@ -146,7 +152,7 @@ namespace IxteMex.Api.V5 {
                 // Time pay service items are rejected before the cast below, since they are not
                 // cooking items.
                 var productBuilders = EditSessionWriter.ConvertOrderRootItems(products, orderBuilder).ToList();
-                if (productBuilders.OfType<CashServer.Services.Data.Orders.ITimePayServiceOrderItem>().Any())
+                if (productBuilders.OfType<Brarovo.CashServer.Services.Data.Orders.ITimePayServiceOrderItem>().Any())
                     throw new ConstraintViolationException(
                         "One ore more products are time pay service items. Time pay service items cannot be cooked.");
                 var cookingItemBuilders = productBuilders.Cast<ICookingOrderItemBuilder>().ToList();
@@ -387,7 +393,7 @@ namespace IxteMex.Api.V5 {
         /// Both arguments are required; the result is true unless the payment type is marked
         /// incompatible with the product.
         /// </summary>
-        private static bool CanProductBePaidWithPaymentType(CashServer.Services.Data.IProduct product,
+        private static bool CanProductBePaidWithPaymentType(Brarovo.CashServer.Services.Data.IProduct product,
             IPaymentType paymentType) {
             if (product == null)
                 throw new ArgumentNullException("product");

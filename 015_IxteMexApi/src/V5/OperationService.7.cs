@@ -1,3 +1,5 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -19,20 +21,23 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.V5.Data;
 using IxteMex.Api.V5.Data.Brd;
-using IxteMex.Api.V5.Data.DataTransferObjects;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Brd;
+using IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects;
 using IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.Editors;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using IxteMex.Controllers.Core.Interfaces;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Model;
 using DeleteOperationException = Brarovo.CashServer.Services.Exceptions.DeleteOperationException;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 using IPreliminaryOrder = Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder;
-using IApiPreliminaryOrder = IxteMex.Api.V5.Data.PreliminaryOrders.IPreliminaryOrder;
+using IApiPreliminaryOrder = IxteMexApiV5::IxteMex.Api.V5.Data.PreliminaryOrders.IPreliminaryOrder;
 using ReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;
 namespace IxteMex.Api.V5 {
-    internal sealed partial class OperationService : System.MarshalByRefObject, global::IxteMex.Api.V5.IOperationService, IDisposable {
+    internal sealed partial class OperationService : System.MarshalByRefObject, IxteMexApiV5::IxteMex.Api.V5.IOperationService, IDisposable {
 
         #region Вспомогательные свойства
 

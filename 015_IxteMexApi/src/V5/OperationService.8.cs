@@ -1,3 +1,5 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,17 +16,18 @@ using Brarovo.CashServer.Services.Search;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Phone;
 using Brarovo.Framework.Localization;
-using IxteMex.Api.V5.Data.DataTransferObjects;
+using IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects;
 using IxteMex.Api.V5.Editors;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using IxteMex.Api.V5.Extensions;
-using ProductType = IxteMex.Api.V5.Data.Assortment.ProductType;
-using IDiscountItem = IxteMex.Api.V5.Data.Orders.IDiscountItem;
-using ISelectiveDiscountItemSettings = IxteMex.Api.V5.Data.Orders.ISelectiveDiscountItemSettings;
+using ProductType = IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.ProductType;
+using IDiscountItem = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountItem;
+using ISelectiveDiscountItemSettings = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.ISelectiveDiscountItemSettings;
 using SelectiveDiscountItemSettings = IxteMex.Api.V5.Data.Orders.SelectiveDiscountItemSettings;
 using Projector = IxteMex.Api.V5.Data.Projector;
-using SearchType = IxteMex.Api.V5.Data.Search.SearchType;
-using ClientFields = IxteMex.Api.V5.Data.Search.ClientFields;
+using SearchType = IxteMexApiV5::IxteMex.Api.V5.Data.Search.SearchType;
+using ClientFields = IxteMexApiV5::IxteMex.Api.V5.Data.Search.ClientFields;
 
 namespace IxteMex.Api.V5
 {

@@ -1,19 +1,30 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.ProductStocks;
 using IxteMex.Api.V5.Data;
 using IxteMex.Api.V5.Data.Assortment;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
 using IxteMex.Api.V5.Data.Kitchen;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen;
 using IxteMex.Api.V5.Data.ProductStocks;
+using IxteMexApiV5::IxteMex.Api.V5.Data.ProductStocks;
 using IxteMex.Api.V5.Data.Brd;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Brd;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.Data.Organization;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization;
 using IxteMex.Api.V5.Data.Organization.Sections;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections;
 using IxteMex.Api.V5.Data.Payments;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Payments;
 using IxteMex.Api.V5.Data.Security;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using CashServerData = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V5 {

@@ -1,5 +1,8 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using IxteMex.Api.V5.Data;
 using IxteMex.Api.V5.Data.Assortment;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
 using IxteMex.Api.Extensions;
 using System;
 using System.Collections.Generic;
@@ -58,7 +61,7 @@ namespace IxteMex.Api.V5
         }
 
         /// <inheritdoc />
-        public IReadOnlyList<IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection> GetIncludedInMenuSectionsByProduct(IProduct product)
+        public IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection> GetIncludedInMenuSectionsByProduct(IProduct product)
         {
             if (product == null) throw new ArgumentNullException(nameof(product));
 
@@ -69,7 +72,7 @@ namespace IxteMex.Api.V5
         }
 
         /// <inheritdoc />
-        public IReadOnlyList<IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection> TryGetIncludedInMenuSectionsByProduct(IProduct product)
+        public IReadOnlyList<IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection> TryGetIncludedInMenuSectionsByProduct(IProduct product)
         {
             if (product == null) throw new ArgumentNullException(nameof(product));
 

@@ -1,9 +1,12 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using Brarovo.Data;
 using IxteMex.Api.V5.Data.Orders;
-using IxteMex.Api.V5.UI;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.UI;
 using Brarovo.Framework;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using System.Collections.Generic;
@@ -12,7 +15,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.Common.Plugins;
 using IxteMex.Api.Common;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V5.Data.Settings;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Settings;
 using IxteMex.Api.V5.Extensions;
 using PluginSettings = Brarovo.Data.PluginSettings;
 
@@ -119,7 +122,7 @@ namespace IxteMex.Api.V5
                 // The lookup matches on plugin key and bound entity, with a null bound entity
                 // matching only other nulls. Only non-deleted settings count, so a deleted record
                 // never blocks a new version.
-                var existsSetting = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPluginSettings>().FirstOrDefault(ps => ps.PluginKey == settings.PluginKey && ps.BoundEntityId == settings.BoundEntityId);
+                var existsSetting = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPluginSettings>().FirstOrDefault(ps => ps.PluginKey == settings.PluginKey && ps.BoundEntityId == settings.BoundEntityId);
                 // An equal version is allowed, so saving again with the same version overwrites.
                 // Only a lower version is rejected, e.g. 3 over an existing 4 throws.
                 if (existsSetting != null && settings.Version < existsSetting.Version)
@@ -159,7 +162,7 @@ namespace IxteMex.Api.V5
         public IPluginSettings GetPluginSettings(Guid pluginKey, Guid? boundEntityId)
         {
             var pluginSettings =
-                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPluginSettings>().FirstOrDefault(
+                ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPluginSettings>().FirstOrDefault(
                     ps => ps.PluginKey == pluginKey && ps.BoundEntityId == boundEntityId);
             // When nothing is stored for this key and entity, the plugin gets null rather than
             // empty settings.
@@ -180,7 +183,7 @@ namespace IxteMex.Api.V5
                 throw new ArgumentNullException(nameof(processor));
             // The payment system is found by name equal to the processor's key, and only among
             // external, non-deleted systems. SingleOrDefault throws if more than one matches.
-            var paymentSystem = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentSystem>().SingleOrDefault(ps => ps.Name.Equals(processor.PaymentSystemKey) && ps.IsExternal);
+            var paymentSystem = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentSystem>().SingleOrDefault(ps => ps.Name.Equals(processor.PaymentSystemKey) && ps.IsExternal);
             if (paymentSystem == null)
                 throw new ArgumentException("Payment processor is not registered.");
             // The payment system's Id serves as the settings key for the processor.

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,15 +25,25 @@ using Brarovo.Framework.Data;
 namespace IxteMex.Api.V5.Data
 {
     using IxteMex.Api.V5.Data.Assortment;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
     using IxteMex.Api.V5.Data.Brd;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Brd;
     using IxteMex.Api.V5.Data.Kitchen;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen;
     using IxteMex.Api.V5.Data.Orders;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
     using IxteMex.Api.V5.Data.Organization;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Organization;
     using IxteMex.Api.V5.Data.Organization.Sections;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections;
     using IxteMex.Api.V5.Data.Payments;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Payments;
     using IxteMex.Api.V5.Data.PreliminaryOrders;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.PreliminaryOrders;
     using IxteMex.Api.V5.Data.ProductStocks;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.ProductStocks;
     using IxteMex.Api.V5.Data.Security;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
     using Entity = IxteMex.Api.Data.Entity;
 
     /// <summary>
@@ -1844,7 +1856,7 @@ namespace IxteMex.Api.V5.Data
             return projectedEntity;
         }
 
-        internal IAddress CreateFrom(CashServer.Services.Data.Address source)
+        internal IAddress CreateFrom(Brarovo.CashServer.Services.Data.Address source)
         {
             if (source == null)
                 return null;
@@ -1865,7 +1877,7 @@ namespace IxteMex.Api.V5.Data
                        };
         }
 
-        internal IPhone CreateFrom(CashServer.Services.Data.Phone source)
+        internal IPhone CreateFrom(Brarovo.CashServer.Services.Data.Phone source)
         {
             if (source == null)
                 return null;
@@ -1877,7 +1889,7 @@ namespace IxteMex.Api.V5.Data
                        };
         }
 
-        internal IEmail CreateFrom(CashServer.Services.Data.Email source)
+        internal IEmail CreateFrom(Brarovo.CashServer.Services.Data.Email source)
         {
             if (source == null)
                 return null;
@@ -1928,7 +1940,7 @@ namespace IxteMex.Api.V5.Data
             return projectedEntity;
         }
 
-        internal IMarketingSource CreateFrom(CashServer.Services.Data.IMarketingSource source)
+        internal IMarketingSource CreateFrom(Brarovo.CashServer.Services.Data.IMarketingSource source)
         {
             if (source == null)
                 return null;
@@ -1959,7 +1971,7 @@ namespace IxteMex.Api.V5.Data
             return projectedEntity;
         }
 
-        internal IPaymentType CreateFrom(CashServer.Services.Data.IPaymentType source)
+        internal IPaymentType CreateFrom(Brarovo.CashServer.Services.Data.IPaymentType source)
         {
             if (source == null)
                 return null;

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +9,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using IxteMex.Api.V5.Data;
 using IEntity = Brarovo.Framework.Data.IEntity;
-using IApiEntity = IxteMex.Api.V5.Data.Common.IEntity;
+using IApiEntity = IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
 
 namespace IxteMex.Api.V5.Editors
 {

@@ -1,15 +1,25 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.V5.Data.DataTransferObjects;
+using IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects;
 using IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.Data.Security;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
 using IxteMex.Api.V5.Data.Assortment;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
 using IxteMex.Api.V5.Data.Organization;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization;
 using IxteMex.Api.V5.Data.Brd;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Brd;
 using IxteMex.Api.V5.Data.Organization.Sections;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections;
 using IxteMex.Api.V5.Data.Payments;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Payments;
 using IxteMex.Api.V5.Editors.Actions;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 
 namespace IxteMex.Api.V5.Editors
 {

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -14,13 +17,14 @@ using Brarovo.Framework.Attributes.Debug;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Security;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using Brarovo.Framework.Data.ServiceOperationResult;
 using Brarovo.Framework.Deprecated;
-using IxteMex.Api.V5.Data.DataTransferObjects;
-using IxteMex.Api.V5.Data.View;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects;
+using IxteMexApiV5::IxteMex.Api.V5.Data.View;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using EditSessionId = System.Guid;
 
 namespace IxteMex.Api.V5.Editors {

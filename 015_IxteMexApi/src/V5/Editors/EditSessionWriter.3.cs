@@ -1,3 +1,5 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,8 +14,8 @@ using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.V5.Exceptions;
-using ApiEditors = IxteMex.Api.V5.Editors;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
+using ApiEditors = IxteMexApiV5::IxteMex.Api.V5.Editors;
 
 namespace IxteMex.Api.V5.Editors
 {

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -14,13 +16,16 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.V5.Data.Brd;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Brd;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.Editors;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using IxteMex.Api.V5.Extensions;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
-using ApiOrderStatus = IxteMex.Api.V5.Data.Orders.OrderStatus;
+using ApiOrderStatus = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.OrderStatus;
 
 namespace IxteMex.Api.V5.Editors {
     internal sealed partial class EditSessionWriter : IDisposable {
@@ -209,9 +214,9 @@ namespace IxteMex.Api.V5.Editors {
             }
         }
 
-        internal static void CheckGender(IxteMex.Api.V5.Data.Brd.Gender gender) {
+        internal static void CheckGender(IxteMexApiV5::IxteMex.Api.V5.Data.Brd.Gender gender) {
             // Don't check equality of value with null because parameter cannot be nullable
-            if(!Enum.IsDefined(typeof(IxteMex.Api.V5.Data.Brd.Gender), gender)) {
+            if(!Enum.IsDefined(typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Brd.Gender), gender)) {
                 throw new ArgumentOutOfRangeException(
                     nameof(gender), gender, 
                     "Client gender must be one of the Gender enum values");

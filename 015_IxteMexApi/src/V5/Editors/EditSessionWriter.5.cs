@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
@@ -11,17 +14,17 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Currency;
 using IxteMex.Api.V5.Data;
-using IxteMex.Api.V5.Data.DataTransferObjects;
-using IxteMex.Api.V5.Exceptions;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using IxteMex.Api.Licensing;
 using Address = Brarovo.CashServer.Services.Data.Address;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IOrderCombo = IxteMex.Api.V5.Data.Orders.IOrderCombo;
-using IOrderGuestItem = IxteMex.Api.V5.Data.Orders.IOrderGuestItem;
-using IOrderProductItem = IxteMex.Api.V5.Data.Orders.IOrderProductItem;
-using IOrderRootItem = IxteMex.Api.V5.Data.Orders.IOrderRootItem;
+using IOrderCombo = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderCombo;
+using IOrderGuestItem = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderGuestItem;
+using IOrderProductItem = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderProductItem;
+using IOrderRootItem = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderRootItem;
 
 namespace IxteMex.Api.V5.Editors
 {

@@ -1,12 +1,15 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 #pragma warning disable 105
 
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Orders;
-using IxteMex.Api.V5.Editors.Stubs;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
@@ -16,10 +19,13 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Security;
 using Brarovo.Framework.Common;
 using IxteMex.Api.V5.Data.Payments;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Payments;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.V5.Editors;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using IxteMex.Api.V5.Data.Brd;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Brd;
 
 namespace IxteMex.Api.V5.Editors {
 	internal sealed partial class EditSessionWriter : IDisposable {
@@ -258,13 +264,13 @@ namespace IxteMex.Api.V5.Editors {
             /// The Api payment type is named in full because the CashServer data namespace also
             /// defines an IPaymentItem.
             /// </summary>
-            public IxteMex.Api.V5.Data.Payments.IPaymentItem Get(INewPaymentItemStub entityStub) {
+            public IxteMexApiV5::IxteMex.Api.V5.Data.Payments.IPaymentItem Get(INewPaymentItemStub entityStub) {
                 var realStub = (NewEntityStub) entityStub;
                 if (realStub.SessionNumber != sessionNumber) {
                     throw new ArgumentOutOfRangeException(nameof(entityStub), "Entity was created in another edit session.");
                 }
 
-                return (IxteMex.Api.V5.Data.Payments.IPaymentItem) stubs[realStub.ActionNumber];
+                return (IxteMexApiV5::IxteMex.Api.V5.Data.Payments.IPaymentItem) stubs[realStub.ActionNumber];
             }
         }
 

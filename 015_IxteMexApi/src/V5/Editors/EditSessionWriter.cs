@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,12 +20,12 @@ using Brarovo.Framework.Aspects.Attributes;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.ExceptionHandling;
-using IxteMex.Api.V5.Data.Common;
-using IxteMex.Api.V5.Editors.Stubs;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using IxteMex.Controllers.Core.Interfaces;
 using ReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
-using ReserveCancelReason = IxteMex.Api.V5.Data.Brd.ReserveCancelReason;
+using ReserveCancelReason = IxteMexApiV5::IxteMex.Api.V5.Data.Brd.ReserveCancelReason;
 
 namespace IxteMex.Api.V5.Editors
 {
@@ -81,7 +84,7 @@ namespace IxteMex.Api.V5.Editors
 				result = convert();
 				if (result == null)
 				{
-					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.V5.Data.Orders.IOrderGuestItem));
+					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderGuestItem));
 				}
 			}
 			return result;
@@ -102,7 +105,7 @@ namespace IxteMex.Api.V5.Editors
 				result = convert();
 				if (result == null)
 				{
-					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.V5.Data.Orders.IOrderCombo));
+					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderCombo));
 				}
 			}
 			return result;
@@ -123,7 +126,7 @@ namespace IxteMex.Api.V5.Editors
 				result = convert();
 				if (result == null)
 				{
-					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.V5.Data.Orders.IOrderRootItem));
+					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderRootItem));
 				}
 			}
 			return result;
@@ -144,7 +147,7 @@ namespace IxteMex.Api.V5.Editors
 				result = convert();
 				if (result == null)
 				{
-					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.V5.Data.Orders.IOrderCookingItem));
+					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderCookingItem));
 				}
 			}
 			return result;
@@ -165,7 +168,7 @@ namespace IxteMex.Api.V5.Editors
 				result = convert();
 				if (result == null)
 				{
-					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.V5.Data.Orders.IOrderProductItem));
+					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderProductItem));
 				}
 			}
 			return result;
@@ -186,7 +189,7 @@ namespace IxteMex.Api.V5.Editors
 				result = convert();
 				if (result == null)
 				{
-					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.V5.Data.Orders.IOrderServiceItem));
+					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderServiceItem));
 				}
 			}
 			return result;
@@ -207,7 +210,7 @@ namespace IxteMex.Api.V5.Editors
 				result = convert();
 				if (result == null)
 				{
-					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.V5.Data.Orders.IOrderCompoundItem));
+					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderCompoundItem));
 				}
 			}
 			return result;
@@ -228,7 +231,7 @@ namespace IxteMex.Api.V5.Editors
 				result = convert();
 				if (result == null)
 				{
-					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.V5.Data.Orders.IOrderCompoundItemComponent));
+					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderCompoundItemComponent));
 				}
 			}
 			return result;
@@ -249,7 +252,7 @@ namespace IxteMex.Api.V5.Editors
 				result = convert();
 				if (result == null)
 				{
-					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.V5.Data.Orders.IOrderModifierItem));
+					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderModifierItem));
 				}
 			}
 			return result;
@@ -299,7 +302,7 @@ namespace IxteMex.Api.V5.Editors
 				IBaseOrderEntity entity = Services.FrontEntities.Get<IBaseOrderEntity>(entityId);
 				if (entity == null)
 				{
-					throw new EntityNotFoundException(entityId, typeof(IxteMex.Api.V5.Data.Orders.IOrder));
+					throw new EntityNotFoundException(entityId, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrder));
 				}
 				// The entity is loaded through the base interface, so the concrete type decides
 				// which cache it goes into. A delivery order loaded here must go into
@@ -354,7 +357,7 @@ namespace IxteMex.Api.V5.Editors
 				IDeliveryOrderEntity entity = Services.FrontEntities.Get<IDeliveryOrderEntity>(entityId);
 				if (entity == null)
 				{
-					throw new EntityNotFoundException(entityId, typeof(IxteMex.Api.V5.Data.Orders.IDeliveryOrder));
+					throw new EntityNotFoundException(entityId, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDeliveryOrder));
 				}
 				IDeliveryOrderBuilder builder = entity.CreateBuilder();
 				cache.DeliveryOrders.Add(entityId, builder);
@@ -396,7 +399,7 @@ namespace IxteMex.Api.V5.Editors
 				IReserveEntity entity = Services.FrontEntities.Get<IReserveEntity>(entityId);
 				if (entity == null)
 				{
-					throw new EntityNotFoundException(entityId, typeof(IxteMex.Api.V5.Data.Brd.IReserve));
+					throw new EntityNotFoundException(entityId, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IReserve));
 				}
 				IReserveBuilder builder = entity.CreateBuilder();
 				cache.Reserves.Add(entityId, builder);
@@ -437,7 +440,7 @@ namespace IxteMex.Api.V5.Editors
 				IStreetEntity entity = Services.CommonEntities.Get<IStreetEntity>(entityId);
 				if (entity == null)
 				{
-					throw new EntityNotFoundException(entityId, typeof(IxteMex.Api.V5.Data.Brd.IStreet));
+					throw new EntityNotFoundException(entityId, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IStreet));
 				}
 				IStreetBuilder builder = entity.CreateBuilder();
 				cache.Streets.Add(entityId, builder);
@@ -488,7 +491,7 @@ namespace IxteMex.Api.V5.Editors
 				result = convert();
 				if (result == null)
 				{
-					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMex.Api.V5.Data.Payments.IPaymentItem));
+					throw new EntityNotFoundException(entityStub.Id, typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Payments.IPaymentItem));
 				}
 			}
 			return result;
@@ -498,64 +501,64 @@ namespace IxteMex.Api.V5.Editors
 		/// Reference lookups return whatever ServerEntities gives for the id. They throw no
 		/// not-found exception of their own and are not cached.
 		/// </summary>
-		internal static ITable GetTable([NotNull] IxteMex.Api.V5.Data.Organization.Sections.ITable entity)
+		internal static ITable GetTable([NotNull] IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.ITable entity)
 		{
 			return Services.ServerEntities.Get<ITable>(entity.Id);
 		}
 
-		internal static IOrderType GetOrderType([NotNull] IxteMex.Api.V5.Data.Organization.IOrderType entity)
+		internal static IOrderType GetOrderType([NotNull] IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IOrderType entity)
 		{
 			return Services.ServerEntities.Get<IOrderType>(entity.Id);
 		}
 
-		internal static IUser GetUser([NotNull] IxteMex.Api.V5.Data.Security.IUser entity)
+		internal static IUser GetUser([NotNull] IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser entity)
 		{
 			return Services.ServerEntities.Get<IUser>(entity.Id);
 		}
 
-		internal static IProduct GetProduct([NotNull] IxteMex.Api.V5.Data.Assortment.IProduct entity)
+		internal static IProduct GetProduct([NotNull] IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct entity)
 		{
 			return Services.ServerEntities.Get<IProduct>(entity.Id);
 		}
 
-		internal static IProductSize GetProductSize([NotNull] IxteMex.Api.V5.Data.Assortment.IProductSize entity)
+		internal static IProductSize GetProductSize([NotNull] IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize entity)
 		{
 			return Services.ServerEntities.Get<IProductSize>(entity.Id);
 		}
 
-		internal static IProductGroup GetProductGroup([NotNull] IxteMex.Api.V5.Data.Assortment.IProductGroup entity)
+		internal static IProductGroup GetProductGroup([NotNull] IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductGroup entity)
 		{
 			return Services.ServerEntities.Get<IProductGroup>(entity.Id);
 		}
 
-		internal static IBaseDiscountType GetDiscountType([NotNull] IxteMex.Api.V5.Data.Orders.IDiscountType entity)
+		internal static IBaseDiscountType GetDiscountType([NotNull] IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountType entity)
 		{
 			return Services.ServerEntities.Get<IBaseDiscountType>(entity.Id);
 		}
 
-		internal static IDiscountCard GetDiscountCard([NotNull] IxteMex.Api.V5.Data.Orders.IDiscountCard entity)
+		internal static IDiscountCard GetDiscountCard([NotNull] IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountCard entity)
 		{
 			return Services.ServerEntities.Get<IDiscountCard>(entity.Id);
 		}
 
 		[NotNull]
-		internal static IPaymentType GetPaymentType([NotNull] IxteMex.Api.V5.Data.Payments.IPaymentType entity)
+		internal static IPaymentType GetPaymentType([NotNull] IxteMexApiV5::IxteMex.Api.V5.Data.Payments.IPaymentType entity)
 		{
 			return Services.ServerEntities.Get<IPaymentType>(entity.Id);
 		}
 
-		internal static ICity GetCity([NotNull] IxteMex.Api.V5.Data.Brd.ICity entity)
+		internal static ICity GetCity([NotNull] IxteMexApiV5::IxteMex.Api.V5.Data.Brd.ICity entity)
 		{
 			return Services.ServerEntities.Get<ICity>(entity.Id);
 		}
 
-		internal static IClientPriceCategory GetPriceCategory([NotNull] IxteMex.Api.V5.Data.Orders.IPriceCategory entity)
+		internal static IClientPriceCategory GetPriceCategory([NotNull] IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IPriceCategory entity)
 		{
 			return Services.ServerEntities.Get<IClientPriceCategory>(entity.Id);
 		}
 
 		[NotNull]
-		internal static IMarketingSource GetMarketingSource([NotNull] IxteMex.Api.V5.Data.Brd.IMarketingSource entity)
+		internal static IMarketingSource GetMarketingSource([NotNull] IxteMexApiV5::IxteMex.Api.V5.Data.Brd.IMarketingSource entity)
 		{
 			return Services.ServerEntities.Get<IMarketingSource>(entity.Id);
 		}
@@ -627,7 +630,7 @@ namespace IxteMex.Api.V5.Editors
 		}
 
 		internal static void SetClientPhones(
-			[NotNull, NoLocalization] IEnumerable<IxteMex.Api.V5.Data.DataTransferObjects.PhoneDto> phones,
+			[NotNull, NoLocalization] IEnumerable<IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects.PhoneDto> phones,
 			[NotNull] ICustomerBuilder client)
 		{
 			// Each DTO becomes a Phone that keeps its value and its main flag, and the whole set

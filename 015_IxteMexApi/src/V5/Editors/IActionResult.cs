@@ -1,6 +1,9 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System.Collections.Generic;
 using IxteMex.Api.V5.Data;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 
 namespace IxteMex.Api.V5.Editors
 {

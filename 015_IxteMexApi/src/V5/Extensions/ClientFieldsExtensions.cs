@@ -1,5 +1,7 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using Operator = Brarovo.CashServer.Services.Search.SearchCustomerField.SearchOperator;
-using ApiFields = IxteMex.Api.V5.Data.Search.ClientFields;
+using ApiFields = IxteMexApiV5::IxteMex.Api.V5.Data.Search.ClientFields;
 using CashServerFields = Brarovo.CashServer.Services.Search.SearchCustomerFields;
 
 namespace IxteMex.Api.V5.Extensions

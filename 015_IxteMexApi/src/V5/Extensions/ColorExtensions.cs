@@ -1,4 +1,6 @@
-using Color = IxteMex.Api.V5.Data.View.Color;
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using Color = IxteMexApiV5::IxteMex.Api.V5.Data.View.Color;
 using WPFColor = System.Windows.Media.Color;
 
 namespace IxteMex.Api.V5.Extensions

@@ -1,7 +1,9 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using IxteMex.Api.V5.Data.DataTransferObjects;
+using IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects;
 
 namespace IxteMex.Api.V5.Extensions
 {

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System.Collections.Generic;
 using Brarovo.Data;
 
@@ -9,14 +11,14 @@ namespace IxteMex.Api.V5.Extensions
 		/// The lookup holds exactly three entries. Any other server value makes the indexer throw
 		/// KeyNotFoundException, so a newly added server member needs an entry here.
 		/// </summary>
-		private static readonly Dictionary<DeliverySettingsServiceType, IxteMex.Api.V5.Data.Organization.DeliverySettingsServiceType> ServerDeliverySettingsServiceTypeToApiDeliverySettingsServiceType = new Dictionary<DeliverySettingsServiceType, Data.Organization.DeliverySettingsServiceType>
+		private static readonly Dictionary<DeliverySettingsServiceType, IxteMexApiV5::IxteMex.Api.V5.Data.Organization.DeliverySettingsServiceType> ServerDeliverySettingsServiceTypeToApiDeliverySettingsServiceType = new Dictionary<DeliverySettingsServiceType, Data.Organization.DeliverySettingsServiceType>
 		{
 			{DeliverySettingsServiceType.COURIER_ONLY, Data.Organization.DeliverySettingsServiceType.CourierOnly},
 			{DeliverySettingsServiceType.SELF_SERVICE_ONLY, Data.Organization.DeliverySettingsServiceType.SelfServiceOnly},
 			{DeliverySettingsServiceType.COURIER_AND_SELF_SERVICE, Data.Organization.DeliverySettingsServiceType.CourierAndSelfService}
 		};
 
-		public static IxteMex.Api.V5.Data.Organization.DeliverySettingsServiceType ToApiDeliverySettingsServiceType(this DeliverySettingsServiceType deliverySettingsServiceType) =>
+		public static IxteMexApiV5::IxteMex.Api.V5.Data.Organization.DeliverySettingsServiceType ToApiDeliverySettingsServiceType(this DeliverySettingsServiceType deliverySettingsServiceType) =>
 			ServerDeliverySettingsServiceTypeToApiDeliverySettingsServiceType[deliverySettingsServiceType];
 	}
 }

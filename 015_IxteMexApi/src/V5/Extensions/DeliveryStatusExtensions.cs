@@ -1,7 +1,9 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System.Collections.Generic;
 using System.Linq;
 using CashServerDeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
-using ApiDeliveryStatus = IxteMex.Api.V5.Data.Brd.DeliveryStatus;
+using ApiDeliveryStatus = IxteMexApiV5::IxteMex.Api.V5.Data.Brd.DeliveryStatus;
 
 
 namespace IxteMex.Api.V5.Extensions

@@ -1,7 +1,9 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System.Drawing;
 using Brarovo.Common;
-using Font = IxteMex.Api.V5.Data.View.Font;
-using ApiFontStyle = IxteMex.Api.V5.Data.View.FontStyle;
+using Font = IxteMexApiV5::IxteMex.Api.V5.Data.View.Font;
+using ApiFontStyle = IxteMexApiV5::IxteMex.Api.V5.Data.View.FontStyle;
 
 namespace IxteMex.Api.V5.Extensions
 {

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System.Drawing;
-using ApiFontStyle = IxteMex.Api.V5.Data.View.FontStyle;
+using ApiFontStyle = IxteMexApiV5::IxteMex.Api.V5.Data.View.FontStyle;
 
 namespace IxteMex.Api.V5.Extensions
 {

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System.Collections.Generic;
 using Db = Brarovo.CashServer.Services.Data.Gender;
 
 namespace IxteMex.Api.V5.Extensions
 {
-    using Api = IxteMex.Api.V5.Data.Brd.Gender;
+    using Api = IxteMexApiV5::IxteMex.Api.V5.Data.Brd.Gender;
 
     /// <summary>
     /// Экстеншены для <see cref="Db"/>

@@ -1,6 +1,9 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using IxteMex.Api.V5.Data.Kitchen;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen;
 
 namespace IxteMex.Api.V5.Extensions
 {

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System.Collections.Generic;
 using CashServerOrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
-using ApiOrderStatus = IxteMex.Api.V5.Data.Orders.OrderStatus;
+using ApiOrderStatus = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.OrderStatus;
 
 
 namespace IxteMex.Api.V5.Extensions

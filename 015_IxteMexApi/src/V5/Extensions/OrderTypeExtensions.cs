@@ -1,5 +1,8 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System.Collections.Generic;
 using IxteMex.Api.V5.Data.Organization;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization;
 using CashServerOrderTypes = Brarovo.CashServer.Services.Data.OrderServiceTypes;
 
 namespace IxteMex.Api.V5.Extensions

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using CashServerPaymentItemStatus = Brarovo.Data.PaymentItemStatus;
-using ApiPaymentItemStatus = IxteMex.Api.V5.Data.Orders.PaymentStatus;
+using ApiPaymentItemStatus = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.PaymentStatus;
 
 namespace IxteMex.Api.V5.Extensions
 {

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System.Collections.Generic;
 using Brarovo.Data;
 
@@ -10,7 +12,7 @@ namespace IxteMex.Api.V5.Extensions
 		/// Discount and PETROL to Event. Kinds not listed here throw KeyNotFoundException in
 		/// ToApiProductType.
 		/// </summary>
-		private static readonly IDictionary<ProductType, IxteMex.Api.V5.Data.Assortment.ProductType> ServerProductTypeToApiProductType = new Dictionary<ProductType, Data.Assortment.ProductType>
+		private static readonly IDictionary<ProductType, IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.ProductType> ServerProductTypeToApiProductType = new Dictionary<ProductType, Data.Assortment.ProductType>
 		{
 			{ProductType.GOODS, Data.Assortment.ProductType.Goods},
 			{ProductType.DISH, Data.Assortment.ProductType.Dish},
@@ -22,6 +24,6 @@ namespace IxteMex.Api.V5.Extensions
 			{ProductType.PETROL, Data.Assortment.ProductType.Event}
 		};
 
-		public static IxteMex.Api.V5.Data.Assortment.ProductType ToApiProductType(this ProductType productType) => ServerProductTypeToApiProductType[productType];
+		public static IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.ProductType ToApiProductType(this ProductType productType) => ServerProductTypeToApiProductType[productType];
 	}
 }

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.V5.Data.View;
+using IxteMexApiV5::IxteMex.Api.V5.Data.View;
 
 namespace IxteMex.Api.V5.Extensions
 {

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using Brarovo.Common.Plugins;
-using ISetting = IxteMex.Api.V5.Data.Settings.ISetting;
+using ISetting = IxteMexApiV5::IxteMex.Api.V5.Data.Settings.ISetting;
 
 namespace IxteMex.Api.V5.Extensions
 {

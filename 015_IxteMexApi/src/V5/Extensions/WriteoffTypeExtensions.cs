@@ -1,4 +1,7 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using CashServerWriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
 
 namespace IxteMex.Api.V5.Extensions

@@ -1,9 +1,12 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using IxteMex.Api.Common;
 using IxteMex.Api.V5.Payment;
-using IPaymentDataContext = IxteMex.Api.V5.Payment.IPaymentDataContext;
+using IxteMexApiV5::IxteMex.Api.V5.Payment;
+using IPaymentDataContext = IxteMexApiV5::IxteMex.Api.V5.Payment.IPaymentDataContext;
 
 namespace IxteMex.Api.V5.Payment
 {

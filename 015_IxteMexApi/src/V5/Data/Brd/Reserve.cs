@@ -1,11 +1,16 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Brd;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using IxteMex.Api.Data;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Orders;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using IxteMex.Api.V5.Data.Organization.Sections;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections;
 
 namespace IxteMex.Api.V5.Data.Brd
 {

@@ -1,10 +1,17 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen;
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.V5.Data.Organization.Sections;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections;
 using IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.Data.Security;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
 using IxteMex.Api.V5.Data.Organization;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using System.Security.Permissions;
 using System.Runtime.Serialization;
 
@@ -25,9 +32,9 @@ namespace IxteMex.Api.V5.Data.Kitchen
 		
         public System.Int32 Number { get; set; }
         
-        public IxteMex.Api.V5.Data.Organization.Sections.ITable Table { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.ITable Table { get; set; }
         
-        public IxteMex.Api.V5.Data.Security.IUser Waiter { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Security.IUser Waiter { get; set; }
         
         public IReadOnlyList<IKitchenOrderCookingItem> Items { get; internal set; }
         
@@ -37,7 +44,7 @@ namespace IxteMex.Api.V5.Data.Kitchen
         /// </summary>
         public System.Guid BaseOrderId { get; set; }
         
-        public IxteMex.Api.V5.Data.Organization.IOrderType Type { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IOrderType Type { get; set; }
         
         /// <summary>
         /// The Id must be read first to build the base entity; every other key is looked up by
@@ -60,7 +67,7 @@ namespace IxteMex.Api.V5.Data.Kitchen
         
             this.BaseOrderId = (Guid)info.GetValue("BaseOrderId", typeof(Guid));
         
-            this.Type = (IxteMex.Api.V5.Data.Organization.IOrderType)info.GetValue("Type", typeof(IxteMex.Api.V5.Data.Organization.IOrderType));
+            this.Type = (IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IOrderType)info.GetValue("Type", typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.IOrderType));
         }
 
         [SecurityPermissionAttribute(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]

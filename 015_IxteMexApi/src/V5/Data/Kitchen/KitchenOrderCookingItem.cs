@@ -1,8 +1,14 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen;
 using System;
 using IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.Data.Organization.Sections;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections;
 using IxteMex.Api.V5.Data.Assortment;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using System.Security.Permissions;
 using System.Runtime.Serialization;
 
@@ -21,7 +27,7 @@ namespace IxteMex.Api.V5.Data.Kitchen
         {
         }
 		
-        public IxteMex.Api.V5.Data.Orders.OrderItemCourse Course { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Orders.OrderItemCourse Course { get; set; }
         
         public System.Boolean IsCookingStarted { get; set; }
         
@@ -48,16 +54,16 @@ namespace IxteMex.Api.V5.Data.Kitchen
         
         public System.Nullable<System.DateTime> ServeTime { get; set; }
         
-        public IxteMex.Api.V5.Data.Kitchen.KitchenOrderItemProcessingStatus ProcessingStatus { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen.KitchenOrderItemProcessingStatus ProcessingStatus { get; set; }
         
         /// <summary>
         /// A nullable TimeSpan, kept separately from the timestamps and not derived from them here.
         /// </summary>
         public System.Nullable<System.TimeSpan> CookingTime { get; set; }
         
-        public IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection Kitchen { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection Kitchen { get; set; }
         
-        public IxteMex.Api.V5.Data.Assortment.IProductSize Size { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize Size { get; set; }
         
         /// <summary>
         /// A deleted item still travels with its order; the flag is copied and nothing is filtered
@@ -102,15 +108,15 @@ namespace IxteMex.Api.V5.Data.Kitchen
         
             // The enum is stored as its boxed value and cast back, so it must keep the same
             // underlying type on both sides.
-            this.ProcessingStatus = (IxteMex.Api.V5.Data.Kitchen.KitchenOrderItemProcessingStatus)info.GetValue("ProcessingStatus", typeof(IxteMex.Api.V5.Data.Kitchen.KitchenOrderItemProcessingStatus));
+            this.ProcessingStatus = (IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen.KitchenOrderItemProcessingStatus)info.GetValue("ProcessingStatus", typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen.KitchenOrderItemProcessingStatus));
         
             this.CookingTime = (System.Nullable<System.TimeSpan>)info.GetValue("CookingTime", typeof(System.Nullable<System.TimeSpan>));
         
             // Kitchen, Size and Comment are object references; their concrete types must be
             // serializable or the whole item fails.
-            this.Kitchen = (IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection)info.GetValue("Kitchen", typeof(IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection));
+            this.Kitchen = (IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection)info.GetValue("Kitchen", typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection));
         
-            this.Size = (IxteMex.Api.V5.Data.Assortment.IProductSize)info.GetValue("Size", typeof(IxteMex.Api.V5.Data.Assortment.IProductSize));
+            this.Size = (IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize)info.GetValue("Size", typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize));
         
             this.Deleted = (Boolean)info.GetValue("Deleted", typeof(Boolean));
         

@@ -1,9 +1,15 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen;
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using IxteMex.Api.V5.Data.Assortment;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
 using IxteMex.Api.V5.Data.Organization.Sections;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using System.Security.Permissions;
 using System.Runtime.Serialization;
 
@@ -27,7 +33,7 @@ namespace IxteMex.Api.V5.Data.Kitchen
         /// </summary>
         public Decimal Amount { get; set; }
         
-        public IxteMex.Api.V5.Data.Assortment.IProduct Product { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct Product { get; set; }
         
         /// <summary>
         /// The setter is internal, so only this assembly replaces the list; the deserialization
@@ -35,7 +41,7 @@ namespace IxteMex.Api.V5.Data.Kitchen
         /// </summary>
         public IReadOnlyList<IKitchenOrderItemModifier> Modifiers { get; internal set; }
         
-        public IxteMex.Api.V5.Data.Orders.OrderItemCourse Course { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Orders.OrderItemCourse Course { get; set; }
         
         public System.Boolean IsCookingStarted { get; set; }
         
@@ -55,13 +61,13 @@ namespace IxteMex.Api.V5.Data.Kitchen
         
         public System.Nullable<System.DateTime> ServeTime { get; set; }
         
-        public IxteMex.Api.V5.Data.Kitchen.KitchenOrderItemProcessingStatus ProcessingStatus { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen.KitchenOrderItemProcessingStatus ProcessingStatus { get; set; }
         
         public System.Nullable<System.TimeSpan> CookingTime { get; set; }
         
-        public IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection Kitchen { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection Kitchen { get; set; }
         
-        public IxteMex.Api.V5.Data.Assortment.IProductSize Size { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize Size { get; set; }
         
         public Boolean Deleted { get; set; }
         
@@ -78,7 +84,7 @@ namespace IxteMex.Api.V5.Data.Kitchen
         
             this.Amount = (Decimal)info.GetValue("Amount", typeof(Decimal));
         
-            this.Product = (IxteMex.Api.V5.Data.Assortment.IProduct)info.GetValue("Product", typeof(IxteMex.Api.V5.Data.Assortment.IProduct));
+            this.Product = (IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct)info.GetValue("Product", typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct));
         
             // The modifier list comes back as its serialized concrete type; null stays null.
             this.Modifiers = (IReadOnlyList<IKitchenOrderItemModifier>)info.GetValue("Modifiers", typeof(IReadOnlyList<IKitchenOrderItemModifier>));
@@ -105,15 +111,15 @@ namespace IxteMex.Api.V5.Data.Kitchen
         
             this.ServeTime = (System.Nullable<System.DateTime>)info.GetValue("ServeTime", typeof(System.Nullable<System.DateTime>));
         
-            this.ProcessingStatus = (IxteMex.Api.V5.Data.Kitchen.KitchenOrderItemProcessingStatus)info.GetValue("ProcessingStatus", typeof(IxteMex.Api.V5.Data.Kitchen.KitchenOrderItemProcessingStatus));
+            this.ProcessingStatus = (IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen.KitchenOrderItemProcessingStatus)info.GetValue("ProcessingStatus", typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Kitchen.KitchenOrderItemProcessingStatus));
         
             // CookingTime is stored on its own and is not recomputed from the stage timestamps on
             // load.
             this.CookingTime = (System.Nullable<System.TimeSpan>)info.GetValue("CookingTime", typeof(System.Nullable<System.TimeSpan>));
         
-            this.Kitchen = (IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection)info.GetValue("Kitchen", typeof(IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection));
+            this.Kitchen = (IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection)info.GetValue("Kitchen", typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections.IRestaurantSection));
         
-            this.Size = (IxteMex.Api.V5.Data.Assortment.IProductSize)info.GetValue("Size", typeof(IxteMex.Api.V5.Data.Assortment.IProductSize));
+            this.Size = (IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize)info.GetValue("Size", typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize));
         
             this.Deleted = (Boolean)info.GetValue("Deleted", typeof(Boolean));
         

@@ -1,7 +1,11 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.V5.Data.Security;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
 
 namespace IxteMex.Api.V5.Data.Orders
 {

@@ -1,15 +1,23 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
 using IxteMex.Api.V5.Data.Brd;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Brd;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Organization;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization;
 using IxteMex.Api.V5.Data.Organization.Sections;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections;
 using IxteMex.Api.V5.Data.Payments;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Payments;
 using IxteMex.Api.V5.Data.Security;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 
 namespace IxteMex.Api.V5.Data.Orders
 {

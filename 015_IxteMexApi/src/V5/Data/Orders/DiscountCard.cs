@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
@@ -6,6 +9,7 @@ using System.Security.Permissions;
 using JetBrains.Annotations;
 
 using IxteMex.Api.V5.Data.Assortment;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
 
 namespace IxteMex.Api.V5.Data.Orders
 {

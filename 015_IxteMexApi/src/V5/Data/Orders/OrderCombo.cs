@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
@@ -47,7 +50,7 @@ namespace IxteMex.Api.V5.Data.Orders
 
 		/// <summary>
 		/// Ссылки на позиции заказа <see cref="Orders.IOrderRootItem"/>. Идентификатор группы <see cref="IxteMex.Api.V5.Data.Combo.ICombination.Groups"/>
-		/// представлен ключем, идентификатор позиции <see cref="IxteMex.Api.V5.Data.Orders.IOrderRootItem"/> представлен значением.
+		/// представлен ключем, идентификатор позиции <see cref="IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderRootItem"/> представлен значением.
 		/// </summary>
 		public Dictionary<Guid, Guid> OrderRootItemsByGroups { get; set; }
 

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
@@ -7,10 +10,13 @@ using JetBrains.Annotations;
 
 using IxteMex.Api.Data;
 using IxteMex.Api.V5.Data.Assortment;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Organization.Sections;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections;
 using IxteMex.Api.V5.Data.Security;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 
 namespace IxteMex.Api.V5.Data.Orders
 {

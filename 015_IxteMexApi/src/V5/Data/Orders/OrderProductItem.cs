@@ -1,9 +1,15 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using IxteMex.Api.V5.Data.Assortment;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
 using IxteMex.Api.V5.Data.Organization.Sections;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections;
 using IxteMex.Api.V5.Data.Security;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
 using BrarovoApiEntity = IxteMex.Api.Data.Entity;
 
 namespace IxteMex.Api.V5.Data.Orders

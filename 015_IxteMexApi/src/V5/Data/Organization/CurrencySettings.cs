@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization;
 using System;
 using System.Globalization;
 using System.Runtime.Serialization;

@@ -1,8 +1,12 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Payments;
 using System;
 using System.Runtime.Serialization;
 using IxteMex.Api.Data;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
 
 namespace IxteMex.Api.V5.Data.Payments
 {

@@ -1,5 +1,9 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.PreliminaryOrders;
 using System;
 using IxteMex.Api.V5.Data.Assortment;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
 using System.Security.Permissions;
 using System.Runtime.Serialization;
 

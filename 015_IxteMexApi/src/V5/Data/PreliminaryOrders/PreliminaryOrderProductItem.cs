@@ -1,6 +1,10 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.PreliminaryOrders;
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.V5.Data.Assortment;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
 using System.Security.Permissions;
 using System.Runtime.Serialization;
 

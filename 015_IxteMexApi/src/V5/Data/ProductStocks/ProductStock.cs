@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Data.ProductStocks;
 using System;
 using System.Collections.Generic;
 using System.Security.Permissions;
@@ -18,7 +21,7 @@ namespace IxteMex.Api.V5.Data.ProductStocks
         {
         }
 		
-        public IxteMex.Api.V5.Data.Assortment.IProduct Product { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct Product { get; set; }
         
         public IReadOnlyList<IProductBatch> Batches { get; internal set; }
         
@@ -31,7 +34,7 @@ namespace IxteMex.Api.V5.Data.ProductStocks
         private ProductStock(SerializationInfo info, StreamingContext context)
         {
         
-            this.Product = (IxteMex.Api.V5.Data.Assortment.IProduct)info.GetValue("Product", typeof(IxteMex.Api.V5.Data.Assortment.IProduct));
+            this.Product = (IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct)info.GetValue("Product", typeof(IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct));
         
             // If null was serialized, null is restored here rather than an empty list.
             this.Batches = (IReadOnlyList<IProductBatch>)info.GetValue("Batches", typeof(IReadOnlyList<IProductBatch>));

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,11 +13,11 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V5.Data.Common;
-using IxteMex.Api.V5.Editors.Stubs;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
-using IApiDiscountCard = IxteMex.Api.V5.Data.Orders.IDiscountCard;
+using IApiDiscountCard = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IDiscountCard;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {

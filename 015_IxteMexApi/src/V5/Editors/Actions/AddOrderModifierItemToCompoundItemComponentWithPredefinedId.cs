@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,8 +8,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.V5.Data.Assortment;
-using IxteMex.Api.V5.Data.Common;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
@@ -112,7 +116,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 		/// A component has no status of its own here. The checks run on the compound item that owns
 		/// it, looked up through the order.
 		/// </summary>
-		private void CheckArguments(Guid id, int amount, decimal? predefinedPrice, [NotNull] CashServer.Services.Data.IProduct modifier, CashServer.Services.Data.IProductGroup parentGroup, [NotNull] IBaseOrderBuilder order, [NotNull] ICompoundItemComponentBuilder component, SessionContext context)
+		private void CheckArguments(Guid id, int amount, decimal? predefinedPrice, [NotNull] Brarovo.CashServer.Services.Data.IProduct modifier, Brarovo.CashServer.Services.Data.IProductGroup parentGroup, [NotNull] IBaseOrderBuilder order, [NotNull] ICompoundItemComponentBuilder component, SessionContext context)
 		{
 			var compoundItem = EditSessionWriter.GetOrderCompoundItemByComponent(component, order);
 			AddOrderModifierItemWithPredefinedId.CheckArguments(order, compoundItem, context);
@@ -123,7 +127,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 		/// bindings. The parent amount is the component's own amount, not that of the whole
 		/// compound item. The new entry is attached to the component, not to the compound item.
 		/// </summary>
-		private static ActionResult<IChoiceBindingEntryBuilder> Apply(Guid id, int amount, decimal? predefinedPrice, CashServer.Services.Data.IProduct modifier, CashServer.Services.Data.IProductGroup parentGroup, IBaseOrderBuilder order, ICompoundItemComponentBuilder component, SessionContext context)
+		private static ActionResult<IChoiceBindingEntryBuilder> Apply(Guid id, int amount, decimal? predefinedPrice, Brarovo.CashServer.Services.Data.IProduct modifier, Brarovo.CashServer.Services.Data.IProductGroup parentGroup, IBaseOrderBuilder order, ICompoundItemComponentBuilder component, SessionContext context)
 		{
 			var compoundItem = EditSessionWriter.GetOrderCompoundItemByComponent(component, order);
 			var result = AddOrderModifierItemWithPredefinedId.CreateModifier(id, amount, component.Amount, predefinedPrice, modifier, parentGroup, order, compoundItem.FixedSplittableSimpleModifiers, compoundItem.FixedSplittableGroupModifiers, compoundItem, false, context);
@@ -166,7 +170,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity) Order);
 
 			// An existing component is not checked here; it is resolved in WriteChanges.
 			if (Component is INewEntityStub)

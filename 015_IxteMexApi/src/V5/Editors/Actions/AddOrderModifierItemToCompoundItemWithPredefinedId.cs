@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,8 +8,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.V5.Data.Assortment;
-using IxteMex.Api.V5.Data.Common;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
@@ -112,7 +116,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 		/// The status, access and Open-item checks are shared with the order-line action, applied
 		/// to the compound item.
 		/// </summary>
-		private void CheckArguments(Guid id, int amount, decimal? predefinedPrice, [NotNull] CashServer.Services.Data.IProduct modifier, CashServer.Services.Data.IProductGroup parentGroup, [NotNull] IBaseOrderBuilder order, [NotNull] ICompoundOrderItemBuilder compoundItem, SessionContext context)
+		private void CheckArguments(Guid id, int amount, decimal? predefinedPrice, [NotNull] Brarovo.CashServer.Services.Data.IProduct modifier, Brarovo.CashServer.Services.Data.IProductGroup parentGroup, [NotNull] IBaseOrderBuilder order, [NotNull] ICompoundOrderItemBuilder compoundItem, SessionContext context)
 		{
 			AddOrderModifierItemWithPredefinedId.CheckArguments(order, compoundItem, context);
 		}
@@ -122,7 +126,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 		/// amount, and only the common fixed bindings are searched. true is passed for
 		/// generateItemSaleEventIdSecondary, unlike the other two actions.
 		/// </summary>
-		private static ActionResult<IChoiceBindingEntryBuilder> Apply(Guid id, int amount, decimal? predefinedPrice, CashServer.Services.Data.IProduct modifier, CashServer.Services.Data.IProductGroup parentGroup, IBaseOrderBuilder order, ICompoundOrderItemBuilder compoundItem, SessionContext context)
+		private static ActionResult<IChoiceBindingEntryBuilder> Apply(Guid id, int amount, decimal? predefinedPrice, Brarovo.CashServer.Services.Data.IProduct modifier, Brarovo.CashServer.Services.Data.IProductGroup parentGroup, IBaseOrderBuilder order, ICompoundOrderItemBuilder compoundItem, SessionContext context)
 		{
 			var result = AddOrderModifierItemWithPredefinedId.CreateModifier(id, amount, (decimal)compoundItem.GetAmount(), predefinedPrice, modifier, parentGroup, order, compoundItem.FixedCommonSimpleModifiers, compoundItem.FixedCommonGroupModifiers, compoundItem, true, context);
 			compoundItem.CommonModifiers.Add(result.Entity);
@@ -166,7 +170,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 			if (Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity) Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity) Order);
 
 			// An existing compound item is not checked here.
 			if (CompoundItem is INewEntityStub)

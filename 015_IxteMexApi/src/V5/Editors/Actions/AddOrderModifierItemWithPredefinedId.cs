@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,12 +10,14 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.V5.Data.Assortment;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Assortment;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Orders;
-using IxteMex.Api.V5.Editors.Stubs;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
-using OrderItemStatus = IxteMex.Api.V5.Data.Orders.OrderItemStatus;
+using OrderItemStatus = IxteMexApiV5::IxteMex.Api.V5.Data.Orders.OrderItemStatus;
 using IxteMex.Api.V5.Extensions;
 
 namespace IxteMex.Api.V5.Editors.Actions
@@ -118,7 +123,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 			AddOrderModifierItem.PreCheckArguments(amount, predefinedPrice, modifier);
 		}
 		
-		private void CheckArguments(Guid id, int amount, decimal? predefinedPrice, [NotNull] CashServer.Services.Data.IProduct modifier, CashServer.Services.Data.IProductGroup parentGroup, [NotNull] IBaseOrderBuilder order, [NotNull] IProductOrderItemBuilder productItem, SessionContext context)
+		private void CheckArguments(Guid id, int amount, decimal? predefinedPrice, [NotNull] Brarovo.CashServer.Services.Data.IProduct modifier, Brarovo.CashServer.Services.Data.IProductGroup parentGroup, [NotNull] IBaseOrderBuilder order, [NotNull] IProductOrderItemBuilder productItem, SessionContext context)
 		{
 			CheckArguments(order, productItem, context);
 		}
@@ -139,7 +144,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 			}
 		}
 		
-		internal static ActionResult<IChoiceBindingEntryBuilder> Apply(Guid id, int amount, decimal? predefinedPrice, CashServer.Services.Data.IProduct modifier, CashServer.Services.Data.IProductGroup parentGroup, IBaseOrderBuilder order, IProductOrderItemBuilder productItem, SessionContext context)
+		internal static ActionResult<IChoiceBindingEntryBuilder> Apply(Guid id, int amount, decimal? predefinedPrice, Brarovo.CashServer.Services.Data.IProduct modifier, Brarovo.CashServer.Services.Data.IProductGroup parentGroup, IBaseOrderBuilder order, IProductOrderItemBuilder productItem, SessionContext context)
 		{
 			var result = CreateModifier(id, amount, productItem.Amount, predefinedPrice, modifier, parentGroup, order, productItem.FixedSimpleModifiers, productItem.FixedGroupModifiers, productItem, false, context);
 			productItem.ChoiceBindingEntries.Add(result.Entity);
@@ -154,7 +159,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 		/// group only among the simple bindings. SingleOrDefault throws if two bindings match the
 		/// same group or product.
 		/// </summary>
-		internal static ActionResult<IChoiceBindingEntryBuilder> CreateModifier(Guid id, int amount, decimal parentAmount, decimal? predefinedPrice, CashServer.Services.Data.IProduct modifier, CashServer.Services.Data.IProductGroup parentGroup, IBaseOrderBuilder order, ICollection<CashServer.Services.Data.IFixedSimpleChoiceBinding> simpleBindings, ICollection<CashServer.Services.Data.IFixedGroupChoiceBinding> groupBindings, ICookingOrderItemBuilder cookingItem, bool generateItemSaleEventIdSecondary, SessionContext context)
+		internal static ActionResult<IChoiceBindingEntryBuilder> CreateModifier(Guid id, int amount, decimal parentAmount, decimal? predefinedPrice, Brarovo.CashServer.Services.Data.IProduct modifier, Brarovo.CashServer.Services.Data.IProductGroup parentGroup, IBaseOrderBuilder order, ICollection<Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding> simpleBindings, ICollection<Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding> groupBindings, ICookingOrderItemBuilder cookingItem, bool generateItemSaleEventIdSecondary, SessionContext context)
 		{
 			IChoiceBindingEntryBuilder choiceBindingEntry;
 			var modifierProduct = modifier;

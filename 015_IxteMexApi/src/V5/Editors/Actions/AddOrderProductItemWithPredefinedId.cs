@@ -1,19 +1,23 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Orders;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductSize = Brarovo.CashServer.Services.Data.IProductSize;
 using IBaseOrderGuest = Brarovo.CashServer.Services.Data.IBaseOrderGuest;
-using ApiProduct = IxteMex.Api.V5.Data.Assortment.IProduct;
-using ApiProductSize = IxteMex.Api.V5.Data.Assortment.IProductSize;
+using ApiProduct = IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProduct;
+using ApiProductSize = IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,10 +13,11 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Payments;
-using IxteMex.Api.V5.Exceptions;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Payments;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using IxteMex.Api.Licensing;
 
 namespace IxteMex.Api.V5.Editors.Actions

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,9 +13,10 @@ using Brarovo.CashServer.Services.EntityBuilders.Corporation.Delivery;
 using Brarovo.CashServer.Services.EntityBuilders.Corporation.Cooking;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Orders;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using Brarovo.Framework.Services;
 
 namespace IxteMex.Api.V5.Editors.Actions

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,9 +15,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Corporation.Cooking;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V5.Data.Brd;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Brd;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Orders;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using Brarovo.Framework.Services;
 
 namespace IxteMex.Api.V5.Editors.Actions
@@ -27,13 +32,13 @@ namespace IxteMex.Api.V5.Editors.Actions
             switch (gender)
             {
                 case Data.Brd.Gender.None:
-                    client.Gender = CashServer.Services.Data.Gender.NotSpecified;
+                    client.Gender = Brarovo.CashServer.Services.Data.Gender.NotSpecified;
                     break;
                 case Data.Brd.Gender.Male:
-                    client.Gender = CashServer.Services.Data.Gender.Male;
+                    client.Gender = Brarovo.CashServer.Services.Data.Gender.Male;
                     break;
                 case Data.Brd.Gender.Female:
-                    client.Gender = CashServer.Services.Data.Gender.Female;
+                    client.Gender = Brarovo.CashServer.Services.Data.Gender.Female;
                     break;
                 default:
                     throw new InvalidEnumArgumentException("gender", (int)gender, typeof(Data.Brd.Gender));

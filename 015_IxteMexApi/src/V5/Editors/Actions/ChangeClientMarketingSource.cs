@@ -1,9 +1,13 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using IxteMex.Api.V5.Data.Brd;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Brd;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 
 namespace IxteMex.Api.V5.Editors.Actions

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +9,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
 
@@ -96,7 +99,7 @@ namespace IxteMex.Api.V5.Editors.Actions
 		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
 			if (Order is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Order, sessionNumber, actionIndex);
-			else EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((Data.Common.IEntity) Order);
+			else EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((Data.Common.IEntity) Order);
 			if (CompoundComponent is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) CompoundComponent, sessionNumber, actionIndex);
 			if (Modifier is INewEntityStub) EditSessionWriter.CheckNewEntityStub((NewEntityStub) Modifier, sessionNumber, actionIndex);
 		}

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 namespace IxteMex.Api.V5.Editors.Actions {
 	using System;
 	using System.Collections.Generic;
@@ -55,10 +58,10 @@ namespace IxteMex.Api.V5.Editors.Actions {
 		/// <summary>
 		/// Заказ
 		/// </summary>
-		public IxteMex.Api.V5.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
+		public IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
-			if(Order is IxteMex.Api.V5.Data.Common.IEntity _param) {
+			if(Order is IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity _param) {
 				yield return _param.Id;
 			}
 		}
@@ -85,7 +88,7 @@ namespace IxteMex.Api.V5.Editors.Actions {
 		}
 
 		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex) {
-			if(Order is IxteMex.Api.V5.Editors.Stubs.INewEntityStub) EditSessionWriter.CheckNewEntityStub((IxteMex.Api.V5.Editors.Stubs.NewEntityStub)(object)Order, sessionNumber, actionIndex);
+			if(Order is IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs.INewEntityStub) EditSessionWriter.CheckNewEntityStub((IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs.NewEntityStub)(object)Order, sessionNumber, actionIndex);
 		}
 	}
 }

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,8 +10,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V5.Data.Brd;
-using IxteMex.Api.V5.Data.Common;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Brd;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
@@ -18,7 +22,7 @@ namespace IxteMex.Api.V5.Editors.Actions
         private static void Apply(DateTime? predictedCookingCompleteTime, IDeliveryOrderBuilder order, SessionContext context)
         {
             EditSessionWriter.CheckDeliveryInSelectedStatuses(order, "PredictedCookingCompleteTime", 
-                CashServer.Services.Data.DeliveryStatus.New, CashServer.Services.Data.DeliveryStatus.Unconfirmed, CashServer.Services.Data.DeliveryStatus.Confirmed);
+                Brarovo.CashServer.Services.Data.DeliveryStatus.New, Brarovo.CashServer.Services.Data.DeliveryStatus.Unconfirmed, Brarovo.CashServer.Services.Data.DeliveryStatus.Confirmed);
 
             order.Delivery.PredictedCookingCompleteTime = predictedCookingCompleteTime;
         }

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,10 +10,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using IxteMex.Api.V5.Data.Brd;
-using IxteMex.Api.V5.Data.Common;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Brd;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {

@@ -1,11 +1,14 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using Brarovo.Framework.Common;
-using IEntity = IxteMex.Api.V5.Data.Common.IEntity;
+using IEntity = IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
 using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 
 namespace IxteMex.Api.V5.Editors.Actions

@@ -1,10 +1,13 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.V5.Editors.Stubs;
-using IEntity = IxteMex.Api.V5.Data.Common.IEntity;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
+using IEntity = IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity;
 using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 
 namespace IxteMex.Api.V5.Editors.Actions

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 #region Usings
 
 using System;
@@ -10,10 +13,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
 using IxteMex.Api.V5.Data.Orders;
-using IxteMex.Api.V5.Editors.Stubs;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Orders;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using IxteMex.Api.V5.Extensions;
 
 #endregion
@@ -36,7 +40,7 @@ namespace IxteMex.Api.V5.Editors.Actions
         /// <summary>
         /// New size value
         /// </summary>
-        public IxteMex.Api.V5.Data.Assortment.IProductSize Size { get; set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Assortment.IProductSize Size { get; set; }
 
         /// <summary>
         /// Cooking order item entity descriptor

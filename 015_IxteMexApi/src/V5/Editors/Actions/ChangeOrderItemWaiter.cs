@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,9 +9,9 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.RootOrderItems;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V5.Data.Common;
-using IxteMex.Api.V5.Editors.Stubs;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using Brarovo.Data;
 
 namespace IxteMex.Api.V5.Editors.Actions

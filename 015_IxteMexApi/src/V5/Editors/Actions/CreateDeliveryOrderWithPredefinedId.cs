@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 #region Usings
 
 using System;
@@ -8,11 +11,13 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V5.Data.DataTransferObjects;
+using IxteMexApiV5::IxteMex.Api.V5.Data.DataTransferObjects;
 using IxteMex.Api.V5.Data.Organization;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Organization;
 using IxteMex.Api.V5.Data.Security;
-using IxteMex.Api.V5.Editors.Stubs;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Security;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 using CashServerData = Brarovo.CashServer.Services.Data;
 
 #endregion

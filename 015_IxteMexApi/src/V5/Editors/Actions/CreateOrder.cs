@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 #region Usings
 
 using System;
@@ -11,8 +14,8 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V5.Exceptions;
-using Sections = IxteMex.Api.V5.Data.Organization.Sections;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
+using Sections = IxteMexApiV5::IxteMex.Api.V5.Data.Organization.Sections;
 
 #endregion
 namespace IxteMex.Api.V5.Editors.Actions

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,8 +12,9 @@ using Brarovo.Framework.Reactive;
 using System.Reactive.Subjects;
 using System.Reactive.Linq;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
 using IxteMex.Api.V5.Editors;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 
 #pragma warning disable 108 // new keyword hiding member inherited from base type
 
@@ -26,12 +29,12 @@ internal sealed partial class DeleteOrderGuest {
 
 [global::System.Serializable]
 internal sealed partial class DeleteOrderGuest : global::IxteMex.Api.V5.Editors.IEditActionBase {
-    public global::IxteMex.Api.V5.Editors.Stubs.IOrderStub Order { get; set; }
-    public global::IxteMex.Api.V5.Data.Orders.IOrderGuestItem Guest { get; set; }
+    public IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs.IOrderStub Order { get; set; }
+    public IxteMexApiV5::IxteMex.Api.V5.Data.Orders.IOrderGuestItem Guest { get; set; }
 
     System.Collections.Generic.IEnumerable<global::System.Guid> IEditActionBase.GetLockableEntitiesIds() {
-        global::IxteMex.Api.V5.Data.Common.IEntity orderEntity;
-        if ((orderEntity = Order as global::IxteMex.Api.V5.Data.Common.IEntity) != null) {
+        IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity orderEntity;
+        if ((orderEntity = Order as IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity) != null) {
             yield return orderEntity.Id;
         }
     }
@@ -51,12 +54,12 @@ internal sealed partial class DeleteOrderGuest : global::IxteMex.Api.V5.Editors.
         EditSessionWriter.CheckOrderStatusIsNew(order.Status);
         EditSessionWriter.CheckOrderAccessPermissions(order, context.User);
         if (order.Items.Any(item => item.GuestId == guest.Id)) {
-            throw new IxteMex.Api.V5.Exceptions.ConstraintViolationException(
+            throw new IxteMexApiV5::IxteMex.Api.V5.Exceptions.ConstraintViolationException(
                 "Guest “{0}” ({1}) has products. Guest with products cannot be deleted. Delete products first.",
                 guest.Name, guest.Id);
         }
         if (order.Guests.Count == 1) {
-            throw new IxteMex.Api.V5.Exceptions.ConstraintViolationException(
+            throw new IxteMexApiV5::IxteMex.Api.V5.Exceptions.ConstraintViolationException(
                 "Order №{0} ({1}) contains single guest {2} ({3}). Cannot delete last guest from order because order must contain at least one guest.",
                 order.Number, order.Id, guest.Name, guest.Id);
         }
@@ -83,7 +86,7 @@ internal sealed partial class DeleteOrderGuest : global::IxteMex.Api.V5.Editors.
         if (Order is INewEntityStub) {
             EditSessionWriter.CheckNewEntityStub((NewEntityStub)(object)Order, sessionNumber, actionIndex);
         } else {
-            EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMex.Api.V5.Data.Common.IEntity)(object)Order);
+            EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV5::IxteMex.Api.V5.Data.Common.IEntity)(object)Order);
         }
     }
 }

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
@@ -5,9 +8,9 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V5.Data.Common;
-using IxteMex.Api.V5.Editors.Stubs;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {
@@ -19,7 +22,7 @@ namespace IxteMex.Api.V5.Editors.Actions
         /// <summary>
         /// Платёж
         /// </summary>
-        public IxteMex.Api.V5.Data.Payments.IPaymentItem PaymentItem { get; [UsedImplicitly] set; }
+        public IxteMexApiV5::IxteMex.Api.V5.Data.Payments.IPaymentItem PaymentItem { get; [UsedImplicitly] set; }
 
         /// <summary>
         /// Заказ

@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 using System;
 using System.Collections.Generic;
 
@@ -8,11 +11,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V5.Data.Common;
-using IxteMex.Api.V5.Editors.Stubs;
-using IxteMex.Api.V5.Exceptions;
+using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
+using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
+using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
 
-using IApiPaymentItem = IxteMex.Api.V5.Data.Payments.IPaymentItem;
+using IApiPaymentItem = IxteMexApiV5::IxteMex.Api.V5.Data.Payments.IPaymentItem;
 
 namespace IxteMex.Api.V5.Editors.Actions
 {

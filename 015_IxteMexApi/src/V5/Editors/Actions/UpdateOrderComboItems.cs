@@ -1,3 +1,6 @@
+extern alias IxteMexApiV5;
+using IxteMexApiV5::IxteMex.Api.V5;
+using IxteMexApiV5::IxteMex.Api.V5.Editors;
 namespace IxteMex.Api.V5.Editors.Actions
 {
     using System;
@@ -8,9 +11,9 @@ namespace IxteMex.Api.V5.Editors.Actions
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
-    using IxteMex.Api.V5.Data.Common;
-    using IxteMex.Api.V5.Editors.Stubs;
-    using IxteMex.Api.V5.Exceptions;
+    using IxteMexApiV5::IxteMex.Api.V5.Data.Common;
+    using IxteMexApiV5::IxteMex.Api.V5.Editors.Stubs;
+    using IxteMexApiV5::IxteMex.Api.V5.Exceptions;
     using IxteMex.Api.V5.Extensions;
 
     using IBaseOrderBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder;
@@ -174,7 +177,7 @@ namespace IxteMex.Api.V5.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)this.Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)this.Order);
             }
         }
     }
