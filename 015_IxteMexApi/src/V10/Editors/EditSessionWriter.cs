@@ -107,11 +107,11 @@ namespace IxteMex.Api.V10.Editors
                     if (removalType.Account == null) {
                         return Services.Orders.CreateNowriteoffDeletionMethod(removalType, comment);
                     } else {
-                        if (removalType.WriteoffType.HasFlag(WriteoffType.Employee)) {
+                        if (removalType.WriteoffType.HasFlag(WriteoffType.Cafe)) {
                             return Services.Orders.CreateCafeDeletionMethod(
                                 removalType,
                                 comment);
-                        } else if (removalType.WriteoffType.HasFlag(WriteoffType.External)) {
+                        } else if (removalType.WriteoffType.HasFlag(WriteoffType.User)) {
                             return Services.Orders.CreateUserDeletionMethod(
                                 removalType,
                                 comment,

@@ -12,9 +12,9 @@ namespace IxteMex.Api.V10.Extensions
         public static ApiWriteoffType ToApiWriteoffType(this WriteoffType writeoffType)
         {
             ApiWriteoffType result = ApiWriteoffType.None;
-            if (writeoffType.HasFlag(WriteoffType.WRITEOFF_RESULT)) result |= ApiWriteoffType.WriteoffResult;
-            if (writeoffType.HasFlag(WriteoffType.WRITEOFF_SCHEDULE)) result |= ApiWriteoffType.WriteoffSchedule;
-            if (writeoffType.HasFlag(WriteoffType.WRITEOFF_SCHEDULE_FROM_WRITEOFF)) result |= ApiWriteoffType.WriteoffScheduleFromWriteoff;
+            if (writeoffType.HasFlag(WriteoffType.Cafe)) result |= ApiWriteoffType.WriteoffResult;
+            if (writeoffType.HasFlag(WriteoffType.Waiter)) result |= ApiWriteoffType.WriteoffSchedule;
+            if (writeoffType.HasFlag(WriteoffType.User)) result |= ApiWriteoffType.WriteoffScheduleFromWriteoff;
             return result;
         }
     }
