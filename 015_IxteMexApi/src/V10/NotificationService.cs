@@ -97,7 +97,7 @@ namespace IxteMex.Api.V10
 		private static IObservable<EntityChangedEventArgs<IRestaurantSection>> RestaurantSectionChangedInternal =>
 			Services.ServerEntities.GetObserverableFor<IRestaurantSectionSchema>().
 				SelectMany(schema => Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IRestaurantSection>(section => section.SectionSchema == schema.Entity)).
-				Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated)).
+				Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated, null)).
 			Merge(Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRestaurantSection>()).
 			Select(e => new EntityChangedEventArgs<IRestaurantSection>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
 

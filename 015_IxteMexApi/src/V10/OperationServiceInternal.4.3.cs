@@ -100,7 +100,7 @@ namespace IxteMex.Api.V10 {
 					CheckOrderCanBeDeleted(order, user, true);
 				var reserveBuilder = reserve.CreateBuilder();
 				reserveBuilder.Status = ReserveStatus.Cancelled;
-				reserveBuilder.CancelCause = ReserveStatusExtensions.ConvertCancelCause(reason);
+				reserveBuilder.CancelCause = IxteMex.Api.V10.Extensions.ReserveStatusExtensions.ConvertCancelCause(reason);
 				EditSessionWriter.UpdateReserveModificationInfo(reserveBuilder, user);
 				// The reserve is saved as cancelled before its order is deleted, under the same
 				// lock. If the order deletion then fails, the reserve stays cancelled.
@@ -202,7 +202,7 @@ namespace IxteMex.Api.V10 {
 				EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
 				if (Services.LocalDevices.IsWaiterStation || !Services.Config.Group.Current.AllowFiscalGroupOverride.NeedSplitOrderBetweenCashRegisters || Services.Orders.GetIncludedItems(order).IsEmpty())
 					return order.AsSequence();
-				ICashRegister cashRegisterForReturnFiscalCheque = null;
+				Brarovo.CashServer.Services.Data.ICashRegister cashRegisterForReturnFiscalCheque = null;
 				// A fiscalized-before-payment order that must be split needs a cash register for
 				// its return fiscal cheque; the split is refused when none is found.
 				if (order.IsFiscalizedBeforePayment() && Services.MainCashOrderPayment.NeedToSplit(order.Id)) {

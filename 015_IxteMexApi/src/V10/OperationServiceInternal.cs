@@ -116,7 +116,7 @@ namespace IxteMex.Api.V10
                     throw new CafeSessionException("Failed to print X-Report: {0}", printCafeSessionXReportResult.Message);
                 }
                 Services.FrontEvents.FireXReportPrinted();
-                Services.ApiExtensions.Notifications.OnCafeSessionOpening(cashRegister);
+                Services.ApiExtensions.Notifications.OnCafeSessionOpening(cashRegister, null);
                 // The session is marked open last, after the X report and the plugin notification,
                 // so any failure above leaves it unopened.
                 Services.CafeSessions.OpenCafeSession(cashRegister, user, user, LockedObjectsTokenExtensions.Empty);
@@ -259,7 +259,7 @@ namespace IxteMex.Api.V10
 
                     // Plugins are notified only after every blocking check has passed, but before
                     // the payout and the close.
-                    Services.ApiExtensions.Notifications.OnCafeSessionClosing(cashRegister);
+                    Services.ApiExtensions.Notifications.OnCafeSessionClosing(cashRegister, null);
                     Log.Debug("Calculating session cash");
                     var cafeSessionCash = cafeSession.GetCash();
                     var report = Services.Reports.GetAndExecuteXReport(true, cashRegister).GetMarkup();

@@ -39,7 +39,7 @@ namespace IxteMex.Api.V10.Editors
             if (order != null)
             {
                 throw new OrderWithoutTypeException(order.Id,
-                    $"Order #{order.Number} ({order.Id}) doesn't have order type, which is mandatory according to the settings. {nameof(Api.V8.EditSession.SetOrderType)} should have been called within the same edit session.");
+                    $"Order #{order.Number} ({order.Id}) doesn't have order type, which is mandatory according to the settings. {nameof(IxteMex.Api.Editors.IEditSession.SetOrderType)} should have been called within the same edit session.");
             }
         }
 

@@ -179,12 +179,12 @@ namespace IxteMex.Api.V10.Editors
             if (parentGroup != null) {
                 // SingleOrDefault throws if the item's fixed bindings hold the same group twice; a
                 // missing group becomes FixedModifierNotFound.
-                var fixedGroupBinding = groupBindings.SingleOrDefault(b => b.GroupChoiceOption.Equals(parentGroup));
+                var fixedGroupBinding = groupBindings.SingleOrDefault(b => b.ProductGroup.Equals(parentGroup));
                 if (fixedGroupBinding == null)
                     throw new ConstraintViolationException(ConstraintViolationExceptionReason.FixedModifierNotFound, "Cannot find fixed group modifiers '{0}' in order item '{1}' (Id = {2})",
                         parentGroup.Name, cookingItem.GetName(), cookingItem.Id);
 
-                var fixedChildBinding = fixedGroupBinding.ChildBindings.SingleOrDefault(b => b.ChoiceOption.Equals(product));
+                var fixedChildBinding = fixedGroupBinding.ChildBindings.SingleOrDefault(b => b.Product.Equals(product));
                 // The three branches differ only in the message. The first two report that the
                 // request named a product group that contains the product, not the product itself.
                 if (fixedChildBinding == null) {
@@ -204,7 +204,7 @@ namespace IxteMex.Api.V10.Editors
 				
                 modifier = Services.Orders.GetNewChoiceBindingEntry(id, fixedChildBinding, parentGroup, fixedGroupBinding.Rank, generateItemSaleEventIdSecondary);
             } else {
-                var fixedSimpleBinding = simpleBindings.SingleOrDefault(b => b.SimpleChoiceOption.Equals(product));
+                var fixedSimpleBinding = simpleBindings.SingleOrDefault(b => b.Product.Equals(product));
                 if (fixedSimpleBinding == null)
                     throw new ConstraintViolationException(ConstraintViolationExceptionReason.FixedModifierNotFound, "Cannot find fixed simple modifiers item '{0}' in order item '{1}' (Id = {2})",
                         product.Name, cookingItem.GetName(), cookingItem.Id);
@@ -250,7 +250,7 @@ namespace IxteMex.Api.V10.Editors
             if (!Services.ApiExtensions.Notifications.HasBeforePaymentAddedHandlers) {
                 return;
             }
-            var messages = Services.ApiExtensions.Notifications.OnBeforePaymentAdded(payment, order);
+            var messages = Services.ApiExtensions.Notifications.OnBeforePaymentAdded(payment, order, null);
 
             // Any message from any handler blocks the payment; all messages are joined one per
             // line into the error text.

@@ -51,7 +51,7 @@ namespace IxteMex.Api.V10.Editors.Actions
       if (product.Type == ProductType.RATE)
         throw new ConstraintViolationException("Product “{0}” ({1}) is service rate and therefore cannot be added to order directly.", product.Name, product.Id);
       if (product.Type == ProductType.SERVICE && product.IsTimePayProduct)
-        throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and cannot be cooked and served. Use {2} method to add time pay services", product.Name, product.Id, nameof(IEditSession.AddOrderServiceItem));
+        throw new ConstraintViolationException("Product “{0}” ({1}) is time pay service and cannot be cooked and served. Use {2} method to add time pay services", product.Name, product.Id, "AddOrderServiceItem");
       // The two rounding products are rejected even when they pass every check above.
       if (product.Id == PredefinedGuids.PRODUCT_ROUNDING_DOWN_GUID.Id || product.Id == PredefinedGuids.PRODUCT_ROUNDING_PRICE_PER_UNIT_GUID.Id)
         throw new ConstraintViolationException("Cannot add product “{0}” ({1}): it's used only internally.", product.Name, product.Id);
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V10.Editors.Actions
       // Products bound to a modifier template go through AddOrderCompoundItem instead.
       var modifierSchema = product.ModifierSchema;
       if (modifierSchema != null)
-        throw new ConstraintViolationException("Product “{0}” ({1}) is bound to the template “{2}” ({3}), so it should be added using {4} method.", product.Name, product.Id, modifierSchema.Name, modifierSchema.Id, nameof(IEditSession.AddOrderCompoundItem));
+        throw new ConstraintViolationException("Product “{0}” ({1}) is bound to the template “{2}” ({3}), so it should be added using {4} method.", product.Name, product.Id, modifierSchema.Name, modifierSchema.Id, nameof(IxteMex.Api.Editors.IEditSession.AddOrderCompoundItem));
 
       var scale = product.Scale;
       // Scale and size must be given together: a size without a scale or a scale without a size is
@@ -139,7 +139,7 @@ namespace IxteMex.Api.V10.Editors.Actions
     {
       // This action requires no extra permissions up front; access and stop-list permissions are
       // checked against the resolved order in CheckArgumentsCore.
-      return Array.Empty<Data.Permission>();
+      return Array.Empty<Brarovo.Data.Permission>();
     }
 
     /// <summary>
