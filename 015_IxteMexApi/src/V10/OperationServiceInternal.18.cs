@@ -102,7 +102,7 @@ namespace IxteMex.Api.V10 {
             // stay empty and every stamp goes on to unsealing.
             try
             {
-                OperationServiceInternal.ExistsEgaisMarkInfo(egaisUnsealProductData.Select(x => x.ExciseStamp).ToList(), fsRarId);
+                ExistsEgaisMarkInfo(egaisUnsealProductData.Select(x => x.ExciseStamp).ToList(), fsRarId);
             }
             catch (IxteMex.Api.Exceptions.EgaisDataException ex)
             {
@@ -130,7 +130,7 @@ namespace IxteMex.Api.V10 {
             // The error is thrown only after the valid stamps have been unsealed, so a caller who
             // gets an EgaisDataException must not resend the stamps that were already accepted in
             // the same call.
-            var errorMessage = OperationServiceInternal.GetEgaisMarkErrorMessage(missingExciseStamps, exciseStampsEmptyVolumes, exciseStampsUnequalFsRarIds, exciseStampsEmptyAlcCodes);
+            var errorMessage = GetEgaisMarkErrorMessage(missingExciseStamps, exciseStampsEmptyVolumes, exciseStampsUnequalFsRarIds, exciseStampsEmptyAlcCodes);
 
             if (!System.String.IsNullOrEmpty(errorMessage)) {
                 throw new IxteMex.Api.Exceptions.EgaisDataException(errorMessage, missingExciseStamps, exciseStampsEmptyAlcCodes, exciseStampsEmptyVolumes, exciseStampsUnequalFsRarIds, fsRarId);

@@ -314,7 +314,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 			CheckLock(lockHolder);
 			// Only Active reserves that are banquets with a linked, non-empty order can print a
 			// banquet cheque.
-			bool flag = reserve.Status != ReserveStatus.Active;
+			bool flag = reserve.Status != ReserveStatus.Eating;
 			if (flag)
 			{
 				throw new ConstraintViolationException("Cannot print banquet cheque for reserve in “{0}” status.", new object[]
@@ -345,7 +345,7 @@ internal sealed partial class OperationServiceInternal : DisconnectableMarshalBy
 	private static void PrintTableReservedCheque(IUser user, IReserve reserve)
 	{
 		// No lock or permission check is made here. Only the reserve status is checked.
-		bool flag = reserve.Status != ReserveStatus.Active;
+		bool flag = reserve.Status != ReserveStatus.Eating;
 		if (flag)
 		{
 			throw new ConstraintViolationException("Cannot print table reserved cheque for reserve in “{0}” status.", new object[]

@@ -435,7 +435,7 @@ namespace IxteMex.Api.V10
                     return order.Status != OrderStatus.DELETED && order is ICommonOrderEntity;
                 // A deleted order is kept only when it is a delivery order whose delivery has
                 // completed. Every non-deleted order, delivery or not, passes this last branch.
-                return order.Status != OrderStatus.DELETED || (order is IDeliveryOrderEntity deliveryOrder && deliveryOrder.Delivery.Status == DeliveryStatus.Completed);
+                return order.Status != OrderStatus.DELETED || (order is IDeliveryOrderEntity deliveryOrder && deliveryOrder.Delivery.Status == DeliveryStatus.Closed);
             };
             return Services.FrontEntities.GetAll(predicate);
         }
@@ -444,7 +444,7 @@ namespace IxteMex.Api.V10
         {
             // Deleted delivery orders still pass when their delivery is completed, matching the
             // default branch of GetOrders. includeDeleted admits every delivery order.
-            Func<IDeliveryOrderEntity, bool> predicate = order => includeDeleted || order.Status != OrderStatus.DELETED || order.Delivery.Status == DeliveryStatus.Completed;
+            Func<IDeliveryOrderEntity, bool> predicate = order => includeDeleted || order.Status != OrderStatus.DELETED || order.Delivery.Status == DeliveryStatus.Closed;
             return Services.FrontEntities.GetAll(predicate);
         }
 

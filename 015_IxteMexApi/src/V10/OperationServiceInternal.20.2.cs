@@ -57,7 +57,7 @@ namespace IxteMex.Api.V10
             using (PreventDisposing())
             {
                 Log.DebugFormat("Plugin “{0}” is calling FormatDocumentOnPrintingDevice operation", plugin.Name);
-                var result = this.PrinterService.FormatDocumentOnPrintingDevice(arg_printingDeviceInfo, documentMarkup);
+                var result = PrinterService.FormatDocumentOnPrintingDevice(arg_printingDeviceInfo, documentMarkup);
                 Log.Trace($"End method FormatDocumentOnPrintingDevice from plugin “{plugin.Name}” with {result} ({operationId})");
 
                 // The printer service result is cast to Document, so a result of another type
@@ -350,7 +350,7 @@ namespace IxteMex.Api.V10
                 Log.DebugFormat("Plugin “{0}” is calling TryGetCafeSessionByCashRegister operation", plugin.Name);
                 // The session found for the register goes through Projector before being returned,
                 // so the plugin gets the projected type rather than the host object.
-                var result = new Projector().CreateFrom(this.GetCafeSessionByCashRegister(arg_cashRegister));
+                var result = new Projector().CreateFrom(GetCafeSessionByCashRegister(arg_cashRegister));
                 Log.Trace($"End method TryGetCafeSessionByCashRegister from plugin “{plugin.Name}” with {result} ({operationId})");
 
                 return result;
@@ -378,7 +378,7 @@ namespace IxteMex.Api.V10
             using (PreventDisposing())
             {
                 Log.DebugFormat("Plugin “{0}” is calling GetPaymentSystemKey operation", plugin.Name);
-                var result = this.GetPaymentSystemKey(arg_paymentType);
+                var result = GetPaymentSystemKey(arg_paymentType);
                 Log.Trace($"End method GetPaymentSystemKey from plugin “{plugin.Name}” with {result} ({operationId})");
 
                 return result;
@@ -440,7 +440,7 @@ namespace IxteMex.Api.V10
             
             using (PreventDisposing())
             {
-                var result = this.GetPastOrder(orderId);
+                var result = GetPastOrder(orderId);
                 Log.Trace($"End method GetPastOrder from plugin “{plugin.Name}” with {result} ({operationId})");
             
                 return result;
@@ -470,7 +470,7 @@ namespace IxteMex.Api.V10
             {
                 // The public name GetPastOrders maps to GetPastOrderByCloseTimeIntervalAndNumber,
                 // so the metric and trace names differ from the method actually called.
-                var result = this.GetPastOrderByCloseTimeIntervalAndNumber(orderNumber, minCloseTime, maxCloseTime, isEndOfOrderNumber);
+                var result = GetPastOrderByCloseTimeIntervalAndNumber(orderNumber, minCloseTime, maxCloseTime, isEndOfOrderNumber);
 
                 Log.Trace($"End method GetPastOrders from plugin “{plugin.Name}” with {result} ({operationId})");
 
@@ -499,7 +499,7 @@ namespace IxteMex.Api.V10
 
             using (PreventDisposing())
             {
-                var result = this.GetPastOrdersByPaymentSum(minPaymentSum, maxPaymentSum, minCloseTime, maxCloseTime);
+                var result = GetPastOrdersByPaymentSum(minPaymentSum, maxPaymentSum, minCloseTime, maxCloseTime);
 
                 Log.Trace($"End method GetPastOrdersBySum from plugin “{plugin.Name}” with {result} ({operationId})");
 
@@ -532,7 +532,7 @@ namespace IxteMex.Api.V10
                 Log.DebugFormat("Plugin “{0}” is calling GetPastOrdersByExternalNumber operation", plugin.Name);
                 // isPartOfExternalNumber is passed straight through to the lookup, which decides
                 // how the number is matched.
-                var result = this.GetPastOrderByCloseTimeIntervalAndExternalNumber(externalNumber, minCloseTime, maxCloseTime, isPartOfExternalNumber);
+                var result = GetPastOrderByCloseTimeIntervalAndExternalNumber(externalNumber, minCloseTime, maxCloseTime, isPartOfExternalNumber);
 
                 Log.Trace($"End method GetPastOrdersByExternalNumber from plugin “{plugin.Name}” with {result} ({operationId})");
 

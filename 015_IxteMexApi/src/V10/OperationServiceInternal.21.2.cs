@@ -133,7 +133,7 @@ namespace IxteMex.Api.V10 {
                 // the projection to run while the read lock is still held, not later when the
                 // caller enumerates.
                 r = new IxteMex.Api.V10.Data.Projector();
-                System.Collections.Generic.List<IxteMex.Api.Data.Orders.IRemovalType> r_result = this.GetRemovalTypesToStornoPastOrderItems().Select(delegate (Brarovo.CashServer.Services.Data.IRemovalType e) {
+                System.Collections.Generic.List<IxteMex.Api.Data.Orders.IRemovalType> r_result = GetRemovalTypesToStornoPastOrderItems().Select(delegate (Brarovo.CashServer.Services.Data.IRemovalType e) {
                         return r.CreateFrom(e);
                     }).ToList();
                 Log.Trace(string.Format("End method GetRemovalTypesToStornoPastOrderItems from plugin “{0}” with {1} items ({2})", plugin.Name, r_result.Count, traceId));
@@ -155,7 +155,7 @@ namespace IxteMex.Api.V10 {
                 // As with removal types, the list is materialised inside the lock, so every
                 // payment type is projected before the lock is released.
                 r = new IxteMex.Api.V10.Data.Projector();
-                System.Collections.Generic.List<IxteMex.Api.Data.Payments.IPaymentType> r_result = this.GetPaymentTypesToStornoPastOrderItems().Select(delegate (Brarovo.CashServer.Services.Data.IPaymentType e) {
+                System.Collections.Generic.List<IxteMex.Api.Data.Payments.IPaymentType> r_result = GetPaymentTypesToStornoPastOrderItems().Select(delegate (Brarovo.CashServer.Services.Data.IPaymentType e) {
                         return r.CreateFrom(e);
                     }).ToList();
                 Log.Trace(string.Format("End method GetPaymentTypesToStornoPastOrderItems from plugin “{0}” with {1} items ({2})", plugin.Name, r_result.Count, traceId));
@@ -173,7 +173,7 @@ namespace IxteMex.Api.V10 {
             Log.Trace(string.Format("Start method GetTaxationSystemsToStornoPastOrderItems from plugin “{0}” ({1})", plugin.Name, traceId));
             using (Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                 Log.DebugFormat("Plugin “{0}” is calling GetTaxationSystemsToStornoPastOrderItems operation", plugin.Name);
-                System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Device.Tasks.TaxationSystem> result = this.GetTaxationSystemsToStornoPastOrderItems();
+                System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Device.Tasks.TaxationSystem> result = GetTaxationSystemsToStornoPastOrderItems();
                 // The list object itself is formatted into the message, not its count or its
                 // elements.
                 Log.Trace(string.Format("End method GetTaxationSystemsToStornoPastOrderItems from plugin “{0}” with {1} ({2})", plugin.Name, result, traceId));
@@ -257,7 +257,7 @@ namespace IxteMex.Api.V10 {
             Log.Trace(string.Format("Start method GetOrganizationFingerprint from plugin “{0}” ({1})", plugin.Name, traceId));
             using (Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                 Log.DebugFormat("Plugin “{0}” is calling GetOrganizationFingerprint operation", plugin.Name);
-                byte[] result = this.GetOrganizationFingerprint();
+                byte[] result = GetOrganizationFingerprint();
                 // The array object itself is formatted into the message, not its bytes.
                 Log.Trace(string.Format("End method GetOrganizationFingerprint from plugin “{0}” with {1} ({2})", plugin.Name, result, traceId));
                 return result;
@@ -279,7 +279,7 @@ namespace IxteMex.Api.V10 {
             Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder orderSource = this.GetKitchenOrderSource(order);
             using (Brarovo.Framework.Common.ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                 Log.DebugFormat("Plugin “{0}” is calling SetKitchenOrderProcessingStatus operation", plugin.Name);
-                this.SetKitchenOrderProcessingStatus(orderSource, newStatus);
+                SetKitchenOrderProcessingStatus(orderSource, newStatus);
                 Log.Trace(string.Format("End method SetKitchenOrderProcessingStatus from plugin “{0}” ({1})", plugin.Name, traceId));
             }
         }

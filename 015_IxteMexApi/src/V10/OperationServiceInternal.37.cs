@@ -527,7 +527,7 @@ namespace IxteMex.Api.V10
 
                 Log.DebugFormat(@"Plugin “{0}” is calling PrintTableReservedCheque operation", plugin.Name);
                 
-                this.PrintTableReservedCheque(user, reserveSource);
+                PrintTableReservedCheque(user, reserveSource);
                 if(traceEnabled)
                     Log.Trace(
                         @"End method PrintTableReservedCheque from plugin “" +

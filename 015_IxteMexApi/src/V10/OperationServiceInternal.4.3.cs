@@ -99,7 +99,7 @@ namespace IxteMex.Api.V10 {
 				if (order != null)
 					CheckOrderCanBeDeleted(order, user, true);
 				var reserveBuilder = reserve.CreateBuilder();
-				reserveBuilder.Status = ReserveStatus.Cancelled;
+				reserveBuilder.Status = ReserveStatus.Closed;
 				reserveBuilder.CancelCause = IxteMex.Api.V10.Extensions.ReserveStatusExtensions.ConvertCancelCause(reason);
 				EditSessionWriter.UpdateReserveModificationInfo(reserveBuilder, user);
 				// The reserve is saved as cancelled before its order is deleted, under the same

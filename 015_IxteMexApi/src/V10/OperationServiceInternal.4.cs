@@ -153,7 +153,7 @@ namespace IxteMex.Api.V10 {
 			// A discount counts for deliveries only if it is active, applies to the delivery
 			// section, and applies to at least one of the courier or self-service order types.
 			return BaseDiscountTypeExtensions.IsActive(discountType) && discountType.CanApplyFor(deliverySection) &&
-				(discountType.CanApplyFor(OrderServiceTypes.COURIER_ORDER) || discountType.CanApplyFor(OrderServiceTypes.SELF_SERVICE));
+				(discountType.CanApplyFor(OrderServiceTypes.DeliveryByCourier) || discountType.CanApplyFor(OrderServiceTypes.DeliveryPickup));
 		}
 
 		private static Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload CalculateDeliveryTerminalWorkload() {
@@ -212,7 +212,7 @@ namespace IxteMex.Api.V10 {
 		private static void CheckDeliveryCanBeCanceled(IDeliveryOrderEntity order, IUser user) {
 			// CANCELLED passes this check as well as NEW, so an order that is already cancelled
 			// can go through cancellation again.
-			if (order.Delivery.Status.NotIn(DeliveryStatus.NEW, DeliveryStatus.CANCELLED))
+			if (order.Delivery.Status.NotIn(DeliveryStatus.New, DeliveryStatus.Cancelled))
 				throw new CannotCancelNotNewDeliveryException(order.Id);
 
 			EditSessionWriter.CheckPermission(user, "cancel delivery", Permission.DELIVERY_CANCEL_DELIVERY_ORDER);
@@ -251,7 +251,7 @@ namespace IxteMex.Api.V10 {
 
 				// Only NEW deliveries get this far, so a delivery that is already WAITING cannot
 				// be billed a second time through this path.
-				if(order.Delivery.Status!=DeliveryStatus.NEW)
+				if(order.Delivery.Status!=DeliveryStatus.New)
 					throw new InvalidOperationException($"Order #{order.Number} ({order.Id}) delivery status is {order.Delivery.Status}. Only new deliveries can be prepared for sending.");
 
 				// Deleted items are ignored. An order that holds only deleted items is treated as

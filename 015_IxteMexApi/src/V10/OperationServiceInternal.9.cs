@@ -460,7 +460,7 @@ namespace IxteMex.Api.V10
 
                         EditSessionWriter.CheckDiscountIsActiveAndApplicable(discountCard.Type, order);
                         EditSessionWriter.AddDiscountItem(builder, discountCard.CreateDiscountItem(
-                            Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Api,
+                            Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Plugin,
                             authData,
                             client.Id));
                     }

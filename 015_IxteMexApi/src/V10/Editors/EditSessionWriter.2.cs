@@ -221,12 +221,12 @@ namespace IxteMex.Api.V10.Editors
 
             // An address is required only for Courier service; self-service deliveries must have
             // neither an address nor a courier.
-            if (orderType.OrderServiceType == OrderServiceTypes.Courier && deliveryOrder.Delivery.Address == null)
+            if (orderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier && deliveryOrder.Delivery.Address == null)
             {
                 throw new ConstraintViolationException($"Delivery by courier ({deliveryOrder.Id}) must have address.");
             }
 
-            if (orderType.OrderServiceType == OrderServiceTypes.SelfService)
+            if (orderType.OrderServiceType == OrderServiceTypes.DeliveryPickup)
             {
                 if (deliveryOrder.Delivery.Address != null)
                 {

@@ -17,7 +17,7 @@ using IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
 using IxteMex.Api.V10.Extensions;
 using IEntity=IxteMex.Api.Data.Common.IEntity;
-using DeliveryStatus = Brarovo.Data.DeliveryStatus;
+using DeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V10.Editors
 {

@@ -70,7 +70,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			// two match exactly.
 			var now = DateTime.Now;
 
-			reserve.Status = ReserveStatus.Active;
+			reserve.Status = ReserveStatus.Eating;
 			// Activation clears any cancel cause left over from earlier.
 			reserve.CancelCause = ReserveCancelCause.Unspecified;
 			reserve.GuestComing = now;

@@ -17,7 +17,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
         /// cancelled without confirmation, so those sums include the new discount.
         /// </summary>
         private static void Apply( IBaseDiscountType discountType, IBaseOrderBuilder order, SessionContext context ) {            
-            EditSessionWriter.AddDiscountItem( order, discountType.CreateDiscountItem( Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Manual, context.AuthData) );
+            EditSessionWriter.AddDiscountItem( order, discountType.CreateDiscountItem( Brarovo.CashServer.Services.Data.Discounts.DiscountSource.User, context.AuthData) );
             if( order.BillCancelledWithoutConfirmation ) {
                 ServiceFactory.Instance.Orders.RecalculateConfirmedResultSums( order );
             }

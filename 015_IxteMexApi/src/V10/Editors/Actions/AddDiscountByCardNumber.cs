@@ -42,7 +42,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 
             EditSessionWriter.AddDiscountItem(
                 order, discountCard.CreateDiscountItem(
-                    Brarovo.CashServer.Services.Data.Discounts.DiscountSource.Manual, context.AuthData, activeCustomerEntity?.Id
+                    Brarovo.CashServer.Services.Data.Discounts.DiscountSource.User, context.AuthData, activeCustomerEntity?.Id
                     )
                 );
             // Confirmed result sums are recomputed only for a bill cancelled without confirmation,

@@ -32,7 +32,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             SessionContext context)
         {
             var discountItem = discountType.CreateDiscountItem(
-                DiscountSource.ManuallyByCashier,
+                DiscountSource.User,
                 context.AuthData);
             if (!(discountItem is ISimpleDiscountItem item))
             {

@@ -79,7 +79,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
 				throw new ConstraintViolationException("Can not change address on delivery without type, id = {0}.", ((IWithId<Guid>)order).Id);
 			// Self-service deliveries must have no address and courier deliveries must have one,
 			// so null is valid only for the first.
-			if (order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryByClient && address != null)
+			if (order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryPickup && address != null)
 				throw new ConstraintViolationException("Can not change address on delivery {0}. Self-service delivery should not have address.", ((IWithId<Guid>)order).Id);
 			if (order.OrderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier && address == null)
 				throw new ConstraintViolationException("Can not change address on delivery {0}. Delivery by courier should have address.", ((IWithId<Guid>)order).Id);

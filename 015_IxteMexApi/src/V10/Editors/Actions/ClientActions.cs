@@ -300,7 +300,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 					break;
 				
 				case Gender.NotSpecified:
-					client.Gender = Brarovo.CashServer.Services.Data.Gender.NotSpecified;
+					client.Gender = Brarovo.CashServer.Services.Data.Gender.NotSelected;
 					break;
 				
 				default:

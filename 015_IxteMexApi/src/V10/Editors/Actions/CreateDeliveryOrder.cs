@@ -66,8 +66,8 @@ namespace IxteMex.Api.V10.Editors.Actions {
         internal static void Check(int? number, DateTime creationTime, string phone, AddressDto address, TimeSpan? duration, string zone, bool fixedRestrictions, DateTime? expectedDeliverTime, bool hasFixedBraratroCardDiscounts, string phoneExtension, Brarovo.CashServer.Services.Data.IOrderType type, ICustomerBuilder client, Brarovo.CashServer.Services.Data.IUser deliveryOperator, SessionContext context) {
             // The resolved order type must match the presence of an address, mirroring the mode
             // check made in PreCheck.
-            if(address == null && type.OrderServiceType == OrderServiceTypes.COURIER_SERVICE) throw new ConstraintViolationException("Cannot create courier-service delivery without address.");
-            if(address != null && type.OrderServiceType == OrderServiceTypes.SELF_SERVICE) throw new ConstraintViolationException("Cannot create self-service delivery with address.");
+            if(address == null && type.OrderServiceType == OrderServiceTypes.DeliveryByCourier) throw new ConstraintViolationException("Cannot create courier-service delivery without address.");
+            if(address != null && type.OrderServiceType == OrderServiceTypes.DeliveryPickup) throw new ConstraintViolationException("Cannot create self-service delivery with address.");
 
             // The street has to exist in the session context. This is only possible here, not in
             // PreCheck.

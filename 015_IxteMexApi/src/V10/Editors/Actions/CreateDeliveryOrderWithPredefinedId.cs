@@ -42,7 +42,7 @@ namespace IxteMex.Api.V10.Editors.Actions
         {
             // Default duration depends on whether the order type is courier delivery; it is used
             // only when the caller gives no duration.
-            var defaultDurationTotalMinutes = (long)EditSessionWriter.GetDefaultDeliveryDuration(type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DELIVERY_BY_COURIER).TotalMinutes;
+            var defaultDurationTotalMinutes = (long)EditSessionWriter.GetDefaultDeliveryDuration(type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier).TotalMinutes;
             // Minutes are truncated to whole minutes, e.g. a duration of 45.9 minutes is stored as
             // 45.
             var durationTotalMinutes = duration == null ? defaultDurationTotalMinutes : (long)duration.Value.TotalMinutes;

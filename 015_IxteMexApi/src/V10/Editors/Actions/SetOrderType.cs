@@ -68,11 +68,11 @@ namespace IxteMex.Api.V10.Editors.Actions
         {
             var delivery = order as Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder;
 
-            if (delivery is null && type.OrderServiceType != Brarovo.CashServer.Services.Data.OrderServiceTypes.COMMON)
+            if (delivery is null && type.OrderServiceType != Brarovo.CashServer.Services.Data.OrderServiceTypes.Common)
                 throw new ConstraintViolationException(
                     "Can not change order type for order({0}). Order service type of order type must be 'Common'.", order.Id);
 
-            if (delivery != null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.COMMON)
+            if (delivery != null && type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.Common)
                 throw new ConstraintViolationException(
                     "Can not change order type for delivery({0}). Order service type of order type must not be 'Common'.", delivery.Id);
 
@@ -81,15 +81,15 @@ namespace IxteMex.Api.V10.Editors.Actions
             if (delivery != null && type.OrderServiceType != delivery.OrderType.OrderServiceType)
             {
                 EditSessionWriter.CheckDeliveryIsNewOrUnconfirmedForChangingProperty(delivery, "OrderType");
-                // In courier-only mode a delivery cannot become TAKEAWAY. In self-service-only
-                // mode it cannot become DELIVERY_SERVICE.
+                // In courier-only mode a delivery cannot become DeliveryPickup. In self-service-only
+                // mode it cannot become DeliveryByCourier.
                 if (ServiceFactory.Instance.Config.DeliverySettings.ServiceType == DeliverySettingsServiceType.COURIER_ONLY &&
-                    type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.TAKEAWAY)
+                    type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryPickup)
                     throw new EntityUsingException(type.Id,
                         "Can not change order type for delivery({0}). Current delivery service mode is courier-service only.", delivery.Id);
 
                 if (ServiceFactory.Instance.Config.DeliverySettings.ServiceType == DeliverySettingsServiceType.SELF_SERVICE_ONLY &&
-                    type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DELIVERY_SERVICE)
+                    type.OrderServiceType == Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryByCourier)
                     throw new EntityUsingException(type.Id,
                         "Can not change order type for delivery({0}). Current delivery service mode is self-service only.", delivery.Id);
             }

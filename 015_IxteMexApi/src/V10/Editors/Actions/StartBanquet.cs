@@ -127,7 +127,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             // waiter set before the start.
             order.Items.ForEach(item => item.Waiter = waiter);
 
-            reserve.Status = ReserveStatus.STARTED;
+            reserve.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Eating;
             reserve.GuestComing = dateTimeNow;
 
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, dateTimeNow);

@@ -169,7 +169,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			var customerEntity = entitiesByCard.FirstOrDefault(c => !c.IsDeleted && !c.InBlackList);
 			
 			var discountItem =
-				discountCard.CreateDiscountItem(DiscountSource.Api, context.AuthData, customerEntity?.Id);
+				discountCard.CreateDiscountItem(DiscountSource.Plugin, context.AuthData, customerEntity?.Id);
 			// Only simple discount items can carry an explicit sum. Any other item kind created
 			// for this type is rejected before the order is touched.
 			var simpleDiscountItem = discountItem as ISimpleDiscountItem;
