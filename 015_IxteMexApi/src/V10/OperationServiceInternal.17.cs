@@ -26,7 +26,7 @@ namespace IxteMex.Api.V10 {
             Api.Data.Orders.PastOrder apiPastOrder,
             IPrintingDevice printingDevice) {
             var pastOrder = apiPastOrder.ToPastOrderDto();
-            Api.Print.PrintManager.Instance.PrintCashMemo(pastOrder, printingDevice);
+            IxteMex.Api.PrintManager.Instance.PrintCashMemo(pastOrder, printingDevice);
             // The printed event fires only after PrintCashMemo returns, so a print failure raises
             // no event.
             ServiceFactory.Instance.FrontEvents.FireOrderCashMemoPrinted(pastOrder, user);
@@ -40,7 +40,7 @@ namespace IxteMex.Api.V10 {
         private XElement GetCashMemoMarkup(
             IxteMex.Api.Data.Orders.PastOrder apiPastOrder,
             IPrintingDevice printingDevice) {
-            var printManager = Api.Print.PrintManager.Instance;
+            var printManager = IxteMex.Api.PrintManager.Instance;
             var pastOrder = apiPastOrder.ToPastOrderDto();
             // The markup is built for the past order first and then formatted for the specific
             // device, so the same order can yield different markup per printer.

@@ -140,7 +140,7 @@ namespace IxteMex.Api.V10
             var order = Services.FrontEntities.Get<IBaseOrderEntity>(orderId);
             if (needPrintBill && order.Status != OrderStatus.None)
             {
-                PrintManager.Instance.PrintBill(order, user, privileged: false, checkReceiptTemplateExistence: true);
+                PrintManager.Instance.PrintBill(order, user, reprintBill: false, allowTerminalOverride: true);
             }
         }
 

@@ -148,7 +148,7 @@ namespace IxteMex.Api.V10 {
 			if (order.Items.Any(i => i.PrintTime == null)) {
 				// Any item with no print time, included or not, needs the permission to delete not
 				// printed items.
-				EditSessionWriter.CheckPermission(user, "delete order with not printed items", Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
+				EditSessionWriter.CheckPermission(user, "delete order with not printed items", Brarovo.Data.Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
 			}
 
 			if (order.GetPrepaySum() > 0)

@@ -299,7 +299,7 @@ namespace IxteMex.Api.V10
                 Log.DebugFormat(@"Plugin “{0}” is calling GetServerUrl operation", plugin.Name);
                 // Read from the CashServerConfig ServerUrl setting and returned as a string. The
                 // same text goes into the End trace.
-                var result = global::Brarovo.CashServer.Services.Config.CashServerConfig.ServerUrl.ToString();
+                var result = global::Brarovo.CashServer.Services.ServiceFactory.Instance.Config.CashServerConfig.ServerUrl.ToString();
 
                 if (needTrace)
                 {

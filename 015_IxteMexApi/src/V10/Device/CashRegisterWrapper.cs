@@ -140,7 +140,7 @@ namespace IxteMex.Api.V10.Device
 		{
 			// SafeExecute wraps only the device call; the result record is built outside it.
 			var devResult = SafeExecute(() => cashRegister.IsDrawerOpened());
-			var srvClockService = ServiceFactory.Instance.Config.CashServerConfig;
+			var srvClockService = Brarovo.CashServer.Services.ServiceFactory.Instance.Config.CashServerConfig;
 			// The device's drawer state fills both of the last two fields.
 			var result = new CashDrawerResult(
 				srvClockService.AgentId,

@@ -243,7 +243,7 @@ namespace IxteMex.Api.V10.Editors
                     compoundItem,
                     false,
                     context,
-                    isCompound: true);
+                    newlyAdded: true);
 
                 // The entry is added to the component's Modifiers only; choice bindings and fixed
                 // modifiers are left as they are.

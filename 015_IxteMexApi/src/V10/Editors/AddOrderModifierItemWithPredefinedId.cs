@@ -105,7 +105,7 @@ namespace IxteMex.Api.V10.Editors
                     productItem,
                     false,
                     context,
-                    isCompound: true);
+                    newlyAdded: true);
 
                 // The entry is added to the product item's ChoiceBindingEntries, unlike the
                 // component action, which adds to Modifiers.

@@ -267,7 +267,7 @@ namespace IxteMex.Api.V10.Editors
                 .SelectMany((IBaseOrderBuilder order) => order.Items)
                 .OfType<ICompoundOrderItemBuilder>()
                 .ForEach((ICompoundOrderItemBuilder compoundItem) =>
-                    CheckPrimaryComponent(compoundItem, isChanged: true));
+                    CheckPrimaryComponent(compoundItem, isPostCheck: true));
         }
 
         private void CheckModifiers()

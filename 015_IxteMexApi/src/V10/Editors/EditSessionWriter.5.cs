@@ -98,7 +98,7 @@ namespace IxteMex.Api.V10.Editors
             PrecheckStringPropertyConstraints(query, "query", false, 200);
         }
 
-        internal static void CheckChequeAdditionalInfo(ICashRegister cashRegister, ChequeAdditionalInfo info)
+        internal static void CheckChequeAdditionalInfo(ICashRegister cashRegister, IxteMex.Api.Data.Payments.ChequeAdditionalInfo info)
         {
             // A null info means no extra receipt options, so only the cash register is required.
             if (cashRegister == null)

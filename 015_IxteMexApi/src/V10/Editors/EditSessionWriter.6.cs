@@ -176,7 +176,7 @@ namespace IxteMex.Api.V10.Editors {
 
                     // This blocks until the binding finishes, and fireEvents is false so it raises
                     // no events of its own.
-                    ServiceFactory.Instance.CustomerToOrderBinding.AddCustomerToOrder(order, client, fireEvents: false)
+                    ServiceFactory.Instance.CustomerToOrderBinding.AddCustomerToOrder(order, client, phoneNumberVerified: false)
                         .Wait();
                 }
 

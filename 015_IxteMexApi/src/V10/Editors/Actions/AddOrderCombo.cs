@@ -225,7 +225,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 				throw new ArgumentOutOfRangeException(nameof(comboItems), "Id of combo item group cannot be Guid.Empty.");
 			}
 
-			EditSessionWriter.PrecheckStringPropertyConstraints(name, nameof(name), isNullable: false, maxLength: CommonConstants.MaxComboNameLength);
+			EditSessionWriter.PrecheckStringPropertyConstraints(name, nameof(name), checkForNullEmptyAndWhitespaces: false, maxLength: CommonConstants.MaxComboNameLength);
 			EditSessionWriter.CheckComboAmount(amount);
 			EditSessionWriter.CheckComboPrice(price);
 		}

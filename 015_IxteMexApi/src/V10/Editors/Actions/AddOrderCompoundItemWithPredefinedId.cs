@@ -173,7 +173,7 @@ namespace IxteMex.Api.V10.Editors.Actions
                 orderItem,
                 p => p.CreateFrom,
                 context,
-                shouldBeFault: true);
+                newlyAdded: true);
         }
 
         #endregion

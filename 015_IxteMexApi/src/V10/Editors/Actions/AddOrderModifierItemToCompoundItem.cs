@@ -33,8 +33,8 @@ namespace IxteMex.Api.V10.Editors.Actions
             SessionContext context) {
 
             // Quantity is scaled by the compound item's amount; the fixed common simple and group
-            // modifiers are passed as the set to check against, and isCommon marks the modifier as
-            // shared.
+            // modifiers are passed as the set to check against, and the new entry gets a secondary
+            // sale event id.
             var modifierResult = EditSessionWriter.CreateModifier(
                 Guid.NewGuid(), 
                 amount, 
@@ -47,9 +47,9 @@ namespace IxteMex.Api.V10.Editors.Actions
                 compoundItem.FixedCommonSimpleModifiers, 
                 compoundItem.FixedCommonGroupModifiers, 
                 compoundItem, 
-                isCommon: true,
+                generateItemSaleEventIdSecondary: true,
                 context: context, 
-                draft: true);
+                newlyAdded: true);
 
             // CreateModifier does not attach the entity itself; without this Add the modifier
             // would not appear on the compound item.

@@ -232,7 +232,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			
 			// The result takes its size from the compound item, so the component shares the item's
 			// size rather than having its own.
-			return ActionResult.FromOrderElement(order, builder, compoundItem.ProductSize, p => p.CreateFrom, context, isNew: true);
+			return ActionResult.FromOrderElement(order, builder, compoundItem.ProductSize, p => p.CreateFrom, context, newlyAdded: true);
 		}
 	}
 }

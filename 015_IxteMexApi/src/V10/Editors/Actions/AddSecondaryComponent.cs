@@ -78,7 +78,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             // it.
             var order = EditSessionWriter.GetOrder(createdEntities, context.CachedEntities, Order);
             var compoundItem = EditSessionWriter.GetOrderCompoundItem(
-                createdEntities, CompoundItem, newItem: () => EditSessionWriter.ConvertOrderCompoundItem(CompoundItem, order));
+                createdEntities, CompoundItem, convert: () => EditSessionWriter.ConvertOrderCompoundItem(CompoundItem, order));
 
             // Checks run before Apply, so a failed check leaves the order unchanged.
             CheckArguments(predefinedPrice, product, order, compoundItem, context);

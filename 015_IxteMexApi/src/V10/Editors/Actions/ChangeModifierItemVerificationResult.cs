@@ -125,7 +125,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             IChoiceBindingEntryBuilder modifierItem = EditSessionWriter.GetOrderModifierItem(
                 createdEntities,
                 ModifierItem,
-                convertExistingOrderModifierItemStubToBuilder: () => EditSessionWriter.ConvertOrderModifierItem(
+                convert: () => EditSessionWriter.ConvertOrderModifierItem(
                     ModifierItem,
                     order));
 

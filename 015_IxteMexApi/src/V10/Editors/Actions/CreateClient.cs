@@ -37,7 +37,7 @@ namespace IxteMex.Api.V10.Editors.Actions
       SessionContext context)
     {
       // The name is passed as null to the factory and set just below.
-      var client = ServiceFactory.Instance.DataFactory.CreateCustomer(id, name: null);
+      var client = ServiceFactory.Instance.DataFactory.CreateCustomer(id, searchString: null);
       client.Name = name;
       client.DateCreated = dateCreated;
       if (phones != null)

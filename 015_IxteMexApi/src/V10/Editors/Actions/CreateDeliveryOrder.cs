@@ -49,7 +49,7 @@ namespace IxteMex.Api.V10.Editors.Actions {
                 if(ServiceFactory.Instance.Config.DeliverySettings.ServiceType == DeliverySettingsServiceType.SELF_SERVICE_ONLY) throw new ConstraintViolationException("Cannot create courier delivery: current delivery service mode is self-service only.");
 
                 // allowNameOnly lets an address identified only by name pass this precheck.
-                EditSessionWriter.PrecheckAddress(address, allowNameOnly: true);
+                EditSessionWriter.PrecheckAddress(address, requireLine1WhenStreetEmpty: true);
             } else {
                 if(ServiceFactory.Instance.Config.DeliverySettings.ServiceType == DeliverySettingsServiceType.COURIER_ONLY) throw new ConstraintViolationException("Cannot create self-service delivery: current delivery service mode is courier-service only.");
             }

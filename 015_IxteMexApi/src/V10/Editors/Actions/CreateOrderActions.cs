@@ -137,7 +137,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             // A null name is allowed and selects the AddGuest overload without a name.
             if (name != null)
             {
-                EditSessionWriter.PrecheckStringPropertyConstraints(name, "name", shouldValidate: true, maxLength: CommonConstants.MaxGuestNameLength);
+                EditSessionWriter.PrecheckStringPropertyConstraints(name, "name", checkForNullEmptyAndWhitespaces: true, maxLength: CommonConstants.MaxGuestNameLength);
             }
         }
 

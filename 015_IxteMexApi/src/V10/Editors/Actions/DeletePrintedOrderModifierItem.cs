@@ -73,7 +73,7 @@ namespace IxteMex.Api.V10.Editors.Actions
 			// The slip is printed last, after the deletion has succeeded, so the kitchen is never
 			// told about a deletion that failed.
 			var deletionReason = string.Format(IxteMex.Localization.Resources.OrderScreenLocalResources.KitchenChequeDeletionReasonFormat, removalType.Name, deletionMethod.Comment);
-			Print.PrintManager.Instance.PrintModifiersDeletedServiceCheque(order, new[] {deletedModifier}, deletionReason, Services.ServiceFactory.Instance.Orders.CreatePrinterCounter(order));
+			IxteMex.Api.PrintManager.Instance.PrintModifiersDeletedServiceCheque(order, new[] {deletedModifier}, deletionReason, Services.ServiceFactory.Instance.Orders.CreatePrinterCounter(order));
 		}
 
 		/// <summary>
