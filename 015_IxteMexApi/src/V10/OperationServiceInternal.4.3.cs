@@ -99,8 +99,8 @@ namespace IxteMex.Api.V10 {
 				if (order != null)
 					CheckOrderCanBeDeleted(order, user, true);
 				var reserveBuilder = reserve.CreateBuilder();
-				reserveBuilder.Status = ReserveStatus.Cancelled;
-				reserveBuilder.CancelCause = ReserveStatusExtensions.ConvertCancelCause(reason);
+				reserveBuilder.Status = ReserveStatus.Closed;
+				reserveBuilder.CancelCause = IxteMex.Api.V10.Extensions.ReserveStatusExtensions.ConvertCancelCause(reason);
 				EditSessionWriter.UpdateReserveModificationInfo(reserveBuilder, user);
 				// The reserve is saved as cancelled before its order is deleted, under the same
 				// lock. If the order deletion then fails, the reserve stays cancelled.
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V10 {
 			if (order.Items.Any(i => i.PrintTime == null)) {
 				// Any item with no print time, included or not, needs the permission to delete not
 				// printed items.
-				EditSessionWriter.CheckPermission(user, "delete order with not printed items", Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
+				EditSessionWriter.CheckPermission(user, "delete order with not printed items", Brarovo.Data.Permission.CAN_DELETE_NOT_PRINTED_ITEMS);
 			}
 
 			if (order.GetPrepaySum() > 0)
@@ -202,7 +202,7 @@ namespace IxteMex.Api.V10 {
 				EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
 				if (Services.LocalDevices.IsWaiterStation || !Services.Config.Group.Current.AllowFiscalGroupOverride.NeedSplitOrderBetweenCashRegisters || Services.Orders.GetIncludedItems(order).IsEmpty())
 					return order.AsSequence();
-				ICashRegister cashRegisterForReturnFiscalCheque = null;
+				Brarovo.CashServer.Services.Data.ICashRegister cashRegisterForReturnFiscalCheque = null;
 				// A fiscalized-before-payment order that must be split needs a cash register for
 				// its return fiscal cheque; the split is refused when none is found.
 				if (order.IsFiscalizedBeforePayment() && Services.MainCashOrderPayment.NeedToSplit(order.Id)) {

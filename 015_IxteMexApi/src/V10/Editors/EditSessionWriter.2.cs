@@ -39,7 +39,7 @@ namespace IxteMex.Api.V10.Editors
             if (order != null)
             {
                 throw new OrderWithoutTypeException(order.Id,
-                    $"Order #{order.Number} ({order.Id}) doesn't have order type, which is mandatory according to the settings. {nameof(Api.V8.EditSession.SetOrderType)} should have been called within the same edit session.");
+                    $"Order #{order.Number} ({order.Id}) doesn't have order type, which is mandatory according to the settings. {nameof(IxteMex.Api.Editors.IEditSession.SetOrderType)} should have been called within the same edit session.");
             }
         }
 
@@ -221,12 +221,12 @@ namespace IxteMex.Api.V10.Editors
 
             // An address is required only for Courier service; self-service deliveries must have
             // neither an address nor a courier.
-            if (orderType.OrderServiceType == OrderServiceTypes.Courier && deliveryOrder.Delivery.Address == null)
+            if (orderType.OrderServiceType == OrderServiceTypes.DeliveryByCourier && deliveryOrder.Delivery.Address == null)
             {
                 throw new ConstraintViolationException($"Delivery by courier ({deliveryOrder.Id}) must have address.");
             }
 
-            if (orderType.OrderServiceType == OrderServiceTypes.SelfService)
+            if (orderType.OrderServiceType == OrderServiceTypes.DeliveryPickup)
             {
                 if (deliveryOrder.Delivery.Address != null)
                 {
@@ -267,7 +267,7 @@ namespace IxteMex.Api.V10.Editors
                 .SelectMany((IBaseOrderBuilder order) => order.Items)
                 .OfType<ICompoundOrderItemBuilder>()
                 .ForEach((ICompoundOrderItemBuilder compoundItem) =>
-                    CheckPrimaryComponent(compoundItem, isChanged: true));
+                    CheckPrimaryComponent(compoundItem, isPostCheck: true));
         }
 
         private void CheckModifiers()
