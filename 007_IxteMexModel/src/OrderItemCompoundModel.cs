@@ -102,7 +102,7 @@ namespace IxteMex.Model
             var deletedPath = ObjectPath.CreatePath(DeletedProperty);
 
             // The same display and action rules as a dish of the order, the dish's own data
-            // (marks, open price) aside: a compound has no mark and no amount steps of its own.
+            // (open price) aside: a compound has no amount steps of its own.
             Tracker = GetWrapperFor<OrderItemCompoundModel>()
                 .AddDependency(IntegerAmountPartPropertyKey, m => DecimalUtils.GetFormattedIntegerAmountPart(m.Amount), AmountProperty)
                 .AddDependency(FractionalAmountPartPropertyKey, m => DecimalUtils.GetFormattedFractionalAmountPart(m.Amount), AmountProperty)
