@@ -16,6 +16,7 @@ using Brarovo.CashServer.Extensions;
 using Brarovo.CashServer.Services.CommonEntities.ServiceContracts;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.RemoteServiceContracts;
+using DatabaseIdMismatch = Brarovo.CashServer.Services.CommonEntities.ServiceContracts.DatabaseIdMismatch;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Exceptions;
 using Street = Brarovo.CashServer.Data.Entities.Common.Street;

@@ -23,6 +23,7 @@ namespace Brarovo.CashServer.Services.CommonEntities
 
     using IConfigService = Brarovo.CashServer.Services.IConfigService;
     using DataStreet = Brarovo.CashServer.Data.Entities.Common.Street;
+    using DatabaseIdMismatch = Brarovo.CashServer.Services.CommonEntities.ServiceContracts.DatabaseIdMismatch;
     using DataCustomer = Brarovo.CashServer.Data.Entities.Common.Customer;
 
     /// <summary>
