@@ -56,5 +56,9 @@ namespace Brarovo.Data
         /// <summary>Being cancelled: saved before the cancel operation runs.</summary>
         Bailed,
         Deleted,
+        /// <summary>A deposit paid ahead, listed with the preliminary payments of an order.</summary>
+        DEPOSIT,
+        /// <summary>Charged (debited) to the payer; the discounts popup drops a discount of its type with it.</summary>
+        Debit,
     }
 }

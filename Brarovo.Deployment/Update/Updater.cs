@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.ServiceProcess;
 using System.Threading;
@@ -12,7 +13,7 @@ namespace Brarovo.Deployment.Update
 {
     /// <summary>
     /// Client side of a component's update: asks the registered release providers for releases newer
-    /// than the running one, and puts a release's files on local storage (downloaded from where the
+    /// than the installed one, and puts a release's files on local storage (downloaded from where the
     /// release says, checked by SHA-256), reporting status and progress.
     /// </summary>
     public sealed class Updater
@@ -21,14 +22,28 @@ namespace Brarovo.Deployment.Update
         private const string UpdateServiceName = "braratroTroubleshooter";
 
         private readonly RmsComponentType component;
+        private readonly Version installedVersion;
         private readonly List<IReleaseInfoProvider> providers = new List<IReleaseInfoProvider>();
         private readonly object syncObj = new object();
         private CancellationTokenSource downloadCancellation;
         private UpdaterStatusType status = UpdaterStatusType.Idle;
+        /// <summary>Reset while paused: the download does not go on to its next file or to its end.</summary>
+        private readonly ManualResetEventSlim resumed = new ManualResetEventSlim(true);
 
+        /// <summary>
+        /// The updater of the component this program runs (the cash server's own service, the front's
+        /// view): its installed version is the program's own, the entry assembly's; a developer build,
+        /// which has none (0.0.0.0), takes every release as newer.
+        /// </summary>
         public Updater(RmsComponentType component)
+            : this(component, Assembly.GetEntryAssembly()?.GetName().Version ?? new Version())
+        {
+        }
+
+        public Updater(RmsComponentType component, Version installedVersion)
         {
             this.component = component;
+            this.installedVersion = installedVersion;
         }
 
         public event EventHandler<UpdaterProgressChangedEventArgs> UpdaterProgressChanged;
@@ -36,6 +51,9 @@ namespace Brarovo.Deployment.Update
         public event EventHandler<UpdaterStatusChangedEventArgs> UpdaterStatusChanged;
 
         public UpdaterStatusType Status => status;
+
+        /// <summary>The version of the release <see cref="UpdateAsync"/> puts on storage (see <see cref="UpdaterStatusType.SetVersion"/>).</summary>
+        public string Version { get; private set; }
 
         /// <summary>A release is being downloaded or installed.</summary>
         public bool IsUpdating => status == UpdaterStatusType.Downloading || status == UpdaterStatusType.DownloadingFinished
@@ -94,7 +112,7 @@ namespace Brarovo.Deployment.Update
         }
 
         /// <summary>
-        /// The releases newer than the running version, oldest first. With no release provider
+        /// The releases newer than the installed version, oldest first. With no release provider
         /// registered the updater knows no update location, which is an error, not "no update".
         /// </summary>
         public Task<UpdateInfo> GetUpdateInfoAsync(DeploymentUpdateContext context)
@@ -115,10 +133,9 @@ namespace Brarovo.Deployment.Update
                         throw new InvalidOperationException("No update location is registered for " + component + ".");
                     }
 
-                    var running = typeof(Updater).Assembly.GetName().Version;
                     var releases = sources
                         .SelectMany(source => source.GetReleases(context, this))
-                        .Where(release => release.Version != null && release.Version > running)
+                        .Where(release => release.Version != null && release.Version > installedVersion)
                         .OrderBy(release => release.Version)
                         .ToList();
                     return new UpdateInfo(releases);
@@ -159,6 +176,7 @@ namespace Brarovo.Deployment.Update
                 foreach (var file in release.Files)
                 {
                     var path = Path.Combine(directory, file.LocalFileName);
+                    await WaitWhilePausedAsync(cancellation.Token).ConfigureAwait(false);
                     if (!IsStored(path, file.Sha256))
                     {
                         var before = done;
@@ -170,6 +188,7 @@ namespace Brarovo.Deployment.Update
                     ReportProgress(done, total);
                 }
 
+                await WaitWhilePausedAsync(cancellation.Token).ConfigureAwait(false);
                 SetStatus(UpdaterStatusType.DownloadingFinished);
                 SetStatus(UpdaterStatusType.CheckingForUpdates);
             }
@@ -189,6 +208,9 @@ namespace Brarovo.Deployment.Update
                     {
                         downloadCancellation = null;
                     }
+
+                    // A download canceled while paused leaves no pause behind for the next one.
+                    resumed.Set();
                 }
 
                 cancellation.Dispose();
@@ -196,7 +218,7 @@ namespace Brarovo.Deployment.Update
         }
 
         /// <summary>
-        /// Puts the newest release newer than the running one on storage, where the update service
+        /// Puts the newest release newer than the installed one on storage, where the update service
         /// (see <see cref="IsAutoUpdatePossible"/>) installs it once the component has stopped. True
         /// when such a release is stored; false when there is none or the check or download failed
         /// (<see cref="Status"/> and <see cref="InternalError"/> tell which).
@@ -221,6 +243,8 @@ namespace Brarovo.Deployment.Update
                 return false;
             }
 
+            Version = release.Version.ToString();
+            SetStatus(UpdaterStatusType.SetVersion);
             await EnsureUpdateOnStorage(context, release).ConfigureAwait(false);
             if (status != UpdaterStatusType.CheckingForUpdates || !IsUpdateReady(release))
             {
@@ -239,6 +263,43 @@ namespace Brarovo.Deployment.Update
                 downloadCancellation?.Cancel();
             }
         }
+
+        /// <summary>
+        /// Holds a running download (it goes on to no next file and does not finish) until
+        /// <see cref="Resume"/> or <see cref="Cancel"/>. False when no download runs.
+        /// </summary>
+        public bool TryPause()
+        {
+            lock (syncObj)
+            {
+                if (status != UpdaterStatusType.Downloading)
+                {
+                    return false;
+                }
+
+                resumed.Reset();
+                SetStatus(UpdaterStatusType.Paused);
+                return true;
+            }
+        }
+
+        /// <summary>Lets a paused download go on; does nothing when not paused.</summary>
+        public void Resume()
+        {
+            lock (syncObj)
+            {
+                if (status != UpdaterStatusType.Paused)
+                {
+                    return;
+                }
+
+                SetStatus(UpdaterStatusType.Downloading);
+                resumed.Set();
+            }
+        }
+
+        private Task WaitWhilePausedAsync(CancellationToken token) =>
+            resumed.IsSet ? Task.CompletedTask : Task.Run(() => resumed.Wait(token), token);
 
         private static async Task DownloadAsync(Uri location, string path, string sha256, Action<long> progress, CancellationToken token)
         {

@@ -23,8 +23,9 @@ namespace IxteMex.Views.Upgrade {
             progressBar.Value = 0;
             Loaded += UpdateProgressView_Loaded;
 
-            Updater.UpdaterProgressChanged += Updater_UpdaterProgressChanged;
-            Updater.UpdaterStatusChanged += Updater_UpdaterStatusChanged;
+            // The updater reports from its download's threads; the handlers set the view's controls.
+            Updater.UpdaterProgressChanged += (sender, e) => Dispatcher.Invoke(() => Updater_UpdaterProgressChanged(sender, e));
+            Updater.UpdaterStatusChanged += (sender, e) => Dispatcher.Invoke(() => Updater_UpdaterStatusChanged(sender, e));
 
             // Ticks once a second on the UI dispatcher, so the elapsed-time text can be set
             // directly from the tick handler.
@@ -58,27 +59,28 @@ namespace IxteMex.Views.Upgrade {
         /// </summary>
         private void Updater_UpdaterStatusChanged(object sender, UpdaterStatusChangedEventArgs e) {
             switch (e.UpdaterStatus) {
-                case UpdaterStatusType.None:
+                case UpdaterStatusType.Idle:
+                case UpdaterStatusType.DownloadingFinished:
                     break;
                 case UpdaterStatusType.Paused:
                     SetOperationName(UpdateProgressLocalResources.PauseOperation);
                     break;
-                case UpdaterStatusType.Cancelled:
+                case UpdaterStatusType.Canceled:
                     ShowWarning(UpdateProgressLocalResources.UpdateProcedureCanceled);
                     break;
                 case UpdaterStatusType.Error:
                     ShowError(UpdateProgressLocalResources.ErrorDownloadingInstllerExecutable);
                     break;
-                case UpdaterStatusType.InstallingUpdate:
+                case UpdaterStatusType.Updating:
                     SetOperationName(UpdateProgressLocalResources.ExecutingInstaller);
                     break;
-                case UpdaterStatusType.RetrievingVersionInfo:
+                case UpdaterStatusType.CheckingForUpdates:
                     SetOperationName(UpdateProgressLocalResources.RetrievingVersionInfo);
                     break;
                 case UpdaterStatusType.SetVersion:
                     SetVersion(Updater.Version);
                     break;
-                case UpdaterStatusType.SettingUpUpdate:
+                case UpdaterStatusType.Downloading:
                     SetOperationName(UpdateProgressLocalResources.DownloadingExecutable);
                     break;
                 default:
@@ -187,9 +189,9 @@ namespace IxteMex.Views.Upgrade {
             StartTime = DateTime.Now;
             TimerElapsed.Start();
 
-            // A false result with status None means no update was found. Cancel and error statuses
+            // A false result with status Idle means no update was found. Cancel and error statuses
             // already showed their own message, so they are not reported again.
-            if (!(await Updater.UpdateAsync(UpdateContext)) && Updater.Status == UpdaterStatusType.None) {
+            if (!(await Updater.UpdateAsync(UpdateContext)) && Updater.Status == UpdaterStatusType.Idle) {
                 ShowError(UpdateProgressLocalResources.UpdateVersionNotFound);
             }
 

@@ -194,6 +194,11 @@ namespace Brarovo.Data.Properties
             get { return GetString("CustomValue"); }
         }
 
+        public static string CustomerDisplayDriverDescription
+        {
+            get { return GetString("CustomerDisplayDriverDescription"); }
+        }
+
         public static string DatecsDriverDescriptionFiscalRegistrar
         {
             get { return GetString("DatecsDriverDescriptionFiscalRegistrar"); }
@@ -202,6 +207,11 @@ namespace Brarovo.Data.Properties
         public static string DatecsDriverName
         {
             get { return GetString("DatecsDriverName"); }
+        }
+
+        public static string DeliverySplitByCashRegistersNumberFormat
+        {
+            get { return GetString("DeliverySplitByCashRegistersNumberFormat"); }
         }
 
         public static string DeviceHierarchyBuildHierarchyWelcome
@@ -752,6 +762,11 @@ namespace Brarovo.Data.Properties
         public static string Zpl2DriverName
         {
             get { return GetString("Zpl2DriverName"); }
+        }
+
+        public static string KladrNewStreetForSynchronizedCityWarning
+        {
+            get { return GetString("KladrNewStreetForSynchronizedCityWarning"); }
         }
     }
 }

@@ -32,7 +32,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             SessionContext context)
         {
             var discountItem = discountType.CreateDiscountItem(
-                DiscountSource.ManuallyByCashier,
+                DiscountSource.User,
                 context.AuthData);
             if (!(discountItem is ISimpleDiscountItem item))
             {
@@ -143,7 +143,7 @@ namespace IxteMex.Api.V10.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>( Order as IEntity );
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>( Order as IEntity );
             }
         }
 
