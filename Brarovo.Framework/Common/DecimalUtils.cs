@@ -18,6 +18,9 @@ namespace Brarovo.Framework.Common
 
         public static bool IsIntegral(this decimal value) => decimal.Truncate(value) == value;
 
+        /// <summary>The same value without trailing zeros of its scale (0.0100 gives 0.01).</summary>
+        public static decimal Normalize(this decimal value) => value / 1.000000000000000000000000000000000m;
+
         /// <summary>The value rounded to grams, a midpoint away from zero.</summary>
         public static decimal WeightRound(this decimal value) => Math.Round(value, WeightDigits, MidpointRounding.AwayFromZero);
 

@@ -5,6 +5,7 @@ using System.Linq;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
+using OrderInfo = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment.OrderInfo;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.ValueInput;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Core;
@@ -109,7 +110,7 @@ namespace IxteMex.Model.Payment
 
 			// When the bill is split by guest or by cost, the target is the selected guest's
 			// share, and that guest's prepayment counts as already paid.
-			if (PaymentSplitMode.In(PaymentSplitMode.ByGuest, PaymentSplitMode.ByCost))
+			if (PaymentSplitMode.In(PaymentSplitMode.SplitByPrice, PaymentSplitMode.SplitByDish))
 			{
 				totalSum = SelectedGuestTotalSum;
 				excludedSum += SelectedGuestPrepaySum;
@@ -246,15 +247,15 @@ namespace IxteMex.Model.Payment
 			OrderBuilder.PaymentSplitMode = mode;
 			switch (mode)
 			{
-			case PaymentSplitMode.None:
+			case PaymentSplitMode.WholeOrder:
 				CurrentSplitInfo = null;
 				break;
-			case PaymentSplitMode.ByCost:
+			case PaymentSplitMode.SplitByDish:
 				// Split models are created once, reused on later switches and disposed with this
 				// model.
 				CurrentSplitInfo = splitByDishModel ?? (splitByDishModel = AddDisposable(new SplitPaymentsBetweenGuestsByDishModel(this)));
 				break;
-			case PaymentSplitMode.ByGuest:
+			case PaymentSplitMode.SplitByPrice:
 				CurrentSplitInfo = splitByPriceModel ?? (splitByPriceModel = AddDisposable(new SplitPaymentsBetweenGuestsByPriceModel(this)));
 				break;
 			default:
@@ -393,10 +394,10 @@ namespace IxteMex.Model.Payment
 				return false;
 
 			return (Services.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment &&
-						CurrentSplitInfo?.SplitMode == PaymentSplitMode.ByCost &&
+						CurrentSplitInfo?.SplitMode == PaymentSplitMode.SplitByDish &&
 						CurrentSplitInfo.Items.Count(i => !i.IsProcessed) > 1) ||
 										(Services.Config.CashServerConfig.EnableSplitOrderForSplitByPricePayment &&
-										 CurrentSplitInfo?.SplitMode == PaymentSplitMode.ByGuest);
+										 CurrentSplitInfo?.SplitMode == PaymentSplitMode.SplitByPrice);
 		}
 
 		private void UpdateRoundDiscounts()

@@ -85,7 +85,7 @@ namespace IxteMex.Model.Payment
 		}
 		public void UpdatePaymentSum()
 		{
-			if (CurrentSplitInfo == null || CurrentSplitInfo.SplitMode == PaymentSplitMode.None)
+			if (CurrentSplitInfo == null || CurrentSplitInfo.SplitMode == PaymentSplitMode.WholeOrder)
 			{
 				if (IsSplitVat)
 				{
@@ -95,7 +95,7 @@ namespace IxteMex.Model.Payment
 					// starts from the excluded tax sum, not from the difference used in the
 					// non-split branch.
 					TotalSum = Services.Orders.GetResultSum(OrderBuilder, OrderPrices, AppliedDiscounts, OrderTaxes) - totalVatSum;
-					TotalSumNds = Services.Orders.GetExcludedTaxSumForOrder(OrderBuilder, OrderPrices, OrderTaxes) - totalVatSum;
+					TotalSumNds = Services.Orders.GetExcludedTaxSumForOrder(OrderBuilder, OrderPrices, OrderTaxes, withAllTaxes: false) - totalVatSum;
 				}
 				else
 				{
@@ -105,7 +105,7 @@ namespace IxteMex.Model.Payment
 					TotalSumNds = TotalSum - Services.Orders.GetResultSumWithoutExcludedVat(OrderBuilder, AppliedDiscounts, OrderPrices);
 				}
 			}
-			else if (CurrentSplitInfo.SplitMode == PaymentSplitMode.SplitByGuest)
+			else if (CurrentSplitInfo.SplitMode == PaymentSplitMode.SplitByDish)
 			{
 				// The split VAT deduction applies only when the config flag is on. It then sums
 				// the split VAT of each guest marked IsSplitVat. A null
@@ -117,7 +117,7 @@ namespace IxteMex.Model.Payment
 								 .Sum(p => Services.Orders.GetSplitVatSumForGuest(OrderBuilder, p.Key, OrderPrices, OrderTaxes, AppliedDiscounts)) ?? 0
 							  : 0;
 				TotalSum = Services.Orders.GetResultSum(OrderBuilder, OrderPrices, AppliedDiscounts, OrderTaxes) - totalVatSum;
-				TotalSumNds = Services.Orders.GetExcludedTaxSumForOrder(OrderBuilder, OrderPrices, OrderTaxes) - totalVatSum;
+				TotalSumNds = Services.Orders.GetExcludedTaxSumForOrder(OrderBuilder, OrderPrices, OrderTaxes, withAllTaxes: false) - totalVatSum;
 			}
 			else if (CurrentSplitInfo.SplitMode == PaymentSplitMode.SplitByPrice)
 			{
@@ -129,7 +129,7 @@ namespace IxteMex.Model.Payment
 						.Sum(p => Services.Orders.GetSplitVatSumForGuest(OrderBuilder, p.Key, OrderPrices, OrderTaxes, AppliedDiscounts)) ?? 0
 					: 0;
 				TotalSum = Services.Orders.GetResultSum(OrderBuilder, OrderPrices, AppliedDiscounts, OrderTaxes) - totalVatSum;
-				TotalSumNds = Services.Orders.GetExcludedTaxSumForOrder(OrderBuilder, OrderPrices, OrderTaxes) - totalVatSum;
+				TotalSumNds = Services.Orders.GetExcludedTaxSumForOrder(OrderBuilder, OrderPrices, OrderTaxes, withAllTaxes: false) - totalVatSum;
 			}
 			// Runs after every branch, including a split mode that matches no branch, so rounding
 			// is always recomputed against the latest TotalSum. The rounding is added to TotalSum

@@ -6,6 +6,7 @@ using IxteMex.Common.Ui;
 using IxteMex.Common.Ui.DependencyTracking;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
+using OrderInfo = IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment.OrderInfo;
 using IxteMex.Localization;
 using Brarovo.Framework;
 using Brarovo.Framework.Common.ObjectPaths;

@@ -242,14 +242,14 @@ namespace IxteMex.Model.Payment {
 			// This applies only to a split whose mode is not None, and only where that mode's
 			// split-order setting does not rule it out. Any other case, including no split, allows
 			// adding payments.
-			if (model.CurrentSplitInfo != null && model.CurrentSplitInfo.SplitMode != PaymentSplitMode.None && 
-				(Services.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment || model.CurrentSplitInfo.SplitMode != PaymentSplitMode.SplitByGuest) &&
+			if (model.CurrentSplitInfo != null && model.CurrentSplitInfo.SplitMode != PaymentSplitMode.WholeOrder && 
+				(Services.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment || model.CurrentSplitInfo.SplitMode != PaymentSplitMode.SplitByDish) &&
 				(Services.Config.CashServerConfig.EnableSplitOrderForSplitByPricePayment || model.CurrentSplitInfo.SplitMode != PaymentSplitMode.SplitByPrice)) {
 				// Inside such a split, payments may be added only for the selected guest, and only
 				// when that guest is the last unprocessed one.
 				if (model.IsSelectedGuestProcessed || model.CurrentSplitInfo.Items.Count(i => !i.IsProcessed) != 1)
 					return false;
-				return Services.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment && model.CurrentSplitInfo.SplitMode == PaymentSplitMode.SplitByGuest
+				return Services.Config.CashServerConfig.EnableSplitOrderForSplitByDishPayment && model.CurrentSplitInfo.SplitMode == PaymentSplitMode.SplitByDish
 					|| Services.Config.CashServerConfig.EnableSplitOrderForSplitByPricePayment && model.CurrentSplitInfo.SplitMode == PaymentSplitMode.SplitByPrice;
 			}
 			return true;

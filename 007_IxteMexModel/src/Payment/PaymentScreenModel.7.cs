@@ -4,6 +4,7 @@ using System.Windows;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Common;
+using Brarovo.Framework.Common;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Payment;
 
