@@ -6,6 +6,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Barcodes;
 using IxteMex.Common.Ui.MvcFramework;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products;
+using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.Products.Menus;
 using IxteMex.Controllers.Core;
 using IxteMex.Controllers.Interfaces;
 using IxteMex.Localization.Resources;
@@ -33,6 +34,10 @@ namespace IxteMex.Controllers.Barcode
 
 		public BarcodeProductSearchController(IReadOnlyCollection<IProductModel> products, BarcodeProductSearchScope searchScope)
 			: this(() => products, searchScope) { }
+
+		// Searches the products that the product tree filter shows.
+		public BarcodeProductSearchController(IProductTreeFilter productTreeFilter, BarcodeProductSearchScope searchScope)
+			: this(() => ModelFactory.AllProducts.GetAllProducts().Where(productTreeFilter.Check), searchScope) { }
 
 		/// <summary>
 		/// Every branch that handles the code sets e.Result to true and returns, so later branches

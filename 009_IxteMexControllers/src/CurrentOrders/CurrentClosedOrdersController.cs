@@ -107,7 +107,7 @@ namespace IxteMex.Controllers.CurrentOrders
                 items[value] = value.GetLocalizedFriendlyName();
 
             var filterResult = ViewManager.ShowClosedOrdersFilterPopup(
-                model.SelectedFilterMode == ClosedOrdersFilterMode.Current, model.OrderTypeFilter, items);
+                model.SelectedFilterMode == ClosedOrdersFilterMode.CurrentGroup, model.OrderTypeFilter, items);
 
             // A null result means the popup was cancelled, so filters and list stay as they are.
             if (filterResult == null)
@@ -135,8 +135,8 @@ namespace IxteMex.Controllers.CurrentOrders
             // The details view gets the filtered orders sorted by close time, so it can move only
             // among the orders visible here.
             Controller.ViewManager.NavigateToClosedOrderDetails(
-                order, orderLifeCyclePersisted: false,
-                showViewUpdateButton: true, partOfOrdersToWorkWith: ReadOnlySortingObservableCollection<IClosedOrderBaseModel>.Create(model.FilteredClosedOrders, new ByKeyComparer<IClosedOrderBaseModel, DateTime>(o => o.CloseTime)));
+                order, initiallyCheckPermission: false,
+                keepCurrentStateInHistory: true, filteredOrdersNavigation: ReadOnlySortingObservableCollection<IClosedOrderBaseModel>.Create(model.FilteredClosedOrders, new ByKeyComparer<IClosedOrderBaseModel, DateTime>(o => o.CloseTime)));
         }
 
         public void UpdateOrders()
@@ -201,11 +201,11 @@ namespace IxteMex.Controllers.CurrentOrders
         {
             switch (filter)
             {
-                case ClosedOrdersFilterMode.Current:
+                case ClosedOrdersFilterMode.CurrentGroup:
                     // The group is read on every call, so a change of the current group takes
                     // effect on the next refresh.
                     return x => x.RestaurantSection.Group == Controller.Services.Config.Group.Current;
-                case ClosedOrdersFilterMode.All:
+                case ClosedOrdersFilterMode.AllGroups:
                     return x => true;
                 default:
                     return x => throw new InvalidEnumArgumentException("Undefined enum value: filter");

@@ -15,6 +15,21 @@ namespace Brarovo.CashServer.Services.Data.FrontAgentMessages
         {
         }
 
+        // As AgentTasks.Ffd10CorrectionTask's: the front builds the task it sends.
+        public Ffd10CorrectionTask(Guid deviceId, IUser cashier, string documentName, decimal nonCashSum, string documentNumber, string documentDateTime)
+            : base(true, Guid.NewGuid(), deviceId)
+        {
+            CashierName = cashier?.Name ?? string.Empty;
+            CashierId = cashier?.Id ?? Guid.Empty;
+            CashierTaxpayerId = cashier?.TaxpayerIdNumber ?? string.Empty;
+            DocumentName = documentName;
+            NonCashSum = nonCashSum;
+            DocumentNumber = documentNumber;
+            DocumentDateTime = documentDateTime;
+            TaxationSystem = TaxationSystem.COMMON;
+            NdsSum = new List<CashRegisterVatData>();
+        }
+
         public FfdDocumentType DocumentType { get; set; }
 
         public CorrectionReason CorrectionReason { get; set; }
