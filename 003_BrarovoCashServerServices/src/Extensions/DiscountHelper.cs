@@ -27,7 +27,7 @@ namespace Brarovo.CashServer.Services.Extensions
         public const int RoundingToDecimalPlaces = 2;
 
         public static IReadOnlyCollection<IAppliedDiscountItem> GetPaymentDiscountsForOrder(
-            IBaseOrder order, Func<IPaymentItem, bool> discountPaymentsFilter,
+            this IBaseOrder order, Func<IPaymentItem, bool> discountPaymentsFilter,
             IReadOnlyCollection<IAppliedDiscountItem> discounts, IOrderPrices orderPrices, bool applySilently = false)
         {
             // This overload uses every payment item of the order as the candidate payments.

@@ -444,7 +444,7 @@ namespace IxteMex.Api.V10
             }
             screenChanged.OnNext(new V10.Data.Screens.DeliveryOrderEditScreen()
             {
-                Order = new Data.Projector().CreateFrom(order, customer),
+                Order = new Data.Projector().CreateFrom(order, new Maybe<ICustomerEntity>(customer)),
             });
         }
         public void NotifyOnDeliveryClientEditScreenChanged(IDeliveryOrderEntity order, ICustomerEntity customer)
@@ -455,7 +455,7 @@ namespace IxteMex.Api.V10
             }
             screenChanged.OnNext(new V10.Data.Screens.DeliveryClientEditScreen()
             {
-                Order = new Data.Projector().CreateFrom(order, customer),
+                Order = new Data.Projector().CreateFrom(order, new Maybe<ICustomerEntity>(customer)),
             });
         }
         public void NotifyOnUnmodifiableDeliveryOrderScreenChanged(IDeliveryOrderEntity order, ICustomerEntity customer)
@@ -466,7 +466,7 @@ namespace IxteMex.Api.V10
             }
             screenChanged.OnNext(new V10.Data.Screens.UnmodifiableDeliveryOrderScreen()
             {
-                Order = new Data.Projector().CreateFrom(order, customer),
+                Order = new Data.Projector().CreateFrom(order, new Maybe<ICustomerEntity>(customer)),
             });
         }
         public void NotifyOnReserveEditScreenChanged(IReserveEntity reserve, ICustomerEntity customer)

@@ -90,7 +90,7 @@ namespace IxteMex.Api.V10.Data
             product.FoodValue = protoEntity.DefaultFoodValue.ToApiFoodValue();
             // The price comes from the price list service, not from the record, so it reflects the
             // list in effect at the moment of conversion. A cached product keeps that first price.
-            product.Price = Services.PriceList.GetPrice(protoEntity);
+            product.Price = Services.PriceList.GetPrice(protoEntity, null);
             product.CanSetOpenPrice = protoEntity.CalculateCanSetOpenPrice();
             // A missing default course maps to Undefined, never to null.
             product.DefaultCourse = (Api.Data.Orders.OrderItemCourse?)protoEntity.DefaultCourse ?? Api.Data.Orders.OrderItemCourse.Undefined;
@@ -118,7 +118,7 @@ namespace IxteMex.Api.V10.Data
             product.BarcodeContainers = protoEntity.Barcodes.Select(CreateFrom).ToList();
             // The tax category is looked up through the price list service for this product, not
             // read from the product record.
-            product.TaxCategory = this.CreateFrom(Services.PriceList.GetTaxCategory(protoEntity));
+            product.TaxCategory = this.CreateFrom(Services.PriceList.GetTaxCategory(protoEntity, null, null, null));
             product.OuterEconomicActivityNomenclatureCode = this.CreateFrom(protoEntity.OuterEconomicActivityNomenclatureCode);
             product.UseBalanceForSell = protoEntity.UseBalanceForSell;
             product.ProductTags = protoEntity.ProductTags.Select(CreateFrom).ToList();

@@ -239,6 +239,71 @@ namespace IxteMex.Api.V10.Extensions
 		}
 
 		/// <summary>
+		/// (V8Preview6's; V10's Projector reads it and this class holds its ConvertToApi.)
+		/// Reverse of CreatePaymentItem: cash and unknown types yield null. The item is cast to the
+		/// interface matching the type, so a mismatched pair throws.
+		/// </summary>
+		public static IPaymentItemAdditionalData GetAdditionalData(this IPaymentType paymentType, IPaymentItem paymentItem)
+		{
+			if (paymentType == null)
+			{
+				throw new ArgumentNullException(nameof(paymentType));
+			}
+			if (paymentItem == null)
+			{
+				throw new ArgumentNullException(nameof(paymentItem));
+			}
+
+			switch (paymentType)
+			{
+				case ICashPaymentType cashPaymentType:
+					return null;
+
+				case IConfigurablePaymentType configurablePaymentType:
+					return configurablePaymentType.BasePaymentType.GetAdditionalData(paymentItem);
+
+				case ICreditPaymentType creditPaymentType:
+					return new CreditPaymentItemAdditionalData { CounteragentUserId = paymentItem.CreditCounteragentId };
+
+				case IExternalPaymentType externalPaymentType:
+					return new ExternalPaymentItemAdditionalData { CustomData = ((IExternalPaymentItem) paymentItem).CustomData };
+
+				case IBraratroCard51PaymentType braratroCard51PaymentType:
+					var braratroCard51PaymentItem = (IBraratroCard51PaymentItem) paymentItem;
+					if (braratroCard51PaymentItem.AuthorizationData == null)
+					{
+						return null;
+					}
+					return new BraratroCard51PaymentItemAdditionalData
+					{
+						Credential = braratroCard51PaymentItem.AuthorizationData.Credential,
+						SearchScope = BraratroCardSearchScopeMapping.First(p => p.Value == braratroCard51PaymentItem.AuthorizationData.SearchScope).Key
+					};
+
+				case IVoucherPaymentType voucherPaymentType:
+					return new VoucherPaymentItemAdditionalData { Count = ((IVoucherPaymentItem) paymentItem).Count };
+
+				case INonCashPaymentType nonCashPaymentType:
+					if (nonCashPaymentType.PaymentSystem == null)
+					{
+						var cardPaymentItem = (IManualCardPaymentItem) paymentItem;
+
+						// A missing card number is returned as an empty string, never null.
+						return new CardPaymentItemAdditionalData { CardNumber = cardPaymentItem.CardNumber ?? string.Empty };
+					}
+					// Null when the type has no external payment type or that type returns no
+					// data.
+					return ConvertToApi(nonCashPaymentType.TryGetExternalPaymentType()?.GetAdditionalData(paymentItem));
+
+				case IWriteoffPaymentType writeoffPaymentType:
+					var writeoffPaymentItem = (IWriteoffPaymentItem) paymentItem;
+					return new WriteoffPaymentItemAdditionalData { Reason = writeoffPaymentItem.Reason, Ratio = writeoffPaymentItem.Ratio };
+			}
+
+			return null;
+		}
+
+		/// <summary>
 		/// Only Weldelix data converts; null gives null and any other type throws
 		/// NotImplementedException.
 		/// </summary>
