@@ -93,7 +93,7 @@ namespace IxteMex.Api.V10
 			{
 				Log.DebugFormat("Plugin “{0}” is calling RegisterCustomRoundingHandler operation", plugin.Name);
 				var result = RegisterCustomRoundingHandler(
-					callback: callback.InvokeRemotable() 
+					handler: callback.InvokeRemotable() 
 				);
 				plugin.AddResource(result);
 				var resultHandle = new RemotableDisposable(result);
@@ -121,7 +121,7 @@ namespace IxteMex.Api.V10
 			{
 				Log.DebugFormat("Plugin “{0}” is calling RegisterBeforeFormatDocumentHandler operation", plugin.Name);
 				var result = RegisterBeforeFormatDocumentHandler(
-					callback: callback.InvokeRemotable() 
+					handler: callback.InvokeRemotable() 
 				);
 				plugin.AddResource(result);
 				var resultHandle = new RemotableDisposable(result);
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V10
 			{
 				Log.DebugFormat("Plugin “{0}” is calling RegisterAfterFormatDocumentHandler operation", plugin.Name);
 				var result = RegisterAfterFormatDocumentHandler(
-					callback: callback.InvokeRemotable() 
+					handler: callback.InvokeRemotable() 
 				);
 				plugin.AddResource(result);
 				var resultHandle = new RemotableDisposable(result);
@@ -213,7 +213,7 @@ namespace IxteMex.Api.V10
 				);
 				Log.DebugFormat("Plugin “{0}” is calling ChangeRideExternalCourier operation", plugin.Name);
 				ChangeRideExternalCourier(
-					user: user, 
+					authUser: user, 
 					rideId: rideId, 
 					courierName: courierName, 
 					courierPhone: courierPhone, 
@@ -246,10 +246,10 @@ namespace IxteMex.Api.V10
 				);
 				Log.DebugFormat("Plugin “{0}” is calling ChangeRideStatus operation", plugin.Name);
 				ChangeRideStatus(
-					user: user, 
+					authUser: user, 
 					rideId: rideId, 
 					newStatus: newStatus, 
-					statusDetails: statusDetails 
+					newStatusDetails: statusDetails 
 				);
 				if (traceEnabled)
 					Log.Trace($"End method ChangeRideStatus from plugin “{plugin.Name}” ({traceIdentifier})");
@@ -394,7 +394,7 @@ namespace IxteMex.Api.V10
 			{
 				Log.DebugFormat("Plugin “{0}” is calling RegisterBuildEInvoiceOrderItemsHandler operation", plugin.Name);
 				var result = RegisterBuildEInvoiceOrderItemsHandler(
-					callback: callback.InvokeRemotable() 
+					handler: callback.InvokeRemotable() 
 				);
 				plugin.AddResource(result);
 				var resultHandle = new RemotableDisposable(result);

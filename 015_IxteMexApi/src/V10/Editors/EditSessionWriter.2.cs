@@ -58,7 +58,7 @@ namespace IxteMex.Api.V10.Editors
             // or equal to the given one passes, as does the absence of any DeliveryPickUp order
             // type.
             if (Services.Config.CafeSetup.Instance.OrderTypeFillRequirements <= requirements ||
-                Services.ServerEntities.GetAllNotDeleted().All(orderType =>
+                Services.ServerEntities.GetAllNotDeleted<IOrderType>().All(orderType =>
                     orderType.OrderServiceType != OrderServiceTypes.DeliveryPickup))
             {
                 return;

@@ -217,9 +217,9 @@ namespace IxteMex.Api.V10.Editors {
             }
 
             IRegion region = null;
-            // Guid.Empty means no region, and the region stays null.
-            if (address.RegionId != Guid.Empty) {
-                region = Services.ServerEntities.Get<IRegion>(address.RegionId);
+            // No id or Guid.Empty means no region, and the region stays null.
+            if (address.RegionId.GetValueOrDefault() != Guid.Empty) {
+                region = Services.ServerEntities.Get<IRegion>(address.RegionId.Value);
             }
 
             Address result =

@@ -199,7 +199,7 @@ namespace IxteMex.Api.V10.Editors
         /// required only when the order and the inspected entries are both marked as bill cancelled
         /// without confirmation.
         /// </summary>
-        public static void CheckBillCancelledWithoutConfirmation(IBaseOrder order, IUser user, Either<IRootOrderItem, IChoiceBindingEntry> item) {
+        public static void CheckBillCancelledWithoutConfirmation(IBaseOrder order, IUser user, Either<IRootOrderItem, IChoiceBindingEntry> item = null) {
             if (order.BillCancelledWithoutConfirmation &&
                 (item != null ? item.Case(i => i.BillCancelledWithoutConfirmation(), e => e.BillCancelledWithoutConfirmation()) : Services.Orders.GetIncludedItems(order).SelectMany(i => i.WithIncludedChildren()).Any(e => e.BillCancelledWithoutConfirmation()))) {
                 CheckPermission(user, "edit orders which bill cancelled without confirmation", Permission.CAN_CANCEL_BILL);
@@ -271,7 +271,7 @@ namespace IxteMex.Api.V10.Editors
 		/// The exception carries the permission codes and local names, so callers can show them.
 		/// </summary>
 		internal static void CheckPermission(IUser user, PermissionsCheckMode checkMode, string actionPermissionsNeededFor, params Permission[] permissions) {
-			if (!user.Allowed(checkMode, permissions)) {
+			if (!Services.Users.Allowed(user, checkMode.ToBrarovoType(), permissions)) {
 				throw new PermissionDeniedException(
 						string.Format("Access denied. User {0} ({1}) must have {2} of {3} permissions to {4}.",
 							user.Name,
