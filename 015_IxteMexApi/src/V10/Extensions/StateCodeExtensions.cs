@@ -22,9 +22,9 @@ namespace IxteMex.Api.V10.Extensions
             switch (state)
             {
                 case State.NoDevice:
-                    return ServerDeviceState.NoDevice;
+                    return ServerDeviceState.Unknown;
                 case State.Added:
-                    return ServerDeviceState.Added;
+                    return ServerDeviceState.New;
                 case State.Stopped:
                     return ServerDeviceState.Stopped;
                 case State.Starting:
@@ -38,7 +38,7 @@ namespace IxteMex.Api.V10.Extensions
                 case State.Shutdown:
                     return ServerDeviceState.Shutdown;
                 case State.Setup:
-                    return ServerDeviceState.Setup;
+                    return ServerDeviceState.RuntimeSetup;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(state));
             }
