@@ -1,11 +1,14 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Globalization;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.V6.Extensions;
 using SmsSendingResultDto = IxteMex.Api.V6.Data.DataTransferObjects.SmsSendingResultDto;
 

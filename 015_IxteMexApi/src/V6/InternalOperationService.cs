@@ -1,14 +1,18 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Globalization;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Data.Security;
+using IxteMexApiV6::IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.V6.Extensions;
 using IxteMex.Model;
-using SmsSendingResultDto = IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
+using SmsSendingResultDto = IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
 
 namespace IxteMex.Api.V6
 {
@@ -19,7 +23,7 @@ namespace IxteMex.Api.V6
       return null;
     }
 
-    public SmsSendingResultDto SendDeliverySms(String phone, String message, Int32 orderNumber, IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
+    public SmsSendingResultDto SendDeliverySms(String phone, String message, Int32 orderNumber, IxteMexApiV6::IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
     {
       if (phone == null) throw new ArgumentNullException("phone");
       if (message == null) throw new ArgumentNullException("message");

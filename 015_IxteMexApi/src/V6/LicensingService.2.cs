@@ -1,6 +1,9 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using log4net;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using Brarovo.Framework.Common;
@@ -45,7 +48,7 @@ namespace IxteMex.Api.V6
                 // the server object.
                 return new RemotableDisposable(disposable);
             }
-            catch (CashServer.Services.Licensing.InsufficientLicenseException e)
+            catch (Brarovo.CashServer.Services.Licensing.InsufficientLicenseException e)
             {
                 Log.Debug(e.Message);
                 // The server's licensing exception is translated into the add-on API's own type,

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
@@ -11,21 +13,24 @@ using IxteMex.Api.Ipc;
 using IxteMex.Api.V6.Data;
 using IxteMex.Api.V6.Data.Assortment;
 using IxteMex.Api.V6.Data.Brd;
-using IxteMex.Api.Data.Cheques;
+using IxteMexApiV6::IxteMex.Api.Data.Cheques;
 using IxteMex.Api.Data.Common;
+using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMex.Api.V6.Data.Kitchen;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.V6.Data.Organization;
 using IxteMex.Api.V6.Data.Organization.Sections;
 using IxteMex.Api.V6.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Screens;
+using IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV6::IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV6::IxteMex.Api.Data.Screens;
 using IxteMex.Api.V6.Data.Security;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.V6.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV6::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
+using IxteMexApiV6::IxteMex.Api.UI;
 using IBaseDiscountType = Brarovo.CashServer.Services.Data.IBaseDiscountType;
 using IClientPriceCategory = Brarovo.CashServer.Services.Data.IClientPriceCategory;
 using IFrontCorporatedProperties = Brarovo.CashServer.Services.Data.IFrontCorporatedProperties;
@@ -50,10 +55,10 @@ namespace IxteMex.Api.V6
 		/// Resolved on every access rather than cached, so each feed reads ServiceFactory.Instance
 		/// at the moment it is built.
 		/// </summary>
-		private static CashServer.Services.IServiceFactory Services
+		private static Brarovo.CashServer.Services.IServiceFactory Services
 		{
 			[SuppressMessage("ReSharper", "AssignNullToNotNullAttribute")]
-			get { return CashServer.Services.ServiceFactory.Instance; }
+			get { return Brarovo.CashServer.Services.ServiceFactory.Instance; }
 		}
 
 		/// <exception cref="ArgumentNullException">plugin or provider is null</exception>
@@ -149,7 +154,7 @@ namespace IxteMex.Api.V6
 		/// Static getters build a new observable on each access. Callers below read them once per
 		/// call to the public property.
 		/// </summary>
-		static IObservable<CashServer.Services.Data.IDeliverySettings> DeliverySettingsChangedInternal
+		static IObservable<Brarovo.CashServer.Services.Data.IDeliverySettings> DeliverySettingsChangedInternal
 		{
 			get
 			{
@@ -159,7 +164,7 @@ namespace IxteMex.Api.V6
 				// holds at that moment.
 				return Observable.Merge(
 					Observable.Merge(
-					Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDeliverySettings>().Select(e => e.Entity),
+					Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliverySettings>().Select(e => e.Entity),
 					Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliverySmsSendingSettings>().Select(_ => Services.Config.DeliverySettings)),
 					Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliveryRestrictions>().Select(_ => Services.Config.DeliverySettings));
 			}
@@ -176,7 +181,7 @@ namespace IxteMex.Api.V6
 				// yields 3 products. The same product can arrive from both sources, and
 				// subscribers get it once per source.
 				return Observable.Merge(
-					Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProduct>().Select(e => e.Entity),
+					Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProduct>().Select(e => e.Entity),
 					Services.PriceList.ProductsChanged.SelectMany(k => k).Select(k => k.Product))
 					.Select(product =>
 						new Projector().CreateFrom(product));
@@ -192,7 +197,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				IObservable<EntityChangedEventArgs<IUser>> all =
-					Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IUser>()
+					Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IUser>()
 							.Select(e => new EntityChangedEventArgs<IUser>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
 
 				// Keys of opened sessions and the closed-session entries are merged into one
@@ -210,7 +215,7 @@ namespace IxteMex.Api.V6
 			{
 				// Order entities that are also documents are filtered out here, so only plain
 				// orders reach plugins.
-				return Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.Orders.IBaseOrderEntity>()
+				return Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>()
 						.Where(e => !(e.Entity is Brarovo.CashServer.Services.Data.Documents.IDocument))
 						.Select(e =>
 							new EntityChangedEventArgs<IOrder>(
@@ -248,7 +253,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				return
-					Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITable>()
+					Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITable>()
 						.ObserveOn(Scheduler.Default)
 						.Select(e => new EntityChangedEventArgs<ITable>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
 						.CatchToLog(plugin.Name, "TableChanged", Log, CreateUnexpectedException)
@@ -263,7 +268,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				return
-					Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IConception>()
+					Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IConception>()
 						.ObserveOn(Scheduler.Default)
 						.Select(e => new EntityChangedEventArgs<IConception>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
 						.CatchToLog(plugin.Name, "ConceptionChanged", Log, CreateUnexpectedException)
@@ -380,7 +385,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				return
-					Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>()
+					Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>()
 						.ObserveOn(Scheduler.Default)
 						.Select(
 							e =>
@@ -431,7 +436,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				return
-					Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDiscountCard>()
+					Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDiscountCard>()
 						.ObserveOn(Scheduler.Default)
 						.Select(
 							e =>
@@ -448,7 +453,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				return
-					Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.Kitchen.IKitchenOrder>()
+					Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
 						.ObserveOn(Scheduler.Default)
 						.Select(e => new EntityChangedEventArgs<IKitchenOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
 						.CatchToLog(plugin.Name, "KitchenOrderChanged", Log, CreateUnexpectedException)
@@ -463,7 +468,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				return
-					Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
+					Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
 						.ObserveOn(Scheduler.Default)
 						.Select(e => new EntityChangedEventArgs<IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
 						.CatchToLog(plugin.Name, "PreliminaryOrderChanged", Log, CreateUnexpectedException)
@@ -478,7 +483,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				return
-					Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
+					Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
 						.ObserveOn(Scheduler.Default)
 						.Select(e => new EntityChangedEventArgs<IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
 						.CatchToLog(plugin.Name, "ProductStocksListChanged", Log, CreateUnexpectedException)
@@ -493,7 +498,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				return
-					Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDeliveryCancelCause>()
+					Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
 						.ObserveOn(Scheduler.Default)
 						.Select(
 							e =>
@@ -510,7 +515,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				return
-					Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.IReserveEntity>()
+					Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IReserveEntity>()
 						.ObserveOn(Scheduler.Default)
 						.Select(
 							e =>
@@ -528,7 +533,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				return
-					Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRegion>()
+					Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRegion>()
 						.ObserveOn(Scheduler.Default)
 						.Select(
 							e =>
@@ -545,7 +550,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				return
-					Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.ICity>()
+					Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ICity>()
 						.ObserveOn(Scheduler.Default)
 						.Select(
 							e => new EntityChangedEventArgs<ICity>(new Data.Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
@@ -605,7 +610,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				return
-					Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IMarketingSource>()
+					Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IMarketingSource>()
 						.ObserveOn(Scheduler.Default)
 						.Select(
 							e =>
@@ -623,7 +628,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				return
-					Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IPaymentType>()
+					Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IPaymentType>()
 						.ObserveOn(Scheduler.Default)
 						.Select(
 							e =>
@@ -741,7 +746,7 @@ namespace IxteMex.Api.V6
 			get
 			{
 				return
-					Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IQuickLabels>()
+					Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IQuickLabels>()
 						.Select(_ => VoidValue.Default)
 						.ObserveOn(Scheduler.Default)
 						.CatchToLog(plugin.Name, "QuickMenuUpdated", Log, CreateUnexpectedException)

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,30 +8,37 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV6::IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
+using IxteMexApiV6::IxteMex.Api.Data.Brd;
+using IxteMexApiV6::IxteMex.Api.Data.Cheques;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV6::IxteMex.Api.Data.Common;
+using IxteMexApiV6::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Screens;
+using IxteMexApiV6::IxteMex.Api.Data.Organization;
+using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV6::IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV6::IxteMex.Api.Data.Screens;
 using IxteMex.Api.Data.Security;
+using IxteMexApiV6::IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV6::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.UI;
+using IxteMexApiV6::IxteMex.Api.UI;
 using IxteMex.Api.V6.Extensions;
 using IxteMex.Common.Ui.Core.CustomerDisplayHelper;
 using IxteMex.Common.Ui.MvcFramework;
 
-using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
-using IDonationType = IxteMex.Api.Data.Payments.IDonationType;
-using ITaxCategory = IxteMex.Api.Data.Taxes.ITaxCategory;
+using IPaymentType = IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType;
+using IDonationType = IxteMexApiV6::IxteMex.Api.Data.Payments.IDonationType;
+using ITaxCategory = IxteMexApiV6::IxteMex.Api.Data.Taxes.ITaxCategory;
 
 using ILogger = log4net.ILog;
 using Projector = IxteMex.Api.V6.Data.Projector;
@@ -47,9 +56,9 @@ namespace IxteMex.Api.V6
         /// <summary>
         /// The factory instance is looked up on every access and is not cached in this object.
         /// </summary>
-        private static CashServer.Services.IServiceFactory Services
+        private static Brarovo.CashServer.Services.IServiceFactory Services
         {
-            get { return CashServer.Services.ServiceFactory.Instance; }
+            get { return Brarovo.CashServer.Services.ServiceFactory.Instance; }
         }
 
         public NotificationService(IPluginHost plugin, NotificationsProvider provider)
@@ -167,7 +176,7 @@ namespace IxteMex.Api.V6
                 // applied last because it wraps the finished sequence for return across the
                 // remoting boundary. The properties below follow the same layout, and a new one
                 // should keep this order.
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITable>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITable>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ITable>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "TableChanged", Log, CreateUnexpectedException)
@@ -180,7 +189,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IConception>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IConception>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IConception>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "ConceptionChanged", Log, CreateUnexpectedException)
@@ -193,7 +202,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductGroup>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductGroup>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductGroup>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "ProductGroupChanged", Log, CreateUnexpectedException)
@@ -206,7 +215,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductCategory>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductCategory>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "ProductCategoryChanged", Log, CreateUnexpectedException)
@@ -219,7 +228,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductScale>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductScale>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductScale>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "ProductScaleChanged", Log, CreateUnexpectedException)
@@ -232,7 +241,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProductSize>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProductSize>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductSize>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "ProductSizeChanged", Log, CreateUnexpectedException)
@@ -246,7 +255,7 @@ namespace IxteMex.Api.V6
             get
             {
                 // The modifier schema entity is published to plugins as ICompoundItemTemplate.
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IModifierSchema>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IModifierSchema>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ICompoundItemTemplate>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "CompoundItemTemplateChanged", Log, CreateUnexpectedException)
@@ -259,7 +268,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRemovalType>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRemovalType>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IRemovalType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "RemovalTypeChanged", Log, CreateUnexpectedException)
@@ -274,7 +283,7 @@ namespace IxteMex.Api.V6
             {
                 // Deliveries, kitchen orders, preliminary orders, stocks, reserves and orders come
                 // from FrontEntities. The reference data comes from ServerEntities.
-                return Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>()
+                return Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IDeliveryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "DeliveryOrderChanged", Log, CreateUnexpectedException)
@@ -287,7 +296,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IClientPriceCategory>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IClientPriceCategory>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "PriceCategoryChanged", Log, CreateUnexpectedException)
@@ -300,7 +309,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IBaseDiscountType>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IBaseDiscountType>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "DiscountTypeChanged", Log, CreateUnexpectedException)
@@ -313,7 +322,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDiscountCard>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDiscountCard>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "DiscountCardChanged", Log, CreateUnexpectedException)
@@ -326,7 +335,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.Kitchen.IKitchenOrder>()
+                return Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IKitchenOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "KitchenOrderChanged", Log, CreateUnexpectedException)
@@ -339,7 +348,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
+                return Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "PreliminaryOrderChanged", Log, CreateUnexpectedException)
@@ -352,7 +361,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
+                return Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "ProductStocksListChanged", Log, CreateUnexpectedException)
@@ -365,7 +374,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDeliveryCancelCause>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IDeliveryCancelCause>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "DeliveryCancelCauseChanged", Log, CreateUnexpectedException)
@@ -378,7 +387,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.IReserveEntity>()
+                return Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IReserveEntity>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IReserve>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "ReserveChanged", Log, CreateUnexpectedException)
@@ -391,7 +400,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRegion>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRegion>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IRegion>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "RegionChanged", Log, CreateUnexpectedException)
@@ -404,7 +413,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.ICity>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ICity>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ICity>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "CityChanged", Log, CreateUnexpectedException)
@@ -458,7 +467,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IMarketingSource>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IMarketingSource>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IMarketingSource>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "MarketingSourceChanged", Log, CreateUnexpectedException)
@@ -471,7 +480,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IPaymentType>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IPaymentType>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IPaymentType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "PaymentTypeChanged", Log, CreateUnexpectedException)
@@ -484,7 +493,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDonationType>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDonationType>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IDonationType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "DonationTypeChanged", Log, CreateUnexpectedException)
@@ -497,7 +506,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.ITaxCategory>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.ITaxCategory>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ITaxCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, "TaxCategoryChanged", Log, CreateUnexpectedException)
@@ -575,7 +584,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                return Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.Orders.IBaseOrderEntity>()
+                return Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>()
                     .Select(e => new EntityChangedEventArgs<IOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
             }
         }
@@ -596,7 +605,7 @@ namespace IxteMex.Api.V6
         /// Like the other internal streams, this one does not set a scheduler and does not log
         /// errors. DeliverySettingsChanged supplies both.
         /// </summary>
-        private static IObservable<CashServer.Services.Data.IDeliverySettings> DeliverySettingsChangedInternal
+        private static IObservable<Brarovo.CashServer.Services.Data.IDeliverySettings> DeliverySettingsChangedInternal
         {
             get
             {
@@ -606,11 +615,11 @@ namespace IxteMex.Api.V6
                 // change arrives, so subscribers always receive a whole settings object and never
                 // a partial one. A single edit that touches two of these sources produces two
                 // notifications.
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDeliverySettings>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliverySettings>()
                     .Select(e => e.Entity)
-                    .Merge(Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDeliverySmsSendingSettings>()
+                    .Merge(Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliverySmsSendingSettings>()
                         .Select(_ => Services.Config.DeliverySettings))
-                    .Merge(Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IDeliveryRestrictions>()
+                    .Merge(Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliveryRestrictions>()
                         .Select(_ => Services.Config.DeliverySettings));
             }
         }
@@ -637,7 +646,7 @@ namespace IxteMex.Api.V6
             {
                 // The projection happens before ObserveOn, so it runs on the thread that reported
                 // the change. Only the restaurant object is passed on; the change kind is dropped.
-                return Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.IFrontCorporatedProperties>()
+                return Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IFrontCorporatedProperties>()
                     .Select(e => new Projector().CreateFrom(e.Entity))
                     .ObserveOn(Scheduler.Default)
                     .CatchToLog(plugin.Name, "RestaurantChanged", Log, CreateUnexpectedException)
@@ -652,7 +661,7 @@ namespace IxteMex.Api.V6
             {
                 // Quick label changes are reduced to a signal with no payload. The change kind and
                 // the entity are both dropped.
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IQuickLabels>().Select(_ => VoidValue.Default)
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IQuickLabels>().Select(_ => VoidValue.Default)
                     .ObserveOn(Scheduler.Default)
                     .CatchToLog(plugin.Name, "QuickMenuUpdated", Log, CreateUnexpectedException)
                     .ForEachSubscription(plugin.AddResource)
@@ -670,7 +679,7 @@ namespace IxteMex.Api.V6
                 // emits A and B once each. A product changed both directly and through the price
                 // list is emitted twice. No change kind goes with these items, which is why the
                 // public type is IProduct and not EntityChangedEventArgs.
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProduct>().Select(e => e.Entity)
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProduct>().Select(e => e.Entity)
                     .Merge(
                         Services.PriceList.Changes
                             .SelectMany(keys => keys.Select(k => k.Product).Distinct()))
@@ -698,7 +707,7 @@ namespace IxteMex.Api.V6
         {
             get
             {
-                var userChanges = Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IUser>()
+                var userChanges = Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IUser>()
                     .Select(e => new EntityChangedEventArgs<IUser>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
 
                 // Personal session events are reported as user updates. For each event, the users

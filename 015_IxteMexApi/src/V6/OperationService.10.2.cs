@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,9 +14,10 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions.PreliminaryOrders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.V6.Editors;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Common.MVCFramework.ModelInterfaces;
 using IxteMex.Model;
 using Brarovo.Framework.Common;
@@ -89,7 +92,7 @@ namespace IxteMex.Api.V6 {
                 IPointOfSale pointOfSale = defaultCashRegister != null ? Services.CashRegister.TryGetPointOfSaleByCashRegister(defaultCashRegister) : null;
 
                 return new CheckSplitResultDto() {
-                    CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NoNeed,
+                    CheckSplitRequiredResult = IxteMexApiV6::IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NoNeed,
                     PointOfSale = projector.CreateFrom(pointOfSale)
                 };
             }
@@ -105,9 +108,9 @@ namespace IxteMex.Api.V6 {
             // setting decides whether the cashier is asked or the split is forced, and no single
             // point of sale can be named.
             if (multiCashRegistersPaymentModeSelection.PaymentInfos.Count >= 2) {
-                IxteMex.Api.Data.Orders.CheckSplitRequiredResult splitRequiredResult = group.AskCashierForMultiCashRegisterPayment
-                    ? IxteMex.Api.Data.Orders.CheckSplitRequiredResult.ChoiceNeeded
-                    : IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NeedToSplit;
+                IxteMexApiV6::IxteMex.Api.Data.Orders.CheckSplitRequiredResult splitRequiredResult = group.AskCashierForMultiCashRegisterPayment
+                    ? IxteMexApiV6::IxteMex.Api.Data.Orders.CheckSplitRequiredResult.ChoiceNeeded
+                    : IxteMexApiV6::IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NeedToSplit;
 
                 return new CheckSplitResultDto() {
                     CheckSplitRequiredResult = splitRequiredResult,
@@ -120,7 +123,7 @@ namespace IxteMex.Api.V6 {
                 .Single().CashRegister;
             IPointOfSale optionalPointOfSale = Services.CashRegister.TryGetPointOfSaleByCashRegister(mainCashRegisterToPay);
             return new CheckSplitResultDto {
-                CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NoNeed,
+                CheckSplitRequiredResult = IxteMexApiV6::IxteMex.Api.Data.Orders.CheckSplitRequiredResult.NoNeed,
                 PointOfSale = projector.CreateFrom(optionalPointOfSale)
             };
         }

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 #region using
 
 using log4net;
@@ -21,14 +23,19 @@ using Brarovo.Framework.Data;
 using Brarovo.Framework.Serialization;
 using IxteMex.Api.Common;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV6::IxteMex.Api.Data.Common;
+using IxteMexApiV6::IxteMex.Api.Data.Device;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Tasks;
 using IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
+using IxteMexApiV6::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Print;
+using IxteMexApiV6::IxteMex.Api.Data.Print;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Print;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV6::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V6.Data;
 using IxteMex.Api.V6.Editors;
 using IxteMex.Api.V6.Extensions;
@@ -47,7 +54,7 @@ using IxteMex.Model;
 using IxteMex.Services;
 using IxteMex.Api.Attributes;
 using IxteMex.Common.Serialization;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV6::IxteMex.Api.Data.Kitchen;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 
 #endregion
@@ -60,7 +67,7 @@ namespace IxteMex.Api.V6
 
         private const int OpenShiftLicenseModuleId = 21052601;
 
-        private void DeleteDonation(IUser user, IBaseOrderEntity orderFront, IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem)
+        private void DeleteDonation(IUser user, IBaseOrderEntity orderFront, IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem)
         {
             if (orderFront == null)
             {
@@ -508,7 +515,7 @@ namespace IxteMex.Api.V6
         /// order id gives null prices instead of an error. Missing cheque extensions are replaced
         /// by an empty set.
         /// </summary>
-        private Document GetReceiptMarkup(ChequeTask chequeTask, IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions, ICashRegisterInfo apiCashRegister)
+        private Document GetReceiptMarkup(ChequeTask chequeTask, IxteMexApiV6::IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions, ICashRegisterInfo apiCashRegister)
         {
             if (chequeTask == null)
             {
@@ -655,7 +662,7 @@ namespace IxteMex.Api.V6
         /// an id, and a null result becomes a null id. Disposing the return value unregisters the
         /// resolver.
         /// </summary>
-        private static IDisposable RegisterBillChequeTaskResolver(RemotableFunc<IOrder, bool, IxteMex.Api.Data.Organization.IPointOfSale> billChequeTaskResolver)
+        private static IDisposable RegisterBillChequeTaskResolver(RemotableFunc<IOrder, bool, IxteMexApiV6::IxteMex.Api.Data.Organization.IPointOfSale> billChequeTaskResolver)
         {
             return ((NotificationsWrapper)Services.ApiExtensions.Notifications).RegisterBillChequeTaskResolver(
                 (baseOrder, isStorno) =>

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,6 +8,7 @@ using log4net;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.V6.Editors;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -21,7 +24,7 @@ namespace IxteMex.Api.V6
 	{
 		private static readonly ILog Log = LogFactory.Instance.GetLogger<OperationService>();
 
-		private IxteMex.Api.Data.Organization.IHostTerminal GetLastChangedTerminal(IBaseOrderEntity orderFront)
+		private IxteMexApiV6::IxteMex.Api.Data.Organization.IHostTerminal GetLastChangedTerminal(IBaseOrderEntity orderFront)
 		{
 			var terminalBack = Services.ServerEntities.TryGet<ITerminal>(orderFront.LastChangedTerminalId);
 			var mainTerminalId = Services.Config.Group.Current.MainTerminal?.Id;
@@ -36,7 +39,7 @@ namespace IxteMex.Api.V6
 			};
 		}
 
-		private void StartService(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Orders.IOrderServiceItem sourceService)
+		private void StartService(IUser user, IBaseOrderEntity order, IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderServiceItem sourceService)
 		{
 			// The lock is taken before the status and permission checks, so the checks and the
 			// save see the same order state. The lock is released when the using block ends,
@@ -69,7 +72,7 @@ namespace IxteMex.Api.V6
 			}
 		}
 
-		private void StopService(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Orders.IOrderServiceItem sourceService)
+		private void StopService(IUser user, IBaseOrderEntity order, IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderServiceItem sourceService)
 		{
 			using (ILockHolder lockHolder = GetLockSilent(order))
 			{
@@ -225,9 +228,9 @@ namespace IxteMex.Api.V6
 			public void Dispose() { }
 		}
 
-		ICity GetCity(IxteMex.Api.Data.Brd.ICity o) => this.GetCitySource(o);
+		ICity GetCity(IxteMexApiV6::IxteMex.Api.Data.Brd.ICity o) => this.GetCitySource(o);
 
-		private (IxteMex.Api.Data.Assortment.IProduct product, decimal? overdraft) GetOverdraft(KeyValuePair<IxteMex.Api.Data.Assortment.IProduct, decimal> pair)
+		private (IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct product, decimal? overdraft) GetOverdraft(KeyValuePair<IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct, decimal> pair)
 		{
 			var product = pair.Key;
 			var requiredQuantity = pair.Value;

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Linq;
 using System.Xml.Linq;
@@ -15,6 +17,7 @@ using IxteMex.Api.Print;
 using IxteMex.Api.V6.Data.Print;
 using IxteMex.Api.V6.Editors;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 using IxteMex.Model;
 

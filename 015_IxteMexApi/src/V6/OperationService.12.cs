@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -22,11 +24,15 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV6::IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Common;
+using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Print;
+using IxteMexApiV6::IxteMex.Api.Data.Print;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V6.Data;
 using IxteMex.Api.V6.Editors;
@@ -36,12 +42,12 @@ using Brarovo.Framework.Localization;
 using IxteMex.Controllers;
 using IxteMex.Common.MVCFramework.ModelInterfaces;
 using ObjectExtensions = Brarovo.Framework.Common.ObjectExtensions;
-using OrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
+using OrderStatus = IxteMexApiV6::IxteMex.Api.Data.Orders.OrderStatus;
 using IBaseDiscountType = Brarovo.CashServer.Services.Data.IBaseDiscountType;
 using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
 using IOrderPrices = Brarovo.CashServer.Services.Data.PriceList.IOrderPrices;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
-using OrderServiceType = IxteMex.Api.Data.Common.OrderServiceType;
+using IProduct = IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct;
+using OrderServiceType = IxteMexApiV6::IxteMex.Api.Data.Common.OrderServiceType;
 
 namespace IxteMex.Api.V6 {
 	/// <summary>
@@ -199,7 +205,7 @@ namespace IxteMex.Api.V6 {
 				// A closed order is not billed again and only its bill is reprinted. The Closed
 				// flag is also passed to PrintBill so the printout can tell a repeat bill from a
 				// first one.
-				bool orderIsClosed = order.Status == CashServer.Services.Data.OrderStatus.Closed;
+				bool orderIsClosed = order.Status == Brarovo.CashServer.Services.Data.OrderStatus.Closed;
 				if(!orderIsClosed) {
 					try
 					{
@@ -226,7 +232,7 @@ namespace IxteMex.Api.V6 {
 				// Unlike PrintBillCheque, this path always calls Bill, even for a closed order.
 				// For that case the user needs the print-again permission, which is checked before
 				// billing starts.
-				if(orderBuilder.Status == CashServer.Services.Data.OrderStatus.Closed && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN)) {
+				if(orderBuilder.Status == Brarovo.CashServer.Services.Data.OrderStatus.Closed && !user.Allowed(Permission.CAN_PRINT_BILL_AGAIN)) {
 					throw new PermissionDeniedException($"Printing bill cheque for order in status {OrderStatus.Closed} requires permission {Permission.CAN_PRINT_BILL_AGAIN}");
 				}
 				try

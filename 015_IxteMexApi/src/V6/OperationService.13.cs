@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 namespace IxteMex.Api.V6
 {
 	using System.Collections.Generic;
@@ -6,22 +8,22 @@ namespace IxteMex.Api.V6
 	using Unity;
 
 	using Data;
-	using CashServer.Services;
-	using CashServer.Services.Data;
-	using CashServer.Services.Data.Orders;
-	using CashServer.Services.Data.LockInfo;
-	using CashServer.Services.Data.Locking;
-	using CashServer.Services.EntityBuilders.Orders;
+	using Brarovo.CashServer.Services;
+	using Brarovo.CashServer.Services.Data;
+	using Brarovo.CashServer.Services.Data.Orders;
+	using Brarovo.CashServer.Services.Data.LockInfo;
+	using Brarovo.CashServer.Services.Data.Locking;
+	using Brarovo.CashServer.Services.EntityBuilders.Orders;
 	using Common;
 	using Controllers.Core.Interfaces;
-	using CashServer.Services.Exceptions;
+	using Brarovo.CashServer.Services.Exceptions;
 	using Data.Orders;
-	using CashServer.Services.Authorization;
-	using CashServer.Services.Data.Deliveries;
-	using CashServer.Services.Data.Discounts;
-	using CashServer.Services.Data.PriceList;
-	using CashServer.Services.Helpers;
-	using CashServer.Services.MainCash;
+	using Brarovo.CashServer.Services.Authorization;
+	using Brarovo.CashServer.Services.Data.Deliveries;
+	using Brarovo.CashServer.Services.Data.Discounts;
+	using Brarovo.CashServer.Services.Data.PriceList;
+	using Brarovo.CashServer.Services.Helpers;
+	using Brarovo.CashServer.Services.MainCash;
 	using Devices;
 	using Devices.ChequeTaskProcessor;
 	using Exceptions;
@@ -40,9 +42,9 @@ namespace IxteMex.Api.V6
 	using Printing;
 	using braratroLicence;
 	using Brarovo.Data;
-	using CashServer.Services.EntityBuilders.Reserves;
-	using CashServer.Services.Data.Reservations;
-	using CashServer.Services.Extensions;
+	using Brarovo.CashServer.Services.EntityBuilders.Reserves;
+	using Brarovo.CashServer.Services.Data.Reservations;
+	using Brarovo.CashServer.Services.Extensions;
 	using Brarovo.Framework.Data;
 	using Brarovo.Framework.Data.DTO.Cashes;
 	using Brarovo.Framework.Data.Settings.Localservers;
@@ -62,7 +64,7 @@ namespace IxteMex.Api.V6
 		{
 			// Delivery orders are rejected before any lock is taken.
 			if (order is IDeliveryOrder)
-				throw new PaymentActionFailedException(CashServer.Services.LocalizedErrors.PaymentNotAllowedForDeliveryOrder());
+				throw new PaymentActionFailedException(Brarovo.CashServer.Services.LocalizedErrors.PaymentNotAllowedForDeliveryOrder());
 			// Read once and passed to both the possibility check and the payment, so both use the
 			// same setting even if it changes in between.
 			var processOrderPrepayAsNormalPayment = Services.Config.Group.Current.AskCashierForMultiCashRegisterPayment;

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 namespace IxteMex.Api.V6
 {
 	using System;
@@ -5,14 +7,18 @@ namespace IxteMex.Api.V6
 	using Brarovo.CashServer.Services.Data.LockInfo;
 	using IxteMex.Api.Ipc;
 
-	using IxteMex.Api.Data.Assortment;
-	using IxteMex.Api.Data.Kitchen;
+	using IxteMexApiV6::IxteMex.Api.Data.Assortment;
+	using IxteMexApiV6::IxteMex.Api.Data.Kitchen;
 	using IxteMex.Api.Data.Orders;
+	using IxteMexApiV6::IxteMex.Api.Data.Orders;
 	using IxteMex.Api.Data.Organization;
-	using IxteMex.Api.Data.Organization.Sections;
-	using IxteMex.Api.Data.ProductStocks;
+	using IxteMexApiV6::IxteMex.Api.Data.Organization;
+	using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
+	using IxteMexApiV6::IxteMex.Api.Data.ProductStocks;
 	using IxteMex.Api.Data.Security;
+	using IxteMexApiV6::IxteMex.Api.Data.Security;
 	using IxteMex.Api.Exceptions;
+	using IxteMexApiV6::IxteMex.Api.Exceptions;
 
 	using SourceData = Brarovo.CashServer.Services.Data;
 

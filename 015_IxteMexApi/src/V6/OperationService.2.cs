@@ -1,13 +1,17 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV6::IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV6::IxteMex.Api.Data.Brd;
+using IxteMexApiV6::IxteMex.Api.Data.Device;
+using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV6::IxteMex.Api.Data.Payments;
+using IxteMexApiV6::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V6.Data;
 using IModifierSchemaAddition = Brarovo.CashServer.Services.Data.IModifierSchemaAddition;
@@ -22,7 +26,7 @@ namespace IxteMex.Api.V6 {
         public IReadOnlyList<ISurveyItem> GetSurveyItems() {
             var projector = new Projector();
             return ServiceFactory.Instance.ServerEntities
-                .GetAllNotDeleted<CashServer.Services.Data.Survey.ISurveyItem>()
+                .GetAllNotDeleted<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
@@ -30,7 +34,7 @@ namespace IxteMex.Api.V6 {
         public IReadOnlyList<IPaymentType> GetPaymentTypes() {
             var projector = new Projector();
             return ServiceFactory.Instance.ServerEntities
-                .GetAllNotDeleted<CashServer.Services.Data.IPaymentType>()
+                .GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
@@ -38,7 +42,7 @@ namespace IxteMex.Api.V6 {
         public IReadOnlyList<ITaxCategory> GetTaxCategories() {
             var projector = new Projector();
             return ServiceFactory.Instance.ServerEntities
-                .GetAllNotDeleted<CashServer.Services.Data.ITaxCategory>()
+                .GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITaxCategory>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
@@ -46,7 +50,7 @@ namespace IxteMex.Api.V6 {
         public IReadOnlyList<ICashRegisterInfo> GetCashRegisterInfos() {
             var projector = new Projector();
             return ServiceFactory.Instance.ServerEntities
-                .GetAllNotDeleted<CashServer.Services.Data.ICashRegister>()
+                .GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICashRegister>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
@@ -90,7 +94,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(product));
             }
 
-            CashServer.Services.Data.IProduct productSource = GetProductSource(product);
+            Brarovo.CashServer.Services.Data.IProduct productSource = GetProductSource(product);
             return new Projector().CreateFrom(productSource.Parent);
         }
 
@@ -101,7 +105,7 @@ namespace IxteMex.Api.V6 {
 
             // The TryGet variants differ from their Get twins only in this lookup and the null
             // check that follows it. Any change to the projection should be made in both.
-            CashServer.Services.Data.IProduct productSource = TryGetProductSource(product);
+            Brarovo.CashServer.Services.Data.IProduct productSource = TryGetProductSource(product);
             if (productSource == null) return null;
             return new Projector().CreateFrom(productSource.Parent);
         }
@@ -111,7 +115,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(product));
             }
 
-            CashServer.Services.Data.IProduct productSource = GetProductSource(product);
+            Brarovo.CashServer.Services.Data.IProduct productSource = GetProductSource(product);
             var projector = new Projector();
             return productSource.SimpleModifiers.Select(e => projector.CreateFrom(e)).ToList();
         }
@@ -121,7 +125,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(product));
             }
 
-            CashServer.Services.Data.IProduct productSource = TryGetProductSource(product);
+            Brarovo.CashServer.Services.Data.IProduct productSource = TryGetProductSource(product);
             // Null here means the product was not found. An empty list means the product was found
             // but has no simple modifiers, so callers can tell the two cases apart.
             if (productSource == null) return null;
@@ -134,7 +138,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(product));
             }
 
-            CashServer.Services.Data.IProduct productSource = GetProductSource(product);
+            Brarovo.CashServer.Services.Data.IProduct productSource = GetProductSource(product);
             var projector = new Projector();
             return productSource.GroupModifiers.Select(e => projector.CreateFrom(e)).ToList();
         }
@@ -144,7 +148,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(product));
             }
 
-            CashServer.Services.Data.IProduct productSource = TryGetProductSource(product);
+            Brarovo.CashServer.Services.Data.IProduct productSource = TryGetProductSource(product);
             if (productSource == null) return null;
             var projector = new Projector();
             return productSource.GroupModifiers.Select(e => projector.CreateFrom(e)).ToList();
@@ -157,7 +161,7 @@ namespace IxteMex.Api.V6 {
 
             // Which menu sections include the product is decided by the source product's
             // GetIncludedInMenuSections. This method only projects that result.
-            CashServer.Services.Data.IProduct productSource = GetProductSource(product);
+            Brarovo.CashServer.Services.Data.IProduct productSource = GetProductSource(product);
             var projector = new Projector();
             return productSource.GetIncludedInMenuSections().Select(e => projector.CreateFrom(e)).ToList();
         }
@@ -167,7 +171,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(product));
             }
 
-            CashServer.Services.Data.IProduct productSource = TryGetProductSource(product);
+            Brarovo.CashServer.Services.Data.IProduct productSource = TryGetProductSource(product);
             if (productSource == null) return null;
             var projector = new Projector();
             return productSource.GetIncludedInMenuSections().Select(e => projector.CreateFrom(e)).ToList();
@@ -178,7 +182,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(product));
             }
 
-            CashServer.Services.Data.IProduct productSource = GetProductSource(product);
+            Brarovo.CashServer.Services.Data.IProduct productSource = GetProductSource(product);
             var projector = new Projector();
             // The disabled sizes come from the source product and are returned in the order it
             // gives. Nothing is filtered or sorted here.
@@ -190,7 +194,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(product));
             }
 
-            CashServer.Services.Data.IProduct productSource = TryGetProductSource(product);
+            Brarovo.CashServer.Services.Data.IProduct productSource = TryGetProductSource(product);
             if (productSource == null) return null;
             var projector = new Projector();
             return productSource.GetDisabledSizes().Select(e => projector.CreateFrom(e)).ToList();
@@ -201,7 +205,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(product));
             }
 
-            CashServer.Services.Data.IProduct productSource = GetProductSource(product);
+            Brarovo.CashServer.Services.Data.IProduct productSource = GetProductSource(product);
             var projector = new Projector();
             // The templated modifier params are built from the product's ModifierSchemaAdditions,
             // one result per addition and in the same order.
@@ -213,7 +217,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(product));
             }
 
-            CashServer.Services.Data.IProduct productSource = TryGetProductSource(product);
+            Brarovo.CashServer.Services.Data.IProduct productSource = TryGetProductSource(product);
             if (productSource == null) return null;
             var projector = new Projector();
             return productSource.ModifierSchemaAdditions.Select(e => projector.CreateFrom(e)).ToList();
@@ -224,7 +228,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(productGroup));
             }
 
-            CashServer.Services.Data.IProductGroup productGroupSource = GetProductGroupSource(productGroup);
+            Brarovo.CashServer.Services.Data.IProductGroup productGroupSource = GetProductGroupSource(productGroup);
             // The group's parent is passed to the projector unchanged. For a top-level group, the
             // outcome depends on how CreateFrom handles its Parent.
             return new Projector().CreateFrom(productGroupSource.Parent);
@@ -235,7 +239,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(productGroup));
             }
 
-            CashServer.Services.Data.IProductGroup productGroupSource = TryGetProductGroupSource(productGroup);
+            Brarovo.CashServer.Services.Data.IProductGroup productGroupSource = TryGetProductGroupSource(productGroup);
             if (productGroupSource == null) return null;
             return new Projector().CreateFrom(productGroupSource.Parent);
         }
@@ -245,7 +249,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(productGroup));
             }
 
-            CashServer.Services.Data.IProductGroup productGroupSource = GetProductGroupSource(productGroup);
+            Brarovo.CashServer.Services.Data.IProductGroup productGroupSource = GetProductGroupSource(productGroup);
             var projector = new Projector();
             // Child products come from the products service rather than the entity list, so
             // deleted ones are filtered out here. Order is by Position, and products with an equal
@@ -263,7 +267,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(productGroup));
             }
 
-            CashServer.Services.Data.IProductGroup productGroupSource = TryGetProductGroupSource(productGroup);
+            Brarovo.CashServer.Services.Data.IProductGroup productGroupSource = TryGetProductGroupSource(productGroup);
             // This filtering and ordering must stay identical to GetChildProductsByProductGroup so
             // the two variants return the same list for a group that is found.
             if (productGroupSource == null) return null;
@@ -281,14 +285,14 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(productGroup));
             }
 
-            CashServer.Services.Data.IProductGroup productGroupSource = GetProductGroupSource(productGroup);
+            Brarovo.CashServer.Services.Data.IProductGroup productGroupSource = GetProductGroupSource(productGroup);
             var projector = new Projector();
             // Child groups are found by scanning every not-deleted group and keeping those whose
             // Parent is this group by reference. Only direct children are returned, not deeper
             // descendants. The cost grows with the total number of groups, not with the size of
             // this group.
             return Services.ServerEntities
-                .GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+                .GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
                 .Where(subGroup => subGroup.Parent == productGroupSource)
                 .OrderBy(subGroup => subGroup.Position)
                 .ThenBy(subGroup => subGroup.Name)
@@ -301,12 +305,12 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(productGroup));
             }
 
-            CashServer.Services.Data.IProductGroup productGroupSource = TryGetProductGroupSource(productGroup);
+            Brarovo.CashServer.Services.Data.IProductGroup productGroupSource = TryGetProductGroupSource(productGroup);
             // This filter and ordering must stay in step with GetChildGroupsByProductGroup.
             if (productGroupSource == null) return null;
             var projector = new Projector();
             return Services.ServerEntities
-                .GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+                .GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
                 .Where(subGroup => subGroup.Parent == productGroupSource)
                 .OrderBy(subGroup => subGroup.Position)
                 .ThenBy(subGroup => subGroup.Name)
@@ -324,7 +328,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(compoundItemTemplate));
             }
 
-            CashServer.Services.Data.IModifierSchema compoundItemTemplateSource =
+            Brarovo.CashServer.Services.Data.IModifierSchema compoundItemTemplateSource =
                 GetCompoundItemTemplateSource(compoundItemTemplate);
             var projector = new Projector();
             // Only modifiers with IsSplittable false count as common to the template. Splittable
@@ -338,7 +342,7 @@ namespace IxteMex.Api.V6 {
                 throw new ArgumentNullException(nameof(compoundItemTemplate));
             }
 
-            CashServer.Services.Data.IModifierSchema compoundItemTemplateSource =
+            Brarovo.CashServer.Services.Data.IModifierSchema compoundItemTemplateSource =
                 TryGetCompoundItemTemplateSource(compoundItemTemplate);
             // Null means the template could not be resolved. A template with no common modifiers
             // gives an empty list instead.

@@ -1,16 +1,19 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxteMex.Api.V6.Data.Brd;
 using IxteMex.Api.V6.Data.Organization.Sections;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services;
 using IxteMex.Api.V6.Data.Assortment;
 using IxteMex.Api.V6.Data.Kitchen;
 using IxteMex.Api.V6.Data.Organization;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.V6.Data.Payments;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV6::IxteMex.Api.Data.ProductStocks;
 using IxteMex.Api.V6.Data.Security;
 
 namespace IxteMex.Api.V6
@@ -27,7 +30,7 @@ namespace IxteMex.Api.V6
             V6.Data.Brd.IClient result;
             // Clients are looked up in CommonEntities, while the other lookups by id here use
             // ServerEntities.
-            var item = Services.CommonEntities.TryGet<CashServer.Services.Data.ICustomerEntity>(id);
+            var item = Services.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(id);
             // The projection is returned as is; GetClientById treats a null result as the sign
             // that no client has this id.
             result = new Data.Projector().CreateFrom(item);
@@ -52,7 +55,7 @@ namespace IxteMex.Api.V6
         public IMarketingSource TryGetMarketingSourceById(Guid id)
         {
             V6.Data.Brd.IMarketingSource result;
-            var item = Services.ServerEntities.TryGet<CashServer.Services.Data.IMarketingSource>(id);
+            var item = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(id);
             result = new Data.Projector().CreateFrom(item);
             return result;
         }
@@ -75,7 +78,7 @@ namespace IxteMex.Api.V6
         public ISurveyItem TryGetSurveyItemById(Guid id)
         {
             V6.Data.Brd.ISurveyItem result;
-            var item = Services.ServerEntities.TryGet<CashServer.Services.Data.Survey.ISurveyItem>(id);
+            var item = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(id);
             result = new Data.Projector().CreateFrom(item);
             return result;
         }
@@ -96,7 +99,7 @@ namespace IxteMex.Api.V6
         public IPaymentType TryGetPaymentTypeById(Guid id)
         {
             V6.Data.Payments.IPaymentType result;
-            var item = Services.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(id);
+            var item = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(id);
             result = new Data.Projector().CreateFrom(item);
             return result;
         }
@@ -115,35 +118,35 @@ namespace IxteMex.Api.V6
             // One projector is reused for every item in the call. ToList builds the list at call
             // time, so callers get a fixed snapshot that later changes to the store do not alter.
             // Entities marked deleted are left out.
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IUser>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IUser>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IxteMex.Api.V6.Data.Organization.Sections.ITable> GetTables()
         {
             var projector = new Data.Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITable>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITable>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<ISectionSchema> GetSectionSchemas()
         {
             var projector = new Data.Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRestaurantSectionSchema>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRestaurantSectionSchema>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IConception> GetConceptions()
         {
             var projector = new Data.Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IConception>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IConception>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IOrderType> GetOrderTypes()
         {
             var projector = new Data.Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IOrderType>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IOrderType>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -153,35 +156,35 @@ namespace IxteMex.Api.V6
             // Reverse of GetOrderTypes: GetAll also returns deleted entries, and only those with
             // Deleted set are kept here, so this list holds exactly the order types that
             // GetOrderTypes leaves out.
-            return Services.ServerEntities.GetAll<CashServer.Services.Data.IOrderType>().Where(e => e.Deleted).
+            return Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IOrderType>().Where(e => e.Deleted).
                 Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IProductGroup> GetProductGroups()
         {
             var projector = new Data.Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IProductCategory> GetProductCategories()
         {
             var projector = new Data.Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductCategory>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductCategory>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IProductScale> GetProductScales()
         {
             var projector = new Data.Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductScale>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductScale>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IProductSize> GetProductSizes()
         {
             var projector = new Data.Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductSize>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductSize>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -189,7 +192,7 @@ namespace IxteMex.Api.V6
         {
             var projector = new Data.Projector();
             // Compound item templates are built from IModifierSchema entities.
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IModifierSchema>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IModifierSchema>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -198,7 +201,7 @@ namespace IxteMex.Api.V6
             var projector = new Data.Projector();
             // Front-side entities are read with GetAll, so no deleted filter is applied here,
             // unlike the server-side lists that use GetAllNotDeleted.
-            return Services.FrontEntities.GetAll<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>()
+            return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -206,7 +209,7 @@ namespace IxteMex.Api.V6
         {
             var projector = new Data.Projector();
             // Price categories come from IClientPriceCategory entities.
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IClientPriceCategory>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IClientPriceCategory>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -214,14 +217,14 @@ namespace IxteMex.Api.V6
         {
             var projector = new Data.Projector();
             // Discount types are listed through the IBaseDiscountType entity type.
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IBaseDiscountType>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IBaseDiscountType>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IDiscountCard> GetDiscountCards()
         {
             var projector = new Data.Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDiscountCard>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDiscountCard>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -230,7 +233,7 @@ namespace IxteMex.Api.V6
             var projector = new Data.Projector();
             // Read with GetAll from FrontEntities like deliveries, so every kitchen order in that
             // store is returned without a deleted check.
-            return Services.FrontEntities.GetAll<CashServer.Services.Data.Kitchen.IKitchenOrder>()
+            return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -239,14 +242,14 @@ namespace IxteMex.Api.V6
             var projector = new Data.Projector();
             // Stock containers come from FrontEntities with GetAll and are not filtered by a
             // deleted flag.
-            return Services.FrontEntities.GetAll<CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
+            return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IDeliveryCancelCause> GetDeliveryCancelCauses()
         {
             var projector = new Data.Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDeliveryCancelCause>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -254,35 +257,35 @@ namespace IxteMex.Api.V6
         {
             var projector = new Data.Projector();
             // Bookings are taken from FrontEntities with GetAll, so no deleted filter applies.
-            return Services.FrontEntities.GetAll<CashServer.Services.Data.IReserveEntity>()
+            return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.IReserveEntity>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IRegion> GetRegions()
         {
             var projector = new Data.Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRegion>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<ICity> GetCities()
         {
             var projector = new Data.Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICity>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICity>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<IMarketingSource> GetMarketingSources()
         {
             var projector = new Data.Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMarketingSource>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMarketingSource>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
         public IReadOnlyList<ISurveyItem> GetSurveyItems()
         {
             var projector = new Data.Projector();
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.Survey.ISurveyItem>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 
@@ -291,7 +294,7 @@ namespace IxteMex.Api.V6
             var projector = new Data.Projector();
             // Unlike TryGetPaymentTypeById, which does not filter on a deleted flag, this list
             // leaves out payment types marked deleted.
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentType>()
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
                 .Select(e => projector.CreateFrom(e)).ToList();
         }
 

@@ -1,19 +1,21 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV6::IxteMex.Api.Data.Assortment;
 using IxteMex.Api.V6.Data;
 
 namespace IxteMex.Api.V6
 {
-    using Assortment = IxteMex.Api.Data.Assortment;
-    using Brd = IxteMex.Api.Data.Brd;
-    using DataTransferObjects = IxteMex.Api.Data.DataTransferObjects;
-    using Orders = IxteMex.Api.Data.Orders;
-    using Organization = IxteMex.Api.Data.Organization;
-    using Payments = IxteMex.Api.Data.Payments;
-    using Security = IxteMex.Api.Data.Security;
+    using Assortment = IxteMexApiV6::IxteMex.Api.Data.Assortment;
+    using Brd = IxteMexApiV6::IxteMex.Api.Data.Brd;
+    using DataTransferObjects = IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects;
+    using Orders = IxteMexApiV6::IxteMex.Api.Data.Orders;
+    using Organization = IxteMexApiV6::IxteMex.Api.Data.Organization;
+    using Payments = IxteMexApiV6::IxteMex.Api.Data.Payments;
+    using Security = IxteMexApiV6::IxteMex.Api.Data.Security;
 
     sealed internal partial class OperationService : MarshalByRefObject, IOperationService, IDisposable
     {

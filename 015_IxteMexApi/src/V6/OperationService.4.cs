@@ -1,24 +1,36 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV6::IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Brd;
+using IxteMexApiV6::IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Common;
+using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
+using IxteMexApiV6::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Search;
+using IxteMexApiV6::IxteMex.Api.Data.Print;
+using IxteMexApiV6::IxteMex.Api.Data.Search;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors;
+using IxteMexApiV6::IxteMex.Api.Data.Security;
+using IxteMexApiV6::IxteMex.Api.Editors;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Licensing;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.View;
+using IxteMexApiV6::IxteMex.Api.Data.View;
 using IxteMex.Api.Devices;
+using IxteMexApiV6::IxteMex.Api.Devices;
 using IxteMex.Api.Devices.ChequeTaskProcessor;
+using IxteMexApiV6::IxteMex.Api.Devices.ChequeTaskProcessor;
 
 namespace IxteMex.Api.V6
 {

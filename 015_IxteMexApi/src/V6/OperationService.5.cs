@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Linq;
 
@@ -8,7 +10,7 @@ namespace IxteMex.Api.V6
         /// <summary>
         /// Read-only query. It has no credentials, context or licence check and writes no log line.
         /// </summary>
-        bool IOperationService.CanProductBePaidWithPaymentType( IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Payments.IPaymentType paymentType )
+        bool IOperationService.CanProductBePaidWithPaymentType( IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType paymentType )
         {
             if ( null == product )
             {
@@ -31,7 +33,7 @@ namespace IxteMex.Api.V6
         }
 
 
-        void IOperationService.DeleteOrder( IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Orders.IOrder order )
+        void IOperationService.DeleteOrder( IxteMexApiV6::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV6::IxteMex.Api.Data.Orders.IOrder order )
         {
             if ( null == credentials )
             {
@@ -67,9 +69,9 @@ namespace IxteMex.Api.V6
         /// The reason is an enum value, so there is no null check for it; only credentials and
         /// reserve are checked.
         /// </summary>
-        void IOperationService.CancelReserve( IxteMex.Api.Data.Security.ICredentials credentials,
-            IxteMex.Api.Data.Brd.IReserve reserve,
-            IxteMex.Api.Data.Brd.ReserveCancelReason reason )
+        void IOperationService.CancelReserve( IxteMexApiV6::IxteMex.Api.Data.Security.ICredentials credentials,
+            IxteMexApiV6::IxteMex.Api.Data.Brd.IReserve reserve,
+            IxteMexApiV6::IxteMex.Api.Data.Brd.ReserveCancelReason reason )
         {
             if ( null == credentials )
             {
@@ -119,8 +121,8 @@ namespace IxteMex.Api.V6
         /// <summary>
         /// The result is passed through unprojected, unlike the preliminary-order methods below.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList< System.Collections.Generic.IReadOnlyList< IxteMex.Api.Data.Orders.IOrderCookingItem > >
-            IOperationService.GetOrderItemProductGroups( IxteMex.Api.Data.Orders.IOrder order )
+        System.Collections.Generic.IReadOnlyList< System.Collections.Generic.IReadOnlyList< IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderCookingItem > >
+            IOperationService.GetOrderItemProductGroups( IxteMexApiV6::IxteMex.Api.Data.Orders.IOrder order )
         {
             if ( null == order )
             {
@@ -134,7 +136,7 @@ namespace IxteMex.Api.V6
         }
 
 
-        System.Collections.Generic.IReadOnlyList< IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder >
+        System.Collections.Generic.IReadOnlyList< IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder >
             IOperationService.GetPreliminaryOrders()
         {
             using( PreventDisposing() )
@@ -147,7 +149,7 @@ namespace IxteMex.Api.V6
         }
 
 
-        IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationService.GetPreliminaryOrderById( System.Guid id )
+        IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationService.GetPreliminaryOrderById( System.Guid id )
         {
             using( PreventDisposing() )
             {
@@ -158,7 +160,7 @@ namespace IxteMex.Api.V6
         }
 
 
-        IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationService.TryGetPreliminaryOrderById( System.Guid id )
+        IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationService.TryGetPreliminaryOrderById( System.Guid id )
         {
             using( PreventDisposing() )
             {
@@ -173,9 +175,9 @@ namespace IxteMex.Api.V6
         /// Only products is checked for null. Number and originName are passed on unchecked and may
         /// be null.
         /// </summary>
-        IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationService.CreatePreliminaryOrder( string number,
+        IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationService.CreatePreliminaryOrder( string number,
             string originName,
-            System.Collections.Generic.IReadOnlyList< IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct > products )
+            System.Collections.Generic.IReadOnlyList< IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct > products )
         {
             // Preliminary-order operations are not restricted by extension point and need no
             // credentials.
@@ -191,7 +193,7 @@ namespace IxteMex.Api.V6
         }
 
 
-        void IOperationService.DeletePreliminaryOrder( IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order )
+        void IOperationService.DeletePreliminaryOrder( IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order )
         {
             if ( null == order )
             {
@@ -209,10 +211,10 @@ namespace IxteMex.Api.V6
         /// <summary>
         /// As with creation, newNumber and newOriginName are passed on without a null check.
         /// </summary>
-        void IOperationService.ChangePreliminaryOrder( IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order,
+        void IOperationService.ChangePreliminaryOrder( IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order,
             string newNumber,
             string newOriginName,
-            System.Collections.Generic.IReadOnlyList< IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct > newProducts )
+            System.Collections.Generic.IReadOnlyList< IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects.PreliminaryOrderItemProduct > newProducts )
         {
             if ( null == order )
             {
@@ -245,7 +247,7 @@ namespace IxteMex.Api.V6
         }
 
 
-        IxteMex.Api.Data.Orders.IDiscountCard IOperationService.SearchDiscountCardByNumber( string cardNumber )
+        IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountCard IOperationService.SearchDiscountCardByNumber( string cardNumber )
         {
             if ( null == cardNumber )
             {
@@ -262,10 +264,10 @@ namespace IxteMex.Api.V6
         /// Price category and discount type are optional. A null one is passed on as null instead
         /// of being resolved to a source.
         /// </summary>
-        IxteMex.Api.Data.Orders.IDiscountCard IOperationService.CreateDiscountCard( string cardNumber,
+        IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountCard IOperationService.CreateDiscountCard( string cardNumber,
             string ownerName,
-            IxteMex.Api.Data.Orders.IPriceCategory priceCategory,
-            IxteMex.Api.Data.Orders.IDiscountType discountType )
+            IxteMexApiV6::IxteMex.Api.Data.Orders.IPriceCategory priceCategory,
+            IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountType discountType )
         {
             if ( null == cardNumber )
             {
@@ -296,11 +298,11 @@ namespace IxteMex.Api.V6
         /// The id is a value type and is not validated here; only the strings are required to be
         /// non-null.
         /// </summary>
-        IxteMex.Api.Data.Orders.IDiscountCard IOperationService.UpdateDiscountCard( System.Guid id,
+        IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountCard IOperationService.UpdateDiscountCard( System.Guid id,
             string cardNumber,
             string ownerName,
-            IxteMex.Api.Data.Orders.IPriceCategory priceCategory,
-            IxteMex.Api.Data.Orders.IDiscountType cardDiscountType )
+            IxteMexApiV6::IxteMex.Api.Data.Orders.IPriceCategory priceCategory,
+            IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountType cardDiscountType )
         {
             if ( null == cardNumber )
             {
@@ -329,9 +331,9 @@ namespace IxteMex.Api.V6
         /// Adding or removing an order client is not restricted by extension point, so handlers may
         /// call it. It still needs credentials and is logged.
         /// </summary>
-        bool IOperationService.AddClientToOrder( IxteMex.Api.Data.Security.ICredentials credentials,
-            IxteMex.Api.Data.Orders.IOrder order,
-            IxteMex.Api.Data.Brd.IClient client )
+        bool IOperationService.AddClientToOrder( IxteMexApiV6::IxteMex.Api.Data.Security.ICredentials credentials,
+            IxteMexApiV6::IxteMex.Api.Data.Orders.IOrder order,
+            IxteMexApiV6::IxteMex.Api.Data.Brd.IClient client )
         {
             if ( null == credentials )
             {
@@ -360,9 +362,9 @@ namespace IxteMex.Api.V6
         /// This mirrors AddClientToOrder. The boolean result comes straight from the
         /// implementation.
         /// </summary>
-        bool IOperationService.RemoveOrderClient( IxteMex.Api.Data.Security.ICredentials credentials,
-            IxteMex.Api.Data.Orders.IOrder order,
-            IxteMex.Api.Data.Brd.IClient client )
+        bool IOperationService.RemoveOrderClient( IxteMexApiV6::IxteMex.Api.Data.Security.ICredentials credentials,
+            IxteMexApiV6::IxteMex.Api.Data.Orders.IOrder order,
+            IxteMexApiV6::IxteMex.Api.Data.Brd.IClient client )
         {
             if ( null == credentials )
             {
@@ -390,7 +392,7 @@ namespace IxteMex.Api.V6
         /// <summary>
         /// The processor is passed on as given, without source resolution.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList< IxteMex.Api.Data.Payments.IPaymentType >
+        System.Collections.Generic.IReadOnlyList< IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType >
             IOperationService.GetActivePaymentTypes( IExternalPaymentProcessor processor )
         {
             if ( null == processor )
@@ -408,8 +410,8 @@ namespace IxteMex.Api.V6
         /// <summary>
         /// The discount item is passed on raw; only the order is resolved to its source.
         /// </summary>
-        IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings IOperationService.GetSelectiveDiscountItemSettings(
-            IxteMex.Api.Data.Orders.IOrder Order, IxteMex.Api.Data.Orders.IDiscountItem DiscountItem )
+        IxteMexApiV6::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings IOperationService.GetSelectiveDiscountItemSettings(
+            IxteMexApiV6::IxteMex.Api.Data.Orders.IOrder Order, IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountItem DiscountItem )
         {
             if ( null == Order )
             {
@@ -428,8 +430,8 @@ namespace IxteMex.Api.V6
         }
 
 
-        System.Collections.Generic.IReadOnlyList< IxteMex.Api.Data.Orders.IAppliedDiscountItem >
-            IOperationService.GetOrderAppliedDiscounts( IxteMex.Api.Data.Orders.IOrder Order )
+        System.Collections.Generic.IReadOnlyList< IxteMexApiV6::IxteMex.Api.Data.Orders.IAppliedDiscountItem >
+            IOperationService.GetOrderAppliedDiscounts( IxteMexApiV6::IxteMex.Api.Data.Orders.IOrder Order )
         {
             if ( null == Order )
             {
@@ -451,7 +453,7 @@ namespace IxteMex.Api.V6
         /// <summary>
         /// Only a null phone is rejected. An empty string is passed through to the lookup.
         /// </summary>
-        IxteMex.Api.Data.Brd.IClient IOperationService.TryGetClientByPhone( string phone )
+        IxteMexApiV6::IxteMex.Api.Data.Brd.IClient IOperationService.TryGetClientByPhone( string phone )
         {
             if ( null == phone )
             {
@@ -468,10 +470,10 @@ namespace IxteMex.Api.V6
         /// Check order: nulls, then licence, then context. The paymentItem and chequeAdditionalInfo
         /// are passed on unresolved, and chequeAdditionalInfo may be null.
         /// </summary>
-        void IOperationService.ProcessPrepay( IxteMex.Api.Data.Security.ICredentials credentials,
-            IxteMex.Api.Data.Orders.IOrder order,
-            IxteMex.Api.Data.Payments.IPaymentItem paymentItem,
-            IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo )
+        void IOperationService.ProcessPrepay( IxteMexApiV6::IxteMex.Api.Data.Security.ICredentials credentials,
+            IxteMexApiV6::IxteMex.Api.Data.Orders.IOrder order,
+            IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem paymentItem,
+            IxteMexApiV6::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo )
         {
             if ( null == credentials )
             {
@@ -492,7 +494,7 @@ namespace IxteMex.Api.V6
             // from a handler.
             if ( ( plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting ) == 0 )
             {
-                throw new IxteMex.Api.Exceptions.LicenseRestrictionException( "Method “ProcessPrepay” isn't licensed." );
+                throw new IxteMexApiV6::IxteMex.Api.Exceptions.LicenseRestrictionException( "Method “ProcessPrepay” isn't licensed." );
             }
             if ( extensionPoint != ExtensionPoints.None )
             {
@@ -514,11 +516,11 @@ namespace IxteMex.Api.V6
         /// range-checked here, so a zero or negative value reaches AddDonation. additionalData may
         /// be null.
         /// </summary>
-        IxteMex.Api.Data.Payments.IPaymentItem IOperationService.AddDonation( IxteMex.Api.Data.Security.ICredentials credentials,
-            IxteMex.Api.Data.Orders.IOrder order,
-            IxteMex.Api.Data.Payments.IDonationType donationType,
-            IxteMex.Api.Data.Payments.IPaymentType paymentType,
-            IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData,
+        IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem IOperationService.AddDonation( IxteMexApiV6::IxteMex.Api.Data.Security.ICredentials credentials,
+            IxteMexApiV6::IxteMex.Api.Data.Orders.IOrder order,
+            IxteMexApiV6::IxteMex.Api.Data.Payments.IDonationType donationType,
+            IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentType paymentType,
+            IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData,
             bool isProcessed, decimal donationSum )
         {
             if ( null == credentials )
@@ -539,7 +541,7 @@ namespace IxteMex.Api.V6
             }
             if ( ( plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting ) == 0 )
             {
-                throw new IxteMex.Api.Exceptions.LicenseRestrictionException( "Method “AddDonation” isn't licensed." );
+                throw new IxteMexApiV6::IxteMex.Api.Exceptions.LicenseRestrictionException( "Method “AddDonation” isn't licensed." );
             }
             // AddDonation is the one operation here allowed from an event handler, and only from
             // one whose extension point includes ProcessPayment. For any other handler, such as a
@@ -570,9 +572,9 @@ namespace IxteMex.Api.V6
         /// Unlike AddDonation, deletion is refused in every handler context, including
         /// ProcessPayment.
         /// </summary>
-        void IOperationService.DeleteDonation( IxteMex.Api.Data.Security.ICredentials credentials,
-            IxteMex.Api.Data.Orders.IOrder order,
-            IxteMex.Api.Data.Payments.IPaymentItem paymentItem )
+        void IOperationService.DeleteDonation( IxteMexApiV6::IxteMex.Api.Data.Security.ICredentials credentials,
+            IxteMexApiV6::IxteMex.Api.Data.Orders.IOrder order,
+            IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem paymentItem )
         {
             if ( null == credentials )
             {
@@ -588,7 +590,7 @@ namespace IxteMex.Api.V6
             }
             if ( ( plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting ) == 0 )
             {
-                throw new IxteMex.Api.Exceptions.LicenseRestrictionException( "Method “DeleteDonation” isn't licensed." );
+                throw new IxteMexApiV6::IxteMex.Api.Exceptions.LicenseRestrictionException( "Method “DeleteDonation” isn't licensed." );
             }
             if ( extensionPoint != ExtensionPoints.None )
             {
@@ -608,8 +610,8 @@ namespace IxteMex.Api.V6
         /// <summary>
         /// This has the same checks as DeleteOrder and no licence requirement.
         /// </summary>
-        void IOperationService.DeleteOrderAndHideItemsFromOlap( IxteMex.Api.Data.Security.ICredentials credentials,
-            IxteMex.Api.Data.Orders.IOrder order )
+        void IOperationService.DeleteOrderAndHideItemsFromOlap( IxteMexApiV6::IxteMex.Api.Data.Security.ICredentials credentials,
+            IxteMexApiV6::IxteMex.Api.Data.Orders.IOrder order )
         {
             if ( null == credentials )
             {
@@ -638,9 +640,9 @@ namespace IxteMex.Api.V6
         /// All three arguments are required. The cancel cause is resolved to its source like the
         /// delivery.
         /// </summary>
-        void IOperationService.CancelNewDeliveryAndHideItemsFromOlap( IxteMex.Api.Data.Security.ICredentials credentials,
-            IxteMex.Api.Data.Orders.IDeliveryOrder delivery,
-            IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause )
+        void IOperationService.CancelNewDeliveryAndHideItemsFromOlap( IxteMexApiV6::IxteMex.Api.Data.Security.ICredentials credentials,
+            IxteMexApiV6::IxteMex.Api.Data.Orders.IDeliveryOrder delivery,
+            IxteMexApiV6::IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause )
         {
             if ( null == credentials )
             {
@@ -674,7 +676,7 @@ namespace IxteMex.Api.V6
         /// Opening and closing a session are gated by the payment licence bit, not by a separate
         /// one.
         /// </summary>
-        void IOperationService.OpenCafeSession( IxteMex.Api.Data.Security.ICredentials credentials )
+        void IOperationService.OpenCafeSession( IxteMexApiV6::IxteMex.Api.Data.Security.ICredentials credentials )
         {
             if ( null == credentials )
             {
@@ -682,7 +684,7 @@ namespace IxteMex.Api.V6
             }
             if ( ( plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting ) == 0 )
             {
-                throw new IxteMex.Api.Exceptions.LicenseRestrictionException( "Method “OpenCafeSession” isn't licensed." );
+                throw new IxteMexApiV6::IxteMex.Api.Exceptions.LicenseRestrictionException( "Method “OpenCafeSession” isn't licensed." );
             }
             if ( extensionPoint != ExtensionPoints.None )
             {
@@ -698,7 +700,7 @@ namespace IxteMex.Api.V6
         }
 
 
-        void IOperationService.CloseCafeSession( IxteMex.Api.Data.Security.ICredentials credentials )
+        void IOperationService.CloseCafeSession( IxteMexApiV6::IxteMex.Api.Data.Security.ICredentials credentials )
         {
             if ( null == credentials )
             {
@@ -706,7 +708,7 @@ namespace IxteMex.Api.V6
             }
             if ( ( plugin.AllowedOperations & IxteMex.Api.Licensing.LicensableOperations.PaymentExecuting ) == 0 )
             {
-                throw new IxteMex.Api.Exceptions.LicenseRestrictionException( "Method “CloseCafeSession” isn't licensed." );
+                throw new IxteMexApiV6::IxteMex.Api.Exceptions.LicenseRestrictionException( "Method “CloseCafeSession” isn't licensed." );
             }
             if ( extensionPoint != ExtensionPoints.None )
             {
@@ -726,8 +728,8 @@ namespace IxteMex.Api.V6
         /// Printer lookups are refused in any handler context even though they are reads. A null
         /// section is passed as null.
         /// </summary>
-        IxteMex.Api.Data.Print.IPrinterRef IOperationService.TryGetBillPrinter(
-            IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured )
+        IxteMexApiV6::IxteMex.Api.Data.Print.IPrinterRef IOperationService.TryGetBillPrinter(
+            IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured )
         {
             if ( extensionPoint != ExtensionPoints.None )
             {
@@ -743,8 +745,8 @@ namespace IxteMex.Api.V6
         }
 
 
-        IxteMex.Api.Data.Print.IPrinterRef IOperationService.TryGetDocumentPrinter(
-            IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured )
+        IxteMexApiV6::IxteMex.Api.Data.Print.IPrinterRef IOperationService.TryGetDocumentPrinter(
+            IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured )
         {
             if ( extensionPoint != ExtensionPoints.None )
             {
@@ -759,8 +761,8 @@ namespace IxteMex.Api.V6
         }
 
 
-        IxteMex.Api.Data.Print.IPrinterRef IOperationService.TryGetStickerPrinter(
-            IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured )
+        IxteMexApiV6::IxteMex.Api.Data.Print.IPrinterRef IOperationService.TryGetStickerPrinter(
+            IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured )
         {
             if ( extensionPoint != ExtensionPoints.None )
             {
@@ -778,7 +780,7 @@ namespace IxteMex.Api.V6
         /// <summary>
         /// The receipt printer takes no section, only the configured-check flag.
         /// </summary>
-        IxteMex.Api.Data.Print.IPrinterRef IOperationService.TryGetReceiptChequePrinter( bool checkIsConfigured )
+        IxteMexApiV6::IxteMex.Api.Data.Print.IPrinterRef IOperationService.TryGetReceiptChequePrinter( bool checkIsConfigured )
         {
             if ( extensionPoint != ExtensionPoints.None )
             {
@@ -792,7 +794,7 @@ namespace IxteMex.Api.V6
         }
 
 
-        IxteMex.Api.Data.Print.IPrinterRef IOperationService.GetReportPrinter()
+        IxteMexApiV6::IxteMex.Api.Data.Print.IPrinterRef IOperationService.GetReportPrinter()
         {
             if ( extensionPoint != ExtensionPoints.None )
             {
@@ -810,7 +812,7 @@ namespace IxteMex.Api.V6
         /// Printing requires the default service. The false third argument is fixed for every
         /// plugin call.
         /// </summary>
-        bool IOperationService.Print( IxteMex.Api.Data.Print.IPrinterRef printer, IxteMex.Api.Data.Print.Document document )
+        bool IOperationService.Print( IxteMexApiV6::IxteMex.Api.Data.Print.IPrinterRef printer, IxteMexApiV6::IxteMex.Api.Data.Print.Document document )
         {
             if ( null == printer )
             {

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,14 +16,16 @@ using IxteMex.Api.Licensing;
 using IxteMex.Api.V6.Data;
 using IxteMex.Api.V6.Data.Assortment;
 using IxteMex.Api.V6.Data.Brd;
-using IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.V6.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders;
 using IxteMex.Api.V6.Data.Security;
 using IxteMex.Api.Devices;
+using IxteMexApiV6::IxteMex.Api.Devices;
 using IxteMex.Api.V6.Editors;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IPaymentType = IxteMex.Api.V6.Data.Payments.IPaymentType;
 using DomainObjects = Brarovo.CashServer.Services.Data.ApiModel.DomainObjects;
 

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +17,7 @@ using IxteMex.Api.Print;
 using IxteMex.Api.V6.Data;
 using IxteMex.Api.V6.Data.Assortment;
 using IxteMex.Api.V6.Data.Brd;
-using IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV6::IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.V6.Data.Organization;
 using IxteMex.Api.V6.Data.Organization.Sections;
 using IxteMex.Api.V6.Data.Orders;
@@ -23,7 +25,8 @@ using IxteMex.Api.V6.Data.Payments;
 using IxteMex.Api.V6.Data.Print;
 using IxteMex.Api.V6.Data.Security;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.RemotingHelpers;
 using CashData = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V6

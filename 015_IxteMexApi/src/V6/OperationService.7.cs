@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 namespace IxteMex.Api.V6
 {
     using System;
@@ -6,6 +8,7 @@ namespace IxteMex.Api.V6
     using System.ServiceModel;
 
     using IxteMex.Api.Exceptions;
+    using IxteMexApiV6::IxteMex.Api.Exceptions;
     using IxteMex.Api.V6.Editors;
     using IxteMex.Api.V6.Extensions;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,13 +26,14 @@ using Brarovo.Framework.Data;
 using Brarovo.Framework.Localization;
 
 using IxteMex.Api.Common;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV6::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V6.Data;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using ExtBuses = IxteMex.Api.V6.ExtensionBuses;
-using ProductType = IxteMex.Api.Data.Assortment.ProductType;
-using V6 = IxteMex.Api.V6;
+using ProductType = IxteMexApiV6::IxteMex.Api.Data.Assortment.ProductType;
+using V6 = IxteMexApiV6::IxteMex.Api.V6;
 
 namespace IxteMex.Api.V6
 {

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,8 +14,11 @@ using Brarovo.Framework.Common.Exceptions;
 using Brarovo.Framework.Concurrent;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Devices;
+using IxteMexApiV6::IxteMex.Api.Devices;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.UI;
+using IxteMexApiV6::IxteMex.Api.UI;
 using IxteMex.Api.V6.Data.Assortment;
 using IxteMex.Api.V6.Data.Brd;
 using IxteMex.Api.V6.Data.Orders;
@@ -63,7 +68,7 @@ namespace IxteMex.Api.V6
                 if (reserve.OrderId == Guid.Empty)
                     throw new ConstraintViolationException("Cannot print banquet cheque for banquet without order.");
 
-                var order = Services.FrontEntities.Get<CashServer.Services.Data.Orders.IBaseOrderEntity>(reserve.OrderId);
+                var order = Services.FrontEntities.Get<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(reserve.OrderId);
                 if (Services.Orders.GetIncludedItems(order).IsEmpty())
                     throw new ConstraintViolationException("Cannot print banquet cheque for banquet with empty order.");
 
@@ -128,11 +133,11 @@ namespace IxteMex.Api.V6
                 Services.MainCashOrderPayment.PayOrderAndPayOutOnUser(
                     order.Id, user.Id, paymentType?.Id ?? Guid.Empty, sum, totalSum, orderRevision, askCashierForMultiCashRegisterPayment);
             }
-            catch (CashServer.Services.Exceptions.FrontConnectionException ex)
+            catch (Brarovo.CashServer.Services.Exceptions.FrontConnectionException ex)
             {
                 throw new PaymentActionFailedException(ex.Message);
             }
-            catch (CashServer.Services.Exceptions.RemoteOrderPaymentException ex)
+            catch (Brarovo.CashServer.Services.Exceptions.RemoteOrderPaymentException ex)
             {
                 throw new PaymentActionFailedException(ex.Message);
             }
@@ -287,7 +292,7 @@ namespace IxteMex.Api.V6
         }
 
         private static void DeleteOrderImpl(IUser user, Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder orderBuilder,
-            CashServer.Services.Data.LockInfo.ILockedObjectsToken token, CashServer.Services.Data.Deliveries.DeliveryCancellationParams cancellationParams = null,
+            Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, Brarovo.CashServer.Services.Data.Deliveries.DeliveryCancellationParams cancellationParams = null,
             bool exactDelete = false)
         {
             // Only prepay payments are kept on the builder before deletion; every other payment is
@@ -311,7 +316,7 @@ namespace IxteMex.Api.V6
 
                 // Guid.Empty means the reserve has no order, so only the reserve itself is
                 // cancelled.
-                var order = reserve.OrderId != Guid.Empty ? Services.FrontEntities.Get<CashServer.Services.Data.Orders.IBaseOrderEntity>(reserve.OrderId) : null;
+                var order = reserve.OrderId != Guid.Empty ? Services.FrontEntities.Get<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(reserve.OrderId) : null;
                 if (order != null)
                     CheckOrderCanBeDeleted(order, user);
 
@@ -364,7 +369,7 @@ namespace IxteMex.Api.V6
         /// A prepaid order always needs the session check. Otherwise the check applies only when
         /// the order has current or removed items and cannot be deleted out of session.
         /// </summary>
-        private static bool NeedToCheckSession(CashServer.Services.Data.Orders.IBaseOrder order, bool checkSession)
+        private static bool NeedToCheckSession(Brarovo.CashServer.Services.Data.Orders.IBaseOrder order, bool checkSession)
         {
             if (!checkSession)
                 return false;

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -17,6 +19,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.V6.Extensions;
 
 namespace IxteMex.Api.V6

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 #region
 
 using System;
@@ -6,16 +8,23 @@ using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.Common;
 using IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV6::IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV6::IxteMex.Api.Data.Common;
+using IxteMexApiV6::IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV6::IxteMex.Api.Data.Organization;
+using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
+using IxteMexApiV6::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV6::IxteMex.Api.Data.Security;
+using IxteMexApiV6::IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Kitchen;

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -17,7 +19,9 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using IxteMex.Api.Data.Print;
+using IxteMexApiV6::IxteMex.Api.Data.Print;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.V6.Data;
 using IxteMex.Api.V6.Editors;
 using IxteMex.Api.V6.Extensions;
@@ -256,7 +260,7 @@ namespace IxteMex.Api.V6
         }
 
         private static bool PrintOrderItems(IBaseOrderBuilder orderBuilder,
-            List<IRootOrderItemBuilder> productsToPrint, CashServer.Services.Helpers.IPermissionChecker permissionChecker, ILockedObjectsToken token)
+            List<IRootOrderItemBuilder> productsToPrint, Brarovo.CashServer.Services.Helpers.IPermissionChecker permissionChecker, ILockedObjectsToken token)
         {
             var result = Services.Orders.CheckAndPrint(orderBuilder, productsToPrint, permissionChecker, token);
 
@@ -285,7 +289,7 @@ namespace IxteMex.Api.V6
                     {
                         Services.Orders.Bill(orderBuilder, user, helper: ServiceBackgroundRunner.Silent, orderLocks: lockHolder.LockedObjects, printReceipt: true);
                     }
-                    catch (CashServer.Services.Exceptions.BillOperationException e)
+                    catch (Brarovo.CashServer.Services.Exceptions.BillOperationException e)
                     {
                         throw new EntityUsingException(order.Id, "Can't bill order. " + e.Message);
                     }
@@ -317,7 +321,7 @@ namespace IxteMex.Api.V6
                 {
                     Services.Orders.Bill(orderBuilder, user, helper: ServiceBackgroundRunner.Silent, orderLocks: lockHolder.LockedObjects, printReceipt: true);
                 }
-                catch (CashServer.Services.Exceptions.BillOperationException e)
+                catch (Brarovo.CashServer.Services.Exceptions.BillOperationException e)
                 {
                     throw new EntityUsingException(order.Id, "Can't bill order. " + e.Message);
                 }

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,15 +9,18 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV6::IxteMex.Api.Data.Device;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Settings;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Settings;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V6.Data;
 using IxteMex.Api.V6.Extensions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.UI;
+using IxteMexApiV6::IxteMex.Api.UI;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V6 {
@@ -130,7 +135,7 @@ namespace IxteMex.Api.V6 {
 			foreach (var settings in updatedSettings) {
 				// Matching runs only against entities not marked deleted, so a deleted row is
 				// never reused and a fresh Guid is issued instead.
-				var updatedSettingsEntity = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPluginSettings>().FirstOrDefault(
+				var updatedSettingsEntity = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPluginSettings>().FirstOrDefault(
 					ps => ps.PluginKey == settings.PluginKey && ps.BoundEntityId == settings.BoundEntityId);
 				// An equal version is accepted and overwrites the existing row; only a strictly
 				// lower version is refused, e.g. stored 3 with incoming 2.
@@ -164,7 +169,7 @@ namespace IxteMex.Api.V6 {
             if (processor == null) {
                 throw new ArgumentNullException(nameof(processor));
             }
-            var paymentSystem = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentSystem>()
+            var paymentSystem = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentSystem>()
                 .SingleOrDefault(ps => ps.Name.Equals(processor.PaymentSystemKey) && ps.IsExternal);
             if (paymentSystem == null) {
                 throw new ArgumentException("Payment processor is not registered.");

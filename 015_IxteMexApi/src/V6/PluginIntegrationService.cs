@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,6 +9,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V6.Data;
@@ -83,7 +86,7 @@ namespace IxteMex.Api.V6 {
             return new RemotableDisposable(buttonResource);
         }
 
-        public void UpdatePluginSettings(List<IxteMex.Api.Data.Settings.IPluginSettings> updatedSettings) {
+        public void UpdatePluginSettings(List<IxteMexApiV6::IxteMex.Api.Data.Settings.IPluginSettings> updatedSettings) {
             if (updatedSettings == null) throw new ArgumentNullException("updatedSettings");
 
             // An empty list sends nothing to the server.
@@ -108,7 +111,7 @@ namespace IxteMex.Api.V6 {
             // All entries are checked and built before the single server call, so a version
             // failure on any entry leaves the server unchanged.
             foreach (var settings in updatedSettings) {
-                var existingSettings = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPluginSettings>().FirstOrDefault(
+                var existingSettings = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPluginSettings>().FirstOrDefault(
                     ps => ps.PluginKey == settings.PluginKey && ps.BoundEntityId == settings.BoundEntityId);
                 // Equal versions are accepted, so resending the same version overwrites; only a
                 // lower version than the stored one is refused.
@@ -147,7 +150,7 @@ namespace IxteMex.Api.V6 {
             if (processor == null) throw new ArgumentNullException("processor");
             // SingleOrDefault throws if two not-deleted external payment systems share the same
             // name.
-            var existingPaymentSystem = CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentSystem>().SingleOrDefault(
+            var existingPaymentSystem = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentSystem>().SingleOrDefault(
                 ps => ps.Name.Equals(processor.PaymentSystemKey) && ps.IsExternal);
             // Only a payment system that is stored as external and matches the processor's key by
             // name counts as registered.

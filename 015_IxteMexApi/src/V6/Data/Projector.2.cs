@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
@@ -5,8 +7,9 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV6::IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V6.Data.Assortment;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.V6.Extensions;
@@ -52,7 +55,7 @@ namespace IxteMex.Api.V6.Data {
             };
         }
 
-        internal IxteMex.Api.Data.Orders.IRemovalType CreateFrom(Brarovo.CashServer.Services.Data.IRemovalType source) {
+        internal IxteMexApiV6::IxteMex.Api.Data.Orders.IRemovalType CreateFrom(Brarovo.CashServer.Services.Data.IRemovalType source) {
             if(source == null) {
                 return null;
             }
@@ -61,7 +64,7 @@ namespace IxteMex.Api.V6.Data {
             // A cached entry with this id is returned as is; this cast throws if the id was first
             // cached as a different entity type, so ids must be unique across all cached kinds.
             if(cache.TryGetValue(source.Id, out result)) {
-                return (IxteMex.Api.Data.Orders.IRemovalType)result;
+                return (IxteMexApiV6::IxteMex.Api.Data.Orders.IRemovalType)result;
             }
 
             var target = new RemovalType(source.Id);
@@ -121,14 +124,14 @@ namespace IxteMex.Api.V6.Data {
             return target;
         }
 
-        internal IxteMex.Api.Data.Orders.IOrderCombo CreateFrom(Brarovo.CashServer.Services.Data.Orders.IOrderCombo source) {
+        internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderCombo CreateFrom(Brarovo.CashServer.Services.Data.Orders.IOrderCombo source) {
             if(source == null) {
                 return null;
             }
 
             Entity result;
             if(cache.TryGetValue(source.Id, out result)) {
-                return (IxteMex.Api.Data.Orders.IOrderCombo)result;
+                return (IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderCombo)result;
             }
 
             var target = new OrderCombo(source.Id);

@@ -1,9 +1,12 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.V6.Extensions;
 using Entity = IxteMex.Api.Data.Entity;
@@ -170,7 +173,7 @@ namespace IxteMex.Api.V6.Data
             return result;
         }
 
-        internal IxteMex.Api.Data.Orders.IDiscountItem CreateFrom(IDiscountItem source)
+        internal IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountItem CreateFrom(IDiscountItem source)
         {
             if (source == null)
                 return null;
@@ -182,7 +185,7 @@ namespace IxteMex.Api.V6.Data
             };
         }
 
-        internal IxteMex.Api.Data.Orders.IAppliedDiscountItem CreateFrom(IAppliedDiscountItem source)
+        internal IxteMexApiV6::IxteMex.Api.Data.Orders.IAppliedDiscountItem CreateFrom(IAppliedDiscountItem source)
         {
             if (source == null)
                 return null;

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services;
@@ -14,11 +16,13 @@ using Brarovo.Framework.Common.Data.Disposables;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data;
 using IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Payments;
+using IxteMexApiV6::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V6.Extensions;
 using Brarovo.Runtime;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
+using IOrder = IxteMexApiV6::IxteMex.Api.Data.Orders.IOrder;
 
 namespace IxteMex.Api.V6.Data
 {

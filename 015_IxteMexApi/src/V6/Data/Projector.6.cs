@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 #region
 
 using System;
@@ -15,12 +17,16 @@ using Brarovo.CashServer.Services.Dates;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV6::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV6::IxteMex.Api.Data.Organization;
+using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Data.Payments;
+using IxteMexApiV6::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V6.Data.Orders;
 using IxteMex.Api.V6.Data.Organization;
@@ -36,18 +42,18 @@ using KitchenWorkload = IxteMex.Api.V6.Data.Orders.KitchenWorkload;
 using PriceCategory = IxteMex.Api.V6.Data.Orders.PriceCategory;
 using TerminalDeliveryDuration = IxteMex.Api.V6.Data.Orders.TerminalDeliveryDuration;
 using Waiter = IxteMex.Api.V6.Data.Organization.Waiter;
-using ICookingPlaceType = IxteMex.Api.Data.Orders.ICookingPlaceType;
-using ICourierWorkload = IxteMex.Api.Data.Orders.ICourierWorkload;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
-using IDeliveryTerminalWorkload = IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload;
-using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
-using IDiscountType = IxteMex.Api.Data.Orders.IDiscountType;
-using IKitchenOrder = IxteMex.Api.Data.Kitchen.IKitchenOrder;
-using IKitchenOrderCookingItem = IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem;
-using IKitchenWorkload = IxteMex.Api.Data.Orders.IKitchenWorkload;
-using IPriceCategory = IxteMex.Api.Data.Orders.IPriceCategory;
-using ITable = IxteMex.Api.Data.Organization.Sections.ITable;
-using ITerminalDeliveryDuration = IxteMex.Api.Data.Orders.ITerminalDeliveryDuration;
+using ICookingPlaceType = IxteMexApiV6::IxteMex.Api.Data.Orders.ICookingPlaceType;
+using ICourierWorkload = IxteMexApiV6::IxteMex.Api.Data.Orders.ICourierWorkload;
+using IDeliveryOrder = IxteMexApiV6::IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IDeliveryTerminalWorkload = IxteMexApiV6::IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload;
+using IDiscountCard = IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountCard;
+using IDiscountType = IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountType;
+using IKitchenOrder = IxteMexApiV6::IxteMex.Api.Data.Kitchen.IKitchenOrder;
+using IKitchenOrderCookingItem = IxteMexApiV6::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem;
+using IKitchenWorkload = IxteMexApiV6::IxteMex.Api.Data.Orders.IKitchenWorkload;
+using IPriceCategory = IxteMexApiV6::IxteMex.Api.Data.Orders.IPriceCategory;
+using ITable = IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.ITable;
+using ITerminalDeliveryDuration = IxteMexApiV6::IxteMex.Api.Data.Orders.ITerminalDeliveryDuration;
 
 #endregion
 

@@ -1,9 +1,12 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System.Linq;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV6::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV6::IxteMex.Api.Data.ProductStocks;
 using IxteMex.Api.V6.Extensions;
 
 namespace IxteMex.Api.V6.Data

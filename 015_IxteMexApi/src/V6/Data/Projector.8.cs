@@ -1,10 +1,13 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using IxteMex.Api.Data.Common;
-using ITable = IxteMex.Api.Data.Organization.Sections.ITable;
+using IxteMexApiV6::IxteMex.Api.Data.Common;
+using ITable = IxteMexApiV6::IxteMex.Api.Data.Organization.Sections.ITable;
 
 namespace IxteMex.Api.V6.Data {
 	internal sealed partial class Projector {
@@ -38,7 +41,7 @@ namespace IxteMex.Api.V6.Data {
 			public OrderItemModifiersClosure() {
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderModifierItem CreateProductModifierItem(Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderModifierItem CreateProductModifierItem(Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry item) {
 				// Product, compound and common modifier entries all go through the same CreateFrom
 				// overload, so a change to it affects every kind of modifier.
 				return projector.CreateFrom(item, sourceOrder, orderPrices, orderDiscounts);
@@ -48,38 +51,38 @@ namespace IxteMex.Api.V6.Data {
 			/// Fixed modifiers are projected from the binding alone and need no order, prices or
 			/// discounts.
 			/// </summary>
-			internal IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateProductFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateProductFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedGroupModifier CreateProductFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedGroupModifier CreateProductFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderModifierItem CreateCompoundModifierItem(Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderModifierItem CreateCompoundModifierItem(Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry item) {
 				return projector.CreateFrom(item, sourceOrder, orderPrices, orderDiscounts);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateCompoundFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateCompoundFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedGroupModifier CreateCompoundFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedGroupModifier CreateCompoundFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateCommonFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateCommonFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedGroupModifier CreateCommonFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedGroupModifier CreateCommonFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
 			/// <summary>
 			/// Service periods need only the order prices, not the order or its discounts.
 			/// </summary>
-			internal IxteMex.Api.Data.Orders.IOrderServiceItemPeriod CreateServicePeriod(Brarovo.CashServer.Services.Data.Orders.IRateScheduleEntry item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderServiceItemPeriod CreateServicePeriod(Brarovo.CashServer.Services.Data.Orders.IRateScheduleEntry item) {
 				return projector.CreateFrom(item, orderPrices);
 			}
 		}
@@ -131,35 +134,35 @@ namespace IxteMex.Api.V6.Data {
 			public OrderItemModifiersClosure2() {
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderModifierItem CreateProductModifierItem(Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderModifierItem CreateProductModifierItem(Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry item) {
 				return projector.CreateFrom(item, sourceOrder, orderPrices, orderDiscounts);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateProductFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateProductFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedGroupModifier CreateProductFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedGroupModifier CreateProductFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderModifierItem CreateCompoundModifierItem(Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderModifierItem CreateCompoundModifierItem(Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry item) {
 				return projector.CreateFrom(item, sourceOrder, orderPrices, orderDiscounts);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateCompoundFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateCompoundFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedGroupModifier CreateCompoundFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedGroupModifier CreateCompoundFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateCommonFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateCommonFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedGroupModifier CreateCommonFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedGroupModifier CreateCommonFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 		}
@@ -200,15 +203,15 @@ namespace IxteMex.Api.V6.Data {
 			public ProductItemClosure() {
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderModifierItem CreateModifierItem(Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderModifierItem CreateModifierItem(Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry item) {
 				return projector.CreateFrom(item, sourceOrder, orderPrices, orderDiscounts);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedGroupModifier CreateFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedGroupModifier CreateFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
@@ -230,7 +233,7 @@ namespace IxteMex.Api.V6.Data {
 			public ServiceItemClosure() {
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderServiceItemPeriod CreateServicePeriod(Brarovo.CashServer.Services.Data.Orders.IRateScheduleEntry item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderServiceItemPeriod CreateServicePeriod(Brarovo.CashServer.Services.Data.Orders.IRateScheduleEntry item) {
 				return projector.CreateFrom(item, orderPrices);
 			}
 
@@ -252,23 +255,23 @@ namespace IxteMex.Api.V6.Data {
 			public CompoundItemClosure() {
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderModifierItem CreateModifierItem(Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderModifierItem CreateModifierItem(Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry item) {
 				return projector.CreateFrom(item, sourceOrder, orderPrices, orderDiscounts);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedGroupModifier CreateFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedGroupModifier CreateFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateCommonFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedSimpleModifier CreateCommonFixedSimpleModifier(Brarovo.CashServer.Services.Data.IFixedSimpleChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IFixedGroupModifier CreateCommonFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IFixedGroupModifier CreateCommonFixedGroupModifier(Brarovo.CashServer.Services.Data.IFixedGroupChoiceBinding item) {
 				return projector.CreateFrom(item);
 			}
 
@@ -289,7 +292,7 @@ namespace IxteMex.Api.V6.Data {
 			public ModifierClosure() {
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderModifierItem CreateModifierItem(Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderModifierItem CreateModifierItem(Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry item) {
 				return projector.CreateFrom(item, sourceOrder, orderPrices, orderDiscounts);
 			}
 		}
@@ -312,25 +315,25 @@ namespace IxteMex.Api.V6.Data {
 				return orderPrices[entry].Cost;
 			}
 
-			internal IxteMex.Api.Data.Orders.IDiscountItem CreateDiscountItem(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountItem CreateDiscountItem(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderGuestItem CreateGuestItem(Brarovo.CashServer.Services.Data.IBaseOrderGuest item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderGuestItem CreateGuestItem(Brarovo.CashServer.Services.Data.IBaseOrderGuest item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderRootItem CreateRootItem(Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderRootItem CreateRootItem(Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) {
 				// Root items receive the whole order, so nested projections can use the order's
 				// own prices and discounts.
 				return projector.CreateFrom(item, source, orderPrices, orderDiscounts);
 			}
 
-			internal IxteMex.Api.Data.Payments.IPaymentItem CreatePaymentItem(Brarovo.CashServer.Services.Data.IPaymentItem item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem CreatePaymentItem(Brarovo.CashServer.Services.Data.IPaymentItem item) {
 				return projector.CreateFrom(item, source);
 			}
 
-			internal IxteMex.Api.Data.Payments.IPaymentItem CreatePrepaymentItem(Brarovo.CashServer.Services.Data.IPaymentItem item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem CreatePrepaymentItem(Brarovo.CashServer.Services.Data.IPaymentItem item) {
 				// Prepayments use the same payment projection as ordinary payments; both are tied
 				// to the source order.
 				return projector.CreateFrom(item, source);
@@ -340,7 +343,7 @@ namespace IxteMex.Api.V6.Data {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderCombo CreateCombo(Brarovo.CashServer.Services.Data.Orders.IOrderCombo item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderCombo CreateCombo(Brarovo.CashServer.Services.Data.Orders.IOrderCombo item) {
 				return projector.CreateFrom(item);
 			}
 
@@ -351,23 +354,23 @@ namespace IxteMex.Api.V6.Data {
 				return orderPrices[entry].Cost;
 			}
 
-			internal IxteMex.Api.Data.Orders.IDiscountItem CreateDiscountItem2(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountItem CreateDiscountItem2(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderGuestItem CreateGuestItem2(Brarovo.CashServer.Services.Data.IBaseOrderGuest item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderGuestItem CreateGuestItem2(Brarovo.CashServer.Services.Data.IBaseOrderGuest item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderRootItem CreateRootItem2(Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderRootItem CreateRootItem2(Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) {
 				return projector.CreateFrom(item, source, orderPrices, orderDiscounts);
 			}
 
-			internal IxteMex.Api.Data.Payments.IPaymentItem CreatePaymentItem2(Brarovo.CashServer.Services.Data.IPaymentItem item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem CreatePaymentItem2(Brarovo.CashServer.Services.Data.IPaymentItem item) {
 				return projector.CreateFrom(item, source);
 			}
 
-			internal IxteMex.Api.Data.Payments.IPaymentItem CreatePrepaymentItem2(Brarovo.CashServer.Services.Data.IPaymentItem item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem CreatePrepaymentItem2(Brarovo.CashServer.Services.Data.IPaymentItem item) {
 				return projector.CreateFrom(item, source);
 			}
 
@@ -375,7 +378,7 @@ namespace IxteMex.Api.V6.Data {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderCombo CreateCombo2(Brarovo.CashServer.Services.Data.Orders.IOrderCombo item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderCombo CreateCombo2(Brarovo.CashServer.Services.Data.Orders.IOrderCombo item) {
 				return projector.CreateFrom(item);
 			}
 		}
@@ -396,25 +399,25 @@ namespace IxteMex.Api.V6.Data {
 				return orderPrices[entry].Cost;
 			}
 
-			internal IxteMex.Api.Data.Orders.IDiscountItem CreateDiscountItem(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IDiscountItem CreateDiscountItem(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderGuestItem CreateGuestItem(Brarovo.CashServer.Services.Data.IBaseOrderGuest item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderGuestItem CreateGuestItem(Brarovo.CashServer.Services.Data.IBaseOrderGuest item) {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderRootItem CreateRootItem(Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderRootItem CreateRootItem(Brarovo.CashServer.Services.Data.Orders.IRootOrderItem item) {
 				// The delivery order is passed where root items expect an order entity, so
 				// delivery root items are priced and discounted against it.
 				return projector.CreateFrom(item, source, orderPrices, orderDiscounts);
 			}
 
-			internal IxteMex.Api.Data.Payments.IPaymentItem CreatePaymentItem(Brarovo.CashServer.Services.Data.IPaymentItem item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem CreatePaymentItem(Brarovo.CashServer.Services.Data.IPaymentItem item) {
 				return projector.CreateFrom(item, source);
 			}
 
-			internal IxteMex.Api.Data.Payments.IPaymentItem CreatePrepaymentItem(Brarovo.CashServer.Services.Data.IPaymentItem item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem CreatePrepaymentItem(Brarovo.CashServer.Services.Data.IPaymentItem item) {
 				return projector.CreateFrom(item, source);
 			}
 
@@ -422,7 +425,7 @@ namespace IxteMex.Api.V6.Data {
 				return projector.CreateFrom(item);
 			}
 
-			internal IxteMex.Api.Data.Orders.IOrderCombo CreateCombo(Brarovo.CashServer.Services.Data.Orders.IOrderCombo item) {
+			internal IxteMexApiV6::IxteMex.Api.Data.Orders.IOrderCombo CreateCombo(Brarovo.CashServer.Services.Data.Orders.IOrderCombo item) {
 				return projector.CreateFrom(item);
 			}
 		}

@@ -1,6 +1,9 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using Brarovo.Data;
 using IxteMex.Api.Devices;
+using IxteMexApiV6::IxteMex.Api.Devices;
 using IxteMex.Api.V6.Extensions;
 
 namespace IxteMex.Api.V6.Device

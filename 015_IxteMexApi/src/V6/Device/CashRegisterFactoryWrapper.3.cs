@@ -1,15 +1,19 @@
+extern alias IxteMexApiV6;
 namespace IxteMex.Api.V6.Device
 {
     using System;
 
     using Brarovo.CashServer.Services.Data.Device;
     using IxteMex.Api.Devices;
+    using IxteMexApiV6::IxteMex.Api.Devices;
     using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Device.Settings;
+    using IxteMexApiV6::IxteMex.Api.Data.Common;
+    using IxteMexApiV6::IxteMex.Api.Data.Device.Settings;
     using IxteMex.Api.UI;
+    using IxteMexApiV6::IxteMex.Api.UI;
 
-    using agent = CashServer.Services.Data.AgentTasks;
-    using api = IxteMex.Api.V6;
+    using agent = Brarovo.CashServer.Services.Data.AgentTasks;
+    using api = IxteMexApiV6::IxteMex.Api.V6;
     using IxteMex.Api.V6.Extensions;
 
     /// <summary>

@@ -1,20 +1,24 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV6::IxteMex.Api.Data.Device;
 using IxteMex.Api.Devices;
+using IxteMexApiV6::IxteMex.Api.Devices;
 using IxteMex.Api.UI;
+using IxteMexApiV6::IxteMex.Api.UI;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.Device;
 using IxteMex.Api.Common;
 using IxteMex.Api.V6.Data.Device;
 using IxteMex.Api.V6.Extensions;
-using ICashRegister = IxteMex.Api.Devices.ICashRegister;
-using IPrinterRef = IxteMex.Api.Data.Print.IPrinterRef;
-using IViewManager = IxteMex.Api.UI.IViewManager;
+using ICashRegister = IxteMexApiV6::IxteMex.Api.Devices.ICashRegister;
+using IPrinterRef = IxteMexApiV6::IxteMex.Api.Data.Print.IPrinterRef;
+using IViewManager = IxteMexApiV6::IxteMex.Api.UI.IViewManager;
 using ICashRegisterSettings = Brarovo.CashServer.Services.Data.Device.ICashRegisterSettings;
 using IDeviceSettings = Brarovo.CashServer.Services.Data.Device.IDeviceSettings;
-using CashRegisterSettings = IxteMex.Api.Data.Device.Settings.CashRegisterSettings;
+using CashRegisterSettings = IxteMexApiV6::IxteMex.Api.Data.Device.Settings.CashRegisterSettings;
 
 namespace IxteMex.Api.V6.Device
 {

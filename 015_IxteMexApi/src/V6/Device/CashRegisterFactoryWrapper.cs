@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 
 using Brarovo.Data;
@@ -7,7 +9,7 @@ namespace IxteMex.Api.V6.Device
 {
 	internal sealed partial class CashRegisterFactoryWrapper : DeviceFactoryWrapper, IxteMex.Api.Devices.ICashRegisterFactoryWrapper
 	{
-		public CashRegisterFactoryWrapper(IxteMex.Api.Devices.ICashRegisterFactory cashRegisterFactory) : base(cashRegisterFactory)
+		public CashRegisterFactoryWrapper(IxteMexApiV6::IxteMex.Api.Devices.ICashRegisterFactory cashRegisterFactory) : base(cashRegisterFactory)
 		{
 			this.cashRegisterFactory = cashRegisterFactory;
 		}

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services;
@@ -9,9 +11,11 @@ using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.Data;
 using IxteMex.Api.Common;
 using IxteMex.Api.UI;
+using IxteMexApiV6::IxteMex.Api.UI;
 using IxteMex.Api.V6.Data;
-using IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Devices;
+using IxteMexApiV6::IxteMex.Api.Devices;
 using IxteMex.Api.V6.Extensions;
 using AgentResultsExtensions = Brarovo.Data.AgentResultsExtensions;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV6;
 namespace IxteMex.Api.V6.Device
 {
     using System;
@@ -6,15 +7,18 @@ namespace IxteMex.Api.V6.Device
     using Brarovo.CashServer.Services.Data;
     using IxteMex.Api.Common;
     using IxteMex.Api.Devices;
+    using IxteMexApiV6::IxteMex.Api.Devices;
     using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Device.Tasks;
+    using IxteMexApiV6::IxteMex.Api.Data.Common;
+    using IxteMexApiV6::IxteMex.Api.Data.Device.Tasks;
     using IxteMex.Api.UI;
+    using IxteMexApiV6::IxteMex.Api.UI;
 
-    using agent = CashServer.Services.Data.AgentTasks;
-    using api = IxteMex.Api.V6;
+    using agent = Brarovo.CashServer.Services.Data.AgentTasks;
+    using api = IxteMexApiV6::IxteMex.Api.V6;
     using IxteMex.Api.V6.Data;
     using IxteMex.Api.V6.Extensions;
-    using ICafeSession = CashServer.Services.Data.ICafeSession;
+    using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
     using CashDrawerResult = Brarovo.Data.CashDrawerResult;
     using CashRegisterResult = Brarovo.Data.CashRegisterResult;
     using QueryInfoResult = Brarovo.Data.QueryInfoResult;

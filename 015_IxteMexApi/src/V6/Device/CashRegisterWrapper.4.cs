@@ -1,23 +1,29 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV6::IxteMex.Api.Data.Device;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Tasks;
 using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV6::IxteMex.Api.Data.Print;
+using IxteMexApiV6::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Devices;
+using IxteMexApiV6::IxteMex.Api.Devices;
 using IxteMex.Api.UI;
+using IxteMexApiV6::IxteMex.Api.UI;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.Framework.Data.Exceptions;
 using IxteMex.Api.Common;
 using IxteMex.Api.Data.Common;
+using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMex.Api.V6.Data.Device;
 using IxteMex.Api.V6.Extensions;
-using ICashRegister = IxteMex.Api.Devices.ICashRegister;
-using IPrinterRef = IxteMex.Api.Data.Print.IPrinterRef;
-using IViewManager = IxteMex.Api.UI.IViewManager;
+using ICashRegister = IxteMexApiV6::IxteMex.Api.Devices.ICashRegister;
+using IPrinterRef = IxteMexApiV6::IxteMex.Api.Data.Print.IPrinterRef;
+using IViewManager = IxteMexApiV6::IxteMex.Api.UI.IViewManager;
 using ChequeTask = Brarovo.Data.ChequeTask;
 using CashRegisterResult = Brarovo.Data.CashRegisterResult;
 using CashRegisterStatusField = Brarovo.Data.CashRegisterStatusField;
@@ -33,7 +39,7 @@ using CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.CorrectionTas
 using DirectIoResult = Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Print;
-using IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Settings;
 
 namespace IxteMex.Api.V6.Device
 {

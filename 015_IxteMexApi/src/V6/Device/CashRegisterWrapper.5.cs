@@ -1,12 +1,16 @@
+extern alias IxteMexApiV6;
 #region Using directives
 
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data.Common;
+using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMex.Api.Devices;
+using IxteMexApiV6::IxteMex.Api.Devices;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 
-using v60 = IxteMex.Api.V6;
+using v60 = IxteMexApiV6::IxteMex.Api.V6;
 using v6dd = IxteMex.Api.V6.Data.Device;
 using v6devices = IxteMex.Api.V6.Devices;
 #endregion

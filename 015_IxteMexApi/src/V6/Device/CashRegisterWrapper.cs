@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 
 using Brarovo.CashServer.Services;
@@ -15,7 +17,7 @@ using BillTask = Brarovo.CashServer.Services.Data.AgentTasks.BillTask;
 using ChequeTask = Brarovo.Data.ChequeTask;
 using CustomerDisplayTextTask = Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask;
 using CashRegisterStatus = Brarovo.CashServer.Services.Data.Device.CashRegisterStatus;
-using CashRegisterDriverParameters = IxteMex.Api.Data.Device.Settings.CashRegisterDriverParameters;
+using CashRegisterDriverParameters = IxteMexApiV6::IxteMex.Api.Data.Device.Settings.CashRegisterDriverParameters;
 using CashRegisterApiV6 = IxteMex.Api.V6.Extensions.AgentResultsExtensions;
 using CashRegisterTasksApiV6 = IxteMex.Api.V6.Extensions.AgentTasksExtensions;
 using BillTaskApiV6 = IxteMex.Api.V6.Extensions.BillTaskExtensions;
@@ -29,7 +31,7 @@ namespace IxteMex.Api.V6.Device
 		/// Adapts one plugin cash register to the host interface. Every plugin call runs through
 		/// SafeExecute, and each result is converted back with DeviceId attached.
 		/// </summary>
-		public CashRegisterWrapper(IxteMex.Api.Devices.ICashRegister cashRegister, Guid deviceId) : base(cashRegister, deviceId)
+		public CashRegisterWrapper(IxteMexApiV6::IxteMex.Api.Devices.ICashRegister cashRegister, Guid deviceId) : base(cashRegister, deviceId)
 		{
 			// The base class also receives this instance, so a null is rejected here rather than
 			// at the first forwarded call.

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using IxteMex.Api.Licensing;
-using IxteMex.Api.V6.Data.Device.Settings;
+using IxteMexApiV6::IxteMex.Api.V6.Data.Device.Settings;
 
 namespace IxteMex.Api.V6.Device {
     /// <summary>

@@ -1,11 +1,14 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.V6.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.V6.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV6::IxteMex.Api.V6.Data.Device.Settings;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Tasks;
 using IxteMex.Api.Devices;
+using IxteMexApiV6::IxteMex.Api.Devices;
 
 namespace IxteMex.Api.V6.Device {
     /// <summary>

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 namespace IxteMex.Api.V6.Editors {
   using System;
   using System.Collections.Generic;
@@ -12,6 +14,7 @@ namespace IxteMex.Api.V6.Editors {
   using Brarovo.Framework.Common;
   using Brarovo.Framework.Data;
   using IxteMex.Api.Exceptions;
+  using IxteMexApiV6::IxteMex.Api.Exceptions;
 
   internal sealed partial class EditSessionWriter : IDisposable {
 

@@ -1,19 +1,21 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using CommandExecute = IxteMex.Api.Data.Device.Tasks.CommandExecute;
-using ParameterExecute = IxteMex.Api.Data.Device.Tasks.ParameterExecute;
+using IxteMexApiV6::IxteMex.Api.Data.Device;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Tasks;
+using CommandExecute = IxteMexApiV6::IxteMex.Api.Data.Device.Tasks.CommandExecute;
+using ParameterExecute = IxteMexApiV6::IxteMex.Api.Data.Device.Tasks.ParameterExecute;
 using CorrectionReason = Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason;
-using CorrectionReasonEnum = IxteMex.Api.Data.Device.Tasks.CorrectionReasonEnum;
-using CorrectionDocumentType = IxteMex.Api.Data.Device.Tasks.CorrectionDocumentType;
-using Res = IxteMex.Api.Data.Device.Tasks;
+using CorrectionReasonEnum = IxteMexApiV6::IxteMex.Api.Data.Device.Tasks.CorrectionReasonEnum;
+using CorrectionDocumentType = IxteMexApiV6::IxteMex.Api.Data.Device.Tasks.CorrectionDocumentType;
+using Res = IxteMexApiV6::IxteMex.Api.Data.Device.Tasks;
 
-using Document = IxteMex.Api.Data.Print.Document;
+using Document = IxteMexApiV6::IxteMex.Api.Data.Print.Document;
 
 // ReSharper disable once CheckNamespace
 
@@ -32,7 +34,7 @@ namespace IxteMex.Api.V6.Extensions
     /// Конвертирует задачу в DTO
     /// </summary>
     /// <param name="task">Конвертируемая задача</param>
-    public static CorrectionTask ConvertToApi([NotNull] this CashServer.Services.Data.AgentTasks.Ffd10CorrectionTask task)
+    public static CorrectionTask ConvertToApi([NotNull] this Brarovo.CashServer.Services.Data.AgentTasks.Ffd10CorrectionTask task)
     {
       if (task == null)
         throw new ArgumentNullException(nameof(task));
@@ -101,7 +103,7 @@ namespace IxteMex.Api.V6.Extensions
     /// Конвертирует задачу вывода текста на дисплей покупателя в DTO
     /// </summary>
     /// <param name="task">Конвертируемая задача</param>
-    public static CustomerDisplayTextTask ConvertToApi([NotNull]this CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task)
+    public static CustomerDisplayTextTask ConvertToApi([NotNull]this Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task)
     {
       if (task == null)
         throw new ArgumentNullException(nameof(task));
@@ -443,11 +445,11 @@ namespace IxteMex.Api.V6.Extensions
     /// <summary>
     /// Only SELL and BUY are supported; any other document type throws.
     /// </summary>
-    private static CorrectionDocumentType ConvertToApi(this CashServer.Services.Data.AgentTasks.CorrectionDocumentType type)
+    private static CorrectionDocumentType ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.CorrectionDocumentType type)
     {
-      if (type == CashServer.Services.Data.AgentTasks.CorrectionDocumentType.SELL)
+      if (type == Brarovo.CashServer.Services.Data.AgentTasks.CorrectionDocumentType.SELL)
         return CorrectionDocumentType.SELL;
-      if (type == CashServer.Services.Data.AgentTasks.CorrectionDocumentType.BUY)
+      if (type == Brarovo.CashServer.Services.Data.AgentTasks.CorrectionDocumentType.BUY)
         return CorrectionDocumentType.BUY;
 
       throw new ArgumentOutOfRangeException(nameof(type), type, null);
@@ -491,11 +493,11 @@ namespace IxteMex.Api.V6.Extensions
     /// Конвертация расширений чека из объектов api в объекты, передаваемые через taskkiller
     /// </summary>
     /// <param name="chequeExtensions"></param>
-    public static CashServer.Services.Data.CashRegisterChequeExtensions ConvertToBrarovo(this CashRegisterChequeExtensions chequeExtensions)
+    public static Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions ConvertToBrarovo(this CashRegisterChequeExtensions chequeExtensions)
     {
       // No null check is done here: a null argument or null BeforeCheque or AfterCheque collection
       // throws. Only the Markup of each entry is passed on.
-      return new CashServer.Services.Data.CashRegisterChequeExtensions(
+      return new Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions(
         chequeExtensions.BeforeCheque.Select(d => d.Markup),
         chequeExtensions.AfterCheque.Select(d => d.Markup),
         chequeExtensions.PastOrderId,

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,6 +10,7 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V6.Extensions

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 namespace IxteMex.Api.V6.Extensions
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
 
-    using IxteMex.Api.Data.Device.Tasks;
+    using IxteMexApiV6::IxteMex.Api.Data.Device.Tasks;
 
     /// <summary>
     /// The <see cref="BillTask"/> extensions.
@@ -20,7 +22,7 @@ namespace IxteMex.Api.V6.Extensions
         /// <returns>
         /// Объект представления АПИ задания агента.
         /// </returns>
-        public static BillTask ConvertToApi(this CashServer.Services.Data.AgentTasks.BillTask task)
+        public static BillTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.BillTask task)
         {
             if (task == null)
             {

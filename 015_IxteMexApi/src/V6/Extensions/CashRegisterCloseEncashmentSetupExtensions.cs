@@ -1,5 +1,7 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV6::IxteMex.Api.Data.Device;
 
 namespace IxteMex.Api.V6.Extensions
 {

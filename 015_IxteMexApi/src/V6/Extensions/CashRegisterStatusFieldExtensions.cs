@@ -1,6 +1,8 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System.Collections.Generic;
 
-using IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Tasks;
 
 namespace IxteMex.Api.V6.Extensions
 {

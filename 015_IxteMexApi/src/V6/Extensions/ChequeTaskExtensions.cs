@@ -1,10 +1,12 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 namespace IxteMex.Api.V6.Extensions
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
 
-    using IxteMex.Api.Data.Device.Tasks;
+    using IxteMexApiV6::IxteMex.Api.Data.Device.Tasks;
 
     /// <summary>
     /// The <see cref="ChequeTask"/> extensions.

@@ -1,7 +1,10 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using IxteMex.Api.Data.Brd;
+using IxteMexApiV6::IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.V6.Extensions
 {

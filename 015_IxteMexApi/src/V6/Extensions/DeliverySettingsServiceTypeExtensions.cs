@@ -1,5 +1,7 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System.Collections.Generic;
-using FrontApiData = IxteMex.Api.Data.Organization;
+using FrontApiData = IxteMexApiV6::IxteMex.Api.Data.Organization;
 using Brarovo.Data;
 
 namespace IxteMex.Api.V6.Extensions

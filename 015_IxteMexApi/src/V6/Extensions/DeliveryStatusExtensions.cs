@@ -1,7 +1,9 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
-using FrontApiData = IxteMex.Api.Data.Brd;
+using FrontApiData = IxteMexApiV6::IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.V6.Extensions
 {

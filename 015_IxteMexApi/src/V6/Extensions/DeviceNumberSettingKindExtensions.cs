@@ -1,5 +1,7 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV6::IxteMex.Api.Data.Device.Settings;
 using Brarovo.Data;
 
 namespace IxteMex.Api.V6.Extensions

@@ -1,4 +1,6 @@
-using IxteMex.Api.V6.Data.Device.Settings;
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
+using IxteMexApiV6::IxteMex.Api.V6.Data.Device.Settings;
 using System.Collections.Generic;
 
 namespace IxteMex.Api.V6.Extensions

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using Brarovo.Common;
-using FontApi = IxteMex.Api.Data.View.Font;
+using FontApi = IxteMexApiV6::IxteMex.Api.Data.View.Font;
 
 namespace IxteMex.Api.V6.Extensions
 {

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using DrawingFontStyle = System.Drawing.FontStyle;
-using FontStyleApi = IxteMex.Api.Data.View.FontStyle;
+using FontStyleApi = IxteMexApiV6::IxteMex.Api.Data.View.FontStyle;
 
 namespace IxteMex.Api.V6.Extensions
 {

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System.Collections.Generic;
 using FrontCorporatedProperties = Brarovo.CashServer.Services.Data.IFrontCorporatedProperties;
-using ApiData = IxteMex.Api.Data.Organization;
+using ApiData = IxteMexApiV6::IxteMex.Api.Data.Organization;
 using CashServerData = Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services;
 using Brarovo.Data;

@@ -1,4 +1,6 @@
-using FrontApiData = IxteMex.Api.Data.Brd;
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
+using FrontApiData = IxteMexApiV6::IxteMex.Api.Data.Brd;
 using CashServerData = Brarovo.CashServer.Services.Data;
 using System.Collections.Generic;
 

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using CashServerData = Brarovo.CashServer.Services.Data.Kitchen;
-using FrontApiData = IxteMex.Api.Data.Kitchen;
+using FrontApiData = IxteMexApiV6::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V6.Extensions
 {
@@ -13,7 +15,7 @@ namespace IxteMex.Api.V6.Extensions
         /// Преобразует статусы блюд.
         /// </summary>
         /// <param name="status">Статусы блюд из Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus.</param>
-        /// <returns>Статусы блюд из IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.</returns>
+        /// <returns>Статусы блюд из IxteMexApiV6::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.</returns>
         public static FrontApiData.KitchenOrderItemProcessingStatus ToApiProcessingStatus(this CashServerData.ProductProcessingStatus status)
         {
             // Each processing status maps to the API status of the same name. A new internal

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Reactive;
 using Brarovo.CashServer.Services.Data;
@@ -6,9 +8,11 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Exceptions;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Common;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.UI;
+using IxteMexApiV6::IxteMex.Api.UI;
 
 namespace IxteMex.Api.V6.Payment
 {

@@ -1,9 +1,12 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 #region Using directives
 
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data.Brd;
+using IxteMexApiV6::IxteMex.Api.Data.Brd;
 
 #endregion
 

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 #region Using directives
 
 using System;
@@ -6,7 +8,7 @@ using System.Security.Permissions;
 using IxteMex.Api.Data;
 using IxteMex.Api.V6.Data.Organization.Sections;
 using IxteMex.Api.V6.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
 
 #endregion
 

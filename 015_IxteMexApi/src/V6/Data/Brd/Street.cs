@@ -1,10 +1,12 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 #region Using directives
 
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
 
 #endregion
 

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 namespace IxteMex.Api.V6.Data.Device
 {
     using System;
@@ -6,7 +8,7 @@ namespace IxteMex.Api.V6.Data.Device
 
     using IxteMex.Api.Data;
 
-    using api = IxteMex.Api.Data.Device;
+    using api = IxteMexApiV6::IxteMex.Api.Data.Device;
 
     /// <summary>
     /// Represents cafe session.

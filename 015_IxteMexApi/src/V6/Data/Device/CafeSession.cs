@@ -1,8 +1,10 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV6::IxteMex.Api.Data.Device;
 
 namespace IxteMex.Api.V6.Data.Device
 {

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV6::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V6.Data.Kitchen {
 

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Security.Permissions;
@@ -8,7 +10,7 @@ namespace IxteMex.Api.V6.Data.Orders {
 	/// round-trip.
 	/// </summary>
 	[Serializable]
-	internal sealed class BraratroCard51OrderInfo : IxteMex.Api.Data.Orders.IBraratroCard51OrderInfo, System.Runtime.Serialization.ISerializable {
+	internal sealed class BraratroCard51OrderInfo : IxteMexApiV6::IxteMex.Api.Data.Orders.IBraratroCard51OrderInfo, System.Runtime.Serialization.ISerializable {
 		#region constructor
 		public BraratroCard51OrderInfo() {
 

@@ -1,8 +1,11 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
 using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V6.Data.Orders {
 	/// <summary>

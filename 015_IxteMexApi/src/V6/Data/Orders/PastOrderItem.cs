@@ -1,10 +1,13 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV6::IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Data.Orders;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
-using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
+using IProduct = IxteMexApiV6::IxteMex.Api.Data.Assortment.IProduct;
+using IProductSize = IxteMexApiV6::IxteMex.Api.Data.Assortment.IProductSize;
 
 namespace IxteMex.Api.V6.Data.Orders
 {

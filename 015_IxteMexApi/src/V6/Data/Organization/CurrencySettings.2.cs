@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Globalization;
 using System.Runtime.Serialization;

@@ -1,10 +1,14 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using IxteMex.Api.Data.Organization;
+using IxteMexApiV6::IxteMex.Api.Data.Organization;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V6.Data.Organization
 {

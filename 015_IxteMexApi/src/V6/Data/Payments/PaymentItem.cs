@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 #region Using directives
 
 using System;
@@ -7,7 +9,7 @@ using IxteMex.Api.V6.Data.Organization;
 using IxteMex.Api.V6.Data.Orders;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
 
 #endregion
 

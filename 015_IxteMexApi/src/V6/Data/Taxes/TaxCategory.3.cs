@@ -1,10 +1,12 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 namespace IxteMex.Api.V6.Data.Taxes
 {
     using System;
     using System.Runtime.Serialization;
     using System.Security.Permissions;
     using IxteMex.Api.Data;
-    using api = IxteMex.Api.Data.Taxes;
+    using api = IxteMexApiV6::IxteMex.Api.Data.Taxes;
 
     /// <summary>
     /// Serializable tax category with a name and VAT rate. It uses the same ISerializable key

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV6::IxteMex.Api.Data.Taxes;
 
 namespace IxteMex.Api.V6.Data.Taxes
 {

@@ -1,11 +1,14 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV6::IxteMex.Api.Data.Device;
 using IxteMex.Api.Devices.ChequeTaskProcessor;
+using IxteMexApiV6::IxteMex.Api.Devices.ChequeTaskProcessor;
 using IxteMex.Api.V6.Extensions;
 using AgentPostResult = Brarovo.Data.AgentPostResult;
 using ChequeTask = Brarovo.Data.ChequeTask;

@@ -1,6 +1,9 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.Devices.ChequeTaskProcessor;
+using IxteMexApiV6::IxteMex.Api.Devices.ChequeTaskProcessor;
 using CashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
 using CashRegisterV6 = IxteMex.Api.V6.Data.Projector;
 using UserV6 = IxteMex.Api.V6.Data.Projector;

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 
@@ -28,7 +30,7 @@ namespace IxteMex.Api.V6.Editors.Actions
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             // An order that is not an IEntity yields no id, so no lock is requested for it.
-            var deliveryOrderIdOrDefault = Order as IxteMex.Api.Data.Common.IEntity;
+            var deliveryOrderIdOrDefault = Order as IxteMexApiV6::IxteMex.Api.Data.Common.IEntity;
             if(deliveryOrderIdOrDefault != null)
             {
                 yield return deliveryOrderIdOrDefault.Id;
@@ -84,7 +86,7 @@ namespace IxteMex.Api.V6.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV6::IxteMex.Api.Data.Common.IEntity)Order);
             }
         }
     }

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V6.Editors.Actions
@@ -28,7 +30,7 @@ namespace IxteMex.Api.V6.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            var deliveryOrderIdOrDefault = Order as IxteMex.Api.Data.Common.IEntity;
+            var deliveryOrderIdOrDefault = Order as IxteMexApiV6::IxteMex.Api.Data.Common.IEntity;
             if(deliveryOrderIdOrDefault != null)
             {
                 yield return deliveryOrderIdOrDefault.Id;
@@ -77,7 +79,7 @@ namespace IxteMex.Api.V6.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV6::IxteMex.Api.Data.Common.IEntity)Order);
             }
         }
     }

@@ -1,9 +1,12 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV6::IxteMex.Api.Data.Common;
+using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
 using IDeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
 
 namespace IxteMex.Api.V6.Editors.Actions

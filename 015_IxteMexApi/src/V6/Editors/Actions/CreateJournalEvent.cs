@@ -1,9 +1,11 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.Data;
-using IxteMex.Api.Data.JournalEvents;
+using IxteMexApiV6::IxteMex.Api.Data.JournalEvents;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V6.Extensions;
 

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
@@ -6,10 +8,13 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Data.Common;
+using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
 using Brarovo.Framework.Data;
 using System;
 using System.Collections.Generic;
@@ -32,7 +37,7 @@ namespace IxteMex.Api.V6.Editors.Actions
         #region Properties
 
         /// <summary>Удаляемый платёж</summary>
-        public IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
+        public IxteMexApiV6::IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
 
         /// <summary>Заказ, из которого удаляется платёж</summary>
         public IDeliveryOrderStub Order { get; set; }

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,10 +14,13 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data.Common;
+using IxteMexApiV6::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Orders;
+using IxteMexApiV6::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV6::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV6::IxteMex.Api.Editors.Stubs;
 using IxteMex.Localization.Resources;
 
 namespace IxteMex.Api.V6.Editors.Actions

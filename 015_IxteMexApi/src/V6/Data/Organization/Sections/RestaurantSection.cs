@@ -1,9 +1,12 @@
+extern alias IxteMexApiV6;
+using IxteMexApiV6::IxteMex.Api.V6;
 using System;
 using System.Collections.Generic;
 using System.Security.Permissions;
 using IxteMex.Api.Data;
 using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV6::IxteMex.Api.Data.Organization;
+using IxteMexApiV6::IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.V6.Data.Organization.Sections {
 	[Serializable]
