@@ -10,7 +10,7 @@ namespace Brarovo.Data {
     /// </summary>
 
     [DataClass("HousesRange")]
-    public class HousesRange {
+    public class HousesRange : Brarovo.Common.Services.DeliveryServices.Restrictions.IHousesRange {
         /// <summary>
         /// PostInit для создания
         /// </summary>
@@ -116,5 +116,10 @@ namespace Brarovo.Data {
             }
         }
 
+        IReadOnlyList<string> Brarovo.Common.Services.DeliveryServices.Restrictions.IHousesRange.SpecificNumbers {
+            get {
+                return specificNumbers;
+            }
+        }
     }
 }

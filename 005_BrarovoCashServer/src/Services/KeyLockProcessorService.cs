@@ -78,11 +78,10 @@ namespace Brarovo.CashServer.Services
                 // FreeKey and Blocked results, and a new subscriber first gets the latest value,
                 // initially Empty.
                 this.KeyInserted = (IObservable<KeyStatusUpdatedEventArgs>)Observable.Where<KeyStatusUpdatedEventArgs>((IObservable<KeyStatusUpdatedEventArgs>)this.keyStatusUpdated, (Func<KeyStatusUpdatedEventArgs, bool>)(s => s.User != null));
-                this.FreeKeyInserted = (IObservable<KeyStatusUpdatedEventArgs>)Observable.Where<KeyStatusUpdatedEventArgs>((IObservable<KeyStatusUpdatedEventArgs>)this.keyStatusUpdated, (Func<KeyStatusUpdatedEventArgs, bool>)(s => s.User == null && s.UserAuthorizationFailReason == UserAuthorizationFailReason.FreeKey));
-                // Empty status is assumed to carry ReceivedEventWithoutKey, so it counts as a
-                // removal.
-                this.KeyRemoved = (IObservable<KeyStatusUpdatedEventArgs>)Observable.Where<KeyStatusUpdatedEventArgs>((IObservable<KeyStatusUpdatedEventArgs>)this.keyStatusUpdated, (Func<KeyStatusUpdatedEventArgs, bool>)(s => s.User == null && s.UserAuthorizationFailReason == UserAuthorizationFailReason.ReceivedEventWithoutKey));
-                this.KeyFailed = (IObservable<KeyStatusUpdatedEventArgs>)Observable.Where<KeyStatusUpdatedEventArgs>((IObservable<KeyStatusUpdatedEventArgs>)this.keyStatusUpdated, (Func<KeyStatusUpdatedEventArgs, bool>)(s => s.User == null && s.UserAuthorizationFailReason != UserAuthorizationFailReason.ReceivedEventWithoutKey));
+                this.FreeKeyInserted = (IObservable<KeyStatusUpdatedEventArgs>)Observable.Where<KeyStatusUpdatedEventArgs>((IObservable<KeyStatusUpdatedEventArgs>)this.keyStatusUpdated, (Func<KeyStatusUpdatedEventArgs, bool>)(s => s.User == null && s.UserAuthorizationFailReason == UserAuthorizationFailReason.KeyNotFound));
+                // Empty status carries no fail reason (None), so it counts as a removal.
+                this.KeyRemoved = (IObservable<KeyStatusUpdatedEventArgs>)Observable.Where<KeyStatusUpdatedEventArgs>((IObservable<KeyStatusUpdatedEventArgs>)this.keyStatusUpdated, (Func<KeyStatusUpdatedEventArgs, bool>)(s => s.User == null && s.UserAuthorizationFailReason == UserAuthorizationFailReason.None));
+                this.KeyFailed = (IObservable<KeyStatusUpdatedEventArgs>)Observable.Where<KeyStatusUpdatedEventArgs>((IObservable<KeyStatusUpdatedEventArgs>)this.keyStatusUpdated, (Func<KeyStatusUpdatedEventArgs, bool>)(s => s.User == null && s.UserAuthorizationFailReason != UserAuthorizationFailReason.None));
             }
         }
 
@@ -210,8 +209,8 @@ namespace Brarovo.CashServer.Services
                     // between the event and the dispatch.
                     if ((currentSession != null ? (currentSession.AuthType == AuthType.Key ? 1 : 0) : 0) != 0)
                     {
-                        Events.OnBeforeLockUIByKey((object)null);
-                        Events.OnLockUI((object)null);
+                        IxteMex.Common.Ui.MvcFramework.Events.OnBeforeLockUIByKey((object)null);
+                        IxteMex.Common.Ui.MvcFramework.Events.OnLockUI((object)null);
                     }
                 }))));
             }
@@ -254,7 +253,7 @@ namespace Brarovo.CashServer.Services
                     {
                         this.keyStatusUpdated.OnNext(KeyStatusUpdatedEventArgs.Empty);
                     }
-                    this.keyStatusUpdated.OnNext(new KeyStatusUpdatedEventArgs(UserAuthorizationFailReason.Failed));
+                    this.keyStatusUpdated.OnNext(new KeyStatusUpdatedEventArgs(UserAuthorizationFailReason.KeyLockFailed));
                 }
                 else if (args.KeyInserted)
                 {
@@ -306,11 +305,11 @@ namespace Brarovo.CashServer.Services
             switch (users.Count)
             {
                 case 0:
-                    return new KeyStatusUpdatedEventArgs(UserAuthorizationFailReason.FreeKey, keySerialNumber);
+                    return new KeyStatusUpdatedEventArgs(UserAuthorizationFailReason.KeyNotFound, keySerialNumber);
                 case 1:
                     return new KeyStatusUpdatedEventArgs(users.Single<IUser>(), keySerialNumber);
                 default:
-                    return new KeyStatusUpdatedEventArgs(UserAuthorizationFailReason.Blocked, keySerialNumber);
+                    return new KeyStatusUpdatedEventArgs(UserAuthorizationFailReason.AmbiguousCardNumber, keySerialNumber);
             }
         }
 

@@ -1141,8 +1141,8 @@ namespace Brarovo.CashServer.Services.ProductStocks
 
 				private ProductStockEvent CreateWriteoffEvent(IUser user, IProduct product, decimal amount, DateTime writeoffTime, IStore store)
 				{
-					var rmsStore = store.ConvertTo();
-					var rmsAccount = settings.WriteoffAccount.ConvertTo();
+					var rmsStore = ((Brarovo.CashServer.Data.IRmsCompatible<Store>)store).ConvertTo();
+					var rmsAccount = ((Brarovo.CashServer.Data.IRmsCompatible<Account>)settings.WriteoffAccount).ConvertTo();
 					var rmsGroup = masterGroup.ConvertTo();
 					return new ProductStockWriteoffEvent(Guid.NewGuid(), null, writeoffTime, rmsGroup, writeoffTime, product.ConvertTo(), amount, user.ConvertTo(), rmsStore, rmsAccount);
 				}

@@ -33,6 +33,12 @@ namespace Brarovo.Common.Services.DeliveryServices.DeliveryDelayPrediction {
         Disable = 1,
         
         LogMode = 2,
+        
+        /// <summary>
+        /// The cash server's mode until the office server's setting is read: neither Enable (no
+        /// dialog) nor Disable.
+        /// </summary>
+        Inaccurate = 3,
     }
 }
 
