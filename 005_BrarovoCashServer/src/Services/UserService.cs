@@ -135,7 +135,7 @@ namespace Brarovo.CashServer.Services
 			if (user.IsPasswordExpired)
 				return LoginPageLocalResources.PasswordExpired;
 
-			currentUserService.ActiveSession = new UserSession(user, AuthType.KDSScreenUser);
+			currentUserService.ActiveSession = new UserSession(user, AuthType.KDSTerminal);
 			FrontEventsHelper.FireKDSSCreenAuthorization(user);
 			FillPersonalSettings(user);
 			return null;
@@ -389,9 +389,9 @@ namespace Brarovo.CashServer.Services
 			var checkResults = permissions.Select(p => user.Allowed(p, role));
 			switch (checkMode)
 			{
-				case PermissionsCheckMode.CheckAll:
+				case PermissionsCheckMode.All:
 					return checkResults.All(x => x);
-				case PermissionsCheckMode.CheckAny:
+				case PermissionsCheckMode.Any:
 					return checkResults.Any(x => x);
 				default:
 					throw new UnsupportedEnumValueException<PermissionsCheckMode>("checkMode", checkMode);
@@ -471,9 +471,9 @@ namespace Brarovo.CashServer.Services
 
 			switch (checkMode)
 			{
-				case PermissionsCheckMode.CheckAll:
+				case PermissionsCheckMode.All:
 					return Allowed(user, permissions);
-				case PermissionsCheckMode.CheckAny:
+				case PermissionsCheckMode.Any:
 					return AllowedAny(user, permissions);
 				default:
 					throw new UnsupportedEnumValueException<PermissionsCheckMode>("checkMode", checkMode);
