@@ -12,6 +12,11 @@ namespace IxteMex.Model
   /// </summary>
   internal class ManageCashDrawersModel : DisposableModelBase<ManageCashDrawersModel>, IManageCashDrawersModel
   {
+    public ManageCashDrawersModel(CashRegister cashRegister, ObservableCollection<CashDrawerHolder> cashDrawers)
+    {
+      (CashRegister, CashDrawers) = (cashRegister, cashDrawers);
+    }
+
     public CashRegister CashRegister { get; }
     public ObservableCollection<CashDrawerHolder> CashDrawers { get; set; }
 

@@ -845,7 +845,7 @@ internal sealed class ModelFactory : IModelFactory, IModelFactoryForApi, IDispos
     public IDeliveryModel CreateDelivery(IDeliveryOrderEntity order, ICustomerEntity customer)
     {
         var result = new Model.Deliveries.DeliveryModel(order.Id, customer, Services.Config.CorporatedProps.PersonalDataProcessingSettings);
-        result.Update(order, deliveryActionHistory: null);
+        result.Update(order, customer);
         return result;
     }
 
@@ -1072,7 +1072,7 @@ internal sealed class ModelFactory : IModelFactory, IModelFactoryForApi, IDispos
 
     public IDynamicRegionModel GetDynamicRegion(IProductTreeFilter filter, IProductPriceProvider productPriceProvider)
     {
-        return AllProductsModel.CreateDynamicRegionModel(filter, productPriceProvider, productFilter: null);
+        return AllProductsModel.CreateDynamicRegionModel(filter, productPriceProvider);
     }
 
     public IMenuModel GetMenuForOrderEdit(IOrderModel order)
