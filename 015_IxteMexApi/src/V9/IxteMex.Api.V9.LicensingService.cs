@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.Framework.Common;
 using log4net;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services;

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 

@@ -1,13 +1,14 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Reactive.Concurrency;
 using log4net;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Licensing;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
-using InsufficientLicenseException = IxteMex.Api.Exceptions.InsufficientLicenseException;
+using InsufficientLicenseException = IxteMexApiV9::IxteMex.Api.Exceptions.InsufficientLicenseException;
 
 namespace IxteMex.Api.V9
 {

@@ -1,25 +1,26 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Extensions;
-using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
-using ICity = IxteMex.Api.Data.Brd.ICity;
-using IStreet = IxteMex.Api.Data.Brd.IStreet;
-using IClient = IxteMex.Api.Data.Brd.IClient;
+using ICity = IxteMexApiV9::IxteMex.Api.Data.Brd.ICity;
+using IStreet = IxteMexApiV9::IxteMex.Api.Data.Brd.IStreet;
+using IClient = IxteMexApiV9::IxteMex.Api.Data.Brd.IClient;
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 
 namespace IxteMex.Api.V9

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 #pragma warning disable 618
 namespace IxteMex.Api.V9
 {
@@ -6,11 +7,11 @@ namespace IxteMex.Api.V9
     using System.Globalization;
 
     using Brarovo.CashServer.Services;
-    using IxteMex.Api.Data.DataTransferObjects;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.Payments;
-    using IxteMex.Api.RemotingHelpers;
-    using IxteMex.Api.UI;
+    using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+    using IxteMexApiV9::IxteMex.Api.Data.Orders;
+    using IxteMexApiV9::IxteMex.Api.Data.Payments;
+    using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
+    using IxteMexApiV9::IxteMex.Api.UI;
     using IxteMex.Api.V9.Extensions;
     using Brarovo.Framework.Diagnostics;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Linq;
 using System.Reactive;
@@ -5,24 +6,24 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using Brarovo.Common.Ui.Eventful;
 using IxteMex.Common.Ui.MvcFramework;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Screens;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Taxes;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Extensions;
 using IxteMex.Common.Ui.Core.CustomerDisplayHelper;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
-using IStreet = IxteMex.Api.Data.Brd.IStreet;
-using IClient = IxteMex.Api.Data.Brd.IClient;
-using IMarketingSource = IxteMex.Api.Data.Brd.IMarketingSource;
+using IStreet = IxteMexApiV9::IxteMex.Api.Data.Brd.IStreet;
+using IClient = IxteMexApiV9::IxteMex.Api.Data.Brd.IClient;
+using IMarketingSource = IxteMexApiV9::IxteMex.Api.Data.Brd.IMarketingSource;
 
 namespace IxteMex.Api.V9
 {

@@ -1,28 +1,28 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Linq;
 using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Goods;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV9::IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Extensions;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
-using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
-using IClient = IxteMex.Api.Data.Brd.IClient;
-using ICity = IxteMex.Api.Data.Brd.ICity;
-using IDeliveryCancelCause = IxteMex.Api.Data.Brd.IDeliveryCancelCause;
-using IMarketingSource = IxteMex.Api.Data.Brd.IMarketingSource;
-using IRegion = IxteMex.Api.Data.Brd.IRegion;
-using IReserve = IxteMex.Api.Data.Brd.IReserve;
+using IDiscountCard = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard;
+using IClient = IxteMexApiV9::IxteMex.Api.Data.Brd.IClient;
+using ICity = IxteMexApiV9::IxteMex.Api.Data.Brd.ICity;
+using IDeliveryCancelCause = IxteMexApiV9::IxteMex.Api.Data.Brd.IDeliveryCancelCause;
+using IMarketingSource = IxteMexApiV9::IxteMex.Api.Data.Brd.IMarketingSource;
+using IRegion = IxteMexApiV9::IxteMex.Api.Data.Brd.IRegion;
+using IReserve = IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve;
 using IReserveEntity = Brarovo.CashServer.Services.Data.IReserveEntity;
-using IStreet = IxteMex.Api.Data.Brd.IStreet;
+using IStreet = IxteMexApiV9::IxteMex.Api.Data.Brd.IStreet;
 
 namespace IxteMex.Api.V9
 {

@@ -1,17 +1,18 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using log4net;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Taxes;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Extensions;
 using IxteMex.Api.V9.Data;
@@ -139,7 +140,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Screen changes are already API objects, so no projection is needed.
         /// </summary>
-        public IObservable<IxteMex.Api.Data.Screens.IScreen> ScreenChanged =>
+        public IObservable<IxteMexApiV9::IxteMex.Api.Data.Screens.IScreen> ScreenChanged =>
             provider.ScreenChanged
             .ObserveOn(Scheduler.Default)
             .CatchToLog(plugin.Name, nameof(ScreenChanged), Log, CreateUnexpectedException)

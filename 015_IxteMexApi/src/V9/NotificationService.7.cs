@@ -1,12 +1,13 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.Data.Documents;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.V9.Extensions;
 
 namespace IxteMex.Api.V9

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9
 {
     using global::IxteMex.Api.V9.Extensions;
     using global::System;
     using global::System.Collections.Generic;
-    using RemotingHelpers = global::IxteMex.Api.RemotingHelpers;
+    using RemotingHelpers = IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 
     /// <summary>
     /// Сервис работы с уведомлениями 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -6,21 +7,20 @@ using System.Reactive.Subjects;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Api;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Orders.Security;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Documents;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Screens;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.View;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.OperationContexts;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Common;
 
 namespace IxteMex.Api.V9

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using AdvancedRpcLib;
 using log4net;
 using Brarovo.CashServer.Services;
@@ -8,11 +9,11 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Data;
 using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.OperationContexts;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.V9.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.CardProcessor;
@@ -418,7 +419,7 @@ namespace IxteMex.Api.V9
         }
 
         internal IDisposable SubscribeOnNavigatingToPaymentScreen(
-            IRemotableAction<ValueTuple<IOrder, IxteMex.Api.Data.Organization.IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>> handler,
+            IRemotableAction<ValueTuple<IOrder, IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale, IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext>> handler,
             IPluginHost plugin)
         {
             return Subscribe(navigatingToPaymentScreenSubscriptions, handler, plugin, "NavigatingToPaymentScreen");
@@ -462,7 +463,7 @@ namespace IxteMex.Api.V9
         }
 
         internal IDisposable SubscribeOnBeforeOrderBill(
-            IRemotableAction<ValueTuple<IOrder, IxteMex.Api.Data.Security.IUser, IOperationService, IViewManager>> handler,
+            IRemotableAction<ValueTuple<IOrder, IxteMexApiV9::IxteMex.Api.Data.Security.IUser, IOperationService, IViewManager>> handler,
             IPluginHost plugin)
         {
             return Subscribe(beforeOrderBillSubscriptions, handler, plugin, "BeforeOrderBill");
@@ -500,7 +501,7 @@ namespace IxteMex.Api.V9
         }
 
         internal IDisposable SubscribeOnDocumentInvoicePrinting(
-            IRemotableFunc<IxteMex.Api.Data.Documents.IDocument, ChequeExtensions> handler,
+            IRemotableFunc<IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument, ChequeExtensions> handler,
             IPluginHost plugin)
         {
             return Subscribe(documentInvoicePrintingSubscriptions, handler, plugin, "DocumentInvoicePrinting");
@@ -512,7 +513,7 @@ namespace IxteMex.Api.V9
         }
 
         internal IDisposable SubscribeOnOrderStorned(
-            IRemotableAction<ValueTuple<IOrder, Guid, IxteMex.Api.Data.Security.IUser>> handler,
+            IRemotableAction<ValueTuple<IOrder, Guid, IxteMexApiV9::IxteMex.Api.Data.Security.IUser>> handler,
             IPluginHost plugin)
         {
             return Subscribe(orderStornedSubscriptions, handler, plugin, "OrderStorned");

@@ -1,24 +1,25 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Users;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Users;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
-using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using ICredentials = IxteMex.Api.Data.Security.ICredentials;
+using IProductGroup = IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductGroup;
+using IUser = IxteMexApiV9::IxteMex.Api.Data.Security.IUser;
+using ICredentials = IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials;
 
 namespace IxteMex.Api.V9
 {

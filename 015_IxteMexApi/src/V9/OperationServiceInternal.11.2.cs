@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,17 +6,17 @@ using log4net;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMex.Api.V9.Data;
 using Brarovo.Telemetry;
-using IHostTerminalSettings = IxteMex.Api.Data.Organization.IHostTerminalSettings;
-using IDeliverySettings = IxteMex.Api.Data.Organization.IDeliverySettings;
-using IFrontDeliverySettings = IxteMex.Api.Data.Orders.IFrontDeliverySettings;
-using AutoAdditionSettings = IxteMex.Api.Data.Organization.IAutoAdditionSettings;
+using IHostTerminalSettings = IxteMexApiV9::IxteMex.Api.Data.Organization.IHostTerminalSettings;
+using IDeliverySettings = IxteMexApiV9::IxteMex.Api.Data.Organization.IDeliverySettings;
+using IFrontDeliverySettings = IxteMexApiV9::IxteMex.Api.Data.Orders.IFrontDeliverySettings;
+using AutoAdditionSettings = IxteMexApiV9::IxteMex.Api.Data.Organization.IAutoAdditionSettings;
 
 namespace IxteMex.Api.V9
 {

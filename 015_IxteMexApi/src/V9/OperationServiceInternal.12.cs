@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,16 +13,16 @@ using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Kitchen;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Exceptions;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
 using Permission = Brarovo.Data.Permission;
 using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
-using IKitchenOrderCookingItem = IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem;
-using IKitchenOrderModifierItem = IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem;
-using KitchenOrderDto = IxteMex.Api.Data.Kitchen.KitchenOrderDto;
+using IKitchenOrderCookingItem = IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem;
+using IKitchenOrderModifierItem = IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem;
+using KitchenOrderDto = IxteMexApiV9::IxteMex.Api.Data.Kitchen.KitchenOrderDto;
 using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
 
 namespace IxteMex.Api.V9 {

@@ -1,23 +1,23 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reactive.Disposables;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Search;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Editors;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.UI;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
 using IxteMex.Api.V9.Data;
-using IEditSession = IxteMex.Api.Editors.IEditSession;
-using Brarovo.CashServer.Services.Data.Parameters;
+using IEditSession = IxteMexApiV9::IxteMex.Api.Editors.IEditSession;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.Telemetry;
 
@@ -229,7 +229,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 		
-		IReadOnlyList<IxteMex.Api.Data.Brd.IStreet> IOperationServiceInternal.GetAllStreets()
+		IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Brd.IStreet> IOperationServiceInternal.GetAllStreets()
 		{
 			BrarovoMetrics.RecordWithTags("GetAllStreets", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
 			Log.Trace("Start method GetAllStreets");
@@ -249,7 +249,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 		
-		IReadOnlyList<IxteMex.Api.Data.Brd.IStreet> IOperationServiceInternal.GetActiveStreets()
+		IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Brd.IStreet> IOperationServiceInternal.GetActiveStreets()
 		{
 			BrarovoMetrics.RecordWithTags("GetActiveStreets", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
 			Log.Trace("Start method GetActiveStreets");
@@ -267,7 +267,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 		
-		IReadOnlyList<IxteMex.Api.Data.Brd.IStreet> IOperationServiceInternal.SearchStreets(string query, SearchType searchType, StreetFields fields, IReadOnlyList<IxteMex.Api.Data.Brd.ICity> cities)
+		IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Brd.IStreet> IOperationServiceInternal.SearchStreets(string query, SearchType searchType, StreetFields fields, IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Brd.ICity> cities)
 		{
 			BrarovoMetrics.RecordWithTags("SearchStreets", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
 			// A null city list is logged as "null" and is allowed. The check below covers only the
@@ -292,7 +292,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		IReadOnlyList<IxteMex.Api.Data.Brd.IClient> IOperationServiceInternal.SearchClients(string query, ICredentials credentials, SearchType searchType, ClientFields fields)
+		IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Brd.IClient> IOperationServiceInternal.SearchClients(string query, ICredentials credentials, SearchType searchType, ClientFields fields)
 		{
 			BrarovoMetrics.RecordWithTags("SearchClients", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
 			Log.Trace($"Start method SearchClients with argument(s) query={query} searchType={searchType} fields={fields} ");
@@ -319,7 +319,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 		
-		IReadOnlyList<IxteMex.Api.Data.Assortment.IProductSize> IOperationServiceInternal.GetProductScaleSizes(IxteMex.Api.Data.Assortment.IProductScale productScale)
+		IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize> IOperationServiceInternal.GetProductScaleSizes(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductScale productScale)
 		{
 			BrarovoMetrics.RecordWithTags("GetProductScaleSizes", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
 			Log.Trace($"Start method GetProductScaleSizes with argument(s) productScale={productScale} ");
@@ -341,7 +341,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 		
-		IReadOnlyList<IxteMex.Api.Data.Orders.IDeliveryOrder> IOperationServiceInternal.GetRelatedDeliveryOrders(IxteMex.Api.Data.Orders.IDeliveryOrder delivery)
+		IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder> IOperationServiceInternal.GetRelatedDeliveryOrders(IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder delivery)
 		{
 			BrarovoMetrics.RecordWithTags("GetRelatedDeliveryOrders", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
 			Log.Trace($"Start method GetRelatedDeliveryOrders with argument(s) delivery={delivery} ");

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,19 +12,18 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Data.V3;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.OperationContexts;
+using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.Framework.Common;
-using static IxteMex.Api.Common.ServiceProviderFactory;
 
 using CashServerServices = Brarovo.CashServer.Services;
 using CashServerServicesDataKitchen = Brarovo.CashServer.Services.Kitchen;
-using ApiDtoKitchen = IxteMex.Api.Data.Kitchen;
+using ApiDtoKitchen = IxteMexApiV9::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V9
 {
@@ -485,7 +485,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto SendDeliverySms(string phone, string message, int orderNumber, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
+        private IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto SendDeliverySms(string phone, string message, int orderNumber, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
         {
             if (phone == null)
             {
@@ -523,7 +523,7 @@ namespace IxteMex.Api.V9
                         originName: deliveryOrder.OriginName)
                     ).CallSync();
 
-                return new IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto{IsError = sendingResult.IsError, ErrorText = sendingResult.ErrorText};
+                return new IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto{IsError = sendingResult.IsError, ErrorText = sendingResult.ErrorText};
             }
             catch (BrarovoServiceConnectionException e)
             {
@@ -531,7 +531,7 @@ namespace IxteMex.Api.V9
             }
             catch (BrarovoServiceException e)
             {
-                return new IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto{IsError = true, ErrorText = e.Message};
+                return new IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto{IsError = true, ErrorText = e.Message};
             }
         }
 

@@ -1,19 +1,20 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Print;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Telemetry = Brarovo.Telemetry;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using IReserve = IxteMex.Api.Data.Brd.IReserve;
-using OrderItemCourse = IxteMex.Api.Data.Orders.OrderItemCourse;
-using ICredentials = IxteMex.Api.Data.Security.ICredentials;
+using IOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder;
+using ChequeAdditionalInfo = IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using IReserve = IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve;
+using OrderItemCourse = IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemCourse;
+using ICredentials = IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials;
 
 namespace IxteMex.Api.V9
 {

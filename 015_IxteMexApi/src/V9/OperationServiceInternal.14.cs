@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,28 +16,28 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Device;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.Framework.Common;
-using ApiRide = IxteMex.Api.Data.Brd.Ride;
-using Document = IxteMex.Api.Data.Print.Document;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
-using IDocument = IxteMex.Api.Data.Documents.IDocument;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
+using ApiRide = IxteMexApiV9::IxteMex.Api.Data.Brd.Ride;
+using Document = IxteMexApiV9::IxteMex.Api.Data.Print.Document;
+using IDeliveryOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IDocument = IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument;
+using IOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder;
 using IStatusBarItem = Brarovo.CashServer.Services.IStatusBarItem;
-using IViewManager = IxteMex.Api.UI.IViewManager;
-using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
-using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
-using PaymentSplitMode = IxteMex.Api.Data.Payments.PaymentSplitMode;
+using IViewManager = IxteMexApiV9::IxteMex.Api.UI.IViewManager;
+using OrganizationDetailsInfo = IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using PastOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder;
+using PaymentSplitMode = IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode;
 using Ride = Brarovo.CashServer.Services.Data.Ride;
-using RideStatus = IxteMex.Api.Data.Brd.RideStatus;
-using VatInvoiceOrderItem = IxteMex.Api.UI.VatInvoiceOrderItem;
+using RideStatus = IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus;
+using VatInvoiceOrderItem = IxteMexApiV9::IxteMex.Api.UI.VatInvoiceOrderItem;
 
 namespace IxteMex.Api.V9
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.Framework.Common;
@@ -17,7 +18,7 @@ namespace IxteMex.Api.V9 {
         /// rejected for a null argument. Credentials are not written to the trace, only the product
         /// map.
         /// </summary>
-        IxteMex.Api.Data.Orders.ProductsSellingRestrictions IOperationServiceInternal.CheckStopListProductsSellingRestrictions(System.Collections.Generic.Dictionary<IxteMex.Api.Data.Assortment.ProductAndSize, decimal> productsAndAmount, IxteMex.Api.Data.Security.ICredentials credentials) {
+        IxteMexApiV9::IxteMex.Api.Data.Orders.ProductsSellingRestrictions IOperationServiceInternal.CheckStopListProductsSellingRestrictions(System.Collections.Generic.Dictionary<IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductAndSize, decimal> productsAndAmount, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials) {
                     BrarovoMetrics.RecordWithTags("CheckStopListProductsSellingRestrictions", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method CheckStopListProductsSellingRestrictions with argument(s) productsAndAmount={0} ", productsAndAmount));
                     // Credentials are checked before the read lock is taken, so a null value fails
@@ -33,7 +34,7 @@ namespace IxteMex.Api.V9 {
                         // cannot interleave with disposal.
                         Brarovo.CashServer.Services.Data.IUser authorizationCredentials = this.GetUser(credentials);
                         this.Log.DebugFormat("Plugin “{0}” is calling CheckStopListProductsSellingRestrictions operation", this.plugin.Name);
-                        IxteMex.Api.Data.Orders.ProductsSellingRestrictions result = this.CheckStopListProductsSellingRestrictions(authorizationCredentials, productsAndAmount);
+                        IxteMexApiV9::IxteMex.Api.Data.Orders.ProductsSellingRestrictions result = this.CheckStopListProductsSellingRestrictions(authorizationCredentials, productsAndAmount);
                         ILogExtensions.Trace(this.Log, ("End method CheckStopListProductsSellingRestrictions with " + result));
                         return result;
                     }
@@ -43,7 +44,7 @@ namespace IxteMex.Api.V9 {
         /// Registers a plugin payment processor. This is the only method here with a licence check,
         /// and the check is against the CONTROL_PAYMENTS flag.
         /// </summary>
-        System.IDisposable IOperationServiceInternal.RegisterPaymentSystem(IxteMex.Api.RemotingHelpers.IRemotablePaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder, IxteMex.Api.Data.Payments.FiscalPaymentTypeGroup fiscalPaymentTypeGroup) {
+        System.IDisposable IOperationServiceInternal.RegisterPaymentSystem(IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotablePaymentProcessor paymentProcessor, bool canProcessPaymentReturnWithoutOrder, IxteMexApiV9::IxteMex.Api.Data.Payments.FiscalPaymentTypeGroup fiscalPaymentTypeGroup) {
                     BrarovoMetrics.RecordWithTags("RegisterPaymentSystem", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method RegisterPaymentSystem with argument(s) paymentProcessor={0} canProcessPaymentReturnWithoutOrder={1} fiscalPaymentTypeGroup={2} ", paymentProcessor, canProcessPaymentReturnWithoutOrder, fiscalPaymentTypeGroup));
                     if ((paymentProcessor == null)) {
@@ -54,9 +55,9 @@ namespace IxteMex.Api.V9 {
                     // together with other bits, the AND leaves just CONTROL_PAYMENTS and the call
                     // goes on. The licence check runs after the null check but before the lock, so
                     // an unlicensed plugin never reaches the delegate.
-                    if (((this.plugin.AllowedOperations & IxteMex.Api.Data.ExternalPluginCharacteristics.AllowedOperations.CONTROL_PAYMENTS) 
-                                == IxteMex.Api.Data.ExternalPluginCharacteristics.AllowedOperations.None)) {
-                        throw new IxteMex.Api.Exceptions.LicenseRestrictionException("Method “RegisterPaymentSystem” isn't licensed.");
+                    if (((this.plugin.AllowedOperations & IxteMexApiV9::IxteMex.Api.Data.ExternalPluginCharacteristics.AllowedOperations.CONTROL_PAYMENTS) 
+                                == IxteMexApiV9::IxteMex.Api.Data.ExternalPluginCharacteristics.AllowedOperations.None)) {
+                        throw new IxteMexApiV9::IxteMex.Api.Exceptions.LicenseRestrictionException("Method “RegisterPaymentSystem” isn't licensed.");
                     }
                     using (ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                         this.Log.DebugFormat("Plugin “{0}” is calling RegisterPaymentSystem operation", this.plugin.Name);
@@ -79,7 +80,7 @@ namespace IxteMex.Api.V9 {
         /// the handle to the plugin's resources, then return it wrapped. There is no licence check
         /// here.
         /// </summary>
-        System.IDisposable IOperationServiceInternal.RegisterCashRegisterFactory(IxteMex.Api.RemotingHelpers.IRemotableCashRegisterFactory cashRegisterFactory) {
+        System.IDisposable IOperationServiceInternal.RegisterCashRegisterFactory(IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableCashRegisterFactory cashRegisterFactory) {
                     BrarovoMetrics.RecordWithTags("RegisterCashRegisterFactory", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method RegisterCashRegisterFactory with argument(s) cashRegisterFactory={0} ", cashRegisterFactory));
                     if ((cashRegisterFactory == null)) {
@@ -99,7 +100,7 @@ namespace IxteMex.Api.V9 {
         /// Same register pattern: the handle is added to the plugin's resources and returned
         /// wrapped.
         /// </summary>
-        System.IDisposable IOperationServiceInternal.RegisterScaleFactory(IxteMex.Api.RemotingHelpers.IRemotableScaleFactory scaleFactory) {
+        System.IDisposable IOperationServiceInternal.RegisterScaleFactory(IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableScaleFactory scaleFactory) {
                     BrarovoMetrics.RecordWithTags("RegisterScaleFactory", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method RegisterScaleFactory with argument(s) scaleFactory={0} ", scaleFactory));
                     if ((scaleFactory == null)) {
@@ -119,7 +120,7 @@ namespace IxteMex.Api.V9 {
         /// Same register pattern: the handle is added to the plugin's resources and returned
         /// wrapped.
         /// </summary>
-        System.IDisposable IOperationServiceInternal.RegisterChequeTaskProcessor(IxteMex.Api.RemotingHelpers.IRemotableChequeTaskProcessor chequeTaskProcessor) {
+        System.IDisposable IOperationServiceInternal.RegisterChequeTaskProcessor(IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableChequeTaskProcessor chequeTaskProcessor) {
                     BrarovoMetrics.RecordWithTags("RegisterChequeTaskProcessor", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method RegisterChequeTaskProcessor with argument(s) chequeTaskProcessor={0} ", chequeTaskProcessor));
                     if ((chequeTaskProcessor == null)) {
@@ -139,7 +140,7 @@ namespace IxteMex.Api.V9 {
         /// This overload records the same metric name as the overload below, so the metric alone
         /// cannot tell the two apart.
         /// </summary>
-        System.IDisposable IOperationServiceInternal.RegisterExternalCourierServicesProvider(string providerId, IxteMex.Api.RemotingHelpers.IRemotableFunc<(System.Guid delegateId, string name)[]> getServicesCallback) {
+        System.IDisposable IOperationServiceInternal.RegisterExternalCourierServicesProvider(string providerId, IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableFunc<(System.Guid delegateId, string name)[]> getServicesCallback) {
                     BrarovoMetrics.RecordWithTags("RegisterExternalCourierServicesProvider", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method RegisterExternalCourierServicesProvider with argument(s) providerId={0} getServicesCallback={1} ", providerId, getServicesCallback));
                     if ((providerId == null)) {
@@ -166,7 +167,7 @@ namespace IxteMex.Api.V9 {
         /// arguments must be non-null. The first argument that is null determines which parameter
         /// name the exception reports.
         /// </summary>
-        System.IDisposable IOperationServiceInternal.RegisterExternalCourierServicesProvider(string providerId, IxteMex.Api.RemotingHelpers.IRemotableFunc<(System.Guid delegateId, string name, bool isWebDelivery, byte[] icon, string additionalInfo)[]> getServicesCallback, IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMex.Api.Data.Brd.DeliveryPoint deliveryPoint, System.Guid providerId, IxteMex.Api.UI.IViewManager viewManager), IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult> getOfferCallback) {
+        System.IDisposable IOperationServiceInternal.RegisterExternalCourierServicesProvider(string providerId, IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableFunc<(System.Guid delegateId, string name, bool isWebDelivery, byte[] icon, string additionalInfo)[]> getServicesCallback, IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableFunc<(IxteMexApiV9::IxteMex.Api.Data.Brd.DeliveryPoint deliveryPoint, System.Guid providerId, IxteMexApiV9::IxteMex.Api.UI.IViewManager viewManager), IxteMexApiV9::IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult> getOfferCallback) {
                     BrarovoMetrics.RecordWithTags("RegisterExternalCourierServicesProvider", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method RegisterExternalCourierServicesProvider with argument(s) providerId={0} getServicesCallback={1} getOfferCallback={2} ", providerId, getServicesCallback, getOfferCallback));
                     if ((providerId == null)) {
@@ -182,7 +183,7 @@ namespace IxteMex.Api.V9 {
                         this.Log.DebugFormat("Plugin “{0}” is calling RegisterExternalCourierServicesProvider operation", this.plugin.Name);
                         // Each callback is adapted separately with InvokeRemotable, and each uses
                         // its own tuple signature.
-                        System.IDisposable result = this.RegisterExternalCourierServicesProvider(providerId, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<(System.Guid delegateId, string name, bool isWebDelivery, byte[] icon, string additionalInfo)[]>(getServicesCallback), IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<(IxteMex.Api.Data.Brd.DeliveryPoint deliveryPoint, System.Guid providerId, IxteMex.Api.UI.IViewManager viewManager), IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult>(getOfferCallback));
+                        System.IDisposable result = this.RegisterExternalCourierServicesProvider(providerId, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<(System.Guid delegateId, string name, bool isWebDelivery, byte[] icon, string additionalInfo)[]>(getServicesCallback), IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<(IxteMexApiV9::IxteMex.Api.Data.Brd.DeliveryPoint deliveryPoint, System.Guid providerId, IxteMexApiV9::IxteMex.Api.UI.IViewManager viewManager), IxteMexApiV9::IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult>(getOfferCallback));
                         this.plugin.AddResource(result);
                         IxteMex.Api.Extensions.RemotableDisposable remotableResult = new IxteMex.Api.Extensions.RemotableDisposable(result);
                         ILogExtensions.Trace(this.Log, ("End method RegisterExternalCourierServicesProvider with " + remotableResult));
@@ -194,7 +195,7 @@ namespace IxteMex.Api.V9 {
         /// Registers an address search provider. The callback maps a query string to an array of
         /// address tuples, and the nested tuple carries region details with an optional post code.
         /// </summary>
-        System.IDisposable IOperationServiceInternal.RegisterExternalAddressSearchProvider(IxteMex.Api.RemotingHelpers.IRemotableFunc<string, (string Street, string House, string Block, string Housing, decimal latitude, decimal longitude, string id, (string Area, string AreaType, string City, string District, string DistrictType, string Place, Nullable<int> PostCode))[]> getAddressesCallback) {
+        System.IDisposable IOperationServiceInternal.RegisterExternalAddressSearchProvider(IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableFunc<string, (string Street, string House, string Block, string Housing, decimal latitude, decimal longitude, string id, (string Area, string AreaType, string City, string District, string DistrictType, string Place, Nullable<int> PostCode))[]> getAddressesCallback) {
                     BrarovoMetrics.RecordWithTags("RegisterExternalAddressSearchProvider", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method RegisterExternalAddressSearchProvider with argument(s) getAddressesCallback={0} ", getAddressesCallback));
                     if ((getAddressesCallback == null)) {
@@ -214,7 +215,7 @@ namespace IxteMex.Api.V9 {
         /// Registers a company-info lookup provider. The callback maps a string to an
         /// ExternalCompanyInfo.
         /// </summary>
-        System.IDisposable IOperationServiceInternal.RegisterExternalCompanyInfoSearchProvider(IxteMex.Api.RemotingHelpers.IRemotableFunc<string, IxteMex.Api.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback) {
+        System.IDisposable IOperationServiceInternal.RegisterExternalCompanyInfoSearchProvider(IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableFunc<string, IxteMexApiV9::IxteMex.Api.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback) {
                     BrarovoMetrics.RecordWithTags("RegisterExternalCompanyInfoSearchProvider", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method RegisterExternalCompanyInfoSearchProvider with argument(s) getCompanyInfoCallback={0} ", getCompanyInfoCallback));
                     if ((getCompanyInfoCallback == null)) {
@@ -222,7 +223,7 @@ namespace IxteMex.Api.V9 {
                     }
                     using (ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                         this.Log.DebugFormat("Plugin “{0}” is calling RegisterExternalCompanyInfoSearchProvider operation", this.plugin.Name);
-                        System.IDisposable result = this.RegisterExternalCompanyInfoSearchProvider(IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<string, IxteMex.Api.Data.Brd.ExternalCompanyInfo>(getCompanyInfoCallback));
+                        System.IDisposable result = this.RegisterExternalCompanyInfoSearchProvider(IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<string, IxteMexApiV9::IxteMex.Api.Data.Brd.ExternalCompanyInfo>(getCompanyInfoCallback));
                         this.plugin.AddResource(result);
                         IxteMex.Api.Extensions.RemotableDisposable remotableResult = new IxteMex.Api.Extensions.RemotableDisposable(result);
                         ILogExtensions.Trace(this.Log, ("End method RegisterExternalCompanyInfoSearchProvider with " + remotableResult));
@@ -234,7 +235,7 @@ namespace IxteMex.Api.V9 {
         /// Registers a web-delivery restriction check. The handler is called with a delivery order
         /// and returns the result of the condition check.
         /// </summary>
-        System.IDisposable IOperationServiceInternal.RegisterWebDeliveryRestrictionsProvider(IxteMex.Api.RemotingHelpers.IRemotableFunc<IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler) {
+        System.IDisposable IOperationServiceInternal.RegisterWebDeliveryRestrictionsProvider(IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableFunc<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMexApiV9::IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler) {
                     BrarovoMetrics.RecordWithTags("RegisterWebDeliveryRestrictionsProvider", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method RegisterWebDeliveryRestrictionsProvider with argument(s) handler={0} ", handler));
                     if ((handler == null)) {
@@ -242,7 +243,7 @@ namespace IxteMex.Api.V9 {
                     }
                     using (ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                         this.Log.DebugFormat("Plugin “{0}” is calling RegisterWebDeliveryRestrictionsProvider operation", this.plugin.Name);
-                        System.IDisposable result = this.RegisterWebDeliveryRestrictionsProvider(IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult>(handler));
+                        System.IDisposable result = this.RegisterWebDeliveryRestrictionsProvider(IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMexApiV9::IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult>(handler));
                         this.plugin.AddResource(result);
                         IxteMex.Api.Extensions.RemotableDisposable remotableResult = new IxteMex.Api.Extensions.RemotableDisposable(result);
                         ILogExtensions.Trace(this.Log, ("End method RegisterWebDeliveryRestrictionsProvider with " + remotableResult));
@@ -254,7 +255,7 @@ namespace IxteMex.Api.V9 {
         /// Same register pattern: the handle is added to the plugin's resources and returned
         /// wrapped.
         /// </summary>
-        System.IDisposable IOperationServiceInternal.RegisterIdentifierCodeHandler(IxteMex.Api.RemotingHelpers.IRemotableIdentifierCodeHandler handler) {
+        System.IDisposable IOperationServiceInternal.RegisterIdentifierCodeHandler(IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableIdentifierCodeHandler handler) {
                     BrarovoMetrics.RecordWithTags("RegisterIdentifierCodeHandler", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method RegisterIdentifierCodeHandler with argument(s) handler={0} ", handler));
                     if ((handler == null)) {
@@ -274,7 +275,7 @@ namespace IxteMex.Api.V9 {
         /// Both API objects are converted to their server-side sources before the read lock is
         /// taken. Only the delegated check runs under the lock.
         /// </summary>
-        bool IOperationServiceInternal.CanProductBePaidWithPaymentType(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Payments.IPaymentType paymentType) {
+        bool IOperationServiceInternal.CanProductBePaidWithPaymentType(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType paymentType) {
                     BrarovoMetrics.RecordWithTags("CanProductBePaidWithPaymentType", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method CanProductBePaidWithPaymentType with argument(s) product={0} paymentType={1} ", product, paymentType));
                     if ((product == null)) {
@@ -298,7 +299,7 @@ namespace IxteMex.Api.V9 {
         /// credentials, then order, then calling context. If both arguments are null, the exception
         /// names credentials.
         /// </summary>
-        void IOperationServiceInternal.DeleteOrder(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Security.ICredentials credentials) {
+        void IOperationServiceInternal.DeleteOrder(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials) {
                     BrarovoMetrics.RecordWithTags("DeleteOrder", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method DeleteOrder with argument(s) order={0} ", order));
                     if ((credentials == null)) {
@@ -328,7 +329,7 @@ namespace IxteMex.Api.V9 {
         /// Uses the same checks and order as DeleteOrder. The reason is passed through without
         /// validation.
         /// </summary>
-        void IOperationServiceInternal.CancelReserve(IxteMex.Api.Data.Brd.IReserve reserve, IxteMex.Api.Data.Brd.ReserveCancelReason reason, IxteMex.Api.Data.Security.ICredentials credentials) {
+        void IOperationServiceInternal.CancelReserve(IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve reserve, IxteMexApiV9::IxteMex.Api.Data.Brd.ReserveCancelReason reason, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials) {
                     BrarovoMetrics.RecordWithTags("CancelReserve", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method CancelReserve with argument(s) reserve={0} reason={1} ", reserve, reason));
                     if ((credentials == null)) {
@@ -355,7 +356,7 @@ namespace IxteMex.Api.V9 {
         /// Allowed only from the default operation service. There are no argument checks, because a
         /// Guid cannot be null.
         /// </summary>
-        IxteMex.Api.Data.Brd.IReserve IOperationServiceInternal.TryGetReserveByExternalId(System.Guid externalId) {
+        IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve IOperationServiceInternal.TryGetReserveByExternalId(System.Guid externalId) {
                     BrarovoMetrics.RecordWithTags("TryGetReserveByExternalId", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method TryGetReserveByExternalId with argument(s) externalId={0} ", externalId));
                     if ((this.extensionPoint != ExtensionPoints.None)) {
@@ -365,7 +366,7 @@ namespace IxteMex.Api.V9 {
                         this.Log.DebugFormat("Plugin “{0}” is calling TryGetReserveByExternalId operation", this.plugin.Name);
                         // The server-side result is projected into the V9 API type before it is
                         // returned to the plugin.
-                        IxteMex.Api.Data.Brd.IReserve result = new IxteMex.Api.V9.Data.Projector().CreateFrom(this.TryGetReserveByExternalId(externalId));
+                        IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve result = new IxteMex.Api.V9.Data.Projector().CreateFrom(this.TryGetReserveByExternalId(externalId));
                         ILogExtensions.Trace(this.Log, ("End method TryGetReserveByExternalId with " + result));
                         return result;
                     }
@@ -413,7 +414,7 @@ namespace IxteMex.Api.V9 {
         /// because IReadOnlyList is covariant. The caller receives the same list instances, not
         /// copies.
         /// </summary>
-        System.Collections.Generic.IReadOnlyList<System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Orders.IOrderCookingItem>> IOperationServiceInternal.GetOrderItemProductGroups(IxteMex.Api.Data.Orders.IOrder order) {
+        System.Collections.Generic.IReadOnlyList<System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCookingItem>> IOperationServiceInternal.GetOrderItemProductGroups(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order) {
                     BrarovoMetrics.RecordWithTags("GetOrderItemProductGroups", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", this.plugin.Name }, { "Plugin.version", this.plugin.Version } });
                     ILogExtensions.Trace(this.Log, string.Format("Start method GetOrderItemProductGroups with argument(s) order={0} ", order));
                     if ((order == null)) {
@@ -422,7 +423,7 @@ namespace IxteMex.Api.V9 {
                     Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource = this.GetOrderSource(order);
                     using (ReaderWriterLockSlimExtensions.ReadLock readLock = this.PreventDisposing()) {
                         this.Log.DebugFormat("Plugin “{0}” is calling GetOrderItemProductGroups operation", this.plugin.Name);
-                        System.Collections.Generic.List<System.Collections.Generic.List<IxteMex.Api.Data.Orders.IOrderCookingItem>> result = this.GetOrderItemProductGroups(orderSource);
+                        System.Collections.Generic.List<System.Collections.Generic.List<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCookingItem>> result = this.GetOrderItemProductGroups(orderSource);
                         ILogExtensions.Trace(this.Log, ("End method GetOrderItemProductGroups with " + result));
                         return result;
                     }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -7,30 +8,30 @@ using JetBrains.Annotations;
 
 using Brarovo.CashServer.Services;
 using Brarovo.Data;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 
 using DiscountType = IxteMex.Api.Data.Orders.DiscountType;
 using ExtensionPoints = IxteMex.Api.Plugins.ExtensionPoints;
-using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
-using IDiscountType = IxteMex.Api.Data.Orders.IDiscountType;
-using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
-using IPreliminaryOrder = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
-using IPriceCategory = IxteMex.Api.Data.Orders.IPriceCategory;
+using IDiscountCard = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard;
+using IDiscountType = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType;
+using IPaymentType = IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType;
+using IPreliminaryOrder = IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
+using IPriceCategory = IxteMexApiV9::IxteMex.Api.Data.Orders.IPriceCategory;
 using IRefundPaymentInfo = IxteMex.Api.Data.Payments.IRefundPaymentInfo;
 using IRmsPaymentInfo = IxteMex.Api.Data.Payments.IRmsPaymentInfo;
 using PriceCategory = IxteMex.Api.Data.Orders.PriceCategory;
-using ISelectiveDiscountItemSettings = IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings;
+using ISelectiveDiscountItemSettings = IxteMexApiV9::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings;
 
 namespace IxteMex.Api.V9
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,11 +9,11 @@ using System.Xml.Linq;
 using JetBrains.Annotations;
 
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Extensions;
 
@@ -102,7 +103,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 
-        private IxteMex.Api.Data.Users.UserFullName GetUserFullName(CashServer.Services.Data.IUser user) {
+        private IxteMexApiV9::IxteMex.Api.Data.Users.UserFullName GetUserFullName(CashServer.Services.Data.IUser user) {
             return user.CreateApiUserFullName();
         }
 

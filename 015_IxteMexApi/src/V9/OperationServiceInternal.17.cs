@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 #region
 
 using System;
@@ -12,41 +13,26 @@ using Brarovo.Common;
 using Brarovo.CrossPlatform.Utils;
 using IxteMex.Api.Attributes;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Delivery;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Kitchen.Common;
-using IxteMex.Api.Data.Loyalty;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Data.Menu;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Settings;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Settings;
 using IxteMex.Api.Data.Terminals;
-using IxteMex.Api.Data.Topology;
-using IxteMex.Api.Data.Transport;
-using IxteMex.Api.Data.Transport.TransferOrderJournalEvents;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.View;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Localization;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Data.Kitchen;
-using IxteMex.Api.V9.Data.Loyalty;
-using IxteMex.Api.V9.Data.Menu;
 using IxteMex.Api.V9.Data.Orders;
 using IxteMex.Api.V9.Data.Payments;
-using IxteMex.Api.V9.Data.Settings;
-using IxteMex.Api.V9.Data.Terminals;
-using IxteMex.Api.V9.Data.Topology;
-using IxteMex.Api.V9.Data.Transport;
-using IxteMex.Api.V9.Data.Transport.TransferOrderJournalEvents;
-using IxteMex.Api.V9.Data.View;
 using IxteMex.Api.V9.Editors;
-using IxteMex.Api.V9.UI;
 using Brarovo.Localization;
-using DataTransferObjects = IxteMex.Api.Data.DataTransferObjects;
+using DataTransferObjects = IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
 #endregion
 
 namespace IxteMex.Api.V9
@@ -67,7 +53,7 @@ namespace IxteMex.Api.V9
                 var kitchenOrder = projector.CreateFrom(k);
                 (kitchenOrder as KitchenOrder).ExternalData = k.ExternalData.ToDictionary(
                     kvp => kvp.Key,
-                    kvp => new IxteMex.Api.Data.Common.ExternalDataItem(kvp.Value.Data, kvp.Value.IsPublic));
+                    kvp => new IxteMexApiV9::IxteMex.Api.Data.Common.ExternalDataItem(kvp.Value.Data, kvp.Value.IsPublic));
 
                 return kitchenOrder;
             }).ToList();

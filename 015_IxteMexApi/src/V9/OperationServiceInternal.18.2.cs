@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,23 +6,23 @@ using Brarovo.CashServer.Services;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV9::IxteMex.Api.Data.Print;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Helpers;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Telemetry;
-using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
-using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
+using PastOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder;
+using PastOrderItem = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem;
 
 namespace IxteMex.Api.V9
 {
     sealed internal partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        Document IOperationServiceInternal.GetReportMarkupById(string reportId, IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)
+        Document IOperationServiceInternal.GetReportMarkupById(string reportId, IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)
         {
             // Every entry point records one metric tagged with the API version and the calling
             // plugin's name and version, before any argument check. Calls that go on to fail are
@@ -108,7 +109,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        Byte[] IOperationServiceInternal.CallExternalOperation(int pluginModuleId, string serviceName, string operationName, Byte[] request, IxteMex.Api.Data.Organization.ITerminal terminal)
+        Byte[] IOperationServiceInternal.CallExternalOperation(int pluginModuleId, string serviceName, string operationName, Byte[] request, IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminal terminal)
         {
             BrarovoMetrics.RecordWithTags("CallExternalOperation", new Dictionary<string, object> { {"ApiVersion", "V9"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version } });
             Log.Trace(string.Format("Start method {0} with argument(s) pluginModuleId={1} serviceName={2} operationName={3} request within {4} items terminal={5} ",
@@ -154,7 +155,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        IxteMex.Api.Data.Organization.ITransportSettings IOperationServiceInternal.GetTransportSettings()
+        IxteMexApiV9::IxteMex.Api.Data.Organization.ITransportSettings IOperationServiceInternal.GetTransportSettings()
         {
             BrarovoMetrics.RecordWithTags("GetTransportSettings", new Dictionary<string, object> { {"ApiVersion", "V9"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version } });
             Log.Trace("Start method GetTransportSettings");
@@ -170,7 +171,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        IxteMex.Api.Data.Kitchen.IRestaurantKitchenSettings IOperationServiceInternal.GetRestaurantKitchenSettings()
+        IxteMexApiV9::IxteMex.Api.Data.Kitchen.IRestaurantKitchenSettings IOperationServiceInternal.GetRestaurantKitchenSettings()
         {
             BrarovoMetrics.RecordWithTags("GetRestaurantKitchenSettings", new Dictionary<string, object> { {"ApiVersion", "V9"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version } });
             Log.Trace("Start method GetRestaurantKitchenSettings");
@@ -216,7 +217,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        IxteMex.Api.Data.Device.ICafeSession IOperationServiceInternal.TryGetCafeSessionByCashRegister(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)
+        IxteMexApiV9::IxteMex.Api.Data.Device.ICafeSession IOperationServiceInternal.TryGetCafeSessionByCashRegister(IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)
         {
             BrarovoMetrics.RecordWithTags("TryGetCafeSessionByCashRegister", new Dictionary<string, object> { {"ApiVersion", "V9"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version } });
             Log.Trace(string.Format("Start method {0} with argument(s) cashRegister={1} ",
@@ -241,7 +242,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        string IOperationServiceInternal.GetPaymentSystemKey(IxteMex.Api.Data.Payments.IPaymentType paymentType)
+        string IOperationServiceInternal.GetPaymentSystemKey(IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType paymentType)
         {
             BrarovoMetrics.RecordWithTags("GetPaymentSystemKey", new Dictionary<string, object> { {"ApiVersion", "V9"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version } });
             Log.Trace(string.Format("Start method {0} with argument(s) paymentType={1} ",
@@ -362,14 +363,14 @@ namespace IxteMex.Api.V9
         }
 
         void IOperationServiceInternal.StornoPastOrder(PastOrder pastOrder,
-            IxteMex.Api.Data.Payments.IPaymentType paymentType,
-            IxteMex.Api.Data.Orders.IRemovalType removalType,
-            IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection,
-            IxteMex.Api.Data.Organization.IOrderType orderType,
-            IxteMex.Api.Data.Security.ICredentials credentials,
-            IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
+            IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType paymentType,
+            IxteMexApiV9::IxteMex.Api.Data.Orders.IRemovalType removalType,
+            IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection,
+            IxteMexApiV9::IxteMex.Api.Data.Organization.IOrderType orderType,
+            IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials,
+            IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
             TaxationSystem? taxationSystem,
-            IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
+            IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
         {
             BrarovoMetrics.RecordWithTags("StornoPastOrder", new Dictionary<string, object> { {"ApiVersion", "V9"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version } });
             Log.Trace(string.Format("Start method {0} with argument(s) pastOrder={1} paymentType={2} removalType={3} restaurantSection={4} orderType={5} chequeAdditionalInfo={6} taxationSystem={7} organizationDetailsInfo={8} ",
@@ -427,14 +428,14 @@ namespace IxteMex.Api.V9
 
         void IOperationServiceInternal.StornoPastOrderItems(
             IReadOnlyList<PastOrderItem> items,
-            IxteMex.Api.Data.Payments.IPaymentType paymentType,
-            IxteMex.Api.Data.Orders.IRemovalType removalType,
-            IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection,
-            IxteMex.Api.Data.Organization.IOrderType orderType,
-            IxteMex.Api.Data.Security.ICredentials credentials,
-            IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
+            IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType paymentType,
+            IxteMexApiV9::IxteMex.Api.Data.Orders.IRemovalType removalType,
+            IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection,
+            IxteMexApiV9::IxteMex.Api.Data.Organization.IOrderType orderType,
+            IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials,
+            IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
             TaxationSystem? taxationSystem,
-            IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
+            IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
         {
             BrarovoMetrics.RecordWithTags("StornoPastOrderItems", new Dictionary<string, object> { {"ApiVersion", "V9"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version } });
             Log.Trace(string.Format("Start method {0} with argument(s) items within {1} items paymentType={2} removalType={3} restaurantSection={4} orderType={5} chequeAdditionalInfo={6} taxationSystem={7} organizationDetailsInfo={8} ",
@@ -484,7 +485,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Orders.IRemovalType> IOperationServiceInternal.GetRemovalTypesToStornoPastOrderItems()
+        IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Orders.IRemovalType> IOperationServiceInternal.GetRemovalTypesToStornoPastOrderItems()
         {
             BrarovoMetrics.RecordWithTags("GetRemovalTypesToStornoPastOrderItems", new Dictionary<string, object> { {"ApiVersion", "V9"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version } });
             Log.Trace("Start method GetRemovalTypesToStornoPastOrderItems");
@@ -505,7 +506,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Payments.IPaymentType> IOperationServiceInternal.GetPaymentTypesToStornoPastOrderItems()
+        IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType> IOperationServiceInternal.GetPaymentTypesToStornoPastOrderItems()
         {
             BrarovoMetrics.RecordWithTags("GetPaymentTypesToStornoPastOrderItems", new Dictionary<string, object> { {"ApiVersion", "V9"}, {"Plugin.name", plugin.Name}, {"Plugin.version", plugin.Version } });
             Log.Trace("Start method GetPaymentTypesToStornoPastOrderItems");

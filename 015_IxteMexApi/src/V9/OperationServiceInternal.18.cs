@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.IO.Compression;
@@ -9,73 +10,43 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Data.Encryption;
-using Brarovo.Data.System.Filters;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Barcodes;
 using Brarovo.Framework.Common.Data.Account;
 using Brarovo.Framework.Common.OLAP;
 using Brarovo.Framework.Common.Reporting.ReportBuilding;
-using Brarovo.Framework.Common.Services.Thumbnail;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Events;
-using IxteMex.Api.Data.Exchange;
-using IxteMex.Api.Data.General;
-using IxteMex.Api.Data.Loyalty;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Report;
-using IxteMex.Api.Data.Reservations;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Data.Scheme;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.View;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Publishing;
-using IxteMex.Api.Rms.Models.Common;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Data.Assortment;
-using IxteMex.Api.V9.Data.Common;
-using IxteMex.Api.V9.Data.General;
-using IxteMex.Api.V9.Data.Loyalty;
 using IxteMex.Api.V9.Data.Orders;
-using IxteMex.Api.V9.Data.Orders.OrderView;
 using IxteMex.Api.V9.Data.Payments;
-using IxteMex.Api.V9.Data.Projection;
-using IxteMex.Api.V9.Data.Report;
-using IxteMex.Api.V9.Data.Reservations;
 using IxteMex.Api.V9.Data.Security;
-using IxteMex.Api.V9.Data.Setup;
-using IxteMex.Api.V9.Data.View;
 using IxteMex.Api.V9.Editors;
-using IxteMex.Api.V9.OperationWaiter;
 using Brarovo.Common;
-using Brarovo.Data.System;
-using IxteMex.Api.Data.TimeSchemes;
-using IxteMex.Web;
 using CashServerEntityUoF = Brarovo.CashServer.Services.EntityUoF<Brarovo.Data.EntityContext>;
 using CardInfo = IxteMex.Api.V9.Data.Loyalty.CardInfo;
 using Source = Brarovo.Common.Source;
 using Brarovo.CashServer.Services;
-using Brarovo.Communications.FNMarkingService.FNMark;
 using Brarovo.Framework.Services.IntermediateFunctional.FiscalizationRequisites;
-using Brarovo.Reporting.Charts;
 using Brarovo.Telemetry;
 using DataRow = Brarovo.CashServer.Services.Data.Reporting.DataRow;
 using DataSet = Brarovo.CashServer.Services.Data.Reporting.DataSet;
 using ReportResult = Brarovo.Framework.Data.Reporting.ReportResult;
-using Brarovo.CashServer.Services.Reporting;
-using Brarovo.Api.Publishing;
 using Brarovo.Data.Accounting;
 using Client = Brarovo.Data.Accounting.Client;
 using Brarovo.Framework.Services.IntermediateFunctional.Employees.Accounty;
-using IxteMex.Api.Diagnostics;
-using IxteMex.Api.ExchangeImport.Extensions;
-using IxteMex.Api.Rms.FNMarkingService;
 using Brarovo.Framework.Services.ExternalServices.FNMarkingService.FNMark46;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductSize = Brarovo.CashServer.Services.Data.IProductSize;
@@ -288,7 +259,7 @@ namespace IxteMex.Api.V9 {
             Services.StopList.RemoveProductFromStopList(product, productSize, true);
         }
 
-        private void RemoveProductsFromStopList(IUser user, IReadOnlyList<(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Assortment.IProductSize productSize)> productsWithSizes)
+        private void RemoveProductsFromStopList(IUser user, IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize productSize)> productsWithSizes)
         {
             // An empty list is rejected before the permission check, so it throws
             // ArgumentException whatever the user's rights.
@@ -317,7 +288,7 @@ namespace IxteMex.Api.V9 {
             Services.StopList.SetProductAmount(product, amount, user, productSize);
         }
 
-        private void SetStopListProductsRemainingAmounts(IUser user, IReadOnlyList<(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Assortment.IProductSize productSize, decimal amount)> stopListItems)
+        private void SetStopListProductsRemainingAmounts(IUser user, IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize productSize, decimal amount)> stopListItems)
         {
             if (stopListItems.IsEmpty())
             {
@@ -356,7 +327,7 @@ namespace IxteMex.Api.V9 {
             Services.StopList.SetProductAmount(product, amount, user, productSize);
         }
 
-        private void AddProductsToStopList(IUser user, IReadOnlyList<(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Assortment.IProductSize productSize)> stopListItems)
+        private void AddProductsToStopList(IUser user, IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize productSize)> stopListItems)
         {
             if (stopListItems.IsEmpty())
             {

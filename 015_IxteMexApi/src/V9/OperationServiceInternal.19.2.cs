@@ -5,7 +5,6 @@ namespace IxteMex.Api.V9
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Common.Helpers;
     using CashServer.Services.Extensions;
     using Api.Data.Kitchen;
     using Api.Data.Orders;
@@ -17,7 +16,6 @@ namespace IxteMex.Api.V9
     using ServerProxy;
     using Services;
     using UI;
-    using Data.OperationResults;
     using Framework.Common.Log;
     using Services.Config;
     using Brarovo.Telemetry;

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IConception = Brarovo.CashServer.Services.Data.IConception;
 using IGroup = Brarovo.CashServer.Services.Data.IGroup;
@@ -15,7 +16,7 @@ using IProductScale = Brarovo.CashServer.Services.Data.IProductScale;
 using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 using ITable = Brarovo.CashServer.Services.Data.ITable;
 using ITerminal = Brarovo.CashServer.Services.Data.ITerminal;
-using ITerminalsGroup = IxteMex.Api.Data.Organization.ITerminalsGroup;
+using ITerminalsGroup = IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminalsGroup;
 
 namespace IxteMex.Api.V9
 {
@@ -27,7 +28,7 @@ namespace IxteMex.Api.V9
         /// public interface type rather than the server one, so callers see the type they passed
         /// in.
         /// </summary>
-        internal ITable GetTableSource(IxteMex.Api.Data.Organization.Sections.ITable table)
+        internal ITable GetTableSource(IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable table)
         {
             // The start trace is written before the null check, so a null argument is still
             // logged, as an empty interpolation, before the exception.
@@ -39,7 +40,7 @@ namespace IxteMex.Api.V9
             // TryGet returns null on a miss, and the throw expression turns that into the
             // exception in one step. The end trace below is therefore skipped whenever the entity
             // is missing.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<ITable>(table.Id) ?? throw new EntityNotFoundException(table.Id, typeof(IxteMex.Api.Data.Organization.Sections.ITable));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<ITable>(table.Id) ?? throw new EntityNotFoundException(table.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable));
             Log.Trace($"End method GetTable with {result}");
             return result;
         }
@@ -48,7 +49,7 @@ namespace IxteMex.Api.V9
         /// Same lookup as GetTableSource, but a missing entity gives null instead of an exception.
         /// Callers must null-check the result. Only a null argument throws.
         /// </summary>
-        internal ITable TryGetTableSource(IxteMex.Api.Data.Organization.Sections.ITable table)
+        internal ITable TryGetTableSource(IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable table)
         {
             Log.Trace($"Start method TryGetTable with {table}");
             if (table == null) throw new ArgumentNullException(nameof(table));
@@ -64,12 +65,12 @@ namespace IxteMex.Api.V9
         /// Resolves a public restaurant section to the server record with the same Id. Throws
         /// EntityNotFoundException, naming the public section type, when nothing matches.
         /// </summary>
-        internal IRestaurantSection GetRestaurantSectionSource(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+        internal IRestaurantSection GetRestaurantSectionSource(IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             Log.Trace($"Start method GetRestaurantSection with {restaurantSection}");
             if (restaurantSection == null) throw new ArgumentNullException(nameof(restaurantSection));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSection>(restaurantSection.Id) ?? throw new EntityNotFoundException(restaurantSection.Id, typeof(IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<IRestaurantSection>(restaurantSection.Id) ?? throw new EntityNotFoundException(restaurantSection.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
             Log.Trace($"End method GetRestaurantSection with {result}");
             return result;
         }
@@ -78,7 +79,7 @@ namespace IxteMex.Api.V9
         /// Non-throwing form of GetRestaurantSectionSource. It returns null when the Id is unknown,
         /// but still throws on a null argument.
         /// </summary>
-        internal IRestaurantSection TryGetRestaurantSectionSource(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+        internal IRestaurantSection TryGetRestaurantSectionSource(IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
         {
             Log.Trace($"Start method TryGetRestaurantSection with {restaurantSection}");
             if (restaurantSection == null) throw new ArgumentNullException(nameof(restaurantSection));
@@ -121,12 +122,12 @@ namespace IxteMex.Api.V9
         /// Maps a public terminal to the server terminal with the same Id. Throws
         /// EntityNotFoundException when none exists.
         /// </summary>
-        internal ITerminal GetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal)
+        internal ITerminal GetTerminalSource(IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminal terminal)
         {
             Log.Trace($"Start method GetTerminal with {terminal}");
             if (terminal == null) throw new ArgumentNullException(nameof(terminal));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<ITerminal>(terminal.Id) ?? throw new EntityNotFoundException(terminal.Id, typeof(IxteMex.Api.Data.Organization.ITerminal));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<ITerminal>(terminal.Id) ?? throw new EntityNotFoundException(terminal.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminal));
             Log.Trace($"End method GetTerminal with {result}");
             return result;
         }
@@ -135,7 +136,7 @@ namespace IxteMex.Api.V9
         /// Returns null instead of throwing when the terminal Id is unknown. A null argument still
         /// throws.
         /// </summary>
-        internal ITerminal TryGetTerminalSource(IxteMex.Api.Data.Organization.ITerminal terminal)
+        internal ITerminal TryGetTerminalSource(IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminal terminal)
         {
             Log.Trace($"Start method TryGetTerminal with {terminal}");
             if (terminal == null) throw new ArgumentNullException(nameof(terminal));
@@ -149,12 +150,12 @@ namespace IxteMex.Api.V9
         /// Resolves a public conception to its server record by Id. Throws EntityNotFoundException
         /// on a miss.
         /// </summary>
-        internal IConception GetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
+        internal IConception GetConceptionSource(IxteMexApiV9::IxteMex.Api.Data.Organization.IConception conception)
         {
             Log.Trace($"Start method GetConception with {conception}");
             if (conception == null) throw new ArgumentNullException(nameof(conception));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<IConception>(conception.Id) ?? throw new EntityNotFoundException(conception.Id, typeof(IxteMex.Api.Data.Organization.IConception));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<IConception>(conception.Id) ?? throw new EntityNotFoundException(conception.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Organization.IConception));
             Log.Trace($"End method GetConception with {result}");
             return result;
         }
@@ -162,7 +163,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Non-throwing form of GetConceptionSource. Callers must handle a null result.
         /// </summary>
-        internal IConception TryGetConceptionSource(IxteMex.Api.Data.Organization.IConception conception)
+        internal IConception TryGetConceptionSource(IxteMexApiV9::IxteMex.Api.Data.Organization.IConception conception)
         {
             Log.Trace($"Start method TryGetConception with {conception}");
             if (conception == null) throw new ArgumentNullException(nameof(conception));
@@ -176,12 +177,12 @@ namespace IxteMex.Api.V9
         /// Resolves a public point of sale to its server record by Id. Throws
         /// EntityNotFoundException on a miss.
         /// </summary>
-        internal IPointOfSale GetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
+        internal IPointOfSale GetPointOfSaleSource(IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
         {
             Log.Trace($"Start method GetPointOfSale with {pointOfSale}");
             if (pointOfSale == null) throw new ArgumentNullException(nameof(pointOfSale));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<IPointOfSale>(pointOfSale.Id) ?? throw new EntityNotFoundException(pointOfSale.Id, typeof(IxteMex.Api.Data.Organization.IPointOfSale));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<IPointOfSale>(pointOfSale.Id) ?? throw new EntityNotFoundException(pointOfSale.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale));
             Log.Trace($"End method GetPointOfSale with {result}");
             return result;
         }
@@ -189,7 +190,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Returns null for an unknown point of sale Id, and throws only on a null argument.
         /// </summary>
-        internal IPointOfSale TryGetPointOfSaleSource(IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
+        internal IPointOfSale TryGetPointOfSaleSource(IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
         {
             Log.Trace($"Start method TryGetPointOfSale with {pointOfSale}");
             if (pointOfSale == null) throw new ArgumentNullException(nameof(pointOfSale));
@@ -203,12 +204,12 @@ namespace IxteMex.Api.V9
         /// Resolves a public order type to its server record by Id. Throws EntityNotFoundException
         /// on a miss.
         /// </summary>
-        internal IOrderType GetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
+        internal IOrderType GetOrderTypeSource(IxteMexApiV9::IxteMex.Api.Data.Organization.IOrderType orderType)
         {
             Log.Trace($"Start method GetOrderType with {orderType}");
             if (orderType == null) throw new ArgumentNullException(nameof(orderType));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<IOrderType>(orderType.Id) ?? throw new EntityNotFoundException(orderType.Id, typeof(IxteMex.Api.Data.Organization.IOrderType));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<IOrderType>(orderType.Id) ?? throw new EntityNotFoundException(orderType.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Organization.IOrderType));
             Log.Trace($"End method GetOrderType with {result}");
             return result;
         }
@@ -217,7 +218,7 @@ namespace IxteMex.Api.V9
         /// Non-throwing form of GetOrderTypeSource. It returns null when no server order type has
         /// the Id.
         /// </summary>
-        internal IOrderType TryGetOrderTypeSource(IxteMex.Api.Data.Organization.IOrderType orderType)
+        internal IOrderType TryGetOrderTypeSource(IxteMexApiV9::IxteMex.Api.Data.Organization.IOrderType orderType)
         {
             Log.Trace($"Start method TryGetOrderType with {orderType}");
             if (orderType == null) throw new ArgumentNullException(nameof(orderType));
@@ -231,12 +232,12 @@ namespace IxteMex.Api.V9
         /// Resolves a public assortment product to its server record by Id. Throws
         /// EntityNotFoundException on a miss.
         /// </summary>
-        internal IProduct GetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
+        internal IProduct GetProductSource(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct product)
         {
             Log.Trace($"Start method GetProduct with {product}");
             if (product == null) throw new ArgumentNullException(nameof(product));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<IProduct>(product.Id) ?? throw new EntityNotFoundException(product.Id, typeof(IxteMex.Api.Data.Assortment.IProduct));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<IProduct>(product.Id) ?? throw new EntityNotFoundException(product.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct));
             Log.Trace($"End method GetProduct with {result}");
             return result;
         }
@@ -245,7 +246,7 @@ namespace IxteMex.Api.V9
         /// Returns null for an unknown product Id, so callers can test existence without catching
         /// an exception.
         /// </summary>
-        internal IProduct TryGetProductSource(IxteMex.Api.Data.Assortment.IProduct product)
+        internal IProduct TryGetProductSource(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct product)
         {
             Log.Trace($"Start method TryGetProduct with {product}");
             if (product == null) throw new ArgumentNullException(nameof(product));
@@ -259,12 +260,12 @@ namespace IxteMex.Api.V9
         /// Resolves a public product group to its server record by Id. Throws
         /// EntityNotFoundException on a miss.
         /// </summary>
-        internal IProductGroup GetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
+        internal IProductGroup GetProductGroupSource(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             Log.Trace($"Start method GetProductGroup with {productGroup}");
             if (productGroup == null) throw new ArgumentNullException(nameof(productGroup));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<IProductGroup>(productGroup.Id) ?? throw new EntityNotFoundException(productGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductGroup));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<IProductGroup>(productGroup.Id) ?? throw new EntityNotFoundException(productGroup.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductGroup));
             Log.Trace($"End method GetProductGroup with {result}");
             return result;
         }
@@ -272,7 +273,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Non-throwing form of GetProductGroupSource. It returns null on a miss.
         /// </summary>
-        internal IProductGroup TryGetProductGroupSource(IxteMex.Api.Data.Assortment.IProductGroup productGroup)
+        internal IProductGroup TryGetProductGroupSource(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
         {
             Log.Trace($"Start method TryGetProductGroup with {productGroup}");
             if (productGroup == null) throw new ArgumentNullException(nameof(productGroup));
@@ -286,12 +287,12 @@ namespace IxteMex.Api.V9
         /// Resolves a public product category to its server record by Id. Throws
         /// EntityNotFoundException on a miss.
         /// </summary>
-        internal IProductCategory GetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
+        internal IProductCategory GetProductCategorySource(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductCategory productCategory)
         {
             Log.Trace($"Start method GetProductCategory with {productCategory}");
             if (productCategory == null) throw new ArgumentNullException(nameof(productCategory));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<IProductCategory>(productCategory.Id) ?? throw new EntityNotFoundException(productCategory.Id, typeof(IxteMex.Api.Data.Assortment.IProductCategory));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<IProductCategory>(productCategory.Id) ?? throw new EntityNotFoundException(productCategory.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductCategory));
             Log.Trace($"End method GetProductCategory with {result}");
             return result;
         }
@@ -299,7 +300,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Non-throwing form of GetProductCategorySource. It returns null on a miss.
         /// </summary>
-        internal IProductCategory TryGetProductCategorySource(IxteMex.Api.Data.Assortment.IProductCategory productCategory)
+        internal IProductCategory TryGetProductCategorySource(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductCategory productCategory)
         {
             Log.Trace($"Start method TryGetProductCategory with {productCategory}");
             if (productCategory == null) throw new ArgumentNullException(nameof(productCategory));
@@ -313,12 +314,12 @@ namespace IxteMex.Api.V9
         /// Resolves a public product item category to its server record by Id. Throws
         /// EntityNotFoundException on a miss.
         /// </summary>
-        internal IProductItemCategory GetProductItemCategorySource(IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
+        internal IProductItemCategory GetProductItemCategorySource(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
         {
             Log.Trace($"Start method GetProductItemCategory with {productItemCategory}");
             if (productItemCategory == null) throw new ArgumentNullException(nameof(productItemCategory));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<IProductItemCategory>(productItemCategory.Id) ?? throw new EntityNotFoundException(productItemCategory.Id, typeof(IxteMex.Api.Data.Assortment.IProductItemCategory));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<IProductItemCategory>(productItemCategory.Id) ?? throw new EntityNotFoundException(productItemCategory.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductItemCategory));
             Log.Trace($"End method GetProductItemCategory with {result}");
             return result;
         }
@@ -326,7 +327,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Non-throwing form of GetProductItemCategorySource. It returns null on a miss.
         /// </summary>
-        internal IProductItemCategory TryGetProductItemCategorySource(IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
+        internal IProductItemCategory TryGetProductItemCategorySource(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
         {
             Log.Trace($"Start method TryGetProductItemCategory with {productItemCategory}");
             if (productItemCategory == null) throw new ArgumentNullException(nameof(productItemCategory));
@@ -340,12 +341,12 @@ namespace IxteMex.Api.V9
         /// Resolves a public product scale to its server record by Id. Throws
         /// EntityNotFoundException on a miss.
         /// </summary>
-        internal IProductScale GetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
+        internal IProductScale GetProductScaleSource(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductScale productScale)
         {
             Log.Trace($"Start method GetProductScale with {productScale}");
             if (productScale == null) throw new ArgumentNullException(nameof(productScale));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<IProductScale>(productScale.Id) ?? throw new EntityNotFoundException(productScale.Id, typeof(IxteMex.Api.Data.Assortment.IProductScale));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<IProductScale>(productScale.Id) ?? throw new EntityNotFoundException(productScale.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductScale));
             Log.Trace($"End method GetProductScale with {result}");
             return result;
         }
@@ -354,7 +355,7 @@ namespace IxteMex.Api.V9
         /// Non-throwing form of GetProductScaleSource. It returns null on a miss, and a null
         /// argument still throws ArgumentNullException.
         /// </summary>
-        internal IProductScale TryGetProductScaleSource(IxteMex.Api.Data.Assortment.IProductScale productScale)
+        internal IProductScale TryGetProductScaleSource(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductScale productScale)
         {
             Log.Trace($"Start method TryGetProductScale with {productScale}");
             if (productScale == null) throw new ArgumentNullException(nameof(productScale));

@@ -1,13 +1,12 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.Catering;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Documents;
-using Brarovo.CashServer.Services.Data.Extensions;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
@@ -19,7 +18,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.Localization;
 using Brarovo.CashServer.Services.MainCash;
-using Brarovo.CashServer.Services.PaymentTypeRules;
 using Brarovo.Common.AsyncPrinting;
 using Brarovo.Common.Localization;
 using Brarovo.Data;
@@ -27,24 +25,22 @@ using Brarovo.Data.Orders;
 using Brarovo.Framework.Exceptions;
 using Brarovo.Framework.Wcf.Contracts;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Views;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Print;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
-using IxteMex.Api.V9.Services;
 using Brarovo.Framework.Serialization;
 using OrderType = Brarovo.CashServer.Services.Data.OrderType;
 using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using ChequeAdditionalInfo = IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
-using Payment = IxteMex.Api.Data.Payments.Payment;
+using Payment = IxteMexApiV9::IxteMex.Api.Data.Payments.Payment;
 using Brarovo.Framework.Services;
 using Brarovo.CashServer.Services.EntityBuilders.Payments;
 
@@ -122,7 +118,7 @@ namespace IxteMex.Api.V9
                     const string exceptionMessageFormat = @"Printing bill cheque for order in status {0} requires permission {1}";
                     throw new PermissionDeniedException(
                         string.Format(exceptionMessageFormat,
-                                      IxteMex.Api.Data.Orders.OrderStatus.Bill,
+                                      IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.Bill,
                                       Permission.CAN_PRINT_BILL_AGAIN),
                         new[] { Permission.CAN_PRINT_BILL_AGAIN.Code },
                         new[] { ((LocalizableName<Permission>)Permission.CAN_PRINT_BILL_AGAIN).LocalName });

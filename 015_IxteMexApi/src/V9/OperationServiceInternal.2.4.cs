@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9
 {
     using System;
@@ -6,15 +7,15 @@ namespace IxteMex.Api.V9
     using log4net;
     using Brarovo.Framework.Attributes.JetBrains;
     using Brarovo.Framework.Common.Log;
-    using IxteMex.Api.Data.Assortment;
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Data.DataTransferObjects;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.Payments;
-    using IxteMex.Api.Data.PreliminaryOrders;
-    using IxteMex.Api.Data.Security;
+    using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+    using IxteMexApiV9::IxteMex.Api.Data.Brd;
+    using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+    using IxteMexApiV9::IxteMex.Api.Data.Orders;
+    using IxteMexApiV9::IxteMex.Api.Data.Payments;
+    using IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders;
+    using IxteMexApiV9::IxteMex.Api.Data.Security;
     using IxteMex.Api.Extensions;
-    using IxteMex.Api.RemotingHelpers;
+    using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 
     using CSPreliminaryOrders = Brarovo.CashServer.Services.Data.PreliminaryOrders;
 

@@ -1,17 +1,18 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Print;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
 
 using CashServerData = Brarovo.CashServer.Services.Data;
@@ -286,7 +287,7 @@ namespace IxteMex.Api.V9
         /// The sale is passed on as the API object and not mapped to a cash server object. Only the
         /// cash register and the user are converted.
         /// </summary>
-        Front.Api.Data.Device.Results.CheckFfd12MarkingResult IOperationServiceInternal.CheckFfd12Marking(ICashRegisterInfo cashRegister, ChequeSale chequeSale, ICredentials credentials)
+        IxteMexApiV9::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult IOperationServiceInternal.CheckFfd12Marking(ICashRegisterInfo cashRegister, ChequeSale chequeSale, ICredentials credentials)
         {
             Log.Trace($"Start method CheckFfd12Marking with argument(s) cashRegister={cashRegister} chequeSale={chequeSale} ");
             if (credentials == null)
@@ -301,7 +302,7 @@ namespace IxteMex.Api.V9
             {
                 CashServerData.IUser cashServerUserClrt = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling CheckFfd12Marking operation",plugin.Name);
-                Front.Api.Data.Device.Results.CheckFfd12MarkingResult returnValueClrt = CheckFfd12Marking( cashServerUserClrt, cashRegisterClrt, chequeSale);
+                IxteMexApiV9::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult returnValueClrt = CheckFfd12Marking( cashServerUserClrt, cashRegisterClrt, chequeSale);
                 Log.Trace($"End method CheckFfd12Marking with {returnValueClrt}");
                 return returnValueClrt;
             }

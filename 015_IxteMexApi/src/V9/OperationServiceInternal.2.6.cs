@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -8,12 +9,12 @@ using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.CashServer.Services.Data.Menu;
 using Brarovo.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Editors;
@@ -22,12 +23,12 @@ using Brarovo.Framework.Data;
 using Brarovo.Logging;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductSize = Brarovo.CashServer.Services.Data.IProductSize;
-using QueryInfoResult = IxteMex.Api.Data.Device.Results.QueryInfoResult;
-using DirectIoResult = IxteMex.Api.Data.Device.Results.DirectIoResult;
-using FiscalTagsResult = IxteMex.Api.Data.Device.Results.FiscalTagsResult;
-using AutosearchDeviceSettingsResult = IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult;
-using ConfigureDeviceSettingsResult = IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult;
-using CheckFfd12MarkingResult = IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
+using QueryInfoResult = IxteMexApiV9::IxteMex.Api.Data.Device.Results.QueryInfoResult;
+using DirectIoResult = IxteMexApiV9::IxteMex.Api.Data.Device.Results.DirectIoResult;
+using FiscalTagsResult = IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalTagsResult;
+using AutosearchDeviceSettingsResult = IxteMexApiV9::IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult;
+using ConfigureDeviceSettingsResult = IxteMexApiV9::IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult;
+using CheckFfd12MarkingResult = IxteMexApiV9::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
 
 #nullable enable
 
@@ -238,7 +239,7 @@ namespace IxteMex.Api.V9
         }
 
         private void RemoveProductsFromStopList(IUser user,
-            IReadOnlyList<(IxteMex.Api.Data.Assortment.IProduct, IxteMex.Api.Data.Assortment.IProductSize?)> productsWithSizes)
+            IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize?)> productsWithSizes)
         {
             // An empty list is rejected before the permission check, so the caller gets an
             // argument error even without CAN_EDIT_MENU.
@@ -272,7 +273,7 @@ namespace IxteMex.Api.V9
         }
 
         private void SetStopListProductsRemainingAmounts(IUser user,
-            IReadOnlyList<(IxteMex.Api.Data.Assortment.IProduct, IxteMex.Api.Data.Assortment.IProductSize?, decimal)> stopListItems)
+            IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize?, decimal)> stopListItems)
         {
             // Empty input is an argument error, not a no-op.
             if (stopListItems.IsEmpty())
@@ -311,7 +312,7 @@ namespace IxteMex.Api.V9
         }
 
         private void AddProductsToStopList(IUser user,
-            IReadOnlyList<(IxteMex.Api.Data.Assortment.IProduct, IxteMex.Api.Data.Assortment.IProductSize?)> stopListItems)
+            IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize?)> stopListItems)
         {
             if (stopListItems.IsEmpty())
                 throw new ArgumentException($"{nameof(stopListItems)} cannot be empty.");

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9 {
     using System;
     using System.Collections.Generic;
@@ -12,22 +13,22 @@ namespace IxteMex.Api.V9 {
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Localization;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Device.Results;
-    using IxteMex.Api.Data.Device.Settings;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV9::IxteMex.Api.Data.Common;
+    using IxteMexApiV9::IxteMex.Api.Data.Device.Results;
+    using IxteMexApiV9::IxteMex.Api.Data.Device.Settings;
+    using IxteMexApiV9::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using IxteMex.Api.Ipc;
     using IxteMex.Api.V9.Editors;
     using IxteMex.Api.V9.Extensions;
-    using ChequeSale = IxteMex.Api.Data.Device.Tasks.ChequeSale;
-    using DirectIoTask = IxteMex.Api.Data.Device.Tasks.DirectIoTask;
-    using GetFiscalTagsTask = IxteMex.Api.Data.Device.Tasks.GetFiscalTagsTask;
-    using ICredentials = IxteMex.Api.Data.Security.ICredentials;
-    using IHostTerminalSettings = IxteMex.Api.Data.Organization.IHostTerminalSettings;
-    using IOrder = IxteMex.Api.Data.Orders.IOrder;
+    using ChequeSale = IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeSale;
+    using DirectIoTask = IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.DirectIoTask;
+    using GetFiscalTagsTask = IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.GetFiscalTagsTask;
+    using ICredentials = IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials;
+    using IHostTerminalSettings = IxteMexApiV9::IxteMex.Api.Data.Organization.IHostTerminalSettings;
+    using IOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder;
     using IUser = CashServer.Services.Data.IUser;
-    using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+    using OrganizationDetailsInfo = IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
     /// <summary>
     ///     Прокси для операций, используемый во внешнем API. Передает только внешние сущности.

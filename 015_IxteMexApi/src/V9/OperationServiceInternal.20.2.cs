@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +16,7 @@ namespace IxteMex.Api.V9 {
       /// the Guid from the inner call unchanged. Both arguments must be non-null, and the call is
       /// allowed only on the default operation service.
       /// </summary>
-      Guid IOperationServiceInternal.CreateKitchenOrder(IxteMex.Api.Data.Kitchen.KitchenOrderDto kitchenOrder, IxteMex.Api.Data.Security.ICredentials credentials)
+      Guid IOperationServiceInternal.CreateKitchenOrder(IxteMexApiV9::IxteMex.Api.Data.Kitchen.KitchenOrderDto kitchenOrder, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
       	{
             // The metric is recorded before any argument check, so calls that are later rejected
             // for null arguments or the wrong service are still counted.
@@ -59,7 +60,7 @@ namespace IxteMex.Api.V9 {
 		/// Deletes the items of an existing kitchen order. The order passed in is mapped back to
 		/// its inner counterpart before the call.
 		/// </summary>
-		void IOperationServiceInternal.DeleteKitchenOrderItems(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
+		void IOperationServiceInternal.DeleteKitchenOrderItems(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("DeleteKitchenOrderItems", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(DeleteKitchenOrderItems)} with argument(s) kitchenOrder={kitchenOrder} ");
@@ -89,7 +90,7 @@ namespace IxteMex.Api.V9 {
 		/// <summary>
 		/// Returns the current staff member, projected into the V9 data shape by a fresh Projector.
 		/// </summary>
-		IxteMex.Api.Data.Security.IUser IOperationServiceInternal.GetCurrentUser()
+		IxteMexApiV9::IxteMex.Api.Data.Security.IUser IOperationServiceInternal.GetCurrentUser()
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("GetCurrentUser", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(GetCurrentUser)}");
@@ -109,7 +110,7 @@ namespace IxteMex.Api.V9 {
 		/// Returns the role chosen for the given user by the inner call, projected into the V9
 		/// shape. The user is mapped back to its inner object first.
 		/// </summary>
-		IxteMex.Api.Data.Security.IRole IOperationServiceInternal.GetStrictAccordanceToScheduleUserRole(IxteMex.Api.Data.Security.IUser user)
+		IxteMexApiV9::IxteMex.Api.Data.Security.IRole IOperationServiceInternal.GetStrictAccordanceToScheduleUserRole(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("GetStrictAccordanceToScheduleUserRole", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(GetStrictAccordanceToScheduleUserRole)} with argument(s) user={user} ");
@@ -134,7 +135,7 @@ namespace IxteMex.Api.V9 {
 		/// Checks a single permission code for a user, optionally within a given role. The user and
 		/// the code must be non-null, but an empty code string is passed through unchecked.
 		/// </summary>
-		Boolean IOperationServiceInternal.CheckPermission(IxteMex.Api.Data.Security.IUser user, String permissionCode, IxteMex.Api.Data.Security.IRole role)
+		Boolean IOperationServiceInternal.CheckPermission(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user, String permissionCode, IxteMexApiV9::IxteMex.Api.Data.Security.IRole role)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("CheckPermission", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(CheckPermission)} with argument(s) user={user} permissionCode={permissionCode} role={role} ");
@@ -166,7 +167,7 @@ namespace IxteMex.Api.V9 {
 		/// Checks several permission codes at once, and checkMode decides how they are combined.
 		/// The array must be non-null, and an empty array is passed to the inner call as is.
 		/// </summary>
-		Boolean IOperationServiceInternal.CheckPermissions(IxteMex.Api.Data.Security.IUser user, String[] permissionCodes, PermissionsCheckMode checkMode, IxteMex.Api.Data.Security.IRole role)
+		Boolean IOperationServiceInternal.CheckPermissions(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user, String[] permissionCodes, PermissionsCheckMode checkMode, IxteMexApiV9::IxteMex.Api.Data.Security.IRole role)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("CheckPermissions", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(CheckPermissions)} with argument(s) user={user} permissionCodes within {permissionCodes.Count()} items checkMode={checkMode} role={role} ");
@@ -197,7 +198,7 @@ namespace IxteMex.Api.V9 {
 		/// Adds a button to the plugins menu. The returned handle removes the button when disposed;
 		/// the pattern is the same for every AddButton method below.
 		/// </summary>
-		System.IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(System.String caption, IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMex.Api.UI.IViewManager,IReceiptPrinter>> callback)
+		System.IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(System.String caption, IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMexApiV9::IxteMex.Api.UI.IViewManager,IReceiptPrinter>> callback)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("AddButtonToPluginsMenu", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(AddButtonToPluginsMenu)} with argument(s) caption={caption} callback={callback} ");
@@ -233,7 +234,7 @@ namespace IxteMex.Api.V9 {
 		/// The icon geometry is optional here. It is not null-checked and is forwarded unchanged,
 		/// while the caption and callback are required.
 		/// </summary>
-		System.IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(System.String caption, IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMex.Api.UI.IViewManager,IxteMex.Api.Data.Orders.IOrder,IxteMex.Api.Data.Device.ICashRegisterInfo>> callback, System.String iconGeometry)
+		System.IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(System.String caption, IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMexApiV9::IxteMex.Api.UI.IViewManager,IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder,IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo>> callback, System.String iconGeometry)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("AddButtonToClosedOrderScreen", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(AddButtonToClosedOrderScreen)} with argument(s) caption={caption} callback={callback} iconGeometry={iconGeometry} ");
@@ -261,7 +262,7 @@ namespace IxteMex.Api.V9 {
 		/// The callback receives the view manager, the past order and the organization details for
 		/// the selected order.
 		/// </summary>
-		System.IDisposable IOperationServiceInternal.AddButtonToPastOrderScreen(System.String caption, IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMex.Api.UI.IViewManager,IxteMex.Api.Data.Orders.PastOrder,IxteMex.Api.Data.Payments.OrganizationDetailsInfo>> callback, System.String iconGeometry)
+		System.IDisposable IOperationServiceInternal.AddButtonToPastOrderScreen(System.String caption, IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMexApiV9::IxteMex.Api.UI.IViewManager,IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder,IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo>> callback, System.String iconGeometry)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("AddButtonToPastOrderScreen", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(AddButtonToPastOrderScreen)} with argument(s) caption={caption} callback={callback} iconGeometry={iconGeometry} ");
@@ -289,7 +290,7 @@ namespace IxteMex.Api.V9 {
 		/// This screen takes no icon geometry. The callback receives a Guid along with the view
 		/// manager and cash register info.
 		/// </summary>
-		System.IDisposable IOperationServiceInternal.AddButtonToProductsReturnScreen(System.String caption, IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMex.Api.UI.IViewManager,System.Guid,IxteMex.Api.Data.Device.ICashRegisterInfo>> callback)
+		System.IDisposable IOperationServiceInternal.AddButtonToProductsReturnScreen(System.String caption, IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMexApiV9::IxteMex.Api.UI.IViewManager,System.Guid,IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo>> callback)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("AddButtonToProductsReturnScreen", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(AddButtonToProductsReturnScreen)} with argument(s) caption={caption} callback={callback} ");
@@ -318,7 +319,7 @@ namespace IxteMex.Api.V9 {
 		/// The callback receives an IOperationService together with the order, so the handler can
 		/// act on the order being edited.
 		/// </summary>
-		System.IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(System.String caption, IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMex.Api.Data.Orders.IOrder,IOperationService,IxteMex.Api.UI.IViewManager>> callback, System.String iconGeometry)
+		System.IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(System.String caption, IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder,IOperationService,IxteMexApiV9::IxteMex.Api.UI.IViewManager>> callback, System.String iconGeometry)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("AddButtonToOrderEditScreen", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(AddButtonToOrderEditScreen)} with argument(s) caption={caption} callback={callback} iconGeometry={iconGeometry} ");
@@ -342,7 +343,7 @@ namespace IxteMex.Api.V9 {
 			}
 			
 		}
-		System.IDisposable IOperationServiceInternal.AddButtonToDocumentsScreen(System.String caption, IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMex.Api.Data.Documents.IDocument,IxteMex.Api.UI.IViewManager>> callback, System.String iconGeometry)
+		System.IDisposable IOperationServiceInternal.AddButtonToDocumentsScreen(System.String caption, IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument,IxteMexApiV9::IxteMex.Api.UI.IViewManager>> callback, System.String iconGeometry)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("AddButtonToDocumentsScreen", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(AddButtonToDocumentsScreen)} with argument(s) caption={caption} callback={callback} iconGeometry={iconGeometry} ");
@@ -371,7 +372,7 @@ namespace IxteMex.Api.V9 {
 		/// UpdatePaymentScreenButtonState expects later. isChecked and isEnabled set the initial
 		/// state.
 		/// </summary>
-		ValueTuple<Guid, System.IDisposable> IOperationServiceInternal.AddButtonToPaymentScreen(System.String caption, Boolean isChecked, Boolean isEnabled, IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMex.Api.Data.Orders.IOrder,IOperationService,IxteMex.Api.UI.IViewManager,System.ValueTuple<Guid,String,Boolean,System.String>>> callback, System.String iconGeometry)
+		ValueTuple<Guid, System.IDisposable> IOperationServiceInternal.AddButtonToPaymentScreen(System.String caption, Boolean isChecked, Boolean isEnabled, IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder,IOperationService,IxteMexApiV9::IxteMex.Api.UI.IViewManager,System.ValueTuple<Guid,String,Boolean,System.String>>> callback, System.String iconGeometry)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("AddButtonToPaymentScreen", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(AddButtonToPaymentScreen)} with argument(s) caption={caption} isChecked={isChecked} isEnabled={isEnabled} callback={callback} iconGeometry={iconGeometry} ");
@@ -402,7 +403,7 @@ namespace IxteMex.Api.V9 {
 		/// <summary>
 		/// The callback here receives only the view manager, with no order or device context.
 		/// </summary>
-		System.IDisposable IOperationServiceInternal.AddButtonToWindowsServiceMenu(System.String caption, IxteMex.Api.RemotingHelpers.IRemotableAction<IxteMex.Api.UI.IViewManager> callback)
+		System.IDisposable IOperationServiceInternal.AddButtonToWindowsServiceMenu(System.String caption, IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableAction<IxteMexApiV9::IxteMex.Api.UI.IViewManager> callback)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("AddButtonToWindowsServiceMenu", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(AddButtonToWindowsServiceMenu)} with argument(s) caption={caption} callback={callback} ");
@@ -431,7 +432,7 @@ namespace IxteMex.Api.V9 {
 		/// This works like AddButtonToPaymentScreen: the returned Guid identifies the button for
 		/// UpdateDeliveriesScreenButtonState.
 		/// </summary>
-		ValueTuple<Guid, System.IDisposable> IOperationServiceInternal.AddButtonToDeliveriesScreen(System.String caption, Boolean isChecked, Boolean isEnabled, IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMex.Api.UI.IViewManager,System.ValueTuple<Guid,String,Boolean,System.String>>> callback, System.String iconGeometry)
+		ValueTuple<Guid, System.IDisposable> IOperationServiceInternal.AddButtonToDeliveriesScreen(System.String caption, Boolean isChecked, Boolean isEnabled, IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableAction<System.ValueTuple<IxteMexApiV9::IxteMex.Api.UI.IViewManager,System.ValueTuple<Guid,String,Boolean,System.String>>> callback, System.String iconGeometry)
       	{
             BrarovoTelemetry.BrarovoMetrics.RecordWithTags("AddButtonToDeliveriesScreen", new System.Collections.Generic.Dictionary<string, object>() { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method {nameof(AddButtonToDeliveriesScreen)} with argument(s) caption={caption} isChecked={isChecked} isEnabled={isEnabled} callback={callback} iconGeometry={iconGeometry} ");

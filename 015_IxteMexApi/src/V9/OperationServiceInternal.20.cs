@@ -1,9 +1,10 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Exceptions;
-using Assortment = IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
+using Assortment = IxteMexApiV9::IxteMex.Api.Data.Assortment;
 using IPointOfSale = Brarovo.CashServer.Services.Data.IPointOfSale;
-using Organization = IxteMex.Api.Data.Organization;
+using Organization = IxteMexApiV9::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V9 {
 	internal sealed partial class OperationServiceInternal  :  IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal 

@@ -1,13 +1,14 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Helpers;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V9.Helpers;
 using Brarovo.Telemetry;
 using Guid = System.Guid;

@@ -1,11 +1,12 @@
+extern alias IxteMexApiV9;
 using System;
 
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Common.Log;
 using BrarovoEntities = Brarovo.CashServer.Services.Data;
@@ -18,7 +19,7 @@ namespace IxteMex.Api.V9 {
         /// EntityNotFoundException. Every method below follows the same pattern: one trace check, a
         /// Start log, a null check, one lookup, then an End log.
         /// </summary>
-        internal BrarovoEntities.IDiscountCard GetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard) {
+        internal BrarovoEntities.IDiscountCard GetDiscountCardSource(IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard discountCard) {
             // The trace level is read once so that the Start and End lines are either both written
             // or both skipped. A level change in mid-call cannot leave an unmatched pair.
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -53,7 +54,7 @@ namespace IxteMex.Api.V9 {
         /// Lenient counterpart of GetDiscountCardSource that returns null when no card has this id.
         /// A null argument still throws, so null only ever means "not found".
         /// </summary>
-        internal BrarovoEntities.IDiscountCard TryGetDiscountCardSource(IxteMex.Api.Data.Orders.IDiscountCard discountCard) {
+        internal BrarovoEntities.IDiscountCard TryGetDiscountCardSource(IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard discountCard) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -76,7 +77,7 @@ namespace IxteMex.Api.V9 {
         /// Kitchen orders are looked up in FrontEntities, not ServerEntities. The store must stay
         /// matched to the entity kind or the lookup finds nothing.
         /// </summary>
-        internal BrarovoEntities.Kitchen.IKitchenOrder GetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder) {
+        internal BrarovoEntities.Kitchen.IKitchenOrder GetKitchenOrderSource(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -101,7 +102,7 @@ namespace IxteMex.Api.V9 {
         /// Lenient form of GetKitchenOrderSource that returns null for an unknown id but throws for
         /// a null argument.
         /// </summary>
-        internal BrarovoEntities.Kitchen.IKitchenOrder TryGetKitchenOrderSource(IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder) {
+        internal BrarovoEntities.Kitchen.IKitchenOrder TryGetKitchenOrderSource(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -124,7 +125,7 @@ namespace IxteMex.Api.V9 {
         /// The plugin's stock list maps to a back-end IProductStocksContainer, so the interface
         /// names differ on the two sides. The lookup uses FrontEntities.
         /// </summary>
-        internal BrarovoEntities.ProductStocks.IProductStocksContainer GetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList) {
+        internal BrarovoEntities.ProductStocks.IProductStocksContainer GetProductStocksListSource(IxteMexApiV9::IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -149,7 +150,7 @@ namespace IxteMex.Api.V9 {
         /// Lenient form of GetProductStocksListSource that returns null when no container has this
         /// id.
         /// </summary>
-        internal BrarovoEntities.ProductStocks.IProductStocksContainer TryGetProductStocksListSource(IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList) {
+        internal BrarovoEntities.ProductStocks.IProductStocksContainer TryGetProductStocksListSource(IxteMexApiV9::IxteMex.Api.Data.ProductStocks.IProductStocksList productStocksList) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -171,7 +172,7 @@ namespace IxteMex.Api.V9 {
         /// <summary>
         /// Delivery cancel causes are resolved through ServerEntities.
         /// </summary>
-        internal BrarovoEntities.IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause) {
+        internal BrarovoEntities.IDeliveryCancelCause GetDeliveryCancelCauseSource(IxteMexApiV9::IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -193,7 +194,7 @@ namespace IxteMex.Api.V9 {
         /// <summary>
         /// Lenient form of GetDeliveryCancelCauseSource that returns null for an unknown id.
         /// </summary>
-        internal BrarovoEntities.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause) {
+        internal BrarovoEntities.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IxteMexApiV9::IxteMex.Api.Data.Brd.IDeliveryCancelCause deliveryCancelCause) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -216,7 +217,7 @@ namespace IxteMex.Api.V9 {
         /// The plugin's IReserve maps to the back-end IReserveEntity, and the lookup uses
         /// FrontEntities.
         /// </summary>
-        internal BrarovoEntities.IReserveEntity GetReserveSource(IxteMex.Api.Data.Brd.IReserve reserve) {
+        internal BrarovoEntities.IReserveEntity GetReserveSource(IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve reserve) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -239,7 +240,7 @@ namespace IxteMex.Api.V9 {
         /// <summary>
         /// Lenient form of GetReserveSource that returns null for an unknown id.
         /// </summary>
-        internal BrarovoEntities.IReserveEntity TryGetReserveSource(IxteMex.Api.Data.Brd.IReserve reserve) {
+        internal BrarovoEntities.IReserveEntity TryGetReserveSource(IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve reserve) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -261,7 +262,7 @@ namespace IxteMex.Api.V9 {
         /// <summary>
         /// Regions are resolved through ServerEntities.
         /// </summary>
-        internal BrarovoEntities.IRegion GetRegionSource(IxteMex.Api.Data.Brd.IRegion region) {
+        internal BrarovoEntities.IRegion GetRegionSource(IxteMexApiV9::IxteMex.Api.Data.Brd.IRegion region) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -283,7 +284,7 @@ namespace IxteMex.Api.V9 {
         /// <summary>
         /// Lenient form of GetRegionSource that returns null for an unknown id.
         /// </summary>
-        internal BrarovoEntities.IRegion TryGetRegionSource(IxteMex.Api.Data.Brd.IRegion region) {
+        internal BrarovoEntities.IRegion TryGetRegionSource(IxteMexApiV9::IxteMex.Api.Data.Brd.IRegion region) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -306,7 +307,7 @@ namespace IxteMex.Api.V9 {
         /// Cities are resolved through ServerEntities, while streets further below use
         /// CommonEntities. Keep each kind on its own store.
         /// </summary>
-        internal BrarovoEntities.ICity GetCitySource(IxteMex.Api.Data.Brd.ICity city) {
+        internal BrarovoEntities.ICity GetCitySource(IxteMexApiV9::IxteMex.Api.Data.Brd.ICity city) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -328,7 +329,7 @@ namespace IxteMex.Api.V9 {
         /// <summary>
         /// Lenient form of GetCitySource that returns null for an unknown id.
         /// </summary>
-        internal BrarovoEntities.ICity TryGetCitySource(IxteMex.Api.Data.Brd.ICity city) {
+        internal BrarovoEntities.ICity TryGetCitySource(IxteMexApiV9::IxteMex.Api.Data.Brd.ICity city) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -350,7 +351,7 @@ namespace IxteMex.Api.V9 {
         /// <summary>
         /// The plugin's IStreet maps to IStreetEntity, and the lookup uses CommonEntities.
         /// </summary>
-        internal BrarovoEntities.IStreetEntity GetStreetSource(IxteMex.Api.Data.Brd.IStreet street) {
+        internal BrarovoEntities.IStreetEntity GetStreetSource(IxteMexApiV9::IxteMex.Api.Data.Brd.IStreet street) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -373,7 +374,7 @@ namespace IxteMex.Api.V9 {
         /// <summary>
         /// Lenient form of GetStreetSource that returns null for an unknown id.
         /// </summary>
-        internal BrarovoEntities.IStreetEntity TryGetStreetSource(IxteMex.Api.Data.Brd.IStreet street) {
+        internal BrarovoEntities.IStreetEntity TryGetStreetSource(IxteMexApiV9::IxteMex.Api.Data.Brd.IStreet street) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -396,7 +397,7 @@ namespace IxteMex.Api.V9 {
         /// A plugin "client" maps to the back-end ICustomerEntity in CommonEntities. The names
         /// differ between the two sides.
         /// </summary>
-        internal BrarovoEntities.ICustomerEntity GetClientSource(IxteMex.Api.Data.Brd.IClient client) {
+        internal BrarovoEntities.ICustomerEntity GetClientSource(IxteMexApiV9::IxteMex.Api.Data.Brd.IClient client) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;
@@ -420,7 +421,7 @@ namespace IxteMex.Api.V9 {
         /// Lenient form of GetClientSource that returns null when no customer has this id. A null
         /// argument still throws.
         /// </summary>
-        internal BrarovoEntities.ICustomerEntity TryGetClientSource(IxteMex.Api.Data.Brd.IClient client) {
+        internal BrarovoEntities.ICustomerEntity TryGetClientSource(IxteMexApiV9::IxteMex.Api.Data.Brd.IClient client) {
             var trace = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 
             var logGuid = trace ? Guid.NewGuid().ToString() : string.Empty;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9
 {
     using System;
@@ -9,8 +10,8 @@ namespace IxteMex.Api.V9
     using Brarovo.CashServer.Services.Data.Survey;
     using Brarovo.Framework.Common.Log;
 
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV9::IxteMex.Api.Data.Common;
+    using IxteMexApiV9::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using ILog = log4net.ILog;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9
 {
 	using System;
@@ -6,16 +7,16 @@ namespace IxteMex.Api.V9
 	using Extensions;
 	using CashServer.Services;
 	using Brarovo.Framework.Common.Log;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Device;
-	using IxteMex.Api.Data.Device.Results;
-	using IxteMex.Api.Data.Device.Settings;
-	using IxteMex.Api.Data.Device.Tasks;
-	using IxteMex.Api.Data.Kitchen;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Data.Organization;
-	using IxteMex.Api.Data.Print;
-	using IxteMex.Api.Data.Security;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
+	using IxteMexApiV9::IxteMex.Api.Data.Device;
+	using IxteMexApiV9::IxteMex.Api.Data.Device.Results;
+	using IxteMexApiV9::IxteMex.Api.Data.Device.Settings;
+	using IxteMexApiV9::IxteMex.Api.Data.Device.Tasks;
+	using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+	using IxteMexApiV9::IxteMex.Api.Data.Orders;
+	using IxteMexApiV9::IxteMex.Api.Data.Organization;
+	using IxteMexApiV9::IxteMex.Api.Data.Print;
+	using IxteMexApiV9::IxteMex.Api.Data.Security;
 	using Brarovo.Framework.Common;
 	using Brarovo.Telemetry;
 

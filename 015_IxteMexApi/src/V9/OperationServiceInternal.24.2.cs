@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,11 +6,11 @@ using log4net;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 

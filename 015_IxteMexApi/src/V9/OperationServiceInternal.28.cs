@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -10,10 +11,10 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Diagnostics;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Users;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Users;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using ActionContext = Brarovo.Data.ActionContext;
@@ -51,7 +52,7 @@ namespace IxteMex.Api.V9
             if (productGroup == null)
                 throw new ArgumentNullException("productGroup");
             var productGroupSource = GetProductGroupSource(productGroup);
-            var projector = new Front.Api.V9.Data.Projector();
+            var projector = new IxteMex.Api.V9.Data.Projector();
             // Deleted products are dropped. The rest are sorted by Position, and ties are broken
             // by Name, so plugins always see a deterministic order. For example, positions 1,1,2
             // with names "B","A","C" come out as A, B, C.
@@ -86,7 +87,7 @@ namespace IxteMex.Api.V9
                 return null;
             }
                 
-            var projector = new Front.Api.V9.Data.Projector();
+            var projector = new IxteMex.Api.V9.Data.Projector();
             var returnValue = Services.Products.GetChildProducts(productGroupSource)
                 .Where(product => !product.Deleted)
                 .OrderBy(product => product.Position)
@@ -110,7 +111,7 @@ namespace IxteMex.Api.V9
             if (productGroup == null)
                 throw new ArgumentNullException("productGroup");
             var source = GetProductGroupSource(productGroup);
-            var projector = new Front.Api.V9.Data.Projector();
+            var projector = new IxteMex.Api.V9.Data.Projector();
             // Subgroups are found by scanning every non-deleted group and comparing Parent with
             // the resolved source. Only direct children match, not deeper descendants.
             var returnValue = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
@@ -143,7 +144,7 @@ namespace IxteMex.Api.V9
                 if(isLogTrace) Log.Trace($"End method TryGetChildGroupsByProductGroup from plugin “{plugin.Name}” with null ({uuid})");
                 return null;
             }
-            var projector = new Front.Api.V9.Data.Projector();
+            var projector = new IxteMex.Api.V9.Data.Projector();
             var returnValue = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
                 .Where(subGroup => subGroup.Parent == source)
                 .OrderBy(subGroup => subGroup.Position)
@@ -278,7 +279,7 @@ namespace IxteMex.Api.V9
                 // calling GetUser" entry.
                 var returnUserService = GetUser(credentials);
                 Log.DebugFormat("Plugin “{0}” is calling GetUser operation", plugin.Name);
-                var projector = new Front.Api.V9.Data.Projector();
+                var projector = new IxteMex.Api.V9.Data.Projector();
                 // The server-side user is projected into the V9 plugin-facing IUser before it is
                 // returned.
                 var returnValue = projector.CreateFrom(returnUserService);
@@ -309,7 +310,7 @@ namespace IxteMex.Api.V9
             using (PreventDisposing())
             {
                 Log.DebugFormat("Plugin “{0}” is calling GetUsers operation", plugin.Name);
-                var projector = new Front.Api.V9.Data.Projector();
+                var projector = new IxteMex.Api.V9.Data.Projector();
                 var returnValue = GetUsers(fromAllDepartments).Select(e => projector.CreateFrom(e)).ToList();
                 if (isLogTrace)
                     Log.Trace(string.Format("End method GetUsers from plugin “{0}” with {1} items ({2})", plugin.Name, returnValue.Count, uuid));
@@ -365,7 +366,7 @@ namespace IxteMex.Api.V9
                 Log.Trace(string.Format("Start method GetOrders from plugin “{0}” with argument(s) includeDeleted=\"{1}\" excludeDeliveryOrders=\"{2}\" ({3})", plugin.Name, includeDeleted, excludeDeliveryOrders, uuid));
             using (PreventDisposing())
             {
-                var projector = new Front.Api.V9.Data.Projector();
+                var projector = new IxteMex.Api.V9.Data.Projector();
                 // Both flags are passed through unchanged. Each order is projected into the V9
                 // plugin-facing IOrder.
                 var returnValue = GetOrders(includeDeleted, excludeDeliveryOrders).Select(e => projector.CreateFrom(e)).ToList();
@@ -395,7 +396,7 @@ namespace IxteMex.Api.V9
                 Log.Trace(string.Format("Start method GetDeliveryOrders from plugin “{0}” with argument(s) includeDeleted=\"{1}\" ({2})", plugin.Name, includeDeleted, uuid));
             using (PreventDisposing())
             {
-                var projector = new Front.Api.V9.Data.Projector();
+                var projector = new IxteMex.Api.V9.Data.Projector();
                 // The cast expects the projector to return an IDeliveryOrder for every delivery
                 // order source. Any other result throws InvalidCastException and the whole list
                 // fails.

@@ -1,19 +1,20 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMex.Api.V9.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Extensions;
 using Brarovo.Telemetry;
 
@@ -65,7 +66,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Passes the id straight through without validation; Guid.Empty is forwarded as is.
         /// </summary>
-        Front.Api.Data.Payments.OrganizationDetailsInfo IOperationServiceInternal.GetOrganizationDetailsById(Guid eInvoiceOrganizationId)
+        IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo IOperationServiceInternal.GetOrganizationDetailsById(Guid eInvoiceOrganizationId)
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var uid = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -171,7 +172,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Unlike the other change queries, this returns a DTO type rather than ChangedEntities.
         /// </summary>
-        Front.Api.Data.Common.ChangedStopListItemsDto IOperationServiceInternal.GetChangedStopListItems(int revisionFrom)
+        IxteMexApiV9::IxteMex.Api.Data.Common.ChangedStopListItemsDto IOperationServiceInternal.GetChangedStopListItems(int revisionFrom)
         {
             var traceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var uid = traceEnabled ? Guid.NewGuid().ToString() : String.Empty;

@@ -1,11 +1,12 @@
+extern alias IxteMexApiV9;
 using System;
 using AdvancedRpcLib;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common.Log;
-using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
+using IDiscountCard = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard;
 using IPaymentRemovalType = IxteMex.Api.Data.Orders.IPaymentRemovalType;
 
 namespace IxteMex.Api.V9 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Linq;
 
@@ -7,7 +8,6 @@ using Brarovo.CashServer.Services.Data.CashRegisters;
 using Brarovo.CashServer.Services.Data.Cheques;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Discounts;
-using Brarovo.CashServer.Services.Data.FrontCustomers;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
@@ -22,18 +22,18 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Exceptions;
 using IxteMex.Api.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Payment;
 using IxteMex.Api.Print;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.V9.Device;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
 using IxteMex.Api.V9.Payment;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using FiscalPaymentTypeGroup = IxteMex.Api.Data.Payments.FiscalPaymentTypeGroup;
+using ChequeAdditionalInfo = IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using FiscalPaymentTypeGroup = IxteMexApiV9::IxteMex.Api.Data.Payments.FiscalPaymentTypeGroup;
 
 namespace IxteMex.Api.V9
 {

@@ -1,18 +1,19 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.OperationContexts;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.V9.Data;
 
 namespace IxteMex.Api.V9
@@ -42,13 +43,13 @@ namespace IxteMex.Api.V9
     /// <summary>
     /// Returns the list as produced, without projection, unlike the payment-type variant.
     /// </summary>
-    IReadOnlyList<Front.Api.Data.Device.Tasks.TaxationSystem> IOperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems()
+    IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem> IOperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems()
     {
       Log.Trace("Start method GetTaxationSystemsToStornoPastOrderItems");
       using (PreventDisposing())
       {
         Log.DebugFormat("Plugin “{0}” is calling GetTaxationSystemsToStornoPastOrderItems operation", plugin.Name);
-        IReadOnlyList<Front.Api.Data.Device.Tasks.TaxationSystem> result = GetTaxationSystemsToStornoPastOrderItems();
+        IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem> result = GetTaxationSystemsToStornoPastOrderItems();
         Log.Trace("End method GetTaxationSystemsToStornoPastOrderItems with " + result);
         return result;
       }

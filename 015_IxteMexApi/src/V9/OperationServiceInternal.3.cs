@@ -1,14 +1,15 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 #pragma warning disable 618
 using IxteMex.Api.V9.Data;
 using Brarovo.Data.Model.Converters;
@@ -10,8 +11,7 @@ using IxteMex.Api.Extensions;
 using Brarovo.Data.Model;
 using IxteMex.Api.Attributes;
 using Brarovo.Data;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.Observers;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
@@ -26,7 +26,7 @@ namespace IxteMex.Api.V9
 		/// Cancels sending of a delivery order on behalf of the user given by the credentials. It
 		/// is only allowed through the default operation service, not from notification handlers.
 		/// </summary>
-		void IOperationServiceInternal.CancelSend(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Security.ICredentials credentials) {
+		void IOperationServiceInternal.CancelSend(IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials) {
 			// The trace id is created only when Trace is enabled, so calls without tracing pay no
 			// Guid cost. Otherwise it stays empty, and the start and end lines of one call can
 			// still be matched by it.
@@ -68,7 +68,7 @@ namespace IxteMex.Api.V9
 		/// Prints the bill of a delivery order for the credentialed user. It follows the same order
 		/// of checks as CancelSend and has the same notification-handler restriction.
 		/// </summary>
-		void IOperationServiceInternal.PrintDeliveryBill(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Security.ICredentials credentials) {
+		void IOperationServiceInternal.PrintDeliveryBill(IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials) {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
 			BrarovoMetrics.RecordWithTags("brarovo.api.print_delivery_bill", new Dictionary<string, object> {
@@ -156,7 +156,7 @@ namespace IxteMex.Api.V9
 		/// The host terminal is wrapped by a fresh projector on each call, so the plugin gets API
 		/// data objects and never the host model.
 		/// </summary>
-		IxteMex.Api.Data.Organization.ITerminal IOperationServiceInternal.GetHostTerminal() {
+		IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminal IOperationServiceInternal.GetHostTerminal() {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
 			BrarovoMetrics.RecordWithTags("brarovo.api.get_host_terminal", new Dictionary<string, object> {
@@ -173,7 +173,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		IReadOnlyList<IxteMex.Api.Data.Organization.ITerminal> IOperationServiceInternal.GetTerminals() {
+		IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminal> IOperationServiceInternal.GetTerminals() {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
 			BrarovoMetrics.RecordWithTags("brarovo.api.get_terminals", new Dictionary<string, object> {
@@ -195,7 +195,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		IxteMex.Api.Data.Organization.IHostTerminalSettings IOperationServiceInternal.GetHostTerminalSettings() {
+		IxteMexApiV9::IxteMex.Api.Data.Organization.IHostTerminalSettings IOperationServiceInternal.GetHostTerminalSettings() {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
 			BrarovoMetrics.RecordWithTags("brarovo.api.get_host_terminal_settings", new Dictionary<string, object> {
@@ -214,7 +214,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		IReadOnlyList<IxteMex.Api.Data.Organization.IPointOfSale> IOperationServiceInternal.GetHostTerminalPointsOfSale() {
+		IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale> IOperationServiceInternal.GetHostTerminalPointsOfSale() {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
 			BrarovoMetrics.RecordWithTags("brarovo.api.get_host_terminal_points_of_sale", new Dictionary<string, object> {
@@ -234,7 +234,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		IxteMex.Api.Data.Organization.ITerminalsGroup IOperationServiceInternal.GetHostTerminalsGroup() {
+		IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminalsGroup IOperationServiceInternal.GetHostTerminalsGroup() {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
 			BrarovoMetrics.RecordWithTags("brarovo.api.get_host_terminals_group", new Dictionary<string, object> {
@@ -256,7 +256,7 @@ namespace IxteMex.Api.V9
 		/// Lists the points of sale of a terminals group passed in by the plugin. The group is
 		/// first mapped back to its host source.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Organization.IPointOfSale> IOperationServiceInternal.GetTerminalsGroupPointsOfSale(IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup) {
+		IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale> IOperationServiceInternal.GetTerminalsGroupPointsOfSale(IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup) {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
 			BrarovoMetrics.RecordWithTags("brarovo.api.get_terminals_group_points_of_sale", new Dictionary<string, object> {
@@ -284,7 +284,7 @@ namespace IxteMex.Api.V9
 		/// This is the same pattern for restaurant sections: check for null, map to the host
 		/// source, then project and copy inside the guard.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetTerminalsGroupRestaurantSections(IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup) {
+		IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetTerminalsGroupRestaurantSections(IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup) {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
 			BrarovoMetrics.RecordWithTags("brarovo.api.get_terminals_group_restaurant_sections", new Dictionary<string, object> {
@@ -307,7 +307,7 @@ namespace IxteMex.Api.V9
 		/// <summary>
 		/// This is the same pattern for the terminals of a group.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Organization.ITerminal> IOperationServiceInternal.GetTerminalsGroupTerminals(IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup) {
+		IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminal> IOperationServiceInternal.GetTerminalsGroupTerminals(IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup) {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
 			BrarovoMetrics.RecordWithTags("brarovo.api.get_terminals_group_terminals", new Dictionary<string, object> {
@@ -331,7 +331,7 @@ namespace IxteMex.Api.V9
 		/// Returns the address of a terminal, or whatever the host gives when it has none. The
 		/// result is passed through unchanged.
 		/// </summary>
-		string IOperationServiceInternal.TryGetTerminalAddress(IxteMex.Api.Data.Organization.ITerminal terminal) {
+		string IOperationServiceInternal.TryGetTerminalAddress(IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminal terminal) {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
 			BrarovoMetrics.RecordWithTags("brarovo.api.try_get_terminal_address", new Dictionary<string, object> {
@@ -355,7 +355,7 @@ namespace IxteMex.Api.V9
 		/// <summary>
 		/// The host restaurant is projected inside the guard before it is returned to the plugin.
 		/// </summary>
-		IxteMex.Api.Data.Organization.IRestaurant IOperationServiceInternal.GetHostRestaurant() {
+		IxteMexApiV9::IxteMex.Api.Data.Organization.IRestaurant IOperationServiceInternal.GetHostRestaurant() {
 			bool isTracing = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			string guid = isTracing ? Guid.NewGuid().ToString() : String.Empty;
 			BrarovoMetrics.RecordWithTags("brarovo.api.get_host_restaurant", new Dictionary<string, object> {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,11 +6,11 @@ using log4net.Core;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Helpers;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 using Telemetry = Brarovo.Telemetry;
 using CashServerData = Brarovo.CashServer.Services.Data;
 
@@ -189,7 +190,7 @@ namespace IxteMex.Api.V9
 		/// This overload records the same usage metric name as the two-argument overload, so the
 		/// two cannot be told apart in the counts.
 		/// </summary>
-		IDisposable IOperationServiceInternal.RegisterExternalCourierServicesProvider(string providerId, RemotingHelpers.IRemotableFunc<(Guid, string, bool, byte[], string)[]> getServicesCallback, RemotingHelpers.IRemotableFunc<(IxteMex.Api.Data.Brd.DeliveryPoint, Guid, UI.IViewManager), IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult> getOfferCallback)
+		IDisposable IOperationServiceInternal.RegisterExternalCourierServicesProvider(string providerId, RemotingHelpers.IRemotableFunc<(Guid, string, bool, byte[], string)[]> getServicesCallback, RemotingHelpers.IRemotableFunc<(IxteMexApiV9::IxteMex.Api.Data.Brd.DeliveryPoint, Guid, UI.IViewManager), IxteMexApiV9::IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult> getOfferCallback)
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string activityId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -225,7 +226,7 @@ namespace IxteMex.Api.V9
 				Log.DebugFormat("Plugin “{0}” is calling RegisterExternalCourierServicesProvider operation", plugin.Name);
 				// Both callbacks are wrapped separately. The offer callback receives a view
 				// manager from the core so the add-on can show its own dialog.
-				var disposable = RegisterExternalCourierServicesProvider(providerId, RemotableCallbackHelper.InvokeRemotable<(Guid, string, bool, byte[], string)[]>(getServicesCallback), RemotableCallbackHelper.InvokeRemotable<(IxteMex.Api.Data.Brd.DeliveryPoint, Guid, UI.IViewManager), IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult>(getOfferCallback));
+				var disposable = RegisterExternalCourierServicesProvider(providerId, RemotableCallbackHelper.InvokeRemotable<(Guid, string, bool, byte[], string)[]>(getServicesCallback), RemotableCallbackHelper.InvokeRemotable<(IxteMexApiV9::IxteMex.Api.Data.Brd.DeliveryPoint, Guid, UI.IViewManager), IxteMexApiV9::IxteMex.Api.Data.Brd.DeliveryOfferChooserDialogResult>(getOfferCallback));
 				plugin.AddResource(disposable);
 				var remotableDisposable = new RemotableDisposable(disposable);
 				if (isTraceEnabled)
@@ -275,7 +276,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		IDisposable IOperationServiceInternal.RegisterExternalCompanyInfoSearchProvider(RemotingHelpers.IRemotableFunc<string, IxteMex.Api.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback)
+		IDisposable IOperationServiceInternal.RegisterExternalCompanyInfoSearchProvider(RemotingHelpers.IRemotableFunc<string, IxteMexApiV9::IxteMex.Api.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback)
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string activityId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -299,7 +300,7 @@ namespace IxteMex.Api.V9
 			using (PreventDisposing())
 			{
 				Log.DebugFormat("Plugin “{0}” is calling RegisterExternalCompanyInfoSearchProvider operation", plugin.Name);
-				var disposable = RegisterExternalCompanyInfoSearchProvider(RemotableCallbackHelper.InvokeRemotable<string, IxteMex.Api.Data.Brd.ExternalCompanyInfo>(getCompanyInfoCallback));
+				var disposable = RegisterExternalCompanyInfoSearchProvider(RemotableCallbackHelper.InvokeRemotable<string, IxteMexApiV9::IxteMex.Api.Data.Brd.ExternalCompanyInfo>(getCompanyInfoCallback));
 				plugin.AddResource(disposable);
 				var remotableDisposable = new RemotableDisposable(disposable);
 				if (isTraceEnabled)
@@ -311,7 +312,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		IDisposable IOperationServiceInternal.RegisterWebDeliveryRestrictionsProvider(RemotingHelpers.IRemotableFunc<IDeliveryOrder, IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler)
+		IDisposable IOperationServiceInternal.RegisterWebDeliveryRestrictionsProvider(RemotingHelpers.IRemotableFunc<IDeliveryOrder, IxteMexApiV9::IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler)
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string activityId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -335,7 +336,7 @@ namespace IxteMex.Api.V9
 			using (PreventDisposing())
 			{
 				Log.DebugFormat("Plugin “{0}” is calling RegisterWebDeliveryRestrictionsProvider operation", plugin.Name);
-				var disposable = RegisterWebDeliveryRestrictionsProvider(RemotableCallbackHelper.InvokeRemotable<IDeliveryOrder, IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult>(handler));
+				var disposable = RegisterWebDeliveryRestrictionsProvider(RemotableCallbackHelper.InvokeRemotable<IDeliveryOrder, IxteMexApiV9::IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult>(handler));
 				plugin.AddResource(disposable);
 				var remotableDisposable = new RemotableDisposable(disposable);
 				if (isTraceEnabled)
@@ -487,7 +488,7 @@ namespace IxteMex.Api.V9
 		/// This method follows the same order as DeleteOrder: credentials, then reserve, then the
 		/// extension point, then resolution and the call under the guard.
 		/// </summary>
-		void IOperationServiceInternal.CancelReserve(IxteMex.Api.Data.Brd.IReserve reserve, IxteMex.Api.Data.Brd.ReserveCancelReason reason, ICredentials credentials)
+		void IOperationServiceInternal.CancelReserve(IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve reserve, IxteMexApiV9::IxteMex.Api.Data.Brd.ReserveCancelReason reason, ICredentials credentials)
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string activityId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
@@ -540,7 +541,7 @@ namespace IxteMex.Api.V9
 		/// The external id is a value type, so there is no null check here, only the extension
 		/// point restriction.
 		/// </summary>
-		IxteMex.Api.Data.Brd.IReserve IOperationServiceInternal.TryGetReserveByExternalId(System.Guid externalId)
+		IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve IOperationServiceInternal.TryGetReserveByExternalId(System.Guid externalId)
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
 			string activityId = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;

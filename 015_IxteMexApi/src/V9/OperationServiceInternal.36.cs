@@ -1,16 +1,17 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
-using IClient = IxteMex.Api.Data.Brd.IClient;
+using IClient = IxteMexApiV9::IxteMex.Api.Data.Brd.IClient;
 
 namespace IxteMex.Api.V9
 {
@@ -148,7 +149,7 @@ namespace IxteMex.Api.V9
             {
                 // A single projector is created and reused for every preliminary order in the
                 // list.
-                var projector = new Front.Api.V9.Data.Projector();
+                var projector = new IxteMex.Api.V9.Data.Projector();
                 // ToList materialises the projection inside the PreventDisposing block. A lazy
                 // Select returned to the plugin would be enumerated after the block had ended. The
                 // list also supplies the Count written to the End trace.
@@ -178,7 +179,7 @@ namespace IxteMex.Api.V9
             {
                 // The internal preliminary order is projected into the V9 data type before it is
                 // returned to the plugin.
-                var result = new Front.Api.V9.Data.Projector().CreateFrom(GetPreliminaryOrderById(id));
+                var result = new IxteMex.Api.V9.Data.Projector().CreateFrom(GetPreliminaryOrderById(id));
                 if (isTraceMessageEnabled)
                     Log.Trace($"End method GetPreliminaryOrderById from plugin “{plugin.Name}” with {result} ({invocationId})");
                 return result;
@@ -204,7 +205,7 @@ namespace IxteMex.Api.V9
             {
                 // The Try variant goes through the same projection as GetPreliminaryOrderById. Its
                 // result is logged and returned as the projector produces it.
-                var result = new Front.Api.V9.Data.Projector().CreateFrom(TryGetPreliminaryOrderById(id));
+                var result = new IxteMex.Api.V9.Data.Projector().CreateFrom(TryGetPreliminaryOrderById(id));
                 if (isTraceMessageEnabled)
                     Log.Trace($"End method TryGetPreliminaryOrderById from plugin “{plugin.Name}” with {result} ({invocationId})");
                 return result;
@@ -238,7 +239,7 @@ namespace IxteMex.Api.V9
                 Log.DebugFormat("Plugin “{0}” is calling CreatePreliminaryOrder operation", plugin.Name);
                 // The created order is projected to the V9 type while still inside
                 // PreventDisposing.
-                var result = new Front.Api.V9.Data.Projector().CreateFrom(CreatePreliminaryOrder(number, originName, products));
+                var result = new IxteMex.Api.V9.Data.Projector().CreateFrom(CreatePreliminaryOrder(number, originName, products));
                 if (isTraceMessageEnabled)
                     Log.Trace($"End method CreatePreliminaryOrder from plugin “{plugin.Name}” with {result} ({invocationId})");
                 return result;
@@ -365,7 +366,7 @@ namespace IxteMex.Api.V9
                 Log.DebugFormat("Plugin “{0}” is calling SearchDiscountCardByNumber operation", plugin.Name);
                 // The found card is projected to the V9 type before it is returned, and the
                 // projected value is what the End trace logs.
-                var result = new Front.Api.V9.Data.Projector().CreateFrom(SearchDiscountCardByNumber(cardNumber));
+                var result = new IxteMex.Api.V9.Data.Projector().CreateFrom(SearchDiscountCardByNumber(cardNumber));
                 if (isTraceMessageEnabled)
                     Log.Trace($"End method SearchDiscountCardByNumber from plugin “{plugin.Name}” with {result} ({invocationId})");
                 return result;
@@ -414,7 +415,7 @@ namespace IxteMex.Api.V9
                 Log.DebugFormat("Plugin “{0}” is calling CreateDiscountCard operation", plugin.Name);
                 // The projection of the new card is done inside PreventDisposing, just like the
                 // lookups.
-                var result = new Front.Api.V9.Data.Projector().CreateFrom(CreateDiscountCard(cardNumber, ownerName, priceCategorySource, discountTypeSource));
+                var result = new IxteMex.Api.V9.Data.Projector().CreateFrom(CreateDiscountCard(cardNumber, ownerName, priceCategorySource, discountTypeSource));
                 if (isTraceMessageEnabled)
                     Log.Trace($"End method CreateDiscountCard from plugin “{plugin.Name}” with {result} ({invocationId})");
                 return result;
@@ -457,7 +458,7 @@ namespace IxteMex.Api.V9
             using (PreventDisposing())
             {
                 Log.DebugFormat("Plugin “{0}” is calling UpdateDiscountCard operation", plugin.Name);
-                var result = new Front.Api.V9.Data.Projector().CreateFrom(UpdateDiscountCard(id, ownerName, priceCategorySource, discountTypeSource));
+                var result = new IxteMex.Api.V9.Data.Projector().CreateFrom(UpdateDiscountCard(id, ownerName, priceCategorySource, discountTypeSource));
                 if (isTraceMessageEnabled)
                     Log.Trace($"End method UpdateDiscountCard from plugin “{plugin.Name}” with {result} ({invocationId})");
                 return result;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,9 +14,9 @@ namespace IxteMex.Api.V9
         /// returns the result of the internal overload. All three arguments must be non-null;
         /// unlike the payment methods, this one has no licence or notification-handler check.
         /// </summary>
-        bool IOperationServiceInternal.RemoveOrderClient(IxteMex.Api.Data.Orders.IOrder order,
-                                                         IxteMex.Api.Data.Brd.IClient client,
-                                                         IxteMex.Api.Data.Security.ICredentials credentials)
+        bool IOperationServiceInternal.RemoveOrderClient(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order,
+                                                         IxteMexApiV9::IxteMex.Api.Data.Brd.IClient client,
+                                                         IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             // The trace flag is read once so the operation id and both trace lines are consistent
             // within one call even if the log level changes midway.
@@ -58,7 +59,7 @@ namespace IxteMex.Api.V9
         /// Adds a loyalty referrer to an order. This method takes no credentials and is refused
         /// when the service belongs to a notification event handler.
         /// </summary>
-        void IOperationServiceInternal.AddBraratroCardReferrerToOrder(IxteMex.Api.Data.Orders.IOrder order,
+        void IOperationServiceInternal.AddBraratroCardReferrerToOrder(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order,
                                                                   Guid referrerId)
         {
             bool logTrace = Log.Logger.IsEnabledFor(Level.Trace);
@@ -86,7 +87,7 @@ namespace IxteMex.Api.V9
         /// Returns the active payment types for a payment system key, projected into API objects. A
         /// null key throws; any other string, including an empty one, is passed through unchanged.
         /// </summary>
-        IReadOnlyList<IxteMex.Api.Data.Payments.IPaymentType> IOperationServiceInternal.GetActivePaymentTypes(string paymentSystemKey)
+        IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType> IOperationServiceInternal.GetActivePaymentTypes(string paymentSystemKey)
         {
             bool logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -115,8 +116,8 @@ namespace IxteMex.Api.V9
         /// internal call is returned as is, with no projection. Despite the Try prefix, null
         /// arguments still throw.
         /// </summary>
-        IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings IOperationServiceInternal.TryGetSelectiveDiscountItemSettings(IxteMex.Api.Data.Orders.IOrder Order,
-                                                                                                                                  IxteMex.Api.Data.Orders.IDiscountItem DiscountItem)
+        IxteMexApiV9::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings IOperationServiceInternal.TryGetSelectiveDiscountItemSettings(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder Order,
+                                                                                                                                  IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountItem DiscountItem)
         {
             bool logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -142,8 +143,8 @@ namespace IxteMex.Api.V9
         /// Looks up a client by phone for the user named by the credentials. The lookup result is
         /// passed to the projector, so what a miss returns depends on how the projector handles it.
         /// </summary>
-        IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone,
-                                                                                       IxteMex.Api.Data.Security.ICredentials credentials)
+        IxteMexApiV9::IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone,
+                                                                                       IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             bool logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -169,8 +170,8 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Same as the phone lookup, but searches by card number.
         /// </summary>
-        IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByCardNumber(string cardNumber,
-                                                                                            IxteMex.Api.Data.Security.ICredentials credentials)
+        IxteMexApiV9::IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByCardNumber(string cardNumber,
+                                                                                            IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             bool logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -196,11 +197,11 @@ namespace IxteMex.Api.V9
         /// an event handler's service. Cheque and organisation details may be null; they are only
         /// logged and passed on.
         /// </summary>
-        void IOperationServiceInternal.ProcessPrepay(IxteMex.Api.Data.Orders.IOrder order,
-                                                     IxteMex.Api.Data.Payments.IPaymentItem paymentItem,
-                                                     IxteMex.Api.Data.Security.ICredentials credentials,
-                                                     IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
-                                                     IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
+        void IOperationServiceInternal.ProcessPrepay(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order,
+                                                     IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem paymentItem,
+                                                     IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials,
+                                                     IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
+                                                     IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
         {
             bool logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -216,7 +217,7 @@ namespace IxteMex.Api.V9
             // The Cash licence check comes after the null checks, so a bad argument is reported
             // before a licence problem.
             if ((plugin.AllowedOperations & PluginLicenseOperations.Cash) == 0)
-                throw new IxteMex.Api.Exceptions.LicenseRestrictionException("Method “ProcessPrepay” isn't licensed.");
+                throw new IxteMexApiV9::IxteMex.Api.Exceptions.LicenseRestrictionException("Method “ProcessPrepay” isn't licensed.");
             // The context check comes after the licence check, so an unlicensed plugin calling
             // from a handler gets the licence exception.
             if (extensionPoint != ExtensionPoints.None)
@@ -237,10 +238,10 @@ namespace IxteMex.Api.V9
         /// return when the fiscal one cannot be made. Same licence and context rules as
         /// ProcessPrepay.
         /// </summary>
-        void IOperationServiceInternal.UnprocessPayment(IxteMex.Api.Data.Orders.IOrder order,
-                                                        IxteMex.Api.Data.Payments.IPaymentItem paymentItem,
-                                                        IxteMex.Api.Data.Security.ICredentials credentials,
-                                                        IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
+        void IOperationServiceInternal.UnprocessPayment(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order,
+                                                        IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem paymentItem,
+                                                        IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials,
+                                                        IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
                                                         bool isReturnUnfiscalWhenCannotReturnFiscal)
         {
             bool logTrace = Log.Logger.IsEnabledFor(Level.Trace);
@@ -255,7 +256,7 @@ namespace IxteMex.Api.V9
             if (paymentItem == null)
                 throw new ArgumentNullException(nameof(paymentItem));
             if ((plugin.AllowedOperations & PluginLicenseOperations.Cash) == 0)
-                throw new IxteMex.Api.Exceptions.LicenseRestrictionException("Method “UnprocessPayment” isn't licensed.");
+                throw new IxteMexApiV9::IxteMex.Api.Exceptions.LicenseRestrictionException("Method “UnprocessPayment” isn't licensed.");
             if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “UnprocessPayment” cannot be called using operation service of notification event handler, use default operation service.");
             var orderS = GetOrderSource(order);
@@ -274,14 +275,14 @@ namespace IxteMex.Api.V9
         /// data and guest may be null; they are passed on without checks. The donation sum is not
         /// checked here.
         /// </summary>
-        IxteMex.Api.Data.Payments.IPaymentItem IOperationServiceInternal.AddDonation(IxteMex.Api.Data.Orders.IOrder order,
-                                                                                         IxteMex.Api.Data.Payments.IDonationType donationType,
-                                                                                         IxteMex.Api.Data.Payments.IPaymentType paymentType,
-                                                                                         IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData,
+        IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem IOperationServiceInternal.AddDonation(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order,
+                                                                                         IxteMexApiV9::IxteMex.Api.Data.Payments.IDonationType donationType,
+                                                                                         IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType paymentType,
+                                                                                         IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData,
                                                                                          Boolean isProcessed,
                                                                                          Decimal donationSum,
-                                                                                         IxteMex.Api.Data.Security.ICredentials credentials,
-                                                                                         IxteMex.Api.Data.Orders.IOrderGuestItem guest)
+                                                                                         IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials,
+                                                                                         IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderGuestItem guest)
         {
             bool logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -297,7 +298,7 @@ namespace IxteMex.Api.V9
             if (paymentType == null)
                 throw new ArgumentNullException(nameof(paymentType));
 			if ((plugin.AllowedOperations & PluginLicenseOperations.Cash) == 0)
-				throw new IxteMex.Api.Exceptions.LicenseRestrictionException("Method “AddDonation” isn't licensed.");
+				throw new IxteMexApiV9::IxteMex.Api.Exceptions.LicenseRestrictionException("Method “AddDonation” isn't licensed.");
 			// Unlike the other payment methods, this one is also allowed from the handler of any
 			// extension point that includes the DiscountApplied flag. Any other handler context is
 			// refused, and the exception message names that extension point.
@@ -325,9 +326,9 @@ namespace IxteMex.Api.V9
         /// rules as ProcessPrepay; unlike AddDonation, the discount-applied handler context is
         /// refused.
         /// </summary>
-        void IOperationServiceInternal.DeleteDonation(IxteMex.Api.Data.Orders.IOrder order,
-                                                      IxteMex.Api.Data.Payments.IPaymentItem paymentItem,
-                                                      IxteMex.Api.Data.Security.ICredentials credentials)
+        void IOperationServiceInternal.DeleteDonation(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order,
+                                                      IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem paymentItem,
+                                                      IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             bool logTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var operationId = logTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -341,7 +342,7 @@ namespace IxteMex.Api.V9
             if (paymentItem == null)
                 throw new ArgumentNullException(nameof(paymentItem));
             if ((plugin.AllowedOperations & PluginLicenseOperations.Cash) == 0)
-                throw new IxteMex.Api.Exceptions.LicenseRestrictionException("Method “DeleteDonation” isn't licensed.");
+                throw new IxteMexApiV9::IxteMex.Api.Exceptions.LicenseRestrictionException("Method “DeleteDonation” isn't licensed.");
             if (extensionPoint != ExtensionPoints.None)
                 throw new InvalidOperationException("Method “DeleteDonation” cannot be called using operation service of notification event handler, use default operation service.");
             var orderS = GetOrderSource(order);

@@ -1,13 +1,14 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using log4net;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V9.Data;
-using ApiExceptions = IxteMex.Api.Exceptions;
+using ApiExceptions = IxteMexApiV9::IxteMex.Api.Exceptions;
 using Api = IxteMex.Api;
 using Telemetry = Brarovo.Telemetry.BrarovoMetrics;
 

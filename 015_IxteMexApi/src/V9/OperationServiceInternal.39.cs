@@ -5,7 +5,6 @@ namespace IxteMex.Api.V9
     using System.Xml.Linq;
 
     using Data.Device;
-    using Data.Device.Tasks;
     using Data.Kitchen;
     using Data.Organization;
     using Data.Print;

@@ -1,13 +1,14 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Devices;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Devices;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Device;
 using IxteMex.Api.V9.Editors;
@@ -26,9 +27,9 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using IxteMex.Common.MvcFramework;
 using IxteMex.Common.MvcFramework.ModelInterfaces;
-using ReserveCancelReason = IxteMex.Api.Data.Brd.ReserveCancelReason;
-using IOrderCookingItem = IxteMex.Api.Data.Orders.IOrderCookingItem;
-using CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult;
+using ReserveCancelReason = IxteMexApiV9::IxteMex.Api.Data.Brd.ReserveCancelReason;
+using IOrderCookingItem = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCookingItem;
+using CheckSplitRequiredResult = IxteMexApiV9::IxteMex.Api.Data.Orders.CheckSplitRequiredResult;
 
 namespace IxteMex.Api.V9
 {
@@ -466,7 +467,7 @@ namespace IxteMex.Api.V9
         /// <param name="cookingPlaceType">Object, point of sale will be get for.</param>
         /// <exception cref="ArgumentNullException"><paramref name="cookingPlaceType"/> is null.</exception>
         /// <returns>Point of sale, linked to the specified cooking place type.</returns>
-        private static IxteMex.Api.Data.Organization.IPointOfSale TryGetPointOfSaleByCookingPlaceType(ICookingPlaceType cookingPlaceType)
+        private static IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale TryGetPointOfSaleByCookingPlaceType(ICookingPlaceType cookingPlaceType)
         {
             if (cookingPlaceType == null)
                 throw new ArgumentNullException(nameof(cookingPlaceType));

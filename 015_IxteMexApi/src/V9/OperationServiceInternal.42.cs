@@ -1,9 +1,10 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using log4net.Core;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V9
@@ -42,7 +43,7 @@ namespace IxteMex.Api.V9
 	    /// reject null required arguments, call the internal overload inside PreventDisposing,
 	    /// register the returned handle with the module, then wrap it for the remote caller.
 	    /// </summary>
-	    IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(String caption, IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.V9.IOperationService, IxteMex.Api.UI.IViewManager>> callback, String iconGeometry)
+	    IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(String caption, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.V9.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager>> callback, String iconGeometry)
     	{
             var traceEnabled = IsTraceEnabled();
             // A GUID is generated only when tracing is on. It pairs the Start and End lines of one
@@ -69,7 +70,7 @@ namespace IxteMex.Api.V9
             	Log.DebugFormat("Plugin “{0}” is calling AddButtonToOrderEditScreen operation", plugin.Name);
                 // InvokeRemotable turns the module's remote action into a local callback for the
                 // screen to invoke.
-                var result = AddButtonToOrderEditScreen(caption, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.V9.IOperationService, IxteMex.Api.UI.IViewManager>>(callback), iconGeometry);
+                var result = AddButtonToOrderEditScreen(caption, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.V9.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager>>(callback), iconGeometry);
                 // The unwrapped handle is the one tracked for the module, so the module's
                 // resources can be released on its side even if the remote caller never disposes
                 // the wrapper.
@@ -86,7 +87,7 @@ namespace IxteMex.Api.V9
 	    /// Same steps as the order edit screen button. The callback receives the document and the
 	    /// view manager, not the operation service.
 	    /// </summary>
-	    IDisposable IOperationServiceInternal.AddButtonToDocumentsScreen(String caption, IRemotableAction<ValueTuple<IxteMex.Api.Data.Documents.IDocument, IxteMex.Api.UI.IViewManager>> callback, String iconGeometry)
+	    IDisposable IOperationServiceInternal.AddButtonToDocumentsScreen(String caption, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument, IxteMexApiV9::IxteMex.Api.UI.IViewManager>> callback, String iconGeometry)
     	{
             var traceEnabled = IsTraceEnabled();
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -101,7 +102,7 @@ namespace IxteMex.Api.V9
             using (PreventDisposing())
             {
             	Log.DebugFormat("Plugin “{0}” is calling AddButtonToDocumentsScreen operation", plugin.Name);
-                var result = AddButtonToDocumentsScreen(caption, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<IxteMex.Api.Data.Documents.IDocument, IxteMex.Api.UI.IViewManager>>(callback), iconGeometry);
+                var result = AddButtonToDocumentsScreen(caption, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument, IxteMexApiV9::IxteMex.Api.UI.IViewManager>>(callback), iconGeometry);
                 plugin.AddResource(result);
                 var remotableResult = new global::IxteMex.Api.Extensions.RemotableDisposable(result);
                 if (traceEnabled)
@@ -115,7 +116,7 @@ namespace IxteMex.Api.V9
 	    /// UpdatePaymentScreenButtonState takes later. isChecked and isEnabled are the initial
 	    /// state.
 	    /// </summary>
-	    ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToPaymentScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.V9.IOperationService, IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, String iconGeometry)
+	    ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToPaymentScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.V9.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, String iconGeometry)
     	{
             var traceEnabled = IsTraceEnabled();
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -130,7 +131,7 @@ namespace IxteMex.Api.V9
             using (PreventDisposing())
             {
             	Log.DebugFormat("Plugin “{0}” is calling AddButtonToPaymentScreen operation", plugin.Name);
-                var result = AddButtonToPaymentScreen(caption, isChecked, isEnabled, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.V9.IOperationService, IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>>(callback), iconGeometry);
+                var result = AddButtonToPaymentScreen(caption, isChecked, isEnabled, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IxteMex.Api.V9.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>>(callback), iconGeometry);
                 // Only the disposable half of the result is a resource. The Guid is handed back
                 // unchanged as the first tuple item.
                 plugin.AddResource(result.Item2);
@@ -145,7 +146,7 @@ namespace IxteMex.Api.V9
 	    /// Takes no iconGeometry, so caption and callback are the only inputs and both are
 	    /// required.
 	    /// </summary>
-	    IDisposable IOperationServiceInternal.AddButtonToWindowsServiceMenu(String caption, IRemotableAction<IxteMex.Api.UI.IViewManager> callback)
+	    IDisposable IOperationServiceInternal.AddButtonToWindowsServiceMenu(String caption, IRemotableAction<IxteMexApiV9::IxteMex.Api.UI.IViewManager> callback)
     	{
             var traceEnabled = IsTraceEnabled();
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -160,7 +161,7 @@ namespace IxteMex.Api.V9
             using (PreventDisposing())
             {
             	Log.DebugFormat("Plugin “{0}” is calling AddButtonToWindowsServiceMenu operation", plugin.Name);
-                var result = AddButtonToWindowsServiceMenu(caption, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<IxteMex.Api.UI.IViewManager>(callback));
+                var result = AddButtonToWindowsServiceMenu(caption, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<IxteMexApiV9::IxteMex.Api.UI.IViewManager>(callback));
                 plugin.AddResource(result);
                 var remotableResult = new global::IxteMex.Api.Extensions.RemotableDisposable(result);
                 if (traceEnabled)
@@ -174,7 +175,7 @@ namespace IxteMex.Api.V9
 	    /// UpdateDeliveriesScreenButtonState calls plus a removal handle. The callback receives no
 	    /// order.
 	    /// </summary>
-	    ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToDeliveriesScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<ValueTuple<IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, String iconGeometry)
+	    ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToDeliveriesScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, String iconGeometry)
     	{
             var traceEnabled = IsTraceEnabled();
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -189,7 +190,7 @@ namespace IxteMex.Api.V9
             using (PreventDisposing())
             {
             	Log.DebugFormat("Plugin “{0}” is calling AddButtonToDeliveriesScreen operation", plugin.Name);
-                var result = AddButtonToDeliveriesScreen(caption, isChecked, isEnabled, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>>(callback), iconGeometry);
+                var result = AddButtonToDeliveriesScreen(caption, isChecked, isEnabled, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>>(callback), iconGeometry);
                 plugin.AddResource(result.Item2);
                 var remotableResult = new ValueTuple<Guid, IDisposable>(result.Item1, new global::IxteMex.Api.Extensions.RemotableDisposable(result.Item2));
                 if (traceEnabled)
@@ -246,7 +247,7 @@ namespace IxteMex.Api.V9
 	    /// Like the payment screen button, but the callback receives an IDeliveryOrder. The
 	    /// returned id is meant for UpdateDeliveryOrderEditScreenButtonState.
 	    /// </summary>
-	    ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToDeliveryOrderEditScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<ValueTuple<IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMex.Api.V9.IOperationService, IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, String iconGeometry)
+	    ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToDeliveryOrderEditScreen(String caption, Boolean isChecked, Boolean isEnabled, IRemotableAction<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMex.Api.V9.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>> callback, String iconGeometry)
     	{
             var traceEnabled = IsTraceEnabled();
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -261,7 +262,7 @@ namespace IxteMex.Api.V9
             using (PreventDisposing())
             {
             	Log.DebugFormat("Plugin “{0}” is calling AddButtonToDeliveryOrderEditScreen operation", plugin.Name);
-                var result = AddButtonToDeliveryOrderEditScreen(caption, isChecked, isEnabled, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMex.Api.V9.IOperationService, IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>>(callback), iconGeometry);
+                var result = AddButtonToDeliveryOrderEditScreen(caption, isChecked, isEnabled, IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder, IxteMex.Api.V9.IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager, ValueTuple<Guid, String, Boolean, String>>>(callback), iconGeometry);
                 plugin.AddResource(result.Item2);
                 var remotableResult = new ValueTuple<Guid, IDisposable>(result.Item1, new global::IxteMex.Api.Extensions.RemotableDisposable(result.Item2));
                 if (traceEnabled)
@@ -322,7 +323,7 @@ namespace IxteMex.Api.V9
 	    /// The callback maps an order to a decimal. The handle it returns is tracked per module
 	    /// like a button, so disposing it ends the registration.
 	    /// </summary>
-	    IDisposable IOperationServiceInternal.RegisterCustomRoundingHandler(IRemotableFunc<IxteMex.Api.Data.Orders.IOrder, Decimal> callback)
+	    IDisposable IOperationServiceInternal.RegisterCustomRoundingHandler(IRemotableFunc<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, Decimal> callback)
     	{
             var traceEnabled = IsTraceEnabled();
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -337,7 +338,7 @@ namespace IxteMex.Api.V9
             	Log.DebugFormat("Plugin “{0}” is calling RegisterCustomRoundingHandler operation", plugin.Name);
                 // The two-type InvokeRemotable overload is used because the callback returns a
                 // value.
-                var result = RegisterCustomRoundingHandler(IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<IxteMex.Api.Data.Orders.IOrder, Decimal>(callback));
+                var result = RegisterCustomRoundingHandler(IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, Decimal>(callback));
                 plugin.AddResource(result);
                 var remotableResult = new global::IxteMex.Api.Extensions.RemotableDisposable(result);
                 if (traceEnabled)
@@ -350,7 +351,7 @@ namespace IxteMex.Api.V9
 	    /// The handler receives a Guid paired with a print Document and returns a Document. The
 	    /// returned Document is the handler's output.
 	    /// </summary>
-	    IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(IRemotableFunc<ValueTuple<Guid, IxteMex.Api.Data.Print.Document>, IxteMex.Api.Data.Print.Document> callback)
+	    IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(IRemotableFunc<ValueTuple<Guid, IxteMexApiV9::IxteMex.Api.Data.Print.Document>, IxteMexApiV9::IxteMex.Api.Data.Print.Document> callback)
     	{
             var traceEnabled = IsTraceEnabled();
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -363,7 +364,7 @@ namespace IxteMex.Api.V9
             using (PreventDisposing())
             {
             	Log.DebugFormat("Plugin “{0}” is calling RegisterBeforeFormatDocumentHandler operation", plugin.Name);
-                var result = RegisterBeforeFormatDocumentHandler(IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<Guid, IxteMex.Api.Data.Print.Document>, IxteMex.Api.Data.Print.Document>(callback));
+                var result = RegisterBeforeFormatDocumentHandler(IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<Guid, IxteMexApiV9::IxteMex.Api.Data.Print.Document>, IxteMexApiV9::IxteMex.Api.Data.Print.Document>(callback));
                 plugin.AddResource(result);
                 var remotableResult = new global::IxteMex.Api.Extensions.RemotableDisposable(result);
                 if (traceEnabled)
@@ -376,7 +377,7 @@ namespace IxteMex.Api.V9
 	    /// Same contract and tracking as the before-format handler, registered through the separate
 	    /// after-format entry point.
 	    /// </summary>
-	    IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(IRemotableFunc<ValueTuple<Guid, IxteMex.Api.Data.Print.Document>, IxteMex.Api.Data.Print.Document> callback)
+	    IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(IRemotableFunc<ValueTuple<Guid, IxteMexApiV9::IxteMex.Api.Data.Print.Document>, IxteMexApiV9::IxteMex.Api.Data.Print.Document> callback)
     	{
             var traceEnabled = IsTraceEnabled();
             var traceId = traceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -389,7 +390,7 @@ namespace IxteMex.Api.V9
             using (PreventDisposing())
             {
             	Log.DebugFormat("Plugin “{0}” is calling RegisterAfterFormatDocumentHandler operation", plugin.Name);
-                var result = RegisterAfterFormatDocumentHandler(IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<Guid, IxteMex.Api.Data.Print.Document>, IxteMex.Api.Data.Print.Document>(callback));
+                var result = RegisterAfterFormatDocumentHandler(IxteMex.Api.V9.Helpers.RemotableCallbackHelper.InvokeRemotable<ValueTuple<Guid, IxteMexApiV9::IxteMex.Api.Data.Print.Document>, IxteMexApiV9::IxteMex.Api.Data.Print.Document>(callback));
                 plugin.AddResource(result);
                 var remotableResult = new global::IxteMex.Api.Extensions.RemotableDisposable(result);
                 if (traceEnabled)

@@ -1,13 +1,12 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
-using IxteMex.Api.Notifications;
+using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Display;
 using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V9

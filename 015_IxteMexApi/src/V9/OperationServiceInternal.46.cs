@@ -1,26 +1,25 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data.Dto;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.UserMessages;
-using IxteMex.Api.Data.View;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.View;
 using IxteMex.Api.V9.Data;
-using IxteMex.Api.V9.Ui;
 #if !STANDALONE
 using Brarovo.Framework.Localization;
 using Brarovo.Telemetry;
 #endif
 using CashServerTable = Brarovo.CashServer.Services.Data.ITable;
 using CashServerProductGroupMarkingValueProvider = Brarovo.CashServer.Services.Data.ProductGroupMarkingValueProvider;
-using FrontTable = IxteMex.Api.Data.Organization.Sections.ITable;
+using FrontTable = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable;
 
 namespace IxteMex.Api.V9
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,23 +25,22 @@ using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.V9.Data;
-using IxteMex.Api.V9.Exceptions;
 using IxteMex.Api.V9.Extensions;
 using DeliveryPoint = Brarovo.CashServer.Services.Data.Deliveries.DeliveryPoint;
 using OrganizationDetailsInfo = Brarovo.CashServer.Services.Data.OrganizationDetailsInfo;
-using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
+using PastOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder;
 using PastOrderData = Brarovo.Data.PastOrder;
 using Permission = Brarovo.Data.Permission;
-using PrintDocument = IxteMex.Api.Data.Print.Document;
+using PrintDocument = IxteMexApiV9::IxteMex.Api.Data.Print.Document;
 
 namespace IxteMex.Api.V9
 {
@@ -902,7 +902,7 @@ namespace IxteMex.Api.V9
 			return screenToNavigate;
 		}
 
-		IScreenToNavigate IOperationServiceInternal.ShowOrder(Guid orderId, CashServer.Services.Data.Orders.IBaseOrderEntity order, [NotNull]ICashRegister cashRegister, Action<(IViewManager, Front.Api.Data.Orders.IOrder, ICashRegisterInfo)> callback, Action<string> changeMessage)
+		IScreenToNavigate IOperationServiceInternal.ShowOrder(Guid orderId, CashServer.Services.Data.Orders.IBaseOrderEntity order, [NotNull]ICashRegister cashRegister, Action<(IViewManager, IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, ICashRegisterInfo)> callback, Action<string> changeMessage)
 		{
 			var screenToNavigate = operationsLock.Read(() =>
 			{
@@ -924,7 +924,7 @@ namespace IxteMex.Api.V9
 			return screenToNavigate;
 		}
 
-		IScreenToNavigate IOperationServiceInternal.ShowPastOrder(PastOrderData pastOrder, OrganizationDetailsInfo organizationDetailsInfo, Action<(IViewManager, PastOrder, Front.Api.Data.Payments.OrganizationDetailsInfo)> callback, Action<string> changeMessage)
+		IScreenToNavigate IOperationServiceInternal.ShowPastOrder(PastOrderData pastOrder, OrganizationDetailsInfo organizationDetailsInfo, Action<(IViewManager, PastOrder, IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo)> callback, Action<string> changeMessage)
 		{
 			var screenToNavigate = operationsLock.Read(() =>
 			{
@@ -990,7 +990,7 @@ namespace IxteMex.Api.V9
 			return screenToNavigate;
 		}
 
-		void IOperationServiceInternal.TryInvokeDocumentCallback(Action<(Front.Api.Data.Documents.IDocument, IViewManager)> callback, CashServer.Services.Data.Documents.IDocumentEntity document, Action<string> changeMessage)
+		void IOperationServiceInternal.TryInvokeDocumentCallback(Action<(IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument, IViewManager)> callback, CashServer.Services.Data.Documents.IDocumentEntity document, Action<string> changeMessage)
 		{
 			operationsLock.Read(() =>
 			{
@@ -1062,7 +1062,7 @@ namespace IxteMex.Api.V9
 			return Unit.Default;
 		}
 
-		Unit IOperationServiceInternal.RegisterDeliveryOrderStateChangedHandler(Action<Front.Api.Data.Orders.IDeliveryOrder> handler)
+		Unit IOperationServiceInternal.RegisterDeliveryOrderStateChangedHandler(Action<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder> handler)
 		{
 			// The field is stored before the core handler is set, so the notify methods above see
 			// it even if setting the core handler is delayed.
@@ -1073,7 +1073,7 @@ namespace IxteMex.Api.V9
 			return Unit.Default;
 		}
 
-		Unit IOperationServiceInternal.RegisterDeliveryOrderTransferredToServerHandler(Action<Front.Api.Data.Orders.IDeliveryOrder> handler)
+		Unit IOperationServiceInternal.RegisterDeliveryOrderTransferredToServerHandler(Action<IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder> handler)
 		{
 			onDeliveryOrderTransferredToServerHandler = handler;
 			Log.Debug("Timeout for the DeliveryOrder transferred to server handler is: " + RegistrationDelay);

@@ -1,22 +1,23 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Print;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.UI;
 
 namespace IxteMex.Api.V9 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
@@ -25,7 +26,7 @@ namespace IxteMex.Api.V9 {
         /// pair (Guid, Document) and returns the Document to use. The returned handle unregisters
         /// it when disposed.
         /// </summary>
-        System.IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(RemotableFunc<System.ValueTuple<System.Guid, IxteMex.Api.Data.Print.Document>, IxteMex.Api.Data.Print.Document> callback) {
+        System.IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(RemotableFunc<System.ValueTuple<System.Guid, IxteMexApiV9::IxteMex.Api.Data.Print.Document>, IxteMexApiV9::IxteMex.Api.Data.Print.Document> callback) {
             Log.Trace(string.Format("Start method RegisterBeforeFormatDocumentHandler with argument(s) callback={0} ", callback));
             // A null callback fails here, before the lock is taken, so nothing is registered and
             // no resource is added to the plugin.
@@ -53,7 +54,7 @@ namespace IxteMex.Api.V9 {
         /// formatting. Ownership is the same: the plugin resource is added first, then the
         /// remotable wrapper is returned.
         /// </summary>
-        System.IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(RemotableFunc<System.ValueTuple<System.Guid, IxteMex.Api.Data.Print.Document>, IxteMex.Api.Data.Print.Document> callback) {
+        System.IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(RemotableFunc<System.ValueTuple<System.Guid, IxteMexApiV9::IxteMex.Api.Data.Print.Document>, IxteMexApiV9::IxteMex.Api.Data.Print.Document> callback) {
             Log.Trace(string.Format("Start method RegisterAfterFormatDocumentHandler with argument(s) callback={0} ", callback));
             if (callback == null) {
                 throw new System.ArgumentNullException("callback");
@@ -72,7 +73,7 @@ namespace IxteMex.Api.V9 {
         /// matched. Only a null barcode is rejected. Any other string, including an empty one, is
         /// passed on unchanged.
         /// </summary>
-        IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted) {
+        IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted) {
             Log.Trace(string.Format("Start method GetProductByBarcode with argument(s) barcode={0} includeDeleted={1} ", barcode, includeDeleted));
             if (barcode == null) {
                 throw new System.ArgumentNullException("barcode");
@@ -92,7 +93,7 @@ namespace IxteMex.Api.V9 {
         /// Changes the external courier on a ride. Credentials are required and are resolved to a
         /// user inside the lock. The courier fields are forwarded exactly as given.
         /// </summary>
-        void IOperationServiceInternal.ChangeRideExternalCourier(System.Guid rideId, string courierName, string courierPhone, string courierComment, IxteMex.Api.Data.Security.ICredentials credentials) {
+        void IOperationServiceInternal.ChangeRideExternalCourier(System.Guid rideId, string courierName, string courierPhone, string courierComment, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials) {
             // Credentials are left out of this trace on purpose in every method that takes them,
             // so they never reach the log.
             Log.Trace(string.Format("Start method ChangeRideExternalCourier with argument(s) rideId={0} courierName={1} courierPhone={2} courierComment={3} ", rideId, courierName, courierPhone, courierComment));
@@ -112,7 +113,7 @@ namespace IxteMex.Api.V9 {
         /// Sets a new status on a ride. Only credentials are checked for null here. The status and
         /// its details are passed through as given.
         /// </summary>
-        void IOperationServiceInternal.ChangeRideStatus(System.Guid rideId, IxteMex.Api.Data.Brd.RideStatus newStatus, string statusDetails, IxteMex.Api.Data.Security.ICredentials credentials) {
+        void IOperationServiceInternal.ChangeRideStatus(System.Guid rideId, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus newStatus, string statusDetails, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials) {
             Log.Trace(string.Format("Start method ChangeRideStatus with argument(s) rideId={0} newStatus={1} statusDetails={2} ", rideId, newStatus, statusDetails));
             if (credentials == null) {
                 throw new System.ArgumentNullException("credentials");
@@ -139,7 +140,7 @@ namespace IxteMex.Api.V9 {
         /// Updates visit info for a ride's source and destination points. Both info objects are
         /// required, and source is checked before destination.
         /// </summary>
-        void IOperationServiceInternal.ChangeRideRoutePointVisitInfo(System.Guid rideId, IxteMex.Api.Data.Brd.RoutePointVisitInfo sourceInfo, IxteMex.Api.Data.Brd.RoutePointVisitInfo destinationInfo) {
+        void IOperationServiceInternal.ChangeRideRoutePointVisitInfo(System.Guid rideId, IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo sourceInfo, IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo destinationInfo) {
             Log.Trace(string.Format("Start method ChangeRideRoutePointVisitInfo with argument(s) rideId={0} sourceInfo={1} destinationInfo={2} ", rideId, sourceInfo, destinationInfo));
             if (sourceInfo == null) {
                 throw new System.ArgumentNullException("sourceInfo");
@@ -157,7 +158,7 @@ namespace IxteMex.Api.V9 {
         /// Returns the ride linked to a delivery order. The "Try" form implies there may be no
         /// match. The result is returned without projection.
         /// </summary>
-        IxteMex.Api.Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(System.Guid orderId) {
+        IxteMexApiV9::IxteMex.Api.Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(System.Guid orderId) {
             Log.Trace(string.Format("Start method TryGetRideByDeliveryOrderId with argument(s) orderId={0} ", orderId));
             using (var ___lock = PreventDisposing()) {
                 Log.DebugFormat("Plugin “{0}” is calling TryGetRideByDeliveryOrderId operation", plugin.Name);
@@ -170,7 +171,7 @@ namespace IxteMex.Api.V9 {
         /// Returns the waiter team for a user. The plugin-side IUser is mapped to its source object
         /// before the lock is taken.
         /// </summary>
-        IxteMex.Api.Data.Device.IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(IxteMex.Api.Data.Security.IUser user) {
+        IxteMexApiV9::IxteMex.Api.Data.Device.IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user) {
             Log.Trace(string.Format("Start method TryGetWaiterTeamForUser with argument(s) user={0} ", user));
             if (user == null) {
                 throw new System.ArgumentNullException("user");
@@ -191,7 +192,7 @@ namespace IxteMex.Api.V9 {
         /// and the current items. It returns the items to use. Ownership follows the document
         /// handlers: the plugin resource is added, then the remotable wrapper is returned.
         /// </summary>
-        System.IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(RemotableFunc<System.ValueTuple<IxteMex.Api.Data.Orders.IOrder, System.Guid?, IxteMex.Api.Data.Payments.PaymentSplitMode, System.Collections.Generic.IReadOnlyCollection<System.ValueTuple<System.Guid?, decimal, bool>>, System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.UI.VatInvoiceOrderItem>>, System.Collections.Generic.IReadOnlyCollection<IxteMex.Api.UI.VatInvoiceOrderItem>> callback) {
+        System.IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(RemotableFunc<System.ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, System.Guid?, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode, System.Collections.Generic.IReadOnlyCollection<System.ValueTuple<System.Guid?, decimal, bool>>, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.UI.VatInvoiceOrderItem>>, System.Collections.Generic.IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.UI.VatInvoiceOrderItem>> callback) {
             Log.Trace(string.Format("Start method RegisterBuildEInvoiceOrderItemsHandler with argument(s) callback={0} ", callback));
             if (callback == null) {
                 throw new System.ArgumentNullException("callback");
@@ -209,7 +210,7 @@ namespace IxteMex.Api.V9 {
         /// This overload takes the kitchen order object. The overload below takes only its Guid and
         /// skips the GetKitchenOrderSource mapping. Argument checks run in order: order, key, item.
         /// </summary>
-        void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key, IxteMex.Api.Data.Common.ExternalDataItem externalDataItem) {
+        void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key, IxteMexApiV9::IxteMex.Api.Data.Common.ExternalDataItem externalDataItem) {
             Log.Trace(string.Format("Start method AddOrUpdateKitchevaldeNexternalData with argument(s) order={0} key={1} externalDataItem={2} ", order, key, externalDataItem));
             if (order == null) {
                 throw new System.ArgumentNullException("order");
@@ -233,7 +234,7 @@ namespace IxteMex.Api.V9 {
         /// This overload identifies the kitchen order by Guid, so only key and item are checked.
         /// Resolving the Guid is left to the inner operation.
         /// </summary>
-        void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(System.Guid kitchenOrderId, string key, IxteMex.Api.Data.Common.ExternalDataItem externalDataItem) {
+        void IOperationServiceInternal.AddOrUpdateKitchevaldeNexternalData(System.Guid kitchenOrderId, string key, IxteMexApiV9::IxteMex.Api.Data.Common.ExternalDataItem externalDataItem) {
             Log.Trace(string.Format("Start method AddOrUpdateKitchevaldeNexternalData with argument(s) kitchenOrderId={0} key={1} externalDataItem={2} ", kitchenOrderId, key, externalDataItem));
             if (key == null) {
                 throw new System.ArgumentNullException("key");
@@ -251,7 +252,7 @@ namespace IxteMex.Api.V9 {
         /// Removes the entry stored under key on the kitchen order. Only null arguments are
         /// rejected here.
         /// </summary>
-        void IOperationServiceInternal.DeleteKitchevaldeNexternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key) {
+        void IOperationServiceInternal.DeleteKitchevaldeNexternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key) {
             Log.Trace(string.Format("Start method DeleteKitchevaldeNexternalData with argument(s) order={0} key={1} ", order, key));
             if (order == null) {
                 throw new System.ArgumentNullException("order");
@@ -270,7 +271,7 @@ namespace IxteMex.Api.V9 {
         /// Returns the value stored under key. The "Try" form implies the result may be absent when
         /// no entry exists.
         /// </summary>
-        string IOperationServiceInternal.TryGetKitchevaldeNexternalDataByKey(IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key) {
+        string IOperationServiceInternal.TryGetKitchevaldeNexternalDataByKey(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string key) {
             Log.Trace(string.Format("Start method TryGetKitchevaldeNexternalDataByKey with argument(s) order={0} key={1} ", order, key));
             if (order == null) {
                 throw new System.ArgumentNullException("order");
@@ -306,7 +307,7 @@ namespace IxteMex.Api.V9 {
         /// Item-level entries are addressed by the pair (order, baseOrderItemId), with key as the
         /// entry name. The baseOrderItemId is a Guid and is not checked here.
         /// </summary>
-        void IOperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, System.Guid baseOrderItemId, string key, IxteMex.Api.Data.Common.ExternalDataItem externalDataItem) {
+        void IOperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, System.Guid baseOrderItemId, string key, IxteMexApiV9::IxteMex.Api.Data.Common.ExternalDataItem externalDataItem) {
             Log.Trace(string.Format("Start method AddOrUpdateKitchenOrderItemExternalData with argument(s) order={0} baseOrderItemId={1} key={2} externalDataItem={3} ", order, baseOrderItemId, key, externalDataItem));
             if (order == null) {
                 throw new System.ArgumentNullException("order");
@@ -324,7 +325,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method AddOrUpdateKitchenOrderItemExternalData");
             }
         }
-        void IOperationServiceInternal.DeleteKitchenOrderItemExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, System.Guid baseOrderItemId, string key) {
+        void IOperationServiceInternal.DeleteKitchenOrderItemExternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, System.Guid baseOrderItemId, string key) {
             Log.Trace(string.Format("Start method DeleteKitchenOrderItemExternalData with argument(s) order={0} baseOrderItemId={1} key={2} ", order, baseOrderItemId, key));
             if (order == null) {
                 throw new System.ArgumentNullException("order");
@@ -339,7 +340,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method DeleteKitchenOrderItemExternalData");
             }
         }
-        string IOperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey(IxteMex.Api.Data.Kitchen.IKitchenOrder order, System.Guid baseOrderItemId, string key) {
+        string IOperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, System.Guid baseOrderItemId, string key) {
             Log.Trace(string.Format("Start method TryGetKitchenOrderItemExternalDataByKey with argument(s) order={0} baseOrderItemId={1} key={2} ", order, baseOrderItemId, key));
             if (order == null) {
                 throw new System.ArgumentNullException("order");
@@ -359,7 +360,7 @@ namespace IxteMex.Api.V9 {
         /// Returns all item-level entries as a key-to-value map. When publicDataOnly is true, the
         /// inner operation is asked for public entries only.
         /// </summary>
-        System.Collections.Generic.IReadOnlyDictionary<string, string> IOperationServiceInternal.GetKitchenOrderItemAllExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, System.Guid baseOrderItemId, bool publicDataOnly) {
+        System.Collections.Generic.IReadOnlyDictionary<string, string> IOperationServiceInternal.GetKitchenOrderItemAllExternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, System.Guid baseOrderItemId, bool publicDataOnly) {
             Log.Trace(string.Format("Start method GetKitchenOrderItemAllExternalData with argument(s) order={0} baseOrderItemId={1} publicDataOnly={2} ", order, baseOrderItemId, publicDataOnly));
             if (order == null) {
                 throw new System.ArgumentNullException("order");
@@ -378,7 +379,7 @@ namespace IxteMex.Api.V9 {
         /// Order-level counterpart of GetKitchenOrderItemAllExternalData. The same publicDataOnly
         /// rule applies.
         /// </summary>
-        System.Collections.Generic.IReadOnlyDictionary<string, string> IOperationServiceInternal.GetKitchenOrderAllExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, bool publicDataOnly) {
+        System.Collections.Generic.IReadOnlyDictionary<string, string> IOperationServiceInternal.GetKitchenOrderAllExternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, bool publicDataOnly) {
             Log.Trace(string.Format("Start method GetKitchenOrderAllExternalData with argument(s) order={0} publicDataOnly={1} ", order, publicDataOnly));
             if (order == null) {
                 throw new System.ArgumentNullException("order");
@@ -395,7 +396,7 @@ namespace IxteMex.Api.V9 {
         /// The plugin-facing name says "External", but the call goes to AddOrUpdateKitchenOrderTab.
         /// Each order gets one tab name, given by tabName.
         /// </summary>
-        void IOperationServiceInternal.AddOrUpdateExternalKitchenOrderTab(IxteMex.Api.Data.Kitchen.IKitchenOrder order, string tabName) {
+        void IOperationServiceInternal.AddOrUpdateExternalKitchenOrderTab(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, string tabName) {
             Log.Trace(string.Format("Start method AddOrUpdateExternalKitchenOrderTab with argument(s) order={0} tabName={1} ", order, tabName));
             if (order == null) {
                 throw new System.ArgumentNullException("order");
@@ -414,7 +415,7 @@ namespace IxteMex.Api.V9 {
         /// Removes the tab set by AddOrUpdateExternalKitchenOrderTab. No tab name is needed because
         /// the order alone identifies it.
         /// </summary>
-        void IOperationServiceInternal.DeleteExternalKitchenOrderTab(IxteMex.Api.Data.Kitchen.IKitchenOrder order) {
+        void IOperationServiceInternal.DeleteExternalKitchenOrderTab(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order) {
             Log.Trace(string.Format("Start method DeleteExternalKitchenOrderTab with argument(s) order={0} ", order));
             if (order == null) {
                 throw new System.ArgumentNullException("order");
@@ -430,7 +431,7 @@ namespace IxteMex.Api.V9 {
         /// Moves the group's main terminal to newTerminal. Credentials are checked before the
         /// terminal.
         /// </summary>
-        void IOperationServiceInternal.ChangeGroupMainTerminal(IxteMex.Api.Data.Organization.ITerminal newTerminal, IxteMex.Api.Data.Security.ICredentials credentials) {
+        void IOperationServiceInternal.ChangeGroupMainTerminal(IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminal newTerminal, IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials credentials) {
             Log.Trace(string.Format("Start method ChangeGroupMainTerminal with argument(s) newTerminal={0} ", newTerminal));
             if (credentials == null) {
                 throw new System.ArgumentNullException("credentials");

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +14,7 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.MainCash;
 using Brarovo.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using Brarovo.Framework.Common;
@@ -22,7 +23,7 @@ using Brarovo.Framework.Exceptions;
 
 using IxteMex.Api.V9.Extensions;
 using IxteMex.Api.V9.Editors;
-using ApiChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using ApiChequeAdditionalInfo = IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 
 namespace IxteMex.Api.V9 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

@@ -1,12 +1,13 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMex.Api.V9.Data;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -18,7 +19,7 @@ using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductSize = Brarovo.CashServer.Services.Data.IProductSize;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using IRole = Brarovo.CashServer.Services.Data.IRole;
-using ChangedStopListItem = IxteMex.Api.Data.Common.ChangedStopListItem;
+using ChangedStopListItem = IxteMexApiV9::IxteMex.Api.Data.Common.ChangedStopListItem;
 
 namespace IxteMex.Api.V9
 {
@@ -59,7 +60,7 @@ namespace IxteMex.Api.V9
             Services.StopList.RemoveProductFromStopList(product, productSize, true);
         }
 
-        private void RemoveProductsFromStopList(IUser user, IReadOnlyList<(IxteMex.Api.Data.Assortment.IProduct Product, IxteMex.Api.Data.Assortment.IProductSize ProductSize)> productsWithSizes)
+        private void RemoveProductsFromStopList(IUser user, IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct Product, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize ProductSize)> productsWithSizes)
         {
             // Empty batches are rejected before the permission check, so they fail with
             // ArgumentException whatever the user's rights.
@@ -90,7 +91,7 @@ namespace IxteMex.Api.V9
             Services.StopList.SetProductAmount(product, amount, user, productSize);
         }
 
-        private void SetStopListProductsRemainingAmounts(IUser user, IReadOnlyList<(IxteMex.Api.Data.Assortment.IProduct Product, IxteMex.Api.Data.Assortment.IProductSize ProductSize, decimal RemainingAmount)> stopListItems)
+        private void SetStopListProductsRemainingAmounts(IUser user, IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct Product, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize ProductSize, decimal RemainingAmount)> stopListItems)
         {
             if (stopListItems.IsEmpty())
             {
@@ -130,7 +131,7 @@ namespace IxteMex.Api.V9
             Services.StopList.SetProductAmount(product, 0, user, productSize);
         }
 
-        private void AddProductsToStopList(IUser user, IReadOnlyList<(IxteMex.Api.Data.Assortment.IProduct Product, IxteMex.Api.Data.Assortment.IProductSize ProductSize)> stopListItems)
+        private void AddProductsToStopList(IUser user, IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct Product, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize ProductSize)> stopListItems)
         {
             if (stopListItems.IsEmpty())
             {
@@ -289,7 +290,7 @@ namespace IxteMex.Api.V9
 
         #region GetUser
 
-        internal IUser GetUserSource(IxteMex.Api.Data.Security.IUser user)
+        internal IUser GetUserSource(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user)
         {
             Log.Trace($"Start method {nameof(GetUser)} with {user}");
             if (user == null)
@@ -298,12 +299,12 @@ namespace IxteMex.Api.V9
             }
             // Unlike TryGetUserSource, an unknown id raises EntityNotFoundException instead of
             // returning null.
-            IUser result = ServiceFactory.Instance.ServerEntities.TryGet<IUser>(user.Id) ?? throw new EntityNotFoundException(user.Id, typeof(IxteMex.Api.Data.Security.IUser));
+            IUser result = ServiceFactory.Instance.ServerEntities.TryGet<IUser>(user.Id) ?? throw new EntityNotFoundException(user.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Security.IUser));
             Log.Trace($"End method {nameof(GetUser)} with {result}");
             return result;
         }
 
-        internal IUser TryGetUserSource(IxteMex.Api.Data.Security.IUser user)
+        internal IUser TryGetUserSource(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user)
         {
             Log.Trace($"Start method {nameof(TryGetUser)} with {user}");
             if (user == null)
@@ -321,7 +322,7 @@ namespace IxteMex.Api.V9
 
         #region GetRole
 
-        internal IRole GetRoleSource(IxteMex.Api.Data.Security.IRole role)
+        internal IRole GetRoleSource(IxteMexApiV9::IxteMex.Api.Data.Security.IRole role)
         {
             Log.Trace($"Start method {nameof(GetRole)} with {role}");
             if (role == null)
@@ -330,12 +331,12 @@ namespace IxteMex.Api.V9
             }
             // Unlike TryGetRoleSource, an unknown id raises EntityNotFoundException instead of
             // returning null.
-            IRole result = ServiceFactory.Instance.ServerEntities.TryGet<IRole>(role.Id) ?? throw new EntityNotFoundException(role.Id, typeof(IxteMex.Api.Data.Security.IRole));
+            IRole result = ServiceFactory.Instance.ServerEntities.TryGet<IRole>(role.Id) ?? throw new EntityNotFoundException(role.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Security.IRole));
             Log.Trace($"End method {nameof(GetRole)} with {result}");
             return result;
         }
 
-        internal IRole TryGetRoleSource(IxteMex.Api.Data.Security.IRole role)
+        internal IRole TryGetRoleSource(IxteMexApiV9::IxteMex.Api.Data.Security.IRole role)
         {
             Log.Trace($"Start method {nameof(TryGetRole)} with {role}");
             if (role == null)

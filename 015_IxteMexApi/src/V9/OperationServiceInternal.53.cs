@@ -1,13 +1,14 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Documents;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.UI;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V9
@@ -19,7 +20,7 @@ namespace IxteMex.Api.V9
         /// the same order: record metrics, trace the arguments, validate, map plugin data to host
         /// data, then do the work while PreventDisposing keeps the service open.
         /// </summary>
-        void IOperationServiceInternal.DeleteKitchenOrderItems(global::IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
+        void IOperationServiceInternal.DeleteKitchenOrderItems(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder kitchenOrder)
         {
             // Metrics are recorded before validation, so calls that fail argument checks are still
             // counted, tagged with API version and plugin name and version.
@@ -52,7 +53,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Returns the user currently working at the terminal, as a V9 plugin data object.
         /// </summary>
-        IxteMex.Api.Data.Security.IUser IOperationServiceInternal.GetCurrentUser()
+        IxteMexApiV9::IxteMex.Api.Data.Security.IUser IOperationServiceInternal.GetCurrentUser()
         {
             BrarovoMetrics.RecordWithTags("GetCurrentUser", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace("Start method GetCurrentUser");
@@ -61,7 +62,7 @@ namespace IxteMex.Api.V9
                 Log.DebugFormat("Plugin “{0}” is calling GetCurrentUser operation", plugin.Name);
                 // The host user is projected into the V9 plugin data type before being returned,
                 // so the plugin never receives the host object itself.
-                IxteMex.Api.Data.Security.IUser result = new IxteMex.Api.V9.Data.Projector().CreateFrom(GetCurrentUser());
+                IxteMexApiV9::IxteMex.Api.Data.Security.IUser result = new IxteMex.Api.V9.Data.Projector().CreateFrom(GetCurrentUser());
                 Log.Trace("End method GetCurrentUser with " + result);
                 return result;
             }
@@ -71,7 +72,7 @@ namespace IxteMex.Api.V9
         /// Returns the role the host reports for the given user via
         /// GetStrictAccordanceToScheduleUserRole; the user must not be null.
         /// </summary>
-        IxteMex.Api.Data.Security.IRole IOperationServiceInternal.GetStrictAccordanceToScheduleUserRole(global::IxteMex.Api.Data.Security.IUser user)
+        IxteMexApiV9::IxteMex.Api.Data.Security.IRole IOperationServiceInternal.GetStrictAccordanceToScheduleUserRole(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user)
         {
             BrarovoMetrics.RecordWithTags("GetStrictAccordanceToScheduleUserRole", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method GetStrictAccordanceToScheduleUserRole with argument(s) user={user} ");
@@ -86,13 +87,13 @@ namespace IxteMex.Api.V9
             {
                 Log.DebugFormat("Plugin “{0}” is calling GetStrictAccordanceToScheduleUserRole operation", plugin.Name);
                 // The host role is projected into the V9 plugin data type for the caller.
-                IxteMex.Api.Data.Security.IRole result = new IxteMex.Api.V9.Data.Projector().CreateFrom(GetStrictAccordanceToScheduleUserRole(userSource));
+                IxteMexApiV9::IxteMex.Api.Data.Security.IRole result = new IxteMex.Api.V9.Data.Projector().CreateFrom(GetStrictAccordanceToScheduleUserRole(userSource));
                 Log.Trace("End method GetStrictAccordanceToScheduleUserRole with " + result);
                 return result;
             }
         }
 
-        bool IOperationServiceInternal.CheckPermission(global::IxteMex.Api.Data.Security.IUser user, string permissionCode, global::IxteMex.Api.Data.Security.IRole role)
+        bool IOperationServiceInternal.CheckPermission(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user, string permissionCode, IxteMexApiV9::IxteMex.Api.Data.Security.IRole role)
         {
             BrarovoMetrics.RecordWithTags("CheckPermission", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method CheckPermission with argument(s) user={user} permissionCode={permissionCode} role={role} ");
@@ -121,7 +122,7 @@ namespace IxteMex.Api.V9
         /// Checks several permission codes at once; checkMode is passed through to the host to
         /// decide how the individual results combine.
         /// </summary>
-        bool IOperationServiceInternal.CheckPermissions(global::IxteMex.Api.Data.Security.IUser user, string[] permissionCodes, PermissionsCheckMode checkMode, global::IxteMex.Api.Data.Security.IRole role)
+        bool IOperationServiceInternal.CheckPermissions(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user, string[] permissionCodes, PermissionsCheckMode checkMode, IxteMexApiV9::IxteMex.Api.Data.Security.IRole role)
         {
             BrarovoMetrics.RecordWithTags("CheckPermissions", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             // permissionCodes.Count() runs in this trace line before the null check below, so a
@@ -185,7 +186,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// iconGeometry is not validated and may be null; only caption and callback are required.
         /// </summary>
-        IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(string caption, RemotableAction<(IViewManager viewManager, IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)> callback, string iconGeometry)
+        IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(string caption, RemotableAction<(IViewManager viewManager, IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)> callback, string iconGeometry)
         {
             BrarovoMetrics.RecordWithTags("AddButtonToClosedOrderScreen", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method AddButtonToClosedOrderScreen with argument(s) caption={caption} callback={callback} iconGeometry={iconGeometry} ");
@@ -208,7 +209,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        IDisposable IOperationServiceInternal.AddButtonToPastOrderScreen(string caption, RemotableAction<(IViewManager viewManager, PastOrder pastOrder, IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)> callback, string iconGeometry)
+        IDisposable IOperationServiceInternal.AddButtonToPastOrderScreen(string caption, RemotableAction<(IViewManager viewManager, PastOrder pastOrder, IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)> callback, string iconGeometry)
         {
             BrarovoMetrics.RecordWithTags("AddButtonToPastOrderScreen", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method AddButtonToPastOrderScreen with argument(s) caption={caption} callback={callback} iconGeometry={iconGeometry} ");
@@ -235,7 +236,7 @@ namespace IxteMex.Api.V9
         /// This screen takes no iconGeometry; the callback receives the guest order id and the cash
         /// register.
         /// </summary>
-        IDisposable IOperationServiceInternal.AddButtonToProductsReturnScreen(string caption, RemotableAction<(IViewManager viewManager, Guid guestOrderId, IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)> callback)
+        IDisposable IOperationServiceInternal.AddButtonToProductsReturnScreen(string caption, RemotableAction<(IViewManager viewManager, Guid guestOrderId, IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister)> callback)
         {
             BrarovoMetrics.RecordWithTags("AddButtonToProductsReturnScreen", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method AddButtonToProductsReturnScreen with argument(s) caption={caption} callback={callback} ");
@@ -258,7 +259,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(string caption, RemotableAction<(IxteMex.Api.Data.Orders.IOrder order, IOperationService operationService, IViewManager viewManager)> callback, string iconGeometry)
+        IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(string caption, RemotableAction<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IOperationService operationService, IViewManager viewManager)> callback, string iconGeometry)
         {
             BrarovoMetrics.RecordWithTags("AddButtonToOrderEditScreen", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method AddButtonToOrderEditScreen with argument(s) caption={caption} callback={callback} iconGeometry={iconGeometry} ");
@@ -304,7 +305,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        (Guid buttonId, IDisposable plugin) IOperationServiceInternal.AddButtonToPaymentScreen(string caption, bool isChecked, bool isEnabled, RemotableAction<(IxteMex.Api.Data.Orders.IOrder order, IOperationService operationService, IViewManager viewManager, (Guid paymentTypeId, string paymentTypePluginTypeName, bool boughtBonus, string pluginIdentity) paymentType)> callback, string iconGeometry)
+        (Guid buttonId, IDisposable plugin) IOperationServiceInternal.AddButtonToPaymentScreen(string caption, bool isChecked, bool isEnabled, RemotableAction<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, IOperationService operationService, IViewManager viewManager, (Guid paymentTypeId, string paymentTypePluginTypeName, bool boughtBonus, string pluginIdentity) paymentType)> callback, string iconGeometry)
         {
             BrarovoMetrics.RecordWithTags("AddButtonToPaymentScreen", new Dictionary<string, object> { { "ApiVersion", "V9" }, { "Plugin.name", plugin.Name }, { "Plugin.version", plugin.Version } });
             Log.Trace($"Start method AddButtonToPaymentScreen with argument(s) caption={caption} isChecked={isChecked} isEnabled={isEnabled} callback={callback} iconGeometry={iconGeometry} ");

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,18 +11,18 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
 using IxteMex.Model;
 using Permission = Brarovo.Data.Permission;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using ITable = IxteMex.Api.Data.Organization.Sections.ITable;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
-using CashRegisterStatusField = IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField;
+using IUser = IxteMexApiV9::IxteMex.Api.Data.Security.IUser;
+using ITable = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable;
+using IRestaurantSection = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using CashRegisterStatusField = IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField;
 
 namespace IxteMex.Api.V9
 {
@@ -319,7 +320,7 @@ namespace IxteMex.Api.V9
                             user,
                             ref paidOut,
                             cashRegister.GetZeroCashOnClose(), ref payOutFlag,
-                            Front.Api.Common.PluginCallerDeterminator.Instance, null);
+                            IxteMex.Api.Common.PluginCallerDeterminator.Instance, null);
 
                         if (!payoutResult.Success)
                         {
@@ -343,7 +344,7 @@ namespace IxteMex.Api.V9
                             sessionCloseParameters,
                             cashRegister,
                             xReport, out var message, 
-                            Front.Api.Common.PluginCallerDeterminator.Instance,
+                            IxteMex.Api.Common.PluginCallerDeterminator.Instance,
                             false))
                     {
                         Log.ErrorFormat("Failed to close session: {0}", message);
@@ -432,7 +433,7 @@ namespace IxteMex.Api.V9
                 var zReport = Services.Reports.GetAndExecuteXReport(true, cashRegister).GetMarkup();
                 var task = new ZReportTask(cashRegister.Id, printCashRegisterTape, user);
                 var taskResult = Services.CashRegister.DoZReport(cashRegister, task, zReport, user, 0.0m,
-                    Front.Api.Common.PluginCallerDeterminator.Instance, false);
+                    IxteMex.Api.Common.PluginCallerDeterminator.Instance, false);
                 if (taskResult == null)
                     throw new ExternalOperationFailedException(string.Format("Cannot print Z report for cash register with id {0}.", cashRegister.Id));
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -8,19 +9,18 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.Device;
-using Brarovo.CashServer.Services.Data.Extensions;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data.Orders;
 using IxteMex.Api.V8.Data.Security;
@@ -35,10 +35,10 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.ServiceModel;
 using log4net;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
-using CashRegisterStatus = IxteMex.Api.Data.Device.Results.CashRegisterStatus;
-using QueryInfoResult = IxteMex.Api.Data.Device.Results.QueryInfoResult;
-using CashRegisterStatusField = IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField;
+using IRestaurantSection = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using CashRegisterStatus = IxteMexApiV9::IxteMex.Api.Data.Device.Results.CashRegisterStatus;
+using QueryInfoResult = IxteMexApiV9::IxteMex.Api.Data.Device.Results.QueryInfoResult;
+using CashRegisterStatusField = IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField;
 
 namespace IxteMex.Api.V9
 {
@@ -76,7 +76,7 @@ namespace IxteMex.Api.V9
         void IOperationServiceInternal.AddEgaisMarkEventForCocktailsVolume(
             (string AlcCode, string Barcode, DateTime UnsealTimeUtc) egaisUnsealProductData,
             int? volume,
-            IxteMex.Api.Data.Security.IUser user,
+            IxteMexApiV9::IxteMex.Api.Data.Security.IUser user,
             IRestaurantSection section)
         {
             if (user == null)
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        void IOperationServiceInternal.AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid MarkingOperationId, int? ProductIndex, string FsRarId, string ExciseAlcoholMark, decimal ExceedSum)> productDatas, string fsRarId, DateTime date, IxteMex.Api.Data.Security.IUser user, string cashRegisterNumber, string shift, string chequeNumber)
+        void IOperationServiceInternal.AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid MarkingOperationId, int? ProductIndex, string FsRarId, string ExciseAlcoholMark, decimal ExceedSum)> productDatas, string fsRarId, DateTime date, IxteMexApiV9::IxteMex.Api.Data.Security.IUser user, string cashRegisterNumber, string shift, string chequeNumber)
         {
             if (productDatas == null)
                 throw new ArgumentNullException(nameof(productDatas));

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9 {
     using System;
     using System.Linq;
@@ -16,10 +17,9 @@ namespace IxteMex.Api.V9 {
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Data;
     using IxteMex.Api.Common;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV9::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using IxteMex.Api.Print;
-    using IxteMex.Api.Utils;
     using IxteMex.Api.V9.Editors;
     using IxteMex.Api.V9.Extensions;
 
@@ -29,7 +29,7 @@ namespace IxteMex.Api.V9 {
         /// All checks run under the order lock and before the cafe-session token is taken. The item
         /// is changed only after the token is held.
         /// </summary>
-        private void ProcessPrepay(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo) {
+        private void ProcessPrepay(IUser user, IBaseOrderEntity order, IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo) {
             if (order == null) {
                 throw new ArgumentNullException("order");
             }
@@ -275,7 +275,7 @@ namespace IxteMex.Api.V9 {
             (PrepayStatus status, ICafeSession session) statusAndSession,
             ILockedObjectsToken token,
             bool isPrepayReturnFiscal,
-            IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo) {
+            IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo) {
 
             var (prepayStatus, cafeSession) = statusAndSession;
             // A non-short-circuit '&' joins the two parts, but both are plain booleans, so the
@@ -330,7 +330,7 @@ namespace IxteMex.Api.V9 {
         private void UnprocessPaymentInternal(
             IUser user,
             IBaseOrderEntity order,
-            IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
+            IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
             bool isReturnUnfiscalWhenCannotReturnFiscal,
             IPaymentItem paymentItem,
             ILockHolder lh,
@@ -375,8 +375,8 @@ namespace IxteMex.Api.V9 {
         private void UnprocessPayment(
             IUser user,
             IBaseOrderEntity order,
-            IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem,
-            IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
+            IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem,
+            IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
             bool isReturnUnfiscalWhenCannotReturnFiscal) {
             
             try {

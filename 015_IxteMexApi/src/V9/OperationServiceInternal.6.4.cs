@@ -1,24 +1,24 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Localization;
 using IxteMex.Api.V9.Data;
 using Brarovo.Framework.Common;
 
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using IRestaurantSection = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
 
 
 namespace IxteMex.Api.V9
@@ -635,7 +635,7 @@ namespace IxteMex.Api.V9
         /// The sale is passed unchanged to the register for the marking check. The fully qualified
         /// type keeps it apart from any other ChequeSale type in scope.
         /// </summary>
-        CheckFfd12MarkingResult IOperationServiceInternal.CheckFfd12Marking(ICashRegisterInfo cashRegister, IxteMex.Api.Data.Device.Tasks.ChequeSale chequeSale, ICredentials credentials) 
+        CheckFfd12MarkingResult IOperationServiceInternal.CheckFfd12Marking(ICashRegisterInfo cashRegister, IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeSale chequeSale, ICredentials credentials) 
         {
             Log.Trace($"Start method {nameof(IOperationService.CheckFfd12Marking)} with argument(s) cashRegister={cashRegister} chequeSale={chequeSale} ");
                        

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Users;
+using IxteMexApiV9::IxteMex.Api.Data.Users;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.CashServer.Services;
@@ -14,9 +15,9 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using Ride = IxteMex.Api.Data.Brd.Ride;
-using RoutePointVisitInfo = IxteMex.Api.Data.Brd.RoutePointVisitInfo;
-using ApiDataItem = IxteMex.Api.Data.Common.ExternalDataItem;
+using Ride = IxteMexApiV9::IxteMex.Api.Data.Brd.Ride;
+using RoutePointVisitInfo = IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo;
+using ApiDataItem = IxteMexApiV9::IxteMex.Api.Data.Common.ExternalDataItem;
 using ExternalDataItem = Brarovo.CashServer.Services.Data.ExternalDataItem;
 
 namespace IxteMex.Api.V9 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,14 +11,14 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Common.MvcFramework;
-using CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult;
-using ProductType = IxteMex.Api.Data.Assortment.ProductType;
+using CheckSplitRequiredResult = IxteMexApiV9::IxteMex.Api.Data.Orders.CheckSplitRequiredResult;
+using ProductType = IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType;
 
 namespace IxteMex.Api.V9 {
 	#region V9
@@ -120,7 +121,7 @@ namespace IxteMex.Api.V9 {
 		/// Returns null when the current group has no point of sale mapped for this cooking place
 		/// type. A null type throws instead.
 		/// </summary>
-		private static global::IxteMex.Api.Data.Organization.IPointOfSale TryGetPointOfSaleByCookingPlaceType(ICookingPlaceType cookingPlaceType) {
+		private static IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale TryGetPointOfSaleByCookingPlaceType(ICookingPlaceType cookingPlaceType) {
 			if (cookingPlaceType == null) throw new ArgumentNullException("cookingPlaceType");
 
 			global::Brarovo.CashServer.Services.Data.IPointOfSale pointOfSale;
@@ -139,7 +140,7 @@ namespace IxteMex.Api.V9 {
 		/// </summary>
 		private static global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder GetPreliminaryOrderById(Guid id) {
 			var preliminaryOrder = TryGetPreliminaryOrderById(id);
-			if (preliminaryOrder == null) throw new EntityNotFoundException(id, typeof (global::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+			if (preliminaryOrder == null) throw new EntityNotFoundException(id, typeof (IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 			return preliminaryOrder;
 		}
 
@@ -172,7 +173,7 @@ namespace IxteMex.Api.V9 {
 		private void ChangePreliminaryOrder(Guid orderId, string newNumber, string newOriginName, IReadOnlyList<PreliminaryOrderItemProduct> newProducts) {
 			var preliminaryOrder = Services.FrontEntities.TryGet<global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(orderId);
 			// Unlike deletion, changing a missing or deleted order throws.
-			if (preliminaryOrder == null || preliminaryOrder.Deleted) throw new EntityNotFoundException(orderId, typeof (global::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+			if (preliminaryOrder == null || preliminaryOrder.Deleted) throw new EntityNotFoundException(orderId, typeof (IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 			CheckPreliminaryOrderNumber(newNumber);
 			CheckPreliminaryOrderOriginName(newOriginName);
 			var items = ConvertPreliminaryOrderItems(newProducts);
@@ -182,7 +183,7 @@ namespace IxteMex.Api.V9 {
 			try {
 				Services.PreliminaryOrders.ChangeOrder(preliminaryOrder, newNumber, newOriginName, items);
 			} catch (OrderWasDeletedException) {
-				throw new EntityNotFoundException(preliminaryOrder.Id, typeof (global::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+				throw new EntityNotFoundException(preliminaryOrder.Id, typeof (IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 			} catch (ProductNotFoundException e) {
 				throw new PreliminaryOrderEditTemporaryUnavailableException(e.Message);
 			} catch (RemoteCallException e) {
@@ -190,7 +191,7 @@ namespace IxteMex.Api.V9 {
 			}
 		}
 
-		private static Guid GetPreliminaryOrderSource(global::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order) {
+		private static Guid GetPreliminaryOrderSource(IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order) {
 			return order.Id;
 		}
 

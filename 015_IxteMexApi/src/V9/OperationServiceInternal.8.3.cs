@@ -1,20 +1,21 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Diagnostics;
 using System.Linq;
 using log4net;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.UI;
 using Brarovo.Telemetry;
-using ICashRegisterInfo = IxteMex.Api.Data.Device.ICashRegisterInfo;
-using IDocument = IxteMex.Api.Data.Documents.IDocument;
-using IKitchenOrder = IxteMex.Api.Data.Kitchen.IKitchenOrder;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using IRole = IxteMex.Api.Data.Security.IRole;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
-using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
+using ICashRegisterInfo = IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo;
+using IDocument = IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument;
+using IKitchenOrder = IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder;
+using IOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder;
+using IRole = IxteMexApiV9::IxteMex.Api.Data.Security.IRole;
+using IUser = IxteMexApiV9::IxteMex.Api.Data.Security.IUser;
+using OrganizationDetailsInfo = IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using PastOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder;
 
 namespace IxteMex.Api.V9
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -13,9 +14,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Search;
+using IxteMexApiV9::IxteMex.Api.Editors;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Data.Orders;
@@ -25,9 +26,9 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Framework.Common.Phone;
 using Brarovo.Framework.Localization;
-using IApiDiscountItem = IxteMex.Api.Data.Orders.IDiscountItem;
-using IOrderProductItem = IxteMex.Api.Data.Orders.IOrderProductItem;
-using ISelectiveDiscountItemSettings = IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings;
+using IApiDiscountItem = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountItem;
+using IOrderProductItem = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderProductItem;
+using ISelectiveDiscountItemSettings = IxteMexApiV9::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings;
 using SearchCustomersType = Brarovo.CashServer.Services.Search.SearchCustomersType;
 
 

@@ -1,13 +1,14 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Documents;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Documents;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.V9.Data;
 
 namespace IxteMex.Api.V9

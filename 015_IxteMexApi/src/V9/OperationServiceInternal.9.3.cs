@@ -1,13 +1,14 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.UI;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V9 {
@@ -182,7 +183,7 @@ namespace IxteMex.Api.V9 {
 		/// The rounding handler is registered with the host, and its lifetime is tracked both by
 		/// the plugin and by the returned handle.
 		/// </summary>
-		IDisposable IOperationServiceInternal.RegisterCustomRoundingHandler(RemotableFunc<IxteMex.Api.Data.Orders.IOrder, decimal> callback)
+		IDisposable IOperationServiceInternal.RegisterCustomRoundingHandler(RemotableFunc<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, decimal> callback)
 		{
 			var h_c3664030_e0f3_4b75_a828_4180ef1d333d = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.RegisterCustomRoundingHandler), new Dictionary<string, object> {
@@ -211,7 +212,7 @@ namespace IxteMex.Api.V9 {
 		/// The before-format and after-format registrations share one callback signature: they take
 		/// a transaction id and a document, and return a document.
 		/// </summary>
-		IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(RemotableFunc<(Guid runningTransactionId, IxteMex.Api.Data.Print.Document item), IxteMex.Api.Data.Print.Document> callback)
+		IDisposable IOperationServiceInternal.RegisterBeforeFormatDocumentHandler(RemotableFunc<(Guid runningTransactionId, IxteMexApiV9::IxteMex.Api.Data.Print.Document item), IxteMexApiV9::IxteMex.Api.Data.Print.Document> callback)
 		{
 			var h_95671403_747f_4037_82cf_efd51198072b = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.RegisterBeforeFormatDocumentHandler), new Dictionary<string, object> {
@@ -236,7 +237,7 @@ namespace IxteMex.Api.V9 {
 			}
 		}
 		
-		IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(RemotableFunc<(Guid runningTransactionId, IxteMex.Api.Data.Print.Document item), IxteMex.Api.Data.Print.Document> callback)
+		IDisposable IOperationServiceInternal.RegisterAfterFormatDocumentHandler(RemotableFunc<(Guid runningTransactionId, IxteMexApiV9::IxteMex.Api.Data.Print.Document item), IxteMexApiV9::IxteMex.Api.Data.Print.Document> callback)
 		{
 			var h_7f7e2217_cf26_4ede_8e29_9980e6efaa5a = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.RegisterAfterFormatDocumentHandler), new Dictionary<string, object> {
@@ -261,7 +262,7 @@ namespace IxteMex.Api.V9 {
 			}
 		}
 		
-		IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode,bool includeDeleted)
+		IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode,bool includeDeleted)
 		{
 			var h_58597a17_db05_41d5_a0f6_413971685cf6 = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.GetProductByBarcode), new Dictionary<string, object> {
@@ -364,7 +365,7 @@ namespace IxteMex.Api.V9 {
 			}
 		}
 		
-		void IOperationServiceInternal.ChangeRideRoutePointVisitInfo(Guid rideId,IxteMex.Api.Data.Brd.RoutePointVisitInfo sourceInfo,IxteMex.Api.Data.Brd.RoutePointVisitInfo destinationInfo)
+		void IOperationServiceInternal.ChangeRideRoutePointVisitInfo(Guid rideId,IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo sourceInfo,IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo destinationInfo)
 		{
 			var h_2354b625_ba77_4ec1_80f8_7e97123447a6 = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.ChangeRideRoutePointVisitInfo), new Dictionary<string, object> {
@@ -396,7 +397,7 @@ namespace IxteMex.Api.V9 {
 		/// The host result is returned directly, without projection, and the method performs no
 		/// null handling of its own.
 		/// </summary>
-		IxteMex.Api.Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(Guid orderId)
+		IxteMexApiV9::IxteMex.Api.Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(Guid orderId)
 		{
 			var h_02da8d5f_b8ac_463b_a235_c07ced64d833 = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.TryGetRideByDeliveryOrderId), new Dictionary<string, object> {
@@ -414,7 +415,7 @@ namespace IxteMex.Api.V9 {
 			}
 		}
 		
-		IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(IxteMex.Api.Data.Security.IUser user)
+		IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(IxteMexApiV9::IxteMex.Api.Data.Security.IUser user)
 		{
 			var h_7bc2b16c_92f3_45bb_b858_178d8e78f3f5 = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.TryGetWaiterTeamForUser), new Dictionary<string, object> {
@@ -449,7 +450,7 @@ namespace IxteMex.Api.V9 {
 		/// The callback receives the order, an optional payment id, the split mode, the amounts per
 		/// payment and the default order items. It returns the items to use.
 		/// </summary>
-		IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(RemotableFunc<(IxteMex.Api.Data.Orders.IOrder order, Guid? paymentId, IxteMex.Api.Data.Payments.PaymentSplitMode paymentSplitMode, IReadOnlyCollection<(Guid? paymentId, decimal amount, bool taxAmountInPrice)> amountsForPayments, IReadOnlyCollection<VatInvoiceOrderItem> defaultOrderItems), IReadOnlyCollection<VatInvoiceOrderItem>> callback)
+		IDisposable IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler(RemotableFunc<(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder order, Guid? paymentId, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode paymentSplitMode, IReadOnlyCollection<(Guid? paymentId, decimal amount, bool taxAmountInPrice)> amountsForPayments, IReadOnlyCollection<VatInvoiceOrderItem> defaultOrderItems), IReadOnlyCollection<VatInvoiceOrderItem>> callback)
 		{
 			var h_87f6c10b_402f_4ffd_8cd9_b738fa422bb5 = Guid.NewGuid();
 			BrarovoMetrics.RecordWithTags(nameof(IOperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler), new Dictionary<string, object> {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -7,7 +8,7 @@ using System.Text;
 using Brarovo.Data;
 using Brarovo.Data.V3;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
@@ -20,18 +21,18 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
-using IPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
-using Document = IxteMex.Api.Data.Print.Document;
-using IPrinterQueueRef = IxteMex.Api.Data.Print.IPrinterQueueRef;
-using ChequeTask = IxteMex.Api.Data.Device.Tasks.ChequeTask;
-using TaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
-using CashRegisterChequeExtensions = IxteMex.Api.Data.Device.CashRegisterChequeExtensions;
-using ICashRegisterInfo = IxteMex.Api.Data.Device.ICashRegisterInfo;
-using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
-using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
-using IOrderServiceItem = IxteMex.Api.Data.Orders.IOrderServiceItem;
+using IPaymentItem = IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem;
+using ChequeAdditionalInfo = IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using OrganizationDetailsInfo = IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using Document = IxteMexApiV9::IxteMex.Api.Data.Print.Document;
+using IPrinterQueueRef = IxteMexApiV9::IxteMex.Api.Data.Print.IPrinterQueueRef;
+using ChequeTask = IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTask;
+using TaxationSystem = IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem;
+using CashRegisterChequeExtensions = IxteMexApiV9::IxteMex.Api.Data.Device.CashRegisterChequeExtensions;
+using ICashRegisterInfo = IxteMexApiV9::IxteMex.Api.Data.Device.ICashRegisterInfo;
+using PastOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder;
+using PastOrderItem = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem;
+using IOrderServiceItem = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderServiceItem;
 
 namespace IxteMex.Api.V9
 {
@@ -212,7 +213,7 @@ namespace IxteMex.Api.V9
 
 			var cashRegister = Services.ServerEntities.Get<ICashRegister>(cashRegisterId);
 			// The final argument is always false here.
-			Front.Api.Print.PrintManager.Instance.PrintReceiptCheque(cashRegister, document.Markup, false);
+			IxteMex.Api.Print.PrintManager.Instance.PrintReceiptCheque(cashRegister, document.Markup, false);
 		}
 
 		/// <summary>
@@ -237,14 +238,14 @@ namespace IxteMex.Api.V9
 			return new UnreleasableLockHolder(lockHolder);
 		}
 
-		private static Front.Api.Print.PrinterInfo GetPrinterQueueRefSource(IPrinterQueueRef printer)
+		private static IxteMex.Api.Print.PrinterInfo GetPrinterQueueRefSource(IPrinterQueueRef printer)
 		{
-			return new Front.Api.Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
+			return new IxteMex.Api.Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
 		}
 
-		private static Front.Api.Print.PrinterService PrinterService
+		private static IxteMex.Api.Print.PrinterService PrinterService
 		{
-			get { return Front.Api.Common.ServiceProviderFactory.PrinterService.Value; }
+			get { return IxteMex.Api.Common.ServiceProviderFactory.PrinterService.Value; }
 		}
 
 		private static string GetPaymentSystemKey(IPaymentType paymentType)
@@ -315,7 +316,7 @@ namespace IxteMex.Api.V9
 		/// <summary>
 		/// Возвращает FingerPrint для организации, получая необходимые идентификаторы с сервера.
 		/// </summary>
-		/// <exception cref="Front.Api.Exceptions.ExternalOperationFailedException">Произошла ошибка при обращении к серверу.</exception>
+		/// <exception cref="IxteMex.Api.Exceptions.ExternalOperationFailedException">Произошла ошибка при обращении к серверу.</exception>
 		private static byte[] GetOrganizationFingerprint()
 		{
 			ServerFingerPrintsInfo serverFingerPrintsInfo;
@@ -327,7 +328,7 @@ namespace IxteMex.Api.V9
 			}
 			catch (BrarovoServiceException e)
 			{
-				throw new Front.Api.Exceptions.ExternalOperationFailedException(e.Message);
+				throw new IxteMexApiV9::IxteMex.Api.Exceptions.ExternalOperationFailedException(e.Message);
 			}
 
 			var crmId = serverFingerPrintsInfo.CrmId ?? string.Empty;

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using log4net;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common.Log;
 using System;
 
@@ -15,7 +16,7 @@ namespace IxteMex.Api.V9
         /// hence the full namespaces: the lookup uses the server type, the exception reports the
         /// plugin type.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
+        internal Brarovo.CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(IxteMexApiV9::IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
             var enableFullLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             String requestGuid = enableFullLog ? Guid.NewGuid().ToString() : String.Empty;
@@ -25,7 +26,7 @@ namespace IxteMex.Api.V9
             if (cookingPlaceType == null) throw new ArgumentNullException(nameof(cookingPlaceType));
             var cookingPlaceTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
             if (cookingPlaceTypeSource == null)
-                throw new EntityNotFoundException(cookingPlaceType.Id, typeof(IxteMex.Api.Data.Orders.ICookingPlaceType));
+                throw new EntityNotFoundException(cookingPlaceType.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Orders.ICookingPlaceType));
             if (enableFullLog)
                 Log.Trace($"End method {nameof(GetCookingPlaceTypeSource)} from plugin “{plugin.Name}” with {cookingPlaceTypeSource} ({requestGuid})");
             return cookingPlaceTypeSource;
@@ -35,7 +36,7 @@ namespace IxteMex.Api.V9
         /// Non-throwing variant; an unknown Id returns null and still writes the end trace with
         /// that null result.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
+        internal Brarovo.CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(IxteMexApiV9::IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
             var enableFullLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             String requestGuid = enableFullLog ? Guid.NewGuid().ToString() : String.Empty;

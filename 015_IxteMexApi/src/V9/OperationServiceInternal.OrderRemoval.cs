@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using log4net;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common.Log;
 using System;
 
@@ -14,7 +15,7 @@ namespace IxteMex.Api.V9
         /// Resolves a removal type from the server entity store. The exception names the
         /// plugin-facing IRemovalType so the plugin sees its own type in the error.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
+        internal Brarovo.CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IxteMexApiV9::IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
             var enableFullLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             String requestGuid = enableFullLog ? Guid.NewGuid().ToString() : String.Empty;
@@ -25,7 +26,7 @@ namespace IxteMex.Api.V9
             if (removalType == null) throw new ArgumentNullException(nameof(removalType));
             var removalTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id);
             if (removalTypeSource == null)
-                throw new EntityNotFoundException(removalType.Id, typeof(IxteMex.Api.Data.Orders.IRemovalType));
+                throw new EntityNotFoundException(removalType.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Orders.IRemovalType));
             if (enableFullLog)
                 Log.Trace($"End method {nameof(GetRemovalTypeSource)} from plugin “{plugin.Name}” with {removalTypeSource} ({requestGuid})");
             return removalTypeSource;
@@ -34,7 +35,7 @@ namespace IxteMex.Api.V9
         /// <summary>
         /// Returns null for an unknown removal type; only a null argument throws.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
+        internal Brarovo.CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IxteMexApiV9::IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
             var enableFullLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             String requestGuid = enableFullLog ? Guid.NewGuid().ToString() : String.Empty;

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using log4net;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common.Log;
 using System;
 
@@ -14,7 +15,7 @@ namespace IxteMex.Api.V9
         /// Resolves a plugin-side product tag to the server record by Id. A missing record yields
         /// null rather than an exception, so callers must check the result.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IProductTag TryGetProductTagSource(IxteMex.Api.Data.Assortment.IProductTag productTag)
+        internal Brarovo.CashServer.Services.Data.IProductTag TryGetProductTagSource(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductTag productTag)
         {
             // Trace level is read once per call, so the start and end entries either both appear
             // or both are skipped, even if the level changes mid-call.
@@ -37,7 +38,7 @@ namespace IxteMex.Api.V9
         /// Throwing variant: a tag group missing on the server raises EntityNotFoundException
         /// carrying the plugin-side Id and API type, never null.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
+        internal Brarovo.CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
         {
             var enableFullLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             String requestGuid = enableFullLog ? Guid.NewGuid().ToString() : String.Empty;
@@ -46,7 +47,7 @@ namespace IxteMex.Api.V9
             if (productTagGroup == null) throw new ArgumentNullException(nameof(productTagGroup));
             var productTagGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
             if (productTagGroupSource == null)
-                throw new EntityNotFoundException(productTagGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductTagGroup));
+                throw new EntityNotFoundException(productTagGroup.Id, typeof(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductTagGroup));
             // The end entry is written only on success; a failed lookup leaves a start trace with
             // no matching end.
             if (enableFullLog)
@@ -58,7 +59,7 @@ namespace IxteMex.Api.V9
         /// Non-throwing twin of GetProductTagGroupSource; returns null when the Id has no server
         /// record.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
+        internal Brarovo.CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
         {
             var enableFullLog = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             String requestGuid = enableFullLog ? Guid.NewGuid().ToString() : String.Empty;

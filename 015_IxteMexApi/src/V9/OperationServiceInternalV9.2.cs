@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9
 {
 	using System;
@@ -5,16 +6,16 @@ namespace IxteMex.Api.V9
 	using System.Linq;
 
 	using Brarovo.Framework.Common.Log;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Kitchen;
-	using IxteMex.Api.Data.Organization;
-	using IxteMex.Api.Data.Payments;
-	using IxteMex.Api.Data.Security;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
+	using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+	using IxteMexApiV9::IxteMex.Api.Data.Organization;
+	using IxteMexApiV9::IxteMex.Api.Data.Payments;
+	using IxteMexApiV9::IxteMex.Api.Data.Security;
 	using IxteMex.Api.Extensions;
 	using IxteMex.Api.V9.Data;
 	using Brarovo.Telemetry;
 
-	using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+	using IRestaurantSection = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
 
 
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal

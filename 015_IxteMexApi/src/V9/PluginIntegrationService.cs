@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -11,15 +12,14 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Injection;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.V9.Data.Settings;
+using IxteMexApiV9::IxteMex.Api.Data.Settings;
+using IxteMexApiV9::IxteMex.Api.Data.View;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.V9.Extensions;
 using IxteMex.Localization;
 using CashServerPaymentSystem = Brarovo.CashServer.Services.Data.IPaymentSystem;
 using CashServerPluginSettings = Brarovo.CashServer.Services.Data.IPluginSettings;
-using PluginSettingsException = IxteMex.Api.Exceptions.PluginSettingsException;
+using PluginSettingsException = IxteMexApiV9::IxteMex.Api.Exceptions.PluginSettingsException;
 
 namespace IxteMex.Api.V9
 {
@@ -69,7 +69,7 @@ namespace IxteMex.Api.V9
 		}
 
 		/// <inheritdoc cref="IPluginIntegrationService.UpdatePluginSettings"/>
-		public void UpdatePluginSettings(List<IxteMex.Api.Data.Settings.IPluginSettings> updatedSettings)
+		public void UpdatePluginSettings(List<IxteMexApiV9::IxteMex.Api.Data.Settings.IPluginSettings> updatedSettings)
 		{
 			if (updatedSettings == null)
 			{

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common.DependencyInjection;
-using IxteMex.Api.Devices;
+using IxteMexApiV9::IxteMex.Api.Devices;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V9

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +17,7 @@ namespace IxteMex.Api.V9.Data
 		/// null output, the same null-in, null-out rule every CreateFrom here follows.
 		/// </summary>
 		[CanBeNull]
-		internal Front.Api.Data.Organization.ITransportSettings CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ITransportSettings source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Organization.ITransportSettings CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ITransportSettings source)
 		{
 			if (source == null)
 			{
@@ -31,9 +32,9 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.IProduct CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProduct source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProduct source)
 		{
-			Front.Api.Data.Entity entity;
+			IxteMex.Api.Data.Entity entity;
 			if (source == null)
 			{
 				return null;
@@ -45,7 +46,7 @@ namespace IxteMex.Api.V9.Data
 			{
 				// A cache hit returns the instance built on first sight. Later changes to the
 				// source are not reflected here.
-				return (IxteMex.Api.Data.Assortment.IProduct)entity;
+				return (IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct)entity;
 			}
 			IxteMex.Api.V9.Data.Assortment.Product product = new IxteMex.Api.V9.Data.Assortment.Product(source.Id);
 			// The entity is added to the cache before its properties are filled. A nested
@@ -67,8 +68,8 @@ namespace IxteMex.Api.V9.Data
 			// A missing default course is mapped to the sentinel (OrderItemCourse)(-1) on the next
 			// line, because the API property is not nullable. Any other integer is cast as it
 			// stands, with no range check.
-			Front.Api.Data.Orders.OrderItemCourse? course = defaultCourse.HasValue ? new Front.Api.Data.Orders.OrderItemCourse?((Front.Api.Data.Orders.OrderItemCourse)defaultCourse.GetValueOrDefault()) : new Front.Api.Data.Orders.OrderItemCourse?();
-			product.DefaultCourse = course.GetValueOrDefault((Front.Api.Data.Orders.OrderItemCourse)(-1));
+			IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemCourse? course = defaultCourse.HasValue ? new IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemCourse?((IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemCourse)defaultCourse.GetValueOrDefault()) : new IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemCourse?();
+			product.DefaultCourse = course.GetValueOrDefault((IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemCourse)(-1));
 			product.Type = source.Type.ToApiProductType(source);
 			// Category, item category, scale, template, measuring unit, tags and cooking place
 			// type all go through the shared cache. Products referencing the same category receive
@@ -89,10 +90,10 @@ namespace IxteMex.Api.V9.Data
 			product.MeasuringUnit = this.CreateFrom(source.MeasuringUnit);
 			product.RateSchedule = source.RateSchedule.ToApi(this);
 			Brarovo.CashServer.Services.Data.RgbColor? color = source.Color;
-			product.BackgroundColor = ((color != null) ? new Front.Api.Data.View.Color?(color.GetValueOrDefault().ToApiColor()) : default(Front.Api.Data.View.Color?));
+			product.BackgroundColor = ((color != null) ? new IxteMexApiV9::IxteMex.Api.Data.View.Color?(color.GetValueOrDefault().ToApiColor()) : default(IxteMexApiV9::IxteMex.Api.Data.View.Color?));
 			product.FastCode = source.FastCode;
 			color = source.FontColor;
-			product.FontColor = ((color != null) ? new Front.Api.Data.View.Color?(color.GetValueOrDefault().ToApiColor()) : default(Front.Api.Data.View.Color?));
+			product.FontColor = ((color != null) ? new IxteMexApiV9::IxteMex.Api.Data.View.Color?(color.GetValueOrDefault().ToApiColor()) : default(IxteMexApiV9::IxteMex.Api.Data.View.Color?));
 			// Only the presence of an image id is exposed. The image itself is not projected.
 			product.HasMenuImage = (source.ImageId != null);
 			product.ImmediateCookingStart = source.PrintOnAdd;
@@ -106,16 +107,16 @@ namespace IxteMex.Api.V9.Data
 			product.OuterEconomicActivityNomenclatureCode = this.CreateFrom(source.OuterEconomicActivityNomenclatureCode);
 			product.UseBalanceForSell = source.UseBalanceForSell;
 			product.ProductTags = (from s in source.ProductTags
-			select this.CreateFrom(s)).ToList<Front.Api.Data.Assortment.IProductTag>();
+			select this.CreateFrom(s)).ToList<IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductTag>();
 			product.UzFiscalCode = source.UzFiscalCode;
 			product.CookingPlaceType = this.CreateFrom(source.CookingPlaceType);
 			product.PackageContainers = (from s in source.Containers
-			select this.CreateFrom(s)).ToList<Front.Api.Data.Assortment.IContainer>();
+			select this.CreateFrom(s)).ToList<IxteMexApiV9::IxteMex.Api.Data.Assortment.IContainer>();
 			return product;
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.IBarcodeContainer CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.BarcodeContainer source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.IBarcodeContainer CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.BarcodeContainer source)
 		{
 			if (source == null)
 			{
@@ -131,7 +132,7 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.IContainer CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IContainer source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.IContainer CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IContainer source)
 		{
 			if (source == null)
 			{
@@ -146,16 +147,16 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.IProductGroup CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductGroup source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductGroup CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductGroup source)
 		{
-			Front.Api.Data.Entity entity;
+			IxteMex.Api.Data.Entity entity;
 			if (source == null)
 			{
 				return null;
 			}
 			if (cache.TryGetValue(source.Id, out entity))
 			{
-				return (IxteMex.Api.Data.Assortment.IProductGroup)entity;
+				return (IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductGroup)entity;
 			}
 			IxteMex.Api.V9.Data.Assortment.ProductGroup productGroup = new IxteMex.Api.V9.Data.Assortment.ProductGroup(source.Id);
 			cache.Add(productGroup.Id, productGroup);
@@ -163,25 +164,25 @@ namespace IxteMex.Api.V9.Data
 			productGroup.MenuIndex = source.Position;
 			productGroup.Number = source.Num;
 			Brarovo.CashServer.Services.Data.RgbColor? color = source.Color;
-			productGroup.BackgroundColor = ((color != null) ? new Front.Api.Data.View.Color?(color.GetValueOrDefault().ToApiColor()) : default(Front.Api.Data.View.Color?));
+			productGroup.BackgroundColor = ((color != null) ? new IxteMexApiV9::IxteMex.Api.Data.View.Color?(color.GetValueOrDefault().ToApiColor()) : default(IxteMexApiV9::IxteMex.Api.Data.View.Color?));
 			color = source.FontColor;
-			productGroup.FontColor = ((color != null) ? new Front.Api.Data.View.Color?(color.GetValueOrDefault().ToApiColor()) : default(Front.Api.Data.View.Color?));
+			productGroup.FontColor = ((color != null) ? new IxteMexApiV9::IxteMex.Api.Data.View.Color?(color.GetValueOrDefault().ToApiColor()) : default(IxteMexApiV9::IxteMex.Api.Data.View.Color?));
 			productGroup.HasMenuImage = (source.ImageId != null);
 			productGroup.FastCode = source.FastCode;
 			return productGroup;
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.IProductCategory CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductCategory source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductCategory CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductCategory source)
 		{
-			Front.Api.Data.Entity entity;
+			IxteMex.Api.Data.Entity entity;
 			if (source == null)
 			{
 				return null;
 			}
 			if (cache.TryGetValue(source.Id, out entity))
 			{
-				return (IxteMex.Api.Data.Assortment.IProductCategory)entity;
+				return (IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductCategory)entity;
 			}
 			IxteMex.Api.V9.Data.Assortment.ProductCategory productCategory = new IxteMex.Api.V9.Data.Assortment.ProductCategory(source.Id);
 			cache.Add(productCategory.Id, productCategory);
@@ -190,16 +191,16 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.IProductItemCategory CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductItemCategory source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductItemCategory CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductItemCategory source)
 		{
-			Front.Api.Data.Entity entity;
+			IxteMex.Api.Data.Entity entity;
 			if (source == null)
 			{
 				return null;
 			}
 			if (cache.TryGetValue(source.Id, out entity))
 			{
-				return (IxteMex.Api.Data.Assortment.IProductItemCategory)entity;
+				return (IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductItemCategory)entity;
 			}
 			IxteMex.Api.V9.Data.Assortment.ProductItemCategory productItemCategory = new IxteMex.Api.V9.Data.Assortment.ProductItemCategory(source.Id);
 			cache.Add(productItemCategory.Id, productItemCategory);
@@ -208,16 +209,16 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.IProductScale CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductScale source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductScale CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductScale source)
 		{
-			Front.Api.Data.Entity entity;
+			IxteMex.Api.Data.Entity entity;
 			if (source == null)
 			{
 				return null;
 			}
 			if (cache.TryGetValue(source.Id, out entity))
 			{
-				return (IxteMex.Api.Data.Assortment.IProductScale)entity;
+				return (IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductScale)entity;
 			}
 			IxteMex.Api.V9.Data.Assortment.ProductScale productScale = new IxteMex.Api.V9.Data.Assortment.ProductScale(source.Id);
 			cache.Add(productScale.Id, productScale);
@@ -229,16 +230,16 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.IMeasuringUnit CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IMeasuringUnit source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.IMeasuringUnit CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IMeasuringUnit source)
 		{
-			Front.Api.Data.Entity entity;
+			IxteMex.Api.Data.Entity entity;
 			if (source == null)
 			{
 				return null;
 			}
 			if (cache.TryGetValue(source.Id, out entity))
 			{
-				return (IxteMex.Api.Data.Assortment.IMeasuringUnit)entity;
+				return (IxteMexApiV9::IxteMex.Api.Data.Assortment.IMeasuringUnit)entity;
 			}
 			IxteMex.Api.V9.Data.Assortment.MeasuringUnit measuringUnit = new IxteMex.Api.V9.Data.Assortment.MeasuringUnit(source.Id);
 			cache.Add(measuringUnit.Id, measuringUnit);
@@ -249,16 +250,16 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.IProductSize CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductSize source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductSize source)
 		{
-			Front.Api.Data.Entity entity;
+			IxteMex.Api.Data.Entity entity;
 			if (source == null)
 			{
 				return null;
 			}
 			if (cache.TryGetValue(source.Id, out entity))
 			{
-				return (IxteMex.Api.Data.Assortment.IProductSize)entity;
+				return (IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize)entity;
 			}
 			IxteMex.Api.V9.Data.Assortment.ProductSize productSize = new IxteMex.Api.V9.Data.Assortment.ProductSize(source.Id);
 			cache.Add(productSize.Id, productSize);
@@ -269,16 +270,16 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.IProductTag CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductTag source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductTag CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductTag source)
 		{
-			Front.Api.Data.Entity entity;
+			IxteMex.Api.Data.Entity entity;
 			if (source == null)
 			{
 				return null;
 			}
 			if (cache.TryGetValue(source.Id, out entity))
 			{
-				return (IxteMex.Api.Data.Assortment.IProductTag)entity;
+				return (IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductTag)entity;
 			}
 			IxteMex.Api.V9.Data.Assortment.ProductTag productTag = new IxteMex.Api.V9.Data.Assortment.ProductTag(source.Id);
 			cache.Add(productTag.Id, productTag);
@@ -290,16 +291,16 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.IProductTagGroup CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductTagGroup source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductTagGroup CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductTagGroup source)
 		{
-			Front.Api.Data.Entity entity;
+			IxteMex.Api.Data.Entity entity;
 			if (source == null)
 			{
 				return null;
 			}
 			if (cache.TryGetValue(source.Id, out entity))
 			{
-				return (IxteMex.Api.Data.Assortment.IProductTagGroup)entity;
+				return (IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductTagGroup)entity;
 			}
 			IxteMex.Api.V9.Data.Assortment.ProductTagGroup productTagGroup = new IxteMex.Api.V9.Data.Assortment.ProductTagGroup(source.Id);
 			cache.Add(productTagGroup.Id, productTagGroup);
@@ -308,16 +309,16 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.ICompoundItemTemplate CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IModifierSchema source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.ICompoundItemTemplate CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IModifierSchema source)
 		{
-			Front.Api.Data.Entity entity;
+			IxteMex.Api.Data.Entity entity;
 			if (source == null)
 			{
 				return null;
 			}
 			if (cache.TryGetValue(source.Id, out entity))
 			{
-				return (IxteMex.Api.Data.Assortment.ICompoundItemTemplate)entity;
+				return (IxteMexApiV9::IxteMex.Api.Data.Assortment.ICompoundItemTemplate)entity;
 			}
 			IxteMex.Api.V9.Data.Assortment.CompoundItemTemplate compoundItemTemplate = new IxteMex.Api.V9.Data.Assortment.CompoundItemTemplate(source.Id);
 			cache.Add(compoundItemTemplate.Id, compoundItemTemplate);
@@ -329,7 +330,7 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.ITemplatedModifierParams CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IModifierSchemaAddition source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.ITemplatedModifierParams CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IModifierSchemaAddition source)
 		{
 			if (source == null)
 			{
@@ -349,7 +350,7 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.ISimpleModifier CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ISimpleChoiceBinding source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.ISimpleModifier CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ISimpleChoiceBinding source)
 		{
 			if (source == null)
 			{
@@ -368,7 +369,7 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.IGroupModifier CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IGroupChoiceBinding source, [CanBeNull] Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.IGroupModifier CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IGroupChoiceBinding source, [CanBeNull] Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory)
 		{
 			if (source == null)
 			{
@@ -380,7 +381,7 @@ namespace IxteMex.Api.V9.Data
 			{
 				ProductGroup = this.CreateFrom(source.ProductGroup),
 				Items = (from s in Services.Products.GetChildBindings(source, null, priceCategory, null, false)
-				select this.CreateFrom(s)).ToList<Front.Api.Data.Assortment.IChildModifier>(),
+				select this.CreateFrom(s)).ToList<IxteMexApiV9::IxteMex.Api.Data.Assortment.IChildModifier>(),
 				MinimumAmount = source.MinimumAmount,
 				MaximumAmount = source.MaximumAmount,
 				FreeOfChargeAmount = source.FreeOfChargeAmount,
@@ -389,7 +390,7 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Assortment.IChildModifier CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IChildChoiceBinding source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Assortment.IChildModifier CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IChildChoiceBinding source)
 		{
 			if (source == null)
 			{
@@ -408,16 +409,16 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Orders.IRemovalType CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IRemovalType source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IRemovalType CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IRemovalType source)
 		{
-			Front.Api.Data.Entity entity;
+			IxteMex.Api.Data.Entity entity;
 			if (source == null)
 			{
 				return null;
 			}
 			if (cache.TryGetValue(source.Id, out entity))
 			{
-				return (IxteMex.Api.Data.Orders.IRemovalType)entity;
+				return (IxteMexApiV9::IxteMex.Api.Data.Orders.IRemovalType)entity;
 			}
 			IxteMex.Api.V9.Data.Orders.RemovalType removalType = new IxteMex.Api.V9.Data.Orders.RemovalType(source.Id);
 			cache.Add(removalType.Id, removalType);
@@ -429,7 +430,7 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Orders.IDeletionMethod CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IOrderDeletionMethod source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IDeletionMethod CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IOrderDeletionMethod source)
 		{
 			if (source == null)
 			{
@@ -446,7 +447,7 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Orders.IOrderCookingItemComment CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductOrderItemComment source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCookingItemComment CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IProductOrderItemComment source)
 		{
 			if (source == null)
 			{
@@ -460,16 +461,16 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Orders.IOrderGuestItem CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IBaseOrderGuest source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderGuestItem CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IBaseOrderGuest source)
 		{
-			Front.Api.Data.Entity entity;
+			IxteMex.Api.Data.Entity entity;
 			if (source == null)
 			{
 				return null;
 			}
 			if (cache.TryGetValue(source.Id, out entity))
 			{
-				return (IxteMex.Api.Data.Orders.IOrderGuestItem)entity;
+				return (IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderGuestItem)entity;
 			}
 			// Guests are cached by Id like assortment entities, so one guest object is shared
 			// across every order item referring to it.
@@ -481,16 +482,16 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Orders.IOrderCombo CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Orders.IOrderCombo source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCombo CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Orders.IOrderCombo source)
 		{
-			Front.Api.Data.Entity entity;
+			IxteMex.Api.Data.Entity entity;
 			if (source == null)
 			{
 				return null;
 			}
 			if (cache.TryGetValue(source.Id, out entity))
 			{
-				return (IxteMex.Api.Data.Orders.IOrderCombo)entity;
+				return (IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCombo)entity;
 			}
 			IxteMex.Api.V9.Data.Orders.OrderCombo orderCombo = new IxteMex.Api.V9.Data.Orders.OrderCombo(source.Id);
 			cache.Add(orderCombo.Id, orderCombo);
@@ -504,14 +505,14 @@ namespace IxteMex.Api.V9.Data
 			orderCombo.GuestId = source.GuestId;
 			// ToDictionary throws ArgumentException if two source keys produce equal API keys. The
 			// Guid values are copied as they are.
-			orderCombo.OrderRootItemsByGroups = source.OrderRootItemsByGroups.ToDictionary((KeyValuePair<Brarovo.CashServer.Services.Data.Orders.ComboGroupIdAndName, Guid> k) => new Front.Api.Data.Orders.ComboGroupIdAndName(k.Key.GroupId, k.Key.GroupName), (KeyValuePair<Brarovo.CashServer.Services.Data.Orders.ComboGroupIdAndName, Guid> v) => v.Value);
+			orderCombo.OrderRootItemsByGroups = source.OrderRootItemsByGroups.ToDictionary((KeyValuePair<Brarovo.CashServer.Services.Data.Orders.ComboGroupIdAndName, Guid> k) => new IxteMexApiV9::IxteMex.Api.Data.Orders.ComboGroupIdAndName(k.Key.GroupId, k.Key.GroupName), (KeyValuePair<Brarovo.CashServer.Services.Data.Orders.ComboGroupIdAndName, Guid> v) => v.Value);
 			// The combo size reuses the cached size projection.
 			orderCombo.Size = this.CreateFrom(source.Size);
 			return orderCombo;
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Orders.IBraratroCard51CouponInfo CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Orders.ICard51CouponInfo source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IBraratroCard51CouponInfo CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Orders.ICard51CouponInfo source)
 		{
 			if (source == null)
 			{
@@ -528,7 +529,7 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal Front.Api.Data.Orders.IBraratroCard51OrderInfo CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Orders.ICard51OrderInfo source)
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IBraratroCard51OrderInfo CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Orders.ICard51OrderInfo source)
 		{
 			if (source == null)
 			{
@@ -537,7 +538,7 @@ namespace IxteMex.Api.V9.Data
 
 			return new BraratroCard51OrderInfo
 			{
-				Coupons = source.Coupons.Select<Brarovo.CashServer.Services.Data.Orders.ICard51CouponInfo, Front.Api.Data.Orders.IBraratroCard51CouponInfo>(CreateFrom).ToList(),
+				Coupons = source.Coupons.Select<Brarovo.CashServer.Services.Data.Orders.ICard51CouponInfo, IxteMexApiV9::IxteMex.Api.Data.Orders.IBraratroCard51CouponInfo>(CreateFrom).ToList(),
 				AppliedManualConditions = source.AppliedManualConditions,
 				HasFixedDiscounts = source.HasFixedDiscounts,
 				DynamicDiscounts = source.DynamicDiscounts

@@ -1,34 +1,27 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.Data.Bookings;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Orders.Comanda;
-using Brarovo.CashServer.Services.Data.Orders.Delivery;
-using Brarovo.CashServer.Services.Data.OrderServiceArrangement;
-using Brarovo.CashServer.Services.Data.OrderServiceArrangement.Detailed;
-using Brarovo.CashServer.Services.Data.OrderServiceArrangement.Simple;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.DiscountSystems;
-using Brarovo.CashServer.Services.EntityBuilders.Bookings;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
 using IxteMex.Api.V9.Extensions;
-using ApiV9 = IxteMex.Api.Data;
+using ApiV9 = IxteMexApiV9::IxteMex.Api.Data;
 using ApiV10 = IxteMex.Api.V10.Data;
 using ApiV10Common = IxteMex.Api.V10.Data.Common;
 using NativeCashSystems = IxteMex.Api.Data.CashSystems;
 using NativeDeliveries = IxteMex.Api.Data.Delivery;
 using NativeDiagnostics = Brarovo.CashServer.Services.Diagnostics.Protocol;
 using NativeDiscount = IxteMex.Api.Data.Discounts;
-using NativeKitchens = IxteMex.Api.Data.Kitchen;
+using NativeKitchens = IxteMexApiV9::IxteMex.Api.Data.Kitchen;
 using NativeLayouts = IxteMex.Api.Data.Layout;
 using NativeSchedulePrinting = IxteMex.Api.Data.SchedulePrinting;
-using NativeSecurity = IxteMex.Api.Data.Security;
-using NativeSettings = IxteMex.Api.Data.Settings;
+using NativeSecurity = IxteMexApiV9::IxteMex.Api.Data.Security;
+using NativeSettings = IxteMexApiV9::IxteMex.Api.Data.Settings;
 using NativeTransport = IxteMex.Api.Data.Transport;
 using NativeRestaurantSections = IxteMex.Api.Data.View.RestaurantSections;
 using NativeWaiters = IxteMex.Api.Data.Waiters;
@@ -89,7 +82,7 @@ namespace IxteMex.Api.V9.Data
                 value.Comment = this.CreateFrom(orderProductItem.Comment);
                 // The course is converted by numeric cast, so the two enums must keep the same
                 // underlying values.
-                value.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)orderProductItem.Course;
+                value.Course = (IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemCourse)orderProductItem.Course;
                 value.Size = this.CreateFrom(orderProductItem.ProductSize);
                 value.Kitchen = this.CreateFrom(orderProductItem.CookingPlace);
                 // Single throws when the order has no guest with this id or has more than one, so
@@ -127,7 +120,7 @@ namespace IxteMex.Api.V9.Data
                 value.CookingTime = orderCompoundItem.CookingRequiredTime;
                 value.ServeTime = orderCompoundItem.ServeTime;
                 value.Comment = this.CreateFrom(orderCompoundItem.Comment);
-                value.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)orderCompoundItem.Course;
+                value.Course = (IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemCourse)orderCompoundItem.Course;
                 value.Size = this.CreateFrom(orderCompoundItem.ProductSize);
                 value.Kitchen = this.CreateFrom(orderCompoundItem.CookingPlace);
                 value.Guest = this.CreateFrom(sourceOrder.Guests.Single(guest => guest.Id == orderCompoundItem.GuestId));

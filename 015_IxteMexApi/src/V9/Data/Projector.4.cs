@@ -1,10 +1,11 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V9.Data.Orders;
 using IxteMex.Api.V9.Extensions;
 using Services = Brarovo.CashServer.Services;

@@ -1,54 +1,20 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
-using Brarovo.CashServer.Services.Data.OrderingDevices;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using Brarovo.CashServer.Services.Data.ReceiptDataSourcesBuilders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data;
-using IxteMex.Api.Data.Light;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.V9.Data.Camera.WebFacesReID;
-using IxteMex.Api.V9.Data.Camera.WebFacesReID.Base;
-using IxteMex.Api.V9.Data.Display;
-using IxteMex.Api.V9.Data.Display.Base;
+using IxteMexApiV9::IxteMex.Api.Data;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V9.Data.Kitchen;
-using IxteMex.Api.V9.Data.Menu;
-using IxteMex.Api.V9.Data.Menu.Base;
 using IxteMex.Api.V9.Data.Orders;
-using IxteMex.Api.V9.Data.Orders.OrdersManagementLogEvents;
-using IxteMex.Api.V9.Data.Orders.OrdersManagementLogEvents.Base;
-using IxteMex.Api.V9.Data.Orders.OrdersManagementLogEvents.Enums;
 using IxteMex.Api.V9.Data.Payments;
-using IxteMex.Api.V9.Data.Payments.Base;
-using IxteMex.Api.V9.Data.Payments.Enums;
-using IxteMex.Api.V9.Data.Printing;
-using IxteMex.Api.V9.Data.Printing.Base;
-using IxteMex.Api.V9.Data.Roles.Active;
-using IxteMex.Api.V9.Data.Scales;
-using IxteMex.Api.V9.Data.Scales.Base;
 using IxteMex.Api.V9.Data.Security;
-using IxteMex.Api.V9.Data.Security.Base;
-using IxteMex.Api.V9.Data.Settings;
-using IxteMex.Api.V9.Data.Settings.Base;
-using IxteMex.Api.V9.Data.Settings.GlobalSettings;
-using IxteMex.Api.V9.Data.Settings.GlobalSettings.Base;
-using IxteMex.Api.V9.Data.Settings.MenuSettings;
-using IxteMex.Api.V9.Data.Settings.PrintingSettings;
-using IxteMex.Api.V9.Data.Settings.PrintingSettings.ProductPropertiesGroup;
-using IxteMex.Api.V9.Data.Settings.RestaurantSchedule.Base;
-using IxteMex.Api.V9.Data.View;
-using IxteMex.Api.V9.Data.Waiters;
-using IxteMex.Api.V9.Data.Waiters.Base;
-using IxteMex.Api.V9.Data.Warehouse;
-using IxteMex.Api.V9.EventArgs;
 using IxteMex.Api.V9.Extensions;
-using IxteMex.Api.V9.UI.Display;
-using IxteMex.Api.V9.UI.Display.Base;
 using IAppliedDiscountItem = Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem;
 using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
 using IDiscountPaymentItem = Brarovo.CashServer.Services.PaymentAccounting.Cashless.Discounts.IDiscountPaymentItem;
@@ -304,7 +270,7 @@ namespace IxteMex.Api.V9.Data {
 		/// A removed item is only a snapshot, so price, cost and tax are copied directly instead of
 		/// being looked up in the order prices, and no caching is done.
 		/// </summary>
-		internal Front.Api.Data.Orders.IRemovedOrderItem CreateFrom(CashServer.Services.Data.Orders.IRemovedOrderItem source) {
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IRemovedOrderItem CreateFrom(CashServer.Services.Data.Orders.IRemovedOrderItem source) {
 			if (source == null) {
 				return null;
 			}
@@ -330,7 +296,7 @@ namespace IxteMex.Api.V9.Data {
 		/// The order is passed through so that the discount payment item can be resolved against
 		/// it.
 		/// </summary>
-		internal Front.Api.Data.Orders.IDiscountItem CreateFrom(CashServer.Services.Data.Discounts.IDiscountItem source, IBaseOrder order) {
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountItem CreateFrom(CashServer.Services.Data.Discounts.IDiscountItem source, IBaseOrder order) {
 			if (source == null) {
 				return null;
 			}
@@ -342,7 +308,7 @@ namespace IxteMex.Api.V9.Data {
 			};
 		}
 
-		internal Front.Api.Data.Orders.IAppliedDiscountItem CreateFrom(IAppliedDiscountItem source, IBaseOrder order) {
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IAppliedDiscountItem CreateFrom(IAppliedDiscountItem source, IBaseOrder order) {
 			if (source == null) {
 				return null;
 			}

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V9.Data.Orders;
 using IxteMex.Api.V9.Extensions;
 
@@ -22,7 +23,7 @@ namespace IxteMex.Api.V9.Data
 			if (source == null)
 				return null;
 
-			Front.Api.Data.Entity cached;
+			IxteMex.Api.Data.Entity cached;
 			// Entities share one cache keyed by id, so the cast assumes the id was first stored by
 			// this overload; an id cached as another type throws InvalidCastException here.
 			if (cache.TryGetValue(source.Id, out cached))
@@ -159,7 +160,7 @@ namespace IxteMex.Api.V9.Data
 			if (source == null)
 				return null;
 
-			Front.Api.Data.Entity item;
+			IxteMex.Api.Data.Entity item;
 			if (cache.TryGetValue(source.Id, out item))
 				return (ICookingPlaceType) item;
 
@@ -180,7 +181,7 @@ namespace IxteMex.Api.V9.Data
 			if (source == null)
 				return null;
 
-			Front.Api.Data.Entity item;
+			IxteMex.Api.Data.Entity item;
 			if (cache.TryGetValue(source.Id, out item))
 				return (IFrontDeliverySettings) item;
 
@@ -252,7 +253,7 @@ namespace IxteMex.Api.V9.Data
 			if (source == null)
 				return null;
 
-			Front.Api.Data.Entity item;
+			IxteMex.Api.Data.Entity item;
 			if (cache.TryGetValue(source.Id, out item))
 				return (IPriceCategory) item;
 

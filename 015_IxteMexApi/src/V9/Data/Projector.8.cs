@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Data
 {
     using System;
@@ -7,8 +8,8 @@ namespace IxteMex.Api.V9.Data
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.Kitchen;
     using Brarovo.CashServer.Services.Extensions;
-    using IxteMex.Api.Data;
-    using IxteMex.Api.Data.Kitchen;
+    using IxteMexApiV9::IxteMex.Api.Data;
+    using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
     using IxteMex.Api.V9.Extensions;
 
     internal sealed partial class Projector
@@ -19,13 +20,13 @@ namespace IxteMex.Api.V9.Data
         /// object cached under the same id as another entity type fails the cast with
         /// InvalidCastException.
         /// </summary>
-        internal IxteMex.Api.Data.Orders.IDiscountType CreateFrom(IBaseDiscountType source)
+        internal IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType CreateFrom(IBaseDiscountType source)
         {
             if (source == null)
                 return null;
             IxteMex.Api.Data.Entity cachedApiDiscountTypeEntity;
             if (this.cache.TryGetValue(source.Id, out cachedApiDiscountTypeEntity))
-                return (IxteMex.Api.Data.Orders.IDiscountType)cachedApiDiscountTypeEntity;
+                return (IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType)cachedApiDiscountTypeEntity;
 
             var result = new IxteMex.Api.V9.Data.Orders.DiscountType(source.Id);
             // Registering the new object before filling its fields means any nested call that
@@ -50,13 +51,13 @@ namespace IxteMex.Api.V9.Data
             return result;
         }
         
-        internal IxteMex.Api.Data.Orders.IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source)
+        internal IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source)
         {
             if (source == null)
                 return null;
             IxteMex.Api.Data.Entity cachedApiEntity;
             if (this.cache.TryGetValue(source.Id, out cachedApiEntity))
-                return (IxteMex.Api.Data.Orders.IDiscountCard)cachedApiEntity;
+                return (IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard)cachedApiEntity;
 
             var result = new IxteMex.Api.V9.Data.Orders.DiscountCard(source.Id);
             // The card goes into the cache before its discount type and price category are
@@ -76,7 +77,7 @@ namespace IxteMex.Api.V9.Data
             return result;
         }
         
-        internal IxteMex.Api.Data.Orders.IAllergenGroup CreateFrom(Brarovo.CashServer.Services.Data.IAllergenGroup source)
+        internal IxteMexApiV9::IxteMex.Api.Data.Orders.IAllergenGroup CreateFrom(Brarovo.CashServer.Services.Data.IAllergenGroup source)
         {
             if (source == null)
                 return null;            
@@ -97,13 +98,13 @@ namespace IxteMex.Api.V9.Data
         /// </summary>
         /// <param name="source">Источник данных.</param>
         /// <returns>Кухонный заказ.</returns>
-        internal IxteMex.Api.Data.Kitchen.IKitchenOrder CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder source)
+        internal IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder source)
         {
             if (source == null)
                 return null;
             IxteMex.Api.Data.Entity cachedApiEntity;
             if (this.cache.TryGetValue(source.Id, out cachedApiEntity))
-                return (IxteMex.Api.Data.Kitchen.IKitchenOrder)cachedApiEntity;
+                return (IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder)cachedApiEntity;
 
             var result = new IxteMex.Api.V9.Data.Kitchen.KitchenOrder(source.Id);
             // The order is cached before its items, table, waiter and order type are converted.
@@ -135,13 +136,13 @@ namespace IxteMex.Api.V9.Data
             return result;
         }
         
-        internal IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem source)
+        internal IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem source)
         {
             if (source == null)
                 return null;
             IxteMex.Api.Data.Entity cachedApiEntity;
             if (this.cache.TryGetValue(source.Id, out cachedApiEntity))
-                return (IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem)cachedApiEntity;
+                return (IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem)cachedApiEntity;
 
             var productSource = source as Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem;
             if (productSource != null)
@@ -163,7 +164,7 @@ namespace IxteMex.Api.V9.Data
                     result.FoodValue = productSource.Dish.TryGetFoodValue(source.TryGetOrderItemSize(), false).ToApiFoodValue();
                     // This is a direct numeric cast between the two course enums. A value with no
                     // matching member in the API enum is carried over unchanged, not rejected.
-                    result.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)productSource.Course;
+                    result.Course = (IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemCourse)productSource.Course;
                     result.IsCookingStarted = productSource.IsCookingStarted;
                     result.PrintTime = productSource.PrintTime;
                     result.EstimatedCookingBeginTime = productSource.EstimatedCookingBeginTime;
@@ -204,7 +205,7 @@ namespace IxteMex.Api.V9.Data
                     // ZeroAmountModifiersData from the source is assigned to
                     // ZeroAmountCommonModifiersData on the result.
                     result.ZeroAmountCommonModifiersData = compoundSource.ZeroAmountModifiersData.Select(this.CreateFrom).ToList();
-                    result.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)compoundSource.Course;
+                    result.Course = (IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemCourse)compoundSource.Course;
                     result.IsCookingStarted = compoundSource.IsCookingStarted;
                     result.PrintTime = compoundSource.PrintTime;
                     result.EstimatedCookingBeginTime = compoundSource.EstimatedCookingBeginTime;
@@ -232,13 +233,13 @@ namespace IxteMex.Api.V9.Data
         /// when the caller already holds a product item. Both paths share one cache, so a given id
         /// comes back as the same object whichever path reached it first.
         /// </summary>
-        internal IxteMex.Api.Data.Kitchen.IKitchenOrderProductItem CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source)
+        internal IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderProductItem CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderProductItem source)
         {
             if (source == null)
                 return null;
             IxteMex.Api.Data.Entity cachedApiEntity;
             if (this.cache.TryGetValue(source.Id, out cachedApiEntity))
-                return (IxteMex.Api.Data.Kitchen.IKitchenOrderProductItem) cachedApiEntity;
+                return (IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderProductItem) cachedApiEntity;
 
             var productSource = source;
 
@@ -250,7 +251,7 @@ namespace IxteMex.Api.V9.Data
                 result.Modifiers = productSource.Modifiers.Select(item => this.CreateFrom(item, source.TryGetOrderItemSize())).ToList();
                 result.ZeroAmountModifiersData = productSource.ZeroAmountModifiersData.Select(this.CreateFrom).ToList();
                 result.FoodValue = productSource.Dish.TryGetFoodValue(source.TryGetOrderItemSize(), false).ToApiFoodValue();
-                result.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)productSource.Course;
+                result.Course = (IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemCourse)productSource.Course;
                 result.IsCookingStarted = productSource.IsCookingStarted;
                 result.PrintTime = productSource.PrintTime;
                 result.EstimatedCookingBeginTime = productSource.EstimatedCookingBeginTime;
@@ -277,13 +278,13 @@ namespace IxteMex.Api.V9.Data
         /// shares the same cache keyed by id. Changes to one copy of the mapping have to be
         /// repeated in the other.
         /// </summary>
-        internal IxteMex.Api.Data.Kitchen.IKitchenOrderCompoundItem CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCompoundItem source)
+        internal IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderCompoundItem CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCompoundItem source)
         {
             if (source == null)
                 return null;
             IxteMex.Api.Data.Entity cachedApiEntity;
             if (this.cache.TryGetValue(source.Id, out cachedApiEntity))
-                return (IxteMex.Api.Data.Kitchen.IKitchenOrderCompoundItem)cachedApiEntity;
+                return (IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderCompoundItem)cachedApiEntity;
 
             var compoundSource = source;
 
@@ -295,7 +296,7 @@ namespace IxteMex.Api.V9.Data
                 result.SecondaryComponent = this.CreateFrom(compoundSource.SecondaryComponent, source.TryGetOrderItemSize());
                 result.CommonModifiers = compoundSource.CommonModifiers.Select(item => this.CreateFrom(item, source.TryGetOrderItemSize())).ToList();
                 result.ZeroAmountCommonModifiersData = compoundSource.ZeroAmountModifiersData.Select(this.CreateFrom).ToList();
-                result.Course = (IxteMex.Api.Data.Orders.OrderItemCourse)compoundSource.Course;
+                result.Course = (IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemCourse)compoundSource.Course;
                 result.IsCookingStarted = compoundSource.IsCookingStarted;
                 result.PrintTime = compoundSource.PrintTime;
                 result.EstimatedCookingBeginTime = compoundSource.EstimatedCookingBeginTime;

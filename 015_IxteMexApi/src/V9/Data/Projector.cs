@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,26 +10,26 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Extensions;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using IRole = IxteMex.Api.Data.Security.IRole;
-using IReserve = IxteMex.Api.Data.Brd.IReserve;
-using ITable = IxteMex.Api.Data.Organization.Sections.ITable;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
-using ITerminal = IxteMex.Api.Data.Organization.ITerminal;
-using IConception = IxteMex.Api.Data.Organization.IConception;
-using IPointOfSale = IxteMex.Api.Data.Organization.IPointOfSale;
-using IOrderType = IxteMex.Api.Data.Organization.IOrderType;
-using IDeliverySettings = IxteMex.Api.Data.Organization.IDeliverySettings;
-using IAutoAdditionSettings = IxteMex.Api.Data.Organization.IAutoAdditionSettings;
+using IUser = IxteMexApiV9::IxteMex.Api.Data.Security.IUser;
+using IRole = IxteMexApiV9::IxteMex.Api.Data.Security.IRole;
+using IReserve = IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve;
+using ITable = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable;
+using IRestaurantSection = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using ITerminal = IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminal;
+using IConception = IxteMexApiV9::IxteMex.Api.Data.Organization.IConception;
+using IPointOfSale = IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale;
+using IOrderType = IxteMexApiV9::IxteMex.Api.Data.Organization.IOrderType;
+using IDeliverySettings = IxteMexApiV9::IxteMex.Api.Data.Organization.IDeliverySettings;
+using IAutoAdditionSettings = IxteMexApiV9::IxteMex.Api.Data.Organization.IAutoAdditionSettings;
 
 namespace IxteMex.Api.V9.Data
 {
@@ -63,7 +64,7 @@ namespace IxteMex.Api.V9.Data
 		/// returns the same API object for the same source id; it is never cleared, so a
 		/// Projector's results reflect source state as of first projection.
 		/// </summary>
-		private readonly Dictionary<Guid, Front.Api.Data.Entity> cache = new Dictionary<Guid, Front.Api.Data.Entity>();
+		private readonly Dictionary<Guid, IxteMex.Api.Data.Entity> cache = new Dictionary<Guid, IxteMex.Api.Data.Entity>();
 
 		private static IServiceFactory Services => ServiceFactory.Instance;
 
@@ -125,7 +126,7 @@ namespace IxteMex.Api.V9.Data
 		/// callers holding only the entity use this one and get every derived value from the
 		/// caches.
 		/// </summary>
-		internal Front.Api.Data.Orders.IOrder CreateFrom(
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder CreateFrom(
 			IBaseOrderEntity order)
 		{
 			if (order == null) {
@@ -140,7 +141,7 @@ namespace IxteMex.Api.V9.Data
 				OrdersPaymentDiscounts[order]);
 		}
 
-		internal Front.Api.Data.Orders.IOrder CreateFrom(
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder CreateFrom(
 			IBaseOrderEntity order,
 			IOrderPrices prices,
 			IOrderTaxes taxes,
@@ -159,7 +160,7 @@ namespace IxteMex.Api.V9.Data
 			return CreateFrom(order, prices, discounts, taxes, paymentDiscounts, customer);
 		}
 
-		internal Front.Api.Data.Orders.IOrderCookingItem CreateFrom(
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCookingItem CreateFrom(
 			ICookingOrderItem item,
 			IBaseOrderBuilder order)
 		{
@@ -184,7 +185,7 @@ namespace IxteMex.Api.V9.Data
 				OrdersTaxes[baseOrder]);
 		}
 
-		internal Front.Api.Data.Orders.IOrderCompoundItemComponent CreateFrom(
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent CreateFrom(
 			ICompoundItemComponent component,
 			IProductSize size,
 			IBaseOrderBuilder order)
@@ -208,7 +209,7 @@ namespace IxteMex.Api.V9.Data
 				OrdersTaxes[baseOrder]);
 		}
 
-		internal Front.Api.Data.Orders.IOrderModifierItem CreateFrom(
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderModifierItem CreateFrom(
 			IChoiceBindingEntry modifier,
 			IProductSize size,
 			IBaseOrderBuilder order)
@@ -232,7 +233,7 @@ namespace IxteMex.Api.V9.Data
 				OrdersTaxes[baseOrder]);
 		}
 
-		internal Front.Api.Data.Orders.IOrderServiceItem CreateFrom(
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderServiceItem CreateFrom(
 			ITimePayServiceOrderItem serviceItem,
 			IBaseOrderBuilder order)
 		{
@@ -250,7 +251,7 @@ namespace IxteMex.Api.V9.Data
 			                  OrdersTaxes[baseOrder]);
 		}
 
-		internal Front.Api.Data.Orders.IDeliveryOrder CreateFrom(
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder CreateFrom(
 			IDeliveryOrderEntity order,
 			Maybe<ICustomerEntity> customer = default)
 		{

@@ -1,12 +1,13 @@
+extern alias IxteMexApiV9;
 #region Usings
 
 using System;
 using JetBrains.Annotations;
 using Brarovo.Data;
-using IxteMex.Api.Devices;
+using IxteMexApiV9::IxteMex.Api.Devices;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V9.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 
 #endregion
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Device
 {
     using System;
@@ -5,10 +6,10 @@ namespace IxteMex.Api.V9.Device
     using Extensions;
 
     using Brarovo.Data;
-    using IxteMex.Api.Data.Device.Settings;
-    using IxteMex.Api.Devices;
+    using IxteMexApiV9::IxteMex.Api.Data.Device.Settings;
+    using IxteMexApiV9::IxteMex.Api.Devices;
     using IxteMex.Api.Ipc;
-    using IxteMex.Api.RemotingHelpers;
+    using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 
     /// <summary>
     /// <see cref="ICashRegisterFactoryWrapper"/>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.Device;
@@ -8,10 +9,10 @@ namespace IxteMex.Api.V9.Device
     /// <summary> Обёртка над кассовым аппаратом плагина <see cref="IxteMex.Api.RemotingHelpers.RemotableCashRegister"/>. </summary>
     internal sealed class CashRegisterWrapper : DeviceWrapper, IxteMex.Api.Devices.ICashRegisterWrapper
     {
-        private readonly IxteMex.Api.RemotingHelpers.RemotableCashRegister cashRegister;
+        private readonly IxteMexApiV9::IxteMex.Api.RemotingHelpers.RemotableCashRegister cashRegister;
         private readonly Ipc.IPluginHost plugin;
 
-        public CashRegisterWrapper(IxteMex.Api.RemotingHelpers.RemotableCashRegister cashRegister, Guid deviceId, string factoryCode, Ipc.IPluginHost plugin) : base(cashRegister, deviceId, factoryCode)
+        public CashRegisterWrapper(IxteMexApiV9::IxteMex.Api.RemotingHelpers.RemotableCashRegister cashRegister, Guid deviceId, string factoryCode, Ipc.IPluginHost plugin) : base(cashRegister, deviceId, factoryCode)
         {
             if (cashRegister == null)
                 throw new ArgumentNullException(nameof(cashRegister));

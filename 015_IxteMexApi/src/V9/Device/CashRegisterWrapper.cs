@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Device
 {
     using System;
@@ -11,10 +12,10 @@ namespace IxteMex.Api.V9.Device
     using Brarovo.CashServer.Services.Data.Device;
     using Brarovo.CashServer.Services.Data.LockInfo;
     using Brarovo.Data;
-    using IxteMex.Api.Devices;
+    using IxteMexApiV9::IxteMex.Api.Devices;
     using IxteMex.Api.Ipc;
-    using IxteMex.Api.RemotingHelpers;
-    using IxteMex.Api.UI;
+    using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
+    using IxteMexApiV9::IxteMex.Api.UI;
 
     using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
     using IUser = Brarovo.CashServer.Services.Data.IUser;

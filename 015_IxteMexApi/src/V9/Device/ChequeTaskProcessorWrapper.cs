@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
@@ -20,9 +21,9 @@ namespace IxteMex.Api.V9.Device
         /// </summary>
         public ChequeTaskProcessorWrapper(
             string pluginName,
-            Front.Api.RemotingHelpers.IRemotableChequeTaskProcessor chequeTaskProcessor,
+            IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableChequeTaskProcessor chequeTaskProcessor,
             log4net.ILog log,
-            Front.Api.Ipc.IPluginHost plugin)
+            IxteMex.Api.Ipc.IPluginHost plugin)
         {
             // Plugin name, processor and host must be non-null; the log is not checked, so a null
             // log only fails later when BeforeDoCheckAction or the correction hook has something
@@ -130,7 +131,7 @@ namespace IxteMex.Api.V9.Device
                 // The plugin receives converted copies of the task and extensions; nothing it
                 // changes on those copies reaches the internal objects. Only the returned result
                 // is applied below.
-                Front.Api.Data.Device.BeforeDoChequeActionResult result = this.chequeTaskProcessor.BeforeDoChequeAction(
+                IxteMexApiV9::IxteMex.Api.Data.Device.BeforeDoChequeActionResult result = this.chequeTaskProcessor.BeforeDoChequeAction(
                     ChequeTaskExtensions.ConvertToApi(chequeTask),
                     new Data.Projector().CreateFrom(device),
                     chequeExtensions.ConvertToApi(),
@@ -267,7 +268,7 @@ namespace IxteMex.Api.V9.Device
 
             // The plugin is called only for correction tasks that the helper accepts; for any
             // other task this method returns without doing anything.
-            if (!Front.Api.Devices.ChequeTaskProcessor.ChequeTaskProcessorHelper.ShouldCallFfd11CorrectionOnPaymentOrderAction(correctionTask))
+            if (!IxteMex.Api.Devices.ChequeTaskProcessor.ChequeTaskProcessorHelper.ShouldCallFfd11CorrectionOnPaymentOrderAction(correctionTask))
             {
                 return;
             }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using IxteMex.Api.V9.Extensions;
 
 namespace IxteMex.Api.V9.Device
@@ -11,7 +12,7 @@ namespace IxteMex.Api.V9.Device
         /// Создает экземпляр класса <see cref="DeviceFactoryWrapper"/>.
         /// </summary>
         /// <param name="deviceFactory">Фабрика устройств.</param>
-        protected DeviceFactoryWrapper(IxteMex.Api.RemotingHelpers.IRemotableDeviceFactory deviceFactory)
+        protected DeviceFactoryWrapper(IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableDeviceFactory deviceFactory)
         {
             // deviceFactory is not checked for null; a null value fails on the next line.
             this.deviceFactory = deviceFactory;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Reactive;
 using IxteMex.Api.V9.Extensions;
@@ -30,7 +31,7 @@ namespace IxteMex.Api.V9.Device
         /// <param name="device">Устройство.</param>
         /// <param name="deviceId">Id устройства.</param>
         /// <param name="factoryCode">Код фабрики устройств.</param>
-        protected DeviceWrapper(IxteMex.Api.Devices.IDevice device, Guid deviceId, string factoryCode)
+        protected DeviceWrapper(IxteMexApiV9::IxteMex.Api.Devices.IDevice device, Guid deviceId, string factoryCode)
         {
             // A null device is rejected here; deviceId and factoryCode are stored without any
             // check.
@@ -147,7 +148,7 @@ namespace IxteMex.Api.V9.Device
         }
 
         /// <summary>
-        /// Ловит <see cref="Front.Api.Exceptions.DeviceNotStartedException"/> и выбрасывает <see cref="Front.Api.Exceptions.DeviceNotStartedWrapperException"/>.
+        /// Ловит <see cref="IxteMex.Api.Exceptions.DeviceNotStartedException"/> и выбрасывает <see cref="IxteMex.Api.Exceptions.DeviceNotStartedWrapperException"/>.
         /// </summary>
         private static T WrapExpectedExceptions<T>(Func<T> func)
         {
@@ -157,7 +158,7 @@ namespace IxteMex.Api.V9.Device
             {
                 return func();
             }
-            catch (IxteMex.Api.Exceptions.DeviceNotStartedException ex)
+            catch (IxteMexApiV9::IxteMex.Api.Exceptions.DeviceNotStartedException ex)
             {
                 throw new IxteMex.Api.Exceptions.DeviceNotStartedWrapperException(ex);
             }

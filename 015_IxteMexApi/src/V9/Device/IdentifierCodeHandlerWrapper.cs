@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using IxteMex.Api.V9.Extensions;
 
 namespace IxteMex.Api.V9.Device
@@ -11,9 +12,9 @@ namespace IxteMex.Api.V9.Device
         private readonly global::IxteMex.Api.Ipc.IPluginHost plugin;
 
         public IdentifierCodeHandlerWrapper(
-            Front.Api.RemotingHelpers.IRemotableIdentifierCodeHandler identifierCodeHandler,
+            IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableIdentifierCodeHandler identifierCodeHandler,
             log4net.ILog log,
-            Front.Api.Ipc.IPluginHost plugin)
+            IxteMex.Api.Ipc.IPluginHost plugin)
         {
             // Handler, log and plugin are not checked; a null handler fails on the next line,
             // where SourceKey is read.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using IxteMex.Api.V9.Extensions;
 
@@ -8,7 +9,7 @@ namespace IxteMex.Api.V9.Device
     /// </summary>
     internal sealed partial class ScaleFactoryWrapper : DeviceFactoryWrapper, IxteMex.Api.Devices.IScaleFactoryWrapper
     {
-        public ScaleFactoryWrapper(IxteMex.Api.RemotingHelpers.IRemotableScaleFactory scaleFactory) : base(scaleFactory)
+        public ScaleFactoryWrapper(IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableScaleFactory scaleFactory) : base(scaleFactory)
         {
             // The typed factory is kept next to the base reference so that Create can use the
             // scale-specific call.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using IxteMex.Api.V9.Extensions;
 
@@ -12,7 +13,7 @@ namespace IxteMex.Api.V9.Device
         /// The base constructor has already rejected a null device, so this check is reached only
         /// in the same case and adds nothing new.
         /// </summary>
-        public ScaleWrapper(IxteMex.Api.Devices.IScale scale, Guid deviceId, string factoryCode) : base(scale, deviceId, factoryCode)
+        public ScaleWrapper(IxteMexApiV9::IxteMex.Api.Devices.IScale scale, Guid deviceId, string factoryCode) : base(scale, deviceId, factoryCode)
         {
             if (scale == null)
             {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 
@@ -5,7 +6,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Framework.Data;
 
-using V9Data = IxteMex.Api.Data.Common;
+using V9Data = IxteMexApiV9::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V9.Editors
 {
@@ -13,7 +14,7 @@ namespace IxteMex.Api.V9.Editors
 	{
 		public static ActionResult<TEntity> FromEntity<TEntity>(
 			TEntity entity,
-			Func<Front.Api.V9.Data.Projector, V9Data.IEntity> getResult)
+			Func<IxteMex.Api.V9.Data.Projector, V9Data.IEntity> getResult)
 				where TEntity : class
 		{
 			// A null entity yields null instead of throwing, unlike the other factories.
@@ -24,7 +25,7 @@ namespace IxteMex.Api.V9.Editors
 		public static ActionResult<TEntity> FromOrderElement<TEntity>(
 			IBaseOrderBuilder order,
 			TEntity entity,
-			Func<Front.Api.V9.Data.Projector, Func<TEntity, IBaseOrderBuilder, V9Data.IEntity>> getResult,
+			Func<IxteMex.Api.V9.Data.Projector, Func<TEntity, IBaseOrderBuilder, V9Data.IEntity>> getResult,
 			SessionContext context,
 			bool newlyAdded = true)
 				where TEntity : class, IWithId<Guid>
@@ -66,7 +67,7 @@ namespace IxteMex.Api.V9.Editors
 			IBaseOrderBuilder order,
 			TEntity entity,
 			IProductSize size,
-			Func<Front.Api.V9.Data.Projector, Func<TEntity, IProductSize, IBaseOrderBuilder, V9Data.IEntity>> getResult,
+			Func<IxteMex.Api.V9.Data.Projector, Func<TEntity, IProductSize, IBaseOrderBuilder, V9Data.IEntity>> getResult,
 			SessionContext context,
 			bool newlyAdded = true)
 				where TEntity : class, IWithId<Guid>

@@ -1,20 +1,21 @@
+extern alias IxteMexApiV9;
 #pragma warning disable 1591
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IEditSession = IxteMex.Api.Editors.IEditSession;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IEditSession = IxteMexApiV9::IxteMex.Api.Editors.IEditSession;
 using IxteMex.Api.V9.Editors.Actions;
 
 namespace IxteMex.Api.V9.Editors
@@ -2426,5 +2427,24 @@ namespace IxteMex.Api.V9.Editors
 
             editActions.Add(action);
         }
+    }
+    /// <summary>
+    /// An edit action the session records: the host checks its arguments, locks what it names,
+    /// asks for its permissions, checks its stubs, then writes its changes (the explicit members
+    /// every V9 action class implements).
+    /// </summary>
+    internal interface IEditActionBase
+    {
+        string Description { get; }
+
+        IEnumerable<Guid> GetLockableEntitiesIds();
+
+        IEnumerable<Brarovo.Data.Permission> GetRequiredPermissions();
+
+        void PreCheckArguments(SessionContext context);
+
+        void CheckEntityStubs(int sessionNumber, int actionIndex);
+
+        void WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int actionIndex);
     }
 }

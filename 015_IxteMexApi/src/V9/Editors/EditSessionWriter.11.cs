@@ -1,16 +1,17 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Editors
 {
     using System;
     using System.Collections.Generic;
     using System.Runtime.Serialization;
 
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.Payments;
-    using IxteMex.Api.Editors;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV9::IxteMex.Api.Data.Brd;
+    using IxteMexApiV9::IxteMex.Api.Data.Common;
+    using IxteMexApiV9::IxteMex.Api.Data.Orders;
+    using IxteMexApiV9::IxteMex.Api.Data.Payments;
+    using IxteMexApiV9::IxteMex.Api.Editors;
+    using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV9::IxteMex.Api.Exceptions;
 
     internal sealed partial class EditSessionWriter : IDisposable
     {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,13 +7,11 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Modules.Discounts.API;
-using Brarovo.CashServer.Terminal.Old;
 using Brarovo.Data;
 using Brarovo.Data.Entities;
 using Brarovo.Data.Remoting;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.Localization.Texts;
 using IChoiceBindingEntry = Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry;
 using IDishOrderEntry = Brarovo.CashServer.Services.Data.Orders.IDishOrderEntry;
@@ -21,7 +20,6 @@ using IOrderLoyaltyInfo = Brarovo.CashServer.Services.Data.Orders.IOrderLoyaltyI
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IFixedCustomer = Brarovo.CashServer.Services.Data.IFixedCustomer;
 using OrderCustomerType = Brarovo.Data.OrderCustomerType;
-using IxteMex.Api.Services;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V9.Editors
@@ -121,7 +119,7 @@ namespace IxteMex.Api.V9.Editors
                 // matches the dish, or when fiscal group override is not by cooking place type;
                 // otherwise a binding served from another cooking place is skipped.
                 if (simpleBinding.MinimumAmount > 0 && !childSimpleModifier.Any() && (simpleBinding.CookingPlaceType == dish.CookingPlaceType || !fiscalGroupOverrideTypeIsCookingPlaceType))
-                    throw new ConstraintViolationException(IxteMex.Api.Exceptions.ConstraintViolationExceptionReason.INVALID_MODIFIER_AMOUNT, "Mandatory simple modifier “{0}” ({1}) with minimum amount {2} is missing in product “{3}” ({4}). Mandatory modifier should have been added within the same edit session.",
+                    throw new ConstraintViolationException(IxteMexApiV9::IxteMex.Api.Exceptions.ConstraintViolationExceptionReason.INVALID_MODIFIER_AMOUNT, "Mandatory simple modifier “{0}” ({1}) with minimum amount {2} is missing in product “{3}” ({4}). Mandatory modifier should have been added within the same edit session.",
                         simpleBinding.Product.Name, simpleBinding.Product.Id, simpleBinding.MinimumAmount, dish.Name, dish.Id);
 
                 var modifierAmount = simpleBinding.AmountIndependentOfParentAmount
@@ -134,7 +132,7 @@ namespace IxteMex.Api.V9.Editors
                     // out-of-range amount on a binding from another cooking place is tolerated
                     // under cooking place override.
                     if (simpleBinding.CookingPlaceType == dish.CookingPlaceType || !fiscalGroupOverrideTypeIsCookingPlaceType)
-                        throw new ConstraintViolationException(IxteMex.Api.Exceptions.ConstraintViolationExceptionReason.INVALID_MODIFIER_AMOUNT,
+                        throw new ConstraintViolationException(IxteMexApiV9::IxteMex.Api.Exceptions.ConstraintViolationExceptionReason.INVALID_MODIFIER_AMOUNT,
                             "Order item modifier “{0}” ({1}) has invalid amount in product “{5}” ({6}): min = {2}, max = {3}, actual = {4}.",
                             simpleBinding.Product.Name, simpleBinding.Product.Id, simpleBinding.MinimumAmount, simpleBinding.MaximumAmount, modifierAmount, dish.Name, dish.Id);
                 }
@@ -157,7 +155,7 @@ namespace IxteMex.Api.V9.Editors
             // returns an error text; a null or empty result means the item passed.
             var compoundItemError = compoundItem.CheckCompoundOrderItem(compoundItem.FixedCommonGroupModifiers, compoundItem.FixedSplittableGroupModifiers);
             if (!compoundItemError.IsNullOrEmpty())
-                throw new ConstraintViolationException(IxteMex.Api.Exceptions.ConstraintViolationExceptionReason.INVALID_MODIFIER_AMOUNT, "Compound product “{0}” ({1}) has invalid modifier amount: {2}",
+                throw new ConstraintViolationException(IxteMexApiV9::IxteMex.Api.Exceptions.ConstraintViolationExceptionReason.INVALID_MODIFIER_AMOUNT, "Compound product “{0}” ({1}) has invalid modifier amount: {2}",
                     compoundItem.PrimaryComponent.Dish.Name, compoundItem.PrimaryComponent.Dish.Id, compoundItemError);
         }
 
@@ -192,7 +190,7 @@ namespace IxteMex.Api.V9.Editors
                     // child binding shares the dish's cooking place type; one child from another
                     // place is enough to skip the group range check.
                     if (!fiscalGroupOverrideTypeIsCookingPlaceType || !fixedGroupModifier.ChildBindings.Any(x => x.CookingPlaceType != dish.CookingPlaceType))
-                        throw new ConstraintViolationException(IxteMex.Api.Exceptions.ConstraintViolationExceptionReason.INVALID_MODIFIER_AMOUNT,
+                        throw new ConstraintViolationException(IxteMexApiV9::IxteMex.Api.Exceptions.ConstraintViolationExceptionReason.INVALID_MODIFIER_AMOUNT,
                             "Order item modifier “{0}” ({1}) in product “{5}” ({6}) has invalid group amount: min = {2}, max = {3}, actual = {4}. Ensure that interconnected product and modifier changes are in the same edit session.",
                             fixedGroupModifier.ProductGroup.Name, fixedGroupModifier.ProductGroup.Id, fixedGroupModifier.MinimumAmount, fixedGroupModifier.MaximumAmount, groupAmount, dish.Name, dish.Id);
                 }
@@ -203,7 +201,7 @@ namespace IxteMex.Api.V9.Editors
                 {
                     var childBindingModifiers = childGroupModifiers.Where(x => x.Modifier.Dish == childBinding.Product).ToList();
                     if (childBinding.MinimumAmount > 0 && !childBindingModifiers.Any())
-                        throw new ConstraintViolationException(IxteMex.Api.Exceptions.ConstraintViolationExceptionReason.INVALID_MODIFIER_AMOUNT, "Mandatory child modifier “{0}” ({1}) with minimum amount {2} is missing in product “{3}” ({4}). Mandatory modifier should have been added within the same edit session.",
+                        throw new ConstraintViolationException(IxteMexApiV9::IxteMex.Api.Exceptions.ConstraintViolationExceptionReason.INVALID_MODIFIER_AMOUNT, "Mandatory child modifier “{0}” ({1}) with minimum amount {2} is missing in product “{3}” ({4}). Mandatory modifier should have been added within the same edit session.",
                             childBinding.Product.Name, childBinding.Product.Id, childBinding.MinimumAmount, dish.Name, dish.Id);
 
                     // The amounts were already normalised to the parent amount above, so they are
@@ -211,7 +209,7 @@ namespace IxteMex.Api.V9.Editors
                     var modifierAmount = childBindingModifiers.Sum(x => x.Amount);
                     if (modifierAmount < childBinding.MinimumAmount ||
                         modifierAmount > childBinding.MaximumAmount)
-                        throw new ConstraintViolationException(IxteMex.Api.Exceptions.ConstraintViolationExceptionReason.INVALID_MODIFIER_AMOUNT,
+                        throw new ConstraintViolationException(IxteMexApiV9::IxteMex.Api.Exceptions.ConstraintViolationExceptionReason.INVALID_MODIFIER_AMOUNT,
                             "Сhild modifier “{0}” ({1}) has invalid amount in product “{5}” ({6}): min = {2}, max = {3}, actual = {4}.",
                             childBinding.Product.Name, childBinding.Product.Id, childBinding.MinimumAmount, childBinding.MaximumAmount, modifierAmount, dish.Name, dish.Id);
                 }

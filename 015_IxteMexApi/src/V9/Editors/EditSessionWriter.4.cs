@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -10,12 +11,12 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.V9.Extensions;
-using Gender = IxteMex.Api.Data.Brd.Gender;
+using Gender = IxteMexApiV9::IxteMex.Api.Data.Brd.Gender;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
-using IVersionedEntity = IxteMex.Api.Data.Common.IVersionedEntity;
+using IVersionedEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IVersionedEntity;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using WriteoffType = Brarovo.CashServer.Services.Data.WriteoffType;
 
@@ -159,7 +160,7 @@ namespace IxteMex.Api.V9.Editors {
             }
         }
 
-        internal static void CheckExistingEntityStub<TFrontEntity>(Front.Api.Data.Common.IEntity entity) 
+        internal static void CheckExistingEntityStub<TFrontEntity>(IxteMexApiV9::IxteMex.Api.Data.Common.IEntity entity) 
             where TFrontEntity : class, IFrontEntity
         {
             var ve = entity as IVersionedEntity;
@@ -176,7 +177,7 @@ namespace IxteMex.Api.V9.Editors {
             }
         }
 
-        internal static void CheckNewEntityStub(Front.Api.Editors.Stubs.NewEntityStub entityStub, int sessionNumber, int actionNumber)
+        internal static void CheckNewEntityStub(IxteMexApiV9::IxteMex.Api.Editors.Stubs.NewEntityStub entityStub, int sessionNumber, int actionNumber)
         {
             // A stub is usable only in the session that created it.
             if (entityStub.SessionNumber != sessionNumber)
@@ -503,7 +504,7 @@ namespace IxteMex.Api.V9.Editors {
             {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
-                    orderStatus.ToApiOrderStatus(), Front.Api.Data.Orders.OrderStatus.New);
+                    orderStatus.ToApiOrderStatus(), IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.New);
             }
         }
 
@@ -513,7 +514,7 @@ namespace IxteMex.Api.V9.Editors {
             {
                 throw new ConstraintViolationException(
                     "Cannot apply changes to order with “{0}” status. Operation supported only for order in status “{1}”.",
-                    orderStatus.ToApiOrderStatus(), Front.Api.Data.Orders.OrderStatus.Closed);
+                    orderStatus.ToApiOrderStatus(), IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus.Closed);
             }
         }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
@@ -13,15 +14,14 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Validation;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 
-using ApiOrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
+using ApiOrderStatus = IxteMexApiV9::IxteMex.Api.Data.Orders.OrderStatus;
 
 namespace IxteMex.Api.V9.Editors {
 

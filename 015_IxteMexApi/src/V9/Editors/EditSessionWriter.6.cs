@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 #pragma warning disable 618 // Disable Obsolete Info warning
 
 using System;
@@ -9,22 +10,18 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Security;
 using Brarovo.CashServer.Services.Delivery;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
-using Brarovo.CashServer.Services.RequestInfo;
-using Brarovo.CashServer.Services.SendPrintChecks;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.V9.Data;
-using IxteMex.Api.V9.Editors.QueryObjects;
 
 namespace IxteMex.Api.V9.Editors
 {

@@ -19,10 +19,7 @@ namespace IxteMex.Api.V9.Editors
 	using Api.Data.Orders;
 	using Api.Editors;
 	using Api.Editors.Stubs;
-	using Api.V8.Common;
-	using Api.V9.Common;
 	using Api.V9.Data;
-	using Api.V9.Data.Users.Permissions;
 
 
 	internal sealed partial class EditSessionWriter : IDisposable

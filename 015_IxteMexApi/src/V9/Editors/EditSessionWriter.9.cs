@@ -1,9 +1,10 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V9.Editors
 {
@@ -33,7 +34,7 @@ namespace IxteMex.Api.V9.Editors
             // type.
             var entity = convert();
             if (entity == null)
-                throw new EntityNotFoundException(((IEntity) entityStub).Id, typeof (IxteMex.Api.Data.Payments.IPaymentItem));
+                throw new EntityNotFoundException(((IEntity) entityStub).Id, typeof (IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem));
             return entity;
         }
 
@@ -41,67 +42,67 @@ namespace IxteMex.Api.V9.Editors
         /// Each of these lookups passes only the Front API entity's Id to the server entity store,
         /// so entity must not be null.
         /// </summary>
-        internal static Brarovo.CashServer.Services.Data.ITable GetTable(IxteMex.Api.Data.Organization.Sections.ITable entity)
+        internal static Brarovo.CashServer.Services.Data.ITable GetTable(IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.ITable>(entity.Id);
         }
 
-        internal static Brarovo.CashServer.Services.Data.IUser GetUser(IxteMex.Api.Data.Security.IUser entity)
+        internal static Brarovo.CashServer.Services.Data.IUser GetUser(IxteMexApiV9::IxteMex.Api.Data.Security.IUser entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IUser>(entity.Id);
         }
 
-        internal static Brarovo.CashServer.Services.Data.IOrderType GetOrderType(IxteMex.Api.Data.Organization.IOrderType entity)
+        internal static Brarovo.CashServer.Services.Data.IOrderType GetOrderType(IxteMexApiV9::IxteMex.Api.Data.Organization.IOrderType entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IOrderType>(entity.Id);
         }
 
-        internal static Brarovo.CashServer.Services.Data.IProduct GetProduct(IxteMex.Api.Data.Assortment.IProduct entity)
+        internal static Brarovo.CashServer.Services.Data.IProduct GetProduct(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IProduct>(entity.Id);
         }
 
-        internal static Brarovo.CashServer.Services.Data.IProductSize GetProductSize(IxteMex.Api.Data.Assortment.IProductSize entity)
+        internal static Brarovo.CashServer.Services.Data.IProductSize GetProductSize(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IProductSize>(entity.Id);
         }
 
-        internal static Brarovo.CashServer.Services.Data.IProductGroup GetProductGroup(IxteMex.Api.Data.Assortment.IProductGroup entity)
+        internal static Brarovo.CashServer.Services.Data.IProductGroup GetProductGroup(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductGroup entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IProductGroup>(entity.Id);
         }
 
-        internal static Brarovo.CashServer.Services.Data.IBaseDiscountType GetDiscountType(IxteMex.Api.Data.Orders.IDiscountType entity)
+        internal static Brarovo.CashServer.Services.Data.IBaseDiscountType GetDiscountType(IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IBaseDiscountType>(entity.Id);
         }
 
-        internal static Brarovo.CashServer.Services.Data.IDiscountCard GetDiscountCard(IxteMex.Api.Data.Orders.IDiscountCard entity)
+        internal static Brarovo.CashServer.Services.Data.IDiscountCard GetDiscountCard(IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IDiscountCard>(entity.Id);
         }
 
-        internal static Brarovo.CashServer.Services.Data.IPaymentType GetPaymentType(IxteMex.Api.Data.Payments.IPaymentType entity)
+        internal static Brarovo.CashServer.Services.Data.IPaymentType GetPaymentType(IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IPaymentType>(entity.Id);
         }
 
-        internal static Brarovo.CashServer.Services.Data.ICity GetCity(IxteMex.Api.Data.Brd.ICity entity)
+        internal static Brarovo.CashServer.Services.Data.ICity GetCity(IxteMexApiV9::IxteMex.Api.Data.Brd.ICity entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.ICity>(entity.Id);
         }
 
-        internal static Brarovo.CashServer.Services.Data.IMarketingSource GetMarketingSource(IxteMex.Api.Data.Brd.IMarketingSource entity)
+        internal static Brarovo.CashServer.Services.Data.IMarketingSource GetMarketingSource(IxteMexApiV9::IxteMex.Api.Data.Brd.IMarketingSource entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IMarketingSource>(entity.Id);
         }
 
-        internal static Brarovo.CashServer.Services.Data.IClientPriceCategory GetPriceCategory(IxteMex.Api.Data.Orders.IPriceCategory entity)
+        internal static Brarovo.CashServer.Services.Data.IClientPriceCategory GetPriceCategory(IxteMexApiV9::IxteMex.Api.Data.Orders.IPriceCategory entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IClientPriceCategory>(entity.Id);
         }
 
-        internal static Brarovo.CashServer.Services.Data.IRestaurantSection GetRestaurantSection(IxteMex.Api.Data.Organization.Sections.IRestaurantSection entity)
+        internal static Brarovo.CashServer.Services.Data.IRestaurantSection GetRestaurantSection(IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection entity)
         {
             return Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IRestaurantSection>(entity.Id);
         }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,7 +6,7 @@ using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 
-using V9Data = IxteMex.Api.Data.Common;
+using V9Data = IxteMexApiV9::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V9.Editors
 {
@@ -14,7 +15,7 @@ namespace IxteMex.Api.V9.Editors
 		/// <summary>
 		/// Wraps a locked builder so the result also keeps its lock holder.
 		/// </summary>
-		public static LockedActionResult<TBuilder> FromLockedEntity<TBuilder, TEntity>(ILockHolder<TBuilder> entity, Func<Front.Api.V9.Data.Projector, TEntity, V9Data.IEntity> getResult)
+		public static LockedActionResult<TBuilder> FromLockedEntity<TBuilder, TEntity>(ILockHolder<TBuilder> entity, Func<IxteMex.Api.V9.Data.Projector, TEntity, V9Data.IEntity> getResult)
 			where TBuilder : class, Brarovo.Framework.Data.IEntity
 			where TEntity : class, ISynchronizedFrontEntity
 		{
@@ -38,7 +39,7 @@ namespace IxteMex.Api.V9.Editors
 	internal sealed class LockedActionResult<TEntity> : ActionResult<TEntity>
 		where TEntity : class
 	{
-		public LockedActionResult(TEntity entity, Func<Front.Api.V9.Data.Projector, IEnumerable<IFrontEntity>, IEnumerable<ICommonEntity>, V9Data.IEntity> getResult, ILockHolder lockHolder)
+		public LockedActionResult(TEntity entity, Func<IxteMex.Api.V9.Data.Projector, IEnumerable<IFrontEntity>, IEnumerable<ICommonEntity>, V9Data.IEntity> getResult, ILockHolder lockHolder)
 			: base(entity, getResult)
 		{
 			LockHolder = lockHolder ?? throw new ArgumentNullException(nameof(lockHolder));

@@ -5,6 +5,7 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
+using UsedPredefinedIds = IxteMex.Api.V10Preview2.UsedPredefinedIds;
 
 namespace IxteMex.Api.V9.Editors
 {

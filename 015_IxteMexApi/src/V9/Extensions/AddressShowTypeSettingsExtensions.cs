@@ -1,4 +1,5 @@
-using IxteMex.Api.Data.Settings;
+extern alias IxteMexApiV9;
+using IxteMexApiV9::IxteMex.Api.Data.Settings;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,7 +27,7 @@ namespace IxteMex.Api.V9.Extensions
         /// empty list rather than null.
         /// </summary>
         private static List<Brarovo.Data.SupportedCommand> ConvertToBrarovo(
-            this IReadOnlyCollection<Front.Api.Data.Device.Tasks.SupportedCommand> supportedCommands)
+            this IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.SupportedCommand> supportedCommands)
         {
             if (supportedCommands == null)
             {
@@ -42,14 +43,14 @@ namespace IxteMex.Api.V9.Extensions
         /// Only Code and DisplayName go to the API side. Any required parameters on the agent
         /// command are dropped.
         /// </summary>
-        private static List<Front.Api.Data.Device.Tasks.SupportedCommand> ConvertToApi(this IReadOnlyCollection<Brarovo.Data.SupportedCommand> supportedCommands)
+        private static List<IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.SupportedCommand> ConvertToApi(this IReadOnlyCollection<Brarovo.Data.SupportedCommand> supportedCommands)
         {
             if (supportedCommands == null)
             {
                 throw new ArgumentNullException(nameof(supportedCommands));
             }
 
-            return supportedCommands.Select(supportedCommand => new Front.Api.Data.Device.Tasks.SupportedCommand(supportedCommand.Code, supportedCommand.DisplayName)).ToList();
+            return supportedCommands.Select(supportedCommand => new IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.SupportedCommand(supportedCommand.Code, supportedCommand.DisplayName)).ToList();
         }
 
         #endregion
@@ -60,7 +61,7 @@ namespace IxteMex.Api.V9.Extensions
         /// Settings are required. A device with no settings is rejected with ArgumentException, not
         /// mapped to an empty device.
         /// </summary>
-        public static DeviceInfo ConvertToBrarovo(this Front.Api.Data.Device.Results.DeviceInfo result)
+        public static DeviceInfo ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Results.DeviceInfo result)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
             if (result.Settings == null) throw new ArgumentException("Device information does not contain device settings.");
@@ -82,31 +83,31 @@ namespace IxteMex.Api.V9.Extensions
         /// Cash-register settings go through the cash-register factory method; every other settings
         /// type is treated as scale settings.
         /// </summary>
-        public static ExternalDeviceSettings ConvertToBrarovo(this Front.Api.Data.Device.Settings.DeviceSettings settings)
+        public static ExternalDeviceSettings ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Settings.DeviceSettings settings)
         {
             if (settings == null) throw new ArgumentNullException(nameof(settings));
 
             // The sequence is lazy. Each setting is converted only when the factory enumerates it,
             // so a conversion exception surfaces inside the factory call. Enumerating it twice
             // converts twice. Null settings are skipped, and a null list behaves as empty.
-            var externalSettings = (settings.Settings ?? Enumerable.Empty<Front.Api.Data.Device.Settings.DeviceSetting>())
+            var externalSettings = (settings.Settings ?? Enumerable.Empty<IxteMexApiV9::IxteMex.Api.Data.Device.Settings.DeviceSetting>())
                 .Where(setting => setting != null)
                 .Select(setting => setting.ConvertToBrarovo());
 
             // The pattern match has to run before the scale fallback below. Otherwise cash
             // registers would lose fonts, protocol version, taxes and payment types.
-            if (settings is Front.Api.Data.Device.Settings.CashRegisterSettings cashRegisterSettings) // для фискальных регистраторов
+            if (settings is IxteMexApiV9::IxteMex.Api.Data.Device.Settings.CashRegisterSettings cashRegisterSettings) // для фискальных регистраторов
             {
                 // A missing payment-type or tax list yields an empty sequence. Both are lazy like
                 // externalSettings.
-                var paymentItems = (cashRegisterSettings.FiscalRegisterPaymentTypes ?? Enumerable.Empty<Front.Api.Data.Device.Settings.FiscalRegisterPaymentType>())
+                var paymentItems = (cashRegisterSettings.FiscalRegisterPaymentTypes ?? Enumerable.Empty<IxteMexApiV9::IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType>())
                     .Select(item => new FiscalRegisterPaymentItem
                     {
                         PaymentId = item.Id,
                         PaymentName = item.Name
                     });
 
-                var taxItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<Front.Api.Data.Device.Results.FiscalRegisterTaxItem>())
+                var taxItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalRegisterTaxItem>())
                     .Select(item => new Brarovo.Data.FiscalRegisterTaxItem
                     {
                         TaxId = item.TaxId,
@@ -134,16 +135,16 @@ namespace IxteMex.Api.V9.Extensions
         /// Dispatches on the runtime subtype. A null argument matches no case and falls through to
         /// NotSupportedException, as does any subtype not listed.
         /// </summary>
-        public static ExternalDeviceSetting ConvertToBrarovo(this Front.Api.Data.Device.Settings.DeviceSetting apiExternalDeviceSetting)
+        public static ExternalDeviceSetting ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Settings.DeviceSetting apiExternalDeviceSetting)
         {
             switch (apiExternalDeviceSetting)
             {
-                case Front.Api.Data.Device.Settings.DeviceBooleanSetting booleanSetting:
+                case IxteMexApiV9::IxteMex.Api.Data.Device.Settings.DeviceBooleanSetting booleanSetting:
                     return new ExternalDeviceBooleanSetting(booleanSetting.Name, booleanSetting.Label)
                     {
                         Value = booleanSetting.Value
                     };
-                case Front.Api.Data.Device.Settings.DeviceNumberSetting numberSetting:
+                case IxteMexApiV9::IxteMex.Api.Data.Device.Settings.DeviceNumberSetting numberSetting:
                     // The range limits and setting kind are fixed by the constructor; only Value
                     // is assigned afterwards.
                     return new ExternalDeviceNumberSetting(numberSetting.Name, numberSetting.Label, numberSetting.SettingKind.ConvertToBrarovo(),
@@ -151,12 +152,12 @@ namespace IxteMex.Api.V9.Extensions
                     {
                         Value = numberSetting.Value
                     };
-                case Front.Api.Data.Device.Settings.DeviceStringSetting stringSetting:
+                case IxteMexApiV9::IxteMex.Api.Data.Device.Settings.DeviceStringSetting stringSetting:
                     return new ExternalDeviceStringSetting(stringSetting.Name, stringSetting.Label, stringSetting.Value)
                     {
                         MaxLength = stringSetting.MaxLength
                     };
-                case Front.Api.Data.Device.Settings.DeviceCustomEnumSetting customEnumSetting:
+                case IxteMexApiV9::IxteMex.Api.Data.Device.Settings.DeviceCustomEnumSetting customEnumSetting:
                     // Values must not be null here; Select on a null list throws
                     // ArgumentNullException.
                     return new ExternalDeviceCustomEnumSetting(customEnumSetting.Name, customEnumSetting.Label, customEnumSetting.IsList)
@@ -179,14 +180,14 @@ namespace IxteMex.Api.V9.Extensions
         /// Error results keep their details and ok results keep their warnings. Success and Message
         /// are copied as they are and not derived from the result type.
         /// </summary>
-        public static Front.Api.Data.Device.Results.PostResult ConvertToApi(this AgentPostResult result)
+        public static IxteMexApiV9::IxteMex.Api.Data.Device.Results.PostResult ConvertToApi(this AgentPostResult result)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
             switch (result)
             {
                 case AgentErrorResult errorResult:
-                    return new Front.Api.Data.Device.Results.ErrorResult(errorResult.Details)
+                    return new IxteMexApiV9::IxteMex.Api.Data.Device.Results.ErrorResult(errorResult.Details)
                     {
                         Success = errorResult.Success,
                         Message = errorResult.Message
@@ -197,7 +198,7 @@ namespace IxteMex.Api.V9.Extensions
                 case Brarovo.Data.CashRegisterResult cashRegisterResult:
                     return ConvertToApi(cashRegisterResult);
                 case AgentOkResult okResult:
-                    return new Front.Api.Data.Device.Results.OkResult(okResult.Warnings)
+                    return new IxteMexApiV9::IxteMex.Api.Data.Device.Results.OkResult(okResult.Warnings)
                     {
                         Success = okResult.Success,
                         Message = okResult.Message
@@ -213,11 +214,11 @@ namespace IxteMex.Api.V9.Extensions
         /// NearPaperEnd is passed as null unless its Have flag is set, so a placeholder false does
         /// not read as "paper is fine".
         /// </summary>
-        private static Front.Api.Data.Device.Results.CashRegisterResult ConvertToApi(this Brarovo.Data.CashRegisterResult result)
+        private static IxteMexApiV9::IxteMex.Api.Data.Device.Results.CashRegisterResult ConvertToApi(this Brarovo.Data.CashRegisterResult result)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
-            return new Front.Api.Data.Device.Results.CashRegisterResult(result.CashSum, result.TotalIncomeSum, result.Session,
+            return new IxteMexApiV9::IxteMex.Api.Data.Device.Results.CashRegisterResult(result.CashSum, result.TotalIncomeSum, result.Session,
                 result.SerialNumber, result.DocumentNumber, result.SaleNumber, result.BillNumber, result.RtcDateTime, result.DocumentSign
                 , result.FnSerialNumber, result.HaveNearPaperEnd ? result.NearPaperEnd : (bool?)null)
             {
@@ -232,7 +233,7 @@ namespace IxteMex.Api.V9.Extensions
         /// task id, Success is true and Warnings is false. A result from the plugin is therefore
         /// always reported as successful.
         /// </summary>
-        public static Brarovo.Data.CashRegisterResult ConvertToBrarovo(this Front.Api.Data.Device.Results.CashRegisterResult result, Guid deviceId)
+        public static Brarovo.Data.CashRegisterResult ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Results.CashRegisterResult result, Guid deviceId)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
@@ -295,7 +296,7 @@ namespace IxteMex.Api.V9.Extensions
         /// <summary>
         /// A null element in either totalizer list throws here rather than being skipped.
         /// </summary>
-        private static Brarovo.Data.CashRegisterVatData ConvertToBrarovo(this Front.Api.Data.Device.Results.CashRegisterVatData result)
+        private static Brarovo.Data.CashRegisterVatData ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Results.CashRegisterVatData result)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
@@ -317,12 +318,12 @@ namespace IxteMex.Api.V9.Extensions
         /// Each agent value whose Have flag is unset becomes null on the API side. For example,
         /// SessionNumber 0 with HaveSessionNumber false is sent as null, not 0.
         /// </summary>
-        public static Front.Api.Data.Device.Results.CashRegisterStatus ConvertToApi(this Brarovo.CashServer.Services.Data.Device.CashRegisterStatus result)
+        public static IxteMexApiV9::IxteMex.Api.Data.Device.Results.CashRegisterStatus ConvertToApi(this Brarovo.CashServer.Services.Data.Device.CashRegisterStatus result)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
             // Cancel count and sum share one flag, so both appear or both are null.
-            return new Front.Api.Data.Device.Results.CashRegisterStatus
+            return new IxteMexApiV9::IxteMex.Api.Data.Device.Results.CashRegisterStatus
             {
                 HaveRegisterDateTime = result.HaveRegisterDateTime,
                 ExtendedStatus = result.ExtendedStatus,
@@ -370,7 +371,7 @@ namespace IxteMex.Api.V9.Extensions
         /// Uses the same locally built success envelope as the cash-register result conversion. The
         /// status is attributed to this agent and machine at conversion time.
         /// </summary>
-        public static Brarovo.CashServer.Services.Data.Device.CashRegisterStatus ConvertToBrarovo(this Front.Api.Data.Device.Results.CashRegisterStatus result, Guid deviceId)
+        public static Brarovo.CashServer.Services.Data.Device.CashRegisterStatus ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Results.CashRegisterStatus result, Guid deviceId)
         {
             if (result == null)
             {
@@ -473,7 +474,7 @@ namespace IxteMex.Api.V9.Extensions
         /// local time, machine name, task id (null), success (true), message (null), warnings
         /// (false), then device id. A missing document sends null markup.
         /// </summary>
-        public static DirectIoResult ConvertToBrarovo(this Front.Api.Data.Device.Results.DirectIoResult result, Guid deviceId)
+        public static DirectIoResult ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Results.DirectIoResult result, Guid deviceId)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
@@ -485,7 +486,7 @@ namespace IxteMex.Api.V9.Extensions
         /// Settings must not be null. Select throws ArgumentNullException before the result is
         /// built, and each element goes through the subtype dispatch.
         /// </summary>
-        public static AutosearchDeviceSettingsResult ConvertToBrarovo(this Front.Api.Data.Device.Results.AutosearchDeviceSettingsResult result, Guid deviceId)
+        public static AutosearchDeviceSettingsResult ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult result, Guid deviceId)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
@@ -495,7 +496,7 @@ namespace IxteMex.Api.V9.Extensions
                 null, true, null, false, deviceId, settings);
         }
 
-        public static ConfigureDeviceSettingsResult ConvertToBrarovo(this Front.Api.Data.Device.Results.ConfigureDeviceSettingsResult result, Guid deviceId)
+        public static ConfigureDeviceSettingsResult ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult result, Guid deviceId)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
@@ -507,7 +508,7 @@ namespace IxteMex.Api.V9.Extensions
         /// An empty description counts as absent, like null. Unlike the status bar text,
         /// whitespace-only text counts as present.
         /// </summary>
-        public static CheckFfd12MarkingResult ConvertToBrarovo(this Front.Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId)
+        public static CheckFfd12MarkingResult ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
@@ -536,11 +537,11 @@ namespace IxteMex.Api.V9.Extensions
         /// SupportedCommands must not be null here; the list converter throws ArgumentNullException
         /// on null.
         /// </summary>
-        public static Front.Api.Data.Device.Results.QueryInfoResult ConvertToApi(this Brarovo.Data.QueryInfoResult result)
+        public static IxteMexApiV9::IxteMex.Api.Data.Device.Results.QueryInfoResult ConvertToApi(this Brarovo.Data.QueryInfoResult result)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
-            var queryInfoResult = new Front.Api.Data.Device.Results.QueryInfoResult
+            var queryInfoResult = new IxteMexApiV9::IxteMex.Api.Data.Device.Results.QueryInfoResult
             {
                 CapQueryElectronicJournalByLastSession = result.CapQueryElectronicJournalByLastSession,
                 SupportedCommands = result.SupportedCommands.ConvertToApi()
@@ -552,7 +553,7 @@ namespace IxteMex.Api.V9.Extensions
         /// Payment type and tax information are always sent as empty lists. The API result carries
         /// none, so only commands and the journal capability pass through.
         /// </summary>
-        public static Brarovo.Data.QueryInfoResult ConvertToBrarovo(this Front.Api.Data.Device.Results.QueryInfoResult result, Guid deviceId)
+        public static Brarovo.Data.QueryInfoResult ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Results.QueryInfoResult result, Guid deviceId)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
@@ -577,7 +578,7 @@ namespace IxteMex.Api.V9.Extensions
             return queryInfoResult;
         }
 
-        public static Brarovo.Data.ScaleWeightResult ConvertToBrarovo(this Front.Api.Data.Device.Results.ScaleWeightResult result, Guid deviceId)
+        public static Brarovo.Data.ScaleWeightResult ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Results.ScaleWeightResult result, Guid deviceId)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
@@ -589,39 +590,39 @@ namespace IxteMex.Api.V9.Extensions
         /// Result data is turned into a dictionary keyed by Name. A duplicate name throws
         /// ArgumentException and a null name throws ArgumentNullException. Null data stays null.
         /// </summary>
-        public static Front.Api.Data.Device.Results.DirectIoResult ConvertToApi(this DirectIoResult task)
+        public static IxteMexApiV9::IxteMex.Api.Data.Device.Results.DirectIoResult ConvertToApi(this DirectIoResult task)
         {
             if (task == null) throw new ArgumentNullException(nameof(task));
 
             var resultData = task.ResultData?.ToDictionary(item => item.Name, item => item.Value);
 
-            return new Front.Api.Data.Device.Results.DirectIoResult(task.Document, resultData);
+            return new IxteMexApiV9::IxteMex.Api.Data.Device.Results.DirectIoResult(task.Document, resultData);
         }
 
         /// <summary>
         /// Settings must not be null; Select throws ArgumentNullException on null.
         /// </summary>
-        public static Front.Api.Data.Device.Results.AutosearchDeviceSettingsResult ConvertToApi(this AutosearchDeviceSettingsResult result)
+        public static IxteMexApiV9::IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult ConvertToApi(this AutosearchDeviceSettingsResult result)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
             var settings = result.Settings.Select(a => a.ConvertToApi()).ToList();
 
-            return new Front.Api.Data.Device.Results.AutosearchDeviceSettingsResult(settings);
+            return new IxteMexApiV9::IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult(settings);
         }
 
-        public static Front.Api.Data.Device.Results.ConfigureDeviceSettingsResult ConvertToApi(this ConfigureDeviceSettingsResult result)
+        public static IxteMexApiV9::IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult ConvertToApi(this ConfigureDeviceSettingsResult result)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
-            return new Front.Api.Data.Device.Results.ConfigureDeviceSettingsResult(result.IsSettingsConfigured);
+            return new IxteMexApiV9::IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult(result.IsSettingsConfigured);
         }
 
-        public static Front.Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this CheckFfd12MarkingResult task)
+        public static IxteMexApiV9::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this CheckFfd12MarkingResult task)
         {
             if (task == null) throw new ArgumentNullException(nameof(task));
 
-            return new Front.Api.Data.Device.Results.CheckFfd12MarkingResult(
+            return new IxteMexApiV9::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult(
                 task.IsOnlineValidationError,
                 task.OnlineValidationErrorDescription,
                 task.ItemProcessCode,
@@ -639,7 +640,7 @@ namespace IxteMex.Api.V9.Extensions
         /// <summary>
         /// The cashier is passed through unchecked. Only the task itself is validated.
         /// </summary>
-        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.GetFiscalTagsTask ConvertToBrarovo(this Front.Api.Data.Device.Tasks.GetFiscalTagsTask task, Guid deviceId, Brarovo.CashServer.Services.Data.IUser cashier)
+        public static Brarovo.CashServer.Services.Data.FrontAgentMessages.GetFiscalTagsTask ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.GetFiscalTagsTask task, Guid deviceId, Brarovo.CashServer.Services.Data.IUser cashier)
         {
             if (task == null) throw new ArgumentNullException(nameof(task));
 
@@ -649,7 +650,7 @@ namespace IxteMex.Api.V9.Extensions
         /// <summary>
         /// Tags must not be null. Each tag converts one by one, and the order is kept.
         /// </summary>
-        public static FiscalTagsResult ConvertToBrarovo(this Front.Api.Data.Device.Results.FiscalTagsResult result, Guid deviceId)
+        public static FiscalTagsResult ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalTagsResult result, Guid deviceId)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
@@ -660,11 +661,11 @@ namespace IxteMex.Api.V9.Extensions
         /// <summary>
         /// Tags must not be null. The order is kept as on the agent side.
         /// </summary>
-        public static Front.Api.Data.Device.Results.FiscalTagsResult ConvertToApi(this FiscalTagsResult result)
+        public static IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalTagsResult ConvertToApi(this FiscalTagsResult result)
         {
             if (result == null) throw new ArgumentNullException(nameof(result));
 
-            return new Front.Api.Data.Device.Results.FiscalTagsResult(result.DocumentType, result.Tags.Select(fiscalTag => fiscalTag.ConvertToApi()).ToList());
+            return new IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalTagsResult(result.DocumentType, result.Tags.Select(fiscalTag => fiscalTag.ConvertToApi()).ToList());
         }
 
         #endregion
@@ -675,7 +676,7 @@ namespace IxteMex.Api.V9.Extensions
         /// The list converters reject null. Callers that allow an absent list call them with ?. so
         /// that null stays null.
         /// </summary>
-        public static List<Front.Api.Data.Device.Results.FiscalModuleErrorInfo> ConvertToApi(this List<Brarovo.CashServer.Services.Data.Device.FiscalModuleErrorInfo> result)
+        public static List<IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleErrorInfo> ConvertToApi(this List<Brarovo.CashServer.Services.Data.Device.FiscalModuleErrorInfo> result)
         {
             if (result == null)
             {
@@ -685,7 +686,7 @@ namespace IxteMex.Api.V9.Extensions
             // Each error code goes through its own enum conversion, and messages are copied
             // unchanged. The result is a new list, so later changes to the source do not affect
             // it.
-            return result.Select(x => new Front.Api.Data.Device.Results.FiscalModuleErrorInfo()
+            return result.Select(x => new IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleErrorInfo()
             {
                 Code = x.Code.ConvertToApi(),
                 Message = x.Message
@@ -693,7 +694,7 @@ namespace IxteMex.Api.V9.Extensions
                 .ToList();
         }
 
-        public static List<Brarovo.CashServer.Services.Data.Device.FiscalModuleErrorInfo> ConvertToBrarovo(this List<Front.Api.Data.Device.Results.FiscalModuleErrorInfo> result)
+        public static List<Brarovo.CashServer.Services.Data.Device.FiscalModuleErrorInfo> ConvertToBrarovo(this List<IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleErrorInfo> result)
         {
             if (result == null)
             {
@@ -710,7 +711,7 @@ namespace IxteMex.Api.V9.Extensions
                 .ToList();
         }
 
-        public static List<Front.Api.Data.Device.Results.FiscalModuleWarningInfo> ConvertToApi(this List<Brarovo.CashServer.Services.Data.Device.FiscalModuleWarningInfo> result)
+        public static List<IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo> ConvertToApi(this List<Brarovo.CashServer.Services.Data.Device.FiscalModuleWarningInfo> result)
         {
             if (result == null)
             {
@@ -719,7 +720,7 @@ namespace IxteMex.Api.V9.Extensions
 
             // Warnings mirror the error conversion: the code goes through its enum conversion and
             // the message is copied.
-            return result.Select(x => new Front.Api.Data.Device.Results.FiscalModuleWarningInfo()
+            return result.Select(x => new IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo()
             {
                 Code = x.Code.ConvertToApi(),
                 Message = x.Message
@@ -727,7 +728,7 @@ namespace IxteMex.Api.V9.Extensions
                 .ToList();
         }
 
-        public static List<Brarovo.CashServer.Services.Data.Device.FiscalModuleWarningInfo> ConvertToBrarovo(this List<Front.Api.Data.Device.Results.FiscalModuleWarningInfo> result)
+        public static List<Brarovo.CashServer.Services.Data.Device.FiscalModuleWarningInfo> ConvertToBrarovo(this List<IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleWarningInfo> result)
         {
             if (result == null)
             {

@@ -1,13 +1,14 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Print;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV9::IxteMex.Api.Data.Print;
 using ExternalCashRegisterSettings = Brarovo.Data.ExternalCashRegisterSettings;
 using ExternalDeviceBooleanSetting = Brarovo.Data.ExternalDeviceBooleanSetting;
 using ExternalDeviceCustomEnumSetting = Brarovo.Data.ExternalDeviceCustomEnumSetting;
@@ -15,7 +16,7 @@ using ExternalDeviceNumberSetting = Brarovo.Data.ExternalDeviceNumberSetting;
 using ExternalDeviceSetting = Brarovo.Data.ExternalDeviceSetting;
 using ExternalDeviceSettings = Brarovo.Data.ExternalDeviceSettings;
 using ExternalDeviceStringSetting = Brarovo.Data.ExternalDeviceStringSetting;
-using FfdDocumentType = IxteMex.Api.Data.Device.Tasks.FfdDocumentType;
+using FfdDocumentType = IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdDocumentType;
 using IPrinterDriverParameters = Brarovo.CashServer.Services.Data.Device.IPrinterDriverParameters;
 using ICashRegisterDriverParameters = Brarovo.CashServer.Services.Data.Device.ICashRegisterDriverParameters;
 using UzChequeSaleData = Brarovo.Common.UzChequeSaleData;
@@ -26,7 +27,7 @@ using CashRegisterTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.Cas
 using DirectIoTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask;
 using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask;
 using ChequeSale = Brarovo.Data.ChequeSale;
-using Contractor = IxteMex.Api.Data.Device.Tasks.Contractor;
+using Contractor = IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.Contractor;
 using IdentifierCode = Brarovo.CashServer.Services.Data.Orders.IdentifierCode;
 using CodeVerificationResult = Brarovo.CashServer.Services.Data.Orders.CodeVerificationResult;
 using Ffd12FiscalVerificationResult = Brarovo.CashServer.Services.Data.Orders.Ffd12FiscalVerificationResult;
@@ -52,7 +53,7 @@ namespace IxteMex.Api.V9.Extensions
 		/// Each field is mapped with the lenient single-field converter, so unknown fields do not
 		/// throw here.
 		/// </summary>
-		public static List<Front.Api.Data.Device.Tasks.CashRegisterStatusField> ConvertToApi(this IReadOnlyCollection<CashRegisterStatusField> statusFields)
+		public static List<IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> ConvertToApi(this IReadOnlyCollection<CashRegisterStatusField> statusFields)
 		{
 			if (statusFields != null)
 			{
@@ -92,7 +93,7 @@ namespace IxteMex.Api.V9.Extensions
 					}).ToList();
 
 					apiSettings.FiscalRegisterTaxItems = s.FiscalRegisterTaxItems
-						.Select(taxItem => new Front.Api.Data.Device.Results.FiscalRegisterTaxItem(taxItem.TaxId, taxItem.IsTaxable, taxItem.IsCalculated, taxItem.TaxPercent, taxItem.TaxName)).ToList();
+						.Select(taxItem => new IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalRegisterTaxItem(taxItem.TaxId, taxItem.IsTaxable, taxItem.IsCalculated, taxItem.TaxPercent, taxItem.TaxName)).ToList();
 
 					return apiSettings;
 				}
@@ -165,17 +166,17 @@ namespace IxteMex.Api.V9.Extensions
 				task.Name,
 				task.TaxpayerId,
 				task.PhoneNumber,
-				ConvertToApi(task.FfdAgentType) ?? Front.Api.Data.Device.Tasks.FfdAgentType.Commissioner);
+				ConvertToApi(task.FfdAgentType) ?? IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.Commissioner);
 		}
 
-		internal static Front.Api.Data.Device.Tasks.Ffd12ChequeSaleData ConvertToApi(this Ffd12ChequeSaleData task)
+		internal static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData ConvertToApi(this Ffd12ChequeSaleData task)
 		{
 			if (task == null)
 			{
 				throw new ArgumentNullException(nameof(task));
 			}
 
-			return new Front.Api.Data.Device.Tasks.Ffd12ChequeSaleData(
+			return new IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData(
 				task.MarkingCode,
 				task.Status,
 				task.IsFractionalAmount,
@@ -184,17 +185,17 @@ namespace IxteMex.Api.V9.Extensions
 				task.Unit);
 		}
 
-		internal static Front.Api.Data.Device.Tasks.KzChequeSaleData ConvertToApi(this KzChequeSaleData source)
+		internal static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.KzChequeSaleData ConvertToApi(this KzChequeSaleData source)
 		{
 			if (source == null)
 			{
 				throw new ArgumentNullException(nameof(source));
 			}
 
-			return new Front.Api.Data.Device.Tasks.KzChequeSaleData(source.Unit);
+			return new IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.KzChequeSaleData(source.Unit);
 		}
 
-		internal static Front.Api.Data.Device.Tasks.UkraineChequeSaleData ConvertToApi(this UkraineChequeSaleData source)
+		internal static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData ConvertToApi(this UkraineChequeSaleData source)
 		{
 			if (source == null)
 			{
@@ -203,27 +204,27 @@ namespace IxteMex.Api.V9.Extensions
 
 			// A missing marking code list becomes an empty copy, so the API object never holds
 			// null or the source list.
-			return new Front.Api.Data.Device.Tasks.UkraineChequeSaleData((source.MarkingCodes ?? new List<string>()).ToList(), source.ContainerBarcode);
+			return new IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData((source.MarkingCodes ?? new List<string>()).ToList(), source.ContainerBarcode);
 		}
 
-		internal static Front.Api.Data.Device.Tasks.UzChequeSaleData ConvertToApi(this UzChequeSaleData source)
+		internal static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.UzChequeSaleData ConvertToApi(this UzChequeSaleData source)
 		{
 			if (source == null)
 			{
 				throw new ArgumentNullException(nameof(source));
 			}
 
-			return new Front.Api.Data.Device.Tasks.UzChequeSaleData(source.FiscalCode);
+			return new IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.UzChequeSaleData(source.FiscalCode);
 		}
 
-		public static Front.Api.Data.Device.CashRegisterChequeExtensions ConvertToApi(this Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions extensions)
+		public static IxteMexApiV9::IxteMex.Api.Data.Device.CashRegisterChequeExtensions ConvertToApi(this Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions extensions)
 		{
 			if (extensions == null)
 			{
 				throw new ArgumentNullException(nameof(extensions));
 			}
 
-			return new Front.Api.Data.Device.CashRegisterChequeExtensions(extensions.BeforeCheque, extensions.AfterCheque, extensions.PastOrderId, extensions.PastOrderNumber);
+			return new IxteMexApiV9::IxteMex.Api.Data.Device.CashRegisterChequeExtensions(extensions.BeforeCheque, extensions.AfterCheque, extensions.PastOrderId, extensions.PastOrderNumber);
 		}
 
 		/// <summary>
@@ -247,7 +248,7 @@ namespace IxteMex.Api.V9.Extensions
 		/// derived from the task flags, for example IsRefund with IsBuy gives ReturnBuyCheque, and
 		/// neither flag gives Cheque.
 		/// </summary>
-		public static Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType ConvertToBrarovo(this FfdDocumentType? type, Front.Api.Data.Device.Tasks.ChequeTask task)
+		public static Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType ConvertToBrarovo(this FfdDocumentType? type, IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTask task)
 		{
 			if (type.HasValue)
 			{
@@ -271,7 +272,7 @@ namespace IxteMex.Api.V9.Extensions
 		/// <summary>
 		/// Only the markup of each before and after document is passed on.
 		/// </summary>
-		public static Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions ConvertToBrarovo(this Front.Api.Data.Device.CashRegisterChequeExtensions chequeExtensions)
+		public static Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.CashRegisterChequeExtensions chequeExtensions)
 		{
 			return new Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions(
 				chequeExtensions.BeforeCheque.Select(d => d.Markup),
@@ -283,14 +284,14 @@ namespace IxteMex.Api.V9.Extensions
 		/// <summary>
 		/// Comment lines and null entries yield null, so they never reach the plugin as sales.
 		/// </summary>
-		public static Front.Api.Data.Device.Tasks.ChequeSale ConvertToApi(this ChequeSale sale)
+		public static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeSale ConvertToApi(this ChequeSale sale)
 		{
 			if (sale == null || sale.IsComment)
 			{
 				return null;
 			}
 
-			return new Front.Api.Data.Device.Tasks.ChequeSale(sale.Name, sale.Code, sale.Price, sale.Amount, sale.GuestName, sale.Section, sale.Nds, sale.DiscountSum, sale.IncreaseSum, sale.Sum, sale.TaxId, sale.TransferType.ConvertToApi())
+			return new IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeSale(sale.Name, sale.Code, sale.Price, sale.Amount, sale.GuestName, sale.Section, sale.Nds, sale.DiscountSum, sale.IncreaseSum, sale.Sum, sale.TaxId, sale.TransferType.ConvertToApi())
 			{
 				IsTaxable             = sale.IsTaxable,
 				Comment               = sale.Comment,
@@ -315,14 +316,14 @@ namespace IxteMex.Api.V9.Extensions
 			};
 		}
 
-		public static List<Front.Api.Data.Device.Tasks.ChequeSale> ConvertToApi(this List<Brarovo.Data.ChequeSale> sales)
+		public static List<IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeSale> ConvertToApi(this List<Brarovo.Data.ChequeSale> sales)
 		{
 			// Nulls produced for comment lines are filtered out here, so the API list can be
 			// shorter than the server list.
 			return sales.Select(ConvertToApi).Where(sale => sale != null).ToList();
 		}
 
-		public static List<Brarovo.Data.ChequeSale> ConvertToBrarovo(this List<Front.Api.Data.Device.Tasks.ChequeSale> sales)
+		public static List<Brarovo.Data.ChequeSale> ConvertToBrarovo(this List<IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeSale> sales)
 		{
 			// A null list becomes an empty list, so the server task always receives a collection.
 			return sales?.Select(ConvertToBrarovo).ToList() ?? new List<Brarovo.Data.ChequeSale>();
@@ -332,7 +333,7 @@ namespace IxteMex.Api.V9.Extensions
 		/// A null tag list stays null here, unlike the sale-level conversion that substitutes an
 		/// empty list.
 		/// </summary>
-		public static List<Front.Api.Data.Device.Tasks.FiscalTag> ConvertToApi(this List<FiscalTag> fiscalTags)
+		public static List<IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FiscalTag> ConvertToApi(this List<FiscalTag> fiscalTags)
 		{
 			if (fiscalTags == null)
 				return null;
@@ -340,7 +341,7 @@ namespace IxteMex.Api.V9.Extensions
 			return fiscalTags.Select(ConvertToApi).ToList();
 		}
 
-		public static List<FiscalTag> ConvertToBrarovo(this List<Front.Api.Data.Device.Tasks.FiscalTag> fiscalTags)
+		public static List<FiscalTag> ConvertToBrarovo(this List<IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FiscalTag> fiscalTags)
 		{
 			if (fiscalTags == null)
 				return null;
@@ -348,7 +349,7 @@ namespace IxteMex.Api.V9.Extensions
 			return fiscalTags.Select(ConvertToBrarovo).ToList();
 		}
 
-		public static ChequeTask ConvertToBrarovo(this Front.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
+		public static ChequeTask ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
 		{
 			if (task == null)
 			{
@@ -430,7 +431,7 @@ namespace IxteMex.Api.V9.Extensions
 
 		#region Task
 
-		private static Brarovo.Common.Contractor ConvertToBrarovo(this Front.Api.Data.Device.Tasks.Contractor task)
+		private static Brarovo.Common.Contractor ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.Contractor task)
 		{
 			if (task == null)
 			{
@@ -445,7 +446,7 @@ namespace IxteMex.Api.V9.Extensions
 		}
 
 
-		internal static Ffd12ChequeSaleData ConvertToBrarovo(this Front.Api.Data.Device.Tasks.Ffd12ChequeSaleData ffd12)
+		internal static Ffd12ChequeSaleData ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.Ffd12ChequeSaleData ffd12)
 		{
 			if (ffd12 == null)
 			{
@@ -461,7 +462,7 @@ namespace IxteMex.Api.V9.Extensions
 				ffd12.Unit);
 		}
 
-		internal static KzChequeSaleData ConvertToBrarovo(this Front.Api.Data.Device.Tasks.KzChequeSaleData source)
+		internal static KzChequeSaleData ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.KzChequeSaleData source)
 		{
 			if (source == null)
 			{
@@ -471,7 +472,7 @@ namespace IxteMex.Api.V9.Extensions
 			return new KzChequeSaleData(source.Unit);
 		}
 
-		internal static UkraineChequeSaleData ConvertToBrarovo(this Front.Api.Data.Device.Tasks.UkraineChequeSaleData source)
+		internal static UkraineChequeSaleData ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.UkraineChequeSaleData source)
 		{
 			if (source == null)
 			{
@@ -483,7 +484,7 @@ namespace IxteMex.Api.V9.Extensions
 			return new UkraineChequeSaleData((source.MarkingCodes ?? new List<string>()).ToList(), source.ContainerBarcode);
 		}
 
-		internal static UzChequeSaleData ConvertToBrarovo(this Front.Api.Data.Device.Tasks.UzChequeSaleData source)
+		internal static UzChequeSaleData ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.UzChequeSaleData source)
 		{
 			if (source == null)
 			{
@@ -519,14 +520,14 @@ namespace IxteMex.Api.V9.Extensions
 			};
 		}
 
-		public static Front.Api.Data.Device.Tasks.DirectIoTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.DirectIoTask task)
+		public static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.DirectIoTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.DirectIoTask task)
 		{
 			if (task == null)
 			{
 				throw new ArgumentNullException(nameof(task));
 			}
 
-			return new Front.Api.Data.Device.Tasks.DirectIoTask(
+			return new IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.DirectIoTask(
 				task.CommandCode,
 				task.Parameters?.ToDictionary(item => item.Name, item => item.Value),
 				task.Id,
@@ -535,7 +536,7 @@ namespace IxteMex.Api.V9.Extensions
 				task.CashierTaxpayerId);
 		}
 
-		public static Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask ConvertToBrarovo(this Front.Api.Data.Device.Tasks.DirectIoTask task, Guid deviceId)
+		public static Brarovo.CashServer.Services.Data.FrontAgentMessages.DirectIoTask ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.DirectIoTask task, Guid deviceId)
 		{
 			if (task == null)
 			{
@@ -550,7 +551,7 @@ namespace IxteMex.Api.V9.Extensions
 			};
 		}
 
-		public static Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask ConvertToBrarovo(this Front.Api.Data.Device.Tasks.CheckFfd12MarkingTask task, Guid deviceId)
+		public static Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask task, Guid deviceId)
 		{
 			if (task == null)
 			{
@@ -616,8 +617,8 @@ namespace IxteMex.Api.V9.Extensions
 			return result;
 		}
 
-		internal static Brarovo.Data.MeasuringUnitInfo ConvertToBrarovo(this Front.Api.Data.Device.Tasks.MeasuringUnitInfo source) => new Brarovo.Data.MeasuringUnitInfo(source.FullName, source.Name, source.Code);
-		internal static Front.Api.Data.Device.Tasks.MeasuringUnitInfo ConvertToApi(this Brarovo.Data.MeasuringUnitInfo source) => new Front.Api.Data.Device.Tasks.MeasuringUnitInfo(source.FullName, source.Name, source.Code);
+		internal static Brarovo.Data.MeasuringUnitInfo ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.MeasuringUnitInfo source) => new Brarovo.Data.MeasuringUnitInfo(source.FullName, source.Name, source.Code);
+		internal static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.MeasuringUnitInfo ConvertToApi(this Brarovo.Data.MeasuringUnitInfo source) => new IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.MeasuringUnitInfo(source.FullName, source.Name, source.Code);
 
 		public static Ffd10CorrectionTask ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.Ffd10CorrectionTask task)
 		{
@@ -657,7 +658,7 @@ namespace IxteMex.Api.V9.Extensions
 			return result;
 		}
 
-		public static ChequeSale ConvertToBrarovo(this Front.Api.Data.Device.Tasks.ChequeSale task)
+		public static ChequeSale ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeSale task)
 		{
 			if (task == null)
 			{
@@ -706,7 +707,7 @@ namespace IxteMex.Api.V9.Extensions
 
 		#region Orders
 
-		public static Brarovo.Data.ChequeSaleIdentifierCode ConvertToBrarovo(this Front.Api.Data.Device.Tasks.ChequeSaleIdentifierCode task)
+		public static Brarovo.Data.ChequeSaleIdentifierCode ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeSaleIdentifierCode task)
 		{
 			if (task == null)
 			{
@@ -716,7 +717,7 @@ namespace IxteMex.Api.V9.Extensions
 			return new Brarovo.Data.ChequeSaleIdentifierCode {Id = task.Id, Code = task.Code};
 		}
 
-		public static Front.Api.Data.Device.Tasks.FiscalTag ConvertToApi(this FiscalTag task)
+		public static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FiscalTag ConvertToApi(this FiscalTag task)
 		{
 			if (task == null)
 			{
@@ -733,11 +734,11 @@ namespace IxteMex.Api.V9.Extensions
 				}
 
 				return ConvertToApi(i);
-			}).ToList() ?? new List<Front.Api.Data.Device.Tasks.FiscalTag>();
-			return new Front.Api.Data.Device.Tasks.FiscalTag{ Code = task.Code, Value = task.Value, ChildTags = childTags };
+			}).ToList() ?? new List<IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FiscalTag>();
+			return new IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FiscalTag{ Code = task.Code, Value = task.Value, ChildTags = childTags };
 		}
 
-		public static FiscalTag ConvertToBrarovo(this Front.Api.Data.Device.Tasks.FiscalTag task)
+		public static FiscalTag ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FiscalTag task)
 		{
 			if (task == null)
 			{
@@ -875,7 +876,7 @@ namespace IxteMex.Api.V9.Extensions
 				task.CashierTaxpayerId);
 		}
 
-		public static Front.Api.Data.Device.Tasks.CheckFfd12MarkingTask ConvertToApi(this
+		public static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask ConvertToApi(this
 			Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask task)
 		{
 			if (task == null)
@@ -883,7 +884,7 @@ namespace IxteMex.Api.V9.Extensions
 				throw new ArgumentNullException(nameof(task));
 			}
 
-			return new Front.Api.Data.Device.Tasks.CheckFfd12MarkingTask(
+			return new IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask(
 				task.Id,
 				task.CashierName,
 				task.CashierId,
@@ -922,27 +923,27 @@ namespace IxteMex.Api.V9.Extensions
 				task.Rows);
 		}
 
-		public static IxteMex.Api.Data.Orders.IdentifierCode ConvertToApi(this IdentifierCode task)
+		public static IxteMexApiV9::IxteMex.Api.Data.Orders.IdentifierCode ConvertToApi(this IdentifierCode task)
 		{
 			if (task == null)
 			{
 				throw new ArgumentNullException(nameof(task));
 			}
 
-			return new IxteMex.Api.Data.Orders.IdentifierCode
+			return new IxteMexApiV9::IxteMex.Api.Data.Orders.IdentifierCode
 			{
 				Value = task.Value
 			};
 		}
 
-		public static IxteMex.Api.Data.Orders.CodeVerificationResult ConvertToApi(this CodeVerificationResult task)
+		public static IxteMexApiV9::IxteMex.Api.Data.Orders.CodeVerificationResult ConvertToApi(this CodeVerificationResult task)
 		{
 			if (task == null)
 			{
 				throw new ArgumentNullException(nameof(task));
 			}
 
-			return new IxteMex.Api.Data.Orders.CodeVerificationResult
+			return new IxteMexApiV9::IxteMex.Api.Data.Orders.CodeVerificationResult
 			{
 				IsAllowed = task.IsAllowed,
 				Parameters = task.Parameters,
@@ -950,14 +951,14 @@ namespace IxteMex.Api.V9.Extensions
 			};
 		}
 
-		public static IxteMex.Api.Data.Orders.IdentifierCodeSupportResult ConvertToApi(this IdentifierCodeSupportResult task)
+		public static IxteMexApiV9::IxteMex.Api.Data.Orders.IdentifierCodeSupportResult ConvertToApi(this IdentifierCodeSupportResult task)
 		{
 			if (task == null)
 			{
 				throw new ArgumentNullException(nameof(task));
 			}
 
-			return new IxteMex.Api.Data.Orders.IdentifierCodeSupportResult
+			return new IxteMexApiV9::IxteMex.Api.Data.Orders.IdentifierCodeSupportResult
 			{
 				IsSupported = task.IsSupported,
 				CodeHandlerFlags = task.CodeHandlerFlags.ConvertToApi(),
@@ -965,14 +966,14 @@ namespace IxteMex.Api.V9.Extensions
 			};
 		}
 
-		public static IxteMex.Api.Data.Orders.Ffd12FiscalVerificationResult ConvertToApi(this Ffd12FiscalVerificationResult task)
+		public static IxteMexApiV9::IxteMex.Api.Data.Orders.Ffd12FiscalVerificationResult ConvertToApi(this Ffd12FiscalVerificationResult task)
 		{
 			if (task == null)
 			{
 				throw new ArgumentNullException(nameof(task));
 			}
 
-			return new IxteMex.Api.Data.Orders.Ffd12FiscalVerificationResult
+			return new IxteMexApiV9::IxteMex.Api.Data.Orders.Ffd12FiscalVerificationResult
 			{
 				LocalValidationResult = task.LocalValidationResult,
 				OnlineValidationResult = task.OnlineValidationResult
@@ -984,57 +985,57 @@ namespace IxteMex.Api.V9.Extensions
 		/// Enum mappers like this one throw for any value without an explicit counterpart, so
 		/// adding a member on either side requires a new case here.
 		/// </summary>
-		public static Front.Api.Data.Device.Tasks.CorrectionReason ConvertToApi(this CorrectionReason type)
+		public static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CorrectionReason ConvertToApi(this CorrectionReason type)
 		{
 			switch (type)
 			{
-				case CorrectionReason.Etc : return IxteMex.Api.Data.Device.Tasks.CorrectionReason.Etc;
-				case CorrectionReason.Order : return IxteMex.Api.Data.Device.Tasks.CorrectionReason.Order;
+				case CorrectionReason.Etc : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CorrectionReason.Etc;
+				case CorrectionReason.Order : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CorrectionReason.Order;
 				default: throw new ArgumentOutOfRangeException(nameof(type), type, null);
 			}
 		}
 
-		public static CorrectionReason ConvertToBrarovo(this Front.Api.Data.Device.Tasks.CorrectionReason type)
+		public static CorrectionReason ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CorrectionReason type)
 		{
 			switch (type)
 			{
-				case    Front.Api.Data.Device.Tasks.CorrectionReason.Etc: return CorrectionReason.Etc;
-				case Front.Api.Data.Device.Tasks.CorrectionReason.Order: return CorrectionReason.Order;
+				case    IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CorrectionReason.Etc: return CorrectionReason.Etc;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CorrectionReason.Order: return CorrectionReason.Order;
 				default: throw new ArgumentOutOfRangeException(nameof(type), type, null);
 			}
 		}
 
-		public static Front.Api.Data.Device.Tasks.ChequeTransferType ConvertToApi(this ChequeTransferType type)
+		public static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType ConvertToApi(this ChequeTransferType type)
 		{
 			switch (type)
 			{
-				case ChequeTransferType.Payment:                return Front.Api.Data.Device.Tasks.ChequeTransferType.Payment;
-				case ChequeTransferType.PaymentAgent:           return Front.Api.Data.Device.Tasks.ChequeTransferType.PaymentAgent;
-				case ChequeTransferType.ReceivingPayment:       return Front.Api.Data.Device.Tasks.ChequeTransferType.ReceivingPayment;
-				case ChequeTransferType.ReceivingPaymentAgent:  return Front.Api.Data.Device.Tasks.ChequeTransferType.ReceivingPaymentAgent;
-				case ChequeTransferType.CorrespondentWriteOff:  return Front.Api.Data.Device.Tasks.ChequeTransferType.CorrespondentWriteOff;
-				case ChequeTransferType.CorrespondentPrepayment: return Front.Api.Data.Device.Tasks.ChequeTransferType.CorrespondentPrepayment;
-				case ChequeTransferType.CorrespondentAcquisition: return Front.Api.Data.Device.Tasks.ChequeTransferType.CorrespondentAcquisition;
+				case ChequeTransferType.Payment:                return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.Payment;
+				case ChequeTransferType.PaymentAgent:           return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.PaymentAgent;
+				case ChequeTransferType.ReceivingPayment:       return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.ReceivingPayment;
+				case ChequeTransferType.ReceivingPaymentAgent:  return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.ReceivingPaymentAgent;
+				case ChequeTransferType.CorrespondentWriteOff:  return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.CorrespondentWriteOff;
+				case ChequeTransferType.CorrespondentPrepayment: return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.CorrespondentPrepayment;
+				case ChequeTransferType.CorrespondentAcquisition: return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.CorrespondentAcquisition;
 				default: throw new ArgumentOutOfRangeException(nameof(type), type, null);
 			}
 		}
 		
-		public static ChequeTransferType ConvertToBrarovo(this Front.Api.Data.Device.Tasks.ChequeTransferType type)
+		public static ChequeTransferType ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType type)
 		{
 			switch (type)
 			{
-				case Front.Api.Data.Device.Tasks.ChequeTransferType.Payment:                return ChequeTransferType.Payment;
-				case Front.Api.Data.Device.Tasks.ChequeTransferType.PaymentAgent:           return ChequeTransferType.PaymentAgent;
-				case Front.Api.Data.Device.Tasks.ChequeTransferType.ReceivingPayment:       return ChequeTransferType.ReceivingPayment;
-				case Front.Api.Data.Device.Tasks.ChequeTransferType.ReceivingPaymentAgent:  return ChequeTransferType.ReceivingPaymentAgent;
-				case Front.Api.Data.Device.Tasks.ChequeTransferType.CorrespondentWriteOff:  return ChequeTransferType.CorrespondentWriteOff;
-				case Front.Api.Data.Device.Tasks.ChequeTransferType.CorrespondentPrepayment: return ChequeTransferType.CorrespondentPrepayment;
-				case Front.Api.Data.Device.Tasks.ChequeTransferType.CorrespondentAcquisition: return ChequeTransferType.CorrespondentAcquisition;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.Payment:                return ChequeTransferType.Payment;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.PaymentAgent:           return ChequeTransferType.PaymentAgent;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.ReceivingPayment:       return ChequeTransferType.ReceivingPayment;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.ReceivingPaymentAgent:  return ChequeTransferType.ReceivingPaymentAgent;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.CorrespondentWriteOff:  return ChequeTransferType.CorrespondentWriteOff;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.CorrespondentPrepayment: return ChequeTransferType.CorrespondentPrepayment;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTransferType.CorrespondentAcquisition: return ChequeTransferType.CorrespondentAcquisition;
 				default: throw new ArgumentOutOfRangeException(nameof(type), type, null);
 			}
 		}
 
-		public static Front.Api.Data.Device.Tasks.FfdAgentType? ConvertToApi(this FfdAgentType type)
+		public static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType? ConvertToApi(this FfdAgentType type)
 		{
 			// The switch is on the underlying string value, so a renamed or new server-side agent
 			// type that is not listed here comes back as null rather than throwing, and a null
@@ -1042,13 +1043,13 @@ namespace IxteMex.Api.V9.Extensions
 			switch (type?._Value)
 			{
 				// зависит от строкового значения.
-				case "BANK_PAYMENT_AGENT"   : return Front.Api.Data.Device.Tasks.FfdAgentType.BankPaymentAgent;
-				case "BANK_PAYMENT_SUBAGENT": return Front.Api.Data.Device.Tasks.FfdAgentType.BankPaymentSubagent;
-				case "PAYMENT_AGENT"        : return Front.Api.Data.Device.Tasks.FfdAgentType.PaymentAgent;
-				case "PAYMENT_SUBAGENT"     : return Front.Api.Data.Device.Tasks.FfdAgentType.PaymentSubagent;
-				case "ATTORNEY"             : return Front.Api.Data.Device.Tasks.FfdAgentType.Attorney;
-				case "COMMISSIONER"         : return Front.Api.Data.Device.Tasks.FfdAgentType.Commissioner;
-				case "AGENT"                : return Front.Api.Data.Device.Tasks.FfdAgentType.Agent;
+				case "BANK_PAYMENT_AGENT"   : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.BankPaymentAgent;
+				case "BANK_PAYMENT_SUBAGENT": return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.BankPaymentSubagent;
+				case "PAYMENT_AGENT"        : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.PaymentAgent;
+				case "PAYMENT_SUBAGENT"     : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.PaymentSubagent;
+				case "ATTORNEY"             : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.Attorney;
+				case "COMMISSIONER"         : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.Commissioner;
+				case "AGENT"                : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.Agent;
 			}
 			return null;
 		}
@@ -1057,37 +1058,37 @@ namespace IxteMex.Api.V9.Extensions
 		/// Returns null both for a missing value and for any API member not listed in the switch,
 		/// so callers must supply their own default.
 		/// </summary>
-		public static FfdAgentType ConvertToBrarovo(this Front.Api.Data.Device.Tasks.FfdAgentType? type)
+		public static FfdAgentType ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType? type)
 		{
 			if (type.HasValue)
 			{
 				switch (type.Value)
 				{
-					case Front.Api.Data.Device.Tasks.FfdAgentType.BankPaymentAgent   : return FfdAgentType.BANK_PAYMENT_AGENT;
-					case Front.Api.Data.Device.Tasks.FfdAgentType.BankPaymentSubagent: return FfdAgentType.BANK_PAYMENT_SUBAGENT;
-					case Front.Api.Data.Device.Tasks.FfdAgentType.PaymentAgent       : return FfdAgentType.PAYMENT_AGENT;
-					case Front.Api.Data.Device.Tasks.FfdAgentType.PaymentSubagent    : return FfdAgentType.PAYMENT_SUBAGENT;
-					case Front.Api.Data.Device.Tasks.FfdAgentType.Attorney           : return FfdAgentType.ATTORNEY;
-					case Front.Api.Data.Device.Tasks.FfdAgentType.Commissioner       : return FfdAgentType.COMMISSIONER;
-					case Front.Api.Data.Device.Tasks.FfdAgentType.Agent              : return FfdAgentType.AGENT;
+					case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.BankPaymentAgent   : return FfdAgentType.BANK_PAYMENT_AGENT;
+					case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.BankPaymentSubagent: return FfdAgentType.BANK_PAYMENT_SUBAGENT;
+					case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.PaymentAgent       : return FfdAgentType.PAYMENT_AGENT;
+					case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.PaymentSubagent    : return FfdAgentType.PAYMENT_SUBAGENT;
+					case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.Attorney           : return FfdAgentType.ATTORNEY;
+					case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.Commissioner       : return FfdAgentType.COMMISSIONER;
+					case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.FfdAgentType.Agent              : return FfdAgentType.AGENT;
 				}
 			}
 			return null;
 		}
 
-		public static Front.Api.Data.Device.Tasks.TaxationSystem? ConvertToApi(this TaxationSystem type)
+		public static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem? ConvertToApi(this TaxationSystem type)
 		{
 			// Matching is on the exact upper-case string value; an unlisted or null taxation
 			// system maps to null, which the API treats as "not specified".
 			switch (type?._Value)
 			{
 				// зависит от строкового значения.
-				case "COMMON"                   : return Front.Api.Data.Device.Tasks.TaxationSystem.Common;
-				case "SIMPLIFIED1"              : return Front.Api.Data.Device.Tasks.TaxationSystem.Simplified1;
-				case "SIMPLIFIED2"              : return Front.Api.Data.Device.Tasks.TaxationSystem.Simplified2;
-				case "SINGLETAXONIMPUTEDINCOME" : return Front.Api.Data.Device.Tasks.TaxationSystem.SingleTaxOnImputedIncome;
-				case "SINGLEAGRICULTURALTAX"    : return Front.Api.Data.Device.Tasks.TaxationSystem.SingleAgriculturalTax;
-				case "PATENT"                   : return Front.Api.Data.Device.Tasks.TaxationSystem.Patent;
+				case "COMMON"                   : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem.Common;
+				case "SIMPLIFIED1"              : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem.Simplified1;
+				case "SIMPLIFIED2"              : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem.Simplified2;
+				case "SINGLETAXONIMPUTEDINCOME" : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem.SingleTaxOnImputedIncome;
+				case "SINGLEAGRICULTURALTAX"    : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem.SingleAgriculturalTax;
+				case "PATENT"                   : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem.Patent;
 			}
 			return null;
 		}
@@ -1096,67 +1097,67 @@ namespace IxteMex.Api.V9.Extensions
 		/// A null or unlisted API taxation system produces null here, so the server task can be
 		/// left without a taxation system.
 		/// </summary>
-		public static TaxationSystem ConvertToBrarovo(this Front.Api.Data.Device.Tasks.TaxationSystem? type)
+		public static TaxationSystem ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem? type)
 		{
 			if (type.HasValue)
 			{
 				switch (type.Value)
 				{
-					case Front.Api.Data.Device.Tasks.TaxationSystem.Common                   : return TaxationSystem.COMMON;
-					case Front.Api.Data.Device.Tasks.TaxationSystem.Simplified1              : return TaxationSystem.SIMPLIFIED1;
-					case Front.Api.Data.Device.Tasks.TaxationSystem.Simplified2              : return TaxationSystem.SIMPLIFIED2;
-					case Front.Api.Data.Device.Tasks.TaxationSystem.SingleTaxOnImputedIncome : return TaxationSystem.SINGLETAXONIMPUTEDINCOME;
-					case Front.Api.Data.Device.Tasks.TaxationSystem.SingleAgriculturalTax    : return TaxationSystem.SINGLEAGRICULTURALTAX;
-					case Front.Api.Data.Device.Tasks.TaxationSystem.Patent                   : return TaxationSystem.PATENT;
+					case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem.Common                   : return TaxationSystem.COMMON;
+					case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem.Simplified1              : return TaxationSystem.SIMPLIFIED1;
+					case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem.Simplified2              : return TaxationSystem.SIMPLIFIED2;
+					case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem.SingleTaxOnImputedIncome : return TaxationSystem.SINGLETAXONIMPUTEDINCOME;
+					case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem.SingleAgriculturalTax    : return TaxationSystem.SINGLEAGRICULTURALTAX;
+					case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.TaxationSystem.Patent                   : return TaxationSystem.PATENT;
 				}
 			}
 			return null;
 		}
 
-		public static Front.Api.Data.Device.Tasks.CashRegisterStatusField ConvertToApi(this CashRegisterStatusField type)
+		public static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField ConvertToApi(this CashRegisterStatusField type)
 		{
 			// Unlike the other enum mappers, an unknown or null status field does not throw. It
 			// returns the API enum's default value, so it can silently become whatever member sits
 			// at zero.
 			switch (type?._Value)
 			{
-				case "ErrorCode"                    : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.ErrorCode;
-				case "RegisterDateTime"             : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.RegisterDateTime;
-				case "IsOfdConnected"               : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.IsOfdConnected;
-				case "SessionStatus"                : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.SessionStatus;
-				case "RestaurantMode"               : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.RestaurantMode;
-				case "OfflineMode"                  : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfflineMode;
-				case "FiscalStorage"                : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalStorage;
-				case "ExtendedStatus"               : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.ExtendedStatus;
-				case "OfdResponseCode"              : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdResponseCode;
-				case "FnResponseCode"               : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.FnResponseCode;
-				case "OfdBufferedDocuments"         : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdBufferedDocuments;
-				case "OfdDocumentNumber"            : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdDocumentNumber;
-				case "OfdFirstUnsentDocumentNumber" : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdFirstUnsentDocumentNumber;
-				case "OfdUrl"                       : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdUrl;
-				case "OfdOrgName"                   : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdOrgName;
-				case "OfdSalesAddress"              : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdSalesAddress;
-				case "OfdChequeDateTime"            : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdChequeDateTime;
-				case "OfdChequeSum"                 : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdChequeSum;
-				case "OfdTaxpayerIdNumber"          : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdTaxpayerIdNumber;
-				case "StatusBarInfo"                : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.StatusBarInfo;
-				case "SerialNumber"                 : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.SerialNumber;
-				case "SessionNumber"                : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.SessionNumber;
-				case "SalesSumTotal"                : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.SalesSumTotal;
-				case "SalesSum"                     : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.SalesSum;
-				case "RefundsCount"                 : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.RefundsCount;
-				case "RefundsSum"                   : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.RefundsSum;
-				case "CancelCount"                  : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.CancelCount;
-				case "CancelSum"                    : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.CancelSum;
-				case "CashPaymentSum"               : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.CashPaymentSum;
-				case "NonCashPaymentsSum"           : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.NonCashPaymentsSum;
-				case "RegistrationNumber"           : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.RegistrationNumber;
-				case "SalesCount"                   : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.SalesCount;
-				case "NearPaperEnd"                 : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.NearPaperEnd;
-				case "FiscalModuleSerialNumber"     : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleSerialNumber;
-				case "FiscalModuleActivationDate"   : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleActivationDate;
-				case "FiscalModuleExpirationDate"   : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleExpirationDate;
-				case "FiscalModuleHealth"           : return Front.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleHealth;
+				case "ErrorCode"                    : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.ErrorCode;
+				case "RegisterDateTime"             : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.RegisterDateTime;
+				case "IsOfdConnected"               : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.IsOfdConnected;
+				case "SessionStatus"                : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.SessionStatus;
+				case "RestaurantMode"               : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.RestaurantMode;
+				case "OfflineMode"                  : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfflineMode;
+				case "FiscalStorage"                : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalStorage;
+				case "ExtendedStatus"               : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.ExtendedStatus;
+				case "OfdResponseCode"              : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdResponseCode;
+				case "FnResponseCode"               : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.FnResponseCode;
+				case "OfdBufferedDocuments"         : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdBufferedDocuments;
+				case "OfdDocumentNumber"            : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdDocumentNumber;
+				case "OfdFirstUnsentDocumentNumber" : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdFirstUnsentDocumentNumber;
+				case "OfdUrl"                       : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdUrl;
+				case "OfdOrgName"                   : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdOrgName;
+				case "OfdSalesAddress"              : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdSalesAddress;
+				case "OfdChequeDateTime"            : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdChequeDateTime;
+				case "OfdChequeSum"                 : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdChequeSum;
+				case "OfdTaxpayerIdNumber"          : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdTaxpayerIdNumber;
+				case "StatusBarInfo"                : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.StatusBarInfo;
+				case "SerialNumber"                 : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.SerialNumber;
+				case "SessionNumber"                : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.SessionNumber;
+				case "SalesSumTotal"                : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.SalesSumTotal;
+				case "SalesSum"                     : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.SalesSum;
+				case "RefundsCount"                 : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.RefundsCount;
+				case "RefundsSum"                   : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.RefundsSum;
+				case "CancelCount"                  : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.CancelCount;
+				case "CancelSum"                    : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.CancelSum;
+				case "CashPaymentSum"               : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.CashPaymentSum;
+				case "NonCashPaymentsSum"           : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.NonCashPaymentsSum;
+				case "RegistrationNumber"           : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.RegistrationNumber;
+				case "SalesCount"                   : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.SalesCount;
+				case "NearPaperEnd"                 : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.NearPaperEnd;
+				case "FiscalModuleSerialNumber"     : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleSerialNumber;
+				case "FiscalModuleActivationDate"   : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleActivationDate;
+				case "FiscalModuleExpirationDate"   : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleExpirationDate;
+				case "FiscalModuleHealth"           : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleHealth;
 			}
 			return default;
 		}
@@ -1165,116 +1166,116 @@ namespace IxteMex.Api.V9.Extensions
 		/// The reverse direction is strict: any API status field not listed here throws, so both
 		/// switches must gain a case whenever a field is added.
 		/// </summary>
-		public static CashRegisterStatusField ConvertToBrarovo(this Front.Api.Data.Device.Tasks.CashRegisterStatusField type)
+		public static CashRegisterStatusField ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField type)
 		{
 			switch (type)
 			{
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.ErrorCode: return CashRegisterStatusField.ErrorCode;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.RegisterDateTime: return CashRegisterStatusField.RegisterDateTime;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.IsOfdConnected: return CashRegisterStatusField.IsOfdConnected;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.SessionStatus: return CashRegisterStatusField.SessionStatus;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.RestaurantMode: return CashRegisterStatusField.RestaurantMode;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfflineMode: return CashRegisterStatusField.OfflineMode;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalStorage: return CashRegisterStatusField.FiscalStorage;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.ExtendedStatus: return CashRegisterStatusField.ExtendedStatus;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdResponseCode: return CashRegisterStatusField.OfdResponseCode;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.FnResponseCode: return CashRegisterStatusField.FnResponseCode;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdBufferedDocuments: return CashRegisterStatusField.OfdBufferedDocuments;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdDocumentNumber: return CashRegisterStatusField.OfdDocumentNumber;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdFirstUnsentDocumentNumber: return CashRegisterStatusField.OfdFirstUnsentDocumentNumber;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdUrl: return CashRegisterStatusField.OfdUrl;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdOrgName: return CashRegisterStatusField.OfdOrgName;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdSalesAddress: return CashRegisterStatusField.OfdSalesAddress;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdChequeDateTime: return CashRegisterStatusField.OfdChequeDateTime;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdChequeSum: return CashRegisterStatusField.OfdChequeSum;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.OfdTaxpayerIdNumber: return CashRegisterStatusField.OfdTaxpayerIdNumber;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.StatusBarInfo: return CashRegisterStatusField.StatusBarInfo;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.SerialNumber: return CashRegisterStatusField.SerialNumber;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.SessionNumber: return CashRegisterStatusField.SessionNumber;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.SalesSumTotal: return CashRegisterStatusField.SalesSumTotal;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.SalesSum: return CashRegisterStatusField.SalesSum;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.RefundsCount: return CashRegisterStatusField.RefundsCount;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.RefundsSum: return CashRegisterStatusField.RefundsSum;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.CancelCount: return CashRegisterStatusField.CancelCount;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.CancelSum: return CashRegisterStatusField.CancelSum;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.CashPaymentSum: return CashRegisterStatusField.CashPaymentSum;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.NonCashPaymentsSum: return CashRegisterStatusField.NonCashPaymentsSum;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.RegistrationNumber: return CashRegisterStatusField.RegistrationNumber;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.SalesCount: return CashRegisterStatusField.SalesCount;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.NearPaperEnd: return CashRegisterStatusField.NearPaperEnd;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleSerialNumber: return CashRegisterStatusField.FiscalModuleSerialNumber;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleActivationDate: return CashRegisterStatusField.FiscalModuleActivationDate;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleExpirationDate: return CashRegisterStatusField.FiscalModuleExpirationDate;
-				case Front.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleHealth: return CashRegisterStatusField.FiscalModuleHealth;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.ErrorCode: return CashRegisterStatusField.ErrorCode;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.RegisterDateTime: return CashRegisterStatusField.RegisterDateTime;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.IsOfdConnected: return CashRegisterStatusField.IsOfdConnected;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.SessionStatus: return CashRegisterStatusField.SessionStatus;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.RestaurantMode: return CashRegisterStatusField.RestaurantMode;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfflineMode: return CashRegisterStatusField.OfflineMode;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalStorage: return CashRegisterStatusField.FiscalStorage;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.ExtendedStatus: return CashRegisterStatusField.ExtendedStatus;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdResponseCode: return CashRegisterStatusField.OfdResponseCode;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.FnResponseCode: return CashRegisterStatusField.FnResponseCode;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdBufferedDocuments: return CashRegisterStatusField.OfdBufferedDocuments;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdDocumentNumber: return CashRegisterStatusField.OfdDocumentNumber;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdFirstUnsentDocumentNumber: return CashRegisterStatusField.OfdFirstUnsentDocumentNumber;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdUrl: return CashRegisterStatusField.OfdUrl;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdOrgName: return CashRegisterStatusField.OfdOrgName;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdSalesAddress: return CashRegisterStatusField.OfdSalesAddress;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdChequeDateTime: return CashRegisterStatusField.OfdChequeDateTime;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdChequeSum: return CashRegisterStatusField.OfdChequeSum;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.OfdTaxpayerIdNumber: return CashRegisterStatusField.OfdTaxpayerIdNumber;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.StatusBarInfo: return CashRegisterStatusField.StatusBarInfo;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.SerialNumber: return CashRegisterStatusField.SerialNumber;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.SessionNumber: return CashRegisterStatusField.SessionNumber;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.SalesSumTotal: return CashRegisterStatusField.SalesSumTotal;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.SalesSum: return CashRegisterStatusField.SalesSum;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.RefundsCount: return CashRegisterStatusField.RefundsCount;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.RefundsSum: return CashRegisterStatusField.RefundsSum;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.CancelCount: return CashRegisterStatusField.CancelCount;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.CancelSum: return CashRegisterStatusField.CancelSum;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.CashPaymentSum: return CashRegisterStatusField.CashPaymentSum;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.NonCashPaymentsSum: return CashRegisterStatusField.NonCashPaymentsSum;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.RegistrationNumber: return CashRegisterStatusField.RegistrationNumber;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.SalesCount: return CashRegisterStatusField.SalesCount;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.NearPaperEnd: return CashRegisterStatusField.NearPaperEnd;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleSerialNumber: return CashRegisterStatusField.FiscalModuleSerialNumber;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleActivationDate: return CashRegisterStatusField.FiscalModuleActivationDate;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleExpirationDate: return CashRegisterStatusField.FiscalModuleExpirationDate;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField.FiscalModuleHealth: return CashRegisterStatusField.FiscalModuleHealth;
 				default:
 					throw new ArgumentOutOfRangeException(nameof(type), type, null);
 			}
 		}
 
-		public static Front.Api.Data.Device.Tasks.EInvoiceType ConvertToApi(this EInvoiceType type)
+		public static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.EInvoiceType ConvertToApi(this EInvoiceType type)
 		{
 			switch (type)
 			{
-				case EInvoiceType.UA : return Front.Api.Data.Device.Tasks.EInvoiceType.UA;
-				case EInvoiceType.TR : return Front.Api.Data.Device.Tasks.EInvoiceType.TR;
-				case EInvoiceType.PL : return Front.Api.Data.Device.Tasks.EInvoiceType.PL;
+				case EInvoiceType.UA : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.EInvoiceType.UA;
+				case EInvoiceType.TR : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.EInvoiceType.TR;
+				case EInvoiceType.PL : return IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.EInvoiceType.PL;
 				default: throw new ArgumentOutOfRangeException(nameof(type), type, null);
 			}
 		}
 
-		public static EInvoiceType ConvertToBrarovo(this Front.Api.Data.Device.Tasks.EInvoiceType type)
+		public static EInvoiceType ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.EInvoiceType type)
 		{
 			switch (type)
 			{
-				case Front.Api.Data.Device.Tasks.EInvoiceType.UA : return EInvoiceType.UA;
-				case Front.Api.Data.Device.Tasks.EInvoiceType.TR : return EInvoiceType.TR;
-				case Front.Api.Data.Device.Tasks.EInvoiceType.PL : return EInvoiceType.PL;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.EInvoiceType.UA : return EInvoiceType.UA;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.EInvoiceType.TR : return EInvoiceType.TR;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.EInvoiceType.PL : return EInvoiceType.PL;
 				default: throw new ArgumentOutOfRangeException(nameof(type), type, null);
 			}
 		}
 
-		public static Front.Api.Data.Device.Results.FiscalModuleWarningCode ConvertToApi(this FiscalModuleWarningCode type)
+		public static IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode ConvertToApi(this FiscalModuleWarningCode type)
 		{
 			switch (type)
 			{
-				case FiscalModuleWarningCode.None:                       return Front.Api.Data.Device.Results.FiscalModuleWarningCode.None;
-				case FiscalModuleWarningCode.CloseToMemoryExhaustion:    return Front.Api.Data.Device.Results.FiscalModuleWarningCode.CloseToMemoryExhaustion;
-				case FiscalModuleWarningCode.CloseToActivationDeadline:  return Front.Api.Data.Device.Results.FiscalModuleWarningCode.CloseToActivationDeadline;
-				case FiscalModuleWarningCode.CloseToExpirationDate:      return Front.Api.Data.Device.Results.FiscalModuleWarningCode.CloseToExpirationDate;
+				case FiscalModuleWarningCode.None:                       return IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.None;
+				case FiscalModuleWarningCode.CloseToMemoryExhaustion:    return IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.CloseToMemoryExhaustion;
+				case FiscalModuleWarningCode.CloseToActivationDeadline:  return IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.CloseToActivationDeadline;
+				case FiscalModuleWarningCode.CloseToExpirationDate:      return IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.CloseToExpirationDate;
 				default: throw new ArgumentOutOfRangeException(nameof(type), type, null);
 			}
 		}
 
-		public static FiscalModuleWarningCode ConvertToBrarovo(this Front.Api.Data.Device.Results.FiscalModuleWarningCode type)
+		public static FiscalModuleWarningCode ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode type)
 		{
 			switch (type)
 			{
-				case Front.Api.Data.Device.Results.FiscalModuleWarningCode.None:                       return FiscalModuleWarningCode.None;
-				case Front.Api.Data.Device.Results.FiscalModuleWarningCode.CloseToMemoryExhaustion:    return FiscalModuleWarningCode.CloseToMemoryExhaustion;
-				case Front.Api.Data.Device.Results.FiscalModuleWarningCode.CloseToActivationDeadline:  return FiscalModuleWarningCode.CloseToActivationDeadline;
-				case Front.Api.Data.Device.Results.FiscalModuleWarningCode.CloseToExpirationDate:      return FiscalModuleWarningCode.CloseToExpirationDate;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.None:                       return FiscalModuleWarningCode.None;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.CloseToMemoryExhaustion:    return FiscalModuleWarningCode.CloseToMemoryExhaustion;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.CloseToActivationDeadline:  return FiscalModuleWarningCode.CloseToActivationDeadline;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleWarningCode.CloseToExpirationDate:      return FiscalModuleWarningCode.CloseToExpirationDate;
 				default: throw new ArgumentOutOfRangeException(nameof(type), type, null);
 			}
 		}
 
-		public static Front.Api.Data.Device.Results.FiscalModuleErrorCode ConvertToApi(this FiscalModuleErrorCode type)
+		public static IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleErrorCode ConvertToApi(this FiscalModuleErrorCode type)
 		{
 			switch (type)
 			{
-				case FiscalModuleErrorCode.None:              return Front.Api.Data.Device.Results.FiscalModuleErrorCode.None;
-				case FiscalModuleErrorCode.MemoryExhausted:   return Front.Api.Data.Device.Results.FiscalModuleErrorCode.MemoryExhausted;
-				case FiscalModuleErrorCode.ExpirationDateOut: return Front.Api.Data.Device.Results.FiscalModuleErrorCode.ExpirationDateOut;
+				case FiscalModuleErrorCode.None:              return IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleErrorCode.None;
+				case FiscalModuleErrorCode.MemoryExhausted:   return IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleErrorCode.MemoryExhausted;
+				case FiscalModuleErrorCode.ExpirationDateOut: return IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleErrorCode.ExpirationDateOut;
 				default: throw new ArgumentOutOfRangeException(nameof(type), type, null);
 			}
 		}
 
-		public static FiscalModuleErrorCode ConvertToBrarovo(this Front.Api.Data.Device.Results.FiscalModuleErrorCode type)
+		public static FiscalModuleErrorCode ConvertToBrarovo(this IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleErrorCode type)
 		{
 			switch (type)
 			{
-				case Front.Api.Data.Device.Results.FiscalModuleErrorCode.None:              return FiscalModuleErrorCode.None;
-				case Front.Api.Data.Device.Results.FiscalModuleErrorCode.MemoryExhausted:   return FiscalModuleErrorCode.MemoryExhausted;
-				case Front.Api.Data.Device.Results.FiscalModuleErrorCode.ExpirationDateOut: return FiscalModuleErrorCode.ExpirationDateOut;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleErrorCode.None:              return FiscalModuleErrorCode.None;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleErrorCode.MemoryExhausted:   return FiscalModuleErrorCode.MemoryExhausted;
+				case IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalModuleErrorCode.ExpirationDateOut: return FiscalModuleErrorCode.ExpirationDateOut;
 				default: throw new ArgumentOutOfRangeException(nameof(type), type, null);
 			}
 		}

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +8,7 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Extensions;
-using OrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
+using OrderItemStatus = IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V9.Extensions {
   /// <summary>

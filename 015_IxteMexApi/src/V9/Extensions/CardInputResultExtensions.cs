@@ -1,5 +1,6 @@
+extern alias IxteMexApiV9;
 using Brarovo.CashServer.Services.Api;
-using IxteMex.Api.Data.View;
+using IxteMexApiV9::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V9.Extensions {
   internal static class CardInputResultExtensions {

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.UI;
 
 namespace IxteMex.Api.V9.Extensions {
   /// <summary>
@@ -11,17 +12,17 @@ namespace IxteMex.Api.V9.Extensions {
     /// <summary>
     /// Конвертация в объект API.
     /// </summary>
-    public static IxteMex.Api.Data.Device.CashRegisterCloseEncashmentSetup ConvertToApi(this Brarovo.Data.CashRegisterCloseEncashmentSetup сloseEncashmentSetup) {
+    public static IxteMexApiV9::IxteMex.Api.Data.Device.CashRegisterCloseEncashmentSetup ConvertToApi(this Brarovo.Data.CashRegisterCloseEncashmentSetup сloseEncashmentSetup) {
       // Only three setup values are mapped. Any other value, including one added later, reaches
       // the NotSupportedException below.
       if (сloseEncashmentSetup == Brarovo.Data.CashRegisterCloseEncashmentSetup.AUTOANDPAYIN) {
-        return Front.Api.Data.Device.CashRegisterCloseEncashmentSetup.AutoAndPayIn;
+        return IxteMexApiV9::IxteMex.Api.Data.Device.CashRegisterCloseEncashmentSetup.AutoAndPayIn;
       }
       if (сloseEncashmentSetup == Brarovo.Data.CashRegisterCloseEncashmentSetup.FULLANDPAYIN) {
-        return Front.Api.Data.Device.CashRegisterCloseEncashmentSetup.FullAndPayIn;
+        return IxteMexApiV9::IxteMex.Api.Data.Device.CashRegisterCloseEncashmentSetup.FullAndPayIn;
       }
       if (сloseEncashmentSetup == Brarovo.Data.CashRegisterCloseEncashmentSetup.PARTIAL) {
-        return Front.Api.Data.Device.CashRegisterCloseEncashmentSetup.Partial;
+        return IxteMexApiV9::IxteMex.Api.Data.Device.CashRegisterCloseEncashmentSetup.Partial;
       }
 
       throw new NotSupportedException();

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.Common.Services.DeliveryServices.Restrictions;
 using Brarovo.Data;
@@ -8,7 +9,7 @@ namespace IxteMex.Api.V9.Extensions {
     /// <summary>
     /// Преобразование CheckConditionResult в формат CashServer
     /// </summary>
-    public static CheckConditionResult ConvertFromApi(this Front.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult checkConditionResult)
+    public static CheckConditionResult ConvertFromApi(this IxteMexApiV9::IxteMex.Api.Data.Brd.WebDeliveryRestrictions.CheckConditionResult checkConditionResult)
     {
       if (checkConditionResult == null)
       {
@@ -38,7 +39,7 @@ namespace IxteMex.Api.V9.Extensions {
     /// The only caller passes coordinates through "?.", so the null branch is not reached from
     /// here.
     /// </summary>
-    private static OrderLocation ConvertFromApi(this Front.Api.Data.Brd.WebDeliveryRestrictions.Coordinates coordinates)
+    private static OrderLocation ConvertFromApi(this IxteMexApiV9::IxteMex.Api.Data.Brd.WebDeliveryRestrictions.Coordinates coordinates)
     {
       if (coordinates == null)
       {

@@ -1,12 +1,13 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Print;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV9::IxteMex.Api.Data.Print;
 using IxteMex.Api.V9;
-using ChequePayment = IxteMex.Api.Data.Device.Tasks.ChequePayment;
+using ChequePayment = IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequePayment;
 
 namespace IxteMex.Api.V9.Extensions {
   /// <summary>
@@ -16,7 +17,7 @@ namespace IxteMex.Api.V9.Extensions {
     /// <summary>
     /// Конвертация в объект API.
     /// </summary>
-    public static Front.Api.Data.Device.Tasks.ChequeTask ConvertToApi(this Brarovo.Data.ChequeTask task) {
+    public static IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTask ConvertToApi(this Brarovo.Data.ChequeTask task) {
       if (task == null)
         throw new ArgumentNullException(nameof(task));
 
@@ -38,7 +39,7 @@ namespace IxteMex.Api.V9.Extensions {
       // Constructor arguments are positional and must follow the API constructor's order. Customer
       // details, sales, taxation system, e-invoice type, fiscal tags and document type all go
       // through their own converters. PrepaymentIds is passed on as the same reference.
-      var apiTask = new Front.Api.Data.Device.Tasks.ChequeTask(task.CashPayment,
+      var apiTask = new IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.ChequeTask(task.CashPayment,
         task.SettlementAddress, task.SettlementPlace, task.CustomerDetailsInfo.ConvertToApi(),
         task.Storno, task.IsCancellation, task.Sales.ConvertToApi(), task.CancellingSaleNumber, task.Discount,
         task.Increase, task.ResultSum, task.DiscountSum, task.IncreaseSum, task.PrepaymentSum,

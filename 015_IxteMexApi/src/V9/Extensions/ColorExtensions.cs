@@ -1,5 +1,6 @@
+extern alias IxteMexApiV9;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.View;
+using IxteMexApiV9::IxteMex.Api.Data.View;
 using RgbColor = Brarovo.CashServer.Services.Data.RgbColor;
 
 namespace IxteMex.Api.V9.Extensions {

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.CashServer;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V9.Extensions {
   /// <summary>

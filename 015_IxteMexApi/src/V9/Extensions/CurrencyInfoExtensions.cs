@@ -1,4 +1,5 @@
-using IxteMex.Api.Data.Payments;
+extern alias IxteMexApiV9;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
 using IxteMex.Api.V9.Data;
 
 namespace IxteMex.Api.V9.Extensions {

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
 using CashServerType = Brarovo.CashServer.Services.Data.Deliveries;
 
 namespace IxteMex.Api.V9.Extensions {

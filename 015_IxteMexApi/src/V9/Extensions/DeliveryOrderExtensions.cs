@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,8 +7,8 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Brd;
-using DeliveryStatus = IxteMex.Api.Data.Brd.DeliveryStatus;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using DeliveryStatus = IxteMexApiV9::IxteMex.Api.Data.Brd.DeliveryStatus;
 using CashServerDeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V9.Extensions {

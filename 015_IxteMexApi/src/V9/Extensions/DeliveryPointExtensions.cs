@@ -1,6 +1,7 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
 using CashServerType = Brarovo.CashServer.Services.Data.Deliveries;
 
 namespace IxteMex.Api.V9.Extensions {

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using IxteMex.Api.Data.Brd;
-using ApiDeliveryPaymentTimeOption = IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption;
-using ApiDeliveryBillPrintTimeOption = IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using ApiDeliveryPaymentTimeOption = IxteMexApiV9::IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption;
+using ApiDeliveryBillPrintTimeOption = IxteMexApiV9::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption;
 using ServerDeliveryPaymentTimeOption = Brarovo.Data.DeliveryPaymentTimeOption;
 using ServerDeliveryBillPrintTimeOption = Brarovo.Data.DeliveryBillPrintTimeOption;
 

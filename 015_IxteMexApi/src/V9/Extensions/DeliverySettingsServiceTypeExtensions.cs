@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 
 using FrontServerDeliverySettingsServiceType = Brarovo.Data.DeliverySettingsServiceType;
-using ApiDeliverySettingsServiceType = IxteMex.Api.Data.Organization.DeliverySettingsServiceType;
+using ApiDeliverySettingsServiceType = IxteMexApiV9::IxteMex.Api.Data.Organization.DeliverySettingsServiceType;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Settings;
 
 namespace IxteMex.Api.V9.Extensions
 {

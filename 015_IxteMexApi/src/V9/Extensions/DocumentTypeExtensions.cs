@@ -1,6 +1,7 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 
-using ApiDocumentType = IxteMex.Api.Data.Documents.DocumentType;
+using ApiDocumentType = IxteMexApiV9::IxteMex.Api.Data.Documents.DocumentType;
 using ServerDocumentType = Brarovo.CashServer.Services.Data.Documents.DocumentType;
 
 namespace IxteMex.Api.V9.Extensions

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 
 using CashServerEntityEventType = Brarovo.CashServer.Services.EntityEventType;
-using ApiEntityEventType = IxteMex.Api.Data.Common.EntityEventType;
+using ApiEntityEventType = IxteMexApiV9::IxteMex.Api.Data.Common.EntityEventType;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV9;
 using System;
 using CashServerPaymentTypeGroup = Brarovo.CashServer.Services.Data.Payment.ExternalFiscalPaymentTypeGroup;
-using ApiPaymentTypeGroup = IxteMex.Api.Data.Payments.FiscalPaymentTypeGroup;
+using ApiPaymentTypeGroup = IxteMexApiV9::IxteMex.Api.Data.Payments.FiscalPaymentTypeGroup;
 
 namespace IxteMex.Api.V9.Extensions
 {

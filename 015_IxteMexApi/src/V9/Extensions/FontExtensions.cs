@@ -1,6 +1,7 @@
+extern alias IxteMexApiV9;
 using Brarovo.Common;
 
-using ApiFont = IxteMex.Api.Data.View.Font;
+using ApiFont = IxteMexApiV9::IxteMex.Api.Data.View.Font;
 
 namespace IxteMex.Api.V9.Extensions
 {

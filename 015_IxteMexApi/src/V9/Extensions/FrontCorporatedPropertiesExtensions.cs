@@ -1,10 +1,11 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 using CashServerOrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using ApiOrderTypeFillRequirements = IxteMex.Api.Data.Organization.OrderTypeFillRequirements;
-using ApiCanDeleteOrdersOutOfCafeSession = IxteMex.Api.Data.Organization.CanDeleteOrdersOutOfCafeSession;
-using ApiLegalAddress = IxteMex.Api.Data.DataTransferObjects.LegalAddress;
+using ApiOrderTypeFillRequirements = IxteMexApiV9::IxteMex.Api.Data.Organization.OrderTypeFillRequirements;
+using ApiCanDeleteOrdersOutOfCafeSession = IxteMexApiV9::IxteMex.Api.Data.Organization.CanDeleteOrdersOutOfCafeSession;
+using ApiLegalAddress = IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects.LegalAddress;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 using CashServerGender = Brarovo.CashServer.Services.Data.Gender;
-using ApiGender = IxteMex.Api.Data.Brd.Gender;
+using ApiGender = IxteMexApiV9::IxteMex.Api.Data.Brd.Gender;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV9;
 using CashServerIdentifierCodeHandlerFlags = Brarovo.CashServer.Services.Data.Orders.IdentifierCodeHandlerFlags;
-using ApiIdentifierCodeHandlerFlags = IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags;
+using ApiIdentifierCodeHandlerFlags = IxteMexApiV9::IxteMex.Api.Data.Orders.IdentifierCodeHandlerFlags;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV9;
 using CashServerIdentifierCodeSupportResult = Brarovo.CashServer.Services.Data.Orders.IdentifierCodeSupportResult;
-using ApiIdentifierCodeSupportResult = IxteMex.Api.Data.Orders.IdentifierCodeSupportResult;
+using ApiIdentifierCodeSupportResult = IxteMexApiV9::IxteMex.Api.Data.Orders.IdentifierCodeSupportResult;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV9;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V9.Extensions
 {

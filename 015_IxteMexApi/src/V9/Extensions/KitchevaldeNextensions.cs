@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services.Data.Orders;
-using Ration = IxteMex.Api.Data.Orders;
+using Ration = IxteMexApiV9::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,4 +1,5 @@
-using IxteMex.Api.Data.Organization;
+extern alias IxteMexApiV9;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System.Linq;
 
 using Brarovo.Common.Extensions;
@@ -8,12 +9,12 @@ using IxteMex.Api.V9.Editors;
 using PastOrder = Brarovo.Data.PastOrder;
 using PastOrderItem = Brarovo.Data.PastOrderItem;
 
-using ApiPastOrder = IxteMex.Api.Data.Orders.PastOrder;
-using ApiPastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
-using ApiPastOrderPayment = IxteMex.Api.Data.Orders.PastOrderPayment;
-using ApiPastOrderHrsTransaction = IxteMex.Api.Data.Orders.PastOrderHrsTransaction;
-using ApiOrderIdAndNum = IxteMex.Api.Data.Orders.OrderIdAndNum;
-using ApiStornedPastOrderInfo = IxteMex.Api.Data.Orders.StornedPastOrderInfo;
+using ApiPastOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder;
+using ApiPastOrderItem = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem;
+using ApiPastOrderPayment = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderPayment;
+using ApiPastOrderHrsTransaction = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderHrsTransaction;
+using ApiOrderIdAndNum = IxteMexApiV9::IxteMex.Api.Data.Orders.OrderIdAndNum;
+using ApiStornedPastOrderInfo = IxteMexApiV9::IxteMex.Api.Data.Orders.StornedPastOrderInfo;
 
 using SrvPastOrder = Brarovo.CashServer.Services.Data.PastOrders.PastOrderDto;
 using SrvPastOrderPayment = Brarovo.CashServer.Services.Data.PastOrders.PastOrderPaymentDto;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 
 using Brarovo.Data;
@@ -10,7 +11,7 @@ namespace IxteMex.Api.V9.Extensions
 	/// </summary>
 	static class PaymentItemStatusExtensions
 	{
-		public static IxteMex.Api.Data.Orders.PaymentStatus ToApiPaymentStatus(this PaymentItemStatus status)
+		public static IxteMexApiV9::IxteMex.Api.Data.Orders.PaymentStatus ToApiPaymentStatus(this PaymentItemStatus status)
 		{
 			switch (status)
 			{
@@ -20,15 +21,15 @@ namespace IxteMex.Api.V9.Extensions
 				case PaymentItemStatus.PaymentOrdered:
 				case PaymentItemStatus.BeingPrinted:
 				case PaymentItemStatus.PaymentAborted:
-					return IxteMex.Api.Data.Orders.PaymentStatus.New;
+					return IxteMexApiV9::IxteMex.Api.Data.Orders.PaymentStatus.New;
 				case PaymentItemStatus.BeingAuthorized:
 				case PaymentItemStatus.Authorized:
-					return IxteMex.Api.Data.Orders.PaymentStatus.Authorized;
+					return IxteMexApiV9::IxteMex.Api.Data.Orders.PaymentStatus.Authorized;
 				case PaymentItemStatus.PaymentFinished:
 				case PaymentItemStatus.PaymentFinishedManually:
-					return IxteMex.Api.Data.Orders.PaymentStatus.Paid;
+					return IxteMexApiV9::IxteMex.Api.Data.Orders.PaymentStatus.Paid;
 				case PaymentItemStatus.ErrorType:
-					return IxteMex.Api.Data.Orders.PaymentStatus.Error;
+					return IxteMexApiV9::IxteMex.Api.Data.Orders.PaymentStatus.Error;
 				default:
 					// Any status added to the terminal enum without a mapping here throws rather
 					// than being guessed.

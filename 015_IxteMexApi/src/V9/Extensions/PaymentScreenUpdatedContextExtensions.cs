@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,15 +12,15 @@ namespace IxteMex.Api.V9.Extensions
 		/// </summary>
 		static PaymentScreenUpdatedContextExtensions()
 		{
-			ServerPaymentSplitModeToApiPaymentSplitMode = new Dictionary<CashServer.Services.Data.PaymentSplitMode, IxteMex.Api.Data.Payments.PaymentSplitMode>
+			ServerPaymentSplitModeToApiPaymentSplitMode = new Dictionary<CashServer.Services.Data.PaymentSplitMode, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode>
 			                                              {
-				                                              { CashServer.Services.Data.PaymentSplitMode.AllInOne, IxteMex.Api.Data.Payments.PaymentSplitMode.AllInOne },
-				                                              { CashServer.Services.Data.PaymentSplitMode.HalvesSplit, IxteMex.Api.Data.Payments.PaymentSplitMode.HalvesSplit },
-				                                              { CashServer.Services.Data.PaymentSplitMode.ItemByItem, IxteMex.Api.Data.Payments.PaymentSplitMode.ItemByItem }
+				                                              { CashServer.Services.Data.PaymentSplitMode.AllInOne, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode.AllInOne },
+				                                              { CashServer.Services.Data.PaymentSplitMode.HalvesSplit, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode.HalvesSplit },
+				                                              { CashServer.Services.Data.PaymentSplitMode.ItemByItem, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode.ItemByItem }
 			                                              };
 		}
 
-		public static IxteMex.Api.Data.Payments.PaymentSplitMode ToApiPaymentSplitMode(
+		public static IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode ToApiPaymentSplitMode(
 			this CashServer.Services.Data.PaymentSplitMode paymentSplitMode)
 		{
 			return ServerPaymentSplitModeToApiPaymentSplitMode[paymentSplitMode];
@@ -29,11 +30,11 @@ namespace IxteMex.Api.V9.Extensions
 		/// Each entry is copied into an array of new API objects, so plugins get a snapshot that
 		/// later changes to the source collection do not reach.
 		/// </summary>
-		public static IReadOnlyCollection<IxteMex.Api.OperationContexts.PaymentScreenGuestInfo> ToApiPaymentScreenGuestInfo(
+		public static IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.OperationContexts.PaymentScreenGuestInfo> ToApiPaymentScreenGuestInfo(
 			this IReadOnlyCollection<CashServer.Services.Api.PaymentScreenGuestInfo> paymentScreenGuestInfos)
 		{
 			return paymentScreenGuestInfos
-				.Select(x => new IxteMex.Api.OperationContexts.PaymentScreenGuestInfo(x.GuestId, x.ResultSum, x.IsEInvoice, x.IsProcessed))
+				.Select(x => new IxteMexApiV9::IxteMex.Api.OperationContexts.PaymentScreenGuestInfo(x.GuestId, x.ResultSum, x.IsEInvoice, x.IsProcessed))
 				.ToArray();
 		}
 	}

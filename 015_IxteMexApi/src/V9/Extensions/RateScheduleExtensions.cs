@@ -1,13 +1,14 @@
+extern alias IxteMexApiV9;
 using System.Linq;
 using Rate = Brarovo.CashServer.Services.Data.Rate;
 using BrarovoInterval = Brarovo.CashServer.Services.Data.Interval;
 
 using IxteMex.Api.V9.Data;
-using Interval = IxteMex.Api.Data.Orders.RateScheduleInterval;
-using ServiceTimingMode = IxteMex.Api.Data.Orders.ServiceTimingMode;
+using Interval = IxteMexApiV9::IxteMex.Api.Data.Orders.RateScheduleInterval;
+using ServiceTimingMode = IxteMexApiV9::IxteMex.Api.Data.Orders.ServiceTimingMode;
 using WaiterRateSchedule = Brarovo.CashServer.Services.Data.RateSchedule;
-using WaiterScheduleRate = IxteMex.Api.Data.Orders.RateScheduleItem;
-using ItemServiceTimingMode = IxteMex.Api.Data.Orders.RateSchedule;
+using WaiterScheduleRate = IxteMexApiV9::IxteMex.Api.Data.Orders.RateScheduleItem;
+using ItemServiceTimingMode = IxteMexApiV9::IxteMex.Api.Data.Orders.RateSchedule;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV9;
 #region
 
 using System.Collections.Generic;
 
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 
 #endregion
 

@@ -1,10 +1,11 @@
+extern alias IxteMexApiV9;
 #region
 
 using System.Collections.Generic;
 using System.ComponentModel;
 
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
 
 using ServerReserveCancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause;
 using ServerReserveStatus = Brarovo.CashServer.Services.Data.ReserveStatus;

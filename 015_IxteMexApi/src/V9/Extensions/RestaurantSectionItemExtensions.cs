@@ -1,9 +1,10 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using IxteMex.Api.Data.View;
+using IxteMexApiV9::IxteMex.Api.Data.View;
 using IxteMex.Api.V9.Data;
 
 namespace IxteMex.Api.V9.Extensions {

@@ -1,10 +1,11 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data.Deliveries;
 
 namespace IxteMex.Api.V9.Extensions {
 	internal static partial class RideStatusExtensions {
-		public static Front.Api.Data.Brd.RideStatus ToApiRideStatus(this RideStatus status) {
+		public static IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus ToApiRideStatus(this RideStatus status) {
 			// The indexer throws KeyNotFoundException for any status missing from the table, so a
 			// new enum member must be added to the table too.
 			return CashServerRideStatusToApiRideStatus[status];
@@ -14,7 +15,7 @@ namespace IxteMex.Api.V9.Extensions {
 		/// The reverse lookup fails the same way for an API status that has no cash server
 		/// counterpart.
 		/// </summary>
-		public static RideStatus ToCashServerRideStatus(this Front.Api.Data.Brd.RideStatus status) {
+		public static RideStatus ToCashServerRideStatus(this IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus status) {
 			return ApiRideStatusToCashServerRideStatus[status];
 		}
 
@@ -23,37 +24,37 @@ namespace IxteMex.Api.V9.Extensions {
 		/// from it, so both directions stay in step.
 		/// </summary>
 		static RideStatusExtensions() {
-			CashServerRideStatusToApiRideStatus = new Dictionary<RideStatus, Front.Api.Data.Brd.RideStatus>() {
-				{RideStatus.Preorder, Front.Api.Data.Brd.RideStatus.Preorder},
-				{RideStatus.NotActive, Front.Api.Data.Brd.RideStatus.NotActive},
-				{RideStatus.ReceivedByCustomer, Front.Api.Data.Brd.RideStatus.ReceivedByCustomer},
-				{RideStatus.WaitingForStaffToCook, Front.Api.Data.Brd.RideStatus.WaitingForStaffToCook},
-				{RideStatus.KitchenPrint, Front.Api.Data.Brd.RideStatus.KitchenPrint},
-				{RideStatus.Cooking, Front.Api.Data.Brd.RideStatus.Cooking},
-				{RideStatus.ReadyToServe, Front.Api.Data.Brd.RideStatus.ReadyToServe},
-				{RideStatus.ReadyToDeliver, Front.Api.Data.Brd.RideStatus.ReadyToDeliver},
-				{RideStatus.Delivering, Front.Api.Data.Brd.RideStatus.Delivering},
-				{RideStatus.Delivered, Front.Api.Data.Brd.RideStatus.Delivered},
-				{RideStatus.Returning, Front.Api.Data.Brd.RideStatus.Returning},
-				{RideStatus.Waiting, Front.Api.Data.Brd.RideStatus.Waiting},
-				{RideStatus.Served, Front.Api.Data.Brd.RideStatus.Served},
-				{RideStatus.GivingMoneyChanges, Front.Api.Data.Brd.RideStatus.GivingMoneyChanges},
-				{RideStatus.CollectingTheBill, Front.Api.Data.Brd.RideStatus.CollectingTheBill},
-				{RideStatus.Closed, Front.Api.Data.Brd.RideStatus.Closed},
-				{RideStatus.Cancelled, Front.Api.Data.Brd.RideStatus.Cancelled},
-				{RideStatus.PaymentPending, Front.Api.Data.Brd.RideStatus.PaymentPending},
-				{RideStatus.CheckPrint, Front.Api.Data.Brd.RideStatus.CheckPrint},
-				{RideStatus.ReadyToCook, Front.Api.Data.Brd.RideStatus.ReadyToCook},
-				{RideStatus.PreCheckPrint, Front.Api.Data.Brd.RideStatus.PreCheckPrint},
-				{RideStatus.OrderRejected, Front.Api.Data.Brd.RideStatus.OrderRejected},
-				{RideStatus.ReadyToIssue, Front.Api.Data.Brd.RideStatus.ReadyToIssue},
-				{RideStatus.PayAtBarRejected, Front.Api.Data.Brd.RideStatus.PayAtBarRejected},
-				{RideStatus.RejectedByCustomer, Front.Api.Data.Brd.RideStatus.RejectedByCustomer},
-				{RideStatus.Notified, Front.Api.Data.Brd.RideStatus.Notified},
-				{RideStatus.Created, Front.Api.Data.Brd.RideStatus.Created},
-				{RideStatus.Assigned, Front.Api.Data.Brd.RideStatus.Assigned},
-				{RideStatus.Accepted, Front.Api.Data.Brd.RideStatus.Accepted},
-				{RideStatus.PickedUp, Front.Api.Data.Brd.RideStatus.PickedUp}
+			CashServerRideStatusToApiRideStatus = new Dictionary<RideStatus, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus>() {
+				{RideStatus.Preorder, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.Preorder},
+				{RideStatus.NotActive, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.NotActive},
+				{RideStatus.ReceivedByCustomer, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.ReceivedByCustomer},
+				{RideStatus.WaitingForStaffToCook, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.WaitingForStaffToCook},
+				{RideStatus.KitchenPrint, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.KitchenPrint},
+				{RideStatus.Cooking, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.Cooking},
+				{RideStatus.ReadyToServe, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.ReadyToServe},
+				{RideStatus.ReadyToDeliver, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.ReadyToDeliver},
+				{RideStatus.Delivering, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.Delivering},
+				{RideStatus.Delivered, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.Delivered},
+				{RideStatus.Returning, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.Returning},
+				{RideStatus.Waiting, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.Waiting},
+				{RideStatus.Served, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.Served},
+				{RideStatus.GivingMoneyChanges, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.GivingMoneyChanges},
+				{RideStatus.CollectingTheBill, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.CollectingTheBill},
+				{RideStatus.Closed, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.Closed},
+				{RideStatus.Cancelled, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.Cancelled},
+				{RideStatus.PaymentPending, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.PaymentPending},
+				{RideStatus.CheckPrint, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.CheckPrint},
+				{RideStatus.ReadyToCook, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.ReadyToCook},
+				{RideStatus.PreCheckPrint, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.PreCheckPrint},
+				{RideStatus.OrderRejected, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.OrderRejected},
+				{RideStatus.ReadyToIssue, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.ReadyToIssue},
+				{RideStatus.PayAtBarRejected, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.PayAtBarRejected},
+				{RideStatus.RejectedByCustomer, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.RejectedByCustomer},
+				{RideStatus.Notified, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.Notified},
+				{RideStatus.Created, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.Created},
+				{RideStatus.Assigned, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.Assigned},
+				{RideStatus.Accepted, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.Accepted},
+				{RideStatus.PickedUp, IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus.PickedUp}
 			};
 
 			// ToDictionary throws on a duplicate key, so two cash server statuses mapped to the

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.CashServer.Services.Data.Deliveries;
 
@@ -7,7 +8,7 @@ namespace IxteMex.Api.V9.Extensions {
 		/// VisitedAt and ExpectedVisitInterval are converted by the helpers below, which throw
 		/// ArgumentNullException if either is null.
 		/// </summary>
-		public static RoutePointVisitInfo ConvertToCashServer(this Front.Api.Data.Brd.RoutePointVisitInfo routePointVisitInfoApi) {
+		public static RoutePointVisitInfo ConvertToCashServer(this IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo routePointVisitInfoApi) {
 			if (routePointVisitInfoApi == null) {
 				throw new ArgumentNullException(nameof(routePointVisitInfoApi));
 			}
@@ -23,7 +24,7 @@ namespace IxteMex.Api.V9.Extensions {
 		/// <summary>
 		/// Actual, Expected and the waiting time in seconds are passed through unchanged.
 		/// </summary>
-		public static PointVisitTime ConvertToCashServer(this Front.Api.Data.Brd.PointVisitTime pointVisitTimeApi) {
+		public static PointVisitTime ConvertToCashServer(this IxteMexApiV9::IxteMex.Api.Data.Brd.PointVisitTime pointVisitTimeApi) {
 			if (pointVisitTimeApi == null) {
 				throw new ArgumentNullException(nameof(pointVisitTimeApi));
 			}
@@ -36,7 +37,7 @@ namespace IxteMex.Api.V9.Extensions {
 		/// <summary>
 		/// From and To are copied as given; their order is not checked here.
 		/// </summary>
-		public static ExpectedVisitInterval ConvertToCashServer(this Front.Api.Data.Brd.ExpectedVisitInterval expectedVisitIntervalApi) {
+		public static ExpectedVisitInterval ConvertToCashServer(this IxteMexApiV9::IxteMex.Api.Data.Brd.ExpectedVisitInterval expectedVisitIntervalApi) {
 			if (expectedVisitIntervalApi == null) {
 				throw new ArgumentNullException(nameof(expectedVisitIntervalApi));
 			}

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV9;
 using Brarovo.CashServer.Services.Search;
-using IxteMex.Api.Data.Search;
+using IxteMexApiV9::IxteMex.Api.Data.Search;
 
 namespace IxteMex.Api.V9.Extensions {
 	internal static class SearchTypeExtensions {

@@ -1,7 +1,7 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Reactive.Disposables;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.Runtime;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Reactive.Disposables;
 using System.Runtime.Serialization;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V9.Extensions
 {

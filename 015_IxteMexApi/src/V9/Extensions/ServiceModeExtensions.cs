@@ -1,6 +1,7 @@
+extern alias IxteMexApiV9;
 using System.ComponentModel;
 using Brarovo.CashServer.Services.Core;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V9.Extensions {
 	internal static class ServiceModeExtensions {

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV9;
 using System;
 
-using IxteMex.Api.Data.Settings;
+using IxteMexApiV9::IxteMex.Api.Data.Settings;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 
 using Brarovo.CashServer.Services.Data;
 
-using IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
 using IxteMex.Localization.Resources;
 
 namespace IxteMex.Api.V9.Extensions

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
 
 namespace IxteMex.Api.V9.Extensions
 {

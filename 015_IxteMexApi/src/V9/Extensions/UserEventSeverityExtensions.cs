@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 
 using Brarovo.Data;
-using IxteMex.Api.Data.JournalEvents;
+using IxteMexApiV9::IxteMex.Api.Data.JournalEvents;
 
 namespace IxteMex.Api.V9.Extensions
 {

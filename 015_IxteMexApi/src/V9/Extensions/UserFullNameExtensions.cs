@@ -1,5 +1,6 @@
+extern alias IxteMexApiV9;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Users;
+using IxteMexApiV9::IxteMex.Api.Data.Users;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,4 +1,5 @@
-using IxteMex.Api.Data.Security;
+extern alias IxteMexApiV9;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.V9.Extensions
 {

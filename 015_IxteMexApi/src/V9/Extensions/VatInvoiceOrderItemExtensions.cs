@@ -1,10 +1,11 @@
+extern alias IxteMexApiV9;
 using System;
 
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Data;
 
-using V9Data = IxteMex.Api.UI;
+using V9Data = IxteMexApiV9::IxteMex.Api.UI;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V9.Extensions
@@ -7,11 +8,11 @@ namespace IxteMex.Api.V9.Extensions
 		/// <summary>
 		/// Null input gives null output; only the invoice number is carried over.
 		/// </summary>
-		public static IxteMex.Api.Data.Orders.VatInvoiceParameters ConvertToApi(this VatInvoiceParameters source)
+		public static IxteMexApiV9::IxteMex.Api.Data.Orders.VatInvoiceParameters ConvertToApi(this VatInvoiceParameters source)
 		{
 			if (source != null)
 			{
-				var result = new IxteMex.Api.Data.Orders.VatInvoiceParameters();
+				var result = new IxteMexApiV9::IxteMex.Api.Data.Orders.VatInvoiceParameters();
 				result.Number = source.Number;
 
 				return result;

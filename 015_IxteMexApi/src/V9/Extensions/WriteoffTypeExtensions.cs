@@ -1,4 +1,5 @@
-using IxteMex.Api.Data.Orders;
+extern alias IxteMexApiV9;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V9.Extensions
 {

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV9;
 using System;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V9.Helpers
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -6,8 +7,8 @@ using System.Linq;
 using Brarovo.CashServer.Services;
 using IxteMex.Api.Common;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.Management;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Management;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.V9.Extensions;
 using IxteMex.Common.Core;
 
@@ -50,7 +51,7 @@ namespace IxteMex.Api.V9.Management
         /// Возвращает описание плагинов.
         /// </summary>
         /// <returns>Описание плагинов.</returns>
-        public IReadOnlyList<IxteMex.Api.Management.PluginInfo> GetPlugins()
+        public IReadOnlyList<IxteMexApiV9::IxteMex.Api.Management.PluginInfo> GetPlugins()
         {
             // The three home paths are read once per call so that every entry in the list is built
             // from the same roots.
@@ -61,7 +62,7 @@ namespace IxteMex.Api.V9.Management
             // Each tuple's first item is used as the folder name under the configs, storage and
             // backups roots; backups sit one level deeper, in a "Plugins" subfolder.
             var list = Services.FrontEntities.GetPluginInfos()
-                .Select(x => new IxteMex.Api.Management.PluginInfo(
+                .Select(x => new IxteMexApiV9::IxteMex.Api.Management.PluginInfo(
                     x.Item1, x.Item2, x.Item3, x.Item4,
                     Path.Combine(configsHomePath, x.Item1),
                     Path.Combine(storageHomePath, x.Item1),

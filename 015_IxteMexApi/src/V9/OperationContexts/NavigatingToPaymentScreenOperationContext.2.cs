@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.CashServer.Services.Api;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.OperationContexts;
+using IxteMexApiV9::IxteMex.Api.OperationContexts;
 using IxteMex.Api.V9;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;

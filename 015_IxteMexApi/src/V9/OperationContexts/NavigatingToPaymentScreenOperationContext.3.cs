@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.CashServer.Services.Api;
 
@@ -6,7 +7,7 @@ namespace IxteMex.Api.V9.OperationContexts
     /// <summary>
     /// Контекст операции перехода на экран оплаты.
     /// </summary>
-    internal sealed class NavigatingToPaymentScreenOperationContext : Front.Api.Extensions.DisconnectableMarshalByRefObject, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
+    internal sealed class NavigatingToPaymentScreenOperationContext : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
     {
         private readonly PaymentScreenContext context;
 
@@ -17,7 +18,7 @@ namespace IxteMex.Api.V9.OperationContexts
             this.context = context;
         }
 
-        IxteMex.Api.Data.Payments.ChequeAdditionalInfo IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
+        IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
         {
             // Each read converts afresh, so changes made to the returned object do not reach the
             // context until it is assigned back through the setter.

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.CashServer.Services.Api;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.OperationContexts;
+using IxteMexApiV9::IxteMex.Api.OperationContexts;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
 
@@ -12,7 +13,7 @@ namespace IxteMex.Api.V9.OperationContexts
 	/// <summary>
 	/// Контекст операции перехода на единый экран оплаты
 	/// </summary>
-	internal sealed class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, Front.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
+	internal sealed class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext
 	{
 		private readonly PaymentScreenContext context;
 
@@ -26,7 +27,7 @@ namespace IxteMex.Api.V9.OperationContexts
 			this.context = context;
 		}
 
-		ChequeAdditionalInfo Front.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
+		ChequeAdditionalInfo IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
 		{
 			// Every read converts again, so a caller gets a fresh API object, and changing it does
 			// nothing until it is assigned back through the setter.

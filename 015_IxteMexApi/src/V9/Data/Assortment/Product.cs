@@ -1,13 +1,14 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Taxes;
-using IxteMex.Api.Data.View;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Taxes;
+using IxteMexApiV9::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V9.Data.Assortment
 {
@@ -17,7 +18,7 @@ namespace IxteMex.Api.V9.Data.Assortment
     /// identifier.
     /// </summary>
     [Serializable]
-    sealed class Product : IxteMex.Api.Data.Entity, IProduct, ISerializable, IxteMex.Api.Data.Common.IEntity
+    sealed class Product : IxteMex.Api.Data.Entity, IProduct, ISerializable, IxteMexApiV9::IxteMex.Api.Data.Common.IEntity
     {
         public Product(Guid id) : base(id) { }
         
@@ -194,6 +195,6 @@ namespace IxteMex.Api.V9.Data.Assortment
         /// The explicit implementation returns the Id inherited from Entity, so both views of the
         /// entity always report the same identifier.
         /// </summary>
-        Guid IxteMex.Api.Data.Common.IEntity.Id => Id;
+        Guid IxteMexApiV9::IxteMex.Api.Data.Common.IEntity.Id => Id;
     }
 }

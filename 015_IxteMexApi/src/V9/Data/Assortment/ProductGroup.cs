@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.View;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V9.Data.Assortment
 {
@@ -11,7 +12,7 @@ namespace IxteMex.Api.V9.Data.Assortment
     /// code; the same display fields as Product.
     /// </summary>
     [Serializable]
-    sealed class ProductGroup : IxteMex.Api.Data.Entity, IProductGroup, ISerializable, IxteMex.Api.Data.Common.IEntity
+    sealed class ProductGroup : IxteMex.Api.Data.Entity, IProductGroup, ISerializable, IxteMexApiV9::IxteMex.Api.Data.Common.IEntity
     {
         public ProductGroup(Guid id) : base(id) { }
 
@@ -65,6 +66,6 @@ namespace IxteMex.Api.V9.Data.Assortment
             info.AddValue("FastCode", FastCode);
         }
 
-        Guid IxteMex.Api.Data.Common.IEntity.Id => Id;
+        Guid IxteMexApiV9::IxteMex.Api.Data.Common.IEntity.Id => Id;
     }
 }

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V9.Data.Assortment
 {
@@ -10,7 +11,7 @@ namespace IxteMex.Api.V9.Data.Assortment
     /// through ItemCategory.
     /// </summary>
     [Serializable]
-    sealed class ProductItemCategory : IxteMex.Api.Data.Entity, IProductItemCategory, ISerializable, IxteMex.Api.Data.Common.IEntity
+    sealed class ProductItemCategory : IxteMex.Api.Data.Entity, IProductItemCategory, ISerializable, IxteMexApiV9::IxteMex.Api.Data.Common.IEntity
     {
         public ProductItemCategory(Guid id) : base(id) { }
 
@@ -36,6 +37,6 @@ namespace IxteMex.Api.V9.Data.Assortment
             info.AddValue("Code", Code);
         }
 
-        Guid IxteMex.Api.Data.Common.IEntity.Id => Id;
+        Guid IxteMexApiV9::IxteMex.Api.Data.Common.IEntity.Id => Id;
     }
 }

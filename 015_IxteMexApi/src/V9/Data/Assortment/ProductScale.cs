@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V9.Data.Assortment
 {
@@ -10,7 +11,7 @@ namespace IxteMex.Api.V9.Data.Assortment
     /// a full object.
     /// </summary>
     [Serializable]
-    sealed class ProductScale : IxteMex.Api.Data.Entity, IProductScale, ISerializable, IxteMex.Api.Data.Common.IEntity
+    sealed class ProductScale : IxteMex.Api.Data.Entity, IProductScale, ISerializable, IxteMexApiV9::IxteMex.Api.Data.Common.IEntity
     {
         public ProductScale(Guid id) : base(id) { }
 
@@ -38,6 +39,6 @@ namespace IxteMex.Api.V9.Data.Assortment
             info.AddValue("DefaultSize", DefaultSize);
         }
 
-        Guid IxteMex.Api.Data.Common.IEntity.Id => Id;
+        Guid IxteMexApiV9::IxteMex.Api.Data.Common.IEntity.Id => Id;
     }
 }

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V9.Data.Assortment
 {
@@ -10,7 +11,7 @@ namespace IxteMex.Api.V9.Data.Assortment
     /// a position in the menu.
     /// </summary>
     [Serializable]
-    sealed class ProductSize : IxteMex.Api.Data.Entity, IProductSize, ISerializable, IxteMex.Api.Data.Common.IEntity
+    sealed class ProductSize : IxteMex.Api.Data.Entity, IProductSize, ISerializable, IxteMexApiV9::IxteMex.Api.Data.Common.IEntity
     {
         public ProductSize(Guid id) : base(id) { }
 
@@ -48,6 +49,6 @@ namespace IxteMex.Api.V9.Data.Assortment
             info.AddValue("MenuIndex", MenuIndex);
         }
 
-        Guid IxteMex.Api.Data.Common.IEntity.Id => Id;
+        Guid IxteMexApiV9::IxteMex.Api.Data.Common.IEntity.Id => Id;
     }
 }

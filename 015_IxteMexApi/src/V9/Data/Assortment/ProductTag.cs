@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V9.Data.Assortment
 {

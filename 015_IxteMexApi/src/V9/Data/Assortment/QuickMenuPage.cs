@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V9.Data.Assortment
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Data.Brd
 {
 	using System;
@@ -6,10 +7,10 @@ namespace IxteMex.Api.V9.Data.Brd
 	using System.Security.Permissions;
 
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Brd;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Security;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV9::IxteMex.Api.Data.Brd;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
+	using IxteMexApiV9::IxteMex.Api.Data.Security;
+	using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 
 	/// <summary>
 	/// Customer record handed to extensions. Every field written in GetObjectData must be read back

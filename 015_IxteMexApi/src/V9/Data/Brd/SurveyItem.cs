@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Data.Brd
 {
 	using System;
@@ -5,8 +6,8 @@ namespace IxteMex.Api.V9.Data.Brd
 	using System.Security.Permissions;
 
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Brd;
-	using IxteMex.Api.Data.Common;
+	using IxteMexApiV9::IxteMex.Api.Data.Brd;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
 
 	/// <summary>
 	/// Элемент опроса

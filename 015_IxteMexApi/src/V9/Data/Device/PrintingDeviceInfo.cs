@@ -1,9 +1,10 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V9.Data.Device
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Data.Documents
 {
     using System;
@@ -7,8 +8,8 @@ namespace IxteMex.Api.V9.Data.Documents
     using JetBrains.Annotations;
 
     using IxteMex.Api.Data;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Documents;
+    using IxteMexApiV9::IxteMex.Api.Data.Common;
+    using IxteMexApiV9::IxteMex.Api.Data.Documents;
 
     /// <summary>
     /// Документ

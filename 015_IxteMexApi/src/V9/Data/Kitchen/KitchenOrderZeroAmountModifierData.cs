@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V9.Data.Kitchen
 {

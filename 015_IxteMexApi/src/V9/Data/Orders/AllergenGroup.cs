@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 #region Using directives
 
 using System;
@@ -13,7 +14,7 @@ namespace IxteMex.Api.V9.Data.Orders
 	/// Unlike the other entities there is no Id here; only Code and Name cross the boundary.
 	/// </summary>
 	[System.Serializable]
-	internal sealed class AllergenGroup : IxteMex.Api.Data.Orders.IAllergenGroup, ISerializable
+	internal sealed class AllergenGroup : IxteMexApiV9::IxteMex.Api.Data.Orders.IAllergenGroup, ISerializable
 	{
 		public AllergenGroup()
 		{

@@ -1,11 +1,12 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Data.Orders
 {
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
 
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Orders;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
+	using IxteMexApiV9::IxteMex.Api.Data.Orders;
 
 	/// <summary>
 	/// Serializable cooking place type; the key set written by GetObjectData must match the one

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System.Runtime.Serialization;
 
 namespace IxteMex.Api.V9.Data.Orders
@@ -6,13 +7,13 @@ namespace IxteMex.Api.V9.Data.Orders
     /// Keys written in GetObjectData must match the keys read by the private constructor.
     /// </summary>
     [System.Serializable]
-    internal sealed class CourierWorkload : IxteMex.Api.Data.Orders.ICourierWorkload, ISerializable
+    internal sealed class CourierWorkload : IxteMexApiV9::IxteMex.Api.Data.Orders.ICourierWorkload, ISerializable
     {
         public CourierWorkload()
         {
         }
 
-        public IxteMex.Api.Data.Security.IUser Courier { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Security.IUser Courier { get; set; }
 
         public int DeliveriesCount { get; set; }
 
@@ -20,7 +21,7 @@ namespace IxteMex.Api.V9.Data.Orders
         {
             // Courier is read as an interface, so the object assigned to it must itself be
             // serializable or remotable.
-            this.Courier = (IxteMex.Api.Data.Security.IUser)info.GetValue( "Courier", typeof(IxteMex.Api.Data.Security.IUser) );
+            this.Courier = (IxteMexApiV9::IxteMex.Api.Data.Security.IUser)info.GetValue( "Courier", typeof(IxteMexApiV9::IxteMex.Api.Data.Security.IUser) );
             this.DeliveriesCount = (int)info.GetValue( "DeliveriesCount", typeof(int) );
         }
 

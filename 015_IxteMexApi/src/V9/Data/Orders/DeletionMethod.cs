@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V9.Data.Orders
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Data.Orders
 {
 	using System;
@@ -7,14 +8,14 @@ namespace IxteMex.Api.V9.Data.Orders
 	using System.Security.Permissions;
 
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Brd;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Data.Organization;
-	using IxteMex.Api.Data.Organization.Sections;
-	using IxteMex.Api.Data.Payments;
-	using IxteMex.Api.Data.Security;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV9::IxteMex.Api.Data.Brd;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
+	using IxteMexApiV9::IxteMex.Api.Data.Orders;
+	using IxteMexApiV9::IxteMex.Api.Data.Organization;
+	using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+	using IxteMexApiV9::IxteMex.Api.Data.Payments;
+	using IxteMexApiV9::IxteMex.Api.Data.Security;
+	using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 
 	/// <summary>
 	/// Serializable snapshot of a delivery order, passed between processes through ISerializable.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
@@ -8,7 +9,7 @@ namespace IxteMex.Api.V9.Data.Orders
     /// SerializationException on the other side.
     /// </summary>
     [System.Serializable]
-    internal sealed class DeliveryTerminalWorkload : IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload, ISerializable
+    internal sealed class DeliveryTerminalWorkload : IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload, ISerializable
     {
         public DeliveryTerminalWorkload()
         {
@@ -18,9 +19,9 @@ namespace IxteMex.Api.V9.Data.Orders
         /// Setters are internal, so plugins receive these lists read-only and only this assembly
         /// fills them.
         /// </summary>
-        public IReadOnlyList<IxteMex.Api.Data.Orders.IKitchenWorkload> KitchenWorkload { get; internal set; }
+        public IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Orders.IKitchenWorkload> KitchenWorkload { get; internal set; }
 
-        public IReadOnlyList<IxteMex.Api.Data.Orders.ICourierWorkload> CourierWorkload { get; internal set; }
+        public IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Orders.ICourierWorkload> CourierWorkload { get; internal set; }
 
         public bool IsTimePeak { get; set; }
 
@@ -28,8 +29,8 @@ namespace IxteMex.Api.V9.Data.Orders
         {
             // The lists are stored as whatever concrete type was assigned, so that type must
             // itself be serializable.
-            this.KitchenWorkload = (IReadOnlyList<IxteMex.Api.Data.Orders.IKitchenWorkload>)info.GetValue( "KitchenWorkload", typeof(IReadOnlyList<IxteMex.Api.Data.Orders.IKitchenWorkload>) );
-            this.CourierWorkload = (IReadOnlyList<IxteMex.Api.Data.Orders.ICourierWorkload>)info.GetValue(  "CourierWorkload", typeof(IReadOnlyList<IxteMex.Api.Data.Orders.ICourierWorkload>) );
+            this.KitchenWorkload = (IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Orders.IKitchenWorkload>)info.GetValue( "KitchenWorkload", typeof(IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Orders.IKitchenWorkload>) );
+            this.CourierWorkload = (IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Orders.ICourierWorkload>)info.GetValue(  "CourierWorkload", typeof(IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Orders.ICourierWorkload>) );
             this.IsTimePeak = (bool)info.GetValue("IsTimePeak", typeof(bool));
         }
 

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 #region Using directives
 
 using System;
 
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 
 using System;
 using System.Runtime.Serialization;
@@ -15,7 +16,7 @@ namespace IxteMex.Api.V9.Data.Orders
     /// Keys written in GetObjectData must match the keys read by the private constructor.
     /// </summary>
     [System.Serializable]
-    internal sealed class DiscountCard : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Orders.IDiscountCard, ISerializable
+    internal sealed class DiscountCard : IxteMex.Api.Data.Entity, IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard, ISerializable
     {
         public DiscountCard(Guid id) : base(id)
         {
@@ -27,8 +28,8 @@ namespace IxteMex.Api.V9.Data.Orders
         /// DiscountType and PriceCategory are nested objects; they are serialized through their own
         /// GetObjectData inside this card.
         /// </summary>
-        public IxteMex.Api.Data.Orders.IDiscountType DiscountType { get; set; }
-        public IxteMex.Api.Data.Orders.IPriceCategory PriceCategory { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType DiscountType { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Orders.IPriceCategory PriceCategory { get; set; }
         public string CardNumber { get; set; }
 
         private DiscountCard(SerializationInfo info, System.Runtime.Serialization.StreamingContext context ) :
@@ -37,8 +38,8 @@ namespace IxteMex.Api.V9.Data.Orders
             OwnerName = (string)info.GetValue( "OwnerName", typeof( string ) );
             // Nested objects come back through their own ISerializable constructors; null
             // references round-trip as null.
-            DiscountType = (IxteMex.Api.Data.Orders.IDiscountType)info.GetValue("DiscountType", typeof(IxteMex.Api.Data.Orders.IDiscountType));
-            PriceCategory = (IxteMex.Api.Data.Orders.IPriceCategory)info.GetValue("PriceCategory", typeof(IxteMex.Api.Data.Orders.IPriceCategory));
+            DiscountType = (IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType)info.GetValue("DiscountType", typeof(IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType));
+            PriceCategory = (IxteMexApiV9::IxteMex.Api.Data.Orders.IPriceCategory)info.GetValue("PriceCategory", typeof(IxteMexApiV9::IxteMex.Api.Data.Orders.IPriceCategory));
             CardNumber = (string)info.GetValue( "CardNumber", typeof( string ) );
         }
 

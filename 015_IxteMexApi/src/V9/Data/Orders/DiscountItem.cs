@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V9.Data.Orders
 {

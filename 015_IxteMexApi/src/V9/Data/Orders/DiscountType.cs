@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 #region Using directives
 
 using System;
 
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 
 using System;
 using System.Runtime.Serialization;
@@ -16,7 +17,7 @@ namespace IxteMex.Api.V9.Data.Orders
     /// to GetObjectData and to the private constructor, or it is lost in transit.
     /// </summary>
     [System.Serializable]
-    internal sealed class DiscountType : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Orders.IDiscountType, ISerializable
+    internal sealed class DiscountType : IxteMex.Api.Data.Entity, IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType, ISerializable
     {
         public DiscountType(Guid id) : base(id)
         {

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 #region Using directives
 
 using System;
 
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 
 
 using IxteMex.Api.Common;
@@ -16,7 +17,7 @@ namespace IxteMex.Api.V9.Data.Orders
     /// the keys read by the private constructor exactly.
     /// </summary>
     [System.Serializable]
-    internal sealed class FrontDeliverySettings : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Orders.IFrontDeliverySettings, System.Runtime.Serialization.ISerializable
+    internal sealed class FrontDeliverySettings : IxteMex.Api.Data.Entity, IxteMexApiV9::IxteMex.Api.Data.Orders.IFrontDeliverySettings, System.Runtime.Serialization.ISerializable
     {
         public FrontDeliverySettings( System.Guid id ) :
             base( id )

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System.Runtime.Serialization;
 
 namespace IxteMex.Api.V9.Data.Orders
@@ -6,13 +7,13 @@ namespace IxteMex.Api.V9.Data.Orders
     /// Keys written in GetObjectData must match the keys read by the private constructor.
     /// </summary>
     [System.Serializable]
-    internal sealed class KitchenWorkload : IxteMex.Api.Data.Orders.IKitchenWorkload, ISerializable
+    internal sealed class KitchenWorkload : IxteMexApiV9::IxteMex.Api.Data.Orders.IKitchenWorkload, ISerializable
     {
         public KitchenWorkload()
         {
         }
 
-        public IxteMex.Api.Data.Orders.ICookingPlaceType CookingPlaceType { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Orders.ICookingPlaceType CookingPlaceType { get; set; }
 
         public int KitchenWorkloadInMinutes { get; set; }
 
@@ -22,7 +23,7 @@ namespace IxteMex.Api.V9.Data.Orders
         {
             // CookingPlaceType is read as an interface; the object behind it must be serializable
             // or remotable for the round trip to work.
-            this.CookingPlaceType = (IxteMex.Api.Data.Orders.ICookingPlaceType)info.GetValue( "CookingPlaceType", typeof(IxteMex.Api.Data.Orders.ICookingPlaceType) );
+            this.CookingPlaceType = (IxteMexApiV9::IxteMex.Api.Data.Orders.ICookingPlaceType)info.GetValue( "CookingPlaceType", typeof(IxteMexApiV9::IxteMex.Api.Data.Orders.ICookingPlaceType) );
             this.KitchenWorkloadInMinutes = (int)info.GetValue( "KitchenWorkloadInMinutes", typeof(int) );
             this.CookCount = (int)info.GetValue( "CookCount", typeof(int) );
         }

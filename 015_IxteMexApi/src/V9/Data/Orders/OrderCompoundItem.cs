@@ -1,13 +1,14 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.V9.Data.Orders
 {
@@ -17,7 +18,7 @@ namespace IxteMex.Api.V9.Data.Orders
 	/// both ends of the process boundary.
 	/// </summary>
 	[Serializable]
-	sealed class OrderCompoundItem : Front.Api.Data.Entity, IOrderCompoundItem, IOrderCookingItem, IOrderRootItem, ISerializable, IEntity, IOrderRootItemStub, IOrderCookingItemStub, IOrderCompoundItemStub
+	sealed class OrderCompoundItem : IxteMex.Api.Data.Entity, IOrderCompoundItem, IOrderCookingItem, IOrderRootItem, ISerializable, IEntity, IOrderRootItemStub, IOrderCookingItemStub, IOrderCompoundItemStub
 	{
 		public OrderCompoundItem(Guid id) : base(id)
 		{

@@ -1,12 +1,13 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V9.Data.Orders
 {
@@ -15,7 +16,7 @@ namespace IxteMex.Api.V9.Data.Orders
     /// key list must match in both directions.
     /// </summary>
     [Serializable]
-	sealed class OrderCompoundItemComponent : Front.Api.Data.Entity, IOrderCompoundItemComponent, ISerializable, IEntity, IOrderCompoundItemComponentStub
+	sealed class OrderCompoundItemComponent : IxteMex.Api.Data.Entity, IOrderCompoundItemComponent, ISerializable, IEntity, IOrderCompoundItemComponentStub
 	{
         public OrderCompoundItemComponent(Guid id) : base(id)
 		{

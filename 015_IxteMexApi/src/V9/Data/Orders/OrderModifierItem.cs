@@ -1,13 +1,14 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.V9.Data.Orders
 {
@@ -16,7 +17,7 @@ namespace IxteMex.Api.V9.Data.Orders
     /// are stored separately, so one is not derived from the other on load.
     /// </summary>
     [Serializable]
-	sealed class OrderModifierItem : Front.Api.Data.Entity, IOrderModifierItem, ISerializable, IEntity, IOrderModifierItemStub
+	sealed class OrderModifierItem : IxteMex.Api.Data.Entity, IOrderModifierItem, ISerializable, IEntity, IOrderModifierItemStub
     {
         public OrderModifierItem(Guid id) : base(id)
 		{

@@ -1,14 +1,15 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V9.Data.Orders
 {

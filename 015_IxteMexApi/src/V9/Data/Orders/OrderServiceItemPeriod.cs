@@ -1,10 +1,11 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V9.Data.Orders
 {
@@ -13,7 +14,7 @@ namespace IxteMex.Api.V9.Data.Orders
 	/// stored key names fixed, so property renames do not change the serialized form.
 	/// </summary>
 	[Serializable]
-	sealed class OrderServiceItemPeriod : Front.Api.Data.Entity, IOrderServiceItemPeriod, ISerializable, IEntity, IOrderServiceItemPeriodStub
+	sealed class OrderServiceItemPeriod : IxteMex.Api.Data.Entity, IOrderServiceItemPeriod, ISerializable, IEntity, IOrderServiceItemPeriodStub
 	{
 		public OrderServiceItemPeriod(Guid id) : base(id)
 		{

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 #region Using directives
 
 using System;
 
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 
 using System;
 using System.Runtime.Serialization;
@@ -16,7 +17,7 @@ namespace IxteMex.Api.V9.Data.Orders
     /// through the base constructor.
     /// </summary>
     [System.Serializable]
-    internal sealed class PriceCategory : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Orders.IPriceCategory, ISerializable
+    internal sealed class PriceCategory : IxteMex.Api.Data.Entity, IxteMexApiV9::IxteMex.Api.Data.Orders.IPriceCategory, ISerializable
     {
         public PriceCategory(Guid id) : base(id)
         {

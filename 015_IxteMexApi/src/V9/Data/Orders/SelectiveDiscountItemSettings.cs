@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V9.Data.Orders
 {

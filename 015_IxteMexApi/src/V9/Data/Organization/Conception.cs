@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 

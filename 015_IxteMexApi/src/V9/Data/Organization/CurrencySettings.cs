@@ -1,5 +1,6 @@
+extern alias IxteMexApiV9;
 using System;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
 using System.Globalization;
 using System.Runtime.Serialization;
 using System.Security.Permissions;

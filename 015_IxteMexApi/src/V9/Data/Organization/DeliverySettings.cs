@@ -1,5 +1,6 @@
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Organization;
+extern alias IxteMexApiV9;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;

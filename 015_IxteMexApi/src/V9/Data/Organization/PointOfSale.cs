@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using System;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Device;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 

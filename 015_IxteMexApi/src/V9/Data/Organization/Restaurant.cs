@@ -1,11 +1,12 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Security.Permissions;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Settings;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Settings;
 
 namespace IxteMex.Api.V9.Data.Organization
 {

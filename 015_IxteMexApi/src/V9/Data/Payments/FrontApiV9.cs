@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Data.Payments
 {
 	using System;
@@ -7,14 +8,14 @@ namespace IxteMex.Api.V9.Data.Payments
 	using System.Security;
 	using System.Security.Permissions;
 	using IxteMex.Api.Attributes.JetBrains;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Data.Organization;
-	using IxteMex.Api.Data.Organization.Sections;
-	using IxteMex.Api.Data.Payments;
-	using IxteMex.Api.Data.View;
-	using IxteMex.Api.Editors.Stubs;
-	using IxteMex.Api.Exceptions;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
+	using IxteMexApiV9::IxteMex.Api.Data.Orders;
+	using IxteMexApiV9::IxteMex.Api.Data.Organization;
+	using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+	using IxteMexApiV9::IxteMex.Api.Data.Payments;
+	using IxteMexApiV9::IxteMex.Api.Data.View;
+	using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV9::IxteMex.Api.Exceptions;
 	using V7Data = IxteMex.Api.V7.Data;
 	
 	
@@ -73,11 +74,11 @@ namespace IxteMex.Api.V9.Data.Payments
 			// The values are read in the same order they were written, though SerializationInfo
 			// looks them up by name, so the order does not matter. Only the names have to match.
 			this.Name = (string)info.GetValue("Name", typeof(string));
-			this.OrderServiceTypes = (IxteMex.Api.Data.Organization.OrderServiceTypes)info.GetValue("OrderServiceTypes", typeof(IxteMex.Api.Data.Organization.OrderServiceTypes));
+			this.OrderServiceTypes = (IxteMexApiV9::IxteMex.Api.Data.Organization.OrderServiceTypes)info.GetValue("OrderServiceTypes", typeof(IxteMexApiV9::IxteMex.Api.Data.Organization.OrderServiceTypes));
 			// The stored list is restored through the same interface type it was written as, so
 			// whatever list instance was serialized must itself be serializable. Otherwise the
 			// whole DonationType fails to serialize.
-			this.PaymentTypes = (System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Payments.IPaymentType>)info.GetValue("PaymentTypes", typeof(System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Payments.IPaymentType>));
+			this.PaymentTypes = (System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType>)info.GetValue("PaymentTypes", typeof(System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType>));
 		}
 		
 		/// <summary>
@@ -245,13 +246,13 @@ namespace IxteMex.Api.V9.Data.Brd
 	using System.Security;
 	using System.Security.Permissions;
 	using IxteMex.Api.Attributes.JetBrains;
-	using IxteMex.Api.Data.Brd;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Data.Organization;
-	using IxteMex.Api.Data.Organization.Sections;
-	using IxteMex.Api.Editors.Stubs;
-	using IxteMex.Api.Exceptions;
+	using IxteMexApiV9::IxteMex.Api.Data.Brd;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
+	using IxteMexApiV9::IxteMex.Api.Data.Orders;
+	using IxteMexApiV9::IxteMex.Api.Data.Organization;
+	using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+	using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV9::IxteMex.Api.Exceptions;
 	using V7Data = IxteMex.Api.V7.Data;
 	
 	
@@ -499,8 +500,8 @@ namespace IxteMex.Api.V9.Data.Brd
 		private Reserve(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) 
 			: base((Guid)info.GetValue("Id", typeof(Guid)))
 		{
-			this.Order = (IxteMex.Api.Data.Orders.IOrder)info.GetValue("Order", typeof(IxteMex.Api.Data.Orders.IOrder));
-			this.Client = (IxteMex.Api.Data.Brd.IClient)info.GetValue("Client", typeof(IxteMex.Api.Data.Brd.IClient));
+			this.Order = (IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder)info.GetValue("Order", typeof(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder));
+			this.Client = (IxteMexApiV9::IxteMex.Api.Data.Brd.IClient)info.GetValue("Client", typeof(IxteMexApiV9::IxteMex.Api.Data.Brd.IClient));
 			// A null GuestsComingTime is stored as a null object and read back as null, so "no
 			// time set" survives the round trip.
 			this.GuestsComingTime = (Nullable<System.DateTime>)info.GetValue("GuestsComingTime", typeof(Nullable<System.DateTime>));
@@ -508,13 +509,13 @@ namespace IxteMex.Api.V9.Data.Brd
 			// GetValue throws.
 			this.EstimatedStartTime = (System.DateTime)info.GetValue("EstimatedStartTime", typeof(System.DateTime));
 			this.Comment = (string)info.GetValue("Comment", typeof(string));
-			this.Status = (IxteMex.Api.Data.Brd.ReserveStatus)info.GetValue("Status", typeof(IxteMex.Api.Data.Brd.ReserveStatus));
+			this.Status = (IxteMexApiV9::IxteMex.Api.Data.Brd.ReserveStatus)info.GetValue("Status", typeof(IxteMexApiV9::IxteMex.Api.Data.Brd.ReserveStatus));
 			// A null CancelReason is stored as a null object and restored as null. Readers can
 			// rely on null meaning no cancel reason was recorded.
-			this.CancelReason = (Nullable<IxteMex.Api.Data.Brd.ReserveCancelReason>)info.GetValue("CancelReason", typeof(Nullable<IxteMex.Api.Data.Brd.ReserveCancelReason>));
+			this.CancelReason = (Nullable<IxteMexApiV9::IxteMex.Api.Data.Brd.ReserveCancelReason>)info.GetValue("CancelReason", typeof(Nullable<IxteMexApiV9::IxteMex.Api.Data.Brd.ReserveCancelReason>));
 			// Tables comes back as the same kind of list that was written. Each ITable in it must
 			// be serializable for the Reserve to make the trip.
-			this.Tables = (System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Organization.Sections.ITable>)info.GetValue("Tables", typeof(System.Collections.Generic.IReadOnlyList<IxteMex.Api.Data.Organization.Sections.ITable>));
+			this.Tables = (System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable>)info.GetValue("Tables", typeof(System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable>));
 			// GuestsCount and Revision are read as int. A stream whose entry cannot convert to int
 			// fails here.
 			this.GuestsCount = (int)info.GetValue("GuestsCount", typeof(int));
@@ -813,7 +814,7 @@ namespace IxteMex.Api.V9.Data.Brd
 		{
 			this.Name = (string)info.GetValue("Name", typeof(string));
 			this.IsActive = (bool)info.GetValue("IsActive", typeof(bool));
-			this.City = (IxteMex.Api.Data.Brd.ICity)info.GetValue("City", typeof(IxteMex.Api.Data.Brd.ICity));
+			this.City = (IxteMexApiV9::IxteMex.Api.Data.Brd.ICity)info.GetValue("City", typeof(IxteMexApiV9::IxteMex.Api.Data.Brd.ICity));
 			// For a street, ExternalId is a string, unlike the Guid ExternalId on Reserve. A null
 			// is kept as null.
 			this.ExternalId = (string)info.GetValue("ExternalId", typeof(string));
@@ -1033,8 +1034,8 @@ namespace IxteMex.Api.V9.Data.Brd
 			// All address parts are free-form strings, and each one may be null after restoring.
 			this.Line1 = (string)info.GetValue("Line1", typeof(string));
 			this.Line2 = (string)info.GetValue("Line2", typeof(string));
-			this.Region = (IxteMex.Api.Data.Brd.IRegion)info.GetValue("Region", typeof(IxteMex.Api.Data.Brd.IRegion));
-			this.Street = (IxteMex.Api.Data.Brd.IStreet)info.GetValue("Street", typeof(IxteMex.Api.Data.Brd.IStreet));
+			this.Region = (IxteMexApiV9::IxteMex.Api.Data.Brd.IRegion)info.GetValue("Region", typeof(IxteMexApiV9::IxteMex.Api.Data.Brd.IRegion));
+			this.Street = (IxteMexApiV9::IxteMex.Api.Data.Brd.IStreet)info.GetValue("Street", typeof(IxteMexApiV9::IxteMex.Api.Data.Brd.IStreet));
 			this.House = (string)info.GetValue("House", typeof(string));
 			this.Building = (string)info.GetValue("Building", typeof(string));
 			this.Flat = (string)info.GetValue("Flat", typeof(string));
@@ -1334,8 +1335,8 @@ namespace IxteMex.Api.V9.Data.Brd
 		{
 			// The nested objects are restored by their own deserialization constructors before
 			// being assigned here.
-			this.Service = (IxteMex.Api.Data.Brd.IExternalCourierService)info.GetValue("Service", typeof(IxteMex.Api.Data.Brd.IExternalCourierService));
-			this.Courier = (IxteMex.Api.Data.Brd.IExternalCourier)info.GetValue("Courier", typeof(IxteMex.Api.Data.Brd.IExternalCourier));
+			this.Service = (IxteMexApiV9::IxteMex.Api.Data.Brd.IExternalCourierService)info.GetValue("Service", typeof(IxteMexApiV9::IxteMex.Api.Data.Brd.IExternalCourierService));
+			this.Courier = (IxteMexApiV9::IxteMex.Api.Data.Brd.IExternalCourier)info.GetValue("Courier", typeof(IxteMexApiV9::IxteMex.Api.Data.Brd.IExternalCourier));
 		}
 		
 		/// <summary>

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV9::IxteMex.Api.Data.ProductStocks;
 
 namespace IxteMex.Api.V9.Data.ProductStocks
 {

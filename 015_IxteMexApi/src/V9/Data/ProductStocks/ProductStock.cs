@@ -1,10 +1,11 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.ProductStocks;
 
 namespace IxteMex.Api.V9.Data.ProductStocks
 {

@@ -1,11 +1,12 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Screens;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V9.Data.Screens
 {

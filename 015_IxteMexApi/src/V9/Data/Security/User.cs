@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.V9.Data.Security
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
@@ -7,9 +8,9 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;

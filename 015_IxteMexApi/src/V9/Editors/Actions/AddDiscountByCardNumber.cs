@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,10 +8,10 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V9.Editors.Actions {
 	/// <summary>
@@ -23,7 +24,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 
 		public IOrderStub Order { get; set; }
 
-		public IxteMex.Api.Data.Orders.IDiscountCard DiscountCard { get; set; }
+		public IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard DiscountCard { get; set; }
 
 		string IEditActionBase.Description {
 			get { return GetType().Name; }
@@ -58,7 +59,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 			PreCheckArguments(CardNumber, Order, DiscountCard);
 		}
 
-		void PreCheckArguments(string cardNumber, IOrderStub order, IxteMex.Api.Data.Orders.IDiscountCard discountCard) {
+		void PreCheckArguments(string cardNumber, IOrderStub order, IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard discountCard) {
 			if (string.IsNullOrEmpty(cardNumber)) {
 				throw new ConstraintViolationException("Card number cannot be null or empty.");
 			}

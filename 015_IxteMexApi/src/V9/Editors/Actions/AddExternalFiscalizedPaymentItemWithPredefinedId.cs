@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,15 +11,15 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Currency;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.V9.Extensions;
-using IAdditionalCurrency = IxteMex.Api.Data.Payments.IAdditionalCurrency;
+using IAdditionalCurrency = IxteMexApiV9::IxteMex.Api.Data.Payments.IAdditionalCurrency;
 using IPaymentItem        = Brarovo.CashServer.Services.Data.IPaymentItem;
 using IPaymentType        = Brarovo.CashServer.Services.Data.IPaymentType;
-using IApiPaymentType     = IxteMex.Api.Data.Payments.IPaymentType;
+using IApiPaymentType     = IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V9.Editors.Actions

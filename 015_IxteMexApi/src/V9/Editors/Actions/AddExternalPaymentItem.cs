@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,13 +6,13 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IAdditionalCurrency = IxteMex.Api.Data.Payments.IAdditionalCurrency;
-using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
+using IAdditionalCurrency = IxteMexApiV9::IxteMex.Api.Data.Payments.IAdditionalCurrency;
+using IPaymentType = IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 using ICashPaymentType = Brarovo.CashServer.Services.Data.ICashPaymentType;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -6,8 +7,8 @@ using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V9.Editors.Actions
@@ -26,7 +27,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		/// <summary>
 		/// Тип скидки.
 		/// </summary>
-		public IxteMex.Api.Data.Orders.IDiscountType Discount { get; set; }
+		public IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType Discount { get; set; }
 
 		/// <summary>
 		/// Заказ.
@@ -59,8 +60,8 @@ namespace IxteMex.Api.V9.Editors.Actions
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (Order is IxteMex.Api.Data.Common.IEntity)
-				yield return ((IxteMex.Api.Data.Common.IEntity)Order).Id;
+			if (Order is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)
+				yield return ((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)Order).Id;
 		}
 
 		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
@@ -119,7 +120,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		public override string ToString()
 		{
 			return string.Format("{0}: Sum=\"{1}\", Discount=\"{2}\", Order=\"{3}\"",
-				GetType().Name, Sum, Discount?.Id.ToString() ?? Discount?.ToString() ?? "null", (Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null");
+				GetType().Name, Sum, Discount?.Id.ToString() ?? Discount?.ToString() ?? "null", (Order as IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null");
 		}
 	}
 }

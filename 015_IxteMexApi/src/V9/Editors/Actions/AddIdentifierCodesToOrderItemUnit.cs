@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,12 +7,12 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.V9.Extensions;
-using OrderItemIdentifierCode = IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using OrderItemIdentifierCode = IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemIdentifierCode;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,18 +10,14 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.BaseWrappers;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
-using IxteMex.Api.Serialization;
-using IxteMex.Api.Validation;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.Serialization.Attributes;
-using ApiProduct = IxteMex.Api.Data.Assortment.IProduct;
-using ApiProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
+using ApiProduct = IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct;
+using ApiProductGroup = IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductGroup;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

@@ -1,10 +1,11 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Editors.Actions {
 	using Brarovo.CashServer.Services.EntityBuilders.Orders;
 	using Brarovo.Data;
-	using IxteMex.Api.Data.Assortment;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
+	using IxteMexApiV9::IxteMex.Api.Data.Orders;
+	using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 	using IxteMex.Api.Extensions;
 
 	using System;

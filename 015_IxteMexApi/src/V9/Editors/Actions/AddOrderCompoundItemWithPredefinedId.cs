@@ -1,13 +1,14 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Editors.Actions {
 	using Brarovo.CashServer.Services;
 	using Brarovo.CashServer.Services.EntityBuilders.Orders;
 	using Brarovo.Data;
 	using Brarovo.Framework.Data;
-	using IxteMex.Api.Data.Assortment;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Editors.Stubs;
-	using IxteMex.Api.Exceptions;
+	using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
+	using IxteMexApiV9::IxteMex.Api.Data.Orders;
+	using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV9::IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
 	using IxteMex.Api.V9.Data;
 

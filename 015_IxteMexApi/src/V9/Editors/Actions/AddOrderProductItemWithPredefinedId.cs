@@ -1,5 +1,6 @@
+extern alias IxteMexApiV9;
 using System;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using Brarovo.CashServer.Services.ServiceFactory;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
@@ -8,8 +9,8 @@ using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V9.Editors.Actions

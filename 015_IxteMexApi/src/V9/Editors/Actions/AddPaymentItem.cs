@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 
 using System.Collections.Generic;
@@ -8,16 +9,14 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.Serialization;
-using IxteMex.Api.Validation;
-using IAdditionalCurrency = IxteMex.Api.Data.Payments.IAdditionalCurrency;
-using IPaymentItemAdditionalData = IxteMex.Api.Data.Payments.IPaymentItemAdditionalData;
-using ApiPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
+using IAdditionalCurrency = IxteMexApiV9::IxteMex.Api.Data.Payments.IAdditionalCurrency;
+using IPaymentItemAdditionalData = IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItemAdditionalData;
+using ApiPaymentType = IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

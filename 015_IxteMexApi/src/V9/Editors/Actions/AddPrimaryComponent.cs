@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -5,23 +6,20 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityProcessors;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.Data;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Operations;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Terminal;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.UI;
 
 using IDish = IxteMex.Api.Data.Assortment.IDish;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
+using IProduct = IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

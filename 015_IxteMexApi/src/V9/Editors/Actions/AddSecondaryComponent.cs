@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Contracts;
@@ -7,17 +8,14 @@ using Brarovo.Data;
 using Brarovo.Data.Assortment;
 using Brarovo.Data.Orders;
 using Brarovo.DataContracts;
-using Brarovo.Exceptions;
-using Brarovo.Exceptions.Editors;
-using Brarovo.Exceptions.Editors.Actions;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using Brarovo.Framework;
 using Brarovo.ServerRights;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
+using IProduct = IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct;
 using ICashServerProduct = Brarovo.CashServer.Services.Data.IProduct;
 
 namespace IxteMex.Api.V9.Editors.Actions

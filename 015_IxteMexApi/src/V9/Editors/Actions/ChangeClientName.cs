@@ -1,19 +1,17 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.EntityBuilders.Client;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Languages;
-using IxteMex.Api.Serialization;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

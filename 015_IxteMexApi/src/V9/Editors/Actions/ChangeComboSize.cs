@@ -1,12 +1,13 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.BraratroCard51.Contracts;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
@@ -20,7 +21,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 	[Serializable]
 	internal sealed class ChangeComboSize : IEditActionBase
 	{
-		public IxteMex.Api.Data.Assortment.IProductSize Size { [UsedImplicitly]
+		public IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize Size { [UsedImplicitly]
 		get; [UsedImplicitly]
 		set; }
 

@@ -1,14 +1,15 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Localization;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 using Brarovo.CashServer.Services;
 using Order = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder;
 using DoubleLinkItem = Brarovo.CashServer.Services.EntityBuilders.Orders.ICompoundItemComponentBuilder;
@@ -28,15 +29,15 @@ namespace IxteMex.Api.V9.Editors.Actions
         private bool ShouldSerializePayableAmount() => true;
 
         /// <summary>Заказ с изменяемой составной позицией</summary>
-        public IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
         private bool ShouldSerializeOrder() => true;
 
         /// <summary>Изменяемый компонент составной позиции заказа.</summary>
-        public IxteMex.Api.Editors.Stubs.IOrderCompoundItemComponentStub CompoundComponent { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Editors.Stubs.IOrderCompoundItemComponentStub CompoundComponent { get; set; }
         private bool ShouldSerializeCompoundComponent() => true;
 
         /// <summary>Изменяемый модификатор составной позиции заказа.</summary>
-        public IxteMex.Api.Editors.Stubs.IOrderModifierItemStub Modifier { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub Modifier { get; set; }
         private bool ShouldSerializeModifier() => true;
 
         string IEditActionBase.Description => GetType().Name;

@@ -1,10 +1,11 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;

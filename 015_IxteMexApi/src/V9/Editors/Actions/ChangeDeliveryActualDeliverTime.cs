@@ -1,11 +1,12 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;

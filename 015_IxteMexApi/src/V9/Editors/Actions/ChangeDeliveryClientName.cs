@@ -1,5 +1,6 @@
+extern alias IxteMexApiV9;
 using System;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
@@ -34,7 +35,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		/// </summary>
 		System.Collections.Generic.IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (Order is Front.Api.Data.Common.IEntity orderEntity)
+			if (Order is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity orderEntity)
 			{
 				yield return orderEntity.Id;
 			}
@@ -90,13 +91,13 @@ namespace IxteMex.Api.V9.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((Front.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)Order);
 			}
 		}
 
 		public override string ToString()
 		{
-			return GetType().Name + ": ClientName=\"" + ClientName + "\"" + ", Order=\"" + ((Order as Front.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\"";
+			return GetType().Name + ": ClientName=\"" + ClientName + "\"" + ", Order=\"" + ((Order as IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\"";
 		}
 	}
 }

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV9;
 using System;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
@@ -35,7 +36,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		/// </summary>
 		System.Collections.Generic.IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
-			if (Order is Front.Api.Data.Common.IEntity orderEntity)
+			if (Order is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity orderEntity)
 			{
 				yield return orderEntity.Id;
 			}
@@ -100,7 +101,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			}
 			else
 			{
-				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((Front.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)Order);
 			}
 		}
 
@@ -109,7 +110,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			return string.Format("{0}: ConfirmTime=\"{1}\", Order=\"{2}\"",
 				GetType().Name,
 				ConfirmTime,
-				(Order as Front.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null");
+				(Order as IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null");
 		}
 	}
 }

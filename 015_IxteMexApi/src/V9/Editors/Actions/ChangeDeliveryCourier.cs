@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Editors.Actions
 {
 	using System;
@@ -7,17 +8,17 @@ namespace IxteMex.Api.V9.Editors.Actions
 
 	using Brarovo.Data;
 
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Editors.Stubs;
-	using IxteMex.Api.Exceptions;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
+	using IxteMexApiV9::IxteMex.Api.Data.Orders;
+	using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV9::IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
 
 	using Brarovo.CashServer.Services.Data.Deliveries;
 	using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 
 	using ApiOrder = IxteMex.Api.Data.Delivery.DeliveryOrder;
-	using ApiUser = IxteMex.Api.Data.Security.IUser;
+	using ApiUser = IxteMexApiV9::IxteMex.Api.Data.Security.IUser;
 	using ServerUser = Brarovo.CashServer.Services.Data.IUser;
 
 	/// <summary>

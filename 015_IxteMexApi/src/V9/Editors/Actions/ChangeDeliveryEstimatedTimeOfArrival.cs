@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Editors.Actions
 {
 	using System;
@@ -7,10 +8,10 @@ namespace IxteMex.Api.V9.Editors.Actions
 
 	using Brarovo.Data;
 
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Editors.Stubs;
-	using IxteMex.Api.Exceptions;
+	using IxteMexApiV9::IxteMex.Api.Data.Common;
+	using IxteMexApiV9::IxteMex.Api.Data.Orders;
+	using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV9::IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
 
 	using Brarovo.CashServer.Services.Data.Deliveries;

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Editors.Actions {
   using System;
   using System.Collections.Generic;
 
-  using IxteMex.Api.Data.Common;
-  using IxteMex.Api.Editors.Stubs;
+  using IxteMexApiV9::IxteMex.Api.Data.Common;
+  using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
   using IxteMex.Api.Extensions;
 
   using Brarovo.Data;

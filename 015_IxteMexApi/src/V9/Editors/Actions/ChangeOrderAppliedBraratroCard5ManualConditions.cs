@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,7 +6,7 @@ using JetBrains.Annotations;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V9.Editors.Actions
@@ -25,14 +26,14 @@ namespace IxteMex.Api.V9.Editors.Actions
 			order.BraratroCard51Info.AppliedManualConditions.Set(appliedManualConditions ?? new List<Guid>());
 		}
 		[CanBeNull] public List<Guid> AppliedManualConditions { get; set; }
-		[NotNull] public Front.Api.Editors.Stubs.IOrderStub Order { get; set; }
+		[NotNull] public IxteMexApiV9::IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
 
 		string IEditActionBase.Description { get { return this.GetType().Name; } }
 
 		IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
 		{
 			// Only an existing order entity is locked; a new-entity stub yields no id.
-			if (Order is IxteMex.Api.Data.Common.IEntity order) yield return order.Id;
+			if (Order is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity order) yield return order.Id;
 		}
 		IEnumerable<Permission> IEditActionBase.GetRequiredPermissions()
 		{
@@ -70,17 +71,17 @@ namespace IxteMex.Api.V9.Editors.Actions
 
 		void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
 		{
-			if (Order is Front.Api.Editors.Stubs.INewEntityStub)
-				EditSessionWriter.CheckNewEntityStub((Front.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
+			if (Order is IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewEntityStub)
+				EditSessionWriter.CheckNewEntityStub((IxteMexApiV9::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((Front.Api.Data.Common.IEntity)Order);
+				EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)Order);
 		}
 
 		public override string ToString()
 		{
 			// Logs only the number of conditions, not their ids; a null list is shown as "null",
 			// which keeps it apart from a count of 0.
-			return String.Format("{0}: AppliedManualConditions within {1} items, Order=\"{2}\"", this.GetType().Name, AppliedManualConditions == null ? "null" : AppliedManualConditions.Count().ToString(), Order is Front.Api.Data.Common.IEntity ? ((Front.Api.Data.Common.IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null"));
+			return String.Format("{0}: AppliedManualConditions within {1} items, Order=\"{2}\"", this.GetType().Name, AppliedManualConditions == null ? "null" : AppliedManualConditions.Count().ToString(), Order is IxteMexApiV9::IxteMex.Api.Data.Common.IEntity ? ((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)Order).Id.ToString() : (Order?.ToString() ?? "null"));
 		}
 	}
 

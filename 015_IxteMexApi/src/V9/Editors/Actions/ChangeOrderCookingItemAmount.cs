@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 
 using Brarovo.CashServer.Services;
@@ -5,11 +6,11 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Extensions;
 using System.Collections.Generic;

@@ -1,12 +1,13 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

@@ -1,18 +1,18 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Extensions;
-using IxteMex.Api.V9.UniSerializer;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

@@ -1,20 +1,19 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.DataDescription;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.V9.UniSerializer;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {
@@ -23,7 +22,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 	{
 		public IOrderStub Order { get; set; }
 		public IOrderRootItemStub OrderItem { get; set; }
-		public IxteMex.Api.Data.Security.IUser Waiter { get; set; }
+		public IxteMexApiV9::IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 
 		#region Implementation of IEditActionBase
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 #nullable enable
 using System;
 using System.Collections.Generic;
@@ -8,9 +9,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V9.Editors.Actions
@@ -29,7 +30,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 			cookingItems.ForEach(i => i.CookingPlace = newCookingPlace);
 		}
 
-		public Front.Api.Data.Organization.Sections.IRestaurantSection NewCookingPlace { get; set; }
+		public IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection NewCookingPlace { get; set; }
 		public IOrderStub Order { get; set; }
 		public IReadOnlyList<IOrderCookingItemStub> CookingItems { get; set; }
 

@@ -1,14 +1,15 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Barcodes;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 using Brarovo.CashServer.Services;
 using Order = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder;
 using MenuItem = Brarovo.CashServer.Services.EntityBuilders.Orders.IDishOrderEntryBuilder;
@@ -24,11 +25,11 @@ namespace IxteMex.Api.V9.Editors.Actions
         private bool ShouldSerializeMarkingCode() => true;
 
         /// <summary>Заказ с изменяемым модификатором</summary>
-        public IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
         private bool ShouldSerializeOrder() => true;
 
         /// <summary>Изменяемый модификатор заказа.</summary>
-        public IxteMex.Api.Editors.Stubs.IOrderModifierItemStub ModifierItem { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Editors.Stubs.IOrderModifierItemStub ModifierItem { get; set; }
         private bool ShouldSerializeModifierItem() => true;
 
         string IEditActionBase.Description => GetType().Name;

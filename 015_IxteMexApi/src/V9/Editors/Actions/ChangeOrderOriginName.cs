@@ -1,15 +1,16 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
 using Brarovo.Framework.Common.Localization;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Helpers;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 using Brarovo.CashServer.Services;
 using Order = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder;
 
@@ -23,7 +24,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         private bool ShouldSerializeOriginName() => true;
 
         /// <summary>Изменяемый заказ.</summary>
-        public IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
         private bool ShouldSerializeOrder() => true;
 
         string IEditActionBase.Description => GetType().Name;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 #nullable enable
 
 using System;
@@ -7,8 +8,8 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using Brarovo.Framework.Data;
 
 namespace IxteMex.Api.V9.Editors.Actions

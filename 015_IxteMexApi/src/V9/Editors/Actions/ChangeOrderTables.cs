@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 #nullable enable
 using System;
 using System.Collections.Generic;
@@ -11,9 +12,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Service = Brarovo.CashServer.Services.Data.ITable;
@@ -34,7 +35,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		public IOrderStub? Order { get; set; }
 
 		/// <inheritdoc cref="ChangeOrderTables.Tables"/>
-		public IReadOnlyList<IxteMex.Api.Data.Organization.Sections.ITable>? Tables { get; set; }
+		public IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable>? Tables { get; set; }
 
 		string IEditActionBase.Description => GetType().Name;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 #nullable enable
 
 using System;
@@ -8,9 +9,9 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 using Service = Brarovo.CashServer.Services.Data.IUser;
 using Brarovo.Framework.Data;
 
@@ -29,7 +30,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 		public IOrderStub? Order { get; set; }
 
 		/// <inheritdoc cref="ChangeOrderWaiter.Waiter"/>
-		public IxteMex.Api.Data.Security.IUser? Waiter { get; set; }
+		public IxteMexApiV9::IxteMex.Api.Data.Security.IUser? Waiter { get; set; }
 
 		string IEditActionBase.Description => GetType().Name;
 

@@ -1,10 +1,11 @@
+extern alias IxteMexApiV9;
 using JetBrains.Annotations;
 
 using Brarovo.Data;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.Orders;
 using Brarovo.CashServer.Services.Data;

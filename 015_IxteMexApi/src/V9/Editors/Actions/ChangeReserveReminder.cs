@@ -1,11 +1,12 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V9.Editors.Actions {

@@ -1,23 +1,23 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
-using Brarovo.CashServer.Services.Data.Security;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 
 using CompoundItem = IxteMex.Api.Data.Orders.CompoundItem;
 using CompoundItemComponent = IxteMex.Api.Data.Orders.CompoundItemComponent;
-using IDiscountType = IxteMex.Api.Data.Orders.IDiscountType;
+using IDiscountType = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType;
 using OrderModifierItem = IxteMex.Api.Data.Orders.OrderModifierItem;
 using OrderProductItem = IxteMex.Api.Data.Orders.OrderProductItem;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
@@ -8,14 +9,13 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.V9.EditSessions;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

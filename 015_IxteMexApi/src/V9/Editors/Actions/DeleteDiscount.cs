@@ -1,15 +1,16 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IDiscountItem = IxteMex.Api.Data.Orders.IDiscountItem;
-using IOrderStub = IxteMex.Api.Editors.Stubs.IOrderStub;
+using IDiscountItem = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountItem;
+using IOrderStub = IxteMexApiV9::IxteMex.Api.Editors.Stubs.IOrderStub;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

@@ -1,14 +1,15 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IOrderStub = IxteMex.Api.Editors.Stubs.IOrderStub;
+using IOrderStub = IxteMexApiV9::IxteMex.Api.Editors.Stubs.IOrderStub;
 using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 
 namespace IxteMex.Api.V9.Editors.Actions
@@ -22,7 +23,7 @@ namespace IxteMex.Api.V9.Editors.Actions
     {
         #region Implementation of IEditActionBase 
 
-        public IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
         public IOrderStub Order { get; set; }
 
         string IEditActionBase.Description => GetType().Name;

@@ -1,11 +1,11 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using Brarovo.Graph;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using StreetBuilder = Brarovo.CashServer.Services.EntityBuilders.Common.IStreetBuilder;
 
 namespace IxteMex.Api.V9.Editors.Actions

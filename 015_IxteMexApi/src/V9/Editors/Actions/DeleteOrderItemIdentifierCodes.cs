@@ -1,10 +1,11 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
@@ -81,7 +82,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             // An empty list is a constraint violation rather than a no-op.
             if (!identifierCodeIds.Any())
             {
-                throw new IxteMex.Api.Exceptions.ConstraintViolationException("IdentifierCodeIds must not be empty");
+                throw new IxteMexApiV9::IxteMex.Api.Exceptions.ConstraintViolationException("IdentifierCodeIds must not be empty");
             }
         }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections.Generic;
@@ -6,12 +7,11 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Editors;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Common;
-using Brarovo.Graph;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 using OrderBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder;
 using PaymentItemBuilder = Brarovo.CashServer.Services.Data.IPaymentItem;
 
@@ -40,7 +40,7 @@ namespace IxteMex.Api.V9.Editors.Actions
 
         #region Properties / Свойства
 
-        public IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
 
         public IOrderStub Order { get; set; }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 #pragma warning disable 1591
 namespace IxteMex.Api.V9.Editors.Actions
 {
@@ -11,20 +12,16 @@ namespace IxteMex.Api.V9.Editors.Actions
     using Brarovo.Data;
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
-    using Brarovo.CashServer.Services.Data.Compatibility.Orders;
     using Brarovo.CashServer.Services.Data.Deliveries;
     using Brarovo.CashServer.Services.Data.Orders;
-    using Brarovo.CashServer.Services.Data.Stocks;
     using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
-    using Brarovo.CashServer.Services.EntityBuilders.Stocks;
-    using IxteMex.Api;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV9::IxteMex.Api;
+    using IxteMexApiV9::IxteMex.Api.Data.Common;
+    using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV9::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using IxteMex.Api.V9.Editors.Actions;
-    using IxteMex.Api.Utils;
 
     /// <summary>
     /// Edit action that removes a not yet processed, non-external advance payment from an open
@@ -38,7 +35,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             ServiceFactory.Instance.Orders.RemovePreliminaryPaymentItem(order, paymentItem);
         }
 
-        public IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
 
         public IDeliveryOrderStub Order { get; set; }
 

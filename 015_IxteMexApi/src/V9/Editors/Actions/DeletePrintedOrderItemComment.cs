@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 #pragma warning disable 1591
 namespace IxteMex.Api.V9.Editors.Actions
 {
@@ -12,22 +13,18 @@ namespace IxteMex.Api.V9.Editors.Actions
     using Brarovo.Data;
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
-    using Brarovo.CashServer.Services.Data.Compatibility.Orders;
     using Brarovo.CashServer.Services.Data.Deliveries;
     using Brarovo.CashServer.Services.Data.Orders;
-    using Brarovo.CashServer.Services.Data.Stocks;
     using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
-    using Brarovo.CashServer.Services.EntityBuilders.Stocks;
     using Brarovo.CashServer.Services.Extensions;
-    using IxteMex.Api;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV9::IxteMex.Api;
+    using IxteMexApiV9::IxteMex.Api.Data.Common;
+    using IxteMexApiV9::IxteMex.Api.Data.Orders;
+    using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV9::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using IxteMex.Api.V9.Editors.Actions;
-    using IxteMex.Api.Utils;
 
     /// <summary>
     /// Edit action that marks the comment of an already printed cooking item as deleted. The

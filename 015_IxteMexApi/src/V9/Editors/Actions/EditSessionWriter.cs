@@ -1,55 +1,40 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
 using Brarovo.CashServer.Services;
-using Brarovo.CashServer.Services.AdditionalTypes;
 using Brarovo.CashServer.Services.Core;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Common;
 using Brarovo.CashServer.Services.Data.Discounts;
-using Brarovo.CashServer.Services.Data.EmployeeOperations;
-using Brarovo.CashServer.Services.Data.Messengers;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PrintTemplates;
-using Brarovo.CashServer.Services.Data.RestaurantSections.Planning;
-using Brarovo.CashServer.Services.Data.RestaurantSections.Planning.Halls;
-using Brarovo.CashServer.Services.Data.RestaurantSections.Planning.SeatsComponents;
-using Brarovo.CashServer.Services.Data.Shifts;
 using Brarovo.CashServer.Services.Delivery;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Discounts;
-using Brarovo.CashServer.Services.EntityBuilders.Employees;
-using Brarovo.CashServer.Services.EntityBuilders.Halls;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using Brarovo.CashServer.Services.EntityBuilders.Printing;
 using Brarovo.CashServer.Services.EntityBuilders.Reservations;
-using Brarovo.CashServer.Services.EntityBuilders.Shifts;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.ServerEntities.Common;
-using Brarovo.CashServer.Services.ServerInterfaces.InitializationDataProvider;
-using Brarovo.CashServer.Services.Storages;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Security;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Helpers;
-using IxteMex.Api.HumanReadableExceptions;
 using Brarovo.Telemetry;
 using Enums = IxteMex.Api.Data.PrintTemplates.PrintTemplateCustomTag.Enums;
 using ICashServerOrder = Brarovo.CashServer.Services.Data.Orders.IOrder;
 using LinqExtensions = Brarovo.CashServer.Services.Extensions.LinqExtensions;
 using OrderInitializationData = Brarovo.CashServer.Services.Data.Orders.OrderInitializationData;
 using UiAddOrderItemsActionResult = Brarovo.CashServer.Services.Core.AddOrderItemsActionResult;
-using Brarovo.CashServer.Services.Data.RestaurantSections.Planning.VisualComponents;
 #pragma warning disable 1591
 
 namespace IxteMex.Api.V9.Editors.Actions {
@@ -103,9 +88,9 @@ namespace IxteMex.Api.V9.Editors.Actions {
         
         public IReadOnlyList<(Guid itemId, decimal sum)> ItemsIdWithSum { get; set; }
 
-        public IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
 
-        public IxteMex.Api.Data.Orders.IDiscountType DiscountType { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountType DiscountType { get; set; }
 
 
         string IEditActionBase.Description { get { return this.GetType().Name; } }
@@ -209,7 +194,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
 
         public string Name { get; set; }
 
-        public IxteMex.Api.Editors.Stubs.IStreetStub Street { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Editors.Stubs.IStreetStub Street { get; set; }
 
 
         string IEditActionBase.Description { get { return this.GetType().Name; } }
@@ -271,7 +256,7 @@ namespace IxteMex.Api.V9.Editors.Actions {
             ServiceFactory.Instance.Orders.ConvertToTableServiceOrderIfNeed(orderBuilder);
         }
 
-        public IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
 
 
         string IEditActionBase.Description { get { return this.GetType().Name; } }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Editors.Actions
 {
     using System;
@@ -7,22 +8,16 @@ namespace IxteMex.Api.V9.Editors.Actions
 
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data;
-    using Brarovo.CashServer.Services.Data.Layout;
-    using Brarovo.CashServer.Services.EntityBuilders.Layout;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Payments;
     using Brarovo.CashServer.Services.EntityBuilders.Reserves;
-    using Brarovo.CashServer.Services.Layout;
     using Brarovo.CashServer.Services.Localization;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Data;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.View.Core;
-    using IxteMex.Api.Data.View.Selectors;
-    using IxteMex.Api.Editors.Exceptions;
-    using IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV9::IxteMex.Api.Data.Common;
+    using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV9::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using Brarovo.Framework.Common;
 

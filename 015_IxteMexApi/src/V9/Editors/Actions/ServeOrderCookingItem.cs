@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
@@ -5,9 +6,9 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 using V900 = IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9.Editors.Actions

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 namespace IxteMex.Api.V9.Editors.Actions
 {
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Can be converted to IN operator", "RESTA0002:AllowsTransformationAnalyzer", Justification = "Настоятельно не рекомендуется использовать данный анализатор. Если анализатор все же настойчиво предлагает исправить код, проверьте в Brarovo.Common BrarovoTransformations.txt, добавлена ли необходимая трансформация доменной модели в Brarovo и ничего не забыли ли вы")]
@@ -14,7 +15,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             return;
         }
         
-        public IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
+        public IxteMexApiV9::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
         
         string IEditActionBase.Description
         {
@@ -27,8 +28,8 @@ namespace IxteMex.Api.V9.Editors.Actions
         System.Collections.Generic.IEnumerable<System.Guid> IEditActionBase.GetLockableEntitiesIds()
         {
             {
-                IxteMex.Api.Data.Common.IEntity temp = this.Order as IxteMex.Api.Data.Common.IEntity;
-                if ((temp != default(IxteMex.Api.Data.Common.IEntity))) 
+                IxteMexApiV9::IxteMex.Api.Data.Common.IEntity temp = this.Order as IxteMexApiV9::IxteMex.Api.Data.Common.IEntity;
+                if ((temp != default(IxteMexApiV9::IxteMex.Api.Data.Common.IEntity))) 
                 {
                     yield return temp.Id;
                 }
@@ -45,7 +46,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         
         void IEditActionBase.PreCheckArguments(SessionContext context)
         {
-            if ((this.Order == default(IxteMex.Api.Editors.Stubs.IDeliveryOrderStub)))
+            if ((this.Order == default(IxteMexApiV9::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub)))
             {
                 throw new System.ArgumentNullException("SetDeliveryDelivered.Order");
             }
@@ -66,20 +67,20 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             // A new-entity stub must refer to an entity created earlier in this session; any other
             // stub must name an existing delivery order.
-            if ((this.Order is IxteMex.Api.Editors.Stubs.INewEntityStub))
+            if ((this.Order is IxteMexApiV9::IxteMex.Api.Editors.Stubs.INewEntityStub))
             {
-                EditSessionWriter.CheckNewEntityStub(((IxteMex.Api.Editors.Stubs.NewEntityStub)(this.Order)), sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub(((IxteMexApiV9::IxteMex.Api.Editors.Stubs.NewEntityStub)(this.Order)), sessionNumber, actionIndex);
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(((IxteMex.Api.Data.Common.IEntity)(this.Order)));
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(((IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)(this.Order)));
             }
             return;
         }
         
         public override string ToString()
         {
-            return string.Format(global::System.Globalization.CultureInfo.InvariantCulture, "{0}: Order=\"{1}\"", this.GetType().Name, (this.Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.Order?.ToString() ?? "null");
+            return string.Format(global::System.Globalization.CultureInfo.InvariantCulture, "{0}: Order=\"{1}\"", this.GetType().Name, (this.Order as IxteMexApiV9::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.Order?.ToString() ?? "null");
         }
     }
 }

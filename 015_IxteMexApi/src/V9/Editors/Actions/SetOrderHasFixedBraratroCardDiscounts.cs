@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,11 +8,11 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using Brarovo.Framework.Data;
 
-using ApiData = IxteMex.Api.Data;
-using ApiExceptions = IxteMex.Api.Exceptions;
+using ApiData = IxteMexApiV9::IxteMex.Api.Data;
+using ApiExceptions = IxteMexApiV9::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,13 +13,13 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using Brarovo.Framework.Configuration;
 using Brarovo.Framework.Data;
 
-using IxteMex.Api.Data.Common;
-using ApiData = IxteMex.Api.Data;
-using ApiExceptions = IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using ApiData = IxteMexApiV9::IxteMex.Api.Data;
+using ApiExceptions = IxteMexApiV9::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V9.Editors.Actions
 {

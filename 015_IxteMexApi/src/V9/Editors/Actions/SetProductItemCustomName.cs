@@ -1,11 +1,12 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Brarovo.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 
 [assembly: SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]

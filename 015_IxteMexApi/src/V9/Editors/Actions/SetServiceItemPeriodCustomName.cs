@@ -1,11 +1,12 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 using Brarovo.Framework.Attributes.JetBrains;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V9.Editors.Actions

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using Brarovo.Data;
 using Brarovo.CashServer.Services;

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.View;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V9.Data.Organization.Sections
 {
