@@ -45,7 +45,7 @@ namespace IxteMex.Api.V9
 				Log.Debug("The slot has been acquired.");
 				return new RemotableDisposable(slot);
 			}
-			catch(CashServer.Services.Licensing.InsufficientLicenseException ex)
+			catch(Brarovo.CashServer.Services.Licensing.InsufficientLicenseException ex)
 			{
 				Log.Debug(ex.Message);
 				// The cash-server licence exception is rethrown as the API's own type so add-ons

@@ -33,7 +33,7 @@ namespace IxteMex.Api.V9 {
                 Log.Debug("The slot has been acquired.");
                 // Wrapped so the lock can be disposed across the remoting boundary.
                 return new RemotableDisposable(accessLock);
-            } catch(CashServer.Services.Licensing.InsufficientLicenseException exception) {
+            } catch(Brarovo.CashServer.Services.Licensing.InsufficientLicenseException exception) {
                 Log.Debug(exception.Message);
                 // The server-side licensing exception is rethrown as the API's own type, keeping
                 // its reason in the message.

@@ -26,7 +26,7 @@ namespace IxteMex.Api.V9
                 return ServiceFactory
                     .Instance
                     .FrontEntities
-                    .GetObserverableFor<CashServer.Services.Data.Orders.IBaseOrderEntity>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(OrderChanged), Log, CreateUnexpectedException)
@@ -47,7 +47,7 @@ namespace IxteMex.Api.V9
                 return ServiceFactory
                     .Instance
                     .FrontEntities
-                    .GetObserverableFor<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDeliveryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(DeliveryOrderChanged), Log, CreateUnexpectedException)
@@ -65,7 +65,7 @@ namespace IxteMex.Api.V9
                 return ServiceFactory
                     .Instance
                     .ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IClientPriceCategory>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IClientPriceCategory>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IPriceCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(PriceCategoryChanged), Log, CreateUnexpectedException)
@@ -81,7 +81,7 @@ namespace IxteMex.Api.V9
                 return ServiceFactory
                     .Instance
                     .ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IBaseDiscountType>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IBaseDiscountType>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountType>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(DiscountTypeChanged), Log, CreateUnexpectedException)
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V9
                 return ServiceFactory
                     .Instance
                     .ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IDiscountCard>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IDiscountCard>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Orders.IDiscountCard>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(DiscountCardChanged), Log, CreateUnexpectedException)
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V9
                 return ServiceFactory
                     .Instance
                     .FrontEntities
-                    .GetObserverableFor<CashServer.Services.Data.Kitchen.IKitchenOrder>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Kitchen.IKitchenOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(KitchenOrderChanged), Log, CreateUnexpectedException)
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V9
                 return ServiceFactory
                     .Instance
                     .FrontEntities
-                    .GetObserverableFor<CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(PreliminaryOrderChanged), Log, CreateUnexpectedException)
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V9
                 return ServiceFactory
                     .Instance
                     .FrontEntities
-                    .GetObserverableFor<CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.ProductStocks.IProductStocksList>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(ProductStocksListChanged), Log, CreateUnexpectedException)
@@ -165,7 +165,7 @@ namespace IxteMex.Api.V9
                 return ServiceFactory
                     .Instance
                     .ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IDeliveryCancelCause>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IDeliveryCancelCause>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(DeliveryCancelCauseChanged), Log, CreateUnexpectedException)
@@ -185,7 +185,7 @@ namespace IxteMex.Api.V9
                 return ServiceFactory
                     .Instance
                     .FrontEntities
-                    .GetObserverableFor<CashServer.Services.Data.IReserveEntity>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IReserveEntity>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IReserve>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(ReserveChanged), Log, CreateUnexpectedException)
@@ -201,7 +201,7 @@ namespace IxteMex.Api.V9
                 return ServiceFactory
                     .Instance
                     .ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IRegion>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IRegion>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.IRegion>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(RegionChanged), Log, CreateUnexpectedException)
@@ -222,7 +222,7 @@ namespace IxteMex.Api.V9
                 return ServiceFactory
                     .Instance
                     .ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.ICity>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.ICity>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.ICity>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
                     .CatchToLog(plugin.Name, nameof(CityChanged), Log, CreateUnexpectedException)

@@ -47,8 +47,8 @@ namespace IxteMex.Api.V9
         /// </summary>
         public IObservable<EntityChangedEventArgs<IKitchenOrder>> GetKitchenOrderChanged(bool includeExternalData = true)
         {
-            var source = CashServer.Services.ServiceFactory.Instance.FrontEntities
-                .GetObserverableFor<CashServer.Services.Data.Kitchen.IKitchenOrder>();
+            var source = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities
+                .GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>();
             // Decides which Select runs for the whole subscription. Passing false skips the
             // per-event dictionary build, and ExternalData keeps whatever CreateFrom gives it.
             var projected = includeExternalData
@@ -107,7 +107,7 @@ namespace IxteMex.Api.V9
             {
                 // Reads from FrontEntities, as the kitchen-order feed does, while the role, table,
                 // terminal, order-type and assortment feeds below read from ServerEntities.
-                var deliverySettingsObserver = Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.IFrontDeliverySettings>();
+                var deliverySettingsObserver = Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IFrontDeliverySettings>();
 
                 return deliverySettingsObserver
                     .Select(e => new Data.Projector().CreateFrom(e.Entity));
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V9
                 // so projection runs on the default scheduler rather than on the thread that
                 // raised the change.
                 return ServiceFactory.Instance.ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IRole>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IRole>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IRole>(
                         new Data.Projector().CreateFrom(e.Entity),
@@ -158,7 +158,7 @@ namespace IxteMex.Api.V9
             get
             {
                 return ServiceFactory.Instance.ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.ITable>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.ITable>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ITable>(
                         new Data.Projector().CreateFrom(e.Entity),
@@ -187,7 +187,7 @@ namespace IxteMex.Api.V9
             get
             {
                 return ServiceFactory.Instance.ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.ITerminal>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.ITerminal>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ITerminal>(
                         new Data.Projector().CreateFrom(e.Entity),
@@ -216,7 +216,7 @@ namespace IxteMex.Api.V9
             get
             {
                 return ServiceFactory.Instance.ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IOrderType>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IOrderType>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IOrderType>(
                         new Data.Projector().CreateFrom(e.Entity),
@@ -249,7 +249,7 @@ namespace IxteMex.Api.V9
             get
             {
                 return ServiceFactory.Instance.ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IProductGroup>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IProductGroup>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductGroup>(
                         new Data.Projector().CreateFrom(e.Entity),
@@ -278,7 +278,7 @@ namespace IxteMex.Api.V9
             get
             {
                 return ServiceFactory.Instance.ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IProductCategory>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IProductCategory>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductCategory>(
                         new Data.Projector().CreateFrom(e.Entity),
@@ -307,7 +307,7 @@ namespace IxteMex.Api.V9
             get
             {
                 return ServiceFactory.Instance.ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IProductItemCategory>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IProductItemCategory>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductItemCategory>(
                         new Data.Projector().CreateFrom(e.Entity),

@@ -27,11 +27,11 @@ namespace IxteMex.Api.V9
         /// The service factory is read on every access, so each stream is built from the current
         /// ServiceFactory.Instance.
         /// </summary>
-        private static CashServer.Services.IServiceFactory Services
+        private static Brarovo.CashServer.Services.IServiceFactory Services
         {
             get
             {
-                return CashServer.Services.ServiceFactory.Instance;
+                return Brarovo.CashServer.Services.ServiceFactory.Instance;
             }
         }
 
@@ -86,7 +86,7 @@ namespace IxteMex.Api.V9
             {
                 // A price-list change gives a batch of keys. Each product in the batch is
                 // published once per batch, even if several of its prices changed.
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IProduct>()
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IProduct>()
                             .Select(e => e.Entity)
                             .Merge(Services.PriceList.Changes.SelectMany(keys => keys.Select(k => k.Product).Distinct()))
                             .Select(product => new Projector().CreateFrom(product));
@@ -100,7 +100,7 @@ namespace IxteMex.Api.V9
                 // A change to a user entity keeps its own event type. Session changes below are
                 // always reported as Updated.
                 IObservable<EntityChangedEventArgs<Api.Data.Security.IUser>> usersChanged =
-                    Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IUser>()
+                    Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IUser>()
                        .Select(e => new EntityChangedEventArgs<Api.Data.Security.IUser>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
                 IObservable<EntityChangedEventArgs<Api.Data.Security.IUser>> sessionUsersChanged =
                     Services.Users.PersonalSessionsChanged.SelectMany(args => Enumerable.Concat(Enumerable.Concat(args.OpenedSessions.Keys, args.RoleChangedSessions.Keys), args.ClosedSessions))
@@ -150,10 +150,10 @@ namespace IxteMex.Api.V9
                 // A schema change does not change its sections, so each section whose
                 // SectionSchema is that schema is re-sent as Updated. This lets subscribers
                 // refresh sections that depend on the schema.
-                IObservable<CashServer.Services.EntityChangedEventArgs<CashServer.Services.Data.IRestaurantSection>> clearOnSchemaChangedEvent = Services.ServerEntities.GetObserverableFor<IRestaurantSectionSchema>()
-                    .SelectMany(schema => Services.ServerEntities.GetAll<CashServer.Services.Data.IRestaurantSection>(section => section.SectionSchema == schema.Entity))
-                    .Select(section => new CashServer.Services.EntityChangedEventArgs<CashServer.Services.Data.IRestaurantSection>(section, CashServer.Services.EntityEventType.Updated));
-                return Services.ServerEntities.GetObserverableFor<CashServer.Services.Data.IRestaurantSection>()
+                IObservable<Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>> clearOnSchemaChangedEvent = Services.ServerEntities.GetObserverableFor<IRestaurantSectionSchema>()
+                    .SelectMany(schema => Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IRestaurantSection>(section => section.SectionSchema == schema.Entity))
+                    .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated));
+                return Services.ServerEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IRestaurantSection>()
                     .Merge(clearOnSchemaChangedEvent)
                     .Select(e => new EntityChangedEventArgs<Api.Data.Organization.Sections.IRestaurantSection>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
             }
@@ -171,7 +171,7 @@ namespace IxteMex.Api.V9
                 // The dictionary is created on each read of this property, so every returned
                 // stream has its own map of the last ride seen per delivery order id; it is filled
                 // only while that stream is subscribed.
-                var deliveryOrderIdToRideMapping = new Dictionary<Guid, CashServer.Services.Data.Ride>();
+                var deliveryOrderIdToRideMapping = new Dictionary<Guid, Brarovo.CashServer.Services.Data.Ride>();
                 return
                     Services.FrontEntities
                             .GetObserverableFor<IDeliveryOrderEntity>()
@@ -204,9 +204,9 @@ namespace IxteMex.Api.V9
                             .Select(x => (x.Item1,
                                             x.Item2 ?? x.Item3,
                                             x.Item4,
-                                            x.Item3 == null ? CashServer.Services.EntityEventType.Inserted :
-                                            x.Item2 == null ? CashServer.Services.EntityEventType.Deleted :
-                                                                CashServer.Services.EntityEventType.Updated))
+                                            x.Item3 == null ? Brarovo.CashServer.Services.EntityEventType.Inserted :
+                                            x.Item2 == null ? Brarovo.CashServer.Services.EntityEventType.Deleted :
+                                                                Brarovo.CashServer.Services.EntityEventType.Updated))
                             .Select(
                                 x => new Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.Ride>
                                 (
@@ -242,13 +242,13 @@ namespace IxteMex.Api.V9
         {
             get
             {
-                IObservable<EntityChangedEventArgs<IOrder>> entityChanges = Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.Orders.IBaseOrderEntity>()
+                IObservable<EntityChangedEventArgs<IOrder>> entityChanges = Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>()
                                                 .Select(e => new EntityChangedEventArgs<IOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
                 // A loyalty result names an order by its First value. Orders no longer found are
                 // skipped, and the rest are reported as Updated.
                 IObservable<EntityChangedEventArgs<IOrder>> discountResultsChanges = Services.BraratroCard51DiscountsCaching.LoyaltyChanges
                     .WhereLoyaltyChanged()
-                    .Select(result => Services.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(result.First))
+                    .Select(result => Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(result.First))
                     .Where(order => order != null)
                     .Select(order => new EntityChangedEventArgs<IOrder>(new Projector().CreateFrom(order), Api.Data.Common.EntityEventType.Updated));
                 return entityChanges.Merge(discountResultsChanges);

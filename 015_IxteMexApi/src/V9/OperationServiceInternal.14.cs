@@ -573,7 +573,7 @@ namespace IxteMex.Api.V9
 			Ride ride = order.Delivery.CurrentRide;
 			// The API status is converted once and used both for the no-change comparison and for
 			// setting the status.
-			CashServer.Services.Data.Deliveries.RideStatus cashServerRideStatus = newStatus.ToCashServerRideStatus();
+			Brarovo.CashServer.Services.Data.Deliveries.RideStatus cashServerRideStatus = newStatus.ToCashServerRideStatus();
 			// When the ride already has this status and these details, the method returns before
 			// the length check, the lock and the save. A repeated call with the same values
 			// therefore changes nothing and fires no event.

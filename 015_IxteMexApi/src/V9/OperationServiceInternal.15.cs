@@ -77,7 +77,7 @@ namespace IxteMex.Api.V9
 			// Assigning an external courier requires an existing ride, because the ride id is
 			// needed for logging and the courier data belongs to that ride. A missing ride is
 			// treated as a broken state, so it throws instead of returning false.
-			CashServer.Services.Data.Ride ride = orderBuilder.Delivery.CurrentRide;
+			Brarovo.CashServer.Services.Data.Ride ride = orderBuilder.Delivery.CurrentRide;
 			if(ride == null)
 			{
 				throw new InvalidOperationException("Delivery ride can't be null when ECS courier is assigned to the delivery.");
@@ -162,11 +162,11 @@ namespace IxteMex.Api.V9
 			// is taken. Changes made between that read and locking are not reflected in this
 			// builder.
 			IDeliveryOrderBuilder orderBuilder = orderEntity.CreateBuilder();
-			CashServer.Services.Data.Deliveries.RoutePointVisitInfo oldSource = orderBuilder.Delivery.CurrentRide?.SourcePointVisitInfo;
-			CashServer.Services.Data.Deliveries.RoutePointVisitInfo oldDestination = orderBuilder.Delivery.CurrentRide?.DestinationPointVisitInfo;
+			Brarovo.CashServer.Services.Data.Deliveries.RoutePointVisitInfo oldSource = orderBuilder.Delivery.CurrentRide?.SourcePointVisitInfo;
+			Brarovo.CashServer.Services.Data.Deliveries.RoutePointVisitInfo oldDestination = orderBuilder.Delivery.CurrentRide?.DestinationPointVisitInfo;
 
-			CashServer.Services.Data.Deliveries.RoutePointVisitInfo newSource = sourceInfo.ConvertToCashServer();
-			CashServer.Services.Data.Deliveries.RoutePointVisitInfo newDestination = destinationInfo.ConvertToCashServer();
+			Brarovo.CashServer.Services.Data.Deliveries.RoutePointVisitInfo newSource = sourceInfo.ConvertToCashServer();
+			Brarovo.CashServer.Services.Data.Deliveries.RoutePointVisitInfo newDestination = destinationInfo.ConvertToCashServer();
 
 			using (ILockHolder lockHolder = GetLockSilent(orderEntity))
 			{
@@ -197,7 +197,7 @@ namespace IxteMex.Api.V9
 				return null;
 			}
 
-			CashServer.Services.Data.Ride ride = orderEntity.Delivery.CurrentRide;
+			Brarovo.CashServer.Services.Data.Ride ride = orderEntity.Delivery.CurrentRide;
 			if (ride == null)
 			{
 				return null;
@@ -237,7 +237,7 @@ namespace IxteMex.Api.V9
 			// is not passed on as an inner exception, so its stack trace is lost.
 			try
 			{
-				ServiceFactory.Instance.Kitchen.AddOrUpdateKitchevaldeNexternalData(order.Id, key, new CashServer.Services.Data.ExternalDataItem(
+				ServiceFactory.Instance.Kitchen.AddOrUpdateKitchevaldeNexternalData(order.Id, key, new Brarovo.CashServer.Services.Data.ExternalDataItem(
 					externalDataItem.IsPublic, externalDataItem.Value));
 			}
 			catch (Exception exception)
@@ -270,7 +270,7 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException(nameof(key));
 
 			// order has no null check here. A missing key returns null rather than throwing.
-			CashServer.Services.Data.ExternalDataItem data = order.ExternalData.GetOrDefault(key);
+			Brarovo.CashServer.Services.Data.ExternalDataItem data = order.ExternalData.GetOrDefault(key);
 
 			return data?.Data;
 		}
@@ -312,7 +312,7 @@ namespace IxteMex.Api.V9
 
 			try
 			{
-				ServiceFactory.Instance.Kitchen.AddOrUpdateKitchenOrderItemExternalData(order.Id, baseOrderItemId, key, new CashServer.Services.Data.ExternalDataItem(
+				ServiceFactory.Instance.Kitchen.AddOrUpdateKitchenOrderItemExternalData(order.Id, baseOrderItemId, key, new Brarovo.CashServer.Services.Data.ExternalDataItem(
 					externalDataItem.IsPublic, externalDataItem.Value));
 			}
 			catch (Exception exception)
@@ -366,7 +366,7 @@ namespace IxteMex.Api.V9
 				throw new ArgumentException($"Kitchen order {order.Id} does not have item with baseOrderItemId {baseOrderItemId}.");
 			}
 
-			CashServer.Services.Data.ExternalDataItem data = kitchenOrderItem.ExternalData.GetOrDefault(key);
+			Brarovo.CashServer.Services.Data.ExternalDataItem data = kitchenOrderItem.ExternalData.GetOrDefault(key);
 
 			return data?.Data;
 		}

@@ -103,7 +103,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 
-        private IxteMexApiV9::IxteMex.Api.Data.Users.UserFullName GetUserFullName(CashServer.Services.Data.IUser user) {
+        private IxteMexApiV9::IxteMex.Api.Data.Users.UserFullName GetUserFullName(Brarovo.CashServer.Services.Data.IUser user) {
             return user.CreateApiUserFullName();
         }
 
@@ -113,7 +113,7 @@ namespace IxteMex.Api.V9 {
         private bool IsConnectedToMainTerminal() {
             // Only meaningful on a non-main terminal. Asking this on the main terminal is an error
             // instead of returning true.
-            var mainCash = CashServer.Services.ServiceFactory.Instance.MainCash;
+            var mainCash = Brarovo.CashServer.Services.ServiceFactory.Instance.MainCash;
 
             if (mainCash.IsMainCash) {
                 throw new InvalidOperationException("Local terminal is main");
@@ -122,7 +122,7 @@ namespace IxteMex.Api.V9 {
             return mainCash.IsConnected;
         }
 
-        private void ComplexAddOrUpdateKitchenOrderAndItemsExternalData([NotNull] CashServer.Services.Data.Kitchen.IKitchenOrder order, [CanBeNull] IDictionary<string, ExternalDataItem> orderExternalData, [CanBeNull] IDictionary<IKitchenOrderCookingItem, IDictionary<string, ExternalDataItem>> itemsExternalData) {
+        private void ComplexAddOrUpdateKitchenOrderAndItemsExternalData([NotNull] Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder order, [CanBeNull] IDictionary<string, ExternalDataItem> orderExternalData, [CanBeNull] IDictionary<IKitchenOrderCookingItem, IDictionary<string, ExternalDataItem>> itemsExternalData) {
             if (order == null) {
                 throw new ArgumentNullException("order");
             }
@@ -175,13 +175,13 @@ namespace IxteMex.Api.V9 {
                 // keys, and item entries are re-keyed by BaseOrderItemId. Two distinct API items
                 // with the same BaseOrderItemId would make ToDictionary throw, and that is
                 // reported as ExternalOperationFailedException.
-                CashServer.Services.ServiceFactory.Instance.Kitchen.ComplexAddOrUpdateKitchenOrderAndItemsExternalData(order.Id, orderExternalData?.ToDictionary(externalData => externalData.Key, externalData => new CashServer.Services.Data.ExternalDataItem(externalData.Value.IsPublic, externalData.Value.Value)), itemsExternalData?.ToDictionary(apiItemExternalData => apiItemExternalData.Key.BaseOrderItemId, apiItemExternalData => (IDictionary<string, CashServer.Services.Data.ExternalDataItem>)apiItemExternalData.Value.ToDictionary(itemExternalData => itemExternalData.Key, itemExternalData => new CashServer.Services.Data.ExternalDataItem(itemExternalData.Value.IsPublic, itemExternalData.Value.Value))));
+                Brarovo.CashServer.Services.ServiceFactory.Instance.Kitchen.ComplexAddOrUpdateKitchenOrderAndItemsExternalData(order.Id, orderExternalData?.ToDictionary(externalData => externalData.Key, externalData => new Brarovo.CashServer.Services.Data.ExternalDataItem(externalData.Value.IsPublic, externalData.Value.Value)), itemsExternalData?.ToDictionary(apiItemExternalData => apiItemExternalData.Key.BaseOrderItemId, apiItemExternalData => (IDictionary<string, Brarovo.CashServer.Services.Data.ExternalDataItem>)apiItemExternalData.Value.ToDictionary(itemExternalData => itemExternalData.Key, itemExternalData => new Brarovo.CashServer.Services.Data.ExternalDataItem(itemExternalData.Value.IsPublic, itemExternalData.Value.Value))));
             } catch (Exception ex) {
                 throw new ExternalOperationFailedException("Could not update external data of the kitchen order and its items : " + ex.Message);
             }
         }
 
-        private void ComplexDeleteKitchenOrderAndItemsExternalData([NotNull] CashServer.Services.Data.Kitchen.IKitchenOrder order, [CanBeNull] HashSet<string> orderExternalDataKeys, [CanBeNull] IDictionary<IKitchenOrderCookingItem, HashSet<string>> itemsExternalDataKeys) {
+        private void ComplexDeleteKitchenOrderAndItemsExternalData([NotNull] Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder order, [CanBeNull] HashSet<string> orderExternalDataKeys, [CanBeNull] IDictionary<IKitchenOrderCookingItem, HashSet<string>> itemsExternalDataKeys) {
             if (order == null) {
                 throw new ArgumentNullException("order");
             }
@@ -214,7 +214,7 @@ namespace IxteMex.Api.V9 {
                     // SingleOrDefault throws if the order holds two items with the same
                     // BaseOrderItemId. Here the deleted flag and the existing keys are read from
                     // the order's own item, not from the caller's object.
-                    CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem item = order.Items.SingleOrDefault(i => i.BaseOrderItemId == itemKeyPair.Key.BaseOrderItemId);
+                    Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderCookingItem item = order.Items.SingleOrDefault(i => i.BaseOrderItemId == itemKeyPair.Key.BaseOrderItemId);
                     if (item == null) {
                         throw new InvalidOperationException(string.Format("Kitchen order cooking item with id: {0} is not part of kitchen order.", itemKeyPair.Key.Id));
                     }
@@ -234,21 +234,21 @@ namespace IxteMex.Api.V9 {
                 // The key sets are passed as given. Every key was checked above to exist on the
                 // order or the item, so the back server is only asked to delete keys that are
                 // present.
-                CashServer.Services.ServiceFactory.Instance.Kitchen.ComplexDeleteKitchenOrderAndItemsExternalData(order.Id, orderExternalDataKeys, itemsExternalDataKeys?.ToDictionary(apiItemExternalData => apiItemExternalData.Key.BaseOrderItemId, apiItemExternalData => apiItemExternalData.Value));
+                Brarovo.CashServer.Services.ServiceFactory.Instance.Kitchen.ComplexDeleteKitchenOrderAndItemsExternalData(order.Id, orderExternalDataKeys, itemsExternalDataKeys?.ToDictionary(apiItemExternalData => apiItemExternalData.Key.BaseOrderItemId, apiItemExternalData => apiItemExternalData.Value));
             } catch (Exception ex) {
                 throw new ExternalOperationFailedException("Could not delete external data of the kitchen order and its items : " + ex.Message);
             }
         }
 
-        private void PrintCashMemoCheque(CashServer.Services.Data.IUser user, PastOrder apiPastOrder, CashServer.Services.Data.IPrintingDevice printingDevice) {
+        private void PrintCashMemoCheque(Brarovo.CashServer.Services.Data.IUser user, PastOrder apiPastOrder, Brarovo.CashServer.Services.Data.IPrintingDevice printingDevice) {
             // The same DTO is used both to print and to fire the printed event, so listeners see
             // exactly what was printed. The event fires only if printing did not throw.
             var pastOrderDto = apiPastOrder.ToPastOrderDto();
             Print.PrintManager.Instance.PrintCashMemo(pastOrderDto, printingDevice);
-            CashServer.Services.ServiceFactory.Instance.FrontEvents.FireOrderCashMemoPrinted(pastOrderDto, user);
+            Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEvents.FireOrderCashMemoPrinted(pastOrderDto, user);
         }
 
-        private XElement GetCashMemoMarkup(PastOrder apiPastOrder, CashServer.Services.Data.IPrintingDevice printingDevice) {
+        private XElement GetCashMemoMarkup(PastOrder apiPastOrder, Brarovo.CashServer.Services.Data.IPrintingDevice printingDevice) {
             // The markup is built from the DTO and then formatted for the specific device, so the
             // result reflects that device's layout.
             return PrinterService.FormatDocumentOnPrintingDevice(
@@ -266,7 +266,7 @@ namespace IxteMex.Api.V9 {
             // Any open session on any station blocks the reset, and all of them are listed in the
             // message. For example, one open session produces "there are 1 another sessions: #N
             // (...)".
-            var sessions = Services.FrontEntities.GetAll<CashServer.Services.Data.ICafeSession>();
+            var sessions = Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.ICafeSession>();
             if (sessions.Any()) {
                 throw new InvalidOperationException(
                     $"Order counter can`t be reset, because there are {sessions.Count} another sessions: " +
@@ -291,7 +291,7 @@ namespace IxteMex.Api.V9 {
         private static Dictionary<IAdditionalCurrency, decimal> GetCurrencyRates(DateTime? date) {
             // A null date means rates as of the local current time.
             var dateValue = date ?? DateTime.Now;
-            return CashServer.Services.ServiceFactory.Instance.CurrencyRates.GetCurrencyRates(dateValue)
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.CurrencyRates.GetCurrencyRates(dateValue)
                 .ToDictionary(
                     x => (IAdditionalCurrency) new V9.Data.Projector().CreateFrom(x.Key), 
                     x => x.Value);
@@ -301,8 +301,8 @@ namespace IxteMex.Api.V9 {
         /// Rates come from the order, current or fixed depending on the order, mapped the same way
         /// as in GetCurrencyRates.
         /// </summary>
-        private static Dictionary<IAdditionalCurrency, decimal> GetCurrentOrFixedCurrencyRates(CashServer.Services.Data.Orders.IBaseOrder order) {
-            return CashServer.Services.ServiceFactory.Instance.CurrencyRates.GetCurrentOrFixedCurrencyRates(order)
+        private static Dictionary<IAdditionalCurrency, decimal> GetCurrentOrFixedCurrencyRates(Brarovo.CashServer.Services.Data.Orders.IBaseOrder order) {
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.CurrencyRates.GetCurrentOrFixedCurrencyRates(order)
                 .ToDictionary(
                     x => (IAdditionalCurrency) new V9.Data.Projector().CreateFrom(x.Key),
                     x => x.Value);

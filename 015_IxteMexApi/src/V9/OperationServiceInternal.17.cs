@@ -47,8 +47,8 @@ namespace IxteMex.Api.V9
         private static IReadOnlyCollection<IKitchenOrder> GetKitchenOrders(bool includeExternalData)
         {
             var projector = new Projector();
-            if (!includeExternalData) return Services.FrontEntities.GetAll<CashServer.Services.Data.Kitchen.IKitchenOrder>().Select(k => projector.CreateFrom(k)).ToList();
-            return Services.FrontEntities.GetAll<CashServer.Services.Data.Kitchen.IKitchenOrder>().Select(k =>
+            if (!includeExternalData) return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>().Select(k => projector.CreateFrom(k)).ToList();
+            return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>().Select(k =>
             {
                 var kitchenOrder = projector.CreateFrom(k);
                 (kitchenOrder as KitchenOrder).ExternalData = k.ExternalData.ToDictionary(
@@ -63,11 +63,11 @@ namespace IxteMex.Api.V9
         /// Returns null for a null order, for an order unknown to the front, or when no kitchen
         /// order refers to its base order.
         /// </summary>
-        private static CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderByOrder(IOrder order)
+        private static Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderByOrder(IOrder order)
         {
             if (order == null) return null;
-            var baseOrder = Services.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
-            if (baseOrder != null) return Services.FrontEntities.GetAll<CashServer.Services.Data.Kitchen.IKitchenOrder>(k => k.BaseOrderId == baseOrder.Id).FirstOrDefault();
+            var baseOrder = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+            if (baseOrder != null) return Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(k => k.BaseOrderId == baseOrder.Id).FirstOrDefault();
             return null;
         }
         #endregion
@@ -93,7 +93,7 @@ namespace IxteMex.Api.V9
         #region Egais
 
         private void AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid productId, int? sizeScaleFactor, string fsRarId, string markCode, decimal volume)> productDatas,
-            string fsRarId, DateTime date, CashServer.Services.Data.IUser user, string cashRegisterNumber, string shift, string chequeNumber)
+            string fsRarId, DateTime date, Brarovo.CashServer.Services.Data.IUser user, string cashRegisterNumber, string shift, string chequeNumber)
         {
             // Only the plugin with this module id may call these methods; any other caller gets
             // PermissionDeniedException.
@@ -104,13 +104,13 @@ namespace IxteMex.Api.V9
         }
 
         private void AddEgaisMarkEventForCocktailsVolume(IReadOnlyCollection<(string egaisUnsealProduct, int? sizeScaleFactor)> egaisUnsealProductData,
-            string fsRarId, DateTime openTime, CashServer.Services.Data.IUser user, CashServer.Services.Data.IRestaurantSection section)
+            string fsRarId, DateTime openTime, Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.IRestaurantSection section)
         {
             if (plugin.ModuleId != 21059501)
                 throw new PermissionDeniedException("Current call is forbidden and not available to use!", null, null);
 
             // A null section falls back to the section of the current group's default table.
-            section = section ?? CashServer.Services.ServiceFactory.Instance.Config.Group.Current.DefaultTable.GetSection();
+            section = section ?? Brarovo.CashServer.Services.ServiceFactory.Instance.Config.Group.Current.DefaultTable.GetSection();
             var missingExciseStamps = new List<string>();
             var exciseStampsEmptyVolumes = new List<string>();
             var exciseStampsUnequalFsRarIds = new List<(string exciseStamp, string organizationFsRarId)>();
@@ -164,12 +164,12 @@ namespace IxteMex.Api.V9
         }
 
         private void AddEgaisMarkEventForBeer(IReadOnlyCollection<(Guid egaisUnsealProduct, decimal? volumePortion)> egaisUnsealProductData,
-            string fsRarId, DateTime openTime, CashServer.Services.Data.IUser user, CashServer.Services.Data.IRestaurantSection section)
+            string fsRarId, DateTime openTime, Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.IRestaurantSection section)
         {
             if (plugin.ModuleId != 21059501)
                 throw new PermissionDeniedException("Current call is forbidden and not available to use!", null, null);
 
-            section = section ?? CashServer.Services.ServiceFactory.Instance.Config.Group.Current.DefaultTable.GetSection();
+            section = section ?? Brarovo.CashServer.Services.ServiceFactory.Instance.Config.Group.Current.DefaultTable.GetSection();
             // Unlike the stamp lookup, this returns misses instead of throwing, so the caller
             // decides the order of unseal and error.
             var (notFound, found) = GetEgaisUnsealProductsBeer(egaisUnsealProductData, fsRarId, openTime);
@@ -186,14 +186,14 @@ namespace IxteMex.Api.V9
             }
         }
 
-        internal List<CashServer.Services.Data.IEgaisUnsealProduct> GetEgaisUnsealProducts(IReadOnlyCollection<(string egaisUnsealProduct, int? sizeScaleFactor)> egaisUnsealProductData,
+        internal List<Brarovo.CashServer.Services.Data.IEgaisUnsealProduct> GetEgaisUnsealProducts(IReadOnlyCollection<(string egaisUnsealProduct, int? sizeScaleFactor)> egaisUnsealProductData,
             string fsRarId, DateTime openTime)
         {
             var notFound = new List<string>();
-            var found = new List<CashServer.Services.Data.IEgaisUnsealProduct>();
+            var found = new List<Brarovo.CashServer.Services.Data.IEgaisUnsealProduct>();
             foreach (var productData in egaisUnsealProductData)
             {
-                var egaisUnsealMarkList = CashServer.Services.ServiceFactory.Instance.EgaisProductsService.GetEgaisMarkInfo(productData.egaisUnsealProduct, fsRarId);
+                var egaisUnsealMarkList = Brarovo.CashServer.Services.ServiceFactory.Instance.EgaisProductsService.GetEgaisMarkInfo(productData.egaisUnsealProduct, fsRarId);
                 // MarkCount == 1 marks an actual state. If none exists, the first record of any
                 // state supplies the alc code. First() throws when the service returns no records
                 // for the stamp.
@@ -212,7 +212,7 @@ namespace IxteMex.Api.V9
                 {
                     // Cocktail volumes are written off as COOKING and are tied to the stamp and
                     // alc code, not to a product.
-                    var egaisUnsealProductWithId = new CashServer.Services.Data.EgaisUnsealProduct(null, alcCode, productData.egaisUnsealProduct,
+                    var egaisUnsealProductWithId = new Brarovo.CashServer.Services.Data.EgaisUnsealProduct(null, alcCode, productData.egaisUnsealProduct,
                         null, Brarovo.Data.EgaisShopWriteoffType.COOKING, fsRarId, null, openTime, productData.sizeScaleFactor);
                     found.Add(egaisUnsealProductWithId);
                 }
@@ -228,13 +228,13 @@ namespace IxteMex.Api.V9
             return found;
         }
 
-        private (IReadOnlyCollection<(Guid, decimal?)> notFound, List<CashServer.Services.Data.IEgaisUnsealProduct> found) GetEgaisUnsealProductsBeer(
+        private (IReadOnlyCollection<(Guid, decimal?)> notFound, List<Brarovo.CashServer.Services.Data.IEgaisUnsealProduct> found) GetEgaisUnsealProductsBeer(
             IReadOnlyCollection<(Guid egaisUnsealProduct, decimal? volumePortion)> egaisUnsealProductData, string fsRarId, DateTime openTime)
         {
             var notFound = new List<(Guid, decimal?)>();
-            var found = new List<CashServer.Services.Data.IEgaisUnsealProduct>();
+            var found = new List<Brarovo.CashServer.Services.Data.IEgaisUnsealProduct>();
             // All products are loaded once and searched in memory for each input item.
-            var products = Services.ServerEntities.GetAll<CashServer.Services.Data.IProduct>();
+            var products = Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IProduct>();
             foreach (var egaisUnsealProduct in egaisUnsealProductData)
             {
                 var product = products.FirstOrDefault(p => p.Id == egaisUnsealProduct.egaisUnsealProduct);
@@ -244,7 +244,7 @@ namespace IxteMex.Api.V9
                         egaisUnsealProduct.volumePortion, fsRarId);
                     notFound.Add(egaisUnsealProduct);
                 }
-                else if (CashServer.Services.ServiceFactory.Instance.EgaisProductsService.GetAlcCodesByProduct(egaisUnsealProduct.egaisUnsealProduct).Any() == false)
+                else if (Brarovo.CashServer.Services.ServiceFactory.Instance.EgaisProductsService.GetAlcCodesByProduct(egaisUnsealProduct.egaisUnsealProduct).Any() == false)
                 {
                     Log.InfoFormat("AlcCode is not found under entered productId: {0}, volume {1} and fsRarid: {2}.", egaisUnsealProduct.egaisUnsealProduct,
                         egaisUnsealProduct.volumePortion, fsRarId);
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V9
                 {
                     // Kegs are written off as SALES and are tied to the product and a volume
                     // portion. Stamp and alc code stay null.
-                    var egaisUnsealProductWithId = new CashServer.Services.Data.EgaisUnsealProduct(product, null, null,
+                    var egaisUnsealProductWithId = new Brarovo.CashServer.Services.Data.EgaisUnsealProduct(product, null, null,
                         null, Brarovo.Data.EgaisShopWriteoffType.SALES, fsRarId, egaisUnsealProduct.volumePortion, openTime);
                     found.Add(egaisUnsealProductWithId);
                 }
@@ -274,14 +274,14 @@ namespace IxteMex.Api.V9
             {
                 // Items whose raw or sale product is missing in the front are skipped and only
                 // counted for the log.
-                var rawProductInFront = Services.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.RawProduct.Id);
+                var rawProductInFront = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.RawProduct.Id);
                 if (rawProductInFront == null)
                 {
                     count++;
                     continue;
                 }
 
-                var saleProductInFront = Services.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.SaleProduct.Id);
+                var saleProductInFront = Services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.SaleProduct.Id);
                 if (saleProductInFront == null)
                 {
                     count++;
@@ -308,12 +308,12 @@ namespace IxteMex.Api.V9
             return result;
         }
 
-        private static IReadOnlyList<CashServer.Services.Data.ITable> GetTables(bool currentGroupMode)
+        private static IReadOnlyList<Brarovo.CashServer.Services.Data.ITable> GetTables(bool currentGroupMode)
         {
             // Outside group mode every non-deleted table on the server is returned. In group mode
             // only the tables of the current group's sections are returned.
             if (!currentGroupMode)
-                return CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITable>();
+                return Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITable>();
 
             var groupTables = Services.Config.Group.Current.RestaurantSections
                     .SelectMany(s => s.Tables.Where(t => !t.Deleted)).ToList();

@@ -404,7 +404,7 @@ namespace IxteMex.Api.V9
             // before that scope is entered.
             IPaymentType paymentTypeSource = GetPaymentTypeSource(paymentType);
             IRemovalType removalTypeSource = GetRemovalTypeSource(removalType);
-            CashServer.Services.Data.IRestaurantSection restaurantSectionSource = GetRestaurantSectionSource(restaurantSection);
+            Brarovo.CashServer.Services.Data.IRestaurantSection restaurantSectionSource = GetRestaurantSectionSource(restaurantSection);
             // The order type is optional. A null order type passes null to the host instead of
             // being looked up.
             IOrderType orderTypeSource = orderType.IfNotNull(x => GetOrderTypeSource(orderType));
@@ -465,7 +465,7 @@ namespace IxteMex.Api.V9
 
             IPaymentType paymentTypeSource = GetPaymentTypeSource(paymentType);
             IRemovalType removalTypeSource = GetRemovalTypeSource(removalType);
-            CashServer.Services.Data.IRestaurantSection restaurantSectionSource = GetRestaurantSectionSource(restaurantSection);
+            Brarovo.CashServer.Services.Data.IRestaurantSection restaurantSectionSource = GetRestaurantSectionSource(restaurantSection);
             // The order type is optional here too. Every other descriptor above is required.
             IOrderType orderTypeSource = orderType.IfNotNull(x => GetOrderTypeSource(orderType));
 

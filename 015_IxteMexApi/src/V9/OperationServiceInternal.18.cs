@@ -17,7 +17,6 @@ using Brarovo.Framework.Common.Data.Account;
 using Brarovo.Framework.Common.OLAP;
 using Brarovo.Framework.Common.Reporting.ReportBuilding;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Attributes.JetBrains;
 using IxteMexApiV9::IxteMex.Api.Data.Assortment;
 using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMexApiV9::IxteMex.Api.Data.Orders;

@@ -5,7 +5,7 @@ namespace IxteMex.Api.V9
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using CashServer.Services.Extensions;
+    using Brarovo.CashServer.Services.Extensions;
     using Api.Data.Kitchen;
     using Api.Data.Orders;
     using Api.Data.Security;

@@ -27,7 +27,7 @@ namespace IxteMex.Api.V9 {
     using ICredentials = IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials;
     using IHostTerminalSettings = IxteMexApiV9::IxteMex.Api.Data.Organization.IHostTerminalSettings;
     using IOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder;
-    using IUser = CashServer.Services.Data.IUser;
+    using IUser = Brarovo.CashServer.Services.Data.IUser;
     using OrganizationDetailsInfo = IxteMexApiV9::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
 
     /// <summary>
@@ -44,7 +44,7 @@ namespace IxteMex.Api.V9 {
             // A successful result of an unexpected type falls through to the same failure as an
             // unsuccessful one.
             if(agentResult.Success) {
-                if(agentResult is CashServer.Services.Data.AgentTasks.DirectIoResult result) {
+                if(agentResult is Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult result) {
                     return result.ConvertToApi();
                 }
             }
@@ -60,7 +60,7 @@ namespace IxteMex.Api.V9 {
                 task.ConvertToBrarovo(cashRegister.Id, user),
                 user);
             if(agentResult.Success) {
-                if(agentResult is CashServer.Services.Data.AgentTasks.FiscalTagsResult result) {
+                if(agentResult is Brarovo.CashServer.Services.Data.AgentTasks.FiscalTagsResult result) {
                     return result.ConvertToApi();
                 }
             }
@@ -69,10 +69,10 @@ namespace IxteMex.Api.V9 {
 
         private static AutosearchDeviceSettingsResult AutosearchSettings(IUser user, ICashRegister cashRegister) {
             CheckCashregisterOperationPermission(user);
-            var task = new CashServer.Services.Data.FrontAgentMessages.AutosearchDeviceSettingsTask(cashRegister.Id, user);
+            var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.AutosearchDeviceSettingsTask(cashRegister.Id, user);
             var agentResult = Services.CashRegister.AutosearchSettings(cashRegister, task, user);
             if(agentResult.Success) {
-                if(agentResult is CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsResult result) {
+                if(agentResult is Brarovo.CashServer.Services.Data.AgentTasks.AutosearchDeviceSettingsResult result) {
                     return result.ConvertToApi();
                 }
             }
@@ -88,10 +88,10 @@ namespace IxteMex.Api.V9 {
                     a => a.ConvertToBrarovo())
                 .ToList();
 
-            var task = new CashServer.Services.Data.FrontAgentMessages.ConfigureDeviceSettingsTask(cashRegister.Id, user, convertedSettings);
+            var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.ConfigureDeviceSettingsTask(cashRegister.Id, user, convertedSettings);
             var agentResult = Services.CashRegister.ConfigureSettings(cashRegister, task, user);
             if(agentResult.Success) {
-                if(agentResult is CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsResult result) {
+                if(agentResult is Brarovo.CashServer.Services.Data.AgentTasks.ConfigureDeviceSettingsResult result) {
                     return result.ConvertToApi();
                 }
             }
@@ -135,11 +135,11 @@ namespace IxteMex.Api.V9 {
                     throw new CafeSessionException("Cannot get CheckFfd12Markingresult because some cash operations are blocking the cash register \"{0}\".", cashRegister.FriendlyName);
                 }
 
-                var task = new CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(cashRegister.Id, user, chequeSale.ConvertToBrarovo());
+                var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.CheckFfd12MarkingTask(cashRegister.Id, user, chequeSale.ConvertToBrarovo());
 
                 var agentResult = Services.CashRegister.CheckFfd12Marking(cashRegister, task, user);
                 if(agentResult.Success) {
-                    if(agentResult is CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult result) {
+                    if(agentResult is Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult result) {
                         return result.ConvertToApi();
                     }
                 }

@@ -22,7 +22,7 @@ namespace IxteMex.Api.V9 {
         /// Resolves a plugin-facing cafe session back to the internal record by its Id. It returns
         /// null when nothing is found and throws only for a null argument.
         /// </summary>
-        internal CashServer.Services.Data.ICafeSession TryGetCafeSessionSource(ICafeSession cafeSession) {
+        internal Brarovo.CashServer.Services.Data.ICafeSession TryGetCafeSessionSource(ICafeSession cafeSession) {
             // The trace level is read once per call so the Start and End lines agree even if
             // logging is reconfigured mid-call. It also skips the Guid and string.Format work when
             // tracing is off.
@@ -44,7 +44,7 @@ namespace IxteMex.Api.V9 {
             // Cafe sessions are looked up in FrontEntities, not ServerEntities like the
             // nomenclature codes and waiter teams below. Moving this lookup to the other store
             // would change which records can be found.
-            var result = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ICafeSession>(cafeSession.Id);
+            var result = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(cafeSession.Id);
             
             if(isTraceEnabled) {
                 Log.Trace(string.Format("End method TryGetCafeSessionSource from plugin “{0}” with {1} ({2})", plugin.Name, result, callId));
@@ -57,7 +57,7 @@ namespace IxteMex.Api.V9 {
         /// This is the throwing counterpart of TryGetOuterEconomicActivityNomenclatureCodeSource.
         /// It returns the internal record, not a projected plugin object.
         /// </summary>
-        internal CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode GetOuterEconomicActivityNomenclatureCodeSource(
+        internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode GetOuterEconomicActivityNomenclatureCodeSource(
             IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode
         ) {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -72,7 +72,7 @@ namespace IxteMex.Api.V9 {
             // The not-found exception names the plugin-facing interface type rather than the
             // internal one, so the plugin sees the type it passed in. When the lookup misses, the
             // End trace below is never written.
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id) ?? throw new EntityNotFoundException(outerEconomicActivityNomenclatureCode.Id, typeof(IOuterEconomicActivityNomenclatureCode));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id) ?? throw new EntityNotFoundException(outerEconomicActivityNomenclatureCode.Id, typeof(IOuterEconomicActivityNomenclatureCode));
             
             if(isTraceEnabled) {
                 Log.Trace(string.Format("End method GetOuterEconomicActivityNomenclatureCodeSource from plugin “{0}” with {1} ({2})", plugin.Name, result, callId));
@@ -85,7 +85,7 @@ namespace IxteMex.Api.V9 {
         /// Same lookup as GetOuterEconomicActivityNomenclatureCodeSource, but a miss returns null
         /// instead of throwing. A null argument still throws.
         /// </summary>
-        internal CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(
+        internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(
             IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode
         ) {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -97,7 +97,7 @@ namespace IxteMex.Api.V9 {
             if(outerEconomicActivityNomenclatureCode == null)
                 throw new ArgumentNullException("outerEconomicActivityNomenclatureCode");
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id);
             
             if(isTraceEnabled) {
                 Log.Trace(string.Format("End method TryGetOuterEconomicActivityNomenclatureCodeSource from plugin “{0}” with {1} ({2})", plugin.Name, result, callId));
@@ -110,7 +110,7 @@ namespace IxteMex.Api.V9 {
         /// Throwing variant. A miss raises EntityNotFoundException carrying the team's Id and the
         /// plugin-facing IWaiterTeam type.
         /// </summary>
-        internal CashServer.Services.Data.IWaiterTeam GetWaiterTeamSource(IWaiterTeam waiterTeam) {
+        internal Brarovo.CashServer.Services.Data.IWaiterTeam GetWaiterTeamSource(IWaiterTeam waiterTeam) {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if(isTraceEnabled) {
@@ -120,7 +120,7 @@ namespace IxteMex.Api.V9 {
             if(waiterTeam == null)
                 throw new ArgumentNullException("waiterTeam");
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id) ?? throw new EntityNotFoundException(waiterTeam.Id, typeof(IWaiterTeam));
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id) ?? throw new EntityNotFoundException(waiterTeam.Id, typeof(IWaiterTeam));
             
             if(isTraceEnabled) {
                 Log.Trace(string.Format("End method GetWaiterTeamSource from plugin “{0}” with {1} ({2})", plugin.Name, result, callId));
@@ -132,7 +132,7 @@ namespace IxteMex.Api.V9 {
         /// <summary>
         /// Non-throwing variant. Callers must handle a null result when the team Id is unknown.
         /// </summary>
-        internal CashServer.Services.Data.IWaiterTeam TryGetWaiterTeamSource(IWaiterTeam waiterTeam) {
+        internal Brarovo.CashServer.Services.Data.IWaiterTeam TryGetWaiterTeamSource(IWaiterTeam waiterTeam) {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if(isTraceEnabled) {
@@ -142,7 +142,7 @@ namespace IxteMex.Api.V9 {
             if(waiterTeam == null)
                 throw new ArgumentNullException("waiterTeam");
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id);
             
             if(isTraceEnabled) {
                 Log.Trace(string.Format("End method TryGetWaiterTeamSource from plugin “{0}” with {1} ({2})", plugin.Name, result, callId));
@@ -214,7 +214,7 @@ namespace IxteMex.Api.V9 {
             // ServerEntities returns null when nothing is found, and that null is handed to the
             // projector. The Get variant relies on this Try method producing null for an unknown
             // id.
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(id);
             // A new Projector is created for every call. No projector state is shared between
             // lookups.
             var result = new Projector().CreateFrom(source);
@@ -241,7 +241,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace(string.Format("Start method TryGetRoleById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, callId));
             }
 
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(id);
             var result = new Projector().CreateFrom(source);
 
             if(isTraceEnabled) {
@@ -266,7 +266,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace(string.Format("Start method TryGetTableById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, callId));
             }
 
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(id);
             var result = new Projector().CreateFrom(source);
 
             if(isTraceEnabled) {
@@ -291,7 +291,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace(string.Format("Start method TryGetRestaurantSectionById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, callId));
             }
 
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(id);
             var result = new Projector().CreateFrom(source);
 
             if(isTraceEnabled) {
@@ -317,7 +317,7 @@ namespace IxteMex.Api.V9 {
 
             // The internal record type here is IGroup, while the plugin-facing type is
             // ITerminalsGroup. The projector maps one to the other.
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(id);
             var result = new Projector().CreateFrom(source);
 
             if(isTraceEnabled) {
@@ -341,7 +341,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace(string.Format("Start method TryGetTerminalById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, callId));
             }
 
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(id);
             var result = new Projector().CreateFrom(source);
 
             if(isTraceEnabled) {
@@ -365,7 +365,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace(string.Format("Start method TryGetConceptionById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, callId));
             }
 
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(id);
             var result = new Projector().CreateFrom(source);
 
             if(isTraceEnabled) {
@@ -389,7 +389,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace(string.Format("Start method TryGetPointOfSaleById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, callId));
             }
 
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(id);
             var result = new Projector().CreateFrom(source);
 
             if(isTraceEnabled) {
@@ -413,7 +413,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace(string.Format("Start method TryGetOrderTypeById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, callId));
             }
 
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(id);
             var result = new Projector().CreateFrom(source);
 
             if(isTraceEnabled) {
@@ -437,7 +437,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace(string.Format("Start method TryGetProductById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, callId));
             }
 
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(id);
             var result = new Projector().CreateFrom(source);
 
             if(isTraceEnabled) {
@@ -462,7 +462,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace(string.Format("Start method TryGetProductGroupById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, callId));
             }
 
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(id);
             var result = new Projector().CreateFrom(source);
 
             if(isTraceEnabled) {
@@ -486,7 +486,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace(string.Format("Start method TryGetProductCategoryById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, callId));
             }
 
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(id);
             var result = new Projector().CreateFrom(source);
 
             if(isTraceEnabled) {
@@ -514,7 +514,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace(string.Format("Start method TryGetProductItemCategoryById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, callId));
             }
 
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductItemCategory>(id);
             var result = new Projector().CreateFrom(source);
 
             if(isTraceEnabled) {

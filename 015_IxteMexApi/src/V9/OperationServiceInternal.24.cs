@@ -40,7 +40,7 @@ namespace IxteMex.Api.V9
 			var tag = trace ? Guid.NewGuid().ToString() : string.Empty;
 			if (trace) Log.Trace($"Start method TryGetProductScaleById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
-			var entity = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(id);
+			var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(id);
 			// A new projector is made for each call, so no projector state is shared between
 			// lookups or between plugins.
 			var result = new V9.Data.Projector().CreateFrom(entity);
@@ -67,7 +67,7 @@ namespace IxteMex.Api.V9
 			var tag = trace ? Guid.NewGuid().ToString() : string.Empty;
 			if (trace) Log.Trace($"Start method TryGetMeasuringUnitById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
-			var entity = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMeasuringUnit>(id);
+			var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMeasuringUnit>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetMeasuringUnitById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -87,7 +87,7 @@ namespace IxteMex.Api.V9
 			var tag = trace ? Guid.NewGuid().ToString() : string.Empty;
 			if (trace) Log.Trace($"Start method TryGetProductSizeById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
-			var entity = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(id);
+			var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetProductSizeById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -107,7 +107,7 @@ namespace IxteMex.Api.V9
 			var tag = trace ? Guid.NewGuid().ToString() : string.Empty;
 			if (trace) Log.Trace($"Start method TryGetProductTagById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
-			var entity = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(id);
+			var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetProductTagById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -127,7 +127,7 @@ namespace IxteMex.Api.V9
 			var tag = trace ? Guid.NewGuid().ToString() : string.Empty;
 			if (trace) Log.Trace($"Start method TryGetProductTagGroupById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
-			var entity = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(id);
+			var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetProductTagGroupById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -149,7 +149,7 @@ namespace IxteMex.Api.V9
 
 			// The public compound item template is read from the stored modifier schema type.
 			// Changing the generic argument changes which records this id can match.
-			var entity = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(id);
+			var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetCompoundItemTemplateById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -169,7 +169,7 @@ namespace IxteMex.Api.V9
 			var tag = trace ? Guid.NewGuid().ToString() : string.Empty;
 			if (trace) Log.Trace($"Start method TryGetRemovalTypeById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
-			var entity = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(id);
+			var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetRemovalTypeById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -191,7 +191,7 @@ namespace IxteMex.Api.V9
 
 			// Orders come from the front store as the base order entity, so any order kind stored
 			// under that base type can match the id.
-			var entity = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(id);
+			var entity = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetOrderById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -215,11 +215,11 @@ namespace IxteMex.Api.V9
 
 			// Delivery orders are also in the front store, but under the delivery order entity
 			// type.
-			var entity = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(id);
+			var entity = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(id);
 			// No customer entity is supplied, so the delivery order is projected with an empty
 			// Maybe for its customer. Any customer details on the returned object come only from
 			// what the projector does without one.
-			var result = new V9.Data.Projector().CreateFrom(entity, default(Maybe<CashServer.Services.Data.ICustomerEntity>));
+			var result = new V9.Data.Projector().CreateFrom(entity, default(Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>));
 			if (trace) Log.Trace($"End method TryGetDeliveryOrderById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
 		}
@@ -240,7 +240,7 @@ namespace IxteMex.Api.V9
 			var tag = trace ? Guid.NewGuid().ToString() : string.Empty;
 			if (trace) Log.Trace($"Start method TryGetCookingPlaceTypeById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
-			var entity = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(id);
+			var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetCookingPlaceTypeById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -262,7 +262,7 @@ namespace IxteMex.Api.V9
 
 			// Price categories are stored as client price categories. The id must belong to that
 			// stored type, not to a different price type.
-			var entity = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(id);
+			var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetPriceCategoryById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -284,7 +284,7 @@ namespace IxteMex.Api.V9
 
 			// Discount types are read through the base discount type, so any stored subtype with
 			// this id can match.
-			var entity = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(id);
+			var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetDiscountTypeById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -304,7 +304,7 @@ namespace IxteMex.Api.V9
 			var tag = trace ? Guid.NewGuid().ToString() : string.Empty;
 			if (trace) Log.Trace($"Start method TryGetDiscountCardById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
-			var entity = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(id);
+			var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetDiscountCardById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -325,7 +325,7 @@ namespace IxteMex.Api.V9
 			if (trace) Log.Trace($"Start method TryGetKitchenOrderById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
 			// Kitchen orders are read from the front store, not the server store.
-			var entity = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Kitchen.IKitchenOrder>(id);
+			var entity = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetKitchenOrderById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -346,7 +346,7 @@ namespace IxteMex.Api.V9
 			if (trace) Log.Trace($"Start method TryGetProductStocksListById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
 			// A stocks list is read from the stored product stocks container with the same id.
-			var entity = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ProductStocks.IProductStocksContainer>(id);
+			var entity = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetProductStocksListById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -366,7 +366,7 @@ namespace IxteMex.Api.V9
 			var tag = trace ? Guid.NewGuid().ToString() : string.Empty;
 			if (trace) Log.Trace($"Start method TryGetDeliveryCancelCauseById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
-			var entity = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(id);
+			var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetDeliveryCancelCauseById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -387,7 +387,7 @@ namespace IxteMex.Api.V9
 			if (trace) Log.Trace($"Start method TryGetReserveById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
 			// Reservations are read from the front store as reserve entities.
-			var entity = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.IReserveEntity>(id);
+			var entity = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IReserveEntity>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetReserveById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -407,7 +407,7 @@ namespace IxteMex.Api.V9
 			var tag = trace ? Guid.NewGuid().ToString() : string.Empty;
 			if (trace) Log.Trace($"Start method TryGetRegionById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
-			var entity = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(id);
+			var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetRegionById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -427,7 +427,7 @@ namespace IxteMex.Api.V9
 			var tag = trace ? Guid.NewGuid().ToString() : string.Empty;
 			if (trace) Log.Trace($"Start method TryGetCityById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
-			var entity = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICity>(id);
+			var entity = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetCityById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -450,7 +450,7 @@ namespace IxteMex.Api.V9
 			// Streets and clients are read from the common store, while most catalogue records
 			// come from the server store. The store and the entity type must match, or the lookup
 			// finds nothing.
-			var entity = ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.IStreetEntity>(id);
+			var entity = ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetStreetById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;
@@ -471,7 +471,7 @@ namespace IxteMex.Api.V9
 			if (trace) Log.Trace($"Start method TryGetClientById from plugin “{plugin.Name}” with id=\"{id}\" ({tag})");
 
 			// A client is read from the stored customer entity in the common store.
-			var entity = ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.ICustomerEntity>(id);
+			var entity = ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(id);
 			var result = new V9.Data.Projector().CreateFrom(entity);
 			if (trace) Log.Trace($"End method TryGetClientById from plugin “{plugin.Name}” with {result} ({tag})");
 			return result;

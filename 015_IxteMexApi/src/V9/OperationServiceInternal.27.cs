@@ -36,7 +36,7 @@ namespace IxteMex.Api.V9
             var projector = new Projector();
             // Printing devices come from ServerEntities with deleted ones filtered out; an empty
             // store yields an empty list, not null.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPrintingDevice>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPrintingDevice>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             if (traceEnabled)
                 Log.Trace($"End method {nameof(IOperationServiceInternal.GetPrintingDeviceInfos)} from plugin “{plugin.Name}” with {result.Count} items ({guidString})");
@@ -52,7 +52,7 @@ namespace IxteMex.Api.V9
             var projector = new Projector();
             // Cafe sessions are read from FrontEntities through GetAll, with no not-deleted
             // filter, unlike the server entity lookups in this file.
-            var result = ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.ICafeSession>()
+            var result = ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.ICafeSession>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             if (traceEnabled)
                 Log.Trace($"End method {nameof(IOperationServiceInternal.GetCafeSessions)} from plugin “{plugin.Name}” with {result.Count} items ({guidString})");
@@ -67,7 +67,7 @@ namespace IxteMex.Api.V9
                 Log.Trace($"Start method {nameof(IOperationServiceInternal.GetWaiterTeams)} from plugin “{plugin.Name}” ({guidString})");
             var projector = new Projector();
             // Waiter teams use the same not-deleted server query as printing devices.
-            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IWaiterTeam>()
+            var result = ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IWaiterTeam>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             if (traceEnabled)
                 Log.Trace($"End method {nameof(IOperationServiceInternal.GetWaiterTeams)} from plugin “{plugin.Name}” with {result.Count} items ({guidString})");
@@ -83,7 +83,7 @@ namespace IxteMex.Api.V9
             var projector = new Projector();
             // Documents are read from FrontEntities through GetAll and projected from the document
             // entity type.
-            var result = ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.Documents.IDocumentEntity>()
+            var result = ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Documents.IDocumentEntity>()
                 .Select(e => projector.CreateFrom(e)).ToList();
             if (traceEnabled)
                 Log.Trace($"End method {nameof(IOperationServiceInternal.GetDocuments)} from plugin “{plugin.Name}” with {result.Count} items ({guidString})");
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V9
             }
             // The source is cast to IProductTreeEntity to reach Parent; the cast throws
             // InvalidCastException if the source does not implement that interface.
-            var result = new Projector().CreateFrom(((CashServer.Services.Data.IProductTreeEntity)value).Parent);
+            var result = new Projector().CreateFrom(((Brarovo.CashServer.Services.Data.IProductTreeEntity)value).Parent);
             if (traceEnabled)
                 Log.Trace($"End method {nameof(IOperationServiceInternal.TryGetParentByProduct)} from plugin “{plugin.Name}” with {result} ({guidString})");
             return result;
@@ -333,7 +333,7 @@ namespace IxteMex.Api.V9
             }
             // The same cast rule applies here: the resolved group source must implement
             // IProductTreeEntity or the cast throws.
-            var result = new Projector().CreateFrom(((CashServer.Services.Data.IProductTreeEntity)value).Parent);
+            var result = new Projector().CreateFrom(((Brarovo.CashServer.Services.Data.IProductTreeEntity)value).Parent);
             if (traceEnabled)
                 Log.Trace($"End method {nameof(IOperationServiceInternal.TryGetParentByProductGroup)} from plugin “{plugin.Name}” with {result} ({guidString})");
             return result;

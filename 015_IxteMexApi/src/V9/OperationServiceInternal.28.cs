@@ -27,7 +27,7 @@ namespace IxteMex.Api.V9
     using IProduct = Data.Assortment.IProduct;
     using IProductGroup = Data.Assortment.IProductGroup;
     using IUser = Data.Security.IUser;
-    using IUserServiceSource = CashServer.Services.Data.IUser;
+    using IUserServiceSource = Brarovo.CashServer.Services.Data.IUser;
     using IOrder = Data.Orders.IOrder;
     using 
         IOrderSource = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
@@ -114,7 +114,7 @@ namespace IxteMex.Api.V9
             var projector = new IxteMex.Api.V9.Data.Projector();
             // Subgroups are found by scanning every non-deleted group and comparing Parent with
             // the resolved source. Only direct children match, not deeper descendants.
-            var returnValue = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+            var returnValue = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
                 .Where(subGroup => subGroup.Parent == source)
                 .OrderBy(subGroup => subGroup.Position)
                 .ThenBy(subGroup => subGroup.Name)
@@ -145,7 +145,7 @@ namespace IxteMex.Api.V9
                 return null;
             }
             var projector = new IxteMex.Api.V9.Data.Projector();
-            var returnValue = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+            var returnValue = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
                 .Where(subGroup => subGroup.Parent == source)
                 .OrderBy(subGroup => subGroup.Position)
                 .ThenBy(subGroup => subGroup.Name)

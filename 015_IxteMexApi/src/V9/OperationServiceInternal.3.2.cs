@@ -27,7 +27,7 @@ namespace IxteMex.Api.V9 {
 
             // The exception carries the plugin-side interface type, not the server type, so the
             // error names the type the plugin caller passed in.
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id)
                 ?? throw new EntityNotFoundException(measuringUnit.Id, typeof(IMeasuringUnit));
 
             // Trace lines use the "Get..." name without the "Source" suffix; log filters built on
@@ -49,7 +49,7 @@ namespace IxteMex.Api.V9 {
 
             // Callers must null-check the result; this is the only difference from
             // GetMeasuringUnitSource.
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMeasuringUnit>(measuringUnit.Id);
 
             Log.Trace("End method TryGetMeasuringUnit with " + result);
 
@@ -67,7 +67,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("productSize");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(productSize.Id)
                 ?? throw new EntityNotFoundException(productSize.Id, typeof(IProductSize));
 
             Log.Trace("End method GetProductSize with " + result);
@@ -84,7 +84,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("productSize");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(productSize.Id);
 
             Log.Trace("End method TryGetProductSize with " + result);
 
@@ -102,7 +102,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("productTag");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(productTag.Id)
                 ?? throw new EntityNotFoundException(productTag.Id, typeof(IProductTag));
 
             Log.Trace("End method GetProductTag with " + result);
@@ -116,7 +116,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("productTag");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(productTag.Id);
 
             Log.Trace("End method TryGetProductTag with " + result);
 
@@ -134,7 +134,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("productTagGroup");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id)
                 ?? throw new EntityNotFoundException(productTagGroup.Id, typeof(IProductTagGroup));
 
             Log.Trace("End method GetProductTagGroup with " + result);
@@ -148,7 +148,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("productTagGroup");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
 
             Log.Trace("End method TryGetProductTagGroup with " + result);
 
@@ -167,7 +167,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("compoundItemTemplate");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id)
                 ?? throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(ICompoundItemTemplate));
 
             Log.Trace("End method GetCompoundItemTemplate with " + result);
@@ -185,7 +185,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("compoundItemTemplate");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
 
             Log.Trace("End method TryGetCompoundItemTemplate with " + result);
 
@@ -202,7 +202,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("removalType");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id)
                 ?? throw new EntityNotFoundException(removalType.Id, typeof(IRemovalType));
 
             Log.Trace("End method GetRemovalType with " + result);
@@ -216,7 +216,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("removalType");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id);
 
             Log.Trace("End method TryGetRemovalType with " + result);
 
@@ -236,7 +236,7 @@ namespace IxteMex.Api.V9 {
 
             // The result is the base order entity type, so any order kind stored under this Id can
             // be returned; callers that need a more specific type must check it themselves.
-            var result = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id)
                 ?? throw new EntityNotFoundException(order.Id, typeof(IOrder));
 
             Log.Trace("End method GetOrder with " + result);
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("order");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
 
             Log.Trace("End method TryGetOrder with " + result);
             return result;
@@ -271,7 +271,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("deliveryOrder");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id)
                 ?? throw new EntityNotFoundException(deliveryOrder.Id, typeof(IDeliveryOrder));
 
             Log.Trace("End method GetDeliveryOrder with " + result);
@@ -289,7 +289,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("deliveryOrder");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
 
             Log.Trace("End method TryGetDeliveryOrder with " + result);
             return result;
@@ -305,7 +305,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("cookingPlaceType");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id)
                 ?? throw new EntityNotFoundException(cookingPlaceType.Id, typeof(ICookingPlaceType));
 
             Log.Trace("End method GetCookingPlaceType with " + result);
@@ -319,7 +319,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("cookingPlaceType");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
 
             Log.Trace("End method TryGetCookingPlaceType with " + result);
 
@@ -337,7 +337,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("priceCategory");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id)
                 ?? throw new EntityNotFoundException(priceCategory.Id, typeof(IPriceCategory));
 
             Log.Trace("End method GetPriceCategory with " + result);
@@ -354,7 +354,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("priceCategory");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
 
             Log.Trace("End method TryGetPriceCategory with " + result);
 
@@ -372,7 +372,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("discountType");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id)
                 ?? throw new EntityNotFoundException(discountType.Id, typeof(IDiscountType));
 
             Log.Trace("End method GetDiscountType with " + result);
@@ -389,7 +389,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("discountType");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
 
             Log.Trace("End method TryGetDiscountType with " + result);
 
@@ -408,7 +408,7 @@ namespace IxteMex.Api.V9 {
                 throw new ArgumentNullException("discountCard");
             }
 
-            var result = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(discountCard.Id)
+            var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(discountCard.Id)
                 ?? throw new EntityNotFoundException(discountCard.Id, typeof(IDiscountCard));
 
             Log.Trace("End method GetDiscountCard with " + result);

@@ -578,7 +578,7 @@ namespace IxteMex.Api.V9
 
 		#region Callbacks
 
-		void IOperationServiceInternal.NotifyAboutDeliveryOrderStateChanged(CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
+		void IOperationServiceInternal.NotifyAboutDeliveryOrderStateChanged(Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
 		{
 			// Without a plugin handler the core's own fallback handles the event.
 			if (onDeliveryOrderStateChangedHandler == null)
@@ -594,7 +594,7 @@ namespace IxteMex.Api.V9
 			onDeliveryOrderStateChangedHandler(deliveryOrderApi);
 		}
 
-		void IOperationServiceInternal.WarnAboutDeliveryOrderTransferredToServer(CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
+		void IOperationServiceInternal.WarnAboutDeliveryOrderTransferredToServer(Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder deliveryOrder)
 		{
 			if (onDeliveryOrderTransferredToServerHandler == null)
 			{
@@ -632,7 +632,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
-		void IOperationServiceInternal.WarnAboutStateOfCompaniesCardsForOrderChanged(CashServer.Services.Data.Orders.IBaseOrder baseOrder, IOrderPrices orderPrices, IOrderTaxes orderTaxes, IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts, IReadOnlyCollection<IAppliedDiscountItem> appliedPrepayments)
+		void IOperationServiceInternal.WarnAboutStateOfCompaniesCardsForOrderChanged(Brarovo.CashServer.Services.Data.Orders.IBaseOrder baseOrder, IOrderPrices orderPrices, IOrderTaxes orderTaxes, IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts, IReadOnlyCollection<IAppliedDiscountItem> appliedPrepayments)
 		{
 			if (onStateOfCompaniesCardsForOrderChanged == null)
 			{
@@ -646,7 +646,7 @@ namespace IxteMex.Api.V9
 			onStateOfCompaniesCardsForOrderChanged(projector.CreateFrom(order, orderPrices, orderTaxes, appliedDiscounts, appliedPrepayments));
 		}
 
-		void IOperationServiceInternal.WarnAboutDeliveryToDishDiscountReady(CashServer.Services.Data.Orders.IBaseOrder baseOrder, IOrderPrices orderPrices, IOrderTaxes orderTaxes, IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts, IReadOnlyCollection<IAppliedDiscountItem> appliedPrepayments)
+		void IOperationServiceInternal.WarnAboutDeliveryToDishDiscountReady(Brarovo.CashServer.Services.Data.Orders.IBaseOrder baseOrder, IOrderPrices orderPrices, IOrderTaxes orderTaxes, IReadOnlyCollection<IAppliedDiscountItem> appliedDiscounts, IReadOnlyCollection<IAppliedDiscountItem> appliedPrepayments)
 		{
 			if (onDeliveryToDishDiscountForOrderReady == null)
 			{
@@ -902,7 +902,7 @@ namespace IxteMex.Api.V9
 			return screenToNavigate;
 		}
 
-		IScreenToNavigate IOperationServiceInternal.ShowOrder(Guid orderId, CashServer.Services.Data.Orders.IBaseOrderEntity order, [NotNull]ICashRegister cashRegister, Action<(IViewManager, IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, ICashRegisterInfo)> callback, Action<string> changeMessage)
+		IScreenToNavigate IOperationServiceInternal.ShowOrder(Guid orderId, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order, [NotNull]ICashRegister cashRegister, Action<(IViewManager, IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, ICashRegisterInfo)> callback, Action<string> changeMessage)
 		{
 			var screenToNavigate = operationsLock.Read(() =>
 			{
@@ -990,7 +990,7 @@ namespace IxteMex.Api.V9
 			return screenToNavigate;
 		}
 
-		void IOperationServiceInternal.TryInvokeDocumentCallback(Action<(IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument, IViewManager)> callback, CashServer.Services.Data.Documents.IDocumentEntity document, Action<string> changeMessage)
+		void IOperationServiceInternal.TryInvokeDocumentCallback(Action<(IxteMexApiV9::IxteMex.Api.Data.Documents.IDocument, IViewManager)> callback, Brarovo.CashServer.Services.Data.Documents.IDocumentEntity document, Action<string> changeMessage)
 		{
 			operationsLock.Read(() =>
 			{

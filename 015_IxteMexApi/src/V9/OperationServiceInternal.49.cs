@@ -82,7 +82,7 @@ namespace IxteMex.Api.V9 {
 			return this.projector.CreateFrom(e, default(Maybe<ICustomerEntity>));
 		}
 
-		private IRestaurantSection FromRestaurantSectionEntity(CashServer.Services.Data.IRestaurantSection e) {
+		private IRestaurantSection FromRestaurantSectionEntity(Brarovo.CashServer.Services.Data.IRestaurantSection e) {
 			return this.projector.CreateFrom(e);
 		}
 
@@ -93,17 +93,17 @@ namespace IxteMex.Api.V9 {
 
 		private
 		IPointOfSale
-		FromPointOfSale(CashServer.Services.Data.IPointOfSale e) {
+		FromPointOfSale(Brarovo.CashServer.Services.Data.IPointOfSale e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private ITerminal FromTerminal(CashServer.Services.Data.ITerminal e) {
+		private ITerminal FromTerminal(Brarovo.CashServer.Services.Data.ITerminal e) {
 			return this.projector.CreateFrom(e);
 		}
 
 		private
 		IProduct
-		FromProduct(CashServer.Services.Data.IProduct e) {
+		FromProduct(Brarovo.CashServer.Services.Data.IProduct e) {
 			return this.projector.CreateFrom(e);
 		}
 
@@ -119,27 +119,27 @@ namespace IxteMex.Api.V9 {
 
 		private
 		IProductSize
-		FromProductSize(CashServer.Services.Data.IProductSize e) {
+		FromProductSize(Brarovo.CashServer.Services.Data.IProductSize e) {
 			return this.projector.CreateFrom(e);
 		}
 
 		private
 		IClient
-		FromClient(CashServer.Services.Data.ICustomerEntity e) {
+		FromClient(Brarovo.CashServer.Services.Data.ICustomerEntity e) {
 			return this.projector.CreateFrom(e);
 		}
 
 		private
 		IStreet
-		FromStreet(CashServer.Services.Data.IStreetEntity e) {
+		FromStreet(Brarovo.CashServer.Services.Data.IStreetEntity e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private ITable FromTable(CashServer.Services.Data.ITable e) {
+		private ITable FromTable(Brarovo.CashServer.Services.Data.ITable e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private IReserve FromReserve(CashServer.Services.Data.IReserveEntity o) {
+		private IReserve FromReserve(Brarovo.CashServer.Services.Data.IReserveEntity o) {
 			return this.projector.CreateFrom(o);
 		}
 
@@ -152,31 +152,31 @@ namespace IxteMex.Api.V9 {
 
 		private
 		IRemovalType
-		RemovalTypeInfo(CashServer.Services.Data.IRemovalType e) {
+		RemovalTypeInfo(Brarovo.CashServer.Services.Data.IRemovalType e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private IDonationType DonationTypeInfo(CashServer.Services.Data.IDonationType e) {
+		private IDonationType DonationTypeInfo(Brarovo.CashServer.Services.Data.IDonationType e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private IPaymentType PaymentTypeInfo(CashServer.Services.Data.IPaymentType e) {
+		private IPaymentType PaymentTypeInfo(Brarovo.CashServer.Services.Data.IPaymentType e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private IAllergenGroup AllergenGroup(CashServer.Services.Data.IAllergenGroup e) {
+		private IAllergenGroup AllergenGroup(Brarovo.CashServer.Services.Data.IAllergenGroup e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private IRole FromRole(CashServer.Services.Data.IRole e) {
+		private IRole FromRole(Brarovo.CashServer.Services.Data.IRole e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private IPreliminaryOrder FromPreliminaryOrder(CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder e) {
+		private IPreliminaryOrder FromPreliminaryOrder(Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private IKitchenOrder ConvertKitchenOrder(CashServer.Services.Data.Kitchen.IKitchenOrder e) {
+		private IKitchenOrder ConvertKitchenOrder(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder e) {
 			return this.projector.CreateFrom(e);
 		}
 
@@ -201,18 +201,18 @@ namespace IxteMex.Api.V9 {
 			return this.Enumerate(this.ctx.DeliveryOrders.Where(order => order.LocalRevision > revisionFrom && order.IsOrderStatusValid(true)), this.deletedOrders, o => new ChangedEntity<IDeliveryOrder>(o.Id, this.FromDeliveryOrderEntity(o), o.LocalRevision));
 		}
 
-		private static bool IsSessionOfCashRegister(CashServer.Services.Data.ICafeSession session, CashServer.Services.Data.ICashRegister cashRegister) {
+		private static bool IsSessionOfCashRegister(Brarovo.CashServer.Services.Data.ICafeSession session, Brarovo.CashServer.Services.Data.ICashRegister cashRegister) {
 			// Compares by Id rather than by reference, so different instances of the same cash
 			// register still match; session.CashRegister must not be null.
 			return session.CashRegister.Id == cashRegister.Id;
 		}
 
-		private static bool HasDetailedVatInvoiceInfo(CashServer.Services.Data.Orders.IBaseOrder order, CashServer.Services.Data.IBaseOrderGuest guest) {
+		private static bool HasDetailedVatInvoiceInfo(Brarovo.CashServer.Services.Data.Orders.IBaseOrder order, Brarovo.CashServer.Services.Data.IBaseOrderGuest guest) {
 			// A missing DetailedVatInvoiceInfo dictionary counts as "no info" instead of throwing.
 			return order.DetailedVatInvoiceInfo?.ContainsKey(guest.Id) ?? false;
 		}
 
-		private static bool HasDetailedVatInvoiceParameters(CashServer.Services.Data.Orders.IBaseOrder order, CashServer.Services.Data.IBaseOrderGuest guest) {
+		private static bool HasDetailedVatInvoiceParameters(Brarovo.CashServer.Services.Data.Orders.IBaseOrder order, Brarovo.CashServer.Services.Data.IBaseOrderGuest guest) {
 			// A null DetailedVatInvoiceParameters dictionary yields false, the same as a guest
 			// absent from it.
 			return order.DetailedVatInvoiceParameters?.ContainsKey(guest.Id) ?? false;
@@ -220,7 +220,7 @@ namespace IxteMex.Api.V9 {
 
 		/// <summary>Конвертирует прошлый заказ в возвратный продукт заказа.</summary>
 		/// <exception cref="ConstraintViolationException"></exception>
-		private IEnumerable<ReturnProductData> ConvertReturnProductData(IEnumerable<PastOrderItem> items, PastOrder pastOrder, CashServer.Services.Data.IRestaurantSection section, CashServer.Services.Data.ICashRegister cashRegister, CashServer.Services.Data.IPaymentType paymentType, bool withWriteoff, CashServer.Services.Data.IOrderType orderType, ITaxationSystem taxationSystem) {
+		private IEnumerable<ReturnProductData> ConvertReturnProductData(IEnumerable<PastOrderItem> items, PastOrder pastOrder, Brarovo.CashServer.Services.Data.IRestaurantSection section, Brarovo.CashServer.Services.Data.ICashRegister cashRegister, Brarovo.CashServer.Services.Data.IPaymentType paymentType, bool withWriteoff, Brarovo.CashServer.Services.Data.IOrderType orderType, ITaxationSystem taxationSystem) {
 			// Iterator method: nothing here, including the empty and main-dish checks, runs until
 			// the caller starts enumerating the result, so the exceptions surface on the first
 			// MoveNext, not at the call.

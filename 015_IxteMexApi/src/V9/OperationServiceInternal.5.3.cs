@@ -455,7 +455,7 @@ namespace IxteMex.Api.V9
 		{
 			// Declared outside the try so the finally block can release whatever lock was taken,
 			// even when a later check throws.
-			CashServer.Services.Data.LockInfo.ILockHolder orderLock = null;
+			Brarovo.CashServer.Services.Data.LockInfo.ILockHolder orderLock = null;
 			try
 			{
 				orderLock = GetLockSilent(order);
@@ -557,7 +557,7 @@ namespace IxteMex.Api.V9
 
 		bool RemoveOrderClient(IUser user, IBaseOrderEntity order, ICustomer customer)
 		{
-			CashServer.Services.Data.LockInfo.ILockHolder orderLock = null;
+			Brarovo.CashServer.Services.Data.LockInfo.ILockHolder orderLock = null;
 			try
 			{
 				orderLock = GetLockSilent(order);

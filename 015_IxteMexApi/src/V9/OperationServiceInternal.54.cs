@@ -473,7 +473,7 @@ namespace IxteMex.Api.V9 {
                 // The front delivery settings are read as a singleton from FrontEntities and
                 // projected in place; there is no helper method as with the host delivery
                 // settings.
-                var result = new Data.Projector().CreateFrom(Services.FrontEntities.GetSingleton<CashServer.Services.Data.IFrontDeliverySettings>());
+                var result = new Data.Projector().CreateFrom(Services.FrontEntities.GetSingleton<Brarovo.CashServer.Services.Data.IFrontDeliverySettings>());
 
                 Log.Trace("End method GetFrontDeliverySettings with " + result);
                 return result;

@@ -142,7 +142,7 @@ namespace IxteMex.Api.V9
             return Services.Config.NeedSplitOrderBetweenCashRegisters;
         }
 
-        private static void OpenCafeSession(CashServer.Services.Data.IUser user)
+        private static void OpenCafeSession(Brarovo.CashServer.Services.Data.IUser user)
         {
             EditSessionWriter.CheckPermission(user, "open cafe session", Permission.CAN_OPEN_CAFE_SESSION);
             // The check reads the fiscal group override flag, not
@@ -206,7 +206,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private void CloseCafeSession(CashServer.Services.Data.IUser user)
+        private void CloseCafeSession(Brarovo.CashServer.Services.Data.IUser user)
         {
             EditSessionWriter.CheckPermission(user, "close cafe session", Permission.CAN_CLOSE_SESSION);
             if (Services.Config.Group.Current.AllowFiscalGroupOverride.MultiCashRegisterConfiguration)
@@ -388,7 +388,7 @@ namespace IxteMex.Api.V9
             return cafeSession.GetCash();
         }
 
-        private static PostResult OpenCashRegisterSession(CashServer.Services.Data.IUser user, ICashRegister cashRegister)
+        private static PostResult OpenCashRegisterSession(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister)
         {
             // This is the inverse of the gate in OpenCafeSession. It is allowed only when the
             // license module is present.
@@ -415,7 +415,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private static PostResult DoZReport(CashServer.Services.Data.IUser user, ICashRegister cashRegister,
+        private static PostResult DoZReport(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister,
             bool printCashRegisterTape)
         {
             if (!Services.License.IsModulePresent(21052601))
@@ -441,7 +441,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private static void CashRegisterOpenDrawer(CashServer.Services.Data.IUser user, ICashRegister cashRegister, bool ignoreSuspending)
+        private static void CashRegisterOpenDrawer(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister, bool ignoreSuspending)
         {
             CheckCashregisterOperationPermission(user);
             
@@ -454,7 +454,7 @@ namespace IxteMex.Api.V9
             }
         }
         
-        private static bool CashRegisterDrawerIsOpened(CashServer.Services.Data.IUser user, ICashRegister cashRegister)
+        private static bool CashRegisterDrawerIsOpened(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
             // The drawer state is read without taking the cash register lock, unlike opening the
@@ -462,7 +462,7 @@ namespace IxteMex.Api.V9
             return Services.CashRegister.IsDrawerOpened(cashRegister, null);
         }
 
-        private static PostResult GetCashRegisterData(CashServer.Services.Data.IUser user, ICashRegister cashRegister)
+        private static PostResult GetCashRegisterData(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
 
@@ -479,7 +479,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private static CashRegisterStatus GetCashRegisterStatus(CashServer.Services.Data.IUser user, ICashRegister cashRegister,
+        private static CashRegisterStatus GetCashRegisterStatus(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister,
             IReadOnlyList<CashRegisterStatusField> statusFields)
         {
             CheckCashregisterOperationPermission(user);

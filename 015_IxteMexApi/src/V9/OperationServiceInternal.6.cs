@@ -122,7 +122,7 @@ namespace IxteMex.Api.V9 {
 			=> ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(
 				providerId,
 				() => Task.Run(() => getServicesCallback()).Result.Select(x => (x.Item1, x.Item2, true, null as byte[], null as string)).ToArray(), // (Id, Name, ShowMap, hex color, icon)
-				(_, courierServiceId, _) => new CashServer.Services.Data.Deliveries.DeliveryOfferChooserDialogResult(),
+				(_, courierServiceId, _) => new Brarovo.CashServer.Services.Data.Deliveries.DeliveryOfferChooserDialogResult(),
 				() => new InvalidOperationException("External courier service has already been registered."));
 		
 		private IDisposable RegisterExternalCourierServicesProvider(
@@ -157,7 +157,7 @@ namespace IxteMex.Api.V9 {
 					var projector = new RF_API.V9.Data.Projector();
 					// Anything that is not a delivery order entity is taken to be a delivery order
 					// builder; any other type makes the cast throw.
-					var order = (deliveryOrder as IDeliveryOrderEntity) ?? ((CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder)deliveryOrder).ToBaseOrder();
+					var order = (deliveryOrder as IDeliveryOrderEntity) ?? ((Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder)deliveryOrder).ToBaseOrder();
 					var apiDeliveryOrder = projector.CreateFrom(order, new Maybe<ICustomerEntity>());
 
 					return handler(apiDeliveryOrder).ConvertFromApi();
@@ -192,7 +192,7 @@ namespace IxteMex.Api.V9 {
 		private void DeleteOrder(IUser user, IBaseOrderEntity order)
 		{
 			// Delivery orders are cancelled through CancelNewDelivery and are never deleted here.
-			if(order is CashServer.Services.Data.Deliveries.IDeliveryOrder) {
+			if(order is Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder) {
 				throw new EntityUsingException(order.Id, "Delivery orders cannot be deleted. Use “{0}” method to cancel them.", nameof(CancelNewDelivery));
 			}
 			
@@ -233,7 +233,7 @@ namespace IxteMex.Api.V9 {
 					token,
 					user,
 					permissionChecker,
-					CashServer.Services.Helpers.ServiceBackgroundRunner.Silent,
+					Brarovo.CashServer.Services.Helpers.ServiceBackgroundRunner.Silent,
 					null,
 					PluginCallerDeterminator.Instance,
 					true,
@@ -242,7 +242,7 @@ namespace IxteMex.Api.V9 {
 					true,
 					null
 				);
-			} catch (CashServer.Services.Exceptions.DeleteOperationException e) {
+			} catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException e) {
 				// Delete failures from the cash service are passed to the plugin as entity usage
 				// errors that keep the original message.
 				throw new EntityUsingException(orderBuilder.Id, $"Can't delete order. {e.Message}");
@@ -265,7 +265,7 @@ namespace IxteMex.Api.V9 {
 				}
 
 				var reserveBuilder = reserve.CreateBuilder();
-				reserveBuilder.Status = CashServer.Services.Data.ReserveStatus.Cancelled;
+				reserveBuilder.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Cancelled;
 				reserveBuilder.CancelCause = reason.ConvertCancelCause();
 				EditSessionWriter.UpdateReserveModificationInfo(reserveBuilder, user);
 				// The reserve is saved as cancelled before the order is deleted, under the same
@@ -306,7 +306,7 @@ namespace IxteMex.Api.V9 {
 
 		private static void CheckOrderCanBeDeleted(IBaseOrder order, IUser user, bool checkSession = true)
 		{
-			if(order.Status == CashServer.Services.Data.OrderStatus.Deleted) {
+			if(order.Status == Brarovo.CashServer.Services.Data.OrderStatus.Deleted) {
 				throw new EntityUsingException(order.Id, "Cannot delete already deleted order.");
 			}
 
@@ -387,7 +387,7 @@ namespace IxteMex.Api.V9 {
 				EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
 				EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
 
-				if(order is CashServer.Services.Data.Deliveries.IDeliveryOrder)
+				if(order is Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder)
 					throw new ConstraintViolationException("Cannot split delivery order.");
 
 				var builder = order.CreateBuilder();
@@ -412,7 +412,7 @@ namespace IxteMex.Api.V9 {
 					}
 				}
 
-				var opsList = new List<CashServer.Services.OrderPaymentInfo>();
+				var opsList = new List<Brarovo.CashServer.Services.OrderPaymentInfo>();
 				try {
 					// releaseOrders is true, so the returned payment infos hold the split order
 					// builders that are read after they are disposed.
@@ -424,7 +424,7 @@ namespace IxteMex.Api.V9 {
 						pluginCallerDeterminator: PluginCallerDeterminator.Instance,
 						cashRegisterForReturn: cashRegisterForReturn
 					));
-				} catch (CashServer.Services.Exceptions.CashRegisterOperationException e) {
+				} catch (Brarovo.CashServer.Services.Exceptions.CashRegisterOperationException e) {
 					// Cash register failures in the split are reported to the plugin as device
 					// errors.
 					throw new DeviceException(

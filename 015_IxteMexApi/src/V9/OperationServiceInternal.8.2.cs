@@ -33,7 +33,7 @@ namespace IxteMex.Api.V9
 			// before it crosses the marshal-by-ref boundary to the add-in. If there are no
 			// entities, the result is an empty list, never null.
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductScale>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductScale>()
 				select projector.CreateFrom(entity)).ToList();
 
 			// Concatenation uses the list's ToString, which for List<T> gives its type name rather
@@ -48,7 +48,7 @@ namespace IxteMex.Api.V9
 
 			var projector = new Projector();
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMeasuringUnit>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMeasuringUnit>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetMeasuringUnits with " + result);
@@ -61,7 +61,7 @@ namespace IxteMex.Api.V9
 
 			var projector = new Projector();
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductSize>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductSize>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetProductSizes with " + result);
@@ -74,7 +74,7 @@ namespace IxteMex.Api.V9
 
 			var projector = new Projector();
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductTag>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductTag>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetProductTags with " + result);
@@ -87,7 +87,7 @@ namespace IxteMex.Api.V9
 
 			var projector = new Projector();
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductTagGroup>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductTagGroup>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetProductTagGroups with " + result);
@@ -102,7 +102,7 @@ namespace IxteMex.Api.V9
 			// Compound item templates come from modifier schema entities. The source type differs
 			// from the API name, so a change to IModifierSchema affects this method.
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IModifierSchema>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IModifierSchema>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetCompoundItemTemplates with " + result);
@@ -115,7 +115,7 @@ namespace IxteMex.Api.V9
 
 			var projector = new Projector();
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICookingPlaceType>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICookingPlaceType>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetCookingPlaceTypes with " + result);
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V9
 			var projector = new Projector();
 			// Price categories are read from client price category entities.
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IClientPriceCategory>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IClientPriceCategory>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetPriceCategories with " + result);
@@ -144,7 +144,7 @@ namespace IxteMex.Api.V9
 			// Discount types are read from IBaseDiscountType, so every non-deleted entity of that
 			// base type is projected.
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IBaseDiscountType>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IBaseDiscountType>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetDiscountTypes with " + result);
@@ -157,7 +157,7 @@ namespace IxteMex.Api.V9
 
 			var projector = new Projector();
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDiscountCard>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDiscountCard>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetDiscountCards with " + result);
@@ -174,7 +174,7 @@ namespace IxteMex.Api.V9
 			// deleted-entity filter is applied to stock containers here. Each container becomes
 			// one stocks list.
 			var result = (
-				from entity in ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
+				from entity in ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetProductStocksLists with " + result);
@@ -187,7 +187,7 @@ namespace IxteMex.Api.V9
 
 			var projector = new Projector();
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDeliveryCancelCause>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetDeliveryCancelCauses with " + result);
@@ -200,7 +200,7 @@ namespace IxteMex.Api.V9
 
 			var projector = new Projector();
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRegion>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetRegions with " + result);
@@ -213,7 +213,7 @@ namespace IxteMex.Api.V9
 
 			var projector = new Projector();
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICity>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICity>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetCities with " + result);
@@ -226,7 +226,7 @@ namespace IxteMex.Api.V9
 
 			var projector = new Projector();
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMarketingSource>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMarketingSource>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetMarketingSources with " + result);
@@ -241,7 +241,7 @@ namespace IxteMex.Api.V9
 			// Survey items come from the Survey sub-namespace of the server data types, not the
 			// root one.
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.Survey.ISurveyItem>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetSurveyItems with " + result);
@@ -254,7 +254,7 @@ namespace IxteMex.Api.V9
 
 			var projector = new Projector();
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentType>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetPaymentTypes with " + result);
@@ -267,7 +267,7 @@ namespace IxteMex.Api.V9
 
 			var projector = new Projector();
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITaxCategory>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITaxCategory>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetTaxCategories with " + result);
@@ -282,7 +282,7 @@ namespace IxteMex.Api.V9
 			// Cash register infos are projections of ICashRegister entities, one info per
 			// non-deleted register.
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICashRegister>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICashRegister>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetCashRegisterInfos with " + result);
@@ -297,7 +297,7 @@ namespace IxteMex.Api.V9
 			// Printing device infos are projections of IPrintingDevice entities, one info per
 			// non-deleted device.
 			var result = (
-				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPrintingDevice>()
+				from entity in ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPrintingDevice>()
 				select projector.CreateFrom(entity)).ToList();
 
 			Log.Trace("End method GetPrintingDeviceInfos with " + result);

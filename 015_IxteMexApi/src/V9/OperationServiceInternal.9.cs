@@ -46,7 +46,7 @@ namespace IxteMex.Api.V9 {
 					// Only DeleteOperationException is turned into EntityUsingException; other
 					// exceptions pass through unchanged.
 					Services.Orders.DeleteOrderWithoutEvents(order, lh.LockedObjects, user, PluginCallerDeterminator.Instance, null);
-				} catch (CashServer.Services.Exceptions.DeleteOperationException ex) {
+				} catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException ex) {
 					throw new EntityUsingException(order.Id, $"Can't delete order. {ex.Message}");
 				}
 			}
@@ -75,7 +75,7 @@ namespace IxteMex.Api.V9 {
 				var deliveryCancellationParams = new DeliveryCancellationParams(cancelCause, null, DateTime.Now);
 				try {
 					Services.Orders.DeleteOrderWithoutEvents(order, lh.LockedObjects, user, PluginCallerDeterminator.Instance, deliveryCancellationParams);
-				} catch (CashServer.Services.Exceptions.DeleteOperationException ex) {
+				} catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException ex) {
 					throw new EntityUsingException(order.Id, $"Can't delete order. {ex.Message}");
 				}
 			}
@@ -128,7 +128,7 @@ namespace IxteMex.Api.V9 {
                 // silent payment support. External items must be processed externally or support
                 // silent payment. An item that is neither is refused.
                 if (paymentItem.IsPreliminary) {
-                    if (!(orderBuilder is CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder)) {
+                    if (!(orderBuilder is Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder)) {
                         throw new ArgumentException($"Preliminary payment items can only be used for delivery orders.");
                     }
                     if (paymentItem.IsExternal) {
@@ -161,7 +161,7 @@ namespace IxteMex.Api.V9 {
                 // Unless the setting allows prepay and close on different terminals, every
                 // existing prepay of a delivery order must belong to a register local to this
                 // terminal.
-                if (order is CashServer.Services.Data.Deliveries.IDeliveryOrderEntity && !Services.Config.CanPrepayAndCloseDeliveryOrderOnDifferentTerminals) {
+                if (order is Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity && !Services.Config.CanPrepayAndCloseDeliveryOrderOnDifferentTerminals) {
                     var localCashRegisterIds = Services.LocalDevices.CashRegisters;
                     if (order.GetPrepayDictionary().Any(pi => !localCashRegisterIds.Contains(pi.Key))) {
                         throw new ConstraintViolationException($"Delivery order can not contain prepays on different cash registers due to settings.");
@@ -196,7 +196,7 @@ namespace IxteMex.Api.V9 {
                     // The item is removed from the preliminary or external collection and its flag
                     // cleared before it is marked as prepay, so it is never listed as both.
                     if (paymentItem.IsPreliminary) {
-                        Services.Orders.RemovePreliminaryPaymentItem((CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder)orderBuilder, paymentItem);
+                        Services.Orders.RemovePreliminaryPaymentItem((Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder)orderBuilder, paymentItem);
                         paymentItem.IsPreliminary = false;
                     } else if (paymentItem.IsExternal) {
                         Services.Orders.RemoveExternalPaymentItemForce(orderBuilder, paymentItem);
@@ -216,8 +216,8 @@ namespace IxteMex.Api.V9 {
                     try {
 						// Only BrarovoException is logged and wrapped. Other exceptions leave the
 						// method without the save below.
-						Services.Orders.CheckAndProcessPrepay(orderBuilder, paymentItem, cafeSession, authData.User, lh.LockedObjects, CashServer.Services.Helpers.ServiceBackgroundRunner.SilentAction);
-						Services.Orders.AddPrepays(orderBuilder, cafeSession, new[] { paymentItem }, authData, lh.LockedObjects, null, CashServer.Services.Helpers.ServiceBackgroundRunner.SilentAction, chequeAdditionalInfo.ConvertFromApi(), paymentItem.TaxationSystem, organizationDetailsInfo.ConvertFromApi(), null, false, fixedDiscountInfo, prices, taxes, PluginCallerDeterminator.Instance, true);
+						Services.Orders.CheckAndProcessPrepay(orderBuilder, paymentItem, cafeSession, authData.User, lh.LockedObjects, Brarovo.CashServer.Services.Helpers.ServiceBackgroundRunner.SilentAction);
+						Services.Orders.AddPrepays(orderBuilder, cafeSession, new[] { paymentItem }, authData, lh.LockedObjects, null, Brarovo.CashServer.Services.Helpers.ServiceBackgroundRunner.SilentAction, chequeAdditionalInfo.ConvertFromApi(), paymentItem.TaxationSystem, organizationDetailsInfo.ConvertFromApi(), null, false, fixedDiscountInfo, prices, taxes, PluginCallerDeterminator.Instance, true);
                         if (sumPaidPlusPrepaidAndExternal && paymentItem.Type.CashMemoChequeCopiesCount > 0) {
                             IxteMex.Api.Print.PrintManager.Instance.PrintCashMemo(orderBuilder, cafeSession, paymentItem.Type.CashMemoChequeCopiesCount);
                             Services.FrontEvents.FireOrderCashMemoPrinted(orderBuilder, user, cafeSession.CashRegister, cafeSession.Number, cafeSession.Id);
@@ -241,7 +241,7 @@ namespace IxteMex.Api.V9 {
         /// isReturnUnfiscalWhenCannotReturnFiscal choice decides between an unfiscal return and an
         /// exception.
         /// </summary>
-        private bool IsPrepayReturnFiscal(CashServer.Services.Data.IPaymentItem paymentItem, CashServer.Services.Data.PrepayStatus status, bool isDeliveryOrder, bool isReturnUnfiscalWhenCannotReturnFiscal) {
+        private bool IsPrepayReturnFiscal(Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, Brarovo.CashServer.Services.Data.PrepayStatus status, bool isDeliveryOrder, bool isReturnUnfiscalWhenCannotReturnFiscal) {
             // True only for delivery orders when prepay and close on different terminals is not
             // allowed; in that case such prepays cannot be returned at all.
             var canPrepayAndCloseDeliveryOrderOnDifferentTerminals = isDeliveryOrder && !Services.Config.CanPrepayAndCloseDeliveryOrderOnDifferentTerminals;
@@ -249,7 +249,7 @@ namespace IxteMex.Api.V9 {
             var result = false;
             if (paymentItem.Type.PrintCheque) {
                 switch (status) {
-                    case CashServer.Services.Data.PrepayStatus.OpenFiscalized:
+                    case Brarovo.CashServer.Services.Data.PrepayStatus.OpenFiscalized:
                         if (canPrepayAndCloseDeliveryOrderOnDifferentTerminals) {
                             throw new CafeSessionException("Prepay was made in closed cafe session. Unable to return prepay.");
                         }
@@ -259,7 +259,7 @@ namespace IxteMex.Api.V9 {
                             throw new CafeSessionException($"Prepay was made in closed cafe session. Unable to return fiscal prepay as unfiscal when {nameof(isReturnUnfiscalWhenCannotReturnFiscal)} is {isReturnUnfiscalWhenCannotReturnFiscal}.");
                         }
                         break;
-                    case CashServer.Services.Data.PrepayStatus.OpenOnOtherTerminal:
+                    case Brarovo.CashServer.Services.Data.PrepayStatus.OpenOnOtherTerminal:
                         if (canPrepayAndCloseDeliveryOrderOnDifferentTerminals) {
                             throw new CafeSessionException("Prepay was made in active cafe session on another terminal. Unable to return prepay. " + $"Use cash register: #{paymentItem.CashRegister?.Number} “{paymentItem.CashRegister?.FriendlyName}”.");
                         }
@@ -270,7 +270,7 @@ namespace IxteMex.Api.V9 {
                         }
                         break;
                     // A prepay from the current local session is always returned fiscally.
-                    case CashServer.Services.Data.PrepayStatus.OpenLocal:
+                    case Brarovo.CashServer.Services.Data.PrepayStatus.OpenLocal:
                         result = true;
                         break;
                     default:
@@ -280,7 +280,7 @@ namespace IxteMex.Api.V9 {
             return result;
         }
 
-        private void DeletePrepayInternal(IUser user, IBaseOrderEntity order, CashServer.Services.Data.IPaymentItem item, (CashServer.Services.Data.PrepayStatus, CashServer.Services.Data.ICafeSession) statusAndSession, CashServer.Services.Data.LockInfo.ILockedObjectsToken token, bool isPrepayReturnFiscal, ChequeAdditionalInfo chequeAdditionalInfo) {
+        private void DeletePrepayInternal(IUser user, IBaseOrderEntity order, Brarovo.CashServer.Services.Data.IPaymentItem item, (Brarovo.CashServer.Services.Data.PrepayStatus, Brarovo.CashServer.Services.Data.ICafeSession) statusAndSession, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, bool isPrepayReturnFiscal, ChequeAdditionalInfo chequeAdditionalInfo) {
             var (status, cafeSession) = statusAndSession;
             // A fiscal return needs all four conditions: the register supports cancellation, the
             // item was not fiscalized externally, the type prints a cheque, and the caller asked
@@ -293,10 +293,10 @@ namespace IxteMex.Api.V9 {
             // checked on the fresh builder.
             EditSessionWriter.CheckOrderStatusIsOpen(orderBuilder.Status);
             EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
-            var prices = CashServer.Services.ServiceFactory.Instance.PriceList.CalculateOrGetFixedPriceInfos(orderBuilder);
+            var prices = Brarovo.CashServer.Services.ServiceFactory.Instance.PriceList.CalculateOrGetFixedPriceInfos(orderBuilder);
             try {
                 Services.Orders.DeletePrepay(orderBuilder, cafeSession, item, authData, token, null, null,
-                    chequeAdditionalInfo.ConvertFromApi(), null, isReturnFiscal, isPrepayReturnFiscal, status == CashServer.Services.Data.PrepayStatus.OpenFiscalized,
+                    chequeAdditionalInfo.ConvertFromApi(), null, isReturnFiscal, isPrepayReturnFiscal, status == Brarovo.CashServer.Services.Data.PrepayStatus.OpenFiscalized,
                 prices, PluginCallerDeterminator.Instance, true);
                 // The encashment check runs only after a successful deletion, inside the same
                 // wrapping try.
@@ -308,7 +308,7 @@ namespace IxteMex.Api.V9 {
             Log.Debug($"Prepay (id={item.Id}, sum={item.Sum}) deletion for order {order.ToLogString()} by user {user.Name} ({user.Id}) completed.");
         }
 
-        private void UnprocessPaymentInternal(IUser user, IBaseOrderEntity order, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal, CashServer.Services.Data.IPaymentItem paymentItem, CashServer.Services.Data.LockInfo.ILockHolder lh, (CashServer.Services.Data.PrepayStatus, CashServer.Services.Data.ICafeSession) statusAndSession) {
+        private void UnprocessPaymentInternal(IUser user, IBaseOrderEntity order, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal, Brarovo.CashServer.Services.Data.IPaymentItem paymentItem, Brarovo.CashServer.Services.Data.LockInfo.ILockHolder lh, (Brarovo.CashServer.Services.Data.PrepayStatus, Brarovo.CashServer.Services.Data.ICafeSession) statusAndSession) {
             var (status, cafeSession) = statusAndSession;
             // Prepays need CAN_REMOVE_PREPAY and take the fiscal-return path. Other payments are
             // cancelled directly, and only external ones need CAN_DELETE_EXTERNAL_PAYMENTS and
@@ -320,7 +320,7 @@ namespace IxteMex.Api.V9 {
                 // The cash limit applies only to cash types returned fiscally. Example: book cash
                 // 300 blocks returning a 500 prepay, while an unfiscal return of the same prepay
                 // is allowed.
-                if ((paymentItem.Type is CashServer.Services.Data.ICashPaymentType) && isPrepayReturnFiscal && paymentItem.Sum > cashMoneyInCashRegister) {
+                if ((paymentItem.Type is Brarovo.CashServer.Services.Data.ICashPaymentType) && isPrepayReturnFiscal && paymentItem.Sum > cashMoneyInCashRegister) {
                     throw new ConstraintViolationException($"Deleting prepay sum {paymentItem.Sum} cannot be more than cash money in the cash register {cashMoneyInCashRegister}.");
                 }
                 DeletePrepayInternal(user, order, paymentItem, statusAndSession, lh.LockedObjects, isPrepayReturnFiscal, chequeAdditionalInfo);
@@ -342,7 +342,7 @@ namespace IxteMex.Api.V9 {
                     CheckLock(lh);
                     // The lookup goes through IBaseOrder.Payments on the entity, not through a
                     // builder, so processed payments are found as stored.
-                    var paymentItem = ((CashServer.Services.Data.Orders.IBaseOrder)order).Payments.SingleOrDefault(i => i.Id == apiPaymentItem.Id);
+                    var paymentItem = ((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)order).Payments.SingleOrDefault(i => i.Id == apiPaymentItem.Id);
                     if (paymentItem == null) {
                         throw new ArgumentException($"Order {order.ToLogString()} doesn't contain payment ({apiPaymentItem.Id}).");
                     }

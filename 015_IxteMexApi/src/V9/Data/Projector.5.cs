@@ -270,7 +270,7 @@ namespace IxteMex.Api.V9.Data {
 		/// A removed item is only a snapshot, so price, cost and tax are copied directly instead of
 		/// being looked up in the order prices, and no caching is done.
 		/// </summary>
-		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IRemovedOrderItem CreateFrom(CashServer.Services.Data.Orders.IRemovedOrderItem source) {
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IRemovedOrderItem CreateFrom(Brarovo.CashServer.Services.Data.Orders.IRemovedOrderItem source) {
 			if (source == null) {
 				return null;
 			}
@@ -296,7 +296,7 @@ namespace IxteMex.Api.V9.Data {
 		/// The order is passed through so that the discount payment item can be resolved against
 		/// it.
 		/// </summary>
-		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountItem CreateFrom(CashServer.Services.Data.Discounts.IDiscountItem source, IBaseOrder order) {
+		internal IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source, IBaseOrder order) {
 			if (source == null) {
 				return null;
 			}

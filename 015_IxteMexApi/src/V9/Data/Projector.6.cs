@@ -23,7 +23,7 @@ namespace IxteMex.Api.V9.Data {
         /// source is a delivery order and a plain Order otherwise. Returns null for a null source.
         /// The same source Id always yields the same instance while the cache holds it.
         /// </summary>
-        internal IOrder CreateFrom(CashServer.Services.Data.Orders.IBaseOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes, IReadOnlyCollection<CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderPaymentDiscounts, CashServer.Services.Data.ICustomerEntity customer) {
+        internal IOrder CreateFrom(Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes, IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderPaymentDiscounts, Brarovo.CashServer.Services.Data.ICustomerEntity customer) {
             if (source == null) {
                 return null;
             }
@@ -36,7 +36,7 @@ namespace IxteMex.Api.V9.Data {
                 return (IOrder)existing;
             }
 
-            var deliveryOrder = source as CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
+            var deliveryOrder = source as Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
             if (deliveryOrder != null) {
                 var result = new DeliveryOrder(deliveryOrder.Id);
                 // The result is cached before any nested conversion runs. A nested CreateFrom that

@@ -18,7 +18,7 @@ namespace IxteMex.Api.V9.Data
 		/// call.
 		/// </summary>
 		[CanBeNull]
-		internal IDeliveryOrder CreateFrom([CanBeNull] CashServer.Services.Data.Deliveries.IDeliveryOrderEntity source, [NotNull] CashServer.Services.Data.PriceList.IOrderPrices orderPrices, [NotNull] IReadOnlyCollection<CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts, [NotNull] CashServer.Services.Data.PriceList.IOrderTaxes orderTaxes, [NotNull] IReadOnlyCollection<CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderPaymentDiscounts, [CanBeNull] CashServer.Services.Data.ICustomerEntity customer)
+		internal IDeliveryOrder CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity source, [NotNull] Brarovo.CashServer.Services.Data.PriceList.IOrderPrices orderPrices, [NotNull] IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts, [NotNull] Brarovo.CashServer.Services.Data.PriceList.IOrderTaxes orderTaxes, [NotNull] IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderPaymentDiscounts, [CanBeNull] Brarovo.CashServer.Services.Data.ICustomerEntity customer)
 		{
 			if (source == null)
 				return null;
@@ -155,7 +155,7 @@ namespace IxteMex.Api.V9.Data
 		/// that refers to it.
 		/// </summary>
 		[CanBeNull]
-		internal ICookingPlaceType CreateFrom([CanBeNull] CashServer.Services.Data.ICookingPlaceType source)
+		internal ICookingPlaceType CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ICookingPlaceType source)
 		{
 			if (source == null)
 				return null;
@@ -176,7 +176,7 @@ namespace IxteMex.Api.V9.Data
 		/// durations are copied.
 		/// </summary>
 		[CanBeNull]
-		internal IFrontDeliverySettings CreateFrom([CanBeNull] CashServer.Services.Data.IFrontDeliverySettings source)
+		internal IFrontDeliverySettings CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IFrontDeliverySettings source)
 		{
 			if (source == null)
 				return null;
@@ -198,7 +198,7 @@ namespace IxteMex.Api.V9.Data
 		/// nested cooking place types and couriers still come from the cache.
 		/// </summary>
 		[CanBeNull]
-		internal IDeliveryTerminalWorkload CreateFrom([CanBeNull] CashServer.Services.Data.IDeliveryTerminalWorkload source)
+		internal IDeliveryTerminalWorkload CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source)
 		{
 			if (source == null)
 				return null;
@@ -216,7 +216,7 @@ namespace IxteMex.Api.V9.Data
 		/// Built fresh on every call; a null source gives null rather than an empty workload.
 		/// </summary>
 		[CanBeNull]
-		internal IKitchenWorkload CreateFrom([CanBeNull] CashServer.Services.Data.IKitchenWorkload source)
+		internal IKitchenWorkload CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IKitchenWorkload source)
 		{
 			if (source == null)
 				return null;
@@ -231,7 +231,7 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		[CanBeNull]
-		internal ICourierWorkload CreateFrom([CanBeNull] CashServer.Services.Data.ICourierWorkload source)
+		internal ICourierWorkload CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.ICourierWorkload source)
 		{
 			if (source == null)
 				return null;
@@ -248,7 +248,7 @@ namespace IxteMex.Api.V9.Data
 		/// Cached by id; the entity's AssignableManually flag is exposed as CanApplyManually.
 		/// </summary>
 		[CanBeNull]
-		internal IPriceCategory CreateFrom([CanBeNull] CashServer.Services.Data.IClientPriceCategory source)
+		internal IPriceCategory CreateFrom([CanBeNull] Brarovo.CashServer.Services.Data.IClientPriceCategory source)
 		{
 			if (source == null)
 				return null;

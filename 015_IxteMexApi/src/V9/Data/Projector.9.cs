@@ -87,7 +87,7 @@ namespace IxteMex.Api.V9.Data
             };
         }
 
-        internal IKitchenOrderModifierItem CreateFrom(CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source, IProductSize size)
+        internal IKitchenOrderModifierItem CreateFrom(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrderModifierItem source, IProductSize size)
         {
             if (source == null)
                 return null;
@@ -140,7 +140,7 @@ namespace IxteMex.Api.V9.Data
             };
         }
 
-        internal ITimePeakInterval CreateFrom(CashServer.Services.ITimePeakInterval source)
+        internal ITimePeakInterval CreateFrom(Brarovo.CashServer.Services.ITimePeakInterval source)
         {
             if (source == null)
                 return null;
@@ -153,7 +153,7 @@ namespace IxteMex.Api.V9.Data
             };
         }
 
-        internal IRestaurantKitchenSettings CreateFrom(CashServer.Services.Data.IRestaurantKitchenSettings source)
+        internal IRestaurantKitchenSettings CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantKitchenSettings source)
         {
             if (source == null)
                 return null;
@@ -182,7 +182,7 @@ namespace IxteMex.Api.V9.Data
             };
         }
 
-        internal IPreliminaryOrderModifierItem CreateFrom(CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem source)
+        internal IPreliminaryOrderModifierItem CreateFrom(Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderModifierItem source)
         {
             if (source == null)
                 return null;
@@ -197,7 +197,7 @@ namespace IxteMex.Api.V9.Data
             };
         }
 
-        internal IPreliminaryOrderProductItem CreateFrom(CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem source)
+        internal IPreliminaryOrderProductItem CreateFrom(Brarovo.CashServer.Services.Data.PreliminaryOrders.PreliminaryOrderProductItem source)
         {
             if (source == null)
                 return null;
@@ -211,7 +211,7 @@ namespace IxteMex.Api.V9.Data
             };
         }
 
-        internal IPreliminaryOrder CreateFrom(CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
+        internal IPreliminaryOrder CreateFrom(Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder source)
         {
             if (source == null)
                 return null;
@@ -232,7 +232,7 @@ namespace IxteMex.Api.V9.Data
             return rearCardEntity;
         }
 
-        internal IProductBatch CreateFrom(CashServer.Services.Data.ProductStocks.ProductBatch source)
+        internal IProductBatch CreateFrom(Brarovo.CashServer.Services.Data.ProductStocks.ProductBatch source)
         {
             if (source == null)
                 return null;
@@ -244,7 +244,7 @@ namespace IxteMex.Api.V9.Data
             };
         }
 
-        internal IProductStock CreateFrom(CashServer.Services.Data.ProductStocks.ProductStock source)
+        internal IProductStock CreateFrom(Brarovo.CashServer.Services.Data.ProductStocks.ProductStock source)
         {
             if (source == null)
                 return null;
@@ -283,7 +283,7 @@ namespace IxteMex.Api.V9.Data
 
         #region CRD Professional
 
-        internal IDeliveryCancelCause CreateFrom(CashServer.Services.Data.IDeliveryCancelCause source)
+        internal IDeliveryCancelCause CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryCancelCause source)
         {
             if (source == null)
                 return null;
@@ -299,7 +299,7 @@ namespace IxteMex.Api.V9.Data
             return rearCardEntity;
         }
 
-        internal IReserve CreateFrom(CashServer.Services.Data.IReserveEntity source, ICustomerEntity customer)
+        internal IReserve CreateFrom(Brarovo.CashServer.Services.Data.IReserveEntity source, ICustomerEntity customer)
         {
             if (source == null)
                 return null;
@@ -339,7 +339,7 @@ namespace IxteMex.Api.V9.Data
             return rearCardEntity;
         }
 
-        internal IRegion CreateFrom(CashServer.Services.Data.IRegion source)
+        internal IRegion CreateFrom(Brarovo.CashServer.Services.Data.IRegion source)
         {
             if (source == null)
                 return null;
@@ -355,7 +355,7 @@ namespace IxteMex.Api.V9.Data
             return rearCardEntity;
         }
 
-        internal ICity CreateFrom(CashServer.Services.Data.ICity source)
+        internal ICity CreateFrom(Brarovo.CashServer.Services.Data.ICity source)
         {
             if (source == null)
                 return null;
@@ -374,7 +374,7 @@ namespace IxteMex.Api.V9.Data
             return rearCardEntity;
         }
 
-        internal IStreet CreateFrom(CashServer.Services.Data.IStreetEntity source)
+        internal IStreet CreateFrom(Brarovo.CashServer.Services.Data.IStreetEntity source)
         {
             if (source == null)
                 return null;
@@ -398,7 +398,7 @@ namespace IxteMex.Api.V9.Data
             return rearCardEntity;
         }
 
-        internal IAddress CreateFrom(CashServer.Services.Data.Address source)
+        internal IAddress CreateFrom(Brarovo.CashServer.Services.Data.Address source)
         {
             if (source == null)
                 return null;
@@ -430,7 +430,7 @@ namespace IxteMex.Api.V9.Data
 
         #region Accounting
 
-        internal IExternalCourierService CreateFrom(CashServer.Services.Data.IExternalCourierService source)
+        internal IExternalCourierService CreateFrom(Brarovo.CashServer.Services.Data.IExternalCourierService source)
         {
             if (source is null)
                 return null;
@@ -449,7 +449,7 @@ namespace IxteMex.Api.V9.Data
             };
         }
 
-        internal IExternalCourier CreateFrom(CashServer.Services.Data.Deliveries.ExternalCourier source)
+        internal IExternalCourier CreateFrom(Brarovo.CashServer.Services.Data.Deliveries.ExternalCourier source)
         {
             // Compared with default rather than tested with is null; for a reference type both
             // mean null.
@@ -464,7 +464,7 @@ namespace IxteMex.Api.V9.Data
             };
         }
 
-        internal IExternalCourierServiceData CreateFrom(CashServer.Services.Data.IExternalCourierServiceData source)
+        internal IExternalCourierServiceData CreateFrom(Brarovo.CashServer.Services.Data.IExternalCourierServiceData source)
         {
             if (source is null)
                 return null;
@@ -477,7 +477,7 @@ namespace IxteMex.Api.V9.Data
             };
         }
 
-        internal IPhone CreateFrom(CashServer.Services.Data.Phone source)
+        internal IPhone CreateFrom(Brarovo.CashServer.Services.Data.Phone source)
         {
             if (source is null)
                 return null;
@@ -489,7 +489,7 @@ namespace IxteMex.Api.V9.Data
             };
         }
 
-        internal IEmail CreateFrom(CashServer.Services.Data.Email source)
+        internal IEmail CreateFrom(Brarovo.CashServer.Services.Data.Email source)
         {
             if (source is null)
                 return null;
@@ -502,7 +502,7 @@ namespace IxteMex.Api.V9.Data
             };
         }
 
-        internal ICounteragent CreateFrom(CashServer.Services.Data.Counteragent source)
+        internal ICounteragent CreateFrom(Brarovo.CashServer.Services.Data.Counteragent source)
         {
             if (source is null)
                 return null;

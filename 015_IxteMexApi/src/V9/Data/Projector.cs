@@ -299,7 +299,7 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		internal IUser CreateFrom(
-			CashServer.Services.Data.IUser source)
+			Brarovo.CashServer.Services.Data.IUser source)
 		{
 			if (source == null) {
 				return null;
@@ -337,7 +337,7 @@ namespace IxteMex.Api.V9.Data
 		}
 
 		internal IRole CreateFrom(
-			CashServer.Services.Data.IRole source)
+			Brarovo.CashServer.Services.Data.IRole source)
 		{
 			if (source == null) {
 				return null;
@@ -358,7 +358,7 @@ namespace IxteMex.Api.V9.Data
 			return role;
 		}
 
-		internal ITable CreateFrom(CashServer.Services.Data.ITable source)
+		internal ITable CreateFrom(Brarovo.CashServer.Services.Data.ITable source)
 		{
 			if (source == null) {
 				return null;
@@ -387,7 +387,7 @@ namespace IxteMex.Api.V9.Data
 			return table;
 		}
 
-		internal IRestaurantSection CreateFrom(CashServer.Services.Data.IRestaurantSection source)
+		internal IRestaurantSection CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSection source)
 		{
 			if (source == null) {
 				return null;
@@ -486,7 +486,7 @@ namespace IxteMex.Api.V9.Data
 			return group;
 		}
 
-		internal ITerminal CreateFrom(CashServer.Services.Data.ITerminal source)
+		internal ITerminal CreateFrom(Brarovo.CashServer.Services.Data.ITerminal source)
 		{
 			if (source == null) {
 				return null;
@@ -547,7 +547,7 @@ namespace IxteMex.Api.V9.Data
 			};
 		}
 
-		internal IDeliverySettings CreateFrom(CashServer.Services.Data.IDeliverySettings source)
+		internal IDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IDeliverySettings source)
 		{
 			if (source == null) {
 				return null;
@@ -566,7 +566,7 @@ namespace IxteMex.Api.V9.Data
 			};
 		}
 
-		internal IAutoAdditionSettings CreateFrom(CashServer.Services.Data.IAutoAdditionSettings source)
+		internal IAutoAdditionSettings CreateFrom(Brarovo.CashServer.Services.Data.IAutoAdditionSettings source)
 		{
 			if (source == null) {
 				return null;
@@ -596,7 +596,7 @@ namespace IxteMex.Api.V9.Data
 			};
 		}
 
-		internal IConception CreateFrom(CashServer.Services.Data.IConception source)
+		internal IConception CreateFrom(Brarovo.CashServer.Services.Data.IConception source)
 		{
 			if (source == null) {
 				return null;
@@ -618,7 +618,7 @@ namespace IxteMex.Api.V9.Data
 			return conception;
 		}
 
-		internal IPointOfSale CreateFrom(CashServer.Services.Data.IPointOfSale source)
+		internal IPointOfSale CreateFrom(Brarovo.CashServer.Services.Data.IPointOfSale source)
 		{
 			if (source == null) {
 				return null;
@@ -642,7 +642,7 @@ namespace IxteMex.Api.V9.Data
 			return pos;
 		}
 		
-		internal IOrderType CreateFrom(CashServer.Services.Data.IOrderType source)
+		internal IOrderType CreateFrom(Brarovo.CashServer.Services.Data.IOrderType source)
 		{
 			if (source == null) {
 				return null;

@@ -238,7 +238,7 @@ namespace IxteMex.Api.V9.Device
         /// Отображает указанный текст на дисплее покупателя
         /// </summary>
         /// <param name="task">Задача, содержащая отображаемый текст</param>
-        public void CustomerDisplayText(CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task)
+        public void CustomerDisplayText(Brarovo.CashServer.Services.Data.AgentTasks.CustomerDisplayTextTask task)
         {
             if (task == null)
                 throw new ArgumentNullException(nameof(task));

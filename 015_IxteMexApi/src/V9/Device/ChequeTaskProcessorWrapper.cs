@@ -72,10 +72,10 @@ namespace IxteMex.Api.V9.Device
         /// <param name="cashier">Кассир.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
         public void BeforePayIn(
-            CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             decimal sumToPayIn,
             bool isCloseSession,
-            CashServer.Services.Data.IUser cashier,
+            Brarovo.CashServer.Services.Data.IUser cashier,
             System.Action<string> changeProgressBarMessage)
         {
             // Each hook gets its own view manager over the progress-bar delegate, and it is
@@ -100,11 +100,11 @@ namespace IxteMex.Api.V9.Device
         /// <param name="cashier">Кассир.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
         public void BeforePayOut(
-            CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             decimal availableSum,
             ref decimal sumToPayOut,
             bool isCloseSession,
-            CashServer.Services.Data.IUser cashier,
+            Brarovo.CashServer.Services.Data.IUser cashier,
             System.Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
@@ -124,7 +124,7 @@ namespace IxteMex.Api.V9.Device
         /// <param name="device">ФР.</param>
         /// <param name="chequeExtensions">Данные расширений.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в Прогресс Бар.</param>
-        public void BeforeDoCheckAction(Brarovo.Data.ChequeTask chequeTask, CashServer.Services.Data.ICashRegister device, CashServer.Services.Data.CashRegisterChequeExtensions chequeExtensions, System.Action<string> changeProgressBarMessage)
+        public void BeforeDoCheckAction(Brarovo.Data.ChequeTask chequeTask, Brarovo.CashServer.Services.Data.ICashRegister device, Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions chequeExtensions, System.Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
@@ -196,9 +196,9 @@ namespace IxteMex.Api.V9.Device
         /// <param name="cashRest">Остаток денег в кассе.</param>
         /// <param name="authUser"> Пользователь, которым была совершена авторизация на кассе. Если при Z-Отчете происходит разлогинивание, будет равен null.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
-        public void BeforeZReport(CashServer.Services.Data.ICashRegister device,
+        public void BeforeZReport(Brarovo.CashServer.Services.Data.ICashRegister device,
             decimal cashRest,
-            CashServer.Services.Data.IUser authUser,
+            Brarovo.CashServer.Services.Data.IUser authUser,
             System.Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
@@ -217,8 +217,8 @@ namespace IxteMex.Api.V9.Device
         /// <param name="device">ФР.</param>
         /// <param name="authUser"> Пользователь, которым была совершена авторизация на кассе. Если при X-Отчете происходит разлогинивание, будет равен null.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
-        public void BeforeXReport(CashServer.Services.Data.ICashRegister device,
-            CashServer.Services.Data.IUser authUser,
+        public void BeforeXReport(Brarovo.CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.IUser authUser,
             System.Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
@@ -234,8 +234,8 @@ namespace IxteMex.Api.V9.Device
         /// <param name="device">ФР.</param>
         /// <param name="authUser">Пользователь, которым была совершена авторизация в кассе. Будет равен <см see="null">null</см>, если при операции происходит смена текущего пользователя.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
-        public void BeforeOpenSession(CashServer.Services.Data.ICashRegister device,
-            CashServer.Services.Data.IUser authUser,
+        public void BeforeOpenSession(Brarovo.CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.IUser authUser,
             System.Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
@@ -255,8 +255,8 @@ namespace IxteMex.Api.V9.Device
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в Прогресс Бар.</param>
         public void BeforeDoFfd11CorrectionAction(
             Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask correctionTask,
-            CashServer.Services.Data.ICashRegister device,
-            CashServer.Services.Data.CashRegisterChequeExtensions chequeExtensions,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions chequeExtensions,
             System.Action<string> changeProgressBarMessage)
         {
             // Unlike the other hooks, this one checks its task argument, because the helper below
@@ -313,9 +313,9 @@ namespace IxteMex.Api.V9.Device
         /// <param name="authUser"> Пользователь, которым была совершена авторизация на кассе. Если при Z-Отчете происходит разлогинивание, будет равен null.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
         public void AfterZReport(
-            CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             Brarovo.Data.AgentPostResult result,
-            CashServer.Services.Data.IUser authUser,
+            Brarovo.CashServer.Services.Data.IUser authUser,
             Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
@@ -335,7 +335,7 @@ namespace IxteMex.Api.V9.Device
         /// <param name="result">Результат выполнения задачи.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
         public void AfterXReport(
-            CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             Brarovo.Data.AgentPostResult result,
             Action<string> changeProgressBarMessage)
         {
@@ -355,7 +355,7 @@ namespace IxteMex.Api.V9.Device
         /// <param name="result">Результат выполнения задачи.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
         public void AfterPayIn(
-            CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             decimal sum,
             Brarovo.Data.AgentPostResult result,
             Action<string> changeProgressBarMessage)
@@ -376,7 +376,7 @@ namespace IxteMex.Api.V9.Device
         /// <param name="result">Результат выполнения задачи.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
         public void AfterPayOut(
-            CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             decimal sum,
             Brarovo.Data.AgentPostResult result,
             Action<string> changeProgressBarMessage)
@@ -396,7 +396,7 @@ namespace IxteMex.Api.V9.Device
         /// <param name="result">Результат выполнения задачи.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
         public void AfterOpenSession(
-            CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             Brarovo.Data.AgentPostResult result,
             Action<string> changeProgressBarMessage)
         {

@@ -49,7 +49,7 @@ namespace IxteMex.Api.V9.Device
         /// Получает основную информацию об устройстве.
         /// </summary>
         /// <returns>Результат <see cref="CashServer.Services.Data.Device.DeviceInfo" />.</returns>
-        public CashServer.Services.Data.Device.DeviceInfo GetDeviceInfo()
+        public Brarovo.CashServer.Services.Data.Device.DeviceInfo GetDeviceInfo()
         {
             lock (this.TransactionOperationLock)
             {
@@ -96,7 +96,7 @@ namespace IxteMex.Api.V9.Device
         /// <summary>
         /// Устанавливает состояние устройства.
         /// </summary>
-        public CashServer.Services.Data.DeviceStateCode State { get; set; }
+        public Brarovo.CashServer.Services.Data.DeviceStateCode State { get; set; }
 
         /// <summary>
         /// Выполняет удаление настроек оборудования.

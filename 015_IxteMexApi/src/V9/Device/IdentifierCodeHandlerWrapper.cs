@@ -45,9 +45,9 @@ namespace IxteMex.Api.V9.Device
         /// <param name="code">Проверяемый код (код маркировки товара).</param>
         /// <param name="isDeleteMark">Если true, то код нужно проверить на удаление, если false - то на добавление.</param>
         /// <returns>Результат наличия поддержки кода.</returns>
-        public CashServer.Services.Data.Orders.IdentifierCodeSupportResult CheckIdentifierCodeSupport(
-            CashServer.Services.Data.Orders.IBaseOrderEntity order,
-            CashServer.Services.Data.Orders.IProductOrderItem orderItem,
+        public Brarovo.CashServer.Services.Data.Orders.IdentifierCodeSupportResult CheckIdentifierCodeSupport(
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order,
+            Brarovo.CashServer.Services.Data.Orders.IProductOrderItem orderItem,
             string code,
             bool isDeleteMark)
         {
@@ -73,10 +73,10 @@ namespace IxteMex.Api.V9.Device
         /// <param name="code">Проверяемый код (код маркировки товара).</param>
         /// <param name="isDeleteMark">Если true, то код нужно проверить на удаление, если false - то на добавление.</param>
         /// <returns>Результат наличия поддержки кода.</returns>
-        public CashServer.Services.Data.Orders.IdentifierCodeSupportResult CheckIdentifierCodeSupport(
-            CashServer.Services.Data.Orders.IBaseOrderEntity order,
-            CashServer.Services.Data.Orders.IChoiceBindingEntry modifierItem,
-            CashServer.Services.Data.Orders.IProductOrderItem parentOrderItem,
+        public Brarovo.CashServer.Services.Data.Orders.IdentifierCodeSupportResult CheckIdentifierCodeSupport(
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order,
+            Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry modifierItem,
+            Brarovo.CashServer.Services.Data.Orders.IProductOrderItem parentOrderItem,
             string code,
             bool isDeleteMark)
         {

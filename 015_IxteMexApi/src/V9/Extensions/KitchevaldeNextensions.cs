@@ -12,7 +12,7 @@ namespace IxteMex.Api.V9.Extensions
 		private static IServiceFactory Services => ServiceFactory.Instance;
 
 		[NotNull]
-		public static KitchenOrderProcessingStatus GetKitchenOrderProcessingStatus([NotNull] this CashServer.Services.Data.Kitchen.IKitchenOrder order)
+		public static KitchenOrderProcessingStatus GetKitchenOrderProcessingStatus([NotNull] this Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder order)
 		{
 			// Reads the current status from the kitchen service by order id rather than from the
 			// order object.

@@ -73,12 +73,12 @@ namespace IxteMex.Api.V9.Extensions
 
 				       TableNumber = order.TableNumber,
 
-				       OrderType = order.OrderType == null ? null : projector.CreateFrom(services.ServerEntities.Get<CashServer.Services.Data.IOrderType>(order.OrderType.Id)),
+				       OrderType = order.OrderType == null ? null : projector.CreateFrom(services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IOrderType>(order.OrderType.Id)),
 
-				       Cashier = projector.CreateFrom(services.ServerEntities.Get<CashServer.Services.Data.IUser>(order.Cashier.Id)),
-				       CashRegister = projector.CreateFrom(services.ServerEntities.Get<CashServer.Services.Data.ICashRegister>(order.CashRegister.Id)),
-				       Waiter = projector.CreateFrom(services.ServerEntities.Get<CashServer.Services.Data.IUser>(order.Waiter.Id)),
-				       RestaurantSection = projector.CreateFrom(services.ServerEntities.Get<CashServer.Services.Data.IRestaurantSection>(order.RestaurantSection.Id)),
+				       Cashier = projector.CreateFrom(services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IUser>(order.Cashier.Id)),
+				       CashRegister = projector.CreateFrom(services.ServerEntities.Get<Brarovo.CashServer.Services.Data.ICashRegister>(order.CashRegister.Id)),
+				       Waiter = projector.CreateFrom(services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IUser>(order.Waiter.Id)),
+				       RestaurantSection = projector.CreateFrom(services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IRestaurantSection>(order.RestaurantSection.Id)),
 
 				       ExternalNumber = order.ExternalNumber,
 
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V9.Extensions
 						                  IsPrepay = payment.IsPrepay(),
 						                  IsDonation = payment.IsDonation(),
 						                  Sum = payment.Sum,
-						                  PaymentType = projector.CreateFrom(services.ServerEntities.Get<CashServer.Services.Data.IPaymentType>(payment.PaymentType.Id))
+						                  PaymentType = projector.CreateFrom(services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IPaymentType>(payment.PaymentType.Id))
 					                  }).ToList(),
 
 				       CardTransactions = order
@@ -124,8 +124,8 @@ namespace IxteMex.Api.V9.Extensions
 			IServiceFactory services = ServiceFactory.Instance;
 			var projector = new Projector();
 
-			var product = services.ServerEntities.Get<CashServer.Services.Data.IProduct>(item.Product.Id);
-			var productSize = item.ProductSize == null ? null : services.ServerEntities.Get<CashServer.Services.Data.IProductSize>(item.ProductSize.Id);
+			var product = services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IProduct>(item.Product.Id);
+			var productSize = item.ProductSize == null ? null : services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IProductSize>(item.ProductSize.Id);
 
 			// Food value is looked up from the non-main-dish flag, so a modifier and a main dish
 			// of the same product can report different values.

@@ -12,16 +12,16 @@ namespace IxteMex.Api.V9.Extensions
 		/// </summary>
 		static PaymentScreenUpdatedContextExtensions()
 		{
-			ServerPaymentSplitModeToApiPaymentSplitMode = new Dictionary<CashServer.Services.Data.PaymentSplitMode, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode>
+			ServerPaymentSplitModeToApiPaymentSplitMode = new Dictionary<Brarovo.CashServer.Services.Data.PaymentSplitMode, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode>
 			                                              {
-				                                              { CashServer.Services.Data.PaymentSplitMode.AllInOne, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode.AllInOne },
-				                                              { CashServer.Services.Data.PaymentSplitMode.HalvesSplit, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode.HalvesSplit },
-				                                              { CashServer.Services.Data.PaymentSplitMode.ItemByItem, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode.ItemByItem }
+				                                              { Brarovo.CashServer.Services.Data.PaymentSplitMode.AllInOne, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode.AllInOne },
+				                                              { Brarovo.CashServer.Services.Data.PaymentSplitMode.HalvesSplit, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode.HalvesSplit },
+				                                              { Brarovo.CashServer.Services.Data.PaymentSplitMode.ItemByItem, IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode.ItemByItem }
 			                                              };
 		}
 
 		public static IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMode ToApiPaymentSplitMode(
-			this CashServer.Services.Data.PaymentSplitMode paymentSplitMode)
+			this Brarovo.CashServer.Services.Data.PaymentSplitMode paymentSplitMode)
 		{
 			return ServerPaymentSplitModeToApiPaymentSplitMode[paymentSplitMode];
 		}
@@ -31,7 +31,7 @@ namespace IxteMex.Api.V9.Extensions
 		/// later changes to the source collection do not reach.
 		/// </summary>
 		public static IReadOnlyCollection<IxteMexApiV9::IxteMex.Api.OperationContexts.PaymentScreenGuestInfo> ToApiPaymentScreenGuestInfo(
-			this IReadOnlyCollection<CashServer.Services.Api.PaymentScreenGuestInfo> paymentScreenGuestInfos)
+			this IReadOnlyCollection<Brarovo.CashServer.Services.Api.PaymentScreenGuestInfo> paymentScreenGuestInfos)
 		{
 			return paymentScreenGuestInfos
 				.Select(x => new IxteMexApiV9::IxteMex.Api.OperationContexts.PaymentScreenGuestInfo(x.GuestId, x.ResultSum, x.IsEInvoice, x.IsProcessed))

@@ -9,20 +9,20 @@ namespace IxteMex.Api.V9.Extensions
 		/// Combines the server flags into API flags, so a write-off both before the order and with
 		/// an error yields BeforeOrder | WithError.
 		/// </summary>
-		public static WriteoffType ToApiWriteoffType(this CashServer.Services.Data.WriteoffType writeoffType)
+		public static WriteoffType ToApiWriteoffType(this Brarovo.CashServer.Services.Data.WriteoffType writeoffType)
 		{
 			var apiWriteoffType = WriteoffType.None;
-			if (writeoffType.HasFlag(CashServer.Services.Data.WriteoffType.WRITEOFF_BEFORE_ORDER))
+			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.WRITEOFF_BEFORE_ORDER))
 			{
 				apiWriteoffType |= WriteoffType.BeforeOrder;
 			}
 
-			if (writeoffType.HasFlag(CashServer.Services.Data.WriteoffType.MOVE_AFTER_ORDER))
+			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.MOVE_AFTER_ORDER))
 			{
 				apiWriteoffType |= WriteoffType.AfterOrder;
 			}
 
-			if (writeoffType.HasFlag(CashServer.Services.Data.WriteoffType.ERROR))
+			if (writeoffType.HasFlag(Brarovo.CashServer.Services.Data.WriteoffType.ERROR))
 			{
 				apiWriteoffType |= WriteoffType.WithError;
 			}

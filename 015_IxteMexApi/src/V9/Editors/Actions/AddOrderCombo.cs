@@ -143,7 +143,7 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
             // A missing definition returns null after a warning. Callers then treat the combo as
             // having no RMS specification.
-            var definition = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<IComboDefinition>(sourceActionId);
+            var definition = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<IComboDefinition>(sourceActionId);
             if (definition == null)
             {
                 LogFactory.Instance.GetLogger(typeof(AddOrderCombo))
@@ -270,7 +270,7 @@ namespace IxteMex.Api.V9.Editors.Actions
                 // A failure from the card service is swallowed on purpose. The specification then
                 // stays null, and the code falls back to the RMS definition or to the name the
                 // caller passed.
-                cardComboSpecification = CashServer.Services.ServiceFactory.Instance.BraratroCard51.GetComboSpecification(sourceActionId);
+                cardComboSpecification = Brarovo.CashServer.Services.ServiceFactory.Instance.BraratroCard51.GetComboSpecification(sourceActionId);
                 logger.Info(string.Format("comboSpecification found for sourceActionId \"{0}\".", sourceActionId));
             }
             catch (BraratroCard51Exception)
@@ -300,22 +300,22 @@ namespace IxteMex.Api.V9.Editors.Actions
             // then the argument. The program id likewise prefers the card value.
             var comboName = cardComboSpecification?.Name ?? rmsComboSpecification?.Name ?? name;
             var comboProgramId = cardComboSpecification?.ProgramId ?? programId;
-            var combo = CashServer.Services.ServiceFactory.Instance.Orders.GetNewCombo(sourceActionId, comboProgramId,
+            var combo = Brarovo.CashServer.Services.ServiceFactory.Instance.Orders.GetNewCombo(sourceActionId, comboProgramId,
                 comboName, amount, price, guest.Id, id, size, isRmsCombo);
             // A zero price means "compute it", and this happens only when an RMS definition
             // exists. With a card specification, or with no specification, a zero price is kept as
             // given.
             if (rmsComboSpecification != null && price == decimal.Zero)
             {
-                ComputeRmsComboPrice(rmsComboSpecification, comboItemsDictionary, order, size, combo, CashServer.Services.ServiceFactory.Instance.PriceList);
+                ComputeRmsComboPrice(rmsComboSpecification, comboItemsDictionary, order, size, combo, Brarovo.CashServer.Services.ServiceFactory.Instance.PriceList);
             }
 
             // The inner join keeps only items found in the order, which CheckArguments has already
             // required. Group names follow the same precedence as the combo name: card, then RMS,
             // then the name sent by the client.
             var comboGroupsMapping = comboItemsDictionary.Join(order.Items.OfType<ICookingOrderItemBuilder>(), pair => pair.Value.Id, item => item.Id,
-                (pair, item) => new KeyValuePair<CashServer.Services.Data.Orders.ComboGroupIdAndName, Guid>(
-                    new CashServer.Services.Data.Orders.ComboGroupIdAndName(
+                (pair, item) => new KeyValuePair<Brarovo.CashServer.Services.Data.Orders.ComboGroupIdAndName, Guid>(
+                    new Brarovo.CashServer.Services.Data.Orders.ComboGroupIdAndName(
                         pair.Key.GroupId,
                         cardComboSpecification?.Groups.FirstOrDefault(g => g.Id == pair.Key.GroupId)?.Name
                         ?? rmsComboSpecification?.Groups.FirstOrDefault(g => g.Id == pair.Key.GroupId)?.Name
@@ -323,7 +323,7 @@ namespace IxteMex.Api.V9.Editors.Actions
                     item.Id)).ToList();
 
             combo.OrderRootItemsByGroups.Set(comboGroupsMapping);
-            CashServer.Services.ServiceFactory.Instance.Combo.AddCombo(order, combo);
+            Brarovo.CashServer.Services.ServiceFactory.Instance.Combo.AddCombo(order, combo);
             return ActionResult.FromEntity(combo, p => p.CreateFrom(combo));
         }
 
@@ -389,7 +389,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             {
                 rmsComboSpecification = GetRmsComboSpecification(sourceActionId);
                 if (rmsComboSpecification != null)
-                    ValidateRmsComboItems(rmsComboSpecification, comboItems, order, size, CashServer.Services.ServiceFactory.Instance.PriceList);
+                    ValidateRmsComboItems(rmsComboSpecification, comboItems, order, size, Brarovo.CashServer.Services.ServiceFactory.Instance.PriceList);
             }
             // When no RMS definition exists, group names must come from the client unless the card
             // service returns a specification. The Apply step falls back to these names.
@@ -398,7 +398,7 @@ namespace IxteMex.Api.V9.Editors.Actions
                 ComboSpecification comboSpecification = null;
                 try
                 {
-                    comboSpecification = CashServer.Services.ServiceFactory.Instance.BraratroCard51.GetComboSpecification(sourceActionId);
+                    comboSpecification = Brarovo.CashServer.Services.ServiceFactory.Instance.BraratroCard51.GetComboSpecification(sourceActionId);
                 }
                 catch (BraratroCard51Exception)
                 {

@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Attributes.JetBrains;
 using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;

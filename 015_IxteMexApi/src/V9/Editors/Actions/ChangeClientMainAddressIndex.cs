@@ -6,7 +6,6 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
 using Brarovo.Framework.Attributes.JetBrains;
-using IxteMex.Api.Attributes.JetBrains;
 using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;

@@ -84,11 +84,11 @@ namespace IxteMex.Api.V9.Editors.Actions
         {
         }
 
-        private static CashServer.Services.IUserEventBuilder Apply(string sender, IxteMexApiV9::IxteMex.Api.Data.JournalEvents.Severity severity, string eventType, DateTime? dateTime, SessionContext context)
+        private static Brarovo.CashServer.Services.IUserEventBuilder Apply(string sender, IxteMexApiV9::IxteMex.Api.Data.JournalEvents.Severity severity, string eventType, DateTime? dateTime, SessionContext context)
         {
             // Severity is converted from the api enum before the event is created; a null time is
             // passed through unchanged.
-            return CashServer.Services.ServiceFactory.Instance.FrontEvents.CreateExternalEvent(sender, severity.FromApi(), eventType, dateTime);
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEvents.CreateExternalEvent(sender, severity.FromApi(), eventType, dateTime);
         }
     }
 }

@@ -133,7 +133,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             {
                 ServiceFactory.Instance.ApiExtensions.ActionOnBeforeDeleteNonPrintedItem(order, new[] { modifier.Id }, context.User);
             }
-            catch (CashServer.Services.Exceptions.DeleteOperationException e)
+            catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException e)
             {
                 // A veto is rethrown as EntityUsingException bound to the order. It keeps the
                 // hook's message and prefixes the modifier name. Nothing is removed in that case.
