@@ -1,8 +1,9 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 
@@ -32,7 +33,7 @@ namespace IxteMex.Api.V9 {
                 Log.Debug("The slot has been acquired.");
                 // Wrapped so the lock can be disposed across the remoting boundary.
                 return new RemotableDisposable(accessLock);
-            } catch(CashServer.Services.Licensing.InsufficientLicenseException exception) {
+            } catch(Brarovo.CashServer.Services.Licensing.InsufficientLicenseException exception) {
                 Log.Debug(exception.Message);
                 // The server-side licensing exception is rethrown as the API's own type, keeping
                 // its reason in the message.

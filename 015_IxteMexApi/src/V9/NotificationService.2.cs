@@ -1,15 +1,16 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using log4net;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Extensions;
 using IxteMex.Common.Helpers;
@@ -46,8 +47,8 @@ namespace IxteMex.Api.V9
         /// </summary>
         public IObservable<EntityChangedEventArgs<IKitchenOrder>> GetKitchenOrderChanged(bool includeExternalData = true)
         {
-            var source = CashServer.Services.ServiceFactory.Instance.FrontEntities
-                .GetObserverableFor<CashServer.Services.Data.Kitchen.IKitchenOrder>();
+            var source = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities
+                .GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>();
             // Decides which Select runs for the whole subscription. Passing false skips the
             // per-event dictionary build, and ExternalData keeps whatever CreateFrom gives it.
             var projected = includeExternalData
@@ -106,7 +107,7 @@ namespace IxteMex.Api.V9
             {
                 // Reads from FrontEntities, as the kitchen-order feed does, while the role, table,
                 // terminal, order-type and assortment feeds below read from ServerEntities.
-                var deliverySettingsObserver = Services.FrontEntities.GetObserverableFor<CashServer.Services.Data.IFrontDeliverySettings>();
+                var deliverySettingsObserver = Services.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.IFrontDeliverySettings>();
 
                 return deliverySettingsObserver
                     .Select(e => new Data.Projector().CreateFrom(e.Entity));
@@ -126,7 +127,7 @@ namespace IxteMex.Api.V9
                 // so projection runs on the default scheduler rather than on the thread that
                 // raised the change.
                 return ServiceFactory.Instance.ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IRole>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IRole>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IRole>(
                         new Data.Projector().CreateFrom(e.Entity),
@@ -157,7 +158,7 @@ namespace IxteMex.Api.V9
             get
             {
                 return ServiceFactory.Instance.ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.ITable>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.ITable>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ITable>(
                         new Data.Projector().CreateFrom(e.Entity),
@@ -186,7 +187,7 @@ namespace IxteMex.Api.V9
             get
             {
                 return ServiceFactory.Instance.ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.ITerminal>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.ITerminal>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<ITerminal>(
                         new Data.Projector().CreateFrom(e.Entity),
@@ -215,7 +216,7 @@ namespace IxteMex.Api.V9
             get
             {
                 return ServiceFactory.Instance.ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IOrderType>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IOrderType>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IOrderType>(
                         new Data.Projector().CreateFrom(e.Entity),
@@ -248,7 +249,7 @@ namespace IxteMex.Api.V9
             get
             {
                 return ServiceFactory.Instance.ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IProductGroup>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IProductGroup>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductGroup>(
                         new Data.Projector().CreateFrom(e.Entity),
@@ -277,7 +278,7 @@ namespace IxteMex.Api.V9
             get
             {
                 return ServiceFactory.Instance.ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IProductCategory>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IProductCategory>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductCategory>(
                         new Data.Projector().CreateFrom(e.Entity),
@@ -306,7 +307,7 @@ namespace IxteMex.Api.V9
             get
             {
                 return ServiceFactory.Instance.ServerEntities
-                    .GetObserverableFor<CashServer.Services.Data.IProductItemCategory>()
+                    .GetObserverableFor<Brarovo.CashServer.Services.Data.IProductItemCategory>()
                     .ObserveOn(Scheduler.Default)
                     .Select(e => new EntityChangedEventArgs<IProductItemCategory>(
                         new Data.Projector().CreateFrom(e.Entity),

@@ -1,23 +1,17 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using IxteMex.Api.Data.Authorization;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
 using IxteMex.Api.Data.Deliveries;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.LoyaltyPrograms;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.ProductionCalendar;
-using IxteMex.Api.Data.SpecialEvents;
-using IxteMex.Api.Data.Writeoffs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V10;
-using IxteMex.Api.V9.Data.Receipts;
-using IxteMex.Api.V9.Data.SystemActions;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.Framework.Common;
@@ -27,23 +21,16 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.LockInfo;
-using Brarovo.CashServer.Services.Data.LoyaltyPrograms;
 using Brarovo.CashServer.Services.Data.Payments;
-using Brarovo.CashServer.Services.Data.Writeoffs;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Payments;
-using Brarovo.CashServer.Services.EntityBuilders.Writeoffs;
 using Brarovo.CashServer.Services.Extensions;
-using Brarovo.CashServer.Services.Extensions.Kitchen;
-using Brarovo.CashServer.Services.MenuExchange.Events.V1;
-using Brarovo.CashServer.Services.MenuExchange.EventStorage;
-using Brarovo.CashServer.Services.Sync.AsyncEvents.V1;
 using ExternalCourier = Brarovo.CashServer.Services.Data.Deliveries.ExternalCourier;
 using ExternalCourierService = Brarovo.CashServer.Services.Data.Deliveries.ExternalCourierService;
 using ExternalCourierServiceData = Brarovo.CashServer.Services.Data.Deliveries.ExternalCourierServiceData;
-using ExternalDataItem = IxteMex.Api.Data.Common.ExternalDataItem;
+using ExternalDataItem = IxteMexApiV9::IxteMex.Api.Data.Common.ExternalDataItem;
 using IBaseOrder = Brarovo.CashServer.Services.Data.IBaseOrder;
 using IBaseOrderItem = Brarovo.CashServer.Services.Data.IBaseOrderItem;
 using IBaseOrderItemBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderItemBuilder;
@@ -72,8 +59,8 @@ using IWriteoffTransaction = Brarovo.CashServer.Services.Data.Writeoffs.IWriteof
 using IWriteoffTransactionBuilder = Brarovo.CashServer.Services.EntityBuilders.Writeoffs.IWriteoffTransactionBuilder;
 using IWroteOffEntity = Brarovo.CashServer.Services.Data.Writeoffs.IWroteOffEntity;
 using MoneyTransferTransaction = IxteMex.Api.Data.Payments.MoneyTransferTransaction;
-using Ride = IxteMex.Api.Data.Brd.Ride;
-using RoutePointVisitInfo = IxteMex.Api.Data.Brd.RoutePointVisitInfo;
+using Ride = IxteMexApiV9::IxteMex.Api.Data.Brd.Ride;
+using RoutePointVisitInfo = IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo;
 
 namespace IxteMex.Api.V9
 {
@@ -90,7 +77,7 @@ namespace IxteMex.Api.V9
 			// Assigning an external courier requires an existing ride, because the ride id is
 			// needed for logging and the courier data belongs to that ride. A missing ride is
 			// treated as a broken state, so it throws instead of returning false.
-			CashServer.Services.Data.Ride ride = orderBuilder.Delivery.CurrentRide;
+			Brarovo.CashServer.Services.Data.Ride ride = orderBuilder.Delivery.CurrentRide;
 			if(ride == null)
 			{
 				throw new InvalidOperationException("Delivery ride can't be null when ECS courier is assigned to the delivery.");
@@ -175,11 +162,11 @@ namespace IxteMex.Api.V9
 			// is taken. Changes made between that read and locking are not reflected in this
 			// builder.
 			IDeliveryOrderBuilder orderBuilder = orderEntity.CreateBuilder();
-			CashServer.Services.Data.Deliveries.RoutePointVisitInfo oldSource = orderBuilder.Delivery.CurrentRide?.SourcePointVisitInfo;
-			CashServer.Services.Data.Deliveries.RoutePointVisitInfo oldDestination = orderBuilder.Delivery.CurrentRide?.DestinationPointVisitInfo;
+			Brarovo.CashServer.Services.Data.Deliveries.RoutePointVisitInfo oldSource = orderBuilder.Delivery.CurrentRide?.SourcePointVisitInfo;
+			Brarovo.CashServer.Services.Data.Deliveries.RoutePointVisitInfo oldDestination = orderBuilder.Delivery.CurrentRide?.DestinationPointVisitInfo;
 
-			CashServer.Services.Data.Deliveries.RoutePointVisitInfo newSource = sourceInfo.ConvertToCashServer();
-			CashServer.Services.Data.Deliveries.RoutePointVisitInfo newDestination = destinationInfo.ConvertToCashServer();
+			Brarovo.CashServer.Services.Data.Deliveries.RoutePointVisitInfo newSource = sourceInfo.ConvertToCashServer();
+			Brarovo.CashServer.Services.Data.Deliveries.RoutePointVisitInfo newDestination = destinationInfo.ConvertToCashServer();
 
 			using (ILockHolder lockHolder = GetLockSilent(orderEntity))
 			{
@@ -210,7 +197,7 @@ namespace IxteMex.Api.V9
 				return null;
 			}
 
-			CashServer.Services.Data.Ride ride = orderEntity.Delivery.CurrentRide;
+			Brarovo.CashServer.Services.Data.Ride ride = orderEntity.Delivery.CurrentRide;
 			if (ride == null)
 			{
 				return null;
@@ -250,7 +237,7 @@ namespace IxteMex.Api.V9
 			// is not passed on as an inner exception, so its stack trace is lost.
 			try
 			{
-				ServiceFactory.Instance.Kitchen.AddOrUpdateKitchevaldeNexternalData(order.Id, key, new CashServer.Services.Data.ExternalDataItem(
+				ServiceFactory.Instance.Kitchen.AddOrUpdateKitchevaldeNexternalData(order.Id, key, new Brarovo.CashServer.Services.Data.ExternalDataItem(
 					externalDataItem.IsPublic, externalDataItem.Value));
 			}
 			catch (Exception exception)
@@ -283,7 +270,7 @@ namespace IxteMex.Api.V9
 				throw new ArgumentNullException(nameof(key));
 
 			// order has no null check here. A missing key returns null rather than throwing.
-			CashServer.Services.Data.ExternalDataItem data = order.ExternalData.GetOrDefault(key);
+			Brarovo.CashServer.Services.Data.ExternalDataItem data = order.ExternalData.GetOrDefault(key);
 
 			return data?.Data;
 		}
@@ -325,7 +312,7 @@ namespace IxteMex.Api.V9
 
 			try
 			{
-				ServiceFactory.Instance.Kitchen.AddOrUpdateKitchenOrderItemExternalData(order.Id, baseOrderItemId, key, new CashServer.Services.Data.ExternalDataItem(
+				ServiceFactory.Instance.Kitchen.AddOrUpdateKitchenOrderItemExternalData(order.Id, baseOrderItemId, key, new Brarovo.CashServer.Services.Data.ExternalDataItem(
 					externalDataItem.IsPublic, externalDataItem.Value));
 			}
 			catch (Exception exception)
@@ -379,7 +366,7 @@ namespace IxteMex.Api.V9
 				throw new ArgumentException($"Kitchen order {order.Id} does not have item with baseOrderItemId {baseOrderItemId}.");
 			}
 
-			CashServer.Services.Data.ExternalDataItem data = kitchenOrderItem.ExternalData.GetOrDefault(key);
+			Brarovo.CashServer.Services.Data.ExternalDataItem data = kitchenOrderItem.ExternalData.GetOrDefault(key);
 
 			return data?.Data;
 		}

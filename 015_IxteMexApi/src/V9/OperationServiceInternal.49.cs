@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +8,6 @@ using log4net;
 
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using Brarovo.CashServer.Services.Data.AllergenGroups;
 using Brarovo.CashServer.Services.Data.Clients;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Fiscalization;
@@ -17,7 +17,6 @@ using Brarovo.CashServer.Services.Data.PreliminaryOrders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Data.Reservations;
 using Brarovo.CashServer.Services.Data.Restaurant;
-using Brarovo.CashServer.Services.Data.Security;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
@@ -25,52 +24,50 @@ using Brarovo.Data.Organization;
 using Brarovo.Data.Organization.Base;
 using Brarovo.Data.Organization.Sections;
 using Brarovo.Data.Taxation;
-using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.PreliminaryOrders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data;
+using IxteMexApiV9::IxteMex.Api.Data.Assortment;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.View;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMex.Common;
-using IxteMex.Common.ExternalOrdering;
 using IxteMex.Common.MvcFramework;
 using IxteMex.Common.MvcFramework.ModelInterfaces;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
-using IxteMex.Common.MvcFramework.ModelInterfaces.Clients;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Security.Identity.Principal;
 
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
-using IRemovalType = IxteMex.Api.Data.Orders.IRemovalType;
-using IAllergenGroup = IxteMex.Api.Data.Orders.IAllergenGroup;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
-using ITable = IxteMex.Api.Data.Organization.Sections.ITable;
-using IPointOfSale = IxteMex.Api.Data.Organization.IPointOfSale;
-using ITerminal = IxteMex.Api.Data.Organization.ITerminal;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
-using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
-using ISimpleModifier = IxteMex.Api.Data.Assortment.ISimpleModifier;
-using IGroupModifier = IxteMex.Api.Data.Assortment.IGroupModifier;
-using IQuickMenuPage = IxteMex.Api.Data.Assortment.IQuickMenuPage;
-using IClient = IxteMex.Api.Data.Brd.IClient;
-using IStreet = IxteMex.Api.Data.Brd.IStreet;
-using IReserve = IxteMex.Api.Data.Brd.IReserve;
-using IDonationType = IxteMex.Api.Data.Payments.IDonationType;
-using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
-using IKitchenOrder = IxteMex.Api.Data.Kitchen.IKitchenOrder;
-using IRole = IxteMex.Api.Data.Security.IRole;
-using IPreliminaryOrder = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
+using IOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder;
+using IDeliveryOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IRemovalType = IxteMexApiV9::IxteMex.Api.Data.Orders.IRemovalType;
+using IAllergenGroup = IxteMexApiV9::IxteMex.Api.Data.Orders.IAllergenGroup;
+using IRestaurantSection = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using ITable = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable;
+using IPointOfSale = IxteMexApiV9::IxteMex.Api.Data.Organization.IPointOfSale;
+using ITerminal = IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminal;
+using IProduct = IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct;
+using IProductSize = IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize;
+using ISimpleModifier = IxteMexApiV9::IxteMex.Api.Data.Assortment.ISimpleModifier;
+using IGroupModifier = IxteMexApiV9::IxteMex.Api.Data.Assortment.IGroupModifier;
+using IQuickMenuPage = IxteMexApiV9::IxteMex.Api.Data.Assortment.IQuickMenuPage;
+using IClient = IxteMexApiV9::IxteMex.Api.Data.Brd.IClient;
+using IStreet = IxteMexApiV9::IxteMex.Api.Data.Brd.IStreet;
+using IReserve = IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve;
+using IDonationType = IxteMexApiV9::IxteMex.Api.Data.Payments.IDonationType;
+using IPaymentType = IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType;
+using IKitchenOrder = IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder;
+using IRole = IxteMexApiV9::IxteMex.Api.Data.Security.IRole;
+using IPreliminaryOrder = IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
 
 namespace IxteMex.Api.V9 {
 	#region Methods for converting CashServer entity into Api entity
@@ -85,7 +82,7 @@ namespace IxteMex.Api.V9 {
 			return this.projector.CreateFrom(e, default(Maybe<ICustomerEntity>));
 		}
 
-		private IRestaurantSection FromRestaurantSectionEntity(CashServer.Services.Data.IRestaurantSection e) {
+		private IRestaurantSection FromRestaurantSectionEntity(Brarovo.CashServer.Services.Data.IRestaurantSection e) {
 			return this.projector.CreateFrom(e);
 		}
 
@@ -96,17 +93,17 @@ namespace IxteMex.Api.V9 {
 
 		private
 		IPointOfSale
-		FromPointOfSale(CashServer.Services.Data.IPointOfSale e) {
+		FromPointOfSale(Brarovo.CashServer.Services.Data.IPointOfSale e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private ITerminal FromTerminal(CashServer.Services.Data.ITerminal e) {
+		private ITerminal FromTerminal(Brarovo.CashServer.Services.Data.ITerminal e) {
 			return this.projector.CreateFrom(e);
 		}
 
 		private
 		IProduct
-		FromProduct(CashServer.Services.Data.IProduct e) {
+		FromProduct(Brarovo.CashServer.Services.Data.IProduct e) {
 			return this.projector.CreateFrom(e);
 		}
 
@@ -122,27 +119,27 @@ namespace IxteMex.Api.V9 {
 
 		private
 		IProductSize
-		FromProductSize(CashServer.Services.Data.IProductSize e) {
+		FromProductSize(Brarovo.CashServer.Services.Data.IProductSize e) {
 			return this.projector.CreateFrom(e);
 		}
 
 		private
 		IClient
-		FromClient(CashServer.Services.Data.ICustomerEntity e) {
+		FromClient(Brarovo.CashServer.Services.Data.ICustomerEntity e) {
 			return this.projector.CreateFrom(e);
 		}
 
 		private
 		IStreet
-		FromStreet(CashServer.Services.Data.IStreetEntity e) {
+		FromStreet(Brarovo.CashServer.Services.Data.IStreetEntity e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private ITable FromTable(CashServer.Services.Data.ITable e) {
+		private ITable FromTable(Brarovo.CashServer.Services.Data.ITable e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private IReserve FromReserve(CashServer.Services.Data.IReserveEntity o) {
+		private IReserve FromReserve(Brarovo.CashServer.Services.Data.IReserveEntity o) {
 			return this.projector.CreateFrom(o);
 		}
 
@@ -155,31 +152,31 @@ namespace IxteMex.Api.V9 {
 
 		private
 		IRemovalType
-		RemovalTypeInfo(CashServer.Services.Data.IRemovalType e) {
+		RemovalTypeInfo(Brarovo.CashServer.Services.Data.IRemovalType e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private IDonationType DonationTypeInfo(CashServer.Services.Data.IDonationType e) {
+		private IDonationType DonationTypeInfo(Brarovo.CashServer.Services.Data.IDonationType e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private IPaymentType PaymentTypeInfo(CashServer.Services.Data.IPaymentType e) {
+		private IPaymentType PaymentTypeInfo(Brarovo.CashServer.Services.Data.IPaymentType e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private IAllergenGroup AllergenGroup(CashServer.Services.Data.IAllergenGroup e) {
+		private IAllergenGroup AllergenGroup(Brarovo.CashServer.Services.Data.IAllergenGroup e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private IRole FromRole(CashServer.Services.Data.IRole e) {
+		private IRole FromRole(Brarovo.CashServer.Services.Data.IRole e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private IPreliminaryOrder FromPreliminaryOrder(CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder e) {
+		private IPreliminaryOrder FromPreliminaryOrder(Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder e) {
 			return this.projector.CreateFrom(e);
 		}
 
-		private IKitchenOrder ConvertKitchenOrder(CashServer.Services.Data.Kitchen.IKitchenOrder e) {
+		private IKitchenOrder ConvertKitchenOrder(Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder e) {
 			return this.projector.CreateFrom(e);
 		}
 
@@ -204,18 +201,18 @@ namespace IxteMex.Api.V9 {
 			return this.Enumerate(this.ctx.DeliveryOrders.Where(order => order.LocalRevision > revisionFrom && order.IsOrderStatusValid(true)), this.deletedOrders, o => new ChangedEntity<IDeliveryOrder>(o.Id, this.FromDeliveryOrderEntity(o), o.LocalRevision));
 		}
 
-		private static bool IsSessionOfCashRegister(CashServer.Services.Data.ICafeSession session, CashServer.Services.Data.ICashRegister cashRegister) {
+		private static bool IsSessionOfCashRegister(Brarovo.CashServer.Services.Data.ICafeSession session, Brarovo.CashServer.Services.Data.ICashRegister cashRegister) {
 			// Compares by Id rather than by reference, so different instances of the same cash
 			// register still match; session.CashRegister must not be null.
 			return session.CashRegister.Id == cashRegister.Id;
 		}
 
-		private static bool HasDetailedVatInvoiceInfo(CashServer.Services.Data.Orders.IBaseOrder order, CashServer.Services.Data.IBaseOrderGuest guest) {
+		private static bool HasDetailedVatInvoiceInfo(Brarovo.CashServer.Services.Data.Orders.IBaseOrder order, Brarovo.CashServer.Services.Data.IBaseOrderGuest guest) {
 			// A missing DetailedVatInvoiceInfo dictionary counts as "no info" instead of throwing.
 			return order.DetailedVatInvoiceInfo?.ContainsKey(guest.Id) ?? false;
 		}
 
-		private static bool HasDetailedVatInvoiceParameters(CashServer.Services.Data.Orders.IBaseOrder order, CashServer.Services.Data.IBaseOrderGuest guest) {
+		private static bool HasDetailedVatInvoiceParameters(Brarovo.CashServer.Services.Data.Orders.IBaseOrder order, Brarovo.CashServer.Services.Data.IBaseOrderGuest guest) {
 			// A null DetailedVatInvoiceParameters dictionary yields false, the same as a guest
 			// absent from it.
 			return order.DetailedVatInvoiceParameters?.ContainsKey(guest.Id) ?? false;
@@ -223,7 +220,7 @@ namespace IxteMex.Api.V9 {
 
 		/// <summary>Конвертирует прошлый заказ в возвратный продукт заказа.</summary>
 		/// <exception cref="ConstraintViolationException"></exception>
-		private IEnumerable<ReturnProductData> ConvertReturnProductData(IEnumerable<PastOrderItem> items, PastOrder pastOrder, CashServer.Services.Data.IRestaurantSection section, CashServer.Services.Data.ICashRegister cashRegister, CashServer.Services.Data.IPaymentType paymentType, bool withWriteoff, CashServer.Services.Data.IOrderType orderType, ITaxationSystem taxationSystem) {
+		private IEnumerable<ReturnProductData> ConvertReturnProductData(IEnumerable<PastOrderItem> items, PastOrder pastOrder, Brarovo.CashServer.Services.Data.IRestaurantSection section, Brarovo.CashServer.Services.Data.ICashRegister cashRegister, Brarovo.CashServer.Services.Data.IPaymentType paymentType, bool withWriteoff, Brarovo.CashServer.Services.Data.IOrderType orderType, ITaxationSystem taxationSystem) {
 			// Iterator method: nothing here, including the empty and main-dish checks, runs until
 			// the caller starts enumerating the result, so the exceptions surface on the first
 			// MoveNext, not at the call.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,18 +11,18 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
 using IxteMex.Model;
 using Permission = Brarovo.Data.Permission;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using ITable = IxteMex.Api.Data.Organization.Sections.ITable;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
-using CashRegisterStatusField = IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField;
+using IUser = IxteMexApiV9::IxteMex.Api.Data.Security.IUser;
+using ITable = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable;
+using IRestaurantSection = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using CashRegisterStatusField = IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField;
 
 namespace IxteMex.Api.V9
 {
@@ -141,7 +142,7 @@ namespace IxteMex.Api.V9
             return Services.Config.NeedSplitOrderBetweenCashRegisters;
         }
 
-        private static void OpenCafeSession(CashServer.Services.Data.IUser user)
+        private static void OpenCafeSession(Brarovo.CashServer.Services.Data.IUser user)
         {
             EditSessionWriter.CheckPermission(user, "open cafe session", Permission.CAN_OPEN_CAFE_SESSION);
             // The check reads the fiscal group override flag, not
@@ -205,7 +206,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private void CloseCafeSession(CashServer.Services.Data.IUser user)
+        private void CloseCafeSession(Brarovo.CashServer.Services.Data.IUser user)
         {
             EditSessionWriter.CheckPermission(user, "close cafe session", Permission.CAN_CLOSE_SESSION);
             if (Services.Config.Group.Current.AllowFiscalGroupOverride.MultiCashRegisterConfiguration)
@@ -319,7 +320,7 @@ namespace IxteMex.Api.V9
                             user,
                             ref paidOut,
                             cashRegister.GetZeroCashOnClose(), ref payOutFlag,
-                            Front.Api.Common.PluginCallerDeterminator.Instance, null);
+                            IxteMex.Api.Common.PluginCallerDeterminator.Instance, null);
 
                         if (!payoutResult.Success)
                         {
@@ -343,7 +344,7 @@ namespace IxteMex.Api.V9
                             sessionCloseParameters,
                             cashRegister,
                             xReport, out var message, 
-                            Front.Api.Common.PluginCallerDeterminator.Instance,
+                            IxteMex.Api.Common.PluginCallerDeterminator.Instance,
                             false))
                     {
                         Log.ErrorFormat("Failed to close session: {0}", message);
@@ -387,7 +388,7 @@ namespace IxteMex.Api.V9
             return cafeSession.GetCash();
         }
 
-        private static PostResult OpenCashRegisterSession(CashServer.Services.Data.IUser user, ICashRegister cashRegister)
+        private static PostResult OpenCashRegisterSession(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister)
         {
             // This is the inverse of the gate in OpenCafeSession. It is allowed only when the
             // license module is present.
@@ -414,7 +415,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private static PostResult DoZReport(CashServer.Services.Data.IUser user, ICashRegister cashRegister,
+        private static PostResult DoZReport(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister,
             bool printCashRegisterTape)
         {
             if (!Services.License.IsModulePresent(21052601))
@@ -432,7 +433,7 @@ namespace IxteMex.Api.V9
                 var zReport = Services.Reports.GetAndExecuteXReport(true, cashRegister).GetMarkup();
                 var task = new ZReportTask(cashRegister.Id, printCashRegisterTape, user);
                 var taskResult = Services.CashRegister.DoZReport(cashRegister, task, zReport, user, 0.0m,
-                    Front.Api.Common.PluginCallerDeterminator.Instance, false);
+                    IxteMex.Api.Common.PluginCallerDeterminator.Instance, false);
                 if (taskResult == null)
                     throw new ExternalOperationFailedException(string.Format("Cannot print Z report for cash register with id {0}.", cashRegister.Id));
 
@@ -440,7 +441,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private static void CashRegisterOpenDrawer(CashServer.Services.Data.IUser user, ICashRegister cashRegister, bool ignoreSuspending)
+        private static void CashRegisterOpenDrawer(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister, bool ignoreSuspending)
         {
             CheckCashregisterOperationPermission(user);
             
@@ -453,7 +454,7 @@ namespace IxteMex.Api.V9
             }
         }
         
-        private static bool CashRegisterDrawerIsOpened(CashServer.Services.Data.IUser user, ICashRegister cashRegister)
+        private static bool CashRegisterDrawerIsOpened(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
             // The drawer state is read without taking the cash register lock, unlike opening the
@@ -461,7 +462,7 @@ namespace IxteMex.Api.V9
             return Services.CashRegister.IsDrawerOpened(cashRegister, null);
         }
 
-        private static PostResult GetCashRegisterData(CashServer.Services.Data.IUser user, ICashRegister cashRegister)
+        private static PostResult GetCashRegisterData(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
 
@@ -478,7 +479,7 @@ namespace IxteMex.Api.V9
             }
         }
 
-        private static CashRegisterStatus GetCashRegisterStatus(CashServer.Services.Data.IUser user, ICashRegister cashRegister,
+        private static CashRegisterStatus GetCashRegisterStatus(Brarovo.CashServer.Services.Data.IUser user, ICashRegister cashRegister,
             IReadOnlyList<CashRegisterStatusField> statusFields)
         {
             CheckCashregisterOperationPermission(user);

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using log4net;
 using System;
 using System.Collections.Generic;
@@ -7,130 +8,62 @@ using System.Threading.Tasks;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
-using Brarovo.CashServer.Services.Data.Displays;
 using Brarovo.CashServer.Services.Data.LockInfo;
-using Brarovo.CashServer.Services.Data.MacroActions;
 using Brarovo.CashServer.Services.Discounts;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Data.DiscountMannerTypes;
 using Brarovo.Data.HotkeypadButtons;
-using Brarovo.Devices.Printing;
-using Brarovo.Devices.Printing.PrintJob;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api;
+using IxteMexApiV9::IxteMex.Api;
 using IxteMex.Api.Attributes;
-using IxteMex.Api.Commands;
 using IxteMex.Api.Common;
-using IxteMex.Api.CustomMessageDescriptors;
-using IxteMex.Api.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Display;
-using IxteMex.Api.Data.Invocation;
+using IxteMexApiV9::IxteMex.Api.Data;
+using IxteMexApiV9::IxteMex.Api.Data.Brd;
 using IxteMex.Api.Data.Licensing;
-using IxteMex.Api.Data.Licensing.Complexes;
-using IxteMex.Api.Data.Loyalty.IntegrationTypes;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Operations;
-using IxteMex.Api.JS;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.SPI.Fiscalization.Data;
-using IxteMex.Api.Serializers.CSON;
-using IxteMex.Api.UI;
-using IxteMex.Api.V0;
+using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.V6.Extensions;
-using IxteMex.Api.V6.UI;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Data.Brd;
-using IxteMex.Api.V9.Data.Cashback;
-using IxteMex.Api.V9.Data.Discounts;
-using IxteMex.Api.V9.Data.Display;
 using IxteMex.Api.V9.Data.Orders;
-using IxteMex.Api.V9.Data.Orders.Builders;
-using IxteMex.Api.V9.Data.UI;
-using IxteMex.Api.V9.Data.Web;
 using IxteMex.Api.V9.Device;
-using IxteMex.Api.V9.Device.Printing;
 using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
 using IxteMex.Api.V9.Payment;
-using IxteMex.Api.V9.Payment.Wrappers;
-using IxteMex.Api.V9.UI;
-using IxteMex.Api.V9.Utils;
-using IxteMex.Api.Creators.V9;
-using IxteMex.Api.Creators.V9.Data;
-using IxteMex.Api.JS.Structs;
-using IxteMex.Api.JS.Structs.Tips;
-using Brarovo.CashServer.Services.CheckConditions;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
-using Brarovo.Devices;
-using Brarovo.Devices.Client;
-using Brarovo.Devices.Printing.Description;
-using IxteMex.Api.UltraLightweight.Report;
-using IxteMex.Api.Utils;
 using IxteMex.Api.V8;
-using IxteMex.Api.V8.UI;
-using IxteMex.Web;
-using IxteMex.Api.Data.LicenseService.Functions;
-using IxteMex.Api.Exceptions.Web;
-using IxteMex.Api.Licensing.Exceptions;
-using IxteMex.Api.Web;
-using IxteMex.Api.Web.Data;
-using IxteMex.Api.Web.Integrations;
-using IxteMex.Api.V9.Data.Web.IntegrationDataTypes;
-using IxteMex.Api.V9.Data.Web.WebDeliveryEntityTypes;
-using IxteMex.Api.V9.Web;
 using WebInterfaces = IxteMex.Api.V8.UI.WebInterfaces; using Brarovo.Data.Cat;
 using Brarovo.Data.LiveItem;
 using Brarovo.Data.LoyaltyBehavior;
 using Brarovo.Data.TepOrders;
 using Brarovo.Data.Logos;
 using Brarovo.Data.Location;
-using IxteMex.Api.V9.Data.UI.Settings.Sections;
 using Brarovo.Data.Card.Payment.Filters;
-using IxteMex.Api.V7.Data.Card;
 using IxteMex.Api.V8.Data.Orders;
 using RF_API = IxteMex.Api;
 using Brarovo.Data.Rounding;
 using Brarovo.Data.Global;
 using Brarovo.Data.Global.TrueApi;
-using IxteMex.Api.V10.Domains.TrueApi;
-using IxteMex.Api.Groups.V9;
 using Brarovo.Data.Accounting;
-using IxteMex.Api.Data.Pricing;
-using IxteMex.Api.Data.V9.Authorization;
-using IxteMex.Api.V9.Integrations.Loyalty.IntegrationTypes;
-using IxteMex.Api.V9.ExternalAddressSearch;
-using IxteMex.Api.V9.Data.UI.Collections.Bindable;
 using IxteMex.Api.Devices.ChequeTaskProcessor;
-using IxteMex.Api.V9.Device.ChequeTaskProcessor;
 using Reserve = Brarovo.CashServer.Services.Data.Reserves.Reserve;
 using ReserveEntity = Brarovo.CashServer.Services.Data.Reserves.ReserveEntity;
 using System.Diagnostics.CodeAnalysis;
-using Brarovo.CashServer.Services.Facade;
-using IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
-using IxteMex.Api.V9.Data.Brd.WebDeliveryRestrictions;
-using IxteMex.Api.V9.Data.Web.WebDeliveryRestrictions;
+using IxteMexApiV9::IxteMex.Api.Data.Brd.WebDeliveryRestrictions;
 using Brarovo.Data.Licensing;
 using Brarovo.Data.Licensing.Complexes;
-using IxteMex.Api.V9.Data.Main;
 using IxteMex.Api.Ipc;
 using Brarovo.Payment.Types;
-using IxteMex.Api.UI.TextDesigner;
-using IxteMex.Api.V9.Data.UI.Attributes;
-using IxteMex.Api.V9.Data.UI.Notifications;
 using Brarovo.Payment.Types.Fiscal;
 using WebDataTypes = IxteMex.Api.V8.UI.WebDataTypes; using Brarovo.Data.Staff;
-using Brarovo.Helpers;
 using Brarovo.BrarovoProfiler;
-using IxteMex.Api.TrueMarkFiscal;
-using IxteMex.Api.Utils.Extensions;
-using IxteMex.Api.Utils.Localization;
 using ReserveId = System.Guid;
 using UserHelper = Brarovo.CashServer.Services.Helpers.UserHelper;
 
@@ -189,7 +122,7 @@ namespace IxteMex.Api.V9 {
 			=> ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(
 				providerId,
 				() => Task.Run(() => getServicesCallback()).Result.Select(x => (x.Item1, x.Item2, true, null as byte[], null as string)).ToArray(), // (Id, Name, ShowMap, hex color, icon)
-				(_, courierServiceId, _) => new CashServer.Services.Data.Deliveries.DeliveryOfferChooserDialogResult(),
+				(_, courierServiceId, _) => new Brarovo.CashServer.Services.Data.Deliveries.DeliveryOfferChooserDialogResult(),
 				() => new InvalidOperationException("External courier service has already been registered."));
 		
 		private IDisposable RegisterExternalCourierServicesProvider(
@@ -224,7 +157,7 @@ namespace IxteMex.Api.V9 {
 					var projector = new RF_API.V9.Data.Projector();
 					// Anything that is not a delivery order entity is taken to be a delivery order
 					// builder; any other type makes the cast throw.
-					var order = (deliveryOrder as IDeliveryOrderEntity) ?? ((CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder)deliveryOrder).ToBaseOrder();
+					var order = (deliveryOrder as IDeliveryOrderEntity) ?? ((Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder)deliveryOrder).ToBaseOrder();
 					var apiDeliveryOrder = projector.CreateFrom(order, new Maybe<ICustomerEntity>());
 
 					return handler(apiDeliveryOrder).ConvertFromApi();
@@ -259,7 +192,7 @@ namespace IxteMex.Api.V9 {
 		private void DeleteOrder(IUser user, IBaseOrderEntity order)
 		{
 			// Delivery orders are cancelled through CancelNewDelivery and are never deleted here.
-			if(order is CashServer.Services.Data.Deliveries.IDeliveryOrder) {
+			if(order is Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder) {
 				throw new EntityUsingException(order.Id, "Delivery orders cannot be deleted. Use “{0}” method to cancel them.", nameof(CancelNewDelivery));
 			}
 			
@@ -300,7 +233,7 @@ namespace IxteMex.Api.V9 {
 					token,
 					user,
 					permissionChecker,
-					CashServer.Services.Helpers.ServiceBackgroundRunner.Silent,
+					Brarovo.CashServer.Services.Helpers.ServiceBackgroundRunner.Silent,
 					null,
 					PluginCallerDeterminator.Instance,
 					true,
@@ -309,7 +242,7 @@ namespace IxteMex.Api.V9 {
 					true,
 					null
 				);
-			} catch (CashServer.Services.Exceptions.DeleteOperationException e) {
+			} catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException e) {
 				// Delete failures from the cash service are passed to the plugin as entity usage
 				// errors that keep the original message.
 				throw new EntityUsingException(orderBuilder.Id, $"Can't delete order. {e.Message}");
@@ -332,7 +265,7 @@ namespace IxteMex.Api.V9 {
 				}
 
 				var reserveBuilder = reserve.CreateBuilder();
-				reserveBuilder.Status = CashServer.Services.Data.ReserveStatus.Cancelled;
+				reserveBuilder.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Cancelled;
 				reserveBuilder.CancelCause = reason.ConvertCancelCause();
 				EditSessionWriter.UpdateReserveModificationInfo(reserveBuilder, user);
 				// The reserve is saved as cancelled before the order is deleted, under the same
@@ -373,7 +306,7 @@ namespace IxteMex.Api.V9 {
 
 		private static void CheckOrderCanBeDeleted(IBaseOrder order, IUser user, bool checkSession = true)
 		{
-			if(order.Status == CashServer.Services.Data.OrderStatus.Deleted) {
+			if(order.Status == Brarovo.CashServer.Services.Data.OrderStatus.Deleted) {
 				throw new EntityUsingException(order.Id, "Cannot delete already deleted order.");
 			}
 
@@ -454,7 +387,7 @@ namespace IxteMex.Api.V9 {
 				EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
 				EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
 
-				if(order is CashServer.Services.Data.Deliveries.IDeliveryOrder)
+				if(order is Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder)
 					throw new ConstraintViolationException("Cannot split delivery order.");
 
 				var builder = order.CreateBuilder();
@@ -479,7 +412,7 @@ namespace IxteMex.Api.V9 {
 					}
 				}
 
-				var opsList = new List<CashServer.Services.OrderPaymentInfo>();
+				var opsList = new List<Brarovo.CashServer.Services.OrderPaymentInfo>();
 				try {
 					// releaseOrders is true, so the returned payment infos hold the split order
 					// builders that are read after they are disposed.
@@ -491,7 +424,7 @@ namespace IxteMex.Api.V9 {
 						pluginCallerDeterminator: PluginCallerDeterminator.Instance,
 						cashRegisterForReturn: cashRegisterForReturn
 					));
-				} catch (CashServer.Services.Exceptions.CashRegisterOperationException e) {
+				} catch (Brarovo.CashServer.Services.Exceptions.CashRegisterOperationException e) {
 					// Cash register failures in the split are reported to the plugin as device
 					// errors.
 					throw new DeviceException(

@@ -1,14 +1,15 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.Data.Payments;
+using IxteMexApiV9::IxteMex.Api.Data.Security;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.CashServer.Services.Extensions;
 using Entity = IxteMex.Api.Data.Entity;
@@ -22,7 +23,7 @@ namespace IxteMex.Api.V9.Data {
         /// source is a delivery order and a plain Order otherwise. Returns null for a null source.
         /// The same source Id always yields the same instance while the cache holds it.
         /// </summary>
-        internal IOrder CreateFrom(CashServer.Services.Data.Orders.IBaseOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes, IReadOnlyCollection<CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderPaymentDiscounts, CashServer.Services.Data.ICustomerEntity customer) {
+        internal IOrder CreateFrom(Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts, IOrderTaxes orderTaxes, IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderPaymentDiscounts, Brarovo.CashServer.Services.Data.ICustomerEntity customer) {
             if (source == null) {
                 return null;
             }
@@ -35,7 +36,7 @@ namespace IxteMex.Api.V9.Data {
                 return (IOrder)existing;
             }
 
-            var deliveryOrder = source as CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
+            var deliveryOrder = source as Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
             if (deliveryOrder != null) {
                 var result = new DeliveryOrder(deliveryOrder.Id);
                 // The result is cached before any nested conversion runs. A nested CreateFrom that

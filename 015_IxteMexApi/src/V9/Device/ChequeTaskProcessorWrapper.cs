@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
@@ -20,9 +21,9 @@ namespace IxteMex.Api.V9.Device
         /// </summary>
         public ChequeTaskProcessorWrapper(
             string pluginName,
-            Front.Api.RemotingHelpers.IRemotableChequeTaskProcessor chequeTaskProcessor,
+            IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableChequeTaskProcessor chequeTaskProcessor,
             log4net.ILog log,
-            Front.Api.Ipc.IPluginHost plugin)
+            IxteMex.Api.Ipc.IPluginHost plugin)
         {
             // Plugin name, processor and host must be non-null; the log is not checked, so a null
             // log only fails later when BeforeDoCheckAction or the correction hook has something
@@ -71,10 +72,10 @@ namespace IxteMex.Api.V9.Device
         /// <param name="cashier">Кассир.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
         public void BeforePayIn(
-            CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             decimal sumToPayIn,
             bool isCloseSession,
-            CashServer.Services.Data.IUser cashier,
+            Brarovo.CashServer.Services.Data.IUser cashier,
             System.Action<string> changeProgressBarMessage)
         {
             // Each hook gets its own view manager over the progress-bar delegate, and it is
@@ -99,11 +100,11 @@ namespace IxteMex.Api.V9.Device
         /// <param name="cashier">Кассир.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
         public void BeforePayOut(
-            CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             decimal availableSum,
             ref decimal sumToPayOut,
             bool isCloseSession,
-            CashServer.Services.Data.IUser cashier,
+            Brarovo.CashServer.Services.Data.IUser cashier,
             System.Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
@@ -123,14 +124,14 @@ namespace IxteMex.Api.V9.Device
         /// <param name="device">ФР.</param>
         /// <param name="chequeExtensions">Данные расширений.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в Прогресс Бар.</param>
-        public void BeforeDoCheckAction(Brarovo.Data.ChequeTask chequeTask, CashServer.Services.Data.ICashRegister device, CashServer.Services.Data.CashRegisterChequeExtensions chequeExtensions, System.Action<string> changeProgressBarMessage)
+        public void BeforeDoCheckAction(Brarovo.Data.ChequeTask chequeTask, Brarovo.CashServer.Services.Data.ICashRegister device, Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions chequeExtensions, System.Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
             {
                 // The plugin receives converted copies of the task and extensions; nothing it
                 // changes on those copies reaches the internal objects. Only the returned result
                 // is applied below.
-                Front.Api.Data.Device.BeforeDoChequeActionResult result = this.chequeTaskProcessor.BeforeDoChequeAction(
+                IxteMexApiV9::IxteMex.Api.Data.Device.BeforeDoChequeActionResult result = this.chequeTaskProcessor.BeforeDoChequeAction(
                     ChequeTaskExtensions.ConvertToApi(chequeTask),
                     new Data.Projector().CreateFrom(device),
                     chequeExtensions.ConvertToApi(),
@@ -195,9 +196,9 @@ namespace IxteMex.Api.V9.Device
         /// <param name="cashRest">Остаток денег в кассе.</param>
         /// <param name="authUser"> Пользователь, которым была совершена авторизация на кассе. Если при Z-Отчете происходит разлогинивание, будет равен null.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
-        public void BeforeZReport(CashServer.Services.Data.ICashRegister device,
+        public void BeforeZReport(Brarovo.CashServer.Services.Data.ICashRegister device,
             decimal cashRest,
-            CashServer.Services.Data.IUser authUser,
+            Brarovo.CashServer.Services.Data.IUser authUser,
             System.Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
@@ -216,8 +217,8 @@ namespace IxteMex.Api.V9.Device
         /// <param name="device">ФР.</param>
         /// <param name="authUser"> Пользователь, которым была совершена авторизация на кассе. Если при X-Отчете происходит разлогинивание, будет равен null.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
-        public void BeforeXReport(CashServer.Services.Data.ICashRegister device,
-            CashServer.Services.Data.IUser authUser,
+        public void BeforeXReport(Brarovo.CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.IUser authUser,
             System.Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
@@ -233,8 +234,8 @@ namespace IxteMex.Api.V9.Device
         /// <param name="device">ФР.</param>
         /// <param name="authUser">Пользователь, которым была совершена авторизация в кассе. Будет равен <см see="null">null</см>, если при операции происходит смена текущего пользователя.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
-        public void BeforeOpenSession(CashServer.Services.Data.ICashRegister device,
-            CashServer.Services.Data.IUser authUser,
+        public void BeforeOpenSession(Brarovo.CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.IUser authUser,
             System.Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
@@ -254,8 +255,8 @@ namespace IxteMex.Api.V9.Device
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в Прогресс Бар.</param>
         public void BeforeDoFfd11CorrectionAction(
             Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask correctionTask,
-            CashServer.Services.Data.ICashRegister device,
-            CashServer.Services.Data.CashRegisterChequeExtensions chequeExtensions,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions chequeExtensions,
             System.Action<string> changeProgressBarMessage)
         {
             // Unlike the other hooks, this one checks its task argument, because the helper below
@@ -267,7 +268,7 @@ namespace IxteMex.Api.V9.Device
 
             // The plugin is called only for correction tasks that the helper accepts; for any
             // other task this method returns without doing anything.
-            if (!Front.Api.Devices.ChequeTaskProcessor.ChequeTaskProcessorHelper.ShouldCallFfd11CorrectionOnPaymentOrderAction(correctionTask))
+            if (!IxteMex.Api.Devices.ChequeTaskProcessor.ChequeTaskProcessorHelper.ShouldCallFfd11CorrectionOnPaymentOrderAction(correctionTask))
             {
                 return;
             }
@@ -312,9 +313,9 @@ namespace IxteMex.Api.V9.Device
         /// <param name="authUser"> Пользователь, которым была совершена авторизация на кассе. Если при Z-Отчете происходит разлогинивание, будет равен null.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
         public void AfterZReport(
-            CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             Brarovo.Data.AgentPostResult result,
-            CashServer.Services.Data.IUser authUser,
+            Brarovo.CashServer.Services.Data.IUser authUser,
             Action<string> changeProgressBarMessage)
         {
             using (var viewManager = new PluginViewManager(changeProgressBarMessage, false))
@@ -334,7 +335,7 @@ namespace IxteMex.Api.V9.Device
         /// <param name="result">Результат выполнения задачи.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
         public void AfterXReport(
-            CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             Brarovo.Data.AgentPostResult result,
             Action<string> changeProgressBarMessage)
         {
@@ -354,7 +355,7 @@ namespace IxteMex.Api.V9.Device
         /// <param name="result">Результат выполнения задачи.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
         public void AfterPayIn(
-            CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             decimal sum,
             Brarovo.Data.AgentPostResult result,
             Action<string> changeProgressBarMessage)
@@ -375,7 +376,7 @@ namespace IxteMex.Api.V9.Device
         /// <param name="result">Результат выполнения задачи.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
         public void AfterPayOut(
-            CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             decimal sum,
             Brarovo.Data.AgentPostResult result,
             Action<string> changeProgressBarMessage)
@@ -395,7 +396,7 @@ namespace IxteMex.Api.V9.Device
         /// <param name="result">Результат выполнения задачи.</param>
         /// <param name="changeProgressBarMessage">Делегат отображения сообщения в область сообщения о прогрессе.</param>
         public void AfterOpenSession(
-            CashServer.Services.Data.ICashRegister device,
+            Brarovo.CashServer.Services.Data.ICashRegister device,
             Brarovo.Data.AgentPostResult result,
             Action<string> changeProgressBarMessage)
         {

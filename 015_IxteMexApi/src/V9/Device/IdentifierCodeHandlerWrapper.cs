@@ -1,3 +1,4 @@
+extern alias IxteMexApiV9;
 using IxteMex.Api.V9.Extensions;
 
 namespace IxteMex.Api.V9.Device
@@ -11,9 +12,9 @@ namespace IxteMex.Api.V9.Device
         private readonly global::IxteMex.Api.Ipc.IPluginHost plugin;
 
         public IdentifierCodeHandlerWrapper(
-            Front.Api.RemotingHelpers.IRemotableIdentifierCodeHandler identifierCodeHandler,
+            IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableIdentifierCodeHandler identifierCodeHandler,
             log4net.ILog log,
-            Front.Api.Ipc.IPluginHost plugin)
+            IxteMex.Api.Ipc.IPluginHost plugin)
         {
             // Handler, log and plugin are not checked; a null handler fails on the next line,
             // where SourceKey is read.
@@ -44,9 +45,9 @@ namespace IxteMex.Api.V9.Device
         /// <param name="code">Проверяемый код (код маркировки товара).</param>
         /// <param name="isDeleteMark">Если true, то код нужно проверить на удаление, если false - то на добавление.</param>
         /// <returns>Результат наличия поддержки кода.</returns>
-        public CashServer.Services.Data.Orders.IdentifierCodeSupportResult CheckIdentifierCodeSupport(
-            CashServer.Services.Data.Orders.IBaseOrderEntity order,
-            CashServer.Services.Data.Orders.IProductOrderItem orderItem,
+        public Brarovo.CashServer.Services.Data.Orders.IdentifierCodeSupportResult CheckIdentifierCodeSupport(
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order,
+            Brarovo.CashServer.Services.Data.Orders.IProductOrderItem orderItem,
             string code,
             bool isDeleteMark)
         {
@@ -72,10 +73,10 @@ namespace IxteMex.Api.V9.Device
         /// <param name="code">Проверяемый код (код маркировки товара).</param>
         /// <param name="isDeleteMark">Если true, то код нужно проверить на удаление, если false - то на добавление.</param>
         /// <returns>Результат наличия поддержки кода.</returns>
-        public CashServer.Services.Data.Orders.IdentifierCodeSupportResult CheckIdentifierCodeSupport(
-            CashServer.Services.Data.Orders.IBaseOrderEntity order,
-            CashServer.Services.Data.Orders.IChoiceBindingEntry modifierItem,
-            CashServer.Services.Data.Orders.IProductOrderItem parentOrderItem,
+        public Brarovo.CashServer.Services.Data.Orders.IdentifierCodeSupportResult CheckIdentifierCodeSupport(
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order,
+            Brarovo.CashServer.Services.Data.Orders.IChoiceBindingEntry modifierItem,
+            Brarovo.CashServer.Services.Data.Orders.IProductOrderItem parentOrderItem,
             string code,
             bool isDeleteMark)
         {

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV9;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
 
 namespace IxteMex.Api.V9.Extensions
 {
@@ -11,7 +12,7 @@ namespace IxteMex.Api.V9.Extensions
 		private static IServiceFactory Services => ServiceFactory.Instance;
 
 		[NotNull]
-		public static KitchenOrderProcessingStatus GetKitchenOrderProcessingStatus([NotNull] this CashServer.Services.Data.Kitchen.IKitchenOrder order)
+		public static KitchenOrderProcessingStatus GetKitchenOrderProcessingStatus([NotNull] this Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder order)
 		{
 			// Reads the current status from the kitchen service by order id rather than from the
 			// order object.

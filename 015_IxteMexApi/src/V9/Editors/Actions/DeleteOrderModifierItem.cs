@@ -1,10 +1,11 @@
+extern alias IxteMexApiV9;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV9::IxteMex.Api.Data.Common;
+using IxteMexApiV9::IxteMex.Api.Data.Orders;
+using IxteMexApiV9::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Orders;
@@ -132,7 +133,7 @@ namespace IxteMex.Api.V9.Editors.Actions
             {
                 ServiceFactory.Instance.ApiExtensions.ActionOnBeforeDeleteNonPrintedItem(order, new[] { modifier.Id }, context.User);
             }
-            catch (CashServer.Services.Exceptions.DeleteOperationException e)
+            catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException e)
             {
                 // A veto is rethrown as EntityUsingException bound to the order. It keeps the
                 // hook's message and prefixes the modifier name. Nothing is removed in that case.
