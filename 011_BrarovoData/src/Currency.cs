@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using JetBrains.Annotations;
 
+using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Data;
 
 namespace Brarovo.Data
@@ -11,7 +12,7 @@ namespace Brarovo.Data
     ///A class encapsulating currency
     /// </summary>
     [DataClass("Currency")]
-    public class Currency : CurrencyInfo
+    public class Currency : CurrencyInfo, ICurrency
     {
         /// <summary>
         /// Calling this from C# raises the Obsolete warning. It leaves the four name strings null,
@@ -156,6 +157,13 @@ namespace Brarovo.Data
             // Nullable with a default of 0, so null and 0 are separate states that callers must
             // tell apart.
             get { return minimumDenomination; }
+            set { minimumDenomination = value; }
+        }
+
+        /// <summary>Through <see cref="ICurrency"/>, an unset minimum denomination reads as 0.</summary>
+        decimal ICurrency.MinimumDenomination
+        {
+            get { return minimumDenomination ?? 0; }
             set { minimumDenomination = value; }
         }
 

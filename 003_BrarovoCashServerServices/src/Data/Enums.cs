@@ -159,7 +159,11 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// Новый заказ, созданный гостем
 		/// </summary>
-		NewByGuest
+		NewByGuest,
+		/// <summary>
+		/// A payment of the order failed in a state that needs a person to resolve it.
+		/// </summary>
+		Problem
 	}
 
 	#endregion

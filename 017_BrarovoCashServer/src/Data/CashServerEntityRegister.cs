@@ -31,6 +31,12 @@ using PayOutTask = Brarovo.CashServer.Services.Data.AgentTasks.PayOutTask;
 using PrintTextTask = Brarovo.CashServer.Services.Data.AgentTasks.PrintTextTask;
 using XReportTask = Brarovo.CashServer.Services.Data.AgentTasks.XReportTask;
 using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
+using BillTask = Brarovo.CashServer.Services.Data.AgentTasks.BillTask;
+using BuildCashResultTask = Brarovo.CashServer.Services.Data.AgentTasks.BuildCashResultTask;
+using Ffd11CorrectionTask = Brarovo.CashServer.Services.Data.AgentTasks.Ffd11CorrectionTask;
+using GetCashRegisterStatusTask = Brarovo.CashServer.Services.Data.AgentTasks.GetCashRegisterStatusTask;
+using GetPrinterStateTask = Brarovo.CashServer.Services.Data.AgentTasks.GetPrinterStateTask;
+using SetDeviceListTask = Brarovo.CashServer.Services.Data.AgentTasks.SetDeviceListTask;
 
 namespace Brarovo.CashServer.Data
 {

@@ -296,8 +296,8 @@ namespace Brarovo.CashServer.Data
 			converted.SalesCredit = SalesCredit;
 			converted.SessionNumber = SessionNumber;
 			converted.SessionStartCash = SessionStartCash;
-			// Status is always reported as OK, whatever the stored totals or CashDiff are.
-			converted.SessionStatus = ClosedSessionStatus.OK;
+			// Status is always reported as accepted, whatever the stored totals or CashDiff are.
+			converted.SessionStatus = ClosedSessionStatus.ACCEPTED;
 			converted.SumWriteoffOrders = SumWriteoffOrders;
 			// PointOfSale has no Column attribute, so it is not persisted. After reloading from
 			// the database it holds whatever the mapper leaves there, not necessarily the value

@@ -729,8 +729,8 @@ namespace Brarovo.CashServer.Data {
             ItemSaleEvent mainSaleEvent, ICookingOrderItem mainItem) {
             ProductSizeId = GetServerEntityId(choiceBindingEntry.GetBinding()
                     .Case(
-                        simpleBinding: x => x.Product,
-                        childBinding: x => x.Product)
+                        x => x.Product,
+                        x => x.Product)
                     .CoerceProductSize(mainItem.ProductSize));
             CookingPlaceType = choiceBindingEntry.GetCookingPlaceType();
             CookingPlace = choiceBindingEntry.GetCookingPlace();

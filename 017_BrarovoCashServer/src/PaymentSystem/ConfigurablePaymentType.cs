@@ -218,9 +218,8 @@ namespace Brarovo.CashServer.PaymentSystem
                 out destinationStoreSelectionSettings,
                 out destinationCustomerSelectionSettings,
                 out documentTypeSettings);
-            // The document processor is dereferenced here without a check, so the source must
-            // always carry one.
-            conception = cache.GetServerEntityForIfNotNull<Data.Conception, Brarovo.Data.Conception>(source.DocumentProcessor.Conception);
+            // Only the processors derived from AbstractDocumentProcessor carry a conception.
+            conception = cache.GetServerEntityForIfNotNull<Data.Conception, Brarovo.Data.Conception>((source.DocumentProcessor as AbstractDocumentProcessor)?.Conception);
         }
 
         #endregion

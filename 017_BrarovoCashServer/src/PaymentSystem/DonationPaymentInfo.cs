@@ -36,7 +36,7 @@ namespace Brarovo.CashServer.PaymentSystem
 
             // The payment type is resolved through the shared cache, which lets DonationType
             // compare instances by reference.
-            PaymentType = PaymentSystem.PaymentType.GetPaymentTypeFor(source.PaymentType, cache);
+            PaymentType = global::Brarovo.CashServer.PaymentSystem.PaymentType.GetPaymentTypeFor(source.PaymentType, cache);
             Account = cache.GetServerEntityFor<Data.Account, Brarovo.Data.Account>(source.Account);
             VisibleOnFront = source.VisibleOnFront;
         }

@@ -13,7 +13,7 @@ namespace Brarovo.CashServer.PaymentSystem {
         private WriteoffPaymentItem() { }
 
         public WriteoffPaymentItem(Guid id, IPaymentType paymentType, decimal sum, string reason, IUser employee, IAuthData auth)
-            : base(id, paymentType, sum) {
+            : base(id, paymentType, sum, null) {
             Reason = reason;
             Employee = employee;
             Auth = auth;

@@ -166,15 +166,15 @@ namespace Brarovo.CashServer.Data.FrontEvents
 			{
 				if (payInOutTransaction.Type == TransactionType.PAYIN)
 				{
-					payIn += payInOutTransaction.Sum;
+					payIn += payInOutTransaction.Sum ?? 0;
 				}
 				else if (payInOutTransaction.Type == TransactionType.PAYOUT)
 				{
-					payOut += payInOutTransaction.Sum;
+					payOut += payInOutTransaction.Sum ?? 0;
 				}
 				else if (payInOutTransaction.Type == TransactionType.PAY_COLLECTION)
 				{
-					payIncome += payInOutTransaction.Sum;
+					payIncome += payInOutTransaction.Sum ?? 0;
 				}
 			}
 

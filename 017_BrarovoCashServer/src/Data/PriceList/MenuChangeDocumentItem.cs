@@ -177,10 +177,10 @@ namespace Brarovo.CashServer.Data.PriceList
             DocumentId = priceListItemDto.DocumentId.Value;
             // Product is resolved from the key, not the dto; the key's product must be non-null,
             // while size, combo group and combo size may be absent.
-            Product = ServiceFactory.Instance.EntitiesManager.ServerEntities.Get<Product>(priceListItemKey.Product.Id);
+            Product = ServiceFactory.Instance.EntitiesManager.ServerEntities.Get<global::Brarovo.CashServer.Data.Product>(priceListItemKey.Product.Id);
             ProductSize = priceListItemKey.ProductSize == null
                               ? null
-                              : ServiceFactory.Instance.EntitiesManager.ServerEntities.Get<ProductSize>(priceListItemKey.ProductSize.Id);
+                              : ServiceFactory.Instance.EntitiesManager.ServerEntities.Get<global::Brarovo.CashServer.Data.ProductSize>(priceListItemKey.ProductSize.Id);
             IsIncludedInMenu = priceListItemDto.Included;
             Price = priceListItemDto.Price;
             // The override flag and the category are copied independently, so an item can hold a

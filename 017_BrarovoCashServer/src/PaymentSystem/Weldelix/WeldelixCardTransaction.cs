@@ -85,7 +85,7 @@ namespace Brarovo.CashServer.PaymentSystem.Weldelix
 		}
 
 		public WeldelixCardTransaction(Brarovo.Data.WeldelixCardTransaction source, IDeserializationContext cache) :
-			base(source.Date, cache.GetServerEntityForIfNotNull<Brarovo.CashServer.Data.PaymentSystem, Brarovo.Data.PaymentSystem>(source.PaymentSystem), source.Type, null, source.Sum) {
+			base(source.Date, cache.GetServerEntityForIfNotNull<global::Brarovo.CashServer.PaymentSystem.PaymentSystem, Brarovo.Data.PaymentSystem>(source.PaymentSystem), source.Type, null, source.Sum) {
 			Id = source.Id;
 			Revision = source.Revision;
 			// Null flags from the source become defaults through GetValueOrFakeDefault.

@@ -364,12 +364,12 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
         {
             switch (courseDishesCookingMode)
             {
-                case Brarovo.Data.CourseDishesCookingMode.AUTOMATIC_COOKING:
-                    return CourseDishesCookingMode.AUTOMATIC_COOKING;
-                case Brarovo.Data.CourseDishesCookingMode.MANUAL_START_COURSE_MODE:
-                    return CourseDishesCookingMode.MANUAL_START_COURSE_MODE;
-                case Brarovo.Data.CourseDishesCookingMode.MANUAL_AND_TIME_DELAY_MODE:
-                    return CourseDishesCookingMode.MANUAL_AND_TIME_DELAY_MODE;
+                case Brarovo.Data.CourseDishesCookingMode.START_COOKING_AFTER_DELAY:
+                    return CourseDishesCookingMode.StartCookingAfterDelay;
+                case Brarovo.Data.CourseDishesCookingMode.FINISH_COOKING_AFTER_DELAY:
+                    return CourseDishesCookingMode.FinishCookingAfterDelay;
+                case Brarovo.Data.CourseDishesCookingMode.BY_SERVE_CHEQUE:
+                    return CourseDishesCookingMode.ByServeCheque;
             }
 
             throw new NotSupportedException(string.Format("The mode of cooking course {0} is not supported.", courseDishesCookingMode));

@@ -25,7 +25,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Survey
       // Copies the common persisted fields first, then the item's own fields.
       ReadPersistedEntityFields(source);
       // Only the Local text of the question is kept.
-      Question = source.Question.Local;
+      Question = LocalizableString.FromLocalizableValue(source.Question).Value;
       Type = source.Type;
     }
   }

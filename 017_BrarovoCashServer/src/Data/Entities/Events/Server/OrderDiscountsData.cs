@@ -237,7 +237,7 @@ namespace Brarovo.CashServer.Data.Entities.Events.Server
 				discountEvent.ComboGroupId = saleEvent.ComboGroupId;
 				discountEvent.ComboGroupName = saleEvent.IsRmsCombo ? null : saleEvent.ComboGroupName;
 				discountEvent.ComboSize = saleEvent.ComboSizeId.HasValue
-				    ? new ProductSize { Id = saleEvent.ComboSizeId.Value }
+				    ? new Brarovo.Data.ProductSize { Id = saleEvent.ComboSizeId.Value }
 				    : null;
 			}
 			return discountEvent;
