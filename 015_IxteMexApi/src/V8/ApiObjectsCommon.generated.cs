@@ -1,9 +1,11 @@
+extern alias IxteMexApiV8;
 #pragma warning disable 1591
 
 using System;
 using Brarovo.Framework.Common.Log;
 
 namespace IxteMex.Api.V8 {
+    using IxteMexApiV8::IxteMex.Api;
 
     internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal {
         /// <summary>
@@ -11,7 +13,7 @@ namespace IxteMex.Api.V8 {
         /// exists for clients, so callers must handle a null result. Throws ArgumentNullException
         /// on a null argument.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ICustomerEntity TryGetClientSource(IxteMex.Api.Data.Brd.IClient client)
+        internal Brarovo.CashServer.Services.Data.ICustomerEntity TryGetClientSource(IxteMexApiV8::IxteMex.Api.Data.Brd.IClient client)
         {
             // The level is checked once and reused, so the Start and End traces of one call are
             // either both written or both skipped.
@@ -48,7 +50,7 @@ namespace IxteMex.Api.V8 {
         /// Strict lookup: throws EntityNotFoundException instead of returning null. Its Try
         /// counterpart below shares the same store and Id but never throws on a miss.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IMarketingSource GetMarketingSourceSource(IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
+        internal Brarovo.CashServer.Services.Data.IMarketingSource GetMarketingSourceSource(IxteMexApiV8::IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -68,7 +70,7 @@ namespace IxteMex.Api.V8 {
                     // so the plugin sees the type it passed in. No End trace is written on this
                     // path, so a Start line with no matching End under the same id marks a failed
                     // call.
-                    throw new IxteMex.Api.Exceptions.EntityNotFoundException(marketingSource.Id, typeof(IxteMex.Api.Data.Brd.IMarketingSource));
+                    throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(marketingSource.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Brd.IMarketingSource));
                 }
                 if (isTraceEnabled) {
                     Log.Trace($"End method GetMarketingSourceSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -80,7 +82,7 @@ namespace IxteMex.Api.V8 {
         /// Lenient lookup: returns null when no marketing source has this Id. It still throws on a
         /// null argument.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IMarketingSource TryGetMarketingSourceSource(IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
+        internal Brarovo.CashServer.Services.Data.IMarketingSource TryGetMarketingSourceSource(IxteMexApiV8::IxteMex.Api.Data.Brd.IMarketingSource marketingSource)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -103,7 +105,7 @@ namespace IxteMex.Api.V8 {
         /// Strict survey item lookup. Throws ArgumentNullException on null and
         /// EntityNotFoundException when the Id is unknown.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem GetSurveyItemSource(IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
+        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem GetSurveyItemSource(IxteMexApiV8::IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -121,7 +123,7 @@ namespace IxteMex.Api.V8 {
                 if (result == null) {
                     // The reported type is the plugin's ISurveyItem, matching what the caller
                     // holds.
-                    throw new IxteMex.Api.Exceptions.EntityNotFoundException(surveyItem.Id, typeof(IxteMex.Api.Data.Brd.ISurveyItem));
+                    throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(surveyItem.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Brd.ISurveyItem));
                 }
                 if (isTraceEnabled) {
                     Log.Trace($"End method GetSurveyItemSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -132,7 +134,7 @@ namespace IxteMex.Api.V8 {
         /// <summary>
         /// Lenient survey item lookup that returns null when the Id is unknown.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem TryGetSurveyItemSource(IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
+        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem TryGetSurveyItemSource(IxteMexApiV8::IxteMex.Api.Data.Brd.ISurveyItem surveyItem)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -155,7 +157,7 @@ namespace IxteMex.Api.V8 {
         /// Strict payment type lookup. A miss throws before the End trace, so the trace shows only
         /// a Start line.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IPaymentType GetPaymentTypeSource(IxteMex.Api.Data.Payments.IPaymentType paymentType)
+        internal Brarovo.CashServer.Services.Data.IPaymentType GetPaymentTypeSource(IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType paymentType)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -172,7 +174,7 @@ namespace IxteMex.Api.V8 {
                 var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(paymentType.Id);
                 if (result == null) {
                     // The reported type is the plugin's IPaymentType from the Payments namespace.
-                    throw new IxteMex.Api.Exceptions.EntityNotFoundException(paymentType.Id, typeof(IxteMex.Api.Data.Payments.IPaymentType));
+                    throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(paymentType.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType));
                 }
                 if (isTraceEnabled) {
                     Log.Trace($"End method GetPaymentTypeSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -183,7 +185,7 @@ namespace IxteMex.Api.V8 {
         /// <summary>
         /// Lenient payment type lookup that returns null on an unknown Id.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IPaymentType TryGetPaymentTypeSource(IxteMex.Api.Data.Payments.IPaymentType paymentType)
+        internal Brarovo.CashServer.Services.Data.IPaymentType TryGetPaymentTypeSource(IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType paymentType)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -205,7 +207,7 @@ namespace IxteMex.Api.V8 {
         /// <summary>
         /// Strict donation type lookup that throws EntityNotFoundException when the Id is unknown.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IDonationType GetDonationTypeSource(IxteMex.Api.Data.Payments.IDonationType donationType)
+        internal Brarovo.CashServer.Services.Data.IDonationType GetDonationTypeSource(IxteMexApiV8::IxteMex.Api.Data.Payments.IDonationType donationType)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -220,7 +222,7 @@ namespace IxteMex.Api.V8 {
                 // The back-end IDonationType is searched by Id only.
                 var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDonationType>(donationType.Id);
                 if (result == null) {
-                    throw new IxteMex.Api.Exceptions.EntityNotFoundException(donationType.Id, typeof(IxteMex.Api.Data.Payments.IDonationType));
+                    throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(donationType.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Payments.IDonationType));
                 }
                 if (isTraceEnabled) {
                     Log.Trace($"End method GetDonationTypeSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -231,7 +233,7 @@ namespace IxteMex.Api.V8 {
         /// <summary>
         /// Lenient donation type lookup that returns null on an unknown Id.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IDonationType TryGetDonationTypeSource(IxteMex.Api.Data.Payments.IDonationType donationType)
+        internal Brarovo.CashServer.Services.Data.IDonationType TryGetDonationTypeSource(IxteMexApiV8::IxteMex.Api.Data.Payments.IDonationType donationType)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -253,7 +255,7 @@ namespace IxteMex.Api.V8 {
         /// <summary>
         /// Strict tax category lookup that throws EntityNotFoundException when the Id is unknown.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ITaxCategory GetTaxCategorySource(IxteMex.Api.Data.Taxes.ITaxCategory taxCategory)
+        internal Brarovo.CashServer.Services.Data.ITaxCategory GetTaxCategorySource(IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory taxCategory)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -268,7 +270,7 @@ namespace IxteMex.Api.V8 {
                 // The back-end ITaxCategory is searched by Id only.
                 var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(taxCategory.Id);
                 if (result == null) {
-                    throw new IxteMex.Api.Exceptions.EntityNotFoundException(taxCategory.Id, typeof(IxteMex.Api.Data.Taxes.ITaxCategory));
+                    throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(taxCategory.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory));
                 }
                 if (isTraceEnabled) {
                     Log.Trace($"End method GetTaxCategorySource from plugin “{plugin.Name}” with {result} ({id})");
@@ -279,7 +281,7 @@ namespace IxteMex.Api.V8 {
         /// <summary>
         /// Lenient tax category lookup that returns null on an unknown Id.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ITaxCategory TryGetTaxCategorySource(IxteMex.Api.Data.Taxes.ITaxCategory taxCategory)
+        internal Brarovo.CashServer.Services.Data.ITaxCategory TryGetTaxCategorySource(IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory taxCategory)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -302,7 +304,7 @@ namespace IxteMex.Api.V8 {
         /// Maps the plugin's ICashRegisterInfo to the back-end ICashRegister. The two types share
         /// only the Id.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ICashRegister GetCashRegisterInfoSource(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
+        internal Brarovo.CashServer.Services.Data.ICashRegister GetCashRegisterInfoSource(IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -318,7 +320,7 @@ namespace IxteMex.Api.V8 {
                 if (result == null) {
                     // The reported type is ICashRegisterInfo, the plugin-facing name, even though
                     // ICashRegister was searched.
-                    throw new IxteMex.Api.Exceptions.EntityNotFoundException(cashRegisterInfo.Id, typeof(IxteMex.Api.Data.Device.ICashRegisterInfo));
+                    throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(cashRegisterInfo.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo));
                 }
                 if (isTraceEnabled) {
                     Log.Trace($"End method GetCashRegisterInfoSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -329,7 +331,7 @@ namespace IxteMex.Api.V8 {
         /// <summary>
         /// Lenient cash register lookup that returns null on an unknown Id.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ICashRegister TryGetCashRegisterInfoSource(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
+        internal Brarovo.CashServer.Services.Data.ICashRegister TryGetCashRegisterInfoSource(IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegisterInfo)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -352,7 +354,7 @@ namespace IxteMex.Api.V8 {
         /// Maps the plugin's IPrintingDeviceInfo to the back-end IPrintingDevice by Id, and throws
         /// when it is not found.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IPrintingDevice GetPrintingDeviceInfoSource(IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo)
+        internal Brarovo.CashServer.Services.Data.IPrintingDevice GetPrintingDeviceInfoSource(IxteMexApiV8::IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -367,7 +369,7 @@ namespace IxteMex.Api.V8 {
                 // The back-end IPrintingDevice is searched by Id only.
                 var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPrintingDevice>(printingDeviceInfo.Id);
                 if (result == null) {
-                    throw new IxteMex.Api.Exceptions.EntityNotFoundException(printingDeviceInfo.Id, typeof(IxteMex.Api.Data.Device.IPrintingDeviceInfo));
+                    throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(printingDeviceInfo.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Device.IPrintingDeviceInfo));
                 }
                 if (isTraceEnabled) {
                     Log.Trace($"End method GetPrintingDeviceInfoSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -378,7 +380,7 @@ namespace IxteMex.Api.V8 {
         /// <summary>
         /// Lenient printing device lookup that returns null on an unknown Id.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IPrintingDevice TryGetPrintingDeviceInfoSource(IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo)
+        internal Brarovo.CashServer.Services.Data.IPrintingDevice TryGetPrintingDeviceInfoSource(IxteMexApiV8::IxteMex.Api.Data.Device.IPrintingDeviceInfo printingDeviceInfo)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -401,7 +403,7 @@ namespace IxteMex.Api.V8 {
         /// Strict cafe session lookup. Sessions are searched in FrontEntities, not ServerEntities,
         /// so a session known only to the server store is reported as not found.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ICafeSession GetCafeSessionSource(IxteMex.Api.Data.Device.ICafeSession cafeSession)
+        internal Brarovo.CashServer.Services.Data.ICafeSession GetCafeSessionSource(IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession cafeSession)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -417,7 +419,7 @@ namespace IxteMex.Api.V8 {
                 // form below must use the same one to stay consistent.
                 var result = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(cafeSession.Id);
                 if (result == null) {
-                    throw new IxteMex.Api.Exceptions.EntityNotFoundException(cafeSession.Id, typeof(IxteMex.Api.Data.Device.ICafeSession));
+                    throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(cafeSession.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession));
                 }
                 if (isTraceEnabled) {
                     Log.Trace($"End method GetCafeSessionSource from plugin “{plugin.Name}” with {result} ({id})");
@@ -428,7 +430,7 @@ namespace IxteMex.Api.V8 {
         /// <summary>
         /// Lenient cafe session lookup in FrontEntities that returns null on an unknown Id.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.ICafeSession TryGetCafeSessionSource(IxteMex.Api.Data.Device.ICafeSession cafeSession)
+        internal Brarovo.CashServer.Services.Data.ICafeSession TryGetCafeSessionSource(IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession cafeSession)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var id = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV8;
 using System;
 using log4net;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Licensing;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using Brarovo.Framework.Common;
 

@@ -1,7 +1,9 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Licensing;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using Brarovo.Framework.Common;
 

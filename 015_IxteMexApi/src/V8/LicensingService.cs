@@ -1,7 +1,10 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 
 namespace IxteMex.Api.V8
@@ -48,16 +51,16 @@ namespace IxteMex.Api.V8
                         clientId));
                 // The connection is registered with the plugin host before being returned, so the
                 // host also holds it as a resource of the plugin.
-                IDisposable connection = CashServer.Services.ServiceFactory.Instance.License.GetPluralConnection(moduleId, clientId);
+                IDisposable connection = Brarovo.CashServer.Services.ServiceFactory.Instance.License.GetPluralConnection(moduleId, clientId);
                 plugin.AddResource(connection);
                 Log.Debug("The slot has been acquired.");
                 // Wrapped so the plugin can release the slot across the remoting boundary.
                 return new RemotableDisposable(connection);
             }
-            catch (CashServer.Services.Licensing.InsufficientLicenseException e)
+            catch (Brarovo.CashServer.Services.Licensing.InsufficientLicenseException e)
             {
                 Log.Debug(e.Message);
-                throw new IxteMex.Api.Exceptions.InsufficientLicenseException(
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.InsufficientLicenseException(
                     "Cannot acquire slot for module {0} and client {1}: {2}.",
                     moduleId,
                     clientId,
@@ -69,7 +72,7 @@ namespace IxteMex.Api.V8
         {
             // A module counts as enabled exactly when it has an expiry date; a null date means
             // disabled.
-            return CashServer.Services.ServiceFactory.Instance.License.GetModuleExpireDate(moduleId).HasValue;
+            return Brarovo.CashServer.Services.ServiceFactory.Instance.License.GetModuleExpireDate(moduleId).HasValue;
         }
     }
 }

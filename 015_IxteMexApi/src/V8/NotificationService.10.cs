@@ -1,24 +1,28 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Cheques;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Extensions;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
         /// <summary>
@@ -106,14 +110,14 @@ namespace IxteMex.Api.V8
         /// The payload carries an operation service, a view manager and a navigating context, so a
         /// subscriber can work on the order before the payment screen opens.
         /// </summary>
-        INotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen ?? (navigatingToPaymentScreen = new SerializableNotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>>(SubscribeOnNavigatingToPaymentScreen));
-        public IDisposable SubscribeOnNavigatingToPaymentScreen(RemotableAction<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>> handler)
+        INotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, IxteMexApiV8::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>> INotificationService.NavigatingToPaymentScreen => navigatingToPaymentScreen ?? (navigatingToPaymentScreen = new SerializableNotification<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, IxteMexApiV8::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>>(SubscribeOnNavigatingToPaymentScreen));
+        public IDisposable SubscribeOnNavigatingToPaymentScreen(RemotableAction<ValueTuple<IOrder, IPointOfSale, IOperationService, IViewManager, IxteMexApiV8::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext>> handler)
         {
             return provider.SubscribeOnNavigatingToPaymentScreen(handler, plugin);
         }
 
-        INotification<ValueTuple<IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IViewManager>> INotificationService.PaymentScreenUpdated => paymentScreenUpdated ?? (paymentScreenUpdated = new SerializableNotification<ValueTuple<IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IViewManager>>(SubscribeOnPaymentScreenUpdated));
-        public IDisposable SubscribeOnPaymentScreenUpdated(RemotableAction<ValueTuple<IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IViewManager>> handler)
+        INotification<ValueTuple<IxteMexApiV8::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IViewManager>> INotificationService.PaymentScreenUpdated => paymentScreenUpdated ?? (paymentScreenUpdated = new SerializableNotification<ValueTuple<IxteMexApiV8::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IViewManager>>(SubscribeOnPaymentScreenUpdated));
+        public IDisposable SubscribeOnPaymentScreenUpdated(RemotableAction<ValueTuple<IxteMexApiV8::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext, IViewManager>> handler)
         {
             return provider.SubscribeOnPaymentScreenUpdated(handler, plugin);
         }

@@ -1,18 +1,22 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Extensions;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     #pragma warning disable 612,618
 
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
@@ -5,22 +6,24 @@ using System.Reactive.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Orders;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Extensions;
 using Brarovo.Framework.Common;
 
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
-using IRemovalType = IxteMex.Api.Data.Orders.IRemovalType;
-using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
+using IRemovalType = IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovalType;
+using IDiscountCard = IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountCard;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
 	{
 		#region Implementation of INotificationService
@@ -167,7 +170,7 @@ namespace IxteMex.Api.V8
 			get {
 				return ServiceFactory.Instance.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>().ObserveOn(Scheduler.Default).Select((Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder> e) =>
 				{
-					return new EntityChangedEventArgs<IxteMex.Api.Data.Kitchen.IKitchenOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+					return new EntityChangedEventArgs<IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 				}).CatchToLog<EntityChangedEventArgs<IKitchenOrder>, Exceptions.UnexpectedInternalException>(plugin.Name, "KitchenOrderChanged", Log, CreateUnexpectedException).Finally(() => {
                     Log.Debug($"Plugin “{plugin.Name}” unsubscribed from notification “KitchenOrderChanged”");
                 }).ForEachSubscription(subscription => {
@@ -186,7 +189,7 @@ namespace IxteMex.Api.V8
 			{
 				return ServiceFactory.Instance.FrontEntities.GetObserverableFor<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>().ObserveOn(Scheduler.Default).Select((Brarovo.CashServer.Services.EntityChangedEventArgs<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder> e) =>
 				{
-					return new EntityChangedEventArgs<IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
+					return new EntityChangedEventArgs<IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi());
 				}).CatchToLog<EntityChangedEventArgs<IPreliminaryOrder>, Exceptions.UnexpectedInternalException>(plugin.Name, "PreliminaryOrderChanged", Log, CreateUnexpectedException).Finally(() => {
                     Log.Debug($"Plugin “{plugin.Name}” unsubscribed from notification “PreliminaryOrderChanged”");
                 }).ForEachSubscription(subscription => {

@@ -1,19 +1,22 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using AdvancedRpcLib;
 using log4net;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Extensions;
 using Screens = IxteMex.Api.Data.Screens;
@@ -21,6 +24,7 @@ using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
   internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
   {
     /// <summary>
@@ -31,7 +35,7 @@ namespace IxteMex.Api.V8
     /// RemotableForever wraps the result last.
     /// </summary>
     public IObservable<EntityChangedEventArgs<ITaxCategory>> TaxCategoryChanged => ServiceFactory.Instance.ServerEntities
-        .GetObserverableFor<CashServer.Services.Data.ITaxCategory>()
+        .GetObserverableFor<Brarovo.CashServer.Services.Data.ITaxCategory>()
         .ObserveOn(Scheduler.Default)
         .Select(e => new EntityChangedEventArgs<ITaxCategory>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
         .CatchToLog<EntityChangedEventArgs<ITaxCategory>, UnexpectedInternalException>(plugin.Name, nameof(TaxCategoryChanged), Log, CreateUnexpectedException)
@@ -52,7 +56,7 @@ namespace IxteMex.Api.V8
     /// ServerEntities; a change on one side is never seen through the other.
     /// </summary>
     public IObservable<EntityChangedEventArgs<ICafeSession>> CafeSessionChanged => ServiceFactory.Instance.FrontEntities
-        .GetObserverableFor<CashServer.Services.Data.ICafeSession>()
+        .GetObserverableFor<Brarovo.CashServer.Services.Data.ICafeSession>()
         .ObserveOn(Scheduler.Default)
         .Select(e => new EntityChangedEventArgs<ICafeSession>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
         .CatchToLog<EntityChangedEventArgs<ICafeSession>, UnexpectedInternalException>(plugin.Name, nameof(CafeSessionChanged), Log, CreateUnexpectedException)
@@ -65,7 +69,7 @@ namespace IxteMex.Api.V8
         .RemotableForever();
 
     public IObservable<EntityChangedEventArgs<IWaiterTeam>> WaiterTeamChanged => ServiceFactory.Instance.ServerEntities
-        .GetObserverableFor<CashServer.Services.Data.IWaiterTeam>()
+        .GetObserverableFor<Brarovo.CashServer.Services.Data.IWaiterTeam>()
         .ObserveOn(Scheduler.Default)
         .Select(e => new EntityChangedEventArgs<IWaiterTeam>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()))
         .CatchToLog<EntityChangedEventArgs<IWaiterTeam>, UnexpectedInternalException>(plugin.Name, nameof(WaiterTeamChanged), Log, CreateUnexpectedException)
@@ -177,7 +181,7 @@ namespace IxteMex.Api.V8
     /// but gets no entity or event type.
     /// </summary>
     public IObservable<VoidValue> QuickMenuUpdated => Services.ServerEntities
-        .GetObserverableFor<CashServer.Services.Data.IQuickLabels>()
+        .GetObserverableFor<Brarovo.CashServer.Services.Data.IQuickLabels>()
         .Select(_ => VoidValue.Default)
         .ObserveOn(Scheduler.Default)
         .CatchToLog<VoidValue, UnexpectedInternalException>(plugin.Name, nameof(QuickMenuUpdated), Log, CreateUnexpectedException)

@@ -1,23 +1,27 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Cheques;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.OperationContexts;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Extensions;
 using ServicesFront = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V8 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService {
         
         public IObservable<ITerminalsGroup> TerminalsGroupChanged {

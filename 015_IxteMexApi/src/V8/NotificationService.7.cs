@@ -1,18 +1,20 @@
+extern alias IxteMexApiV8;
 #pragma warning disable CS1591
 #pragma warning disable CS1587
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.View;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Api.V8.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 
 namespace IxteMex.Api.V8 {
+    using IxteMexApiV8::IxteMex.Api;
     
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService {
         /// <summary>

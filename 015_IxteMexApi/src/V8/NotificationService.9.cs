@@ -1,15 +1,17 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Reactive.Linq;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
 using IxteMex.Api.V8.Data;
 using Ride = Brarovo.CashServer.Services.Data.Ride;
-using V5User = IxteMex.Api.Data.Security.IUser;
+using V5User = IxteMexApiV8::IxteMex.Api.Data.Security.IUser;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
 	{
 		public event Action<ITerminalsGroup> ChangingGroup;

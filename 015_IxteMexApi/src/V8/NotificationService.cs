@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +8,9 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Community.CrossPlatformUtils;
 using IxteMex.Api.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Extensions;
@@ -15,10 +18,10 @@ using IxteMex.Common.Helpers;
 using IxteMex.Common.MvcFramework;
 using Brarovo.Framework.Common;
 
-using ApiUser = IxteMex.Api.Data.Security.IUser;
-using ApiRole = IxteMex.Api.Data.Security.IRole;
-using ApiProduct = IxteMex.Api.Data.Assortment.IProduct;
-using ApiRide = IxteMex.Api.Data.Brd.Ride;
+using ApiUser = IxteMexApiV8::IxteMex.Api.Data.Security.IUser;
+using ApiRole = IxteMexApiV8::IxteMex.Api.Data.Security.IRole;
+using ApiProduct = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct;
+using ApiRide = IxteMexApiV8::IxteMex.Api.Data.Brd.Ride;
 using UserBase = Brarovo.CashServer.Services.Data.IUser;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using System.Reactive;
@@ -27,11 +30,12 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.Community.Utils;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V8
 {
-    using IxteMex.Api.Data.Common;
+    using IxteMexApiV8::IxteMex.Api;
+    using IxteMexApiV8::IxteMex.Api.Data.Common;
 
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
@@ -152,7 +156,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        private static IObservable<EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
+        private static IObservable<EntityChangedEventArgs<IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>> RestaurantSectionChangedInternal
         {
             get
             {
@@ -161,11 +165,11 @@ namespace IxteMex.Api.V8
                 var entityAddedEvents =
                     Services.ServerEntities.GetObserverableFor<IRestaurantSectionSchema>()
                         .SelectMany(schema => Services.ServerEntities.GetAll<IRestaurantSection>(section => ReferenceEquals(section.SectionSchema, schema.Entity)))
-                        .Select(section => new CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, CashServer.Services.EntityEventType.Updated));
+                        .Select(section => new Brarovo.CashServer.Services.EntityChangedEventArgs<IRestaurantSection>(section, Brarovo.CashServer.Services.EntityEventType.Updated));
 
                 return Services.ServerEntities.GetObserverableFor<IRestaurantSection>()
                     .Merge(entityAddedEvents)
-                    .Select(e => new EntityChangedEventArgs<IxteMex.Api.Data.Organization.Sections.IRestaurantSection>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
+                    .Select(e => new EntityChangedEventArgs<IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection>(new Projector().CreateFrom(e.Entity), e.EventType.ToApi()));
             }
         }
 
@@ -211,9 +215,9 @@ namespace IxteMex.Api.V8
                         x.orderId,
                         ride = x.current ?? x.prev,
                         x.deliveryOrderRevision,
-                        eventType = x.prev == null ? CashServer.Services.EntityEventType.Created :
-                                    x.current == null ? CashServer.Services.EntityEventType.Deleted :
-                                    CashServer.Services.EntityEventType.Updated
+                        eventType = x.prev == null ? Brarovo.CashServer.Services.EntityEventType.Created :
+                                    x.current == null ? Brarovo.CashServer.Services.EntityEventType.Deleted :
+                                    Brarovo.CashServer.Services.EntityEventType.Updated
                     })
                     .Select(x =>
                     {

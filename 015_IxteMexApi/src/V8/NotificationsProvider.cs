@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,15 +16,16 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Screens;
-using IxteMex.Api.Data.View;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Screens;
+using IxteMexApiV8::IxteMex.Api.Data.View;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.OperationContexts;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Data.Screens;
 using IxteMex.Api.V8.Extensions;
@@ -39,6 +41,7 @@ using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class NotificationsProvider : INotificationsProvider
     {
         private static readonly ILog Log = LogFactory.Instance.GetLogger<NotificationsProvider>();
@@ -346,9 +349,9 @@ namespace IxteMex.Api.V8
             connectionToMainTerminalChanged.OnNext(isConnected);
         }
 
-        public IObservable<IxteMex.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => pastOrderStorned;
+        public IObservable<IxteMexApiV8::IxteMex.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => pastOrderStorned;
 
-        public void NotifyPastOrderStorned(CashServer.Services.Data.Orders.StornedPastOrderInfo order)
+        public void NotifyPastOrderStorned(Brarovo.CashServer.Services.Data.Orders.StornedPastOrderInfo order)
         {
             // The order is converted without a null check, so a null order fails in the extension
             // method.
@@ -359,7 +362,7 @@ namespace IxteMex.Api.V8
         {
         }
 
-        private readonly ISubject<IxteMex.Api.Data.Orders.StornedPastOrderInfo> pastOrderStorned = new Subject<IxteMex.Api.Data.Orders.StornedPastOrderInfo>();
+        private readonly ISubject<IxteMexApiV8::IxteMex.Api.Data.Orders.StornedPastOrderInfo> pastOrderStorned = new Subject<IxteMexApiV8::IxteMex.Api.Data.Orders.StornedPastOrderInfo>();
 
         private readonly ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IReceiptPrinter, IViewManager)>>>
             cafeSessionOpeningSubscriptions =
@@ -449,7 +452,7 @@ namespace IxteMex.Api.V8
         /// are no subscribers, because there is no early return.
         /// </summary>
         public void OnPaymentScreenUpdated(
-            IBaseOrderEntity baseOrder, CashServer.Services.Api.PaymentScreenUpdatedContext context, Action<string> changeProgressBarMessage)
+            IBaseOrderEntity baseOrder, Brarovo.CashServer.Services.Api.PaymentScreenUpdatedContext context, Action<string> changeProgressBarMessage)
         {
             var p = new Projector();
             var apiContext = new Api.OperationContexts.PaymentScreenUpdatedContext(

@@ -1,28 +1,32 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Reactive.Subjects;
 
     using Brarovo.CashServer.Services;
-    using IxteMex.Api.Data.Device;
-    using IxteMex.Api.Data.Device.Tasks;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.Organization;
-    using IxteMex.Api.Data.Organization.Sections;
-    using IxteMex.Api.Data.Payments;
-    using IxteMex.Api.Data.Print;
-    using IxteMex.Api.Data.Security;
+    using IxteMexApiV8::IxteMex.Api.Data.Device;
+    using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+    using IxteMexApiV8::IxteMex.Api.Data.Orders;
+    using IxteMexApiV8::IxteMex.Api.Data.Organization;
+    using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+    using IxteMexApiV8::IxteMex.Api.Data.Payments;
+    using IxteMexApiV8::IxteMex.Api.Data.Print;
+    using IxteMexApiV8::IxteMex.Api.Data.Security;
     using IxteMex.Api.Exceptions;
+    using IxteMexApiV8::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
-    using IxteMex.Api.RemotingHelpers;
+    using IxteMexApiV8::IxteMex.Api.Extensions;
+    using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
     using IxteMex.Api.V8.Data;
     using IxteMex.Api.V8.Helpers;
     using Brarovo.Telemetry;
-    using Document = IxteMex.Api.Data.Print.Document;
-    using ICafeSession = IxteMex.Api.Data.Device.ICafeSession;
-    using ITransportSettings = IxteMex.Api.Data.Organization.ITransportSettings;
-    using ICredentials = IxteMex.Api.Data.Security.ICredentials;
+    using Document = IxteMexApiV8::IxteMex.Api.Data.Print.Document;
+    using ICafeSession = IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession;
+    using ITransportSettings = IxteMexApiV8::IxteMex.Api.Data.Organization.ITransportSettings;
+    using ICredentials = IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials;
 
     /// <summary>
     /// Фронт-офис. Предоставление доступа к операциям через Application Programming Interface (API).
@@ -895,7 +899,7 @@ namespace IxteMex.Api.V8
         /// </summary>
         /// <param name="orderId">Идентификатор заказа.</param>
         /// <returns>Данные о прошедшем заказе</returns>
-        IxteMex.Api.Data.Orders.PastOrder IOperationServiceInternal.GetPastOrder(Guid orderId)
+        IxteMexApiV8::IxteMex.Api.Data.Orders.PastOrder IOperationServiceInternal.GetPastOrder(Guid orderId)
         {
             using (PreventDisposing())
             {
@@ -920,7 +924,7 @@ namespace IxteMex.Api.V8
         /// <param name="maxCloseTime">Верхняя граница диапазона времени закрытия заказов.</param>
         /// <param name="isEndOfOrderNumber">Номер заказа задан окончанием (true), или точно совпадающей строкой (false).</param>
         /// <returns>Коллекция прошедших заказов, удовлетворяющих указанным фильтрам.</returns>
-        IReadOnlyCollection<IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrders(int? orderNumber, DateTime? minCloseTime, 
+        IReadOnlyCollection<IxteMexApiV8::IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrders(int? orderNumber, DateTime? minCloseTime, 
             DateTime? maxCloseTime, bool isEndOfOrderNumber)
         {   
             using (PreventDisposing())
@@ -947,7 +951,7 @@ namespace IxteMex.Api.V8
         /// <param name="minCloseTime">Дата и время закрытия первого из выбираемых заказов.</param>
         /// <param name="maxCloseTime">Дата и время закрытия последнего из выбираемых заказов.</param>        
         /// <returns>Список заказов, удовлетворяющих указанным фильтрам</returns>
-        IReadOnlyCollection<IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrdersBySum(decimal minPaymentSum, decimal maxPaymentSum,
+        IReadOnlyCollection<IxteMexApiV8::IxteMex.Api.Data.Orders.PastOrder> IOperationServiceInternal.GetPastOrdersBySum(decimal minPaymentSum, decimal maxPaymentSum,
             DateTime? minCloseTime, DateTime? maxCloseTime)
         {
             using (PreventDisposing())

@@ -1,22 +1,25 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8 {
+    using IxteMexApiV8::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using IxteMex.Api.Data.Kitchen;
-    using IxteMex.Api.Data.Orders;
+    using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+    using IxteMexApiV8::IxteMex.Api.Data.Orders;
     using Microsoft.Extensions.Logging;
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.LockInfo;
     using Brarovo.Data;
     using IxteMex.Api.Exceptions;
+    using IxteMexApiV8::IxteMex.Api.Exceptions;
     using Brarovo.Framework.Data;
-    using IxteMex.Api.UI;
+    using IxteMexApiV8::IxteMex.Api.UI;
     using IxteMex.Api.V8.Extensions;
     using IxteMex.Api.V8.Editors;
     using Brarovo.Framework.Common;
     using System.Runtime.ExceptionServices;
     using log4net;
-    using IxteMex.Api.OperationContexts;
+    using IxteMexApiV8::IxteMex.Api.OperationContexts;
     using Brarovo.Framework.Exceptions;
     using Brarovo.CashServer.Services.Extensions;
     using IxteMex.Api.Common;
@@ -60,7 +63,7 @@ namespace IxteMex.Api.V8 {
             // exception.
             try {
                 return Services.Kitchen.CreateKitchenOrderFromApi(kitchenOrderDto);
-            } catch (OperationFaultException<CashServer.Services.Kitchen.EntityNotFound> ex) {
+            } catch (OperationFaultException<Brarovo.CashServer.Services.Kitchen.EntityNotFound> ex) {
                 throw new EntityNotFoundException(ex.Detail.EntityId, ex.Message);
             } catch (Exception ex) {
                 throw new ExternalOperationFailedException($"Could not create kitchen order: {ex.Message}");
@@ -72,11 +75,11 @@ namespace IxteMex.Api.V8 {
         /// silently dropped. The result lists all product items first and then all compound items,
         /// so the input's interleaving is lost.
         /// </summary>
-        private static List<CashServer.Services.Kitchen.IKitchenOrderCookingItemDto> GetKitchenOrderItems(IReadOnlyCollection<IKitchenOrderCookingItemDto> apiItems) {
+        private static List<Brarovo.CashServer.Services.Kitchen.IKitchenOrderCookingItemDto> GetKitchenOrderItems(IReadOnlyCollection<IKitchenOrderCookingItemDto> apiItems) {
             var apiProductItems = apiItems.OfType<KitchenOrderProductItemDto>().ToList();
             var apiCompoundItems = apiItems.OfType<KitchenOrderCompoundItemDto>().ToList();
 
-            var productItems = apiProductItems.Select(pi => new CashServer.Services.Kitchen.KitchenOrderProductItemDto(
+            var productItems = apiProductItems.Select(pi => new Brarovo.CashServer.Services.Kitchen.KitchenOrderProductItemDto(
                 pi.BaseOrderItemId,
                 pi.CookingPlace.Id,
                 pi.CookingPlaceType.Id,
@@ -85,14 +88,14 @@ namespace IxteMex.Api.V8 {
                 pi.ServeGroupNumber,
                 pi.OrderRank,
                 pi.GuestName,
-                pi.Comment == null ? null : new CashServer.Services.Kitchen.KitchenOrderItemCommentDto(pi.Comment.Comment, pi.Comment.Deleted),
+                pi.Comment == null ? null : new Brarovo.CashServer.Services.Kitchen.KitchenOrderItemCommentDto(pi.Comment.Comment, pi.Comment.Deleted),
                 pi.ProductSize?.Id,
                 pi.Product.Id,
                 pi.ItemSaleEventId,
                 pi.ItemCookingEventId,
                 pi.Amount,
                 pi.Product.FastCode,
-                pi.Modifiers.Select(mi => new CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
+                pi.Modifiers.Select(mi => new Brarovo.CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
                     mi.BaseOrderItemId,
                     mi.CookingPlace.Id,
                     mi.CookingPlaceType.Id,
@@ -108,7 +111,7 @@ namespace IxteMex.Api.V8 {
                 ).ToList())
             );
 
-            var compoundItems = apiCompoundItems.Select(ci => new CashServer.Services.Kitchen.KitchenOrderCompoundItemDto(
+            var compoundItems = apiCompoundItems.Select(ci => new Brarovo.CashServer.Services.Kitchen.KitchenOrderCompoundItemDto(
                 ci.BaseOrderItemId,
                 ci.CookingPlace.Id,
                 ci.CookingPlaceType.Id,
@@ -117,10 +120,10 @@ namespace IxteMex.Api.V8 {
                 ci.ServeGroupNumber,
                 ci.OrderRank,
                 ci.GuestName,
-                ci.Comment == null ? null : new CashServer.Services.Kitchen.KitchenOrderItemCommentDto(ci.Comment.Comment, ci.Comment.Deleted),
+                ci.Comment == null ? null : new Brarovo.CashServer.Services.Kitchen.KitchenOrderItemCommentDto(ci.Comment.Comment, ci.Comment.Deleted),
                 ci.ProductSize?.Id,
                 ci.CompoundItemTemplate.Id,
-                ci.CommonModifiers.Select(mi => new CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
+                ci.CommonModifiers.Select(mi => new Brarovo.CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
                     mi.BaseOrderItemId,
                     mi.CookingPlace.Id,
                     mi.CookingPlaceType.Id,
@@ -134,13 +137,13 @@ namespace IxteMex.Api.V8 {
                     mi.ItemCookingEventId,
                     mi.Amount)
                 ).ToList(),
-                new CashServer.Services.Kitchen.KitchenOrderCompoundItemComponentDto(
+                new Brarovo.CashServer.Services.Kitchen.KitchenOrderCompoundItemComponentDto(
                     ci.PrimaryComponent.BaseCompoundItemComponentId,
                     ci.PrimaryComponent.Product.Id,
                     ci.PrimaryComponent.ItemSaleEventId,
                     ci.PrimaryComponent.ItemCookingEventId,
                     ci.PrimaryComponent.Amount,
-                    ci.PrimaryComponent.Modifiers.Select(mi => new CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
+                    ci.PrimaryComponent.Modifiers.Select(mi => new Brarovo.CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
                         mi.BaseOrderItemId,
                         mi.CookingPlace.Id,
                         mi.CookingPlaceType.Id,
@@ -154,13 +157,13 @@ namespace IxteMex.Api.V8 {
                         mi.ItemCookingEventId,
                         mi.Amount)
                     ).ToList()),
-                    ci.SecondaryComponent == null ? null : new CashServer.Services.Kitchen.KitchenOrderCompoundItemComponentDto(
+                    ci.SecondaryComponent == null ? null : new Brarovo.CashServer.Services.Kitchen.KitchenOrderCompoundItemComponentDto(
                     ci.SecondaryComponent.BaseCompoundItemComponentId,
                     ci.SecondaryComponent.Product.Id,
                     ci.SecondaryComponent.ItemSaleEventId,
                     ci.SecondaryComponent.ItemCookingEventId,
                     ci.SecondaryComponent.Amount,
-                    ci.SecondaryComponent.Modifiers.Select(mi => new CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
+                    ci.SecondaryComponent.Modifiers.Select(mi => new Brarovo.CashServer.Services.Kitchen.KitchenOrderModifierItemDto(
                         mi.BaseOrderItemId,
                         mi.CookingPlace.Id,
                         mi.CookingPlaceType.Id,
@@ -178,7 +181,7 @@ namespace IxteMex.Api.V8 {
                 )
             );
 
-            return productItems.Concat<CashServer.Services.Kitchen.IKitchenOrderCookingItemDto>(compoundItems).ToList();
+            return productItems.Concat<Brarovo.CashServer.Services.Kitchen.IKitchenOrderCookingItemDto>(compoundItems).ToList();
         }
 
         /// <summary>

@@ -1,16 +1,18 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Helpers;
 using Brarovo.Telemetry;
@@ -18,6 +20,7 @@ using CashServerUser = Brarovo.CashServer.Services.Data.IUser;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -303,7 +306,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        void IOperationServiceInternal.TryEditCurrentOrder(IRemotableAction<(IOrder Order, IOperationService OperationService, IxteMex.Api.UI.IViewManager ViewManager)> callback)
+        void IOperationServiceInternal.TryEditCurrentOrder(IRemotableAction<(IOrder Order, IOperationService OperationService, IxteMexApiV8::IxteMex.Api.UI.IViewManager ViewManager)> callback)
         {
             if (callback == null)
                 throw new ArgumentNullException("callback");
@@ -325,7 +328,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        void IOperationServiceInternal.TryEditCurrentPaymentScreen(IRemotableFunc<(IOrder Order, IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext PaymentScreenUpdatedContext, IxteMex.Api.UI.IViewManager ViewManager), IReadOnlyCollection<(Guid PaymentTypeId, decimal Amount)>> callback)
+        void IOperationServiceInternal.TryEditCurrentPaymentScreen(IRemotableFunc<(IOrder Order, IxteMexApiV8::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext PaymentScreenUpdatedContext, IxteMexApiV8::IxteMex.Api.UI.IViewManager ViewManager), IReadOnlyCollection<(Guid PaymentTypeId, decimal Amount)>> callback)
         {
             if (callback == null)
                 throw new ArgumentNullException("callback");
@@ -347,7 +350,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        void IOperationServiceInternal.TryExecuteUiOperation(IRemotableAction<IxteMex.Api.UI.IViewManager> callback)
+        void IOperationServiceInternal.TryExecuteUiOperation(IRemotableAction<IxteMexApiV8::IxteMex.Api.UI.IViewManager> callback)
         {
             if (callback == null)
                 throw new ArgumentNullException("callback");
@@ -534,7 +537,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(string caption, IRemotableAction<(IxteMex.Api.UI.IViewManager ViewManager, IReceiptPrinter ReceiptPrinter)> callback)
+        IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(string caption, IRemotableAction<(IxteMexApiV8::IxteMex.Api.UI.IViewManager ViewManager, IReceiptPrinter ReceiptPrinter)> callback)
         {
             if (caption == null)
                 throw new ArgumentNullException("caption");
@@ -559,7 +562,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(string caption, IRemotableAction<(IxteMex.Api.UI.IViewManager ViewManager, IOrder SelectedOrder, IxteMex.Api.Data.Device.ICashRegisterInfo CashRegisterInfo)> callback, string iconGeometry)
+        IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(string caption, IRemotableAction<(IxteMexApiV8::IxteMex.Api.UI.IViewManager ViewManager, IOrder SelectedOrder, IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo CashRegisterInfo)> callback, string iconGeometry)
         {
             // iconGeometry is not checked and may be null; it is passed as given.
             if (caption == null)
@@ -582,7 +585,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        IDisposable IOperationServiceInternal.AddButtonToProductsReturnScreen(string caption, IRemotableAction<(IxteMex.Api.UI.IViewManager ViewManager, Guid SelectedOrderId, IxteMex.Api.Data.Device.ICashRegisterInfo CashRegisterInfo)> callback)
+        IDisposable IOperationServiceInternal.AddButtonToProductsReturnScreen(string caption, IRemotableAction<(IxteMexApiV8::IxteMex.Api.UI.IViewManager ViewManager, Guid SelectedOrderId, IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo CashRegisterInfo)> callback)
         {
             if (caption == null)
                 throw new ArgumentNullException("caption");
@@ -608,7 +611,7 @@ namespace IxteMex.Api.V8
         /// The callback receives an IOperationService along with the order, so code run from this
         /// button can operate on the order being edited.
         /// </summary>
-        IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(string caption, IRemotableAction<(IOrder Order, IOperationService OperationService, IxteMex.Api.UI.IViewManager ViewManager)> callback, string iconGeometry)
+        IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(string caption, IRemotableAction<(IOrder Order, IOperationService OperationService, IxteMexApiV8::IxteMex.Api.UI.IViewManager ViewManager)> callback, string iconGeometry)
         {
             if (caption == null)
                 throw new ArgumentNullException("caption");

@@ -1,21 +1,24 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IBaseDiscountType = Brarovo.CashServer.Services.Data.IBaseDiscountType;
 using IClientPriceCategory = Brarovo.CashServer.Services.Data.IClientPriceCategory;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
-using IPreliminaryOrder = IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
-using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
-using IPriceCategory = IxteMex.Api.Data.Orders.IPriceCategory;
-using IDiscountType = IxteMex.Api.Data.Orders.IDiscountType;
+using IPreliminaryOrder = IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
+using IDiscountCard = IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountCard;
+using IPriceCategory = IxteMexApiV8::IxteMex.Api.Data.Orders.IPriceCategory;
+using IDiscountType = IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountType;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Extensions;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using Brarovo.Telemetry;
 using ICustomerEntity = Brarovo.CashServer.Services.Data.ICustomerEntity;
 using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
@@ -23,6 +26,7 @@ using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntit
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Preliminary orders
@@ -359,7 +363,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        IReadOnlyList<IxteMex.Api.Data.Payments.IPaymentType> IOperationServiceInternal.GetActivePaymentTypes(string paymentSystemKey)
+        IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType> IOperationServiceInternal.GetActivePaymentTypes(string paymentSystemKey)
         {
             var operationGuid = Guid.NewGuid();
             Log.Trace($"Start method GetActivePaymentTypes from plugin “{plugin.Name}” with argument(s) paymentSystemKey=\"{paymentSystemKey}\" ({operationGuid})");
@@ -419,7 +423,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, IxteMex.Api.Data.Security.ICredentials credentials)
+        IxteMexApiV8::IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
         {
             var operationGuid = Guid.NewGuid();
             // The phone number is written to the trace as given. Credentials are never logged.
@@ -452,7 +456,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        void IOperationServiceInternal.ProcessPrepay(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
+        void IOperationServiceInternal.ProcessPrepay(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMexApiV8::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
         {
             var operationGuid = Guid.NewGuid();
             // Only the ids of the order and payment item are traced. The cheque and organization

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -17,18 +18,20 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data.V3;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.View;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Cheques;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.View;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
@@ -43,14 +46,15 @@ using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IRole = Brarovo.CashServer.Services.Data.IRole;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using OrderType = Brarovo.CashServer.Services.Data.OrderType;
-using PaymentSplitMode = IxteMex.Api.Data.Payments.PaymentSplitMode;
-using Ride = IxteMex.Api.Data.Brd.Ride;
-using RideStatus = IxteMex.Api.Data.Brd.RideStatus;
-using TextDocumentExtensions = IxteMex.Api.Data.Cheques.TextDocumentExtensions;
-using VatInvoiceOrderItem = IxteMex.Api.UI.VatInvoiceOrderItem;
+using PaymentSplitMode = IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode;
+using Ride = IxteMexApiV8::IxteMex.Api.Data.Brd.Ride;
+using RideStatus = IxteMexApiV8::IxteMex.Api.Data.Brd.RideStatus;
+using TextDocumentExtensions = IxteMexApiV8::IxteMex.Api.Data.Cheques.TextDocumentExtensions;
+using VatInvoiceOrderItem = IxteMexApiV8::IxteMex.Api.UI.VatInvoiceOrderItem;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
 	/// <summary>
 	/// <see cref="IOperationService"/> SDK implementation
 	/// </summary>
@@ -290,11 +294,11 @@ namespace IxteMex.Api.V8
 			return result;
 		}
 
-		private IDisposable RegisterBeforePrintDocumentHandler(Func<(Guid printingDeviceId, IxteMex.Api.Data.Print.Document document), TextDocumentExtensions> handler) {
+		private IDisposable RegisterBeforePrintDocumentHandler(Func<(Guid printingDeviceId, IxteMexApiV8::IxteMex.Api.Data.Print.Document document), TextDocumentExtensions> handler) {
 			return ServiceProviderFactory.DevicesIntegrations.RegisterBeforePrintDocumentHandler(
 				(printingDeviceId, documentMarkup) => {
 					try {
-						var result = handler((printingDeviceId, new IxteMex.Api.Data.Print.Document {
+						var result = handler((printingDeviceId, new IxteMexApiV8::IxteMex.Api.Data.Print.Document {
 							Markup = documentMarkup
 						}));
 						// Neither extension returned means nothing is added to the document; the

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,19 +6,22 @@ using log4net;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using Brarovo.Framework.Common.Log;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     /// <seealso cref="IxteMex.Api.Extensions.DisconnectableMarshalByRefObject" />
-    /// <seealso cref="IxteMex.Api.IOperationServiceInternal" />
+    /// <seealso cref="IxteMexApiV8::IxteMex.Api.IOperationServiceInternal" />
     sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         private const decimal MinProductAmount = 0.001m;
@@ -30,8 +34,8 @@ namespace IxteMex.Api.V8
         /// have no scale.
         /// </summary>
         private static bool IsProductSizeInStopListApplicable(
-            CashServer.Services.Data.IProduct product,
-            CashServer.Services.Data.IProductSize productSize)
+            Brarovo.CashServer.Services.Data.IProduct product,
+            Brarovo.CashServer.Services.Data.IProductSize productSize)
         {
             if (product == null)
                 throw new ArgumentNullException(nameof(product));
@@ -47,7 +51,7 @@ namespace IxteMex.Api.V8
         }
 
         private ProductsSellingRestrictions CheckStopListProductsSellingRestrictions(
-            CashServer.Services.Data.IUser user,
+            Brarovo.CashServer.Services.Data.IUser user,
             Dictionary<ProductAndSize, decimal> productsAndAmount)
         {
             // Both limits are inclusive, so 0.001 and 999.999 pass. Zero and negative amounts are
@@ -123,7 +127,7 @@ namespace IxteMex.Api.V8
         /// </summary>
         private static ProductsSellingPossibility GetSellingPossibility(
             Dictionary<ProductAndSize, decimal> overdrafts,
-            CashServer.Services.Data.IUser user)
+            Brarovo.CashServer.Services.Data.IUser user)
         {
             // The count can never be negative, so this is the empty-dictionary case.
             if (overdrafts.Count <= 0)
@@ -142,7 +146,7 @@ namespace IxteMex.Api.V8
         /// EntityNotFoundException when no record exists. The Try variant returns null in that case
         /// instead.
         /// </summary>
-        internal CashServer.Services.Data.IUser GetUserSource(IUser user)
+        internal Brarovo.CashServer.Services.Data.IUser GetUserSource(IUser user)
         {
             // Trace checks are evaluated once per call. The guid pairs the Start and End lines of
             // one call in the log, and it is created only when tracing is on.
@@ -156,7 +160,7 @@ namespace IxteMex.Api.V8
             if (user == null)
                 throw new ArgumentNullException(nameof(user));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(user.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(user.Id);
             if (result == null)
                 throw new EntityNotFoundException(user.Id, typeof(IUser));
 
@@ -168,7 +172,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Returns null for an unknown Id, but a null argument still throws.
         /// </summary>
-        internal CashServer.Services.Data.IUser TryGetUserSource(IUser user)
+        internal Brarovo.CashServer.Services.Data.IUser TryGetUserSource(IUser user)
         {
             var isDebugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = isDebugEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -178,7 +182,7 @@ namespace IxteMex.Api.V8
             if (user == null)
                 throw new ArgumentNullException(nameof(user));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(user.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(user.Id);
 
             if (isDebugEnabled)
                 Log.Trace($"End method TryGetUserSource from plugin “{plugin.Name}” with {result} ({guid})");
@@ -188,7 +192,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Same contract as GetUserSource, applied to roles.
         /// </summary>
-        internal CashServer.Services.Data.IRole GetRoleSource(IRole role)
+        internal Brarovo.CashServer.Services.Data.IRole GetRoleSource(IRole role)
         {
             var isDebugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = isDebugEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -198,7 +202,7 @@ namespace IxteMex.Api.V8
             if (role == null)
                 throw new ArgumentNullException(nameof(role));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(role.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(role.Id);
             if (result == null)
                 throw new EntityNotFoundException(role.Id, typeof(IRole));
 
@@ -210,7 +214,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Returns null for an unknown Id, but a null argument still throws.
         /// </summary>
-        internal CashServer.Services.Data.IRole TryGetRoleSource(IRole role)
+        internal Brarovo.CashServer.Services.Data.IRole TryGetRoleSource(IRole role)
         {
             var isDebugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = isDebugEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -220,7 +224,7 @@ namespace IxteMex.Api.V8
             if (role == null)
                 throw new ArgumentNullException(nameof(role));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(role.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(role.Id);
 
             if (isDebugEnabled)
                 Log.Trace($"End method TryGetRoleSource from plugin “{plugin.Name}” with {result} ({guid})");
@@ -230,7 +234,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Same contract as GetUserSource, applied to tables.
         /// </summary>
-        internal CashServer.Services.Data.ITable GetTableSource(ITable table)
+        internal Brarovo.CashServer.Services.Data.ITable GetTableSource(ITable table)
         {
             var isDebugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = isDebugEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -240,7 +244,7 @@ namespace IxteMex.Api.V8
             if (table == null)
                 throw new ArgumentNullException(nameof(table));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(table.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(table.Id);
             if (result == null)
                 throw new EntityNotFoundException(table.Id, typeof(ITable));
 
@@ -252,7 +256,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Returns null for an unknown Id, but a null argument still throws.
         /// </summary>
-        internal CashServer.Services.Data.ITable TryGetTableSource(ITable table)
+        internal Brarovo.CashServer.Services.Data.ITable TryGetTableSource(ITable table)
         {
             var isDebugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = isDebugEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -262,7 +266,7 @@ namespace IxteMex.Api.V8
             if (table == null)
                 throw new ArgumentNullException(nameof(table));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(table.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(table.Id);
 
             if (isDebugEnabled)
                 Log.Trace($"End method TryGetTableSource from plugin “{plugin.Name}” with {result} ({guid})");
@@ -272,7 +276,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Same contract as GetUserSource, applied to restaurant sections.
         /// </summary>
-        internal CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource(IRestaurantSection restaurantSection)
+        internal Brarovo.CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource(IRestaurantSection restaurantSection)
         {
             var isDebugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = isDebugEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -283,7 +287,7 @@ namespace IxteMex.Api.V8
             if (restaurantSection == null)
                 throw new ArgumentNullException(nameof(restaurantSection));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
             if (result == null)
                 throw new EntityNotFoundException(restaurantSection.Id, typeof(IRestaurantSection));
 
@@ -295,7 +299,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Returns null for an unknown Id, but a null argument still throws.
         /// </summary>
-        internal CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource(IRestaurantSection restaurantSection)
+        internal Brarovo.CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource(IRestaurantSection restaurantSection)
         {
             var isDebugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = isDebugEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -306,7 +310,7 @@ namespace IxteMex.Api.V8
             if (restaurantSection == null)
                 throw new ArgumentNullException(nameof(restaurantSection));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
 
             if (isDebugEnabled)
                 Log.Trace($"End method TryGetRestaurantSectionSource from plugin “{plugin.Name}” with {result} ({guid})");
@@ -317,7 +321,7 @@ namespace IxteMex.Api.V8
         /// Terminal groups are stored on the server as IGroup records. The not-found exception
         /// names the plugin-facing ITerminalsGroup type instead.
         /// </summary>
-        internal CashServer.Services.Data.IGroup GetTerminalsGroupSource(ITerminalsGroup terminalsGroup)
+        internal Brarovo.CashServer.Services.Data.IGroup GetTerminalsGroupSource(ITerminalsGroup terminalsGroup)
         {
             var isDebugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = isDebugEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -328,7 +332,7 @@ namespace IxteMex.Api.V8
             if (terminalsGroup == null)
                 throw new ArgumentNullException(nameof(terminalsGroup));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(terminalsGroup.Id);
             if (result == null)
                 throw new EntityNotFoundException(terminalsGroup.Id, typeof(ITerminalsGroup));
 
@@ -340,7 +344,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Returns null for an unknown Id, but a null argument still throws.
         /// </summary>
-        internal CashServer.Services.Data.IGroup TryGetTerminalsGroupSource(ITerminalsGroup terminalsGroup)
+        internal Brarovo.CashServer.Services.Data.IGroup TryGetTerminalsGroupSource(ITerminalsGroup terminalsGroup)
         {
             var isDebugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = isDebugEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -351,7 +355,7 @@ namespace IxteMex.Api.V8
             if (terminalsGroup == null)
                 throw new ArgumentNullException(nameof(terminalsGroup));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(terminalsGroup.Id);
 
             if (isDebugEnabled)
                 Log.Trace($"End method TryGetTerminalsGroupSource from plugin “{plugin.Name}” with {result} ({guid})");
@@ -361,7 +365,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Same contract as GetUserSource, applied to terminals.
         /// </summary>
-        internal CashServer.Services.Data.ITerminal GetTerminalSource(ITerminal terminal)
+        internal Brarovo.CashServer.Services.Data.ITerminal GetTerminalSource(ITerminal terminal)
         {
             var isDebugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = isDebugEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -371,7 +375,7 @@ namespace IxteMex.Api.V8
             if (terminal == null)
                 throw new ArgumentNullException(nameof(terminal));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(terminal.Id);
             if (result == null)
                 throw new EntityNotFoundException(terminal.Id, typeof(ITerminal));
 
@@ -383,7 +387,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Returns null for an unknown Id, but a null argument still throws.
         /// </summary>
-        internal CashServer.Services.Data.ITerminal TryGetTerminalSource(ITerminal terminal)
+        internal Brarovo.CashServer.Services.Data.ITerminal TryGetTerminalSource(ITerminal terminal)
         {
             var isDebugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = isDebugEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -394,7 +398,7 @@ namespace IxteMex.Api.V8
             if (terminal == null)
                 throw new ArgumentNullException(nameof(terminal));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(terminal.Id);
 
             if (isDebugEnabled)
                 Log.Trace($"End method TryGetTerminalSource from plugin “{plugin.Name}” with {result} ({guid})");
@@ -404,7 +408,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Same contract as GetUserSource, applied to concepts.
         /// </summary>
-        internal CashServer.Services.Data.IConception GetConceptionSource(IConception conception)
+        internal Brarovo.CashServer.Services.Data.IConception GetConceptionSource(IConception conception)
         {
             var isDebugEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var guid = isDebugEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -415,7 +419,7 @@ namespace IxteMex.Api.V8
             if (conception == null)
                 throw new ArgumentNullException(nameof(conception));
 
-            var result = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id);
+            var result = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(conception.Id);
             if (result == null)
                 throw new EntityNotFoundException(conception.Id, typeof(IConception));
 

@@ -1,35 +1,39 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
 using Brarovo.Data.Timestamped;
-using IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IBaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
-using IRestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
-using IOrderType = IxteMex.Api.Data.Organization.IOrderType;
-using IKitchenOrder = IxteMex.Api.Data.Kitchen.IKitchenOrder;
-using IPaymentType = IxteMex.Api.Data.Payments.IPaymentType;
-using IRemovalType = IxteMex.Api.Data.Orders.IRemovalType;
-using IRole = IxteMex.Api.Data.Security.IRole;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
-using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
-using TaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
+using IRestaurantSection = IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using IOrderType = IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType;
+using IKitchenOrder = IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrder;
+using IPaymentType = IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType;
+using IRemovalType = IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovalType;
+using IRole = IxteMexApiV8::IxteMex.Api.Data.Security.IRole;
+using IUser = IxteMexApiV8::IxteMex.Api.Data.Security.IUser;
+using PastOrder = IxteMexApiV8::IxteMex.Api.Data.Orders.PastOrder;
+using PastOrderItem = IxteMexApiV8::IxteMex.Api.Data.Orders.PastOrderItem;
+using TaxationSystem = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.TaxationSystem;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	/// <summary>
 	/// Plugin-facing V8 entry points for the operation service. Each explicit interface member
 	/// traces start and end under one fresh Guid so both lines can be matched in the log, checks

@@ -1,13 +1,17 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Linq;
 using System.Runtime.Remoting;
 using log4net.Core;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region productTag
@@ -17,9 +21,9 @@ namespace IxteMex.Api.V8
         /// returns null when no server record has that Id and never throws for a missing entity; it
         /// throws ArgumentNullException only when the argument itself is null.
         /// </summary>
-        internal CashServer.Services.Data.IProductTag TryGetProductTagSource(IxteMex.Api.Data.Assortment.IProductTag productTag)
+        internal Brarovo.CashServer.Services.Data.IProductTag TryGetProductTagSource(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTag productTag)
         {
-            CashServer.Services.Data.IProductTag productTagSource;
+            Brarovo.CashServer.Services.Data.IProductTag productTagSource;
 
             // The level check is read once so the Guid below is only generated when tracing is on;
             // with tracing off, uid stays empty and no string formatting happens.
@@ -41,7 +45,7 @@ namespace IxteMex.Api.V8
             // Tags, tag groups, templates, removal types, cooking place types, price categories
             // and discount types are looked up in ServerEntities, while orders and deliveries use
             // FrontEntities; keep each entity on the same store in both its Get and Try forms.
-            productTagSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id);
+            productTagSource = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(productTag.Id);
 
             if (isTrace)
             {
@@ -61,9 +65,9 @@ namespace IxteMex.Api.V8
         /// the plugin-side interface type, not the server type, so callers see the entity as the
         /// plugin knows it.
         /// </summary>
-        internal CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
+        internal Brarovo.CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
         {
-            CashServer.Services.Data.IProductTagGroup productTagGroupSource;
+            Brarovo.CashServer.Services.Data.IProductTagGroup productTagGroupSource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -76,12 +80,12 @@ namespace IxteMex.Api.V8
             if (productTagGroup == null)
                 throw new ArgumentNullException(nameof(productTagGroup));
 
-            productTagGroupSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
+            productTagGroupSource = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
 
             // This check must stay before the End trace, so a successful End line always has a
             // non-null result.
             if (productTagGroupSource == null)
-                throw new EntityNotFoundException(productTagGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductTagGroup));
+                throw new EntityNotFoundException(productTagGroup.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTagGroup));
 
             if (isTrace)
             {
@@ -94,9 +98,9 @@ namespace IxteMex.Api.V8
         /// Same lookup as GetProductTagGroupSource, but a missing group comes back as null for the
         /// caller to handle.
         /// </summary>
-        internal CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
+        internal Brarovo.CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
         {
-            CashServer.Services.Data.IProductTagGroup productTagGroupSource;
+            Brarovo.CashServer.Services.Data.IProductTagGroup productTagGroupSource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -109,7 +113,7 @@ namespace IxteMex.Api.V8
             if (productTagGroup == null)
                 throw new ArgumentNullException(nameof(productTagGroup));
 
-            productTagGroupSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
+            productTagGroupSource = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
 
             if (isTrace)
             {
@@ -126,9 +130,9 @@ namespace IxteMex.Api.V8
         /// Compound item templates map to the server's IModifierSchema records; the Id of the
         /// template is used directly as the schema's Id.
         /// </summary>
-        internal CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource(IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal Brarovo.CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource(IxteMexApiV8::IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
-            CashServer.Services.Data.IModifierSchema compoundItemTemplateSource;
+            Brarovo.CashServer.Services.Data.IModifierSchema compoundItemTemplateSource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -141,12 +145,12 @@ namespace IxteMex.Api.V8
             if (compoundItemTemplate == null)
                 throw new ArgumentNullException(nameof(compoundItemTemplate));
 
-            compoundItemTemplateSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
+            compoundItemTemplateSource = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
 
             // The exception names ICompoundItemTemplate rather than IModifierSchema, keeping
             // server-side type names out of what the plugin sees.
             if (compoundItemTemplateSource == null)
-                throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
+                throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
 
             if (isTrace)
             {
@@ -158,9 +162,9 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Returns null instead of throwing when no schema has the template's Id.
         /// </summary>
-        internal CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource(IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal Brarovo.CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource(IxteMexApiV8::IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
         {
-            CashServer.Services.Data.IModifierSchema compoundItemTemplateSource;
+            Brarovo.CashServer.Services.Data.IModifierSchema compoundItemTemplateSource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -173,7 +177,7 @@ namespace IxteMex.Api.V8
             if (compoundItemTemplate == null)
                 throw new ArgumentNullException(nameof(compoundItemTemplate));
 
-            compoundItemTemplateSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
+            compoundItemTemplateSource = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
 
             if (isTrace)
             {
@@ -189,9 +193,9 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Strict lookup of a removal type; throws EntityNotFoundException when the Id is unknown.
         /// </summary>
-        internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
+        internal Brarovo.CashServer.Services.Data.IRemovalType GetRemovalTypeSource(IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
-            CashServer.Services.Data.IRemovalType removalTypeSource;
+            Brarovo.CashServer.Services.Data.IRemovalType removalTypeSource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -204,10 +208,10 @@ namespace IxteMex.Api.V8
             if (removalType == null)
                 throw new ArgumentNullException(nameof(removalType));
 
-            removalTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
+            removalTypeSource = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id);
 
             if (removalTypeSource == null)
-                throw new EntityNotFoundException(removalType.Id, typeof(IxteMex.Api.Data.Orders.IRemovalType));
+                throw new EntityNotFoundException(removalType.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovalType));
 
             if (isTrace)
             {
@@ -219,9 +223,9 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Null-returning counterpart of GetRemovalTypeSource.
         /// </summary>
-        internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IxteMex.Api.Data.Orders.IRemovalType removalType)
+        internal Brarovo.CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource(IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovalType removalType)
         {
-            CashServer.Services.Data.IRemovalType removalTypeSource;
+            Brarovo.CashServer.Services.Data.IRemovalType removalTypeSource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -234,7 +238,7 @@ namespace IxteMex.Api.V8
             if (removalType == null)
                 throw new ArgumentNullException(nameof(removalType));
 
-            removalTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
+            removalTypeSource = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id);
 
             if (isTrace)
             {
@@ -251,9 +255,9 @@ namespace IxteMex.Api.V8
         /// Orders are resolved from FrontEntities as IBaseOrderEntity, the base type, so any order
         /// kind stored under that Id can match.
         /// </summary>
-        internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(IxteMex.Api.Data.Orders.IOrder order)
+        internal Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order)
         {
-            CashServer.Services.Data.Orders.IBaseOrderEntity orderSource;
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -268,10 +272,10 @@ namespace IxteMex.Api.V8
 
             // The lookup is only as precise as the Id: the result is typed as the base order
             // entity, and callers that need a specific kind must check it themselves.
-            orderSource = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+            orderSource = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
 
             if (orderSource == null)
-                throw new EntityNotFoundException(order.Id, typeof(IxteMex.Api.Data.Orders.IOrder));
+                throw new EntityNotFoundException(order.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder));
 
             if (isTrace)
             {
@@ -283,9 +287,9 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Null-returning counterpart of GetOrderSource; also reads FrontEntities.
         /// </summary>
-        internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(IxteMex.Api.Data.Orders.IOrder order)
+        internal Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order)
         {
-            CashServer.Services.Data.Orders.IBaseOrderEntity orderSource;
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderSource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -298,7 +302,7 @@ namespace IxteMex.Api.V8
             if (order == null)
                 throw new ArgumentNullException(nameof(order));
 
-            orderSource = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+            orderSource = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
 
             if (isTrace)
             {
@@ -315,9 +319,9 @@ namespace IxteMex.Api.V8
         /// Deliveries are resolved from FrontEntities as IDeliveryOrderEntity; a record under this
         /// Id that does not match that type is not returned.
         /// </summary>
-        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
+        internal Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity GetDeliveryOrderSource(IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
         {
-            CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource;
+            Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -330,11 +334,11 @@ namespace IxteMex.Api.V8
             if (deliveryOrder == null)
                 throw new ArgumentNullException(nameof(deliveryOrder));
 
-            deliveryOrderSource = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
+            deliveryOrderSource = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
 
             // The missing case is reported as IDeliveryOrder, the plugin-facing type.
             if (deliveryOrderSource == null)
-                throw new EntityNotFoundException(deliveryOrder.Id, typeof(IxteMex.Api.Data.Orders.IDeliveryOrder));
+                throw new EntityNotFoundException(deliveryOrder.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder));
 
             if (isTrace)
             {
@@ -346,9 +350,9 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Null-returning counterpart of GetDeliveryOrderSource.
         /// </summary>
-        internal CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
+        internal Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity TryGetDeliveryOrderSource(IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder deliveryOrder)
         {
-            CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource;
+            Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity deliveryOrderSource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -361,7 +365,7 @@ namespace IxteMex.Api.V8
             if (deliveryOrder == null)
                 throw new ArgumentNullException(nameof(deliveryOrder));
 
-            deliveryOrderSource = CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
+            deliveryOrderSource = Brarovo.CashServer.Services.ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(deliveryOrder.Id);
 
             if (isTrace)
             {
@@ -377,9 +381,9 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Strict lookup of a cooking place type in ServerEntities.
         /// </summary>
-        internal CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
+        internal Brarovo.CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(IxteMexApiV8::IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
-            CashServer.Services.Data.ICookingPlaceType cookingPlaceTypeSource;
+            Brarovo.CashServer.Services.Data.ICookingPlaceType cookingPlaceTypeSource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -394,10 +398,10 @@ namespace IxteMex.Api.V8
             if (cookingPlaceType == null)
                 throw new ArgumentNullException(nameof(cookingPlaceType));
 
-            cookingPlaceTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
+            cookingPlaceTypeSource = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
 
             if (cookingPlaceTypeSource == null)
-                throw new EntityNotFoundException(cookingPlaceType.Id, typeof(IxteMex.Api.Data.Orders.ICookingPlaceType));
+                throw new EntityNotFoundException(cookingPlaceType.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Orders.ICookingPlaceType));
 
             if (isTrace)
             {
@@ -409,9 +413,9 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Null-returning counterpart of GetCookingPlaceTypeSource.
         /// </summary>
-        internal CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
+        internal Brarovo.CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(IxteMexApiV8::IxteMex.Api.Data.Orders.ICookingPlaceType cookingPlaceType)
         {
-            CashServer.Services.Data.ICookingPlaceType cookingPlaceTypeSource;
+            Brarovo.CashServer.Services.Data.ICookingPlaceType cookingPlaceTypeSource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -424,7 +428,7 @@ namespace IxteMex.Api.V8
             if (cookingPlaceType == null)
                 throw new ArgumentNullException(nameof(cookingPlaceType));
 
-            cookingPlaceTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
+            cookingPlaceTypeSource = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
 
             if (isTrace)
             {
@@ -441,9 +445,9 @@ namespace IxteMex.Api.V8
         /// Price categories map to the server's IClientPriceCategory records; throws
         /// EntityNotFoundException when none matches.
         /// </summary>
-        internal CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
+        internal Brarovo.CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IxteMexApiV8::IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
         {
-            CashServer.Services.Data.IClientPriceCategory priceCategorySource;
+            Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategorySource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -456,10 +460,10 @@ namespace IxteMex.Api.V8
             if (priceCategory == null)
                 throw new ArgumentNullException(nameof(priceCategory));
 
-            priceCategorySource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
+            priceCategorySource = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
 
             if (priceCategorySource == null)
-                throw new EntityNotFoundException(priceCategory.Id, typeof(IxteMex.Api.Data.Orders.IPriceCategory));
+                throw new EntityNotFoundException(priceCategory.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Orders.IPriceCategory));
 
             if (isTrace)
             {
@@ -471,9 +475,9 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Null-returning counterpart of GetPriceCategorySource.
         /// </summary>
-        internal CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
+        internal Brarovo.CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IxteMexApiV8::IxteMex.Api.Data.Orders.IPriceCategory priceCategory)
         {
-            CashServer.Services.Data.IClientPriceCategory priceCategorySource;
+            Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategorySource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -486,7 +490,7 @@ namespace IxteMex.Api.V8
             if (priceCategory == null)
                 throw new ArgumentNullException(nameof(priceCategory));
 
-            priceCategorySource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
+            priceCategorySource = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
 
             if (isTrace)
             {
@@ -503,9 +507,9 @@ namespace IxteMex.Api.V8
         /// Discount types resolve to IBaseDiscountType, the base type, so any discount kind stored
         /// under the Id matches; throws when none is found.
         /// </summary>
-        internal CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IxteMex.Api.Data.Orders.IDiscountType discountType)
+        internal Brarovo.CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountType discountType)
         {
-            CashServer.Services.Data.IBaseDiscountType discountTypeSource;
+            Brarovo.CashServer.Services.Data.IBaseDiscountType discountTypeSource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -518,10 +522,10 @@ namespace IxteMex.Api.V8
             if (discountType == null)
                 throw new ArgumentNullException(nameof(discountType));
 
-            discountTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
+            discountTypeSource = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
 
             if (discountTypeSource == null)
-                throw new EntityNotFoundException(discountType.Id, typeof(IxteMex.Api.Data.Orders.IDiscountType));
+                throw new EntityNotFoundException(discountType.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountType));
 
             if (isTrace)
             {
@@ -533,9 +537,9 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Null-returning counterpart of GetDiscountTypeSource.
         /// </summary>
-        internal CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IxteMex.Api.Data.Orders.IDiscountType discountType)
+        internal Brarovo.CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountType discountType)
         {
-            CashServer.Services.Data.IBaseDiscountType discountTypeSource;
+            Brarovo.CashServer.Services.Data.IBaseDiscountType discountTypeSource;
 
             var isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             var uid = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -548,7 +552,7 @@ namespace IxteMex.Api.V8
             if (discountType == null)
                 throw new ArgumentNullException(nameof(discountType));
 
-            discountTypeSource = CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
+            discountTypeSource = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
 
             if (isTrace)
             {

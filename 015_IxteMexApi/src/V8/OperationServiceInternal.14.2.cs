@@ -1,27 +1,30 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.V8.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
-using ICredentials = IxteMex.Api.Data.Security.ICredentials;
-using IUser = IxteMex.Api.Data.Security.IUser;
-using IRole = IxteMex.Api.Data.Security.IRole;
-using SmsSendingResultDto = IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
-using KitchenOrderDto = IxteMex.Api.Data.Kitchen.KitchenOrderDto;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.OperationContexts;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.UI;
+using ICredentials = IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials;
+using IUser = IxteMexApiV8::IxteMex.Api.Data.Security.IUser;
+using IRole = IxteMexApiV8::IxteMex.Api.Data.Security.IRole;
+using SmsSendingResultDto = IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
+using KitchenOrderDto = IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderDto;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         bool IOperationServiceInternal.ClosePersonalSession(ICredentials credentials, IUser user)

@@ -1,22 +1,25 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.UI;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Cheques;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Print;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V8.Data;
 using Brarovo.Telemetry;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
+using IProduct = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct;
 
 namespace IxteMex.Api.V8 {
+	using IxteMexApiV8::IxteMex.Api;
 	/// <summary>
 	/// Реализация серверного класса, предоставляющего доступ к запуску различных операций.
 	/// </summary>

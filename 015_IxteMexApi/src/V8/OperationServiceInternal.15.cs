@@ -1,7 +1,9 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.Framework.Common.Log;
 
 namespace IxteMex.Api.V8 {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal {
         /// <summary>
         /// Maps a plugin-facing device code back to the cash-server entity with the same Id. A null
@@ -9,7 +11,7 @@ namespace IxteMex.Api.V8 {
         /// EntityNotFoundException reported against the plugin-facing type, so the caller never
         /// gets null.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode GetOuterEconomicActivityNomenclatureCodeSource(IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode) {
+        internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode GetOuterEconomicActivityNomenclatureCodeSource(IxteMexApiV8::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode) {
             // The trace check is read once per call so the Guid and both interpolated messages are
             // built only when trace is on. When it is off, callId stays empty and nothing else
             // here depends on it.
@@ -32,7 +34,7 @@ namespace IxteMex.Api.V8 {
             if(result is null) {
                 // The exception names the plugin-facing interface, not the server one, so the
                 // plugin sees the missing entry in terms of the API it called.
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(outerEconomicActivityNomenclatureCode.Id, typeof(IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(outerEconomicActivityNomenclatureCode.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode));
             }
             if (isTraceEnabled) {
                 // This End line is written only when the entity was found. A missing entity ends
@@ -46,7 +48,7 @@ namespace IxteMex.Api.V8 {
         /// This does the same lookup as GetOuterEconomicActivityNomenclatureCodeSource, but a
         /// missing entity comes back as null instead of throwing. A null argument still throws.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode) {
+        internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(IxteMexApiV8::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -69,7 +71,7 @@ namespace IxteMex.Api.V8 {
         /// argument throws ArgumentNullException, and an unknown Id throws EntityNotFoundException,
         /// so the result is never null.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IWaiterTeam GetWaiterTeamSource(IxteMex.Api.Data.Device.IWaiterTeam waiterTeam) {
+        internal Brarovo.CashServer.Services.Data.IWaiterTeam GetWaiterTeamSource(IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam waiterTeam) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -80,7 +82,7 @@ namespace IxteMex.Api.V8 {
             }
             var result = Brarovo.CashServer.Services.ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id);
             if(result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(waiterTeam.Id, typeof(IxteMex.Api.Data.Device.IWaiterTeam));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(waiterTeam.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam));
             }
             if (isTraceEnabled) {
                 Log.Trace($"End method GetWaiterTeamSource from plugin “{plugin.Name}” with {result} ({callId})");
@@ -92,7 +94,7 @@ namespace IxteMex.Api.V8 {
         /// This variant of GetWaiterTeamSource returns null for an unknown Id, but a null argument
         /// still throws.
         /// </summary>
-        internal Brarovo.CashServer.Services.Data.IWaiterTeam TryGetWaiterTeamSource(IxteMex.Api.Data.Device.IWaiterTeam waiterTeam) {
+        internal Brarovo.CashServer.Services.Data.IWaiterTeam TryGetWaiterTeamSource(IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam waiterTeam) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -114,8 +116,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает пользователя по его идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемого пользователя.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Security.IUser"/>.</returns>
-		public IxteMex.Api.Data.Security.IUser TryGetUserById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Security.IUser"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Security.IUser TryGetUserById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -140,15 +142,15 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает пользователя по его идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемого пользователя.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемый пользователь не найден.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Security.IUser"/>.</returns>
-		public IxteMex.Api.Data.Security.IUser GetUserById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемый пользователь не найден.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Security.IUser"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Security.IUser GetUserById(System.Guid id) {
 			// TryGetUserById already writes the trace lines, so this wrapper adds only the
 			// not-found check. The throw happens after the End line with a null result has been
 			// logged.
 			var result = TryGetUserById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Security.IUser));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Security.IUser));
             }
 			return result;
 		}
@@ -157,8 +159,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает роль по её идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой роли.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Security.IRole"/>.</returns>
-		public IxteMex.Api.Data.Security.IRole TryGetRoleById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Security.IRole"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Security.IRole TryGetRoleById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -180,12 +182,12 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает роль по её идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой роли.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая роль не найдена.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Security.IRole"/>.</returns>
-		public IxteMex.Api.Data.Security.IRole GetRoleById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая роль не найдена.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Security.IRole"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Security.IRole GetRoleById(System.Guid id) {
 			var result = TryGetRoleById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Security.IRole));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Security.IRole));
             }
 			return result;
 		}
@@ -194,8 +196,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает стол по его идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемого стола.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Organization.Sections.ITable"/>.</returns>
-		public IxteMex.Api.Data.Organization.Sections.ITable TryGetTableById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable TryGetTableById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -215,12 +217,12 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает стол по его идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемого стола.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемый стол не найден.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Organization.Sections.ITable"/>.</returns>
-		public IxteMex.Api.Data.Organization.Sections.ITable GetTableById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемый стол не найден.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable GetTableById(System.Guid id) {
 			var result = TryGetTableById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Organization.Sections.ITable));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable));
             }
 			return result;
 		}
@@ -229,8 +231,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает секцию по её идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой секции.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Organization.Sections.IRestaurantSection"/>.</returns>
-		public IxteMex.Api.Data.Organization.Sections.IRestaurantSection TryGetRestaurantSectionById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection TryGetRestaurantSectionById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -250,12 +252,12 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает секцию по её идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой секции.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая секция не найдена.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Organization.Sections.IRestaurantSection"/>.</returns>
-		public IxteMex.Api.Data.Organization.Sections.IRestaurantSection GetRestaurantSectionById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая секция не найдена.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection GetRestaurantSectionById(System.Guid id) {
 			var result = TryGetRestaurantSectionById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
             }
 			return result;
 		}
@@ -264,8 +266,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает терминальную группу по её идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой терминальной группы.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Organization.ITerminalsGroup"/>.</returns>
-		public IxteMex.Api.Data.Organization.ITerminalsGroup TryGetTerminalsGroupById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminalsGroup"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminalsGroup TryGetTerminalsGroupById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -287,12 +289,12 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает терминальную группу по её идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой терминальной группы.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая терминальная группа не найдена.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Organization.ITerminalsGroup"/>.</returns>
-		public IxteMex.Api.Data.Organization.ITerminalsGroup GetTerminalsGroupById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая терминальная группа не найдена.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminalsGroup"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminalsGroup GetTerminalsGroupById(System.Guid id) {
 			var result = TryGetTerminalsGroupById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Organization.ITerminalsGroup));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminalsGroup));
             }
 			return result;
 		}
@@ -301,8 +303,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает терминал по его идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемого терминала.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Organization.ITerminal"/>.</returns>
-		public IxteMex.Api.Data.Organization.ITerminal TryGetTerminalById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal TryGetTerminalById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -322,12 +324,12 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает терминал по его идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемого терминала.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемый терминал не найден.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Organization.ITerminal"/>.</returns>
-		public IxteMex.Api.Data.Organization.ITerminal GetTerminalById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемый терминал не найден.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal GetTerminalById(System.Guid id) {
 			var result = TryGetTerminalById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Organization.ITerminal));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal));
             }
 			return result;
 		}
@@ -336,8 +338,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает концепцию по её идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой концепции.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Organization.IConception"/>.</returns>
-		public IxteMex.Api.Data.Organization.IConception TryGetConceptionById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Organization.IConception"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Organization.IConception TryGetConceptionById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -357,12 +359,12 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает концепцию по её идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой концепции.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая концепция не найдена.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Organization.IConception"/>.</returns>
-		public IxteMex.Api.Data.Organization.IConception GetConceptionById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая концепция не найдена.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Organization.IConception"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Organization.IConception GetConceptionById(System.Guid id) {
 			var result = TryGetConceptionById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Organization.IConception));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Organization.IConception));
             }
 			return result;
 		}
@@ -371,8 +373,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает точку продаж по её идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой точки продаж.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Organization.IPointOfSale"/>.</returns>
-		public IxteMex.Api.Data.Organization.IPointOfSale TryGetPointOfSaleById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale TryGetPointOfSaleById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -392,12 +394,12 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает точку продаж по её идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой точки продаж.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая точка продаж не найдена.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Organization.IPointOfSale"/>.</returns>
-		public IxteMex.Api.Data.Organization.IPointOfSale GetPointOfSaleById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая точка продаж не найдена.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale GetPointOfSaleById(System.Guid id) {
 			var result = TryGetPointOfSaleById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Organization.IPointOfSale));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale));
             }
 			return result;
 		}
@@ -406,8 +408,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает тип заказа по его идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемого типа заказа.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Organization.IOrderType"/>.</returns>
-		public IxteMex.Api.Data.Organization.IOrderType TryGetOrderTypeById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType TryGetOrderTypeById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -427,12 +429,12 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает тип заказа по его идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемого типа заказа.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемый тип заказа не найден.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Organization.IOrderType"/>.</returns>
-		public IxteMex.Api.Data.Organization.IOrderType GetOrderTypeById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемый тип заказа не найден.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType GetOrderTypeById(System.Guid id) {
 			var result = TryGetOrderTypeById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Organization.IOrderType));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType));
             }
 			return result;
 		}
@@ -441,8 +443,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает продукт по его идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемого продукта.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Assortment.IProduct"/>.</returns>
-		public IxteMex.Api.Data.Assortment.IProduct TryGetProductById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct TryGetProductById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -466,12 +468,12 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает продукт по его идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемого продукта.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемый продукт не найден.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Assortment.IProduct"/>.</returns>
-		public IxteMex.Api.Data.Assortment.IProduct GetProductById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемый продукт не найден.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct GetProductById(System.Guid id) {
 			var result = TryGetProductById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProduct));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct));
             }
 			return result;
 		}
@@ -480,8 +482,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает группу продуктов по её идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой группы продуктов.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Assortment.IProductGroup"/>.</returns>
-		public IxteMex.Api.Data.Assortment.IProductGroup TryGetProductGroupById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductGroup"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductGroup TryGetProductGroupById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -501,12 +503,12 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает группу продуктов по её идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой группы продуктов.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая группа продуктов не найдена.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Assortment.IProductGroup"/>.</returns>
-		public IxteMex.Api.Data.Assortment.IProductGroup GetProductGroupById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая группа продуктов не найдена.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductGroup"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductGroup GetProductGroupById(System.Guid id) {
 			var result = TryGetProductGroupById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductGroup));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductGroup));
             }
 			return result;
 		}
@@ -515,8 +517,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает категорию продуктов по её идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой категории продуктов.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Assortment.IProductCategory"/>.</returns>
-		public IxteMex.Api.Data.Assortment.IProductCategory TryGetProductCategoryById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductCategory"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductCategory TryGetProductCategoryById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -536,12 +538,12 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает категорию продуктов по её идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой категории продуктов.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая категория продуктов не найдена.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Assortment.IProductCategory"/>.</returns>
-		public IxteMex.Api.Data.Assortment.IProductCategory GetProductCategoryById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая категория продуктов не найдена.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductCategory"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductCategory GetProductCategoryById(System.Guid id) {
 			var result = TryGetProductCategoryById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductCategory));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductCategory));
             }
 			return result;
 		}
@@ -550,8 +552,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает категорию ингредиентов по её идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой категории ингредиентов.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Assortment.IProductItemCategory"/>.</returns>
-		public IxteMex.Api.Data.Assortment.IProductItemCategory TryGetProductItemCategoryById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductItemCategory"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductItemCategory TryGetProductItemCategoryById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -571,12 +573,12 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает категорию ингредиентов по её идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой категории ингредиентов.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая категория ингредиентов не найдена.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Assortment.IProductItemCategory"/>.</returns>
-		public IxteMex.Api.Data.Assortment.IProductItemCategory GetProductItemCategoryById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая категория ингредиентов не найдена.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductItemCategory"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductItemCategory GetProductItemCategoryById(System.Guid id) {
 			var result = TryGetProductItemCategoryById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductItemCategory));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductItemCategory));
             }
 			return result;
 		}
@@ -585,8 +587,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает шкалу продуктов по её идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой шкалы продуктов.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Assortment.IProductScale"/>.</returns>
-		public IxteMex.Api.Data.Assortment.IProductScale TryGetProductScaleById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductScale"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductScale TryGetProductScaleById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -606,12 +608,12 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает шкалу продуктов по её идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемой шкалы продуктов.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая шкала продуктов не найдена.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Assortment.IProductScale"/>.</returns>
-		public IxteMex.Api.Data.Assortment.IProductScale GetProductScaleById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемая шкала продуктов не найдена.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductScale"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductScale GetProductScaleById(System.Guid id) {
 			var result = TryGetProductScaleById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductScale));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductScale));
             }
 			return result;
 		}
@@ -620,8 +622,8 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает размер продукта по его идентификатору.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемого размера продукта.</param>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Assortment.IProductSize"/>.</returns>
-		public IxteMex.Api.Data.Assortment.IProductSize TryGetProductSizeById(System.Guid id) {
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductSize"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductSize TryGetProductSizeById(System.Guid id) {
             bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             string callId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
             if (isTraceEnabled) {
@@ -641,12 +643,12 @@ namespace IxteMex.Api.V8 {
 		/// Метод возвращает размер продукта по его идентификатору и выкидывает при его отсутствии исключение.
 		/// </summary>
 		/// <param name="id">Идентификатор требуемого размера продукта.</param>
-		/// <exception cref="IxteMex.Api.Exceptions.EntityNotFoundException">Требуемый размер продукта не найден.</exception>
-		/// <returns>Объект интерфейса <see cref="IxteMex.Api.Data.Assortment.IProductSize"/>.</returns>
-		public IxteMex.Api.Data.Assortment.IProductSize GetProductSizeById(System.Guid id) {
+		/// <exception cref="IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException">Требуемый размер продукта не найден.</exception>
+		/// <returns>Объект интерфейса <see cref="IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductSize"/>.</returns>
+		public IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductSize GetProductSizeById(System.Guid id) {
 			var result = TryGetProductSizeById(id);
             if (result is null) {
-                throw new IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMex.Api.Data.Assortment.IProductSize));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductSize));
             }
 			return result;
 		}

@@ -1,16 +1,19 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V8 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         #region KitchevaldeNexternalData
 
@@ -197,7 +200,7 @@ namespace IxteMex.Api.V8 {
         /// Changing the main terminal needs a user, so credentials are mandatory, and it is allowed
         /// only from the default operation service.
         /// </summary>
-        void IOperationServiceInternal.ChangeGroupMainTerminal(IxteMex.Api.Data.Organization.ITerminal newTerminal, IxteMex.Api.Data.Security.ICredentials credentials) {
+        void IOperationServiceInternal.ChangeGroupMainTerminal(IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal newTerminal, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials) {
             var callId = Guid.NewGuid();
             Log.Trace(string.Format("Start method ChangeGroupMainTerminal from plugin “{0}” with argument(s) newTerminal=\"{1}\" ({2})", plugin.Name, newTerminal?.Id, callId));
             // Credentials are checked before newTerminal, so if both are null the exception names
@@ -321,7 +324,7 @@ namespace IxteMex.Api.V8 {
         /// Has no extension-point check, unlike the custom-data and device calls, so a notification
         /// handler's service may call it too.
         /// </summary>
-        IReadOnlyList<IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetHostTerminalRestaurantSections() {
+        IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetHostTerminalRestaurantSections() {
             var callId = Guid.NewGuid();
             Log.Trace(string.Format("Start method GetHostTerminalRestaurantSections from plugin “{0}” ({1})", plugin.Name, callId));
             using (PreventDisposing()) {
@@ -346,8 +349,8 @@ namespace IxteMex.Api.V8 {
         /// Opening a cash register session needs a user from the credentials and is refused for
         /// notification-handler services.
         /// </summary>
-        IxteMex.Api.Data.Device.Results.PostResult IOperationServiceInternal.OpenCashRegisterSession(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister,
-                                                       IxteMex.Api.Data.Security.ICredentials credentials) {
+        IxteMexApiV8::IxteMex.Api.Data.Device.Results.PostResult IOperationServiceInternal.OpenCashRegisterSession(IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister,
+                                                       IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials) {
             var callId = Guid.NewGuid();
             Log.Trace(string.Format("Start method OpenCashRegisterSession from plugin “{0}” with argument(s) cashRegister=\"{1}\" ({2})", plugin.Name, cashRegister?.Id, callId));
             // The parameter name is given as a string literal here rather than with nameof, so a
@@ -376,9 +379,9 @@ namespace IxteMex.Api.V8 {
         /// printCashRegisterTape is passed through unchanged and is the last argument of the
         /// internal call.
         /// </summary>
-        IxteMex.Api.Data.Device.Results.PostResult IOperationServiceInternal.DoZReport(IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister,
+        IxteMexApiV8::IxteMex.Api.Data.Device.Results.PostResult IOperationServiceInternal.DoZReport(IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo cashRegister,
                                                bool printCashRegisterTape,
-                                               IxteMex.Api.Data.Security.ICredentials credentials) {
+                                               IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials) {
             var callId = Guid.NewGuid();
             Log.Trace(string.Format("Start method DoZReport from plugin “{0}” with argument(s) cashRegister=\"{1}\" printCashRegisterTape=\"{2}\" ({3})", plugin.Name, cashRegister?.Id, printCashRegisterTape, callId));
             if(credentials == null) throw new ArgumentNullException("credentials");

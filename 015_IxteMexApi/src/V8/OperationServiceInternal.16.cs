@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -6,34 +7,36 @@ using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.ProductStocks;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Data;
-using ICookingPlaceType = IxteMex.Api.Data.Orders.ICookingPlaceType;
+using ICookingPlaceType = IxteMexApiV8::IxteMex.Api.Data.Orders.ICookingPlaceType;
 using ICustomerEntity = Brarovo.CashServer.Services.Data.ICustomerEntity;
-using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
-using IDiscountType = IxteMex.Api.Data.Orders.IDiscountType;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
-using IKitchenOrder = IxteMex.Api.Data.Kitchen.IKitchenOrder;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using IPriceCategory = IxteMex.Api.Data.Orders.IPriceCategory;
-using IProductTag = IxteMex.Api.Data.Assortment.IProductTag;
-using IProductTagGroup = IxteMex.Api.Data.Assortment.IProductTagGroup;
-using IRegion = IxteMex.Api.Data.Brd.IRegion;
-using IStreet = IxteMex.Api.Data.Brd.IStreet;
-using IDeliveryCancelCause = IxteMex.Api.Data.Brd.IDeliveryCancelCause;
-using ICity = IxteMex.Api.Data.Brd.ICity;
-using IClient = IxteMex.Api.Data.Brd.IClient;
-using IMarketingSource = IxteMex.Api.Data.Brd.IMarketingSource;
-using ISurveyItem = IxteMex.Api.Data.Brd.ISurveyItem;
-using IProductStocksList = IxteMex.Api.Data.ProductStocks.IProductStocksList;
-using IReserve = IxteMex.Api.Data.Brd.IReserve;
-using IRemovalType = IxteMex.Api.Data.Orders.IRemovalType;
-using ICompoundItemTemplate = IxteMex.Api.Data.Assortment.ICompoundItemTemplate;
+using IDiscountCard = IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountCard;
+using IDiscountType = IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountType;
+using IDeliveryOrder = IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IKitchenOrder = IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrder;
+using IOrder = IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder;
+using IPriceCategory = IxteMexApiV8::IxteMex.Api.Data.Orders.IPriceCategory;
+using IProductTag = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTag;
+using IProductTagGroup = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTagGroup;
+using IRegion = IxteMexApiV8::IxteMex.Api.Data.Brd.IRegion;
+using IStreet = IxteMexApiV8::IxteMex.Api.Data.Brd.IStreet;
+using IDeliveryCancelCause = IxteMexApiV8::IxteMex.Api.Data.Brd.IDeliveryCancelCause;
+using ICity = IxteMexApiV8::IxteMex.Api.Data.Brd.ICity;
+using IClient = IxteMexApiV8::IxteMex.Api.Data.Brd.IClient;
+using IMarketingSource = IxteMexApiV8::IxteMex.Api.Data.Brd.IMarketingSource;
+using ISurveyItem = IxteMexApiV8::IxteMex.Api.Data.Brd.ISurveyItem;
+using IProductStocksList = IxteMexApiV8::IxteMex.Api.Data.ProductStocks.IProductStocksList;
+using IReserve = IxteMexApiV8::IxteMex.Api.Data.Brd.IReserve;
+using IRemovalType = IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovalType;
+using ICompoundItemTemplate = IxteMexApiV8::IxteMex.Api.Data.Assortment.ICompoundItemTemplate;
 using IModifierSchema = Brarovo.CashServer.Services.Data.IModifierSchema;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		public IProductTag TryGetProductTagById(Guid id)
@@ -49,7 +52,7 @@ namespace IxteMex.Api.V8
 				Log.Trace(String.Format("Start method TryGetProductTagById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, signature));
 			// The API view comes from the server-side catalogue entity looked up by the same id. A
 			// null here means the tag was not found, and the strict variant relies on that.
-			IProductTag entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(id));
+			IProductTag entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(id));
 			if (isLogTrace)
 				Log.Trace(String.Format("End method TryGetProductTagById from plugin “{0}” with {1} ({2})", plugin.Name, entityView, signature));
 			return entityView;
@@ -72,7 +75,7 @@ namespace IxteMex.Api.V8
 			String signature = isLogTrace ? Guid.NewGuid().ToString() : String.Empty;
 			if (isLogTrace)
 				Log.Trace(String.Format("Start method TryGetProductTagGroupById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, signature));
-			IProductTagGroup entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(id));
+			IProductTagGroup entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(id));
 			if (isLogTrace)
 				Log.Trace(String.Format("End method TryGetProductTagGroupById from plugin “{0}” with {1} ({2})", plugin.Name, entityView, signature));
 			return entityView;
@@ -118,7 +121,7 @@ namespace IxteMex.Api.V8
 			String signature = isLogTrace ? Guid.NewGuid().ToString() : String.Empty;
 			if (isLogTrace)
 				Log.Trace(String.Format("Start method TryGetRemovalTypeById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, signature));
-			IRemovalType entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(id));
+			IRemovalType entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(id));
 			if (isLogTrace)
 				Log.Trace(String.Format("End method TryGetRemovalTypeById from plugin “{0}” with {1} ({2})", plugin.Name, entityView, signature));
 			return entityView;
@@ -190,7 +193,7 @@ namespace IxteMex.Api.V8
 			String signature = isLogTrace ? Guid.NewGuid().ToString() : String.Empty;
 			if (isLogTrace)
 				Log.Trace(String.Format("Start method TryGetCookingPlaceTypeById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, signature));
-			ICookingPlaceType entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(id));
+			ICookingPlaceType entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(id));
 			if (isLogTrace)
 				Log.Trace(String.Format("End method TryGetCookingPlaceTypeById from plugin “{0}” with {1} ({2})", plugin.Name, entityView, signature));
 			return entityView;
@@ -260,7 +263,7 @@ namespace IxteMex.Api.V8
 			String signature = isLogTrace ? Guid.NewGuid().ToString() : String.Empty;
 			if (isLogTrace)
 				Log.Trace(String.Format("Start method TryGetDiscountCardById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, signature));
-			IDiscountCard entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(id));
+			IDiscountCard entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(id));
 			if (isLogTrace)
 				Log.Trace(String.Format("End method TryGetDiscountCardById from plugin “{0}” with {1} ({2})", plugin.Name, entityView, signature));
 			return entityView;
@@ -283,7 +286,7 @@ namespace IxteMex.Api.V8
 				Log.Trace(String.Format("Start method TryGetKitchenOrderById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, signature));
 			// Kitchen orders live in the front store, unlike the catalogue records that come from
 			// ServerEntities.
-			IKitchenOrder entityView = new Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Kitchen.IKitchenOrder>(id));
+			IKitchenOrder entityView = new Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(id));
 			if (isLogTrace)
 				Log.Trace(String.Format("End method TryGetKitchenOrderById from plugin “{0}” with {1} ({2})", plugin.Name, entityView, signature));
 			return entityView;
@@ -328,7 +331,7 @@ namespace IxteMex.Api.V8
 			String signature = isLogTrace ? Guid.NewGuid().ToString() : String.Empty;
 			if (isLogTrace)
 				Log.Trace(String.Format("Start method TryGetDeliveryCancelCauseById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, signature));
-			IDeliveryCancelCause entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(id));
+			IDeliveryCancelCause entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(id));
 			if (isLogTrace)
 				Log.Trace(String.Format("End method TryGetDeliveryCancelCauseById from plugin “{0}” with {1} ({2})", plugin.Name, entityView, signature));
 			return entityView;
@@ -372,7 +375,7 @@ namespace IxteMex.Api.V8
 			String signature = isLogTrace ? Guid.NewGuid().ToString() : String.Empty;
 			if (isLogTrace)
 				Log.Trace(String.Format("Start method TryGetRegionById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, signature));
-			IRegion entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(id));
+			IRegion entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(id));
 			if (isLogTrace)
 				Log.Trace(String.Format("End method TryGetRegionById from plugin “{0}” with {1} ({2})", plugin.Name, entityView, signature));
 			return entityView;
@@ -393,7 +396,7 @@ namespace IxteMex.Api.V8
 			String signature = isLogTrace ? Guid.NewGuid().ToString() : String.Empty;
 			if (isLogTrace)
 				Log.Trace(String.Format("Start method TryGetCityById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, signature));
-			ICity entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICity>(id));
+			ICity entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(id));
 			if (isLogTrace)
 				Log.Trace(String.Format("End method TryGetCityById from plugin “{0}” with {1} ({2})", plugin.Name, entityView, signature));
 			return entityView;
@@ -462,7 +465,7 @@ namespace IxteMex.Api.V8
 			String signature = isLogTrace ? Guid.NewGuid().ToString() : String.Empty;
 			if (isLogTrace)
 				Log.Trace(String.Format("Start method TryGetMarketingSourceById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, signature));
-			IMarketingSource entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMarketingSource>(id));
+			IMarketingSource entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(id));
 			if (isLogTrace)
 				Log.Trace(String.Format("End method TryGetMarketingSourceById from plugin “{0}” with {1} ({2})", plugin.Name, entityView, signature));
 			return entityView;
@@ -484,7 +487,7 @@ namespace IxteMex.Api.V8
 			if (isLogTrace)
 				Log.Trace(String.Format("Start method TryGetSurveyItemById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, signature));
 			// Survey items use the server survey entity type from its own Survey namespace.
-			ISurveyItem entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.Survey.ISurveyItem>(id));
+			ISurveyItem entityView = new Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(id));
 			if (isLogTrace)
 				Log.Trace(String.Format("End method TryGetSurveyItemById from plugin “{0}” with {1} ({2})", plugin.Name, entityView, signature));
 			return entityView;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 #region
 
 using System;
@@ -6,17 +7,19 @@ using System.Linq;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using Brarovo.Telemetry;
 
 #endregion
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     /// <summary>
     ///     Реализация операционного сервиса.
     /// </summary>

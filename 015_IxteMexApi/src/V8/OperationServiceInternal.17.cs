@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,19 +6,22 @@ using log4net;
 using log4net.Core;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Data;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 
 // ReSharper disable once CheckNamespace
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
         #region ISurveyOperationService Members
@@ -56,8 +60,8 @@ namespace IxteMex.Api.V8
 
 			// Looks the payment type up by id. The Get wrapper below treats a null result from the
 			// projection as "not found".
-			CashServer.Services.Data.IPaymentType paymentType =
-				ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(id);
+			Brarovo.CashServer.Services.Data.IPaymentType paymentType =
+				ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(id);
 
 			// Whatever the projector returns is what both the trace line and the caller see. If
 			// the lookup or projection throws, no end line is logged.
@@ -96,8 +100,8 @@ namespace IxteMex.Api.V8
             if (isTrace)
                 Log.Trace(string.Format("Start method TryGetTaxCategoryById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, pendingOperationId));
 
-            CashServer.Services.Data.ITaxCategory taxCategory =
-                ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITaxCategory>(id);
+            Brarovo.CashServer.Services.Data.ITaxCategory taxCategory =
+                ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(id);
 
             var result = new Projector().CreateFrom(taxCategory);
             if (isTrace)
@@ -133,8 +137,8 @@ namespace IxteMex.Api.V8
 			if (isTrace)
 				Log.Trace(string.Format("Start method TryGetCashRegisterInfoById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, pendingOperationId));
 
-			CashServer.Services.Data.ICashRegister cashRegister =
-				ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICashRegister>(id);
+			Brarovo.CashServer.Services.Data.ICashRegister cashRegister =
+				ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(id);
 
 			var result = new Projector().CreateFrom(cashRegister);
 			if (isTrace)
@@ -167,8 +171,8 @@ namespace IxteMex.Api.V8
 			if (isTrace)
 				Log.Trace(string.Format("Start method TryGetPrintingDeviceInfoById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, pendingOperationId));
 
-			CashServer.Services.Data.IPrintingDevice printingDevice =
-				ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPrintingDevice>(id);
+			Brarovo.CashServer.Services.Data.IPrintingDevice printingDevice =
+				ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPrintingDevice>(id);
 
 			var result = new Projector().CreateFrom(printingDevice);
 			if (isTrace)
@@ -200,8 +204,8 @@ namespace IxteMex.Api.V8
 
 			// Unlike the other lookups here, sessions are read from FrontEntities rather than
 			// ServerEntities.
-			CashServer.Services.Data.ICafeSession cashSession =
-				ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ICafeSession>(id);
+			Brarovo.CashServer.Services.Data.ICafeSession cashSession =
+				ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(id);
 
 			var result = new Projector().CreateFrom(cashSession);
 			if (isTrace)
@@ -235,8 +239,8 @@ namespace IxteMex.Api.V8
 			if (isTrace)
 				Log.Trace(string.Format("Start method TryGetWaiterTeamById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, pendingOperationId));
 
-			CashServer.Services.Data.IWaiterTeam waiterTeam =
-				ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IWaiterTeam>(id);
+			Brarovo.CashServer.Services.Data.IWaiterTeam waiterTeam =
+				ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(id);
 
 			var result = new Projector().CreateFrom(waiterTeam);
 			if (isTrace)
@@ -277,7 +281,7 @@ namespace IxteMex.Api.V8
 			// and the source is not queried again by the caller. An empty source gives an empty
 			// list, never null.
 			var roles =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRole>()
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRole>()
 					.Select(e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetRoles from plugin “{0}” with {1} items ({2})", plugin.Name, roles.Count, pendingOperationId));
@@ -297,7 +301,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var tables =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITable>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITable>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetTables from plugin “{0}” with {1} items ({2})", plugin.Name, tables.Count, pendingOperationId));
@@ -317,7 +321,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var sections =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRestaurantSection>()
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRestaurantSection>()
 					.Select(e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetRestaurantSections from plugin “{0}” with {1} items ({2})", plugin.Name, sections.Count, pendingOperationId));
@@ -338,7 +342,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var groups =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IGroup>()
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IGroup>()
 					.Select(e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetTerminalsGroups from plugin “{0}” with {1} items ({2})", plugin.Name, groups.Count,
@@ -360,7 +364,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var orderTypes =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IOrderType>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IOrderType>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetOrderTypes from plugin “{0}” with {1} items ({2})", plugin.Name, orderTypes.Count,
@@ -384,7 +388,7 @@ namespace IxteMex.Api.V8
 			// GetAll is used here because GetAllNotDeleted would already have removed the entries
 			// this method needs.
 			var orderTypes =
-				ServiceFactory.Instance.ServerEntities.GetAll<CashServer.Services.Data.IOrderType>().Where(e => e.Deleted).Select(
+				ServiceFactory.Instance.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IOrderType>().Where(e => e.Deleted).Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetDeletedOrderTypes from plugin “{0}” with {1} items ({2})", plugin.Name, orderTypes.Count,
@@ -405,7 +409,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var groups =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetProductGroups from plugin “{0}” with {1} items ({2})", plugin.Name, groups.Count,
@@ -426,7 +430,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var categories =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductCategory>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductCategory>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetProductCategories from plugin “{0}” with {1} items ({2})", plugin.Name,
@@ -448,7 +452,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var categories =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductItemCategory>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductItemCategory>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetProductItemCategories from plugin “{0}” with {1} items ({2})", plugin.Name,
@@ -469,7 +473,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var scales =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductScale>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductScale>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetProductScales from plugin “{0}” with {1} items ({2})", plugin.Name, scales.Count,
@@ -490,7 +494,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var sizes =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductSize>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductSize>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetProductSizes from plugin “{0}” with {1} items ({2})", plugin.Name, sizes.Count,
@@ -511,7 +515,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var tags =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductTag>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductTag>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetProductTags from plugin “{0}” with {1} items ({2})", plugin.Name, tags.Count,

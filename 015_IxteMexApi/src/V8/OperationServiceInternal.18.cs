@@ -1,5 +1,7 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
@@ -15,7 +17,7 @@ namespace IxteMex.Api.V8
 		/// server type into its plugin type, trace end with the count, and return the list. Only
 		/// the source store, the entity type and the filter differ.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Assortment.IProductTagGroup> IOperationServiceInternal.GetProductTagGroups()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTagGroup> IOperationServiceInternal.GetProductTagGroups()
 		{
 			// The level is read once and kept in a local, so the start and end trace lines are
 			// either both written or both skipped, even if the log level changes while the query
@@ -52,7 +54,7 @@ namespace IxteMex.Api.V8
 		/// Compound item templates are built from IModifierSchema records, so a search for the
 		/// template type will not find the server entity.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Assortment.ICompoundItemTemplate> IOperationServiceInternal.GetCompoundItemTemplates()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Assortment.ICompoundItemTemplate> IOperationServiceInternal.GetCompoundItemTemplates()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -72,7 +74,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Cooking place types are read from the server store with deleted records left out.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Orders.ICookingPlaceType> IOperationServiceInternal.GetCookingPlaceTypes()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Orders.ICookingPlaceType> IOperationServiceInternal.GetCookingPlaceTypes()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -91,7 +93,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Price categories are read from IClientPriceCategory records.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Orders.IPriceCategory> IOperationServiceInternal.GetPriceCategories()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Orders.IPriceCategory> IOperationServiceInternal.GetPriceCategories()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -111,7 +113,7 @@ namespace IxteMex.Api.V8
 		/// Discount types are projected from IBaseDiscountType, so every record of that base
 		/// interface that is not deleted is returned, whatever its concrete kind.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Orders.IDiscountType> IOperationServiceInternal.GetDiscountTypes()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountType> IOperationServiceInternal.GetDiscountTypes()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -130,7 +132,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Discount cards are read from the server store with deleted cards left out.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Orders.IDiscountCard> IOperationServiceInternal.GetDiscountCards()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountCard> IOperationServiceInternal.GetDiscountCards()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -146,7 +148,7 @@ namespace IxteMex.Api.V8
 			return result;
 		}
 
-		IReadOnlyList<IxteMex.Api.Data.Kitchen.IKitchenOrder> IOperationServiceInternal.GetKitchenOrders()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrder> IOperationServiceInternal.GetKitchenOrders()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -165,7 +167,7 @@ namespace IxteMex.Api.V8
 			return result;
 		}
 
-		IReadOnlyList<IxteMex.Api.Data.ProductStocks.IProductStocksList> IOperationServiceInternal.GetProductStocksLists()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.ProductStocks.IProductStocksList> IOperationServiceInternal.GetProductStocksLists()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -188,7 +190,7 @@ namespace IxteMex.Api.V8
 		/// Delivery cancel causes, regions, cities, marketing sources and survey items all come
 		/// from the server store with deleted records left out.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Brd.IDeliveryCancelCause> IOperationServiceInternal.GetDeliveryCancelCauses()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Brd.IDeliveryCancelCause> IOperationServiceInternal.GetDeliveryCancelCauses()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -204,7 +206,7 @@ namespace IxteMex.Api.V8
 			return result;
 		}
 
-		IReadOnlyList<IxteMex.Api.Data.Brd.IRegion> IOperationServiceInternal.GetRegions()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Brd.IRegion> IOperationServiceInternal.GetRegions()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -220,7 +222,7 @@ namespace IxteMex.Api.V8
 			return result;
 		}
 
-		IReadOnlyList<IxteMex.Api.Data.Brd.ICity> IOperationServiceInternal.GetCities()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Brd.ICity> IOperationServiceInternal.GetCities()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -236,7 +238,7 @@ namespace IxteMex.Api.V8
 			return result;
 		}
 
-		IReadOnlyList<IxteMex.Api.Data.Brd.IMarketingSource> IOperationServiceInternal.GetMarketingSources()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Brd.IMarketingSource> IOperationServiceInternal.GetMarketingSources()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -256,7 +258,7 @@ namespace IxteMex.Api.V8
 		/// Survey items come from the Survey sub-namespace of the server data types, not the main
 		/// Data namespace.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Brd.ISurveyItem> IOperationServiceInternal.GetSurveyItems()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Brd.ISurveyItem> IOperationServiceInternal.GetSurveyItems()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -275,7 +277,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Payment types are read from the server store, excluding deleted ones.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Payments.IPaymentType> IOperationServiceInternal.GetPaymentTypes()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType> IOperationServiceInternal.GetPaymentTypes()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -294,7 +296,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Tax categories are read from the server store, excluding deleted ones.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Taxes.ITaxCategory> IOperationServiceInternal.GetTaxCategories()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory> IOperationServiceInternal.GetTaxCategories()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -314,7 +316,7 @@ namespace IxteMex.Api.V8
 		/// Cash register infos are projected from ICashRegister records, so the plugin type is a
 		/// view of the register, not the register entity itself.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Device.ICashRegisterInfo> IOperationServiceInternal.GetCashRegisterInfos()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo> IOperationServiceInternal.GetCashRegisterInfos()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;
@@ -333,7 +335,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Printing device infos are projected from IPrintingDevice records that are not deleted.
 		/// </summary>
-		IReadOnlyList<IxteMex.Api.Data.Device.IPrintingDeviceInfo> IOperationServiceInternal.GetPrintingDeviceInfos()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Device.IPrintingDeviceInfo> IOperationServiceInternal.GetPrintingDeviceInfos()
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 			var traceId = isTraceEnabled ? Guid.NewGuid().ToString() : string.Empty;

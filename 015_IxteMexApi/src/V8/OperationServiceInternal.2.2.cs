@@ -1,22 +1,26 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     using System;
-    using IxteMex.Api.Data.Device;
+    using IxteMexApiV8::IxteMex.Api.Data.Device;
 
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.Data.Deliveries;
     using Brarovo.CashServer.Services.Data.ProductStocks;
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Data.Kitchen;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.Organization.Sections;
-    using IxteMex.Api.Data.Payments;
-    using IxteMex.Api.Data.ProductStocks;
-    using IxteMex.Api.Data.Security;
-    using IxteMex.Api.Data.Taxes;
+    using IxteMexApiV8::IxteMex.Api.Data.Brd;
+    using IxteMexApiV8::IxteMex.Api.Data.Common;
+    using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+    using IxteMexApiV8::IxteMex.Api.Data.Orders;
+    using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+    using IxteMexApiV8::IxteMex.Api.Data.Payments;
+    using IxteMexApiV8::IxteMex.Api.Data.ProductStocks;
+    using IxteMexApiV8::IxteMex.Api.Data.Security;
+    using IxteMexApiV8::IxteMex.Api.Data.Taxes;
     using IxteMex.Api.Exceptions;
+    using IxteMexApiV8::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV8::IxteMex.Api.Extensions;
     using IxteMex.Api.V8.Data;
 
     /// <summary>
@@ -67,13 +71,13 @@ namespace IxteMex.Api.V8
         /// one rule: Get throws EntityNotFoundException, TryGet returns null, and both throw
         /// ArgumentNullException for a null argument.
         /// </summary>
-        internal CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(ICookingPlaceType cookingPlaceType)
+        internal Brarovo.CashServer.Services.Data.ICookingPlaceType GetCookingPlaceTypeSource(ICookingPlaceType cookingPlaceType)
         {
             if (cookingPlaceType == null)
             {
                 throw new ArgumentNullException("cookingPlaceType");
             }
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(cookingPlaceType.Id, typeof(ICookingPlaceType));
@@ -81,22 +85,22 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(ICookingPlaceType cookingPlaceType)
+        internal Brarovo.CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(ICookingPlaceType cookingPlaceType)
         {
             if (cookingPlaceType == null)
             {
                 throw new ArgumentNullException("cookingPlaceType");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
         }
 
-        internal CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IPriceCategory priceCategory)
+        internal Brarovo.CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IPriceCategory priceCategory)
         {
             if (priceCategory == null)
             {
                 throw new ArgumentNullException("priceCategory");
             }
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(priceCategory.Id, typeof(IPriceCategory));
@@ -104,22 +108,22 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IPriceCategory priceCategory)
+        internal Brarovo.CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IPriceCategory priceCategory)
         {
             if (priceCategory == null)
             {
                 throw new ArgumentNullException("priceCategory");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
         }
 
-        internal CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IDiscountType discountType)
+        internal Brarovo.CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IDiscountType discountType)
         {
             if (discountType == null)
             {
                 throw new ArgumentNullException("discountType");
             }
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(discountType.Id, typeof(IDiscountType));
@@ -127,22 +131,22 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IDiscountType discountType)
+        internal Brarovo.CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IDiscountType discountType)
         {
             if (discountType == null)
             {
                 throw new ArgumentNullException("discountType");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
         }
 
-        internal CashServer.Services.Data.IDiscountCard GetDiscountCardSource(IDiscountCard discountCard)
+        internal Brarovo.CashServer.Services.Data.IDiscountCard GetDiscountCardSource(IDiscountCard discountCard)
         {
             if (discountCard == null)
             {
                 throw new ArgumentNullException("discountCard");
             }
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(discountCard.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(discountCard.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(discountCard.Id, typeof(IDiscountCard));
@@ -150,16 +154,16 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.IDiscountCard TryGetDiscountCardSource(IDiscountCard discountCard)
+        internal Brarovo.CashServer.Services.Data.IDiscountCard TryGetDiscountCardSource(IDiscountCard discountCard)
         {
             if (discountCard == null)
             {
                 throw new ArgumentNullException("discountCard");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(discountCard.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(discountCard.Id);
         }
 
-        internal CashServer.Services.Data.Kitchen.IKitchenOrder GetKitchenOrderSource(IKitchenOrder kitchenOrder)
+        internal Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder GetKitchenOrderSource(IKitchenOrder kitchenOrder)
         {
             if (kitchenOrder == null)
             {
@@ -167,7 +171,7 @@ namespace IxteMex.Api.V8
             }
             // Kitchen orders are looked up in FrontEntities, like delivery orders, reserves and
             // cafe sessions. The other reference data in this class comes from ServerEntities.
-            var source = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Kitchen.IKitchenOrder>(kitchenOrder.Id);
+            var source = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(kitchenOrder.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(kitchenOrder.Id, typeof(IKitchenOrder));
@@ -175,13 +179,13 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderSource(IKitchenOrder kitchenOrder)
+        internal Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderSource(IKitchenOrder kitchenOrder)
         {
             if (kitchenOrder == null)
             {
                 throw new ArgumentNullException("kitchenOrder");
             }
-            return ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Kitchen.IKitchenOrder>(kitchenOrder.Id);
+            return ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(kitchenOrder.Id);
         }
 
         internal IProductStocksContainer GetProductStocksListSource(IProductStocksList productStocksList)
@@ -211,13 +215,13 @@ namespace IxteMex.Api.V8
             return ServiceFactory.Instance.FrontEntities.TryGet<IProductStocksContainer>(productStocksList.Id);
         }
 
-        internal CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(IDeliveryCancelCause deliveryCancelCause)
+        internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(IDeliveryCancelCause deliveryCancelCause)
         {
             if (deliveryCancelCause == null)
             {
                 throw new ArgumentNullException("deliveryCancelCause");
             }
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(deliveryCancelCause.Id, typeof(IDeliveryCancelCause));
@@ -225,16 +229,16 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IDeliveryCancelCause deliveryCancelCause)
+        internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IDeliveryCancelCause deliveryCancelCause)
         {
             if (deliveryCancelCause == null)
             {
                 throw new ArgumentNullException("deliveryCancelCause");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
         }
         
-        internal CashServer.Services.Data.IReserveEntity GetReserveSource(IReserve reserve)
+        internal Brarovo.CashServer.Services.Data.IReserveEntity GetReserveSource(IReserve reserve)
         {
             if (reserve == null)
             {
@@ -242,7 +246,7 @@ namespace IxteMex.Api.V8
             }
             // Reserves are front-side entities. Their ids must be present in FrontEntities, not in
             // the server reference data.
-            var source = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.IReserveEntity>(reserve.Id);
+            var source = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IReserveEntity>(reserve.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(reserve.Id, typeof(IReserve));
@@ -250,22 +254,22 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.IReserveEntity TryGetReserveSource(IReserve reserve)
+        internal Brarovo.CashServer.Services.Data.IReserveEntity TryGetReserveSource(IReserve reserve)
         {
             if (reserve == null)
             {
                 throw new ArgumentNullException("reserve");
             }
-            return ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.IReserveEntity>(reserve.Id);
+            return ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IReserveEntity>(reserve.Id);
         }
 
-        internal CashServer.Services.Data.IRegion GetRegionSource(IRegion region)
+        internal Brarovo.CashServer.Services.Data.IRegion GetRegionSource(IRegion region)
         {
             if (region == null)
             {
                 throw new ArgumentNullException("region");
             }
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(region.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(region.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(region.Id, typeof(IRegion));
@@ -273,22 +277,22 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.IRegion TryGetRegionSource(IRegion region)
+        internal Brarovo.CashServer.Services.Data.IRegion TryGetRegionSource(IRegion region)
         {
             if (region == null)
             {
                 throw new ArgumentNullException("region");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(region.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(region.Id);
         }
 
-        internal CashServer.Services.Data.ICity GetCitySource(ICity city)
+        internal Brarovo.CashServer.Services.Data.ICity GetCitySource(ICity city)
         {
             if (city == null)
             {
                 throw new ArgumentNullException("city");
             }
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICity>(city.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(city.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(city.Id, typeof(ICity));
@@ -296,16 +300,16 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.ICity TryGetCitySource(ICity city)
+        internal Brarovo.CashServer.Services.Data.ICity TryGetCitySource(ICity city)
         {
             if (city == null)
             {
                 throw new ArgumentNullException("city");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICity>(city.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(city.Id);
         }
 
-        internal CashServer.Services.Data.IStreetEntity GetStreetSource(IStreet street)
+        internal Brarovo.CashServer.Services.Data.IStreetEntity GetStreetSource(IStreet street)
         {
             if (street == null)
             {
@@ -313,7 +317,7 @@ namespace IxteMex.Api.V8
             }
             // Streets come from CommonEntities. This is the third store, used only for streets and
             // clients in this class.
-            var source = ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.IStreetEntity>(street.Id);
+            var source = ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(street.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(street.Id, typeof(IStreet));
@@ -321,16 +325,16 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.IStreetEntity TryGetStreetSource(IStreet street)
+        internal Brarovo.CashServer.Services.Data.IStreetEntity TryGetStreetSource(IStreet street)
         {
             if (street == null)
             {
                 throw new ArgumentNullException("street");
             }
-            return ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.IStreetEntity>(street.Id);
+            return ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(street.Id);
         }
 
-        internal CashServer.Services.Data.ICustomerEntity GetClientSource(IClient client)
+        internal Brarovo.CashServer.Services.Data.ICustomerEntity GetClientSource(IClient client)
         {
             if (client == null)
             {
@@ -338,7 +342,7 @@ namespace IxteMex.Api.V8
             }
             // Clients map to ICustomerEntity in CommonEntities. The exception below still reports
             // IClient.
-            var source = ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.ICustomerEntity>(client.Id);
+            var source = ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(client.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(client.Id, typeof(IClient));
@@ -350,23 +354,23 @@ namespace IxteMex.Api.V8
         /// Returns null when no customer has this id. Callers must handle null, unlike with
         /// GetClientSource.
         /// </summary>
-        internal CashServer.Services.Data.ICustomerEntity TryGetClientSource(IClient client)
+        internal Brarovo.CashServer.Services.Data.ICustomerEntity TryGetClientSource(IClient client)
         {
             if (client == null)
             {
                 throw new ArgumentNullException("client");
             }
-            return ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.ICustomerEntity>(client.Id);
+            return ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(client.Id);
         }
 
-        internal CashServer.Services.Data.IMarketingSource GetMarketingSourceSource(IMarketingSource marketingSource)
+        internal Brarovo.CashServer.Services.Data.IMarketingSource GetMarketingSourceSource(IMarketingSource marketingSource)
         {
             if (marketingSource == null)
             {
                 throw new ArgumentNullException("marketingSource");
             }
             // Marketing sources are server reference data, looked up by the interface object's Id.
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMarketingSource>(marketingSource.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(marketingSource.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(marketingSource.Id, typeof(IMarketingSource));
@@ -374,22 +378,22 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.IMarketingSource TryGetMarketingSourceSource(IMarketingSource marketingSource)
+        internal Brarovo.CashServer.Services.Data.IMarketingSource TryGetMarketingSourceSource(IMarketingSource marketingSource)
         {
             if (marketingSource == null)
             {
                 throw new ArgumentNullException("marketingSource");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMarketingSource>(marketingSource.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(marketingSource.Id);
         }
 
-        internal CashServer.Services.Data.Survey.ISurveyItem GetSurveyItemSource(ISurveyItem surveyItem)
+        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem GetSurveyItemSource(ISurveyItem surveyItem)
         {
             if (surveyItem == null)
             {
                 throw new ArgumentNullException("surveyItem");
             }
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(surveyItem.Id, typeof(ISurveyItem));
@@ -397,16 +401,16 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.Survey.ISurveyItem TryGetSurveyItemSource(ISurveyItem surveyItem)
+        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem TryGetSurveyItemSource(ISurveyItem surveyItem)
         {
             if (surveyItem == null)
             {
                 throw new ArgumentNullException("surveyItem");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
         }
 
-        internal CashServer.Services.Data.IPaymentType GetPaymentTypeSource(IPaymentType paymentType)
+        internal Brarovo.CashServer.Services.Data.IPaymentType GetPaymentTypeSource(IPaymentType paymentType)
         {
             if (paymentType == null)
             {
@@ -414,7 +418,7 @@ namespace IxteMex.Api.V8
             }
             // Payment types are resolved from ServerEntities. An id unknown to the server makes
             // GetPaymentTypeSource throw rather than fall back.
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(paymentType.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(paymentType.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(paymentType.Id, typeof(IPaymentType));
@@ -422,22 +426,22 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.IPaymentType TryGetPaymentTypeSource(IPaymentType paymentType)
+        internal Brarovo.CashServer.Services.Data.IPaymentType TryGetPaymentTypeSource(IPaymentType paymentType)
         {
             if (paymentType == null)
             {
                 throw new ArgumentNullException("paymentType");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(paymentType.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(paymentType.Id);
         }
 
-        internal CashServer.Services.Data.IDonationType GetDonationTypeSource(IDonationType donationType)
+        internal Brarovo.CashServer.Services.Data.IDonationType GetDonationTypeSource(IDonationType donationType)
         {
             if (donationType == null)
             {
                 throw new ArgumentNullException("donationType");
             }
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDonationType>(donationType.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDonationType>(donationType.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(donationType.Id, typeof(IDonationType));
@@ -445,22 +449,22 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.IDonationType TryGetDonationTypeSource(IDonationType donationType)
+        internal Brarovo.CashServer.Services.Data.IDonationType TryGetDonationTypeSource(IDonationType donationType)
         {
             if (donationType == null)
             {
                 throw new ArgumentNullException("donationType");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDonationType>(donationType.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDonationType>(donationType.Id);
         }
 
-        internal CashServer.Services.Data.ITaxCategory GetTaxCategorySource(ITaxCategory taxCategory)
+        internal Brarovo.CashServer.Services.Data.ITaxCategory GetTaxCategorySource(ITaxCategory taxCategory)
         {
             if (taxCategory == null)
             {
                 throw new ArgumentNullException("taxCategory");
             }
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITaxCategory>(taxCategory.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(taxCategory.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(taxCategory.Id, typeof(ITaxCategory));
@@ -468,16 +472,16 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.ITaxCategory TryGetTaxCategorySource(ITaxCategory taxCategory)
+        internal Brarovo.CashServer.Services.Data.ITaxCategory TryGetTaxCategorySource(ITaxCategory taxCategory)
         {
             if (taxCategory == null)
             {
                 throw new ArgumentNullException("taxCategory");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITaxCategory>(taxCategory.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(taxCategory.Id);
         }
 
-        internal CashServer.Services.Data.ICashRegister GetCashRegisterInfoSource(ICashRegisterInfo cashRegisterInfo)
+        internal Brarovo.CashServer.Services.Data.ICashRegister GetCashRegisterInfoSource(ICashRegisterInfo cashRegisterInfo)
         {
             if (cashRegisterInfo == null)
             {
@@ -485,7 +489,7 @@ namespace IxteMex.Api.V8
             }
             // The cash register info maps to ICashRegister by id. The exception reports
             // ICashRegisterInfo.
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICashRegister>(cashRegisterInfo.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(cashRegisterInfo.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(cashRegisterInfo.Id, typeof(ICashRegisterInfo));
@@ -493,23 +497,23 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.ICashRegister TryGetCashRegisterInfoSource(ICashRegisterInfo cashRegisterInfo)
+        internal Brarovo.CashServer.Services.Data.ICashRegister TryGetCashRegisterInfoSource(ICashRegisterInfo cashRegisterInfo)
         {
             if (cashRegisterInfo == null)
             {
                 throw new ArgumentNullException("cashRegisterInfo");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICashRegister>(cashRegisterInfo.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(cashRegisterInfo.Id);
         }
 
-        internal CashServer.Services.Data.IPrintingDevice GetPrintingDeviceInfoSource(IPrintingDeviceInfo printingDeviceInfo)
+        internal Brarovo.CashServer.Services.Data.IPrintingDevice GetPrintingDeviceInfoSource(IPrintingDeviceInfo printingDeviceInfo)
         {
             if (printingDeviceInfo == null)
             {
                 throw new ArgumentNullException("printingDeviceInfo");
             }
             // The printing device info maps to IPrintingDevice in ServerEntities by id.
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPrintingDevice>(printingDeviceInfo.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPrintingDevice>(printingDeviceInfo.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(printingDeviceInfo.Id, typeof(IPrintingDeviceInfo));
@@ -517,23 +521,23 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.IPrintingDevice TryGetPrintingDeviceInfoSource(IPrintingDeviceInfo printingDeviceInfo)
+        internal Brarovo.CashServer.Services.Data.IPrintingDevice TryGetPrintingDeviceInfoSource(IPrintingDeviceInfo printingDeviceInfo)
         {
             if (printingDeviceInfo == null)
             {
                 throw new ArgumentNullException("printingDeviceInfo");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPrintingDevice>(printingDeviceInfo.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPrintingDevice>(printingDeviceInfo.Id);
         }
 
-        internal CashServer.Services.Data.ICafeSession GetCafeSessionSource(ICafeSession cafeSession)
+        internal Brarovo.CashServer.Services.Data.ICafeSession GetCafeSessionSource(ICafeSession cafeSession)
         {
             if (cafeSession == null)
             {
                 throw new ArgumentNullException("cafeSession");
             }
             // Cafe sessions are front-side, so they are read from FrontEntities.
-            var source = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ICafeSession>(cafeSession.Id);
+            var source = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(cafeSession.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(cafeSession.Id, typeof(ICafeSession));
@@ -541,23 +545,23 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.ICafeSession TryGetCafeSessionSource(ICafeSession cafeSession)
+        internal Brarovo.CashServer.Services.Data.ICafeSession TryGetCafeSessionSource(ICafeSession cafeSession)
         {
             if (cafeSession == null)
             {
                 throw new ArgumentNullException("cafeSession");
             }
-            return ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ICafeSession>(cafeSession.Id);
+            return ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(cafeSession.Id);
         }
 
-        internal CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode GetOuterEconomicActivityNomenclatureCodeSource(IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
+        internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode GetOuterEconomicActivityNomenclatureCodeSource(IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
         {
             if (outerEconomicActivityNomenclatureCode == null)
             {
                 throw new ArgumentNullException("outerEconomicActivityNomenclatureCode");
             }
             // The nomenclature code is looked up by the interface object's Id in ServerEntities.
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(outerEconomicActivityNomenclatureCode.Id, typeof(IOuterEconomicActivityNomenclatureCode));
@@ -565,16 +569,16 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
+        internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
         {
             if (outerEconomicActivityNomenclatureCode == null)
             {
                 throw new ArgumentNullException("outerEconomicActivityNomenclatureCode");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id);
         }
 
-        internal CashServer.Services.Data.IWaiterTeam GetWaiterTeamSource(IWaiterTeam waiterTeam)
+        internal Brarovo.CashServer.Services.Data.IWaiterTeam GetWaiterTeamSource(IWaiterTeam waiterTeam)
         {
             if (waiterTeam == null)
             {
@@ -582,7 +586,7 @@ namespace IxteMex.Api.V8
             }
             // Waiter teams are server reference data. Get throws when the id is unknown, and the
             // Try variant below returns null.
-            var source = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id);
+            var source = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id);
             if (source == null)
             {
                 throw new EntityNotFoundException(waiterTeam.Id, typeof(IWaiterTeam));
@@ -590,13 +594,13 @@ namespace IxteMex.Api.V8
             return source;
         }
 
-        internal CashServer.Services.Data.IWaiterTeam TryGetWaiterTeamSource(IWaiterTeam waiterTeam)
+        internal Brarovo.CashServer.Services.Data.IWaiterTeam TryGetWaiterTeamSource(IWaiterTeam waiterTeam)
         {
             if (waiterTeam == null)
             {
                 throw new ArgumentNullException("waiterTeam");
             }
-            return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id);
+            return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id);
         }
 
         #region IOperationService Members
@@ -611,7 +615,7 @@ namespace IxteMex.Api.V8
             // The lookup goes straight to the server store and projects the result into the
             // interface type. GetUserById only reports a missing user if this projection yields
             // null when nothing is found, so keep that behaviour if the projection changes.
-            var user = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(id);
+            var user = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(id);
             // A new Projector is built on every call, so no projection state is shared between
             // lookups.
             return new Projector().CreateFrom(user);
@@ -644,7 +648,7 @@ namespace IxteMex.Api.V8
         {
             // Roles are read from ServerEntities and projected in the same way as users.
             // GetRoleById treats a null projection as "role does not exist".
-            var role = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(id);
+            var role = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(id);
             return new Projector().CreateFrom(role);
         }
 
@@ -675,7 +679,7 @@ namespace IxteMex.Api.V8
         {
             // Tables come from ServerEntities and are projected per call. GetTableById depends on
             // the projection giving null for an unknown id.
-            var table = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(id);
+            var table = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(id);
             return new Projector().CreateFrom(table);
         }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -16,20 +17,22 @@ using Brarovo.CashServer.Services.Settings;
 using Brarovo.Data;
 using Brarovo.Data.V3;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.View;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.View;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Brd;
 using Brarovo.CashServer.Services.Data.Cashes;
@@ -52,17 +55,19 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Misc;
 using Brarovo.CashServer.Services.Providers;
 using Brarovo.CashServer.Services.Tools;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
 using Brarovo.CashServer.Services.Data.Employees;
 using Brarovo.CashServer.Services.Data.Cooking;
 using IxteMex.Api.V8.Device;
 using IxteMex.Api.V8.Payment;
 using IxteMex.Api.Devices;
+using IxteMexApiV8::IxteMex.Api.Devices;
 using Brarovo.CashServer.Services.Helpers.DatabaseExecutor;
 using IxteMex.Common;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     /// <summary>
     /// Provides methods for plugin's operations.
     /// </summary>

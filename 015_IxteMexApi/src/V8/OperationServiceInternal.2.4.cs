@@ -1,24 +1,26 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Common;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.UI;
-using IxteMex.Api.OperationContexts;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.OperationContexts;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V8.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	sealed internal partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
         #region IOperationServiceInternal
@@ -44,7 +46,7 @@ namespace IxteMex.Api.V8
             var paymentTypeSource = GetPaymentTypeSource( paymentType );
             var removalTypeSource = GetRemovalTypeSource( removalType );
             var restaurantSectionSource = GetRestaurantSectionSource( restaurantSection );
-            CashServer.Services.Data.IOrderType orderTypeSource = orderType != null? GetOrderTypeSource( orderType ) : null;
+            Brarovo.CashServer.Services.Data.IOrderType orderTypeSource = orderType != null? GetOrderTypeSource( orderType ) : null;
 
             // PreventDisposing holds the service alive for the whole call. Resolving the user and
             // the storno both happen under it, so the service cannot be disposed between them.

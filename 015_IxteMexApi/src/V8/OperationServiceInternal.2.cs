@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,26 +11,29 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Localization;
 using Permission = Brarovo.Data.Permission;
-using ICredentials = IxteMex.Api.Data.Security.ICredentials;
-using IHostTerminalSettings = IxteMex.Api.Data.Organization.IHostTerminalSettings;
+using ICredentials = IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials;
+using IHostTerminalSettings = IxteMexApiV8::IxteMex.Api.Data.Organization.IHostTerminalSettings;
 using HostTerminalSettings = IxteMex.Api.V8.Data.Organization.HostTerminalSettings;
-using CheckFfd12MarkingResult = IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
-using ChequeSale = IxteMex.Api.Data.Device.Tasks.ChequeSale;
+using CheckFfd12MarkingResult = IxteMexApiV8::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
+using ChequeSale = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.ChequeSale;
 using Projector = IxteMex.Api.V8.Data.Projector;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
-using ChangedEntities = IxteMex.Api.Data.Common.ChangedEntities<IxteMex.Api.Data.Orders.IOrder>;
-using ChangedEntitiesOfOrder = IxteMex.Api.Data.Common.ChangedEntities<IxteMex.Api.Data.Orders.IOrder>;
+using IOrder = IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder;
+using IDeliveryOrder = IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder;
+using ChangedEntities = IxteMexApiV8::IxteMex.Api.Data.Common.ChangedEntities<IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder>;
+using ChangedEntitiesOfOrder = IxteMexApiV8::IxteMex.Api.Data.Common.ChangedEntities<IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder>;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	/// <summary>
 	/// Internal implementation of <see cref="IOperationService"/> interface
 	/// </summary>
@@ -275,7 +279,7 @@ namespace IxteMex.Api.V8
 
 		static ChangedEntitiesOfOrder GetChangedOrders(int revisionFrom, bool excludeDeliveryOrders = false)
 		{
-			List<(IxteMex.Api.Data.Common.ChangedEntity<IOrder>, int)> changedOrders;
+			List<(IxteMexApiV8::IxteMex.Api.Data.Common.ChangedEntity<IOrder>, int)> changedOrders;
 
 			IReadOnlyList<IBaseOrderEntity> changedOrdersEntities = excludeDeliveryOrders
 				? Services.FrontEntities.GetAll<ICommonOrderEntity>(order => order.SyncRevision > revisionFrom && order.IsOrderStatusValid(excludeNotCreated: true))
@@ -291,8 +295,8 @@ namespace IxteMex.Api.V8
 			// deletion revision, even if they also match the SyncRevision filter.
 			changedOrders = changedOrdersEntities
 				.Where(o => !deletedOrders.ContainsKey(o.Id))
-				.Select(o => (new IxteMex.Api.Data.Common.ChangedEntity<IOrder>(o.Id, projector.CreateFrom(o)), o.SyncRevision))
-				.Concat(deletedOrders.Select(o => (new IxteMex.Api.Data.Common.ChangedEntity<IOrder>(o.Key, null),
+				.Select(o => (new IxteMexApiV8::IxteMex.Api.Data.Common.ChangedEntity<IOrder>(o.Id, projector.CreateFrom(o)), o.SyncRevision))
+				.Concat(deletedOrders.Select(o => (new IxteMexApiV8::IxteMex.Api.Data.Common.ChangedEntity<IOrder>(o.Key, null),
 					o.Value))).ToList();
 
 			// The returned revision is the highest among changed and deleted orders, so a caller
@@ -303,10 +307,10 @@ namespace IxteMex.Api.V8
 
 			// When nothing changed, revisionFrom is returned unchanged so that polling does not
 			// move backwards or skip ahead.
-			return new ChangedEntitiesOfOrder(new IxteMex.Api.Data.Common.ChangedEntity<IOrder>[0], revisionFrom);
+			return new ChangedEntitiesOfOrder(new IxteMexApiV8::IxteMex.Api.Data.Common.ChangedEntity<IOrder>[0], revisionFrom);
 		}
 
-		static IxteMex.Api.Data.Common.ChangedEntities<IDeliveryOrder> GetChangedDeliveryOrders(int revisionFrom)
+		static IxteMexApiV8::IxteMex.Api.Data.Common.ChangedEntities<IDeliveryOrder> GetChangedDeliveryOrders(int revisionFrom)
 		{
 			IReadOnlyList<IDeliveryOrderEntity> changedOrdersEntities = Services.FrontEntities.GetAll<IDeliveryOrderEntity>(order =>
 				order.SyncRevision > revisionFrom && order.IsOrderStatusValid(excludeNotCreated: true));
@@ -318,14 +322,14 @@ namespace IxteMex.Api.V8
 			// entities.
 			var changedOrders = changedOrdersEntities
 				.Where(o => !deletedOrders.ContainsKey(o.Id))
-				.Select(o => (new IxteMex.Api.Data.Common.ChangedEntity<IDeliveryOrder>(o.Id, projector.CreateFrom(o)), o.SyncRevision))
-				.Concat(deletedOrders.Select(o => (new IxteMex.Api.Data.Common.ChangedEntity<IDeliveryOrder>(o.Key, null),
+				.Select(o => (new IxteMexApiV8::IxteMex.Api.Data.Common.ChangedEntity<IDeliveryOrder>(o.Id, projector.CreateFrom(o)), o.SyncRevision))
+				.Concat(deletedOrders.Select(o => (new IxteMexApiV8::IxteMex.Api.Data.Common.ChangedEntity<IDeliveryOrder>(o.Key, null),
 					o.Value))).ToList();
 
 			if (changedOrders.Count > 0)
-				return new IxteMex.Api.Data.Common.ChangedEntities<IDeliveryOrder>(changedOrders.Select(e => e.Item1).ToList(), changedOrders.Max(e => e.Item2));
+				return new IxteMexApiV8::IxteMex.Api.Data.Common.ChangedEntities<IDeliveryOrder>(changedOrders.Select(e => e.Item1).ToList(), changedOrders.Max(e => e.Item2));
 
-			return new IxteMex.Api.Data.Common.ChangedEntities<IDeliveryOrder>(new IxteMex.Api.Data.Common.ChangedEntity<IDeliveryOrder>[0], revisionFrom);
+			return new IxteMexApiV8::IxteMex.Api.Data.Common.ChangedEntities<IDeliveryOrder>(new IxteMexApiV8::IxteMex.Api.Data.Common.ChangedEntity<IDeliveryOrder>[0], revisionFrom);
 		}
 
 		#endregion

@@ -1,24 +1,27 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
-using DeliveryTerminalWorkload = IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload;
-using RestaurantSection = IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
+using DeliveryTerminalWorkload = IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload;
+using RestaurantSection = IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
 using DataV8 = IxteMex.Api.V8.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		#region IOperationServiceInternal

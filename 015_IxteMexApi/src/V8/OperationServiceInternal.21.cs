@@ -1,20 +1,23 @@
+extern alias IxteMexApiV8;
 #nullable enable
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.View;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.View;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V8 {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 	#region IOperationServiceInternal
 
@@ -257,7 +260,7 @@ namespace IxteMex.Api.V8 {
 				BrarovoMetrics.RecordWithTags("brarovo.api.get_front_delivery_settings", new Dictionary<string, object> { { "brarovo.api_version", "V8" }, { "brarovo.plugin.name", plugin.Name }, { "brarovo.plugin.version", plugin.Version } });
 				// The front delivery settings are read as a singleton from the front entities, not
 				// from the server entities used for removal types.
-				var result = new Projector().CreateFrom(Services.FrontEntities.GetSingleton<CashServer.Services.Data.IFrontDeliverySettings>());
+				var result = new Projector().CreateFrom(Services.FrontEntities.GetSingleton<Brarovo.CashServer.Services.Data.IFrontDeliverySettings>());
 
 				if (__apiLogIsTraceEnabled) {
 					Log.Trace($"End method GetFrontDeliverySettings from plugin “{plugin.Name}” with {result} ({__apiLogRequestUid})");
@@ -367,7 +370,7 @@ namespace IxteMex.Api.V8 {
 				// Deleted removal types are excluded, and only those marked available for manual
 				// use in the front are returned.
 				var result = Services.ServerEntities
-					.GetAllNotDeleted<CashServer.Services.Data.IRemovalType>(x => x.IsAvailableForManualInFront)
+					.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRemovalType>(x => x.IsAvailableForManualInFront)
 					.AsEnumerable()
 					.Select(e => projector.CreateFrom(e))
 					.ToList();

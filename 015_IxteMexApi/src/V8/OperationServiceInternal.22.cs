@@ -1,21 +1,23 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using Common.Extensions;
     using Data.Assortment;
-    using IxteMex.Api.Data.DataTransferObjects;
+    using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
     using Data.Orders;
     using Data.Organization.Sections;
 
-    using ICompoundItemTemplateCS = CashServer.Services.Data.ICompoundItemTemplate;
-    using IGroupModifierModel = IxteMex.Api.Data.Assortment.IGroupModifier;
-    using IProductCS = CashServer.Services.Data.IProduct;
-    using IProductGroupCS = CashServer.Services.Data.IProductGroup;
-    using IQuickMenuPageModel = IxteMex.Api.Data.Assortment.IQuickMenuPage;
-    using IRestaurantSectionCS = CashServer.Services.Data.IRestaurantSection;
-    using ISimpleModifierModel = IxteMex.Api.Data.Assortment.ISimpleModifier;
+    using ICompoundItemTemplateCS = Brarovo.CashServer.Services.Data.ICompoundItemTemplate;
+    using IGroupModifierModel = IxteMexApiV8::IxteMex.Api.Data.Assortment.IGroupModifier;
+    using IProductCS = Brarovo.CashServer.Services.Data.IProduct;
+    using IProductGroupCS = Brarovo.CashServer.Services.Data.IProductGroup;
+    using IQuickMenuPageModel = IxteMexApiV8::IxteMex.Api.Data.Assortment.IQuickMenuPage;
+    using IRestaurantSectionCS = Brarovo.CashServer.Services.Data.IRestaurantSection;
+    using ISimpleModifierModel = IxteMexApiV8::IxteMex.Api.Data.Assortment.ISimpleModifier;
 
     using Brarovo.Framework.Common.Log;
     using Extensions;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 // @file         Source/Brarovo/IxteMex.Api.V8/OperationServiceInternal.cs
 // @namespace    IxteMex.Api.V8
 // @language     C#
@@ -7,12 +8,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Search;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
@@ -22,6 +24,7 @@ using CashServerServices = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
   internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
   {
     #region Implementation of IOperationServiceInternal

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,11 +13,12 @@ using SecurityDataTypes = IxteMex.Api.Data.Security;
 using SystemDataTypes = IxteMex.Api.Data.System;
 using DataTransferObjectsTypes = IxteMex.Api.Data.DataTransferObjects;
 using RemotingHelpers = IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
 using Telemetry = Brarovo.Telemetry;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         void IOperationServiceInternal.PrintTableReservedCheque(IReserve reserve, SecurityDataTypes.ICredentials credentials)

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -12,18 +14,19 @@ namespace IxteMex.Api.V8
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Common.Log;
 
-    using IxteMex.Api.Data.Assortment;
-    using IxteMex.Api.Data.Payments;
-    using IxteMex.Api.Data.Security;
-    using IxteMex.Api.Data.Brd;
+    using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+    using IxteMexApiV8::IxteMex.Api.Data.Payments;
+    using IxteMexApiV8::IxteMex.Api.Data.Security;
+    using IxteMexApiV8::IxteMex.Api.Data.Brd;
     using IxteMex.Api.Extensions;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.PreliminaryOrders;
-    using IxteMex.Api.Data.DataTransferObjects;
-    using IxteMex.Api.RemotingHelpers;
+    using IxteMexApiV8::IxteMex.Api.Extensions;
+    using IxteMexApiV8::IxteMex.Api.Data.Orders;
+    using IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders;
+    using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
+    using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
     using IxteMex.Api.V8.Helpers;
 
-    using IOperationServiceInternal = IxteMex.Api.IOperationServiceInternal;
+    using IOperationServiceInternal = IxteMexApiV8::IxteMex.Api.IOperationServiceInternal;
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {

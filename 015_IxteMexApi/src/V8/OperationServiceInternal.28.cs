@@ -1,12 +1,15 @@
+extern alias IxteMexApiV8;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		/// <summary>
@@ -14,7 +17,7 @@ namespace IxteMex.Api.V8
 		/// on to ProcessPrepay with server-side order and user entities. chequeAdditionalInfo and
 		/// organizationDetailsInfo are passed through unchecked and may be null.
 		/// </summary>
-		void IOperationServiceInternal.ProcessPrepay(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
+		void IOperationServiceInternal.ProcessPrepay(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMexApiV8::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
 		{
 		bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 		// The correlation guid is created only when trace logging is on. It pairs the start and
@@ -31,7 +34,7 @@ namespace IxteMex.Api.V8
 			if (credentials == null) throw new ArgumentNullException("credentials");
 			if (order == null) throw new ArgumentNullException("order");
 			if (paymentItem == null) throw new ArgumentNullException("paymentItem");
-			if ((plugin.AllowedOperations & IxteMex.Api.Operation.ProcessPrepay) != IxteMex.Api.Operation.ProcessPrepay) throw new IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “ProcessPrepay” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Operation.ProcessPrepay) != IxteMex.Api.Operation.ProcessPrepay) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “ProcessPrepay” isn't licensed.");
 			// Only the default operation service, whose extensionPoint is
 			// default(ExtensionPoints), may run this. Services handed to notification event
 			// handlers are refused before any order lookup or state change.
@@ -63,7 +66,7 @@ namespace IxteMex.Api.V8
 		/// This reverses a payment on an order. isReturnUnfiscalWhenCannotReturnFiscal is passed
 		/// through unchanged, and chequeAdditionalInfo may be null.
 		/// </summary>
-		void IOperationServiceInternal.UnprocessPayment(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
+		void IOperationServiceInternal.UnprocessPayment(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
 		{
 		bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -74,7 +77,7 @@ namespace IxteMex.Api.V8
 			if (paymentItem == null) throw new ArgumentNullException("paymentItem");
 			// UnprocessPayment is gated by the ProcessPrepay license bit, so any plugin licensed
 			// to take prepayments can also reverse them, and neither can be licensed alone.
-			if ((plugin.AllowedOperations & IxteMex.Api.Operation.ProcessPrepay) != IxteMex.Api.Operation.ProcessPrepay) throw new IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “UnprocessPayment” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Operation.ProcessPrepay) != IxteMex.Api.Operation.ProcessPrepay) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “UnprocessPayment” isn't licensed.");
 			if (extensionPoint != default(ExtensionPoints)) throw new InvalidOperationException(string.Format(@"Method “UnprocessPayment” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 		orderSource = GetOrderSource(order);
 			using (PreventDisposing())
@@ -92,7 +95,7 @@ namespace IxteMex.Api.V8
 		/// same orderSource. additionalData and guest are not null-checked and are passed through
 		/// as they are.
 		/// </summary>
-		IxteMex.Api.Data.Payments.IPaymentItem IOperationServiceInternal.AddDonation(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IDonationType donationType, IxteMex.Api.Data.Payments.IPaymentType paymentType, IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum, IxteMex.Api.Data.Security.ICredentials credentials, IxteMex.Api.Data.Orders.IOrderGuestItem guest)
+		IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem IOperationServiceInternal.AddDonation(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV8::IxteMex.Api.Data.Payments.IDonationType donationType, IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType paymentType, IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderGuestItem guest)
 		{
 		bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -104,7 +107,7 @@ namespace IxteMex.Api.V8
 			if (order == null) throw new ArgumentNullException("order");
 			if (donationType == null) throw new ArgumentNullException("donationType");
 			if (paymentType == null) throw new ArgumentNullException("paymentType");
-			if ((plugin.AllowedOperations & IxteMex.Api.Operation.AddDonation) != IxteMex.Api.Operation.AddDonation) throw new IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “AddDonation” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Operation.AddDonation) != IxteMex.Api.Operation.AddDonation) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “AddDonation” isn't licensed.");
 			// Unlike the other operations, AddDonation is also accepted from an event handler
 			// whose extension point includes every bit of TransactionDependent. Any other
 			// non-default extension point is rejected, and the message names that point.
@@ -132,7 +135,7 @@ namespace IxteMex.Api.V8
 		/// Removes a donation payment item from an order. The paymentItem is passed on as given,
 		/// not resolved to a server entity here.
 		/// </summary>
-		void IOperationServiceInternal.DeleteDonation(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.DeleteDonation(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem paymentItem, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 		bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -143,7 +146,7 @@ namespace IxteMex.Api.V8
 			if (paymentItem == null) throw new ArgumentNullException("paymentItem");
 			// DeleteDonation is gated by the AddDonation license bit, so adding and deleting
 			// donations are always licensed together.
-			if ((plugin.AllowedOperations & IxteMex.Api.Operation.AddDonation) != IxteMex.Api.Operation.AddDonation) throw new IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “DeleteDonation” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Operation.AddDonation) != IxteMex.Api.Operation.AddDonation) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “DeleteDonation” isn't licensed.");
 			if (extensionPoint != default(ExtensionPoints)) throw new InvalidOperationException(string.Format(@"Method “DeleteDonation” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 		orderSource = GetOrderSource(order);
 			using (PreventDisposing())
@@ -160,7 +163,7 @@ namespace IxteMex.Api.V8
 		/// No license bit is checked for this operation; only credentials, the order and the
 		/// extension point are validated.
 		/// </summary>
-		void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(IxteMex.Api.Data.Orders.IOrder order, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 		bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -184,7 +187,7 @@ namespace IxteMex.Api.V8
 		/// No license bit is checked here either. Both the delivery and the cancel cause must be
 		/// non-null and are resolved before the guarded block.
 		/// </summary>
-		void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause, IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder delivery, IxteMexApiV8::IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 		bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -212,13 +215,13 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Opening and closing a cafe session share the CafeSession license bit.
 		/// </summary>
-		void IOperationServiceInternal.OpenCafeSession(IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.OpenCafeSession(IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 		bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 		if (isTraceEnabled) Log.Trace(String.Concat("Start method OpenCafeSession from plugin “", plugin.Name, "” (", guid, ")"));
 			if (credentials == null) throw new ArgumentNullException("credentials");
-			if ((plugin.AllowedOperations & IxteMex.Api.Operation.CafeSession) != IxteMex.Api.Operation.CafeSession) throw new IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “OpenCafeSession” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Operation.CafeSession) != IxteMex.Api.Operation.CafeSession) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “OpenCafeSession” isn't licensed.");
 			if (extensionPoint != default(ExtensionPoints)) throw new InvalidOperationException(string.Format(@"Method “OpenCafeSession” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 			using (PreventDisposing())
 			{
@@ -230,13 +233,13 @@ namespace IxteMex.Api.V8
 			}
 		}
 
-		void IOperationServiceInternal.CloseCafeSession(IxteMex.Api.Data.Security.ICredentials credentials)
+		void IOperationServiceInternal.CloseCafeSession(IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 		bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
 		if (isTraceEnabled) Log.Trace(String.Concat("Start method CloseCafeSession from plugin “", plugin.Name, "” (", guid, ")"));
 			if (credentials == null) throw new ArgumentNullException("credentials");
-			if ((plugin.AllowedOperations & IxteMex.Api.Operation.CafeSession) != IxteMex.Api.Operation.CafeSession) throw new IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “CloseCafeSession” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Operation.CafeSession) != IxteMex.Api.Operation.CafeSession) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “CloseCafeSession” isn't licensed.");
 			if (extensionPoint != default(ExtensionPoints)) throw new InvalidOperationException(string.Format(@"Method “CloseCafeSession” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 			using (PreventDisposing())
 			{
@@ -252,7 +255,7 @@ namespace IxteMex.Api.V8
 		/// No credentials are taken and no user is resolved. The result is a decimal cash total
 		/// returned as is, and it is traced only when trace logging is on.
 		/// </summary>
-		decimal IOperationServiceInternal.GetHostTerminalCafeSessionCashSum(IxteMex.Api.Data.Device.ICafeSession cafeSession)
+		decimal IOperationServiceInternal.GetHostTerminalCafeSessionCashSum(IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession cafeSession)
 		{
 		bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;
@@ -260,7 +263,7 @@ namespace IxteMex.Api.V8
 		if (isTraceEnabled) Log.Trace(String.Format("Start method GetHostTerminalCafeSessionCashSum from plugin “{0}” with argument(s) cafeSession=\"{1}\" ({2})", plugin.Name, (System.Object)cafeSession?.Id, guid));
 			// The cafe session is the only argument, so it is checked before the license.
 			if (cafeSession == null) throw new ArgumentNullException("cafeSession");
-			if ((plugin.AllowedOperations & IxteMex.Api.Operation.CafeSession) != IxteMex.Api.Operation.CafeSession) throw new IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “GetHostTerminalCafeSessionCashSum” isn't licensed.");
+			if ((plugin.AllowedOperations & IxteMex.Api.Operation.CafeSession) != IxteMex.Api.Operation.CafeSession) throw new IxteMexApiV8::IxteMex.Api.Exceptions.LicenseRestrictionException(@"Method “GetHostTerminalCafeSessionCashSum” isn't licensed.");
 			if (extensionPoint != default(ExtensionPoints)) throw new InvalidOperationException(string.Format(@"Method “GetHostTerminalCafeSessionCashSum” cannot be called using operation service of notification event handler, use default operation service.", extensionPoint));
 		cafeSessionSource = GetCafeSessionSource(cafeSession);
 			using (PreventDisposing())
@@ -276,7 +279,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Needs neither credentials nor a license bit. Only the extension-point rule applies.
 		/// </summary>
-		IxteMex.Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetBillPrinter(IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
+		IxteMexApiV8::IxteMex.Api.Data.Print.IPrinterQueueRef IOperationServiceInternal.TryGetBillPrinter(IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
 		{
 		bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
 		string guid = isTraceEnabled ? System.Guid.NewGuid().ToString() : string.Empty;

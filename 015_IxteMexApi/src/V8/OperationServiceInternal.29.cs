@@ -1,16 +1,18 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using CashRegisterId = System.Guid;
 using NotificationHandlerCode = System.Guid;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Print;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Print;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Helpers;
 using Brarovo.Telemetry;
@@ -18,6 +20,7 @@ using Brarovo.Telemetry;
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     /// <summary>
     /// Represents operation service for plugins.
     /// </summary>
@@ -46,7 +49,7 @@ namespace IxteMex.Api.V8
 
             // A null section stays null and goes to PrinterService as is. A non-null section is
             // resolved to its server-side object before the shutdown guard is taken.
-            CashServer.Services.Data.IRestaurantSection sectionSource = section == null ? null : GetRestaurantSectionSource(section);
+            Brarovo.CashServer.Services.Data.IRestaurantSection sectionSource = section == null ? null : GetRestaurantSectionSource(section);
 
             // While this scope is open, the service cannot be disposed under a running call. Every
             // step that touches PrinterService or the plugin resources runs inside it.
@@ -90,7 +93,7 @@ namespace IxteMex.Api.V8
                 throw new InvalidOperationException(string.Format("Method “TryGetStickerPrinter” cannot be called using operation service of notification event handler, use default operation service."));
             }
 
-            CashServer.Services.Data.IRestaurantSection sectionSource = section == null ? null : GetRestaurantSectionSource(section);
+            Brarovo.CashServer.Services.Data.IRestaurantSection sectionSource = section == null ? null : GetRestaurantSectionSource(section);
 
             using (PreventDisposing())
             {
@@ -205,7 +208,7 @@ namespace IxteMex.Api.V8
                 throw new InvalidOperationException(string.Format("Method “TryGetDishPrinter” cannot be called using operation service of notification event handler, use default operation service."));
             }
 
-            CashServer.Services.Data.IRestaurantSection sectionSource = section == null ? null : GetRestaurantSectionSource(section);
+            Brarovo.CashServer.Services.Data.IRestaurantSection sectionSource = section == null ? null : GetRestaurantSectionSource(section);
 
             using (PreventDisposing())
             {
@@ -438,7 +441,7 @@ namespace IxteMex.Api.V8
             }
 
             // The device is resolved to its server-side object only when one is given.
-            CashServer.Services.Data.IPrintingDevice printingDeviceInfoSource = printingDeviceInfo == null ? null : GetPrintingDeviceInfoSource(printingDeviceInfo);
+            Brarovo.CashServer.Services.Data.IPrintingDevice printingDeviceInfoSource = printingDeviceInfo == null ? null : GetPrintingDeviceInfoSource(printingDeviceInfo);
 
             using (PreventDisposing())
             {
@@ -481,7 +484,7 @@ namespace IxteMex.Api.V8
             }
 
             // The register is resolved to its server-side object only when one is given.
-            CashServer.Services.Data.ICashRegister cashRegisterSource = cashRegister == null ? null : GetCashRegisterInfoSource(cashRegister);
+            Brarovo.CashServer.Services.Data.ICashRegister cashRegisterSource = cashRegister == null ? null : GetCashRegisterInfoSource(cashRegister);
             
             using (PreventDisposing())
             {

@@ -1,13 +1,16 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V8
 {
-    using IxteMex.Api.Data.Organization.Sections;
+    using IxteMexApiV8::IxteMex.Api;
+    using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
     using Assortment = IxteMex.Api.Data.Assortment;
     using Brd = IxteMex.Api.Data.Brd;
     using Device = IxteMex.Api.Data.Device;
@@ -34,7 +37,7 @@ namespace IxteMex.Api.V8
             // The server type and the public type have the same name, IRestaurantSection. The
             // server type is written with its full namespace so that it resolves to the store's
             // interface and not the public one.
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(id));
         }
 
         public IRestaurantSection GetRestaurantSectionById(Guid id)
@@ -56,7 +59,7 @@ namespace IxteMex.Api.V8
         public Organization.ITerminalsGroup TryGetTerminalsGroupById(Guid id)
         {
             // Terminal groups are stored as IGroup on the server and exposed as ITerminalsGroup.
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(id));
         }
 
         public Organization.ITerminalsGroup GetTerminalsGroupById(Guid id)
@@ -77,7 +80,7 @@ namespace IxteMex.Api.V8
 
         public Organization.ITerminal TryGetTerminalById(Guid id)
         {
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(id));
         }
 
         public Organization.ITerminal GetTerminalById(Guid id)
@@ -94,7 +97,7 @@ namespace IxteMex.Api.V8
         #region Концепции
         public Organization.IConception TryGetConceptionById(Guid id)
         {
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(id));
         }
 
         public Organization.IConception GetConceptionById(Guid id)
@@ -111,7 +114,7 @@ namespace IxteMex.Api.V8
         #region Точки продаж
         public Organization.IPointOfSale TryGetPointOfSaleById(Guid id)
         {
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(id));
         }
 
         public Organization.IPointOfSale GetPointOfSaleById(Guid id)
@@ -128,7 +131,7 @@ namespace IxteMex.Api.V8
         #region Типы заказа
         public Organization.IOrderType TryGetOrderTypeById(Guid id)
         {
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(id));
         }
 
         public Organization.IOrderType GetOrderTypeById(Guid id)
@@ -146,7 +149,7 @@ namespace IxteMex.Api.V8
         public Assortment.IProduct TryGetProductById(Guid id)
         {
             // Assortment lookups all read from ServerEntities.
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(id));
         }
 
         public Assortment.IProduct GetProductById(Guid id)
@@ -161,7 +164,7 @@ namespace IxteMex.Api.V8
 
         public Assortment.IProductGroup TryGetProductGroupById(Guid id)
         {
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(id));
         }
 
         public Assortment.IProductGroup GetProductGroupById(Guid id)
@@ -178,7 +181,7 @@ namespace IxteMex.Api.V8
         {
             // Product categories and product item categories are two distinct server types with
             // their own lookups. The two are not interchangeable.
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(id));
         }
 
         public Assortment.IProductCategory GetProductCategoryById(Guid id)
@@ -193,7 +196,7 @@ namespace IxteMex.Api.V8
 
         public Assortment.IProductItemCategory TryGetProductItemCategoryById(Guid id)
         {
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductItemCategory>(id));
         }
 
         public Assortment.IProductItemCategory GetProductItemCategoryById(Guid id)
@@ -208,7 +211,7 @@ namespace IxteMex.Api.V8
 
         public Assortment.IProductScale TryGetProductScaleById(Guid id)
         {
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(id));
         }
 
         public Assortment.IProductScale GetProductScaleById(Guid id)
@@ -223,7 +226,7 @@ namespace IxteMex.Api.V8
 
         public Assortment.IProductSize TryGetProductSizeById(Guid id)
         {
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(id));
         }
 
         public Assortment.IProductSize GetProductSizeById(Guid id)
@@ -238,7 +241,7 @@ namespace IxteMex.Api.V8
 
         public Assortment.IProductTag TryGetProductTagById(Guid id)
         {
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(id));
         }
 
         public Assortment.IProductTag GetProductTagById(Guid id)
@@ -253,7 +256,7 @@ namespace IxteMex.Api.V8
 
         public Assortment.IProductTagGroup TryGetProductTagGroupById(Guid id)
         {
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(id));
         }
 
         public Assortment.IProductTagGroup GetProductTagGroupById(Guid id)
@@ -292,7 +295,7 @@ namespace IxteMex.Api.V8
         /// </summary>
         public Orders.IRemovalType TryGetRemovalTypeById(Guid id)
         {
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(id));
         }
 
         public Orders.IRemovalType GetRemovalTypeById(Guid id)
@@ -314,7 +317,7 @@ namespace IxteMex.Api.V8
             // IBaseOrderEntity, so any order entity deriving from that base can be returned
             // through the IOrder view. Delivery orders are looked up separately, through
             // IDeliveryOrderEntity.
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(id));
         }
 
         public Orders.IOrder GetOrderById(Guid id)
@@ -337,7 +340,7 @@ namespace IxteMex.Api.V8
             // default(Maybe<ICustomerEntity>) supplies no customer here, so whatever the projector
             // attaches for the customer comes from the order entity itself. A caller that already
             // holds the customer entity has to use the projector directly to pass it in.
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(id), default(Framework.Common.Maybe<CashServer.Services.Data.ICustomerEntity>));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(id), default(Framework.Common.Maybe<Brarovo.CashServer.Services.Data.ICustomerEntity>));
         }
 
         public Orders.IDeliveryOrder GetDeliveryOrderById(Guid id)
@@ -356,7 +359,7 @@ namespace IxteMex.Api.V8
         public Orders.ICookingPlaceType TryGetCookingPlaceTypeById(Guid id)
         {
             // Cooking place types are exposed under the Orders namespace, not under Kitchen.
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICookingPlaceType>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(id));
         }
 
         public Orders.ICookingPlaceType GetCookingPlaceTypeById(Guid id)
@@ -395,7 +398,7 @@ namespace IxteMex.Api.V8
         {
             // The lookup asks for IBaseDiscountType, so any discount type deriving from that base
             // is returned through the IDiscountType view.
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IBaseDiscountType>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(id));
         }
 
         public Orders.IDiscountType GetDiscountTypeById(Guid id)
@@ -413,7 +416,7 @@ namespace IxteMex.Api.V8
         #region Дисконтные карты
         public Orders.IDiscountCard TryGetDiscountCardById(Guid id)
         {
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDiscountCard>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(id));
         }
 
         public Orders.IDiscountCard GetDiscountCardById(Guid id)
@@ -432,7 +435,7 @@ namespace IxteMex.Api.V8
         {
             // Kitchen orders are read from FrontEntities. The server data type and the public type
             // share the name IKitchenOrder, so the full namespace is needed to tell them apart.
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Kitchen.IKitchenOrder>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(id));
         }
 
         public Kitchen.IKitchenOrder GetKitchenOrderById(Guid id)
@@ -452,7 +455,7 @@ namespace IxteMex.Api.V8
         {
             // Stock lists are read from FrontEntities as IProductStocksContainer and exposed as
             // IProductStocksList.
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ProductStocks.IProductStocksContainer>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ProductStocks.IProductStocksContainer>(id));
         }
 
         public ProductStocks.IProductStocksList GetProductStocksListById(Guid id)
@@ -471,7 +474,7 @@ namespace IxteMex.Api.V8
         {
             // Delivery cancel causes, reserves, regions, cities, streets, clients, marketing
             // sources and survey items are all exposed under the Brd namespace.
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDeliveryCancelCause>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(id));
         }
 
         public Brd.IDeliveryCancelCause GetDeliveryCancelCauseById(Guid id)
@@ -490,7 +493,7 @@ namespace IxteMex.Api.V8
         public Brd.IReserve TryGetReserveById(Guid id)
         {
             // Reserves are read from FrontEntities.
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.IReserveEntity>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IReserveEntity>(id));
         }
 
         public Brd.IReserve GetReserveById(Guid id)
@@ -508,7 +511,7 @@ namespace IxteMex.Api.V8
 
         public Brd.IRegion TryGetRegionById(Guid id)
         {
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(id));
         }
 
         public Brd.IRegion GetRegionById(Guid id)
@@ -620,7 +623,7 @@ namespace IxteMex.Api.V8
         public Payments.IPaymentType TryGetPaymentTypeById(Guid id)
         {
             // Payment types are read from ServerEntities.
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(id));
         }
 
 
@@ -678,7 +681,7 @@ namespace IxteMex.Api.V8
         public Device.IPrintingDeviceInfo TryGetPrintingDeviceInfoById(Guid id)
         {
             // Printing devices are stored as IPrintingDevice and exposed as IPrintingDeviceInfo.
-            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPrintingDevice>(id));
+            return new Data.Projector().CreateFrom(ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPrintingDevice>(id));
         }
 
         public Device.IPrintingDeviceInfo GetPrintingDeviceInfoById(Guid id)

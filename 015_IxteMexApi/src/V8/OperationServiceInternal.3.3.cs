@@ -1,5 +1,7 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     using System;
     using System.Collections.Concurrent;
     using System.Collections.Generic;
@@ -31,10 +33,12 @@ namespace IxteMex.Api.V8
     using Brarovo.Framework.Data;
     using Brarovo.Framework.Localization;
     using IxteMex.Api.Common;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors;
+    using IxteMexApiV8::IxteMex.Api.Data.Common;
+    using IxteMexApiV8::IxteMex.Api.Editors;
     using IxteMex.Api.Exceptions;
+    using IxteMexApiV8::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV8::IxteMex.Api.Extensions;
     using IxteMex.Api.V8.Data;
     using IxteMex.Api.V8.Data.Orders;
     using IxteMex.Api.V8.Editors;
@@ -483,7 +487,7 @@ namespace IxteMex.Api.V8
                     // permanent-removal checks above.
                     Services.Orders.DeleteOrderWithoutEvents(order, orderLock.LockedObjects, user, PluginCallerDeterminator.Instance);
                 }
-                catch (CashServer.Services.Exceptions.DeleteOperationException ex)
+                catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException ex)
                 {
                     throw new EntityUsingException(order.Id, "Can't delete order. " + ex.Message);
                 }
@@ -515,7 +519,7 @@ namespace IxteMex.Api.V8
                 {
                     Services.Orders.DeleteOrderWithoutEvents(order, orderLock.LockedObjects, user, PluginCallerDeterminator.Instance, deliveryCancellationParams);
                 }
-                catch (CashServer.Services.Exceptions.DeleteOperationException ex)
+                catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException ex)
                 {
                     throw new EntityUsingException(order.Id, "Can't delete order. " + ex.Message);
                 }

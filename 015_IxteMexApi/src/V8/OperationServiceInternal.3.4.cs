@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -5,30 +6,33 @@ using log4net;
 using Brarovo.Framework.Common;
 using IScheduler = System.Reactive.Concurrency.IScheduler;
 using IxteMex.Api;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Cheques;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Cheques;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Print;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Core.Directories;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
 using ICity = Brarovo.CashServer.Services.Data.ICity;
 using Brarovo.CashServer.Services.Data.Templates;
-using IxteMex.Api.Data.View;
+using IxteMexApiV8::IxteMex.Api.Data.View;
 using IxteMex.Core.Loyalty;
 using IxteMex.Core.Printing;
 using CoreProduct = Brarovo.CashServer.Services.Data.Assortment.Product;
@@ -42,6 +46,7 @@ using CoreOrganization = Brarovo.CashServer.Services.Data.Organization;
 using CoreOrders = Brarovo.CashServer.Services.Data.Orders;
 
 namespace IxteMex.Api.V8 {
+	using IxteMexApiV8::IxteMex.Api;
 	partial class OperationServiceInternal {
 
 		IDisposable IOperationServiceInternal.RegisterBeforePrintDocumentHandler(
@@ -368,7 +373,7 @@ namespace IxteMex.Api.V8 {
 						"Method “{0}” cannot be called using operation service of notification event handler, use default operation service.",
 						nameof(ChangeGroupMainTerminal)));
 			}
-			CashServer.Services.Data.ITerminal terminalSource = GetTerminalSource(newTerminal);
+			Brarovo.CashServer.Services.Data.ITerminal terminalSource = GetTerminalSource(newTerminal);
 			using (PreventDisposing())
 				ChangeGroupMainTerminal(GetUser(credentials), terminalSource);
 		}

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,18 +8,20 @@ using JetBrains.Annotations;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using ServicesData = Brarovo.CashServer.Services.Data;
 using ServicesDataOrders = Brarovo.CashServer.Services.Data.Orders;
 using ServicesOrders = Brarovo.CashServer.Services.Data.Orders;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     /// <summary>
     /// Операции. Их можно упорядочить по группам.
     /// </summary>
@@ -29,10 +32,10 @@ namespace IxteMex.Api.V8
         /// </summary>
         private static ChangedEntities<IKitchenOrder> GetChangedKitchenOrders(int revisionFrom)
         {
-            IReadOnlyList<CashServer.Services.Data.Kitchen.IKitchenOrder> kitchenOrders
-                = Services.FrontEntities.GetAll<CashServer.Services.Data.Kitchen.IKitchenOrder>(order => order.SyncRevision > revisionFrom);
+            IReadOnlyList<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder> kitchenOrders
+                = Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(order => order.SyncRevision > revisionFrom);
 
-            IReadOnlyDictionary<Guid, int> deletedOrders = Services.FrontEntities.GetDeletedSynchronizedFrontEntities<CashServer.Services.Data.Kitchen.IKitchenOrder>(revisionFrom);
+            IReadOnlyDictionary<Guid, int> deletedOrders = Services.FrontEntities.GetDeletedSynchronizedFrontEntities<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(revisionFrom);
 
             var projector = new V8.Data.Projector();
 
@@ -63,9 +66,9 @@ namespace IxteMex.Api.V8
         private static ChangedEntities<IReserve> GetChangedReserves(int revisionFrom)
         {
             var reserves
-                = Services.FrontEntities.GetAll<CashServer.Services.Data.IReserveEntity>(reserve => reserve.SyncRevision > revisionFrom);
+                = Services.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.IReserveEntity>(reserve => reserve.SyncRevision > revisionFrom);
 
-            IReadOnlyDictionary<Guid, int> deletedReserves = Services.FrontEntities.GetDeletedSynchronizedFrontEntities<CashServer.Services.Data.IReserveEntity>(revisionFrom);
+            IReadOnlyDictionary<Guid, int> deletedReserves = Services.FrontEntities.GetDeletedSynchronizedFrontEntities<Brarovo.CashServer.Services.Data.IReserveEntity>(revisionFrom);
 
             var projector = new V8.Data.Projector();
 

@@ -1,27 +1,31 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
 
 	using log4net;
 
-	using IxteMex.Api.Data.Device;
-	using IxteMex.Api.Data.Device.Tasks;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Data.Organization.Sections;
-	using IxteMex.Api.Data.Payments;
-	using IxteMex.Api.Data.Security;
+	using IxteMexApiV8::IxteMex.Api.Data.Device;
+	using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+	using IxteMexApiV8::IxteMex.Api.Data.Orders;
+	using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+	using IxteMexApiV8::IxteMex.Api.Data.Payments;
+	using IxteMexApiV8::IxteMex.Api.Data.Security;
 	using IxteMex.Api.Exceptions;
+	using IxteMexApiV8::IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
-	using IxteMex.Api.RemotingHelpers;
+	using IxteMexApiV8::IxteMex.Api.Extensions;
+	using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 	using IxteMex.Api.V8.Data;
 	using IxteMex.Api.V8.Helpers;
 	using Brarovo.Framework.Common.Log;
 
-	using IOrderType = IxteMex.Api.Data.Organization.IOrderType;
-	using ITerminal = IxteMex.Api.Data.Organization.ITerminal;
-	using ITransportSettings = IxteMex.Api.Data.Organization.ITransportSettings;
+	using IOrderType = IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType;
+	using ITerminal = IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal;
+	using ITransportSettings = IxteMexApiV8::IxteMex.Api.Data.Organization.ITransportSettings;
 	using Services = Brarovo.CashServer.Services.Services;
 	using Brarovo.Framework.Common;
 	using Brarovo.Telemetry;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 #pragma warning disable 1591
 
 using System;
@@ -9,27 +10,29 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V8.Helpers;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Telemetry;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
 using IRole = Brarovo.CashServer.Services.Data.IRole;
 using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using IUIPath = IxteMex.Api.UI.IViewManager;
-using IUserApi = IxteMex.Api.Data.Security.IUser;
-using IRoleApi = IxteMex.Api.Data.Security.IRole;
-using IKitchenOrderApi = IxteMex.Api.Data.Kitchen.IKitchenOrder;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
-using ICashRegisterInfo = IxteMex.Api.Data.Device.ICashRegisterInfo;
-using ICredentials = IxteMex.Api.Data.Security.ICredentials;
-using KitchenOrderDto = IxteMex.Api.Data.Kitchen.KitchenOrderDto;
-using SmsSendingResultDto = IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
-using IPaymentScreenUpdatedContext = IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext;
+using IOrder = IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder;
+using IUIPath = IxteMexApiV8::IxteMex.Api.UI.IViewManager;
+using IUserApi = IxteMexApiV8::IxteMex.Api.Data.Security.IUser;
+using IRoleApi = IxteMexApiV8::IxteMex.Api.Data.Security.IRole;
+using IKitchenOrderApi = IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrder;
+using IDeliveryOrder = IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder;
+using ICashRegisterInfo = IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo;
+using ICredentials = IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials;
+using KitchenOrderDto = IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderDto;
+using SmsSendingResultDto = IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects.SmsSendingResultDto;
+using IPaymentScreenUpdatedContext = IxteMexApiV8::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         [ContractAnnotation("callback:null => halt"), LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}” with argument(s) callback=\"{callback}\"")]

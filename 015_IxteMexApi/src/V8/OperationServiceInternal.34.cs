@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,14 +7,16 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using Brarovo.CashServer.Services.LanServer;
 using Brarovo.CashServer.Services.Printing;
-using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common.Log;
@@ -26,9 +29,10 @@ using IxteMex.Api.V8.Data.Organization.Sections;
 using IxteMex.Api.V8.Data.Security;
 using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V8 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         #region IOperationServiceInternal Members
 
@@ -38,7 +42,7 @@ namespace IxteMex.Api.V8 {
         /// isPublic is passed through unchanged, and the read methods below filter on it with
         /// publicDataOnly.
         /// </summary>
-        void IOperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, String key, String value, Boolean isPublic) {
+        void IOperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData(IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, String key, String value, Boolean isPublic) {
             // The trace level is read once per call so that the start and end lines are either
             // both written or both skipped, even if the level changes mid-call.
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -79,7 +83,7 @@ namespace IxteMex.Api.V8 {
         /// Removes one key from an order item. Only the key and the order are required here, and
         /// the item id is passed on without any check.
         /// </summary>
-        void IOperationServiceInternal.DeleteKitchenOrderItemExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, String key) {
+        void IOperationServiceInternal.DeleteKitchenOrderItemExternalData(IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, String key) {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var methodCallGuid = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             if (isTraceEnabled)
@@ -102,7 +106,7 @@ namespace IxteMex.Api.V8 {
         /// Reads one value. Unlike the mutating methods, the read methods write no debug line and
         /// only record the metric and the optional trace.
         /// </summary>
-        String IOperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, String key) {
+        String IOperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey(IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, String key) {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var methodCallGuid = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             if (isTraceEnabled)
@@ -126,7 +130,7 @@ namespace IxteMex.Api.V8 {
         /// Returns the data of one order item. When publicDataOnly is true, it is passed through so
         /// the core can restrict the result to public entries.
         /// </summary>
-        IReadOnlyList<String> IOperationServiceInternal.GetKitchenOrderItemAllExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, Boolean publicDataOnly) {
+        IReadOnlyList<String> IOperationServiceInternal.GetKitchenOrderItemAllExternalData(IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrder order, Guid baseOrderItemId, Boolean publicDataOnly) {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var methodCallGuid = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             if (isTraceEnabled)
@@ -146,7 +150,7 @@ namespace IxteMex.Api.V8 {
         /// <summary>
         /// Same as the item-level read, but for the whole order, so there is no item id parameter.
         /// </summary>
-        IReadOnlyList<String> IOperationServiceInternal.GetKitchenOrderAllExternalData(IxteMex.Api.Data.Kitchen.IKitchenOrder order, Boolean publicDataOnly) {
+        IReadOnlyList<String> IOperationServiceInternal.GetKitchenOrderAllExternalData(IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrder order, Boolean publicDataOnly) {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var methodCallGuid = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             if (isTraceEnabled)
@@ -167,7 +171,7 @@ namespace IxteMex.Api.V8 {
         /// The interface names this an external tab, and it is forwarded to the same core tab
         /// methods. A null tabName is rejected, but an empty one is not.
         /// </summary>
-        void IOperationServiceInternal.AddOrUpdateExternalKitchenOrderTab(IxteMex.Api.Data.Kitchen.IKitchenOrder order, String tabName) {
+        void IOperationServiceInternal.AddOrUpdateExternalKitchenOrderTab(IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrder order, String tabName) {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var methodCallGuid = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             if (isTraceEnabled)
@@ -189,7 +193,7 @@ namespace IxteMex.Api.V8 {
         /// <summary>
         /// Only the order is needed, since each order is handled as having a single tab.
         /// </summary>
-        void IOperationServiceInternal.DeleteExternalKitchenOrderTab(IxteMex.Api.Data.Kitchen.IKitchenOrder order) {
+        void IOperationServiceInternal.DeleteExternalKitchenOrderTab(IxteMexApiV8::IxteMex.Api.Data.Kitchen.IKitchenOrder order) {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var methodCallGuid = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             if (isTraceEnabled)
@@ -210,7 +214,7 @@ namespace IxteMex.Api.V8 {
         /// Moves the group's main role to another terminal on behalf of the user behind the
         /// credentials.
         /// </summary>
-        void IOperationServiceInternal.ChangeGroupMainTerminal(IxteMex.Api.Data.Organization.ITerminal newTerminal, IxteMex.Api.Data.Security.ICredentials credentials) {
+        void IOperationServiceInternal.ChangeGroupMainTerminal(IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal newTerminal, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials) {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var methodCallGuid = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             // The credentials are deliberately left out of the trace line. Only the terminal id is
@@ -356,7 +360,7 @@ namespace IxteMex.Api.V8 {
         /// Lists the sections of the terminal the plugin runs on. There is no argument and no
         /// extension-point restriction, so notification handlers may call it.
         /// </summary>
-        IReadOnlyList<IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetHostTerminalRestaurantSections() {
+        IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetHostTerminalRestaurantSections() {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
             var methodCallGuid = isTraceEnabled ? Guid.NewGuid().ToString() : String.Empty;
             if (isTraceEnabled)
@@ -369,7 +373,7 @@ namespace IxteMex.Api.V8 {
                 // ToList forces every section to be converted here, inside the scope, instead of
                 // lazily after return. The cast is needed because the projector's result type does
                 // not match the returned interface type.
-                var ret = GetHostTerminalRestaurantSections().Select(e => (IxteMex.Api.Data.Organization.Sections.IRestaurantSection)projector.CreateFrom(e)).ToList();
+                var ret = GetHostTerminalRestaurantSections().Select(e => (IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection)projector.CreateFrom(e)).ToList();
                 if (isTraceEnabled)
                     Log.Trace($"End method GetHostTerminalRestaurantSections from plugin “{plugin.Name}” with {ret.Count} items ({methodCallGuid})");
                 return ret;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,13 +6,15 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using Brarovo.Telemetry;
 using Tasks = IxteMex.Api.Data.Device.Tasks;
 
 namespace IxteMex.Api.V8 {
+	using IxteMexApiV8::IxteMex.Api;
 	/// <summary>
     /// Implements interface for external IxteMex.Api facade. Gives access to entities and user operations.
     /// </summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,12 +23,14 @@ using Brarovo.CashServer.Services.Data.Serialization.Documents;
 using Brarovo.CashServer.Services.Data.Brd;
 using Brarovo.CashServer.Services.Data.Survey;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Print;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Print;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Data.Brd;
 using IxteMex.Api.V8.Extensions;
@@ -36,6 +39,7 @@ using VatInvoiceOrderItem = Brarovo.CashServer.Services.Data.VatInvoiceOrderItem
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Ui operations
@@ -541,7 +545,7 @@ namespace IxteMex.Api.V8
                         Guid? payType,
                         Api.Data.Payments.PaymentSplitMode paymentSplitMode,
                         IReadOnlyCollection<(Guid? guestId, decimal percent, bool isSplit)> select,
-                        IReadOnlyCollection<IxteMex.Api.UI.VatInvoiceOrderItem> vatInvoiceOrderItems),
+                        IReadOnlyCollection<IxteMexApiV8::IxteMex.Api.UI.VatInvoiceOrderItem> vatInvoiceOrderItems),
                     IReadOnlyCollection<UI.VatInvoiceOrderItem>>? handler
                     = uiOperationsRegistrator.TryGetRegisteredBuildEInvoiceOrderItemsHandler(plugin);
                 if (handler == null)

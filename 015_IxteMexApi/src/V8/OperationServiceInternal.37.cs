@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 #region using
 
 using System;
@@ -6,14 +7,17 @@ using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Extensions;
 
 #endregion
 
 namespace IxteMex.Api.V8 {
+    using IxteMexApiV8::IxteMex.Api;
 
     /// <summary>
     /// <para>Сервис работы с заказами</para>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,21 +7,24 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework;
 using Brarovo.Framework.Services;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using Pair = System.Collections.Generic.KeyValuePair<IxteMex.Api.Data.Assortment.ProductAndSize, decimal>;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using Pair = System.Collections.Generic.KeyValuePair<IxteMexApiV8::IxteMex.Api.Data.Assortment.ProductAndSize, decimal>;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using Brarovo.CashServer.Services;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
         #region Old facade api implementation
@@ -31,7 +35,7 @@ namespace IxteMex.Api.V8
 		/// unrestricted, blocked, or allowed only for a user with menu-editing permission. An empty
 		/// request passes validation and yields Unrestricted with no overdrafts.
 		/// </summary>
-		private ProductsSellingRestrictions CheckStopListProductsSellingRestrictions([NotNull] CashServer.Services.Data.IUser user, [NotNull] Dictionary<ProductAndSize, decimal> productsAndAmount)
+		private ProductsSellingRestrictions CheckStopListProductsSellingRestrictions([NotNull] Brarovo.CashServer.Services.Data.IUser user, [NotNull] Dictionary<ProductAndSize, decimal> productsAndAmount)
 		{
 		    // Amounts must lie in the range 0.001 to 999.999 inclusive. Zero and negative amounts
 		    // are rejected here, which keeps a negative request from masking an overdraft further
@@ -136,7 +140,7 @@ namespace IxteMex.Api.V8
 		/// With no overdrafts, selling is unrestricted whatever the user's rights. Otherwise the
 		/// result depends only on CAN_EDIT_MENU, and the size of the overdraft plays no part.
 		/// </summary>
-		private static ProductsSellingPossibility GetSellingPossibility(Dictionary<ProductAndSize, decimal> overdrafts, CashServer.Services.Data.IUser user)
+		private static ProductsSellingPossibility GetSellingPossibility(Dictionary<ProductAndSize, decimal> overdrafts, Brarovo.CashServer.Services.Data.IUser user)
 		{
 	        if (overdrafts.Count <= 0)
 	            return ProductsSellingPossibility.Unrestricted;
@@ -153,293 +157,293 @@ namespace IxteMex.Api.V8
 		/// instead. Every Get/TryGet pair below follows the same rule, and a null argument always
 		/// throws ArgumentNullException.
 		/// </summary>
-		internal CashServer.Services.Data.IUser GetUserSource([NotNull] IxteMex.Api.Data.Security.IUser user)
+		internal Brarovo.CashServer.Services.Data.IUser GetUserSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Security.IUser user)
 		{
 			if (user == null) throw new ArgumentNullException("user");
 
-			var userSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(user.Id);
-			if (userSource == null) throw new EntityNotFoundException(user.Id, typeof(IxteMex.Api.Data.Security.IUser));
+			var userSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(user.Id);
+			if (userSource == null) throw new EntityNotFoundException(user.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Security.IUser));
 
 			return userSource;
 		}
 
-		internal CashServer.Services.Data.IUser TryGetUserSource([NotNull] IxteMex.Api.Data.Security.IUser user)
+		internal Brarovo.CashServer.Services.Data.IUser TryGetUserSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Security.IUser user)
 		{
 			if (user == null) throw new ArgumentNullException("user");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IUser>(user.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(user.Id);
 		}
 
-		internal CashServer.Services.Data.IRole GetRoleSource([NotNull] IxteMex.Api.Data.Security.IRole role)
+		internal Brarovo.CashServer.Services.Data.IRole GetRoleSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Security.IRole role)
 		{
 			if (role == null) throw new ArgumentNullException("role");
 
-			var roleSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(role.Id);
-			if (roleSource == null) throw new EntityNotFoundException(role.Id, typeof(IxteMex.Api.Data.Security.IRole));
+			var roleSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(role.Id);
+			if (roleSource == null) throw new EntityNotFoundException(role.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Security.IRole));
 
 			return roleSource;
 		}
 
-		internal CashServer.Services.Data.IRole TryGetRoleSource([NotNull] IxteMex.Api.Data.Security.IRole role)
+		internal Brarovo.CashServer.Services.Data.IRole TryGetRoleSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Security.IRole role)
 		{
 			if (role == null) throw new ArgumentNullException("role");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRole>(role.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(role.Id);
 		}
 
-		internal CashServer.Services.Data.ITable GetTableSource([NotNull] IxteMex.Api.Data.Organization.Sections.ITable table)
+		internal Brarovo.CashServer.Services.Data.ITable GetTableSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable table)
 		{
 			if (table == null) throw new ArgumentNullException("table");
 
-			var tableSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(table.Id);
-			if (tableSource == null) throw new EntityNotFoundException(table.Id, typeof(IxteMex.Api.Data.Organization.Sections.ITable));
+			var tableSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(table.Id);
+			if (tableSource == null) throw new EntityNotFoundException(table.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable));
 
 			return tableSource;
 		}
 
-		internal CashServer.Services.Data.ITable TryGetTableSource([NotNull] IxteMex.Api.Data.Organization.Sections.ITable table)
+		internal Brarovo.CashServer.Services.Data.ITable TryGetTableSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable table)
 		{
 			if (table == null) throw new ArgumentNullException("table");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITable>(table.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(table.Id);
 		}
 
-		internal CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource([NotNull] IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+		internal Brarovo.CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
 		{
 			if (restaurantSection == null) throw new ArgumentNullException("restaurantSection");
 
-			var restaurantSectionSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
-			if (restaurantSectionSource == null) throw new EntityNotFoundException(restaurantSection.Id, typeof(IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
+			var restaurantSectionSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
+			if (restaurantSectionSource == null) throw new EntityNotFoundException(restaurantSection.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection));
 
 			return restaurantSectionSource;
 		}
 
-		internal CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource([NotNull] IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
+		internal Brarovo.CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
 		{
 			if (restaurantSection == null) throw new ArgumentNullException("restaurantSection");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
 		}
 
-		internal CashServer.Services.Data.IGroup GetTerminalsGroupSource([NotNull] IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
+		internal Brarovo.CashServer.Services.Data.IGroup GetTerminalsGroupSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
 		{
 			if (terminalsGroup == null) throw new ArgumentNullException("terminalsGroup");
 
-			var terminalsGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id);
-			if (terminalsGroupSource == null) throw new EntityNotFoundException(terminalsGroup.Id, typeof(IxteMex.Api.Data.Organization.ITerminalsGroup));
+			var terminalsGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(terminalsGroup.Id);
+			if (terminalsGroupSource == null) throw new EntityNotFoundException(terminalsGroup.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminalsGroup));
 
 			return terminalsGroupSource;
 		}
 
-		internal CashServer.Services.Data.IGroup TryGetTerminalsGroupSource([NotNull] IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
+		internal Brarovo.CashServer.Services.Data.IGroup TryGetTerminalsGroupSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
 		{
 			if (terminalsGroup == null) throw new ArgumentNullException("terminalsGroup");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IGroup>(terminalsGroup.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(terminalsGroup.Id);
 		}
 
-		internal CashServer.Services.Data.ITerminal GetTerminalSource([NotNull] IxteMex.Api.Data.Organization.ITerminal terminal)
+		internal Brarovo.CashServer.Services.Data.ITerminal GetTerminalSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal terminal)
 		{
 			if (terminal == null) throw new ArgumentNullException("terminal");
 
-			var terminalSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id);
-			if (terminalSource == null) throw new EntityNotFoundException(terminal.Id, typeof(IxteMex.Api.Data.Organization.ITerminal));
+			var terminalSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(terminal.Id);
+			if (terminalSource == null) throw new EntityNotFoundException(terminal.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal));
 
 			return terminalSource;
 		}
 
-		internal CashServer.Services.Data.ITerminal TryGetTerminalSource([NotNull] IxteMex.Api.Data.Organization.ITerminal terminal)
+		internal Brarovo.CashServer.Services.Data.ITerminal TryGetTerminalSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal terminal)
 		{
 			if (terminal == null) throw new ArgumentNullException("terminal");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITerminal>(terminal.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(terminal.Id);
 		}
 
-		internal CashServer.Services.Data.IConception GetConceptionSource([NotNull] IxteMex.Api.Data.Organization.IConception conception)
+		internal Brarovo.CashServer.Services.Data.IConception GetConceptionSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.IConception conception)
 		{
 			if (conception == null) throw new ArgumentNullException("conception");
 
-			var conceptionSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id);
-			if (conceptionSource == null) throw new EntityNotFoundException(conception.Id, typeof(IxteMex.Api.Data.Organization.IConception));
+			var conceptionSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(conception.Id);
+			if (conceptionSource == null) throw new EntityNotFoundException(conception.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Organization.IConception));
 
 			return conceptionSource;
 		}
 
-		internal CashServer.Services.Data.IConception TryGetConceptionSource([NotNull] IxteMex.Api.Data.Organization.IConception conception)
+		internal Brarovo.CashServer.Services.Data.IConception TryGetConceptionSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.IConception conception)
 		{
 			if (conception == null) throw new ArgumentNullException("conception");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IConception>(conception.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IConception>(conception.Id);
 		}
 
-		internal CashServer.Services.Data.IPointOfSale GetPointOfSaleSource([NotNull] IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
+		internal Brarovo.CashServer.Services.Data.IPointOfSale GetPointOfSaleSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
 		{
 			if (pointOfSale == null) throw new ArgumentNullException("pointOfSale");
 
-			var pointOfSaleSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
-			if (pointOfSaleSource == null) throw new EntityNotFoundException(pointOfSale.Id, typeof(IxteMex.Api.Data.Organization.IPointOfSale));
+			var pointOfSaleSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
+			if (pointOfSaleSource == null) throw new EntityNotFoundException(pointOfSale.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale));
 
 			return pointOfSaleSource;
 		}
 
-		internal CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource([NotNull] IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
+		internal Brarovo.CashServer.Services.Data.IPointOfSale TryGetPointOfSaleSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale pointOfSale)
 		{
 			if (pointOfSale == null) throw new ArgumentNullException("pointOfSale");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPointOfSale>(pointOfSale.Id);
 		}
 
-		internal CashServer.Services.Data.IOrderType GetOrderTypeSource([NotNull] IxteMex.Api.Data.Organization.IOrderType orderType)
+		internal Brarovo.CashServer.Services.Data.IOrderType GetOrderTypeSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType orderType)
 		{
 			if (orderType == null) throw new ArgumentNullException("orderType");
 
-			var orderTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id);
-			if (orderTypeSource == null) throw new EntityNotFoundException(orderType.Id, typeof(IxteMex.Api.Data.Organization.IOrderType));
+			var orderTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(orderType.Id);
+			if (orderTypeSource == null) throw new EntityNotFoundException(orderType.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType));
 
 			return orderTypeSource;
 		}
 
-		internal CashServer.Services.Data.IOrderType TryGetOrderTypeSource([NotNull] IxteMex.Api.Data.Organization.IOrderType orderType)
+		internal Brarovo.CashServer.Services.Data.IOrderType TryGetOrderTypeSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType orderType)
 		{
 			if (orderType == null) throw new ArgumentNullException("orderType");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(orderType.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(orderType.Id);
 		}
 
-		internal CashServer.Services.Data.IProduct GetProductSource([NotNull] IxteMex.Api.Data.Assortment.IProduct product)
+		internal Brarovo.CashServer.Services.Data.IProduct GetProductSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct product)
 		{
 			if (product == null) throw new ArgumentNullException("product");
 
-			var productSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id);
-			if (productSource == null) throw new EntityNotFoundException(product.Id, typeof(IxteMex.Api.Data.Assortment.IProduct));
+			var productSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.Id);
+			if (productSource == null) throw new EntityNotFoundException(product.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct));
 
 			return productSource;
 		}
 
-		internal CashServer.Services.Data.IProduct TryGetProductSource([NotNull] IxteMex.Api.Data.Assortment.IProduct product)
+		internal Brarovo.CashServer.Services.Data.IProduct TryGetProductSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct product)
 		{
 			if (product == null) throw new ArgumentNullException("product");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProduct>(product.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProduct>(product.Id);
 		}
 
-		internal CashServer.Services.Data.IProductGroup GetProductGroupSource([NotNull] IxteMex.Api.Data.Assortment.IProductGroup productGroup)
+		internal Brarovo.CashServer.Services.Data.IProductGroup GetProductGroupSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
 		{
 			if (productGroup == null) throw new ArgumentNullException("productGroup");
 
-			var productGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
-			if (productGroupSource == null) throw new EntityNotFoundException(productGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductGroup));
+			var productGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(productGroup.Id);
+			if (productGroupSource == null) throw new EntityNotFoundException(productGroup.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductGroup));
 
 			return productGroupSource;
 		}
 
-		internal CashServer.Services.Data.IProductGroup TryGetProductGroupSource([NotNull] IxteMex.Api.Data.Assortment.IProductGroup productGroup)
+		internal Brarovo.CashServer.Services.Data.IProductGroup TryGetProductGroupSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductGroup productGroup)
 		{
 			if (productGroup == null) throw new ArgumentNullException("productGroup");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductGroup>(productGroup.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductGroup>(productGroup.Id);
 		}
 
-		internal CashServer.Services.Data.IProductCategory GetProductCategorySource([NotNull] IxteMex.Api.Data.Assortment.IProductCategory productCategory)
+		internal Brarovo.CashServer.Services.Data.IProductCategory GetProductCategorySource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductCategory productCategory)
 		{
 			if (productCategory == null) throw new ArgumentNullException("productCategory");
 
-			var productCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id);
-			if (productCategorySource == null) throw new EntityNotFoundException(productCategory.Id, typeof(IxteMex.Api.Data.Assortment.IProductCategory));
+			var productCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(productCategory.Id);
+			if (productCategorySource == null) throw new EntityNotFoundException(productCategory.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductCategory));
 
 			return productCategorySource;
 		}
 
-		internal CashServer.Services.Data.IProductCategory TryGetProductCategorySource([NotNull] IxteMex.Api.Data.Assortment.IProductCategory productCategory)
+		internal Brarovo.CashServer.Services.Data.IProductCategory TryGetProductCategorySource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductCategory productCategory)
 		{
 			if (productCategory == null) throw new ArgumentNullException("productCategory");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductCategory>(productCategory.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductCategory>(productCategory.Id);
 		}
 
-		internal CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource([NotNull] IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
+		internal Brarovo.CashServer.Services.Data.IProductItemCategory GetProductItemCategorySource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
 		{
 			if (productItemCategory == null) throw new ArgumentNullException("productItemCategory");
 
-			var productItemCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id);
-			if (productItemCategorySource == null) throw new EntityNotFoundException(productItemCategory.Id, typeof(IxteMex.Api.Data.Assortment.IProductItemCategory));
+			var productItemCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id);
+			if (productItemCategorySource == null) throw new EntityNotFoundException(productItemCategory.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductItemCategory));
 
 			return productItemCategorySource;
 		}
 
-		internal CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource([NotNull] IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
+		internal Brarovo.CashServer.Services.Data.IProductItemCategory TryGetProductItemCategorySource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductItemCategory productItemCategory)
 		{
 			if (productItemCategory == null) throw new ArgumentNullException("productItemCategory");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductItemCategory>(productItemCategory.Id);
 		}
 
-		internal CashServer.Services.Data.IProductScale GetProductScaleSource([NotNull] IxteMex.Api.Data.Assortment.IProductScale productScale)
+		internal Brarovo.CashServer.Services.Data.IProductScale GetProductScaleSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductScale productScale)
 		{
 			if (productScale == null) throw new ArgumentNullException("productScale");
 
-			var productScaleSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id);
-			if (productScaleSource == null) throw new EntityNotFoundException(productScale.Id, typeof(IxteMex.Api.Data.Assortment.IProductScale));
+			var productScaleSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(productScale.Id);
+			if (productScaleSource == null) throw new EntityNotFoundException(productScale.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductScale));
 
 			return productScaleSource;
 		}
 
-		internal CashServer.Services.Data.IProductScale TryGetProductScaleSource([NotNull] IxteMex.Api.Data.Assortment.IProductScale productScale)
+		internal Brarovo.CashServer.Services.Data.IProductScale TryGetProductScaleSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductScale productScale)
 		{
 			if (productScale == null) throw new ArgumentNullException("productScale");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductScale>(productScale.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductScale>(productScale.Id);
 		}
 
-		internal CashServer.Services.Data.IProductSize GetProductSizeSource([NotNull] IxteMex.Api.Data.Assortment.IProductSize productSize)
+		internal Brarovo.CashServer.Services.Data.IProductSize GetProductSizeSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductSize productSize)
 		{
 			if (productSize == null) throw new ArgumentNullException("productSize");
 
-			var productSizeSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id);
-			if (productSizeSource == null) throw new EntityNotFoundException(productSize.Id, typeof(IxteMex.Api.Data.Assortment.IProductSize));
+			var productSizeSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(productSize.Id);
+			if (productSizeSource == null) throw new EntityNotFoundException(productSize.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductSize));
 
 			return productSizeSource;
 		}
 
-		internal CashServer.Services.Data.IProductSize TryGetProductSizeSource([NotNull] IxteMex.Api.Data.Assortment.IProductSize productSize)
+		internal Brarovo.CashServer.Services.Data.IProductSize TryGetProductSizeSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductSize productSize)
 		{
 			if (productSize == null) throw new ArgumentNullException("productSize");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(productSize.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(productSize.Id);
 		}
 
-		internal CashServer.Services.Data.IProductTag GetProductTagSource([NotNull] IxteMex.Api.Data.Assortment.IProductTag productTag)
+		internal Brarovo.CashServer.Services.Data.IProductTag GetProductTagSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTag productTag)
 		{
 			if (productTag == null) throw new ArgumentNullException("productTag");
 
-			var productTagSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id);
-			if (productTagSource == null) throw new EntityNotFoundException(productTag.Id, typeof(IxteMex.Api.Data.Assortment.IProductTag));
+			var productTagSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(productTag.Id);
+			if (productTagSource == null) throw new EntityNotFoundException(productTag.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTag));
 
 			return productTagSource;
 		}
 
-		internal CashServer.Services.Data.IProductTag TryGetProductTagSource([NotNull] IxteMex.Api.Data.Assortment.IProductTag productTag)
+		internal Brarovo.CashServer.Services.Data.IProductTag TryGetProductTagSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTag productTag)
 		{
 			if (productTag == null) throw new ArgumentNullException("productTag");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTag>(productTag.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(productTag.Id);
 		}
 
-		internal CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource([NotNull] IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
+		internal Brarovo.CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
 		{
 			if (productTagGroup == null) throw new ArgumentNullException("productTagGroup");
 
-			var productTagGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
-			if (productTagGroupSource == null) throw new EntityNotFoundException(productTagGroup.Id, typeof(IxteMex.Api.Data.Assortment.IProductTagGroup));
+			var productTagGroupSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
+			if (productTagGroupSource == null) throw new EntityNotFoundException(productTagGroup.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTagGroup));
 
 			return productTagGroupSource;
 		}
 
-		internal CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource([NotNull] IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
+		internal Brarovo.CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
 		{
 			if (productTagGroup == null) throw new ArgumentNullException("productTagGroup");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
 		}
 
         /// <summary>
@@ -447,59 +451,59 @@ namespace IxteMex.Api.V8
         /// lookup uses that type. The not-found error still names ICompoundItemTemplate, which is
         /// the type the plugin passed in.
         /// </summary>
-        internal CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource([NotNull] IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal Brarovo.CashServer.Services.Data.IModifierSchema GetCompoundItemTemplateSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
 		{
 			if (compoundItemTemplate == null) throw new ArgumentNullException("compoundItemTemplate");
 
-            var compoundItemTemplateSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
-            if (compoundItemTemplateSource == null) throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
+            var compoundItemTemplateSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
+            if (compoundItemTemplateSource == null) throw new EntityNotFoundException(compoundItemTemplate.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Assortment.ICompoundItemTemplate));
 
 		    return compoundItemTemplateSource;
 		}
 
-        internal CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource([NotNull] IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
+        internal Brarovo.CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
 		{
 			if (compoundItemTemplate == null) throw new ArgumentNullException("compoundItemTemplate");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
 		}
 
-		internal CashServer.Services.Data.IRemovalType GetRemovalTypeSource([NotNull] IxteMex.Api.Data.Orders.IRemovalType removalType)
+		internal Brarovo.CashServer.Services.Data.IRemovalType GetRemovalTypeSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovalType removalType)
 		{
 			if (removalType == null) throw new ArgumentNullException("removalType");
 
-			var removalTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
-			if (removalTypeSource == null) throw new EntityNotFoundException(removalType.Id, typeof(IxteMex.Api.Data.Orders.IRemovalType));
+			var removalTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id);
+			if (removalTypeSource == null) throw new EntityNotFoundException(removalType.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovalType));
 
 			return removalTypeSource;
 		}
 
-		internal CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource([NotNull] IxteMex.Api.Data.Orders.IRemovalType removalType)
+		internal Brarovo.CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovalType removalType)
 		{
 			if (removalType == null) throw new ArgumentNullException("removalType");
 
-			return ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRemovalType>(removalType.Id);
+			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id);
 		}
 
 		/// <summary>
 		/// Orders are looked up in FrontEntities rather than ServerEntities, unlike every other
 		/// entity in this class.
 		/// </summary>
-		internal CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource([NotNull] IxteMex.Api.Data.Orders.IOrder order)
+		internal Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity GetOrderSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order)
 		{
 			if (order == null) throw new ArgumentNullException("order");
 
-			var orderSource = ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
-			if (orderSource == null) throw new EntityNotFoundException(order.Id, typeof(IxteMex.Api.Data.Orders.IOrder));
+			var orderSource = ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+			if (orderSource == null) throw new EntityNotFoundException(order.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder));
 
 			return orderSource;
 		}
 
-		internal CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource([NotNull] IxteMex.Api.Data.Orders.IOrder order)
+		internal Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order)
 		{
 			if (order == null) throw new ArgumentNullException("order");
 
-			return ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
+			return ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
 		}
 
         #endregion

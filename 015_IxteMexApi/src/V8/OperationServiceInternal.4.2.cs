@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -5,21 +6,23 @@ using System.Linq;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.ProductStocks;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV8::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using IClientPriceCategory = Brarovo.CashServer.Services.Data.IClientPriceCategory;
 
 namespace IxteMex.Api.V8 {
+    using IxteMexApiV8::IxteMex.Api;
     [SuppressMessage("ReSharper", "UnusedMember.Local")]
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         IReadOnlyList<ITable> IOperationServiceInternal.GetTables() {
@@ -29,14 +32,14 @@ namespace IxteMex.Api.V8 {
             // ToList materializes the sequence before the method returns. The plugin then receives
             // a filled list, not a deferred query that would run the projection later on its side.
             // Every list getter in this class ends the same way.
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITable>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITable>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<IRestaurantSection> IOperationServiceInternal.GetRestaurantSections() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRestaurantSection>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRestaurantSection>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
@@ -44,14 +47,14 @@ namespace IxteMex.Api.V8 {
         IReadOnlyList<ITerminalsGroup> IOperationServiceInternal.GetTerminalsGroups() {
             var projector = new Projector();
             // Terminal groups are read from the server's IGroup entities.
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IGroup>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IGroup>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<IOrderType> IOperationServiceInternal.GetOrderTypes() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IOrderType>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IOrderType>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
@@ -64,7 +67,7 @@ namespace IxteMex.Api.V8 {
         /// </summary>
         IReadOnlyList<IOrderType> IOperationServiceInternal.GetDeletedOrderTypes() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAll<CashServer.Services.Data.IOrderType>()
+            return ServiceFactory.Instance.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IOrderType>()
                 .Where(e => e.Deleted)
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
@@ -72,49 +75,49 @@ namespace IxteMex.Api.V8 {
 
         IReadOnlyList<IProductGroup> IOperationServiceInternal.GetProductGroups() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<IProductCategory> IOperationServiceInternal.GetProductCategories() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductCategory>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductCategory>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<IProductItemCategory> IOperationServiceInternal.GetProductItemCategories() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductItemCategory>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductItemCategory>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<IProductScale> IOperationServiceInternal.GetProductScales() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductScale>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductScale>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<IProductSize> IOperationServiceInternal.GetProductSizes() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductSize>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductSize>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<IProductTag> IOperationServiceInternal.GetProductTags() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductTag>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductTag>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<IProductTagGroup> IOperationServiceInternal.GetProductTagGroups() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductTagGroup>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductTagGroup>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
@@ -122,14 +125,14 @@ namespace IxteMex.Api.V8 {
         IReadOnlyList<ICompoundItemTemplate> IOperationServiceInternal.GetCompoundItemTemplates() {
             var projector = new Projector();
             // Compound item templates are built from the server's modifier schema entities.
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IModifierSchema>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IModifierSchema>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<ICookingPlaceType> IOperationServiceInternal.GetCookingPlaceTypes() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICookingPlaceType>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICookingPlaceType>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
@@ -147,14 +150,14 @@ namespace IxteMex.Api.V8 {
             var projector = new Projector();
             // Reads the base discount type entities, so every kind of discount type is listed
             // here.
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IBaseDiscountType>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IBaseDiscountType>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<IDiscountCard> IOperationServiceInternal.GetDiscountCards() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDiscountCard>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDiscountCard>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
@@ -165,7 +168,7 @@ namespace IxteMex.Api.V8 {
         /// </summary>
         IReadOnlyList<IKitchenOrder> IOperationServiceInternal.GetKitchenOrders() {
             var projector = new Projector();
-            return ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.Kitchen.IKitchenOrder>()
+            return ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
@@ -183,49 +186,49 @@ namespace IxteMex.Api.V8 {
 
         IReadOnlyList<IDeliveryCancelCause> IOperationServiceInternal.GetDeliveryCancelCauses() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IDeliveryCancelCause>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<IRegion> IOperationServiceInternal.GetRegions() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRegion>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRegion>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<ICity> IOperationServiceInternal.GetCities() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICity>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICity>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<IMarketingSource> IOperationServiceInternal.GetMarketingSources() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IMarketingSource>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IMarketingSource>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<ISurveyItem> IOperationServiceInternal.GetSurveyItems() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.Survey.ISurveyItem>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<IPaymentType> IOperationServiceInternal.GetPaymentTypes() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentType>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<ITaxCategory> IOperationServiceInternal.GetTaxCategories() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITaxCategory>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITaxCategory>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
@@ -234,14 +237,14 @@ namespace IxteMex.Api.V8 {
             var projector = new Projector();
             // Cash register info is projected from the server's ICashRegister entities that are
             // not deleted.
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ICashRegister>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ICashRegister>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<IPrintingDeviceInfo> IOperationServiceInternal.GetPrintingDeviceInfos() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPrintingDevice>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPrintingDevice>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
@@ -252,14 +255,14 @@ namespace IxteMex.Api.V8 {
         /// </summary>
         IReadOnlyList<ICafeSession> IOperationServiceInternal.GetCafeSessions() {
             var projector = new Projector();
-            return ServiceFactory.Instance.FrontEntities.GetAll<CashServer.Services.Data.ICafeSession>()
+            return ServiceFactory.Instance.FrontEntities.GetAll<Brarovo.CashServer.Services.Data.ICafeSession>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }
 
         IReadOnlyList<IWaiterTeam> IOperationServiceInternal.GetWaiterTeams() {
             var projector = new Projector();
-            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IWaiterTeam>()
+            return ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IWaiterTeam>()
                 .Select(e => projector.CreateFrom(e))
                 .ToList();
         }

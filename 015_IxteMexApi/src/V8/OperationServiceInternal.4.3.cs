@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Linq;
 using System.Runtime.Remoting.Lifetime;
@@ -17,9 +18,11 @@ using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Common;
 using Brarovo.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
@@ -29,9 +32,10 @@ using IPaymentItem = Brarovo.CashServer.Services.Data.IPaymentItem;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
-        private void ProcessPrepay(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
+        private void ProcessPrepay(IUser user, IBaseOrderEntity order, IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMexApiV8::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
         {
             if (order == null) throw new ArgumentNullException(nameof(order));
             if (apiPaymentItem == null) throw new ArgumentNullException(nameof(apiPaymentItem));
@@ -269,7 +273,7 @@ namespace IxteMex.Api.V8
 
         private void DeletePrepayInternal(IUser user, IBaseOrderEntity order, IPaymentItem item,
             (PrepayStatus status, ICafeSession session) statusAndSession, ILockedObjectsToken token,
-            bool isPrepayReturnFiscal, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
+            bool isPrepayReturnFiscal, IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo)
         {
             var (status, cafeSession) = statusAndSession;
             // A fiscal cheque is needed only if the register supports cancellation, the item was
@@ -307,7 +311,7 @@ namespace IxteMex.Api.V8
             Log.Debug($"Prepay (id={item.Id}, sum={item.Sum}) deletion for order {order.ToLogString()} completed.");
         }
 
-        private void UnprocessPaymentInternal(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
+        private void UnprocessPaymentInternal(IUser user, IBaseOrderEntity order, IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo,
             bool isReturnUnfiscalWhenCannotReturnFiscal, IPaymentItem paymentItem, ILockHolder lh, (PrepayStatus status, ICafeSession session) statusAndSession)
         {
             var (status, cafeSession) = statusAndSession;
@@ -342,8 +346,8 @@ namespace IxteMex.Api.V8
             }
         }
 
-        private void UnprocessPayment(IUser user, IBaseOrderEntity order, IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem,
-            IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
+        private void UnprocessPayment(IUser user, IBaseOrderEntity order, IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem,
+            IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
         {
             try
             {

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	using System;
 	using System.Linq;
 
@@ -18,24 +20,26 @@ namespace IxteMex.Api.V8
 	using Brarovo.Framework.Exceptions;
 	using IxteMex.Api.Common;
 	using IxteMex.Api.Exceptions;
+	using IxteMexApiV8::IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
-	using IxteMex.Api.RemotingHelpers;
+	using IxteMexApiV8::IxteMex.Api.Extensions;
+	using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 	using IxteMex.Api.V8.Device;
 	using IxteMex.Api.V8.Editors;
 	using IxteMex.Api.V8.Extensions;
 	using IxteMex.Api.V8.Payment;
 
 	using IUser = Brarovo.CashServer.Services.Data.IUser;
-	using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
-	using FiscalPaymentTypeGroup = IxteMex.Api.Data.Payments.FiscalPaymentTypeGroup;
-	using ExternalCompanyInfo = IxteMex.Api.Data.Brd.ExternalCompanyInfo;
-	using ReserveCancelReason = IxteMex.Api.Data.Brd.ReserveCancelReason;
+	using ChequeAdditionalInfo = IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+	using FiscalPaymentTypeGroup = IxteMexApiV8::IxteMex.Api.Data.Payments.FiscalPaymentTypeGroup;
+	using ExternalCompanyInfo = IxteMexApiV8::IxteMex.Api.Data.Brd.ExternalCompanyInfo;
+	using ReserveCancelReason = IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveCancelReason;
 	using Permission = Brarovo.Data.Permission;
 	using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 	using TransactionType = Brarovo.Data.TransactionType;
 	using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
 	using ServiceClientFactory = Brarovo.Data.V3.ServiceClientFactory;
-	using ApiPaymentActionFailedException = IxteMex.Api.Exceptions.PaymentActionFailedException;
+	using ApiPaymentActionFailedException = IxteMexApiV8::IxteMex.Api.Exceptions.PaymentActionFailedException;
 
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{

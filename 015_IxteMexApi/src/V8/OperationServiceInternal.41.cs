@@ -1,24 +1,28 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Print;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.V8.Data;
-using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
-using TaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
+using OrganizationDetailsInfo = IxteMexApiV8::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using TaxationSystem = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.TaxationSystem;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         void IOperationServiceInternal.UnprocessPayment(IOrder order, IPaymentItem paymentItem, ICredentials credentials, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Linq;
 using System.ServiceModel;
@@ -14,8 +15,10 @@ using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.MainCash;
 using IxteMex.Api.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
 using IxteMex.Api.V8.Payment;
@@ -23,16 +26,18 @@ using IxteMex.Api.V8.Payment;
 using Brarovo.Framework.Common;
 using IxteMex.Api.V8.Device;
 using IxteMex.Api.Devices;
+using IxteMexApiV8::IxteMex.Api.Devices;
 using Brarovo.Data;
 
-using ChequeAdditionalInfoApiData = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using ChequeAdditionalInfoApiData = IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using ChequeAdditionalInfo = Brarovo.CashServer.Services.Data.ChequeAdditionalInfo;
-using ExternalCompanyInfo = IxteMex.Api.Data.Brd.ExternalCompanyInfo;
-using FiscalPaymentTypeGroup = IxteMex.Api.Data.Payments.FiscalPaymentTypeGroup;
-using ReserveCancelReason = IxteMex.Api.Data.Brd.ReserveCancelReason;
+using ExternalCompanyInfo = IxteMexApiV8::IxteMex.Api.Data.Brd.ExternalCompanyInfo;
+using FiscalPaymentTypeGroup = IxteMexApiV8::IxteMex.Api.Data.Payments.FiscalPaymentTypeGroup;
+using ReserveCancelReason = IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveCancelReason;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		/// <summary>

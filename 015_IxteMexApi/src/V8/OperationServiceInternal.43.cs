@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,13 +13,15 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Common.Ui.Framework.Localizator;
 using IxteMex.Api.Common;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
@@ -27,14 +30,15 @@ using Brarovo.Framework.Data;
 using IxteMex.Model;
 using IxteMex.Common.Ui.MvcFramework.ModelInterfaces.CafeSession;
 using Brarovo.Data;
-using CashRegisterStatusField = IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField;
-using CheckFfd12MarkingResult = IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
-using DirectIoResult = IxteMex.Api.Data.Device.Results.DirectIoResult;
-using QueryInfoResult = IxteMex.Api.Data.Device.Results.QueryInfoResult;
+using CashRegisterStatusField = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField;
+using CheckFfd12MarkingResult = IxteMexApiV8::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
+using DirectIoResult = IxteMexApiV8::IxteMex.Api.Data.Device.Results.DirectIoResult;
+using QueryInfoResult = IxteMexApiV8::IxteMex.Api.Data.Device.Results.QueryInfoResult;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductSize = Brarovo.CashServer.Services.Data.IProductSize;
 
 namespace IxteMex.Api.V8 {
+	using IxteMexApiV8::IxteMex.Api;
 	/// <summary>
 	/// V8 version implementation of IOperationServiceInternal interface.
 	/// </summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -50,21 +51,23 @@ using Brarovo.CashServer.Services.Support;
 using Brarovo.CashServer.Services.User;
 using Brarovo.Data;
 using Brarovo.Data.Processing;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.BulkCopy;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.IO;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.View;
+using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Api.V8.Data.Orders;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Controllers;
 using IxteMex.Controllers.Login.PinPad;
 using IxteMex.Controllers.Mobile;
@@ -79,24 +82,25 @@ using FacadeRevision = Brarovo.CashServer.Services.Data.Orders.Revision;
 using FacadeRevisionItem = Brarovo.CashServer.Services.Data.Orders.RevisionItem;
 using FacadeCheque = Brarovo.CashServer.Services.Data.Orders.Cheque;
 using FacadeChequeItem = Brarovo.CashServer.Services.Data.Orders.ChequeItem;
-using CashRegisterStatusField = IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField;
-using CommandExecute = IxteMex.Api.Data.Device.Tasks.CommandExecute;
-using ChequeSale = IxteMex.Api.Data.Device.Tasks.ChequeSale;
+using CashRegisterStatusField = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField;
+using CommandExecute = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CommandExecute;
+using ChequeSale = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.ChequeSale;
 using ICommonOrderEntity = Brarovo.CashServer.Services.Data.Orders.ICommonOrderEntity;
 using PluginCallerDeterminator = IxteMex.Api.Common.PluginCallerDeterminator;
 using OpenSessionTask = Brarovo.CashServer.Services.Data.AgentTasks.OpenSessionTask;
 using ZReportTask = Brarovo.CashServer.Services.Data.AgentTasks.ZReportTask;
 using DirectIoTask = Brarovo.CashServer.Services.Data.AgentTasks.DirectIoTask;
 using CheckFfd12MarkingTask = Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask;
-using PostResult = IxteMex.Api.Data.Device.Results.PostResult;
-using CashRegisterStatus = IxteMex.Api.Data.Device.Results.CashRegisterStatus;
-using QueryInfoResult = IxteMex.Api.Data.Device.Results.QueryInfoResult;
-using DirectIoResult = IxteMex.Api.Data.Device.Results.DirectIoResult;
-using CheckFfd12MarkingResult = IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
+using PostResult = IxteMexApiV8::IxteMex.Api.Data.Device.Results.PostResult;
+using CashRegisterStatus = IxteMexApiV8::IxteMex.Api.Data.Device.Results.CashRegisterStatus;
+using QueryInfoResult = IxteMexApiV8::IxteMex.Api.Data.Device.Results.QueryInfoResult;
+using DirectIoResult = IxteMexApiV8::IxteMex.Api.Data.Device.Results.DirectIoResult;
+using CheckFfd12MarkingResult = IxteMexApiV8::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
 using IxteMex.Common.MvcFramework.ModelInterfaces.CafeSession;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
         #region CloseCafeSession

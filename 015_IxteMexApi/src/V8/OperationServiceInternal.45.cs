@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +19,7 @@ using ApiExtension = IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : ApiExtension.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
@@ -207,7 +209,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Get taxation system to storno past order items.
         /// </summary>
-        private static IReadOnlyList<IxteMex.Api.Data.Device.Tasks.TaxationSystem> GetTaxationSystemsToStornoPastOrderItems()
+        private static IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.TaxationSystem> GetTaxationSystemsToStornoPastOrderItems()
         {
             // The list is materialised so callers get a fixed snapshot of the current group's
             // settings.

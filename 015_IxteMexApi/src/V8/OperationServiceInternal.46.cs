@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,17 +14,20 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Extensions;
 using IxteMex.Api.V8.Editors;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using PaymentSplitMode = IxteMex.Api.Data.Payments.PaymentSplitMode;
-using RideStatus = IxteMex.Api.Data.Brd.RideStatus;
-using VatInvoiceOrderItem = IxteMex.Api.UI.VatInvoiceOrderItem;
+using IOrder = IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder;
+using PaymentSplitMode = IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode;
+using RideStatus = IxteMexApiV8::IxteMex.Api.Data.Brd.RideStatus;
+using VatInvoiceOrderItem = IxteMexApiV8::IxteMex.Api.UI.VatInvoiceOrderItem;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     /// <summary>
     /// Провайдер операций.
     /// </summary>
@@ -71,22 +75,22 @@ namespace IxteMex.Api.V8
 
         // ---------- Helpers ----------
 
-        private static CashServer.Services.Data.IProduct GetProductByBarcode(string barcode, bool includeDeleted)
+        private static Brarovo.CashServer.Services.Data.IProduct GetProductByBarcode(string barcode, bool includeDeleted)
         {
             // includeDeleted chooses whether deleted products can match. When several products
             // share a barcode, the first match is returned, and null when there is none.
             if (includeDeleted)
             {
-                return Services.ServerEntities.GetAll<CashServer.Services.Data.IProduct>(product => product.Barcode == barcode)
+                return Services.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IProduct>(product => product.Barcode == barcode)
                     .FirstOrDefault();
             }
-            return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProduct>(product => product.Barcode == barcode)
+            return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProduct>(product => product.Barcode == barcode)
                 .FirstOrDefault();
         }
 
         private void ChangeRideExternalCouier(Guid rideId, string courierName, string courierPhone, string courierComment)
         {
-            var deliveryOrder = (CashServer.Services.Data.Deliveries.IDeliveryOrderEntity)Services.Deliveries.TryGetDeliveryByRideId(rideId);
+            var deliveryOrder = (Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity)Services.Deliveries.TryGetDeliveryByRideId(rideId);
             if (deliveryOrder == null)
             {
                 throw new EntityNotFoundException(rideId, typeof(Api.Data.Brd.Ride));
@@ -113,7 +117,7 @@ namespace IxteMex.Api.V8
 
         private void ChangeRideStatus(Guid rideId, RideStatus newStatus, string newStatusDetails)
         {
-            var deliveryOrder = (CashServer.Services.Data.Deliveries.IDeliveryOrderEntity)Services.Deliveries.TryGetDeliveryByRideId(rideId);
+            var deliveryOrder = (Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity)Services.Deliveries.TryGetDeliveryByRideId(rideId);
             if (deliveryOrder == null)
             {
                 throw new EntityNotFoundException(rideId, typeof(Api.Data.Brd.Ride));
@@ -141,7 +145,7 @@ namespace IxteMex.Api.V8
 
                 // The status is set on the builder before the courier or delivered changes, and
                 // all of them are saved together in one Save under the same lock.
-                CashServer.Services.ServiceFactory.Instance.Deliveries.SetRideStatusAndMarkDeliveryIfProblem(deliveryOrderBuilder, cashServerRideStatus, newStatusDetails);
+                Brarovo.CashServer.Services.ServiceFactory.Instance.Deliveries.SetRideStatusAndMarkDeliveryIfProblem(deliveryOrderBuilder, cashServerRideStatus, newStatusDetails);
 
                 // A failed automatic or manual courier assignment clears the external courier
                 // data, so a stale courier is not left on the ride.
@@ -164,7 +168,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        private void SetExternalCourierServiceData(IDeliveryOrderBuilder orderBuilder, CashServer.Services.Data.IExternalCourier courierData)
+        private void SetExternalCourierServiceData(IDeliveryOrderBuilder orderBuilder, Brarovo.CashServer.Services.Data.IExternalCourier courierData)
         {
             var currentRide = orderBuilder.Delivery.CurrentRide;
             // A courier can only be attached to an existing ride. Clearing with null also needs
@@ -176,10 +180,10 @@ namespace IxteMex.Api.V8
             var ecsInfo = orderBuilder.Delivery.ExternalCourierServiceData.Service;
             // The courier service id and name are kept, and only the courier part is replaced. A
             // null courierData leaves the service with no courier.
-            var newEcsCourierData = new CashServer.Services.Data.Deliveries.ExternalCourierServiceData(new CashServer.Services.Data.Deliveries.ExternalCourierService(ecsInfo.Id, ecsInfo.Name), courierData);
+            var newEcsCourierData = new Brarovo.CashServer.Services.Data.Deliveries.ExternalCourierServiceData(new Brarovo.CashServer.Services.Data.Deliveries.ExternalCourierService(ecsInfo.Id, ecsInfo.Name), courierData);
             var prevCourierData = orderBuilder.Delivery.ExternalCourierServiceData.Courier;
 
-            CashServer.Services.ServiceFactory.Instance.Deliveries.SetExternalCourierServiceData(orderBuilder.Delivery, newEcsCourierData);
+            Brarovo.CashServer.Services.ServiceFactory.Instance.Deliveries.SetExternalCourierServiceData(orderBuilder.Delivery, newEcsCourierData);
 
             Log.Debug($"ECS courier data of a ride with id = {currentRide.Id} of a delivery order #{orderBuilder.Number} {orderBuilder.Id} " +
                 $"changed by plugin “{plugin.Name}”. Name: from '{prevCourierData?.Name}' to '{courierData?.Name}', " +
@@ -189,7 +193,7 @@ namespace IxteMex.Api.V8
 
         private void ChangeRideExternalId(Guid rideId, string externalId)
         {
-            var deliveryOrder = (CashServer.Services.Data.Deliveries.IDeliveryOrderEntity)Services.Deliveries.TryGetDeliveryByRideId(rideId);
+            var deliveryOrder = (Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity)Services.Deliveries.TryGetDeliveryByRideId(rideId);
             if (deliveryOrder == null)
             {
                 // A missing delivery here raises InvalidOperationException, while the other ride
@@ -215,7 +219,7 @@ namespace IxteMex.Api.V8
         /// </summary>
         private static Api.Data.Brd.Ride TryGetRideByDeliveryOrderId(Guid orderId)
         {
-            var deliveryOrder = Services.FrontEntities.TryGet<CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(orderId);
+            var deliveryOrder = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(orderId);
             if (deliveryOrder == null)
             {
                 return null;
@@ -238,7 +242,7 @@ namespace IxteMex.Api.V8
             };
         }
 
-        private static CashServer.Services.Data.IWaiterTeam TryGetWaiterTeamForUser(CashServer.Services.Data.IUser user)
+        private static Brarovo.CashServer.Services.Data.IWaiterTeam TryGetWaiterTeamForUser(Brarovo.CashServer.Services.Data.IUser user)
         {
             return user.TryGetWaiterTeam();
         }

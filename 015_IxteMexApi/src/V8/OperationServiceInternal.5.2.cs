@@ -1,22 +1,26 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Users;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Users;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using Brarovo.Telemetry;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>

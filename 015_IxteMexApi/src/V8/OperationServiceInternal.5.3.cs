@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,28 +20,31 @@ using Brarovo.CrossPlatformUtils;
 using Brarovo.Data;
 using Brarovo.Data.V3;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Print;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using CashRegisterChequeExtensions = IxteMex.Api.Data.Device.CashRegisterChequeExtensions;
-using IPaymentItem = IxteMex.Api.Data.Payments.IPaymentItem;
+using CashRegisterChequeExtensions = IxteMexApiV8::IxteMex.Api.Data.Device.CashRegisterChequeExtensions;
+using IPaymentItem = IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
-using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
+using PastOrder = IxteMexApiV8::IxteMex.Api.Data.Orders.PastOrder;
 using PaymentItemStatus = Brarovo.Data.PaymentItemStatus;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         private void DeleteDonation([NotNull] IUser user, [NotNull] IBaseOrderEntity orderFront, [NotNull] IPaymentItem apiPaymentItem)

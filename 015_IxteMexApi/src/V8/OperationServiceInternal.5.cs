@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,9 +15,11 @@ using Brarovo.CashServer.Services.Exceptions.PreliminaryOrders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Common;
@@ -24,11 +27,12 @@ using IxteMex.Common.MvcFramework;
 using IxteMex.Common.MvcFramework.ModelInterfaces;
 using Brarovo.Framework.Common;
 using IBaseOrder = Brarovo.CashServer.Services.Data.Orders.IBaseOrder;
-using IOrderCookingItem = IxteMex.Api.Data.Orders.IOrderCookingItem;
+using IOrderCookingItem = IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderCookingItem;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		/// <summary>
@@ -43,18 +47,18 @@ namespace IxteMex.Api.V8
 			// Any included item that has been printed blocks deletion outright, while unprinted
 			// items further down only need an extra permission.
 			if (Services.Orders.GetIncludedItems(order).Any((IRootOrderItem i) => i.PrintTime != null))
-				throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete order with not deleted printed items.");
+				throw new IxteMexApiV8::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete order with not deleted printed items.");
 
 			if (Services.Orders.DoesOrderHaveProcessedPayments(order))
-				throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete order with processed payments.");
+				throw new IxteMexApiV8::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete order with processed payments.");
 
 			if (NeedToCheckSession(order, checkSession))
 			{
 				if (Services.LocalDevices.IsWaiterStation)
-					throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete order with new or deleted items on waiter station. Need cash server station.");
+					throw new IxteMexApiV8::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete order with new or deleted items on waiter station. Need cash server station.");
 
 				if (!Services.CafeSessions.IsAllCafeSessionsOpen)
-					throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete order with new or deleted items with some closed cafe sessions. Need all cafe sessions be opened.");
+					throw new IxteMexApiV8::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete order with new or deleted items with some closed cafe sessions. Need all cafe sessions be opened.");
 			}
 
 			// Unprinted items do not block deletion; they require the user to hold the permission
@@ -65,7 +69,7 @@ namespace IxteMex.Api.V8
 			// A positive prepay sum always blocks deletion, even after every other check has
 			// passed.
 			if (order.GetPrepaySum() > 0)
-				throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete order with prepay.");
+				throw new IxteMexApiV8::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete order with prepay.");
 		}
 
 		/// <summary>
@@ -83,9 +87,9 @@ namespace IxteMex.Api.V8
 			return (order.Items.Count > 0 || order.RemovedOrderItems.Count > 0) && !Services.Orders.CanDeleteOutOfSession(order);
 		}
 
-		private static IEnumerable<CashServer.Services.Data.IPaymentType> GetPaymentTypesToPayOutOnUser()
+		private static IEnumerable<Brarovo.CashServer.Services.Data.IPaymentType> GetPaymentTypesToPayOutOnUser()
 		{
-			return Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IPaymentType>().Where(p => p.IsPayOnWaiterAllowed(false));
+			return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>().Where(p => p.IsPayOnWaiterAllowed(false));
 		}
 
 		private static decimal GetPrice(IProduct product, IProductSize productSize, IClientPriceCategory priceCategory, DateTime pricingTime)
@@ -98,7 +102,7 @@ namespace IxteMex.Api.V8
 			return Services.ServerEntities.GetAllNotDeleted<IProductSize>(size => ReferenceEquals(size.Scale, scale));
 		}
 
-		private static List<List<IOrderCookingItem>> GetOrderItemProductGroups(CashServer.Services.Data.Orders.IBaseOrderEntity order)
+		private static List<List<IOrderCookingItem>> GetOrderItemProductGroups(Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order)
 		{
 			var projector = new Projector();
 			return order.Items.GroupBy(orderItem => orderItem.GuestId)
@@ -114,7 +118,7 @@ namespace IxteMex.Api.V8
 		/// Returns the order itself as a single-element sequence when no split applies; otherwise
 		/// one order per cash register. All work happens while the order lock is held.
 		/// </summary>
-		private IEnumerable<CashServer.Services.Data.Orders.IBaseOrderEntity> SplitOrderBetweenCashRegisters(IUser user, CashServer.Services.Data.Orders.IBaseOrderEntity order)
+		private IEnumerable<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity> SplitOrderBetweenCashRegisters(IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order)
 		{
 			using (var locker = GetLockSilent(order))
 			{
@@ -123,7 +127,7 @@ namespace IxteMex.Api.V8
 				IxteMex.Api.V8.Editors.EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
 				IxteMex.Api.V8.Editors.EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
 				if (order is IDeliveryOrder)
-					throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot split delivery order.");
+					throw new IxteMexApiV8::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot split delivery order.");
 
 				var orderBuilder = order.CreateBuilder();
 				IxteMex.Api.V8.Editors.EditSessionWriter.CheckOrderAccessPermissions(orderBuilder, user);
@@ -140,7 +144,7 @@ namespace IxteMex.Api.V8
 				{
 					fiscalCashRegister = Services.Orders.TryGetCashRegisterForReturnFiscalChequeBeforePayment(order);
 					if (fiscalCashRegister == null)
-						throw new IxteMex.Api.Exceptions.ConstraintViolationException(string.Format("Fiscalized order {0} cannot be splited. Cash register for return fiscal cheque is not found.", order.Id));
+						throw new IxteMexApiV8::IxteMex.Api.Exceptions.ConstraintViolationException(string.Format("Fiscalized order {0} cannot be splited. Cash register for return fiscal cheque is not found.", order.Id));
 				}
 				IReadOnlyCollection<OrderPaymentInfo> paymentInfos;
 				try
@@ -152,7 +156,7 @@ namespace IxteMex.Api.V8
 				}
 				catch (CashRegisterOperationException e)
 				{
-					throw new IxteMex.Api.Exceptions.DeviceException(string.Format("Fiscalized order {0} cannot be splited. {1}", order.Id, e.Message));
+					throw new IxteMexApiV8::IxteMex.Api.Exceptions.DeviceException(string.Format("Fiscalized order {0} cannot be splited. {1}", order.Id, e.Message));
 				}
 
 				// The per-register payment infos are disposed right away; only their order
@@ -168,16 +172,16 @@ namespace IxteMex.Api.V8
 		/// Mirrors the early exits of SplitOrderBetweenCashRegisters so the answer matches what a
 		/// split would do. With no split, the point of sale is the local default.
 		/// </summary>
-		private IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto NeedToSplitOrderBeforePayment(IBaseOrder order)
+		private IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto NeedToSplitOrderBeforePayment(IBaseOrder order)
 		{
 			IxteMex.Api.V8.Editors.EditSessionWriter.CheckOrderStatusIsOpen(order.Status);
 			IxteMex.Api.V8.Editors.EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
 
 			var projector = new Projector();
 			if (Services.LocalDevices.IsWaiterStation || !Services.Config.Group.Current.AllowFiscalGroupOverride.NeedSplitOrderBetweenCashRegisters || Services.Orders.GetIncludedItems(order).IsEmpty())
-				return new IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto()
+				return new IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto()
 						   {
-							   CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult.Unsplit,
+							   CheckSplitRequiredResult = IxteMexApiV8::IxteMex.Api.Data.Orders.CheckSplitRequiredResult.Unsplit,
 							   PointOfSale = projector.CreateFrom(Services.LocalDevices.DefaultPointOfSale)
 						   };
 
@@ -190,11 +194,11 @@ namespace IxteMex.Api.V8
 			// Two or more payment infos mean the order spans registers; whether the cashier is
 			// asked first depends on the group setting, and no point of sale is returned.
 			if (model.PaymentInfos.Count >= 2)
-				return new IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto()
+				return new IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto()
 						   {
 							   CheckSplitRequiredResult = group.AskCashierForMultiCashRegisterPayment
-								   ? IxteMex.Api.Data.Orders.CheckSplitRequiredResult.ChooseDefaultPaymentType
-								   : IxteMex.Api.Data.Orders.CheckSplitRequiredResult.Split,
+								   ? IxteMexApiV8::IxteMex.Api.Data.Orders.CheckSplitRequiredResult.ChooseDefaultPaymentType
+								   : IxteMexApiV8::IxteMex.Api.Data.Orders.CheckSplitRequiredResult.Split,
 							   PointOfSale = null
 						   };
 
@@ -204,9 +208,9 @@ namespace IxteMex.Api.V8
 			// whatever the projector makes of that.
 			var pointOfSale = Services.CashRegister.TryGetPointOfSaleByCashRegister(cashRegister);
 
-			return new IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto()
+			return new IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects.CheckSplitResultDto()
 					   {
-						   CheckSplitRequiredResult = IxteMex.Api.Data.Orders.CheckSplitRequiredResult.Unsplit,
+						   CheckSplitRequiredResult = IxteMexApiV8::IxteMex.Api.Data.Orders.CheckSplitRequiredResult.Unsplit,
 						   PointOfSale = projector.CreateFrom(pointOfSale)
 					   };
 		}
@@ -246,7 +250,7 @@ namespace IxteMex.Api.V8
 		{
 			var order = TryGetPreliminaryOrderById(id);
 			if (order == null)
-				throw new EntityNotFoundException(id, typeof(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+				throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 
 			return order;
 		}
@@ -290,7 +294,7 @@ namespace IxteMex.Api.V8
 		{
 			var orderService = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(orderId);
 			if (orderService == null || orderService.Deleted)
-				throw new EntityNotFoundException(orderId, typeof(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+				throw new EntityNotFoundException(orderId, typeof(IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 
 			CheckPreliminaryOrderNumber(newNumber);
 			CheckPreliminaryOrderOriginName(newOriginName);
@@ -305,7 +309,7 @@ namespace IxteMex.Api.V8
 			}
 			catch (OrderWasDeletedException)
 			{
-				throw new EntityNotFoundException(orderService.Id, typeof(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
+				throw new EntityNotFoundException(orderService.Id, typeof(IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 			}
 			catch (ProductNotFoundException e)
 			{
@@ -317,7 +321,7 @@ namespace IxteMex.Api.V8
 			}
 		}
 
-		private static Guid GetPreliminaryOrderSource(IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
+		private static Guid GetPreliminaryOrderSource(IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
 		{
 			return order.Id;
 		}

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV8;
 using IxteMex.Api.Data;
 using System;
 using log4net;
 using Brarovo.Framework.Common.Log;
 using Brarovo.CashServer.Services;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using Brd = IxteMex.Api.Data.Brd;
 using Payments = IxteMex.Api.Data.Payments;
 using Taxes = IxteMex.Api.Data.Taxes;
@@ -11,13 +13,14 @@ using Device = IxteMex.Api.Data.Device;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         /// <summary>
         /// Returns the server region record for a public region. It throws ArgumentNullException
         /// for a null region and EntityNotFoundException when no record has its Id.
         /// </summary>
-        internal CashServer.Services.Data.IRegion GetRegionSource(Brd.IRegion region)
+        internal Brarovo.CashServer.Services.Data.IRegion GetRegionSource(Brd.IRegion region)
         {
             // The id is read through a null check inside the trace so that a null argument is
             // still logged as "with " followed by nothing, instead of failing with a
@@ -31,7 +34,7 @@ namespace IxteMex.Api.V8
 
             // The lookup is keyed only by the public entity's Id, so any object with a matching Id
             // resolves to the same server record.
-            var regionSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(region.Id);
+            var regionSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(region.Id);
 
             // Only a missing record reaches this point, because the argument was already checked
             // for null. The exception carries both the requested id and the public interface type.
@@ -48,14 +51,14 @@ namespace IxteMex.Api.V8
         /// ArgumentNullException, so callers must always pass an entity and check only the result
         /// for null.
         /// </summary>
-        internal CashServer.Services.Data.IRegion TryGetRegionSource(Brd.IRegion region)
+        internal Brarovo.CashServer.Services.Data.IRegion TryGetRegionSource(Brd.IRegion region)
         {
             Log.Trace("Start method TryGetRegion with " + (region == null ? (Guid?) null : region.Id));
 
             if (region == null)
                 throw new ArgumentNullException(nameof(region));
 
-            var regionSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IRegion>(region.Id);
+            var regionSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(region.Id);
 
             // When no record matches, regionSource is null and string concatenation turns it into
             // an empty string. The trace then ends in "with " and nothing more, rather than
@@ -68,14 +71,14 @@ namespace IxteMex.Api.V8
         /// Returns the server city record for a public city. It throws ArgumentNullException for a
         /// null argument and EntityNotFoundException when the record is missing.
         /// </summary>
-        internal CashServer.Services.Data.ICity GetCitySource(Brd.ICity city)
+        internal Brarovo.CashServer.Services.Data.ICity GetCitySource(Brd.ICity city)
         {
             Log.Trace("Start method GetCity with " + (city == null ? (Guid?) null : city.Id));
 
             if (city == null)
                 throw new ArgumentNullException(nameof(city));
 
-            var citySource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICity>(city.Id);
+            var citySource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(city.Id);
 
             if (citySource == null)
                 throw new EntityNotFoundException(city.Id, typeof (Brd.ICity));
@@ -84,14 +87,14 @@ namespace IxteMex.Api.V8
             return citySource;
         }
 
-        internal CashServer.Services.Data.ICity TryGetCitySource(Brd.ICity city)
+        internal Brarovo.CashServer.Services.Data.ICity TryGetCitySource(Brd.ICity city)
         {
             Log.Trace("Start method TryGetCity with " + (city == null ? (Guid?) null : city.Id));
 
             if (city == null)
                 throw new ArgumentNullException(nameof(city));
 
-            var citySource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICity>(city.Id);
+            var citySource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(city.Id);
 
             Log.Trace("End method TryGetCity with " + citySource);
             return citySource;
@@ -101,7 +104,7 @@ namespace IxteMex.Api.V8
         /// Returns the server street record for a public street. It throws on a null argument or
         /// when the record is missing.
         /// </summary>
-        internal CashServer.Services.Data.IStreetEntity GetStreetSource(Brd.IStreet street)
+        internal Brarovo.CashServer.Services.Data.IStreetEntity GetStreetSource(Brd.IStreet street)
         {
             Log.Trace("Start method GetStreet with " + (street == null ? (Guid?) null : street.Id));
 
@@ -110,7 +113,7 @@ namespace IxteMex.Api.V8
 
             // Streets are resolved from CommonEntities, not ServerEntities as regions and cities
             // are. Switching this collection would make every street lookup come back empty.
-            var streetSource = ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.IStreetEntity>(street.Id);
+            var streetSource = ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(street.Id);
 
             if (streetSource == null)
                 throw new EntityNotFoundException(street.Id, typeof (Brd.IStreet));
@@ -119,14 +122,14 @@ namespace IxteMex.Api.V8
             return streetSource;
         }
 
-        internal CashServer.Services.Data.IStreetEntity TryGetStreetSource(Brd.IStreet street)
+        internal Brarovo.CashServer.Services.Data.IStreetEntity TryGetStreetSource(Brd.IStreet street)
         {
             Log.Trace("Start method TryGetStreet with " + (street == null ? (Guid?) null : street.Id));
 
             if (street == null)
                 throw new ArgumentNullException(nameof(street));
 
-            var streetSource = ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.IStreetEntity>(street.Id);
+            var streetSource = ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(street.Id);
 
             Log.Trace("End method TryGetStreet with " + streetSource);
             return streetSource;
@@ -136,7 +139,7 @@ namespace IxteMex.Api.V8
         /// Returns the server customer record for a public client. It throws on a null argument or
         /// when the record is missing.
         /// </summary>
-        internal CashServer.Services.Data.ICustomerEntity GetClientSource(Brd.IClient client)
+        internal Brarovo.CashServer.Services.Data.ICustomerEntity GetClientSource(Brd.IClient client)
         {
             Log.Trace("Start method GetClient with " + (client == null ? (Guid?) null : client.Id));
 
@@ -145,7 +148,7 @@ namespace IxteMex.Api.V8
 
             // Customers are also stored in CommonEntities. The public type is IClient, but the
             // server type is ICustomerEntity, so the two names do not match across the boundary.
-            var clientSource = ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.ICustomerEntity>(client.Id);
+            var clientSource = ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(client.Id);
 
             // The exception names the public Brd.IClient type, not the server type. This way the
             // error refers to the entity the extension passed in.
@@ -156,20 +159,20 @@ namespace IxteMex.Api.V8
             return clientSource;
         }
 
-        internal CashServer.Services.Data.ICustomerEntity TryGetClientSource(Brd.IClient client)
+        internal Brarovo.CashServer.Services.Data.ICustomerEntity TryGetClientSource(Brd.IClient client)
         {
             Log.Trace("Start method TryGetClient with " + (client == null ? (Guid?) null : client.Id));
 
             if (client == null)
                 throw new ArgumentNullException(nameof(client));
 
-            var clientSource = ServiceFactory.Instance.CommonEntities.TryGet<CashServer.Services.Data.ICustomerEntity>(client.Id);
+            var clientSource = ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(client.Id);
 
             Log.Trace("End method TryGetClient with " + clientSource);
             return clientSource;
         }
 
-        internal CashServer.Services.Data.IMarketingSource GetMarketingSourceSource(Brd.IMarketingSource marketingSource)
+        internal Brarovo.CashServer.Services.Data.IMarketingSource GetMarketingSourceSource(Brd.IMarketingSource marketingSource)
         {
             Log.Trace("Start method GetMarketingSource with " + (marketingSource == null ? (Guid?) null : marketingSource.Id));
 
@@ -179,7 +182,7 @@ namespace IxteMex.Api.V8
             // The marketing source is resolved from ServerEntities by Id. It keeps the same
             // pattern as the other lookups: check for null, look up, then throw if nothing is
             // found.
-            var surveyItemSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMarketingSource>(marketingSource.Id);
+            var surveyItemSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(marketingSource.Id);
 
             if (surveyItemSource == null)
                 throw new EntityNotFoundException(marketingSource.Id, typeof (Brd.IMarketingSource));
@@ -188,20 +191,20 @@ namespace IxteMex.Api.V8
             return surveyItemSource;
         }
 
-        internal CashServer.Services.Data.IMarketingSource TryGetMarketingSourceSource(Brd.IMarketingSource marketingSource)
+        internal Brarovo.CashServer.Services.Data.IMarketingSource TryGetMarketingSourceSource(Brd.IMarketingSource marketingSource)
         {
             Log.Trace("Start method TryGetMarketingSource with " + (marketingSource == null ? (Guid?) null : marketingSource.Id));
 
             if (marketingSource == null)
                 throw new ArgumentNullException(nameof(marketingSource));
 
-            var surveyItemSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IMarketingSource>(marketingSource.Id);
+            var surveyItemSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(marketingSource.Id);
 
             Log.Trace("End method TryGetMarketingSource with " + surveyItemSource);
             return surveyItemSource;
         }
 
-        internal CashServer.Services.Data.Survey.ISurveyItem GetSurveyItemSource(Brd.ISurveyItem surveyItem)
+        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem GetSurveyItemSource(Brd.ISurveyItem surveyItem)
         {
             Log.Trace("Start method GetSurveyItem with " + (surveyItem == null ? (Guid?) null : surveyItem.Id));
 
@@ -210,7 +213,7 @@ namespace IxteMex.Api.V8
 
             // Survey items come from the Survey sub-namespace of the server data. They are still
             // stored in ServerEntities.
-            var surveyItemSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
+            var surveyItemSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
 
             if (surveyItemSource == null)
                 throw new EntityNotFoundException(surveyItem.Id, typeof (Brd.ISurveyItem));
@@ -219,14 +222,14 @@ namespace IxteMex.Api.V8
             return surveyItemSource;
         }
 
-        internal CashServer.Services.Data.Survey.ISurveyItem TryGetSurveyItemSource(Brd.ISurveyItem surveyItem)
+        internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem TryGetSurveyItemSource(Brd.ISurveyItem surveyItem)
         {
             Log.Trace("Start method TryGetSurveyItem with " + (surveyItem == null ? (Guid?) null : surveyItem.Id));
 
             if (surveyItem == null)
                 throw new ArgumentNullException(nameof(surveyItem));
 
-            var surveyItemSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
+            var surveyItemSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
 
             Log.Trace("End method TryGetSurveyItem with " + surveyItemSource);
             return surveyItemSource;
@@ -236,7 +239,7 @@ namespace IxteMex.Api.V8
         /// Returns the server payment type for a public payment type. It throws on a null argument
         /// or when the record is missing.
         /// </summary>
-        internal CashServer.Services.Data.IPaymentType GetPaymentTypeSource(Payments.IPaymentType paymentType)
+        internal Brarovo.CashServer.Services.Data.IPaymentType GetPaymentTypeSource(Payments.IPaymentType paymentType)
         {
             Log.Trace("Start method GetPaymentType with " + (paymentType == null ? (Guid?) null : paymentType.Id));
 
@@ -245,7 +248,7 @@ namespace IxteMex.Api.V8
 
             // Payment types and donation types below both belong to the Payments namespace on the
             // public side. Each is mapped to its own server type.
-            var paymentTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(paymentType.Id);
+            var paymentTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(paymentType.Id);
 
             if (paymentTypeSource == null)
                 throw new EntityNotFoundException(paymentType.Id, typeof (Payments.IPaymentType));
@@ -254,14 +257,14 @@ namespace IxteMex.Api.V8
             return paymentTypeSource;
         }
 
-        internal CashServer.Services.Data.IPaymentType TryGetPaymentTypeSource(Payments.IPaymentType paymentType)
+        internal Brarovo.CashServer.Services.Data.IPaymentType TryGetPaymentTypeSource(Payments.IPaymentType paymentType)
         {
             Log.Trace("Start method TryGetPaymentType with " + (paymentType == null ? (Guid?) null : paymentType.Id));
 
             if (paymentType == null)
                 throw new ArgumentNullException(nameof(paymentType));
 
-            var paymentTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(paymentType.Id);
+            var paymentTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(paymentType.Id);
 
             Log.Trace("End method TryGetPaymentType with " + paymentTypeSource);
             return paymentTypeSource;
@@ -271,14 +274,14 @@ namespace IxteMex.Api.V8
         /// Returns the server donation type for a public donation type. It throws on a null
         /// argument or when the record is missing.
         /// </summary>
-        internal CashServer.Services.Data.IDonationType GetDonationTypeSource(Payments.IDonationType donationType)
+        internal Brarovo.CashServer.Services.Data.IDonationType GetDonationTypeSource(Payments.IDonationType donationType)
         {
             Log.Trace("Start method GetDonationType with " + (donationType == null ? (Guid?)null : donationType.Id));
 
             if (donationType == null)
                 throw new ArgumentNullException(nameof(donationType));
 
-            var donationTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDonationType>(donationType.Id);
+            var donationTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDonationType>(donationType.Id);
 
             if (donationTypeSource == null)
                 throw new EntityNotFoundException(donationType.Id, typeof(Payments.IDonationType));
@@ -287,20 +290,20 @@ namespace IxteMex.Api.V8
             return donationTypeSource;
         }
 
-        internal CashServer.Services.Data.IDonationType TryGetDonationTypeSource(Payments.IDonationType donationType)
+        internal Brarovo.CashServer.Services.Data.IDonationType TryGetDonationTypeSource(Payments.IDonationType donationType)
         {
             Log.Trace("Start method TryGetDonationType with " + (donationType == null ? (Guid?)null : donationType.Id));
 
             if (donationType == null)
                 throw new ArgumentNullException(nameof(donationType));
 
-            var donationTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IDonationType>(donationType.Id);
+            var donationTypeSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDonationType>(donationType.Id);
 
             Log.Trace("End method TryGetDonationType with " + donationTypeSource);
             return donationTypeSource;
         }
 
-        internal CashServer.Services.Data.ITaxCategory GetTaxCategorySource(Taxes.ITaxCategory taxCategory)
+        internal Brarovo.CashServer.Services.Data.ITaxCategory GetTaxCategorySource(Taxes.ITaxCategory taxCategory)
         {
             Log.Trace("Start method GetTaxCategory with " + (taxCategory == null ? (Guid?)null : taxCategory.Id));
 
@@ -309,7 +312,7 @@ namespace IxteMex.Api.V8
 
             // A tax category that is unknown to the server makes this method throw, while
             // TryGetTaxCategorySource returns null for the same input.
-            var taxCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITaxCategory>(taxCategory.Id);
+            var taxCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(taxCategory.Id);
 
             if (taxCategorySource == null)
                 throw new EntityNotFoundException(taxCategory.Id, typeof(Taxes.ITaxCategory));
@@ -318,20 +321,20 @@ namespace IxteMex.Api.V8
             return taxCategorySource;
         }
 
-        internal CashServer.Services.Data.ITaxCategory TryGetTaxCategorySource(Taxes.ITaxCategory taxCategory)
+        internal Brarovo.CashServer.Services.Data.ITaxCategory TryGetTaxCategorySource(Taxes.ITaxCategory taxCategory)
         {
             Log.Trace("Start method TryGetTaxCategory with " + (taxCategory == null ? (Guid?)null : taxCategory.Id));
 
             if (taxCategory == null)
                 throw new ArgumentNullException(nameof(taxCategory));
 
-            var taxCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITaxCategory>(taxCategory.Id);
+            var taxCategorySource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(taxCategory.Id);
 
             Log.Trace("End method TryGetTaxCategory with " + taxCategorySource);
             return taxCategorySource;
         }
 
-        internal CashServer.Services.Data.ICashRegister GetCashRegisterInfoSource(Device.ICashRegisterInfo cashRegisterInfo)
+        internal Brarovo.CashServer.Services.Data.ICashRegister GetCashRegisterInfoSource(Device.ICashRegisterInfo cashRegisterInfo)
         {
             Log.Trace("Start method GetCashRegisterInfo with " + (cashRegisterInfo == null ? (Guid?) null : cashRegisterInfo.Id));
 
@@ -340,7 +343,7 @@ namespace IxteMex.Api.V8
 
             // The public ICashRegisterInfo maps to the server's ICashRegister. The trace and
             // exception texts keep the public "CashRegisterInfo" name.
-            var cashRegisterInfoSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICashRegister>(cashRegisterInfo.Id);
+            var cashRegisterInfoSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(cashRegisterInfo.Id);
 
             if (cashRegisterInfoSource == null)
                 throw new EntityNotFoundException(cashRegisterInfo.Id, typeof (Device.ICashRegisterInfo));
@@ -349,7 +352,7 @@ namespace IxteMex.Api.V8
             return cashRegisterInfoSource;
         }
 
-        internal CashServer.Services.Data.ICashRegister TryGetCashRegisterInfoSource(Device.ICashRegisterInfo cashRegisterInfo)
+        internal Brarovo.CashServer.Services.Data.ICashRegister TryGetCashRegisterInfoSource(Device.ICashRegisterInfo cashRegisterInfo)
         {
             Log.Trace("Start method TryGetCashRegisterInfo with " + (cashRegisterInfo == null ? (Guid?) null : cashRegisterInfo.Id));
 
@@ -358,13 +361,13 @@ namespace IxteMex.Api.V8
 
             // Null is returned when no cash register has this Id. Only a null argument throws
             // here.
-            var cashRegisterInfoSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICashRegister>(cashRegisterInfo.Id);
+            var cashRegisterInfoSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(cashRegisterInfo.Id);
 
             Log.Trace("End method TryGetCashRegisterInfo with " + cashRegisterInfoSource);
             return cashRegisterInfoSource;
         }
 
-        internal CashServer.Services.Data.IPrintingDevice GetPrintingDeviceInfoSource(Device.IPrintingDeviceInfo printingDeviceInfo)
+        internal Brarovo.CashServer.Services.Data.IPrintingDevice GetPrintingDeviceInfoSource(Device.IPrintingDeviceInfo printingDeviceInfo)
         {
             Log.Trace("Start method GetPrintingDeviceInfo with " + (printingDeviceInfo == null ? (Guid?)null : printingDeviceInfo.Id));
 
@@ -373,7 +376,7 @@ namespace IxteMex.Api.V8
 
             // The public IPrintingDeviceInfo maps to the server's IPrintingDevice, again resolved
             // by Id from ServerEntities.
-            var printingDeviceInfoSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPrintingDevice>(printingDeviceInfo.Id);
+            var printingDeviceInfoSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPrintingDevice>(printingDeviceInfo.Id);
 
             if (printingDeviceInfoSource == null)
                 throw new EntityNotFoundException(printingDeviceInfo.Id, typeof(Device.IPrintingDeviceInfo));
@@ -382,7 +385,7 @@ namespace IxteMex.Api.V8
             return printingDeviceInfoSource;
         }
 
-        internal CashServer.Services.Data.IPrintingDevice TryGetPrintingDeviceInfoSource(Device.IPrintingDeviceInfo printingDeviceInfo)
+        internal Brarovo.CashServer.Services.Data.IPrintingDevice TryGetPrintingDeviceInfoSource(Device.IPrintingDeviceInfo printingDeviceInfo)
         {
             Log.Trace("Start method TryGetPrintingDeviceInfo with " + (printingDeviceInfo == null ? (Guid?)null : printingDeviceInfo.Id));
 
@@ -391,7 +394,7 @@ namespace IxteMex.Api.V8
 
             // Null is returned when no printing device has this Id. Callers have to handle that
             // case themselves.
-            var printingDeviceInfoSource = ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPrintingDevice>(printingDeviceInfo.Id);
+            var printingDeviceInfoSource = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPrintingDevice>(printingDeviceInfo.Id);
 
             Log.Trace("End method TryGetPrintingDeviceInfo with " + printingDeviceInfoSource);
             return printingDeviceInfoSource;

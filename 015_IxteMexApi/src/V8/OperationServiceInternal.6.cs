@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -8,10 +9,12 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Editors;
+using IxteMexApiV8::IxteMex.Api.Data.Search;
+using IxteMexApiV8::IxteMex.Api.Editors;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
@@ -24,6 +27,7 @@ using Brarovo.CashServer.Services.Helpers;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		private byte[] CallExternalOperation(int pluginModuleId, string serviceName, string operationName, byte[] request, Brarovo.CashServer.Services.Data.ITerminal terminal) =>
@@ -218,8 +222,8 @@ namespace IxteMex.Api.V8
 			}
 		}
 
-		private void ProcessPrepay(IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order, IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem,
-			IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
+		private void ProcessPrepay(IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order, IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem,
+			IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMexApiV8::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
 		{
 			if (order == null)
 				throw new ArgumentNullException(nameof(order));

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,21 +14,22 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Core.Futures;
 using Brarovo.Framework.Security.Authorization.Membership;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Search;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Print;
+using IxteMexApiV8::IxteMex.Api.Data.Search;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Editors;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Localization;
 using Brarovo.Data.Services.Exchange;
-using ICity = IxteMex.Api.Data.Brd.ICity;
+using ICity = IxteMexApiV8::IxteMex.Api.Data.Brd.ICity;
 using IModifierSchema = Brarovo.CashServer.Services.Data.IModifierSchema;
-using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
+using IProductGroup = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductGroup;
 using Brarovo.Data.Services;
 using PluginContext = IxteMex.Api.V8.Data.PluginContext;
 using Store = Brarovo.Data.Store;
@@ -41,9 +43,9 @@ using IxteMex.Api.V8.Data;
 using Brarovo.CashServer.Services.Data.Orders.Operations;
 using Brarovo.CashServer.Services.Data.OrderSearch.MethodResults;
 using Brarovo.Data.Services.Exchange.Braratro.Client;
-using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
-using IProductScale = IxteMex.Api.Data.Assortment.IProductScale;
+using IProductSize = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductSize;
+using IProduct = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct;
+using IProductScale = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductScale;
 using System.Runtime.CompilerServices;
 using Brarovo.CashServer.Services.Data.Stock.Operations;
 using Brarovo.CashServer.Services.Data.Stock;
@@ -54,14 +56,15 @@ using Brarovo.Data.Services.Exchange.Braratro.OrderHistory.Response;
 using System.Xml.Serialization;
 using Brarovo.CashServer.Services.Data.Payments;
 using Brarovo.CashServer.Services.Data.Payments.Operations;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
 using Brarovo.Framework.Localization;
 using Brarovo.Framework.Security.Authorization;
-using IStreet = IxteMex.Api.Data.Brd.IStreet;
+using IStreet = IxteMexApiV8::IxteMex.Api.Data.Brd.IStreet;
 using Client = IxteMex.Core.Services.MaterialValues.Data.Client;
 using Property = IxteMex.Core.Services.MaterialValues.Data.Property;
 using Brarovo.Data.Services.Exchange.Braratro.Client.DTO;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IInternalPaymentDataExtension = Brarovo.CashServer.Services.Data.Payments.IInternalPaymentDataExtension;
 using IxteMex.Core.Services.MaterialValues.Data;
 using Brarovo.CashServer.Services.Data.Brd;
@@ -74,6 +77,7 @@ using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     #pragma warning disable 612
     sealed partial class OperationServiceInternal: DisconnectableMarshalByRefObject, IOperationServiceInternal
     {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 #region using
 
 using System;
@@ -11,7 +12,9 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
 
@@ -19,23 +22,24 @@ using IBaseOrderBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.IBas
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using PrepayStatus = Brarovo.CashServer.Services.Data.PrepayStatus;
 
-using ApiOrderServiceItem = IxteMex.Api.Data.Orders.IOrderServiceItem;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using ApiOrderServiceItem = IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderServiceItem;
+using ChequeAdditionalInfo = IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 
 #endregion using
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region delete methods
 
         private void DeletePrepayInternal(
-            CashServer.Services.Data.IUser user,
-            CashServer.Services.Data.Orders.IBaseOrderEntity order,
-            CashServer.Services.Data.IPaymentItem item,
-            (PrepayStatus status, CashServer.Services.Data.ICafeSession session) statusAndSession,
-            CashServer.Services.Data.LockInfo.ILockedObjectsToken token,
+            Brarovo.CashServer.Services.Data.IUser user,
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order,
+            Brarovo.CashServer.Services.Data.IPaymentItem item,
+            (PrepayStatus status, Brarovo.CashServer.Services.Data.ICafeSession session) statusAndSession,
+            Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token,
             bool isPrepayReturnFiscal,
             ChequeAdditionalInfo chequeAdditionalInfo)
         {
@@ -55,7 +59,7 @@ namespace IxteMex.Api.V8
             EditSessionWriter.CheckOrderHasNoFiscalizationError(order);
             // Prices are taken from the builder, so they reflect the order state that DeletePrepay
             // will work on.
-            var prices = CashServer.Services.ServiceFactory.Instance.PriceList.CalculateOrGetFixedPriceInfos(builder);
+            var prices = Brarovo.CashServer.Services.ServiceFactory.Instance.PriceList.CalculateOrGetFixedPriceInfos(builder);
             try
             {
                 Services.Orders.DeletePrepay(
@@ -90,13 +94,13 @@ namespace IxteMex.Api.V8
         }
 
         private void UnprocessPaymentInternal(
-            CashServer.Services.Data.IUser user,
-            CashServer.Services.Data.Orders.IBaseOrderEntity order,
+            Brarovo.CashServer.Services.Data.IUser user,
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order,
             ChequeAdditionalInfo chequeAdditionalInfo,
             bool isReturnUnfiscalWhenCannotReturnFiscal,
-            CashServer.Services.Data.IPaymentItem paymentItem,
-            CashServer.Services.Data.LockInfo.ILockHolder lh,
-            (PrepayStatus status, CashServer.Services.Data.ICafeSession session) statusAndSession)
+            Brarovo.CashServer.Services.Data.IPaymentItem paymentItem,
+            Brarovo.CashServer.Services.Data.LockInfo.ILockHolder lh,
+            (PrepayStatus status, Brarovo.CashServer.Services.Data.ICafeSession session) statusAndSession)
         {
             var (prepayStatus, session) = statusAndSession;
 
@@ -106,12 +110,12 @@ namespace IxteMex.Api.V8
 
                 // The fiscal decision depends on the prepay status, on whether the order is a
                 // delivery, and on whether the caller allows an unfiscal return as a fallback.
-                var isPrepayReturnFiscal = IsPrepayReturnFiscal(paymentItem, prepayStatus, order is CashServer.Services.Data.Deliveries.IDeliveryOrderEntity,
+                var isPrepayReturnFiscal = IsPrepayReturnFiscal(paymentItem, prepayStatus, order is Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity,
                     isReturnUnfiscalWhenCannotReturnFiscal);
                 var cashMoneyInCashRegister = session.GetCalculatedBookCash();
                 // A fiscal cash return pays money out of the drawer, so its sum may not exceed the
                 // calculated book cash. Non-cash types and unfiscal returns skip this limit.
-                if (paymentItem.Type is CashServer.Services.Data.ICashPaymentType && isPrepayReturnFiscal &&
+                if (paymentItem.Type is Brarovo.CashServer.Services.Data.ICashPaymentType && isPrepayReturnFiscal &&
                     paymentItem.Sum > cashMoneyInCashRegister)
                 {
                     throw new ConstraintViolationException(
@@ -152,7 +156,7 @@ namespace IxteMex.Api.V8
         /// lock. Every failure that is not a FrontApiException is wrapped in
         /// PaymentActionFailedException.
         /// </summary>
-        private void UnprocessPayment(CashServer.Services.Data.IUser user, CashServer.Services.Data.Orders.IBaseOrderEntity order, IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
+        private void UnprocessPayment(Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order, IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
         {
             try
             {
@@ -215,9 +219,9 @@ namespace IxteMex.Api.V8
         /// on the default cash register's current session, not on the session where it was paid.
         /// </summary>
         private void DeleteDonation(
-            CashServer.Services.Data.IUser user,
-            CashServer.Services.Data.Orders.IBaseOrderEntity orderFront,
-            IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem)
+            Brarovo.CashServer.Services.Data.IUser user,
+            Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity orderFront,
+            IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem)
         {
             if (orderFront == null)
             {
@@ -317,10 +321,10 @@ namespace IxteMex.Api.V8
         /// Builds receipt markup for a cheque task. Prices and taxes are computed only for orders
         /// that exist and are closed, and are null otherwise.
         /// </summary>
-        private IxteMex.Api.Data.Print.Document GetReceiptMarkup(
-            IxteMex.Api.Data.Device.Tasks.ChequeTask chequeTask,
-            IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions,
-            IxteMex.Api.Data.Device.ICashRegisterInfo apiCashRegister)
+        private IxteMexApiV8::IxteMex.Api.Data.Print.Document GetReceiptMarkup(
+            IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.ChequeTask chequeTask,
+            IxteMexApiV8::IxteMex.Api.Data.Device.CashRegisterChequeExtensions apiChequeExtensions,
+            IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo apiCashRegister)
         {
             if (chequeTask == null)
             {
@@ -332,10 +336,10 @@ namespace IxteMex.Api.V8
                 throw new ArgumentNullException(nameof(apiCashRegister));
             }
 
-            var order = Services.FrontEntities.TryGet<CashServer.Services.Data.Orders.IBaseOrderEntity>(chequeTask.OrderId);
+            var order = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(chequeTask.OrderId);
 
-            CashServer.Services.Data.PriceList.IOrderTaxes orderTaxes = null;
-            CashServer.Services.Data.PriceList.IOrderPrices orderPrices = null;
+            Brarovo.CashServer.Services.Data.PriceList.IOrderTaxes orderTaxes = null;
+            Brarovo.CashServer.Services.Data.PriceList.IOrderPrices orderPrices = null;
             if (order?.CloseInfo != null)
             {
                 orderPrices = Services.PriceList.CalculateOrGetFixedPriceInfos(order);
@@ -347,9 +351,9 @@ namespace IxteMex.Api.V8
 
             // If no extensions are supplied, an empty extensions object is used so the markup
             // builder never receives null.
-            var extensions = apiChequeExtensions != null ? apiChequeExtensions.ConvertToBrarovo() : new CashServer.Services.Data.CashRegisterChequeExtensions();
-            var realCashRegister = Services.ServerEntities.Get<CashServer.Services.Data.ICashRegister>(apiCashRegister.Id);
-            var markup = new IxteMex.Api.Data.Print.Document
+            var extensions = apiChequeExtensions != null ? apiChequeExtensions.ConvertToBrarovo() : new Brarovo.CashServer.Services.Data.CashRegisterChequeExtensions();
+            var realCashRegister = Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.ICashRegister>(apiCashRegister.Id);
+            var markup = new IxteMexApiV8::IxteMex.Api.Data.Print.Document
             {
                 Markup =
                         Services.CashCheques.GetReceiptMarkup(
@@ -363,7 +367,7 @@ namespace IxteMex.Api.V8
         /// the report is looked up among the available reports, and a null register is passed
         /// through unchanged.
         /// </summary>
-        private IxteMex.Api.Data.Print.Document GetReportMarkupById(string reportId, CashServer.Services.Data.ICashRegister cashRegister)
+        private IxteMexApiV8::IxteMex.Api.Data.Print.Document GetReportMarkupById(string reportId, Brarovo.CashServer.Services.Data.ICashRegister cashRegister)
         {
             if (reportId == null)
             {
@@ -372,7 +376,7 @@ namespace IxteMex.Api.V8
 
             Log.Debug($@"Plugin “{plugin.Name}” requests markup for report “{reportId}” with CashRegister “{cashRegister?.Name}” ({cashRegister?.Id}).");
 
-            CashServer.Services.Data.IReport report;
+            Brarovo.CashServer.Services.Data.IReport report;
             // The ids are compared exactly, so the match is case-sensitive.
             if (reportId == "X_REPORT" || reportId == "Z_REPORT")
             {
@@ -394,7 +398,7 @@ namespace IxteMex.Api.V8
 
                 // Reports with no declared requirements are refused unless the server connection
                 // is Connected.
-                if (report.Requirements == CashServer.Services.Data.Reports.ReportRequirements.None && Services.RmsConnection.ConnectionStatus != CashServer.Services.Core.ConnectionStatus.Connected)
+                if (report.Requirements == Brarovo.CashServer.Services.Data.Reports.ReportRequirements.None && Services.RmsConnection.ConnectionStatus != Brarovo.CashServer.Services.Core.ConnectionStatus.Connected)
                     throw new ServerConnectionException(string.Concat("Server is not connected. Report “", reportId, "” requires server connection."));
 
                 report.CashRegister = cashRegister;
@@ -415,7 +419,7 @@ namespace IxteMex.Api.V8
             // surfaces as ReportBuildException.
             try 
             {
-                var doc = new IxteMex.Api.Data.Print.Document
+                var doc = new IxteMexApiV8::IxteMex.Api.Data.Print.Document
                     {Markup = report.GetMarkup()};
                 return doc;
             }
@@ -426,14 +430,14 @@ namespace IxteMex.Api.V8
             }
         }
 
-        private void PrintReceiptCheque(Guid cashRegisterId, IxteMex.Api.Data.Print.Document document)
+        private void PrintReceiptCheque(Guid cashRegisterId, IxteMexApiV8::IxteMex.Api.Data.Print.Document document)
         {
             if (document == null)
             {
                 throw new ArgumentNullException(nameof(document));
             }
 
-            var realCashRegister = Services.ServerEntities.Get<CashServer.Services.Data.ICashRegister>(cashRegisterId);
+            var realCashRegister = Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.ICashRegister>(cashRegisterId);
             ((CashServer.Agent.Print.IPrintManagerBase)IxteMex.Api.Print.PrintManager.Instance).PrintReceiptCheque(realCashRegister, document.Markup, false);
         }
 
@@ -444,7 +448,7 @@ namespace IxteMex.Api.V8
         /// before the scope ends. A failed lock, or a lock taken outside the scope, is returned as
         /// is.
         /// </summary>
-        private CashServer.Services.Data.LockInfo.ILockHolder GetLockSilent(params CashServer.Services.Data.LockInfo.ILockable[] entities)
+        private Brarovo.CashServer.Services.Data.LockInfo.ILockHolder GetLockSilent(params Brarovo.CashServer.Services.Data.LockInfo.ILockable[] entities)
         {
             var lh = Services.Locks.GetLockSilent(lockedObjectsToken, entities);
             if (continuousLocks != null && lh.IsSuccessLock)
@@ -459,7 +463,7 @@ namespace IxteMex.Api.V8
 
         #region Внутренний хелпер для работы с удалённым печатным сервером
 
-        private static IxteMex.Api.Print.PrinterInfo GetPrinterQueueRefSource(IxteMex.Api.Data.Print.IPrinterQueueRef printer)
+        private static IxteMex.Api.Print.PrinterInfo GetPrinterQueueRefSource(IxteMexApiV8::IxteMex.Api.Data.Print.IPrinterQueueRef printer)
         {
             return new IxteMex.Api.Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
         }
@@ -474,9 +478,9 @@ namespace IxteMex.Api.V8
         /// Returns the payment system name for non-cash base types. It returns an empty string,
         /// never null, when the type is not non-cash or has no payment system.
         /// </summary>
-        private static string GetPaymentSystemKey(CashServer.Services.Data.IPaymentType paymentType)
+        private static string GetPaymentSystemKey(Brarovo.CashServer.Services.Data.IPaymentType paymentType)
         {
-            var nonCashPaymentType = paymentType.BaseType as CashServer.Services.Data.INonCashPaymentType;
+            var nonCashPaymentType = paymentType.BaseType as Brarovo.CashServer.Services.Data.INonCashPaymentType;
             return nonCashPaymentType != null ? nonCashPaymentType.PaymentSystem?.Name ?? string.Empty : string.Empty;
         }
 
@@ -484,7 +488,7 @@ namespace IxteMex.Api.V8
         /// Starts a time-billed service on a NEW order. Starting a service that is already started
         /// throws.
         /// </summary>
-        private void StartService(CashServer.Services.Data.IUser user, CashServer.Services.Data.Orders.IBaseOrderEntity order, ApiOrderServiceItem sourceService)
+        private void StartService(Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order, ApiOrderServiceItem sourceService)
         {
             using (var lh = GetLockSilent(order))
             {
@@ -507,7 +511,7 @@ namespace IxteMex.Api.V8
                 order = builder.ToBaseOrder();
                 order.Save(lh.LockedObjects);
 
-                Services.FrontEvents.FireServiceManualStarted((CashServer.Services.Data.Orders.IBaseOrder)order, service);
+                Services.FrontEvents.FireServiceManualStarted((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)order, service);
             }
         }
 
@@ -515,7 +519,7 @@ namespace IxteMex.Api.V8
         /// Stops a started time-billed service on a NEW order. Stopping a service that is not
         /// started throws.
         /// </summary>
-        private void StopService(CashServer.Services.Data.IUser user, CashServer.Services.Data.Orders.IBaseOrderEntity order, ApiOrderServiceItem sourceService)
+        private void StopService(Brarovo.CashServer.Services.Data.IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order, ApiOrderServiceItem sourceService)
         {
             using (var lh = GetLockSilent(order))
             {
@@ -536,7 +540,7 @@ namespace IxteMex.Api.V8
                 order = builder.ToBaseOrder();
                 order.Save(lh.LockedObjects);
 
-                Services.FrontEvents.FireServiceManualStopped((CashServer.Services.Data.Orders.IBaseOrder)order, service);
+                Services.FrontEvents.FireServiceManualStopped((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)order, service);
             }
         }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,28 +7,30 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Users;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Users;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Telemetry;
 using Brarovo.Framework.Common.Log;
 using V8Data = IxteMex.Api.V8.Data;
 
 namespace IxteMex.Api.V8 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
         /// <summary>
         /// Returns the product's group modifiers, projected to V8 data, priced for the given price
         /// category. A null priceCategory is allowed and is passed through as null; a null product
         /// throws.
         /// </summary>
-        IReadOnlyList<IGroupModifier> IOperationServiceInternal.GetGroupModifiers(IxteMex.Api.Data.Assortment.IProduct product, IPriceCategory priceCategory) {
+        IReadOnlyList<IGroupModifier> IOperationServiceInternal.GetGroupModifiers(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct product, IPriceCategory priceCategory) {
             Guid invocationId = Guid.NewGuid();
             // The start line is written before any argument check, so a call that then throws
             // ArgumentNullException still leaves a start line carrying its invocation id, with a
@@ -233,7 +236,7 @@ namespace IxteMex.Api.V8 {
         /// Returns quick menu pages for the restaurant section on the given day. dayOfWeek is any
         /// DayOfWeek value and is not checked here.
         /// </summary>
-        IReadOnlyList<IQuickMenuPage> IOperationServiceInternal.GetQuickMenu(IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection, DayOfWeek dayOfWeek) {
+        IReadOnlyList<IQuickMenuPage> IOperationServiceInternal.GetQuickMenu(IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection, DayOfWeek dayOfWeek) {
             var invocationGuid = Guid.NewGuid();
             Log.Trace($@"Start method GetQuickMenu from plugin “{plugin.Name}” with argument(s) restaurantSection=""{(restaurantSection == null ? (Guid?)null : restaurantSection.Id)}"" dayOfWeek=""{dayOfWeek}"" ({invocationGuid})");
             // This check follows the start log so the trace shows which call failed even when
@@ -262,7 +265,7 @@ namespace IxteMex.Api.V8 {
         /// Returns the product's menu image bytes. The Try prefix suggests the result may be null
         /// when no image exists; the end log then prints an empty value.
         /// </summary>
-        byte[] IOperationServiceInternal.TryGetProductMenuImage(IxteMex.Api.Data.Assortment.IProduct product) {
+        byte[] IOperationServiceInternal.TryGetProductMenuImage(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct product) {
             var invocationGuid = Guid.NewGuid();
             Log.Trace($@"Start method TryGetProductMenuImage from plugin “{plugin.Name}” with argument(s) product=""{(product == null ? (Guid?)null : product.Id)}"" ({invocationGuid})");
             if (product == null) throw new ArgumentNullException("product");
@@ -290,7 +293,7 @@ namespace IxteMex.Api.V8 {
         /// Shares the GetProductMenuImage lookup with TryGetProductMenuImage, passing the resolved
         /// product group as its source.
         /// </summary>
-        byte[] IOperationServiceInternal.TryGetProductGroupMenuImage(IxteMex.Api.Data.Assortment.IProductGroup productGroup) {
+        byte[] IOperationServiceInternal.TryGetProductGroupMenuImage(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductGroup productGroup) {
             var invocationGuid = Guid.NewGuid();
             Log.Trace($@"Start method TryGetProductGroupMenuImage from plugin “{plugin.Name}” with argument(s) productGroup=""{(productGroup == null ? (Guid?)null : productGroup.Id)}"" ({invocationGuid})");
             if (productGroup == null) throw new ArgumentNullException("productGroup");
@@ -366,7 +369,7 @@ namespace IxteMex.Api.V8 {
         /// both are null the exception names credentials. A null productSize is passed through as
         /// null.
         /// </summary>
-        void IOperationServiceInternal.RemoveProductFromStopList(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Assortment.IProductSize productSize, ICredentials credentials) {
+        void IOperationServiceInternal.RemoveProductFromStopList(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductSize productSize, ICredentials credentials) {
             var invocationGuid = Guid.NewGuid();
             Log.Trace($@"Start method RemoveProductFromStopList from plugin “{plugin.Name}” with argument(s) product=""{(product == null ? (Guid?)null : product.Id)}"" productSize=""{(productSize == null ? (Guid?)null : productSize.Id)}"" ({invocationGuid})");
             if (credentials == null) throw new ArgumentNullException("credentials");
@@ -395,7 +398,7 @@ namespace IxteMex.Api.V8 {
         /// Sets how much of the product remains before it stops being available. amount is passed
         /// through unchecked, so zero or negative values reach the lookup unchanged.
         /// </summary>
-        void IOperationServiceInternal.SetStopListProductRemainingAmount(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Assortment.IProductSize productSize, decimal amount, ICredentials credentials) {
+        void IOperationServiceInternal.SetStopListProductRemainingAmount(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductSize productSize, decimal amount, ICredentials credentials) {
             var invocationGuid = Guid.NewGuid();
             Log.Trace($@"Start method SetStopListProductRemainingAmount from plugin “{plugin.Name}” with argument(s) product=""{(product == null ? (Guid?)null : product.Id)}"" productSize=""{(productSize == null ? (Guid?)null : productSize.Id)}"" amount=""{amount}"" ({invocationGuid})");
             if (credentials == null) throw new ArgumentNullException("credentials");
@@ -424,7 +427,7 @@ namespace IxteMex.Api.V8 {
         /// Puts the product on the stop list for the user from the credentials. Argument order and
         /// null rules match RemoveProductFromStopList.
         /// </summary>
-        void IOperationServiceInternal.AddProductToStopList(IxteMex.Api.Data.Assortment.IProduct product, IxteMex.Api.Data.Assortment.IProductSize productSize, ICredentials credentials) {
+        void IOperationServiceInternal.AddProductToStopList(IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct product, IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductSize productSize, ICredentials credentials) {
             var invocationGuid = Guid.NewGuid();
             Log.Trace($@"Start method AddProductToStopList from plugin “{plugin.Name}” with argument(s) product=""{(product == null ? (Guid?)null : product.Id)}"" productSize=""{(productSize == null ? (Guid?)null : productSize.Id)}"" ({invocationGuid})");
             if (credentials == null) throw new ArgumentNullException("credentials");

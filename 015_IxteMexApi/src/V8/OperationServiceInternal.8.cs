@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,19 +13,22 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using IxteMex.Api.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Localization.Resources;
-using ChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using ChequeAdditionalInfo = IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using OrderIdAndNum = Brarovo.CashServer.Services.Data.Orders.OrderIdAndNum;
-using OrganizationDetailsInfo = IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
-using PastOrder = IxteMex.Api.Data.Orders.PastOrder;
-using PastOrderItem = IxteMex.Api.Data.Orders.PastOrderItem;
+using OrganizationDetailsInfo = IxteMexApiV8::IxteMex.Api.Data.Payments.OrganizationDetailsInfo;
+using PastOrder = IxteMexApiV8::IxteMex.Api.Data.Orders.PastOrder;
+using PastOrderItem = IxteMexApiV8::IxteMex.Api.Data.Orders.PastOrderItem;
 using Permission = Brarovo.Data.Permission;
 using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
-using TaxationSystem = IxteMex.Api.Data.Device.Tasks.TaxationSystem;
+using TaxationSystem = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.TaxationSystem;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
 		private static PastOrder GetPastOrder(Guid orderId)
@@ -422,9 +426,9 @@ namespace IxteMex.Api.V8
 				Brarovo.Data.ProductType.GOODS))
 			{
 				throw new ConstraintViolationException("Unsupported product type \"{0}\" of past order item \"{1}\" ({2}). Only \"{3}\", \"{4}\", \"{5}\" and \"{6}\" product types allowed.", item.Product.Type,
-					productSource.Name, productSource.Id, IxteMex.Api.Data.Assortment.ProductType.Dish,
-					IxteMex.Api.Data.Assortment.ProductType.Modifier, IxteMex.Api.Data.Assortment.ProductType.Goods,
-					IxteMex.Api.Data.Assortment.ProductType.AceComboCluster);
+					productSource.Name, productSource.Id, IxteMexApiV8::IxteMex.Api.Data.Assortment.ProductType.Dish,
+					IxteMexApiV8::IxteMex.Api.Data.Assortment.ProductType.Modifier, IxteMexApiV8::IxteMex.Api.Data.Assortment.ProductType.Goods,
+					IxteMexApiV8::IxteMex.Api.Data.Assortment.ProductType.AceComboCluster);
 			}
 
 			if (productSource.CanSetMark())

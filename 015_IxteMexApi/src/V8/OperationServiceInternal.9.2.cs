@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,28 +7,31 @@ using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PreliminaryOrders;
 using Brarovo.CrossPlatformUtils;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using Brarovo.Telemetry;
 using Client = IxteMex.Api.V8.Data.Brd.Client;
 using CommonBraratroCardDemand = IxteMex.Api.V8.Data.CommonBraratroCardDemand;
 using DeliveryHistoryItem = IxteMex.Api.V8.Data.DeliveryHistoryItem;
 using DiscountCard = IxteMex.Api.V8.Data.Orders.DiscountCard;
-using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
-using IOrder = IxteMex.Api.Data.Orders.IOrder;
-using IOrderCookingItem = IxteMex.Api.Data.Orders.IOrderCookingItem;
-using IOrderGuestItem = IxteMex.Api.Data.Orders.IOrderGuestItem;
+using IDiscountCard = IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountCard;
+using IOrder = IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder;
+using IOrderCookingItem = IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderCookingItem;
+using IOrderGuestItem = IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderGuestItem;
 using OrderGuestItem = IxteMex.Api.V8.Data.Orders.OrderGuestItem;
 using Projector = IxteMex.Api.V8.Data.Projector;
 using SelectiveDiscountItemSettings = IxteMex.Api.V8.Data.Orders.SelectiveDiscountItemSettings;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region System operations
@@ -106,7 +110,7 @@ namespace IxteMex.Api.V8
 
         #region System operations. V4
 
-            IReadOnlyList<IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
+            IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
             {
                 using (PreventDisposing())
                 {
@@ -124,7 +128,7 @@ namespace IxteMex.Api.V8
                 }
             }
 
-            IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.GetPreliminaryOrderById(Guid id)
+            IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.GetPreliminaryOrderById(Guid id)
             {
                 using (PreventDisposing())
                 {
@@ -139,7 +143,7 @@ namespace IxteMex.Api.V8
                 }
             }
 
-            IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
+            IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
             {
                 using (PreventDisposing())
                 {
@@ -154,7 +158,7 @@ namespace IxteMex.Api.V8
                 }
             }
 
-            IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(
+            IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(
                 [LocalizedDescription("PreliminaryOrderNumber_Description")] string number,
                 [LocalizedDescription("PreliminaryOrderOrderName_Description")] string originName,
                 [LocalizedDescription("PreliminaryOrderOrderProducts_Description")] IReadOnlyList<PreliminaryOrderItemProduct> products)
@@ -178,7 +182,7 @@ namespace IxteMex.Api.V8
                 }
             }
 
-            void IOperationServiceInternal.DeletePreliminaryOrder([LocalizedDescription("DefaultOperationServiceDescription_PreliminaryOrder")] IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
+            void IOperationServiceInternal.DeletePreliminaryOrder([LocalizedDescription("DefaultOperationServiceDescription_PreliminaryOrder")] IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
             {
                 if (order == null)
                     throw new ArgumentNullException(nameof(order));
@@ -199,7 +203,7 @@ namespace IxteMex.Api.V8
             }
 
             void IOperationServiceInternal.ChangePreliminaryOrder(
-                [LocalizedDescription("DefaultOperationServiceDescription_PreliminaryOrder")] IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order,
+                [LocalizedDescription("DefaultOperationServiceDescription_PreliminaryOrder")] IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order,
                 [LocalizedDescription("PreliminaryOrderNumber_Description")] string newNumber,
                 [LocalizedDescription("PreliminaryOrderOrderName_Description")] string newOriginName,
                 [LocalizedDescription("PreliminaryOrderOrderProducts_Description")] IReadOnlyList<PreliminaryOrderItemProduct> newProducts)
@@ -268,8 +272,8 @@ namespace IxteMex.Api.V8
             IDiscountCard IOperationServiceInternal.CreateDiscountCard(
                 [LocalizedDescription("DiscountCard_CardNumber_Description")] string cardNumber,
                 [LocalizedDescription("DiscountCard_OwnerName_Description")] string ownerName,
-                [LocalizedDescription("PriceCategory_Description")] IxteMex.Api.Data.Orders.IPriceCategory priceCategory,
-                [LocalizedDescription("DiscountCard_DiscountType_Description")] IxteMex.Api.Data.Orders.IDiscountType discountType)
+                [LocalizedDescription("PriceCategory_Description")] IxteMexApiV8::IxteMex.Api.Data.Orders.IPriceCategory priceCategory,
+                [LocalizedDescription("DiscountCard_DiscountType_Description")] IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountType discountType)
             {
                 if (cardNumber == null)
                     throw new ArgumentNullException(nameof(cardNumber));
@@ -303,8 +307,8 @@ namespace IxteMex.Api.V8
             IDiscountCard IOperationServiceInternal.UpdateDiscountCard(
                 Guid id,
                 [LocalizedDescription("DiscountCard_OwnerName_Description")] string ownerName,
-                [LocalizedDescription("PriceCategory_Description")] IxteMex.Api.Data.Orders.IPriceCategory priceCategory,
-                [LocalizedDescription("DiscountCard_DiscountType_Description")] IxteMex.Api.Data.Orders.IDiscountType cardDiscountType)
+                [LocalizedDescription("PriceCategory_Description")] IxteMexApiV8::IxteMex.Api.Data.Orders.IPriceCategory priceCategory,
+                [LocalizedDescription("DiscountCard_DiscountType_Description")] IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountType cardDiscountType)
             {
                 if (ownerName == null)
                     throw new ArgumentNullException(nameof(ownerName));
@@ -336,8 +340,8 @@ namespace IxteMex.Api.V8
         #region Dialog operations
             bool IOperationServiceInternal.AddClientToOrder(
                 [LocalizedDescription("DefaultOperationServiceDescription_Order")] IOrder order,
-                [LocalizedDescription("DefaultOperationServiceDescription_Client")] IxteMex.Api.Data.Brd.IClient client,
-                IxteMex.Api.Data.Security.ICredentials credentials)
+                [LocalizedDescription("DefaultOperationServiceDescription_Client")] IxteMexApiV8::IxteMex.Api.Data.Brd.IClient client,
+                IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
             {
                 // Credentials are checked first, so when several arguments are null the exception
                 // names credentials.
@@ -370,8 +374,8 @@ namespace IxteMex.Api.V8
 
             bool IOperationServiceInternal.RemoveOrderClient(
                 [LocalizedDescription("DefaultOperationServiceDescription_Order")] IOrder order,
-                [LocalizedDescription("DefaultOperationServiceDescription_Client")] IxteMex.Api.Data.Brd.IClient client,
-                IxteMex.Api.Data.Security.ICredentials credentials)
+                [LocalizedDescription("DefaultOperationServiceDescription_Client")] IxteMexApiV8::IxteMex.Api.Data.Brd.IClient client,
+                IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
             {
                 if (credentials == null)
                     throw new ArgumentNullException(nameof(credentials));
@@ -472,7 +476,7 @@ namespace IxteMex.Api.V8
                 }
             }
 
-            Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, IxteMex.Api.Data.Security.ICredentials credentials)
+            Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
             {
                 if (credentials == null)
                     throw new ArgumentNullException(nameof(credentials));
@@ -500,7 +504,7 @@ namespace IxteMex.Api.V8
             void IOperationServiceInternal.ProcessPrepay(
                 IOrder order,
                 IPaymentItem paymentItem,
-                IxteMex.Api.Data.Security.ICredentials credentials,
+                IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials,
                 ChequeAdditionalInfo chequeAdditionalInfo,
                 OrganizationDetailsInfo organizationDetailsInfo)
             {
@@ -536,7 +540,7 @@ namespace IxteMex.Api.V8
             void IOperationServiceInternal.UnprocessPayment(
                 IOrder order,
                 IPaymentItem paymentItem,
-                IxteMex.Api.Data.Security.ICredentials credentials,
+                IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials,
                 ChequeAdditionalInfo chequeAdditionalInfo,
                 bool isReturnUnfiscalWhenCannotReturnFiscal)
             {
@@ -578,7 +582,7 @@ namespace IxteMex.Api.V8
                 IPaymentItemAdditionalData additionalData,
                 bool isProcessed,
                 decimal donationSum,
-                IxteMex.Api.Data.Security.ICredentials credentials,
+                IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials,
                 IOrderGuestItem guest)
             {
                 if (credentials == null)
@@ -665,7 +669,7 @@ namespace IxteMex.Api.V8
 
             void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(
                 [LocalizedDescription("DefaultOperationServiceDescription_Order")] IOrder order,
-                IxteMex.Api.Data.Security.ICredentials credentials
+                IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials
             )
             {
                 if (credentials == null)
@@ -693,9 +697,9 @@ namespace IxteMex.Api.V8
             }
 
             void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(
-                [LocalizedDescription("DefaultOperationServiceDescription_DeliveryOrder")] IxteMex.Api.Data.Orders.IDeliveryOrder delivery,
+                [LocalizedDescription("DefaultOperationServiceDescription_DeliveryOrder")] IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder delivery,
                 [LocalizedDescription("DefaultOperationServiceDescription_DeliveryCancelCause")] IDeliveryCancelCause cancelCause,
-                IxteMex.Api.Data.Security.ICredentials credentials
+                IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials
             )
             {
                 if (credentials == null)
@@ -729,7 +733,7 @@ namespace IxteMex.Api.V8
 
         #region Cafe sessions operations. V5
 
-            void IOperationServiceInternal.OpenCafeSession(IxteMex.Api.Data.Security.ICredentials credentials)
+            void IOperationServiceInternal.OpenCafeSession(IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
             {
                 if (credentials == null)
                     throw new ArgumentNullException(nameof(credentials));

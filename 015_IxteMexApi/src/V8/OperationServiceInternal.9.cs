@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,18 +19,20 @@ using Brarovo.CashServer.Services.Printing;
 using Brarovo.CashServer.Services.Printing.Serialization.Json.DataModels;
 using Brarovo.CashServer.Services.Terminals;
 using Brarovo.Data;
-using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Extensions.MarshalByRefLoggers;
 
 namespace IxteMex.Api.V8 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         private static IEnumerable<IPaymentType> GetPaymentTypesToStornoPastOrderItems()

@@ -1,20 +1,24 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Users;
+using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Users;
 using IxteMex.Api.Devices;
+using IxteMexApiV8::IxteMex.Api.Devices;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
 using IxteMex.Common.MvcFramework;
@@ -44,6 +48,7 @@ using Brarovo.Data.Cashdrawers;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
   internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
   {
     /// <summary>
@@ -335,7 +340,7 @@ namespace IxteMex.Api.V8
       return cafeSession.GetCash();
     }
 
-    private static IxteMex.Api.Data.Device.Results.PostResult OpenCashRegisterSession(IUser user, ICashRegister cashRegister)
+    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.PostResult OpenCashRegisterSession(IUser user, ICashRegister cashRegister)
     {
       // This path exists only when module 21052601 is present, which is the opposite of the
       // condition for the inline device open inside OpenCafeSession.
@@ -359,7 +364,7 @@ namespace IxteMex.Api.V8
       return openSessionRequestResult.ConvertToApi();
     }
 
-    private static IxteMex.Api.Data.Device.Results.PostResult DoZReport(IUser user, ICashRegister cashRegister, bool printCashRegisterTape)
+    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.PostResult DoZReport(IUser user, ICashRegister cashRegister, bool printCashRegisterTape)
     {
       if (!Services.License.IsModulePresent(21052601))
         throw new InvalidOperationException("Printing Z report is not supported.");
@@ -441,7 +446,7 @@ namespace IxteMex.Api.V8
       }
     }
 
-    private static IxteMex.Api.Data.Device.Results.CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields)
+    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField> statusFields)
     {
       CheckCashregisterOperationPermission(user);
 
@@ -449,7 +454,7 @@ namespace IxteMex.Api.V8
       // check has still run.
       if (statusFields.IsEmpty())
       {
-        return new IxteMex.Api.Data.Device.Results.CashRegisterStatus();
+        return new IxteMexApiV8::IxteMex.Api.Data.Device.Results.CashRegisterStatus();
       }
 
       var statusResult = Services.CashRegister.GetCashRegisterStatus(
@@ -469,7 +474,7 @@ namespace IxteMex.Api.V8
       throw new ExternalOperationFailedException(string.Format("Couldnt get CashRegisterStatus for cash register with id {0}.", cashRegister.Id));
     }
 
-    private static IxteMex.Api.Data.Device.Results.QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
+    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
     {
       CheckCashregisterOperationPermission(user);
 
@@ -487,7 +492,7 @@ namespace IxteMex.Api.V8
       throw new ExternalOperationFailedException(string.Format("Couldnt get queryInfoResult for cash register with id {0}.", cashRegister.Id));
     }
 
-    private static IxteMex.Api.Data.Device.Results.DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, IxteMex.Api.Data.Device.Tasks.CommandExecute command)
+    private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CommandExecute command)
     {
       CheckCashregisterOperationPermission(user);
 

@@ -1,22 +1,25 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Print;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 
 using IBasePayment = Brarovo.CashServer.Services.Data.Payments.IBasePayment;
 using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
-using ICredentials = IxteMex.Api.Data.Security.ICredentials;
+using ICredentials = IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials;
 using IDeliveryCancelCause = Brarovo.CashServer.Services.Data.IDeliveryCancelCause;
 using IDeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
 using IPrepaidPayment = Brarovo.CashServer.Services.Data.Payments.IPrepaidPayment;
@@ -26,6 +29,7 @@ using ProcessPrepaidResult = Brarovo.CashServer.Services.Data.Payments.ProcessPr
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region IOperationService Members

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 #pragma warning disable 1591
 
 using System;
@@ -5,19 +6,21 @@ using System.Collections.Generic;
 using System.Linq;
 using log4net;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Data.Users;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Users;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 
 namespace IxteMex.Api.V8 {
+    using IxteMexApiV8::IxteMex.Api;
 
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
@@ -41,7 +44,7 @@ namespace IxteMex.Api.V8 {
             // The Try lookup may return null when the group has no counterpart on the server; this
             // method then returns null, not an empty list, so callers can tell an unknown group
             // from a group with no products.
-            CashServer.Services.Data.IProductGroup productGroupSource = TryGetProductGroupSource(productGroup);
+            Brarovo.CashServer.Services.Data.IProductGroup productGroupSource = TryGetProductGroupSource(productGroup);
             if (null == productGroupSource)
             {
                 if (loggerIsEnabledForTraceLevel) Log.Trace(string.Concat("End method TryGetChildProductsByProductGroup from plugin “", plugin.Name, "” with null (", guid, ")"));
@@ -73,11 +76,11 @@ namespace IxteMex.Api.V8 {
             string guid = loggerIsEnabledForTraceLevel ? Guid.NewGuid().ToString() : string.Empty;
             if (loggerIsEnabledForTraceLevel) Log.Trace(string.Format("Start method GetChildGroupsByProductGroup from plugin “{0}” with productGroup=\"{1}\" ({2})", plugin.Name, productGroup?.Id, guid));
             if (null == productGroup) throw new ArgumentNullException("productGroup");
-            CashServer.Services.Data.IProductGroup source = GetProductGroupSource(productGroup);
+            Brarovo.CashServer.Services.Data.IProductGroup source = GetProductGroupSource(productGroup);
             Projector projector = new Projector();
             // Every non-deleted group is loaded and filtered by parent here, so the cost grows
             // with the total number of groups, not only with the number of children.
-            List<IProductGroup> result = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+            List<IProductGroup> result = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
                 .Where(subGroup => subGroup.Parent == source)
                 .OrderBy(subGroup => subGroup.Position)
                 .ThenBy(subGroup => subGroup.Name)
@@ -97,14 +100,14 @@ namespace IxteMex.Api.V8 {
             string guid = loggerIsEnabledForTraceLevel ? Guid.NewGuid().ToString() : string.Empty;
             if (loggerIsEnabledForTraceLevel) Log.Trace(string.Format("Start method TryGetChildGroupsByProductGroup from plugin “{0}” with productGroup=\"{1}\" ({2})", plugin.Name, productGroup?.Id, guid));
             if (null == productGroup) throw new ArgumentNullException("productGroup");
-            CashServer.Services.Data.IProductGroup source = TryGetProductGroupSource(productGroup);
+            Brarovo.CashServer.Services.Data.IProductGroup source = TryGetProductGroupSource(productGroup);
             if (null == source)
             {
                 if (loggerIsEnabledForTraceLevel) Log.Trace(string.Concat("End method TryGetChildGroupsByProductGroup from plugin “", plugin.Name, "” with null (", guid, ")"));
                 return null;
             }
             Projector projector = new Projector();
-            List<IProductGroup> result = Services.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>()
+            List<IProductGroup> result = Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>()
                 .Where(subGroup => subGroup.Parent == source)
                 .OrderBy(subGroup => subGroup.Position)
                 .ThenBy(subGroup => subGroup.Name)
@@ -172,7 +175,7 @@ namespace IxteMex.Api.V8 {
             if (null == user) throw new ArgumentNullException("user");
             // The user is resolved to its server-side entity before the disposal guard is taken,
             // so a failed lookup is not counted in the metrics.
-            CashServer.Services.Data.IUser source = GetUserSource(user);
+            Brarovo.CashServer.Services.Data.IUser source = GetUserSource(user);
             using (PreventDisposing())
             {
                 BrarovoMetrics.RecordWithTags("brarovo.api.authenticate_by_user", new Dictionary<string, object> {
@@ -202,7 +205,7 @@ namespace IxteMex.Api.V8 {
                 });
                 // GetUser here resolves to the private overload that takes credentials and returns
                 // the server user, which is then projected for the add-on.
-                CashServer.Services.Data.IUser user = GetUser(credentials);
+                Brarovo.CashServer.Services.Data.IUser user = GetUser(credentials);
                 IUser result = new Projector().CreateFrom(user);
                 if (loggerIsEnabledForTraceLevel) Log.Trace(string.Format("End method GetUser from plugin “{0}” with {1} ({2})", plugin.Name, result, guid));
                 return result;
@@ -235,7 +238,7 @@ namespace IxteMex.Api.V8 {
             if (loggerIsEnabledForTraceLevel) Log.Trace(string.Format("Start method GetUserFullName from plugin “{0}” with argument(s) user=\"{1}\" ({2})", plugin.Name, user?.Id, guid));
             // There is no explicit null check on user here, unlike AuthenticateByUser; a null user
             // goes straight to GetUserSource.
-            CashServer.Services.Data.IUser source = GetUserSource(user);
+            Brarovo.CashServer.Services.Data.IUser source = GetUserSource(user);
             using (PreventDisposing())
             {
                 BrarovoMetrics.RecordWithTags("brarovo.api.get_user_full_name", new Dictionary<string, object> {

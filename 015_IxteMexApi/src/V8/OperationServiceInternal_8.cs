@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,12 +7,14 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Localization;
 using IxteMex.Api.Common;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Editors;
 using DataTransferObjects = IxteMex.Api.Data.DataTransferObjects;
-using ProductType = IxteMex.Api.Data.Assortment.ProductType;
+using ProductType = IxteMexApiV8::IxteMex.Api.Data.Assortment.ProductType;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using LockInfo = Brarovo.CashServer.Services.Data.LockInfo;
 using CashServerPreliminaryOrders = Brarovo.CashServer.Services.Data.PreliminaryOrders;
@@ -32,6 +35,7 @@ using PersistedEntity = Brarovo.Framework.Data.PersistedEntity;
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
  	{
         #region V8 internal

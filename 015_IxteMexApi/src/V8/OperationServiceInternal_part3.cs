@@ -1,8 +1,10 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Extensions;
 using CS = Brarovo.CashServer.Services;
 using D = IxteMex.Api.Data;
@@ -10,6 +12,7 @@ using CSD = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         private void ChangeRideExternalId(Guid rideId, string externalId)

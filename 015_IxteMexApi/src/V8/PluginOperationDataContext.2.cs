@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 
 using Brarovo.CashServer.Services;
@@ -7,7 +8,9 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common.DependencyInjection;
 
 using IxteMex.Api.Devices;
+using IxteMexApiV8::IxteMex.Api.Devices;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V8
 {

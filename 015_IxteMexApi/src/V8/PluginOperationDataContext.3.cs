@@ -1,6 +1,9 @@
+extern alias IxteMexApiV8;
 using System;
 using IxteMex.Api.Devices;
+using IxteMexApiV8::IxteMex.Api.Devices;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V8
 {
@@ -12,7 +15,7 @@ namespace IxteMex.Api.V8
     /// <summary>
     /// Host context that every custom data call on this object is forwarded to.
     /// </summary>
-    private readonly CashServer.Services.IOperationDataContext brarovoContext;
+    private readonly Brarovo.CashServer.Services.IOperationDataContext brarovoContext;
 
     [Obsolete("Не поддерживается в .NET")] 
     public static PluginOperationDataContext CreateInObsoleteWay(Brarovo.CashServer.Services.IOperationDataContext context)

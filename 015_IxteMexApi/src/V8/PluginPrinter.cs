@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 #region using
 
 using System;
@@ -7,8 +8,9 @@ using log4net;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Cheques;
+using IxteMexApiV8::IxteMex.Api.Data.Cheques;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.Print;
 using IxteMex.Common.Core;
 

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV8;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Api.V8.Extensions;
 using IxteMex.Common;
 using IxteMex.Common.MessageBox;
@@ -49,7 +51,7 @@ namespace IxteMex.Api.V8
                 throw new InvalidOperationException("It is background operation.");
         }
 
-        IxteMex.Api.Data.View.IInputDialogResult IViewManager.ShowInputDialog(string title, IxteMex.Api.Data.View.InputDialogTypes type,
+        IxteMexApiV8::IxteMex.Api.Data.View.IInputDialogResult IViewManager.ShowInputDialog(string title, IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes type,
             int? initialValue)
         {
             CheckNotDisposed();
@@ -57,13 +59,13 @@ namespace IxteMex.Api.V8
 
             // Only Card, Number and NumpadBarcodePhoneSlider are accepted. Any other type is
             // rejected here, before anything is sent to the UI thread.
-            if (type.NotIn(IxteMex.Api.Data.View.InputDialogTypes.Card, IxteMex.Api.Data.View.InputDialogTypes.Number, IxteMex.Api.Data.View.InputDialogTypes.NumpadBarcodePhoneSlider))
-                throw new ArgumentOutOfRangeException(nameof(type), type, $"Type must be {nameof(IxteMex.Api.Data.View.InputDialogTypes)}.{nameof(IxteMex.Api.Data.View.InputDialogTypes.Card)} or {nameof(IxteMex.Api.Data.View.InputDialogTypes)}.{nameof(IxteMex.Api.Data.View.InputDialogTypes.Number)}");
+            if (type.NotIn(IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes.Card, IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes.Number, IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes.NumpadBarcodePhoneSlider))
+                throw new ArgumentOutOfRangeException(nameof(type), type, $"Type must be {nameof(IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes)}.{nameof(IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes.Card)} or {nameof(IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes)}.{nameof(IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes.Number)}");
 
             return ConvertToV8InputResult(UiDispatcher.Execute(() => Controller.ViewManager.ShowInputDialog(title, type, initialValue)));
         }
 
-        IxteMex.Api.Data.Security.IUser IViewManager.ShowCheckPermissionPopup(string permissionCode, bool showConfirmPopupAnyway)
+        IxteMexApiV8::IxteMex.Api.Data.Security.IUser IViewManager.ShowCheckPermissionPopup(string permissionCode, bool showConfirmPopupAnyway)
         {
             CheckNotDisposed();
             CheckNotBackground();
@@ -87,7 +89,7 @@ namespace IxteMex.Api.V8
                 });
         }
 
-        IxteMex.Api.Data.Security.IUser IViewManager.ShowCheckPermissionsPopup(string[] permissionCodes, bool showConfirmPopupAnyway, PermissionsCheckMode checkMode)
+        IxteMexApiV8::IxteMex.Api.Data.Security.IUser IViewManager.ShowCheckPermissionsPopup(string[] permissionCodes, bool showConfirmPopupAnyway, PermissionsCheckMode checkMode)
         {
             CheckNotDisposed();
             CheckNotBackground();
@@ -196,7 +198,7 @@ namespace IxteMex.Api.V8
             return UiDispatcher.Execute(() => Controller.ViewManager.ShowPluginQuantityChangerPopup(title, text, minimalQuantity, maximalQuantity, items));
         }
 
-        IxteMex.Api.Data.View.IInputDialogResult IViewManager.ShowExtendedInputDialog(string title, string hint,
+        IxteMexApiV8::IxteMex.Api.Data.View.IInputDialogResult IViewManager.ShowExtendedInputDialog(string title, string hint,
             ExtendedInputDialogSettings settings)
         {
             CheckNotDisposed();
@@ -220,7 +222,7 @@ namespace IxteMex.Api.V8
             if (inputTypeHints.Count == 0)
             {
                 if (settings.EnableCardSlider)
-                    return ((IViewManager) this).ShowInputDialog(title, IxteMex.Api.Data.View.InputDialogTypes.Card);
+                    return ((IViewManager) this).ShowInputDialog(title, IxteMexApiV8::IxteMex.Api.Data.View.InputDialogTypes.Card);
                 throw new ArgumentOutOfRangeException(nameof(settings), settings, "Some input types must be selected.");
             }
             
@@ -295,7 +297,7 @@ namespace IxteMex.Api.V8
             return Show(mb => mb.ShowKeyboard(title, isMultiline, initialText, maxLength, capitalize, isPassword));
         }
 
-        public IxteMex.Api.Data.View.IInputDialogResult ShowExtendedKeyboardDialog(
+        public IxteMexApiV8::IxteMex.Api.Data.View.IInputDialogResult ShowExtendedKeyboardDialog(
             string title, 
             string initialText = "", 
             bool isMultiline = true, 

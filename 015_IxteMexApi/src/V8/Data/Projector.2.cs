@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -10,8 +11,8 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V8.Data.Assortment;
 using IxteMex.Api.V8.Data.Orders;
 using IxteMex.Api.V8.Extensions;
@@ -19,19 +20,19 @@ using IxteMex.Common.Extensions;
 using Entity = IxteMex.Api.Data.Entity;
 using IProductEntity = Brarovo.CashServer.Services.Data.IProduct;
 using IProductGroupEntity = Brarovo.CashServer.Services.Data.IProductGroup;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
-using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
-using IProductCategory = IxteMex.Api.Data.Assortment.IProductCategory;
-using IProductItemCategory = IxteMex.Api.Data.Assortment.IProductItemCategory;
-using IProductScale = IxteMex.Api.Data.Assortment.IProductScale;
-using IProductSize = IxteMex.Api.Data.Assortment.IProductSize;
-using IProductTag = IxteMex.Api.Data.Assortment.IProductTag;
-using IProductTagGroup = IxteMex.Api.Data.Assortment.IProductTagGroup;
-using IContainer = IxteMex.Api.Data.Assortment.IContainer;
+using IProduct = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct;
+using IProductGroup = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductGroup;
+using IProductCategory = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductCategory;
+using IProductItemCategory = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductItemCategory;
+using IProductScale = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductScale;
+using IProductSize = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductSize;
+using IProductTag = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTag;
+using IProductTagGroup = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTagGroup;
+using IContainer = IxteMexApiV8::IxteMex.Api.Data.Assortment.IContainer;
 using BarcodeContainer = IxteMex.Api.V8.Data.Assortment.BarcodeContainer;
-using IRemovalType = IxteMex.Api.Data.Orders.IRemovalType;
-using IOrderCombo = IxteMex.Api.Data.Orders.IOrderCombo;
-using OrderItemCourse = IxteMex.Api.Data.Orders.OrderItemCourse;
+using IRemovalType = IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovalType;
+using IOrderCombo = IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderCombo;
+using OrderItemCourse = IxteMexApiV8::IxteMex.Api.Data.Orders.OrderItemCourse;
 
 namespace IxteMex.Api.V8.Data
 {

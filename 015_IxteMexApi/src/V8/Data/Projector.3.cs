@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
@@ -8,10 +9,10 @@ using Brarovo.Framework.Common;
 using IxteMex.Api.V8.Extensions;
 using Brarovo.CashServer.Services.Data.Discounts;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMex.Api.V8.Data.Orders;
-using IxteMex.Api.Data.View;
+using IxteMexApiV8::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V8.Data {
 	internal sealed partial class Projector {

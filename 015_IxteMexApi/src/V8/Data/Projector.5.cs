@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Data {
     
     #region Using Directives
@@ -8,9 +9,10 @@ namespace IxteMex.Api.V8.Data {
     
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Framework.Data;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.Organization.Sections;
+    using IxteMexApiV8::IxteMex.Api.Data.Orders;
+    using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV8::IxteMex.Api.Extensions;
     using IxteMex.Api.V8.Extensions;
     
     using DeliveryOrderEntity = IxteMex.Api.V8.Data.Orders.DeliveryOrder;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,20 +11,20 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using Brarovo.Framework.Logging;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V8.Extensions;
 
 using DeliveryTerminalWorkload = IxteMex.Api.V8.Data.Orders.DeliveryTerminalWorkload;
-using IAllergenGroup = IxteMex.Api.Data.Orders.IAllergenGroup;
-using ICookingPlaceType = IxteMex.Api.Data.Orders.ICookingPlaceType;
-using ICourierWorkload = IxteMex.Api.Data.Orders.ICourierWorkload;
-using IDeliveryOrder = IxteMex.Api.Data.Orders.IDeliveryOrder;
-using IDeliveryTerminalWorkload = IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload;
-using IDiscountCard = IxteMex.Api.Data.Orders.IDiscountCard;
-using IDiscountType = IxteMex.Api.Data.Orders.IDiscountType;
-using IFrontDeliverySettings = IxteMex.Api.Data.Orders.IFrontDeliverySettings;
-using IKitchenWorkload = IxteMex.Api.Data.Orders.IKitchenWorkload;
-using IPriceCategory = IxteMex.Api.Data.Orders.IPriceCategory;
+using IAllergenGroup = IxteMexApiV8::IxteMex.Api.Data.Orders.IAllergenGroup;
+using ICookingPlaceType = IxteMexApiV8::IxteMex.Api.Data.Orders.ICookingPlaceType;
+using ICourierWorkload = IxteMexApiV8::IxteMex.Api.Data.Orders.ICourierWorkload;
+using IDeliveryOrder = IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder;
+using IDeliveryTerminalWorkload = IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryTerminalWorkload;
+using IDiscountCard = IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountCard;
+using IDiscountType = IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountType;
+using IFrontDeliverySettings = IxteMexApiV8::IxteMex.Api.Data.Orders.IFrontDeliverySettings;
+using IKitchenWorkload = IxteMexApiV8::IxteMex.Api.Data.Orders.IKitchenWorkload;
+using IPriceCategory = IxteMexApiV8::IxteMex.Api.Data.Orders.IPriceCategory;
 
 namespace IxteMex.Api.V8.Data {
 	/// <summary>
@@ -36,8 +37,8 @@ namespace IxteMex.Api.V8.Data {
         /// its Delivery part. Returns null for a null source. Delivery is dereferenced with no
         /// check, so a source without one throws.
         /// </summary>
-        internal IDeliveryOrder CreateFrom(CashServer.Services.Data.Deliveries.IDeliveryOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts,
-            IOrderTaxes orderTaxes, IReadOnlyCollection<CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderPaymentDiscounts, CashServer.Services.Data.ICustomerEntity customer)
+        internal IDeliveryOrder CreateFrom(Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity source, IOrderPrices orderPrices, IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderDiscounts,
+            IOrderTaxes orderTaxes, IReadOnlyCollection<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem> orderPaymentDiscounts, Brarovo.CashServer.Services.Data.ICustomerEntity customer)
         {
             if (source == null) return null;
 
@@ -77,7 +78,7 @@ namespace IxteMex.Api.V8.Data {
             deliveryOrder.ConfirmTime = source.Delivery.ConfirmTime;
             deliveryOrder.CookingFinishTime = source.Delivery.CookingFinishTime;
             deliveryOrder.PrintTime = source.Delivery.PrintTime;
-            deliveryOrder.SendTime = CashServer.Services.Extensions.DeliveryExtensions.SendTime(source.Delivery);
+            deliveryOrder.SendTime = Brarovo.CashServer.Services.Extensions.DeliveryExtensions.SendTime(source.Delivery);
             deliveryOrder.ActualDeliverTime = source.Delivery.ActualTime;
             deliveryOrder.DeliveryCloseTime = source.Delivery.CloseTime;
             deliveryOrder.PredictedCookingCompleteTime = source.Delivery.PredictedCookingCompleteTime;
@@ -113,15 +114,15 @@ namespace IxteMex.Api.V8.Data {
             deliveryOrder.ResultSum = Services.Orders.GetResultSum(source, orderPrices, orderDiscounts, orderTaxes);
             // Each collection is copied into a new list at build time, so later changes to the
             // source order do not show up in this cached proxy.
-            deliveryOrder.Discounts = source.Discounts.Items.Select<CashServer.Services.Data.Discounts.IDiscountItem, Api.Data.Orders.IDiscountItem>(item => CreateFrom(item, source)).ToList();
-            deliveryOrder.AppliedDiscounts = orderDiscounts.Select<CashServer.Services.Data.Discounts.IAppliedDiscountItem, Api.Data.Orders.IAppliedDiscountItem>(item => CreateFrom(item, source)).ToList();
-            deliveryOrder.PaymentDiscounts = orderPaymentDiscounts.Select<CashServer.Services.Data.Discounts.IAppliedDiscountItem, Api.Data.Orders.IAppliedDiscountItem>(item => CreateFrom(item, source)).ToList();
+            deliveryOrder.Discounts = source.Discounts.Items.Select<Brarovo.CashServer.Services.Data.Discounts.IDiscountItem, Api.Data.Orders.IDiscountItem>(item => CreateFrom(item, source)).ToList();
+            deliveryOrder.AppliedDiscounts = orderDiscounts.Select<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem, Api.Data.Orders.IAppliedDiscountItem>(item => CreateFrom(item, source)).ToList();
+            deliveryOrder.PaymentDiscounts = orderPaymentDiscounts.Select<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem, Api.Data.Orders.IAppliedDiscountItem>(item => CreateFrom(item, source)).ToList();
             deliveryOrder.CustomerIds = source.CustomerIds;
-            deliveryOrder.Guests = source.Guests.Select<CashServer.Services.Data.IBaseOrderGuest, IOrderGuestItem>(item => CreateFrom(item)).ToList();
-            deliveryOrder.Items = source.Items.Select<CashServer.Services.Data.Orders.IRootOrderItem, IOrderRootItem>(item => CreateFrom(item, source, orderPrices, orderDiscounts, orderTaxes)).ToList();
-            deliveryOrder.RemovedItems = source.RemovedOrderItems.Select<CashServer.Services.Data.Orders.IRemovedOrderItem, IRemovedOrderItem>(item => CreateFrom(item)).ToList();
-            deliveryOrder.Payments = source.Payments.Select<CashServer.Services.Data.IPaymentItem, Api.Data.Payments.IPaymentItem>(item => CreateFrom(item, source)).ToList();
-            deliveryOrder.Donations = source.Donations.Select<CashServer.Services.Data.IPaymentItem, Api.Data.Payments.IPaymentItem>(item => CreateFrom(item, source)).ToList();
+            deliveryOrder.Guests = source.Guests.Select<Brarovo.CashServer.Services.Data.IBaseOrderGuest, IOrderGuestItem>(item => CreateFrom(item)).ToList();
+            deliveryOrder.Items = source.Items.Select<Brarovo.CashServer.Services.Data.Orders.IRootOrderItem, IOrderRootItem>(item => CreateFrom(item, source, orderPrices, orderDiscounts, orderTaxes)).ToList();
+            deliveryOrder.RemovedItems = source.RemovedOrderItems.Select<Brarovo.CashServer.Services.Data.Orders.IRemovedOrderItem, IRemovedOrderItem>(item => CreateFrom(item)).ToList();
+            deliveryOrder.Payments = source.Payments.Select<Brarovo.CashServer.Services.Data.IPaymentItem, Api.Data.Payments.IPaymentItem>(item => CreateFrom(item, source)).ToList();
+            deliveryOrder.Donations = source.Donations.Select<Brarovo.CashServer.Services.Data.IPaymentItem, Api.Data.Payments.IPaymentItem>(item => CreateFrom(item, source)).ToList();
             deliveryOrder.Status = source.Status.ToApiOrderStatus();
             deliveryOrder.OpenTime = source.OpenTime;
             deliveryOrder.BillTime = source.PrechequeTime;
@@ -130,7 +131,7 @@ namespace IxteMex.Api.V8.Data {
             deliveryOrder.RepeatBillNumber = source.RepeatBillNumber;
             deliveryOrder.FiscalChequeNumbers = source.FiscalChequeNumbersInt.ToList();
             deliveryOrder.Number = source.Number;
-            deliveryOrder.Tables = source.Tables.Select<CashServer.Services.Data.ITable, Api.Data.Organization.Sections.ITable>(item => CreateFrom(item)).ToList();
+            deliveryOrder.Tables = source.Tables.Select<Brarovo.CashServer.Services.Data.ITable, Api.Data.Organization.Sections.ITable>(item => CreateFrom(item)).ToList();
             deliveryOrder.Waiter = CreateFrom(source.Waiter);
             // When the order has no close info, null is passed to CreateFrom, which yields a null
             // Cashier.
@@ -144,7 +145,7 @@ namespace IxteMex.Api.V8.Data {
 
             deliveryOrder.OriginName = source.OriginName;
             deliveryOrder.PricingTime = source.PricingTime;
-            deliveryOrder.Combos = source.Combos.Select<CashServer.Services.Data.Orders.IOrderCombo, IOrderCombo>(item => CreateFrom(item)).ToList();
+            deliveryOrder.Combos = source.Combos.Select<Brarovo.CashServer.Services.Data.Orders.IOrderCombo, IOrderCombo>(item => CreateFrom(item)).ToList();
             deliveryOrder.BraratroCard51Info = CreateFrom(source.BraratroCard51Info);
             deliveryOrder.WasPrepaid = source.WasPrepaid;
             deliveryOrder.IsTopCookingPriority = source.IsTopCookingPriority;
@@ -167,7 +168,7 @@ namespace IxteMex.Api.V8.Data {
         /// return the cached proxy for a known id, otherwise create the proxy, register it, then
         /// copy its fields.
         /// </summary>
-        internal ICookingPlaceType CreateFrom(CashServer.Services.Data.ICookingPlaceType source) {
+        internal ICookingPlaceType CreateFrom(Brarovo.CashServer.Services.Data.ICookingPlaceType source) {
             if (source == null) return null;
 
             if (cache.TryGetValue(source.Id, out var cachedEntity)) {
@@ -180,7 +181,7 @@ namespace IxteMex.Api.V8.Data {
             return cookingPlaceType;
         }
 
-        internal IFrontDeliverySettings CreateFrom(CashServer.Services.Data.IFrontDeliverySettings source) {
+        internal IFrontDeliverySettings CreateFrom(Brarovo.CashServer.Services.Data.IFrontDeliverySettings source) {
             if (source == null) return null;
 
             if (cache.TryGetValue(source.Id, out var cachedEntity)) {
@@ -199,18 +200,18 @@ namespace IxteMex.Api.V8.Data {
         /// at the time of the call. The cookers' places and couriers inside them still come from
         /// the shared cache.
         /// </summary>
-        internal IDeliveryTerminalWorkload CreateFrom(CashServer.Services.Data.IDeliveryTerminalWorkload source) {
+        internal IDeliveryTerminalWorkload CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryTerminalWorkload source) {
             if (source == null) return null;
             // Throws if either workload collection on the source is null, because Select is called
             // on it directly.
             return new DeliveryTerminalWorkload() {
-                KitchenWorkload = source.KitchenWorkload.Select<CashServer.Services.Data.IKitchenWorkload, IKitchenWorkload>(item => CreateFrom(item)).ToList(),
-                CourierWorkload = source.CourierWorkload.Select<CashServer.Services.Data.ICourierWorkload, ICourierWorkload>(item => CreateFrom(item)).ToList(),
+                KitchenWorkload = source.KitchenWorkload.Select<Brarovo.CashServer.Services.Data.IKitchenWorkload, IKitchenWorkload>(item => CreateFrom(item)).ToList(),
+                CourierWorkload = source.CourierWorkload.Select<Brarovo.CashServer.Services.Data.ICourierWorkload, ICourierWorkload>(item => CreateFrom(item)).ToList(),
                 IsTimePeak = source.IsTimePeak
             };
         }
 
-        internal IKitchenWorkload CreateFrom(CashServer.Services.Data.IKitchenWorkload source) {
+        internal IKitchenWorkload CreateFrom(Brarovo.CashServer.Services.Data.IKitchenWorkload source) {
             if (source == null) return null;
             // CookingPlaceType is resolved through the cache, so all workload entries for the same
             // place point to one proxy.
@@ -221,7 +222,7 @@ namespace IxteMex.Api.V8.Data {
             };
         }
 
-        internal ICourierWorkload CreateFrom(CashServer.Services.Data.ICourierWorkload source) {
+        internal ICourierWorkload CreateFrom(Brarovo.CashServer.Services.Data.ICourierWorkload source) {
             if (source == null) return null;
             return new Orders.CourierWorkload() {
                 Courier = CreateFrom(source.Courier),
@@ -229,7 +230,7 @@ namespace IxteMex.Api.V8.Data {
             };
         }
 
-        internal IPriceCategory CreateFrom(CashServer.Services.Data.IClientPriceCategory source) {
+        internal IPriceCategory CreateFrom(Brarovo.CashServer.Services.Data.IClientPriceCategory source) {
             if (source == null) return null;
 
             if (cache.TryGetValue(source.Id, out var cachedEntity)) {
@@ -246,7 +247,7 @@ namespace IxteMex.Api.V8.Data {
             return priceCategory;
         }
 
-        internal IDiscountType CreateFrom(CashServer.Services.Data.IBaseDiscountType source) {
+        internal IDiscountType CreateFrom(Brarovo.CashServer.Services.Data.IBaseDiscountType source) {
             if (source == null) return null;
 
             if (cache.TryGetValue(source.Id, out var cachedEntity)) {
@@ -269,7 +270,7 @@ namespace IxteMex.Api.V8.Data {
             return discountType;
         }
 
-        internal IDiscountCard CreateFrom(CashServer.Services.Data.IDiscountCard source) {
+        internal IDiscountCard CreateFrom(Brarovo.CashServer.Services.Data.IDiscountCard source) {
             if (source == null) return null;
 
             if (cache.TryGetValue(source.Id, out var cachedEntity)) {
@@ -281,13 +282,13 @@ namespace IxteMex.Api.V8.Data {
             discountCard.OwnerName = source.OwnerName;
             // The cast picks the IBaseDiscountType overload, so the type is cached under its own
             // id. Cards of the same type share one DiscountType proxy.
-            discountCard.DiscountType = CreateFrom((CashServer.Services.Data.IBaseDiscountType)source.Type);
+            discountCard.DiscountType = CreateFrom((Brarovo.CashServer.Services.Data.IBaseDiscountType)source.Type);
             discountCard.PriceCategory = CreateFrom(source.PriceCategory);
             discountCard.CardNumber = source.Card;
             return discountCard;
         }
 
-        internal IAllergenGroup CreateFrom(CashServer.Services.Data.IAllergenGroup source) {
+        internal IAllergenGroup CreateFrom(Brarovo.CashServer.Services.Data.IAllergenGroup source) {
             if (source == null) return null;
 
             // Allergen groups are not cached, because they are copied by code and name and have no

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV8;
 using System.Linq;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.PreliminaryOrders;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders;
 using IxteMex.Api.V8.Extensions;
 using ServiceData = Brarovo.CashServer.Services.Data;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -11,19 +12,20 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.ProductStocks;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Extensions;
-using IAddress = IxteMex.Api.Data.Brd.IAddress;
-using ICity = IxteMex.Api.Data.Brd.ICity;
-using IDeliveryCancelCause = IxteMex.Api.Data.Brd.IDeliveryCancelCause;
-using IExternalCourierService = IxteMex.Api.Data.Brd.IExternalCourierService;
-using IExternalCourierServiceData = IxteMex.Api.Data.Brd.IExternalCourierServiceData;
-using IMarketingSource = IxteMex.Api.Data.Brd.IMarketingSource;
-using IRegion = IxteMex.Api.Data.Brd.IRegion;
-using IReserve = IxteMex.Api.Data.Brd.IReserve;
-using IStreet = IxteMex.Api.Data.Brd.IStreet;
+using IAddress = IxteMexApiV8::IxteMex.Api.Data.Brd.IAddress;
+using ICity = IxteMexApiV8::IxteMex.Api.Data.Brd.ICity;
+using IDeliveryCancelCause = IxteMexApiV8::IxteMex.Api.Data.Brd.IDeliveryCancelCause;
+using IExternalCourierService = IxteMexApiV8::IxteMex.Api.Data.Brd.IExternalCourierService;
+using IExternalCourierServiceData = IxteMexApiV8::IxteMex.Api.Data.Brd.IExternalCourierServiceData;
+using IMarketingSource = IxteMexApiV8::IxteMex.Api.Data.Brd.IMarketingSource;
+using IRegion = IxteMexApiV8::IxteMex.Api.Data.Brd.IRegion;
+using IReserve = IxteMexApiV8::IxteMex.Api.Data.Brd.IReserve;
+using IStreet = IxteMexApiV8::IxteMex.Api.Data.Brd.IStreet;
 
 namespace IxteMex.Api.V8.Data {
     internal sealed partial class Projector {
@@ -111,7 +113,7 @@ namespace IxteMex.Api.V8.Data {
                 source.ProductStocks.Stocks.Select(item => CreateFrom(item)).ToList();
             return list;
         }
-        internal IDeliveryCancelCause CreateFrom(CashServer.Services.Data.IDeliveryCancelCause source) {
+        internal IDeliveryCancelCause CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryCancelCause source) {
             if (source == null) {
                 return null;
             }
@@ -160,7 +162,7 @@ namespace IxteMex.Api.V8.Data {
             result.Revision = source.SyncRevision;
             return result;
         }
-        internal IRegion CreateFrom(CashServer.Services.Data.IRegion source) {
+        internal IRegion CreateFrom(Brarovo.CashServer.Services.Data.IRegion source) {
             if (source == null) {
                 return null;
             }
@@ -172,7 +174,7 @@ namespace IxteMex.Api.V8.Data {
             region.Name = source.Name;
             return region;
         }
-        internal ICity CreateFrom(CashServer.Services.Data.ICity source) {
+        internal ICity CreateFrom(Brarovo.CashServer.Services.Data.ICity source) {
             if (source == null) {
                 return null;
             }
@@ -232,7 +234,7 @@ namespace IxteMex.Api.V8.Data {
         /// External courier service, courier and service data are value-like objects without
         /// caching. Each call yields a fresh instance even for the same service Id.
         /// </summary>
-        internal IExternalCourierService CreateFrom(CashServer.Services.Data.IExternalCourierService source) {
+        internal IExternalCourierService CreateFrom(Brarovo.CashServer.Services.Data.IExternalCourierService source) {
             if (source == null) {
                 return null;
             }
@@ -251,7 +253,7 @@ namespace IxteMex.Api.V8.Data {
                 Comment = source.Comment
             };
         }
-        internal IExternalCourierServiceData CreateFrom(CashServer.Services.Data.IExternalCourierServiceData source) {
+        internal IExternalCourierServiceData CreateFrom(Brarovo.CashServer.Services.Data.IExternalCourierServiceData source) {
             if (source == null) {
                 return null;
             }
@@ -350,7 +352,7 @@ namespace IxteMex.Api.V8.Data {
             client.Counteragent = CreateFrom(source.Counteragent);
             return client;
         }
-        internal IMarketingSource CreateFrom(CashServer.Services.Data.IMarketingSource source) {
+        internal IMarketingSource CreateFrom(Brarovo.CashServer.Services.Data.IMarketingSource source) {
             if (source == null) {
                 return null;
             }

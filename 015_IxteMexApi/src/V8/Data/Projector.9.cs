@@ -1,9 +1,10 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using IxteMex.Api.Print;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Print;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Extensions;
 using IxteMex.Api.V8.Extensions;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Data
 {
     using System;
@@ -9,7 +10,7 @@ namespace IxteMex.Api.V8.Data
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.Data.PriceList;
     using Brarovo.CashServer.Services.Extensions;
-    using IxteMex.Api.Data.Orders;
+    using IxteMexApiV8::IxteMex.Api.Data.Orders;
     using IxteMex.Api.V8.Data.Orders;
     using IxteMex.Api.V8.Extensions;
 
@@ -213,7 +214,7 @@ namespace IxteMex.Api.V8.Data
         /// Removed items are not cached. Their price, cost and tax come from the stored record
         /// rather than from the order price tables.
         /// </summary>
-        internal IxteMex.Api.Data.Orders.IRemovedOrderItem CreateFrom(Brarovo.CashServer.Services.Data.Orders.IRemovedOrderItem source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovedOrderItem CreateFrom(Brarovo.CashServer.Services.Data.Orders.IRemovedOrderItem source)
         {
             if (source == null)
             {
@@ -242,7 +243,7 @@ namespace IxteMex.Api.V8.Data
         /// Not cached; the order is passed through so the discount's payment item, if any, can be
         /// converted against it.
         /// </summary>
-        internal IxteMex.Api.Data.Orders.IDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source, IBaseOrder order)
+        internal IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IDiscountItem source, IBaseOrder order)
         {
             if (source == null)
             {
@@ -257,7 +258,7 @@ namespace IxteMex.Api.V8.Data
             };
         }
 
-        internal IxteMex.Api.Data.Orders.IAppliedDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem source, IBaseOrder order)
+        internal IxteMexApiV8::IxteMex.Api.Data.Orders.IAppliedDiscountItem CreateFrom(Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem source, IBaseOrder order)
         {
             if (source == null)
             {

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV8;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data.Assortment;
 using IxteMex.Api.V8.Data.Organization;
 using IxteMex.Api.V8.Data.Organization.Sections;
@@ -82,7 +84,7 @@ namespace IxteMex.Api.V8.Data
         /// <summary>
         /// Returns null for a null order, unlike the longer overload, which throws.
         /// </summary>
-        internal IxteMex.Api.Data.Orders.IOrder CreateFrom(IBaseOrderEntity order)
+        internal IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder CreateFrom(IBaseOrderEntity order)
         {
             if (order == null)
                 return null;
@@ -100,7 +102,7 @@ namespace IxteMex.Api.V8.Data
         /// Precomputed values come from the caller and are not checked against this order. Only a
         /// delivery order can bring a customer; for others the customer is null.
         /// </summary>
-        internal IxteMex.Api.Data.Orders.IOrder CreateFrom(IBaseOrderEntity order, IOrderPrices prices, IOrderTaxes taxes, IReadOnlyCollection<IAppliedDiscountItem> discounts, IReadOnlyCollection<IAppliedDiscountItem> paymentDiscounts)
+        internal IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder CreateFrom(IBaseOrderEntity order, IOrderPrices prices, IOrderTaxes taxes, IReadOnlyCollection<IAppliedDiscountItem> discounts, IReadOnlyCollection<IAppliedDiscountItem> paymentDiscounts)
         {
             if (order == null)
             {
@@ -119,7 +121,7 @@ namespace IxteMex.Api.V8.Data
         /// A null item gives null, but a null order throws, since an item's prices cannot be
         /// resolved without its order.
         /// </summary>
-        internal IxteMex.Api.Data.Orders.IOrderCookingItem CreateFrom(ICookingOrderItem item, OrderModel.IBaseOrderBuilder order)
+        internal IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderCookingItem CreateFrom(ICookingOrderItem item, OrderModel.IBaseOrderBuilder order)
         {
             if (item == null)
             {
@@ -135,7 +137,7 @@ namespace IxteMex.Api.V8.Data
             return CreateFrom(item, orderEntity, OrdersPrices[orderEntity], OrdersDiscounts[orderEntity], OrdersTaxes[orderEntity]);
         }
 
-        internal IxteMex.Api.Data.Orders.IOrderCompoundItemComponent CreateFrom(ICompoundItemComponent component, OrderModel.IBaseOrderBuilder order)
+        internal IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent CreateFrom(ICompoundItemComponent component, OrderModel.IBaseOrderBuilder order)
         {
             if (component == null)
             {
@@ -149,7 +151,7 @@ namespace IxteMex.Api.V8.Data
             return CreateFrom(component, orderEntity, OrdersPrices[orderEntity], OrdersDiscounts[orderEntity], OrdersTaxes[orderEntity]);
         }
 
-        internal IxteMex.Api.Data.Orders.IOrderModifierItem CreateFrom(IChoiceBindingEntry modifier, OrderModel.IBaseOrderBuilder order)
+        internal IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderModifierItem CreateFrom(IChoiceBindingEntry modifier, OrderModel.IBaseOrderBuilder order)
         {
             if (modifier == null)
             {
@@ -163,7 +165,7 @@ namespace IxteMex.Api.V8.Data
             return CreateFrom(modifier, orderEntity, OrdersPrices[orderEntity], OrdersDiscounts[orderEntity], OrdersTaxes[orderEntity]);
         }
 
-        internal IxteMex.Api.Data.Orders.IOrderServiceItem CreateFrom(ITimePayServiceOrderItem serviceItem, OrderModel.IBaseOrderBuilder order)
+        internal IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderServiceItem CreateFrom(ITimePayServiceOrderItem serviceItem, OrderModel.IBaseOrderBuilder order)
         {
             if (serviceItem == null)
             {
@@ -181,7 +183,7 @@ namespace IxteMex.Api.V8.Data
         /// When no customer is passed, it is looked up from the delivery only then, through the
         /// delegate.
         /// </summary>
-        internal IxteMex.Api.Data.Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity order, Maybe<ICustomerEntity> customer = default(Maybe<ICustomerEntity>))
+        internal IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder CreateFrom(IDeliveryOrderEntity order, Maybe<ICustomerEntity> customer = default(Maybe<ICustomerEntity>))
         {
             if (order == null)
                 return null;
@@ -197,7 +199,7 @@ namespace IxteMex.Api.V8.Data
         /// <summary>
         /// Customer is looked up by the reserve's CustomerId in the common entities.
         /// </summary>
-        internal IxteMex.Api.Data.Brd.IReserve CreateFrom(IReserveEntity reserve)
+        internal IxteMexApiV8::IxteMex.Api.Data.Brd.IReserve CreateFrom(IReserveEntity reserve)
         {
             if (reserve == null)
                 return null;
@@ -221,7 +223,7 @@ namespace IxteMex.Api.V8.Data
         /// Returns the object already built for this id, if any, so each user is projected once per
         /// Projector.
         /// </summary>
-        internal IxteMex.Api.Data.Security.IUser CreateFrom(IUser source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Security.IUser CreateFrom(IUser source)
         {
             if (source == null)
             {
@@ -233,7 +235,7 @@ namespace IxteMex.Api.V8.Data
             // InvalidCastException.
             if (cache.TryGetValue(source.Id, out entity))
             {
-                return (IxteMex.Api.Data.Security.IUser)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Security.IUser)entity;
             }
             var result = new User(source.Id);
             // Cached before the fields are set, so any nested lookup of the same id during
@@ -258,7 +260,7 @@ namespace IxteMex.Api.V8.Data
         /// <summary>
         /// Same id-keyed reuse as for users; only the name is copied.
         /// </summary>
-        internal IxteMex.Api.Data.Security.IRole CreateFrom(IRole source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Security.IRole CreateFrom(IRole source)
         {
             if (source == null)
             {
@@ -267,7 +269,7 @@ namespace IxteMex.Api.V8.Data
             Entity entity;
             if (cache.TryGetValue(source.Id, out entity))
             {
-                return (IxteMex.Api.Data.Security.IRole)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Security.IRole)entity;
             }
             var result = new Role(source.Id);
             cache.Add(result.Id, result);
@@ -278,7 +280,7 @@ namespace IxteMex.Api.V8.Data
         /// <summary>
         /// Deleted tables are still projected, marked inactive.
         /// </summary>
-        internal IxteMex.Api.Data.Organization.Sections.ITable CreateFrom(Brarovo.CashServer.Services.Data.ITable source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable CreateFrom(Brarovo.CashServer.Services.Data.ITable source)
         {
             if (source == null)
             {
@@ -287,7 +289,7 @@ namespace IxteMex.Api.V8.Data
             Entity entity;
             if (cache.TryGetValue(source.Id, out entity))
             {
-                return (IxteMex.Api.Data.Organization.Sections.ITable)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable)entity;
             }
             var result = new Table(source.Id);
             // Registered before the section is built because the section lists its tables again; a
@@ -302,7 +304,7 @@ namespace IxteMex.Api.V8.Data
             return result;
         }
 
-        internal IxteMex.Api.Data.Organization.Sections.IRestaurantSection CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSection source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection CreateFrom(Brarovo.CashServer.Services.Data.IRestaurantSection source)
         {
             if (source == null)
             {
@@ -311,7 +313,7 @@ namespace IxteMex.Api.V8.Data
             Entity entity;
             if (cache.TryGetValue(source.Id, out entity))
             {
-                return (IxteMex.Api.Data.Organization.Sections.IRestaurantSection)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection)entity;
             }
             var result = new RestaurantSection(source.Id);
             // Added before Tables is filled: each table maps its own section, and this cache hit
@@ -332,7 +334,7 @@ namespace IxteMex.Api.V8.Data
         /// Not cached: each call builds a new schema. Only table elements get this projector, so
         /// their tables join the shared cache.
         /// </summary>
-        internal IxteMex.Api.Data.Organization.Sections.ISectionSchema CreateFrom(IRestaurantSectionSchema source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ISectionSchema CreateFrom(IRestaurantSectionSchema source)
         {
             if (source == null)
             {
@@ -351,7 +353,7 @@ namespace IxteMex.Api.V8.Data
             };
         }
 
-        internal IxteMex.Api.Data.Organization.ITerminalsGroup CreateFrom(IGroup source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminalsGroup CreateFrom(IGroup source)
         {
             if (source == null)
             {
@@ -360,7 +362,7 @@ namespace IxteMex.Api.V8.Data
             Entity entity;
             if (cache.TryGetValue(source.Id, out entity))
             {
-                return (IxteMex.Api.Data.Organization.ITerminalsGroup)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminalsGroup)entity;
             }
             var result = new TerminalsGroup(source.Id);
             // Cached first because the default table leads back through its section to this group;
@@ -386,7 +388,7 @@ namespace IxteMex.Api.V8.Data
             return result;
         }
 
-        internal IxteMex.Api.Data.Organization.ITerminal CreateFrom(Brarovo.CashServer.Services.Data.ITerminal source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal CreateFrom(Brarovo.CashServer.Services.Data.ITerminal source)
         {
             if (source == null)
             {
@@ -395,7 +397,7 @@ namespace IxteMex.Api.V8.Data
             Entity entity;
             if (cache.TryGetValue(source.Id, out entity))
             {
-                return (IxteMex.Api.Data.Organization.ITerminal)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal)entity;
             }
             var result = new Terminal(source.Id);
             cache.Add(result.Id, result);
@@ -407,7 +409,7 @@ namespace IxteMex.Api.V8.Data
         /// Not cached; every call builds a new Restaurant and re-reads license and configuration
         /// values.
         /// </summary>
-        internal IxteMex.Api.Data.Organization.IRestaurant CreateFrom(IFrontCorporatedProperties source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Organization.IRestaurant CreateFrom(IFrontCorporatedProperties source)
         {
             if (source == null)
             {
@@ -445,7 +447,7 @@ namespace IxteMex.Api.V8.Data
         /// Mixes values from the given settings with global delivery configuration; only the source
         /// is checked for null.
         /// </summary>
-        internal IxteMex.Api.Data.Organization.IDeliverySettings CreateFrom(IDeliverySettings source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Organization.IDeliverySettings CreateFrom(IDeliverySettings source)
         {
             if (source == null)
             {
@@ -468,7 +470,7 @@ namespace IxteMex.Api.V8.Data
         /// <summary>
         /// Not cached; each call builds a new settings object, so two restaurants do not share one.
         /// </summary>
-        internal IxteMex.Api.Data.Organization.ICurrencySettings CreateFrom(ICurrency source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Organization.ICurrencySettings CreateFrom(ICurrency source)
         {
             if (source == null)
             {
@@ -488,7 +490,7 @@ namespace IxteMex.Api.V8.Data
             };
         }
 
-        internal IxteMex.Api.Data.Organization.IConception CreateFrom(IConception source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Organization.IConception CreateFrom(IConception source)
         {
             if (source == null)
             {
@@ -497,7 +499,7 @@ namespace IxteMex.Api.V8.Data
             Entity entity;
             if (cache.TryGetValue(source.Id, out entity))
             {
-                return (IxteMex.Api.Data.Organization.IConception)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Organization.IConception)entity;
             }
             var result = new Conception(source.Id);
             cache.Add(result.Id, result);
@@ -510,7 +512,7 @@ namespace IxteMex.Api.V8.Data
         /// Conception and cash register go through the shared cache, so points of sale sharing one
         /// get the same object.
         /// </summary>
-        internal IxteMex.Api.Data.Organization.IPointOfSale CreateFrom(IPointOfSale source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale CreateFrom(IPointOfSale source)
         {
             if (source == null)
             {
@@ -519,7 +521,7 @@ namespace IxteMex.Api.V8.Data
             Entity entity;
             if (cache.TryGetValue(source.Id, out entity))
             {
-                return (IxteMex.Api.Data.Organization.IPointOfSale)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale)entity;
             }
             var result = new PointOfSale(source.Id);
             cache.Add(result.Id, result);
@@ -532,7 +534,7 @@ namespace IxteMex.Api.V8.Data
         /// <summary>
         /// Deleted order types are still projected, marked inactive.
         /// </summary>
-        internal IxteMex.Api.Data.Organization.IOrderType CreateFrom(IOrderType source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType CreateFrom(IOrderType source)
         {
             if (source == null)
             {
@@ -541,7 +543,7 @@ namespace IxteMex.Api.V8.Data
             Entity entity;
             if (cache.TryGetValue(source.Id, out entity))
             {
-                return (IxteMex.Api.Data.Organization.IOrderType)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType)entity;
             }
             var result = new OrderType(source.Id);
             cache.Add(result.Id, result);
@@ -552,7 +554,7 @@ namespace IxteMex.Api.V8.Data
             return result;
         }
         
-        internal IxteMex.Api.Data.Organization.ITransportSettings CreateFrom(ITransportSettings source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Organization.ITransportSettings CreateFrom(ITransportSettings source)
         {
             if (source == null)
             {

@@ -1,10 +1,12 @@
+extern alias IxteMexApiV8;
 using System;
 
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Device;
-using IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Settings;
 using IxteMex.Api.Devices;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.Devices;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V8.Extensions;
 using Brarovo.Data;
 

@@ -1,24 +1,25 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Device
 {
 	using System;
 	using CashServer;
 	using CashServer.Services.Data;
 	using Data;
-	using IxteMex.Api.Data.Device.Tasks;
+	using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
 	using Extensions;
 	using Framework;
 	using Framework.Data;
 	using Services.Data.LockInfo;
 	using Services.Data.LongRunningOperations;
 	using UI;
-	using IxteMex.Api.Data.Device.Settings;
+	using IxteMexApiV8::IxteMex.Api.Data.Device.Settings;
 	using Localization.Properties;
 	using Services;
 	using Services.Data.AgentTasks;
-	using DirectIoResult = CashServer.Services.Data.AgentTasks.DirectIoResult;
-	using CashRegisterStatus = CashServer.Services.Data.Device.CashRegisterStatus;
-	using ICashRegisterDriverParameters = CashServer.Services.Data.Device.ICashRegisterDriverParameters;
-	using CashierTask = CashServer.Services.Data.AgentTasks.CashierTask;
+	using DirectIoResult = Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult;
+	using CashRegisterStatus = Brarovo.CashServer.Services.Data.Device.CashRegisterStatus;
+	using ICashRegisterDriverParameters = Brarovo.CashServer.Services.Data.Device.ICashRegisterDriverParameters;
+	using CashierTask = Brarovo.CashServer.Services.Data.AgentTasks.CashierTask;
 
 	internal sealed partial class CashRegisterWrapper : DeviceWrapper, Devices.ICashRegisterWrapper
 	{

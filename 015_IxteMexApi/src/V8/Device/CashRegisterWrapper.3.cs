@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 
 using Brarovo.CashServer.Services.Data.AgentTasks;
@@ -13,7 +14,8 @@ using ServicesExceptions = Brarovo.CashServer.Services.Exceptions;
 using BrarovoLib = Brarovo.Framework;
 
 using IxteMex.Api.Devices;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.Devices;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Extensions;
 
@@ -44,7 +46,7 @@ namespace IxteMex.Api.V8.Device
       this.cashRegister = cashRegister;
     }
 
-    public BrarovoResults.CashRegisterResult DoCheque(BrarovoResults.ChequeTask chequeTask, CashServer.Services.IOperationDataContext context)
+    public BrarovoResults.CashRegisterResult DoCheque(BrarovoResults.ChequeTask chequeTask, Brarovo.CashServer.Services.IOperationDataContext context)
     {
       if (chequeTask == null)
       {
@@ -71,7 +73,7 @@ namespace IxteMex.Api.V8.Device
     }
 
     /// <inheritdoc />
-    public BrarovoResults.CashRegisterResult DoZReport(CashServer.Services.Data.ICafeSession cafeSession, ZReportTask task, CashServer.Services.Data.IUser cashier)
+    public BrarovoResults.CashRegisterResult DoZReport(Brarovo.CashServer.Services.Data.ICafeSession cafeSession, ZReportTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
       {
@@ -89,7 +91,7 @@ namespace IxteMex.Api.V8.Device
     }
 
     /// <inheritdoc />
-    public BrarovoResults.CashRegisterResult DoXReport(XReportTask task, CashServer.Services.Data.IUser cashier)
+    public BrarovoResults.CashRegisterResult DoXReport(XReportTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
       {
@@ -98,13 +100,13 @@ namespace IxteMex.Api.V8.Device
     }
 
     /// <inheritdoc />
-    public BrarovoResults.CashRegisterResult PrintText(PrintTextTask task, CashServer.Services.Data.IUser cashier)
+    public BrarovoResults.CashRegisterResult PrintText(PrintTextTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       return SafeExecute(() => this.cashRegister.PrintText(task.ConvertToApi(), new Projector().CreateFrom(cashier))).ConvertToBrarovo(DeviceId);
     }
 
     /// <inheritdoc />
-    public BrarovoResults.CashRegisterResult DoOpenSession(OpenSessionTask task, CashServer.Services.Data.IUser cashier)
+    public BrarovoResults.CashRegisterResult DoOpenSession(OpenSessionTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
       {
@@ -113,7 +115,7 @@ namespace IxteMex.Api.V8.Device
     }
 
     /// <inheritdoc />
-    public BrarovoResults.CashRegisterResult DoPayIn(PayInTask task, CashServer.Services.Data.IUser cashier)
+    public BrarovoResults.CashRegisterResult DoPayIn(PayInTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
       {
@@ -122,7 +124,7 @@ namespace IxteMex.Api.V8.Device
     }
 
     /// <inheritdoc />
-    public BrarovoResults.CashRegisterResult DoPayOut(PayOutTask task, CashServer.Services.Data.IUser cashier)
+    public BrarovoResults.CashRegisterResult DoPayOut(PayOutTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
       {
@@ -131,7 +133,7 @@ namespace IxteMex.Api.V8.Device
     }
 
     /// <inheritdoc />
-    public void OpenDrawer(CashServer.Services.Data.IUser cashier)
+    public void OpenDrawer(Brarovo.CashServer.Services.Data.IUser cashier)
     {
       using (PluginViewManager viewManager = PluginViewManager.CreateInObsoleteWay())
       {
@@ -146,7 +148,7 @@ namespace IxteMex.Api.V8.Device
       // config and machine data.
       bool opened = SafeExecute(() => this.cashRegister.IsDrawerOpened());
       return new BrarovoResults.CashDrawerResult(
-        CashServer.Services.ServiceFactory.Instance.Config.CashServerConfig.AgentId,
+        Brarovo.CashServer.Services.ServiceFactory.Instance.Config.CashServerConfig.AgentId,
         DateTimeOffset.Now.ToUnixTimeMilliseconds(),
         Environment.MachineName,
         null,
@@ -201,7 +203,7 @@ namespace IxteMex.Api.V8.Device
     }
 
     /// <inheritdoc />
-    public void DoFfd10Correction(Ffd10CorrectionTask task, CashServer.Services.Data.IUser cashier)
+    public void DoFfd10Correction(Ffd10CorrectionTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       if (task == null)
       {
@@ -227,7 +229,7 @@ namespace IxteMex.Api.V8.Device
     }
 
     /// <inheritdoc />
-    public void DoFfd11Correction(Ffd11CorrectionTask task, CashServer.Services.Data.IUser cashier)
+    public void DoFfd11Correction(Ffd11CorrectionTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       if (task == null)
       {
@@ -250,13 +252,13 @@ namespace IxteMex.Api.V8.Device
     }
 
     /// <inheritdoc />
-    public DirectIoResult DirectIo(DirectIoTask task, CashServer.Services.Data.IUser cashier)
+    public DirectIoResult DirectIo(DirectIoTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       return SafeExecute(() => this.cashRegister.DirectIo(task.ConvertToApi(), new Projector().CreateFrom(cashier)).ConvertToBrarovo(DeviceId));
     }
 
     /// <inheritdoc />
-    public CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, CashServer.Services.Data.IUser cashier)
+    public CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, Brarovo.CashServer.Services.Data.IUser cashier)
     {
       return SafeExecute(
         () =>
@@ -279,7 +281,7 @@ namespace IxteMex.Api.V8.Device
       // released.
       ApiSettings.CashRegisterDriverParameters apiData = SafeExecute(() => this.cashRegister.GetCashRegisterDriverParameters());
 
-      return CashServer.Services.ServiceFactory.Instance.DataFactory.CreateCashRegisterDriverParameters(
+      return Brarovo.CashServer.Services.ServiceFactory.Instance.DataFactory.CreateCashRegisterDriverParameters(
         DeviceId,
         apiData.Font0Width,
         apiData.Font1Width,

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -9,8 +10,9 @@ using Brarovo.Data;
 using IxteMex.Api.V8.Data;
 
 using IxteMex.Api.Devices;
+using IxteMexApiV8::IxteMex.Api.Devices;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V8.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Print.VirtualTape.Drivers;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
@@ -7,8 +8,8 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Devices.ChequeTaskProcessor;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Extensions;
 using log4net;

@@ -1,7 +1,9 @@
+extern alias IxteMexApiV8;
 using Brarovo.Data;
 using IxteMex.Api.Devices;
+using IxteMexApiV8::IxteMex.Api.Devices;
 using IxteMex.Api.V8.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V8.Device
 {

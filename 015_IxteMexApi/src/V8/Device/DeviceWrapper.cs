@@ -1,10 +1,13 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Reactive;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.Data;
 using IxteMex.Api.Devices;
+using IxteMexApiV8::IxteMex.Api.Devices;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Extensions;
 
 namespace IxteMex.Api.V8.Device

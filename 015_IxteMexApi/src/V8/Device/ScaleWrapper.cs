@@ -1,11 +1,14 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Brarovo.Data;
 using IxteMex.Api.Devices;
+using IxteMexApiV8::IxteMex.Api.Devices;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Extensions;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V8.Device
 {

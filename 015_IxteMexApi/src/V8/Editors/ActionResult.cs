@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +7,7 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMex.Api.V8.Data;
 using Brarovo.Framework.Data;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IEntity = IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V8.Editors
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors
 {
     #region Using Directives
@@ -7,15 +8,15 @@ namespace IxteMex.Api.V8.Editors
     using System.Linq;
     using System.Runtime.Serialization;
 
-    using IxteMex.Api.Data.Assortment;
-    using IxteMex.Api.Data.Brd;
-    using IxteMex.Api.Data.Organization;
-    using IxteMex.Api.Data.Organization.Sections;
-    using IxteMex.Api.Data.Orders;
-    using IxteMex.Api.Data.Payments;
-    using IxteMex.Api.Data.Security;
-    using IxteMex.Api.Editors;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+    using IxteMexApiV8::IxteMex.Api.Data.Brd;
+    using IxteMexApiV8::IxteMex.Api.Data.Organization;
+    using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+    using IxteMexApiV8::IxteMex.Api.Data.Orders;
+    using IxteMexApiV8::IxteMex.Api.Data.Payments;
+    using IxteMexApiV8::IxteMex.Api.Data.Security;
+    using IxteMexApiV8::IxteMex.Api.Editors;
+    using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.V8.Editors.Actions;
 
     #endregion

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -23,6 +24,7 @@ using Brarovo.CrossPlatformUtils.IO;
 using Brarovo.Data;
 using Brarovo.Data.Models;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -28,13 +29,15 @@ using Brarovo.CashServer.Services.Identification;
 using Brarovo.CashServer.Services.OrderItemUpdateHandling;
 using Brarovo.CashServer.Services.PriceLists;
 using Brarovo.CashServer.Services.Requests.Requests;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Settings;
-using IxteMex.Api.Data.View;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Settings;
+using IxteMexApiV8::IxteMex.Api.Data.View;
 using IxteMex.Api.Devices;
+using IxteMexApiV8::IxteMex.Api.Devices;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Data.Brd;
 using IxteMex.Api.V8.Data.Orders;
 using IxteMex.Api.V8.Extensions;
@@ -43,11 +46,12 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.ComponentModel;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using SessionType = Brarovo.CashServer.Services.SessionType;
 using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrder;
 using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using Permission = Brarovo.Data.Permission;
-using Gender = IxteMex.Api.Data.Brd.Gender;
+using Gender = IxteMexApiV8::IxteMex.Api.Data.Brd.Gender;
 
 namespace IxteMex.Api.V8.Editors
 {

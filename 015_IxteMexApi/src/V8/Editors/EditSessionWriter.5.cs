@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
@@ -13,9 +14,10 @@ using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Logging;
 using Brarovo.Framework.Util.Extensions;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V8.Editors {        
 	using PermissionsCheckMode = Brarovo.CashServer.Services.PermissionsCheckMode;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -25,10 +26,11 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Editors;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.V8.Data;
 using Brarovo.Data.Validation;
@@ -362,7 +364,7 @@ namespace IxteMex.Api.V8.Editors {
         /// <summary>
         /// Converts an API address into the server address, copying each field in order.
         /// </summary>
-        internal static Brarovo.CashServer.Services.Data.Address ConvertAddress(IxteMex.Api.Data.Brd.AddressDto address)
+        internal static Brarovo.CashServer.Services.Data.Address ConvertAddress(IxteMexApiV8::IxteMex.Api.Data.Brd.AddressDto address)
         {
             if (address == null)
                 throw new ArgumentNullException("address");

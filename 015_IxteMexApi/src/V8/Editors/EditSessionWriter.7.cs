@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,10 +13,11 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Caching;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V8.Editors
 {
@@ -242,7 +244,7 @@ namespace IxteMex.Api.V8.Editors
 
             var stub = convert.Invoke();
             if (stub == null)
-                throw new EntityNotFoundException(entityStub.Id, typeof (IxteMex.Api.Data.Orders.IOrderCombo));
+                throw new EntityNotFoundException(entityStub.Id, typeof (IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderCombo));
 
             return stub;
         }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 #pragma warning disable 1591
 using System;
 using System.Collections.Generic;
@@ -7,8 +8,9 @@ using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using BaseOrderBuilder = Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder;
 using Order = Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity;
 using API = IxteMex.Api.Data;

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -31,12 +32,13 @@ using Brarovo.CashServer.Services.LegacyModules;
 using Brarovo.CashServer.Services.Loyalty.BraratroCard;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using Brarovo.LicenseUsageLogger;
 using EntityUsingException = Brarovo.Framework.Data.EntityUsingException;
 
@@ -52,10 +54,10 @@ namespace IxteMex.Api.V8.Editors {
             try {
                 Services.Discounts.AddOrderDiscountItem(order, discountItem, true);
             } catch (DiscountOrIncreaseAlreadyExistsException) {
-                throw new IxteMex.Api.Exceptions.EntityUsingException(discountItem.Type.Id,
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityUsingException(discountItem.Type.Id,
                     String.Format("Such discount or increase already in the order (Id = {0})", order.Id));
             } catch (ServiceFeeAlreadyExistsException) {
-                throw new IxteMex.Api.Exceptions.EntityUsingException(discountItem.Type.Id,
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityUsingException(discountItem.Type.Id,
                     String.Format("Such discount or increase belongs to service fee which is already in the order (Id = {0})",
                         order.Id));
             }
@@ -147,7 +149,7 @@ namespace IxteMex.Api.V8.Editors {
             // separate lines into one exception tied to the order id.
             if (messages.Count > 0) {
                 var joinedMessages = messages.Join(Environment.NewLine);
-                throw new IxteMex.Api.Exceptions.EntityUsingException(order.Id,
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityUsingException(order.Id,
                     $"Cannot add payment of type {payment.BaseType.Name}. {joinedMessages}");
             }
         }

@@ -1,4 +1,5 @@
-using IxteMex.Api.Data.Settings;
+extern alias IxteMexApiV8;
+using IxteMexApiV8::IxteMex.Api.Data.Settings;
 
 namespace IxteMex.Api.V8.Extensions
 {

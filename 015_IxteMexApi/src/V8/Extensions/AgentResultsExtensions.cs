@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -7,15 +8,15 @@ using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.CashServer.Services.Data.Device;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
 
 namespace IxteMex.Api.V8.Extensions
 {
     /// <summary>
     /// Maps device models between the plugin interface (IxteMex.Api.Data) and the cash
-    /// server (Brarovo.Data and CashServer.Services.Data), both ways. Results built for the cash
+    /// server (Brarovo.Data and Brarovo.CashServer.Services.Data), both ways. Results built for the cash
     /// server are stamped with this agent's id, the machine name and the current local time. They
     /// carry Success = true and no task id, so a failed device call must be reported by other means
     /// before it reaches these converters.
@@ -27,7 +28,7 @@ namespace IxteMex.Api.V8.Extensions
         /// <summary>
         /// Parameters is optional: null stays null, while a null command list throws.
         /// </summary>
-        private static List<Brarovo.Data.SupportedCommand> ConvertToBrarovo(this IReadOnlyCollection<IxteMex.Api.Data.Device.Tasks.SupportedCommand>
+        private static List<Brarovo.Data.SupportedCommand> ConvertToBrarovo(this IReadOnlyCollection<IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.SupportedCommand>
             supportedCommands)
         {
             if (supportedCommands == null)
@@ -42,7 +43,7 @@ namespace IxteMex.Api.V8.Extensions
                    supportedCommand.Parameters?.ConvertToBrarovo())).ToList();
         }
 
-        private static List<IxteMex.Api.Data.Device.Tasks.SupportedCommand> ConvertToApi(
+        private static List<IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.SupportedCommand> ConvertToApi(
             this IReadOnlyCollection<Brarovo.Data.SupportedCommand> supportedCommands)
         {
             if (supportedCommands == null)
@@ -50,14 +51,14 @@ namespace IxteMex.Api.V8.Extensions
                 throw new ArgumentNullException(nameof(supportedCommands));
             }
 
-            return supportedCommands.Select(supportedCommand => new IxteMex.Api.Data.Device.Tasks.SupportedCommand(
+            return supportedCommands.Select(supportedCommand => new IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.SupportedCommand(
                 supportedCommand.Code, supportedCommand.DisplayName)
             {
                 Parameters = supportedCommand.Parameters?.ConvertToApi(),
             }).ToList();
         }
         
-        private static List<IxteMex.Api.Data.Device.Tasks.RequiredParameter> ConvertToApi(
+        private static List<IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.RequiredParameter> ConvertToApi(
             this IReadOnlyCollection<Brarovo.Data.RequiredParameter> parameters)
         {
             if (parameters == null)
@@ -65,12 +66,12 @@ namespace IxteMex.Api.V8.Extensions
                 throw new ArgumentNullException(nameof(parameters));
             }
 
-            return parameters.Select(parameter => new IxteMex.Api.Data.Device.Tasks.RequiredParameter(
+            return parameters.Select(parameter => new IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.RequiredParameter(
                 parameter.Name, parameter.ResourceName, parameter.ResourceTip, parameter.Type)).ToList();
         }
         
         private static List<Brarovo.Data.RequiredParameter> ConvertToBrarovo(
-            this IReadOnlyCollection<IxteMex.Api.Data.Device.Tasks.RequiredParameter> parameters)
+            this IReadOnlyCollection<IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.RequiredParameter> parameters)
         {
             if (parameters == null)
             {
@@ -89,7 +90,7 @@ namespace IxteMex.Api.V8.Extensions
         /// The device settings are required. A missing Settings object throws ArgumentException
         /// rather than producing a device with no settings.
         /// </summary>
-        public static Brarovo.CashServer.Services.Data.Device.DeviceInfo ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.DeviceInfo result)
+        public static Brarovo.CashServer.Services.Data.Device.DeviceInfo ConvertToBrarovo(this IxteMexApiV8::IxteMex.Api.Data.Device.Results.DeviceInfo result)
         {
             if (result is null)
             {
@@ -110,7 +111,7 @@ namespace IxteMex.Api.V8.Extensions
             };
         }
 
-        public static ExternalDeviceSettings ConvertToBrarovo(this IxteMex.Api.Data.Device.Settings.DeviceSettings settings)
+        public static ExternalDeviceSettings ConvertToBrarovo(this IxteMexApiV8::IxteMex.Api.Data.Device.Settings.DeviceSettings settings)
         {
             if (settings is null)
             {
@@ -120,25 +121,25 @@ namespace IxteMex.Api.V8.Extensions
             // A null list is treated as empty and null entries are dropped. The Select is lazy, so
             // an unsupported setting type only throws NotSupportedException once the factory
             // enumerates the sequence, not here.
-            var settingsList = (settings.Settings ?? Enumerable.Empty<IxteMex.Api.Data.Device.Settings.DeviceSetting>())
+            var settingsList = (settings.Settings ?? Enumerable.Empty<IxteMexApiV8::IxteMex.Api.Data.Device.Settings.DeviceSetting>())
                 .Where(setting => setting is not null)
                 .Select(setting => setting.ConvertToBrarovo());
             
             // Only CashRegisterSettings gets the fiscal mapping. Every other DeviceSettings
             // subtype falls through and is built as scale settings.
-            if (settings is IxteMex.Api.Data.Device.Settings.CashRegisterSettings cashRegisterSettings)
+            if (settings is IxteMexApiV8::IxteMex.Api.Data.Device.Settings.CashRegisterSettings cashRegisterSettings)
             {
                 // A null payment type or tax item list becomes an empty sequence. These sequences
                 // are also lazy and are only run when the factory consumes them.
                 var fiscalRegisterPaymentTypes = (cashRegisterSettings.FiscalRegisterPaymentTypes ??
-                                                  Enumerable.Empty<IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType>()).Select(
+                                                  Enumerable.Empty<IxteMexApiV8::IxteMex.Api.Data.Device.Settings.FiscalRegisterPaymentType>()).Select(
                     item => new Brarovo.Data.FiscalRegisterPaymentItem
                     {
                         PaymentId = item.Id,
                         PaymentName = item.Name
                     });
                 
-                var fiscalRegisterVatItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<IxteMex.Api.Data.Device.Results.FiscalRegisterTaxItem>()).Select(
+                var fiscalRegisterVatItems = (cashRegisterSettings.FiscalRegisterTaxItems ?? Enumerable.Empty<IxteMexApiV8::IxteMex.Api.Data.Device.Results.FiscalRegisterTaxItem>()).Select(
                     item => new Brarovo.Data.FiscalRegisterTaxItem
                     {
                         TaxId = item.TaxId,
@@ -172,7 +173,7 @@ namespace IxteMex.Api.V8.Extensions
         /// A null setting matches no case and ends in NotSupportedException, not
         /// ArgumentNullException.
         /// </summary>
-        public static ExternalDeviceSetting ConvertToBrarovo(this IxteMex.Api.Data.Device.Settings.DeviceSetting apiExternalDeviceSetting)
+        public static ExternalDeviceSetting ConvertToBrarovo(this IxteMexApiV8::IxteMex.Api.Data.Device.Settings.DeviceSetting apiExternalDeviceSetting)
         {
             switch (apiExternalDeviceSetting)
             {
@@ -211,7 +212,7 @@ namespace IxteMex.Api.V8.Extensions
         /// The supported kinds mirror ConvertToBrarovo above. A new setting type has to be added
         /// to both switches, or it fails one way with NotSupportedException.
         /// </summary>
-        public static IxteMex.Api.Data.Device.Settings.DeviceSetting ConvertToApi(this ExternalDeviceSetting deviceSetting)
+        public static IxteMexApiV8::IxteMex.Api.Data.Device.Settings.DeviceSetting ConvertToApi(this ExternalDeviceSetting deviceSetting)
         {
             switch (deviceSetting)
             {
@@ -282,7 +283,7 @@ namespace IxteMex.Api.V8.Extensions
             }
         }
 
-        private static IxteMex.Api.Data.Device.Results.CashRegisterResult ConvertToApi(this Brarovo.Data.CashRegisterResult result)
+        private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.CashRegisterResult ConvertToApi(this Brarovo.Data.CashRegisterResult result)
         {
             if (result is null)
             {
@@ -298,7 +299,7 @@ namespace IxteMex.Api.V8.Extensions
                 ? number
                 : (int?)null;
             
-            return new IxteMex.Api.Data.Device.Results.CashRegisterResult(
+            return new IxteMexApiV8::IxteMex.Api.Data.Device.Results.CashRegisterResult(
                 result.CashSum,
                 result.TotalIncomeSum, 
                 result.Session, 
@@ -322,7 +323,7 @@ namespace IxteMex.Api.V8.Extensions
         /// session therefore becomes Session = 0 with HaveSession = false, so readers must check
         /// the flag before trusting a zero.
         /// </summary>
-        public static Brarovo.Data.CashRegisterResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterResult result, Guid deviceId)
+        public static Brarovo.Data.CashRegisterResult ConvertToBrarovo(this IxteMexApiV8::IxteMex.Api.Data.Device.Results.CashRegisterResult result, Guid deviceId)
         {
             if (result is null)
             {
@@ -384,7 +385,7 @@ namespace IxteMex.Api.V8.Extensions
             return cashRegisterResult;
         }
 
-        private static Brarovo.Data.CashRegisterVatData ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterVatData result)
+        private static Brarovo.Data.CashRegisterVatData ConvertToBrarovo(this IxteMexApiV8::IxteMex.Api.Data.Device.Results.CashRegisterVatData result)
         {
             if (result is null)
             {
@@ -410,14 +411,14 @@ namespace IxteMex.Api.V8.Extensions
         /// field becomes null. This keeps a default 0 or false from looking like a real device
         /// reading.
         /// </summary>
-        public static IxteMex.Api.Data.Device.Results.CashRegisterStatus ConvertToApi(this Brarovo.CashServer.Services.Data.Device.CashRegisterStatus result)
+        public static IxteMexApiV8::IxteMex.Api.Data.Device.Results.CashRegisterStatus ConvertToApi(this Brarovo.CashServer.Services.Data.Device.CashRegisterStatus result)
         {
             if (result is null)
             {
                 throw new ArgumentNullException(nameof(result));
             }
 
-            return new IxteMex.Api.Data.Device.Results.CashRegisterStatus
+            return new IxteMexApiV8::IxteMex.Api.Data.Device.Results.CashRegisterStatus
             {
                 HaveRegisterDateTime = result.HaveRegisterDateTime,
                 ExtendedStatus = result.ExtendedStatus,
@@ -459,7 +460,7 @@ namespace IxteMex.Api.V8.Extensions
             };
         }
 
-        public static Brarovo.CashServer.Services.Data.Device.CashRegisterStatus ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CashRegisterStatus result, Guid deviceId)
+        public static Brarovo.CashServer.Services.Data.Device.CashRegisterStatus ConvertToBrarovo(this IxteMexApiV8::IxteMex.Api.Data.Device.Results.CashRegisterStatus result, Guid deviceId)
         {
             // This mirrors the status mapping in the other direction: each nullable API field
             // becomes a Have* flag plus a value that defaults to 0 or false.
@@ -549,7 +550,7 @@ namespace IxteMex.Api.V8.Extensions
             };
         }
 
-        public static CashServer.Services.Data.AgentTasks.DirectIoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.DirectIoResult result, Guid deviceId)
+        public static Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult ConvertToBrarovo(this IxteMexApiV8::IxteMex.Api.Data.Device.Results.DirectIoResult result, Guid deviceId)
         {
             if (result is null)
             {
@@ -558,7 +559,7 @@ namespace IxteMex.Api.V8.Extensions
             
             var agentId = ServiceFactory.Instance.Config.CashServerConfig.AgentId;
 
-            return new CashServer.Services.Data.AgentTasks.DirectIoResult(
+            return new Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult(
                 agentId,
                 DateTimeOffset.Now.ToUnixTimeMilliseconds(),
                 Environment.MachineName,
@@ -571,7 +572,7 @@ namespace IxteMex.Api.V8.Extensions
                 new Dictionary<string, string>());
         }
         
-        public static CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId)
+        public static Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult ConvertToBrarovo(this IxteMexApiV8::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult result, Guid deviceId)
         {
             if (result is null)
                 throw new ArgumentNullException(nameof(result));
@@ -580,7 +581,7 @@ namespace IxteMex.Api.V8.Extensions
 
             // The message is always null and Success is always true here. A validation failure is
             // carried only in the IsOnlineValidationError and result code fields.
-            return new CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(),
+            return new Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult(agentId, DateTimeOffset.Now.ToUnixTimeMilliseconds(),
                     Environment.MachineName, null, true, null, false, deviceId)
                 {
                     IsOnlineValidationError = result.IsOnlineValidationError,
@@ -601,21 +602,21 @@ namespace IxteMex.Api.V8.Extensions
                 };
         }
         
-        public static IxteMex.Api.Data.Device.Results.QueryInfoResult ConvertToApi(this Brarovo.Data.QueryInfoResult result)
+        public static IxteMexApiV8::IxteMex.Api.Data.Device.Results.QueryInfoResult ConvertToApi(this Brarovo.Data.QueryInfoResult result)
         {
             if (result is null)
             {
                 throw new ArgumentNullException(nameof(result));
             }
             
-            return new IxteMex.Api.Data.Device.Results.QueryInfoResult
+            return new IxteMexApiV8::IxteMex.Api.Data.Device.Results.QueryInfoResult
             {
                 CapQueryElectronicJournalByLastSession = result.CapQueryElectronicJournalByLastSession,
                 SupportedCommands = result.SupportedCommands.ConvertToApi()
             };
         }
         
-        public static Brarovo.Data.QueryInfoResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.QueryInfoResult result, Guid deviceId)
+        public static Brarovo.Data.QueryInfoResult ConvertToBrarovo(this IxteMexApiV8::IxteMex.Api.Data.Device.Results.QueryInfoResult result, Guid deviceId)
         {
             if (result is null)
             {
@@ -640,7 +641,7 @@ namespace IxteMex.Api.V8.Extensions
             };
         }
         
-        public static Brarovo.Data.ScaleWeightResult ConvertToBrarovo(this IxteMex.Api.Data.Device.Results.ScaleWeightResult result, Guid deviceId)
+        public static Brarovo.Data.ScaleWeightResult ConvertToBrarovo(this IxteMexApiV8::IxteMex.Api.Data.Device.Results.ScaleWeightResult result, Guid deviceId)
         {
             if (result is null)
             {
@@ -652,22 +653,22 @@ namespace IxteMex.Api.V8.Extensions
                 Environment.MachineName, null, true, null, false, deviceId, result.Weight);
         }
 
-        public static IxteMex.Api.Data.Device.Results.DirectIoResult ConvertToApi(this CashServer.Services.Data.AgentTasks.DirectIoResult result)
+        public static IxteMexApiV8::IxteMex.Api.Data.Device.Results.DirectIoResult ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.DirectIoResult result)
         {
             if (result is null)
             {
                 throw new ArgumentNullException(nameof(result));
             }
             
-            return new IxteMex.Api.Data.Device.Results.DirectIoResult(new IxteMex.Api.Data.Device.Results.Document(result.Document.XElementToDocumentLines()), result.Message);
+            return new IxteMexApiV8::IxteMex.Api.Data.Device.Results.DirectIoResult(new IxteMexApiV8::IxteMex.Api.Data.Device.Results.Document(result.Document.XElementToDocumentLines()), result.Message);
         }
         
-        public static IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult result)
+        public static IxteMexApiV8::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult ConvertToApi(this Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingResult result)
         {
             if (result is null)
                 throw new ArgumentNullException(nameof(result));
                 
-            return new IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult(
+            return new IxteMexApiV8::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult(
                 result.IsOnlineValidationError,
                 result.OnlineValidationErrorDescription,
                 result.ItemProcessCode,

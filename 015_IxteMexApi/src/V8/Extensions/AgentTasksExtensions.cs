@@ -1,10 +1,11 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Device.Settings;
-using IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Settings;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
 using FfdDocumentType = Brarovo.CashServer.Services.Data.AgentTasks.FfdDocumentType;
 
 namespace IxteMex.Api.V8.Extensions
@@ -264,7 +265,7 @@ namespace IxteMex.Api.V8.Extensions
 			return results;
 		}
 
-		public static global::Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
+		public static global::Brarovo.CashServer.Services.Data.FrontAgentMessages.ChequeTask ConvertToBrarovo(this IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.ChequeTask task, Guid deviceId)
 		{
 			if (task == null)
 			{
@@ -463,7 +464,7 @@ namespace IxteMex.Api.V8.Extensions
 		}
 
 		public static global::Brarovo.CashServer.Services.Data.AgentTasks.DirectIoTask ConvertToBrarovo(
-			this IxteMex.Api.Data.Device.Tasks.DirectIoTask task, Guid deviceId)
+			this IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.DirectIoTask task, Guid deviceId)
 		{
 			if (task == null)
 			{
@@ -483,7 +484,7 @@ namespace IxteMex.Api.V8.Extensions
 		}
 
 		public static global::Brarovo.CashServer.Services.Data.AgentTasks.CheckFfd12MarkingTask ConvertToBrarovo(
-			this IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask task, Guid deviceId)
+			this IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CheckFfd12MarkingTask task, Guid deviceId)
 		{
 			if (task == null)
 			{
@@ -1024,7 +1025,7 @@ namespace IxteMex.Api.V8.Extensions
 		}
 
 		public static Brarovo.CashServer.Services.Data.AgentTasks.CorrectionReason ConvertToBrarovo(
-			this IxteMex.Api.Data.Device.Tasks.CorrectionReason type)
+			this IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.CorrectionReason type)
 		{
 			switch (type)
 			{

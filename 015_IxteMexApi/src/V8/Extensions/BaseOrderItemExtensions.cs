@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +11,8 @@ using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
-using ApiOrderItemStatus = IxteMex.Api.Data.Orders.OrderItemStatus;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using ApiOrderItemStatus = IxteMexApiV8::IxteMex.Api.Data.Orders.OrderItemStatus;
 
 namespace IxteMex.Api.V8.Extensions
 {

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.CashServer.Services.Data.AgentTasks;
-using ApiBillTask = IxteMex.Api.Data.Device.Tasks.BillTask;
+using ApiBillTask = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.BillTask;
 
 namespace IxteMex.Api.V8.Extensions
 {

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV8;
 using Brarovo.CashServer.Services.Api;
-using CardInputDialogResult = IxteMex.Api.Data.View.CardInputDialogResult;
+using CardInputDialogResult = IxteMexApiV8::IxteMex.Api.Data.View.CardInputDialogResult;
 
 namespace IxteMex.Api.V8.Extensions
 {

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.Data;
-using ApiCashRegisterCloseEncashmentSetup = IxteMex.Api.Data.Device.CashRegisterCloseEncashmentSetup;
+using ApiCashRegisterCloseEncashmentSetup = IxteMexApiV8::IxteMex.Api.Data.Device.CashRegisterCloseEncashmentSetup;
 
 namespace IxteMex.Api.V8.Extensions
 {

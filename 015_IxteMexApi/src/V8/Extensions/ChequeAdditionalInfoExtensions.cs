@@ -1,5 +1,6 @@
+extern alias IxteMexApiV8;
 using Brarovo.CashServer.Services.Data;
-using ApiChequeAdditionalInfo = IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
+using ApiChequeAdditionalInfo = IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 
 namespace IxteMex.Api.V8.Extensions
 {

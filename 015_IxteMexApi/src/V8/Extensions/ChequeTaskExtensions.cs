@@ -1,9 +1,10 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.AgentTasks;
 using Brarovo.Data;
-using ApiChequeTask = IxteMex.Api.Data.Device.Tasks.ChequeTask;
-using ApiChequePayment = IxteMex.Api.Data.Device.Tasks.ChequePayment;
+using ApiChequeTask = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.ChequeTask;
+using ApiChequePayment = IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.ChequePayment;
 
 namespace IxteMex.Api.V8.Extensions
 {

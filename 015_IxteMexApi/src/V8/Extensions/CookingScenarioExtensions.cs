@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.CompilerServices;
 using Brarovo.CashServer.Services;
@@ -24,24 +25,24 @@ namespace IxteMex.Api.V8.Extensions
         /// Kitchen Cooking maps to PROCESSED and ReadyForServing to Ready; the other names match
         /// directly.
         /// </summary>
-        public static IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus ToApi(this KitchenProductCookingStatus status)
+        public static IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus ToApi(this KitchenProductCookingStatus status)
         {
             switch (status)
             {
                 case KitchenProductCookingStatus.AwaitingGuestConfirmation:
-                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.AWAITING_GUEST_CONFIRMATION;
+                    return IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.AWAITING_GUEST_CONFIRMATION;
                 case KitchenProductCookingStatus.New:
-                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.NEW;
+                    return IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.NEW;
                 case KitchenProductCookingStatus.Cooking:
-                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.PROCESSED;
+                    return IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.PROCESSED;
                 case KitchenProductCookingStatus.ReadyForServing:
-                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.Ready;
+                    return IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.Ready;
                 case KitchenProductCookingStatus.OnTheWay:
-                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.ON_THE_WAY;
+                    return IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.ON_THE_WAY;
                 case KitchenProductCookingStatus.Served:
-                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.Served;
+                    return IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.Served;
                 case KitchenProductCookingStatus.Cancelled:
-                    return IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.CANCELLED;
+                    return IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus.CANCELLED;
                 default:
                     // Unmapped statuses throw, so a new kitchen status needs a case here.
                     throw new ArgumentOutOfRangeException(nameof(status), status, null);

@@ -1,4 +1,5 @@
-using IxteMex.Api.UI;
+extern alias IxteMexApiV8;
+using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Common.Settings;
 
 namespace IxteMex.Api.V8.Extensions

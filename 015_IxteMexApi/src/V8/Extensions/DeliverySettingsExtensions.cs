@@ -1,7 +1,8 @@
+extern alias IxteMexApiV8;
 using System;
-using ApiDeliverySmsNotificationTemplates = IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates;
-using ApiDeliveryPaymentTimeOption = IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption;
-using ApiDeliveryPrintBillTimeOption = IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption;
+using ApiDeliverySmsNotificationTemplates = IxteMexApiV8::IxteMex.Api.Data.Brd.DeliverySmsNotificationTemplates;
+using ApiDeliveryPaymentTimeOption = IxteMexApiV8::IxteMex.Api.Data.Brd.DeliveryPaymentTimeOption;
+using ApiDeliveryPrintBillTimeOption = IxteMexApiV8::IxteMex.Api.Data.Brd.DeliveryBillPrintTimeOption;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
 

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
-using ApiDeliveryServiceType = IxteMex.Api.Data.Organization.DeliverySettingsServiceType;
+using ApiDeliveryServiceType = IxteMexApiV8::IxteMex.Api.Data.Organization.DeliverySettingsServiceType;
 using ServerDeliveryServiceType = Brarovo.Data.DeliverySettingsServiceType;
 
 namespace IxteMex.Api.V8.Extensions

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
 using System.Linq;
-using ApiDeliveryStatus = IxteMex.Api.Data.Brd.DeliveryStatus;
+using ApiDeliveryStatus = IxteMexApiV8::IxteMex.Api.Data.Brd.DeliveryStatus;
 using ServerDeliveryStatus = Brarovo.CashServer.Services.Data.DeliveryStatus;
 
 namespace IxteMex.Api.V8.Extensions

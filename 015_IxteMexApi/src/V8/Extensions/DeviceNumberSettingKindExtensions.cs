@@ -1,6 +1,7 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
 using BrarovoDeviceNumberSettingKind = Brarovo.Data.ExternalDeviceNumberSettingKind;
-using ApiDeviceSettingKindMode = IxteMex.Api.Data.Device.Settings.DeviceNumberSettingKind;
+using ApiDeviceSettingKindMode = IxteMexApiV8::IxteMex.Api.Data.Device.Settings.DeviceNumberSettingKind;
 
 namespace IxteMex.Api.V8.Extensions
 {

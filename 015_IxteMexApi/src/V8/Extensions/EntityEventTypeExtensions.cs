@@ -1,5 +1,6 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
-using ApiEntityEventType = IxteMex.Api.Data.Common.EntityEventType;
+using ApiEntityEventType = IxteMexApiV8::IxteMex.Api.Data.Common.EntityEventType;
 using FrontEntityEventType = Brarovo.CashServer.Services.EntityEventType;
 
 namespace IxteMex.Api.V8.Extensions

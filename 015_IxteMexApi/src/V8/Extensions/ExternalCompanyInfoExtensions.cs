@@ -1,6 +1,7 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.CashServer.Services.Data;
-using ApiExternalCompanyInfo = IxteMex.Api.Data.Brd.ExternalCompanyInfo;
+using ApiExternalCompanyInfo = IxteMexApiV8::IxteMex.Api.Data.Brd.ExternalCompanyInfo;
 
 namespace IxteMex.Api.V8.Extensions
 {

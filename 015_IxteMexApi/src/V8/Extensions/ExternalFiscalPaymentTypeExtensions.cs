@@ -1,6 +1,7 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.CashServer.Services.Data.Payment;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V8.Extensions
 {

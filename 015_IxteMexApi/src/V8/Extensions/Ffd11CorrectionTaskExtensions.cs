@@ -1,9 +1,10 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using Brarovo.Data;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Print;
 
 namespace IxteMex.Api.V8.Extensions
 {

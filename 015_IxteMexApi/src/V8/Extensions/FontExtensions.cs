@@ -1,5 +1,6 @@
+extern alias IxteMexApiV8;
 using Brarovo.Common;
-using IxteMex.Api.Data.View;
+using IxteMexApiV8::IxteMex.Api.Data.View;
 
 namespace IxteMex.Api.V8.Extensions
 {

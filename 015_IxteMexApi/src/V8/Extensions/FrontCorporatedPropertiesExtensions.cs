@@ -1,8 +1,9 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using IxteMex.Api.Data.DataTransferObjects;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
 using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 using ServerServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
 

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
-using ApiGender = IxteMex.Api.Data.Brd.Gender;
+using ApiGender = IxteMexApiV8::IxteMex.Api.Data.Brd.Gender;
 using ServerGender = Brarovo.CashServer.Services.Data.Gender;
 
 namespace IxteMex.Api.V8.Extensions

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV8;
 using System;
-using ApiStatus = IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus;
+using ApiStatus = IxteMexApiV8::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus;
 using ServerStatus = Brarovo.CashServer.Services.Data.Kitchen.ProductProcessingStatus;
 
 namespace IxteMex.Api.V8.Extensions

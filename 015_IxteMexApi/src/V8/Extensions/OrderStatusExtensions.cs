@@ -1,5 +1,6 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
-using ApiOrderStatus = IxteMex.Api.Data.Orders.OrderStatus;
+using ApiOrderStatus = IxteMexApiV8::IxteMex.Api.Data.Orders.OrderStatus;
 using ServerOrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 
 namespace IxteMex.Api.V8.Extensions

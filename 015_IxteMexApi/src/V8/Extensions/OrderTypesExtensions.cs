@@ -1,5 +1,6 @@
+extern alias IxteMexApiV8;
 using Brarovo.Data;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V8.Extensions
 {
@@ -18,11 +19,11 @@ namespace IxteMex.Api.V8.Extensions
 			// ShowInTables survive; any other server flag is dropped.
 			var apiOrderServiceTypes = OrderServiceTypes.None;
 			// HasFlag checks that all bits of the tested flag are set in the source.
-			if (source.HasFlag(CashServer.Services.Data.OrderServiceTypes.DeliveryService))
+			if (source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.DeliveryService))
 				apiOrderServiceTypes |= OrderServiceTypes.DeliveryService;
-			if (source.HasFlag(CashServer.Services.Data.OrderServiceTypes.DistributedService))
+			if (source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.DistributedService))
 				apiOrderServiceTypes |= OrderServiceTypes.DistributedService;
-			if (source.HasFlag(CashServer.Services.Data.OrderServiceTypes.ShowInTables))
+			if (source.HasFlag(Brarovo.CashServer.Services.Data.OrderServiceTypes.ShowInTables))
 				apiOrderServiceTypes |= OrderServiceTypes.ShowInTables;
 			return apiOrderServiceTypes;
 		}

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV8;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V8.Extensions
 {
@@ -11,7 +12,7 @@ namespace IxteMex.Api.V8.Extensions
 		/// <summary>
 		/// Конвертирование OrganizationDetailsInfo заданий из формата Brarovo.CS.Library в Brarovo.API
 		/// </summary>
-		public static Api.Data.Payments.OrganizationDetailsInfo ConvertToApi(this CashServer.Services.Data.OrganizationDetailsInfo info)
+		public static Api.Data.Payments.OrganizationDetailsInfo ConvertToApi(this Brarovo.CashServer.Services.Data.OrganizationDetailsInfo info)
 		{
 			// Null stays null, which lets callers convert optional customer details without a
 			// check of their own.
@@ -33,12 +34,12 @@ namespace IxteMex.Api.V8.Extensions
 		/// <summary>
 		/// Конвертирование OrganizationDetailsInfo заданий из формата Brarovo.API в Brarovo.CS.Library
 		/// </summary>
-		public static CashServer.Services.Data.OrganizationDetailsInfo ConvertFromApi(this IxteMex.Api.Data.Payments.OrganizationDetailsInfo info)
+		public static Brarovo.CashServer.Services.Data.OrganizationDetailsInfo ConvertFromApi(this IxteMexApiV8::IxteMex.Api.Data.Payments.OrganizationDetailsInfo info)
 		{
 			// Mirror of ConvertToApi: the same eleven values are passed in the same order, so a
 			// field added on one side must be added in both methods.
 			if(info != null)
-				return new CashServer.Services.Data.OrganizationDetailsInfo(info.CustomerId,
+				return new Brarovo.CashServer.Services.Data.OrganizationDetailsInfo(info.CustomerId,
 													info.Name,
 													info.Code,
 													info.AccountingReasonCode,

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Brarovo.Common.Extensions;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMex.Api.V8.Data;
 
 namespace IxteMex.Api.V8.Extensions
@@ -19,7 +20,7 @@ namespace IxteMex.Api.V8.Extensions
         /// </summary>
         public static PastOrder ToApiPastOrder(this Brarovo.Data.PastOrder order)
         {
-            var services = CashServer.Services.ServiceFactory.Instance;
+            var services = Brarovo.CashServer.Services.ServiceFactory.Instance;
             // One projector is shared by every lookup in this order, including items and payments.
             var projector = new Projector();
 
@@ -59,11 +60,11 @@ namespace IxteMex.Api.V8.Extensions
                 TableNumber = order.TableNumber,
                 OrderType = order.OrderType == null
                     ? null
-                    : projector.CreateFrom(services.ServerEntities.TryGet<CashServer.Services.Data.IOrderType>(order.OrderType.Id)),
-                Cashier = projector.CreateFrom(services.ServerEntities.TryGet<CashServer.Services.Data.IUser>(order.Cashier.Id)),
-                CashRegister = projector.CreateFrom(services.ServerEntities.TryGet<CashServer.Services.Data.ICashRegister>(order.CashRegister.Id)),
-                Waiter = projector.CreateFrom(services.ServerEntities.TryGet<CashServer.Services.Data.IUser>(order.Waiter.Id)),
-                RestaurantSection = projector.CreateFrom(services.ServerEntities.Get<CashServer.Services.Data.IRestaurantSection>(order.RestaurantSection.Id)),
+                    : projector.CreateFrom(services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOrderType>(order.OrderType.Id)),
+                Cashier = projector.CreateFrom(services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(order.Cashier.Id)),
+                CashRegister = projector.CreateFrom(services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(order.CashRegister.Id)),
+                Waiter = projector.CreateFrom(services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(order.Waiter.Id)),
+                RestaurantSection = projector.CreateFrom(services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IRestaurantSection>(order.RestaurantSection.Id)),
                 Items = order.Items.Select(item => new PastOrderItem
                 {
                     Amount = item.Amount,
@@ -71,16 +72,16 @@ namespace IxteMex.Api.V8.Extensions
                     Price = item.Price,
                     SumWithDiscounts = item.SumWithDiscounts,
                     SumWithoutDiscounts = item.SumWithoutDiscounts,
-                    Product = projector.CreateFrom(services.ServerEntities.Get<CashServer.Services.Data.IProduct>(item.Product.Id)),
+                    Product = projector.CreateFrom(services.ServerEntities.Get<Brarovo.CashServer.Services.Data.IProduct>(item.Product.Id)),
                     ProductSize = item.ProductSize == null
                         ? null
-                        : projector.CreateFrom(services.ServerEntities.TryGet<CashServer.Services.Data.IProductSize>(item.ProductSize.Id)),
+                        : projector.CreateFrom(services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductSize>(item.ProductSize.Id)),
                 }).ToList(),
                 Payments = order.Payments.Select(payment => new PastOrderPayment
                 {
                     IsPrepay = payment.IsPrepay(),
                     Sum = payment.Sum,
-                    PaymentType = projector.CreateFrom(services.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(payment.PaymentType.Id)),
+                    PaymentType = projector.CreateFrom(services.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(payment.PaymentType.Id)),
                 }).ToList(),
                 CardTransactions = order.CardTransactions.Select(transaction => new PastOrderHrsTransaction
                 {
@@ -103,7 +104,7 @@ namespace IxteMex.Api.V8.Extensions
         /// Maps a reversed order whose entities are already resolved, so no entity cache lookups
         /// are needed here.
         /// </summary>
-        public static StornedPastOrderInfo ToApiStornedPastOrderInfo(this CashServer.Services.Data.Orders.StornedPastOrderInfo order)
+        public static StornedPastOrderInfo ToApiStornedPastOrderInfo(this Brarovo.CashServer.Services.Data.Orders.StornedPastOrderInfo order)
         {
             // Only PastOrderInfo, OrderType and ProductSize are null-checked; StornoOrderInfo,
             // StornedPastOrderPayment and the other entities must be non-null or this throws.

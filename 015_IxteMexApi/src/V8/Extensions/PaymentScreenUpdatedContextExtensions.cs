@@ -1,7 +1,8 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.OperationContexts;
+using IxteMexApiV8::IxteMex.Api.OperationContexts;
 
 namespace IxteMex.Api.V8.Extensions
 {
@@ -42,7 +43,7 @@ namespace IxteMex.Api.V8.Extensions
         /// </summary>
         /// <param name="paymentScreenGuestInfos">Гости</param>
         public static IReadOnlyCollection<PaymentScreenGuestInfo> ToApiPaymentScreenGuestInfo(this
-            IReadOnlyCollection<CashServer.Services.Api.PaymentScreenGuestInfo> paymentScreenGuestInfos)
+            IReadOnlyCollection<Brarovo.CashServer.Services.Api.PaymentScreenGuestInfo> paymentScreenGuestInfos)
         {
             // Builds a new array each call, so callers receive a snapshot that later changes to
             // the source collection do not affect.

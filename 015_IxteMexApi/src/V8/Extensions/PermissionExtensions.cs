@@ -1,4 +1,5 @@
-using PermissionsCheckMode = IxteMex.Api.PermissionsCheckMode;
+extern alias IxteMexApiV8;
+using PermissionsCheckMode = IxteMexApiV8::IxteMex.Api.PermissionsCheckMode;
 
 namespace IxteMex.Api.V8.Extensions
 {
@@ -8,14 +9,14 @@ namespace IxteMex.Api.V8.Extensions
         /// Maps the plugin permission check mode to the server's enum; any other value throws
         /// ArgumentOutOfRangeException.
         /// </summary>
-        public static CashServer.Services.PermissionsCheckMode ToBrarovoType(this PermissionsCheckMode checkMode)
+        public static Brarovo.CashServer.Services.PermissionsCheckMode ToBrarovoType(this PermissionsCheckMode checkMode)
         {
             switch (checkMode)
             {
                 case PermissionsCheckMode.All:
-                    return CashServer.Services.PermissionsCheckMode.All;
+                    return Brarovo.CashServer.Services.PermissionsCheckMode.All;
                 case PermissionsCheckMode.Any:
-                    return CashServer.Services.PermissionsCheckMode.Any;
+                    return Brarovo.CashServer.Services.PermissionsCheckMode.Any;
                 default:
                     throw new System.ArgumentOutOfRangeException(nameof(checkMode), checkMode, null);
             }

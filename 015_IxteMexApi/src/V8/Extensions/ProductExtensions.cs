@@ -33,7 +33,7 @@ namespace IxteMex.Api.V8.Extensions
         /// <param name="product">Блюдо/продукт</param>
         /// <returns>В зависимости от входных параметров, тип блюда в терминах плагинов</returns>
         public static Api.Assortment.ProductType ToApiProductType(this Data.ProductType productType,
-            CashServer.Services.Data.IProduct product)
+            Brarovo.CashServer.Services.Data.IProduct product)
         {
             // Purchase items are always reported as DeliverySupplierItem whatever their product
             // type; otherwise the map is used, and an unmapped type throws KeyNotFoundException.
@@ -46,7 +46,7 @@ namespace IxteMex.Api.V8.Extensions
         /// Вычислить, можно ли задать продукту (блюду) открытую цену
         /// </summary>
         /// <param name="product">Продукт (блюдо)</param>
-        public static bool CalculateCanSetOpenPrice(this CashServer.Services.Data.IProduct product)
+        public static bool CalculateCanSetOpenPrice(this Brarovo.CashServer.Services.Data.IProduct product)
         {
             // Modifiers never get an open price, even when the product's own flag allows one.
             return product.Type != Data.ProductType.MODIFIER && product.CanSetOpenPrice;

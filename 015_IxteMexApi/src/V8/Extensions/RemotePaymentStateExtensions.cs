@@ -1,7 +1,9 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
 
 using Brarovo.CashServer.Services;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 
 
 namespace IxteMex.Api.V8.Extensions

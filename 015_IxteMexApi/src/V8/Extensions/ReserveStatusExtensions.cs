@@ -1,7 +1,9 @@
+extern alias IxteMexApiV8;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
 using System.Collections.Generic;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V8.Extensions
 {

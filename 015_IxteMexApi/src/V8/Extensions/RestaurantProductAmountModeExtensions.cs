@@ -1,6 +1,7 @@
+extern alias IxteMexApiV8;
 using Brarovo.Data;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V8.Extensions
 {

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
 using System.Linq;
 
-using IxteMex.Api.Data.View;
+using IxteMexApiV8::IxteMex.Api.Data.View;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Utils;
 using Brarovo.CashServer.Services;

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
 using System.Linq;
 
 using Brarovo.CashServer.Services.Data.Deliveries;
-using ApiRideStatus = IxteMex.Api.Data.Brd.RideStatus;
+using ApiRideStatus = IxteMexApiV8::IxteMex.Api.Data.Brd.RideStatus;
 
 namespace IxteMex.Api.V8.Extensions {
     internal static class RideStatusExtensions {

@@ -1,4 +1,5 @@
-using IxteMex.Api.Data.Search;
+extern alias IxteMexApiV8;
+using IxteMexApiV8::IxteMex.Api.Data.Search;
 using Brarovo.CashServer.Services.Search;
 
 namespace IxteMex.Api.V8.Extensions {

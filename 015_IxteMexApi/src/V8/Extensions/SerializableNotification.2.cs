@@ -1,5 +1,7 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Extensions
 {
+	using IxteMexApiV8::IxteMex.Api;
 	using System;
     using System.Reactive.Disposables;
     using RemotingHelpers;

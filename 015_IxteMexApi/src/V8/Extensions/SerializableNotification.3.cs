@@ -1,9 +1,11 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Reactive.Disposables;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V8.Extensions
 {
+    using IxteMexApiV8::IxteMex.Api;
     [Serializable]
     internal sealed partial class SerializableNotification<T> : INotification<T>
     {

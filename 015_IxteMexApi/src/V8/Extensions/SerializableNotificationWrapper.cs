@@ -1,10 +1,12 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Reactive.Disposables;
 using System.Runtime.Serialization;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V8.Extensions
 {
+	using IxteMexApiV8::IxteMex.Api;
 	[Serializable]
 	sealed partial class SerializableNotification<T> : INotification<T>, ISerializable
 	{

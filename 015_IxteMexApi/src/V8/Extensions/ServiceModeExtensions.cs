@@ -1,7 +1,8 @@
+extern alias IxteMexApiV8;
 using System.ComponentModel;
 
 using CashServerRoutine = Brarovo.CashServer.Services.Core.CashServerRoutine;
-using ServiceMode = IxteMex.Api.Data.Organization.ServiceMode;
+using ServiceMode = IxteMexApiV8::IxteMex.Api.Data.Organization.ServiceMode;
 
 namespace IxteMex.Api.V8.Extensions {
     internal static class ServiceModeExtensions {

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.Common.Plugins;
-using ISetting = IxteMex.Api.Data.Settings.ISetting;
+using ISetting = IxteMexApiV8::IxteMex.Api.Data.Settings.ISetting;
 using ApiSettings = IxteMex.Api.Data.Settings;
 
 namespace IxteMex.Api.V8.Extensions

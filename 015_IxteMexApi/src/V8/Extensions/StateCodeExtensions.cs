@@ -1,6 +1,7 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
 using IxteMex.Localization.Resources;
 
 namespace IxteMex.Api.V8.Extensions

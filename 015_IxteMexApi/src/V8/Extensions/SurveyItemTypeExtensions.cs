@@ -1,6 +1,7 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
 using BrdSurveyType = Brarovo.Data.SurveyType;
-using ApiSurveyType = IxteMex.Api.Data.Brd.SurveyType;
+using ApiSurveyType = IxteMexApiV8::IxteMex.Api.Data.Brd.SurveyType;
 
 namespace IxteMex.Api.V8.Extensions
 {

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV8;
 using System.Collections.Generic;
 using Brarovo.Data;
-using FrontApi = IxteMex.Api.Data.JournalEvents.Severity;
+using FrontApi = IxteMexApiV8::IxteMex.Api.Data.JournalEvents.Severity;
 
 namespace IxteMex.Api.V8.Extensions
 {

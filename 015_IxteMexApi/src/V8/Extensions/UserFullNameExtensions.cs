@@ -1,5 +1,6 @@
+extern alias IxteMexApiV8;
 using Brarovo.CashServer.Services.Data;
-using IxteMex.Api.Data.Users;
+using IxteMexApiV8::IxteMex.Api.Data.Users;
 
 namespace IxteMex.Api.V8.Extensions
 {

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV8;
 using BackUserType = Brarovo.Data.UserType;
-using ApiUserType = IxteMex.Api.Data.Security.UserType;
+using ApiUserType = IxteMexApiV8::IxteMex.Api.Data.Security.UserType;
 
 namespace IxteMex.Api.V8.Extensions
 {

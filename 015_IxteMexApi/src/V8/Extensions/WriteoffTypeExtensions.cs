@@ -1,5 +1,6 @@
+extern alias IxteMexApiV8;
 using Brarovo.CashServer.Services.Data;
-using ApiWriteoffType = IxteMex.Api.Data.Orders.WriteoffType;
+using ApiWriteoffType = IxteMexApiV8::IxteMex.Api.Data.Orders.WriteoffType;
 
 namespace IxteMex.Api.V8.Extensions
 {

@@ -1,5 +1,6 @@
+extern alias IxteMexApiV8;
 using System;
-using IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
 
 namespace IxteMex.Api.V8.Helpers
 {

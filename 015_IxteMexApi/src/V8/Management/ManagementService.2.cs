@@ -1,10 +1,11 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using IxteMex.Api.Common;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.Management;
+using IxteMexApiV8::IxteMex.Api.Management;
 using IxteMex.Common.Core;
 using IServiceFactory = Brarovo.CashServer.Services.IServiceFactory;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;

@@ -1,13 +1,15 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using IxteMex.Api.Common;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.Management;
+using IxteMexApiV8::IxteMex.Api.Management;
 using IxteMex.Common.Core;
-using ApiPluginInfo = IxteMex.Api.Management.PluginInfo;
+using ApiPluginInfo = IxteMexApiV8::IxteMex.Api.Management.PluginInfo;
 
 namespace IxteMex.Api.V8.Management
 {

@@ -1,13 +1,15 @@
+extern alias IxteMexApiV8;
 using System;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.OperationContexts;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.OperationContexts;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
 
 namespace IxteMex.Api.V8.OperationContexts {
 	internal sealed partial class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, INavigatingToPaymentScreenOperationContext {
-		public NavigatingToPaymentScreenOperationContext(CashServer.Services.Api.PaymentScreenContext context) {
+		public NavigatingToPaymentScreenOperationContext(Brarovo.CashServer.Services.Api.PaymentScreenContext context) {
 			if (context == null)
 				throw new ArgumentNullException("context");
 			this.context = context;

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.OperationContexts
 {
 	using System;
 	using Extensions;
 	using CashServer.Services.Api;
-	using IxteMex.Api.Data.Payments;
+	using IxteMexApiV8::IxteMex.Api.Data.Payments;
 	using IxteMex.Api.Extensions;
-	using IxteMex.Api.OperationContexts;
+	using IxteMexApiV8::IxteMex.Api.Extensions;
+	using IxteMexApiV8::IxteMex.Api.OperationContexts;
 
 	internal sealed partial class NavigatingToPaymentScreenOperationContext : DisconnectableMarshalByRefObject, INavigatingToPaymentScreenOperationContext
 	{

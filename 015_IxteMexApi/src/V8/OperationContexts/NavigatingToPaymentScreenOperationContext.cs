@@ -1,8 +1,10 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.CashServer.Services.Api;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.OperationContexts;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.OperationContexts;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.LockInfo;
@@ -6,9 +7,10 @@ using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Ipc;
-using IxteMex.Api.RemotingHelpers;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.RemotingHelpers;
+using IxteMexApiV8::IxteMex.Api.UI;
 using Brarovo.Framework.Attributes.JetBrains;
 using Projector = IxteMex.Api.V8.Data.Projector;
 

@@ -1,6 +1,8 @@
+extern alias IxteMexApiV8;
 using System;
 
 namespace IxteMex.Api.V8.Payment {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext, IDisposable {
 		/// <summary>
 		/// Returning null gives this remoted object an infinite lease, so plugin calls across the
@@ -10,7 +12,7 @@ namespace IxteMex.Api.V8.Payment {
 			return null;
 		}
 
-		public PluginPaymentDataContext(CashServer.Services.Data.IExternalPaymentItem item) {
+		public PluginPaymentDataContext(Brarovo.CashServer.Services.Data.IExternalPaymentItem item) {
 			if (item == null)
 				throw new ArgumentNullException("item");
 			this.item = item;

@@ -1,8 +1,10 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V8.Payment
 {
+    using IxteMexApiV8::IxteMex.Api;
   /// <summary>
   /// Класс, реализующий получение и сохранение информации, связанной с внешним платежом
   /// </summary>

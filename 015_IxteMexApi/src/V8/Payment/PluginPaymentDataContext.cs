@@ -1,9 +1,11 @@
+extern alias IxteMexApiV8;
 using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V8.Payment
 {
+	using IxteMexApiV8::IxteMex.Api;
 	sealed partial class PluginPaymentDataContext : MarshalByRefObject, IPaymentDataContext, IDisposable
 	{
 		/// <summary>

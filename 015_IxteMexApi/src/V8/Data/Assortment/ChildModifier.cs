@@ -1,7 +1,8 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V8.Data.Assortment
 {

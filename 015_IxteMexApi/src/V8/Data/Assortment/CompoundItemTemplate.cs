@@ -1,9 +1,10 @@
+extern alias IxteMexApiV8;
 #region Using directives
 
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
 using JetBrains.Annotations;
 
 #endregion

@@ -1,10 +1,11 @@
+extern alias IxteMexApiV8;
 #region Using directives
 
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
 
 #endregion
 

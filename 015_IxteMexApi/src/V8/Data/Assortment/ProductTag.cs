@@ -1,8 +1,9 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V8.Data.Assortment
 {

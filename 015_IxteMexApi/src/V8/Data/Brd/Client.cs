@@ -1,15 +1,16 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.View;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using System.Runtime.Serialization;
 using IxteMex.Api.V8.Editors;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.V8.Data.Brd
 {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
@@ -8,7 +9,7 @@ namespace IxteMex.Api.V8.Data.Brd
 	/// Определяет причину отмены заказа в доставке.
 	/// </summary>
 	[Serializable]
-	internal sealed class DeliveryCancelCause : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Brd.IDeliveryCancelCause, ISerializable
+	internal sealed class DeliveryCancelCause : IxteMex.Api.Data.Entity, IxteMexApiV8::IxteMex.Api.Data.Brd.IDeliveryCancelCause, ISerializable
 	{
 		/// <summary>
 		/// Конструктор.

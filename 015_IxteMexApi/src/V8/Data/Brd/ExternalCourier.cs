@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
@@ -8,7 +9,7 @@ namespace IxteMex.Api.V8.Data.Brd
 	/// Сторонний курьер.
 	/// </summary>
 	[Serializable]
-	internal sealed class ExternalCourier : IxteMex.Api.Data.Brd.IExternalCourier, ISerializable
+	internal sealed class ExternalCourier : IxteMexApiV8::IxteMex.Api.Data.Brd.IExternalCourier, ISerializable
 	{
 		/// <summary>
 		/// Конструктор.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
@@ -8,7 +9,7 @@ namespace IxteMex.Api.V8.Data.Brd
 	/// Сторонняя курьерская служба.
 	/// </summary>
 	[Serializable]
-	internal sealed class ExternalCourierService : IxteMex.Api.Data.Brd.IExternalCourierService, ISerializable
+	internal sealed class ExternalCourierService : IxteMexApiV8::IxteMex.Api.Data.Brd.IExternalCourierService, ISerializable
 	{
 		/// <summary>
 		/// Конструктор.

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV8;
 using System;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
 using System.Runtime.Serialization;
 
 namespace IxteMex.Api.V8.Data.Brd {

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
@@ -8,7 +9,7 @@ namespace IxteMex.Api.V8.Data.Brd
 	/// Область, регион доставки.
 	/// </summary>
 	[Serializable]
-	internal sealed class Region : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Brd.IRegion, ISerializable
+	internal sealed class Region : IxteMex.Api.Data.Entity, IxteMexApiV8::IxteMex.Api.Data.Brd.IRegion, ISerializable
 	{
 		/// <summary>
 		/// Конструктор.

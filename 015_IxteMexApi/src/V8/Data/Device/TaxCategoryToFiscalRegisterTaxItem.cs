@@ -1,9 +1,10 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Taxes;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Taxes;
 
 namespace IxteMex.Api.V8.Data.Device
 {

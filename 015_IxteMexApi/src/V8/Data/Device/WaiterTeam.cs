@@ -1,9 +1,10 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
 
 namespace IxteMex.Api.V8.Data.Device
 {

@@ -1,13 +1,14 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.View;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.View;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using System.Runtime.Serialization;
 
 namespace IxteMex.Api.V8.Data.Kitchen

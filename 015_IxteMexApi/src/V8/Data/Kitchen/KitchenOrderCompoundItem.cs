@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Data.Kitchen
 {
 	using System;
@@ -6,11 +7,11 @@ namespace IxteMex.Api.V8.Data.Kitchen
 	using System.Security.Permissions;
 
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Assortment;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Kitchen;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Data.Organization.Sections;
+	using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+	using IxteMexApiV8::IxteMex.Api.Data.Common;
+	using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+	using IxteMexApiV8::IxteMex.Api.Data.Orders;
+	using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
 
 	/// <summary>
 	/// A two-part dish. It holds a template, a primary and a secondary component, and modifiers

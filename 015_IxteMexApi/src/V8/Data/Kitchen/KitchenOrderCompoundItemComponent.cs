@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Data.Kitchen
 {
 	using System;
@@ -6,9 +7,9 @@ namespace IxteMex.Api.V8.Data.Kitchen
 	using System.Security.Permissions;
 
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Assortment;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Kitchen;
+	using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+	using IxteMexApiV8::IxteMex.Api.Data.Common;
+	using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
 
 	/// <summary>
 	/// One part of a two-part dish. It carries only its product, amount and modifiers. Course,

@@ -1,10 +1,11 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Data.Kitchen
 {
 	using System;
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
 
-	using IxteMex.Api.Data.Kitchen;
+	using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
 
 	/// <summary>
 	/// This type does not derive from Entity and has no Id. It is stored purely as its text and its

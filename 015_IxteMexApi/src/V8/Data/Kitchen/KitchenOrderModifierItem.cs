@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Data.Kitchen
 {
 	using System;
@@ -5,10 +6,10 @@ namespace IxteMex.Api.V8.Data.Kitchen
 	using System.Security.Permissions;
 
 	using IxteMex.Api.Data;
-	using IxteMex.Api.Data.Assortment;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Kitchen;
-	using IxteMex.Api.Data.Organization.Sections;
+	using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+	using IxteMexApiV8::IxteMex.Api.Data.Common;
+	using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+	using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
 
 	/// <summary>
 	/// A modifier on a dish or component. It has its own kitchen section, stage times and status,

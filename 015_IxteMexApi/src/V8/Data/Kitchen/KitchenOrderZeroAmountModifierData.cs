@@ -1,11 +1,12 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Data.Kitchen
 {
 	using System;
 	using System.Runtime.Serialization;
 	using System.Security.Permissions;
 
-	using IxteMex.Api.Data.Assortment;
-	using IxteMex.Api.Data.Kitchen;
+	using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+	using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
 
 	/// <summary>
 	/// A lightweight record for a free modifier. It has no Id, amount or timing, only the product

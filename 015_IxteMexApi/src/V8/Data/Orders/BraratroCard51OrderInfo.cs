@@ -1,8 +1,10 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V8.Data.Orders
 {

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 
 namespace IxteMex.Api.V8.Data.Orders
 {

@@ -1,14 +1,15 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V8.Data.Orders
 {
@@ -105,7 +106,7 @@ namespace IxteMex.Api.V8.Data.Orders
         /// </summary>
         public IList<Int32> FiscalChequeNumbers { get; set; }
         public int Number { get; set; }
-        public IReadOnlyList<IxteMex.Api.Data.Organization.Sections.ITable> Tables { get; internal set; }
+        public IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable> Tables { get; internal set; }
         public IUser Waiter { get; set; }
         public IUser Cashier { get; set; }
         public IReserve Reserve { get; set; }
@@ -113,7 +114,7 @@ namespace IxteMex.Api.V8.Data.Orders
         public bool IsFastFoodOrder { get; set; }
         public decimal ProcessedPaymentsSum { get; set; }
         public int EstimatedGuestsCount { get; set; }
-        public IxteMex.Api.Data.Organization.IOrderType OrderType { get; set; }
+        public IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType OrderType { get; set; }
         public string OriginName { get; set; }
         public DateTime? PricingTime { get; set; }
         public IReadOnlyList<IOrderCombo> Combos { get; internal set; }
@@ -325,7 +326,7 @@ namespace IxteMex.Api.V8.Data.Orders
             RepeatBillNumber = (int) info.GetValue("RepeatBillNumber", typeof (int));
             FiscalChequeNumbers = (IList<int>) info.GetValue("FiscalChequeNumbers", typeof (IList<int>));
             Number = (int) info.GetValue("Number", typeof (int));
-            Tables = (IReadOnlyList<IxteMex.Api.Data.Organization.Sections.ITable>) info.GetValue("Tables", typeof (IReadOnlyList<IxteMex.Api.Data.Organization.Sections.ITable>));
+            Tables = (IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable>) info.GetValue("Tables", typeof (IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable>));
             Waiter = (IUser) info.GetValue("Waiter", typeof (IUser));
             Cashier = (IUser) info.GetValue("Cashier", typeof (IUser));
             Reserve = (IReserve) info.GetValue("Reserve", typeof (IReserve));
@@ -333,7 +334,7 @@ namespace IxteMex.Api.V8.Data.Orders
             IsFastFoodOrder = (bool) info.GetValue("IsFastFoodOrder", typeof (bool));
             ProcessedPaymentsSum = (decimal) info.GetValue("ProcessedPaymentsSum", typeof (decimal));
             EstimatedGuestsCount = (int) info.GetValue("EstimatedGuestsCount", typeof (int));
-            OrderType = (IxteMex.Api.Data.Organization.IOrderType) info.GetValue("OrderType", typeof (IxteMex.Api.Data.Organization.IOrderType));
+            OrderType = (IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType) info.GetValue("OrderType", typeof (IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType));
             OriginName = (string) info.GetValue("OriginName", typeof (string));
             PricingTime = (DateTime?) info.GetValue("PricingTime", typeof (DateTime?));
             Combos = (IReadOnlyList<IOrderCombo>) info.GetValue("Combos", typeof (IReadOnlyList<IOrderCombo>));

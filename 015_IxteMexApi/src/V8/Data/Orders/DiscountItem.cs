@@ -1,7 +1,8 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
 
 namespace IxteMex.Api.V8.Data.Orders
 {

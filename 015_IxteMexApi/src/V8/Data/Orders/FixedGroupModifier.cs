@@ -1,8 +1,9 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
 
 namespace IxteMex.Api.V8.Data.Orders
 {

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV8;
 using System;
 
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 
 // ReSharper disable once CheckNamespace
 
@@ -111,7 +112,7 @@ namespace IxteMex.Api.V8.Data.Orders
 		/// <summary>
 		/// IEntity.Id is mapped explicitly to the base entity's id.
 		/// </summary>
-		Guid IxteMex.Api.Data.Common.IEntity.Id
+		Guid IxteMexApiV8::IxteMex.Api.Data.Common.IEntity.Id
 		{
 			get { return base.Id; }
 		}

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V8.Data.Organization
 {
@@ -9,7 +10,7 @@ namespace IxteMex.Api.V8.Data.Organization
     /// A conception identified by the base Id, with Name and Code as its serialized state.
     /// </summary>
     [Serializable]
-    internal sealed class Conception : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Organization.IConception, ISerializable, IEntity
+    internal sealed class Conception : IxteMex.Api.Data.Entity, IxteMexApiV8::IxteMex.Api.Data.Organization.IConception, ISerializable, IEntity
     {
         public Conception(Guid id) : base(id)
         {

@@ -1,8 +1,9 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Globalization;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V8.Data.Organization
 {

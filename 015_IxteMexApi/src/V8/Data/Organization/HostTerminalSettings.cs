@@ -1,8 +1,9 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Globalization;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V8.Data.Organization
 {
@@ -10,7 +11,7 @@ namespace IxteMex.Api.V8.Data.Organization
     /// Settings of the host terminal, keyed by the base Id.
     /// </summary>
     [Serializable]
-    internal sealed class HostTerminalSettings : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Organization.IHostTerminalSettings, ISerializable, IEntity
+    internal sealed class HostTerminalSettings : IxteMex.Api.Data.Entity, IxteMexApiV8::IxteMex.Api.Data.Organization.IHostTerminalSettings, ISerializable, IEntity
     {
         public HostTerminalSettings(Guid id) : base(id)
         {

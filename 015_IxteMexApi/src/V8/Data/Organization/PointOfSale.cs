@@ -1,9 +1,10 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
 
 namespace IxteMex.Api.V8.Data.Organization
 {

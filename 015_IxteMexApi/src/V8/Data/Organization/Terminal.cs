@@ -1,7 +1,8 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
 
 namespace IxteMex.Api.V8.Data.Organization
 {
@@ -9,7 +10,7 @@ namespace IxteMex.Api.V8.Data.Organization
     /// Terminal identity is the base Id; Name is its only other serialized state.
     /// </summary>
     [Serializable]
-    internal sealed class Terminal : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Organization.ITerminal, ISerializable, IEntity
+    internal sealed class Terminal : IxteMex.Api.Data.Entity, IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal, ISerializable, IEntity
     {
         public Terminal(Guid id) : base(id)
         {

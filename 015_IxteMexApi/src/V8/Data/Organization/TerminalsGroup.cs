@@ -1,11 +1,12 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
 
 namespace IxteMex.Api.V8.Data.Organization
 {
@@ -14,7 +15,7 @@ namespace IxteMex.Api.V8.Data.Organization
     /// constructor call, before any other field.
     /// </summary>
     [Serializable]
-    internal sealed class TerminalsGroup : IxteMex.Api.Data.Entity, IxteMex.Api.Data.Organization.ITerminalsGroup, ISerializable, IEntity
+    internal sealed class TerminalsGroup : IxteMex.Api.Data.Entity, IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminalsGroup, ISerializable, IEntity
     {
         public TerminalsGroup(Guid id) : base(id)
         {

@@ -1,6 +1,7 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV8::IxteMex.Api.Data.ProductStocks;
 
 namespace IxteMex.Api.V8.Data.ProductStocks
 {

@@ -1,9 +1,10 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.ProductStocks;
 
 namespace IxteMex.Api.V8.Data.ProductStocks
 {

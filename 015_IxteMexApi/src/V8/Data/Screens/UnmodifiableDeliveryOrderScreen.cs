@@ -1,8 +1,9 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Screens;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Screens;
 
 namespace IxteMex.Api.V8.Data.Screens
 {

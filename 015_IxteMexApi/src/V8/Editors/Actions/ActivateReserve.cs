@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions
 {
     using System;
@@ -16,16 +17,16 @@ namespace IxteMex.Api.V8.Editors.Actions
     [Serializable]
     internal sealed class ActivateReserve : IEditActionBase
     {
-        public IxteMex.Api.Editors.Stubs.IReserveStub Reserve { get; set; }
+        public IxteMexApiV8::IxteMex.Api.Editors.Stubs.IReserveStub Reserve { get; set; }
 
         string IEditActionBase.Description { get { return GetType().Name; } }
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IxteMex.Api.Data.Common.IEntity reserveAsEntity;
+            IxteMexApiV8::IxteMex.Api.Data.Common.IEntity reserveAsEntity;
             // Only a reserve that is an existing entity has an id to lock; a reserve created
             // earlier in the same session yields nothing here.
-            if ((reserveAsEntity = Reserve as IxteMex.Api.Data.Common.IEntity) != null)
+            if ((reserveAsEntity = Reserve as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) != null)
             {
                 yield return reserveAsEntity.Id;
             }
@@ -49,8 +50,8 @@ namespace IxteMex.Api.V8.Editors.Actions
             // One timestamp is reused so the guest arrival time and the modification info match
             // exactly.
             var now = DateTime.Now;
-            reserve.Status = CashServer.Services.Data.ReserveStatus.Active;
-            reserve.CancelCause = CashServer.Services.Data.ReserveCancelCause.NONE;
+            reserve.Status = Brarovo.CashServer.Services.Data.ReserveStatus.Active;
+            reserve.CancelCause = Brarovo.CashServer.Services.Data.ReserveCancelCause.NONE;
             reserve.GuestComing = now;
             EditSessionWriter.UpdateReserveModificationInfo(reserve, context.User, now);
             // The order is created after the reserve fields are set, so a failure in CreateOrder
@@ -67,7 +68,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             // Banquets are meant to coexist with orders, so activating one would wrongly close it.
             if (reserve.IsBanquet)
             {
-                throw new IxteMex.Api.Exceptions.ConstraintViolationException("Cannot close banquet. " +
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot close banquet. " +
                     "Closing reserve and creating order is meaningless for banquets, which are intended to " +
                     "coexist with orders.");
             }
@@ -100,17 +101,17 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         void IEditActionBase.CheckEntityStubs(int sessionNumber, int actionIndex)
         {
-            var reserveAsNewEntityStub = Reserve as IxteMex.Api.Editors.Stubs.INewEntityStub;
+            var reserveAsNewEntityStub = Reserve as IxteMexApiV8::IxteMex.Api.Editors.Stubs.INewEntityStub;
             if (reserveAsNewEntityStub != null)
             {
-                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Reserve, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMexApiV8::IxteMex.Api.Editors.Stubs.NewEntityStub)Reserve, sessionNumber, actionIndex);
             }
         }
 
         public override string ToString()
         {
             return GetType().Name + ": " + "Reserve" + "=\""
-                + ((Reserve as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Reserve?.ToString() ?? "null")
+                + ((Reserve as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Reserve?.ToString() ?? "null")
                 + "\"";
         }
     }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,11 +9,12 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using T = Brarovo.CashServer.Services.Data.Discounts.IBraratroCardDiscountItem;
-using TD = IxteMex.Api.Data.Orders.BraratroCardDiscount;
+using TD = IxteMexApiV8::IxteMex.Api.Data.Orders.BraratroCardDiscount;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {

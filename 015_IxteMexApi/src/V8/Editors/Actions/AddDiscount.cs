@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions
 {
     using System;
@@ -15,16 +16,16 @@ namespace IxteMex.Api.V8.Editors.Actions
     [Serializable]
     internal sealed class AddDiscount : IEditActionBase
     {
-        public IxteMex.Api.Data.Orders.IDiscountType Discount { get; set; }
+        public IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountType Discount { get; set; }
 
-        public IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
+        public IxteMexApiV8::IxteMex.Api.Editors.Stubs.IOrderStub Order { get; set; }
 
         string IEditActionBase.Description { get { return GetType().Name; } }
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            IxteMex.Api.Data.Common.IEntity orderAsEntity;
-            if ((orderAsEntity = Order as IxteMex.Api.Data.Common.IEntity) != null)
+            IxteMexApiV8::IxteMex.Api.Data.Common.IEntity orderAsEntity;
+            if ((orderAsEntity = Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) != null)
             {
                 yield return orderAsEntity.Id;
             }
@@ -98,22 +99,22 @@ namespace IxteMex.Api.V8.Editors.Actions
         {
             // A new-entity stub must point to an order made earlier in this session; any other
             // stub must resolve to an existing order entity.
-            if (Order is IxteMex.Api.Editors.Stubs.INewEntityStub)
+            if (Order is IxteMexApiV8::IxteMex.Api.Editors.Stubs.INewEntityStub)
             {
-                EditSessionWriter.CheckNewEntityStub((IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
+                EditSessionWriter.CheckNewEntityStub((IxteMexApiV8::IxteMex.Api.Editors.Stubs.NewEntityStub)Order, sessionNumber, actionIndex);
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(Order);
             }
         }
 
         public override string ToString()
         {
             return GetType().Name + ": " + "Discount" + "=\""
-                + ((Discount as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Discount?.ToString() ?? "null")
+                + ((Discount as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Discount?.ToString() ?? "null")
                 + "\", " + "Order" + "=\""
-                + ((Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null")
+                + ((Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null")
                 + "\"";
         }
     }

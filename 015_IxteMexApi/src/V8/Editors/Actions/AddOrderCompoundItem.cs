@@ -1,20 +1,23 @@
+extern alias IxteMexApiV8;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.PriceList;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {

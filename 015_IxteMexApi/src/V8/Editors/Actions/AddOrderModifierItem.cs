@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,11 +6,12 @@ using JetBrains.Annotations;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
-using IProduct = IxteMex.Api.Data.Assortment.IProduct;
-using IProductGroup = IxteMex.Api.Data.Assortment.IProductGroup;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IEntity = IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
+using IProduct = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct;
+using IProductGroup = IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductGroup;
 using IProductGroupProxy = Brarovo.CashServer.Services.Data.IProductGroup;
 using IProductProxy = Brarovo.CashServer.Services.Data.IProduct;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,13 +8,14 @@ using Brarovo.CashServer.Services.Data.Security;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8;
 using IxteMex.Api.V8.Extensions;
-using IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {
@@ -100,7 +102,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             [NotNull] Brarovo.CashServer.Services.Data.IProduct modifier,
             [NotNull] ICookingOrderItemBuilder cookingItem,
             [NotNull] SessionContext context,
-            IxteMex.Api.Data.Assortment.IProduct apiModifier)
+            IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct apiModifier)
         {
             if (modifier.Deleted)
                 throw new CannotAddInactiveProductException(apiModifier);

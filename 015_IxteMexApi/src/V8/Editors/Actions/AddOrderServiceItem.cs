@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,10 +14,12 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using ProductType = Brarovo.Data.ProductType;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -5,9 +6,9 @@ using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using BrdGender = IxteMex.Api.Data.Brd.Gender;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
+using BrdGender = IxteMexApiV8::IxteMex.Api.Data.Brd.Gender;
 using ServicesGender = Brarovo.CashServer.Services.Data.Gender;
 
 namespace IxteMex.Api.V8.Editors.Actions

@@ -1,12 +1,13 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
-using ApiUser = IxteMex.Api.Data.Security.IUser;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
+using ApiUser = IxteMexApiV8::IxteMex.Api.Data.Security.IUser;
 using ServicesUser = Brarovo.CashServer.Services.Data.IUser;
 
 namespace IxteMex.Api.V8.Editors.Actions

@@ -1,12 +1,14 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {

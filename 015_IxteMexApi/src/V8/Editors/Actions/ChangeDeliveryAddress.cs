@@ -1,11 +1,14 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {
@@ -70,7 +73,7 @@ namespace IxteMex.Api.V8.Editors.Actions
     /// </summary>
     IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
     {
-      var entity = Order as IxteMex.Api.Data.Common.IEntity;
+      var entity = Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
       if (entity != null)
       {
         yield return entity.Id;
@@ -148,7 +151,7 @@ namespace IxteMex.Api.V8.Editors.Actions
       }
       else
       {
-        EditSessionWriter.CheckExistingEntityStub<global::Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<global::Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)Order);
       }
     }
     #endregion
@@ -164,7 +167,7 @@ namespace IxteMex.Api.V8.Editors.Actions
       return String.Format(format,
         GetType().Name,
         Address,
-        (Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null");
+        (Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null");
     }
     #endregion
   }

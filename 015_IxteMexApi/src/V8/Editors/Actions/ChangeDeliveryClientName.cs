@@ -1,9 +1,11 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {
@@ -68,7 +70,7 @@ namespace IxteMex.Api.V8.Editors.Actions
     /// </summary>
     IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
     {
-      var entity = Order as IxteMex.Api.Data.Common.IEntity;
+      var entity = Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
       if (entity != null)
       {
         yield return entity.Id;
@@ -124,7 +126,7 @@ namespace IxteMex.Api.V8.Editors.Actions
       }
       else
       {
-        EditSessionWriter.CheckExistingEntityStub<global::Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMex.Api.Data.Common.IEntity)Order);
+        EditSessionWriter.CheckExistingEntityStub<global::Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>((IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)Order);
       }
     }
     #endregion
@@ -133,7 +135,7 @@ namespace IxteMex.Api.V8.Editors.Actions
     #region Вывод
     public override String ToString()
     {
-      return GetType().Name + ": ClientName=\"" + ClientName + "\", Order=\"" + ((Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\"";
+      return GetType().Name + ": ClientName=\"" + ClientName + "\", Order=\"" + ((Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null") + "\"";
     }
     #endregion
   }

@@ -1,12 +1,13 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {
@@ -27,7 +28,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// <summary>
         /// delivery order
         /// </summary>
-        public IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
+        public IxteMexApiV8::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
 
         #endregion
 

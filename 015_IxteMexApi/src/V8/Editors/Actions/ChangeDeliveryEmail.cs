@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.Contracts;
@@ -5,10 +6,11 @@ using System.Linq;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {
@@ -29,7 +31,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// <summary>
         /// delivery order
         /// </summary>
-        public IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
+        public IxteMexApiV8::IxteMex.Api.Editors.Stubs.IDeliveryOrderStub Order { get; set; }
 
         #endregion
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,10 +6,11 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {
@@ -18,7 +20,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 	{
 		public IDeliveryOrderStub Order { get; set; }
 
-		public IxteMex.Api.Data.Brd.IMarketingSource MarketingSource { get; set; }
+		public IxteMexApiV8::IxteMex.Api.Data.Brd.IMarketingSource MarketingSource { get; set; }
 
 		string IEditActionBase.Description { get { return GetType().Name; } }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions
 {
     using System;
@@ -8,10 +9,12 @@ namespace IxteMex.Api.V8.Editors.Actions
     using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
     using Brarovo.CashServer.Services.Extensions.Linq;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV8::IxteMex.Api.Data.Common;
+    using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Exceptions;
+    using IxteMexApiV8::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV8::IxteMex.Api.Extensions;
 
     /// <summary>
     /// Edit action that sets the delivery zone of a delivery order. Only Order is checked for null,

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions
 {
     using System;
@@ -9,9 +10,10 @@ namespace IxteMex.Api.V8.Editors.Actions
     using Brarovo.CashServer.Services.Extensions.Linq;
     using Brarovo.Data;
     using Brarovo.Framework.Common;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV8::IxteMex.Api.Data.Common;
+    using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV8::IxteMex.Api.Extensions;
 
     /// <summary>
     /// Edit action that replaces the whole list of manual conditions applied to an order.

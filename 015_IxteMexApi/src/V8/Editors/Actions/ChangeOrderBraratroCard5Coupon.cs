@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions
 {
     using System;
@@ -7,11 +8,12 @@ namespace IxteMex.Api.V8.Editors.Actions
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.Data;
-    using IxteMex.Api.Editors;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV8::IxteMex.Api.Editors;
+    using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV8::IxteMex.Api.Extensions;
 
-    using IEntity = IxteMex.Api.Data.Common.IEntity;
+    using IEntity = IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
 
     /// <summary>
     /// Edit action that sets the coupon number on an order's BraratroCard51Info. Unlike the external
@@ -100,7 +102,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
             }
         }
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions
 {
     using System;
@@ -7,9 +8,10 @@ namespace IxteMex.Api.V8.Editors.Actions
     using Brarovo.CashServer.Services.Data.Orders;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.Data;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV8::IxteMex.Api.Data.Common;
+    using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV8::IxteMex.Api.Extensions;
 
     using V7.ExceptionMessages;
 

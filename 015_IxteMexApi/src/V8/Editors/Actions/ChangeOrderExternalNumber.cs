@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions
 {
     using System;
@@ -7,12 +8,13 @@ namespace IxteMex.Api.V8.Editors.Actions
     using Brarovo.CashServer.Services;
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.Data;
-    using IxteMex.Api.Editors;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV8::IxteMex.Api.Editors;
+    using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV8::IxteMex.Api.Extensions;
     using IxteMex.Api.V8.Helpers;
 
-    using IEntity = IxteMex.Api.Data.Common.IEntity;
+    using IEntity = IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
 
     /// <summary>
     /// Edit action that sets an order's external number. A null number passes every check here and
@@ -116,7 +118,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
             }
         }
 

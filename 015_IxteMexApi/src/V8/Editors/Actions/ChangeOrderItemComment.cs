@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions
 {
     using System;
@@ -8,12 +9,13 @@ namespace IxteMex.Api.V8.Editors.Actions
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
-    using IxteMex.Api.Editors;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV8::IxteMex.Api.Editors;
+    using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV8::IxteMex.Api.Extensions;
     using Brarovo.Framework.Data;
 
-    using IEntity = IxteMex.Api.Data.Common.IEntity;
+    using IEntity = IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
 
     /// <summary>
     /// Edit action that replaces the comment on a cooking order item. Locking covers only the
@@ -118,7 +120,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
             }
 
             // Only a new item stub is checked here; an existing item stub is not checked in this

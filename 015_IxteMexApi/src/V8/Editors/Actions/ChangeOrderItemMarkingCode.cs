@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions
 {
     using System;
@@ -8,12 +9,13 @@ namespace IxteMex.Api.V8.Editors.Actions
     using Brarovo.CashServer.Services.EntityBuilders.Orders;
     using Brarovo.CashServer.Services.Extensions;
     using Brarovo.Data;
-    using IxteMex.Api.Editors;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV8::IxteMex.Api.Editors;
+    using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV8::IxteMex.Api.Extensions;
     using Brarovo.Framework.Common.Barcodes;
 
-    using IEntity = IxteMex.Api.Data.Common.IEntity;
+    using IEntity = IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
 
     /// <summary>
     /// Edit action that sets or clears the commodity mark on a product order item. MarkingCode is
@@ -26,7 +28,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         {
             // A non-empty code is parsed with BarcodeHelper and wrapped with null for the other
             // two mark fields; null or empty passes null to SetMark.
-            orderItem.SetMark(!string.IsNullOrEmpty(markingCode) ? new CashServer.Services.Data.CommodityMarkInfo(BarcodeHelper.Parse(markingCode), null, null) : null);
+            orderItem.SetMark(!string.IsNullOrEmpty(markingCode) ? new Brarovo.CashServer.Services.Data.CommodityMarkInfo(BarcodeHelper.Parse(markingCode), null, null) : null);
         }
 
         public string MarkingCode { get; set; }
@@ -98,7 +100,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
             }
 
             if (OrderItem is INewEntityStub)

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,10 +6,12 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V8.Editors.Actions {
@@ -40,7 +43,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
 		/// <summary>
 		/// Новый официант.
 		/// </summary>
-		public IxteMex.Api.Data.Security.IUser Waiter { get; set; }
+		public IxteMexApiV8::IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 
 		string IEditActionBase.Description {
 			get { return GetType().Name; }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,8 +11,8 @@ using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {
@@ -38,7 +39,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// <summary>
         /// Waiter is the API user; WriteChanges resolves it to the server user before the change.
         /// </summary>
-        public IxteMex.Api.Data.Security.IUser Waiter { get; set; }
+        public IxteMexApiV8::IxteMex.Api.Data.Security.IUser Waiter { get; set; }
 
         string IEditActionBase.Description => GetType().Name;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 
@@ -7,11 +8,13 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data.Orders;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMex.Api.Exceptions;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services.Data.Orders;
 
 namespace IxteMex.Api.V8.Editors.Actions

@@ -1,11 +1,13 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Framework.Attributes.JetBrains;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
 using Brarovo.CashServer.Services;
 using Brarovo.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Reserves;

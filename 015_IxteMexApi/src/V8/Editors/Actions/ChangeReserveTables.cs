@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -7,11 +8,13 @@ using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using ITable = IxteMex.Api.Data.Organization.Sections.ITable;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using ITable = IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable;
 using ServerTable = Brarovo.CashServer.Services.Data.ITable;
 
 namespace IxteMex.Api.V8.Editors.Actions

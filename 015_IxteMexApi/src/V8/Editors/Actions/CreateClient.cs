@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,10 +12,12 @@ using Brarovo.CashServer.Services.EntityBuilders.Reserves;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using IDataContext = Brarovo.CashServer.Services.Data.IDataContext;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -6,9 +7,11 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using Brarovo.Framework.Data;
 
 using static IxteMex.Api.V8.Editors.EditSessionWriter;

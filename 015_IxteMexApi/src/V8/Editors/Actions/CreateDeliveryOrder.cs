@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 
@@ -6,20 +7,22 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 
 using static IxteMex.Api.V8.Editors.EditSessionWriter;
-using IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
 
-using IOrderType = IxteMex.Api.Data.Organization.IOrderType;
-using OrderServiceTypes = IxteMex.Api.Data.Organization.OrderServiceTypes;
-using IUser = IxteMex.Api.Data.Security.IUser;
+using IOrderType = IxteMexApiV8::IxteMex.Api.Data.Organization.IOrderType;
+using OrderServiceTypes = IxteMexApiV8::IxteMex.Api.Data.Organization.OrderServiceTypes;
+using IUser = IxteMexApiV8::IxteMex.Api.Data.Security.IUser;
 using CashServerData = Brarovo.CashServer.Services.Data;
-using AddressDto = IxteMex.Api.Data.Brd.AddressDto;
+using AddressDto = IxteMexApiV8::IxteMex.Api.Data.Brd.AddressDto;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {

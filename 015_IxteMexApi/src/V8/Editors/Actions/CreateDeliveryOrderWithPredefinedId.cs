@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions
 {
 	using System;
@@ -12,10 +13,12 @@ namespace IxteMex.Api.V8.Editors.Actions
 	using Brarovo.CashServer.Services.EntityBuilders.Common;
 	using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 	using Brarovo.CashServer.Services.Extensions;
-	using IxteMex.Api.Data.Brd;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV8::IxteMex.Api.Data.Brd;
+	using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 	using IxteMex.Api.Exceptions;
+	using IxteMexApiV8::IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
+	using IxteMexApiV8::IxteMex.Api.Extensions;
 	using IxteMex.Api.V8.Data;
 	using Brarovo.Framework.Common;
 	using Brarovo.Framework.Data;

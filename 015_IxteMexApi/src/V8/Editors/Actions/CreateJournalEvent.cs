@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions
 {
 	using System;
@@ -8,8 +9,9 @@ namespace IxteMex.Api.V8.Editors.Actions
 
 	using Brarovo.CashServer.Services;
 	using Brarovo.Data;
-	using IxteMex.Api.Data.JournalEvents;
+	using IxteMexApiV8::IxteMex.Api.Data.JournalEvents;
 	using IxteMex.Api.Extensions;
+	using IxteMexApiV8::IxteMex.Api.Extensions;
 	using IxteMex.Api.V8.Extensions;
 
 	/// <summary>

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions
 {
 	using System;
@@ -13,7 +14,9 @@ namespace IxteMex.Api.V8.Editors.Actions
 	using Brarovo.CashServer.Services.EntityBuilders.Orders;
 	using Brarovo.CashServer.Services.Extensions;
 	using IxteMex.Api.Exceptions;
+	using IxteMexApiV8::IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
+	using IxteMexApiV8::IxteMex.Api.Extensions;
 	using IxteMex.Api.V8.Data;
 	using Brarovo.Framework.Common;
 	using Brarovo.Framework.Extensions;

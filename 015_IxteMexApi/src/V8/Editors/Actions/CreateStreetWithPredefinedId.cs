@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,12 +6,14 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
-using ICity = IxteMex.Api.Data.Brd.ICity;
+using ICity = IxteMexApiV8::IxteMex.Api.Data.Brd.ICity;
 using CashServerCity = Brarovo.CashServer.Services.Data.ICity;
 
 // ReSharper disable once CheckNamespace

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,10 +9,12 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.Data;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {
@@ -36,7 +39,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// <summary>
         /// Платёжный элемент, который требуется удалить из заказа.
         /// </summary>
-        public IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
+        public IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get; set; }
 
         /// <summary>
         /// Заказ, из которого требуется удалить указанный платёжный элемент.

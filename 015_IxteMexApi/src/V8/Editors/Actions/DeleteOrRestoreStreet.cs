@@ -1,14 +1,16 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Editors;
 using Brarovo.CashServer.Services.EntityBuilders.Common;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.ValidationResults;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {
@@ -69,7 +71,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         public override string ToString()
         {
-            return string.Format("{0}: Delete=\"{1}\", Street=\"{2}\"", GetType().Name, this.Delete, (this.Street as IxteMex.Api.Data.Common.IEntity) == null ? ((this.Street == null) ? "null" : this.Street.ToString()) : (this.Street as IxteMex.Api.Data.Common.IEntity).Id.ToString());
+            return string.Format("{0}: Delete=\"{1}\", Street=\"{2}\"", GetType().Name, this.Delete, (this.Street as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) == null ? ((this.Street == null) ? "null" : this.Street.ToString()) : (this.Street as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id.ToString());
         }
     }
 }

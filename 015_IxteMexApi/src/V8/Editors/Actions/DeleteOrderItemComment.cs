@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,9 +10,11 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using IxteMex.Api;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs; using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs; using IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 
 using IxteMex.Api.V8.Extensions; using IxteMex.Api.V8.ServicesProxy;
 

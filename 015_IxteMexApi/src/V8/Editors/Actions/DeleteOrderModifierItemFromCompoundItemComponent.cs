@@ -1,16 +1,19 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Editors;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.ValidationResults;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {
@@ -30,7 +33,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         string IEditActionBase.Description
         {
-            get { return string.Format("{0} (Mofifier: '{1}', Order Item: {2}, Order: '{3}')", GetType().Name, Modifier?.Id, (OrderItem as IxteMex.Api.Data.Common.IEntity)?.Id, (Order as IxteMex.Api.Data.Common.IEntity)?.Id); }
+            get { return string.Format("{0} (Mofifier: '{1}', Order Item: {2}, Order: '{3}')", GetType().Name, Modifier?.Id, (OrderItem as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id, (Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id); }
         }
 
         /// <summary>
@@ -39,7 +42,7 @@ namespace IxteMex.Api.V8.Editors.Actions
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            if (Order is IxteMex.Api.Data.Common.IEntity entity)
+            if (Order is IxteMexApiV8::IxteMex.Api.Data.Common.IEntity entity)
                 yield return entity.Id;
         }
 
@@ -103,7 +106,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         public override string ToString()
         {
-            return GetType().Name + ": Order=\"" + ((Order as IxteMex.Api.Data.Common.IEntity) == null ? ((Order == null) ? "null" : Order.ToString()) : (Order as IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\", OrderItem=\"" + ((OrderItem as IxteMex.Api.Data.Common.IEntity) == null ? ((OrderItem == null) ? "null" : OrderItem.ToString()) : (OrderItem as IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\", Modifier=\"" + ((Modifier as IxteMex.Api.Data.Common.IEntity) == null ? ((Modifier == null) ? "null" : Modifier.ToString()) : (Modifier as IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\"";
+            return GetType().Name + ": Order=\"" + ((Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) == null ? ((Order == null) ? "null" : Order.ToString()) : (Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\", OrderItem=\"" + ((OrderItem as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) == null ? ((OrderItem == null) ? "null" : OrderItem.ToString()) : (OrderItem as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\", Modifier=\"" + ((Modifier as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) == null ? ((Modifier == null) ? "null" : Modifier.ToString()) : (Modifier as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\"";
         }
     }
 }

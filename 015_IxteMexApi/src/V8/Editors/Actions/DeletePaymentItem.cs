@@ -1,17 +1,20 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.Data;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Editors;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.ValidationResults;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {
@@ -22,8 +25,8 @@ namespace IxteMex.Api.V8.Editors.Actions
     [Serializable]
     internal sealed class DeletePaymentItem : IEditActionBase
     {
-        private IxteMex.Api.Data.Payments.IPaymentItem paymentItem;
-        public IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get { return paymentItem; } set { paymentItem = value; } }
+        private IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem paymentItem;
+        public IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem PaymentItem { get { return paymentItem; } set { paymentItem = value; } }
         private IOrderStub order;
         public IOrderStub Order { get { return order; } set { order = value; } }
 
@@ -34,7 +37,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds()
         {
-            if (Order is IxteMex.Api.Data.Common.IEntity entity)
+            if (Order is IxteMexApiV8::IxteMex.Api.Data.Common.IEntity entity)
                 yield return entity.Id;
         }
 
@@ -108,7 +111,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
         public override string ToString()
         {
-            return GetType().Name + ": PaymentItem=\"" + ((PaymentItem as IxteMex.Api.Data.Common.IEntity) == null ? ((PaymentItem == null) ? "null" : PaymentItem.ToString()) : (PaymentItem as IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\", Order=\"" + ((Order as IxteMex.Api.Data.Common.IEntity) == null ? ((Order == null) ? "null" : Order.ToString()) : (Order as IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\"";
+            return GetType().Name + ": PaymentItem=\"" + ((PaymentItem as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) == null ? ((PaymentItem == null) ? "null" : PaymentItem.ToString()) : (PaymentItem as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\", Order=\"" + ((Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity) == null ? ((Order == null) ? "null" : Order.ToString()) : (Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity).Id.ToString()) + "\"";
         }
     }
 }

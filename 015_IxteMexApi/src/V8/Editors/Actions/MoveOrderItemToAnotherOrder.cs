@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,11 +11,13 @@ using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Editors;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Editors;
 using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 
 namespace IxteMex.Api.V8.Editors.Actions {
@@ -52,11 +55,11 @@ namespace IxteMex.Api.V8.Editors.Actions {
         /// an entity yields nothing.
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
-            var sourceOrderEntity = SourceOrder as IxteMex.Api.Data.Common.IEntity;
+            var sourceOrderEntity = SourceOrder as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
             if (sourceOrderEntity != null) {
                 yield return sourceOrderEntity.Id;
             }
-            var destinationOrderEntity = DestinationOrder as IxteMex.Api.Data.Common.IEntity;
+            var destinationOrderEntity = DestinationOrder as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
             if (destinationOrderEntity != null) {
                 yield return destinationOrderEntity.Id;
             }
@@ -258,7 +261,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
         public override string ToString() {
             // Each stub shows its entity id if it has one, otherwise its ToString, or "null" when
             // unset.
-            return String.Concat(this.GetType().Name, ": OrderItem=\"", ((OrderItem as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null"), "\", SourceOrder=\"", ((SourceOrder as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? SourceOrder?.ToString() ?? "null"), "\", DestinationGuest=\"", ((DestinationGuest as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? DestinationGuest?.ToString() ?? "null"), "\", DestinationOrder=\"", ((DestinationOrder as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? DestinationOrder?.ToString() ?? "null"), "\"");
+            return String.Concat(this.GetType().Name, ": OrderItem=\"", ((OrderItem as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? OrderItem?.ToString() ?? "null"), "\", SourceOrder=\"", ((SourceOrder as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? SourceOrder?.ToString() ?? "null"), "\", DestinationGuest=\"", ((DestinationGuest as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? DestinationGuest?.ToString() ?? "null"), "\", DestinationOrder=\"", ((DestinationOrder as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? DestinationOrder?.ToString() ?? "null"), "\"");
         }
     }
 }

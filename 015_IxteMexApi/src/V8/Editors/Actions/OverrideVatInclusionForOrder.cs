@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,9 +6,10 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.EntityBuilders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Editors;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Editors;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V8.Editors.Actions {
     /// <summary>
@@ -33,7 +35,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
         /// Only the target order is locked, and only when its stub is an entity.
         /// </summary>
         IEnumerable<Guid> IEditActionBase.GetLockableEntitiesIds() {
-            var orderEntity = Order as IxteMex.Api.Data.Common.IEntity;
+            var orderEntity = Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
             if (orderEntity != null) {
                 yield return orderEntity.Id;
             }
@@ -89,7 +91,7 @@ namespace IxteMex.Api.V8.Editors.Actions {
 
         public override string ToString() {
             // IsVatIncluded prints as an empty string when null.
-            return String.Format("{0}: IsVatIncluded=\"{1}\", Order=\"{2}\"", GetType().Name, IsVatIncluded, ((Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"));
+            return String.Format("{0}: IsVatIncluded=\"{1}\", Order=\"{2}\"", GetType().Name, IsVatIncluded, ((Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? Order?.ToString() ?? "null"));
         }
     }
 }

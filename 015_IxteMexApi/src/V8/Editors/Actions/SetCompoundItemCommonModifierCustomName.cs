@@ -1,10 +1,11 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 
 using IEditableOrderStub = IxteMex.Api.Editors.Stubs.IEntityEditableStub<Brarovo.CashServer.Services.EntityBuilders.Orders.IBaseOrderBuilder>;
 

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,9 +7,10 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Editors;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Editors;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {
@@ -110,7 +112,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 			if (this.Order is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.Order, sessionNumber, actionIndex);
 			else
-				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMex.Api.Data.Common.IEntity)this.Order);
+				EditSessionWriter.CheckExistingEntityStub<IBaseOrderEntity>((IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)this.Order);
 
 			if (this.CompoundComponent is INewEntityStub)
 				EditSessionWriter.CheckNewEntityStub((NewEntityStub)this.CompoundComponent, sessionNumber, actionIndex);
@@ -121,7 +123,7 @@ namespace IxteMex.Api.V8.Editors.Actions
 
 		public override string ToString()
 		{
-			return GetType().Name + ": CustomName=\"" + CustomName + "\", Order=\"" + ((this.Order as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.Order?.ToString() ?? "null") + "\", CompoundComponent=\"" + ((this.CompoundComponent as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.CompoundComponent?.ToString() ?? "null") + "\", Modifier=\"" + ((this.Modifier as IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.Modifier?.ToString() ?? "null") + "\"";
+			return GetType().Name + ": CustomName=\"" + CustomName + "\", Order=\"" + ((this.Order as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.Order?.ToString() ?? "null") + "\", CompoundComponent=\"" + ((this.CompoundComponent as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.CompoundComponent?.ToString() ?? "null") + "\", Modifier=\"" + ((this.Modifier as IxteMexApiV8::IxteMex.Api.Data.Common.IEntity)?.Id.ToString() ?? this.Modifier?.ToString() ?? "null") + "\"";
 		}
 	}
 }

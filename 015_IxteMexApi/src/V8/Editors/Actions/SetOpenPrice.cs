@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions
 {
 	#region Usings
@@ -10,11 +11,13 @@ namespace IxteMex.Api.V8.Editors.Actions
 	using Brarovo.CashServer.Services.EntityBuilders.Orders;
 	using Brarovo.CashServer.Services.Extensions;
 	using Brarovo.Data;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV8::IxteMex.Api.Data.Common;
+	using IxteMexApiV8::IxteMex.Api.Data.Orders;
+	using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 	using IxteMex.Api.Exceptions;
+	using IxteMexApiV8::IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
+	using IxteMexApiV8::IxteMex.Api.Extensions;
 	using IxteMex.Api.V8.Editors;
 
 	#endregion

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions
 {
 	#region Usings
@@ -8,9 +9,9 @@ namespace IxteMex.Api.V8.Editors.Actions
 	using Brarovo.CashServer.Services;
 	using Brarovo.CashServer.Services.EntityBuilders.Orders;
 	using Brarovo.Data;
-	using IxteMex.Api.Data.Common;
-	using IxteMex.Api.Data.Orders;
-	using IxteMex.Api.Editors.Stubs;
+	using IxteMexApiV8::IxteMex.Api.Data.Common;
+	using IxteMexApiV8::IxteMex.Api.Data.Orders;
+	using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 	using IxteMex.Api.V8.Editors;
 
 	#endregion

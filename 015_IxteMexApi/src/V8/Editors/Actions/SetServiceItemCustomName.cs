@@ -1,11 +1,13 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
-using IxteMex.Api.Editors.Stubs;
+using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;
-using IEntity = IxteMex.Api.Data.Common.IEntity;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IEntity = IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
 
 namespace IxteMex.Api.V8.Editors.Actions
 {
@@ -91,7 +93,7 @@ namespace IxteMex.Api.V8.Editors.Actions
             }
             else
             {
-                EditSessionWriter.CheckExistingEntityStub<CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
+                EditSessionWriter.CheckExistingEntityStub<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>((IEntity)Order);
             }
 
             // Only a service item stub created within this session is validated here.

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8.Editors.Actions {
     using System;
     using System.CodeDom.Compiler;
@@ -19,11 +20,14 @@ namespace IxteMex.Api.V8.Editors.Actions {
     using Brarovo.Framework.Common;
     using Brarovo.Framework.Data;
     using IxteMex.Api;
+    using IxteMexApiV8::IxteMex.Api;
     using IxteMex.Api.Data;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors.Stubs;
+    using IxteMexApiV8::IxteMex.Api.Data.Common;
+    using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
     using IxteMex.Api.Exceptions;
+    using IxteMexApiV8::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV8::IxteMex.Api.Extensions;
     using Brarovo.Framework.Attributes.JetBrains;
 
     // ReSharper disable RedundantArgumentDefaultValue
