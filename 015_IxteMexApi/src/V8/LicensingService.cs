@@ -1,7 +1,6 @@
 extern alias IxteMexApiV8;
 using System;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

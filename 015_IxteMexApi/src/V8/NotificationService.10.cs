@@ -11,7 +11,6 @@ using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.Organization;
 using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
 using IxteMexApiV8::IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

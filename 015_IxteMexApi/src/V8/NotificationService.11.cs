@@ -11,7 +11,6 @@ using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders;
 using IxteMexApiV8::IxteMex.Api.Data.ProductStocks;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -16,7 +16,6 @@ using IxteMexApiV8::IxteMex.Api.Data.Settings;
 using IxteMexApiV8::IxteMex.Api.Data.View;
 using IxteMexApiV8::IxteMex.Api.UI;
 using Brarovo.Framework.Common;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using CashServer_Data = Brarovo.CashServer.Services.Data;
 using DataImplementations = IxteMex.Api.V8.Data.Impl;

@@ -7,7 +7,6 @@ using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Community.CrossPlatformUtils;
 using IxteMex.Api.Common;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -455,7 +455,7 @@ namespace IxteMex.Api.V8
             IBaseOrderEntity baseOrder, Brarovo.CashServer.Services.Api.PaymentScreenUpdatedContext context, Action<string> changeProgressBarMessage)
         {
             var p = new Projector();
-            var apiContext = new Api.OperationContexts.PaymentScreenUpdatedContext(
+            var apiContext = new IxteMexApiV8::IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(
                 baseOrder.Id,
                 context.Payments.Select(item => p.CreateFrom(item, baseOrder)).ToList(),
                 context.PaymentSplitMode.ToApiPaymentSplitMode(),

@@ -15,7 +15,6 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api.Data.Payments;
     using IxteMexApiV8::IxteMex.Api.Data.Print;
     using IxteMexApiV8::IxteMex.Api.Data.Security;
-    using IxteMex.Api.Exceptions;
     using IxteMexApiV8::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -10,7 +10,6 @@ namespace IxteMex.Api.V8 {
     using Brarovo.CashServer.Services.Data;
     using Brarovo.CashServer.Services.Data.LockInfo;
     using Brarovo.Data;
-    using IxteMex.Api.Exceptions;
     using IxteMexApiV8::IxteMex.Api.Exceptions;
     using Brarovo.Framework.Data;
     using IxteMexApiV8::IxteMex.Api.UI;

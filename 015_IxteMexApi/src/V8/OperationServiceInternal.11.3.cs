@@ -17,7 +17,6 @@ using IxteMexApiV8::IxteMex.Api.Data.Brd;
 using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using Brarovo.Telemetry;
 using ICustomerEntity = Brarovo.CashServer.Services.Data.ICustomerEntity;

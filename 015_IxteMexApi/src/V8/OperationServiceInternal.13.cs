@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.Remoting;
 using log4net.Core;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

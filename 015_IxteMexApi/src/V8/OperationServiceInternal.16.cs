@@ -8,7 +8,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.ProductStocks;
 using Brarovo.Framework.Common.Log;
 using IxteMexApiV8::IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Data;
 using ICookingPlaceType = IxteMexApiV8::IxteMex.Api.Data.Orders.ICookingPlaceType;

@@ -10,7 +10,6 @@ using IxteMexApiV8::IxteMex.Api.Data.Organization;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Data;
 using Brarovo.CashServer.Services;

@@ -17,7 +17,6 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api.Data.ProductStocks;
     using IxteMexApiV8::IxteMex.Api.Data.Security;
     using IxteMexApiV8::IxteMex.Api.Data.Taxes;
-    using IxteMex.Api.Exceptions;
     using IxteMexApiV8::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -35,7 +35,6 @@ namespace IxteMex.Api.V8
     using IxteMex.Api.Common;
     using IxteMexApiV8::IxteMex.Api.Data.Common;
     using IxteMexApiV8::IxteMex.Api.Editors;
-    using IxteMex.Api.Exceptions;
     using IxteMexApiV8::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -26,7 +26,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.Print;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;
@@ -58,7 +57,7 @@ namespace IxteMex.Api.V8
 
                 foreach (var assignedOperation in operationsForPluginAssigned)
                 {
-                    Action<Api.UI.IViewManager> callback = uiOperationsRegistrator.TryGetRegisteredOperationCallback(plugin, assignedOperation);
+                    Action<IxteMexApiV8::IxteMex.Api.UI.IViewManager> callback = uiOperationsRegistrator.TryGetRegisteredOperationCallback(plugin, assignedOperation);
                     if (callback == null)
                         continue;
 
@@ -122,8 +121,8 @@ namespace IxteMex.Api.V8
                     continue;
 
                 Func<(Api.Data.Orders.IOrder order,
-                    Api.OperationContexts.IPaymentScreenUpdatedContext context,
-                    Api.UI.IViewManager viewManager),
+                    IxteMexApiV8::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext context,
+                    IxteMexApiV8::IxteMex.Api.UI.IViewManager viewManager),
                     IReadOnlyCollection<(Guid payType, decimal sum)>> callback =
                     uiOperationsRegistrator.TryGetRegisteredOperationCallback(plugin,
                         operationsForPluginAssigned.SingleOrDefault(x =>
@@ -139,7 +138,7 @@ namespace IxteMex.Api.V8
                     // payment. Each payment projection is given the order as well.
                     Projector projector = new Projector();
                     var paymentScreenContext =
-                        new Api.OperationContexts.PaymentScreenUpdatedContext(order.Id,
+                        new IxteMexApiV8::IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(order.Id,
                             context.Payments
                                 .Select(item => projector.CreateFrom(item, order))
                                 .ToList(),
@@ -194,7 +193,7 @@ namespace IxteMex.Api.V8
 
                 foreach (var assignedOperation in operationsForPluginAssigned)
                 {
-                    Action<(Api.UI.IViewManager, IReceiptPrinter)> callback = uiOperationsRegistrator.TryGetRegisteredCheckoutOperationCallback(plugin, assignedOperation);
+                    Action<(IxteMexApiV8::IxteMex.Api.UI.IViewManager, IReceiptPrinter)> callback = uiOperationsRegistrator.TryGetRegisteredCheckoutOperationCallback(plugin, assignedOperation);
                     if (callback == null)
                         continue;
 
@@ -451,7 +450,7 @@ namespace IxteMex.Api.V8
                     UiOperationConstants.GuestsSelectCall))
                     continue;
 
-                Action<(Api.UI.IViewManager, Api.Data.Orders.IOrder, Api.Data.Device.ICashRegisterInfo)>
+                Action<(IxteMexApiV8::IxteMex.Api.UI.IViewManager, Api.Data.Orders.IOrder, Api.Data.Device.ICashRegisterInfo)>
                     callback =
                         uiOperationsRegistrator.TryGetRegisteredOrderTransitionCallback(plugin,
                             operationsForPluginAssigned.SingleOrDefault(y =>

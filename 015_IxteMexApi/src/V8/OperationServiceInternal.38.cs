@@ -9,7 +9,6 @@ using Brarovo.Framework;
 using Brarovo.Framework.Services;
 using IxteMexApiV8::IxteMex.Api.Data.Assortment;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -19,7 +19,6 @@ using Brarovo.Common;
 using Brarovo.Data;
 using IxteMex.Api.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

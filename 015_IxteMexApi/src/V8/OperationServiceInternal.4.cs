@@ -19,7 +19,6 @@ namespace IxteMex.Api.V8
 	using Brarovo.Framework.Common;
 	using Brarovo.Framework.Exceptions;
 	using IxteMex.Api.Common;
-	using IxteMex.Api.Exceptions;
 	using IxteMexApiV8::IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
 	using IxteMexApiV8::IxteMex.Api.Extensions;

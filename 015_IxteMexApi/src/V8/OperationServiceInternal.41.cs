@@ -13,7 +13,6 @@ using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.Payments;
 using IxteMexApiV8::IxteMex.Api.Data.Print;
 using IxteMexApiV8::IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Licensing;
 using IxteMex.Api.V8.Data;

@@ -14,7 +14,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.Helpers;
 using Brarovo.CashServer.Services.MainCash;
 using IxteMex.Api.Common;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -18,7 +18,6 @@ using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Device;
 using IxteMexApiV8::IxteMex.Api.Data.Device.Results;
 using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -66,7 +66,6 @@ using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Api.V8.Data.Orders;
 using IxteMex.Api.V8.Editors;
 using IxteMex.Api.V8.Extensions;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Controllers;
 using IxteMex.Controllers.Login.PinPad;

@@ -26,7 +26,6 @@ using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.Payments;
 using IxteMexApiV8::IxteMex.Api.Data.Print;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -4,7 +4,6 @@ using System;
 using log4net;
 using Brarovo.Framework.Common.Log;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using Brd = IxteMex.Api.Data.Brd;
 using Payments = IxteMex.Api.Data.Payments;

@@ -11,7 +11,6 @@ using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Search;
 using IxteMexApiV8::IxteMex.Api.Editors;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -63,7 +63,6 @@ using IStreet = IxteMexApiV8::IxteMex.Api.Data.Brd.IStreet;
 using Client = IxteMex.Core.Services.MaterialValues.Data.Client;
 using Property = IxteMex.Core.Services.MaterialValues.Data.Property;
 using Brarovo.Data.Services.Exchange.Braratro.Client.DTO;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IInternalPaymentDataExtension = Brarovo.CashServer.Services.Data.Payments.IInternalPaymentDataExtension;
 using IxteMex.Core.Services.MaterialValues.Data;

@@ -12,7 +12,6 @@ using IxteMex.Api.V8.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using IxteMex.Api.Common;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

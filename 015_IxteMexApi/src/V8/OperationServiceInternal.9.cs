@@ -25,7 +25,6 @@ using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
 using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Extensions;
 using Brarovo.Framework.Common;
@@ -76,7 +75,7 @@ namespace IxteMex.Api.V8 {
             // type if that id was in cookingItems, otherwise the modifier type.
             var missingId = idToItemPairs.Where(p => p.Second.IsEmpty).Select(p => (Guid?)p.First).FirstOrDefault();
             if (missingId != null) {
-                throw new Api.Exceptions.EntityNotFoundException(missingId.Value, cookingItems.Any(i => i.Id == missingId.Value) ? typeof(IKitchenOrderCookingItem) : typeof(IKitchenOrderModifierItem));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(missingId.Value, cookingItems.Any(i => i.Id == missingId.Value) ? typeof(IKitchenOrderCookingItem) : typeof(IKitchenOrderModifierItem));
             }
 
             var items = idToItemPairs.Select(p => p.Second.Value).ToList();

@@ -8,7 +8,6 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Localization;
 using IxteMex.Api.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

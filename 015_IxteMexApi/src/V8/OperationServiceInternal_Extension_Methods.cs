@@ -2,7 +2,6 @@ extern alias IxteMexApiV8;
 using System;
 using log4net.Core;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

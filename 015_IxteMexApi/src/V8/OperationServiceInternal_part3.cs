@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Extensions;
 using CS = Brarovo.CashServer.Services;
@@ -112,7 +111,7 @@ namespace IxteMex.Api.V8
             }
             catch(Exception ex)
             {
-                throw new Api.Exceptions.ExternalOperationFailedException(
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.ExternalOperationFailedException(
                     $"Could not update external data of the kitchen order {order.Id}: {ex.Message}");
             }
 
@@ -136,7 +135,7 @@ namespace IxteMex.Api.V8
             }
             catch(Exception ex)
             {
-                throw new Api.Exceptions.ExternalOperationFailedException(
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.ExternalOperationFailedException(
                     $"Could not delete external data of the kitchen order {order.Id}: {ex.Message}");
             }
 
@@ -207,7 +206,7 @@ namespace IxteMex.Api.V8
             }
             catch(Exception ex)
             {
-                throw new Api.Exceptions.ExternalOperationFailedException(
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.ExternalOperationFailedException(
                     $"Could not update external data of the kitchen order item {baseOrderItemId}: {ex.Message}");
             }
         }
@@ -245,7 +244,7 @@ namespace IxteMex.Api.V8
             }
             catch(Exception ex)
             {
-                throw new Api.Exceptions.ExternalOperationFailedException(
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.ExternalOperationFailedException(
                     $"Could not delete external data of the kitchen item {baseOrderItemId}: {ex.Message}");
             }
         }

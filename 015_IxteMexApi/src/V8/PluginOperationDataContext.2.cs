@@ -7,7 +7,6 @@ using Brarovo.CashServer.Services.Extensions;
 
 using Brarovo.Framework.Common.DependencyInjection;
 
-using IxteMex.Api.Devices;
 using IxteMexApiV8::IxteMex.Api.Devices;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

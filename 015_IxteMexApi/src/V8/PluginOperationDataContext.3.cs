@@ -1,6 +1,5 @@
 extern alias IxteMexApiV8;
 using System;
-using IxteMex.Api.Devices;
 using IxteMexApiV8::IxteMex.Api.Devices;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -3,7 +3,6 @@ using System;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.LongRunningOperations;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Devices;
 using IxteMexApiV8::IxteMex.Api.Devices;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

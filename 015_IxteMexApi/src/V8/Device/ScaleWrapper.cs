@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using Brarovo.Data;
 using IxteMex.Api.Devices;
 using IxteMexApiV8::IxteMex.Api.Devices;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Extensions;

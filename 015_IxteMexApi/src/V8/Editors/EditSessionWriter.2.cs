@@ -23,7 +23,6 @@ using Brarovo.CashServer.Services.Printing.Transportation;
 using Brarovo.CrossPlatformUtils.IO;
 using Brarovo.Data;
 using Brarovo.Data.Models;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;

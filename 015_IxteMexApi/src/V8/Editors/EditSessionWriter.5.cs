@@ -16,7 +16,6 @@ using Brarovo.Framework.Logging;
 using Brarovo.Framework.Util.Extensions;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.Payments;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V8.Editors {        

@@ -16,7 +16,6 @@ using Brarovo.Framework.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V8.Editors

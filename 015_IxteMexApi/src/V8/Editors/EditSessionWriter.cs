@@ -37,7 +37,6 @@ using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.Payments;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using Brarovo.LicenseUsageLogger;
 using EntityUsingException = Brarovo.Framework.Data.EntityUsingException;

@@ -6,6 +6,7 @@ using IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects;
 using IxteMexApiV8::IxteMex.Api.Data.Organization;
 using OrderTypeFillRequirements = Brarovo.CashServer.Services.Data.OrderTypeFillRequirements;
 using ServerServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
+using LegalAddress = IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects.LegalAddress;
 
 namespace IxteMex.Api.V8.Extensions
 {

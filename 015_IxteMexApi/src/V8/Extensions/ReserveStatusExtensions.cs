@@ -2,7 +2,6 @@ extern alias IxteMexApiV8;
 using Brarovo.CashServer.Services.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Brd;
 using System.Collections.Generic;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 
 namespace IxteMex.Api.V8.Extensions

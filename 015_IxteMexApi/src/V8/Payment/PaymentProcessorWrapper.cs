@@ -6,7 +6,6 @@ using Brarovo.CashServer.Services.Data.Orders;
 using Brarovo.CashServer.Services.Data.Payment;
 using Brarovo.CashServer.Services.Exceptions;
 using Brarovo.Framework.Data;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Ipc;
 using IxteMexApiV8::IxteMex.Api.RemotingHelpers;

@@ -5,7 +5,6 @@ using System.Linq;
 using Brarovo.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Payments;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -7,7 +7,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

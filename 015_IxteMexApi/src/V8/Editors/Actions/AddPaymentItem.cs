@@ -11,7 +11,6 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -10,7 +10,6 @@ using Brarovo.Data;
 using DeliveryApi = Brarovo.CashServer.Services.EntityBuilders.Deliveries.IDeliveryOrderBuilder;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -5,7 +5,6 @@ using System.Linq;
 using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using IxteMexApiV8::IxteMex.Api.Data.Brd;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -7,7 +7,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Deliveries;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using Brarovo.CashServer.Services.Data.Deliveries;
 using Brarovo.CashServer.Services.Data;

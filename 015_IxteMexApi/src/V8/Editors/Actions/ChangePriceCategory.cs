@@ -10,7 +10,6 @@ using Brarovo.CashServer.Services.EntityBuilders.Orders;
 using Brarovo.Data.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.Orders;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
 using IxteMex.Api.Extensions;

@@ -14,7 +14,6 @@ using Brarovo.Data;
 using Brarovo.Framework.Common;
 using IxteMexApiV8::IxteMex.Api.Data.Brd;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

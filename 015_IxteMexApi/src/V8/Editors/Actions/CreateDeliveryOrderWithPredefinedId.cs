@@ -15,7 +15,6 @@ namespace IxteMex.Api.V8.Editors.Actions
 	using Brarovo.CashServer.Services.Extensions;
 	using IxteMexApiV8::IxteMex.Api.Data.Brd;
 	using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
-	using IxteMex.Api.Exceptions;
 	using IxteMexApiV8::IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
 	using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -13,7 +13,6 @@ namespace IxteMex.Api.V8.Editors.Actions
 	using Brarovo.CashServer.Services.Data.LockInfo;
 	using Brarovo.CashServer.Services.EntityBuilders.Orders;
 	using Brarovo.CashServer.Services.Extensions;
-	using IxteMex.Api.Exceptions;
 	using IxteMexApiV8::IxteMex.Api.Exceptions;
 	using IxteMex.Api.Extensions;
 	using IxteMexApiV8::IxteMex.Api.Extensions;

@@ -13,7 +13,6 @@ using Brarovo.Data;
 using IxteMexApiV8::IxteMex.Api.Data.Common;
 using Brarovo.Framework.Attributes.JetBrains;
 using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
-using IxteMex.Api.Exceptions;
 using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using IxteMexApiV8::IxteMex.Api.Extensions;

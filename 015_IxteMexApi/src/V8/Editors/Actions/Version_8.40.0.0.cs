@@ -24,7 +24,6 @@ namespace IxteMex.Api.V8.Editors.Actions {
     using IxteMex.Api.Data;
     using IxteMexApiV8::IxteMex.Api.Data.Common;
     using IxteMexApiV8::IxteMex.Api.Editors.Stubs;
-    using IxteMex.Api.Exceptions;
     using IxteMexApiV8::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
     using IxteMexApiV8::IxteMex.Api.Extensions;
