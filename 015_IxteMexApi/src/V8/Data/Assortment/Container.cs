@@ -11,7 +11,7 @@ namespace IxteMex.Api.V8.Data.Assortment
     /// requires to be non-blank.
     /// </summary>
     [Serializable]
-    internal sealed class Container : Api.Data.Assortment.IContainer, ISerializable
+    internal sealed class Container : IxteMexApiV8::IxteMex.Api.Data.Assortment.IContainer, ISerializable
     {
         public Container()
         {

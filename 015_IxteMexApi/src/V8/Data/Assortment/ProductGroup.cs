@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 #region Using directives
 
 using System;
@@ -15,7 +16,7 @@ namespace IxteMex.Api.V8.Data.Assortment
 	/// colors, image flag and fast code.
 	/// </summary>
 	[Serializable]
-	internal sealed class ProductGroup: Api.Data.Entity, Api.Data.Assortment.IProductGroup, ISerializable
+	internal sealed class ProductGroup: Api.Data.Entity, IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductGroup, ISerializable
     {
     	public ProductGroup(Guid id): base(id)
     	{
