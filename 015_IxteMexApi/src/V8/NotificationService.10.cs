@@ -62,7 +62,7 @@ namespace IxteMex.Api.V8
             .ForEachSubscription(plugin.AddResource)
             .RemotableForever();
 
-        public IObservable<Api.Data.Common.EntityChangedEventArgs<Api.Data.Brd.Ride>> DeliveryRideChanged => DeliveryRideChangedInternal
+        public IObservable<IxteMexApiV8::IxteMex.Api.Data.Common.EntityChangedEventArgs<IxteMexApiV8::IxteMex.Api.Data.Brd.Ride>> DeliveryRideChanged => DeliveryRideChangedInternal
             .ObserveOn(Scheduler.Default)
             .CatchToLog(plugin.Name, nameof(DeliveryRideChanged), Log, CreateUnexpectedException)
             .ForEachSubscription(plugin.AddResource)
@@ -72,13 +72,13 @@ namespace IxteMex.Api.V8
         /// Cancelled past orders come straight from the provider's stream, with no internal subject
         /// in between.
         /// </summary>
-        public IObservable<Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => provider.PastOrderStorned
+        public IObservable<IxteMexApiV8::IxteMex.Api.Data.Orders.StornedPastOrderInfo> PastOrderStorned => provider.PastOrderStorned
             .ObserveOn(Scheduler.Default)
             .CatchToLog(plugin.Name, nameof(PastOrderStorned), Log, CreateUnexpectedException)
             .ForEachSubscription(plugin.AddResource)
             .RemotableForever();
 
-        public IObservable<Api.Data.Common.CustomDataChangedEventArgs> CustomDataChanged => CustomDataChangedInternal
+        public IObservable<IxteMexApiV8::IxteMex.Api.Data.Common.CustomDataChangedEventArgs> CustomDataChanged => CustomDataChangedInternal
             .ObserveOn(Scheduler.Default)
             .CatchToLog(plugin.Name, nameof(CustomDataChanged), Log, CreateUnexpectedException)
             .ForEachSubscription(plugin.AddResource)

@@ -326,10 +326,10 @@ namespace IxteMex.Api.V8
         /// exception thrown by an observer goes back to the caller of the Notify method and is not
         /// isolated per plugin.
         /// </summary>
-        private readonly ISubject<(Api.Data.Orders.IOrder Order, Api.Data.Security.IUser User)> orderBillCancelled =
-            new Subject<(Api.Data.Orders.IOrder Order, Api.Data.Security.IUser User)>();
+        private readonly ISubject<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder Order, IxteMexApiV8::IxteMex.Api.Data.Security.IUser User)> orderBillCancelled =
+            new Subject<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder Order, IxteMexApiV8::IxteMex.Api.Data.Security.IUser User)>();
 
-        public IObservable<(Api.Data.Orders.IOrder Order, Api.Data.Security.IUser User)> OrderBillCancelled => orderBillCancelled;
+        public IObservable<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder Order, IxteMexApiV8::IxteMex.Api.Data.Security.IUser User)> OrderBillCancelled => orderBillCancelled;
 
         public void NotifyOrderBillCancelled(IBaseOrderEntity baseOrder, IUser user)
         {
@@ -410,10 +410,10 @@ namespace IxteMex.Api.V8
         public bool HasCafeSessionClosingHandlers => cafeSessionClosingSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, Api.Data.Organization.IPointOfSale,
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale,
                 IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>>>
             navigatingToPaymentScreenSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, Api.Data.Organization.IPointOfSale,
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale,
                     IOperationService, IViewManager, INavigatingToPaymentScreenOperationContext)>>>();
 
         /// <summary>
@@ -432,7 +432,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnNavigatingToPaymentScreen(
-            IRemotableAction<(Api.Data.Orders.IOrder, Api.Data.Organization.IPointOfSale, IOperationService, IViewManager,
+            IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale, IOperationService, IViewManager,
                 INavigatingToPaymentScreenOperationContext)> handler, IPluginHost plugin)
         {
             return Subscribe(navigatingToPaymentScreenSubscriptions, handler, plugin,
@@ -476,11 +476,11 @@ namespace IxteMex.Api.V8
 
         private readonly
             ReadOptimizedConcurrentCollection<
-                Subscription<IRemotableAction<(Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService,
+                Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService,
                     IViewManager)>>>
             beforeServiceChequeSubscriptions =
                 new ReadOptimizedConcurrentCollection<
-                    Subscription<IRemotableAction<(Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService,
+                    Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService,
                         IViewManager)>>>();
 
         /// <summary>
@@ -512,7 +512,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnBeforeServiceCheque(
-            IRemotableAction<(Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager)
+            IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderCookingItem>, IOperationService, IViewManager)
             > handler, IPluginHost plugin)
         {
             return Subscribe(beforeServiceChequeSubscriptions, handler, plugin, "BeforeServiceCheque");
@@ -521,9 +521,9 @@ namespace IxteMex.Api.V8
         public bool HasBeforeServiceChequeHandlers => beforeServiceChequeSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, IOperationService, IViewManager)>>>
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager)>>>
             serviceChequePrintedSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, IOperationService, IViewManager)>>>();
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager)>>>();
 
         public void OnServiceChequePrinted(
             IBaseOrderEntity baseOrder, ILockedObjectsToken token, Action<string> changeProgressBarMessage)
@@ -536,7 +536,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnServiceChequePrinted(
-            IRemotableAction<(Api.Data.Orders.IOrder, IOperationService, IViewManager)> handler, IPluginHost plugin)
+            IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager)> handler, IPluginHost plugin)
         {
             return Subscribe(serviceChequePrintedSubscriptions, handler, plugin, "ServiceChequePrinted");
         }
@@ -544,11 +544,11 @@ namespace IxteMex.Api.V8
         public bool HasServiceChequePrintedHandlers => serviceChequePrintedSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, Api.Data.Security.IUser,
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Security.IUser,
                 IOperationService, IViewManager)>>>
             beforeOrderBillSubscriptions =
                 new ReadOptimizedConcurrentCollection<
-                    Subscription<IRemotableAction<(Api.Data.Orders.IOrder, Api.Data.Security.IUser, IOperationService, IViewManager)>>>();
+                    Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Security.IUser, IOperationService, IViewManager)>>>();
 
         /// <summary>
         /// All three arguments are required. The user is projected once and shared by every
@@ -572,7 +572,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnBeforeOrderBill(
-            IRemotableAction<(Api.Data.Orders.IOrder, Api.Data.Security.IUser, IOperationService, IViewManager)> handler,
+            IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Security.IUser, IOperationService, IViewManager)> handler,
             IPluginHost plugin)
         {
             return Subscribe(beforeOrderBillSubscriptions, handler, plugin, "BeforeOrderBill");
@@ -581,9 +581,9 @@ namespace IxteMex.Api.V8
         public bool HasBeforeOrderBillHandlers => beforeOrderBillSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, Api.Data.Cheques.BillCheque>>>
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, IxteMexApiV8::IxteMex.Api.Data.Cheques.BillCheque>>>
             billChequePrintingSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, Api.Data.Cheques.BillCheque>>>();
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, IxteMexApiV8::IxteMex.Api.Data.Cheques.BillCheque>>>();
 
         /// <summary>
         /// Handlers returning null add nothing. The result is a list snapshot of one entry per
@@ -600,7 +600,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnBillChequePrinting(
-            IRemotableFunc<Guid, Api.Data.Cheques.BillCheque> handler, IPluginHost plugin)
+            IRemotableFunc<Guid, IxteMexApiV8::IxteMex.Api.Data.Cheques.BillCheque> handler, IPluginHost plugin)
         {
             return Subscribe(billChequePrintingSubscriptions, handler, plugin, "BillChequePrinting");
         }
@@ -608,9 +608,9 @@ namespace IxteMex.Api.V8
         public bool HasBillChequePrintingHandlers => billChequePrintingSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, Api.Data.Cheques.CashCheque>>>
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, IxteMexApiV8::IxteMex.Api.Data.Cheques.CashCheque>>>
             cashChequePrintingSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, Api.Data.Cheques.CashCheque>>>();
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<Guid, IxteMexApiV8::IxteMex.Api.Data.Cheques.CashCheque>>>();
 
         /// <summary>
         /// Null cheques are dropped. The before parts and after parts are lists built from the same
@@ -625,7 +625,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnCashChequePrinting(
-            IRemotableFunc<Guid, Api.Data.Cheques.CashCheque> handler, IPluginHost plugin)
+            IRemotableFunc<Guid, IxteMexApiV8::IxteMex.Api.Data.Cheques.CashCheque> handler, IPluginHost plugin)
         {
             return Subscribe(cashChequePrintingSubscriptions, handler, plugin, "CashChequePrinting");
         }
@@ -633,10 +633,10 @@ namespace IxteMex.Api.V8
         public bool HasCashChequePrintingHandlers => cashChequePrintingSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, Guid,
-                Api.Data.Security.IUser)>>>
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, Guid,
+                IxteMexApiV8::IxteMex.Api.Data.Security.IUser)>>>
             orderStornedSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, Guid, Api.Data.Security.IUser)
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, Guid, IxteMexApiV8::IxteMex.Api.Data.Security.IUser)
                 >>>();
 
         /// <summary>
@@ -658,7 +658,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnOrderStorned(
-            IRemotableAction<(Api.Data.Orders.IOrder, Guid, Api.Data.Security.IUser)> handler, IPluginHost plugin)
+            IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, Guid, IxteMexApiV8::IxteMex.Api.Data.Security.IUser)> handler, IPluginHost plugin)
         {
             return Subscribe(orderStornedSubscriptions, handler, plugin, "OrderStorned");
         }
@@ -666,10 +666,10 @@ namespace IxteMex.Api.V8
         public bool HasOrderStornedHandlers => orderStornedSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, Guid[],
-                Api.Data.Security.IUser)>>>
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, Guid[],
+                IxteMexApiV8::IxteMex.Api.Data.Security.IUser)>>>
             orderSplittedByCashRegistersSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, Guid[], Api.Data.Security.IUser)
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, Guid[], IxteMexApiV8::IxteMex.Api.Data.Security.IUser)
                 >>>();
 
         /// <summary>
@@ -690,7 +690,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnOrderSplittedByCashRegisters(
-            IRemotableAction<(Api.Data.Orders.IOrder, Guid[], Api.Data.Security.IUser)> handler, IPluginHost plugin)
+            IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, Guid[], IxteMexApiV8::IxteMex.Api.Data.Security.IUser)> handler, IPluginHost plugin)
         {
             return Subscribe(orderSplittedByCashRegistersSubscriptions, handler, plugin,
                 "OrderSplittedByCashRegisters");
@@ -699,12 +699,12 @@ namespace IxteMex.Api.V8
         public bool HasOrderSplittedByCashRegistersHandlers => orderSplittedByCashRegistersSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder,
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder,
                 IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod,
-                Api.Data.Security.IUser, IViewManager)>>>
+                IxteMexApiV8::IxteMex.Api.Data.Security.IUser, IViewManager)>>>
             beforeDeletePrintedItemsSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, IReadOnlyCollection<
-                    IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, Api.Data.Security.IUser,
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<
+                    IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IxteMexApiV8::IxteMex.Api.Data.Security.IUser,
                     IViewManager)>>>();
 
         /// <summary>
@@ -746,8 +746,8 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnBeforeDeletePrintedItems(
-            IRemotableAction<(Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>,
-                IDeletionMethod, Api.Data.Security.IUser, IViewManager)> handler, IPluginHost plugin)
+            IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>,
+                IDeletionMethod, IxteMexApiV8::IxteMex.Api.Data.Security.IUser, IViewManager)> handler, IPluginHost plugin)
         {
             return Subscribe(beforeDeletePrintedItemsSubscriptions, handler, plugin, "BeforeDeletePrintedItems");
         }
@@ -755,12 +755,12 @@ namespace IxteMex.Api.V8
         public bool HasBeforeDeletePrintedItemsHandlers => beforeDeletePrintedItemsSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder,
-                IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Api.Data.Security.IUser,
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder,
+                IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IxteMexApiV8::IxteMex.Api.Data.Security.IUser,
                 IViewManager)>>>
             beforeDeleteNonPrintedItemsSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, IReadOnlyCollection<
-                    IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, Api.Data.Security.IUser, IViewManager)>>>();
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<
+                    IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IxteMexApiV8::IxteMex.Api.Data.Security.IUser, IViewManager)>>>();
 
         public IReadOnlyCollection<string> OnBeforeDeleteNonPrintedItems(
             IBaseOrderEntity baseOrder, IReadOnlyCollection<Guid> orderItemsId, IUser user,
@@ -792,8 +792,8 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnBeforeDeleteNonPrintedItems(
-            IRemotableAction<(Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>,
-                Api.Data.Security.IUser, IViewManager)> handler, IPluginHost plugin)
+            IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>,
+                IxteMexApiV8::IxteMex.Api.Data.Security.IUser, IViewManager)> handler, IPluginHost plugin)
         {
             return Subscribe(beforeDeleteNonPrintedItemsSubscriptions, handler, plugin, "BeforeDeleteNonPrintedItems");
         }
@@ -801,10 +801,10 @@ namespace IxteMex.Api.V8
         public bool HasBeforeDeleteNonPrintedItemsHandlers => beforeDeleteNonPrintedItemsSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, Api.Data.Security.IUser,
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Security.IUser,
                 IViewManager)>>>
             beforeDeleteOrderSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, Api.Data.Security.IUser, IViewManager)>>>();
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Security.IUser, IViewManager)>>>();
 
         /// <summary>
         /// The view manager is always created here, even when the callback is null.
@@ -823,7 +823,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnBeforeDeleteOrder(
-            IRemotableAction<(Api.Data.Orders.IOrder, Api.Data.Security.IUser, IViewManager)> handler, IPluginHost plugin)
+            IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Security.IUser, IViewManager)> handler, IPluginHost plugin)
         {
             return Subscribe(beforeDeleteOrderSubscriptions, handler, plugin, "BeforeDeleteOrder");
         }
@@ -831,10 +831,10 @@ namespace IxteMex.Api.V8
         public bool HasBeforeDeleteOrderHandlers => beforeDeleteOrderSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(string, Api.Data.Orders.IOrder, IOperationService,
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(string, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService,
                 IViewManager), bool>>>
             orderEditBarcodeScannedSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(string, Api.Data.Orders.IOrder, IOperationService,
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(string, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService,
                     IViewManager), bool>>>();
 
         /// <summary>
@@ -849,7 +849,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnOrderEditBarcodeScanned(
-            IRemotableFunc<(string, Api.Data.Orders.IOrder, IOperationService, IViewManager), bool> handler, IPluginHost plugin)
+            IRemotableFunc<(string, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager), bool> handler, IPluginHost plugin)
         {
             return Subscribe(orderEditBarcodeScannedSubscriptions, handler, plugin, "OrderEditBarcodeScanned");
         }
@@ -857,10 +857,10 @@ namespace IxteMex.Api.V8
         public bool HasOrderEditBarcodeScannedHandlers => orderEditBarcodeScannedSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(CardInputDialogResult, Api.Data.Orders.IOrder,
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(CardInputDialogResult, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder,
                 IOperationService, IViewManager), bool>>>
             orderEditCardSlidedSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(CardInputDialogResult, Api.Data.Orders.IOrder,
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(CardInputDialogResult, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder,
                     IOperationService, IViewManager), bool>>>();
 
         /// <summary>
@@ -876,7 +876,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnOrderEditCardSlided(
-            IRemotableFunc<(CardInputDialogResult, Api.Data.Orders.IOrder, IOperationService, IViewManager), bool> handler,
+            IRemotableFunc<(CardInputDialogResult, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager), bool> handler,
             IPluginHost plugin)
         {
             return Subscribe(orderEditCardSlidedSubscriptions, handler, plugin, "OrderEditCardSlided");
@@ -885,9 +885,9 @@ namespace IxteMex.Api.V8
         public bool HasOrderEditCardSlidedHandlers => orderEditCardSlidedSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Api.Data.Orders.IOrder, bool), Api.Data.Organization.IPointOfSale>>>
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale>>>
             billChequePosResolvingSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(Api.Data.Orders.IOrder, bool), Api.Data.Organization.IPointOfSale>>>();
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableFunc<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale>>>();
 
         /// <summary>
         /// A handler may return null to abstain. A returned point of sale is resolved again by Id
@@ -919,7 +919,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnBillChequePosResolving(
-            IRemotableFunc<(Api.Data.Orders.IOrder, bool), Api.Data.Organization.IPointOfSale> handler, IPluginHost plugin)
+            IRemotableFunc<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, bool), IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale> handler, IPluginHost plugin)
         {
             return Subscribe(billChequePosResolvingSubscriptions, handler, plugin, "BillChequePosResolving");
         }
@@ -927,11 +927,11 @@ namespace IxteMex.Api.V8
         public bool HasBillChequePosResolvingHandlers => billChequePosResolvingSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder,
-                IReadOnlyCollection<Api.Data.Payments.IPaymentItem>, IOperationService, IViewManager)>>>
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder,
+                IReadOnlyCollection<IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem>, IOperationService, IViewManager)>>>
             beforeDoChequeSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder,
-                    IReadOnlyCollection<Api.Data.Payments.IPaymentItem>, IOperationService, IViewManager)>>>();
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder,
+                    IReadOnlyCollection<IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem>, IOperationService, IViewManager)>>>();
 
         /// <summary>
         /// Each payment item is projected against the order loaded by id. That lookup happens even
@@ -954,7 +954,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnBeforeDoCheque(
-            IRemotableAction<(Api.Data.Orders.IOrder, IReadOnlyCollection<Api.Data.Payments.IPaymentItem>, IOperationService, IViewManager)>
+            IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IReadOnlyCollection<IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem>, IOperationService, IViewManager)>
                 handler, IPluginHost plugin)
         {
             return Subscribe(beforeDoChequeSubscriptions, handler, plugin, "BeforeDoCheque");
@@ -963,9 +963,9 @@ namespace IxteMex.Api.V8
         public bool HasBeforeDoChequeHandlers => beforeDoChequeSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, IViewManager)>>>
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IViewManager)>>>
             beforeOrganizationDetailsEditedSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, IViewManager)>>>();
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IViewManager)>>>();
 
         /// <summary>
         /// True when at least one handler cancelled with a non-empty message.
@@ -985,7 +985,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnBeforeOrganizationDetailsEdited(
-            IRemotableAction<(Api.Data.Orders.IOrder, IViewManager)> handler, IPluginHost plugin)
+            IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IViewManager)> handler, IPluginHost plugin)
         {
             return Subscribe(beforeOrganizationDetailsEditedSubscriptions, handler, plugin,
                 "BeforeOrganizationDetailsEdited");
@@ -1016,10 +1016,10 @@ namespace IxteMex.Api.V8
         public bool HasCurrentCultureChangedHandlers => currentCultureChangedSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Payments.IPaymentItem, Api.Data.Orders.IOrder,
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder,
                 IViewManager)>>>
             beforePaymentAddedSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Payments.IPaymentItem, Api.Data.Orders.IOrder,
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder,
                     IViewManager)>>>();
 
         /// <summary>
@@ -1050,7 +1050,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnBeforePaymentAdded(
-            IRemotableAction<(Api.Data.Payments.IPaymentItem, Api.Data.Orders.IOrder, IViewManager)> handler, IPluginHost plugin)
+            IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IViewManager)> handler, IPluginHost plugin)
         {
             return Subscribe(beforePaymentAddedSubscriptions, handler, plugin, "BeforePaymentAdded");
         }
@@ -1058,10 +1058,10 @@ namespace IxteMex.Api.V8
         public bool HasBeforePaymentAddedHandlers => beforePaymentAddedSubscriptions.Count > 0;
 
         private readonly
-            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, Api.Data.Orders.IOrder, IOperationService,
+            ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService,
                 IViewManager)>>>
             childOrderCreatedSubscriptions =
-                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(Api.Data.Orders.IOrder, Api.Data.Orders.IOrder,
+                new ReadOptimizedConcurrentCollection<Subscription<IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder,
                     IOperationService, IViewManager)>>>();
 
         public IReadOnlyCollection<string> OnChildOrderCreated(
@@ -1075,7 +1075,7 @@ namespace IxteMex.Api.V8
         }
 
         internal IDisposable SubscribeOnChildOrderCreated(
-            IRemotableAction<(Api.Data.Orders.IOrder, Api.Data.Orders.IOrder, IOperationService, IViewManager)> handler,
+            IRemotableAction<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager)> handler,
             IPluginHost plugin)
         {
             return Subscribe(childOrderCreatedSubscriptions, handler, plugin, "ChildOrderCreated");
@@ -1189,7 +1189,7 @@ namespace IxteMex.Api.V8
             ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions, string eventName,
             ExtensionPoints extensionPoints,
             Guid orderId, IPointOfSale pointOfSale, ILockedObjectsToken token,
-            Action<Subscription<THandler>, Api.Data.Orders.IOrder, Api.Data.Organization.IPointOfSale, IOperationService>
+            Action<Subscription<THandler>, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Organization.IPointOfSale, IOperationService>
                 invoke) where THandler : class
         {
             // With no subscribers, navigation is allowed straight away, and no order or point of
@@ -1213,7 +1213,7 @@ namespace IxteMex.Api.V8
             ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions, string eventName,
             ExtensionPoints extensionPoints, Guid orderId,
             ILockedObjectsToken token,
-            Action<Subscription<THandler>, Api.Data.Orders.IOrder, IOperationService> invoke,
+            Action<Subscription<THandler>, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService> invoke,
             Projector projector = null) where THandler : class
         {
             if (subscriptions.Count == 0)
@@ -1232,7 +1232,7 @@ namespace IxteMex.Api.V8
         private static IReadOnlyCollection<string> CallHandlers<THandler>(
             ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions, string eventName,
             ExtensionPoints extensionPoints, Guid parentOrderId, Guid childOrderId, ILockedObjectsToken token,
-            Action<Subscription<THandler>, Api.Data.Orders.IOrder, Api.Data.Orders.IOrder, IOperationService> invoke,
+            Action<Subscription<THandler>, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService> invoke,
             Projector projector = null) where THandler : class
         {
             return CallHandlers(subscriptions, eventName,
@@ -1264,7 +1264,7 @@ namespace IxteMex.Api.V8
         /// </summary>
         private static IReadOnlyCollection<string> CallHandlers<THandler>(
             ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions, string eventName,
-            IBaseOrderEntity baseOrder, Action<Subscription<THandler>, Api.Data.Orders.IOrder> invoke,
+            IBaseOrderEntity baseOrder, Action<Subscription<THandler>, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder> invoke,
             Projector projector = null) where THandler : class
         {
             if (subscriptions.Count == 0)
@@ -1353,7 +1353,7 @@ namespace IxteMex.Api.V8
             ReadOptimizedConcurrentCollection<Subscription<THandler>> subscriptions, string eventName,
             Guid orderId, ExtensionPoints extensionPoints,
             ILockedObjectsToken token, Action<string> changeProgressBarMessage,
-            Func<Subscription<THandler>, Api.Data.Orders.IOrder, IOperationService, IViewManager,
+            Func<Subscription<THandler>, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager,
                 bool> invoke) where THandler : class
         {
             return CallHandlers(subscriptions, eventName,
@@ -1374,7 +1374,7 @@ namespace IxteMex.Api.V8
             Guid firstOrderId, Guid secondOrderId,
             ExtensionPoints extensionPoints,
             ILockedObjectsToken token, Action<string> changeProgressBarMessage,
-            Func<Subscription<THandler>, Api.Data.Orders.IOrder, Api.Data.Orders.IOrder, IOperationService, IViewManager,
+            Func<Subscription<THandler>, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IOperationService, IViewManager,
                 bool> invoke) where THandler : class
         {
             return

@@ -29,14 +29,14 @@ namespace IxteMex.Api.V8
         /// Throws rather than returning null, so callers never see a missing survey item as a null
         /// value.
         /// </summary>
-        public Api.Data.Brd.ISurveyItem GetSurveyItemById(Guid id)
+        public IxteMexApiV8::IxteMex.Api.Data.Brd.ISurveyItem GetSurveyItemById(Guid id)
         {
             var result = TryGetSurveyItemById(id);
             if (result == null)
             {
                 // The exception carries the requested id and the public API interface type, not
                 // the cash-server data type.
-                throw new EntityNotFoundException(id, typeof(Api.Data.Brd.ISurveyItem));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Brd.ISurveyItem));
             }
             return result;
         }
@@ -45,7 +45,7 @@ namespace IxteMex.Api.V8
 
 		#region IOperationServiceInternal Members
 
-		public Api.Data.Payments.IPaymentType TryGetPaymentTypeById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType TryGetPaymentTypeById(Guid id)
 		{
 			// Read once per call so that the start and end trace lines are either both written or
 			// both skipped, even if the log level changes mid-call.
@@ -75,15 +75,15 @@ namespace IxteMex.Api.V8
 		/// Strict form of TryGetPaymentTypeById. It turns a null result into an
 		/// EntityNotFoundException instead of returning null.
 		/// </summary>
-		public Api.Data.Payments.IPaymentType GetPaymentTypeById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType GetPaymentTypeById(Guid id)
 		{
 			// Tracing happens inside the Try method, so a failed Get still leaves a start and end
 			// pair in the log before the exception.
-			Api.Data.Payments.IPaymentType result = TryGetPaymentTypeById(id);
+			IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType result = TryGetPaymentTypeById(id);
 
 			if (result == null)
 			{
-				throw new EntityNotFoundException(id, typeof(Api.Data.Payments.IPaymentType));
+				throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType));
 			}
 			return result;
 		}
@@ -92,7 +92,7 @@ namespace IxteMex.Api.V8
         /// Same lookup, trace and projection pattern as TryGetPaymentTypeById, applied to tax
         /// categories.
         /// </summary>
-        public Api.Data.Taxes.ITaxCategory TryGetTaxCategoryById(Guid id)
+        public IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory TryGetTaxCategoryById(Guid id)
         {
             bool isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             string pendingOperationId = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -113,13 +113,13 @@ namespace IxteMex.Api.V8
         /// Strict form. A null from TryGetTaxCategoryById becomes an EntityNotFoundException typed
         /// as ITaxCategory.
         /// </summary>
-        public Api.Data.Taxes.ITaxCategory GetTaxCategoryById(Guid id)
+        public IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory GetTaxCategoryById(Guid id)
         {
-            Api.Data.Taxes.ITaxCategory result = TryGetTaxCategoryById(id);
+            IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory result = TryGetTaxCategoryById(id);
 
             if (result == null)
             {
-                throw new EntityNotFoundException(id, typeof(Api.Data.Taxes.ITaxCategory));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory));
             }
             return result;
         }
@@ -129,7 +129,7 @@ namespace IxteMex.Api.V8
         /// Reads a cash register from the server entities and projects it to the plugin-facing
         /// ICashRegisterInfo.
         /// </summary>
-        public Api.Data.Device.ICashRegisterInfo TryGetCashRegisterInfoById(Guid id)
+        public IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo TryGetCashRegisterInfoById(Guid id)
 		{
 			bool isTrace = Log.Logger.IsEnabledFor(Level.Trace);
 			string pendingOperationId = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -149,13 +149,13 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Strict form. It throws EntityNotFoundException when no cash register has this id.
 		/// </summary>
-		public Api.Data.Device.ICashRegisterInfo GetCashRegisterInfoById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo GetCashRegisterInfoById(Guid id)
 		{
-			Api.Data.Device.ICashRegisterInfo result = TryGetCashRegisterInfoById(id);
+			IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo result = TryGetCashRegisterInfoById(id);
 
 			if (result == null)
 			{
-				throw new EntityNotFoundException(id, typeof(Api.Data.Device.ICashRegisterInfo));
+				throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo));
 			}
 			return result;
 		}
@@ -163,7 +163,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Reads a printing device from the server entities and projects it to IPrintingDeviceInfo.
 		/// </summary>
-		public Api.Data.Device.IPrintingDeviceInfo TryGetPrintingDeviceInfoById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Device.IPrintingDeviceInfo TryGetPrintingDeviceInfoById(Guid id)
 		{
 			bool isTrace = Log.Logger.IsEnabledFor(Level.Trace);
 			string pendingOperationId = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -183,18 +183,18 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Strict form. It throws EntityNotFoundException when no printing device has this id.
 		/// </summary>
-		public Api.Data.Device.IPrintingDeviceInfo GetPrintingDeviceInfoById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Device.IPrintingDeviceInfo GetPrintingDeviceInfoById(Guid id)
 		{
-			Api.Data.Device.IPrintingDeviceInfo result = TryGetPrintingDeviceInfoById(id);
+			IxteMexApiV8::IxteMex.Api.Data.Device.IPrintingDeviceInfo result = TryGetPrintingDeviceInfoById(id);
 
 			if (result == null)
 			{
-				throw new EntityNotFoundException(id, typeof(Api.Data.Device.IPrintingDeviceInfo));
+				throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Device.IPrintingDeviceInfo));
 			}
 			return result;
 		}
 
-		public Api.Data.Device.ICafeSession TryGetCafeSessionById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession TryGetCafeSessionById(Guid id)
 		{
 			bool isTrace = Log.Logger.IsEnabledFor(Level.Trace);
 			string pendingOperationId = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -216,13 +216,13 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Strict form. It throws EntityNotFoundException when no session has this id.
 		/// </summary>
-		public Api.Data.Device.ICafeSession GetCafeSessionById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession GetCafeSessionById(Guid id)
 		{
-			Api.Data.Device.ICafeSession result = TryGetCafeSessionById(id);
+			IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession result = TryGetCafeSessionById(id);
 
 			if (result == null)
 			{
-				throw new EntityNotFoundException(id, typeof(Api.Data.Device.ICafeSession));
+				throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession));
 			}
 			return result;
 		}
@@ -231,7 +231,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Reads a waiter team from the server entities and projects it to IWaiterTeam.
 		/// </summary>
-		public Api.Data.Device.IWaiterTeam TryGetWaiterTeamById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam TryGetWaiterTeamById(Guid id)
 		{
 			bool isTrace = Log.Logger.IsEnabledFor(Level.Trace);
 			string pendingOperationId = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -251,13 +251,13 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Strict form. It throws EntityNotFoundException when no waiter team has this id.
 		/// </summary>
-		public Api.Data.Device.IWaiterTeam GetWaiterTeamById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam GetWaiterTeamById(Guid id)
 		{
-			Api.Data.Device.IWaiterTeam result = TryGetWaiterTeamById(id);
+			IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam result = TryGetWaiterTeamById(id);
 
 			if (result == null)
 			{
-				throw new EntityNotFoundException(id, typeof(Api.Data.Device.IWaiterTeam));
+				throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam));
 			}
 			return result;
 		}
@@ -291,7 +291,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Returns every table that is not marked deleted, projected to the API type.
 		/// </summary>
-		IReadOnlyList<Api.Data.Organization.Sections.ITable> IOperationServiceInternal.GetTables()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable> IOperationServiceInternal.GetTables()
 		{
 			bool isTrace = Log.Logger.IsEnabledFor(Level.Trace);
 			string pendingOperationId = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -311,7 +311,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Returns every hall section that is not marked deleted.
 		/// </summary>
-		IReadOnlyList<Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetRestaurantSections()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetRestaurantSections()
 		{
 			bool isTrace = Log.Logger.IsEnabledFor(Level.Trace);
 			string pendingOperationId = isTrace ? Guid.NewGuid().ToString() : string.Empty;

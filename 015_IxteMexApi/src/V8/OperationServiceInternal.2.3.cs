@@ -95,7 +95,7 @@ namespace IxteMex.Api.V8
         private IDisposable RegisterPaymentSystem(
             RemotablePaymentProcessor paymentProcessor,
             bool canProcessPaymentReturnWithoutOrder,
-            Api.Data.Payments.FiscalPaymentTypeGroup externalFiscalPaymentTypeGroup)
+            IxteMexApiV8::IxteMex.Api.Data.Payments.FiscalPaymentTypeGroup externalFiscalPaymentTypeGroup)
         {
             var key = paymentProcessor.PaymentSystemKey;
             var name = paymentProcessor.PaymentSystemName;
@@ -146,7 +146,7 @@ namespace IxteMex.Api.V8
                 plugin.Name);
         }
 
-        private IDisposable RegisterExternalCompanyInfoSearchProvider(Func<string, Api.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback)
+        private IDisposable RegisterExternalCompanyInfoSearchProvider(Func<string, IxteMexApiV8::IxteMex.Api.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback)
         {
             return ServiceProviderFactory.Integrations.RegisterExternalCompanyInfoSearchProvider(
                 searchString => getCompanyInfoCallback(searchString)?.ConvertToCashServer(),

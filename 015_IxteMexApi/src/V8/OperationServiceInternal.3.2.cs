@@ -740,7 +740,7 @@ namespace IxteMex.Api.V8
         /// Explicit interface implementation, so GetRoles is reachable only through
         /// IOperationServiceInternal and not through the class type.
         /// </summary>
-        IReadOnlyList<Api.Data.Security.IRole> IOperationServiceInternal.GetRoles()
+        IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Security.IRole> IOperationServiceInternal.GetRoles()
         {
             // One projector is created and shared by every element of the Select, rather than a
             // new one per role as the single-item lookups do.

@@ -213,9 +213,9 @@ namespace IxteMex.Api.V8
                    select pt;
         }
 
-        private static Api.Data.Orders.ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(
+        private static IxteMexApiV8::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(
             IBaseOrderEntity order,
-            Api.Data.Orders.IDiscountItem apiDiscountItem)
+            IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountItem apiDiscountItem)
         {
             if (order == null)
             {
@@ -226,7 +226,7 @@ namespace IxteMex.Api.V8
                 throw new ArgumentNullException("apiDiscountItem");
             }
 
-            Api.Data.Orders.IDiscountType apiDiscountType = apiDiscountItem.DiscountType;
+            IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountType apiDiscountType = apiDiscountItem.DiscountType;
             // SingleOrDefault throws if the order holds more than one discount item of this type.
             IDiscountItem discountItem = order.Discounts.Items.SingleOrDefault(i => i.Type.Id == apiDiscountType.Id);
             if (discountItem == null)
@@ -251,17 +251,17 @@ namespace IxteMex.Api.V8
             // One projector serves all three queries, so prices and discounts come from the same
             // snapshot of the order.
             var projector = new Projector();
-            IEnumerable<Api.Data.Orders.IOrderProductItem> selectedProducts =
+            IEnumerable<IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderProductItem> selectedProducts =
                 from item in order.Items.OfType<IProductOrderItem>()
                 join itemId in simpleItem.ApplicableEntryIds.Keys on item.Id equals itemId
                 select projector.CreateFrom(item, order, ordersPrices: projector.OrdersPrices[order], ordersDiscounts: projector.OrdersDiscounts[order]);
 
-            IEnumerable<Api.Data.Orders.IOrderModifierItem> selectedModifiers =
+            IEnumerable<IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderModifierItem> selectedModifiers =
                 from modifier in order.Items.WithIncludedChildren().OfType<IChoiceBindingEntry>()
                 join modifierId in simpleItem.ApplicableEntryIds.Keys on modifier.Id equals modifierId
                 select projector.CreateFrom(modifier, order, ordersPrices: projector.OrdersPrices[order], ordersDiscounts: projector.OrdersDiscounts[order]);
 
-            IEnumerable<Api.Data.Orders.IOrderCompoundItemComponent> selectedCompoundComponents =
+            IEnumerable<IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent> selectedCompoundComponents =
                 from component in order.Items.WithIncludedChildren().OfType<ICompoundItemComponent>()
                 join id in simpleItem.ApplicableEntryIds.Keys on component.Id equals id
                 select projector.CreateFrom(component, order, ordersPrices: projector.OrdersPrices[order], ordersDiscounts: projector.OrdersDiscounts[order]);
@@ -408,8 +408,8 @@ namespace IxteMex.Api.V8
         private IReadOnlyCollection<ICustomerEntity> SearchCustomers(
             IUser user,
             string query,
-            Api.Data.Search.SearchType searchType,
-            Api.Data.Search.ClientFields fields)
+            IxteMexApiV8::IxteMex.Api.Data.Search.SearchType searchType,
+            IxteMexApiV8::IxteMex.Api.Data.Search.ClientFields fields)
         {
             EditSessionWriter.CheckPermission(user, "search clients", Permission.CAN_ACCESS_GUEST);
             EditSessionWriter.CheckSearchQuery(query);
@@ -430,13 +430,13 @@ namespace IxteMex.Api.V8
 
         private IReadOnlyCollection<IStreetEntity> SearchStreets(
             string query,
-            Api.Data.Search.SearchType searchType,
-            Api.Data.Search.StreetFields fields,
+            IxteMexApiV8::IxteMex.Api.Data.Search.SearchType searchType,
+            IxteMexApiV8::IxteMex.Api.Data.Search.StreetFields fields,
             IReadOnlyCollection<ICity> cities)
         {
             EditSessionWriter.CheckSearchQuery(query);
             // Only the Name and Braratro6Id flags are accepted; any other bit throws.
-            if ((fields & ~(Api.Data.Search.StreetFields.Name | Api.Data.Search.StreetFields.Braratro6Id)) != 0)
+            if ((fields & ~(IxteMexApiV8::IxteMex.Api.Data.Search.StreetFields.Name | IxteMexApiV8::IxteMex.Api.Data.Search.StreetFields.Braratro6Id)) != 0)
             {
                 throw new ArgumentOutOfRangeException("fields", $"\"{(int)fields}\" is not valid value of enum StreetFields");
             }

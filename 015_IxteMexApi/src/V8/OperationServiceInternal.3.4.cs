@@ -75,7 +75,7 @@ namespace IxteMex.Api.V8 {
 		/// The core product is converted into a V8 plugin model. The same barcode string and
 		/// includeDeleted flag are passed through unchanged.
 		/// </summary>
-		Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted) {
+		IxteMexApiV8::IxteMex.Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode, bool includeDeleted) {
 
 			if (barcode == null) {
 				throw new ArgumentNullException(nameof(barcode));
@@ -128,13 +128,13 @@ namespace IxteMex.Api.V8 {
 		/// <summary>
 		/// A Try method: the result of the core lookup is returned directly, without projection.
 		/// </summary>
-		Api.Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(Guid orderId) {
+		IxteMexApiV8::IxteMex.Api.Data.Brd.Ride IOperationServiceInternal.TryGetRideByDeliveryOrderId(Guid orderId) {
 
 			using (PreventDisposing())
 				return TryGetRideByDeliveryOrderId(orderId);
 		}
 
-		Api.Data.Device.IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(Api.Data.Security.IUser user) {
+		IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(IxteMexApiV8::IxteMex.Api.Data.Security.IUser user) {
 
 			if (user == null) {
 				throw new ArgumentNullException(nameof(user));

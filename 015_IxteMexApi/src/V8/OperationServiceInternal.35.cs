@@ -364,7 +364,7 @@ namespace IxteMex.Api.V8 {
             }
         }
 
-        /// <see cref="Api.IOperationService.CashRegisterDirectIO"/>
+        /// <see cref="IxteMexApiV8::IxteMex.Api.IOperationService.CashRegisterDirectIO"/>
         DirectIoResult IOperationServiceInternal.CashRegisterDirectIO(ICashRegisterInfo cashRegister, Tasks.CommandExecute command, ICredentials credentials)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -421,7 +421,7 @@ namespace IxteMex.Api.V8 {
             }
         }
 
-        /// <see cref="Api.IOperationService.CashRegisterStart"/>
+        /// <see cref="IxteMexApiV8::IxteMex.Api.IOperationService.CashRegisterStart"/>
         void IOperationServiceInternal.CashRegisterStart(ICashRegisterInfo cashRegister, ICredentials credentials)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -472,7 +472,7 @@ namespace IxteMex.Api.V8 {
         }
 
 
-        /// <see cref="Api.IOperationService.CashRegisterStop"/>
+        /// <see cref="IxteMexApiV8::IxteMex.Api.IOperationService.CashRegisterStop"/>
         void IOperationServiceInternal.CashRegisterStop(ICashRegisterInfo cashRegister, ICredentials credentials)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -522,7 +522,7 @@ namespace IxteMex.Api.V8 {
 
 
 
-        /// <see cref="Api.IOperationService.CheckFfd12Marking"/>
+        /// <see cref="IxteMexApiV8::IxteMex.Api.IOperationService.CheckFfd12Marking"/>
         CheckFfd12MarkingResult IOperationServiceInternal.CheckFfd12Marking(ICashRegisterInfo cashRegister, Tasks.ChequeSale chequeSale, ICredentials credentials)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);

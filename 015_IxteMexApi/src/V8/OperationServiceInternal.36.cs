@@ -120,7 +120,7 @@ namespace IxteMex.Api.V8
                            UiOperationConstants.EditCallSecond))
                     continue;
 
-                Func<(Api.Data.Orders.IOrder order,
+                Func<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order,
                     IxteMexApiV8::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext context,
                     IxteMexApiV8::IxteMex.Api.UI.IViewManager viewManager),
                     IReadOnlyCollection<(Guid payType, decimal sum)>> callback =
@@ -307,7 +307,7 @@ namespace IxteMex.Api.V8
 
                 foreach (var assignedOperation in operationsForPluginAssigned)
                 {
-                    Action<(IViewManager, Api.Data.Orders.IOrder, Api.Data.Device.ICashRegisterInfo)>
+                    Action<(IViewManager, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo)>
                         callback =
                             uiOperationsRegistrator.TryGetRegisteredOpenShiftOperationCallback(plugin, assignedOperation);
                     if (callback == null)
@@ -353,7 +353,7 @@ namespace IxteMex.Api.V8
 
                 foreach (var assignedOperation in operationsForPluginAssigned)
                 {
-                    Action<(IViewManager, Guid, Api.Data.Device.ICashRegisterInfo)>
+                    Action<(IViewManager, Guid, IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo)>
                         callback =
                             uiOperationsRegistrator.TryGetRegisteredCloseShiftOperationCallback(plugin, assignedOperation);
                     if (callback == null)
@@ -404,11 +404,11 @@ namespace IxteMex.Api.V8
             // turned into a base order first, so plugins always get a projection of a complete
             // order.
             IBaseOrderEntity order = data.order as IBaseOrderEntity ?? ((IBaseOrderBuilder)data.order).ToBaseOrder();
-            Api.Data.Orders.IOrder transferObjects = projector.CreateFrom(order, data.prices, data.taxes, data.discounts, data.discountsByGuests);
+            IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder transferObjects = projector.CreateFrom(order, data.prices, data.taxes, data.discounts, data.discountsByGuests);
 
             foreach (var plugin in apiManager.Plugins)
             {
-                Func<Api.Data.Orders.IOrder, Maybe<decimal>>? handler = uiOperationsRegistrator.TryGetRegisteredCustomOrderRoundingHandler(plugin);
+                Func<IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, Maybe<decimal>>? handler = uiOperationsRegistrator.TryGetRegisteredCustomOrderRoundingHandler(plugin);
                 if (handler == null)
                     continue;
                 
@@ -450,7 +450,7 @@ namespace IxteMex.Api.V8
                     UiOperationConstants.GuestsSelectCall))
                     continue;
 
-                Action<(IxteMexApiV8::IxteMex.Api.UI.IViewManager, Api.Data.Orders.IOrder, Api.Data.Device.ICashRegisterInfo)>
+                Action<(IxteMexApiV8::IxteMex.Api.UI.IViewManager, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo)>
                     callback =
                         uiOperationsRegistrator.TryGetRegisteredOrderTransitionCallback(plugin,
                             operationsForPluginAssigned.SingleOrDefault(y =>
@@ -533,16 +533,16 @@ namespace IxteMex.Api.V8
             }
 
             Projector projector = new Projector();
-            Api.Data.Orders.IOrder transferObjects = projector.CreateFrom(data.order);
+            IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder transferObjects = projector.CreateFrom(data.order);
             // The set of guest ids is passed to ConvertFromApi as a membership test, so guest ids
             // that plugins return can be checked against this order's guests.
             HashSet<Guid> orderGuests = data.order.Guests.Select(g => g.Id).ToHashSetImplicit(GuidComparer.Default);
 
             foreach (var plugin in apiManager.Plugins)
             {
-                Func<(Api.Data.Orders.IOrder order,
+                Func<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order,
                         Guid? payType,
-                        Api.Data.Payments.PaymentSplitMode paymentSplitMode,
+                        IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode paymentSplitMode,
                         IReadOnlyCollection<(Guid? guestId, decimal percent, bool isSplit)> select,
                         IReadOnlyCollection<IxteMexApiV8::IxteMex.Api.UI.VatInvoiceOrderItem> vatInvoiceOrderItems),
                     IReadOnlyCollection<UI.VatInvoiceOrderItem>>? handler

@@ -92,7 +92,7 @@ namespace IxteMex.Api.V8
             var deliveryOrder = (Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity)Services.Deliveries.TryGetDeliveryByRideId(rideId);
             if (deliveryOrder == null)
             {
-                throw new EntityNotFoundException(rideId, typeof(Api.Data.Brd.Ride));
+                throw new EntityNotFoundException(rideId, typeof(IxteMexApiV8::IxteMex.Api.Data.Brd.Ride));
             }
 
             // Field lengths are checked before the lock is taken, so invalid input fails without
@@ -119,7 +119,7 @@ namespace IxteMex.Api.V8
             var deliveryOrder = (Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity)Services.Deliveries.TryGetDeliveryByRideId(rideId);
             if (deliveryOrder == null)
             {
-                throw new EntityNotFoundException(rideId, typeof(Api.Data.Brd.Ride));
+                throw new EntityNotFoundException(rideId, typeof(IxteMexApiV8::IxteMex.Api.Data.Brd.Ride));
             }
 
             var currentRide = deliveryOrder.Delivery.CurrentRide;
@@ -216,7 +216,7 @@ namespace IxteMex.Api.V8
         /// Returns null when there is no delivery order or it has no current ride. Revision carries
         /// the order's sync revision.
         /// </summary>
-        private static Api.Data.Brd.Ride TryGetRideByDeliveryOrderId(Guid orderId)
+        private static IxteMexApiV8::IxteMex.Api.Data.Brd.Ride TryGetRideByDeliveryOrderId(Guid orderId)
         {
             var deliveryOrder = Services.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity>(orderId);
             if (deliveryOrder == null)
@@ -230,7 +230,7 @@ namespace IxteMex.Api.V8
                 return null;
             }
 
-            return new Api.Data.Brd.Ride(currentRide.Id)
+            return new IxteMexApiV8::IxteMex.Api.Data.Brd.Ride(currentRide.Id)
             {
                 EcsId = currentRide.ExternalCourierServiceId,
                 OrderId = deliveryOrder.Id,

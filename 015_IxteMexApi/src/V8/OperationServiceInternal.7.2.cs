@@ -177,7 +177,7 @@ namespace IxteMex.Api.V8
             }
         }
     
-        Api.Data.DataTransferObjects.HierarchicalMenu IOperationServiceInternal.GetHierarchicalMenu()
+        IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects.HierarchicalMenu IOperationServiceInternal.GetHierarchicalMenu()
         {
             using (PreventDisposing())
             {
@@ -186,7 +186,7 @@ namespace IxteMex.Api.V8
             }
         }
     
-        IReadOnlyList<IQuickMenuPage> IOperationServiceInternal.GetQuickMenu(Api.Data.Organization.Sections.IRestaurantSection restaurantSection, DayOfWeek dayOfWeek)
+        IReadOnlyList<IQuickMenuPage> IOperationServiceInternal.GetQuickMenu(IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection, DayOfWeek dayOfWeek)
         {
             if (restaurantSection == null)
                 throw new ArgumentNullException(nameof(restaurantSection));
@@ -383,7 +383,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        IReadOnlyList<Api.Data.Brd.IClient> IOperationServiceInternal.SearchClients(string query, ICredentials credentials, SearchType searchType, ClientFields fields)
+        IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Brd.IClient> IOperationServiceInternal.SearchClients(string query, ICredentials credentials, SearchType searchType, ClientFields fields)
         {
             if (credentials == null)
                 throw new ArgumentNullException(nameof(credentials));
@@ -402,7 +402,7 @@ namespace IxteMex.Api.V8
                 var projector = new Projector();
                 return SearchCustomers(user, query, searchType, fields)
                     .Select(customer => projector.CreateFrom(customer))
-                    .ToList<Api.Data.Brd.IClient>();
+                    .ToList<IxteMexApiV8::IxteMex.Api.Data.Brd.IClient>();
             }
         }
 

@@ -451,7 +451,7 @@ namespace IxteMex.Api.V8
                 }
             }
 
-            Api.Data.Orders.ISelectiveDiscountItemSettings IOperationServiceInternal.TryGetSelectiveDiscountItemSettings(
+            IxteMexApiV8::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings IOperationServiceInternal.TryGetSelectiveDiscountItemSettings(
                 IOrder Order, IDiscountItem DiscountItem)
             {
                 // These parameter names are capitalised, so nameof reports "Order" and
@@ -475,7 +475,7 @@ namespace IxteMex.Api.V8
                 }
             }
 
-            Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
+            IxteMexApiV8::IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
             {
                 if (credentials == null)
                     throw new ArgumentNullException(nameof(credentials));
@@ -633,7 +633,7 @@ namespace IxteMex.Api.V8
             void IOperationServiceInternal.DeleteDonation(
                 IOrder order,
                 [LocalizedDescription("PaymentItem_Description")] IPaymentItem paymentItem, 
-                Api.Data.Security.ICredentials credentials)
+                IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
             {
                 if (credentials == null)
                     throw new ArgumentNullException(nameof(credentials));

@@ -40,7 +40,7 @@ namespace IxteMex.Api.V8 {
             return Services.ServerEntities.GetAllNotDeleted<IPaymentType>().Where(p => p.CanProcessReturnWithoutOrder());
         }
 
-        private static IReadOnlyList<Api.Data.Device.Tasks.TaxationSystem> GetTaxationSystemsToStornoPastOrderItems()
+        private static IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.TaxationSystem> GetTaxationSystemsToStornoPastOrderItems()
         {
             return ServiceFactory.Instance.Config.Group.Current.GetAvailableTaxationSystemsToReturnWithoutOrder()
                 .Select(ts => ts.ConvertToApi().Value)

@@ -34,7 +34,7 @@ namespace IxteMex.Api.V8
         #region IOperationService Members
 
         void IOperationServiceInternal.UnprocessPayment(IOrder order, IPaymentItem paymentItem, ICredentials credentials,
-            Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
+            IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
         {
             // The operation id ties the Start and End trace lines of one call together. An
             // exception leaves only the Start line, so a Start without a matching End marks a
@@ -77,7 +77,7 @@ namespace IxteMex.Api.V8
         }
 
         IPaymentItem IOperationServiceInternal.AddDonation(IOrder order, IDonationType donationType, IPaymentType paymentType,
-            Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum, ICredentials credentials, IOrderGuestItem guest)
+            IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum, ICredentials credentials, IOrderGuestItem guest)
         {
             var operationId = Guid.NewGuid();
             Log.Trace(
@@ -173,7 +173,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Like DeleteOrderAndHideItemsFromOlap, this has no licence check.
         /// </summary>
-        void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(IDeliveryOrder delivery, Api.Data.Brd.IDeliveryCancelCause cancelCause, ICredentials credentials)
+        void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(IDeliveryOrder delivery, IxteMexApiV8::IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause, ICredentials credentials)
         {
             var operationId = Guid.NewGuid();
             Log.Trace(
@@ -283,7 +283,7 @@ namespace IxteMex.Api.V8
         /// The printer lookups check neither credentials nor licence; only the caller must be the
         /// default service.
         /// </summary>
-        IPrinterQueueRef IOperationServiceInternal.TryGetBillPrinter(Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
+        IPrinterQueueRef IOperationServiceInternal.TryGetBillPrinter(IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
         {
             var operationId = Guid.NewGuid();
             Log.Trace(
@@ -307,7 +307,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        IPrinterQueueRef IOperationServiceInternal.TryGetDocumentPrinter(Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
+        IPrinterQueueRef IOperationServiceInternal.TryGetDocumentPrinter(IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
         {
             var operationId = Guid.NewGuid();
             Log.Trace(
@@ -328,7 +328,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        IPrinterQueueRef IOperationServiceInternal.TryGetStickerPrinter(Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
+        IPrinterQueueRef IOperationServiceInternal.TryGetStickerPrinter(IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
         {
             var operationId = Guid.NewGuid();
             Log.Trace(

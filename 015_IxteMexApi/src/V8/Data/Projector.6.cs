@@ -114,15 +114,15 @@ namespace IxteMex.Api.V8.Data {
             deliveryOrder.ResultSum = Services.Orders.GetResultSum(source, orderPrices, orderDiscounts, orderTaxes);
             // Each collection is copied into a new list at build time, so later changes to the
             // source order do not show up in this cached proxy.
-            deliveryOrder.Discounts = source.Discounts.Items.Select<Brarovo.CashServer.Services.Data.Discounts.IDiscountItem, Api.Data.Orders.IDiscountItem>(item => CreateFrom(item, source)).ToList();
-            deliveryOrder.AppliedDiscounts = orderDiscounts.Select<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem, Api.Data.Orders.IAppliedDiscountItem>(item => CreateFrom(item, source)).ToList();
-            deliveryOrder.PaymentDiscounts = orderPaymentDiscounts.Select<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem, Api.Data.Orders.IAppliedDiscountItem>(item => CreateFrom(item, source)).ToList();
+            deliveryOrder.Discounts = source.Discounts.Items.Select<Brarovo.CashServer.Services.Data.Discounts.IDiscountItem, IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountItem>(item => CreateFrom(item, source)).ToList();
+            deliveryOrder.AppliedDiscounts = orderDiscounts.Select<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem, IxteMexApiV8::IxteMex.Api.Data.Orders.IAppliedDiscountItem>(item => CreateFrom(item, source)).ToList();
+            deliveryOrder.PaymentDiscounts = orderPaymentDiscounts.Select<Brarovo.CashServer.Services.Data.Discounts.IAppliedDiscountItem, IxteMexApiV8::IxteMex.Api.Data.Orders.IAppliedDiscountItem>(item => CreateFrom(item, source)).ToList();
             deliveryOrder.CustomerIds = source.CustomerIds;
             deliveryOrder.Guests = source.Guests.Select<Brarovo.CashServer.Services.Data.IBaseOrderGuest, IOrderGuestItem>(item => CreateFrom(item)).ToList();
             deliveryOrder.Items = source.Items.Select<Brarovo.CashServer.Services.Data.Orders.IRootOrderItem, IOrderRootItem>(item => CreateFrom(item, source, orderPrices, orderDiscounts, orderTaxes)).ToList();
             deliveryOrder.RemovedItems = source.RemovedOrderItems.Select<Brarovo.CashServer.Services.Data.Orders.IRemovedOrderItem, IRemovedOrderItem>(item => CreateFrom(item)).ToList();
-            deliveryOrder.Payments = source.Payments.Select<Brarovo.CashServer.Services.Data.IPaymentItem, Api.Data.Payments.IPaymentItem>(item => CreateFrom(item, source)).ToList();
-            deliveryOrder.Donations = source.Donations.Select<Brarovo.CashServer.Services.Data.IPaymentItem, Api.Data.Payments.IPaymentItem>(item => CreateFrom(item, source)).ToList();
+            deliveryOrder.Payments = source.Payments.Select<Brarovo.CashServer.Services.Data.IPaymentItem, IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem>(item => CreateFrom(item, source)).ToList();
+            deliveryOrder.Donations = source.Donations.Select<Brarovo.CashServer.Services.Data.IPaymentItem, IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem>(item => CreateFrom(item, source)).ToList();
             deliveryOrder.Status = source.Status.ToApiOrderStatus();
             deliveryOrder.OpenTime = source.OpenTime;
             deliveryOrder.BillTime = source.PrechequeTime;
@@ -131,7 +131,7 @@ namespace IxteMex.Api.V8.Data {
             deliveryOrder.RepeatBillNumber = source.RepeatBillNumber;
             deliveryOrder.FiscalChequeNumbers = source.FiscalChequeNumbersInt.ToList();
             deliveryOrder.Number = source.Number;
-            deliveryOrder.Tables = source.Tables.Select<Brarovo.CashServer.Services.Data.ITable, Api.Data.Organization.Sections.ITable>(item => CreateFrom(item)).ToList();
+            deliveryOrder.Tables = source.Tables.Select<Brarovo.CashServer.Services.Data.ITable, IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable>(item => CreateFrom(item)).ToList();
             deliveryOrder.Waiter = CreateFrom(source.Waiter);
             // When the order has no close info, null is passed to CreateFrom, which yields a null
             // Cashier.

@@ -33,7 +33,7 @@ namespace IxteMex.Api.V8.Data {
         /// Pre-order product items have no identity, so each call builds a new object. Modifiers
         /// must be non-null, because Select on a null list throws.
         /// </summary>
-        internal Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem CreateFrom(PreliminaryOrderProductItem source) {
+        internal IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem CreateFrom(PreliminaryOrderProductItem source) {
             if (source == null) {
                 return null;
             }
@@ -41,17 +41,17 @@ namespace IxteMex.Api.V8.Data {
                 Dish = CreateFrom(source.Dish),
                 Amount = source.Amount,
                 ProductSize = CreateFrom(source.ProductSize),
-                Modifiers = source.Modifiers.Select<PreliminaryOrderModifierItem, Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem>(item => CreateFrom(item)).ToList()
+                Modifiers = source.Modifiers.Select<PreliminaryOrderModifierItem, IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem>(item => CreateFrom(item)).ToList()
             };
         }
-        internal Api.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom(IPreliminaryOrder source) {
+        internal IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom(IPreliminaryOrder source) {
             if (source == null) {
                 return null;
             }
             // A cache hit is returned as it was first built, so later changes to the source record
             // are not seen through this projector.
             if (cache.TryGetValue(source.Id, out Entity entity)) {
-                return (Api.Data.PreliminaryOrders.IPreliminaryOrder)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder)entity;
             }
             // Registering in the cache before filling the fields lets a nested conversion that
             // leads back to this order find the same instance instead of recursing without end.
@@ -377,12 +377,12 @@ namespace IxteMex.Api.V8.Data {
             instance.Question = source.Question;
             return instance;
         }
-        internal Api.Data.Payments.IPaymentType CreateFrom(IPaymentType source) {
+        internal IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType CreateFrom(IPaymentType source) {
             if (source == null) {
                 return null;
             }
             if (cache.TryGetValue(source.Id, out Entity entity)) {
-                return (Api.Data.Payments.IPaymentType)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType)entity;
             }
             Payments.PaymentType instance = new Payments.PaymentType(source.Id);
             cache.Add(instance.Id, instance);
@@ -407,12 +407,12 @@ namespace IxteMex.Api.V8.Data {
         /// The order is used only to resolve the point of sale. Because items are cached by Id, the
         /// point of sale comes from the order passed on the first call.
         /// </summary>
-        internal Api.Data.Payments.IPaymentItem CreateFrom(IPaymentItem source, IBaseOrder sourceOrder) {
+        internal IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem CreateFrom(IPaymentItem source, IBaseOrder sourceOrder) {
             if (source == null) {
                 return null;
             }
             if (cache.TryGetValue(source.Id, out Entity entity)) {
-                return (Api.Data.Payments.IPaymentItem)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem)entity;
             }
             Payments.PaymentItem result = new Payments.PaymentItem(source.Id);
             cache.Add(result.Id, result);
@@ -444,12 +444,12 @@ namespace IxteMex.Api.V8.Data {
         /// Cached before payment types are projected, so a payment type leading back to this
         /// donation type reuses this instance.
         /// </summary>
-        internal Api.Data.Payments.IDonationType CreateFrom(IDonationType source) {
+        internal IxteMexApiV8::IxteMex.Api.Data.Payments.IDonationType CreateFrom(IDonationType source) {
             if (source == null) {
                 return null;
             }
             if (cache.TryGetValue(source.Id, out Entity entity)) {
-                return (Api.Data.Payments.IDonationType)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Payments.IDonationType)entity;
             }
             Payments.DonationType instance = new Payments.DonationType(source.Id);
             cache.Add(instance.Id, instance);
@@ -468,12 +468,12 @@ namespace IxteMex.Api.V8.Data {
         /// Tax categories are cached by Id. VatPercent and IsCalculated are copied as they are,
         /// without conversion.
         /// </summary>
-        internal Api.Data.Taxes.ITaxCategory CreateFrom(ITaxCategory source) {
+        internal IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory CreateFrom(ITaxCategory source) {
             if (source == null) {
                 return null;
             }
             if (cache.TryGetValue(source.Id, out Entity entity)) {
-                return (Api.Data.Taxes.ITaxCategory)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory)entity;
             }
             Taxes.TaxCategory instance = new Taxes.TaxCategory(source.Id);
             cache.Add(instance.Id, instance);

@@ -122,14 +122,14 @@ namespace IxteMex.Api.V8.Data
             };
         }
 
-        internal Api.Data.Device.ICafeSession CreateFrom(Brarovo.CashServer.Services.Data.ICafeSession source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession CreateFrom(Brarovo.CashServer.Services.Data.ICafeSession source)
         {
             if (source == null)
                 return null;
 
             Api.Data.Entity result;
             if (cache.TryGetValue(source.Id, out result))
-                return (Api.Data.Device.ICafeSession) result;
+                return (IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession) result;
 
             var projection = new Device.CafeSession(source.Id);
             cache.Add(projection.Id, projection);
@@ -144,14 +144,14 @@ namespace IxteMex.Api.V8.Data
             return projection;
         }
 
-        internal Api.Data.Device.IOuterEconomicActivityNomenclatureCode CreateFrom(Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode CreateFrom(Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode source)
         {
             if (source == null)
                 return null;
 
             Api.Data.Entity result;
             if (cache.TryGetValue(source.Id, out result))
-                return (Api.Data.Device.IOuterEconomicActivityNomenclatureCode) result;
+                return (IxteMexApiV8::IxteMex.Api.Data.Device.IOuterEconomicActivityNomenclatureCode) result;
 
             var projection = new Device.OuterEconomicActivityNomenclatureCode(source.Id);
             cache.Add(projection.Id, projection);
@@ -163,14 +163,14 @@ namespace IxteMex.Api.V8.Data
             return projection;
         }
 
-        internal Api.Data.Device.IWaiterTeam CreateFrom(Brarovo.CashServer.Services.Data.IWaiterTeam source)
+        internal IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam CreateFrom(Brarovo.CashServer.Services.Data.IWaiterTeam source)
         {
             if (source == null)
                 return null;
 
             Api.Data.Entity result;
             if (cache.TryGetValue(source.Id, out result))
-                return (Api.Data.Device.IWaiterTeam)result;
+                return (IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam)result;
 
             var projection = new Device.WaiterTeam(source.Id);
             cache.Add(projection.Id, projection);

@@ -16,12 +16,12 @@ namespace IxteMex.Api.V8.Extensions
 		/// Lookup with the indexer throws KeyNotFoundException for any server value missing here,
 		/// so a new server enum member needs an entry.
 		/// </summary>
-		private static readonly Dictionary<OrderTypeFillRequirements, Api.Data.Organization.OrderTypeFillRequirements> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements = new Dictionary<OrderTypeFillRequirements, Api.Data.Organization.OrderTypeFillRequirements>
+		private static readonly Dictionary<OrderTypeFillRequirements, IxteMexApiV8::IxteMex.Api.Data.Organization.OrderTypeFillRequirements> CashServerOrderTypeFillRequirementsToApiOrderTypeFillRequirements = new Dictionary<OrderTypeFillRequirements, IxteMexApiV8::IxteMex.Api.Data.Organization.OrderTypeFillRequirements>
 		{
-			{OrderTypeFillRequirements.None, Api.Data.Organization.OrderTypeFillRequirements.None},
-			{OrderTypeFillRequirements.Room, Api.Data.Organization.OrderTypeFillRequirements.Room},
-			{OrderTypeFillRequirements.Table, Api.Data.Organization.OrderTypeFillRequirements.Table},
-			{OrderTypeFillRequirements.Both, Api.Data.Organization.OrderTypeFillRequirements.Both}
+			{OrderTypeFillRequirements.None, IxteMexApiV8::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.None},
+			{OrderTypeFillRequirements.Room, IxteMexApiV8::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.Room},
+			{OrderTypeFillRequirements.Table, IxteMexApiV8::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.Table},
+			{OrderTypeFillRequirements.Both, IxteMexApiV8::IxteMex.Api.Data.Organization.OrderTypeFillRequirements.Both}
 		};
 
 		/// <summary>
@@ -34,7 +34,7 @@ namespace IxteMex.Api.V8.Extensions
 			{CafeSessionCanDeleteOrdersOutOfSessionSetup.ALL, CanDeleteOrdersOutOfCafeSession.All }
 		};
 
-		public static Api.Data.Organization.OrderTypeFillRequirements GetApiOrderTypeFillRequirements(this IFrontCorporatedProperties frontCorporatedProperties)
+		public static IxteMexApiV8::IxteMex.Api.Data.Organization.OrderTypeFillRequirements GetApiOrderTypeFillRequirements(this IFrontCorporatedProperties frontCorporatedProperties)
 		{
 			// The value comes from the global cafe setup, not from the properties object passed
 			// in, which is unused.

@@ -16,12 +16,12 @@ namespace IxteMex.Api.V8.Extensions
         /// <summary>
         /// Словарь, хранящий соотнесения режимов раздельной оплаты из ядра API в режимы из API плагина
         /// </summary>
-        private static readonly Dictionary<PaymentSplitMode, Api.Data.Payments.PaymentSplitMode> ServerPaymentSplitModeToApiPaymentSplitMode =
-            new Dictionary<PaymentSplitMode, Api.Data.Payments.PaymentSplitMode>
+        private static readonly Dictionary<PaymentSplitMode, IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode> ServerPaymentSplitModeToApiPaymentSplitMode =
+            new Dictionary<PaymentSplitMode, IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode>
             {
-                { PaymentSplitMode.None, Api.Data.Payments.PaymentSplitMode.None },
-                { PaymentSplitMode.Itemized, Api.Data.Payments.PaymentSplitMode.Itemized },
-                { PaymentSplitMode.PositionCountBased, Api.Data.Payments.PaymentSplitMode.PositionCountBased }
+                { PaymentSplitMode.None, IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode.None },
+                { PaymentSplitMode.Itemized, IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode.Itemized },
+                { PaymentSplitMode.PositionCountBased, IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode.PositionCountBased }
             };
 
         #endregion
@@ -31,7 +31,7 @@ namespace IxteMex.Api.V8.Extensions
         /// </summary>
         /// <param name="paymentSplitMode">Режим оплаты, как его представляет сервер</param>
         /// <returns>Режим оплаты, как его представляет плагин</returns>
-        public static Api.Data.Payments.PaymentSplitMode ToApiPaymentSplitMode(this PaymentSplitMode paymentSplitMode)
+        public static IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode ToApiPaymentSplitMode(this PaymentSplitMode paymentSplitMode)
         {
             // The indexer throws KeyNotFoundException for any split mode missing from the map, so
             // new server modes must be added to the dictionary.

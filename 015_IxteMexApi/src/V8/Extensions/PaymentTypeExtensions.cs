@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services.Data.Payment;
@@ -18,14 +19,14 @@ namespace IxteMex.Api.V8.Extensions
         /// <summary>
         /// Словарь для преобразования типов braratroCard 5.1
         /// </summary>
-        private static readonly IReadOnlyDictionary<Api.Data.Payments.BraratroCard51SearchScope, Data.BraratroCard51.SearchScope>
-            BraratroCardSearchScopeMapping = new Dictionary<Api.Data.Payments.BraratroCard51SearchScope, Data.BraratroCard51.SearchScope>
+        private static readonly IReadOnlyDictionary<IxteMexApiV8::IxteMex.Api.Data.Payments.BraratroCard51SearchScope, Data.BraratroCard51.SearchScope>
+            BraratroCardSearchScopeMapping = new Dictionary<IxteMexApiV8::IxteMex.Api.Data.Payments.BraratroCard51SearchScope, Data.BraratroCard51.SearchScope>
             {
-                { Api.Data.Payments.BraratroCard51SearchScope.DiscountCard, Data.BraratroCard51.SearchScope.DiscountCard },
-                { Api.Data.Payments.BraratroCard51SearchScope.BonusCard, Data.BraratroCard51.SearchScope.BonusCard },
-                { Api.Data.Payments.BraratroCard51SearchScope.PrepayCard, Data.BraratroCard51.SearchScope.PrepayCard },
-                { Api.Data.Payments.BraratroCard51SearchScope.CorporateCard, Data.BraratroCard51.SearchScope.CorporateCard },
-                { Api.Data.Payments.BraratroCard51SearchScope.Coupon, Data.BraratroCard51.SearchScope.Coupon },
+                { IxteMexApiV8::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.DiscountCard, Data.BraratroCard51.SearchScope.DiscountCard },
+                { IxteMexApiV8::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.BonusCard, Data.BraratroCard51.SearchScope.BonusCard },
+                { IxteMexApiV8::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.PrepayCard, Data.BraratroCard51.SearchScope.PrepayCard },
+                { IxteMexApiV8::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.CorporateCard, Data.BraratroCard51.SearchScope.CorporateCard },
+                { IxteMexApiV8::IxteMex.Api.Data.Payments.BraratroCard51SearchScope.Coupon, Data.BraratroCard51.SearchScope.Coupon },
             };
 
         #endregion
@@ -156,7 +157,7 @@ namespace IxteMex.Api.V8.Extensions
         /// </summary>
         /// <param name="apiSearchScope">SearchScope из API</param>
         /// <returns>SearchScope из ядра</returns>
-        private static Data.BraratroCard51.SearchScope FindBraratroCardSearchScope(this Api.Data.Payments.BraratroCard51SearchScope apiSearchScope)
+        private static Data.BraratroCard51.SearchScope FindBraratroCardSearchScope(this IxteMexApiV8::IxteMex.Api.Data.Payments.BraratroCard51SearchScope apiSearchScope)
         {
             // Throws KeyNotFoundException with the scope in the message instead of the
             // dictionary's generic one.

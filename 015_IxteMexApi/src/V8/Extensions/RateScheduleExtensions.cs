@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System.Linq;
 
 namespace IxteMex.Api.V8.Extensions
@@ -14,7 +15,7 @@ namespace IxteMex.Api.V8.Extensions
 		/// <param name="rateSchedule">Расписания тарификации.</param>
 		/// <param name="projector">Проектор в API.</param>
 		/// <returns>Api-представление расписания тарификации.</returns>
-		public static Api.Data.Orders.RateSchedule ToApi(this Brarovo.CashServer.Services.Data.RateSchedule rateSchedule, IxteMex.Api.V8.Data.Projector projector)
+		public static IxteMexApiV8::IxteMex.Api.Data.Orders.RateSchedule ToApi(this Brarovo.CashServer.Services.Data.RateSchedule rateSchedule, IxteMex.Api.V8.Data.Projector projector)
 		{
 			// The projector check comes before the null-schedule check, so a null projector throws
 			// even when there is no schedule to convert.
@@ -27,14 +28,14 @@ namespace IxteMex.Api.V8.Extensions
 
 			// The API has no boolean flag; IsRelative true selects Relative timing, false selects
 			// Absolute.
-			var mode = rateSchedule.IsRelative ? Api.Data.Orders.ServiceTimingMode.Relative : Api.Data.Orders.ServiceTimingMode.Absolute;
+			var mode = rateSchedule.IsRelative ? IxteMexApiV8::IxteMex.Api.Data.Orders.ServiceTimingMode.Relative : IxteMexApiV8::IxteMex.Api.Data.Orders.ServiceTimingMode.Absolute;
 			// ToList materializes the rates immediately, so the API object holds a fixed list
 			// rather than a deferred query over the server collection.
 			var rates = rateSchedule.Rates.Select(rate => rate.ToApi(projector)).ToList();
-			return new Api.Data.Orders.RateSchedule(mode, rateSchedule.MinimumDuration, rateSchedule.DurationStep, rates);
+			return new IxteMexApiV8::IxteMex.Api.Data.Orders.RateSchedule(mode, rateSchedule.MinimumDuration, rateSchedule.DurationStep, rates);
 		}
 
-		private static Api.Data.Orders.RateScheduleItem ToApi(this Brarovo.CashServer.Services.Data.Rate rate, IxteMex.Api.V8.Data.Projector projector)
+		private static IxteMexApiV8::IxteMex.Api.Data.Orders.RateScheduleItem ToApi(this Brarovo.CashServer.Services.Data.Rate rate, IxteMex.Api.V8.Data.Projector projector)
 		{
 			if (rate == null)
 				throw new System.ArgumentNullException("rate");
@@ -44,16 +45,16 @@ namespace IxteMex.Api.V8.Extensions
 			var intervals = rate.Intervals.Select(interval => interval.ToApi()).ToList();
 			// The rate's service goes through the projector so the API item refers to the
 			// projected object rather than the server one.
-			return new Api.Data.Orders.RateScheduleItem(projector.CreateFrom(rate.RateService), intervals);
+			return new IxteMexApiV8::IxteMex.Api.Data.Orders.RateScheduleItem(projector.CreateFrom(rate.RateService), intervals);
 		}
 
-		private static Api.Data.Orders.RateScheduleInterval ToApi(this Brarovo.CashServer.Services.Data.Interval interval)
+		private static IxteMexApiV8::IxteMex.Api.Data.Orders.RateScheduleInterval ToApi(this Brarovo.CashServer.Services.Data.Interval interval)
 		{
 			if (interval == null)
 				throw new System.ArgumentNullException("interval");
 
 			// Day, Begin and End are copied as they are, with no check that Begin precedes End.
-			return new Api.Data.Orders.RateScheduleInterval(interval.Day, interval.Begin, interval.End);
+			return new IxteMexApiV8::IxteMex.Api.Data.Orders.RateScheduleInterval(interval.Day, interval.Begin, interval.End);
 		}
 	}
 }

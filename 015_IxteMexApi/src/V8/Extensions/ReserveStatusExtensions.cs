@@ -16,11 +16,11 @@ namespace IxteMex.Api.V8.Extensions
 		/// Only NEW, STARTED and CLOSED have entries; any other status value makes the lookup below
 		/// throw KeyNotFoundException.
 		/// </summary>
-		private static readonly Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, Api.Data.Brd.ReserveStatus> ServerOrderStatusToApiOrderStatus = new Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, Api.Data.Brd.ReserveStatus>
+		private static readonly Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveStatus> ServerOrderStatusToApiOrderStatus = new Dictionary<Brarovo.CashServer.Services.Data.ReserveStatus, IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveStatus>
 		{
-			{ Brarovo.CashServer.Services.Data.ReserveStatus.NEW, Api.Data.Brd.ReserveStatus.New },
-			{ Brarovo.CashServer.Services.Data.ReserveStatus.STARTED, Api.Data.Brd.ReserveStatus.Started },
-			{ Brarovo.CashServer.Services.Data.ReserveStatus.CLOSED, Api.Data.Brd.ReserveStatus.Closed },
+			{ Brarovo.CashServer.Services.Data.ReserveStatus.NEW, IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveStatus.New },
+			{ Brarovo.CashServer.Services.Data.ReserveStatus.STARTED, IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveStatus.Started },
+			{ Brarovo.CashServer.Services.Data.ReserveStatus.CLOSED, IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveStatus.Closed },
 		};
 
 		/// <summary>
@@ -28,7 +28,7 @@ namespace IxteMex.Api.V8.Extensions
 		/// </summary>
 		/// <param name="status">Статус заказа.</param>
 		/// <returns>Api-представление статуса заказа.</returns>
-		public static Api.Data.Brd.ReserveStatus ToApiReserveStatus(this Brarovo.CashServer.Services.Data.ReserveStatus status)
+		public static IxteMexApiV8::IxteMex.Api.Data.Brd.ReserveStatus ToApiReserveStatus(this Brarovo.CashServer.Services.Data.ReserveStatus status)
 		{
 			// The indexer throws rather than returning a default, so an unmapped status fails
 			// loudly instead of turning into a wrong API status.
