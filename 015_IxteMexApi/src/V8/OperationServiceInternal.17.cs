@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,19 +6,21 @@ using log4net;
 using log4net.Core;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
-using IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Data;
 using Brarovo.CashServer.Services;
-using IxteMex.Api.Data.Assortment;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Data.Assortment;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 
 // ReSharper disable once CheckNamespace
 
 namespace IxteMex.Api.V8
 {
+	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
         #region ISurveyOperationService Members
@@ -26,14 +29,14 @@ namespace IxteMex.Api.V8
         /// Throws rather than returning null, so callers never see a missing survey item as a null
         /// value.
         /// </summary>
-        public Api.Data.Brd.ISurveyItem GetSurveyItemById(Guid id)
+        public IxteMexApiV8::IxteMex.Api.Data.Brd.ISurveyItem GetSurveyItemById(Guid id)
         {
             var result = TryGetSurveyItemById(id);
             if (result == null)
             {
                 // The exception carries the requested id and the public API interface type, not
                 // the cash-server data type.
-                throw new EntityNotFoundException(id, typeof(Api.Data.Brd.ISurveyItem));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Brd.ISurveyItem));
             }
             return result;
         }
@@ -42,7 +45,7 @@ namespace IxteMex.Api.V8
 
 		#region IOperationServiceInternal Members
 
-		public Api.Data.Payments.IPaymentType TryGetPaymentTypeById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType TryGetPaymentTypeById(Guid id)
 		{
 			// Read once per call so that the start and end trace lines are either both written or
 			// both skipped, even if the log level changes mid-call.
@@ -56,8 +59,8 @@ namespace IxteMex.Api.V8
 
 			// Looks the payment type up by id. The Get wrapper below treats a null result from the
 			// projection as "not found".
-			CashServer.Services.Data.IPaymentType paymentType =
-				ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPaymentType>(id);
+			Brarovo.CashServer.Services.Data.IPaymentType paymentType =
+				ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(id);
 
 			// Whatever the projector returns is what both the trace line and the caller see. If
 			// the lookup or projection throws, no end line is logged.
@@ -72,15 +75,15 @@ namespace IxteMex.Api.V8
 		/// Strict form of TryGetPaymentTypeById. It turns a null result into an
 		/// EntityNotFoundException instead of returning null.
 		/// </summary>
-		public Api.Data.Payments.IPaymentType GetPaymentTypeById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType GetPaymentTypeById(Guid id)
 		{
 			// Tracing happens inside the Try method, so a failed Get still leaves a start and end
 			// pair in the log before the exception.
-			Api.Data.Payments.IPaymentType result = TryGetPaymentTypeById(id);
+			IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType result = TryGetPaymentTypeById(id);
 
 			if (result == null)
 			{
-				throw new EntityNotFoundException(id, typeof(Api.Data.Payments.IPaymentType));
+				throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType));
 			}
 			return result;
 		}
@@ -89,15 +92,15 @@ namespace IxteMex.Api.V8
         /// Same lookup, trace and projection pattern as TryGetPaymentTypeById, applied to tax
         /// categories.
         /// </summary>
-        public Api.Data.Taxes.ITaxCategory TryGetTaxCategoryById(Guid id)
+        public IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory TryGetTaxCategoryById(Guid id)
         {
             bool isTrace = Log.Logger.IsEnabledFor(Level.Trace);
             string pendingOperationId = isTrace ? Guid.NewGuid().ToString() : string.Empty;
             if (isTrace)
                 Log.Trace(string.Format("Start method TryGetTaxCategoryById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, pendingOperationId));
 
-            CashServer.Services.Data.ITaxCategory taxCategory =
-                ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ITaxCategory>(id);
+            Brarovo.CashServer.Services.Data.ITaxCategory taxCategory =
+                ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(id);
 
             var result = new Projector().CreateFrom(taxCategory);
             if (isTrace)
@@ -110,13 +113,13 @@ namespace IxteMex.Api.V8
         /// Strict form. A null from TryGetTaxCategoryById becomes an EntityNotFoundException typed
         /// as ITaxCategory.
         /// </summary>
-        public Api.Data.Taxes.ITaxCategory GetTaxCategoryById(Guid id)
+        public IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory GetTaxCategoryById(Guid id)
         {
-            Api.Data.Taxes.ITaxCategory result = TryGetTaxCategoryById(id);
+            IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory result = TryGetTaxCategoryById(id);
 
             if (result == null)
             {
-                throw new EntityNotFoundException(id, typeof(Api.Data.Taxes.ITaxCategory));
+                throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory));
             }
             return result;
         }
@@ -126,15 +129,15 @@ namespace IxteMex.Api.V8
         /// Reads a cash register from the server entities and projects it to the plugin-facing
         /// ICashRegisterInfo.
         /// </summary>
-        public Api.Data.Device.ICashRegisterInfo TryGetCashRegisterInfoById(Guid id)
+        public IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo TryGetCashRegisterInfoById(Guid id)
 		{
 			bool isTrace = Log.Logger.IsEnabledFor(Level.Trace);
 			string pendingOperationId = isTrace ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTrace)
 				Log.Trace(string.Format("Start method TryGetCashRegisterInfoById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, pendingOperationId));
 
-			CashServer.Services.Data.ICashRegister cashRegister =
-				ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.ICashRegister>(id);
+			Brarovo.CashServer.Services.Data.ICashRegister cashRegister =
+				ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(id);
 
 			var result = new Projector().CreateFrom(cashRegister);
 			if (isTrace)
@@ -146,13 +149,13 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Strict form. It throws EntityNotFoundException when no cash register has this id.
 		/// </summary>
-		public Api.Data.Device.ICashRegisterInfo GetCashRegisterInfoById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo GetCashRegisterInfoById(Guid id)
 		{
-			Api.Data.Device.ICashRegisterInfo result = TryGetCashRegisterInfoById(id);
+			IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo result = TryGetCashRegisterInfoById(id);
 
 			if (result == null)
 			{
-				throw new EntityNotFoundException(id, typeof(Api.Data.Device.ICashRegisterInfo));
+				throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo));
 			}
 			return result;
 		}
@@ -160,15 +163,15 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Reads a printing device from the server entities and projects it to IPrintingDeviceInfo.
 		/// </summary>
-		public Api.Data.Device.IPrintingDeviceInfo TryGetPrintingDeviceInfoById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Device.IPrintingDeviceInfo TryGetPrintingDeviceInfoById(Guid id)
 		{
 			bool isTrace = Log.Logger.IsEnabledFor(Level.Trace);
 			string pendingOperationId = isTrace ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTrace)
 				Log.Trace(string.Format("Start method TryGetPrintingDeviceInfoById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, pendingOperationId));
 
-			CashServer.Services.Data.IPrintingDevice printingDevice =
-				ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IPrintingDevice>(id);
+			Brarovo.CashServer.Services.Data.IPrintingDevice printingDevice =
+				ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPrintingDevice>(id);
 
 			var result = new Projector().CreateFrom(printingDevice);
 			if (isTrace)
@@ -180,18 +183,18 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Strict form. It throws EntityNotFoundException when no printing device has this id.
 		/// </summary>
-		public Api.Data.Device.IPrintingDeviceInfo GetPrintingDeviceInfoById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Device.IPrintingDeviceInfo GetPrintingDeviceInfoById(Guid id)
 		{
-			Api.Data.Device.IPrintingDeviceInfo result = TryGetPrintingDeviceInfoById(id);
+			IxteMexApiV8::IxteMex.Api.Data.Device.IPrintingDeviceInfo result = TryGetPrintingDeviceInfoById(id);
 
 			if (result == null)
 			{
-				throw new EntityNotFoundException(id, typeof(Api.Data.Device.IPrintingDeviceInfo));
+				throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Device.IPrintingDeviceInfo));
 			}
 			return result;
 		}
 
-		public Api.Data.Device.ICafeSession TryGetCafeSessionById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession TryGetCafeSessionById(Guid id)
 		{
 			bool isTrace = Log.Logger.IsEnabledFor(Level.Trace);
 			string pendingOperationId = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -200,8 +203,8 @@ namespace IxteMex.Api.V8
 
 			// Unlike the other lookups here, sessions are read from FrontEntities rather than
 			// ServerEntities.
-			CashServer.Services.Data.ICafeSession cashSession =
-				ServiceFactory.Instance.FrontEntities.TryGet<CashServer.Services.Data.ICafeSession>(id);
+			Brarovo.CashServer.Services.Data.ICafeSession cashSession =
+				ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(id);
 
 			var result = new Projector().CreateFrom(cashSession);
 			if (isTrace)
@@ -213,13 +216,13 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Strict form. It throws EntityNotFoundException when no session has this id.
 		/// </summary>
-		public Api.Data.Device.ICafeSession GetCafeSessionById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession GetCafeSessionById(Guid id)
 		{
-			Api.Data.Device.ICafeSession result = TryGetCafeSessionById(id);
+			IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession result = TryGetCafeSessionById(id);
 
 			if (result == null)
 			{
-				throw new EntityNotFoundException(id, typeof(Api.Data.Device.ICafeSession));
+				throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Device.ICafeSession));
 			}
 			return result;
 		}
@@ -228,15 +231,15 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Reads a waiter team from the server entities and projects it to IWaiterTeam.
 		/// </summary>
-		public Api.Data.Device.IWaiterTeam TryGetWaiterTeamById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam TryGetWaiterTeamById(Guid id)
 		{
 			bool isTrace = Log.Logger.IsEnabledFor(Level.Trace);
 			string pendingOperationId = isTrace ? Guid.NewGuid().ToString() : string.Empty;
 			if (isTrace)
 				Log.Trace(string.Format("Start method TryGetWaiterTeamById from plugin “{0}” with id=\"{1}\" ({2})", plugin.Name, id, pendingOperationId));
 
-			CashServer.Services.Data.IWaiterTeam waiterTeam =
-				ServiceFactory.Instance.ServerEntities.TryGet<CashServer.Services.Data.IWaiterTeam>(id);
+			Brarovo.CashServer.Services.Data.IWaiterTeam waiterTeam =
+				ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(id);
 
 			var result = new Projector().CreateFrom(waiterTeam);
 			if (isTrace)
@@ -248,13 +251,13 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Strict form. It throws EntityNotFoundException when no waiter team has this id.
 		/// </summary>
-		public Api.Data.Device.IWaiterTeam GetWaiterTeamById(Guid id)
+		public IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam GetWaiterTeamById(Guid id)
 		{
-			Api.Data.Device.IWaiterTeam result = TryGetWaiterTeamById(id);
+			IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam result = TryGetWaiterTeamById(id);
 
 			if (result == null)
 			{
-				throw new EntityNotFoundException(id, typeof(Api.Data.Device.IWaiterTeam));
+				throw new EntityNotFoundException(id, typeof(IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam));
 			}
 			return result;
 		}
@@ -277,7 +280,7 @@ namespace IxteMex.Api.V8
 			// and the source is not queried again by the caller. An empty source gives an empty
 			// list, never null.
 			var roles =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRole>()
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRole>()
 					.Select(e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetRoles from plugin “{0}” with {1} items ({2})", plugin.Name, roles.Count, pendingOperationId));
@@ -288,7 +291,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Returns every table that is not marked deleted, projected to the API type.
 		/// </summary>
-		IReadOnlyList<Api.Data.Organization.Sections.ITable> IOperationServiceInternal.GetTables()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable> IOperationServiceInternal.GetTables()
 		{
 			bool isTrace = Log.Logger.IsEnabledFor(Level.Trace);
 			string pendingOperationId = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -297,7 +300,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var tables =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.ITable>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.ITable>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetTables from plugin “{0}” with {1} items ({2})", plugin.Name, tables.Count, pendingOperationId));
@@ -308,7 +311,7 @@ namespace IxteMex.Api.V8
 		/// <summary>
 		/// Returns every hall section that is not marked deleted.
 		/// </summary>
-		IReadOnlyList<Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetRestaurantSections()
+		IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection> IOperationServiceInternal.GetRestaurantSections()
 		{
 			bool isTrace = Log.Logger.IsEnabledFor(Level.Trace);
 			string pendingOperationId = isTrace ? Guid.NewGuid().ToString() : string.Empty;
@@ -317,7 +320,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var sections =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IRestaurantSection>()
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IRestaurantSection>()
 					.Select(e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetRestaurantSections from plugin “{0}” with {1} items ({2})", plugin.Name, sections.Count, pendingOperationId));
@@ -338,7 +341,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var groups =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IGroup>()
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IGroup>()
 					.Select(e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetTerminalsGroups from plugin “{0}” with {1} items ({2})", plugin.Name, groups.Count,
@@ -360,7 +363,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var orderTypes =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IOrderType>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IOrderType>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetOrderTypes from plugin “{0}” with {1} items ({2})", plugin.Name, orderTypes.Count,
@@ -384,7 +387,7 @@ namespace IxteMex.Api.V8
 			// GetAll is used here because GetAllNotDeleted would already have removed the entries
 			// this method needs.
 			var orderTypes =
-				ServiceFactory.Instance.ServerEntities.GetAll<CashServer.Services.Data.IOrderType>().Where(e => e.Deleted).Select(
+				ServiceFactory.Instance.ServerEntities.GetAll<Brarovo.CashServer.Services.Data.IOrderType>().Where(e => e.Deleted).Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetDeletedOrderTypes from plugin “{0}” with {1} items ({2})", plugin.Name, orderTypes.Count,
@@ -405,7 +408,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var groups =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductGroup>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductGroup>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetProductGroups from plugin “{0}” with {1} items ({2})", plugin.Name, groups.Count,
@@ -426,7 +429,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var categories =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductCategory>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductCategory>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetProductCategories from plugin “{0}” with {1} items ({2})", plugin.Name,
@@ -448,7 +451,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var categories =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductItemCategory>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductItemCategory>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetProductItemCategories from plugin “{0}” with {1} items ({2})", plugin.Name,
@@ -469,7 +472,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var scales =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductScale>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductScale>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetProductScales from plugin “{0}” with {1} items ({2})", plugin.Name, scales.Count,
@@ -490,7 +493,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var sizes =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductSize>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductSize>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetProductSizes from plugin “{0}” with {1} items ({2})", plugin.Name, sizes.Count,
@@ -511,7 +514,7 @@ namespace IxteMex.Api.V8
 
 			var projector = new Projector();
 			var tags =
-				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<CashServer.Services.Data.IProductTag>().Select(
+				ServiceFactory.Instance.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProductTag>().Select(
 					e => projector.CreateFrom(e)).ToList();
 			if (isTrace)
 				Log.Trace(string.Format("End method GetProductTags from plugin “{0}” with {1} items ({2})", plugin.Name, tags.Count,

@@ -1,5 +1,7 @@
+extern alias IxteMexApiV8;
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     using System;
     using System.Collections.Concurrent;
     using System.Collections.Generic;
@@ -31,10 +33,11 @@ namespace IxteMex.Api.V8
     using Brarovo.Framework.Data;
     using Brarovo.Framework.Localization;
     using IxteMex.Api.Common;
-    using IxteMex.Api.Data.Common;
-    using IxteMex.Api.Editors;
-    using IxteMex.Api.Exceptions;
+    using IxteMexApiV8::IxteMex.Api.Data.Common;
+    using IxteMexApiV8::IxteMex.Api.Editors;
+    using IxteMexApiV8::IxteMex.Api.Exceptions;
     using IxteMex.Api.Extensions;
+    using IxteMexApiV8::IxteMex.Api.Extensions;
     using IxteMex.Api.V8.Data;
     using IxteMex.Api.V8.Data.Orders;
     using IxteMex.Api.V8.Editors;
@@ -210,9 +213,9 @@ namespace IxteMex.Api.V8
                    select pt;
         }
 
-        private static Api.Data.Orders.ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(
+        private static IxteMexApiV8::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(
             IBaseOrderEntity order,
-            Api.Data.Orders.IDiscountItem apiDiscountItem)
+            IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountItem apiDiscountItem)
         {
             if (order == null)
             {
@@ -223,7 +226,7 @@ namespace IxteMex.Api.V8
                 throw new ArgumentNullException("apiDiscountItem");
             }
 
-            Api.Data.Orders.IDiscountType apiDiscountType = apiDiscountItem.DiscountType;
+            IxteMexApiV8::IxteMex.Api.Data.Orders.IDiscountType apiDiscountType = apiDiscountItem.DiscountType;
             // SingleOrDefault throws if the order holds more than one discount item of this type.
             IDiscountItem discountItem = order.Discounts.Items.SingleOrDefault(i => i.Type.Id == apiDiscountType.Id);
             if (discountItem == null)
@@ -248,17 +251,17 @@ namespace IxteMex.Api.V8
             // One projector serves all three queries, so prices and discounts come from the same
             // snapshot of the order.
             var projector = new Projector();
-            IEnumerable<Api.Data.Orders.IOrderProductItem> selectedProducts =
+            IEnumerable<IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderProductItem> selectedProducts =
                 from item in order.Items.OfType<IProductOrderItem>()
                 join itemId in simpleItem.ApplicableEntryIds.Keys on item.Id equals itemId
                 select projector.CreateFrom(item, order, ordersPrices: projector.OrdersPrices[order], ordersDiscounts: projector.OrdersDiscounts[order]);
 
-            IEnumerable<Api.Data.Orders.IOrderModifierItem> selectedModifiers =
+            IEnumerable<IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderModifierItem> selectedModifiers =
                 from modifier in order.Items.WithIncludedChildren().OfType<IChoiceBindingEntry>()
                 join modifierId in simpleItem.ApplicableEntryIds.Keys on modifier.Id equals modifierId
                 select projector.CreateFrom(modifier, order, ordersPrices: projector.OrdersPrices[order], ordersDiscounts: projector.OrdersDiscounts[order]);
 
-            IEnumerable<Api.Data.Orders.IOrderCompoundItemComponent> selectedCompoundComponents =
+            IEnumerable<IxteMexApiV8::IxteMex.Api.Data.Orders.IOrderCompoundItemComponent> selectedCompoundComponents =
                 from component in order.Items.WithIncludedChildren().OfType<ICompoundItemComponent>()
                 join id in simpleItem.ApplicableEntryIds.Keys on component.Id equals id
                 select projector.CreateFrom(component, order, ordersPrices: projector.OrdersPrices[order], ordersDiscounts: projector.OrdersDiscounts[order]);
@@ -405,8 +408,8 @@ namespace IxteMex.Api.V8
         private IReadOnlyCollection<ICustomerEntity> SearchCustomers(
             IUser user,
             string query,
-            Api.Data.Search.SearchType searchType,
-            Api.Data.Search.ClientFields fields)
+            IxteMexApiV8::IxteMex.Api.Data.Search.SearchType searchType,
+            IxteMexApiV8::IxteMex.Api.Data.Search.ClientFields fields)
         {
             EditSessionWriter.CheckPermission(user, "search clients", Permission.CAN_ACCESS_GUEST);
             EditSessionWriter.CheckSearchQuery(query);
@@ -427,13 +430,13 @@ namespace IxteMex.Api.V8
 
         private IReadOnlyCollection<IStreetEntity> SearchStreets(
             string query,
-            Api.Data.Search.SearchType searchType,
-            Api.Data.Search.StreetFields fields,
+            IxteMexApiV8::IxteMex.Api.Data.Search.SearchType searchType,
+            IxteMexApiV8::IxteMex.Api.Data.Search.StreetFields fields,
             IReadOnlyCollection<ICity> cities)
         {
             EditSessionWriter.CheckSearchQuery(query);
             // Only the Name and Braratro6Id flags are accepted; any other bit throws.
-            if ((fields & ~(Api.Data.Search.StreetFields.Name | Api.Data.Search.StreetFields.Braratro6Id)) != 0)
+            if ((fields & ~(IxteMexApiV8::IxteMex.Api.Data.Search.StreetFields.Name | IxteMexApiV8::IxteMex.Api.Data.Search.StreetFields.Braratro6Id)) != 0)
             {
                 throw new ArgumentOutOfRangeException("fields", $"\"{(int)fields}\" is not valid value of enum StreetFields");
             }
@@ -483,7 +486,7 @@ namespace IxteMex.Api.V8
                     // permanent-removal checks above.
                     Services.Orders.DeleteOrderWithoutEvents(order, orderLock.LockedObjects, user, PluginCallerDeterminator.Instance);
                 }
-                catch (CashServer.Services.Exceptions.DeleteOperationException ex)
+                catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException ex)
                 {
                     throw new EntityUsingException(order.Id, "Can't delete order. " + ex.Message);
                 }
@@ -515,7 +518,7 @@ namespace IxteMex.Api.V8
                 {
                     Services.Orders.DeleteOrderWithoutEvents(order, orderLock.LockedObjects, user, PluginCallerDeterminator.Instance, deliveryCancellationParams);
                 }
-                catch (CashServer.Services.Exceptions.DeleteOperationException ex)
+                catch (Brarovo.CashServer.Services.Exceptions.DeleteOperationException ex)
                 {
                     throw new EntityUsingException(order.Id, "Can't delete order. " + ex.Message);
                 }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,13 +6,15 @@ using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Device.Results;
-using IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Results;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
 using Brarovo.Telemetry;
 using Tasks = IxteMex.Api.Data.Device.Tasks;
 
 namespace IxteMex.Api.V8 {
+	using IxteMexApiV8::IxteMex.Api;
 	/// <summary>
     /// Implements interface for external IxteMex.Api facade. Gives access to entities and user operations.
     /// </summary>
@@ -361,7 +364,7 @@ namespace IxteMex.Api.V8 {
             }
         }
 
-        /// <see cref="Api.IOperationService.CashRegisterDirectIO"/>
+        /// <see cref="IxteMexApiV8::IxteMex.Api.IOperationService.CashRegisterDirectIO"/>
         DirectIoResult IOperationServiceInternal.CashRegisterDirectIO(ICashRegisterInfo cashRegister, Tasks.CommandExecute command, ICredentials credentials)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -418,7 +421,7 @@ namespace IxteMex.Api.V8 {
             }
         }
 
-        /// <see cref="Api.IOperationService.CashRegisterStart"/>
+        /// <see cref="IxteMexApiV8::IxteMex.Api.IOperationService.CashRegisterStart"/>
         void IOperationServiceInternal.CashRegisterStart(ICashRegisterInfo cashRegister, ICredentials credentials)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -469,7 +472,7 @@ namespace IxteMex.Api.V8 {
         }
 
 
-        /// <see cref="Api.IOperationService.CashRegisterStop"/>
+        /// <see cref="IxteMexApiV8::IxteMex.Api.IOperationService.CashRegisterStop"/>
         void IOperationServiceInternal.CashRegisterStop(ICashRegisterInfo cashRegister, ICredentials credentials)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -519,7 +522,7 @@ namespace IxteMex.Api.V8 {
 
 
 
-        /// <see cref="Api.IOperationService.CheckFfd12Marking"/>
+        /// <see cref="IxteMexApiV8::IxteMex.Api.IOperationService.CheckFfd12Marking"/>
         CheckFfd12MarkingResult IOperationServiceInternal.CheckFfd12Marking(ICashRegisterInfo cashRegister, Tasks.ChequeSale chequeSale, ICredentials credentials)
         {
             var isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,12 +23,13 @@ using Brarovo.CashServer.Services.Data.Serialization.Documents;
 using Brarovo.CashServer.Services.Data.Brd;
 using Brarovo.CashServer.Services.Data.Survey;
 using Brarovo.CashServer.Services.EntityBuilders.Orders;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Print;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
-using IxteMex.Api.UI;
+using IxteMexApiV8::IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.UI;
 using IxteMex.Api.V8.Data;
 using IxteMex.Api.V8.Data.Brd;
 using IxteMex.Api.V8.Extensions;
@@ -36,6 +38,7 @@ using VatInvoiceOrderItem = Brarovo.CashServer.Services.Data.VatInvoiceOrderItem
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region Ui operations
@@ -54,7 +57,7 @@ namespace IxteMex.Api.V8
 
                 foreach (var assignedOperation in operationsForPluginAssigned)
                 {
-                    Action<Api.UI.IViewManager> callback = uiOperationsRegistrator.TryGetRegisteredOperationCallback(plugin, assignedOperation);
+                    Action<IxteMexApiV8::IxteMex.Api.UI.IViewManager> callback = uiOperationsRegistrator.TryGetRegisteredOperationCallback(plugin, assignedOperation);
                     if (callback == null)
                         continue;
 
@@ -117,9 +120,9 @@ namespace IxteMex.Api.V8
                            UiOperationConstants.EditCallSecond))
                     continue;
 
-                Func<(Api.Data.Orders.IOrder order,
-                    Api.OperationContexts.IPaymentScreenUpdatedContext context,
-                    Api.UI.IViewManager viewManager),
+                Func<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order,
+                    IxteMexApiV8::IxteMex.Api.OperationContexts.IPaymentScreenUpdatedContext context,
+                    IxteMexApiV8::IxteMex.Api.UI.IViewManager viewManager),
                     IReadOnlyCollection<(Guid payType, decimal sum)>> callback =
                     uiOperationsRegistrator.TryGetRegisteredOperationCallback(plugin,
                         operationsForPluginAssigned.SingleOrDefault(x =>
@@ -135,7 +138,7 @@ namespace IxteMex.Api.V8
                     // payment. Each payment projection is given the order as well.
                     Projector projector = new Projector();
                     var paymentScreenContext =
-                        new Api.OperationContexts.PaymentScreenUpdatedContext(order.Id,
+                        new IxteMexApiV8::IxteMex.Api.OperationContexts.PaymentScreenUpdatedContext(order.Id,
                             context.Payments
                                 .Select(item => projector.CreateFrom(item, order))
                                 .ToList(),
@@ -190,7 +193,7 @@ namespace IxteMex.Api.V8
 
                 foreach (var assignedOperation in operationsForPluginAssigned)
                 {
-                    Action<(Api.UI.IViewManager, IReceiptPrinter)> callback = uiOperationsRegistrator.TryGetRegisteredCheckoutOperationCallback(plugin, assignedOperation);
+                    Action<(IxteMexApiV8::IxteMex.Api.UI.IViewManager, IReceiptPrinter)> callback = uiOperationsRegistrator.TryGetRegisteredCheckoutOperationCallback(plugin, assignedOperation);
                     if (callback == null)
                         continue;
 
@@ -304,7 +307,7 @@ namespace IxteMex.Api.V8
 
                 foreach (var assignedOperation in operationsForPluginAssigned)
                 {
-                    Action<(IViewManager, Api.Data.Orders.IOrder, Api.Data.Device.ICashRegisterInfo)>
+                    Action<(IViewManager, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo)>
                         callback =
                             uiOperationsRegistrator.TryGetRegisteredOpenShiftOperationCallback(plugin, assignedOperation);
                     if (callback == null)
@@ -350,7 +353,7 @@ namespace IxteMex.Api.V8
 
                 foreach (var assignedOperation in operationsForPluginAssigned)
                 {
-                    Action<(IViewManager, Guid, Api.Data.Device.ICashRegisterInfo)>
+                    Action<(IViewManager, Guid, IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo)>
                         callback =
                             uiOperationsRegistrator.TryGetRegisteredCloseShiftOperationCallback(plugin, assignedOperation);
                     if (callback == null)
@@ -401,11 +404,11 @@ namespace IxteMex.Api.V8
             // turned into a base order first, so plugins always get a projection of a complete
             // order.
             IBaseOrderEntity order = data.order as IBaseOrderEntity ?? ((IBaseOrderBuilder)data.order).ToBaseOrder();
-            Api.Data.Orders.IOrder transferObjects = projector.CreateFrom(order, data.prices, data.taxes, data.discounts, data.discountsByGuests);
+            IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder transferObjects = projector.CreateFrom(order, data.prices, data.taxes, data.discounts, data.discountsByGuests);
 
             foreach (var plugin in apiManager.Plugins)
             {
-                Func<Api.Data.Orders.IOrder, Maybe<decimal>>? handler = uiOperationsRegistrator.TryGetRegisteredCustomOrderRoundingHandler(plugin);
+                Func<IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, Maybe<decimal>>? handler = uiOperationsRegistrator.TryGetRegisteredCustomOrderRoundingHandler(plugin);
                 if (handler == null)
                     continue;
                 
@@ -447,7 +450,7 @@ namespace IxteMex.Api.V8
                     UiOperationConstants.GuestsSelectCall))
                     continue;
 
-                Action<(Api.UI.IViewManager, Api.Data.Orders.IOrder, Api.Data.Device.ICashRegisterInfo)>
+                Action<(IxteMexApiV8::IxteMex.Api.UI.IViewManager, IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder, IxteMexApiV8::IxteMex.Api.Data.Device.ICashRegisterInfo)>
                     callback =
                         uiOperationsRegistrator.TryGetRegisteredOrderTransitionCallback(plugin,
                             operationsForPluginAssigned.SingleOrDefault(y =>
@@ -530,18 +533,18 @@ namespace IxteMex.Api.V8
             }
 
             Projector projector = new Projector();
-            Api.Data.Orders.IOrder transferObjects = projector.CreateFrom(data.order);
+            IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder transferObjects = projector.CreateFrom(data.order);
             // The set of guest ids is passed to ConvertFromApi as a membership test, so guest ids
             // that plugins return can be checked against this order's guests.
             HashSet<Guid> orderGuests = data.order.Guests.Select(g => g.Id).ToHashSetImplicit(GuidComparer.Default);
 
             foreach (var plugin in apiManager.Plugins)
             {
-                Func<(Api.Data.Orders.IOrder order,
+                Func<(IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order,
                         Guid? payType,
-                        Api.Data.Payments.PaymentSplitMode paymentSplitMode,
+                        IxteMexApiV8::IxteMex.Api.Data.Payments.PaymentSplitMode paymentSplitMode,
                         IReadOnlyCollection<(Guid? guestId, decimal percent, bool isSplit)> select,
-                        IReadOnlyCollection<IxteMex.Api.UI.VatInvoiceOrderItem> vatInvoiceOrderItems),
+                        IReadOnlyCollection<IxteMexApiV8::IxteMex.Api.UI.VatInvoiceOrderItem> vatInvoiceOrderItems),
                     IReadOnlyCollection<UI.VatInvoiceOrderItem>>? handler
                     = uiOperationsRegistrator.TryGetRegisteredBuildEInvoiceOrderItemsHandler(plugin);
                 if (handler == null)

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,18 +19,19 @@ using Brarovo.CashServer.Services.Printing;
 using Brarovo.CashServer.Services.Printing.Serialization.Json.DataModels;
 using Brarovo.CashServer.Services.Terminals;
 using Brarovo.Data;
-using IxteMex.Api.Attributes.JetBrains;
-using IxteMex.Api.Data.Common;
-using IxteMex.Api.Data.Device.Tasks;
-using IxteMex.Api.Data.Kitchen;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV8::IxteMex.Api.Data.Common;
+using IxteMexApiV8::IxteMex.Api.Data.Device.Tasks;
+using IxteMexApiV8::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Extensions.MarshalByRefLoggers;
 
 namespace IxteMex.Api.V8 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         private static IEnumerable<IPaymentType> GetPaymentTypesToStornoPastOrderItems()
@@ -38,7 +40,7 @@ namespace IxteMex.Api.V8 {
             return Services.ServerEntities.GetAllNotDeleted<IPaymentType>().Where(p => p.CanProcessReturnWithoutOrder());
         }
 
-        private static IReadOnlyList<Api.Data.Device.Tasks.TaxationSystem> GetTaxationSystemsToStornoPastOrderItems()
+        private static IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.TaxationSystem> GetTaxationSystemsToStornoPastOrderItems()
         {
             return ServiceFactory.Instance.Config.Group.Current.GetAvailableTaxationSystemsToReturnWithoutOrder()
                 .Select(ts => ts.ConvertToApi().Value)
@@ -73,7 +75,7 @@ namespace IxteMex.Api.V8 {
             // type if that id was in cookingItems, otherwise the modifier type.
             var missingId = idToItemPairs.Where(p => p.Second.IsEmpty).Select(p => (Guid?)p.First).FirstOrDefault();
             if (missingId != null) {
-                throw new Api.Exceptions.EntityNotFoundException(missingId.Value, cookingItems.Any(i => i.Id == missingId.Value) ? typeof(IKitchenOrderCookingItem) : typeof(IKitchenOrderModifierItem));
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.EntityNotFoundException(missingId.Value, cookingItems.Any(i => i.Id == missingId.Value) ? typeof(IKitchenOrderCookingItem) : typeof(IKitchenOrderModifierItem));
             }
 
             var items = idToItemPairs.Select(p => p.Second.Value).ToList();

@@ -1,22 +1,24 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.Device;
-using IxteMex.Api.Data.Organization;
-using IxteMex.Api.Data.Organization.Sections;
-using IxteMex.Api.Data.Orders;
-using IxteMex.Api.Data.Payments;
-using IxteMex.Api.Data.Print;
-using IxteMex.Api.Data.Security;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.Device;
+using IxteMexApiV8::IxteMex.Api.Data.Organization;
+using IxteMexApiV8::IxteMex.Api.Data.Organization.Sections;
+using IxteMexApiV8::IxteMex.Api.Data.Orders;
+using IxteMexApiV8::IxteMex.Api.Data.Payments;
+using IxteMexApiV8::IxteMex.Api.Data.Print;
+using IxteMexApiV8::IxteMex.Api.Data.Security;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Data;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
 
 using IBasePayment = Brarovo.CashServer.Services.Data.Payments.IBasePayment;
 using ICashRegister = Brarovo.CashServer.Services.Data.ICashRegister;
-using ICredentials = IxteMex.Api.Data.Security.ICredentials;
+using ICredentials = IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials;
 using IDeliveryCancelCause = Brarovo.CashServer.Services.Data.IDeliveryCancelCause;
 using IDeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
 using IPrepaidPayment = Brarovo.CashServer.Services.Data.Payments.IPrepaidPayment;
@@ -26,12 +28,13 @@ using ProcessPrepaidResult = Brarovo.CashServer.Services.Data.Payments.ProcessPr
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         #region IOperationService Members
 
         void IOperationServiceInternal.UnprocessPayment(IOrder order, IPaymentItem paymentItem, ICredentials credentials,
-            Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
+            IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal)
         {
             // The operation id ties the Start and End trace lines of one call together. An
             // exception leaves only the Start line, so a Start without a matching End marks a
@@ -74,7 +77,7 @@ namespace IxteMex.Api.V8
         }
 
         IPaymentItem IOperationServiceInternal.AddDonation(IOrder order, IDonationType donationType, IPaymentType paymentType,
-            Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum, ICredentials credentials, IOrderGuestItem guest)
+            IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItemAdditionalData additionalData, bool isProcessed, decimal donationSum, ICredentials credentials, IOrderGuestItem guest)
         {
             var operationId = Guid.NewGuid();
             Log.Trace(
@@ -170,7 +173,7 @@ namespace IxteMex.Api.V8
         /// <summary>
         /// Like DeleteOrderAndHideItemsFromOlap, this has no licence check.
         /// </summary>
-        void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(IDeliveryOrder delivery, Api.Data.Brd.IDeliveryCancelCause cancelCause, ICredentials credentials)
+        void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(IDeliveryOrder delivery, IxteMexApiV8::IxteMex.Api.Data.Brd.IDeliveryCancelCause cancelCause, ICredentials credentials)
         {
             var operationId = Guid.NewGuid();
             Log.Trace(
@@ -280,7 +283,7 @@ namespace IxteMex.Api.V8
         /// The printer lookups check neither credentials nor licence; only the caller must be the
         /// default service.
         /// </summary>
-        IPrinterQueueRef IOperationServiceInternal.TryGetBillPrinter(Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
+        IPrinterQueueRef IOperationServiceInternal.TryGetBillPrinter(IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
         {
             var operationId = Guid.NewGuid();
             Log.Trace(
@@ -304,7 +307,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        IPrinterQueueRef IOperationServiceInternal.TryGetDocumentPrinter(Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
+        IPrinterQueueRef IOperationServiceInternal.TryGetDocumentPrinter(IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
         {
             var operationId = Guid.NewGuid();
             Log.Trace(
@@ -325,7 +328,7 @@ namespace IxteMex.Api.V8
             }
         }
 
-        IPrinterQueueRef IOperationServiceInternal.TryGetStickerPrinter(Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
+        IPrinterQueueRef IOperationServiceInternal.TryGetStickerPrinter(IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection section, bool checkIsConfigured)
         {
             var operationId = Guid.NewGuid();
             Log.Trace(

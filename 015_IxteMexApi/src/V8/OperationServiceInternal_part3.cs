@@ -1,8 +1,9 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brarovo.CashServer.Services.Extensions;
-using IxteMex.Api.Exceptions;
+using IxteMexApiV8::IxteMex.Api.Exceptions;
 using IxteMex.Api.V8.Extensions;
 using CS = Brarovo.CashServer.Services;
 using D = IxteMex.Api.Data;
@@ -10,6 +11,7 @@ using CSD = Brarovo.CashServer.Services.Data;
 
 namespace IxteMex.Api.V8
 {
+    using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
         private void ChangeRideExternalId(Guid rideId, string externalId)
@@ -109,7 +111,7 @@ namespace IxteMex.Api.V8
             }
             catch(Exception ex)
             {
-                throw new Api.Exceptions.ExternalOperationFailedException(
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.ExternalOperationFailedException(
                     $"Could not update external data of the kitchen order {order.Id}: {ex.Message}");
             }
 
@@ -133,7 +135,7 @@ namespace IxteMex.Api.V8
             }
             catch(Exception ex)
             {
-                throw new Api.Exceptions.ExternalOperationFailedException(
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.ExternalOperationFailedException(
                     $"Could not delete external data of the kitchen order {order.Id}: {ex.Message}");
             }
 
@@ -204,7 +206,7 @@ namespace IxteMex.Api.V8
             }
             catch(Exception ex)
             {
-                throw new Api.Exceptions.ExternalOperationFailedException(
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.ExternalOperationFailedException(
                     $"Could not update external data of the kitchen order item {baseOrderItemId}: {ex.Message}");
             }
         }
@@ -242,7 +244,7 @@ namespace IxteMex.Api.V8
             }
             catch(Exception ex)
             {
-                throw new Api.Exceptions.ExternalOperationFailedException(
+                throw new IxteMexApiV8::IxteMex.Api.Exceptions.ExternalOperationFailedException(
                     $"Could not delete external data of the kitchen item {baseOrderItemId}: {ex.Message}");
             }
         }

@@ -1,3 +1,4 @@
+extern alias IxteMexApiV8;
 using System.Linq;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -11,19 +12,20 @@ using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Data;
 using IxteMex.Api.Data;
-using IxteMex.Api.Data.Brd;
-using IxteMex.Api.Data.ProductStocks;
+using IxteMexApiV8::IxteMex.Api.Data.Brd;
+using IxteMexApiV8::IxteMex.Api.Data.ProductStocks;
 using IxteMex.Api.Extensions;
+using IxteMexApiV8::IxteMex.Api.Extensions;
 using IxteMex.Api.V8.Extensions;
-using IAddress = IxteMex.Api.Data.Brd.IAddress;
-using ICity = IxteMex.Api.Data.Brd.ICity;
-using IDeliveryCancelCause = IxteMex.Api.Data.Brd.IDeliveryCancelCause;
-using IExternalCourierService = IxteMex.Api.Data.Brd.IExternalCourierService;
-using IExternalCourierServiceData = IxteMex.Api.Data.Brd.IExternalCourierServiceData;
-using IMarketingSource = IxteMex.Api.Data.Brd.IMarketingSource;
-using IRegion = IxteMex.Api.Data.Brd.IRegion;
-using IReserve = IxteMex.Api.Data.Brd.IReserve;
-using IStreet = IxteMex.Api.Data.Brd.IStreet;
+using IAddress = IxteMexApiV8::IxteMex.Api.Data.Brd.IAddress;
+using ICity = IxteMexApiV8::IxteMex.Api.Data.Brd.ICity;
+using IDeliveryCancelCause = IxteMexApiV8::IxteMex.Api.Data.Brd.IDeliveryCancelCause;
+using IExternalCourierService = IxteMexApiV8::IxteMex.Api.Data.Brd.IExternalCourierService;
+using IExternalCourierServiceData = IxteMexApiV8::IxteMex.Api.Data.Brd.IExternalCourierServiceData;
+using IMarketingSource = IxteMexApiV8::IxteMex.Api.Data.Brd.IMarketingSource;
+using IRegion = IxteMexApiV8::IxteMex.Api.Data.Brd.IRegion;
+using IReserve = IxteMexApiV8::IxteMex.Api.Data.Brd.IReserve;
+using IStreet = IxteMexApiV8::IxteMex.Api.Data.Brd.IStreet;
 
 namespace IxteMex.Api.V8.Data {
     internal sealed partial class Projector {
@@ -31,7 +33,7 @@ namespace IxteMex.Api.V8.Data {
         /// Pre-order product items have no identity, so each call builds a new object. Modifiers
         /// must be non-null, because Select on a null list throws.
         /// </summary>
-        internal Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem CreateFrom(PreliminaryOrderProductItem source) {
+        internal IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderProductItem CreateFrom(PreliminaryOrderProductItem source) {
             if (source == null) {
                 return null;
             }
@@ -39,17 +41,17 @@ namespace IxteMex.Api.V8.Data {
                 Dish = CreateFrom(source.Dish),
                 Amount = source.Amount,
                 ProductSize = CreateFrom(source.ProductSize),
-                Modifiers = source.Modifiers.Select<PreliminaryOrderModifierItem, Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem>(item => CreateFrom(item)).ToList()
+                Modifiers = source.Modifiers.Select<PreliminaryOrderModifierItem, IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrderModifierItem>(item => CreateFrom(item)).ToList()
             };
         }
-        internal Api.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom(IPreliminaryOrder source) {
+        internal IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder CreateFrom(IPreliminaryOrder source) {
             if (source == null) {
                 return null;
             }
             // A cache hit is returned as it was first built, so later changes to the source record
             // are not seen through this projector.
             if (cache.TryGetValue(source.Id, out Entity entity)) {
-                return (Api.Data.PreliminaryOrders.IPreliminaryOrder)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder)entity;
             }
             // Registering in the cache before filling the fields lets a nested conversion that
             // leads back to this order find the same instance instead of recursing without end.
@@ -111,7 +113,7 @@ namespace IxteMex.Api.V8.Data {
                 source.ProductStocks.Stocks.Select(item => CreateFrom(item)).ToList();
             return list;
         }
-        internal IDeliveryCancelCause CreateFrom(CashServer.Services.Data.IDeliveryCancelCause source) {
+        internal IDeliveryCancelCause CreateFrom(Brarovo.CashServer.Services.Data.IDeliveryCancelCause source) {
             if (source == null) {
                 return null;
             }
@@ -160,7 +162,7 @@ namespace IxteMex.Api.V8.Data {
             result.Revision = source.SyncRevision;
             return result;
         }
-        internal IRegion CreateFrom(CashServer.Services.Data.IRegion source) {
+        internal IRegion CreateFrom(Brarovo.CashServer.Services.Data.IRegion source) {
             if (source == null) {
                 return null;
             }
@@ -172,7 +174,7 @@ namespace IxteMex.Api.V8.Data {
             region.Name = source.Name;
             return region;
         }
-        internal ICity CreateFrom(CashServer.Services.Data.ICity source) {
+        internal ICity CreateFrom(Brarovo.CashServer.Services.Data.ICity source) {
             if (source == null) {
                 return null;
             }
@@ -232,7 +234,7 @@ namespace IxteMex.Api.V8.Data {
         /// External courier service, courier and service data are value-like objects without
         /// caching. Each call yields a fresh instance even for the same service Id.
         /// </summary>
-        internal IExternalCourierService CreateFrom(CashServer.Services.Data.IExternalCourierService source) {
+        internal IExternalCourierService CreateFrom(Brarovo.CashServer.Services.Data.IExternalCourierService source) {
             if (source == null) {
                 return null;
             }
@@ -251,7 +253,7 @@ namespace IxteMex.Api.V8.Data {
                 Comment = source.Comment
             };
         }
-        internal IExternalCourierServiceData CreateFrom(CashServer.Services.Data.IExternalCourierServiceData source) {
+        internal IExternalCourierServiceData CreateFrom(Brarovo.CashServer.Services.Data.IExternalCourierServiceData source) {
             if (source == null) {
                 return null;
             }
@@ -350,7 +352,7 @@ namespace IxteMex.Api.V8.Data {
             client.Counteragent = CreateFrom(source.Counteragent);
             return client;
         }
-        internal IMarketingSource CreateFrom(CashServer.Services.Data.IMarketingSource source) {
+        internal IMarketingSource CreateFrom(Brarovo.CashServer.Services.Data.IMarketingSource source) {
             if (source == null) {
                 return null;
             }
@@ -375,12 +377,12 @@ namespace IxteMex.Api.V8.Data {
             instance.Question = source.Question;
             return instance;
         }
-        internal Api.Data.Payments.IPaymentType CreateFrom(IPaymentType source) {
+        internal IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType CreateFrom(IPaymentType source) {
             if (source == null) {
                 return null;
             }
             if (cache.TryGetValue(source.Id, out Entity entity)) {
-                return (Api.Data.Payments.IPaymentType)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentType)entity;
             }
             Payments.PaymentType instance = new Payments.PaymentType(source.Id);
             cache.Add(instance.Id, instance);
@@ -405,12 +407,12 @@ namespace IxteMex.Api.V8.Data {
         /// The order is used only to resolve the point of sale. Because items are cached by Id, the
         /// point of sale comes from the order passed on the first call.
         /// </summary>
-        internal Api.Data.Payments.IPaymentItem CreateFrom(IPaymentItem source, IBaseOrder sourceOrder) {
+        internal IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem CreateFrom(IPaymentItem source, IBaseOrder sourceOrder) {
             if (source == null) {
                 return null;
             }
             if (cache.TryGetValue(source.Id, out Entity entity)) {
-                return (Api.Data.Payments.IPaymentItem)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem)entity;
             }
             Payments.PaymentItem result = new Payments.PaymentItem(source.Id);
             cache.Add(result.Id, result);
@@ -442,12 +444,12 @@ namespace IxteMex.Api.V8.Data {
         /// Cached before payment types are projected, so a payment type leading back to this
         /// donation type reuses this instance.
         /// </summary>
-        internal Api.Data.Payments.IDonationType CreateFrom(IDonationType source) {
+        internal IxteMexApiV8::IxteMex.Api.Data.Payments.IDonationType CreateFrom(IDonationType source) {
             if (source == null) {
                 return null;
             }
             if (cache.TryGetValue(source.Id, out Entity entity)) {
-                return (Api.Data.Payments.IDonationType)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Payments.IDonationType)entity;
             }
             Payments.DonationType instance = new Payments.DonationType(source.Id);
             cache.Add(instance.Id, instance);
@@ -466,12 +468,12 @@ namespace IxteMex.Api.V8.Data {
         /// Tax categories are cached by Id. VatPercent and IsCalculated are copied as they are,
         /// without conversion.
         /// </summary>
-        internal Api.Data.Taxes.ITaxCategory CreateFrom(ITaxCategory source) {
+        internal IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory CreateFrom(ITaxCategory source) {
             if (source == null) {
                 return null;
             }
             if (cache.TryGetValue(source.Id, out Entity entity)) {
-                return (Api.Data.Taxes.ITaxCategory)entity;
+                return (IxteMexApiV8::IxteMex.Api.Data.Taxes.ITaxCategory)entity;
             }
             Taxes.TaxCategory instance = new Taxes.TaxCategory(source.Id);
             cache.Add(instance.Id, instance);

@@ -1,7 +1,8 @@
+extern alias IxteMexApiV8;
 using System;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
-using IxteMex.Api.Attributes.JetBrains;
+using IxteMexApiV8::IxteMex.Api.Attributes.JetBrains;
 
 namespace IxteMex.Api.V8.Data.Assortment
 {
@@ -10,7 +11,7 @@ namespace IxteMex.Api.V8.Data.Assortment
     /// requires to be non-blank.
     /// </summary>
     [Serializable]
-    internal sealed class Container : Api.Data.Assortment.IContainer, ISerializable
+    internal sealed class Container : IxteMexApiV8::IxteMex.Api.Data.Assortment.IContainer, ISerializable
     {
         public Container()
         {
