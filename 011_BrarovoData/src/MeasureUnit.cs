@@ -165,6 +165,14 @@ namespace Brarovo.Data
         }
 
         /// <summary>
+        /// Whether this is the given system unit: a system unit whose SystemName is that unit's name.
+        /// </summary>
+        public bool IsSystemMeasuringUnit(SystemMeasureUnit unit)
+        {
+            return system && string.Equals(systemName, unit.ToString(), StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
         /// Packs entity unique ID.
         /// </summary>
         public Nullable<Guid> FranchiseUniqueId

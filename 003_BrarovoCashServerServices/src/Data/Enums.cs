@@ -83,7 +83,12 @@ namespace Brarovo.CashServer.Services.Data
 		/// <summary>
 		/// Пользовательские единицы измерения
 		/// </summary>
-		Custom
+		Custom,
+
+		/// <summary>
+		/// Метры
+		/// </summary>
+		Meter
 	}
 
 	#endregion

@@ -963,13 +963,13 @@ namespace Brarovo.CashServer.Data {
             // excluded-tax sums and DishSum.
             var sign = Math.Sign(DishAmount);
             var costWithVat = orderTaxes[orderEntry].CostWithVat * sign;
-            var totalExcludedTax = ServiceFactory.Instance.Orders.GetExcludedTaxSumForOrderEntryIncludingDiscount(orderEntry, order, orderPrices, orderTaxes) * sign;
-            var withoutDiscountTotalExcludedTax = ServiceFactory.Instance.Orders.GetExcludedTaxSumForOrderEntryIncludingDiscount(
+            var totalExcludedTax = ServiceFactory.Instance.Orders.GetExcludedTaxSumForOrderEntryIncludingDiscount(orderEntry, order, orderPrices, orderTaxes, withAllTaxes: false) * sign;
+            var withoutDiscountTotalExcludedTax = ServiceFactory.Instance.Orders.GetExcludedTaxSumForOrderEntry(
                 orderEntry,
                 order,
                 orderPrices,
                 orderTaxes,
-                isTaxFromWithoutDiscount: true) * sign;
+                withAllTaxes: true) * sign;
             // The VAT contained in costWithVat at rate Nds. Fixed local taxes take precedence and
             // supply their own VAT total instead.
             var excludedVatSum = MoneyUtils.GetVatSum(costWithVat, Nds);

@@ -12,6 +12,16 @@ namespace Brarovo.CashServer.Data
     public sealed partial class User
     {
         /// <summary>
+        /// The user type flags of the three per-kind booleans.
+        /// </summary>
+        public static UserType GetUserType(bool employee, bool client, bool supplier)
+        {
+            return (employee ? UserType.EMPLOYEE : UserType.NONE)
+                | (client ? UserType.CLIENT : UserType.NONE)
+                | (supplier ? UserType.SUPPLIER : UserType.NONE);
+        }
+
+        /// <summary>
         /// Takes the user's state from the office server's user; roles are set apart by SetRoles.
         /// </summary>
         public void ConvertFrom(Brarovo.Data.User source, IDeserializationContext cache)
@@ -28,9 +38,7 @@ namespace Brarovo.CashServer.Data
             Email = source.Email;
             ActivationDate = ToDateTime(source.ActivationDate);
             DeactivationDate = ToDateTime(source.DeactivationDate);
-            Type = (source.Employee ? UserType.EMPLOYEE : UserType.NONE)
-                | (source.Client ? UserType.CLIENT : UserType.NONE)
-                | (source.Supplier ? UserType.SUPPLIER : UserType.NONE);
+            Type = GetUserType(source.Employee, source.Client, source.Supplier);
             IsSystem = source.System;
             SupportUser = source.SupportUser;
             OnlyForPlugins = source.PluginUser;

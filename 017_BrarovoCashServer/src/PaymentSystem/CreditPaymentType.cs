@@ -10,6 +10,7 @@ using CreditPaymentTypeEntity = Brarovo.Data.CreditPaymentType;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using User = Brarovo.CashServer.Data.User;
 using CreditOrderTransaction = Brarovo.CashServer.Data.CreditOrderTransaction;
+using CreditOrderPrepayTransaction = Brarovo.CashServer.Data.Entities.CreditOrderPrepayTransaction;
 
 namespace Brarovo.CashServer.PaymentSystem
 {
@@ -35,8 +36,8 @@ namespace Brarovo.CashServer.PaymentSystem
                 closeParameters.BuildPaymentEvent(orderBuilder),
                 this,
                 TransactionType,
-                registerId: mapping.RegisterId,
-                useDefaultMoneyTransfer: mapping.IsDefaultNonCash,
+                paymentRegisterId: mapping.RegisterId,
+                isDefaultNonCash: mapping.IsDefaultNonCash,
                 externalCashDrawer: closeParameters.ExternalCashDrawer,
                 isPurchase: paymentItem.IsPurchase(),
                 isWaiterDebt: paymentItem.IsWaiterDebt)
@@ -58,8 +59,8 @@ namespace Brarovo.CashServer.PaymentSystem
             return new CreditOrderPrepayTransaction(
                 evt,
                 ServerEntity.Services.ServerEntities.Get<IUser>(prepayItem.CreditCounteragentId),
-                registerId: mapping.RegisterId,
-                useDefaultMoneyTransfer: mapping.IsDefaultNonCash,
+                paymentRegisterId: mapping.RegisterId,
+                isDefaultNonCash: mapping.IsDefaultNonCash,
                 isPurchase: prepayItem.IsPurchase(),
                 isWaiterDebt: prepayItem.IsWaiterDebt)
             {
@@ -88,8 +89,8 @@ namespace Brarovo.CashServer.PaymentSystem
                 orderId,
                 ServerEntity.Services.ServerEntities.Get<IUser>(prepayItem.CreditCounteragentId),
                 cashier,
-                registerId: mapping.RegisterId,
-                useDefaultMoneyTransfer: mapping.IsDefaultNonCash,
+                paymentRegisterId: mapping.RegisterId,
+                isDefaultNonCash: mapping.IsDefaultNonCash,
                 externalCashDrawer: externalCashDrawer,
                 isPurchase: prepayItem.IsPurchase(),
                 isWaiterDebt: prepayItem.IsWaiterDebt)

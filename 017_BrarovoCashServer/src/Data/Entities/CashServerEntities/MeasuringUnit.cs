@@ -46,7 +46,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities {
 
         /// <summary>
         /// Checks the system units in a fixed order and returns the first match; any unit that is
-        /// none of the four becomes Other.
+        /// none of the four becomes Custom.
         /// </summary>
         private static MeasuringUnitKind ConvertMeasuringUnitKind(RmsMeasuringUnit source)
         {
@@ -63,10 +63,10 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities {
             }
 
             if (source.IsSystemMeasuringUnit(Brarovo.Data.SystemMeasureUnit.Liter)) {
-                return MeasuringUnitKind.Liter;
+                return MeasuringUnitKind.Litre;
             }
 
-            return MeasuringUnitKind.Other;
+            return MeasuringUnitKind.Custom;
         }
     }
 }

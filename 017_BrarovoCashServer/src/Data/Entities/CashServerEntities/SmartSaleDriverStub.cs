@@ -80,7 +80,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
         public AgentDriverType DriverType
         {
             // The type is fixed by this class, not read from the source driver.
-            get { return AgentDriverType.SmartSale; }
+            get { return AgentDriverType.Front; }
         }
 
         /// <summary>

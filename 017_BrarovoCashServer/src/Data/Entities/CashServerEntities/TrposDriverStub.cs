@@ -28,10 +28,10 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
 		public string Description { get { return description; } }
 
 		/// <summary>
-		/// The type is always reported as Unknown, and the driver is never reported as obsolete,
+		/// The type is always reported as Virtual, and the driver is never reported as obsolete,
 		/// whatever the source says.
 		/// </summary>
-		public AgentDriverType DriverType { get { return AgentDriverType.Unknown; } }
+		public AgentDriverType DriverType { get { return AgentDriverType.Virtual; } }
 
 		public bool IsObsolete { get { return false; } }
 
