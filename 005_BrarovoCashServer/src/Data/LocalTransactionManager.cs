@@ -17,6 +17,10 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.DependencyInjection;
 using Brarovo.Framework.Data;
 using IxteMex.Common.Core;
+using LuckyTicketCardTransaction = Brarovo.CashServer.PaymentSystem.LuckyTicket.LuckyTicketCardTransaction;
+using WeldelixCardTransaction = Brarovo.CashServer.PaymentSystem.Weldelix.WeldelixCardTransaction;
+using SbrfCardTransaction = Brarovo.CashServer.PaymentSystem.Sbrf.SbrfCardTransaction;
+using TrposCardTransaction = Brarovo.CashServer.PaymentSystem.Trpos.TrposCardTransaction;
 
 namespace Brarovo.CashServer.Data
 {

@@ -18,6 +18,7 @@ using Brarovo.Framework.Common.Currency;
 using Brarovo.Framework.Common.DependencyInjection;
 using IxteMex.Localization.Resources;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
+using WriteoffPaymentItem = Brarovo.CashServer.PaymentSystem.WriteoffPaymentItem;
 
 namespace Brarovo.CashServer.Data
 {

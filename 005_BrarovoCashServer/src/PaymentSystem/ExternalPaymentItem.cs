@@ -12,6 +12,7 @@ using Brarovo.CashServer.Services.ServerExtensions;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
 using CardTransaction = Brarovo.CashServer.Data.CardTransaction;
+using CardOrderTransaction = Brarovo.CashServer.Data.CardOrderTransaction;
 using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 
 namespace Brarovo.CashServer.PaymentSystem

@@ -60,7 +60,7 @@ namespace Brarovo.CashServer.PaymentSystem.Edelweiss
         {
             EdOperationTime = aoperationTime;
             OperationId = aoperationId;
-            Save();
+            Brarovo.Framework.Common.DependencyInjection.DiHelper.Container.Resolve<Brarovo.CashServer.Data.Entities.Events.Transactions.ILocalTransactionManager>().SaveTransaction(this);
         }
 
         protected override void WriteFields(Brarovo.Data.BrarovoEvent destination)

@@ -64,7 +64,7 @@ namespace Brarovo.CashServer.PaymentSystem.Epitome
         {
             EpOperationTime = operationTime;
             ChequeNumber = chequeNumber;
-            Save();
+            Brarovo.Framework.Common.DependencyInjection.DiHelper.Container.Resolve<Brarovo.CashServer.Data.Entities.Events.Transactions.ILocalTransactionManager>().SaveTransaction(this);
         }
 
         protected override void WriteFields(Brarovo.Data.BrarovoEvent destination)

@@ -96,8 +96,8 @@ namespace Brarovo.CashServer.EntityBuilders.Orders {
 
             this.paymentSystem = paymentSystem;
             this.data = data.Clone();
-            // A new service line always starts as Active.
-            status = ServiceOrderItemState.Active;
+            // A new service line always starts as New.
+            status = ServiceOrderItemState.New;
         }
 
         /// <summary>

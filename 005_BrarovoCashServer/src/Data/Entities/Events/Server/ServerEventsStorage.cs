@@ -6,6 +6,7 @@ using Brarovo.CashServer.Data;
 using Brarovo.CashServer.LinqToDB;
 using Brarovo.CashServer.Services;
 using Brarovo.Common;
+using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using DataExtensions = LinqToDB.DataExtensions;
 using LinqExtensions = LinqToDB.LinqExtensions;
