@@ -287,7 +287,7 @@ namespace Brarovo.CashServer.Data
             ((OrderPaymentEvent) PaymentEvent).SetCouponsInfo(
                 (order.BraratroCard51Info.Coupons ?? Enumerable.Empty<ICard51CouponInfo>()).Where(c => c.Applied)
                 .Select(c => new AppliedCoupon(c.Number, c.Series))
-                .ToList());
+                .ToList<IAppliedCoupon>());
 
             PaymentEvent.SetCloseTime(CloseTime);
 

@@ -2,11 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using Brarovo.CashServer.Data.Entities;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Discounts;
 using Brarovo.Common.Localization;
 using Brarovo.Data;
 using Brarovo.Framework.Common;
+using Brarovo.Framework.Common.XmlSerialization.DeserializationContexts;
 using Brarovo.Framework.Data;
 
 namespace Brarovo.CashServer.Data
@@ -196,6 +198,29 @@ namespace Brarovo.CashServer.Data
             // Any service type other than the three mapped above fails the whole conversion rather
             // than being dropped.
             throw new NotSupportedException($"There is unsupportable order service type {source._Value} ({source.GetLocalName()}).");
+        }
+
+        /// <summary>
+        /// Reads the fields every discount type shares from the office server's; a type with no
+        /// section list is not limited to any section.
+        /// </summary>
+        protected void ReadDiscountTypeFields(Brarovo.Data.DiscountType source, IDeserializationContext cache)
+        {
+            ReadPersistedEntityFields(source);
+            name = LocalizableString.FromLocalizableValue(source.Name);
+            shortName = LocalizableString.FromLocalizableValue(source.ShortName);
+            isActive = source.Activated;
+            periodical = source.ApplyOnlyInPeriod;
+            discountPeriod = cache.GetServerEntityForIfNotNull<Entities.CashServerEntities.Discounts.DiscountPeriod, Brarovo.Data.DiscountPeriod>(source.DiscountPeriod);
+            matchPeriodForEachDish = source.MatchPeriodForEachDish;
+            isManual = source.IsManual;
+            isCard = source.IsCard;
+            canApplyByCardNumber = source.CanApplyByCardNumber;
+            isAutomatic = source.IsAutomatic;
+            isCombinable = source.IsCombinable;
+            applyBeforeExcludedVat = source.ApplyBeforeExcludedVat;
+            orderServiceTypes = ConvertOrderServiceTypes(source.ServiceTypes);
+            sections = source.Sections?.Select(s => cache.GetServerEntityFor<RestaurantSection, Brarovo.Data.RestaurantSection>(s)).ToList();
         }
 
         public abstract Brarovo.Data.DiscountType RmsDiscountType { get; }

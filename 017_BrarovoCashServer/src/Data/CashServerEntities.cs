@@ -244,6 +244,61 @@ namespace Brarovo.CashServer.Data
         }
 
         /// <summary>
+        /// Takes the group from the office server's: references are resolved through the cache; the
+        /// table service flags come from its TableServiceSettings (their defaults when it has none),
+        /// the product stocks from its preliminary cooked products settings.
+        /// </summary>
+        public void ConvertFrom(Brarovo.Data.Group source, IDeserializationContext cache)
+        {
+            ReadPersistedEntityFields(source);
+            name = LocalizableString.FromLocalizableValue(source.Name);
+            MainTerminal = cache.GetServerEntityForIfNotNull<Terminal, Brarovo.Data.Terminal>(source.MainTerminal);
+            StandbyTerminals = source.StandbyTerminals.Select(t => (ITerminal)cache.GetServerEntityFor<Terminal, Brarovo.Data.Terminal>(t)).ToList();
+            ServiceMode = ConvertFrom(source.ServiceMode);
+            IsTabMode = source.IsTabMode;
+            defaultPrinter = PrintingAgentDevice.GetPrintingDeviceFor(source.DefaultPrinter, cache);
+            DefaultTable = cache.GetServerEntityForIfNotNull<Table, Brarovo.Data.Table>(source.DefaultTable);
+            DefaultPaymentType = source.DefaultPaymentType == null ? null : PaymentSystem.PaymentType.GetPaymentTypeFor(source.DefaultPaymentType, cache);
+            HidePrintedDeletedProducts = source.HidePrintedDeletedProducts;
+            AllowFiscalGroupOverride = source.AllowOverrideFiscalGroup;
+            AskCashierForMultiCashRegisterPayment = source.AskCashierForMultiCashRegisterPayment;
+            pointsOfSale = (source.PointsOfSale ?? Enumerable.Empty<Brarovo.Data.PointOfSale>()).Select(p => GetPointOfSale(p, cache)).ToList();
+            PrintArticleOnCheque = source.PrintArticleOnCheque;
+            UseTerminalMenu = source.UseTerminalMenu;
+            var tableService = source.TableServiceSettings ?? new Brarovo.Data.TableServiceSettings();
+            ClientCardBindingModeEnabled = tableService.ClientCardBindingMode;
+            ServicePrintAdditionalCheque = tableService.ServicePrintAdditionalCheque;
+            ShowReservesNotification = tableService.ShowReservesNotification;
+            MaxCourseNumber = tableService.MaxCourseNumber;
+            ServicePrintOvaldeNexit = source.ServicePrintOvaldeNexit;
+            RestaurantSections = source.RestaurantSections.Select(s => (IRestaurantSection)cache.GetServerEntityFor<RestaurantSection, Brarovo.Data.RestaurantSection>(s)).ToList();
+            DefaultCookingPlaceMap = source.DefaultCookingPlaceMap
+                .Where(pair => pair.Value != null)
+                .ToDictionary(pair => (ICookingPlaceType)GetCookingPlaceType(pair.Key, cache), pair => (ICookingPlaceTypeSettings)new Entities.CashServerEntities.CookingPlaceTypeSettings(pair.Value, cache));
+            CookingPlaceOverride = source.CookingPlaceOverride
+                .Where(pair => pair.Value != null)
+                .ToDictionary(pair => (IProduct)cache.GetServerEntityFor<Product, Brarovo.Data.Product>(pair.Key), pair => (ICookingPlaceTypeSettings)new Entities.CashServerEntities.CookingPlaceTypeSettings(pair.Value, cache));
+            FiscalGroupOverrideByCookingPlaceType = source.FiscalGroupOverride
+                .ToDictionary(pair => (ICookingPlaceType)GetCookingPlaceType(pair.Key, cache), pair => pair.Value.Select(p => GetPointOfSale(p, cache)).ToList());
+            FiscalGroupOverrideByOrderType = source.FiscalGroupOverrideByOrderType
+                .ToDictionary(pair => (IOrderType)cache.GetServerEntityFor<Entities.CashServerEntities.OrderType, Brarovo.Data.OrderType>(pair.Key), pair => pair.Value.Select(p => GetPointOfSale(p, cache)).ToList());
+            FiscalSectionMap = source.FiscalSectionMap
+                .ToDictionary(pair => (ICookingPlaceType)GetCookingPlaceType(pair.Key, cache), pair => pair.Value);
+            ExludedPaymentTypes = source.ExcludedPaymentTypes.Select(t => (IPaymentType)PaymentSystem.PaymentType.GetPaymentTypeFor(t, cache)).ToList();
+            ExcludedOrderTypes = source.ExcludedOrderTypes.Select(t => (IOrderType)cache.GetServerEntityFor<Entities.CashServerEntities.OrderType, Brarovo.Data.OrderType>(t)).ToList();
+            ProductStocksSettings = source.PreliminaryCookedProductsSettings == null ? null : new Entities.CashServerEntities.ProductStocks.ProductStocksSettings(source.PreliminaryCookedProductsSettings, cache);
+            TaxationSystemsSettings = source.TaxationSystemsSettings == null ? null : new Entities.CashServerEntities.TaxationSystemsSettings(source.TaxationSystemsSettings, cache);
+            ProductStocksMasterGroup = cache.GetServerEntityForIfNotNull<Group, Brarovo.Data.Group>(source.PreliminaryCookedProductsMasterGroup);
+            SearchMode = source.SearchMode;
+        }
+
+        private static IPointOfSale GetPointOfSale(Brarovo.Data.PointOfSale pointOfSale, IDeserializationContext cache) =>
+            cache.GetServerEntityFor<PointOfSale, Brarovo.Data.PointOfSale>(pointOfSale);
+
+        private static CookingPlaceType GetCookingPlaceType(Brarovo.Data.CookingPlaceType cookingPlaceType, IDeserializationContext cache) =>
+            cache.GetServerEntityFor<CookingPlaceType, Brarovo.Data.CookingPlaceType>(cookingPlaceType);
+
+        /// <summary>
         /// Converts <see cref="GroupServiceMode"/> to the corresponding <see cref="CashServerRoutine"/>.
         /// </summary>
         /// <param name="serviceMode">Service mode.</param>

@@ -60,11 +60,11 @@ namespace Brarovo.CashServer.Data
             return new FlyerDiscountItem(this, source, authData, itemsCount);
         }
 
-        public override DomainEntities.DiscountType RmsDiscountType { get { return new DomainEntities.FlyerDiscountType { Id = Id }; } }
+        public override DomainEntities.DiscountType RmsDiscountType { get { return new DomainEntities.FlyerDiscountType(Id, new DomainEntities.LocalizableValue(Name), null); } }
 
         DomainEntities.FlyerDiscountType IRmsCompatible<DomainEntities.FlyerDiscountType>.ConvertTo()
         {
-            return new DomainEntities.FlyerDiscountType { Id = Id };
+            return new DomainEntities.FlyerDiscountType(Id, new DomainEntities.LocalizableValue(Name), null);
         }
 
         /// <summary>

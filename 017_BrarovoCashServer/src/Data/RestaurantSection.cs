@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Data.Entities;
 using Brarovo.CashServer.Services.Data;
+using Brarovo.CashServer.Services.Extensions;
 using Brarovo.Data;
 using Brarovo.Data.ServerData;
 using Brarovo.Framework.Common;
@@ -184,6 +185,67 @@ namespace Brarovo.CashServer.Data
 		public global::Brarovo.Data.RestaurantSection ConvertTo()
 		{
 			return this.CreatePersistedEntityWithCommonFields<global::Brarovo.Data.RestaurantSection>();
+		}
+
+		/// <summary>
+		/// Takes the section from the office server's: references are resolved through the cache, an
+		/// order alert that is not shown has no value, the cooking-place maps go through
+		/// WriteCashServerSectionProfile.
+		/// </summary>
+		public void ConvertFrom(global::Brarovo.Data.RestaurantSection source, IDeserializationContext cache)
+		{
+			ReadPersistedEntityFields(source);
+			name = LocalizableString.FromLocalizableValue(source.Name);
+			Group = cache.GetServerEntityFor<Group, global::Brarovo.Data.Group>(source.Group);
+			tables = source.Tables.Select(t => (ITable)cache.GetServerEntityFor<Table, global::Brarovo.Data.Table>(t)).ToList();
+			terminals.Clear();
+			terminals.UnionWith(source.Terminals.Select(t => (ITerminal)cache.GetServerEntityFor<Terminal, global::Brarovo.Data.Terminal>(t)));
+			Store = cache.GetServerEntityFor<CashServerEntities.Store, global::Brarovo.Data.Store>(source.DefaultStore);
+			billPrinter = PrintingAgentDevice.GetPrintingDeviceFor(source.BillPrinter, cache);
+			reportPrinter = PrintingAgentDevice.GetPrintingDeviceFor(source.ReportPrinter, cache);
+			dishPrinter = PrintingAgentDevice.GetPrintingDeviceFor(source.DishPrinter, cache);
+			secondDishPrinter = PrintingAgentDevice.GetPrintingDeviceFor(source.SecondDishPrinter, cache);
+			reservePrinter = PrintingAgentDevice.GetPrintingDeviceFor(source.ReservePrinter, cache);
+			barcodePrinter = PrintingAgentDevice.GetPrintingDeviceFor(source.BarcodePrinter, cache);
+			defaultPriceCategory = cache.GetServerEntityForIfNotNull<ClientPriceCategory, global::Brarovo.Data.ClientPriceCategory>(source.DefaultPriceCategory);
+			SectionSchema = cache.GetServerEntityFor<RestaurantSectionSchema, global::Brarovo.Data.RestaurantSectionSchema>(source.SectionSchema);
+			ShowCourses = source.ShowCourses;
+			MixEnabled = source.MixEnabled;
+			OrderItemCommentEnabled = source.OrderItemCommentEnabled;
+			OrderItemCommentInCheque = source.OrderItemCommentInCheque;
+			SeparateDishesWhenPrinting = source.SeparateDishesWhenPrinting;
+			PrintKitchenBarcodeType = source.PrintKitchenBarcodeType.Convert();
+			PayWithoutPrechequeAllowed = source.PayWithoutPrechequeAllowed;
+			ConfirmPrechequePrint = source.ConfirmPrechequePrint;
+			AutoServicePrintOnPay = source.AutoServicePrintOnPay;
+			OrderItemsGrouping = source.OrderItemsGrouping;
+			KeepAdditionalOrder = source.KeepAdditionalOrder;
+			IsKitchen = source.IsKitchen;
+			KitchenColor = source.KitchenColor == null ? (RgbColor?)null : new RgbColor(source.KitchenColor);
+			IsCookingAutoComplete = source.CookingAutoComplete;
+			SummaryServiceCheque = source.SummaryServiceCheque;
+			IncludeInSummaryServiceCheque = source.IncludeInSummaryServiceCheque;
+			CookingPlaceSource = source.CookingPlaceSource;
+			EnterGuestCountInNewOrder = source.EnterGuestCountInNewOrder;
+			ShowGuestsInOrder = source.ShowGuestsInOrder;
+			FiscalChequeBeforePayment = source.FiscalChequeBeforeClosing;
+			PrintBillWithFiscalChequeBeforePayment = source.PrintBillWithFiscalChequeBeforeClosing;
+			DefaultOrderType = cache.GetServerEntityForIfNotNull<CashServerEntities.OrderType, global::Brarovo.Data.OrderType>(source.DefaultOrderType);
+			CookingScenario = source.KitchenProductCookingScenario == null ? null : new Kitchen.ProductCookingScenario(source.KitchenProductCookingScenario);
+			WaiterCanOpenOthersOrders = source.WaiterCanOpenOthersOrders;
+			RoundTablesInSectionSchema = source.RoundTablesInSectionSchema;
+			var alerts = source.OrderAlertSettings;
+			OrderAlertTimeSinceOpeningValue = alerts != null && alerts.TimeSinceOpeningShow ? alerts.TimeSinceOpeningThresholdMinutes : (int?)null;
+			OrderAlertLargeTotalSumValue = alerts != null && alerts.LargeTotalSumShow ? alerts.LargeTotalSumThreshold : (int?)null;
+			OrderAlertLongPrechequeValue = alerts != null && alerts.LongPrechequeShow ? alerts.LongPrechequeThresholdMinutes : (int?)null;
+			OrderAlertCookingDelayValue = alerts != null && alerts.CookingDelayShow ? alerts.CookingDelayThresholdMinutes : (int?)null;
+			OrderAlertServingDelayValue = alerts != null && alerts.ServingDelayShow ? alerts.ServingDelayThresholdMinutes : (int?)null;
+			OrderAlertUnattendedTimeValue = alerts != null && alerts.UnattendedTimeShow ? alerts.UnattendedTimeThresholdMinutes : (int?)null;
+			ChequeReceiveType = source.ChequeReceiveType;
+			ChequeReceiveDefaultEmail = source.ChequeReceiveDefaultEmail;
+			AdjacentSections = source.AdjacentSections.Select(s => (IRestaurantSection)cache.GetServerEntityFor<RestaurantSection, global::Brarovo.Data.RestaurantSection>(s)).ToList();
+			CommodityMarkDelayedScan = source.CommodityMarkDelayedScan;
+			WriteCashServerSectionProfile(this, cache, source);
 		}
 
 		/// <summary>

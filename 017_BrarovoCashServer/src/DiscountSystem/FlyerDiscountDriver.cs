@@ -95,7 +95,7 @@ namespace Brarovo.CashServer.DiscountSystem
 	                var mealOfferCount = Math.Truncate(item.Amount);
 
 	                if (ServiceFactory.Instance.PriceList.IsFlyerProgram(
-	                    item.Dish, item.ProductSize) &&
+	                    item.Dish, item.ProductSize, item.PriceListDocumentId) &&
 	                    mealOfferCount >= decimal.One &&
                         !item.IsDeleted())
 	                {
