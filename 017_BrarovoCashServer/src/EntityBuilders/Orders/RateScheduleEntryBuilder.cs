@@ -2,6 +2,7 @@ using System;
 
 using Brarovo.CashServer.Services.Data;
 using Brarovo.CashServer.Services.Data.Orders;
+using Brarovo.CashServer.Services.EntityBuilders.Orders;
 
 using Brarovo.CashServer.Data.Orders;
 
