@@ -15,15 +15,15 @@ namespace Brarovo.CashServer.Data
         /// </summary>
         private static readonly Dictionary<CardTransactionType, string> FRIENDLY_NAMES = new Dictionary<CardTransactionType, string>
        {
-           { CardTransactionType.CardActivation, CommonLocalResources.CardActivation },
-           { CardTransactionType.CardWriteoff, CommonLocalResources.CardWriteoff },
-           { CardTransactionType.CardLock, CommonLocalResources.CardBlock },
-           { CardTransactionType.CardUnlock, CommonLocalResources.CardUnblock },
-           { CardTransactionType.CardCancel, CommonLocalResources.CardCancel },
-           { CardTransactionType.CardReplenishment, CommonLocalResources.CardReplenishment },
-           { CardTransactionType.CardStorno, CommonLocalResources.CardStorno },
-           { CardTransactionType.CardAuth, CommonLocalResources.CardAuth },
-           { CardTransactionType.CardCancelAuth, CommonLocalResources.CardCancelAuth }
+           { CardTransactionType.ACTIVATION, CommonLocalResources.CardActivation },
+           { CardTransactionType.WRITEOFF, CommonLocalResources.CardWriteoff },
+           { CardTransactionType.BLOCK, CommonLocalResources.CardBlock },
+           { CardTransactionType.UNBLOCK, CommonLocalResources.CardUnblock },
+           { CardTransactionType.CANCEL, CommonLocalResources.CardCancel },
+           { CardTransactionType.REPLENISHMENT, CommonLocalResources.CardReplenishment },
+           { CardTransactionType.STORNO, CommonLocalResources.CardStorno },
+           { CardTransactionType.AUTH, CommonLocalResources.CardAuth },
+           { CardTransactionType.CANCELAUTH, CommonLocalResources.CardCancelAuth }
        };
 
         /// <summary>

@@ -86,7 +86,7 @@ namespace Brarovo.CashServer.Data
 		public ITable<SimpleModifiersTableItem> SimpleModifiers => this.GetTable<SimpleModifiersTableItem>();
 		public ITable<GroupModifiersTableItem> GroupModifiers => this.GetTable<GroupModifiersTableItem>();
 		public ITable<ChildModifiersTableItem> ChildModifiers => this.GetTable<ChildModifiersTableItem>();
-		public ITable<ModifierSchemaAdditionsTableItem> ModifierSchemaAdditions => GetTable<ModifierSchemaAdditionsTableItem>();
+		public ITable<ModifierSchemaAdditionsTableItem> ModifierSchemaAdditions => this.GetTable<ModifierSchemaAdditionsTableItem>();
 		public ITable<ProductsExcludedSectionsTableItem> ProductsExcludedSections => this.GetTable<ProductsExcludedSectionsTableItem>();
 		public ITable<ProductsFoodValuesTableItem> ProductsFoodValues => this.GetTable<ProductsFoodValuesTableItem>();
 		public ITable<ProductsFoodComponentsTableItem> ProductsFoodComponents => this.GetTable<ProductsFoodComponentsTableItem>();
@@ -94,15 +94,15 @@ namespace Brarovo.CashServer.Data
 		public ITable<RatesSchedulesRatesTableItem> RatesSchedulesRates => this.GetTable<RatesSchedulesRatesTableItem>();
 		public ITable<ProductsContainersTableItem> ProductsContainers => this.GetTable<ProductsContainersTableItem>();
 		public ITable<ProductsBarcodesTableItem> ProductsBarcodes => this.GetTable<ProductsBarcodesTableItem>();
-		public ITable<ProductsCookingTimesTableItem> ProductsCookingTimes => GetTable<ProductsCookingTimesTableItem>();
-		public ITable<ProductDisabledSizesTableItem> ProductsDisabledSizes => GetTable<ProductDisabledSizesTableItem>();
+		public ITable<ProductsCookingTimesTableItem> ProductsCookingTimes => this.GetTable<ProductsCookingTimesTableItem>();
+		public ITable<ProductDisabledSizesTableItem> ProductsDisabledSizes => this.GetTable<ProductDisabledSizesTableItem>();
 		public ITable<ProductSizeFactorsTableItem> ProductSizeFactors => this.GetTable<ProductSizeFactorsTableItem>();
 		public ITable<ProductsAllergenGroupsItem> ProductsAllergenGroups => this.GetTable<ProductsAllergenGroupsItem>();
 		public ITable<Product> Products => this.GetTable<Product>();
 
 		public ITable<EntityItem> Entities => this.GetTable<EntityItem>();
 		public ITable<FrontEntityItem> FrontEntities => this.GetTable<FrontEntityItem>();
-		public ITable<PosAvailabilityChangedEvent> PosAvailabilityChangedEvents => GetTable<PosAvailabilityChangedEvent>();
+		public ITable<PosAvailabilityChangedEvent> PosAvailabilityChangedEvents => this.GetTable<PosAvailabilityChangedEvent>();
 
 		public ITable<ProductTagsTableItem> ProductsTags => this.GetTable<ProductTagsTableItem>();
 
@@ -110,7 +110,7 @@ namespace Brarovo.CashServer.Data
 
 		public ITable<PluginMetadata> Plugins => this.GetTable<PluginMetadata>();
 
-		public ITable<UploadQueueItem> UploadQueue => GetTable<UploadQueueItem>();
+		public ITable<UploadQueueItem> UploadQueue => this.GetTable<UploadQueueItem>();
 
 		/// <summary>
 		/// Returns false instead of throwing on database errors, so callers treat an unreadable

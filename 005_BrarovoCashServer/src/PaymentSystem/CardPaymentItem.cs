@@ -162,7 +162,7 @@ namespace Brarovo.CashServer.PaymentSystem
 
 				// The transaction is saved before the terminal call so a crash mid-call leaves a
 				// record to recover from.
-				Transaction = CreateTransaction(Brarovo.Data.CardTransactionType.Execute, cafeSession.Id);
+				Transaction = CreateTransaction(Brarovo.Data.CardTransactionType.WRITEOFF, cafeSession.Id);
 				Transaction.OrderId = orderBuilder.Id;
 				Transaction.Save();
 
@@ -257,7 +257,7 @@ namespace Brarovo.CashServer.PaymentSystem
 			{
 				// The cancel transaction links to the original and is saved before the terminal
 				// call so it survives a crash.
-				T cancelTransaction = CreateTransaction(Brarovo.Data.CardTransactionType.Cancel, cafeSession.Id);
+				T cancelTransaction = CreateTransaction(Brarovo.Data.CardTransactionType.CANCEL, cafeSession.Id);
 				cancelTransaction.OriginalTransactionId = Transaction.Id;
 				cancelTransaction.OrderId = Transaction.OrderId;
 				cancelTransaction.Save();
@@ -300,7 +300,7 @@ namespace Brarovo.CashServer.PaymentSystem
 			if (this.Transaction == null)
 				throw new BrarovoException("Operation is not executed.");
 
-			T storningTransaction = this.CreateTransaction(Brarovo.Data.CardTransactionType.Storno, cafeSession.Id);
+			T storningTransaction = this.CreateTransaction(Brarovo.Data.CardTransactionType.STORNO, cafeSession.Id);
 			storningTransaction.OriginalTransactionId = this.Transaction.Id;
 			storningTransaction.OrderId = this.Transaction.OrderId;
 			storningTransaction.Save();

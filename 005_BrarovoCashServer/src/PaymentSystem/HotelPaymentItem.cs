@@ -36,7 +36,7 @@ namespace Brarovo.CashServer.PaymentSystem
                 throw new InvalidOperationException("Operation is executed already");
             }
 
-            Transaction = CreateTransaction(CardTransactionType.Payment, cafeSession.Id);
+            Transaction = CreateTransaction(CardTransactionType.WRITEOFF, cafeSession.Id);
             Transaction.Save();
 
             try {

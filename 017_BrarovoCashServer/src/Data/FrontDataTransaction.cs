@@ -3,6 +3,8 @@ using LinqToDB.Mapping;
 using Brarovo.CashServer.Services.Data;
 using Brarovo.Data.Rms.OrderPayment;
 using Brarovo.CashServer.Data.Entities;
+using Brarovo.CashServer.Data.Entities.Events.Transactions;
+using Brarovo.Framework.Common.DependencyInjection;
 
 namespace Brarovo.CashServer.Data
 {
@@ -72,6 +74,11 @@ namespace Brarovo.CashServer.Data
         protected FrontDataTransaction()
         {
         }
+
+        /// <summary>
+        /// Writes the transaction to the local transactions store.
+        /// </summary>
+        public void Save() => DiHelper.Container.Resolve<ILocalTransactionManager>().SaveTransaction(this);
 
         protected FrontDataTransaction(DateTime date)
             : this()

@@ -112,7 +112,9 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities
                                 0,
                                 0,
                                 ot.VatPercentage,
-                                ot.CalculatedVatPercentage);
+                                ot.CalculatedVatPercentage,
+                                0,
+                                0);
 
                             return new KeyValuePair<int, ILocalTaxInfo>(taxIndex, localTaxInfo);
                         }

@@ -21,7 +21,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
 		}
 
 		public AppliedCardDiscountItem([NotNull] IDiscountItem discount, [NotNull] IEnumerable<Pair<Guid, decimal>> discountSums)
-			: base(discount, discountSums)
+			: base(discount, discountSums, null)
 		{
 		}
 
@@ -39,7 +39,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
 			{
 				return new DiscountCardItem(
 					discountPercent,
-					Discount.AuthData.NullSafeConvertTo<AuthData>(),
+					((AuthData)Discount.AuthData).NullSafeConvertTo<Brarovo.Data.AuthData>(),
 					!Discount.Type.IsAutomatic,
 					Discount.Type.RmsDiscountType,
 					DiscountItemStatus.Applied,
@@ -52,7 +52,7 @@ namespace Brarovo.CashServer.Data.Entities.CashServerEntities.Discounts
 			// positive increase.
 			return new OrderIncrease(
 				-discountPercent,
-				Discount.AuthData.NullSafeConvertTo<AuthData>(),
+				((AuthData)Discount.AuthData).NullSafeConvertTo<Brarovo.Data.AuthData>(),
 				!Discount.Type.IsAutomatic,
 				Discount.Type.RmsDiscountType,
 				DiscountItemStatus.Applied,
