@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using JetBrains.Annotations;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data;
@@ -44,7 +45,7 @@ namespace Brarovo.CashServer.Data
 		/// </summary>
 		public bool IsMultipleOrdersPayment => Orders.Count > 1;
 
-		public ReadOnlyCollection<IBaseOrderEntity> Orders => ordersPaymentInfo.Orders;
+		public ReadOnlyCollection<IBaseOrderEntity> Orders => new ReadOnlyCollection<IBaseOrderEntity>(ordersPaymentInfo.Orders.ToList());
 
 		public decimal InitialSum { get; private set; }
 		[CanBeNull] public IPaymentType InitialPaymentType { get; private set; }

@@ -85,8 +85,8 @@ namespace Brarovo.CashServer.LinqToDB
             var databasesMap = new Dictionary<CashServerDatabase, ValueTuple<Type, ISqlCeUpdatableStorage>>
             {
                 { CashServerDatabase.Entities,       (typeof(EntitiesDataContext),                       new EntitiesStorage(HomePathHelper.EntitiesStoragePath, null, serializableConfigService)) },
-                { CashServerDatabase.ServerEvents,   (typeof(EventsDataContext),                  new ServerEventsStorage(HomePathHelper.EventsStorageRootPath)) },
-                { CashServerDatabase.TransactionEvents,  (typeof(TransactionsDataContext),   new TransactionsStorage(HomePathHelper.EventsStorageRootPath)) }
+                { CashServerDatabase.Events,   (typeof(EventsDataContext),                  new ServerEventsStorage(HomePathHelper.EventsStorageRootPath)) },
+                { CashServerDatabase.Transactions,  (typeof(TransactionsDataContext),   new TransactionsStorage(HomePathHelper.EventsStorageRootPath)) }
             };
 
             foreach (var databaseInformation in databasesMap)

@@ -90,7 +90,8 @@ namespace Brarovo.CashServer.LinqToDB.AdoNetHelpers
                 record.IsDBNull(ColumnIndices.FullAddressStreet)
                     ? null
                     : record.GetString(ColumnIndices.FullAddressStreet),
-                record.IsDBNull(ColumnIndices.FullAddressHouse) ? null : record.GetString(ColumnIndices.FullAddressHouse));
+                record.IsDBNull(ColumnIndices.FullAddressHouse) ? null : record.GetString(ColumnIndices.FullAddressHouse),
+                null);
         }
 
         /// <summary>
