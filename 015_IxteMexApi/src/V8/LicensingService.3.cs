@@ -16,6 +16,7 @@ namespace IxteMex.Api.V8
             Log = LogFactory.Instance.GetLogger<OperationServiceInternal>();
         }
 
+#if REPEAT_OF_LicensingService_LicensingService // a repeat: LicensingService.LicensingService is built in LicensingService.2.cs
         public LicensingService(IPluginHost plugin)
         {
             if (plugin == null)
@@ -23,7 +24,9 @@ namespace IxteMex.Api.V8
             
             this.plugin = plugin;
         }
+#endif
 
+#if REPEAT_OF_LicensingService_InitializeLifetimeService // a repeat: LicensingService.InitializeLifetimeService is built in LicensingService.2.cs
         /// <summary>
         /// Returning null gives this remoted object an unlimited lease, so the remoting lifetime
         /// manager does not collect it while plugins still hold a proxy.
@@ -32,7 +35,9 @@ namespace IxteMex.Api.V8
         {
             return null;
         }
+#endif
 
+#if REPEAT_OF_LicensingService_AcquireSlot // a repeat: LicensingService.AcquireSlot is built in LicensingService.2.cs
         public IDisposable AcquireSlot(int moduleId, Guid clientId)
         {
             try
@@ -56,12 +61,15 @@ namespace IxteMex.Api.V8
                 throw new Exceptions.InsufficientLicenseException("Cannot acquire slot for module {0} and client {1}: {2}.", moduleId, clientId, ex.Reason);
             }
         }
+#endif
 
+#if REPEAT_OF_LicensingService_IsEnabled // a repeat: LicensingService.IsEnabled is built in LicensingService.2.cs
         public bool IsEnabled(int moduleId)
         {
             // A module counts as enabled exactly when a license expire date exists for it,
             // whatever that date is.
             return ServiceFactory.Instance.License.GetModuleExpireDate(moduleId) != null;
         }
+#endif
     }
 }

@@ -88,6 +88,7 @@ namespace IxteMex.Api.V8
 			}
 		}
 
+#if REPEAT_OF_NotificationService_DeliveryOrderChanged // a repeat: NotificationService.DeliveryOrderChanged is built in NotificationService.11.cs
 		/// <summary>
 		/// The customer argument is always None here, so any customer data on the projected
 		/// delivery order is left out of this notification.
@@ -107,7 +108,9 @@ namespace IxteMex.Api.V8
                 }).RemotableForever();
 			}
 		}
+#endif
 
+#if REPEAT_OF_NotificationService_PriceCategoryChanged // a repeat: NotificationService.PriceCategoryChanged is built in NotificationService.11.cs
 		/// <summary>
 		/// Price categories come from ServerEntities; the pipeline matches
 		/// CompoundItemTemplateChanged.
@@ -125,7 +128,9 @@ namespace IxteMex.Api.V8
                 }).RemotableForever();
 			}
 		}
+#endif
 
+#if REPEAT_OF_NotificationService_DiscountTypeChanged // a repeat: NotificationService.DiscountTypeChanged is built in NotificationService.11.cs
 		/// <summary>
 		/// Discount types come from ServerEntities; the pipeline matches
 		/// CompoundItemTemplateChanged.
@@ -143,7 +148,9 @@ namespace IxteMex.Api.V8
                 }).RemotableForever();
 			}
 		}
+#endif
 
+#if REPEAT_OF_NotificationService_DiscountCardChanged // a repeat: NotificationService.DiscountCardChanged is built in NotificationService.11.cs
 		/// <summary>
 		/// The source type is written in full because IDiscountCard is aliased to the API type in
 		/// this file.
@@ -161,7 +168,9 @@ namespace IxteMex.Api.V8
                 }).RemotableForever();
 			}
 		}
+#endif
 
+#if REPEAT_OF_NotificationService_KitchenOrderChanged // a repeat: NotificationService.KitchenOrderChanged is built in NotificationService.11.cs
 		/// <summary>
 		/// Both kitchen order types are written in full because the server and API namespaces each
 		/// define an IKitchenOrder.
@@ -179,7 +188,9 @@ namespace IxteMex.Api.V8
                 }).RemotableForever();
 			}
 		}
+#endif
 
+#if REPEAT_OF_NotificationService_PreliminaryOrderChanged // a repeat: NotificationService.PreliminaryOrderChanged is built in NotificationService.11.cs
 		/// <summary>
 		/// Both preliminary order types are written in full because the server and API namespaces
 		/// each define an IPreliminaryOrder.
@@ -198,6 +209,7 @@ namespace IxteMex.Api.V8
                 }).RemotableForever();
 			}
 		}
+#endif
 		// ReSharper restore RedundantLambdaParameterType
 		#endregion
 	}

@@ -26,6 +26,7 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api;
   internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
   {
+#if REPEAT_OF_NotificationService_TaxCategoryChanged // a repeat: NotificationService.TaxCategoryChanged is built in NotificationService.2.2.cs
     /// <summary>
     /// Each property read builds a new pipeline; subscribers get nothing until the first change,
     /// since every property forwards only changes and replays no current state. The same order is
@@ -49,7 +50,9 @@ namespace IxteMex.Api.V8
           Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(TaxCategoryChanged)}”");
         })
         .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_CafeSessionChanged // a repeat: NotificationService.CafeSessionChanged is built in NotificationService.2.2.cs
     /// <summary>
     /// Cash sessions come from FrontEntities, while tax categories and waiter teams come from
     /// ServerEntities; a change on one side is never seen through the other.
@@ -66,7 +69,9 @@ namespace IxteMex.Api.V8
           Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(CafeSessionChanged)}”");
         })
         .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_WaiterTeamChanged // a repeat: NotificationService.WaiterTeamChanged is built in NotificationService.2.2.cs
     public IObservable<EntityChangedEventArgs<IWaiterTeam>> WaiterTeamChanged => ServiceFactory.Instance.ServerEntities
         .GetObserverableFor<Brarovo.CashServer.Services.Data.IWaiterTeam>()
         .ObserveOn(Scheduler.Default)
@@ -79,7 +84,9 @@ namespace IxteMex.Api.V8
           Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(WaiterTeamChanged)}”");
         })
         .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_ChangeSumChanged // a repeat: NotificationService.ChangeSumChanged is built in NotificationService.2.2.cs
     /// <summary>
     /// ChangeSumChangedInternal already carries the decimal amount, so no projection step is needed
     /// here.
@@ -94,7 +101,9 @@ namespace IxteMex.Api.V8
           Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(ChangeSumChanged)}”");
         })
         .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_ScreenChanged // a repeat: NotificationService.ScreenChanged is built in NotificationService.2.2.cs
     /// <summary>
     /// Screen changes come from the provider as API types already, so unlike the entity streams
     /// there is no Select before ObserveOn.
@@ -110,7 +119,9 @@ namespace IxteMex.Api.V8
           Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(ScreenChanged)}”");
         })
         .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_OrderBillCancelled // a repeat: NotificationService.OrderBillCancelled is built in NotificationService.2.2.cs
     /// <summary>
     /// The tuple element names are dropped in the CatchToLog type arguments; (IOrder, IUser) is the
     /// same type as the named tuple, so this still matches the property type.
@@ -126,7 +137,9 @@ namespace IxteMex.Api.V8
           Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(OrderBillCancelled)}”");
         })
         .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_ConnectionToMainTerminalChanged // a repeat: NotificationService.ConnectionToMainTerminalChanged is built in NotificationService.2.2.cs
     /// <summary>
     /// The bool is the new connection state as reported by the provider; only transitions are
     /// pushed, so a subscriber learns the current state at the first change.
@@ -142,7 +155,9 @@ namespace IxteMex.Api.V8
           Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(ConnectionToMainTerminalChanged)}”");
         })
         .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_StopListProductsRemainingAmountsChanged // a repeat: NotificationService.StopListProductsRemainingAmountsChanged is built in NotificationService.2.2.cs
     /// <summary>
     /// The stop-list payload is replaced by VoidValue before crossing to the add-on, so subscribers
     /// learn only that remaining amounts changed and must query the amounts themselves.
@@ -158,7 +173,9 @@ namespace IxteMex.Api.V8
           Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(StopListProductsRemainingAmountsChanged)}”");
         })
         .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_DeliverySettingsChanged // a repeat: NotificationService.DeliverySettingsChanged is built in NotificationService.2.2.cs
     /// <summary>
     /// The projection runs before ObserveOn, on the thread that raised the change, so a Projector
     /// failure surfaces through CatchToLog like any other error in the stream.
@@ -174,7 +191,9 @@ namespace IxteMex.Api.V8
           Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(DeliverySettingsChanged)}”");
         })
         .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_QuickMenuUpdated // a repeat: NotificationService.QuickMenuUpdated is built in NotificationService.2.2.cs
     /// <summary>
     /// Quick-label entities are reduced to VoidValue, so the add-on is told the quick menu changed
     /// but gets no entity or event type.
@@ -191,7 +210,9 @@ namespace IxteMex.Api.V8
           Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(QuickMenuUpdated)}”");
         })
         .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_ProductChanged // a repeat: NotificationService.ProductChanged is built in NotificationService.2.2.cs
     /// <summary>
     /// ProductChangedInternal emits API products directly, with no change type, so removals cannot
     /// be told apart from updates at this level.
@@ -206,7 +227,9 @@ namespace IxteMex.Api.V8
           Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(ProductChanged)}”");
         })
         .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_UserSessionChanged // a repeat: NotificationService.UserSessionChanged is built in NotificationService.2.2.cs
     /// <summary>
     /// Each notification carries the whole list of users in the session, not just the difference
     /// from the previous list.
@@ -221,7 +244,9 @@ namespace IxteMex.Api.V8
           Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(UserSessionChanged)}”");
         })
         .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_CurrentUserChanged // a repeat: NotificationService.CurrentUserChanged is built in NotificationService.2.2.cs
     /// <summary>
     /// CurrentUserChanged emits the user after the switch; UserChanged below reports edits to user
     /// entities together with an event type.
@@ -236,6 +261,7 @@ namespace IxteMex.Api.V8
           Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(CurrentUserChanged)}”");
         })
         .RemotableForever();
+#endif
 
     public IObservable<EntityChangedEventArgs<IUser>> UserChanged => UserChangedInternal
         .ObserveOn(Scheduler.Default)
@@ -263,6 +289,7 @@ namespace IxteMex.Api.V8
         })
         .RemotableForever();
 
+#if REPEAT_OF_NotificationService_RestaurantSectionChanged // a repeat: NotificationService.RestaurantSectionChanged is built in NotificationService.10.cs
     /// <summary>
     /// RestaurantSectionChangedInternal already yields API section arguments, so no Projector step
     /// is needed, unlike the tax category and waiter team streams.
@@ -277,5 +304,6 @@ namespace IxteMex.Api.V8
           Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(RestaurantSectionChanged)}”");
         })
         .RemotableForever();
+#endif
   }
 }

@@ -17,6 +17,7 @@ namespace IxteMex.Api.V8 {
     using IxteMexApiV8::IxteMex.Api;
     
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService {
+#if REPEAT_OF_NotificationService_OrderSplittedByCashRegisters // a repeat: NotificationService.OrderSplittedByCashRegisters is built in NotificationService.10.cs
         /// <summary>
         /// Each notification is created on first read and cached in its field, so every later read
         /// returns the same instance. The ?? check and assignment are not atomic, so two threads
@@ -25,6 +26,7 @@ namespace IxteMex.Api.V8 {
         /// </summary>
         INotification<(IOrder order, Guid[] splitOutOrderCashRegistries, IUser currentUser)> INotificationService.OrderSplittedByCashRegisters =>
             orderSplittedByCashRegisters ?? (orderSplittedByCashRegisters = new SerializableNotification<(IOrder order, Guid[] splitOutOrderCashRegistries, IUser currentUser)>(new RemotableFunc<IRemotableAction<(IOrder order, Guid[] splitOutOrderCashRegistries, IUser currentUser)>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters)));
+#endif
         
         /// <summary>
         /// Подписывает обработчик handler на событие <see cref="INotificationService.OrderSplittedByCashRegisters"/>.
@@ -34,6 +36,7 @@ namespace IxteMex.Api.V8 {
         public IDisposable SubscribeOnOrderSplittedByCashRegisters(IRemotableAction<(IOrder order, Guid[] splitOutOrderCashRegistries, IUser currentUser)> handler) => 
             provider.SubscribeOnOrderSplittedByCashRegisters(handler, plugin);
 
+#if REPEAT_OF_NotificationService_BeforeDeletePrintedItems // a repeat: NotificationService.BeforeDeletePrintedItems is built in NotificationService.10.cs
         /// <summary>
         /// Same lazy pattern as above. The payload carries both root items and modifier items, plus
         /// the deletion method, which the non-printed variant below lacks; handlers for the two
@@ -41,6 +44,7 @@ namespace IxteMex.Api.V8 {
         /// </summary>
         INotification<(IOrder order, IReadOnlyCollection<IOrderRootItem> orderRootItems, IReadOnlyCollection<IOrderModifierItem> orderModifierItems, IDeletionMethod deletionType, IUser removedBy, IViewManager viewManager)> INotificationService.BeforeDeletePrintedItems =>
             beforeDeletePrintedItems ?? (beforeDeletePrintedItems = new SerializableNotification<(IOrder order, IReadOnlyCollection<IOrderRootItem> orderRootItems, IReadOnlyCollection<IOrderModifierItem> orderModifierItems, IDeletionMethod deletionType, IUser removedBy, IViewManager viewManager)>(new RemotableFunc<IRemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> orderRootItems, IReadOnlyCollection<IOrderModifierItem> orderModifierItems, IDeletionMethod deletionType, IUser removedBy, IViewManager viewManager)>, IDisposable>(SubscribeOnBeforeDeletePrintedItems)));
+#endif
         
         /// <summary>
         /// Подписывает обработчик handler на событие <see cref="INotificationService.BeforeDeletePrintedItems"/>.

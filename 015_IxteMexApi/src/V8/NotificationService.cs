@@ -58,12 +58,14 @@ namespace IxteMex.Api.V8
             this.provider = provider;
         }
 
+#if REPEAT_OF_NotificationService_InitializeLifetimeService // a repeat: NotificationService.InitializeLifetimeService is built in NotificationService.9.cs
         public override object InitializeLifetimeService()
         {
             // A null lease means the remoting proxy handed to the add-on never expires, so live
             // subscriptions across the boundary are not cut off by a lifetime timeout.
             return null; // прокси
         }
+#endif
 
         /// <summary>
         /// SMS-sending and restriction changes carry no settings of their own, so each of them

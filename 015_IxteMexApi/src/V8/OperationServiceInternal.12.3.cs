@@ -25,6 +25,7 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_TryGetDishPrinter // a repeat: OperationServiceInternal.TryGetDishPrinter is built in OperationServiceInternal.10.2.cs
         IPrinterQueueRef IOperationServiceInternal.TryGetDishPrinter(IRestaurantSection section, bool checkIsConfigured)
         {
             // This id is repeated in the start and end trace lines so that both lines of one call
@@ -63,7 +64,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_Print // a repeat: OperationServiceInternal.Print is built in OperationServiceInternal.10.2.cs
         bool IOperationServiceInternal.Print(IPrinterQueueRef printer, Document document, bool checkIsCompleted)
         {
             var log = Guid.NewGuid();
@@ -93,7 +96,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_Print // a repeat: OperationServiceInternal.Print is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// This overload targets a printing device rather than a printer queue. Unlike the queue
         /// overload, it takes no checkIsCompleted flag, and the device is handed on without first
@@ -125,7 +130,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_OpenCashDrawer // a repeat: OperationServiceInternal.OpenCashDrawer is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// The cash drawer is opened through the printer queue it is attached to, so the queue is
         /// required.
@@ -152,7 +159,9 @@ namespace IxteMex.Api.V8
                 Log.Trace($"End method OpenCashDrawer from plugin “{plugin.Name}” ({log})");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetReceiptMarkup // a repeat: OperationServiceInternal.GetReceiptMarkup is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// All three arguments are mandatory. The markup is built from the cheque task, its
         /// extensions and the cash register.
@@ -187,7 +196,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_FormatDocumentOnPrintingDevice // a repeat: OperationServiceInternal.FormatDocumentOnPrintingDevice is built in OperationServiceInternal.10.2.cs
         Document IOperationServiceInternal.FormatDocumentOnPrintingDevice(IPrintingDeviceInfo printingDeviceInfo, Document documentMarkup)
         {
             Guid log = Guid.NewGuid();
@@ -213,7 +224,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetReportMarkupById // a repeat: OperationServiceInternal.GetReportMarkupById is built in OperationServiceInternal.10.2.cs
         Document IOperationServiceInternal.GetReportMarkupById(string reportId, ICashRegisterInfo cashRegister)
         {
             var log = Guid.NewGuid();
@@ -239,7 +252,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrintReceiptCheque // a repeat: OperationServiceInternal.PrintReceiptCheque is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// The cash register is identified by Guid, so no source lookup occurs and only the
         /// document is checked for null.
@@ -265,6 +280,7 @@ namespace IxteMex.Api.V8
                 Log.Trace($"End method PrintReceiptCheque from plugin “{plugin.Name}” ({log})");
             }
         }
+#endif
 
         /// <summary>
         /// Registers a callback that other add-ons can reach by service and operation name. The
@@ -309,6 +325,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_CallExternalOperation // a repeat: OperationServiceInternal.CallExternalOperation is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Invokes an operation registered by another add-on, identified by its plugin module id
         /// and its names. The request must not be null, but an empty array passes the checks. The
@@ -348,7 +365,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetExternalOperations // a repeat: OperationServiceInternal.GetExternalOperations is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Takes no arguments and needs no checks. It returns the module id and names of each
         /// registered external operation.
@@ -370,7 +389,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTransportSettings // a repeat: OperationServiceInternal.GetTransportSettings is built in OperationServiceInternal.10.2.cs
         ITransportSettings IOperationServiceInternal.GetTransportSettings()
         {
             Guid log = Guid.NewGuid();
@@ -390,6 +411,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
         void IOperationServiceInternal.ExecuteContinuousOperation(RemotableAction<IOperationService> continuousOperation)
         {
@@ -421,6 +443,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_TryGetCafeSessionByCashRegister // a repeat: OperationServiceInternal.TryGetCafeSessionByCashRegister is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// The cash register is required. The projected session is returned to the caller.
         /// </summary>
@@ -448,7 +471,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPaymentSystemKey // a repeat: OperationServiceInternal.GetPaymentSystemKey is built in OperationServiceInternal.10.2.cs
         string IOperationServiceInternal.GetPaymentSystemKey(IPaymentType paymentType)
         {
             var log = Guid.NewGuid();
@@ -474,7 +499,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_SendHrsCardTransactionToServer // a repeat: OperationServiceInternal.SendHrsCardTransactionToServer is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// All guest fields must be non-null, while empty strings pass the checks. The order is
         /// identified only by its Guid.
@@ -507,7 +534,9 @@ namespace IxteMex.Api.V8
                 Log.Trace($"End method SendHrsCardTransactionToServer from plugin “{plugin.Name}” ({log})");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPastOrder // a repeat: OperationServiceInternal.GetPastOrder is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Has no argument checks. Any Guid, including Guid.Empty, is passed straight to the
         /// lookup.
@@ -529,5 +558,6 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
     }
 }

@@ -27,6 +27,7 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_ClosePersonalSession // a repeat: OperationServiceInternal.ClosePersonalSession is built in OperationServiceInternal.11.2.cs
         bool IOperationServiceInternal.ClosePersonalSession(ICredentials credentials, IUser user)
         {
             // This id pairs the Start and End trace lines of one call. If the call throws, no End
@@ -67,7 +68,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetUserRoles // a repeat: OperationServiceInternal.GetUserRoles is built in OperationServiceInternal.11.2.cs
         IReadOnlyList<IRole> IOperationServiceInternal.GetUserRoles(IUser user)
         {
             var operationId = Guid.NewGuid();
@@ -105,6 +108,8 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByOrderRootItem // a repeat: OperationServiceInternal.GetAllergenGroupsByOrderRootItem is built in OperationServiceInternal.11.2.cs
 		IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByOrderRootItem(IOrderRootItem orderRootItem)
         {
             var operationId = Guid.NewGuid();
@@ -137,6 +142,8 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByProductIds // a repeat: OperationServiceInternal.GetAllergenGroupsByProductIds is built in OperationServiceInternal.11.2.cs
         IReadOnlyList<IAllergenGroup> IOperationServiceInternal.GetAllergenGroupsByProductIds(Guid[] productIds)
         {
             var operationId = Guid.NewGuid();
@@ -169,6 +176,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
         /// <summary>
         /// The callback receives the order together with an operation service and a view manager.
         /// </summary>
@@ -267,6 +275,7 @@ namespace IxteMex.Api.V8
                     operationId));
             }
         }
+#if REPEAT_OF_OperationServiceInternal_GetServerUrl // a repeat: OperationServiceInternal.GetServerUrl is built in OperationServiceInternal.11.2.cs
         string IOperationServiceInternal.GetServerUrl()
         {
             var operationId = Guid.NewGuid();
@@ -296,6 +305,8 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_SendDeliverySms // a repeat: OperationServiceInternal.SendDeliverySms is built in OperationServiceInternal.11.2.cs
         SmsSendingResultDto IOperationServiceInternal.SendDeliverySms(string phone, string message, int orderNumber, IDeliveryOrder deliveryOrder)
         {
             var operationId = Guid.NewGuid();
@@ -331,7 +342,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreateKitchenOrder // a repeat: OperationServiceInternal.CreateKitchenOrder is built in OperationServiceInternal.11.2.cs
         Guid IOperationServiceInternal.CreateKitchenOrder(KitchenOrderDto kitchenOrder, ICredentials credentials)
         {
             var operationId = Guid.NewGuid();
@@ -369,7 +382,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchenOrderItems // a repeat: OperationServiceInternal.DeleteKitchenOrderItems is built in OperationServiceInternal.11.2.cs
         void IOperationServiceInternal.DeleteKitchenOrderItems(IKitchenOrder kitchenOrder)
         {
             var operationId = Guid.NewGuid();
@@ -401,6 +416,8 @@ namespace IxteMex.Api.V8
                     operationId));
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_GetCurrentUser // a repeat: OperationServiceInternal.GetCurrentUser is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// This method has no extensionPoint guard, so it also works on a notification handler
         /// service.
@@ -430,6 +447,8 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_GetStrictAccordanceToScheduleUserRole // a repeat: OperationServiceInternal.GetStrictAccordanceToScheduleUserRole is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// Like GetUserRoles, this is available on any service; only a null user is rejected.
         /// </summary>
@@ -462,6 +481,8 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_CheckPermission // a repeat: OperationServiceInternal.CheckPermission is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// Both user and permission code are required; an empty code string is not rejected here.
         /// </summary>
@@ -501,6 +522,8 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_CheckPermissions // a repeat: OperationServiceInternal.CheckPermissions is built in OperationServiceInternal.11.2.cs
         bool IOperationServiceInternal.CheckPermissions(IUser user, string[] permissionCodes, PermissionsCheckMode checkMode, IRole role)
         {
             var operationId = Guid.NewGuid();
@@ -539,6 +562,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
         /// <summary>
         /// There is no extensionPoint guard, so buttons can be added from any service. Caption and
         /// callback are both required, though an empty caption is accepted.

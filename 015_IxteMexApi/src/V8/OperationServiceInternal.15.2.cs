@@ -197,6 +197,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_UpdatePaymentScreenButtonState // a repeat: OperationServiceInternal.UpdatePaymentScreenButtonState is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// Update payment screen button state.
 		/// </summary>
@@ -228,7 +229,9 @@ namespace IxteMex.Api.V8 {
 				Log.Trace($"End method UpdatePaymentScreenButtonState from plugin “{plugin.Name}” ({guid})");
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddStatusBarInfo // a repeat: OperationServiceInternal.AddStatusBarInfo is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// Добавить информацию в область StatusBar
 		/// </summary>
@@ -262,6 +265,7 @@ namespace IxteMex.Api.V8 {
 				return remotableDisposable;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Registers the custom rounding handler.
@@ -358,6 +362,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalCourier // a repeat: OperationServiceInternal.ChangeRideExternalCourier is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// Set external courier data for ride.
 		/// </summary>
@@ -391,6 +396,7 @@ namespace IxteMex.Api.V8 {
 			    Log.Trace($"End method ChangeRideExternalCourier from plugin “{plugin.Name}” ({guid})");
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Change ride status.
@@ -422,6 +428,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// Change ride external id.
 		/// </summary>
@@ -444,6 +451,7 @@ namespace IxteMex.Api.V8 {
 			    Log.Trace($"End method ChangeRideExternalId from plugin “{plugin.Name}” ({guid})");
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Получить информацию о поездке по ID доставки

@@ -228,6 +228,7 @@ namespace IxteMex.Api.V8 {
 
         #region External data
 
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateCustomData // a repeat: OperationServiceInternal.AddOrUpdateCustomData is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Custom data is keyed by plugin-supplied strings; both key and value must be non-null,
         /// and an existing key is overwritten.
@@ -247,7 +248,9 @@ namespace IxteMex.Api.V8 {
                 Log.Trace(string.Format("End method AddOrUpdateCustomData from plugin “{0}” ({1})", plugin.Name, callId));
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryRemoveCustomData // a repeat: OperationServiceInternal.TryRemoveCustomData is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Returns the delegated result, which is expected to be false when nothing was stored
         /// under the key.
@@ -267,7 +270,9 @@ namespace IxteMex.Api.V8 {
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetCustomData // a repeat: OperationServiceInternal.TryGetCustomData is built in OperationServiceInternal.12.2.cs
         string IOperationServiceInternal.TryGetCustomData(string key) {
             var callId = Guid.NewGuid();
             Log.Trace(string.Format("Start method TryGetCustomData from plugin “{0}” with argument(s) key=\"{1}\" ({2})", plugin.Name, key, callId));
@@ -283,7 +288,9 @@ namespace IxteMex.Api.V8 {
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ClearCustomData // a repeat: OperationServiceInternal.ClearCustomData is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Clears all custom data in one call; there is no argument to check, so only the
         /// extension-point rule applies.
@@ -301,7 +308,9 @@ namespace IxteMex.Api.V8 {
                 Log.Trace(string.Format("End method ClearCustomData from plugin “{0}” ({1})", plugin.Name, callId));
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetAllCustomData // a repeat: OperationServiceInternal.GetAllCustomData is built in OperationServiceInternal.12.2.cs
         IDictionary<string, string> IOperationServiceInternal.GetAllCustomData() {
             var callId = Guid.NewGuid();
             Log.Trace(string.Format("Start method GetAllCustomData from plugin “{0}” ({1})", plugin.Name, callId));
@@ -318,6 +327,7 @@ namespace IxteMex.Api.V8 {
                 return result;
             }
         }
+#endif
         #endregion
 
         /// <summary>

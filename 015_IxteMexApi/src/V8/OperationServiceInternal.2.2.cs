@@ -65,6 +65,7 @@ namespace IxteMex.Api.V8
             return ServiceFactory.Instance.FrontEntities.TryGet<IDeliveryOrderEntity>(deliveryOrder.Id);
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetCookingPlaceTypeSource // a repeat: OperationServiceInternal.GetCookingPlaceTypeSource is built in OperationServiceInternal.13.cs
         /// <summary>
         /// Cooking place types are resolved from ServerEntities. Each Get/TryGet pair below follows
         /// one rule: Get throws EntityNotFoundException, TryGet returns null, and both throw
@@ -83,7 +84,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetCookingPlaceTypeSource // a repeat: OperationServiceInternal.TryGetCookingPlaceTypeSource is built in OperationServiceInternal.13.cs
         internal Brarovo.CashServer.Services.Data.ICookingPlaceType TryGetCookingPlaceTypeSource(ICookingPlaceType cookingPlaceType)
         {
             if (cookingPlaceType == null)
@@ -92,7 +95,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICookingPlaceType>(cookingPlaceType.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPriceCategorySource // a repeat: OperationServiceInternal.GetPriceCategorySource is built in OperationServiceInternal.11.3.cs
         internal Brarovo.CashServer.Services.Data.IClientPriceCategory GetPriceCategorySource(IPriceCategory priceCategory)
         {
             if (priceCategory == null)
@@ -106,7 +111,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPriceCategorySource // a repeat: OperationServiceInternal.TryGetPriceCategorySource is built in OperationServiceInternal.13.cs
         internal Brarovo.CashServer.Services.Data.IClientPriceCategory TryGetPriceCategorySource(IPriceCategory priceCategory)
         {
             if (priceCategory == null)
@@ -115,7 +122,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IClientPriceCategory>(priceCategory.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetDiscountTypeSource // a repeat: OperationServiceInternal.GetDiscountTypeSource is built in OperationServiceInternal.11.3.cs
         internal Brarovo.CashServer.Services.Data.IBaseDiscountType GetDiscountTypeSource(IDiscountType discountType)
         {
             if (discountType == null)
@@ -129,7 +138,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetDiscountTypeSource // a repeat: OperationServiceInternal.TryGetDiscountTypeSource is built in OperationServiceInternal.13.cs
         internal Brarovo.CashServer.Services.Data.IBaseDiscountType TryGetDiscountTypeSource(IDiscountType discountType)
         {
             if (discountType == null)
@@ -138,7 +149,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IBaseDiscountType>(discountType.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetDiscountCardSource // a repeat: OperationServiceInternal.GetDiscountCardSource is built in OperationServiceInternal.14.cs
         internal Brarovo.CashServer.Services.Data.IDiscountCard GetDiscountCardSource(IDiscountCard discountCard)
         {
             if (discountCard == null)
@@ -152,7 +165,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetDiscountCardSource // a repeat: OperationServiceInternal.TryGetDiscountCardSource is built in OperationServiceInternal.14.cs
         internal Brarovo.CashServer.Services.Data.IDiscountCard TryGetDiscountCardSource(IDiscountCard discountCard)
         {
             if (discountCard == null)
@@ -161,7 +176,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDiscountCard>(discountCard.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetKitchenOrderSource // a repeat: OperationServiceInternal.GetKitchenOrderSource is built in OperationServiceInternal.11.2.cs
         internal Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder GetKitchenOrderSource(IKitchenOrder kitchenOrder)
         {
             if (kitchenOrder == null)
@@ -177,7 +194,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchenOrderSource // a repeat: OperationServiceInternal.TryGetKitchenOrderSource is built in OperationServiceInternal.14.cs
         internal Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder TryGetKitchenOrderSource(IKitchenOrder kitchenOrder)
         {
             if (kitchenOrder == null)
@@ -186,7 +205,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder>(kitchenOrder.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetProductStocksListSource // a repeat: OperationServiceInternal.GetProductStocksListSource is built in OperationServiceInternal.14.cs
         internal IProductStocksContainer GetProductStocksListSource(IProductStocksList productStocksList)
         {
             if (productStocksList == null)
@@ -204,7 +225,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetProductStocksListSource // a repeat: OperationServiceInternal.TryGetProductStocksListSource is built in OperationServiceInternal.14.cs
         internal IProductStocksContainer TryGetProductStocksListSource(IProductStocksList productStocksList)
         {
             if (productStocksList == null)
@@ -213,7 +236,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.FrontEntities.TryGet<IProductStocksContainer>(productStocksList.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetDeliveryCancelCauseSource // a repeat: OperationServiceInternal.GetDeliveryCancelCauseSource is built in OperationServiceInternal.14.cs
         internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause GetDeliveryCancelCauseSource(IDeliveryCancelCause deliveryCancelCause)
         {
             if (deliveryCancelCause == null)
@@ -227,7 +252,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetDeliveryCancelCauseSource // a repeat: OperationServiceInternal.TryGetDeliveryCancelCauseSource is built in OperationServiceInternal.14.cs
         internal Brarovo.CashServer.Services.Data.IDeliveryCancelCause TryGetDeliveryCancelCauseSource(IDeliveryCancelCause deliveryCancelCause)
         {
             if (deliveryCancelCause == null)
@@ -236,7 +263,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDeliveryCancelCause>(deliveryCancelCause.Id);
         }
+#endif
         
+#if REPEAT_OF_OperationServiceInternal_GetReserveSource // a repeat: OperationServiceInternal.GetReserveSource is built in OperationServiceInternal.10.3.cs
         internal Brarovo.CashServer.Services.Data.IReserveEntity GetReserveSource(IReserve reserve)
         {
             if (reserve == null)
@@ -252,7 +281,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetReserveSource // a repeat: OperationServiceInternal.TryGetReserveSource is built in OperationServiceInternal.14.cs
         internal Brarovo.CashServer.Services.Data.IReserveEntity TryGetReserveSource(IReserve reserve)
         {
             if (reserve == null)
@@ -261,7 +292,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.IReserveEntity>(reserve.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetRegionSource // a repeat: OperationServiceInternal.GetRegionSource is built in OperationServiceInternal.14.cs
         internal Brarovo.CashServer.Services.Data.IRegion GetRegionSource(IRegion region)
         {
             if (region == null)
@@ -275,7 +308,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRegionSource // a repeat: OperationServiceInternal.TryGetRegionSource is built in OperationServiceInternal.14.cs
         internal Brarovo.CashServer.Services.Data.IRegion TryGetRegionSource(IRegion region)
         {
             if (region == null)
@@ -284,7 +319,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRegion>(region.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCitySource // a repeat: OperationServiceInternal.GetCitySource is built in OperationServiceInternal.14.cs
         internal Brarovo.CashServer.Services.Data.ICity GetCitySource(ICity city)
         {
             if (city == null)
@@ -298,7 +335,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetCitySource // a repeat: OperationServiceInternal.TryGetCitySource is built in OperationServiceInternal.14.cs
         internal Brarovo.CashServer.Services.Data.ICity TryGetCitySource(ICity city)
         {
             if (city == null)
@@ -307,7 +346,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICity>(city.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetStreetSource // a repeat: OperationServiceInternal.GetStreetSource is built in OperationServiceInternal.14.cs
         internal Brarovo.CashServer.Services.Data.IStreetEntity GetStreetSource(IStreet street)
         {
             if (street == null)
@@ -323,7 +364,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetStreetSource // a repeat: OperationServiceInternal.TryGetStreetSource is built in OperationServiceInternal.14.cs
         internal Brarovo.CashServer.Services.Data.IStreetEntity TryGetStreetSource(IStreet street)
         {
             if (street == null)
@@ -332,7 +375,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.IStreetEntity>(street.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetClientSource // a repeat: OperationServiceInternal.GetClientSource is built in OperationServiceInternal.11.3.cs
         internal Brarovo.CashServer.Services.Data.ICustomerEntity GetClientSource(IClient client)
         {
             if (client == null)
@@ -348,7 +393,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetClientSource // a repeat: OperationServiceInternal.TryGetClientSource is built in ApiObjectsCommon.generated.cs
         /// <summary>
         /// Returns null when no customer has this id. Callers must handle null, unlike with
         /// GetClientSource.
@@ -361,7 +408,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.CommonEntities.TryGet<Brarovo.CashServer.Services.Data.ICustomerEntity>(client.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetMarketingSourceSource // a repeat: OperationServiceInternal.GetMarketingSourceSource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.IMarketingSource GetMarketingSourceSource(IMarketingSource marketingSource)
         {
             if (marketingSource == null)
@@ -376,7 +425,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetMarketingSourceSource // a repeat: OperationServiceInternal.TryGetMarketingSourceSource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.IMarketingSource TryGetMarketingSourceSource(IMarketingSource marketingSource)
         {
             if (marketingSource == null)
@@ -385,7 +436,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IMarketingSource>(marketingSource.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetSurveyItemSource // a repeat: OperationServiceInternal.GetSurveyItemSource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem GetSurveyItemSource(ISurveyItem surveyItem)
         {
             if (surveyItem == null)
@@ -399,7 +452,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetSurveyItemSource // a repeat: OperationServiceInternal.TryGetSurveyItemSource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.Survey.ISurveyItem TryGetSurveyItemSource(ISurveyItem surveyItem)
         {
             if (surveyItem == null)
@@ -408,7 +463,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.Survey.ISurveyItem>(surveyItem.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPaymentTypeSource // a repeat: OperationServiceInternal.GetPaymentTypeSource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.IPaymentType GetPaymentTypeSource(IPaymentType paymentType)
         {
             if (paymentType == null)
@@ -424,7 +481,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPaymentTypeSource // a repeat: OperationServiceInternal.TryGetPaymentTypeSource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.IPaymentType TryGetPaymentTypeSource(IPaymentType paymentType)
         {
             if (paymentType == null)
@@ -433,7 +492,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPaymentType>(paymentType.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetDonationTypeSource // a repeat: OperationServiceInternal.GetDonationTypeSource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.IDonationType GetDonationTypeSource(IDonationType donationType)
         {
             if (donationType == null)
@@ -447,7 +508,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetDonationTypeSource // a repeat: OperationServiceInternal.TryGetDonationTypeSource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.IDonationType TryGetDonationTypeSource(IDonationType donationType)
         {
             if (donationType == null)
@@ -456,7 +519,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IDonationType>(donationType.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTaxCategorySource // a repeat: OperationServiceInternal.GetTaxCategorySource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.ITaxCategory GetTaxCategorySource(ITaxCategory taxCategory)
         {
             if (taxCategory == null)
@@ -470,7 +535,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetTaxCategorySource // a repeat: OperationServiceInternal.TryGetTaxCategorySource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.ITaxCategory TryGetTaxCategorySource(ITaxCategory taxCategory)
         {
             if (taxCategory == null)
@@ -479,7 +546,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITaxCategory>(taxCategory.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterInfoSource // a repeat: OperationServiceInternal.GetCashRegisterInfoSource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.ICashRegister GetCashRegisterInfoSource(ICashRegisterInfo cashRegisterInfo)
         {
             if (cashRegisterInfo == null)
@@ -495,7 +564,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetCashRegisterInfoSource // a repeat: OperationServiceInternal.TryGetCashRegisterInfoSource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.ICashRegister TryGetCashRegisterInfoSource(ICashRegisterInfo cashRegisterInfo)
         {
             if (cashRegisterInfo == null)
@@ -504,7 +575,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ICashRegister>(cashRegisterInfo.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPrintingDeviceInfoSource // a repeat: OperationServiceInternal.GetPrintingDeviceInfoSource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.IPrintingDevice GetPrintingDeviceInfoSource(IPrintingDeviceInfo printingDeviceInfo)
         {
             if (printingDeviceInfo == null)
@@ -519,7 +592,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPrintingDeviceInfoSource // a repeat: OperationServiceInternal.TryGetPrintingDeviceInfoSource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.IPrintingDevice TryGetPrintingDeviceInfoSource(IPrintingDeviceInfo printingDeviceInfo)
         {
             if (printingDeviceInfo == null)
@@ -528,7 +603,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IPrintingDevice>(printingDeviceInfo.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCafeSessionSource // a repeat: OperationServiceInternal.GetCafeSessionSource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.ICafeSession GetCafeSessionSource(ICafeSession cafeSession)
         {
             if (cafeSession == null)
@@ -543,7 +620,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetCafeSessionSource // a repeat: OperationServiceInternal.TryGetCafeSessionSource is built in ApiObjectsCommon.generated.cs
         internal Brarovo.CashServer.Services.Data.ICafeSession TryGetCafeSessionSource(ICafeSession cafeSession)
         {
             if (cafeSession == null)
@@ -552,7 +631,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.ICafeSession>(cafeSession.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetOuterEconomicActivityNomenclatureCodeSource // a repeat: OperationServiceInternal.GetOuterEconomicActivityNomenclatureCodeSource is built in OperationServiceInternal.15.cs
         internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode GetOuterEconomicActivityNomenclatureCodeSource(IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
         {
             if (outerEconomicActivityNomenclatureCode == null)
@@ -567,7 +648,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetOuterEconomicActivityNomenclatureCodeSource // a repeat: OperationServiceInternal.TryGetOuterEconomicActivityNomenclatureCodeSource is built in OperationServiceInternal.15.cs
         internal Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode TryGetOuterEconomicActivityNomenclatureCodeSource(IOuterEconomicActivityNomenclatureCode outerEconomicActivityNomenclatureCode)
         {
             if (outerEconomicActivityNomenclatureCode == null)
@@ -576,7 +659,9 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode>(outerEconomicActivityNomenclatureCode.Id);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetWaiterTeamSource // a repeat: OperationServiceInternal.GetWaiterTeamSource is built in OperationServiceInternal.15.cs
         internal Brarovo.CashServer.Services.Data.IWaiterTeam GetWaiterTeamSource(IWaiterTeam waiterTeam)
         {
             if (waiterTeam == null)
@@ -592,7 +677,9 @@ namespace IxteMex.Api.V8
             }
             return source;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetWaiterTeamSource // a repeat: OperationServiceInternal.TryGetWaiterTeamSource is built in OperationServiceInternal.15.cs
         internal Brarovo.CashServer.Services.Data.IWaiterTeam TryGetWaiterTeamSource(IWaiterTeam waiterTeam)
         {
             if (waiterTeam == null)
@@ -601,9 +688,11 @@ namespace IxteMex.Api.V8
             }
             return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IWaiterTeam>(waiterTeam.Id);
         }
+#endif
 
         #region IOperationService Members
 
+#if REPEAT_OF_OperationServiceInternal_TryGetUserById // a repeat: OperationServiceInternal.TryGetUserById is built in OperationServiceInternal.15.cs
         /// <summary>
         /// Выполняет поиск сущности по идентификатору.
         /// </summary>
@@ -619,7 +708,9 @@ namespace IxteMex.Api.V8
             // lookups.
             return new Projector().CreateFrom(user);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetUserById // a repeat: OperationServiceInternal.GetUserById is built in OperationServiceInternal.15.cs
         /// <summary>
         /// Выполняет поиск сущности по идентификатору.
         /// </summary>
@@ -637,7 +728,9 @@ namespace IxteMex.Api.V8
             }
             return user;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRoleById // a repeat: OperationServiceInternal.TryGetRoleById is built in OperationServiceInternal.15.cs
         /// <summary>
         /// Выполняет поиск сущности по идентификатору.
         /// </summary>
@@ -650,7 +743,9 @@ namespace IxteMex.Api.V8
             var role = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(id);
             return new Projector().CreateFrom(role);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetRoleById // a repeat: OperationServiceInternal.GetRoleById is built in OperationServiceInternal.15.cs
         /// <summary>
         /// Выполняет поиск сущности по идентификатору.
         /// </summary>
@@ -668,7 +763,9 @@ namespace IxteMex.Api.V8
             }
             return role;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetTableById // a repeat: OperationServiceInternal.TryGetTableById is built in OperationServiceInternal.15.cs
         /// <summary>
         /// Выполняет поиск сущности по идентификатору.
         /// </summary>
@@ -681,7 +778,9 @@ namespace IxteMex.Api.V8
             var table = ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(id);
             return new Projector().CreateFrom(table);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTableById // a repeat: OperationServiceInternal.GetTableById is built in OperationServiceInternal.15.cs
         /// <summary>
         /// Выполняет поиск сущности по идентификатору.
         /// </summary>
@@ -699,6 +798,7 @@ namespace IxteMex.Api.V8
             }
             return table;
         }
+#endif
 
         #endregion
     }

@@ -282,6 +282,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Deletes the order as the user identified by the credentials.
         /// </summary>
@@ -343,6 +344,7 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Cancels the reserve for the given reason as the user identified by the credentials; the
@@ -440,6 +442,7 @@ namespace IxteMex.Api.V8
             }
         }
         
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Reports whether every cafe session is open. It is not the negation of
         /// IsAllCafeSessionsClosed, because a mix of open and closed sessions makes both false.
@@ -473,7 +476,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Reports whether every cafe session is closed; see IsAllCafeSessionsOpen for the mixed
         /// case.
@@ -507,7 +512,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Reports whether the front runs with more than one cash register.
         /// </summary>
@@ -540,7 +547,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
         
+#if REPEAT_OF_OperationServiceInternal_GetOrderItemProductGroups // a repeat: OperationServiceInternal.GetOrderItemProductGroups is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Returns the order's cooking items grouped by product group, as a list of lists.
         /// </summary>
@@ -582,7 +591,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrders // a repeat: OperationServiceInternal.GetPreliminaryOrders is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Returns every pre-order, projected into the API model.
         /// </summary>
@@ -621,7 +632,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderById // a repeat: OperationServiceInternal.GetPreliminaryOrderById is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Fetches a pre-order by id. This is the strict variant; its counterpart
         /// TryGetPreliminaryOrderById differs only in the core call it makes.
@@ -655,7 +668,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPreliminaryOrderById // a repeat: OperationServiceInternal.TryGetPreliminaryOrderById is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// The tolerant variant of GetPreliminaryOrderById; the core result is projected as it is.
         /// </summary>
@@ -688,7 +703,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreatePreliminaryOrder // a repeat: OperationServiceInternal.CreatePreliminaryOrder is built in OperationServiceInternal.11.3.cs
         /// <summary>
         /// Creates a pre-order from the given number, origin name and products. Only products is
         /// required; number and originName are passed on even when null.
@@ -734,5 +751,6 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
     }
 }

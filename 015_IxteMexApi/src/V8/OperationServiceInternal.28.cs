@@ -12,6 +12,7 @@ namespace IxteMex.Api.V8
 	using IxteMexApiV8::IxteMex.Api;
 	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
+#if REPEAT_OF_OperationServiceInternal_ProcessPrepay // a repeat: OperationServiceInternal.ProcessPrepay is built in OperationServiceInternal.11.3.cs
 		/// <summary>
 		/// This entry point validates, licenses, traces and counts a plugin request, then passes it
 		/// on to ProcessPrepay with server-side order and user entities. chequeAdditionalInfo and
@@ -61,6 +62,7 @@ namespace IxteMex.Api.V8
 			if (isTraceEnabled) Log.Trace(String.Concat("End method ProcessPrepay from plugin “", this.plugin.Name, "” (", guid, ")"));
 			}
 		}
+#endif
 
 		/// <summary>
 		/// This reverses a payment on an order. isReturnUnfiscalWhenCannotReturnFiscal is passed
@@ -233,6 +235,7 @@ namespace IxteMex.Api.V8
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_CloseCafeSession // a repeat: OperationServiceInternal.CloseCafeSession is built in OperationServiceInternal.10.2.cs
 		void IOperationServiceInternal.CloseCafeSession(IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
 		{
 		bool isTraceEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -250,7 +253,9 @@ namespace IxteMex.Api.V8
 			if (isTraceEnabled) Log.Trace(String.Concat("End method CloseCafeSession from plugin “", this.plugin.Name, "” (", guid, ")"));
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminalCafeSessionCashSum // a repeat: OperationServiceInternal.GetHostTerminalCafeSessionCashSum is built in OperationServiceInternal.10.2.cs
 		/// <summary>
 		/// No credentials are taken and no user is resolved. The result is a decimal cash total
 		/// returned as is, and it is traced only when trace logging is on.
@@ -275,7 +280,9 @@ namespace IxteMex.Api.V8
 				return result;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetBillPrinter // a repeat: OperationServiceInternal.TryGetBillPrinter is built in OperationServiceInternal.10.2.cs
 		/// <summary>
 		/// Needs neither credentials nor a license bit. Only the extension-point rule applies.
 		/// </summary>
@@ -302,5 +309,6 @@ namespace IxteMex.Api.V8
 				return result;
 			}
 		}
+#endif
 	}
 }

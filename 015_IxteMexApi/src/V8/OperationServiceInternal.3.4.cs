@@ -71,6 +71,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_GetProductByBarcode // a repeat: OperationServiceInternal.GetProductByBarcode is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// The core product is converted into a V8 plugin model. The same barcode string and
 		/// includeDeleted flag are passed through unchanged.
@@ -84,7 +85,9 @@ namespace IxteMex.Api.V8 {
 			using (PreventDisposing())
 				return new V8.Data.Projector().CreateFrom(GetProductByBarcode(barcode, includeDeleted));
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalCourier // a repeat: OperationServiceInternal.ChangeRideExternalCourier is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// Delivery ride changes run under the user resolved from the credentials. No check is made
 		/// on the courier fields, so null strings go to the core as given.
@@ -102,7 +105,9 @@ namespace IxteMex.Api.V8 {
 				ChangeRideExternalCourier(user, rideId, courierName, courierPhone, courierComment);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideStatus // a repeat: OperationServiceInternal.ChangeRideStatus is built in OperationServiceInternal.12.2.cs
 		void IOperationServiceInternal.ChangeRideStatus(Guid rideId, RideStatus newStatus, string statusDetails, ICredentials credentials) {
 
 			if (credentials == null) {
@@ -114,7 +119,9 @@ namespace IxteMex.Api.V8 {
 				ChangeRideStatus(user, rideId, newStatus, statusDetails);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// No argument checks and no credentials are involved. The id and the external id are
 		/// forwarded as given.
@@ -124,7 +131,9 @@ namespace IxteMex.Api.V8 {
 			using (PreventDisposing())
 				ChangeRideExternalId(rideId, externalId);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRideByDeliveryOrderId // a repeat: OperationServiceInternal.TryGetRideByDeliveryOrderId is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// A Try method: the result of the core lookup is returned directly, without projection.
 		/// </summary>
@@ -133,7 +142,9 @@ namespace IxteMex.Api.V8 {
 			using (PreventDisposing())
 				return TryGetRideByDeliveryOrderId(orderId);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetWaiterTeamForUser // a repeat: OperationServiceInternal.TryGetWaiterTeamForUser is built in OperationServiceInternal.12.2.cs
 		IxteMexApiV8::IxteMex.Api.Data.Device.IWaiterTeam IOperationServiceInternal.TryGetWaiterTeamForUser(IxteMexApiV8::IxteMex.Api.Data.Security.IUser user) {
 
 			if (user == null) {
@@ -146,6 +157,7 @@ namespace IxteMex.Api.V8 {
 			using (PreventDisposing())
 				return new V8.Data.Projector().CreateFrom(TryGetWaiterTeamForUser(userSource));
 		}
+#endif
 
 		/// <summary>
 		/// Registers a plugin callback that builds e-invoice order items. The callback receives the
@@ -175,6 +187,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchevaldeNexternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchevaldeNexternalData is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// The key, the value and the order must all be non-null. Only mutating calls are logged.
 		/// Reads such as TryGetKitchevaldeNexternalDataByKey are not.
@@ -202,7 +215,9 @@ namespace IxteMex.Api.V8 {
 				AddOrUpdateKitchevaldeNexternalData(orderSource, key, value, isPublic);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchevaldeNexternalData // a repeat: OperationServiceInternal.DeleteKitchevaldeNexternalData is built in OperationServiceInternal.12.2.cs
 		void IOperationServiceInternal.DeleteKitchevaldeNexternalData(IKitchenOrder order, string key) {
 
 			if (order == null) {
@@ -219,7 +234,9 @@ namespace IxteMex.Api.V8 {
 				DeleteKitchevaldeNexternalData(orderSource, key);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.12.2.cs
 		string IOperationServiceInternal.TryGetKitchevaldeNexternalDataByKey(IKitchenOrder order, string key) {
 
 			if (order == null) {
@@ -234,7 +251,9 @@ namespace IxteMex.Api.V8 {
 			using (PreventDisposing())
 				return TryGetKitchevaldeNexternalDataByKey(orderSource, key);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchenOrderItemExternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchenOrderItemExternalData is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// Item-level data is addressed by baseOrderItemId inside the mapped order. The Guid itself
 		/// is not validated here.
@@ -259,7 +278,9 @@ namespace IxteMex.Api.V8 {
 				AddOrUpdateKitchenOrderItemExternalData(orderSource, baseOrderItemId, key, value, isPublic);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchenOrderItemExternalData // a repeat: OperationServiceInternal.DeleteKitchenOrderItemExternalData is built in OperationServiceInternal.12.2.cs
 		void IOperationServiceInternal.DeleteKitchenOrderItemExternalData(IKitchenOrder order, Guid baseOrderItemId, string key) {
 
 			if (order == null) {
@@ -276,7 +297,9 @@ namespace IxteMex.Api.V8 {
 				DeleteKitchenOrderItemExternalData(orderSource, baseOrderItemId, key);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchenOrderItemExternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey is built in OperationServiceInternal.12.2.cs
 		string IOperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey(IKitchenOrder order, Guid baseOrderItemId, string key) {
 
 			if (order == null) {
@@ -291,7 +314,9 @@ namespace IxteMex.Api.V8 {
 			using (PreventDisposing())
 				return TryGetKitchenOrderItemExternalDataByKey(orderSource, baseOrderItemId, key);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetKitchenOrderItemAllExternalData // a repeat: OperationServiceInternal.GetKitchenOrderItemAllExternalData is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// publicDataOnly is forwarded to the core, which decides the filtering. The list comes
 		/// back without projection.
@@ -306,7 +331,9 @@ namespace IxteMex.Api.V8 {
 			using (PreventDisposing())
 				return GetKitchenOrderItemAllExternalData(orderSource, baseOrderItemId, publicDataOnly);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetKitchenOrderAllExternalData // a repeat: OperationServiceInternal.GetKitchenOrderAllExternalData is built in OperationServiceInternal.12.2.cs
 		IReadOnlyList<string> IOperationServiceInternal.GetKitchenOrderAllExternalData(IKitchenOrder order, bool publicDataOnly) {
 
 			if (order == null) {
@@ -317,7 +344,9 @@ namespace IxteMex.Api.V8 {
 			using (PreventDisposing())
 				return GetKitchenOrderAllExternalData(orderSource, publicDataOnly);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateExternalKitchenOrderTab // a repeat: OperationServiceInternal.AddOrUpdateExternalKitchenOrderTab is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// The external tab name is passed to AddOrUpdateKitchenOrderTab. The interface method name
 		/// differs from the core method it calls.
@@ -338,7 +367,9 @@ namespace IxteMex.Api.V8 {
 				AddOrUpdateKitchenOrderTab(orderSource, tabName);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteExternalKitchenOrderTab // a repeat: OperationServiceInternal.DeleteExternalKitchenOrderTab is built in OperationServiceInternal.12.2.cs
 		void IOperationServiceInternal.DeleteExternalKitchenOrderTab(IKitchenOrder order) {
 
 			if (order == null) {
@@ -351,7 +382,9 @@ namespace IxteMex.Api.V8 {
 				DeleteKitchenOrderTab(orderSource);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangeGroupMainTerminal // a repeat: OperationServiceInternal.ChangeGroupMainTerminal is built in OperationServiceInternal.12.2.cs
 		void IOperationServiceInternal.ChangeGroupMainTerminal(ITerminal newTerminal, ICredentials credentials) {
 
 			if (credentials == null) {
@@ -376,7 +409,9 @@ namespace IxteMex.Api.V8 {
 			using (PreventDisposing())
 				ChangeGroupMainTerminal(GetUser(credentials), terminalSource);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateCustomData // a repeat: OperationServiceInternal.AddOrUpdateCustomData is built in OperationServiceInternal.12.2.cs
 		void IOperationServiceInternal.AddOrUpdateCustomData(string key, string value) {
 
 			if (key == null) {
@@ -401,7 +436,9 @@ namespace IxteMex.Api.V8 {
 				AddOrUpdateCustomData(key, value);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryRemoveCustomData // a repeat: OperationServiceInternal.TryRemoveCustomData is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// Returns the core result unchanged. Only the key is checked for null here, and whether
 		/// the key existed is decided by the core.
@@ -424,7 +461,9 @@ namespace IxteMex.Api.V8 {
 				return TryRemoveCustomData(key);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetCustomData // a repeat: OperationServiceInternal.TryGetCustomData is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// This read is rejected from notification handlers just like the writes, unlike the
 		/// kitchen-order external-data reads, which have no such check.
@@ -447,7 +486,9 @@ namespace IxteMex.Api.V8 {
 				return TryGetCustomData(key);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ClearCustomData // a repeat: OperationServiceInternal.ClearCustomData is built in OperationServiceInternal.12.2.cs
 		void IOperationServiceInternal.ClearCustomData() {
 
 			if (extensionPoint != ExtensionPoints.__Now) {
@@ -462,7 +503,9 @@ namespace IxteMex.Api.V8 {
 				ClearCustomData();
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetAllCustomData // a repeat: OperationServiceInternal.GetAllCustomData is built in OperationServiceInternal.12.2.cs
 		IDictionary<string, string> IOperationServiceInternal.GetAllCustomData() {
 
 			if (extensionPoint != ExtensionPoints.__Now) {
@@ -477,7 +520,9 @@ namespace IxteMex.Api.V8 {
 				return GetAllCustomData();
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminalRestaurantSections // a repeat: OperationServiceInternal.GetHostTerminalRestaurantSections is built in OperationServiceInternal.12.2.cs
 		/// <summary>
 		/// Each core section is projected into a plugin model, and the results are materialized
 		/// with ToList while the guard is still held, so no projection runs after the guard is
@@ -491,7 +536,9 @@ namespace IxteMex.Api.V8 {
 				return GetHostTerminalRestaurantSections().Select(e => projector.CreateFrom(e)).ToList();
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.12.2.cs
 		PostResult IOperationServiceInternal.OpenCashRegisterSession(ICashRegisterInfo cashRegister, ICredentials credentials) {
 
 			if (credentials == null) {
@@ -518,7 +565,9 @@ namespace IxteMex.Api.V8 {
 				return OpenCashRegisterSession(cashier, cashRegisterSource);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.12.2.cs
 		PostResult IOperationServiceInternal.DoZReport(ICashRegisterInfo cashRegister, bool printCashRegisterTape, ICredentials credentials) {
 
 			if (credentials == null) {
@@ -538,7 +587,9 @@ namespace IxteMex.Api.V8 {
 				return DoZReport(cashier, cashRegisterSource, printCashRegisterTape);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.17.2.cs
 		void IOperationServiceInternal.CashRegisterOpenDrawer(ICashRegisterInfo cashRegister, bool ignoreSuspending, ICredentials credentials) {
 
 			if (credentials == null) {
@@ -558,7 +609,9 @@ namespace IxteMex.Api.V8 {
 				CashRegisterOpenDrawer(cashier, cashRegisterSource, ignoreSuspending);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.17.2.cs
 		bool IOperationServiceInternal.CashRegisterDrawerIsOpened(ICashRegisterInfo cashRegister, ICredentials credentials) {
 
 			if (credentials == null) {
@@ -584,7 +637,9 @@ namespace IxteMex.Api.V8 {
 				return CashRegisterDrawerIsOpened(cashier, cashRegisterSource);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.17.2.cs
 		CashRegisterStatus IOperationServiceInternal.GetCashRegisterStatus(ICashRegisterInfo cashRegister, IReadOnlyList<CashRegisterStatusField> statusFields, ICredentials credentials) {
 
 			if (credentials == null) {
@@ -607,7 +662,9 @@ namespace IxteMex.Api.V8 {
 			using (PreventDisposing())
 				return GetCashRegisterStatus(GetUser(credentials), cashRegisterSource, statusFields);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.17.2.cs
 		QueryInfoResult IOperationServiceInternal.GetQueryInfo(ICashRegisterInfo cashRegister, ICredentials credentials) {
 
 			if (credentials == null) {
@@ -624,7 +681,9 @@ namespace IxteMex.Api.V8 {
 			using (PreventDisposing())
 				return GetQueryInfo(GetUser(credentials), cashRegisterSource);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDirectIO // a repeat: OperationServiceInternal.CashRegisterDirectIO is built in OperationServiceInternal.17.2.cs
 		DirectIoResult IOperationServiceInternal.CashRegisterDirectIO(ICashRegisterInfo cashRegister, CommandExecute command, ICredentials credentials) {
 
 			if (credentials == null) {
@@ -650,7 +709,9 @@ namespace IxteMex.Api.V8 {
 				return CashRegisterDirectIO(cashier, cashRegisterSource, command);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.17.2.cs
 		void IOperationServiceInternal.CashRegisterStart(ICashRegisterInfo cashRegister, ICredentials credentials) {
 
 			if (credentials == null) {
@@ -670,7 +731,9 @@ namespace IxteMex.Api.V8 {
 				CashRegisterStart(cashier, cashRegisterSource);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStop // a repeat: OperationServiceInternal.CashRegisterStop is built in OperationServiceInternal.17.2.cs
 		void IOperationServiceInternal.CashRegisterStop(ICashRegisterInfo cashRegister, ICredentials credentials) {
 
 			if (credentials == null) {
@@ -690,7 +753,9 @@ namespace IxteMex.Api.V8 {
 				CashRegisterStop(cashier, cashRegisterSource);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckFfd12Marking // a repeat: OperationServiceInternal.CheckFfd12Marking is built in OperationServiceInternal.17.2.cs
 		/// <summary>
 		/// The cheque sale must be non-null. The result of the core check is returned without
 		/// logging.
@@ -715,7 +780,9 @@ namespace IxteMex.Api.V8 {
 			using (PreventDisposing())
 				return CheckFfd12Marking(GetUser(credentials), cashRegisterSource, chequeSale);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsConnectedToMainTerminal // a repeat: OperationServiceInternal.IsConnectedToMainTerminal is built in OperationServiceInternal.17.2.cs
 		/// <summary>
 		/// Even this read-only connectivity query is limited to the default operation service.
 		/// </summary>
@@ -731,11 +798,13 @@ namespace IxteMex.Api.V8 {
 			using (PreventDisposing())
 				return IsConnectedToMainTerminal();
 		}
+#endif
 
 	}
 
 	sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 
+#if REPEAT_OF_OperationServiceInternal_OperationServiceInternal // a repeat: OperationServiceInternal.OperationServiceInternal is built in OperationServiceInternal.17.2.cs
 		/// <summary>
 		/// The logger is created once per type in the static constructor and shared by every
 		/// instance and both partial declarations.
@@ -743,5 +812,6 @@ namespace IxteMex.Api.V8 {
 		static OperationServiceInternal() {
 			Log = LogFactory.Instance.GetLogger<OperationServiceInternal>();
 		}
+#endif
 	}
 }

@@ -35,6 +35,7 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_TryEditCurrentPaymentScreen // a repeat: OperationServiceInternal.TryEditCurrentPaymentScreen is built in OperationServiceInternal.11.2.cs
         [ContractAnnotation("callback:null => halt"), LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}” with argument(s) callback=\"{callback}\"")]
         void IOperationServiceInternal.TryEditCurrentPaymentScreen(IRemotableFunc<(IOrder order, IPaymentScreenUpdatedContext context, IUIPath uiPath), IReadOnlyCollection<(Guid paymentModeGuid, decimal amount)>> callback)
         {
@@ -54,7 +55,9 @@ namespace IxteMex.Api.V8
                 TryEditCurrentPaymentScreen(RemotableCallbackHelper.InvokeRemotable(callback));
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryExecuteUiOperation // a repeat: OperationServiceInternal.TryExecuteUiOperation is built in OperationServiceInternal.11.2.cs
         [ContractAnnotation("callback:null => halt"), LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}” with argument(s) callback=\"{callback}\"")]
         void IOperationServiceInternal.TryExecuteUiOperation(IRemotableAction<IUIPath> callback)
         {
@@ -69,7 +72,9 @@ namespace IxteMex.Api.V8
                 TryExecuteUiOperation(RemotableCallbackHelper.InvokeRemotable(callback));
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetServerUrl // a repeat: OperationServiceInternal.GetServerUrl is built in OperationServiceInternal.11.2.cs
         [LogResult(LogLevel.Trace)]
         [LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}”")]
         [CanBeNull]
@@ -83,7 +88,9 @@ namespace IxteMex.Api.V8
                 return Services.Config.CashServerConfig.ServerUrl.ToString();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_SendDeliverySms // a repeat: OperationServiceInternal.SendDeliverySms is built in OperationServiceInternal.11.2.cs
         [LogResult(LogLevel.Trace)]
         [ContractAnnotation("phone:null => halt; message:null => halt"), LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}” with argument(s) phone=\"{phone}\" message=\"{message}\" orderNumber=\"{orderNumber}\" deliveryOrder=\"{deliveryOrder.Id}\"")]
         SmsSendingResultDto IOperationServiceInternal.SendDeliverySms(string phone, string message, int orderNumber, IDeliveryOrder deliveryOrder)
@@ -103,7 +110,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreateKitchenOrder // a repeat: OperationServiceInternal.CreateKitchenOrder is built in OperationServiceInternal.11.2.cs
         [LogResult(LogLevel.Trace)]
         [ContractAnnotation("kitchenOrder:null => halt; credentials:null => halt"), LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}” with argument(s) kitchenOrder=\"{kitchenOrder}\"")]
         Guid IOperationServiceInternal.CreateKitchenOrder(KitchenOrderDto kitchenOrder, ICredentials credentials)
@@ -124,7 +133,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchenOrderItems // a repeat: OperationServiceInternal.DeleteKitchenOrderItems is built in OperationServiceInternal.11.2.cs
         [ContractAnnotation("kitchenOrder:null => halt"), LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}” with argument(s) kitchenOrder=\"{kitchenOrder.Id}\"")]
         void IOperationServiceInternal.DeleteKitchenOrderItems(IKitchenOrderApi kitchenOrder)
         {
@@ -139,7 +150,9 @@ namespace IxteMex.Api.V8
                 DeleteKitchenOrderItems(kitchenOrderSource);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCurrentUser // a repeat: OperationServiceInternal.GetCurrentUser is built in OperationServiceInternal.11.2.cs
         [LogResult(LogLevel.Trace)]
         [LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}”")]
         IUserApi IOperationServiceInternal.GetCurrentUser()
@@ -154,7 +167,9 @@ namespace IxteMex.Api.V8
                 return new Data.Projector().CreateFrom(GetCurrentUser());
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetStrictAccordanceToScheduleUserRole // a repeat: OperationServiceInternal.GetStrictAccordanceToScheduleUserRole is built in OperationServiceInternal.11.2.cs
         [LogResult(LogLevel.Trace)]
         [ContractAnnotation("user:null => halt"), LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}” with argument(s) user=\"{user.Id}\"")]
         IRoleApi IOperationServiceInternal.GetStrictAccordanceToScheduleUserRole(IUserApi user)
@@ -169,7 +184,9 @@ namespace IxteMex.Api.V8
                 return new Data.Projector().CreateFrom(GetStrictAccordanceToScheduleUserRole(sourceUser));
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckPermission // a repeat: OperationServiceInternal.CheckPermission is built in OperationServiceInternal.11.2.cs
         [LogResult(LogLevel.Trace)]
         [ContractAnnotation("user:null => halt; permissionCode:null => halt"), LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}” with argument(s) user=\"{user.Id}\" permissionCode=\"{permissionCode}\" role=\"{role.Id}\"")]
         bool IOperationServiceInternal.CheckPermission(IUserApi user, string permissionCode, IRoleApi role)
@@ -186,7 +203,9 @@ namespace IxteMex.Api.V8
                 return CheckPermission(userSource, permissionCode, roleSource);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckPermissions // a repeat: OperationServiceInternal.CheckPermissions is built in OperationServiceInternal.11.2.cs
         [LogResult(LogLevel.Trace)]
         [ContractAnnotation("user:null => halt; permissionCodes:null => halt"), LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}” with argument(s) user=\"{user.Id}\" permissionCodes within {permissionCodes.Count} items checkMode=\"{checkMode}\" role=\"{role.Id}\"")]
         bool IOperationServiceInternal.CheckPermissions(IUserApi user, string[] permissionCodes, PermissionsCheckMode checkMode, IRoleApi role)
@@ -204,7 +223,9 @@ namespace IxteMex.Api.V8
                 return CheckPermissions(userSource, permissionCodes, checkMode, roleSource);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToPluginsMenu // a repeat: OperationServiceInternal.AddButtonToPluginsMenu is built in OperationServiceInternal.11.2.cs
         [LogResult(LogLevel.Trace)]
         [ContractAnnotation("caption:null => halt; callback:null => halt"), LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}” with argument(s) caption=\"{caption}\" callback=\"{callback}\"")]
         IDisposable IOperationServiceInternal.AddButtonToPluginsMenu(string caption, IRemotableAction<(IUIPath uiPath, IReceiptPrinter receiptPrinter)> callback)
@@ -225,7 +246,9 @@ namespace IxteMex.Api.V8
                 return new RemotableDisposable(subscription);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToClosedOrderScreen // a repeat: OperationServiceInternal.AddButtonToClosedOrderScreen is built in OperationServiceInternal.11.2.cs
         [LogResult(LogLevel.Trace)]
         [ContractAnnotation("caption:null => halt; callback:null => halt"), LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}” with argument(s) caption=\"{caption}\" callback=\"{callback}\" iconGeometry=\"{iconGeometry}\"")]
         IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(string caption, IRemotableAction<(IUIPath uiPath, IOrder order, ICashRegisterInfo cashRegisterInfo)> callback, string iconGeometry)
@@ -242,7 +265,9 @@ namespace IxteMex.Api.V8
                 return new RemotableDisposable(subscription);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToProductsReturnScreen // a repeat: OperationServiceInternal.AddButtonToProductsReturnScreen is built in OperationServiceInternal.11.2.cs
         [LogResult(LogLevel.Trace)]
         [ContractAnnotation("caption:null => halt; callback:null => halt"), LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}” with argument(s) caption=\"{caption}\" callback=\"{callback}\"")]
         IDisposable IOperationServiceInternal.AddButtonToProductsReturnScreen(string caption, IRemotableAction<(IUIPath uiPath, Guid orderId, ICashRegisterInfo cashRegisterInfo)> callback)
@@ -259,7 +284,9 @@ namespace IxteMex.Api.V8
                 return new RemotableDisposable(subscription);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToOrderEditScreen // a repeat: OperationServiceInternal.AddButtonToOrderEditScreen is built in OperationServiceInternal.11.2.cs
         [LogResult(LogLevel.Trace)]
         [ContractAnnotation("caption:null => halt; callback:null => halt"), LogMethodFormat(LogLevel.Trace, "from plugin “{PluginName}” with argument(s) caption=\"{caption}\" callback=\"{callback}\" iconGeometry=\"{iconGeometry}\"")]
         IDisposable IOperationServiceInternal.AddButtonToOrderEditScreen(string caption, IRemotableAction<(IOrder order, IOperationService operationService, IUIPath uiPath)> callback, string iconGeometry)
@@ -277,6 +304,7 @@ namespace IxteMex.Api.V8
                 return new RemotableDisposable(subscription);
             }
         }
+#endif
 
         /// <summary>
         /// Every API call records one metric, tagged so counts can be split by API version and by

@@ -111,6 +111,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_UpdatePaymentScreenButtonState // a repeat: OperationServiceInternal.UpdatePaymentScreenButtonState is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Nullable isChecked and isEnabled pass null through unchanged, and caption and
         /// iconGeometry are not checked here, so null values reach the host operation as given.
@@ -157,7 +158,9 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddStatusBarInfo // a repeat: OperationServiceInternal.AddStatusBarInfo is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Returns a handle that removes the status bar item; rank and widthRate are passed on
         /// without any range check here.
@@ -211,6 +214,7 @@ namespace IxteMex.Api.V8
                 return result2;
             }
         }
+#endif
         
         /// <summary>
         /// The plugin's rounding callback is wrapped by RemotableCallbackHelper before
@@ -309,6 +313,7 @@ namespace IxteMex.Api.V8
 
         /// <summary>
         /// The host product is projected into the API's IProduct through a new Projector;
+#if REPEAT_OF_OperationServiceInternal_GetProductByBarcode // a repeat: OperationServiceInternal.GetProductByBarcode is built in OperationServiceInternal.12.2.cs
         /// includeDeleted is passed to the host lookup unchanged.
         /// </summary>
         IProduct IOperationServiceInternal.GetProductByBarcode(
@@ -355,6 +360,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// Credentials are required because the host operation runs on behalf of a user resolved
@@ -446,6 +452,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Unlike the other ride changes this takes no credentials and does not resolve a user, and
         /// externalId is not checked for null.
@@ -483,7 +490,9 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRideByDeliveryOrderId // a repeat: OperationServiceInternal.TryGetRideByDeliveryOrderId is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// The Ride comes back from the host as is, with no projection; the name suggests it may be
         /// null when no ride matches, and the end trace logs whatever is returned.
@@ -522,7 +531,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetWaiterTeamForUser // a repeat: OperationServiceInternal.TryGetWaiterTeamForUser is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Only the user's Id is traced, and the null-conditional keeps the trace line from failing
         /// before the null check below.
@@ -570,6 +581,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// The callback receives the order, an optional id, the split mode, a collection of
@@ -626,6 +638,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateKitchevaldeNexternalData // a repeat: OperationServiceInternal.AddOrUpdateKitchevaldeNexternalData is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Order, key and value are all required; only isPublic may take any value. Running this
         /// again with the same key is the update case.
@@ -678,7 +691,9 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchevaldeNexternalData // a repeat: OperationServiceInternal.DeleteKitchevaldeNexternalData is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Only order and key are needed to delete; what happens when the key is absent depends on
         /// the host operation.
@@ -723,7 +738,9 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Returns the stored value for the key as a string; the Try prefix suggests a missing key
         /// yields null rather than an exception.
@@ -770,6 +787,7 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
         #endregion
     }
 }

@@ -28,6 +28,7 @@ namespace IxteMex.Api.V8
 	{
         #region Old facade api implementation
 
+#if REPEAT_OF_OperationServiceInternal_CheckStopListProductsSellingRestrictions // a repeat: OperationServiceInternal.CheckStopListProductsSellingRestrictions is built in OperationServiceInternal.12.cs
 		/// <summary>
 		/// Checks each requested product amount against the stop list. It returns the overdrafts
 		/// (how far each request exceeds what remains) together with whether selling is
@@ -134,7 +135,9 @@ namespace IxteMex.Api.V8
 
 		    return new ProductsSellingRestrictions(GetSellingPossibility(overdrafts, user), overdrafts);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetSellingPossibility // a repeat: OperationServiceInternal.GetSellingPossibility is built in OperationServiceInternal.12.cs
 		/// <summary>
 		/// With no overdrafts, selling is unrestricted whatever the user's rights. Otherwise the
 		/// result depends only on CAN_EDIT_MENU, and the size of the overdraft plays no part.
@@ -149,7 +152,9 @@ namespace IxteMex.Api.V8
 
             return ProductsSellingPossibility.RestrictableByPermissions;
 	    }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetUserSource // a repeat: OperationServiceInternal.GetUserSource is built in OperationServiceInternal.11.2.cs
 		/// <summary>
 		/// Resolves a plugin-facing user to the cash server record by Id. It throws
 		/// EntityNotFoundException when no record exists, whereas the TryGet variant returns null
@@ -165,14 +170,18 @@ namespace IxteMex.Api.V8
 
 			return userSource;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetUserSource // a repeat: OperationServiceInternal.TryGetUserSource is built in OperationServiceInternal.12.cs
 		internal Brarovo.CashServer.Services.Data.IUser TryGetUserSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Security.IUser user)
 		{
 			if (user == null) throw new ArgumentNullException("user");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IUser>(user.Id);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetRoleSource // a repeat: OperationServiceInternal.GetRoleSource is built in OperationServiceInternal.11.2.cs
 		internal Brarovo.CashServer.Services.Data.IRole GetRoleSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Security.IRole role)
 		{
 			if (role == null) throw new ArgumentNullException("role");
@@ -182,14 +191,18 @@ namespace IxteMex.Api.V8
 
 			return roleSource;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRoleSource // a repeat: OperationServiceInternal.TryGetRoleSource is built in OperationServiceInternal.12.cs
 		internal Brarovo.CashServer.Services.Data.IRole TryGetRoleSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Security.IRole role)
 		{
 			if (role == null) throw new ArgumentNullException("role");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRole>(role.Id);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTableSource // a repeat: OperationServiceInternal.GetTableSource is built in OperationServiceInternal.12.cs
 		internal Brarovo.CashServer.Services.Data.ITable GetTableSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable table)
 		{
 			if (table == null) throw new ArgumentNullException("table");
@@ -199,14 +212,18 @@ namespace IxteMex.Api.V8
 
 			return tableSource;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetTableSource // a repeat: OperationServiceInternal.TryGetTableSource is built in OperationServiceInternal.12.cs
 		internal Brarovo.CashServer.Services.Data.ITable TryGetTableSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.ITable table)
 		{
 			if (table == null) throw new ArgumentNullException("table");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITable>(table.Id);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetRestaurantSectionSource // a repeat: OperationServiceInternal.GetRestaurantSectionSource is built in OperationServiceInternal.10.2.cs
 		internal Brarovo.CashServer.Services.Data.IRestaurantSection GetRestaurantSectionSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
 		{
 			if (restaurantSection == null) throw new ArgumentNullException("restaurantSection");
@@ -216,14 +233,18 @@ namespace IxteMex.Api.V8
 
 			return restaurantSectionSource;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRestaurantSectionSource // a repeat: OperationServiceInternal.TryGetRestaurantSectionSource is built in OperationServiceInternal.12.cs
 		internal Brarovo.CashServer.Services.Data.IRestaurantSection TryGetRestaurantSectionSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection)
 		{
 			if (restaurantSection == null) throw new ArgumentNullException("restaurantSection");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRestaurantSection>(restaurantSection.Id);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupSource // a repeat: OperationServiceInternal.GetTerminalsGroupSource is built in OperationServiceInternal.12.cs
 		internal Brarovo.CashServer.Services.Data.IGroup GetTerminalsGroupSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
 		{
 			if (terminalsGroup == null) throw new ArgumentNullException("terminalsGroup");
@@ -233,14 +254,18 @@ namespace IxteMex.Api.V8
 
 			return terminalsGroupSource;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetTerminalsGroupSource // a repeat: OperationServiceInternal.TryGetTerminalsGroupSource is built in OperationServiceInternal.12.cs
 		internal Brarovo.CashServer.Services.Data.IGroup TryGetTerminalsGroupSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminalsGroup terminalsGroup)
 		{
 			if (terminalsGroup == null) throw new ArgumentNullException("terminalsGroup");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IGroup>(terminalsGroup.Id);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTerminalSource // a repeat: OperationServiceInternal.GetTerminalSource is built in OperationServiceInternal.10.2.cs
 		internal Brarovo.CashServer.Services.Data.ITerminal GetTerminalSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal terminal)
 		{
 			if (terminal == null) throw new ArgumentNullException("terminal");
@@ -250,14 +275,18 @@ namespace IxteMex.Api.V8
 
 			return terminalSource;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetTerminalSource // a repeat: OperationServiceInternal.TryGetTerminalSource is built in OperationServiceInternal.12.cs
 		internal Brarovo.CashServer.Services.Data.ITerminal TryGetTerminalSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.ITerminal terminal)
 		{
 			if (terminal == null) throw new ArgumentNullException("terminal");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.ITerminal>(terminal.Id);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetConceptionSource // a repeat: OperationServiceInternal.GetConceptionSource is built in OperationServiceInternal.12.cs
 		internal Brarovo.CashServer.Services.Data.IConception GetConceptionSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.IConception conception)
 		{
 			if (conception == null) throw new ArgumentNullException("conception");
@@ -267,6 +296,7 @@ namespace IxteMex.Api.V8
 
 			return conceptionSource;
 		}
+#endif
 
 		internal Brarovo.CashServer.Services.Data.IConception TryGetConceptionSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Organization.IConception conception)
 		{
@@ -421,13 +451,16 @@ namespace IxteMex.Api.V8
 			return productTagSource;
 		}
 
+#if REPEAT_OF_OperationServiceInternal_TryGetProductTagSource // a repeat: OperationServiceInternal.TryGetProductTagSource is built in OperationServiceInternal.13.cs
 		internal Brarovo.CashServer.Services.Data.IProductTag TryGetProductTagSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTag productTag)
 		{
 			if (productTag == null) throw new ArgumentNullException("productTag");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTag>(productTag.Id);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetProductTagGroupSource // a repeat: OperationServiceInternal.GetProductTagGroupSource is built in OperationServiceInternal.13.cs
 		internal Brarovo.CashServer.Services.Data.IProductTagGroup GetProductTagGroupSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
 		{
 			if (productTagGroup == null) throw new ArgumentNullException("productTagGroup");
@@ -437,14 +470,18 @@ namespace IxteMex.Api.V8
 
 			return productTagGroupSource;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetProductTagGroupSource // a repeat: OperationServiceInternal.TryGetProductTagGroupSource is built in OperationServiceInternal.13.cs
 		internal Brarovo.CashServer.Services.Data.IProductTagGroup TryGetProductTagGroupSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.IProductTagGroup productTagGroup)
 		{
 			if (productTagGroup == null) throw new ArgumentNullException("productTagGroup");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IProductTagGroup>(productTagGroup.Id);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCompoundItemTemplateSource // a repeat: OperationServiceInternal.GetCompoundItemTemplateSource is built in OperationServiceInternal.13.cs
         /// <summary>
         /// Compound item templates are stored on the server as IModifierSchema records, so the
         /// lookup uses that type. The not-found error still names ICompoundItemTemplate, which is
@@ -459,14 +496,18 @@ namespace IxteMex.Api.V8
 
 		    return compoundItemTemplateSource;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetCompoundItemTemplateSource // a repeat: OperationServiceInternal.TryGetCompoundItemTemplateSource is built in OperationServiceInternal.13.cs
         internal Brarovo.CashServer.Services.Data.IModifierSchema TryGetCompoundItemTemplateSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Assortment.ICompoundItemTemplate compoundItemTemplate)
 		{
 			if (compoundItemTemplate == null) throw new ArgumentNullException("compoundItemTemplate");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IModifierSchema>(compoundItemTemplate.Id);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetRemovalTypeSource // a repeat: OperationServiceInternal.GetRemovalTypeSource is built in OperationServiceInternal.10.2.cs
 		internal Brarovo.CashServer.Services.Data.IRemovalType GetRemovalTypeSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovalType removalType)
 		{
 			if (removalType == null) throw new ArgumentNullException("removalType");
@@ -476,14 +517,18 @@ namespace IxteMex.Api.V8
 
 			return removalTypeSource;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRemovalTypeSource // a repeat: OperationServiceInternal.TryGetRemovalTypeSource is built in OperationServiceInternal.13.cs
 		internal Brarovo.CashServer.Services.Data.IRemovalType TryGetRemovalTypeSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Orders.IRemovalType removalType)
 		{
 			if (removalType == null) throw new ArgumentNullException("removalType");
 
 			return ServiceFactory.Instance.ServerEntities.TryGet<Brarovo.CashServer.Services.Data.IRemovalType>(removalType.Id);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetOrderSource // a repeat: OperationServiceInternal.GetOrderSource is built in OperationServiceInternal.10.3.cs
 		/// <summary>
 		/// Orders are looked up in FrontEntities rather than ServerEntities, unlike every other
 		/// entity in this class.
@@ -497,13 +542,16 @@ namespace IxteMex.Api.V8
 
 			return orderSource;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetOrderSource // a repeat: OperationServiceInternal.TryGetOrderSource is built in OperationServiceInternal.13.cs
 		internal Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity TryGetOrderSource([NotNull] IxteMexApiV8::IxteMex.Api.Data.Orders.IOrder order)
 		{
 			if (order == null) throw new ArgumentNullException("order");
 
 			return ServiceFactory.Instance.FrontEntities.TryGet<Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity>(order.Id);
 		}
+#endif
 
         #endregion
 	}

@@ -279,6 +279,7 @@ namespace IxteMex.Api.V8
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_CreateStornoException // a repeat: OperationServiceInternal.CreateStornoException is built in OperationServiceInternal.39.cs
 		/// <summary>
 		/// Builds the API exception and logs the failure. With an inner exception, its message
 		/// becomes the reason text and the exception is logged with it. Otherwise the reason text
@@ -308,7 +309,9 @@ namespace IxteMex.Api.V8
 
 			return new ApiPaymentActionFailedException(failureMessage, state.ToPaymentActionFailedExceptionReason(), reasonMessage);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreatePaymentExceptionWithDetails // a repeat: OperationServiceInternal.CreatePaymentExceptionWithDetails is built in OperationServiceInternal.39.cs
 		/// <summary>Как <see cref="OperationFaultException{T}.Detail"/> возвращает объект типа <see cref="RemotePaymentFailure"/></summary>
 		ApiPaymentActionFailedException CreatePaymentExceptionWithDetails(OperationFaultException<RemotePaymentFailure> e)
 		{
@@ -322,6 +325,7 @@ namespace IxteMex.Api.V8
 
 			return new ApiPaymentActionFailedException(e.Message, remoteState.ToPaymentActionFailedExceptionReason(), reasonText);
 		}
+#endif
 
 		/// <summary>
 		/// Turns a permission failure into false. Any other exception from the check still
@@ -392,6 +396,7 @@ namespace IxteMex.Api.V8
 					plugin.Name, paymentSystemKey));
 		}
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCourierServicesProvider // a repeat: OperationServiceInternal.RegisterExternalCourierServicesProvider is built in OperationServiceInternal.10.3.cs
 		private IDisposable RegisterExternalCourierServicesProvider(string providerId,
 			Func<(Guid, string)[]> getServicesCallback)
 		{
@@ -406,6 +411,7 @@ namespace IxteMex.Api.V8
 				() => new OperationNotSupportedException("Plugin {0} doesn't support external courier service providers",
 					plugin.Name));
 		}
+#endif
 
 		private IDisposable RegisterExternalAddressSearchProvider(Func<string, (string Name, string City, string Street, string Housing, decimal Longitude, decimal Latitude, string Type,
 			(string HouseNumber, string BuildingPart, string StructurePart, string Entrance))[]> getAddressesCallback)
@@ -419,6 +425,7 @@ namespace IxteMex.Api.V8
 				plugin.Name);
 		}
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.10.3.cs
 		private IDisposable RegisterExternalCompanyInfoSearchProvider(Func<string,
 				ExternalCompanyInfo> getCompanyInfoCallback)
 		{
@@ -431,6 +438,7 @@ namespace IxteMex.Api.V8
 				},
 				plugin.Name);
 		}
+#endif
 
 		/// <summary> Регистрация фабрики касс </summary>
 		/// <param name="cashRegisterFactory"> Фабрика касс </param>
@@ -541,6 +549,7 @@ namespace IxteMex.Api.V8
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.2.3.cs
 		private IReserveEntity TryGetReserveByExternalId(Guid externalId)
 		{
 			// Guid.Empty is rejected, since it would match every reserve that has no external id.
@@ -568,6 +577,7 @@ namespace IxteMex.Api.V8
 				}
 			}
 		}
+#endif
 
 	}
 }

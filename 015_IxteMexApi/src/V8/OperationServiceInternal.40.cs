@@ -116,6 +116,7 @@ namespace IxteMex.Api.V8
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_RegisterPaymentSystem // a repeat: OperationServiceInternal.RegisterPaymentSystem is built in OperationServiceInternal.10.3.cs
 		/// <summary>
 		/// Registers a payment processor for the calling plugin; the returned handle unregisters
 		/// it. Fails with LicenseRestrictionException unless the plugin's licence includes
@@ -142,7 +143,9 @@ namespace IxteMex.Api.V8
 				return new Extensions.RemotableDisposable(result);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterCashRegisterFactory // a repeat: OperationServiceInternal.RegisterCashRegisterFactory is built in OperationServiceInternal.10.3.cs
 		IDisposable IOperationServiceInternal.RegisterCashRegisterFactory(RemotableCashRegisterFactory cashRegisterFactory)
 		{
 			if (cashRegisterFactory == null)
@@ -156,7 +159,9 @@ namespace IxteMex.Api.V8
 				return new Extensions.RemotableDisposable(result);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterScaleFactory // a repeat: OperationServiceInternal.RegisterScaleFactory is built in OperationServiceInternal.10.3.cs
 		IDisposable IOperationServiceInternal.RegisterScaleFactory(RemotableScaleFactory scaleFactory)
 		{
 			if (scaleFactory == null)
@@ -170,7 +175,9 @@ namespace IxteMex.Api.V8
 				return new Extensions.RemotableDisposable(result);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterChequeTaskProcessor // a repeat: OperationServiceInternal.RegisterChequeTaskProcessor is built in OperationServiceInternal.10.3.cs
 		IDisposable IOperationServiceInternal.RegisterChequeTaskProcessor(RemotableChequeTaskProcessor chequeTaskProcessor)
 		{
 			if (chequeTaskProcessor == null)
@@ -184,7 +191,9 @@ namespace IxteMex.Api.V8
 				return new Extensions.RemotableDisposable(result);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCourierServicesProvider // a repeat: OperationServiceInternal.RegisterExternalCourierServicesProvider is built in OperationServiceInternal.10.3.cs
 		/// <summary>
 		/// Both the provider id and the callback are required; neither may be null.
 		/// </summary>
@@ -203,7 +212,9 @@ namespace IxteMex.Api.V8
 				return new Extensions.RemotableDisposable(result);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalAddressSearchProvider // a repeat: OperationServiceInternal.RegisterExternalAddressSearchProvider is built in OperationServiceInternal.10.3.cs
 		/// <summary>
 		/// The remotable callback is cast to the plain delegate type expected by the registration,
 		/// whose results are address tuples with two decimal fields and a nested four-string tuple.
@@ -221,6 +232,7 @@ namespace IxteMex.Api.V8
 				return new Extensions.RemotableDisposable(result);
 			}
 		}
+#endif
 
 		IDisposable IOperationServiceInternal.RegisterExternalCompanyInfoSearchProvider(RemotableFunc<string, ExternalCompanyInfo> getCompanyInfoCallback)
 		{
@@ -236,6 +248,7 @@ namespace IxteMex.Api.V8
 			}
 		}
 		
+#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.10.3.cs
 		/// <summary>
 		/// Needs neither credentials nor a user; both arguments are resolved before the scope is
 		/// entered.
@@ -254,7 +267,9 @@ namespace IxteMex.Api.V8
 				return CanProductBePaidWithPaymentType(productSource, paymentTypeSource);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.10.3.cs
 		/// <summary>
 		/// Refused on a notification handler's operation service, like the other order-changing
 		/// calls.
@@ -277,7 +292,9 @@ namespace IxteMex.Api.V8
 				DeleteOrder(user, orderSource);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.10.3.cs
 		/// <summary>
 		/// The reserve is resolved before the scope, so an unknown reserve fails before the user
 		/// lookup.
@@ -300,7 +317,9 @@ namespace IxteMex.Api.V8
 				CancelReserve(user, reserveSource, reason);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.10.3.cs
 		/// <summary>
 		/// The "Try" form may find nothing; the result is passed to the projector unchanged either
 		/// way.
@@ -315,7 +334,9 @@ namespace IxteMex.Api.V8
 				return projector.CreateFrom(TryGetReserveByExternalId(externalId));
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.10.3.cs
 		bool IOperationServiceInternal.IsAllCafeSessionsOpen()
 		{
 			using (PreventDisposing())
@@ -323,7 +344,9 @@ namespace IxteMex.Api.V8
 				return IsAllCafeSessionsOpen();
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.10.3.cs
 		bool IOperationServiceInternal.IsAllCafeSessionsClosed()
 		{
 			using (PreventDisposing())
@@ -331,7 +354,9 @@ namespace IxteMex.Api.V8
 				return IsAllCafeSessionsClosed();
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.10.3.cs
 		bool IOperationServiceInternal.IsMultiCashRegisterConfiguration()
 		{
 			using (PreventDisposing())
@@ -339,7 +364,9 @@ namespace IxteMex.Api.V8
 				return IsMultiCashRegisterConfiguration();
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetOrderItemProductGroups // a repeat: OperationServiceInternal.GetOrderItemProductGroups is built in OperationServiceInternal.10.3.cs
 		IReadOnlyList<IReadOnlyList<IOrderCookingItem>> IOperationServiceInternal.GetOrderItemProductGroups(IOrder order)
 		{
 			if (order == null)
@@ -350,7 +377,9 @@ namespace IxteMex.Api.V8
 				return GetOrderItemProductGroups(orderSource);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrders // a repeat: OperationServiceInternal.GetPreliminaryOrders is built in OperationServiceInternal.10.3.cs
 		IReadOnlyList<IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
 		{
 			using (PreventDisposing())
@@ -361,7 +390,9 @@ namespace IxteMex.Api.V8
 					.ToList();
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderById // a repeat: OperationServiceInternal.GetPreliminaryOrderById is built in OperationServiceInternal.10.3.cs
 		IPreliminaryOrder IOperationServiceInternal.GetPreliminaryOrderById(Guid id)
 		{
 			using (PreventDisposing())
@@ -370,7 +401,9 @@ namespace IxteMex.Api.V8
 				return projector.CreateFrom(GetPreliminaryOrderById(id));
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPreliminaryOrderById // a repeat: OperationServiceInternal.TryGetPreliminaryOrderById is built in OperationServiceInternal.10.3.cs
 		/// <summary>
 		/// The "Try" form may find nothing; its result is passed to the projector as is, while
 		/// GetPreliminaryOrderById is the non-Try form.
@@ -383,7 +416,9 @@ namespace IxteMex.Api.V8
 				return projector.CreateFrom(TryGetPreliminaryOrderById(id));
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreatePreliminaryOrder // a repeat: OperationServiceInternal.CreatePreliminaryOrder is built in OperationServiceInternal.11.3.cs
 		/// <summary>
 		/// Number and originName may be null here; only the product list is required.
 		/// </summary>
@@ -399,7 +434,9 @@ namespace IxteMex.Api.V8
 				return projector.CreateFrom(CreatePreliminaryOrder(number, originName, products));
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeletePreliminaryOrder // a repeat: OperationServiceInternal.DeletePreliminaryOrder is built in OperationServiceInternal.11.3.cs
 		void IOperationServiceInternal.DeletePreliminaryOrder(IPreliminaryOrder order)
 		{
 			if (order == null)
@@ -413,7 +450,9 @@ namespace IxteMex.Api.V8
 				DeletePreliminaryOrder(id);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangePreliminaryOrder // a repeat: OperationServiceInternal.ChangePreliminaryOrder is built in OperationServiceInternal.11.3.cs
 		/// <summary>
 		/// newNumber and newOriginName are not checked for null; only the order and the new product
 		/// list are required.
@@ -432,7 +471,9 @@ namespace IxteMex.Api.V8
 				ChangePreliminaryOrder(id, newNumber, newOriginName, newProducts);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_EnablePreliminaryOrdersScreen // a repeat: OperationServiceInternal.EnablePreliminaryOrdersScreen is built in OperationServiceInternal.11.3.cs
 		void IOperationServiceInternal.EnablePreliminaryOrdersScreen()
 		{
 			using (PreventDisposing())
@@ -442,7 +483,9 @@ namespace IxteMex.Api.V8
 				EnablePreliminaryOrdersScreen();
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_SearchDiscountCardByNumber // a repeat: OperationServiceInternal.SearchDiscountCardByNumber is built in OperationServiceInternal.11.3.cs
 		IDiscountCard IOperationServiceInternal.SearchDiscountCardByNumber(string cardNumber)
 		{
 			if (cardNumber == null)
@@ -453,7 +496,9 @@ namespace IxteMex.Api.V8
 				return projector.CreateFrom(SearchDiscountCardByNumber(cardNumber));
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreateDiscountCard // a repeat: OperationServiceInternal.CreateDiscountCard is built in OperationServiceInternal.11.3.cs
 		/// <summary>
 		/// Card number and owner name are required; a null price category or discount type is
 		/// passed on as null instead of being resolved.
@@ -477,7 +522,9 @@ namespace IxteMex.Api.V8
 				return projector.CreateFrom(CreateDiscountCard(cardNumber, ownerName, priceCategorySource, discountTypeSource));
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UpdateDiscountCard // a repeat: OperationServiceInternal.UpdateDiscountCard is built in OperationServiceInternal.11.3.cs
 		/// <summary>
 		/// The card is addressed by id; ownerName is required and the price category and discount
 		/// type stay optional.
@@ -498,7 +545,9 @@ namespace IxteMex.Api.V8
 				return projector.CreateFrom(UpdateDiscountCard(id, ownerName, priceCategorySource, discountTypeSource));
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.11.3.cs
 		/// <summary>
 		/// Client and order are both resolved before the user lookup; the returned flag comes
 		/// straight from the inner operation.
@@ -522,7 +571,9 @@ namespace IxteMex.Api.V8
 				return AddClientToOrder(user, orderSource, clientSource);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.11.3.cs
 		bool IOperationServiceInternal.RemoveOrderClient(IOrder order, IClient client, ICredentials credentials)
 		{
 			if (credentials == null)
@@ -542,7 +593,9 @@ namespace IxteMex.Api.V8
 				return RemoveOrderClient(user, orderSource, clientSource);
 			}
 		}
+#endif
 		
+#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.11.3.cs
 		/// <summary>
 		/// Takes no credentials; refused on a notification handler's operation service.
 		/// </summary>
@@ -560,7 +613,9 @@ namespace IxteMex.Api.V8
 				AddBraratroCardReferrerToOrder(orderSource, referrerId);
 			}
 		}
+#endif
 		
+#if REPEAT_OF_OperationServiceInternal_GetActivePaymentTypes // a repeat: OperationServiceInternal.GetActivePaymentTypes is built in OperationServiceInternal.11.3.cs
 		IReadOnlyList<IPaymentType> IOperationServiceInternal.GetActivePaymentTypes(string paymentSystemKey)
 		{
 			if (paymentSystemKey == null)
@@ -573,7 +628,9 @@ namespace IxteMex.Api.V8
 					.ToList();
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetSelectiveDiscountItemSettings // a repeat: OperationServiceInternal.TryGetSelectiveDiscountItemSettings is built in OperationServiceInternal.11.3.cs
 		/// <summary>
 		/// The discount item is passed through as given; only the order is resolved to its source.
 		/// </summary>
@@ -589,7 +646,9 @@ namespace IxteMex.Api.V8
 				return GetSelectiveDiscountItemSettings(orderSource, DiscountItem);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetClientByPhone // a repeat: OperationServiceInternal.TryGetClientByPhone is built in OperationServiceInternal.11.3.cs
 		/// <summary>
 		/// Requires credentials since the phone search runs on behalf of a user.
 		/// </summary>
@@ -607,7 +666,9 @@ namespace IxteMex.Api.V8
 				return projector.CreateFrom(TryGetClientByPhone(user, phone));
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ProcessPrepay // a repeat: OperationServiceInternal.ProcessPrepay is built in OperationServiceInternal.11.3.cs
 		/// <summary>
 		/// Checks run in order: nulls, licence for ProcessPrepay, then the extension point, so an
 		/// unlicensed plugin gets LicenseRestrictionException even from a notification handler's
@@ -635,5 +696,6 @@ namespace IxteMex.Api.V8
 				ProcessPrepay(user, orderSource, paymentItem, chequeAdditionalInfo, organizationDetailsInfo);
 			}
 		}
+#endif
 	}
 }

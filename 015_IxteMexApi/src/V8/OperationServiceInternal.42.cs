@@ -39,6 +39,7 @@ namespace IxteMex.Api.V8
 	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
+#if REPEAT_OF_OperationServiceInternal_StornoOrder // a repeat: OperationServiceInternal.StornoOrder is built in OperationServiceInternal.39.cs
 		/// <summary>
 		/// Reverses a closed order and returns the new storno order. Checks run in a fixed order:
 		/// cash register support, permission, order lock, order state, session, terminal, payment
@@ -249,7 +250,9 @@ namespace IxteMex.Api.V8
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreateStornoException // a repeat: OperationServiceInternal.CreateStornoException is built in OperationServiceInternal.39.cs
 		/// <summary>
 		/// Builds the exception and logs it. Without an inner exception the details come from the
 		/// state, for example "Storno of order X failed. Reason: &lt;state&gt;." With one, the
@@ -282,6 +285,7 @@ namespace IxteMex.Api.V8
 
 			return new PaymentActionFailedException(errorMessage, state.ToPaymentActionFailedExceptionReason(), errorDetails);
 		}
+#endif
 
 		private PaymentActionFailedException CreatePaymentExceptionWithDetails(FaultException<RemotePaymentFailure> e)
 		{
@@ -293,6 +297,7 @@ namespace IxteMex.Api.V8
 			return new PaymentActionFailedException(e.Message, paymentState.ToPaymentActionFailedExceptionReason(), errorDetails);
 		}
 
+#if REPEAT_OF_OperationServiceInternal_CheckCanEditOrder // a repeat: OperationServiceInternal.CheckCanEditOrder is built in OperationServiceInternal.2.3.cs
 		/// <summary>
 		/// Turns the permission check into a bool, and only PermissionDeniedException is caught.
 		/// </summary>
@@ -309,7 +314,9 @@ namespace IxteMex.Api.V8
 				return false;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterPaymentSystem // a repeat: OperationServiceInternal.RegisterPaymentSystem is built in OperationServiceInternal.10.3.cs
 		private IDisposable RegisterPaymentSystem(
 			RemotablePaymentProcessor paymentProcessor,
 			bool canProcessPaymentReturnWithoutOrder,
@@ -358,7 +365,9 @@ namespace IxteMex.Api.V8
 
 			return reservation;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCourierServicesProvider // a repeat: OperationServiceInternal.RegisterExternalCourierServicesProvider is built in OperationServiceInternal.10.3.cs
 		private IDisposable RegisterExternalCourierServicesProvider(string providerId, Func<ValueTuple<Guid, string>[]> getServicesCallback)
 		{
 			return ServiceProviderFactory.Integrations.RegisterExternalCourierServicesProvider(
@@ -366,12 +375,16 @@ namespace IxteMex.Api.V8
 				getServicesCallback,
 				() => new PaymentSystemRegistrationException(string.Format("External courier service registration {0} failed. Reason: {1}", providerId, Resources.AnotherControllerProviderIsAlreadyRegisteredWithTheSameName)));
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalAddressSearchProvider // a repeat: OperationServiceInternal.RegisterExternalAddressSearchProvider is built in OperationServiceInternal.10.3.cs
 		private IDisposable RegisterExternalAddressSearchProvider(Func<string, ValueTuple<string, string, string, string, decimal, decimal, string, ValueTuple<string, string, string, string>>[]> getAddressesCallback)
 		{
 			return ServiceProviderFactory.Integrations.RegisterExternalAddressSearchProvider(getAddressesCallback, plugin.Name);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.10.3.cs
 		private IDisposable RegisterExternalCompanyInfoSearchProvider(Func<string, ExternalCompanyInfo> getCompanyInfoCallback)
 		{
 			return ServiceProviderFactory.Integrations.RegisterExternalCompanyInfoSearchProvider(
@@ -388,11 +401,17 @@ namespace IxteMex.Api.V8
 				},
 				plugin.Name);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterCashRegisterFactory // a repeat: OperationServiceInternal.RegisterCashRegisterFactory is built in OperationServiceInternal.10.3.cs
 		private IDisposable RegisterCashRegisterFactory(RemotableCashRegisterFactory cashRegisterFactory) => RegisterDeviceFactory(cashRegisterFactory, new CashRegisterFactoryWrapper(cashRegisterFactory));
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterScaleFactory // a repeat: OperationServiceInternal.RegisterScaleFactory is built in OperationServiceInternal.10.3.cs
 		private IDisposable RegisterScaleFactory(RemotableScaleFactory scaleFactory) => RegisterDeviceFactory(scaleFactory, new ScaleFactoryWrapper(scaleFactory));
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterDeviceFactory // a repeat: OperationServiceInternal.RegisterDeviceFactory is built in OperationServiceInternal.2.3.cs
 		/// <summary>
 		/// The exception factory gets the clashing factory code when that code is already taken.
 		/// </summary>
@@ -401,7 +420,9 @@ namespace IxteMex.Api.V8
 			return ServiceProviderFactory.DevicesIntegrations.RegisterDeviceFactory(deviceFactory.FactoryCode, deviceFactory.Description, deviceFactoryWrapper,
 				factoryCode => new DeviceFactoryRegistrationException(factoryCode, MPlugin.Name));
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterChequeTaskProcessor // a repeat: OperationServiceInternal.RegisterChequeTaskProcessor is built in OperationServiceInternal.10.3.cs
 		private IDisposable RegisterChequeTaskProcessor(RemotableChequeTaskProcessor chequeTaskProcessor)
 		{
 			if (chequeTaskProcessor == null)
@@ -409,7 +430,9 @@ namespace IxteMex.Api.V8
 
 			return ServiceProviderFactory.DevicesIntegrations.RegisterChequeTaskProcessor(new ChequeTaskProcessorWrapper(plugin.Name, chequeTaskProcessor, Log));
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.10.3.cs
 		private static bool CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
 		{
 			if (product == null)
@@ -424,7 +447,9 @@ namespace IxteMex.Api.V8
 
 			return !paymentType.IsIncompatibleWithProduct(product);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.10.3.cs
 		private void DeleteOrder(IUser user, IBaseOrderEntity order)
 		{
 			// Delivery orders are refused before any lock is taken, because they go through
@@ -446,7 +471,9 @@ namespace IxteMex.Api.V8
 				DeleteOrderImpl(user, order.CreateBuilder(), lockHolder.LockedObjects);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrderImpl // a repeat: OperationServiceInternal.DeleteOrderImpl is built in OperationServiceInternal.2.3.cs
 		private static void DeleteOrderImpl(IUser user, IBaseOrderBuilder orderBuilder, ILockedObjectsToken token, DeliveryCancellationParams cancellationParams = null)
 		{
 			// Prepayments stay on the order and every other payment is dropped before deleting.
@@ -464,7 +491,9 @@ namespace IxteMex.Api.V8
 				throw new EntityUsingException(orderBuilder.Id, "Can't delete order. " + e.Message);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.10.3.cs
 		private void CancelReserve(IUser user, IReserveEntity reserve, ReserveCancelReason reason)
 		{
 			using (var lockHolder = GetLockSilent(new[] { reserve }))
@@ -500,7 +529,9 @@ namespace IxteMex.Api.V8
 				}
 			}
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.2.3.cs
         private IReserveEntity TryGetReserveByExternalId(Guid externalId)
         {
             if (externalId == Guid.Empty)
@@ -523,6 +554,7 @@ namespace IxteMex.Api.V8
                         $"There are {reserves.Count} reserves with external id {externalId}. Use {nameof(GetReserves)} to find all of them.");
             }
         }
+#endif
 
 	}
 }

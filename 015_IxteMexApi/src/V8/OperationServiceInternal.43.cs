@@ -217,6 +217,7 @@ namespace IxteMex.Api.V8 {
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.17.2.cs
 		private static void CashRegisterStart(IUser user, ICashRegister cashRegister) {
 			CheckCashregisterOperationPermission(user);
 
@@ -233,7 +234,9 @@ namespace IxteMex.Api.V8 {
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStop // a repeat: OperationServiceInternal.CashRegisterStop is built in OperationServiceInternal.17.2.cs
 		private static void CashRegisterStop(IUser user, ICashRegister cashRegister) {
 			CheckCashregisterOperationPermission(user);
 
@@ -249,10 +252,13 @@ namespace IxteMex.Api.V8 {
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckCashregisterOperationPermission // a repeat: OperationServiceInternal.CheckCashregisterOperationPermission is built in OperationServiceInternal.2.cs
 		private static void CheckCashregisterOperationPermission(IUser user) {
 			EditSessionWriter.CheckPermission(user, "perform cash register operation", Permission.CAN_EXECUTE_FISCAL_REGISTER_COMMANDS);
 		}
+#endif
 
 		#endregion
 

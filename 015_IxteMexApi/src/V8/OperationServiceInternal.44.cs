@@ -103,6 +103,7 @@ namespace IxteMex.Api.V8
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
         #region CloseCafeSession
+#if REPEAT_OF_OperationServiceInternal_CloseCafeSession // a repeat: OperationServiceInternal.CloseCafeSession is built in OperationServiceInternal.43.cs
         /// <summary>
         /// Closes the cafe session on the default cash register. The checks run in this order:
         /// permission, configuration, personal session, open session, cash register lock, payment
@@ -324,14 +325,18 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCafeSessionByCashRegister // a repeat: OperationServiceInternal.GetCafeSessionByCashRegister is built in OperationServiceInternal.43.cs
         static ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister)
         {
             // SingleOrDefault returns null when no session matches and throws when more than one
             // matches this cash register.
             return Services.FrontEntities.GetAll<ICafeSession>(s => s.CashRegister.Id == cashRegister.Id).SingleOrDefault();
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminalCafeSessionCashSum // a repeat: OperationServiceInternal.GetHostTerminalCafeSessionCashSum is built in OperationServiceInternal.43.cs
         static decimal GetHostTerminalCafeSessionCashSum(ICafeSession cafeSession)
         {
             // Only sessions on a local cash register are accepted.
@@ -340,7 +345,9 @@ namespace IxteMex.Api.V8
 
             return cafeSession.GetCash();
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Requires the same licence module whose presence turns off the pay out in
         /// CloseCafeSession.
@@ -369,7 +376,9 @@ namespace IxteMex.Api.V8
                 return result.ConvertToApi();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.12.2.cs
         static PostResult DoZReport(IUser user, ICashRegister cashRegister, bool printCashRegisterTape)
         {
             if (!Services.License.IsModulePresent(21052601))
@@ -394,7 +403,9 @@ namespace IxteMex.Api.V8
                 return result.ConvertToApi();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.17.2.cs
         static void CashRegisterOpenDrawer(IUser user, ICashRegister cashRegister, bool ignoreSuspending)
         {
             CheckCashregisterOperationPermission(user);
@@ -407,7 +418,9 @@ namespace IxteMex.Api.V8
                 Services.CashRegister.OpenDrawer(cashRegister, null, ignoreSuspending);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.17.2.cs
         static bool CashRegisterDrawerIsOpened(IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
@@ -416,7 +429,9 @@ namespace IxteMex.Api.V8
             // register lock.
             return Services.CashRegister.IsDrawerOpened(cashRegister, null);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.17.2.cs
         static CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<CashRegisterStatusField> statusFields)
         {
             CheckCashregisterOperationPermission(user);
@@ -447,7 +462,9 @@ namespace IxteMex.Api.V8
                 throw new ExternalOperationFailedException($"Couldnt get CashRegisterStatus for cash register with id {cashRegister.Id}.");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.17.2.cs
         static QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
@@ -470,6 +487,7 @@ namespace IxteMex.Api.V8
                 throw new ExternalOperationFailedException($"Couldnt get queryInfoResult for cash register with id {cashRegister.Id}.");
             }
         }
+#endif
 
         static DirectIoResult CashRegisterDirectIO(IUser user, ICashRegister cashRegister, CommandExecute command)
         {
@@ -496,6 +514,7 @@ namespace IxteMex.Api.V8
             }
         }
         
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.17.2.cs
         static void CashRegisterStart(IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
@@ -514,7 +533,9 @@ namespace IxteMex.Api.V8
                     throw new ExternalOperationFailedException($"Couldnt start cash register with id {cashRegister.Id}. Error = {message}");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStop // a repeat: OperationServiceInternal.CashRegisterStop is built in OperationServiceInternal.17.2.cs
         static void CashRegisterStop(IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
@@ -531,7 +552,9 @@ namespace IxteMex.Api.V8
                     throw new ExternalOperationFailedException($"Couldnt stop cash register with id {cashRegister.Id}. Error = {message}");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckFfd12Marking // a repeat: OperationServiceInternal.CheckFfd12Marking is built in OperationServiceInternal.17.2.cs
         static CheckFfd12MarkingResult CheckFfd12Marking(IUser user, ICashRegister cashRegister, ChequeSale chequeSale)
         {
             CheckCashregisterOperationPermission(user);
@@ -555,7 +578,9 @@ namespace IxteMex.Api.V8
                 throw new ExternalOperationFailedException($"Could get CheckFfd12Markingresult for cash register with id {cashRegister.Id}.");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckCashregisterOperationPermission // a repeat: OperationServiceInternal.CheckCashregisterOperationPermission is built in OperationServiceInternal.2.cs
         /// <summary>
         /// Every fiscal register command here checks this single permission.
         /// </summary>
@@ -563,10 +588,12 @@ namespace IxteMex.Api.V8
         {
             EditSessionWriter.CheckPermission(user, "perform cash register operation", Permission.CAN_EXECUTE_FISCAL_REGISTER_COMMANDS);
         }
+#endif
         #endregion
 
         #region StopList
 
+#if REPEAT_OF_OperationServiceInternal_GetStopListProductsRemainingAmounts // a repeat: OperationServiceInternal.GetStopListProductsRemainingAmounts is built in OperationServiceInternal.23.cs
         static Dictionary<ProductAndSize, decimal> GetStopListProductsRemainingAmounts()
         {
             var projector = new V8.Data.Projector();
@@ -578,6 +605,7 @@ namespace IxteMex.Api.V8
                     x.Key.ProductSize == null ? null : projector.CreateFrom(x.Key.ProductSize)
                     ), x => x.Value.Amount);
         }
+#endif
 
         static bool IsStopListProductSellingRestricted(IProduct product, IProductSize productSize)
         {
@@ -585,6 +613,7 @@ namespace IxteMex.Api.V8
             return Services.StopList.IsInStopList(product, productSize, 1);
         }
 
+#if REPEAT_OF_OperationServiceInternal_ClearStopList // a repeat: OperationServiceInternal.ClearStopList is built in OperationServiceInternal.23.cs
         static void ClearStopList(IUser user)
         {
 	        // Clearing the stop list requires the menu editing permission. Removing a single
@@ -592,6 +621,7 @@ namespace IxteMex.Api.V8
 	        EditSessionWriter.CheckPermission(user, "clear stop list", Permission.CAN_EDIT_MENU);
             Services.StopList.ClearStopList();
         }
+#endif
 
         static void RemoveProductFromStopList(IUser user, IProduct product, IProductSize productSize)
         {

@@ -32,6 +32,7 @@ namespace IxteMex.Api.V8
     /// </summary>
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_RegisterBuildEInvoiceOrderItemsHandler // a repeat: OperationServiceInternal.RegisterBuildEInvoiceOrderItemsHandler is built in OperationServiceInternal.11.cs
         /// <summary>
         /// Wraps a plugin's e-invoice line builder so it can be registered with the cash server.
         /// The returned subscription is what the caller disposes to unregister it. Only one handler
@@ -70,10 +71,12 @@ namespace IxteMex.Api.V8
 
             return subscription;
         }
+#endif
 
 
         // ---------- Helpers ----------
 
+#if REPEAT_OF_OperationServiceInternal_GetProductByBarcode // a repeat: OperationServiceInternal.GetProductByBarcode is built in OperationServiceInternal.11.cs
         private static Brarovo.CashServer.Services.Data.IProduct GetProductByBarcode(string barcode, bool includeDeleted)
         {
             // includeDeleted chooses whether deleted products can match. When several products
@@ -86,6 +89,7 @@ namespace IxteMex.Api.V8
             return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IProduct>(product => product.Barcode == barcode)
                 .FirstOrDefault();
         }
+#endif
 
         private void ChangeRideExternalCouier(Guid rideId, string courierName, string courierPhone, string courierComment)
         {
@@ -255,6 +259,7 @@ namespace IxteMex.Api.V8
 
         // ---------- Helpers ----------
 
+#if REPEAT_OF_OperationServiceInternal_UnreleasableLockHolder // a repeat: OperationServiceInternal.UnreleasableLockHolder is built in OperationServiceInternal.17.2.cs
         /// <summary>
         /// Объект, блокировку которого можно снять через вызов Dispose(), однако, фактическая блокировка снята не будет.
         /// </summary>
@@ -291,5 +296,6 @@ namespace IxteMex.Api.V8
 
             #endregion
         }
+#endif
     }
 }

@@ -22,6 +22,7 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_GetIncludedInMenuSectionsByProduct // a repeat: OperationServiceInternal.GetIncludedInMenuSectionsByProduct is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Returns the menu sections that include the product, each projected to the plugin-facing
         /// type. Any failure to resolve the product comes from GetProductSource; there is no null
@@ -38,7 +39,9 @@ namespace IxteMex.Api.V8
             var projector = new Projector();
             return productSource.GetIncludedInMenuSections().Select(e => projector.CreateFrom(e)).ToList();
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetIncludedInMenuSectionsByProduct // a repeat: OperationServiceInternal.TryGetIncludedInMenuSectionsByProduct is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Try variant: returns null rather than an empty list when the product cannot be resolved,
         /// so callers can tell an unknown product from one included in no sections.
@@ -54,7 +57,9 @@ namespace IxteMex.Api.V8
             var projector = new Projector();
             return productSource.GetIncludedInMenuSections().Select(e => projector.CreateFrom(e)).ToList();
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetDisabledSizesByProduct // a repeat: OperationServiceInternal.GetDisabledSizesByProduct is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Returns the sizes disabled for the product; an empty list means no sizes are disabled
         /// for a product that was found.
@@ -66,7 +71,9 @@ namespace IxteMex.Api.V8
             var projector = new Projector();
             return productSource.GetDisabledSizes().Select(e => projector.CreateFrom(e)).ToList();
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetDisabledSizesByProduct // a repeat: OperationServiceInternal.TryGetDisabledSizesByProduct is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Null here means the product was not found, not that it has no disabled sizes.
         /// </summary>
@@ -81,7 +88,9 @@ namespace IxteMex.Api.V8
             var projector = new Projector();
             return productSource.GetDisabledSizes().Select(e => projector.CreateFrom(e)).ToList();
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTemplatedModifiersParamsByProduct // a repeat: OperationServiceInternal.GetTemplatedModifiersParamsByProduct is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Projects the product's ModifierSchemaAdditions into templated modifier parameters, one
         /// entry per addition, in source order.
@@ -93,7 +102,9 @@ namespace IxteMex.Api.V8
             var projector = new Projector();
             return productSource.ModifierSchemaAdditions.Select(e => projector.CreateFrom(e)).ToList();
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetTemplatedModifiersParamsByProduct // a repeat: OperationServiceInternal.TryGetTemplatedModifiersParamsByProduct is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Returns null when the product cannot be resolved; otherwise the same list as the non-Try
         /// variant.
@@ -109,7 +120,9 @@ namespace IxteMex.Api.V8
             var projector = new Projector();
             return productSource.ModifierSchemaAdditions.Select(e => projector.CreateFrom(e)).ToList();
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetParentByProductGroup // a repeat: OperationServiceInternal.TryGetParentByProductGroup is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Only a Try form exists for the parent lookup. Null is returned when the group cannot be
         /// resolved; when it resolves, the result is whatever the projector makes of its Parent.
@@ -125,7 +138,9 @@ namespace IxteMex.Api.V8
             var projector = new Projector();
             return projector.CreateFrom(productGroupSource.Parent);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetChildProductsByProductGroup // a repeat: OperationServiceInternal.GetChildProductsByProductGroup is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Deleted products are filtered out, then the rest are sorted by Position with Name
         /// breaking ties. Example: positions 2, 1, 1 with names "B", "C", "A" come back as A, C, B.
@@ -137,6 +152,7 @@ namespace IxteMex.Api.V8
             var projector = new Projector();
             return Services.Products.GetChildProducts(productGroupSource).Where(product => !product.Deleted).OrderBy(product => product.Position).ThenBy(product => product.Name).Select(e => projector.CreateFrom(e)).ToList();
         }
+#endif
 
         /// <summary>
         /// Same filtering and ordering as GetChildProductsByProductGroup, but returns null when the
@@ -401,6 +417,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetChangedKitchenOrders // a repeat: OperationServiceInternal.GetChangedKitchenOrders is built in OperationServiceInternal.20.cs
         ChangedEntities<IKitchenOrder> IOperationServiceInternal.GetChangedKitchenOrders(int revisionFrom)
         {
             using (PreventDisposing())
@@ -415,7 +432,9 @@ namespace IxteMex.Api.V8
                 return GetChangedKitchenOrders(revisionFrom);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetChangedReserves // a repeat: OperationServiceInternal.GetChangedReserves is built in OperationServiceInternal.20.cs
         ChangedEntities<IReserve> IOperationServiceInternal.GetChangedReserves(int revisionFrom)
         {
             using (PreventDisposing())
@@ -430,7 +449,9 @@ namespace IxteMex.Api.V8
                 return GetChangedReserves(revisionFrom);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsActiveForDeliveries // a repeat: OperationServiceInternal.IsActiveForDeliveries is built in OperationServiceInternal.20.cs
         /// <summary>
         /// The discount type is resolved before the metric is recorded, and a null argument is
         /// rejected before that.
@@ -451,7 +472,9 @@ namespace IxteMex.Api.V8
                 return IsActiveForDeliveriesImpl(discountTypeSource);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CalculateDeliveryTerminalWorkload // a repeat: OperationServiceInternal.CalculateDeliveryTerminalWorkload is built in OperationServiceInternal.20.cs
         /// <summary>
         /// The workload is computed fresh on every call and then projected; nothing here caches it.
         /// </summary>
@@ -469,7 +492,9 @@ namespace IxteMex.Api.V8
                 return new Projector().CreateFrom(CalculateDeliveryTerminalWorkload());
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetDeliverySection // a repeat: OperationServiceInternal.GetDeliverySection is built in OperationServiceInternal.20.cs
         /// <summary>
         /// The delivery section comes from GetDeliverySectionImpl and is projected through a fresh
         /// projector.
@@ -488,7 +513,9 @@ namespace IxteMex.Api.V8
                 return new Projector().CreateFrom(GetDeliverySectionImpl());
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsDeliveryActive // a repeat: OperationServiceInternal.IsDeliveryActive is built in OperationServiceInternal.20.cs
         bool IOperationServiceInternal.IsDeliveryActive()
         {
             using (PreventDisposing())
@@ -503,7 +530,9 @@ namespace IxteMex.Api.V8
                 return IsDeliveryActive();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsOrderHasVatInvoice // a repeat: OperationServiceInternal.IsOrderHasVatInvoice is built in OperationServiceInternal.20.cs
         /// <summary>
         /// Takes a raw order id instead of an order object, so no source resolution or null check
         /// happens at this layer.
@@ -522,7 +551,9 @@ namespace IxteMex.Api.V8
                 return IsOrderHasVatInvoice(orderId);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsDeliveryConfirmationActive // a repeat: OperationServiceInternal.IsDeliveryConfirmationActive is built in OperationServiceInternal.20.cs
         bool IOperationServiceInternal.IsDeliveryConfirmationActive()
         {
             using (PreventDisposing())
@@ -537,5 +568,6 @@ namespace IxteMex.Api.V8
                 return IsDeliveryConfirmationActive();
             }
         }
+#endif
     }
 }

@@ -71,6 +71,7 @@ namespace IxteMex.Api.V8
 				throw new IxteMexApiV8::IxteMex.Api.Exceptions.ConstraintViolationException("Cannot delete order with prepay.");
 		}
 
+#if REPEAT_OF_OperationServiceInternal_NeedToCheckSession // a repeat: OperationServiceInternal.NeedToCheckSession is built in OperationServiceInternal.2.3.cs
 		/// <summary>
 		/// Session checks apply only when asked for, and then always for a prepaid order; otherwise
 		/// an order with current or removed items needs them unless the order service allows
@@ -85,22 +86,30 @@ namespace IxteMex.Api.V8
 
 			return (order.Items.Count > 0 || order.RemovedOrderItems.Count > 0) && !Services.Orders.CanDeleteOutOfSession(order);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToPayOutOnUser // a repeat: OperationServiceInternal.GetPaymentTypesToPayOutOnUser is built in OperationServiceInternal.2.3.cs
 		private static IEnumerable<Brarovo.CashServer.Services.Data.IPaymentType> GetPaymentTypesToPayOutOnUser()
 		{
 			return Services.ServerEntities.GetAllNotDeleted<Brarovo.CashServer.Services.Data.IPaymentType>().Where(p => p.IsPayOnWaiterAllowed(false));
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPrice // a repeat: OperationServiceInternal.GetPrice is built in OperationServiceInternal.2.3.cs
 		private static decimal GetPrice(IProduct product, IProductSize productSize, IClientPriceCategory priceCategory, DateTime pricingTime)
 		{
 			return Services.PriceList.GetPrice(product, productSize, priceCategory, null, pricingTime);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetProductScaleSizes // a repeat: OperationServiceInternal.GetProductScaleSizes is built in OperationServiceInternal.2.3.cs
 		private static IEnumerable<IProductSize> GetProductScaleSizes(IProductScale scale)
 		{
 			return Services.ServerEntities.GetAllNotDeleted<IProductSize>(size => ReferenceEquals(size.Scale, scale));
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetOrderItemProductGroups // a repeat: OperationServiceInternal.GetOrderItemProductGroups is built in OperationServiceInternal.10.3.cs
 		private static List<List<IOrderCookingItem>> GetOrderItemProductGroups(Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order)
 		{
 			var projector = new Projector();
@@ -112,6 +121,7 @@ namespace IxteMex.Api.V8
 			                                                                            projector.OrdersTaxes[order])).ToList())
 			                  .ToList();
 		}
+#endif
 
 		/// <summary>
 		/// Returns the order itself as a single-element sequence when no split applies; otherwise

@@ -28,6 +28,7 @@ namespace IxteMex.Api.V8
         : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject,
         IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_CancelNewDelivery // a repeat: OperationServiceInternal.CancelNewDelivery is built in OperationServiceInternal.20.cs
         /// <summary>
         /// Rejects null arguments before any other work, so a bad call fails without recording
         /// telemetry or touching the order. When several arguments are null, the credentials error
@@ -78,7 +79,9 @@ namespace IxteMex.Api.V8
                 CancelNewDelivery(user, deliveryEntity, cancelCauseEntity, cancelComment);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrepareDeliveryForSending // a repeat: OperationServiceInternal.PrepareDeliveryForSending is built in OperationServiceInternal.20.cs
         /// <summary>
         /// Follows the same guard order as CancelNewDelivery: credentials, delivery, extension
         /// point, then entity lookup.
@@ -113,7 +116,9 @@ namespace IxteMex.Api.V8
                 PrepareDeliveryForSending(user, deliveryEntity, throwOnChanges);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_SendDelivery // a repeat: OperationServiceInternal.SendDelivery is built in OperationServiceInternal.20.cs
         /// <summary>
         /// Uses the same guards as the other delivery operations, so it cannot be called from a
         /// notification handler's service.
@@ -146,7 +151,9 @@ namespace IxteMex.Api.V8
                 SendDelivery(user, deliveryEntity);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrintDeliveryBill // a repeat: OperationServiceInternal.PrintDeliveryBill is built in OperationServiceInternal.20.cs
         /// <summary>
         /// Printing the bill is also limited to the default operation service, and the user comes
         /// from the caller's credentials.
@@ -179,7 +186,9 @@ namespace IxteMex.Api.V8
                 PrintDeliveryBill(user, deliveryEntity);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangeDeliveryOpinion // a repeat: OperationServiceInternal.ChangeDeliveryOpinion is built in OperationServiceInternal.20.cs
         /// <summary>
         /// This method has no null checks, no credentials and no extension point check. A null
         /// comment or null marks dictionary goes straight to the inner call, and it may also be
@@ -199,7 +208,9 @@ namespace IxteMex.Api.V8
                 ChangeDeliveryOpinion(DeliveryId, OpinionComment, Marks);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetHostAgentId // a repeat: OperationServiceInternal.GetHostAgentId is built in OperationServiceInternal.20.cs
         /// <summary>
         /// The read-only methods below never check the extension point, so any operation service
         /// instance can call them.
@@ -218,7 +229,9 @@ namespace IxteMex.Api.V8
 
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminal // a repeat: OperationServiceInternal.GetHostTerminal is built in OperationServiceInternal.20.cs
         ITerminal IOperationServiceInternal.GetHostTerminal()
         {
             using (PreventDisposing())
@@ -234,7 +247,9 @@ namespace IxteMex.Api.V8
                 return new Data.Projector().CreateFrom(GetHostTerminal());
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTerminals // a repeat: OperationServiceInternal.GetTerminals is built in OperationServiceInternal.20.cs
         IReadOnlyList<ITerminal> IOperationServiceInternal.GetTerminals()
         {
             using (PreventDisposing())
@@ -252,7 +267,9 @@ namespace IxteMex.Api.V8
                 return GetTerminals().Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminalSettings // a repeat: OperationServiceInternal.GetHostTerminalSettings is built in OperationServiceInternal.20.cs
         IHostTerminalSettings IOperationServiceInternal.GetHostTerminalSettings()
         {
             using (PreventDisposing())
@@ -268,7 +285,9 @@ namespace IxteMex.Api.V8
                 return GetHostTerminalSettings();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminalPointsOfSale // a repeat: OperationServiceInternal.GetHostTerminalPointsOfSale is built in OperationServiceInternal.21.cs
         IReadOnlyList<IPointOfSale> IOperationServiceInternal.GetHostTerminalPointsOfSale()
         {
             using (PreventDisposing())
@@ -285,7 +304,9 @@ namespace IxteMex.Api.V8
                 return Services.LocalDevices.PointsOfSale.AsEnumerable().Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminalsGroup // a repeat: OperationServiceInternal.GetHostTerminalsGroup is built in OperationServiceInternal.21.cs
         ITerminalsGroup IOperationServiceInternal.GetHostTerminalsGroup()
         {
             using (PreventDisposing())
@@ -299,7 +320,9 @@ namespace IxteMex.Api.V8
                 return new Data.Projector().CreateFrom(GetHostTerminalsGroup());
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupPointsOfSale // a repeat: OperationServiceInternal.GetTerminalsGroupPointsOfSale is built in OperationServiceInternal.21.cs
         /// <summary>
         /// A null group is rejected first. An unknown group then fails in GetTerminalsGroupSource
         /// before the call is counted.
@@ -323,7 +346,9 @@ namespace IxteMex.Api.V8
                 return GetTerminalsGroupPointsOfSale(terminalsGroupEntity).Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupRestaurantSections // a repeat: OperationServiceInternal.GetTerminalsGroupRestaurantSections is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Uses the same guard and resolution order as GetTerminalsGroupPointsOfSale.
         /// </summary>
@@ -346,7 +371,9 @@ namespace IxteMex.Api.V8
                 return GetTerminalsGroupRestaurantSections(terminalsGroupEntity).Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupTerminals // a repeat: OperationServiceInternal.GetTerminalsGroupTerminals is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Uses the same guard and resolution order as GetTerminalsGroupPointsOfSale.
         /// </summary>
@@ -369,7 +396,9 @@ namespace IxteMex.Api.V8
                 return GetTerminalsGroupTerminals(terminalsGroupEntity).Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetTerminalAddress // a repeat: OperationServiceInternal.TryGetTerminalAddress is built in OperationServiceInternal.21.cs
         /// <summary>
         /// The terminal must resolve to a front entity. The returned address comes straight from
         /// the Try helper and is not projected.
@@ -392,7 +421,9 @@ namespace IxteMex.Api.V8
                 return TryGetTerminalAddress(terminalEntity);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetHostRestaurant // a repeat: OperationServiceInternal.GetHostRestaurant is built in OperationServiceInternal.21.cs
         IRestaurant IOperationServiceInternal.GetHostRestaurant()
         {
             using (PreventDisposing())
@@ -406,7 +437,9 @@ namespace IxteMex.Api.V8
                 return new Data.Projector().CreateFrom(GetHostRestaurant());
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetHostDeliverySettings // a repeat: OperationServiceInternal.GetHostDeliverySettings is built in OperationServiceInternal.21.cs
         IDeliverySettings IOperationServiceInternal.GetHostDeliverySettings()
         {
             using (PreventDisposing())
@@ -420,7 +453,9 @@ namespace IxteMex.Api.V8
                 return new Data.Projector().CreateFrom(GetHostDeliverySettings());
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetFrontDeliverySettings // a repeat: OperationServiceInternal.GetFrontDeliverySettings is built in OperationServiceInternal.21.cs
         IFrontDeliverySettings IOperationServiceInternal.GetFrontDeliverySettings()
         {
             using (PreventDisposing())
@@ -436,7 +471,9 @@ namespace IxteMex.Api.V8
                 return new Data.Projector().CreateFrom(Services.FrontEntities.GetSingleton<Brarovo.CashServer.Services.Data.IFrontDeliverySettings>());
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterDeliveryTerminal // a repeat: OperationServiceInternal.RegisterDeliveryTerminal is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Only a Guid is taken, so there is nothing to null-check. Because this changes the
         /// registered delivery terminal id, it is limited to the default operation service.
@@ -458,7 +495,9 @@ namespace IxteMex.Api.V8
                 Services.DeliveryTerminals.SetDeliveryTerminalId(deliveryTerminalId);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetOrderExternalDataByKey // a repeat: OperationServiceInternal.TryGetOrderExternalDataByKey is built in OperationServiceInternal.21.cs
         /// <summary>
         /// Only a null key is rejected. An empty key is passed on to the lookup unchanged.
         /// </summary>
@@ -484,7 +523,9 @@ namespace IxteMex.Api.V8
                 return TryGetOrderExternalDataByKey(baseOrder, key);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetOrderAllExternalData // a repeat: OperationServiceInternal.GetOrderAllExternalData is built in OperationServiceInternal.21.cs
         /// <summary>
         /// publicDataOnly is forwarded as given. The order must still resolve to a front entity
         /// before metrics are recorded.
@@ -507,7 +548,9 @@ namespace IxteMex.Api.V8
                 return GetOrderAllExternalData(baseOrder, publicDataOnly);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetActiveRemovalTypes // a repeat: OperationServiceInternal.GetActiveRemovalTypes is built in OperationServiceInternal.21.cs
         IReadOnlyList<IRemovalType> IOperationServiceInternal.GetActiveRemovalTypes()
         {
             using (PreventDisposing())
@@ -527,7 +570,9 @@ namespace IxteMex.Api.V8
                     .ToList();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetDonationTypesCompatibleWith // a repeat: OperationServiceInternal.GetDonationTypesCompatibleWith is built in OperationServiceInternal.21.cs
         /// <summary>
         /// A null order is rejected, and the order is resolved to its front entity before the
         /// compatible donation types are looked up.
@@ -552,7 +597,9 @@ namespace IxteMex.Api.V8
                 return GetDonationTypesCompatibleWith(orderEntity).Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetActiveProducts // a repeat: OperationServiceInternal.GetActiveProducts is built in OperationServiceInternal.21.cs
         /// <summary>
         /// A new projector is created for every call, so no projected objects are shared between
         /// calls.
@@ -571,6 +618,7 @@ namespace IxteMex.Api.V8
                 return GetActiveProducts().Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
         /// <summary>
         /// Uses the same projection as GetActiveProducts, but over all products.

@@ -29,6 +29,7 @@ namespace IxteMex.Api.V8
 	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
+#if REPEAT_OF_OperationServiceInternal_CallExternalOperation // a repeat: OperationServiceInternal.CallExternalOperation is built in OperationServiceInternal.10.2.cs
 		private byte[] CallExternalOperation(int pluginModuleId, string serviceName, string operationName, byte[] request, Brarovo.CashServer.Services.Data.ITerminal terminal) =>
 			ServiceProviderFactory.ExternalOperations.Call(pluginModuleId,
 				serviceName,
@@ -39,13 +40,19 @@ namespace IxteMex.Api.V8
 				plugin.ModuleId,
 				Services.LocalDevices.LocalTerminal.Id,
 				(moduleId, message) => new InvalidOperationException(message));
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetExternalOperations // a repeat: OperationServiceInternal.GetExternalOperations is built in OperationServiceInternal.10.2.cs
 		private IReadOnlyList<(int PluginModuleId, string ServiceName, string OperationName)> GetExternalOperations() =>
 			ServiceProviderFactory.ExternalOperations.GetOperationNames();
+#endif
         
+#if REPEAT_OF_OperationServiceInternal_CreateEditSession // a repeat: OperationServiceInternal.CreateEditSession is built in OperationServiceInternal.24.cs
         public IEditSession CreateEditSession()
 		    => new EditSession(Interlocked.Increment(ref editSessionCounter));
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_SubmitChanges // a repeat: OperationServiceInternal.SubmitChanges is built in OperationServiceInternal.24.cs
         internal ISubmittedEntities SubmitChanges(IUser user, IEditSession editSession)
 		{
 			if (user == null)
@@ -118,7 +125,9 @@ namespace IxteMex.Api.V8
 				return submittedEntities;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PreventDisposing // a repeat: OperationServiceInternal.PreventDisposing is built in OperationServiceInternal.3.3.cs
 		private ReaderWriterLockSlimExtensions.ReadLock PreventDisposing()
 		{
 			// The read lock is taken before testing Disposed, so disposal cannot start between the
@@ -132,6 +141,7 @@ namespace IxteMex.Api.V8
 			}
 			return rl;
 		}
+#endif
 
 		private IReadOnlyCollection<Brarovo.CashServer.Services.Data.ICustomerEntity> SearchCustomers(IUser user, string query,
 			SearchType searchType, ClientFields fields)
@@ -161,6 +171,7 @@ namespace IxteMex.Api.V8
             return Services.Search.SearchStreets(query, cities, searchType.FromApi(), fields.FromApi(), Services.Config.CashServerConfig.MaxSearchResults);
         }
 
+#if REPEAT_OF_OperationServiceInternal_CheckOrderCanBePermanentRemove // a repeat: OperationServiceInternal.CheckOrderCanBePermanentRemove is built in OperationServiceInternal.3.3.cs
 	    private static void CheckOrderCanBePermanentRemove(IBaseOrder order)
 	    {
 	        // An order is blocked only when some item was printed and also has a real deletion
@@ -168,7 +179,9 @@ namespace IxteMex.Api.V8
 	        if (order.Items.Any(i => i.PrintTime.HasValue && i.DeletionMethod != null && i.DeletionMethod.DeletionMethodType != DeletionMethodType.NO_METHOD))
 	            throw new ConstraintViolationException("Cannot remove order with writeoff printed items.");
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrderAndHideItemsFromOlap // a repeat: OperationServiceInternal.DeleteOrderAndHideItemsFromOlap is built in OperationServiceInternal.28.cs
 		private void DeleteOrderAndHideItemsFromOlap(IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order)
 		{
 			// Delivery orders must go through the cancellation path so that a cancel cause is
@@ -194,7 +207,9 @@ namespace IxteMex.Api.V8
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CancelNewDeliveryAndHideItemsFromOlap // a repeat: OperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap is built in OperationServiceInternal.28.cs
 		private void CancelNewDeliveryAndHideItemsFromOlap(IUser user, Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity order, IDeliveryCancelCause cancelCause)
 		{
 			if (cancelCause.Deleted)
@@ -220,7 +235,9 @@ namespace IxteMex.Api.V8
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ProcessPrepay // a repeat: OperationServiceInternal.ProcessPrepay is built in OperationServiceInternal.11.3.cs
 		private void ProcessPrepay(IUser user, Brarovo.CashServer.Services.Data.Orders.IBaseOrderEntity order, IxteMexApiV8::IxteMex.Api.Data.Payments.IPaymentItem apiPaymentItem,
 			IxteMexApiV8::IxteMex.Api.Data.Payments.ChequeAdditionalInfo chequeAdditionalInfo, IxteMexApiV8::IxteMex.Api.Data.Payments.OrganizationDetailsInfo organizationDetailsInfo)
 		{
@@ -383,7 +400,9 @@ namespace IxteMex.Api.V8
 
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsPrepayReturnFiscal // a repeat: OperationServiceInternal.IsPrepayReturnFiscal is built in OperationServiceInternal.4.3.cs
 		/// <summary>
 		/// Returns true only for cheque-printing payment types when the refund may be fiscal.
 		/// Non-cheque types always return false.
@@ -429,5 +448,6 @@ namespace IxteMex.Api.V8
 
 			return isReturnFiscal;
 		}
+#endif
 	}
 }

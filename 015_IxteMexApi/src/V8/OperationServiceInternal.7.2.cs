@@ -177,6 +177,7 @@ namespace IxteMex.Api.V8
             }
         }
     
+#if REPEAT_OF_OperationServiceInternal_GetHierarchicalMenu // a repeat: OperationServiceInternal.GetHierarchicalMenu is built in OperationServiceInternal.22.cs
         IxteMexApiV8::IxteMex.Api.Data.DataTransferObjects.HierarchicalMenu IOperationServiceInternal.GetHierarchicalMenu()
         {
             using (PreventDisposing())
@@ -185,6 +186,7 @@ namespace IxteMex.Api.V8
                 return GetHierarchicalMenu();
             }
         }
+#endif
     
         IReadOnlyList<IQuickMenuPage> IOperationServiceInternal.GetQuickMenu(IxteMexApiV8::IxteMex.Api.Data.Organization.Sections.IRestaurantSection restaurantSection, DayOfWeek dayOfWeek)
         {
@@ -230,6 +232,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetStopListProductsRemainingAmounts // a repeat: OperationServiceInternal.GetStopListProductsRemainingAmounts is built in OperationServiceInternal.23.cs
         /// <summary>
         /// The dictionary is returned as produced by the helper and keyed by product and size.
         /// </summary>
@@ -241,7 +244,9 @@ namespace IxteMex.Api.V8
                 return GetStopListProductsRemainingAmounts();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ClearStopList // a repeat: OperationServiceInternal.ClearStopList is built in OperationServiceInternal.23.cs
         void IOperationServiceInternal.ClearStopList(ICredentials credentials)
         {
             if (credentials == null)
@@ -255,7 +260,9 @@ namespace IxteMex.Api.V8
                 ClearStopList(GetUser(credentials));
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RemoveProductFromStopList // a repeat: OperationServiceInternal.RemoveProductFromStopList is built in OperationServiceInternal.23.cs
         void IOperationServiceInternal.RemoveProductFromStopList(IProduct product, IProductSize productSize, ICredentials credentials)
         {
             if (credentials == null)
@@ -273,7 +280,9 @@ namespace IxteMex.Api.V8
                 RemoveProductFromStopList(GetUser(credentials), productSource, productSizeSource);
             }
         }
+#endif
         
+#if REPEAT_OF_OperationServiceInternal_SetStopListProductRemainingAmount // a repeat: OperationServiceInternal.SetStopListProductRemainingAmount is built in OperationServiceInternal.23.cs
         void IOperationServiceInternal.SetStopListProductRemainingAmount(IProduct product, IProductSize productSize, decimal amount,
             ICredentials credentials)
         {
@@ -290,7 +299,9 @@ namespace IxteMex.Api.V8
                 SetStopListProductRemainingAmount(GetUser(credentials), productSource, productSizeSource, amount);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddProductToStopList // a repeat: OperationServiceInternal.AddProductToStopList is built in OperationServiceInternal.23.cs
         void IOperationServiceInternal.AddProductToStopList(IProduct product, IProductSize productSize, ICredentials credentials)
         {
             if (credentials == null)
@@ -306,7 +317,9 @@ namespace IxteMex.Api.V8
                 AddProductToStopList(GetUser(credentials), productSource, productSizeSource);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsStopListProductSellingRestricted // a repeat: OperationServiceInternal.IsStopListProductSellingRestricted is built in OperationServiceInternal.23.cs
         /// <summary>
         /// A null size is passed on as null. Only the product is required.
         /// </summary>
@@ -323,7 +336,9 @@ namespace IxteMex.Api.V8
                 return IsStopListProductSellingRestricted(productSource, productSizeSource);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPrice // a repeat: OperationServiceInternal.GetPrice is built in OperationServiceInternal.23.cs
         decimal IOperationServiceInternal.GetPrice(IProduct product, IProductSize productSize, IPriceCategory priceCategory, DateTime pricingTime)
         {
             // The product is resolved without a preceding null check, unlike the other product
@@ -337,7 +352,9 @@ namespace IxteMex.Api.V8
                 return GetPrice(productSource, productSizeSource, priceCategorySource, pricingTime);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetAllStreets // a repeat: OperationServiceInternal.GetAllStreets is built in OperationServiceInternal.23.cs
         IReadOnlyList<IStreet> IOperationServiceInternal.GetAllStreets()
         {
             using (PreventDisposing())
@@ -351,7 +368,9 @@ namespace IxteMex.Api.V8
                     .ToList<IStreet>();
             }
         }
+#endif
         
+#if REPEAT_OF_OperationServiceInternal_GetActiveStreets // a repeat: OperationServiceInternal.GetActiveStreets is built in OperationServiceInternal.23.cs
         IReadOnlyList<IStreet> IOperationServiceInternal.GetActiveStreets()
         {
             using (PreventDisposing())
@@ -364,6 +383,7 @@ namespace IxteMex.Api.V8
                     .ToList<IStreet>();
             }
         }
+#endif
 
         IReadOnlyList<IStreet> IOperationServiceInternal.SearchStreets(string query, SearchType searchType, StreetFields fields, IReadOnlyList<ICity> cities)
         {
@@ -406,6 +426,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetProductScaleSizes // a repeat: OperationServiceInternal.GetProductScaleSizes is built in OperationServiceInternal.23.cs
         IReadOnlyList<IProductSize> IOperationServiceInternal.GetProductScaleSizes(IProductScale productScale)
         {
             if (productScale == null)
@@ -421,7 +442,9 @@ namespace IxteMex.Api.V8
                     .ToList<IProductSize>();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetRelatedDeliveryOrders // a repeat: OperationServiceInternal.GetRelatedDeliveryOrders is built in OperationServiceInternal.24.cs
         IReadOnlyList<IDeliveryOrder> IOperationServiceInternal.GetRelatedDeliveryOrders(IDeliveryOrder delivery)
         {
             if (delivery == null)
@@ -439,7 +462,9 @@ namespace IxteMex.Api.V8
                     .ToList<IDeliveryOrder>();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_SubmitChanges // a repeat: OperationServiceInternal.SubmitChanges is built in OperationServiceInternal.24.cs
         ISubmittedEntities IOperationServiceInternal.SubmitChanges(IEditSession editSession, ICredentials credentials)
         {
             if (credentials == null)
@@ -457,7 +482,9 @@ namespace IxteMex.Api.V8
                 return SubmitChanges(user, editSession);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreateEditSession // a repeat: OperationServiceInternal.CreateEditSession is built in OperationServiceInternal.24.cs
         IEditSession IOperationServiceInternal.CreateEditSession()
         {
             // The extension-point check runs before the PreventDisposing scope and before
@@ -470,7 +497,9 @@ namespace IxteMex.Api.V8
                 return CreateEditSession();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddErrorMessage // a repeat: OperationServiceInternal.AddErrorMessage is built in OperationServiceInternal.24.cs
         void IOperationServiceInternal.AddErrorMessage(string message, string sender, TimeSpan? timeout)
         {
             // Message and sender are required, and a null timeout is passed on as null.
@@ -486,7 +515,9 @@ namespace IxteMex.Api.V8
                 AddErrorMessageImpl(message, sender, timeout);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddWarningMessage // a repeat: OperationServiceInternal.AddWarningMessage is built in OperationServiceInternal.24.cs
         void IOperationServiceInternal.AddWarningMessage(string message, string sender, TimeSpan? timeout)
         {
             if (message == null)
@@ -501,7 +532,9 @@ namespace IxteMex.Api.V8
                 AddWarningMessageImpl(message, sender, timeout);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddNotificationMessage // a repeat: OperationServiceInternal.AddNotificationMessage is built in OperationServiceInternal.24.cs
         void IOperationServiceInternal.AddNotificationMessage(string message, string sender, TimeSpan? timeout)
         {
             if (message == null)
@@ -516,7 +549,9 @@ namespace IxteMex.Api.V8
                 AddNotificationMessageImpl(message, sender, timeout);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrintOrderItems // a repeat: OperationServiceInternal.PrintOrderItems is built in OperationServiceInternal.24.cs
         void IOperationServiceInternal.PrintOrderItems(IOrder order, IReadOnlyList<IOrderCookingItem> orderItems, ICredentials credentials)
         {
             // Credentials, order and item list must all be non-null. The items themselves are
@@ -542,7 +577,9 @@ namespace IxteMex.Api.V8
                 PrintOrderItems(user, orderSource, orderItems);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrintBillCheque // a repeat: OperationServiceInternal.PrintBillCheque is built in OperationServiceInternal.24.cs
         void IOperationServiceInternal.PrintBillCheque(IOrder order, ICredentials credentials, PrinterSelectionMode printerSelectionMode)
         {
             if (credentials == null)
@@ -562,6 +599,7 @@ namespace IxteMex.Api.V8
                 PrintBillCheque(user, orderSource, printerSelectionMode);
             }
         }
+#endif
     }
     #pragma warning restore 612
 }

@@ -150,6 +150,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_UnprocessPayment // a repeat: OperationServiceInternal.UnprocessPayment is built in OperationServiceInternal.28.cs
         /// <summary>
         /// Unprocesses one billed payment of an order under the order lock and the cafe-session
         /// lock. Every failure that is not a FrontApiException is wrapped in
@@ -212,7 +213,9 @@ namespace IxteMex.Api.V8
                     false);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteDonation // a repeat: OperationServiceInternal.DeleteDonation is built in OperationServiceInternal.28.cs
         /// <summary>
         /// Deletes a billed donation from an order. Unlike payments, a donation is always handled
         /// on the default cash register's current session, not on the session where it was paid.
@@ -313,6 +316,7 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
         #endregion delete methods
 
@@ -361,6 +365,7 @@ namespace IxteMex.Api.V8
             return markup;
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetReportMarkupById // a repeat: OperationServiceInternal.GetReportMarkupById is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// X_REPORT and Z_REPORT are built from the cash register and require it. For any other id
         /// the report is looked up among the available reports, and a null register is passed
@@ -428,7 +433,9 @@ namespace IxteMex.Api.V8
                 throw new ReportBuildException(ex.Message);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrintReceiptCheque // a repeat: OperationServiceInternal.PrintReceiptCheque is built in OperationServiceInternal.5.3.cs
         private void PrintReceiptCheque(Guid cashRegisterId, IxteMexApiV8::IxteMex.Api.Data.Print.Document document)
         {
             if (document == null)
@@ -439,7 +446,9 @@ namespace IxteMex.Api.V8
             var realCashRegister = Services.ServerEntities.Get<Brarovo.CashServer.Services.Data.ICashRegister>(cashRegisterId);
             ((CashServer.Agent.Print.IPrintManagerBase)IxteMex.Api.Print.PrintManager.Instance).PrintReceiptCheque(realCashRegister, document.Markup, false);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetLockSilent // a repeat: OperationServiceInternal.GetLockSilent is built in OperationServiceInternal.11.cs
         /// <summary>
         /// Inside a continuous-lock scope, a successful lock is remembered and its objects are
         /// added to the shared token, so later locks in the same scope are taken with it. The
@@ -459,15 +468,20 @@ namespace IxteMex.Api.V8
 
             return lh;
         }
+#endif
 
         #region Внутренний хелпер для работы с удалённым печатным сервером
 
+#if REPEAT_OF_OperationServiceInternal_GetPrinterQueueRefSource // a repeat: OperationServiceInternal.GetPrinterQueueRefSource is built in OperationServiceInternal.5.3.cs
         private static IxteMex.Api.Print.PrinterInfo GetPrinterQueueRefSource(IxteMexApiV8::IxteMex.Api.Data.Print.IPrinterQueueRef printer)
         {
             return new IxteMex.Api.Print.PrinterInfo(printer.Id, printer.CheckIsConfigured);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrinterService // a repeat: OperationServiceInternal.PrinterService is built in OperationServiceInternal.5.3.cs
         private static IxteMex.Api.Print.PrinterService PrinterService => IxteMex.Api.Common.ServiceProviderFactory.PrinterService.Value;
+#endif
 
         #endregion
 
@@ -483,6 +497,7 @@ namespace IxteMex.Api.V8
             return nonCashPaymentType != null ? nonCashPaymentType.PaymentSystem?.Name ?? string.Empty : string.Empty;
         }
 
+#if REPEAT_OF_OperationServiceInternal_StartService // a repeat: OperationServiceInternal.StartService is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// Starts a time-billed service on a NEW order. Starting a service that is already started
         /// throws.
@@ -513,7 +528,9 @@ namespace IxteMex.Api.V8
                 Services.FrontEvents.FireServiceManualStarted((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)order, service);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_StopService // a repeat: OperationServiceInternal.StopService is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// Stops a started time-billed service on a NEW order. Stopping a service that is not
         /// started throws.
@@ -542,11 +559,13 @@ namespace IxteMex.Api.V8
                 Services.FrontEvents.FireServiceManualStopped((Brarovo.CashServer.Services.Data.Orders.IBaseOrder)order, service);
             }
         }
+#endif
 
         #endregion 
 
         #region Получение и передачу данных для аутентификации организации
 
+#if REPEAT_OF_OperationServiceInternal_GetOrganizationFingerprint // a repeat: OperationServiceInternal.GetOrganizationFingerprint is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// Returns a 32-byte SHA-256 hash of the CRM id, hardware id, installation path and
         /// database id, joined in that order. Null parts become empty strings.
@@ -579,9 +598,11 @@ namespace IxteMex.Api.V8
                 return sHA256CryptoServiceProvider.ComputeHash(preHashedFingerprint);
             }
         }
+#endif
 
         #endregion
 
+#if REPEAT_OF_OperationServiceInternal_SendHrsCardTransactionToServer // a repeat: OperationServiceInternal.SendHrsCardTransactionToServer is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Queues a hotel-guest card transaction for the server rather than sending it at once.
         /// Every string argument must be non-null, but empty strings are accepted.
@@ -615,6 +636,7 @@ namespace IxteMex.Api.V8
 
             Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(tx);
         }
+#endif
 
     }
 }

@@ -21,6 +21,7 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api;
     sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_BillOrder // a repeat: OperationServiceInternal.BillOrder is built in OperationServiceInternal.24.cs
         /// <summary>
         /// Validates the arguments and the calling context, then records, resolves the user, logs
         /// and delegates to the internal BillOrder, whose string result is returned unchanged.
@@ -52,7 +53,9 @@ namespace IxteMex.Api.V8
                 return BillOrder(user, orderSource, tapeWidth);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CancelBill // a repeat: OperationServiceInternal.CancelBill is built in OperationServiceInternal.24.cs
         /// <summary>
         /// Follows the same check, record, resolve and delegate sequence as BillOrder.
         /// </summary>
@@ -73,7 +76,9 @@ namespace IxteMex.Api.V8
                 CancelBill(user, orderSource);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_StartCourseCooking // a repeat: OperationServiceInternal.StartCourseCooking is built in OperationServiceInternal.24.cs
         /// <summary>
         /// The course value is passed through as given and is not validated here.
         /// </summary>
@@ -94,7 +99,9 @@ namespace IxteMex.Api.V8
                 StartCourseCooking(user, orderSource, course);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_StartProductsCooking // a repeat: OperationServiceInternal.StartProductsCooking is built in OperationServiceInternal.24.cs
         /// <summary>
         /// The products list is null-checked here, but its items are not. An empty list is
         /// forwarded as is.
@@ -118,6 +125,7 @@ namespace IxteMex.Api.V8
                 StartProductsCooking(user, orderSource, products);
             }
         }
+#endif
 
         /// <summary>
         /// Has no extension point check, so this method can be called from any event handler's
@@ -249,6 +257,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_SplitOrderBetweenCashRegisters // a repeat: OperationServiceInternal.SplitOrderBetweenCashRegisters is built in OperationServiceInternal.25.cs
         /// <summary>
         /// Needs the default service, but unlike the payment methods this one has no license check.
         /// </summary>
@@ -273,7 +282,9 @@ namespace IxteMex.Api.V8
                 return SplitOrderBetweenCashRegisters(user, orderSource).Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_NeedToSplitOrderBeforePayment // a repeat: OperationServiceInternal.NeedToSplitOrderBeforePayment is built in OperationServiceInternal.25.cs
         /// <summary>
         /// Takes no credentials, so no user is resolved and no debug line is logged, but the call
         /// is still recorded.
@@ -290,7 +301,9 @@ namespace IxteMex.Api.V8
                 return NeedToSplitOrderBeforePayment(orderSource);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToPayOutOnUser // a repeat: OperationServiceInternal.GetPaymentTypesToPayOutOnUser is built in OperationServiceInternal.25.cs
         /// <summary>
         /// Needs no arguments, no license and no particular context. Only the projection is done
         /// here.
@@ -306,7 +319,9 @@ namespace IxteMex.Api.V8
                 return GetPaymentTypesToPayOutOnUser().Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckCanEditOrder // a repeat: OperationServiceInternal.CheckCanEditOrder is built in OperationServiceInternal.25.cs
         /// <summary>
         /// Has no extension point check, so this method can be called from handler-bound services.
         /// </summary>
@@ -324,7 +339,9 @@ namespace IxteMex.Api.V8
                 return CheckCanEditOrder(GetUser(credentials), orderSource);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckStopListProductsSellingRestrictions // a repeat: OperationServiceInternal.CheckStopListProductsSellingRestrictions is built in OperationServiceInternal.25.cs
         /// <summary>
         /// Only the credentials are checked here. The dictionary is forwarded to the internal
         /// method as received.
@@ -340,6 +357,7 @@ namespace IxteMex.Api.V8
                 return CheckStopListProductsSellingRestrictions(user, productsAndAmount);
             }
         }
+#endif
 
         /// <summary>
         /// This is the only registration method that needs a license flag,
@@ -404,6 +422,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_RegisterChequeTaskProcessor // a repeat: OperationServiceInternal.RegisterChequeTaskProcessor is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Follows the same register, attach and wrap sequence as RegisterCashRegisterFactory.
         /// </summary>
@@ -421,7 +440,9 @@ namespace IxteMex.Api.V8
                 return new RemotableDisposable(registration);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCourierServicesProvider // a repeat: OperationServiceInternal.RegisterExternalCourierServicesProvider is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// The providerId is only null-checked, so an empty string is passed through.
         /// </summary>
@@ -443,6 +464,7 @@ namespace IxteMex.Api.V8
                 return new RemotableDisposable(registration);
             }
         }
+#endif
 
         IDisposable IOperationServiceInternal.RegisterExternalAddressSearchProvider(IRemotableFunc<string, ValueTuple<string, string, string, string, decimal, decimal, string, ValueTuple<string, string, string, string>>[]> getAddressesCallback)
         {
@@ -461,6 +483,7 @@ namespace IxteMex.Api.V8
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.10.3.cs
         IDisposable IOperationServiceInternal.RegisterExternalCompanyInfoSearchProvider(IRemotableFunc<string, ExternalCompanyInfo> getCompanyInfoCallback)
         {
             if (getCompanyInfoCallback == null)
@@ -477,7 +500,9 @@ namespace IxteMex.Api.V8
                 return new RemotableDisposable(registration);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Has no credentials, context or license check. Both objects are resolved before anything
         /// is recorded.
@@ -497,7 +522,9 @@ namespace IxteMex.Api.V8
                 return CanProductBePaidWithPaymentType(productSource, paymentTypeSource);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Needs the default service. There is no license check.
         /// </summary>
@@ -518,7 +545,9 @@ namespace IxteMex.Api.V8
                 DeleteOrder(user, orderSource);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.10.3.cs
         void IOperationServiceInternal.CancelReserve(IReserve reserve, ReserveCancelReason reason, ICredentials credentials)
         {
             if (credentials == null)
@@ -538,7 +567,9 @@ namespace IxteMex.Api.V8
                 CancelReserve(user, reserveSource, reason);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.10.3.cs
         /// <summary>
         /// Needs the default service. The externalId is not checked, so Guid.Empty is forwarded as
         /// is.
@@ -554,5 +585,6 @@ namespace IxteMex.Api.V8
                 return new Projector().CreateFrom(TryGetReserveByExternalId(externalId));
             }
         }
+#endif
     }
 }

@@ -30,6 +30,7 @@ namespace IxteMex.Api.V8
 	using IxteMexApiV8::IxteMex.Api;
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
+#if REPEAT_OF_OperationServiceInternal_GetPastOrder // a repeat: OperationServiceInternal.GetPastOrder is built in OperationServiceInternal.10.2.cs
 		private static PastOrder GetPastOrder(Guid orderId)
 		{ 
 			try
@@ -49,7 +50,9 @@ namespace IxteMex.Api.V8
 				throw new ServerConnectionException(e.Message);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPastOrderByCloseTimeIntervalAndNumber // a repeat: OperationServiceInternal.GetPastOrderByCloseTimeIntervalAndNumber is built in OperationServiceInternal.10.2.cs
 		/// <summary>
 		/// The service is given the number, the close-time bounds and the end-of-number flag as
 		/// they are. The three-month default appears only in the log text.
@@ -73,7 +76,9 @@ namespace IxteMex.Api.V8
 				throw new ServerConnectionException(e.Message);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPastOrdersByPaymentSum // a repeat: OperationServiceInternal.GetPastOrdersByPaymentSum is built in OperationServiceInternal.10.2.cs
 		private static IReadOnlyCollection<PastOrder> GetPastOrdersByPaymentSum(decimal minSum,
 			decimal maxSum,
 			DateTime? minCloseTime,
@@ -95,6 +100,7 @@ namespace IxteMex.Api.V8
 				throw new ServerConnectionException(e.Message);
 			}
 		}
+#endif
 
 		private void StornoPastOrder(
 			IUser user,
@@ -541,11 +547,13 @@ namespace IxteMex.Api.V8
 			return result;
 		}
 
+#if REPEAT_OF_OperationServiceInternal_GetRemovalTypesToStornoPastOrderItems // a repeat: OperationServiceInternal.GetRemovalTypesToStornoPastOrderItems is built in OperationServiceInternal.11.2.cs
 		private static IEnumerable<IRemovalType> GetRemovalTypesToStornoPastOrderItems()
 		{
 			// Only removal types that are not deleted and are valid for returning products are
 			// listed. This is the same test StornoPastOrderItemsImpl applies.
 			return Services.ServerEntities.GetAllNotDeleted<IRemovalType>().Where(p => p.IsValidForReturnProducts());
 		}
+#endif
 	}
 }

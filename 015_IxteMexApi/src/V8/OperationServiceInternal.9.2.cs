@@ -35,6 +35,7 @@ namespace IxteMex.Api.V8
     {
         #region System operations
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.10.3.cs
             /// <summary>
             /// This operation has no arguments and no licence or calling-context check, so any
             /// plugin may call it from any operation service.
@@ -56,7 +57,9 @@ namespace IxteMex.Api.V8
                     return IsAllCafeSessionsOpen();
                 }
             }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.10.3.cs
             bool IOperationServiceInternal.IsAllCafeSessionsClosed()
             {
                 using (PreventDisposing())
@@ -69,7 +72,9 @@ namespace IxteMex.Api.V8
                     return IsAllCafeSessionsClosed();
                 }
             }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.10.3.cs
             bool IOperationServiceInternal.IsMultiCashRegisterConfiguration()
             {
                 using (PreventDisposing())
@@ -82,7 +87,9 @@ namespace IxteMex.Api.V8
                     return IsMultiCashRegisterConfiguration();
                 }
             }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetOrderItemProductGroups // a repeat: OperationServiceInternal.GetOrderItemProductGroups is built in OperationServiceInternal.10.3.cs
             IReadOnlyList<IReadOnlyList<IOrderCookingItem>> IOperationServiceInternal.GetOrderItemProductGroups(IOrder order)
             {
                 if (order == null)
@@ -104,11 +111,13 @@ namespace IxteMex.Api.V8
                     return GetOrderItemProductGroups(orderEntity);
                 }
             }
+#endif
 
         #endregion
 
         #region System operations. V4
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrders // a repeat: OperationServiceInternal.GetPreliminaryOrders is built in OperationServiceInternal.10.3.cs
             IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
             {
                 using (PreventDisposing())
@@ -126,7 +135,9 @@ namespace IxteMex.Api.V8
                     return GetPreliminaryOrders().Select(e => projector.CreateFrom(e)).ToList();
                 }
             }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderById // a repeat: OperationServiceInternal.GetPreliminaryOrderById is built in OperationServiceInternal.10.3.cs
             IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.GetPreliminaryOrderById(Guid id)
             {
                 using (PreventDisposing())
@@ -141,7 +152,9 @@ namespace IxteMex.Api.V8
                     return new Projector().CreateFrom(GetPreliminaryOrderById(id));
                 }
             }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPreliminaryOrderById // a repeat: OperationServiceInternal.TryGetPreliminaryOrderById is built in OperationServiceInternal.10.3.cs
             IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
             {
                 using (PreventDisposing())
@@ -156,7 +169,9 @@ namespace IxteMex.Api.V8
                     return new Projector().CreateFrom(TryGetPreliminaryOrderById(id));
                 }
             }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreatePreliminaryOrder // a repeat: OperationServiceInternal.CreatePreliminaryOrder is built in OperationServiceInternal.11.3.cs
             IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(
                 [LocalizedDescription("PreliminaryOrderNumber_Description")] string number,
                 [LocalizedDescription("PreliminaryOrderOrderName_Description")] string originName,
@@ -180,7 +195,9 @@ namespace IxteMex.Api.V8
                     return new Projector().CreateFrom(CreatePreliminaryOrder(number, originName, products));
                 }
             }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeletePreliminaryOrder // a repeat: OperationServiceInternal.DeletePreliminaryOrder is built in OperationServiceInternal.11.3.cs
             void IOperationServiceInternal.DeletePreliminaryOrder([LocalizedDescription("DefaultOperationServiceDescription_PreliminaryOrder")] IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order)
             {
                 if (order == null)
@@ -200,7 +217,9 @@ namespace IxteMex.Api.V8
                     DeletePreliminaryOrder(orderGuid);
                 }
             }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangePreliminaryOrder // a repeat: OperationServiceInternal.ChangePreliminaryOrder is built in OperationServiceInternal.11.3.cs
             void IOperationServiceInternal.ChangePreliminaryOrder(
                 [LocalizedDescription("DefaultOperationServiceDescription_PreliminaryOrder")] IxteMexApiV8::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder order,
                 [LocalizedDescription("PreliminaryOrderNumber_Description")] string newNumber,
@@ -227,7 +246,9 @@ namespace IxteMex.Api.V8
                     ChangePreliminaryOrder(orderGuid, newNumber, newOriginName, newProducts);
                 }
             }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_EnablePreliminaryOrdersScreen // a repeat: OperationServiceInternal.EnablePreliminaryOrdersScreen is built in OperationServiceInternal.11.3.cs
             /// <summary>
             /// This call takes no arguments and has no context or licence check, but unlike the
             /// other argument-free calls it is logged.
@@ -245,10 +266,12 @@ namespace IxteMex.Api.V8
                     EnablePreliminaryOrdersScreen();
                 }
             }
+#endif
         #endregion
 
         #region Discounts operations
 
+#if REPEAT_OF_OperationServiceInternal_SearchDiscountCardByNumber // a repeat: OperationServiceInternal.SearchDiscountCardByNumber is built in OperationServiceInternal.11.3.cs
             IDiscountCard IOperationServiceInternal.SearchDiscountCardByNumber(
                 [LocalizedDescription("SearchDiscountCardByNumber_Description")] string cardNumber)
             {
@@ -267,7 +290,9 @@ namespace IxteMex.Api.V8
                     return new Projector().CreateFrom(SearchDiscountCardByNumber(cardNumber));
                 }
             }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreateDiscountCard // a repeat: OperationServiceInternal.CreateDiscountCard is built in OperationServiceInternal.11.3.cs
             IDiscountCard IOperationServiceInternal.CreateDiscountCard(
                 [LocalizedDescription("DiscountCard_CardNumber_Description")] string cardNumber,
                 [LocalizedDescription("DiscountCard_OwnerName_Description")] string ownerName,
@@ -302,7 +327,9 @@ namespace IxteMex.Api.V8
                     );
                 }
             }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UpdateDiscountCard // a repeat: OperationServiceInternal.UpdateDiscountCard is built in OperationServiceInternal.11.3.cs
             IDiscountCard IOperationServiceInternal.UpdateDiscountCard(
                 Guid id,
                 [LocalizedDescription("DiscountCard_OwnerName_Description")] string ownerName,
@@ -334,9 +361,11 @@ namespace IxteMex.Api.V8
                     );
                 }
             }
+#endif
         #endregion
 
         #region Dialog operations
+#if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.11.3.cs
             bool IOperationServiceInternal.AddClientToOrder(
                 [LocalizedDescription("DefaultOperationServiceDescription_Order")] IOrder order,
                 [LocalizedDescription("DefaultOperationServiceDescription_Client")] IxteMexApiV8::IxteMex.Api.Data.Brd.IClient client,
@@ -370,7 +399,9 @@ namespace IxteMex.Api.V8
                     return AddClientToOrder(userSource, orderSource, clientSource);
                 }
             }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.11.3.cs
             bool IOperationServiceInternal.RemoveOrderClient(
                 [LocalizedDescription("DefaultOperationServiceDescription_Order")] IOrder order,
                 [LocalizedDescription("DefaultOperationServiceDescription_Client")] IxteMexApiV8::IxteMex.Api.Data.Brd.IClient client,
@@ -397,9 +428,11 @@ namespace IxteMex.Api.V8
                     return RemoveOrderClient(userSource, orderSource, clientSource);
                 }
             }
+#endif
         #endregion
 
         #region Dialog operations. V3
+#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.11.3.cs
             void IOperationServiceInternal.AddBraratroCardReferrerToOrder(
                 [LocalizedDescription("DefaultOperationServiceDescription_Order")] IOrder order,
                 Guid referrerId)
@@ -424,6 +457,7 @@ namespace IxteMex.Api.V8
                     AddBraratroCardReferrerToOrder(orderSource, referrerId);
                 }
             }
+#endif
         #endregion
 
         #region Payment dialog operations
@@ -451,6 +485,7 @@ namespace IxteMex.Api.V8
                 }
             }
 
+#if REPEAT_OF_OperationServiceInternal_TryGetSelectiveDiscountItemSettings // a repeat: OperationServiceInternal.TryGetSelectiveDiscountItemSettings is built in OperationServiceInternal.11.3.cs
             IxteMexApiV8::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings IOperationServiceInternal.TryGetSelectiveDiscountItemSettings(
                 IOrder Order, IDiscountItem DiscountItem)
             {
@@ -474,7 +509,9 @@ namespace IxteMex.Api.V8
                     return GetSelectiveDiscountItemSettings(orderSource, DiscountItem);
                 }
             }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetClientByPhone // a repeat: OperationServiceInternal.TryGetClientByPhone is built in OperationServiceInternal.11.3.cs
             IxteMexApiV8::IxteMex.Api.Data.Brd.IClient IOperationServiceInternal.TryGetClientByPhone(string phone, IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
             {
                 if (credentials == null)
@@ -495,6 +532,7 @@ namespace IxteMex.Api.V8
                     return new Projector().CreateFrom(TryGetClientByPhone(userSource, phone));
                 }
             }
+#endif
 
         #endregion
 
@@ -666,6 +704,7 @@ namespace IxteMex.Api.V8
 
         #region Deleting operations. V3
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrderAndHideItemsFromOlap // a repeat: OperationServiceInternal.DeleteOrderAndHideItemsFromOlap is built in OperationServiceInternal.28.cs
             void IOperationServiceInternal.DeleteOrderAndHideItemsFromOlap(
                 [LocalizedDescription("DefaultOperationServiceDescription_Order")] IOrder order,
                 IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials
@@ -694,6 +733,7 @@ namespace IxteMex.Api.V8
                     DeleteOrderAndHideItemsFromOlap(userSource, orderSource);
                 }
             }
+#endif
 
             void IOperationServiceInternal.CancelNewDeliveryAndHideItemsFromOlap(
                 [LocalizedDescription("DefaultOperationServiceDescription_DeliveryOrder")] IxteMexApiV8::IxteMex.Api.Data.Orders.IDeliveryOrder delivery,
@@ -732,6 +772,7 @@ namespace IxteMex.Api.V8
 
         #region Cafe sessions operations. V5
 
+#if REPEAT_OF_OperationServiceInternal_OpenCafeSession // a repeat: OperationServiceInternal.OpenCafeSession is built in OperationServiceInternal.28.cs
             void IOperationServiceInternal.OpenCafeSession(IxteMexApiV8::IxteMex.Api.Data.Security.ICredentials credentials)
             {
                 if (credentials == null)
@@ -757,6 +798,7 @@ namespace IxteMex.Api.V8
                     OpenCafeSession(userSource);
                 }
             }
+#endif
 
         #endregion
     }

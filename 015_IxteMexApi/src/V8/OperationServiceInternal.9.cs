@@ -34,18 +34,22 @@ namespace IxteMex.Api.V8 {
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToStornoPastOrderItems // a repeat: OperationServiceInternal.GetPaymentTypesToStornoPastOrderItems is built in OperationServiceInternal.11.2.cs
         private static IEnumerable<IPaymentType> GetPaymentTypesToStornoPastOrderItems()
         {
             // Only non-deleted payment types that allow a return without an order are listed.
             return Services.ServerEntities.GetAllNotDeleted<IPaymentType>().Where(p => p.CanProcessReturnWithoutOrder());
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTaxationSystemsToStornoPastOrderItems // a repeat: OperationServiceInternal.GetTaxationSystemsToStornoPastOrderItems is built in OperationServiceInternal.11.2.cs
         private static IReadOnlyList<IxteMexApiV8::IxteMex.Api.Data.Device.Tasks.TaxationSystem> GetTaxationSystemsToStornoPastOrderItems()
         {
             return ServiceFactory.Instance.Config.Group.Current.GetAvailableTaxationSystemsToReturnWithoutOrder()
                 .Select(ts => ts.ConvertToApi().Value)
                 .ToList();
         }
+#endif
 
         private static bool ChangeKitchenOrderItemsProcessingStatus(IKitchenOrder order, IReadOnlyList<IKitchenOrderCookingItem> cookingItems, IReadOnlyList<IKitchenOrderModifierItem> separateModifiers, KitchenOrderItemProcessingStatus newStatus)
         {

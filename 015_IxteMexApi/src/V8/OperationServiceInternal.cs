@@ -320,13 +320,16 @@ namespace IxteMex.Api.V8
     #endregion
     #region CashRegister (вспомогательные функции)
 
+#if REPEAT_OF_OperationServiceInternal_GetCafeSessionByCashRegister // a repeat: OperationServiceInternal.GetCafeSessionByCashRegister is built in OperationServiceInternal.43.cs
     private static ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister)
     {
       // SingleOrDefault returns null when the register has no cafe session. It throws if more than
       // one session matches the same register id.
       return Services.FrontEntities.GetAll<ICafeSession>(s => s.CashRegister.Id == cashRegister.Id).SingleOrDefault();
     }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminalCafeSessionCashSum // a repeat: OperationServiceInternal.GetHostTerminalCafeSessionCashSum is built in OperationServiceInternal.43.cs
     private static decimal GetHostTerminalCafeSessionCashSum(ICafeSession cafeSession)
     {
       // The cash sum is available only for a session whose register is local. Any other session
@@ -337,6 +340,7 @@ namespace IxteMex.Api.V8
 
       return cafeSession.GetCash();
     }
+#endif
 
     private static IxteMexApiV8::IxteMex.Api.Data.Device.Results.PostResult OpenCashRegisterSession(IUser user, ICashRegister cashRegister)
     {

@@ -334,6 +334,7 @@ namespace IxteMex.Api.V8
             Services.Orders.AssignPriceCategory(orderBuilder, appliedPriceCategory);
         }
 
+#if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.11.3.cs
         /// <summary>
         /// All changes happen under the order lock and are saved with the locked objects at the
         /// end. Any check that throws first leaves the order unsaved.
@@ -424,7 +425,9 @@ namespace IxteMex.Api.V8
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.11.3.cs
         private bool RemoveOrderClient(CashServerUsers.IUser user, CashServerOrders.IBaseOrderEntity order, CashServerCustomer customer)
         {
             using (LockInfo.ILockHolder lockHolder = GetLockSilent(order))
@@ -466,7 +469,9 @@ namespace IxteMex.Api.V8
                 return true;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.11.3.cs
         private void AddBraratroCardReferrerToOrder(CashServerOrders.IBaseOrderEntity order, Guid referrerId)
         {
             // Setting the referrer is best effort. Any failure, including one raised through Wait,
@@ -483,7 +488,9 @@ namespace IxteMex.Api.V8
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetActivePaymentTypes // a repeat: OperationServiceInternal.GetActivePaymentTypes is built in OperationServiceInternal.11.3.cs
         private static IEnumerable<CashServerPayment.IPaymentType> GetActivePaymentTypes(string paymentSystemKey)
         {
             if (paymentSystemKey == null) throw new ArgumentNullException(nameof(paymentSystemKey));
@@ -496,7 +503,9 @@ namespace IxteMex.Api.V8
                 .Where(pt => Services.Payment.IsEnabled(pt));
 
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetSelectiveDiscountItemSettings // a repeat: OperationServiceInternal.GetSelectiveDiscountItemSettings is built in OperationServiceInternal.11.3.cs
         private static ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings(CashServerOrders.IBaseOrderEntity order, IDiscountItem apiDiscountItem)
         {
             if (order == null) throw new ArgumentNullException(nameof(order));
@@ -555,7 +564,9 @@ namespace IxteMex.Api.V8
                 applicableModifiers,
                 applicableComponents);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetClientByPhone // a repeat: OperationServiceInternal.TryGetClientByPhone is built in OperationServiceInternal.11.3.cs
         private static CashServerCustomerEntity TryGetClientByPhone(CashServerUsers.IUser user, string phone)
         {
             if (phone == null) throw new ArgumentNullException(nameof(phone));
@@ -571,7 +582,9 @@ namespace IxteMex.Api.V8
             var normalizedPhone = Framework.Common.Phone.PhoneUtils.TryNormalize(phone, Localizer.Culture.Name) ?? phone;
             return Services.Search.SearchCustomersByPhone(normalizedPhone, 1).SingleOrDefault();
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalOperation // a repeat: OperationServiceInternal.RegisterExternalOperation is built in OperationServiceInternal.10.2.cs
         private IDisposable RegisterExternalOperation(
             string serviceName,
             string operationName,
@@ -581,6 +594,7 @@ namespace IxteMex.Api.V8
             // module Id and name are attached to every registration.
             return ServiceProviderFactory.ExternalOperations.Register(this.plugin.ModuleId, serviceName, operationName, operation, this.plugin.Name);
         }
+#endif
         #endregion
     }
 }

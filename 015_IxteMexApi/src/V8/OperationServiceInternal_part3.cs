@@ -14,6 +14,7 @@ namespace IxteMex.Api.V8
     using IxteMexApiV8::IxteMex.Api;
     internal sealed partial class OperationServiceInternal : Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.12.2.cs
         private void ChangeRideExternalId(Guid rideId, string externalId)
         {
             // A missing delivery is an invalid operation, not a bad argument, so callers get
@@ -44,7 +45,9 @@ namespace IxteMex.Api.V8
                 orderBuilder.ToBaseOrder().Save(locker.LockedObjects);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRideByDeliveryOrderId // a repeat: OperationServiceInternal.TryGetRideByDeliveryOrderId is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// This returns null when the order is not a known delivery order or has no current ride.
         /// Revision is taken from the order's sync revision, not from the ride.
@@ -73,6 +76,7 @@ namespace IxteMex.Api.V8
                 Revision = deliveryOrder.SyncRevision
             };
         }
+#endif
 
         private static void AddOrUpdateKitchevaldeNexternalData(CS.Data.Kitchen.IKitchenOrder order, string key, string value, bool isPublic)
         {
@@ -289,10 +293,12 @@ namespace IxteMex.Api.V8
             return !isPublicOnly ? order.ExternalData.Values.Select(v => v.Data).ToList() : order.ExternalData.Values.Where(v => v.IsPublic).Select(v => v.Data).ToList();
         }
 
+#if REPEAT_OF_OperationServiceInternal_TryGetWaiterTeamForUser // a repeat: OperationServiceInternal.TryGetWaiterTeamForUser is built in OperationServiceInternal.46.cs
         private static CSD.IWaiterTeam TryGetWaiterTeamForUser(CSD.IUser user)
         {
             return user.TryGetWaiterTeam();
         }
+#endif
 
         private static void AddOrUpdateKitchenOrderTab(CS.Data.Kitchen.IKitchenOrder order, string tabName)
         {
@@ -522,6 +528,7 @@ namespace IxteMex.Api.V8
             return svc.IsConnected;
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetStopListProductsRemainingAmounts // a repeat: OperationServiceInternal.GetStopListProductsRemainingAmounts is built in OperationServiceInternal.23.cs
         private static Dictionary<D.Assortment.ProductAndSize, decimal> GetStopListProductsRemainingAmounts()
         {
             var projector = new Data.Projector();
@@ -534,14 +541,18 @@ namespace IxteMex.Api.V8
                     x.Key.ProductSize == null ? null : projector.CreateFrom(x.Key.ProductSize)),
                 x => x.Value.Amount);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsStopListProductSellingRestricted // a repeat: OperationServiceInternal.IsStopListProductSellingRestricted is built in OperationServiceInternal.23.cs
         private static bool IsStopListProductSellingRestricted(CSD.IProduct product, CSD.IProductSize productSize)
         {
             // This asks whether selling one unit is restricted, not whether the product appears in
             // the list at all.
             return Services.StopList.IsInStopList(product, productSize, 1);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ClearStopList // a repeat: OperationServiceInternal.ClearStopList is built in OperationServiceInternal.23.cs
         private static void ClearStopList(CSD.IUser user)
         {
             // Every stop list change requires the menu editing permission.
@@ -552,7 +563,9 @@ namespace IxteMex.Api.V8
             // service.
             Services.StopList.ClearStopList(true);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RemoveProductFromStopList // a repeat: OperationServiceInternal.RemoveProductFromStopList is built in OperationServiceInternal.23.cs
         private static void RemoveProductFromStopList(CSD.IUser user, CSD.IProduct product, CSD.IProductSize productSize)
         {
             Editors.EditSessionWriter.CheckPermission(user, "remove product from stop list", Brarovo.Data.Permission.CAN_EDIT_MENU);
@@ -561,6 +574,7 @@ namespace IxteMex.Api.V8
 
             Services.StopList.RemoveProductFromStopList(product, productSize, true);
         }
+#endif
 
         private static void SetStopListProductRemainingAmount(CSD.IUser user, CSD.IProduct product, CSD.IProductSize productSize, decimal amount)
         {

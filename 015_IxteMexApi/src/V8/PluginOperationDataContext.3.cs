@@ -31,16 +31,20 @@ namespace IxteMex.Api.V8
       this.brarovoContext = context;
     }
 
+#if REPEAT_OF_PluginOperationDataContext_GetCustomData // a repeat: PluginOperationDataContext.GetCustomData is built in PluginOperationDataContext.2.cs
     /// <inheritdoc />
     public string GetCustomData()
     {
       return brarovoContext.GetCustomData();
     }
+#endif
 
+#if REPEAT_OF_PluginOperationDataContext_SetCustomData // a repeat: PluginOperationDataContext.SetCustomData is built in PluginOperationDataContext.2.cs
     /// <inheritdoc />
     public void SetCustomData(string value)
     {
       brarovoContext.SetCustomData(value);
     }
+#endif
   }
 }

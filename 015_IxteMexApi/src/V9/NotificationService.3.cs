@@ -187,6 +187,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_NotificationService_DeliveryOrderChanged // a repeat: NotificationService.DeliveryOrderChanged is built in NotificationService.14.cs
         /// <summary>
         /// Delivery orders are read from FrontEntities, while every other stream here uses
         /// ServerEntities. Do not switch the source when copying this pattern.
@@ -211,7 +212,9 @@ namespace IxteMex.Api.V9
                         .RemotableForever();
             }
         }
+#endif
 
+#if REPEAT_OF_NotificationService_PriceCategoryChanged // a repeat: NotificationService.PriceCategoryChanged is built in NotificationService.14.cs
         /// <summary>
         /// The public price category is projected from the server's client price category entity.
         /// </summary>
@@ -233,7 +236,9 @@ namespace IxteMex.Api.V9
                         .RemotableForever();
             }
         }
+#endif
 
+#if REPEAT_OF_NotificationService_DiscountTypeChanged // a repeat: NotificationService.DiscountTypeChanged is built in NotificationService.14.cs
         /// <summary>
         /// Discount types are observed through the base discount type entity, so changes to every
         /// kind of discount type come through this one stream.
@@ -258,5 +263,6 @@ namespace IxteMex.Api.V9
                     .RemotableForever();
             }
         }
+#endif
     }
 }

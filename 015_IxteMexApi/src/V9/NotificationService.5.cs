@@ -25,6 +25,7 @@ namespace IxteMex.Api.V9
     {
         #region Payments
 
+#if REPEAT_OF_NotificationService_PaymentTypeChanged // a repeat: NotificationService.PaymentTypeChanged is built in NotificationService.2.3.cs
         /// <summary>
         /// Every notification property builds a fresh pipeline on each get, so each read gives the
         /// plugin its own independent subscription chain. The order is the same in all of them:
@@ -45,9 +46,11 @@ namespace IxteMex.Api.V9
                 Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(PaymentTypeChanged)}”");
             })
             .RemotableForever();
+#endif
 
         #endregion
 
+#if REPEAT_OF_NotificationService_DonationTypeChanged // a repeat: NotificationService.DonationTypeChanged is built in NotificationService.2.3.cs
         /// <summary>
         /// Donation types come from ServerEntities, like payment types. Each entity is projected
         /// into the API type before it reaches the plugin.
@@ -64,7 +67,9 @@ namespace IxteMex.Api.V9
                 Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(DonationTypeChanged)}”");
             })
             .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_TaxCategoryChanged // a repeat: NotificationService.TaxCategoryChanged is built in NotificationService.2.3.cs
         /// <summary>
         /// The EventType is converted with ToApi so plugins never see the server-side event enum.
         /// </summary>
@@ -80,7 +85,9 @@ namespace IxteMex.Api.V9
                 Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(TaxCategoryChanged)}”");
             })
             .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_CafeSessionChanged // a repeat: NotificationService.CafeSessionChanged is built in NotificationService.2.3.cs
         /// <summary>
         /// Cafe sessions are the exception among the entity streams: they come from FrontEntities,
         /// not ServerEntities.
@@ -99,7 +106,9 @@ namespace IxteMex.Api.V9
                 Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(CafeSessionChanged)}”");
             })
             .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_WaiterTeamChanged // a repeat: NotificationService.WaiterTeamChanged is built in NotificationService.2.3.cs
         /// <summary>
         /// The Select runs before CatchToLog. Because of that, a failing projection is also caught
         /// and logged under this notification's name.
@@ -118,7 +127,9 @@ namespace IxteMex.Api.V9
                 Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(WaiterTeamChanged)}”");
             })
             .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_ChangeSumChanged // a repeat: NotificationService.ChangeSumChanged is built in NotificationService.2.3.cs
         /// <summary>
         /// Values are passed through unchanged. Only scheduling, error logging and lifetime
         /// tracking are added here.
@@ -136,7 +147,9 @@ namespace IxteMex.Api.V9
                 Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(ChangeSumChanged)}”");
             })
             .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_ScreenChanged // a repeat: NotificationService.ScreenChanged is built in NotificationService.2.3.cs
         /// <summary>
         /// Screen changes are already API objects, so no projection is needed.
         /// </summary>
@@ -153,7 +166,9 @@ namespace IxteMex.Api.V9
                 Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(ScreenChanged)}”");
             })
             .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_OrderBillCancelled // a repeat: NotificationService.OrderBillCancelled is built in NotificationService.2.3.cs
         /// <summary>
         /// Each event carries the order together with the user it is paired with.
         /// </summary>
@@ -170,7 +185,9 @@ namespace IxteMex.Api.V9
                 Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(OrderBillCancelled)}”");
             })
             .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_ConnectionToMainTerminalChanged // a repeat: NotificationService.ConnectionToMainTerminalChanged is built in NotificationService.2.3.cs
     /// <summary>
     /// Факт подключения / отключения клиента к / от главного терминала
     /// bool = true - подключение состоялось, false - подключение потеряно/не инициировано
@@ -188,7 +205,9 @@ namespace IxteMex.Api.V9
                 Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(ConnectionToMainTerminalChanged)}”");
             })
             .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_StopListProductsRemainingAmountsChanged // a repeat: NotificationService.StopListProductsRemainingAmountsChanged is built in NotificationService.2.3.cs
         /// <summary>
         /// Stop-list changes are reduced to VoidValue. Plugins are told only that remaining amounts
         /// changed and must query them again.
@@ -207,7 +226,9 @@ namespace IxteMex.Api.V9
                 Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(StopListProductsRemainingAmountsChanged)}”");
             })
             .RemotableForever();
+#endif
 
+#if REPEAT_OF_NotificationService_DeliverySettingsChanged // a repeat: NotificationService.DeliverySettingsChanged is built in NotificationService.2.3.cs
         /// <summary>
         /// Here the projection comes before ObserveOn, so Projector runs on the source's thread. In
         /// the entity streams above it runs on the default scheduler.
@@ -226,6 +247,7 @@ namespace IxteMex.Api.V9
                 Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(DeliverySettingsChanged)}”");
             })
             .RemotableForever();
+#endif
 
         /// <summary>
         /// The same ordering as delivery settings applies: projection first, then the switch to the
@@ -261,6 +283,7 @@ namespace IxteMex.Api.V9
             })
             .RemotableForever();
 
+#if REPEAT_OF_NotificationService_QuickMenuUpdated // a repeat: NotificationService.QuickMenuUpdated is built in NotificationService.2.3.cs
         /// <summary>
         /// Any change to quick labels counts as a quick-menu update. The payload is dropped and
         /// only a VoidValue signal is sent.
@@ -279,5 +302,6 @@ namespace IxteMex.Api.V9
                 Log.Debug($"Plugin “{plugin.Name}” subscribed to notification “{nameof(QuickMenuUpdated)}”");
             })
             .RemotableForever();
+#endif
     }
 }

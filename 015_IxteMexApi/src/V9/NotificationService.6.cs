@@ -26,6 +26,7 @@ using IxteMex.Api.Extensions;
 
 namespace IxteMex.Api.V9 {
   sealed partial class NotificationService : MarshalByRefObject, INotificationService {
+#if REPEAT_OF_NotificationService_ProductChanged // a repeat: NotificationService.ProductChanged is built in NotificationService.2.3.cs
     /// <inheritdoc cref="INotificationService.ProductChanged"/>
     [PublicAPI]
     public IObservable<IProduct> ProductChanged {
@@ -50,6 +51,7 @@ namespace IxteMex.Api.V9 {
           .RemotableForever();
       }
     }
+#endif
     /// <inheritdoc cref="INotificationService.UserSessionChanged"/>
     [PublicAPI]
     public IObservable<IReadOnlyList<IUser>> UserSessionChanged {
@@ -224,6 +226,7 @@ namespace IxteMex.Api.V9 {
           .RemotableForever();
       }
     }
+#if REPEAT_OF_NotificationService_OrderChanged // a repeat: NotificationService.OrderChanged is built in NotificationService.14.cs
     /// <inheritdoc cref="INotificationService.OrderChanged"/>
     [PublicAPI]
     public IObservable<EntityChangedEventArgs<IOrder>> OrderChanged {
@@ -242,6 +245,7 @@ namespace IxteMex.Api.V9 {
           .RemotableForever();
       }
     }
+#endif
     /// <summary>
     /// The notification wrapper is created on first access and cached in the field, so later reads
     /// return the same object. It wraps a remotable delegate to the public subscribe method below,

@@ -59,6 +59,7 @@ namespace IxteMex.Api.V9
 			return provider.SubscribeOnServiceChequePrinted(handler, plugin);
 		}
 
+#if REPEAT_OF_NotificationService_BeforeOrderBill // a repeat: NotificationService.BeforeOrderBill is built in NotificationService.12.cs
 		INotification<(IOrder, IUser, IOperationService, IViewManager)> INotificationService.BeforeOrderBill
 		{
 			get
@@ -67,12 +68,14 @@ namespace IxteMex.Api.V9
 					?? (beforeOrderBill = new SerializableNotification<(IOrder, IUser, IOperationService, IViewManager)>(new RemotableFunc<IRemotableAction<(IOrder, IUser, IOperationService, IViewManager)>, IDisposable>(SubscribeOnBeforeOrderBill)));
 			}
 		}
+#endif
 
 		public IDisposable SubscribeOnBeforeOrderBill(IRemotableAction<(IOrder, IUser, IOperationService, IViewManager)> handler)
 		{
 			return provider.SubscribeOnBeforeOrderBill(handler, plugin);
 		}
 
+#if REPEAT_OF_NotificationService_BillChequePrinting // a repeat: NotificationService.BillChequePrinting is built in NotificationService.12.cs
 		/// <summary>
 		/// Unlike the action-based events, the handler here is a function from the order id to
 		/// ChequeExtensions. Each subscriber returns content for the bill cheque instead of only
@@ -86,12 +89,14 @@ namespace IxteMex.Api.V9
 					?? (billChequePrinting = new SerializableNotification<Guid, ChequeExtensions>(new RemotableFunc<IRemotableFunc<Guid, ChequeExtensions>, IDisposable>(SubscribeOnBillChequePrinting)));
 			}
 		}
+#endif
 
 		public IDisposable SubscribeOnBillChequePrinting(IRemotableFunc<Guid, ChequeExtensions> handler)
 		{
 			return provider.SubscribeOnBillChequePrinting(handler, plugin);
 		}
 
+#if REPEAT_OF_NotificationService_CashChequePrinting // a repeat: NotificationService.CashChequePrinting is built in NotificationService.12.cs
 		/// <summary>
 		/// The cash cheque handler returns the shortened extension type, so it can contribute less
 		/// than the bill cheque.
@@ -104,12 +109,14 @@ namespace IxteMex.Api.V9
 					?? (cashChequePrinting = new SerializableNotification<Guid, ShortenedChequeExtensions>(new RemotableFunc<IRemotableFunc<Guid, ShortenedChequeExtensions>, IDisposable>(SubscribeOnCashChequePrinting)));
 			}
 		}
+#endif
 
 		public IDisposable SubscribeOnCashChequePrinting(IRemotableFunc<Guid, ShortenedChequeExtensions> handler)
 		{
 			return provider.SubscribeOnCashChequePrinting(handler, plugin);
 		}
 
+#if REPEAT_OF_NotificationService_DocumentInvoicePrinting // a repeat: NotificationService.DocumentInvoicePrinting is built in NotificationService.12.cs
 		/// <summary>
 		/// Keyed by the document itself rather than by a Guid, since an invoice here is printed for
 		/// an IDocument.
@@ -122,12 +129,14 @@ namespace IxteMex.Api.V9
 					?? (documentInvoicePrinting = new SerializableNotification<IDocument, ChequeExtensions>(new RemotableFunc<IRemotableFunc<IDocument, ChequeExtensions>, IDisposable>(SubscribeOnDocumentInvoicePrinting)));
 			}
 		}
+#endif
 
 		public IDisposable SubscribeOnDocumentInvoicePrinting(IRemotableFunc<IDocument, ChequeExtensions> handler)
 		{
 			return provider.SubscribeOnDocumentInvoicePrinting(handler, plugin);
 		}
 
+#if REPEAT_OF_NotificationService_OrderStorned // a repeat: NotificationService.OrderStorned is built in NotificationService.12.cs
 		/// <summary>
 		/// The payload carries the reversed order, a Guid and the user who reversed it.
 		/// </summary>
@@ -139,12 +148,14 @@ namespace IxteMex.Api.V9
 					?? (orderStorned = new SerializableNotification<(IOrder, Guid, IUser)>(new RemotableFunc<IRemotableAction<(IOrder, Guid, IUser)>, IDisposable>(SubscribeOnOrderStorned)));
 			}
 		}
+#endif
 
 		public IDisposable SubscribeOnOrderStorned(IRemotableAction<(IOrder, Guid, IUser)> handler)
 		{
 			return provider.SubscribeOnOrderStorned(handler, plugin);
 		}
 
+#if REPEAT_OF_NotificationService_ReserveRestored // a repeat: NotificationService.ReserveRestored is built in NotificationService.12.cs
 		INotification<(IReserve, Guid)> INotificationService.ReserveRestored
 		{
 			get
@@ -153,12 +164,14 @@ namespace IxteMex.Api.V9
 					?? (reserveRestored = new SerializableNotification<(IReserve, Guid)>(new RemotableFunc<IRemotableAction<(IReserve, Guid)>, IDisposable>(SubscribeOnReserveRestored)));
 			}
 		}
+#endif
 
 		public IDisposable SubscribeOnReserveRestored(IRemotableAction<(IReserve, Guid)> handler)
 		{
 			return provider.SubscribeOnReserveRestored(handler, plugin);
 		}
 
+#if REPEAT_OF_NotificationService_OrderSplittedByCashRegisters // a repeat: NotificationService.OrderSplittedByCashRegisters is built in NotificationService.12.cs
 		/// <summary>
 		/// The Guid array carries several ids for the split across registers, so a handler should
 		/// not assume it has exactly one entry.
@@ -171,12 +184,14 @@ namespace IxteMex.Api.V9
 					?? (orderSplittedByCashRegisters = new SerializableNotification<(IOrder, Guid[], IUser)>(new RemotableFunc<IRemotableAction<(IOrder, Guid[], IUser)>, IDisposable>(SubscribeOnOrderSplittedByCashRegisters)));
 			}
 		}
+#endif
 
 		public IDisposable SubscribeOnOrderSplittedByCashRegisters(IRemotableAction<(IOrder, Guid[], IUser)> handler)
 		{
 			return provider.SubscribeOnOrderSplittedByCashRegisters(handler, plugin);
 		}
 
+#if REPEAT_OF_NotificationService_BeforeAddOrderItems // a repeat: NotificationService.BeforeAddOrderItems is built in NotificationService.12.cs
 		/// <summary>
 		/// Raised before the items are added. The root items, compound components and modifiers
 		/// arrive as separate read-only collections, and any of them may be empty.
@@ -189,12 +204,14 @@ namespace IxteMex.Api.V9
 					?? (beforeAddOrderItems = new SerializableNotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)>(new RemotableFunc<IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)>, IDisposable>(SubscribeOnBeforeAddOrderItems)));
 			}
 		}
+#endif
 
 		public IDisposable SubscribeOnBeforeAddOrderItems(IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderCompoundItemComponent>, IReadOnlyCollection<IOrderModifierItem>, IUser, IViewManager)> handler)
 		{
 			return provider.SubscribeOnBeforeAddOrderItems(handler, plugin);
 		}
 
+#if REPEAT_OF_NotificationService_BeforeDeletePrintedItems // a repeat: NotificationService.BeforeDeletePrintedItems is built in NotificationService.12.cs
 		/// <summary>
 		/// Only for items already printed. The IDeletionMethod travels with the payload so a
 		/// handler can tell how the deletion is being made.
@@ -207,6 +224,7 @@ namespace IxteMex.Api.V9
 					?? (beforeDeletePrintedItems = new SerializableNotification<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IUser, IViewManager)>(new RemotableFunc<IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IUser, IViewManager)>, IDisposable>(SubscribeOnBeforeDeletePrintedItems)));
 			}
 		}
+#endif
 
 		public IDisposable SubscribeOnBeforeDeletePrintedItems(IRemotableAction<(IOrder, IReadOnlyCollection<IOrderRootItem>, IReadOnlyCollection<IOrderModifierItem>, IDeletionMethod, IUser, IViewManager)> handler)
 		{

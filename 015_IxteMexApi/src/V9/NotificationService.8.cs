@@ -19,6 +19,7 @@ namespace IxteMex.Api.V9
     [SuppressMessage("ReSharper", "InconsistentNaming")]
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
+#if REPEAT_OF_NotificationService_BeforeDeleteNonPrintedItems // a repeat: NotificationService.BeforeDeleteNonPrintedItems is built in NotificationService.12.cs
         /// <summary>
         /// Occurs before deleting non-printed items from current order.
         /// </summary>
@@ -30,6 +31,7 @@ namespace IxteMex.Api.V9
             // Subscriptions still reach the provider through the bound method either way.
             get { return beforeDeleteNonPrintedItems ?? (beforeDeleteNonPrintedItems = new SerializableNotification<(IOrder order, IReadOnlyCollection<IOrderRootItem> selectedRootItems, IReadOnlyCollection<IOrderModifierItem> selectedModifierItems, IUser user, IViewManager viewManager)>(new RemotableFunc<IRemotableAction<(IOrder order, IReadOnlyCollection<IOrderRootItem> selectedRootItems, IReadOnlyCollection<IOrderModifierItem> selectedModifierItems, IUser user, IViewManager viewManager)>, IDisposable>(SubscribeOnBeforeDeleteNonPrintedItems))); }
         }
+#endif
 
         /// <summary>
         /// Occurs before deleting non-printed items from current order.
@@ -42,6 +44,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBeforeDeleteNonPrintedItems(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService_BeforeDeleteOrder // a repeat: NotificationService.BeforeDeleteOrder is built in NotificationService.12.cs
         /// <summary>
         /// Uses the same lazy caching pattern as the other notifications. The handler is an action,
         /// so subscribers are informed but return nothing to the caller.
@@ -50,6 +53,7 @@ namespace IxteMex.Api.V9
         {
             get { return beforeDeleteOrder ?? (beforeDeleteOrder = new SerializableNotification<(IOrder order, IUser user, IViewManager viewManager)>(new RemotableFunc<IRemotableAction<(IOrder order, IUser user, IViewManager viewManager)>, IDisposable>(SubscribeOnBeforeDeleteOrder))); }
         }
+#endif
 
         /// <summary>
         /// Disposing the returned object ends the subscription held by the provider for this
@@ -60,6 +64,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBeforeDeleteOrder(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService_OrderEditBarcodeScanned // a repeat: NotificationService.OrderEditBarcodeScanned is built in NotificationService.12.cs
         /// <summary>
         /// Unlike the action-based notifications, this handler is a function returning bool. The
         /// provider receives every subscriber's result, and how it combines those results is
@@ -72,6 +77,7 @@ namespace IxteMex.Api.V9
             // notification.
             get { return orderEditBarcodeScanned ?? (orderEditBarcodeScanned = new SerializableNotification<(string barcode, IOrder order, IOperationService operationService, IViewManager viewManager), bool>(new RemotableFunc<IRemotableFunc<(string barcode, IOrder order, IOperationService operationService, IViewManager viewManager), bool>, IDisposable>(SubscribeOnOrderEditBarcodeScanned))); }
         }
+#endif
 
         /// <summary>
         /// The handler must return a bool for each scanned barcode it receives.
@@ -81,6 +87,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnOrderEditBarcodeScanned(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService_OrderEditCardSlided // a repeat: NotificationService.OrderEditCardSlided is built in NotificationService.12.cs
         /// <summary>
         /// Follows the same bool-returning shape as the barcode notification, carrying the card
         /// input dialog result instead of a barcode string.
@@ -89,6 +96,7 @@ namespace IxteMex.Api.V9
         {
             get { return orderEditCardSlided ?? (orderEditCardSlided = new SerializableNotification<(CardInputDialogResult cardResult, IOrder order, IOperationService operationService, IViewManager viewManager), bool>(new RemotableFunc<IRemotableFunc<(CardInputDialogResult cardResult, IOrder order, IOperationService operationService, IViewManager viewManager), bool>, IDisposable>(SubscribeOnOrderEditCardSlided))); }
         }
+#endif
 
         /// <summary>
         /// Forwards the card handler to the provider tagged with this plugin.
@@ -98,6 +106,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnOrderEditCardSlided(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService_BillChequePosResolving // a repeat: NotificationService.BillChequePosResolving is built in NotificationService.12.cs
         /// <summary>
         /// The handler returns an IPointOfSale for the order. The isChequeOperation flag in the
         /// payload distinguishes a cheque operation from a bill.
@@ -106,6 +115,7 @@ namespace IxteMex.Api.V9
         {
             get { return billChequePosResolving ?? (billChequePosResolving = new SerializableNotification<(IOrder order, bool isChequeOperation), IPointOfSale>(new RemotableFunc<IRemotableFunc<(IOrder order, bool isChequeOperation), IPointOfSale>, IDisposable>(SubscribeOnBillChequePosResolving))); }
         }
+#endif
 
         /// <summary>
         /// How a result from this handler is used, including a null one, is decided by the
@@ -116,6 +126,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBillChequePosResolving(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService_BeforeDoCheque // a repeat: NotificationService.BeforeDoCheque is built in NotificationService.2.2.cs
         /// <summary>
         /// Payment items are handed over as a read-only collection, so handlers cannot add or
         /// remove entries through this payload.
@@ -124,6 +135,7 @@ namespace IxteMex.Api.V9
         {
             get { return beforeDoCheque ?? (beforeDoCheque = new SerializableNotification<(IOrder order, IReadOnlyCollection<IPaymentItem> paymentItems, IOperationService operationService, IViewManager viewManager)>(new RemotableFunc<IRemotableAction<(IOrder order, IReadOnlyCollection<IPaymentItem> paymentItems, IOperationService operationService, IViewManager viewManager)>, IDisposable>(SubscribeOnBeforeDoCheque))); }
         }
+#endif
 
         /// <summary>
         /// Forwards the subscription and returns the provider's subscription handle.
@@ -133,6 +145,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBeforeDoCheque(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService_BeforeOrganizationDetailsEdited // a repeat: NotificationService.BeforeOrganizationDetailsEdited is built in NotificationService.2.2.cs
         /// <summary>
         /// The payload carries only the order and the view manager, with no operation service.
         /// </summary>
@@ -140,6 +153,7 @@ namespace IxteMex.Api.V9
         {
             get { return beforeOrganizationDetailsEdited ?? (beforeOrganizationDetailsEdited = new SerializableNotification<(IOrder order, IViewManager viewManager)>(new RemotableFunc<IRemotableAction<(IOrder order, IViewManager viewManager)>, IDisposable>(SubscribeOnBeforeOrganizationDetailsEdited))); }
         }
+#endif
 
         /// <summary>
         /// Forwards the subscription to the provider for this plugin.
@@ -149,6 +163,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBeforeOrganizationDetailsEdited(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService_CurrentCultureChanged // a repeat: NotificationService.CurrentCultureChanged is built in NotificationService.2.2.cs
         /// <summary>
         /// Occurs after front-office culture has been changed.
         /// </summary>
@@ -158,6 +173,7 @@ namespace IxteMex.Api.V9
             // two without keeping their own copy.
             get { return currentCultureChanged ?? (currentCultureChanged = new SerializableNotification<(CultureInfo oldCulture, CultureInfo newCulture)>(new RemotableFunc<IRemotableAction<(CultureInfo oldCulture, CultureInfo newCulture)>, IDisposable>(SubscribeOnCurrentCultureChanged))); }
         }
+#endif
 
         /// <summary>
         /// Occurs after front-office culture has been changed.
@@ -168,6 +184,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnCurrentCultureChanged(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService_BeforePaymentAdded // a repeat: NotificationService.BeforePaymentAdded is built in NotificationService.2.2.cs
         /// <summary>
         /// Action-based, so the handler receives the payment item, its order and the view manager
         /// and returns nothing.
@@ -176,6 +193,7 @@ namespace IxteMex.Api.V9
         {
             get { return beforePaymentAdded ?? (beforePaymentAdded = new SerializableNotification<(IPaymentItem paymentItem, IOrder order, IViewManager viewManager)>(new RemotableFunc<IRemotableAction<(IPaymentItem paymentItem, IOrder order, IViewManager viewManager)>, IDisposable>(SubscribeOnBeforePaymentAdded))); }
         }
+#endif
 
         /// <summary>
         /// Forwards the subscription to the provider.
@@ -185,6 +203,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBeforePaymentAdded(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService_ChildOrderCreated // a repeat: NotificationService.ChildOrderCreated is built in NotificationService.2.2.cs
         /// <summary>
         /// Payload carries both the parent and the child order, so a handler sees both ends of the
         /// relation.
@@ -194,6 +213,7 @@ namespace IxteMex.Api.V9
             // Lazily created and cached in the same way as the other notifications.
             get { return childOrderCreated ?? (childOrderCreated = new SerializableNotification<(IOrder parentOrder, IOrder childOrder, IOperationService operationService, IViewManager viewManager)>(new RemotableFunc<IRemotableAction<(IOrder parentOrder, IOrder childOrder, IOperationService operationService, IViewManager viewManager)>, IDisposable>(SubscribeOnChildOrderCreated))); }
         }
+#endif
 
         /// <summary>
         /// Forwards the subscription to the provider.
@@ -203,6 +223,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnChildOrderCreated(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService_BeforeCustomDataClear // a repeat: NotificationService.BeforeCustomDataClear is built in NotificationService.2.2.cs
         /// <summary>
         /// This payload is a bare dictionary rather than a tuple. The handler returns a read-only
         /// collection of strings for the provider to act on.
@@ -211,6 +232,7 @@ namespace IxteMex.Api.V9
         {
             get { return beforeCustomDataClear ?? (beforeCustomDataClear = new SerializableNotification<IDictionary<string, string>, IReadOnlyCollection<string>>(new RemotableFunc<IRemotableFunc<IDictionary<string, string>, IReadOnlyCollection<string>>, IDisposable>(SubscribeOnBeforeCustomDataClear))); }
         }
+#endif
 
         /// <summary>
         /// Forwards the subscription to the provider for this plugin.
@@ -220,6 +242,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBeforeCustomDataClear(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService_BeforeProceedOrderPayment // a repeat: NotificationService.BeforeProceedOrderPayment is built in NotificationService.2.2.cs
         /// <summary>
         /// In this tuple the view manager comes before the operation service, which is the reverse
         /// of the other notifications, so positional use must follow this order.
@@ -228,6 +251,7 @@ namespace IxteMex.Api.V9
         {
             get { return beforeProceedOrderPayment ?? (beforeProceedOrderPayment = new SerializableNotification<(IOrder order, IViewManager viewManager, IOperationService operationService)>(new RemotableFunc<IRemotableAction<(IOrder order, IViewManager viewManager, IOperationService operationService)>, IDisposable>(SubscribeOnBeforeProceedOrderPayment))); }
         }
+#endif
 
         /// <summary>
         /// Forwards the subscription to the provider.
@@ -237,6 +261,7 @@ namespace IxteMex.Api.V9
             return provider.SubscribeOnBeforeProceedOrderPayment(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService_GetEInvoiceNumber // a repeat: NotificationService.GetEInvoiceNumber is built in NotificationService.2.2.cs
         /// <summary>
         /// The order is passed only by its Guid, not as an IOrder. The handler returns a
         /// GetEInvoiceNumberResult.
@@ -245,6 +270,7 @@ namespace IxteMex.Api.V9
         {
             get { return getEInvoiceNumber ?? (getEInvoiceNumber = new SerializableNotification<(Guid orderId, IViewManager viewManager), GetEInvoiceNumberResult>(new RemotableFunc<IRemotableFunc<(Guid orderId, IViewManager viewManager), GetEInvoiceNumberResult>, IDisposable>(SubscribeOnGetEInvoiceNumber))); }
         }
+#endif
 
         /// <summary>
         /// Forwards the subscription to the provider tagged with this plugin.

@@ -11,6 +11,7 @@ namespace IxteMex.Api.V9
     /// </summary>
     internal sealed partial class NotificationService : MarshalByRefObject, INotificationService
     {
+#if REPEAT_OF_NotificationService_ConfirmEInvoiceNumberProcessed // a repeat: NotificationService.ConfirmEInvoiceNumberProcessed is built in NotificationService.2.2.cs
         /// <summary>
         /// The notification object is created on first access and cached in a field, so later reads
         /// return the same instance and the same remoting wrapper.
@@ -31,6 +32,7 @@ namespace IxteMex.Api.V9
                 return confirmEInvoiceNumberProcessed = new SerializableNotification<(Guid Id, bool Result), bool>(new RemotingHelpers.RemotableFunc<RemotingHelpers.IRemotableFunc<(Guid Id, bool Result), bool>, IDisposable>(SubscribeOnConfirmEInvoiceNumberProcessed));
             }
         }
+#endif
 
         /// <summary>
         /// Подписаться на событие подтверждения обработки номера электронного счёта
@@ -44,6 +46,7 @@ namespace IxteMex.Api.V9
             return provider. SubscribeOnConfirmEInvoiceNumberProcessed(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService_PartialOrderItemsRemovalTypeSelected // a repeat: NotificationService.PartialOrderItemsRemovalTypeSelected is built in NotificationService.2.2.cs
         /// <summary>
         /// Lazily built like the e-invoice notification; the payload carries per-item amounts, so a
         /// partial removal of 2.5 out of 4 units is sent as that item's Amount of 2.5.
@@ -61,6 +64,7 @@ namespace IxteMex.Api.V9
                 return partialOrderItemsRemovalTypeSelected = new SerializableNotification<(Guid OrderId, IReadOnlyCollection<(Guid ItemId, decimal Amount)> ItemsAmounts, Guid RemovalTypeId)>(new RemotingHelpers.RemotableFunc<RemotingHelpers.IRemotableAction<(Guid OrderId, IReadOnlyCollection<(Guid ItemId, decimal Amount)> ItemsAmounts, Guid RemovalTypeId)>, IDisposable>(SubscribeOnPartialOrderItemsRemovalTypeSelected));
             }
         }
+#endif
 
         /// <summary>
         /// Подписаться на событие выбора типа удаления для части позиций заказа
@@ -74,6 +78,7 @@ namespace IxteMex.Api.V9
             return provider. SubscribeOnPartialOrderItemsRemovalTypeSelected(handler, plugin);
         }
 
+#if REPEAT_OF_NotificationService_RemovalTypeSelected // a repeat: NotificationService.RemovalTypeSelected is built in NotificationService.2.2.cs
         /// <summary>
         /// Cached on first access; repeated reads never create a second notification once the field
         /// is set.
@@ -89,6 +94,7 @@ namespace IxteMex.Api.V9
                 return removalTypeSelected = new SerializableNotification<(Guid ItemId, Guid RemovalTypeId)>(new RemotingHelpers.RemotableFunc<RemotingHelpers.IRemotableAction<(Guid ItemId, Guid RemovalTypeId)>, IDisposable>(SubscribeOnRemovalTypeSelected));
             }
         }
+#endif
 
         /// <summary>
         /// Подписаться на событие выбора типа удаления

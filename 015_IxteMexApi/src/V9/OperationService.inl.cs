@@ -29,6 +29,7 @@ using EntityUsingException = IxteMexApiV9::IxteMex.Api.Exceptions.EntityUsingExc
 using Brarovo.CashServer.Services.Exceptions;
 using IxteMex.Api.V9.Extensions;
 using ServiceBackgroundRunner = Brarovo.CashServer.Services.Helpers.ServiceBackgroundRunner;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

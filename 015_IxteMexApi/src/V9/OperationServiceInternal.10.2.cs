@@ -20,6 +20,7 @@ using Brarovo.Telemetry;
 using IProductGroup = IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductGroup;
 using IUser = IxteMexApiV9::IxteMex.Api.Data.Security.IUser;
 using ICredentials = IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

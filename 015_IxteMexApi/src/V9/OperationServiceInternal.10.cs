@@ -36,6 +36,7 @@ using ServerFingerPrintsInfo = Brarovo.Data.ServerFingerPrintsInfo;
 using BrarovoServiceException = Brarovo.Data.BrarovoServiceException;
 using HrsCardTransaction = Brarovo.Data.HrsCardTransaction;
 using ServiceClientFactory = Brarovo.Data.V3.ServiceClientFactory;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 

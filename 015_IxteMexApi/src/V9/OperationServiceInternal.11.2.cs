@@ -17,6 +17,7 @@ using IHostTerminalSettings = IxteMexApiV9::IxteMex.Api.Data.Organization.IHostT
 using IDeliverySettings = IxteMexApiV9::IxteMex.Api.Data.Organization.IDeliverySettings;
 using IFrontDeliverySettings = IxteMexApiV9::IxteMex.Api.Data.Orders.IFrontDeliverySettings;
 using AutoAdditionSettings = IxteMexApiV9::IxteMex.Api.Data.Organization.IAutoAdditionSettings;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

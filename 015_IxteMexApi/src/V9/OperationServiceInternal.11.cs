@@ -22,6 +22,7 @@ using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Currency;
 using IPaymentType = Brarovo.CashServer.Services.Data.IPaymentType;
 using IKitchenOrder = Brarovo.CashServer.Services.Data.Kitchen.IKitchenOrder;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

@@ -24,6 +24,7 @@ using IKitchenOrderCookingItem = IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchen
 using IKitchenOrderModifierItem = IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem;
 using KitchenOrderDto = IxteMexApiV9::IxteMex.Api.Data.Kitchen.KitchenOrderDto;
 using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

@@ -20,6 +20,7 @@ using IxteMex.Api.V9.Data;
 using IEditSession = IxteMexApiV9::IxteMex.Api.Editors.IEditSession;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.Telemetry;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

@@ -24,6 +24,7 @@ using Brarovo.Framework.Common;
 using CashServerServices = Brarovo.CashServer.Services;
 using CashServerServicesDataKitchen = Brarovo.CashServer.Services.Kitchen;
 using ApiDtoKitchen = IxteMexApiV9::IxteMex.Api.Data.Kitchen;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

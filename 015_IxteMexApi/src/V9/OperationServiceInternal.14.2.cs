@@ -15,6 +15,7 @@ using ChequeAdditionalInfo = IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAddit
 using IReserve = IxteMexApiV9::IxteMex.Api.Data.Brd.IReserve;
 using OrderItemCourse = IxteMexApiV9::IxteMex.Api.Data.Orders.OrderItemCourse;
 using ICredentials = IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

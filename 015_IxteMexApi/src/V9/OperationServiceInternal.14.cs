@@ -38,6 +38,7 @@ using PaymentSplitMode = IxteMexApiV9::IxteMex.Api.Data.Payments.PaymentSplitMod
 using Ride = Brarovo.CashServer.Services.Data.Ride;
 using RideStatus = IxteMexApiV9::IxteMex.Api.Data.Brd.RideStatus;
 using VatInvoiceOrderItem = IxteMexApiV9::IxteMex.Api.UI.VatInvoiceOrderItem;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

@@ -4,12 +4,13 @@ using System.Collections.Generic;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
     using System;
     
     
-    internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IxteMex.Api.V9.IOperationServiceInternal {
+    internal sealed partial class OperationServiceInternal : IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal {
 
         /// <summary>
         /// Explicit implementation of the V9 stop-list check. The steps run in this order: record

@@ -61,6 +61,7 @@ using IWroteOffEntity = Brarovo.CashServer.Services.Data.Writeoffs.IWroteOffEnti
 using MoneyTransferTransaction = IxteMex.Api.Data.Payments.MoneyTransferTransaction;
 using Ride = IxteMexApiV9::IxteMex.Api.Data.Brd.Ride;
 using RoutePointVisitInfo = IxteMexApiV9::IxteMex.Api.Data.Brd.RoutePointVisitInfo;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

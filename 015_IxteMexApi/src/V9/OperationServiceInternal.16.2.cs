@@ -32,6 +32,7 @@ using IRefundPaymentInfo = IxteMex.Api.Data.Payments.IRefundPaymentInfo;
 using IRmsPaymentInfo = IxteMex.Api.Data.Payments.IRmsPaymentInfo;
 using PriceCategory = IxteMex.Api.Data.Orders.PriceCategory;
 using ISelectiveDiscountItemSettings = IxteMexApiV9::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

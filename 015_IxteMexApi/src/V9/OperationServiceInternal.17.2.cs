@@ -16,6 +16,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using Brarovo.Framework.Common.Log;
 using Telemetry = Brarovo.Telemetry;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

@@ -33,6 +33,7 @@ using IxteMex.Api.V9.Data.Payments;
 using IxteMex.Api.V9.Editors;
 using Brarovo.Localization;
 using DataTransferObjects = IxteMexApiV9::IxteMex.Api.Data.DataTransferObjects;
+using IxteMexApiV9::IxteMex.Api.V9;
 #endregion
 
 namespace IxteMex.Api.V9

@@ -17,6 +17,7 @@ using Brarovo.CashServer.Services.Data;
 using Brarovo.Telemetry;
 using PastOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder;
 using PastOrderItem = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrderItem;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

@@ -50,6 +50,7 @@ using Brarovo.Framework.Services.ExternalServices.FNMarkingService.FNMark46;
 using IProduct = Brarovo.CashServer.Services.Data.IProduct;
 using IProductSize = Brarovo.CashServer.Services.Data.IProductSize;
 using IUser = Brarovo.CashServer.Services.Data.IUser;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal

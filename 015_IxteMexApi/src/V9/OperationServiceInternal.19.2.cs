@@ -1,3 +1,5 @@
+extern alias IxteMexApiV9;
+using IxteMexApiV9::IxteMex.Api.V9;
 namespace IxteMex.Api.V9
 {
     #region Using directives

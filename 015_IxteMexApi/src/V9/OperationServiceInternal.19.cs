@@ -12,6 +12,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using Brarovo.Framework.Common.Log;
 using ServerData = Brarovo.CashServer.Services.Data;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

@@ -17,11 +17,13 @@ using IRestaurantSection = Brarovo.CashServer.Services.Data.IRestaurantSection;
 using ITable = Brarovo.CashServer.Services.Data.ITable;
 using ITerminal = Brarovo.CashServer.Services.Data.ITerminal;
 using ITerminalsGroup = IxteMexApiV9::IxteMex.Api.Data.Organization.ITerminalsGroup;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_GetTableSource // a repeat: OperationServiceInternal.GetTableSource is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Maps a public table to its server-side table record by Id. Throws
         /// EntityNotFoundException when no server entity has that Id. The exception names the
@@ -44,7 +46,9 @@ namespace IxteMex.Api.V9
             Log.Trace($"End method GetTable with {result}");
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetTableSource // a repeat: OperationServiceInternal.TryGetTableSource is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Same lookup as GetTableSource, but a missing entity gives null instead of an exception.
         /// Callers must null-check the result. Only a null argument throws.
@@ -60,7 +64,9 @@ namespace IxteMex.Api.V9
             Log.Trace($"End method TryGetTable with {result}");
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetRestaurantSectionSource // a repeat: OperationServiceInternal.GetRestaurantSectionSource is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Resolves a public restaurant section to the server record with the same Id. Throws
         /// EntityNotFoundException, naming the public section type, when nothing matches.
@@ -74,7 +80,9 @@ namespace IxteMex.Api.V9
             Log.Trace($"End method GetRestaurantSection with {result}");
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRestaurantSectionSource // a repeat: OperationServiceInternal.TryGetRestaurantSectionSource is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Non-throwing form of GetRestaurantSectionSource. It returns null when the Id is unknown,
         /// but still throws on a null argument.
@@ -88,7 +96,9 @@ namespace IxteMex.Api.V9
             Log.Trace($"End method TryGetRestaurantSection with {result}");
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupSource // a repeat: OperationServiceInternal.GetTerminalsGroupSource is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// The public terminals group resolves to the server IGroup type, not to a type with a
         /// matching name. The lookup key is still the shared Id.
@@ -104,7 +114,9 @@ namespace IxteMex.Api.V9
             Log.Trace($"End method GetTerminalsGroup with {result}");
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetTerminalsGroupSource // a repeat: OperationServiceInternal.TryGetTerminalsGroupSource is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Non-throwing form of GetTerminalsGroupSource. It returns null for an unknown Id.
         /// </summary>
@@ -117,7 +129,9 @@ namespace IxteMex.Api.V9
             Log.Trace($"End method TryGetTerminalsGroup with {result}");
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTerminalSource // a repeat: OperationServiceInternal.GetTerminalSource is built in OperationServiceInternal.11.2.cs
         /// <summary>
         /// Maps a public terminal to the server terminal with the same Id. Throws
         /// EntityNotFoundException when none exists.
@@ -131,7 +145,9 @@ namespace IxteMex.Api.V9
             Log.Trace($"End method GetTerminal with {result}");
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetTerminalSource // a repeat: OperationServiceInternal.TryGetTerminalSource is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Returns null instead of throwing when the terminal Id is unknown. A null argument still
         /// throws.
@@ -145,7 +161,9 @@ namespace IxteMex.Api.V9
             Log.Trace($"End method TryGetTerminal with {result}");
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetConceptionSource // a repeat: OperationServiceInternal.GetConceptionSource is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Resolves a public conception to its server record by Id. Throws EntityNotFoundException
         /// on a miss.
@@ -159,7 +177,9 @@ namespace IxteMex.Api.V9
             Log.Trace($"End method GetConception with {result}");
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetConceptionSource // a repeat: OperationServiceInternal.TryGetConceptionSource is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Non-throwing form of GetConceptionSource. Callers must handle a null result.
         /// </summary>
@@ -172,7 +192,9 @@ namespace IxteMex.Api.V9
             Log.Trace($"End method TryGetConception with {result}");
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPointOfSaleSource // a repeat: OperationServiceInternal.GetPointOfSaleSource is built in OperationServiceInternal.19.cs
         /// <summary>
         /// Resolves a public point of sale to its server record by Id. Throws
         /// EntityNotFoundException on a miss.
@@ -186,6 +208,7 @@ namespace IxteMex.Api.V9
             Log.Trace($"End method GetPointOfSale with {result}");
             return result;
         }
+#endif
 
         /// <summary>
         /// Returns null for an unknown point of sale Id, and throws only on a null argument.

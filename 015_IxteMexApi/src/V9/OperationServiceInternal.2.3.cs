@@ -43,6 +43,7 @@ using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrde
 using Payment = IxteMexApiV9::IxteMex.Api.Data.Payments.Payment;
 using Brarovo.Framework.Services;
 using Brarovo.CashServer.Services.EntityBuilders.Payments;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

@@ -1,4 +1,5 @@
 extern alias IxteMexApiV9;
+using IxteMexApiV9::IxteMex.Api.V9;
 namespace IxteMex.Api.V9
 {
     using System;
@@ -83,6 +84,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.15.2.cs
         bool IOperationServiceInternal.CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
         {
             Log.Trace($"Start method CanProductBePaidWithPaymentType with argument(s) product={product} paymentType={paymentType} ");
@@ -105,7 +107,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.15.2.cs
         void IOperationServiceInternal.DeleteOrder(IOrder order, ICredentials credentials)
         {
             // Only the order is written to the trace. The credentials argument is never logged,
@@ -134,7 +138,9 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method DeleteOrder");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.15.2.cs
         void IOperationServiceInternal.CancelReserve(IReserve reserve, ReserveCancelReason reason, ICredentials credentials)
         {
             Log.Trace($"Start method CancelReserve with argument(s) reserve={reserve} reason={reason} ");
@@ -157,7 +163,9 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method CancelReserve");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.15.2.cs
         IReserve IOperationServiceInternal.TryGetReserveByExternalId(Guid externalId)
         {
             Log.Trace($"Start method TryGetReserveByExternalId with argument(s) externalId={externalId} ");
@@ -176,7 +184,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.15.2.cs
         bool IOperationServiceInternal.IsAllCafeSessionsOpen()
         {
             Log.Trace($"Start method IsAllCafeSessionsOpen");
@@ -191,7 +201,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.15.2.cs
         bool IOperationServiceInternal.IsAllCafeSessionsClosed()
         {
             Log.Trace($"Start method IsAllCafeSessionsClosed");
@@ -204,7 +216,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.15.2.cs
         bool IOperationServiceInternal.IsMultiCashRegisterConfiguration()
         {
             Log.Trace($"Start method IsMultiCashRegisterConfiguration");
@@ -217,7 +231,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetOrderItemProductGroups // a repeat: OperationServiceInternal.GetOrderItemProductGroups is built in OperationServiceInternal.15.2.cs
         IReadOnlyList<IReadOnlyList<IOrderCookingItem>> IOperationServiceInternal.GetOrderItemProductGroups(IOrder order)
         {
             Log.Trace($"Start method GetOrderItemProductGroups with argument(s) order={order} ");
@@ -236,7 +252,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrders // a repeat: OperationServiceInternal.GetPreliminaryOrders is built in OperationServiceInternal.16.2.cs
         IReadOnlyList<IPreliminaryOrder> IOperationServiceInternal.GetPreliminaryOrders()
         {
             Log.Trace("Start method GetPreliminaryOrders");
@@ -257,7 +275,9 @@ namespace IxteMex.Api.V9
                 return items;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderById // a repeat: OperationServiceInternal.GetPreliminaryOrderById is built in OperationServiceInternal.16.2.cs
         IPreliminaryOrder IOperationServiceInternal.GetPreliminaryOrderById(Guid id)
         {
             Log.Trace($"Start method GetPreliminaryOrderById with argument(s) id={id} ");
@@ -272,7 +292,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPreliminaryOrderById // a repeat: OperationServiceInternal.TryGetPreliminaryOrderById is built in OperationServiceInternal.16.2.cs
         IPreliminaryOrder IOperationServiceInternal.TryGetPreliminaryOrderById(Guid id)
         {
             Log.Trace($"Start method TryGetPreliminaryOrderById with argument(s) id={id} ");
@@ -284,7 +306,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreatePreliminaryOrder // a repeat: OperationServiceInternal.CreatePreliminaryOrder is built in OperationServiceInternal.16.2.cs
         IPreliminaryOrder IOperationServiceInternal.CreatePreliminaryOrder(
             string number,
             string? originName,
@@ -304,7 +328,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeletePreliminaryOrder // a repeat: OperationServiceInternal.DeletePreliminaryOrder is built in OperationServiceInternal.16.2.cs
         void IOperationServiceInternal.DeletePreliminaryOrder(IPreliminaryOrder order)
         {
             Log.Trace($"Start method DeletePreliminaryOrder with argument(s) order={order} ");
@@ -322,7 +348,9 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method DeletePreliminaryOrder");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangePreliminaryOrder // a repeat: OperationServiceInternal.ChangePreliminaryOrder is built in OperationServiceInternal.16.2.cs
         void IOperationServiceInternal.ChangePreliminaryOrder(
             IPreliminaryOrder order,
             string newNumber,
@@ -346,7 +374,9 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method ChangePreliminaryOrder");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_EnablePreliminaryOrdersScreen // a repeat: OperationServiceInternal.EnablePreliminaryOrdersScreen is built in OperationServiceInternal.16.2.cs
         /// <summary>
         /// This method has no arguments, no checks and no extension point guard. It only logs and
         /// forwards the call inside the scope.
@@ -361,7 +391,9 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method EnablePreliminaryOrdersScreen");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_SearchDiscountCardByNumber // a repeat: OperationServiceInternal.SearchDiscountCardByNumber is built in OperationServiceInternal.16.2.cs
         IDiscountCard IOperationServiceInternal.SearchDiscountCardByNumber(string cardNumber)
         {
             Log.Trace($"Start method SearchDiscountCardByNumber with argument(s) cardNumber={cardNumber} ");
@@ -377,7 +409,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreateDiscountCard // a repeat: OperationServiceInternal.CreateDiscountCard is built in OperationServiceInternal.16.2.cs
         IDiscountCard IOperationServiceInternal.CreateDiscountCard(
             string cardNumber,
             string ownerName,
@@ -407,7 +441,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UpdateDiscountCard // a repeat: OperationServiceInternal.UpdateDiscountCard is built in OperationServiceInternal.16.2.cs
         IDiscountCard IOperationServiceInternal.UpdateDiscountCard(
             Guid id,
             string ownerName,
@@ -435,6 +471,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
         bool IOperationServiceInternal.AddClientToOrder(IOrder order, IClient client, ICredentials credentials)
         {
@@ -489,6 +526,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.16.2.cs
         void IOperationServiceInternal.AddBraratroCardReferrerToOrder(IOrder order, Guid referrerId)
         {
             Log.Trace($"Start method AddBraratroCardReferrerToOrder with argument(s) order={order} referrerId={referrerId} ");
@@ -510,5 +548,6 @@ namespace IxteMex.Api.V9
                 Log.Trace($"End method AddBraratroCardReferrerToOrder");
             }
         }
+#endif
     }
 }

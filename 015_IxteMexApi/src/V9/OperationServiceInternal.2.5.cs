@@ -19,6 +19,7 @@ using CashServerData = Brarovo.CashServer.Services.Data;
 
 using log4net;
 using Brarovo.Framework.Common.Log;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

@@ -29,6 +29,7 @@ using FiscalTagsResult = IxteMexApiV9::IxteMex.Api.Data.Device.Results.FiscalTag
 using AutosearchDeviceSettingsResult = IxteMexApiV9::IxteMex.Api.Data.Device.Results.AutosearchDeviceSettingsResult;
 using ConfigureDeviceSettingsResult = IxteMexApiV9::IxteMex.Api.Data.Device.Results.ConfigureDeviceSettingsResult;
 using CheckFfd12MarkingResult = IxteMexApiV9::IxteMex.Api.Data.Device.Results.CheckFfd12MarkingResult;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 #nullable enable
 
@@ -203,6 +204,7 @@ namespace IxteMex.Api.V9
                 Permission.CAN_EXECUTE_FISCAL_REGISTER_COMMANDS);
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetStopListProductsRemainingAmounts // a repeat: OperationServiceInternal.GetStopListProductsRemainingAmounts is built in OperationServiceInternal.12.2.cs
         private static Dictionary<ProductAndSize, (decimal amount, DateTime? operationDate)>
             GetStopListProductsRemainingAmounts()
         {
@@ -215,7 +217,9 @@ namespace IxteMex.Api.V9
                         x.Key.ProductSize == null ? null : projector.CreateFrom(x.Key.ProductSize)),
                     x => (x.Value.Amount, x.Value.OperationInfo?.Date));
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsStopListProductSellingRestricted // a repeat: OperationServiceInternal.IsStopListProductSellingRestricted is built in OperationServiceInternal.13.2.cs
         private static bool IsStopListProductSellingRestricted(IProduct product, IProductSize? productSize)
         {
             Debug.Assert(product != null);
@@ -223,7 +227,9 @@ namespace IxteMex.Api.V9
             // least one would not count as restricted, depending on how IsInStopList compares.
             return Services.StopList.IsInStopList(product, productSize, 1m);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ClearStopList // a repeat: OperationServiceInternal.ClearStopList is built in OperationServiceInternal.13.2.cs
         private static void ClearStopList(IUser user)
         {
             // Clearing removes every entry at once, so it needs the same menu edit permission as
@@ -231,13 +237,17 @@ namespace IxteMex.Api.V9
             EditSessionWriter.CheckPermission(user, "clear stop list", Permission.CAN_EDIT_MENU);
             Services.StopList.ClearStopList();
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RemoveProductFromStopList // a repeat: OperationServiceInternal.RemoveProductFromStopList is built in OperationServiceInternal.13.2.cs
         private static void RemoveProductFromStopList(IUser user, IProduct product, IProductSize? productSize)
         {
             EditSessionWriter.CheckPermission(user, "remove product from stop list", Permission.CAN_EDIT_MENU);
             Services.StopList.RemoveProductFromStopList(product, productSize);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RemoveProductsFromStopList // a repeat: OperationServiceInternal.RemoveProductsFromStopList is built in OperationServiceInternal.13.2.cs
         private void RemoveProductsFromStopList(IUser user,
             IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize?)> productsWithSizes)
         {
@@ -254,7 +264,9 @@ namespace IxteMex.Api.V9
                 .ToList();
             Services.StopList.RemoveProductsFromStopList(productsWithSizesSource);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_SetStopListProductRemainingAmount // a repeat: OperationServiceInternal.SetStopListProductRemainingAmount is built in OperationServiceInternal.13.2.cs
         private static void SetStopListProductRemainingAmount(IUser user, IProduct product, IProductSize? productSize,
             decimal amount)
         {
@@ -271,7 +283,9 @@ namespace IxteMex.Api.V9
 
             Services.StopList.SetProductAmount(product, amount, user, productSize);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_SetStopListProductsRemainingAmounts // a repeat: OperationServiceInternal.SetStopListProductsRemainingAmounts is built in OperationServiceInternal.13.2.cs
         private void SetStopListProductsRemainingAmounts(IUser user,
             IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize?, decimal)> stopListItems)
         {
@@ -299,7 +313,9 @@ namespace IxteMex.Api.V9
 
             Services.StopList.SetProductsAmounts(stopListItemsSource, user);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddProductToStopList // a repeat: OperationServiceInternal.AddProductToStopList is built in OperationServiceInternal.13.2.cs
         private static void AddProductToStopList(IUser user, IProduct product, IProductSize? productSize)
         {
             EditSessionWriter.CheckPermission(user, "add product to stop list", Permission.CAN_EDIT_MENU);
@@ -310,7 +326,9 @@ namespace IxteMex.Api.V9
             // is no separate add operation in the service.
             Services.StopList.SetProductAmount(product, 0m, user, productSize);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddProductsToStopList // a repeat: OperationServiceInternal.AddProductsToStopList is built in OperationServiceInternal.13.2.cs
         private void AddProductsToStopList(IUser user,
             IReadOnlyList<(IxteMexApiV9::IxteMex.Api.Data.Assortment.IProduct, IxteMexApiV9::IxteMex.Api.Data.Assortment.IProductSize?)> stopListItems)
         {
@@ -335,7 +353,9 @@ namespace IxteMex.Api.V9
             
             Services.StopList.SetProductsAmounts(stopListItemsSource, user);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsProductSizeInStopListApplicable // a repeat: OperationServiceInternal.IsProductSizeInStopListApplicable is built in OperationServiceInternal.18.cs
         /// <summary>
         /// Returns whether the product/size pair may be written to the stop list. A null product
         /// throws rather than returning false.
@@ -351,5 +371,6 @@ namespace IxteMex.Api.V9
             // product with no scale therefore fails unless the size's own Scale is also null.
             return productSize == null && productScale != null || productSize?.Scale == productScale;
         }
+#endif
     }
 }

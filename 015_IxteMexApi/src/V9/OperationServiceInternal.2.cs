@@ -1,4 +1,5 @@
 extern alias IxteMexApiV9;
+using IxteMexApiV9::IxteMex.Api.V9;
 namespace IxteMex.Api.V9 {
     using System;
     using System.Collections.Generic;
@@ -67,6 +68,7 @@ namespace IxteMex.Api.V9 {
             throw GetExternalOperationFailedException(agentResult, $"Cannot get FiscalTagsResult for cash register with id {cashRegister.Id}");
         }
 
+#if REPEAT_OF_OperationServiceInternal_AutosearchSettings // a repeat: OperationServiceInternal.AutosearchSettings is built in OperationServiceInternal.2.5.cs
         private static AutosearchDeviceSettingsResult AutosearchSettings(IUser user, ICashRegister cashRegister) {
             CheckCashregisterOperationPermission(user);
             var task = new Brarovo.CashServer.Services.Data.FrontAgentMessages.AutosearchDeviceSettingsTask(cashRegister.Id, user);
@@ -80,7 +82,9 @@ namespace IxteMex.Api.V9 {
             // the register id.
             throw new ExternalOperationFailedException($"Couldnt get AutosearchDeviceSettingsResult for cash register with id {cashRegister.Id}.");
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ConfigureSettings // a repeat: OperationServiceInternal.ConfigureSettings is built in OperationServiceInternal.2.5.cs
         private static ConfigureDeviceSettingsResult ConfigureSettings(IUser user, ICashRegister cashRegister, List<DeviceSetting> settings) {
             CheckCashregisterOperationPermission(user);
 
@@ -97,7 +101,9 @@ namespace IxteMex.Api.V9 {
             }
             throw new ExternalOperationFailedException($"Couldnt get ConfigureDeviceSettingsResult for cash register with id {cashRegister.Id}.");
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.2.5.cs
         private static void CashRegisterStart(IUser user,  ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
@@ -111,7 +117,9 @@ namespace IxteMex.Api.V9 {
                 throw new ExternalOperationFailedException($"Cannot start cash register with id {cashRegister.Id}. Error = {err}");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStop // a repeat: OperationServiceInternal.CashRegisterStop is built in OperationServiceInternal.2.5.cs
         private static void CashRegisterStop(IUser user, ICashRegister cashRegister) {
             CheckCashregisterOperationPermission(user);
 
@@ -120,6 +128,7 @@ namespace IxteMex.Api.V9 {
             }
             throw new ExternalOperationFailedException($"Cannot stop cash register with id {cashRegister.Id}. Error = {err}");
         }
+#endif
 
         private static CheckFfd12MarkingResult CheckFfd12Marking(
             IUser user,
@@ -148,6 +157,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetPrinterDriverParameters // a repeat: OperationServiceInternal.GetPrinterDriverParameters is built in OperationServiceInternal.2.5.cs
         private static PrinterDriverParameters GetPrinterDriverParameters(
             Brarovo.CashServer.Services.Data.IPrintingDevice? printer) {
             // A null printer is sent as Guid.Empty. A null from the hardware service is turned
@@ -158,14 +168,17 @@ namespace IxteMex.Api.V9 {
             }
             return driverParameters.ConvertToApi();
         }
+#endif
 
         #endregion методы реализации
 
+#if REPEAT_OF_OperationServiceInternal_CheckCashregisterOperationPermission // a repeat: OperationServiceInternal.CheckCashregisterOperationPermission is built in OperationServiceInternal.2.6.cs
         private static void CheckCashregisterOperationPermission(IUser user) {
             // Every cash register operation here calls this first, so a user lacking fiscal
             // register command rights is refused before any device work starts.
             user.CheckPermission("perform cash register operation", Brarovo.Data.Permission.CAN_EXECUTE_FISCAL_REGISTER_COMMANDS);
         }
+#endif
 
         public OperationServiceInternal(
             IPluginHost plugin,

@@ -7,6 +7,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Helpers;
 using BrarovoTelemetry = Brarovo.Telemetry;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal

@@ -5,12 +5,14 @@ using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Assortment = IxteMexApiV9::IxteMex.Api.Data.Assortment;
 using IPointOfSale = Brarovo.CashServer.Services.Data.IPointOfSale;
 using Organization = IxteMexApiV9::IxteMex.Api.Data.Organization;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 	internal sealed partial class OperationServiceInternal  :  IxteMex.Api.Extensions.DisconnectableMarshalByRefObject, IOperationServiceInternal 
 	{
         #region Internal methods
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPointOfSaleSource // a repeat: OperationServiceInternal.TryGetPointOfSaleSource is built in OperationServiceInternal.2.2.cs
         /// <summary>
         /// Maps a plugin point of sale to the server record with the same Id, or returns null when
         /// the server has none. A null argument always throws, even in this Try form. The return
@@ -52,7 +54,9 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetOrderTypeSource // a repeat: OperationServiceInternal.GetOrderTypeSource is built in OperationServiceInternal.18.2.cs
         /// <summary>
         /// Maps a plugin order type to the server record with the same Id. It never returns null: a
         /// null argument throws ArgumentNullException and an unknown Id throws
@@ -87,7 +91,9 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetOrderTypeSource // a repeat: OperationServiceInternal.TryGetOrderTypeSource is built in OperationServiceInternal.2.2.cs
         /// <summary>
         /// Same lookup as GetOrderTypeSource, but an unknown Id returns null instead of throwing. A
         /// null argument still throws. The End line then shows the null result.
@@ -114,7 +120,9 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetProductSource // a repeat: OperationServiceInternal.GetProductSource is built in OperationServiceInternal.11.cs
         /// <summary>
         /// Maps a plugin product to the server product with the same Id. A null argument or an
         /// unknown Id throws, so callers can use the result without a null check.
@@ -144,7 +152,9 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetProductSource // a repeat: OperationServiceInternal.TryGetProductSource is built in OperationServiceInternal.2.2.cs
         /// <summary>
         /// Returns the server product for the plugin product's Id, or null when there is none. Only
         /// a null argument throws.
@@ -171,7 +181,9 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetProductGroupSource // a repeat: OperationServiceInternal.GetProductGroupSource is built in OperationServiceInternal.12.2.cs
         /// <summary>
         /// Maps a plugin product group to the server group with the same Id. It throws for a null
         /// argument or an unknown Id and never returns null.
@@ -199,7 +211,9 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetProductGroupSource // a repeat: OperationServiceInternal.TryGetProductGroupSource is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Returns the server group for this Id, or null when the server has none. Only a null
         /// argument throws.
@@ -226,7 +240,9 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetProductCategorySource // a repeat: OperationServiceInternal.GetProductCategorySource is built in OperationServiceInternal.2.2.cs
         /// <summary>
         /// Maps a plugin product category to the server category with the same Id. It throws for a
         /// null argument or an unknown Id.
@@ -254,7 +270,9 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetProductCategorySource // a repeat: OperationServiceInternal.TryGetProductCategorySource is built in OperationServiceInternal.2.2.cs
         /// <summary>
         /// Returns the server category for this Id, or null. Only a null argument throws.
         /// </summary>
@@ -280,7 +298,9 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetProductItemCategorySource // a repeat: OperationServiceInternal.GetProductItemCategorySource is built in OperationServiceInternal.2.2.cs
         /// <summary>
         /// Maps a plugin product item category to the server record with the same Id. It throws for
         /// a null argument or an unknown Id. This is a separate server type from IProductCategory,
@@ -309,7 +329,9 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetProductItemCategorySource // a repeat: OperationServiceInternal.TryGetProductItemCategorySource is built in OperationServiceInternal.2.2.cs
         /// <summary>
         /// Returns the server item category for this Id, or null. Only a null argument throws.
         /// </summary>
@@ -335,7 +357,9 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetProductScaleSource // a repeat: OperationServiceInternal.GetProductScaleSource is built in OperationServiceInternal.13.2.cs
         /// <summary>
         /// Maps a plugin product scale to the server scale with the same Id. It throws for a null
         /// argument or an unknown Id.
@@ -363,7 +387,9 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetProductScaleSource // a repeat: OperationServiceInternal.TryGetProductScaleSource is built in OperationServiceInternal.2.2.cs
         /// <summary>
         /// Returns the server scale for this Id, or null. Only a null argument throws.
         /// </summary>
@@ -389,6 +415,7 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
         /// <summary>
         /// Maps a plugin measuring unit to the server unit with the same Id. It throws for a null

@@ -12,6 +12,7 @@ using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 using IxteMex.Api.V9.Helpers;
 using Brarovo.Telemetry;
 using Guid = System.Guid;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

@@ -10,6 +10,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Brd;
 using Brarovo.CashServer.Services;
 using Brarovo.Framework.Common.Log;
 using BrarovoEntities = Brarovo.CashServer.Services.Data;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
     sealed internal partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

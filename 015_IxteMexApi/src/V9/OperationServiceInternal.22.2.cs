@@ -14,6 +14,7 @@ using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
@@ -604,6 +605,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.2.5.cs
         void IOperationServiceInternal.CashRegisterOpenDrawer(ICashRegisterInfo cashRegister, bool ignoreSuspending, ICredentials credentials)
         {
             BrarovoMetrics.RecordWithTags("CashRegisterOpenDrawer", new Dictionary<string, object>
@@ -641,7 +643,9 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method CashRegisterOpenDrawer");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.2.5.cs
         bool IOperationServiceInternal.CashRegisterDrawerIsOpened(ICashRegisterInfo cashRegister, ICredentials credentials)
         {
             BrarovoMetrics.RecordWithTags("CashRegisterDrawerIsOpened", new Dictionary<string, object>
@@ -686,7 +690,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterData // a repeat: OperationServiceInternal.GetCashRegisterData is built in OperationServiceInternal.2.5.cs
         PostResult IOperationServiceInternal.GetCashRegisterData(ICashRegisterInfo cashRegister, ICredentials credentials)
         {
             BrarovoMetrics.RecordWithTags("GetCashRegisterData", new Dictionary<string, object>
@@ -725,5 +731,6 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
     }
 }

@@ -1,4 +1,5 @@
 extern alias IxteMexApiV9;
+using IxteMexApiV9::IxteMex.Api.V9;
 namespace IxteMex.Api.V9
 {
 	using System;
@@ -25,6 +26,7 @@ namespace IxteMex.Api.V9
 
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Explicit implementation of the V9 cash register status query. Each entry point here
 		/// follows the same order: record the metric, trace the arguments, validate, check the
@@ -74,7 +76,9 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Same sequence as the status query, but without the debug line naming the calling plugin.
 		/// </summary>
@@ -100,7 +104,9 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDirectIO // a repeat: OperationServiceInternal.CashRegisterDirectIO is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Passes a raw DirectIoTask to the register. Credentials and task are both required, and
 		/// credentials are checked first.
@@ -134,7 +140,9 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AutosearchSettings // a repeat: OperationServiceInternal.AutosearchSettings is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Requests automatic device settings search for the register. It takes no arguments beyond
 		/// the register and credentials.
@@ -162,7 +170,9 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetDocumentFiscalTags // a repeat: OperationServiceInternal.GetDocumentFiscalTags is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Reads fiscal tags for a document. The task is required and is checked after credentials.
 		/// </summary>
@@ -193,7 +203,9 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ConfigureSettings // a repeat: OperationServiceInternal.ConfigureSettings is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Applies device settings to the register. The list is required but may be empty.
 		/// </summary>
@@ -226,7 +238,9 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStart // a repeat: OperationServiceInternal.CashRegisterStart is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Starts the cash register. It returns nothing, so the end trace carries no result.
 		/// </summary>
@@ -252,7 +266,9 @@ namespace IxteMex.Api.V9
 				Log.Trace($"End method {nameof(IOperationService.CashRegisterStart)}");
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterStop // a repeat: OperationServiceInternal.CashRegisterStop is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Stops the cash register. It uses the same checks and ordering as CashRegisterStart.
 		/// </summary>
@@ -278,7 +294,9 @@ namespace IxteMex.Api.V9
 				Log.Trace($"End method {nameof(IOperationService.CashRegisterStop)}");
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckFfd12Marking // a repeat: OperationServiceInternal.CheckFfd12Marking is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Checks marking data for a sale against the register. The sale object is required.
 		/// </summary>
@@ -309,7 +327,9 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPointOfSaleByCookingPlaceType // a repeat: OperationServiceInternal.TryGetPointOfSaleByCookingPlaceType is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Needs no credentials. A null cooking place type is rejected before the context check.
 		/// </summary>
@@ -336,7 +356,9 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPrinterDriverParameters // a repeat: OperationServiceInternal.GetPrinterDriverParameters is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Takes no credentials and no null check. A null printer is allowed and passed on as null.
 		/// </summary>
@@ -359,7 +381,9 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsConnectedToMainTerminal // a repeat: OperationServiceInternal.IsConnectedToMainTerminal is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Takes no arguments. Only the calling context restricts it.
 		/// </summary>
@@ -380,7 +404,9 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ComplexAddOrUpdateKitchenOrderAndItemsExternalData // a repeat: OperationServiceInternal.ComplexAddOrUpdateKitchenOrderAndItemsExternalData is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Unlike the cash register methods, this takes no credentials and has no extension point
 		/// check, so it can also be called from a notification event handler's operation service.
@@ -405,7 +431,9 @@ namespace IxteMex.Api.V9
 				Log.Trace($"End method {nameof(IOperationService.ComplexAddOrUpdateKitchenOrderAndItemsExternalData)}");
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ComplexDeleteKitchenOrderAndItemsExternalData // a repeat: OperationServiceInternal.ComplexDeleteKitchenOrderAndItemsExternalData is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Mirrors the add-or-update method: no credentials, no context check, and only the order
 		/// is validated. The key sets may be null.
@@ -426,7 +454,9 @@ namespace IxteMex.Api.V9
 				Log.Trace($"End method {nameof(IOperationService.ComplexDeleteKitchenOrderAndItemsExternalData)}");
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrintCashMemoCheque // a repeat: OperationServiceInternal.PrintCashMemoCheque is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Prints a cash memo for a past order. Credentials and the order are required, while the
 		/// printer is optional.
@@ -458,7 +488,9 @@ namespace IxteMex.Api.V9
 				Log.Trace($"End method {nameof(IOperationService.PrintCashMemoCheque)}");
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCashMemoMarkup // a repeat: OperationServiceInternal.GetCashMemoMarkup is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Builds the cash memo markup without printing. It requires no credentials and has no
 		/// context check. Only the past order must be non-null.
@@ -481,7 +513,9 @@ namespace IxteMex.Api.V9
 				return result;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ResetOrderCounter // a repeat: OperationServiceInternal.ResetOrderCounter is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Resets the order counter. It takes no credentials, but it is limited to the default
 		/// operation service.
@@ -502,6 +536,7 @@ namespace IxteMex.Api.V9
 				Log.Trace($"End method {nameof(IOperationService.ResetOrderCounter)}");
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Takes no credentials, performs no context check and does no argument validation. Any

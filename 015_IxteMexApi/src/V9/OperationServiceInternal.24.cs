@@ -13,6 +13,7 @@ using IxteMexApiV9::IxteMex.Api.Data.ProductStocks;
 using IxteMexApiV9::IxteMex.Api.Exceptions;
 using IxteMex.Api.Extensions;
 using ServiceFactory = Brarovo.CashServer.Services.ServiceFactory;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

@@ -16,6 +16,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Device;
 using IxteMexApiV9::IxteMex.Api.Data.Documents;
 using IxteMexApiV9::IxteMex.Api.Data.Assortment;
 using IxteMex.Api.V9.Data;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {

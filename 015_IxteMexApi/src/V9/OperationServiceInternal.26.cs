@@ -13,6 +13,7 @@ using IxteMexApiV9::IxteMex.Api.Data.ProductStocks;
 using IxteMexApiV9::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

@@ -20,6 +20,7 @@ using IxteMex.Api.V9.Data;
 using ActionContext = Brarovo.Data.ActionContext;
 using ActionContextConverter = IxteMex.Api.V9.Data.ActionContextConverter;
 using Brarovo.Telemetry;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
@@ -155,6 +156,7 @@ namespace IxteMex.Api.V9
             return returnValue;
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetDefaultCredentials // a repeat: OperationServiceInternal.GetDefaultCredentials is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Plugin entry for the default credentials. It counts the call, traces it and delegates
         /// inside a PreventDisposing scope.
@@ -186,7 +188,9 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AuthenticateByPin // a repeat: OperationServiceInternal.AuthenticateByPin is built in OperationServiceInternal.10.2.cs
         /// <summary>
         /// Signs staff in by PIN. A null PIN throws ArgumentNullException after the call has
         /// already been counted in metrics.
@@ -218,6 +222,7 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
         /// <summary>
         /// Signs in the given user for the given client id. The user must be non-null and

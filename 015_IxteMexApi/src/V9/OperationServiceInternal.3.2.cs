@@ -8,10 +8,12 @@ using IxteMexApiV9::IxteMex.Api.Exceptions;
 using Brarovo.Framework.Common.Log;
 using IDiscountCard = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountCard;
 using IPaymentRemovalType = IxteMex.Api.Data.Orders.IPaymentRemovalType;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
     internal sealed partial class OperationServiceInternal : Extensions.DisconnectableMarshalByRefObject,
         IOperationServiceInternal {
+#if REPEAT_OF_OperationServiceInternal_GetMeasuringUnitSource // a repeat: OperationServiceInternal.GetMeasuringUnitSource is built in OperationServiceInternal.20.cs
         /// <summary>
         /// Strict lookup: maps the plugin-side unit to the cash server entity with the same Id and
         /// throws EntityNotFoundException when none is registered, so callers never get null back.
@@ -35,7 +37,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method GetMeasuringUnit with " + result);
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetMeasuringUnitSource // a repeat: OperationServiceInternal.TryGetMeasuringUnitSource is built in OperationServiceInternal.20.cs
         /// <summary>
         /// Lenient lookup: same Id-based resolution as the strict variant, but a missing entity
         /// comes back as null and is logged as an empty value in the end trace.
@@ -55,7 +59,9 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetProductSizeSource // a repeat: OperationServiceInternal.GetProductSizeSource is built in OperationServiceInternal.11.cs
         /// <summary>
         /// Resolves a product size by Id from the server entity store; throws when the Id is
         /// unknown.
@@ -73,7 +79,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method GetProductSize with " + result);
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetProductSizeSource // a repeat: OperationServiceInternal.TryGetProductSizeSource is built in OperationServiceInternal.20.cs
         /// <summary>
         /// Returns null instead of throwing when the size Id is not in the server entity store.
         /// </summary>
@@ -90,7 +98,9 @@ namespace IxteMex.Api.V9 {
 
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetProductTagSource // a repeat: OperationServiceInternal.GetProductTagSource is built in OperationServiceInternal.20.cs
         /// <summary>
         /// Resolves a product tag by Id; the strict variant fails with the plugin-side IProductTag
         /// type in the exception.
@@ -108,6 +118,7 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method GetProductTag with " + result);
             return result;
         }
+#endif
 
         internal Brarovo.CashServer.Services.Data.IProductTag TryGetProductTagSource(IProductTag productTag) {
             Log.Trace("Start method TryGetProductTag with " + productTag);
@@ -396,6 +407,7 @@ namespace IxteMex.Api.V9 {
             return result;
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetDiscountCardSource // a repeat: OperationServiceInternal.GetDiscountCardSource is built in OperationServiceInternal.21.cs
         /// <summary>
         /// IDiscountCard here is the alias for the Orders namespace interface declared in the
         /// usings; the returned type is the cash server's own IDiscountCard. This strict lookup has
@@ -414,5 +426,6 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method GetDiscountCard with " + result);
             return result;
         }
+#endif
     }
 }

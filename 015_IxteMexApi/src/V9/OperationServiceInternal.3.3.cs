@@ -34,6 +34,7 @@ using IxteMex.Api.V9.Extensions;
 using IxteMex.Api.V9.Payment;
 using ChequeAdditionalInfo = IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo;
 using FiscalPaymentTypeGroup = IxteMexApiV9::IxteMex.Api.Data.Payments.FiscalPaymentTypeGroup;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

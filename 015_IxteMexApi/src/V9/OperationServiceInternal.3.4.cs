@@ -15,11 +15,13 @@ using IxteMexApiV9::IxteMex.Api.OperationContexts;
 using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.V9.Data;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
   internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
   {
+#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToStornoPastOrderItems // a repeat: OperationServiceInternal.GetPaymentTypesToStornoPastOrderItems is built in OperationServiceInternal.18.2.cs
     /// <summary>
     /// Lists payment types usable to storno items of past orders, projected into API views. Holds
     /// no checks on extension point or credentials, so any handler's operation service may call it.
@@ -39,6 +41,7 @@ namespace IxteMex.Api.V9
         return result;
       }
     }
+#endif
 
     /// <summary>
     /// Returns the list as produced, without projection, unlike the payment-type variant.
@@ -112,6 +115,7 @@ namespace IxteMex.Api.V9
       }
     }
 
+#if REPEAT_OF_OperationServiceInternal_GetOrganizationFingerprint // a repeat: OperationServiceInternal.GetOrganizationFingerprint is built in OperationServiceInternal.19.2.cs
     byte[] IOperationServiceInternal.GetOrganizationFingerprint()
     {
       Log.Trace("Start method GetOrganizationFingerprint");
@@ -123,6 +127,7 @@ namespace IxteMex.Api.V9
         return result;
       }
     }
+#endif
 
     /// <summary>
     /// Kitchen status changes have no extension-point restriction, unlike StartService and
@@ -379,6 +384,7 @@ namespace IxteMex.Api.V9
       }
     }
 
+#if REPEAT_OF_OperationServiceInternal_GetServerUrl // a repeat: OperationServiceInternal.GetServerUrl is built in OperationServiceInternal.19.2.cs
     /// <summary>
     /// Reads the address straight from the cash server configuration and returns it as text.
     /// </summary>
@@ -396,6 +402,7 @@ namespace IxteMex.Api.V9
         return result;
       }
     }
+#endif
 
     /// <summary>
     /// Phone and message must not be null, but an empty string passes. The order number is
@@ -420,6 +427,7 @@ namespace IxteMex.Api.V9
       }
     }
 
+#if REPEAT_OF_OperationServiceInternal_CreateKitchenOrder // a repeat: OperationServiceInternal.CreateKitchenOrder is built in OperationServiceInternal.20.2.cs
     /// <summary>
     /// Returns the id produced by the inner creation call. The user from credentials is resolved
     /// inside the scope before creation.
@@ -443,7 +451,9 @@ namespace IxteMex.Api.V9
         return result;
       }
     }
+#endif
     
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchenOrderItems // a repeat: OperationServiceInternal.DeleteKitchenOrderItems is built in OperationServiceInternal.20.2.cs
     /// <summary>
     /// Works on the whole kitchen order as resolved to its source. No item subset is taken.
     /// </summary>
@@ -464,5 +474,6 @@ namespace IxteMex.Api.V9
         Log.Trace("End method DeleteKitchenOrderItems");
       }
     }
+#endif
   }
 }

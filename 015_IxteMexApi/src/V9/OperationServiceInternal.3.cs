@@ -12,6 +12,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Kitchen;
 using IxteMexApiV9::IxteMex.Api.Data.Orders;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

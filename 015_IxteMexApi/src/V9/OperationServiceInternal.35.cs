@@ -13,6 +13,7 @@ using IxteMexApiV9::IxteMex.Api.Data.Payments;
 using IxteMexApiV9::IxteMex.Api.Data.Security;
 using Telemetry = Brarovo.Telemetry;
 using CashServerData = Brarovo.CashServer.Services.Data;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
@@ -384,6 +385,7 @@ namespace IxteMex.Api.V9
 			}
 		}
 
+#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.15.2.cs
 		bool IOperationServiceInternal.CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
 		{
 			bool isTraceEnabled = Log.Logger.IsEnabledFor(Level.Trace);
@@ -429,7 +431,9 @@ namespace IxteMex.Api.V9
 				return returnValue;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteOrder // a repeat: OperationServiceInternal.DeleteOrder is built in OperationServiceInternal.15.2.cs
 		/// <summary>
 		/// Credentials are checked before the order, so a call with both null reports the
 		/// credentials.
@@ -483,7 +487,9 @@ namespace IxteMex.Api.V9
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.15.2.cs
 		/// <summary>
 		/// This method follows the same order as DeleteOrder: credentials, then reserve, then the
 		/// extension point, then resolution and the call under the guard.
@@ -536,7 +542,9 @@ namespace IxteMex.Api.V9
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.15.2.cs
 		/// <summary>
 		/// The external id is a value type, so there is no null check here, only the extension
 		/// point restriction.
@@ -575,7 +583,9 @@ namespace IxteMex.Api.V9
 				return returnValue;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.15.2.cs
 		/// <summary>
 		/// This call takes no arguments and has no extension point restriction, so notification
 		/// handlers may call it too.
@@ -610,5 +620,6 @@ namespace IxteMex.Api.V9
 				return returnValue;
 			}
 		}
+#endif
 	}
 }

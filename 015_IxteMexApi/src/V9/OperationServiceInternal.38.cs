@@ -11,6 +11,7 @@ using IxteMex.Api.V9.Data;
 using ApiExceptions = IxteMexApiV9::IxteMex.Api.Exceptions;
 using Api = IxteMex.Api;
 using Telemetry = Brarovo.Telemetry.BrarovoMetrics;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

@@ -1,3 +1,5 @@
+extern alias IxteMexApiV9;
+using IxteMexApiV9::IxteMex.Api.V9;
 namespace IxteMex.Api.V9
 {
     using System;
@@ -285,6 +287,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetExternalOperations // a repeat: OperationServiceInternal.GetExternalOperations is built in OperationServiceInternal.18.2.cs
         /// <summary>
         /// Lists the operations that plugins have registered, each as its plugin module id, module
         /// name and service name.
@@ -317,6 +320,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
         ITransportSettings IOperationServiceInternal.GetTransportSettings()
         {
@@ -491,6 +495,7 @@ namespace IxteMex.Api.V9
 
         /// <summary>
         /// The guest name, guest id and room number must not be null, though empty strings pass;
+#if REPEAT_OF_OperationServiceInternal_SendHrsCardTransactionToServer // a repeat: OperationServiceInternal.SendHrsCardTransactionToServer is built in OperationServiceInternal.18.2.cs
         /// orderId is not checked.
         /// </summary>
         void IOperationServiceInternal.SendHrsCardTransactionToServer(Guid orderId, String guestName, String guestId, String roomNumber)
@@ -523,6 +528,7 @@ namespace IxteMex.Api.V9
                     Log.Trace($"End method SendHrsCardTransactionToServer from plugin “{plugin.Name}” ({debugCallId})");
             }
         }
+#endif
 
         /// <summary>
         /// No argument is checked, so any Guid is passed to the host lookup as given.

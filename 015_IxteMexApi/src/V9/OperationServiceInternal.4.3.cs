@@ -30,6 +30,7 @@ using IxteMex.Common.MvcFramework.ModelInterfaces;
 using ReserveCancelReason = IxteMexApiV9::IxteMex.Api.Data.Brd.ReserveCancelReason;
 using IOrderCookingItem = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCookingItem;
 using CheckSplitRequiredResult = IxteMexApiV9::IxteMex.Api.Data.Orders.CheckSplitRequiredResult;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

@@ -18,11 +18,13 @@ using Brarovo.Framework;
 using TerminalSetupCounters = IxteMex.Api.Data.Terminal.TerminalSetupCounters;
 using OutMessage = IxteMex.Api.Data.Kitchen.OutMessage;
 using RfidUser = IxteMex.Api.Data.Rfid.RfidUser;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_GetCurrentUser // a repeat: OperationServiceInternal.GetCurrentUser is built in OperationServiceInternal.20.2.cs
         IUser IOperationServiceInternal.GetCurrentUser()
         {
             Log.Trace("Start method GetCurrentUser");
@@ -42,7 +44,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetStrictAccordanceToScheduleUserRole // a repeat: OperationServiceInternal.GetStrictAccordanceToScheduleUserRole is built in OperationServiceInternal.20.2.cs
         IRole IOperationServiceInternal.GetStrictAccordanceToScheduleUserRole(IUser user)
         {
             Log.Trace(string.Format("Start method GetStrictAccordanceToScheduleUserRole with argument(s) user={0} ", user));
@@ -65,7 +69,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckPermission // a repeat: OperationServiceInternal.CheckPermission is built in OperationServiceInternal.20.2.cs
         /// <summary>
         /// permissionCode must not be null. The role only narrows the check when one is given.
         /// </summary>
@@ -90,7 +96,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckPermissions // a repeat: OperationServiceInternal.CheckPermissions is built in OperationServiceInternal.20.2.cs
         bool IOperationServiceInternal.CheckPermissions(IUser user, string[] permissionCodes, PermissionsCheckMode checkMode, IRole role)
         {
             Log.Trace(string.Format("Start method CheckPermissions with argument(s) user={0} permissionCodes within {1} items checkMode={2} role={3} ", user, permissionCodes.Count(), checkMode, role));
@@ -113,6 +121,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// caption and callback are required. The menu callback gets the view manager and the
@@ -339,6 +348,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_UpdateDeliveriesScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveriesScreenButtonState is built in OperationServiceInternal.20.2.cs
         /// <summary>
         /// None of the arguments are checked here. The nullable flags and the caption and icon
         /// strings are forwarded as given, and how a null is treated is up to the native update.
@@ -355,7 +365,9 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method UpdateDeliveriesScreenButtonState");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UpdatePaymentScreenButtonState // a repeat: OperationServiceInternal.UpdatePaymentScreenButtonState is built in OperationServiceInternal.20.2.cs
         /// <summary>
         /// Same shape as the deliveries update: buttonId comes from AddButtonToPaymentScreen, and
         /// the other arguments are forwarded without checks.
@@ -372,6 +384,7 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method UpdatePaymentScreenButtonState");
             }
         }
+#endif
 
         ValueTuple<Guid, IDisposable> IOperationServiceInternal.AddButtonToDeliveryOrderEditScreen(string caption, bool isChecked, bool isEnabled, RemotableAction<ValueTuple<IDeliveryOrder, IOperationService, IViewManager, ValueTuple<Guid, string, bool, string>>> callback, string iconGeometry)
         {
@@ -397,6 +410,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_UpdateDeliveryOrderEditScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveryOrderEditScreenButtonState is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Arguments are forwarded unchecked. buttonId is expected to come from
         /// AddButtonToDeliveryOrderEditScreen.
@@ -413,7 +427,9 @@ namespace IxteMex.Api.V9
                 Log.Trace("End method UpdateDeliveryOrderEditScreenButtonState");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddStatusBarInfo // a repeat: OperationServiceInternal.AddStatusBarInfo is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Only text is required. rank and widthRate are forwarded as given with no range check in
         /// this wrapper.
@@ -440,6 +456,7 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
         /// <summary>
         /// The callback receives an order and returns a decimal. Disposing the returned handle, or

@@ -66,6 +66,7 @@ using IxteMex.Api.V9.Editors;
 using IxteMex.Api.V9.Extensions;
 using Brarovo.Telemetry;
 using IOrderCookingItem = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderCookingItem;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
     /// <summary>
@@ -359,6 +360,7 @@ namespace IxteMex.Api.V9 {
             PrintManager.Instance.PrintTablesReserveInfo(reserve);
         }
 
+#if REPEAT_OF_OperationServiceInternal_ProceedBeforeOrderPayment // a repeat: OperationServiceInternal.ProceedBeforeOrderPayment is built in OperationServiceInternal.2.3.cs
         /// <summary>
         /// With no handlers registered the payment always proceeds; otherwise it proceeds only when
         /// no handler reports errors.
@@ -370,6 +372,7 @@ namespace IxteMex.Api.V9 {
             Log.Debug($"{nameof(ProceedBeforeOrderPayment)} call {nameof(Services.ApiExtensions.Notifications.OnBeforeProceedOrderPaymentHasErrors)} for order #{order.Number} ({order.Id}).");
             return !Services.ApiExtensions.Notifications.OnBeforeProceedOrderPaymentHasErrors(order.Id, token);
         }
+#endif
 
         private static void AddWarningMessageImpl(string message, string sender, TimeSpan? expireTime) {
             // The last argument, from ShouldRemember on expireTime, decides whether the message is

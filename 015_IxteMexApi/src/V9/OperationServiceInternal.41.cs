@@ -17,6 +17,7 @@ using Brarovo.CashServer.Services.Config;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using Brarovo.Telemetry;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
@@ -75,6 +76,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetServerUrl // a repeat: OperationServiceInternal.GetServerUrl is built in OperationServiceInternal.19.2.cs
         string IOperationServiceInternal.GetServerUrl()
         {
             var tracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -113,7 +115,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_SendDeliverySms // a repeat: OperationServiceInternal.SendDeliverySms is built in OperationServiceInternal.19.2.cs
         DataTransferObjects.SmsSendingResultDto IOperationServiceInternal.SendDeliverySms(string phone, string message, int orderNumber, IDeliveryOrder deliveryOrder)
         {
             var tracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -162,7 +166,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreateKitchenOrder // a repeat: OperationServiceInternal.CreateKitchenOrder is built in OperationServiceInternal.20.2.cs
         Guid IOperationServiceInternal.CreateKitchenOrder(KitchenOrderDto kitchenOrder, ICredentials credentials)
         {
             var tracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -210,7 +216,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchenOrderItems // a repeat: OperationServiceInternal.DeleteKitchenOrderItems is built in OperationServiceInternal.20.2.cs
         void IOperationServiceInternal.DeleteKitchenOrderItems(IKitchenOrder kitchenOrder)
         {
             var tracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -253,7 +261,9 @@ namespace IxteMex.Api.V9
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCurrentUser // a repeat: OperationServiceInternal.GetCurrentUser is built in OperationServiceInternal.20.2.cs
         /// <summary>
         /// Unlike the operations above, this one has no extension-point check, so it can be called
         /// from notification handlers too.
@@ -289,7 +299,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetStrictAccordanceToScheduleUserRole // a repeat: OperationServiceInternal.GetStrictAccordanceToScheduleUserRole is built in OperationServiceInternal.20.2.cs
         /// <summary>
         /// No extension-point check, so notification-handler services may also query roles.
         /// </summary>
@@ -327,7 +339,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckPermission // a repeat: OperationServiceInternal.CheckPermission is built in OperationServiceInternal.20.2.cs
         /// <summary>
         /// role is optional. A null role is passed through as a null source instead of being
         /// rejected.
@@ -368,7 +382,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckPermissions // a repeat: OperationServiceInternal.CheckPermissions is built in OperationServiceInternal.20.2.cs
         /// <summary>
         /// Same contract as CheckPermission, but with several codes combined according to
         /// checkMode.
@@ -412,7 +428,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToPluginsMenu // a repeat: OperationServiceInternal.AddButtonToPluginsMenu is built in OperationServiceInternal.20.2.cs
         /// <summary>
         /// Button registrations have no extension-point check, so they are allowed from any
         /// operation service.
@@ -455,7 +473,9 @@ namespace IxteMex.Api.V9
                 return remotable;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToClosedOrderScreen // a repeat: OperationServiceInternal.AddButtonToClosedOrderScreen is built in OperationServiceInternal.20.2.cs
         IDisposable IOperationServiceInternal.AddButtonToClosedOrderScreen(string caption, IRemotableAction<(IViewManager viewManager, IOrder order, ICashRegisterInfo deviceInfo)> callback, string iconGeometry)
         {
             var tracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -492,7 +512,9 @@ namespace IxteMex.Api.V9
                 return remotable;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToPastOrderScreen // a repeat: OperationServiceInternal.AddButtonToPastOrderScreen is built in OperationServiceInternal.20.2.cs
         IDisposable IOperationServiceInternal.AddButtonToPastOrderScreen(string caption, IRemotableAction<(IViewManager viewManager, PastOrder order, OrganizationDetailsInfo organizationInfo)> callback, string iconGeometry)
         {
             var tracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -529,7 +551,9 @@ namespace IxteMex.Api.V9
                 return remotable;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToProductsReturnScreen // a repeat: OperationServiceInternal.AddButtonToProductsReturnScreen is built in OperationServiceInternal.20.2.cs
         IDisposable IOperationServiceInternal.AddButtonToProductsReturnScreen(string caption, IRemotableAction<(IViewManager viewManager, Guid departmentId, ICashRegisterInfo deviceInfo)> callback)
         {
             var tracingEnabled = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -566,6 +590,7 @@ namespace IxteMex.Api.V9
                 return remotable;
             }
         }
+#endif
 
         #endregion
     }

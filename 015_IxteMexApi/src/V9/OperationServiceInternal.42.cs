@@ -6,6 +6,7 @@ using Brarovo.Framework.Common.Log;
 using IxteMex.Api.Extensions;
 using IxteMexApiV9::IxteMex.Api.RemotingHelpers;
 using Brarovo.Telemetry;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
@@ -83,6 +84,7 @@ namespace IxteMex.Api.V9
             }
     	}
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDocumentsScreen // a repeat: OperationServiceInternal.AddButtonToDocumentsScreen is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
 	    /// Same steps as the order edit screen button. The callback receives the document and the
 	    /// view manager, not the operation service.
@@ -110,6 +112,7 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
 	    /// <summary>
 	    /// Returns a button id together with the removal handle. The id is the key that
@@ -142,6 +145,7 @@ namespace IxteMex.Api.V9
             }
     	}
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToWindowsServiceMenu // a repeat: OperationServiceInternal.AddButtonToWindowsServiceMenu is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
 	    /// Takes no iconGeometry, so caption and callback are the only inputs and both are
 	    /// required.
@@ -169,7 +173,9 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddButtonToDeliveriesScreen // a repeat: OperationServiceInternal.AddButtonToDeliveriesScreen is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
 	    /// Same shape as the payment screen button: an id for later
 	    /// UpdateDeliveriesScreenButtonState calls plus a removal handle. The callback receives no
@@ -198,7 +204,9 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UpdateDeliveriesScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveriesScreenButtonState is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
 	    /// Unlike the Add methods, this runs no null checks and creates no resource, so nothing is
 	    /// registered with the module and nothing is returned. Every argument, including a null
@@ -221,7 +229,9 @@ namespace IxteMex.Api.V9
                     Log.Trace("End method UpdateDeliveriesScreenButtonState from plugin “" + plugin.Name + "” (" + traceId + ")");
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UpdatePaymentScreenButtonState // a repeat: OperationServiceInternal.UpdatePaymentScreenButtonState is built in OperationServiceInternal.20.2.cs
 	    /// <summary>
 	    /// Same contract as UpdateDeliveriesScreenButtonState, for ids returned by
 	    /// AddButtonToPaymentScreen.
@@ -242,6 +252,7 @@ namespace IxteMex.Api.V9
                     Log.Trace("End method UpdatePaymentScreenButtonState from plugin “" + plugin.Name + "” (" + traceId + ")");
             }
     	}
+#endif
 
 	    /// <summary>
 	    /// Like the payment screen button, but the callback receives an IDeliveryOrder. The
@@ -271,6 +282,7 @@ namespace IxteMex.Api.V9
             }
     	}
 
+#if REPEAT_OF_OperationServiceInternal_UpdateDeliveryOrderEditScreenButtonState // a repeat: OperationServiceInternal.UpdateDeliveryOrderEditScreenButtonState is built in OperationServiceInternal.21.2.cs
 	    /// <summary>
 	    /// No argument checks here. Values are forwarded unchanged, as with the other Update
 	    /// methods.
@@ -291,7 +303,9 @@ namespace IxteMex.Api.V9
                     Log.Trace("End method UpdateDeliveryOrderEditScreenButtonState from plugin “" + plugin.Name + "” (" + traceId + ")");
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddStatusBarInfo // a repeat: OperationServiceInternal.AddStatusBarInfo is built in OperationServiceInternal.21.2.cs
 	    /// <summary>
 	    /// Only text is checked. rank takes any byte value from 0 to 255, and widthRate is
 	    /// forwarded with no range check here, so any bounds on either are enforced only by the
@@ -318,7 +332,9 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterCustomRoundingHandler // a repeat: OperationServiceInternal.RegisterCustomRoundingHandler is built in OperationServiceInternal.21.2.cs
 	    /// <summary>
 	    /// The callback maps an order to a decimal. The handle it returns is tracked per module
 	    /// like a button, so disposing it ends the registration.
@@ -346,6 +362,7 @@ namespace IxteMex.Api.V9
                 return remotableResult;
             }
     	}
+#endif
 
 	    /// <summary>
 	    /// The handler receives a Guid paired with a print Document and returns a Document. The

@@ -8,11 +8,13 @@ using IxteMex.Api.Extensions;
 using IxteMexApiV9::IxteMex.Api.UI;
 using IxteMex.Api.Attributes.JetBrains;
 using Telemetry = Brarovo.Telemetry;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
     sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_GetProductByBarcode // a repeat: OperationServiceInternal.GetProductByBarcode is built in OperationServiceInternal.21.2.cs
         Api.Data.Assortment.IProduct IOperationServiceInternal.GetProductByBarcode(string barcode,
             bool includeDeleted)
         {
@@ -65,6 +67,7 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
         /// <summary>
         /// Wraps the internal courier change with telemetry, tracing and the shutdown guard. Only
@@ -153,6 +156,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// No argument is checked here. rideId is a value type, and externalId is forwarded as is,
         /// null included.
@@ -186,6 +190,7 @@ namespace IxteMex.Api.V9
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Both visit infos are required. rideId needs no check because Guid cannot be null.
@@ -232,6 +237,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRideByDeliveryOrderId // a repeat: OperationServiceInternal.TryGetRideByDeliveryOrderId is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// No argument checks are needed because orderId is a Guid. As the Try prefix suggests, the
         /// result may be empty, and it is returned without projection.
@@ -267,6 +273,7 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
         /// <summary>
         /// Resolves the plugin's user object to its internal counterpart, then projects the found
@@ -559,6 +566,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// This overload takes a Guid, so only key can be null, and it uses the same metric name as
         /// the object overload.
@@ -599,6 +607,7 @@ namespace IxteMex.Api.V9
                 return returnValue;
             }
         }
+#endif
 
         /// <summary>
         /// baseOrderItemId selects the item within the order and is not checked here; Guid.Empty is

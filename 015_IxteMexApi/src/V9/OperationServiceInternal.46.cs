@@ -20,11 +20,13 @@ using Brarovo.Telemetry;
 using CashServerTable = Brarovo.CashServer.Services.Data.ITable;
 using CashServerProductGroupMarkingValueProvider = Brarovo.CashServer.Services.Data.ProductGroupMarkingValueProvider;
 using FrontTable = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_GetCardLoyaltyDiscounts // a repeat: OperationServiceInternal.GetCardLoyaltyDiscounts is built in OperationServiceInternal.23.2.cs
         IReadOnlyList<CardLoyaltyDiscount> IOperationServiceInternal.GetCardLoyaltyDiscounts(Guid orderId)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -40,7 +42,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetKitchenOrders // a repeat: OperationServiceInternal.GetKitchenOrders is built in OperationServiceInternal.24.2.cs
         IReadOnlyCollection<IKitchenOrder> IOperationServiceInternal.GetKitchenOrders(bool includeExternalData)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -56,7 +60,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchenOrderByOrder // a repeat: OperationServiceInternal.TryGetKitchenOrderByOrder is built in OperationServiceInternal.24.2.cs
         IKitchenOrder IOperationServiceInternal.TryGetKitchenOrderByOrder(IOrder baseOrder)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -72,7 +78,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetExternalNotificationSubscription // a repeat: OperationServiceInternal.GetExternalNotificationSubscription is built in OperationServiceInternal.24.2.cs
         IObservable<string> IOperationServiceInternal.GetExternalNotificationSubscription(string subscriptionName)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -89,7 +97,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_InvokeExternalNotification // a repeat: OperationServiceInternal.InvokeExternalNotification is built in OperationServiceInternal.24.2.cs
         void IOperationServiceInternal.InvokeExternalNotification(string subscriptionName, string notificationData)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -105,7 +115,9 @@ namespace IxteMex.Api.V9
                 if (traceEnable) Log.Trace($"End method InvokeExternalNotification from plugin “{plugin.Name}” ({callGuid})");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddEgaisMarkEventForCocktailsVolume // a repeat: OperationServiceInternal.AddEgaisMarkEventForCocktailsVolume is built in OperationServiceInternal.24.2.cs
         void IOperationServiceInternal.AddEgaisMarkEventForCocktailsVolume(IReadOnlyCollection<(string code, int? volume)> egaisUnsealProductData, string fsRarId, DateTime chequeDate, IUser user, IRestaurantSection section)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -129,7 +141,9 @@ namespace IxteMex.Api.V9
                 if (traceEnable) Log.Trace($"End method AddEgaisMarkEventForCocktailsVolume from plugin “{plugin.Name}” ({callGuid})");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddEgaisMarkEventForBeer // a repeat: OperationServiceInternal.AddEgaisMarkEventForBeer is built in OperationServiceInternal.24.2.cs
         void IOperationServiceInternal.AddEgaisMarkEventForBeer(IReadOnlyCollection<(Guid productId, decimal? volume)> egaisUnsealProductData, string fsRarId, DateTime openTime, IUser user, IRestaurantSection section)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -153,7 +167,9 @@ namespace IxteMex.Api.V9
                 if (traceEnable) Log.Trace($"End method AddEgaisMarkEventForBeer from plugin “{plugin.Name}” ({callGuid})");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetAlcoholMarkingPluginNomenclature // a repeat: OperationServiceInternal.GetAlcoholMarkingPluginNomenclature is built in OperationServiceInternal.24.2.cs
         IReadOnlyCollection<AlcoholMarkingProduct> IOperationServiceInternal.GetAlcoholMarkingPluginNomenclature()
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -172,7 +188,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddEventToProcessProductDatasIntoClosed // a repeat: OperationServiceInternal.AddEventToProcessProductDatasIntoClosed is built in OperationServiceInternal.24.2.cs
         void IOperationServiceInternal.AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid productId, int? barcode, string excise, string productGroupMarking, decimal volume)> productDatas, string fsRarId, DateTime date, IUser user, string cashRegisterNumber, string shift, string chequeNumber)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -203,7 +221,9 @@ namespace IxteMex.Api.V9
                 if (traceEnable) Log.Trace($"End method AddEventToProcessProductDatasIntoClosed from plugin “{plugin.Name}” ({callGuid})");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTables // a repeat: OperationServiceInternal.GetTables is built in OperationServiceInternal.24.2.cs
         IReadOnlyList<FrontTable> IOperationServiceInternal.GetTables(bool currentGroupMode)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -220,7 +240,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ExistsEgaisMarkInfo // a repeat: OperationServiceInternal.ExistsEgaisMarkInfo is built in OperationServiceInternal.24.2.cs
         void IOperationServiceInternal.ExistsEgaisMarkInfo(IReadOnlyCollection<string> exciseStamps, string fsRarId)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -238,7 +260,9 @@ namespace IxteMex.Api.V9
                 if (traceEnable) Log.Trace($"End method ExistsEgaisMarkInfo from plugin “{plugin.Name}” ({callGuid})");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsMainCashConnected // a repeat: OperationServiceInternal.IsMainCashConnected is built in OperationServiceInternal.24.2.cs
         bool IOperationServiceInternal.IsMainCashConnected()
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -257,7 +281,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsMainCashPresent // a repeat: OperationServiceInternal.IsMainCashPresent is built in OperationServiceInternal.24.2.cs
         bool IOperationServiceInternal.IsMainCashPresent()
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -276,7 +302,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetEgaisProductPackageVolumes // a repeat: OperationServiceInternal.GetEgaisProductPackageVolumes is built in OperationServiceInternal.24.2.cs
         IReadOnlyCollection<(Guid productId, int volume)> IOperationServiceInternal.GetEgaisProductPackageVolumes(string exciseStamp, string fsRarId)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -295,7 +323,9 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetEgaisProductPackageVolumes // a repeat: OperationServiceInternal.GetEgaisProductPackageVolumes is built in OperationServiceInternal.24.2.cs
         IReadOnlyCollection<int> IOperationServiceInternal.GetEgaisProductPackageVolumes(Guid productId)
         {
             var traceEnable = Log.Logger.IsEnabledFor(log4net.Core.Level.Trace);
@@ -314,5 +344,6 @@ namespace IxteMex.Api.V9
                 return result;
             }
         }
+#endif
     }
 }

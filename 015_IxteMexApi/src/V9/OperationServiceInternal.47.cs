@@ -1,7 +1,9 @@
+extern alias IxteMexApiV9;
 using System;
 using Brarovo.CashServer.Services.Data.LockInfo;
 using Brarovo.Framework.Common;
 using IxteMex.Api.Extensions;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 
@@ -18,6 +20,7 @@ namespace IxteMex.Api.V9 {
 
         #region Utility Types
 
+#if REPEAT_OF_OperationServiceInternal_UnreleasableLockHolder // a repeat: OperationServiceInternal.UnreleasableLockHolder is built in OperationServiceInternal.10.cs
         private sealed class UnreleasableLockHolder : ILockHolder, IDisposable {
 
             #region Constructors
@@ -54,6 +57,7 @@ namespace IxteMex.Api.V9 {
             #endregion
 
         }
+#endif
 
         #endregion
 

@@ -41,6 +41,7 @@ using PastOrder = IxteMexApiV9::IxteMex.Api.Data.Orders.PastOrder;
 using PastOrderData = Brarovo.Data.PastOrder;
 using Permission = Brarovo.Data.Permission;
 using PrintDocument = IxteMexApiV9::IxteMex.Api.Data.Print.Document;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

@@ -68,6 +68,7 @@ using IPaymentType = IxteMexApiV9::IxteMex.Api.Data.Payments.IPaymentType;
 using IKitchenOrder = IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder;
 using IRole = IxteMexApiV9::IxteMex.Api.Data.Security.IRole;
 using IPreliminaryOrder = IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 	#region Methods for converting CashServer entity into Api entity

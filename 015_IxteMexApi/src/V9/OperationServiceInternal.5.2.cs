@@ -22,6 +22,7 @@ using ICafeSession = Brarovo.CashServer.Services.Data.ICafeSession;
 using IOuterEconomicActivityNomenclatureCode = Brarovo.CashServer.Services.Data.IOuterEconomicActivityNomenclatureCode;
 using IWaiterTeam = Brarovo.CashServer.Services.Data.IWaiterTeam;
 using IDocumentEntity = Brarovo.CashServer.Services.Data.Documents.IDocumentEntity;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 
@@ -323,6 +324,7 @@ namespace IxteMex.Api.V9 {
         }
 
         #region Security
+#if REPEAT_OF_OperationServiceInternal_TryGetUserById // a repeat: OperationServiceInternal.TryGetUserById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Id-based lookups take a Guid, so there is no null argument check. The Projector result
         /// is what gets logged and returned; a missing record reaches here only as what CreateFrom
@@ -339,7 +341,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetUserById with " + result);
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetUserById // a repeat: OperationServiceInternal.GetUserById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Relies on TryGetUserById returning null for a missing user; the trace lines are written
         /// by the inner call before this throws.
@@ -348,7 +352,9 @@ namespace IxteMex.Api.V9 {
         {
             return TryGetUserById(id) ?? throw new EntityNotFoundException(id, typeof(IUser));
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRoleById // a repeat: OperationServiceInternal.TryGetRoleById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Same pattern as TryGetUserById, for roles.
         /// </summary>
@@ -362,7 +368,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetRoleById with " + result);
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetRoleById // a repeat: OperationServiceInternal.GetRoleById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetRoleById yields null.
         /// </summary>
@@ -370,9 +378,11 @@ namespace IxteMex.Api.V9 {
         {
             return TryGetRoleById(id) ?? throw new EntityNotFoundException(id, typeof(IRole));
         }
+#endif
         #endregion
 
         #region Organization
+#if REPEAT_OF_OperationServiceInternal_TryGetTableById // a repeat: OperationServiceInternal.TryGetTableById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// The internal Brarovo.CashServer.Services.Data.ITable is projected to the plugin-facing
         /// ITable aliased above; the two share a name, so the full name is needed here.
@@ -387,7 +397,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetTableById with " + result);
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTableById // a repeat: OperationServiceInternal.GetTableById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetTableById yields null.
         /// </summary>
@@ -395,7 +407,9 @@ namespace IxteMex.Api.V9 {
         {
             return TryGetTableById(id) ?? throw new EntityNotFoundException(id, typeof(ITable));
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetRestaurantSectionById // a repeat: OperationServiceInternal.TryGetRestaurantSectionById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Looks up the hall section in ServerEntities and projects it to the plugin-facing type.
         /// </summary>
@@ -409,7 +423,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetRestaurantSectionById with " + result);
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetRestaurantSectionById // a repeat: OperationServiceInternal.GetRestaurantSectionById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetRestaurantSectionById yields null.
         /// </summary>
@@ -417,7 +433,9 @@ namespace IxteMex.Api.V9 {
         {
             return TryGetRestaurantSectionById(id) ?? throw new EntityNotFoundException(id, typeof(IRestaurantSection));
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetTerminalsGroupById // a repeat: OperationServiceInternal.TryGetTerminalsGroupById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Terminal groups are stored internally as IGroup and projected to ITerminalsGroup.
         /// </summary>
@@ -431,7 +449,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetTerminalsGroupById with " + result);
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTerminalsGroupById // a repeat: OperationServiceInternal.GetTerminalsGroupById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetTerminalsGroupById yields null.
         /// </summary>
@@ -439,7 +459,9 @@ namespace IxteMex.Api.V9 {
         {
             return TryGetTerminalsGroupById(id) ?? throw new EntityNotFoundException(id, typeof(ITerminalsGroup));
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetTerminalById // a repeat: OperationServiceInternal.TryGetTerminalById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Looks up the terminal in ServerEntities and projects it to the plugin-facing ITerminal.
         /// </summary>
@@ -453,7 +475,9 @@ namespace IxteMex.Api.V9 {
             Log.Trace("End method TryGetTerminalById with " + result);
             return result;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTerminalById // a repeat: OperationServiceInternal.GetTerminalById is built in OperationServiceInternal.23.cs
         /// <summary>
         /// Throws EntityNotFoundException when TryGetTerminalById yields null.
         /// </summary>
@@ -461,6 +485,7 @@ namespace IxteMex.Api.V9 {
         {
             return TryGetTerminalById(id) ?? throw new EntityNotFoundException(id, typeof(ITerminal));
         }
+#endif
         #endregion
     }
 }

@@ -18,6 +18,7 @@ using IxteMex.Api.Extensions;
 using Brarovo.Framework.Common;
 using Brarovo.Framework.Common.Log;
 using IxteMexApiV9::IxteMex.Api.UI;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
@@ -125,6 +126,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method ChangeRideStatus");
             }
         }
+#if REPEAT_OF_OperationServiceInternal_ChangeRideExternalId // a repeat: OperationServiceInternal.ChangeRideExternalId is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Stores an external identifier on a ride. No arguments are checked at this layer.
         /// </summary>
@@ -136,6 +138,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method ChangeRideExternalId");
             }
         }
+#endif
         /// <summary>
         /// Updates visit info for a ride's source and destination points. Both info objects are
         /// required, and source is checked before destination.
@@ -287,6 +290,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchevaldeNexternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchevaldeNexternalDataByKey is built in OperationServiceInternal.21.2.cs
         /// <summary>
         /// Same as the overload above, but the order is identified by Guid instead of by an
         /// IKitchenOrder object.
@@ -303,6 +307,7 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
+#endif
         /// <summary>
         /// Item-level entries are addressed by the pair (order, baseOrderItemId), with key as the
         /// entry name. The baseOrderItemId is a Guid and is not checked here.
@@ -325,6 +330,7 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method AddOrUpdateKitchenOrderItemExternalData");
             }
         }
+#if REPEAT_OF_OperationServiceInternal_DeleteKitchenOrderItemExternalData // a repeat: OperationServiceInternal.DeleteKitchenOrderItemExternalData is built in OperationServiceInternal.22.2.cs
         void IOperationServiceInternal.DeleteKitchenOrderItemExternalData(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, System.Guid baseOrderItemId, string key) {
             Log.Trace(string.Format("Start method DeleteKitchenOrderItemExternalData with argument(s) order={0} baseOrderItemId={1} key={2} ", order, baseOrderItemId, key));
             if (order == null) {
@@ -340,6 +346,8 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method DeleteKitchenOrderItemExternalData");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_TryGetKitchenOrderItemExternalDataByKey // a repeat: OperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey is built in OperationServiceInternal.22.2.cs
         string IOperationServiceInternal.TryGetKitchenOrderItemExternalDataByKey(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder order, System.Guid baseOrderItemId, string key) {
             Log.Trace(string.Format("Start method TryGetKitchenOrderItemExternalDataByKey with argument(s) order={0} baseOrderItemId={1} key={2} ", order, baseOrderItemId, key));
             if (order == null) {
@@ -356,6 +364,8 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_GetKitchenOrderItemAllExternalData // a repeat: OperationServiceInternal.GetKitchenOrderItemAllExternalData is built in OperationServiceInternal.22.2.cs
         /// <summary>
         /// Returns all item-level entries as a key-to-value map. When publicDataOnly is true, the
         /// inner operation is asked for public entries only.
@@ -375,6 +385,8 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_GetKitchenOrderAllExternalData // a repeat: OperationServiceInternal.GetKitchenOrderAllExternalData is built in OperationServiceInternal.22.2.cs
         /// <summary>
         /// Order-level counterpart of GetKitchenOrderItemAllExternalData. The same publicDataOnly
         /// rule applies.
@@ -392,6 +404,8 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateExternalKitchenOrderTab // a repeat: OperationServiceInternal.AddOrUpdateExternalKitchenOrderTab is built in OperationServiceInternal.22.2.cs
         /// <summary>
         /// The plugin-facing name says "External", but the call goes to AddOrUpdateKitchenOrderTab.
         /// Each order gets one tab name, given by tabName.
@@ -411,6 +425,8 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method AddOrUpdateExternalKitchenOrderTab");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_DeleteExternalKitchenOrderTab // a repeat: OperationServiceInternal.DeleteExternalKitchenOrderTab is built in OperationServiceInternal.22.2.cs
         /// <summary>
         /// Removes the tab set by AddOrUpdateExternalKitchenOrderTab. No tab name is needed because
         /// the order alone identifies it.
@@ -427,6 +443,8 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method DeleteExternalKitchenOrderTab");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_ChangeGroupMainTerminal // a repeat: OperationServiceInternal.ChangeGroupMainTerminal is built in OperationServiceInternal.22.2.cs
         /// <summary>
         /// Moves the group's main terminal to newTerminal. Credentials are checked before the
         /// terminal.
@@ -455,6 +473,8 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method ChangeGroupMainTerminal");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_AddOrUpdateCustomData // a repeat: OperationServiceInternal.AddOrUpdateCustomData is built in OperationServiceInternal.22.2.cs
         /// <summary>
         /// Stores a custom value under key, replacing any existing value. Both key and value must
         /// be non-null.
@@ -479,6 +499,8 @@ namespace IxteMex.Api.V9 {
                 Log.Trace("End method AddOrUpdateCustomData");
             }
         }
+#endif
+#if REPEAT_OF_OperationServiceInternal_TryRemoveCustomData // a repeat: OperationServiceInternal.TryRemoveCustomData is built in OperationServiceInternal.22.2.cs
         /// <summary>
         /// Removes the custom value under key. It returns the inner operation's result, which the
         /// "Try" form implies is false when nothing was removed.
@@ -500,5 +522,6 @@ namespace IxteMex.Api.V9 {
                 return result;
             }
         }
+#endif
     }
 }

@@ -1,9 +1,11 @@
+extern alias IxteMexApiV9;
 using System.Collections.Generic;
 using Brarovo.CashServer.Services;
 using Brarovo.CashServer.Services.Data.Kitchen;
 using KitchenProductCookingStatus = Brarovo.CashServer.Services.KitchenProductCookingStatus;
 using IxteMex.Api.V9.Extensions;
 using IxteMex.Api.Extensions;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {

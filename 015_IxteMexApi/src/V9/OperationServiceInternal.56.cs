@@ -22,11 +22,13 @@ using CashServer = Brarovo.CashServer.Services.Data;
 using CashServerMainCash = Brarovo.CashServer.Services.MainCash;
 using CashServerOrders = Brarovo.CashServer.Services.Data.Orders;
 using CashServerEntityBuilders = Brarovo.CashServer.Services.EntityBuilders.Orders;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
 	{
+#if REPEAT_OF_OperationServiceInternal_PayOrderAndPayOutOnUser // a repeat: OperationServiceInternal.PayOrderAndPayOutOnUser is built in OperationServiceInternal.14.2.cs
 		/// <summary>
 		/// Pays the order and, when paymentType is non-null, also pays out sum to user with that
 		/// type. Checks and pricing run under the order lock; remote payment on the main cash runs
@@ -140,7 +142,9 @@ namespace IxteMex.Api.V9
 				// Не проверяем, пробился ли чек, т.к. пробитие фискального чека является асинхронным процессом
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PayOrder // a repeat: OperationServiceInternal.PayOrder is built in OperationServiceInternal.14.2.cs
 		/// <summary>
 		/// Plain payment: a null payment type and a zero sum mean no pay-out on user.
 		/// </summary>
@@ -151,7 +155,9 @@ namespace IxteMex.Api.V9
 		{
 			PayOrderAndPayOutOnUser(user, order, isPaymentLocal, null, 0, apiChequeAdditionalInfo);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_PrintFiscalChequeBeforePaymentOrder // a repeat: OperationServiceInternal.PrintFiscalChequeBeforePaymentOrder is built in OperationServiceInternal.14.2.cs
 		/// <summary>
 		/// Same flow as PayOrderAndPayOutOnUser, but prints the fiscal cheque before payment
 		/// instead of paying; no payment type check is done.
@@ -234,7 +240,9 @@ namespace IxteMex.Api.V9
 				// Не проверяем, пробился ли чек, т.к. пробитие фискального чека является асинхронным процессом
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_StornoOrder // a repeat: OperationServiceInternal.StornoOrder is built in OperationServiceInternal.3.3.cs
 		/// <summary>
 		/// Reverses a closed order and returns the new order built from it. Checks run in order
 		/// from cheapest to those that touch the cash register; the first one that fails throws
@@ -452,7 +460,9 @@ namespace IxteMex.Api.V9
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreateStornoException // a repeat: OperationServiceInternal.CreateStornoException is built in OperationServiceInternal.3.3.cs
 		/// <summary>
 		/// Создает исключение PaymentActionFailedException.
 		/// </summary>
@@ -483,6 +493,7 @@ namespace IxteMex.Api.V9
 
 			return new PaymentActionFailedException(exceptionMessage, state.ToPaymentActionFailedExceptionReason(), errorMessage);
 		}
+#endif
 
 		/// <summary>
 		/// Создает исключение PaymentActionFailedException с подробностями ошибки.
@@ -500,6 +511,7 @@ namespace IxteMex.Api.V9
 			return new PaymentActionFailedException(e.Message, state.ToPaymentActionFailedExceptionReason(), errorMessage);
 		}
 
+#if REPEAT_OF_OperationServiceInternal_CheckCanEditOrder // a repeat: OperationServiceInternal.CheckCanEditOrder is built in OperationServiceInternal.14.2.cs
 		/// <summary>
 		/// Turns the permission check into a bool; any other exception still propagates.
 		/// </summary>
@@ -515,7 +527,9 @@ namespace IxteMex.Api.V9
 			}
 			return true;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterPaymentSystem // a repeat: OperationServiceInternal.RegisterPaymentSystem is built in OperationServiceInternal.3.3.cs
 		/// <summary>
 		/// Makes sure an external payment system with this key exists on the server, then registers
 		/// the processor locally. Disposing the result unregisters it.
@@ -555,5 +569,6 @@ namespace IxteMex.Api.V9
 			// the factory.
 			return ServiceProviderFactory.Integrations.RegisterPaymentProcessor(paymentProcessor.PaymentSystemKey, paymentSystem, () => new PluginException("Payment system is already registered: " + key));
 		}
+#endif
 	}
 }

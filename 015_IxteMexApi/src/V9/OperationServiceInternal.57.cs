@@ -23,6 +23,7 @@ using IUser = IxteMexApiV9::IxteMex.Api.Data.Security.IUser;
 using ITable = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.ITable;
 using IRestaurantSection = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection;
 using CashRegisterStatusField = IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
@@ -65,6 +66,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_GetAlcoholMarkingPluginNomenclature // a repeat: OperationServiceInternal.GetAlcoholMarkingPluginNomenclature is built in OperationServiceInternal.24.2.cs
 		IReadOnlyCollection<AlcoholMarkingProduct> IOperationServiceInternal.GetAlcoholMarkingPluginNomenclature()
 		{
             if (extensionPoint != 0)
@@ -78,7 +80,9 @@ namespace IxteMex.Api.V9
                 return GetAlcoholMarkingPluginNomenclature();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddEventToProcessProductDatasIntoClosed // a repeat: OperationServiceInternal.AddEventToProcessProductDatasIntoClosed is built in OperationServiceInternal.24.2.cs
         void IOperationServiceInternal.AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid productGlobalId, int? productAmount, string productMark, string productGTIN, decimal productPrice)> productDatas, string fsRarId, DateTime date, IUser user, string cashRegisterNumber, string shift, string chequeNumber)
         {
             if (productDatas == null)
@@ -114,7 +118,9 @@ namespace IxteMex.Api.V9
                 AddEventToProcessProductDatasIntoClosed(productDatas, fsRarId, date, userSource, cashRegisterNumber, shift, chequeNumber);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetTables // a repeat: OperationServiceInternal.GetTables is built in OperationServiceInternal.24.2.cs
         IReadOnlyList<ITable> IOperationServiceInternal.GetTables(bool currentGroupMode)
         {
             using (PreventDisposing())
@@ -126,6 +132,7 @@ namespace IxteMex.Api.V9
                 return GetTables(currentGroupMode).Select(e => projector.CreateFrom(e)).ToList();
             }
         }
+#endif
 
         private static bool IsAllCafeSessionsOpen()
         {

@@ -39,12 +39,14 @@ using IRestaurantSection = IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.
 using CashRegisterStatus = IxteMexApiV9::IxteMex.Api.Data.Device.Results.CashRegisterStatus;
 using QueryInfoResult = IxteMexApiV9::IxteMex.Api.Data.Device.Results.QueryInfoResult;
 using CashRegisterStatusField = IxteMexApiV9::IxteMex.Api.Data.Device.Tasks.CashRegisterStatusField;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
     [UsedImplicitly]
     internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal
     {
+#if REPEAT_OF_OperationServiceInternal_GetCardLoyaltyDiscounts // a repeat: OperationServiceInternal.GetCardLoyaltyDiscounts is built in OperationServiceInternal.23.2.cs
         IReadOnlyList<CardLoyaltyDiscount> IOperationServiceInternal.GetCardLoyaltyDiscounts(Guid orderId)
         {
             // PreventDisposing keeps the service from being disposed while the call runs.
@@ -53,7 +55,9 @@ namespace IxteMex.Api.V9
                 return GetCardLoyaltyDiscounts(orderId);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetKitchenOrders // a repeat: OperationServiceInternal.GetKitchenOrders is built in OperationServiceInternal.24.2.cs
         IReadOnlyCollection<IKitchenOrder> IOperationServiceInternal.GetKitchenOrders(bool includeExternalData)
         {
             using (PreventDisposing())
@@ -61,6 +65,7 @@ namespace IxteMex.Api.V9
                 return GetKitchenOrders(includeExternalData);
             }
         }
+#endif
 
         IKitchenOrder IOperationServiceInternal.TryGetKitchenOrderByBaseOrder(IOrder baseOrder)
         {
@@ -73,6 +78,7 @@ namespace IxteMex.Api.V9
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_AddEgaisMarkEventForCocktailsVolume // a repeat: OperationServiceInternal.AddEgaisMarkEventForCocktailsVolume is built in OperationServiceInternal.24.2.cs
         void IOperationServiceInternal.AddEgaisMarkEventForCocktailsVolume(
             (string AlcCode, string Barcode, DateTime UnsealTimeUtc) egaisUnsealProductData,
             int? volume,
@@ -101,7 +107,9 @@ namespace IxteMex.Api.V9
                     restaurantSectionSource);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetAlcoholMarkingPluginNomenclature // a repeat: OperationServiceInternal.GetAlcoholMarkingPluginNomenclature is built in OperationServiceInternal.24.2.cs
         IReadOnlyCollection<AlcoholMarkingProduct> IOperationServiceInternal.GetAlcoholMarkingPluginNomenclature()
         {
             if (extensionPoint != ExtensionPoint.Default)
@@ -112,7 +120,9 @@ namespace IxteMex.Api.V9
                 return GetAlcoholMarkingPluginNomenclature();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddEventToProcessProductDatasIntoClosed // a repeat: OperationServiceInternal.AddEventToProcessProductDatasIntoClosed is built in OperationServiceInternal.24.2.cs
         void IOperationServiceInternal.AddEventToProcessProductDatasIntoClosed(IReadOnlyList<(Guid MarkingOperationId, int? ProductIndex, string FsRarId, string ExciseAlcoholMark, decimal ExceedSum)> productDatas, string fsRarId, DateTime date, IxteMexApiV9::IxteMex.Api.Data.Security.IUser user, string cashRegisterNumber, string shift, string chequeNumber)
         {
             if (productDatas == null)
@@ -145,24 +155,32 @@ namespace IxteMex.Api.V9
                 AddEventToProcessProductDatasIntoClosed(productDatas, fsRarId, date, userSource, cashRegisterNumber, shift, chequeNumber);
             }
         }
+#endif
 
         #region CashHandling related
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.57.cs
         private static bool IsAllCafeSessionsOpen()
         {
             return Services.CafeSessions.IsAllCafeSessionsOpen;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.57.cs
         private static bool IsAllCafeSessionsClosed()
         {
             return Services.CafeSessions.IsAllCafeSessionsClosed;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.57.cs
         private static bool IsMultiCashRegisterConfiguration()
         {
             return Services.Config.NeedSplitOrderBetweenCashRegisters;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_OpenCafeSession // a repeat: OperationServiceInternal.OpenCafeSession is built in OperationServiceInternal.17.2.cs
         /// <summary>
         /// Opens a cafe session on the default cash register. The steps run in a fixed order:
         /// register session, then X report, then notifications, and the session itself is recorded
@@ -238,7 +256,9 @@ namespace IxteMex.Api.V9
                 Services.CafeSessions.OpenCafeSession(cashRegister, user, user, LockedObjectsTokenExtensions.Empty);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CloseCafeSession // a repeat: OperationServiceInternal.CloseCafeSession is built in OperationServiceInternal.17.2.cs
         /// <summary>
         /// Closes the cafe session on the default cash register: checks permission and
         /// configuration, takes the cash register lock, refuses to close while orders, personal
@@ -461,7 +481,9 @@ namespace IxteMex.Api.V9
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCafeSessionByCashRegister // a repeat: OperationServiceInternal.GetCafeSessionByCashRegister is built in OperationServiceInternal.57.cs
         /// <summary>
         /// SingleOrDefault returns null when the register has no session and throws if it has more
         /// than one.
@@ -472,7 +494,9 @@ namespace IxteMex.Api.V9
                 Services.FrontEntities.GetAll<ICafeSession>(
                     s => s.CashRegister.Id == cashRegister.Id).SingleOrDefault();
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetHostTerminalCafeSessionCashSum // a repeat: OperationServiceInternal.GetHostTerminalCafeSessionCashSum is built in OperationServiceInternal.17.2.cs
         /// <summary>
         /// Only a session on a local cash register is accepted. For any other register it throws
         /// instead of reading cash.
@@ -485,7 +509,9 @@ namespace IxteMex.Api.V9
 
             return cafeSession.GetCash();
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.22.2.cs
         // Implementation based of agent server tasks executing
         private static PostResult OpenCashRegisterSession(IUser user, ICashRegister cashRegister)
         {
@@ -511,7 +537,9 @@ namespace IxteMex.Api.V9
                 return result.ConvertToApi();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.22.2.cs
         private static PostResult DoZReport(IUser user, ICashRegister cashRegister, bool printCashRegisterTape)
         {
             if (!Services.License.IsModulePresent(21052601))
@@ -537,7 +565,9 @@ namespace IxteMex.Api.V9
                 return result.ConvertToApi();
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.2.5.cs
         /// <summary>
         /// The drawer is opened only while the register use is held. A null use means other cash
         /// operations are blocking the register.
@@ -556,7 +586,9 @@ namespace IxteMex.Api.V9
                 Services.CashRegister.OpenDrawer(cashRegister, null, ignoreSuspending);
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.2.5.cs
         /// <summary>
         /// Reads the drawer state without taking the register, unlike the other cash register
         /// operations here.
@@ -567,7 +599,9 @@ namespace IxteMex.Api.V9
 
             return Services.CashRegister.IsDrawerOpened(cashRegister, null);
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.2.5.cs
         // Implementation based of agent server tasks executing
         private static CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<CashRegisterStatusField> statusFields)
         {
@@ -601,7 +635,9 @@ namespace IxteMex.Api.V9
                 throw GetExternalOperationFailedException(result, $"Cannot get CashRegisterStatus for cash register with id {cashRegister.Id}");
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.2.5.cs
         private static QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
         {
             CheckCashregisterOperationPermission(user);
@@ -627,6 +663,7 @@ namespace IxteMex.Api.V9
                 throw GetExternalOperationFailedException(result, $"Cannot get queryInfoResult for cash register with id {cashRegister.Id}");
             }
         }
+#endif
 
         #endregion
     }

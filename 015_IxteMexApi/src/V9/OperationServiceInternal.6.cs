@@ -76,6 +76,7 @@ using Brarovo.Telemetry;
 using Brarovo.Localization;
 using Brarovo.CashServer.Services.Licensing;
 using BaseOrderEntity = Brarovo.CashServer.Services.Data.Orders.BaseOrderEntity; using Brarovo.Data.GlobalFiscalSettings;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 	internal sealed partial class OperationServiceInternal: DisconnectableMarshalByRefObject, IOperationServiceInternal {
@@ -116,6 +117,7 @@ namespace IxteMex.Api.V9 {
 				() => new InvalidOperationException("Payment processor has already been registered."));
 		}
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCourierServicesProvider // a repeat: OperationServiceInternal.RegisterExternalCourierServicesProvider is built in OperationServiceInternal.3.3.cs
 		private IDisposable RegisterExternalCourierServicesProvider(
 			string providerId,
 			Func<(Guid, string)[]> getServicesCallback)
@@ -124,7 +126,9 @@ namespace IxteMex.Api.V9 {
 				() => Task.Run(() => getServicesCallback()).Result.Select(x => (x.Item1, x.Item2, true, null as byte[], null as string)).ToArray(), // (Id, Name, ShowMap, hex color, icon)
 				(_, courierServiceId, _) => new Brarovo.CashServer.Services.Data.Deliveries.DeliveryOfferChooserDialogResult(),
 				() => new InvalidOperationException("External courier service has already been registered."));
+#endif
 		
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCourierServicesProvider // a repeat: OperationServiceInternal.RegisterExternalCourierServicesProvider is built in OperationServiceInternal.3.3.cs
 		private IDisposable RegisterExternalCourierServicesProvider(
 			string providerId,
 			Func<(Guid, string, bool, byte[], string)[]> getServicesCallback,
@@ -135,6 +139,7 @@ namespace IxteMex.Api.V9 {
 				(deliveryPoint, courierServiceId, viewManager) => getOfferCallback((deliveryPoint.ToApiDeliveryPoint(), courierServiceId, null))
 					.ConvertToCashServer(),
 				() => new InvalidOperationException("External courier service has already been registered."));
+#endif
 
 		private IDisposable RegisterExternalAddressSearchProvider(
 			Func<string, (string, string, string, string, decimal, decimal, string, (string, string, string, string, string, string, int?))[]>
@@ -143,12 +148,15 @@ namespace IxteMex.Api.V9 {
 				getAddressesCallback as Func<string, IReadOnlyList<(string, string, string, string, decimal, decimal, string, (string, string, string, string, string, string, int?))>>, // Apply cast for units' names and location data list cpmpatibility
 				plugin.Name);
 
+#if REPEAT_OF_OperationServiceInternal_RegisterExternalCompanyInfoSearchProvider // a repeat: OperationServiceInternal.RegisterExternalCompanyInfoSearchProvider is built in OperationServiceInternal.2.4.cs
 		private IDisposable RegisterExternalCompanyInfoSearchProvider(
 			Func<string, RF_API.Data.Brd.ExternalCompanyInfo> getCompanyInfoCallback)
 			=> ServiceProviderFactory.Integrations.RegisterExternalCompanyInfoSearchProvider(
 				searchText => getCompanyInfoCallback(searchText)?.ConvertToCashServer(),
 				plugin.Name);
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RegisterWebDeliveryRestrictionsProvider // a repeat: OperationServiceInternal.RegisterWebDeliveryRestrictionsProvider is built in OperationServiceInternal.3.3.cs
 		private IDisposable RegisterWebDeliveryRestrictionsProvider(Func<RF_API.Data.Orders.IDeliveryOrder, RF_API.Data.Brd.WebDeliveryRestrictions.CheckConditionResult> handler)
 		{
 			var result = ServiceProviderFactory.Integrations.RegisterWebDeliveryRestrictionsProvider(
@@ -167,6 +175,7 @@ namespace IxteMex.Api.V9 {
 			// A null registration result means a handler is already registered.
 			return result ?? throw new InvalidOperationException($"{nameof(RegisterWebDeliveryRestrictions)} handler has already been registered.");
 		}
+#endif
 
 		private IDisposable RegisterCashRegisterFactory(IRemotableCashRegisterFactory cashRegisterFactory) =>
 			RegisterDeviceFactory(cashRegisterFactory, new CashRegisterFactoryWrapper(cashRegisterFactory, plugin));
@@ -182,12 +191,14 @@ namespace IxteMex.Api.V9 {
 				new ChequeTaskProcessorWrapper(plugin.Name, chequeTaskProcessor, Log, plugin));
 		}
 
+#if REPEAT_OF_OperationServiceInternal_CanProductBePaidWithPaymentType // a repeat: OperationServiceInternal.CanProductBePaidWithPaymentType is built in OperationServiceInternal.4.3.cs
 		private static bool CanProductBePaidWithPaymentType(IProduct product, IPaymentType paymentType)
 		{
 			if(product == null) throw new ArgumentNullException(nameof(product));
 			if(paymentType == null) throw new ArgumentNullException(nameof(paymentType));
 			return !paymentType.IsIncompatibleWithProduct(product);
 		}
+#endif
 
 		private void DeleteOrder(IUser user, IBaseOrderEntity order)
 		{
@@ -213,6 +224,7 @@ namespace IxteMex.Api.V9 {
 			}
 		}
 		
+#if REPEAT_OF_OperationServiceInternal_DeleteOrderImpl // a repeat: OperationServiceInternal.DeleteOrderImpl is built in OperationService.inl.cs
 		private static void DeleteOrderImpl(
 			IUser user,
 			IBaseOrderBuilder orderBuilder,
@@ -248,7 +260,9 @@ namespace IxteMex.Api.V9 {
 				throw new EntityUsingException(orderBuilder.Id, $"Can't delete order. {e.Message}");
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CancelReserve // a repeat: OperationServiceInternal.CancelReserve is built in OperationServiceInternal.4.3.cs
 		private void CancelReserve(IUser user, IReserveEntity reserve, ReserveCancelReason reason)
 		{
 			using(var lockHolder = GetLockSilent(new ILockable[] { reserve })) {
@@ -277,7 +291,9 @@ namespace IxteMex.Api.V9 {
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetReserveByExternalId // a repeat: OperationServiceInternal.TryGetReserveByExternalId is built in OperationServiceInternal.4.3.cs
 		private IReserveEntity TryGetReserveByExternalId(Guid externalId)
 		{
 			// Guid.Empty is refused because an empty external id would match every reserve that
@@ -303,6 +319,7 @@ namespace IxteMex.Api.V9 {
 				}
 			}
 		}
+#endif
 
 		private static void CheckOrderCanBeDeleted(IBaseOrder order, IUser user, bool checkSession = true)
 		{
@@ -349,23 +366,31 @@ namespace IxteMex.Api.V9 {
 				&& !Services.Orders.CanDeleteOutOfSession(order);
 		}
 
+#if REPEAT_OF_OperationServiceInternal_GetPaymentTypesToPayOutOnUser // a repeat: OperationServiceInternal.GetPaymentTypesToPayOutOnUser is built in OperationServiceInternal.14.2.cs
 		private static IEnumerable<IPaymentType> GetPaymentTypesToPayOutOnUser()
 		{
 			return Services.ServerEntities.GetAllNotDeleted<IPaymentType>().Where(p => p.IsPayOnWaiterAllowed(isExternalCardActivation: false));
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPrice // a repeat: OperationServiceInternal.GetPrice is built in OperationServiceInternal.13.2.cs
 		private static decimal GetPrice(IProduct product, IProductSize productSize, IClientPriceCategory priceCategory, DateTime pricingTime)
 		{
 			return Services.PriceList.GetPrice(product, productSize, priceCategory, pricingTime: pricingTime);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetIncludedInMenu // a repeat: OperationServiceInternal.GetIncludedInMenu is built in OperationServiceInternal.13.2.cs
 		private static bool GetIncludedInMenu(IProduct product, IProductSize productSize, IRestaurantSection restaurantSection, IClientPriceCategory priceCategory, DateTime pricingTime) {
 			return Services.PriceList.GetIncludedInMenu(product, productSize, restaurantSection, priceCategory, pricingTime: pricingTime);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetProductScaleSizes // a repeat: OperationServiceInternal.GetProductScaleSizes is built in OperationServiceInternal.13.2.cs
 		private static IEnumerable<IProductSize> GetProductScaleSizes(IProductScale scale) {
 			return Services.ServerEntities.GetAllNotDeleted<IProductSize>(size => size.Scale == scale);
 		}
+#endif
 
 		private static List<List<IOrderCookingItem>> GetOrderItemProductGroups(IBaseOrderEntity order) {
 			var projector = new RF_API.V9.Data.Projector();

@@ -19,6 +19,7 @@ using IxteMex.Api.V9.Editors;
 using IxteMex.Common.MvcFramework;
 using CheckSplitRequiredResult = IxteMexApiV9::IxteMex.Api.Data.Orders.CheckSplitRequiredResult;
 using ProductType = IxteMexApiV9::IxteMex.Api.Data.Assortment.ProductType;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 	#region V9
@@ -31,6 +32,7 @@ namespace IxteMex.Api.V9 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
 		#region Utils
 
+#if REPEAT_OF_OperationServiceInternal_NeedToSplitOrderBeforePayment // a repeat: OperationServiceInternal.NeedToSplitOrderBeforePayment is built in OperationServiceInternal.14.2.cs
 		/// <summary>
 		/// Both checks run first, so a closed order or one with a fiscalization error throws before
 		/// any split decision is made.
@@ -86,7 +88,9 @@ namespace IxteMex.Api.V9 {
 				PointOfSale = projector.CreateFrom(pos)
 			};
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_ChangeDeliveryOpinion // a repeat: OperationServiceInternal.ChangeDeliveryOpinion is built in OperationServiceInternal.11.2.cs
 		/// <summary>
 		/// Изменяет оценку и комментарий доставки.
 		/// </summary>
@@ -116,7 +120,9 @@ namespace IxteMex.Api.V9 {
 			var opinion = new CustomerOpinion(deliveryId, opinionComment, marks);
 			Services.CashServer.UpdateTasksQueueManager.AddEntityToUpdateQueue(opinion);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPointOfSaleByCookingPlaceType // a repeat: OperationServiceInternal.TryGetPointOfSaleByCookingPlaceType is built in OperationServiceInternal.2.5.cs
 		/// <summary>
 		/// Returns null when the current group has no point of sale mapped for this cooking place
 		/// type. A null type throws instead.
@@ -129,11 +135,15 @@ namespace IxteMex.Api.V9 {
 			if (!found) return null;
 			return new Projector().CreateFrom(pointOfSale);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrders // a repeat: OperationServiceInternal.GetPreliminaryOrders is built in OperationServiceInternal.16.2.cs
 		private static IEnumerable<global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder> GetPreliminaryOrders() {
 			return Services.FrontEntities.GetAll<global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(o => !o.Deleted);
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetPreliminaryOrderById // a repeat: OperationServiceInternal.GetPreliminaryOrderById is built in OperationServiceInternal.5.3.cs
 		/// <summary>
 		/// Throws EntityNotFoundException for a missing or deleted order.
 		/// TryGetPreliminaryOrderById returns null in both cases.
@@ -143,13 +153,16 @@ namespace IxteMex.Api.V9 {
 			if (preliminaryOrder == null) throw new EntityNotFoundException(id, typeof (IxteMexApiV9::IxteMex.Api.Data.PreliminaryOrders.IPreliminaryOrder));
 			return preliminaryOrder;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_TryGetPreliminaryOrderById // a repeat: OperationServiceInternal.TryGetPreliminaryOrderById is built in OperationServiceInternal.5.3.cs
 		private static global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder TryGetPreliminaryOrderById(Guid id) {
 			var preliminaryOrder = Services.FrontEntities.TryGet<global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(id);
 			// A deleted preliminary order is treated the same as a missing one.
 			if (preliminaryOrder == null || preliminaryOrder.Deleted) return null;
 			return preliminaryOrder;
 		}
+#endif
 
 		/// <summary>
 		/// The number and origin name are validated before the items are converted. Any invalid
@@ -162,6 +175,7 @@ namespace IxteMex.Api.V9 {
 			return Services.PreliminaryOrders.CreateOrder(number, originName, items);
 		}
 
+#if REPEAT_OF_OperationServiceInternal_DeletePreliminaryOrder // a repeat: OperationServiceInternal.DeletePreliminaryOrder is built in OperationServiceInternal.16.2.cs
 		private static void DeletePreliminaryOrder(Guid orderId) {
 			var preliminaryOrder = Services.FrontEntities.TryGet<global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(orderId);
 			// Deleting a missing or already deleted order does nothing, so repeated calls are
@@ -169,6 +183,7 @@ namespace IxteMex.Api.V9 {
 			if (preliminaryOrder == null || preliminaryOrder.Deleted) return;
 			Services.PreliminaryOrders.DeleteOrder(preliminaryOrder);
 		}
+#endif
 
 		private void ChangePreliminaryOrder(Guid orderId, string newNumber, string newOriginName, IReadOnlyList<PreliminaryOrderItemProduct> newProducts) {
 			var preliminaryOrder = Services.FrontEntities.TryGet<global::Brarovo.CashServer.Services.Data.PreliminaryOrders.IPreliminaryOrder>(orderId);
@@ -195,6 +210,7 @@ namespace IxteMex.Api.V9 {
 			return order.Id;
 		}
 
+#if REPEAT_OF_OperationServiceInternal_CheckPreliminaryOrderNumber // a repeat: OperationServiceInternal.CheckPreliminaryOrderNumber is built in OperationServiceInternal.5.3.cs
 		private static void CheckPreliminaryOrderNumber(string number) {
 			// A null number passes, because the null-conditional length is null and the comparison
 			// is false. Only numbers longer than 50 characters are rejected.
@@ -203,7 +219,9 @@ namespace IxteMex.Api.V9 {
 				                                       50, number, number.Length);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CheckPreliminaryOrderOriginName // a repeat: OperationServiceInternal.CheckPreliminaryOrderOriginName is built in OperationServiceInternal.5.3.cs
 		private static void CheckPreliminaryOrderOriginName(string originName) {
 			// A null origin name is allowed. A non-null value must contain a non-whitespace
 			// character and be at most 20 characters long.
@@ -214,6 +232,7 @@ namespace IxteMex.Api.V9 {
 				                                       20, originName, originName.Length);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The output keeps the input order and length. The first invalid item throws, and no
@@ -286,10 +305,13 @@ namespace IxteMex.Api.V9 {
 			return new PreliminaryOrderModifierItem(product, modifierItem.Amount, modifierItem.IsChildModifier);
 		}
 
+#if REPEAT_OF_OperationServiceInternal_EnablePreliminaryOrdersScreen // a repeat: OperationServiceInternal.EnablePreliminaryOrdersScreen is built in OperationServiceInternal.16.2.cs
 		private static void EnablePreliminaryOrdersScreen() {
 			Services.PreliminaryOrders.EnablePreliminaryOrdersScreen();
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_SearchDiscountCardByNumber // a repeat: OperationServiceInternal.SearchDiscountCardByNumber is built in OperationServiceInternal.5.3.cs
 		/// <summary>
 		/// Ищет виртуальную карту по ее номеру.
 		/// </summary>
@@ -299,7 +321,9 @@ namespace IxteMex.Api.V9 {
 			// IDiscountCard.
 			return Services.Discounts.GetCardInfo(cardNumber) as global::Brarovo.CashServer.Services.Data.IDiscountCard;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CreateDiscountCard // a repeat: OperationServiceInternal.CreateDiscountCard is built in OperationServiceInternal.5.3.cs
 		private static global::Brarovo.CashServer.Services.Data.IDiscountCard CreateDiscountCard(string cardNumber, string ownerName, global::Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, global::Brarovo.CashServer.Services.Data.IBaseDiscountType cardDiscountType) {
 			if (cardNumber == null) {
 				throw new ArgumentNullException("cardNumber");
@@ -339,7 +363,9 @@ namespace IxteMex.Api.V9 {
 
 			return discountCard;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_UpdateDiscountCard // a repeat: OperationServiceInternal.UpdateDiscountCard is built in OperationServiceInternal.5.3.cs
 		private static global::Brarovo.CashServer.Services.Data.IDiscountCard UpdateDiscountCard(Guid id, string ownerName, global::Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, global::Brarovo.CashServer.Services.Data.IBaseDiscountType cardDiscountType) {
 			if (ownerName == null) {
 				throw new ArgumentNullException("ownerName");
@@ -366,7 +392,9 @@ namespace IxteMex.Api.V9 {
 
 			return discountCard;
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_SendDiscountCardToServer // a repeat: OperationServiceInternal.SendDiscountCardToServer is built in OperationServiceInternal.5.3.cs
 		private static void SendDiscountCardToServer(global::Brarovo.CashServer.Services.Data.IDiscountCard discountCard) {
 			// Each send is queued under a new Guid, carrying the card's converted persisted state
 			// by value.
@@ -377,7 +405,9 @@ namespace IxteMex.Api.V9 {
 				new ByValue<PersistedEntity>((PersistedEntity) discountCard.ConvertTo())
 			));
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AssignPriceCategory // a repeat: OperationServiceInternal.AssignPriceCategory is built in OperationServiceInternal.5.3.cs
 		private static void AssignPriceCategory(IBaseOrderBuilder orderBuilder, global::Brarovo.CashServer.Services.Data.IClientPriceCategory priceCategory, global::Brarovo.CashServer.Services.Data.IDiscountCardInfo discountCard, global::Brarovo.CashServer.Services.Data.CardParsers.AuthCard authCard, Guid clientId) {
 			if (orderBuilder == null) throw new ArgumentNullException("orderBuilder");
 			// With no price category, null is assigned. The discount card, auth card and client id
@@ -385,6 +415,7 @@ namespace IxteMex.Api.V9 {
 			var appliedPriceCategory = priceCategory != null ? Services.DataFactory.GetAppliedPriceCategory(priceCategory, discountCard, authCard, clientId) : null;
 			Services.Orders.AssignPriceCategory(orderBuilder, appliedPriceCategory);
 		}
+#endif
 
 		#endregion
 	}

@@ -12,6 +12,7 @@ using IxteMexApiV9::IxteMex.Api.Data.ProductStocks;
 using IxteMexApiV9::IxteMex.Api.Data.Taxes;
 using IxteMex.Api.Extensions;
 using IxteMex.Api.V9.Data;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9
 {
@@ -20,9 +21,9 @@ namespace IxteMex.Api.V9
 	/// IOperationServiceInternal. Every method follows the same shape: trace the start, project the
 	/// entities into API objects, trace the end, and return a fully built list.
 	/// </summary>
-	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IxteMex.Api.V9.IOperationServiceInternal
+	internal sealed class OperationServiceInternal : DisconnectableMarshalByRefObject, IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal
 	{
-		IReadOnlyList<IProductScale> IxteMex.Api.V9.IOperationServiceInternal.GetProductScales()
+		IReadOnlyList<IProductScale> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetProductScales()
 		{
 			Log.Trace("Start method GetProductScales");
 
@@ -42,7 +43,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IMeasuringUnit> IxteMex.Api.V9.IOperationServiceInternal.GetMeasuringUnits()
+		IReadOnlyList<IMeasuringUnit> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetMeasuringUnits()
 		{
 			Log.Trace("Start method GetMeasuringUnits");
 
@@ -55,7 +56,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IProductSize> IxteMex.Api.V9.IOperationServiceInternal.GetProductSizes()
+		IReadOnlyList<IProductSize> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetProductSizes()
 		{
 			Log.Trace("Start method GetProductSizes");
 
@@ -68,7 +69,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IProductTag> IxteMex.Api.V9.IOperationServiceInternal.GetProductTags()
+		IReadOnlyList<IProductTag> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetProductTags()
 		{
 			Log.Trace("Start method GetProductTags");
 
@@ -81,7 +82,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IProductTagGroup> IxteMex.Api.V9.IOperationServiceInternal.GetProductTagGroups()
+		IReadOnlyList<IProductTagGroup> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetProductTagGroups()
 		{
 			Log.Trace("Start method GetProductTagGroups");
 
@@ -94,7 +95,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<ICompoundItemTemplate> IxteMex.Api.V9.IOperationServiceInternal.GetCompoundItemTemplates()
+		IReadOnlyList<ICompoundItemTemplate> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetCompoundItemTemplates()
 		{
 			Log.Trace("Start method GetCompoundItemTemplates");
 
@@ -109,7 +110,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<ICookingPlaceType> IxteMex.Api.V9.IOperationServiceInternal.GetCookingPlaceTypes()
+		IReadOnlyList<ICookingPlaceType> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetCookingPlaceTypes()
 		{
 			Log.Trace("Start method GetCookingPlaceTypes");
 
@@ -122,7 +123,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IPriceCategory> IxteMex.Api.V9.IOperationServiceInternal.GetPriceCategories()
+		IReadOnlyList<IPriceCategory> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetPriceCategories()
 		{
 			Log.Trace("Start method GetPriceCategories");
 
@@ -136,7 +137,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IDiscountType> IxteMex.Api.V9.IOperationServiceInternal.GetDiscountTypes()
+		IReadOnlyList<IDiscountType> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetDiscountTypes()
 		{
 			Log.Trace("Start method GetDiscountTypes");
 
@@ -151,7 +152,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IDiscountCard> IxteMex.Api.V9.IOperationServiceInternal.GetDiscountCards()
+		IReadOnlyList<IDiscountCard> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetDiscountCards()
 		{
 			Log.Trace("Start method GetDiscountCards");
 
@@ -164,7 +165,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IProductStocksList> IxteMex.Api.V9.IOperationServiceInternal.GetProductStocksLists()
+		IReadOnlyList<IProductStocksList> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetProductStocksLists()
 		{
 			Log.Trace("Start method GetProductStocksLists");
 
@@ -181,7 +182,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IDeliveryCancelCause> IxteMex.Api.V9.IOperationServiceInternal.GetDeliveryCancelCauses()
+		IReadOnlyList<IDeliveryCancelCause> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetDeliveryCancelCauses()
 		{
 			Log.Trace("Start method GetDeliveryCancelCauses");
 
@@ -194,7 +195,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IRegion> IxteMex.Api.V9.IOperationServiceInternal.GetRegions()
+		IReadOnlyList<IRegion> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetRegions()
 		{
 			Log.Trace("Start method GetRegions");
 
@@ -207,7 +208,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<ICity> IxteMex.Api.V9.IOperationServiceInternal.GetCities()
+		IReadOnlyList<ICity> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetCities()
 		{
 			Log.Trace("Start method GetCities");
 
@@ -220,7 +221,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IMarketingSource> IxteMex.Api.V9.IOperationServiceInternal.GetMarketingSources()
+		IReadOnlyList<IMarketingSource> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetMarketingSources()
 		{
 			Log.Trace("Start method GetMarketingSources");
 
@@ -233,7 +234,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<ISurveyItem> IxteMex.Api.V9.IOperationServiceInternal.GetSurveyItems()
+		IReadOnlyList<ISurveyItem> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetSurveyItems()
 		{
 			Log.Trace("Start method GetSurveyItems");
 
@@ -248,7 +249,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IPaymentType> IxteMex.Api.V9.IOperationServiceInternal.GetPaymentTypes()
+		IReadOnlyList<IPaymentType> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetPaymentTypes()
 		{
 			Log.Trace("Start method GetPaymentTypes");
 
@@ -261,7 +262,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<ITaxCategory> IxteMex.Api.V9.IOperationServiceInternal.GetTaxCategories()
+		IReadOnlyList<ITaxCategory> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetTaxCategories()
 		{
 			Log.Trace("Start method GetTaxCategories");
 
@@ -274,7 +275,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<ICashRegisterInfo> IxteMex.Api.V9.IOperationServiceInternal.GetCashRegisterInfos()
+		IReadOnlyList<ICashRegisterInfo> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetCashRegisterInfos()
 		{
 			Log.Trace("Start method GetCashRegisterInfos");
 
@@ -289,7 +290,7 @@ namespace IxteMex.Api.V9
 			return result;
 		}
 
-		IReadOnlyList<IPrintingDeviceInfo> IxteMex.Api.V9.IOperationServiceInternal.GetPrintingDeviceInfos()
+		IReadOnlyList<IPrintingDeviceInfo> IxteMexApiV9::IxteMex.Api.V9.IOperationServiceInternal.GetPrintingDeviceInfos()
 		{
 			Log.Trace("Start method GetPrintingDeviceInfos");
 

@@ -30,6 +30,7 @@ using IApiDiscountItem = IxteMexApiV9::IxteMex.Api.Data.Orders.IDiscountItem;
 using IOrderProductItem = IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderProductItem;
 using ISelectiveDiscountItemSettings = IxteMexApiV9::IxteMex.Api.Data.Orders.ISelectiveDiscountItemSettings;
 using SearchCustomersType = Brarovo.CashServer.Services.Search.SearchCustomersType;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 
 namespace IxteMex.Api.V9 {
@@ -38,6 +39,7 @@ namespace IxteMex.Api.V9 {
 	/// См. <see cref="IOperationServiceInternal"/>.
 	/// </summary>
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
+#if REPEAT_OF_OperationServiceInternal_AddClientToOrder // a repeat: OperationServiceInternal.AddClientToOrder is built in OperationServiceInternal.16.2.cs
 		/// <summary>
 		/// Добавляет к заказу клиента.
 		/// </summary>
@@ -96,7 +98,9 @@ namespace IxteMex.Api.V9 {
 				return isClientAdded;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_RemoveOrderClient // a repeat: OperationServiceInternal.RemoveOrderClient is built in OperationServiceInternal.16.2.cs
 		/// <summary>
 		/// Удаляет клиента из заказа.
 		/// </summary>
@@ -131,7 +135,9 @@ namespace IxteMex.Api.V9 {
 				return true;
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_AddBraratroCardReferrerToOrder // a repeat: OperationServiceInternal.AddBraratroCardReferrerToOrder is built in OperationServiceInternal.16.2.cs
 		/// <summary>
 		/// Добавляет в заказ пригласившего braratroCard-клиента.
 		/// </summary>
@@ -146,7 +152,9 @@ namespace IxteMex.Api.V9 {
 				}
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetActivePaymentTypes // a repeat: OperationServiceInternal.GetActivePaymentTypes is built in OperationServiceInternal.16.2.cs
 		/// <summary>
 		/// Возвращает все внешние типы оплаты, которые активны.
 		/// </summary>
@@ -164,6 +172,7 @@ namespace IxteMex.Api.V9 {
 				.Where(pt => pt.PaymentSystem != null && pt.PaymentSystem.Name.Equals(paymentSystemKey))
 				.Where(pt => Services.Payment.IsEnabled(pt, false));
 		}
+#endif
 
 		private static ISelectiveDiscountItemSettings GetSelectiveDiscountItemSettings([NotNull] IBaseOrderEntity order, [NotNull] IApiDiscountItem apiDiscountItem) {
 			if (order == null) {

@@ -15,6 +15,7 @@ using IDeliveryOrder = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrde
 using IDeliveryOrderEntity = Brarovo.CashServer.Services.Data.Deliveries.IDeliveryOrderEntity;
 using IDeliveryCancelCause = Brarovo.CashServer.Services.Data.IDeliveryCancelCause;
 using DeliveryCancellationParams = Brarovo.CashServer.Services.Data.Deliveries.DeliveryCancellationParams;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 	internal sealed partial class OperationServiceInternal : DisconnectableMarshalByRefObject, IOperationServiceInternal {
@@ -84,6 +85,7 @@ namespace IxteMex.Api.V9 {
 
 		#region Payment items handling
 
+#if REPEAT_OF_OperationServiceInternal_ProcessPrepay // a repeat: OperationServiceInternal.ProcessPrepay is built in OperationServiceInternal.16.2.cs
         /// <summary>
         /// Turns one preliminary or external payment item into a fiscal prepay. The order must be
         /// open, free of fiscalization errors, and on a register whose cafe session is open.
@@ -234,7 +236,9 @@ namespace IxteMex.Api.V9 {
                 }
             }
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsPrepayReturnFiscal // a repeat: OperationServiceInternal.IsPrepayReturnFiscal is built in OperationServiceInternal.6.3.cs
         /// <summary>
         /// Decides whether a prepay return should be fiscal. Payment types that print no cheque
         /// always give false. For closed-session and other-terminal prepays, the caller's
@@ -279,6 +283,7 @@ namespace IxteMex.Api.V9 {
             }
             return result;
         }
+#endif
 
         private void DeletePrepayInternal(IUser user, IBaseOrderEntity order, Brarovo.CashServer.Services.Data.IPaymentItem item, (Brarovo.CashServer.Services.Data.PrepayStatus, Brarovo.CashServer.Services.Data.ICafeSession) statusAndSession, Brarovo.CashServer.Services.Data.LockInfo.ILockedObjectsToken token, bool isPrepayReturnFiscal, ChequeAdditionalInfo chequeAdditionalInfo) {
             var (status, cafeSession) = statusAndSession;
@@ -336,6 +341,7 @@ namespace IxteMex.Api.V9 {
             }
         }
 
+#if REPEAT_OF_OperationServiceInternal_UnprocessPayment // a repeat: OperationServiceInternal.UnprocessPayment is built in OperationServiceInternal.16.2.cs
         private void UnprocessPayment(IUser user, IBaseOrderEntity order, IPaymentItem apiPaymentItem, ChequeAdditionalInfo chequeAdditionalInfo, bool isReturnUnfiscalWhenCannotReturnFiscal) {
             try {
                 using (var lh = GetLockSilent(order)) {
@@ -377,6 +383,7 @@ namespace IxteMex.Api.V9 {
                 throw new PaymentActionFailedException($"Error while unprocessing payment: {ex.Message}", localized: false);
             }
         }
+#endif
         #endregion
     }
 }

@@ -53,6 +53,7 @@ using OrderStatus = Brarovo.CashServer.Services.Data.OrderStatus;
 using PostResult = IxteMexApiV9::IxteMex.Api.Data.Device.Results.PostResult;
 using QueryInfoResult = IxteMexApiV9::IxteMex.Api.Data.Device.Results.QueryInfoResult;
 using CashRegisterStatus = IxteMexApiV9::IxteMex.Api.Data.Device.Results.CashRegisterStatus;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 namespace IxteMex.Api.V9 {
 	/// <summary>
@@ -65,21 +66,28 @@ namespace IxteMex.Api.V9 {
             get { return DiHelper.Container.Resolve<IMainThreadDispatcher>(); }
         }
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsOpen // a repeat: OperationServiceInternal.IsAllCafeSessionsOpen is built in OperationServiceInternal.57.cs
         private static bool IsAllCafeSessionsOpen()
         {
             return Services.CafeSessions.IsAllCafeSessionsOpen;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsAllCafeSessionsClosed // a repeat: OperationServiceInternal.IsAllCafeSessionsClosed is built in OperationServiceInternal.57.cs
         private static bool IsAllCafeSessionsClosed()
         {
             return Services.CafeSessions.IsAllCafeSessionsClosed;
         }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_IsMultiCashRegisterConfiguration // a repeat: OperationServiceInternal.IsMultiCashRegisterConfiguration is built in OperationServiceInternal.57.cs
 	    private static bool IsMultiCashRegisterConfiguration()
 	    {
 		    return Services.Config.NeedSplitOrderBetweenCashRegisters;
 	    }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_OpenCafeSession // a repeat: OperationServiceInternal.OpenCafeSession is built in OperationServiceInternal.17.2.cs
 		private static void OpenCafeSession(IUser user)
 		{
 			EditSessionWriter.CheckPermission(user, "open cafe session", Permission.CAN_OPEN_CAFE_SESSION);
@@ -144,7 +152,9 @@ namespace IxteMex.Api.V9 {
 				Services.CafeSessions.OpenCafeSession(cashRegister, user, user, LockedObjectsTokenExtensions.Empty);
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CloseCafeSession // a repeat: OperationServiceInternal.CloseCafeSession is built in OperationServiceInternal.17.2.cs
 	    private void CloseCafeSession(IUser user)
 	    {
 		    EditSessionWriter.CheckPermission(user, "close cafe session", Permission.CAN_CLOSE_SESSION);
@@ -318,13 +328,16 @@ namespace IxteMex.Api.V9 {
 			    }
 			}
 	    }
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCafeSessionByCashRegister // a repeat: OperationServiceInternal.GetCafeSessionByCashRegister is built in OperationServiceInternal.57.cs
 		private static ICafeSession GetCafeSessionByCashRegister(ICashRegister cashRegister)
 		{
 			// SingleOrDefault throws if more than one session refers to the same register, and it
 			// returns null when there is none.
 			return Services.FrontEntities.GetAll<ICafeSession>(s => s.CashRegister.Id == cashRegister.Id).SingleOrDefault();
 		}
+#endif
 
 		private static decimal GetHostTerminalCafeSessionCashSum(ICafeSession cafeSession)
 		{
@@ -336,6 +349,7 @@ namespace IxteMex.Api.V9 {
 			return cafeSession.GetCash();
 		}
 
+#if REPEAT_OF_OperationServiceInternal_OpenCashRegisterSession // a repeat: OperationServiceInternal.OpenCashRegisterSession is built in OperationServiceInternal.22.2.cs
 		private static PostResult OpenCashRegisterSession(IUser user, ICashRegister cashRegister)
 		{
             // Opening a register session is available only with the licence module, the reverse of
@@ -353,7 +367,9 @@ namespace IxteMex.Api.V9 {
 			}
 			return result.ConvertToApi();
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_DoZReport // a repeat: OperationServiceInternal.DoZReport is built in OperationServiceInternal.22.2.cs
 		private static PostResult DoZReport(IUser user, ICashRegister cashRegister, bool printCashRegisterTape)
 		{
             if (!Services.License.IsModulePresent(21052601))	//временная заглушка в связи с отсутствием реальной RMS-версии этого функционала
@@ -382,7 +398,9 @@ namespace IxteMex.Api.V9 {
                 return result.ConvertToApi();
             }
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterOpenDrawer // a repeat: OperationServiceInternal.CashRegisterOpenDrawer is built in OperationServiceInternal.2.5.cs
 		private static void CashRegisterOpenDrawer(IUser user, ICashRegister cashRegister, bool ignoreSuspending)
 		{
 			CheckCashregisterOperationPermission(user);
@@ -403,7 +421,9 @@ namespace IxteMex.Api.V9 {
 				throw new ExternalOperationFailedException(String.Format("CashRegisterOpenDrawer failed for cashRegister.Id={0}: {1}", cashRegister.Id, ex.Message));
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_CashRegisterDrawerIsOpened // a repeat: OperationServiceInternal.CashRegisterDrawerIsOpened is built in OperationServiceInternal.2.5.cs
 		private static bool CashRegisterDrawerIsOpened(IUser user, ICashRegister cashRegister)
 		{
 			CheckCashregisterOperationPermission(user);
@@ -427,7 +447,9 @@ namespace IxteMex.Api.V9 {
 				throw new ExternalOperationFailedException(String.Format("CashRegisterDrawerIsOpened failed for cashRegister.Id={0}: {1}", cashRegister.Id, ex.Message));
 			}
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterData // a repeat: OperationServiceInternal.GetCashRegisterData is built in OperationServiceInternal.2.5.cs
 		private static PostResult GetCashRegisterData(IUser user, ICashRegister cashRegister)
 		{
 			CheckCashregisterOperationPermission(user);
@@ -436,7 +458,9 @@ namespace IxteMex.Api.V9 {
 			if (postResult.Success) return postResult.ConvertToApi();
 			throw GetExternalOperationFailedException(postResult, string.Format("Cannot get data for cash register with id {0}", cashRegister.Id));
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetCashRegisterStatus // a repeat: OperationServiceInternal.GetCashRegisterStatus is built in OperationServiceInternal.2.5.cs
 		private static CashRegisterStatus GetCashRegisterStatus(IUser user, ICashRegister cashRegister, IReadOnlyList<CashRegisterStatusField> statusFields)
 		{
 			CheckCashregisterOperationPermission(user);
@@ -450,7 +474,9 @@ namespace IxteMex.Api.V9 {
 				return ((Brarovo.CashServer.Services.Data.Device.CashRegisterStatus)statusResult).ConvertToApi();
 			throw GetExternalOperationFailedException(statusResult, string.Format("Cannot get CashRegisterStatus for cash register with id {0}", cashRegister.Id));
 		}
+#endif
 
+#if REPEAT_OF_OperationServiceInternal_GetQueryInfo // a repeat: OperationServiceInternal.GetQueryInfo is built in OperationServiceInternal.2.5.cs
 		private static QueryInfoResult GetQueryInfo(IUser user, ICashRegister cashRegister)
 		{
 			CheckCashregisterOperationPermission(user);
@@ -464,5 +490,6 @@ namespace IxteMex.Api.V9 {
 			throw GetExternalOperationFailedException(postResult,
 				String.Format("Cannot get queryInfoResult for cash register with id {0}", cashRegister.Id));
 		}
+#endif
 	}
 }

@@ -18,6 +18,7 @@ using IxteMex.Api.V9.Data;
 using IxteMex.Api.V9.Helpers;
 using IxteMex.Api.V9.OperationContexts;
 using Brarovo.Telemetry;
+using IxteMexApiV9::IxteMex.Api.V9;
 
 // ReSharper disable once CheckNamespace
 namespace IxteMex.Api.V9
@@ -37,6 +38,7 @@ namespace IxteMex.Api.V9
     {
         #region OperationServiceInternal.SetKitchenOrderProcessingStatus(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder, KitchenOrderProcessingStatus?)
 
+#if REPEAT_OF_OperationServiceInternal_SetKitchenOrderProcessingStatus // a repeat: OperationServiceInternal.SetKitchenOrderProcessingStatus is built in OperationServiceInternal.19.2.cs
         /// <summary>
         /// Set the KitchenOrder processing status.
         ///<param name="order">
@@ -75,9 +77,11 @@ namespace IxteMex.Api.V9
                 }
             }
         }
+#endif
         #endregion
         #region OperationServiceInternal.SetKitchenOrderProcessingStatus(System.Guid, KitchenOrderProcessingStatus?)
 
+#if REPEAT_OF_OperationServiceInternal_SetKitchenOrderProcessingStatus // a repeat: OperationServiceInternal.SetKitchenOrderProcessingStatus is built in OperationServiceInternal.19.2.cs
         /// <summary>
         /// Set the KitchenOrder processing status.
         ///<param name="kitchenOrderId">
@@ -110,9 +114,11 @@ namespace IxteMex.Api.V9
                 }
             }
         }
+#endif
         #endregion
         #region OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrder, global::System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem>, global::System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem>, IxteMexApiV9::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus)
 
+#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.19.2.cs
         /// <summary>
         /// Change the KitchenOrder COOKING items processing status.
         ///<param name="order">
@@ -169,9 +175,11 @@ namespace IxteMex.Api.V9
                 return operationResult;
             }
         }
+#endif
         #endregion
         #region OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus(System.Guid, global::System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderCookingItem>, global::System.Collections.Generic.IReadOnlyList<IxteMexApiV9::IxteMex.Api.Data.Kitchen.IKitchenOrderModifierItem>, IxteMexApiV9::IxteMex.Api.Data.Kitchen.KitchenOrderItemProcessingStatus)
 
+#if REPEAT_OF_OperationServiceInternal_ChangeKitchenOrderItemsProcessingStatus // a repeat: OperationServiceInternal.ChangeKitchenOrderItemsProcessingStatus is built in OperationServiceInternal.19.2.cs
         /// <summary>
         /// Change the KitchenOrder COOKING items processing status.
         ///<param name="kitchenOrderId">
@@ -222,9 +230,11 @@ namespace IxteMex.Api.V9
                 return operationResult;
             }
         }
+#endif
         #endregion
         #region OperationServiceInternal.GetAvailableKitchenStatuses(IxteMexApiV9::IxteMex.Api.Data.Organization.Sections.IRestaurantSection)
 
+#if REPEAT_OF_OperationServiceInternal_GetAvailableKitchenStatuses // a repeat: OperationServiceInternal.GetAvailableKitchenStatuses is built in OperationServiceInternal.19.2.cs
         /// <summary>
         /// Gets available (known) kitchen statuses for restaurant section.
         ///<param name="restaurantSection">
@@ -264,9 +274,11 @@ namespace IxteMex.Api.V9
                 return operationResult;
             }
         }
+#endif
         #endregion
         #region OperationServiceInternal.OpenPersonalSession(IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials, IxteMexApiV9::IxteMex.Api.Data.Security.IRole, IxteMexApiV9::IxteMex.Api.Data.Security.IUser)
 
+#if REPEAT_OF_OperationServiceInternal_OpenPersonalSession // a repeat: OperationServiceInternal.OpenPersonalSession is built in OperationServiceInternal.19.2.cs
         /// <summary>
         /// Open the employee (the user with role) personal session for the user.
         ///<param name="credentials">
@@ -315,9 +327,11 @@ namespace IxteMex.Api.V9
                 return operationResult;
             }
         }
+#endif
         #endregion
         #region OperationServiceInternal.ClosePersonalSession(IxteMexApiV9::IxteMex.Api.Data.Security.ICredentials, IxteMexApiV9::IxteMex.Api.Data.Security.IUser)
 
+#if REPEAT_OF_OperationServiceInternal_ClosePersonalSession // a repeat: OperationServiceInternal.ClosePersonalSession is built in OperationServiceInternal.19.2.cs
         /// <summary>
         /// Close the employee (the user with role) personal session for the user.
         ///<param name="credentials">
@@ -361,9 +375,11 @@ namespace IxteMex.Api.V9
                 return operationResult;
             }
         }
+#endif
         #endregion
         #region OperationServiceInternal.GetUserRoles(IxteMexApiV9::IxteMex.Api.Data.Security.IUser)
 
+#if REPEAT_OF_OperationServiceInternal_GetUserRoles // a repeat: OperationServiceInternal.GetUserRoles is built in OperationServiceInternal.19.2.cs
         /// <summary>
         /// Gets user roles list.
         ///<param name="user">
@@ -407,9 +423,11 @@ namespace IxteMex.Api.V9
                 return operationResult;
             }
         }
+#endif
         #endregion
         #region OperationServiceInternal.GetAllergenGroupsByOrderRootItem(IxteMexApiV9::IxteMex.Api.Data.Orders.IOrderRootItem)
 
+#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByOrderRootItem // a repeat: OperationServiceInternal.GetAllergenGroupsByOrderRootItem is built in OperationServiceInternal.19.2.cs
         /// <summary>
         /// Gets allergen groups by specified order root item.
         ///<param name="orderRootItem">
@@ -450,9 +468,11 @@ namespace IxteMex.Api.V9
                 return operationResult;
             }
         }
+#endif
         #endregion
         #region OperationServiceInternal.GetAllergenGroupsByProductIds(global::System.Guid[])
 
+#if REPEAT_OF_OperationServiceInternal_GetAllergenGroupsByProductIds // a repeat: OperationServiceInternal.GetAllergenGroupsByProductIds is built in OperationServiceInternal.19.2.cs
         /// <summary>
         /// Gets allergen groups by specified products including nested modifiers.
         ///<param name="productIds">
@@ -492,6 +512,7 @@ namespace IxteMex.Api.V9
                 return operationResult;
             }
         }
+#endif
         #endregion
         #region OperationServiceInternal.TryEditCurrentOrder(IxteMexApiV9::IxteMex.Api.RemotingHelpers.IRemotableAction`1<System.ValueTuple<IxteMexApiV9::IxteMex.Api.Data.Orders.IOrder, IOperationService, IxteMexApiV9::IxteMex.Api.UI.IViewManager>>)
 

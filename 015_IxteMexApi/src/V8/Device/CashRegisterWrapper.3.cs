@@ -66,11 +66,13 @@ namespace IxteMex.Api.V8.Device
       }
     }
 
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterData // a repeat: CashRegisterWrapper.GetCashRegisterData is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
     public BrarovoResults.CashRegisterResult GetCashRegisterData()
     {
       return SafeExecute(() => this.cashRegister.GetCashRegisterData().ConvertToBrarovo(DeviceId));
     }
+#endif
 
     /// <inheritdoc />
     public BrarovoResults.CashRegisterResult DoZReport(Brarovo.CashServer.Services.Data.ICafeSession cafeSession, ZReportTask task, Brarovo.CashServer.Services.Data.IUser cashier)
@@ -141,6 +143,7 @@ namespace IxteMex.Api.V8.Device
       }
     }
 
+#if REPEAT_OF_CashRegisterWrapper_IsDrawerOpened // a repeat: CashRegisterWrapper.IsDrawerOpened is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
     public BrarovoResults.CashDrawerResult IsDrawerOpened()
     {
@@ -160,12 +163,15 @@ namespace IxteMex.Api.V8.Device
         opened
         );
     }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayIdle // a repeat: CashRegisterWrapper.CustomerDisplayIdle is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
     public void CustomerDisplayIdle(TimeSpan timeToIdle)
     {
       SafeExecute(() => this.cashRegister.CustomerDisplayIdle(timeToIdle));
     }
+#endif
 
     /// <inheritdoc />
     public void CustomerDisplayText(CustomerDisplayTextTask task)
@@ -196,11 +202,13 @@ namespace IxteMex.Api.V8.Device
       }
     }
 
+#if REPEAT_OF_CashRegisterWrapper_GetQueryInfo // a repeat: CashRegisterWrapper.GetQueryInfo is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
     public QueryInfoResult GetQueryInfo()
     {
       return SafeExecute(() => this.cashRegister.GetQueryInfo().ConvertToBrarovo(DeviceId));
     }
+#endif
 
     /// <inheritdoc />
     public void DoFfd10Correction(Ffd10CorrectionTask task, Brarovo.CashServer.Services.Data.IUser cashier)
@@ -274,6 +282,7 @@ namespace IxteMex.Api.V8.Device
       );
     }
 
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterDriverParameters // a repeat: CashRegisterWrapper.GetCashRegisterDriverParameters is built in CashRegisterWrapper.2.cs
     /// <inheritdoc />
     public ICashRegisterDriverParameters GetCashRegisterDriverParameters(Guid? existingDriverParametersId)
     {
@@ -301,6 +310,7 @@ namespace IxteMex.Api.V8.Device
         apiData.IsCustomDuplicateCheckSupported,
         existingDriverParametersId);
     }
+#endif
 
     /// <summary>
     /// Базовый метод вызова любых методов на пользовательском устройстве с мягкой обработкой исключений и блокировками

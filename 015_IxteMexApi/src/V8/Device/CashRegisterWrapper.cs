@@ -54,10 +54,12 @@ namespace IxteMex.Api.V8.Device
                 return SafeExecute(() => cashRegister.DoCheque(apiTask, viewManager, apiContext).ConvertToBrarovo(DeviceId));
         }
 
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterData // a repeat: CashRegisterWrapper.GetCashRegisterData is built in CashRegisterWrapper.2.cs
         public CashRegisterResult GetCashRegisterData()
         {
             return SafeExecute(() => cashRegister.GetCashRegisterData().ConvertToBrarovo(DeviceId));
         }
+#endif
 
         public CashRegisterResult DoZReport(ICafeSession cafeSession, ZReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
@@ -67,10 +69,12 @@ namespace IxteMex.Api.V8.Device
                 return SafeExecute(() => cashRegister.DoZReport(projector.CreateFrom(cafeSession), task.ConvertToApi(), projector.CreateFrom(cashier), viewManager).ConvertToBrarovo(DeviceId));
         }
 
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterStatus // a repeat: CashRegisterWrapper.GetCashRegisterStatus is built in CashRegisterWrapper.2.cs
         public CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task)
         {
             return SafeExecute(() => cashRegister.GetCashRegisterStatus(task.ConvertToApi()).ConvertToBrarovo(DeviceId));
         }
+#endif
 
         public CashRegisterResult DoXReport(XReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
@@ -108,6 +112,7 @@ namespace IxteMex.Api.V8.Device
                 SafeExecute(() => cashRegister.OpenDrawer(new Projector().CreateFrom(cashier), viewManager));
         }
 
+#if REPEAT_OF_CashRegisterWrapper_IsDrawerOpened // a repeat: CashRegisterWrapper.IsDrawerOpened is built in CashRegisterWrapper.2.cs
         public CashDrawerResult IsDrawerOpened()
         {
             bool isDrawerOpened = SafeExecute(() => cashRegister.IsDrawerOpened());
@@ -126,12 +131,16 @@ namespace IxteMex.Api.V8.Device
                 isDrawerOpened,
                 isDrawerOpened);
         }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayIdle // a repeat: CashRegisterWrapper.CustomerDisplayIdle is built in CashRegisterWrapper.2.cs
         public void CustomerDisplayIdle(TimeSpan timeToIdle)
         {
             SafeExecute(() => cashRegister.CustomerDisplayIdle(timeToIdle));
         }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayText // a repeat: CashRegisterWrapper.CustomerDisplayText is built in CashRegisterWrapper.2.cs
         public void CustomerDisplayText(CustomerDisplayTextTask task)
         {
             if (task == null)
@@ -141,6 +150,7 @@ namespace IxteMex.Api.V8.Device
             var apiTask = task.ConvertToApi();
             SafeExecute(() => cashRegister.CustomerDisplayText(apiTask));
         }
+#endif
 
         public CashRegisterResult DoBillCheque(BillTask billTask, Action<string> changeProgressBarMessage)
         {
@@ -151,10 +161,12 @@ namespace IxteMex.Api.V8.Device
                 return SafeExecute(() => cashRegister.DoBillCheque(apiTask, viewManager).ConvertToBrarovo(DeviceId));
         }
 
+#if REPEAT_OF_CashRegisterWrapper_GetQueryInfo // a repeat: CashRegisterWrapper.GetQueryInfo is built in CashRegisterWrapper.2.cs
         public QueryInfoResult GetQueryInfo()
         {
             return SafeExecute(() => cashRegister.GetQueryInfo().ConvertToBrarovo(DeviceId));
         }
+#endif
 
         public void DoFfd10Correction(Ffd10CorrectionTask task, IUser cashier, Action<string> changeProgressBarMessage)
         {
@@ -200,6 +212,7 @@ namespace IxteMex.Api.V8.Device
             return SafeExecute(() => cashRegister.DirectIo(task.ConvertToApi(), new Projector().CreateFrom(cashier)).ConvertToBrarovo(DeviceId));
         }
 
+#if REPEAT_OF_CashRegisterWrapper_CheckFfd12Marking // a repeat: CashRegisterWrapper.CheckFfd12Marking is built in CashRegisterWrapper.2.cs
         public CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, IUser cashier)
         {
             return SafeExecute(() =>
@@ -212,6 +225,7 @@ namespace IxteMex.Api.V8.Device
                 return cashRegister.CheckFfd12Marking(task.ConvertToApi(), new Projector().CreateFrom(cashier)).ConvertToBrarovo(DeviceId);
             });
         }
+#endif
 
         public FiscalTagsResult GetDocumentFiscalTags(GetFiscalTagsTask task, IUser cashier)
         {
@@ -219,6 +233,7 @@ namespace IxteMex.Api.V8.Device
             throw new NotSupportedException();
         }
 
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterDriverParameters // a repeat: CashRegisterWrapper.GetCashRegisterDriverParameters is built in CashRegisterWrapper.2.cs
         public ICashRegisterDriverParameters GetCashRegisterDriverParameters(Guid? existingDriverParametersId)
         {
             // Page geometry comes from the default printer settings, not from the driver. Only
@@ -257,5 +272,6 @@ namespace IxteMex.Api.V8.Device
                   false,
                   false);
         }
+#endif
     }
 }

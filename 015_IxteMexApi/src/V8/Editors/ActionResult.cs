@@ -12,6 +12,14 @@ using IEntity = IxteMexApiV8::IxteMex.Api.Data.Common.IEntity;
 namespace IxteMex.Api.V8.Editors
 {
     /// <summary>
+    /// What an edit action produced, built into its API entity once the session's changes are written.
+    /// </summary>
+    internal interface IActionResult
+    {
+        IEntity GetResult(Projector projector, IEnumerable<IFrontEntity> changedFrontEntities, IEnumerable<ICommonEntity> changedCommonEntities);
+    }
+
+    /// <summary>
     /// Результат действия с сущностью типа <typeparamref name="TEntity"/>.
     /// </summary>
     /// <typeparam name="TEntity">Тип сущности.</typeparam>

@@ -2605,4 +2605,24 @@ namespace IxteMex.Api.V8.Editors
     }
 
     #endregion
+
+    /// <summary>
+    /// An edit action the session records: the host checks its arguments, locks what it names,
+    /// asks for its permissions, checks its stubs, then writes its changes (the explicit members
+    /// every V8 action class implements).
+    /// </summary>
+    internal interface IEditActionBase
+    {
+        string Description { get; }
+
+        IEnumerable<Guid> GetLockableEntitiesIds();
+
+        IEnumerable<Brarovo.Data.Permission> GetRequiredPermissions();
+
+        void PreCheckArguments(SessionContext context);
+
+        void CheckEntityStubs(int sessionNumber, int actionIndex);
+
+        void WriteChanges(SessionContext context, IDictionary<int, object> createdEntities, IDictionary<int, IActionResult> actionNumbersToCreatedApiEntities, int actionIndex);
+    }
 }

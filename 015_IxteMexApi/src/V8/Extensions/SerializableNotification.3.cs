@@ -16,6 +16,7 @@ namespace IxteMex.Api.V8.Extensions
             this.notification = notification;
         }
 
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
         /// <summary>
         /// The handler is wrapped so the remote side can call back into this domain. Disposing the
         /// result ends the subscription and also releases the wrapper.
@@ -30,6 +31,7 @@ namespace IxteMex.Api.V8.Extensions
             // The subscription is listed first, so it is disposed before the remotable handler.
             return new CompositeDisposable(subscription, remoteHandler);
         }
+#endif
     }
 
     [Serializable]
@@ -42,6 +44,7 @@ namespace IxteMex.Api.V8.Extensions
             this.notification = notification;
         }
 
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
         /// <summary>
         /// Same pattern as the single-argument notification, except the handler returns a result to
         /// the caller.
@@ -56,5 +59,6 @@ namespace IxteMex.Api.V8.Extensions
             // Disposing the result drops the subscription first, then the remotable handler.
             return new CompositeDisposable(subscription, remoteHandler);
         }
+#endif
     }
 }

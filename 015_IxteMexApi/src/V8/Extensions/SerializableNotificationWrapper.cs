@@ -37,6 +37,7 @@ namespace IxteMex.Api.V8.Extensions
 			info.AddValue("notification", notification);
 		}
 
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
 		public IDisposable Subscribe(Action<T> handler)
 		{
 			if (handler == null)
@@ -54,6 +55,7 @@ namespace IxteMex.Api.V8.Extensions
 			// wrapper, in that order.
 			return new CompositeDisposable(notificationSubscription, callback);
 		}
+#endif
 	}
 
 	[Serializable]
@@ -86,6 +88,7 @@ namespace IxteMex.Api.V8.Extensions
 			info.AddValue("notification", notification);
 		}
 
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
 		public IDisposable Subscribe(Func<T, TResult> handler)
 		{
 			if (handler == null)
@@ -103,5 +106,6 @@ namespace IxteMex.Api.V8.Extensions
 			// callback.
 			return new CompositeDisposable(notificationSubscription, callback);
 		}
+#endif
 	}
 }

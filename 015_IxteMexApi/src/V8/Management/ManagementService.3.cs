@@ -16,6 +16,7 @@ namespace IxteMex.Api.V8.Management
   /// </summary>
   internal sealed class ManagementService : MarshalByRefObject, IManagementService
   {
+#if REPEAT_OF_ManagementService_ManagementService // a repeat: ManagementService.ManagementService is built in ManagementService.2.cs
     /// <summary>
     /// The host only has to be non-null; it is not kept, and all work goes through the shared
     /// service factory.
@@ -27,7 +28,9 @@ namespace IxteMex.Api.V8.Management
         throw new ArgumentNullException(nameof(plugin));
       }
     }
+#endif
 
+#if REPEAT_OF_ManagementService_InitializeLifetimeService // a repeat: ManagementService.InitializeLifetimeService is built in ManagementService.2.cs
     /// <summary>
     /// A null lease means the remoting object lives until its process ends, so clients holding it
     /// never hit an expired lease.
@@ -37,14 +40,18 @@ namespace IxteMex.Api.V8.Management
       /* Неограниченное время жизни, т.к. этот объект вернётся сразу же юзеру */
       return null;
     }
+#endif
 
+#if REPEAT_OF_ManagementService_GetPluginsPath // a repeat: ManagementService.GetPluginsPath is built in ManagementService.2.cs
     /// <summary>Обработчик скрипта ЦКС, получающий информацию о путях к папкам плагинов агента.</summary>
     /// <returns>Path к папке плагинов.</returns>
     public string? GetPluginsPath()
     {
       return ServiceProviderFactory.PluginsPath;
     }
+#endif
 
+#if REPEAT_OF_ManagementService_GetPlugins // a repeat: ManagementService.GetPlugins is built in ManagementService.2.cs
     /// <summary>Обработчик скрипта ЦКС, получающий информацию загруженных библиотеках плагинов.</summary>
     /// <returns>Информация о файлах плагинов.</returns>
     public IReadOnlyList<PluginInfo> GetPlugins()
@@ -62,7 +69,9 @@ namespace IxteMex.Api.V8.Management
           Path.Combine(storageHomePath, x.pluginName),
           Path.Combine(backupsHomePath, "Plugins", x.pluginName))).ToList();
     }
+#endif
 
+#if REPEAT_OF_ManagementService_StartPlugins // a repeat: ManagementService.StartPlugins is built in ManagementService.2.cs
     /// <summary>
     /// The names are passed on unchecked; unknown names, duplicates and empty lists are handled by
     /// the plugin service.
@@ -71,16 +80,21 @@ namespace IxteMex.Api.V8.Management
     {
       Services.Plugins.StartPlugins(pluginNames);
     }
+#endif
 
+#if REPEAT_OF_ManagementService_StopPlugins // a repeat: ManagementService.StopPlugins is built in ManagementService.2.cs
     public void StopPlugins(IReadOnlyCollection<string> pluginNames)
     {
       Services.Plugins.StopPlugins(pluginNames);
     }
+#endif
 
+#if REPEAT_OF_ManagementService_RescanPlugins // a repeat: ManagementService.RescanPlugins is built in ManagementService.2.cs
     public void RescanPlugins()
     {
       Services.Plugins.RescanPlugins();
     }
+#endif
 
     /// <summary>
     /// Read on each use, so calls always reach the current factory instance.

@@ -19,6 +19,7 @@ namespace IxteMex.Api.V8.Management
 	/// </summary>
 	sealed class ManagementService : MarshalByRefObject, IManagementService
 	{
+#if REPEAT_OF_ManagementService_ManagementService // a repeat: ManagementService.ManagementService is built in ManagementService.2.cs
 		public ManagementService(IPluginHost plugin)
 		{
 			if (plugin == null)
@@ -26,7 +27,9 @@ namespace IxteMex.Api.V8.Management
 				throw new ArgumentNullException(nameof(plugin));
 			}
 		}
+#endif
 
+#if REPEAT_OF_ManagementService_InitializeLifetimeService // a repeat: ManagementService.InitializeLifetimeService is built in ManagementService.2.cs
 		/// <summary>
 		/// A null lease keeps this service alive for the whole remoting session.
 		/// </summary>
@@ -34,12 +37,16 @@ namespace IxteMex.Api.V8.Management
 		{
 			return null;
 		}
+#endif
 
+#if REPEAT_OF_ManagementService_GetPluginsPath // a repeat: ManagementService.GetPluginsPath is built in ManagementService.2.cs
 		public string GetPluginsPath()
 		{
 			return ServiceProviderFactory.PluginsPath;
 		}
+#endif
 
+#if REPEAT_OF_ManagementService_GetPlugins // a repeat: ManagementService.GetPlugins is built in ManagementService.2.cs
 		public IReadOnlyList<ApiPluginInfo> GetPlugins()
 		{
 			var configsHomePath = HomePathHelper.PluginConfigsPath;
@@ -55,21 +62,28 @@ namespace IxteMex.Api.V8.Management
 					System.IO.Path.Combine(backupsHomePath, "Plugins", x.Item1)))
 				.ToList();
 		}
+#endif
 
+#if REPEAT_OF_ManagementService_StartPlugins // a repeat: ManagementService.StartPlugins is built in ManagementService.2.cs
 		public void StartPlugins(IReadOnlyCollection<string> pluginNames)
 		{
 			Services.Plugins.StartPlugins(pluginNames);
 		}
+#endif
 
+#if REPEAT_OF_ManagementService_StopPlugins // a repeat: ManagementService.StopPlugins is built in ManagementService.2.cs
 		public void StopPlugins(IReadOnlyCollection<string> pluginNames)
 		{
 			Services.Plugins.StopPlugins(pluginNames);
 		}
+#endif
 
+#if REPEAT_OF_ManagementService_RescanPlugins // a repeat: ManagementService.RescanPlugins is built in ManagementService.2.cs
 		public void RescanPlugins()
 		{
 			Services.Plugins.RescanPlugins();
 		}
+#endif
 
 		private static IServiceFactory Services => ServiceFactory.Instance;
 	}

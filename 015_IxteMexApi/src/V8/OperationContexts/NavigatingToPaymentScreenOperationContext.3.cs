@@ -21,6 +21,7 @@ namespace IxteMex.Api.V8.OperationContexts
 			this.context = context;
 		}
 
+#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_ChequeAdditionalInfo // a repeat: NavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo is built in NavigatingToPaymentScreenOperationContext.2.cs
 		ChequeAdditionalInfo INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
 		{
 			// Each read converts the stored value to a fresh API object; edits to it are not kept
@@ -34,5 +35,6 @@ namespace IxteMex.Api.V8.OperationContexts
 				context.ChequeAdditionalInfo = value.ConvertFromApi();
 			}
 		}
+#endif
 	}
 }

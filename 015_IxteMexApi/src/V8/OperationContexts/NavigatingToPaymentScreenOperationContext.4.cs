@@ -13,12 +13,15 @@ namespace IxteMex.Api.V8.OperationContexts
 	internal sealed partial class NavigatingToPaymentScreenOperationContext
 		: DisconnectableMarshalByRefObject, INavigatingToPaymentScreenOperationContext
 	{
+#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_NavigatingToPaymentScreenOperationContext // a repeat: NavigatingToPaymentScreenOperationContext.NavigatingToPaymentScreenOperationContext is built in NavigatingToPaymentScreenOperationContext.2.cs
 		public NavigatingToPaymentScreenOperationContext(PaymentScreenContext context)
 		{
 			if (context == null) throw new ArgumentNullException("context");
 			this.context = context;
 		}
+#endif
 
+#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_ChequeAdditionalInfo // a repeat: NavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo is built in NavigatingToPaymentScreenOperationContext.2.cs
 		ChequeAdditionalInfo INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
 		{
 			get { return context.ChequeAdditionalInfo.ConvertToApi(); }
@@ -30,5 +33,6 @@ namespace IxteMex.Api.V8.OperationContexts
 				context.ChequeAdditionalInfo = value.ConvertFromApi();
 			}
 		}
+#endif
 	}
 }

@@ -17,6 +17,7 @@ namespace IxteMex.Api.V8.Payment
     private readonly IExternalPaymentItem item;
     private bool disposed;
 
+#if REPEAT_OF_PluginPaymentDataContext_InitializeLifetimeService // a repeat: PluginPaymentDataContext.InitializeLifetimeService is built in PluginPaymentDataContext.2.cs
     /// <summary>
     /// Returning null gives the remoting proxy an unlimited lease, so it never expires while a
     /// module still holds the reference.
@@ -26,7 +27,9 @@ namespace IxteMex.Api.V8.Payment
       /* Неограниченное время жизни, т.к. этот объект вернётся сразу же юзеру */
       return null;
     }
+#endif
 
+#if REPEAT_OF_PluginPaymentDataContext_PluginPaymentDataContext // a repeat: PluginPaymentDataContext.PluginPaymentDataContext is built in PluginPaymentDataContext.2.cs
     /// <summary>
     /// Инициализирует экземпляр класса <see cref="PluginPaymentDataContext"/>.
     /// </summary>
@@ -39,7 +42,9 @@ namespace IxteMex.Api.V8.Payment
       }
       this.item = item;
     }
+#endif
 
+#if REPEAT_OF_PluginPaymentDataContext_Dispose // a repeat: PluginPaymentDataContext.Dispose is built in PluginPaymentDataContext.2.cs
     /// <summary>
     /// Only sets the flag; the item is left as it is, and every later call throws
     /// ObjectDisposedException.
@@ -48,7 +53,9 @@ namespace IxteMex.Api.V8.Payment
     {
       disposed = true;
     }
+#endif
 
+#if REPEAT_OF_PluginPaymentDataContext_SetInfoForReports // a repeat: PluginPaymentDataContext.SetInfoForReports is built in PluginPaymentDataContext.2.cs
     public void SetInfoForReports(string cardNumber, string cardType)
     {
       if (disposed)
@@ -59,7 +66,9 @@ namespace IxteMex.Api.V8.Payment
       item.SetCardNumber(cardNumber);
       item.SetCardType(cardType);
     }
+#endif
 
+#if REPEAT_OF_PluginPaymentDataContext_SetRollbackData // a repeat: PluginPaymentDataContext.SetRollbackData is built in PluginPaymentDataContext.2.cs
     public void SetRollbackData(string data)
     {
       if (disposed)
@@ -84,7 +93,9 @@ namespace IxteMex.Api.V8.Payment
         item.RollbackData = data;
       }
     }
+#endif
 
+#if REPEAT_OF_PluginPaymentDataContext_GetRollbackData // a repeat: PluginPaymentDataContext.GetRollbackData is built in PluginPaymentDataContext.2.cs
     public string? GetRollbackData()
     {
       if (disposed)
@@ -94,7 +105,9 @@ namespace IxteMex.Api.V8.Payment
 
       return item.RollbackData;
     }
+#endif
 
+#if REPEAT_OF_PluginPaymentDataContext_SetCustomData // a repeat: PluginPaymentDataContext.SetCustomData is built in PluginPaymentDataContext.2.cs
     public void SetCustomData(string data)
     {
       if (disposed)
@@ -118,7 +131,9 @@ namespace IxteMex.Api.V8.Payment
         item.CustomData = data;
       }
     }
+#endif
 
+#if REPEAT_OF_PluginPaymentDataContext_GetCustomData // a repeat: PluginPaymentDataContext.GetCustomData is built in PluginPaymentDataContext.2.cs
     public string? GetCustomData()
     {
       if (disposed)
@@ -128,5 +143,6 @@ namespace IxteMex.Api.V8.Payment
 
       return item.CustomData;
     }
+#endif
   }
 }

@@ -59,12 +59,14 @@ namespace IxteMex.Api.V9.Data
 			IBaseOrderEntity,
 			IReadOnlyCollection<IAppliedDiscountItem>> ordersPaymentDiscountsCache;
 
+#if REPEAT_OF_Projector_cache // a repeat: Projector.cache is built in Projector.10.cs
 		/// <summary>
 		/// Shared identity map for every projected entity that carries an Id, so one Projector
 		/// returns the same API object for the same source id; it is never cleared, so a
 		/// Projector's results reflect source state as of first projection.
 		/// </summary>
 		private readonly Dictionary<Guid, IxteMex.Api.Data.Entity> cache = new Dictionary<Guid, IxteMex.Api.Data.Entity>();
+#endif
 
 		private static IServiceFactory Services => ServiceFactory.Instance;
 

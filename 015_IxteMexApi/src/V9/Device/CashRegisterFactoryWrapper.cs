@@ -27,6 +27,7 @@ namespace IxteMex.Api.V9.Device
             this.plugin = plugin;
         }
 
+#if REPEAT_OF_CashRegisterFactoryWrapper_Create // a repeat: CashRegisterFactoryWrapper.Create is built in CashRegisterFactoryWrapper.2.cs
         /// <inheritdoc/>
         public ICashRegisterWrapper Create(Guid deviceId, ExternalDeviceSettings settings)
         {
@@ -43,5 +44,6 @@ namespace IxteMex.Api.V9.Device
             // reports the same code.
             return new CashRegisterWrapper(cashRegister, deviceId, cashRegisterFactory.FactoryCode, plugin);
         }
+#endif
     }
 }

@@ -84,11 +84,13 @@ namespace IxteMex.Api.V9.Device
             }
         }
 
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterData // a repeat: CashRegisterWrapper.GetCashRegisterData is built in CashRegisterWrapper.2.cs
         /// <inheritdoc/>
         public CashRegisterResult GetCashRegisterData()
         {
             return SafeExecute(() => cashRegister.GetCashRegisterData().ConvertToBrarovo(DeviceId));
         }
+#endif
 
         /// <inheritdoc/>
         public CashRegisterResult DoZReport(ICafeSession cafeSession, ZReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
@@ -102,11 +104,13 @@ namespace IxteMex.Api.V9.Device
             }
         }
 
+#if REPEAT_OF_CashRegisterWrapper_GetCashRegisterStatus // a repeat: CashRegisterWrapper.GetCashRegisterStatus is built in CashRegisterWrapper.2.cs
         /// <inheritdoc/>
         public CashRegisterStatus GetCashRegisterStatus(GetCashRegisterStatusTask task)
         {
             return SafeExecute(() => cashRegister.GetCashRegisterStatus(task.ConvertToApi()).ConvertToBrarovo(DeviceId));
         }
+#endif
 
         /// <inheritdoc/>
         public CashRegisterResult DoXReport(XReportTask task, IUser cashier, Action<string> changeProgressBarMessage)
@@ -168,6 +172,7 @@ namespace IxteMex.Api.V9.Device
             }
         }
 
+#if REPEAT_OF_CashRegisterWrapper_IsDrawerOpened // a repeat: CashRegisterWrapper.IsDrawerOpened is built in CashRegisterWrapper.2.cs
         /// <inheritdoc/>
         public CashDrawerResult IsDrawerOpened()
         {
@@ -182,12 +187,15 @@ namespace IxteMex.Api.V9.Device
             // agent and machine name.
             return new CashDrawerResult(ServiceFactory.Instance.Config.CashServerConfig.AgentId, currentTimeZoned.ToUnixTimeMilliseconds(), Environment.MachineName, null, true, null, false, DeviceId, result, result);
         }
+#endif
 
+#if REPEAT_OF_CashRegisterWrapper_CustomerDisplayIdle // a repeat: CashRegisterWrapper.CustomerDisplayIdle is built in CashRegisterWrapper.2.cs
         /// <inheritdoc/>
         public void CustomerDisplayIdle(TimeSpan timeToIdle)
         {
             SafeExecute(() => cashRegister.CustomerDisplayIdle(timeToIdle));
         }
+#endif
 
         /// <inheritdoc/>
         public void CustomerDisplayText(CustomerDisplayTextTask task)
@@ -223,11 +231,13 @@ namespace IxteMex.Api.V9.Device
             }
         }
 
+#if REPEAT_OF_CashRegisterWrapper_GetQueryInfo // a repeat: CashRegisterWrapper.GetQueryInfo is built in CashRegisterWrapper.2.cs
         /// <inheritdoc/>
         public QueryInfoResult GetQueryInfo()
         {
             return SafeExecute(() => cashRegister.GetQueryInfo().ConvertToBrarovo(DeviceId));
         }
+#endif
 
         /// <inheritdoc/>
         public void DoFfd10Correction(Ffd10CorrectionTask task, IUser cashier, Action<string> changeProgressBarMessage)
@@ -338,6 +348,7 @@ namespace IxteMex.Api.V9.Device
             return devAutosearchData.ConvertToBrarovo(task.DeviceId.GetValueOrDefault());
         }
 
+#if REPEAT_OF_CashRegisterWrapper_CheckFfd12Marking // a repeat: CashRegisterWrapper.CheckFfd12Marking is built in CashRegisterWrapper.2.cs
         /// <inheritdoc/>
         public CheckFfd12MarkingResult CheckFfd12Marking(CheckFfd12MarkingTask task, IUser cashier)
         {
@@ -353,6 +364,7 @@ namespace IxteMex.Api.V9.Device
                 return cashRegister.CheckFfd12Marking(task.ConvertToApi(), projector.CreateFrom(cashier)).ConvertToBrarovo(DeviceId);
             });
         }
+#endif
 
         /// <inheritdoc/>
         public FiscalTagsResult GetDocumentFiscalTags(GetFiscalTagsTask task, IUser cashier)

@@ -44,6 +44,7 @@ namespace IxteMex.Api.V9.Extensions
 			info.AddValue("notification", notification);
 		}
 
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
 		public IDisposable Subscribe(Action<T> handler)
 		{
 			if (handler == null)
@@ -59,6 +60,7 @@ namespace IxteMex.Api.V9.Extensions
 			// wrapper, so one Dispose releases both sides.
 			return new CompositeDisposable(disposable, action);
 		}
+#endif
 	}
 
 	/// <summary>
@@ -91,6 +93,7 @@ namespace IxteMex.Api.V9.Extensions
 			info.AddValue("notification", notification);
 		}
 
+#if REPEAT_OF_SerializableNotification_Subscribe // a repeat: SerializableNotification.Subscribe is built in SerializableNotification.2.cs
 		public IDisposable Subscribe(Func<T, TResult> handler)
 		{
 			if (handler == null)
@@ -104,5 +107,6 @@ namespace IxteMex.Api.V9.Extensions
 			IDisposable disposable = notification.Invoke(action);
 			return new CompositeDisposable(disposable, action);
 		}
+#endif
 	}
 }

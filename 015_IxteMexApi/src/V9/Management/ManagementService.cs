@@ -17,6 +17,7 @@ namespace IxteMex.Api.V9.Management
 	/// </summary>
 	internal sealed class ManagementService : MarshalByRefObject, IManagementService
 	{
+#if REPEAT_OF_ManagementService_ManagementService // a repeat: ManagementService.ManagementService is built in ManagementService.2.cs
 		/// <summary>
 		/// The plugin host only has to be non-null. It is not stored, and every member works
 		/// through the shared service factory instead.
@@ -28,9 +29,11 @@ namespace IxteMex.Api.V9.Management
 				throw new ArgumentNullException("plugin");
 			}
 		}
+#endif
 
 		#region IManagementService
 
+#if REPEAT_OF_ManagementService_InitializeLifetimeService // a repeat: ManagementService.InitializeLifetimeService is built in ManagementService.2.cs
 		/// <summary>
 		/// Время жизни объекта не ограничивается
 		/// </summary>
@@ -40,7 +43,9 @@ namespace IxteMex.Api.V9.Management
 			// вернуть lease с бесконечным временем жизни
 			return null;
 		}
+#endif
 
+#if REPEAT_OF_ManagementService_GetPluginsPath // a repeat: ManagementService.GetPluginsPath is built in ManagementService.2.cs
 		/// <summary>
 		/// Полуить путь к папке с плагинами
 		/// </summary>
@@ -48,7 +53,9 @@ namespace IxteMex.Api.V9.Management
 		{
 			return ServiceProviderFactory.PluginsPath;
 		}
+#endif
 
+#if REPEAT_OF_ManagementService_GetPlugins // a repeat: ManagementService.GetPlugins is built in ManagementService.2.cs
 		/// <summary>
 		/// Получить информацию о плагинах
 		/// </summary>
@@ -75,7 +82,9 @@ namespace IxteMex.Api.V9.Management
 			// list of plugin infos rather than a deferred query.
 			return plugins;
 		}
+#endif
 
+#if REPEAT_OF_ManagementService_StartPlugins // a repeat: ManagementService.StartPlugins is built in ManagementService.2.cs
 		/// <summary>
 		/// Запустить плагины
 		/// </summary>
@@ -84,7 +93,9 @@ namespace IxteMex.Api.V9.Management
 		{
 			Services.Plugins.StartPlugins(pluginNames);
 		}
+#endif
 
+#if REPEAT_OF_ManagementService_StopPlugins // a repeat: ManagementService.StopPlugins is built in ManagementService.2.cs
 		/// <summary>
 		/// Остановить плагины
 		/// </summary>
@@ -93,7 +104,9 @@ namespace IxteMex.Api.V9.Management
 		{
 			Services.Plugins.StopPlugins(pluginNames);
 		}
+#endif
 
+#if REPEAT_OF_ManagementService_RescanPlugins // a repeat: ManagementService.RescanPlugins is built in ManagementService.2.cs
 		/// <summary>
 		/// Перезагрузить доступные плагины
 		/// </summary>
@@ -101,6 +114,7 @@ namespace IxteMex.Api.V9.Management
 		{
 			Services.Plugins.RescanPlugins();
 		}
+#endif
 
 		#endregion
 

@@ -11,12 +11,14 @@ namespace IxteMex.Api.V9.OperationContexts
     {
         private readonly PaymentScreenContext context;
 
+#if REPEAT_OF_NavigatingToPaymentScreenOperationContext_NavigatingToPaymentScreenOperationContext // a repeat: NavigatingToPaymentScreenOperationContext.NavigatingToPaymentScreenOperationContext is built in NavigatingToPaymentScreenOperationContext.2.cs
         public NavigatingToPaymentScreenOperationContext(PaymentScreenContext context)
         {
             if (context == null)
                 throw new System.ArgumentNullException("context");
             this.context = context;
         }
+#endif
 
         IxteMexApiV9::IxteMex.Api.Data.Payments.ChequeAdditionalInfo IxteMexApiV9::IxteMex.Api.OperationContexts.INavigatingToPaymentScreenOperationContext.ChequeAdditionalInfo
         {

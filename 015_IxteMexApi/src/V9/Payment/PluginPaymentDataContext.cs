@@ -16,6 +16,7 @@ namespace IxteMex.Api.V9.Payment
 		private readonly IExternalPaymentItem item;
 		private bool disposed;
 
+#if REPEAT_OF_PluginPaymentDataContext_InitializeLifetimeService // a repeat: PluginPaymentDataContext.InitializeLifetimeService is built in PluginPaymentDataContext.2.cs
 		/// <summary>
 		/// Время жизни объекта не ограничивается
 		/// </summary>
@@ -25,7 +26,9 @@ namespace IxteMex.Api.V9.Payment
 			// вернуть lease с бесконечным временем жизни
 			return null;
 		}
+#endif
 
+#if REPEAT_OF_PluginPaymentDataContext_PluginPaymentDataContext // a repeat: PluginPaymentDataContext.PluginPaymentDataContext is built in PluginPaymentDataContext.2.cs
 		public PluginPaymentDataContext(IExternalPaymentItem item)
 		{
 			if (item == null)
@@ -35,7 +38,9 @@ namespace IxteMex.Api.V9.Payment
 
 			this.item = item;
 		}
+#endif
 
+#if REPEAT_OF_PluginPaymentDataContext_Dispose // a repeat: PluginPaymentDataContext.Dispose is built in PluginPaymentDataContext.2.cs
 		/// <summary>
 		/// After disposal each accessor throws ObjectDisposedException, so a plugin that keeps the
 		/// proxy can no longer reach the payment item. Calling Dispose again has no further effect.
@@ -44,7 +49,9 @@ namespace IxteMex.Api.V9.Payment
 		{
 			disposed = true;
 		}
+#endif
 
+#if REPEAT_OF_PluginPaymentDataContext_SetInfoForReports // a repeat: PluginPaymentDataContext.SetInfoForReports is built in PluginPaymentDataContext.2.cs
 		public void SetInfoForReports(string cardNumber, string cardType)
 		{
 			if (disposed)
@@ -55,7 +62,9 @@ namespace IxteMex.Api.V9.Payment
 			item.SetCardNumber(cardNumber);
 			item.SetCardType(cardType);
 		}
+#endif
 
+#if REPEAT_OF_PluginPaymentDataContext_SetRollbackData // a repeat: PluginPaymentDataContext.SetRollbackData is built in PluginPaymentDataContext.2.cs
 		public void SetRollbackData(string data)
 		{
 			if (disposed)
@@ -68,7 +77,9 @@ namespace IxteMex.Api.V9.Payment
 			data.ValidateString(5000, true, false, "data");
 			item.RollbackData = data;
 		}
+#endif
 
+#if REPEAT_OF_PluginPaymentDataContext_GetRollbackData // a repeat: PluginPaymentDataContext.GetRollbackData is built in PluginPaymentDataContext.2.cs
 		public string GetRollbackData()
 		{
 			if (disposed)
@@ -78,7 +89,9 @@ namespace IxteMex.Api.V9.Payment
 
 			return item.RollbackData;
 		}
+#endif
 
+#if REPEAT_OF_PluginPaymentDataContext_SetCustomData // a repeat: PluginPaymentDataContext.SetCustomData is built in PluginPaymentDataContext.2.cs
 		public void SetCustomData(string data)
 		{
 			if (disposed)
@@ -89,7 +102,9 @@ namespace IxteMex.Api.V9.Payment
 			data.ValidateString(5000, true, false, "data");
 			item.CustomData = data;
 		}
+#endif
 
+#if REPEAT_OF_PluginPaymentDataContext_GetCustomData // a repeat: PluginPaymentDataContext.GetCustomData is built in PluginPaymentDataContext.2.cs
 		public string GetCustomData()
 		{
 			if (disposed)
@@ -99,5 +114,6 @@ namespace IxteMex.Api.V9.Payment
 
 			return item.CustomData;
 		}
+#endif
 	}
 }
